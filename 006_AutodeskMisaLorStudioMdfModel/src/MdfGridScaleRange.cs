@@ -1,0 +1,125 @@
+using System;
+
+namespace Autodesk.MisaLor.Studio.MdfModel
+{
+    using MdfModel = global::MdfModel;
+
+    public partial class MdfGridScaleRange : MdfObject
+    {
+        private MdfGridColorStyle m_pColorStyle;
+        private MdfGridSurfaceStyle m_pSurfaceStyle;
+
+        /// <summary>
+        /// Colour and surface style wrappers are created only for non-null native pointers; any
+        /// failure destroys the partly built range.
+        /// </summary>
+        public unsafe MdfGridScaleRange(MdfModel.GridScaleRange* pScaleRange) : base(pScaleRange)
+        {
+            bool bSuccess = false;
+            try
+            {
+                m_pColorStyle = CreateMdfGridColorStyle(MdfModel.UnmanagedDataManager.GetColorStyle(GetInternalGridScaleRange()));
+                m_pSurfaceStyle = CreateMdfGridSurfaceStyle(MdfModel.UnmanagedDataManager.GetSurfaceStyle(GetInternalGridScaleRange()));
+                bSuccess = true;
+            }
+            finally
+            {
+                if (false == bSuccess)
+                    Destroy();
+            }
+        }
+
+        /// <summary>
+        /// Min and max scale and the rebuild factor are copied; surface and colour style are
+        /// assigned as the same instances, not cloned.
+        /// </summary>
+        public override Object Clone()
+        {
+            MdfGridScaleRange g = new MdfGridScaleRange();
+            g.MinScale = MinScale;
+            g.MaxScale = MaxScale;
+            g.RebuildFactor = RebuildFactor;
+            g.SurfaceStyle = SurfaceStyle;
+            g.ColorStyle = ColorStyle;
+            return g;
+        }
+
+        public unsafe double MinScale
+        {
+            get
+            {
+                return MdfModel.UnmanagedDataManager.GetMinScale(GetInternalGridScaleRange());
+            }
+        }
+
+        public unsafe double MaxScale
+        {
+            get
+            {
+                return MdfModel.UnmanagedDataManager.GetMaxScale(GetInternalGridScaleRange());
+            }
+        }
+
+        public MdfGridSurfaceStyle SurfaceStyle
+        {
+            get
+            {
+                return m_pSurfaceStyle;
+            }
+        }
+
+        public MdfGridColorStyle ColorStyle
+        {
+            get
+            {
+                return m_pColorStyle;
+            }
+        }
+
+        public unsafe double RebuildFactor
+        {
+            get
+            {
+                return MdfModel.UnmanagedDataManager.GetRebuildFactor(GetInternalGridScaleRange());
+            }
+        }
+
+        internal unsafe new MdfModel.GridScaleRange* GetInternalGridScaleRange()
+        {
+            return (MdfModel.GridScaleRange*)GetInternalObject();
+        }
+
+        /// <summary>
+        /// Returns null when the native pointer is null; otherwise the wrapper forwards its
+        /// ModelChanged to this range.
+        /// </summary>
+        unsafe private MdfGridSurfaceStyle CreateMdfGridSurfaceStyle(MdfModel.GridSurfaceStyle* pUmSurfaceStyle)
+        {
+            MdfGridSurfaceStyle mss = null;
+            if (null != pUmSurfaceStyle)
+            {
+                mss = new MdfGridSurfaceStyle(pUmSurfaceStyle);
+                mss.ModelChanged += new MapDefinitionChangedEventHandler(OnModelChanged);
+            }
+            return mss;
+        }
+
+        /// <summary>
+        /// Same null rule as for the surface style, so ColorStyle may be null.
+        /// </summary>
+        unsafe private MdfGridColorStyle CreateMdfGridColorStyle(MdfModel.GridColorStyle* pUmColorStyle)
+        {
+            MdfGridColorStyle mcs = null;
+            if (null != pUmColorStyle)
+            {
+                mcs = new MdfGridColorStyle(pUmColorStyle);
+                mcs.ModelChanged += new MapDefinitionChangedEventHandler(OnModelChanged);
+            }
+            return mcs;
+        }
+
+        #region Constants
+        private static double MAX_MAP_SCALE = 1e12;
+        #endregion
+    }
+}

@@ -1,0 +1,45 @@
+using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Data;
+
+namespace Autodesk.Takeoff.Core.ADRTools
+{
+    /// <summary>
+    /// Reuses the area takeoff drawing behaviour, but the shapes it creates become Zone entities,
+    /// not area takeoffs.
+    /// </summary>
+    internal class PolylineZoneTool: CommonAreaTakeoffTool
+    {
+        /// <summary>
+        /// This override is the only thing that separates zone drawing from area takeoff.
+        /// </summary>
+        protected override TakeoffEntityType TargetEntityType 
+        {
+            get { return TakeoffEntityType.Zone; }
+        }
+
+        private PolylineZoneTool(ITakeoffInstance takeoffInstance, ToolsManager toolsManager)
+        {
+            mIdentify = "POLYLINEZONETOOL";
+            mTakeoffInstance = takeoffInstance;
+            mToolsManager = toolsManager;
+        }
+
+        public class Factory : Tool.Factory
+        {
+            static Tool mTool;
+
+            /// <summary>
+            /// Return the singleton selected tool();
+            /// if failled, returns null.
+            /// </summary>
+            /// <returns name="IManager">CTool</returns>
+            public static Tool GetTool(ITakeoffInstance takeoffInstance, ToolsManager toolsManager)
+            {
+                if (mTool == null)
+                    mTool = new PolylineZoneTool(takeoffInstance, toolsManager);
+                return mTool;
+            }
+        }
+    }
+}

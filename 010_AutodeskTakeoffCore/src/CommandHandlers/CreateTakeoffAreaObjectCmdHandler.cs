@@ -1,0 +1,55 @@
+using System;
+using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Utilities.Attributes;
+using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Utilities.UOM;
+using Autodesk.Takeoff.Common.Events;
+using Autodesk.Takeoff.Core.Entities;
+using Autodesk.Takeoff.Common.Markups;
+using Autodesk.Takeoff.Core.Commands;
+using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.DataModel;
+using Autodesk.Takeoff.DataModel.Values;
+using ADR = Autodesk.Takeoff.Common.Markups.ADR;
+using Environment = Autodesk.Takeoff.Common.Markups.Environment;
+using Markup = Autodesk.Takeoff.Common.Data.Markup;
+
+namespace Autodesk.Takeoff.Core.CommandHandlers
+{
+    /// <summary>
+    /// Builds a manual area measurement whose first quantity is the area and whose second is the
+    /// perimeter.
+    /// </summary>
+    class CreateTakeoffAreaObjectCmdHandler : CreateManualObjectCmdHandler
+    {
+        public CreateTakeoffAreaObjectCmdHandler(ITakeoffInstance takeoffInstance)
+            : base(takeoffInstance)
+        {            
+        }
+
+        protected override void SetValues(ITakeoffEntity newEntity, TakeoffToolCmdContext context)
+        {
+            CreateTakeoffAreaObjectContext areaContext = context as CreateTakeoffAreaObjectContext;
+            // The check is on context, not areaContext; another TakeoffToolCmdContext subtype gets
+            // past it with areaContext null.
+            if (newEntity == null || context == null)
+            {
+                return;
+            }
+            IOverridableValue areaValue = ValueFactory.CreateAreaValue(areaContext.Area, areaContext.UnitOfMeasure);
+            newEntity.SetValue(TakeoffValueType.Quantity1, areaValue);
+
+            // Perimeter uses the same unit object as the area, passed to the linear value factory.
+            IOverridableValue linearValue = ValueFactory.CreateLinearValue(areaContext.Perimeter, areaContext.UnitOfMeasure);
+            newEntity.SetValue(TakeoffValueType.Quantity2, linearValue);
+        }
+
+        protected override TakeoffEntityType TakeoffEntityType
+        {
+            get
+            {
+                return TakeoffEntityType.TakeoffItemArea;
+            }
+        }
+    }
+}

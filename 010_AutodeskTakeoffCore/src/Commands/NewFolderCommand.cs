@@ -1,0 +1,22 @@
+using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Utilities.Controls.Utils;
+
+namespace Autodesk.Takeoff.Core.Commands
+{
+    class NewFolderCommand : ACommand
+    {
+        public NewFolderCommand( ITakeoffInstance takeoffInstance ) : base( takeoffInstance )
+        {
+            base.Enabled = false;
+        }
+
+        /// <summary>
+        /// Only usable while the documents palette is visible, which enables this command.
+        /// </summary>
+        public override void DoExecute()
+        {
+            base.TakeoffInstance.TakeoffForm.HContentBrowser.CreateNewFolder();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace Autodesk.Map.IM.Forms.Desktop
+{
+    [ToolboxItem(false)]
+    public class WorkspaceAdminPage : ApplicationOptionPage
+    {
+        #region "Public Members"
+        public WorkspaceAdminPage()
+        {
+            
+        }
+        #endregion
+
+        #region "Windows Form Designer generated code"
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            // 
+            // WorkspaceAdminPage
+            // 
+            Name = "WorkspaceAdminPage";
+            ResumeLayout(false);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using JetBrains.Annotations;
+
+namespace Autodesk.Map.IM.Forms.Events
+{
+    /// <summary>
+    /// Each instance registers itself with Server under its Guid in the constructor.
+    /// </summary>
+    public class InputBoxEvent : GuidBase
+    {
+        private InputBoxEventHandler ExecuteEvent;
+
+        public InputBoxEvent()
+        {
+            Server.AddEvent(Guid, this);
+        }
+
+        /// <summary>
+        /// The compare-exchange loop retries until no other thread changed the list in between, so
+        /// no subscription is lost.
+        /// </summary>
+        public event InputBoxEventHandler Execute
+        {
+            add
+            {
+                InputBoxEventHandler executeEventHandler1 = ExecuteEvent;
+                InputBoxEventHandler comparand;
+                do
+                {
+                    comparand = executeEventHandler1;
+                    InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Combine(comparand, value);
+                    executeEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                }
+                while ((object)executeEventHandler1 != (object)comparand);
+            }
+            remove
+            {
+                InputBoxEventHandler inputBoxEventHandler1 = ExecuteEvent;
+                InputBoxEventHandler comparand;
+                do
+                {
+                    comparand = inputBoxEventHandler1;
+                    InputBoxEventHandler value2 = (InputBoxEventHandler)Delegate.Remove(comparand, value);
+                    inputBoxEventHandler1 = Interlocked.CompareExchange(ref ExecuteEvent, value2, comparand);
+                }
+                while ((object)inputBoxEventHandler1 != (object)comparand);
+            }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public virtual void OnExecute(object sender, InputBoxEventArgs e)
+        {
+            // The local copy keeps a concurrent removal from nulling the delegate between the
+            // check and the call.
+            InputBoxEventHandler inputBoxEventHandler = ExecuteEvent;
+            if (inputBoxEventHandler == null)
+            {
+                return;
+            }
+            inputBoxEventHandler(RuntimeHelpers.GetObjectValue(sender), e);
+        }
+    }
+}

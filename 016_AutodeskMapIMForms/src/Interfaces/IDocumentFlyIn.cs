@@ -1,0 +1,14 @@
+using Autodesk.Map.IM.Forms.Properties;
+using Autodesk.Map.IM.Resources;
+
+namespace Autodesk.Map.IM.Forms.Interfaces;
+
+/// <summary>
+/// Category and PictureFile are methods, so implementers may compute them per call.
+/// </summary>
+public interface IDocumentFlyIn
+{
+    DocumentFlyInCategory Category();
+    string PictureFile();
+    string Name { get; set; }
+}

@@ -1,0 +1,11 @@
+namespace Autodesk.Map.IM.Forms.Interfaces
+{
+    /// <summary>
+    /// No access modifier, so this interface is internal to its assembly.
+    /// </summary>
+    interface IMasterBox
+    {
+        void ClearValue();
+        void ControlRefreshInternal();
+    }
+}

@@ -1,0 +1,14 @@
+namespace Autodesk.Map.IM.Forms.Ui.Interfaces
+{
+    /// <summary>
+    /// Interface Definition for basic UI Control element Comboy Box
+    /// in IM Forms Desktop
+    /// </summary>
+    internal interface IComboBox
+    {
+        /// <summary>
+        /// Gets or sets the Tooltip for this control
+        /// </summary>
+        string ToolTipText { get; set; }
+    }
+}

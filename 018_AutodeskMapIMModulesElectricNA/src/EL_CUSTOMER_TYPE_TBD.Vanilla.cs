@@ -1,0 +1,13 @@
+namespace Autodesk.Map.IM.Modules.ElectricNA
+{
+    internal static partial class DMConst
+    {
+        /// <summary>
+        /// Lookup table, referenced by ID_CUSTOMER_TYPE; only the table name is kept.
+        /// </summary>
+        internal static class EL_CUSTOMER_TYPE_TBD
+        {
+            internal const string _Name = "EL_CUSTOMER_TYPE_TBD";
+        }
+    }
+}

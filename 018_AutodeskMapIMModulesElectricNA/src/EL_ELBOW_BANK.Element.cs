@@ -1,0 +1,23 @@
+namespace Autodesk.Map.IM.Modules.ElectricNA
+{
+    internal static partial class DMConst
+    {
+        internal static partial class EL_ELBOW_BANK
+        {
+            /// <summary>
+            /// Feature and geometry part of EL_ELBOW_BANK; the attribute columns are in the other
+            /// part of the partial class.
+            /// </summary>
+            internal const string _Name = "EL_ELBOW_BANK";
+            internal const string _Pk = "FID";
+            internal const string _Geometry = "GEOM";
+            internal const string _Orientation = "ORIENTATION";
+            internal const string _Quality = "QUALITY";
+            internal const string _Z = "Z";
+            /// <summary>
+            /// Label definition id for elbow banks; it must stay unique.
+            /// </summary>
+            internal const long _LabelDefId = 814;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Autodesk.Map.IM.Modules.ElectricNA
+{
+    internal static partial class DMConst
+    {
+        /// <summary>
+        /// Feeder pillar model catalog, whose column names match the attribute columns of
+        /// EL_FEEDER_PILLAR.
+        /// </summary>
+        internal static class EL_FEEDER_PILLAR_MODEL
+        {
+            internal const string _Name = "EL_FEEDER_PILLAR_MODEL";
+            internal const string _Pk = "FID";
+            internal const string DIMENSION_1 = "DIMENSION_1";
+            internal const string DIMENSION_2 = "DIMENSION_2";
+            internal const string DIMENSION_3 = "DIMENSION_3";
+            internal const string FID_MANUFACTURER = "FID_MANUFACTURER";
+            internal const string ID_FEEDER_PIL_TYPE = "ID_FEEDER_PIL_TYPE";
+            internal const string ID_MATERIAL = "ID_MATERIAL";
+            internal const string MODEL_NAME = "MODEL_NAME";
+            internal const string VALUE = "VALUE";
+        }
+    }
+}

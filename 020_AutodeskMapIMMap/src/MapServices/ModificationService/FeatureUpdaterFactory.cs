@@ -1,0 +1,41 @@
+using JetBrains.Annotations;
+using System;
+
+namespace Autodesk.Map.IM.Map.MapServices.ModificationService
+{
+    using Autodesk.Map.IM.Forms;
+
+    using MapInterface = Autodesk.Map.IM.Map.MapInterface;
+
+    internal class FeatureUpdaterFactory
+    {
+        /// <summary>
+        /// Picks the updater for the edited geometry type; LineString and CurveString share one
+        /// updater.
+        /// </summary>
+        public static IFeatureUpdater GetFeatureUpdater(MapInterface.EditorAction.GeometryType geomType, Application application)
+        {
+            switch(geomType)
+            {
+                case MapInterface.EditorAction.GeometryType.LineString:
+                case MapInterface.EditorAction.GeometryType.CurveString:
+                    return new LineStringUpdater();
+                case MapInterface.EditorAction.GeometryType.MultiLineString:
+                    return new MultiLineStringUpdater(application);
+                case MapInterface.EditorAction.GeometryType.MultiPolygon:
+                    return new MultiPolygonUpdater();
+                case MapInterface.EditorAction.GeometryType.Point:
+                    return new PointUpdater();
+                // A Null geometry gets an updater that leaves the feature untouched, so only
+                // related point data is changed.
+                case MapInterface.EditorAction.GeometryType.Null:
+                    //needed to update point orientation only
+                    return new NullUpdater();
+                default:
+                    // Any other geometry type fails immediately instead of silently skipping the
+                    // update.
+                    throw new NotImplementedException("No feature updater available for " + geomType.ToString());
+            }
+        }
+    }
+}

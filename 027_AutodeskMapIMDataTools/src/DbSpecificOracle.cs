@@ -1,0 +1,53 @@
+using System;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.Provider;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace Autodesk.Map.IM.Data.Tools;
+
+internal class DbSpecificOracle : DbSpecific
+{
+	public DbSpecificOracle(Connection connection)
+		: base(connection)
+	{
+	}
+
+	/// <summary>
+	/// Quotes are doubled. CR and LF close the literal, are concatenated through chr() and then
+	/// reopen it, so "a\nb" becomes a'||chr(10)||'b.
+	/// </summary>
+	public override string ToSQLValue(string value)
+	{
+		string text = "";
+		checked
+		{
+			int num = Strings.Len(value);
+			for (int i = 1; i <= num; i++)
+			{
+				string text2 = Strings.Mid(value, i, 1);
+				switch (text2)
+				{
+				case "'":
+					text += "''";
+					continue;
+				case "\r":
+					text += "'||chr(13)||'";
+					continue;
+				case "\n":
+					text += "'||chr(10)||'";
+					continue;
+				}
+				text += text2;
+			}
+			return text;
+		}
+	}
+
+	public override bool ContainsLimitStatement(string sql)
+	{
+		// A leading space lets a ROWNUM at the very start match too.
+		sql = " " + sql.ToUpper();
+		return sql.ToUpper().Contains(" ROWNUM");
+	}
+}

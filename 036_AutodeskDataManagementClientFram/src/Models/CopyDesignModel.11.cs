@@ -1,0 +1,6 @@
+namespace Autodesk.DataManagement.Client.Framework.Vault.Models
+{
+    public sealed partial class CopyDesignModel
+    {
+    }
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Windows.Forms;
+using Autodesk.Gis.Map.ImportExport;
+using Autodesk.Gis.Map.LayerTable;
+using Autodesk.Gis.Map.Styling.Models;
+using Autodesk.Spatial.Studio.Framework.Command.UICommands;
+using Autodesk.Gis.UI.StyleEditor;
+
+namespace Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs
+{
+    /// <summary>
+    /// Every member has an explicit value, so stored or serialized numbers keep their meaning no
+    /// matter how the members are ordered. Never renumber an existing member. Add new ones after
+    /// ShapeFill71 with the next value, 137.
+    /// </summary>
+    [Serializable]
+    internal enum FillStyle
+    {
+        /// <summary>
+        /// None is 0, so an uninitialized FillStyle field reads as None.
+        /// </summary>
+        None = 0,
+        Solid = 1,
+        Horizontal = 2,
+        Vertical = 3,
+        Diagonal45 = 4,
+        Diagonal135 = 5,
+        Cross = 6,
+        DiagonalCross = 7,
+        /// <summary>
+        /// From here on the names follow pattern names as they stand. The values stay contiguous
+        /// with no gaps, so every integer from 0 to 136 maps to a member.
+        /// </summary>
+        ANGLE = 8,
+        BOX = 9,
+        BRASS = 10,
+        BRICK = 11,
+        BRSTONE = 12,
+        CLAY = 13,
+        CORK = 14,
+        CROSS_2 = 15,
+        DASH = 16,
+        DOLMIT = 17,
+        DOTS = 18,
+        EARTH = 19,
+        ESCHER = 20,
+        FLEX = 21,
+        GRASS = 22,
+        GRATE = 23,
+        HEX = 24,
+        HONEY = 25,
+        HOUND = 26,
+        INSUL = 27,
+        MUDST = 28,
+        NET3 = 29,
+        PLAST = 30,
+        PLASTI = 31,
+        SACNCR = 32,
+        SQUARE = 33,
+        STARS = 34,
+        STEEL = 35,
+        SWAMP = 36,
+        TRANS = 37,
+        TRIANG = 38,
+        ZIGZAG = 39,
+        AR_B816 = 40,
+        AR_B816C = 41,
+        AR_B88 = 42,
+        AR_BRELM = 43,
+        AR_BRSTD = 44,
+        AR_CONC = 45,
+        AR_HBONE = 46,
+        AR_PARQ1 = 47,
+        AR_RROOF = 48,
+        AR_RROOF_90 = 49,
+        AR_RSHKE = 50,
+        AR_RSHKE_90 = 51,
+        AR_RSHKE_180 = 52,
+        AR_RSHKE_270 = 53,
+        AR_SAND = 54,
+        ANSI31 = 55,
+        ANSI32 = 56,
+        ANSI33 = 57,
+        ANSI34 = 58,
+        ANSI35 = 59,
+        ANSI36 = 60,
+        ANSI37 = 61,
+        ANSI38 = 62,
+        ISO02W100 = 63,
+        ISO03W100 = 64,
+        ISO04W100 = 65,
+        ISO05W100 = 66,
+        ISO06W100 = 67,
+        ISO07W100 = 68,
+        ISO08W100 = 69,
+        ISO09W100 = 70,
+        ISO10W100 = 71,
+        ISO11W100 = 72,
+        ISO12W100 = 73,
+        ISO13W100 = 74,
+        ISO14W100 = 75,
+        ISO15W100 = 76,
+        /// <summary>
+        /// The number in a ShapeFill name is not its value: ShapeFill12 is 77, so the value is the
+        /// suffix plus 65 (ShapeFill71 is 71 + 65 = 136).
+        /// </summary>
+        ShapeFill12 = 77,
+        ShapeFill13 = 78,
+        ShapeFill14 = 79,
+        ShapeFill15 = 80,
+        ShapeFill16 = 81,
+        ShapeFill17 = 82,
+        ShapeFill18 = 83,
+        ShapeFill19 = 84,
+        ShapeFill20 = 85,
+        ShapeFill21 = 86,
+        ShapeFill22 = 87,
+        ShapeFill23 = 88,
+        ShapeFill24 = 89,
+        ShapeFill25 = 90,
+        ShapeFill26 = 91,
+        ShapeFill27 = 92,
+        ShapeFill28 = 93,
+        ShapeFill29 = 94,
+        ShapeFill30 = 95,
+        ShapeFill31 = 96,
+        ShapeFill32 = 97,
+        ShapeFill33 = 98,
+        ShapeFill34 = 99,
+        ShapeFill35 = 100,
+        ShapeFill36 = 101,
+        ShapeFill37 = 102,
+        ShapeFill38 = 103,
+        ShapeFill39 = 104,
+        ShapeFill40 = 105,
+        ShapeFill41 = 106,
+        ShapeFill42 = 107,
+        ShapeFill43 = 108,
+        ShapeFill44 = 109,
+        ShapeFill45 = 110,
+        ShapeFill46 = 111,
+        ShapeFill47 = 112,
+        ShapeFill48 = 113,
+        ShapeFill49 = 114,
+        ShapeFill50 = 115,
+        ShapeFill51 = 116,
+        ShapeFill52 = 117,
+        ShapeFill53 = 118,
+        ShapeFill54 = 119,
+        ShapeFill55 = 120,
+        ShapeFill56 = 121,
+        ShapeFill57 = 122,
+        ShapeFill58 = 123,
+        ShapeFill59 = 124,
+        ShapeFill60 = 125,
+        ShapeFill61 = 126,
+        ShapeFill62 = 127,
+        ShapeFill63 = 128,
+        ShapeFill64 = 129,
+        ShapeFill65 = 130,
+        ShapeFill66 = 131,
+        ShapeFill67 = 132,
+        ShapeFill68 = 133,
+        ShapeFill69 = 134,
+        ShapeFill70 = 135,
+        ShapeFill71 = 136
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Opaque 20-byte native block; the size must match the native side.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)]
+[NativeCppClass]
+internal struct OpaqueRecord20B
+{
+	int m_data;
+}

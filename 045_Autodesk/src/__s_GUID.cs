@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Opaque 16-byte native block; only its size is declared.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+[NativeCppClass]
+[UnsafeValueType]
+internal struct __s_GUID
+{
+	int m_data;
+}

@@ -1,0 +1,30 @@
+using JetBrains.Annotations;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Plot.Data;
+
+
+namespace Autodesk.Map.IM.Plot.Components
+{
+    /// <summary>
+    /// Plot decoration dialog plugin.
+    /// </summary>
+    public class PltDecorationDialogPlugin : PltFeatureClassDialogPlugin
+    {
+        /// <summary>
+        /// Resolves the plot base to which to use to determine the scale for evaluating reference scale dependent symbology.
+        /// </summary>
+        /// <param name="currentFeature">
+        /// The currently loaded feature.
+        /// </param>
+        /// <returns>
+        /// The plot base.
+        /// </returns>
+        protected override IPlotBase ResolvePlotBase([NotNull] Feature currentFeature)
+        {
+            // The owning plot or template is looked up through this record's FID_PARENT_PLOT
+            // field, and its scale drives this element's reference-scale dependent symbols.
+            return GetParentPlotBase(currentFeature, "FID_PARENT_PLOT");
+        }
+
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+
+namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
+{
+	internal class CustomToolStripSystemRenderer : ToolStripSystemRenderer
+	{
+		public CustomToolStripSystemRenderer()
+		{
+		}
+
+		/// <summary>
+		/// Left empty so tool strips using this renderer draw without a border.
+		/// </summary>
+		protected override void OnRenderToolStripBorder(ToolStripRenderEventArgs e)
+		{
+		}
+	}
+}

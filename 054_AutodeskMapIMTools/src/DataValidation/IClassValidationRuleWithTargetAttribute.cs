@@ -1,0 +1,16 @@
+using System;
+
+namespace Autodesk.Map.IM.Tools.DataValidation
+{
+	/// <summary>
+	/// A class <see cref="IClassValidationRuleAttribute"/> that want to know what target it is applied to.
+	/// </summary>
+	public interface IClassValidationRuleWithTargetAttribute : IClassValidationRuleAttribute
+	{
+		/// <summary>
+		/// Gets the target instance.
+		/// </summary>
+		/// <value>The target instance.</value>
+		WeakReference TargetInstance { get; set; }
+	}
+}

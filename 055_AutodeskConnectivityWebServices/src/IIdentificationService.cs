@@ -1,0 +1,10 @@
+namespace Autodesk.Connectivity.WebServices
+{
+    /// <summary>
+    /// Exposes the identities of the server.
+    /// </summary>
+    public interface IIdentificationService
+    {
+        ServerIdentities GetServerIdentities( );
+    }
+}

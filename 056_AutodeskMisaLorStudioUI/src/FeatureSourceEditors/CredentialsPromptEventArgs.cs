@@ -1,0 +1,3 @@
+namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
+{
+}

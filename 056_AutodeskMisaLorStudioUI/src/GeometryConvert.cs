@@ -1,0 +1,6 @@
+using OSGeo.FDO.Geometry;
+using OSGeo.FDO.Expression;
+
+namespace Autodesk.MisaLor.Studio.UI
+{
+}

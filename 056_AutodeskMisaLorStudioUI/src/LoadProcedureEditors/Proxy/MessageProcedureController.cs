@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+using Autodesk.MisaLor.Studio.Load.Serializer;
+
+namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy
+{
+}

@@ -1,0 +1,5 @@
+using Autodesk.MisaLor.Studio.Load.Serializer;
+
+namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy
+{
+}

@@ -1,0 +1,9 @@
+namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml
+{
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public class ZoomControlType : WebLayoutControlType {}
+}

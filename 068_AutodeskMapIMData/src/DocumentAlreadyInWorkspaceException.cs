@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.Serialization;
+using Autodesk.Map.IM.Exception;
+using JetBrains.Annotations;
+using Autodesk.Map.IM.Data.Properties;
+
+namespace Autodesk.Map.IM.Data
+{
+    /// <summary>
+    /// Thrown if a document is already in the workspace.
+    /// </summary>
+    [Serializable]
+    [PublicAPI]
+    public class DocumentAlreadyInWorkspaceException : IndustryModelException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DocumentAlreadyInWorkspaceException"/> class.
+        /// </summary>
+        /// <param name="documentName">The name of the document.</param>
+        /// <param name="workspaceName">The name of the workspace.</param>
+        public DocumentAlreadyInWorkspaceException(string documentName, string workspaceName) 
+            : base(String.Format(Resources.ExceptionTextDocumentAlreadyInWorkspace, documentName, workspaceName))
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DocumentAlreadyInWorkspaceException"/> class with serialized data.
+        /// </summary>
+        /// <param name="info">A <see cref="SerializationInfo"/> object that stores the serialized object data about the
+        /// thrown exception.</param>
+        /// <param name="context">A <see cref="StreamingContext"/> object that stores the contextual information about
+        /// the source or destination of the thrown exception.</param>
+        /// <exception cref="ArgumentNullException">
+        /// Thrown if the <paramref name="info"/> parameter is <c>null</c>.
+        /// </exception>
+        [PublicAPI]
+        protected DocumentAlreadyInWorkspaceException([NotNull] SerializationInfo info, StreamingContext context)
+                : base(info, context)
+            {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Autodesk.Map.IM.Data.Jobs3;
+
+/// <summary>
+/// Type of a job perimeter.
+/// </summary>
+public enum PerimeterType : long
+{
+    /// <summary>
+    /// Default perimeter.
+    /// </summary>
+    Default = 1L,
+
+    /// <summary>
+    /// Buffered perimeter.
+    /// </summary>
+    Buffered = 2L
+}

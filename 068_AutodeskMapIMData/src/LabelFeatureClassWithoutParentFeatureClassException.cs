@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.Serialization;
+using Autodesk.Map.IM.Exception;
+using JetBrains.Annotations;
+using Autodesk.Map.IM.Data.Properties;
+
+namespace Autodesk.Map.IM.Data
+{
+    /// <summary>
+    /// Thrown if an attempt is made to define a label feature class without a parent feature class.
+    /// </summary>
+    [Serializable]
+    [PublicAPI]
+    public class LabelFeatureClassWithoutParentFeatureClassException : IndustryModelException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LabelFeatureClassWithoutParentFeatureClassException"/> class.
+        /// </summary>
+        public LabelFeatureClassWithoutParentFeatureClassException()
+            : base(Resources.ExceptionTextLabelFeatureClassWithoutParentFeatureClass)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LabelFeatureClassWithoutParentFeatureClassException"/> class
+        /// with serialized data.
+        /// </summary>
+        /// <param name="info">A <see cref="SerializationInfo"/> object that stores the serialized object data about the
+        /// thrown exception.</param>
+        /// <param name="context">A <see cref="StreamingContext"/> object that stores the contextual information about
+        /// the source or destination of the thrown exception.</param>
+        /// <exception cref="ArgumentNullException">
+        /// Thrown if the <paramref name="info"/> parameter is <c>null</c>.
+        /// </exception>
+        [PublicAPI]
+        protected LabelFeatureClassWithoutParentFeatureClassException([NotNull] SerializationInfo info, StreamingContext context)
+                : base(info, context)
+            {
+        }
+    }
+}

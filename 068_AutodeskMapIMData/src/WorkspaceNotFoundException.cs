@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.Serialization;
+using Autodesk.Map.IM.Exception;
+using JetBrains.Annotations;
+using Autodesk.Map.IM.Data.Properties;
+
+namespace Autodesk.Map.IM.Data
+{
+    /// <summary>
+    /// Thrown if a workspace name is not found.
+    /// </summary>
+    [Serializable]
+    [PublicAPI]
+    public class WorkspaceNotFoundException : IndustryModelException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="WorkspaceNotFoundException"/> class.
+        /// </summary>
+        /// <param name="workspaceName">The name of the workspace that was not found.</param>
+        public WorkspaceNotFoundException(string workspaceName) 
+            : base(String.Format(Resources.ExceptionTextWorkspaceNotFound, workspaceName))
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="WorkspaceNotFoundException"/> class with serialized data.
+        /// </summary>
+        /// <param name="info">A <see cref="SerializationInfo"/> object that stores the serialized object data about the
+        /// thrown exception.</param>
+        /// <param name="context">A <see cref="StreamingContext"/> object that stores the contextual information about
+        /// the source or destination of the thrown exception.</param>
+        /// <exception cref="ArgumentNullException">
+        /// Thrown if the <paramref name="info"/> parameter is <c>null</c>.
+        /// </exception>
+        [PublicAPI]
+        protected WorkspaceNotFoundException([NotNull] SerializationInfo info, StreamingContext context)
+                : base(info, context)
+            {
+        }
+    }
+}

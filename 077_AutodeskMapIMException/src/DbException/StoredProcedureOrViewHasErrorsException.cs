@@ -1,0 +1,35 @@
+using JetBrains.Annotations;
+using System;
+using System.Runtime.Serialization;
+
+namespace Autodesk.Map.IM.Exception.DbException
+{
+    /// <summary>
+    /// Defines the error that a SQL Server view or stored procedure could not be created due to errors. 
+    /// </summary>
+    [Serializable]
+    public class StoredProcedureOrViewHasErrorsException : DatabaseException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StoredProcedureOrViewHasErrorsException"/> class with a specified error message and inner exception.
+        /// </summary>
+        /// <param name="message">The error description.</param>
+        /// <param name="innerException">The exception that is the cause of the current exception. If the <i>innerException</i> parameter is not a null reference, the current exception is raised in a catch block that handles the inner exception.</param>
+        public StoredProcedureOrViewHasErrorsException([CanBeNull] string message, [CanBeNull] System.Exception innerException) : this(message, innerException, string.Empty) { }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StoredProcedureOrViewHasErrorsException"/> class with a specified error message and inner exception.
+        /// </summary>
+        /// <param name="message">The error description.</param>
+        /// <param name="innerException">The exception that is the cause of the current exception. If the <i>innerException</i> parameter is not a null reference, the current exception is raised in a catch block that handles the inner exception.</param>
+        /// <param name="commandText">SQL Statement causing the exception.</param>
+        public StoredProcedureOrViewHasErrorsException([NotNull] string message, [CanBeNull] System.Exception innerException, string commandText) : base(message, innerException, commandText) { }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StoredProcedureOrViewHasErrorsException"/> class with serialized data.
+        /// </summary>
+        /// <param name="info"></param>
+        /// <param name="context"></param>
+        protected StoredProcedureOrViewHasErrorsException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Autodesk.Map.IM.Exception
+{
+  /// <summary>
+  /// A bit set whose flags combine, for example AbortAction | CloseWorkspace = 3. None = 0 means no
+  /// action is suggested.
+  /// </summary>
+  [Flags]
+  public enum Response : long
+  {
+    None           = 0,
+    AbortAction    = (1 << 0),
+    CloseWorkspace = (1 << 1),
+    LogoutUser     = (1 << 2)
+  }
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Autodesk.iLogic.Common.Utility;
+using DevExpress.XtraLayout;
+
+namespace Autodesk.iLogic.UiBuilder
+{
+    /// <summary>
+    /// Window size, position and splitter positions serialized as XML; the Form, the layout and the
+    /// storage are runtime-only.
+    /// </summary>
+    public class FormStatePersist
+    {
+        [XmlIgnore]
+        private Form Form;
+
+        [XmlIgnore]
+        private LayoutControl layoutControl;
+
+        [XmlIgnore]
+        private UiStorage storage;
+
+        // these need to be public instance variables to be serialized
+        public Size Size { get; set; }
+        public Point Location { get; set; }
+        public List<SplitterLocation> SplitterLocations { get; set; }
+
+        public FormStatePersist()
+        {
+        }
+
+        internal FormStatePersist(Form form, LayoutControl layoutControl, UiStorage storage)
+        { 
+            Form = form;
+            this.layoutControl = layoutControl;
+            this.storage = storage;
+            SplitterLocations = new List<SplitterLocation>();
+            GetStateFromForm();
+        }
+
+        internal bool Changed( FormStatePersist original )
+        {
+            // A maximized or minimized form never counts as changed, since its bounds are not the
+            // normal ones.
+            if (Form.WindowState != FormWindowState.Normal)
+                return false;
+
+            return (Size != original.Size || Location != original.Location || SplitterLocationsChanged(original));
+        }
+
+        /// <summary>
+        /// Compares position by position, so the same splitters in another order count as changed.
+        /// </summary>
+        private bool SplitterLocationsChanged( FormStatePersist original )
+        {
+            if (SplitterLocations.Count != original.SplitterLocations.Count)
+                return true;
+
+            List<SplitterLocation>.Enumerator originalEnumerator = original.SplitterLocations.GetEnumerator();
+            foreach (SplitterLocation thisLocation in SplitterLocations)
+            {
+                originalEnumerator.MoveNext();
+                if (!thisLocation.EqualTo(originalEnumerator.Current))
+                    return true;
+            }
+            return false;
+        }
+
+        public bool IsValid
+        {
+            get 
+            {
+                // Invalid only when the size is unusable and the location is also (0,0), as in a
+                // freshly constructed instance.
+                if (!SizeIsValid && Location.X == 0 && Location.Y == 0)
+                    return false;
+
+                return true;
+            }
+        }
+
+        public bool SizeIsValid
+        {
+            get 
+            {
+                if (Size.Width <= 0 || Size.Height <= 0)
+                    return false;
+
+                return true;
+            }
+        }
+
+        public void InvalidateSize()
+        {
+            Size = new Size(0, 0);
+        }
+
+        internal void Save( FormSpecification formSpec )
+        {
+            // Reads the live form state first, so what is stored is current.
+            GetStateFromForm();
+            storage.SaveFormState(formSpec, this);
+        }
+
+        public void SaveToFile( string fileName )
+        {
+            try
+            {
+                XmlSerializer serializer = new XmlSerializer(this.GetType(), typesForXml);
+                using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName))
+                {
+                    serializer.Serialize(sw, this);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // serialize throws InvalidOperataionException if now write permission on file
+            }
+            catch (UnauthorizedAccessException)
+            {
+                // nor when the directory cannot be written to
+            }
+        }
+
+        public byte[] SaveToByteArray()
+        {
+            try
+            {
+                XmlSerializer serializer = new XmlSerializer(this.GetType(), typesForXml);
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+                {
+                    serializer.Serialize(ms, this);
+                    return ms.ToArray();
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // A serialization failure gives an empty array, not an exception.
+                return new byte[] { };
+            }
+        }
+
+        public void RestoreToForm( Form form, LayoutControl currentLayoutControl, bool setLocation )
+        {
+            Form = form;
+            layoutControl = currentLayoutControl;
+            // Size and location are applied separately; location only when asked and the state is
+            // valid, then the form is kept on screen.
+            if (SizeIsValid)
+            {
+                Form.Size = Size;
+            }
+            if (IsValid)
+            {
+                if (setLocation)
+                {
+                    Form.Location = Location;
+                    FormUtilities.EnsureFormVisible(Form);
+                }
+            }
+            RestoreSplitterLocationsToForm();
+            // Reads back the values actually in effect after the restore, to serve as the baseline
+            // for Changed.
+            GetStateFromForm();
+        }
+
+        /// <summary>
+        /// Unlike RestoreFromByteArray, errors here reach the caller.
+        /// </summary>
+        public static FormStatePersist RestoreFromFile( string fileName )
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(FormStatePersist), typesForXml);
+            using (System.IO.StreamReader sr = new System.IO.StreamReader(fileName))
+            {
+                return (FormStatePersist)serializer.Deserialize(sr);
+            }
+        }
+
+        public static FormStatePersist RestoreFromByteArray( byte[] bytes )
+        {
+            try
+            {
+                // this can throw "Errors were encountered during reflection and should be examined in event log"
+                // on some XML problem
+                // and this happens (and is fatal) even if we have the all the handl_XXX events implemented
+                XmlSerializer serializer = new XmlSerializer(typeof(FormStatePersist), typesForXml);
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes))
+                {
+                    return (FormStatePersist)serializer.Deserialize(ms);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // A bad byte array gives an empty state with zero size, so IsValid is false and
+                // nothing is applied.
+                return new FormStatePersist();
+            }
+        }
+
+        private void GetStateFromForm()
+        {
+            // Only normal-state bounds are recorded, so a maximized window does not overwrite the
+            // saved size.
+            if (Form.WindowState == FormWindowState.Normal)
+            {
+                Size = Form.Size;
+                Location = Form.Location;
+                GetSplitterLocationsFromForm();
+            }
+            // don't set Size or Location
+        }
+
+        private void GetSplitterLocationsFromForm()
+        {
+            if (layoutControl == null)
+                return;
+
+            SplitterLocations.Clear();
+            foreach (BaseLayoutItem item in layoutControl.Items)
+            {
+                SplitterItem splitter = item as SplitterItem;
+                if (splitter != null)
+                {
+                    SplitterLocations.Add( new SplitterLocation { Name = splitter.Name, Location = splitter.Location });
+                }
+            }
+        }
+
+        private void RestoreSplitterLocationsToForm()
+        {
+            if (layoutControl == null)
+                return;
+
+            if (SplitterLocations == null || SplitterLocations.Count == 0)
+                return;
+
+            // Matched by splitter name; for duplicate names the last stored location wins, and
+            // splitters with no entry are left alone.
+            Dictionary<string, Point> restoreLocation = new Dictionary<string,Point>();
+            foreach (SplitterLocation location in SplitterLocations)
+            {
+                restoreLocation[location.Name] = location.Location;
+            }
+
+            foreach (BaseLayoutItem item in layoutControl.Items)
+            {
+                SplitterItem splitter = item as SplitterItem;
+                if (splitter != null)
+                {
+                    Point value;
+                    if (restoreLocation.TryGetValue(splitter.Name, out value))
+                    {
+                        splitter.Location = value;
+                    }
+                }
+            }
+        }
+
+        private static Type[] typesForXml = new Type[] { typeof(SplitterLocation) };
+    }
+
+    public class SplitterLocation
+    {
+        public string Name { get; set; }
+        public Point Location { get; set; }
+
+        public bool EqualTo( SplitterLocation other )
+        {
+            return (Name == other.Name && Location == other.Location);
+        }
+    }
+}

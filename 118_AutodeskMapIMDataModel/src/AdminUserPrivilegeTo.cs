@@ -1,0 +1,20 @@
+using JetBrains.Annotations;
+
+namespace Autodesk.Map.IM.DataModel
+{
+    /// <summary>
+    /// Represents user `ADMIN` Privileges.
+    /// </summary>
+    public enum AdminUserPrivilegeTo
+    {
+        /// <summary>
+        /// Represents Privilege to create a user
+        /// </summary>
+        CreateSystemUser,
+
+        /// <summary>
+        /// Represents Privilege to drop a user
+        /// </summary>
+        DropUser
+    }
+}

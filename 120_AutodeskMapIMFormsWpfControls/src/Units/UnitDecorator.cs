@@ -1,0 +1,101 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.UnitSupport;
+
+namespace Autodesk.Map.IM.Forms.WpfControls.Units
+{
+  /// <summary>
+  /// Shows the symbol of the document's measuring unit for a unit type. Setting UnitType looks up
+  /// DocumentUnit through Connection, and that change in turn sets DisplayUnitCaption.
+  /// </summary>
+  public class UnitDecorator : ContentControl
+  {
+    public static readonly DependencyProperty ConnectionProperty;
+    public static readonly DependencyProperty UnitTypeProperty;
+    public static readonly DependencyProperty DocumentUnitProperty;
+    public static readonly DependencyProperty DisplayUnitCaptionProperty;
+
+    static UnitDecorator()
+    {
+      ConnectionProperty = DependencyProperty.Register
+        ("Connection", typeof(TBConnection), typeof(UnitDecorator), new UIPropertyMetadata(null));
+      UnitTypeProperty = DependencyProperty.Register
+        ("UnitType", typeof(MeasuringUnitType), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnitType.Default, OnUnitTypeChanged));
+      DocumentUnitProperty = DependencyProperty.Register
+        ("DocumentUnit", typeof(MeasuringUnit), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnit.Default, OnDocumentUnitChanged));
+      DisplayUnitCaptionProperty = DependencyProperty.Register
+        ("DisplayUnitCaption", typeof(string), typeof(UnitDecorator), new UIPropertyMetadata(UnitDefinitions.UnitDef(MeasuringUnit.Default).DefaultCaption));
+
+      // Makes the control use the default style keyed by its own type rather than
+      // ContentControl's.
+      FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata
+        (typeof(UnitDecorator), new FrameworkPropertyMetadata(typeof(UnitDecorator)));
+    }
+
+    public UnitDecorator()
+    {
+    }
+
+    public UnitDecorator(TBConnection connection)
+    {
+      // A null, closed or disposed connection is rejected, and all three cases throw the same
+      // ArgumentNullException.
+      if (connection == null || connection.IsOpen == false || connection.IsDisposed == true)
+      {
+        throw new ArgumentNullException();
+      }
+      Connection = connection;
+    }
+
+    public TBConnection Connection
+    {
+      get { return (TBConnection)GetValue(ConnectionProperty); }
+      set { SetValue(ConnectionProperty, value); }
+    }
+
+    public MeasuringUnitType UnitType
+    {
+      get { return (MeasuringUnitType)GetValue(UnitTypeProperty); }
+      set { SetValue(UnitTypeProperty, value); }
+    }
+
+    private static void OnUnitTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs args)
+    {
+      UnitDecorator ud = d as UnitDecorator;
+      if (null == ud)
+      {
+        return;
+      }
+
+      // Connection must be set before UnitType changes, because the unit is resolved through it
+      // here.
+      ud.DocumentUnit = ud.Connection.GetUnit((MeasuringUnitType)args.NewValue);
+    }
+
+    public MeasuringUnit DocumentUnit
+    {
+      get { return (MeasuringUnit)GetValue(DocumentUnitProperty); }
+      set { SetValue(DocumentUnitProperty, value); }
+    }
+
+    private static void OnDocumentUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs args)
+    {
+      UnitDecorator ud = (d as UnitDecorator);
+      if (null == ud)
+      {
+        return;
+      }
+
+      // The caption shown is the unit's short symbol.
+      ud.DisplayUnitCaption = UnitDefinitions.UnitDef((MeasuringUnit)args.NewValue).DefaultSymbol;
+    }
+
+    public string DisplayUnitCaption
+    {
+      get { return (string)GetValue(DisplayUnitCaptionProperty); }
+      set { SetValue(DisplayUnitCaptionProperty, value); }
+    }
+  }
+}

@@ -1,0 +1,3 @@
+namespace Autodesk.Map.Metadata.Common.Collections
+{
+}

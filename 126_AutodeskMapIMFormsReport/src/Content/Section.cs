@@ -1,0 +1,1851 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Text;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Autodesk.Map.IM.Data.Tools;
+using Autodesk.Map.IM.Forms.Report.My.Resources;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using log4net;
+
+namespace Autodesk.Map.IM.Forms.Report.Content
+{
+    /// <summary>
+    /// Builds the runtime content of one report section: reads records, resolves {…} placeholders
+    /// per record, drops suppressed zones and controls, then lays the zones out onto pages. The
+    /// Records collection is filled by ReadContent and consumed by CreatePages, so ReadContent must
+    /// run first.
+    /// </summary>
+    class Section
+    {
+        public delegate void SuppressDuplicatesReportItemCreatedEventHandler(Element reportItem);
+
+        private static SuppressDuplicatesReportItemCreatedEventHandler SuppressDuplicatesReportItemCreatedEvent;
+        /// <summary>
+        /// Add and remove use a compare-and-swap loop, so concurrent subscriptions are not lost.
+        /// The event is static, so every handler receives events from every section.
+        /// </summary>
+        public static event SuppressDuplicatesReportItemCreatedEventHandler SuppressDuplicatesReportItemCreated
+        {
+            add
+            {
+                SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent;
+                SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent2 = SuppressDuplicatesReportItemCreatedEvent;
+                do
+                {
+                    suppressDuplicatesReportItemCreatedEvent = suppressDuplicatesReportItemCreatedEvent2;
+                    SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent3 = (SuppressDuplicatesReportItemCreatedEventHandler)Delegate.Combine(suppressDuplicatesReportItemCreatedEvent, value);
+                    suppressDuplicatesReportItemCreatedEvent2 = System.Threading.Interlocked.CompareExchange(ref SuppressDuplicatesReportItemCreatedEvent, suppressDuplicatesReportItemCreatedEvent3, suppressDuplicatesReportItemCreatedEvent);
+                }
+                while (suppressDuplicatesReportItemCreatedEvent2 != suppressDuplicatesReportItemCreatedEvent);
+            }
+            remove
+            {
+                SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent;
+                SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent2 = SuppressDuplicatesReportItemCreatedEvent;
+                do
+                {
+                    suppressDuplicatesReportItemCreatedEvent = suppressDuplicatesReportItemCreatedEvent2;
+                    SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent3 = (SuppressDuplicatesReportItemCreatedEventHandler)Delegate.Remove(suppressDuplicatesReportItemCreatedEvent, value);
+                    suppressDuplicatesReportItemCreatedEvent2 = System.Threading.Interlocked.CompareExchange(ref SuppressDuplicatesReportItemCreatedEvent, suppressDuplicatesReportItemCreatedEvent3, suppressDuplicatesReportItemCreatedEvent);
+                }
+                while (suppressDuplicatesReportItemCreatedEvent2 != suppressDuplicatesReportItemCreatedEvent);
+            }
+        }
+
+        private Group mParentGroup;
+
+        private Records mRecords;
+
+        private Autodesk.Map.IM.Forms.Report.Definition.Section mDefinition;
+
+        private Hashtable mSqlBuffer;
+
+        public Autodesk.Map.IM.Forms.Report.Definition.Section Definition
+        {
+            get
+            {
+                Autodesk.Map.IM.Forms.Report.Definition.Section result = mDefinition;
+                return result;
+            }
+        }
+
+        public Group ParentGroup
+        {
+            get
+            {
+                Group result = mParentGroup;
+                return result;
+            }
+        }
+
+        public Records Records
+        {
+            get
+            {
+                Records result = mRecords;
+                return result;
+            }
+        }
+
+        public Section(Group parentGroup, Autodesk.Map.IM.Forms.Report.Definition.Section definition)
+        {
+            mRecords = new Records(this);
+            mSqlBuffer = new Hashtable();
+            mParentGroup = parentGroup;
+            mDefinition = definition;
+        }
+
+        /// <summary>
+        /// Fills Records. A Body section with SQL gets one Record per row read. Other sections, and
+        /// a Body section without SQL, get a single Record evaluated against a reader two groups
+        /// up. BeforeQuery and AfterQuery run around this only for their side effects, since their
+        /// results are discarded.
+        /// </summary>
+        public void ReadContent()
+        {
+            bool parameterExpression = default(bool);
+            bool parameterExpression2 = default(bool);
+            // The SQL cache must not outlive one read, because parameter values may change between
+            // runs.
+            mSqlBuffer.Clear();
+            Definition.Zones.Reset();
+            Definition.Zones.RefreshControlsMaxHeight();
+            string beforeQuery = Definition.Group.BeforeQuery;
+            string outD = "";
+            bool flag = false;
+            bool rc = false;
+            InsertParameters(null, beforeQuery, outD, flag, ref rc);
+            // A StrCmp greater than 0 against "" means the SQL text is not empty.
+            if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body && StringType.StrCmp(Definition.Group.Sql, "", false) > 0)
+            {
+                Autodesk.Map.IM.Forms.Report.Definition.DataSource sqlSource = Definition.Group.SqlSource;
+                Autodesk.Map.IM.Data.Tools.IRecordReader recordReader;
+                switch (sqlSource)
+                {
+                    case Autodesk.Map.IM.Forms.Report.Definition.DataSource.Database:
+                        recordReader = new RecordReader(Definition.Report.ReportEngine.DataConnection);
+                        break;
+                    case Autodesk.Map.IM.Forms.Report.Definition.DataSource.PlugIn:
+                        {
+                            DataTable plugInTable = GetPlugInTable();
+                            if (plugInTable == null)
+                            {
+                                Definition.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.PlugInNotFound + "\r\nSql:" + Definition.Group.Sql);
+                                return;
+                            }
+                            recordReader = new Autodesk.Map.IM.Data.Tools.DataTableReader(plugInTable);
+                            break;
+                        }
+                    case Autodesk.Map.IM.Forms.Report.Definition.DataSource.Memory:
+                        {
+                            DataTable dataTable = null;
+                            string text = "";
+                            string sql = "";
+                            text = Definition.Group.Sql;
+                            // For an in-memory source the table name is taken from the SQL text.
+                            // For example, "SELECT * FROM pipes WHERE x ORDER BY y" gives "PIPES",
+                            // which is the key into DataSources. The split markers are
+                            // case-sensitive and need surrounding spaces.
+                            ToolsEx.StrSplit(ref text, ref sql, " FROM ");
+                            ToolsEx.StrSplit(ref sql, ref text, " WHERE ");
+                            ToolsEx.StrSplit(ref sql, ref text, " ORDER BY ");
+                            sql = sql.Trim().ToUpper();
+                            dataTable = (DataTable)Definition.Report.ReportEngine.DataSources[sql];
+                            if (dataTable == null)
+                            {
+                                Definition.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.MemoryTableNotFound + "\r\nSql:" + Definition.Group.Sql);
+                                return;
+                            }
+                            recordReader = new Autodesk.Map.IM.Data.Tools.DataTableReader(dataTable);
+                            break;
+                        }
+                    default:
+                        recordReader = null;
+                        break;
+                }
+
+                // The reader is stored on the group so that child sections can reach it through
+                // PARENT placeholders and the two-level parent lookup.
+                ParentGroup.RecordReader = recordReader;
+                Autodesk.Map.IM.Data.Tools.IRecordReader recordReader2 = null;
+                // Values of the enclosing record come from the group two levels up. The chain
+                // appears to alternate between groups and their intermediate holders.
+                Group parentGroup = ParentGroup;
+                if (parentGroup != null)
+                {
+                    parentGroup = parentGroup.ParentGroup;
+                    if (parentGroup != null)
+                    {
+                        parentGroup = parentGroup.ParentGroup;
+                        if (parentGroup != null)
+                        {
+                            recordReader2 = parentGroup.RecordReader;
+                        }
+                    }
+                }
+                try
+                {
+                    // The group's SQL is expanded in SQL mode against the enclosing reader, so
+                    // parent field values are inserted as literals.
+                    Records.Sql = InsertParameters(recordReader2, ParentGroup.Definition.Sql, "", true, ref parameterExpression);
+                    recordReader.Open(Records.Sql);
+                }
+                catch (System.Exception ex2)
+                {
+                    ProjectData.SetProjectError(ex2);
+                    System.Exception ex = ex2;
+                    Definition.Report.AddError("Sql:" + Records.Sql + "\r\nError:" + ex.Message);
+                    ProjectData.ClearProjectError();
+                    return;
+                }
+                while (recordReader.Read())
+                {
+                    // Stops reading when Win32 handles run out. The error is added only once per
+                    // report, even if several sections hit the limit.
+                    if (!ReportHelper.HandleAvailable())
+                    {
+                        if (Definition.Report.AllErrors.Contains(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorOutOfWin32Handles))
+                        {
+                            break;
+                        }
+                        Definition.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorOutOfWin32Handles);
+                        Definition.Report.AddError("Sql:" + Records.Sql);
+                        break;
+                    }
+                    if (Definition.Report.Cancel)
+                    {
+                        break;
+                    }
+                    // Running sums must be updated before the zones of this row are evaluated, so
+                    // that REPORT.SUM on this row includes it.
+                    PreProcess(recordReader);
+                    Record record = new Record(Records);
+                    Records.Add(record);
+                    foreach (Autodesk.Map.IM.Forms.Report.Definition.Zone zone in Definition.Zones)
+                    {
+                        string left;
+                        bool suppressZone;
+                        if (StringType.StrCmp(zone.Suppress, "", false) > 0)
+                        {
+                            left = InsertParameters(recordReader, zone.Suppress, "", false, ref parameterExpression);
+                            // Placeholders left over by the first pass get resolved through
+                            // REPORT.* values here.
+                            left = InsertParameters2(record, left, ref parameterExpression);
+                            left = left.Trim().ToUpper();
+                            // For zones, an expression that evaluates to empty also suppresses the
+                            // zone. Controls below do not treat empty this way.
+                            suppressZone = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0 || StringType.StrCmp(left, "", false) == 0;
+                        }
+                        else
+                        {
+                            suppressZone = false;
+                        }
+                        if (!suppressZone)
+                        {
+                            Zone zone2 = new Zone(record, zone);
+                            bool flag2 = false;
+                            // This starts from the designed height. Dynamic multi-line text can
+                            // only grow the zone, never shrink it below this value.
+                            int num = zone.TextAreaHeight;
+                            record.Zones.Add(zone2);
+                            foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control in zone.Controls)
+                            {
+                                bool suppressControl;
+                                if (StringType.StrCmp(control.Suppress, "", false) > 0)
+                                {
+                                    left = InsertParameters(recordReader, control.Suppress, "", false, ref parameterExpression);
+                                    left = InsertParameters2(record, left, ref parameterExpression);
+                                    left = left.Trim().ToUpper();
+                                    suppressControl = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0;
+                                }
+                                else
+                                {
+                                    suppressControl = false;
+                                }
+                                if (!suppressControl)
+                                {
+                                    Element element = new Element(control);
+                                    zone2.Elements.Add(element);
+                                    flag2 = true;
+                                    switch (control.ContentType)
+                                    {
+                                        case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Text:
+                                            {
+                                                Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text text3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control;
+                                                left = text3.Content;
+                                                left = InsertParameters(recordReader, left, text3.Format, false, ref parameterExpression);
+                                                if (StringType.StrCmp(text3.ForeColor, "Black", false) != 0)
+                                                {
+                                                    element.ForeColor = InsertParameters(recordReader, text3.ForeColor, "", false, ref parameterExpression2);
+                                                }
+                                                if (StringType.StrCmp(text3.FillColor, "", false) != 0)
+                                                {
+                                                    element.FillColor = InsertParameters(recordReader, text3.FillColor, "", false, ref parameterExpression2);
+                                                }
+                                                if (text3.WordWrap)
+                                                {
+                                                    left = CreateWordWrap(left, text3);
+                                                }
+                                                element.Text = left;
+                                                element.Parameter = parameterExpression;
+                                                // The height is re-measured only when the text
+                                                // actually contains line breaks, including those
+                                                // added by word wrapping.
+                                                if (text3.DynamicMultiLine && (Strings.InStr(left, "\n", CompareMethod.Binary) > 0 || Strings.InStr(left, "\r", CompareMethod.Binary) > 0))
+                                                {
+                                                    element.Height = GetTextHeight(left, text3);
+                                                    int num2 = checked(element.Height + text3.Top);
+                                                    if (num2 > num)
+                                                    {
+                                                        num = checked(element.Height + text3.Top);
+                                                    }
+                                                }
+                                                break;
+                                            }
+                                        case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Picture:
+                                            left = ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Picture)control).PictureFile;
+                                            left = InsertParameters(recordReader, left, "", false, ref parameterExpression);
+                                            element.Text = left;
+                                            element.Parameter = parameterExpression;
+                                            break;
+                                        case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Chart:
+                                            {
+                                                Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart chart = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart)control;
+                                                left = chart.Sql;
+                                                left = InsertParameters(recordReader, left, "", false, ref parameterExpression);
+                                                element.Text = left;
+                                                element.Parameter = parameterExpression;
+                                                Autodesk.Map.IM.Chart.Chart chart2 = new Autodesk.Map.IM.Chart.Chart();
+                                                try
+                                                {
+                                                    chart2.InitializeWithDefaultSettings();
+                                                    chart2.LoadTemplateXML(chart.TemplateDataValue);
+                                                    chart2.LoadData(chart.Zone.Report.Connection, element.Text);
+                                                    chart.RunScript(chart2, element.Text, this);
+                                                }
+                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
+                                                {
+                                                    ProjectData.SetProjectError(ex3);
+                                                    Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex6 = ex3;
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element.Text + "\r\n" + ex6.Message);
+                                                    ProjectData.ClearProjectError();
+                                                }
+                                                catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex4)
+                                                {
+                                                    ProjectData.SetProjectError(ex4);
+                                                    Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex7 = ex4;
+                                                    chart.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element.Text + "\r\n" + ex7.Message);
+                                                    ProjectData.ClearProjectError();
+                                                }
+                                                catch (System.Exception ex5)
+                                                {
+                                                    ProjectData.SetProjectError(ex5);
+                                                    System.Exception ex8 = ex5;
+                                                    chart.Zone.Report.AddError(ex8.Message + "\r\n\r\n" + element.Text);
+                                                    ProjectData.ClearProjectError();
+                                                }
+                                                element.ChartControl = chart2;
+                                                break;
+                                            }
+                                    }
+                                }
+                            }
+                            // The extra height is applied only when at least one control survived
+                            // suppression. In the single-record branch the designed height is
+                            // always used.
+                            if (flag2)
+                            {
+                                zone2.AreaHeight = num;
+                            }
+                        }
+                    }
+                    // Child groups are read per record, while this record is the current one, so
+                    // they see the current row of this reader.
+                    record.Groups.ReadContent();
+                }
+            }
+            else
+            {
+                var record2 = new Record(Records);
+                Records.Add(record2);
+                Autodesk.Map.IM.Data.Tools.IRecordReader recordReader3 = null;
+                Group parentGroup = ParentGroup;
+                if (parentGroup != null)
+                {
+                    parentGroup = parentGroup.ParentGroup;
+                    if (parentGroup != null)
+                    {
+                        parentGroup = parentGroup.ParentGroup;
+                        if (parentGroup != null)
+                        {
+                            recordReader3 = parentGroup.RecordReader;
+                        }
+                    }
+                }
+                foreach (Autodesk.Map.IM.Forms.Report.Definition.Zone zone3 in Definition.Zones)
+                {
+                    string left;
+                    bool suppressZone;
+                    if (StringType.StrCmp(zone3.Suppress, "", false) > 0)
+                    {
+                        left = InsertParameters(recordReader3, zone3.Suppress, "", false, ref parameterExpression);
+                        left = InsertParameters2(record2, left, ref parameterExpression);
+                        left = left.Trim().ToUpper();
+                        suppressZone = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0 || StringType.StrCmp(left, "", false) == 0;
+                    }
+                    else
+                    {
+                        suppressZone = false;
+                    }
+                    if (!suppressZone)
+                    {
+                        Zone zone4 = new Zone(record2, zone3);
+                        record2.Zones.Add(zone4);
+                        foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control2 in zone3.Controls)
+                        {
+                            bool suppressControl;
+                            if (StringType.StrCmp(control2.Suppress, "", false) > 0)
+                            {
+                                left = InsertParameters(recordReader3, control2.Suppress, "", false, ref parameterExpression);
+                                left = InsertParameters2(record2, left, ref parameterExpression);
+                                left = left.Trim().ToUpper();
+                                suppressControl = StringType.StrCmp(left, "TRUE", false) == 0 || StringType.StrCmp(left, "-1", false) == 0 || StringType.StrCmp(left, "1", false) == 0;
+                            }
+                            else
+                            {
+                                suppressControl = false;
+                            }
+                            if (!suppressControl)
+                            {
+                                Element element2 = new Element(control2);
+                                zone4.Elements.Add(element2);
+                                switch (control2.ContentType)
+                                {
+                                    case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Text:
+                                        {
+                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text text3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)control2;
+                                            left = text3.Content;
+                                            left = InsertParameters(recordReader3, left, text3.Format, false, ref parameterExpression);
+                                            if (StringType.StrCmp(text3.ForeColor, "Black", false) != 0)
+                                            {
+                                                element2.ForeColor = InsertParameters(recordReader3, text3.ForeColor, "", false, ref parameterExpression2);
+                                            }
+                                            if (StringType.StrCmp(text3.FillColor, "", false) != 0)
+                                            {
+                                                element2.FillColor = InsertParameters(recordReader3, text3.FillColor, "", false, ref parameterExpression2);
+                                            }
+                                            element2.Text = left;
+                                            element2.Parameter = parameterExpression;
+                                            break;
+                                        }
+                                    case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Picture:
+                                        left = ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Picture)control2).PictureFile;
+                                        left = InsertParameters(recordReader3, left, "", false, ref parameterExpression);
+                                        element2.Text = left;
+                                        element2.Parameter = parameterExpression;
+                                        break;
+                                    case Autodesk.Map.IM.Forms.Report.Definition.ContentType.Chart:
+                                        {
+                                            Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart chart3 = (Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Chart)control2;
+                                            left = chart3.Sql;
+                                            left = InsertParameters(recordReader3, left, "", false, ref parameterExpression);
+                                            element2.Text = left;
+                                            element2.Parameter = parameterExpression;
+                                            Autodesk.Map.IM.Chart.Chart chart4 = new Autodesk.Map.IM.Chart.Chart();
+                                            try
+                                            {
+                                                chart4.InitializeWithDefaultSettings();
+                                                chart4.LoadTemplateXML(chart3.TemplateDataValue);
+                                                chart4.LoadData(chart3.Zone.Report.Connection, element2.Text);
+                                                chart3.RunScript(chart4, element2.Text, this);
+                                            }
+                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex3)
+                                            {
+                                                ProjectData.SetProjectError(ex3);
+                                                Autodesk.Map.IM.Chart.Exception.InvalidSqlException ex9 = ex3;
+                                                chart3.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidSql + "\r\n\r\n" + element2.Text + "\r\n" + ex9.Message);
+                                                ProjectData.ClearProjectError();
+                                            }
+                                            catch (Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex3)
+                                            {
+                                                ProjectData.SetProjectError(ex3);
+                                                Autodesk.Map.IM.Chart.Exception.InvalidChartDataException ex10 = ex3;
+                                                chart3.Zone.Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ChartInvalidData + "\r\n\r\n" + element2.Text + "\r\n" + ex10.Message);
+                                                ProjectData.ClearProjectError();
+                                            }
+                                            catch (System.Exception ex3)
+                                            {
+                                                ProjectData.SetProjectError(ex3);
+                                                System.Exception ex11 = ex3;
+                                                chart3.Zone.Report.AddError(ex11.Message + "\r\n\r\n" + element2.Text);
+                                                ProjectData.ClearProjectError();
+                                            }
+                                            element2.ChartControl = chart4;
+                                            break;
+                                        }
+                                }
+                            }
+                        }
+                        zone4.AreaHeight = zone3.TextAreaHeight;
+                    }
+                }
+                // Only a Body section descends into child groups. Head and foot sections never do.
+                if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body)
+                {
+                    record2.Groups.ReadContent();
+                }
+            }
+            string afterQuery = Definition.Group.AfterQuery;
+            string outD2 = "";
+            bool flag3 = false;
+            rc = false;
+            InsertParameters(null, afterQuery, outD2, flag3, ref rc);
+        }
+
+        /// <summary>
+        /// Measures the text with a throwaway 1×1 bitmap and converts the height from display units
+        /// to tenths of a millimetre, the unit the control positions use.
+        /// </summary>
+        private int GetTextHeight(string @out, Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl)
+        {
+            int result;
+            using Bitmap dummyImage = new Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            var size = default(SizeF);
+            Font font = new Font(textControl.FontName, (float)textControl.FontSize);
+            Graphics dummyGraphics = Graphics.FromImage(dummyImage);
+            size = dummyGraphics.MeasureString(@out, font);
+            int num = PrinterUnitConvert.Convert(checked((int)Math.Round(size.Height)), PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
+            dummyGraphics.Dispose();
+            dummyImage.Dispose();
+            result = num;
+            return result;
+        }
+
+        /// <summary>
+        /// Greedy word wrap. Words are split on single spaces, and a line break goes in before a
+        /// word that would push the line past the control width. A single word longer than the
+        /// width still stays on its own line. Each line keeps a trailing space.
+        /// </summary>
+        private string CreateWordWrap(string @out, Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text textControl)
+        {
+            string result;
+
+            using Bitmap bitmap = new Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            var size = default(SizeF);
+            Font font = new Font(textControl.FontName, (float)textControl.FontSize);
+            Graphics graphics = Graphics.FromImage(bitmap);
+            string[] array = @out.Split(" ", StringSplitOptions.None);
+            StringBuilder stringBuilder = new StringBuilder();
+            StringBuilder stringBuilder2 = new StringBuilder();
+            string text;
+            // The control width is stored in tenths of a millimetre, while MeasureString returns
+            // display units.
+            double num = PrinterUnitConvert.Convert(textControl.Width, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
+            string[] array2 = array;
+            foreach (string text2 in array2)
+            {
+                text = text2;
+                string text3 = stringBuilder2.ToString() + text;
+                size = graphics.MeasureString(text3, font);
+                if (checked((int)Math.Round(size.Width)) > num && stringBuilder2.Length > 0)
+                {
+                    stringBuilder.Append(stringBuilder2.ToString());
+                    stringBuilder.Append("\r\n");
+                    stringBuilder2 = new StringBuilder();
+                }
+                stringBuilder2.Append(text);
+                stringBuilder2.Append(" ");
+            }
+
+            stringBuilder.Append(stringBuilder2.ToString());
+            graphics.Dispose();
+            bitmap.Dispose();
+            result = stringBuilder.ToString();
+            return result;
+        }
+
+        /// <summary>
+        /// In body mode, the Body section lays out only the report's current BodyRecord. Other
+        /// sections lay out all their records.
+        /// </summary>
+        public void CreatePages()
+        {
+            if (!Definition.Report.PagesContent.CurrentPage.BodyMode)
+            {
+                foreach (Record record in Records)
+                {
+                    CreatePagesRecord(record);
+                }
+            }
+            else if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body)
+            {
+                CreatePagesRecord(Definition.Report.BodyRecord);
+            }
+            else
+            {
+                foreach (Record record2 in Records)
+                {
+                    CreatePagesRecord(record2);
+                }
+            }
+        }
+
+        private void CreatePagesRecord(Record recordItem)
+        {
+            var page = Definition.Report.PagesContent.CurrentPage;
+            // A glued record is moved whole to a new page when it would overflow but fits on an
+            // empty page. A record taller than the page is never moved, which avoids an endless
+            // series of page breaks.
+            bool ifondition = this.Definition.Glue && !page.BodyMode
+                              && recordItem.AreaHeight < page.MaxTop - page.MinTop
+                              && page.CurrentTop + recordItem.AreaHeight > page.MaxTop;
+            if (ifondition)
+            {
+                page.Definition.Content.CreateBodyPage(page.Definition);
+                page = this.Definition.Report.PagesContent.CurrentPage;
+            }
+
+            if (recordItem.Zones.Count <= 0) return;
+            // Child groups are placed after the last zone, so they follow the record's full
+            // content.
+            Zone element = recordItem.Zones.Item(checked(recordItem.Zones.Count - 1));
+            foreach (Zone zone in recordItem.Zones)
+            {
+                // PageBreakBefore is skipped when the page holds only its body elements, so the
+                // break does not produce a blank page.
+                if (zone.Definition.PageBreakBefore && page.Elements.Count > page.BodyElementCount && !page.BodyMode)
+                {
+                    page.Definition.Content.CreateBodyPage(page.Definition);
+                    page = this.Definition.Report.PagesContent.CurrentPage;
+                }
+                if (zone.AreaHeight < page.MaxTop - page.MinTop && page.CurrentTop + zone.AreaHeight > page.MaxTop && !page.BodyMode)
+                {
+                    page.Definition.Content.CreateBodyPage(page.Definition);
+                    page = this.Definition.Report.PagesContent.CurrentPage;
+                    // After a page break inside a body, heads marked RepeatHeadOnNewPage are
+                    // printed again. They are added outermost first, so the collection is walked
+                    // in reverse.
+                    if (Definition.SectionType == Autodesk.Map.IM.Forms.Report.Definition.SectionType.Body)
+                    {
+                        var collection = new ArrayList();
+                        var parentGroup2 = ParentGroup;
+                        while (parentGroup2 != null)
+                        {
+                            if (parentGroup2.Definition.RepeatHeadOnNewPage)
+                            {
+                                collection.Add(parentGroup2);
+                            }
+                            parentGroup2 = parentGroup2.ParentGroup;
+                        }
+                        for (int j = collection.Count - 1; j >= 0; j--)
+                        {
+                            var group = (Group)collection[j];
+                            group.HeadSection.CreatePages();
+                        }
+                    }
+                }
+
+                foreach (Element element2 in zone.Elements)
+                {
+                    var element3 = new Element(element2.Definition);
+                    // Element positions are relative to the zone and become absolute when offset
+                    // by the page's running CurrentTop.
+                    element3.Top = checked(element2.Definition.Top + page.CurrentTop);
+                    element3.Left = element2.Definition.Left;
+                    element3.Height = element2.Height;
+                    element3.Text = element2.Text;
+                    element3.Parameter = element2.Parameter;
+                    element3.ForeColor = element2.ForeColor;
+                    element3.FillColor = element2.FillColor;
+                    element3.ChartControl = element2.ChartControl;
+                    // The REPORT.* values that depend on layout are resolved only now, once the
+                    // page index is known.
+                    if (element3.Parameter)
+                    {
+                        bool parameter = element3.Parameter;
+                        string text = InsertParameters2(recordItem, element3.Text, ref parameter);
+                        element3.Parameter = parameter;
+                        element3.Text = text;
+                    }
+
+                    page.Elements.Add(element3);
+                    // Subscribers are notified once the element is on the page, so they can
+                    // compare it with the elements placed before it.
+                    if (element3.Definition is Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text && ((Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text)element3.Definition).SuppressDuplicates)
+                    {
+                        SuppressDuplicatesReportItemCreatedEventHandler suppressDuplicatesReportItemCreatedEvent = SuppressDuplicatesReportItemCreatedEvent;
+                        suppressDuplicatesReportItemCreatedEvent?.Invoke(element3);
+                    }
+                }
+
+                page.CurrentTop = checked(page.CurrentTop + zone.AreaHeight);
+                if (!page.BodyMode && zone == element)
+                {
+                    recordItem.Groups.CreatePages();
+                    // Child groups may have started new pages, so the current page is fetched
+                    // again.
+                    page = this.Definition.Report.PagesContent.CurrentPage;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Second, layout-time pass over REPORT.* placeholders, which depend on the record's
+        /// position and the page. Any other placeholder is copied back unchanged. rc stays true
+        /// only if an unresolved REPORT item remains.
+        /// </summary>
+        private string InsertParameters2(Record recordItem, string @out, ref bool rc)
+        {
+            rc = false;
+            string result;
+            if (Strings.InStr(@out, "{", CompareMethod.Binary) == 0)
+            {
+                result = @out;
+            }
+            else
+            {
+                @out = @out.Replace("}", "{");
+                string[] array = Strings.Split(@out, "{", -1, CompareMethod.Binary);
+                @out = "";
+                bool flag = false;
+                string[] array2 = array;
+                foreach (string text2 in array2)
+                {
+                    string text = text2;
+                    flag = !flag;
+                    if (flag)
+                    {
+                        @out += text;
+                        continue;
+                    }
+
+                    string out2 = text.Trim();
+                    string outD = "";
+                    string out3 = "";
+                    ToolsEx.StrSplit(ref out2, ref outD, ".");
+                    // Unlike InsertParameters, the dot is split before the argument here. Only the
+                    // part after the dot is searched for "(".
+                    var ifondition = StringType.StrCmp(outD, "", false) == 0;
+                    if (ifondition)
+                    {
+                        outD = out2;
+                        out2 = "";
+                    }
+                    else
+                    {
+                        ToolsEx.StrSplit(ref outD, ref out3, "(");
+                        if (StringType.StrCmp(out3, "", false) > 0)
+                        {
+                            out3 = out3.Trim();
+                            if (StringType.StrCmp(Strings.Right(out3, 1), ")", false) == 0)
+                            {
+                                out3 = Strings.Left(out3, checked(Strings.Len(out3) - 1));
+                                out3 = out3.Trim();
+                            }
+                        }
+                    }
+
+                    out2 = out2.Trim().ToUpper();
+                    outD = outD.Trim().ToUpper();
+                    if (StringType.StrCmp(out2, "REPORT", false) == 0)
+                    {
+                        if (StringType.StrCmp(outD, "PAGEINDEX", false) != 0)
+                        {
+                            if (StringType.StrCmp(outD, "RECORDCOUNT", false) != 0)
+                            {
+                                if (StringType.StrCmp(outD, "RECORDINDEX", false) != 0)
+                                {
+                                    if (StringType.StrCmp(outD, "RECORDNOTFIRST", false) != 0)
+                                    {
+                                        if (StringType.StrCmp(outD, "PRINTDATE", false) != 0)
+                                        {
+                                            if (StringType.StrCmp(outD, "PRINTTIME", false) != 0)
+                                            {
+                                                @out = @out + "{" + out2 + "." + outD + "}";
+                                                rc = true;
+                                            }
+                                            else
+                                            {
+                                                @out += DateAndTime.Now.ToShortTimeString();
+                                                rc = false;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            @out += DateAndTime.Now.ToShortDateString();
+                                            rc = false;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // RECORDNOTFIRST yields "0" for the first record and "-1"
+                                        // for every later one, matching the "-1" truth value the
+                                        // suppress tests accept.
+                                        @out += Conversions.ToString(-(Records.IndexOf(recordItem) != 0 ? 1 : 0));
+                                        rc = false;
+                                    }
+                                }
+                                else
+                                {
+                                    // RECORDINDEX is 1-based. For example, the third record prints
+                                    // 3.
+                                    @out += Conversions.ToString(checked(Records.IndexOf(recordItem) + 1));
+                                    rc = false;
+                                }
+                            }
+                            else
+                            {
+                                @out += Conversions.ToString(Records.Count);
+                                rc = false;
+                            }
+                        }
+                        else
+                        {
+                            @out += Conversions.ToString(Definition.Report.PagesContent.VirtualPageIndex);
+                            rc = false;
+                        }
+                    }
+                    else
+                    {
+                        // The untouched body is re-wrapped as it was originally written, not in
+                        // its uppercased form.
+                        @out = @out + "{" + text + "}";
+                    }
+                }
+
+                result = @out;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The group SQL has the form "plugin.function". The function defaults to the plug-in's
+        /// FunctionName. Returns null, and records an error, when the plug-in is unknown.
+        /// </summary>
+        private DataTable GetPlugInTable()
+        {
+            DataTable result;
+            string out2 = Definition.Group.Sql;
+            string out3 = "";
+            ToolsEx.StrSplit(ref out2, ref out3, ".");
+            out2 = out2.Trim();
+            out3 = out3.Trim();
+            Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(out2);
+            if (plugInFunction == null)
+            {
+                result = null;
+                Definition.Report.AddError("DataSource " + Definition.Group.Sql + " is nothing");
+            }
+            else
+            {
+                if (StringType.StrCmp(out3, "", false) == 0)
+                {
+                    out3 = plugInFunction.FunctionName;
+                }
+
+                result = plugInFunction.GetDataTable(this, out3);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Replaces every {PREFIX.NAME(ARG)} placeholder in the string. Prefixes it does not
+        /// understand, and values it cannot resolve yet, are written back in braces so
+        /// InsertParameters2 can fill them later at layout time. rc is set to true only when a
+        /// REPORT.* item other than SUM or AVG is left for that later pass.
+        /// </summary>
+        private string InsertParameters(Autodesk.Map.IM.Data.Tools.IRecordReader recordreader, string sql, string sformat, bool sqlExpression, ref bool rc)
+        {
+            bool rc2 = default(bool);
+            rc = false;
+            string result;
+            if (Strings.InStr(sql, "{", CompareMethod.Binary) != 0)
+            {
+                // Turning every "}" into "{" makes Split alternate between literal text at even
+                // positions and placeholder bodies at odd positions. flag tracks the parity. For
+                // example, "a{X}b" becomes "a", "X", "b". Nested braces are not supported.
+                sql = sql.Replace("}", "{");
+                string[] array = Strings.Split(sql, "{", -1, CompareMethod.Binary);
+                sql = "";
+                bool flag = false;
+                string[] array2 = array;
+                foreach (string text3 in array2)
+                {
+                    string text = text3;
+                    flag = !flag;
+                    if (flag)
+                    {
+                        sql += text;
+                        continue;
+                    }
+
+                    string text2 = text.Trim();
+                    string out3 = "";
+                    string out2 = "";
+                    // The argument is split off before the prefix, so a dot inside the parentheses
+                    // does not split the prefix. For example, "UNIT.ATTRIBUTE(a.b,c)" gives the
+                    // argument "a.b,c" and the body "UNIT.ATTRIBUTE".
+                    ToolsEx.StrSplit(ref text2, ref out2, "(");
+                    if (StringType.StrCmp(out2, "", false) > 0)
+                    {
+                        out2 = out2.Trim();
+                        if (StringType.StrCmp(Strings.Right(out2, 1), ")", false) == 0)
+                        {
+                            out2 = Strings.Left(out2, checked(Strings.Len(out2) - 1));
+                            out2 = out2.Trim();
+                        }
+                    }
+
+                    ToolsEx.StrSplit(ref text2, ref out3, ".");
+                    // With no dot the whole body is a field name and the prefix becomes empty,
+                    // which is handled the same way as THIS.
+                    if (StringType.StrCmp(out3, "", false) == 0)
+                    {
+                        out3 = text2;
+                        text2 = "";
+                    }
+
+                    text2 = text2.Trim().ToUpper();
+                    out3 = out3.Trim().ToUpper();
+                    switch (text2)
+                    {
+                        case "":
+                        case "THIS":
+                            {
+                                sql += GetRecordValue(recordreader, text, out3, out2, sformat, sqlExpression);
+                                continue;
+                            }
+                        case "GEOM":
+                            {
+                                // The cast needs a concrete RecordReader. A reader of another
+                                // type, such as DataTableReader, makes the cast throw here instead
+                                // of returning the braced text.
+                                sql += GetRecordGeomValue((Autodesk.Map.IM.Data.Tools.RecordReader)recordreader, text, out3, out2, sformat, sqlExpression);
+                                continue;
+                            }
+                        case "PARENT":
+                            {
+                                out3 = out3.Trim().ToUpper();
+                                // Each extra "PARENT." in the name moves one more level up. For
+                                // example, {PARENT.PARENT.ID} splits into two parts, so the loop
+                                // below climbs two levels. Each level skips two groups, following
+                                // the chain RecordReaderParentGroup walks.
+                                string[] parents = Strings.Split(out3, "PARENT.", -1, CompareMethod.Binary);
+                                out3 = parents[Information.UBound(parents, 1)];
+                                Group readerGroup = ParentGroup;
+                                int upperBound = Information.UBound(parents, 1);
+                                for (int i = 0; i <= upperBound; i = checked(i + 1))
+                                {
+                                    readerGroup = RecordReaderParentGroup(readerGroup);
+                                }
+                                // If there are more PARENT levels than ancestors, nothing is
+                                // emitted and the placeholder disappears silently.
+                                if (readerGroup == null)
+                                {
+                                    continue;
+                                }
+                                Autodesk.Map.IM.Data.Tools.IRecordReader parentReader = readerGroup.RecordReader;
+                                sql += GetRecordValue(parentReader, text, out3, out2, sformat, sqlExpression);
+                                continue;
+                            }
+                        case "REPORT":
+                            {
+                                if (StringType.StrCmp(out3, "SUM", false) == 0)
+                                {
+                                    sql += FunSum(out2, text, sformat);
+                                }
+                                else if (StringType.StrCmp(out3, "AVG", false) == 0)
+                                {
+                                    sql += FunAvg(out2, text, sformat);
+                                }
+                                else
+                                {
+                                    sql = sql + "{" + text + "}";
+                                    rc = true;
+                                }
+                                continue;
+                            }
+                        case "PARAMETER":
+                            {
+                                Autodesk.Map.IM.Forms.Report.Definition.Parameter parameter = Definition.Report.Parameters.Item(out3);
+                                if (parameter == null)
+                                {
+                                    Definition.Report.AddError("Undefined Parameter '" + out3 + "'");
+                                }
+                                else if (sqlExpression)
+                                {
+                                    // A parameter used inside SQL is escaped through
+                                    // ToSqlStrValue, while in plain text its raw value is
+                                    // inserted.
+                                    sql += Definition.Report.DataConnectionTools.ToSqlStrValue(Conversions.ToString(parameter.Value));
+                                }
+                                else
+                                {
+                                    sql += parameter.Value;
+                                }
+
+                                continue;
+                            }
+                        case "FUN":
+                        case "FUNCTION":
+                            {
+                                // An unknown function name stays in braces. Only known names reach
+                                // the reflection call below.
+                                if (Definition.Report.FunctionCodes.Item(out3) == null)
+                                {
+                                    sql = sql + "{" + text + "}";
+                                    continue;
+                                }
+
+                                if (Definition.Report.FunctionCodes.ScriptClass != null)
+                                {
+                                    // Arguments are passed through the shared
+                                    // ScriptClass.FunctionParameters list, and the method is
+                                    // invoked with no arguments. The list is cleared first so
+                                    // arguments left over from a previous call do not leak in.
+                                    // This means calls are not reentrant.
+                                    Definition.Report.FunctionCodes.ScriptClass.SetSection = this;
+                                    System.Collections.ArrayList functionParameters = Definition.Report.FunctionCodes.ScriptClass.FunctionParameters;
+                                    functionParameters.Clear();
+                                    AddParameters(functionParameters, out2);
+                                    try
+                                    {
+                                        string text6 = Conversions.ToString(Definition.Report.FunctionCodes.ScriptClass.GetType().GetMethod(out3).Invoke(Definition.Report.FunctionCodes.ScriptClass, null));
+                                        if (StringType.StrCmp(sformat, "", false) > 0)
+                                        {
+                                            // Numeric results are formatted as numbers, so a
+                                            // format such as "0.00" applies. Other results get a
+                                            // string format.
+                                            if (Versioned.IsNumeric(text6))
+                                            {
+                                                text6 = Strings.Format(Conversion.Val(text6), sformat);
+                                            }
+                                            else
+                                            {
+                                                text6 = Strings.Format(text6, sformat);
+                                            }
+                                        }
+
+                                        sql += text6;
+                                    }
+                                    catch (TargetInvocationException ex)
+                                    {
+                                        ProjectData.SetProjectError(ex);
+                                        TargetInvocationException ex9 = ex;
+                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred in custom method '{0}'.", out3), ex9);
+                                        // TargetInvocationException wraps the script's own
+                                        // exception, so the inner message is the one worth showing
+                                        // to the user.
+                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, out3) + " " + ex9.InnerException.Message);
+                                        sql = sql + "{" + text + "}";
+                                        ProjectData.ClearProjectError();
+                                    }
+                                    catch (System.Exception ex10)
+                                    {
+                                        ProjectData.SetProjectError(ex10);
+                                        System.Exception ex11 = ex10;
+                                        LogManager.GetLogger(GetType()).Error(string.Format("Error occurred when trying to call custom method '{0}'.", out3), ex11);
+                                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorInFunction, out3) + " " + ex11.Message);
+                                        sql = sql + "{" + text + "}";
+                                        ProjectData.ClearProjectError();
+                                    }
+                                }
+                                else
+                                {
+                                    sql = sql + "{" + text + "}";
+                                }
+
+                                continue;
+                            }
+                        case "UNIT":
+                            {
+                                // Unit placeholders need a TBConnection. Without one, only the
+                                // item name in braces is written out.
+                                if (Definition.Report.Connection is Autodesk.Map.IM.Data.TBConnection connection)
+                                {
+                                    if (StringType.StrCmp(out3, "ATTRIBUTE", false) == 0)
+                                    {
+                                        string featureClassName = "";
+                                        string attributeName = "";
+                                        string unitTypeName = "";
+                                        featureClassName = out2;
+                                        // The argument has the form
+                                        // "featureClass,attribute,unitType", with optional quotes.
+                                        // If the class or the attribute is missing, nothing is
+                                        // emitted.
+                                        ToolsEx.StrSplit(ref featureClassName, ref attributeName, ",");
+                                        ToolsEx.StrSplit(ref attributeName, ref unitTypeName, ",");
+                                        featureClassName = featureClassName.Replace("\"", "").Trim();
+                                        attributeName = attributeName.Replace("\"", "").Trim();
+                                        unitTypeName = unitTypeName.Replace("\"", "").Trim();
+                                        if (!connection.FeatureClasses.Contains(featureClassName))
+                                        {
+                                            continue;
+                                        }
+                                        Autodesk.Map.IM.Data.FeatureClass featureClass = connection.FeatureClasses[featureClassName];
+                                        if (!((Autodesk.Map.IM.Data.Table)featureClass).Attributes.Contains(attributeName))
+                                        {
+                                            continue;
+                                        }
+                                        Autodesk.Map.IM.Data.Attribute attribute = ((Autodesk.Map.IM.Data.Table)featureClass).Attributes[attributeName];
+                                        Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit measuringUnit = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), Conversions.ToString(attribute.UnitID)));
+                                        // An attribute with its own unit uses that unit. Otherwise
+                                        // the unit comes from the connection's setting for the
+                                        // named unit type. An empty type name also takes the first
+                                        // branch, with unit 0.
+                                        if (measuringUnit != 0 || unitTypeName.Length == 0)
+                                        {
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(measuringUnit);
+                                            sql += unitDefinition.DefaultSymbol;
+                                            continue;
+                                        }
+                                        Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType measuringUnitType;
+                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), unitTypeName))
+                                        {
+                                            measuringUnitType = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), unitTypeName, true));
+                                        }
+                                        else
+                                        {
+                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureAttribute, unitTypeName));
+                                            measuringUnitType = 0;
+                                        }
+                                        measuringUnit = connection.GetUnit(measuringUnitType);
+                                        Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition2 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(measuringUnit);
+                                        sql += unitDefinition2.DefaultSymbol;
+                                        continue;
+                                    }
+
+                                    if (StringType.StrCmp(out3, "ITEM", false) == 0)
+                                    {
+                                        out2 = out2.Replace("\"", "");
+                                        out2 = out2.Trim();
+                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), out2))
+                                        {
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition4 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), out2, true)));
+                                            sql += unitDefinition4.DefaultSymbol;
+                                        }
+                                        else
+                                        {
+                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureItem, out2));
+                                            sql = sql ?? "";
+                                        }
+
+                                        continue;
+                                    }
+
+                                    if (StringType.StrCmp(out3, "FIELD", false) == 0)
+                                    {
+                                        string text7 = "";
+                                        text7 = out2;
+                                        text7 = text7.Replace("\"", "");
+                                        text7 = text7.Trim();
+                                        string text8 = "";
+                                        text8 = GetRecordValue(recordreader, text7, text7, "", sformat, sqlExpression);
+                                        if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8))
+                                        {
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition5 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8)));
+                                            sql += unitDefinition5.DefaultSymbol;
+                                        }
+                                        else
+                                        {
+                                            Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorMeasureField, text8));
+                                            sql = sql ?? "";
+                                        }
+
+                                        continue;
+                                    }
+
+                                    Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType unitType;
+                                    // A bare {UNIT.X} treats X as a unit type. An unknown type
+                                    // falls back to type 0 without reporting an error.
+                                    if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), out3))
+                                    {
+                                        unitType = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType), out3, true));
+                                    }
+                                    else
+                                    {
+                                        unitType = 0;
+                                    }
+                                    Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition6 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(connection.GetUnit(unitType));
+                                    sql += unitDefinition6.DefaultSymbol;
+                                    continue;
+                                }
+
+                                sql = sql + "{" + out3 + "}";
+                                continue;
+                            }
+                        case "PLUGIN":
+                        case "PLG":
+                            {
+                                string out4 = "";
+                                // The name has the form "plugin.function". When the function part
+                                // is omitted, the plug-in's default FunctionName is used, the same
+                                // way GetPlugInTable resolves it.
+                                ToolsEx.StrSplit(ref out3, ref out4, ".");
+                                out3 = out3.Trim();
+                                out4 = out4.Trim();
+                                Autodesk.Map.IM.Forms.Report.Definition.PlugInFunction plugInFunction = Definition.Report.PlugInFunctions.Item(out3);
+                                if (plugInFunction == null)
+                                {
+                                    sql = sql + "{" + text + "}";
+                                }
+                                else
+                                {
+                                    if (StringType.StrCmp(out4, "", false) == 0)
+                                    {
+                                        out4 = plugInFunction.FunctionName;
+                                    }
+
+                                    sql += plugInFunction.GetValue(this, out4, text);
+                                }
+
+                                continue;
+                            }
+                        case "SQL":
+                            {
+                                Autodesk.Map.IM.Forms.Report.Definition.SqlExpression sqlExpressionItem = Definition.Report.SqlExpressions.Item(out3);
+                                if (sqlExpressionItem == null)
+                                {
+                                    Definition.Report.AddError("Undefined Sql '" + out3 + "'");
+                                    continue;
+                                }
+                                string statement = sqlExpressionItem.Text;
+                                // The stored statement is first expanded in SQL mode, so the field
+                                // values it contains become quoted literals before it is used as a
+                                // cache key.
+                                statement = InsertParameters(recordreader, statement, "", true, ref rc2);
+                                string value;
+                                // Results are cached per expanded statement for the whole section,
+                                // and ReadContent clears the cache. Rows that produce the same
+                                // statement share one query.
+                                if (mSqlBuffer.ContainsKey(statement))
+                                {
+                                    value = Conversions.ToString(mSqlBuffer[statement]);
+                                }
+                                else
+                                {
+                                    try
+                                    {
+                                        // Only statements that start with SELECT are executed.
+                                        // Anything else gives "#Error#" and records an error.
+                                        if (StringType.StrCmp(Strings.Left(statement.ToUpper().Trim(), 6), "SELECT", false) == 0)
+                                        {
+                                            value = Definition.Report.ConnectionTools.StrValue(statement);
+                                            if (StringType.StrCmp(sformat, "", false) > 0)
+                                            {
+                                                if (Versioned.IsNumeric(value))
+                                                {
+                                                    value = Strings.Format(Conversion.Val(value), sformat);
+                                                }
+                                                else
+                                                {
+                                                    value = Strings.Format(value, sformat);
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            Definition.Report.AddError(statement + "-> " + Autodesk.Map.IM.Forms.Report.My.Resources.Resources.InvalidSelectStatement);
+                                            value = "#Error#";
+                                        }
+                                    }
+                                    catch (Autodesk.Map.IM.Exception.IMException ex12)
+                                    {
+                                        ProjectData.SetProjectError(ex12);
+                                        Definition.Report.AddError(statement + "-> " + Information.Err().Description);
+                                        value = "#Error#";
+                                        ProjectData.ClearProjectError();
+                                    }
+                                    catch (NullReferenceException ex13)
+                                    {
+                                        ProjectData.SetProjectError(ex13);
+                                        value = "#Error#";
+                                        // A NullReferenceException on a real SELECT is rethrown.
+                                        // For a statement that is not a SELECT it is reported as
+                                        // an invalid statement.
+                                        if (StringType.StrCmp(Strings.Left(statement.ToUpper().Trim(), 7), "SELECT ", false) != 0)
+                                        {
+                                            Definition.Report.AddError(statement + "-> " + Autodesk.Map.IM.Forms.Report.My.Resources.Resources.InvalidSelectStatement);
+                                        }
+                                        else
+                                        {
+                                            throw;
+                                        }
+                                        ProjectData.ClearProjectError();
+                                    }
+                                    // The cache is simply emptied once it holds more than 5000
+                                    // entries, which bounds memory on large reports.
+                                    if (mSqlBuffer.Count > 5000)
+                                    {
+                                        mSqlBuffer.Clear();
+                                    }
+                                    // Failed lookups are cached too, so an "#Error#" result is not
+                                    // retried for the same statement.
+                                    mSqlBuffer.Add(statement, value);
+                                }
+                                sql += value;
+                                continue;
+                            }
+                        default:
+                            {
+                                sql = sql + "{" + text + "}";
+                                continue;
+                            }
+                    }
+                }
+
+                result = sql;
+            }
+            else
+            {
+                result = sql;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Splits a comma-separated argument list. Commas inside double quotes do not separate, and
+        /// the quote characters themselves are dropped. Numeric tokens become doubles and
+        /// everything else becomes strings. For example, 1,"a,b" gives 1.0 and "a,b".
+        /// </summary>
+        private void AddParameters(System.Collections.ArrayList parameters, string value)
+        {
+            bool flag = false;
+            string text = "";
+            string text2 = "";
+            // The trailing comma flushes the last token, so the loop needs no separate
+            // end-of-input step.
+            value += ",";
+            while (true)
+            {
+                if (StringType.StrCmp(value, "", false) == 0)
+                {
+                    break;
+                }
+
+                text = Strings.Left(value, 1);
+                value = Strings.Mid(value, 2);
+                if (StringType.StrCmp(text, "\"", false) == 0)
+                {
+                    flag = !flag;
+                    text = "";
+                    continue;
+                }
+
+                if (StringType.StrCmp(text, ",", false) == 0)
+                {
+                    if (flag)
+                    {
+                        text2 += text;
+                        continue;
+                    }
+
+                    if (Versioned.IsNumeric(text2))
+                    {
+                        double value2 = ToolsEx.ToNumber(text2);
+                        parameters.Add(value2);
+                    }
+                    else
+                    {
+                        if (StringType.StrCmp(Strings.Left(text2, 1), "\"", false) == 0)
+                        {
+                            text2 = Strings.Mid(text2, 2);
+                            if (StringType.StrCmp(Strings.Right(text2, 1), "\"", false) == 0)
+                            {
+                                text2 = Strings.Left(text2, checked(text2.Length - 1));
+                            }
+                        }
+
+                        parameters.Add(text2);
+                    }
+
+                    text2 = "";
+                    continue;
+                }
+
+                text2 += text;
+            }
+        }
+
+        /// <summary>
+        /// Resolves one field placeholder against the current row of a reader. With a null reader
+        /// or an unknown column the placeholder text comes back wrapped in braces, so a later pass
+        /// or the printed output still shows it. An exception here records the error and sets
+        /// Report.Cancel, which stops the record loop in ReadContent.
+        /// </summary>
+        private string GetRecordValue(Autodesk.Map.IM.Data.Tools.IRecordReader recordreader, string item, string itemName, string itemParameter, string sformat, bool sqlExpression)
+        {
+            string result;
+            try
+            {
+                if (recordreader != null)
+                {
+                    if (recordreader.Contains(itemName))
+                    {
+                        string text;
+                        if (StringType.StrCmp(itemParameter, "", false) > 0)
+                        {
+                            text = itemParameter;
+                        }
+                        else
+                        {
+                            text = sformat;
+                        }
+
+                        // In SQL mode values are rendered as SQL literals. Numbers are never
+                        // quoted, empty numerics become 0, and a decimal comma becomes a point, so
+                        // "3,5" is inserted as 3.5. Every other type is passed through
+                        // ToSqlStrValue and wrapped in single quotes.
+                        if (sqlExpression)
+                        {
+                            var dataType = recordreader.DataType(itemName);
+                            if (dataType == Autodesk.Map.IM.Data.DataType.Numeric)
+                            {
+                                string text4 = recordreader.StrValue(itemName);
+                                if (StringType.StrCmp(text4, "", false) == 0)
+                                {
+                                    text4 = "0";
+                                }
+
+                                text4 = text4.Replace(",", ".");
+                                result = text4;
+                            }
+                            else
+                            {
+                                result = "'" + Definition.Report.DataConnectionTools.ToSqlStrValue(recordreader.StrValue(itemName)) + "'";
+                            }
+                        }
+                        else
+                        {
+                            Autodesk.Map.IM.Data.DataType dataType = recordreader.DataType(itemName);
+                            switch (dataType)
+                            {
+                                case Autodesk.Map.IM.Data.DataType.Numeric:
+                                    // The parameter inside the parentheses takes precedence over
+                                    // the control's Format. For example, {AMOUNT(0.00)} formats
+                                    // with "0.00" whatever the control says.
+                                    if (StringType.StrCmp(text, "", false) > 0)
+                                    {
+                                        result = Strings.Format(recordreader.DblValue(itemName), text);
+                                    }
+                                    else
+                                    {
+                                        result = recordreader.StrValue(itemName);
+                                    }
+
+                                    break;
+                                case Autodesk.Map.IM.Data.DataType.Unknown:
+                                    result = "";
+                                    break;
+                                case Autodesk.Map.IM.Data.DataType.Date:
+                                    // A DBNull date prints as empty rather than being formatted,
+                                    // which would otherwise produce a default date.
+                                    if (recordreader.IsDBNull(itemName))
+                                    {
+                                        result = "";
+                                    }
+                                    else if (StringType.StrCmp(text, "", false) > 0)
+                                    {
+                                        result = Strings.Format(recordreader.DateValue(itemName), text);
+                                    }
+                                    else
+                                    {
+                                        result = recordreader.StrValue(itemName);
+                                    }
+
+                                    break;
+                                default:
+                                    if (StringType.StrCmp(text, "", false) > 0)
+                                    {
+                                        result = Strings.Format(recordreader.StrValue(itemName), text);
+                                    }
+                                    else
+                                    {
+                                        result = recordreader.StrValue(itemName);
+                                    }
+
+                                    break;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        result = "{" + item + "}";
+                    }
+                }
+                else
+                {
+                    result = "{" + item + "}";
+                }
+            }
+            catch (System.Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                System.Exception ex2 = ex;
+                result = "{" + item + "}";
+                Definition.Report.AddError("Sql:" + Records.Sql + "\r\nError:" + ex2.Message);
+                Definition.Report.Cancel = true;
+                ProjectData.ClearProjectError();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns a bounding-box value of the GEOM column: MINX, MAXX, MINY, MAXY, the centre
+        /// X/Y/Z, WIDTH or HEIGHT. A null geometry gives 0 for all of them. For example, bounds
+        /// 10..30 in X give X=20 and WIDTH=20.
+        /// </summary>
+        private string GetRecordGeomValue(Autodesk.Map.IM.Data.Tools.RecordReader recordreader, string item, string itemName, string itemParameter, string sformat, bool sqlExpression)
+        {
+            double num = default(double);
+            string result;
+            string format;
+            if (StringType.StrCmp(itemParameter, "", false) > 0)
+            {
+                format = itemParameter;
+            }
+            else
+            {
+                format = sformat;
+            }
+
+            if (recordreader != null)
+            {
+                Autodesk.Map.IM.Graphic.Geometry geometry = recordreader.GeometryValue("GEOM");
+                double num2;
+                double num3;
+                double num4;
+                double num5;
+                double num6;
+                double num7;
+                double num8;
+                double num9;
+                double num10;
+                if (geometry == null)
+                {
+                    num2 = 0.0;
+                    num3 = 0.0;
+                    num4 = 0.0;
+                    num5 = 0.0;
+                    num6 = 0.0;
+                    num7 = 0.0;
+                    num8 = 0.0;
+                    num9 = 0.0;
+                    num10 = 0.0;
+                }
+                else
+                {
+                    geometry = recordreader.GeometryValue("GEOM");
+                    num2 = (geometry.Bounds.MinX + geometry.Bounds.MaxX) / 2.0;
+                    num3 = (geometry.Bounds.MinY + geometry.Bounds.MaxY) / 2.0;
+                    num4 = (geometry.Bounds.MinZ + geometry.Bounds.MaxZ) / 2.0;
+                    num5 = geometry.Bounds.MaxX - geometry.Bounds.MinX;
+                    num6 = geometry.Bounds.MaxY - geometry.Bounds.MinY;
+                    num7 = geometry.Bounds.MinX;
+                    num8 = geometry.Bounds.MaxX;
+                    num9 = geometry.Bounds.MinY;
+                    num10 = geometry.Bounds.MaxY;
+                }
+
+                string text = "";
+                string left = itemName.ToUpper();
+                switch (left)
+                {
+                    case "MINX":
+                        num = num7;
+                        break;
+                    case "MAXX":
+                        num = num8;
+                        break;
+                    case "MINY":
+                        num = num9;
+                        break;
+                    case "MAXY":
+                        num = num10;
+                        break;
+                    case "X":
+                        num = num2;
+                        break;
+                    case "Y":
+                        num = num3;
+                        break;
+                    case "Z":
+                        num = num4;
+                        break;
+                    case "WIDTH":
+                        num = num5;
+                        break;
+                    case "HEIGHT":
+                        num = num6;
+                        break;
+                    default:
+                        text = "{" + item + "}";
+                        break;
+                }
+
+                if (StringType.StrCmp(text, "", false) > 0)
+                {
+                    result = text;
+                }
+                else if (StringType.StrCmp(format, "", false) > 0)
+                {
+                    // A decimal comma becomes a point, so the value can be used in SQL whatever
+                    // the culture.
+                    result = Strings.Format(num, format).Replace(",", ".");
+                }
+                else
+                {
+                    result = Conversions.ToString(num).Replace(",", ".");
+                }
+            }
+            else
+            {
+                result = "{" + item + "}";
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Moves two levels up the group chain. Returns null when either level is missing.
+        /// </summary>
+        private Group RecordReaderParentGroup(Group group)
+        {
+            Group result;
+            Group group2 = group;
+            if (group2 != null)
+            {
+                Group parentGroup = group2.ParentGroup;
+                group2 = parentGroup?.ParentGroup;
+            }
+
+            result = group2;
+            return result;
+        }
+
+        /// <summary>
+        /// Adds this row's values to the group's running sums. Results are collected first and
+        /// written back afterwards, because changing the Hashtable while enumerating it would
+        /// throw. Missing or non-numeric columns are reported for every row.
+        /// </summary>
+        public void PreProcess(Autodesk.Map.IM.Data.Tools.IRecordReader reader)
+        {
+            if (mParentGroup == null) return;
+            Hashtable hashtable = new Hashtable();
+            IDictionaryEnumerator enumerator = mParentGroup.Sum.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                object current = enumerator.Current;
+                DictionaryEntry dictionaryEntry = (current == null) ? default(DictionaryEntry) : (DictionaryEntry)current;
+                if (reader.Contains(Conversions.ToString(dictionaryEntry.Key)))
+                {
+                    double num = Conversions.ToDouble(dictionaryEntry.Value);
+                    var dataType = reader.DataType(dictionaryEntry.Key.ToString());
+                    if (dataType == Autodesk.Map.IM.Data.DataType.Numeric)
+                    {
+                        num += reader.DblValue(dictionaryEntry.Key.ToString());
+                        hashtable.Add(RuntimeHelpers.GetObjectValue(dictionaryEntry.Key), num);
+                    }
+                    else
+                    {
+                        Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.UseNumericColumnForSumAndAvrg, RuntimeHelpers.GetObjectValue(dictionaryEntry.Key)));
+                    }
+                }
+                else
+                {
+                    Definition.Report.AddError(string.Format(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ColumnXyNotFoundInSum, RuntimeHelpers.GetObjectValue(dictionaryEntry.Key)));
+                }
+            }
+
+            IDictionaryEnumerator enumerator2 = hashtable.GetEnumerator();
+            while (enumerator2.MoveNext())
+            {
+                object current2 = enumerator2.Current;
+                DictionaryEntry dictionaryEntry2 = (current2 == null) ? default(DictionaryEntry) : (DictionaryEntry)current2;
+                mParentGroup.Sum[RuntimeHelpers.GetObjectValue(dictionaryEntry2.Key)] = RuntimeHelpers.GetObjectValue(dictionaryEntry2.Value);
+            }
+        }
+
+        /// <summary>
+        /// Registers, before reading, every column used in REPORT.SUM or REPORT.AVG, with a
+        /// starting total of 0. PreProcess only accumulates columns that are already present.
+        /// </summary>
+        public void PreScan()
+        {
+            foreach (Autodesk.Map.IM.Forms.Report.Definition.Zone zone in Definition.Zones)
+            {
+                foreach (Autodesk.Map.IM.Forms.Report.Definition.Control control in zone.Controls)
+                {
+                    if (control is Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text content)
+                    {
+                        PreScanControl(content);
+                    }
+                }
+            }
+        }
+
+        private void PreScanControl(Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text controlItem)
+        {
+            string text = controlItem.Content;
+            if (Strings.InStr(text, "{", CompareMethod.Binary) != 0)
+            {
+                text = text.Replace("}", "{");
+                string[] array = Strings.Split(text, "{", -1, CompareMethod.Binary);
+                text = "";
+                bool flag = false;
+                string[] array2 = array;
+                foreach (string text3 in array2)
+                {
+                    string text2 = text3;
+                    flag = !flag;
+                    if (!flag)
+                    {
+                        string function = text2.Trim();
+                        string out2 = "";
+                        string out3 = "";
+                        ToolsEx.StrSplit(ref function, ref out2, ".");
+                        if (StringType.StrCmp(out2, "", false) == 0)
+                        {
+                            out2 = function;
+                            function = "";
+                        }
+                        else
+                        {
+                            ToolsEx.StrSplit(ref out2, ref out3, "(");
+                            if (StringType.StrCmp(out3, "", false) > 0)
+                            {
+                                out3 = out3.Trim();
+                                if (StringType.StrCmp(Strings.Right(out3, 1), ")", false) == 0)
+                                {
+                                    out3 = Strings.Left(out3, checked(Strings.Len(out3) - 1));
+                                    out3 = out3.Trim();
+                                }
+                            }
+                        }
+
+                        function = function.Trim().ToUpper();
+                        out2 = out2.Trim().ToUpper();
+                        if (StringType.StrCmp(function, "REPORT", false) == 0 && (StringType.StrCmp(out2, "SUM", false) == 0 || StringType.StrCmp(out2, "AVG", false) == 0))
+                        {
+                            // Keys are uppercased, matching the lookups in FunSum and FunAvg.
+                            out3 = out3.ToUpper();
+                            if (mParentGroup != null && !mParentGroup.Sum.ContainsKey(out3))
+                            {
+                                double num = 0.0;
+                                mParentGroup.Sum.Add(out3, num);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        text += text2;
+                    }
+                }
+            }
+        }
+
+        private string FunSum(string itemParameter, string item, string sformat)
+        {
+            itemParameter = itemParameter.ToUpper();
+            string result;
+            string text = item;
+            // An unknown column leaves the placeholder text as it was instead of producing 0.
+            if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
+            {
+                text = Conversions.ToString(mParentGroup.Sum[itemParameter]);
+                if (StringType.StrCmp(sformat, "", false) > 0)
+                {
+                    text = Strings.Format(Conversion.Val(text), sformat);
+                }
+            }
+
+            result = text;
+            return result;
+        }
+
+        /// <summary>
+        /// The average is the running sum divided by the body record count at the time it is
+        /// evaluated. For example, a sum of 30 over 4 records gives 7.5. A count of zero gives 0
+        /// instead of dividing by zero.
+        /// </summary>
+        private string FunAvg(string itemParameter, string item, string sformat)
+        {
+            itemParameter = itemParameter.ToUpper();
+            string result;
+            string text = item;
+            if (mParentGroup != null && mParentGroup.Sum.ContainsKey(itemParameter))
+            {
+                double num = Conversions.ToDouble(mParentGroup.Sum[itemParameter]);
+                if (mParentGroup.BodySection.Records.Count == 0)
+                {
+                    num = 0.0;
+                }
+                else
+                {
+                    num /= mParentGroup.BodySection.Records.Count;
+                }
+
+                text = Conversions.ToString(num);
+                if (StringType.StrCmp(sformat, "", false) > 0)
+                {
+                    text = Strings.Format(Conversion.Val(text), sformat);
+                }
+            }
+
+            result = text;
+            return result;
+        }
+
+        public int AreaHeight
+        {
+            get
+            {
+                int result = Records.AreaHeight;
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Accepts an enum member name regardless of case. Numeric strings pass only if they are
+        /// defined values. A parse failure falls back to comparing the names.
+        /// </summary>
+        private bool IsEnumDefined(System.Type enumType, string name)
+        {
+            try
+            {
+                Enum value = (Enum)Enum.Parse(enumType, name, true);
+                if (Enum.IsDefined(enumType, value))
+                {
+                    return true;
+                }
+            }
+            catch (System.Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                ProjectData.ClearProjectError();
+            }
+
+            name = name.ToUpper();
+            string[] names = Enum.GetNames(enumType);
+            for (int i = 0; i < names.Length; i = checked(i + 1))
+            {
+                if (StringType.StrCmp(names[i].ToUpper(), name, false) == 0)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

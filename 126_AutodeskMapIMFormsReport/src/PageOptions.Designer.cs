@@ -1,0 +1,133 @@
+#pragma warning disable CS0108, CS0114
+namespace Autodesk.Map.IM.Forms.Report
+{
+	internal partial class PageOptions : global::System.Windows.Forms.UserControl
+	{
+		//UserControl overrides dispose to clean up the component list.
+		
+		[global::System.Diagnostics.DebuggerNonUserCode()]
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this.components != null)
+			{
+			    this.components.Dispose();
+			}
+		    base.Dispose(disposing);
+		}
+		
+		//Required by the Windows Form Designer
+		private System.ComponentModel.IContainer components = null;
+		
+		//NOTE: The following procedure is required by the Windows Form Designer
+		//It can be modified using the Windows Form Designer.  
+		//Do not modify it using the code editor.
+		[global::System.Diagnostics.DebuggerStepThrough()]
+        private void InitializeComponent()
+        {
+            global::System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(PageOptions));
+            this.TextLeft = new Autodesk.Map.IM.Forms.Desktop.NumericBox();
+            this.TextTop = new Autodesk.Map.IM.Forms.Desktop.NumericBox();
+            this.TextWidth = new Autodesk.Map.IM.Forms.Desktop.NumericBox();
+            this.TextHeight = new Autodesk.Map.IM.Forms.Desktop.NumericBox();
+            this.ChkDrawFrame = new System.Windows.Forms.CheckBox();
+            this.LabelLeft = new System.Windows.Forms.Label();
+            this.LabelTop = new System.Windows.Forms.Label();
+            this.LabelWidth = new System.Windows.Forms.Label();
+            this.LabelHeight = new System.Windows.Forms.Label();
+            this.GroupBox1 = new System.Windows.Forms.GroupBox();
+            this.GroupBox1.SuspendLayout();
+            this.SuspendLayout();
+            //
+            //TextLeft
+            //
+            this.TextLeft.AllowDecimalValues = false;
+            this.TextLeft.AllowNegativeValues = false;
+            resources.ApplyResources(this.TextLeft, "TextLeft");
+            this.TextLeft.Name = "TextLeft";
+            //
+            //TextTop
+            //
+            this.TextTop.AllowDecimalValues = false;
+            this.TextTop.AllowNegativeValues = false;
+            resources.ApplyResources(this.TextTop, "TextTop");
+            this.TextTop.Name = "TextTop";
+            //
+            //TextWidth
+            //
+            this.TextWidth.AllowDecimalValues = false;
+            this.TextWidth.AllowNegativeValues = false;
+            resources.ApplyResources(this.TextWidth, "TextWidth");
+            this.TextWidth.Name = "TextWidth";
+            //
+            //TextHeight
+            //
+            this.TextHeight.AllowDecimalValues = false;
+            this.TextHeight.AllowNegativeValues = false;
+            resources.ApplyResources(this.TextHeight, "TextHeight");
+            this.TextHeight.Name = "TextHeight";
+            //
+            //ChkDrawFrame
+            //
+            resources.ApplyResources(this.ChkDrawFrame, "ChkDrawFrame");
+            this.ChkDrawFrame.Name = "ChkDrawFrame";
+            //
+            //LabelLeft
+            //
+            resources.ApplyResources(this.LabelLeft, "LabelLeft");
+            this.LabelLeft.Name = "LabelLeft";
+            //
+            //LabelTop
+            //
+            resources.ApplyResources(this.LabelTop, "LabelTop");
+            this.LabelTop.Name = "LabelTop";
+            //
+            //LabelWidth
+            //
+            resources.ApplyResources(this.LabelWidth, "LabelWidth");
+            this.LabelWidth.Name = "LabelWidth";
+            //
+            //LabelHeight
+            //
+            resources.ApplyResources(this.LabelHeight, "LabelHeight");
+            this.LabelHeight.Name = "LabelHeight";
+            //
+            //GroupBox1
+            //
+            this.GroupBox1.Controls.Add(this.ChkDrawFrame);
+            this.GroupBox1.Controls.Add(this.LabelLeft);
+            this.GroupBox1.Controls.Add(this.LabelTop);
+            this.GroupBox1.Controls.Add(this.TextLeft);
+            this.GroupBox1.Controls.Add(this.TextHeight);
+            this.GroupBox1.Controls.Add(this.TextTop);
+            this.GroupBox1.Controls.Add(this.TextWidth);
+            this.GroupBox1.Controls.Add(this.LabelWidth);
+            this.GroupBox1.Controls.Add(this.LabelHeight);
+            resources.ApplyResources(this.GroupBox1, "GroupBox1");
+            this.GroupBox1.Name = "GroupBox1";
+            this.GroupBox1.TabStop = false;
+            //
+            //PageOptions
+            //
+            this.Controls.Add(this.GroupBox1);
+            this.Name = "PageOptions";
+            resources.ApplyResources(this, "$this");
+			this.AutoScaleDimensions = new System.Drawing.SizeF(System.Convert.ToSingle(Autodesk.Gis.Map.HiPPI.HiDpi.GetMonitorStandardDpiX()), System.Convert.ToSingle(Autodesk.Gis.Map.HiPPI.HiDpi.GetMonitorStandardDpiY())); // Auto-generated by HiPPI Utility
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi; // Auto-generated by HiPPI Utility
+            this.GroupBox1.ResumeLayout(false);
+            this.GroupBox1.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+		
+		internal Autodesk.Map.IM.Forms.Desktop.NumericBox TextLeft;
+		internal Autodesk.Map.IM.Forms.Desktop.NumericBox TextTop;
+		internal Autodesk.Map.IM.Forms.Desktop.NumericBox TextWidth;
+		internal Autodesk.Map.IM.Forms.Desktop.NumericBox TextHeight;
+		internal global::System.Windows.Forms.CheckBox ChkDrawFrame;
+		internal global::System.Windows.Forms.Label LabelLeft;
+		internal global::System.Windows.Forms.Label LabelTop;
+		internal global::System.Windows.Forms.Label LabelWidth;
+		internal global::System.Windows.Forms.Label LabelHeight;
+		internal global::System.Windows.Forms.GroupBox GroupBox1;
+	}
+}

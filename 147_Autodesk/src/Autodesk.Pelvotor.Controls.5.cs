@@ -1,0 +1,9 @@
+/// <summary>
+/// Opaque 8-byte placeholder for a native type.
+/// </summary>
+[global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
+[global::System.Runtime.CompilerServices.NativeCppClass]
+internal struct IUnknown
+{
+    private long m_value;
+}

@@ -1,0 +1,14 @@
+namespace CrtImplementationDetails
+{
+
+/// <summary>
+/// Opaque 8-byte placeholder for a native helper.
+/// </summary>
+[global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
+[global::System.Runtime.CompilerServices.NativeCppClass]
+internal struct LanguageSupport
+{
+    private long m_value;
+}
+
+}

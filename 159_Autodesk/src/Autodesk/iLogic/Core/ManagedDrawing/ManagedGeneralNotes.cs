@@ -1,0 +1,19 @@
+using Autodesk.iLogic.Interfaces;
+using Inventor;
+
+namespace Autodesk.iLogic.Core.ManagedDrawing
+{
+    internal partial class ManagedGeneralNotes : IManagedGeneralNotes
+    {
+        internal ManagedGeneralNotes()
+        {
+        }
+
+        public bool TryGetItem(string name, ref IManagedGeneralNote generalNote)
+        {
+            // Every lookup reports not found and clears the out value, whatever the name.
+            generalNote = null;
+            return false;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using Inventor;
+
+namespace iLogic.Utility
+{
+	class TriggeredAction
+	{
+		Action action;
+		private const string ClientId = "iLogic";
+		private const string OperationName = "TriggeredAction";
+
+		/// <summary>
+		/// Handles every client operation but runs the stored action only for the matching client
+		/// and operation, and only before it executes.
+		/// </summary>
+		void OperationEvents_OnClientOperation(string clientId, string operationName, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)
+		{
+			handlingCode = HandlingCodeEnum.kEventHandled;
+			if (beforeOrAfter != EventTimingEnum.kBefore)
+				return;
+			if (clientId != ClientId || operationName != OperationName)
+				return;
+			// Reporting not handled lets the operation itself proceed after the action runs.
+			handlingCode = HandlingCodeEnum.kEventNotHandled;
+			action();
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+  /// <summary>
+  /// Wraps a native group node and overrides node cleanup with its own queued release call.
+  /// </summary>
+  public class LcOaGroup : LcOaNode
+  {
+    [EditorBrowsable( EditorBrowsableState.Never )]
+    protected unsafe override void InternalCleanup( [MarshalAs( UnmanagedType.U1 )] bool queue )
+    {
+      if ( queue ) 
+      {
+        // Queued cleanup is never expected for an externally owned group.
+        if ( NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership( this ) )
+        {
+          throw new InvalidOperationException( "Internal error: !Api::Interop::LcOaGroup should be supressed for eEXTERNAL" );
+        }
+      }
+
+      unsafe
+      {
+        Global.LcOaGroup* _self = GetNativePtr();
+        if ( null != _self )
+        {
+          NativeHandleOwnership myOwnership = NativeHandleImpl.GetOwnership( this );
+          // Owned groups are released only through the queued call; direct cleanup just drops the
+          // handle.
+          if ( NativeHandleOwnership.eWRAPPER == myOwnership || NativeHandleOwnership.eREF_COUNTED == myOwnership )
+          {
+            if ( queue )
+            {
+              Global.tdg( _self );
+            }
+          }
+          else if ( NativeHandleOwnership.eWEAK_REFERENCE == myOwnership )
+          {
+            if ( queue )
+            {
+              Global.LcUWeakReferenceHandle* weakRef = (Global.LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
+              if ( null != weakRef )
+              {
+                // The weak reference is detached before being queued so it is released only once.
+                NativeHandleImpl.SetWeakRef( this, 0 );
+
+                Global.ssz( weakRef );
+              }
+            }
+            else
+            {
+              NativeHandleImpl.CleanupAnyWeakRef( this );
+            }
+          }
+        }
+
+        // The handle is cleared on every path so later calls see a released wrapper.
+        NativeHandleImpl.SetHandle( this, new IntPtr( null ) );
+        GC.KeepAlive(this);
+      }
+    }
+
+
+    [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]
+    [EditorBrowsable( EditorBrowsableState.Never )]
+    protected LcOaGroup( ref NativeHandleInit init ) : base( ref init ) {}
+
+    [SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )] [EditorBrowsable( EditorBrowsableState.Never )]
+    public static NativeHandle InternalFactory( ref NativeHandleInit reserved )
+    {
+      LcOaGroup si = new LcOaGroup( ref reserved );
+      NativeHandleImpl.GetOwnership( si );
+      return si;
+    }
+
+    #region IsReadOnly implementation
+    public override unsafe bool IsReadOnly
+    {
+      [return: MarshalAs( UnmanagedType.U1 )]
+      get
+      {
+        return false;
+      }
+    }
+    #endregion
+    #region Internal ObjectPtr() methods
+
+    internal unsafe Global.LcOaGroup* GetNativePtr()
+    {
+      Global.LcOaGroup* result = (Global.LcOaGroup*)NativeHandleImpl.GetHandle( this );
+      GC.KeepAlive(this);
+      return result;
+    }
+    #endregion
+    #region Additional Members
+    #endregion
+  }
+}

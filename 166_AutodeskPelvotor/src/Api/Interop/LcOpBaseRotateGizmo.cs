@@ -1,0 +1,42 @@
+using Autodesk.Pelvotor.Api;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+  /// <summary>
+  /// Base wrapper for the rotate handle; it adds nothing to LcOpGizmo except typed access to the
+  /// native pointer.
+  /// </summary>
+  public class LcOpBaseRotateGizmo : Autodesk.Pelvotor.Api.Interop.LcOpGizmo
+  {
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    protected LcOpBaseRotateGizmo(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base(ref init)
+    {
+    }
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    {
+      Autodesk.Pelvotor.Api.Interop.LcOpBaseRotateGizmo newMe = new Autodesk.Pelvotor.Api.Interop.LcOpBaseRotateGizmo(ref reserved);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(newMe);
+      return newMe;
+    }
+    public override bool IsReadOnly
+    {
+      get
+      {
+        return false;
+      }
+    }
+    /// <summary>
+    /// The pointer is cast to this subtype unchecked, so the wrapper must have been created around
+    /// a native object of this type.
+    /// </summary>
+    internal unsafe global::LcOpBaseRotateGizmo* GetNativePtr()
+    {
+      global::LcOpBaseRotateGizmo* ret = (global::LcOpBaseRotateGizmo*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      System.GC.KeepAlive(this);
+      return ret;
+    }
+  }
+}

@@ -1,0 +1,48 @@
+#define CODE_ANALYSIS
+using System;
+using System.ComponentModel;
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+	/// <summary>
+	/// Managed wrapper over a native change set. It has no cleanup override of its own and no
+	/// operations beyond pointer access.
+	/// </summary>
+	public class LcOpDelta : NativeHandle
+	{
+		[global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		protected LcOpDelta(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base(ref init)
+		{
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+		public static NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		{
+			LcOpDelta instance = new LcOpDelta(ref reserved);
+			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(instance);
+			return (NativeHandle)(object)instance;
+		}
+
+		public override bool IsReadOnly
+		{
+			[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+			get
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The returned pointer is only valid while this wrapper stays alive and has not been
+		/// cleaned up.
+		/// </summary>
+		internal unsafe global::LcOpDelta* GetNativePtr()
+		{
+			void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+			global::System.GC.KeepAlive(this);
+			return (global::LcOpDelta*)(void*)handle;
+		}
+	}
+}

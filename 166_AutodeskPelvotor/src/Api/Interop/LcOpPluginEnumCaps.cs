@@ -1,0 +1,60 @@
+namespace Autodesk.Pelvotor.Api.Interop
+{
+    /// <summary>
+    /// Bit flags grouped by plugin kind, so equal values in different groups are expected; test a
+    /// flag only against the group that matches the plugin's type. For example, 16 is both
+    /// FORMAT_OPTIONS and CLASH_IGNORE_TIMELINER.
+    /// </summary>
+    public enum LcOpPluginEnumCaps
+    {
+        eCAP_FORMAT_OPTIONS = 16,
+        eCAP_NO_USER_PARAMS = 1073741824,
+        eCAP_CUSTOM_OPTION = 536870912,
+        eCAP_NO_DELAY = 268435456,
+        eCAP_OPTIONAL_PLUGIN = 67108864,
+        eCAP_IGNORE_LOAD_ERROR = 33554432,
+        eCAP_REQUIRED_PLUGIN = 16777216,
+        eCAP_HAS_SUB_OPTIONS = 262144,
+        eCAP_HAS_OPTIONS = 131072,
+        eCAP_OPTION_SET = 65536,
+        eCAP_COMMENT_BOUNDS = 4,
+        eCAP_COMMENT_POSITION = 2,
+        eCAP_COMMENT_IMAGELIST = 1,
+        eCAP_CLASH_RESULT_TIMELINER = 32,
+        eCAP_CLASH_IGNORE_TIMELINER = 16,
+        eCAP_CLASH_RESULT = 8,
+        eCAP_CLASH_IGNORE2 = 4,
+        eCAP_CLASH_IGNORE_SLOW = 2,
+        eCAP_CLASH_IGNORE = 1,
+        eCAP_PROPERTY2_REPLACE = 16,
+        eCAP_PROPERTY2_PROPS = 8,
+        eCAP_PROPERTY2_NAME = 4,
+        eCAP_PROPERTY2_ADD = 2,
+        eCAP_PROPERTY2_CLASS = 1,
+        eCAP_PROPERTY_TEXT = 2,
+        eCAP_PROPERTY_NAME = 1,
+        eCAP_POLICY_PRIORITY = 4,
+        eCAP_POLICY_LIGHTS = 2,
+        eCAP_POLICY_BACKGROUND = 1,
+        eCAP_EXPORT_HELP = 1024,
+        eCAP_EXPORT_DIALOG = 512,
+        eCAP_EXPORT_TOOL = 256,
+        eCAP_EXPORT_TO_FILE = 128,
+        eCAP_EXPORT_IMPORT = 8,
+        eCAP_EXPORT_CONTEXT_ITEM = 4, 
+        eCAP_EXPORT_EXPLICIT = 2,
+        eCAP_EXPORT_PROGRESS = 1,
+        eCAP_INITIAL_VIEW = 2048,
+        eCAP_SCENE_XREFS = 1024,
+        eCAP_DONT_CACHE = 512,
+        eCAP_CACHE_IN_FILE = 256,
+        eCAP_EXTERNAL_CACHE = 128,
+        eCAP_RENDER = 64,
+        eCAP_BACKGROUND = 32,
+        eCAP_RESOLVE_XREFS = 16,
+        eCAP_SAVE_PROGRESS = 8,
+        eCAP_LOAD_PROGRESS = 4,
+        eCAP_SAVE = 2,
+        eCAP_LOAD = 1,
+    }
+}

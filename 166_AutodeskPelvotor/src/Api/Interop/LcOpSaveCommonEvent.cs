@@ -1,0 +1,46 @@
+#define CODE_ANALYSIS
+using System;
+using System.Runtime.InteropServices;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+
+namespace Autodesk.Pelvotor.Api.Interop {
+/// <summary>This type is derived from <see cref="LcOpKernelFileEvent"/>.</summary>
+public class LcOpSaveCommonEvent : LcOpKernelFileEvent {
+  [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
+  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+  protected LcOpSaveCommonEvent(ref NativeHandleInit init)
+        : base(ref init) {
+  }
+
+
+
+  /// <summary>
+  /// Creates the wrapper from native init data, and the ownership lookup runs as soon as the
+  /// wrapper is built.
+  /// </summary>
+  [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
+  [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+  public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
+  {
+    NativeHandle result = new LcOpSaveCommonEvent(ref reserved);
+    NativeHandleImpl.GetOwnership(result);
+    return result;
+  }
+
+  public override bool IsReadOnly {
+    [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    get {
+      return false;
+    }
+  }
+
+  //These methods are for internal API only
+  internal unsafe global::LcOpSaveCommonEvent* GetNativePtr()
+  {
+    IntPtr result = NativeHandleImpl.GetHandle(this);
+    GC.KeepAlive(this);
+    return (global::LcOpSaveCommonEvent*)result.ToPointer();
+  }
+}
+}

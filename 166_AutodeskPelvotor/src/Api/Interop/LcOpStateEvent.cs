@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+using System.ComponentModel;
+using Autodesk.Pelvotor.Internal.InteropHelpers;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+
+namespace Autodesk.Pelvotor.Api.Interop
+{
+	/// <summary>
+	/// This class wraps a native Api::Interop::LcOpStateEvent.
+	/// </summary>
+	public class LcOpStateEvent : NativeHandle
+	{
+		/// <summary>
+		/// Base for the state event wrappers; it has no creator, so wrappers come only from the
+		/// factory.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+		protected LcOpStateEvent(ref NativeHandleInit init) : base(ref init) {}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+		new public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
+		{
+			var rc = new LcOpStateEvent(ref reserved);
+			NativeHandleImpl.GetOwnership(rc);
+			return rc;
+		}
+
+		/// <summary>
+		/// Does this symbol refer to a global singleton object that is owned by C++
+		/// and must never be modified.
+		/// </summary>
+		/// Remarks:
+		/// <para>
+		/// True if this object is an None globally defined singleton created in
+		/// native code, false otherwise. 
+		/// </para>
+		public override bool IsReadOnly
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				// Never read-only: not a native singleton.
+				return false;
+			}
+		}
+		/// <summary>
+		/// Subclasses hide this with their own typed pointer getters over the same handle.
+		/// </summary>
+		internal unsafe global::LcOpStateEvent* GetNativePtr()
+		{
+			IntPtr handle = NativeHandleImpl.GetHandle(this);
+			GC.KeepAlive(this);
+			return (global::LcOpStateEvent*)handle.ToPointer();
+		}
+	}
+}

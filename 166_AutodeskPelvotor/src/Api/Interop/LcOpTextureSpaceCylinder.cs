@@ -1,0 +1,154 @@
+namespace Autodesk.Pelvotor.Api.Interop
+{
+  using System;
+  using System.ComponentModel;
+  using System.Diagnostics.CodeAnalysis;
+  using System.Drawing;
+  using System.Windows;
+  using Autodesk.Internal;
+  using Autodesk.Pelvotor.Api.Application.Ribbon;
+  using Autodesk.Pelvotor.Api.ComApi;
+  using Autodesk.Pelvotor.Api.Controls;
+  using Autodesk.Pelvotor.Api.DocumentParts;
+  using Autodesk.Pelvotor.Api.Exchange.Elements;
+  using Autodesk.Pelvotor.Api.Interop.ComApi;
+  using Autodesk.Pelvotor.Api.Plugins;
+  using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+  using Point = System.Windows.Point;
+
+  /// <summary>
+  /// Cylindrical texture space: a domain given by two corners plus the texture axis directions on
+  /// its caps.
+  /// </summary>
+  public class LcOpTextureSpaceCylinder : LcOpTextureSpace
+  {
+    [EditorBrowsable(EditorBrowsableState.Never)]
+#pragma warning disable 1591
+    [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    protected unsafe LcOpTextureSpaceCylinder( ref NativeHandleInit init ) : base( ref init ) {}
+#pragma warning restore 1591
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+#pragma warning disable 1591
+    [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    public unsafe static NativeHandle InternalFactory( ref NativeHandleInit reserved )
+    {
+      LcOpTextureSpaceCylinder newRet = new LcOpTextureSpaceCylinder( ref reserved );
+      NativeHandleImpl.GetOwnership( newRet );
+      return newRet;
+    }
+#pragma warning restore 1591
+
+    public override bool IsReadOnly { [return: global::System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]get { return (bool)( false ); } }
+
+    internal unsafe global::LcOpTextureSpaceCylinder* GetNativePtr()
+    {
+      void *tempPtr0 = ( void * ) this.m_handle;
+      System.GC.KeepAlive( this );
+      return (global::LcOpTextureSpaceCylinder*) tempPtr0;
+    }
+
+    /// <summary>
+    /// Both corners are checked for null and disposal before the native set; a failed check throws
+    /// and leaves the domain unchanged.
+    /// </summary>
+    public unsafe void SetDomain( Vector3D min, Vector3D max )
+    {
+
+      NativeHandleImpl.RuntimeChecks( this, false );
+
+      void* tempPtr0 = ( void * ) this.m_handle;
+      System.GC.KeepAlive( this );
+      if( ( NativeHandle )( null ) == ( NativeHandle )min )
+        {
+          throw new ArgumentNullException("min", "Argument 'min' is null");
+        }
+      if ((object)min != null && min.IsDisposed)
+      {
+        throw new ArgumentException("Argument 'min' has been Disposed", "min");
+      }
+      if( ( NativeHandle )( null ) == ( NativeHandle )max )
+        {
+          throw new ArgumentNullException("max", "Argument 'max' is null");
+        }
+      if ((object)max != null && max.IsDisposed)
+      {
+        throw new ArgumentException("Argument 'max' has been Disposed", "max");
+      }
+    
+      void *tempPtr1 = ( void * ) min.Handle;
+      void *tempPtr2 = ( void * ) max.Handle;
+
+
+      Module1.tnr((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+
+      GC.KeepAlive( min );
+      GC.KeepAlive( max );
+      GC.KeepAlive( this );
+    }
+
+    /// <summary>
+    /// The passed vectors receive the current corners; they must be live because native code writes
+    /// through their handles.
+    /// </summary>
+    public unsafe void GetDomain( Vector3D min, Vector3D max )
+    {
+      NativeHandleImpl.RuntimeChecks( this, true );
+
+      void* tempPtr0 = ( void * ) this.m_handle;
+      System.GC.KeepAlive( this );
+      if( ( NativeHandle )( null ) == ( NativeHandle )min )
+        {
+          throw new ArgumentNullException("min", "Argument 'min' is null");
+        }
+      if ((object)min != null && min.IsDisposed)
+      {
+        throw new ArgumentException("Argument 'min' has been Disposed", "min");
+      }
+      if( ( NativeHandle )( null ) == ( NativeHandle )max )
+        {
+          throw new ArgumentNullException("max", "Argument 'max' is null");
+        }
+      if ((object)max != null && max.IsDisposed)
+      {
+        throw new ArgumentException("Argument 'max' has been Disposed", "max");
+      }
+    
+      void *tempPtr1 = ( void * ) min.Handle;
+      void *tempPtr2 = ( void * ) max.Handle;
+
+
+      Module1.tnq((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+
+      GC.KeepAlive( min );
+      GC.KeepAlive( max );
+      GC.KeepAlive( this );
+    }
+
+    /// <summary>
+    /// Cap picks which cap is set, as an axis direction; udir and vdir give its texture axes.
+    /// </summary>
+    public unsafe void SetCapDirection( LcOpTextureSpaceAxisDirection cap, LcOpTextureSpaceAxisDirection udir, LcOpTextureSpaceAxisDirection vdir )
+    {
+
+      NativeHandleImpl.RuntimeChecks( this, false );
+
+      void* tempPtr0 = ( void * ) this.m_handle;
+      System.GC.KeepAlive( this );
+      global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(cap);
+      global::LcOpTextureSpace.AxisDirection tempParam2 = (global::LcOpTextureSpace.AxisDirection)(udir);
+      global::LcOpTextureSpace.AxisDirection tempParam3 = (global::LcOpTextureSpace.AxisDirection)(vdir);
+
+
+      // The wrapper is kept alive until after this call so its native object stays valid while it
+      // is being written.
+      Module1.tnp((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+
+      GC.KeepAlive( cap );
+      GC.KeepAlive( udir );
+      GC.KeepAlive( vdir );
+      GC.KeepAlive( this );
+    }
+  }
+}

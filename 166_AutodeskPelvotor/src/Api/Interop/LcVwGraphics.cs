@@ -1,0 +1,847 @@
+namespace Autodesk.Pelvotor.Api.Interop
+{
+  using System;
+  using Autodesk.Pelvotor.Internal.ApiImplementation;
+  
+  /// <summary>
+  /// Managed wrapper over a native graphics object that add-ins use to draw overlays. Every public
+  /// call first runs RuntimeChecks on this wrapper, then forwards its arguments unchanged to one
+  /// native entry point. Colour, width, texture, lighting, blend and depth settings are state held
+  /// on the native side, so they carry over to the draw calls that follow.
+  /// </summary>
+  public class LcVwGraphics : Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle
+  {
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    protected LcVwGraphics(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base( ref init)
+    {
+    }
+
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
+    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    public static new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) 
+    {  
+      // The init block is passed on by reference to the base constructor, which takes the native
+      // handle from it; this factory only builds the wrapper.
+      LcVwGraphics ret =  new LcVwGraphics(ref reserved);
+      // The new wrapper takes ownership of the native object it was built from, so disposing or
+      // finalizing it is what releases the native side.
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
+      return ret;
+    }
+
+    /// <summary>
+    /// Always false, so callers can set state and draw through this wrapper.
+    /// </summary>
+    public override bool IsReadOnly
+    {
+      // U1 marshals the bool as one byte, matching a native one-byte bool.
+      [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+      get
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Internal access to the raw native pointer for other interop code. The pointer is not pinned
+    /// to any lifetime past this call.
+    /// </summary>
+    internal unsafe global::LcVwGraphics* GetNativePtr()
+    {
+      System.IntPtr __result0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __result1 = __result0.ToPointer();
+      // KeepAlive stops the GC from collecting this wrapper, and with it releasing the native
+      // object, before the raw pointer has been taken; the returned pointer is only good while the
+      // caller keeps this wrapper reachable.
+      System.GC.KeepAlive(this);
+      return ((global::LcVwGraphics*)__result1);
+    }
+    
+    /// <summary>
+    /// Starts drawing in model space; the 3D calls below are meant for this context. Pair it with
+    /// EndWorldContext.
+    /// </summary>
+    public unsafe void BeginWorldContext()
+    {
+      // Checks that this wrapper is still usable before its handle is read. The same check opens
+      // every public method, ahead of any argument validation.
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wda(((global::LcVwGraphics*)__this_nat1));
+      // The second KeepAlive holds this wrapper reachable until the native call returns. Without
+      // it the GC could collect the wrapper in the middle of the call, because no managed code
+      // reads this after the handle is fetched.
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Closes a context opened by BeginWorldContext.
+    /// </summary>
+    public unsafe void EndWorldContext()
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcz(((global::LcVwGraphics*)__this_nat1));
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Starts drawing in window space; the 2D calls and window size go with this context. Pair it
+    /// with EndWindowContext.
+    /// </summary>
+    public unsafe void BeginWindowContext()
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcy(((global::LcVwGraphics*)__this_nat1));
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Closes a context opened by BeginWindowContext.
+    /// </summary>
+    public unsafe void EndWindowContext()
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcx(((global::LcVwGraphics*)__this_nat1));
+      System.GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Returns whatever width the native call reports; nothing here caches it, so it is read fresh
+    /// on each call.
+    /// </summary>
+    public unsafe int GetWindowWidth()
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      int __result0 = global::Module1.wcw(((global::LcVwGraphics*)__this_nat1));
+      System.GC.KeepAlive(this);
+      return __result0;
+    }
+    
+    /// <summary>
+    /// Window height as the native side reports it; it gives the bounds for 2D coordinates.
+    /// </summary>
+    public unsafe int GetWindowHeight()
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      int __result0 = global::Module1.wcv(((global::LcVwGraphics*)__this_nat1));
+      System.GC.KeepAlive(this);
+      return __result0;
+    }
+    
+    /// <summary>
+    /// Sets the current colour used by the shapes drawn after it; the components are passed on
+    /// without range checks or clamping.
+    /// </summary>
+    public unsafe void Color(double r, double g, double b, double a)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcu(((global::LcVwGraphics*)__this_nat1), r, g, b, a);
+      // KeepAlive on value types such as doubles and bools has no effect on lifetime; it only
+      // matches the pattern used for reference arguments.
+      System.GC.KeepAlive(r);
+      System.GC.KeepAlive(g);
+      System.GC.KeepAlive(b);
+      System.GC.KeepAlive(a);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Sets the line width for lines and outlines that follow; no range check is made here, so zero
+    /// or negative values reach the native side.
+    /// </summary>
+    public unsafe void LineWidth(double width)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wct(((global::LcVwGraphics*)__this_nat1), width);
+      System.GC.KeepAlive(width);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Sets the point size for later Point2D and Point3D calls; no range check is made here.
+    /// </summary>
+    public unsafe void PointSize(double size)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcs(((global::LcVwGraphics*)__this_nat1), size);
+      System.GC.KeepAlive(size);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Selects a texture by image id; the id is not validated here.
+    /// </summary>
+    public unsafe void SetTexture(int image_id)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcr(((global::LcVwGraphics*)__this_nat1), image_id);
+      System.GC.KeepAlive(image_id);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Sets texture scale factors along u and v; zero and negative values go through unchanged.
+    /// </summary>
+    public unsafe void ScaleTexture(double u, double v)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wcq(((global::LcVwGraphics*)__this_nat1), u, v);
+      System.GC.KeepAlive(u);
+      System.GC.KeepAlive(v);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws bitmap number index at a window-space point with the given alpha. A null or disposed
+    /// point throws before any native call is made; index and alpha are not checked.
+    /// </summary>
+    public unsafe void Bitmap2D(int index, LcVwData2f point, double alpha)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      // The null test is done on the NativeHandle cast, so it compares against the base type,
+      // whatever LcVwData2f may define for ==.
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point", "Argument 'point' is null");
+      }
+      else if ((((LcVwData2f)(point)) != null) && (((LcVwData2f)(point)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point' has been Disposed", "point");
+      }
+      // Handles are read only after every argument has passed validation, so a bad argument throws
+      // before anything is drawn.
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      void * __point_nat1 = __point_nat0.ToPointer();
+      global::Module1.wcp(((global::LcVwGraphics*)__this_nat1), index,  ((global::LcVwData2f*)__point_nat1), alpha);
+      System.GC.KeepAlive(index);
+      // Holds the point wrapper alive until the native call returns, because its raw pointer is in
+      // use during the call.
+      System.GC.KeepAlive(point);
+      System.GC.KeepAlive(alpha);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a window-space line. Both ends are checked in order, start then end, so when both are
+    /// bad the error names start.
+    /// </summary>
+    public unsafe void Line2D(LcVwData2f start, LcVwData2f end)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("start", "Argument 'start' is null");
+      }
+      else if ((((LcVwData2f)(start)) != null) && (((LcVwData2f)(start)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'start' has been Disposed", "start");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("end", "Argument 'end' is null");
+      }
+      else if ((((LcVwData2f)(end)) != null) && (((LcVwData2f)(end)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'end' has been Disposed", "end");
+      }
+      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start)));
+      void * __start_nat1 = __start_nat0.ToPointer();
+      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end)));
+      void * __end_nat1 = __end_nat0.ToPointer();
+      global::Module1.wco(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
+      System.GC.KeepAlive(start);
+      System.GC.KeepAlive(end);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a window-space triangle, outlined or filled. The points are validated in argument
+    /// order and the first bad one decides the exception.
+    /// </summary>
+    public unsafe void Triangle2D(LcVwData2f point1, LcVwData2f point2, LcVwData2f point3, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point1", "Argument 'point1' is null");
+      }
+      else if ((((LcVwData2f)(point1)) != null) && (((LcVwData2f)(point1)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point1' has been Disposed", "point1");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point2", "Argument 'point2' is null");
+      }
+      else if ((((LcVwData2f)(point2)) != null) && (((LcVwData2f)(point2)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point2' has been Disposed", "point2");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point3", "Argument 'point3' is null");
+      }
+      else if ((((LcVwData2f)(point3)) != null) && (((LcVwData2f)(point3)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
+      }
+      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1)));
+      void * __point1_nat1 = __point1_nat0.ToPointer();
+      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2)));
+      void * __point2_nat1 = __point2_nat0.ToPointer();
+      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3)));
+      void * __point3_nat1 = __point3_nat0.ToPointer();
+      // filled is marshalled as a one-byte bool by the U1 attribute on the parameter.
+      global::Module1.wcn(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
+      System.GC.KeepAlive(point1);
+      System.GC.KeepAlive(point2);
+      System.GC.KeepAlive(point3);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a window-space axis-aligned rectangle from two corners. The code does not check that
+    /// bottomLeft is really below and to the left of topRight.
+    /// </summary>
+    public unsafe void Rectangle2D(LcVwData2f bottomLeft, LcVwData2f topRight, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottomLeft))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("bottomLeft", "Argument 'bottomLeft' is null");
+      }
+      else if ((((LcVwData2f)(bottomLeft)) != null) && (((LcVwData2f)(bottomLeft)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(topRight))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("topRight", "Argument 'topRight' is null");
+      }
+      else if ((((LcVwData2f)(topRight)) != null) && (((LcVwData2f)(topRight)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'topRight' has been Disposed", "topRight");
+      }
+      System.IntPtr __bottomLeft_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottomLeft)));
+      void * __bottomLeft_nat1 = __bottomLeft_nat0.ToPointer();
+      System.IntPtr __topRight_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(topRight)));
+      void * __topRight_nat1 = __topRight_nat0.ToPointer();
+      global::Module1.wcm(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
+      System.GC.KeepAlive(bottomLeft);
+      System.GC.KeepAlive(topRight);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a window-space circle. Only centre is checked; radius, including zero or negative
+    /// values, goes to the native side as given.
+    /// </summary>
+    public unsafe void Circle2D(LcVwData2f centre, double radius, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("centre", "Argument 'centre' is null");
+      }
+      else if ((((LcVwData2f)(centre)) != null) && (((LcVwData2f)(centre)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
+      }
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      void * __centre_nat1 = __centre_nat0.ToPointer();
+      global::Module1.wcl(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
+      System.GC.KeepAlive(centre);
+      System.GC.KeepAlive(radius);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws one window-space point at the current point size.
+    /// </summary>
+    public unsafe void Point2D(LcVwData2f point)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point", "Argument 'point' is null");
+      }
+      else if ((((LcVwData2f)(point)) != null) && (((LcVwData2f)(point)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point' has been Disposed", "point");
+      }
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      void * __point_nat1 = __point_nat0.ToPointer();
+      global::Module1.wck(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point_nat1));
+      System.GC.KeepAlive(point);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a model-space line between two points; both must be live, non-null LcVwData3f objects.
+    /// </summary>
+    public unsafe void Line3D(LcVwData3f start, LcVwData3f end)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("start", "Argument 'start' is null");
+      }
+      else if ((((LcVwData3f)(start)) != null) && (((LcVwData3f)(start)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'start' has been Disposed", "start");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("end", "Argument 'end' is null");
+      }
+      else if ((((LcVwData3f)(end)) != null) && (((LcVwData3f)(end)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'end' has been Disposed", "end");
+      }
+      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start)));
+      void * __start_nat1 = __start_nat0.ToPointer();
+      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end)));
+      void * __end_nat1 = __end_nat0.ToPointer();
+      global::Module1.wcg(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
+      System.GC.KeepAlive(start);
+      System.GC.KeepAlive(end);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a model-space triangle, outlined or filled; point order is passed through unchanged.
+    /// </summary>
+    public unsafe void Triangle3D(LcVwData3f point1, LcVwData3f point2, LcVwData3f point3, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point1", "Argument 'point1' is null");
+      }
+      else if ((((LcVwData3f)(point1)) != null) && (((LcVwData3f)(point1)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point1' has been Disposed", "point1");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point2", "Argument 'point2' is null");
+      }
+      else if ((((LcVwData3f)(point2)) != null) && (((LcVwData3f)(point2)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point2' has been Disposed", "point2");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point3", "Argument 'point3' is null");
+      }
+      else if ((((LcVwData3f)(point3)) != null) && (((LcVwData3f)(point3)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
+      }
+      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1)));
+      void * __point1_nat1 = __point1_nat0.ToPointer();
+      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2)));
+      void * __point2_nat1 = __point2_nat0.ToPointer();
+      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3)));
+      void * __point3_nat1 = __point3_nat0.ToPointer();
+      global::Module1.wcf(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
+      System.GC.KeepAlive(point1);
+      System.GC.KeepAlive(point2);
+      System.GC.KeepAlive(point3);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a model-space parallelogram from an origin and two edge vectors. For example, origin
+    /// (0,0,0), xVector (2,0,0) and yVector (0,1,0) give corners at (0,0,0), (2,0,0), (2,1,0) and
+    /// (0,1,0). The vectors are not checked for being perpendicular or non-zero.
+    /// </summary>
+    public unsafe void Rectangle3D(LcVwData3f origin, LcVwData3f xVector, LcVwData3f yVector, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("origin", "Argument 'origin' is null");
+      }
+      else if ((((LcVwData3f)(origin)) != null) && (((LcVwData3f)(origin)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'origin' has been Disposed", "origin");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(xVector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("xVector", "Argument 'xVector' is null");
+      }
+      else if ((((LcVwData3f)(xVector)) != null) && (((LcVwData3f)(xVector)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'xVector' has been Disposed", "xVector");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(yVector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("yVector", "Argument 'yVector' is null");
+      }
+      else if ((((LcVwData3f)(yVector)) != null) && (((LcVwData3f)(yVector)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'yVector' has been Disposed", "yVector");
+      }
+      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin)));
+      void * __origin_nat1 = __origin_nat0.ToPointer();
+      System.IntPtr __xVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(xVector)));
+      void * __xVector_nat1 = __xVector_nat0.ToPointer();
+      System.IntPtr __yVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(yVector)));
+      void * __yVector_nat1 = __yVector_nat0.ToPointer();
+      global::Module1.wce(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
+      System.GC.KeepAlive(origin);
+      System.GC.KeepAlive(xVector);
+      System.GC.KeepAlive(yVector);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a model-space circle around centre in the plane that has the given normal. Neither the
+    /// length of normal nor the sign of radius is checked here.
+    /// </summary>
+    public unsafe void Circle3D(LcVwData3f centre, LcVwData3f normal, double radius, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("centre", "Argument 'centre' is null");
+      }
+      else if ((((LcVwData3f)(centre)) != null) && (((LcVwData3f)(centre)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(normal))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("normal", "Argument 'normal' is null");
+      }
+      else if ((((LcVwData3f)(normal)) != null) && (((LcVwData3f)(normal)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'normal' has been Disposed", "normal");
+      }
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      void * __centre_nat1 = __centre_nat0.ToPointer();
+      System.IntPtr __normal_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(normal)));
+      void * __normal_nat1 = __normal_nat0.ToPointer();
+      global::Module1.wcd(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
+      System.GC.KeepAlive(centre);
+      System.GC.KeepAlive(normal);
+      System.GC.KeepAlive(radius);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws one model-space point at the current point size.
+    /// </summary>
+    public unsafe void Point3D(LcVwData3f point)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("point", "Argument 'point' is null");
+      }
+      else if ((((LcVwData3f)(point)) != null) && (((LcVwData3f)(point)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'point' has been Disposed", "point");
+      }
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      void * __point_nat1 = __point_nat0.ToPointer();
+      global::Module1.wcc(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point_nat1));
+      System.GC.KeepAlive(point);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a box spanned by three edge vectors from origin. For example, origin (0,0,0) with x
+    /// (1,0,0), y (0,2,0) and z (0,0,3) spans the box from (0,0,0) to (1,2,3). The four points are
+    /// validated in order: origin, x, y, z.
+    /// </summary>
+    public unsafe void Cuboid(LcVwData3f origin, LcVwData3f x_vector, LcVwData3f y_vector, LcVwData3f z_vector, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool filled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("origin", "Argument 'origin' is null");
+      }
+      else if ((((LcVwData3f)(origin)) != null) && (((LcVwData3f)(origin)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'origin' has been Disposed", "origin");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(x_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("x_vector", "Argument 'x_vector' is null");
+      }
+      else if ((((LcVwData3f)(x_vector)) != null) && (((LcVwData3f)(x_vector)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'x_vector' has been Disposed", "x_vector");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(y_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("y_vector", "Argument 'y_vector' is null");
+      }
+      else if ((((LcVwData3f)(y_vector)) != null) && (((LcVwData3f)(y_vector)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'y_vector' has been Disposed", "y_vector");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(z_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("z_vector", "Argument 'z_vector' is null");
+      }
+      else if ((((LcVwData3f)(z_vector)) != null) && (((LcVwData3f)(z_vector)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'z_vector' has been Disposed", "z_vector");
+      }
+      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin)));
+      void * __origin_nat1 = __origin_nat0.ToPointer();
+      System.IntPtr __x_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(x_vector)));
+      void * __x_vector_nat1 = __x_vector_nat0.ToPointer();
+      System.IntPtr __y_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(y_vector)));
+      void * __y_vector_nat1 = __y_vector_nat0.ToPointer();
+      System.IntPtr __z_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(z_vector)));
+      void * __z_vector_nat1 = __z_vector_nat0.ToPointer();
+      global::Module1.wcb(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
+      System.GC.KeepAlive(origin);
+      System.GC.KeepAlive(x_vector);
+      System.GC.KeepAlive(y_vector);
+      System.GC.KeepAlive(z_vector);
+      System.GC.KeepAlive(filled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a cylinder whose axis runs from bottom to top with one radius. top and bottom may be
+    /// the same point and the radius may be any value; none of this is checked here.
+    /// </summary>
+    public unsafe void Cylinder(LcVwData3f top, LcVwData3f bottom, double radius)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("top", "Argument 'top' is null");
+      }
+      else if ((((LcVwData3f)(top)) != null) && (((LcVwData3f)(top)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'top' has been Disposed", "top");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("bottom", "Argument 'bottom' is null");
+      }
+      else if ((((LcVwData3f)(bottom)) != null) && (((LcVwData3f)(bottom)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
+      }
+      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top)));
+      void * __top_nat1 = __top_nat0.ToPointer();
+      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom)));
+      void * __bottom_nat1 = __bottom_nat0.ToPointer();
+      global::Module1.wca(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
+      System.GC.KeepAlive(top);
+      System.GC.KeepAlive(bottom);
+      System.GC.KeepAlive(radius);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Draws a cone or truncated cone; the radius at each end is given separately, so a zero radius
+    /// at one end gives a point there. The argument order is top, top_radius, bottom,
+    /// bottom_radius, which differs from Cylinder.
+    /// </summary>
+    public unsafe void Cone(LcVwData3f top, double top_radius, LcVwData3f bottom, double bottom_radius)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("top", "Argument 'top' is null");
+      }
+      else if ((((LcVwData3f)(top)) != null) && (((LcVwData3f)(top)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'top' has been Disposed", "top");
+      }
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("bottom", "Argument 'bottom' is null");
+      }
+      else if ((((LcVwData3f)(bottom)) != null) && (((LcVwData3f)(bottom)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
+      }
+      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top)));
+      void * __top_nat1 = __top_nat0.ToPointer();
+      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom)));
+      void * __bottom_nat1 = __bottom_nat0.ToPointer();
+      global::Module1.wbz(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
+      System.GC.KeepAlive(top);
+      System.GC.KeepAlive(top_radius);
+      System.GC.KeepAlive(bottom);
+      System.GC.KeepAlive(bottom_radius);
+      System.GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Draws a sphere around centre. The radius is not validated.
+    /// </summary>
+    public unsafe void Sphere(LcVwData3f centre, double radius)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      {
+        throw new ArgumentNullException("centre", "Argument 'centre' is null");
+      }
+      else if ((((LcVwData3f)(centre)) != null) && (((LcVwData3f)(centre)).IsDisposed == true))
+      {
+        throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
+      }
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      void * __centre_nat1 = __centre_nat0.ToPointer();
+      global::Module1.wby(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1), radius);
+      System.GC.KeepAlive(centre);
+      System.GC.KeepAlive(radius);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Turns lighting on or off for the shapes drawn after it. The setting stays until it is
+    /// changed again.
+    /// </summary>
+    public unsafe void Lighting([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wbx(((global::LcVwGraphics*)__this_nat1), enabled);
+      System.GC.KeepAlive(enabled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Turns blending on or off. The alpha parts of Color and Bitmap2D are passed to the native
+    /// side either way, whatever this setting is.
+    /// </summary>
+    public unsafe void Blend([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wbw(((global::LcVwGraphics*)__this_nat1), enabled);
+      System.GC.KeepAlive(enabled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Turns depth testing on or off for later shapes, so that overlays are either hidden by model
+    /// geometry or drawn over it.
+    /// </summary>
+    public unsafe void DepthTest([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wbv(((global::LcVwGraphics*)__this_nat1), enabled);
+      System.GC.KeepAlive(enabled);
+      System.GC.KeepAlive(this);
+    }
+    
+    /// <summary>
+    /// Controls whether later shapes write to the depth buffer. This is separate from DepthTest,
+    /// which only decides whether they are tested against it.
+    /// </summary>
+    public unsafe void DepthMask([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enabled)
+    {
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void * __this_nat1 = __this_nat0.ToPointer();
+      System.GC.KeepAlive(this);
+      global::Module1.wbu(((global::LcVwGraphics*)__this_nat1), enabled);
+      System.GC.KeepAlive(enabled);
+      System.GC.KeepAlive(this);
+    }
+  }
+}

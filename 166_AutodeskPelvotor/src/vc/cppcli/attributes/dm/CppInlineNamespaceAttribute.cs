@@ -1,0 +1,13 @@
+using System;
+
+namespace vc.cppcli.attributes.dm
+{
+    /// <summary>
+    /// Marker attribute only; the constructor keeps no data.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    internal class CppInlineNamespaceAttribute : Attribute
+    {
+        public CppInlineNamespaceAttribute(string A_0) { }
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+
+namespace Autodesk.Map.IM.Forms.UserControls.LookupInputBoxWeb {
+    /// <summary>
+    /// Input box that picks one key/value pair from a data source, with a case-insensitive text
+    /// filter over the values.
+    /// </summary>
+    public class LookupInputBox<TKey> : Control {
+        private int pageSize;
+        private int currentPageIndex;
+        private string keyName;
+        private IList<KeyValuePair<TKey, string>> dataSource;
+        private KeyValuePair<TKey, string> selectedItem;
+        private string filter;
+        private List<KeyValuePair<TKey, string>> filteredList;
+        private Converter<string, TKey> convertToKey;
+        private bool absolutePositioned;
+        private System.ComponentModel.IContainer components;
+
+        public LookupInputBox(Converter<string, TKey> convertToKey) {
+            Gui = new LookupInputBoxWeb<TKey>(this);
+            // Defaults: pages of 100 entries, no page chosen (-1), and a key name of "FID".
+            pageSize = 100;
+            currentPageIndex = -1;
+            keyName = "FID";
+            filter = "";
+            filteredList = new List<KeyValuePair<TKey, string>>();
+            this.convertToKey = convertToKey;
+            InitializeComponent();
+        }
+
+        public KeyValuePair<TKey, string> SelectedItem {
+            get {
+                return selectedItem;
+            }
+            set {
+                selectedItem = value;
+            }
+        }
+
+        public TKey SelectedKey {
+            get {
+                return selectedItem.Key;
+            }
+            set {
+                // A key missing from the data source keeps the previous selection; the data source
+                // must be set before a different key is assigned.
+                if (!Equals(value, selectedItem.Key)) {
+                    foreach (KeyValuePair<TKey, string> item in DataSource) {
+                        if (Equals(item.Key, value)) {
+                            SelectedItem = new KeyValuePair<TKey, string>(item.Key, item.Value);
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        public IList<KeyValuePair<TKey, string>> DataSource {
+            get {
+                return dataSource;
+            }
+            set {
+                dataSource = value;
+            }
+        }
+
+        public string KeyName {
+            get {
+                return keyName;
+            }
+            set {
+                keyName = value;
+            }
+        }
+
+        public int PageSize {
+            get {
+                return pageSize;
+            }
+            set {
+                pageSize = value;
+            }
+        }
+
+        public int CurrentPageIndex {
+            get {
+                return currentPageIndex;
+            }
+            set {
+                currentPageIndex = value;
+            }
+        }
+
+        public string Filter {
+            get {
+                return filter;
+            }
+            set {
+                // An empty filter is always applied again, so setting it clears the filtered list
+                // each time.
+                if (filter != value || string.IsNullOrEmpty(filter)) {
+                    filter = value;
+                    FilterData();
+                }
+            }
+        }
+
+        public List<KeyValuePair<TKey, string>> FilteredList {
+            get {
+                return filteredList;
+            }
+        }
+
+        internal Converter<string, TKey> ConvertToKey {
+            get {
+                return convertToKey;
+            }
+            set {
+                convertToKey = value;
+            }
+        }
+
+        public bool AbsolutePositioned {
+            get {
+                return absolutePositioned;
+            }
+
+            set {
+                absolutePositioned = value;
+            }
+        }
+
+        private void FilterData() {
+            filteredList.Clear();
+            // An empty filter or no data source gives an empty list, not the full list; entries
+            // with a null value never match.
+            if (!string.IsNullOrEmpty(filter) && dataSource != null) {
+                foreach (KeyValuePair<TKey, string> item in dataSource) {
+                    if(item.Value != null && item.Value.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) > -1) {
+                        filteredList.Add(new KeyValuePair<TKey, string>(item.Key, item.Value));
+                    }
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing) {
+            if (disposing) {
+                if (components != null) {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Code generated by the Windows Forms Designer
+
+        private void InitializeComponent() {
+        }
+
+        #endregion
+    }
+}
