@@ -26,7 +26,7 @@ namespace Autodesk.InfrastructureAdministrator
             // Registered before any product type is touched so dependent assemblies can be
             // resolved while startup runs.
             AppDomain.CurrentDomain.AssemblyResolve += StandaloneAssemblyResolveEvent.AssemblyResolveForGISandFDO;
-            ProductInfo.SetCurrentlyRunningProduct(Product.Administrator);
+            ProductInfo.SetCurrentlyRunningProduct(Product.Admin);
             // Logging is configured from the product name, so SetCurrentlyRunningProduct must run
             // first.
             Log4Net.Configure(ProductInfo.CurrentProductName);

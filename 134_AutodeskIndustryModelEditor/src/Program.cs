@@ -45,7 +45,7 @@ namespace Autodesk.IndustryModelEditor
 
             WinForms.Application.ThreadException += Application_ThreadException;
 
-            ProductInfo.SetCurrentlyRunningProduct(Product.IndustryModelEditor);
+            ProductInfo.SetCurrentlyRunningProduct(Product.IMEditor);
 
             // Init logger
             Log4Net.Configure(ProductInfo.CurrentProductName);
