@@ -12,6 +12,7 @@ namespace Autodesk.Map.IM.Exception
     None           = 0,
     AbortAction    = (1 << 0),
     CloseWorkspace = (1 << 1),
-    LogoutUser     = (1 << 2)
+    LogoutUser     = (1 << 2),
+    ASK_USER_ABOUT_CER = (1 << 3)
   }
 }

@@ -134,7 +134,7 @@ namespace Autodesk.IndustryModelEditor
             if (ex == null) { Environment.Exit(2); }
             Exception exception = e.ExceptionObject as Exception;
             logger.Fatal(Resources.FatalErrorUnhandledApplicationDomainException, exception);
-            Dialog.ShowExceptionDialog(exception, canExit:true, writeToLogOnly:false);
+            Dialog.ShowExceptionDialog(exception, killProcess:true, askForCER:false);
             // When the runtime is terminating anyway, exit explicitly with code 1 after the
             // dialog.
             if (e.IsTerminating)
@@ -145,7 +145,7 @@ namespace Autodesk.IndustryModelEditor
         private static void Application_ThreadException([NotNull] object sender, [NotNull] ThreadExceptionEventArgs e)
         {
             logger.Fatal(Resources.FatalErrorUnhandledApplicationThreadException, e.Exception);
-            Dialog.ShowExceptionDialog(e.Exception, canExit:true, writeToLogOnly:false);
+            Dialog.ShowExceptionDialog(e.Exception, killProcess:true, askForCER:false);
         }
 
         [CanBeNull]

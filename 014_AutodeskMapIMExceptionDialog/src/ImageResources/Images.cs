@@ -1,0 +1,52 @@
+using System;
+using System.Drawing;
+
+namespace Autodesk.Map.IM.ImageResources.Desktop
+{
+    /// <summary>
+    /// Names of the program's desktop images.
+    /// </summary>
+    public enum ImageNames
+    {
+        Error
+    }
+
+    /// <summary>
+    /// The program's desktop images, drawn from the system icons.
+    /// </summary>
+    public static class Images
+    {
+        private const int BaseSize = 32;
+
+        /// <summary>
+        /// Gets the image of the given name; scaled to the screen's DPI when dpiAware is set,
+        /// else at its size for 96 DPI.
+        /// </summary>
+        public static Bitmap GetDPIAwareImage(ImageNames name, bool dpiAware)
+        {
+            Icon icon;
+            switch (name)
+            {
+                case ImageNames.Error:
+                    icon = SystemIcons.Error;
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(name));
+            }
+
+            int size = BaseSize;
+            if (dpiAware)
+            {
+                using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+                {
+                    size = (int)Math.Round(BaseSize * screen.DpiX / 96f);
+                }
+            }
+
+            using (Bitmap bitmap = icon.ToBitmap())
+            {
+                return new Bitmap(bitmap, size, size);
+            }
+        }
+    }
+}
