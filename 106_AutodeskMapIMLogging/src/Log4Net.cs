@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Logging
 
                 try
                 {
-                    FileInfo fInfo = new FileInfo(log4NetSource.Directory.Parent.FullName + "\\Config\\log4net.conf");
+                    FileInfo fInfo = new FileInfo(Path.Combine(log4NetSource.Directory.Parent.FullName, "Config", "log4net.conf"));
                     XmlConfigurator.ConfigureAndWatch(fInfo);
                 }
                 finally
