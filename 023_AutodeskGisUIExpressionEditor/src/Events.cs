@@ -97,4 +97,42 @@ namespace Autodesk.Gis.UI.ExpressionEditor{
 			}
 		}
 	}
+
+	/// <summary>
+	/// Lets the editor's host list the classes whose filters the editor checks.
+	/// </summary>
+	class ActiveClassesEventArgs : EventArgs{
+		private System.Collections.ArrayList activeClasses = new System.Collections.ArrayList();
+
+		public System.Collections.ArrayList ActiveClasses{
+			get{
+				return activeClasses;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Tells the editor's host the outcome of a check, with the classes that failed first.
+	/// </summary>
+	class VerifyResultEventArgs : EventArgs{
+		private bool verifyFailed;
+		private System.Collections.ArrayList activeClasses;
+
+		public VerifyResultEventArgs(bool verifyFailed, System.Collections.ArrayList activeClasses){
+			this.verifyFailed = verifyFailed;
+			this.activeClasses = activeClasses;
+		}
+
+		public bool VerifyFailed{
+			get{
+				return verifyFailed;
+			}
+		}
+
+		public System.Collections.ArrayList ActiveClasses{
+			get{
+				return activeClasses;
+			}
+		}
+	}
 }

@@ -507,4 +507,57 @@ namespace Autodesk.Gis.UI.ExpressionEditor
        /// </summary>
        SWP_ALL             = (SWP_NOSIZE | SWP_NOMOVE | SWP_NOREDRAW | SWP_NOACTIVATE | SWP_NOOWNERZORDER)
     }
+
+    public enum EvaluatedType
+    {
+        None = 0,
+        Unknown,
+        NotDefined,
+        Null,
+        Boolean,
+        Numeric,
+        String,
+        DateTime,
+        Geometry,
+        Variant,
+        Operator,
+        BuildinItem
+    }
+
+    public enum ConstantType
+    {
+        None = 0,
+        Boolean,
+        Numeric,
+        String,
+        DateTime,
+        Variant
+    }
+
+    public enum BoundaryType
+    {
+        Point = 0,
+        Rectangle,
+        Polygon,
+        Circle,
+        Fence,
+        BufferPoint,
+        BufferRectangle,
+        BufferPolygon,
+        BufferFence
+    }
+
+    internal enum CompilerType
+    {
+        Default = 0,
+        General,
+        Splitter,
+        Chunk,
+        StringName,
+        StringValue,
+        NumberValue,
+        HexValue,
+        HexExValue,
+        BitValue
+    }
 }

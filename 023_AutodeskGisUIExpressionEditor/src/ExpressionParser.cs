@@ -1729,7 +1729,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                 this.AddException(ex);
                 return;
             }
-            if (expectedType != ExpectedResultType.None)
+            if (expectedType != ExpectedResultType.Unknown)
             {
                 EvaluatedType rs = this.EvaluateResult();
                 if (!ValidateResultType(expectedType, rs))

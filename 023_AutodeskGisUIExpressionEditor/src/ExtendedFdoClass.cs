@@ -183,7 +183,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                     try
                     {
                         string expression = item.Property.Expression;
-                        ExpressionChunk[] chunks = parser.GetSplitExpression(expression);
+                        System.Collections.ArrayList chunks = parser.GetSplitExpression(expression);
 
                         foreach (ExpressionChunk chunk in chunks)
                         {

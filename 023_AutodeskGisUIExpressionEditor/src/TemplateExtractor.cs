@@ -76,7 +76,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                             break;
 
                         case ExpressionItemType.Property:
-                            if (templateDestType == ExpressionTemplateType.Full)
+                            if (templateDestType == ExpressionTemplateType.Template)
                             {
                                 template += templateContent.Substring(prevSrcFormulaIndex, chunk.StartPos - prevSrcFormulaIndex) + property;
                                 prevSrcFormulaIndex = chunk.StartPos + chunk.Length;

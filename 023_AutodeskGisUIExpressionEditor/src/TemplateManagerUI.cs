@@ -106,7 +106,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 
             // Indexed by the enum value, so every TemplateType must lie in 0..2.
             ArrayList[] filteredTemplates = new ArrayList[3];
-            filteredTemplates[(int)ExpressionTemplateType.Full] = new ArrayList();
+            filteredTemplates[(int)ExpressionTemplateType.Template] = new ArrayList();
             filteredTemplates[(int)ExpressionTemplateType.PartialTemplate] = new ArrayList();
             filteredTemplates[(int)ExpressionTemplateType.Content] = new ArrayList();
 
@@ -134,9 +134,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 
                         // A Full template always wins the default selection and, once chosen, is
                         // kept. Otherwise the first PartialTemplate in sorted order is chosen.
-                        if (defaultTemplate == null || (ExpressionTemplateType)defaultTemplate.Tag != ExpressionTemplateType.Full)
+                        if (defaultTemplate == null || (ExpressionTemplateType)defaultTemplate.Tag != ExpressionTemplateType.Template)
                         {
-                            if (template.TemplateType == ExpressionTemplateType.Full)
+                            if (template.TemplateType == ExpressionTemplateType.Template)
                             {
                                 defaultTemplate = item;
                             }

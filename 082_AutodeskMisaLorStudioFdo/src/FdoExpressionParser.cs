@@ -37,6 +37,28 @@ namespace Autodesk.MisaLor.Studio.Fdo
         /// </summary>
         static private bool AllowAdvanced;
 
+        /// <summary>
+        /// True when the text is an FDO expression rather than a single literal value: a
+        /// property, a function or an operation, or text that FDO cannot read as a literal. An
+        /// empty text is no expression.
+        /// </summary>
+        public static bool IsExpression(String value)
+        {
+            if (String.IsNullOrEmpty(value))
+                return false;
+            try
+            {
+                using (OSGeo.FDO.Expression.Expression expression = OSGeo.FDO.Expression.Expression.Parse(value))
+                {
+                    return !(expression is OSGeo.FDO.Expression.DataValue);
+                }
+            }
+            catch (FormatException)
+            {
+                return true;
+            }
+        }
+
         // "private API"
 		
         static private unsafe bool AddIdentifier(FdoIdentifier* identifier, ArrayList components)

@@ -669,6 +669,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor.Controls
         /// Represents the delegate that is used to handle the layer selection changed events.
         /// </summary>
         public delegate void LayerSelectionChangedEventHandler(Object sender);
+        private delegate void AsyncFireEventDelegate(Object sender);
         #endregion
 
     }
