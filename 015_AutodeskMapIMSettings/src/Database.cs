@@ -138,7 +138,7 @@ namespace Autodesk.Map.IM.Settings
       {
         if (string.IsNullOrEmpty(mCIdentity))
         {
-          if (ProductInfo.CurrentlyRunning == Product.BoundlessWeb)
+          if (ProductInfo.CurrentlyRunning == Product.Web)
           {
             mCIdentity = "Web";
           }

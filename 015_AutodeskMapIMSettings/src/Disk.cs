@@ -8,7 +8,7 @@ using System.Xml;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Settings.Properties;
-using Autodesk.Map.IM.Tools.Extensions.SystemIOExtensions;
+using static Autodesk.Map.IM.Tools.Extensions.SystemIOExtensions;
 using JetBrains.Annotations;
 using log4net;
 
@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Settings
     {
       DirectoryInfo singleUserDirectory = null;
       DirectoryInfo allUsersDirectory = null;
-      if(ProductInfo.CurrentlyRunning == Product.BoundlessWeb)
+      if(ProductInfo.CurrentlyRunning == Product.Web)
       {
         string user = Environment.UserName;
         singleUserDirectory = new DirectoryInfo(Path.Combine(InstallationInfo.RootDirectory.FullName, "Config", user));
@@ -242,7 +242,7 @@ namespace Autodesk.Map.IM.Settings
       {
         mLogger.Warn(string.Format(CultureInfo.CurrentCulture, Resources.LogWarnTextSettingsFileLocked, filename), ioex);
       }
-      catch (Exception ex)
+      catch (System.Exception ex)
       {
         mLogger.Warn(string.Format(CultureInfo.CurrentCulture, Resources.LogWarnTextSettingsFileLocked, filename), ex);
       }
@@ -460,7 +460,7 @@ namespace Autodesk.Map.IM.Settings
             // create a new file
             hashtable = new Hashtable();
           }
-          catch (Exception ex)
+          catch (System.Exception ex)
           {
             string message = "Unable to open file '" + filename + "'";
             mLogger.Warn(message, ex);

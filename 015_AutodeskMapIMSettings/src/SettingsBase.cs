@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Settings
                 valueString = valueString.Replace("/", ".");               
             }
 
-            if (Double.TryParse(valueString, (NumberStyles.Float), InvariantCulture, out tempValue))
+            if (double.TryParse(valueString, (NumberStyles.Float), InvariantCulture, out tempValue))
             {
                 return tempValue;
             }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Loader;
 
 namespace Autodesk.Map.IM.Tools
 {
@@ -136,7 +135,7 @@ namespace Autodesk.Map.IM.Tools
                 ms.Seek(0, SeekOrigin.Begin);
                 // Loading into the default context means the assembly can never be unloaded, so
                 // every successful call stays in memory for the life of the process.
-                assembly = AssemblyLoadContext.Default.LoadFromStream(ms);
+                assembly = Assembly.Load(ms.ToArray());
             }
             catch { return null; }
             return assembly;

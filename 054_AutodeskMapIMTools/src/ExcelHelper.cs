@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Tools
                 excelApp.Visible = true;
                 excelApp = null;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Errors are reported to the user and not rethrown.
                 MessageBox.Show(ex.Message);
@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Tools
                 // held here.
                 GC.Collect();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw;
             }

@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Tools
             // Call CLSIDFromProgIDEx first then fall back on CLSIDFromProgID if
             // CLSIDFromProgIDEx doesn't exist. 
             try { CLSIDFromProgIDEx(progID, out clsid); }
-            catch (Exception) { CLSIDFromProgID(progID, out clsid); }
+            catch (System.Exception) { CLSIDFromProgID(progID, out clsid); }
             // Throws a COMException when no instance of the class is currently registered as
             // active.
             GetActiveObject(ref clsid, IntPtr.Zero, out var obj);

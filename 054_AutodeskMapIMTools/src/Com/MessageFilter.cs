@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Tools.Com
 					return resultFromOriginalFilter;
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				LogManager.GetLogger(this.GetType()).Warn("Calling the replaced IMessageFilter.HandleInComingCall() failed.", ex);
 			}

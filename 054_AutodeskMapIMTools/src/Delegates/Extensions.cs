@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.Tools.Delegates
 {

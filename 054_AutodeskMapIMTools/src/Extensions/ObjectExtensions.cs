@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 {
                     value = property.GetValue(item, null);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     // Reflection wraps getter failures in TargetInvocationException, so the chain
                     // is unwrapped to show the real message.
@@ -268,7 +268,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                         lineItems.Add(value.ToString());
                     }
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     while (e is TargetInvocationException)
                     {

@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 {
                     conversion = function(obj);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     throw;
                 }

@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 var accessRules = fileInfo.GetAccessControl(AccessControlSections.Access).GetAccessRules(true, true, typeof(SecurityIdentifier));
                 return CheckPerimission(accessRules, FileSystemRights.Read, identity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // Only known ACL-reading failures fall back to probing. Any other exception
                 // propagates.
@@ -226,7 +226,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 // its folder.
                 return fileInfo.Directory != null && IsWriteable(fileInfo.Directory, identity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 if (!IsExpectedException(exception))
                 {
@@ -266,7 +266,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 // Only the path syntax is checked here. The file does not have to exist.
                 fileInfo = new FileInfo(fileName);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 // These are the path-format errors and become a user message. Anything else is
                 // logged and rethrown.
@@ -356,7 +356,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 var accessRules = directoryInfo.GetAccessControl(AccessControlSections.Access).GetAccessRules(true, true, typeof(SecurityIdentifier));
                 return CheckPerimission(accessRules, FileSystemRights.Read, identity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 if (!IsExpectedException(exception))
                 {
@@ -440,7 +440,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 var accessRules = directoryInfo.GetAccessControl(AccessControlSections.Access).GetAccessRules(true, true, typeof(SecurityIdentifier));
                 return CheckPerimission(accessRules, FileSystemRights.Write, identity);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 if (!IsExpectedException(exception))
                 {
@@ -477,7 +477,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
             {
                 directoryInfo = new DirectoryInfo(path);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 if (exception is PathTooLongException || exception is ArgumentException)
                 {
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
         /// </summary>
         /// <param name="exception"></param>
         /// <returns></returns>
-        private static bool IsExpectedException(Exception exception)
+        private static bool IsExpectedException(System.Exception exception)
         {
             // IOException also covers FileNotFoundException and DirectoryNotFoundException, which
             // arise when the item disappears after Refresh.

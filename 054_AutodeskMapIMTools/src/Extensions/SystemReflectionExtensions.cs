@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.Tools.Extensions
 {

@@ -8,7 +8,7 @@ namespace Autodesk.Map.IM.Tools.Localization
     /// <summary>
     /// Provides various utility methods to help in dealing with localization of enum types
     /// </summary>
-    public class EnumLocalize
+    public static class EnumLocalize
     {
         /// <summary>
         /// Builds a <see cref="KeyValuePair{T,String}"/> collection of an enum using its name and Description. If the enum value
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Tools.Localization
         /// <param name="value">An enum value</param>
         /// <returns>Either the Description or string value of the enum</returns>
         [NotNull]
-        public static string GetEnumDescription([NotNull] Enum value)
+        public static string GetEnumDescription([NotNull] this Enum value)
         {
             if (value == null)
             {
@@ -201,7 +201,7 @@ namespace Autodesk.Map.IM.Tools.Localization
         /// <param name="resourceManager">A <see cref="ResourceManager"/> that contains localized enum name and Description values</param>
         /// <returns>Either the Description or string value of the enum</returns>
         [NotNull]
-        public static string GetEnumDescription([NotNull] Enum value, [CanBeNull] ResourceManager resourceManager)
+        public static string GetEnumDescription([NotNull] this Enum value, [CanBeNull] ResourceManager resourceManager)
         {
             // Unlike the one-argument overload, a null value is only rejected inside
             // GetEnumLocalizedString.

@@ -6,7 +6,7 @@ namespace Autodesk.Map.IM.Tools.Threading
     /// Defines a callback to return an exception.
     /// </summary>
     /// <returns>the exception</returns>
-    internal delegate Exception GetException();
+    internal delegate System.Exception GetException();
 
     /// <summary>
     /// Defines a callback to return an int.

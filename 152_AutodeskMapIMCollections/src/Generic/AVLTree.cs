@@ -1110,7 +1110,7 @@ public sealed class AVLTree<TKey, TValue> : ITbDictionary<TKey, TValue>, IClonea
         }
 
         // check for cycles
-        if (!nodes.Add(node))
+        if (!nodes.Put(node))
         {
             return false;
         }
@@ -1325,6 +1325,20 @@ public sealed class AVLTree<TKey, TValue> : ITbDictionary<TKey, TValue>, IClonea
         public bool Remove(TValue item)
         {
             throw new NotSupportedException();
+        }
+
+        public bool Contains(TValue item)
+        {
+            NodeEnumerator enumerator = new NodeEnumerator(tree);
+            while (enumerator.MoveNext())
+            {
+                // A null item matches only null values.
+                if (item == null ? enumerator.Current.Value == null : item.Equals(enumerator.Current.Value))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         #endregion

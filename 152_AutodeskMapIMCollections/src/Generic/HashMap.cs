@@ -1125,6 +1125,16 @@ public sealed partial class HashMap<TKey, TValue>:
       public bool IsReadOnly => true;
       /// <summary />
       public bool Remove(TValue value) { throw new NotSupportedException(); }
+      /// <summary />
+      public bool Contains(TValue value)
+      {
+         foreach (TValue v in this)
+         {
+            // Same value rule as HashMap.Contains: a null value matches only a null stored value.
+            if (value == null ? v == null : value.Equals(v)) { return true; }
+         }
+         return false;
+      }
 
       /// <summary />
       public IEnumerator<TValue> GetEnumerator() { return new Enumerator(this); }

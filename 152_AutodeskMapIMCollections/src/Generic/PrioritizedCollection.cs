@@ -45,7 +45,7 @@ public sealed class PrioritizedCollection<T> : ICollection<T> where T : IPriorit
     private readonly long maxPriority;
 
     // the items in this collection in their priority order
-    private readonly LinkedList<T> itemList = new();
+    private readonly System.Collections.Generic.LinkedList<T> itemList = new();
 
     // a mapping of items to their associated nodes in the itemList
     private readonly HashMap<T, LinkedListNode<T>> itemToNode;

@@ -177,7 +177,7 @@ namespace Autodesk.Map.IM.Collections.Generic
                             else
                             {
                                 // This one isn't there either
-                                AddToRightTree(c, ref right, ref minOfRight);
+                                AddToRightTree(n, ref right, ref minOfRight);
                                 n.LeftChild = null;
                                 ReassembleTree(c, left, maxOfLeft, right, minOfRight);
                                 _version++;
