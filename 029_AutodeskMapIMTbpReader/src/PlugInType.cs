@@ -147,6 +147,11 @@ namespace Autodesk.Map.IM.TbpReader
         InitialFormPlugIn,
 
         /// <summary>
+        /// The plug-in is a geometry factory of the graphic library.
+        /// </summary>
+        Graphic,
+
+        /// <summary>
         ///     The type of plugin is unknown.
         /// </summary>
         UnknownPlugInType = int.MinValue

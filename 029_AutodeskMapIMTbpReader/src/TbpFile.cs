@@ -274,7 +274,7 @@ namespace Autodesk.Map.IM.TbpReader
                 // it follows the current ProductInfo.CurrentlyRunning.
                 switch (ProductInfo.CurrentlyRunning)
                 {
-                    case Product.J4XProduction:
+                    case Product.Batch:
 
                         if (definition.ExecutionTargetBatch)
                         {
@@ -282,30 +282,28 @@ namespace Autodesk.Map.IM.TbpReader
                         }
 
                         break;
-                    case Product.J4XDesktop:
+                    case Product.Client:
 
                         if (definition.ExecutionTargetClient)
                         {
                             res.Add(definition);
                         }
                         break;
-                    case Product.J4XLite:
+                    case Product.ClientStandalone:
                         if (definition.ExecutionTargetStandalone)
                         {
                             res.Add(definition);
                         }
                         break;
-                    case Product.J4XAdmin:
-                    case Product.J4XDraftAdmin:
-                    case Product.J4XBuildAdmin:
-                    case Product.J4XPredesignAdmin:
-                    case Product.J4XDesignAdmin:
+                    case Product.Admin:
+                    case Product.ServerAdmin:
+                    case Product.SecurityAdmin:
                         if (definition.ExecutionTargetAdmin)
                         {
                             res.Add(definition);
                         }
                         break;
-                    case Product.J4XWeb:
+                    case Product.Web:
                         if (definition.ExecutionTargetWeb)
                         {
                             res.Add(definition);

@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                     // A sentinel at the last point index closes the final run; only its PointIndex
                     // is used. Example: 3 straight segments and no changes give 4 points, a
                     // sentinel at 3, and one run 0..3 that yields 3 segments.
-                    SegmentTypeChange change = index < changes.Length ? changes[index] : new SegmentTypeChange(SegmentType.Straight, points.Length - 1);
+                    SegmentTypeChange change = index < changes.Length ? changes[index] : new SegmentTypeChange(SegmentType.StraightSegment, points.Length - 1);
                     CreateSegments(list, previousChange, change, points);
                     previousChange = change;
                 }
@@ -94,17 +94,17 @@ namespace Autodesk.Map.IM.SpaceGeometry
             var previousChange = SegmentTypeChange.Default;
             for (var index = 0; index <= changes.Length; ++index)
             {
-                var change = index < changes.Length ? changes[index] : new SegmentTypeChange(SegmentType.Straight, points.Length - 1);
+                var change = index < changes.Length ? changes[index] : new SegmentTypeChange(SegmentType.StraightSegment, points.Length - 1);
                 var i = previousChange.PointIndex;
                 var pointIndex = change.PointIndex;
                 switch (previousChange.Type)
                 {
-                    case SegmentType.Straight:
+                    case SegmentType.StraightSegment:
                         // A straight run from point i to point j holds j - i segments.
                         num += pointIndex - i;
                         break;
 
-                    case SegmentType.Arc:
+                    case SegmentType.ArcSegment:
                         throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                     
                     default:
@@ -174,11 +174,11 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
                         switch (change.Type)
                         {
-                            case SegmentType.Straight:
+                            case SegmentType.StraightSegment:
                                 // Any stored line has at least two points, so points[1] exists.
                                 return (LineSegment3D)new StraightSegment3D(points[0], points[1]);
 
-                            case SegmentType.Arc:
+                            case SegmentType.ArcSegment:
                                 throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
 
                             default:
@@ -207,10 +207,10 @@ namespace Autodesk.Map.IM.SpaceGeometry
                         var change = changes.Length == 0 ? SegmentTypeChange.Default : changes[changes.Length - 1];
                         switch (change.Type)
                         {
-                            case SegmentType.Straight:
+                            case SegmentType.StraightSegment:
                                 return (LineSegment3D)new StraightSegment3D(points[length - 2], points[length - 1]);
 
-                            case SegmentType.Arc:
+                            case SegmentType.ArcSegment:
                                 throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
 
                             default:
@@ -261,7 +261,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
             points.Add(s.Start);
             switch (segmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     if (!addEndPoint)
                     {
                         break;
@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                     points.Add(s.End);
                     break;
 
-                case SegmentType.Arc:
+                case SegmentType.ArcSegment:
                     throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                 
                 default:
@@ -290,7 +290,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
             var pointIndex = nextChange.PointIndex;
             switch (currentChange.Type)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     ExpandList(output, pointIndex - index);
                     for (; index < pointIndex; ++index)
                     {
@@ -299,7 +299,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
                     break;
 
-                case SegmentType.Arc:
+                case SegmentType.ArcSegment:
                     throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                 
                 default:
@@ -434,11 +434,11 @@ namespace Autodesk.Map.IM.SpaceGeometry
                         var startChange = SegmentTypeChange.Default;
                         for (int i = 0; i <= changes.Length; i++)
                         {
-                            var change = i < changes.Length ? changes[i] : new SegmentTypeChange(SegmentType.Straight, points.Length - 1);
+                            var change = i < changes.Length ? changes[i] : new SegmentTypeChange(SegmentType.StraightSegment, points.Length - 1);
                             var type = startChange.Type;
                             switch (type)
                             {
-                                case SegmentType.Straight:
+                                case SegmentType.StraightSegment:
                                     // The upper bound is inclusive so each run's last point is
                                     // counted. Points shared by two runs are visited twice, which
                                     // does not change the result.
@@ -449,7 +449,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
                                     break;
 
-                                case SegmentType.Arc:
+                                case SegmentType.ArcSegment:
                                     throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                                 
                                 default:

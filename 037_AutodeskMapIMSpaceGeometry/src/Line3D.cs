@@ -265,7 +265,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
 
                 switch (simplifiedSeg.SegmentType)
                 {
-                    case SegmentType.Straight:
+                    case SegmentType.StraightSegment:
                         simplifiedSegments.Add(simplifiedSeg);
                         break;
                     default:
@@ -353,7 +353,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
     {
         switch (first.SegmentType)
         {
-            case SegmentType.Straight when second.SegmentType == first.SegmentType:
+            case SegmentType.StraightSegment when second.SegmentType == first.SegmentType:
                 {
                     StraightSegment3D straightFirst = (StraightSegment3D)first;
                     StraightSegment3D straightSecond = (StraightSegment3D)second;
@@ -408,7 +408,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                 segment = segment.GetClippedSegment(segment.Start, endPoint);
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     break;
                 default:
                     throw new NotImplementedException();
@@ -608,14 +608,14 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             LineSegment3DInteraction interaction = found[i];
             // Neighbouring segments always meet at their shared vertex. That intersection belongs
             // to the line's own course and is not reported.
-            if (secondIndex == firstIndex + 1 && interaction.Type == Interaction3D.Intersection)
+            if (secondIndex == firstIndex + 1 && interaction.Type == Interaction3D.Intersect)
             {
                 if (interaction.Location.Equals(firstSegment.End))
                     continue;
             }
             // On a loop the first and last segments share the start/end vertex. An intersection
             // exactly there is likewise expected and skipped.
-            if (firstIndex == 0 && secondIndex == this.segments.Length - 1 && interaction.Type == Interaction3D.Intersection)
+            if (firstIndex == 0 && secondIndex == this.segments.Length - 1 && interaction.Type == Interaction3D.Intersect)
             {
                 if (interaction.Location.Equals(firstSegment.Start))
                     if (interaction.Location.Equals(secondSegment.End))
@@ -778,7 +778,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                     var intermediate = segmentOne.FindInteractions(segmentTwo, tol);
                     foreach (var interaction in intermediate)
                     {
-                        if (interaction.Type == Interaction3D.Intersection)
+                        if (interaction.Type == Interaction3D.Intersect)
                         {
                             var p = interaction.Location;
                             if (p.Equals(segmentOne.Start) || p.Equals(segmentOne.End))
@@ -839,7 +839,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                 var intermediate = segmentOne.FindInteractions(segmentTwo, tol);
                 foreach (var interaction in intermediate)
                 {
-                    if (interaction.Type == Interaction3D.Intersection)
+                    if (interaction.Type == Interaction3D.Intersect)
                     {
                         var p = interaction.Location;
                         if (p.Equals(segmentOne.Start) || p.Equals(segmentOne.End))
@@ -887,7 +887,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
 
         for (int i = 0; i < length; i++)
         {
-            if (interactions[i].Type == Interaction3D.Intersection)
+            if (interactions[i].Type == Interaction3D.Intersect)
                 valuables.Add(interactions[i]);
         }
 
@@ -939,7 +939,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                     if (!set)
                         valuables.Add(interactions[i]);
                 }
-                else if (interactions[i].Type != Interaction3D.Intersection)
+                else if (interactions[i].Type != Interaction3D.Intersect)
                 {
                     // Only Intersection and Touch are handled. Any other interaction type aborts
                     // the filter.
@@ -966,7 +966,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                     if (!set)
                         valuables.Add(interactions[i]);
                 }
-                else if (interactions[i].Type != Interaction3D.Intersection)
+                else if (interactions[i].Type != Interaction3D.Intersect)
                 {
                     throw new NotImplementedException();
                 }
@@ -1268,9 +1268,9 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                 var current = segments[index];
                 switch (current.SegmentType)
                 {
-                    case SegmentType.Straight:
+                    case SegmentType.StraightSegment:
                         return segments[index].Start;
-                    case SegmentType.Arc:
+                    case SegmentType.ArcSegment:
                         throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                     default:
                         throw new NotImplementedException();
@@ -1458,11 +1458,11 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                 {
                     switch (t.SegmentType)
                     {
-                        case SegmentType.Straight:
+                        case SegmentType.StraightSegment:
                             box.ExpandToInclude(t.Start);
                             box.ExpandToInclude(t.End);
                             break;
-                        case SegmentType.Arc:
+                        case SegmentType.ArcSegment:
                             throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                         default:
                             throw new NotImplementedException();
@@ -1698,7 +1698,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         for (var i = 0; i < this.segments.Length; i++)
         {
             LineSegment3D s = this.segments[i];
-                if (s.SegmentType == SegmentType.Straight)
+                if (s.SegmentType == SegmentType.StraightSegment)
                 {
                     // The per-axis differences give a lower bound on the distance to the segment.
                     // If the point lies on the same side of both endpoints along an axis, its
@@ -2344,11 +2344,11 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         {
             switch (first.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     StraightSegment3D sFirst = (StraightSegment3D)first;
                     switch (second.SegmentType)
                     {
-                        case SegmentType.Straight:
+                        case SegmentType.StraightSegment:
                             StraightSegment3D sSecond = (StraightSegment3D)second;
                             StraightSegment3D joined = new StraightSegment3D(sFirst.Start, sSecond.End);
                             if (settings.OptimizeVertexOnJoinSegments
@@ -2395,7 +2395,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         LineSegment3D endSeg = null;
         switch (currentSegment.SegmentType)
         {
-            case SegmentType.Straight:
+            case SegmentType.StraightSegment:
                 // A split at the segment end keeps the whole segment in the first part, ending at
                 // p. A split at its start moves the whole segment to the second part, starting at
                 // p. Anywhere else the segment is cut in two at p.
@@ -2712,7 +2712,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                 LineSegment3D segment = this.segments[i];
                 switch (segment.SegmentType)
                 {
-                    case SegmentType.Straight:
+                    case SegmentType.StraightSegment:
                         {
                             // A straight segment whose endpoints both lie beyond the filter on one
                             // axis cannot touch it and gets no box.
@@ -2735,7 +2735,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
                             results.Add(box);
                             break;
                         }
-                    case SegmentType.Arc:
+                    case SegmentType.ArcSegment:
                         throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                     default:
                         throw new NotImplementedException();
@@ -2811,10 +2811,10 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             LineSegment3D segment = this.segments[i];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     if (!plane.IsInTolerance(segment.End, tol)) return false;
                     break;
-                case SegmentType.Arc:
+                case SegmentType.ArcSegment:
                     throw new NotSupportedException(Properties.Resources.ArcSegmentIsNotSupportedIn3D);
                 default:
                     throw new NotImplementedException();
@@ -2855,7 +2855,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             LineSegment3D segment = this.segments[i];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     Point3D temp = plane.Projection(segment.End);
                     if (!prev.Equals(temp))
                     {
@@ -2900,7 +2900,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             LineSegment3D segment = this.segments[i];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     next = transformation.Point(segment.End);
                     if (!prev.Equals(next))
                     {
@@ -2940,7 +2940,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         LineSegment3D segment = this.segments[0];
         switch (segment.SegmentType)
         {
-            case SegmentType.Straight:
+            case SegmentType.StraightSegment:
                 break;
             default:
                 throw new NotImplementedException();
@@ -2963,7 +2963,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             segment = this.segments[index];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     break;
                 default:
                     throw new NotImplementedException();
@@ -2977,7 +2977,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             segment = this.segments[index++];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     break;
                 default:
                     throw new NotImplementedException();
@@ -2989,7 +2989,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         segment = this.segments[index];
         switch (segment.SegmentType)
         {
-            case SegmentType.Straight:
+            case SegmentType.StraightSegment:
                 break;
             default:
                 throw new NotImplementedException();
@@ -3020,7 +3020,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         LineSegment3D segment = this.segments[0];
         switch (segment.SegmentType)
         {
-            case SegmentType.Straight:
+            case SegmentType.StraightSegment:
                 break;
             default:
                 throw new NotImplementedException();
@@ -3037,7 +3037,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             segment = this.segments[index];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     break;
                 default:
                     throw new NotImplementedException();
@@ -3055,7 +3055,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
             segment = this.segments[index++];
             switch (segment.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     break;
                 default:
                     throw new NotImplementedException();
@@ -3070,7 +3070,7 @@ public sealed class Line3D : ILine3D, IList<LineSegment3D>, IBoundingBoxable, IC
         segment = this.segments[index];
         switch (segment.SegmentType)
         {
-            case SegmentType.Straight:
+            case SegmentType.StraightSegment:
                 break;
             default:
                 throw new NotImplementedException();

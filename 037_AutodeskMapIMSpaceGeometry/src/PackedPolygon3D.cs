@@ -50,11 +50,11 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
                 // The separator points at the last vertex of the finished ring; decoders treat
                 // everything after it as the next ring.
-                typeChanges.Add(new SegmentTypeChange(SegmentType.InnerRingEnd, vertices.Count - 1));
+                typeChanges.Add(new SegmentTypeChange(SegmentType.Jump, vertices.Count - 1));
                 // Forcing currentType to the separator type makes the next ring's first segment
                 // always record a fresh type change, rather than inheriting the previous ring's
                 // type.
-                currentType = SegmentType.InnerRingEnd;
+                currentType = SegmentType.Jump;
                 lineToProcess = poly.GetInnerRing(holeIndex++);
             }
 
@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 int holeCount = 0;
                 for (int i = 0; i < typeChanges.Length; i++)
                 {
-                    if (typeChanges[i].Type == SegmentType.InnerRingEnd)
+                    if (typeChanges[i].Type == SegmentType.Jump)
                         holeCount++;
                 }
                 return holeCount;
@@ -102,10 +102,10 @@ namespace Autodesk.Map.IM.SpaceGeometry
             // last vertex closes the final run.
             for (var i = 0; i <= typeChanges.Length; i++)
             {
-                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.Linear, allVertices.Length - 1);
+                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.StraightSegment, allVertices.Length - 1);
                 // A run starting at a separator holds no segments; it only closes the current
                 // ring.
-                if (current.Type != SegmentType.InnerRingEnd)
+                if (current.Type != SegmentType.Jump)
                 {
                     PackedLine3D.CreateSegments(segments, current, next, allVertices);
                 }
@@ -141,9 +141,9 @@ namespace Autodesk.Map.IM.SpaceGeometry
             var current = SegmentTypeChange.Default;
             for (var i = 0; i <= typeChanges.Length; i++)
             {
-                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.Linear, allVertices.Length - 1);
+                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.StraightSegment, allVertices.Length - 1);
                 // Stops at the first separator so only the outer ring is built.
-                if (current.Type == SegmentType.InnerRingEnd)
+                if (current.Type == SegmentType.Jump)
                     break;
 
                 PackedLine3D.CreateSegments(segments, current, next, allVertices);
@@ -176,8 +176,8 @@ namespace Autodesk.Map.IM.SpaceGeometry
             int ringIndex = -1;
             for (var i = 0; i <= typeChanges.Length; i++)
             {
-                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.Linear, allVertices.Length - 1);
-                if (current.Type != SegmentType.InnerRingEnd)
+                SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.StraightSegment, allVertices.Length - 1);
+                if (current.Type != SegmentType.Jump)
                 {
                     // Segments are built only for the requested ring; other rings are decoded but
                     // skipped.
@@ -236,10 +236,10 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 PackedLine3D.Decode(poly.data, out SegmentTypeChange[] typeChanges, out Point3D[] allVertices);
                 for (var i = 0; i <= typeChanges.Length; i++)
                 {
-                    SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.Linear, allVertices.Length - 1);
+                    SegmentTypeChange next = i < typeChanges.Length ? typeChanges[i] : new SegmentTypeChange(SegmentType.StraightSegment, allVertices.Length - 1);
                     switch (current.Type)
                     {
-                        case SegmentType.Linear:
+                        case SegmentType.StraightSegment:
                             // Straight edges lie within the box of their end points, so including
                             // each vertex of the run is enough.
                             for (var j = current.PointIndex; j <= next.PointIndex; j++)
@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                                 bbox.ExpandToInclude(pt);
                             }
                             break;
-                        case SegmentType.Curve:
+                        case SegmentType.ArcSegment:
                             // Curves can bulge past their end points, so each curved segment's own
                             // box is used instead.
                             PackedLine3D.CreateSegments(buffer, current, next, allVertices);
@@ -260,7 +260,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                             buffer.Clear();
                             break;
                         // The first separator ends the outer ring; holes are not read.
-                        case SegmentType.InnerRingEnd:
+                        case SegmentType.Jump:
                             this.minX = bbox.MinX;
                             this.minY = bbox.MinY;
                             this.minZ = bbox.MinZ;

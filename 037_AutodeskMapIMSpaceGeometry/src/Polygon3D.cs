@@ -5,6 +5,8 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry.Properties;
 using JetBrains.Annotations;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 
 namespace Autodesk.Map.IM.SpaceGeometry
 {
@@ -328,7 +330,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 LineSegmentInteraction interaction = interactions[0];
                 // Only a single interaction of type Null is accepted; any other type, or more than
                 // one interaction, rejects the pair.
-                if (interaction.Type != Interaction.Null)
+                if (interaction.Type != Interaction.Touch)
                     return false;
 
                 int index = 0;
@@ -881,7 +883,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 var li = poly.innerRings[i];
                 // Each ring of poly consumes one occurrence. A ring with no remaining occurrences
                 // makes the polygons unequal.
-                if (!ringCounts.GetAndRemove(li, ref count))
+                if (!ringCounts.GetAndRemove(li, out count))
                 {
                     return false;
                 }

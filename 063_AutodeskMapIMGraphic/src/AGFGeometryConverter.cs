@@ -1,5 +1,6 @@
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic.Exceptions;
+using InvalidGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException;
 using Autodesk.Map.IM.Graphic.Properties;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.TbpReader;

@@ -163,12 +163,12 @@ namespace Autodesk.Map.IM.Graphic {
 		/// The first call (partIndex 0) checks counts and creates the used set, so deeper calls
 		/// rely on it being passed in.
 		/// </summary>
-		private static bool Equals2DCompoundGeometry<S>(CompoundGeometry<S> compound, int partIndex, List<Predicate<Geometry>> predicates, HashSet<int> usedPredicates) where S : SimpleGeometry {
+		private static bool Equals2DCompoundGeometry<S>(CompoundGeometry<S> compound, int partIndex, List<Predicate<Geometry>> predicates, Collections.Generic.HashSet<int> usedPredicates) where S : SimpleGeometry {
 			if(partIndex == 0) {
 				if(predicates.Count != compound.Count)
 					return false;
 
-				usedPredicates = new HashSet<int>(Collections.Generic.EqualityComparers.Int32EqualityComparer.Instance);
+				usedPredicates = new Collections.Generic.HashSet<int>(Collections.Generic.EqualityComparers.Int32EqualityComparer.Instance);
 			}
 
 			// Predicates are indexed by position in the compound, which the count check at the

@@ -3,6 +3,7 @@ using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Graphic.Exceptions;
+using InvalidGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException;
 
 namespace Autodesk.Map.IM.Graphic {
 	public static class Extensions {
@@ -76,7 +77,7 @@ namespace Autodesk.Map.IM.Graphic {
 
 		/// <exception cref="InvalidGeometryException" />
 		/// <exception cref="InvalidOperationException" />
-		[return: CanBeNull]
+		[CanBeNull]
 		public static T ConvertTo<T>([CanBeNull] this Geometry geometry, long? fid = null, bool throwException = true) where T : class {
 			// Checking at the method call instead of in the object T's constructor until
 			// the generics grammar allows specifying classes that derive from the base

@@ -122,7 +122,7 @@ namespace Autodesk.Map.IM.Graphic
 
                 switch (currentSegment.SegmentType)
                 {
-                    case SegmentType.LineSegment:
+                    case SegmentType.StraightSegment:
 
                         // A straight segment that follows an arc starts where the arc ends, so
                         // that point is tagged ArcEnd and closes the arc.
@@ -172,7 +172,7 @@ namespace Autodesk.Map.IM.Graphic
             {
                 switch (lastSegment.SegmentType)
                 {
-                    case SegmentType.LineSegment:
+                    case SegmentType.StraightSegment:
 
                         linePoints.Add(new LinePoint(lastSegment.End.X,
                                                      lastSegment.End.Y,

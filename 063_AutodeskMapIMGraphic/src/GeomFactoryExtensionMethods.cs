@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Graphic
             {
                 switch (currentSegment.SegmentType)
                 {
-                    case SegmentType.LineSegment:
+                    case SegmentType.StraightSegment:
                         // A straight segment right after an arc begins at that arc's end, so its
                         // start is tagged ArcEnd.
                         if (lastSegment != null && lastSegment.SegmentType == SegmentType.ArcSegment)
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Graphic
 
             switch (lastSegment.SegmentType)
             {
-                case SegmentType.LineSegment:
+                case SegmentType.StraightSegment:
                     yield return new LinePoint(lastSegment.End.X,
                                                lastSegment.End.Y,
                                                Interpretations.Straight);

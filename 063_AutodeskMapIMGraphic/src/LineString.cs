@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using Autodesk.Map.IM.Graphic.Exceptions;
+using InvalidPolygonGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidPolygonGeometryException;
 using Autodesk.Map.IM.Graphic.Properties;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.PlaneGeometry.Functions;
@@ -409,7 +410,7 @@ namespace Autodesk.Map.IM.Graphic
             // refused.
             if (Count < 3)
             {
-                throw new IMException(IMExceptionType.FATAL_ERROR, Count.ToString());
+                throw new IMException(IMExceptionType.GraphicTooFewVerticesInLS, Count.ToString());
             }
 
             var vertex = this[index];
@@ -421,13 +422,13 @@ namespace Autodesk.Map.IM.Graphic
                 case Interpretations.ArcMidpoint:
                     // A midpoint cannot be removed alone, since the arc would then have no
                     // defining middle point.
-                    throw new IMException(IMExceptionType.CANT_REMOVE_LINESTRING_MIDPOINT, index.ToString());
+                    throw new IMException(IMExceptionType.GraphicInvalidVertexToBeRemoved, index.ToString());
                 case Interpretations.ArcBegin:
                     // Removing an arc begin also removes its midpoint, so four vertices are needed
                     // to keep at least two.
                     if (Count < 4)
                     {
-                        throw new IMException(IMExceptionType.FATAL_ERROR, Count.ToString());
+                        throw new IMException(IMExceptionType.GraphicTooFewVerticesInLS, Count.ToString());
                     }
 
                     // The vertex two ahead is this arc's end; once the arc is gone it becomes
@@ -455,7 +456,7 @@ namespace Autodesk.Map.IM.Graphic
                         {
                             if (Count < 3)
                             {
-                                throw new IMException(IMExceptionType.FATAL_ERROR, Count.ToString());
+                                throw new IMException(IMExceptionType.GraphicTooFewVerticesInLS, Count.ToString());
                             }
 
                             var linePoint = this[index - 2];

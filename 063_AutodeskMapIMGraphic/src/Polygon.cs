@@ -347,7 +347,7 @@ namespace Autodesk.Map.IM.Graphic
             
             // Throws an IMException if it is not closed.
             if (!IsClosed) {
-                throw new IMException(IMExceptionType.PolygonIsNotClosed);
+                throw new IMException(IMExceptionType.GraphicPolygonNotClosed);
             }
             // Holes are checked recursively, so the first corrupted hole stops the check with its
             // own exception.
@@ -441,7 +441,7 @@ namespace Autodesk.Map.IM.Graphic
                 // one would open the ring.
                 if (index == 0 || index == countExteriorRing - 1)
                 {
-                    throw new IMException(IMExceptionType.CannotRemoveFirstLastPoint, index.ToString());
+                    throw new IMException(IMExceptionType.GraphicInvalidVertexToBeRemoved, index.ToString());
                 }
 
                 base.RemoveVertexAt(index);
@@ -465,9 +465,9 @@ namespace Autodesk.Map.IM.Graphic
                     {
                         // The hole reports the index relative to itself, so the error is raised
                         // again with the flat index the caller passed.
-                        if (e.Type == IMExceptionType.CannotRemoveFirstLastPoint)
+                        if (e.Type == IMExceptionType.GraphicInvalidVertexToBeRemoved)
                         {
-                            throw new IMException(IMExceptionType.CannotRemoveFirstLastPoint, index.ToString());
+                            throw new IMException(IMExceptionType.GraphicInvalidVertexToBeRemoved, index.ToString());
                         }
 
                         throw;
@@ -755,7 +755,7 @@ namespace Autodesk.Map.IM.Graphic
                 Line2D poly2D = ToLine2D();
                 Point2D centerOfGravity = default;
 
-                poly2D.CalculateLoopAreaAndCenterOfGravity(ref centerOfGravity);
+                poly2D.CalculateLoopAreaAndCenterOfGravity(out centerOfGravity);
 
                 // Only X and Y are set on the result; the centroid has no Z.
                 return new Point(centerOfGravity.X, centerOfGravity.Y);

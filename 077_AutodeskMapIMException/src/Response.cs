@@ -13,6 +13,10 @@ namespace Autodesk.Map.IM.Exception
     AbortAction    = (1 << 0),
     CloseWorkspace = (1 << 1),
     LogoutUser     = (1 << 2),
-    ASK_USER_ABOUT_CER = (1 << 3)
+    ASK_USER_ABOUT_CER = (1 << 3),
+    Recalculate    = (1 << 4),
+    Unsupported    = (1 << 5),
+    Fatal          = (1 << 6),
+    Ignore         = (1 << 6)
   }
 }

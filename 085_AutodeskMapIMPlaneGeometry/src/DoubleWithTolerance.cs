@@ -279,12 +279,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         public ValueLocation Location(double first, double second)
             => this < first
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : this > second
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(first, second)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
 
         /// <summary>
         /// A null bound gives Undefined rather than a location.

@@ -128,12 +128,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         public static ValueLocation Location(this double value, DoubleWithTolerance first, DoubleWithTolerance second)
             => value < first
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first, second)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
 
         /// <summary>
         /// A null bound gives Undefined.
@@ -151,12 +151,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
             }
 
             return value < first.Value
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second.Value
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first.Value, second.Value)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
         }
 
         /// <summary>
@@ -165,12 +165,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         public static ValueLocation Location(this double value, double first, DoubleWithTolerance second)
             => value < first && !second.Tolerance.AreEqual(value, first)
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first, second)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
 
         public static ValueLocation Location(this double value, double first, DoubleWithTolerance? second)
         {
@@ -180,12 +180,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
             }
 
             return value < first && !second.Value.Tolerance.AreEqual(value, first)
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second.Value
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first, second.Value)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
         }
 
         /// <summary>
@@ -194,12 +194,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         public static ValueLocation Location(this double value, DoubleWithTolerance first, double second)
             => value < first
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second && !first.Tolerance.AreEqual(value, second)
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first, second)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
 
         public static ValueLocation Location(this double value, DoubleWithTolerance? first, double second)
         {
@@ -209,12 +209,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
             }
 
             return value < first.Value
-                ? ValueLocation.Before
+                ? ValueLocation.Smaller
                 : value > second && !first.Value.Tolerance.AreEqual(value, second)
-                    ? ValueLocation.Behind
+                    ? ValueLocation.Bigger
                     : Inside(value, first.Value, second)
                         ? ValueLocation.Inside
-                        : ValueLocation.At;
+                        : ValueLocation.EqualsFirstSecond;
         }
     }
 }

@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// Takes ownership of the array without copying it or checking connectivity. Callers must
         /// pass a freshly built, connected array and must not touch it afterwards.
         /// </summary>
-        internal Line2D(LineSegment2D[] segments)
+        internal Line2D(params LineSegment2D[] segments)
         {
             _segments = segments;
         }
@@ -2017,7 +2017,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
 
                 // The shared vertex of direct neighbours is an ordinary corner and not an
                 // intersection.
-                if (secondIndex == firstIndex + 1 && l.Type == Interaction.Cross)
+                if (secondIndex == firstIndex + 1 && l.Type == Interaction.Intersect)
                 {
                     // This is the common point of two succeeding
                     // segments - that is wanted since it's just like
@@ -2030,7 +2030,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
 
                 // On a closed line the first and last segments also share a vertex, which is
                 // excluded the same way.
-                if (firstIndex == 0 && secondIndex == _segments.Length - 1 && l.Type == Interaction.Cross)
+                if (firstIndex == 0 && secondIndex == _segments.Length - 1 && l.Type == Interaction.Intersect)
                 {
                     // Skip adjacent points, even if this is a closed line.
                     if (l.Location.Equals(firstSeg.Start))
@@ -2219,7 +2219,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                         LineSegment2D seg2 = other._segments[boxes2[j].BoundedObject];
                         foreach (LineSegmentInteraction l in seg1.FindInteractions(seg2, tol))
                         {
-                            if (l.Type == Interaction.Cross)
+                            if (l.Type == Interaction.Intersect)
                             {
                                 Point2D p = l.Location;
                                 if (p.Equals(seg1.Start) || p.Equals(seg1.End))
@@ -2320,7 +2320,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                     LineSegment2D seg2 = other._segments[abortIntersections[j].BoundedObject];
                     foreach (LineSegmentInteraction l in seg1.FindInteractions(seg2, tol))
                     {
-                        if (l.Type == Interaction.Cross)
+                        if (l.Type == Interaction.Intersect)
                         {
                             var p = l.Location;
                             if (p.Equals(seg1.Start) || p.Equals(seg1.End))
@@ -2391,7 +2391,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             var cross = new List<LineSegmentInteraction>();
             for (int i = 0; i < numIntersections; ++i)
             {
-                if (interactions[i].Type == Interaction.Cross)
+                if (interactions[i].Type == Interaction.Intersect)
                 {
                     cross.Add(interactions[i]);
                 }
@@ -2436,7 +2436,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 {
                     switch (interactions[i].Type)
                     {
-                        case Interaction.Cross:
+                        case Interaction.Intersect:
                             break;
                         case Interaction.Touch:
                             bool hasCrossClose = false;
@@ -2473,7 +2473,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 {
                     switch (interactions[i].Type)
                     {
-                        case Interaction.Cross:
+                        case Interaction.Intersect:
                             break;
                         case Interaction.Touch:
                             bool hasCrossClose = false;
@@ -3107,7 +3107,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             return new Line2D(result);
         }
 
-        [return:NotNull,ItemNotNull]
+        [NotNull, ItemNotNull]
         private LineSegment2D[] JoinSegments([NotNull] LineSegment2D first, [NotNull] LineSegment2D second,
           [NotNull] Settings settings)
         {
@@ -4016,7 +4016,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 List<LineSegmentInteraction> startIntersections = startCircle.FindInteractions(s, touleranceZero);
                 foreach (LineSegmentInteraction l in startIntersections)
                 {
-                    if (l.Type == Interaction.Cross)
+                    if (l.Type == Interaction.Intersect)
                     {
                         // Tolerance 1 absorbs the small error of the intersection point. This
                         // works well only while coordinates are in units where 1 is small.
@@ -4042,7 +4042,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 List<LineSegmentInteraction> endIntersections = endCircle.FindInteractions(s, touleranceZero);
                 foreach (LineSegmentInteraction l in endIntersections)
                 {
-                    if (l.Type == Interaction.Cross)
+                    if (l.Type == Interaction.Intersect)
                     {
                         double lAbs = s.AbscissaOf(l.Location, toleranceOne);
                         Vector2D direction = s.VectorAt(lAbs);
@@ -4570,7 +4570,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
 
                 foreach (LineSegmentInteraction l in intArray)
                 {
-                    if (l.Type == Interaction.Cross)
+                    if (l.Type == Interaction.Intersect)
                     {
                         int index0 = hash[l.FirstSegment];
                         int index1 = hash[l.SecondSegment];
@@ -4858,7 +4858,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             // error.
             if (areas.Length != 1)
             {
-                throw new Exception.InternalTracingException();
+                throw new InternalTracingException();
             }
 
             return areas[0];

@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
 			if (_firstSegment.Equals(other._firstSegment) && _secondSegment.Equals(other._secondSegment))
 				return true;
 			// Only an overlap is symmetric, so for it the two segments may appear in either order.
-			if (_type == Interaction.Overlap && _firstSegment.Equals(other._secondSegment) && _secondSegment.Equals(other._firstSegment))
+			if (_type == Interaction.Touch && _firstSegment.Equals(other._secondSegment) && _secondSegment.Equals(other._firstSegment))
 				return true;
 			return false;
 		}

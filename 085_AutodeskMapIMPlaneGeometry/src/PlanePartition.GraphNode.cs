@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.PlaneGeometry
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.PlaneGeometry
 {
@@ -268,7 +269,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
       {
         LineSegment2D segment = line[i];
 
-        if (splitPoints.TryGetValue(segment, ref points))
+        if (splitPoints.TryGetValue(segment, out points))
         {
           // Split points have to be processed in order along the segment, because each split takes
           // the head off what is left of the segment.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.PlaneGeometry.Properties;
 using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.PlaneGeometry
 {
@@ -214,7 +215,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
     /// <exception cref="ArgumentException">thrown if <paramref name="loop"/> is not a loop</exception>
     /// <exception cref="ArgumentNullException">thrown if <paramref name="loop"/> is null</exception>
     [DelegationMethod]
-    public void AddLoop(T key, Line2D loop, Boolean isHole)
+    public void AddLoop(T key, Line2D loop, Boolean isHole = false)
     {
       // Public callers always get the loop simplified; only internal callers can skip that step.
       this.AddLoop(key, loop, isHole, true);
@@ -860,7 +861,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
     /// <param name="presentCollections">all area must contain an edge with keys of each collection in this collection. may not be null</param>
     /// <param name="absentCollections">all area must not contain an edge with any key of each collection in this collection</param>
     /// <exception cref="ArgumentNullException">If <paramref name="presentCollections"/> is null</exception>
-    public Polygon2D[] CalculateAreasForKeys(HashSet<T>[] presentCollections, HashSet<T>[] absentCollections)
+    public Polygon2D[] CalculateAreasForKeys(HashSet<T>[] presentCollections, HashSet<T>[] absentCollections = null)
     {
       if (presentCollections == null)
         throw new ArgumentNullException("presentCollections");
@@ -898,7 +899,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
     /// <param name="keys">the keys to use to find the areas</param>
     /// <param name="includeLinesInAreas">whether to include lines that are part of a valid surface on one side in any returned <see cref="Line2D"/></param>
     /// <exception cref="ArgumentNullException">If <paramref name="keys"/> is null.</exception>
-    public Line2D[] CalculateIntersectionLines(ICollection<T> keys, Boolean includeLinesInAreas)
+    public Line2D[] CalculateIntersectionLines(ICollection<T> keys, Boolean includeLinesInAreas = false)
     {
       if (keys == null)
         throw new ArgumentNullException("keys");
@@ -924,7 +925,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
     /// <param name="keysExclude">no <see cref="LinePart"/> with any of these keys may be used in the result</param>
     /// <param name="includeLinesInAreas">whether to include lines that are part of a valid surface on one side in any returned <see cref="Line2D"/></param>
     /// <exception cref="ArgumentNullException">thrown if <paramref name="keysInclude"/> is null.</exception>
-    public Line2D[] CalculateDifferenceLines(ICollection<T> keysInclude, ICollection<T> keysExclude, Boolean includeLinesInAreas)
+    public Line2D[] CalculateDifferenceLines(ICollection<T> keysInclude, ICollection<T> keysExclude, Boolean includeLinesInAreas = false)
     {
       if (keysInclude == null)
         throw new ArgumentNullException("keysInclude");

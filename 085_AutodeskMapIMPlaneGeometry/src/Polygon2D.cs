@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             {
                 var tree = GetInnerRingTree();
                 var loopBox = loop.CalculateBoundingBox();
-                MutableBoundingBox<Object> queryBox = new(loopBox);
+                MutableBoundingBox<Object> queryBox = new(loopBox, null);
                 // The query box is grown by tol so that holes merely touching within tolerance are
                 // also checked.
                 queryBox.ExpandByTolerance(tol);
@@ -192,7 +192,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 if (inters.Count > 1)
                     return false;
                 var inter = inters[0];
-                if (inter.Type != LineSegmentInteractionType.OneTouchesOther)
+                if (inter.Type != Interaction.Touch)
                     return false;
                 // Walks the loop until it reaches the segment named in the interaction; matching
                 // is by reference, so the segment objects must come from this loop.
@@ -296,7 +296,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             var dd = p.SquaredDistanceTo(point);
             if (_innerRings.Count > 0)
             {
-                MutableBoundingBox<Object> box = new(p.X, p.Y, p.X, p.Y);
+                MutableBoundingBox<Object> box = new(p.X, p.Y, p.X, p.Y, null);
                 // Only holes whose boxes lie within the current best distance can be closer, so
                 // the search box is the point grown by that distance.
                 box.ExpandByScalar(Math.Sqrt(dd));
@@ -388,7 +388,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             // check inner rings
             if (_innerRings.Count > 0)
             {
-                MutableBoundingBox<Object> box = new(p.X, p.Y, p.X, p.Y);
+                MutableBoundingBox<Object> box = new(p.X, p.Y, p.X, p.Y, null);
                 box.ExpandByTolerance(tol);
                 List<BoundingBox<Int32>> innerRingCandidates = GetInnerRingTree().OverlappingOrTouching(box);
                 for (Int32 j = 0; j < innerRingCandidates.Count; j++)
@@ -414,8 +414,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
         {
             if (_innerRings.Count == 0)
             {
-                var p0 = _outerRing.FindPointInLoop();
-                return p0;
+                return _outerRing.FindPointInLoop();
             }
 
             // Choose the center of gravity as initial p0
@@ -583,7 +582,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 return false;
 
             // check if line has interaction with any of the inner rings
-            MutableBoundingBox<Object> box = new(loop.CalculateBoundingBox());
+            MutableBoundingBox<Object> box = new(loop.CalculateBoundingBox(), null);
             box.ExpandByTolerance(tol);
             var tree = GetInnerRingTree();
             var ringCandidates = tree.OverlappingOrTouching(box);
@@ -601,7 +600,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                     if (inters.Count > 1)
                         return false;
                     LineSegmentInteraction inter = inters[0];
-                    if (inter.Type != LineSegmentInteractionType.OneTouchesOther)
+                    if (inter.Type != Interaction.Touch)
                         return false;
                     Int32 index = 0;
                     LineSegment2D nextSegment = loop[0];
@@ -672,7 +671,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             if (inters.Count > 1)
                 return false;
             var inter = inters[0];
-            if (inter.Type != LineSegmentInteractionType.OneTouchesOther)
+            if (inter.Type != Interaction.Touch)
                 return false;
             Int32 index2 = 0;
             var nextSegment = loop[0];
@@ -709,7 +708,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 return false;
 
             // check if line has interaction with any of the inner rings
-            MutableBoundingBox<Object> box = new(line.CalculateBoundingBox());
+            MutableBoundingBox<Object> box = new(line.CalculateBoundingBox(), null);
             box.ExpandByTolerance(tol);
             var tree = GetInnerRingTree();
             var ringCandidates = tree.OverlappingOrTouching(box);
@@ -794,7 +793,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             if (_innerRings.Count > 0)
             {
                 var tree = GetInnerRingTree();
-                MutableBoundingBox<Object> bbox = new(0.0, 0.0, 0.0, 0.0);
+                MutableBoundingBox<Object> bbox = new(0.0, 0.0, 0.0, 0.0, null);
                 List<BoundingBox<Int32>> result = new();
                 foreach (var searchResult in tree)
                 {

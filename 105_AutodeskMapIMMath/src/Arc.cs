@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (tolerance < 0)
-                    throw new IMException(IMExceptionType.MATH_WRONG_PARAMETER);
+                    throw new IMException(IMExceptionType.MathNegativeTolerance);
                 else if (tolerance < 1.0e-10)
                     tolerance = 1.0e-10;
                 else
@@ -144,13 +144,13 @@ namespace Autodesk.Map.IM.Math
 
                 // Are startPoint and endPoint identical?
                 if (Point3D.Tolerance3DEquals(startPoint, endPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
                 // Are startPoint and middlePoint identical?
                 if (Point3D.Tolerance3DEquals(startPoint, midPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
                 // Are endPoint and middlePoint identical?
                 if (Point3D.Tolerance3DEquals(endPoint, midPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
             } // if
 
             // Defines start, middle and end points.
@@ -222,7 +222,7 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (tolerance < 0)
-                    throw new IMException(IMExceptionType.MATH_WRONG_PARAMETER);
+                    throw new IMException(IMExceptionType.MathNegativeTolerance);
                 else if (tolerance < 1.0e-10)
                     tolerance = 1.0e-10;
                 else
@@ -230,13 +230,13 @@ namespace Autodesk.Map.IM.Math
 
                 // Are startPoint and endPoint identical?
                 if (Point3D.Tolerance3DEquals(startPoint, endPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
                 // Are startPoint and center identical?
                 if (Point3D.Tolerance3DEquals(startPoint, center, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
                 // Are endPoint and center identical?
                 if (Point3D.Tolerance3DEquals(endPoint, center, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
             } // if
 
             // Defines start, middle and end points.
@@ -300,7 +300,7 @@ namespace Autodesk.Map.IM.Math
                 else
                 {
                     if (tolerance < 0)
-                        throw new IMException(IMExceptionType.MATH_WRONG_PARAMETER);
+                        throw new IMException(IMExceptionType.MathNegativeTolerance);
                     else if (tolerance < 1.0e-10)
                         tolerance = 1.0e-10;
                     else
@@ -308,9 +308,9 @@ namespace Autodesk.Map.IM.Math
                 }
 
                 if (Point3D.Tolerance3DEquals(startPoint, endPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
                 if (Calculations.ToleranceEquals(radius, 0, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_RADIUS);
+                    throw new IMException(IMExceptionType.MathRadiusNull);
                 // A circle of the given radius cannot pass through two points farther apart than
                 // its diameter. The exception reports half the chord, rounded up to three
                 // decimals, as the smallest radius that would fit. Example: a chord of 10.0004
@@ -320,7 +320,7 @@ namespace Autodesk.Map.IM.Math
                 {
                     double maxDistance = startPoint.Distance3D(endPoint) / 2.0;
                     maxDistance = (Math.Ceiling(maxDistance * 1000)) / 1000;
-                    throw new IMException(IMExceptionType.MATH_ARC_INVALID_RADIUS,
+                    throw new IMException(IMExceptionType.MathRadiusTooSmall,
                         maxDistance.ToString());
                 }
             };
@@ -455,11 +455,11 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (Calculations.ToleranceEquals(radius, 0))
-                    throw new IMException(IMExceptionType.MATH_INVALID_RADIUS);
+                    throw new IMException(IMExceptionType.MathRadiusNull);
                 if (!point.IsDefined())
-                    throw new IMException(IMExceptionType.CMN_INV_POINT);
+                    throw new IMException(IMExceptionType.MathUndefinedPoint);
                 if (point.IsAtInfinity())
-                    throw new IMException(IMExceptionType.CMN_INVALID_POINT_DEF);
+                    throw new IMException(IMExceptionType.MathInfinitePoint);
             };
 
             // Defines radius.
@@ -536,10 +536,10 @@ namespace Autodesk.Map.IM.Math
             {
                 // Are startPoint and endPoint identical?
                 if (Point3D.Tolerance3DEquals(startPoint, endPoint))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
 
                 if (Calculations.ToleranceEquals(bulge, 0))
-                    throw new IMException(IMExceptionType.MATH_ZERO_BULGE);
+                    throw new IMException(IMExceptionType.MathBudgeNull);
             }
 
             this.startPoint = startPoint;
@@ -590,7 +590,7 @@ namespace Autodesk.Map.IM.Math
                 intersection2 = intersection1;
             else if (numOfIntersectionPts != 2)
                 if (Calculations.SafeModus)
-                    throw new IMException(IMExceptionType.MATH_CIRCLE_NO_INTERSECT);
+                    throw new IMException(IMExceptionType.MathInappropriateArcs);
 
             // Which intersection becomes the center depends on which side of the chord it lies on,
             // the direction, and whether the arc exceeds pi. Swapping any one of these picks the
@@ -719,7 +719,7 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (tolerance < 0)
-                    throw new IMException(IMExceptionType.MATH_WRONG_PARAMETER);
+                    throw new IMException(IMExceptionType.MathNegativeTolerance);
                 else if (tolerance < 1.0e-10)
                     tolerance = 1.0e-10;
                 else
@@ -727,16 +727,16 @@ namespace Autodesk.Map.IM.Math
 
                 // Are startPoint and endPoint identical?
                 if (Point3D.Tolerance3DEquals(startPoint, endPoint, tolerance))
-                    throw new IMException(IMExceptionType.MATH_INVALID_PNTS);
+                    throw new IMException(IMExceptionType.MathIdenticalPointsArc);
 
                 if (Calculations.ToleranceEquals(sigma, 0, tolerance))
-                    throw new IMException(IMExceptionType.MATH_WRONG_SIGMA_DEF);
+                    throw new IMException(IMExceptionType.MathSigmaNull);
 
                 // A sigma that is a whole multiple of a full turn in radians is rejected, because
                 // such an arc has no defined chord-based center. The check always uses 2π,
                 // whatever the unit.
                 if (Calculations.ToleranceEquals(sigma % (2.0 * Math.PI), 0, tolerance))
-                    throw new IMException(IMExceptionType.MATH_WRONG_SIGMA_VALUE);
+                    throw new IMException(IMExceptionType.MathSigmaMultipleOf2Pi);
             } // if
 
             // Defines direction.
@@ -822,11 +822,11 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (Calculations.ToleranceEquals(radius, 0))
-                    throw new IMException(IMExceptionType.MATH_INVALID_RADIUS);
+                    throw new IMException(IMExceptionType.MathRadiusNull);
                 if (!center.IsDefined())
-                    throw new IMException(IMExceptionType.CMN_INV_POINT);
+                    throw new IMException(IMExceptionType.MathUndefinedPoint);
                 if (center.IsAtInfinity())
-                    throw new IMException(IMExceptionType.CMN_INVALID_POINT_DEF);
+                    throw new IMException(IMExceptionType.MathInfinitePoint);
             };
 
             // Defines c, s, e.
@@ -900,9 +900,9 @@ namespace Autodesk.Map.IM.Math
             if (Calculations.SafeModus)
             {
                 if (Calculations.ToleranceEquals(radius, 0))
-                    throw new IMException(IMExceptionType.MATH_INVALID_RADIUS);
+                    throw new IMException(IMExceptionType.MathRadiusNull);
                 if (!center.IsDefined())
-                    throw new IMException(IMExceptionType.CMN_INV_POINT);
+                    throw new IMException(IMExceptionType.MathUndefinedPoint);
             };
 
             // Define the vector of the defined center.
@@ -1752,7 +1752,7 @@ namespace Autodesk.Map.IM.Math
         public bool Projection(Point3D pointToBeProjected, out Point3D projection)
         {
             if (Center == null)
-                throw new IMException(IMExceptionType.MATH_INVALID_CIRCLE);
+                throw new IMException(IMExceptionType.MathUndefinedCenter);
 
             Vector3D centerVector = new Vector3D(Center);
             Vector3D centerToProjectedVector = new Vector3D(Center, pointToBeProjected);
@@ -2767,7 +2767,7 @@ namespace Autodesk.Map.IM.Math
             cOrtho *= Math.Sqrt(radius * radius - d * d);
 
             // Calculate the vector from the start to the center.
-            Vector3D vCenter = new Vector3D(0, 0, 0);
+            Vector3D vCenter = new Vector3D(0, 0, 0.0);
             if (clockwise) // Clockwise
                 vCenter = p + midvect + cOrtho;
             else // Counter clockwise
@@ -2848,7 +2848,7 @@ namespace Autodesk.Map.IM.Math
                 else
                 {
                     if (Calculations.SafeModus)
-                        throw new IMException(IMExceptionType.MATH_INVALID_CIRCLE);
+                        throw new IMException(IMExceptionType.MathUndefinedCenter);
                     else
                         return null;
                 }
@@ -3002,7 +3002,7 @@ namespace Autodesk.Map.IM.Math
             {
                 // checks the values of arguments.
                 if (tolerance < 0)
-                    throw new IMException(IMExceptionType.MATH_WRONG_PARAMETER);
+                    throw new IMException(IMExceptionType.MathNegativeTolerance);
                 if (tolerance < 1.0e-10)
                     tolerance = 1.0e-10;
 
@@ -3014,7 +3014,7 @@ namespace Autodesk.Map.IM.Math
 
                 // Compares the computed radii
                 if (Math.Abs(r1 - r2) > tolerance)
-                    throw new IMException(IMExceptionType.MATH_DIFFERENT_RADII);
+                    throw new IMException(IMExceptionType.MathDistanceFromStartAndEndPointToCenterDifferent);
 
                 return r1;
             }
@@ -3052,7 +3052,7 @@ namespace Autodesk.Map.IM.Math
             if (Math.Abs(r1 - r2) > Calculations.Tolerance)
             {
                 if (Calculations.SafeModus)
-                    throw new IMException(IMExceptionType.MATH_DIFFERENT_RADII);
+                    throw new IMException(IMExceptionType.MathDistanceFromStartAndEndPointToCenterDifferent);
                 return Double.NaN;
             }
 

@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Math
 				return double.NaN;
 			}
 			Vector3D vect12 = new Vector3D(point1, point2);
-			Vector3D northVect = new Vector3D(0, 1, 0);
+			Vector3D northVect = new Vector3D(0, 1, 0.0);
 			double angle;
 
 			// Azimuths are measured from the +Y axis (north). Some other routines below measure
@@ -1117,23 +1117,23 @@ namespace Autodesk.Map.IM.Math
 			// reach Tolerance2DEquals.
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(abscissa) || Double.IsNaN(ordinate))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(abscissa) || Double.IsInfinity(ordinate))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 
 			Vector3D orthogonalVector = new Vector3D(point1, point2).NormalisedOrthogonalVector();
@@ -1185,27 +1185,27 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}	
 			if(Double.IsNaN(shift1) || Double.IsNaN(shift2))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(shift1) || Double.IsInfinity(shift2))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			
 			// Defines the normalised orthogonal vector
@@ -1287,23 +1287,23 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(abscissa) || Double.IsNaN(ordinate) || Double.IsNaN(shift) || Double.IsNaN(radius))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(abscissa) || Double.IsInfinity(ordinate) || Double.IsInfinity(shift) || Double.IsInfinity(radius))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 
 			Arc arc = new Arc(point1, point2, shift, radius, clockwise);
@@ -1350,23 +1350,23 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(abscissa) || Double.IsNaN(ordinate) || Double.IsNaN(radius))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(abscissa) || Double.IsInfinity(ordinate) || Double.IsInfinity(radius))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			Arc arc = new Arc(point1, point2, radius, clockwise);
 			Vector3D center = new Vector3D(arc.Center);
@@ -1409,27 +1409,27 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(radius))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(radius))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			abscissa = Double.NaN;
 			ordinate = Double.NaN;
@@ -1493,23 +1493,23 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(angle) || Double.IsNaN(distance))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(angle) || Double.IsInfinity(distance))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 
 			// calculates the polar point
@@ -1534,7 +1534,7 @@ namespace Autodesk.Map.IM.Math
 			// orientation , azimuth
 			Vector3D orientationVector = new Vector3D(0,omega,unit);
 			orientation = orientationVector.Angle(direction, unit);
-			Vector3D azimuthVector = new Vector3D(0,1,0);
+			Vector3D azimuthVector = new Vector3D(0,1, 0.0);
 			azimuth = azimuthVector.Angle(direction, unit);
 			if(SenseOfRotation) 
 			{
@@ -1567,15 +1567,15 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(omega) || Double.IsNaN(orientation) || Double.IsNaN(distance))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(omega) || Double.IsInfinity(orientation) || Double.IsInfinity(distance))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			
 			// calculates the point on the orientation line
@@ -1610,7 +1610,7 @@ namespace Autodesk.Map.IM.Math
 			point = new Point3D(vector);
 
 			// azimuth
-			Vector3D azimuthVector = new Vector3D(0,1,0);
+			Vector3D azimuthVector = new Vector3D(0,1, 0.0);
 			azimuth = azimuthVector.Angle(directionVector, unit);
 			if(SenseOfRotation) 
 			{
@@ -1637,20 +1637,20 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(azimuth) || Double.IsNaN(distance))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(azimuth) || Double.IsInfinity(distance))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			
 			// calculates the polare point
 			Vector3D vector0 = new Vector3D(point1);
-			Vector3D vector = new Vector3D(0, 1, 0);
+			Vector3D vector = new Vector3D(0, 1, 0.0);
 			Vector3D direction;
 			if(SenseOfRotation) 
 			{
@@ -1691,30 +1691,30 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(Tolerance2DEquals(point, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(Tolerance2DEquals(point, point1))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point.IsDefined() == false) 
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point1.IsDefined() == false) 
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false) 
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			Vector3D vectOmega = new Vector3D(0,omega,unit);
-			Vector3D northVector = new Vector3D(0,1,0);
+			Vector3D northVector = new Vector3D(0,1, 0.0);
 			Vector3D vectorFinalPoint = new Vector3D(point1, point);
 			Vector3D vector12 = new Vector3D(point1, point2);
 
@@ -1897,27 +1897,27 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(Tolerance2DEquals(point1, pointToBeProjected))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(Tolerance2DEquals(point2, pointToBeProjected))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(pointToBeProjected.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			// A radius of 0, NaN or infinity means a straight line.
 			if(ToleranceEquals(radius, 0) || Double.IsNaN(radius) || Double.IsInfinity(radius))
@@ -2018,27 +2018,27 @@ namespace Autodesk.Map.IM.Math
 		{
 			if(Tolerance2DEquals(point1, point2))
 			{
-				throw new IMException(IMExceptionType.IDENTICALPOINTS);
+				throw new IMException(IMExceptionType.MathIdenticalPoints);
 			}
 			if(point1.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(point2.IsDefined() == false)
 			{
-				throw new IMException(IMExceptionType.NODEFINEDPOINT);
+				throw new IMException(IMExceptionType.MathUndefinedPoint);
 			}
 			if(Double.IsNaN(radius))
 			{
-				throw new IMException(IMExceptionType.INVALIDVALUE);
+				throw new IMException(IMExceptionType.MathUndefinedNumber);
 			}
 			if(Double.IsInfinity(radius))
 			{
-				throw new IMException(IMExceptionType.INFINITYVALUE);
+				throw new IMException(IMExceptionType.MathInfiniteNumber);
 			}
 			distance = Double.NaN;
 
@@ -2240,7 +2240,7 @@ namespace Autodesk.Map.IM.Math
 			StraightLine2D shiftstraightLine2D = new StraightLine2D(shiftPStraightLine2D, vectP21P22);
 
 			// ***** Tangentangle in the two systems *****
-			Vector3D northVector = new Vector3D(1, 0, 0);
+			Vector3D northVector = new Vector3D(1, 0, 0.0);
 			Vector3D tangentVect1 = shiftArc1.TangentVector(p11);
 			tangent1 = northVector.Angle(tangentVect1, unit);
 			Vector3D tangentVect2 = shiftstraightLine2D.DirectingVector();
@@ -2450,7 +2450,7 @@ namespace Autodesk.Map.IM.Math
 			// Priving faults 
 			if(approximatedPoint == null)
 			{
-				throw new IMException(IMExceptionType.NOAPPROXIMATIONPOINT);
+				throw new IMException(IMExceptionType.MathNullParameter);
 			}
 		
 			// Gauss-Newton loop. It stops once a correction step is shorter than a tenth of
@@ -2547,7 +2547,7 @@ namespace Autodesk.Map.IM.Math
 			// Priving faults
 			if(approximatedPoint == null)
 			{
-				throw new IMException(IMExceptionType.NOAPPROXIMATIONPOINT);
+				throw new IMException(IMExceptionType.MathNullParameter);
 			}
 		
 			while(shiftDistance >= precision / 10)
@@ -2619,7 +2619,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if(fs.OrientationIsDefined()) 
 				{  // Ori. and Dist. / only ori.
-					Vector3D northAngle = new Vector3D(1,0,0);
+					Vector3D northAngle = new Vector3D(1,0, 0.0);
 					Vector3D toStandpoint = new Vector3D(approximatedPoint, fs.Point);
 					// Angle from +X to the known point, computed anticlockwise, and compared with
 					// the measured direction turned by the found omega.
@@ -2838,7 +2838,7 @@ namespace Autodesk.Map.IM.Math
 			// keeping the right dimension
 			if(lower.Rows != b.Dimension)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			Vector upper = new Vector(b.Dimension);
 			// Indexes [0] directly, so an empty system fails here.
@@ -2870,7 +2870,7 @@ namespace Autodesk.Map.IM.Math
 			// keeping the right dimension
 			if(lower.Rows != n)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			Vector upper = new Vector(b.Dimension);
 			upper[0] = b[0] / lower[0, 0];
@@ -2903,7 +2903,7 @@ namespace Autodesk.Map.IM.Math
 			// keeping the right dimension
 			if(upper.Rows != b.Dimension)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			Vector resVector = new Vector(b.Dimension);
 			int end = b.Dimension - 1;
@@ -2935,7 +2935,7 @@ namespace Autodesk.Map.IM.Math
 			// keeping the right dimension
 			if(upper.Rows != n)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			int end = n - 1;
 			Vector resVector = new Vector(b.Dimension);
@@ -2964,12 +2964,12 @@ namespace Autodesk.Map.IM.Math
 			// keeping the rights dimensions
 			if(A.Rows != b.Dimension)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			// More unknowns than observations would make AᵀA singular, so the call is refused.
 			if(A.Rows < A.Columns)
 			{
-				throw new IMException(IMExceptionType.NONCONFORMANTSIZE);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			// System A x = b
 			// Solving with least square and cholesky

@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (!matrix.IsSquare())
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			dim = matrix.Rows;
 			arrayWithValues = new double[dim];
@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (!matrix.IsSquare())
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			dim = matrix.Rows;
 			arrayWithValues = new double[dim];
@@ -368,7 +368,7 @@ namespace Autodesk.Map.IM.Math
 				//make better perf if we don't use the methods
 				if ((row < 0) || (column < 0) || (row >= this.Rows) || (column >= this.Columns))
 				{
-					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_INDEX);
+					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				// Off-diagonal reads are zero by construction; writes there are silently dropped.
 				if (row != column)
@@ -382,7 +382,7 @@ namespace Autodesk.Map.IM.Math
 				//make better perf if we don't use the methods
 				if ((row < 0) || (column < 0) || (row >= this.Rows) || (column >= this.Columns))
 				{
-					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_INDEX);
+					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				if (row == column)
 				{
@@ -447,7 +447,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (matrix1.Rows != matrix2.Rows)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			// Only the diagonal is written, relying on the new symmetric matrix starting at zero
 			// elsewhere.
@@ -467,7 +467,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (matrix.Columns != vector.Dimension)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			Vector aux = new Vector(matrix.dim);
 
@@ -486,7 +486,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.dim)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			double[] multipliedArray = new double[dim];
 

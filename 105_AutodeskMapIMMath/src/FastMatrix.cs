@@ -147,7 +147,7 @@ namespace Autodesk.Map.IM.Math
 			// More rows than columns is refused; the elimination runs over at most nCol pivots.
 			if (this.nLin > this.nCol)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			// Row and column counters are one-based; every access subtracts one.
 			int iCurrentRow = 1;
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (nCol != nLin)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 
 			IDictionaryEnumerator myEnumerator = hashValue.GetEnumerator();
@@ -363,7 +363,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if ((nLin != mat.nLin) || (nCol != mat.nCol))
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 
 			FastMatrix res = new FastMatrix(mat.nLin,mat.nCol);
@@ -400,7 +400,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if ((nLin != mat.nLin) || (nCol != mat.nCol))
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 
 			FastMatrix res = new FastMatrix(mat.nLin,mat.nCol);
@@ -578,7 +578,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if ((row < 0) || (col < 0) || (row >= this.nLin) || (col >= this.nCol))
 				{
-					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_INDEX);
+					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				double v = Double.NaN;
 				int index = row*nCol + col;
@@ -596,7 +596,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if ((row < 0) || (col < 0) || (row >= this.nLin) || (col >= this.nCol))
 				{
-					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_INDEX);
+					throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				int index = row*nCol + col;
 				// Hashtable.Add throws when the cell is already set, so each cell can be assigned

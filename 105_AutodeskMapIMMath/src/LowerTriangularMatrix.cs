@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			
 			Matrix prod;
@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 			
 			LowerTriangularMatrix prod = new LowerTriangularMatrix(dim);
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != vect.Dimension)
 			{
-				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.INVALID_DIMENSION);
+				throw new MathExceptions.IMException(MathExceptions.IMExceptionType.MathIncompatibleDimensions);
 			}
 
 			Vector prod;

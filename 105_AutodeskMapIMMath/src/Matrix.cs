@@ -118,7 +118,7 @@ public class Matrix : IMatrix
         // thrown.
         if (newRow.Length != Columns)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         // The column count is kept and one row slot is added. The new row goes at index Rows, the
@@ -150,7 +150,7 @@ public class Matrix : IMatrix
         // Valid indices are 0 to Columns - 1.
         if ((columnToBeDeleted >= Columns) || (columnToBeDeleted < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         // The array has one column fewer. Columns before the deleted one keep their index.
@@ -184,7 +184,7 @@ public class Matrix : IMatrix
         // Valid indices are 0 to Rows - 1.
         if ((rowToBeDeleted >= Rows) || (rowToBeDeleted < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         var tempMatrix = new double[Columns, Rows - 1];
@@ -271,7 +271,7 @@ public class Matrix : IMatrix
     {
         if ((indexOfColumn >= Columns) || (indexOfColumn < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         // The result is a copy. Changing it does not change the matrix.
@@ -297,7 +297,7 @@ public class Matrix : IMatrix
     {
         if ((indexOfRow >= Rows) || (indexOfRow < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         var res = new double[Columns];
@@ -404,12 +404,12 @@ public class Matrix : IMatrix
         // length is also wrong.
         if ((indexOfRow >= Rows) || (indexOfRow < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         if (row.Length != Columns)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         for (var col = 0; col < Columns; col++)
@@ -452,12 +452,12 @@ public class Matrix : IMatrix
     {
         if ((indexOfColumn >= Columns) || (indexOfColumn < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         if (column.Length != Rows)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         for (var row = 0; row < Rows; row++)
@@ -558,7 +558,7 @@ public class Matrix : IMatrix
         if ((rowToBeDeleted >= Rows) || (rowToBeDeleted < 0) || (columnToBeDeleted >= Columns) ||
             (columnToBeDeleted < 0))
         {
-            throw new IMException(IMExceptionType.OutOfRange);
+            throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
         }
 
         var res = new Matrix();
@@ -690,7 +690,7 @@ public class Matrix : IMatrix
         // Both operands must have the same shape.
         if ((matrix1.Rows != matrix2.Rows) || (matrix1.Columns != matrix2.Columns))
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         var temp = new Matrix(matrix1.Rows, matrix1.Columns);
@@ -756,10 +756,10 @@ public class Matrix : IMatrix
     /// <param name="matrix2">Second matrix.</param>
     /// <returns>
     ///     Result of matrix1.Columns x matrix2.Rows matrix. When not compatible for multiplication - it throws an
-    ///     IMException - IMExceptionType.OperandDimensionError
+    ///     IMException - IMExceptionType.MathIncompatibleDimensions
     /// </returns>
     /// <exception cref="IMException">
-    ///     Throws an IMException - IMExceptionType.OperandDimensionError when the dimension of
+    ///     Throws an IMException - IMExceptionType.MathIncompatibleDimensions when the dimension of
     ///     two matrices (matrix1.Columns Vs matrix2.Rows) do not match.
     /// </exception>
     public static Matrix operator *(Matrix matrix1, Matrix matrix2)
@@ -767,7 +767,7 @@ public class Matrix : IMatrix
         // The inner dimensions must agree: r x k times k x c gives r x c.
         if (matrix1.Columns != matrix2.Rows)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         var temp = new Matrix(matrix1.Rows, matrix2.Columns);
@@ -796,7 +796,7 @@ public class Matrix : IMatrix
     /// <param name="matrix">A matrix</param>
     /// <returns>A new matrix</returns>
     /// <exception cref="IMException">
-    ///     Throws an IMException - IMExceptionType.OperandDimensionError when the number of columns of this matrix
+    ///     Throws an IMException - IMExceptionType.MathIncompatibleDimensions when the number of columns of this matrix
     ///     and the number of rows of the given matrix do not match.
     /// </exception>
     public Matrix Multiplication(Matrix matrix)
@@ -812,7 +812,7 @@ public class Matrix : IMatrix
 
         if (leftRows != rightRows)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         // The result has this.Rows rows and matrix.Columns columns.
@@ -843,7 +843,7 @@ public class Matrix : IMatrix
     /// <param name="vector">A vector.</param>
     /// <returns>product vector of the given matrix with the given vector.</returns>
     /// <exception cref="IMException">
-    ///     Throws an IMException - IMExceptionType.OperandDimensionError when the dimensions of the
+    ///     Throws an IMException - IMExceptionType.MathIncompatibleDimensions when the dimensions of the
     ///     matrix and the vector do not match.
     /// </exception>
     public static Vector operator *(Matrix matrix, Vector vector)
@@ -851,7 +851,7 @@ public class Matrix : IMatrix
         // The vector length must equal the column count.
         if (matrix.Columns != vector.Dimension)
         {
-            throw new IMException(IMExceptionType.OperandDimensionError);
+            throw new IMException(IMExceptionType.MathIncompatibleDimensions);
         }
 
         var vecarr = vector.GetArray();
@@ -888,7 +888,7 @@ public class Matrix : IMatrix
             // range check
             if ((row < 0) || (col < 0) || (row >= Rows) || (col >= Columns))
             {
-                throw new IMException(IMExceptionType.OutOfRange);
+                throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
             }
 
             // Storage order is [col, row], as for the field.
@@ -900,7 +900,7 @@ public class Matrix : IMatrix
             // range check
             if ((row < 0) || (col < 0) || (row >= Rows) || (col >= Columns))
             {
-                throw new IMException(IMExceptionType.OutOfRange);
+                throw new IMException(IMExceptionType.MathIndexOutOfRangeException);
             }
 
             arrayWithValuesOfMatrix[col, row] = value;

@@ -119,7 +119,7 @@ public class Point3D : Point
         {
             // Points within tolerance in 3D give no usable direction for a bisector, so this
             // throws instead of building a line from a near-zero vector.
-            throw new IMException(IMExceptionType.TwoPointsAreIdentic);
+            throw new IMException(IMExceptionType.MathIdenticalPoints);
         }
 
         var thisPointVector = new Vector3D(this);

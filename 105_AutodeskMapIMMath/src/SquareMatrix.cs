@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Math
         {
             // Only symmetry is checked. A matrix that is not positive definite gives Sqrt of a
             // negative number (NaN), or a divide by zero, instead of an exception.
-            if (!this.IsSymmetric()) throw new IMException(IMExceptionType.IM_ERR_SYMETRIC_MATRIX_REQUIRED);
+            if (!this.IsSymmetric()) throw new IMException(IMExceptionType.MathMatrixNotSymmetric);
 
             // The Cholesky–Banachiewicz scheme fills a lower-triangular l with l·lᵀ = this. For
             // example, [[4,2],[2,5]] gives l = [[2,0],[1,2]].
@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.Math
         {
             // indexOfRow is not used; the array must hold exactly Columns values, one for each
             // diagonal entry.
-            if (row.Length != this.Columns) throw new IMException(IMExceptionType.IM_ERR_INVALID_ROW_LENGTH);
+            if (row.Length != this.Columns) throw new IMException(IMExceptionType.MathIncompatibleDimensions);
             for (int i = 0; i < this.Columns; i++)
             {
                 this[i, i] = row[i];

@@ -51,9 +51,9 @@ namespace Autodesk.Map.IM.Math
         {
             // The points are compared in 3D with tolerance, so points that differ only in Z pass
             // this check even though they share X and Y.
-            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.IM_ERR_POINTS_ARE_EQUAL);
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (!p2.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
+            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.MathIdenticalPointsStraightLine);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (!p2.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
             // A vertical line is stored with infinite slope, a NaN ordinate, and its X as the
             // abscissa.
             if (Calculations.ToleranceEquals(p1.X, p2.X))
@@ -86,11 +86,11 @@ namespace Autodesk.Map.IM.Math
         /// or if the value of the shift is NaN or Infinity</exception>
         public StraightLine2D(Point3D p1, Point3D p2, double shift)
         {
-            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.IM_ERR_POINTS_ARE_EQUAL);
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (!p2.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (double.IsNaN(shift)) throw new IMException(IMExceptionType.IM_ERR_NAN);
-            if (double.IsInfinity(shift)) throw new IMException(IMExceptionType.IM_ERR_INFINITY);
+            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.MathIdenticalPointsStraightLine);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (!p2.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (double.IsNaN(shift)) throw new IMException(IMExceptionType.MathUndefinedNumber);
+            if (double.IsInfinity(shift)) throw new IMException(IMExceptionType.MathInfiniteNumber);
 
             // For a vertical line a positive shift moves it toward +X.
             if (System.Math.Abs(p2.X - p1.X) <= Calculations.Tolerance)
@@ -147,12 +147,12 @@ namespace Autodesk.Map.IM.Math
         /// <exception cref="IMException">If points are equal or undefined, or if shifting factors are NaN or Infinity.</exception>
         public StraightLine2D(Point3D p1, Point3D p2, double shiftOfPoint1, double shiftOfPoint2)
         {
-            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.IM_ERR_POINTS_ARE_EQUAL);
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (!p2.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
+            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.MathIdenticalPointsStraightLine);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (!p2.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
 
-            if (double.IsNaN(shiftOfPoint1) || double.IsNaN(shiftOfPoint2)) throw new IMException(IMExceptionType.IM_ERR_NAN);
-            if (double.IsInfinity(shiftOfPoint1) || double.IsInfinity(shiftOfPoint2)) throw new IMException(IMExceptionType.IM_ERR_INFINITY);
+            if (double.IsNaN(shiftOfPoint1) || double.IsNaN(shiftOfPoint2)) throw new IMException(IMExceptionType.MathUndefinedNumber);
+            if (double.IsInfinity(shiftOfPoint1) || double.IsInfinity(shiftOfPoint2)) throw new IMException(IMExceptionType.MathInfiniteNumber);
 
             Point3D newp1 = null;
             Point3D newp2 = null;
@@ -225,12 +225,12 @@ namespace Autodesk.Map.IM.Math
         public StraightLine2D(Point3D p1, Point3D p2, double shiftOfPoint1, double shiftOfPoint2, out Point3D shiftedPoint1,
             out Point3D shiftedPoint2)
         {
-            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.IM_ERR_POINTS_ARE_EQUAL);
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (!p2.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
+            if (Calculations.Tolerance3DEquals(p1, p2)) throw new IMException(IMExceptionType.MathIdenticalPointsStraightLine);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (!p2.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
 
-            if (double.IsNaN(shiftOfPoint1) || double.IsNaN(shiftOfPoint2)) throw new IMException(IMExceptionType.IM_ERR_NAN);
-            if (double.IsInfinity(shiftOfPoint1) || double.IsInfinity(shiftOfPoint2)) throw new IMException(IMExceptionType.IM_ERR_INFINITY);
+            if (double.IsNaN(shiftOfPoint1) || double.IsNaN(shiftOfPoint2)) throw new IMException(IMExceptionType.MathUndefinedNumber);
+            if (double.IsInfinity(shiftOfPoint1) || double.IsInfinity(shiftOfPoint2)) throw new IMException(IMExceptionType.MathInfiniteNumber);
 
             if (Calculations.ToleranceEquals(p1.X, p2.X) && Calculations.ToleranceEquals(shiftOfPoint1, shiftOfPoint2))
             {
@@ -288,8 +288,8 @@ namespace Autodesk.Map.IM.Math
         /// <exception cref="IMException">If point is undefined or slope is NaN</exception>
         public StraightLine2D(Point3D p1, double slope)
         {
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
-            if (double.IsNaN(slope)) throw new IMException(IMExceptionType.IM_ERR_NAN);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
+            if (double.IsNaN(slope)) throw new IMException(IMExceptionType.MathUndefinedNumber);
             // Negative infinity is stored as positive, because vertical lines carry no sign.
             if (double.IsInfinity(slope))
             {
@@ -314,10 +314,10 @@ namespace Autodesk.Map.IM.Math
         /// a zero vector</exception>
         public StraightLine2D(Point3D p1, Vector3D directingVector)
         {
-            if (!p1.IsDefined()) throw new IMException(IMExceptionType.IM_ERR_POINT_IS_UNDEFINED);
+            if (!p1.IsDefined()) throw new IMException(IMExceptionType.MathUndefinedPoint);
 
-            if (directingVector == null) throw new IMException(IMExceptionType.IM_ERR_VECTOR_IS_UNDEFINED);
-            if (Calculations.ToleranceEquals(directingVector.Length, 0)) throw new IMException(IMExceptionType.IM_ERR_NULL_VECTOR);
+            if (directingVector == null) throw new IMException(IMExceptionType.MathNullParameter);
+            if (Calculations.ToleranceEquals(directingVector.Length, 0)) throw new IMException(IMExceptionType.MathNullVector);
             // The caller's vector is kept by reference and normalised in place, so the argument
             // itself changes.
             this._directingVector = directingVector;
@@ -436,11 +436,11 @@ namespace Autodesk.Map.IM.Math
             Vector3D directingVectorb;
             if (this.IsSlopeInfinite())
             {
-                directingVectorb = new Vector3D(0, 1, 0);
+                directingVectorb = new Vector3D(0, 1, 0.0);
             }
             else
             {
-                directingVectorb = new Vector3D(1, this.Slope, 0);
+                directingVectorb = new Vector3D(1, this.Slope, 0.0);
                 directingVectorb.Normalise();
             }
 

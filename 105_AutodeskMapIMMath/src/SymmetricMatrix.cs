@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Math
 			// triangular length still matches its integer dimension.
 			if (System.Math.Round(dimdouble, 5) != dim)
 			{
-				throw new IMException(IMExceptionType.IM_MathErr);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			// The caller's array is kept as the storage itself, so later writes to it through
 			// either side are seen by both.
@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (!matrix.IsSquare())
 			{
-				throw new IMException(IMExceptionType.IM_MathErr);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			dim = matrix.Rows;
 			myValues = new double[dim * (dim + 1) / 2];
@@ -497,7 +497,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if (row < 0 || column < 0 || row >= Rows || column >= Columns) 
 				{
-					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathOutOfArray);
+					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIndexOutOfRangeException);
 				}
 
 				// Entries above the diagonal are read from their mirror (column,row) in the lower
@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if (row < 0 || column < 0 || row >= Rows || column >= Columns) 
 				{
-					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathOutOfArray);
+					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				
 				if (row >= column)
@@ -586,7 +586,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (matrix1.Rows != matrix2.Rows)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			SymmetricMatrix resSysMatrix = new SymmetricMatrix(matrix1.Rows);
 			for (int i = 0; i < matrix1.Rows; i++)
@@ -607,7 +607,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (matrix.Columns != vector.Dimension)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			Vector resVector = new Vector(matrix.dim);
 			for (int i = 0; i < matrix.dim; i++)
@@ -635,7 +635,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.dim)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			Matrix res = new Matrix(dim, dim);
 			for (int i = 0; i < dim; i++)

@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Math
 			if (matrix.Length != 9 && matrix.Rank != 2)
 			{
 				throw new Autodesk.Map.IM.Exception.IMException
-					(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+					(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			
 			for (int i = 0; i < 3; i++)
@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Math
 			if (firstColumn.Length != 3 || secondColumn.Length != 3 || thirdColumn.Length != 3)
 			{
 				throw new Autodesk.Map.IM.Exception.IMException
-					(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+					(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}			
 			// The arrays become columns, not rows: firstColumn[k] lands at [k,0].
 			SetColumn(0,firstColumn);

@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Math
 			if (matrix.Length != 4 && matrix.Rank != 2)
 			{
 				throw new Autodesk.Map.IM.Exception.IMException
-					(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+					(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			
 			for (int i = 0; i < 2; i++)
@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Math
 			if (firstColumn.Length != 2 || secondColumn.Length != 2)
 			{
 				throw new Autodesk.Map.IM.Exception.IMException
-					(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+					(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}			
 			SetColumn(0,firstColumn);
 			SetColumn(1,secondColumn);

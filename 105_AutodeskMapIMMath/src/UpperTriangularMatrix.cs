@@ -124,7 +124,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			UpperTriangularMatrix res = new UpperTriangularMatrix(dim);
 			for (int i = 0; i < dim; i++)
@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new IMException(IMExceptionType.IM_MathErr);
+				throw new IMException(IMExceptionType.MathIncompatibleDimensions);
 			}
 			UpperTriangularMatrix res = new UpperTriangularMatrix(dim);
 			for (int i = 0; i < dim; ++i)
@@ -179,7 +179,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			Matrix res = new Matrix(dim,dim);
 			for (int i = 0; i < dim; i++)
@@ -203,7 +203,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (dim != matrix.Rows)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			Matrix res = new Matrix(dim, dim);
 			for (int i = 0; i < dim; i++)

@@ -109,7 +109,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (index >= Dimension || index < 0)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathOutOfArray);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIndexOutOfRangeException);
 			}
 			vector.DeleteRow(index);
 		}
@@ -192,7 +192,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if (index >= Dimension || index < 0)
 				{
-					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathOutOfArray);
+					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIndexOutOfRangeException);
 				}
 				return vector[index, 0];
 			}
@@ -200,7 +200,7 @@ namespace Autodesk.Map.IM.Math
 			{
 				if (index >= Dimension || index < 0)
 				{
-					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathOutOfArray);
+					throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIndexOutOfRangeException);
 
 				}
 				vector[index, 0] = value;
@@ -250,7 +250,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (vector1.Dimension != vector2.Dimension)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 			double res = 0;
 			for (int i = 0; i < vector1.Dimension; i++)
@@ -267,7 +267,7 @@ namespace Autodesk.Map.IM.Math
 		{
 			if (vector1.Dimension != vector2.Dimension)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_MathErr);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathIncompatibleDimensions);
 			}
 
 			Vector res = new Vector(vector1.Dimension);
@@ -325,11 +325,11 @@ namespace Autodesk.Map.IM.Math
 			}
 			catch (DivideByZeroException)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_DivisionByZero);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathDivisionByZero);
 			}
 			catch (OverflowException)
 			{
-				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.IM_Overflow);
+				throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.MathOverflowException);
 			}
 		}
 

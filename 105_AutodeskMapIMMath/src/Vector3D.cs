@@ -324,8 +324,8 @@ public class Vector3D : Vector
     /// </summary>
     public bool IsColinearBis(Vector3D vect)
     {
-        Vector3D norm1 = new Vector3D(1, 0, 0);
-        Vector3D norm2 = new Vector3D(0, 1, 0);
+        Vector3D norm1 = new Vector3D(1, 0, 0.0);
+        Vector3D norm2 = new Vector3D(0, 1, 0.0);
         Vector3D norm3 = new Vector3D(0, 0, 1);
         ThreeThreeMatrix matrix1 = new ThreeThreeMatrix(norm1, this, vect);
         ThreeThreeMatrix matrix2 = new ThreeThreeMatrix(norm2, this, vect);

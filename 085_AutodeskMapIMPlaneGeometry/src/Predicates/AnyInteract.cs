@@ -209,7 +209,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                 int? index;
                 // Unlike the point predicate, the boundary counts here, so a point on an edge
                 // matches at once.
-                if (polygon.IsInPolygon(point, out index, calcBoundary: true))
+                if (polygon.IsInPolygon(point, out index))
                     return true;
 
                 Line2D ringline;
@@ -230,7 +230,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                 int? index;
                 // A line whose start is inside or on the polygon interacts; otherwise it must
                 // cross the relevant ring.
-                if (polygon.IsInPolygon(line.Start, out index, calcBoundary: true))
+                if (polygon.IsInPolygon(line.Start, out index))
                     return true;
 
                 Line2D ringline;
@@ -252,7 +252,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                 int? index;
                 // Checks in both directions: a start inside either polygon proves interaction,
                 // covering overlaps and identical shapes cheaply.
-                if (this.polygon.IsInPolygon(polygon.OuterRing.Start, out index, calcBoundary: true))
+                if (this.polygon.IsInPolygon(polygon.OuterRing.Start, out index))
                     return true;
 
                 // The other polygon's start lies in a hole of this one, so it meets this polygon
@@ -289,7 +289,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                     return true;
 
                 int? index;
-                if (polygon.IsInPolygon(box.BottomLeft, out index, calcBoundary: true))
+                if (polygon.IsInPolygon(box.BottomLeft, out index))
                     return true;
 
                 Line2D ringline;
@@ -411,7 +411,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                     return true;
 
                 int? index;
-                if (polygon.IsInPolygon(box.BottomLeft, out index, calcBoundary: true))
+                if (polygon.IsInPolygon(box.BottomLeft, out index))
                     return true;
 
                 Line2D ringline;

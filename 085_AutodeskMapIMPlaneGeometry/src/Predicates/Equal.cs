@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Autodesk.Map.IM.PlaneGeometry.Predicates
 {

@@ -3,6 +3,7 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Exception;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Autodesk.Map.IM.PlaneGeometry.Predicates
 {
@@ -171,7 +172,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
 			var fixedLines = new System.Collections.Generic.List<LineSegment2D>();
 			foreach (var srcLine in differencePolygons[0].OuterRing)
 			{
-				if (srcLine.SegmentType == LineSegmentType.Straight)
+				if (srcLine.SegmentType == SegmentType.StraightSegment)
 				{
 					var segm = (StraightSegment2D)srcLine;
 					// On the uncut side, a straight edge that passes over the segment's end point

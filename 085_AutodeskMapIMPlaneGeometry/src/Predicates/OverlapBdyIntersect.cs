@@ -2,6 +2,7 @@ using System;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Collections.Generic;
 using JetBrains.Annotations;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.PlaneGeometry.Predicates {
 /// <summary>

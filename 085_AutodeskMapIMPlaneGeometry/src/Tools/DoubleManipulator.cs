@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.PlaneGeometry.Tools
     /// steps up, and decrementing a negative pattern steps toward zero. MaxValue steps to positive
     /// infinity.
     /// </summary>
-    public static double NextHighest(double value)
+    public static double NextHighest(this double value)
     {
       var bits = GetBits(value);
 

@@ -1,0 +1,69 @@
+using System.Linq;
+using Autodesk.Map.IM.PlaneGeometry;
+using Autodesk.Map.IM.SpaceGeometry;
+using Xunit;
+
+namespace Autodesk.Map.IM.SpaceGeometry.Tests
+{
+    public class SpaceGeometryTests
+    {
+        private static readonly Tolerance Tol = Tolerance.Create(0.001);
+
+        private static Point3D P(double x, double y, double z) => new Point3D(x, y, z);
+
+        private static Line3D Line(params Point3D[] points) =>
+            new Line3D(points.Zip(points.Skip(1), (a, b) => (LineSegment3D)new StraightSegment3D(a, b)).ToList());
+
+        [Fact]
+        public void PlaneDistanceAndProjection()
+        {
+            var plane = new Plane(P(0, 0, 2), P(1, 0, 2), P(0, 1, 2));
+            Assert.Equal(3, System.Math.Abs(plane.DistanceTo(P(5, 5, 5))), 9);
+            Assert.True(plane.Projection(P(5, 5, 5)).Equals(P(5, 5, 2), Tol));
+        }
+
+        [Fact]
+        public void LeastSquaresPlaneFitsTiltedPoints()
+        {
+            // Points on z = x: the fitted plane holds them and lies 1/sqrt(2) from (1, 0, 0).
+            var plane = Plane.LeastSquaresFit(new[] { P(0, 0, 0), P(2, 0, 2), P(2, 3, 2), P(0, 3, 0), P(1, 1, 1) });
+            Assert.Equal(0, plane.DistanceTo(P(5, 7, 5)), 9);
+            Assert.Equal(1 / System.Math.Sqrt(2), System.Math.Abs(plane.DistanceTo(P(1, 0, 0))), 9);
+        }
+
+        [Fact]
+        public void LengthAndDistanceOfLines()
+        {
+            Assert.Equal(17, Line(P(0, 0, 0), P(3, 4, 0), P(3, 4, 12)).CalculateLength(), 9);
+            // Skew lines one unit apart in Z.
+            Assert.Equal(1, Line(P(-1, 0, 0), P(1, 0, 0)).SquaredDistanceTo(Line(P(0, -1, 1), P(0, 1, 1))), 9);
+            Vector3D connection;
+            var closest = new Straight3D(P(0, 0, 0), P(1, 0, 0)).CalculateClosestPoint(new Straight3D(P(5, -1, 2), P(5, 1, 2)), out connection);
+            Assert.True(closest.Equals(P(5, 0, 0), Tol));
+        }
+
+        [Fact]
+        public void LoopAreaOnItsPlane()
+        {
+            var ring = Line(P(0, 0, 0), P(2, 0, 2), P(2, 3, 2), P(0, 3, 0), P(0, 0, 0));
+            var polygon = new Polygon3D(Tol, ring);
+            Assert.Equal(6 * System.Math.Sqrt(2), System.Math.Abs(ring.CalculateLoopArea(polygon.Plane)), 6);
+        }
+
+        [Fact]
+        public void RingOffItsPlaneIsRejected()
+        {
+            var ring = Line(P(0, 0, 0), P(2, 0, 0), P(2, 2, 1), P(0, 2, 0), P(0, 0, 0));
+            Assert.Throws<InvalidPolygon3DGeometryException>(() => new Polygon3D(Tol, ring));
+        }
+
+        [Fact]
+        public void CleanUpDropsSegmentsShorterThanTolerance()
+        {
+            var cleaned = Line(P(0, 0, 0), P(5, 0, 0), P(5, 0, 0.0001), P(5, 5, 0)).GetCleanedUp(Tol);
+            Assert.Equal(2, cleaned.Count);
+            Assert.True(cleaned.End.Equals(P(5, 5, 0)));
+            Assert.Null(Line(P(0, 0, 0), P(0, 0, 0.0001)).GetCleanedUp(Tol));
+        }
+    }
+}
