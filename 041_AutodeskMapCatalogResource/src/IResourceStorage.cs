@@ -29,7 +29,16 @@ namespace Autodesk.Map.Catalog.Resource
         /// <summary>
         /// Specifies that the IResourceStorage has Delete capability
         /// </summary>
-        Delete = 0x8
+        Delete = 0x8,
+        /// <summary>
+        /// The names that resources give their own capabilities: searched and listed in the
+        /// catalog, stored (written) and removed (deleted), or all of these.
+        /// </summary>
+        SUPPORT_SEARCH = 0x10,
+        SUPPORT_LIST = 0x20,
+        SUPPORT_STORE = Write,
+        SUPPORT_REMOVE = Delete,
+        All = Write | Copy | Move | Delete | SUPPORT_SEARCH | SUPPORT_LIST
     }
 
     /// <summary>

@@ -45,9 +45,9 @@ namespace Autodesk.Map.Catalog.Resource
             get { return _instance; }
         }
 
-        private string RESOURCE_STORAGE_DEFAULT_CONFIGURATION_FILE = MetadataConstants.METADATA_CONFIGURATION_PATH + "Support\\Metadata\\ResourceStorageConfiguration.xml";
+        private string RESOURCE_STORAGE_DEFAULT_CONFIGURATION_FILE = Path.Combine(MetadataConstants.METADATA_CONFIGURATION_PATH, "Support", "Metadata", "ResourceStorageConfiguration.xml");
 
-        private string RESOURCE_STORAGE_CONFIGURATION_FILE = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Autodesk\\Runtime\\Metadata\\ResourceStorageConfiguration.xml";
+        private string RESOURCE_STORAGE_CONFIGURATION_FILE = Path.Combine(MetadataConstants.METADATA_TEMPLATE_DIRECTORY, "ResourceStorageConfiguration.xml");
 
         /// <summary>
         /// Null until Initialize has run, so callers must initialize first or CreateResourceStorage

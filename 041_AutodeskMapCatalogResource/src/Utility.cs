@@ -226,7 +226,7 @@ namespace Autodesk.Map.Catalog.Resource
 
                 if (info.Parent != null)
                 {
-                    return info.Parent.FullName + "\\" + info.Name + ".mtd"; ;
+                    return Path.Combine(info.Parent.FullName, info.Name + ".mtd");
                 }
                 else
                 {

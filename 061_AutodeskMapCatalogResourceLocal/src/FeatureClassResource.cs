@@ -115,7 +115,7 @@ namespace Autodesk.Map.Catalog.Resource.Local
                     connection = IntPtr.Zero;
                 }
                 string schemaName = this.SchemaName;
-                if (this.Parent != null && (this.Parent as Resource).Type == ResourceType.Schema)
+                if (this.Parent != null && (this.Parent as Resource).Type == ResourceType.FeatureSchema)
                 {
                     // A schema parent supplies the schema name, overriding the SchemaName
                     // property.

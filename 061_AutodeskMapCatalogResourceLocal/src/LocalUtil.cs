@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Autodesk.Map.Catalog.Resource.Utility;
 using Autodesk.Map.Metadata.Common;
 using System.Xml.Schema;
@@ -24,11 +25,11 @@ namespace Autodesk.Map.Catalog.Resource.Local
             }
             // The leading separator left after removing the host is dropped so the relative path
             // does not start with a slash.
-            if (localpath.StartsWith("\\", StringComparison.Ordinal))
+            if (localpath.StartsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal))
             {
                 localpath = localpath.Substring(1);
             }
-            localpath = localpath.Replace("\\", "/");
+            localpath = localpath.Replace(Path.DirectorySeparatorChar.ToString(), "/");
             return new ResourceURI(storage.Type, storage.HostPath, localpath,fullPath);
         }
         /// <summary>

@@ -15,7 +15,7 @@ namespace Autodesk.Map.Catalog.Resource.Local
     public class OtherTypeFileResource : Resource
     {
         internal OtherTypeFileResource(LocalResourceStorage storage, string fullPath)
-            : base(storage, null, ResourceType.OTHER)
+            : base(storage, null, ResourceType.OtherTypeFile)
         {
             // Identifier comes from the storage and full path; display name is only the file name
             // with extension, without the folder.

@@ -22,7 +22,7 @@ namespace Autodesk.Map.Catalog.Resource.Local
         /// <param name="storage"></param>
         /// <param name="fullPath"></param>
         internal RasterResource(LocalResourceStorage storage, string fullPath)
-            : base(storage, null, ResourceType.RASTER)
+            : base(storage, null, ResourceType.Raster)
         {
             _identifer = LocalUtil.FormIdentifier(storage, fullPath);
             _displayName = new FileInfo(fullPath).Name;

@@ -58,7 +58,7 @@ namespace Autodesk.Map.Catalog.Resource.Local
                 // The display name here is the whole relative path, and the type set by the base
                 // constructor is overridden.
                 _displayName = identifer.Path;
-                _type = ResourceType.OTHER;
+                _type = ResourceType.OtherTypeFile;
                 _identifer = new ResourceURI(identifer.Protocol, identifer.Host, identifer.Path, identifer.LocalPath);
             }
         }

@@ -15,7 +15,7 @@ namespace Autodesk.Map.Catalog.Resource.Local
         /// name is derived here.
         /// </summary>
         internal SchemaResource(LocalResourceStorage storage, ResourceURI resourceURI)
-            :base(storage, resourceURI, ResourceType.SCHEMA)
+            :base(storage, resourceURI, ResourceType.FeatureSchema)
         {
         }
 

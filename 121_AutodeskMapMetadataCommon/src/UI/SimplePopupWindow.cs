@@ -22,6 +22,10 @@ namespace Autodesk.Map.Metadata.Common.UI
         /// pixels; at 1.25 it becomes 31.
         /// </summary>
         private static int Offset = Convert.ToInt32(25 * dpiScale);
+        /// <summary>
+        /// Opacity of the window while the pointer is over its border rather than its content.
+        /// </summary>
+        private const double OpacityValue = 0.5;
 
         private IContainer components;
         private Panel _panelBorder;
@@ -311,7 +315,7 @@ namespace Autodesk.Map.Metadata.Common.UI
             }
             else
             {
-                this.Opacity = PopupNavigator.OpacityValue;
+                this.Opacity = OpacityValue;
                 _panelBorder.Capture = true;
             }
         }
