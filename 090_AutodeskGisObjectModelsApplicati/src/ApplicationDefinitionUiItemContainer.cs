@@ -1,5 +1,4 @@
 using s1 = Autodesk.MisaLor.Studio.Site.Comm;
-using s2 = Autodesk.MisaLor.Studio.Site.Comm.Resource.Extensions;
 
 namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 {

@@ -1,6 +1,5 @@
 using System;
 using s1 = Autodesk.MisaLor.Studio.Site.Comm;
-using s2 = Autodesk.MisaLor.Studio.Site.Comm.Resource.Extensions;
 
 namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 {

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Autodesk.Gis.Utility
 {
-    public class DataConversion
+    public static class DataConversion
     {
         // This method converts a systemcolor from string form
         public static Color StringToColor(string str)
@@ -94,14 +94,14 @@ namespace Autodesk.Gis.Utility
         #region Locale specific methods
 
         // This method translates a double to a locale specific string.
-        public static string DoubleToLocaleSpecificString(double doubleVal)
+        public static string DoubleToLocaleSpecificString(this double doubleVal)
         {
             // Convert a double to a locale specific string.
             return doubleVal.ToString(NumberFormatInfo.CurrentInfo);
         }
 
         // This method translates a locale specific string to a double.
-        public static double LocaleSpecificStringToDouble(string stringVal)
+        public static double LocaleSpecificStringToDouble(this string stringVal)
         {
             // Float allows sign, exponent and surrounding spaces but no group separators; under a
             // German culture "1,5" parses as 1.5.
@@ -146,14 +146,14 @@ namespace Autodesk.Gis.Utility
         #region Locale independent methods
 
         // This method translates a double to a locale independent string.
-        public static string DoubleToLocaleIndependentString(double doubleVal)
+        public static string DoubleToLocaleIndependentString(this double doubleVal)
         {
             // Convert a double to a locale independent string.
             return doubleVal.ToString(NumberFormatInfo.InvariantInfo);
         }
 
         // This method translates a locale independent string to a double.
-        public static double LocaleIndependentStringToDouble(string stringVal)
+        public static double LocaleIndependentStringToDouble(this string stringVal)
         {
             // Culture never matters here: "1.5" and "1e3" parse, while "1,5" gives NaN.
             if (double.TryParse(
@@ -192,7 +192,7 @@ namespace Autodesk.Gis.Utility
         #endregion
 
         // Removes quotes from the first and last character of a string, if both characters are quotes
-        public static string StripQuotes(string input)
+        public static string StripQuotes(this string input)
         {
             // Strings of two characters or fewer come back unchanged, so "''" is kept; null input
             // throws.

@@ -219,7 +219,7 @@ namespace Autodesk.Gis.Utility
             {
                 foreach (FeatureProperty fp in featureClass.FeatureProperties)
                 {
-                    if (fp.Name == geometryPropertyName && fp.DataType == FeatureDataType.Geometry)
+                    if (fp.Name == geometryPropertyName && fp.GeometryType != FeatureGeometryType.GeometryType_None)
                     {
                         geometryProperty = fp;
                         break;
@@ -235,13 +235,13 @@ namespace Autodesk.Gis.Utility
         public static bool IsNumericalProperty(FeatureProperty property)
         {
             // Boolean counts as numerical here. A null property throws NullReferenceException.
-            return (property.DataType == FeatureDataType.DataPropertyDouble ||
-                property.DataType == FeatureDataType.DataPropertyInt16 ||
-                property.DataType == FeatureDataType.DataPropertyInt32 ||
-                property.DataType == FeatureDataType.DataPropertyInt64 ||
-                property.DataType == FeatureDataType.DataPropertySingle ||
-                property.DataType == FeatureDataType.DataPropertyByte ||
-                property.DataType == FeatureDataType.DataPropertyBoolean);
+            return (property.DataType == FeatureDataType.DataType_Double ||
+                property.DataType == FeatureDataType.DataType_Int16 ||
+                property.DataType == FeatureDataType.DataType_Int32 ||
+                property.DataType == FeatureDataType.DataType_Int64 ||
+                property.DataType == FeatureDataType.DataType_Single ||
+                property.DataType == FeatureDataType.DataType_Byte ||
+                property.DataType == FeatureDataType.DataType_Boolean);
         }
 	}
 }

@@ -46,7 +46,7 @@ namespace Autodesk.MisaLor.Studio.Site
                 packageStream = packageFile.Create();
 
                 // Set global request manager package writer
-                RequestManager.PackageWriter = new PackageWriter("DrawingSourceInfo.Save()", packageStream);
+                RequestManager.PackageWriter = new Comm.PackageWriter("DrawingSourceInfo.Save()", packageStream);
                 RequestManager.PackageWriter.BeginPackage();
 
                 // The resource document is written before the DWF data, so the package creates the

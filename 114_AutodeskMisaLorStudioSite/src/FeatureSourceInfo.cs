@@ -598,7 +598,7 @@ namespace Autodesk.MisaLor.Studio.Site
                     packageStream = packageFile.Create();
 
                     // Set global request manager package writer
-                    RequestManager.PackageWriter = new PackageWriter("FeatureSourceInfo.Save()", packageStream);
+                    RequestManager.PackageWriter = new Comm.PackageWriter("FeatureSourceInfo.Save()", packageStream);
                     RequestManager.PackageWriter.BeginPackage();
                 }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Xml.Serialization;
 using Autodesk.MisaLor.Studio.Site.Comm;
+using Ping;
 
 namespace Autodesk.MisaLor.Studio.Site
 {

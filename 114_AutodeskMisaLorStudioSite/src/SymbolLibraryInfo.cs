@@ -35,7 +35,7 @@ namespace Autodesk.MisaLor.Studio.Site
                 sourceStream=fi.Create();
                 // Writes go to the static PackageWriter while it is set, so concurrent saves
                 // through the same RequestManager would interfere.
-                RequestManager.PackageWriter=new PackageWriter("SymbolLibraryInfo.Save()",sourceStream);
+                RequestManager.PackageWriter=new Comm.PackageWriter("SymbolLibraryInfo.Save()",sourceStream);
                 RequestManager.PackageWriter.BeginPackage();
                 SaveResourceDocument(resourceDocument);
                 RequestManager.SetResourceData(resourceId.AgentResourceIdentifier,DwfDataId,ResourceDataType.File,dwfStream.Length,dwfStream);

@@ -1,0 +1,1260 @@
+using System.Collections.ObjectModel;
+using System.Xml;
+using Autodesk.Gis.ObjectModels.SymbolDefinition;
+
+namespace Autodesk.Gis.ObjectModels.LayerDefinition
+{
+    public abstract class BaseLayerDefinition : LayerDefinitionObject
+    {
+        protected BaseLayerDefinition()
+        {
+        }
+
+        protected BaseLayerDefinition(XmlNode node)
+            : base(node)
+        {
+        }
+
+        public string ResourceId
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class VectorLayerDefinition : BaseLayerDefinition
+    {
+        public VectorLayerDefinition()
+        {
+        }
+
+        public VectorLayerDefinition(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new VectorScaleRangeCollection(), "VectorScaleRanges");
+        }
+
+        public string FeatureName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Geometry
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public VectorScaleRangeCollection VectorScaleRanges
+        {
+            get { return Get<VectorScaleRangeCollection>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class DrawingLayerDefinition : BaseLayerDefinition
+    {
+        public DrawingLayerDefinition()
+        {
+        }
+
+        public DrawingLayerDefinition(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+    }
+
+    public class GridLayerDefinition : BaseLayerDefinition
+    {
+        public GridLayerDefinition()
+        {
+        }
+
+        public GridLayerDefinition(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+    }
+
+    public class VectorScaleRange : LayerDefinitionObject
+    {
+        public VectorScaleRange()
+        {
+        }
+
+        public VectorScaleRange(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new FeatureTypeStyleCollection(), "FeatureTypeStyles");
+        }
+
+        public FeatureTypeStyleCollection FeatureTypeStyles
+        {
+            get { return Get<FeatureTypeStyleCollection>(); }
+            set { Set(value); }
+        }
+    }
+
+    public abstract class FeatureTypeStyle : LayerDefinitionObject
+    {
+        protected FeatureTypeStyle()
+        {
+        }
+
+        protected FeatureTypeStyle(XmlNode node)
+            : base(node)
+        {
+        }
+    }
+
+    public class PointTypeStyle : FeatureTypeStyle
+    {
+        public PointTypeStyle()
+        {
+        }
+
+        public PointTypeStyle(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new RuleCollection<PointRule>(), "PointRules");
+        }
+
+        public bool DisplayAsText
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public bool AllowOverpost
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public bool ShowInLegend
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public RuleCollection<PointRule> PointRules
+        {
+            get { return Get<RuleCollection<PointRule>>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class LineTypeStyle : FeatureTypeStyle
+    {
+        public LineTypeStyle()
+        {
+        }
+
+        public LineTypeStyle(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new RuleCollection<LineRule>(), "LineRules");
+        }
+
+        public bool ShowInLegend
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public RuleCollection<LineRule> LineRules
+        {
+            get { return Get<RuleCollection<LineRule>>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class AreaTypeStyle : FeatureTypeStyle
+    {
+        public AreaTypeStyle()
+        {
+        }
+
+        public AreaTypeStyle(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new RuleCollection<AreaRule>(), "AreaRules");
+        }
+
+        public bool ShowInLegend
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public RuleCollection<AreaRule> AreaRules
+        {
+            get { return Get<RuleCollection<AreaRule>>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class CompositeTypeStyle : FeatureTypeStyle
+    {
+        public CompositeTypeStyle()
+        {
+        }
+
+        public CompositeTypeStyle(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new CompositeRuleCollection(), "CompositeRules");
+        }
+
+        public bool ShowInLegend
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public CompositeRuleCollection CompositeRules
+        {
+            get { return Get<CompositeRuleCollection>(); }
+            set { Set(value); }
+        }
+    }
+
+    public abstract class Rule : LayerDefinitionObject
+    {
+        protected Rule()
+        {
+        }
+
+        protected Rule(XmlNode node)
+            : base(node)
+        {
+        }
+
+        public string LegendLabel
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Filter
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public TextSymbol Label
+        {
+            get { return Get<TextSymbol>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class PointRule : Rule
+    {
+        public PointRule()
+        {
+        }
+
+        public PointRule(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public PointSymbolization2D PointSymbolization2D
+        {
+            get { return Get<PointSymbolization2D>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class LineRule : Rule
+    {
+        public LineRule()
+        {
+        }
+
+        public LineRule(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new RuleCollection<Stroke>(), "LineSymbolization2Ds");
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public RuleCollection<Stroke> LineSymbolization2Ds
+        {
+            get { return Get<RuleCollection<Stroke>>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class AreaRule : Rule
+    {
+        public AreaRule()
+        {
+        }
+
+        public AreaRule(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public AreaSymbolizationFill AreaSymbolization2D
+        {
+            get { return Get<AreaSymbolizationFill>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class CompositeRule : Rule
+    {
+        public CompositeRule()
+        {
+        }
+
+        public CompositeRule(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            CompositeSymbolization = new CompositeSymbolization();
+        }
+
+        public CompositeSymbolization CompositeSymbolization
+        {
+            get { return Get<CompositeSymbolization>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class CompositeSymbolization : LayerDefinitionObject
+    {
+        public CompositeSymbolization()
+        {
+        }
+
+        public CompositeSymbolization(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new SymbolInstanceCollection(), "SymbolInstances");
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+
+        public SymbolInstanceCollection SymbolInstances
+        {
+            get { return Get<SymbolInstanceCollection>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class PointSymbolization2D : LayerDefinitionObject
+    {
+        public PointSymbolization2D()
+        {
+        }
+
+        public PointSymbolization2D(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public Symbol Symbol
+        {
+            get { return Get<Symbol>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class AreaSymbolizationFill : LayerDefinitionObject
+    {
+        public AreaSymbolizationFill()
+        {
+        }
+
+        public AreaSymbolizationFill(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public Fill Fill
+        {
+            get { return Get<Fill>(); }
+            set { Set(value); }
+        }
+
+        public Stroke Stroke
+        {
+            get { return Get<Stroke>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class Stroke : LayerDefinitionObject
+    {
+        public Stroke()
+        {
+        }
+
+        public Stroke(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "LineSymbolization2D"; }
+        }
+
+        public string LineStyle
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Thickness
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Color
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public LengthUnit Unit
+        {
+            get { return Get<LengthUnit>(); }
+            set { Set(value); }
+        }
+
+        public SizeContext SizeContext
+        {
+            get { return Get<SizeContext>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class Fill : LayerDefinitionObject
+    {
+        public Fill()
+        {
+        }
+
+        public Fill(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public string FillPattern
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ForegroundColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string BackgroundColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public abstract class Symbol : LayerDefinitionObject
+    {
+        protected Symbol()
+        {
+        }
+
+        protected Symbol(XmlNode node)
+            : base(node)
+        {
+        }
+
+        public LengthUnit Unit
+        {
+            get { return Get<LengthUnit>(); }
+            set { Set(value); }
+        }
+
+        public SizeContext SizeContext
+        {
+            get { return Get<SizeContext>(); }
+            set { Set(value); }
+        }
+
+        public string SizeX
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string SizeY
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Rotation
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string InsertionPointX
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string InsertionPointY
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class MarkSymbol : Symbol
+    {
+        public MarkSymbol()
+        {
+        }
+
+        public MarkSymbol(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "Mark"; }
+        }
+
+        public Shape Shape
+        {
+            get { return Get<Shape>(); }
+            set { Set(value); }
+        }
+
+        public Fill Fill
+        {
+            get { return Get<Fill>(); }
+            set { Set(value); }
+        }
+
+        public Stroke Edge
+        {
+            get { return Get<Stroke>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class FontSymbol : Symbol
+    {
+        public FontSymbol()
+        {
+        }
+
+        public FontSymbol(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "Font"; }
+        }
+
+        public string FontName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Character
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Bold
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Italic
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Underlined
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ForegroundColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class BlockSymbol : Symbol
+    {
+        public BlockSymbol()
+        {
+        }
+
+        public BlockSymbol(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "Block"; }
+        }
+
+        public string DrawingName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string BlockName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string BlockColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string LayerColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class W2DSymbolX : Symbol
+    {
+        public W2DSymbolX()
+        {
+        }
+
+        public W2DSymbolX(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "W2D"; }
+        }
+
+        public string SymbolName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class ImageSymbol : Symbol
+    {
+        public ImageSymbol()
+        {
+        }
+
+        public ImageSymbol(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "Image"; }
+        }
+
+        public string ResourceId
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Content
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class TextSymbol : Symbol
+    {
+        public TextSymbol()
+        {
+        }
+
+        public TextSymbol(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "Text"; }
+        }
+
+        public string Text
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string FontName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ForegroundColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string BackgroundColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public BackgroundStyle BackgroundStyle
+        {
+            get { return Get<BackgroundStyle>(); }
+            set { Set(value); }
+        }
+
+        public string HorizontalAlignment
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string VerticalAlignment
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Bold
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Italic
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Underlined
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public AdvancedPlacement AdvancedPlacement
+        {
+            get { return Get<AdvancedPlacement>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class AdvancedPlacement : LayerDefinitionObject
+    {
+        public AdvancedPlacement()
+        {
+        }
+
+        public AdvancedPlacement(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public double ScaleLimit
+        {
+            get { return Get<double>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class SymbolInstance : LayerDefinitionObject
+    {
+        public SymbolInstance()
+        {
+        }
+
+        public SymbolInstance(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            ParameterOverrides = new ParameterOverrides();
+        }
+
+        public string ResourceId
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public SimpleSymbolDefinition SimpleSymbolDefinition
+        {
+            get { return Get<SimpleSymbolDefinition>(); }
+            set { Set(value); }
+        }
+
+        public CompoundSymbolDefinition CompoundSymbolDefinition
+        {
+            get { return Get<CompoundSymbolDefinition>(); }
+            set { Set(value); }
+        }
+
+        public ParameterOverrides ParameterOverrides
+        {
+            get { return Get<ParameterOverrides>(); }
+            set { Set(value); }
+        }
+
+        public string ScaleX
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ScaleY
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string InsertionOffsetX
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string InsertionOffsetY
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public SizeContext SizeContext
+        {
+            get { return Get<SizeContext>(); }
+            set { Set(value); }
+        }
+
+        public string DrawLast
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string CheckExclusionRegion
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string AddToExclusionRegion
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string PositioningAlgorithm
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string RenderingPass
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public UsageContextType UsageContext
+        {
+            get { return Get<UsageContextType>(); }
+            set { Set(value); }
+        }
+
+        public GeometryContextType GeometryContext
+        {
+            get { return Get<GeometryContextType>(); }
+            set { Set(value); }
+        }
+
+        public ExtendedDataType ExtendedData1
+        {
+            get { return Get<ExtendedDataType>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class ParameterOverrides : LayerDefinitionObject
+    {
+        public ParameterOverrides()
+        {
+        }
+
+        public ParameterOverrides(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new OverrideCollection(), "Overrides");
+        }
+
+        public OverrideCollection Overrides
+        {
+            get { return Get<OverrideCollection>(); }
+            set { Set(value); }
+        }
+    }
+
+    public class Override : LayerDefinitionObject
+    {
+        public Override()
+        {
+        }
+
+        public Override(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        public string SymbolName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ParameterIdentifier
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ParameterValue
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ExtendedData1
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+
+    public class VectorScaleRangeCollection : ObservableCollection<VectorScaleRange>
+    {
+    }
+
+    public class FeatureTypeStyleCollection : ObservableCollection<FeatureTypeStyle>
+    {
+    }
+
+    public class CompositeRuleCollection : ObservableCollection<CompositeRule>
+    {
+    }
+
+    public class OverrideCollection : ObservableCollection<Override>
+    {
+    }
+
+    /// <summary>
+    /// The rules of a point, line or area style, or the strokes of a line rule.
+    /// </summary>
+    public class RuleCollection<T> : ObservableCollection<T>
+    {
+    }
+
+    /// <summary>
+    /// Data that an element carries for other programs: kept as it was read, and written back
+    /// unchanged.
+    /// </summary>
+    public class ExtendedDataType : LayerDefinitionObject
+    {
+        public ExtendedDataType()
+        {
+        }
+
+        public ExtendedDataType(XmlNode node)
+            : base(node)
+        {
+            Content = node.InnerXml;
+        }
+
+        public string Content
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public override void AddToDom(XmlDocument doc, XmlElement node)
+        {
+            node.InnerXml = Content ?? "";
+        }
+    }
+
+    public enum LengthUnit
+    {
+        Millimeters,
+        Centimeters,
+        Meters,
+        Kilometers,
+        Inches,
+        Feet,
+        Yards,
+        Miles,
+        Points,
+        Pixels,
+        USSurveyFoot,
+        Unknown
+    }
+
+    /// <summary>
+    /// Whether sizes are in map units or on the device (paper or screen).
+    /// </summary>
+    public enum SizeContext
+    {
+        MapUnits,
+        DeviceUnits
+    }
+
+    /// <summary>
+    /// Which usage of its symbol an instance takes.
+    /// </summary>
+    public enum UsageContextType
+    {
+        Unspecified,
+        Point,
+        Line,
+        Area,
+        PointUsage,
+        LineUsage,
+        AreaUsage,
+        NotSpecified
+    }
+
+    /// <summary>
+    /// The kind of geometry an instance is drawn for.
+    /// </summary>
+    public enum GeometryContextType
+    {
+        Invalid,
+        Unspecified,
+        Point,
+        Line,
+        Area,
+        Polygon,
+        PointContext,
+        LineContext,
+        AreaContext,
+        PointSymbol,
+        LineSymbol,
+        AreaSymbol,
+        Automatic,
+        Curve,
+        GeometryCurve,
+        GeometryPoint,
+        None,
+        Polyline,
+        Text,
+        Unknown
+    }
+
+    public enum BackgroundStyle
+    {
+        Transparent,
+        Opaque,
+        Ghosted
+    }
+
+    public enum Shape
+    {
+        Square,
+        Circle,
+        Triangle,
+        Star,
+        Cross,
+        X
+    }
+}
