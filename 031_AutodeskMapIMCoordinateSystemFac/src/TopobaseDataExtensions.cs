@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.Factory
                 using (ICoordinateSystems coordinateSystems = factory.CoordinateSystems())
                 using (ICoordinateSystem coordinateSystem = coordinateSystems.CreateFromWKT(csDescription.Wkt))
                 {
-                    return coordinateSystem.Name;
+                    return coordinateSystem?.Name;
                 }
             }
             catch (CoordinateSystemException)

@@ -17,6 +17,6 @@ namespace Autodesk.Map.IM.Exception
     Recalculate    = (1 << 4),
     Unsupported    = (1 << 5),
     Fatal          = (1 << 6),
-    Ignore         = (1 << 6)
+    Ignore         = (1 << 7)
   }
 }

@@ -216,13 +216,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.API
             // transform all MultiPoint parts
             foreach ( Point part in multiPoint )
             {
-                // The result of the transform is discarded here, and the input point itself is
-                // what gets added.
-                Transform( part );
-
-                // not adding the transformed point, but the original point;
-                // (same behavior as LearningProjExtension)
-                transformedMultiPoint.Add( part );
+                transformedMultiPoint.Add( Transform( part ) );
             }
 
             // return transformation result

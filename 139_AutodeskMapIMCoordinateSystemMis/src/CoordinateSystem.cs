@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using OSGeo.MisaLor;
 using Autodesk.Map.IM.CoordinateSystem.API;
 using Autodesk.Map.IM.Data.UnitSupport;
@@ -305,13 +306,13 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 		}
 
 		/// <summary>The unit this coordinate system is used for.</summary>
-		/// <remarks><para>With AutoCAD Map 3D 2008, the unit may be <see cref="MeasuringUnit.Null"/>.</para></remarks>
+		/// <remarks><para>With AutoCAD Map 3D 2008, the unit may be <see cref="MeasuringUnit.Unknown"/>.</para></remarks>
 		public MeasuringUnit Unit
 		{
 			get
 			{
 				// Resolved only once. Any code that is neither a length unit nor 1001 ends as
-				// MeasuringUnit.Null, so Null is a valid cached answer.
+				// MeasuringUnit.Unknown, so Unknown is a valid cached answer.
 				if (!unit.HasValue)
 				{
 					LazyLoadMGCoordinateSystem();
@@ -321,28 +322,28 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 					MeasuringUnitType unitType = unitCodeConverter.GetUnitCodeType(csUnitCode);
 					switch (unitType)
 					{
-						case MeasuringUnitType.LinearLength:
+						case MeasuringUnitType.Length:
 							unit = unitCodeConverter.ConvertFromLinearLengthUnitCode(csUnitCode);
 							break;
-						case MeasuringUnitType.Angular:
+						case MeasuringUnitType.Angle:
 							if (csUnitCode == 1001)
 							{
 								// Currently (MisaLor API 16.1.0.0 until later - at least 20.0) it seems the decimal degree is the only
 								// unit code that is at all compatible with the AutoCAD unit codes.
-								unit = MeasuringUnit.AngularDecimalDegree;
+								unit = MeasuringUnit.DegreeCounterClockwise;
 							}
 							else
 							{
 								// No other angular codes have a corresponding AutoCAD unit.
-								unit = MeasuringUnit.Null;
+								unit = MeasuringUnit.Unknown;
 							}
 							break;
-						case MeasuringUnitType.Unspecified:
+						case MeasuringUnitType.Unknown:
 							// Never occurs with MisaLor info (as of 20.0) as there is not any unknown unit.
-							unit = MeasuringUnit.Null;
+							unit = MeasuringUnit.Unknown;
 							break;
 						default:
-							unit = MeasuringUnit.Null;
+							unit = MeasuringUnit.Unknown;
 							break;
 					}
 				}
@@ -362,6 +363,16 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 				// Any type value other than 2 counts as cartesian, which sends CalculateDistance
 				// down the planar branch.
 				return mgCoordSys.Type != 2;
+			}
+		}
+
+		/// <summary>Gets a value indicating whether this coordinate system is in the dictionary's legacy group.</summary>
+		public bool IsLegacy
+		{
+			get
+			{
+				LazyLoadMGCoordinateSystem();
+				return string.Equals(mgCoordSys.GetGroup(), "LEGACY", StringComparison.InvariantCultureIgnoreCase);
 			}
 		}
 

@@ -165,61 +165,43 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 		{
 			switch (lengthUnit)
 			{
-				case MeasuringUnit.BarleyCorn:
+				case MeasuringUnit.ClarkeLink:
 					// Each result can still be null if the code is missing from the MisaLor
 					// dictionary, because CreateFromCode maps that to null.
-					return CreateFromCode("XY-BC");
-				case MeasuringUnit.ClarkesLink:
 					return CreateFromCode("XY-BL");
-				case MeasuringUnit.ChineseChi:
-					return CreateFromCode("XY-CC");
-				case MeasuringUnit.Cubit:
-					return CreateFromCode("XY-CF");
-				case MeasuringUnit.ClarkesLinksSurvey:
-					return CreateFromCode("XY-CL");
-				case MeasuringUnit.Centimetre:
+				case MeasuringUnit.Centimeter:
 					return CreateFromCode("XY-CM");
-				case MeasuringUnit.Decametre:
+				case MeasuringUnit.Decameter:
 					return CreateFromCode("XY-DAM");
-				case MeasuringUnit.Decimetre:
+				case MeasuringUnit.Decimeter:
 					return CreateFromCode("XY-DM");
-				case MeasuringUnit.BritishFoot1963:
-					return CreateFromCode("XY-FT");
-				case MeasuringUnit.Hectometre:
+				case MeasuringUnit.Hectometer:
 					return CreateFromCode("XY-HM");
-				case MeasuringUnit.InternationalFoot:
+				case MeasuringUnit.Foot:
 					return CreateFromCode("XY-IFT");
 				case MeasuringUnit.Inch:
 					return CreateFromCode("XY-IIN");
-				case MeasuringUnit.InternationalMile:
-					return CreateFromCode("XY-IMI");
-				case MeasuringUnit.InternationalYard:
-					return CreateFromCode("XY-IYD");
-				case MeasuringUnit.Kilometre:
+				case MeasuringUnit.Kilometer:
 					return CreateFromCode("XY-KM");
-				case MeasuringUnit.Metre:
+				case MeasuringUnit.Meter:
 					return CreateFromCode("XY-M");
 				case MeasuringUnit.Mile:
 					return CreateFromCode("XY-MI");
-				case MeasuringUnit.Millimetre:
+				case MeasuringUnit.Millimeter:
 					return CreateFromCode("XY-MM");
 				case MeasuringUnit.NauticalMile:
 					return CreateFromCode("XY-NM");
-				case MeasuringUnit.ClarkesFootSurvey:
-					return CreateFromCode("XY-SC");
-				case MeasuringUnit.ClarkesLinkSurvey:
-					return CreateFromCode("XY-SL");
 				case MeasuringUnit.Yard:
 					return CreateFromCode("XY-SY");
-				case MeasuringUnit.Null:
+				case MeasuringUnit.Unknown:
 					return null;
-				case MeasuringUnit.UsSurveyYard:
+				case MeasuringUnit.SurveyYard:
 					return CreateFromCode("XY-YD");
 			}
 			// Reached only for units without an XY code above. A non-length unit throws, and a
 			// length unit with no matching code returns null.
 			UnitDefinition unitDefinition = UnitDefinitions.UnitDef(lengthUnit);
-			if (unitDefinition.UnitType != MeasuringUnitType.LinearLength)
+			if (unitDefinition.UnitType != MeasuringUnitType.Length)
 			{
 				throw new ArgumentOutOfRangeException("lengthUnit", lengthUnit, "The passsed unit is not a length unit.");
 			}

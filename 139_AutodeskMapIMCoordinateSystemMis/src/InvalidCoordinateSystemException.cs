@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 		/// <param name="message">The error message that explains the reason for the exception.</param>
 		/// <param name="innerException">The exception that is the cause of the current exception. If the innerException parameter is not a null reference, 
 		/// the current exception is raised in a catch block that handles the inner exception.</param>
-		public InvalidCoordinateSystemException([NotNull] string message, [CanBeNull] Exception innerException)
+		public InvalidCoordinateSystemException([NotNull] string message, [CanBeNull] System.Exception innerException)
 			: base(message, innerException)
 		{
 		}

@@ -20,5 +20,16 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
             }
             Target = target;
         }
+
+        public void Dispose()
+        {
+            if (disposed)
+            {
+                return;
+            }
+
+            Target.Dispose();
+            disposed = true;
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 
 		/// <summary>Converts from a MisaLor measurable code to a linear length code.</summary>
 		/// <param name="apiSpecificLengthCode">The MisaLor length unit code.</param>
-		/// <returns>The <see cref="MeasuringUnit"/> specified or <see cref="MeasuringUnit.Null"/> 
+		/// <returns>The <see cref="MeasuringUnit"/> specified or <see cref="MeasuringUnit.Unknown"/> 
 		/// if MisaLor length unit code is not known.</returns>
 		public MeasuringUnit ConvertFromLinearLengthUnitCode(int apiSpecificLengthCode)
 		{

@@ -13,15 +13,15 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
     {
         public bool TryConvertFromLinearLengthUnitCode(int apiSpecificLengthCode, out MeasuringUnit tbLengthUnitCode)
         {
-            // An unknown code yields MeasuringUnit.Undefined, so the result is false exactly when
+            // An unknown code yields MeasuringUnit.Unknown, so the result is false exactly when
             // the code is not in the table below.
             tbLengthUnitCode = ConvertFromLinearLengthUnitCode(apiSpecificLengthCode);
-            return (MeasuringUnit.Undefined != tbLengthUnitCode);
+            return (MeasuringUnit.Unknown != tbLengthUnitCode);
         }
 
         /// <summary>
         /// The mapping is not one-to-one: codes 48 and 20 both give Decameter, and 14 and 15 both
-        /// give NauticalMile. Any code not listed, including 0, gives Undefined.
+        /// give NauticalMile. Any code not listed, including 0, gives Unknown.
         /// </summary>
         public MeasuringUnit ConvertFromLinearLengthUnitCode(int apiSpecificLengthCode)
         {
@@ -54,31 +54,31 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
                     return MeasuringUnit.Hectometer;
 
                 case 2:
-                    return MeasuringUnit.UsSurveyFoot;
+                    return MeasuringUnit.SurveyFoot;
 
                 case 11:
-                    return MeasuringUnit.UsSurveyMile;
+                    return MeasuringUnit.SurveyMile;
 
                 case 9:
-                    return MeasuringUnit.UsSurveyYard;
+                    return MeasuringUnit.SurveyYard;
 
                 case 4:
-                    return MeasuringUnit.InternationalFoot;
+                    return MeasuringUnit.Foot;
 
                 case 6:
-                    return MeasuringUnit.InternationalInch;
+                    return MeasuringUnit.Inch;
 
                 case 13:
-                    return MeasuringUnit.InternationalMile;
+                    return MeasuringUnit.Mile;
 
                 case 49:
-                    return MeasuringUnit.InternationalChain;
+                    return MeasuringUnit.Chain;
 
                 case 50:
-                    return MeasuringUnit.InternationalLink;
+                    return MeasuringUnit.Link;
 
                 case 12:
-                    return MeasuringUnit.InternationalYard;
+                    return MeasuringUnit.Yard;
 
                 case 26:
                     return MeasuringUnit.BenoitChain;
@@ -87,13 +87,13 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
                     return MeasuringUnit.BenoitLink;
 
                 case 24:
-                    return MeasuringUnit.ClarkesChain;
+                    return MeasuringUnit.ClarkeChain;
 
                 case 5:
-                    return MeasuringUnit.ClarkesFoot;
+                    return MeasuringUnit.ClarkeFoot;
 
                 case 28:
-                    return MeasuringUnit.ClarkesLink;
+                    return MeasuringUnit.ClarkeLink;
 
                 case 43:
                     return MeasuringUnit.IndianFoot;
@@ -122,7 +122,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
                     return MeasuringUnit.SearsYard;
 
                 default:
-                    return MeasuringUnit.Undefined;
+                    return MeasuringUnit.Unknown;
             }
         }
 
@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
         }
 
         /// <summary>
-        /// Returns 0 for Undefined and for any unit without an engine code. Callers must treat 0 as
+        /// Returns 0 for Unknown and for any unit without an engine code. Callers must treat 0 as
         /// failure, as TryConvertToLinearLengthUnitCode does.
         /// </summary>
         public int ConvertToLinearLengthUnitCode(MeasuringUnit tbLengthUnitCode)
@@ -163,31 +163,31 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
                 case MeasuringUnit.Hectometer:
                     return 21;
 
-                case MeasuringUnit.InternationalFoot:
+                case MeasuringUnit.Foot:
                     return 4;
 
-                case MeasuringUnit.InternationalMile:
+                case MeasuringUnit.Mile:
                     return 13;
 
-                case MeasuringUnit.InternationalInch:
+                case MeasuringUnit.Inch:
                     return 6;
 
-                case MeasuringUnit.InternationalChain:
+                case MeasuringUnit.Chain:
                     return 49;
 
-                case MeasuringUnit.InternationalLink:
+                case MeasuringUnit.Link:
                     return 50;
 
-                case MeasuringUnit.InternationalYard:
+                case MeasuringUnit.Yard:
                     return 12;
 
-                case MeasuringUnit.UsSurveyFoot:
+                case MeasuringUnit.SurveyFoot:
                     return 2;
 
-                case MeasuringUnit.UsSurveyMile:
+                case MeasuringUnit.SurveyMile:
                     return 11;
 
-                case MeasuringUnit.UsSurveyYard:
+                case MeasuringUnit.SurveyYard:
                     return 9;
 
                 case MeasuringUnit.BenoitChain:
@@ -196,13 +196,13 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
                 case MeasuringUnit.BenoitLink:
                     return 30;
 
-                case MeasuringUnit.ClarkesChain:
+                case MeasuringUnit.ClarkeChain:
                     return 24;
 
-                case MeasuringUnit.ClarkesFoot:
+                case MeasuringUnit.ClarkeFoot:
                     return 5;
 
-                case MeasuringUnit.ClarkesLink:
+                case MeasuringUnit.ClarkeLink:
                     return 28;
 
                 case MeasuringUnit.IndianFoot:
@@ -255,7 +255,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.MisaLorApi
 
                     case 0:
                     default:
-                        return MeasuringUnitType.Other;
+                        return MeasuringUnitType.Unknown;
                 }
             }
         }

@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using JetBrains.Annotations;
 
 using Coordinate = Autodesk.Map.IM.CoordinateSystem.API.Coordinate;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 
 namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
@@ -260,8 +261,8 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
     {
       get
       {
-        // Cached after the first read. An angular unit maps to DegreeAngle only for degrees; any
-        // other angle, no unit or an unknown type gives MeasuringUnit.Null.
+        // Cached after the first read. An angular unit maps to DegreeCounterClockwise only for degrees; any
+        // other angle, no unit or an unknown type gives MeasuringUnit.Unknown.
         if (unit == null)
         {
           LazyLoadWrappedCoordinateSystem();
@@ -271,17 +272,17 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
           SpatialReferenceUnitCodeConverter converter = new SpatialReferenceUnitCodeConverter();
           switch (converter.GetUnitCodeType((int)unitCode))
           {
-            case MeasuringUnitType.LinearLengthUnits: // length or distance
+            case MeasuringUnitType.Length: // length or distance
               unit = converter.ConvertFromLinearLengthUnitCode((int)unitCode);
               break;
-            case MeasuringUnitType.LinearAngleUnits: // angle
-              unit = unitCode == AcMapUnitCode.acDegrees ? MeasuringUnit.DegreeAngle : MeasuringUnit.Null;
+            case MeasuringUnitType.Angle: // angle
+              unit = unitCode == AcMapUnitCode.acDegrees ? MeasuringUnit.DegreeCounterClockwise : MeasuringUnit.Unknown;
               break;
-            case MeasuringUnitType.okNone: // no unit
-              unit = MeasuringUnit.Null;
+            case MeasuringUnitType.Unknown: // no unit
+              unit = MeasuringUnit.Unknown;
               break;
             default:
-              unit = MeasuringUnit.Null;
+              unit = MeasuringUnit.Unknown;
               break;
           }
         }

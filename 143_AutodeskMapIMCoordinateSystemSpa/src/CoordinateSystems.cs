@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 
     /// <summary>
     /// Maps each length unit to the code of an arbitrary XY system in that unit.
-    /// OtherTypeMeasuringUnitId and unmapped length units return null, and non-length units throw.
+    /// Unknown and unmapped length units return null, and non-length units throw.
     /// The result is also null if the code is not registered.
     /// </summary>
     public ICoordinateSystem CreateArbitraryXY(MeasuringUnit lengthUnit)
@@ -96,55 +96,43 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
       {
         case MeasuringUnit.Centimeter:
           return CreateFromCode("XY-CM");
-        case MeasuringUnit.Dekameter:
+        case MeasuringUnit.Decameter:
           return CreateFromCode("XY-DAM");
         case MeasuringUnit.Decimeter:
           return CreateFromCode("XY-DM");
-        case MeasuringUnit.Feet:
+        case MeasuringUnit.SurveyFoot:
           return CreateFromCode("XY-FT");
         case MeasuringUnit.Hectometer:
           return CreateFromCode("XY-HM");
-        case MeasuringUnit.InternationalFoot:
+        case MeasuringUnit.Foot:
           return CreateFromCode("XY-IFT");
-        case MeasuringUnit.InternationalInch:
+        case MeasuringUnit.Inch:
           return CreateFromCode("XY-IIN");
-        case MeasuringUnit.InternationalMile:
+        case MeasuringUnit.Mile:
           return CreateFromCode("XY-IMI");
-        case MeasuringUnit.InternationalYard:
+        case MeasuringUnit.Yard:
           return CreateFromCode("XY-IYD");
         case MeasuringUnit.Kilometer:
           return CreateFromCode("XY-KM");
         case MeasuringUnit.Meter:
           return CreateFromCode("XY-M");
-        case MeasuringUnit.Millimeters:
+        case MeasuringUnit.Millimeter:
           return CreateFromCode("XY-MM");
         case MeasuringUnit.NauticalMile:
           return CreateFromCode("XY-NM");
-        case MeasuringUnit.Yards:
-          return CreateFromCode("XY-YD");
-        case MeasuringUnit.CustomarySurveyChain:
+        case MeasuringUnit.SurveyChain:
           return CreateFromCode("XY-SC");
         case MeasuringUnit.SurveyLink:
           return CreateFromCode("XY-SL");
         case MeasuringUnit.SurveyYard:
           return CreateFromCode("XY-SY");
-        case MeasuringUnit.CustomarySurveyMile:
+        case MeasuringUnit.SurveyMile:
           return CreateFromCode("XY-MI");
-        case MeasuringUnit.CustomBaseUnitMeasuringUnit:
-          return CreateFromCode("XY-BC");
-        case MeasuringUnit.CustomBaseLinkUnitMeasuringUnit:
-          return CreateFromCode("XY-BL");
-        case MeasuringUnit.CustomConstructionFeetMeasuringUnit:
-          return CreateFromCode("XY-CF");
-        case MeasuringUnit.CustomConstructionInchesMeasuringUnit:
-          return CreateFromCode("XY-CL");
-        case MeasuringUnit.CustomConstructionMilesMeasuringUnit:
-          return CreateFromCode("XY-CC");
-        case MeasuringUnit.OtherTypeMeasuringUnitId:
+        case MeasuringUnit.Unknown:
           return null;
         default:
           UnitDefinition unitDef = UnitDefinitions.UnitDef(lengthUnit);
-          if (unitDef.UnitType != MeasuringUnitType.LinearLengthUnits)
+          if (unitDef.UnitType != MeasuringUnitType.Length)
           {
             throw new ArgumentOutOfRangeException("lengthUnit", lengthUnit, "The passsed unit is not a length unit.");
           }

@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
     /// </summary>
     /// <param name="message">The error message that explains the reason for the exception. </param>
     /// <param name="innerException">The exception that is the cause of the current exception.</param>
-    public InvalidCoordinateSystemException(string message, Exception innerException)
+    public InvalidCoordinateSystemException(string message, System.Exception innerException)
       : base(message, innerException)
     {
     }

@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 			tbLengthUnitCode = ConvertFromLinearLengthUnitCode(apiSpecificLengthCode);
 			// None doubles as the failure marker. Undefined codes and valid non-linear codes such
 			// as degrees both make this return false.
-			return tbLengthUnitCode != MeasuringUnit.None;
+			return tbLengthUnitCode != MeasuringUnit.Unknown;
 		}
 
 		///<inheritdoc />
@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 			// yield None rather than passing an arbitrary number into the switch.
 			if (!System.Enum.IsDefined(typeof(AcMapUnitCode), apiSpecificLengthCode))
 			{
-				return MeasuringUnit.None;
+				return MeasuringUnit.Unknown;
 			}
 
 			switch ((AcMapUnitCode)apiSpecificLengthCode)
@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 				case AcMapUnitCode.acFoot:
 					return MeasuringUnit.Foot;
 				case AcMapUnitCode.acInch_US:
-					return MeasuringUnit.InchUS;
+					return MeasuringUnit.Inch;
 				case AcMapUnitCode.acDecimeter:
 					return MeasuringUnit.Decimeter;
 				case AcMapUnitCode.acCentimeter:
@@ -62,42 +62,40 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 				case AcMapUnitCode.acIndian_Yard:
 					return MeasuringUnit.IndianYard;
 				case AcMapUnitCode.acFoot_Clarke:
-					return MeasuringUnit.FootClarke;
+					return MeasuringUnit.ClarkeFoot;
 				case AcMapUnitCode.acLink_Clarke:
-					return MeasuringUnit.SurveyChainClarke;
+					return MeasuringUnit.ClarkeLink;
 				case AcMapUnitCode.acYard_Indian_1937:
-					return MeasuringUnit.IndianYard1937;
+					return MeasuringUnit.IndianYard;
 				case AcMapUnitCode.acYard_Indian_1962:
-					return MeasuringUnit.IndianYard1962;
+					return MeasuringUnit.IndianYard;
 				case AcMapUnitCode.acFoot_Indian_1937:
-					return MeasuringUnit.IndianFoot1937;
+					return MeasuringUnit.IndianFoot;
 				case AcMapUnitCode.acFoot_Indian_1962:
-					return MeasuringUnit.IndianFoot1962;
+					return MeasuringUnit.IndianFoot;
 				case AcMapUnitCode.acFoot_Indian:
 					return MeasuringUnit.IndianFoot;
 				case AcMapUnitCode.acLink_Benoit:
-					return MeasuringUnit.SurveyChainBenoit;
+					return MeasuringUnit.BenoitLink;
 				case AcMapUnitCode.acLink_Sears:
-					return MeasuringUnit.SurveyChainSears;
+					return MeasuringUnit.SearsLink;
 				// The Benoit chain is the one mapped to the plain Chain unit. The reverse case
 				// sends Chain back to acChain_Benoit, so keep the two switches in step.
 				case AcMapUnitCode.acChain_Benoit:
 					return MeasuringUnit.Chain;
 				case AcMapUnitCode.acChain_Sears:
-					return MeasuringUnit.ChainSears;
-				case AcMapUnitCode.acFoot_Gold_Coast:
-					return MeasuringUnit.GoldCoastFoot;
+					return MeasuringUnit.SearsChain;
 				// acRod and acPerch both collapse to Pole. The reverse mapping always yields
 				// acRod, so an acPerch input comes back as acRod.
 				case AcMapUnitCode.acRod:
 				case AcMapUnitCode.acPerch:
-					return MeasuringUnit.Pole;
+					return MeasuringUnit.Rod;
 				case AcMapUnitCode.acYard_Clarke:
-					return MeasuringUnit.ClarkeyardLink;
+					return MeasuringUnit.ClarkeYard;
 				case AcMapUnitCode.acFoot_Sear_1922_Truncated:
-					return MeasuringUnit.FootSears1922Truncated;
+					return MeasuringUnit.SearsFoot;
 				case AcMapUnitCode.acYard_Sear_1922_Truncated:
-					return MeasuringUnit.YardSears1922Truncated;
+					return MeasuringUnit.SearsYard;
 				// Angular, unitless and unknown codes are listed explicitly to show they are
 				// excluded on purpose. This method only yields linear units, and None for
 				// everything else.
@@ -108,7 +106,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 				case AcMapUnitCode.acMinute:
 				case AcMapUnitCode.acRadian:
 				default:
-					return MeasuringUnit.None;
+					return MeasuringUnit.Unknown;
 			}
 		}
 
@@ -140,7 +138,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 					return (int)AcMapUnitCode.acKilometer;
 				case MeasuringUnit.Meter:
 					return (int)AcMapUnitCode.acMeter;
-				case MeasuringUnit.InchUS:
+				case MeasuringUnit.Inch:
 					return (int)AcMapUnitCode.acInch_US;
 				case MeasuringUnit.Decimeter:
 					return (int)AcMapUnitCode.acDecimeter;
@@ -152,37 +150,27 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 					return (int)AcMapUnitCode.acLink;
 				case MeasuringUnit.IndianYard:
 					return (int)AcMapUnitCode.acIndian_Yard;
-				case MeasuringUnit.FootClarke:
+				case MeasuringUnit.ClarkeFoot:
 					return (int)AcMapUnitCode.acFoot_Clarke;
-				case MeasuringUnit.SurveyChainClarke:
+				case MeasuringUnit.ClarkeLink:
 					return (int)AcMapUnitCode.acLink_Clarke;
-				case MeasuringUnit.IndianYard1937:
-					return (int)AcMapUnitCode.acYard_Indian_1937;
-				case MeasuringUnit.IndianYard1962:
-					return (int)AcMapUnitCode.acYard_Indian_1962;
-				case MeasuringUnit.IndianFoot1937:
-					return (int)AcMapUnitCode.acFoot_Indian_1937;
-				case MeasuringUnit.IndianFoot1962:
-					return (int)AcMapUnitCode.acFoot_Indian_1962;
 				case MeasuringUnit.IndianFoot:
 					return (int)AcMapUnitCode.acFoot_Indian;
-				case MeasuringUnit.SurveyChainBenoit:
+				case MeasuringUnit.BenoitLink:
 					return (int)AcMapUnitCode.acLink_Benoit;
-				case MeasuringUnit.SurveyChainSears:
+				case MeasuringUnit.SearsLink:
 					return (int)AcMapUnitCode.acLink_Sears;
 				case MeasuringUnit.Chain:
 					return (int)AcMapUnitCode.acChain_Benoit;
-				case MeasuringUnit.ChainSears:
+				case MeasuringUnit.SearsChain:
 					return (int)AcMapUnitCode.acChain_Sears;
-				case MeasuringUnit.GoldCoastFoot:
-					return (int)AcMapUnitCode.acFoot_Gold_Coast;
-				case MeasuringUnit.Pole:
+				case MeasuringUnit.Rod:
 					return (int)AcMapUnitCode.acRod;
-				case MeasuringUnit.ClarkeyardLink:
+				case MeasuringUnit.ClarkeYard:
 					return (int)AcMapUnitCode.acYard_Clarke;
-				case MeasuringUnit.FootSears1922Truncated:
+				case MeasuringUnit.SearsFoot:
 					return (int)AcMapUnitCode.acFoot_Sear_1922_Truncated;
-				case MeasuringUnit.YardSears1922Truncated:
+				case MeasuringUnit.SearsYard:
 					return (int)AcMapUnitCode.acYard_Sear_1922_Truncated;
 				default:
 					// Any MeasuringUnit without a case, including None and angular units, returns
@@ -198,7 +186,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 			// CoordinateSystemUtility.UnitType, so that call only ever sees defined members.
 			if (!System.Enum.IsDefined(typeof(AcMapUnitCode), apiSpecificUnitCode))
 			{
-				return MeasuringUnitType.None;
+				return MeasuringUnitType.Unknown;
 			}
 
 			var unitType = CoordinateSystemUtility.UnitType((AcMapUnitCode)apiSpecificUnitCode);
@@ -211,9 +199,9 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 				// Unitless is reported the same as an unrecognised type. Callers cannot tell the
 				// two apart from the result.
 				case AcMapUnitType.Unitless:
-					return MeasuringUnitType.None;
+					return MeasuringUnitType.Unknown;
 				default:
-					return MeasuringUnitType.None;
+					return MeasuringUnitType.Unknown;
 			}
 		}
 

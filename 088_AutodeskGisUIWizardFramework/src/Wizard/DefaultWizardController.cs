@@ -290,7 +290,7 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
 
             // Cancelled or failed tasks stop the run to the end and leave the user on this page;
             // any other result keeps going.
-            if (e.Result == TaskResult.Cancelled || e.Result == TaskResult.Failed)
+            if (e.TaskResult == TaskResult.Cancelled || e.TaskResult == TaskResult.Failed)
             {
                 DisableFinishMode();
             }

@@ -32,4 +32,14 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Controls
         {
         }
     }
+
+    /// <summary>
+    /// Receives the help identifier for a requested help topic.
+    /// </summary>
+    public delegate void HelpCallBack(string helpID);
+
+    /// <summary>
+    /// The host's CIP callback, kept for the host; nothing in this program invokes it.
+    /// </summary>
+    public delegate void CIPCallBack();
 }

@@ -151,9 +151,4 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Controls
             }
         }
     }
-
-    /// <summary>
-    /// Receives the help identifier for a requested help topic.
-    /// </summary>
-    public delegate void HelpCallBack(string helpID);
 }

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Autodesk.Gis.Map.Platform;
 using Autodesk.Gis.UI.CoordinateSystem.Properties;
-using Autodesk.Gis.UI.CoordinateSystem.Pages;
 
 namespace Autodesk.Gis.UI.CoordinateSystem.CustomControls
 {

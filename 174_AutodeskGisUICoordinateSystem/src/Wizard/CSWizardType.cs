@@ -1,5 +1,3 @@
-using Autodesk.Gis.Map.Platform.Wizard;
-
 namespace Autodesk.Gis.UI.CoordinateSystem.Wizard
 {
     /// <summary>
