@@ -955,6 +955,10 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         {
             base.InitializeComplexMembers();
             ParameterOverrides = new ParameterOverrides();
+            // A new instance has empty texts, as its callers compare them with "" and read DrawLast as a bool.
+            ResourceId = string.Empty;
+            PositioningAlgorithm = string.Empty;
+            DrawLast = "false";
         }
 
         public string ResourceId

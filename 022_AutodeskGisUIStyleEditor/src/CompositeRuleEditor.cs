@@ -62,12 +62,12 @@ namespace Autodesk.Gis.UI.StyleEditor
             {
                 FeatureSourceHelper helper = new FeatureSourceHelper(this.context.UtilityContext, layer.ResourceId);
                 FeatureProperty geometryProperty = helper.FindGeometryProperty(layer.FeatureName, layer.Geometry);
-                // Automatic means no single geometry type was found, so the geometry switcher is
+                // Invalid means no single geometry type was found, so the geometry switcher is
                 // shown instead.
                 GeometryContextType geomType = SymbolizationHelper.SymbolizationForSingleGeometry(this.symbolization);
 
                 //Try to autodetect geometry context type
-                if (geomType != GeometryContextType.Automatic)
+                if (geomType != GeometryContextType.Invalid)
                 {
                     this.Text = LocalizedStrings.GetString("CompositeRuleEditor.StyleTitle");
                     this.panelAnnotation.Visible = false;

@@ -357,8 +357,8 @@ namespace Autodesk.Gis.UI.StyleEditor
 				case DataType.Italic:
 				case DataType.Underlined:
 				case DataType.Overlined:
-					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Bool;
-					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.ToggleFunctions;
+					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
+					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 					break;
 				case DataType.Integer:
 				case DataType.Real:
@@ -379,8 +379,8 @@ namespace Autodesk.Gis.UI.StyleEditor
 				case DataType.EndOffset:
 				case DataType.RepeatX:
 				case DataType.RepeatY:
-					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Numeric;
-					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.MetricFunctions;
+					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Number;
+					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 					break;
 				case DataType.String:
 				case DataType.Markup:
@@ -388,12 +388,12 @@ namespace Autodesk.Gis.UI.StyleEditor
 				case DataType.HorizontalAlignment:
 				case DataType.VerticalAlignment:
 				case DataType.Justification:
-					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.String;
-					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.MetricFunctions;
+					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
+					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 					break;
 				case DataType.Content:
-					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.DataItem;
-					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.MetricFunctions;
+					expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Expression;
+					expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 					break;
 				}
 

@@ -60,21 +60,21 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.radioButtonPoint.Enabled = this.radioButtonLine.Enabled = this.radioButtonPolygon.Enabled = false;
 
             // GeometryType is tested as flags, so a mixed layer can get two or three editors.
-            if ((geometryProperty.GeometryType & GeometryType.Point) == GeometryType.Point)
+            if ((geometryProperty.GeometryType & FeatureGeometryType.GeometryType_Point) == FeatureGeometryType.GeometryType_Point)
             {
                 this.styleAndLabelSwitcherPoint = new StyleAndLabelSwitcher();
                 this.styleAndLabelSwitcherPoint.Dock = DockStyle.Fill;
                 this.styleAndLabelSwitcherPoint.SetContents(context, GeometryContextType.Point, this.pointSymbolization, tab);
                 this.radioButtonPoint.Enabled = true;
             }
-            if ((geometryProperty.GeometryType & GeometryType.Curve) == GeometryType.Curve)
+            if ((geometryProperty.GeometryType & FeatureGeometryType.GeometryType_Curve) == FeatureGeometryType.GeometryType_Curve)
             {
                 this.styleAndLabelSwitcherLine = new StyleAndLabelSwitcher();
                 this.styleAndLabelSwitcherLine.Dock = DockStyle.Fill;
                 this.styleAndLabelSwitcherLine.SetContents(context, GeometryContextType.Line, this.lineSymbolization, tab);
                 this.radioButtonLine.Enabled = true;
             }
-            if ((geometryProperty.GeometryType & GeometryType.Surface) == GeometryType.Surface)
+            if ((geometryProperty.GeometryType & FeatureGeometryType.GeometryType_Surface) == FeatureGeometryType.GeometryType_Surface)
             {
                 this.styleAndLabelSwitcherPolygon = new StyleAndLabelSwitcher();
                 this.styleAndLabelSwitcherPolygon.Dock = DockStyle.Fill;

@@ -282,7 +282,7 @@ internal class LabelCollectionEditor : UserControl
     var instance = DefaultSymbolizations.CreateLabelInstance(symbol, this.geometryType);
     // The new instance takes this editor's size context, which must have been set through
     // SizeContext before any add.
-    instance.SizeContext = this.sizeContext!;
+    instance.SizeContext = this.sizeContext.Value;
 
     // Set before the Add below, because Add raises CollectionChanged, which reloads the list and
     // sets the buttons from this field.

@@ -47,7 +47,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.dpi = (int)this.ComboBox.CreateGraphics().DpiX;
             this.minHeight = this.Font.Height + 2;
 
-            this.unit = LengthUnit.Millimeter;
+            this.unit = LengthUnit.Millimeters;
             PopulateCombobox();
             // The unit must already be set, and the list already filled, before this assignment,
             // because the setter converts into the unit and indexes the list.
@@ -66,7 +66,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                 {
                     double length = DataConversion.LocaleIndependentStringToDouble(this.value);
                     length = LengthConversion.UnitToMeters(this.unit, length);
-                    length = LengthConversion.MetersToUnit(LengthUnit.Millimeter, length);
+                    length = LengthConversion.MetersToUnit(LengthUnit.Millimeters, length);
                     this.unit = value;
                     PopulateCombobox();
                     // Clearing the field makes the setter see a change, so the selection is
@@ -83,7 +83,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             {
                 double theValue = DataConversion.LocaleIndependentStringToDouble(this.value);
                 theValue = LengthConversion.UnitToMeters(this.unit, theValue);
-                theValue = LengthConversion.MetersToUnit(LengthUnit.Millimeter, theValue);
+                theValue = LengthConversion.MetersToUnit(LengthUnit.Millimeters, theValue);
                 return DataConversion.DoubleToLocaleIndependentString(theValue);
             }
             set
@@ -91,7 +91,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                 double theValue = DataConversion.LocaleIndependentStringToDouble(value);
                 if (!Double.IsNaN(theValue))
                 {
-                    theValue = LengthConversion.UnitToMeters(LengthUnit.Millimeter, theValue);
+                    theValue = LengthConversion.UnitToMeters(LengthUnit.Millimeters, theValue);
                     theValue = LengthConversion.MetersToUnit(this.unit, theValue);
 
                     // Rounding to 8 places lets converted values match the preset doubles exactly.
@@ -136,14 +136,14 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.Items.Clear();
 
             indexForCustom = -1;
-            if (this.unit == LengthUnit.Point)
+            if (this.unit == LengthUnit.Points)
             {
                 for (int i = 0; i < this.points.Length; i++)
                 {
                     this.Items.Add((double)this.points[i]);
                 }
             }
-            else if (this.unit == LengthUnit.Centimeter )
+            else if (this.unit == LengthUnit.Centimeters )
             {
                 // Floating-point stepping by 0.02 may skip or include the 0.2 end point, depending
                 // on accumulated error.
@@ -152,21 +152,21 @@ namespace Autodesk.Gis.UI.StyleEditor
                     this.Items.Add(i);
                 }
             }
-            else if (this.unit == LengthUnit.Millimeter )
+            else if (this.unit == LengthUnit.Millimeters )
             {
                 for (double i = 0; i <= 5; i += 0.5)
                 {
                     this.Items.Add(i);
                 }
             }
-            else if (this.unit == LengthUnit.Inch)
+            else if (this.unit == LengthUnit.Inches)
             {
                 for (double i = 0; i <= 0.5; i += 0.05)
                 {
                     this.Items.Add(i);
                 }
             }
-            else if (this.unit == LengthUnit.Meter)
+            else if (this.unit == LengthUnit.Meters)
             {
                 this.Items.Add(0.00);
             }
@@ -174,11 +174,11 @@ namespace Autodesk.Gis.UI.StyleEditor
             {
                 this.Items.Add(0.00);
             }
-            else if (this.unit == LengthUnit.Foot)
+            else if (this.unit == LengthUnit.Feet)
             {
                 this.Items.Add(0.00);
             }
-            else if (this.unit == LengthUnit.Mile)
+            else if (this.unit == LengthUnit.Miles)
             {
                 this.Items.Add(0.00);
             }
@@ -255,7 +255,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             {
                 double unitLength = (double)this.Items[e.Index];
                 double metersLength = LengthConversion.UnitToMeters(this.unit, unitLength);
-                double pixelLength = LengthConversion.MetersToUnit(LengthUnit.Centimeter, metersLength);
+                double pixelLength = LengthConversion.MetersToUnit(LengthUnit.Centimeters, metersLength);
                 e.ItemHeight = (int)(pixelLength * dpi) + 2;
                 if (e.ItemHeight < this.minHeight)
                 {
@@ -335,7 +335,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                         string txt = value.ToString(System.Globalization.NumberFormatInfo.CurrentInfo);
 
                         double metersLength = LengthConversion.UnitToMeters(this.unit, value);
-                        double pixelLength = LengthConversion.MetersToUnit(LengthUnit.Centimeter, metersLength);
+                        double pixelLength = LengthConversion.MetersToUnit(LengthUnit.Centimeters, metersLength);
                         double length = pixelLength * this.dpi;
                         // Thicknesses below one pixel, including 0, are still drawn 1 pixel high
                         // so they stay visible.

@@ -34,7 +34,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                 {
                     this.unit = value;
                     double length = DataConversion.LocaleIndependentStringToDouble(this.value);
-                    length = LengthConversion.UnitToMeters(LengthUnit.Millimeter, length);
+                    length = LengthConversion.UnitToMeters(LengthUnit.Millimeters, length);
                     length = LengthConversion.MetersToUnit(this.unit, length);
                     this.Text = DataConversion.DoubleToLocaleSpecificString(length);
                 }
@@ -57,7 +57,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                     if (!Double.IsNaN(l))
                     {
                         this.value = value;
-                        l = LengthConversion.UnitToMeters(LengthUnit.Millimeter, l);
+                        l = LengthConversion.UnitToMeters(LengthUnit.Millimeters, l);
                         l = LengthConversion.MetersToUnit(this.unit, l);
                         this.Text = DataConversion.DoubleToLocaleSpecificString(l);
                     }
@@ -75,14 +75,14 @@ namespace Autodesk.Gis.UI.StyleEditor
             if (Double.IsNaN(l))
             {
                 l = DataConversion.LocaleIndependentStringToDouble(this.value);
-                l = LengthConversion.UnitToMeters(LengthUnit.Millimeter, l);
+                l = LengthConversion.UnitToMeters(LengthUnit.Millimeters, l);
                 l = LengthConversion.MetersToUnit(this.unit, l);
                 this.Text = DataConversion.DoubleToLocaleSpecificString(l);
             }
             else
             {
                 l = LengthConversion.UnitToMeters(this.unit, l);
-                l = LengthConversion.MetersToUnit(LengthUnit.Millimeter, l);
+                l = LengthConversion.MetersToUnit(LengthUnit.Millimeters, l);
                 string valueString = DataConversion.DoubleToLocaleIndependentString(l);
                 if (this.value != valueString)
                 {

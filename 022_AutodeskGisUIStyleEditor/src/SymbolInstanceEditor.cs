@@ -765,7 +765,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.constantParameterEditorHeight = new ConstantParameterEditor();
             this.constantParameterEditorWidth = new ConstantParameterEditor();
             this.themeEditor = new Autodesk.Gis.UI.StyleEditor.ThemeEditor();
-            this.symbolDefinitionSelector = new Autodesk.Gis.UI.StyleEditor.SymbolDefinitionSelector();
+            this.symbolDefinitionSelector = new Autodesk.Gis.UI.StyleEditor.ThemingSymbolDefinitionSelector();
             this.panelSymbolPicker.SuspendLayout();
             this.panelInstanceProperties.SuspendLayout();
             this.panelOffset.SuspendLayout();
@@ -913,7 +913,7 @@ namespace Autodesk.Gis.UI.StyleEditor
         private System.Windows.Forms.CheckBox checkBoxMaintainAspect;
         private System.ComponentModel.IContainer components;
         private Autodesk.Gis.UI.StyleEditor.ThemeEditor themeEditor;
-        private Autodesk.Gis.UI.StyleEditor.SymbolDefinitionSelector symbolDefinitionSelector;
+        private Autodesk.Gis.UI.StyleEditor.ThemingSymbolDefinitionSelector symbolDefinitionSelector;
         private Autodesk.Gis.UI.StyleEditor.ConstantParameterEditor constantParameterEditorYOffset;
         private Autodesk.Gis.UI.StyleEditor.ConstantParameterEditor constantParameterEditorXOffset;
         private Autodesk.Gis.UI.StyleEditor.ConstantParameterEditor constantParameterEditorHeight;

@@ -94,7 +94,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.pickerErrorProvider = new ErrorProvider(this.components);
             this.chkOverrideExistSymbol = new CheckBox();
             this.toolTip1 = new ToolTip(this.components);
-            this.pickerErrorProvider.BeginInit();
+            ((ISupportInitialize)this.pickerErrorProvider).BeginInit();
             base.SuspendLayout();
             resources.ApplyResources(this.toolBar, "toolBar");
             ToolStripItemCollection items = this.toolBar.Items;
@@ -178,7 +178,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             base.Name = "SymbolPicker";
             base.ShowInTaskbar = false;
             base.Shown += new EventHandler(this.SymbolPicker_Shown);
-            this.pickerErrorProvider.EndInit();
+            ((ISupportInitialize)this.pickerErrorProvider).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }
@@ -310,7 +310,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                     // and one pixel are removed, converted through the DPI into meters. With
                     // padding 2 at 96 dpi it is (64 - 5) * 1000 / 96, about 614.6 inches, before
                     // conversion.
-                    double sizeMeters = LengthConversion.UnitToMeters(LengthUnit.Inch, ((64 - (this.stylePreview.Padding*2 + 1)) * 1000) / this.dpi);
+                    double sizeMeters = LengthConversion.UnitToMeters(LengthUnit.Inches, ((64 - (this.stylePreview.Padding*2 + 1)) * 1000) / this.dpi);
                     // A line pattern whose repeat is longer than the tile is shrunk by sizeMeters
                     // / sizeRepeat, so that one full repeat fits. Shorter repeats keep scale 1.
                     if (sizeMeters > 0.0 && sizeMeters < sizeRepeat)
@@ -539,7 +539,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             this.listView.Items.Clear();
 
             SortedList folders = new SortedList();
-            string[] files = this.context.GetFolders(this.workingFolderPath);
+            List<string> files = this.context.GetFolders(this.workingFolderPath);
             foreach (string file in files)
             {
                 folders.Add(file, null);
@@ -802,7 +802,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                         return;
                     }
                     // The chosen extension decides the export format.
-                    mime = Path.GetExtension(dlgFile.FileName);
+                    mime = System.IO.Path.GetExtension(dlgFile.FileName);
                 }
                 List<string> selResourceIds = new List<string>();
 

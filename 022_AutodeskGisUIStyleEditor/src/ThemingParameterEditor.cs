@@ -603,10 +603,10 @@ namespace Autodesk.Gis.UI.StyleEditor
                     case DataType.Italic:
                     case DataType.Underlined:
                     case DataType.Overlined:
-                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.BOOL; // Boolean result
+                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter; // Boolean result
 
                         // Operators tab only
-                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.Operators;
+                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 
                         break;
 
@@ -629,10 +629,10 @@ namespace Autodesk.Gis.UI.StyleEditor
                     case DataType.TextColor:
                     case DataType.GhostColor:
                     case DataType.FrameLineColor:
-                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.NUMBER; // Numeric result
+                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Number; // Numeric result
 
                         // Functions + Operators tab only
-                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.FunctionsDotOperators | OptionsInterfaceType.Operators;
+                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 
                         break;
 
@@ -642,18 +642,18 @@ namespace Autodesk.Gis.UI.StyleEditor
                     case DataType.HorizontalAlignment:
                     case DataType.VerticalAlignment:
                     case DataType.StringProperty:
-                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.STRING; // String result
+                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text; // String result
 
                         // Functions + Operators tab only
-                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.FunctionsDotOperators | OptionsInterfaceType.Operators;
+                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 
                         break;
 
                     case DataType.Float:
-                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.FLOAT; // Float result
+                        expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Number; // Float result
 
                         // Functions + Operators tab only
-                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.FunctionsDotOperators | OptionsInterfaceType.Operators;
+                        expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.HideFilterInterface | OptionsInterfaceType.HideGetValueInterface;
 
                         break;
                 }

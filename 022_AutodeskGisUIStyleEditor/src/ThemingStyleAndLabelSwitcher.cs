@@ -325,7 +325,7 @@ namespace Autodesk.Gis.UI.StyleEditor
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ThemingStyleAndLabelSwitcher));
             this.panelPreview = new System.Windows.Forms.Panel();
-            this.symbolizationPreview = new Autodesk.Gis.StylePreview.SymbolizationPreview();
+            this.symbolizationPreview = new Autodesk.Gis.UI.StyleEditor.SymbolizationPreview();
             this.panelPreviewLabel = new System.Windows.Forms.Panel();
             this.labelPreview = new System.Windows.Forms.Label();
             this.tabControl = new Autodesk.Gis.Forms.AutoSizingTabControl();

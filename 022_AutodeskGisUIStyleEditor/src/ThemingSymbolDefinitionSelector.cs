@@ -97,7 +97,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             }
             else
             {
-                if (this.geometry == GeometryContextType.GeometryPoint)
+                if (this.geometry == GeometryContextType.Point)
                 {
                     label.Text = LocalizedStrings.GetString("SymbolDefinitionSelector.Symbol");
                     // The loop stops two short of Count, so the last two standard point symbols
@@ -107,7 +107,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                         symbolComboBox.FindOrAddSymbol(StandardSymbols.PointSymbols[i]);
                     }
                 }
-                else if (this.geometry == GeometryContextType.GeometryCurve)
+                else if (this.geometry == GeometryContextType.Line)
                 {
                     label.Text = LocalizedStrings.GetString("SymbolDefinitionSelector.LinePattern");
                     foreach (SymbolDefinitionBase symbol in StandardSymbols.LineSymbols)

@@ -9,7 +9,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             if (fromInstances != null)
             {
                 fromInstances.CollectionChanged -= OnInstanceCollectionChanged;
-                foreach (SymbolInstance instance in fromInstances)
+                foreach (Autodesk.Gis.ObjectModels.LayerDefinition.SymbolInstance instance in fromInstances)
                 {
                     instance.ModelChanged -= instance_ModelChanged;
                 }

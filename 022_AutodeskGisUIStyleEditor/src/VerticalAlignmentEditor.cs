@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.Utility;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
 namespace Autodesk.Gis.UI.StyleEditor
 {
