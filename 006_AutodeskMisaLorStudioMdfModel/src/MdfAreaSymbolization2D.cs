@@ -7,7 +7,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
     /// Wraps a native area style, exposing optional edge and fill wrappers that forward their
     /// changes.
     /// </summary>
-    public class MdfAreaSymbolization2D : MdfSymbolization
+    public partial class MdfAreaSymbolization2D : MdfSymbolization
     {
         public MdfFill Fill { get { return m_pflFill; } }
         

@@ -54,6 +54,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return m_pGridColor;
             }
+            set
+            {
+                MdfGridColor old = m_pGridColor;
+                m_pGridColor = value;
+                MdfModel.UnmanagedDataManager.AdoptGridColor(GetInternalGridColorRule(), value == null ? null : value.GetInternalGridColor());
+                RaisePropertyChanged("GridColor", old);
+            }
         }
 
         internal unsafe MdfModel.GridColorRule* GetInternalGridColorRule()

@@ -63,6 +63,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return m_pHillShade;
             }
+            set
+            {
+                MdfHillShade old = m_pHillShade;
+                m_pHillShade = value;
+                MdfModel.UnmanagedDataManager.AdoptHillShade(GetInternalGridColorStyle(), value == null ? null : value.GetInternalHillShade());
+                RaisePropertyChanged("HillShade", old);
+            }
         }
 
         public unsafe string TransparencyColor

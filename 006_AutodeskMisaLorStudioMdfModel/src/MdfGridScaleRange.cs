@@ -50,6 +50,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return MdfModel.UnmanagedDataManager.GetMinScale(GetInternalGridScaleRange());
             }
+            set
+            {
+                double old = MinScale;
+                MdfModel.UnmanagedDataManager.CopyMinScale(GetInternalGridScaleRange(), value);
+                RaisePropertyChanged("MinScale", old);
+            }
         }
 
         public unsafe double MaxScale
@@ -58,21 +64,41 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return MdfModel.UnmanagedDataManager.GetMaxScale(GetInternalGridScaleRange());
             }
+            set
+            {
+                double old = MaxScale;
+                MdfModel.UnmanagedDataManager.CopyMaxScale(GetInternalGridScaleRange(), value);
+                RaisePropertyChanged("MaxScale", old);
+            }
         }
 
-        public MdfGridSurfaceStyle SurfaceStyle
+        public unsafe MdfGridSurfaceStyle SurfaceStyle
         {
             get
             {
                 return m_pSurfaceStyle;
             }
+            set
+            {
+                MdfGridSurfaceStyle old = m_pSurfaceStyle;
+                m_pSurfaceStyle = value;
+                MdfModel.UnmanagedDataManager.AdoptSurfaceStyle(GetInternalGridScaleRange(), value == null ? null : value.GetInternalGridSurfaceStyle());
+                RaisePropertyChanged("SurfaceStyle", old);
+            }
         }
 
-        public MdfGridColorStyle ColorStyle
+        public unsafe MdfGridColorStyle ColorStyle
         {
             get
             {
                 return m_pColorStyle;
+            }
+            set
+            {
+                MdfGridColorStyle old = m_pColorStyle;
+                m_pColorStyle = value;
+                MdfModel.UnmanagedDataManager.AdoptColorStyle(GetInternalGridScaleRange(), value == null ? null : value.GetInternalGridColorStyle());
+                RaisePropertyChanged("ColorStyle", old);
             }
         }
 
@@ -81,6 +107,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             get
             {
                 return MdfModel.UnmanagedDataManager.GetRebuildFactor(GetInternalGridScaleRange());
+            }
+            set
+            {
+                double old = RebuildFactor;
+                MdfModel.UnmanagedDataManager.CopyRebuildFactor(GetInternalGridScaleRange(), value);
+                RaisePropertyChanged("RebuildFactor", old);
             }
         }
 

@@ -6,7 +6,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
 	/// <summary>
 	/// Wraps a native label and its optional text symbol, created once at construction.
 	/// </summary>
-	public class MdfLabel : MdfObject
+	public partial class MdfLabel : MdfObject
     {
 		public MdfTextSymbol Symbol { get { return m_pSymbol; } }
 

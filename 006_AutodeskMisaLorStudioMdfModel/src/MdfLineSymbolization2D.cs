@@ -5,7 +5,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
     /// <summary>
     /// Line symbolization whose stroke is held as a managed field.
     /// </summary>
-    public class MdfLineSymbolization2D : MdfSymbolization
+    public partial class MdfLineSymbolization2D : MdfSymbolization
     {
         private MdfStroke m_pstkStroke;
 

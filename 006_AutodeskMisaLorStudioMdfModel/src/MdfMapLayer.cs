@@ -50,6 +50,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
                 MdfModel.MapLayer* pmml = GetInternalMapLayer();
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetMapLayerGroup(pmml)));
             }
+            set
+            {
+                string old = Group;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyMapLayerGroup(GetInternalMapLayer(), s);
+                RaisePropertyChanged("Group", old);
+            }
         }
 
         public unsafe bool Visible
@@ -58,6 +65,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 MdfModel.MapLayer* pmml = GetInternalMapLayer();
                 return MdfModel.UnmanagedDataManager.IsVisible((MdfModel.BaseMapLayer*)pmml);
+            }
+            set
+            {
+                bool old = Visible;
+                MdfModel.UnmanagedDataManager.CopyVisible(GetInternalMapLayer(), value);
+                RaisePropertyChanged("Visible", old);
             }
         }
 

@@ -36,6 +36,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
                 MdfModel.MapLayerGroup* pMdfMapLayerDefinition = GetInternalMapLayerGroup();
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetMapLayerGroupGroup(pMdfMapLayerDefinition)));
             }
+            set
+            {
+                string old = Group;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyMapLayerGroupGroup(GetInternalMapLayerGroup(), s);
+                RaisePropertyChanged("Group", old);
+            }
         }
 
         internal new unsafe MdfModel.MapLayerGroup* GetInternalMapLayerGroup()

@@ -11,7 +11,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
     /// (Clone, Dispose, HasListeners, GetInteralObject, etc.)
     /// It also provides a Change Notification mechanism (by implementing ModelChanged event).
     /// </summary>
-    public abstract class MdfObject
+    public abstract partial class MdfObject
     {
         private MapDefinitionChangedEventHandler m_pModelChanged;
         /// <summary>

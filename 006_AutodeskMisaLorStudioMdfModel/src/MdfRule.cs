@@ -11,7 +11,17 @@ namespace Autodesk.MisaLor.Studio.MdfModel
     {
         public abstract override System.Object Clone();
 
-        public MdfLabel Label { get { return m_plblLabel; } }
+        public unsafe MdfLabel Label
+        {
+            get { return m_plblLabel; }
+            set
+            {
+                MdfLabel old = m_plblLabel;
+                m_plblLabel = value;
+                GetInternalRule()->AdoptLabel(value == null ? null : value.GetInternalLabel());
+                RaisePropertyChanged("Label", old);
+            }
+        }
 
 		public unsafe MdfRule(Rule* pRule) : base(pRule)
 		{

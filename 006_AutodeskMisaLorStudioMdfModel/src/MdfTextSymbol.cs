@@ -3,7 +3,7 @@ using MdfModel;
 
 namespace Autodesk.MisaLor.Studio.MdfModel
 {
-	public class MdfTextSymbol : MdfSymbol
+	public partial class MdfTextSymbol : MdfSymbol
     {
 		/// <summary>
 		/// Enum values must match the native integer codes, because BackgroundStyle casts the

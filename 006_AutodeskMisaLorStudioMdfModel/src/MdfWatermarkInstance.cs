@@ -63,6 +63,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return m_pAppearanceOverride;
             }
+            set
+            {
+                MdfWatermarkAppearance old = m_pAppearanceOverride;
+                m_pAppearanceOverride = value;
+                RaisePropertyChanged("AppearanceOverride", old);
+            }
         }
 
         public MdfWatermarkPosition PositionOverride
@@ -70,6 +76,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             get
             {
                 return m_pPositionOverride;
+            }
+            set
+            {
+                MdfWatermarkPosition old = m_pPositionOverride;
+                m_pPositionOverride = value;
+                RaisePropertyChanged("PositionOverride", old);
             }
         }
 

@@ -1,0 +1,20 @@
+using System;
+
+namespace Autodesk.MisaLor.Studio.MdfModel
+{
+    using MdfModel = global::MdfModel;
+
+    public unsafe class MdfMapLayerCollection : MdfCollection
+    {
+        public MdfMapLayerCollection(MdfObject pOwner, void* pUnmanagedCollection) : base(pOwner, pUnmanagedCollection)
+        {
+        }
+
+        protected override MdfObject Wrap(void* pElement)
+        {
+            return new MdfMapLayer((MdfModel.MapLayer*)pElement);
+        }
+
+        protected override Type ElementType { get { return typeof(MdfMapLayer); } }
+    }
+}
