@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Infrastructure.SpatialReferenceMgd;
+using DefinitionBase = Autodesk.Infrastructure.SpatialReferenceMgd.DefinitionBase;
 
 namespace Autodesk.Gis.UI.CoordinateSystem.Controls
 {

@@ -1,6 +1,7 @@
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;
 using Autodesk.Gis.Map.SpatialReferenceMgd;
 using Autodesk.Infrastructure.SpatialReferenceMgd;
+using GeodeticPathDefinition = Autodesk.Infrastructure.SpatialReferenceMgd.GeodeticPathDefinition;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Autodesk.Gis.UI.CoordinateSystem.UI;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -3,7 +3,6 @@ using Autodesk.Gis.Map.SpatialReferenceMgd;
 using System;
 using Autodesk.Infrastructure.SpatialReferenceMgd;
 using System.ComponentModel;
-using Autodesk.Infrastructure.Core;
 
 using Autodesk.Gis.UI.CoordinateSystem.Properties;
 

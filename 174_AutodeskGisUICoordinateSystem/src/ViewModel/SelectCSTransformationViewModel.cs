@@ -35,7 +35,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
         /// </summary>
         /// <param name="sourceCode"></param>
         /// <param name="targetCode"></param>
-        public SelectCSTransformationViewModel(string sourceCode, string targetCode)
+        public SelectCSTransformationViewModel(string sourceCode, string targetCode) : this()
         {
             this.SourceCode = sourceCode;
             this.TargetCode = targetCode;
@@ -160,7 +160,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
             if (transformationItem.TransformationSourceType == AcMapTransformationSourceType.Path)
             {
                 pathDefinition =
-                    GeodeticPathDefinition.Load(transformationItem.TransformationName);
+                    Infrastructure.SpatialReferenceMgd.GeodeticPathDefinition.Load(transformationItem.TransformationName);
             }
             else if (transformationItem.TransformationSourceType == AcMapTransformationSourceType.Transformation)
             {
@@ -185,7 +185,7 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
             definitionViewWindow.ShowDialog();
         }
 
-		internal GeodeticPathDefinition GetSystemGeodeticPath(string sourceCode, string targetCode)
+		internal Infrastructure.SpatialReferenceMgd.GeodeticPathDefinition GetSystemGeodeticPath(string sourceCode, string targetCode)
 		{
 			// Empty codes cannot load a system, so no path is looked up.
 			if (string.IsNullOrEmpty(sourceCode) || string.IsNullOrEmpty(targetCode))

@@ -21,6 +21,15 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard
         EditDatum,
         EditEllipsoid,
         EditGeodeticT,
-        EditGeodeticTPath
+        EditGeodeticTPath,
+        /// <summary>
+        /// Creates a coordinate system starting from an ellipsoid.
+        /// </summary>
+        CreateCSFromEllipsoid,
+        /// <summary>
+        /// Other names of CreateCS.
+        /// </summary>
+        CreateCSGeneral = CreateCS,
+        CreateCoordinateSystem = CreateCS
     }
 }

@@ -72,7 +72,7 @@ public partial class CSOverview : BaseDefinitionPage
 	private void btSelectDatum_Click(object sender, RoutedEventArgs e)
 	{
 		Window window = Window.GetWindow(this);
-		SpatialReference.DatumDefinition datumDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.DatumDefinition>(DefinitionType.Datum, selectNone: false, window, window.Icon);
+		SpatialReference.DatumDefinition datumDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.DatumDefinition>(DefinitionType.Datum, showAll: false, window, window.Icon);
 		if (datumDefinition != null)
 		{
 			ViewModel.DatumDefinition datumDefinition2 = ViewModel.DatumDefinition.CreateDatumDefinition();
@@ -88,7 +88,7 @@ public partial class CSOverview : BaseDefinitionPage
 	private void btSelectEllipsoid_Click(object sender, RoutedEventArgs e)
 	{
 		Window window = Window.GetWindow(this);
-		SpatialReference.EllipsoidDefinition ellipsoidDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.EllipsoidDefinition>(DefinitionType.Ellipsoid, selectNone: false, window, window.Icon);
+		SpatialReference.EllipsoidDefinition ellipsoidDefinition = CoordinateSystemLibrary.SelectLibraryEntity<SpatialReference.EllipsoidDefinition>(DefinitionType.Ellipsoid, showAll: false, window, window.Icon);
 		if (ellipsoidDefinition != null)
 		{
 			ViewModel.EllipsoidDefinition ellipsoidDefinition2 = ViewModel.EllipsoidDefinition.CreateEllipsoidDefinition();

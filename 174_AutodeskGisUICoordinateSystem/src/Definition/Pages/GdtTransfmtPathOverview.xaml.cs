@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Autodesk.Infrastructure.SpatialReferenceMgd;
 using Autodesk.Gis.UI.CoordinateSystem.Tools;
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;
+using GeodeticPathDefinition = Autodesk.Gis.UI.CoordinateSystem.ViewModel.GeodeticPathDefinition;
 
 namespace Autodesk.Gis.UI.CoordinateSystem.Definition.Pages
 {

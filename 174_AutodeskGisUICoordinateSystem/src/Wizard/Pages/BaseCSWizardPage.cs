@@ -97,6 +97,14 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
             }
         }
 
+        /// <summary>
+        /// The user's choices in the wizard's data.
+        /// </summary>
+        internal Autodesk.Gis.UI.CoordinateSystem.Wizard.Data.CSWizardUIData CSWizardUIData
+        {
+            get { return Data.CSWizardUIData; }
+        }
+
         internal CSWizardDataObject Data
         {
             get

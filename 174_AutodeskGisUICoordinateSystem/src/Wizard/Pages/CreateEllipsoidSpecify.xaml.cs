@@ -1,7 +1,6 @@
 using System.Windows;
 
 using Autodesk.Gis.UI.CoordinateSystem;
-using Autodesk.Gis.UI.CoordinateSystem.Common;
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;
 using Autodesk.Gis.UI.CoordinateSystem.Wizard.Data;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Autodesk.Gis.UI.CoordinateSystem.Common;
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
 using Autodesk.Gis.UI.CoordinateSystem.Wizard.Data;
 using Autodesk.Gis.UI.WizardFramework.Navigation;

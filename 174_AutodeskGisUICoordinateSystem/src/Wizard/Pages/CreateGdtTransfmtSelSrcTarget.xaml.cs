@@ -1,16 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
 using Autodesk.Gis.UI.WizardFramework;
-using Autodesk.Gis.UI.CoordinateSystem.WizardData;
 
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;
 using System.Windows.Threading;
 using Autodesk.Gis.UI.CoordinateSystem.DataAccess;
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
-using Autodesk.Gis.UI.CoordinateSystem.Core.Routed_Event;
-using Autodesk.Gis.UI.CoordinateSystem.Core;
 
 using Autodesk.Infrastructure.SpatialReferenceMgd;
+using DatumDefinition = Autodesk.Infrastructure.SpatialReferenceMgd.DatumDefinition;
 namespace Autodesk.Gis.UI.CoordinateSystem.Wizard.Pages
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
-using Autodesk.Gis.UI.CoordinateSystem.WizardData;
 using Autodesk.Gis.UI.WizardFramework;
 using Autodesk.Gis.UI.WizardFramework.Navigation;
 using System.Windows;
