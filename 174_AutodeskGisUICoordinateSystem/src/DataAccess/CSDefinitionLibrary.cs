@@ -130,6 +130,14 @@ namespace Autodesk.Gis.UI.CoordinateSystem.DataAccess
         }
 
         /// <summary>
+        /// The names the grid file formats are shown under.
+        /// </summary>
+        public IEnumerable<string> GridFileFormatNames
+        {
+            get { return gridFileFormats.Values; }
+        }
+
+        /// <summary>
         /// The grid file format shown under that name; Unknown for an unknown name.
         /// </summary>
         public GridFileFormat GetGridFileFormatCodeFromLiteralName(string name)

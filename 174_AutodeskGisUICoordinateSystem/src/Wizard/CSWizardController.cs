@@ -25,8 +25,8 @@ namespace Autodesk.Gis.UI.CoordinateSystem.Wizard
             { CSWizardType.CreateCSFromEllipsoid, new[] { "CreateEllipsoidSpecify", "CreateDatumEditing", "CreateCSSpecify" } },
             { CSWizardType.CreateDatum, new[] { "CreateDatumSpecify", "CreateDatumEditing" } },
             { CSWizardType.CreateEllipsolid, new[] { "CreateEllipsoidSpecify" } },
-            { CSWizardType.CreateGeodeticT, new[] { "CreateGdtTransfmtSpecify", "CreateGdtTransfmtSelSrcTarget", "CreateGdtTransfmtDataConversion" } },
-            { CSWizardType.CreateGeodeticTPath, new[] { "CreateGdtTransPathSpecify" } },
+            { CSWizardType.CreateGeodeticT, new[] { "CreateGdtTransfmtSpecify", "CreateGdtTransfmtSelSrcTarget", "CreateGdtTransfmtDataConversion", "CreateGdtTransfmtParams", "CreateGdtTransfmtReview" } },
+            { CSWizardType.CreateGeodeticTPath, new[] { "CreateGdtTransPathSpecify", "CreateGdtTransPathReview" } },
         };
 
         public CSWizardController(CSWizardType wizardType, CSWizardDataObject dataObject)

@@ -1,3 +1,4 @@
+using Autodesk.Gis.UI.CoordinateSystem.Controls;
 using Autodesk.Gis.UI.CoordinateSystem.DataAccess;
 using Autodesk.Gis.UI.CoordinateSystem.Properties;
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;

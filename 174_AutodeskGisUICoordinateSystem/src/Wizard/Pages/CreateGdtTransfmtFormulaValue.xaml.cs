@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Autodesk.Gis.UI.CoordinateSystem;
-using Autodesk.Gis.UI.CoordinateSystem.Common;
 using Autodesk.Gis.UI.CoordinateSystem.CustomControls;
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;
 

@@ -1,8 +1,6 @@
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
-using Autodesk.Gis.UI.CoordinateSystem.Core.Routed_Event;
 using Autodesk.Gis.UI.CoordinateSystem.DataAccess;
 using Autodesk.Gis.UI.CoordinateSystem.Properties;
-using Autodesk.Gis.UI.CoordinateSystem.WizardData;
 using Autodesk.Gis.UI.WizardFramework;
 using Autodesk.Gis.UI.WizardFramework.Navigation;
 using System.Windows;
