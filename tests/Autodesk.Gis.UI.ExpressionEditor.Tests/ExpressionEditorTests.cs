@@ -111,7 +111,7 @@ public class ExpressionEditorTests
             string errors;
             Assert.Equal(DialogResult.OK, ClickOk(dialog, out errors));
             Assert.Equal("WIDTH * 2", context.Validated);
-            Assert.StartsWith("Calculation gen name", dialog.PropertyName);
+            Assert.Matches("^Calculation[0-9]+$", dialog.PropertyName);
         }
     }
 
@@ -124,5 +124,13 @@ public class ExpressionEditorTests
     public void HostFlagsGiveTheExpectedResultType(int flags, ExpectedResultType expected)
     {
         Assert.Equal(expected, EvaluatorContextBase.IntToExpectedResultType(flags));
+    }
+
+    [Theory]
+    [InlineData("Inline", "A, B, and C")]
+    [InlineData("BulletList", "\n• A\n• B\n• C")]
+    public void DependentCalculationsAreListedForTheRenameQuestion(string style, string expected)
+    {
+        Assert.Equal(expected, ComputedPropertyUI.HumanReadableEnumeration(new ArrayList { "A", "B", "C" }, style));
     }
 }

@@ -62,5 +62,17 @@ namespace Autodesk.Map.IM.Data.UnitSupport.Tests
             Assert.Equal(MeasuringUnitType.Unknown, UnitTypeDefinitions.SortedUnitTypeDefs().First().UnitType);
             Assert.All(UnitDefinitions.UnitDefs(MeasuringUnitType.Area), def => Assert.Equal(MeasuringUnitType.Area, def.UnitType));
         }
+
+        [Theory]
+        [InlineData(MeasuringUnit.Meter, "m")]
+        [InlineData(MeasuringUnit.SquareMeter, "m²")]
+        [InlineData(MeasuringUnit.Kelvin, "K")]
+        [InlineData(MeasuringUnit.DegreeClockwise, "°")]
+        [InlineData(MeasuringUnit.AcreFoot, "ac·ft")]
+        [InlineData(MeasuringUnit.MicroSecond, "µs")]
+        public void UnitsShowTheirStandardSymbol(MeasuringUnit unit, string symbol)
+        {
+            Assert.Equal(symbol, UnitDefinitions.UnitDef(unit).DefaultSymbol);
+        }
     }
 }
