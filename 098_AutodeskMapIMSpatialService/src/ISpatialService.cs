@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.SpatialService
         /// Handling of exceptions in OnAfterIntersection
         /// </summary>
         [CanBeNull]
-        Exception HandledException { get; }
+        System.Exception HandledException { get; }
 
 		/// <summary>
 		/// Provides a response to exceptions caught in OnAfterIntersection.

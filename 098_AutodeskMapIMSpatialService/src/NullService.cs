@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.SpatialService
 		/// <summary>
 		/// Handling of exceptions in OnAfterIntersection(); returns 'null' for a NULL service 
 		/// </summary>
-		public Exception HandledException
+		public System.Exception HandledException
 		{
 			// Stays null because OnAfterIntersection here catches nothing.
 			get { return null; }

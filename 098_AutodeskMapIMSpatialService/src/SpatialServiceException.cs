@@ -13,8 +13,8 @@ namespace Autodesk.Map.IM.SpatialService
 		protected override Response? FixedResponse
 		{
 			// Every spatial service exception, including buffer, difference, intersection, union
-			// and transform errors, gets the Skip response; derived types do not override it.
-			get { return Response.Skip; }
+			// and transform errors, gets the Ignore response; derived types do not override it.
+			get { return Response.Ignore; }
 		}
 
 		/// <summary>

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Collections.Generic;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Tracing.Data;
 using JetBrains.Annotations;
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Tracing.Data;
 using Autodesk.Map.IM.Tracing.Properties;
 
@@ -48,7 +50,7 @@ namespace Autodesk.Map.IM.Tracing.Algorithms
 			// algorithm requires.
 			Autodesk.Map.IM.Collections.Generic.PriorityQueue<double, IEdge> queue = new Autodesk.Map.IM.Collections.Generic.PriorityQueue<double, IEdge>(Comparers.DoubleReverseComparer.Instance);
 			IDataHints hints = DataHints ?? NullDataHints.Instance;
-			TracingResult[] emptyTracingResult = ContainerManipulators.CollectingArrayManipulator<TracingResult>.Instance.CreateContainer();
+			TracingResult[] emptyTracingResult = ContainerManipulators.CollectingArrayManipulator<TracingResult>.Instance.CreateContainer(null);
 
             INode start = null;
 			// After the count check the loop runs once, so start is that single item or null if it
@@ -116,7 +118,7 @@ namespace Autodesk.Map.IM.Tracing.Algorithms
 						tracingResult = new TracingResult(edge, new[] {tracingResult});
 					// Children is replaced by a grown array, so it must be written back after Put.
 					TracingResult[] container = pres.Children;
-					ContainerManipulators.CollectingArrayManipulator<TracingResult>.Instance.Put(ref container, tracingResult);
+					ContainerManipulators.CollectingArrayManipulator<TracingResult>.Instance.Put(ref container, tracingResult, null);
 					pres.Children = container;
 
 					// Stop nodes join the tree but are never expanded, so the trace ends there.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Tracing.Data;
 using Autodesk.Map.IM.Tracing.Properties;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tracing.Data;
 using JetBrains.Annotations;
