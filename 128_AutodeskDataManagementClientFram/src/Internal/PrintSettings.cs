@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using DevExpress.Drawing.Printing;
-using Autodesk.DataManagement.Client.Framework.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
 {

@@ -16,7 +16,7 @@ using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;
-using Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Forms.SkinUtils
 {

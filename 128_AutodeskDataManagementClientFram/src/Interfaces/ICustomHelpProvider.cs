@@ -1,0 +1,12 @@
+namespace Autodesk.DataManagement.Client.Framework.Forms.Interfaces
+{
+    /// <summary>
+    /// Shows help for the application's dialogs.
+    /// </summary>
+    public interface ICustomHelpProvider
+    {
+        bool CanShowHelp(string helpId, string helpContext);
+
+        void ShowHelp(string helpId, string helpContext);
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid;
+using Autodesk.DataManagement.Client.Framework.Forms.Services;
+
+namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
+{
+    /// <summary>
+    /// Customization of one grid: its quick list of columns is kept in the preferences under the
+    /// context key, and its appearances follow the application's main font.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    [Browsable(false)]
+    public class GridCustomizationAdapter : BaseCustomizationAdapter
+    {
+        protected readonly GridControl m_gridControl;
+        protected readonly Control m_containerControl;
+        protected readonly Controls.IGridCustomizationProvider m_customizationProvider;
+        protected readonly BarAndDockingController m_barAndDockingController;
+
+        /// <summary>
+        /// Color of the text a grid shows when it has no rows.
+        /// </summary>
+        protected Color emptyForColor = SystemColors.GrayText;
+
+        public GridCustomizationAdapter(GridControl gridControl, Control containerControl, IApplicationPreferencesService prefService,
+                                        string contextKey, IEnumerable<string> initalQuickListColumns, Controls.IGridCustomizationProvider customizationProvider, BarAndDockingController barAndDockingController = null)
+            : base(prefService, contextKey, initalQuickListColumns)
+        {
+            m_gridControl = gridControl;
+            m_containerControl = containerControl;
+            m_customizationProvider = customizationProvider;
+            m_barAndDockingController = barAndDockingController;
+
+            reloadQuickList();
+            SetCommonLookAndFeel();
+        }
+
+        /// <summary>
+        /// Gives the grid's appearances the application's main font.
+        /// </summary>
+        protected virtual void SetCommonLookAndFeel()
+        {
+            if (m_gridControl != null && m_gridControl.MainView != null)
+            {
+                syncAppearanceFonts(m_gridControl.MainView.Appearance);
+            }
+        }
+    }
+}

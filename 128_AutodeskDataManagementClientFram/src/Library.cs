@@ -1,0 +1,50 @@
+using System.ComponentModel;
+using Autodesk.DataManagement.Client.Framework.Forms.Services;
+
+namespace Autodesk.DataManagement.Client.Framework.Forms
+{
+    /// <summary>
+    /// Entry point of the forms library. Its services live in the process-wide service manager,
+    /// registered on first touch and made on first use.
+    /// </summary>
+    public static class Library
+    {
+        static Library()
+        {
+            var services = Runtime.Instance.Services;
+            if (!services.Contains<IApplicationConfigurationService>())
+            {
+                services.DemandCreateAdd<IApplicationConfigurationService, Services.Implementation.ApplicationConfigurationService>();
+            }
+            if (!services.Contains<IApplicationPreferencesService>())
+            {
+                services.DemandCreateAdd<IApplicationPreferencesService, Services.Implementation.ApplicationPreferencesService>();
+            }
+            if (!services.Contains<IPromptService>())
+            {
+                services.Add<IPromptService>(new Services.Implementation.PromptService());
+            }
+        }
+
+        public static IApplicationConfigurationService ApplicationConfiguration
+        {
+            get { return Runtime.Instance.Services.Get<IApplicationConfigurationService>(); }
+        }
+
+        public static IApplicationPreferencesService ApplicationPreferences
+        {
+            get { return Runtime.Instance.Services.Get<IApplicationPreferencesService>(); }
+        }
+
+        public static IPromptService PromptService
+        {
+            get { return Runtime.Instance.Services.Get<IPromptService>(); }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public static bool DesignMode
+        {
+            get { return Framework.Library.DesignMode; }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+// Stands in for the DevExpress WinForms suite: DevExpress.XtraGrid.Views.Layout.ViewInfo.LayoutViewInfo, built on WinForms (only the members the parts call).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraGrid.Views.Layout.ViewInfo
+{
+    /// <summary>The cards a layout view shows now, each with its row and column.</summary>
+    public partial class LayoutViewInfo : DevExpress.XtraGrid.Views.Base.ViewInfo.BaseViewInfo
+    {
+        public LayoutViewInfo(LayoutView view)
+        {
+            VisibleCards = new List<LayoutViewCard>();
+            int columns = Math.Max(1, view.MaxCardColumns);
+            int slots = columns * Math.Max(1, view.MaxCardRows);
+            for (int i = 0; i < slots && view.VisibleRecordIndex + i < view.RowCount; i++)
+            {
+                VisibleCards.Add(new LayoutViewCard(view.VisibleRecordIndex + i, i / columns, i % columns));
+            }
+        }
+
+        public List<LayoutViewCard> VisibleCards { get; private set; }
+    }
+
+    public partial class LayoutViewCard
+    {
+        public LayoutViewCard(int recordIndex, int visibleRow, int visibleColumn)
+        {
+            RecordIndex = recordIndex;
+            VisibleRow = visibleRow;
+            VisibleColumn = visibleColumn;
+        }
+
+        public int RecordIndex { get; private set; }
+        public int VisibleRow { get; private set; }
+        public int VisibleColumn { get; private set; }
+    }
+}

@@ -1,0 +1,190 @@
+// Stands in for the DevExpress WinForms suite: DevExpress.XtraNavBar.NavBarControl, built on WinForms (only the members the parts call).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraNavBar
+{
+    /// <summary>
+    /// A navigation bar built on a WinForms panel: its groups are stacked top to bottom, each a
+    /// caption button over its control container; the expanded group takes the space left.
+    /// </summary>
+    public partial class NavBarControl : Panel, DevExpress.LookAndFeel.ISupportLookAndFeel
+    {
+        private readonly DevExpress.LookAndFeel.UserLookAndFeel m_lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel();
+        private DevExpress.XtraNavBar.ViewInfo.NavigationPaneViewInfoRegistrator m_view;
+        private bool m_hideGroupCaptions;
+
+        public NavBarControl()
+        {
+            Groups = new NavBarGroupCollection(this);
+            Appearance = new DevExpress.Utils.BaseAppearanceCollection();
+            PaintStyleName = "NavigationPane";
+        }
+
+        [Browsable(false)]
+        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return m_lookAndFeel; } }
+
+        public NavBarGroupCollection Groups { get; private set; }
+        public DevExpress.Utils.BaseAppearanceCollection Appearance { get; private set; }
+        public string PaintStyleName { get; set; }
+
+        public bool HideGroupCaptions
+        {
+            get { return m_hideGroupCaptions; }
+            set { m_hideGroupCaptions = value; LayoutGroups(); }
+        }
+
+        public DevExpress.XtraNavBar.ViewInfo.NavigationPaneViewInfoRegistrator View
+        {
+            get { return m_view; }
+            set
+            {
+                m_view = value;
+                ViewInfo = value == null ? null : value.CreateViewInfo(this);
+            }
+        }
+
+        public DevExpress.XtraNavBar.ViewInfo.NavBarViewInfo ViewInfo { get; private set; }
+
+        /// <summary>The height left for the expanded group's client area.</summary>
+        public int NavigationPaneGroupClientHeight
+        {
+            get
+            {
+                int captions = HideGroupCaptions ? 0 : Groups.Count * NavBarGroup.CaptionHeight;
+                return Math.Max(0, ClientSize.Height - captions);
+            }
+        }
+
+        internal void LayoutGroups()
+        {
+            int top = 0;
+            foreach (NavBarGroup group in Groups)
+            {
+                group.CaptionButton.Visible = !HideGroupCaptions;
+                if (!HideGroupCaptions)
+                {
+                    group.CaptionButton.SetBounds(0, top, ClientSize.Width, NavBarGroup.CaptionHeight);
+                    top += NavBarGroup.CaptionHeight;
+                }
+                if (group.ControlContainer != null)
+                {
+                    group.ControlContainer.Visible = group.Expanded;
+                    if (group.Expanded)
+                    {
+                        group.ControlContainer.SetBounds(0, top, ClientSize.Width, NavigationPaneGroupClientHeight);
+                        top += NavigationPaneGroupClientHeight;
+                    }
+                }
+            }
+        }
+
+        protected override void OnResize(EventArgs eventargs)
+        {
+            base.OnResize(eventargs);
+            LayoutGroups();
+        }
+    }
+
+    public partial class NavBarGroupCollection : System.Collections.ObjectModel.Collection<NavBarGroup>
+    {
+        private readonly NavBarControl m_navBar;
+
+        public NavBarGroupCollection(NavBarControl navBar)
+        {
+            m_navBar = navBar;
+        }
+
+        protected override void InsertItem(int index, NavBarGroup item)
+        {
+            base.InsertItem(index, item);
+            item.Attach(m_navBar);
+            m_navBar.LayoutGroups();
+        }
+    }
+
+    /// <summary>A group of a navigation bar; clicking its caption expands it and collapses the others.</summary>
+    public partial class NavBarGroup
+    {
+        internal const int CaptionHeight = 24;
+        private NavBarGroupControlContainer m_controlContainer;
+
+        public NavBarGroup()
+        {
+            CaptionButton = new Button { FlatStyle = FlatStyle.Flat, TextAlign = ContentAlignment.MiddleLeft };
+            CaptionButton.Click += (s, e) => Expand();
+        }
+
+        public NavBarGroup(string caption)
+            : this()
+        {
+            Caption = caption;
+        }
+
+        internal Button CaptionButton { get; private set; }
+        public NavBarControl NavBar { get; private set; }
+        public bool Expanded { get; set; }
+        public int GroupClientHeight { get; set; }
+
+        public string Caption
+        {
+            get { return CaptionButton.Text; }
+            set { CaptionButton.Text = value; }
+        }
+
+        public NavBarGroupControlContainer ControlContainer
+        {
+            get { return m_controlContainer; }
+            set
+            {
+                m_controlContainer = value;
+                if (value != null)
+                {
+                    value.OwnerGroup = this;
+                    if (NavBar != null)
+                    {
+                        NavBar.Controls.Add(value);
+                    }
+                }
+            }
+        }
+
+        internal void Attach(NavBarControl navBar)
+        {
+            NavBar = navBar;
+            navBar.Controls.Add(CaptionButton);
+            if (m_controlContainer != null)
+            {
+                navBar.Controls.Add(m_controlContainer);
+            }
+            if (navBar.Groups.Count == 1)
+            {
+                Expanded = true;
+            }
+        }
+
+        private void Expand()
+        {
+            if (NavBar == null)
+            {
+                return;
+            }
+            foreach (NavBarGroup group in NavBar.Groups)
+            {
+                group.Expanded = group == this;
+            }
+            NavBar.LayoutGroups();
+        }
+    }
+
+    /// <summary>The container of the controls a group shows.</summary>
+    public partial class NavBarGroupControlContainer : DevExpress.XtraEditors.XtraScrollableControl
+    {
+        public NavBarGroup OwnerGroup { get; internal set; }
+        public NavBarControl NavBar { get { return OwnerGroup == null ? null : OwnerGroup.NavBar; } }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Autodesk.DataManagement.Client.Framework;
+using Autodesk.DataManagement.Client.Framework.Algorithms;
+using Autodesk.DataManagement.Client.Framework.Currency;
+using Autodesk.DataManagement.Client.Framework.Internal;
+using Autodesk.DataManagement.Client.Framework.Internal.FormatProviders;
+using Autodesk.DataManagement.Client.Framework.Services;
+using Xunit;
+
+namespace Autodesk.DataManagement.Client.Framework.Tests
+{
+    public class FrameworkTests
+    {
+        [Fact]
+        public void ExceptionParser_GivesClientExceptionMessageAndResourceTitle()
+        {
+            var ex = new ClientException("Not logged in.");
+
+            Assert.Equal("Not logged in.", Library.ExceptionParser.GetMessage(ex));
+            Assert.Equal("Generic Exception", Library.ExceptionParser.GetTitle(ex));
+        }
+
+        [Fact]
+        public void CacheService_RemovingAKeyRemovesItsDependents()
+        {
+            ICacheService cache = Runtime.Instance.Services.Get<ICacheService>();
+            cache.Insert("t.parent", 1, null, null, null);
+            cache.Insert("t.child", 2, new[] { "t.parent" }, null, null);
+
+            cache.Remove("t.parent");
+
+            Assert.False(cache.Contains("t.child"));
+        }
+
+        [Fact]
+        public void TopologicalSort_BreaksCycleAndLevelsLeavesFirst()
+        {
+            var graph = new Graph<string>();
+            graph.AddEdge("a", "b");
+            graph.AddEdge("b", "c");
+            graph.AddEdge("c", "a");
+            graph.AddEdge("b", "d");
+
+            var sort = new TopologicalGraphSort<string>(graph);
+            Levels<string> levels = sort.Sort(new[] { "a" });
+
+            Assert.Single(sort.RemovedEdges);
+            Assert.Equal(new[] { "a", "b", "c", "d" }, Enumerable.Range(0, levels.LevelCount).SelectMany(i => levels[i]).OrderBy(v => v));
+            Assert.Contains("d", levels[0]);
+        }
+
+        [Theory]
+        [InlineData("  ab ", ValidateNameErrorCode.None, "ab")]
+        [InlineData("a", ValidateNameErrorCode.LessThanMinLength, "a")]
+        [InlineData("abcdef", ValidateNameErrorCode.GreaterThanMaxLength, "abcdef")]
+        [InlineData("a*b", ValidateNameErrorCode.InvalidChar, "a*b")]
+        public void NameValidator_AppliesTrimLengthAndCharRules(string name, ValidateNameErrorCode expected, string adjusted)
+        {
+            string adjustedName;
+            Assert.Equal(expected, NameValidator.Validate(name, 2, 5, true, null, null, new[] { '*' }, out adjustedName));
+            Assert.Equal(adjusted, adjustedName);
+        }
+
+        [Theory]
+        [InlineData(1024L, "1,024.00 B")]
+        [InlineData(1536L, "1.50 KB")]
+        [InlineData(3221225472L, "3.00 GB")]
+        public void FileSizeFormat_PicksUnitAboveEachThreshold(long size, string expected)
+        {
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try
+            {
+                Assert.Equal(expected, string.Format(new FileSizeFormatProvider(), "{0}", size));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void AsyncPump_RunsMainThreadWorkOnThePumpingThread()
+        {
+            int pumpThread = Thread.CurrentThread.ManagedThreadId;
+            int ranOn = 0;
+
+            int result = AsyncPump.Run(async () =>
+            {
+                await Task.Run(() => Library.RunOnMainUsingAlternativeMainSyncContextOrMainThreadDispatcher(
+                    () => ranOn = Thread.CurrentThread.ManagedThreadId));
+                return 42;
+            });
+
+            Assert.Equal(42, result);
+            Assert.Equal(pumpThread, ranOn);
+        }
+    }
+}
