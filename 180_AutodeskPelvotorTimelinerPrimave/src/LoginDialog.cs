@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Autodesk.Pelvotor.Api.Automation;
-using Autodesk.Pelvotor.Api.Utility;
 using Autodesk.Pelvotor.Gui;
 using Autodesk.Pelvotor.Timeliner.Api;
 using Autodesk.Pelvotor.Gui.Interface;

@@ -1,6 +1,6 @@
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Timeliner.Api;
-using NavisworksTimeLiner;
+using PelvotorTimeLiner;
 using Primavera.Ws.P6.Activity;
 using System;
 using System.Runtime.InteropServices;

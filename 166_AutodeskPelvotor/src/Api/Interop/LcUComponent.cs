@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // cleanup finds null and skips the destroy.
                         if (null != weakRef)
                         {
-                            NativeHandleImpl.SetWeakRef(this, 0);
+                            NativeHandleImpl.SetWeakRef(this, null);
                             StaticsBlock.Api_Interop_LcUComponent_ssz_weakHandle_Api_Interop_LcUComponent_dtor_dtor(weakRef);
                         }
                     }

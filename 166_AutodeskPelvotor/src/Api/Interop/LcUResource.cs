@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        LcUResource.InternalDelete(handle);
+                        global::LcUResource.InternalDelete(handle);
                     }
                     else
                     {
@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // the re-read handle.
                         global::LcUResource* pObj = (global::LcUResource*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
                         GC.KeepAlive(this);
-                        LcUResource.global__op_delete(pObj, 1);
+                        global::LcUResource.global__op_delete(pObj, 1);
                     }
                 }
                 else if (ownership == Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE)
@@ -51,10 +51,10 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (queue)
                     {
                         // Weak-reference wrappers release only their own weak record.
-                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                         if (pWeakRefObj != null)
                         {
-                            Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, System.IntPtr.Zero);
+                            Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, null);
                             LcUWeakReferenceHandle.InternalDelete(pWeakRefObj);
                         }
                     }

@@ -1,7 +1,7 @@
 namespace Autodesk.Pelvotor.Internal.ApiImplementation {
 					using System.Runtime.InteropServices;
 
-					public class NativeHandleImpl {
+					public partial class NativeHandleImpl {
 						public static void RuntimeChecks (Autodesk.Pelvotor.Api.NativeHandle obj, [MarshalAs (UnmanagedType.U1)] bool qconst) {
 							obj.RuntimeChecks (qconst);
 						}

@@ -40,7 +40,10 @@ namespace Autodesk.Pelvotor.Timeliner.Api
         eFieldFlags_UNIQUEID = 2,				//*< do not show, do not export, do not worldfield, 
                                                 //*<             do not build concretefield (reserved for UNIQUEID event fields) 
         eFieldFlags_START = 4,                  //* indicates we're the START of a duration field pair 
-	    eFieldFlags_END = 8                     //*< indicates we're the END of a duration field pair ( but see notes above)
+	    eFieldFlags_END = 8,                    //*< indicates we're the END of a duration field pair ( but see notes above)
+        eETLDateTimeField = 16,
+        eETLNumberField = 32,
+        eETLTextField = 64
     
     };
 
@@ -101,7 +104,14 @@ namespace Autodesk.Pelvotor.Timeliner.Api
         Date,
         StartDate,
         FinishDate,
-        Duration
+        Duration,
+        Unused,
+        Number,
+        Text = AsText,
+        TextTaskId = UniqueID,
+        DateTime = Date,
+        DateStart = StartDate,
+        DateEnd = FinishDate
     };
 
     public abstract class BaseProjectField : IComparable

@@ -1,0 +1,131 @@
+using System;
+using System.Runtime.InteropServices;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    /// <summary>
+    /// Base of every managed wrapper over a native object: holds the native pointer, who owns it,
+    /// an optional weak reference record, and the document and parent the wrapper belongs to.
+    /// </summary>
+    public abstract class NativeHandle : IDisposable
+    {
+        private IntPtr m_handle;
+        private NativeHandleOwnership m_ownership;
+        private unsafe void* m_weakRef;
+
+        protected unsafe NativeHandle(ref NativeHandleInit init)
+        {
+            m_handle = (IntPtr)init.NativePtr;
+            m_ownership = init.Ownership;
+            ParentObject = init.Source;
+            NativeHandleImpl.InitDocumentObject(this, init.Source);
+        }
+
+        internal IntPtr Handle
+        {
+            get { return m_handle; }
+            set { m_handle = value; }
+        }
+
+        internal NativeHandleOwnership Ownership
+        {
+            get { return m_ownership; }
+        }
+
+        internal unsafe void* WeakRef
+        {
+            get { return m_weakRef; }
+            set { m_weakRef = value; }
+        }
+
+        internal Document DocumentObject { get; set; }
+
+        internal NativeHandle ParentObject { get; set; }
+
+        public abstract bool IsReadOnly
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get;
+        }
+
+        /// <summary>
+        /// True while the wrapper still holds a native object.
+        /// </summary>
+        public bool IsDisposed
+        {
+            get { return m_handle == IntPtr.Zero; }
+        }
+
+        protected abstract void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue);
+
+        public void Dispose()
+        {
+            InternalCleanup(false);
+            GC.SuppressFinalize(this);
+        }
+
+        internal unsafe bool CleanupAnyWeakRef()
+        {
+            if (m_weakRef == null)
+            {
+                return false;
+            }
+            m_weakRef = null;
+            return true;
+        }
+
+        internal void RuntimeChecks(bool qconst)
+        {
+            if (m_handle == IntPtr.Zero)
+            {
+                throw new ObjectDisposedException(GetType().FullName);
+            }
+            if (!qconst && IsReadOnly)
+            {
+                throw new InvalidOperationException("Object is Read-Only");
+            }
+        }
+
+        internal static void CheckOwnership(NativeHandle obj)
+        {
+            if (obj != null && obj.m_ownership != NativeHandleOwnership.eWRAPPER && obj.m_ownership != NativeHandleOwnership.eREF_COUNTED)
+            {
+                throw new InvalidOperationException("Object is not owned by its wrapper");
+            }
+        }
+
+        internal static void ReleaseOwnership(NativeHandle obj)
+        {
+            if (obj != null)
+            {
+                CheckOwnership(obj);
+                obj.m_ownership = NativeHandleOwnership.eEXTERNAL;
+            }
+        }
+
+        internal static bool CanSafeTransferOwnershipFrom(NativeHandle from)
+        {
+            return from != null && from.m_handle != IntPtr.Zero && from.m_ownership == NativeHandleOwnership.eWRAPPER;
+        }
+
+        internal static bool CanSafeTransferOwnershipTo(NativeHandle to)
+        {
+            return to != null && to.m_ownership != NativeHandleOwnership.eWEAK_REFERENCE;
+        }
+
+        internal static bool SafeTransferOwnership(NativeHandle to, NativeHandle from)
+        {
+            if (!CanSafeTransferOwnershipFrom(from) || !CanSafeTransferOwnershipTo(to))
+            {
+                return false;
+            }
+            to.InternalCleanup(false);
+            to.m_handle = from.m_handle;
+            to.m_ownership = from.m_ownership;
+            from.m_handle = IntPtr.Zero;
+            from.m_ownership = NativeHandleOwnership.eEXTERNAL;
+            return true;
+        }
+    }
+}
