@@ -3,7 +3,6 @@ using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
-using Connectivity.Web;
 
 namespace Autodesk.Connectivity.WebServices
 {

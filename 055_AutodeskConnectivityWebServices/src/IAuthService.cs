@@ -3,7 +3,6 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using SC = System.ComponentModel;
-using Connectivity.Web.Services.Protocols;
 
 namespace Autodesk.Connectivity.WebServices
 {

@@ -1,4 +1,5 @@
 using System.Configuration;
+using Autodesk.Connectivity.LicenseWrapper;
 
 namespace Autodesk.Connectivity.WebServices
 {

@@ -5,6 +5,7 @@ using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
+using Autodesk.Connectivity.LicenseWrapper;
 
 namespace Autodesk.Connectivity.WebServices
 {

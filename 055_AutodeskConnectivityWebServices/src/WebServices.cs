@@ -9,7 +9,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using Autodesk.Connectivity.WebServicesTools;
-using Autodesk.Connectivity.Core;
 
 namespace Autodesk.Connectivity.WebServices
 {

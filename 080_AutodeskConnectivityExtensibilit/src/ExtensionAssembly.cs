@@ -51,7 +51,7 @@ namespace Autodesk.Connectivity.Extensibility.Framework
                 Runtime fwRuntime;
                 // Pointer size gives the bitness of the running process.
                 if (IntPtr.Size == 4)
-                    fwRuntime = Runtime.x32;
+                    fwRuntime = Runtime.x86;
                 else
                     fwRuntime = Runtime.x64;
 
@@ -59,7 +59,7 @@ namespace Autodesk.Connectivity.Extensibility.Framework
                 foreach (VcetExtension extension in config.ExtensionSettings.Extension)
                 {
                     // Undefined means the extension runs on either bitness.
-                    if (extension.Runtime != Runtime.Undefined && extension.Runtime != fwRuntime)
+                    if (extension.Runtime != Runtime.Any && extension.Runtime != fwRuntime)
                     {
                         ExtensionException ee = new ExtensionException(ErrorCodes.LoadError, "Incompatible Runtime");
                         ee.ConfigurationFilePath = config.File;

@@ -17,9 +17,9 @@ namespace Autodesk.Connectivity.WebServicesTools
             : base(serverIdentity, null, vaultName, null)
         {
             AutodeskAccount = autodeskAccount;
-            // Read-only sign-in maps to the Inventor agent, which also means no client license is
+            // Read-only sign-in maps to the None agent (the read-only sign-in), which also means no client license is
             // required.
-            m_licensingAgent = readOnly? LicensingAgent.Inventor: LicensingAgent.Client;
+            m_licensingAgent = readOnly? LicensingAgent.None: LicensingAgent.Client;
         }
         
         public AutodeskAuthCredentials(ServerIdentities serverIdentity, string vaultName, IAutodeskAccount autodeskAccount, LicensingAgent licensingAgent = LicensingAgent.Client)

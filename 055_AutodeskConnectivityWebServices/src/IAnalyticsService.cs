@@ -1,0 +1,8 @@
+using System;
+
+namespace Autodesk.Connectivity.WebServices
+{
+    public interface IAnalyticsService
+    {
+    }
+}
