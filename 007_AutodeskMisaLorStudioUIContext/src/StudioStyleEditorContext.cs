@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Autodesk.Gis.Utility;
+using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
@@ -178,7 +179,7 @@ namespace Autodesk.MisaLor.Studio.UIContext
             }
         }
 
-       public virtual int ImportSymbolFile(string filename, string targetDir)
+       public virtual int ImportSymbolFile(string filename, string targetDir, bool replaceExistingSymbol)
         {
             int retVal = 0;
 

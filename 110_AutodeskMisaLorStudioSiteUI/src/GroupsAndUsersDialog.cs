@@ -541,7 +541,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 						permission.User = user;
 						// An existing entry keeps its Permission. Unchecking drops it, so checking
 						// the same user again gives READ, not the earlier access.
-						permission.ResourceAccess = (ResourceAccess) ((int) ResourceAccess.READ); //default read
+						permission.ResourceAccess = (ResourceAccess) ((int) ResourceAccess.ReadOnly); //default read
 						permissionsTable.Add( user, permission );
 					}
 				}

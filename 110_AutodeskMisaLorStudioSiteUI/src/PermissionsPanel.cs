@@ -102,7 +102,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 					parent = resourceInfo.Folder;
 					permissions = null;
 					bool success = false;
-					resourceInfo.GetSecurity(ref success, ref permissions);
+					resourceInfo.GetSecurity(out success, out permissions);
 				}
 				else
 				{
@@ -125,16 +125,16 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 						if (parent.Parent != null)
 						{
 							FolderInfo unrelatedParent = SeekUnrelatedParent(parent);
-							unrelatedParent.GetSecurity(ref success, ref permissions);
+							unrelatedParent.GetSecurity(out success, out permissions);
 						}
 						else
 						{
-							folderInfo.GetSecurity(ref success, ref permissions);
+							folderInfo.GetSecurity(out success, out permissions);
 						}
 					}
 					else
 					{
-						folderInfo.GetSecurity(ref success, ref permissions);
+						folderInfo.GetSecurity(out success, out permissions);
 					}
 				}
 
@@ -648,7 +648,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 				{
 					Permission[] permissionsArray = null;
 					bool success = false;
-					parentFolder.GetSecurity(ref success, ref permissionsArray);
+					parentFolder.GetSecurity(out success, out permissionsArray);
 					permissionsTable.Clear();
 					// GetSecurity must have filled permissionsArray; a null array would throw
 					// here.
@@ -668,11 +668,11 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 					Permission perm = (Permission) permissionsTable[(User) 
 						groupsUsersTable[SelectedListItem]];
 					noAccessRadio.Checked = 
-						(perm.ResourceAccess == ResourceAccess.ResourceAccessNone);
+						(perm.ResourceAccess == ResourceAccess.None);
 					readOnlyRadio.Checked =
-						(perm.ResourceAccess == ResourceAccess.ResourceAccessReadOnly);
+						(perm.ResourceAccess == ResourceAccess.ReadOnly);
 					readWriteRadio.Checked =
-						(perm.ResourceAccess == ResourceAccess.ResourceAccessReadWrite);
+						(perm.ResourceAccess == ResourceAccess.ReadWrite);
 
 					selectedEntityPermissionGroup.Text = 
 						string.Format(SiteLocalizedStrings.GetString("Properties.PermissionGroupText"), SelectedListItem.Text);
@@ -692,19 +692,19 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 		/// </summary>
 		private void UpdateResourceAccess()
 		{
-			ResourceAccess newAccess = ResourceAccess.ResourceAccessReadOnly;
+			ResourceAccess newAccess = ResourceAccess.ReadOnly;
 
 			if (readWriteRadio.Checked)
 			{
-				newAccess = ResourceAccess.ResourceAccessReadWrite;
+				newAccess = ResourceAccess.ReadWrite;
 			} 
 			else if (readOnlyRadio.Checked)
 			{
-				newAccess = ResourceAccess.ResourceAccessReadOnly;
+				newAccess = ResourceAccess.ReadOnly;
 			}
 			else if (noAccessRadio.Checked)
 			{
-				newAccess = ResourceAccess.ResourceAccessNone;
+				newAccess = ResourceAccess.None;
 			}
 			else
 			{
@@ -768,9 +768,9 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 			if (selItem != null)
 			{
 				Permission perm = (Permission) permissionsTable[(User) groupsUsersTable[selItem]];
-				noAccessRadio.Checked = (perm.ResourceAccess == ResourceAccess.ResourceAccessNone);
-				readOnlyRadio.Checked = (perm.ResourceAccess == ResourceAccess.ResourceAccessReadOnly);
-				readWriteRadio.Checked = (perm.ResourceAccess == ResourceAccess.ResourceAccessReadWrite);
+				noAccessRadio.Checked = (perm.ResourceAccess == ResourceAccess.None);
+				readOnlyRadio.Checked = (perm.ResourceAccess == ResourceAccess.ReadOnly);
+				readWriteRadio.Checked = (perm.ResourceAccess == ResourceAccess.ReadWrite);
 				selectedEntityPermissionGroup.Text = string.Format(SiteLocalizedStrings.GetString("Properties.PermissionGroupText"), selItem.Text);
 			}
 			else

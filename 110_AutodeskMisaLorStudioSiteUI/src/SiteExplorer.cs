@@ -12,9 +12,6 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
     using System.ComponentModel;
     using Autodesk.MisaLor.Studio.Site;
 
-	public delegate void ResourceInfoEventHandler (Object sender, ResourceInfoEventArgs e);
-	public delegate void FolderInfoEventHandler   (Object sender, FolderInfoEventArgs   e);
-    public delegate void FilesReceivedEventHandler(Object sender, FilesReceivedEventArgs e);
 
     /// <summary>
     /// Summary description for SiteExplorer.
@@ -312,7 +309,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
             }
 
             SiteManager siteManager = SiteManager.GetInstance();
-            ConnectionStatus status = ConnectionStatus.ConnectionSucceeded;
+            ConnectionStatus status = ConnectionStatus.Success;
             AuthenticationForm connectForm = new AuthenticationForm();
             connectForm.SiteName = siteUrl;
             connectForm.UserName = userName;
@@ -2545,7 +2542,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
 
                 //Get Owner from Site
                 try {
-                    string prop = folderInfo.Owner;
+                    User prop = folderInfo.Owner;
                 } catch (InvalidDataException) {
                     throw new Exception(SiteLocalizedStrings.GetString("SiteExplorer.UnauthorizedExceptionDescription1"));
                 }

@@ -7,7 +7,7 @@ namespace Autodesk.MisaLor.Studio.Site
     /// The publishing properties of a resource, kept as the simple metadata properties of its
     /// resource document header.
     /// </summary>
-    public class ServiceProperties
+    public partial class ServiceProperties
     {
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
 

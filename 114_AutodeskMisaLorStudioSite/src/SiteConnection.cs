@@ -11,7 +11,7 @@ namespace Autodesk.MisaLor.Studio.Site
     /// resource and folder objects and keeps the listings they read, so that a folder is listed
     /// once until it is refreshed.
     /// </summary>
-    public class SiteConnection
+    public partial class SiteConnection
     {
         private readonly RequestManager requestManager;
         private UserList users;
