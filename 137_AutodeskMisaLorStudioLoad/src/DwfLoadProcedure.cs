@@ -76,7 +76,7 @@ namespace Autodesk.MisaLor.Studio.Load
                     bool tryLayerGeneration = ShouldCreateLayer(connection, fullLayerName);
                     if (tryLayerGeneration)
                     {
-                        string simpleName = fullLayerName + "." + ResourceType.DrawingLayer;
+                        string simpleName = fullLayerName + "." + ResourceType.LayerDefinition;
                         MdfSax2Parser parser = new MdfSax2Parser();
                         string tempFileName = Path.GetTempFileName();
                         MdfDrawingLayerDefinition layerDefinition = new MdfDrawingLayerDefinition(simpleName, "");

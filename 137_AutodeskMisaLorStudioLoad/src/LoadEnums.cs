@@ -20,6 +20,9 @@ namespace Autodesk.MisaLor.Studio.Load
         Tga = 11,
         Tif = 12,
         SQLite = 13,
+        Gif = 14,
+        Ddf = 15,
+        Raster = 16,
     }
 
     /// <summary>
@@ -40,5 +43,6 @@ namespace Autodesk.MisaLor.Studio.Load
         AutogenerateAll = 0,
         DiscardDuplicates = 1,
         MergeDuplicates = 2,
+        KeepAll = 3,
     }
 }

@@ -19,5 +19,6 @@ namespace Autodesk.MisaLor.Studio.Load.Xml
         AutogenerateAll = 0,
         DiscardDuplicates = 1,
         MergeDuplicates = 2,
+        KeepAll = 3,
     }
 }
