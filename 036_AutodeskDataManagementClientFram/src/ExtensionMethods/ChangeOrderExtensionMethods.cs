@@ -8,6 +8,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionMethods;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods
 {
+    using ChangeOrder = Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.ChangeOrder;
     /// <summary>
     /// Every lookup goes through the connection's web service manager, which throws when it is
     /// unavailable.

@@ -11,8 +11,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Services;
 using Autodesk.DataManagement.Client.Framework.Vault.Services.Connection;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.DetailsGrid;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.GridViewAdapters;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Interfaces

@@ -10,7 +10,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Services;
 using Autodesk.DataManagement.Client.Framework.Vault.Services.Connection;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.PersistentId;
-using Autodesk.Connectivity.WebServices.Util.PersistId;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Interfaces
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Autodesk.DataManagement.Client.Framework.Internal.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.Connectivity.WebServicesTools;
 using Autodesk.Connectivity.WebServices;

@@ -3,7 +3,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
     using Autodesk.Connectivity.WebServices;
     using Autodesk.DataManagement.Client.Framework.Algorithms;
     using Autodesk.DataManagement.Client.Framework.Currency;
-    using Autodesk.DataManagement.Client.Framework.Library;
+    using static Autodesk.DataManagement.Client.Framework.Library;
     using Autodesk.DataManagement.Client.Framework.Vault;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;

@@ -11,8 +11,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.VaultOptions;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 

@@ -5,12 +5,10 @@ using System.Linq;
 using ACW = Autodesk.Connectivity.WebServices;
 
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.RequestTracker;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.NumberingSchemes;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions;
 using Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods;

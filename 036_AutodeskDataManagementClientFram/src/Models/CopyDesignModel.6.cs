@@ -10,13 +10,9 @@ using System.Collections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.VaultFolderBrowsing;
-using Autodesk.DataManagement.Client.Framework.Vault.Interfaces.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
-using Autodesk.DataManagement.Client.Framework.Vault.Internal.VaultFolderBrowsing;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Extensions;
 using Autodesk.DataManagement.Client.Framework.Internal;
 using Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods;
 

@@ -1,7 +1,7 @@
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem.FileIdentity;
+using static Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem.FileIdentity;
 using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionHandlers;

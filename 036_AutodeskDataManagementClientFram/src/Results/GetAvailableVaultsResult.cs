@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Services;
-using Autodesk.DataManagement.Client.Framework.Vault.Errors_and_Exceptions;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.AcquireSettings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.PropertySettings;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Results
 {

@@ -7,13 +7,10 @@ using Autodesk.DataManagement.Client.Framework.Internal;
 using Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.New;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.AcquireFilesSettings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.AcquireSettings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.UploadFilesSettings;
-using Autodesk.DataManagement.Client.Framework.Vault.Settings.UploadSettings;
+using static Autodesk.DataManagement.Client.Framework.Vault.Settings.AcquireFilesSettings;
+using static Autodesk.DataManagement.Client.Framework.Vault.Settings.UploadFilesSettings;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Results
 {

@@ -1,5 +1,4 @@
 using Autodesk.DataManagement.Client.Framework.Currency;
-using Autodesk.DataManagement.Client.Framework.Currency.Configuration;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Services
 {

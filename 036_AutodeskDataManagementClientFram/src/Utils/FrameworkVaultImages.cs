@@ -4,8 +4,6 @@ using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Globalization;
-using Autodesk.DataManagement.Client.Framework.Vault.Properties;
-using AFI = Autodesk.DataManagement.Client.Framework.Vault.Properties.FrameworkResources;
 using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
@@ -106,12 +104,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Utils
 				if (fileClass == FileClassification.ConfigurationFactory)
 				{
 					key = assemblyFile ? "CFA" : "CFP";
-					imageId = assemblyFile ? ImageIds.Assembly : ImageIds.Part;
+					imageId = assemblyFile ? ImageIds.ConfigFactoryAsm : ImageIds.ConfigFactoryPart;
 				}
 				else if (fileClass == FileClassification.ConfigurationMember)
 				{
 					key = assemblyFile ? "CMA" : "CMP";
-					imageId = assemblyFile ? ImageIds.MemberAssembly : ImageIds.MemberPart;
+					imageId = assemblyFile ? ImageIds.ConfigMemberAsm : ImageIds.ConfigMemberPart;
 				}
 				else
 				{

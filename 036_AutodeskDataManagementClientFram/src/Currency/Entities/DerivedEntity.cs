@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
 {

@@ -1,4 +1,3 @@
-using Autodesk.DataManagement.Client.Framework.Common;
 
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;

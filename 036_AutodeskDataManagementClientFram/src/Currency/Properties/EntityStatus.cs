@@ -1,6 +1,5 @@
 using System;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Mapping;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
 {

@@ -2,7 +2,6 @@ using System;
 
 using Autodesk.Connectivity.WebServices;
 using Autodesk.DataManagement.Client.Framework.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Core;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using vdf=Autodesk.DataManagement.Client.Framework.Vault;
 

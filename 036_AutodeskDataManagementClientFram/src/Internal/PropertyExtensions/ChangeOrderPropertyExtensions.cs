@@ -12,7 +12,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
     using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
     using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
-    using Autodesk.DataManagement.Client.Framework.Vault.Properties;
 
     /// <summary>
     /// Provides GetProperty functionality for the Vault Change Orders entity class.

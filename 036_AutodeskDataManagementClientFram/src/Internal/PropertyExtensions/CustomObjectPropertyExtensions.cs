@@ -8,7 +8,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
     using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
-    using Autodesk.DataManagement.Client.Framework.Vault.Properties;
 
     /// <summary>
     /// Provides GetProperty functionality for the Vault Custom Objects entity class.

@@ -10,8 +10,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Utils;
 using ACW=Autodesk.Connectivity.WebServices;
 using VDF = Autodesk.DataManagement.Client.Framework;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Jobs;
-using Autodesk.DataManagement.Client.Framework.Vault.CustomEntities;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtensions
 {

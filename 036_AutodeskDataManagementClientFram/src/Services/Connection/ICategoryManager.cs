@@ -7,7 +7,6 @@ using System.Drawing;
 using Autodesk.Connectivity.WebServices;
 
 using Autodesk.DataManagement.Client.Framework.Currency;
-using Autodesk.DataManagement.Client.Framework.Network.WebServices;
 using Autodesk.DataManagement.Client.Framework.Vault.Services;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;

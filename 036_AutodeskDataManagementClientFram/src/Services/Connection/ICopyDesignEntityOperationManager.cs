@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.ComponentModel;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.DetailsGrid;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem;

@@ -9,7 +9,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Services;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Relationships;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection
 {

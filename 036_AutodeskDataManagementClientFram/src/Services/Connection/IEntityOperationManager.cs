@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.DetailsGrid;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.FileSystem;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.PersistentId;
 
-using Autodesk.Connectivity.WebServices.Util.PersistId; 
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection
 {

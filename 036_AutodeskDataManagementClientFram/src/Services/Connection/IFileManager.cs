@@ -11,6 +11,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Settings;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection
 {
+    using Folder = Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.Folder;
     /// <summary>
     /// File lookups return dictionaries keyed by the long ids passed in, and each add or checkin
     /// returns the resulting FileIteration. Every add and checkin comes as a pair, one reading

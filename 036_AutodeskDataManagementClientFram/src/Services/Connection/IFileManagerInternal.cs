@@ -28,7 +28,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection
         /// Gathers associations for many file iterations in a single call, with the settings
         /// controlling which relationship kinds are followed and whether the walk recurses.
         /// </summary>
-        IEnumerable<FileIterationAssociation> GetFileAssociations(
+        IEnumerable<Currency.Entities.FileRelationship> GetFileAssociations(
             IEnumerable<long> fileIterationIds,
             IFileRelationshipGatheringSettingsReadOnly settings);
 

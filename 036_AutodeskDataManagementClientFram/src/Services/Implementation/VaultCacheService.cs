@@ -122,7 +122,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
         }
         #endregion
 
-        private Services.ICacheService Cache
+        private Framework.Services.ICacheService Cache
         {
             get { return m_cacheSvc.Value; }
         }

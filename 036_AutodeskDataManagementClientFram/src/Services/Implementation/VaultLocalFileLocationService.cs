@@ -91,7 +91,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
 
         /// <summary>Gets the common path to store connection preferences</summary>
         /// <param name="conn">Connection object, can be NULL if we don't need server or vault specific directory</param>
-        public FolderPathAbsolute GetVaultCommonConnectionPath(Connection conn, bool serverSpecific,
+        public FolderPathAbsolute GetVaultCommonConnectionPath(Vault.Currency.Connections.Connection conn, bool serverSpecific,
             CommonPreferenceVersionRequirements serverVersionSpecific, bool vaultSpecific)
         {
             // The path is built as VaultCommon, then optionally Servers, then a version folder,

@@ -8,7 +8,7 @@ using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Implementation
 {
