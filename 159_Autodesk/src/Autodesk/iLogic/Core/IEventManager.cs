@@ -29,7 +29,8 @@ namespace Autodesk.iLogic.Core
             ExternalRuleFile,
             ExternalRuleFolder,
             SingleRule,
-            TrustedRule
+            TrustedRule,
+            RuleUpdate
         }
     }
 }

@@ -227,7 +227,7 @@ namespace Autodesk.iLogic.Core.Automation
     /// </summary>
     internal static void Validate(InventorEventCode eventCode, ITriggerStore store)
     {
-      if (store.DocumentTypes == InventorDocumentTypes.kNone)
+      if (store.DocumentTypes == InventorDocumentTypes.None)
         throw new ArgumentException(Resources.ExceptionMsgs.TriggerEventDocumentTypeNotSupported);
 
       if ((eventCode.AllowedDocumentTypes() & store.DocumentTypes) != store.DocumentTypes)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.iLogic.Common.Resources;
 
 namespace Autodesk.iLogic.Core.RuleStorage
 {

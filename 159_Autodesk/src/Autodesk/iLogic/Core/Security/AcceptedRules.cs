@@ -55,12 +55,12 @@ namespace Autodesk.iLogic.Core.Security
             if (ruleReference is ExternalRuleReference externalRuleReference)
             {
                 var ruleFilePath = externalRuleReference.FilePath;
-                if (reach == AcceptanceReach.Reference && ContainsExternalRule(ruleFilePath))
+                if (reach == AcceptanceReach.All && ContainsExternalRule(ruleFilePath))
                 {
                     return true;
                 }
-                // External rules below Reference reach get no folder or ancestor grants.
-                if (reach != AcceptanceReach.Reference)
+                // External rules below All reach get no folder or ancestor grants.
+                if (reach != AcceptanceReach.All)
                 {
                     return false;
                 }
@@ -83,11 +83,11 @@ namespace Autodesk.iLogic.Core.Security
             // Internal rule (i.e. RuleReference or loose code).
             // Fall back through progressively broader (host document, template internal name,
             // active project) until the caller's maximum scope is exceeded.
-            if (reach == AcceptanceReach.Reference && ContainsTrustedRule(document, ruleReference))
+            if (reach == AcceptanceReach.All && ContainsTrustedRule(document, ruleReference))
             {
                 return true;
             }
-            if (reach != AcceptanceReach.Reference)
+            if (reach != AcceptanceReach.All)
             {
                 return false;
             }

@@ -1,0 +1,163 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.iLogic.Common.InventorUtils;
+using Inventor;
+
+namespace iLogic
+{
+    /// <summary>
+    /// Finds components and documents of an assembly by the names that rules give them.
+    /// </summary>
+    internal static class CadAssemblyUtil
+    {
+        /// <summary>
+        /// A component named by a string ("Bolt:1"), or by a path of names (a string array, top
+        /// level first). With inTopLevelContext a single name is looked for at the top level
+        /// only, else at every level. parentDoc gets the assembly that holds the component.
+        /// </summary>
+        internal static ComponentOccurrence FindComponentOccurrence(Document rootDoc, object componentName, bool throwIfNotFound,
+            bool inTopLevelContext, out Document parentDoc, bool needFactory)
+        {
+            parentDoc = null;
+            ComponentOccurrence found = null;
+            var asmDoc = rootDoc as AssemblyDocument;
+            if (asmDoc != null)
+            {
+                var path = componentName as string[];
+                if (path != null)
+                    found = FindByPath(asmDoc, path, out parentDoc);
+                else if (componentName is string name)
+                    found = FindByName(asmDoc.ComponentDefinition.Occurrences, asmDoc, name, !inTopLevelContext, out parentDoc);
+            }
+            if (found == null && throwIfNotFound)
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
+                    Autodesk.iLogic.Core.Resources.ExceptionMsgs.ComponentNotFound, "FindComponentOccurrence", ComponentNameToString(componentName)));
+            return found;
+        }
+
+        internal static ComponentOccurrence FindComponentOccurrence(Document rootDoc, object componentName)
+        {
+            Document parentDoc;
+            return FindComponentOccurrence(rootDoc, componentName, false, true, out parentDoc, false);
+        }
+
+        static ComponentOccurrence FindByPath(AssemblyDocument asmDoc, string[] path, out Document parentDoc)
+        {
+            parentDoc = asmDoc;
+            IEnumerable level = asmDoc.ComponentDefinition.Occurrences;
+            ComponentOccurrence current = null;
+            for (int i = 0; i < path.Length; i++)
+            {
+                current = null;
+                foreach (ComponentOccurrence occ in level)
+                {
+                    if (string.Equals(occ.Name, path[i], StringComparison.OrdinalIgnoreCase))
+                    {
+                        current = occ;
+                        break;
+                    }
+                }
+                if (current == null)
+                    return null;
+                if (i < path.Length - 1)
+                {
+                    parentDoc = DocFromComponentOccurrence(current, false);
+                    level = current.SubOccurrences;
+                }
+            }
+            return current;
+        }
+
+        static ComponentOccurrence FindByName(IEnumerable occurrences, Document owner, string name, bool allLevels, out Document parentDoc)
+        {
+            parentDoc = null;
+            foreach (ComponentOccurrence occ in occurrences)
+            {
+                if (string.Equals(occ.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    parentDoc = owner;
+                    return occ;
+                }
+            }
+            if (allLevels)
+            {
+                foreach (ComponentOccurrence occ in occurrences)
+                {
+                    var sub = occ.SubOccurrences;
+                    if (sub == null || sub.Count == 0)
+                        continue;
+                    var found = FindByName(sub, DocFromComponentOccurrence(occ, false), name, true, out parentDoc);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The document of a component; null for no component.
+        /// </summary>
+        internal static Document DocFromComponentOccurrence(ComponentOccurrence compo, bool needFactory)
+        {
+            return compo?.Definition?.Document as Document;
+        }
+
+        /// <summary>
+        /// A document referenced by the root document (at any depth when recursive) whose file
+        /// name (with extension) is the given one; the root itself counts too.
+        /// </summary>
+        internal static Document DocFindDisplayName(Document rootDoc, string fileName, bool recursive)
+        {
+            return DocFindDisplayName(rootDoc, fileName, recursive, new HashSet<Document>());
+        }
+
+        static Document DocFindDisplayName(Document doc, string fileName, bool recursive, HashSet<Document> visited)
+        {
+            if (doc == null || !visited.Add(doc))
+                return null;
+            if (string.Equals(DocumentUtils.DisplayNameExt(doc), fileName, StringComparison.OrdinalIgnoreCase))
+                return doc;
+            var referenced = doc.ReferencedDocuments;
+            if (referenced == null)
+                return null;
+            foreach (Document refDoc in referenced)
+            {
+                if (!recursive)
+                {
+                    if (string.Equals(DocumentUtils.DisplayNameExt(refDoc), fileName, StringComparison.OrdinalIgnoreCase))
+                        return refDoc;
+                    continue;
+                }
+                var found = DocFindDisplayName(refDoc, fileName, true, visited);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The open document with that file name (with extension); null when none.
+        /// </summary>
+        internal static Document DocsFindDisplayName(Documents docs, string fileName)
+        {
+            foreach (Document doc in docs)
+            {
+                if (string.Equals(DocumentUtils.DisplayNameExt(doc), fileName, StringComparison.OrdinalIgnoreCase))
+                    return doc;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A component name for messages: a path of names is shown as "a|b".
+        /// </summary>
+        internal static string ComponentNameToString(object componentName)
+        {
+            var path = componentName as string[];
+            if (path != null)
+                return string.Join("|", path);
+            return Convert.ToString(componentName, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}
