@@ -11,7 +11,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
     /// Builds the document top-down: Prepare writes the header, then each category opens a nested
     /// BoQBody on mBodies and each item goes into that body's Itemlist.
     /// </summary>
-    internal class GAEBTemplateExporterBase : TakeoffPluginExporterXMLBase
+    internal abstract class GAEBTemplateExporterBase : TakeoffPluginExporterXMLBase
     {
         protected Stack<XmlElement> mBodies; //the hierarchies of the output
 

@@ -6,7 +6,6 @@ using System.Xml;
 
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Plugin.GAEB.Properties;
-using Autodesk.Takeoff.Utility;
 
 
 namespace Autodesk.Takeoff.Plugin.GAEB
@@ -101,7 +100,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
             d_2["ft2"] = "ft2";
             d_2["in2"] = "in2";
             d_2["yd2"] = "yd2";
-            d_2["m²"] = "sq. m  ";
+            d_2["m²"] = "sq. m";
             d_2["cm²"] = "cm2";
             d_2["dm²"] = "dm2";
             d_2["mm²"] = "mm2";

@@ -2,8 +2,6 @@ using System;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Extension;
-using Autodesk.Takeoff.Utilities.Drawing;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Common.Properties;

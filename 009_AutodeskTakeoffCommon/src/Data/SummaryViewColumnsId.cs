@@ -1,8 +1,6 @@
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Extension;
-using Autodesk.Takeoff.Utilities.Drawing;
 using Autodesk.Takeoff.Utilities;
 
 namespace Autodesk.Takeoff.Common.Data

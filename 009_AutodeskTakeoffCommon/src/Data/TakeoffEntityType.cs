@@ -19,6 +19,7 @@ namespace Autodesk.Takeoff.Common.Data
         /// <summary>
         /// Volume exists here although the comment above says there are no volume items.
         /// </summary>
-        Volume = 5
+        Volume = 5,
+        Note = 6
     }
 }

@@ -53,6 +53,8 @@ namespace Autodesk.Takeoff.Common.Data
         Quantity1 = 0,
         Quantity2 = 1,
         One = 2,
-        Hours = 3
+        Hours = 3,
+        Formula = 4,
+        Static = 5
     }
 }

@@ -15,6 +15,10 @@ namespace Autodesk.Takeoff.Common.Data
         Perimeter,
         Volume,
         Height,
-        Thickness
+        Thickness,
+        Cost,
+        Slope,
+        Vector,
+        Weight
     }
 }

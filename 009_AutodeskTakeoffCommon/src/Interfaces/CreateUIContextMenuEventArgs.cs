@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
-using Autodesk.Takeoff.Common.Interfaces.UI;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Common.Interfaces;

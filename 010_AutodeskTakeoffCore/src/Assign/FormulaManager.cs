@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Xml;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Utilities.Log;
 using System.IO;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Utilities.Controls;

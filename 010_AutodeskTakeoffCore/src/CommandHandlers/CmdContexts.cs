@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Utilities.UOM;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 

@@ -4,11 +4,9 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core.Commands;
-using Autodesk.Takeoff.Core.Documents;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Core.Entities.UI;
 using Autodesk.Takeoff.Core.Properties;
-using Autodesk.Takeoff.Utilities.UI;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.DataModel.Interface.Catalog;
-using Autodesk.Takeoff.DataModel.Interface.Model;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {

@@ -1,6 +1,5 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Utilities.Log;
 using Autodesk.Takeoff.Core.Commands;
 
 

@@ -2,7 +2,6 @@ using Autodesk.Takeoff.Utilities.Controls;
 
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Utilities.Controls.Utils;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

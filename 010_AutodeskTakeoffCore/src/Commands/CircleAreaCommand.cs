@@ -1,4 +1,3 @@
-using Autodesk.Takeoff.Core.Services;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;

@@ -2,7 +2,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Core.CommandHandlers;
-using Autodesk.Takeoff.Core.Process;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

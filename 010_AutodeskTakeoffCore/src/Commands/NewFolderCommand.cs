@@ -1,6 +1,5 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Utilities.Controls.Utils;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

@@ -1,5 +1,4 @@
 using Autodesk.Takeoff.Utilities.Attributes;
-using Autodesk.Takeoff.Core.Clipboard;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Utilities.Types;
@@ -9,7 +8,6 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 
 namespace Autodesk.Takeoff.Core.Commands

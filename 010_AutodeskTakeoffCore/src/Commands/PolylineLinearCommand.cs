@@ -2,7 +2,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Utilities.Data;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

@@ -1,6 +1,5 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Utilities.Common;
 
 namespace Autodesk.Takeoff.Core.Commands

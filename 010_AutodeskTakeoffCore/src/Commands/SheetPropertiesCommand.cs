@@ -1,4 +1,3 @@
-using Autodesk.Takeoff.Core.Common;
 using Autodesk.Takeoff.Common;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using Autodesk.Takeoff.Core.Clipboard;
-using Autodesk.Takeoff.Core.CommandHandlers.Clipboard;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Utilities.Types;
@@ -13,7 +11,6 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Interop;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

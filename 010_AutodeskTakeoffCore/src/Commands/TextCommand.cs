@@ -1,4 +1,3 @@
-using Autodesk.Takeoff.Utilities.Controls.Utils;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 

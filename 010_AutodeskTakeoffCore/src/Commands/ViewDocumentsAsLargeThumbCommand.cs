@@ -32,7 +32,7 @@ namespace Autodesk.Takeoff.Core.Commands
             if ((this.TakeoffInstance != null) && (this.TakeoffInstance.TakeoffCore != null)
                 && (this.TakeoffInstance.TakeoffForm.HContentBrowser != null))
             {
-                this.TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.ViewDocumentsAsLargeThumb.ToString());
+                this.TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.LargeThumbnail.ToString());
 
                 // Only the three sibling view commands are unchecked, leaving this one checked so
                 // the four behave as one exclusive choice.

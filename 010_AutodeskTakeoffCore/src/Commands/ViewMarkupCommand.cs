@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
-using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;

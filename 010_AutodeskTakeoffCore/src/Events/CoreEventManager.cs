@@ -2,7 +2,6 @@ using System;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.CoreEvents;
 using System.Collections.Generic;
-using Autodesk.Takeoff.Common.Events.PageEvents;
 
 namespace Autodesk.Takeoff.Core.Events
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Globalization;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Utilities;
-using Autodesk.Takeoff.Common.Util;
 
 namespace Autodesk.Takeoff.Core.ProjectFunctors
 {

@@ -1,7 +1,6 @@
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Core.Persistence;
 using Autodesk.Takeoff.Plugin;
-using Autodesk.Takeoff.PluginManagement;
 
 namespace Autodesk.Takeoff.Core.ProjectSetup
 {

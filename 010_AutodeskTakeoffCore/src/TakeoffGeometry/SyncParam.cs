@@ -1,13 +1,8 @@
 using System.Xml.Serialization;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.Events.Handler;
-using Autodesk.Takeoff.Common.Channel;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Utilities;
-using Autodesk.Takeoff.Core.TakeoffChannel;
-using Autodesk.Takeoff.Core.TakeoffChannel.Command;
 using Autodesk.Takeoff.Core.ADRTools;
 using Autodesk.Takeoff.Utilities.Diagnostics;
 

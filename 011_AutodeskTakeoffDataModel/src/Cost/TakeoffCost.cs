@@ -34,7 +34,7 @@ namespace Autodesk.Takeoff.DataModel.Cost
         private TakeoffQuantityType mQuantityType;
 
         public TakeoffCost(double unitCost, TakeoffQuantityType quantityType)
-            : base(UnitOfMeasurement.each, UnitType.utAmount)
+            : base(UnitOfMeasurement.Each, UnitType.Each)
         {
             mUnitCost = unitCost;
             mQuantityType = quantityType;

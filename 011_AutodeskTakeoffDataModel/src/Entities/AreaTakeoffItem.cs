@@ -32,9 +32,9 @@ namespace Autodesk.Takeoff.DataModel.Entities
       public AreaTakeoffItem(string name)
          : base(name)
       {
-         mType = TakeoffEntityType.AREA;
-         mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.AREA), UnitType.AREA, true);
-         mQuantity2 = new TakeoffQuantity(UnitType.NONE, true);
+         mType = TakeoffEntityType.Area;
+         mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Area), UnitType.Area, true);
+         mQuantity2 = new TakeoffQuantity(UnitType.Underfinded, true);
          InitializeDimensionTotalValues();
       }
 
@@ -50,14 +50,14 @@ namespace Autodesk.Takeoff.DataModel.Entities
       protected void InitializeDimensionTotalValues()
       {
          // Thickness starts at 0 with the automatic unit.
-         IOverridableValue thicknessDimension = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.AUTO);
-         mBaseDimensionValues.Add( TakeoffValueType.THICKNESS, thicknessDimension);
+         IOverridableValue thicknessDimension = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.AsPublished);
+         mBaseDimensionValues.Add( TakeoffValueType.Thickness, thicknessDimension);
       }
   
       public override bool CanAddChild(TakeoffEntityLevel childLevel, TakeoffEntityType childType, bool isAutoTakeoff)
       {
          // Level-one area entities are always accepted; everything else is decided by the base.
-         if (childLevel == TakeoffEntityLevel.ONE && childType == TakeoffEntityType.AREA)
+         if (childLevel == TakeoffEntityLevel.Object && childType == TakeoffEntityType.Area)
          {
             return true;
          }

@@ -25,9 +25,9 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
             // Area is the primary quantity. The secondary quantity carries no unit.
             mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Area),
-                Utilities.UOM.UnitType.TAKEOFF_UNIT_AREA);
+                Utilities.UOM.UnitType.Area);
 
-            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.TAKEOFF_UNIT_NONE);
+            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.Underfinded);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
         /// </summary>
         protected override bool IsSuccessiveDimension(TakeoffValueType type)
         {
-            if (type == TakeoffValueType.LineWidth)
+            if (type == TakeoffValueType.Thickness)
                 return true;
             return false;
         }

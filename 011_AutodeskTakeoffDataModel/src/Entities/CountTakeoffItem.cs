@@ -22,12 +22,12 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
         public CountTakeoffItem(string name) : base(name)
         {
-            mType = TakeoffEntityType.COUNT;
+            mType = TakeoffEntityType.Count;
 
             // The first quantity counts in COUNT units, labelled with the COUNT value type's
             // string; the second has no unit.
-            mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.COUNT), UnitType.COUNT, true);
-            mQuantity2 = new TakeoffQuantity(UnitType.UNDEFINED, true);
+            mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Count), UnitType.Each, true);
+            mQuantity2 = new TakeoffQuantity(UnitType.Underfinded, true);
 
             InitializeDimensionTotalValues();
         }
@@ -43,16 +43,16 @@ namespace Autodesk.Takeoff.DataModel.Entities
             IOverridableValue overridableValue;
             
             // Linear
-            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.INCH);
-            mBaseDimensionValues.Add(TakeoffValueType.LENGTH, overridableValue);
+            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.Inches);
+            mBaseDimensionValues.Add(TakeoffValueType.Length, overridableValue);
 
             // Area
-            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.INCH);
-            mBaseDimensionValues.Add(TakeoffValueType.CNT_PM2, overridableValue);
+            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.Inches);
+            mBaseDimensionValues.Add(TakeoffValueType.Area, overridableValue);
 
             // Volume
-            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.INCH);
-            mBaseDimensionValues.Add(TakeoffValueType.VOLUME, overridableValue);
+            overridableValue = ValueFactory.CreateLinearValue(0, UnitOfMeasurement.Inches);
+            mBaseDimensionValues.Add(TakeoffValueType.Volume, overridableValue);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
         {
             // Count measurements are accepted here whatever isAutoTakeoff says; every other child
             // falls back to the base rule.
-            if( childLevel == TakeoffEntityLevel.MEASUREMENT && childType == TakeoffEntityType.COUNT )
+            if( childLevel == TakeoffEntityLevel.Object && childType == TakeoffEntityType.Count )
             {
                 return true;
             }

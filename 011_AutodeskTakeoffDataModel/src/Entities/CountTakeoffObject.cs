@@ -23,9 +23,9 @@ namespace Autodesk.Takeoff.DataModel.Entities
             mType = TakeoffEntityType.Count;
 
             mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Count),
-                Utilities.UOM.UnitType.TAKEOFF_UNIT_COUNT);
+                Utilities.UOM.UnitType.Each);
 
-            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.TAKEOFF_UNIT_NONE);
+            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.Underfinded);
         }
 
         /// <summary>
@@ -77,8 +77,8 @@ namespace Autodesk.Takeoff.DataModel.Entities
             switch (type)
             {
                 case TakeoffValueType.Length:
-                case TakeoffValueType.LineWidth:
-                case TakeoffValueType.LinearTotal:
+                case TakeoffValueType.Thickness:
+                case TakeoffValueType.Area:
                     return true;
             }
             return false;

@@ -29,9 +29,9 @@ namespace Autodesk.Takeoff.DataModel.Entities
             mType = TakeoffEntityType.Linear;
 
             mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Length),
-                Utilities.UOM.UnitType.TAKEOFF_UNIT_LENGTH, true);
+                Utilities.UOM.UnitType.Linear, true);
 
-            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.TAKEOFF_UNIT_NONE, true);
+            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.Underfinded, true);
         }
 
         protected LinearTakeoffItem(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
@@ -45,11 +45,11 @@ namespace Autodesk.Takeoff.DataModel.Entities
         protected void InitializeDimensionTotalValues()
         {
             IOverridableValue areaValue = ValueFactory.CreateLinearValue(0.0, 
-                Utilities.UOM.UnitOfMeasurement.INCH);
-            mBaseDimensionValues.Add(TakeoffValueType.LinearTotal, areaValue);
+                Utilities.UOM.UnitOfMeasurement.Inches);
+            mBaseDimensionValues.Add(TakeoffValueType.Area, areaValue);
             IOverridableValue lineWidthValue = ValueFactory.CreateLinearValue(0.0, 
-                Utilities.UOM.UnitOfMeasurement.INCH);
-            mBaseDimensionValues.Add(TakeoffValueType.LineWidth, lineWidthValue);
+                Utilities.UOM.UnitOfMeasurement.Inches);
+            mBaseDimensionValues.Add(TakeoffValueType.Thickness, lineWidthValue);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
         /// </summary>
         public override bool CanAddChild(TakeoffEntityLevel childLevel, TakeoffEntityType childType, bool isAutoTakeoff)
         {
-            if (childLevel == TakeoffEntityLevel.TakeoffObject &&
+            if (childLevel == TakeoffEntityLevel.Object &&
                 (childType == TakeoffEntityType.Linear))
                 return true;
 
@@ -95,10 +95,10 @@ namespace Autodesk.Takeoff.DataModel.Entities
             get
             {
                 double lineWidth = 0.0;
-                IOverridableValue lineWidthValue = GetBaseDimensionValue(TakeoffValueType.LineWidth);
+                IOverridableValue lineWidthValue = GetBaseDimensionValue(TakeoffValueType.Thickness);
                 if (lineWidthValue != null)
                 {
-                    lineWidth = lineWidthValue.GetValueAs(Utilities.UOM.UnitOfMeasurement.FEET);
+                    lineWidth = lineWidthValue.GetValueAs(Utilities.UOM.UnitOfMeasurement.Feet);
                 }
 
                 return lineWidth;

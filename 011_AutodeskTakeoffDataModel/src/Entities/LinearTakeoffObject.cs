@@ -19,12 +19,12 @@ namespace Autodesk.Takeoff.DataModel.Entities
         public LinearTakeoffObject(string name, string guid)  
             : base(name, guid)
         {
-            mType = TakeoffEntityType.kLinearTakeoffObject;
+            mType = TakeoffEntityType.Linear;
 
             // The first quantity is labelled with the length value type's name and uses length
             // units; the second stays dimensionless.
-            mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.kLength), UnitType.kDimensionalLength);
-			mQuantity2 = new TakeoffQuantity (UnitType.kDimensionalNone);
+            mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Length), UnitType.Linear);
+			mQuantity2 = new TakeoffQuantity (UnitType.Underfinded);
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
         public override IOverridableValue DefaultDimensionValue
         {
-            get { return GetValue(TakeoffValueType.kLength); }
+            get { return GetValue(TakeoffValueType.Length); }
         }
 
         /// <summary>
@@ -65,8 +65,8 @@ namespace Autodesk.Takeoff.DataModel.Entities
         /// </summary>
         protected override bool IsSuccessiveDimension(TakeoffValueType type)
         {
-            if (type == TakeoffValueType.kCost ||
-                type == TakeoffValueType.kSlope)
+            if (type == TakeoffValueType.Cost ||
+                type == TakeoffValueType.Slope)
             {
                 return true;
             }

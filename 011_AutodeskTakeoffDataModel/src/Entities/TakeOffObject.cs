@@ -449,38 +449,38 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
          switch (type)
          {
-            case TakeoffValueType.AREA:
+            case TakeoffValueType.Area:
                if (MapArea != string.Empty && MapArea != UndefinedMapping.DisplayText)
                {
                   return true;
                }
                break;
-            case TakeoffValueType.LINEAR:
+            case TakeoffValueType.Length:
                if (MapLength != string.Empty && MapLength != UndefinedMapping.DisplayText)
                {
                   return true;
                }
 
                break;
-            case TakeoffValueType.THICKNESS:
+            case TakeoffValueType.Thickness:
                if (MapThickness != string.Empty && MapThickness != UndefinedMapping.DisplayText)
                {
                   return true;
                }
                break;
-            case TakeoffValueType.VOLUME:
+            case TakeoffValueType.Volume:
                if (MapVolume != string.Empty && MapVolume != UndefinedMapping.DisplayText)
                {
                   return true;
                }
                break;
-            case TakeoffValueType.HEIGHT:
+            case TakeoffValueType.Height:
                if (MapHeight != string.Empty && MapHeight != UndefinedMapping.DisplayText)
                {
                   return true;
                }
                break;
-            case TakeoffValueType.PERIMETER:
+            case TakeoffValueType.Perimeter:
                if (MapPerimeter != string.Empty && MapPerimeter != UndefinedMapping.DisplayText)
                {
                   return true;

@@ -51,13 +51,13 @@ namespace Autodesk.Takeoff.DataModel.Entities
             else
             {
                 // This is empty component.
-                mMaterialCost = new Cost(0.0, TakeoffQuantityType.INVALID);
-                mLaborCost = new Cost(0.0, TakeoffQuantityType.INVALID);
-                mSubcontractorCost = new Cost(0.0, TakeoffQuantityType.INVALID);
-                mEquipmentCost = new Cost(0.0, TakeoffQuantityType.INVALID);
-                mTime = new Time(UnitOfMeasurement.INVALID, 0.0, TakeoffQuantityType.INVALID);
-                mQuantity1 = new Quantity(UnitType.INVALID);
-                mQuantity2 = new Quantity(UnitType.INVALID);
+                mMaterialCost = new Cost(0.0, TakeoffQuantityType.Undefined);
+                mLaborCost = new Cost(0.0, TakeoffQuantityType.Undefined);
+                mSubcontractorCost = new Cost(0.0, TakeoffQuantityType.Undefined);
+                mEquipmentCost = new Cost(0.0, TakeoffQuantityType.Undefined);
+                mTime = new Time(UnitOfMeasurement.Undefined, 0.0, TakeoffQuantityType.Undefined);
+                mQuantity1 = new Quantity(UnitType.Underfinded);
+                mQuantity2 = new Quantity(UnitType.Underfinded);
             }
             #endregion
         }
@@ -383,7 +383,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
             get
             {
                 if (mReferenceItem == null)
-                    return TakeoffEntityType.INVALID;
+                    return TakeoffEntityType.None;
                 return mReferenceItem.Type;
             }
             set
@@ -710,7 +710,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
                 if (mReferenceItem != null)
                     return mReferenceItem.Source;
                 else
-                    return EntitySource.Downloaded_NotApplicable;
+                    return EntitySource.Unknown;
             }
             set
             {
@@ -1054,7 +1054,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
         public override string ToString()
         {
-            return ToString(EntityNameStyle.NameOnly);
+            return ToString(EntityNameStyle.EntityName);
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
             mName = name;
             mDescription = string.Empty;
             mRemarks = string.Empty;
-            mType = TakeoffEntityType.Invalid;
+            mType = TakeoffEntityType.None;
             mSelected = false;           
             mLocked = false;
             mVisible = true;
@@ -596,7 +596,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
             {
                 // Source is tested as a bit flag: any value with the Autodetect bit set counts as
                 // auto takeoff. IsModelTakeoff below instead needs an exact match with Model.
-                return (((int)mEntitySource) & (int)EntitySource.Autodetect) == (int)EntitySource.Autodetect;
+                return (((int)mEntitySource) & (int)EntitySource.Auto) == (int)EntitySource.Auto;
             }
         }
 
@@ -1042,7 +1042,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
         public override string ToString()
         {
             // The default label is the plain name. Use the overload to include parent or path.
-            return ToString(EntityNameStyle.NameOnly);
+            return ToString(EntityNameStyle.EntityName);
         }
 
         /// <summary>
@@ -1053,13 +1053,13 @@ namespace Autodesk.Takeoff.DataModel.Entities
             // Unknown styles fall back to the plain name.
             switch (labelStyle)
             {
-                case EntityNameStyle.NameOnly:
+                case EntityNameStyle.EntityName:
                     return Name;
-                case EntityNameStyle.WithParent:
+                case EntityNameStyle.EntityNameWithParentName:
                     return GetEntityWithParentLabel();
-                case EntityNameStyle.WithRoot:
+                case EntityNameStyle.EntityNameWithRootEntityName:
                     return GetEntityWithRootLabel();
-                case EntityNameStyle.FullPathFromRoot:
+                case EntityNameStyle.EntityNameWithWholePath:
                     return PathFromRoot;
                 default:
                     return Name;

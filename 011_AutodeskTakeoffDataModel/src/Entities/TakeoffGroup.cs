@@ -68,7 +68,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
       {
          // INSTANCE and SUPERRESOURCE children are accepted here without asking the base, whatever
          // the type or auto-takeoff flag.
-         if (childLevel == TakeoffEntityLevel.INSTANCE || childLevel == TakeoffEntityLevel.SUPERRESOURCE)
+         if (childLevel == TakeoffEntityLevel.Group || childLevel == TakeoffEntityLevel.Item)
             //Take off groups can have group as child.
             return true;
 

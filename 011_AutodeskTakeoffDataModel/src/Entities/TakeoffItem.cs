@@ -64,12 +64,12 @@ namespace Autodesk.Takeoff.DataModel.Entities
             : base(name)
         {
             mWBS = Autodesk.Takeoff.DataModel.Properties.Resources.STR_NEWITEM;
-            mMaterialCost = new TakeoffCost(0.0, TakeoffQuantityType.Unknown);
-            mLaborCost = new TakeoffCost(0.0, TakeoffQuantityType.Unknown);
-            mSubcontractorCost = new TakeoffCost(0.0, TakeoffQuantityType.Unknown);
-            mEquipmentCost = new TakeoffCost(0.0, TakeoffQuantityType.Unknown);
+            mMaterialCost = new TakeoffCost(0.0, TakeoffQuantityType.Undefined);
+            mLaborCost = new TakeoffCost(0.0, TakeoffQuantityType.Undefined);
+            mSubcontractorCost = new TakeoffCost(0.0, TakeoffQuantityType.Undefined);
+            mEquipmentCost = new TakeoffCost(0.0, TakeoffQuantityType.Undefined);
 
-            mTime = new TakeoffTime(Utilities.UOM.UnitOfMeasurement.UOMNone, 0.0, TakeoffQuantityType.Unknown);
+            mTime = new TakeoffTime(Utilities.UOM.UnitOfMeasurement.Undefined, 0.0, TakeoffQuantityType.Undefined);
             mDimensionValues = new Dictionary<TakeoffValueType, IOverridableValue>();
             mBaseDimensionValues = new Dictionary<TakeoffValueType, IOverridableValue>();
             mAssignedItem = new List<ITakeoffItem>();
@@ -108,7 +108,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
         /// </summary>
         public override bool CanAddChild(TakeoffEntityLevel childLevel, TakeoffEntityType childType, bool isAutoTakeoff)
         {
-            if (childLevel.Equals(TakeoffEntityLevel.Level3) && childType == TakeoffEntityType.Note)
+            if (childLevel.Equals(TakeoffEntityLevel.Object) && childType == TakeoffEntityType.Note)
             {
                 if (isAutoTakeoff == true)
                 {

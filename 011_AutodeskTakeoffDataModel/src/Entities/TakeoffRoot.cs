@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.DataModel.ObjectModel;
-using Autodesk.Takeoff.DataModel.ObjectModel.Interfaces;
 
 namespace Autodesk.Takeoff.DataModel.Entities
 {

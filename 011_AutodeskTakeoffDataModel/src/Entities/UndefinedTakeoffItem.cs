@@ -18,12 +18,12 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
         public UndefinedTakeoffItem(string name) : base(name)
         {
-            mType = TakeoffEntityType.UNDEFINED;
+            mType = TakeoffEntityType.Undefined;
 
             // Neither quantity has a unit, and no dimension totals are set up, unlike the count
             // item.
-            mQuantity1 = new TakeoffQuantity(UnitType.UNDEFINED, true);
-            mQuantity2 = new TakeoffQuantity(UnitType.UNDEFINED, true);
+            mQuantity1 = new TakeoffQuantity(UnitType.Underfinded, true);
+            mQuantity2 = new TakeoffQuantity(UnitType.Underfinded, true);
         }
 
         // Used during deserialization

@@ -19,10 +19,10 @@ namespace Autodesk.Takeoff.DataModel.Entities
         public UndefinedTakeoffObject(string name, string guid)  
             : base(name, guid)
         {
-            mType = TakeoffEntityType.kUndefinedTakeoffObject;	
+            mType = TakeoffEntityType.Undefined;	
 			// Both quantities are dimensionless, so this placeholder carries no measurable unit.
-			mQuantity1 = new TakeoffQuantity (UnitType.kDimensionalNone);
-			mQuantity2 = new TakeoffQuantity (UnitType.kDimensionalNone);
+			mQuantity1 = new TakeoffQuantity (UnitType.Underfinded);
+			mQuantity2 = new TakeoffQuantity (UnitType.Underfinded);
 		}
 
 		/// <summary>

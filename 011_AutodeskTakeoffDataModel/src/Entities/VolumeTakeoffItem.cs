@@ -27,9 +27,9 @@ namespace Autodesk.Takeoff.DataModel.Entities
 			mType = TakeoffEntityType.Volume;
 
 			mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Volume), 
-				Utilities.UOM.UnitType.TAKEOFF_UNIT_VOLUME, true);
+				Utilities.UOM.UnitType.Volume, true);
 
-			mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.TAKEOFF_UNIT_NONE, true);
+			mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.Underfinded, true);
 		}
 
 		/// <summary>

@@ -25,8 +25,8 @@ namespace Autodesk.Takeoff.DataModel.Entities
 
             // Volume is the primary quantity. The secondary quantity carries no unit.
             mQuantity1 = new TakeoffQuantity(TakeoffValueConverter.ValueTypeToString(TakeoffValueType.Volume), 
-                Utilities.UOM.UnitType.TAKEOFF_UNIT_VOLUME);
-            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.TAKEOFF_UNIT_NONE);
+                Utilities.UOM.UnitType.Volume);
+            mQuantity2 = new TakeoffQuantity(Utilities.UOM.UnitType.Underfinded);
         }
 
         /// <summary>

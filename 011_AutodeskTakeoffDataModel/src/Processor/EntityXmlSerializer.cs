@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.IO;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.DataModel.Entities;
-using Autodesk.Takeoff.DataModel.Miscellaneous;
 using Autodesk.Takeoff.Utilities.UOM;
 
 namespace Autodesk.Takeoff.DataModel.Processor

@@ -29,25 +29,25 @@ namespace Autodesk.Takeoff.DataModel.Quantity
         /// The parameterless form gives an "each" unit with the default UnitType, and Clone starts
         /// from it before copying state.
         /// </summary>
-        public TakeoffQuantity() : this(string.Empty, UnitOfMeasurement.each, default(UnitType), false)
+        public TakeoffQuantity() : this(string.Empty, UnitOfMeasurement.Each, default(UnitType), false)
         { }
 
         public TakeoffQuantity(UnitType unitType)
-            : this(string.Empty, UnitOfMeasurement.noUnit, unitType, false)
+            : this(string.Empty, UnitOfMeasurement.Undefined, unitType, false)
         { }
 
         public TakeoffQuantity(string formula, UnitType unitType)
-            : this(formula, UnitOfMeasurement.noUnit, unitType, false)
+            : this(formula, UnitOfMeasurement.Undefined, unitType, false)
         { }
 
         public TakeoffQuantity(UnitType unitType, bool allowEqualOverride)
-            : this(string.Empty, UnitOfMeasurement.noUnit, unitType, allowEqualOverride)
+            : this(string.Empty, UnitOfMeasurement.Undefined, unitType, allowEqualOverride)
         {
 
         }
 
         public TakeoffQuantity(string formula, UnitType unitType, bool allowEqualOverride)
-            : this(formula, UnitOfMeasurement.noUnit, unitType, allowEqualOverride)
+            : this(formula, UnitOfMeasurement.Undefined, unitType, allowEqualOverride)
         {
 
         }

@@ -1,6 +1,5 @@
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.DataModel.ObjectModel;
 using Autodesk.Takeoff.DataModel.Values;
 using Autodesk.Takeoff.Utilities.UOM;
 

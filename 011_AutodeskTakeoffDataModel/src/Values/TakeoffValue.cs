@@ -11,8 +11,8 @@ namespace Autodesk.Takeoff.DataModel.Values
     {
         protected const double mPrecision = 1e-3;
         protected double mValue;
-        protected UnitType mUnitType = UnitType.UTLength;
-        protected UnitOfMeasurement mUOM = UnitOfMeasurement.UOMFoot;
+        protected UnitType mUnitType = UnitType.Linear;
+        protected UnitOfMeasurement mUOM = UnitOfMeasurement.Feet;
 
         #region Constructors/Destructor
 
@@ -57,7 +57,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         {
             get
             {
-                return UOMStringConverter.ConvertUOMToString(UOM, mUnitType, Quantifier.None);
+                return UOMStringConverter.ConvertUOMToString(UOM, mUnitType, Quantifier.Singular);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         {
             get
             {
-                return UOMStringConverter.ConvertUOMToStringForSys(UOM, mUnitType, Quantifier.None);
+                return UOMStringConverter.ConvertUOMToStringForSys(UOM, mUnitType, Quantifier.Singular);
             }
         }
         #endregion
@@ -84,7 +84,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         {
             // Length into pieces has no conversion rate, so the unit changes but mValue is kept
             // and 0.0 is returned.
-            if (newUOM == UnitOfMeasurement.UOMPiece && mUnitType == UnitType.UTLength)
+            if (newUOM == UnitOfMeasurement.Each && mUnitType == UnitType.Linear)
             {
                 UOM = newUOM;
                 return 0.0;
@@ -116,21 +116,21 @@ namespace Autodesk.Takeoff.DataModel.Values
             if (string.IsNullOrEmpty(uomAbbreviation) == false)
             {
                 int localeCode = Locale.GetProductLCID();
-                // The converter may overwrite mUnitType through the ref before Transform runs, so
+                // The converter overwrites mUnitType through the out argument before Transform runs, so
                 // the conversion uses the new unit type.
-                UnitOfMeasurement uom = UOMStringConverter.ConvertStringToUOM(uomAbbreviation, ref mUnitType);
+                UnitOfMeasurement uom = UOMStringConverter.ConvertStringToUOM(uomAbbreviation, out mUnitType);
                 // 1033 is the LCID for US English; for other locales an unrecognized abbreviation
                 // is retried with the system string table.
-                if (uom == UnitOfMeasurement.UOMNone && localeCode != 1033)
-                    uom = UOMStringConverter.ConvertStringToUOMForSys(uomAbbreviation, ref mUnitType);
+                if (uom == UnitOfMeasurement.Undefined && localeCode != 1033)
+                    uom = UOMStringConverter.ConvertStringToUOMForSys(uomAbbreviation, out mUnitType);
                 Transform(uom);
             }
             else
             {
                 // An empty or null abbreviation clears both unit and unit type without touching
                 // the value.
-                UOM = UnitOfMeasurement.UOMNone;
-                UnitType = UnitType.UTNone;
+                UOM = UnitOfMeasurement.Undefined;
+                UnitType = UnitType.Underfinded;
             }
 
         }

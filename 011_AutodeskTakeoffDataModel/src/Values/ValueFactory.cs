@@ -15,7 +15,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         }
         public static IOverridableValue CreateLinearValue(double value, UnitOfMeasurement uom)
         {
-            return new OverridableValue(value, uom, UnitType.utLinear);
+            return new OverridableValue(value, uom, UnitType.Linear);
         }
 
         public static IOverridableValue CreateAreaValue(double value, string strUOM)
@@ -25,7 +25,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         }
         public static IOverridableValue CreateAreaValue(double value, UnitOfMeasurement uom)
         {
-            return new OverridableValue(value, uom, UnitType.utArea);
+            return new OverridableValue(value, uom, UnitType.Area);
         }
 
         public static IOverridableValue CreateCountValue(double value, string strUOM)
@@ -36,12 +36,12 @@ namespace Autodesk.Takeoff.DataModel.Values
         public static IOverridableValue CreateCountValue(UnitOfMeasurement uom)
         {
             // A count made without a value starts at 1, not 0.
-            return new OverridableValue(1, uom, UnitType.utAmount);
+            return new OverridableValue(1, uom, UnitType.Each);
         }
 
         public static IOverridableValue CreateCountValue(double value, UnitOfMeasurement uom)
         {
-            return new OverridableValue(value, uom, UnitType.utAmount);
+            return new OverridableValue(value, uom, UnitType.Each);
         }
 
         public static IOverridableValue CreateVolumeValue(double value, string strUOM)
@@ -50,7 +50,7 @@ namespace Autodesk.Takeoff.DataModel.Values
         }
         public static IOverridableValue CreateVolumeValue(double value, UnitOfMeasurement uom)
         {
-            return new OverridableValue(value, uom, UnitType.utVolume);
+            return new OverridableValue(value, uom, UnitType.Volume);
         }
 
         public static IOverridableValue CreateTimeValue(double value, string strUOM)
@@ -60,7 +60,7 @@ namespace Autodesk.Takeoff.DataModel.Values
 
         public static IOverridableValue CreateTimeValue(double value, UnitOfMeasurement uom)
         {
-            return new OverridableValue(value, uom, UnitType.utTime);
+            return new OverridableValue(value, uom, UnitType.Time);
         }
 
         public static IOverridableValue CreateValue(Common.Data.TakeoffValueType valueType)
@@ -68,28 +68,28 @@ namespace Autodesk.Takeoff.DataModel.Values
             IOverridableValue value = null;
             switch (valueType)
             {
-                case Common.Data.TakeoffValueType.ValueTypeLinear:
+                case Common.Data.TakeoffValueType.Length:
                 // Vector, weight and thickness are all stored as linear values with no unit.
-                case Common.Data.TakeoffValueType.ValueTypeVector:
-                case Common.Data.TakeoffValueType.ValueTypeWeight:
-                case Common.Data.TakeoffValueType.ValueTypeThickness:
-                    value = CreateLinearValue(0, UnitOfMeasurement.noUnit);
+                case Common.Data.TakeoffValueType.Vector:
+                case Common.Data.TakeoffValueType.Weight:
+                case Common.Data.TakeoffValueType.Thickness:
+                    value = CreateLinearValue(0, UnitOfMeasurement.Undefined);
                     break;
 
-                case Common.Data.TakeoffValueType.ValueTypeVolume:
-                    value = CreateVolumeValue(0, UnitOfMeasurement.noUnit);
+                case Common.Data.TakeoffValueType.Volume:
+                    value = CreateVolumeValue(0, UnitOfMeasurement.Undefined);
                     break;
 
 
-                case Common.Data.TakeoffValueType.ValueTypeArea:
-                    value = CreateAreaValue(0, UnitOfMeasurement.noUnit);
+                case Common.Data.TakeoffValueType.Area:
+                    value = CreateAreaValue(0, UnitOfMeasurement.Undefined);
                     break;
 
 
                 // Count is the only case that starts at 1 with "each"; the other cases start at 0
                 // with no unit.
-                case Common.Data.TakeoffValueType.ValueTypeCount:
-                    value = CreateCountValue(UnitOfMeasurement.each);
+                case Common.Data.TakeoffValueType.Count:
+                    value = CreateCountValue(UnitOfMeasurement.Each);
                     break;
             }
             // Types without a case, time included, return null, so callers must check.

@@ -449,6 +449,94 @@ namespace Autodesk.Takeoff.Utilities.Common
         /// 
         /// </summary>
         RectangleZone = 52,
+
+        None = -1,
+
+        INVALID = -2,
+
+        Dimension = 53,
+
+        HandNote = 54,
+
+        InvalidInfo = 55,
+
+        Link = 56,
+
+        ModelTakeoffTool = 57,
+
+        Pin = 58,
+
+        Select = Selector,
+
+        SelectTool = 60,
+
+        ShapeCallOut1 = Callout1,
+
+        ShapeCallOut2 = Callout2,
+
+        ShapeCallOut3 = Callout3,
+
+        ShapeCallOut4 = Callout4,
+
+        ShapeCallOut5 = Callout5,
+
+        ShapeCallOut6 = Callout6,
+
+        ShapeCallOut7 = Callout7,
+
+        ShapeCallOut8 = Callout8,
+
+        ShapeCallOut9 = Callout9,
+
+        ShapeEllipse = Ellipse,
+
+        ShapeFreehand = Freehand,
+
+        ShapeLine = Line,
+
+        ShapePolyLine = Polyline,
+
+        ShapeRectangle = Rectangle,
+
+        ShapeStamp1 = Stamp1,
+
+        ShapeStamp2 = Stamp2,
+
+        ShapeStamp3 = Stamp3,
+
+        ShapeStamp4 = Stamp4,
+
+        ShapeStamp5 = Stamp5,
+
+        ShapeStamp6 = Stamp6,
+
+        ShapeStamp7 = 81,
+
+        SnapshotCanvas = 82,
+
+        TakeoffArcBackOut = 83,
+
+        TakeoffCircleBackOut = 84,
+
+        TakeoffCountBackOut = 85,
+
+        TakeoffPolyLineArea = 86,
+
+        TakeoffPolyLineLinear = 87,
+
+        TakeoffPolylineBackOut = 88,
+
+        TakeoffRectangleBackOut = 89,
+
+        TextTool = Text,
+
+        Zone = 91,
+
+        ZoneTakeOffPolylineArea = 92,
+
+        ZoneTakeOffRectangleArea = 93,
+
+        ZoomWindow = ZoomRect,
     }
 
     /// <summary>
@@ -726,7 +814,8 @@ namespace Autodesk.Takeoff.Utilities.Common
         /// <summary>
         /// Label placed at the center of the 'display unit'
         /// </summary>
-        LabelPosition_Center = 60005
+        LabelPosition_Center = 60005,
+        Center = LabelPosition_Center
     }
 
     /// <summary>

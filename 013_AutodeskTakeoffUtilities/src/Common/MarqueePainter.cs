@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 
 namespace Autodesk.Takeoff.Utilities.Common
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Draws a flashing dashed outline on a control; a timer swaps the colours every 200 ms and
     /// invalidates the control, which must call DrawMarquee from its paint code.

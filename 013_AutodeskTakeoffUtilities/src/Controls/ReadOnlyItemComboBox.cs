@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Takeoff.Utilities.Controls
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// A derived combo box that supports read-only combo box item.
     /// Read-only items are displayed gray and they can't be selected.

@@ -1,4 +1,3 @@
-using Autodesk.Takeoff.Common.Data.Projects;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 
 namespace Autodesk.Takeoff.Common.Events.Projects

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Autodesk.Takeoff.Common.Extensions.Objects;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 
 namespace Autodesk.Takeoff.Common.Interfaces.Documents

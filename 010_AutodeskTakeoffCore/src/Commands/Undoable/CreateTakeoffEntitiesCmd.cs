@@ -4,19 +4,14 @@ using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
 using MM = Autodesk.Takeoff.Utilities.Diagnostics.MetricMonitor;
-using Autodesk.Takeoff.Utilities.Log;
 using Autodesk.Takeoff.DataModel;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.DataModel.Values;
-using Autodesk.Takeoff.Common.Markups;
-using Autodesk.Takeoff.Core.Commands.Markup;
-using Autodesk.Takeoff.Core.Commands.Undoable.Markup;
 using Autodesk.Takeoff.Core.Properties;
 using Markup5 = Autodesk.Takeoff.Common.Data.Markup;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Utilities.Tracing;
 using System.Runtime.CompilerServices;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Core.Clipboard;
 using Autodesk.Takeoff.Utilities.Diagnostics;
 using Autodesk.Takeoff.Utilities.Attributes;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Utilities.Attributes;
 

@@ -1,14 +1,10 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Data.Geometry;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.Events.Handler;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Core.Entities.UI;
 using Autodesk.Takeoff.Core.PropertiesPalette.Common.Data;
-using Autodesk.Takeoff.MainApplication;
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Utilities.Diagnostics;
 

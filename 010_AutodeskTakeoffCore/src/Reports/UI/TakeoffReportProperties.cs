@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Core.Reports.Database;
+using ColumnInfo = Autodesk.Takeoff.Core.Reports.Database.ColumnInfo;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Diagnostics;

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Core.Framework;
 using DevExpress.XtraEditors.Controls;
 

@@ -1,9 +1,7 @@
 using System;
 
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Data.Geometry;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Utilities;
 
 namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Data
 {

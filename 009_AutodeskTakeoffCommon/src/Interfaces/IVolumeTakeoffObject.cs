@@ -1,0 +1,9 @@
+namespace Autodesk.Takeoff.Common.Interfaces
+{
+    /// <summary>
+    /// A measured volume of a volume item.
+    /// </summary>
+    public interface IVolumeTakeoffObject : ITakeoffObject, ITakeoffEntity
+    {
+    }
+}
