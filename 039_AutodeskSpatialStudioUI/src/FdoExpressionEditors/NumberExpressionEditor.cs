@@ -7,6 +7,7 @@ using System.Text;
 using System.Globalization;
 
 using Autodesk.Spatial.Studio.Fdo;
+using Autodesk.MisaLor.Studio.Fdo;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.MisaLor.Studio.Feature;
@@ -47,8 +48,8 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 		private System.Windows.Forms.ToolBarButton separator1;
 		private System.Windows.Forms.ToolBarButton separator2;
 		private System.Windows.Forms.Panel bottomPanel;
-		private CaptionBar operationCaptionBar;
-		private CaptionBar propertyCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar operationCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar propertyCaptionBar;
 		private System.Windows.Forms.Panel operationPanel;
 		private System.Windows.Forms.Panel propertyPanel;
 		private System.Windows.Forms.Panel clausePanel;
@@ -287,8 +288,8 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 			this.bottomPanel = new System.Windows.Forms.Panel();
 			this.spacerPanel = new System.Windows.Forms.Panel();
 			this.helpProvider = new System.Windows.Forms.HelpProvider();
-			this.propertyCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
-			this.operationCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+			this.propertyCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
+			this.operationCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
 			this.builderPanel.SuspendLayout();
 			this.clausePanel.SuspendLayout();
 			this.propertyPanel.SuspendLayout();

@@ -43,7 +43,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors {
 
     public class PropertyDefinitionType {
         public string Name;
-        public Autodesk.Spatial.Studio.UI.FdoExpressionEditors.PropertyDefinitionTypeType Type;
+        public Autodesk.Gis.Utility.PropertyDefinitionTypeType Type;
     }
 
     public class PropertyType {

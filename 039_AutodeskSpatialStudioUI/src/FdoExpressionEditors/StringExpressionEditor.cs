@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.Fdo;
+using Autodesk.MisaLor.Studio.Fdo;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 
@@ -92,7 +93,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 		private System.Windows.Forms.TextBox constantTextBox;
 		private System.Windows.Forms.ImageList tinyImageList;
 		private System.Windows.Forms.RadioButton constantRadioButton;
-		private CaptionBar textCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar textCaptionBar;
 		private System.Windows.Forms.Button editButton;
 		private System.Windows.Forms.Label expressionDisplay;
 		private System.Windows.Forms.RadioButton expressionRadioButton;
@@ -317,7 +318,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 			this.bottomPanel = new System.Windows.Forms.Panel();
 			this.spacerPanel = new System.Windows.Forms.Panel();
 			this.helpProvider = new System.Windows.Forms.HelpProvider();
-			this.textCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+			this.textCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
 			this.builderPanel.SuspendLayout();
 			this.clausePanel.SuspendLayout();
 			this.propertyPanel.SuspendLayout();

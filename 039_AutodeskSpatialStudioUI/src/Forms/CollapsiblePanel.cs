@@ -52,8 +52,8 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		private bool      fancyCaptionBackground = true;
 
 		/// <summary> The type of header to use. </summary>
-		private CollapsiblePanelRenderer.LeftSideBitmap headerType = 
-			CollapsiblePanelRenderer.LeftSideBitmap.Toggle;
+		private Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap headerType = 
+			Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Toggle;
 		#endregion
 	
   		#region public
@@ -81,11 +81,11 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 			// The collapsed height is the caption height only, so a collapsed panel shows just the
 			// caption bar. The top padding adds 4 pixels to it so docked children start below the
 			// caption.
-			collapsedSize = new Size(Width, CollapsiblePanelRenderer.Instance.HeaderHeight(toggleSize, helpSize));
+			collapsedSize = new Size(Width, Autodesk.Gis.Forms.CollapsiblePanelRenderer.Instance.HeaderHeight(toggleSize, helpSize));
 			uncollapsedSize = new Size(Width, Height);
 			
 			DockPadding.Top     = collapsedSize.Height + 4;
-			DockPadding.Left    = CollapsiblePanelRenderer.Instance.LeftSidebarWidth(toggleSize, Width, Height, collapsedSize.Height);
+			DockPadding.Left    = Autodesk.Gis.Forms.CollapsiblePanelRenderer.Instance.LeftSidebarWidth(toggleSize, Width, Height, collapsedSize.Height);
 			DockPadding.Bottom  = 4;
 			DockPadding.Right   = 0;
 		}
@@ -110,9 +110,9 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		/// <summary>
 		/// Sets the type of header.
 		/// </summary>
-		[DefaultValue(CollapsiblePanelRenderer.LeftSideBitmap.Toggle),
+		[DefaultValue(Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Toggle),
 		 Description("The type of header"), Browsable(true)]
-		public CollapsiblePanelRenderer.LeftSideBitmap HeaderType
+		public Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap HeaderType
 		{
 			get
 			{
@@ -299,11 +299,11 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		private void OwnerDraw(object sender, PaintEventArgs args)
 		{
 			// Region 2 is drawn pressed from mouse down until mouse up.
-			CollapsiblePanelRenderer.Instance.Render(args.Graphics, title,
+			Autodesk.Gis.Forms.CollapsiblePanelRenderer.Instance.Render(args.Graphics, title,
 				!toggleValue, checkValue, ruleVisible, toggleSize, helpSize, editPreviewSize,
 				mouseDownRegion == 2,
 				Height,
-				collapsedSize.Width, headerType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle ? FormsUtilities.SubheadingColor : SystemColors.Menu, SystemColors.ControlText, headerType, fancyCaptionBackground);
+				collapsedSize.Width, headerType == Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Toggle ? FormsUtilities.SubheadingColor : SystemColors.Menu, SystemColors.ControlText, headerType, fancyCaptionBackground);
 		}
 	
 		/// <summary>
@@ -336,7 +336,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		private void DoubleClickHandler(object sender, EventArgs args)
 		{
 			// This uses the region recorded by the mouse down that began the double click.
-			if (mouseDownRegion == 3 && headerType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
+			if (mouseDownRegion == 3 && headerType == Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
 				Toggle();
 		}
 
@@ -348,10 +348,10 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		{
 			if (args.Button != MouseButtons.Left) return;
 			// The region is kept until mouse up, which compares it with the release point.
-			mouseDownRegion = CollapsiblePanelRenderer.Instance.CheckRegion(args.X, args.Y,
+			mouseDownRegion = Autodesk.Gis.Forms.CollapsiblePanelRenderer.Instance.CheckRegion(args.X, args.Y,
 				collapsedSize.Width, toggleSize, helpSize);
 			// Region 1 toggles on the press itself, and only for the Toggle header type.
-			if (mouseDownRegion == 1 && headerType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
+			if (mouseDownRegion == 1 && headerType == Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
 				Toggle();
 		}
 
@@ -362,7 +362,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		private void MouseUpHandler(object sender, MouseEventArgs args)
 		{
 			if (args.Button != MouseButtons.Left) return;
-			int region = CollapsiblePanelRenderer.Instance.CheckRegion(args.X, args.Y,
+			int region = Autodesk.Gis.Forms.CollapsiblePanelRenderer.Instance.CheckRegion(args.X, args.Y,
 				uncollapsedSize.Width, toggleSize, helpSize);
 			// Region 2 counts only when both press and release land in it. Releasing elsewhere
 			// cancels it and repaints to clear the pressed look.

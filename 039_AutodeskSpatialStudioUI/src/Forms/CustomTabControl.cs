@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
+using Autodesk.Gis.Forms;
 
 namespace Autodesk.Spatial.Studio.UI.Forms
 {

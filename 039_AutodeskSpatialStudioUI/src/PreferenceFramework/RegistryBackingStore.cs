@@ -296,7 +296,8 @@ namespace Autodesk.Spatial.Studio.UI.PreferenceFramework
             // match here, though CreateSubKey would nest it.
             foreach (string subKey in modelRootSubKey.GetSubKeyNames())
             {
-                if (subKey == propertySubPath)
+                // Key names are case-insensitive; Mono lists them in lower case.
+                if (string.Equals(subKey, propertySubPath, StringComparison.OrdinalIgnoreCase))
                 {
                     // The key is opened read-only, which is enough for a restore.
                     foundSubKey = modelRootSubKey.OpenSubKey(subKey);

@@ -26,11 +26,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private UnitComboBox unitComboBox;
         private System.Windows.Forms.HelpProvider helpProvider;
         private System.Windows.Forms.Panel panelFill;
-        private CaptionBar captionBarFill;
+        private Autodesk.Gis.Forms.CaptionBar captionBarFill;
         private System.Windows.Forms.Panel panelBorder;
-        private CaptionBar captionBarBorder;
+        private Autodesk.Gis.Forms.CaptionBar captionBarBorder;
         private System.Windows.Forms.Panel previewPanel;
-        private CaptionBar previewCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
         private SymbolizationPreview symbolizationPreview;
         private System.Windows.Forms.Panel lastPanel;
         private System.Windows.Forms.Button cancelButton;
@@ -186,7 +186,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.fillPatternLabel = new System.Windows.Forms.Label();
             this.fillForegroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
             this.fillForegroundLabel = new System.Windows.Forms.Label();
-            this.captionBarFill = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.captionBarFill = new Autodesk.Gis.Forms.CaptionBar();
             this.unitsLabel = new System.Windows.Forms.Label();
             this.borderThicknessComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
             this.unitComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
@@ -194,9 +194,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.borderPatternComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.panelBorder = new System.Windows.Forms.Panel();
-            this.captionBarBorder = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.captionBarBorder = new Autodesk.Gis.Forms.CaptionBar();
             this.previewPanel = new System.Windows.Forms.Panel();
-            this.previewCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.symbolizationPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();

@@ -62,7 +62,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
         private System.Windows.Forms.HelpProvider helpProvider;
 
-        private Spatial.Studio.UI.Forms.CaptionBar styleCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
 
         private System.Windows.Forms.Panel panelEdit;
 
@@ -72,7 +72,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
         private Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview labelPreview;
 
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar previewCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
 
         private System.Windows.Forms.Panel lastPanel;
 
@@ -214,12 +214,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         {
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(LabelEditor));
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.styleCaptionBar = new Spatial.Studio.UI.Forms.CaptionBar();
+            this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.panelEdit = new System.Windows.Forms.Panel();
             this.textSymbolEditor = new Autodesk.Spatial.Studio.UI.StyleEditor.GridTextSymbolEditor();
             this.previewPanel = new System.Windows.Forms.Panel();
             this.labelPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
-            this.previewCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();
             this.resetButton = new System.Windows.Forms.Button();

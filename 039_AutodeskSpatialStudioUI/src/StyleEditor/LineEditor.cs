@@ -71,7 +71,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
 
 		private System.Windows.Forms.Panel panelTop;
-		private Forms.CaptionBar captionBarApply;
+		private Autodesk.Gis.Forms.CaptionBar captionBarApply;
 		private System.Windows.Forms.LinkLabel linkLabelComposite;
 		private SymbolizationCollectionEditor symbolizationCollectionEditor;
 		private System.Windows.Forms.Panel stylePanel;
@@ -85,7 +85,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		private System.Windows.Forms.Label colorLabel;
 		private System.Windows.Forms.Label styleLabel;
 		private System.Windows.Forms.Panel previewPanel;
-		private Forms.CaptionBar previewCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
 		private SymbolizationPreview symbolizationPreview;
 		private System.Windows.Forms.Panel lastPanel;
 		private System.Windows.Forms.Button cancelButton;
@@ -241,7 +241,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(LineEditor));
 			this.helpProvider = new System.Windows.Forms.HelpProvider();
 			this.panelTop = new System.Windows.Forms.Panel();
-			this.captionBarApply = new Forms.CaptionBar();
+			this.captionBarApply = new Autodesk.Gis.Forms.CaptionBar();
 			this.linkLabelComposite = new System.Windows.Forms.LinkLabel();
 			this.stylePanel = new System.Windows.Forms.Panel();
 			this.horizontalLine2 = new System.Windows.Forms.GroupBox();
@@ -255,7 +255,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			this.styleComboBox = new Dialogs.LineStyleComboBox();
 			this.previewPanel = new System.Windows.Forms.Panel();
 			this.symbolizationPreview = new SymbolizationPreview();
-			this.previewCaptionBar = new Forms.CaptionBar();
+			this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
 			this.lastPanel = new System.Windows.Forms.Panel();
 			this.cancelButton = new System.Windows.Forms.Button();
 			this.buttonReset = new System.Windows.Forms.Button();

@@ -20,10 +20,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     {
         private HelpProvider helpProvider;
         private System.Windows.Forms.Panel stylePanel;
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar styleCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
         private Autodesk.Spatial.Studio.UI.StyleEditor.MarkSymbolEditor markSymbolEditor;
         private System.Windows.Forms.Panel previewPanel;
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar previewCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
         private Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview symbolizationPreview;
         private System.Windows.Forms.Panel lastPanel;
         private System.Windows.Forms.Button buttonReset;
@@ -137,10 +137,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(PointEditor));
             this.stylePanel = new System.Windows.Forms.Panel();
             this.markSymbolEditor = new Autodesk.Spatial.Studio.UI.StyleEditor.MarkSymbolEditor();
-            this.styleCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.previewPanel = new System.Windows.Forms.Panel();
-            this.previewCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.symbolizationPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
             this.buttonReset = new System.Windows.Forms.Button();
             this.cancelButton = new System.Windows.Forms.Button();

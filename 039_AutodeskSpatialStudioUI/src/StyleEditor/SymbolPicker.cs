@@ -24,7 +24,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private System.Windows.Forms.Button okButton;
         private System.Windows.Forms.Label locationLabel;
         private System.Windows.Forms.Button browseButton;
-        private CaptionBar captionBar;
+        private Autodesk.Gis.Forms.CaptionBar captionBar;
         public int selectedSymbol;
         private string symbolLibraryName;
         private string symbolName;
@@ -154,7 +154,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SymbolPicker));
             this.topPanel = new System.Windows.Forms.Panel();
             this.dwgComboBox = new System.Windows.Forms.ComboBox();
-            this.captionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.captionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.browseButton = new System.Windows.Forms.Button();
             this.locationLabel = new System.Windows.Forms.Label();
             this.cancelButton = new System.Windows.Forms.Button();

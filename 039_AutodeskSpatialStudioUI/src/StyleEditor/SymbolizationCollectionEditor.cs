@@ -26,7 +26,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private System.Windows.Forms.ListBox listBox;
         private System.ComponentModel.IContainer components;
         protected System.Windows.Forms.ImageList imageList;
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar captionBar;
+        private Autodesk.Gis.Forms.CaptionBar captionBar;
         #endregion
         #region Data members
 
@@ -168,7 +168,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.downButton = new System.Windows.Forms.ToolStripButton();
             this.imageList = new System.Windows.Forms.ImageList(components);
             this.listBox = new System.Windows.Forms.ListBox();
-            this.captionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.captionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.SuspendLayout();
             // 
             // toolBar

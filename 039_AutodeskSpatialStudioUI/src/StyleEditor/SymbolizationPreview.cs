@@ -79,7 +79,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         }
 
         [Description("True if labels should be displayed rather than symbolizations."),
-        DefaultValue( ShowSymbolsFor.All )]
+        DefaultValue( ShowSymbolsFor.AllSymbols )]
         public ShowSymbolsFor ShowSymbolsFor
         {
             get

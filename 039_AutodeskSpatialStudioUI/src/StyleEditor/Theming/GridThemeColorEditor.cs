@@ -14,7 +14,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
     /// </summary>
     public class GridThemeColorEditor : Form
     {
-        private CaptionBar styleCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
         private ImageList imageList;
         private Button cancelButton;
         private Button okButton;
@@ -62,7 +62,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GridThemeColorEditor));
-            this.styleCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
             this.cancelButton = new System.Windows.Forms.Button();
             this.okButton = new System.Windows.Forms.Button();

@@ -27,7 +27,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private Label fillBackgroundLabel;
         private Label fillForegroundLabel;
         private Label fillPatternLabel;
-        private CaptionBar captionBarFill;
+        private Autodesk.Gis.Forms.CaptionBar captionBarFill;
         private AreaTypeStyle oldFts;
         private AreaTypeStyle fts;
         private int numRules;
@@ -52,8 +52,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private HelpProvider helpProvider;
         private Panel previewPanel, panelTitle, panelFill, panelBorderTitle, panelBorder, panelLast, panelTransparency, panelBackground;
         private SymbolizationPreview ftsPreview;
-        private CaptionBar previewCaptionBar;
-        private CaptionBar captionBarBorder;
+        private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar captionBarBorder;
         private Panel lastPanel;
         private Label labelFillTo, labelFillFrom, labelMaxTransparency, labelMinTransparency;
         private TrackBar trackBarTransparency;
@@ -264,7 +264,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             borderPatternLabel = new Label();
             borderThicknessLabel = new Label();
             this.panelTitle = new System.Windows.Forms.Panel();
-            this.captionBarFill = new CaptionBar();
+            this.captionBarFill = new Autodesk.Gis.Forms.CaptionBar();
             unitsLabel = new Label();
             backgroundColorArrowLabel = new Label();
             imageList = new ImageList(components);
@@ -279,7 +279,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             helpProvider = new HelpProvider();
             previewPanel = new Panel();
             ftsPreview = new SymbolizationPreview();
-            previewCaptionBar = new CaptionBar();
+            previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             panelFill = new Panel();
             this.paletteCombo = new System.Windows.Forms.ComboBox();
             this.horizontalLine2 = new System.Windows.Forms.GroupBox();
@@ -299,7 +299,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             lastFillForegroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
             fillForegroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
             panelBorderTitle = new Panel();
-            captionBarBorder = new CaptionBar();
+            captionBarBorder = new Autodesk.Gis.Forms.CaptionBar();
             panelBorder = new Panel();
             this.labelBorderTo = new System.Windows.Forms.Label();
             this.labelBorderFrom = new System.Windows.Forms.Label();

@@ -21,7 +21,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 	/// </summary>
 	public class ThemeLineEditor : Form, IdleInterface
 	{
-		private CaptionBar styleCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
 		private ImageList imageList;
 		private System.ComponentModel.IContainer components;
 		
@@ -57,7 +57,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 		#region FTS Preview
 
 		private SymbolizationPreview ftsPreview;
-		private CaptionBar previewCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
 
 		#endregion
 
@@ -271,7 +271,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ThemeLineEditor));
 			this.imageList = new System.Windows.Forms.ImageList(components);
-			this.styleCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+			this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
 			this.helpProvider = new System.Windows.Forms.HelpProvider();
 			this.linkLabelComposite = new LinkLabel();
 			this.panelTop = new System.Windows.Forms.Panel();
@@ -294,7 +294,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			this.styleLabel = new System.Windows.Forms.Label();
 			this.previewPanel = new System.Windows.Forms.Panel();
 			this.ftsPreview = new SymbolizationPreview();
-			this.previewCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+			this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
 			this.lastPanel = new System.Windows.Forms.Panel();
 			this.cancelButton = new System.Windows.Forms.Button();
 			this.buttonReset = new System.Windows.Forms.Button();

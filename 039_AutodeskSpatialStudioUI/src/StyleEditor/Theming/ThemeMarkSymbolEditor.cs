@@ -15,7 +15,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
    /// </summary>
    public class ThemeMarkSymbolEditor : System.Windows.Forms.UserControl
 	{
-		private Autodesk.Spatial.Studio.UI.Forms.CaptionBar styleCaptionBar;
+		private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
 		private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox fillColorComboBox;
 		private System.Windows.Forms.Label fillLabel;
 		private System.Windows.Forms.Label rotationLabel;
@@ -319,7 +319,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       {
          this.components = new System.ComponentModel.Container();
          System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ThemeMarkSymbolEditor));
-         this.styleCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+         this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
          this.fillColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
          this.fillLabel = new System.Windows.Forms.Label();
          this.rotationLabel = new System.Windows.Forms.Label();

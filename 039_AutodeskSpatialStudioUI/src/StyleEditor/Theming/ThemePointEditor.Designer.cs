@@ -21,7 +21,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       this.markSymbolEditor = new Autodesk.Spatial.Studio.UI.StyleEditor.Theming.ThemeMarkSymbolEditor();
       this.helpProvider = new System.Windows.Forms.HelpProvider();
       this.previewPanel = new System.Windows.Forms.Panel();
-      this.previewCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+      this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
       this.ftsPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
       this.lastPanel = new System.Windows.Forms.Panel();
       this.buttonReset = new System.Windows.Forms.Button();

@@ -240,7 +240,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private PointTypeStyle oldFts;
         private int numRules;
         private System.Windows.Forms.Panel previewPanel;
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar previewCaptionBar;
+        private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
         private Autodesk.Spatial.Studio.UI.StyleEditor.Theming.SymbolizationPreview ftsPreview;
         private System.Windows.Forms.Panel lastPanel;
         private System.Windows.Forms.Button cancelButton;

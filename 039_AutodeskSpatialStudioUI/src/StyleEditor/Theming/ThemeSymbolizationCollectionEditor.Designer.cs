@@ -46,7 +46,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             this.downButton = new System.Windows.Forms.ToolStripButton();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
             this.listBox = new System.Windows.Forms.ListBox();
-            this.captionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+            this.captionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.SuspendLayout();
             // 
             // toolBar

@@ -315,7 +315,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         #region Variables
         private Autodesk.Gis.ObjectModels.LayerDefinition.LineTypeStyle fts = null;
         private Autodesk.Gis.ObjectModels.LayerDefinition.LineRule rule = null;
-        private Autodesk.Spatial.Studio.UI.Forms.CaptionBar captionBar;
+        private Autodesk.Gis.Forms.CaptionBar captionBar;
         private bool redrawList;
         private bool rebuildDisplay;
         private int indexToSelect;

@@ -25,7 +25,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
    /// </summary>
    public class ThemeTextSymbolEditor : System.Windows.Forms.UserControl
    {
-      private Autodesk.Spatial.Studio.UI.Forms.CaptionBar styleCaptionBar;
+      private Autodesk.Gis.Forms.CaptionBar styleCaptionBar;
       private System.Windows.Forms.Label rotationLabel;
       private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox textColorComboBox;
       private System.ComponentModel.IContainer components;
@@ -634,7 +634,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          this.lastBackgroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
          this.lastTextColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
          this.lastSizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-         this.styleCaptionBar = new Autodesk.Spatial.Studio.UI.Forms.CaptionBar();
+         this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
          this.textColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
          this.sizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
          this.horizontalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
