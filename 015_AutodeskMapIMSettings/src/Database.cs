@@ -425,7 +425,7 @@ namespace Autodesk.Map.IM.Settings
       }
     }
 
-    public void Delete(User user)
+    public void Delete(Autodesk.Map.IM.Data.Sys.User user)
     {
       string userId = user.ID.ToString();
 
@@ -580,7 +580,7 @@ namespace Autodesk.Map.IM.Settings
     }
 
     [CLSCompliant(false)]
-    public IList<T> ReadCollection<T>(string theme, string key, Database.Dependency dependency)
+    public IList<T> ReadCollection<T>(string theme, string key, Dependency dependency)
       where T : IConvertible
     {
       return ReadCollection<T>(theme, key, dependency, null);

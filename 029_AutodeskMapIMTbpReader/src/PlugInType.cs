@@ -152,6 +152,31 @@ namespace Autodesk.Map.IM.TbpReader
         Graphic,
 
         /// <summary>
+        /// The plug-in registers a database type (its data access factory).
+        /// </summary>
+        Type_Database,
+
+        /// <summary>
+        /// The plug-in registers a kind of connection identifier.
+        /// </summary>
+        ConnectionIdentifier,
+
+        /// <summary>
+        /// The plug-in registers services of the service registry.
+        /// </summary>
+        Services,
+
+        /// <summary>
+        /// The plug-in registers services of a document (industry model).
+        /// </summary>
+        IndustryModelServices,
+
+        /// <summary>
+        /// The plug-in registers a service registry container.
+        /// </summary>
+        ServiceRegistryContainer,
+
+        /// <summary>
         ///     The type of plugin is unknown.
         /// </summary>
         UnknownPlugInType = int.MinValue

@@ -54,5 +54,11 @@ namespace Autodesk.Map.IM.Config
         /// Map 3D Editor
         /// </summary>
         IMEditor = 9,
+
+        MergeClient = 10,
+
+        GeoAus = 11,
+
+        BentleyUnderground = 12,
     }
 }

@@ -9,18 +9,6 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data
 {
-    #region AttributeLengthUnit
-
-    // Added for HD-2248; not currently used in M4B.
-    public enum AttributeLengthUnit
-    {
-        None,
-        Byte,
-        Character
-    }
-
-    #endregion
-
     #region Attribute
 
     [System.Diagnostics.DebuggerDisplay("Value: {Value}, Name: {Name}, Type: {Type} p: {Precision} s: {Scale}, Nullable: {Nullable}, IsNull: {IsDBNull")]
@@ -35,7 +23,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="name">The name of this attribute.</param>
         /// <param name="type">The type of the attribute.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, DefaultLength, DefaultScale, DefaultNullable, null)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, DefaultLength, DefaultScale, DefaultNullable, null)
         {
         }
 
@@ -47,7 +35,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="type">The type of the attribute.</param>
         /// <param name="length">The length of the attribute.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type, int length)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, length, 0, DefaultNullable, null)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, length, 0, DefaultNullable, null)
         {
         }
 
@@ -61,7 +49,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="nullable">if set to <c>true</c> [nullable].</param>
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type, int length, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, length, 0, nullable, defaultValue)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, length, 0, nullable, defaultValue)
         {
         }
 
@@ -74,7 +62,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="precision">The precision of the attribute.</param>
         /// <param name="scale">The scale of the attribute.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type, int precision, int scale)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, precision, scale, DefaultNullable, null)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, precision, scale, DefaultNullable, null)
         {
         }
 
@@ -90,7 +78,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type, int precision, int scale, bool nullable,
             [CanBeNull] object defaultValue)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, precision, scale, nullable, defaultValue)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, precision, scale, nullable, defaultValue)
         {
         }
 
@@ -111,7 +99,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, string description,
             MeasuringUnitType unitType, DataType type, int precision, int scale, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, caption, description, unitType, MeasuringUnit.TBU_DB_UNIT, type, precision, scale, nullable, defaultValue)
+            : this(table, name, caption, description, unitType, MeasuringUnit.Unknown, type, precision, scale, nullable, defaultValue)
         {
         }
 
@@ -130,7 +118,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description,
             MeasuringUnit unit, DataType type, int precision, int scale, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, caption, description, MeasuringUnitType.NoMeasuringUnit, unit, type, precision, scale, nullable, defaultValue)
+            : this(table, name, caption, description, MeasuringUnitType.Unknown, unit, type, precision, scale, nullable, defaultValue)
         {
         }
 
@@ -142,7 +130,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="nullable">if set to <c>true</c> is nullable. if set to <c>false</c> is not nullable.</param>
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, DataType type, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, null, null, MeasuringUnitType.NoMeasuringUnit, MeasuringUnit.TBU_DB_UNIT, type, DefaultLength, DefaultScale, nullable, defaultValue)
+            : this(table, name, null, null, MeasuringUnitType.Unknown, MeasuringUnit.Unknown, type, DefaultLength, DefaultScale, nullable, defaultValue)
         {
         }
 
@@ -159,7 +147,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description,
             MeasuringUnitType unitType, DataType type, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, caption, description, unitType, MeasuringUnit.TBU_DB_UNIT, type, DefaultLength, DefaultScale, nullable, defaultValue)
+            : this(table, name, caption, description, unitType, MeasuringUnit.Unknown, type, DefaultLength, DefaultScale, nullable, defaultValue)
         {
         }
 
@@ -176,7 +164,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description,
             MeasuringUnit unit, DataType type, bool nullable, [CanBeNull] object defaultValue)
-            : this(table, name, caption, description, MeasuringUnitType.NoMeasuringUnit, unit, type, DefaultLength, DefaultScale, nullable, defaultValue)
+            : this(table, name, caption, description, MeasuringUnitType.Unknown, unit, type, DefaultLength, DefaultScale, nullable, defaultValue)
         {
         }
 
@@ -194,7 +182,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description,
             MeasuringUnitType unitType, DataType type, int length, bool nullable, object defaultValue)
-            : this(table, name, caption, description, unitType, MeasuringUnit.TBU_DB_UNIT, type, length, 0, nullable, defaultValue)
+            : this(table, name, caption, description, unitType, MeasuringUnit.Unknown, type, length, 0, nullable, defaultValue)
         {
         }
 
@@ -212,7 +200,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="defaultValue">The default value.</param>
         public Attribute([NotNull] Table table, [NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description,
             MeasuringUnit unit, DataType type, int length, bool nullable, object defaultValue)
-            : this(table, name, caption, description, MeasuringUnitType.NoMeasuringUnit, unit, type, length, 0, nullable, defaultValue)
+            : this(table, name, caption, description, MeasuringUnitType.Unknown, unit, type, length, 0, nullable, defaultValue)
         {
         }
 
@@ -246,12 +234,12 @@ namespace Autodesk.Map.IM.Data
             // constructors, that name is already upper-cased.
             _attrs._caption = caption ?? _attrs._dalAttr.Name;
             _attrs._description = description;
-            if (unit != MeasuringUnit.TBU_DB_UNIT)
+            if (unit != MeasuringUnit.Unknown)
             {
                 _attrs._unitID = (int)unit;
                 return;
             }
-            else if (unitType != MeasuringUnitType.NoMeasuringUnit)
+            else if (unitType != MeasuringUnitType.Unknown)
             {
                 TBConnection c = _attrs._table.Connection as TBConnection;
                 // A closed or non-TBConnection connection cannot resolve the unit type, so the
@@ -259,10 +247,10 @@ namespace Autodesk.Map.IM.Data
                 if (c != null && c.IsOpen)
                     _attrs._unitID = (int)c.GetUnit(unitType);
                 else
-                    _attrs._unitID = (int)MeasuringUnit.TBU_DB_UNIT;
+                    _attrs._unitID = (int)MeasuringUnit.Unknown;
             }
             else
-                _attrs._unitID = (int)MeasuringUnit.TBU_DB_UNIT;
+                _attrs._unitID = (int)MeasuringUnit.Unknown;
         }
 
         /// <summary>
@@ -284,7 +272,7 @@ namespace Autodesk.Map.IM.Data
         private const int DefaultLength = 10;
         private const int DefaultScale = 0;
         private const bool DefaultNullable = true;
-        public const MeasuringUnit DEFAULT_UNIT_ID = MeasuringUnit.TBU_DB_UNIT;
+        public const MeasuringUnit DEFAULT_UNIT_ID = MeasuringUnit.Unknown;
 
         /// <summary>
         /// Stays true for instances built by the internal copy constructor, which shares _attrs
@@ -1175,7 +1163,7 @@ namespace Autodesk.Map.IM.Data
                 {
                     Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult avr = IsValid();
 
-                    if (avr != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Valid)
+                    if (avr != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed)
                     {
                         string validationError = Extensions.GetValidationErrorMessage(this, avr, true, true);
 

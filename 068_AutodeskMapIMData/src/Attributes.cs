@@ -98,50 +98,50 @@ namespace Autodesk.Map.IM.Data {
 		#region Static methods
 		private static readonly Hashtable tbSystemAttributes;
 		private static readonly SystemAttributeDefinition[] tbSystemAttributeDefs = new[]{
-																		new SystemAttributeDefinition("FID", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("GEOM", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
+																		new SystemAttributeDefinition("FID", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("GEOM", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
 																		new SystemAttributeDefinition("AREA", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Area),
 																		new SystemAttributeDefinition("LENGTH", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length),
 																		new SystemAttributeDefinition("LENGTH2D", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length),
 																		new SystemAttributeDefinition("LENGTH3D", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length),
-																		new SystemAttributeDefinition("ORIENTATION", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Angular),
-																		new SystemAttributeDefinition("JOB_VERSION", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("ID_AcadType", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("D1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("D2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("D3", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("D4", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("D5", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("S1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("S2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("S3", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("S4", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("S5", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("T1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("T2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("LAYER_NAME", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("COLOR", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("COLOR_BYLAYER", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("HANDLE", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("QUALITY", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
+																		new SystemAttributeDefinition("ORIENTATION", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Angle),
+																		new SystemAttributeDefinition("JOB_VERSION", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("ID_AcadType", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("D1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("D2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("D3", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("D4", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("D5", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("S1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("S2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("S3", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("S4", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("S5", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("T1", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("T2", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("LAYER_NAME", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("COLOR", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("COLOR_BYLAYER", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("HANDLE", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("QUALITY", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
 																		new SystemAttributeDefinition("Z", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length),//polygon z for Area type
-																		new SystemAttributeDefinition("LABEL_DEF_ID", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("FID_PARENT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("LABEL_TEXT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("ORIGIN", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("PRE", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("SUF", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("DISPLAY_OPT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("FRAME_SETTINGS", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("MAPLINK" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("WMSVERSION" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("REQUEST" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("LAYERS" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("STYLES" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("SRS" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("TRANSPARENT" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("BGCOLOR" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None),
-																		new SystemAttributeDefinition("BBOX" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None)
+																		new SystemAttributeDefinition("LABEL_DEF_ID", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("FID_PARENT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("LABEL_TEXT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("ORIGIN", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("PRE", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("SUF", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("DISPLAY_OPT", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("FRAME_SETTINGS", Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("MAPLINK" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("WMSVERSION" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("REQUEST" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("LAYERS" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("STYLES" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("SRS" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("TRANSPARENT" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("BGCOLOR" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown),
+																		new SystemAttributeDefinition("BBOX" ,Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown)
 																 };
 		
 
@@ -408,7 +408,7 @@ namespace Autodesk.Map.IM.Data {
 							attrubuteInfo.Add("DESCRIPTION", dr.IsDBNull(2) ? string.Empty : dr.GetString(2));
 							if (!dr.IsDBNull(3)) {
 								// UNIT_ID is optional. When it is NULL, no entry is stored, and
-								// the column gets MeasuringUnit.None below.
+								// the column gets MeasuringUnit.Unknown below.
 								attrubuteInfo.Add("UNIT_ID", dr.GetInt64(3));
 								}
 							attrubuteInfo.Add("IS_SYSTEM", dr.GetBoolean(4));
@@ -421,8 +421,8 @@ namespace Autodesk.Map.IM.Data {
 			foreach (IAttribute iAttribute in iTable.Attributes) {
 				string? caption = null;
 				string? description = null;
-				Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.None;
-				Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType unitType = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None;
+				Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.Unknown;
+				Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType unitType = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown;
 				bool? isSystem = null;
 				bool isFoundInTBAttribute = false;
 
@@ -437,7 +437,7 @@ namespace Autodesk.Map.IM.Data {
 							unit = (Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Convert.ToInt32(intValue);
 						}
 						else {
-							unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.None;
+							unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.Unknown;
 						}
 						isSystem = Convert.ToBoolean(attrubuteInfo["IS_SYSTEM"]);
 						isFoundInTBAttribute = true;
@@ -445,7 +445,7 @@ namespace Autodesk.Map.IM.Data {
 					else {//use SHP internal column name or Specific column name during import
 						caption = iAttribute.Name;
 						description = string.Empty;
-						unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.None;
+						unit = Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.Unknown;
 						isSystem = false;
 						isFoundInTBAttribute = false;
 
@@ -498,7 +498,7 @@ namespace Autodesk.Map.IM.Data {
 				if (string.IsNullOrEmpty((string?)primaryKeyName)) {
 					IAttribute? iPrimaryKeyPseudo = iTable.GetRowIdPseudoAttribute();
 					if (iPrimaryKeyPseudo != null) {
-						Attribute primaryKeyPseudo = new Attribute(infos.Table, iPrimaryKeyPseudo, null, null, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.None, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.None);
+						Attribute primaryKeyPseudo = new Attribute(infos.Table, iPrimaryKeyPseudo, null, null, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit.Unknown);
 						// The pseudo column is registered in the map so that the index lookup
 						// below finds it.
 						this.infos.NameToIndex.Add(primaryKeyPseudo.Name, this.list.Count);
@@ -634,7 +634,12 @@ namespace Autodesk.Map.IM.Data {
 		}
 
 		[CanBeNull]
-		public Attribute Add([NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description, UnitSupport.MeasuringUnitType measuringUnitType, DataType type, int length, bool nullable, [CanBeNull] object defaultValue) {
+		public Attribute Add([NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description, UnitSupport.MeasuringUnitType measuringUnitType, DataType type, bool nullable) {
+			return Add(name, caption, description, measuringUnitType, type, 0, nullable, null);
+		}
+
+		[CanBeNull]
+		public Attribute Add([NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description, UnitSupport.MeasuringUnitType measuringUnitType, DataType type, int length, bool nullable, [CanBeNull] object defaultValue = null) {
 			if (name == null) {
 				throw new ArgumentNullException(nameof(name));
 			}
@@ -685,7 +690,7 @@ namespace Autodesk.Map.IM.Data {
 		}
 
 		[CanBeNull]
-		public Attribute Add([NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description, UnitSupport.MeasuringUnitType unitType, DataType type, int precision, int scale, bool nullable, [CanBeNull] object defaultValue) {
+		public Attribute Add([NotNull] string name, [CanBeNull] string caption, [CanBeNull] string description, UnitSupport.MeasuringUnitType unitType, DataType type, int precision, int scale, bool nullable, [CanBeNull] object defaultValue = null) {
 			if (name == null) {
 				throw new ArgumentNullException(nameof(name));
 			}

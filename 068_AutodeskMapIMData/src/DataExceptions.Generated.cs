@@ -82,7 +82,7 @@ namespace Autodesk.Map.IM.Data
         /// <summary>
         /// Overrides the fixed response so handling of this error always ends the application.
         /// </summary>
-        protected override Exception.Response? FixedResponse => Exception.Response.ExitApplication;
+        protected override Exception.Response? FixedResponse => Exception.Response.Fatal;
 
         public FeatureClassNotFoundException(string featureClassName)
             : base(string.Format(Properties.Resources.Msg_FeatureClassNotFound, featureClassName))
@@ -759,7 +759,7 @@ namespace Autodesk.Map.IM.Data
         /// <summary>
         /// Like a missing feature class, an invalid FID ends the application.
         /// </summary>
-        protected override Exception.Response? FixedResponse => Exception.Response.ExitApplication;
+        protected override Exception.Response? FixedResponse => Exception.Response.Fatal;
 
         public InvalidFIDException(long fid) :
             base(string.Format(Properties.Resources.ExceptionTextInvalidFID, fid))
@@ -809,7 +809,7 @@ namespace Autodesk.Map.IM.Data
         {
             get
             {
-                return IMExceptionType.PrimaryKeyNotFoundException;
+                return IMExceptionType.PrimaryKeyNotDefined;
             }
         }
     }
@@ -886,7 +886,7 @@ namespace Autodesk.Map.IM.Data
         /// <summary>
         /// A missing document view asks for a retry instead of ending the application.
         /// </summary>
-        protected override Exception.Response? FixedResponse => Exception.Response.Retry;
+        protected override Exception.Response? FixedResponse => Exception.Response.Recalculate;
     }
 
     [Serializable]

@@ -7,11 +7,9 @@ using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Structure;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Features;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Transformation;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Tools.Validation;
@@ -140,7 +138,7 @@ namespace Autodesk.Map.IM.Data
 
     [NotNull]
     [AttributeValidationRule(Domains.TABLE_NAME, ATTR_TABLE_NAME)]
-    [ValidationFactory(ValidationTarget.Name)]
+    [ValidationFactory(ValidationTarget.Domain)]
     public String Name
     {
       get

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Structure;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Transformation;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data

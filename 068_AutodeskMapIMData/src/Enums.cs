@@ -1,10 +1,6 @@
 namespace Autodesk.Map.IM.Data
 {
     using Autodesk.Map.IM.Graphic;
-    using Autodesk.Map.IM.Graphic.Geometries;
-    using InMemory;
-    using Search;
-    using Structure;
 
     using System;
     using System.ComponentModel;
@@ -169,7 +165,10 @@ namespace Autodesk.Map.IM.Data
         [LRKeyDescription("FeatureClassTypeCompoundLineString")] CompoundLineString,
 
         ///<summary> A dimension feature class.</summary>
-        [LRKeyDescription("FeatureClassTypeDimension")] Dimension
+        [LRKeyDescription("FeatureClassTypeDimension")] Dimension,
+
+        ///<summary> A point cloud feature class.</summary>
+        [LRKeyDescription("FeatureClassTypePointCloud")] PointCloud
     }
 
     /// <summary>

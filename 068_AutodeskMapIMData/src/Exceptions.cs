@@ -1,12 +1,8 @@
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
-using Autodesk.Map.IM.Data.Features;
-using Autodesk.Map.IM.Data.Grid;
-using Autodesk.Map.IM.Data.Logging;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Serialization;
 using Autodesk.Map.IM.Exception;
 
 namespace Autodesk.Map.IM.Data
@@ -20,18 +16,18 @@ namespace Autodesk.Map.IM.Data
     /// </summary>
     public TableNotFoundException(Table table)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextTableNotFoundWithConnection,
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextTableNotFoundWithConnection,
                       table.Name, table.Connection.Identifier.SafeConnectionString))
     {
     }
 
     public TableNotFoundException(String tableName, Connection connection)
-      : base(String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextTableNotFoundWithConnection, tableName, connection.Identifier.SafeConnectionString))
+      : base(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextTableNotFoundWithConnection, tableName, connection.Identifier.SafeConnectionString))
     {
     }
 
     public TableNotFoundException(String tableName)
-      : base(String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextTableNotFound, tableName))
+      : base(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextTableNotFound, tableName))
 		{
 		}
 
@@ -59,7 +55,7 @@ namespace Autodesk.Map.IM.Data
     /// constructor that takes a ready message.
     /// </summary>
     public TableNotFoundInWhereClauseException(String whereClause)
-      : base(String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextTableInWhereClauseNotFound, whereClause), true)
+      : base(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextTableInWhereClauseNotFound, whereClause), true)
     {
     }
 
@@ -73,7 +69,7 @@ namespace Autodesk.Map.IM.Data
   public class TableMappingEntryAlreadyExistsException : IndustryModelException
   {
     public TableMappingEntryAlreadyExistsException()
-      : base(Data.Properties.Resources.ExceptionTextTableMappingEntryAlreadyExists)
+      : base(Properties.Resources.ExceptionTextTableMappingEntryAlreadyExists)
     {
     }
 
@@ -88,19 +84,19 @@ namespace Autodesk.Map.IM.Data
   {
     public FieldNotFoundException(Table table, String fieldName)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextAttributeNotFoundWithConnection,
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextAttributeNotFoundWithConnection,
                       table.Name, fieldName, table.Connection.Identifier.SafeConnectionString))
     {
     }
 
     public FieldNotFoundException(String tableName, String fieldName, Connection connection)
-      : base(String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextAttributeNotFoundWithConnection, tableName, fieldName, connection.Identifier.SafeConnectionString))
+      : base(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextAttributeNotFoundWithConnection, tableName, fieldName, connection.Identifier.SafeConnectionString))
     {
     }
 
     public FieldNotFoundException(String tableName, String fieldName)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextAttributeNotFound, tableName,
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextAttributeNotFound, tableName,
                       fieldName))
     {
     }
@@ -117,7 +113,7 @@ namespace Autodesk.Map.IM.Data
   public class FileNameNotAllowedException : IndustryModelException
   {
     public FileNameNotAllowedException(String fileName)
-      : base(String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextFileNameNotAllowed, fileName))
+      : base(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextFileNameNotAllowed, fileName))
     {      
     }
 
@@ -132,7 +128,7 @@ namespace Autodesk.Map.IM.Data
   {
     internal FeatureJobDeletedException(Feature aFeature)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextFeatureDeletedInJob, aFeature.FID))
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextFeatureDeletedInJob, aFeature.FID))
     {      
     }
 
@@ -147,7 +143,7 @@ namespace Autodesk.Map.IM.Data
   {
     internal FeatureRuleNotApplicableToFClassException(String featureRule, String fcName)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextFeatureRuleNotApplicableToFClass, featureRule, fcName))
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextFeatureRuleNotApplicableToFClass, featureRule, fcName))
     {}
 
     protected FeatureRuleNotApplicableToFClassException(SerializationInfo info, StreamingContext context)
@@ -164,7 +160,7 @@ namespace Autodesk.Map.IM.Data
     /// thread culture.
     /// </summary>
     public UnsupportedDataTypeException(String type)
-      : base(String.Format(Data.Properties.Resources.ExceptionTextUnsupportedDataType, type))
+      : base(String.Format(Properties.Resources.ExceptionTextUnsupportedDataType, type))
 		{
 		}
 
@@ -182,7 +178,7 @@ namespace Autodesk.Map.IM.Data
   {
     internal WrongFeatureClassException(FeatureClass featureClass, Feature feature)
       : base(
-        String.Format(CultureInfo.CurrentCulture, Data.Properties.Resources.ExceptionTextFeatureNotInFeatureClass,
+        String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionTextFeatureNotInFeatureClass,
                       feature.FID, featureClass.Caption))
     {
 

@@ -178,9 +178,9 @@ namespace Autodesk.Map.IM.Data
                     // class-type error. All other callers get WrongFeatureClassTypeException.
                     if ((FeatureClass.Connection).IsGuestUser)   // Guest has no Write privilege
                     {
-                        if (!FeatureClass.IsDatabaseOperationAllowed(new[] { PrivilegeType.COORD_WRITE }))
+                        if (!FeatureClass.IsDatabaseOperationAllowed(new[] { PrivilegeType.Update }))
                         {
-                            throw new FeatureClassInsufficientPrivilegesException(FeatureClass, new[] { PrivilegeType.COORD_WRITE });
+                            throw new FeatureClassInsufficientPrivilegesException(FeatureClass, new[] { PrivilegeType.Update });
                         }
                     }
 

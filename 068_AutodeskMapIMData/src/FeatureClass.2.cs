@@ -1,36 +1,26 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.DAL.BindFilter;
-using Autodesk.Map.IM.Data.DAL.IfxFid;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DAL.Structure;
-using Autodesk.Map.IM.Data.Extensions;
-using Autodesk.Map.IM.Data.Feature.DataIntegrity;
-using Autodesk.Map.IM.Data.Feature.Rules;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.Common.Sql;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
-using Autodesk.Map.IM.Exception.Feature.DataIntegrity;
-using Autodesk.Map.IM.Exception.Feature.Rules;
-using Autodesk.Map.IM.Exception.Jobs;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Logging;
-using Autodesk.Map.IM.Services.MetaData;
 using Autodesk.Map.IM.SpaceGeometry;
 using JetBrains.Annotations;
 using log4net;
 using DbException = System.Data.Common.DbException;
 using System.Linq;
 using System.IO;
-using Autodesk.Map.IM.Services.Mapstore2000;
 using Autodesk.Map.IM.Data.Provider.Common;
 using Autodesk.Map.IM.Tools.Extensions;
 
@@ -143,7 +133,7 @@ namespace Autodesk.Map.IM.Data
                     OnInserting(e);
                     if (!e.Cancel)
                     {
-                        OnFRuleBeforeInsert(e);
+                        OnFRuleBeforeInsert(new[] { e });
                         // When InsertRow returns false, control falls through to the canceled
                         // event after the transaction is disposed without a commit.
                         if (!e.Cancel && InsertRow(ref row, insertCmd))
@@ -167,7 +157,7 @@ namespace Autodesk.Map.IM.Data
                             FeatureEventArgs args = new FeatureEventArgs(feature, e.DataDictionary, false, false);
 
                             OnInserted(args);
-                            OnFRuleAfterInsert(args);
+                            OnFRuleAfterInsert(new[] { args });
 
                             // The commit comes after OnInserted and the after-insert rules. An
                             // exception from either leaves the insert uncommitted.
@@ -339,7 +329,7 @@ namespace Autodesk.Map.IM.Data
 
                         // The before-insert rules of this class run on the new feature of the
                         // label class.
-                        OnFRuleBeforeInsert(args2);
+                        OnFRuleBeforeInsert(new[] { args2 });
                     }
 
                     // args2 stays null when there is no label class. Then f is null and null is
@@ -351,7 +341,7 @@ namespace Autodesk.Map.IM.Data
                         {
                             // A given orientation is converted from the connection's angle unit to
                             // an azimuth using a PI / 2 offset. NaN passes through unchanged.
-                            orientation = orientation.ToAzimuth(Connection.GetUnit(MeasuringUnitType.Angle), (Math.PI / 2d));
+                            orientation = Conversion.ToAzimuth(orientation, Connection.GetUnit(MeasuringUnitType.Angle), (Math.PI / 2d));
                         }
                         // The label feature prepared above, with FID_PARENT and LABEL_DEF_ID set,
                         // is what gets written.
@@ -361,7 +351,7 @@ namespace Autodesk.Map.IM.Data
                             LogPerformance.DebugFormat(PerformanceStrings.IDArray, f.FID);
                             FeatureEventArgs e = new FeatureEventArgs(f, args.DataDictionary, false, false);
                             OnLabelInserted(e);
-                            OnFRuleAfterInsert(e);
+                            OnFRuleAfterInsert(new[] { e });
                         }
                         return f;
                     }
@@ -979,7 +969,7 @@ namespace Autodesk.Map.IM.Data
                     OnUpdating(e);
                     if (!e.Cancel)
                     {
-                        OnFRuleBeforeUpdate(e);
+                        OnFRuleBeforeUpdate(new[] { e });
                         // When UpdateRow returns false, control falls through to the canceled
                         // event without a commit.
                         if (!e.Cancel && UpdateRow(row, updateGeometry))
@@ -994,7 +984,7 @@ namespace Autodesk.Map.IM.Data
                             FeatureEventArgs args = new FeatureEventArgs(feature, e.DataDictionary, false, false);
 
                             OnUpdated(args);
-                            OnFRuleAfterUpdate(args);
+                            OnFRuleAfterUpdate(new[] { args });
 
                             // The commit comes after OnUpdated and the after-update rules. An
                             // exception from either leaves the update uncommitted.

@@ -12,14 +12,12 @@ using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.SpatialQueryService;
-using Autodesk.Map.IM.Drawing;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Services;
-using ProgressEventArgs=Autodesk.Map.IM.Events.ProgressEventArgs;
 
 
 namespace Autodesk.Map.IM.Data
@@ -548,7 +546,7 @@ namespace Autodesk.Map.IM.Data
 
       }
 
-      var service = Services.ServiceRegistry.GlobalServices.GetService(typeof(ISpatialQueryService))
+      var service = Autodesk.Map.IM.Services.ServiceRegistry.GlobalServices.GetService(typeof(ISpatialQueryService))
         as ISpatialQueryService;
       var sdoRelateParameter = new SdoRelateParameter(sms, Double.NaN, Double.NaN, "WINDOW");
       var features = service.GetFeatures(this, geometry, sdoRelateParameter);

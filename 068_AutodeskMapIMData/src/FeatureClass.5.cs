@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -243,14 +245,14 @@ namespace Autodesk.Map.IM.Data
                     OnDeleting(e);
                     if (!e.Cancel)
                     {
-                        OnFRuleBeforeDelete(e);
+                        OnFRuleBeforeDelete(new[] { e });
                         if (!e.Cancel)
                         {
                             if (DeleteRow(fid))
                             {
                                 FidEventArgs args = new FidEventArgs(this, fid, e.DataDictionary);
                                 OnDeleted(args);
-                                OnFRuleAfterDelete(args);
+                                OnFRuleAfterDelete(new[] { args });
                                 transaction.Commit();
                                 return true;
                             }

@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 namespace Autodesk.Map.IM.Data
 {
     using System;

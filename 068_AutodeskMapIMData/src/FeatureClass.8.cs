@@ -281,13 +281,12 @@ namespace Autodesk.Map.IM.Data {
 		/// </summary>
 		/// <param name="message">A description why disabling is not possible or true otherwise (permissions/...)</param>
 		public bool JobDisablePossible(out string message) {
-			if (!IsDatabaseOperationAllowed(
+			if (!IsDatabaseOperationAllowed(new[] {
 				PrivilegeType.Select,
 				PrivilegeType.Insert,
 				PrivilegeType.Update,
 				PrivilegeType.Delete,
-				PrivilegeType.Alter
-			, out message)) {
+				PrivilegeType.Alter }, out message)) {
 				return false;
 			}
 

@@ -10,7 +10,6 @@ using log4net;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Doc.Internal;
-using Autodesk.Map.IM.Data.Generators;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.Provider;
@@ -260,7 +259,7 @@ namespace Autodesk.Map.IM.Data
             var aHelper = FeatureRepresentationHelper.Create(this, tempDict, temp1);
             // The fids are split into several IN conditions, each with its own parameters. A fid
             // that appears under more than one condition is caught by the duplicate check below.
-            foreach (KeyValuePair<string, IList<DataParameter>> pair in Connection.BuildMultipleInConditionsEnumerable(fids, Attributes.PrimaryKey))
+            foreach (KeyValuePair<string, IList<DataParameter>> pair in DAL.Extensions.BuildMultipleInConditionsEnumerable(Connection, fids, Attributes.PrimaryKey))
             {
                 foreach (object[] row in ITable.Select(attributes.ToArray(), pair.Key, pair.Value))
                 {

@@ -11,9 +11,7 @@ using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Doc.Internal;
-using Autodesk.Map.IM.Data.Generators;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Sax;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 
@@ -696,7 +694,7 @@ namespace Autodesk.Map.IM.Data
             FeatureClass current = null;
             foreach (TbDictionary entry in entries)
             {
-                if (existing.GetAndRemove(entry.Name.ToUpperInvariant(), ref current))
+                if (existing.GetAndRemove(entry.Name.ToUpperInvariant(), out current))
                 {
                     // A reused object gets the new entry, and its deleted flag is cleared in case
                     // an earlier load had set it.

@@ -5,39 +5,6 @@ namespace Autodesk.Map.IM.Data
 {
 	#region IFeatureHandler Interface
 
-	/// <summary>
-	/// Flow control interface that is passed into the feature commands to provide flow control
-	/// to the driver from within complex circumstance bounded code.
-	/// </summary>
-	public interface IFeatureHandler
-	{
-		/// <summary>
-		/// Handles the feature passed as a parameter.
-		/// </summary>
-		/// <param name="feature">feature that needs to be handled</param>
-		void HandleFeature(Feature feature);
-
-		/// <summary>
-		/// Called by the driver when an execution of a feature command is finished.
-		/// </summary>
-		/// <param name="featureClass">featureClass that has finished execution.</param>
-		void FeatureClassFinished(FeatureClass featureClass);
-
-		/// <summary>
-		/// Called by the driver when an execution of a feature command is finished
-		/// for the specified <paramref name="featureClass"/>. Only blocks on the current
-		/// feature class.
-		/// </summary>
-		void WaitForCompletion(FeatureClass featureClass);
-
-        /// <summary>
-        /// Called by the driver when an execution of a feature command is finished
-        /// for the current feature class. Blocks until
-        /// everything is finished.
-        /// </summary>
-        void WaitForCompletion();
-    }
-
     #endregion IFeatureHandler Interface
 
     /// <summary>

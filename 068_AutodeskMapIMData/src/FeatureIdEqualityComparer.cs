@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Collections.Generic;
 using System.Collections.Generic;
 

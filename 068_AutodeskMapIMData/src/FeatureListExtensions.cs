@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.UnitSupport;

@@ -1,3 +1,6 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

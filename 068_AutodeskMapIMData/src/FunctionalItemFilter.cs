@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Collections.Standard;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Data
         {
             // The parameterless constructor keeps the base behaviour of Retry and records
             // UnknownError for the connection state.
-            response = Response.Retry;
+            response = Response.Recalculate;
             TBConnectionState = TBConnectionState.UnknownError;
         }
 

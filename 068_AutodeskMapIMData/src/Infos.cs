@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Data
             {
                 // A missing id gives null rather than an exception, so callers that need a value
                 // must check for null or call Contains first.
-                if (TryGetWithIndex(ATTR_ID, id, out var result))
+                if (TryGetWithIndex(ATTR_ID, id, out Info result))
                 {
                     return result;
                 }
@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Data
         {
             get
             {
-                if (TryGetWithIndex(ATTR_PARAM, param, out var result))
+                if (TryGetWithIndex(ATTR_PARAM, param, out Info result))
                 {
                     return result;
                 }
@@ -129,13 +129,13 @@ namespace Autodesk.Map.IM.Data
         /// <inheritdoc />
         public bool Contains(long id)
         {
-            return TryGetWithIndex(ATTR_ID, id, out _);
+            return TryGetWithIndex(ATTR_ID, id, out Info _);
         }
 
         /// <inheritdoc />
         public bool Contains(string param)
         {
-            return TryGetWithIndex(ATTR_PARAM, param, out _);
+            return TryGetWithIndex(ATTR_PARAM, param, out Info _);
         }
     }
 }

@@ -7,7 +7,6 @@ using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Tools.Geometry.Primitives;
 using Autodesk.Map.IM.Tools.Validation;
 using JetBrains.Annotations;
 
@@ -573,7 +572,7 @@ namespace Autodesk.Map.IM.Data
 		/// Backed by field <see cref="ATTR_F_CLASS_NAME_INTER"/>.
 		/// </remarks>
 		[NotNull]
-		[ValidationFactory(ValidationTarget.AttributeName)]
+		[ValidationFactory(ValidationTarget.Attribute)]
 		[AttributeValidationRule("TB_INTERSECTION", ATTR_F_CLASS_NAME_INTER)]
 		public string IntersectionFeatureClassName
 		{
@@ -1246,7 +1245,7 @@ namespace Autodesk.Map.IM.Data
 					// loop does not stop on its own in that case.
 					secondaryFCName = secondaryFCName.Substring(0, secondaryFCName.Length - 1);
 				}
-			} while (!ValidationFactory.Instance.Validate(intersectionName, ValidationTarget.AttributeName, out validationExceptions));
+			} while (!ValidationFactory.Instance.Validate(intersectionName, ValidationTarget.Attribute, out validationExceptions));
 
 			return intersectionName;
 		}

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Data
             {
                 // This exception always reports CustomerActionRequired, whatever is passed to its
                 // constructors.
-                return Response.CustomerActionRequired;
+                return Response.AbortAction;
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Data.MetaData;
 
 
 namespace Autodesk.Map.IM.Data

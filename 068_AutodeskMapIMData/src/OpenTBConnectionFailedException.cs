@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Data
             {
                 // Retry is returned unconditionally here, so only an overriding subclass can
                 // change the reported response.
-                return Response.Retry;
+                return Response.Recalculate;
             }
         }
     }

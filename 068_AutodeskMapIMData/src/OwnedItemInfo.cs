@@ -6,8 +6,6 @@ using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Graph;
-using Autodesk.Map.IM.Data.Provider.SpecialCommands;
 
 namespace Autodesk.Map.IM.Data
 {

@@ -3,7 +3,6 @@ using System.Xml;
 
 using Autodesk.Map.IM.Data.Reference;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Data.DAL.Oracle;
 
 using JetBrains.Annotations;
 
@@ -33,7 +32,7 @@ namespace Autodesk.Map.IM.Data
     /// <param name="table"></param>
     /// <param name="rowNode"></param>
     public Row( [NotNull] Table table, [NotNull] XmlNode rowNode )
-      : this( table, null, table.Attributes )
+      : this( table, (object)null, table.Attributes )
     {
       if( table == null )
       {
@@ -78,7 +77,7 @@ namespace Autodesk.Map.IM.Data
     /// </summary>
     /// <param name="table"></param>
     public Row( [NotNull] Table table )
-      : this( table, null, table.Attributes )
+      : this( table, (object)null, table.Attributes )
     {
     }
 

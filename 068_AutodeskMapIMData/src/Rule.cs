@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -5,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.DAL.Extensions;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.FeatureRules;
@@ -544,7 +544,7 @@ internal class RuleFClassType : MetaDataEntry {
 			// only the first character of the type code.
 			char? type = GetNullable<char>(fieldFClassType);
 			if (type == null) {
-				return FeatureClassType.FCT_MIN_INT;
+				return (FeatureClassType)int.MinValue;
 			}
 			return FeatureClass.GetFeatureClassType(type.ToString());
 		}

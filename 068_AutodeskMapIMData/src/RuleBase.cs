@@ -518,9 +518,9 @@ namespace Autodesk.Map.IM.Data
       Table table = rule.connection.RuleBases.GetTable();
       Attribute attribute = table.Attributes[ attributeName ];
       Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult result = attribute.IsValid( rule[ attributeName ] );
-      // Only Value_Invalid fails; every other result counts as valid.
-      e.IsValid = result != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Value_Invalid;
-      e.ErrorMessage = attribute.GetValidationErrorMessage( result, cStringsTrimmed: true, cWhiteSpaceAllowed: true );
+      // Any result other than Succeed fails.
+      e.IsValid = result == Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed;
+      e.ErrorMessage = attribute.GetValidationErrorMessage( result, true, true );
     }
 
     #endregion // Methods

@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.DAL.SchemaEvaluation;
 using Autodesk.Map.IM.Collections.Generic;
 
 namespace Autodesk.Map.IM.Data

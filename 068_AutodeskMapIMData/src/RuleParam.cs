@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.DAL.Extensions;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.MetaData;

@@ -1,5 +1,4 @@
 using System.Data;
-using Autodesk.Map.IM.Collections.Implementation;
 using Autodesk.Map.IM.Data.Provider;
 
 namespace Autodesk.Map.IM.Data

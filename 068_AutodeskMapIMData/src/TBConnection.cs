@@ -11,9 +11,6 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.Doc.FeatureContainers;
 using Autodesk.Map.IM.Data.Doc.Forms;
-using Autodesk.Map.IM.Data.Doc.Labels;
-using Autodesk.Map.IM.Data.Doc.LocationDefLists;
-using Autodesk.Map.IM.Data.Doc.LocationDefs;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Data.Doc.PointNumbering;
 using Autodesk.Map.IM.Data.Doc.Schematics;
@@ -29,7 +26,6 @@ using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
-using Autodesk.Map.IM.Exception.InvalidValue;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Services;
@@ -1008,7 +1004,7 @@ namespace Autodesk.Map.IM.Data
 
 			if (dataModelService == null)
 				throw new InvalidOperationException("The internal data model can't be loaded. No version number is available since no IDataModelService service is available.");
-            VersionNumber result = dataModelService.LatestIndustryModelVersion;
+            VersionNumber result = (VersionNumber)dataModelService.LatestIndustryModelVersion;
 
 			versionReleaseString = dataModelService.LatestVersionReleaseString;
 
@@ -1608,7 +1604,7 @@ namespace Autodesk.Map.IM.Data
 					reloadMetaTables = attributeTable.Update(new[] { attributeTable.GetAttribute("UNIT_ID")},
 															 new object[] { (long)measuringUnit },
 															 "UNIT_ID = :oldId",
-															 new DataParameter("oldId", DbDataType.Int64, oldId.Value)) != 0;
+															 new[] { new DataParameter("oldId", DbDataType.Int64, oldId.Value, System.Data.ParameterDirection.Input) }) != 0;
 				}
 				else
 				{
@@ -1671,7 +1667,7 @@ namespace Autodesk.Map.IM.Data
         /// <param name="value">The length unit.</param>
 		public void SetLengthUnit(MeasuringUnit value)
 		{
-            this.SetUnit(MeasuringUnitType.Distance, value);
+            this.SetUnit(MeasuringUnitType.Length, value);
 		}
 
         /// <summary>
@@ -1703,79 +1699,79 @@ namespace Autodesk.Map.IM.Data
 					commentary = "2012 = Square Meter; 2006 = Square Foot (International)";
 					break;
 
-				case MeasuringUnitType.Distance:
+				case MeasuringUnitType.Length:
 					key = UNIT_DISTANCE_KEY;
 					param = "DEFAULT_DISTANCE";
 					commentary = "1012 = Meter; 1006 = Foot (International)";
 					break;
 
-				case MeasuringUnitType.ElectricalCapacitance:
+				case MeasuringUnitType.Capacitance:
 					key = UNIT_CAPACITANCE_KEY;
 					param = "DEFAULT_EL_CAPACITANCE";
 					commentary = "16001 = Farad";
 					break;
 
-				case MeasuringUnitType.ElectricalCharge:
+				case MeasuringUnitType.Charge:
 					key = UNIT_CHARGE_KEY;
 					param = "DEFAULT_EL_CHARGE";
 					commentary = "15002 = Coulomb";
 					break;
 
-				case MeasuringUnitType.ElectricalConductance:
+				case MeasuringUnitType.Conductivity:
 					key = UNIT_CONDUCTIVITY_KEY;
 					param = "DEFAULT_EL_CONDUCTIVITY";
 					commentary = "14003 = Siemens";
 					break;
 
-				case MeasuringUnitType.ElectricalCurrent:
+				case MeasuringUnitType.Current:
 					key = UNIT_CURRENT_KEY;
 					param = "DEFAULT_EL_CURRENT";
 					commentary = "10001 = Ampere";
 					break;
 
-				case MeasuringUnitType.ElectricalEnergy:
+				case MeasuringUnitType.Energy:
 					key = UNIT_ENERGY_KEY;
 					param = "DEFAULT_EL_ENERGY";
 					commentary = "12009 = Watt hour";
 					break;
 
-				case MeasuringUnitType.ElectricalForce:
+				case MeasuringUnitType.Force:
 					key = UNIT_FORCE_KEY;
 					param = "DEFAULT_EL_FORCE";
 					commentary = "18003 = Newton";
 					break;
 
-				case MeasuringUnitType.ElectricalForcePerLength:
+				case MeasuringUnitType.ForcePerLength:
 					key = UNIT_FORCE_PER_LENGTH_KEY;
 					param = "DEFAULT_EL_FORCE_PER_LENGTH";
 					commentary = "20002 = Newton per Meter";
 					break;
 
-				case MeasuringUnitType.ElectricalInductance:
+				case MeasuringUnitType.Inductance:
 					key = UNIT_INDUCTANCE_KEY;
 					param = "DEFAULT_EL_INDUCTANCE";
 					commentary = "17001 = Henry";
 					break;
 
-				case MeasuringUnitType.ElectricalPower:
+				case MeasuringUnitType.Power:
 					key = UNIT_POWER_KEY;
 					param = "DEFAULT_EL_POWER";
 					commentary = "11005 = Watt";
 					break;
 
-				case MeasuringUnitType.ElectricalResistance:
+				case MeasuringUnitType.Resistance:
 					key = UNIT_RESISTANCE_KEY;
 					param = "DEFAULT_EL_RESISTANCE";
 					commentary = "13005 = Ohm";
 					break;
 
-				case MeasuringUnitType.ElectricalResistancePerLength:
+				case MeasuringUnitType.ResistancePerLength:
 					key = UNIT_RESISTANCE_PER_LENGTH_KEY;
 					param = "DEFAULT_EL_RESISTANCE_PER_LENGTH";
 					commentary = "19005 = Ohm per Meter";
 					break;
 
-				case MeasuringUnitType.ElectricalVoltage:
+				case MeasuringUnitType.Voltage:
 					key = UNIT_VOLTAGE_KEY;
 					param = "DEFAULT_VOLTAGE";
 					commentary = "8003 = Volt";
@@ -1817,7 +1813,7 @@ namespace Autodesk.Map.IM.Data
 					commentary = "7012 = Cubic Meter";
 					break;
 
-				case MeasuringUnitType.NotSet:
+				case MeasuringUnitType.Unknown:
 					key = null;
 					param = null;
 					commentary = null;
@@ -1950,7 +1946,7 @@ namespace Autodesk.Map.IM.Data
             ITable uath;
             if(!this.GetSchemaInfo().TryGetTable("TB_FEATURE_DOCUMENT", out uath))
             {
-                throw new TableViewNotExistsException("Table TB_FEATURE_DOCUMENT does not exist.");
+                throw new TableViewNotExistsException("Table TB_FEATURE_DOCUMENT does not exist.", null);
             }
 
             // When every feature class was emptied, the system tables are truncated whole.
@@ -1990,7 +1986,7 @@ namespace Autodesk.Map.IM.Data
             ITable tbufid;
             if(!this.GetSchemaInfo().TryGetTable("TB_UFID", out tbufid))
             {
-                throw new TableViewNotExistsException("Table TB_UFID does not exist.");
+                throw new TableViewNotExistsException("Table TB_UFID does not exist.", null);
             }
 
             if(this.FeatureClasses.Count == foundFeatureClasses.Count)
@@ -2022,7 +2018,7 @@ namespace Autodesk.Map.IM.Data
             ITable jobVersion;
             if(!this.GetSchemaInfo().TryGetTable("TB_JOB_VERSION", out jobVersion))
             {
-                throw new TableViewNotExistsException("Table TB_JOB_VERSION does not exist.");
+                throw new TableViewNotExistsException("Table TB_JOB_VERSION does not exist.", null);
             }
 
             if(this.FeatureClasses.Count == foundFeatureClasses.Count)
@@ -2134,7 +2130,7 @@ namespace Autodesk.Map.IM.Data
 
 				// An open that returns without throwing but leaves the connection closed is
 				// reported as an unknown error.
-				return this.IsOpen ? TBConnectionState.Ok : TBConnectionState.UnknownError;
+				return this.IsOpen ? TBConnectionState.Successful : TBConnectionState.UnknownError;
 			}
 			catch(IncompatibleDataModelException idme)
 			{
@@ -2287,7 +2283,7 @@ namespace Autodesk.Map.IM.Data
                 throw new IncompatibleDataModelException(
                     errorMessage,
                     versionNumberDetails,
-                    Response.OK,
+                    Response.None,
                     versionCheckResult < 0 ? TBConnectionState.OldTBUserVersion : TBConnectionState.NewTBUserVersion);
             }
         }
@@ -2302,7 +2298,7 @@ namespace Autodesk.Map.IM.Data
                 throw new IncompatibleDataModelException(
                     Resources.ExceptionTextDatabaseUserDoesntContainIndustryModel,
                     null,
-                    Response.OK,
+                    Response.None,
                     TBConnectionState.NoTopobase3Structure);
             }
 
@@ -2319,7 +2315,7 @@ namespace Autodesk.Map.IM.Data
 
             if (!factoryDbDataModel.CheckDataModelCompatibility(out errorMessage))
             {
-                throw new IncompatibleDataModelException(errorMessage, null, Response.OK, TBConnectionState.NewTBUserVersion);
+                throw new IncompatibleDataModelException(errorMessage, null, Response.None, TBConnectionState.NewTBUserVersion);
             }
 
             // Get a possible update sequence
@@ -2382,33 +2378,33 @@ namespace Autodesk.Map.IM.Data
                 // If the user doesn't want to update the user it is an error
                 if (this.IsGuestUser)
                 {
-                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.OK, TBConnectionState.OldTBUserVersion);
+                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.None, TBConnectionState.OldTBUserVersion);
                 }
 
                 // Check if the user is an admin if IsGuestUser failed
-                if (this.TBSysConnection.SelectedUser == null || ((Autodesk.Map.IM.Data.Sys.SysUser)this.TBSysConnection.SelectedUser).IsAdmin == false)
+                if (this.TBSysConnection.SelectedUser == null || this.TBSysConnection.SelectedUser.IsAdmin == false)
                 {
-                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.OK, TBConnectionState.OldTBUserVersion);
+                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.None, TBConnectionState.OldTBUserVersion);
                 }
 
                 // Check if he wants to have an update prior to the 
                 if (allowIndustryModelUpdateCallback == null || !allowIndustryModelUpdateCallback(errorMessage, errorVersionNumberDetails) )
                 {
-                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.OK, TBConnectionState.OldTBUserVersion);
+                    throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.None, TBConnectionState.OldTBUserVersion);
                 }
                 else
                 {
                     // Update TB_USER
                     if (!this.UpdateIndustryModel())
                     {
-                        throw new IncompatibleDataModelException(Resources.ExceptionTextUnknownErrorOccurredDuringUpdateIndustryModel, errorVersionNumberDetails, Response.OK, TBConnectionState.UnknownError);
+                        throw new IncompatibleDataModelException(Resources.ExceptionTextUnknownErrorOccurredDuringUpdateIndustryModel, errorVersionNumberDetails, Response.None, TBConnectionState.UnknownError);
                     }
                 }
             }
             else if (versionCheckResult < 0)
             {
                 // Hey, the user version is older...
-                throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.OK, TBConnectionState.NewTBUserVersion);
+                throw new IncompatibleDataModelException(errorMessage, errorVersionNumberDetails, Response.None, TBConnectionState.NewTBUserVersion);
             }
         }
 
@@ -3254,14 +3250,14 @@ namespace Autodesk.Map.IM.Data
 		/// <param name="fcFailedCreateSpatialIndex">FeatureClasses that their spatial index create of recreate process failed. The spatial index for the system tables were created or recreated.</param>
 		/// <param name="form">The progress bar form.</param>
 		/// <param name="errorMessage">if it method returns <see langword="true" /> errorMessage is <see langword="null" />; otherwise it describe the reason why the method returns <see langword="false" />.</param>
-		/// <exception cref="ArgumentOutOfRangeException"><paramref name="lengthUnit">lengthUnit</paramref> is not valid length unit and is not <see cref="MeasuringUnit.NotSet"/>.</exception>
+		/// <exception cref="ArgumentOutOfRangeException"><paramref name="lengthUnit">lengthUnit</paramref> is not valid length unit and is not <see cref="MeasuringUnit.Unknown"/>.</exception>
 		/// <returns><see langword="true" /> if it was a successful operation; <see langword="false" /> if it was a unsuccessful operation.
 		/// If it failed the method has cleared the spatial data from database.</returns>
 		public bool UpdateCoordinateSystem([CanBeNull] ICsDescription coordinateSystem, MeasuringUnit lengthUnit, [NotNull] List<FeatureClass> fcFailedCreateSpatialIndex, [CanBeNull] IStatusDisplay form, [CanBeNull] out string errorMessage)
 		{
 		    // NotSet is allowed and leaves the length unit unchanged. Any other unit must measure
 		    // distance.
-		    if (lengthUnit != MeasuringUnit.NotSet && UnitDefinitions.UnitDef(lengthUnit).UnitType != MeasuringUnitType.Distance)
+		    if (lengthUnit != MeasuringUnit.Unknown && UnitDefinitions.UnitDef(lengthUnit).UnitType != MeasuringUnitType.Length)
 		    {
 		        throw new ArgumentOutOfRangeException("lengthUnit", lengthUnit, "Unit must be a length unit.");
 		    }
@@ -3331,15 +3327,15 @@ namespace Autodesk.Map.IM.Data
 		                // make sure that we use the saved CS for data operations
 		                coordinateSystem = this.DefaultCoordinateSystem;
 
-                        MeasuringUnit currentLengthUnit = this.GetUnit(MeasuringUnitType.Distance);
-                        if (lengthUnit != MeasuringUnit.NotSet && lengthUnit != currentLengthUnit)
+                        MeasuringUnit currentLengthUnit = this.GetUnit(MeasuringUnitType.Length);
+                        if (lengthUnit != MeasuringUnit.Unknown && lengthUnit != currentLengthUnit)
                         {
-                            this.UpdateMeasuringUnit(MeasuringUnitType.Distance, lengthUnit, out requiredAnyMetaTableChanges);
+                            this.UpdateMeasuringUnit(MeasuringUnitType.Length, lengthUnit, out requiredAnyMetaTableChanges);
 
                             // The area unit follows the new length unit when a matching area unit
                             // exists. For example, meters give square meters.
                             UnitDefinition areaUnitDefinition = UnitDefinitions.GetAreaUnitDef(lengthUnit);
-                            if (areaUnitDefinition.Unit != MeasuringUnit.NotSet)
+                            if (areaUnitDefinition.Unit != MeasuringUnit.Unknown)
                             {
                                 bool areaReloadMetaTables;
                                 this.UpdateMeasuringUnit(MeasuringUnitType.Area, areaUnitDefinition.Unit, out areaReloadMetaTables);

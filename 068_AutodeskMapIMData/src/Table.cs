@@ -419,7 +419,7 @@ namespace Autodesk.Map.IM.Data
 				// Reads every row with its geometry to build the box, so the cost grows with table
 				// size.
 				Rows rows = GetRows(true);
-				foreach (var row in rows)
+				foreach (Row row in rows)
 				{
 					bounds.UpdateBounds(row.Geometry.Bounds);
 				}
@@ -951,7 +951,7 @@ namespace Autodesk.Map.IM.Data
 					// The first attribute that fails validation supplies the message. Later
 					// failures aren't reported.
 					AttributeValidationResult validateResult = attr.IsValid();
-					if (validateResult != AttributeValidationResult.Ok)
+					if (validateResult != AttributeValidationResult.Succeed)
 					{
 						string message =
 							Extensions.GetValidationErrorMessage(attr, validateResult, true, true);

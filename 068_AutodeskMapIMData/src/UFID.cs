@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 
@@ -170,9 +172,8 @@ namespace Autodesk.Map.IM.Data
             var query = new Query().Select(fid, classId).From(qUfid).Where(Condition.MoreThan(new QField(qUfid, "TOUCH_TS"), databaseTime)).OrderBy(classId, fid);
             foreach (var record in query.Execute(_tbConnection))
             {
-                // Column zero is FID and column one is the class ID, yet the map key is taken from
-                // column zero; the map is keyed by the first value.
-                fClass2Fid.Put(record.GetInt64(0).Value, record.GetInt64(1).Value);
+                // Column zero is FID and column one is the class ID; the map is keyed by the class.
+                fClass2Fid.Put(record.GetInt64(1).Value, record.GetInt64(0).Value);
             }
 
             foreach (var kvp in fClass2Fid)

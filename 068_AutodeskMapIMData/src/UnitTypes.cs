@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Data.Collections.GenericList;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Exception;

@@ -1,13 +1,10 @@
-using Autodesk.Map.IM.Data.Collections.GenericList;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.SchemaDef;
 using Autodesk.Map.IM.Data.MetaData;
 using JetBrains.Annotations;
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Autodesk.Map.IM.Data.Doc.Rules;
 using Autodesk.Map.IM.Data.Provider;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Base;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Properties;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
-using Autodesk.Map.IM.Base;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Properties;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using Autodesk.Map.IM.Base;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.MetaData;
 using JetBrains.Annotations;

@@ -71,15 +71,15 @@ namespace Autodesk.Map.IM.Data
 			// and an end vertex.
 			for (int i = 0; i < line.Count - 2; i++)
 			{
-				if (line[i].Interpretation == Interpretations.NewArc)
+				if (line[i].Interpretation == Interpretations.ArcBegin)
 				{
 					// A NewArc two positions later starts a chained arc, so the current vertex is
 					// skipped. At the last possible start (i + 3 == Count) the arc is always
 					// closed.
-					if (i + 3 != line.Count && line[i + 2].Interpretation == Interpretations.NewArc)
+					if (i + 3 != line.Count && line[i + 2].Interpretation == Interpretations.ArcBegin)
 						continue;
 
-					if (line[i + 1].Interpretation != Interpretations.ArcInner)
+					if (line[i + 1].Interpretation != Interpretations.ArcMidpoint)
 					{
 						throw new InvalidGeometryException();
 					}

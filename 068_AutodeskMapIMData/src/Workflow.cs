@@ -436,8 +436,8 @@ namespace Autodesk.Map.IM.Data
 			{
 				// On a miss, TryGetWithIndex is relied on to leave the out value null, which is
 				// then returned as "not found".
-				TryGetWithIndex(Workflow.ATTR_ID, id, out var Workflow);
-				return Workflow;
+				TryGetWithIndex(Workflow.ATTR_ID, id, out Workflow workflow);
+				return workflow;
 			}
 		}
 
@@ -466,8 +466,8 @@ namespace Autodesk.Map.IM.Data
 			{
 				// Lookup uses the unique NAME index, so matching follows that index's upper-case
 				// normalizer and is case-insensitive.
-				TryGetWithIndex(Workflow.ATTR_NAME, workflowName, out var Workflow);
-				return Workflow; 
+				TryGetWithIndex(Workflow.ATTR_NAME, workflowName, out Workflow workflow);
+				return workflow;
 			}
 		}
 

@@ -8,12 +8,9 @@ using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Graphic.Factory;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Tools;
-using Autodesk.Map.IM.Tools.CoordinateSystems;
-using Field = Autodesk.Map.IM.Data.DAL.Schema.Field;
 
 namespace Autodesk.Map.IM.Data.DAL
 {

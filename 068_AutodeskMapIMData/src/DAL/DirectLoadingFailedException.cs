@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Data.DAL
             {
                 // FailedRowsCount and OverAllRowsCount together describe how much of the internal
                 // copy was lost, e.g. 3 of 120 rows.
-                return Response.Abort;
+                return Response.AbortAction;
             }
         }
     }

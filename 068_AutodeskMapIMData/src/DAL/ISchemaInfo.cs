@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Data.DAL
         /// Gets the database version.
         /// </summary>
         [Obsolete("Moved to IDatabaseInfo.", true)]
-        Schema.IDatabaseVersion GetDatabaseVersion();
+        IDatabaseVersion GetDatabaseVersion();
 
         /// <summary>
         /// Gets the default length unit of attributes.

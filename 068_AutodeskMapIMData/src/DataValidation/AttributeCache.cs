@@ -5,17 +5,13 @@ using System.Resources;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.Doc.ProfileBackgrounds;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.StyleTables;
-using Autodesk.Map.IM.Data.Reports.ReportTables;
-using Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Tools.DataValidation.Reflection;
 using JetBrains.Annotations;
-using Attribute = Autodesk.Map.IM.Data.DAL.Schema.Attribute;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Data.DataValidation
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Resources;
-using Attribute = Autodesk.Map.IM.Data.DAL.Schema.Attribute;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;

@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             }
             if (_explorer.Categories.Contains(id))
             {
-                throw new IMException(IMExceptionType.CategoryAlreadyExists, id.ToString());
+                throw new IMException(IMExceptionType.ExplorerCategoryIDAlreadyExists, id.ToString());
             }
             // The id is a read-only field, so it can only be set through SetReadOnlyValue, and
             // only here at creation.
@@ -205,7 +205,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                 if (_allNodeTypes == null)
                 {
                     _allNodeTypes = new TreeNodeTypes(_explorer);
-                    foreach (var nodeType in NodeTypes)
+                    foreach (TreeNodeType nodeType in NodeTypes)
                     {
                         _allNodeTypes.AddSimple(nodeType);
                         _allNodeTypes.AddRangeSimple(nodeType.ParentNodeTypes);

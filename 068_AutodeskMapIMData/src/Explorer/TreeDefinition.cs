@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             }
             if (_explorer.Definitions.Contains(id))
             {
-                throw new IMException(IMExceptionType.DefinitionAlreadyExists, id.ToString());
+                throw new IMException(IMExceptionType.ExplorerDefinitionIDAlreadyExists, id.ToString());
             }
             SetReadOnlyValue(ATTR_ID, id);
             this.Name = name;

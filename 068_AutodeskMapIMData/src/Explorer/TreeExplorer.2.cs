@@ -480,7 +480,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                         else
                         {
                             throw new IMException(
-                                IMExceptionType.TreeExplorerNodeTypeUnknown,
+                                IMExceptionType.ExplorerNotRegisteredNodeType,
                                 [statement.ID.ToString(), nodeType]);
                         }
                     }

@@ -12,14 +12,11 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Explorer.Events;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.Property.Tools;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
-using Autodesk.Map.IM.Data.QueryBuilder;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Tools;
-using Range=Autodesk.Map.IM.Data.MetaData.Range;
 
 namespace Autodesk.Map.IM.Data.Explorer {
 	#region TreeGroups
@@ -1442,8 +1439,10 @@ namespace Autodesk.Map.IM.Data.Explorer {
 			Clear(_userRelevant);
 		}
 
-		internal void Clear(bool userRelevant) {
-			if(_groupDef != null) {
+		internal void Clear(bool userRelevant = false, bool deleteFromDb = true) {
+			if(!deleteFromDb) {
+				// Only the in-memory items are dropped; the table is left as it is.
+			} else if(_groupDef != null) {
 				// Delete items which are only relevant for logged in user.
 				string whereClause			= "Group_Def_ID=" + _groupDef.ID;
 				if(userRelevant) {

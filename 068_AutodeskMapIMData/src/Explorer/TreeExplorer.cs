@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Config;
-using Autodesk.Map.IM.Data.CommonFactory;
 using Autodesk.Map.IM.Data.MetaData;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -132,7 +131,7 @@ namespace Autodesk.Map.IM.Data.Explorer
         /// Gets the table associated with this category
         /// </summary>
         [NotNull]
-        protected override Map.IM.Data.MetaData.Table Table
+        protected override Map.IM.Data.Table Table
         {
             get
             {

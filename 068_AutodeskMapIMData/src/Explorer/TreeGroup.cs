@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -114,7 +115,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             get
             {
                 List<FeatureClass>result = new();
-                HashSet<long> tested = new(EqualityComparers.Int64EqualityComparer.Instance);
+                Autodesk.Map.IM.Collections.Generic.HashSet<long> tested = new(EqualityComparers.Int64EqualityComparer.Instance);
                 foreach (TreeGroupDef def in GroupDefs)
                 {
                     foreach (FeatureClass featureClass in def.Items.VisibleFeatureClasses)

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             if (id == -1)
                 id = Convert.ToInt64(_explorer.NodeTypes.Table.GetNextKey(Provider.Connection.UseIDGreaterThan10000.True));
             if (_explorer.NodeTypes.Contains(id))
-                throw new Exception.IMException(Exception.IMExceptionType.TreeNodeTypeIDExists, id.ToString());
+                throw new Exception.IMException(Exception.IMExceptionType.ExplorerNodeTypeIDAlreadyExists, id.ToString());
             _row = _explorer.NodeTypes.Table.CreateRow(id);
             Name = typeName;
             Designer = designer;

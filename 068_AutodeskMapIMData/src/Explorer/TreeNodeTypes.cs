@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                         // being skipped.
                         if (nodeType == null)
                         {
-                            throw new Exception.IMException(Exception.IMExceptionType.StreenodeTypeNotFoundInTSTM,
+                            throw new Exception.IMException(Exception.IMExceptionType.ExplorerNodeTypeNotFound,
                                 new[]
                                 {
                                     row.StatementID.ToString(),
@@ -122,7 +122,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                         {
                             // Uses the same exception type as the statement view, with the
                             // category ID as the first argument.
-                            throw new Exception.IMException(Exception.IMExceptionType.StreenodeTypeNotFoundInTSTM,
+                            throw new Exception.IMException(Exception.IMExceptionType.ExplorerNodeTypeNotFound,
                                 new[]
                                 {
                                     row.CategoryID.ToString(),
@@ -307,7 +307,7 @@ namespace Autodesk.Map.IM.Data.Explorer
                 OnRemoved(new NodeTypeEventArgs(nodeType));
             }
             else
-                throw new Exception.IMException(Exception.IMExceptionType.TreeNodeTypeDeletionFailed, nodeType.Name);
+                throw new Exception.IMException(Exception.IMExceptionType.ExplorerNodeTypeNotFound, nodeType.Name);
         }
 
         bool IList.Contains(object value)

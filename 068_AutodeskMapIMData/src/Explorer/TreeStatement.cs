@@ -20,7 +20,7 @@ namespace Autodesk.Map.IM.Data.Explorer
     [Data.MetaData.Field("DRAW_ALL_RECORDS", typeof(bool))]
     [Data.MetaData.Field("EXPANDED", typeof(bool))]
     [Data.MetaData.Field("ITEM_NAME", typeof(string))]
-    [Data.MetaData.Field("NAME", typeof(string), HasIndex = true, IndexIsUnique = false, IndexNormalizer = typeof(Data.MetaData.InvariantCultureUppercaseNormalizer))]
+    [Data.MetaData.Field("NAME", typeof(string), HasIndex = true, IndexIsUnique = false, IndexNormalizer = typeof(Data.InvariantCultureUppercaseNormalizer))]
     [Data.MetaData.Field("PRIORITY", typeof(int))]
     [Data.MetaData.Field("SEARCH_ATTR_NAME", typeof(string))]
     [Data.MetaData.Field("SELECT_STMT", typeof(string))]
@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             if (id == -1)
                 id = Convert.ToInt64(_explorer.Connection.GetNextID("TB_EXPLORER_STMT", TreeStatement.ATTR_ID, Provider.Connection.UseIDGreaterThan10000.True));
             if (_explorer.Statements.Contains(id))
-                throw new Exception.IMException(Exception.IMExceptionType.TreeStatementIDExists, id.ToString());
+                throw new Exception.IMException(Exception.IMExceptionType.ExplorerStatementIDAlreadyExists, id.ToString());
             Name = name;
             SelectStatement = selectStatement;
             Designer = designer;

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -328,7 +330,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 				{
 					ArrayList newJobPerimeters = new ArrayList();
 					DBTable tableJobPerimeter = Connection.Jobs.JobPerimeterTable;
-					ICollection<Row> rows = tableJobPerimeter.GetRows(false, "JOB_ID = " + ID.ToString());
+					var rows = tableJobPerimeter.GetRows(false, "JOB_ID = " + ID.ToString());
 					foreach (Row row in rows)
 					{
 						JobPerimeter aJobPerimeter = new JobPerimeter(Connection, row);
@@ -1141,7 +1143,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 					// every part runs as a separate query.
 					cmdPart.Value.Add(new DataParameter("jobId", DbDataType.Int64, ID, ParameterDirection.Input));
 
-					ICollection<Row> rows = table.GetRows(true, cmd, cmdPart.Value);
+					var rows = table.GetRows(true, cmd, cmdPart.Value);
 					foreach (Row aRow in rows)
 					{
 						Geometry geom = aRow.Geometry;

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Data.Components;
 using Autodesk.Map.IM.Data.MetaData;
 using JetBrains.Annotations;
 

@@ -40,7 +40,7 @@ public abstract class JobException : IndustryModelException
   /// </summary>
   protected override Response? FixedResponse
   {
-    get { return Response.Abort; }
+    get { return Response.AbortAction; }
   }
 }
 
@@ -475,7 +475,7 @@ public class JobWrongTransitionConfigurationException : JobException, IConfigura
   /// </summary>
   protected override Response? FixedResponse
   {
-    get { return Response.Fail; }
+    get { return Response.AbortAction; }
   }
 }
 

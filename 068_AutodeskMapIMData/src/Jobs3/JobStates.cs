@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 			{
 				// Transitions look up their predecessor and successor through this indexer; an
 				// unknown ID gives null, not an exception.
-				TryGetWithIndex(JobState.ATTR_ID, aJobStateID, out var js);
+				TryGetWithIndex(JobState.ATTR_ID, aJobStateID, out JobState js);
 				return js;
 			}
 		}

@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
     private readonly JobTopic jobTopic;
 
     internal JobTopicStateList(JobTopic jobTopic)
-      : base(delegate
+      : base(delegate()
                {
                  return new JobTopicState();
                })

@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
-using Autodesk.Map.IM.Collections.Generic.EqualityComparers.GenericAdapters;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
@@ -21,7 +20,6 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
-using Autodesk.Map.IM.Exception.MetaDataException;
 
 using JetBrains.Annotations;
 
@@ -382,7 +380,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 
       // -S- checking package privilege
       /* Check execute privilege on package*/
-      if (!Privileges.HasPrivileges(Connection.Privileges[JOB3_PACKAGE_NAME], new PrivilegeType[] { PrivilegeType.Execute }))
+      if (!Provider.Privileges.HasPrivileges(Connection.Privileges[JOB3_PACKAGE_NAME], new PrivilegeType[] { PrivilegeType.Execute }))
       {
         message = String.Format(Resources.Msg_PackageInsufficientPrivileges, JOB3_PACKAGE_NAME);
         return false;
@@ -396,7 +394,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
       // The ID sequences need select rights to draw new keys.
       foreach (String sequenceName in sequenceNames)
       {
-        if (!Privileges.HasPrivileges(Connection.Privileges[sequenceName], new PrivilegeType[] { PrivilegeType.Select }))
+        if (!Provider.Privileges.HasPrivileges(Connection.Privileges[sequenceName], new PrivilegeType[] { PrivilegeType.Select }))
         {
           message = String.Format(Resources.Msg_SequenceInsufficientPrivileges, sequenceName);
           return false;
@@ -497,7 +495,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
       if (TryGetWithIndex("IS_NOT_IN_FINAL_STATE", true, out jobs))
       {
         var tmpJobs = new List<Job>(jobs);
-        tmpJobs.Sort((x, y) => StringComparer.InvariantCultureIgnoreCase.Compare(x.Name, y.Name));
+        tmpJobs.Sort((x, y) => System.StringComparer.InvariantCultureIgnoreCase.Compare(x.Name, y.Name));
         return tmpJobs;
       }
       else

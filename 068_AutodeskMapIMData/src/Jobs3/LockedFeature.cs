@@ -1,7 +1,6 @@
 namespace Autodesk.Map.IM.Data.Jobs3
 {
     using System;
-    using Build.Jobs;
     using Properties;
 
     /// <summary>

@@ -847,7 +847,7 @@ namespace Autodesk.Map.IM.Data.MetaData
         /// <summary>
         /// Update this instance on the server
         /// </summary>
-        [BlameCallerForException(typeof(DbException.InsufficientDbPrivilegesException))]
+        [BlameCallerForException(typeof(Exception.DbException.InsufficientDbPrivilegesException))]
         public void Update()
         {
             // Holds the instance lock during the save, so a concurrent lazy load through the
@@ -863,7 +863,7 @@ namespace Autodesk.Map.IM.Data.MetaData
         /// <summary>
         /// Delete this instance from the server
         /// </summary>
-        [BlameCallerForException(typeof(DbException.InsufficientDbPrivilegesException))]
+        [BlameCallerForException(typeof(Exception.DbException.InsufficientDbPrivilegesException))]
         public void Remove()
         {
             // Same locking as Update; a detached entry cannot be deleted.

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +12,6 @@ using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Exception.DbConnectionException;
 using Autodesk.Map.IM.Exception.DbException;
 
 
@@ -251,7 +252,7 @@ namespace Autodesk.Map.IM.Data.MetaData
             if (dbTable is not null)
             {
                 Row row = (primaryKeyValue is null) ?
-                            new Row(dbTable, null, false) :
+                            new Row(dbTable, (object)null, false) :
                             new Row(dbTable, primaryKeyValue, false);
                 try
                 {
@@ -1216,7 +1217,7 @@ namespace Autodesk.Map.IM.Data.MetaData
                             T entry = default(T);
                             // GetAndRemove means that whatever is left in the map afterwards had
                             // no matching row.
-                            if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, ref entry))
+                            if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, out entry))
                             {
                                 for (int i = 1; i < indexes2.Length; i++)
                                 {
@@ -1391,7 +1392,7 @@ namespace Autodesk.Map.IM.Data.MetaData
                             primaryKeyValue = this.GetNormalized(normalizer, primaryKeyValue);
 
                             T entry = default(T);
-                            if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, ref entry))
+                            if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, out entry))
                             {
                                 this.RemoveFromIndexes(entry);
                                 for (int i = 1; i < indexes.Length; i++)
@@ -2122,7 +2123,7 @@ namespace Autodesk.Map.IM.Data.MetaData
 
                 if (this.everythingLoaded || indexData.IsCompletelyLoaded(value))
                 {
-                    if (index.TryGetValue(value, ref valueEntries) && valueEntries.Count > 0)
+                    if (index.TryGetValue(value, out valueEntries) && valueEntries.Count > 0)
                     {
                         T[] entriesArray = new T[valueEntries.Count];
                         valueEntries.CopyTo(entriesArray, 0);
@@ -2440,7 +2441,7 @@ namespace Autodesk.Map.IM.Data.MetaData
                                         primaryKeyValue = this.GetNormalized(normalizer, primaryKeyValue);
 
                                         T entry = default(T);
-                                        if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, ref entry))
+                                        if (entryByPrimaryKey.GetAndRemove(primaryKeyValue, out entry))
                                         {
                                             object value = record.GetValue(1);
                                             value = valueConverter(value);

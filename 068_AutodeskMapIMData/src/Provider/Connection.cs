@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using System.Globalization;
 using System.Text;
 using System.Threading;
@@ -1351,7 +1352,7 @@ namespace Autodesk.Map.IM.Data.Provider
             ValidationExceptions exceptions;
             // A schema-qualified name such as "schema.tablename" passes this check, as the remarks
             // require for administrator connections.
-            if (!ValidationFactory.Instance.Validate(tableName, ValidationTarget.SchemaName | ValidationTarget.TableName, out exceptions))
+            if (!ValidationFactory.Instance.Validate(tableName, ValidationTarget.DocumentName | ValidationTarget.TableName, out exceptions))
                 throw new ArgumentException("invalid tableName");
 
             ITable table;
@@ -1577,7 +1578,7 @@ namespace Autodesk.Map.IM.Data.Provider
         public bool IsValidIdentifier([CanBeNull]string s)
         {
             ValidationExceptions exceptions;
-            return ValidationFactory.Instance.Validate(s, ValidationTarget.ObjectName, out exceptions);
+            return ValidationFactory.Instance.Validate(s, ValidationTarget.Table, out exceptions);
         }
 
         /// <summary>

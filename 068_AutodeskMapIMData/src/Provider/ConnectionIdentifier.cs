@@ -1,3 +1,4 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -96,7 +97,7 @@ namespace Autodesk.Map.IM.Data.Provider
 				| ConnectionProperty.Usage.CreateUser | ConnectionProperty.Usage.EditUser,
 				Position=0,
 				UserIdentificator = true)]
-			[ValidationFactory(ValidationTarget.TextBox)]
+			[ValidationFactory(ValidationTarget.DocumentName)]
 			public string UserName
 			{
 				get { return this.userName; }
@@ -368,7 +369,7 @@ namespace Autodesk.Map.IM.Data.Provider
 				Position = 0,
 				GuiRepresentation = ConnectionProperty.UiType.OpenFileDialog,
 				FileExtension = ".idm")]
-			[ValidationFactory(ValidationTarget.WindowsFormsTextBox)]
+			[ValidationFactory(ValidationTarget.FileName)]
 			[RequiredStringValidationRule(ErrorMessageKey = "ErrorFileNameIsRequired")]
 			public string FileName { get; set; }
 
@@ -551,7 +552,7 @@ namespace Autodesk.Map.IM.Data.Provider
 			[ConnectionProperty.Attribute("InitialCatalog", typeof (Resources),
 				ConnectionProperty.Usage.Connect | ConnectionProperty.Usage.CreateUser,
 				UserIdentificator = true, Position = 2)]
-			[ValidationFactory(ValidationTarget.TextBox)]
+			[ValidationFactory(ValidationTarget.DocumentName)]
 			public string InitialCatalog
 			{
 				get { return this.initialCatalog; }

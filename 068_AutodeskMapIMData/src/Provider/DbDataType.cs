@@ -68,5 +68,10 @@ public enum DbDataType
     /// <summary>
     /// Other.
     /// </summary>
-    Other
+    Other,
+
+    /// <summary>
+    /// Raster.
+    /// </summary>
+    Raster
 }

@@ -1,16 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Autodesk.Map.IM.Config.Gis;
-using Autodesk.Map.IM.Config.Gis.Projection;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Ddl;
 using Autodesk.Map.IM.Data.Explorer;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Graphic.SpatialQuery;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.SpaceGeometry;

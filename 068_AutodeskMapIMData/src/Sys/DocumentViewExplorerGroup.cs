@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Ddl;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Data.Explorer;
 using Autodesk.Map.IM.Exception;

@@ -299,7 +299,7 @@ namespace Autodesk.Map.IM.Data.Sys
                     return;
                 }
             }
-            throw new IMException(IMExceptionType.NotFound, explorerGroupID.ToString());
+            throw new IMException(IMExceptionType.ExplorerGroupNotFound, explorerGroupID.ToString());
         }
 
         bool IList.Contains(Object value)

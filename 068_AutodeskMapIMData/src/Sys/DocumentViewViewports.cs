@@ -118,7 +118,7 @@ namespace Autodesk.Map.IM.Data.Sys
                 foreach (Row row in _table.GetRows(true,
                                                 (_connection.SelectedUser!.IsAdmin) ? string.Empty :
                                                     new StringBuilder("USER_ID IS NULL OR USER_ID='").Append(_connection.SelectedUser.ID).Append("'").ToString(),
-                                                null))
+                                                (System.Collections.Generic.ICollection<DataParameter>)null))
                 {
                     DocumentViewViewport dvvp = new DocumentViewViewport(_connection, row);
                     _dvVPs.Add(dvvp);

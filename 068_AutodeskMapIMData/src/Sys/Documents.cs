@@ -3,7 +3,6 @@ using System.Collections;
 
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Exceptions;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Events;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using System.Reflection;
 using System.Security.Principal;
 using Autodesk.Map.IM.Config;
@@ -239,7 +240,7 @@ public class SysConnection : Connection
 				}
 			}
 		}
-		catch (DbException.MissingOrInvalidColumnNameException)
+		catch (Exception.DbException.MissingOrInvalidColumnNameException)
 		{
 			// There may be database configurations with the TB_VERSION table but no available attributes
 			// for the version release string and the minimum version number. Selecting all resulted
@@ -307,7 +308,7 @@ public class SysConnection : Connection
 		{
 			throw new InvalidOperationException("The internal data model can't be loaded. No version number is available since no IDataModelService service is available.");
 		}
-		VersionNumber latestSystemUserVersion = dataModelService.LatestSystemUserVersion;
+		VersionNumber latestSystemUserVersion = (VersionNumber)dataModelService.LatestSystemUserVersion;
 		versionReleaseString = dataModelService.LatestVersionReleaseString;
 		return latestSystemUserVersion;
 	}

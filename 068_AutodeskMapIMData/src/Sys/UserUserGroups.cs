@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Sys.Security;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data.Sys

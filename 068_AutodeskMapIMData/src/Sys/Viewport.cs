@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Graphic;
-using Row = Autodesk.Map.IM.Data.Provider.Row;
+using Row = Autodesk.Map.IM.Data.Row;
 
 namespace Autodesk.Map.IM.Data.Sys
 {

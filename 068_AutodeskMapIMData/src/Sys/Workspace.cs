@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,8 +9,6 @@ using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Explorer;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Sys.Security;
-using Autodesk.Map.IM.EventLog;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception.SecurityException;
 using Autodesk.Map.IM.Graphic;

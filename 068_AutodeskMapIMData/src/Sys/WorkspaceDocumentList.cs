@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Data.Sys
         /// <summary>
         /// Database table
         /// </summary>
-        protected override Provider.Table Table
+        protected override Data.Table Table
         {
             get
             {

@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Data.Sys
         /// </summary>
         /// <param name="connection">Connection</param>
         /// <param name="row">Row</param>
-        public WorkspaceDocumentView(SysConnection connection, Provider.Row row)
+        public WorkspaceDocumentView(SysConnection connection, Data.Row row)
             : base(connection, row)
         {
 
@@ -220,7 +220,7 @@ namespace Autodesk.Map.IM.Data.Sys
         {
             // Copies this row's values into a new row under a new Guid; the copy is returned but
             // not inserted into the table.
-            Provider.Row dest = myConnection.WorkspaceDocumentViews.Table.CreateRow(Guid.NewGuid(), myRow);
+            Data.Row dest = myConnection.WorkspaceDocumentViews.Table.CreateRow(Guid.NewGuid(), myRow);
             return new WorkspaceDocumentView(myConnection, dest);
         }
 
@@ -267,7 +267,7 @@ namespace Autodesk.Map.IM.Data.Sys
         ///</summary>
         ///<remarks>Adapted values see ["Reset method help"]../Documents/ResetMethodHelp.html.</remarks>
         ///<param name="row"></param>
-        internal override void Reset(Provider.Row row)
+        internal override void Reset(Data.Row row)
         {
             base.Reset(row);
             // Goes through the DocumentView getter, so a missing document view makes this throw

@@ -177,8 +177,8 @@ namespace Autodesk.Map.IM.Data.Sys
                 // fill itself.
                 foreach (Row row in table.GetRows())
                 {
-                    Provider.Attribute attWorkspaceID = row.Attributes["WORKSPACE_ID"];
-                    Provider.Attribute attDocumentViewID = row.Attributes["DOCUMENT_VIEW_ID"];
+                    Data.Attribute attWorkspaceID = row.Attributes["WORKSPACE_ID"];
+                    Data.Attribute attDocumentViewID = row.Attributes["DOCUMENT_VIEW_ID"];
                     if (attWorkspaceID != null && attDocumentViewID != null)
                     {
                         // The key is "workspace.view", so a pair that appears in several rows is

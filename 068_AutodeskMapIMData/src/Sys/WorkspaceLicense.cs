@@ -129,7 +129,7 @@ namespace Autodesk.Map.IM.Data.Sys
         /// The table representing this collection.
         /// </summary>
         [NotNull]
-        protected override Provider.Table Table
+        protected override Data.Table Table
         {
             get { return table; }
         }

@@ -79,8 +79,8 @@ namespace Autodesk.Map.IM.Data.DAL.Sys
           return MeasuringUnit.Meter;
         case MeasuringUnitType.Area:
           return MeasuringUnit.SquareMeter;
-        case MeasuringUnitType.Angular:
-          return MeasuringUnit.Radian;
+        case MeasuringUnitType.Angle:
+          return MeasuringUnit.RadianCounterClockwise;
         case MeasuringUnitType.Temperature:
           return MeasuringUnit.Celsius;
         case MeasuringUnitType.Voltage:
@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.Data.DAL.Sys
 
     public virtual MeasuringUnit AngularUnit
     {
-      get { return GetUnit(ref angularMeasuringUnit, MeasuringUnitType.Angular); }
+      get { return GetUnit(ref angularMeasuringUnit, MeasuringUnitType.Angle); }
       set { angularMeasuringUnit = value; }
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Sys;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.Sys;
 using JetBrains.Annotations;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Exception;
 
@@ -20,7 +19,7 @@ namespace Autodesk.Map.IM.Data.Doc.FeatureContainers
         {
             get
             {
-                return Response.Abort;
+                return Response.AbortAction;
             }
         }
 

@@ -4,7 +4,7 @@ using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL;
-using Table = Autodesk.Map.IM.Data.DAL.Table;
+using Table = Autodesk.Map.IM.Data.Table;
 using Autodesk.Map.IM.Exception;
 
 namespace Autodesk.Map.IM.Data.Doc.FeatureContainers
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Data.Doc.FeatureContainers
         public TBConnection Connection => connection;
 
         /// <inheritdoc cref="MetaDataList{T}.Table"/>
-        protected override Autodesk.Map.IM.Data.DAL.Table Table
+        protected override Autodesk.Map.IM.Data.Table Table
         {
             get
             {

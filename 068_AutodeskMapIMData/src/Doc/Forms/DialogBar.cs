@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DataValidation;
+using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.MetaData;
 using Table = Autodesk.Map.IM.Data.DAL.Queries.QTable;
 using Column = Autodesk.Map.IM.Data.DAL.Queries.QField;
-using Autodesk.Map.IM.Data.DAL.Queries.PhysicalSchema;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using System.Diagnostics;
@@ -296,7 +296,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
     /// <param name="table"></param>
     /// <param name="joinTables"></param>
     /// <returns></returns>
-    protected override Condition GetFilterCondition(Table table, Table[] joinTables)
+    protected override Condition GetFilterCondition(QTable table, QTable[] joinTables)
     {
       Column colBarId = new Column(table, DialogBarFilter.ATTR_BAR_ID);
       // Only rows whose BAR_ID equals the owning bar's ID are loaded into this list.

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Table = Autodesk.Map.IM.Data.DAL.Queries.QTable;
 using Column = Autodesk.Map.IM.Data.DAL.Queries.QField;
-using Autodesk.Map.IM.Data.DAL.Queries.PhysicalSchema;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using System.Diagnostics;

@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.MetaData;
 
 using Table = Autodesk.Map.IM.Data.DAL.Queries.QTable;
 using Column = Autodesk.Map.IM.Data.DAL.Queries.QField;
-using Autodesk.Map.IM.Data.DAL.Queries.PhysicalSchema;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using System.Diagnostics;
@@ -189,7 +188,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
           return table;
       }
     }
-    protected override Condition GetFilterCondition(Table table, Table[] joinTables)
+    protected override Condition GetFilterCondition(QTable table, QTable[] joinTables)
     {
       Column colDialogId = new Column(table, DialogHighlight.ATTR_DIALOG_ID);
       // Only highlights whose DIALOG_ID equals the owning dialog's ID are loaded.

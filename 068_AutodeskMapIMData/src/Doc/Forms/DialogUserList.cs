@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Data.Doc.Forms;
-using Autodesk.Map.IM.Data.Doc.MetaData;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Exception;
 

@@ -1,11 +1,10 @@
 using System;
 using Autodesk.Map.IM.Config.Properties;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using JetBrains.Annotations;
-using SortOrder = Autodesk.Map.IM.Data.MetaData.SortOrder;
+using SortOrder = Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder;
 
 namespace Autodesk.Map.IM.Data.Doc.Forms
 {

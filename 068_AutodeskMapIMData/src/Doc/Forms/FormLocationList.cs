@@ -1,6 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
-using Autodesk.Map.IM.Data.Doc.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using JetBrains.Annotations;
 using System;
@@ -36,7 +34,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
         private readonly DBTable table;
 
         [NotNull]
-        protected override Autodesk.Map.IM.Data.MetaData.Table Table
+        protected override Autodesk.Map.IM.Data.Table Table
         {
             get
             {

@@ -2,11 +2,9 @@ using System;
 using System.Diagnostics;
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.Doc.Forms;
-using Autodesk.Map.IM.Data.Doc.MetaData;
 using Autodesk.Map.IM.Data.MetaData;
-using SortOrder = Autodesk.Map.IM.Data.MetaData.SortOrder;
+using SortOrder = Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder;
 
 namespace Autodesk.Map.IM.Data.Doc.Forms
 {

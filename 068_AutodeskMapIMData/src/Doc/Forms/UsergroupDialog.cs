@@ -1,7 +1,6 @@
 using System;
 
 using Autodesk.Map.IM.Data.DataValidation ;
-using Autodesk.Map.IM.Data.Doc.Dictionary;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;

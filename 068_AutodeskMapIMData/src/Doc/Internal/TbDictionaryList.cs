@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.Data.Doc.Internal
       get
       {
         // This lookup uses the unique F_CLASS_ID index and returns null when the id is absent.
-        if (TryGetWithIndex("F_CLASS_ID", fClassId, out var tbDictionary))
+        if (TryGetWithIndex("F_CLASS_ID", fClassId, out TbDictionary tbDictionary))
         {
           return tbDictionary;
         }
@@ -94,7 +94,7 @@ namespace Autodesk.Map.IM.Data.Doc.Internal
       get
       {
         // The name index normalizes keys to invariant-culture uppercase, so lookups ignore case.
-        if (TryGetWithIndex("F_CLASS_NAME", name, out var tbDictionary))
+        if (TryGetWithIndex("F_CLASS_NAME", name, out TbDictionary tbDictionary))
         {
           return tbDictionary;
         }
@@ -111,7 +111,7 @@ namespace Autodesk.Map.IM.Data.Doc.Internal
     {
       // A null parent looks up entries whose PARENT_F_CLASS_ID is null, which are the top-level
       // entries. The cast to object lets both branches share one type.
-      if (TryGetWithIndex("PARENT_F_CLASS_ID", parent == null ? null : (object) parent.ID, out var tbDictionarys))
+      if (TryGetWithIndex("PARENT_F_CLASS_ID", parent == null ? null : (object) parent.ID, out ICollection<TbDictionary> tbDictionarys))
       {
         return tbDictionarys;
       }
@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.Data.Doc.Internal
     internal ICollection<TbDictionary> FindChildEntries(Topic topic)
     {
       // A null topic looks up entries with no TOPIC_ID.
-      if (TryGetWithIndex("TOPIC_ID", topic == null ? null : (object) topic.ID, out var tbDictionarys))
+      if (TryGetWithIndex("TOPIC_ID", topic == null ? null : (object) topic.ID, out ICollection<TbDictionary> tbDictionarys))
       {
         return tbDictionarys;
       }
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Data.Doc.Internal
     internal ICollection<TbDictionary> FindEntriesWithModel(TbDictionary model)
     {
       // The model must not be null, because its ID is read directly.
-      if (TryGetWithIndex("MODEL_F_CLASS_ID", model.ID, out var tbDictionarys))
+      if (TryGetWithIndex("MODEL_F_CLASS_ID", model.ID, out ICollection<TbDictionary> tbDictionarys))
       {
         return tbDictionarys;
       }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
@@ -187,7 +188,7 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
     {
       // The F_CLASS_ID lookup can yield several entries for one feature class, so the role picks
       // among them.
-      if (TryGetWithIndex("F_CLASS_ID", featureClassID, out var lrsFeatureClasses))
+      if (TryGetWithIndex("F_CLASS_ID", featureClassID, out ICollection<LrsFeatureClass> lrsFeatureClasses))
       {
         lrsFeatureClass = lrsFeatureClasses.FirstOrDefault(x => x.LrsRole == role);
       }

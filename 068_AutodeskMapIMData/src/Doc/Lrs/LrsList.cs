@@ -88,7 +88,7 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
       {
         // This lookup goes through the ID index. It returns null, not an exception, when no LRS
         // has that ID.
-        if (TryGetWithIndex("ID", ID, out var lrs))
+        if (TryGetWithIndex("ID", ID, out Lrs lrs))
         {
           return lrs;
         }
@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
       get
       {
         // This lookup goes through the PREFIX index. It returns null when the prefix is absent.
-        if (TryGetWithIndex("PREFIX", prefix, out var lrs))
+        if (TryGetWithIndex("PREFIX", prefix, out Lrs lrs))
         {
           return lrs;
         }

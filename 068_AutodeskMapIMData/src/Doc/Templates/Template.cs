@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Doc.Graphics;
 using Autodesk.Map.IM.Data.MetaData;
 
 namespace Autodesk.Map.IM.Data.Doc.Templates

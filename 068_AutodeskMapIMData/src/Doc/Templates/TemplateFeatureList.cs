@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Data.Doc.Templates
 
         #region Methods from MetaDataList<TemplateFeature>
 
-        protected override Autodesk.Map.IM.Data.Provider.Table Table
+        protected override Autodesk.Map.IM.Data.Table Table
         {
             get
             {

@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.AttributeConstraints;
 
 namespace Autodesk.Map.IM.Data.Doc.Templates
 {

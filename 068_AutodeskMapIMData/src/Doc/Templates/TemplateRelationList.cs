@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.Data.Doc.Templates
 
         #region Methods from MetaDataList<TemplateRelation>
 
-        protected override Autodesk.Map.IM.Data.Provider.Table Table
+        protected override Autodesk.Map.IM.Data.Table Table
         {
             get
             {

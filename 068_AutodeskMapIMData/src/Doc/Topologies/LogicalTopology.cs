@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Tools.Localization;
 
 using Attribute=Autodesk.Map.IM.Data.Attribute;
-using ErrorCodes = Autodesk.Map.IM.Data.DataValidation.ErrorCodes;
 
 namespace Autodesk.Map.IM.Data.Doc.Topologies
 {

@@ -130,7 +130,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
         }
 
         [AttributeValidationRule("TB_TOPOLOGY", "NAME")]
-        [ValidationFactory(ValidationTarget.Name)]
+        [ValidationFactory(ValidationTarget.Topology)]
         public String Name
         {
             get { return GetObject<String>(ATTR_NAME); }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.MetaData;
 using JetBrains.Annotations;
-using Autodesk.Map.IM.Data.Doc.AutoFeatures;
 using Autodesk.Map.IM.Exception;
 
 namespace Autodesk.Map.IM.Data.Doc.Topologies

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.Doc.Features;
 using Autodesk.Map.IM.Data.MetaData;
 using System.Globalization;
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.Doc.Features;
 using Autodesk.Map.IM.Data.MetaData;
 
 namespace Autodesk.Map.IM.Data.Doc.Topologies

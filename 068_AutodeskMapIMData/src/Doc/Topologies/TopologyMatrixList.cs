@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data.DAL.Queries;
-using Autodesk.Map.IM.Data.DAL.Queries.Language;
-using Autodesk.Map.IM.Data.Doc.Features;
 using Autodesk.Map.IM.Data.MetaData;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Exception;

@@ -6,7 +6,6 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
     using JetBrains.Annotations;
     using log4net;
 
-    using Build.Jobs;
     using Properties;
 
     /// <summary>

@@ -10,7 +10,6 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
     using Autodesk.Map.IM.Data.DAL.Queries;
     using Autodesk.Map.IM.Data.DAL.Queries.Support;
     using Autodesk.Map.IM.Data.Provider;
-    using Build.Jobs;
 
     /// <summary>
     /// Access to the job locking table, whose rows link a job to the database session (session ID

@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
     public class JobLockingException : DatabaseException
     {
         public JobLockingException([NotNull] string message, [CanBeNull] Exception innerException)
-            : base(message, innerException)
+            : base(message, innerException, null)
         {
         }
 

@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
         protected override Response? FixedResponse
         {
             // Processing continues after this error.
-            get { return Response.ContinueProcessing; }
+            get { return Response.Ignore; }
         }
     }
 }

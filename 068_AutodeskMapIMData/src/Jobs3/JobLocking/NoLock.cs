@@ -1,7 +1,6 @@
 namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
 {
     using JetBrains.Annotations;
-    using Build.Jobs;
 
     /// <summary>
     /// This class the null object patterns for Jolocking implementations.

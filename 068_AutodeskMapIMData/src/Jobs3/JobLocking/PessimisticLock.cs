@@ -6,7 +6,6 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
 
     using Autodesk.Map.IM.Data.DAL;
     using Autodesk.Map.IM.Data.Provider;
-    using Build.Jobs;
     using Properties;
 
     /// <summary>

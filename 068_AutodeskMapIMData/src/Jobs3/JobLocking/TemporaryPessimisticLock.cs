@@ -6,7 +6,6 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
     using Autodesk.Map.IM.Data.DAL;
     using Autodesk.Map.IM.Data.Provider;
     using Autodesk.Map.IM.Exception;
-    using Build.Jobs;
     using Properties;
 
     /// <summary>

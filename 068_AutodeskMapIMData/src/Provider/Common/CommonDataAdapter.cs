@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Data.Properties;
 
 namespace Autodesk.Map.IM.Data.Provider.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Represents a set of data commands and a database connection that are used to fill the DataSet and update the data source.
     /// </summary>

@@ -4,6 +4,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data.Provider.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Represents a parameter to a command object.
     /// </summary>

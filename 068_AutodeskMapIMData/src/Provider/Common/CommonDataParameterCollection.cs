@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Exception;
 
 namespace Autodesk.Map.IM.Data.Provider.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Wraps a provider parameter collection and keeps a parallel list of CommonDataParameter
     /// wrappers. Position i in the list must hold the wrapper of the provider parameter at position

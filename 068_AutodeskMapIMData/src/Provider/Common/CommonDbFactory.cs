@@ -1,10 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 using JetBrains.Annotations;
 
-using Autodesk.Map.IM.Data.DbSchema;
-using Autodesk.Map.IM.Data.Provider.Common.DbSchema;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 

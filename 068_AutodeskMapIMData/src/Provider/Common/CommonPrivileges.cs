@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Map.IM.Data.DAL.Structure;
 
-using Autodesk.Map.IM.Data.DbSchema;
 
 namespace Autodesk.Map.IM.Data.Provider.Common
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using Autodesk.Map.IM.Data.DbSchema;
 
 namespace Autodesk.Map.IM.Data.Provider.Common
 {

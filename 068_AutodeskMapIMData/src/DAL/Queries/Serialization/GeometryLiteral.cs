@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
             }
             else
             {
-                throw new QueryParsingException(message, Autodesk.Map.IM.Exception.Response.Error);
+                throw new QueryParsingException(message, Autodesk.Map.IM.Exception.Response.AbortAction);
             }
         }
 
@@ -68,14 +68,14 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
             if (geometry is BoundingCube)
             {
                 BoundingCube cube = (BoundingCube)geometry;
-                if (dimensionality == AGFGeometryConverter.Dimensionality.TwoDimensional)
+                if (dimensionality == AGFGeometryConverter.Dimensionality.XY)
                 {
                     geometry = new Polygon(new LinePoint[] {
-                                           new LinePoint(cube.MinX, cube.MinY, Interpretations.Normal),
-                                           new LinePoint(cube.MaxX, cube.MinY, Interpretations.Normal),
-                                           new LinePoint(cube.MaxX, cube.MaxY, Interpretations.Normal),
-                                           new LinePoint(cube.MinX, cube.MaxY, Interpretations.Normal),
-                                           new LinePoint(cube.MinX, cube.MinY, Interpretations.Normal) });
+                                           new LinePoint(cube.MinX, cube.MinY, Interpretations.Straight),
+                                           new LinePoint(cube.MaxX, cube.MinY, Interpretations.Straight),
+                                           new LinePoint(cube.MaxX, cube.MaxY, Interpretations.Straight),
+                                           new LinePoint(cube.MinX, cube.MaxY, Interpretations.Straight),
+                                           new LinePoint(cube.MinX, cube.MinY, Interpretations.Straight) });
                 }
                 else
                 {

@@ -2514,7 +2514,7 @@ public class QueryParser : Parser
             message = string.Format(Resources.UnexpectedTokenErrorMsg, this.GetTokenErrorDisplay(ex.Token));
         }
 
-        QueryParserFailedException eqfe = new QueryParserFailedException(message, ex, Response.SYS__QUERY_WRONG);
+        QueryParserFailedException eqfe = new QueryParserFailedException(message, ex, Response.AbortAction);
 
         if (displaySourcePosition)
         {

@@ -8,7 +8,7 @@ using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Graphic;
-using Spatial_Mask = Autodesk.Map.IM.Data.Provider.Spatial_Mask;
+using Spatial_Mask = Autodesk.Map.IM.Data.Spatial_Mask;
 
 namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 {
@@ -266,8 +266,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 				return TranslateIsNotNull(context, expression, false);
 			}
 
-			// The template carries no "IS", so x IS NULL is written as "x NULL".
-			return TranslateUnary(context, expression, "{0} NULL",
+			return TranslateUnary(context, expression, "{0} IS NULL",
 				"x NULL", 400);
 		}
 
@@ -280,7 +279,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 				return TranslateIsNull(context, expression, false);
 			}
 
-			return TranslateUnary(context, expression, "{0} NOT NULL",
+			return TranslateUnary(context, expression, "{0} IS NOT NULL",
 				"x NOT NULL", 400);
 		}
 

@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                 }
 
                 DataParameter[] parameters;
-                var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+                var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
                 // BuildInsertCommand returns one parameter per attribute, in attribute order. The
                 // loop relies on that to bind values[i] to parameters[i].
                 var sql = sqlBuilder.BuildInsertCommand(this, attributes, null, out parameters);
@@ -271,7 +271,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                 }
 
                 DataParameter[] parameters;
-                var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+                var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
                 var sql = sqlBuilder.BuildInsertCommand(this, attributes, null, out parameters);
                 for (var i = 0; i < fieldCount; i++)
                 {
@@ -373,7 +373,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
             }
 
             DataParameter[] fieldParameters;
-            var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+            var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
             var sqlBuilder1 = new StringBuilder();
             sqlBuilder1.Append(sqlBuilder.BuildUpdateCommand(this, attributes, used, out fieldParameters));
             for (var i = 0; i < fieldCount; i++)
@@ -493,7 +493,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
             }
 
             DataParameter[] fieldParameters;
-            var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+            var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
             var sql = sqlBuilder.BuildUpdateCommand(this, attributes, used, out fieldParameters);
             for (var i = 0; i < fieldCount; i++)
             {
@@ -551,7 +551,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                 return cmd.Execute(this, condition, parameters);
             }
 
-            var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+            var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
             var sqlBuilder1 = new StringBuilder();
             sqlBuilder1.Append(sqlBuilder.BuildDeleteCommand(this));
             // A null or empty condition deletes every row. Truncate relies on this by passing
@@ -633,7 +633,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                 recordCount = values.Length;
             }
 
-            var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+            var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
             var sql = sqlBuilder.BuildDeleteCommand(this);
             var sb = new StringBuilder(sql);
             sb.Append(" where ");
@@ -677,7 +677,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                 throw new System.InvalidOperationException();
             }
 
-            var sqlBuilder = Schema.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+            var sqlBuilder = DAL.Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
             var sqlBuilder1 = new StringBuilder();
             sqlBuilder1.Append(sqlBuilder.BuildCountCommand(this));
             if (!string.IsNullOrEmpty(condition))
@@ -711,7 +711,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
             }
 
             KeyValuePair<int, CommandRewriter.SelectFragment>[] fragments;
-            var sqlBuilder = Schema.Factory.GetInstance(connection).CreateSqlBuilder(connection);
+            var sqlBuilder = DAL.Factory.GetInstance(connection).CreateSqlBuilder(connection);
             var sql = sqlBuilder.BuildSelectCommand(this, attributes, condition, parameters, out fragments);
             // The order by text is appended as given after the builder's SQL, so it must be valid
             // for the generated select.
@@ -748,7 +748,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
             }
 
             KeyValuePair<int, CommandRewriter.SelectFragment>[] fragments;
-            var sqlBuilder = Schema.Factory.GetInstance(connection).CreateSqlBuilder(connection);
+            var sqlBuilder = DAL.Factory.GetInstance(connection).CreateSqlBuilder(connection);
             var sql = sqlBuilder.BuildSelectCommand(this, attributes, condition, parameters, level, out fragments);
             if (!string.IsNullOrEmpty(orderBy))
             {

@@ -723,7 +723,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                                             FC.ParentTopic,
                                             FC.ID);
 
-            compoundFc.Attributes.Add("FID_PARENT", Resources.ColumnParentFIDCaption, Resources.ColumnParentFIDDescription, MeasuringUnitType.None, DataType.Number, 10, 0, false, null);
+            compoundFc.Attributes.Add("FID_PARENT", Resources.ColumnParentFIDCaption, Resources.ColumnParentFIDDescription, MeasuringUnitType.Unknown, DataType.Number, 10, 0, false, null);
 
             if (!compoundFc.Create(false))
             {
@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                         dualParam.Value = primKeyValues.ToArray();
                         values[0] = geomValues.ToArray();
 
-                        FC.ITable.UpdateBulk(attributes, values, condition, dualParam);
+                        FC.ITable.UpdateBulk(attributes, values, condition, new[] { dualParam });
 
                         primKeyValues.Clear();
                         geomValues.Clear();
@@ -931,7 +931,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                 dualParam.Value = primKeyValues.ToArray();
                 values[0] = geomValues.ToArray();
 
-                FC.ITable.UpdateBulk(attributes, values, condition, dualParam);
+                FC.ITable.UpdateBulk(attributes, values, condition, new[] { dualParam });
             }
         }
 
@@ -1667,9 +1667,9 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
             // A Control end point that meets a LineJoint start point keeps Control, so the curve
             // interpretation on target's side survives the merge. In every other case the merged
             // vertex takes the interpretation of append's first point.
-            if (lastLinePoint.Interpretation == Interpretations.Control && firstLinePoint.Interpretation == Interpretations.LineJoint)
+            if (lastLinePoint.Interpretation == Interpretations.ArcMidpoint && firstLinePoint.Interpretation == Interpretations.Straight)
             {
-                middle.Interpretation = Interpretations.Control;
+                middle.Interpretation = Interpretations.ArcMidpoint;
             }
             else
             {

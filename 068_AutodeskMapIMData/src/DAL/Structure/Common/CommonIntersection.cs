@@ -472,12 +472,12 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                 {
                     // The attribute is nullable and uses the area-or-length unit type. Its scale
                     // matches the AREA_NOMINAL column on the intersection class.
-                    Intersection.PrimaryFeatureClass.Attributes.Add(ATTR_AREA_NOMINAL, ATTR_AREA_NOMINAL, string.Empty, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.MuAreaOrLength, DataType.Number, 20, 8, true, null);
+                    Intersection.PrimaryFeatureClass.Attributes.Add(ATTR_AREA_NOMINAL, ATTR_AREA_NOMINAL, string.Empty, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Area, DataType.Number, 20, 8, true, null);
                 }
 
                 if (!Intersection.SecondaryFeatureClass.Attributes.Contains(ATTR_AREA_NOMINAL))
                 {
-                    Intersection.SecondaryFeatureClass.Attributes.Add(ATTR_AREA_NOMINAL, ATTR_AREA_NOMINAL, string.Empty, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.MuAreaOrLength, DataType.Number, 20, 8, true, null);
+                    Intersection.SecondaryFeatureClass.Attributes.Add(ATTR_AREA_NOMINAL, ATTR_AREA_NOMINAL, string.Empty, Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Area, DataType.Number, 20, 8, true, null);
                 }
 
                 // re-create rule

@@ -307,7 +307,7 @@ internal class CommonLabelDefFeature
 				for (int i = 0; i < lineString2.Count - 1; i++)
 				{
 					Autodesk.Map.IM.Graphic.LinePoint linePoint = lineString2[i];
-					if (linePoint.Interpretation != Autodesk.Map.IM.Graphic.Interpretations.Curve)
+					if (linePoint.Interpretation != Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
 					{
 						// Curve vertices are left out so the index always starts a segment rather
 						// than sitting on an arc's middle point.
@@ -321,7 +321,7 @@ internal class CommonLabelDefFeature
 			}
 			case 3:
 				num = lineString2.Count - 2;
-				if (lineString2[num].Interpretation == Autodesk.Map.IM.Graphic.Interpretations.Curve)
+				if (lineString2[num].Interpretation == Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
 				{
 					// When the last vertex but one is an arc middle point, the index steps back to
 					// the arc's start so num + 2 stays in range.
@@ -333,7 +333,7 @@ internal class CommonLabelDefFeature
 			// parent's geometry.
 			Autodesk.Map.IM.Graphic.LinePoint linePoint2 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num]).Clone();
 			Autodesk.Map.IM.Graphic.LinePoint linePoint3 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num + 1]).Clone();
-			if (linePoint3.Interpretation == Autodesk.Map.IM.Graphic.Interpretations.Curve)
+			if (linePoint3.Interpretation == Autodesk.Map.IM.Graphic.Interpretations.ArcMidpoint)
 			{
 				Autodesk.Map.IM.Graphic.LinePoint linePoint4 = (Autodesk.Map.IM.Graphic.LinePoint)((Autodesk.Map.IM.Graphic.Geometry)lineString2[num + 2]).Clone();
 				linePoint4.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Straight;
@@ -367,8 +367,8 @@ internal class CommonLabelDefFeature
 			}
 			// Both points are marked as plain line points so the two-point result is read as one
 			// straight segment.
-			linePoint2.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Line;
-			linePoint3.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Line;
+			linePoint2.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Straight;
+			linePoint3.Interpretation = Autodesk.Map.IM.Graphic.Interpretations.Straight;
 			return new Autodesk.Map.IM.Graphic.LineString(new Autodesk.Map.IM.Graphic.LinePoint[2] { linePoint2, linePoint3 });
 		}
 		return parentGeom;

@@ -1,5 +1,5 @@
 using System;
-using Autodesk.Map.IM.Data.DAL.Structure.Generic;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Exception.DbException;
 using JetBrains.Annotations;
@@ -118,18 +118,18 @@ internal class CommonLabelDirection
 		// Worked in gon, where a full circle is 400: 250 gon becomes (250 + 200) % 400 = 50, while
 		// anything up to 200 stays unchanged.
 		double num = value;
-		if (documentAngleUnit != MeasuringUnit.Gon)
+		if (documentAngleUnit != MeasuringUnit.GonClockwise)
 		{
-			num = Conversion.FromUnitToUnit(value, documentAngleUnit, MeasuringUnit.Gon);
-			num = Conversion.NormalizeAzimuth(num, MeasuringUnit.Gon);
+			num = Conversion.FromUnitToUnit(value, documentAngleUnit, MeasuringUnit.GonClockwise);
+			num = Conversion.NormalizeAzimuth(num, MeasuringUnit.GonClockwise);
 		}
 		if (num > 200.0)
 		{
 			num = (num + 200.0) % 400.0;
 		}
-		if (documentAngleUnit != MeasuringUnit.Gon)
+		if (documentAngleUnit != MeasuringUnit.GonClockwise)
 		{
-			num = Conversion.FromUnitToUnit(num, MeasuringUnit.Gon, documentAngleUnit);
+			num = Conversion.FromUnitToUnit(num, MeasuringUnit.GonClockwise, documentAngleUnit);
 			num = Conversion.NormalizeAzimuth(num, documentAngleUnit);
 		}
 		return num;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DAL.Structure.Dictionary;
-using Autodesk.Map.IM.Data.DAL.Structure.Generic;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data.DAL.Structure.Common;
@@ -103,7 +102,7 @@ public class CommonRelation : IRelation
 		int normalIndexCount = getNormalIndexCount(table);
 		// Names follow TABLE_IXn, with n one above the highest number in use; for example, with
 		// _IX1 and _IX3 present the new index is _IX4.
-		table.AddIndex(childTableName + "_IX" + ++normalIndexCount, isUnique: false, table.GetAttribute(childColumnName));
+		table.AddIndex(childTableName + "_IX" + ++normalIndexCount, false, new[] { table.GetAttribute(childColumnName) });
 	}
 
 	private int getNormalIndexCount(ITable childTable)

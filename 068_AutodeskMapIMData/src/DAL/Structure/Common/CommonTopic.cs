@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Data.DAL.Structure.Generic;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data.DAL.Structure.Common;

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
       : base(featureClass)
     {
       // overwrite default orientation
-      Attributes.Add(PointFeatureTable.DEFAULT_ORIENTATION_COLUMN, StructureResources.ColumnORIENTATIONCaption, StructureResources.ColumnORIENTATIONDescription, MeasuringUnitType.Angular, DataType.Number, 6, 3, false, featureClass.Connection.DefaultOrientation);
+      Attributes.Add(PointFeatureTable.DEFAULT_ORIENTATION_COLUMN, StructureResources.ColumnORIENTATIONCaption, StructureResources.ColumnORIENTATIONDescription, MeasuringUnitType.Angle, DataType.Number, 6, 3, false, featureClass.Connection.DefaultOrientation);
       // The area column is nullable with no default, precision 20 and scale 8, in area units.
       Attributes.Add(PolygonFeatureTable.DEFAULT_AREA_COLUMN, StructureResources.ColumnAREACaption, StructureResources.ColumnAREADescription, MeasuringUnitType.Area, DataType.Number, 20, 8, true, null);
     }

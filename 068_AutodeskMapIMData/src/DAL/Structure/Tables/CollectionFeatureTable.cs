@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             this.Attributes.Add(
                     PointFeatureTable.DEFAULT_ORIENTATION_COLUMN,
                     StructureResources.ColumnORIENTATIONCaption, StructureResources.ColumnORIENTATIONDescription,
-                    MeasuringUnitType.Direction,
+                    MeasuringUnitType.Angle,
                     DataType.Number, 6, 3, false, featureClass.Connection.DefaultOrientation);
 
             // A 2D collection gets a separate Z column for point elevation, and no class of any
@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
                 this.Attributes.Add(
                     PointFeatureTable.DEFAULT_ELEVATION_COLUMN,
                     StructureResources.ColumnELEVATIONCaption, StructureResources.ColumnELEVATIONDescription,
-                    MeasuringUnitType.None,
+                    MeasuringUnitType.Unknown,
                     DataType.Number, 20, 8, true);
             }
 
@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             this.Attributes.Add(
                     PointFeatureTable.DEFAULT_QUALITY_COLUMN,
                     StructureResources.ColumnQUALITYCaption, StructureResources.ColumnQUALITYDescription,
-                    MeasuringUnitType.None,
+                    MeasuringUnitType.Unknown,
                     DataType.Number, 10, 0, true, null);
             
             // attributes of Areas in Collection (if they exist)

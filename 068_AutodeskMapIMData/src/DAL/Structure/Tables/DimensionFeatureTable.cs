@@ -25,7 +25,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
 			this.Attributes.Add(DEFAULT_DIMENSION_TYPE_COLUMN,
                                 StructureResources.ColumnDIMENSIONTYPECaption,
                                 StructureResources.ColumnDIMENSIONTYPEDescription,
-                                MeasuringUnitType.None,
+                                MeasuringUnitType.Unknown,
 						        DataType.Varchar2, 1, true);
 		}
 
@@ -48,21 +48,21 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             // "ROAD_L". Renaming a dimension class therefore breaks the link to its helpers.
             string featureClassCaption = this.FeatureClass.Caption + " (" + StructureResources.CaptionLine + ")";
             FeatureClass lineclass = new FeatureClass(con, featureClassName,
-                featureClassCaption, Collections.FeatureClassType.LineString, this.FeatureClass.ParentTopic, e.TID);
+                featureClassCaption, Data.FeatureClassType.LineString, this.FeatureClass.ParentTopic, e.TID);
 
             // FID_PARENT is NOT NULL with default -1. Each dimension line points back to its
             // dimension feature through the relation entry added below.
-            lineclass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.None, DataType.Number, 10, 0, false, -1);
-            lineclass.Attributes.Add("LINE_TYPE", StructureResources.ColumnLineTypeCaption, "", MeasuringUnitType.None, DataType.Varchar2, 5, false, "");
-            lineclass.Attributes.Add("OFFSET", StructureResources.ColumnOffsetCaption, "", MeasuringUnitType.None, DataType.Number, 20, 8, true, null);
+            lineclass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.Unknown, DataType.Number, 10, 0, false, -1);
+            lineclass.Attributes.Add("LINE_TYPE", StructureResources.ColumnLineTypeCaption, "", MeasuringUnitType.Unknown, DataType.Varchar2, 5, false, "");
+            lineclass.Attributes.Add("OFFSET", StructureResources.ColumnOffsetCaption, "", MeasuringUnitType.Unknown, DataType.Number, 20, 8, true, null);
             // measured oblique
-            lineclass.Attributes.Add("MEASURED_A", StructureResources.ColumnMeasuredACaption, "", MeasuringUnitType.None, DataType.Number, 20, 8, true, null);
+            lineclass.Attributes.Add("MEASURED_A", StructureResources.ColumnMeasuredACaption, "", MeasuringUnitType.Unknown, DataType.Number, 20, 8, true, null);
             // measured orthogonal
-            lineclass.Attributes.Add("MEASURED_O", StructureResources.ColumnMeasuredOCaption, "", MeasuringUnitType.None, DataType.Number, 20, 8, true, null);
+            lineclass.Attributes.Add("MEASURED_O", StructureResources.ColumnMeasuredOCaption, "", MeasuringUnitType.Unknown, DataType.Number, 20, 8, true, null);
             // calculated oblique
-            lineclass.Attributes.Add("CALCULATED_A", StructureResources.ColumnCalculatedACaption, "", MeasuringUnitType.None, DataType.Number, 20, 8, true, null);
+            lineclass.Attributes.Add("CALCULATED_A", StructureResources.ColumnCalculatedACaption, "", MeasuringUnitType.Unknown, DataType.Number, 20, 8, true, null);
             // calculated orthogonal
-            lineclass.Attributes.Add("CALCULATED_O", StructureResources.ColumnCalculatedOCaption, "", MeasuringUnitType.None, DataType.Number, 20, 8, true, null);
+            lineclass.Attributes.Add("CALCULATED_O", StructureResources.ColumnCalculatedOCaption, "", MeasuringUnitType.Unknown, DataType.Number, 20, 8, true, null);
             
             // This line class must be created first, because its class ID becomes the parent of
             // the label class and is stored in TB_DIMENSION.
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
 			featureClassName = this.FeatureClass.Name + SFX_DIMENSION_LABEL_CLASS;
             featureClassCaption = this.FeatureClass.Caption + " (" + StructureResources.CaptionLabel + ")";
             FeatureClass labelclass = new FeatureClass(con, featureClassName,
-                featureClassCaption, Collections.FeatureClassType.Label, this.FeatureClass.ParentTopic, attClassClassID);
+                featureClassCaption, Data.FeatureClassType.Label, this.FeatureClass.ParentTopic, attClassClassID);
             
             IFeatureClass labelClass = Factory.GetInstance(this.Connection).CreateFeatureClass(con, labelclass);
             // This label class ID becomes the parent of the help line class and is stored as
@@ -87,11 +87,11 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             featureClassName = this.FeatureClass.Name + SFX_DIMENSION_LABEL_LINE_CLASS;
             featureClassCaption = this.FeatureClass.Caption + " (" + StructureResources.CaptionHelp+" "+StructureResources.CaptionLine + ")";
             FeatureClass labelHelpLineClass = new FeatureClass(con, featureClassName,
-                featureClassCaption, Collections.FeatureClassType.LineString, this.FeatureClass.ParentTopic, labelClassID);
+                featureClassCaption, Data.FeatureClassType.LineString, this.FeatureClass.ParentTopic, labelClassID);
 
             // Help lines also refer to their owning label through FID_PARENT, with the same -1
             // default.
-            labelHelpLineClass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.None, DataType.Number, 10, 0, false, -1);
+            labelHelpLineClass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.Unknown, DataType.Number, 10, 0, false, -1);
 
             IFeatureClass labelHelpLinesClass = Factory.GetInstance(this.Connection).CreateFeatureClass(con, labelHelpLineClass);
             labelHelpLinesClass.Create(false);
@@ -103,13 +103,13 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             featureClassName = this.FeatureClass.Name + SFX_DIMENSION_POINT_CLASS;
             featureClassCaption = this.FeatureClass.Caption + " (" + StructureResources.CaptionPoint + ")";
             FeatureClass pointclass = new FeatureClass(con, featureClassName,
-                featureClassCaption, Collections.FeatureClassType.Point, this.FeatureClass.ParentTopic, e.TID);
+                featureClassCaption, Data.FeatureClassType.Point, this.FeatureClass.ParentTopic, e.TID);
 
-            pointclass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.None, DataType.Number, 10, 0, false, -1);
-            pointclass.Attributes.Add("POINT_TYPE", StructureResources.ColumnPointTypeCaption, StructureResources.ColumnDimPointTypeDesc, MeasuringUnitType.None, DataType.Varchar2, 5, false, "");
+            pointclass.Attributes.Add("FID_PARENT", StructureResources.ColumnParentFIDCaption, "", MeasuringUnitType.Unknown, DataType.Number, 10, 0, false, -1);
+            pointclass.Attributes.Add("POINT_TYPE", StructureResources.ColumnPointTypeCaption, StructureResources.ColumnDimPointTypeDesc, MeasuringUnitType.Unknown, DataType.Varchar2, 5, false, "");
             // FID_LINE is nullable, so a dimension point need not belong to a line. When it is
             // set, it refers to the line class FID through the relation entry below.
-            pointclass.Attributes.Add("FID_LINE", StructureResources.ColumnLineFIDCaption, "", MeasuringUnitType.None, DataType.Number, 10, 0, true, null);
+            pointclass.Attributes.Add("FID_LINE", StructureResources.ColumnLineFIDCaption, "", MeasuringUnitType.Unknown, DataType.Number, 10, 0, true, null);
 			
             IFeatureClass pointClass = Factory.GetInstance(this.Connection).CreateFeatureClass(con, pointclass);
             long pointClassID = pointClass.Create( false );
@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             featureClassName = this.FeatureClass.Name + "_P_TBL";
             featureClassCaption = this.FeatureClass.Caption + " (" + StructureResources.CaptionPoint + " " + StructureResources.CaptionLabel + ")";
             FeatureClass labelclass2 = new FeatureClass(con, featureClassName,
-                featureClassCaption, Collections.FeatureClassType.Label, this.FeatureClass.ParentTopic, pointClassID);
+                featureClassCaption, Data.FeatureClassType.Label, this.FeatureClass.ParentTopic, pointClassID);
 
             IFeatureClass labelClass2 = Factory.GetInstance(this.Connection).CreateFeatureClass(con, labelclass2);
             labelClass2.Create(false);

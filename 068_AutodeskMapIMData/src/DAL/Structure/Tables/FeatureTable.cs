@@ -212,7 +212,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
         /// Typically used to add validation, cursor, snap and tid attributes to user defined feature classes.
         /// </summary>
         /// <param name="attributes">The attributes to check</param>
-        internal void AddMissingAttributes(Collections.Attributes attributes)
+        internal void AddMissingAttributes(Autodesk.Map.IM.Data.Attributes attributes)
         {
             // Only names that are not already present are copied, so columns added by the table
             // constructors are never duplicated. Length is copied separately because the

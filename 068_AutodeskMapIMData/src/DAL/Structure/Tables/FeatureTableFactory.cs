@@ -34,36 +34,36 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             // NotSupportedException.
             switch (featureClass.Type)
             {
-                case Collections.FeatureClassType.Point:
+                case Data.FeatureClassType.Point:
                     featureTable = new PointFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.LineString:
+                case Data.FeatureClassType.LineString:
                     featureTable = new LineFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.Polygon:
+                case Data.FeatureClassType.Polygon:
                     featureTable = new PolygonFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.Label:
+                case Data.FeatureClassType.Label:
                     featureTable = new LabelFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.Collection:
+                case Data.FeatureClassType.Collection:
                     featureTable = new CollectionFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.Attribute:
+                case Data.FeatureClassType.Attribute:
                     featureTable = new AttributeFeatureTable(featureClass);
                     break;
                 // Centroid classes use AreaPointFeatureTable.
-                case Collections.FeatureClassType.Centroid:
+                case Data.FeatureClassType.Centroid:
                     featureTable = new AreaPointFeatureTable(featureClass);
                     break;
                 // Both compound types share VirtualCompoundFeatureTable.
-                case Collections.FeatureClassType.CompoundPolygon:
+                case Data.FeatureClassType.CompoundPolygon:
                     featureTable = new VirtualCompoundFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.CompoundLineString:
+                case Data.FeatureClassType.CompoundLineString:
                     featureTable = new VirtualCompoundFeatureTable(featureClass);
                     break;
-                case Collections.FeatureClassType.Dimension:
+                case Data.FeatureClassType.Dimension:
                     featureTable = new DimensionFeatureTable(featureClass);
                     break;
                 default:

@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             // their type-specific columns.
             this.Attributes.Add( GeometryFeatureTable.DEFAULT_GEOMETRY_COLUMN, 
                 StructureResources.ColumnGEOMCaption, StructureResources.ColumnGEOMDescription, 
-                MeasuringUnitType.None, 
+                MeasuringUnitType.Unknown, 
                 DataType.Geometry, true );
         }
         #endregion

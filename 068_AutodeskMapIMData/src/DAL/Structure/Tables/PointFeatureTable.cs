@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             this.Attributes.Add(
                     PointFeatureTable.DEFAULT_ORIENTATION_COLUMN,
                     StructureResources.ColumnORIENTATIONCaption, StructureResources.ColumnORIENTATIONDescription,
-                    MeasuringUnitType.Direction,
+                    MeasuringUnitType.Angle,
                     DataType.Number, 6, 3, false, featureClass.Connection.DefaultOrientation);
 
             // Only 2D point classes get a separate Z column, for elevation.
@@ -31,14 +31,14 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
                 this.Attributes.Add(
                     PointFeatureTable.DEFAULT_ELEVATION_COLUMN,
                     StructureResources.ColumnELEVATIONCaption, StructureResources.ColumnELEVATIONDescription,
-                    MeasuringUnitType.None,
+                    MeasuringUnitType.Unknown,
                     DataType.Number, 20, 8, true);
             }
 
             this.Attributes.Add(
                     PointFeatureTable.DEFAULT_QUALITY_COLUMN,
                     StructureResources.ColumnQUALITYCaption, StructureResources.ColumnQUALITYDescription,
-                    MeasuringUnitType.None,
+                    MeasuringUnitType.Unknown,
                     DataType.Number, 10, 0, true);
         }
         #endregion

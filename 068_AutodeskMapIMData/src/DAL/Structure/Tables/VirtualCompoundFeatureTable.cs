@@ -52,18 +52,18 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
                         this.Attributes.Add(LineFeatureTable.DEFAULT_LENGTH_COLUMN,
                             Properties.StructureResources.ColumnLENGTHCaption,
                             Properties.StructureResources.ColumnLENGTHDescription,
-                            MeasuringUnitType.Linear, DataType.Number, 20, 8, true, null);
+                            MeasuringUnitType.Length, DataType.Number, 20, 8, true, null);
                     }
                     else
                     {
                         this.Attributes.Add(LineFeatureTable.DEFAULT_LENGTH2D_COLUMN,
                             Properties.StructureResources.ColumnLENGTH2DCaption,
                             Properties.StructureResources.ColumnLENGTH2DDescription,
-                            MeasuringUnitType.Linear, DataType.Number, 20, 8, true, null);
+                            MeasuringUnitType.Length, DataType.Number, 20, 8, true, null);
                         this.Attributes.Add(LineFeatureTable.DEFAULT_LENGTH3D_COLUMN,
                             Properties.StructureResources.ColumnLENGTH3DCaption,
                             Properties.StructureResources.ColumnLENGTH3DDescription,
-                            MeasuringUnitType.Linear, DataType.Number, 20, 8, true, null);
+                            MeasuringUnitType.Length, DataType.Number, 20, 8, true, null);
                     }
                     break;
                 default:
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             slaveFC.Attributes.Add("FID_PARENT",
                                    Properties.StructureResources.ColumnParentFIDCaption,
                                    Properties.StructureResources.ColumnParentFIDDescription,
-                                   MeasuringUnitType.None, DataType.Number, 10, 0, false, null);
+                                   MeasuringUnitType.Unknown, DataType.Number, 10, 0, false, null);
 
             // Get the CompoundsSlave rules and add them to the slave FeatureClass
             string ruleGroupName = (this.FeatureClass.Type == FeatureClassType.CompoundPolygon) ? polyGroupName : lineGroupName;

@@ -1,3 +1,4 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Data.DAL.Sys.Common

@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Events
 						// bad value never stops the text from being built.
 						try
 						{
-							string sqlValue = sqlBuilder.GetSqlLiteral(parameter.Value, parameter.DbDataType);
+							string sqlValue = sqlBuilder.GetSqlLiteral(parameter.Value, parameter.DbDataType, null);
 							sb.Append(sqlValue);
 						}
 						catch

@@ -12,6 +12,7 @@ using DbParameter = Autodesk.Map.IM.Data.Provider.DataParameter;
 using DbDataType = Autodesk.Map.IM.Data.Provider.DbDataType;
 
 namespace Autodesk.Map.IM.Data.DAL.Doc.PointNumbering.Common {
+    using Exception = System.Exception;
 	public class CommonPointNumberGroup : IPointNumberGroup {
 		private const string TB_POINTNUMBER_INCREMENT = "TB_POINTNUMBER_INCREMENT";
 

@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Properties;
-using Autodesk.Map.IM.Data.Provider.Support;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
 using JetBrains.Annotations;
@@ -13,7 +12,6 @@ using System.Text;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Tools.Delegates;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.Support;
 using System.Globalization;
 namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
 {

@@ -1,10 +1,10 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.DAL.TablePhysical;
 using Autodesk.Map.IM.Data.Properties;
 using System.Linq;
 using Autodesk.Map.IM.Data.Provider;

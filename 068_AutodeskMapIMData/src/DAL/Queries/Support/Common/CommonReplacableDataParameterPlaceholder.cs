@@ -1,7 +1,6 @@
 using System;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.DAL.TablePhysical;
 using Autodesk.Map.IM.Data.Provider;
 
 namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common

@@ -2,6 +2,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common {
 	using System;
 	using System.Collections;
 	using System.Diagnostics.CodeAnalysis;
+	using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 	using Autodesk.Map.IM.Data.Provider;
 	using Autodesk.Map.IM.Data.MetaData;
 

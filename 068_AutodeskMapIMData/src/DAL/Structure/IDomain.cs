@@ -1,0 +1,25 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.Map.IM.Data.DAL.Queries;
+using Autodesk.Map.IM.Data.DAL.Queries.Support;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.DAL.Structure;
+using Autodesk.Map.IM.Data.DAL.Sys;
+using Autodesk.Map.IM.Data.DAL.Jobs;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Graphic;
+
+namespace Autodesk.Map.IM.Data.DAL.Structure
+{
+    /// <summary>
+    /// What the data model asks of the provider's Domain.
+    /// </summary>
+    public interface IDomain
+    {
+        bool InsertInto(object key, object value);
+        bool Update();
+        long Create();
+        void Drop();
+    }
+}

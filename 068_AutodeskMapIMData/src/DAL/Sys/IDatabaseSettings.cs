@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.Map.IM.Data.DAL.Queries;
+using Autodesk.Map.IM.Data.DAL.Queries.Support;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.DAL.Structure;
+using Autodesk.Map.IM.Data.DAL.Sys;
+using Autodesk.Map.IM.Data.DAL.Jobs;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Graphic;
+
+namespace Autodesk.Map.IM.Data.DAL.Sys
+{
+    /// <summary>
+    /// What the data model asks of the provider's DatabaseSettings.
+    /// </summary>
+    public interface IDatabaseSettings
+    {
+        IList<DatabaseSettingProperty> GetDatabaseSettingProperties();
+        object GetDefaultValue(string attributeName, out IList<object> defaultValues);
+        object Clone();
+    }
+}

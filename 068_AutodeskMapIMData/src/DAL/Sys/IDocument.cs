@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.Map.IM.Data.DAL.Queries;
+using Autodesk.Map.IM.Data.DAL.Queries.Support;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.DAL.Structure;
+using Autodesk.Map.IM.Data.DAL.Sys;
+using Autodesk.Map.IM.Data.DAL.Jobs;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Graphic;
+using Autodesk.Map.IM.Data.Util;
+using Autodesk.Map.IM.Data.Jobs3;
+
+namespace Autodesk.Map.IM.Data.DAL.Sys
+{
+    /// <summary>
+    /// What the data model asks of the provider's Document.
+    /// </summary>
+    public interface IDocument
+    {
+        void Drop(Provider.Connection connection);
+        Provider.ConnectionIdentifier GetConnectionIdentifier(Data.Sys.SysConnection sysConnection, Provider.ConnectionIdentifier identifier);
+        Provider.ConnectionIdentifier SetConnectionIdentifier(Data.Sys.SysConnection sysConnection, Provider.ConnectionIdentifier identifier);
+        void Update(Provider.ConnectionIdentifier connectionIdentifier);
+    }
+}
