@@ -86,7 +86,7 @@ internal class DimensionWithUnitsCalculator
   /// </summary>
   private double LazyEmSize(DimensionWithUnits d)
   {
-    if (d.Units != UiDimensionUnits.Ems) 
+    if (d.Units != UiDimensionUnits.Em) 
       return 0; // placeholder that doesn't calculate the em size if they specify a control using pixels
 
     return EmSize;

@@ -8,7 +8,7 @@ namespace Autodesk.iLogic.UiBuilder
         /// <summary>
         /// Refreshes the element's shown value through the given form connector.
         /// </summary>
-        void UpdateValue(Specification.FormSpecificationWithConnector connector);
+        void UpdateValue(FormSpecificationWithConnector connector);
         /// <summary>
         /// Used to decide which elements need refreshing after a parameter changes.
         /// </summary>
