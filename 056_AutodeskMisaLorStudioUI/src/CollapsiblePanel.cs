@@ -54,7 +54,7 @@ namespace Autodesk.MisaLor.Studio.UI {
         /// <summary>
         /// The type of left side bar displayed next to a collapsible panel
         /// </summary>
-        private CollapsiblePanelRenderer.LeftSideBitmap headerType = CollapsiblePanelRenderer.LeftSideBitmap.Closable;
+        private CollapsiblePanelRenderer.LeftSideBitmap headerType = CollapsiblePanelRenderer.LeftSideBitmap.Toggle;
 
         private int mouseDownRegion;
 
@@ -120,7 +120,7 @@ namespace Autodesk.MisaLor.Studio.UI {
         /// </summary>
         [Description("The type of header")]
         [Browsable(true)]
-        [DefaultValue(CollapsiblePanelRenderer.LeftSideBitmap.Closable)]
+        [DefaultValue(CollapsiblePanelRenderer.LeftSideBitmap.Toggle)]
         public CollapsiblePanelRenderer.LeftSideBitmap HeaderType
         {
             get { return headerType; }
@@ -350,7 +350,7 @@ namespace Autodesk.MisaLor.Studio.UI {
                                                  mouseDownRegion == 2,
                                                  Height,
                                                  collapsedSize.Width,
-                                                 HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Closable ? Utilities.SubheadingColor : System.Drawing.Color.FromKnownColor(KnownColor.Menu),
+                                                 HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle ? Utilities.SubheadingColor : System.Drawing.Color.FromKnownColor(KnownColor.Menu),
                                                  SystemColors.ControlText,
                                                  HeaderType,
                                                  fancyCaptionBackground);
@@ -382,7 +382,7 @@ namespace Autodesk.MisaLor.Studio.UI {
         private void DoubleClickHandler(object sender, EventArgs args) {
             // A double-click toggles only when the preceding press landed in region 3, so
             // double-clicking other parts of the header does nothing.
-            if (mouseDownRegion == 3 && HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Closable)
+            if (mouseDownRegion == 3 && HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
                  Toggle();
         } //DoubleClickHandler(object sender, EventArgs args)
 
@@ -397,7 +397,7 @@ namespace Autodesk.MisaLor.Studio.UI {
             
             // A single click in region 1 toggles right away on mouse down. Panels whose header
             // type is not Closable never toggle from the mouse.
-            if (mouseDownRegion == 1 && HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Closable)
+            if (mouseDownRegion == 1 && HeaderType == CollapsiblePanelRenderer.LeftSideBitmap.Toggle)
                 Toggle();
         } // MouseDownHandler(object Sender, MouseEventArgs args)
 

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Globalization;
 using Autodesk.MisaLor.Studio.UI.PreferenceFramework;
+using Autodesk.Gis.ObjectModels.LayerDefinition;
 
 namespace Autodesk.MisaLor.Studio.UI
 {
@@ -177,19 +178,19 @@ namespace Autodesk.MisaLor.Studio.UI
             private static IntProperty splitPosition = new IntProperty(360);
             /// <summary>
             /// The default is the numeric value of the enum member, so it changes if
-            /// ElementSizeContext is renumbered, unlike the name-based panel view mode.
+            /// SizeContext is renumbered, unlike the name-based panel view mode.
             /// </summary>
-            private static IntProperty styleLabelSizeContext = new IntProperty((int)ElementSizeContext.Model);
+            private static IntProperty styleLabelSizeContext = new IntProperty((int)SizeContext.MapUnits);
             /// <summary>
             /// The region is read once, when this nested class is first initialized. A metric
             /// region gives Millimeters and any other gives Inches, and later region changes do not
             /// alter the default. The point and line/area border units below follow the same rule.
             /// </summary>
             private static IntProperty styleLabelDefaultUnits = new IntProperty((int)(RegionInfo.CurrentRegion.IsMetric ? LengthUnit.Millimeters : LengthUnit.Inches));
-            private static IntProperty stylePointSizeContext = new IntProperty((int)ElementSizeContext.Model);
+            private static IntProperty stylePointSizeContext = new IntProperty((int)SizeContext.MapUnits);
             private static IntProperty stylePointDefaultUnits = new IntProperty((int)(RegionInfo.CurrentRegion.IsMetric ? LengthUnit.Millimeters : LengthUnit.Inches));
             private static IntProperty styleLineAreaBorderDefaultUnits = new IntProperty((int)(RegionInfo.CurrentRegion.IsMetric ? LengthUnit.Millimeters : LengthUnit.Inches));
-            private static IntProperty styleLineAreaBorderSizeContext = new IntProperty((int)ElementSizeContext.Model);
+            private static IntProperty styleLineAreaBorderSizeContext = new IntProperty((int)SizeContext.MapUnits);
 
             //publics--------------
             public static BoolProperty EnhancedStyle

@@ -14,7 +14,7 @@ using Autodesk.MisaLor.Studio.MdfModel;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 using Autodesk.MisaLor.Studio.UI.Command;
 
 namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor

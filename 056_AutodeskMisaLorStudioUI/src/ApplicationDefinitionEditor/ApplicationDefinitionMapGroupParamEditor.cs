@@ -9,7 +9,7 @@ using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 
 namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 {

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.UI;
 using Autodesk.MisaLor.Studio.Site.UI.Tree;
-using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 using TreeNode = System.Windows.Forms.TreeNode;
 using ComboBox = System.Windows.Forms.ComboBox;
 using Autodesk.MisaLor.Studio.UI;

@@ -12,7 +12,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
     using Autodesk.MisaLor.Studio.Site;
     using Autodesk.MisaLor.Studio.Feature;
     using Autodesk.MisaLor.Studio.UI.Command;
-    using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+    using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
     using Autodesk.MisaLor.Studio.Site.UI;
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 using Autodesk.MisaLor.Studio.MdfModel;
 using System.Windows.Forms;
 

@@ -172,7 +172,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.fillPatternLabel = new System.Windows.Forms.Label();
             this.fillForegroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
             this.fillForegroundLabel = new System.Windows.Forms.Label();
-            this.captionBarFill = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.captionBarFill = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.unitsLabel = new System.Windows.Forms.Label();
             this.borderPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
@@ -180,9 +180,9 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.borderColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.panelBorder = new System.Windows.Forms.Panel();
-            this.captionBarBorder = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.captionBarBorder = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.previewPanel = new System.Windows.Forms.Panel();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.symbolizationPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();

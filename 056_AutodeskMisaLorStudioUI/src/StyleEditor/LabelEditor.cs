@@ -122,12 +122,12 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
     {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LabelEditor));
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.panelEdit = new System.Windows.Forms.Panel();
             this.textSymbolEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.TextSymbolEditor();
             this.panelPreview = new System.Windows.Forms.Panel();
             this.labelPreview = new Autodesk.Gis.StylePreview.SymbolizationPreview();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.panelLast = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();
             this.resetButton = new System.Windows.Forms.Button();

@@ -178,7 +178,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.panelTop = new System.Windows.Forms.Panel();
             this.linkLabelComposite = new System.Windows.Forms.LinkLabel();
-            this.captionBarApply = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.captionBarApply = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.symbolizationCollectionEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationCollectionEditor();
             this.stylePanel = new System.Windows.Forms.Panel();
             this.horizontalLine2 = new System.Windows.Forms.GroupBox();
@@ -191,7 +191,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.colorLabel = new System.Windows.Forms.Label();
             this.styleLabel = new System.Windows.Forms.Label();
             this.previewPanel = new System.Windows.Forms.Panel();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.symbolizationPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();

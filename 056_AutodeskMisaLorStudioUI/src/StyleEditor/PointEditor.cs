@@ -210,11 +210,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
             this.panelBottom = new System.Windows.Forms.Panel();
             this.buttonReset = new System.Windows.Forms.Button();
             this.okButton = new System.Windows.Forms.Button();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.cancelButton = new System.Windows.Forms.Button();
             this.symbolizationPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.panelTop = new System.Windows.Forms.Panel();
-            this.captionBarStyle = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.captionBarStyle = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.panelMiddle.SuspendLayout();
             this.panelSymbolType.SuspendLayout();
             this.panelBottom.SuspendLayout();

@@ -1,6 +1,6 @@
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
+using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 using Autodesk.MisaLor.Studio.UI.Command;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ using Autodesk.MisaLor.Studio.UI.Command;
 
 namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 {
-    using Preference.WatermarkEditor;
+    using static Preference.WatermarkEditor;
     using System.IO;
 
     public partial class WatermarkPropertiesEditor : UserControl

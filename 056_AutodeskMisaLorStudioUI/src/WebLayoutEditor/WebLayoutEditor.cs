@@ -9,7 +9,7 @@ using Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml;
 using System.IO;
 using System.Xml.Serialization;
 using System.Xml;
-using Autodesk.Gis.Forms.CollapsiblePanelRenderer;
+using static Autodesk.Gis.Forms.CollapsiblePanelRenderer;
 using Autodesk.Gis.Forms;
 
 

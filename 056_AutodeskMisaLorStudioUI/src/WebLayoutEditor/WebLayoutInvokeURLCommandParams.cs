@@ -6,7 +6,7 @@ using System.Resources;
 using System.Text;
 using System.Windows.Forms;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.Command.ModelObjectCollection;
+using static Autodesk.MisaLor.Studio.UI.Command.ModelObjectCollection;
 
 namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 {

@@ -251,13 +251,13 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.labelSizeContext = new System.Windows.Forms.Label();
             this.comboBoxSizeContext = new System.Windows.Forms.ComboBox();
             this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.borderThicknessComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
             this.lastBorderThicknessComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
             this.borderColorComboBox = new ColorComboBox();
             this.lastBorderColorComboBox = new ColorComboBox();
-            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.StudioCaptionBar();
+            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.lastFillBackgroundColorComboBox = new ColorComboBox();
             this.lastFillForegroundColorComboBox = new ColorComboBox();
             this.borderPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();

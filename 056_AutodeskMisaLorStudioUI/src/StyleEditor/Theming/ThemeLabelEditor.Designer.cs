@@ -14,7 +14,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.previewPanel = new System.Windows.Forms.Panel();
             this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.MdfModel.UICommon.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();
             this.buttonReset = new System.Windows.Forms.Button();
@@ -120,7 +120,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
         private System.Windows.Forms.HelpProvider helpProvider;
         private System.Windows.Forms.Panel previewPanel;
         private Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview  ftsPreview;
-        private Autodesk.MisaLor.Studio.MdfModel.UICommon.StudioCaptionBar  previewCaptionBar;
+        private Autodesk.MisaLor.Studio.UI.StudioCaptionBar  previewCaptionBar;
         private System.Windows.Forms.Panel lastPanel;
         private System.Windows.Forms.Button cancelButton;
         private System.Windows.Forms.Button buttonReset;

@@ -210,7 +210,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ThemeLineEditor));
             this.imageList = new System.Windows.Forms.ImageList(this.components);
-            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.linkLabelComposite = new System.Windows.Forms.LinkLabel();
             this.panelTop = new System.Windows.Forms.Panel();
@@ -235,7 +235,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.styleLabel = new System.Windows.Forms.Label();
             this.previewPanel = new System.Windows.Forms.Panel();
             this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
-            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.StudioCaptionBar();
+            this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();
             this.buttonReset = new System.Windows.Forms.Button();

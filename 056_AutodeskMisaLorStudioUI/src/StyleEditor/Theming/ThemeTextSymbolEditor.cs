@@ -497,7 +497,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.lastBackgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
             this.lastTextColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
             this.lastSizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.StudioCaptionBar();
+            this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.textColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
             this.sizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
             this.backgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
