@@ -42,7 +42,8 @@ namespace Autodesk.Connectivity.WebServices
             Unknown,
             Unauthorized,
             ServerNotFound,
-            ServiceDisposed
+            ServiceDisposed,
+            InvalidSession
         }
     }
 }

@@ -126,7 +126,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                     }
 
                     //If no xref match, see if it's an internal ref
-                    if (comp.XRefTyp == XRefTypeEnum.XREF_TYPE_NONE)
+                    if (comp.XRefTyp == XRefTypeEnum.Internal)
                     {
                         // Names are compared ignoring case.
                         if (string.Compare(comp.Name, name, true) == 0)
@@ -277,7 +277,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
         /// <returns>True if the target component references an internal design</returns>
         public static bool IsComponentInternal(BOM bom, int compIndex)
         {
-            return ValidateComponentIndex(bom, compIndex) && bom.CompArray[compIndex].XRefTyp == XRefTypeEnum.XREF_TYPE_NONE;
+            return ValidateComponentIndex(bom, compIndex) && bom.CompArray[compIndex].XRefTyp == XRefTypeEnum.Internal;
         }
         /// <summary>
         /// Gets a valid ID for a new BOM property

@@ -90,22 +90,22 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
 					int iconSize = 16;
 					switch (size)
 					{
-						case ShellIconSize.Small:
+						case ShellIconSize.Small_16:
 						{
 							iconSize = 16;
 							break;
 						}
-						case ShellIconSize.Large:
+						case ShellIconSize.Medium_32:
 						{
 							iconSize = 32;
 							break;
 						}
-						case ShellIconSize.VeryLarge:
+						case ShellIconSize.Large_48:
 						{
 							iconSize = 48;
 							break;
 						}
-						case ShellIconSize.Highest:
+						case ShellIconSize.ExtraLarge_256:
 						{
 							iconSize = 128;
 							break;

@@ -253,7 +253,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
         /// </summary>
         public bool IsOutOfDate
         {
-            get { return this.m_fileProxy.FileStatus == FileStatus.Older; }
+            get { return this.m_fileProxy.FileStatus == FileStatus.NeedsUpdating; }
         }
 
         /// <summary>

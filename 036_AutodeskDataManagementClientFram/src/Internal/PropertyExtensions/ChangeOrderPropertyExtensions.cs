@@ -272,17 +272,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                         byte[] iconImageBytes = null;
                         // Any size other than 16, 32 or 64 falls through to the 128 image.
                         var fileSize = settings.GetPropertyIconSize(entityThumbnailPropDef.SystemName);
-                        if (fileSize == ShellIconSize.Shell16)
+                        if (fileSize == ShellIconSize.Small_16)
                         {
                             // Using the precomputed byte arrays avoids converting an image to
                             // bytes for every entity.
                             iconImageBytes = CachedResources.CO_16_bytes;
                         }
-                        else if (fileSize == ShellIconSize.Shell32)
+                        else if (fileSize == ShellIconSize.Medium_32)
                         {
                             iconImageBytes = CachedResources.CO_32_bytes;
                         }
-                        else if (fileSize == ShellIconSize.Shell64)
+                        else if (fileSize == ShellIconSize.Large_48)
                         {
                             iconImageBytes = CachedResources.CO_64_bytes;
                         }

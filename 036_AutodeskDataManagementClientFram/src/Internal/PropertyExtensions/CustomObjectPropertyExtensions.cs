@@ -97,7 +97,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                             // set icon value to the custom object definition avatar
                             var imageInfo
                                 = new ImageInfo(
-                                    obj.Definition.DisplayName, obj.Definition.GetImage(ShellIconSize.Shell16));
+                                    obj.Definition.DisplayName, obj.Definition.GetImage(ShellIconSize.Small_16));
                             resultValues.SetValue(entity, entityIconPropDef, imageInfo);
                         }
                     }

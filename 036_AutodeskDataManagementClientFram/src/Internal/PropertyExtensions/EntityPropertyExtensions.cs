@@ -235,7 +235,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                 // here. A null image also leaves the value unset.
                 if (propDefEntityIcon != null && entity is IEntityImageProvider)
                 {
-                    ImageInfo iconSm = (entity as IEntityImageProvider).GetImage(ShellIconSize.IconSmall);
+                    ImageInfo iconSm = (entity as IEntityImageProvider).GetImage(ShellIconSize.Small_16);
                     if (iconSm != null)
                         resultValues.SetValue(entity, propDefEntityIcon, iconSm);
                 }

@@ -284,15 +284,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                         byte[] generatedValue = null;
 
                         Framework.Currency.ShellIconSize iconSize = settings.GetPropertyIconSize(thumbnailPropDef.SystemName);
-                        if (iconSize == Framework.Currency.ShellIconSize.Size16x16)
+                        if (iconSize == Framework.Currency.ShellIconSize.Small_16)
                         {
                             generatedValue = CachedResources.Item_16_bytes;
                         }
-                        else if (iconSize == Framework.Currency.ShellIconSize.Size32x32)
+                        else if (iconSize == Framework.Currency.ShellIconSize.Medium_32)
                         {
                             generatedValue = CachedResources.Item_32_bytes;
                         }
-                        else if (iconSize == Framework.Currency.ShellIconSize.Size64x64)
+                        else if (iconSize == Framework.Currency.ShellIconSize.Large_48)
                         {
                             generatedValue = CachedResources.Item_64_bytes;
                         }

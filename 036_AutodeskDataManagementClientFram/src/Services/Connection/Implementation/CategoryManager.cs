@@ -289,11 +289,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
         public EntityCategory AddCategory(EntityClass eclass, string name, Color color, string description, bool isDefault, bool isEnabled)
         {
             // Define the category availability.
-            AWS.BehaviorAssignmentType type = isDefault ? AWS.BehaviorAssignmentType.Default : AWS.BehaviorAssignmentType.Available;
+            AWS.BehaviorAssignmentType type = isDefault ? AWS.BehaviorAssignmentType.Default : AWS.BehaviorAssignmentType.Assignable;
             // Disabled wins over default: a category that is both default and disabled is sent as
             // unavailable.
             if (isEnabled == false)
-                type = AWS.BehaviorAssignmentType.Unavailable;
+                type = AWS.BehaviorAssignmentType.Disabled;
 
             // A fresh GUID is used as the system name, so two categories with the same display
             // name never clash on it.
@@ -321,11 +321,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
         public EntityCategory UpdateCategory(EntityCategory updatedCategory)
         {
             // Define the category availability.
-            AWS.BehaviorAssignmentType type = updatedCategory.IsDefault ? AWS.BehaviorAssignmentType.Default : AWS.BehaviorAssignmentType.Available;
+            AWS.BehaviorAssignmentType type = updatedCategory.IsDefault ? AWS.BehaviorAssignmentType.Default : AWS.BehaviorAssignmentType.Assignable;
             // As in AddCategory, a disabled category is sent as unavailable even when it is marked
             // default.
             if (updatedCategory.IsEnabled == false)
-                type = AWS.BehaviorAssignmentType.Unavailable;
+                type = AWS.BehaviorAssignmentType.Disabled;
 
             var conv = updatedCategory.Color.ToArgb();
             var category = WebServiceManager.CategoryService.UpdateCategory(updatedCategory.ID, updatedCategory.Name, conv,
@@ -355,7 +355,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
         public EntityCategory CopyCategory(long sourceId, string name, Color color, string description, bool isEnabled)
         {
             // A copy is never made the default; isDefault is always false in the cached entry.
-            var type = isEnabled ? AWS.BehaviorAssignmentType.Available : AWS.BehaviorAssignmentType.Unavailable;
+            var type = isEnabled ? AWS.BehaviorAssignmentType.Assignable : AWS.BehaviorAssignmentType.Disabled;
             var conv = color.ToArgb();
             var category = WebServiceManager.CategoryService.CopyCategoryConfiguration(sourceId, name, conv, description, type).Cat;
 
@@ -433,7 +433,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
                     newDefaultCategory.AssociatedEntityClass.Id, BehaviorClassName.Categories,
                     AWS.AllowNoBehavior.DefaultCanBeNone,
                     new[] { oldDefaultCategory.ID, newDefaultCategory.ID },
-                    new[] { AWS.BehaviorAssignmentType.Available, AWS.BehaviorAssignmentType.Default },
+                    new[] { AWS.BehaviorAssignmentType.Assignable, AWS.BehaviorAssignmentType.Default },
                     false);
             }
             else
@@ -549,7 +549,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
                                     isDefault = categoryBehaviorAssignment[catCfg.Cat.Id].AssignTyp ==
                                                 AWS.BehaviorAssignmentType.Default;
                                     isEnabled = categoryBehaviorAssignment[catCfg.Cat.Id].AssignTyp !=
-                                                AWS.BehaviorAssignmentType.Unavailable;
+                                                AWS.BehaviorAssignmentType.Disabled;
                                 }
 
                                 var color = Color.FromArgb(catCfg.Cat.Color);

@@ -186,7 +186,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 				string[] persistIds = WebServiceManager.KnowledgeVaultService.GetPersistentIds(
 					classId,
 					orderedIteratonIds.ToArray(),
-					getLatest ? EntPersistOpt.Latest : EntPersistOpt.Version
+					getLatest ? EntPersistOpt.Latest : EntPersistOpt.History
 				);
 
 				for (int i = 0; i < orderedIteratonIds.Count; i++)

@@ -289,7 +289,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 
             String trimmedFolderName;
             // The trimmed name from validation is the one sent to the server.
-            if (this.ValidateFolderName(folderName, out trimmedFolderName) != Framework.Currency.ValidateNameErrorCode.Success)
+            if (this.ValidateFolderName(folderName, out trimmedFolderName) != Framework.Currency.ValidateNameErrorCode.None)
             {
                 throw new ArgumentException("Invalid folder name", "folderName");
             }

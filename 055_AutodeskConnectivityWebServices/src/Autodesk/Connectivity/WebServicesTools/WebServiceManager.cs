@@ -51,7 +51,7 @@ namespace Autodesk.Connectivity.WebServicesTools
             get { return LicensingConfiguration.Instance().Edition == LicenseManager.ProductEdition.Basic; }
         }
 
-        public bool AllowUI { get; set; }
+        public static bool AllowUI { get; set; }
 
         public bool IgnoreReplicationLag
         {
@@ -67,6 +67,17 @@ namespace Autodesk.Connectivity.WebServicesTools
         public ServerIdentities GetServerIdentities()
         {
             return m_credentials.ServerIdentities;
+        }
+
+        /// <summary>
+        /// Asks the identification service on the given host which servers hold its data and files.
+        /// </summary>
+        public static ServerIdentities GetServerIdentities(string hostName)
+        {
+            if (VaultServices == null)
+                throw new InvalidOperationException("No web service transport is set.");
+            var settings = new VaultWebServiceCreationSettings(hostName, null, null);
+            return new IdentificationService(VaultServices.VaultWebServiceCreator.CreateIdentificationService(settings)).GetServerIdentities();
         }
 
         public AdminService AdminService { get { return Get(c => new AdminService(c.CreateAdminService(Settings))); } }

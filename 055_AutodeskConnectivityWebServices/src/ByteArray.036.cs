@@ -1,0 +1,10 @@
+using System;
+
+namespace Autodesk.Connectivity.WebServices
+{
+    // A block of bytes.
+    public partial class ByteArray
+    {
+        public byte[] Bytes { get; set; }
+    }
+}

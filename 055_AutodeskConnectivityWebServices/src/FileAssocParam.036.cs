@@ -1,0 +1,12 @@
+using System;
+
+namespace Autodesk.Connectivity.WebServices
+{
+    // A link a new file version keeps to another file.
+    public partial class FileAssocParam
+    {
+        public AssociationType Typ { get; set; }
+
+        public string ExpectedVaultPath { get; set; }
+    }
+}
