@@ -80,11 +80,11 @@ namespace Autodesk.Pelvotor.Api
             // Queued cleanup hands the pointer to a native queue; otherwise one reference is
             // dropped right away, which may delete the object.
             if (queue)
-              Module1.EnqueueAssigneeCleanup((LcOpAssignee*)(void*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.EnqueueAssigneeCleanup((LcOpAssignee*)(void*)NativeHandleImpl.GetHandle(this));
             else
             {
               LcOpAssignee* pThis = (LcOpAssignee*)(void*)NativeHandleImpl.GetHandle(this);
-              if(null != pThis) Module1.DereferenceAndMaybeDelete(pThis, 1u);
+              if(null != pThis) NativeFunctions.DereferenceAndMaybeDelete(pThis, 1u);
             }
             break;
           case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -96,7 +96,7 @@ namespace Autodesk.Pelvotor.Api
               if (null != weakRef)
               {
                 NativeHandleImpl.SetWeakRef(this, null);
-                Module1.DereferenceWeakReferenceHandle(weakRef);
+                NativeFunctions.DereferenceWeakReferenceHandle(weakRef);
               }
             }
             else
@@ -139,7 +139,7 @@ namespace Autodesk.Pelvotor.Api
         {
           if (null != pNativeHandleWrapper)
           {
-            reserved.NativePtr = (void*)Module1.ConstructLcNwLcRefCounted((LcOpAssignee*)pNativeHandleWrapper, (LcOpAssignee*)reserved.NativePtr);
+            reserved.NativePtr = (void*)NativeFunctions.ConstructLcNwLcRefCounted((LcOpAssignee*)pNativeHandleWrapper, (LcOpAssignee*)reserved.NativePtr);
             // The flag is set on both branches, so the finally block frees the holder only when
             // the constructor call throws.
             objectAllowedToBeDeleted = true;
@@ -238,7 +238,7 @@ namespace Autodesk.Pelvotor.Api
         return true;
       }
 
-      bool retVal = Module1.LcOpAssignee_Eq(GetNativePtr(), otherHandle);
+      bool retVal = NativeFunctions.LcOpAssignee_Eq(GetNativePtr(), otherHandle);
 
       GC.KeepAlive(this);
 
@@ -298,7 +298,7 @@ namespace Autodesk.Pelvotor.Api
       // project reads as false.
       NativeHandleImpl.RuntimeChecks(this, true);
       LcOpAssignee* pThis = (LcOpAssignee*)(void*)NativeHandleImpl.GetHandle(this);
-      var retVal = Module1.LcOpAssignee_IsAssigned(pThis);
+      var retVal = NativeFunctions.LcOpAssignee_IsAssigned(pThis);
 
       GC.KeepAlive(this);
       return retVal;

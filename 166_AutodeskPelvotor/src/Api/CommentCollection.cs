@@ -205,12 +205,12 @@ namespace Autodesk.Pelvotor.Api {
             if (queue) {
                 var __ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
                 GC.KeepAlive(this);
-                Module1.uyv(__ptr);
+                NativeFunctions.uyv(__ptr);
             } else {
               var __ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
               if (__ptr != null) {
-                Module1.uyu(__ptr, 1);
+                NativeFunctions.uyu(__ptr, 1);
               }
             }
             break;
@@ -222,7 +222,7 @@ namespace Autodesk.Pelvotor.Api {
               var weakRef = (LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
               if (weakRef != null) {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRef);
+                NativeFunctions.ssz(weakRef);
               }
             } else {
               NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -233,12 +233,12 @@ namespace Autodesk.Pelvotor.Api {
             if (queue) {
                 var __ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
                 GC.KeepAlive(this);
-                Module1.uyv(__ptr);
+                NativeFunctions.uyv(__ptr);
             } else {
               var __ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
               if (__ptr != null) {
-                Module1.uyu(__ptr, 1);
+                NativeFunctions.uyu(__ptr, 1);
               }
             }
             break;
@@ -320,7 +320,7 @@ namespace Autodesk.Pelvotor.Api {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
       var arg3 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      Module1.qwn((ry*) arg1, (long)i * sizeof(void*) + (long)*(long*) arg1, arg3);
+      NativeFunctions.qwn((ry*) arg1, (long)i * sizeof(void*) + (long)*(long*) arg1, arg3);
       // The KeepAlive calls after the native call keep both wrappers reachable until it returns,
       // so a finalizer cannot free the native objects while they are in use.
       GC.KeepAlive(i);
@@ -339,7 +339,7 @@ namespace Autodesk.Pelvotor.Api {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
       var arg2 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      Module1.qwu((ry*) ptr, arg2);
+      NativeFunctions.qwu((ry*) ptr, arg2);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
     }
@@ -351,7 +351,7 @@ namespace Autodesk.Pelvotor.Api {
       NativeHandleImpl.RuntimeChecks(this, false);
       var ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.qwl(ptr, i);
+      NativeFunctions.qwl(ptr, i);
       GC.KeepAlive(i);
       GC.KeepAlive(this);
     }
@@ -372,7 +372,7 @@ namespace Autodesk.Pelvotor.Api {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
       var arg3 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      Module1.qwi((ry*) ptr, (long)i * sizeof(void*) + (long)*(long*) ptr, arg3);
+      NativeFunctions.qwi((ry*) ptr, (long)i * sizeof(void*) + (long)*(long*) ptr, arg3);
       GC.KeepAlive(i);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
@@ -392,7 +392,7 @@ namespace Autodesk.Pelvotor.Api {
         throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
       }
       var v2 = (LcOpComment*) NativeHandleImpl.GetHandle(v);
-      var __retVal = Module1.qwg((ry*) ptr, v2);
+      var __retVal = NativeFunctions.qwg((ry*) ptr, v2);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
       return __retVal;
@@ -403,7 +403,7 @@ namespace Autodesk.Pelvotor.Api {
       NativeHandleImpl.RuntimeChecks(this, false);
       var ptr = (LcOpCommentList*) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.qxb((ry*) ptr);
+      NativeFunctions.qxb((ry*) ptr);
       GC.KeepAlive(this);
     }
   }

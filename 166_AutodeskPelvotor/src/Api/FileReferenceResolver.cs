@@ -4,37 +4,37 @@ namespace Autodesk.Pelvotor.Api
 {
   public partial class FileReferenceResolver : NativeHandle
   {
-    public global::Autodesk.Navisworks.Api.FileReferenceResolveResult
+    public global::Autodesk.Pelvotor.Api.FileReferenceResolveResult
     Resolve (string fileReference, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean resolveToOpen) {
-      global::Autodesk.Navisworks.Api.FileReferenceResolveResult ret = global::Autodesk.Navisworks.Api.Interop.
-      AbortOnException.CallFunc<System.String, System.Boolean, global::Autodesk.Navisworks.Api.
-      FileReferenceResolveResult>((global::Autodesk.Navisworks.Api.Interop.AbortOnException.Func2<
-      System.String, System.Boolean, global::Autodesk.Navisworks.Api.FileReferenceResolveResult>)ResolveImpl, fileReference, resolveToOpen);
+      global::Autodesk.Pelvotor.Api.FileReferenceResolveResult ret = global::Autodesk.Pelvotor.Api.Interop.
+      AbortOnException.CallFunc<System.String, System.Boolean, global::Autodesk.Pelvotor.Api.
+      FileReferenceResolveResult>((global::Autodesk.Pelvotor.Api.Interop.AbortOnException.Func2<
+      System.String, System.Boolean, global::Autodesk.Pelvotor.Api.FileReferenceResolveResult>)ResolveImpl, fileReference, resolveToOpen);
 
       global::System.GC.KeepAlive((object)(this));
       
       return ret;
     }
 
-    public global::Autodesk.Navisworks.Api.FileReferenceResolveResult
+    public global::Autodesk.Pelvotor.Api.FileReferenceResolveResult
     Resolve (string fileReference) {
       this.SetDownloadFile((global::System.Boolean)true);
-      global::Autodesk.Navisworks.Api.FileReferenceResolveResult ret = global::Autodesk.Navisworks.
+      global::Autodesk.Pelvotor.Api.FileReferenceResolveResult ret = global::Autodesk.Pelvotor.
       Api.Interop.AbortOnException.CallFunc<System.String, System.Boolean, global::Autodesk.
-      Navisworks.Api.FileReferenceResolveResult>((global::Autodesk.Navisworks.Api.Interop.AbortOnException.
-      Func2<System.String, System.Boolean, global::Autodesk.Navisworks.Api.FileReferenceResolveResult>)ResolveImpl, fileReference, (global::System.Boolean)true);
+      Navisworks.Api.FileReferenceResolveResult>((global::Autodesk.Pelvotor.Api.Interop.AbortOnException.
+      Func2<System.String, System.Boolean, global::Autodesk.Pelvotor.Api.FileReferenceResolveResult>)ResolveImpl, fileReference, (global::System.Boolean)true);
       global::System.GC.KeepAlive((object)(this));
       return ret;
     }
 
-    private global::Autodesk.Navisworks.Api.FileReferenceResolveResult
+    private global::Autodesk.Pelvotor.Api.FileReferenceResolveResult
     ResolveImpl (string fileReference, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] global::System.Boolean resolveToOpen) {
-      global::Autodesk.Navisworks.Api.FileReferenceResolveResult ret;
+      global::Autodesk.Pelvotor.Api.FileReferenceResolveResult ret;
       string fileNameToOpen, resolvedFileReference;
       fileNameToOpen = (string)null;
       resolvedFileReference = (string)null;
       SetDownloadFile(resolveToOpen);
-      ret = new global::Autodesk.Navisworks.Api.FileReferenceResolveResult();
+      ret = new global::Autodesk.Pelvotor.Api.FileReferenceResolveResult();
       {
         fileNameToOpen = null;
         resolvedFileReference = null;
@@ -54,59 +54,59 @@ namespace Autodesk.Pelvotor.Api
     void InternalCleanup (
     [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     global::System.Boolean queue) {
-      if (queue && Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL == Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this))
+      if (queue && Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this))
       {
         throw new System.InvalidOperationException("Internal error: !Api::FileReferenceResolver should be supressed for eEXTERNAL");
       }
 
       void* ptr
       =
-      (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this
+      (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this
       );
       global::System.GC.KeepAlive((object)(this));
       global::LcOpFileResolver* persistentPointer;
       global::LcUWeakReferenceHandle *pWeakRef;
       if (ptr != (void*)global::System.IntPtr.Zero) {
-        global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership ownership
+        global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership
         =
-        global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this)
+        global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this)
         ;
-        if (ownership == global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER || ownership == global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED) {
+        if (ownership == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER || ownership == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED) {
           if (queue) {
             void* deletePtr
             =
-            (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this
+            (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this
             );
             global::System.GC.KeepAlive((object)(this));
-            Module1.LcOpFileResolver_Delete(
+            NativeFunctions.LcOpFileResolver_Delete(
             (global::LcOpFileResolver *)deletePtr);
           }
           else {
-            persistentPointer = (global::LcOpFileResolver *)(void *)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+            persistentPointer = (global::LcOpFileResolver *)(void *)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
             global::System.GC.KeepAlive(this);
             {
               if (persistentPointer != null)
               {
-                Module1.LcOpFileResolver_Unref(persistentPointer, (uint)1);
+                NativeFunctions.LcOpFileResolver_Unref(persistentPointer, (uint)1);
               }
             }
 
           }
         }
-        else if (ownership == global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE) {
+        else if (ownership == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE) {
           if (queue) {
             pWeakRef
             =
-            (global::LcUWeakReferenceHandle *)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
+            (global::LcUWeakReferenceHandle *)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
             if (pWeakRef != (global::LcUWeakReferenceHandle *)global::System.IntPtr.Zero) {
-              global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0)
+              global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0)
               ;
               Module1.
               LcOpFileResolver_DereferenceAndFree(pWeakRef);
             }
           }
           else {
-            global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.
+            global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.
             CleanupAnyWeakRef(this);
           }
         }
@@ -115,7 +115,7 @@ namespace Autodesk.Pelvotor.Api
       global::System.IntPtr emptyHandle
       =
       (global::System.IntPtr)0;
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, emptyHandle);
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle(this, emptyHandle);
       global::System.GC.KeepAlive((object)(this));
       return;
     }
@@ -123,17 +123,17 @@ namespace Autodesk.Pelvotor.Api
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    FileReferenceResolver (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    FileReferenceResolver (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       FileReferenceResolver ret = new FileReferenceResolver(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -146,14 +146,14 @@ namespace Autodesk.Pelvotor.Api
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     public static unsafe
-    global::Autodesk.Navisworks.Api.FileReferenceResolver
-    InternalCreator (global::System.IntPtr handleIn, global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Navisworks.Api.NativeHandle parent) {
+    global::Autodesk.Pelvotor.Api.FileReferenceResolver
+    InternalCreator (global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent) {
       void *arg0
       =
       (void *)handleIn
       .ToPointer(
       );
-      global::Autodesk.Navisworks.Api.FileReferenceResolver ret;
+      global::Autodesk.Pelvotor.Api.FileReferenceResolver ret;
       global::LcOpFileResolver* nativeResolver
       =
       (global::LcOpFileResolver*)arg0
@@ -162,7 +162,7 @@ namespace Autodesk.Pelvotor.Api
         return null;
       }
 
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init;
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init;
       init
       .
       NativePtr
@@ -183,9 +183,9 @@ namespace Autodesk.Pelvotor.Api
       ;
       ret
       =
-      new global::Autodesk.Navisworks.Api.FileReferenceResolver(
+      new global::Autodesk.Pelvotor.Api.FileReferenceResolver(
       ref init);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
       return ret;
     }
@@ -194,7 +194,7 @@ namespace Autodesk.Pelvotor.Api
     global::LcOpFileResolver *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpFileResolver *)ptr;
     }
@@ -230,13 +230,13 @@ namespace Autodesk.Pelvotor.Api
     public static
     void
     InternalClearGlobalCache() {
-      Module1.LcOpFileResolver_ClearStaticCache();
+      NativeFunctions.LcOpFileResolver_ClearStaticCache();
     }
 
     internal unsafe uint GetFlags ()
     {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive(this);
       int ret = *(int*)ptr;
       global::System.GC.KeepAlive(this);
@@ -245,8 +245,8 @@ namespace Autodesk.Pelvotor.Api
 
     internal unsafe void SetFlags(uint flags)
     {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive(this);
       *(global::System.Int32*)ptr = (int)flags;
       global::System.GC.KeepAlive(flags);

@@ -332,9 +332,9 @@ namespace Autodesk.Pelvotor.Api
             // refCounted wrapper
             LcOpGridLineVector* l_nativeContainer = GetNativePtr ();
             if (queue)
-              global::Module1.tkq (l_nativeContainer);
+              NativeFunctions.tkq (l_nativeContainer);
             else if (l_nativeContainer != null)
-              global::Module1.tkp (l_nativeContainer, 1u);
+              NativeFunctions.tkp (l_nativeContainer, 1u);
           }
           else if (NativeHandleOwnership.eWEAK_REFERENCE == l_ownership) {
             // weak reference target wrapper
@@ -344,7 +344,7 @@ namespace Autodesk.Pelvotor.Api
               LcUWeakReferenceHandle* handle = (LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef (this);
               if (handle != null) {
                 NativeHandleImpl.SetWeakRef (this, IntPtr.Zero);
-                global::Module1.ssz (handle);
+                NativeFunctions.ssz (handle);
               }
             }
             else

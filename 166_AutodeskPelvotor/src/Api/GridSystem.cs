@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api
             // refCounted wrapper
             LcOpGridSystem* l_nativeContainer = GetNativePtr ();
             if (queue)
-              global::Module1.tkn (l_nativeContainer);
+              NativeFunctions.tkn (l_nativeContainer);
           }
           else if (NativeHandleOwnership.eWEAK_REFERENCE == l_ownership) {
             // weak reference target wrapper
@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api
               LcUWeakReferenceHandle* handle = (LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef (this);
               if (handle != null) {
                 NativeHandleImpl.SetWeakRef (this, IntPtr.Zero);
-                global::Module1.ssz (handle);
+                NativeFunctions.ssz (handle);
               }
             }
             else
@@ -67,7 +67,7 @@ namespace Autodesk.Pelvotor.Api
     {
       // The native grid system is viewed as a weak-reference target, so weak references can be
       // created to it.
-      void* rv = (void*) global::Module1.vzd ((LcUWeakReferenceTarget*) GetNativePtr ());
+      void* rv = (void*) NativeFunctions.vzd ((LcUWeakReferenceTarget*) GetNativePtr ());
       GC.KeepAlive (this);
       return rv;
     }
@@ -147,7 +147,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive (this);
       // The native characters are copied into a new managed string, so the result does not depend
       // on the native buffer afterwards.
-      var retStr = new string (global::Module1.tkm ((LcOpGridSystem*) inpThis));
+      var retStr = new string (NativeFunctions.tkm ((LcOpGridSystem*) inpThis));
       GC.KeepAlive (this);
       return retStr;
     }
@@ -183,7 +183,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive (this);
       // The locked level is wrapped as externally owned with this grid system as its source, so
       // disposing it does not free the native level. A null native result gives null.
-      return GridLevel.InternalCreator ((System.IntPtr) global::Module1.tkl ((LcOpGridSystem*) inpThis), NativeHandleOwnership.eEXTERNAL, this);
+      return GridLevel.InternalCreator ((System.IntPtr) NativeFunctions.tkl ((LcOpGridSystem*) inpThis), NativeHandleOwnership.eEXTERNAL, this);
     }
 
     private unsafe void SetLockedLevel (GridLevel level)
@@ -196,7 +196,7 @@ namespace Autodesk.Pelvotor.Api
       if (level != null && level.IsDisposed)
         throw new ArgumentException ("Argument 'level' has been Disposed", "level");
       void* inplevel = (level == null) ? null : (void*) NativeHandleImpl.GetHandle (level);
-      global::Module1.tkk ((LcOpGridSystem*) inpThis, (LcOpGridLevel*) inplevel);
+      NativeFunctions.tkk ((LcOpGridSystem*) inpThis, (LcOpGridLevel*) inplevel);
       // The level must stay alive until tkk has returned, because its handle is passed to native
       // code.
       GC.KeepAlive (level);
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Api
       void* inppoint = (void*) global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle (point);
       // The point's native handle is passed as a position; the native side does not receive the
       // managed object itself.
-      LcOpGridIntersection* retPtr = global::Module1.tkj ((LcOpGridSystem*) inpThis, (LcLPos3f*) inppoint);
+      LcOpGridIntersection* retPtr = NativeFunctions.tkj ((LcOpGridSystem*) inpThis, (LcLPos3f*) inppoint);
       GC.KeepAlive (point);
       // The intersection is returned as externally owned with this grid system as source. A null
       // native result, such as for an empty grid, gives null.

@@ -112,7 +112,7 @@ namespace Autodesk.Pelvotor.Api
               LcUWeakReferenceHandle* pWeakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
               if (pWeakRef != null) {
               NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(pWeakRef);
+                NativeFunctions.ssz(pWeakRef);
               }
             }
             else {
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.Api
                 var __self_ptr = ((System.IntPtr)NativeHandleImpl
                                            .GetHandle(this));
                 GC.KeepAlive(this);
-                Module1.tal(((LcOaModel*)__self_ptr));
+                NativeFunctions.tal(((LcOaModel*)__self_ptr));
               }
               else
               {
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.Api
     protected unsafe override void* InternalWR()
     {
       // Creates a native weak reference that targets this model's native object.
-      LcUWeakReferenceHandle* __result0 = Module1.vzd(
+      LcUWeakReferenceHandle* __result0 = NativeFunctions.vzd(
           ((LcUWeakReferenceTarget*)GetNativePtr())
           );
       GC.KeepAlive(this);
@@ -267,7 +267,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // A second KeepAlive follows the native call, so the wrapper stays alive until the value has
       // been read as well as while the pointer is fetched.
-      LcOaUnit.Linear __result0 = Module1.oao(((LcOaModel*)__dref_this));
+      LcOaUnit.Linear __result0 = NativeFunctions.oao(((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
       // The native linear unit is cast directly to Units, which assumes both enums use the same
       // numbering.
@@ -293,7 +293,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // A new managed string is copied from the native character pointer before KeepAlive, so the
       // native buffer is never read after the model could be collected.
-      string __result1 = new global::System.String(Module1.oan(
+      string __result1 = new global::System.String(NativeFunctions.oan(
           ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
       return __result1;
@@ -314,7 +314,7 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      string __result1 = new global::System.String(Module1.oam(
+      string __result1 = new global::System.String(NativeFunctions.oam(
           ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
       return __result1;
@@ -340,7 +340,7 @@ namespace Autodesk.Pelvotor.Api
       // from UTF-8, unlike FileName, which builds its string directly from the native characters.
       string __result0 = 
           NativeHandleImpl.MarshalFromUtf8(
-              *((long*)Module1.oal(
+              *((long*)NativeFunctions.oal(
                   ((LcOaModel*)__dref_this))));
       GC.KeepAlive(this);
       return __result0;
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.Api
                                             .ToPointer();
       GC.KeepAlive(this);
       // Check HasUpVector before reading UpVector, since the model may have no up vector.
-      bool __result0 = Module1.oak(
+      bool __result0 = NativeFunctions.oak(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
       return __result0;
@@ -404,7 +404,7 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      bool __result0 = Module1.oai(
+      bool __result0 = NativeFunctions.oai(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
       return __result0;
@@ -440,7 +440,7 @@ namespace Autodesk.Pelvotor.Api
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      bool __result0 = Module1.oag(
+      bool __result0 = NativeFunctions.oag(
           ((LcOaModel*)__dref_this));
       GC.KeepAlive(this);
       return __result0;
@@ -501,7 +501,7 @@ namespace Autodesk.Pelvotor.Api
       // The publish properties are wrapped as eEXTERNAL with this model as parent, so the native
       // object stays owned by the model.
       Autodesk.Pelvotor.Api.PublishProperties __result0 = Autodesk.Pelvotor.Api.PublishProperties.InternalCreator(
-          ((System.IntPtr)(void*)Module1.oac(
+          ((System.IntPtr)(void*)NativeFunctions.oac(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);
@@ -528,7 +528,7 @@ namespace Autodesk.Pelvotor.Api
       // not depend on the native object afterwards.
       System.Guid __result0 = 
           NativeHandleImpl.MarshalGuid(
-              Module1.oab(
+              NativeFunctions.oab(
                   ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
       return __result0;
@@ -553,7 +553,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       System.Guid __result0 = 
           NativeHandleImpl.MarshalGuid(
-              Module1.nzz(
+              NativeFunctions.nzz(
                   ((LcOaModel*)__dref_this)));
       GC.KeepAlive(this);
       return __result0;
@@ -578,7 +578,7 @@ namespace Autodesk.Pelvotor.Api
       // The schema collection is wrapped as eEXTERNAL under this model, and disposing it does not
       // free the native collection.
       Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection __result0 = Autodesk.Pelvotor.Api.Schema.SchemaDefinitionCollection.InternalCreator(
-          ((System.IntPtr)(void*)Module1.nzx(
+          ((System.IntPtr)(void*)NativeFunctions.nzx(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);
@@ -606,7 +606,7 @@ namespace Autodesk.Pelvotor.Api
       // The partition is wrapped as eEXTERNAL with this model as parent; both Transform and
       // IsTransformReflected go through this method.
       Autodesk.Pelvotor.Api.Interop.LcOaPartition __result0 = Autodesk.Pelvotor.Api.Interop.LcOaPartition.InternalCreator(
-          ((System.IntPtr)(void*)Module1.nzw(
+          ((System.IntPtr)(void*)NativeFunctions.nzw(
               ((LcOaModel*)__dref_this))),
           NativeHandleOwnership.eEXTERNAL,
           this);

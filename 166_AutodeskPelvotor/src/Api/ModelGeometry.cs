@@ -131,7 +131,7 @@ namespace Autodesk.Pelvotor.Api {
               LcUWeakReferenceHandle* pWeakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
               if (pWeakRef != null) {
               NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(pWeakRef);
+                NativeFunctions.ssz(pWeakRef);
               }
             }
             else {
@@ -147,7 +147,7 @@ namespace Autodesk.Pelvotor.Api {
                 var __self_ptr = ((System.IntPtr)NativeHandleImpl
                                            .GetHandle(this));
                 GC.KeepAlive(this);
-                Module1.taj(((LcOaModelGeometry*)__self_ptr));
+                NativeFunctions.taj(((LcOaModelGeometry*)__self_ptr));
               }
               else
               {
@@ -170,7 +170,7 @@ namespace Autodesk.Pelvotor.Api {
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected unsafe override void* InternalWR()
     {
-      LcUWeakReferenceHandle* __result0 = Module1.vzd(
+      LcUWeakReferenceHandle* __result0 = NativeFunctions.vzd(
           ((LcUWeakReferenceTarget*)GetNativePtr())
           );
       GC.KeepAlive(this);
@@ -274,7 +274,7 @@ namespace Autodesk.Pelvotor.Api {
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      int __result0 = Module1.nzu(
+      int __result0 = NativeFunctions.nzu(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
       return __result0;
@@ -343,7 +343,7 @@ namespace Autodesk.Pelvotor.Api {
       GC.KeepAlive(this);
       // A KeepAlive follows the native call so the geometry stays alive until the value has been
       // returned.
-      double __result0 = Module1.tad(
+      double __result0 = NativeFunctions.tad(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
       return __result0;
@@ -378,7 +378,7 @@ namespace Autodesk.Pelvotor.Api {
       void* __dref_this = ((System.IntPtr)NativeHandleImpl.GetHandle(this))
                                             .ToPointer();
       GC.KeepAlive(this);
-      double __result0 = Module1.tab(
+      double __result0 = NativeFunctions.tab(
           ((LcOaModelGeometry*)__dref_this));
       GC.KeepAlive(this);
       return __result0;

@@ -7,11 +7,11 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 namespace Autodesk.Pelvotor.Api
 {
     /// <summary>
-    /// Collection of <see cref="Autodesk.Navisworks.Api.ModelItem"/>.
+    /// Collection of <see cref="Autodesk.Pelvotor.Api.ModelItem"/>.
     /// </summary>
     /// <remarks>
-    /// This class is an abstract base class. Derived classes are used to provide a collection of <see cref="Autodesk.Navisworks.Api.ModelItem"/>.
-    /// <p>This class is not intended to be constructed explicitly, except as required by a derived class. This class is enumerable using an <see href="http://msdn.microsoft.com/en-us/library/system.collections.ienumerator.aspx" target="_blank">IEnumerator</see>. The collection is generally provided by a collection generator - for example, a collection is returned by <see cref="Autodesk.Navisworks.Api.Search.SelectAll" />.
+    /// This class is an abstract base class. Derived classes are used to provide a collection of <see cref="Autodesk.Pelvotor.Api.ModelItem"/>.
+    /// <p>This class is not intended to be constructed explicitly, except as required by a derived class. This class is enumerable using an <see href="http://msdn.microsoft.com/en-us/library/system.collections.ienumerator.aspx" target="_blank">IEnumerator</see>. The collection is generally provided by a collection generator - for example, a collection is returned by <see cref="Autodesk.Pelvotor.Api.Search.SelectAll" />.
     /// </p>
     /// </remarks>
     public abstract class ModelItemEnumerableCollection : IEnumerable<ModelItem>
@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Api
         public abstract IEnumerator<ModelItem> GetEnumerator();
 
 		/// <summary>
-		/// Gets the first <see cref="Autodesk.Navisworks.Api.ModelItem" /> in this collection.
+		/// Gets the first <see cref="Autodesk.Pelvotor.Api.ModelItem" /> in this collection.
 		/// </summary>
 		/// <remarks>
 		/// Throws an InvalidOperationException if the collection is empty.
@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api
 		{
 			// The name is a fixed literal, not taken from GetType(). A derived class that does not
 			// override ToString reports this base class name rather than its own.
-			return "Autodesk.Navisworks.Api.ModelItemEnumerableCollection";
+			return "Autodesk.Pelvotor.Api.ModelItemEnumerableCollection";
 		}
 	}
 }

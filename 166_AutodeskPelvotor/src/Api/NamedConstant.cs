@@ -81,7 +81,7 @@ namespace Autodesk.Pelvotor.Api
                 {
                     if (queue)
                     {
-                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                         if (local_ptr != null)
                         {
                             // The weak ref is cleared before removal so the wrapper holds no stale

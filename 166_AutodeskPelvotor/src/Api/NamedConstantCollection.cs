@@ -252,12 +252,12 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                         GC.KeepAlive(this);
                         // The handle is fetched again just before the call, and GC.KeepAlive keeps
                         // the wrapper reachable until that fetch is done.
-                        Module1.vqe((LcUNameVector *)queued_handle);
+                        NativeFunctions.vqe((LcUNameVector *)queued_handle);
                     } else {
                         var handle_next = (LcUNameVector *)(void *)NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
                         if (null != handle_next) {
-                            Module1.vqd(handle_next, (uint)1);
+                            NativeFunctions.vqd(handle_next, (uint)1);
                         }
                     }
                 } else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
@@ -268,7 +268,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                         var weak_handle = (LcUWeakReferenceHandle *)NativeHandleImpl.GetWeakRef(this);
                         if (null != weak_handle) {
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.ssz(weak_handle);
+                            NativeFunctions.ssz(weak_handle);
                         }
                     } else {
                         NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -351,7 +351,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                 throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
             }
             LcUName * cast_v = (LcUName *)(void *)(NativeHandleImpl.GetHandle(v));
-            var result = Module1.rpv((LcUNameVector *)this_h, cast_v);
+            var result = NativeFunctions.rpv((LcUNameVector *)this_h, cast_v);
             // Both objects are kept alive until the native search returns, so neither can be
             // finalized while the native code is using its pointer.
             GC.KeepAlive(v);

@@ -33,6 +33,11 @@ namespace Autodesk.Pelvotor.Api
             get { return m_ownership; }
         }
 
+        protected IntPtr GetHandle()
+        {
+            return m_handle;
+        }
+
         internal unsafe void* WeakRef
         {
             get { return m_weakRef; }
@@ -57,7 +62,15 @@ namespace Autodesk.Pelvotor.Api
             get { return m_handle == IntPtr.Zero; }
         }
 
-        protected abstract void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue);
+        /// <summary>
+        /// Releases the wrapper's hold on the native object. A wrapper with no cleanup of its own
+        /// only drops its pointer and weak reference: the native object stays with its owner.
+        /// </summary>
+        protected virtual void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue)
+        {
+            CleanupAnyWeakRef();
+            m_handle = IntPtr.Zero;
+        }
 
         public void Dispose()
         {

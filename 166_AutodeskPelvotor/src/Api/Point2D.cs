@@ -506,4 +506,4 @@ namespace Autodesk.Pelvotor.Api
 
        #endregion        
 	} // Point2D
-} // Autodesk.Navisworks.Api
+} // Autodesk.Pelvotor.Api

@@ -36,20 +36,20 @@ namespace Autodesk.Pelvotor.Api
                     case NativeHandleOwnership.eWRAPPER:
                     case NativeHandleOwnership.eREF_COUNTED:
                         if (queue)
-                            Module1.Smart_LcLPos2fList_del(handle);
+                            NativeFunctions.Smart_LcLPos2fList_del(handle);
                         else
-                            Module1.LcLPos2fList_delete(handle, 1);
+                            NativeFunctions.LcLPos2fList_delete(handle, 1);
                         break;
                     case NativeHandleOwnership.eWEAK_REFERENCE:
                         if (queue)
                         {
-                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                             if (weak != null)
                             {
                                 // The weak reference is zeroed before deletion so it cannot be
                                 // freed twice.
                                 NativeHandleImpl.SetWeakRef(this, (IntPtr)(long)0);
-                                Module1.Smart_LcUWeakReferenceHandle_del(weak);
+                                NativeFunctions.Smart_LcUWeakReferenceHandle_del(weak);
                             }
                         }
                         else
@@ -124,7 +124,7 @@ namespace Autodesk.Pelvotor.Api
             }
             // The native add function is declared on the base list, so the concrete list pointer
             // is cast to the base type.
-            Module1.LcLPos2fListBase_addLcLPos2f((global::LcLPos2fListBase*)handle, arg_point_ptr);
+            NativeFunctions.LcLPos2fListBase_addLcLPos2f((global::LcLPos2fListBase*)handle, arg_point_ptr);
             // Keeps both the point and the list alive until the native call has returned.
             GC.KeepAlive(point);
             GC.KeepAlive(this);

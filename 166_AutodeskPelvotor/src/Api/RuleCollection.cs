@@ -10,12 +10,12 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api
 {
-	/// <summary>A .NET List class specialized used in the wrapping of native <see cref="T:Autodesk.Navisworks.Api.Rule" /> collections.</summary>
+	/// <summary>A .NET List class specialized used in the wrapping of native <see cref="T:Autodesk.Pelvotor.Api.Rule" /> collections.</summary>
 	/// <remarks>
 	///   <para>The Navisworks API framework provides wrapped versions of certain native STL style containers that are used
 	///                 by the native API. These containers enable direct access to the data held by the container, so that both
 	///                 any property changes and object edits are reflected in the API.</para>
-	///   <para>This class is the specialized <see cref="T:Autodesk.Navisworks.Api.Rule" /> version of class <see cref="T:System.Collections.Generic.List`1" /> and can be used wherever a
+	///   <para>This class is the specialized <see cref="T:Autodesk.Pelvotor.Api.Rule" /> version of class <see cref="T:System.Collections.Generic.List`1" /> and can be used wherever a
 	///                    generic list type would be used. This class inherits all the standard .NET <see cref="T:System.Collections.IList" /> semantics and may be
 	///                    used with other collections that use list interfaces.</para>
 	///   <para>The following functions are not directly supported by this class. Please use the member functions of the
@@ -171,7 +171,7 @@ namespace Autodesk.Pelvotor.Api
 			CollectionImpl<Rule>.CopyTo(this, to);
 		}
 
-		/// <summary>Copies the items in the collection into a new array of type <see cref="T:Autodesk.Navisworks.Api.Rule" />, starting
+		/// <summary>Copies the items in the collection into a new array of type <see cref="T:Autodesk.Pelvotor.Api.Rule" />, starting
 		///                    at the specified array index.</summary>
 		/// <param name="array">one dimensional array to receive the collection items</param>
 		/// <param name="arrayIndex">zero based index of array at which to start the copy</param>

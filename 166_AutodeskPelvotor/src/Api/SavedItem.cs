@@ -89,7 +89,7 @@ namespace Autodesk.Pelvotor.Api
         GC.KeepAlive(this);
         // The native type code is used to create an item of the same kind; the caller's wrapper
         // owns the result as eWRAPPER.
-        return InternalCreator((IntPtr)(void*)Module1.unz(Module1.uoa(nativeThis)), NativeHandleOwnership.eWRAPPER, this);
+        return InternalCreator((IntPtr)(void*)NativeFunctions.unz(NativeFunctions.uoa(nativeThis)), NativeHandleOwnership.eWRAPPER, this);
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Api
         var nativeThis = (global::LcOpSavedItem*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
         // The copy is owned by its new wrapper, with this item recorded as the source.
-        return InternalCreator((IntPtr)(void*)Module1.uny(nativeThis), NativeHandleOwnership.eWRAPPER, this);
+        return InternalCreator((IntPtr)(void*)NativeFunctions.uny(nativeThis), NativeHandleOwnership.eWRAPPER, this);
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ namespace Autodesk.Pelvotor.Api
         if ((NativeHandle)group != null)
         { group__ = (LcOpGroupItem*)(void*)(IntPtr)NativeHandleImpl.GetHandle(group); }
         // The third argument is always passed as 0.
-        Module1.unx(nativeThis, group__, 0);
+        NativeFunctions.unx(nativeThis, group__, 0);
         GC.KeepAlive(group);
         GC.KeepAlive(this);
     }
@@ -171,7 +171,7 @@ namespace Autodesk.Pelvotor.Api
         NativeHandleImpl.RuntimeChecks(this, true);
         var nativeThis = (global::LcOpSavedItem*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
-        var retVal = Module1.uoa(nativeThis);
+        var retVal = NativeFunctions.uoa(nativeThis);
         GC.KeepAlive(this);
         return retVal;
     }
@@ -189,7 +189,7 @@ namespace Autodesk.Pelvotor.Api
         var path_ = default(LcOpElementItemPath*);
         if ((NativeHandle)path != null)
         { path_ = (LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle(path); }
-        Module1.unw(nativeThis, path_);
+        NativeFunctions.unw(nativeThis, path_);
         GC.KeepAlive(path);
         GC.KeepAlive(this);
     }
@@ -209,7 +209,7 @@ namespace Autodesk.Pelvotor.Api
         var path_ = default(global::LcUInt32Vector*);
         if ((NativeHandle)path != null)
         { path_ = (global::LcUInt32Vector*)(void*)(IntPtr)NativeHandleImpl.GetHandle(path); }
-        Module1.unw(nativeThis, path_);
+        NativeFunctions.unw(nativeThis, path_);
         GC.KeepAlive(path);
         GC.KeepAlive(this);
     }
@@ -225,7 +225,7 @@ namespace Autodesk.Pelvotor.Api
         GC.KeepAlive(this);
         // The native state is cast to the managed enum, so the two enums must keep matching
         // values.
-        var retVal = (Autodesk.Pelvotor.Api.Interop.LcOpSavedItemGuiState)Module1.unv(nativeThis);
+        var retVal = (Autodesk.Pelvotor.Api.Interop.LcOpSavedItemGuiState)NativeFunctions.unv(nativeThis);
         GC.KeepAlive(this);
         return retVal;
     }
@@ -241,7 +241,7 @@ namespace Autodesk.Pelvotor.Api
         NativeHandleImpl.RuntimeChecks(this, true);
         var nativeThis = (global::LcOpSavedItem*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
-        Module1.unu(nativeThis, (LcOpSavedItem.GuiState)@set);
+        NativeFunctions.unu(nativeThis, (LcOpSavedItem.GuiState)@set);
         GC.KeepAlive(@set);
         GC.KeepAlive(this);
     }

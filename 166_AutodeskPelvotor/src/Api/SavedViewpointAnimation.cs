@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             LcOpElementItemPath* pathNative = ((LcOpElementItemPath*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
-            global::LcOpSavedItem* __result0 = Module1.qcv(thisPtr, pathNative);
+            global::LcOpSavedItem* __result0 = NativeFunctions.qcv(thisPtr, pathNative);
             GC.KeepAlive(path);
             // The result is wrapped as externally owned with this element as parent, so the item
             // must not outlive the element.
@@ -181,7 +181,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             global::LcUInt32Vector* pathNative = ((global::LcUInt32Vector*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
-            global::LcOpSavedItem* __result0 = Module1.qcv(thisPtr, pathNative);
+            global::LcOpSavedItem* __result0 = NativeFunctions.qcv(thisPtr, pathNative);
             GC.KeepAlive(path);
             return SavedItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this)
             ;
@@ -208,7 +208,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 itemNative = ((global::LcOpGroupItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(item)))));
             }
 
-            bool __result0 = Module1.ult(thisPtr, itemNative);
+            bool __result0 = NativeFunctions.ult(thisPtr, itemNative);
             // The item and this element are kept alive until the native call has returned its
             // answer.
             GC.KeepAlive(item);
@@ -238,7 +238,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 itemNative = ((global::LcOpSavedItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(item)))));
             }
 
-            bool __result0 = Module1.ult(thisPtr, itemNative);
+            bool __result0 = NativeFunctions.ult(thisPtr, itemNative);
             GC.KeepAlive(item);
             GC.KeepAlive(this);
             return __result0
@@ -275,7 +275,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 pathNative = ((LcOpElementItemPath*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
             }
 
-            Module1.uls(class_index, itemNative, pathNative);
+            NativeFunctions.uls(class_index, itemNative, pathNative);
             GC.KeepAlive(class_index);
             GC.KeepAlive(item);
             GC.KeepAlive(path);
@@ -312,7 +312,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 pathNative = ((LcOpElementItemPath*)(((System.IntPtr)(NativeHandleImpl.GetHandle(path)))));
             }
 
-            Module1.uls(thisPtr, itemNative, pathNative);
+            NativeFunctions.uls(thisPtr, itemNative, pathNative);
             GC.KeepAlive(item);
             GC.KeepAlive(path);
             GC.KeepAlive(this);
@@ -325,7 +325,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe FolderItem GetProxyRoot()
         {
-            global::LcOpSavedItem* __result0 = Module1.ulr();
+            global::LcOpSavedItem* __result0 = NativeFunctions.ulr();
             return FolderItem.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null)
             ;
         }
@@ -351,7 +351,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             global::LcOpGroupItem* valueNative = ((global::LcOpGroupItem*)(((System.IntPtr)(NativeHandleImpl.GetHandle(value)))));
-            global::LcOpSavedItemsElement.Status __result0 = Module1.ulp(thisPtr, valueNative);
+            global::LcOpSavedItemsElement.Status __result0 = NativeFunctions.ulp(thisPtr, valueNative);
             GC.KeepAlive(value);
             GC.KeepAlive(this);
             // The native status is cast directly to the managed enum, so the two must keep
@@ -423,7 +423,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 elNative = ((global::LcOpSavedItemsElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(el)))));
             }
 
-            global::LcOpGroupItem* __result0 = Module1.ulo(thisPtr, elNative);
+            global::LcOpGroupItem* __result0 = NativeFunctions.ulo(thisPtr, elNative);
             GC.KeepAlive(el);
             // The parent group is wrapped as external with this delta as parent, so its lifetime
             // is tied to the delta.
@@ -480,13 +480,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = Module1.ull();
+            global::LcOpElement* __result0 = NativeFunctions.ull();
             return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = Module1.ulk();
+            global::LcOpElementClass* __result0 = NativeFunctions.ulk();
             return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
@@ -496,7 +496,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe new string GetElementClassName()
         {
-            global::LcOpElementClass* __result0 = Module1.ulk();
+            global::LcOpElementClass* __result0 = NativeFunctions.ulk();
             return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
         }
 
@@ -507,7 +507,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool CanAddType(int type)
         {
-            bool __result0 = Module1.ulj(type);
+            bool __result0 = NativeFunctions.ulj(type);
             GC.KeepAlive(type);
             return __result0;
         }
@@ -562,19 +562,19 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe Viewpoint GetProxyViewpoint()
         {
-            global::LcOpViewpoint* __result0 = Module1.ulc();
+            global::LcOpViewpoint* __result0 = NativeFunctions.ulc();
             return Viewpoint.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         internal static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = Module1.ulb();
+            global::LcOpElement* __result0 = NativeFunctions.ulb();
             return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         internal static unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = Module1.ula();
+            global::LcOpElementClass* __result0 = NativeFunctions.ula();
             return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
@@ -584,7 +584,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal static unsafe string GetClassName()
         {
-            global::LcOpElementClass* __result0 = Module1.ula();
+            global::LcOpElementClass* __result0 = NativeFunctions.ula();
             return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
         }
     }
@@ -635,13 +635,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = Module1.ukz();
+            global::LcOpElement* __result0 = NativeFunctions.ukz();
             return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = Module1.uky();
+            global::LcOpElementClass* __result0 = NativeFunctions.uky();
             return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
@@ -650,7 +650,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe new string GetClassName()
         {
-            global::LcOpElementClass* __result0 = Module1.uky();
+            global::LcOpElementClass* __result0 = NativeFunctions.uky();
             return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
         }
 
@@ -703,19 +703,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public static unsafe LcOpElement Create()
         {
-            global::LcOpElement* __result0 = Module1.ukw();
+            global::LcOpElement* __result0 = NativeFunctions.ukw();
             return LcOpElement.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static new unsafe LcOpElementClass GetClass()
         {
-            global::LcOpElementClass* __result0 = Module1.ukv();
+            global::LcOpElementClass* __result0 = NativeFunctions.ukv();
             return LcOpElementClass.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static unsafe new string GetClassName()
         {
-            global::LcOpElementClass* __result0 = Module1.ukv();
+            global::LcOpElementClass* __result0 = NativeFunctions.ukv();
             return NativeHandleImpl.MarshalFromAscii(*((long*)(__result0)));
         }
 
@@ -728,7 +728,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            LcLColor3f* __result0 = Module1.uku(thisPtr);
+            LcLColor3f* __result0 = NativeFunctions.uku(thisPtr);
             return Color.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this);
         }
 
@@ -751,7 +751,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
 
             LcLColor3f* colorNative = ((LcLColor3f*)(((System.IntPtr)(NativeHandleImpl.GetHandle(color)))));
-            Module1.ukt(thisPtr, colorNative);
+            NativeFunctions.ukt(thisPtr, colorNative);
             GC.KeepAlive(color);
             GC.KeepAlive(this);
         }
@@ -764,7 +764,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            global::LcOpBackground* __result0 = Module1.uks(thisPtr);
+            global::LcOpBackground* __result0 = NativeFunctions.uks(thisPtr);
             return LcOpBackground.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this);
         }
 
@@ -777,7 +777,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcOpBackgroundElement* thisPtr = ((global::LcOpBackgroundElement*)(((System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
             GC.KeepAlive(this);
-            global::LcOpBackground* __result0 = Module1.ukr(thisPtr);
+            global::LcOpBackground* __result0 = NativeFunctions.ukr(thisPtr);
             return LcOpBackground.InternalCreator(((System.IntPtr)(__result0)), NativeHandleOwnership.eEXTERNAL, this)
             ;
         }

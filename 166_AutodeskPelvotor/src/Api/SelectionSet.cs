@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api
         var param0 = (global::LcOpSelectionSet*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(value).ToPointer();
         // call actual C++ member
         // Return value: void
-        Module1.qaf(
+        NativeFunctions.qaf(
           // [in]LcOpSelectionSet * The object
           self, 
           // [in]LcOpSelectionSet * Source selection contents
@@ -179,7 +179,7 @@ namespace Autodesk.Pelvotor.Api
         // Two wrappers over one native object count as equal without a native call.
         if(selfptr == thatptr)
           return true;
-        return Module1.vyx(selfptr, thatptr);
+        return NativeFunctions.vyx(selfptr, thatptr);
       }
     }
 
@@ -219,7 +219,7 @@ namespace Autodesk.Pelvotor.Api
         GC.KeepAlive(this);
         // call actual C++ member
         // Return value: bool
-        bool __retres = Module1.qae(
+        bool __retres = NativeFunctions.qae(
           // [in]LcOpSelectionSet * The object
           self);
         GC.KeepAlive(this);
@@ -271,7 +271,7 @@ namespace Autodesk.Pelvotor.Api
         GC.KeepAlive(this);
         // call actual C++ member
         // Return value: bool
-        bool __retres = Module1.pzz(
+        bool __retres = NativeFunctions.pzz(
           // [in]LcOpSelectionSet * The object
           self);
         GC.KeepAlive(this);

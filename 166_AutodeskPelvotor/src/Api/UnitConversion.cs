@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.Api
           if (queue)
           {
             {
-              Module1.tbr((LcOaUnitConversion*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.tbr((LcOaUnitConversion*)NativeHandleImpl.GetHandle(this));
               GC.KeepAlive(this);
             }
           }
@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Api
             if (weakRefImplPtr != null)
             {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRefImplPtr);
+                NativeFunctions.ssz(weakRefImplPtr);
             }
           }
           else
@@ -207,7 +207,7 @@ namespace Autodesk.Pelvotor.Api
       // This static method calls its own native function, not the one used by
       // LcOaUnit.ScaleFactor; both cast the managed Units enum to the native linear enum, so their
       // values must match.
-      var _resultRet = Module1.tbq((LcOaUnit.Linear)from, (LcOaUnit.Linear)to);
+      var _resultRet = NativeFunctions.tbq((LcOaUnit.Linear)from, (LcOaUnit.Linear)to);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
       return _resultRet;

@@ -191,14 +191,14 @@ namespace Autodesk.Pelvotor.Api
           // releases nothing and only has its handle cleared.
           if( ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER || ownership == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED )
           {
-              // With queue set, the pointer is handed to Module1.vqb. Without it, Module1.uvx is
+              // With queue set, the pointer is handed to NativeFunctions.vqb. Without it, NativeFunctions.uvx is
               // called on the pointer directly.
               if( queue )
               {
                   {
                       var nat_ptr = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
                       GC.KeepAlive(this);
-                      Module1.vqb((LcUData*)nat_ptr);
+                      NativeFunctions.vqb((LcUData*)nat_ptr);
                   }
               }
               else
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Api
                   pNative = (LcUData*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
                   if( pNative != null )
                   {
-                      Module1.uvx(pNative, 1);
+                      NativeFunctions.uvx(pNative, 1);
                   }
               }
           }
@@ -214,14 +214,14 @@ namespace Autodesk.Pelvotor.Api
           {
               if( queue )
               {
-                  var weakRef = (LcUWeakReferenceHandle*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                  var weakRef = (LcUWeakReferenceHandle*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                   if( weakRef != null )
                   {
                       // The weak-reference slot is cleared before the handle is passed on. A later
                       // cleanup of this wrapper then finds null at the check above and does not
                       // pass the same handle twice.
                       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, (IntPtr)0);
-                      Module1.ssz(weakRef);
+                      NativeFunctions.ssz(weakRef);
                   }
               }
               else
@@ -326,11 +326,11 @@ namespace Autodesk.Pelvotor.Api
           return true;
         LcUData* pNative = (LcUData*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(data).ToPointer(); 
         // Two wrappers around the same native block are equal without a native comparison.
-        // Otherwise Module1.vpl decides.
+        // Otherwise NativeFunctions.vpl decides.
         if (GetNativePtr() == pNative)
           return true;
         LcUData* myNative = GetNativePtr();
-        bool result = Module1.vpl(myNative, pNative);
+        bool result = NativeFunctions.vpl(myNative, pNative);
         GC.KeepAlive(this);
         return result;
       }
@@ -792,7 +792,7 @@ namespace Autodesk.Pelvotor.Api
      public static unsafe System.String ElementName()
      {
         // Every call builds a new managed string from the native text.
-        return (new System.String(Module1.vpt()));
+        return (new System.String(NativeFunctions.vpt()));
      }
 
      /// <summary>Name of any XML attributes in the XML persisted form.</summary>
@@ -800,7 +800,7 @@ namespace Autodesk.Pelvotor.Api
      public static unsafe System.String XmlAttribName()
      {
         // Every call builds a new managed string from the native text.
-        return (new System.String(Module1.vps()));
+        return (new System.String(NativeFunctions.vps()));
      }
 
      internal unsafe int CalcHashCode()
@@ -809,7 +809,7 @@ namespace Autodesk.Pelvotor.Api
       var nat_ptr = (void*)(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
       GC.KeepAlive(this);
       // The hash is computed natively from the value, not from the wrapper instance.
-      var @retval = Module1.vpo((LcUData*)nat_ptr); GC.KeepAlive(this); return @retval;
+      var @retval = NativeFunctions.vpo((LcUData*)nat_ptr); GC.KeepAlive(this); return @retval;
      }
 
     }

@@ -247,12 +247,12 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                     if (queue) {
                         void * queued_handle = (void *)NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
-                        Module1.vpn((LcUDataVector *)queued_handle);
+                        NativeFunctions.vpn((LcUDataVector *)queued_handle);
                     } else {
                         var handle_next = (LcUDataVector *)(void *)NativeHandleImpl.GetHandle(this);
                         GC.KeepAlive(this);
                         if (null != handle_next) {
-                            Module1.vpm(handle_next, (uint)1);
+                            NativeFunctions.vpm(handle_next, (uint)1);
                         }
                     }
                 } else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
@@ -262,7 +262,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                         var weak_handle = (LcUWeakReferenceHandle *)NativeHandleImpl.GetWeakRef(this);
                         if (null != weak_handle) {
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.ssz(weak_handle);
+                            NativeFunctions.ssz(weak_handle);
                         }
                     } else {
                         NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -343,7 +343,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
                 throw new System.ArgumentException("Argument 'v' has been Disposed", "v");
             }
             LcUData * cast_v = (LcUData *)(void *)(NativeHandleImpl.GetHandle(v));
-            var result = Module1.rmk((LcUDataVector *)this_h, cast_v);
+            var result = NativeFunctions.rmk((LcUDataVector *)this_h, cast_v);
             // Keeps both wrappers alive until the native search has finished using their pointers.
             GC.KeepAlive(v);
             GC.KeepAlive(this);

@@ -941,7 +941,7 @@ namespace Autodesk.Pelvotor.Api
       // The copy is wrapped with wrapper ownership, unlike the externally owned views handed out
       // elsewhere in this class, so the new Viewpoint owns its native copy. Here this Viewpoint is
       // passed as the related object.
-      return InternalCreator(new IntPtr(Module1.ulz((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER, this);
+      return InternalCreator(new IntPtr(NativeFunctions.ulz((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER, this);
     }
 
     #endregion
@@ -955,7 +955,7 @@ namespace Autodesk.Pelvotor.Api
       GC.KeepAlive(this);
       // The clip plane set is wrapped with external ownership and this Viewpoint as owner. Changes
       // through it act on this viewpoint's own planes, not on a copy.
-      return ClipPlaneSet.InternalCreator(new IntPtr(Module1.uly((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+      return ClipPlaneSet.InternalCreator(new IntPtr(NativeFunctions.uly((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
     }
 
     /// <summary>
@@ -983,7 +983,7 @@ namespace Autodesk.Pelvotor.Api
       // The returned native viewpoint is wrapped with external ownership and this object as its
       // owner, so the wrapper does not free it. It should not be used after this Viewpoint is
       // gone.
-      return Interop.LcNvViewPoint.InternalCreator(new IntPtr(Module1.ulx((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+      return Interop.LcNvViewPoint.InternalCreator(new IntPtr(NativeFunctions.ulx((LcOpAnonView*)ptr)), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

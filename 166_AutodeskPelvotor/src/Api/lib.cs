@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api
                                 GC.KeepAlive(this);
                                 // Wrapper-owned and ref-counted handles are both released through
                                 // the same native call.
-                                Module1.snq(native_ptr_3_in);
+                                NativeFunctions.snq(native_ptr_3_in);
                                 break;
                             }
                         case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api
                                     // so a second cleanup finds null and does not release it
                                     // twice.
                                     NativeHandleImpl.SetWeakRef(this, (IntPtr)0);
-                                    Module1.ssz(lcweak);
+                                    NativeFunctions.ssz(lcweak);
                                 }
                                 break;
                             }
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api
                                 GC.KeepAlive(this);
                                 // Any ownership not matched above, including values added later,
                                 // falls through to this release call.
-                                Module1.snp(native_ptr_5, 1);
+                                NativeFunctions.snp(native_ptr_5, 1);
                             }
                             break;
                     }
@@ -222,7 +222,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                             {
                                 global::LcNvTool *native_ptr_3_in = (global::LcNvTool *)NativeHandleImpl.GetHandle(this);
                                 GC.KeepAlive(this);
-                                Module1.swc(native_ptr_3_in);
+                                NativeFunctions.swc(native_ptr_3_in);
                                 break;
                             }
                         case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -233,7 +233,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 if (lcweak != null)
                                 {
                                     NativeHandleImpl.SetWeakRef(this, (IntPtr)0);
-                                    Module1.ssz(lcweak);
+                                    NativeFunctions.ssz(lcweak);
                                 }
                                 break;
                             }
@@ -586,7 +586,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // The tool value is cast straight to the native enum, so the managed and native Tool
             // values must keep the same numbers for each entry.
-            bool ret_mrsh = Module1.swb((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.swb((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -601,7 +601,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolFixedFocalPoint(Tool p)
         {
-            bool ret_mrsh = Module1.swa((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.swa((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -616,7 +616,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolWorldUpBased(Tool p)
         {
-            bool ret_mrsh = Module1.svz((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svz((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -631,7 +631,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolModelCentered(Tool p)
         {
-            bool ret_mrsh = Module1.svy((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svy((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -646,7 +646,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolRotateAboutFocalPoint(Tool p)
         {
-            bool ret_mrsh = Module1.svx((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svx((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -661,7 +661,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolRotateAboutCamera(Tool p)
         {
-            bool ret_mrsh = Module1.svw((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svw((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -676,7 +676,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolCollisionDetectionAllowed(Tool p)
         {
-            bool ret_mrsh = Module1.svv((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svv((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -691,7 +691,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsToolGravityAllowed(Tool p)
         {
-            bool ret_mrsh = Module1.svu((global::LcNvTool.Tool)p);
+            bool ret_mrsh = NativeFunctions.svu((global::LcNvTool.Tool)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -705,7 +705,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Converts between paradigm and tool purely by casting the numbers through the native
             // conversion; both managed enums must keep matching the native ones.
-            Tool ret_mrsh = (Tool)Module1.svt((global::LcNvTool.DriverParadigm)p);
+            Tool ret_mrsh = (Tool)NativeFunctions.svt((global::LcNvTool.DriverParadigm)p);
             GC.KeepAlive(p);
             return ret_mrsh;
         }
@@ -719,7 +719,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // The result is cast back without checks, so a native value with no managed name comes
             // back as an unnamed LcNvToolDriverParadigm value.
-            LcNvToolDriverParadigm ret_mrsh = (LcNvToolDriverParadigm)Module1.svs((global::LcNvTool.Tool)tool);
+            LcNvToolDriverParadigm ret_mrsh = (LcNvToolDriverParadigm)NativeFunctions.svs((global::LcNvTool.Tool)tool);
             GC.KeepAlive(tool);
             return ret_mrsh;
         }

@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (weakRef != null)
                     {
                         NativeHandleImpl.SetWeakRef(this, 0);
-                        Module1.hii(weakRef);
+                        NativeFunctions.hii(weakRef);
                     }
                 }
                 else
@@ -57,14 +57,14 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     // A queued release gets the handle as it is, while the direct release below
                     // checks it for null again first.
-                    Module1.hlz(((an*)((IntPtr)NativeHandleImpl.GetHandle(this))));
+                    NativeFunctions.hlz(((an*)((IntPtr)NativeHandleImpl.GetHandle(this))));
                 } // end if (queue).
                 else
                 {
                     an* handle = ((an*)((IntPtr)NativeHandleImpl.GetHandle(this)));
                     if (handle != null)
                     {
-                        Module1.hma(handle, 1);
+                        NativeFunctions.hma(handle, 1);
                     }
                 } // end if (queue) else.
             } // end if (ownership == NativeHandleOwnership.eWEAK_REFERENCE) else.

@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (weakRef != null)
                     {
                         NativeHandleImpl.SetWeakRef(this, 0);
-                        Module1.hii(weakRef);
+                        NativeFunctions.hii(weakRef);
                     }
                 }
                 else
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 if (queue)
                 {
-                    Module1.hsu((((global::LcOmWin32DragDropBuiltinEnum*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
+                    NativeFunctions.hsu((((global::LcOmWin32DragDropBuiltinEnum*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
                 } // end if (queue).
                 else
                 {

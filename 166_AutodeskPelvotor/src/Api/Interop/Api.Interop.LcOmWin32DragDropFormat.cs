@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (weakRef != null)
                     {
                         NativeHandleImpl.SetWeakRef(this, 0);
-                        Module1.hii(weakRef);
+                        NativeFunctions.hii(weakRef);
                     }
                 }
                 else
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     // The queued release uses its own native routine, and the direct path deletes
                     // immediately.
-                    Module1.hsv((((global::LcOmWin32DragDropFormat*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
+                    NativeFunctions.hsv((((global::LcOmWin32DragDropFormat*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
                 } // end if (queue).
                 else
                 {
@@ -121,7 +121,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static unsafe string GetName()
     {
-      return new string(Module1.hsy());
+      return new string(NativeFunctions.hsy());
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static uint GetId()
     {
-      return (Module1.hsx());
+      return (NativeFunctions.hsx());
     }
   }
 }

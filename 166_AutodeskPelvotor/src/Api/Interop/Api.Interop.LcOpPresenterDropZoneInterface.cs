@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool IsPresenterInterfaceAvailable()
     {
-      return Module1.ilp();
+      return NativeFunctions.ilp();
     }
   }
 }

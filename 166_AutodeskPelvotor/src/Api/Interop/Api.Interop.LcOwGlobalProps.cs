@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     if (weakRef != null)
                     {
                         NativeHandleImpl.SetWeakRef(this, 0);
-                        Module1.hii(weakRef);
+                        NativeFunctions.hii(weakRef);
                     }
                 }
                 else
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     // The queued release and the direct delete are two separate native entry
                     // points. Which one runs depends only on the queue flag.
-                    Module1.hsq((((global::LcOwGlobalProps*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
+                    NativeFunctions.hsq((((global::LcOwGlobalProps*)((IntPtr)NativeHandleImpl.GetHandle(this)))));
                 } // end if (queue).
                 else
                 {
@@ -124,24 +124,24 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static void Initialise()
     {
-      Module1.htm();
+      NativeFunctions.htm();
     }
 
     public static void Terminate()
     {
-      Module1.htl();
+      NativeFunctions.htl();
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool IsInitialised()
     {
       // Any nonzero native result counts as initialised.
-      return (Module1.htk() != 0);
+      return (NativeFunctions.htk() != 0);
     }
 
     public static Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize GetPresenterMaxImageTextureSize()
     {
-      return ((Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize)Module1.htj());
+      return ((Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize)NativeFunctions.htj());
     }
 
     /// <summary>
@@ -150,7 +150,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static void SetPresenterMaxImageTextureSize(Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize mits)
     {
-      Module1.hti((global::LcOwGlobalProps.EPresenterMITS)((int)mits));
+      NativeFunctions.hti((global::LcOwGlobalProps.EPresenterMITS)((int)mits));
     }
   }
 }

@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed wrapper around a native evaluation context. It never overrides cleanup, so the base
   /// NativeHandle decides how the native object is released.
   /// </summary>
-  public class LcOpBoolEvalContext : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpBoolEvalContext : Autodesk.Pelvotor.Api.NativeHandle
   {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolEvalContext ret = new LcOpBoolEvalContext(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed wrapper around a native node pointer. Its cleanup releases the native object according
   /// to the ownership recorded for this wrapper.
   /// </summary>
-  public class LcOpBoolASTNodePtr : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpBoolASTNodePtr : Autodesk.Pelvotor.Api.NativeHandle
   {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool queue)
@@ -150,7 +150,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolASTNodePtr ret = new LcOpBoolASTNodePtr(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -171,7 +171,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// null rather than an empty wrapper, so callers must check the result.
     /// </summary>
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolASTNodePtr InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolASTNodePtr InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       void* handle = handleIn.ToPointer();
       if (handle == null)
@@ -219,7 +219,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolASTNode ret = new LcOpBoolASTNode(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -260,7 +260,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolASTCondition ret = new LcOpBoolASTCondition(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -291,7 +291,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// One line of a filter expression: an optional negation, opening and closing brackets, and an
   /// optional operator joining it to the next line.
   /// </summary>
-  public class LcOpBoolLineItem : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpBoolLineItem : Autodesk.Pelvotor.Api.NativeHandle
   {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool queue)
@@ -372,7 +372,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolLineItem ret = new LcOpBoolLineItem(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -389,7 +389,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       void* handle = handleIn.ToPointer();
       if (handle == null)
@@ -612,7 +612,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Ordered list of expression lines. Items are reached by integer index, and the valid range is
   /// assumed to be 0 to Size() - 1.
   /// </summary>
-  public class LcOpBoolLineItemSet : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpBoolLineItemSet : Autodesk.Pelvotor.Api.NativeHandle
   {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool queue)
@@ -692,7 +692,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static new global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static new global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       LcOpBoolLineItemSet ret = new LcOpBoolLineItemSet(ref reserved);
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret);
@@ -709,7 +709,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItemSet InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe new global::Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItemSet InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       void* handle = handleIn.ToPointer();
       if (handle == null)
@@ -785,7 +785,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         }
 
         global::LcOpBoolLineItem* tmpvarItem = null;
-        if ((item) != ((Autodesk.Pelvotor.Api.Interop.NativeHandle) null))
+        if ((item) != ((Autodesk.Pelvotor.Api.NativeHandle) null))
         {
           tmpvarItem = (global::LcOpBoolLineItem*)((global::System.IntPtr) global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(item)).ToPointer();
         }

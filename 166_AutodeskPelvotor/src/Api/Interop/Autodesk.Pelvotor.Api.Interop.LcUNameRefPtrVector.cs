@@ -40,14 +40,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 						GC.KeepAlive(this);
 						if (vectorPtr != null)
 						{
-							Module1.vpj(vectorPtr, 1u);
+							NativeFunctions.vpj(vectorPtr, 1u);
 						}
 					}
 					else
 					{
 						void* queuedPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						Module1.vpk((hx*)queuedPtr);
+						NativeFunctions.vpk((hx*)queuedPtr);
 					}
 					break;
 				}
@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (weakRef != null)
 						{
 							NativeHandleImpl.SetWeakRef(this, 0L);
-							Module1.ssz(weakRef);
+							NativeFunctions.ssz(weakRef);
 						}
 					}
 					else

@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						void* queuedPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						Module1.vpi((global::LcUOptionSet*)queuedPtr);
+						NativeFunctions.vpi((global::LcUOptionSet*)queuedPtr);
 					}
 					else
 					{
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (weakRef != null)
 						{
 							NativeHandleImpl.SetWeakRef(this, 0L);
-							Module1.ssz(weakRef);
+							NativeFunctions.ssz(weakRef);
 						}
 					}
 					else
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		[return: MarshalAs(UnmanagedType.U1)]
 		protected unsafe override bool InternalRC()
 		{
-			Module1.vys(GetNativePtr());
+			NativeFunctions.vys(GetNativePtr());
 			GC.KeepAlive(this);
 			return true;
 		}
@@ -110,7 +110,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			Module1.rli((global::LcUOptionSet*)ptr);
+			NativeFunctions.rli((global::LcUOptionSet*)ptr);
 			GC.KeepAlive(this);
 		}
 		public unsafe LcUOptionSetMergeStatus SetValue(int index, LcUOptionSet from, int from_index)
@@ -131,7 +131,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// Without explicit flags the native merge is called with the flag value 6; the
 			// overload taking flags passes them through unchanged.
-			global::LcUOptionSet.MergeStatus result = Module1.vov((global::LcUOptionSet*)ptr, index, fromPtr, from_index, 6u);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vov((global::LcUOptionSet*)ptr, index, fromPtr, from_index, 6u);
 			// KeepAlive on value-type arguments has no effect on their lifetime; only the calls on
 			// 'from' and 'this' keep objects reachable.
 			GC.KeepAlive(index);
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				fromPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(from);
 			}
-			global::LcUOptionSet.MergeStatus result = Module1.vov((global::LcUOptionSet*)ptr, index, fromPtr, from_index, (uint)flags);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vov((global::LcUOptionSet*)ptr, index, fromPtr, from_index, (uint)flags);
 			GC.KeepAlive(index);
 			GC.KeepAlive(from);
 			GC.KeepAlive(from_index);
@@ -178,7 +178,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'data' has been Disposed", "data");
 			}
-			bool result = Module1.vov((global::LcUOptionSet*)ptr, index, (LcUData*)(void*)(IntPtr)NativeHandleImpl.GetHandle(data), 0L);
+			bool result = NativeFunctions.vov((global::LcUOptionSet*)ptr, index, (LcUData*)(void*)(IntPtr)NativeHandleImpl.GetHandle(data), 0L);
 			GC.KeepAlive(index);
 			GC.KeepAlive(data);
 			GC.KeepAlive(this);
@@ -190,7 +190,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			bool result = Module1.vpf((global::LcUOptionSet*)ptr, index);
+			bool result = NativeFunctions.vpf((global::LcUOptionSet*)ptr, index);
 			GC.KeepAlive(index);
 			GC.KeepAlive(this);
 			return result;
@@ -201,7 +201,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			bool result = Module1.vpe((global::LcUOptionSet*)ptr, index);
+			bool result = NativeFunctions.vpe((global::LcUOptionSet*)ptr, index);
 			GC.KeepAlive(index);
 			GC.KeepAlive(this);
 			return result;
@@ -211,7 +211,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			LcUData.Type result = Module1.vpb((global::LcUOptionSet*)ptr, index);
+			LcUData.Type result = NativeFunctions.vpb((global::LcUOptionSet*)ptr, index);
 			GC.KeepAlive(index);
 			GC.KeepAlive(this);
 			return (VariantDataType)result;
@@ -223,7 +223,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			GC.KeepAlive(this);
 			// The sub-option set is wrapped as eEXTERNAL with this set as its source, so disposing
 			// the wrapper never frees the native object.
-			global::LcUOptionSet* subOptionsPtr = Module1.voy((global::LcUOptionSet*)ptr, index);
+			global::LcUOptionSet* subOptionsPtr = NativeFunctions.voy((global::LcUOptionSet*)ptr, index);
 			GC.KeepAlive(index);
 			// A null native result gives a null return, because InternalCreator returns null for a
 			// null pointer.
@@ -245,7 +245,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				dataPtr = (LcUData*)(void*)(IntPtr)NativeHandleImpl.GetHandle(data);
 			}
-			bool result = Module1.vox((global::LcUOptionSet*)ptr, index, dataPtr);
+			bool result = NativeFunctions.vox((global::LcUOptionSet*)ptr, index, dataPtr);
 			GC.KeepAlive(index);
 			GC.KeepAlive(data);
 			GC.KeepAlive(this);
@@ -266,7 +266,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				fromPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(from);
 			}
 			// Same default flag value 6 as the single-value SetValue overload.
-			global::LcUOptionSet.MergeStatus result = Module1.vow((global::LcUOptionSet*)ptr, fromPtr, 6u);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vow((global::LcUOptionSet*)ptr, fromPtr, 6u);
 			GC.KeepAlive(from);
 			GC.KeepAlive(this);
 			return (LcUOptionSetMergeStatus)result;
@@ -285,7 +285,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				fromPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(from);
 			}
-			global::LcUOptionSet.MergeStatus result = Module1.vow((global::LcUOptionSet*)ptr, fromPtr, (uint)flags);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vow((global::LcUOptionSet*)ptr, fromPtr, (uint)flags);
 			GC.KeepAlive(from);
 			GC.KeepAlive(flags);
 			GC.KeepAlive(this);
@@ -306,7 +306,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				fromPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(from);
 			}
 			// Unite also defaults to flag value 6 when no flags are given.
-			global::LcUOptionSet.MergeStatus result = Module1.vou((global::LcUOptionSet*)ptr, fromPtr, 6u);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vou((global::LcUOptionSet*)ptr, fromPtr, 6u);
 			GC.KeepAlive(from);
 			GC.KeepAlive(this);
 			return (LcUOptionSetMergeStatus)result;
@@ -325,7 +325,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				fromPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(from);
 			}
-			global::LcUOptionSet.MergeStatus result = Module1.vou((global::LcUOptionSet*)ptr, fromPtr, (uint)flags);
+			global::LcUOptionSet.MergeStatus result = NativeFunctions.vou((global::LcUOptionSet*)ptr, fromPtr, (uint)flags);
 			GC.KeepAlive(from);
 			GC.KeepAlive(flags);
 			GC.KeepAlive(this);
@@ -338,14 +338,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 			GC.KeepAlive(this);
 			// The default copy passes 0 as its copy flags; the result is wrapped as eEXTERNAL with
 			// this set as its source.
-			return LcUExOptionSet.InternalCreator((IntPtr)(void*)Module1.vot((global::LcUOptionSet*)ptr, 0u), NativeHandleOwnership.eEXTERNAL, this);
+			return LcUExOptionSet.InternalCreator((IntPtr)(void*)NativeFunctions.vot((global::LcUOptionSet*)ptr, 0u), NativeHandleOwnership.eEXTERNAL, this);
 		}
 		public unsafe LcUExOptionSet Copy(LcUOptionSetCopyFlag flags)
 		{
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			global::LcUExOptionSet* copyPtr = Module1.vot((global::LcUOptionSet*)ptr, (uint)flags);
+			global::LcUExOptionSet* copyPtr = NativeFunctions.vot((global::LcUOptionSet*)ptr, (uint)flags);
 			GC.KeepAlive(flags);
 			return LcUExOptionSet.InternalCreator((IntPtr)(void*)copyPtr, NativeHandleOwnership.eEXTERNAL, this);
 		}
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				otherPtr = (global::LcUOptionSet*)(void*)(IntPtr)NativeHandleImpl.GetHandle(p);
 			}
-			bool result = Module1.vos((global::LcUOptionSet*)ptr, otherPtr);
+			bool result = NativeFunctions.vos((global::LcUOptionSet*)ptr, otherPtr);
 			GC.KeepAlive(p);
 			GC.KeepAlive(this);
 			return result;
@@ -376,7 +376,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			Module1.voo((global::LcUOptionSet*)ptr, b);
+			NativeFunctions.voo((global::LcUOptionSet*)ptr, b);
 			GC.KeepAlive(b);
 			GC.KeepAlive(this);
 		}
@@ -385,7 +385,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks(this, false);
 			void* ptr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
-			Module1.von((global::LcUOptionSet*)ptr);
+			NativeFunctions.von((global::LcUOptionSet*)ptr);
 			GC.KeepAlive(this);
 		}
 	}

@@ -35,13 +35,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						void* queuedPtr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						Module1.vnn((global::LcUOptionValidator*)queuedPtr);
+						NativeFunctions.vnn((global::LcUOptionValidator*)queuedPtr);
 					}
 					else
 					{
 						void* releasePtr = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						Module1.vnm((global::LcUOptionValidator*)releasePtr);
+						NativeFunctions.vnm((global::LcUOptionValidator*)releasePtr);
 					}
 					break;
 				}
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (weakRef != null)
 						{
 							NativeHandleImpl.SetWeakRef(this, 0L);
-							Module1.ssz(weakRef);
+							NativeFunctions.ssz(weakRef);
 						}
 					}
 					else

@@ -42,12 +42,12 @@ public class LcOpGridRenderHandler : NativeHandle
   [return: MarshalAs(UnmanagedType.U1)]
   public static bool GetOptionEnabled()
   {
-    return Module1.rik();
+    return NativeFunctions.rik();
   }
 
   public static void SetOptionEnabled([MarshalAs(UnmanagedType.U1)] bool enabled)
   {
-    Module1.rij(enabled);
+    NativeFunctions.rij(enabled);
     // Boxing a bool only keeps the box alive, so this has no effect on the native call.
     GC.KeepAlive((object) enabled);
   }
@@ -55,20 +55,20 @@ public class LcOpGridRenderHandler : NativeHandle
   [return: MarshalAs(UnmanagedType.U1)]
   public static bool GetOptionXRayMode()
   {
-    return Module1.rii();
+    return NativeFunctions.rii();
   }
 
   public static void SetOptionXRayMode([MarshalAs(UnmanagedType.U1)] bool enabled)
   {
-    Module1.rih(enabled);
+    NativeFunctions.rih(enabled);
     GC.KeepAlive((object) enabled);
   }
 
-  public static int GetOptionLabelFontSize() => Module1.rig();
+  public static int GetOptionLabelFontSize() => NativeFunctions.rig();
 
   public static void SetOptionLabelFontSize(int size)
   {
-    Module1.rif(size);
+    NativeFunctions.rif(size);
     GC.KeepAlive((object) size);
   }
 
@@ -84,7 +84,7 @@ public class LcOpGridRenderHandler : NativeHandle
       throw new ArgumentException("Argument 'color' has been Disposed", nameof (color));
     // The Color handle is passed as a native three-float colour pointer; the colour must stay
     // alive until the call returns.
-    Module1.rid((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
+    NativeFunctions.rid((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
     // Keeps the colour wrapper from being collected, and its native memory freed, while the native
     // setter still reads it.
     GC.KeepAlive((object) color);
@@ -96,7 +96,7 @@ public class LcOpGridRenderHandler : NativeHandle
       throw new ArgumentNullException(nameof (color), "Argument 'color' is null");
     if ((object) color != null && color.IsDisposed)
       throw new ArgumentException("Argument 'color' has been Disposed", nameof (color));
-    Module1.rib((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
+    NativeFunctions.rib((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
     GC.KeepAlive((object) color);
   }
 
@@ -106,7 +106,7 @@ public class LcOpGridRenderHandler : NativeHandle
       throw new ArgumentNullException(nameof (color), "Argument 'color' is null");
     if ((object) color != null && color.IsDisposed)
       throw new ArgumentException("Argument 'color' has been Disposed", nameof (color));
-    Module1.rhz((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
+    NativeFunctions.rhz((LcLColor3f*) NativeHandleImpl.GetHandle(color).ToPointer());
     GC.KeepAlive((object) color);
   }
 }

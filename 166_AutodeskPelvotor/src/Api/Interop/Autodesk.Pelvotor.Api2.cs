@@ -28,14 +28,14 @@ public class LcOpElementItemSelection : NativeHandle
         case NativeHandleOwnership.eREF_COUNTED:
           if (queue)
           {
-            Module1.rcr((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
+            NativeFunctions.rcr((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
             break;
           }
           global::LcOpElementItemSelection* handle = (global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer();
           if (handle != null)
           {
             // Direct release path used on explicit disposal; queue is false here.
-            Module1.rcq(handle, 1U);
+            NativeFunctions.rcq(handle, 1U);
             break;
           }
           break;
@@ -52,7 +52,7 @@ public class LcOpElementItemSelection : NativeHandle
             // The stored weak reference is cleared before it is freed so a second cleanup cannot
             // free it again.
             NativeHandleImpl.SetWeakRef((NativeHandle) this, 0L);
-            Module1.qmn(weakRef);
+            NativeFunctions.qmn(weakRef);
             break;
           }
           break;
@@ -124,7 +124,7 @@ public class LcOpElementItemSelection : NativeHandle
     global::LcOpSavedItem* pPart = (global::LcOpSavedItem*) 0;
     if ((NativeHandle) item != (NativeHandle) null)
       pPart = (global::LcOpSavedItem*) NativeHandleImpl.GetHandle((NativeHandle) item).ToPointer();
-    bool flag = Module1.rco(handle, pPart);
+    bool flag = NativeFunctions.rco(handle, pPart);
     GC.KeepAlive((object) item);
     GC.KeepAlive((object) this);
     return flag;
@@ -140,7 +140,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) path != null && path.IsDisposed)
       throw new ArgumentException("Argument 'path' has been Disposed", nameof (path));
     LcOpElementItemPath* pPart = (LcOpElementItemPath*) NativeHandleImpl.GetHandle((NativeHandle) path).ToPointer();
-    bool flag = Module1.rco(handle, pPart);
+    bool flag = NativeFunctions.rco(handle, pPart);
     GC.KeepAlive((object) path);
     GC.KeepAlive((object) this);
     return flag;
@@ -150,7 +150,7 @@ public class LcOpElementItemSelection : NativeHandle
   public unsafe bool IsEmpty()
   {
     NativeHandleImpl.RuntimeChecks((NativeHandle) this, true);
-    bool flag = Module1.rcn((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
+    bool flag = NativeFunctions.rcn((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
     GC.KeepAlive((object) this);
     return flag;
   }
@@ -165,7 +165,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) sel != null && sel.IsDisposed)
       throw new ArgumentException("Argument 'sel' has been Disposed", nameof (sel));
     global::LcOpElementItemSelection* handle2 = (global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) sel).ToPointer();
-    bool flag = Module1.rcm(handle1, handle2);
+    bool flag = NativeFunctions.rcm(handle1, handle2);
     GC.KeepAlive((object) sel);
     GC.KeepAlive((object) this);
     return flag;
@@ -186,7 +186,7 @@ public class LcOpElementItemSelection : NativeHandle
     NativeHandleImpl.RuntimeChecks((NativeHandle) this, true);
     // The index goes unchecked to the native side; the returned path is external and tied to this
     // selection's lifetime.
-    LcOpElementItemPath* handleIn = Module1.rcl((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer(), i);
+    LcOpElementItemPath* handleIn = NativeFunctions.rcl((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer(), i);
     GC.KeepAlive((object) i);
     SavedItemReference path = SavedItemReference.InternalCreator((IntPtr) (void*) handleIn, NativeHandleOwnership.eEXTERNAL, (NativeHandle) this);
     GC.KeepAlive((object) this);
@@ -203,7 +203,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) path != null && path.IsDisposed)
       throw new ArgumentException("Argument 'path' has been Disposed", nameof (path));
     LcOpElementItemPath* handle2 = (LcOpElementItemPath*) NativeHandleImpl.GetHandle((NativeHandle) path).ToPointer();
-    Module1.rck(handle1, handle2);
+    NativeFunctions.rck(handle1, handle2);
     GC.KeepAlive((object) path);
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);
@@ -221,7 +221,7 @@ public class LcOpElementItemSelection : NativeHandle
     LcOpElementItemPath* pPart = (LcOpElementItemPath*) NativeHandleImpl.GetHandle((NativeHandle) path).ToPointer();
     // The returned flag comes straight from the native call; presumably it is true when the path
     // was present.
-    bool flag = Module1.rcj(handle, pPart);
+    bool flag = NativeFunctions.rcj(handle, pPart);
     GC.KeepAlive((object) path);
     GC.KeepAlive((object) this);
     return flag;
@@ -236,7 +236,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) path != null && path.IsDisposed)
       throw new ArgumentException("Argument 'path' has been Disposed", nameof (path));
     LcOpElementItemPath* pPart = (LcOpElementItemPath*) NativeHandleImpl.GetHandle((NativeHandle) path).ToPointer();
-    Module1.rci(handle, pPart);
+    NativeFunctions.rci(handle, pPart);
     GC.KeepAlive((object) path);
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);
@@ -245,7 +245,7 @@ public class LcOpElementItemSelection : NativeHandle
   public unsafe void SelectNone()
   {
     NativeHandleImpl.RuntimeChecks((NativeHandle) this, false);
-    Module1.rch((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
+    NativeFunctions.rch((global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) this).ToPointer());
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);
   }
@@ -263,7 +263,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) sel != null && sel.IsDisposed)
       throw new ArgumentException("Argument 'sel' has been Disposed", nameof (sel));
     global::LcOpElementItemSelection* handle2 = (global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) sel).ToPointer();
-    Module1.rcg(handle1, handle2);
+    NativeFunctions.rcg(handle1, handle2);
     GC.KeepAlive((object) sel);
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);
@@ -278,7 +278,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) sel != null && sel.IsDisposed)
       throw new ArgumentException("Argument 'sel' has been Disposed", nameof (sel));
     global::LcOpElementItemSelection* handle2 = (global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) sel).ToPointer();
-    Module1.rcf(handle1, handle2);
+    NativeFunctions.rcf(handle1, handle2);
     GC.KeepAlive((object) sel);
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);
@@ -293,7 +293,7 @@ public class LcOpElementItemSelection : NativeHandle
     if ((object) sel != null && sel.IsDisposed)
       throw new ArgumentException("Argument 'sel' has been Disposed", nameof (sel));
     global::LcOpElementItemSelection* handle2 = (global::LcOpElementItemSelection*) NativeHandleImpl.GetHandle((NativeHandle) sel).ToPointer();
-    Module1.rce(handle1, handle2);
+    NativeFunctions.rce(handle1, handle2);
     GC.KeepAlive((object) sel);
     GC.KeepAlive((object) this);
     GC.KeepAlive((object) this);

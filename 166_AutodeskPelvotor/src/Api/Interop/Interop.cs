@@ -44,9 +44,9 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     var queuedPtr = NativeHandleImpl.GetHandle(this);
                     GC.KeepAlive(this) ;
-                    // The queued release goes through Module1.sor rather than delete, so the
+                    // The queued release goes through NativeFunctions.sor rather than delete, so the
                     // object is not deleted on this thread here.
-                    Module1.sor((global::LcLPickTypes*)queuedPtr);
+                    NativeFunctions.sor((global::LcLPickTypes*)queuedPtr);
                 }
                 else 
                 {
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                             // The stored weak reference is cleared before it is passed on, so a
                             // later cleanup finds null and does not release the same handle twice.
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.ssz(pWeakRef);
+                            NativeFunctions.ssz(pWeakRef);
                         }
                     }
                     else {
@@ -184,9 +184,9 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     var queuedPtr = NativeHandleImpl.GetHandle(this);
                     GC.KeepAlive(this) ;
-                    // The queued release uses Module1.soq, the routine for this type, not the one
+                    // The queued release uses NativeFunctions.soq, the routine for this type, not the one
                     // used for pick types.
-                    Module1.soq((global::LcLPickResultTypes*)queuedPtr);
+                    NativeFunctions.soq((global::LcLPickResultTypes*)queuedPtr);
                 }
                 else 
                 {
@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                             // The weak reference is cleared before release so that repeated
                             // cleanup cannot release it twice.
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.ssz(pWeakRef);
+                            NativeFunctions.ssz(pWeakRef);
                         }
                     }
                     else {

@@ -37,13 +37,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                     case NativeHandleOwnership.eWRAPPER:
                     case NativeHandleOwnership.eREF_COUNTED:
                         if (queue)
-                            Module1.Smart_LcLFrustum3f_del(handle);
+                            NativeFunctions.Smart_LcLFrustum3f_del(handle);
                         else
                         {
                             // The pointer already has the frustum type, so this alias and its cast
                             // leave the value unchanged.
                             global::LcLFrustum3f* base0 = handle;
-                            Module1.LcLFrustum3f_delete((global::LcLFrustum3f*)base0, 1);
+                            NativeFunctions.LcLFrustum3f_delete((global::LcLFrustum3f*)base0, 1);
                         }
                         break;
                     case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -51,13 +51,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                         {
                             // With weak ownership the frustum belongs to another owner; only the
                             // weak-reference handle is released.
-                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                             if (weak != null)
                             {
                                 // The weak reference is cleared before deletion so that cleanup
                                 // can safely run again.
                                 NativeHandleImpl.SetWeakRef(this, (IntPtr)(long)0);
-                                Module1.Smart_LcUWeakReferenceHandle_del(weak);
+                                NativeFunctions.Smart_LcUWeakReferenceHandle_del(weak);
                             }
                         }
                         else

@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     if ((real_ptr_ != null))
                                     {
                                         NativeHandleImpl.SetWeakRef(this, null);
-                                        Module1.hii(real_ptr_);
+                                        NativeFunctions.hii(real_ptr_);
                                     }
                                 }
                                 else
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 // deleting it in place; the direct path deletes it immediately.
                                 if (queue)
                                 {
-                                    Module1.hfu(GetNativePtr());
+                                    NativeFunctions.hfu(GetNativePtr());
                                 }
                                 else
                                 {

@@ -37,20 +37,20 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // Queued cleanup goes through the smart deleter; direct cleanup calls the
                         // native delete.
                         if (queue)
-                            Module1.Smart_LcLPos2fListBase_del(handle);
+                            NativeFunctions.Smart_LcLPos2fListBase_del(handle);
                         else
-                            Module1.LcLPos2fListBase_delete(handle, 1);
+                            NativeFunctions.LcLPos2fListBase_delete(handle, 1);
                         break;
                     case NativeHandleOwnership.eWEAK_REFERENCE:
                         if (queue)
                         {
-                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                             if (weak != null)
                             {
                                 // The weak reference is zeroed before deletion, so a second
                                 // cleanup cannot delete it twice.
                                 NativeHandleImpl.SetWeakRef(this, (IntPtr)(long)0);
-                                Module1.Smart_LcUWeakReferenceHandle_del(weak);
+                                NativeFunctions.Smart_LcUWeakReferenceHandle_del(weak);
                             }
                         }
                         else

@@ -36,20 +36,20 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // Queued cleanup uses the smart deleter, while direct cleanup deletes the
                         // list at once.
                         if (queue)
-                            Module1.Smart_LcLPos3fListBase_del(handle);
+                            NativeFunctions.Smart_LcLPos3fListBase_del(handle);
                         else
-                            Module1.LcLPos3fListBase_delete(handle, 1);
+                            NativeFunctions.LcLPos3fListBase_delete(handle, 1);
                         break;
                     case NativeHandleOwnership.eWEAK_REFERENCE:
                         if (queue)
                         {
-                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                             if (weak != null)
                             {
                                 // The weak reference is cleared first so a repeated cleanup finds
                                 // null and skips the delete.
                                 NativeHandleImpl.SetWeakRef(this, (IntPtr)(long)0);
-                                Module1.Smart_LcUWeakReferenceHandle_del(weak);
+                                NativeFunctions.Smart_LcUWeakReferenceHandle_del(weak);
                             }
                         }
                         else

@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // Queued cleanup releases through the smart-pointer deleter; direct
                         // cleanup deletes the object outright.
                         if (queue)
-                            Module1.Smart_LcLPrimitiveTypes_del(handle);
+                            NativeFunctions.Smart_LcLPrimitiveTypes_del(handle);
                         else
                             Module1.delete(handle, 1);
                         break;
@@ -48,13 +48,13 @@ namespace Autodesk.Pelvotor.Api.Interop
                         {
                             // A weak reference never owns the target, so only the weak-reference
                             // handle itself is released.
-                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                            LcUWeakReferenceHandle* weak = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                             if (weak != null)
                             {
                                 // The stored weak reference is cleared before it is deleted, so a
                                 // repeated cleanup finds null and skips the delete.
                                 NativeHandleImpl.SetWeakRef(this, (IntPtr)(long)0);
-                                Module1.Smart_LcUWeakReferenceHandle_del(weak);
+                                NativeFunctions.Smart_LcUWeakReferenceHandle_del(weak);
                             }
                         }
                         else

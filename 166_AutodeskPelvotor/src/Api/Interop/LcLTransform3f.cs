@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // On the queued path the native object is handed to a deferred delete rather than
               // freed on the current thread.
               if ( queue ) {
-                Module1.LcLTransform3f_queue_delete( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
+                NativeFunctions.LcLTransform3f_queue_delete( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
               }
               else {
                 Module1.delete( (void*)NativeHandleImpl.GetHandle( this ) );
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                   // The stored weak reference is cleared before it is released, so a second
                   // cleanup finds null and cannot release it twice.
                   NativeHandleImpl.SetWeakRef( this, 0);
-                  Module1.LcUWeakReferenceHandle_release( pipsub2 );
+                  NativeFunctions.LcUWeakReferenceHandle_release( pipsub2 );
                 }
               }
               else {
@@ -236,7 +236,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The linear field is viewed as an LcLAffine3f, which relies on the linear part being
       // followed directly by the translation in the same layout.
       pitmp = ( (global::LcLAffine3f*)&thisnative->linear );
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)pitmp, (global::LcLMatrix3f*)&affinenative->linear );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)pitmp, (global::LcLMatrix3f*)&affinenative->linear );
       // Assigning through the aliased pointer copies the translation into this transform's own
       // trans field.
       pitmp->trans = affinenative->trans;
@@ -272,7 +272,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcLVec3f *transnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( trans );
       LcLRotation3f *rotnative = (LcLRotation3f*)(void*)NativeHandleImpl.GetHandle( rot );
       //-----
-      Module1.LcLTransform3f_setValue( (global::LcLTransform3f*)thisnative, rotnative, transnative );
+      NativeFunctions.LcLTransform3f_setValue( (global::LcLTransform3f*)thisnative, rotnative, transnative );
       
       GC.KeepAlive(this);
     }
@@ -304,7 +304,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcLVec3f *transnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( trans );
       //-----
       thisnative->flags = unchecked((uint)23);
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
       // Components are copied one by one, so later changes to trans do not affect this transform.
       thisnative->trans[0] = transnative->v[0];
       thisnative->trans[1] = transnative->v[1];
@@ -331,7 +331,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLMatrix4f *anative = (global::LcLMatrix4f*)(void*)NativeHandleImpl.GetHandle( a );
       //-----
       thisnative->flags = unchecked((uint)39);
-      Module1.LcLMatrix4f_MakeCopy( (global::LcLMatrix4f*)&thisnative->matrix4, anative );
+      NativeFunctions.LcLMatrix4f_MakeCopy( (global::LcLMatrix4f*)&thisnative->matrix4, anative );
       
       GC.KeepAlive(this);
     }
@@ -354,7 +354,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLMatrix3f *anative = (global::LcLMatrix3f*)(void*)NativeHandleImpl.GetHandle( a );
       //-----
       thisnative->flags = unchecked((uint)7);
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)anative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)anative );
       
       GC.KeepAlive(this);
     }
@@ -381,7 +381,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       thisnative->flags = unchecked((uint)1);
       // The rotation pointer is passed where a matrix is expected, so the rotation must share the
       // LcLMatrix3f layout.
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, rnative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, rnative );
       
       GC.KeepAlive(this);
     }
@@ -404,7 +404,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLTransform3f *anative = (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( a );
       //-----
-      Module1.LcLTransform3f_setValue( (global::LcLTransform3f*)thisnative, anative );
+      NativeFunctions.LcLTransform3f_setValue( (global::LcLTransform3f*)thisnative, anative );
       
       GC.KeepAlive(this);
     }
@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcLRotation3f *rnative = (LcLRotation3f*)(void*)NativeHandleImpl.GetHandle( r );
       //-----
       thisnative->flags = unchecked((uint)1);
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, rnative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, rnative );
       
       GC.KeepAlive(this);
     }
@@ -479,7 +479,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcLVec3f *vnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( v );
       //-----
       thisnative->flags = unchecked((uint)7);
-      Module1.LcLMatrix3f_Diag( (global::LcLMatrix3f*)&thisnative->linear, vnative );
+      NativeFunctions.LcLMatrix3f_Diag( (global::LcLMatrix3f*)&thisnative->linear, vnative );
       
       GC.KeepAlive(this);
     }
@@ -503,13 +503,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       //-----
       if ( 0 != ((thisnative->flags) & unchecked((uint)32)) ) {
-        Autodesk.Pelvotor.Api.Interop.Module1.LcLMatrix4f_dope( (global::LcLMatrix4f*)&thisnative->matrix4, mnative );
+        NativeFunctions.LcLMatrix4f_dope( (global::LcLMatrix4f*)&thisnative->matrix4, mnative );
       }
       else {
         // Otherwise the linear part is fetched through native code, which handles kinds where the
         // linear field is not in use.
-        global::LcLMatrix3f *container2 = Module1.LcLTransform3f_fetch_linear( thisnative );
-        Module1.LcLMatrix3f_MakeCopy( mnative, (global::LcLMatrix3f*)container2 );
+        global::LcLMatrix3f *container2 = NativeFunctions.LcLTransform3f_fetch_linear( thisnative );
+        NativeFunctions.LcLMatrix3f_MakeCopy( mnative, (global::LcLMatrix3f*)container2 );
       }
       
       GC.KeepAlive(this);
@@ -541,7 +541,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         mnative = (global::LcLComponentAffine3f*)(void*)NativeHandleImpl.GetHandle( m );
       }
       //-----
-      Module1.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, world_centernative, mnative );
+      NativeFunctions.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, world_centernative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -562,7 +562,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         mnative = (global::LcLComponentAffine3f*)(void*)NativeHandleImpl.GetHandle( m );
       }
       //-----
-      Module1.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, mnative );
+      NativeFunctions.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -614,7 +614,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         tnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( t );
       }
       //-----
-      Module1.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, snative, sonative, rnative, tnative );
+      NativeFunctions.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, snative, sonative, rnative, tnative );
       
       GC.KeepAlive(this);
     }
@@ -665,7 +665,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         tnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( t );
       }
       //-----
-      Module1.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, snative, sonative, rnative, tnative );
+      NativeFunctions.LcLTransform3f_factor( (global::LcLTransform3f*)thisnative, snative, sonative, rnative, tnative );
       
       GC.KeepAlive(this);
     }
@@ -725,8 +725,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         pnative = (global::LcLMatrix4f*)(void*)NativeHandleImpl.GetHandle( p );
       }
       //-----
-      Module1.LcLTransform3f_factor_perspective( thisnative, pnative );
-      Module1.LcLTransform3f_factor( thisnative, snative, sonative, rnative, tnative );
+      NativeFunctions.LcLTransform3f_factor_perspective( thisnative, pnative );
+      NativeFunctions.LcLTransform3f_factor( thisnative, snative, sonative, rnative, tnative );
       
       GC.KeepAlive(this);
     }
@@ -786,8 +786,8 @@ namespace Autodesk.Pelvotor.Api.Interop
         pnative = (global::LcLMatrix4f*)(void*)NativeHandleImpl.GetHandle( p );
       }
       //-----
-      Module1.LcLTransform3f_factor_perspective( thisnative, pnative );
-      Module1.LcLTransform3f_factor( thisnative, snative, sonative, rnative, tnative );
+      NativeFunctions.LcLTransform3f_factor_perspective( thisnative, pnative );
+      NativeFunctions.LcLTransform3f_factor( thisnative, snative, sonative, rnative, tnative );
       
       GC.KeepAlive(this);
     }
@@ -809,7 +809,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLMatrix3f *mnative = (global::LcLMatrix3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_right_by_nontranslate1( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)7) );
+      NativeFunctions.LcLTransform3f_mult_right_by_nontranslate1( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)7) );
       
       GC.KeepAlive(this);
     }
@@ -831,7 +831,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLAffine3f *mnative = (global::LcLAffine3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_right_by_nontranslate2( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)23) );
+      NativeFunctions.LcLTransform3f_mult_right_by_nontranslate2( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)23) );
       
       GC.KeepAlive(this);
     }
@@ -853,7 +853,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLMatrix4f *mnative = (global::LcLMatrix4f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_right( (global::LcLTransform3f*)thisnative, mnative );
+      NativeFunctions.LcLTransform3f_mult_right( (global::LcLTransform3f*)thisnative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -875,7 +875,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLTransform3f *mnative = (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_right( (global::LcLTransform3f*)thisnative, mnative );
+      NativeFunctions.LcLTransform3f_mult_right( (global::LcLTransform3f*)thisnative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -897,7 +897,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       LcLVec3f *snative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( s );
       //-----
-      Module1.LcLTransform3f_translate_right( (global::LcLTransform3f*)thisnative, snative );
+      NativeFunctions.LcLTransform3f_translate_right( (global::LcLTransform3f*)thisnative, snative );
       
       GC.KeepAlive(this);
     }
@@ -919,7 +919,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLMatrix3f *mnative = (global::LcLMatrix3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_left_by_nontranslate1( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)7) );
+      NativeFunctions.LcLTransform3f_mult_left_by_nontranslate1( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)7) );
       
       GC.KeepAlive(this);
     }
@@ -941,7 +941,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLAffine3f *mnative = (global::LcLAffine3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_left_by_nontranslate2( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)23) );
+      NativeFunctions.LcLTransform3f_mult_left_by_nontranslate2( (global::LcLTransform3f*)thisnative, mnative, unchecked((uint)23) );
       
       GC.KeepAlive(this);
     }
@@ -963,7 +963,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLMatrix4f *mnative = (global::LcLMatrix4f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_left( (global::LcLTransform3f*)thisnative, mnative );
+      NativeFunctions.LcLTransform3f_mult_left( (global::LcLTransform3f*)thisnative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -985,7 +985,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       global::LcLTransform3f *mnative = (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      Module1.LcLTransform3f_mult_left( (global::LcLTransform3f*)thisnative, mnative );
+      NativeFunctions.LcLTransform3f_mult_left( (global::LcLTransform3f*)thisnative, mnative );
       
       GC.KeepAlive(this);
     }
@@ -1007,7 +1007,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       LcLVec3f *snative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( s );
       //-----
-      Module1.LcLTransform3f_translate_left( (global::LcLTransform3f*)thisnative, snative );
+      NativeFunctions.LcLTransform3f_translate_left( (global::LcLTransform3f*)thisnative, snative );
       
       GC.KeepAlive(this);
     }
@@ -1018,7 +1018,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks(this, false);
       // The inverse replaces this transform in place; no new transform is returned.
-      Module1.LcLTransform3f_invert_self( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
+      NativeFunctions.LcLTransform3f_invert_self( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
       
       GC.KeepAlive(this);
     }
@@ -1043,7 +1043,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       bool returnVal0;
       global::LcLTransform3f *mnative = (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      if (0 == Module1.LcLTransform3f_equals( (global::LcLTransform3f*)thisnative, mnative, Module1.GetDefaultTolerance() )) {
+      if (0 == NativeFunctions.LcLTransform3f_equals( (global::LcLTransform3f*)thisnative, mnative, NativeFunctions.GetDefaultTolerance() )) {
         returnVal0 = false;
       }
       else {
@@ -1072,7 +1072,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       bool returnVal1;
       global::LcLTransform3f *mnative = (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( m );
       //-----
-      if (0 == Module1.LcLTransform3f_equals( (global::LcLTransform3f*)thisnative, mnative, (double)tol )) {
+      if (0 == NativeFunctions.LcLTransform3f_equals( (global::LcLTransform3f*)thisnative, mnative, (double)tol )) {
         returnVal1 = false;
       }
       else {
@@ -1101,7 +1101,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       //-----
       thisnative->flags = unchecked((uint)23);
       pitmp = ( (global::LcLAffine3f*)&thisnative->linear );
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)pitmp, (global::LcLMatrix3f*)&affinenative->linear );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)pitmp, (global::LcLMatrix3f*)&affinenative->linear );
       pitmp->trans = affinenative->trans;
       
       GC.KeepAlive(this);
@@ -1136,7 +1136,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       LcLVec3f *transnative = (LcLVec3f*)(void*)NativeHandleImpl.GetHandle( trans );
       //-----
       thisnative->flags = unchecked((uint)23);
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
       thisnative->trans[0] = transnative->v[0];
       thisnative->trans[1] = transnative->v[1];
       thisnative->trans[2] = transnative->v[2];
@@ -1164,7 +1164,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLMatrix3f *linearnative = (global::LcLMatrix3f*)(void*)NativeHandleImpl.GetHandle( linear );
       //-----
       thisnative->flags = unchecked((uint)7);
-      Module1.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
+      NativeFunctions.LcLMatrix3f_MakeCopy( (global::LcLMatrix3f*)&thisnative->linear, (global::LcLMatrix3f*)linearnative );
       
       GC.KeepAlive(this);
     }
@@ -1190,7 +1190,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       // Evaluation runs in native code and may change the transform, so checks are done as for a
       // writer.
-      Module1.LcLTransform3f_eval( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ), Module1.GetDefaultTolerance() );
+      NativeFunctions.LcLTransform3f_eval( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ), NativeFunctions.GetDefaultTolerance() );
       
       GC.KeepAlive(this);
     }
@@ -1202,7 +1202,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public void Evaluate(double tol)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      Module1.LcLTransform3f_eval( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ), (double)tol );
+      NativeFunctions.LcLTransform3f_eval( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ), (double)tol );
       
       GC.KeepAlive(this);
     }
@@ -1215,7 +1215,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks(this, true);
       // The determinant comes only from the linear portion, so translation does not affect it.
-      return Module1.LcLTransform3f_det( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
+      return NativeFunctions.LcLTransform3f_det( (global::LcLTransform3f*)(void*)NativeHandleImpl.GetHandle( this ) );
       
     }
   }

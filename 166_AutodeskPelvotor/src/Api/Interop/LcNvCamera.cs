@@ -45,11 +45,11 @@ namespace Autodesk.Pelvotor.Api.Interop
                         {
                             void* a2 = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
                             global::LcNvCamera* a3 = (global::LcNvCamera*)a2;
-                            Module1.svr(a3);
+                            NativeFunctions.svr(a3);
                         }
                         else if ((y = (global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this)) != null)
                         {
-                            Module1.svq(y, 1u);
+                            NativeFunctions.svq(y, 1u);
                         }
 
                         break;
@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     // so a repeated cleanup finds null and does not release it
                                     // twice.
                                     NativeHandleImpl.SetWeakRef(this, 0);
-                                    Module1.ssz(weak);
+                                    NativeFunctions.ssz(weak);
                                 }
                             }
                             else
@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe double GetVerticalExtentAtDistance(double distance)
         {
             NativeHandleImpl.RuntimeChecks(this,true);
-            double result = Module1.svp((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
+            double result = NativeFunctions.svp((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
             GC.KeepAlive(this);
             return result;
         }
@@ -149,7 +149,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe double GetHorizontalExtentAtDistance(double distance)
         {
             NativeHandleImpl.RuntimeChecks(this,true);
-            double result = Module1.svo((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
+            double result = NativeFunctions.svo((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
             GC.KeepAlive(this);
             return result;
         }
@@ -160,14 +160,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe void SetExtentsAtDistance(double distance, double horizontal, double vertical)
         {
             NativeHandleImpl.RuntimeChecks(this,false);
-            Module1.svn((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, horizontal, vertical);
+            NativeFunctions.svn((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, horizontal, vertical);
             GC.KeepAlive(this);
         }
 
         public unsafe double GetUpOffsetAtDistance(double distance)
         {
             NativeHandleImpl.RuntimeChecks(this,true);
-            double result = Module1.svm((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
+            double result = NativeFunctions.svm((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
             GC.KeepAlive(this);
             return result;
         }
@@ -175,14 +175,14 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe void SetUpOffsetAtDistance(double distance, double up_offset)
         {
             NativeHandleImpl.RuntimeChecks(this,false);
-            Module1.svl((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, up_offset);
+            NativeFunctions.svl((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, up_offset);
             GC.KeepAlive(this);
         }
 
         public unsafe double GetRightOffsetAtDistance(double distance)
         {
             NativeHandleImpl.RuntimeChecks(this,true);
-            double result = Module1.svk((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
+            double result = NativeFunctions.svk((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance);
             GC.KeepAlive(this);
             return result;
         }
@@ -190,7 +190,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public unsafe void SetRightOffsetAtDistance(double distance, double right_offset)
         {
             NativeHandleImpl.RuntimeChecks(this,false);
-            Module1.svj((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, right_offset);
+            NativeFunctions.svj((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), distance, right_offset);
             GC.KeepAlive(this);
         }
 
@@ -200,18 +200,18 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void Initialise()
         {
-            Module1.svi();
+            NativeFunctions.svi();
         }
 
         public static void Terminate()
         {
-            Module1.svh();
+            NativeFunctions.svh();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsInitialised()
         {
-            return Module1.svg();
+            return NativeFunctions.svg();
         }
 
         public unsafe ViewpointProjection GetProjection()
@@ -240,7 +240,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             }
             // The native call receives the point's raw pointer, so both objects are kept alive
             // until it returns.
-            result = Module1.svd((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
+            result = NativeFunctions.svd((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
             GC.KeepAlive(to);
             GC.KeepAlive(this);
             return result;
@@ -257,7 +257,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new ArgumentException("Argument 'to' has been Disposed", "to");
             }
-            Module1.svc((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
+            NativeFunctions.svc((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
             GC.KeepAlive(to);
             GC.KeepAlive(this);
         }
@@ -273,7 +273,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new ArgumentException("Argument 'to' has been Disposed", "to");
             }
-            Module1.svb((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
+            NativeFunctions.svb((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to));
             GC.KeepAlive(to);
             GC.KeepAlive(this);
         }
@@ -290,7 +290,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new ArgumentException("Argument 'to' has been Disposed", "to");
             }
             // This overload passes an aspect ratio of 0 to sva.
-            Module1.sva((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to), 0d);
+            NativeFunctions.sva((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to), 0d);
             GC.KeepAlive(to);
             GC.KeepAlive(this);
         }
@@ -306,7 +306,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new ArgumentException("Argument 'to' has been Disposed", "to");
             }
-            Module1.sva((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to), aspect_ratio);
+            NativeFunctions.sva((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLPos3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(to), aspect_ratio);
             GC.KeepAlive(to);
             GC.KeepAlive(this);
         }
@@ -322,7 +322,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new ArgumentException("Argument 'target_dir' has been Disposed", "target_dir");
             }
-            Module1.suz((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(target_dir));
+            NativeFunctions.suz((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(target_dir));
             GC.KeepAlive(target_dir);
             GC.KeepAlive(this);
         }
@@ -338,7 +338,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 throw new ArgumentException("Argument 'up' has been Disposed", "up");
             }
-            Module1.suy((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(up));
+            NativeFunctions.suy((global::LcNvCamera*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), (LcLVec3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(up));
             GC.KeepAlive(up);
             GC.KeepAlive(this);
         }

@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.stm(((global::LcNvNavBase*)(thisUnwrapped)), ((global::LcNvViewPoint.Lighting)(p)));
+            NativeFunctions.stm(((global::LcNvNavBase*)(thisUnwrapped)), ((global::LcNvViewPoint.Lighting)(p)));
             System.GC.KeepAlive(p);
             System.GC.KeepAlive(this);
         }
@@ -89,7 +89,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.stl(((global::LcNvNavBase*)(thisUnwrapped)), ((global::LcNvViewPoint.RenderStyle)(p)));
+            NativeFunctions.stl(((global::LcNvNavBase*)(thisUnwrapped)), ((global::LcNvViewPoint.RenderStyle)(p)));
             System.GC.KeepAlive(p);
             System.GC.KeepAlive(this);
         }
@@ -102,7 +102,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.stk(((global::LcNvNavBase*)(thisUnwrapped)));
+            double result = NativeFunctions.stk(((global::LcNvNavBase*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.stj(((global::LcNvNavBase*)(thisUnwrapped)));
+            double result = NativeFunctions.stj(((global::LcNvNavBase*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             if (((NativeHandle)(vp) != null)) {
                 vpUnwrapped = ((global::LcNvViewPoint*)(((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(vp)))));
             }
-            LcLUnitVec3f* returnValue = Module1.sti(((global::LcNvNavBase*)(thisUnwrapped)), vpUnwrapped);
+            LcLUnitVec3f* returnValue = NativeFunctions.sti(((global::LcNvNavBase*)(thisUnwrapped)), vpUnwrapped);
             System.GC.KeepAlive(vp);
             // The vector is wrapped as eEXTERNAL with this object as parent, so the wrapper never
             // frees it. It must not be used after this navigator is cleaned up.
@@ -146,14 +146,14 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            return UnitVector3D.InternalCreator(((System.IntPtr)(((void*)(Module1.sti(((global::LcNvNavBase*)(thisUnwrapped))))))), NativeHandleOwnership.eEXTERNAL, this);
+            return UnitVector3D.InternalCreator(((System.IntPtr)(((void*)(NativeFunctions.sti(((global::LcNvNavBase*)(thisUnwrapped))))))), NativeHandleOwnership.eEXTERNAL, this);
         }
         
         public unsafe double RequireFocalDistance() {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sth(((global::LcNvNavBase*)(thisUnwrapped)));
+            double result = NativeFunctions.sth(((global::LcNvNavBase*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }

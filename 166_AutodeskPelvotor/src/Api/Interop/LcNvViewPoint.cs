@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
                             weakRefUnwrapped = ((LcUWeakReferenceHandle*)(NativeHandleImpl.GetWeakRef(this)));
                             if ((weakRefUnwrapped != null)) {
                                 NativeHandleImpl.SetWeakRef(this, 0);
-                                Module1.ssz(weakRefUnwrapped);
+                                NativeFunctions.ssz(weakRefUnwrapped);
                             }
                         }
                         else {
@@ -56,13 +56,13 @@ namespace Autodesk.Pelvotor.Api.Interop {
                     if (queue) {
                         void* nativeHandlePtrOut = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
                         System.GC.KeepAlive(this);
-                        Module1.sut(((global::LcNvViewPoint*)(nativeHandlePtrOut)));
+                        NativeFunctions.sut(((global::LcNvViewPoint*)(nativeHandlePtrOut)));
                     }
                     else {
                         thisUnwrapped = ((global::LcNvViewPoint*)(((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)))));
                         System.GC.KeepAlive(this);
                         if ((thisUnwrapped != null)) {
-                            Module1.sus(thisUnwrapped, 1);
+                            NativeFunctions.sus(thisUnwrapped, 1);
                         }
                     }
                 }
@@ -131,7 +131,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sur(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.sur(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.suq(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.suq(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.sup(((global::LcNvViewPoint*)(thisUnwrapped)), horizontal, vertical);
+            NativeFunctions.sup(((global::LcNvViewPoint*)(thisUnwrapped)), horizontal, vertical);
             // KeepAlive on a double has no effect on lifetime. It only follows the pattern used
             // for reference arguments.
             System.GC.KeepAlive(horizontal);
@@ -165,7 +165,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.suo(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.suo(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.sun(((global::LcNvViewPoint*)(thisUnwrapped)), up_offset);
+            NativeFunctions.sun(((global::LcNvViewPoint*)(thisUnwrapped)), up_offset);
             System.GC.KeepAlive(up_offset);
             System.GC.KeepAlive(this);
         }
@@ -183,7 +183,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sum(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.sum(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -192,7 +192,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.sul(((global::LcNvViewPoint*)(thisUnwrapped)), right_offset);
+            NativeFunctions.sul(((global::LcNvViewPoint*)(thisUnwrapped)), right_offset);
             System.GC.KeepAlive(right_offset);
             System.GC.KeepAlive(this);
         }
@@ -201,7 +201,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.suk(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.suk(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -210,7 +210,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.suj(((global::LcNvViewPoint*)(thisUnwrapped)), near_distance);
+            NativeFunctions.suj(((global::LcNvViewPoint*)(thisUnwrapped)), near_distance);
             System.GC.KeepAlive(near_distance);
             System.GC.KeepAlive(this);
         }
@@ -223,7 +223,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            global::LcNvViewPoint.DistanceType returnValue = Module1.sui(((global::LcNvViewPoint*)(thisUnwrapped)));
+            global::LcNvViewPoint.DistanceType returnValue = NativeFunctions.sui(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return ((ViewpointDistanceType)(returnValue));
         }
@@ -236,7 +236,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.suh(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.DistanceType)(near_distance_type)));
+            NativeFunctions.suh(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.DistanceType)(near_distance_type)));
             System.GC.KeepAlive(near_distance_type);
             System.GC.KeepAlive(this);
         }
@@ -245,7 +245,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sug(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.sug(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.suf(((global::LcNvViewPoint*)(thisUnwrapped)), far_distance);
+            NativeFunctions.suf(((global::LcNvViewPoint*)(thisUnwrapped)), far_distance);
             System.GC.KeepAlive(far_distance);
             System.GC.KeepAlive(this);
         }
@@ -263,7 +263,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            global::LcNvViewPoint.DistanceType returnValue = Module1.sue(((global::LcNvViewPoint*)(thisUnwrapped)));
+            global::LcNvViewPoint.DistanceType returnValue = NativeFunctions.sue(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return ((ViewpointDistanceType)(returnValue));
         }
@@ -272,7 +272,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.sud(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.DistanceType)(far_distance_type)));
+            NativeFunctions.sud(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.DistanceType)(far_distance_type)));
             System.GC.KeepAlive(far_distance_type);
             System.GC.KeepAlive(this);
         }
@@ -285,7 +285,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            global::LcNvViewPoint.ImageFitting returnValue = Module1.suc(((global::LcNvViewPoint*)(thisUnwrapped)));
+            global::LcNvViewPoint.ImageFitting returnValue = NativeFunctions.suc(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return ((ViewpointImageFit)(returnValue));
         }
@@ -294,7 +294,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.sub(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.ImageFitting)(image_fit)));
+            NativeFunctions.sub(((global::LcNvViewPoint*)(thisUnwrapped)), ((global::LcNvViewPoint.ImageFitting)(image_fit)));
             System.GC.KeepAlive(image_fit);
             System.GC.KeepAlive(this);
         }
@@ -303,7 +303,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sua(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.sua(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -312,7 +312,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.stz(((global::LcNvViewPoint*)(thisUnwrapped)), horizontal_scale);
+            NativeFunctions.stz(((global::LcNvViewPoint*)(thisUnwrapped)), horizontal_scale);
             System.GC.KeepAlive(horizontal_scale);
             System.GC.KeepAlive(this);
         }
@@ -321,7 +321,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.sty(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.sty(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -330,7 +330,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.stx(((global::LcNvViewPoint*)(thisUnwrapped)), aperture_diameter);
+            NativeFunctions.stx(((global::LcNvViewPoint*)(thisUnwrapped)), aperture_diameter);
             System.GC.KeepAlive(aperture_diameter);
             System.GC.KeepAlive(this);
         }
@@ -339,7 +339,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, true);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            double result = Module1.stw(((global::LcNvViewPoint*)(thisUnwrapped)));
+            double result = NativeFunctions.stw(((global::LcNvViewPoint*)(thisUnwrapped)));
             System.GC.KeepAlive(this);
             return result;
         }
@@ -348,7 +348,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
             NativeHandleImpl.RuntimeChecks(this, false);
             void* thisUnwrapped = ((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(this)));
             System.GC.KeepAlive(this);
-            Module1.stv(((global::LcNvViewPoint*)(thisUnwrapped)), shutter_speed);
+            NativeFunctions.stv(((global::LcNvViewPoint*)(thisUnwrapped)), shutter_speed);
             System.GC.KeepAlive(shutter_speed);
             System.GC.KeepAlive(this);
         }
@@ -405,7 +405,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
                 }
             }
             global::LcNvViewPoint* vpUnwrapped = ((global::LcNvViewPoint*)(((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(vp)))));
-            Module1.stq(((global::LcNvViewPoint*)(thisUnwrapped)), vpUnwrapped, 4095u);
+            NativeFunctions.stq(((global::LcNvViewPoint*)(thisUnwrapped)), vpUnwrapped, 4095u);
             System.GC.KeepAlive(vp);
             System.GC.KeepAlive(this);
         }
@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				}
 			}
 			global::LcNvViewPoint* vpUnwrapped = ((global::LcNvViewPoint*)((void*)(System.IntPtr)(NativeHandleImpl.GetHandle(vp))));
-			Module1.stq(((global::LcNvViewPoint*)(thisUnwrapped)), vpUnwrapped, parts_to_copy);
+			NativeFunctions.stq(((global::LcNvViewPoint*)(thisUnwrapped)), vpUnwrapped, parts_to_copy);
 			System.GC.KeepAlive(vp);
 			System.GC.KeepAlive(parts_to_copy);
 			System.GC.KeepAlive(this);

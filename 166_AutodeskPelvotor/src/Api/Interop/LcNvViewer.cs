@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         {
                             void* a2 = (void*)(IntPtr)NativeHandleImpl.GetHandle(this);
                             global::LcNvViewer* a3 = (global::LcNvViewer*)a2;
-                            Module1.sux(a3);
+                            NativeFunctions.sux(a3);
                         }
                         else
                         {
@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
                             if (num2 != null)
                             {
-                                Module1.suw(num2, 1u);
+                                NativeFunctions.suw(num2, 1u);
                             }
                         }
 
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     // The weak reference slot is zeroed before release so a second
                                     // cleanup cannot free it again.
                                     NativeHandleImpl.SetWeakRef(this, 0);
-                                    Module1.ssz(num3);
+                                    NativeFunctions.ssz(num3);
                                 }
                             }
                             else
@@ -165,7 +165,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 a = (LcLTransform3f*)(void*)(IntPtr)NativeHandleImpl.GetHandle(transform);
             }
 
-            Module1.suu((global::LcNvViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), a);
+            NativeFunctions.suu((global::LcNvViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this), a);
             // The transform is kept alive until suu has finished using its native pointer.
             GC.KeepAlive(transform);
             GC.KeepAlive(this);

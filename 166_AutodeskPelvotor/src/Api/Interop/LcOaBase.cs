@@ -21,7 +21,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER!=ownership)&&(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED!=ownership))) {
 					if((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE==ownership)) {
 						if(queue) {
-							IntPtr weakRefPtr=Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
+							IntPtr weakRefPtr=(IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
 							if((weakRefPtr!=((IntPtr)0))) {
 								// The weak reference is set to zero before it is released, so a
 								// repeated cleanup does not release it again.
@@ -77,4 +77,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return ((global::LcOaBase*)(void *)((System.IntPtr)sfwhandle));
         }
     } // End of LcOaBase
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

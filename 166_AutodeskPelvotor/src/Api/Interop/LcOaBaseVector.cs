@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER!=ownership)&&(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED!=ownership))) {
 					if((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE==ownership)) {
 						if(queue) {
-							IntPtr weakRefPtr=Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
+							IntPtr weakRefPtr=(IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
 							if((weakRefPtr!=((IntPtr)0))) {
 								// The weak reference field is zeroed before release, so no later
 								// cleanup releases it twice.
@@ -104,4 +104,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return ((global::LcOaBaseVector*)(void *)((System.IntPtr)sfwhandle));
         }
     } // End of LcOaBaseVector
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

@@ -39,7 +39,7 @@ public class LcOaClipPlaneSet  : NativeHandle
                         // here; otherwise rhd releases it at once.
                         if (queue)
                         {
-                            Module1.rhe(
+                            NativeFunctions.rhe(
                                 (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer());
                         }
                         else
@@ -48,7 +48,7 @@ public class LcOaClipPlaneSet  : NativeHandle
 							// The handle is read again and checked before the direct release, so a
 							// handle cleared in the meantime is never passed to rhd.
 							if (handle != System.IntPtr.Zero) {
-	                            Module1.rhd(
+	                            NativeFunctions.rhd(
 	                                (global::LcOaClipPlaneSet *) handle.ToPointer(), 1);
 							}
                         }
@@ -61,14 +61,14 @@ public class LcOaClipPlaneSet  : NativeHandle
                         if (queue)
                         {
                              global::LcUWeakReferenceHandle* wkref =
-                                 (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+                                 (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
 	                         if (null != wkref)
 	                         {
 	                             // The stored weak reference is cleared before it is handed to
 	                             // rcq, so a second cleanup finds null and does not queue it
 	                             // twice.
 	                             NativeHandleImpl.SetWeakRef(this, 0);
-	                             Module1.rcq(wkref);
+	                             NativeFunctions.rcq(wkref);
 	                         }
                         }
                         else
@@ -171,7 +171,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         if (handle1 == handle2)
             return true;
         // Only distinct native objects reach the native value comparison in ufy.
-        bool equals = Module1.ufy(handle1,handle2);
+        bool equals = NativeFunctions.ufy(handle1,handle2);
         return equals;
     }
     /// <summary>
@@ -187,7 +187,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     {
         // The second argument is true for reads and false for the methods that change the set.
         NativeHandleImpl.RuntimeChecks(this,true);
-        global::LcOaClipPlaneSet.Mode tmpEnum = Module1.rhc(
+        global::LcOaClipPlaneSet.Mode tmpEnum = NativeFunctions.rhc(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer() 
               );
         System.GC.KeepAlive(this);
@@ -202,7 +202,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         NativeHandleImpl.RuntimeChecks(this,true);
         // The index is passed unchecked to the native side; no range check against Size is made
         // here.
-        global::LcOaClipPlane * rawRetVal = Module1.rhb(
+        global::LcOaClipPlane * rawRetVal = NativeFunctions.rhb(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
                   ,
                   i );
@@ -220,7 +220,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe LcOaClipPlane GetCurrentPlane()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        global::LcOaClipPlane * rawRetVal = Module1.rha(
+        global::LcOaClipPlane * rawRetVal = NativeFunctions.rha(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
                   );
         // The current plane is wrapped as eEXTERNAL, like Get, so it is not released by its
@@ -236,7 +236,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe System.Int32 Size()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        System.Int32 retVal = Module1.rgz(
+        System.Int32 retVal = NativeFunctions.rgz(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         System.GC.KeepAlive(this);
@@ -247,7 +247,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe bool IsLinked()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        System.Boolean retVal = Module1.rgy(
+        System.Boolean retVal = NativeFunctions.rgy(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         System.GC.KeepAlive(this);
@@ -257,7 +257,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe System.Int32 GetCurrentPlaneIndex()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        System.Int32 retVal = Module1.rgx(
+        System.Int32 retVal = NativeFunctions.rgx(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         System.GC.KeepAlive(this);
@@ -282,7 +282,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcOaClipPlaneSet * pWrapper = 
                        (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(p).ToPointer();
-        System.Boolean retVal = Module1.rgw(
+        System.Boolean retVal = NativeFunctions.rgw(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  pWrapper );
         System.GC.KeepAlive(p);
         System.GC.KeepAlive(this);
@@ -293,7 +293,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe bool IsEnabled()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        System.Boolean retVal = Module1.rgv(
+        System.Boolean retVal = NativeFunctions.rgv(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         System.GC.KeepAlive(this);
@@ -303,7 +303,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe BoundingBox3D GetBox()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        global::LcLBox3f * rawRetVal = Module1.rgu(
+        global::LcLBox3f * rawRetVal = NativeFunctions.rgu(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         // The returned box refers to native memory of this set as eEXTERNAL, not to a separate
@@ -344,7 +344,7 @@ public class LcOaClipPlaneSet  : NativeHandle
             rotationWrapper =
             (global::LcLRotation3f *) NativeHandleImpl.GetHandle(rotation).ToPointer();
         }
-        Module1.rgt(
+        NativeFunctions.rgt(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  boxWrapper , 
                    rotationWrapper);
         // Keeps each argument wrapper alive until rgt returns, so its native object cannot be
@@ -358,7 +358,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     public unsafe BoundingBox3D GetRange()
     {
         NativeHandleImpl.RuntimeChecks(this,true);
-        global::LcLBox3f * rawRetVal = Module1.rgs(
+        global::LcLBox3f * rawRetVal = NativeFunctions.rgs(
                (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
               );
         // Like GetBox, the range box is wrapped as eEXTERNAL and depends on this set.
@@ -388,7 +388,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcLPos3f * pntWrapper = 
                        (global::LcLPos3f *) NativeHandleImpl.GetHandle(pnt).ToPointer();
-        System.Boolean retVal = Module1.rgr(
+        System.Boolean retVal = NativeFunctions.rgr(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  pntWrapper );
         System.GC.KeepAlive(pnt);
         System.GC.KeepAlive(this);
@@ -401,7 +401,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         // Edit checks with the write flag false, unlike Get; the plane it returns is also
         // eEXTERNAL and depends on this set.
         NativeHandleImpl.RuntimeChecks(this,false);
-        global::LcOaClipPlane * rawRetVal = Module1.rgq(
+        global::LcOaClipPlane * rawRetVal = NativeFunctions.rgq(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
                   ,
                   i );
@@ -420,7 +420,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     {
         // The plane returned for editing is the one at the current plane index.
         NativeHandleImpl.RuntimeChecks(this,false);
-        global::LcOaClipPlane * rawRetVal = Module1.rgp(
+        global::LcOaClipPlane * rawRetVal = NativeFunctions.rgp(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer()
                   );
         LcOaClipPlane retVal = LcOaClipPlane.InternalCreator(
@@ -451,7 +451,7 @@ public class LcOaClipPlaneSet  : NativeHandle
                        (global::LcLTransform3f *) NativeHandleImpl.GetHandle(trans).ToPointer();
         // Applies the transform only to the plane at index i, while Transform below applies one to
         // the whole set.
-        Module1.rgn(
+        NativeFunctions.rgn(
                    (global::LcOaClipPlaneSet *) pthWrapper , 
                   i 
                ,  transWrapper );
@@ -476,7 +476,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcLTransform3f * transWrapper = 
                        (global::LcLTransform3f *) NativeHandleImpl.GetHandle(trans).ToPointer();
-        Module1.rgm(
+        NativeFunctions.rgm(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  transWrapper );
         System.GC.KeepAlive(trans);
         System.GC.KeepAlive(this);
@@ -500,7 +500,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcLVec3f * offsetWrapper = 
                        (global::LcLVec3f *) NativeHandleImpl.GetHandle(offset).ToPointer();
-        Module1.rgk(
+        NativeFunctions.rgk(
                    (global::LcOaClipPlaneSet *) pthWrapper , 
                   i 
                ,  offsetWrapper );
@@ -516,7 +516,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         NativeHandleImpl.RuntimeChecks(this,false);
         // The managed mode is cast straight to the native Mode enum; a value outside the native
         // enum is not rejected here.
-        Module1.rgj(
+        NativeFunctions.rgj(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer() 
                   ,
                   ((global::LcOaClipPlaneSet.Mode) mode));
@@ -529,7 +529,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         [MarshalAs(UnmanagedType.U1)] bool b)
     {
         NativeHandleImpl.RuntimeChecks(this,false);
-        Module1.rgi(
+        NativeFunctions.rgi(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer() 
                   ,
                   b);
@@ -543,7 +543,7 @@ public class LcOaClipPlaneSet  : NativeHandle
     {
         NativeHandleImpl.RuntimeChecks(this,false);
         // The index is passed to rgh without a range check.
-        Module1.rgh(
+        NativeFunctions.rgh(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer() 
                   ,
                   p);
@@ -556,7 +556,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         [MarshalAs(UnmanagedType.U1)] bool b)
     {
         NativeHandleImpl.RuntimeChecks(this,false);
-        Module1.rgg(
+        NativeFunctions.rgg(
                    (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(this).ToPointer() 
                   ,
                   b);
@@ -580,7 +580,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcLBox3f * boxWrapper = 
                        (global::LcLBox3f *) NativeHandleImpl.GetHandle(box).ToPointer();
-        Module1.rgf(
+        NativeFunctions.rgf(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  boxWrapper );
         System.GC.KeepAlive(box);
         System.GC.KeepAlive(this);
@@ -614,7 +614,7 @@ public class LcOaClipPlaneSet  : NativeHandle
                        (global::LcLBox3f *) NativeHandleImpl.GetHandle(box).ToPointer();
         global::LcLRotation3f * rotationWrapper = 
              (global::LcLRotation3f *) NativeHandleImpl.GetHandle(rotation).ToPointer();
-        Module1.rge(
+        NativeFunctions.rge(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  boxWrapper , 
                    rotationWrapper);
         System.GC.KeepAlive(box);
@@ -638,7 +638,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         }
         global::LcLBox3f * rangeWrapper = 
                        (global::LcLBox3f *) NativeHandleImpl.GetHandle(range).ToPointer();
-        Module1.rgd(
+        NativeFunctions.rgd(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  rangeWrapper );
         System.GC.KeepAlive(range);
         System.GC.KeepAlive(this);
@@ -662,7 +662,7 @@ public class LcOaClipPlaneSet  : NativeHandle
                        (global::LcLBox3f *) NativeHandleImpl.GetHandle(boundingbox).ToPointer();
         // The box is only passed to rgc; no box is returned, and how the planes are fitted is
         // decided by the native side.
-        Module1.rgc(
+        NativeFunctions.rgc(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  boundingboxWrapper );
         System.GC.KeepAlive(boundingbox);
         System.GC.KeepAlive(this);
@@ -687,7 +687,7 @@ public class LcOaClipPlaneSet  : NativeHandle
         global::LcOaClipPlaneSet * otherWrapper = 
                        (global::LcOaClipPlaneSet *) NativeHandleImpl.GetHandle(other).ToPointer();
         // This set takes on the content of other; other is only read.
-        Module1.rgb(
+        NativeFunctions.rgb(
                    (global::LcOaClipPlaneSet *) pthWrapper ,  otherWrapper );
         System.GC.KeepAlive(other);
         System.GC.KeepAlive(this);

@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               LcUWeakReferenceHandle* pWeakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
               if (pWeakRef != null) {
               NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(pWeakRef);
+                NativeFunctions.ssz(pWeakRef);
               }
             }
             else {
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               var __self_ptr = ((System.IntPtr)NativeHandleImpl
                                          .GetHandle(this));
               GC.KeepAlive(this);
-              Module1.szx(((global::LcOaData*)__self_ptr));
+              NativeFunctions.szx(((global::LcOaData*)__self_ptr));
             }
             else
             {

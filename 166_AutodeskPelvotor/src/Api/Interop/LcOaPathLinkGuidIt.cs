@@ -67,7 +67,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           if (queue)
           {
             {
-              Module1.tcw((global::LcOaPathLinkGuidIt*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.tcw((global::LcOaPathLinkGuidIt*)NativeHandleImpl.GetHandle(this));
               GC.KeepAlive(this);
             }
           }
@@ -79,7 +79,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             if (_ptr != null)
             {
-                Module1.tcv(_ptr, 1);
+                NativeFunctions.tcv(_ptr, 1);
             }
           }
           break;
@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (weakRefImplPtr != null)
             {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRefImplPtr);
+                NativeFunctions.ssz(weakRefImplPtr);
             }
           }
           else
@@ -219,7 +219,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The runtime checks run before the handle is read, so the native step is not reached
       // through a wrapper those checks reject.
       NativeHandleImpl.RuntimeChecks(this, false);
-      Module1.tcs((global::LcOaPathLinkGuidIt*)NativeHandleImpl.GetHandle(this));
+      NativeFunctions.tcs((global::LcOaPathLinkGuidIt*)NativeHandleImpl.GetHandle(this));
       GC.KeepAlive(this);
     }
     #endregion

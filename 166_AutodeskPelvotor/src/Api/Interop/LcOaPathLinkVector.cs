@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           if (queue)
           {
             {
-              Module1.tcr((Logical*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.tcr((Logical*)NativeHandleImpl.GetHandle(this));
               GC.KeepAlive(this);
             }
           }
@@ -74,7 +74,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             if (_ptr != null)
             {
-                Module1.tcq(_ptr, 1);
+                NativeFunctions.tcq(_ptr, 1);
             }
           }
           break;
@@ -88,7 +88,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (weakRefImplPtr != null)
             {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRefImplPtr);
+                NativeFunctions.ssz(weakRefImplPtr);
             }
           }
           else

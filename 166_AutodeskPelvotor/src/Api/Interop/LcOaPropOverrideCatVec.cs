@@ -136,13 +136,13 @@ System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { 
             // counted reference.
             if ((NativeHandleOwnership.eWRAPPER == ownership) || (NativeHandleOwnership.eREF_COUNTED == ownership))
               {
-                // The queued path hands the pointer to Module1.tit. The direct path calls
-                // Module1.tis on it immediately.
+                // The queued path hands the pointer to NativeFunctions.tit. The direct path calls
+                // NativeFunctions.tis on it immediately.
                 if (queue)
                 {
                         unsafe { global::LcOaPropOverrideCatVec* native_ptr_1 = (global::LcOaPropOverrideCatVec*)NativeHandleImpl.GetHandle(this).ToPointer();
                         System.GC.KeepAlive(this);
-                    Module1.tit((global::LcOaPropOverrideCatVec *)native_ptr_1);
+                    NativeFunctions.tit((global::LcOaPropOverrideCatVec *)native_ptr_1);
                     }
                 }
                 else
@@ -152,7 +152,7 @@ System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { 
                     // The handle is read again and checked for null before the direct release.
                     if (native_ptr_2 != null)
                     {
-                        Module1.tis((global::LcOaPropOverrideCatVec *)native_ptr_2, 1u);
+                        NativeFunctions.tis((global::LcOaPropOverrideCatVec *)native_ptr_2, 1u);
                         }
                     }
                 }
@@ -166,7 +166,7 @@ System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { 
                         unsafe { global::LcUWeakReferenceHandle *handle = (global::LcUWeakReferenceHandle *)NativeHandleImpl.GetWeakRef(this);
                     if (handle != null)
                     {
-                      NativeHandleImpl.SetWeakRef(this, 0L); Module1.ssz((global::LcUWeakReferenceHandle *)handle);
+                      NativeHandleImpl.SetWeakRef(this, 0L); NativeFunctions.ssz((global::LcUWeakReferenceHandle *)handle);
                     }
 
                         }

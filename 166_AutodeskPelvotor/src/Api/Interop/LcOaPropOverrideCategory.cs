@@ -97,7 +97,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public unsafe static LcOaPropOverrideCategory InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+		public unsafe static LcOaPropOverrideCategory InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			// A null native pointer gives a null wrapper, so callers must allow for a null result.
 			global::LcOaPropOverrideCategory* ptr = (global::LcOaPropOverrideCategory*)((void*)handleIn);

@@ -25,7 +25,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER!=ownership)&&(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED!=ownership))) {
 					if((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE==ownership)) {
 						if(queue) {
-							IntPtr weakRefPtr=Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
+							IntPtr weakRefPtr=(IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
 							if((weakRefPtr!=((IntPtr)0))) {
 								// The stored weak reference is cleared first, so the release below
 								// happens at most once.
@@ -96,4 +96,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return retval;
         }
     } // End of LcOaSceneBase
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

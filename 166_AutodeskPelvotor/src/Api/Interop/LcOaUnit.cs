@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           if (queue)
           {
             {
-              Module1.tcp((global::LcOaUnit*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.tcp((global::LcOaUnit*)NativeHandleImpl.GetHandle(this));
               GC.KeepAlive(this);
             }
           }
@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (weakRefImplPtr != null)
             {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRefImplPtr);
+                NativeFunctions.ssz(weakRefImplPtr);
             }
           }
           else
@@ -194,7 +194,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Initialise and Terminate are static native calls with no instance; IsInitialised reports
       // that shared state.
-      Module1.tco();
+      NativeFunctions.tco();
     }
 
     /// <summary>
@@ -202,7 +202,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static unsafe void Terminate()
     {
-      Module1.tcn();
+      NativeFunctions.tcn();
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe Boolean IsInitialised()
     {
-      return Module1.tcm();
+      return NativeFunctions.tcm();
     }
 
     /// <summary>
@@ -237,7 +237,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The managed angular enum is cast straight to the native one, so the two enums must keep
       // the same numeric values.
-      var _resultRet = Module1.tck(v, (global::LcOaUnit.Angular)from, (global::LcOaUnit.Angular)to);
+      var _resultRet = NativeFunctions.tck(v, (global::LcOaUnit.Angular)from, (global::LcOaUnit.Angular)to);
       GC.KeepAlive(v);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
@@ -264,7 +264,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // This overload always passes a dimension of 1, so it converts plain lengths only; use the
       // four-argument overload for areas or volumes.
-      var _resultRet = Module1.tck(v, (global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, (Int32)1);
+      var _resultRet = NativeFunctions.tck(v, (global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, (Int32)1);
       GC.KeepAlive(v);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
@@ -295,7 +295,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The dimension is passed through unchecked: 1 is length, 2 area, 3 volume, so converting 2
       // from metres to millimetres with dimension 2 scales by 1000 squared, giving 2,000,000.
-      var _resultRet = Module1.tck(v, (global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, dimension);
+      var _resultRet = NativeFunctions.tck(v, (global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, dimension);
       GC.KeepAlive(v);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
@@ -318,7 +318,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static unsafe Double ScaleFactor(
         LcOaUnitAngular from, LcOaUnitAngular to)
     {
-      var _resultRet = Module1.tci((global::LcOaUnit.Angular)from, (global::LcOaUnit.Angular)to);
+      var _resultRet = NativeFunctions.tci((global::LcOaUnit.Angular)from, (global::LcOaUnit.Angular)to);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
       return _resultRet;
@@ -345,7 +345,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The dimension raises the linear factor to that power, so metres to millimetres with
       // dimension 3 gives 1e9.
-      var _resultRet = Module1.tci((global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, dimension);
+      var _resultRet = NativeFunctions.tci((global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to, dimension);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
       GC.KeepAlive(dimension);
@@ -368,7 +368,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         Units from, Units to)
     {
       // This overload calls the native function without a dimension argument.
-      var _resultRet = Module1.tci((global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to);
+      var _resultRet = NativeFunctions.tci((global::LcOaUnit.Linear)from, (global::LcOaUnit.Linear)to);
       GC.KeepAlive(from);
       GC.KeepAlive(to);
       return _resultRet;
@@ -388,7 +388,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The factor is from the given unit to whatever the current native state holds, so the
       // result can change when preferences change.
-      var _resultRet = Module1.tcj((global::LcOaUnit.Linear)from);
+      var _resultRet = NativeFunctions.tcj((global::LcOaUnit.Linear)from);
       GC.KeepAlive(from);
       return _resultRet;
     }
@@ -419,7 +419,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentException("Argument 'value' has been Disposed",
             "value");
       }
-      var _resultRet = Module1.tch((LcUData*)NativeHandleImpl.GetHandle(value));
+      var _resultRet = NativeFunctions.tch((LcUData*)NativeHandleImpl.GetHandle(value));
       GC.KeepAlive(value);
       return _resultRet;
     }
@@ -441,7 +441,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The result packs a linear unit and a display format into one Int32; both enums must match
       // their native counterparts by value.
-      var _resultRet = Module1.tby((global::LcOaUnit.Linear)units, (global::LcOaUnit.LinearDisplayFormat)format);
+      var _resultRet = NativeFunctions.tby((global::LcOaUnit.Linear)units, (global::LcOaUnit.LinearDisplayFormat)format);
       GC.KeepAlive(units);
       GC.KeepAlive(format);
       return _resultRet;
@@ -462,7 +462,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static unsafe Int32 EncodeAngularFormat(
         LcOaUnitAngular units, LcOaUnitAngularDisplayFormat format)
     {
-      var _resultRet = Module1.tbx((global::LcOaUnit.Angular)units, (global::LcOaUnit.AngularDisplayFormat)format);
+      var _resultRet = NativeFunctions.tbx((global::LcOaUnit.Angular)units, (global::LcOaUnit.AngularDisplayFormat)format);
       GC.KeepAlive(units);
       GC.KeepAlive(format);
       return _resultRet;
@@ -476,7 +476,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </returns>
     public static unsafe Int32 GetMaxFractionalPrecision()
     {
-      return Module1.tbt();
+      return NativeFunctions.tbt();
     }
 
     /// <summary>
@@ -484,7 +484,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static unsafe void SetupNames()
     {
-      Module1.tbs();
+      NativeFunctions.tbs();
     }
     #endregion
   }

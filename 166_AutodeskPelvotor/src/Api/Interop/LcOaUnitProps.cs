@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           if (queue)
           {
             {
-              Module1.tbp((global::LcOaUnitProps*)NativeHandleImpl.GetHandle(this));
+              NativeFunctions.tbp((global::LcOaUnitProps*)NativeHandleImpl.GetHandle(this));
               GC.KeepAlive(this);
             }
           }
@@ -79,7 +79,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (weakRefImplPtr != null)
             {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRefImplPtr);
+                NativeFunctions.ssz(weakRefImplPtr);
             }
           }
           else
@@ -200,7 +200,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The change id is read from native state with no instance; comparing it with an earlier
       // value lets a caller tell whether preferences may have changed and cached unit values
       // should be reread.
-      return Module1.tbo();
+      return NativeFunctions.tbo();
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The native value is cast to Units unchecked, so a native value with no matching member
       // still comes back as an unnamed Units value.
-      return (Units)Module1.tbn();
+      return (Units)NativeFunctions.tbn();
     }
 
     /// <summary>
@@ -225,7 +225,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static unsafe LcOaUnitAngular GetAngularUnitPref()
     {
       // The native angular unit is cast unchecked, the same way as the linear unit.
-      return (LcOaUnitAngular)Module1.tbm();
+      return (LcOaUnitAngular)NativeFunctions.tbm();
     }
 
     /// <summary>
@@ -236,7 +236,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </returns>
     public static unsafe Int32 GetDecimalPlacesPref()
     {
-      return Module1.tbl();
+      return NativeFunctions.tbl();
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </returns>
     public static unsafe Int32 GetFractionalPrecisionPref()
     {
-      return Module1.tbk();
+      return NativeFunctions.tbk();
     }
 
     /// <summary>
@@ -259,7 +259,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </returns>
     public static unsafe LcOaUnitLinearDisplayFormat GetLinearFormatPref()
     {
-      return (LcOaUnitLinearDisplayFormat)Module1.tbj();
+      return (LcOaUnitLinearDisplayFormat)NativeFunctions.tbj();
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </returns>
     public static unsafe LcOaUnitAngularDisplayFormat GetAngularFormatPref()
     {
-      return (LcOaUnitAngularDisplayFormat)Module1.tbi();
+      return (LcOaUnitAngularDisplayFormat)NativeFunctions.tbi();
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The unit and its display format are set in one call, so a caller cannot set the linear
       // unit without also giving a format.
-      Module1.tbh((global::LcOaUnit.Linear)value, (global::LcOaUnit.LinearDisplayFormat)format);
+      NativeFunctions.tbh((global::LcOaUnit.Linear)value, (global::LcOaUnit.LinearDisplayFormat)format);
       GC.KeepAlive(value);
       GC.KeepAlive(format);
     }
@@ -305,7 +305,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         LcOaUnitAngular value, LcOaUnitAngularDisplayFormat format)
     {
       // The angular unit and its format are set together, just as for linear units.
-      Module1.tbg((global::LcOaUnit.Angular)value, (global::LcOaUnit.AngularDisplayFormat)format);
+      NativeFunctions.tbg((global::LcOaUnit.Angular)value, (global::LcOaUnit.AngularDisplayFormat)format);
       GC.KeepAlive(value);
       GC.KeepAlive(format);
     }
@@ -321,7 +321,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The value is passed to native code with no range check here, so negative or very large
       // counts are not rejected by this method.
-      Module1.tbf(value);
+      NativeFunctions.tbf(value);
       GC.KeepAlive(value);
     }
 
@@ -337,7 +337,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // No range check is done here; LcOaUnit.GetMaxFractionalPrecision gives the upper bound a
       // caller can check against.
-      Module1.tbe(value);
+      NativeFunctions.tbe(value);
       GC.KeepAlive(value);
     }
     #endregion

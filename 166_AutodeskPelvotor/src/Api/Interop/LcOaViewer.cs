@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       unsafe
       {
         global::LcOaViewer* pThis = (global::LcOaViewer*)(void*)NativeHandleImpl.GetHandle(this);
-        var lRetVal = (int)Module1.LcOaViewer_GetInteractiveCount(pThis);
+        var lRetVal = (int)NativeFunctions.LcOaViewer_GetInteractiveCount(pThis);
 
         GC.KeepAlive(this);
         return (int)(lRetVal);
@@ -102,7 +102,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           if (null != view_point_props) p_view_point_props = (global::LcNvViewPoint*)(void*)NativeHandleImpl.GetHandle(view_point_props);
         // The enum is cast straight to the native StereoProjection type, so its members must keep
         // the same numeric values as the native enum.
-        Module1.LcOaViewer_CalcStereoCamera(pThis, p_base_camera, (global::LcOaViewer.StereoProjection)stereo_proj, p_view_point_props, p_stereo_camera);
+        NativeFunctions.LcOaViewer_CalcStereoCamera(pThis, p_base_camera, (global::LcOaViewer.StereoProjection)stereo_proj, p_view_point_props, p_stereo_camera);
         
         // Every managed argument stays reachable until the native call has finished using its
         // pointer.
@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         if (null != stereo_camera_interface && stereo_camera_interface.IsDisposed) throw new System.ArgumentException("Argument 'stereo_camera_interface' has been Disposed", "stereo_camera_interface");
           global::LcOaViewerStereoCameraInterface* p_sci = null;
           if (null != stereo_camera_interface) p_sci = (global::LcOaViewerStereoCameraInterface*)(void*)NativeHandleImpl.GetHandle(stereo_camera_interface);
-        Module1.LcOaViewer_SetStereoCameraInterface(pThis, p_sci);
+        NativeFunctions.LcOaViewer_SetStereoCameraInterface(pThis, p_sci);
         
         GC.KeepAlive(stereo_camera_interface);
         GC.KeepAlive(this);

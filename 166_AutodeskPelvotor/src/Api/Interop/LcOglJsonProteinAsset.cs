@@ -65,4 +65,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return retval;
         }
     } // End of LcOglJsonProteinAsset
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

@@ -89,4 +89,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return LcOglProteinProperty.InternalCreator(retval,Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL,this);
         }
     } // End of LcOglProteinAsset
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER!=ownership)&&(Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED!=ownership))) {
 					if((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE==ownership)) {
 						if(queue) {
-							IntPtr weakRefPtr=Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
+							IntPtr weakRefPtr=(IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
 							if((weakRefPtr!=((IntPtr)0))) {
 								// The stored weak reference is cleared before it is released, so a
 								// second cleanup finds zero and does not release it twice.
@@ -120,4 +120,4 @@ namespace Autodesk.Pelvotor.Api.Interop {
 			return retval;
         }
     } // End of LcOglProteinProperty
-}// End of namespace Autodesk.Navisworks.Api.Interop
+}// End of namespace Autodesk.Pelvotor.Api.Interop

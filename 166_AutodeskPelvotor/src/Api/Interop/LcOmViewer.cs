@@ -55,7 +55,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
-      Module1.tid (
+      NativeFunctions.tid (
         (global::LcOmViewer *)native
         , 
         b

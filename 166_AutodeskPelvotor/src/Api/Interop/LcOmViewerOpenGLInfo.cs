@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     // A null allocation leaves _this null, which is then passed to InternalInit
                     // unchanged.
-                    _this = (memory != null) ? Module1.dww(memory) : null;
+                    _this = (memory != null) ? NativeFunctions.dww(memory) : null;
                     initialised = true;
                 }
                 finally
@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOmViewerOpenGLInfo(NativeHandleInit init)
-            : base(init)
+            : base(ref init)
         {
         }
 

@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                {
                   global::LcOpAnimBase* cleanUpObject = (global::LcOpAnimBase*)NativeHandleImpl.GetHandle(this);
                   System.GC.KeepAlive(this);
-                  Autodesk.Pelvotor.Api.Interop.Module1.ucx(cleanUpObject);
+                  NativeFunctions.ucx(cleanUpObject);
                }
                else
                {
@@ -61,7 +61,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                      // The stored weak ref is cleared before it is released so that a later
                      // cleanup cannot release the same handle a second time.
                      NativeHandleImpl.SetWeakRef(this, default(nint));
-                     Autodesk.Pelvotor.Api.Interop.Module1.ssz(doomedWeakReferenceHandle);
+                     NativeFunctions.ssz(doomedWeakReferenceHandle);
                   }
                }
                else

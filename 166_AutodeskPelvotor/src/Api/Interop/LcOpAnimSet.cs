@@ -13,10 +13,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public static global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet result = new global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet(ref reserved);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// pointer returns null.
 		/// </summary>
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+		public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init__;
 			global::LcOpAnimSet* nativeValue = (global::LcOpAnimSet*) (void*) handleIn;
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			init__.Ownership = ownership;
 			init__.Source = parent;
 			global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet result = new global::Autodesk.Pelvotor.Api.Interop.LcOpAnimSet(ref init__);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		internal unsafe global::LcOpAnimSet* GetNativePtr()
 		{
 			// KeepAlive keeps the wrapper from being finalized before the handle has been read.
-			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			global::System.GC.KeepAlive(this);
 			return (global::LcOpAnimSet*)(void*) nativePointer;
 		}

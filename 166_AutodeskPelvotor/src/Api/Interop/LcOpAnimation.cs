@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.uco(nativePtr, t);
+         NativeFunctions.uco(nativePtr, t);
          System.GC.KeepAlive(t);
          	
          System.GC.KeepAlive(this);
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Double result = Autodesk.Pelvotor.Api.Interop.Module1.ucn(nativePtr);
+      System.Double result = NativeFunctions.ucn(nativePtr);
       System.GC.KeepAlive(this);
 
       return result;      
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.ucm(nativePtr, t);
+         NativeFunctions.ucm(nativePtr, t);
          System.GC.KeepAlive(t);
          	
          System.GC.KeepAlive(this);
@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Int32 result = Autodesk.Pelvotor.Api.Interop.Module1.ucl(nativePtr);
+      System.Int32 result = NativeFunctions.ucl(nativePtr);
       System.GC.KeepAlive(this);
 
       return result;      
@@ -98,7 +98,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Double result = Autodesk.Pelvotor.Api.Interop.Module1.uck(nativePtr);
+      System.Double result = NativeFunctions.uck(nativePtr);
       System.GC.KeepAlive(this);
 
       return result;      
@@ -110,7 +110,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.ucj(nativePtr, t);
+         NativeFunctions.ucj(nativePtr, t);
          System.GC.KeepAlive(t);
          	
          System.GC.KeepAlive(this);
@@ -127,7 +127,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.uci(nativePtr, new_duration, -1.0);
+         NativeFunctions.uci(nativePtr, new_duration, -1.0);
          System.GC.KeepAlive(new_duration);
          	
          System.GC.KeepAlive(this);
@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.uci(nativePtr, new_duration, old_duration);
+         NativeFunctions.uci(nativePtr, new_duration, old_duration);
          System.GC.KeepAlive(new_duration);
          System.GC.KeepAlive(old_duration);
          	
@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Double result = Autodesk.Pelvotor.Api.Interop.Module1.uch(nativePtr);
+      System.Double result = NativeFunctions.uch(nativePtr);
       System.GC.KeepAlive(this);
 
       return result;      
@@ -168,7 +168,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Int32 result = Autodesk.Pelvotor.Api.Interop.Module1.ucg(nativePtr, t);
+      System.Int32 result = NativeFunctions.ucg(nativePtr, t);
       System.GC.KeepAlive(t);
 
       System.GC.KeepAlive(this);
@@ -180,7 +180,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);   
       global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
       System.GC.KeepAlive(this);
-      System.Int32 result = Autodesk.Pelvotor.Api.Interop.Module1.pqi(nativePtr);
+      System.Int32 result = NativeFunctions.pqi(nativePtr);
       System.GC.KeepAlive(this);
 
       return result;      
@@ -221,7 +221,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.uce(nativePtr);
+         NativeFunctions.uce(nativePtr);
          
          System.GC.KeepAlive(this);
       }
@@ -233,7 +233,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.ucd(nativePtr);
+         NativeFunctions.ucd(nativePtr);
          
          System.GC.KeepAlive(this);
       }
@@ -245,7 +245,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
          global::LcOpAnimation* nativePtr = (global::LcOpAnimation*)NativeHandleImpl.GetHandle(this);
          System.GC.KeepAlive(this);
-         Autodesk.Pelvotor.Api.Interop.Module1.ucc(nativePtr);
+         NativeFunctions.ucc(nativePtr);
          
          System.GC.KeepAlive(this);
       }
@@ -269,7 +269,7 @@ namespace Autodesk.Pelvotor.Api.Interop
          {
             model_0 = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
          }
-         Autodesk.Pelvotor.Api.Interop.Module1.ucb(nativePtr, model_0);
+         NativeFunctions.ucb(nativePtr, model_0);
          System.GC.KeepAlive(model);
          	
          System.GC.KeepAlive(this);
@@ -295,7 +295,7 @@ namespace Autodesk.Pelvotor.Api.Interop
          {
             model_0 = (global::LcOpModelInterface*)NativeHandleImpl.GetHandle(model);
          }
-         Autodesk.Pelvotor.Api.Interop.Module1.uca(nativePtr, model_0);
+         NativeFunctions.uca(nativePtr, model_0);
          System.GC.KeepAlive(model);
          	
          System.GC.KeepAlive(this);

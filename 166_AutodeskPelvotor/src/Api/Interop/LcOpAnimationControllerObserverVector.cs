@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRefHandle != null)
 							{
 								NativeHandleImpl.SetWeakRef((NativeHandle)(object)this, 0L);
-								Module1.ssz(weakRefHandle);
+								NativeFunctions.ssz(weakRefHandle);
 							}
 						}
 						else
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					GC.KeepAlive((object)this);
 					// Queued cleanup calls the native release routine; direct cleanup calls the
 					// native destroy routine with flag 1 after a null check.
-					Module1.uaj((ix*)handle2);
+					NativeFunctions.uaj((ix*)handle2);
 				}
 				else
 				{
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					GC.KeepAlive((object)this);
 					if (handle3 != null)
 					{
-						Module1.uai(handle3, 1u);
+						NativeFunctions.uai(handle3, 1u);
 					}
 				}
 			}

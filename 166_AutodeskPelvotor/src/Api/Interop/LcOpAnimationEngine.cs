@@ -49,18 +49,18 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public static void Initialise()
 		{
-			Module1.uau();
+			NativeFunctions.uau();
 		}
 
 		public static void Terminate()
 		{
-			Module1.uat();
+			NativeFunctions.uat();
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsInitialised()
 		{
-			return Module1.uas();
+			return NativeFunctions.uas();
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks((NativeHandle)this, check_read: true);
 			void* handle = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 			GC.KeepAlive((object)this);
-			int result = (Module1.pnh((global::LcOpAnimationEngine*)handle) ? 1 : 0);
+			int result = (NativeFunctions.pnh((global::LcOpAnimationEngine*)handle) ? 1 : 0);
 			GC.KeepAlive((object)this);
 			return (byte)result != 0;
 		}
@@ -82,7 +82,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks((NativeHandle)this, check_read: true);
 			void* handle = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 			GC.KeepAlive((object)this);
-			int result = (Module1.uaq((global::LcOpAnimationEngine*)handle) ? 1 : 0);
+			int result = (NativeFunctions.uaq((global::LcOpAnimationEngine*)handle) ? 1 : 0);
 			GC.KeepAlive((object)this);
 			return (byte)result != 0;
 		}
@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			NativeHandleImpl.RuntimeChecks((NativeHandle)this, check_read: true);
 			void* handle = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 			GC.KeepAlive((object)this);
-			int result = (Module1.uap((global::LcOpAnimationEngine*)handle) ? 1 : 0);
+			int result = (NativeFunctions.uap((global::LcOpAnimationEngine*)handle) ? 1 : 0);
 			GC.KeepAlive((object)this);
 			return (byte)result != 0;
 		}
@@ -115,7 +115,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
 			global::LcUInt32Vector* handle2 = (global::LcUInt32Vector*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)(object)source);
-			global::LcOpAnimation* intPtr = Module1.uao((global::LcOpAnimationEngine*)handle, handle2);
+			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, handle2);
 			GC.KeepAlive((object)source);
 			// The result belongs to the engine, so it is wrapped as external with this engine as
 			// parent and is never freed by the wrapper; a null native result gives null.
@@ -138,7 +138,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
 			LcOpElementItemPath* handle2 = (LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)source);
-			global::LcOpAnimation* intPtr = Module1.uao((global::LcOpAnimationEngine*)handle, handle2);
+			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, handle2);
 			GC.KeepAlive((object)source);
 			return LcOpAnimation.InternalCreator((IntPtr)(void*)intPtr, NativeHandleOwnership.eEXTERNAL, (NativeHandle)(object)this);
 		}
@@ -170,7 +170,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// Both arguments are kept alive until the native call returns so their handles cannot
 			// be finalized mid-call.
-			global::LcOpKeyFrame* intPtr = Module1.uan((global::LcOpAnimationEngine*)handle, handle2, handle3);
+			global::LcOpKeyFrame* intPtr = NativeFunctions.uan((global::LcOpAnimationEngine*)handle, handle2, handle3);
 			GC.KeepAlive((object)anim);
 			GC.KeepAlive((object)context);
 			// The captured keyframe is wrapped as external with this engine as parent, so this
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// The native call writes into the caller's transform; the result says whether an
 			// interpolated transform was produced.
-			int result = (Module1.uam((global::LcOpAnimationEngine*)handle, handle2, handle3) ? 1 : 0);
+			int result = (NativeFunctions.uam((global::LcOpAnimationEngine*)handle, handle2, handle3) ? 1 : 0);
 			GC.KeepAlive((object)anim);
 			GC.KeepAlive((object)transform);
 			GC.KeepAlive((object)this);

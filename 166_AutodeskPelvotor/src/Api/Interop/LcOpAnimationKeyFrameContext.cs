@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRefHandle != null)
 							{
 								NativeHandleImpl.SetWeakRef((NativeHandle)(object)this, 0L);
-								Module1.ssz(weakRefHandle);
+								NativeFunctions.ssz(weakRefHandle);
 							}
 						}
 						else
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					GC.KeepAlive((object)this);
 					// Queued cleanup hands the context to a native release routine, while direct
 					// cleanup deletes it in place with an explicit object size of 152 bytes.
-					Module1.uax((global::LcOpAnimationKeyFrameContext*)handle2);
+					NativeFunctions.uax((global::LcOpAnimationKeyFrameContext*)handle2);
 				}
 				else
 				{

@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRefHandle != null)
 							{
 								NativeHandleImpl.SetWeakRef((NativeHandle)(object)this, 0L);
-								Module1.ssz(weakRefHandle);
+								NativeFunctions.ssz(weakRefHandle);
 							}
 						}
 						else
@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// so the finalizer cannot run in between.
 					void* handle2 = (void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)this);
 					GC.KeepAlive((object)this);
-					Module1.uaz((iw*)handle2);
+					NativeFunctions.uaz((iw*)handle2);
 				}
 				else
 				{
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					GC.KeepAlive((object)this);
 					if (handle3 != null)
 					{
-						Module1.uay(handle3, 1u);
+						NativeFunctions.uay(handle3, 1u);
 					}
 				}
 			}

@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						void* nativeHandleImpl2 = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
-						Autodesk.Pelvotor.Api.Interop.Module1.ubx((iq*)nativeHandleImpl2);
+						NativeFunctions.ubx((iq*)nativeHandleImpl2);
 					}
 					else
 					{
@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						// The handle is read again, so a null result skips the release.
 						if (null != ptr2)
 						{
-							Autodesk.Pelvotor.Api.Interop.Module1.ubw(ptr2, 1u);
+							NativeFunctions.ubw(ptr2, 1u);
 						}
 					}
 				}
@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (null != weakReference)
 						{
 							Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0L);
-							Autodesk.Pelvotor.Api.Interop.Module1.ssz(weakReference);
+							NativeFunctions.ssz(weakReference);
 						}
 					}
 					else
@@ -83,11 +83,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			// Builds the wrapper from init data whose fields are set by the caller; the ownership
 			// value read afterwards is not used.
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpAnimationRefPtr(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpAnimationRefPtr(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}
@@ -110,7 +110,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpAnimationRefPtr InternalCreator(
 			System.IntPtr handleIn,
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership,
-			Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+			Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			Autodesk.Pelvotor.Api.Interop.LcOpAnimationRefPtr result;
 			iq* ptr = (iq*)handleIn.ToPointer();

@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                {
                   ip* cleanUpObject = (ip*)NativeHandleImpl.GetHandle(this);
                   System.GC.KeepAlive(this);
-                  Autodesk.Pelvotor.Api.Interop.Module1.ubz(cleanUpObject);
+                  NativeFunctions.ubz(cleanUpObject);
                }
                else
                {
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                   // to the native routine.
                   if (superCleanUp != null)
                   {
-                     Autodesk.Pelvotor.Api.Interop.Module1.uby(superCleanUp, 1u);
+                     NativeFunctions.uby(superCleanUp, 1u);
                   }
                }
             }
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                      // Nulling the weak ref first ensures the native weak handle is released at
                      // most once.
                      NativeHandleImpl.SetWeakRef(this, default(nint));
-                     Autodesk.Pelvotor.Api.Interop.Module1.ssz(doomedWeakReferenceHandle);
+                     NativeFunctions.ssz(doomedWeakReferenceHandle);
                   }
                }
                else

@@ -16,7 +16,7 @@ public class LcOpAppUI : NativeHandle {
         if (native_ptr != null)
           {
             NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
-            // An owned handle is either queued through Module1.tim or deleted straight away, with
+            // An owned handle is either queued through NativeFunctions.tim or deleted straight away, with
             // a size of 8 bytes passed to the delete call.
             if ((NativeHandleOwnership.eWRAPPER == ownership) || (NativeHandleOwnership.eREF_COUNTED == ownership))
               {
@@ -24,7 +24,7 @@ public class LcOpAppUI : NativeHandle {
                 {
                         unsafe { global::LcOpAppUI* native_ptr_0 = (global::LcOpAppUI*)NativeHandleImpl.GetHandle(this).ToPointer();
                         System.GC.KeepAlive(this);
-                    Module1.tim((global::LcOpAppUI *)native_ptr_0);
+                    NativeFunctions.tim((global::LcOpAppUI *)native_ptr_0);
                     }
                 }
                 else
@@ -46,7 +46,7 @@ public class LcOpAppUI : NativeHandle {
                         unsafe { global::LcUWeakReferenceHandle *handle = (global::LcUWeakReferenceHandle *)NativeHandleImpl.GetWeakRef(this);
                     if (handle != null)
                     {
-                      NativeHandleImpl.SetWeakRef(this, 0L); Module1.ssz((global::LcUWeakReferenceHandle *)handle);
+                      NativeHandleImpl.SetWeakRef(this, 0L); NativeFunctions.ssz((global::LcUWeakReferenceHandle *)handle);
                     }
 
                         }
@@ -102,7 +102,7 @@ public class LcOpAppUI : NativeHandle {
   /// Static and independent of any wrapper instance; it needs no handle and does no runtime checks.
   /// </summary>
   public static void StatusBarReset() {
-    unsafe { Module1.tih(); }
+    unsafe { NativeFunctions.tih(); }
 }
 }
 }

@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Wraps a native LcOpAutoSave pointer; the instance members only manage that pointer, while
   /// every auto-save operation is a static call into the native core.
   /// </summary>
-  public class LcOpAutoSave : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpAutoSave : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     protected override void InternalCleanup(bool queue)
@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       Autodesk.Pelvotor.Api.Interop.LcOpAutoSave newMe = new Autodesk.Pelvotor.Api.Interop.LcOpAutoSave(ref reserved);
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(newMe);
@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Returns null for a null native pointer, so callers must check the result before using it.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpAutoSave InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpAutoSave InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       global::LcOpAutoSave* nativePtr = (global::LcOpAutoSave*)handleIn.ToPointer();
       if (nativePtr == null)

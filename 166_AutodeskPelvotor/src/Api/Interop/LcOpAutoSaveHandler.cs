@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Wraps a native LcOpAutoSaveHandler pointer; this type defines no cleanup override of its own,
   /// so releasing the pointer is left to the base NativeHandle.
   /// </summary>
-  public class LcOpAutoSaveHandler : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpAutoSaveHandler : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       Autodesk.Pelvotor.Api.Interop.LcOpAutoSaveHandler newMe = new Autodesk.Pelvotor.Api.Interop.LcOpAutoSaveHandler(ref reserved);
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(newMe);

@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						{
 							void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 							global::System.GC.KeepAlive(this);
-							global::Module1.uzo((global::LcOpBackground*)handle);
+							NativeFunctions.uzo((global::LcOpBackground*)handle);
 						}
 						else
 						{
@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							global::System.GC.KeepAlive(this);
 							if (ptr != null)
 							{
-								global::Module1.uzn(ptr, 1u);
+								NativeFunctions.uzn(ptr, 1u);
 							}
 						}
 						break;
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRef != null)
 							{
 								Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0L);
-								global::Module1.ssz(weakRef);
+								NativeFunctions.ssz(weakRef);
 							}
 						}
 						else
@@ -135,7 +135,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			global::System.GC.KeepAlive(this);
-			global::LcOpBackground.BackgroundStyle backgroundStyle = global::Module1.uzl((global::LcOpBackground*)handle);
+			global::LcOpBackground.BackgroundStyle backgroundStyle = NativeFunctions.uzl((global::LcOpBackground*)handle);
 			global::System.GC.KeepAlive(this);
 			// The native enum value is cast straight to the managed enum, so the two must keep
 			// matching numeric values.
@@ -149,7 +149,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			global::System.GC.KeepAlive(this);
 			// The managed style is cast straight to the native enum, and no range check is done on
 			// the value.
-			global::Module1.uzk((global::LcOpBackground*)handle, (global::LcOpBackground.BackgroundStyle)background_style);
+			NativeFunctions.uzk((global::LcOpBackground*)handle, (global::LcOpBackground.BackgroundStyle)background_style);
 			global::System.GC.KeepAlive(background_style);
 			global::System.GC.KeepAlive(this);
 		}
@@ -159,7 +159,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			global::System.GC.KeepAlive(this);
-			LcLColor3f* color = global::Module1.uzj((global::LcOpBackground*)handle, (global::LcOpBackground.ColorIndex)index);
+			LcLColor3f* color = NativeFunctions.uzj((global::LcOpBackground*)handle, (global::LcOpBackground.ColorIndex)index);
 			global::System.GC.KeepAlive(index);
 			// The colour is wrapped as external with this background as its parent. It points into
 			// the background's own storage and is not freed by the colour wrapper.
@@ -171,7 +171,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public static unsafe Color GetDefaultColor(LcOpBackgroundColorIndex index)
 		{
-			LcLColor3f* defaultVal = global::Module1.uzi((global::LcOpBackground.ColorIndex)index);
+			LcLColor3f* defaultVal = NativeFunctions.uzi((global::LcOpBackground.ColorIndex)index);
 			global::System.GC.KeepAlive(index);
 			// A null parent means the wrapper depends on no managed object to stay valid.
 			return Color.InternalCreator((global::System.IntPtr)(void*)defaultVal, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
@@ -179,7 +179,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		public static LcOpBackgroundBackgroundStyle GetDefaultStyle()
 		{
-			return (LcOpBackgroundBackgroundStyle)global::Module1.uzh();
+			return (LcOpBackgroundBackgroundStyle)NativeFunctions.uzh();
 		}
 
 		public unsafe void SetColor(LcOpBackgroundColorIndex index, Color color)
@@ -200,7 +200,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			// The colour is passed by its native pointer. The native code reads it during the
 			// call, and the wrapper is kept alive until the call returns.
 			LcLColor3f* color2 = (LcLColor3f*)(void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(color);
-			global::Module1.uzg((global::LcOpBackground*)handle, (global::LcOpBackground.ColorIndex)index, color2);
+			NativeFunctions.uzg((global::LcOpBackground*)handle, (global::LcOpBackground.ColorIndex)index, color2);
 			global::System.GC.KeepAlive(index);
 			global::System.GC.KeepAlive(color);
 			global::System.GC.KeepAlive(this);
@@ -215,7 +215,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			global::System.GC.KeepAlive(this);
-			global::Module1.uzf((global::LcOpBackground*)handle);
+			NativeFunctions.uzf((global::LcOpBackground*)handle);
 			global::System.GC.KeepAlive(this);
 		}
 	}

@@ -15,9 +15,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpCameraKeyFrame(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpCameraKeyFrame(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			void* nativeHandleImpl = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			System.GC.KeepAlive(this);
-			double result = Autodesk.Pelvotor.Api.Interop.Module1.ubq(((global::LcOpCameraKeyFrame*)nativeHandleImpl));
+			double result = NativeFunctions.ubq(((global::LcOpCameraKeyFrame*)nativeHandleImpl));
 			System.GC.KeepAlive(this);
 			return result;
 		}
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			void* nativeHandleImpl = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			System.GC.KeepAlive(this);
-			Autodesk.Pelvotor.Api.Interop.Module1.ubp(((global::LcOpCameraKeyFrame*)nativeHandleImpl), dist);
+			NativeFunctions.ubp(((global::LcOpCameraKeyFrame*)nativeHandleImpl), dist);
 			// Keeping a double alive has no effect; only keeping this wrapper alive matters.
 			System.GC.KeepAlive(dist);
 			System.GC.KeepAlive(this);
@@ -74,7 +74,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			void* nativeHandleImpl = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 			System.GC.KeepAlive(this);
 			// Both branches keep this wrapper alive until the native read is done.
-			bool result = Autodesk.Pelvotor.Api.Interop.Module1.ubo(((global::LcOpCameraKeyFrame*)nativeHandleImpl));
+			bool result = NativeFunctions.ubo(((global::LcOpCameraKeyFrame*)nativeHandleImpl));
 			if (result)
 			{
 				System.GC.KeepAlive(this);

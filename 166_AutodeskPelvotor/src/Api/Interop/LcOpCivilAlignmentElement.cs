@@ -45,52 +45,52 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{
 			// The new element is wrapped as externally owned, so no cleanup of this wrapper frees
 			// it.
-			return LcOpElement.InternalCreator(((IntPtr)Module1.tmi()), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+			return LcOpElement.InternalCreator(((IntPtr)NativeFunctions.tmi()), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
 		}
 
 		public static unsafe LcOpElementClass GetClass()
 		{
 			// The class object is wrapped as externally owned and is never freed through this
 			// wrapper.
-			return LcOpElementClass.InternalCreator(((IntPtr)Module1.tmh()), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+			return LcOpElementClass.InternalCreator(((IntPtr)NativeFunctions.tmh()), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
 		}
 
 		public static unsafe string GetClassName()
 		{
 			// Reads the name pointer stored at the start of the native class object and converts
 			// it from ASCII.
-			return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*)Module1.tmh());
+			return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*)NativeFunctions.tmh());
 		}
 
 		[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal static bool GetOptionEnabled()
 		{
-			return Module1.tme();
+			return NativeFunctions.tme();
 		}
 
 		internal static void SetOptionEnabled([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]bool enabled)
 		{
-			Module1.tmd(enabled);
+			NativeFunctions.tmd(enabled);
 			global::System.GC.KeepAlive(enabled);
 		}
 
 		[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal static bool HasAlignments()
 		{
-			return Module1.tmc();
+			return NativeFunctions.tmc();
 		}
 
 		internal static int GetAlignmentsCount()
 		{
 			// Indexes given to GetAlignment are expected to lie from 0 up to this count minus one;
 			// no bounds check is made here.
-			return Module1.tmb();
+			return NativeFunctions.tmb();
 		}
 
 		internal static unsafe LcOpICivilAlignment GetAlignment(int idx)
 		{
 			// The index is passed on unchecked.
-			global::LcOpICivilAlignment* __result0 = Module1.tma(idx);
+			global::LcOpICivilAlignment* __result0 = NativeFunctions.tma(idx);
 			global::System.GC.KeepAlive(idx);
 			// A null native result gives null. A non-null result is wrapped as external, so the
 			// alignment stays owned by the native side.
@@ -100,13 +100,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 		internal static int GetActiveAlignment()
 		{
 			// Returns an index into the alignment list, as used by GetAlignment.
-			return Module1.tlz();
+			return NativeFunctions.tlz();
 		}
 
 		internal static void SetActiveAlignment(int idx)
 		{
 			// The index is passed on without any range check on this side.
-			Module1.tly(idx);
+			NativeFunctions.tly(idx);
 			global::System.GC.KeepAlive(idx);
 		}
 	}

@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Reads and sets the current saved viewpoint or animation; the pointers it returns are borrowed
   /// from native memory and are not owned by this wrapper.
   /// </summary>
-  public class LcOpCurrentSavedView : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpCurrentSavedView : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     protected override void InternalCleanup(bool queue)
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       Autodesk.Pelvotor.Api.Interop.LcOpCurrentSavedView newMe = new Autodesk.Pelvotor.Api.Interop.LcOpCurrentSavedView(ref reserved);
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(newMe);
@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpCurrentSavedView InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpCurrentSavedView InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       global::LcOpCurrentSavedView* nativePtr = (global::LcOpCurrentSavedView*)handleIn.ToPointer();
       if (nativePtr == null)

@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // cleanup finds null and does not release the same weak reference twice.
               if (queue)
               {
-                LcUWeakReferenceHandle* weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                LcUWeakReferenceHandle* weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                 if (null != weakRef)
                 {
                   NativeHandleImpl.SetWeakRef(this, 0);

@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpDiffDetail : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpDiffDetail : Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Cleanup follows the shared pattern: refuse queued release of external handles, release by
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             void* nativePtr = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             // Queued release path for an owned or ref-counted detail.
-            Module1.trg((global::LcOpDiffDetail*)nativePtr);
+            NativeFunctions.trg((global::LcOpDiffDetail*)nativePtr);
           }
           else
           {
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (nativePtr != null)
             {
               // Immediate release path, guarded against a null handle.
-              Module1.trf((global::LcOpDiffDetail*)nativePtr, 1U);
+              NativeFunctions.trf((global::LcOpDiffDetail*)nativePtr, 1U);
             }
           }
         }
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (weakRef != null)
             {
               NativeHandleImpl.SetWeakRef(this, 0L);
-              Module1.ssz((LcUWeakReferenceHandle*)weakRef);
+              NativeFunctions.ssz((LcUWeakReferenceHandle*)weakRef);
             }
           }
           else
@@ -135,7 +135,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, true);
       void* nativeView = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      bool result_ = Module1.pfd((global::LcOpDiffDetail*)nativeView, max_info);
+      bool result_ = NativeFunctions.pfd((global::LcOpDiffDetail*)nativeView, max_info);
       // Keeps the argument and this wrapper alive until the native call has returned.
       GC.KeepAlive(max_info);
       GC.KeepAlive(this);
@@ -152,7 +152,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void* nativeView = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The detail is passed as the source, which ties the returned item to this wrapper.
-      return ModelItem.InternalCustomCreator((IntPtr)(void*)Module1.tdj(*(long*)nativeView), this);
+      return ModelItem.InternalCustomCreator((IntPtr)(void*)NativeFunctions.tdj(*(long*)nativeView), this);
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpDiffDetailVector : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpDiffDetailVector : Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Releases the detail vector by ownership; the handle is zeroed on every path.
@@ -38,7 +38,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             void* nativePtr = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             // Queued release of an owned vector.
-            Module1.trd((LcOpDiffDetailVector.__Internal*)nativePtr);
+            NativeFunctions.trd((LcOpDiffDetailVector.__Internal*)nativePtr);
           }
           else
           {
@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (nativePtr != null)
             {
               // Immediate release, called only when a pointer is present.
-              Module1.trc((LcOpDiffDetailVector.__Internal*)nativePtr, 1U);
+              NativeFunctions.trc((LcOpDiffDetailVector.__Internal*)nativePtr, 1U);
             }
           }
         }
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               NativeHandleImpl.SetWeakRef(this, 0L);
               // Clears the slot before release so the weak reference is released only once.
-              Module1.ssz((LcUWeakReferenceHandle*)weakRef);
+              NativeFunctions.ssz((LcUWeakReferenceHandle*)weakRef);
             }
           }
           else

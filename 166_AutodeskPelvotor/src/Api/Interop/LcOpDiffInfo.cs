@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpDiffInfo : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpDiffInfo : Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Same ownership rules as the other wrappers: queued release is refused for external handles,
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             void* nativePtr = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             // Queued release of an owned or ref-counted diff info.
-            Module1.trk((global::LcOpDiffInfo*)nativePtr);
+            NativeFunctions.trk((global::LcOpDiffInfo*)nativePtr);
           }
           else
           {
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (nativePtr != null)
             {
               // Immediate release, taken only when the handle is still non-null.
-              Module1.trj((global::LcOpDiffInfo*)nativePtr, 1U);
+              NativeFunctions.trj((global::LcOpDiffInfo*)nativePtr, 1U);
             }
           }
         }
@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               NativeHandleImpl.SetWeakRef(this, 0L);
               // Releases the weak reference after its slot is cleared, so it is released once.
-              Module1.ssz((LcUWeakReferenceHandle*)weakRef);
+              NativeFunctions.ssz((LcUWeakReferenceHandle*)weakRef);
             }
           }
           else

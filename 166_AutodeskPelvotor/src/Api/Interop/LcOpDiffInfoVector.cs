@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpDiffInfoVector : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpDiffInfoVector : Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Releases the native vector by ownership; only owned or ref-counted handles free native
@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             void* nativePtr = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             // Queued release of an owned vector.
-            Module1.tri((LcOpDiffInfoVector.__Internal*)nativePtr);
+            NativeFunctions.tri((LcOpDiffInfoVector.__Internal*)nativePtr);
           }
           else
           {
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             if (nativePtr != null)
             {
               // Immediate release; it is skipped when the handle is already null.
-              Module1.trh((LcOpDiffInfoVector.__Internal*)nativePtr, 1U);
+              NativeFunctions.trh((LcOpDiffInfoVector.__Internal*)nativePtr, 1U);
             }
           }
         }
@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               NativeHandleImpl.SetWeakRef(this, 0L);
               // The weak reference slot is set to 0 first, so a repeated cleanup cannot release it
               // twice.
-              Module1.ssz((LcUWeakReferenceHandle*)weakRef);
+              NativeFunctions.ssz((LcUWeakReferenceHandle*)weakRef);
             }
           }
           else

@@ -34,6 +34,18 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 		}
 
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public static unsafe LcOpElement InternalCreator(global::System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, NativeHandle parent)
+		{
+			if (handleIn == global::System.IntPtr.Zero)
+				return null;
+			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved = new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit();
+			reserved.NativePtr = handleIn.ToPointer();
+			reserved.Ownership = ownership;
+			reserved.Source = parent;
+			return new LcOpElement(ref reserved);
+		}
+
 		/// <summary>
 		/// The returned pointer is only valid while this wrapper stays alive and has not been
 		/// cleaned up.

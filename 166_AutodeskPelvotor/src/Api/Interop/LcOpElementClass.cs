@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						{
 							void* handle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 							global::System.GC.KeepAlive(this);
-							global::Module1.uzt((global::LcOpElementClass*)handle);
+							NativeFunctions.uzt((global::LcOpElementClass*)handle);
 						}
 						else
 						{
@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							global::System.GC.KeepAlive(this);
 							if (ptr != null)
 							{
-								global::Module1.uzs(ptr, 1u);
+								NativeFunctions.uzs(ptr, 1u);
 							}
 						}
 						break;
@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRef != null)
 							{
 								Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0L);
-								global::Module1.ssz(weakRef);
+								NativeFunctions.ssz(weakRef);
 							}
 						}
 						else

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         #region Constructor
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOpElementItemPath(NativeHandleInit init)
-            : base(init)
+            : base(ref init)
         {
         }
 
@@ -53,19 +53,19 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static void Initialise()
         {
-            Module1.fvz();
+            NativeFunctions.fvz();
         }
 
         public static void Terminate()
         {
-            Module1.fwa();
+            NativeFunctions.fwa();
         }
         
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsInitialised()
         {
             // Converts the native nonzero result to bool.
-            return (Module1.fwb() != 0) ? true : false;
+            return (NativeFunctions.fwb() != 0) ? true : false;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpExchangeComponent : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpExchangeComponent : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     
     /// <summary>
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               void* tmpthis2 = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::Module1.vbc((global::LcOpExchangeComponent*)tmpthis2);
+              NativeFunctions.vbc((global::LcOpExchangeComponent*)tmpthis2);
             }
             else
             {
@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // The pointer is checked again just before the immediate release.
               if (native != null)
               {
-                global::Module1.vbb((global::LcOpExchangeComponent*)native, 1u);
+                NativeFunctions.vbb((global::LcOpExchangeComponent*)native, 1u);
               }
             }
             break;
@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               if (weakRef != null)
               {
                 global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, IntPtr.Zero);
-                global::Module1.ssz(weakRef);
+                NativeFunctions.ssz(weakRef);
               }
             }
             else
@@ -107,7 +107,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpExchangeComponent InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpExchangeComponent InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       // A zero native pointer gives null. For example, GetComponent with an index that yields no
       // component returns null.
@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The second KeepAlive holds the wrapper until the copy has finished reading native memory.
-      var result = new string(global::Module1.vaz((global::LcOpExchangeComponent*)tmpthis));
+      var result = new string(NativeFunctions.vaz((global::LcOpExchangeComponent*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -156,7 +156,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vay((global::LcOpExchangeComponent*)tmpthis));
+      var result = new string(NativeFunctions.vay((global::LcOpExchangeComponent*)tmpthis));
       GC.KeepAlive(this);
       return result;
       

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpExchangePackage : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpExchangePackage : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     
     /// <summary>
@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               void* tmpthis2 = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::Module1.vax((global::LcOpExchangePackage*)tmpthis2);
+              NativeFunctions.vax((global::LcOpExchangePackage*)tmpthis2);
             }
             else
             {
@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               var native = (global::LcOpExchangePackage*) tmpthis2;
               if (native != null)
               {
-                global::Module1.vaw((global::LcOpExchangePackage*)native, 1u);
+                NativeFunctions.vaw((global::LcOpExchangePackage*)native, 1u);
               }
             }
             break;
@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               if (weakRef != null)
               {
                 global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, IntPtr.Zero);
-                global::Module1.ssz(weakRef);
+                NativeFunctions.ssz(weakRef);
               }
             }
             else
@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpExchangePackage InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpExchangePackage InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       // A zero pointer returns null instead of a wrapper.
       if ((void*)handleIn == null)
@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // The wrapper is kept alive until the copy has finished, because the characters live in the
       // package's native memory.
-      var result = new string(global::Module1.vau((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vau((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -151,7 +151,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vat((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vat((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -162,7 +162,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vas((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vas((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -173,7 +173,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vaq((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vaq((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -184,7 +184,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vap((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vap((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -195,7 +195,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vao((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vao((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.van((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.van((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -217,7 +217,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vam((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vam((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -228,7 +228,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vak((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vak((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -239,7 +239,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vaj((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vaj((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -250,7 +250,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      var result = new string(global::Module1.vai((global::LcOpExchangePackage*)tmpthis));
+      var result = new string(NativeFunctions.vai((global::LcOpExchangePackage*)tmpthis));
       GC.KeepAlive(this);
       return result;
       
@@ -265,7 +265,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      bool result = global::Module1.vac((global::LcOpExchangePackage*)tmpthis);
+      bool result = NativeFunctions.vac((global::LcOpExchangePackage*)tmpthis);
       GC.KeepAlive(this);
       return result;
       
@@ -279,7 +279,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      global::Module1.vab((global::LcOpExchangePackage*)tmpthis, enabled);
+      NativeFunctions.vab((global::LcOpExchangePackage*)tmpthis, enabled);
       GC.KeepAlive(enabled);
       GC.KeepAlive(this);
     }
@@ -293,7 +293,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      int result = global::Module1.vaa((global::LcOpExchangePackage*)tmpthis);
+      int result = NativeFunctions.vaa((global::LcOpExchangePackage*)tmpthis);
       GC.KeepAlive(this);
       return result;
       
@@ -307,7 +307,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      global::LcOpExchangeComponent* component = global::Module1.uzz((global::LcOpExchangePackage*)tmpthis, index);
+      global::LcOpExchangeComponent* component = NativeFunctions.uzz((global::LcOpExchangePackage*)tmpthis, index);
       GC.KeepAlive(index);
       // The component is wrapped as eEXTERNAL with this package as its parent, so freeing the
       // component wrapper never frees native memory.

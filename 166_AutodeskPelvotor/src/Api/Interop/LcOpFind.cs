@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if (queue)
 					{
-						LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+						LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
 						// A weak reference is released once, and its slot is cleared first so a
 						// second cleanup finds zero and does nothing.
 						if (weak_ref != (void*)0)

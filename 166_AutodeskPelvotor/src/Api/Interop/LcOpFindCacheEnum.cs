@@ -119,4 +119,4 @@ namespace Autodesk.Pelvotor.Api.Interop
       return (global::LcOpFindCacheEnum*)pInt;
     }
   } //LcOpFindCacheEnum
-} //Autodesk.Navisworks.Api.Interop
+} //Autodesk.Pelvotor.Api.Interop

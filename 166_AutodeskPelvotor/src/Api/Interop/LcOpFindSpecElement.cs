@@ -69,13 +69,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpElement Create()
     {
       // Externally owned result; disposing it does not free the native element.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) Module1.uka(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) NativeFunctions.uka(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static LcOpElementClass GetClass()
     {
       // Same class record whose name GetClassName reads.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) Module1.ujz(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) NativeFunctions.ujz(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
   
     public static string GetClassName()
@@ -83,7 +83,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       unsafe
       {
         // The class name is read from the class record's first pointer-sized field.
-        return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) Module1.ujz());
+        return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) NativeFunctions.ujz());
       }
     }
     #endregion Methods

@@ -27,12 +27,12 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
                 // A null allocation leaves _this null, which is then passed to InternalInit
                 // unchanged.
-                global::LcOpFolderItem* memory = (global::LcOpFolderItem*)Module1.fay(88ul, LcUMemory.Alignment.eDEFAULT);
+                global::LcOpFolderItem* memory = (global::LcOpFolderItem*)NativeFunctions.fay(88ul, LcUMemory.Alignment.eDEFAULT);
                 bool initialised = false;
                 global::LcOpFolderItem* _this;
                 try
                 {
-                    _this = (memory != null) ? Module1.dyp(memory) : null;
+                    _this = (memory != null) ? NativeFunctions.dyp(memory) : null;
                     initialised = true;
                 }
                 finally
@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // If the native constructor throws, the raw block is released through the
                     // unwind helper so it does not leak.
                     if (!initialised)
-                        Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&Module1.dyo, (void*)memory);
+                        Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&NativeFunctions.dyo, (void*)memory);
                 }
 
                 // eWRAPPER marks this managed object as owner of the native instance.
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOpFolderItem(NativeHandleInit init)
-            : base(init)
+            : base(ref init)
         {
         }
 

@@ -99,7 +99,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			System.GC.KeepAlive( this );
 			// The casts to NativeHandle make the null test use NativeHandle's comparison rather
 			// than one defined on Transform3D. Unlike the handler, a transform is required.
-			if ( (Autodesk.Pelvotor.Api.Interop.NativeHandle)null == (Autodesk.Pelvotor.Api.Interop.NativeHandle)transform )
+			if ( (Autodesk.Pelvotor.Api.NativeHandle)null == (Autodesk.Pelvotor.Api.NativeHandle)transform )
 			{
 				throw new System.ArgumentNullException("transform", "Argument 'transform' is null" );
 			}
@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			System.GC.KeepAlive( this );
 			// An origin is required. Null and disposed points are refused before any native call
 			// is made.
-			if ( (Autodesk.Pelvotor.Api.Interop.NativeHandle)null == (Autodesk.Pelvotor.Api.Interop.NativeHandle)origin )
+			if ( (Autodesk.Pelvotor.Api.NativeHandle)null == (Autodesk.Pelvotor.Api.NativeHandle)origin )
 			{
 				throw new System.ArgumentNullException("origin", "Argument 'origin' is null" );
 			}

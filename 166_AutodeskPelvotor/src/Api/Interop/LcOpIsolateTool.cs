@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							{
 								global::LcOpIsolateTool* __npValue = (global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 								global::System.GC.KeepAlive(this);
-								Module1.tmt(__npValue);
+								NativeFunctions.tmt(__npValue);
 							}
 							else
 							{
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 								// Direct cleanup checks the pointer again before its native
 								// release call.
 								if (__npValue != null) {
-									Module1.tms(__npValue, 1);
+									NativeFunctions.tms(__npValue, 1);
 								}
 							}
 
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 									// Clearing the stored weak reference first means a second
 									// cleanup finds null and releases nothing twice.
 									Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0);
-									Module1.ssz(__lcWeakHandle);
+									NativeFunctions.ssz(__lcWeakHandle);
 								}
 							}
 							else
@@ -158,7 +158,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			#pragma warning restore 0162
 
-			Module1.tmq((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			NativeFunctions.tmq((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 		}
 
@@ -186,7 +186,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				__arg0 = (global::LcOpSelection*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(selection);
 			}
 			global::LcLColor3f* __arg1 = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
-			Module1.tmp((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, __arg1);
+			NativeFunctions.tmp((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, __arg1);
 			// Both arguments are kept alive until the native call has finished with their
 			// pointers.
 			global::System.GC.KeepAlive(selection);
@@ -200,7 +200,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			#pragma warning restore 0162
 
-			Module1.tmo((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			NativeFunctions.tmo((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 		}
 
@@ -223,7 +223,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// Transparency is passed through as given, with no range check on this side.
 			global::LcLColor3f* __arg1 = (global::LcLColor3f*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(colour);
-			Module1.tmn((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), hide, __arg1, transparency, wireframe);
+			NativeFunctions.tmn((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), hide, __arg1, transparency, wireframe);
 			global::System.GC.KeepAlive(hide);
 			global::System.GC.KeepAlive(colour);
 			global::System.GC.KeepAlive(transparency);
@@ -251,7 +251,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				__arg0 = (global::LcOpKernelViewer*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(viewer);
 			}
 			// All four option flags go through unchanged, in the order the native call expects.
-			Module1.tmm((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, apply_clip_volume, fit_to_view, clear_selection, freeze_unselected);
+			NativeFunctions.tmm((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), __arg0, apply_clip_volume, fit_to_view, clear_selection, freeze_unselected);
 			// The viewer is kept alive until the native call has returned.
 			global::System.GC.KeepAlive(viewer);
 			global::System.GC.KeepAlive(apply_clip_volume);
@@ -270,7 +270,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			#pragma warning restore 0162
 
-			Module1.tml((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			NativeFunctions.tml((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 		}
 
@@ -282,7 +282,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = Module1.tmk((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool __result0 = NativeFunctions.tmk((global::LcOpIsolateTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 			return __result0;
 		}

@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // The returned saved item is wrapped with external ownership and this kernel as its parent,
       // so disposing the wrapper does not free the native saved item.
-      __result0 = Autodesk.Pelvotor.Api.Interop.SavedItem.InternalCreator((System.IntPtr)(Module1.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
+      __result0 = Autodesk.Pelvotor.Api.Interop.SavedItem.InternalCreator((System.IntPtr)(NativeFunctions.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
       return __result0;
     }
     
@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSavedItem* _view = default(global::LcOpSavedItem*);
       
       if(view!=(NativeHandle)null) {_view = (global::LcOpSavedItem*)((System.IntPtr) NativeHandleImpl.GetHandle(view));}
-      Module1.uqs((global::LcOpKernelEx*)intPtr, _view);
+      NativeFunctions.uqs((global::LcOpKernelEx*)intPtr, _view);
       // The view wrapper must stay reachable until the native call is done, or its handle could be
       // released while native code still uses it.
       GC.KeepAlive(view);
@@ -111,7 +111,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The colour has already been checked for null above, so its handle is taken with no further
       // guard.
       global::LcLColor3f* _color = (global::LcLColor3f*) ((System.IntPtr) NativeHandleImpl.GetHandle(color));
-      Module1.uqq((global::LcOpKernelEx*)intPtr, _p_selection, _color);
+      NativeFunctions.uqq((global::LcOpKernelEx*)intPtr, _p_selection, _color);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(color);
       GC.KeepAlive(this); }
@@ -134,7 +134,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqp((global::LcOpKernelEx*)intPtr, _p_selection, transp);
+      NativeFunctions.uqp((global::LcOpKernelEx*)intPtr, _p_selection, transp);
       GC.KeepAlive(p_selection);
       // Keeping a double alive has no effect on collection; it only matches the pattern used for
       // every argument.
@@ -170,7 +170,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
 
       global::LcLColor3f* _color = (global::LcLColor3f*) ((System.IntPtr) NativeHandleImpl.GetHandle(color));
-      Module1.uqo((global::LcOpKernelEx*)intPtr, _p_selection, _color);
+      NativeFunctions.uqo((global::LcOpKernelEx*)intPtr, _p_selection, _color);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(color);
       GC.KeepAlive(this); }
@@ -192,7 +192,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqn((global::LcOpKernelEx*)intPtr, _p_selection, transp);
+      NativeFunctions.uqn((global::LcOpKernelEx*)intPtr, _p_selection, transp);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(transp);
       GC.KeepAlive(this); }
@@ -215,7 +215,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqm((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqm((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -230,7 +230,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // A zero pointer is the "all items" request here. It must stay null and not be replaced by
       // an empty selection.
-      Module1.uqm((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqm((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -247,7 +247,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uql((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uql((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -260,7 +260,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uql((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uql((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -289,7 +289,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOglJsonProteinAsset* _asset = default(global::LcOglJsonProteinAsset*);
       
       if(asset!=(NativeHandle)null) {_asset = (global::LcOglJsonProteinAsset*)((System.IntPtr) NativeHandleImpl.GetHandle(asset));}
-      Module1.uqk((global::LcOpKernelEx*)intPtr, _p_selection, _asset);
+      NativeFunctions.uqk((global::LcOpKernelEx*)intPtr, _p_selection, _asset);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(asset);
       GC.KeepAlive(this); }
@@ -312,7 +312,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqj((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqj((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -324,7 +324,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqj((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqj((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -345,7 +345,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqi((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqi((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -357,7 +357,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqi((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqi((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -378,7 +378,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqh((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqh((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -390,7 +390,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqh((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqh((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -411,7 +411,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqg((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqg((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -423,7 +423,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqg((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqg((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -444,7 +444,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqf((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqf((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -456,7 +456,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqf((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqf((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -477,7 +477,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqe((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqe((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -489,7 +489,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqe((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqe((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -510,7 +510,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqd((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqd((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -522,7 +522,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uqd((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.uqd((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -543,7 +543,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uqc((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uqc((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -566,7 +566,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _selection = default(global::LcOpSelection*);
       
       if(selection!=(NativeHandle)null) {_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(selection));}
-      __result0 = Module1.uqb((global::LcOpKernelEx*)intPtr, _selection);
+      __result0 = NativeFunctions.uqb((global::LcOpKernelEx*)intPtr, _selection);
       GC.KeepAlive(selection);
       GC.KeepAlive(this); }
       return __result0;
@@ -597,7 +597,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcLColor3f* _color = default(global::LcLColor3f*);
       
       if(color!=(NativeHandle)null) {_color = (global::LcLColor3f*)((System.IntPtr) NativeHandleImpl.GetHandle(color));}
-      __result0 = Module1.uqa((global::LcOpKernelEx*)intPtr, _selection, _color);
+      __result0 = NativeFunctions.uqa((global::LcOpKernelEx*)intPtr, _selection, _color);
       GC.KeepAlive(selection);
       GC.KeepAlive(color);
       GC.KeepAlive(this); }
@@ -632,7 +632,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
 
       global::LcLColor3f* _color = (global::LcLColor3f*) ((System.IntPtr) NativeHandleImpl.GetHandle(color));
-      Module1.upz((global::LcOpKernelEx*)intPtr, _p_selection, _color);
+      NativeFunctions.upz((global::LcOpKernelEx*)intPtr, _p_selection, _color);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(color);
       GC.KeepAlive(this); }
@@ -655,7 +655,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.upy((global::LcOpKernelEx*)intPtr, _p_selection, transp);
+      NativeFunctions.upy((global::LcOpKernelEx*)intPtr, _p_selection, transp);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(transp);
       GC.KeepAlive(this); }
@@ -693,7 +693,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _selection = (global::LcOpSelection*) ((System.IntPtr) NativeHandleImpl.GetHandle(selection));
 
       global::LcLTransform3f* _mat = (global::LcLTransform3f*) ((System.IntPtr) NativeHandleImpl.GetHandle(mat));
-      Module1.upx((global::LcOpKernelEx*)intPtr, _selection, _mat, override_file_transform);
+      NativeFunctions.upx((global::LcOpKernelEx*)intPtr, _selection, _mat, override_file_transform);
       GC.KeepAlive(selection);
       GC.KeepAlive(mat);
       GC.KeepAlive(override_file_transform);
@@ -718,7 +718,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw __outEx;
       }
       global::LcOpSelection* _selection = (global::LcOpSelection*) ((System.IntPtr) NativeHandleImpl.GetHandle(selection));
-      Module1.upw((global::LcOpKernelEx*)intPtr, _selection);
+      NativeFunctions.upw((global::LcOpKernelEx*)intPtr, _selection);
       GC.KeepAlive(selection);
       GC.KeepAlive(this); }
     }
@@ -730,7 +730,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.upv((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.upv((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -749,7 +749,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = Module1.upu((global::LcOpKernelEx*)intPtr, _p_selection);
+      __result0 = NativeFunctions.upu((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
       return __result0;
@@ -771,7 +771,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.upt((global::LcOpKernelEx*)intPtr, _p_selection, flag);
+      NativeFunctions.upt((global::LcOpKernelEx*)intPtr, _p_selection, flag);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(flag);
       GC.KeepAlive(this); }
@@ -781,7 +781,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.ups((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.ups((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -802,7 +802,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.upr((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.upr((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -814,7 +814,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.upr((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
+      NativeFunctions.upr((global::LcOpKernelEx*)intPtr, (global::LcOpSelection*)0);
       GC.KeepAlive(this); }
     }
     
@@ -825,7 +825,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.upq((global::LcOpKernel*)intPtr);
+      NativeFunctions.upq((global::LcOpKernel*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -846,7 +846,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _selection = default(global::LcOpSelection*);
       
       if(selection!=(NativeHandle)null) {_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(selection));}
-      Module1.upp((global::LcOpKernel*)intPtr, _selection);
+      NativeFunctions.upp((global::LcOpKernel*)intPtr, _selection);
       GC.KeepAlive(selection);
       GC.KeepAlive(this); }
     }
@@ -866,7 +866,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = Module1.upo((global::LcOpKernelEx*)intPtr, _p_selection);
+      __result0 = NativeFunctions.upo((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
       return __result0;
@@ -888,7 +888,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.upn((global::LcOpKernelEx*)intPtr, _p_selection, flag);
+      NativeFunctions.upn((global::LcOpKernelEx*)intPtr, _p_selection, flag);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(flag);
       GC.KeepAlive(this); }
@@ -898,7 +898,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.upm((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.upm((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -920,7 +920,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      __result0 = Module1.upl((global::LcOpKernelEx*)intPtr, _p_selection);
+      __result0 = NativeFunctions.upl((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
       return __result0;
@@ -942,7 +942,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.upk((global::LcOpKernelEx*)intPtr, _p_selection, flag);
+      NativeFunctions.upk((global::LcOpKernelEx*)intPtr, _p_selection, flag);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(flag);
       GC.KeepAlive(this); }
@@ -952,7 +952,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.upj((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.upj((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -974,7 +974,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _results = default(global::LcOpSelection*);
       
       if(results!=(NativeHandle)null) {_results = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(results));}
-      __result0 = Module1.upa((global::LcOpKernelEx*)intPtr, scene_index, id, _results);
+      __result0 = NativeFunctions.upa((global::LcOpKernelEx*)intPtr, scene_index, id, _results);
       GC.KeepAlive(scene_index);
       GC.KeepAlive(id);
       GC.KeepAlive(results);
@@ -989,7 +989,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // The native enum is cast straight to the managed SceneItemIdType, so both enums must keep
       // the same numeric values.
-      global::LcOpSceneConstants.SceneItemIdType ret = Module1.uoy((global::LcOpKernelEx*)intPtr, scene_index);
+      global::LcOpSceneConstants.SceneItemIdType ret = NativeFunctions.uoy((global::LcOpKernelEx*)intPtr, scene_index);
       GC.KeepAlive(scene_index);
       GC.KeepAlive(this);
       __result0 = (Autodesk.Pelvotor.Api.Interop.SceneItemIdType)(ret); }
@@ -1013,7 +1013,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      Module1.uox((global::LcOpKernelEx*)intPtr, _sel);
+      NativeFunctions.uox((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
     }
@@ -1022,7 +1022,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uox((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.uox((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -1044,7 +1044,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      __result0 = Module1.uow((global::LcOpKernelEx*)intPtr, _sel);
+      __result0 = NativeFunctions.uow((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
       return __result0;
@@ -1054,7 +1054,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uov((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.uov((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -1075,7 +1075,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      Module1.uou((global::LcOpKernelEx*)intPtr, _sel);
+      NativeFunctions.uou((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
     }
@@ -1084,7 +1084,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      Module1.uou((global::LcOpKernelEx*)intPtr);
+      NativeFunctions.uou((global::LcOpKernelEx*)intPtr);
       GC.KeepAlive(this); }
     }
     
@@ -1103,7 +1103,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _sel = default(global::LcOpSelection*);
       
       if(sel!=(NativeHandle)null) {_sel = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(sel));}
-      __result0 = Module1.uot((global::LcOpKernelEx*)intPtr, _sel);
+      __result0 = NativeFunctions.uot((global::LcOpKernelEx*)intPtr, _sel);
       GC.KeepAlive(sel);
       GC.KeepAlive(this); }
       return __result0;
@@ -1125,7 +1125,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _p_selection = default(global::LcOpSelection*);
       
       if(p_selection!=(NativeHandle)null) {_p_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(p_selection));}
-      Module1.uos((global::LcOpKernelEx*)intPtr, _p_selection);
+      NativeFunctions.uos((global::LcOpKernelEx*)intPtr, _p_selection);
       GC.KeepAlive(p_selection);
       GC.KeepAlive(this); }
     }
@@ -1137,7 +1137,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // The new viewpoint is wrapped with wrapper ownership, so the returned object owns the
       // native viewpoint and is responsible for releasing it.
-      __result0 = Autodesk.Pelvotor.Api.Interop.SavedViewpoint.InternalCreator((System.IntPtr)(Module1.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
+      __result0 = Autodesk.Pelvotor.Api.Interop.SavedViewpoint.InternalCreator((System.IntPtr)(NativeFunctions.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
       return __result0;
     }
     
@@ -1166,7 +1166,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpSelection* _selection = default(global::LcOpSelection*);
       
       if(selection!=(NativeHandle)null) {_selection = (global::LcOpSelection*)((System.IntPtr) NativeHandleImpl.GetHandle(selection));}
-      Module1.uop((global::LcOpKernelEx*)intPtr, _view, _selection);
+      NativeFunctions.uop((global::LcOpKernelEx*)intPtr, _view, _selection);
       GC.KeepAlive(view);
       GC.KeepAlive(selection);
       GC.KeepAlive(this); }
@@ -1197,7 +1197,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       ii* _results = default(ii*);
       
       if(results!=(NativeHandle)null) {_results = (ii*)((System.IntPtr) NativeHandleImpl.GetHandle(results));}
-      Module1.uoo((global::LcOpKernelEx*)intPtr, _view, _results);
+      NativeFunctions.uoo((global::LcOpKernelEx*)intPtr, _view, _results);
       GC.KeepAlive(view);
       GC.KeepAlive(results);
       GC.KeepAlive(this); }
@@ -1218,7 +1218,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       if(p_view!=(NativeHandle)null) {_p_view = (global::LcOpView*)((System.IntPtr) NativeHandleImpl.GetHandle(p_view));}
       // The managed enum is cast to the native one, so both must keep the same numeric values. The
       // final zero argument is always passed from here.
-      Module1.qib((global::LcOpKernelEx*)intPtr, _p_view, save_hide, save_material, (global::LcOpKernelEx.SaveAttributeSource)source, 0L);
+      NativeFunctions.qib((global::LcOpKernelEx*)intPtr, _p_view, save_hide, save_material, (global::LcOpKernelEx.SaveAttributeSource)source, 0L);
       GC.KeepAlive(p_view);
       GC.KeepAlive(save_hide);
       GC.KeepAlive(save_material);

@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         GC.KeepAlive(this);
         // The managed enum is cast straight to the native enum, so the two must keep the same
         // underlying values.
-        Module1.uol(nativeThis, (global::LcOaPartition.ViewDirection)from);
+        NativeFunctions.uol(nativeThis, (global::LcOaPartition.ViewDirection)from);
         // KeepAlive on the enum value has no effect on its lifetime; the KeepAlive on this is the
         // one that holds the wrapper, and with it the native viewer, until the native call
         // returns.
@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         NativeHandleImpl.RuntimeChecks(this, false);
         var nativeThis = (global::LcOpKernelExViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
-        Module1.uok(nativeThis);
+        NativeFunctions.uok(nativeThis);
         GC.KeepAlive(this);
     }
 
@@ -99,7 +99,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         NativeHandleImpl.RuntimeChecks(this, false);
         var nativeThis = (global::LcOpKernelExViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
-        var retVal = (IntPtr)Module1.snh(nativeThis);
+        var retVal = (IntPtr)NativeFunctions.snh(nativeThis);
         GC.KeepAlive(this);
         return retVal;
     }
@@ -114,7 +114,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         var nativeThis = (global::LcOpKernelExViewer*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this);
         GC.KeepAlive(this);
         void* handle_ = (void*)(IntPtr)handle;
-        Module1.uoj(nativeThis, handle_);
+        NativeFunctions.uoj(nativeThis, handle_);
         GC.KeepAlive(handle);
         GC.KeepAlive(this);
     }

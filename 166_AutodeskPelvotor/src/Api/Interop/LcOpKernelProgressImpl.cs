@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             case NativeHandleOwnership.eREF_COUNTED:
                 // Queued cleanup hands destruction to native code; a direct cleanup deletes at
                 // once, giving a size of 16 bytes.
-                if ( queue ) Module1.uoe((global::LcOpKernelProgressImpl*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this));
+                if ( queue ) NativeFunctions.uoe((global::LcOpKernelProgressImpl*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this));
                 else Module1.delete(native, 16ul);
                 break;
             case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // never released twice.
                     var weakref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                     if (weakref != null)
-                    { NativeHandleImpl.SetWeakRef(this, 0); Module1.ssz(weakref); }
+                    { NativeHandleImpl.SetWeakRef(this, 0); NativeFunctions.ssz(weakref); }
                 }
                 else NativeHandleImpl.CleanupAnyWeakRef(this);
                 break;

@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                {
                   io* cleanUpObject = (io*)NativeHandleImpl.GetHandle(this);
                   System.GC.KeepAlive(this);
-                  Autodesk.Pelvotor.Api.Interop.Module1.ucr(cleanUpObject);
+                  NativeFunctions.ucr(cleanUpObject);
                }
                else
                {
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                   // release, so a handle already cleared is not passed on.
                   if (superCleanUp != null)
                   {
-                     Autodesk.Pelvotor.Api.Interop.Module1.ucq(superCleanUp, 1u);
+                     NativeFunctions.ucq(superCleanUp, 1u);
                   }
                }
             }
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                      // The weak ref is zeroed before release so that repeated cleanup cannot
                      // double-release it.
                      NativeHandleImpl.SetWeakRef(this, default(nint));
-                     Autodesk.Pelvotor.Api.Interop.Module1.ssz(doomedWeakReferenceHandle);
+                     NativeFunctions.ssz(doomedWeakReferenceHandle);
                   }
                }
                else

@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
 
       // The native element comes back marked external, so this wrapper never frees it.
-      IntPtr nativeElement = (IntPtr)Module1.toz();
+      IntPtr nativeElement = (IntPtr)NativeFunctions.toz();
 
       LcOpElement toReturn = LcOpElement.InternalCreator( ( System.IntPtr ) nativeElement, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpElementClass GetClass( )
     {
 
-      IntPtr nativeClass = (IntPtr)Module1.toy();
+      IntPtr nativeClass = (IntPtr)NativeFunctions.toy();
 
       LcOpElementClass toReturn = LcOpElementClass.InternalCreator( ( System.IntPtr ) nativeClass, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static string GetElementClassName( )
     {
 
-      void* classPtr = (void*)Module1.toy();
+      void* classPtr = (void*)NativeFunctions.toy();
 
       // The class record's first field is read as the address of an ASCII name, so the class
       // pointer must never be null here.
@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The native call decides which light types may be added; any int is passed through
       // unchecked.
-      bool canAdd = Module1.tox((int)type);
+      bool canAdd = NativeFunctions.tox((int)type);
 
       bool toReturn = canAdd;
 
@@ -110,7 +110,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // Passing this as the parent keeps the returned list tied to this element; the list is
       // external and not freed by its wrapper.
-      GroupItem toReturn = GroupItem.InternalCreator( ( System.IntPtr ) Module1.too((global::LcOpLightsElement*)tempPtr0), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this );
+      GroupItem toReturn = GroupItem.InternalCreator( ( System.IntPtr ) NativeFunctions.too((global::LcOpLightsElement*)tempPtr0), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this );
 
 
       return toReturn;
@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpLightItem MakePointLight( )
     {
 
-      IntPtr nativeLight = (IntPtr)Module1.tok();
+      IntPtr nativeLight = (IntPtr)NativeFunctions.tok();
 
       // Each Make method returns a new light with no parent and external ownership, so the caller
       // must attach it to a list to keep it.
@@ -132,7 +132,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpLightItem MakeSpotLight( )
     {
 
-      IntPtr nativeLight = (IntPtr)Module1.toj();
+      IntPtr nativeLight = (IntPtr)NativeFunctions.toj();
 
       LcOpLightItem toReturn = LcOpLightItem.InternalCreator( ( System.IntPtr ) nativeLight, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpLightItem MakeDistantLight( )
     {
 
-      IntPtr nativeLight = (IntPtr)Module1.toi();
+      IntPtr nativeLight = (IntPtr)NativeFunctions.toi();
 
       LcOpLightItem toReturn = LcOpLightItem.InternalCreator( ( System.IntPtr ) nativeLight, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpLightItem MakeWebLight( )
     {
 
-      IntPtr nativeLight = (IntPtr)Module1.toh();
+      IntPtr nativeLight = (IntPtr)NativeFunctions.toh();
 
       LcOpLightItem toReturn = LcOpLightItem.InternalCreator( ( System.IntPtr ) nativeLight, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 

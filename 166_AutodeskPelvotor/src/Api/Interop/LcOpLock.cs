@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpLock : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpLock : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     
     /// <summary>
@@ -39,7 +39,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               void* tmpthis2 = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::Module1.vbd((global::LcOpLock*)tmpthis2);
+              NativeFunctions.vbd((global::LcOpLock*)tmpthis2);
             }
             else
             {
@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               if (weakRef != null)
               {
                 global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, IntPtr.Zero);
-                global::Module1.ssz(weakRef);
+                NativeFunctions.ssz(weakRef);
               }
             }
             else
@@ -105,7 +105,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpLock InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpLock InternalCreator(IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       // A zero pointer yields a null wrapper, never a wrapper around null.
       if ((void*)handleIn == null)

@@ -81,7 +81,7 @@ public class LcOpMaterialOverrideVec : NativeHandle
 
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
         LcOpMaterialOverrideVec result = new LcOpMaterialOverrideVec(ref reserved);
         // The ownership lookup result is discarded; the call is kept only for any effect it has on
@@ -100,7 +100,7 @@ public class LcOpMaterialOverrideVec : NativeHandle
     }
 
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public unsafe static global::Autodesk.Pelvotor.Api.Interop.LcOpMaterialOverrideVec InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public unsafe static global::Autodesk.Pelvotor.Api.Interop.LcOpMaterialOverrideVec InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
     {
         blr_op_materialoverride_vec* ptr = (blr_op_materialoverride_vec*)handleIn.ToPointer();
         // A null native pointer yields a null wrapper instead of a wrapper around nothing, so

@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			global::LcOpMeasureTool.ValueType __result0 = Module1.tmy((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			global::LcOpMeasureTool.ValueType __result0 = NativeFunctions.tmy((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 			// The native value type is cast straight to the managed enum, so both enums must keep
 			// the same numeric values.
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = Module1.tmx((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool __result0 = NativeFunctions.tmx((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 			return __result0;
 		}
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
 			#pragma warning restore 0162
 
-			bool __result0 = Module1.tmw((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
+			bool __result0 = NativeFunctions.tmw((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this));
 			global::System.GC.KeepAlive(this);
 			return __result0;
 		}
@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 			// The managed lock enum is cast directly to the native enum, so their values must stay
 			// in step.
-			Module1.tmv((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), (global::LcOpMeasureTool.MeasureAlong)@lock);
+			NativeFunctions.tmv((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), (global::LcOpMeasureTool.MeasureAlong)@lock);
 			global::System.GC.KeepAlive(@lock);
 			global::System.GC.KeepAlive(this);
 		}
@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			#pragma warning restore 0162
 
-			Module1.tmu((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), true);
+			NativeFunctions.tmu((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), true);
 			global::System.GC.KeepAlive(this);
 		}
 
@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
 			#pragma warning restore 0162
 
-			Module1.tmu((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), with_safe_redraw);
+			NativeFunctions.tmu((global::LcOpMeasureTool*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this), with_safe_redraw);
 			global::System.GC.KeepAlive(with_safe_redraw);
 			global::System.GC.KeepAlive(this);
 		}

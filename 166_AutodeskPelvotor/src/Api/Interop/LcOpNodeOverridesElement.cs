@@ -77,7 +77,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe static LcOpElement Create()
     {
-      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) Module1.ukq(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) NativeFunctions.ukq(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     /// <summary>
@@ -85,13 +85,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public unsafe static LcOpElementClass GetClass()
     {
-      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) Module1.ukp(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) NativeFunctions.ukp(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static string GetElementClassName()
     {
       // Reads the first pointer-sized field of the class record as an ASCII string pointer.
-      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) Module1.ukp());
+      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) NativeFunctions.ukp());
     }
 
     #endregion Methods

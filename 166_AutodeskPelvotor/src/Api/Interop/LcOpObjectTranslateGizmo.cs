@@ -7,17 +7,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpObjectTranslateGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpObjectTranslateGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpObjectTranslateGizmo ret = new LcOpObjectTranslateGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpObjectTranslateGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpObjectTranslateGizmo *)ptr;
     }
@@ -43,17 +43,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpObjectRotateGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpObjectRotateGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpObjectRotateGizmo ret = new LcOpObjectRotateGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpObjectRotateGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpObjectRotateGizmo *)ptr;
     }
@@ -79,17 +79,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpObjectScaleGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpObjectScaleGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpObjectScaleGizmo ret = new LcOpObjectScaleGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpObjectScaleGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpObjectScaleGizmo *)ptr;
     }
@@ -115,17 +115,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpSectionPlaneTranslateGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpSectionPlaneTranslateGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpSectionPlaneTranslateGizmo ret = new LcOpSectionPlaneTranslateGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -140,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpSectionPlaneTranslateGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpSectionPlaneTranslateGizmo *)ptr;
     }
@@ -151,17 +151,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpSectionPlaneRotateGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpSectionPlaneRotateGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpSectionPlaneRotateGizmo ret = new LcOpSectionPlaneRotateGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpSectionPlaneRotateGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpSectionPlaneRotateGizmo *)ptr;
     }
@@ -187,17 +187,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpSectionPlaneScaleGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpSectionPlaneScaleGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpSectionPlaneScaleGizmo ret = new LcOpSectionPlaneScaleGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -212,7 +212,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpSectionPlaneScaleGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpSectionPlaneScaleGizmo *)ptr;
     }
@@ -223,17 +223,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpAxisTranslateGizmo (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpAxisTranslateGizmo (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpAxisTranslateGizmo ret = new LcOpAxisTranslateGizmo(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -248,7 +248,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpAxisTranslateGizmo *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpAxisTranslateGizmo *)ptr;
     }

@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						if (queue)
 						{
-							LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+							LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
 							if (weak_ref != (void*)0)
 							{
 								// The weak slot is zeroed first so a second cleanup cannot release

@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpPlugin : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpPlugin : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Constructed only through the factory. It has no cleanup override of its own.
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      global::Module1.uzv((global::LcOpPlugin*)tmpthis);
+      NativeFunctions.uzv((global::LcOpPlugin*)tmpthis);
       GC.KeepAlive(this);
     }
     
@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      global::Module1.uzu((global::LcOpPlugin*)tmpthis);
+      NativeFunctions.uzu((global::LcOpPlugin*)tmpthis);
       GC.KeepAlive(this);
     }
   }

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         #region Constructor
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOpPluginEnum(NativeHandleInit init)
-            : base(init)
+            : base(ref init)
         {
         }
 

@@ -9,7 +9,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpPropertyCategoryInfoVector : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpPropertyCategoryInfoVector : Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Releases the native object according to its ownership; queue selects the queued release path
@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           {
             void* nativePtr = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
-            Module1.trm((LcOpPropertyCategoryInfoVector.__Internal*)nativePtr);
+            NativeFunctions.trm((LcOpPropertyCategoryInfoVector.__Internal*)nativePtr);
           }
           else
           {
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               // The 1U argument is passed along with the pointer on the immediate path; the queued
               // path passes the pointer alone.
-              Module1.trl((LcOpPropertyCategoryInfoVector.__Internal*)nativePtr, 1U);
+              NativeFunctions.trl((LcOpPropertyCategoryInfoVector.__Internal*)nativePtr, 1U);
             }
           }
         }
@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // The stored weak reference is cleared before it is released, so a second cleanup
               // finds null and skips it.
               NativeHandleImpl.SetWeakRef(this, 0L);
-              Module1.ssz((LcUWeakReferenceHandle*)weakRef);
+              NativeFunctions.ssz((LcUWeakReferenceHandle*)weakRef);
             }
           }
           else

@@ -69,19 +69,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpElement Create()
     {
       // The new element is externally owned; this wrapper does not release it.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) Module1.ukc(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) NativeFunctions.ukc(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static LcOpElementClass GetClass()
     {
       // Same class record whose first field GetElementClassName reads.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) Module1.ukb(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) NativeFunctions.ukb(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static string GetElementClassName()
     {
       // Reads the class record's first pointer-sized field as an ASCII string.
-      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) Module1.ukb());
+      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) NativeFunctions.ukb());
     }
 
     #endregion Methods

@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Exposes the markup pen settings of the native redline tool; every call passes straight through
   /// to native code.
   /// </summary>
-  public class LcOpRedlineTool : Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public class LcOpRedlineTool : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
     {
       Autodesk.Pelvotor.Api.Interop.LcOpRedlineTool newMe = new Autodesk.Pelvotor.Api.Interop.LcOpRedlineTool(ref reserved);
       Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(newMe);
@@ -29,7 +29,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
     }
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpRedlineTool InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+    public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpRedlineTool InternalCreator(System.IntPtr handleIn, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       global::LcOpRedlineTool* nativePtr = (global::LcOpRedlineTool*)handleIn.ToPointer();
       if (nativePtr == null)

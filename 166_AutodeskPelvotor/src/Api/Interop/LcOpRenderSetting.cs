@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     {
                         global::LcOpRenderSetting* unnamed = (global::LcOpRenderSetting*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
-                        Module1.LcOpRenderSetting_delete(unnamed);
+                        NativeFunctions.LcOpRenderSetting_delete(unnamed);
                     }
                     else
                     {
@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         global::LcOpRenderSetting* handle1 = (global::LcOpRenderSetting*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
                         if (handle1 != null)
-                            Module1.LcOpRenderSetting_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
+                            NativeFunctions.LcOpRenderSetting_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                             // The stored weak ref is cleared before it is released, so a repeated
                             // cleanup cannot release it again.
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.LcUWeakReferenceHandle_Release( weakRef );                            
+                            NativeFunctions.LcUWeakReferenceHandle_Release( weakRef );                            
                         }
 		            }
 		            else
@@ -134,7 +134,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetQualityPreset(me, (global::LcOpRenderSetting.RenderQuality) quality_preset);
+            NativeFunctions.LcOpRenderSetting_SetQualityPreset(me, (global::LcOpRenderSetting.RenderQuality) quality_preset);
             GC.KeepAlive(quality_preset);
             GC.KeepAlive(this);
         }
@@ -145,7 +145,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
             // An unknown native value is returned as an unnamed managed enum value, not rejected.
-            global::LcOpRenderSetting.RenderQuality result = (global::LcOpRenderSetting.RenderQuality) Module1.LcOpRenderSetting_GetQualityPreset(me);
+            global::LcOpRenderSetting.RenderQuality result = (global::LcOpRenderSetting.RenderQuality) NativeFunctions.LcOpRenderSetting_GetQualityPreset(me);
             GC.KeepAlive(this);
             return (LcOpRenderSettingRenderQuality)result;
         }
@@ -155,7 +155,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetLightingMode(me, (global::LcOpRenderSetting.LightingMode) lighting_mode);
+            NativeFunctions.LcOpRenderSetting_SetLightingMode(me, (global::LcOpRenderSetting.LightingMode) lighting_mode);
             GC.KeepAlive(lighting_mode);
             GC.KeepAlive(this);
         }
@@ -165,7 +165,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            global::LcOpRenderSetting.LightingMode result = (global::LcOpRenderSetting.LightingMode) Module1.LcOpRenderSetting_GetLightingMode(me);
+            global::LcOpRenderSetting.LightingMode result = (global::LcOpRenderSetting.LightingMode) NativeFunctions.LcOpRenderSetting_GetLightingMode(me);
             GC.KeepAlive(this);
             return (LcOpRenderSettingLightingMode)result;
         }
@@ -178,7 +178,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetRenderlevelCondition(me, renderlevel_condition);
+            NativeFunctions.LcOpRenderSetting_SetRenderlevelCondition(me, renderlevel_condition);
             GC.KeepAlive(renderlevel_condition);
             GC.KeepAlive(this);
         }
@@ -188,7 +188,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            int result = (int) Module1.LcOpRenderSetting_GetRenderlevelCondition(me);
+            int result = (int) NativeFunctions.LcOpRenderSetting_GetRenderlevelCondition(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -198,7 +198,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetRenderTimeCondition(me, rendertime_condition);
+            NativeFunctions.LcOpRenderSetting_SetRenderTimeCondition(me, rendertime_condition);
             GC.KeepAlive(rendertime_condition);
             GC.KeepAlive(this);
         }
@@ -208,7 +208,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            int result = (int) Module1.LcOpRenderSetting_GetRenderTimeCondition(me);
+            int result = (int) NativeFunctions.LcOpRenderSetting_GetRenderTimeCondition(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -221,7 +221,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetRenderCondition(me, (global::LcOpRenderSetting.RenderCondition) render_condition);
+            NativeFunctions.LcOpRenderSetting_SetRenderCondition(me, (global::LcOpRenderSetting.RenderCondition) render_condition);
             GC.KeepAlive(render_condition);
             GC.KeepAlive(this);
         }
@@ -231,7 +231,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            global::LcOpRenderSetting.RenderCondition result = (global::LcOpRenderSetting.RenderCondition) Module1.LcOpRenderSetting_GetRenderCondition(me);
+            global::LcOpRenderSetting.RenderCondition result = (global::LcOpRenderSetting.RenderCondition) NativeFunctions.LcOpRenderSetting_GetRenderCondition(me);
             GC.KeepAlive(this);
             return (LcOpRenderSettingRenderCondition)result;
         }
@@ -244,7 +244,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpRenderSetting_SetPrecision(me, (global::LcOpRenderSetting.NumericPrecision) numeric_precision);
+            NativeFunctions.LcOpRenderSetting_SetPrecision(me, (global::LcOpRenderSetting.NumericPrecision) numeric_precision);
             GC.KeepAlive(numeric_precision);
             GC.KeepAlive(this);
         }
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSetting * me = (global::LcOpRenderSetting *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            global::LcOpRenderSetting.NumericPrecision result = (global::LcOpRenderSetting.NumericPrecision) Module1.LcOpRenderSetting_GetPrecision(me);
+            global::LcOpRenderSetting.NumericPrecision result = (global::LcOpRenderSetting.NumericPrecision) NativeFunctions.LcOpRenderSetting_GetPrecision(me);
             GC.KeepAlive(this);
             return (LcOpRenderSettingNumericPrecision)result;
         }

@@ -52,13 +52,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe LcOpElement Create()
         {
-            return LcOpElement.InternalCreator((IntPtr)Module1.LcOpRenderSettingElement_Constructor_LcOpElement(),
+            return LcOpElement.InternalCreator((IntPtr)NativeFunctions.LcOpRenderSettingElement_Constructor_LcOpElement(),
                     NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static unsafe LcOpElementClass GetClass()
         {
-            return LcOpElementClass.InternalCreator((IntPtr)Module1.LcOpRenderSettingElement_GetClass_LcOpElementClass(),
+            return LcOpElementClass.InternalCreator((IntPtr)NativeFunctions.LcOpRenderSettingElement_GetClass_LcOpElementClass(),
                     NativeHandleOwnership.eEXTERNAL, null);
         }
 
@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe string GetClassName()
         {
-            return NativeHandleImpl.MarshalFromAscii( (*(long*)Module1.LcOpRenderSettingElement_GetClass_LcOpElementClass()) );
+            return NativeHandleImpl.MarshalFromAscii( (*(long*)NativeFunctions.LcOpRenderSettingElement_GetClass_LcOpElementClass()) );
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpRenderSettingElement * me = (global::LcOpRenderSettingElement *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            return LcOpRenderSetting.InternalCreator((IntPtr)Module1.LcOpRenderSettingElement_GetSettings_LcOpRenderSetting(me),
+            return LcOpRenderSetting.InternalCreator((IntPtr)NativeFunctions.LcOpRenderSettingElement_GetSettings_LcOpRenderSetting(me),
                 NativeHandleOwnership.eEXTERNAL, this);
         }
 
@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpRenderSettingElement * me = (global::LcOpRenderSettingElement *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            return LcOpRenderSetting.InternalCreator((IntPtr)Module1.LcOpRenderSettingElement_EditSettings_LcOpRenderSetting(me),
+            return LcOpRenderSetting.InternalCreator((IntPtr)NativeFunctions.LcOpRenderSettingElement_EditSettings_LcOpRenderSetting(me),
                 NativeHandleOwnership.eEXTERNAL, this);
         }
     }

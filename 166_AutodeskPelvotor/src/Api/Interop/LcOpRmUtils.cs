@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 // The stored weak reference is cleared before disposal so a
                                 // repeated cleanup finds null and does not dispose it twice.
                                 Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0);
-                                Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle.sscDisposeOrFinalizeWeakReferenceHandle(weak_ref);
+                                Autodesk.Pelvotor.Api.NativeHandle.sscDisposeOrFinalizeWeakReferenceHandle(weak_ref);
                             }
                         }
                         else

@@ -31,7 +31,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             case NativeHandleOwnership.eREF_COUNTED:
                 // Queued release goes through native code; otherwise the object is deleted
                 // directly with a size of 1 byte.
-                if ( queue ) Module1.uod((global::LcOpSavedItemTypes*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this));
+                if ( queue ) NativeFunctions.uod((global::LcOpSavedItemTypes*)(void*)(IntPtr)NativeHandleImpl.GetHandle(this));
                 else Module1.delete(native, 1ul);
                 break;
             case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // prevent a double release.
                     var weakref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                     if (weakref != null)
-                    { NativeHandleImpl.SetWeakRef(this, 0); Module1.ssz(weakref); }
+                    { NativeHandleImpl.SetWeakRef(this, 0); NativeFunctions.ssz(weakref); }
                 }
                 else NativeHandleImpl.CleanupAnyWeakRef(this);
                 break;

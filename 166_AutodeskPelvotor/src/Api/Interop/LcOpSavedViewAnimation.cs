@@ -16,9 +16,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSavedViewAnimation(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSavedViewAnimation(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}
@@ -65,20 +65,20 @@ namespace Autodesk.Pelvotor.Api.Interop
 				   "state");
 			}
 			LcOpAnimView* animPtr = null;
-			if (((Autodesk.Pelvotor.Api.Interop.NativeHandle)anim) != null)
+			if (((Autodesk.Pelvotor.Api.NativeHandle)anim) != null)
 			{
 				void* animHandle = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(anim);
 				animPtr = (LcOpAnimView*)animHandle;
 			}
 			global::LcOpState* statePtr = null;
-			if (((Autodesk.Pelvotor.Api.Interop.NativeHandle)state) != null)
+			if (((Autodesk.Pelvotor.Api.NativeHandle)state) != null)
 			{
 				void* stateHandle = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(state);
 				statePtr = (global::LcOpState*)stateHandle;
 			}
 			// The arguments are kept alive past the native call so their native objects stay valid
 			// while it runs.
-			Autodesk.Pelvotor.Api.Interop.Module1.ubs(((global::LcOpSavedViewAnimation*)nativeHandleImpl), animPtr, statePtr);
+			NativeFunctions.ubs(((global::LcOpSavedViewAnimation*)nativeHandleImpl), animPtr, statePtr);
 			System.GC.KeepAlive(anim);
 			System.GC.KeepAlive(state);
 			System.GC.KeepAlive(this);
@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				   "frame");
 			}
 			global::LcOpSavedViewKeyFrame* framePtr = null;
-			if (((Autodesk.Pelvotor.Api.Interop.NativeHandle)frame) != null)
+			if (((Autodesk.Pelvotor.Api.NativeHandle)frame) != null)
 			{
 				void* frameHandle = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(frame);
 				framePtr = (global::LcOpSavedViewKeyFrame*)frameHandle;

@@ -16,10 +16,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			// The ownership lookup after construction has no effect on the result.
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSavedViewKeyFrame(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSavedViewKeyFrame(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}

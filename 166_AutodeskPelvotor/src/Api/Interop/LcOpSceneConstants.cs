@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						{
 							void* queuedHandle = (void*)(global::System.IntPtr)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 							global::System.GC.KeepAlive(this);
-							global::Module1.uze((global::LcOpSceneConstants*)queuedHandle);
+							NativeFunctions.uze((global::LcOpSceneConstants*)queuedHandle);
 						}
 						else
 						{
@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							if (weakRef != null)
 							{
 								Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0L);
-								global::Module1.ssz(weakRef);
+								NativeFunctions.ssz(weakRef);
 							}
 						}
 						else

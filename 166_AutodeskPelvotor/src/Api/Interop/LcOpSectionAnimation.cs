@@ -15,9 +15,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSectionAnimation(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpSectionAnimation(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}
@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				   "frame");
 			}
 			global::LcOpSectionKeyFrame* framePtr = null;
-			if (((Autodesk.Pelvotor.Api.Interop.NativeHandle)frame) != null)
+			if (((Autodesk.Pelvotor.Api.NativeHandle)frame) != null)
 			{
 				void* frameHandle = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(frame);
 				framePtr = (global::LcOpSectionKeyFrame*)frameHandle;

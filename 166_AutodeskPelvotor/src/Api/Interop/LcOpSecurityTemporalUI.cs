@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 case NativeHandleOwnership.eWEAK_REFERENCE:
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != nativeRef)
                         {
                             // The weak reference slot is cleared first, so a repeated cleanup

@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 case NativeHandleOwnership.eWEAK_REFERENCE:
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != nativeRef)
                         {
                             // The stored weak reference is cleared before it is released, so no

@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 case NativeHandleOwnership.eWEAK_REFERENCE:
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != nativeRef)
                         {
                             // Zeroing the stored weak reference first means a second cleanup sees

@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 case NativeHandleOwnership.eWEAK_REFERENCE:
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != nativeRef)
                         {
                             // Clearing the stored reference before releasing it stops a later

@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 case NativeHandleOwnership.eWEAK_REFERENCE:
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* nativeRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != nativeRef)
                         {
                             NativeHandleImpl.SetWeakRef(this, 0);

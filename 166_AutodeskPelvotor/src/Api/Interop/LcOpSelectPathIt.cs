@@ -31,12 +31,12 @@ namespace Autodesk.Pelvotor.Api.Interop {
             if (queue) {
                 var __ptr = (global::LcOpSelectPathIt*) NativeHandleImpl.GetHandle(this);
                 GC.KeepAlive(this);
-                Module1.uys(__ptr);
+                NativeFunctions.uys(__ptr);
             } else {
               var __ptr = (global::LcOpSelectPathIt*) NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
               if (__ptr != null) {
-                Module1.uyr(__ptr, 1);
+                NativeFunctions.uyr(__ptr, 1);
               }
             }
             break;
@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
               var weakRef = (LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
               if (weakRef != null) {
                 NativeHandleImpl.SetWeakRef(this, 0);
-                Module1.ssz(weakRef);
+                NativeFunctions.ssz(weakRef);
               }
             } else {
               NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -59,12 +59,12 @@ namespace Autodesk.Pelvotor.Api.Interop {
             if (queue) {
                 var __ptr = (global::LcOpSelectPathIt*) NativeHandleImpl.GetHandle(this);
                 GC.KeepAlive(this);
-                Module1.uys(__ptr);
+                NativeFunctions.uys(__ptr);
             } else {
               var __ptr = (global::LcOpSelectPathIt*) NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
               if (__ptr != null) {
-                Module1.uyr(__ptr, 1);
+                NativeFunctions.uyr(__ptr, 1);
               }
             }
             break;

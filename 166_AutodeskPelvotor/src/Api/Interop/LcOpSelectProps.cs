@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						if (queue)
 						{
-							LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+							LcUWeakReferenceHandle* weak_ref = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
 							if (weak_ref != (void*)0)
 							{
 								NativeHandleImpl.SetWeakRef(this, IntPtr.Zero);

@@ -17,10 +17,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionAnimation result = new global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionAnimation(ref reserved);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		internal unsafe global::LcOpSelectionAnimation* GetNativePtr()
 		{
 			// KeepAlive keeps the wrapper from being finalized before the handle has been read.
-			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			global::System.GC.KeepAlive(this);
 			return (global::LcOpSelectionAnimation*)(void*) nativePointer;
 		}

@@ -69,13 +69,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Returned with external ownership; disposing the wrapper does not release the native
       // element.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) Module1.ukk(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) NativeFunctions.ukk(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static LcOpElementClass GetClass()
     {
       // Same class record that GetClassName dereferences below.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) Module1.ukj(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) NativeFunctions.ukj(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
   
     public static string GetClassName()
@@ -83,7 +83,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       unsafe
       {
         // The class name is read from the first pointer-sized field of the class record.
-        return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) Module1.ukj());
+        return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) NativeFunctions.ukj());
       }
     }
     #endregion Methods
@@ -123,7 +123,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         arg0 = (global::LcOpState*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(state).ToPointer();
       // call actual C++ member
       // Return value: void
-      Module1.pzo(
+      NativeFunctions.pzo(
         // [in]LcOpSelectionElement * The object
         self, 
         // [in]LcOpFindSelection * sel
@@ -144,7 +144,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The proxy selection is shared and externally owned; disposing the returned wrapper does
       // not free it.
-      return Autodesk.Pelvotor.Api.Selection.InternalCreator((System.IntPtr) Module1.uki(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Selection.InternalCreator((System.IntPtr) NativeFunctions.uki(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     /// <summary>
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         arg0 = (global::LcOpFindSelection*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(sel).ToPointer();
       // call actual C++ member
       // Return value: void
-      Module1.ukh(
+      NativeFunctions.ukh(
         // [in]LcOpSelectionElement * The object
         self, 
         // [in]LcOpFindSelection * sel

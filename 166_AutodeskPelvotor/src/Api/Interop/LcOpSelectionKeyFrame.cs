@@ -10,10 +10,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrame result = new global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrame(ref reserved);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -29,7 +29,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// <summary>Accesses the underlying pointer.</summary>
 		internal unsafe global::LcOpSelectionKeyFrame* GetNativePtr()
 		{
-			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			global::System.GC.KeepAlive(this);
 			return (global::LcOpSelectionKeyFrame*)(void*) nativePointer;
 		}
@@ -41,8 +41,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public unsafe void GetTransform(global::Autodesk.Pelvotor.Api.Interop.Transform3D transform)
 		{
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, true);
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, true);
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* pThis = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			// Runtime checks for arguments
@@ -51,9 +51,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// Normalize input arguments
 			global::LcLTransform3f* transform__ = (global::LcLTransform3f*) 0;
-			if (((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) transform) != ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null))
+			if (((global::Autodesk.Pelvotor.Api.NativeHandle) transform) != ((global::Autodesk.Pelvotor.Api.NativeHandle) null))
 			{
-				global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) transform));
+				global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) transform));
 				transform__ = (global::LcLTransform3f*) (void*) wrapped__1;
 			}
 
@@ -71,19 +71,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Interop.Rotation3D rotation, global::Autodesk.Pelvotor.Api.Interop.Vector3D center)
 		{
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, false);
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* pThis = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			// Runtime checks for arguments
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == rotation)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == rotation)
 			{
 				throw new global::System.ArgumentNullException("rotation", "Argument 'rotation' is null");
 			}
 			if ((object) rotation != null && rotation.IsDisposed) {
 				throw new global::System.ArgumentException("Argument 'rotation' has been Disposed", "rotation");
 			}
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == center)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == center)
 			{
 				throw new global::System.ArgumentNullException("center", "Argument 'center' is null");
 			}
@@ -91,9 +91,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'center' has been Disposed", "center");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) rotation));
+			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
 			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) wrapped__1;
-			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) center));
+			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) center));
 			LcLVec3f* center__ = (LcLVec3f*) (void*) wrapped__2;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setRotation((global::LcOpSelectionKeyFrame*)pThis, rotation__, center__);
@@ -109,12 +109,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Interop.Rotation3D rotation)
 		{
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, false);
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* pThis = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			// Runtime checks for arguments
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == rotation)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == rotation)
 			{
 				throw new global::System.ArgumentNullException("rotation", "Argument 'rotation' is null");
 			}
@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'rotation' has been Disposed", "rotation");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) rotation));
+			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) rotation));
 			LcLRotation3f* rotation__ = (LcLRotation3f*) (void*) wrapped__1;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setRotation((global::LcOpSelectionKeyFrame*)pThis, rotation__);
@@ -136,19 +136,19 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Interop.Vector3D scale, global::Autodesk.Pelvotor.Api.Interop.Rotation3D scale_orientation)
 		{
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, false);
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* pThis = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			// Runtime checks for arguments
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == scale)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == scale)
 			{
 				throw new global::System.ArgumentNullException("scale", "Argument 'scale' is null");
 			}
 			if ((object) scale != null && scale.IsDisposed) {
 				throw new global::System.ArgumentException("Argument 'scale' has been Disposed", "scale");
 			}
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == scale_orientation)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == scale_orientation)
 			{
 				throw new global::System.ArgumentNullException("scale_orientation", "Argument 'scale_orientation' is null");
 			}
@@ -156,9 +156,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'scale_orientation' has been Disposed", "scale_orientation");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) scale));
+			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
 			LcLVec3f* scale__ = (LcLVec3f*) (void*) wrapped__1;
-			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) scale_orientation));
+			global::System.IntPtr wrapped__2 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale_orientation));
 			LcLRotation3f* scale_orientation__ = (LcLRotation3f*) (void*) wrapped__2;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setScale((global::LcOpSelectionKeyFrame*)pThis, scale__, scale_orientation__);
@@ -174,12 +174,12 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Interop.Vector3D scale)
 		{
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, false);
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* pThis = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			// Runtime checks for arguments
-			if ((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) null == scale)
+			if ((global::Autodesk.Pelvotor.Api.NativeHandle) null == scale)
 			{
 				throw new global::System.ArgumentNullException("scale", "Argument 'scale' is null");
 			}
@@ -187,7 +187,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				throw new global::System.ArgumentException("Argument 'scale' has been Disposed", "scale");
 			}
 			// Normalize input arguments
-			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) scale));
+			global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) scale));
 			LcLVec3f* scale__ = (LcLVec3f*) (void*) wrapped__1;
 			// must keep alive value objects passed as arguments
 			LcOpSelectionKeyFrame_setScale((global::LcOpSelectionKeyFrame*)pThis, scale__);

@@ -1,6 +1,7 @@
+using static NativeFunctions;
 namespace Autodesk.Pelvotor.Api.Interop
 {
-	unsafe public partial class LcOpSelectionKeyFrameData : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+	unsafe public partial class LcOpSelectionKeyFrameData : global::Autodesk.Pelvotor.Api.NativeHandle
 	{
 		/// <summary>
 		/// Releases the native object according to its ownership. A true queue means an ordinary
@@ -12,18 +13,18 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{
 			// Wrappers with eEXTERNAL ownership must never reach the queued cleanup path, so
 			// arriving here with queue set is treated as an internal error.
-			if (queue && global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this))
+			if (queue && global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) this))
 							{
 								throw new global::System.InvalidOperationException("Internal error: !Api::Interop::LcOpSelectionKeyFrameData should be supressed for eEXTERNAL");
 							}
 			// The handle is read once to decide whether there is anything to release. A zero
 			// handle skips straight to the final reset.
-			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			void* raw__ = (void*) wrapped__;
 			global::System.GC.KeepAlive(this);
 			if (raw__ != null)
 							{
-				global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership__ = global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this);
+				global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership__ = global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) this);
 				// Only eWRAPPER and eREF_COUNTED hold a reference of their own. eEXTERNAL and any
 				// other ownership release nothing here.
 				if (ownership__ == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER || ownership__ == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED)
@@ -31,14 +32,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// Queued cleanup drops one reference and leaves deletion to the native count.
 					if (queue)
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 						global::LcOpSelectionKeyFrameData* raw__1 = (global::LcOpSelectionKeyFrameData*) (void*) wrapped__1;
 						global::System.GC.KeepAlive(this);
 						LcOpSelectionKeyFrameData_decRef(raw__1);
 					}
 					else
 					{
-						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+						global::System.IntPtr wrapped__1 = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 						global::LcOpSelectionKeyFrameData* raw__1 = (global::LcOpSelectionKeyFrameData*) (void*) wrapped__1;
 						global::System.GC.KeepAlive(this);
 						if (raw__1 != null)
@@ -57,10 +58,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 						{
 							// The weak-reference slot is cleared before decRef, so a repeated
 							// cleanup finds zero and does not release twice.
-							global::LcUWeakReferenceHandle* weakRef__ = (global::LcUWeakReferenceHandle*) (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+							global::LcUWeakReferenceHandle* weakRef__ = (global::LcUWeakReferenceHandle*) (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetWeakRef((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 							if (weakRef__ != null)
 													{
-														global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, 0);
+														global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef((global::Autodesk.Pelvotor.Api.NativeHandle) this, 0);
 														LcUWeakReferenceHandle_decRef(weakRef__);
 													}
 						}
@@ -68,7 +69,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						{
 							// On forced teardown, weak-reference release is delegated to
 							// CleanupAnyWeakRef.
-							global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.CleanupAnyWeakRef((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this);
+							global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.CleanupAnyWeakRef((global::Autodesk.Pelvotor.Api.NativeHandle) this);
 						}
 
 					}
@@ -79,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				// The handle is reset so later GetHandle calls see zero instead of a released
 				// object.
 				global::System.IntPtr nativePtr = (global::System.IntPtr) 0;
-				global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this, nativePtr);
+				global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this, nativePtr);
 				global::System.GC.KeepAlive(this);
 			}
 		}
@@ -96,10 +97,10 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// </summary>
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public static global::Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static global::Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
 			global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData result = new global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData(ref reserved);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -117,7 +118,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// yields null rather than an empty wrapper.
 		/// </summary>
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+		public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData InternalCreator(global::System.IntPtr handleIn, global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership, global::Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init__;
 			global::LcOpSelectionKeyFrameData* nativeValue = (global::LcOpSelectionKeyFrameData*) (void*) handleIn;
@@ -129,7 +130,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			init__.Ownership = ownership;
 			init__.Source = parent;
 			global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData result = new global::Autodesk.Pelvotor.Api.Interop.LcOpSelectionKeyFrameData(ref init__);
-			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) result);
+			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership((global::Autodesk.Pelvotor.Api.NativeHandle) result);
 			return result;
 		}
 
@@ -138,7 +139,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{
 			// KeepAlive stops the wrapper, and so its cleanup, from running before the pointer is
 			// read.
-			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.Interop.NativeHandle) this));
+			global::System.IntPtr nativePointer = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
 			global::System.GC.KeepAlive(this);
 			return (global::LcOpSelectionKeyFrameData*)(void*) nativePointer;
 		}

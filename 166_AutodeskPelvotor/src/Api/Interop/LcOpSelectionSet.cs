@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         #region Constructor
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOpSelectionSet(NativeHandleInit init)
-            : base(init)
+            : base(ref init)
         {
         }
 

@@ -69,19 +69,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpElement Create()
     {
       // Externally owned result; this wrapper never frees it.
-      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) Module1.ukg(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElement.InternalCreator((System.IntPtr) NativeFunctions.ukg(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static LcOpElementClass GetClass()
     {
-      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) Module1.ukf(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
+      return Autodesk.Pelvotor.Api.Interop.LcOpElementClass.InternalCreator((System.IntPtr) NativeFunctions.ukf(), Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null);
     }
 
     public unsafe static string GetElementClassName()
     {
       // Class name comes from the first pointer-sized field of the class record returned by
       // GetClass.
-      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) Module1.ukf());
+      return Internal.ApiImplementation.NativeHandleImpl.MarshalFromAscii(*(long*) NativeFunctions.ukf());
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static bool CanAddType(int type)
     {
       // A plain int is passed by value; the KeepAlive on it has no effect on lifetime.
-      bool result = Module1.uke(type);
+      bool result = NativeFunctions.uke(type);
       GC.KeepAlive(type);
       return result;
     }
@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         arg0 = (global::LcOpFindSelectionPath*) Internal.ApiImplementation.NativeHandleImpl.GetHandle(path).ToPointer();
       // call actual C++ member
       // Return value: bool
-      bool __retres = Module1.ukd(
+      bool __retres = NativeFunctions.ukd(
         // [in]LcOpSelectionSetsElement * The object
         self, 
         // [in]LcUInt32Vector * item

@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       unsafe
       {
         global::LcOpSimpleProgress* pThis = (global::LcOpSimpleProgress*)(void*)NativeHandleImpl.GetHandle(this);
-        var lRetVal = (double)Module1.LcOpSimpleProgress_EndProgress(pThis);
+        var lRetVal = (double)NativeFunctions.LcOpSimpleProgress_EndProgress(pThis);
 
         GC.KeepAlive(this);
         return (double)(lRetVal);

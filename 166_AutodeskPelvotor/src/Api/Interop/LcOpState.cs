@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public partial class LcOpState : global::Autodesk.Pelvotor.Api.Interop.NativeHandle
+  public partial class LcOpState : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
       // The returned Progress is marked eEXTERNAL, so its wrapper never frees the native progress
       // object. This state is passed as its parent.
-      global::Autodesk.Pelvotor.Api.Interop.Progress result = global::Autodesk.Pelvotor.Api.Interop.Progress.InternalCreator((IntPtr)(void*)global::Module1.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)0, null, null), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+      global::Autodesk.Pelvotor.Api.Interop.Progress result = global::Autodesk.Pelvotor.Api.Interop.Progress.InternalCreator((IntPtr)(void*)NativeFunctions.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)0, null, null), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
       return result;
 
     }
@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The end value is kept alive until the native call has returned.
-      global::LcOpProgress* result = global::Module1.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)end, null, null);
+      global::LcOpProgress* result = NativeFunctions.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)end, null, null);
       GC.KeepAlive(end);
       return global::Autodesk.Pelvotor.Api.Interop.Progress.InternalCreator((IntPtr)(void*)result, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
 
@@ -88,7 +88,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      global::Module1.vbg((global::LcOpState*)tmpthis);
+      NativeFunctions.vbg((global::LcOpState*)tmpthis);
       GC.KeepAlive(this);
     }
     
@@ -98,7 +98,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static unsafe global::Autodesk.Pelvotor.Api.Interop.LcOpState GetActiveInstance()
     {
-      return InternalCreator((IntPtr)(void*)global::Module1.vbf(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, (global::Autodesk.Pelvotor.Api.Interop.NativeHandle)null);
+      return InternalCreator((IntPtr)(void*)NativeFunctions.vbf(), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, (global::Autodesk.Pelvotor.Api.NativeHandle)null);
     }
   }
 }

@@ -201,4 +201,4 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
     
   } //LcOpStateWatcher
-} //Autodesk.Navisworks.Api.Interop
+} //Autodesk.Pelvotor.Api.Interop

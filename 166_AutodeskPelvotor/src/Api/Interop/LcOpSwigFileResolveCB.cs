@@ -7,17 +7,17 @@ namespace Autodesk.Pelvotor.Api.Interop
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     protected
-    LcOpSwigFileResolveCB (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
+    LcOpSwigFileResolveCB (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit init) : base (ref init) {
     }
 
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static global::Autodesk.Navisworks.Api.NativeHandle
-    InternalFactory (ref global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleInit reserved) {
+    public static global::Autodesk.Pelvotor.Api.NativeHandle
+    InternalFactory (ref global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) {
       LcOpSwigFileResolveCB ret = new LcOpSwigFileResolveCB(ref reserved);
-      global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
+      global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(ret)
       ;
-      return (global::Autodesk.Navisworks.Api.NativeHandle)ret;
+      return (global::Autodesk.Pelvotor.Api.NativeHandle)ret;
     }
 
     public override unsafe bool
@@ -32,62 +32,62 @@ namespace Autodesk.Pelvotor.Api.Interop
     global::LcOpSwigFileResolveCB *
     GetNativePtr(
     ) {
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)(this));
       return(global::LcOpSwigFileResolveCB *)ptr;
     }
 
     public unsafe void
     RegisterAsResolveInteractiveCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_RegisterAsResolveInteractiveCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_RegisterAsResolveInteractiveCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
 
     public unsafe void
     UnregisterAsResolveInteractiveCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_UnregisterAsResolveInteractiveCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_UnregisterAsResolveInteractiveCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
 
     public unsafe void
     RegisterAsResolveExternalCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_RegisterAsResolveExternalCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_RegisterAsResolveExternalCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
 
     public unsafe void
     UnregisterAsResolveExternalCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_UnregisterAsResolveExternalCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_UnregisterAsResolveExternalCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
 
     public unsafe void
     RegisterAsResolveMonitorCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_RegisterAsResolveMonitorCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_RegisterAsResolveMonitorCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
 
     public unsafe void
     UnregisterAsResolveMonitorCB() {
-      Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
-      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Navisworks.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+      Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
+      void* ptr = (void*)(global::System.IntPtr)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       global::System.GC.KeepAlive((object)this);
-      Module1.LcOpSwigFileResolveCB_UnregisterAsResolveMonitorCB((global::LcOpSwigFileResolveCB*)ptr);
+      NativeFunctions.LcOpSwigFileResolveCB_UnregisterAsResolveMonitorCB((global::LcOpSwigFileResolveCB*)ptr);
       global::System.GC.KeepAlive((object)(this));
     }
   }

@@ -42,4 +42,4 @@ namespace Autodesk.Pelvotor.Api.Interop
       return (global::LcOpSwigStateWatcher*)pInt;
     }
   } //LcOpSwigStateWatcher
-} //Autodesk.Navisworks.Api.Interop
+} //Autodesk.Pelvotor.Api.Interop

@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpTextureSpace.TextureSpaceMapping tempParam0 = (global::LcOpTextureSpace.TextureSpaceMapping)(mapping);
       // The native factory picks the space kind from the mapping; InternalCreator then wraps it in
       // the matching subclass.
-      global::LcOpTextureSpace* nativeSpace = (global::LcOpTextureSpace*)Module1.tof((global::LcOpTextureSpace.TextureSpaceMapping)(tempParam0));
+      global::LcOpTextureSpace* nativeSpace = (global::LcOpTextureSpace*)NativeFunctions.tof((global::LcOpTextureSpace.TextureSpaceMapping)(tempParam0));
 
       LcOpTextureSpace toReturn = InternalCreator( ( System.IntPtr ) nativeSpace, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -67,7 +67,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
       // The returned text is copied into a managed string at once, so the native buffer is not
       // held afterwards.
-      char* nativeText = (char*)Module1.toe((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      char* nativeText = (char*)NativeFunctions.toe((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
 
       string toReturn = new string( (char *)nativeText);
 
@@ -81,7 +81,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpTextureSpace.AxisDirection tempParam1 = (global::LcOpTextureSpace.AxisDirection)(vdir);
       // Combines a U and a V axis direction into one per-face id; GetUDirection and GetVDirection
       // split it back.
-      global::LcOpTextureSpace.UVDirectionEachFace nativeFace = Module1.tod((global::LcOpTextureSpace.AxisDirection)(tempParam0) ,(global::LcOpTextureSpace.AxisDirection)(tempParam1));
+      global::LcOpTextureSpace.UVDirectionEachFace nativeFace = NativeFunctions.tod((global::LcOpTextureSpace.AxisDirection)(tempParam0) ,(global::LcOpTextureSpace.AxisDirection)(tempParam1));
 
       LcOpTextureSpaceUVDirectionEachFace toReturn = (LcOpTextureSpaceUVDirectionEachFace)nativeFace;
 
@@ -95,7 +95,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static LcOpTextureSpaceAxisDirection GetUDirection( LcOpTextureSpaceUVDirectionEachFace id )
     {
       global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
-      global::LcOpTextureSpace.AxisDirection nativeAxis = Module1.toc((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.toc((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
 
       LcOpTextureSpaceAxisDirection toReturn = (LcOpTextureSpaceAxisDirection)nativeAxis;
 
@@ -106,7 +106,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static LcOpTextureSpaceAxisDirection GetVDirection( LcOpTextureSpaceUVDirectionEachFace id )
     {
       global::LcOpTextureSpace.UVDirectionEachFace tempParam0 = (global::LcOpTextureSpace.UVDirectionEachFace)(id);
-      global::LcOpTextureSpace.AxisDirection nativeAxis = Module1.tob((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
+      global::LcOpTextureSpace.AxisDirection nativeAxis = NativeFunctions.tob((global::LcOpTextureSpace.UVDirectionEachFace)(tempParam0));
 
       LcOpTextureSpaceAxisDirection toReturn = (LcOpTextureSpaceAxisDirection)nativeAxis;
 

@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      Module1.tnw((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnw((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      Module1.tnv((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnv((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpTextureSpace.AxisDirection tempParam3 = (global::LcOpTextureSpace.AxisDirection)(vdir);
 
 
-      Module1.tnu((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnu((global::LcOpTextureSpaceBox*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
 
       GC.KeepAlive( surface );
       GC.KeepAlive( udir );

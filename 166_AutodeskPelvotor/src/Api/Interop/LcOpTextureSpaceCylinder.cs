@@ -81,7 +81,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      Module1.tnr((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnr((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      Module1.tnq((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnq((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // The wrapper is kept alive until after this call so its native object stays valid while it
       // is being written.
-      Module1.tnp((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
+      NativeFunctions.tnp((global::LcOpTextureSpaceCylinder*)tempPtr0 ,(global::LcOpTextureSpace.AxisDirection)(tempParam1) ,(global::LcOpTextureSpace.AxisDirection)(tempParam2) ,(global::LcOpTextureSpace.AxisDirection)(tempParam3));
 
       GC.KeepAlive( cap );
       GC.KeepAlive( udir );

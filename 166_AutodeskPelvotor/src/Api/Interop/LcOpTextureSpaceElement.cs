@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
 
       // The new element is wrapped as external with no parent, so this wrapper does not free it.
-      IntPtr nativeElement = (IntPtr)Module1.tnl();
+      IntPtr nativeElement = (IntPtr)NativeFunctions.tnl();
 
       LcOpElement toReturn = LcOpElement.InternalCreator( ( System.IntPtr ) nativeElement, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe static LcOpElementClass GetClass( )
     {
 
-      IntPtr nativeClass = (IntPtr)Module1.tnk();
+      IntPtr nativeClass = (IntPtr)NativeFunctions.tnk();
 
       LcOpElementClass toReturn = LcOpElementClass.InternalCreator( ( System.IntPtr ) nativeClass, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, null );
 
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
 
       // Uses the same class record as GetClass; its first field points to the ASCII class name.
-      void* classPtr = (void*)Module1.tnk();
+      void* classPtr = (void*)NativeFunctions.tnk();
 
       string toReturn = NativeHandleImpl.MarshalFromAscii(*(long*)classPtr);
 

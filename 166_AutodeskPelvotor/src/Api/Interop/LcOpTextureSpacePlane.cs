@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       // Native code reads the corners through the vectors' own handles, so the vectors must
       // outlive the call, hence the KeepAlive calls after it.
-      Module1.tnz((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tnz((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );
@@ -122,7 +122,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       void *tempPtr2 = ( void * ) max.Handle;
 
 
-      Module1.tny((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
+      NativeFunctions.tny((global::LcOpTextureSpacePlane*)tempPtr0 ,(global::LcLVec3f*)tempPtr1 ,(global::LcLVec3f*)tempPtr2);
 
       GC.KeepAlive( min );
       GC.KeepAlive( max );

@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     {
                         global::LcOpToneMapping* unnamed = (global::LcOpToneMapping*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
-                        Module1.LcOpToneMapping_delete(unnamed);
+                        NativeFunctions.LcOpToneMapping_delete(unnamed);
                     }
                     else
                     {
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         global::LcOpToneMapping* handle1 = (global::LcOpToneMapping*)((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
                         GC.KeepAlive(this);
                         if (handle1 != null)
-                            Module1.LcOpToneMapping_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
+                            NativeFunctions.LcOpToneMapping_SetOwnership(handle1, NativeHandleOwnership.eEXTERNAL);
                     }
                 }
                 else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership)
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                             // The stored weak ref is cleared before it is released, so a second
                             // cleanup finds null and cannot release the same handle twice.
                             NativeHandleImpl.SetWeakRef(this, 0);
-                            Module1.LcUWeakReferenceHandle_Release( weakRef );                            
+                            NativeFunctions.LcUWeakReferenceHandle_Release( weakRef );                            
                         }
 		            }
 		            else
@@ -143,7 +143,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetHighlights(me, highlights);
+            NativeFunctions.LcOpToneMapping_SetHighlights(me, highlights);
             // Keeping a double alive has no effect; only the KeepAlive on this matters for the
             // native call.
             GC.KeepAlive(highlights);
@@ -155,7 +155,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetHighlights(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetHighlights(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -165,7 +165,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetMidtones(me, midtones);
+            NativeFunctions.LcOpToneMapping_SetMidtones(me, midtones);
             GC.KeepAlive(midtones);
             GC.KeepAlive(this);
         }
@@ -175,7 +175,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetMidtones(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetMidtones(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -185,7 +185,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetShadows(me, shadows);
+            NativeFunctions.LcOpToneMapping_SetShadows(me, shadows);
             GC.KeepAlive(shadows);
             GC.KeepAlive(this);
         }
@@ -195,7 +195,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetShadows(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetShadows(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -205,7 +205,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetWhitePoint(me, whitepoint);
+            NativeFunctions.LcOpToneMapping_SetWhitePoint(me, whitepoint);
             GC.KeepAlive(whitepoint);
             GC.KeepAlive(this);
         }
@@ -215,7 +215,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetWhitePoint(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetWhitePoint(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -225,7 +225,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetSaturation(me, saturation);
+            NativeFunctions.LcOpToneMapping_SetSaturation(me, saturation);
             GC.KeepAlive(saturation);
             GC.KeepAlive(this);
         }
@@ -235,7 +235,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetSaturation(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetSaturation(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -249,7 +249,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_ActivateExposure(me, on);
+            NativeFunctions.LcOpToneMapping_ActivateExposure(me, on);
             GC.KeepAlive(on);
             GC.KeepAlive(this);
         }
@@ -260,7 +260,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            bool result = (bool) Module1.LcOpToneMapping_IsExposureActivate(me);
+            bool result = (bool) NativeFunctions.LcOpToneMapping_IsExposureActivate(me);
             GC.KeepAlive(this);
             return result;
         }
@@ -273,7 +273,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            Module1.LcOpToneMapping_SetExposure(me, exposure);
+            NativeFunctions.LcOpToneMapping_SetExposure(me, exposure);
             GC.KeepAlive(exposure);
             GC.KeepAlive(this);
         }
@@ -283,7 +283,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMapping * me = (global::LcOpToneMapping *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            double result = (double) Module1.LcOpToneMapping_GetExposure(me);
+            double result = (double) NativeFunctions.LcOpToneMapping_GetExposure(me);
             GC.KeepAlive(this);
             return result;
         }

@@ -52,13 +52,13 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe LcOpElement Create()
         {
-            return LcOpElement.InternalCreator((IntPtr)Module1.LcOpToneMappingElement_Constructor_LcOpElement(),
+            return LcOpElement.InternalCreator((IntPtr)NativeFunctions.LcOpToneMappingElement_Constructor_LcOpElement(),
                     NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static unsafe LcOpElementClass GetClass()
         {
-            return LcOpElementClass.InternalCreator((IntPtr)Module1.LcOpToneMappingElement_GetClass_LcOpElementClass(),
+            return LcOpElementClass.InternalCreator((IntPtr)NativeFunctions.LcOpToneMappingElement_GetClass_LcOpElementClass(),
                     NativeHandleOwnership.eEXTERNAL, null);
         }
 
@@ -68,7 +68,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static unsafe string GetClassName()
         {
-            return NativeHandleImpl.MarshalFromAscii( (*(long*)Module1.LcOpToneMappingElement_GetClass_LcOpElementClass()) );
+            return NativeHandleImpl.MarshalFromAscii( (*(long*)NativeFunctions.LcOpToneMappingElement_GetClass_LcOpElementClass()) );
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, true );
             global::LcOpToneMappingElement * me = (global::LcOpToneMappingElement *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            return LcOpToneMapping.InternalCreator((IntPtr)Module1.LcOpToneMappingElement_GetSettings_LcOpToneMapping(me),
+            return LcOpToneMapping.InternalCreator((IntPtr)NativeFunctions.LcOpToneMappingElement_GetSettings_LcOpToneMapping(me),
                 NativeHandleOwnership.eEXTERNAL, this);
         }
 
@@ -93,7 +93,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks( this, false );
             global::LcOpToneMappingElement * me = (global::LcOpToneMappingElement *) ((IntPtr)NativeHandleImpl.GetHandle(this)).ToPointer();
             GC.KeepAlive(this);
-            return LcOpToneMapping.InternalCreator((IntPtr)Module1.LcOpToneMappingElement_EditSettings_LcOpToneMapping(me),
+            return LcOpToneMapping.InternalCreator((IntPtr)NativeFunctions.LcOpToneMappingElement_EditSettings_LcOpToneMapping(me),
                 NativeHandleOwnership.eEXTERNAL, this);
         }
     }

@@ -44,7 +44,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							{
 								global::LcOpTransform3fR* __npValue = (global::LcOpTransform3fR*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 								global::System.GC.KeepAlive(this);
-								Module1.tne(__npValue);
+								NativeFunctions.tne(__npValue);
 							}
 							else
 							{
@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 									// released, so a second cleanup finds null and does not
 									// release it twice.
 									Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0);
-									Module1.ssz(__lcWeakHandle);
+									NativeFunctions.ssz(__lcWeakHandle);
 								}
 							}
 							else

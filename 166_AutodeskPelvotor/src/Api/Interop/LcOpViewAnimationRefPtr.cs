@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					{
 						void* nativeHandleImpl2 = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 						System.GC.KeepAlive(this);
-						Autodesk.Pelvotor.Api.Interop.Module1.ubv((ir*)nativeHandleImpl2);
+						NativeFunctions.ubv((ir*)nativeHandleImpl2);
 					}
 					else
 					{
@@ -43,7 +43,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						// The handle is re-read, so a zero handle here skips the release call.
 						if (null != ptr2)
 						{
-							Autodesk.Pelvotor.Api.Interop.Module1.ubu(ptr2, 1u);
+							NativeFunctions.ubu(ptr2, 1u);
 						}
 					}
 				}
@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (null != weakReference)
 						{
 							Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.SetWeakRef(this, 0L);
-							Autodesk.Pelvotor.Api.Interop.Module1.ssz(weakReference);
+							NativeFunctions.ssz(weakReference);
 						}
 					}
 					else
@@ -80,9 +80,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-		public static Autodesk.Pelvotor.Api.Interop.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
+		public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved)
 		{
-			Autodesk.Pelvotor.Api.Interop.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpViewAnimationRefPtr(ref reserved);
+			Autodesk.Pelvotor.Api.NativeHandle result = new Autodesk.Pelvotor.Api.Interop.LcOpViewAnimationRefPtr(ref reserved);
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(result);
 			return result;
 		}
@@ -105,7 +105,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static unsafe Autodesk.Pelvotor.Api.Interop.LcOpViewAnimationRefPtr InternalCreator(
 			System.IntPtr handleIn,
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership ownership,
-			Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+			Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			Autodesk.Pelvotor.Api.Interop.LcOpViewAnimationRefPtr result;
 			ir* ptr = (ir*)handleIn.ToPointer();

@@ -121,4 +121,4 @@ namespace Autodesk.Pelvotor.Api.Interop
       return (global::LcOpWatcherAutoWrite*)pInt;
     }
   } //LcOpWatcherAutoWrite
-} //Autodesk.Navisworks.Api.Interop
+} //Autodesk.Pelvotor.Api.Interop

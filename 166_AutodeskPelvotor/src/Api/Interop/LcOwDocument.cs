@@ -69,7 +69,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     pDocument = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
-      Module1.thn (
+      NativeFunctions.thn (
         (global::LcOwDocument *)pDocument
         , 
         (global::LcOwViewer *)viewer_
@@ -88,14 +88,14 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     // The home view is wrapped with external ownership, so disposing the Viewpoint never frees it;
     // the document is its source.
-    return Viewpoint.InternalCreator ((System.IntPtr)(void*)Module1.thk (
+    return Viewpoint.InternalCreator ((System.IntPtr)(void*)NativeFunctions.thk (
         (global::LcOwDocument *)m_pDoc
       ), NativeHandleOwnership.eEXTERNAL, this);
   }
   [Autodesk.Pelvotor.Internal.ApiImplementation.Api(Autodesk.Pelvotor.Internal.ApiImplementation.ApiProductLine.Navisworks, Autodesk.Pelvotor.Internal.ApiImplementation.ApiAreaGroup.Kernel, Autodesk.Pelvotor.Internal.ApiImplementation.ApiAreaSubGroup.Other, Autodesk.Pelvotor.Internal.ApiImplementation.ApiStatus.Old)]
   public static void 
   SuspendOnIdle([MarshalAs(UnmanagedType.U1)] bool suspend) {
-    Module1.thi (
+    NativeFunctions.thi (
       suspend
     );
     // KeepAlive on a bool has no effect on lifetime.

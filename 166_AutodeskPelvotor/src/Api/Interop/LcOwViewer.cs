@@ -49,7 +49,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
       // No arguments are passed; the native side works only on the viewer's own state.
-      Module1.tia (
+      NativeFunctions.tia (
         (global::LcOwViewer *)native
       );
     
@@ -65,7 +65,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
       // Attach forwards like create, with the handle as its only argument.
-      Module1.thz (
+      NativeFunctions.thz (
         (global::LcOwViewer *)native
       );
     
@@ -82,7 +82,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     
       // Resize takes no size arguments, so the native side must read the window's current size
       // itself.
-      Module1.thy (
+      NativeFunctions.thy (
         (global::LcOwViewer *)native
       );
     
@@ -97,7 +97,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
-      Module1.thx (
+      NativeFunctions.thx (
         (global::LcOwViewer *)native
       );
     
@@ -113,7 +113,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     reserved_ = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
-      Module1.thw (
+      NativeFunctions.thw (
         (global::LcOwViewer *)reserved_
         , 
         nChar
@@ -139,7 +139,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
     reserved_ = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
-      Module1.thv (
+      NativeFunctions.thv (
         (global::LcOwViewer *)reserved_
         , 
         nChar
@@ -164,7 +164,7 @@ native = (void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
     
       // Only the handle is passed; no cursor position or shape comes from managed code.
-      Module1.thu (
+      NativeFunctions.thu (
         (global::LcOwViewer *)reserved_
       );
     

@@ -31,7 +31,7 @@ public class LcOwViewerPtrVecBase : NativeHandle {
         if (queue) {
           var native = (jd *)(void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
-          Module1.ths ( 
+          NativeFunctions.ths ( 
             native
           );
           ;
@@ -40,7 +40,7 @@ public class LcOwViewerPtrVecBase : NativeHandle {
           GC.KeepAlive(this);
           // The direct path checks the pointer again for null before releasing, passing 1 as the
           // second argument.
-          if (null != native) Module1.thr (native, 1);
+          if (null != native) NativeFunctions.thr (native, 1);
         }
       }
       else if (currOwnership == NativeHandleOwnership.eWEAK_REFERENCE) {
@@ -50,7 +50,7 @@ public class LcOwViewerPtrVecBase : NativeHandle {
             // The weak reference is cleared on the wrapper before it is released, so it cannot be
             // released a second time.
             NativeHandleImpl.SetWeakRef (this, 0);
-            Module1.ssz (weakRef);
+            NativeFunctions.ssz (weakRef);
           }
         } else {
           NativeHandleImpl.CleanupAnyWeakRef (this);
@@ -205,14 +205,14 @@ public class LcOwViewerPtrVec : LcOwViewerPtrVecBase {
           // match that type.
           var native = (global::LcOwViewerPtrVec *)(void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
-          Module1.thq ( 
+          NativeFunctions.thq ( 
             native
           );
           ;
         } else {
           var native = (global::LcOwViewerPtrVec *)(void *)(System.IntPtr)NativeHandleImpl.GetHandle(this);
           GC.KeepAlive(this);
-          if (null != native) Module1.thp (native, 1);
+          if (null != native) NativeFunctions.thp (native, 1);
         }
       }
       else if (currOwnership == NativeHandleOwnership.eWEAK_REFERENCE) {
@@ -220,7 +220,7 @@ public class LcOwViewerPtrVec : LcOwViewerPtrVecBase {
           var weakRef = (LcUWeakReferenceHandle *)NativeHandleImpl.GetWeakRef (this);
           if (null != weakRef) {
             NativeHandleImpl.SetWeakRef (this, 0);
-            Module1.ssz (weakRef);
+            NativeFunctions.ssz (weakRef);
           }
         } else {
           NativeHandleImpl.CleanupAnyWeakRef (this);

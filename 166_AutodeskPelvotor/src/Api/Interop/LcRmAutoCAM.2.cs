@@ -15,47 +15,47 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static void Initialise()
 		{
 			//wrapper returning void
-			global::Module1.vym();
+			NativeFunctions.vym();
 		}
 
 		public static void Terminate()
 		{
 			//wrapper returning void
-			global::Module1.vyl();
+			NativeFunctions.vyl();
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsInitialised()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vyk();			
+			return NativeFunctions.vyk();			
 		}
 
 		public static unsafe void OnHome()
 		{
 			// A null kernel argument lets the native side choose the kernel; the overloads taking
 			// a kernel pass it explicitly.
-			global::Module1.vyh(null); // no dependency to release
+			NativeFunctions.vyh(null); // no dependency to release
 		}
 
 		public static unsafe void OnLockToSelection()
 		{
-			global::Module1.vyg(null); // no dependency to release
+			NativeFunctions.vyg(null); // no dependency to release
 		}
 
 		public static unsafe void OnSetHomeView()
 		{
-			global::Module1.vye(null); // no dependency to release
+			NativeFunctions.vye(null); // no dependency to release
 		}
 
 		public static unsafe void OnSetFrontView()
 		{
-			global::Module1.vyd(null); // no dependency to release
+			NativeFunctions.vyd(null); // no dependency to release
 		}
 
 		public static unsafe void OnResetFront()
 		{
-			global::Module1.vyc(null); // no dependency to release
+			NativeFunctions.vyc(null); // no dependency to release
 		}
 
 		public static unsafe void OnWheel(
@@ -64,7 +64,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			// The managed Tool value is cast straight to the native enum, so both enums must keep
 			// the same numbering.
 			var nativeType = (global::LcNvTool.Tool)type;			
-			global::Module1.vya(nativeType, null); // no dependency to release
+			NativeFunctions.vya(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 		}
 
@@ -84,7 +84,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vya(nativeType, native_kernel); // no dependency to release
+			NativeFunctions.vya(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			// Keeps the kernel wrapper, and so its native object, alive until the native call
 			// returns.
@@ -94,39 +94,39 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static Tool GetDefaultWheelType()
 		{
 			//wrapper returning a PODT
-			return (Tool)global::Module1.vxy();			
+			return (Tool)NativeFunctions.vxy();			
 		}
 
 		public static unsafe void OnWheelClose()
 		{
-			global::Module1.vxx(null); // no dependency to release
+			NativeFunctions.vxx(null); // no dependency to release
 		}
 
 		public static unsafe void OnRestoreCenter()
 		{
-			global::Module1.vxv(null); // no dependency to release
+			NativeFunctions.vxv(null); // no dependency to release
 		}
 
 		public static unsafe void OnLevelCamera()
 		{
-			global::Module1.vxu(null); // no dependency to release
+			NativeFunctions.vxu(null); // no dependency to release
 		}
 
 		public static unsafe void OnIncreaseWalkSpeed()
 		{
-			global::Module1.vxt(null); // no dependency to release
+			NativeFunctions.vxt(null); // no dependency to release
 		}
 
 		public static unsafe void OnDecreaseWalkSpeed()
 		{
-			global::Module1.vxs(null); // no dependency to release
+			NativeFunctions.vxs(null); // no dependency to release
 		}
 
 		public static unsafe void OnTool(
 			[In] Tool type)
 		{ 
 			var nativeType = (global::LcNvTool.Tool)type;			
-			global::Module1.vxr(nativeType, null); // no dependency to release
+			NativeFunctions.vxr(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 		}
 
@@ -144,7 +144,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vxr(nativeType, native_kernel); // no dependency to release
+			NativeFunctions.vxr(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			GC.KeepAlive(kernel);
 		}
@@ -155,7 +155,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{ 
 			var nativeType = (global::LcNvTool.Tool)type;			
 			// Returns the native result unchanged; its meaning is defined by the native call.
-			bool nativeRet = global::Module1.vxq(nativeType, null); // no dependency to release
+			bool nativeRet = NativeFunctions.vxq(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 			return nativeRet;
 		}
@@ -175,7 +175,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			bool nativeRet = global::Module1.vxq(nativeType, native_kernel); // no dependency to release
+			bool nativeRet = NativeFunctions.vxq(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			GC.KeepAlive(kernel);
 			return nativeRet;
@@ -183,17 +183,17 @@ namespace Autodesk.Pelvotor.Api.Interop
 
 		public static unsafe void OnZoomAll()
 		{
-			global::Module1.vxp(null); // no dependency to release
+			NativeFunctions.vxp(null); // no dependency to release
 		}
 
 		public static unsafe void OnZoomSelected()
 		{
-			global::Module1.vxo(null); // no dependency to release
+			NativeFunctions.vxo(null); // no dependency to release
 		}
 
 		public static unsafe void OnFocus()
 		{
-			global::Module1.vxn(null); // no dependency to release
+			NativeFunctions.vxn(null); // no dependency to release
 		}
 
 		public static unsafe void OnItemExcludedIf(
@@ -201,7 +201,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{ 
 			// Group values are cast to the native enum, so both enums must stay numbered alike.
 			var nativeType = (global::LcRmAutoCAM.NavBarToolGroup)type;			
-			global::Module1.vxm(nativeType, null); // no dependency to release
+			NativeFunctions.vxm(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 		}
 
@@ -219,14 +219,14 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vxm(nativeType, native_kernel); // no dependency to release
+			NativeFunctions.vxm(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			GC.KeepAlive(kernel);
 		}
 
 		public static unsafe void OnLinkToViewCube()
 		{
-			global::Module1.vxk(null); // no dependency to release
+			NativeFunctions.vxk(null); // no dependency to release
 		}
 
 		public static unsafe void OnNavBarPosition(
@@ -234,7 +234,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		{ 
 			// Position values are cast to the native enum, so both enums must stay numbered alike.
 			var nativeType = (global::LcRmAutoCAM.NavBarPosition)type;			
-			global::Module1.vxi(nativeType, null); // no dependency to release
+			NativeFunctions.vxi(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 		}
 
@@ -252,7 +252,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vxi(nativeType, native_kernel); // no dependency to release
+			NativeFunctions.vxi(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			GC.KeepAlive(kernel);
 		}
@@ -261,7 +261,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			[In] LcRmAutoCAMNavBarToolGroup group)
 		{ 
 			var nativeGroup = (global::LcRmAutoCAM.NavBarToolGroup)group;			
-			int nativeRet =  				global::Module1.vxg(nativeGroup); // no dependency to release
+			int nativeRet =  				NativeFunctions.vxg(nativeGroup); // no dependency to release
 			GC.KeepAlive(group);
 			return nativeRet;
 		}
@@ -270,7 +270,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			[In] int tag)
 		{ 
 			// The tag is passed through unchecked; no range is enforced here.
-			int nativeRet =  				global::Module1.vxf(tag, null); // no dependency to release
+			int nativeRet =  				NativeFunctions.vxf(tag, null); // no dependency to release
 			GC.KeepAlive(tag);
 			return nativeRet;
 		}
@@ -288,7 +288,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			int nativeRet =  				global::Module1.vxf(tag, native_kernel); // no dependency to release
+			int nativeRet =  				NativeFunctions.vxf(tag, native_kernel); // no dependency to release
 			GC.KeepAlive(tag);
 			GC.KeepAlive(kernel);
 			return nativeRet;
@@ -301,7 +301,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			//wrapper returning void
 			var nativeGroup = (global::LcRmAutoCAM.NavBarToolGroup)group;	
 			// Enable is marshalled as a one-byte bool to match the native signature.
-			global::Module1.vxe(nativeGroup, enable);			
+			NativeFunctions.vxe(nativeGroup, enable);			
 			GC.KeepAlive(group);
 			GC.KeepAlive(enable);
 		}
@@ -311,7 +311,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			[In] LcRmAutoCAMNavBarToolGroup group)
 		{ 
 			var nativeGroup = (global::LcRmAutoCAM.NavBarToolGroup)group;			
-			bool nativeRet = global::Module1.vxd(nativeGroup, null); // no dependency to release
+			bool nativeRet = NativeFunctions.vxd(nativeGroup, null); // no dependency to release
 			GC.KeepAlive(group);
 			return nativeRet;
 		}
@@ -331,7 +331,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			bool nativeRet = global::Module1.vxd(nativeGroup, native_kernel); // no dependency to release
+			bool nativeRet = NativeFunctions.vxd(nativeGroup, native_kernel); // no dependency to release
 			GC.KeepAlive(group);
 			GC.KeepAlive(kernel);
 			return nativeRet;
@@ -340,41 +340,41 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static void ClickViewCube()
 		{
 			//wrapper returning void
-			global::Module1.vxc();			
+			NativeFunctions.vxc();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static unsafe bool IsViewCubeVisible()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vxb(null);			
+			return NativeFunctions.vxb(null);			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsNavBarVisible()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vxa();			
+			return NativeFunctions.vxa();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsZoomReversed()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwz();			
+			return NativeFunctions.vwz();			
 		}
 
 		public static void SwitchNavBarVisibility()
 		{
 			//wrapper returning void
-			global::Module1.vwy();			
+			NativeFunctions.vwy();			
 		}
 
 		public static unsafe void ChooseFlyoutItem(
 			[In] Tool type)
 		{ 
 			var nativeType = (global::LcNvTool.Tool)type;			
-			global::Module1.vwx(nativeType, null); // no dependency to release
+			NativeFunctions.vwx(nativeType, null); // no dependency to release
 			GC.KeepAlive(type);
 		}
 
@@ -392,7 +392,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vwx(nativeType, native_kernel); // no dependency to release
+			NativeFunctions.vwx(nativeType, native_kernel); // no dependency to release
 			GC.KeepAlive(type);
 			GC.KeepAlive(kernel);
 		}
@@ -401,7 +401,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static bool IsClassicOrbit()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vww();			
+			return NativeFunctions.vww();			
 		}
 
 		/// <summary>
@@ -411,77 +411,77 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static Tool CurrentOrbitModeTool()
 		{
 			//wrapper returning a PODT
-			return (Tool)global::Module1.vwv();			
+			return (Tool)NativeFunctions.vwv();			
 		}
 
 		public static int CurrentOrbitModeTag()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwu();			
+			return NativeFunctions.vwu();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsClassicFreeOrbit()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwt();			
+			return NativeFunctions.vwt();			
 		}
 
 		public static Tool CurrentFreeOrbitModeTool()
 		{
 			//wrapper returning a PODT
-			return (Tool)global::Module1.vws();			
+			return (Tool)NativeFunctions.vws();			
 		}
 
 		public static int CurrentFreeOrbitModeTag()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwr();			
+			return NativeFunctions.vwr();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsClassicConstrainedOrbit()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwq();			
+			return NativeFunctions.vwq();			
 		}
 
 		public static Tool CurrentConstrainedOrbitModeTool()
 		{
 			//wrapper returning a PODT
-			return (Tool)global::Module1.vwp();			
+			return (Tool)NativeFunctions.vwp();			
 		}
 
 		public static int CurrentConstrainedOrbitModeTag()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwo();			
+			return NativeFunctions.vwo();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsClassicWalk()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwn();			
+			return NativeFunctions.vwn();			
 		}
 
 		public static Tool CurrentWalkModeTool()
 		{
 			//wrapper returning a PODT
-			return (Tool)global::Module1.vwm();			
+			return (Tool)NativeFunctions.vwm();			
 		}
 
 		public static int CurrentWalkModeTag()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwl();			
+			return NativeFunctions.vwl();			
 		}
 
 		public static int AlternativeTag(
 			[In] int tag)
 		{ 
 			// The tag is passed through unchecked; no range is enforced here.
-			int nativeRet =  				global::Module1.vwk(tag); // no dependency to release
+			int nativeRet =  				NativeFunctions.vwk(tag); // no dependency to release
 			GC.KeepAlive(tag);
 			return nativeRet;
 		}
@@ -500,7 +500,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// The native position is read in place, so the pivot stays alive through the call.
 			global::LcLPos3f* native_pivot = (global::LcLPos3f*)(IntPtr)NativeHandleImpl.GetHandle(pivot);
-			global::Module1.vwj(native_pivot, null);			
+			NativeFunctions.vwj(native_pivot, null);			
 			GC.KeepAlive(pivot);
 		}
 
@@ -528,21 +528,21 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				native_kernel = (global::LcOmWin32Kernel*)(IntPtr)NativeHandleImpl.GetHandle(kernel);	
 			}
-			global::Module1.vwj(native_pivot, native_kernel);			
+			NativeFunctions.vwj(native_pivot, native_kernel);			
 			GC.KeepAlive(pivot);
 			GC.KeepAlive(kernel);
 		}
 
 		public static unsafe void LockCurrentPivotPosition()
 		{
-			global::Module1.vwi(null); // no dependency to release
+			NativeFunctions.vwi(null); // no dependency to release
 		}
 
 		public static void SetPivotLocked(
 			[In, MarshalAs(UnmanagedType.U1)] bool locked)
 		{
 			//wrapper returning void
-			global::Module1.vwh(locked);			
+			NativeFunctions.vwh(locked);			
 			// KeepAlive on a value type has no effect beyond keeping the call's shape uniform.
 			GC.KeepAlive(locked);
 		}
@@ -550,28 +550,28 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static void TogglePivotLocked()
 		{
 			//wrapper returning void
-			global::Module1.vwg();			
+			NativeFunctions.vwg();			
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool IsPivotLocked()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwf();			
+			return NativeFunctions.vwf();			
 		}
 
 		public static void SetPivotLabelIconId(
 			[In] int id)
 		{
 			//wrapper returning void
-			global::Module1.vwe(id);			
+			NativeFunctions.vwe(id);			
 			GC.KeepAlive(id);
 		}
 
 		public static int GetPivotLabelIconId()
 		{
 			//wrapper returning a PODT
-			return global::Module1.vwd();			
+			return NativeFunctions.vwd();			
 		}
 
 		#endregion

@@ -35,7 +35,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// inline, as happens when called from the finalizer.
 					if (queue)
 					{
-						global::Module1.vvp((global::LcRmAutoCAM*)ptr);
+						NativeFunctions.vvp((global::LcRmAutoCAM*)ptr);
 					}
 					else
 					{
@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 						if (refBase != null)
 						{
 							NativeHandleImpl.SetWeakRef(this, (long)0);
-							global::Module1.ssz(refBase);
+							NativeFunctions.ssz(refBase);
 						}
 					}
 					else
@@ -104,7 +104,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		public static unsafe LcRmAutoCAM InternalCreator(
 			[In] IntPtr handleIn,
 			[In] Internal.ApiImplementation.NativeHandleOwnership ownership,
-			[In] Autodesk.Pelvotor.Api.Interop.NativeHandle parent)
+			[In] Autodesk.Pelvotor.Api.NativeHandle parent)
 		{
 			global::LcRmAutoCAM* native_handleIn = (global::LcRmAutoCAM*)handleIn.ToPointer();
 			// A null native pointer yields a null wrapper, not an empty one.

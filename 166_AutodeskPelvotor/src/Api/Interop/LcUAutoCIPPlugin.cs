@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               void* native2;
               native2 = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              Module1.vjc ((global::LcUAutoCIPPlugin*)native2);
+              NativeFunctions.vjc ((global::LcUAutoCIPPlugin*)native2);
             }
             else
             {
@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // The handle is read again here, so null is checked before the release call.
               if (native3 != default(global::LcUAutoCIPPlugin*))
               {
-                Module1.vjb (native3, 1U);
+                NativeFunctions.vjb (native3, 1U);
               }
             }
             break;
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               {
                 // The handle is zeroed before release so a repeated cleanup cannot free it twice.
                 NativeHandleImpl.SetWeakRef (this, default(long));
-                Module1.ssz (weakRefHandle);
+                NativeFunctions.ssz (weakRefHandle);
               }
             }
             else

@@ -40,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               void* native2;
               native2 = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              Module1.vjz ((global::LcUCIP*)native2);
+              NativeFunctions.vjz ((global::LcUCIP*)native2);
             }
             else
             {
@@ -60,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               {
                 // The handle is cleared before release so it is never released twice.
                 NativeHandleImpl.SetWeakRef (this, default(long));
-                Module1.ssz (weakRefHandle);
+                NativeFunctions.ssz (weakRefHandle);
               }
             }
             else
@@ -142,7 +142,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs (UnmanagedType.U1)]
     public unsafe static bool IsEnabled ()
     {
-      return Module1.vjy ();
+      return NativeFunctions.vjy ();
     }
     
     /// <summary>
@@ -151,7 +151,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [return: MarshalAs (UnmanagedType.U1)]
     public unsafe static bool IsCEREnabled ()
     {
-      return Module1.vjx ();
+      return NativeFunctions.vjx ();
     }
   }
 }

@@ -57,7 +57,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     // deleted.
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                         if (pWeakRefObj != null)
                         {
                             // Cleared first so a second cleanup finds zero and skips deletion.

@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps a native CSV reader. Like the writer it has no cleanup override or InternalCreator, so
 	/// it is built only through InternalFactory.
 	/// </summary>
-	public unsafe class LcUCsvReader : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUCsvReader : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region Constructors and factory

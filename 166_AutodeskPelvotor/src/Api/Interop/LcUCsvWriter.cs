@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps a native CSV writer. It has no cleanup override or InternalCreator here, so instances
 	/// come only through InternalFactory.
 	/// </summary>
-	public unsafe class LcUCsvWriter : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUCsvWriter : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region Constructors and factory

@@ -154,5 +154,23 @@ namespace Autodesk.Pelvotor.Api.Interop
             StaticsBlock.Api_Interop_LcUError_requireEnvironmentErrorMessageBoxes(required);
             GC.KeepAlive(required);
         }
+
+        /// <summary>Writes a line to the host's error log.</summary>
+        public static void LogWideString(string message)
+        {
+            fixed (char* text = message)
+            {
+                global::LcUError.LogWideString(text);
+            }
+        }
+
+        /// <summary>Posts a message of the given severity to the host's error reporting.</summary>
+        public static void PostWideString(LcUSysErrorSeverity severity, string message)
+        {
+            fixed (char* text = message)
+            {
+                global::LcUError.PostWideString((int)severity, text);
+            }
+        }
     }
 }

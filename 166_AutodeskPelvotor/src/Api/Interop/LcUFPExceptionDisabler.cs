@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     if ((real_ptr_ != null))
                                     {
                                         NativeHandleImpl.SetWeakRef(this, null);
-                                        Module1.hii(real_ptr_);
+                                        NativeFunctions.hii(real_ptr_);
                                     }
                                 }
                                 else
@@ -70,14 +70,14 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 // and the flag 1, after its own null check.
                                 if (queue)
                                 {
-                                    Module1.iyw(GetNativePtr());
+                                    NativeFunctions.iyw(GetNativePtr());
                                 }
                                 else
                                 {
                                     global::LcUFPExceptionDisabler* ptr_ = GetNativePtr();
                                     if ((ptr_ != null))
                                     {
-                                        Module1.iyx(ptr_, 1u);
+                                        NativeFunctions.iyx(ptr_, 1u);
                                     }
                                 }
                                 break;
@@ -145,7 +145,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int ControlFP(int new_state, int mask)
         {
-            return Module1.jba(new_state, mask);
+            return NativeFunctions.jba(new_state, mask);
         }
         
         /// <summary>
@@ -153,7 +153,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public static int GetState()
         {
-            return Module1.jaz();
+            return NativeFunctions.jaz();
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     if ((real_ptr_ != null))
                                     {
                                         NativeHandleImpl.SetWeakRef(this, null);
-                                        Module1.hii(real_ptr_);
+                                        NativeFunctions.hii(real_ptr_);
                                     }
                                 }
                                 else
@@ -69,14 +69,14 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 // because the pointer is read again.
                                 if (queue)
                                 {
-                                    Module1.iyy(GetNativePtr());
+                                    NativeFunctions.iyy(GetNativePtr());
                                 }
                                 else
                                 {
                                     global::LcUFPExceptionModifier* ptr_ = GetNativePtr();
                                     if ((ptr_ != null))
                                     {
-                                        Module1.iyz(ptr_, 1u);
+                                        NativeFunctions.iyz(ptr_, 1u);
                                     }
                                 }
                                 break;

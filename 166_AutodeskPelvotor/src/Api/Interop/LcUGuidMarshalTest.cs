@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               void* native2;
               native2 = (void*)NativeHandleImpl.GetHandle (this);
               GC.KeepAlive (this);
-              Module1.vkc ((global::LcUGuidMarshalTest*)native2);
+              NativeFunctions.vkc ((global::LcUGuidMarshalTest*)native2);
             }
             else
             {
@@ -66,7 +66,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 // The stored weak handle is cleared before it is released, so it is never released
                 // twice.
                 NativeHandleImpl.SetWeakRef (this, default(long));
-                Module1.ssz (weakRefHandle);
+                NativeFunctions.ssz (weakRefHandle);
               }
             }
             else

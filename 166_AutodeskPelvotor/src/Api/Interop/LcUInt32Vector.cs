@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     {
                         // Only the weak-reference record belongs to this wrapper; the referenced
                         // vector is left untouched.
-                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                         if (pWeakRefObj != null)
                         {
                             // Zeroed before deletion so a repeated cleanup cannot delete the same

@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                     {
                         // A weak-reference wrapper owns only the weak-reference record, not the
                         // target object, so only that record is released.
-                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* pWeakRefObj = (LcUWeakReferenceHandle*)Internal.ApiImplementation.NativeHandleImpl.GetWeakRef(this);
                         if (pWeakRefObj != null)
                         {
                             // The stored weak reference is cleared before the record is deleted,

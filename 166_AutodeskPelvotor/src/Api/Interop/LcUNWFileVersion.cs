@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps a native file-version object; apart from the cleanup and factory plumbing it only
 	/// exposes its native pointer.
 	/// </summary>
-	public unsafe class LcUNWFileVersion : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUNWFileVersion : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region INativeClass implementation
@@ -55,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership ) {
 					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
 							if (pNativeWeakRef != null) {
 								// Clearing the weak reference first keeps a second cleanup from
 								// queueing the same handle again.

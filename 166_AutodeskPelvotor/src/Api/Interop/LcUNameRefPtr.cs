@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     // The weak-reference slot is cleared before the handle is
                                     // destroyed, so a later cleanup finds zero and does not
                                     // destroy it twice.
-                                    var weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                                    var weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                                     if(weakRef != null)
                                     {
                                         NativeHandleImpl.SetWeakRef(this, 0);

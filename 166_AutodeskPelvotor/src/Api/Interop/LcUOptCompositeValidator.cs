@@ -73,7 +73,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         validatorNative2 = (global::LcUOptionValidator*)NativeHandleImpl.GetHandle (validator);
       }
-      Module1.vke ((global::LcUOptCompositeValidator*)validatorNative, validatorNative2);
+      NativeFunctions.vke ((global::LcUOptCompositeValidator*)validatorNative, validatorNative2);
       // Both wrappers are kept alive until the native call has returned, so neither native object
       // can be finalized while in use.
       GC.KeepAlive (validator);

@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed wrapper for a native settings lock; a lock must be passed to GetRoot or
   /// GetDefaultsRoot before either tree can be opened.
   /// </summary>
-  public class LcUOptionLock : Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle
+  public class LcUOptionLock : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([MarshalAsAttribute(UnmanagedType.U1)] bool queue)
@@ -42,7 +42,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // finalizer thread.
               global::LcUOptionLock* unsafePtr = (global::LcUOptionLock*)NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              Module1.vnl(unsafePtr);
+              NativeFunctions.vnl(unsafePtr);
             }
             else
             {
@@ -51,7 +51,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               // null.
               thisPtr = (global::LcUOptionLock*)(IntPtr)NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-                if (thisPtr != null) Module1.vnk(thisPtr, 1U);
+                if (thisPtr != null) NativeFunctions.vnk(thisPtr, 1U);
             }
             break;
           // A weak reference owns no native object, so only the weak-reference record is released,
@@ -65,7 +65,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 // The stored weak reference is cleared before it is released, so a second cleanup
                 // finds zero and cannot release it twice.
                 NativeHandleImpl.SetWeakRef(this, 0L);
-                Module1.ssz(_weak);
+                NativeFunctions.ssz(_weak);
               }
             }
             else NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       // The ownership read here is not used; the wrapper is returned as built from the init
       // record.
@@ -106,7 +106,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
     }
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe LcUOptionLock InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle parent)
+    public static unsafe LcUOptionLock InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       // A zero handle yields null rather than a wrapper around nothing, so callers must check the
       // result.
@@ -139,7 +139,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed wrapper for a single native setting; its static members give access to the settings
   /// trees and to the switch for computed settings.
   /// </summary>
-  public class LcUOption : Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle
+  public class LcUOption : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([MarshalAsAttribute(UnmanagedType.U1)] bool queue)
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               GC.KeepAlive(this);
               // As with the lock, the queued path hands release to a routine, while the direct
               // path below deletes the native object at once.
-              Module1.vni(unsafePtr);
+              NativeFunctions.vni(unsafePtr);
             }
             else
             {
@@ -184,7 +184,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               if (null != _weak)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
-                Module1.ssz(_weak);
+                NativeFunctions.ssz(_weak);
               }
             }
             else NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -204,7 +204,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUOption native = new LcUOption(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -221,7 +221,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
     }
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe LcUOption InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle parent)
+    public static unsafe LcUOption InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       global::LcUOption* unsafePtrIn = (global::LcUOption*)handleIn.ToPointer();
       if (null == unsafePtrIn)
@@ -248,7 +248,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static LcUOptionSet GetRoot([In] LcUOptionLock @lock)
     {
-      if (null == (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)@lock)
+      if (null == (Autodesk.Pelvotor.Api.NativeHandle)@lock)
         throw new ArgumentNullException("lock", "Argument 'lock' is null");
       if (null != @lock && @lock.IsDisposed)
         throw new ArgumentException("Argument 'lock' has been Disposed", "lock");
@@ -256,7 +256,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         // The native tree is reached through the lock's handle, so the lock must stay alive until
         // this call returns.
-        global::LcUOptionSet* root = Module1.vlp((global::LcUOptionLock*)(IntPtr)NativeHandleImpl.GetHandle(@lock));
+        global::LcUOptionSet* root = NativeFunctions.vlp((global::LcUOptionLock*)(IntPtr)NativeHandleImpl.GetHandle(@lock));
         GC.KeepAlive(@lock);
         // The tree is wrapped as eEXTERNAL, so this wrapper never frees it; queued cleanup on such
         // a wrapper throws. It stays owned by the native side.
@@ -268,13 +268,13 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static LcUOptionSet GetDefaultsRoot([In] LcUOptionLock @lock)
     {
-      if (null == (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)@lock)
+      if (null == (Autodesk.Pelvotor.Api.NativeHandle)@lock)
         throw new ArgumentNullException("lock", "Argument 'lock' is null");
       if (null != @lock && @lock.IsDisposed)
         throw new ArgumentException("Argument 'lock' has been Disposed", "lock");
       unsafe
       {
-        global::LcUOptionSet* root = Module1.vlm((global::LcUOptionLock*)(IntPtr)NativeHandleImpl.GetHandle(@lock));
+        global::LcUOptionSet* root = NativeFunctions.vlm((global::LcUOptionLock*)(IntPtr)NativeHandleImpl.GetHandle(@lock));
         GC.KeepAlive(@lock);
         return LcUOptionSet.InternalCreator((IntPtr)root, NativeHandleOwnership.eEXTERNAL, null);
       }
@@ -282,7 +282,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     public static void ReapplyNameOverrides()
     {
-      Module1.vlg();
+      NativeFunctions.vlg();
     }
 
     /// <summary>
@@ -291,21 +291,21 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// </summary>
     public static void DisableComputedOptions([In][MarshalAsAttribute(UnmanagedType.U1)] bool b)
     {
-      Module1.vle(b);
+      NativeFunctions.vle(b);
       GC.KeepAlive(b);
     }
 
     [return: MarshalAsAttribute(UnmanagedType.U1)]
     public static bool AreComputedOptionsDisabled()
     {
-      return Module1.vld();
+      return NativeFunctions.vld();
     }
   }
 
   /// <summary>
   /// Managed wrapper for the data of one setting: its name, validator, sub-settings and value.
   /// </summary>
-  public class LcUOptionData : Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle
+  public class LcUOptionData : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([MarshalAsAttribute(UnmanagedType.U1)] bool queue)
@@ -330,13 +330,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               global::LcUOptionData* unsafePtr = (global::LcUOptionData*)NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              Module1.vlc(unsafePtr);
+              NativeFunctions.vlc(unsafePtr);
             }
             else
             {
               thisPtr = (global::LcUOptionData*)(IntPtr)NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-                if (thisPtr != null) Module1.ueh(thisPtr, 1U);
+                if (thisPtr != null) NativeFunctions.ueh(thisPtr, 1U);
             }
             break;
           case NativeHandleOwnership.eWEAK_REFERENCE:
@@ -346,7 +346,7 @@ namespace Autodesk.Pelvotor.Api.Interop
               if (null != _weak)
               {
                 NativeHandleImpl.SetWeakRef(this, 0L);
-                Module1.ssz(_weak);
+                NativeFunctions.ssz(_weak);
               }
             }
             else NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUOptionData native = new LcUOptionData(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -383,7 +383,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
     }
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
-    public static unsafe LcUOptionData InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle parent)
+    public static unsafe LcUOptionData InternalCreator(System.IntPtr handleIn, NativeHandleOwnership ownership, Autodesk.Pelvotor.Api.NativeHandle parent)
     {
       global::LcUOptionData* unsafePtrIn = (global::LcUOptionData*)handleIn.ToPointer();
       if (null == unsafePtrIn)
@@ -425,9 +425,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != validator && validator.IsDisposed)
         throw new ArgumentException("Argument 'validator' has been Disposed", "validator");
       global::LcUOptionValidator* _p_validator = null;
-      if (null != (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)validator)
+      if (null != (Autodesk.Pelvotor.Api.NativeHandle)validator)
         _p_validator = (global::LcUOptionValidator*)(IntPtr)NativeHandleImpl.GetHandle(validator);
-      Module1.vlb((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_validator);
+      NativeFunctions.vlb((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_validator);
       GC.KeepAlive(validator);
       GC.KeepAlive(this);
     }
@@ -440,9 +440,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       if (null != sub_options && sub_options.IsDisposed)
         throw new ArgumentException("Argument 'sub_options' has been Disposed", "sub_options");
       global::LcUOptionSet* _p_sub_options = null;
-      if (null != (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)sub_options)
+      if (null != (Autodesk.Pelvotor.Api.NativeHandle)sub_options)
         _p_sub_options = (global::LcUOptionSet*)(IntPtr)NativeHandleImpl.GetHandle(sub_options);
-      Module1.vla((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_sub_options);
+      NativeFunctions.vla((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_sub_options);
       GC.KeepAlive(sub_options);
       GC.KeepAlive(this);
     }
@@ -453,12 +453,12 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void SetData([In] VariantData data)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      if (null == (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)data)
+      if (null == (Autodesk.Pelvotor.Api.NativeHandle)data)
         throw new ArgumentNullException("data", "Argument 'data' is null");
       if (null != data && data.IsDisposed)
         throw new ArgumentException("Argument 'data' has been Disposed", "data");
       LcUData* _p_data = (LcUData*)NativeHandleImpl.GetHandle(data);
-      Module1.vkz((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_data);
+      NativeFunctions.vkz((global::LcUOptionData*)NativeHandleImpl.GetHandle(this), _p_data);
       // Both arguments are kept alive past the native call so neither is finalized while the
       // native side still reads its pointer.
       GC.KeepAlive(data);
@@ -480,7 +480,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUExOptionSet native = new LcUExOptionSet(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -508,12 +508,12 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void AddOptionCopy([In] LcUOptionData data)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      if (null == (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)data)
+      if (null == (Autodesk.Pelvotor.Api.NativeHandle)data)
         throw new ArgumentNullException("data", "Argument 'data' is null");
       if (null != data && data.IsDisposed)
         throw new ArgumentException("Argument 'data' has been Disposed", "data");
       global::LcUOptionData* _p_data = (global::LcUOptionData*)NativeHandleImpl.GetHandle(data);
-      Module1.rkd((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), _p_data);
+      NativeFunctions.rkd((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), _p_data);
       GC.KeepAlive(data);
       GC.KeepAlive(this);
     }
@@ -524,12 +524,12 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void InsertOptionCopy(System.Int32 index, [In] LcUOptionData data)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      if (null == (Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)data)
+      if (null == (Autodesk.Pelvotor.Api.NativeHandle)data)
         throw new ArgumentNullException("data", "Argument 'data' is null");
       if (null != data && data.IsDisposed)
         throw new ArgumentException("Argument 'data' has been Disposed", "data");
       global::LcUOptionData* _p_data = (global::LcUOptionData*)NativeHandleImpl.GetHandle(data);
-      Module1.rkc((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), index, _p_data);
+      NativeFunctions.rkc((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), index, _p_data);
       GC.KeepAlive(index);
       GC.KeepAlive(data);
       GC.KeepAlive(this);
@@ -540,7 +540,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public unsafe void RemoveOption(System.Int32 index)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      Module1.vku((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), index);
+      NativeFunctions.vku((global::LcUExOptionSet*)NativeHandleImpl.GetHandle(this), index);
       GC.KeepAlive(index);
       GC.KeepAlive(this);
     }
@@ -559,7 +559,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUSwigOptionSet native = new LcUSwigOptionSet(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -596,7 +596,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUOptFloatRangeValidator native = new LcUOptFloatRangeValidator(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -633,7 +633,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUOptInt32RangeValidator native = new LcUOptInt32RangeValidator(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);
@@ -671,7 +671,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
-    public static Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
+    public static Autodesk.Pelvotor.Api.NativeHandle InternalFactory([In][Out] ref NativeHandleInit reserved)
     {
       LcUOptInt32MinValidator native = new LcUOptInt32MinValidator(ref reserved);
       NativeHandleOwnership v = NativeHandleImpl.GetOwnership(native);

@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps the native page object; its static members read and set process-wide memory and
 	/// stress-test flags without needing an instance.
 	/// </summary>
-	public unsafe class LcUPage : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUPage : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region INativeClass implementation
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 					// weak-reference handle.
 					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
 							if (pNativeWeakRef != null) {
 								// The weak reference is nulled before it is queued, so the handle
 								// is released once only.

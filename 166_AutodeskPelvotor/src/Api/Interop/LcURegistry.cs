@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
                         if (local_ptr != null)
                         {
                             // The weak ref stored on the wrapper is zeroed first, then removed

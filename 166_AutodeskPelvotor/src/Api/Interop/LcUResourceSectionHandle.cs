@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        global::LcUWeakReferenceHandle* local_ptr = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
                         if (local_ptr != null)
                         {
                             // The stored weak ref is cleared before it is removed from the

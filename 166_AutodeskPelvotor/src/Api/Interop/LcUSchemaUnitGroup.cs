@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps a native schema unit group; besides cleanup and factories it only exposes its native
 	/// pointer.
 	/// </summary>
-	public unsafe class LcUSchemaUnitGroup : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUSchemaUnitGroup : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region INativeClass implementation
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership ) {
 					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
 							if (pNativeWeakRef != null) {
 								// The weak reference is cleared before it is queued so it is
 								// released only once.

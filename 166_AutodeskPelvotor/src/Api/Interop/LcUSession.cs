@@ -28,7 +28,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps the native session object. All members but the cleanup, factories and GetNativePtr are
 	/// static and read session-wide values, so no instance is needed to call them.
 	/// </summary>
-	public unsafe class LcUSession : global::Autodesk.Pelvotor.Api.Interop.NativeHandle {
+	public unsafe class LcUSession : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region INativeClass implementation
@@ -58,7 +58,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 				if (NativeHandleOwnership.eWRAPPER != ownership && NativeHandleOwnership.eREF_COUNTED != ownership ) {
 					if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
 						if (queue) {
-							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this).ToPointer();
+							global::LcUWeakReferenceHandle* pNativeWeakRef = (global::LcUWeakReferenceHandle*) NativeHandleImpl.GetWeakRef(this);
 							if (pNativeWeakRef != null) {
 								// The stored weak reference is cleared before the queued delete,
 								// so a later cleanup finds null and cannot queue the same handle

@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                     if ((real_ptr_ != null))
                                     {
                                         NativeHandleImpl.SetWeakRef(this, null);
-                                        Module1.hii(real_ptr_);
+                                        NativeFunctions.hii(real_ptr_);
                                     }
                                 }
                                 else
@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                                 // non-queued cleanup deletes the object at once.
                                 if (queue)
                                 {
-                                    Module1.iyi(GetNativePtr());
+                                    NativeFunctions.iyi(GetNativePtr());
                                 }
                                 else
                                 {
@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool HasInstallRights()
         {
-            int return_value = Module1.jgh();
+            int return_value = NativeFunctions.jgh();
             return (0 != return_value);
         }
         
@@ -151,12 +151,12 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         public unsafe static string GetInstallRoot()
         {
-            return new System.String(Module1.jgg());
+            return new System.String(NativeFunctions.jgg());
         }
         
         public unsafe static string GetUserRoot()
         {
-            return new System.String(Module1.jgf());
+            return new System.String(NativeFunctions.jgf());
         }
     }
 }

@@ -52,7 +52,7 @@ public class LcVwClashHighlighter : NativeHandle
 		                        // The stored weak reference is cleared before it is freed, so a
 		                        // later cleanup finds null and cannot free it twice.
 		                        NativeHandleImpl.SetWeakRef(this, 0L);
-		                        Module1.ssz(this__wr);
+		                        NativeFunctions.ssz(this__wr);
 		                    }
 		                }
 		                else
@@ -67,7 +67,7 @@ public class LcVwClashHighlighter : NativeHandle
 		            GC.KeepAlive(this);
 		            // With queue set, release goes through a separate native call instead of the
 		            // direct release below.
-		            Module1.wbh((global::LcVwClashHighlighter*)this__h2);
+		            NativeFunctions.wbh((global::LcVwClashHighlighter*)this__h2);
 		        }
 		        else
 		        {
@@ -75,7 +75,7 @@ public class LcVwClashHighlighter : NativeHandle
 		            GC.KeepAlive(this);
 		            if (this__ptr2 != null)
 		            {
-		                Module1.wbi(this__ptr2, 1u);
+		                NativeFunctions.wbi(this__ptr2, 1u);
 		            }
 		        }
 		    }
@@ -141,5 +141,5 @@ public class LcVwClashHighlighter : NativeHandle
 #pragma warning restore 1591
 
 //-----------------------------------------------------------------------------
-} // Autodesk.Navisworks.Api.Interop
+} // Autodesk.Pelvotor.Api.Interop
 //-----------------------------------------------------------------------------

@@ -69,7 +69,7 @@ public class LcVwDocument : LcOpStateWatcher
       // A null selection is allowed. It reaches the native call as a null pointer, and this side
       // never substitutes an empty collection.
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wlt((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wlt((global::LcVwDocument*) pnt_c, __local_selection); 
       // These KeepAlive calls come after the native call for a reason. Without them the runtime
       // may treat the wrappers as unused once their handles are read, and a collection during the
       // call could release native objects the call is still using. Every method below ends this
@@ -84,7 +84,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wlr((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wlr((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -98,7 +98,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wlq((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wlq((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -107,7 +107,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wlp((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wlp((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -123,7 +123,7 @@ public class LcVwDocument : LcOpStateWatcher
       // The color argument is optional like the selection. Null goes through as a null pointer.
       // Both arguments are checked for disposal before either handle is read, so a disposed color
       // throws even when the selection is valid.
-      var ret = Module1.wln((global::LcVwDocument*) pnt_c, __local_selection, __local_color); 
+      var ret = NativeFunctions.wln((global::LcVwDocument*) pnt_c, __local_selection, __local_color); 
       GC.KeepAlive(selection); GC.KeepAlive(color); GC.KeepAlive(this);      
       return ret;
    }
@@ -137,7 +137,7 @@ public class LcVwDocument : LcOpStateWatcher
       // The transparency is passed on with no range check or clamping here. For example,
       // OverrideSelectionTransparencyImpl(sel, 1.5) reaches the native call with 1.5, and so do
       // negative values or NaN.
-      var ret = Module1.wll((global::LcVwDocument*) pnt_c, __local_selection, transparency); 
+      var ret = NativeFunctions.wll((global::LcVwDocument*) pnt_c, __local_selection, transparency); 
       GC.KeepAlive(selection); GC.KeepAlive(transparency); GC.KeepAlive(this);      
       return ret;
    }
@@ -148,7 +148,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wlj((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wlj((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -161,7 +161,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
       // The renderStyle value is an unchecked int. Any range rule is enforced, if at all, on the
       // native side.
-      var ret = Module1.wlh((global::LcVwDocument*) pnt_c, __local_selection, renderStyle); 
+      var ret = NativeFunctions.wlh((global::LcVwDocument*) pnt_c, __local_selection, renderStyle); 
       GC.KeepAlive(selection); GC.KeepAlive(renderStyle); GC.KeepAlive(this);      
       return ret;
    }
@@ -172,7 +172,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wle((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wle((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -183,7 +183,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wlc((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wlc((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -194,7 +194,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wla((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wla((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -205,7 +205,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wky((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wky((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -216,7 +216,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wkw((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wkw((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -227,7 +227,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wku((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wku((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -240,7 +240,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkt((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkt((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -249,7 +249,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wks((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wks((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -258,7 +258,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkr((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkr((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -267,7 +267,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkq((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkq((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -276,7 +276,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkp((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkp((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -285,7 +285,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wko((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wko((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -294,7 +294,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkn((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkn((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -303,7 +303,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkm((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkm((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -312,7 +312,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkl((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkl((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -321,7 +321,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkk((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkk((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -330,7 +330,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wkj((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wkj((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -339,7 +339,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wki((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wki((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -355,7 +355,7 @@ public class LcVwDocument : LcOpStateWatcher
       // include_hidden crosses as a single byte. The box travels as the native pointer behind the
       // caller's BoundingBox3D, so anything the native call writes lands in that same object, not
       // in a copy. A null box reaches the call as a null pointer.
-      var ret = Module1.wka((global::LcVwDocument*) pnt_c, __local_selection, include_hidden, __local_box); 
+      var ret = NativeFunctions.wka((global::LcVwDocument*) pnt_c, __local_selection, include_hidden, __local_box); 
       GC.KeepAlive(selection); GC.KeepAlive(include_hidden); GC.KeepAlive(box); GC.KeepAlive(this);      
       return ret;
    }
@@ -368,7 +368,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcLBox3f* __local_box = null; if ((NativeHandle) box != null) __local_box = (LcLBox3f*) NativeHandleImpl.GetHandle(box);
       // Same rules as the selection form, without a selection. The caller's box is handed over by
       // its own pointer, and a null box stays null.
-      var ret = Module1.wjy((global::LcVwDocument*) pnt_c, include_hidden, __local_box); 
+      var ret = NativeFunctions.wjy((global::LcVwDocument*) pnt_c, include_hidden, __local_box); 
       GC.KeepAlive(include_hidden); GC.KeepAlive(box); GC.KeepAlive(this);      
       return ret;
    }
@@ -379,7 +379,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // model_index is not range-checked here. A negative or out-of-range index goes straight to
       // the native call, and the caller sees only the returned bool.
-      var ret = Module1.wjr((global::LcVwDocument*) pnt_c, model_index); 
+      var ret = NativeFunctions.wjr((global::LcVwDocument*) pnt_c, model_index); 
       GC.KeepAlive(model_index); GC.KeepAlive(this);      
       return ret;
    }
@@ -388,7 +388,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wjq((global::LcVwDocument*) pnt_c, model_index); 
+      var ret = NativeFunctions.wjq((global::LcVwDocument*) pnt_c, model_index); 
       GC.KeepAlive(model_index); GC.KeepAlive(this);      
       return ret;
    }
@@ -399,7 +399,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // Clear and ClearImpl use different native entry points. Neither takes arguments beyond the
       // document.
-      var ret = Module1.wjp((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wjp((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -408,7 +408,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wjo((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wjo((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -421,7 +421,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
       // Hide, show and reset-hidden all accept a null selection and pass it on as a null pointer.
       // What that means is decided on the native side.
-      var ret = Module1.wje((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wje((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -432,7 +432,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wjc((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wjc((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -443,7 +443,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       if (!ReferenceEquals(selection, null)  &&  selection.IsDisposed) throw new ArgumentException("Argument 'selection' has been Disposed", "selection");
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
-      var ret = Module1.wiy((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wiy((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -452,7 +452,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wix((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wix((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -461,7 +461,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wiw((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wiw((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -474,7 +474,7 @@ public class LcVwDocument : LcOpStateWatcher
       global::LcOpTransform3fR* __local_transformr = null; if ((NativeHandle) transformr != null) __local_transformr = (global::LcOpTransform3fR*) NativeHandleImpl.GetHandle(transformr);
       // transformr is passed by its native pointer, so the native call works on the caller's
       // transform object itself. model_index is forwarded unchecked.
-      var ret = Module1.wis((global::LcVwDocument*) pnt_c, model_index, __local_transformr); 
+      var ret = NativeFunctions.wis((global::LcVwDocument*) pnt_c, model_index, __local_transformr); 
       GC.KeepAlive(model_index); GC.KeepAlive(transformr); GC.KeepAlive(this);      
       return ret;
    }
@@ -487,7 +487,7 @@ public class LcVwDocument : LcOpStateWatcher
       global::LcOpTransform3fR* __local_transformr = null; if ((NativeHandle) transformr != null) __local_transformr = (global::LcOpTransform3fR*) NativeHandleImpl.GetHandle(transformr);
       // units and model_index are raw ints with no check here. The transform goes by pointer and
       // may be null.
-      var ret = Module1.wiq((global::LcVwDocument*) pnt_c, model_index, units, __local_transformr); 
+      var ret = NativeFunctions.wiq((global::LcVwDocument*) pnt_c, model_index, units, __local_transformr); 
       GC.KeepAlive(model_index); GC.KeepAlive(units); GC.KeepAlive(transformr); GC.KeepAlive(this);      
       return ret;
    }
@@ -500,7 +500,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
       // The selection follows the usual null and disposed rules. OverrideTransformResetAll below
       // takes no selection at all.
-      var ret = Module1.wim((global::LcVwDocument*) pnt_c, __local_selection); 
+      var ret = NativeFunctions.wim((global::LcVwDocument*) pnt_c, __local_selection); 
       GC.KeepAlive(selection); GC.KeepAlive(this);      
       return ret;
    }
@@ -509,7 +509,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wil((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wil((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -520,7 +520,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // All three values are passed as given. cancel and override_file_transform each cross as one
       // byte, and the handle int is not checked against anything on this side.
-      var ret = Module1.wih((global::LcVwDocument*) pnt_c, handle, cancel, override_file_transform); 
+      var ret = NativeFunctions.wih((global::LcVwDocument*) pnt_c, handle, cancel, override_file_transform); 
       GC.KeepAlive(handle); GC.KeepAlive(cancel); GC.KeepAlive(override_file_transform); GC.KeepAlive(this);      
       return ret;
    }
@@ -531,7 +531,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // The tool number is forwarded unchecked. SetTool and SetToolImpl reach different native
       // entry points.
-      var ret = Module1.wig((global::LcVwDocument*) pnt_c, tool); 
+      var ret = NativeFunctions.wig((global::LcVwDocument*) pnt_c, tool); 
       GC.KeepAlive(tool); GC.KeepAlive(this);      
       return ret;
    }
@@ -540,7 +540,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wif((global::LcVwDocument*) pnt_c, tool); 
+      var ret = NativeFunctions.wif((global::LcVwDocument*) pnt_c, tool); 
       GC.KeepAlive(tool); GC.KeepAlive(this);      
       return ret;
    }
@@ -549,7 +549,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wic((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wic((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -558,7 +558,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wib((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wib((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -571,7 +571,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcLUnitVec3f* __local_dir = null; if ((NativeHandle) dir != null) __local_dir = (LcLUnitVec3f*) NativeHandleImpl.GetHandle(dir);
       // The direction int is not checked here. The dir vector goes by its native pointer, so any
       // result lands in the caller's UnitVector3D.
-      var ret = Module1.wht((global::LcVwDocument*) pnt_c, direction, __local_dir); 
+      var ret = NativeFunctions.wht((global::LcVwDocument*) pnt_c, direction, __local_dir); 
       GC.KeepAlive(direction); GC.KeepAlive(dir); GC.KeepAlive(this);      
       return ret;
    }
@@ -581,7 +581,7 @@ public class LcVwDocument : LcOpStateWatcher
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // The command int is forwarded as given, with no check of which values are valid.
-      var ret = Module1.whq((global::LcVwDocument*) pnt_c, command); 
+      var ret = NativeFunctions.whq((global::LcVwDocument*) pnt_c, command); 
       GC.KeepAlive(command); GC.KeepAlive(this);      
       return ret;
    }
@@ -590,7 +590,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.whp((global::LcVwDocument*) pnt_c, command); 
+      var ret = NativeFunctions.whp((global::LcVwDocument*) pnt_c, command); 
       GC.KeepAlive(command); GC.KeepAlive(this);      
       return ret;
    }
@@ -601,7 +601,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // The position is a double passed through unchanged. No clamping to any animation range
       // happens here.
-      var ret = Module1.whi((global::LcVwDocument*) pnt_c, position); 
+      var ret = NativeFunctions.whi((global::LcVwDocument*) pnt_c, position); 
       GC.KeepAlive(position); GC.KeepAlive(this);      
       return ret;
    }
@@ -610,7 +610,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.whh((global::LcVwDocument*) pnt_c, position); 
+      var ret = NativeFunctions.whh((global::LcVwDocument*) pnt_c, position); 
       GC.KeepAlive(position); GC.KeepAlive(this);      
       return ret;
    }
@@ -626,7 +626,7 @@ public class LcVwDocument : LcOpStateWatcher
       // findSpec and found may each be null, in which case they arrive as null pointers. Both are
       // checked for disposal before either handle is read. Because found goes by pointer, results
       // written on the native side land in the caller's collection.
-      var ret = Module1.wgz((global::LcVwDocument*) pnt_c, __local_findSpec, __local_found); 
+      var ret = NativeFunctions.wgz((global::LcVwDocument*) pnt_c, __local_findSpec, __local_found); 
       GC.KeepAlive(findSpec); GC.KeepAlive(found); GC.KeepAlive(this);      
       return ret;
    }
@@ -639,7 +639,7 @@ public class LcVwDocument : LcOpStateWatcher
       LcOpSelection* __local_selection = null; if ((NativeHandle) selection != null) __local_selection = (LcOpSelection*) NativeHandleImpl.GetHandle(selection);
       // pruneResults crosses as one byte. The selection goes by pointer, so the caller's
       // collection is the one the native call sees.
-      var ret = Module1.wgt((global::LcVwDocument*) pnt_c, __local_selection, pruneResults); 
+      var ret = NativeFunctions.wgt((global::LcVwDocument*) pnt_c, __local_selection, pruneResults); 
       GC.KeepAlive(selection); GC.KeepAlive(pruneResults); GC.KeepAlive(this);      
       return ret;
    }
@@ -650,7 +650,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // The simulation methods below take no wrapper arguments, so only the document itself needs
       // to be kept alive across each call.
-      var ret = Module1.wgh((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wgh((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -659,7 +659,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wfz((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wfz((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -670,7 +670,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // The position is passed unchanged. Values outside any simulation range are not rejected
       // here.
-      var ret = Module1.wfy((global::LcVwDocument*) pnt_c, position); 
+      var ret = NativeFunctions.wfy((global::LcVwDocument*) pnt_c, position); 
       GC.KeepAlive(position); GC.KeepAlive(this);      
       return ret;
    }
@@ -681,7 +681,7 @@ public class LcVwDocument : LcOpStateWatcher
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
       // Both position and scale are forwarded unchanged, so a zero or negative scale is not
       // rejected on this side.
-      var ret = Module1.wfx((global::LcVwDocument*) pnt_c, position, scale); 
+      var ret = NativeFunctions.wfx((global::LcVwDocument*) pnt_c, position, scale); 
       GC.KeepAlive(position); GC.KeepAlive(scale); GC.KeepAlive(this);      
       return ret;
    }
@@ -690,7 +690,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wfs((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wfs((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }
@@ -699,7 +699,7 @@ public class LcVwDocument : LcOpStateWatcher
    {
       NativeHandleImpl.RuntimeChecks(this, false); 
       var pnt_c = (void*) NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
-      var ret = Module1.wfr((global::LcVwDocument*) pnt_c); 
+      var ret = NativeFunctions.wfr((global::LcVwDocument*) pnt_c); 
       GC.KeepAlive(this);      
       return ret;
    }

@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// native entry point. Colour, width, texture, lighting, blend and depth settings are state held
   /// on the native side, so they carry over to the draw calls that follow.
   /// </summary>
-  public class LcVwGraphics : Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle
+  public class LcVwGraphics : Autodesk.Pelvotor.Api.NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -19,7 +19,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public static new Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) 
+    public static new Autodesk.Pelvotor.Api.NativeHandle InternalFactory(ref Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleInit reserved) 
     {  
       // The init block is passed on by reference to the base constructor, which takes the native
       // handle from it; this factory only builds the wrapper.
@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wda(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wda(((global::LcVwGraphics*)__this_nat1));
       // The second KeepAlive holds this wrapper reachable until the native call returns. Without
       // it the GC could collect the wrapper in the middle of the call, because no managed code
       // reads this after the handle is fetched.
@@ -86,7 +86,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcz(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcz(((global::LcVwGraphics*)__this_nat1));
       System.GC.KeepAlive(this);
     }
     
@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcy(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcy(((global::LcVwGraphics*)__this_nat1));
       System.GC.KeepAlive(this);
     }
     
@@ -113,7 +113,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcx(((global::LcVwGraphics*)__this_nat1));
+      NativeFunctions.wcx(((global::LcVwGraphics*)__this_nat1));
       System.GC.KeepAlive(this);
     }
 
@@ -127,7 +127,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = global::Module1.wcw(((global::LcVwGraphics*)__this_nat1));
+      int __result0 = NativeFunctions.wcw(((global::LcVwGraphics*)__this_nat1));
       System.GC.KeepAlive(this);
       return __result0;
     }
@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      int __result0 = global::Module1.wcv(((global::LcVwGraphics*)__this_nat1));
+      int __result0 = NativeFunctions.wcv(((global::LcVwGraphics*)__this_nat1));
       System.GC.KeepAlive(this);
       return __result0;
     }
@@ -156,7 +156,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcu(((global::LcVwGraphics*)__this_nat1), r, g, b, a);
+      NativeFunctions.wcu(((global::LcVwGraphics*)__this_nat1), r, g, b, a);
       // KeepAlive on value types such as doubles and bools has no effect on lifetime; it only
       // matches the pattern used for reference arguments.
       System.GC.KeepAlive(r);
@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wct(((global::LcVwGraphics*)__this_nat1), width);
+      NativeFunctions.wct(((global::LcVwGraphics*)__this_nat1), width);
       System.GC.KeepAlive(width);
       System.GC.KeepAlive(this);
     }
@@ -190,7 +190,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcs(((global::LcVwGraphics*)__this_nat1), size);
+      NativeFunctions.wcs(((global::LcVwGraphics*)__this_nat1), size);
       System.GC.KeepAlive(size);
       System.GC.KeepAlive(this);
     }
@@ -204,7 +204,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcr(((global::LcVwGraphics*)__this_nat1), image_id);
+      NativeFunctions.wcr(((global::LcVwGraphics*)__this_nat1), image_id);
       System.GC.KeepAlive(image_id);
       System.GC.KeepAlive(this);
     }
@@ -218,7 +218,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wcq(((global::LcVwGraphics*)__this_nat1), u, v);
+      NativeFunctions.wcq(((global::LcVwGraphics*)__this_nat1), u, v);
       System.GC.KeepAlive(u);
       System.GC.KeepAlive(v);
       System.GC.KeepAlive(this);
@@ -236,7 +236,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.GC.KeepAlive(this);
       // The null test is done on the NativeHandle cast, so it compares against the base type,
       // whatever LcVwData2f may define for ==.
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point", "Argument 'point' is null");
       }
@@ -246,9 +246,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // Handles are read only after every argument has passed validation, so a bad argument throws
       // before anything is drawn.
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      global::Module1.wcp(((global::LcVwGraphics*)__this_nat1), index,  ((global::LcVwData2f*)__point_nat1), alpha);
+      NativeFunctions.wcp(((global::LcVwGraphics*)__this_nat1), index,  ((global::LcVwData2f*)__point_nat1), alpha);
       System.GC.KeepAlive(index);
       // Holds the point wrapper alive until the native call returns, because its raw pointer is in
       // use during the call.
@@ -267,7 +267,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(start))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("start", "Argument 'start' is null");
       }
@@ -275,7 +275,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'start' has been Disposed", "start");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(end))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("end", "Argument 'end' is null");
       }
@@ -283,11 +283,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'end' has been Disposed", "end");
       }
-      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start)));
+      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
       void * __start_nat1 = __start_nat0.ToPointer();
-      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end)));
+      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
       void * __end_nat1 = __end_nat0.ToPointer();
-      global::Module1.wco(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
+      NativeFunctions.wco(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__start_nat1),  ((global::LcVwData2f*)__end_nat1));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -303,7 +303,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point1", "Argument 'point1' is null");
       }
@@ -311,7 +311,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point1' has been Disposed", "point1");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point2", "Argument 'point2' is null");
       }
@@ -319,7 +319,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point2' has been Disposed", "point2");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point3", "Argument 'point3' is null");
       }
@@ -327,14 +327,14 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
       }
-      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1)));
+      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
       void * __point1_nat1 = __point1_nat0.ToPointer();
-      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2)));
+      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
       void * __point2_nat1 = __point2_nat0.ToPointer();
-      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3)));
+      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
       void * __point3_nat1 = __point3_nat0.ToPointer();
       // filled is marshalled as a one-byte bool by the U1 attribute on the parameter.
-      global::Module1.wcn(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
+      NativeFunctions.wcn(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point1_nat1),  ((global::LcVwData2f*)__point2_nat1),  ((global::LcVwData2f*)__point3_nat1), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -352,7 +352,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottomLeft))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(bottomLeft))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("bottomLeft", "Argument 'bottomLeft' is null");
       }
@@ -360,7 +360,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'bottomLeft' has been Disposed", "bottomLeft");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(topRight))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(topRight))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("topRight", "Argument 'topRight' is null");
       }
@@ -368,11 +368,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'topRight' has been Disposed", "topRight");
       }
-      System.IntPtr __bottomLeft_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottomLeft)));
+      System.IntPtr __bottomLeft_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottomLeft)));
       void * __bottomLeft_nat1 = __bottomLeft_nat0.ToPointer();
-      System.IntPtr __topRight_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(topRight)));
+      System.IntPtr __topRight_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(topRight)));
       void * __topRight_nat1 = __topRight_nat0.ToPointer();
-      global::Module1.wcm(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
+      NativeFunctions.wcm(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__bottomLeft_nat1),  ((global::LcVwData2f*)__topRight_nat1), filled);
       System.GC.KeepAlive(bottomLeft);
       System.GC.KeepAlive(topRight);
       System.GC.KeepAlive(filled);
@@ -389,7 +389,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("centre", "Argument 'centre' is null");
       }
@@ -397,9 +397,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
       void * __centre_nat1 = __centre_nat0.ToPointer();
-      global::Module1.wcl(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
+      NativeFunctions.wcl(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__centre_nat1), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(filled);
@@ -415,7 +415,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point", "Argument 'point' is null");
       }
@@ -423,9 +423,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point' has been Disposed", "point");
       }
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      global::Module1.wck(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point_nat1));
+      NativeFunctions.wck(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData2f*)__point_nat1));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -439,7 +439,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(start))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("start", "Argument 'start' is null");
       }
@@ -447,7 +447,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'start' has been Disposed", "start");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(end))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("end", "Argument 'end' is null");
       }
@@ -455,11 +455,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'end' has been Disposed", "end");
       }
-      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(start)));
+      System.IntPtr __start_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(start)));
       void * __start_nat1 = __start_nat0.ToPointer();
-      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(end)));
+      System.IntPtr __end_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(end)));
       void * __end_nat1 = __end_nat0.ToPointer();
-      global::Module1.wcg(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
+      NativeFunctions.wcg(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__start_nat1),  ((global::LcVwData3f*)__end_nat1));
       System.GC.KeepAlive(start);
       System.GC.KeepAlive(end);
       System.GC.KeepAlive(this);
@@ -474,7 +474,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point1))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point1", "Argument 'point1' is null");
       }
@@ -482,7 +482,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point1' has been Disposed", "point1");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point2))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point2", "Argument 'point2' is null");
       }
@@ -490,7 +490,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point2' has been Disposed", "point2");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point3))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point3", "Argument 'point3' is null");
       }
@@ -498,13 +498,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point3' has been Disposed", "point3");
       }
-      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point1)));
+      System.IntPtr __point1_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point1)));
       void * __point1_nat1 = __point1_nat0.ToPointer();
-      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point2)));
+      System.IntPtr __point2_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point2)));
       void * __point2_nat1 = __point2_nat0.ToPointer();
-      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point3)));
+      System.IntPtr __point3_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point3)));
       void * __point3_nat1 = __point3_nat0.ToPointer();
-      global::Module1.wcf(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
+      NativeFunctions.wcf(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point1_nat1),  ((global::LcVwData3f*)__point2_nat1),  ((global::LcVwData3f*)__point3_nat1), filled);
       System.GC.KeepAlive(point1);
       System.GC.KeepAlive(point2);
       System.GC.KeepAlive(point3);
@@ -523,7 +523,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("origin", "Argument 'origin' is null");
       }
@@ -531,7 +531,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'origin' has been Disposed", "origin");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(xVector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(xVector))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("xVector", "Argument 'xVector' is null");
       }
@@ -539,7 +539,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'xVector' has been Disposed", "xVector");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(yVector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(yVector))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("yVector", "Argument 'yVector' is null");
       }
@@ -547,13 +547,13 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'yVector' has been Disposed", "yVector");
       }
-      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin)));
+      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
       void * __origin_nat1 = __origin_nat0.ToPointer();
-      System.IntPtr __xVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(xVector)));
+      System.IntPtr __xVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(xVector)));
       void * __xVector_nat1 = __xVector_nat0.ToPointer();
-      System.IntPtr __yVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(yVector)));
+      System.IntPtr __yVector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(yVector)));
       void * __yVector_nat1 = __yVector_nat0.ToPointer();
-      global::Module1.wce(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
+      NativeFunctions.wce(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__xVector_nat1),  ((global::LcVwData3f*)__yVector_nat1), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(xVector);
       System.GC.KeepAlive(yVector);
@@ -571,7 +571,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("centre", "Argument 'centre' is null");
       }
@@ -579,7 +579,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(normal))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(normal))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("normal", "Argument 'normal' is null");
       }
@@ -587,11 +587,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'normal' has been Disposed", "normal");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
       void * __centre_nat1 = __centre_nat0.ToPointer();
-      System.IntPtr __normal_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(normal)));
+      System.IntPtr __normal_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(normal)));
       void * __normal_nat1 = __normal_nat0.ToPointer();
-      global::Module1.wcd(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
+      NativeFunctions.wcd(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1),  ((global::LcVwData3f*)__normal_nat1), radius, filled);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(normal);
       System.GC.KeepAlive(radius);
@@ -608,7 +608,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(point))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("point", "Argument 'point' is null");
       }
@@ -616,9 +616,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'point' has been Disposed", "point");
       }
-      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(point)));
+      System.IntPtr __point_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(point)));
       void * __point_nat1 = __point_nat0.ToPointer();
-      global::Module1.wcc(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point_nat1));
+      NativeFunctions.wcc(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__point_nat1));
       System.GC.KeepAlive(point);
       System.GC.KeepAlive(this);
     }
@@ -634,7 +634,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(origin))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("origin", "Argument 'origin' is null");
       }
@@ -642,7 +642,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'origin' has been Disposed", "origin");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(x_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(x_vector))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("x_vector", "Argument 'x_vector' is null");
       }
@@ -650,7 +650,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'x_vector' has been Disposed", "x_vector");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(y_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(y_vector))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("y_vector", "Argument 'y_vector' is null");
       }
@@ -658,7 +658,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'y_vector' has been Disposed", "y_vector");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(z_vector))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(z_vector))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("z_vector", "Argument 'z_vector' is null");
       }
@@ -666,15 +666,15 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'z_vector' has been Disposed", "z_vector");
       }
-      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(origin)));
+      System.IntPtr __origin_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(origin)));
       void * __origin_nat1 = __origin_nat0.ToPointer();
-      System.IntPtr __x_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(x_vector)));
+      System.IntPtr __x_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(x_vector)));
       void * __x_vector_nat1 = __x_vector_nat0.ToPointer();
-      System.IntPtr __y_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(y_vector)));
+      System.IntPtr __y_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(y_vector)));
       void * __y_vector_nat1 = __y_vector_nat0.ToPointer();
-      System.IntPtr __z_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(z_vector)));
+      System.IntPtr __z_vector_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(z_vector)));
       void * __z_vector_nat1 = __z_vector_nat0.ToPointer();
-      global::Module1.wcb(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
+      NativeFunctions.wcb(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__origin_nat1),  ((global::LcVwData3f*)__x_vector_nat1),  ((global::LcVwData3f*)__y_vector_nat1),  ((global::LcVwData3f*)__z_vector_nat1), filled);
       System.GC.KeepAlive(origin);
       System.GC.KeepAlive(x_vector);
       System.GC.KeepAlive(y_vector);
@@ -693,7 +693,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(top))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("top", "Argument 'top' is null");
       }
@@ -701,7 +701,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'top' has been Disposed", "top");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("bottom", "Argument 'bottom' is null");
       }
@@ -709,11 +709,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
       }
-      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top)));
+      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
       void * __top_nat1 = __top_nat0.ToPointer();
-      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom)));
+      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
       void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      global::Module1.wca(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
+      NativeFunctions.wca(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1),  ((global::LcVwData3f*)__bottom_nat1), radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(bottom);
       System.GC.KeepAlive(radius);
@@ -731,7 +731,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(top))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("top", "Argument 'top' is null");
       }
@@ -739,7 +739,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'top' has been Disposed", "top");
       }
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(bottom))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("bottom", "Argument 'bottom' is null");
       }
@@ -747,11 +747,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'bottom' has been Disposed", "bottom");
       }
-      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(top)));
+      System.IntPtr __top_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(top)));
       void * __top_nat1 = __top_nat0.ToPointer();
-      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(bottom)));
+      System.IntPtr __bottom_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(bottom)));
       void * __bottom_nat1 = __bottom_nat0.ToPointer();
-      global::Module1.wbz(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
+      NativeFunctions.wbz(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__top_nat1), top_radius,  ((global::LcVwData3f*)__bottom_nat1), bottom_radius);
       System.GC.KeepAlive(top);
       System.GC.KeepAlive(top_radius);
       System.GC.KeepAlive(bottom);
@@ -768,7 +768,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      if ((((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)null))
+      if ((((Autodesk.Pelvotor.Api.NativeHandle)(centre))) == ((Autodesk.Pelvotor.Api.NativeHandle)null))
       {
         throw new ArgumentNullException("centre", "Argument 'centre' is null");
       }
@@ -776,9 +776,9 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'centre' has been Disposed", "centre");
       }
-      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandle)(centre)));
+      System.IntPtr __centre_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(((Autodesk.Pelvotor.Api.NativeHandle)(centre)));
       void * __centre_nat1 = __centre_nat0.ToPointer();
-      global::Module1.wby(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1), radius);
+      NativeFunctions.wby(((global::LcVwGraphics*)__this_nat1),  ((global::LcVwData3f*)__centre_nat1), radius);
       System.GC.KeepAlive(centre);
       System.GC.KeepAlive(radius);
       System.GC.KeepAlive(this);
@@ -794,7 +794,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wbx(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbx(((global::LcVwGraphics*)__this_nat1), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -809,7 +809,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wbw(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbw(((global::LcVwGraphics*)__this_nat1), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -824,7 +824,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wbv(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbv(((global::LcVwGraphics*)__this_nat1), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }
@@ -839,7 +839,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       System.IntPtr __this_nat0 = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       void * __this_nat1 = __this_nat0.ToPointer();
       System.GC.KeepAlive(this);
-      global::Module1.wbu(((global::LcVwGraphics*)__this_nat1), enabled);
+      NativeFunctions.wbu(((global::LcVwGraphics*)__this_nat1), enabled);
       System.GC.KeepAlive(enabled);
       System.GC.KeepAlive(this);
     }

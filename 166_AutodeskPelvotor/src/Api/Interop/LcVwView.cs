@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // The native call receives the raw pointer only, so box must stay reachable until it
             // returns; the KeepAlive after the call is what keeps its finalizer from releasing the
             // native box mid-call.
-            bool ret = Module1.wfh(__handle0, __arg0);
+            bool ret = NativeFunctions.wfh(__handle0, __arg0);
             // Placed after the call on purpose: moving it above the native call would let the
             // collector reclaim box while native code still reads through the pointer.
             GC.KeepAlive(box);
@@ -119,7 +119,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // The list is passed by pointer, so native code reads the caller's object directly; it
             // must not be disposed or changed until the call returns.
-            bool ret = Module1.wff(__handle0, __arg0);
+            bool ret = NativeFunctions.wff(__handle0, __arg0);
             GC.KeepAlive(redlines);
             GC.KeepAlive(this);
             return ret;
@@ -147,7 +147,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // The caller supplies the list and native code fills it in place; the return value
             // reports whether that worked, so the list contents should be trusted only when it is
             // true.
-            bool ret = Module1.wfd(__handle0, __arg0);
+            bool ret = NativeFunctions.wfd(__handle0, __arg0);
             GC.KeepAlive(redlines);
             GC.KeepAlive(this);
             return ret;
@@ -174,7 +174,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // camera_change is passed through unchecked as a raw int; any range rules are
             // enforced, if at all, on the native side.
-            bool ret = Module1.wfb(__handle0, __arg0, camera_change);
+            bool ret = NativeFunctions.wfb(__handle0, __arg0, camera_change);
             GC.KeepAlive(viewpoint);
             GC.KeepAlive(camera_change);
             GC.KeepAlive(this);
@@ -202,7 +202,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // Fills the caller's viewpoint in place rather than returning a new object, so the
             // caller keeps ownership and must dispose it.
-            bool ret = Module1.wez(__handle0, __arg0);
+            bool ret = NativeFunctions.wez(__handle0, __arg0);
             GC.KeepAlive(viewpoint);
             GC.KeepAlive(this);
             return ret;
@@ -227,7 +227,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 __arg0 = (LcOaClipPlaneSet*)(NativeHandleImpl.GetHandle(clip_planes));
             }
 
-            bool ret = Module1.wex(__handle0, __arg0);
+            bool ret = NativeFunctions.wex(__handle0, __arg0);
             GC.KeepAlive(clip_planes);
             GC.KeepAlive(this);
             return ret;
@@ -254,7 +254,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // Writes into the caller's clip plane set; a null argument reaches native code as a
             // null pointer, with the outcome shown only by the returned bool.
-            bool ret = Module1.wev(__handle0, __arg0);
+            bool ret = NativeFunctions.wev(__handle0, __arg0);
             GC.KeepAlive(clip_planes);
             GC.KeepAlive(this);
             return ret;
@@ -269,7 +269,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // SetGizmo and SetGizmoImpl call different native entry points, so they are not
             // interchangeable even though they take the same argument.
-            bool ret = Module1.wet(__handle0, gizmo);
+            bool ret = NativeFunctions.wet(__handle0, gizmo);
             // KeepAlive on a value type boxes it and has no lifetime effect; it is harmless and
             // kept for uniformity with reference arguments.
             GC.KeepAlive(gizmo);
@@ -285,7 +285,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wes(__handle0, gizmo);
+            bool ret = NativeFunctions.wes(__handle0, gizmo);
             GC.KeepAlive(gizmo);
             GC.KeepAlive(this);
             return ret;
@@ -298,7 +298,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wep(__handle0, plane_index);
+            bool ret = NativeFunctions.wep(__handle0, plane_index);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(this);
             return ret;
@@ -312,7 +312,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.weo(__handle0, plane_index);
+            bool ret = NativeFunctions.weo(__handle0, plane_index);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(this);
             return ret;
@@ -339,7 +339,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 __arg1 = (global::LcOpTransform3fR*)(NativeHandleImpl.GetHandle(transformr));
             }
 
-            bool ret = Module1.wej(__handle0, plane_index, __arg1);
+            bool ret = NativeFunctions.wej(__handle0, plane_index, __arg1);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(transformr);
             GC.KeepAlive(this);
@@ -367,7 +367,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // The transform is written into the caller's object for the given plane index; the
             // index is not range-checked here.
-            bool ret = Module1.wei(__handle0, plane_index, __arg1);
+            bool ret = NativeFunctions.wei(__handle0, plane_index, __arg1);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(transformr);
             GC.KeepAlive(this);
@@ -384,7 +384,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Position x, y, z and normal nx, ny, nz are passed as doubles with no normalization
             // done in managed code; for example a normal of (0, 0, 2) reaches native code
             // unchanged.
-            bool ret = Module1.weh(__handle0, plane_index, x, y, z, nx, ny, nz);
+            bool ret = NativeFunctions.weh(__handle0, plane_index, x, y, z, nx, ny, nz);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(x);
             GC.KeepAlive(y);
@@ -404,7 +404,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.weg(__handle0, plane_index, x, y, z, nx, ny, nz);
+            bool ret = NativeFunctions.weg(__handle0, plane_index, x, y, z, nx, ny, nz);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(x);
             GC.KeepAlive(y);
@@ -424,7 +424,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
             // enable is marshalled as one byte, matching the U1 attribute on the parameter.
-            bool ret = Module1.wef(__handle0, plane_index, enable);
+            bool ret = NativeFunctions.wef(__handle0, plane_index, enable);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
@@ -439,7 +439,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wee(__handle0, plane_index, enable);
+            bool ret = NativeFunctions.wee(__handle0, plane_index, enable);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
@@ -453,7 +453,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wed(__handle0, enable);
+            bool ret = NativeFunctions.wed(__handle0, enable);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
             return ret;
@@ -467,7 +467,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wec(__handle0, enable);
+            bool ret = NativeFunctions.wec(__handle0, enable);
             GC.KeepAlive(enable);
             GC.KeepAlive(this);
             return ret;
@@ -482,7 +482,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // force_recalculation is forwarded as is; this wrapper does not decide whether a
             // recalculation happens.
-            bool ret = Module1.web(__handle0, force_recalculation);
+            bool ret = NativeFunctions.web(__handle0, force_recalculation);
             GC.KeepAlive(force_recalculation);
             GC.KeepAlive(this);
             return ret;
@@ -496,7 +496,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wea(__handle0, force_recalculation);
+            bool ret = NativeFunctions.wea(__handle0, force_recalculation);
             GC.KeepAlive(force_recalculation);
             GC.KeepAlive(this);
             return ret;
@@ -509,7 +509,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdz(__handle0, purpose);
+            bool ret = NativeFunctions.wdz(__handle0, purpose);
             GC.KeepAlive(purpose);
             GC.KeepAlive(this);
             return ret;
@@ -523,7 +523,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdy(__handle0, purpose);
+            bool ret = NativeFunctions.wdy(__handle0, purpose);
             GC.KeepAlive(purpose);
             GC.KeepAlive(this);
             return ret;
@@ -536,7 +536,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdv(__handle0, direction);
+            bool ret = NativeFunctions.wdv(__handle0, direction);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
             return ret;
@@ -550,7 +550,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdu(__handle0, direction);
+            bool ret = NativeFunctions.wdu(__handle0, direction);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
             return ret;
@@ -565,7 +565,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // Both ints go through unchecked, so an index outside the plane set is left for native
             // code to reject, reported through the returned bool.
-            bool ret = Module1.wdt(__handle0, plane_index, direction);
+            bool ret = NativeFunctions.wdt(__handle0, plane_index, direction);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
@@ -580,7 +580,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wds(__handle0, plane_index, direction);
+            bool ret = NativeFunctions.wds(__handle0, plane_index, direction);
             GC.KeepAlive(plane_index);
             GC.KeepAlive(direction);
             GC.KeepAlive(this);
@@ -594,7 +594,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdr(__handle0);
+            bool ret = NativeFunctions.wdr(__handle0);
             GC.KeepAlive(this);
             return ret;
         }
@@ -607,7 +607,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdq(__handle0);
+            bool ret = NativeFunctions.wdq(__handle0);
             GC.KeepAlive(this);
             return ret;
         }
@@ -622,7 +622,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // StartInteractive and EndInteractive are separate calls with no pairing enforced
             // here; callers must make sure each start is matched by an end, including on
             // exceptions.
-            bool ret = Module1.wdk(__handle0);
+            bool ret = NativeFunctions.wdk(__handle0);
             GC.KeepAlive(this);
             return ret;
         }
@@ -634,7 +634,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, false);
             global::LcVwView* __handle0 = (global::LcVwView*)(NativeHandleImpl.GetHandle(this));
             GC.KeepAlive(this);
-            bool ret = Module1.wdj(__handle0);
+            bool ret = NativeFunctions.wdj(__handle0);
             GC.KeepAlive(this);
             return ret;
         }
@@ -647,7 +647,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // Returns nothing, so there is no signal whether the redraw happened; the request is
             // only handed to native code.
-            Module1.wdi(__handle0);
+            NativeFunctions.wdi(__handle0);
             GC.KeepAlive(this);
         }
 
@@ -659,7 +659,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             GC.KeepAlive(this);
             // Asks only for the overlay to be redrawn, a separate native entry from the full
             // redraw above.
-            Module1.wdh(__handle0);
+            NativeFunctions.wdh(__handle0);
             GC.KeepAlive(this);
         }
     }

@@ -46,7 +46,7 @@ partial class FileMetadata: NativeHandle
         if (queue)
         {
           LcUWeakReferenceHandle* ptr2
-            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
           if(ptr2!=(void*)0)
           {
             // The field is cleared before the release, so a second cleanup pass sees zero and
@@ -312,7 +312,7 @@ partial class LcUSQLite: NativeHandle
         if (queue)
         {
           LcUWeakReferenceHandle* ptr2
-            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
           if(ptr2!=(void*)0)
           {
             NativeHandleImpl.SetWeakRef(this, 0);
@@ -413,7 +413,7 @@ partial class LcUSQLiteConnection: NativeHandle
         if (queue)
         {
           LcUWeakReferenceHandle* ptr2
-            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+            = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
           if(ptr2!=(void*)0)
           {
             NativeHandleImpl.SetWeakRef(this, 0);

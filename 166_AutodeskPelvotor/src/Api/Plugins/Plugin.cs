@@ -109,7 +109,7 @@ namespace Autodesk.Pelvotor.Api.Plugins
   ///	Note that strings.xml files placed in the same directory as the .xaml and .dll files
   ///	will always be loaded.
   ///	If you supply this, you must *remember* to supply the same file name to the
-  ///	Autodesk.Navisworks.Api.Plugins.AliasResolver.AddResourcesFileName, preferrably in the AbstractPlugin1
+  ///	Autodesk.Pelvotor.Api.Plugins.AliasResolver.AddResourcesFileName, preferrably in the AbstractPlugin1
   ///	constructor.
   ///	Repeat for optionally supply more than one file, using a different AbstractPlugin1 class for each file.
   /// </summary>

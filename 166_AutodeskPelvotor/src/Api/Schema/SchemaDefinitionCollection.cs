@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Api.Schema
         }
 
         /// <summary>
-        /// Determines whether a given <see cref="T:Autodesk.Navisworks.Api.SchemaDefinition"/> is in the collection.
+        /// Determines whether a given <see cref="T:Autodesk.Pelvotor.Api.SchemaDefinition"/> is in the collection.
         /// </summary>
         /// <param name="item">The SchemaDefinition to be found.</param>
         /// <returns>true if the SchemaDefinition was found; otherwise false.</returns>
@@ -324,7 +324,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                 {
                     if (queue)
                     {
-                        LcUWeakReferenceHandle* weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this).ToPointer();
+                        LcUWeakReferenceHandle* weakRef = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
                         if (null != weakRef)
                         {
                             NativeHandleImpl.SetWeakRef(this, 0L);
@@ -435,4 +435,4 @@ namespace Autodesk.Pelvotor.Api.Schema
         #endregion // Internal Implementation
 
     } // end SchemaDefinitionCollection class
-} // end Autodesk.Navisworks.Api.Schema namespace
+} // end Autodesk.Pelvotor.Api.Schema namespace

@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 
   /// <summary>
-  /// Contains a collection of <see cref="T:Autodesk.Navisworks.Api.Schema.SchemaDefinition" />
+  /// Contains a collection of <see cref="T:Autodesk.Pelvotor.Api.Schema.SchemaDefinition" />
   /// </summary>
   public partial class SchemaDefinitionCollection : Autodesk.Pelvotor.Api.NativeHandle, System.Collections.Generic.IList<Autodesk.Pelvotor.Api.Schema.SchemaDefinition>, System.Collections.IList, System.Collections.Generic.ICollection<Autodesk.Pelvotor.Api.Schema.SchemaDefinition>, System.Collections.ICollection, System.Collections.Generic.IEnumerable<Autodesk.Pelvotor.Api.Schema.SchemaDefinition>, System.Collections.IEnumerable
   {

@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             foreach (Object attribute in attributes)
             {
                 Type t = attribute.GetType();
-                if ("Autodesk.Navisworks.Internal.ApiImplementation.AutodeskCopyrightAttribute" == t.FullName)
+                if ("Autodesk.Pelvotor.Internal.ApiImplementation.AutodeskCopyrightAttribute" == t.FullName)
                 {
                     System.Reflection.PropertyInfo pi = t.GetProperty("Text");
                     if (pi != null)

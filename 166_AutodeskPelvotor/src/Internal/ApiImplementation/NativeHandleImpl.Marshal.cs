@@ -12,5 +12,43 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         {
             return Marshal.PtrToStringAnsi(new IntPtr(address));
         }
+
+        /// <summary>
+        /// Reads the zero-terminated UTF-8 string at the given native address; zero gives null.
+        /// </summary>
+        public static unsafe string MarshalFromUtf8(long address)
+        {
+            return MarshalFromUtf8((byte*)address);
+        }
+
+        public static unsafe string MarshalFromUtf8(sbyte* str)
+        {
+            return MarshalFromUtf8((byte*)str);
+        }
+
+        public static unsafe string MarshalFromUtf8(byte* str)
+        {
+            if (str == null)
+            {
+                return null;
+            }
+            int length = 0;
+            while (str[length] != 0)
+            {
+                length++;
+            }
+            return System.Text.Encoding.UTF8.GetString(str, length);
+        }
+
+        /// <summary>Sets the weak reference record from an address; zero clears it.</summary>
+        public static unsafe void SetWeakRef(Autodesk.Pelvotor.Api.NativeHandle obj, IntPtr val)
+        {
+            SetWeakRef(obj, val.ToPointer());
+        }
+
+        public static unsafe void SetWeakRef(Autodesk.Pelvotor.Api.NativeHandle obj, long val)
+        {
+            SetWeakRef(obj, (void*)val);
+        }
     }
 }

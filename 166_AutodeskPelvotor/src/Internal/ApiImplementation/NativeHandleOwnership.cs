@@ -11,6 +11,19 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     eEXTERNAL,
     eWRAPPER,
     eREF_COUNTED,
-    eWEAK_REFERENCE
+    eWEAK_REFERENCE,
+    eQUEUE,
+    eMANAGED,
+    eGUARD,
+    eEXTERNAL_VALID_UNTIL_NEXT_QUERY,
+    /// <summary>
+    /// Names other wrappers use for the values above.
+    /// </summary>
+    eNONE = eINVALID,
+    eUNKNOWN = eINVALID,
+    eOWNED = eWRAPPER,
+    eOWN = eWRAPPER,
+    eWRAPPED = eWRAPPER,
+    eOWNED_BY_OTHER = eEXTERNAL
   } ;
 }
