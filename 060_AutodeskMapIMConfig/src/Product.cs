@@ -60,5 +60,7 @@ namespace Autodesk.Map.IM.Config
         GeoAus = 11,
 
         BentleyUnderground = 12,
+
+        Geodatabase10Connector = 13,
     }
 }

@@ -17,6 +17,7 @@ namespace Autodesk.Map.IM.Exception
     Recalculate    = (1 << 4),
     Unsupported    = (1 << 5),
     Fatal          = (1 << 6),
-    Ignore         = (1 << 7)
+    Ignore         = (1 << 7),
+    RetryAllow     = (1 << 8)
   }
 }

@@ -47,8 +47,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response, even though the inner exception is still tested.
-            get { return Response.Quit; }
+            // AbortAction is the fixed response, even though the inner exception is still tested.
+            get { return Response.AbortAction; }
         }
     }
 }

@@ -31,9 +31,9 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response, so processing stops instead of reusing the existing
+            // AbortAction is the fixed response, so processing stops instead of reusing the existing
             // feature class.
-            get { return Response.Quit; }
+            get { return Response.AbortAction; }
         }
 	}
 }

@@ -34,8 +34,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response for rule loading failures.
-            get { return Response.Quit; }
+            // AbortAction is the fixed response for rule loading failures.
+            get { return Response.AbortAction; }
         }
 	}
 }

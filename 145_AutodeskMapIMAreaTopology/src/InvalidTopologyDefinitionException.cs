@@ -32,8 +32,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the only response offered for a definition that cannot be validated.
-            get { return Response.Quit; }
+            // AbortAction is the only response offered for a definition that cannot be validated.
+            get { return Response.AbortAction; }
         }
 	}
 }

@@ -33,8 +33,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response for inconsistent job passes.
-            get { return Response.Quit; }
+            // AbortAction is the fixed response for inconsistent job passes.
+            get { return Response.AbortAction; }
         }
 	}
 }

@@ -30,8 +30,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response for unsupported job states.
-            get { return Response.Quit; }
+            // AbortAction is the fixed response for unsupported job states.
+            get { return Response.AbortAction; }
         }
 	}
 }

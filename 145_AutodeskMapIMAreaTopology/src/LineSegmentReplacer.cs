@@ -390,7 +390,7 @@ namespace Autodesk.Map.IM.AreaTopology
         {
             // At least one of the two segments must be an arc; two straight segments cannot be
             // shifted this way.
-            if (segmentOne.SegmentType != SegmentType.Arc && segmentTwo.SegmentType != SegmentType.Arc)
+            if (segmentOne.SegmentType != SegmentType.ArcSegment && segmentTwo.SegmentType != SegmentType.ArcSegment)
             {
                 lineOne = null;
                 lineTwo = null;
@@ -521,9 +521,9 @@ namespace Autodesk.Map.IM.AreaTopology
             ArcSegment2D arc;
             LineSegment2D other;
             bool areTheseSame;
-            if (sOne.SegmentType == SegmentType.Arc)
+            if (sOne.SegmentType == SegmentType.ArcSegment)
             {
-                if (sTwo.SegmentType == SegmentType.Arc)
+                if (sTwo.SegmentType == SegmentType.ArcSegment)
                 {
                     ArcSegment2D arcOne = (ArcSegment2D)sOne, arcTwo = (ArcSegment2D)sTwo;
                     // With two arcs, the one of smaller or equal radius is shifted and the larger
@@ -626,7 +626,7 @@ namespace Autodesk.Map.IM.AreaTopology
             // offset or shifted by the adequate amount so that it works like a boundary.
             switch (other.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     // This is a trick. The same argument that prevents crossings on arcs works here
                     // to calculate the corresponding offset as a line.
 
@@ -649,7 +649,7 @@ namespace Autodesk.Map.IM.AreaTopology
                     // Points K1 and K2. One of which is P.
                     toShift = arc.Circle.CalculateIntersectionPoints(shiftedOther);
                     break;
-                case SegmentType.Arc:
+                case SegmentType.ArcSegment:
                     ArcSegment2D otherArc = (ArcSegment2D)other;
                     // A concentric offset circle is used; for example, radius 10 with offset 0.25
                     // on a counterclockwise other arc gives 10.25.
@@ -706,12 +706,12 @@ namespace Autodesk.Map.IM.AreaTopology
             LineSegment2D start;
             switch (other.SegmentType)
             {
-                case SegmentType.Straight:
+                case SegmentType.StraightSegment:
                     // The gap from the old start to the shifted point is bridged by a straight
                     // piece when the other segment is straight.
                     start = new StraightSegment2D(arc.Start, selected);
                     break;
-                case SegmentType.Arc:
+                case SegmentType.ArcSegment:
                     ArcSegment2D offsetArc = (ArcSegment2D)other;
                     // When the other segment is an arc, the bridge takes its bulge from the part
                     // of that arc that runs from its start to the point closest to the shifted

@@ -6,16 +6,13 @@ namespace Autodesk.Map.IM.AreaTopology
 	using Autodesk.Map.IM.AreaTopology.Writer;
 	using Autodesk.Map.IM.Data.Doc.Topologies;
 	using Autodesk.Map.IM.Data.MetaData;
-	using Autodesk.Map.IM.Data.Provider.MetaDataSupport;
 	using Exception;
-	using Exception.BusinessException;
 	using Events;
 	using System;
 	using System.Threading;
 	using System.Collections.Generic;
 	using System.Globalization;
 	using Tools.Validation;
-	using Genuine.CurrentRuntime;
 	using Autodesk.Map.IM.Data;
 	using Tracing;
 	using Autodesk.Map.IM.Data.DataValidation;
@@ -27,6 +24,8 @@ namespace Autodesk.Map.IM.AreaTopology
 	using PlaneGeometry;
 	using Collections.Generic;
 	using Attribute = Autodesk.Map.IM.Data.Attribute;
+	using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+	using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 
 	/// <summary>
 	/// This class provides maintainance operations for the topology.
@@ -139,14 +138,14 @@ namespace Autodesk.Map.IM.AreaTopology
 			if (topologyName == null)
 				throw new ArgumentNullException(nameof(topologyName));
 			ValidationExceptions vexpt;
-			ValidationFactory.Instance.Validate(topologyName, ValidationTarget.TopologyLFCName, true, out vexpt);
+			ValidationFactory.Instance.Validate(topologyName, ValidationTarget.Topology, true, out vexpt);
 
 			if (string.IsNullOrEmpty(caption))
 				caption = topologyName;
 			#endregion
 			if (tbc.Topologies[topologyName] != null)
 				throw new TopologyAlreadyExistsException(topologyName);
-			if (lineFc.Type != FeatureClassType.Line)
+			if (lineFc.Type != FeatureClassType.LineString)
 				throw new InvalidTopologyDefinitionException();
 			if (centroidFc.Type != FeatureClassType.Point)
 				throw new InvalidTopologyDefinitionException();
@@ -258,7 +257,7 @@ namespace Autodesk.Map.IM.AreaTopology
 					{
 						FeatureClass fc = tbc.FeatureClasses[fcname];
 						if (!fc.IsJobEnabled)
-							fc.JobEnable(FeatureLockingType.ExclusiveVersionable);
+							fc.JobEnable(FeatureLockingType.PessimisticLocking);
 					}
 				}
 
@@ -271,7 +270,7 @@ namespace Autodesk.Map.IM.AreaTopology
 				newTopology.SpatialTolerance = lineFc.SDOTolerance;
 				newTopology.Initialized = false;
 
-				TopologyDef topologyDef = new TopologyDef(lineFc.ID, TopologyDef.DefTypeEnum.LineFeatureClass);
+				TopologyDef topologyDef = new TopologyDef(lineFc.ID, TopologyDef.DefTypeEnum.Line);
 				topologyDef.AddSqlStatement = sqlStatementLine;
 				newTopology.TopologyDefs.Add(topologyDef);
 				topologyDef = new TopologyDef(centroidFc.ID, TopologyDef.DefTypeEnum.Centroid);
@@ -342,7 +341,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			fcName = topologyName + suffix;
 
 			ValidationExceptions expt;
-			ValidationFactory.Instance.Validate(fcName, ValidationTarget.FeatureClassName, true, out expt);
+			ValidationFactory.Instance.Validate(fcName, ValidationTarget.FeatureClass, true, out expt);
 			return fcName;
 		}
 
@@ -358,7 +357,7 @@ namespace Autodesk.Map.IM.AreaTopology
 				// until it fits. A caption the validator rejects for any other reason is trimmed
 				// until Remove throws on an empty string.
 				topologyCaption = topologyCaption.Remove(topologyCaption.Length - 1);
-			} while (a.IsValid(res) != AttributeValidationResult.Ok);
+			} while (a.IsValid(res) != AttributeValidationResult.Succeed);
 			return res;
 		}
 
@@ -370,7 +369,7 @@ namespace Autodesk.Map.IM.AreaTopology
 				{
 					if (name.Equals(e.FeatureClass.Name, StringComparison.InvariantCultureIgnoreCase))
 					{
-						e.LockingType = FeatureLockingType.ExclusiveVersionable;
+						e.LockingType = FeatureLockingType.PessimisticLocking;
 						break;
 					}
 				}
@@ -685,7 +684,7 @@ namespace Autodesk.Map.IM.AreaTopology
 				ITracer tracer = new Tracer();
 				WeakReferenceHashMap<Data.Ring, Line2D> geomCache = new WeakReferenceHashMap<Data.Ring, Line2D>();
 				i = 0;
-				Face outerFace = null;
+				Initialization.Face outerFace = null;
 				foreach (Initialization.LineEdge edge in db.LineEdges)
 				{
 					if (edge.Geom == null)
@@ -713,7 +712,7 @@ namespace Autodesk.Map.IM.AreaTopology
 							}
 							foreach (Data.Ring ring in faces)
 							{
-								Face face;
+								Initialization.Face face;
 								// A ring of two traversions over one link is a line walked out and
 								// back, i.e. a dangling line with no enclosed area. All such rings
 								// share a single outer face with id 0 and do not use up a
@@ -1476,13 +1475,13 @@ namespace Autodesk.Map.IM.AreaTopology
 			polygonClass = connection.FeatureClasses[polygonName];
 			polygonClass.CreateSpatialIndex();
 
-			Attribute at = new Attribute(polygonClass, "AREA_NOMINAL", DataType.Double, 20, 8);
+			Attribute at = new Attribute(polygonClass, "AREA_NOMINAL", DataType.Number, 20, 8);
 			at.UnitID = (long)connection.GetUnit(MeasuringUnitType.Area);
 			polygonClass.Attributes.Add(at);
-			at = new Attribute(polygonClass, "EXACT_AREA", DataType.Double, 20, 8);
+			at = new Attribute(polygonClass, "EXACT_AREA", DataType.Number, 20, 8);
 			at.UnitID = (long)connection.GetUnit(MeasuringUnitType.Area);
 			polygonClass.Attributes.Add(at);
-			polygonClass.Attributes.Add("STATE", DataType.Integer, 10, 0, true, null);
+			polygonClass.Attributes.Add("STATE", DataType.Number, 10, 0, true, null);
 
 			return polygonClass;
 		}
@@ -1493,7 +1492,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			FeatureClass islandClass = new FeatureClass(
 				connection,
 				islandName,
-				FeatureClassType.NoGraphic,
+				FeatureClassType.Attribute,
 				polygonFc.ParentTopic,
 				polygonFc.ID, 2,
 				polygonFc.SDOTolerance,
@@ -1508,20 +1507,20 @@ namespace Autodesk.Map.IM.AreaTopology
 			islandClass = connection.FeatureClasses[islandName];
 			islandClass.CreateSpatialIndex();
 
-			Attribute at = islandClass.Attributes.Add("FID_EDGE", DataType.Integer, 10, 0, true, null);
+			Attribute at = islandClass.Attributes.Add("FID_EDGE", DataType.Number, 10, 0, true, null);
 			connection.Relations.Add(at.Table.Name, at.Name, lineFc.Name, "L");
 
-			islandClass.Attributes.Add("Y", DataType.Double, 20, 8, true, null);
-			at = new Attribute(islandClass, "RING", DataType.BinaryLarge);
+			islandClass.Attributes.Add("Y", DataType.Number, 20, 8, true, null);
+			at = new Attribute(islandClass, "RING", DataType.Blob);
 			at.Nullable = true;
 			at.Default = null;
 			islandClass.Attributes.Add(at);
-			islandClass.Attributes.Add("X", DataType.Double, 20, 8, true, null);
+			islandClass.Attributes.Add("X", DataType.Number, 20, 8, true, null);
 
-			at = new Attribute(islandClass, "EXACT_AREA", DataType.Double, 20, 8);
+			at = new Attribute(islandClass, "EXACT_AREA", DataType.Number, 20, 8);
 			at.UnitID = (long)connection.GetUnit(MeasuringUnitType.Area);
 			islandClass.Attributes.Add(at);
-			islandClass.Attributes.Add("STATE", DataType.Integer, 10, 0, true, null);
+			islandClass.Attributes.Add("STATE", DataType.Number, 10, 0, true, null);
 
 			return islandClass;
 		}
@@ -1532,7 +1531,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			FeatureClass errorClass = new FeatureClass(
 				connection,
 				errorName,
-				FeatureClassType.Undefined,
+				FeatureClassType.Polygon,
 				polygonFc.ParentTopic,
 				polygonFc.ID, 2,
 				polygonFc.SDOTolerance,
@@ -1549,7 +1548,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			if (errorClass.ExistsSpatialIndex)
 				errorClass.DropSpatialIndex();
 
-			Attribute at = new Attribute(errorClass, "FID_TSUR", DataType.Integer);
+			Attribute at = new Attribute(errorClass, "FID_TSUR", DataType.Number);
 			at.Precision = 10;
 			at.Scale = 0;
 			at.Nullable = true;
@@ -1567,7 +1566,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			FeatureClass centroidMappingClass = new FeatureClass(
 				connection,
 				centroidMappingName,
-				FeatureClassType.Relationship,
+				FeatureClassType.Attribute,
 				centroidFc.ParentTopic,
 				centroidFc.ID);
 
@@ -1575,7 +1574,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			connection.FeatureClasses.Add(centroidMappingClass);
 			centroidMappingClass = connection.FeatureClasses[centroidMappingName];
 
-			Attribute a = new Attribute(centroidMappingClass, "FID_TSUR", DataType.Integer);
+			Attribute a = new Attribute(centroidMappingClass, "FID_TSUR", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = true;
@@ -1583,7 +1582,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			centroidMappingClass.Attributes.Add(a);
 			connection.Relations.Add(a.Table.Name, a.Name, polygonFc.Name, "L");
 
-			a = new Attribute(centroidMappingClass, "FID_CENTROID", DataType.Integer);
+			a = new Attribute(centroidMappingClass, "FID_CENTROID", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = false;
@@ -1599,7 +1598,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			FeatureClass edgeClass = new FeatureClass(
 				connection,
 				edgeName,
-				FeatureClassType.Relationship,
+				FeatureClassType.Attribute,
 				lineFc.ParentTopic,
 				lineFc.ID);
 
@@ -1607,7 +1606,7 @@ namespace Autodesk.Map.IM.AreaTopology
 			connection.FeatureClasses.Add(edgeClass);
 			edgeClass = connection.FeatureClasses[edgeName];
 
-			Attribute a = new Attribute(edgeClass, "FID_EDGE", DataType.Integer);
+			Attribute a = new Attribute(edgeClass, "FID_EDGE", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = true;
@@ -1615,10 +1614,10 @@ namespace Autodesk.Map.IM.AreaTopology
 			edgeClass.Attributes.Add(a);
 			connection.Relations.Add(a.Table.Name, a.Name, lineFc.Name, "L");
 
-			edgeClass.Attributes.Add("SCONN", DataType.Integer, 10, 0, true, null);
-			edgeClass.Attributes.Add("ECREV", DataType.Integer, 10, 0, true, null);
+			edgeClass.Attributes.Add("SCONN", DataType.Number, 10, 0, true, null);
+			edgeClass.Attributes.Add("ECREV", DataType.Number, 10, 0, true, null);
 
-			a = new Attribute(edgeClass, "EAREA", DataType.Integer);
+			a = new Attribute(edgeClass, "EAREA", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = true;
@@ -1626,9 +1625,9 @@ namespace Autodesk.Map.IM.AreaTopology
 			edgeClass.Attributes.Add(a);
 			connection.Relations.Add(a.Table.Name, a.Name, polygonFc.Name, "L");
 
-			edgeClass.Attributes.Add("SCREV", DataType.Integer, 10, 0, true, null);
+			edgeClass.Attributes.Add("SCREV", DataType.Number, 10, 0, true, null);
 
-			a = new Attribute(edgeClass, "SAREA", DataType.Integer);
+			a = new Attribute(edgeClass, "SAREA", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = true;
@@ -1636,13 +1635,13 @@ namespace Autodesk.Map.IM.AreaTopology
 			edgeClass.Attributes.Add(a);
 			connection.Relations.Add(a.Table.Name, a.Name, polygonFc.Name, "L");
 
-			a = new Attribute(edgeClass, "FID_TISL", DataType.Integer);
+			a = new Attribute(edgeClass, "FID_TISL", DataType.Number);
 			a.Precision = 10;
 			a.Scale = 0;
 			a.Nullable = true;
 			edgeClass.Attributes.Add(a);
 
-			edgeClass.Attributes.Add("ECONN", DataType.Integer, 10, 0, true, null);
+			edgeClass.Attributes.Add("ECONN", DataType.Number, 10, 0, true, null);
 
 			return edgeClass;
 		}

@@ -28,8 +28,8 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the fixed response for mutually dependent jobs.
-            get { return Response.Quit; }
+            // AbortAction is the fixed response for mutually dependent jobs.
+            get { return Response.AbortAction; }
         }
     }
 }

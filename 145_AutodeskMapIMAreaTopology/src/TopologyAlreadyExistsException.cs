@@ -31,9 +31,9 @@ namespace Autodesk.Map.IM.AreaTopology
         /// </summary>
         protected override Response? FixedResponse
         {
-            // Quit is the only response offered, so no other action is suggested for an existing
+            // AbortAction is the only response offered, so no other action is suggested for an existing
             // topology type.
-            get { return Response.Quit; }
+            get { return Response.AbortAction; }
         }
 	}
 }

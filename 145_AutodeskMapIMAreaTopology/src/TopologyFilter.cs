@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
@@ -8,6 +9,7 @@ using Autodesk.Map.IM.Data.Provider;
 
 namespace Autodesk.Map.IM.AreaTopology
 {
+    using Autodesk.Map.IM.Collections.Generic;
     /// <summary>
     /// Filters centroid and line feature ids by the topology's configured SQL filter expressions; a
     /// blank or whitespace-only expression lets every id pass.

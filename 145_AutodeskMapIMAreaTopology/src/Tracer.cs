@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.AreaTopology
             {
                 linkList.Add(currentLink);
 
-                if (currentLink.Direction == LinkTraversion.Orientation.CCW)
+                if (currentLink.Direction == Data.Direction.StartToEnd)
                 {
                     // the link ring encircles the start link on the ccw side (left side)
                     currentLink = currentLink.Link.NextLeft;
@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.AreaTopology
                 // End otherwise. It is stored at index 0 so that a return to the start node is
                 // detected.
                 LinkTraversion tempLinkTraversion = linkList[0];
-                if (tempLinkTraversion.Direction == LinkTraversion.Orientation.CCW)
+                if (tempLinkTraversion.Direction == Data.Direction.StartToEnd)
                 {
                     nodePoint = tempLinkTraversion.Link.Line.Start;
                 }
@@ -153,7 +153,7 @@ namespace Autodesk.Map.IM.AreaTopology
             for (int index = 0; index < linkList.Count - 1; ++index)
             {
                 LinkTraversion tempLinkTraversion = linkList[index];
-                if (tempLinkTraversion.Direction == LinkTraversion.Orientation.CCW)
+                if (tempLinkTraversion.Direction == Data.Direction.StartToEnd)
                 {
                     nodePoint = tempLinkTraversion.Link.Line.End;
                 }
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.AreaTopology
                     for (int index1 = 0; index1 < ringLeft.Count - 1; ++index1)  // exclude overhanging parts
                     {
                         LinkTraversion tempLinkTraversion2 = ringLeft[index1];
-                        if (tempLinkTraversion2.Direction == LinkTraversion.Orientation.CCW)
+                        if (tempLinkTraversion2.Direction == Data.Direction.StartToEnd)
                         {
                             nodePoint = tempLinkTraversion2.Link.Line.End;
                         }

@@ -109,7 +109,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 				TopologyTransaction transaction = container?.Transaction;
 				if ( transaction != null )
 				{
-					IReadOnlyList<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
+					ICollection<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
 					foreach ( Link link in links )
 					{
 						// A link whose FROM end is the feature gives its TO end as the neighbour;
@@ -213,7 +213,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 					MultiHashMap<long, long, List<long>> mapFcsFids = new MultiHashMap<long, long, List<long>>( possibleFcs.Count, EqualityComparers.Int64EqualityComparer.Instance, ContainerManipulators.CollectingListManipulator<long>.Instance );
 					if ( transaction != null )
 					{
-						IReadOnlyList<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
+						ICollection<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
 						foreach ( Link link in links )
 						{
 							if ( link.FidFrom == fidFeature )
@@ -377,7 +377,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 				TopologyTransaction transaction = container?.Transaction;
 				if ( transaction != null )
 				{
-					IReadOnlyList<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
+					ICollection<Link> links = transaction.Data.GetLinksForFeature( fidFeature );
 					foreach ( Link link in links )
 					{
 						if ( link.FidFrom == fidFeature )

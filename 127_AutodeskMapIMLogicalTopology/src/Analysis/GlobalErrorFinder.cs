@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 			}
 			string condition = null;
 			IList<DataParameter> @params = null;
-			foreach ( KeyValuePair<string, IList<DataParameter>> conditions in Extensions.BuildMultipleInConditionsEnumerable( connection, "{0}", DbDataType.Int64, targetIds, "id", topology.ConnectivityClass.Name, "F_CLASS_ID_FROM" ) )
+			foreach ( KeyValuePair<string, IList<DataParameter>> conditions in Autodesk.Map.IM.Data.DAL.Extensions.BuildMultipleInConditionsEnumerable( connection, "{0}", DbDataType.Int64, targetIds, topology.ConnectivityClass.Name, "F_CLASS_ID_FROM" ) )
 			{
 				// Only a single IN condition is handled; if the ids are split into more than one,
 				// the call throws.

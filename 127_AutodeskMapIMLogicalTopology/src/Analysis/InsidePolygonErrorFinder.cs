@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
             // geometry attribute, so the SQL text is the same for every polygon.
             var queryParameter = new DataParameter(
                 PARAMETER_POLY,
-                DbDataType.AdmGeometryNative,
+                DbDataType.Geometry,
                 fc.Attributes.Geometry.GetParameterBindingValue(geom),
                 System.Data.ParameterDirection.Input);
 
@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
             // The condition is built with a literal {0} in place of the column name, so it can be
             // formatted twice below, once for each connection end. The ID values are passed as
             // bind parameters in the returned list.
-            foreach (var sqlInClauseAndParameters in Extensions.BuildMultipleInConditionsEnumerable(connection, "{0}", DbDataType.DbInteger, fcIdListForInClause, "id", topology.ConnectivityClass.Name, "F_CLASS_ID_FROM"))
+            foreach (var sqlInClauseAndParameters in Autodesk.Map.IM.Data.DAL.Extensions.BuildMultipleInConditionsEnumerable(connection, "{0}", DbDataType.Int64, fcIdListForInClause, topology.ConnectivityClass.Name, "F_CLASS_ID_FROM"))
             {
                 // Exactly one condition chunk is expected. A second chunk means the ID list was
                 // split, and the method throws instead of querying with a partial condition.
@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
             // so one list carries every bind of the query.
             inParameters.Add(new DataParameter(
                 PARAMETER_POLY,
-                DbDataType.AdmGeometryNative,
+                DbDataType.Geometry,
                 fc.Attributes.Geometry.GetParameterBindingValue(geom),
                 System.Data.ParameterDirection.Input));
 
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 
             var queryParameter = new DataParameter(
                 PARAMETER_POLY,
-                DbDataType.AdmGeometryNative,
+                DbDataType.Geometry,
                 fc.Attributes.Geometry.GetParameterBindingValue(geom),
                 System.Data.ParameterDirection.Input);
 
@@ -390,7 +390,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 
             var queryParameter = new DataParameter(
                 PARAMETER_POLY,
-                DbDataType.AdmGeometryNative,
+                DbDataType.Geometry,
                 fc.Attributes.Geometry.GetParameterBindingValue(geom),
                 System.Data.ParameterDirection.Input);
 

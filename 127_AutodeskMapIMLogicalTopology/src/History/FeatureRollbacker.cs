@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
 using Autodesk.Map.IM.LogicalTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 
 namespace Autodesk.Map.IM.LogicalTopology.History
 {
@@ -30,14 +31,14 @@ namespace Autodesk.Map.IM.LogicalTopology.History
             
             switch (histFeature.JobOperation)
             {
-                case JobOperation.ADD:
+                case JobOperation.Inserted:
                     // release
                     transaction.RemoveAllLinks(histFeature.Fid, false);
                     
                     break;
-                case JobOperation.DELETE:
+                case JobOperation.Deleted:
                     break;
-                case JobOperation.MODIFY:
+                case JobOperation.Updated:
                     break;
             }
 
@@ -65,7 +66,7 @@ namespace Autodesk.Map.IM.LogicalTopology.History
             {
                 transaction.SaveToDb();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 transactionFailed = true;
                 throw;
@@ -78,7 +79,7 @@ namespace Autodesk.Map.IM.LogicalTopology.History
                 {
                     transaction.Writer.WaitForCompletion();
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     if (!transactionFailed)
                     {

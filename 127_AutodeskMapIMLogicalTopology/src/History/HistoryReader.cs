@@ -89,14 +89,14 @@ namespace Autodesk.Map.IM.LogicalTopology.History
                   
             Feature oldFeature = null;
             // An add has no earlier version to load.
-            if (jobOperation != JobOperation.ADD)
+            if (jobOperation != JobOperation.Inserted)
             {
                 oldFeature = historicalTable.GetFeature(oldVersion);
             }
 
             Feature newFeature = null; 
             // A delete has no later version to load.
-            if (jobOperation != JobOperation.DELETE)
+            if (jobOperation != JobOperation.Deleted)
             {
                 newFeature = historicalTable.GetFeature(newVersion);
             }

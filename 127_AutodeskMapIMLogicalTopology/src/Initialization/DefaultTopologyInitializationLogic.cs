@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System.Collections.Generic;
 
 using Autodesk.Map.IM.Collections.Generic;
@@ -41,12 +42,12 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                 // of the topology.
                 switch (baseClass.Type)
                 {
-                case FeatureClassType.Simple:
+                case FeatureClassType.Point:
                 case FeatureClassType.Polygon:
-                case FeatureClassType.Polyline:
-                case FeatureClassType.Multipolygon:
-                case FeatureClassType.Multipolyline:
-                case FeatureClassType.Multipoint:
+                case FeatureClassType.LineString:
+                case FeatureClassType.CompoundPolygon:
+                case FeatureClassType.CompoundLineString:
+                case FeatureClassType.Centroid:
                     features.Add(baseClass);
                     break;
                 default:
@@ -126,6 +127,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                                 (candidate.Definition.TopologyFcSplit == null)
                                 || logicalTopology.IsConnectionAllowed(feature.Definition.TopologyFcSplit, candidate.Definition.TopologyFcSplit))
                             {
+                                SpatialFeature secondCandidate;
                                 if (firstCandidate == null)
                                 {
                                     if (!spatialFeatures.TryGetValue(feature, out firstCandidate))
@@ -141,7 +143,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                                 {
                                     break;
                                 }
-                                else if (!spatialFeatures.TryGetValue(candidate, out SpatialFeature secondCandidate))
+                                else if (!spatialFeatures.TryGetValue(candidate, out secondCandidate))
                                 {
                                     secondCandidate = candidate.CreateSpatialFeature();
                                     spatialFeatures.Add(candidate, secondCandidate);
@@ -211,8 +213,8 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                 SpatialFeature spatialFeature = trans.GetSpatialFeature(feature);
                 SpatialFeature oldFeatureSpatialFeature = trans.GetSpatialFeature(oldFeature);
 
-                var oldLinks = new HashMap<long, Link>(EqualityComparers.Int64EqualityComparer.Instance);
-                foreach (Link link in trans.GetLinks(oldFeature, false))
+                var oldLinks = new HashMap<long, OnlineMode.Link>(EqualityComparers.Int64EqualityComparer.Instance);
+                foreach (OnlineMode.Link link in trans.GetLinks(oldFeature, false))
                 {
                     SpatialFeature from;
                     if (link.FidFrom == oldFeature.Fid)
@@ -273,7 +275,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                             && flow != LogicalTopology.Flow.None)
                         {
                             fidsToKeep.Add(candidate.Fid);
-                            Link oldLink;
+                            OnlineMode.Link oldLink;
                             if (oldLinks.TryGetValue(candidate.Fid, out oldLink))
                             {
                                 LogicalTopology.Flow oldFlow = oldLink.Flow;
@@ -282,7 +284,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                                 // compared in the same orientation.
                                 if (feature.Fid != oldLink.From.Fid)
                                 {
-                                    flow = Link.Reversed(flow);
+                                    flow = OnlineMode.Link.Reversed(flow);
                                 }
 
                                 // The flow is written only when it differs, so unchanged links are
@@ -302,7 +304,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
 
                 // Links that were valid before but found no interaction with the new geometry are
                 // removed.
-                foreach (KeyValuePair<long, Link> oldLink in oldLinks)
+                foreach (KeyValuePair<long, OnlineMode.Link> oldLink in oldLinks)
                 {
                     if (!fidsToKeep.Contains(oldLink.Key))
                     {
@@ -343,7 +345,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                 LogicalTopology.Flow typicalFlow = LogicalTopology.Flow.None;
                 var oldConnections = new HashMap<TopologyFeature, LogicalTopology.Flow>(
                     new TopologyFeatureEqualityComparer());
-                foreach (Link link in trans.GetLinks(oldFeature, false))
+                foreach (OnlineMode.Link link in trans.GetLinks(oldFeature, false))
                 {
                     if (link.FidFrom == oldFeature.Fid)
                     {
@@ -354,7 +356,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                             // A self-link is stored in reverse, so typicalFlow is in the same
                             // orientation as the self-interaction flow computed below, which is
                             // reversed too.
-                            typicalFlow = Link.Reversed(link.Flow);
+                            typicalFlow = OnlineMode.Link.Reversed(link.Flow);
                         }
                         else if (link.To == null)
                         {
@@ -371,7 +373,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                     }
                     else
                     {
-                        oldConnections[link.From] = Link.Reversed(link.Flow);
+                        oldConnections[link.From] = OnlineMode.Link.Reversed(link.Flow);
                     }
                 }
 
@@ -383,7 +385,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                     if (trans.IsConnectionAllowed(oldFeature.Definition, oldFeature.Definition)
                         && spatialFeature.InteractsWith(spatialFeature, trans.Tolerance, out flow))
                     {
-                        flow = Link.Reversed(flow);
+                        flow = OnlineMode.Link.Reversed(flow);
                     }
 
                     foreach (TopologyFeature candidate in trans.FindLinkCandidatesSpatially(
@@ -574,7 +576,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                 {
                     TopologyFeature oldFeature = oldFeatures[i];
 
-                    foreach (Link link in trans.GetLinks(oldFeature, false))
+                    foreach (OnlineMode.Link link in trans.GetLinks(oldFeature, false))
                     {
                         TopologyFeature oldEnd;
                         LogicalTopology.Flow flowEnd;
@@ -586,7 +588,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                         else
                         {
                             oldEnd = link.From;
-                            flowEnd = Link.Reversed(link.Flow);
+                            flowEnd = OnlineMode.Link.Reversed(link.Flow);
                         }
 
                         if (oldEnd == null)

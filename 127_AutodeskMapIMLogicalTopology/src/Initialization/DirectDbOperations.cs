@@ -542,7 +542,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
         /// <summary>
         /// The base versions ignore progress and condition and empty the whole class in one call.
         /// </summary>
-        protected internal virtual void ClearFeatureClass(long featureClassId, Autodesk.Map.IM.LogicalTopology.Initialization.Maintainance.ProgressDelegate progress)
+        protected internal virtual void ClearFeatureClass(long featureClassId, Autodesk.Map.IM.LogicalTopology.Maintainance.ProgressDelegate progress)
         {
             FeatureClass featureClass = tbConnection.FeatureClasses[featureClassId];
             if (featureClass == null)
@@ -551,7 +551,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             featureClass.Empty();
         }
 
-        protected internal virtual void ClearFeatureClass(long featureClassId, Condition condition, Autodesk.Map.IM.LogicalTopology.Initialization.Maintainance.ProgressDelegate progress)
+        protected internal virtual void ClearFeatureClass(long featureClassId, Condition condition, Autodesk.Map.IM.LogicalTopology.Maintainance.ProgressDelegate progress)
         {
             FeatureClass featureClass = tbConnection.FeatureClasses[featureClassId];
             if (featureClass == null)

@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.LogicalTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 
 namespace Autodesk.Map.IM.LogicalTopology.Initialization
 {

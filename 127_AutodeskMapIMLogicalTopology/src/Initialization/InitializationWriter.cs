@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.LogicalTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Tools.Delegates;
 
 namespace Autodesk.Map.IM.LogicalTopology.Initialization
@@ -506,12 +507,12 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             {
                 //If only one parameter was used for the update statement this means only one connection should have been updated and this link seems to be locked.
                 if(usedParameters.Length>0)
-                    AddLockedLink(Convert.ToInt64(usedParameters[0]), JobId, JobOperation.Update);
+                    AddLockedLink(Convert.ToInt64(usedParameters[0]), JobId, JobOperation.Updated);
             }
             catch(BulkStatementFailedException bulkError)
             {
                 //if any exception of the bulk execution is not lock related the method will answer with false
-                if(!LockedExceptions(bulkError, usedParameters, JobOperation.Update))
+                if(!LockedExceptions(bulkError, usedParameters, JobOperation.Updated))
                     throw;
             }
 
@@ -575,12 +576,12 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             {
                 //If only one parameter was used for the delete statement this means only one connection should have been deleted and this link seems to be locked.
                 if (parameters.Length > 0)
-                    AddLockedLink(Convert.ToInt64(parameters[0]), JobId, JobOperation.Update);
+                    AddLockedLink(Convert.ToInt64(parameters[0]), JobId, JobOperation.Updated);
             }
             catch (BulkStatementFailedException bulkError)
             {
                 //if any exception of the bulk execution is not lock related the method will answer with false
-                if (!LockedExceptions(bulkError, parameters, JobOperation.Update))
+                if (!LockedExceptions(bulkError, parameters, JobOperation.Updated))
                     throw;
             }
         }
@@ -778,7 +779,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                                 if (this.writer.buffer.IsDisposed)
                                     throw new ObjectDisposedException("InitializationWriter");
                             }
-                            catch (BackgroundThreadException ex)
+                            catch (Autodesk.Map.IM.Exception.BackgroundThreadException ex)
                             {
                                 throw new DbWriterException(this.writer.topology, ex);
                             }

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
@@ -7,6 +9,7 @@ using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.LogicalTopology.History;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
 using Autodesk.Map.IM.LogicalTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.PlaneGeometry;
 
 namespace Autodesk.Map.IM.LogicalTopology.Initialization
@@ -89,7 +92,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             foreach (long state in pendingStates)
             {
                 ICollection<long> jobs = null;
-                if (!stateToJobs.TryGetValue(state, ref jobs))
+                if (!stateToJobs.TryGetValue(state, out jobs))
                     continue;
                 Autodesk.Map.IM.Collections.Generic.HashSet<long> attached = Autodesk.Map.IM.Collections.Generic.HashSet<long>.Items(EqualityComparers.Int64EqualityComparer.Instance, jobs);
                 // Kahn-style layering within one state: each pass takes the jobs with no
@@ -102,7 +105,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                     {
                         bool canBeAdded = true;
                         ICollection<long> dependantJobs = null;
-                        if (jobToDependantJobs.TryGetValue(job, ref dependantJobs))
+                        if (jobToDependantJobs.TryGetValue(job, out dependantJobs))
                         {
                             foreach (long dependantJob in dependantJobs)
                             {
@@ -129,7 +132,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             foreach (long state in openStates)
             {
                 ICollection<long> jobs = null;
-                if (!stateToJobs.TryGetValue(state, ref jobs))
+                if (!stateToJobs.TryGetValue(state, out jobs))
                     continue;
                 foreach (long job in jobs)
                 {

@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -123,7 +124,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             // large class does not keep many copies of the same value.
             Autodesk.Map.IM.Collections.Generic.HashSet<object> objCache = new Autodesk.Map.IM.Collections.Generic.HashSet<object>(EqualityComparers.DefaultEqualityComparer<object>.Instance);
 
-            foreach (object[] row in table.Select(columnsToRead.ToArray()))
+            foreach (object[] row in table.Select(columnsToRead.ToArray(), null, null))
             {
                 TopologyFcSplit split;
                 if (splitAttribute == null)

@@ -1,8 +1,9 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
-using Autodesk.Map.IM.Data.Cache;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Graphic.Exceptions;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
@@ -262,7 +263,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                             }
                         }
                     }
-                    catch (InvalidGeometryException)
+                    catch (Autodesk.Map.IM.PlaneGeometry.InvalidGeometryException)
                     {
                         // Nothing to do here, will return packed attribute at end.
                     }

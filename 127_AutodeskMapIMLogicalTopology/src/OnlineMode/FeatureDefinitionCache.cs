@@ -49,9 +49,9 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
                     String authMessage;
                     // A guest user who lacks read rights gets a privilege error instead of a
                     // misleading "table not found".
-                    if (fc.Connection.IsGuestUser && !fc.IsDatabaseOperationAllowed(PrivilegeType.Read, out authMessage))
+                    if (fc.Connection.IsGuestUser && !fc.IsDatabaseOperationAllowed(PrivilegeType.Select, out authMessage))
                     {
-                        throw new FeatureClassInsufficientPrivilegesException(fc, new PrivilegeType[] { PrivilegeType.Read });
+                        throw new FeatureClassInsufficientPrivilegesException(fc, new PrivilegeType[] { PrivilegeType.Select });
                     }
                     else
                     {

@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
                             return pointFeature;
                         }
                     }
-                    catch (InvalidGeometryException)
+                    catch (Autodesk.Map.IM.PlaneGeometry.InvalidGeometryException)
                     {
                     }
                     return null;
@@ -244,7 +244,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
                             return lineFeature;
                         }
                     }
-                    catch (InvalidGeometryException)
+                    catch (Autodesk.Map.IM.PlaneGeometry.InvalidGeometryException)
                     {
                     }
                     catch (Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException)

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
+  using Autodesk.Map.IM.SpaceGeometry;
   /// <summary>
   /// Caches topology features, their per-split spatial trees and links, loading what is missing
   /// through the reader, which writes back into this object.
@@ -187,7 +187,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
     }
 
     internal void PreloadFeatures(IBoundingBox box, TopologyFcSplit fcSplit) {
-      MutableBoundingBox3D<object> findBox = new MutableBoundingBox3D<object>(box);
+      MutableBoundingBox3D<object> findBox = new MutableBoundingBox3D<object>(box, null);
       findBox.ExpandByTolerance(this.findTolerance);
 
       // Make sure the feature service has loaded all possibly overlapping features
@@ -207,7 +207,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       // If the end feature's link array is already resolved the link is appended now; otherwise it
       // waits in the pending list.
       if (fidToLinksCache.TryGetValue(fid, out fidLinks)) {
-        CollectingArrayManipulator<Link>.Instance.Put(ref fidLinks, link);
+        CollectingArrayManipulator<Link>.Instance.Put(ref fidLinks, link, DefaultEqualityComparer<Link>.Instance);
         fidToLinksCache[fid] = fidLinks;
       } else {
         List<Link> pending;
@@ -221,7 +221,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       if (link.FidTo != link.FidFrom) {
         fid = link.FidTo;
         if (fidToLinksCache.TryGetValue(fid, out fidLinks)) {
-          CollectingArrayManipulator<Link>.Instance.Put(ref fidLinks, link);
+          CollectingArrayManipulator<Link>.Instance.Put(ref fidLinks, link, DefaultEqualityComparer<Link>.Instance);
           fidToLinksCache[fid] = fidLinks;
         } else {
           List<Link> pending;

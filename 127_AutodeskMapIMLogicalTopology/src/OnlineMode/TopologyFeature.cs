@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Graphic;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
@@ -119,7 +119,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       switch (attr.Type) {
         case DataType.Geometry:
           return typeof(Geometry);
-        case DataType.Numeric:
+        case DataType.Number:
           // Integer-only numerics are narrowed by precision: over 9 to long, 3 to 9 to int, 1 to 2
           // to byte; example precision 5, scale 0 gives int. Zero precision or non-zero scale
           // gives double.
@@ -134,12 +134,12 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
           }
           return attr.Nullable ? typeof(double?) : typeof(double);
         case DataType.Date:
-        case DataType.Timestamp:
+        case DataType.TimeStamp:
           return attr.Nullable ? typeof(DateTime?) : typeof(DateTime);
         case DataType.Char:
-        case DataType.Memo:
-        case DataType.VarChar:
-        case DataType.MbString:
+        case DataType.Clob:
+        case DataType.Varchar2:
+        case DataType.NVarchar2:
           return typeof(string);
       }
       // Unlisted data types have no mapped .NET type.
@@ -160,7 +160,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       switch (attr.Type) {
         case DataType.Geometry:
           return (Geometry)attr.Value;
-        case DataType.Numeric:
+        case DataType.Number:
           if (attr.Scale == 0 && attr.Precision != 0) {
             if (attr.Precision > 9) {
               return attr.ValueLong;
@@ -173,12 +173,12 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
           }
           return attr.ValueDouble;
         case DataType.Date:
-        case DataType.Timestamp:
+        case DataType.TimeStamp:
           return attr.ValueDateTime;
         case DataType.Char:
-        case DataType.Memo:
-        case DataType.VarChar:
-        case DataType.MbString:
+        case DataType.Clob:
+        case DataType.Varchar2:
+        case DataType.NVarchar2:
           return attr.ValueString;
       }
       // Unlisted data types pass the raw value through.

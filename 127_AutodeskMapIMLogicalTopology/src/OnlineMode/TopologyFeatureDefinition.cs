@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Collections.Generic;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,6 +10,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.LogicalTopology.Writer;
 using Autodesk.Map.IM.SpaceGeometry;
+using IBoundingBox = Autodesk.Map.IM.SpaceGeometry.IBoundingBox;
 
 namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
 {

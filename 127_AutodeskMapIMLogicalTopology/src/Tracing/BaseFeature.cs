@@ -153,7 +153,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
                 Autodesk.Map.IM.Tracing.TemporaryStopType? temporaryStopState = data.GetTemporaryFeatureStopState(this);
                 if (temporaryStopState != null)
                 {
-                    return temporaryStopState == Autodesk.Map.IM.Tracing.TemporaryStopType.StopFeature;
+                    return temporaryStopState == Autodesk.Map.IM.Tracing.TemporaryStopType.IsStopItem;
                 }
                 return stopFeature; 
             }

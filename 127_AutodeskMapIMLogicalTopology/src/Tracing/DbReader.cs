@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
                     IAttribute atr = null;
 
                     // feature classes without a length attribute contribute no cost function
-                    table.TryGetAttribute(((Autodesk.Map.IM.Data.Table)fc).Dimensions == 2 ? "LENGTH" : "LENGTH3D", ref atr);
+                    table.TryGetAttribute(((Autodesk.Map.IM.Data.Table)fc).Dimensions == 2 ? "LENGTH" : "LENGTH3D", out atr);
                     if (atr != null)
                     {
                         StringBuilder temp = new StringBuilder();
@@ -464,7 +464,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
                                 // Only the direction bits decide which links exist. If a flow
                                 // value has neither bit set, no link is created and the row adds
                                 // only its features.
-                                switch (flow & LogicalTopology.Flow.Bidirectional)
+                                switch (flow & LogicalTopology.Flow.Both)
                                 {
                                     case LogicalTopology.Flow.Forward:
                                         tl = new TracingLink(linkIndex, fidFrom, fidTo, data);
@@ -474,7 +474,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
                                         arl = new TracingLink(-linkIndex, fidTo, fidFrom, data);
                                         data.Add(arl);
                                         break;
-                                    case LogicalTopology.Flow.Bidirectional:
+                                    case LogicalTopology.Flow.Both:
                                         tl = new TracingLink(linkIndex, fidFrom, fidTo, data);
                                         data.Add(tl);
 
@@ -510,7 +510,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
                 ICollection<ITracingLink> collTracingLinks = null;
                 foreach (BaseFeatureData baseFeatureData in baseFeatureDatas)
                 {
-                    if (!multiMapTracingLinks.TryGetValue(baseFeatureData.Fid, ref collTracingLinks))
+                    if (!multiMapTracingLinks.TryGetValue(baseFeatureData.Fid, out collTracingLinks))
                     {
                         collTracingLinks = arrTracingLinks;
                     }

@@ -1,3 +1,5 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Tracing;
 using Autodesk.Map.IM.Tracing.Algorithms;
@@ -94,7 +96,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 		/// Gets the algorithm related <see cref="TraceType"/>.
 		/// </summary>
 		public override TraceType TraceType {
-			get { return TraceType.PrimSpanningTree; }
+			get { return TraceType.MinSpanningTree; }
 		}
 
 		/// <summary>
@@ -139,7 +141,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 				throw new InvalidNumberOfEndItemsException();
 			}
 
-			if (direction != Direction.Bidirectional) {
+			if (direction != Direction.Both) {
 				throw new DirectionNotSupportedException();
 			}
 
@@ -306,11 +308,11 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 			foreach (FeatureClass fc in topology.BaseClasses) {
 				switch (fc.Type) {
 					case FeatureClassType.Point:
-					case FeatureClassType.MultiPoint:
+					case FeatureClassType.Centroid:
 						pointFcs.Add(fc.ID);
 						break;
-					case FeatureClassType.Line:
-					case FeatureClassType.Arc:
+					case FeatureClassType.LineString:
+					case FeatureClassType.CompoundLineString:
 						lineFcs.Add(fc.ID);
 						break;
 				}

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.LogicalTopology.Properties;
 using Autodesk.Map.IM.Tracing;
@@ -79,14 +81,14 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 				NetworkSearchCondition searchCondition = condition.SearchCondition;
 				if (searchCondition != null && searchCondition.Active) {
 					switch (searchCondition.Type) {
-						case NetworkSearchCondition.ConditionType.Node:
+						case NetworkSearchCondition.ConditionType.NodeCondition:
 							if (searchCondition.IsCost) {
 								costFunctions.Add(searchCondition.SqlStatement);
 							} else {
 								stopFunctions.Add(searchCondition.SqlStatement);
 							}
 							break;
-						case NetworkSearchCondition.ConditionType.Edge:
+						case NetworkSearchCondition.ConditionType.EdgeCondition:
 							if (searchCondition.IsCost) {
 								edgeCostFunctions.Add(searchCondition.SqlStatement);
 							} else {
@@ -108,8 +110,8 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 			// Set all params
 			this.topology = topology;
             this.algorithms = new LogicalTracingAlgorithms(topology);
-			this.type = template.Type;
-			this.direction = template.Direction;
+			this.type = (TraceType)template.Type;
+			this.direction = (Direction)template.Direction;
 			this.data = CreateTopologyData(costFunctions, stopFunctions);
 			this.cancelRequested = cancelRequest;
 			// Building from a template never includes stop features; the other constructor and the

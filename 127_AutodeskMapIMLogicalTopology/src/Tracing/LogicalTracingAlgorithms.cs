@@ -15,13 +15,13 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
             this.topology = topology;
             // The spanning tree is offered only for topologies that pass the alternating
             // point-line check.
-            this.RegisterDefaultAlgorithm(TraceType.DownStream);
-            this.RegisterDefaultAlgorithm(TraceType.UpStream);
+            this.RegisterDefaultAlgorithm(TraceType.ShortestPath);
+            this.RegisterDefaultAlgorithm(TraceType.Reachability);
             if (LogicalTopologyPrimSpanningTree.IsSupported(topology))
             {
-                this.RegisterAlgorithm(TraceType.PrimSpanningTree, typeof(LogicalTopologyPrimSpanningTree));
+                this.RegisterAlgorithm(TraceType.MinSpanningTree, typeof(LogicalTopologyPrimSpanningTree));
             }
-            this.RegisterDefaultAlgorithm(TraceType.Connected);
+            this.RegisterDefaultAlgorithm(TraceType.CycleDetection);
         }
 
         /// <summary>

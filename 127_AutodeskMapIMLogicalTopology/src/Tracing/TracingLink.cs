@@ -39,8 +39,8 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing{
 
       if (edge != null) { 
         // A link also matches its negated id, but only when the topology's default flow is
-        // BothWays. && binds tighter than ||, so the flow check applies only to the negated case.
-        return edge.fid == fid || edge.fid == -fid && data.Reader.Topology.DefaultFlow == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.BothWays;
+        // Both. && binds tighter than ||, so the flow check applies only to the negated case.
+        return edge.fid == fid || edge.fid == -fid && data.Reader.Topology.DefaultFlow == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Both;
       }
 
       return false;
@@ -59,8 +59,8 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing{
 		  get {
         TemporaryStopType? temporaryStop = data.GetTemporaryLinkStopState(this);
 
-        // Only StopObject stops a trace; any other state or no entry does not.
-        return temporaryStop!=null && temporaryStop.Value == TemporaryStopType.StopObject;
+        // Only IsStopItem stops a trace; any other state or no entry does not.
+        return temporaryStop!=null && temporaryStop.Value == TemporaryStopType.IsStopItem;
 		  }
 		}
     #endregion

@@ -224,7 +224,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Writer
                     {
                         // The error key is an index into the batch that was sent, which maps the
                         // failure back to its feature's FID.
-                        this.lockedLinks.Add(new LockedLink(pending[bex[index].Key].FID, this.connection.Jobs.Selected.ID, JobOperation.UpdateFeatures));
+                        this.lockedLinks.Add(new LockedLink(pending[bex[index].Key].FID, this.connection.Jobs.Selected.ID, JobOperation.Updated));
                         lockedTemp++;
                     }
                 }
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Writer
                     {
                         // For deletes the pending list holds the FIDs themselves, so the key
                         // indexes directly into it.
-                        this.lockedLinks.Add(new LockedLink(pending[bex[index].Key], this.connection.Jobs.Selected.ID, JobOperation.DeleteFeatures));
+                        this.lockedLinks.Add(new LockedLink(pending[bex[index].Key], this.connection.Jobs.Selected.ID, JobOperation.Deleted));
                         lockedTemp++;
                     }
                 }

@@ -42,6 +42,6 @@ namespace Autodesk.Map.IM.LogicalTopology.Writer
         /// <summary>
         /// Gets the FidGetter object used by the writer.
         /// </summary>
-        FidGetter FidGetter { get; }
+        Autodesk.Map.IM.Data.DAL.FidGetter FidGetter { get; }
     }
 }

@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Writer
                 }
                 catch (FeatureLockedException)
                 {
-                    this.lockedLinks.Add(new LockedLink(updatedLink.FID, this.connection.Jobs.Selected.ID, JobOperation.UpdateFeatures));
+                    this.lockedLinks.Add(new LockedLink(updatedLink.FID, this.connection.Jobs.Selected.ID, JobOperation.Updated));
                 }
             }
             catch (System.Exception ex)
@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Writer
                 }
                 catch (FeatureLockedException)
                 {
-                    this.lockedLinks.Add(new LockedLink(fid, this.connection.Jobs.Selected.ID, JobOperation.DeleteFeatures));
+                    this.lockedLinks.Add(new LockedLink(fid, this.connection.Jobs.Selected.ID, JobOperation.Deleted));
                 }
             }
             catch (System.Exception ex)

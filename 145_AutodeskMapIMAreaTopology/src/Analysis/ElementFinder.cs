@@ -1,13 +1,12 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Map.IM.Assertion;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Validator;
 
 namespace Autodesk.Map.IM.AreaTopology.Analysis
 {

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -350,7 +351,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
         /// <summary>
         /// Both arguments are required and are stored for the whole lifetime of the finder.
         /// </summary>
-        protected ErrorFinder([NotNull] TBConnection connection, [NotNull] Data.Doc.Topologies.AreaTopology topology)
+        protected ErrorFinder([NotNull] TBConnection connection, [NotNull] Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology)
         {
             if (connection == null)
             {
@@ -378,7 +379,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
         /// Gets the Topology containing the data that potentially contain errors that
         /// could prevent it from being published
         /// </summary>
-        protected Data.Doc.Topologies.AreaTopology Topology { get; private set; }
+        protected Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology Topology { get; private set; }
 
         #endregion Properties By Derived Types
 

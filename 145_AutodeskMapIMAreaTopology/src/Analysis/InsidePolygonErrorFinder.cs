@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				// Split breaks the FID IN list into several conditions per connection limits;
 				// results of all chunks are concatenated into one list.
-				foreach (Condition whereClause in Condition.In(qtCentroid.Field("FID"), centroidFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qtCentroid, "FID"), centroidFids).Split(Connection))
 				{
 					// The mapping entry exists but points to no polygon (FID_TSUR is null);
 					// centroids with no mapping row at all are found by FindCentroidsWithoutTcen
@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				IEnumerable<long> centroidFids = mbrCentroidFids;
 
-				foreach (Condition whereClause in Condition.In(qtCentroid.Field("FID"), centroidFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qtCentroid, "FID"), centroidFids).Split(Connection))
 				{
 					Condition clause = whereClause & Condition.FromSql(string.Format(CENTROIDS_WITHOUT_TCEN_CLAUSE, centroidMappingClass.Name));
 
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				QTable qtLine = new QTable(lineClass, "f");
 
-				foreach (Condition whereClause in Condition.In(qtLine.Field("FID"), mbrLineFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qtLine, "FID"), mbrLineFids).Split(Connection))
 				{
 					Condition clause = whereClause & Condition.FromSql(string.Format(LINES_WITHOUT_TEDG_CLAUSE, edgeClass.Name));
 
@@ -201,7 +201,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				QTable qtLine = new QTable(lineClass, "f");
 
-				foreach (Condition whereClause in Condition.In(qtLine.Field("FID"), mbrFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qtLine, "FID"), mbrFids).Split(Connection))
 				{
 					Condition clause = whereClause & Condition.FromSql(string.Format(HANGING_LINES_CLAUSE, edgeClass.Name));
 
@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				QTable qTsur = new QTable(surfaceClass, "f");
 
-				foreach (Condition whereClause in Condition.In(qTsur.Field("FID"), mbrPolygonFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qTsur, "FID"), mbrPolygonFids).Split(Connection))
 				{
 					Condition clause = whereClause & Condition.FromSql(string.Format(ERROR_SURFACES_CLAUSE, entityClass.Name));
 
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				QTable qTsur = new QTable(surfaceClass, "f");
 
-				foreach (Condition whereClause in Condition.In(qTsur.Field("FID"), mbrPolygonFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qTsur, "FID"), mbrPolygonFids).Split(Connection))
 				{
 					// Polygons already listed in the error polygon table are excluded, so
 					// FindErrorPolygons and this method do not report the same polygon.
@@ -297,7 +297,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 
 				QTable qTsur = new QTable(surfaceClass, "f");
 
-				foreach (Condition whereClause in Condition.In(qTsur.Field("FID"), mbrPolygonFids).Split(Connection))
+				foreach (Condition whereClause in Condition.In(new QField(qTsur, "FID"), mbrPolygonFids).Split(Connection))
 				{
 					Condition clause = whereClause & Condition.FromSql(string.Format(SURFACES_WITH_MULTIPLE_CENTROIDS_CLAUSE, centroidMappingClass.Name));
 

@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.PlaneGeometry;
 using System.Collections.Generic;
@@ -246,7 +247,7 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis {
           // The cache compares packed lines by reference, so two distinct but equal packed
           // instances are unpacked separately. Because it is a weak-reference map, an entry may be
           // gone on a later lookup, and the line is then unpacked again.
-          if (!cache.TryGetValue(packed, ref unpacked)) {
+          if (!cache.TryGetValue(packed, out unpacked)) {
             unpacked = packed.Unpacked();
             cache.Add(packed, unpacked);
           }
@@ -307,9 +308,9 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis {
       for (int i = 0; i < interactions.Count; i++) {
         LineSegmentInteraction interaction = interactions[i];
         Point2D loc = interaction.Location;
-        // Endpoint matching uses exact point equality, not the tolerance. A None interaction only
+        // Endpoint matching uses exact point equality, not the tolerance. A crossing only
         // slightly off a shared endpoint is still reported.
-        if (interaction.Type == Interaction.None
+        if (interaction.Type == Interaction.Intersect
             && (loc.Equals(geomOne.Start) || loc.Equals(geomOne.End)) && (loc.Equals(geomTwo.Start) || loc.Equals(geomTwo.End))) {
           // skip interactions located at an end point of both lines
           continue;

@@ -4,6 +4,7 @@ using System.Globalization;
 using Autodesk.Map.IM.AreaTopology.History;
 using Autodesk.Map.IM.AreaTopology.OnlineMode;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
@@ -197,7 +198,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
                 //added lines.
                 foreach (IHistoricalObject historyObject in historyObjects)
                 {
-                    if (historyObject.JobOperation == JobOperation.Delete)
+                    if (historyObject.JobOperation == JobOperation.Deleted)
                     {
                         // on successfull job "delete" (see IM-120), an object can be removed
                         // from all supporting feature classes. There is no entry in topology
@@ -231,16 +232,16 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
 
                         switch (historicalLine.JobOperation)
                         {
-                            case JobOperation.Insert:
+                            case JobOperation.Inserted:
                                 if (fidLinesToAdd.Contains(historicalLine.Fid))
                                 {
                                     topology.AddLine(historicalLine.Fid, historicalLine.NewGeometry);
                                 }
                                 break;
                                 //On job delete (job3.DELETE) the job_operation is set back  
-                                //to "JobOperation.None", so there should not occur any JobOperation.Delete here.
+                                //to "JobOperation.None", so there should not occur any JobOperation.Deleted here.
                                 //See also comment above.
-                            case JobOperation.Modify:
+                            case JobOperation.Updated:
                                 if (fidLinesToAdd.Contains(historicalLine.Fid))
                                 {
                                     topology.ModifyLine(historicalLine.Fid,
@@ -254,7 +255,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
                                 break;
                             // Deletes are replayed even though they were skipped when collecting
                             // FIDs, so the object leaves the topology.
-                            case JobOperation.Delete:
+                            case JobOperation.Deleted:
                                 topology.RemoveLine(historicalLine.Fid,
                                     historicalLine.OldGeometry);
                                 break;
@@ -266,7 +267,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
 
                         switch (historicalCentroid.JobOperation)
                         {
-                            case JobOperation.Insert:
+                            case JobOperation.Inserted:
                                 if (fidCentroidsToAdd.Contains(historicalCentroid.Fid))
                                 {
                                     // Inserts that the filter dropped are skipped rather than
@@ -275,9 +276,9 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
                                 }
                                 break;
                                 //On job delete (job3.DELETE) the job_operation is set back  
-                                //to "JobOperation.None", so there should not occur any JobOperation.Delete here.
+                                //to "JobOperation.None", so there should not occur any JobOperation.Deleted here.
                                 //See also comment above.
-                            case JobOperation.Modify:
+                            case JobOperation.Updated:
                                 if (fidCentroidsToAdd.Contains(historicalCentroid.Fid))
                                 {
                                     topology.ModifyCentroid(historicalCentroid.Fid,
@@ -288,7 +289,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
                                     topology.RemoveCentroid(historicalCentroid.Fid);
                                 }
                                 break;
-                            case JobOperation.Delete:
+                            case JobOperation.Deleted:
                                 topology.RemoveCentroid(historicalCentroid.Fid);
                                 break;
                         }

@@ -4,10 +4,8 @@ using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.Jobs;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Validator;
 
 namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
 {

@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.AreaTopology.OnlineMode;
@@ -42,14 +43,14 @@ namespace Autodesk.Map.IM.AreaTopology.History
 
                     switch (histLine.JobOperation)
                     {
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Add:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Inserted:
                             trn.RemoveLine(histLine.Fid, histLine.NewGeometry);
                             break;
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Modify:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Updated:
                             // The current geometry comes first, then the geometry to restore.
                             trn.ModifyLine(histLine.Fid, histLine.NewGeometry, histLine.OldGeometry);
                             break;
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Remove:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Deleted:
                             trn.AddLine(histLine.Fid, histLine.OldGeometry);
                             break;
                     }
@@ -60,14 +61,14 @@ namespace Autodesk.Map.IM.AreaTopology.History
 
                     switch (histCentroid.JobOperation)
                     {
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Add:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Inserted:
                             trn.RemoveCentroid(histCentroid.Fid);
                             break;
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Modify:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Updated:
                             // Moving a centroid back needs only its old position.
                             trn.ModifyCentroid(histCentroid.Fid, histCentroid.OldGeometry);
                             break;
-                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Remove:
+                        case Autodesk.Map.IM.Data.Jobs3.JobOperation.Deleted:
                             trn.AddCentorid(histCentroid.Fid, histCentroid.OldGeometry ); 
                             break;
                     }
@@ -108,7 +109,7 @@ namespace Autodesk.Map.IM.AreaTopology.History
             {
                 transaction.SaveToDb();
             }
-            catch ( Exception )
+            catch ( System.Exception )
             {
                 // Marks that SaveToDb already failed. A later error from WaitForCompletion is then
                 // dropped, so the save exception is the one that propagates.
@@ -123,7 +124,7 @@ namespace Autodesk.Map.IM.AreaTopology.History
                 {
                     transaction.Writer.WaitForCompletion();
                 }
-                catch( Exception )
+                catch( System.Exception )
                 {
                     if (!swallow)
                     {

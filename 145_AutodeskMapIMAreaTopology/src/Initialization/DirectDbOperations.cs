@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization {
 					long? newFid = null;
 					// Deleted versions get no error polygon, so newFid stays null and the copy
 					// cleanup below is skipped.
-					if (error.Operation != JobOperation.Delete) {
+					if (error.Operation != JobOperation.Deleted) {
 						// JobId has a value here because the job-enabled query joins
 						// TB_JOB_VERSION. Value throws if the row carried no job.
 						SetJob(MaintenanceConnection, error.JobId.Value);
@@ -927,7 +927,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization {
 				this.fid = record.GetInt64(0).Value;
 				this.jobVersion = record.GetInt64(1, long.MinValue);
 				this.jobId = record.GetInt64(2, long.MinValue);
-				this.operation = (JobOperation)record.GetInt32(3, (int)JobOperation.Modify);
+				this.operation = (JobOperation)record.GetInt32(3, (int)JobOperation.Updated);
 				string resultStr = record.GetString(4);
 				// RESULT is expected to begin with an integer state followed by a blank. For
 				// example, "3 text" gives state 3. A string without a blank, one starting with a
@@ -998,7 +998,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization {
 			DirectDbOperationsFactory factory = null;
 			// If no factory is registered yet, the default type is registered and the lookup is
 			// retried. A registered subclass takes precedence.
-			while (!connection.TryGetDbSpecificInstance(ref factory)) {
+			while (!connection.TryGetDbSpecificInstance(out factory)) {
 				connection.RegisterDbSpecificType<DirectDbOperationsFactory, DirectDbOperationsFactory>(false);
 			}
 			return factory.Create(connection);

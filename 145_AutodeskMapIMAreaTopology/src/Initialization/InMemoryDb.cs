@@ -1,4 +1,5 @@
-using Autodesk.Map.IM.AreaTopology.Analysis.InteractionFinder;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using static Autodesk.Map.IM.AreaTopology.Analysis.InteractionFinder;
 using Autodesk.Map.IM.AreaTopology.Data;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic.Comparers;

@@ -4,6 +4,7 @@ using System.Threading;
 
 using Autodesk.Map.IM.AreaTopology.Data;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
@@ -185,7 +186,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                     // The loop ends only after a request reports DisposeBackgroundThread, which
                     // means the DisposeRequest, and only after that request has been performed.
                     // The stop request therefore always gets to flush.
-                    callback.Consume(ref dummyRequest);
+                    callback.Consume(out dummyRequest);
                     dummyRequest.Perform(this);
                 }
                 while (!dummyRequest.DisposeBackgroundThread);
@@ -511,7 +512,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                             throw new ObjectDisposedException("InitializationWriter");
                         }
                     }
-                    catch (BackgroundThreadException e)
+                    catch (Autodesk.Map.IM.Exception.BackgroundThreadException e)
                     {
                         throw new DbWriterException(e);
                     }
@@ -1126,7 +1127,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                                     throw new ObjectDisposedException("InitializationWriter");
                                 }
                             }
-                            catch (BackgroundThreadException e)
+                            catch (Autodesk.Map.IM.Exception.BackgroundThreadException e)
                             {
                                 throw new DbWriterException(e);
                             }

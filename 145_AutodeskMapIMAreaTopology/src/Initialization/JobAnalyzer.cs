@@ -129,7 +129,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 				TracingResult result;
 				// A failed trace means the pending jobs depend on each other in a cycle, which has
 				// no valid order.
-				if (!sort.Trace(items, null, Direction.Downstream, false, out result))
+				if (!sort.Trace(items, null, Direction.Forward, false, out result))
 				{
 					throw new MutualDependingJobsException();
 				}
@@ -236,9 +236,9 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 					// A feature that fails the configured filter is replayed as deleted, so it
 					// leaves both the topology and the cache. Operations that are already deletes
 					// keep their own handling.
-					if (jo != JobOperation.DELETE && filteredFids.Contains(hio.Fid))
+					if (jo != JobOperation.Deleted && filteredFids.Contains(hio.Fid))
 					{
-						jo = JobOperation.DELETE;
+						jo = JobOperation.Deleted;
 					}
 					switch (hio.Type)
 					{
@@ -247,9 +247,9 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 							HistoricalCentroid historicalCentroid = (HistoricalCentroid)hio;
 							switch (jo)
 							{
-							case JobOperation.NoAction:
+							case JobOperation.Unchanged:
 								break;
-							case JobOperation.INSERT:
+							case JobOperation.Inserted:
 							{
 								// centroid inserted
 
@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 								operation.AddCentorid(historicalCentroid.Fid, historicalCentroid.NewGeometry);
 								break;
 							}
-							case JobOperation.UPDATE:
+							case JobOperation.Updated:
 							{
 								// centroid updated
 								if (memoryDb != null)
@@ -295,7 +295,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 								operation.ModifyCentroid(historicalCentroid.Fid, historicalCentroid.NewGeometry);
 								break;
 							}
-							case JobOperation.DELETE:
+							case JobOperation.Deleted:
 							{
 								// centroid deleted
 
@@ -320,11 +320,11 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 							HistoricalLine historicalLine = (HistoricalLine)hio;
 							switch (jo)
 							{
-							case JobOperation.NoAction:
+							case JobOperation.Unchanged:
 								// line not affected
 								break;
 
-							case JobOperation.INSERT:
+							case JobOperation.Inserted:
 							{
 								// line inserted
 								if (memoryDb != null)
@@ -344,7 +344,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 								break;
 							}
 
-							case JobOperation.UPDATE:
+							case JobOperation.Updated:
 
 							{
 								// line updated
@@ -368,7 +368,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 								break;
 							}
 
-							case JobOperation.DELETE:
+							case JobOperation.Deleted:
 							{
 
 								// line deleted

@@ -1,8 +1,10 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.AreaTopology.Data;
 using Autodesk.Map.IM.AreaTopology.OnlineMode;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.Doc.Topologies;

@@ -1,3 +1,4 @@
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using System;
 using Autodesk.Map.IM.AreaTopology.Data;
 using Autodesk.Map.IM.AreaTopology.Writer;

@@ -10,7 +10,7 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Threading;
 using Autodesk.Map.IM.Graphic.Exceptions;
-using Autodesk.Map.IM.Data.Provider.CommandRewriter;
+using static Autodesk.Map.IM.Data.Provider.CommandRewriter;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using ILink = Autodesk.Map.IM.AreaTopology.Data.ILink;
 
@@ -176,7 +176,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization {
                                         geometry = new PackedLine2D(line2D);
                                     }
                                 }
-                                catch (InvalidGeometryException)
+                                catch (Autodesk.Map.IM.PlaneGeometry.InvalidGeometryException)
                                 {
                                     geometry = null;
                                 }
@@ -218,7 +218,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization {
                     new KeyValuePair<IAttribute, Type>(
                         table.GetAttribute(readerInfo.Fc.Attributes.Geometry.Name),
                         typeof(DatabaseValues))
-                }, linetFilterExpr, null, OptimizationLevel.Normal))
+                }, linetFilterExpr, null, OptimizationLevel.Safe))
             {
                 long fid = (long)row[0];
                 DatabaseValues dbValues = (DatabaseValues)row[1];                

@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Map.IM.AreaTopology.Data;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
@@ -37,7 +38,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
             this.tolerance = tolerance;
             this.fidGetter = fidGetter;
 
-            writer = BulkInserter.Create(topology.Connection, BulkInserter.InsertMethod.InsertOnly0, null);
+            writer = BulkInserter.Create(topology.Connection, BulkInserter.InsertMethod.Direct, null);
             jobEnable = new HashSet<FeatureClass>();
         }
     

@@ -71,11 +71,11 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 				{
 					case TopologyDef.DefTypeEnum.Centroid: this.centroidTable = new QTable(fc, "f"); break;
 					case TopologyDef.DefTypeEnum.Line: this.lineTable         = new QTable(fc, "f"); break;
-					case TopologyDef.DefTypeEnum.CentroidInPolygon: this.tcenTable = new QTable(fc, "c"); break;
-					case TopologyDef.DefTypeEnum.LineStart: this.tedgTable         = new QTable(fc, "e"); break;
+					case TopologyDef.DefTypeEnum.CentroidMapping: this.tcenTable = new QTable(fc, "c"); break;
+					case TopologyDef.DefTypeEnum.Edge: this.tedgTable         = new QTable(fc, "e"); break;
 					case TopologyDef.DefTypeEnum.Polygon: this.tsurTable           = new QTable(fc, "s"); break;
-					case TopologyDef.DefTypeEnum.PolygonError: this.tserTable      = new QTable(fc, "r"); break;
-					case TopologyDef.DefTypeEnum.PolygonIsland: this.tislTable     = new QTable(fc, "i"); break;
+					case TopologyDef.DefTypeEnum.ErrorPolygon: this.tserTable      = new QTable(fc, "r"); break;
+					case TopologyDef.DefTypeEnum.Island: this.tislTable     = new QTable(fc, "i"); break;
 					default:
 						throw new InvalidTopologyDefinitionException();
 				}
@@ -159,7 +159,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 			// A null constant keeps geometry at index 0, so FetchLink can read the same column
 			// positions and load the link with a null line.
 			foreach (Record record in new Query()
-			                          .Select(Expression.Constant(null, DbDataType.VarChar),
+			                          .Select(Expression.Constant(null, DbDataType.String),
 			                                  new QField(this.tedgTable, "FID"),
 			                                  edgFld,
 			                                  new QField(this.tedgTable, "SCONN"),
@@ -242,7 +242,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 		{
 			QField fFCent = new QField(this.tcenTable, "FID_CENTROID");
 			foreach (Record record in new Query()
-			                          .Select(Expression.Constant(null, DbDataType.VarChar),
+			                          .Select(Expression.Constant(null, DbDataType.String),
 			                                  new QField(this.tcenTable, "FID"),
 			                                  fFCent,
 			                                  new QField(this.tcenTable, "FID_TSUR"))
@@ -543,7 +543,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 			foreach (Condition condId in fldId.In(linkList).Split(this.connection))
 			{
 				foreach (Record record in new Query()
-				                          .Select(Expression.Constant(null, DbDataType.VarChar),
+				                          .Select(Expression.Constant(null, DbDataType.String),
 				                                  new QField(this.tedgTable, "FID"),
 				                                  fldId,
 				                                  new QField(this.tedgTable, "SCONN"),
@@ -992,7 +992,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 			}
 
 			foreach (Record record in new Query()
-			                          .Select(Expression.Constant(null, DbDataType.VarChar),
+			                          .Select(Expression.Constant(null, DbDataType.String),
 			                                  new QField(this.tcenTable, "FID"),
 			                                  fFCC,
 			                                  fFCP)

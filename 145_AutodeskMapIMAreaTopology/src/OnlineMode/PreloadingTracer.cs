@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
                     // so that point is the one repaired.
                     link = prevLink;
                     traversion = links[links.Count - 1];
-                    Point2D analyzePoint = (traversion.Direction == Direction.FromStartPoint)
+                    Point2D analyzePoint = (traversion.Direction == Data.Direction.StartToEnd)
                         ? link.Line.End : link.Line.Start;
 
                     // The assertion fails if this point was already repaired and the walk still
@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
                     // 1) if the link is neighbor of the previous link
                     // 2) if the common point of the links is valid
                     bool ok;
-                    if (traversion.Direction == Direction.FromStartPoint)
+                    if (traversion.Direction == Data.Direction.StartToEnd)
                     {
                         // Going from the start point, the walk must have arrived from prevLink
                         // through this link's start, so both the neighbour and the shared point
@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
 
                 // prevPoint is the end this link is left through, which must equal the start or
                 // end of the next link in the check above.
-                if (traversion.Direction == Direction.FromStartPoint)
+                if (traversion.Direction == Data.Direction.StartToEnd)
                 {
                     prevPoint = link.Line.End;
                     traversion = link.NextLeft;

@@ -1,3 +1,5 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.PlaneGeometry;
@@ -582,7 +584,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
             foreach (Polygon polygon in readyPolygons)
             {
                 Polygon2D geom = null;
-                if (!cache.TryGetValue(polygon, ref geom))
+                if (!cache.TryGetValue(polygon, out geom))
                 {
                     geom = polygon.CalculateGeometry();
                     cache.Add(polygon, geom);
@@ -624,7 +626,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
                             {
                                 Polygon polygon = (Polygon)polygonBoundingBox.BoundedObject;
                                 Polygon2D geom = null;
-                                if (!cache.TryGetValue(polygon, ref geom))
+                                if (!cache.TryGetValue(polygon, out geom))
                                 {
                                     geom = polygon.CalculateGeometry();
                                     cache.Add(polygon, geom);
@@ -691,7 +693,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
             foreach (Polygon polygon in readyPolygons)
             {
                 Polygon2D geom = null;
-                if (!cache.TryGetValue(polygon, ref geom))
+                if (!cache.TryGetValue(polygon, out geom))
                 {
                     geom = polygon.CalculateGeometry();
                     cache.Add(polygon, geom);
@@ -750,7 +752,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
                     BoundingBox<Face> box = boxes[i];
                     Polygon polygon = (Polygon)box.BoundedObject;
                     Polygon2D geom = null;
-                    if (!cache.TryGetValue(polygon, ref geom))
+                    if (!cache.TryGetValue(polygon, out geom))
                     {
                         geom = polygon.CalculateGeometry();
                         cache.Add(polygon, geom);
@@ -798,7 +800,7 @@ namespace Autodesk.Map.IM.AreaTopology.OnlineMode
                     Polygon2D islandGeom2D = new Polygon2D(reversedIslandOuterRing);
                     Polygon2D minPolygonGeom2D
                         = null;
-                    if (!cache.TryGetValue(minPolygon, ref minPolygonGeom2D))
+                    if (!cache.TryGetValue(minPolygon, out minPolygonGeom2D))
                     {
                         minPolygonGeom2D = minPolygon.CalculateGeometry();
                         cache.Add(minPolygon, minPolygonGeom2D);

@@ -1,8 +1,9 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.AreaTopology.Data;
-using Autodesk.Map.IM.AreaTopology.Tracing;
 using Autodesk.Map.IM.AreaTopology.Writer;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.PlaneGeometry;

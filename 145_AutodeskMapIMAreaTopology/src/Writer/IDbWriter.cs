@@ -40,6 +40,6 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
 
         Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology Topology { get; }
         Tolerance Tolerance { get; }
-        FidGetter FidGetter { get; }
+        Autodesk.Map.IM.Data.DAL.FidGetter FidGetter { get; }
     }
 }

@@ -22,7 +22,7 @@ public class SimpleDbWriter : IDbWriter, IDisposable
 
     Tolerance _tolerance;
 
-    FidGetter _fidGetter;
+    Autodesk.Map.IM.Data.DAL.FidGetter _fidGetter;
 
     /// <summary>
     /// One prepared insert command per feature class, created on first insert and reused; all of
@@ -30,7 +30,7 @@ public class SimpleDbWriter : IDbWriter, IDisposable
     /// </summary>
     HashMap<FeatureClass, IInsertCommand> _prepared;
 
-    public SimpleDbWriter(TBConnection connection, Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology, Tolerance tolerance, FidGetter fidGetter)
+    public SimpleDbWriter(TBConnection connection, Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology, Tolerance tolerance, Autodesk.Map.IM.Data.DAL.FidGetter fidGetter)
     {
         _connection = connection;
         _topology = topology;
@@ -135,7 +135,7 @@ public class SimpleDbWriter : IDbWriter, IDisposable
 
                 // and we know the geometry was broken
                 if (brokenGeometry != null
-                    && (ioe is DbException.FeatureIsInvalidException || ioe is DbException.SpatialException) //some database generated the ISqlException while others use custom exceptions
+                    && (ioe is Autodesk.Map.IM.Exception.DbException.FeatureIsInvalidException || ioe is Autodesk.Map.IM.Exception.DbException.SpatialException) //some database generated the ISqlException while others use custom exceptions
                 )
                 {
                     // validate it
@@ -249,7 +249,7 @@ public class SimpleDbWriter : IDbWriter, IDisposable
 
                 // and we know the geometry was broken
                 if (brokenGeometry != null
-                    && (ioe is DbException.FeatureIsInvalidException || ioe is DbException.SpatialException) //some database generated the ISqlException while others use custom exceptions
+                    && (ioe is Autodesk.Map.IM.Exception.DbException.FeatureIsInvalidException || ioe is Autodesk.Map.IM.Exception.DbException.SpatialException) //some database generated the ISqlException while others use custom exceptions
                 )
                 {
                     // validate it
@@ -493,7 +493,7 @@ public class SimpleDbWriter : IDbWriter, IDisposable
         }
     }
 
-    public FidGetter FidGetter {
+    public Autodesk.Map.IM.Data.DAL.FidGetter FidGetter {
         get {
             return _fidGetter;
         }

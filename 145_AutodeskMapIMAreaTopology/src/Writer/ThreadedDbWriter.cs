@@ -16,17 +16,17 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
     public class ThreadedDbWriter : IDbWriter
     {
         private TBConnection connection;
-        private Data.Doc.Topologies.AreaTopology topology;
+        private Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology;
         private Tolerance tolerance;
 
-        private FidGetter fidGetter;
+        private Autodesk.Map.IM.Data.DAL.FidGetter fidGetter;
 
         private ProducerConsumer<Request> pc;
         private ProducerCallback<Request> producerCallback;
 
         [Obsolete("Use the constructor without FID getter.", true)]
-        public ThreadedDbWriter(TBConnection connection, Data.Doc.Topologies.AreaTopology topology,
-            Tolerance tolerance, FidGetter fidGetter, int bufferSize)
+        public ThreadedDbWriter(TBConnection connection, Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology,
+            Tolerance tolerance, Autodesk.Map.IM.Data.DAL.FidGetter fidGetter, int bufferSize)
         {
             this.connection = connection;
             this.topology = topology;
@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
             this.pc.RunConsumerInBackgroundThread(Work, null);
         }
 
-        public ThreadedDbWriter(TBConnection connection, Data.Doc.Topologies.AreaTopology topology,
+        public ThreadedDbWriter(TBConnection connection, Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology topology,
             Tolerance tolerance, int bufferSize)
         {
             this.connection = connection;
@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
             {
                 do
                 {
-                    callback.Consume(ref request);
+                    callback.Consume(out request);
                     request.Perform(connection, prepared);
                 }
                 while (!request.DisposeBackgroundThread);
@@ -520,20 +520,20 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
         /// through the writer's queue. The inner getter is disposed only when this wrapper created
         /// it.
         /// </summary>
-        private class FidGetterWrapper : FidGetter
+        private class FidGetterWrapper : Autodesk.Map.IM.Data.DAL.FidGetter
         {
             private readonly ThreadedDbWriter writer;
-            private readonly FidGetter innerFidGetter;
+            private readonly Autodesk.Map.IM.Data.DAL.FidGetter innerFidGetter;
             private readonly bool disposeInnerFidGetter;
 
             public FidGetterWrapper(ThreadedDbWriter writer, TBConnection connection)
             {
                 this.writer = writer;
-                this.innerFidGetter = FidGetter.Create(connection);
+                this.innerFidGetter = Autodesk.Map.IM.Data.DAL.FidGetter.Create(connection);
                 this.disposeInnerFidGetter = true;
             }
 
-            public FidGetterWrapper(ThreadedDbWriter writer, FidGetter fidGetter)
+            public FidGetterWrapper(ThreadedDbWriter writer, Autodesk.Map.IM.Data.DAL.FidGetter fidGetter)
             {
                 this.writer = writer;
                 this.innerFidGetter = fidGetter;
@@ -597,7 +597,7 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
                                     if (writer.pc == null || writer.pc.WaitForConsumers(TimeSpan.Zero))
                                         throw new ObjectDisposedException("ThreadedDbWriter");
                                 }
-                                catch (BackgroundThreadException ex)
+                                catch (Autodesk.Map.IM.Exception.BackgroundThreadException ex)
                                 {
                                     throw new DbWriterException(ex);
                                 }
@@ -773,7 +773,7 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
                         if (pc == null || pc.WaitForConsumers(TimeSpan.Zero))
                             throw new ObjectDisposedException("ThreadedDbWriter");
                     }
-                    catch (BackgroundThreadException ex)
+                    catch (Autodesk.Map.IM.Exception.BackgroundThreadException ex)
                     {
                         throw new DbWriterException(ex);
                     }
@@ -781,9 +781,9 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
             }
         }
 
-        public Data.Doc.Topologies.AreaTopology Topology { get { return topology; } }
+        public Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology Topology { get { return topology; } }
         public Tolerance Tolerance { get { return tolerance; } }
-        public FidGetter FidGetter { get { return fidGetter; } }
+        public Autodesk.Map.IM.Data.DAL.FidGetter FidGetter { get { return fidGetter; } }
 
 
         public void Dispose()
@@ -812,7 +812,7 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
                         consumer.WaitForConsumers(new TimeSpan(0, 0, 1));
                     }
                 }
-                catch (BackgroundThreadException)
+                catch (Autodesk.Map.IM.Exception.BackgroundThreadException)
                 {
                 }
             }

@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Events
 
         public FeatureClass FeatureClass { get; private set; }
 
-        public FeatureLockingType LockingType { get; private set; }
+        public FeatureLockingType LockingType { get; set; }
 
         /// <summary>True when the class becomes job enabled, false when it stops being so.</summary>
         public bool JobEnableFc { get; private set; }
