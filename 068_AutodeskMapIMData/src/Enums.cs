@@ -70,7 +70,9 @@ namespace Autodesk.Map.IM.Data
         [Browsable(false)] RowID,
         /// <summary>Describes a data type that represents a table.</summary>
         [Browsable(false)]
-        Table
+        Table,
+        /// <summary>Describes a data type that represents a date with its time of day.</summary>
+        DateTime
     }
 
     /// <summary>

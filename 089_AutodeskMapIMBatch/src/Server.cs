@@ -183,7 +183,7 @@ namespace Autodesk.Map.IM.Batch
                     client.Run();
                     return;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // When an inner exception exists, its stack trace is printed, because
                     // reflection-based creation usually wraps the real failure.
@@ -202,7 +202,7 @@ namespace Autodesk.Map.IM.Batch
                             tbcon.Dispose();
                             tbcon = null;
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                         }
                     }

@@ -5,7 +5,6 @@ using System.Threading;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.Provider.Vendor.Sqlite;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Exception.DbException;
 using log4net;
