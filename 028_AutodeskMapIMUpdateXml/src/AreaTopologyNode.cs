@@ -13,6 +13,13 @@ namespace Autodesk.Map.IM.Update.Xml
 	[Serializable]
 	public partial class AreaTopologyNode : TopologyNode
 	{
+		private double arcLinearize;
+		private double areaModificationTolerance;
+		private string centroidFeatureClass;
+		private string centroidFilterExpression;
+		private string lineFeatureClass;
+		private string lineFilterExpression;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AreaTopologyNode"/> class.
 		/// </summary>

@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Update.Xml.Utils;
 using JetBrains.Annotations;
+using Version = System.Version;
 using log4net;
 
 namespace Autodesk.Map.IM.Update.Xml

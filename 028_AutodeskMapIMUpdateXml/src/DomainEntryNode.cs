@@ -24,6 +24,20 @@ namespace Autodesk.Map.IM.Update.Xml
         IWithParent,
         IEquatable<long>
     {
+        private DateTime? dateOfCreation;
+        private DomainTableNode parent;
+        private ResourceElement commentary;
+        private ResourceElement value;
+        private bool active;
+        private const string COMMENTARY_ELEMENT_NAME = "Commentary";
+        private const string DESIGNER_ATTRIBUTE_NAME = "Designer";
+        private const string SHORTVALUE_ATTRIBUTE_NAME = "ShortValue";
+        private const string VALUE_ELEMENT_NAME = "Value";
+        private long id;
+        private long? priority;
+        private string designer;
+        private string shortValue;
+
         #region Ctors.
 
         /// <summary>

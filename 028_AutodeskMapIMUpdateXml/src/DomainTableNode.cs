@@ -25,6 +25,13 @@ namespace Autodesk.Map.IM.Update.Xml
         IWithChildren,
         IEquatable<string>
     {
+        private const string DOMAIN_TABLE_SUFFIX = "_TBD";
+        private ObservableCollection<DomainEntryNode> domainEntries;
+        private ResourceElement caption;
+        private UpdateVersionNode parent;
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+        private string name;
+
         #region Ctors.
 
         /// <summary>

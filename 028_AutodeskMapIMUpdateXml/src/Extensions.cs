@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using JetBrains.Annotations;
+using Version = System.Version;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Update.Xml.Diff.Helpers;
 
 namespace Autodesk.Map.IM.Update.Xml
 {

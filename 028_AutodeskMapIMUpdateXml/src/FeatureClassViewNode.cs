@@ -12,8 +12,11 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     [Serializable]
     [DebuggerDisplay("View: Name={Name}, Type={Type}; Op={Operation,nq}")]
-    public partial class FeatureClassViewNode : FeatureClassNode, IWithParent
+    public partial class FeatureClassViewNode : FeatureClassNode, IWithParent, IWithParent<TopicNode>, IWithParent<FeatureClassNode>
     {
+        private const string VIEW_DEFINITION_SQL_ELEMENT_NAME = "ViewDefinitionSql";
+        private string viewDefinitionSql;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="FeatureClassViewNode"/> class.
         /// </summary>

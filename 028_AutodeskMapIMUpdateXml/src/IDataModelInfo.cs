@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
+using Version = System.Version;
 
 using Autodesk.Map.IM.Data;
 
@@ -60,5 +61,23 @@ namespace Autodesk.Map.IM.Update.Xml
 		/// </summary>
 		[CanBeNull]
 		Version MaxVersion { get; }
+
+		/// <summary>
+		/// Gets the description of the data model.
+		/// </summary>
+		[CanBeNull]
+		ResourceElement DataModelDescription { get; }
+
+		/// <summary>
+		/// Gets the versions of the data model with their descriptions.
+		/// </summary>
+		[NotNull]
+		IEnumerable<KeyValuePair<Version, ResourceElement>> GetVersions();
+
+		/// <summary>
+		/// Gets the full version graph of the data model.
+		/// </summary>
+		[NotNull]
+		VersionGraph GetVersionGraph();
 	}
 }

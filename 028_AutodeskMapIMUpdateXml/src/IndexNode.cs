@@ -13,8 +13,14 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     [Serializable]
     [DebuggerDisplay("Index {Name,nq}, Unique = {IsUniqueIndex}, Attr Count = {AttributeNames.Count}")]
-    public partial class IndexNode : StructureNode, IWithParent, IEquatable<string>
+    public partial class IndexNode : StructureNode, IWithParent, IWithParent<TableNode>, IWithParent<FeatureClassNode>, IEquatable<string>
     {
+        private IWithChildren parent;
+        private System.Collections.ObjectModel.ObservableCollection<string> attributeNames;
+        private bool isUniqueIndex;
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+        private string name;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="IndexNode"/> class.
         /// </summary>
@@ -23,7 +29,7 @@ namespace Autodesk.Map.IM.Update.Xml
             // Indexes default to unique; the serialization constructor sets the same default so a
             // loaded node that omits the attribute stays unique.
             isUniqueIndex = true;
-            AttributeNames = new ObservableCollection<string>();
+            AttributeNames = new System.Collections.ObjectModel.ObservableCollection<string>();
         }
 
         /// <summary>
@@ -70,7 +76,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref isUniqueIndex, value);
+                ReplaceValue(ref isUniqueIndex, value, nameof(IsUniqueIndex));
             }
         }
 
@@ -107,7 +113,7 @@ namespace Autodesk.Map.IM.Update.Xml
         [NotNull]
         [XmlArray]
         [XmlArrayItem("AttributeNames", typeof(string))]
-        public ObservableCollection<string> AttributeNames
+        public System.Collections.ObjectModel.ObservableCollection<string> AttributeNames
         {
             get
             {
@@ -117,7 +123,7 @@ namespace Autodesk.Map.IM.Update.Xml
             [Autodesk.Map.IM.Exception.DelegationMethod]
             set
             {
-                ReplaceCollection(ref attributeNames, value, (sender, args) => OnPropertyChanged("AttributeNames"));
+                ReplaceCollection(ref attributeNames, value, (sender, args) => OnPropertyChanged("AttributeNames"), "AttributeNames");
             }
         }
 
@@ -183,7 +189,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceParent(ref parent, value);
+                ReplaceParent(ref parent, value, "Parent");
             }
         }
 

@@ -15,6 +15,32 @@ namespace Autodesk.Map.IM.Update.Xml
     [DebuggerDisplay("Intersection: Name={Name}; Op={Operation,nq}")]
     public partial class IntersectionNode : StructureNode, IWithParent
     {
+        private ResourceElement caption;
+        private ResourceElement intersectionFeatureClassCaption;
+        private System.Collections.ObjectModel.ObservableCollection<long> executeInJobStates;
+        private UpdateVersionNode parent;
+        private bool isAdjustArea;
+        private bool isStoreGeometry;
+        private const string CAPTION_ELEMENT_NAME = "Caption";
+        private const string EXECUTE_IN_JOB_STATES_ELEMENT_NAME = "ExecuteInJobStates";
+        private const string INTERSECTION_FEATURE_CLASS_CAPTION_ELEMENT_NAME = "IntersectionFeatureClassCaption";
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+        private const string PRIMARY_FEATURE_CLASS_NAME_ATTRIBUTE_NAME = "PrimaryFeatureClassName";
+        private const string SECONDARY_FEATURE_CLASS_NAME_ATTRIBUTE_NAME = "SecondaryFeatureClassName";
+        private double bufferSelectionPrimFeatureClass;
+        private double toleranceAdjustArea;
+        private long useJobIdForPrimaryFeatureClass;
+        private long useJobIdForSecondaryFeatureClass;
+        private string intersectionFeatureClassName;
+        private string name;
+        private string primaryFeatureClassName;
+        private string secondaryFeatureClassName;
+        private string updateStatementPrimaryFeatureClass;
+        private string updateStatementSecondaryFeatureClass;
+        private string whereClauseExcludeAdjustment;
+        private string whereClausePrimaryFeatureClass;
+        private string whereClauseSecondaryFeatureClass;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="IntersectionNode"/> class.
         /// </summary>
@@ -26,7 +52,7 @@ namespace Autodesk.Map.IM.Update.Xml
             bufferSelectionPrimFeatureClass = 0.001;
             // The serialization constructor does not create this collection, so it relies on
             // deserialization or the setter to supply it.
-            ExecuteInJobStates = new ObservableCollection<long>();
+            ExecuteInJobStates = new System.Collections.ObjectModel.ObservableCollection<long>();
         }
 
         /// <summary>
@@ -101,7 +127,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 // contract.
                 if (caption == null)
                 {
-                    ReplaceResourceElement(ref caption, new ResourceElement(), Caption_PropertyChanged);
+                    ReplaceResourceElement(ref caption, new ResourceElement(), Caption_PropertyChanged, "Caption", null);
                 }
 
                 return caption;
@@ -109,7 +135,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceResourceElement(ref caption, value, Caption_PropertyChanged, propertyName: CAPTION_ELEMENT_NAME);
+                ReplaceResourceElement(ref caption, value, Caption_PropertyChanged, "Caption", CAPTION_ELEMENT_NAME);
             }
         }
 
@@ -173,7 +199,7 @@ namespace Autodesk.Map.IM.Update.Xml
                         ref intersectionFeatureClassCaption, 
                         new ResourceElement(), 
                         IntersectionFeatureClassCaption_PropertyChanged, 
-                        INTERSECTION_FEATURE_CLASS_CAPTION_ELEMENT_NAME);
+                        INTERSECTION_FEATURE_CLASS_CAPTION_ELEMENT_NAME, null);
                 }
 
                 return intersectionFeatureClassCaption;
@@ -250,7 +276,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref isStoreGeometry, value);
+                ReplaceValue(ref isStoreGeometry, value, nameof(IsStoreGeometry));
             }
         }
 
@@ -274,7 +300,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref isAdjustArea, value);
+                ReplaceValue(ref isAdjustArea, value, nameof(IsAdjustArea));
             }
         }
 
@@ -292,7 +318,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref whereClausePrimaryFeatureClass, value);
+                ReplaceValue(ref whereClausePrimaryFeatureClass, value, nameof(WhereClausePrimaryFeatureClass));
             }
         }
 
@@ -310,7 +336,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref whereClauseSecondaryFeatureClass, value);
+                ReplaceValue(ref whereClauseSecondaryFeatureClass, value, nameof(WhereClauseSecondaryFeatureClass));
             }
         }
 
@@ -329,7 +355,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref whereClauseExcludeAdjustment, value);
+                ReplaceValue(ref whereClauseExcludeAdjustment, value, nameof(WhereClauseExcludeAdjustment));
             }
         }
 
@@ -348,7 +374,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref updateStatementPrimaryFeatureClass, value);
+                ReplaceValue(ref updateStatementPrimaryFeatureClass, value, nameof(UpdateStatementPrimaryFeatureClass));
             }
         }
 
@@ -367,7 +393,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref updateStatementSecondaryFeatureClass, value);
+                ReplaceValue(ref updateStatementSecondaryFeatureClass, value, nameof(UpdateStatementSecondaryFeatureClass));
             }
         }
 
@@ -385,7 +411,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref toleranceAdjustArea, value);
+                ReplaceValue(ref toleranceAdjustArea, value, nameof(ToleranceAdjustArea));
             }
         }
 
@@ -403,7 +429,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref bufferSelectionPrimFeatureClass, value);
+                ReplaceValue(ref bufferSelectionPrimFeatureClass, value, nameof(BufferSelectionPrimFeatureClass));
             }
         }
 
@@ -420,7 +446,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref useJobIdForPrimaryFeatureClass, value);
+                ReplaceValue(ref useJobIdForPrimaryFeatureClass, value, nameof(UseJobIdForPrimaryFeatureClass));
             }
         }
 
@@ -437,7 +463,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceValue(ref useJobIdForSecondaryFeatureClass, value);
+                ReplaceValue(ref useJobIdForSecondaryFeatureClass, value, nameof(UseJobIdForSecondaryFeatureClass));
             }
         }
 
@@ -476,7 +502,7 @@ namespace Autodesk.Map.IM.Update.Xml
         [NotNull]
         [XmlArray("ExecuteInJobStates")]
         [XmlArrayItem("JobStateId")]
-        public ObservableCollection<long> ExecuteInJobStates
+        public System.Collections.ObjectModel.ObservableCollection<long> ExecuteInJobStates
         {
             get
             {
@@ -604,7 +630,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             set
             {
-                ReplaceParent(ref parent, value);
+                ReplaceParent(ref parent, value, "Parent");
             }
         }
 

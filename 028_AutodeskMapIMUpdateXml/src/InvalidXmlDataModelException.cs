@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		/// VisualBasic) if no inner exception is specified.
 		/// </param>
 		/// <exclude/>
-		public InvalidXmlDataModelException([CanBeNull] Exception innerException)
+		public InvalidXmlDataModelException([CanBeNull] System.Exception innerException)
 			: base(Resources.ExceptionTextInvalidXmlDataModel, innerException)
 		{ }
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Autodesk.Map.IM.CodeContracts;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.Update.Xml.Properties;
@@ -20,6 +19,32 @@ namespace Autodesk.Map.IM.Update.Xml
     [XmlType("LabelDefNode")]
     public class LabelDefNode : StructureNode, IWithParent
     {
+        private FeatureClassNode parent;
+        private LabelDefHorizontalAlignment horizontalAlignment;
+        private LabelDefVerticalAlignment verticalAlignment;
+        private ResourceElement name;
+        private bool active;
+        private bool autoLabel;
+        private bool isRelativeOrientation;
+        private bool overwriteLabelTextWithNull;
+        private bool scale;
+        private bool textReadable;
+        private bool userSelectsPosition;
+        private const string NAME_ELEMENT_NAME = "Name";
+        private double absoluteOffsetX;
+        private double absoluteOffsetY;
+        private double orientation;
+        private double relativeOffsetX;
+        private double relativeOffsetY;
+        private int positionAlongObject;
+        private long id;
+        private string example;
+        private string geomSelectStatement;
+        private string prefix;
+        private string scaleSelectStatement;
+        private string selectStatement;
+        private string suffix;
+
         #region Constructors
 
         /// <summary>
@@ -66,7 +91,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref id, value);
+                ReplaceValue(ref id, value, nameof(Id));
             }
         }
 
@@ -104,7 +129,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 // node.
                 if (name == null)
                 {
-                    ReplaceResourceElement(ref name, new ResourceElement(), Name_PropertyChanged);
+                    ReplaceResourceElement(ref name, new ResourceElement(), Name_PropertyChanged, "Name", null);
                 }
 
                 return name;
@@ -113,7 +138,7 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 // Replacing the element swaps the change handler to the new instance and reports
                 // the change under NAME_ELEMENT_NAME.
-                ReplaceResourceElement(ref name, value, Name_PropertyChanged, elementName: NAME_ELEMENT_NAME);
+                ReplaceResourceElement(ref name, value, Name_PropertyChanged, "Name", NAME_ELEMENT_NAME);
             }
         }
 
@@ -130,7 +155,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref active, value);
+                ReplaceValue(ref active, value, nameof(Active));
             }
         }
 
@@ -146,7 +171,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref autoLabel, value);
+                ReplaceValue(ref autoLabel, value, nameof(AutoLabel));
             }
         }
 
@@ -163,7 +188,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref absoluteOffsetX, value);
+                ReplaceValue(ref absoluteOffsetX, value, nameof(AbsoluteOffsetX));
             }
         }
 
@@ -180,7 +205,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref absoluteOffsetY, value);
+                ReplaceValue(ref absoluteOffsetY, value, nameof(AbsoluteOffsetY));
             }
         }
 
@@ -196,7 +221,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref relativeOffsetX, value);
+                ReplaceValue(ref relativeOffsetX, value, nameof(RelativeOffsetX));
             }
         }
 
@@ -212,7 +237,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref relativeOffsetY, value);
+                ReplaceValue(ref relativeOffsetY, value, nameof(RelativeOffsetY));
             }
         }
 
@@ -229,7 +254,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref selectStatement, value);
+                ReplaceValue(ref selectStatement, value, nameof(SelectStatement));
             }
         }
 
@@ -263,7 +288,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref example, value);
+                ReplaceValue(ref example, value, nameof(Example));
             }
         }
 
@@ -279,7 +304,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref positionAlongObject, value);
+                ReplaceValue(ref positionAlongObject, value, nameof(PositionAlongObject));
             }
         }
 
@@ -298,7 +323,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref horizontalAlignment, value);
+                ReplaceValue(ref horizontalAlignment, value, nameof(HorizontalAlignment));
             }
         }
 
@@ -317,7 +342,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref verticalAlignment, value);
+                ReplaceValue(ref verticalAlignment, value, nameof(VerticalAlignment));
             }
         }
 
@@ -333,7 +358,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref orientation, value);
+                ReplaceValue(ref orientation, value, nameof(Orientation));
             }
         }
 
@@ -349,7 +374,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref isRelativeOrientation, value);
+                ReplaceValue(ref isRelativeOrientation, value, nameof(IsRelativeOrientation));
             }
         }
 
@@ -365,7 +390,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref userSelectsPosition, value);
+                ReplaceValue(ref userSelectsPosition, value, nameof(UserSelectsPosition));
             }
         }
 
@@ -381,7 +406,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref overwriteLabelTextWithNull, value);
+                ReplaceValue(ref overwriteLabelTextWithNull, value, nameof(OverwriteLabelTextWithNull));
             }
         }
 
@@ -417,7 +442,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref scaleSelectStatement, value);
+                ReplaceValue(ref scaleSelectStatement, value, nameof(ScaleSelectStatement));
             }
         }
 
@@ -433,7 +458,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref scale, value);
+                ReplaceValue(ref scale, value, nameof(Scale));
             }
         }
 
@@ -450,7 +475,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref prefix, value);
+                ReplaceValue(ref prefix, value, nameof(Prefix));
             }
         }
 
@@ -467,7 +492,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref suffix, value);
+                ReplaceValue(ref suffix, value, nameof(Suffix));
             }
         }
 
@@ -483,7 +508,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref textReadable, value);
+                ReplaceValue(ref textReadable, value, nameof(TextReadable));
             }
         }
 
@@ -500,7 +525,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceValue(ref geomSelectStatement, value);
+                ReplaceValue(ref geomSelectStatement, value, nameof(GeomSelectStatement));
             }
         }
 
@@ -607,7 +632,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceParent(ref parent, value);
+                ReplaceParent(ref parent, value, "Parent");
             }
         }
 

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Autodesk.Map.IM.CodeContracts;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools.Localization;
@@ -20,8 +19,13 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     [Serializable]
     [DebuggerDisplay("LabelFeatureClass: Name={Name}; Op={Operation,nq}")]
-    public class LabelFeatureClassNode : FeatureClassNode, IWithChildren, IWithParent
+    public class LabelFeatureClassNode : FeatureClassNode, IWithChildren, IWithParent, IWithParent<FeatureClassNode>
     {
+        private const string LABEL_TABLE_SUFFIX = "_TBL";
+        private const string TYPE_ATTRIBUTE_NAME = "Type";
+        private ObservableCollection<LabelDefNode> labelDefinitions;
+        private const string LABEL_DEFINITION_COLLECTION_ELEMENT_NAME = "LabelDefinitions";
+
         #region Constructors
 
         /// <summary>
@@ -216,7 +220,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
         FeatureClassNode IWithParent<FeatureClassNode>.Parent
         {
-            get { return Parent; }
+            get { return Parent as FeatureClassNode; }
             set { Parent = value; }
         }
 

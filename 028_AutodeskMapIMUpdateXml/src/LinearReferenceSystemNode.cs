@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Autodesk.Map.IM.CodeContracts;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools.Localization;
@@ -23,6 +22,18 @@ namespace Autodesk.Map.IM.Update.Xml
     [Serializable]
     public class LinearReferenceSystemNode : StructureNode, IWithParent, IWithChildren
     {
+        private ObservableCollection<LrsAssetFeatureClassNode> assetFeatureClasses;
+        private OffsetSystem offsetSystem;
+        private ResourceElement caption;
+        private String prefix;
+        private UpdateVersionNode? parent;
+        private ObservableCollection<LrsSegmentFeatureClassNode> segmentFeatureClasses;
+        private const string CAPTION_ELEMENT_NAME = "Caption";
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+        private const string OFFSET_SYSTEM_ATTRIBUTE_NAME = "OffsetSystem";
+        private const string PREFIX_ATTRIBUTE_NAME = "Prefix";
+        private string name;
+
         #region Constructors
 
         /// <summary>
@@ -91,14 +102,14 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 if (caption == null)
                 {
-                    ReplaceResourceElement(ref caption, new ResourceElement(), Caption_PropertyChanged);
+                    ReplaceResourceElement(ref caption, new ResourceElement(), Caption_PropertyChanged, "Caption", null);
                 }
 
                 return caption;
             }
             set
             {
-                ReplaceResourceElement(ref caption, value, Caption_PropertyChanged, elementName: CAPTION_ELEMENT_NAME);
+                ReplaceResourceElement(ref caption, value, Caption_PropertyChanged, "Caption", CAPTION_ELEMENT_NAME);
             }
         }
 
@@ -336,7 +347,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
             set
             {
-                ReplaceParent(ref parent, value);
+                ReplaceParent(ref parent, value, "Parent");
             }
         }
 

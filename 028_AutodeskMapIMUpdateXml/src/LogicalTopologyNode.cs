@@ -15,6 +15,11 @@ namespace Autodesk.Map.IM.Update.Xml
   [Serializable]
   public partial class LogicalTopologyNode : TopologyNode
   {
+      private LogicalFlow defaultFlow;
+      private System.Collections.ObjectModel.ObservableCollection<Pair<string>> allowedConnectionNames;
+      private System.Collections.ObjectModel.ObservableCollection<string> featureClasses;
+      private double defaultPointSnap;
+
     /// <summary>Constructor</summary>
     public LogicalTopologyNode()
     {

@@ -14,6 +14,13 @@ namespace Autodesk.Map.IM.Update.Xml
   [DebuggerDisplay("LrsAssetFeatureClassNode: FeatureClassName={FeatureClassName}; Op={Operation,nq}")]
   public partial class LrsAssetFeatureClassNode : LrsFeatureClassNode
   {
+      private LrsBehavior behavior;
+      private LrsOrientationBehavior orientationBehavior;
+      private bool lockGeometry;
+      private const string BEHAVIOR_ATTRIBUTE_NAME = "Behavior";
+      private const string LOCK_GEOMETRY_ATTRIBUTE_NAME = "LockGeometry";
+      private const string ORIENTATION_BEHAVIOR_ATTRIBUTE_NAME = "OrientationBehavior";
+
     /// <summary>Constructor</summary>
     public LrsAssetFeatureClassNode()
     {

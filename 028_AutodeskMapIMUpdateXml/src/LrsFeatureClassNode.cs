@@ -12,8 +12,11 @@ namespace Autodesk.Map.IM.Update.Xml
   [Serializable]
   [DefaultProperty("FeatureClassName")]
   [DebuggerDisplay("LrsFeatureClass: FeatureClassName={FeatureClassName}, Role={this.GetType().Name}; Op={Operation,nq}")]
-  public abstract partial class LrsFeatureClassNode : StructureNode, IWithParent, IWithUniqueConstraints
+  public abstract partial class LrsFeatureClassNode : StructureNode, IWithParent, IWithParent<LinearReferenceSystemNode>, IWithUniqueConstraints
   {
+      private IWithChildren parent;
+      private string featureClassName;
+
     /// <summary>Protected constructor</summary>
     protected LrsFeatureClassNode()
     {

@@ -13,6 +13,9 @@ namespace Autodesk.Map.IM.Update.Xml
   [DebuggerDisplay("Reference to: {ReferencedNodeName}; Op={Operation,nq}")]
   public abstract partial class NodeReference : StructureNode, IWithParent
   {
+      private IWithChildren parent;
+      private string referencedNodeName;
+
     /// <summary>Node name of the node that should be referenced</summary>
     [CanBeNull]
     [XmlText]

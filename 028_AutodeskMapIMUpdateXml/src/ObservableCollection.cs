@@ -13,6 +13,8 @@ namespace Autodesk.Map.IM.Update.Xml
   public partial class ObservableCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>, INotifyCollectionChanging, IWithParent
     where T : StructureNode, IWithParent
   {
+      private IWithChildren? parent;
+
     /// <summary>Constructor</summary>
     public ObservableCollection()
     {

@@ -15,6 +15,9 @@ namespace Autodesk.Map.IM.Update.Xml
   [DebuggerDisplay("Pair: {First}; {Second}")]
   public partial class Pair<T> : ICloneable
   {
+      private T first;
+      private T second;
+
     /// <summary>Constructor</summary>
     public Pair()
     {

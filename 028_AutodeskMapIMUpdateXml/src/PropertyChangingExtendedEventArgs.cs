@@ -13,5 +13,9 @@ namespace Autodesk.Map.IM.Update.Xml
       // Lets listeners see the value that is about to be set before the change is made.
       NewValue = newValue;
     }
+
+    /// <summary>Gets the value that is about to be set.</summary>
+    [CanBeNull]
+    public object NewValue { get; private set; }
   }
 }

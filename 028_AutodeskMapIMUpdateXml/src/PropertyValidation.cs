@@ -21,6 +21,11 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         /// <summary>
+        /// Gets the maximal value or length.
+        /// </summary>
+        public int Max { get; private set; }
+
+        /// <summary>
         /// Validates the specified value with respect to the current validation attribute.
         /// </summary>
         /// <param name="propertyName">The name the validated property.</param>
@@ -82,6 +87,11 @@ namespace Autodesk.Map.IM.Update.Xml
         {
             Min = min;
         }
+
+        /// <summary>
+        /// Gets the minimal value or length.
+        /// </summary>
+        public int Min { get; private set; }
 
         /// <summary>
         /// Validates the specified value with respect to the current validation attribute.
@@ -172,6 +182,16 @@ namespace Autodesk.Map.IM.Update.Xml
         {
             ValidationTarget = validationTarget;
         }
+
+        /// <summary>
+        /// Gets the target the string is validated for.
+        /// </summary>
+        public ValidationTarget ValidationTarget { get; private set; }
+
+        /// <summary>
+        /// Gets or sets whether an empty or null string is valid.
+        /// </summary>
+        public bool AllowNull { get; set; }
 
         /// <summary>
         /// Validates the specified value with respect to the current validation attribute.

@@ -14,6 +14,13 @@ namespace Autodesk.Map.IM.Update.Xml
     public static partial class RecursiveHelper
     {
         /// <summary>
+        /// A callback delegate that is invoked for each found element.
+        /// </summary>
+        /// <param name="resourceElement">The delegate to be called.</param>
+        /// <param name="parameters">Some parameters for the callback method. </param>
+        public delegate void EnumerateDelegate<T>(T resourceElement, params object[] parameters);
+
+        /// <summary>
         /// Calls the callback once per match found by EnumerateItemsOfType, passing the same
         /// parameters array to every call.
         /// </summary>

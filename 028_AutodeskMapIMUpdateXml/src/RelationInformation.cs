@@ -10,6 +10,16 @@ namespace Autodesk.Map.IM.Update.Xml
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	internal partial class RelationInformation : ICloneable
 	{
+		private RelationNode sourceRelationNode;
+		private bool childColumnNullable;
+
+		private RelationTypeEnum relationType;
+		private string childColumn;
+		private string childTable;
+		private string currentTableName;
+		private string parentColumn;
+		private string parentTable;
+
 		/// <summary>
 		/// Child table and column are required; parent table and column may be null.
 		/// SourceRelationNode links back to the node these details came from.
@@ -41,6 +51,16 @@ namespace Autodesk.Map.IM.Update.Xml
 			this.MergeMode = mergeMode;
 			this.sourceRelationNode = sourceRelationNode;
 		}
+
+		/// <summary>
+		/// Gets how the relations are handled when a feature is split.
+		/// </summary>
+		public Data.RelationSplitMode SplitMode { get; private set; }
+
+		/// <summary>
+		/// Gets how the relations are handled when features are merged.
+		/// </summary>
+		public Data.RelationMergeMode MergeMode { get; private set; }
 
 		public string ChildTable
 		{

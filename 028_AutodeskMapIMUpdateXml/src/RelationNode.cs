@@ -21,6 +21,20 @@ namespace Autodesk.Map.IM.Update.Xml
 	[DefaultProperty("InfoText")]
 	public partial class RelationNode : StructureNode, IWithUniqueConstraints, IWithParent
 	{
+		private RelationTypeEnum relationType;
+		private bool active;
+		private RelationSplitMode splitMode;
+		private RelationMergeMode mergeMode;
+		private TableAttributeNode parent;
+		private const string ACTIVE_ELEMENT_NAME = "Active";
+		private const string MERGE_MODE_ELEMENT_NAME = "MergeMode";
+		private const string PARENT_COLUMN_ELEMENT_NAME = "ParentColumn";
+		private const string PARENT_TABLE_ELEMENT_NAME = "ParentTable";
+		private const string RELATION_TYPE_ELEMENT_NAME = "RelationType";
+		private const string SPLIT_MODE_ELEMENT_NAME = "SplitMode";
+		private string parentColumn;
+		private string parentTable;
+
 		public RelationNode()
 		{
 			this.active = true;
@@ -85,7 +99,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		[XmlElement("SplitMode")]
 		[Editor(typeof(LocalizedEnumEditor), typeof(UITypeEditor))]
 		[TypeConverter(typeof(LocalizedEnumConverter))]
-		[DefaultValue(RelationSplitMode.DoNotSplit)]
+		[DefaultValue(RelationSplitMode.None)]
 		public RelationSplitMode SplitMode
 		{
 			get
@@ -102,7 +116,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		[XmlElement("MergeMode")]
 		[Editor(typeof(LocalizedEnumEditor), typeof(UITypeEditor))]
 		[TypeConverter(typeof(LocalizedEnumConverter))]
-		[DefaultValue(RelationMergeMode.DoNotMerge)]
+		[DefaultValue(RelationMergeMode.None)]
 		public RelationMergeMode MergeMode
 		{
 			get

@@ -21,6 +21,19 @@ namespace Autodesk.Map.IM.Update.Xml
 	[DebuggerDisplay("Resource: Key: {Key}; Text: {Text}; Comment: {Comment}")]
 	public sealed partial class ResourceElement : XmlUpdateNode, IComparable, ICloneable
 	{
+		private static IDictionary<Type, string[]> requiresKeyGenerationDict;
+		private bool userDefinedKey;
+		private const string COMMENT_ATTRIBUTE_NAME = "Comment";
+		private const string KEY_ATTRIBUTE_NAME = "Key";
+		private const string TEXT_PROPERTY_NAME = "Text";
+		private const string USER_DEFINED_KEY_ATTRIBUTE_NAME = "UserDefinedKey";
+		private int? maxTextLength;
+		private object parent;
+		private string comment;
+		private string key;
+		private string resourceKeyAddition;
+		private string text;
+
 		[NotNull]
 		private static IDictionary<Type, string[]> InitRequiresKeyGenerationDict()
 		{

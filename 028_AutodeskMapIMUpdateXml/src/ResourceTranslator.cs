@@ -12,6 +12,9 @@ namespace Autodesk.Map.IM.Update.Xml
 	/// </summary>
 	public partial class ResourceTranslator
 	{
+		private CultureInfo resourceCulture;
+		private ResourceManager resourceManager;
+
 		/// <summary>
 		/// The logger is created on first use, keyed to this class.
 		/// </summary>

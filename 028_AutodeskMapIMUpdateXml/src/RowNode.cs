@@ -26,7 +26,10 @@ using SuppressMessageAttribute = System.Diagnostics.CodeAnalysis.SuppressMessage
 /// </summary>
 [Serializable]
 [DebuggerDisplay("Row: Cell count = {Cells.Count,nq}; Op={Operation,nq}; 1st Cell: {Cells[0].AttributeName,nq} = {Cells[0].Value}")]
-public class RowNode : StructureNode, IWithParent, IWithChildren, IXmlSerializable, IDiff, IOperation, IMerge {
+public class RowNode : StructureNode, IWithParent, IWithParent<FeatureClassNode>, IWithParent<TableNode>, IWithChildren, IXmlSerializable, IDiff, IOperation, IMerge {
+    private const string cellsElementName = "Cells";
+    private const string dataRowElementName = "DataRow";
+
   /// <summary>
   /// Set in the constructor through the Cells setter, so it is never null after construction;
   /// ReadCellsElement replaces it as a whole.

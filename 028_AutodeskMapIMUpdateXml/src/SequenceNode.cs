@@ -15,6 +15,12 @@ namespace Autodesk.Map.IM.Update.Xml
     [DebuggerDisplay("Sequence {Name,nq}")]  
     public class SequenceNode : StructureNode, IWithParent, IEquatable<string>
     {
+        private UpdateVersionNode parent;
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+        private const string START_VALUE_ATTRIBUTE_NAME = "StartValue";
+        private long? startValue;
+        private string name;
+
         public SequenceNode() : base() { }
         protected SequenceNode(SerializationInfo info, StreamingContext context) : base(info, context) { }
 

@@ -25,6 +25,14 @@ namespace Autodesk.Map.IM.Update.Xml
     {
         private static readonly Lazy<ILog> logger = new Lazy<ILog>(() =>
                                                            LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType));
+        private const string OWNER_ATTRIBUTE_NAME = "Owner";
+        private static HashMap<Type, ClonePropertiesItem> getClonePropertiesCache;
+        private static HashMap<Type, DiffMergePropertiesItem> getDiffPropertiesCache;
+        private static HashMap<Type, DiffMergePropertiesItem> getMergePropertiesCache;
+        private StructureOperation operation;
+        private string owner;
+        [NonSerialized]
+        private RenameTempValues renameTempValues;
         protected StructureNode()
         {
             operation = StructureOperation.Add;
@@ -48,6 +56,12 @@ namespace Autodesk.Map.IM.Update.Xml
     [DebuggerDisplay("Renamed Property: \"{PropertyInfo.DeclaringType.Name,nq}.{PropertyInfo.Name,nq}\"; OldValue = {OldValue}")]
     private sealed partial class RenameTempValues
     {
+        [NotNull]
+        internal PropertyInfo PropertyInfo { get; private set; }
+
+        [NotNull]
+        internal object OldValue { get; private set; }
+
         internal RenameTempValues([NotNull] PropertyInfo propertyInfo, [NotNull] object oldValue)
         {
             if (propertyInfo == null)
@@ -302,6 +316,9 @@ namespace Autodesk.Map.IM.Update.Xml
         {
             Properties = new List<PropertyInfo>();
         }
+
+        [NotNull]
+        public List<PropertyInfo> Properties { get; private set; }
     }
 
     protected virtual void GetCloneProperties([NotNull] out ClonePropertiesItem properties)
@@ -576,7 +593,20 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     /// <param name="obj"></param>
     /// <returns></returns>
-    protected abstract int CompareTo([CanBeNull] StructureNode obj);
+    public abstract int CompareTo([CanBeNull] StructureNode obj);
+
+    /// <summary>
+    /// Removes this node from its parent.
+    /// </summary>
+    /// <returns><c>true</c> if the node was removed; otherwise, <c>false</c>.</returns>
+    public abstract bool Delete();
+
+    /// <summary>
+    /// Can be used to determine which node shouldn't be serialized.
+    /// </summary>
+    [XmlIgnore]
+    [Browsable(false)]
+    public virtual bool StripResourcesOnSerialize { get; set; }
 
     #endregion
 
@@ -597,6 +627,8 @@ namespace Autodesk.Map.IM.Update.Xml
 
     private sealed partial class XmlNodeEqualityComparer : IEqualityComparer<XmlNode>, IEqualityComparer
     {
+        private static XmlNodeEqualityComparer instance;
+
         [NotNull]
         internal static XmlNodeEqualityComparer Instance
         {
@@ -1142,7 +1174,7 @@ namespace Autodesk.Map.IM.Update.Xml
                                 // mutates the map, so a separate monitor serializes the removals.
                                 lock (otherRenamedValues)
                                 {
-                                    otherRenamedValues.GetAndRemove(thisRenamableVal.CurrentIdentification, ref theOtherValue);
+                                    otherRenamedValues.GetAndRemove(thisRenamableVal.CurrentIdentification, out theOtherValue);
                                 }
                             }
                         }
@@ -1595,7 +1627,7 @@ namespace Autodesk.Map.IM.Update.Xml
                                 {
                                     lock (otherRenamedValues)
                                     {
-                                        otherRenamedValues.GetAndRemove(thisRenamableVal.CurrentIdentification, ref theOtherValue);
+                                        otherRenamedValues.GetAndRemove(thisRenamableVal.CurrentIdentification, out theOtherValue);
                                     }
                                 }
                             }
@@ -1719,6 +1751,11 @@ namespace Autodesk.Map.IM.Update.Xml
             MergedValue = mergedValue;
             MergeResult = mergeResult;
         }
+
+        [CanBeNull]
+        internal object MergedValue { get; private set; }
+
+        internal bool MergeResult { get; private set; }
     }
 
     #endregion
@@ -1734,6 +1771,18 @@ namespace Autodesk.Map.IM.Update.Xml
             PrimaryKeyProperties = new List<PropertyInfo>();
             UndefinedProperties = new List<PropertyInfo>();
         }
+
+        [NotNull]
+        public List<PropertyInfo> OperationSpecificProperties { get; private set; }
+
+        [NotNull]
+        public List<PropertyInfo> EnumerableProperties { get; private set; }
+
+        [NotNull]
+        public List<PropertyInfo> PrimaryKeyProperties { get; private set; }
+
+        [NotNull]
+        public List<PropertyInfo> UndefinedProperties { get; private set; }
     }
 
     // [CanBeNull] because the cache itself doesn't store null properties

@@ -30,8 +30,11 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     [Serializable]
     [DebuggerDisplay("TableAttribute: {Name}, {Type,nq}; Op={Operation,nq}")]
-    public class TableAttributeNode : StructureNode, IConvertibleToDal<IAttribute>, IWithParent, IWithChildren, IEquatable<string>
+    public class TableAttributeNode : StructureNode, IConvertibleToDal<IAttribute>, IWithParent, IWithParent<TableNode>, IWithParent<FeatureClassNode>, IWithParent<CommonNode>, IWithChildren, IEquatable<string>
     {
+        private const string IS_PRIMARY_KEY_ATTRIBUTE_NAME = "IsPrimaryKey";
+        private const string NAME_ATTRIBUTE_NAME = "Name";
+
         #region fields
 
         private static readonly Lazy<ILog> logger = new Lazy<ILog>(() => LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType));
@@ -61,7 +64,7 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         public TableAttributeNode()
         {
-            type = DataType.FDO_DATATYPE_VARCHAR;
+            type = DataType.Varchar2;
             nullable = true;
             // The collection is created through the property setter so the change handler is
             // attached; the serialization constructor skips this, so Relations stays null until
@@ -79,7 +82,7 @@ namespace Autodesk.Map.IM.Update.Xml
         {
             // Same defaults as the parameterless constructor: a new attribute is a nullable
             // varchar.
-            type = DataType.FDO_DATATYPE_VARCHAR;
+            type = DataType.Varchar2;
             nullable = true;
         }
 
@@ -425,8 +428,8 @@ namespace Autodesk.Map.IM.Update.Xml
                     // literal string.
                     switch (this.Type)
                     {
-                        case DataType.FDO_DATATYPE_DATETIME:
-                        case DataType.FDO_DATATYPE_DATE:
+                        case DataType.DateTime:
+                        case DataType.Date:
                             try
                             {
                                 // The type must already be set for this branch to be taken, so the
@@ -1018,7 +1021,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             // Row id columns are not created through the DAL attribute factory, so converting one
             // is an error.
-            if (this.Type == DataType.FDO_DATATYPE_RID)
+            if (this.Type == DataType.RowID)
             {
                 throw new InvalidOperationException("An attribute of type RowID can't be converted to a DAL instance.");
             }

@@ -64,8 +64,18 @@ namespace Autodesk.Map.IM.Update.Xml
 	/// </content>
 	[Serializable]
 	[DebuggerDisplay("Table: Name={" + nameof(Name) + "}; Op={" + nameof(Operation) + ",nq}")]
-	public class TableNode : StructureNode, IWithParent, IWithChildren, IEquatable<string>, IDiff, IOperation, IMerge
+	public class TableNode : StructureNode, IWithParent, IWithChildren, IWithChildren<TableAttributeNode>, IEquatable<string>, IDiff, IOperation, IMerge
 	{
+		private ObservableCollection<CommonNodeReference> commonTables;
+		private ObservableCollection<IndexNode> indexes;
+		private ObservableCollection<RowNode> dataRows;
+		private ObservableCollection<TableAttributeNode> attributes;
+		private UpdateVersionNode parent;
+		private const string ATTRIBUTES_ELEMENT_NAME = "Attributes";
+		private const string COMMON_TABLES_ELEMENT_NAME = "CommonTables";
+		private const string NAME_ATTRIBUTE_NAME = "Name";
+		private string name;
+
 		/// <summary>
 		/// Each collection is created with this node as owner, so the getters never return null and
 		/// the *Specified getters can read Count without a null check.

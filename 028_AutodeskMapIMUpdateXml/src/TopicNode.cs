@@ -58,6 +58,14 @@ namespace Autodesk.Map.IM.Update.Xml
 	[DebuggerDisplay("Topic: Name={" + nameof(Name) + "}; Op={" + nameof(Operation) + ",nq}")]
 	public class TopicNode : StructureNode, IWithParent, IWithParent<UpdateVersionNode>, IWithParent<TopicNode>, IWithChildren
 	{
+		private IWithChildren parent;
+		private ObservableCollection<FeatureClassNode> featureClasses;
+		private ObservableCollection<TopicNode> topics;
+		private ResourceElement caption;
+		private const string FEATURE_CLASSES_ELEMENT_NAME = "FeatureClasses";
+		private const string NAME_ATTRIBUTE_NAME = "Name";
+		private string name;
+
 		/// <summary>
 		/// Both child collections are owned by this topic, so they are never null.
 		/// </summary>

@@ -64,6 +64,11 @@ namespace Autodesk.Map.IM.Update.Xml
 	[DebuggerDisplay("Topology: Name={" + nameof(Name) + "}; Op={" + nameof(Operation) + ",nq}")]
 	public abstract class TopologyNode : StructureNode, IWithParent
 	{
+		private ResourceElement caption;
+		private UpdateVersionNode parent;
+		private const string NAME_ATTRIBUTE_NAME = "Name";
+		private string name;
+
 		/// <summary>
 		/// Abstract: concrete topology kinds derive from this and inherit its name, caption and
 		/// parent handling.

@@ -9,6 +9,15 @@ namespace Autodesk.Map.IM.Update.Xml
     [Serializable]
     public partial class UniqueConstraint
     {
+        private GetUniqueValueCallback getUniqueValueCallback;
+
+        public delegate object GetUniqueValueCallback();
+
+        /// <summary>
+        /// Gets the type of the unique constraint.
+        /// </summary>
+        public UniqueConstraintType Type { get; private set; }
+
         /// <summary>
         /// Initializes a new instance of the <see cref="UniqueConstraint"/> class.
         /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Autodesk.Map.IM.Update.Xml.Annotations;
 
 namespace Autodesk.Map.IM.Update.Xml
 {

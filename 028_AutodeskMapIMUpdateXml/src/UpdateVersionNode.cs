@@ -20,6 +20,26 @@ namespace Autodesk.Map.IM.Update.Xml;
     "UpdateVersion = {Version.ToString(),nq}; Description = {Description.Text}; Op={Operation,nq}")]
 public partial class UpdateVersionNode : StructureNode, IWithParent, IWithChildren
 {
+    private List<KeyValuePair<Version, ResourceElement>> mergedVersions;
+    private ObservableCollection<CommonClassNode> commonClasses;
+    private ObservableCollection<CommonTableNode> commonTables;
+    private ObservableCollection<DomainTableNode> domainTables;
+    private ObservableCollection<IntersectionNode> intersections;
+    private ObservableCollection<LinearReferenceSystemNode> linearReferenceSystems;
+    private ObservableCollection<SequenceNode> sequences;
+    private ObservableCollection<TableNode> tables;
+    private ObservableCollection<TopicNode> topics;
+    private ObservableCollection<TopologyNode> topologies;
+    private ObservableCollection<UtilityModelNode> utilityModels;
+    private ResourceElement description;
+    private Version version;
+    private VersionGraph parent;
+    private const string COMMON_CLASSES_ELEMENT_NAME = "CommonClasses";
+    private const string COMMON_TABLES_ELEMENT_NAME = "CommonTables";
+    private const string DESCRIPTION_ELEMENT_NAME = "Description";
+    private const string LINEAR_REFERENCING_SYSTEM_ELEMENT_NAME = "LinearReferenceSystems";
+    private const string VERSION_ATTRIBUTE_NAME = "Version";
+
     #region Events
 
 
@@ -1145,6 +1165,17 @@ public partial class UpdateVersionNode : StructureNode, IWithParent, IWithChildr
             delegate(TopicNode node, object[] parameters) { allFoundNodes.Add(node); });
         return allFoundNodes;
     }
+
+    /// <summary>
+    /// Gets or sets whether <see cref="GetAllRelationNodes"/> keeps the list it built for later calls.
+    /// </summary>
+    [XmlIgnore]
+    [DiffIgnore]
+    [Browsable(false)]
+    public bool TemporaryCacheRelations { get; set; }
+
+    [NonSerialized]
+    private List<RelationNode> cachedRelations;
 
     /// <summary>
     /// While TemporaryCacheRelations is true, every call after the first returns the same list

@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		/// The exception that is the cause of the current exception, or a null reference (<code>Nothing</code> in
 		/// VisualBasic) if no inner exception is specified.
 		/// </param>
-		protected UpdateXmlException([NotNull] string message, [CanBeNull] Exception inner)
+		protected UpdateXmlException([NotNull] string message, [CanBeNull] System.Exception inner)
 			: base(message, inner)
 		{ }
 

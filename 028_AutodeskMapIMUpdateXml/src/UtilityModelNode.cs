@@ -21,6 +21,17 @@ namespace Autodesk.Map.IM.Update.Xml
 	[DebuggerDisplay("UtilityModel: Name={Name}; Op={Operation,nq}")]
 	public partial class UtilityModelNode : StructureNode, IWithParent
 	{
+		private ResourceElement topologyCaption;
+		private System.Collections.ObjectModel.ObservableCollection<string> lineAttrFcNames;
+		private System.Collections.ObjectModel.ObservableCollection<string> pointAttrFcNames;
+		private UpdateVersionNode parent;
+		private const string NAME_ATTRIBUTE_NAME = "Name";
+		private double defaultPointSnap;
+		private string lineFcName;
+		private string name;
+		private string pointFcName;
+		private string topologyName;
+
 		/// <summary>
 		/// Element name passed to change notification for LineFcName; it differs from the other
 		/// properties, which pass a literal.
@@ -37,8 +48,8 @@ namespace Autodesk.Map.IM.Update.Xml
 			defaultPointSnap = 0.05;
 			// Both collections exist before any caller or the XML serializer touches them; the
 			// Specified getters read Count and would fail on null.
-			LineAttrFcNames = new ObservableCollection<string>();
-			PointAttrFcNames = new ObservableCollection<string>();
+			LineAttrFcNames = new System.Collections.ObjectModel.ObservableCollection<string>();
+			PointAttrFcNames = new System.Collections.ObjectModel.ObservableCollection<string>();
 		}
 
 		/// <summary>
@@ -128,7 +139,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		[NotNull]
 		[XmlArray]
 		[XmlArrayItem("FeatureClass")]
-		public ObservableCollection<string> LineAttrFcNames
+		public System.Collections.ObjectModel.ObservableCollection<string> LineAttrFcNames
 		{
 			get { return lineAttrFcNames; }
 			[DelegationMethod]
@@ -178,7 +189,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		[NotNull]
 		[XmlArray]
 		[XmlArrayItem("FeatureClass")]
-		public ObservableCollection<string> PointAttrFcNames
+		public System.Collections.ObjectModel.ObservableCollection<string> PointAttrFcNames
 		{
 			get { return pointAttrFcNames; }
 			[DelegationMethod]

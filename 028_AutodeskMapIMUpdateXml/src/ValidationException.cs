@@ -23,12 +23,16 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     public partial class ValidationException : IndustryModelException
     {
+        private ValidationResult result;
+
         /// <summary>
         /// Formatter class for <see cref="ValidationResult"/> instances.
         /// Not used because all relevant information is in the base message.
         /// </summary>
         private class ValidationResultFormatter : IFormatProvider, ICustomFormatter
         {
+            private ValidationResult result;
+
             /// <summary>
             /// Returns an object that provides formatting services for the specified type.
             /// </summary>

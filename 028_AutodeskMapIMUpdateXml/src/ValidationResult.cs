@@ -18,6 +18,16 @@ namespace Autodesk.Map.IM.Update.Xml
     [DebuggerDisplay("Validation Result: {Error}")]
 	public partial struct ValidationResult
 	{
+		private ValidationError error;
+		private object additionalObject;
+		private string identifier;
+		private string propertyName;
+
+		/// <summary>
+		/// An instance which contains no validation result.
+		/// </summary>
+		public static readonly ValidationResult Empty;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ValidationResult"/> class.
 		/// </summary>
@@ -41,7 +51,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		/// </summary>
 		public ValidationResult(ValidationError error, [CanBeNull] object additionalObject, [CanBeNull] string identifier, [CanBeNull] string propertyName)
 		{
-			if (error == ValidationError.NoError)
+			if (error == ValidationError.NoErrors)
 			{
 				// NoError is reserved for the default struct value, so any constructed result is
 				// always a failure.
@@ -63,7 +73,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		public bool ValidationFailed
 		{
 			// default(ValidationResult) is the empty, non-failing result.
-			get { return error != ValidationError.NoError; }
+			get { return error != ValidationError.NoErrors; }
 		}
 
 		/// <summary>

@@ -41,15 +41,14 @@ using Autodesk.Map.IM.Collections;
 
 using Autodesk.Map.IM.Collections.Generic;
 
-using Autodesk.Map.IM.ImageResources;
 
 using Autodesk.Map.IM.Update.Xml.Properties;
 
-using Autodesk.Map.IM.XmlMerge;
 
 
 
 using JetBrains.Annotations;
+using Version = System.Version;
 
 using Autodesk.Map.IM.Data;
 
@@ -59,7 +58,6 @@ using Autodesk.Map.IM.Update.Xml.Utils;
 
 using log4net;
 
-using Autodesk.Map.IM.Update.Xml.Update;
 
 
 
@@ -85,6 +83,26 @@ namespace Autodesk.Map.IM.Update.Xml
     public sealed partial class VersionGraph : XmlUpdateNode, IWithChildren, IDataModelInfo, IDisposable
 
     {
+        private const string commonNodeOwnerTag = "COMMONNODE:";
+        private const string DESCRIPTION_ELEMENT_NAME = "Description";
+        private const string LOCALIZATION_RESOURCE_FILE_NAME = "LocalizationResourceFileName";
+        private const string VERSION_ELEMENT_NAME = "Version";
+        private bool graphAlreadyCleanedUp;
+        private DMCodeNumber dataModelCode;
+        private DateTime modifiedDate;
+        private ObservableCollection<UpdateVersionNode> updateVersions;
+        private ResourceElement description;
+        private System.Collections.ObjectModel.ObservableCollection<DMCodeNumber> requiredDataModelCodes;
+        private Version version;
+        private const string CAPTION_PREFIX_FALLBACK_ELEMENT_NAME = "CaptionPrefixFallback";
+        private const string DATA_MODEL_CODE_ELEMENT_NAME = "DataModelCode";
+        private const string REQUIRED_DATA_MODEL_CODES_ELEMENT_NAME = "RequiredDataModelCodes";
+        private const string UPDATE_VERSION_COLLECTION_ELEMENT_NAME = "UpdateVersions";
+        private string captionPrefixFallback;
+        private string localizationResourceFileName;
+        private string modifiedBy;
+        private string templateFileName;
+
 
         /// <summary>
 
@@ -2486,6 +2504,9 @@ namespace Autodesk.Map.IM.Update.Xml
         private partial class SerializationErrorCatcher : IDisposable
 
         {
+            internal List<string> errorMessages;
+            private XmlSerializer serializer;
+
 
             /// <summary>
             /// The handlers catch content that the serializer skips and record it as messages.

@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Update.Xml
 				// failure is rethrown as an XmlException that carries the raw value.
 				return new Version(reader.ReadString());
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				throw new XmlException(
 					String.Format("Invalid XML file. Cannot convert the <Version>{0}</Version> value to a version number.", reader.Value), e);

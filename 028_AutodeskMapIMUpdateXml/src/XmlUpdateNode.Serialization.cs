@@ -15,6 +15,8 @@ namespace Autodesk.Map.IM.Update.Xml
 {
     public partial class XmlUpdateNode
     {
+        private const string serializationPrefix = "XmlUpdateNode.";
+
         /// <summary>
         /// Deserialization constructor.
         /// </summary>

@@ -33,6 +33,9 @@ namespace Autodesk.Map.IM.Update.Xml
     [Serializable]
     public abstract partial class XmlUpdateNode : IUpdateAutomation, INotifyPropertyChanged, INotifyPropertyChangingExtended, INotifyPropertyChanging, ISerializable
     {
+        private bool automaticUpdateEnabled;
+        private bool belongsToExternalDataModel;
+
         /// <summary>
         /// Wraps a plain INotifyPropertyChanging handler so it can sit in the extended
         /// PropertyChanging event. The extended args are passed where PropertyChangingEventArgs is
@@ -40,6 +43,9 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </summary>
         private class PropertyChangingInvocator
         {
+            private bool automaticUpdateEnabled;
+            private bool belongsToExternalDataModel;
+
             internal readonly PropertyChangingEventHandler handler;
 
             internal PropertyChangingInvocator([NotNull] PropertyChangingEventHandler handler)
@@ -133,6 +139,24 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Attributes of this node's element that this version does not know; they are written back as read.
+        /// </summary>
+        [CanBeNull]
+        [XmlAnyAttribute]
+        [DiffIgnore]
+        [Browsable(false)]
+        public List<XmlAttribute> UnknownAttributes { get; set; }
+
+        /// <summary>
+        /// Child elements of this node's element that this version does not know; they are written back as read.
+        /// </summary>
+        [CanBeNull]
+        [XmlAnyElement]
+        [DiffIgnore]
+        [Browsable(false)]
+        public List<XmlElement> UnknownElements { get; set; }
 
         protected void OnPropertyChanging([NotNull] string propertyName, [CanBeNull] object newValue)
         {
@@ -834,7 +858,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
         private static readonly Lazy<ILog> logger = new Lazy<ILog>(() => LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType));
 
-        private static Random randomGeneratorForDefaultValues = new Random();
+        protected static Random randomGeneratorForDefaultValues = new Random();
 
         public virtual void InitWithValidatingValues()
         {
@@ -899,6 +923,14 @@ namespace Autodesk.Map.IM.Update.Xml
                     node.InitWithValidatingValues();
                 }
             }
+        }
+
+        /// <summary>
+        /// Validates this node in its current place.
+        /// </summary>
+        public ValidationResult ValidateNode()
+        {
+            return ValidateNode(null);
         }
 
         public virtual ValidationResult ValidateNode([CanBeNull] object newDirectParent)

@@ -18,6 +18,14 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     public partial class XmlUpdateNodeTreeValidator : IDisposable
     {
+        private ValidatorData data;
+        private XmlUpdateNode rootNode;
+
+        /// <summary>
+        /// Gets or sets whether the observed tree was changed since the flag was last reset.
+        /// </summary>
+        public bool TreeModified { get; set; }
+
         /// <summary>
         /// Initializes a new instance of the <see cref="XmlUpdateNodeTreeValidator"/> class.
         /// </summary>
@@ -341,6 +349,15 @@ namespace Autodesk.Map.IM.Update.Xml
 
         private partial class ValidatorData : IDisposable
         {
+            internal Autodesk.Map.IM.Collections.Generic.HashSet<INotifyCollectionChanged> observedCollectionsAfterChange;
+            internal Autodesk.Map.IM.Collections.Generic.HashSet<INotifyCollectionChanging> observedCollectionsBeforeChange;
+            internal Autodesk.Map.IM.Collections.Generic.HashSet<INotifyPropertyChanged> observedNodesAfterChange;
+            internal Autodesk.Map.IM.Collections.Generic.HashSet<INotifyPropertyChanging> observedNodesBeforeChange;
+            private static Dictionary<UserTagKey, IList<IValidationAttribute>> validationRules;
+            private HashMap<UniqueConstraintType, HashMap<object, XmlUpdateNode>> constraints;
+            private static readonly Lazy<ILog> logger;
+            private XmlUpdateNodeTreeValidator validator;
+
             /// <summary>
             /// A null validator marks a temporary collector. Only the instance owned by the
             /// validator may attach or detach handlers.
@@ -780,7 +797,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 if (!skipNodeValidation)
                 {
                     // Check for local validation rules
-                    PropertyInfo[] properties = xmlUpdateNode.GetProperties();
+                    PropertyInfo[] properties = xmlUpdateNode.GetProperties().ToArray();
                     foreach (PropertyInfo propertyInfo in properties)
                     {
                         // Property rules are checked in reflection order, and the first failure
@@ -963,6 +980,9 @@ namespace Autodesk.Map.IM.Update.Xml
 
             private partial class UniquePerTypeContainer
             {
+                private Type relevantType;
+                private object uniqueValue;
+
                 public UniquePerTypeContainer([NotNull] XmlUpdateNode node, [CanBeNull] object uniqueValue)
                 {
                     this.relevantType = GetRelevantType(node);

@@ -9,6 +9,8 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.Update;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+using Version = System.Version;
 
 
 namespace Autodesk.Map.IM.DataModel

@@ -95,7 +95,7 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
                     typeCode = new TypeCode?(TypeCode.String);
                     break;
                 }
-            case DataType.Int32:
+            case DataType.Number:
                 {
                     // No precision, or a nonzero scale, gives Double. Otherwise precision 1–8
                     // gives Int32 and 9 or more gives Int64. For example, precision 10 with scale

@@ -25,6 +25,11 @@ public abstract partial class AttributeEditor : GenericStructureNodeEditor<Table
         return GetTableAttributes(editingNode, versionNode, regex);
     }
 
+    /// <summary>
+    /// Gets the attributes the user can choose for <paramref name="editingNode"/>, matching <paramref name="filter"/> when one is given.
+    /// </summary>
+    protected abstract List<TableAttributeNode> GetTableAttributes(StructureNode editingNode, UpdateVersionNode versionNode, Regex filter);
+
     protected override Object TransformSelectedItemToReturnValue([NotNull] TableAttributeNode selectedNode)
     {
         // An attribute without a name is returned as an empty string, never null.

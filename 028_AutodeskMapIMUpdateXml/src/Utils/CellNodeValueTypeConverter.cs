@@ -10,6 +10,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 {
     public partial class CellNodeValueTypeConverter : TypeConverter
     {
+        private AttributeDefaultValueTypeConverter attributeTypeConverter;
+
         public CellNodeValueTypeConverter()
         {
             this.attributeTypeConverter = new AttributeDefaultValueTypeConverter();

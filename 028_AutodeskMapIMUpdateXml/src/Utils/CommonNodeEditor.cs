@@ -72,8 +72,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             if (mapping.TryGetValue(selectedCommonNode.Name, out selectedCommonNodeAlgorithmNode))
             {
                 TracingAlgorithms algos = new TracingAlgorithms();
-                algos.RegisterDefaultAlgorithm(TraceType.Topological);
-                TracingAlgorithm algo = algos.GetAlgorithm(TraceType.Topological);
+                algos.RegisterDefaultAlgorithm(TraceType.TopologicalSort);
+                TracingAlgorithm algo = algos.GetAlgorithm(TraceType.TopologicalSort);
                 if (algo != null)
                 {
                     TracingResult traceResult;

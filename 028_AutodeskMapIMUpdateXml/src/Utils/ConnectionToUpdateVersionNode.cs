@@ -29,6 +29,11 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     /// </remarks>
     public partial class ConnectionToUpdateVersionNode
     {
+        /// <summary>
+        /// Gets or sets whether the data rows of the tables are read as well.
+        /// </summary>
+        public bool LoadTableData { get; set; }
+
         private static readonly Lazy <ILog> logger =
             new Lazy <ILog> (() => LogManager.GetLogger (MethodBase.GetCurrentMethod().DeclaringType));
 

@@ -5,11 +5,9 @@ using System.Reflection;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.MapGeometry;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Interfaces.Resources.UI.UpdateResources;
 using Autodesk.Map.IM.Tools.Extensions;
 using JetBrains.Annotations;
 using log4net;
@@ -25,7 +23,22 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         [NotNull]
         private static readonly Lazy<ILog> logger = new Lazy<ILog>(() => LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType));
         [NotNull] private readonly Connection connection;
-        [NotNull] private readonly ILog externalLogger;
+        [NotNull] protected readonly ILog externalLogger;
+
+        /// <summary>
+        /// Gets or sets whether the indexes of the tables are read.
+        /// </summary>
+        public bool ReadIndexes { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the sequences are read.
+        /// </summary>
+        public bool ReadSequences { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the intersections are read.
+        /// </summary>
+        public bool ReadIntersections { get; set; }
 
         public ConnectionUtils([NotNull] Connection connection)
             : this(connection, null)

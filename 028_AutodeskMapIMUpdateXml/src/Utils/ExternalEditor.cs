@@ -23,6 +23,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         /// </param>
         /// <param name="editor">Returns the suitable <see cref="UITypeEditor"/>.</param>
         /// <returns><c>True</c>, if an editor was found.</returns>
+        private UITypeEditor externalEditor;
+
         public bool GetEditor([CanBeNull] ITypeDescriptorContext context, out UITypeEditor editor)
         {
             // Once a service editor has been found it is cached for the lifetime of this instance,

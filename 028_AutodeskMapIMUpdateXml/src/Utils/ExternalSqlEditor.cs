@@ -11,6 +11,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     /// </summary>
     internal partial class ExternalSqlEditor : UITypeEditor
     {
+        private UITypeEditor sqlEditor;
+
         internal UITypeEditor SqlEditor
         {
             get

@@ -27,6 +27,16 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         [DebuggerDisplay("Wraps {DisplayString}")]
         private partial class DifferentTypeWrapper
         {
+            private static Dictionary<Type, PropertyInfo> displayMemberInfo;
+
+            private PropertyInfo propertyInfo;
+
+            /// <summary>
+            /// Gets the wrapped node.
+            /// </summary>
+            [NotNull]
+            public T Node { get; private set; }
+
             static DifferentTypeWrapper()
             {
                 // The cache is shared across every wrapper of the same closed generic type and is
@@ -314,6 +324,12 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 
             return addMethod;
         }
+
+        /// <summary>
+        /// Gets all nodes the user can choose from for the edited value.
+        /// </summary>
+        [NotNull]
+        protected abstract List<T> GetAllStructureNodes([CanBeNull] object editingValue, [CanBeNull] StructureNode editingNode, [CanBeNull] UpdateVersionNode versionNode);
 
         /// <summary>
         /// Converts an output from the node editor into the actually value that is returned by the underlying selection-list.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Interfaces.Resources.UI.UpdateResources;
 
 namespace Autodesk.Map.IM.Update.Xml.Utils
 {

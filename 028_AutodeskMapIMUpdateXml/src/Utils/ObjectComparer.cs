@@ -11,6 +11,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     /// </summary>
     internal partial class ObjectComparer : IComparer
     {
+        private static ObjectComparer singletonInstance;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="ObjectComparer"/> class.  Prevents a default instance from being
         /// created.
@@ -110,7 +112,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                     object b = Convert.ChangeType(y, xType, CultureInfo.InvariantCulture);
                     return Comparer.Default.Compare(x, b);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     // Conversion failed; try the reverse.
                     if (e is InvalidCastException || e is OverflowException)

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 
-using Autodesk.Map.IM.Tools.Exceptions;
 using Autodesk.Map.IM.Tools.Extensions;
 
 using JetBrains.Annotations;

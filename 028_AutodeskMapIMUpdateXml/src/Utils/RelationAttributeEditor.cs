@@ -42,7 +42,7 @@ public class RelationAttributeEditor : AttributeEditor
                 resultNodes.Sort();
                 // A synthetic FID entry (Int32, precision 10) is inserted after sorting so it
                 // always heads the list. It is added regardless of the filter.
-                resultNodes.Insert(0, new TableAttributeNode { Name = "FID", Type = DataType.Int32, Precision = 10 });
+                resultNodes.Insert(0, new TableAttributeNode { Name = "FID", Type = DataType.Number, Precision = 10 });
                 return resultNodes;
             }
         }
@@ -51,7 +51,7 @@ public class RelationAttributeEditor : AttributeEditor
             if (String.Equals(parentTableName, domainTable.Name, StringComparison.InvariantCultureIgnoreCase))
             {
                 // A domain table offers only a synthetic ID key, and the filter is not applied.
-                return new List<TableAttributeNode> { new TableAttributeNode { Name = "ID", Type = DataType.Int32, Precision = 10 } };
+                return new List<TableAttributeNode> { new TableAttributeNode { Name = "ID", Type = DataType.Number, Precision = 10 } };
             }
         }
         foreach (TableNode fc in versionNode.Tables)

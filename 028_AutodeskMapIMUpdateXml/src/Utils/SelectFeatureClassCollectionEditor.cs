@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update.Xml.Properties;
 using JetBrains.Annotations;
 

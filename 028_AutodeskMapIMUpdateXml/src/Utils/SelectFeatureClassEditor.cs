@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update.Xml.Properties;
 
 using JetBrains.Annotations;

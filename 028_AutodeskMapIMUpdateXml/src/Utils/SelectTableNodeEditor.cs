@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Autodesk.Map.IM.Display.Resources.UI.Editors;
-using Autodesk.Map.IM.Interfaces.Resources.UI.UpdateResources;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Update.Xml.Utils

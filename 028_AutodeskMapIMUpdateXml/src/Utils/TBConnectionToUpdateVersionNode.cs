@@ -18,6 +18,13 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     /// </summary>
     public partial class TBConnectionToUpdateVersionNode : ConnectionToUpdateVersionNode
     {
+        private static readonly Lazy<ILog> logger;
+        private IMCollections.HashSet<FeatureClass> topologySupportFeatureClasses;
+        private IMCollections.HashSet<long> utilityTopologyIds;
+
+        private TBConnection tbConnection;
+        private TBConnectionUtils tbConnectionUtils;
+
         /// <summary>
         /// The logger is created lazily, so no log4net lookup happens until the first message is
         /// written.

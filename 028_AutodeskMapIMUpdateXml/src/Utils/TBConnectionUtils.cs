@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.DAL.Extensions;
+using static Autodesk.Map.IM.Data.DAL.Extensions;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Lrs;
@@ -26,6 +26,8 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     /// </summary>
     public partial class TBConnectionUtils : ConnectionUtils
     {
+        private TBConnection tbConnection;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="TBConnectionUtils"/> class.
         /// </summary>
@@ -571,7 +573,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                     {
                         utilityModelNode.PointAttrFcNames.Add(ue.AttrFeatureClass.Name);
                     }
-                    else if (ue.GeometryType == FeatureClassType.Line)
+                    else if (ue.GeometryType == FeatureClassType.LineString)
                     {
                         utilityModelNode.LineAttrFcNames.Add(ue.AttrFeatureClass.Name);
                     }

@@ -23,6 +23,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Tools.Logging;
 using Autodesk.Map.IM.Update;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.DataModel.SystemUser
 {

@@ -10,6 +10,8 @@ namespace Autodesk.Map.IM.Update.Xml.DataModels.LRS
 {
     public partial class TagReplaceResourceManager : ResourceManager
     {
+        private Func<string,string> replaceTag;
+
         public TagReplaceResourceManager([NotNull] string baseName, [NotNull] Assembly assembly) : base(baseName, assembly) { }
 
         public Func<string,string> ReplacePlaceholder
