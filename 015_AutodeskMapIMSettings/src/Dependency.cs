@@ -11,6 +11,7 @@ namespace Autodesk.Map.IM.Settings
         AllUsers=1,
         CurrentUser,
         CurrentMachineUser,
-        CurrentMachine
+        CurrentMachine,
+        VARIABLE
     }
 }

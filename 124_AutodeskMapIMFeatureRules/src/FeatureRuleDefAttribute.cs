@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.FeatureRules
     /// This attribute annotates a feature rule method.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
-    public abstract class FeatureRuleDefAttribute : Attribute
+    public abstract class FeatureRuleDefAttribute : System.Attribute
     {
         private readonly int priority;
         private readonly string name;

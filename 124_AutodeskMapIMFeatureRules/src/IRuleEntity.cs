@@ -58,6 +58,6 @@ namespace Autodesk.Map.IM.FeatureRules
         //
         // Summary:
         //     Tries to handle the given exception. Returns true if it was handled.
-        bool TryHandleException(Exception ex);
+        bool TryHandleException(System.Exception ex);
     }
 }

@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.FeatureRules
 	/// </summary>
 	public class RecursionContext : IDisposable
 	{
-		public RecursionContext([ @NotNull ] string name)
+		public RecursionContext([ NotNull ] string name)
 		{
 			if (name == null) throw new ArgumentNullException("name");
 
@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.FeatureRules
 
 			internal sealed class SavePoint
 			{
-				internal SavePoint([ @NotNull ] Data data)
+				internal SavePoint([ NotNull ] Data data)
 				{
 					if (data == null) throw new ArgumentNullException("data");
 					var keysAndValues = data.keysAndValues;
@@ -118,7 +118,7 @@ namespace Autodesk.Map.IM.FeatureRules
 						this.keysAndValues = keysAndValues.Clone();
 				}
 
-				internal void Restore([ @NotNull ] Data data)
+				internal void Restore([ NotNull ] Data data)
 				{
 					if (data == null) throw new ArgumentNullException("data");
 					// This puts back the map held at snapshot time, which is null if nothing had

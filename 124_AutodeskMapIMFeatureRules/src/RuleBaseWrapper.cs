@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics;
 using Autodesk.Map.IM.Collections.Generic;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Events;
-using Autodesk.Map.IM.PlugInHandler;
 
 namespace Autodesk.Map.IM.FeatureRules
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using Autodesk.Map.IM.Collections.Generic;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Services;
 using Autodesk.Map.IM.Events;
@@ -506,7 +508,7 @@ namespace Autodesk.Map.IM.FeatureRules
                                 // rules that follow.
                                 rule.InvokeBeforeInsertUpdate(checkedFeatures.ToArray());
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 // An exception the rule handles itself lets the loop continue with
                                 // the next rule. An unhandled one is logged and rethrown, so the
@@ -598,7 +600,7 @@ namespace Autodesk.Map.IM.FeatureRules
                                     // it or throw.
                                     rule.InvokeAfterInsertUpdate(checkedFeatures.ToArray());
                                 }
-                                catch (Exception ex)
+                                catch (System.Exception ex)
                                 {
                                     // Rethrowing after the change is done leaves earlier rules'
                                     // work in place and skips the rest.
@@ -689,7 +691,7 @@ namespace Autodesk.Map.IM.FeatureRules
                                 // load them itself.
                                 rule.InvokeBeforeDelete(checkedFeatures.ToArray());
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 if (!rule.TryHandleException(ex))
                                 {
@@ -771,7 +773,7 @@ namespace Autodesk.Map.IM.FeatureRules
                                     // FIDs and class are available.
                                     rule.InvokeAfterDelete(checkedFeatures.ToArray());
                                 }
-                                catch (Exception ex)
+                                catch (System.Exception ex)
                                 {
                                     if (!rule.TryHandleException(ex))
                                     {

@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.FeatureRules
     /// <i>IDL</i> file by hand.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
-    public sealed class RuleFeatureClassTypeAttribute : Attribute
+    public sealed class RuleFeatureClassTypeAttribute : System.Attribute
     {
         /// <summary>
         /// The attribute may repeat on a method, adding one class type per usage.

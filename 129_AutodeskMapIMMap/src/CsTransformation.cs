@@ -477,7 +477,7 @@ namespace Autodesk.Map.IM.Map
 		/// Catches system exceptions and emits appropriate messages, if the exception is known and handleable.
 		/// </summary>
 		/// <exception cref="System.Exception">If <paramref name="sysEx"/> is not a CoordinateSystemException.</exception>
-		public void CatchInContext(Exception sysEx)
+		public void CatchInContext(System.Exception sysEx)
 		{
 			CoordinateSystemException csEx;
 
@@ -512,7 +512,7 @@ namespace Autodesk.Map.IM.Map
 		/// </summary>
 		/// <param name="sysEx">the exception to handle</param>
 		/// <param name="context">the new context message</param>
-		public void CatchInContext(string context, Exception sysEx)
+		public void CatchInContext(string context, System.Exception sysEx)
 		{
 			// Reading Context invokes the current delegate. Restoring goes through the setter, so
 			// a custom ContextDelegate is afterwards replaced by the string it returned here, or

@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Map

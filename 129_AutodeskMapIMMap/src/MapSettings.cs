@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.Map
             }
 
             // Every read and write in this class uses the per-user dependency.
-            var dependency = Dependency.User;
+            var dependency = Dependency.CurrentUser;
             // read all easy settings (as a strings..)
 
             string settingString;
@@ -508,7 +508,7 @@ namespace Autodesk.Map.IM.Map
                 throw new ArgumentNullException("databaseSettings");
             }
 
-            var dependency = Dependency.User;
+            var dependency = Dependency.CurrentUser;
 
             // Zoom point width and height have no branch in this method, so only WriteDifferences
             // stores them.
@@ -769,7 +769,7 @@ namespace Autodesk.Map.IM.Map
                 throw new ArgumentNullException("otherSettings");
             }
 
-            var dependency = Dependency.User;
+            var dependency = Dependency.CurrentUser;
 
             if (ZoomPointWidth != otherSettings.ZoomPointWidth)
             {

@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Map

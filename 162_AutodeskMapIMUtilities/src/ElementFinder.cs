@@ -5,12 +5,11 @@ using System.Text;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LogicalTopology.Analysis;
 using Autodesk.Map.IM.LogicalTopology.Tracing;
 using Autodesk.Map.IM.PlaneGeometry;
-using Autodesk.Map.IM.Services.LogicalTopology;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Tools.Delegates;
 using JetBrains.Annotations;
@@ -403,11 +402,11 @@ namespace Autodesk.Map.IM.Utilities
                 case 1:
                     switch (pointConnections[0].Key)
                     {
-                        case Flow.Gives:
+                        case Flow.Forward:
                             return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, null);
-                        case Flow.Receives:
+                        case Flow.Backward:
                             return new KeyValuePair<Feature, Feature>(null, pointConnections[0].Value);
-                        case Flow.GivesReceives:
+                        case Flow.Both:
                             // A single point that both gives and receives is returned as start and
                             // end alike, so both sides of the pair are the same feature.
                             return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, pointConnections[0].Value);
@@ -416,11 +415,11 @@ namespace Autodesk.Map.IM.Utilities
                 case 2:
                     // The pair is ordered (start, end) whatever order Connections returned the two
                     // points in.
-                    if (pointConnections[0].Key == Flow.Gives && pointConnections[1].Key == Flow.Receives)
+                    if (pointConnections[0].Key == Flow.Forward && pointConnections[1].Key == Flow.Backward)
                     {
                         return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, pointConnections[1].Value);
                     }
-                    if (pointConnections[0].Key == Flow.Receives && pointConnections[1].Key == Flow.Gives)
+                    if (pointConnections[0].Key == Flow.Backward && pointConnections[1].Key == Flow.Forward)
                     {
                         return new KeyValuePair<Feature, Feature>(pointConnections[1].Value, pointConnections[0].Value);
                     }
@@ -448,7 +447,7 @@ namespace Autodesk.Map.IM.Utilities
 
                 // Bit tests rather than equality, so a GivesReceives connection is a candidate for
                 // both ends and can come back as both start and end.
-                if ((connection.Key & Flow.Gives) == Flow.Gives)
+                if ((connection.Key & Flow.Forward) == Flow.Forward)
                 {
                     double distance = start.DistanceTo(pointLocation);
                     // A Gives point replaces the current start candidate when it is nearer to the
@@ -464,7 +463,7 @@ namespace Autodesk.Map.IM.Utilities
                         fromDistance = distance;
                     }
                 }
-                if ((connection.Key & Flow.Receives) == Flow.Receives)
+                if ((connection.Key & Flow.Backward) == Flow.Backward)
                 {
                     double distance = end.DistanceTo(pointLocation);
                     // Same rule for the end: nearest Receives point to the last vertex wins, a
@@ -518,20 +517,20 @@ namespace Autodesk.Map.IM.Utilities
                 case 1:
                     switch (pointConnections[0].Key)
                     {
-                        case Flow.Gives:
+                        case Flow.Forward:
                             return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, null);
-                        case Flow.Receives:
+                        case Flow.Backward:
                             return new KeyValuePair<Feature, Feature>(null, pointConnections[0].Value);
-                        case Flow.GivesReceives:
+                        case Flow.Both:
                             return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, pointConnections[0].Value);
                     }
                     break;
                 case 2:
-                    if (pointConnections[0].Key == Flow.Gives && pointConnections[1].Key == Flow.Receives)
+                    if (pointConnections[0].Key == Flow.Forward && pointConnections[1].Key == Flow.Backward)
                     {
                         return new KeyValuePair<Feature, Feature>(pointConnections[0].Value, pointConnections[1].Value);
                     }
-                    if (pointConnections[0].Key == Flow.Receives && pointConnections[1].Key == Flow.Gives)
+                    if (pointConnections[0].Key == Flow.Backward && pointConnections[1].Key == Flow.Forward)
                     {
                         return new KeyValuePair<Feature, Feature>(pointConnections[1].Value, pointConnections[0].Value);
                     }
@@ -553,7 +552,7 @@ namespace Autodesk.Map.IM.Utilities
                 Feature pointGeometry = connection.Value;
                 Point3D pointLocation = pointGeometry.Geometry is Point ? ((Point)pointGeometry.Geometry).ToPoint3D() : Point3D.Undefined;
 
-                if ((connection.Key & Flow.Gives) == Flow.Gives)
+                if ((connection.Key & Flow.Forward) == Flow.Forward)
                 {
                     double distance = start.DistanceTo(pointLocation);
                     // 3D twin of the start selection. A real distance beats NaN, and ties or
@@ -564,7 +563,7 @@ namespace Autodesk.Map.IM.Utilities
                         fromDistance = distance;
                     }
                 }
-                if ((connection.Key & Flow.Receives) == Flow.Receives)
+                if ((connection.Key & Flow.Backward) == Flow.Backward)
                 {
                     double distance = end.DistanceTo(pointLocation);
                     // 3D twin of the end selection, with the same NaN and FID tie rules.

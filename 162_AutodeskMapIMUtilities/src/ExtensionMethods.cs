@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Attribution;
-using Autodesk.Map.IM.Data.Catalog;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Utilities

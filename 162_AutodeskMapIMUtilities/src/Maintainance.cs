@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Attribution;
-using Autodesk.Map.IM.Data.Catalog;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.ObjectModel;
-using Autodesk.Map.IM.Data.Opm;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
 using JetBrains.Annotations;
@@ -84,7 +80,7 @@ namespace Autodesk.Map.IM.Utilities
                 // which of the two classes was rejected.
                 throw new InvalidFeatureClassTypeException(pointFeatureClass.Type);
             }
-            if (lineFeatureClass.Type != FeatureClassType.Line)
+            if (lineFeatureClass.Type != FeatureClassType.LineString)
             {
                 throw new InvalidFeatureClassTypeException(lineFeatureClass.Type);
             }

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
@@ -90,7 +91,7 @@ namespace Autodesk.Map.IM.Utilities
                 // rows that point to this attribute FID. This costs one database query.
                 long featureCount = utilityFeatureClass.GeomFeatureClass.GetFeatureCount(
                     string.Format(CultureInfo.InvariantCulture, "{0} = :fid", "FID_ATTR"),
-                    new[] { new DataParameter("fid", DbDataType.Long, attrFeature.FID, ParameterDirection.Input) });
+                    new[] { new DataParameter("fid", DbDataType.Int64, attrFeature.FID, ParameterDirection.Input) });
 
                 // Partiality is decided by count alone. With 3 lines given and 5 rows stored, the
                 // instance is partial; an equal count means complete, even if the given lines are

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Utilities.GenericLayers;
 
 #pragma warning disable 618
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
@@ -117,8 +118,8 @@ namespace Autodesk.Map.IM.Utilities
         /// </summary>
         public void Regenerate()
         {
-            // Does nothing when no map window is available or when there is no geometry feature.
-            if (!Map.IsValid(MapLogic.Members.MapWindow))
+            // Does nothing when the map cannot regenerate features or when there is no geometry feature.
+            if (!Map.IsValid(MapLogic.Members.RegenerateFeatures))
             {
                 return;
             }
@@ -141,15 +142,15 @@ namespace Autodesk.Map.IM.Utilities
         /// </param>
         public void Highlight(Boolean zoomTo)
         {
-            if (!Map.IsValid(MapLogic.Members.DisplayManager))
+            if (!Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
 
             FeatureList features = new FeatureList(geomFeature);
 
-            // HMAddFeature adds to the current highlight instead of replacing it.
-            Map.HighlightFeatures(features, MapLogic.HighlightModes.HMAddFeature, zoomTo);
+            // The feature is highlighted in Highlight mode.
+            Map.HighlightFeatures(features, MapLogic.HighlightModes.Highlight, zoomTo);
         }
 
         /// <summary>
@@ -157,14 +158,14 @@ namespace Autodesk.Map.IM.Utilities
         /// </summary>
         public void UnHighlight()
         {
-            if (!Map.IsValid(MapLogic.Members.SelectionManager))
+            if (!Map.IsValid(MapLogic.Members.UnhighlightFeatures))
             {
                 return;
             }
 
             FeatureList features = new FeatureList(geomFeature);
 
-            Map.HighlightFeatures(features, MapLogic.HighlightModes.HMRemoveFromMap, false);
+            Map.HighlightFeatures(features, MapLogic.HighlightModes.Unhighlight, false);
         }
 
         /// <summary>
@@ -184,7 +185,7 @@ namespace Autodesk.Map.IM.Utilities
         /// </summary>
         public void ZoomTo()
         {
-            if (!Map.IsValid(MapLogic.Members.ViewPort))
+            if (!Map.IsValid(MapLogic.Members.ZoomGoTo))
             {
                 return;
             }
@@ -267,7 +268,7 @@ namespace Autodesk.Map.IM.Utilities
             List<UtilityFeature> result = new List<UtilityFeature>();
             // Points come first in the result, then lines.
             result.AddRange(GetInteractingFeatures(FeatureClassType.Point));
-            result.AddRange(GetInteractingFeatures(FeatureClassType.Line));
+            result.AddRange(GetInteractingFeatures(FeatureClassType.LineString));
 
             return result.ToArray();
         }
@@ -361,7 +362,7 @@ namespace Autodesk.Map.IM.Utilities
             {
                 fc = UtilityFeatureClass.Utility.PointFeatureClass;
             }
-            else if (FeatureClassType.Line == returnFCType)
+            else if (FeatureClassType.LineString == returnFCType)
             {
                 fc = UtilityFeatureClass.Utility.LineFeatureClass;
             }

@@ -5,6 +5,9 @@ using System.Linq;
 using JetBrains.Annotations;
 using System.Data;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries;
@@ -60,20 +63,20 @@ namespace Autodesk.Map.IM.Utilities
 
 		/// <summary>
 		/// Gets a value if the geometry type of utility feature class is the
-		/// FeatureClassType.POINT.
+		/// FeatureClassType.Point.
 		/// </summary>
 		public bool IsPoint
 		{
-			get { return GeometryType == FeatureClassType.POINT; }
+			get { return GeometryType == FeatureClassType.Point; }
 		}
 
 		/// <summary>
 		/// Gets a value if the geometry type of utility feature class is the
-		/// FeatureClassType.LINE.
+		/// FeatureClassType.LineString.
 		/// </summary>
 		public bool IsLine
 		{
-			get { return GeometryType == FeatureClassType.LINE; }
+			get { return GeometryType == FeatureClassType.LineString; }
 		}
 
 		/// <summary>
@@ -216,7 +219,7 @@ namespace Autodesk.Map.IM.Utilities
 				geomFeatures.Add(feature);
 			}
 
-			return GetUtilityFeaturesFromGeomFeatures(geomFeatures);
+			return GetUtilityFeaturesFromGeomFeatures((ICollection<Feature>)geomFeatures);
 		}
 
 		/// <summary>
@@ -464,8 +467,8 @@ namespace Autodesk.Map.IM.Utilities
 
 			var parameters = new[]
 			{
-				new DataParameter("fcIdAttr", DbDataType.INT, Entity.AttrFeatureClassID, ParameterDirection.Input),
-				new DataParameter("fidAttr", DbDataType.INT, attrFeature.FID, ParameterDirection.Input)
+				new DataParameter("fcIdAttr", DbDataType.Int32, Entity.AttrFeatureClassID, ParameterDirection.Input),
+				new DataParameter("fidAttr", DbDataType.Int32, attrFeature.FID, ParameterDirection.Input)
 			};
 
 			FeatureList geometryFeatures = Entity.GeomFeatureClass.GetFeatures(condition, parameters);
@@ -526,12 +529,12 @@ namespace Autodesk.Map.IM.Utilities
 				throw new WrongFeatureClassException(Entity.AttrFeatureClass, attrFeature.FeatureClass);
 			}
 
-			if (Entity.GeometryType == FeatureClassType.POINT)
+			if (Entity.GeometryType == FeatureClassType.Point)
 			{
 				return new UtilityPoint(this, geomFeature, attrFeature);
 			}
 
-			if (Entity.GeometryType == FeatureClassType.LINE)
+			if (Entity.GeometryType == FeatureClassType.LineString)
 			{
 				return new UtilityLine(this, geomFeature, attrFeature);
 			}

@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Data.MetaData;
 
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.Utilities
 {
@@ -39,7 +40,7 @@ namespace Autodesk.Map.IM.Utilities
                 throw new ArgumentNullException("aFeature");
 
             // The supplied feature may be either a geometric feature or an attribute feature
-            if (aFeature.FeatureClass.Type == FeatureClassType.GEOMETRIC)
+            if (aFeature.FeatureClass.Type != FeatureClassType.Attribute)
                 return GetInstance(aFeature.FeatureClass.Connection, aFeature.FeatureClass.ID);
             else
             {

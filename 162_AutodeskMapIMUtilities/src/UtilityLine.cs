@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Utilities
             }
 
             // Only simple feature classes may be passed as the attribute feature.
-            if (FeatureClassType.Simple != attrFeature.FeatureClass.Type)
+            if (FeatureClassType.Attribute != attrFeature.FeatureClass.Type)
             {
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, 
                     Properties.Resources.ExceptionInvalidFeatureClassType, attrFeature.FeatureClass.Type), "attrFeature");
