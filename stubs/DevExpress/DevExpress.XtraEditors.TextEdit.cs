@@ -12,7 +12,7 @@ namespace DevExpress.XtraEditors
     /// A text editor: a WinForms text box whose value is <see cref="EditValue"/>; key presses are
     /// also raised on its repository item.
     /// </summary>
-    public partial class TextEdit : TextBox, DevExpress.LookAndFeel.ISupportLookAndFeel
+    public partial class TextEdit : BaseEdit, DevExpress.LookAndFeel.ISupportLookAndFeel
     {
         private readonly DevExpress.LookAndFeel.UserLookAndFeel m_lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel();
         private readonly DevExpress.XtraEditors.Repository.RepositoryItemTextEdit m_properties;
@@ -34,7 +34,12 @@ namespace DevExpress.XtraEditors
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return m_lookAndFeel; } }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public DevExpress.XtraEditors.Repository.RepositoryItemTextEdit Properties { get { return m_properties; } }
+        public new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit Properties { get { return m_properties; } }
+
+        protected override DevExpress.XtraEditors.Repository.RepositoryItem GetProperties()
+        {
+            return m_properties;
+        }
 
         public event EventHandler EditValueChanged;
 
