@@ -99,6 +99,29 @@ namespace Autodesk.Map.IM.Update.Xml
 			set { Parent = (RowNode)value; }
 		}
 
+		/// <summary>
+		/// Gets the <see cref="TableAttributeNode"/> of the row's FeatureClass/Table that this cell holds a value for,
+		/// or null if the cell has no row, the row no parent, or no attribute carries <see cref="AttributeName"/>.
+		/// </summary>
+		[CanBeNull]
+		public TableAttributeNode GetTableAttributeNode()
+		{
+			if (Parent == null || Parent.Parent == null || AttributeName == null)
+			{
+				return null;
+			}
+
+			foreach (TableAttributeNode item in Parent.Parent.GetCollectionFromType(typeof(TableAttributeNode)))
+			{
+				if (string.Equals(item.Name, AttributeName, StringComparison.OrdinalIgnoreCase))
+				{
+					return item;
+				}
+			}
+
+			return null;
+		}
+
 		public override bool Delete()
 		{
 			if (Parent == null)

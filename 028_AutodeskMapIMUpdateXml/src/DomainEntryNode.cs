@@ -551,6 +551,9 @@ namespace Autodesk.Map.IM.Update.Xml
             return ValidateStringLength(valueToCheck, 255, VALUE_ELEMENT_NAME);
         }
 
+        private const int shortValueMaxLength = 50;
+        private const int commentaryMaxLength = 255;
+
         /// <summary>
         /// Validates the ShortValue.
         /// </summary>

@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Update.Xml
             // without further setup.
             active = true;
             horizontalAlignment = LabelDefHorizontalAlignment.Center;
-            verticalAlignment = LabelDefVerticalAlignment.Center;
+            verticalAlignment = LabelDefVerticalAlignment.Halfline;
         }
 
         #endregion
@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Update.Xml
             id = -1;
             active = true;
             horizontalAlignment = LabelDefHorizontalAlignment.Center;
-            verticalAlignment = LabelDefVerticalAlignment.Center;
+            verticalAlignment = LabelDefVerticalAlignment.Halfline;
         }
 
         #region Public members

@@ -183,7 +183,7 @@ namespace Autodesk.Map.IM.Update.Xml
             [DelegationMethod]
             set
             {
-                ReplaceCollection(ref segmentFeatureClasses, value, (sender, args) => { OnSegmentFeatureClassesCollectionChanged(args); });
+                ReplaceCollection(ref segmentFeatureClasses, value, (sender, args) => { OnSegmentFeatureClassesCollectionChanged(args); }, "SegmentFeatureClasses");
             }
         }
 
@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM.Update.Xml
             [DelegationMethod]
             set
             {
-                ReplaceCollection(ref assetFeatureClasses, value, (sender, args) => { OnAssetFeatureClassesCollectionChanged(args); });
+                ReplaceCollection(ref assetFeatureClasses, value, (sender, args) => { OnAssetFeatureClassesCollectionChanged(args); }, "AssetFeatureClasses");
             }
         }
 

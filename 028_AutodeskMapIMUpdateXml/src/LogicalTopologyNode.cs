@@ -25,7 +25,7 @@ namespace Autodesk.Map.IM.Update.Xml
     {
       // Same defaults as the serialization constructor below, so a node built in code and one read
       // back start out alike.
-      defaultFlow = LogicalFlow.Downstream;
+      defaultFlow = LogicalFlow.Forward;
       defaultPointSnap = 0.05;
       AllowedConnectionNames = new System.Collections.ObjectModel.ObservableCollection<Pair<string>>();
       FeatureClasses = new System.Collections.ObjectModel.ObservableCollection<string>();
@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Update.Xml
     {
       // Only the defaults are set here; the collections are not created in this constructor and
       // are expected to be filled elsewhere.
-      defaultFlow = LogicalFlow.Downstream;
+      defaultFlow = LogicalFlow.Forward;
       defaultPointSnap = 0.05;
     }
 

@@ -1021,7 +1021,7 @@ namespace Autodesk.Map.IM.Update.Xml
             }
 
             // Process the first exception as a result of the validation only.
-            foreach (ValidationException validationException in validationExceptions.Exceptions)
+            foreach (Autodesk.Map.IM.Tools.Validation.ValidationException validationException in validationExceptions.Exceptions)
             {
                 var keyWordException = validationException as KeyWordException;
                 if (keyWordException != null)

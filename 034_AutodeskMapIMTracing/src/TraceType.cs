@@ -25,5 +25,9 @@ namespace Autodesk.Map.IM.Tracing
         /// Sorts a path along the specified directions. Ignores <see cref="Data.IEdge"/>.
         /// </summary>
         TopologicalSort = 5,
+        /// <summary>
+        /// Depth-first search of everything reachable. Includes reachability along the specified directions.
+        /// </summary>
+        AdvancedDepthFirstSearch = 6,
     }
 }

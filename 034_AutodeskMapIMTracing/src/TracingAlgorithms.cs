@@ -17,7 +17,8 @@ public class TracingAlgorithms
     new KeyValuePair<TraceType, Type>(TraceType.ShortestPath, typeof (BidirectionalDijkstraShortestPath)),
     new KeyValuePair<TraceType, Type>(TraceType.Reachability, typeof (Reachability)),
     new KeyValuePair<TraceType, Type>(TraceType.MinSpanningTree, typeof (PrimSpanningTree)),
-    new KeyValuePair<TraceType, Type>(TraceType.CycleDetection, typeof (FindCyclesDFS))
+    new KeyValuePair<TraceType, Type>(TraceType.CycleDetection, typeof (FindCyclesDFS)),
+    new KeyValuePair<TraceType, Type>(TraceType.AdvancedDepthFirstSearch, typeof (AdvancedDepthFirstSearch))
   ];
 
   private HashMap<TraceType, Type> algorithms;

@@ -72,7 +72,11 @@ namespace Autodesk.Map.IM.Data
         [Browsable(false)]
         Table,
         /// <summary>Describes a data type that represents a date with its time of day.</summary>
-        DateTime
+        DateTime,
+        /// <summary>Describes an attribute that has no value type.</summary>
+        Null,
+        /// <summary>Describes a data type that holds JSON text.</summary>
+        Json
     }
 
     /// <summary>
@@ -170,7 +174,10 @@ namespace Autodesk.Map.IM.Data
         [LRKeyDescription("FeatureClassTypeDimension")] Dimension,
 
         ///<summary> A point cloud feature class.</summary>
-        [LRKeyDescription("FeatureClassTypePointCloud")] PointCloud
+        [LRKeyDescription("FeatureClassTypePointCloud")] PointCloud,
+
+        /// <summary>A feature class whose features are kept in a simple file.</summary>
+        SimpleFile
     }
 
     /// <summary>

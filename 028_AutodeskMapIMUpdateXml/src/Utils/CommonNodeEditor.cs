@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 if (algo != null)
                 {
                     TracingResult traceResult;
-                    if (algo.Trace(new[] { selectedCommonNodeAlgorithmNode.Item2 }, null, Direction.Down, true, out traceResult))
+                    if (algo.Trace(new[] { selectedCommonNodeAlgorithmNode.Item2 }, null, Direction.Forward, true, out traceResult))
                     {
                         // Walks the nested trace result depth-first and removes every graph node
                         // it meets. The walk stops early once the list is empty.

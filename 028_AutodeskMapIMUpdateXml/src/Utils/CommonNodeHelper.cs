@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         {
             // Edges run from a node to the common node it references, so walking toward Bottom
             // yields the parents.
-            return GetNodesWithFromTopoGraph (nodeName, Direction.Bottom);
+            return GetNodesWithFromTopoGraph (nodeName, Direction.Forward);
         }
 
         [NotNull]
@@ -224,7 +224,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         {
             // The opposite direction of GetParentNodes yields every node that inherits from
             // nodeName.
-            return GetNodesWithFromTopoGraph (nodeName, Direction.Top);
+            return GetNodesWithFromTopoGraph (nodeName, Direction.Backward);
         }
 
         [NotNull]
@@ -340,7 +340,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                         var versionGraph = dataModelInfo.GetVersionGraph();
                         // A null full version means that data model contributes nothing; it is
                         // skipped without any warning.
-                        var version = versionGraph.GetFullVersion (fixAnnotations: false, fixLegacyData: false, ignoreTemporaryClasses: false);
+                        var version = versionGraph.GetFullVersion (false);
                         if (version == null)
                             continue;
 

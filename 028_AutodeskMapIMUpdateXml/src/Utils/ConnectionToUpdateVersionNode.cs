@@ -43,6 +43,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 
         private string tableFilterPattern;
 
+        /// <summary>A <see cref="TableFilterPattern"/> that no table name matches, so no extra table is collected.</summary>
+        public const string TableFilterPatternSkipAll = "^$";
+
         /// <summary>
         /// Constructs a new instance for the specified connection.
         /// </summary>
@@ -122,7 +125,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             // The weights divide the 0 to 100 range across three tasks: tables, sequences and
             // resource keys. With LoadTableData, tables take 450 of 534 parts, about 84 percent;
             // without it, 71 of 84, also about 84 percent.
-            var progressController = new StatusDisplaySequence (status, new double[] {LoadTableData ? 450 : 71, 1, LoadTableData ? 83 : 12})
+            var progressController = new StatusDisplaySequence (status, new int[] {LoadTableData ? 450 : 71, 1, LoadTableData ? 83 : 12})
             {
                 Minimum = 0,
                 Maximum = 100,

@@ -21,13 +21,13 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 // This owner test is case-sensitive and runs before the null check further down,
                 // so a null Owner throws here rather than being skipped.
                 possibleFeatureClasses = possibleFeatureClasses
-                    .Where(fc => fc.Type == FeatureClassType.LinearFeature || fc.Type == FeatureClassType.SimpleFile)
+                    .Where(fc => fc.Type == FeatureClassType.LineString || fc.Type == FeatureClassType.SimpleFile)
                     .Where(fc => !fc.Owner.StartsWith("LRS", StringComparison.Ordinal));
             }
             else if (editingNode is LrsSegmentFeatureClassNode)
             {
                 possibleFeatureClasses = possibleFeatureClasses
-                    .Where(fc => fc.Type == FeatureClassType.LinearFeature)
+                    .Where(fc => fc.Type == FeatureClassType.LineString)
                     .Where(fc => !fc.Owner.StartsWith("LRS", StringComparison.Ordinal));
             }
             else

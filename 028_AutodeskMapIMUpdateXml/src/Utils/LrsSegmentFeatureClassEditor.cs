@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             featureClasses = base.FilterFeatureClasses(inputFcName, featureClasses);
             // The owner check ignores case, so "lrs" and "LRS" owners are both dropped; an empty
             // or null owner passes.
-            return featureClasses.Where(fc => fc.Type == FeatureClassType.LinearFeature)
+            return featureClasses.Where(fc => fc.Type == FeatureClassType.LineString)
                                  // for non solutions: no LRS in the name
                                  .Where(fc => string.IsNullOrEmpty(fc.Owner) || !fc.Owner.StartsWith("LRS", true, null))
                                  // no derived DCSharpFeatureClass or the like

@@ -68,14 +68,14 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
     public class SelectAttributeFeatureClassCollectionEditor : SelectFeatureClassCollectionEditor
     {
         /// <summary>
-        /// Filtering returning only feature classes of type <see cref="FeatureClassType.NonSpatial"/>
+        /// Filtering returning only feature classes of type <see cref="FeatureClassType.Attribute"/>
         /// </summary>
         /// <param name="featureClasses">The full list of feature class nodes</param>
         /// <returns>Subset of <paramref name="featureClasses"/> to be displayed in the selection dialog.</returns>
         protected override List<FeatureClassNode> FilterFeatureClasses(List<FeatureClassNode> featureClasses)
         {
             // Only non-spatial classes, i.e. attribute tables, are offered.
-            return featureClasses.FindAll(node => node.Type == FeatureClassType.NonSpatial);
+            return featureClasses.FindAll(node => node.Type == FeatureClassType.Attribute);
         }
     }
 

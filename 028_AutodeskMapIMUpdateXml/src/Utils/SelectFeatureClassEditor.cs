@@ -155,12 +155,12 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 	}
 
 	/// <summary>
-	/// Provides an <see cref="T:System.Drawing.Design.UITypeEditor" /> for <see cref="FeatureClassNode" /> enabling the user to select feature class names being of type <see cref="FeatureClassType.NonSpatial" />
+	/// Provides an <see cref="T:System.Drawing.Design.UITypeEditor" /> for <see cref="FeatureClassNode" /> enabling the user to select feature class names being of type <see cref="FeatureClassType.Attribute" />
 	/// </summary>
 	public class ModelFeatureClassEditor : SelectFeatureClassEditor
 	{
 		/// <summary>
-		/// Filtering returning only feature classes of type <see cref="FeatureClassType.NonSpatial" />
+		/// Filtering returning only feature classes of type <see cref="FeatureClassType.Attribute" />
 		/// </summary>
 		/// <param name="inputFcName">The input feature class name.</param>
 		/// <param name="featureClasses">The full list of feature class nodes</param>
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 		{
 			// Name filter first, then only non-spatial classes are kept.
 			featureClasses = base.FilterFeatureClasses(inputFcName, featureClasses);
-			return featureClasses.FindAll(node => node.Type == FeatureClassType.NonSpatial);
+			return featureClasses.FindAll(node => node.Type == FeatureClassType.Attribute);
 		}
 	}
 }

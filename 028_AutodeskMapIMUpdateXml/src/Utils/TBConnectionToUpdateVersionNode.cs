@@ -102,12 +102,12 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             // the bar by its share. Without table data the weights sum to 324, so the topics task
             // covers about 62 percent of the bar. Keep this array in step with the number of
             // NextTask calls.
-            double[] taskWeights =
+            int[] taskWeights =
             {
-                200d, 18d, 11d, 1d, 8d,
-                LoadTableData ? 450d : 71d,
-                1d, 1d, 1d,
-                LoadTableData ? 83d : 12d
+                200, 18, 11, 1, 8,
+                LoadTableData ? 450 : 71,
+                1, 1, 1,
+                LoadTableData ? 83 : 12
             };
             StatusDisplaySequence progress = new StatusDisplaySequence(status, taskWeights) { Minimum = 0, Maximum = 100 };
 

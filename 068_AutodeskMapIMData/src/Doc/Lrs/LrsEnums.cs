@@ -25,7 +25,8 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
         DirectlyOnLine,
         ClippedOnLine,
         MovingWithLine,
-        Recalculate
+        Recalculate,
+        RoutingSpatial
     }
 
     /// <summary>
@@ -38,6 +39,7 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
         Perpendicular,
         InSegmentOrientation,
         RelativeToAxis,
-        MoveWithAsset
+        MoveWithAsset,
+        AfterAsset
     }
 }
