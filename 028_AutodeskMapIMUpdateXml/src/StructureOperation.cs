@@ -25,6 +25,7 @@ namespace  Autodesk.Map.IM.Update.Xml
         /// <summary>
         ///   Delete items
         /// </summary>
-        Delete = 3
+        Delete = 3,
+        AddOrUpdate = 4
     }
 }

@@ -76,7 +76,9 @@ namespace Autodesk.Map.IM.Data
         /// <summary>Describes an attribute that has no value type.</summary>
         Null,
         /// <summary>Describes a data type that holds JSON text.</summary>
-        Json
+        Json,
+        IntegerSixBytes,
+        CaselessChar
     }
 
     /// <summary>

@@ -405,6 +405,10 @@ namespace Autodesk.Map.IM.Data
 			/// The workflow is executable within the Topobase Client as well as within Topobase Web.
 			/// </summary>
 			All,
+			/// <summary>
+			/// The workflow is executed by a web service.
+			/// </summary>
+			WebService,
 		}
 	}
 

@@ -763,10 +763,10 @@ namespace Autodesk.Map.IM.Update
 
             switch (source.Type)
             {
-                case DataType.Decimal:
+                case DataType.Number:
                     // The integer digits and the scale must both fit, e.g. source (8,2) fits
                     // target (10,3): 6 <= 7 and 2 <= 3, while target (10,1) fails on scale.
-                    return (target.Type == DataType.Decimal) &&
+                    return (target.Type == DataType.Number) &&
                         (source.Precision - source.Scale <= target.Precision - target.Scale) &&
                         (source.Scale <= target.Scale);
 

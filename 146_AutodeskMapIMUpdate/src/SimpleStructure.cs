@@ -169,8 +169,8 @@ namespace Autodesk.Map.IM.Update
                         columnWidth = 10;
                         columnScale = 0;
                         break;
-                    case DataType.Bytes:
-                    case DataType.CLOB:
+                    case DataType.Raw:
+                    case DataType.Clob:
                         characterLength = 36;
                         break;
                     default:

@@ -4,6 +4,7 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.Update
 {

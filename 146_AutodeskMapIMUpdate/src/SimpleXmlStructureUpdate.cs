@@ -280,7 +280,7 @@ namespace Autodesk.Map.IM.Update
             {
                 // GetXmlStream throws if GetReferenceToXmlDataModel provides neither a file nor a
                 // resource.
-                if (!VersionGraph.TryLoadSimple(GetXmlStream(), ref dataModelInfo))
+                if (!VersionGraph.TryLoadSimple(GetXmlStream(), out dataModelInfo))
                 {
                     throw new InvalidOperationException("The method 'GetReferenceToXmlDataModel' didn't returned a valid VersionGraph reference.");
                 }

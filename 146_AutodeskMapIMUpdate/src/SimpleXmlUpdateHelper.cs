@@ -294,6 +294,19 @@ namespace Autodesk.Map.IM.Update
         }
 
         [NotNull]
+        /// <summary>
+        /// Returns the name of the unique index that covers exactly the primary key columns, or
+        /// null when there is none and the schema layer chooses the key name.
+        /// </summary>
+        [CanBeNull]
+        private static string GetPrimaryKeyName([NotNull] ICollection<string> primaryKeyNames, [NotNull] IEnumerable<IndexNode> indexes)
+        {
+            IndexNode keyIndex = indexes.FirstOrDefault(index => index.IsUniqueIndex &&
+                index.AttributeNames.Count == primaryKeyNames.Count &&
+                index.AttributeNames.All(name => primaryKeyNames.Contains(name, StringComparer.OrdinalIgnoreCase)));
+            return keyIndex == null ? null : keyIndex.Name;
+        }
+
         private static IEnumerable<KeyValuePair<string, IList<IAttribute>>> GetUniqueConstraints(
             [NotNull] TableNode node,
             [NotNull] IEnumerable<IAttribute> attributes,

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Update.Properties;
 

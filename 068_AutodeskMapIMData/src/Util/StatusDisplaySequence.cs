@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 
@@ -14,22 +15,47 @@ namespace Autodesk.Map.IM.Data.Util
         private const int Scale = 100;
 
         private readonly IStatusDisplay display;
-        private readonly int[] weights;
+        private readonly List<double> weights;
         private int task = -1;
         private int minimum;
         private int maximum = Scale;
         private int value;
 
-        public StatusDisplaySequence([NotNull] IStatusDisplay display, [NotNull] params int[] weights)
+        public StatusDisplaySequence([NotNull] IStatusDisplay display, [NotNull] int[] weights)
+            : this(display, weights == null ? null : weights.Select(w => (double)w).ToArray())
+        {
+        }
+
+        public StatusDisplaySequence([NotNull] IStatusDisplay display, [NotNull] params double[] weights)
         {
             if (display == null) throw new ArgumentNullException("display");
             if (weights == null) throw new ArgumentNullException("weights");
             if (weights.Any(w => w < 0)) throw new ArgumentOutOfRangeException("weights");
             this.display = display;
-            this.weights = weights;
+            this.weights = new List<double>(weights);
             display.Minimum = 0;
-            display.Maximum = Math.Max(1, weights.Sum() * Scale);
+            display.Maximum = Total();
             display.Value = 0;
+        }
+
+        /// <summary>Appends a task of the given weight to the sequence.</summary>
+        public void AddTask(double weight)
+        {
+            if (weight < 0) throw new ArgumentOutOfRangeException("weight");
+            weights.Add(weight);
+            display.Maximum = Total();
+        }
+
+        /// <summary>Appends <paramref name="count"/> tasks of the same weight.</summary>
+        public void AddEqualWeighedTasks(int count, double weight)
+        {
+            for (int i = 0; i < count; i++)
+                AddTask(weight);
+        }
+
+        private int Total()
+        {
+            return Math.Max(1, (int)Math.Round(weights.Sum() * Scale));
         }
 
         /// <summary>Index of the running task; -1 before the first.</summary>
@@ -41,7 +67,7 @@ namespace Autodesk.Map.IM.Data.Util
         /// <summary>Finishes the running task and starts the next one.</summary>
         public void NextTask()
         {
-            if (task + 1 >= weights.Length)
+            if (task + 1 >= weights.Count)
                 throw new InvalidOperationException("All tasks of the sequence have been started.");
             task++;
             minimum = 0;
@@ -52,10 +78,10 @@ namespace Autodesk.Map.IM.Data.Util
 
         private void Show()
         {
-            int offset = weights.Take(Math.Max(task, 0)).Sum() * Scale;
-            int share = task < 0 ? 0 : weights[task] * Scale;
+            double offset = weights.Take(Math.Max(task, 0)).Sum() * Scale;
+            double share = task < 0 ? 0 : weights[task] * Scale;
             double done = maximum > minimum ? (double)(Math.Min(Math.Max(value, minimum), maximum) - minimum) / (maximum - minimum) : 0;
-            display.Value = offset + (int)(share * done);
+            display.Value = (int)Math.Round(offset + share * done);
         }
 
         public int UpdateInterval

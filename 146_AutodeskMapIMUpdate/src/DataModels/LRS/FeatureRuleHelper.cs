@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Data.Schema;
 using Autodesk.Map.IM.FeatureRules;
 using System.Data.Common;
 
