@@ -1,4 +1,5 @@
 using System.Drawing;
+using Autodesk.MisaLor.Studio.UI;
 using Autodesk.Spatial.Studio.UI;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.PreferenceFramework;
