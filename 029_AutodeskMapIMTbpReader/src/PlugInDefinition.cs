@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.TbpReader
         public bool ExecutionTargetWeb { get { return HasExecutionTarget("Web"); } }
 
         [CanBeNull]
-        private string GetAttribute([NotNull] string name)
+        public string GetAttribute([NotNull] string name)
         {
             string value;
             return attributes.TryGetValue(name, out value) ? value : null;
