@@ -37,8 +37,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             // With no user_users row, the tablespace settings keep their defaults.
             if (reader.Read())
             {
-              settings.DatabaseSettings.DefaultTablespace = reader.GetString(0);
-              settings.DatabaseSettings.TemporaryTablespace = reader.GetString(1);
+              settings.OracleDatabaseSettings.DefaultTablespace = reader.GetString(0);
+              settings.OracleDatabaseSettings.TemporaryTablespace = reader.GetString(1);
             }
           }
         }

@@ -27,44 +27,44 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
     static OracleCsDescription()
     {
       // Unk entries are recognised names that never change the chosen length unit.
-      SRID_LENGTH_UNITS.Add("bin width 12.5 metres", MeasuringUnit.Unk);
-      SRID_LENGTH_UNITS.Add("bin width 165 us survey feet", MeasuringUnit.Unk);
-      SRID_LENGTH_UNITS.Add("british chain (benoit 1895 b)", MeasuringUnit.BenoitChainM);
-      SRID_LENGTH_UNITS.Add("british chain (sears 1922)", MeasuringUnit.SearsChainM);
-      SRID_LENGTH_UNITS.Add("british foot (sears 1922)", MeasuringUnit.SearsFootM);
-      SRID_LENGTH_UNITS.Add("british yard (sears 1922)", MeasuringUnit.SearsYardM);
-      SRID_LENGTH_UNITS.Add("centimeter", MeasuringUnit.CentimeterM);
-      SRID_LENGTH_UNITS.Add("chain", MeasuringUnit.InternationalChainM);
-      SRID_LENGTH_UNITS.Add("chain (benoit)", MeasuringUnit.BenoitChainM);
-      SRID_LENGTH_UNITS.Add("chain (sears)", MeasuringUnit.SearsChainM);
-      SRID_LENGTH_UNITS.Add("clarke's foot", MeasuringUnit.ClarkeFootM);
-      SRID_LENGTH_UNITS.Add("clarke's link", MeasuringUnit.ClarkeLinkM);
-      SRID_LENGTH_UNITS.Add("fathom", MeasuringUnit.FathomM);
-      SRID_LENGTH_UNITS.Add("foot", MeasuringUnit.InternationalFootM);
-      SRID_LENGTH_UNITS.Add("foot (international)", MeasuringUnit.InternationalFootM);
-      SRID_LENGTH_UNITS.Add("german legal metre", MeasuringUnit.Unk);
-      SRID_LENGTH_UNITS.Add("gold coast foot", MeasuringUnit.Unk);
-      SRID_LENGTH_UNITS.Add("inch", MeasuringUnit.InchM);
-      SRID_LENGTH_UNITS.Add("indian foot", MeasuringUnit.IndianFootM);
-      SRID_LENGTH_UNITS.Add("indian yard", MeasuringUnit.IndianYardM);
-      SRID_LENGTH_UNITS.Add("kilometre", MeasuringUnit.KilometerM);
-      SRID_LENGTH_UNITS.Add("kilometer", MeasuringUnit.KilometerM);
-      SRID_LENGTH_UNITS.Add("link", MeasuringUnit.InternationalLinkM);
-      SRID_LENGTH_UNITS.Add("link (benoit)", MeasuringUnit.BenoitLinkM);
-      SRID_LENGTH_UNITS.Add("link (sears)", MeasuringUnit.SearsLinkM);
-      SRID_LENGTH_UNITS.Add("meter", MeasuringUnit.MeterM);
-      SRID_LENGTH_UNITS.Add("metre", MeasuringUnit.MeterM);
-      SRID_LENGTH_UNITS.Add("mile", MeasuringUnit.InternationalMileM);
-      SRID_LENGTH_UNITS.Add("millimeter", MeasuringUnit.MillimeterM);
-      SRID_LENGTH_UNITS.Add("modified american foot", MeasuringUnit.ModifiedAmericanFootM);
-      SRID_LENGTH_UNITS.Add("nautical mile", MeasuringUnit.NauticalMileM);
-      SRID_LENGTH_UNITS.Add("nautical mile (uk)", MeasuringUnit.UKNauticalMileM);
-      SRID_LENGTH_UNITS.Add("rod", MeasuringUnit.RodM);
-      SRID_LENGTH_UNITS.Add("u.s. foot", MeasuringUnit.UsSurveyFootM);
-      SRID_LENGTH_UNITS.Add("US survey foot", MeasuringUnit.UsSurveyFootM);
-      SRID_LENGTH_UNITS.Add("yard", MeasuringUnit.InternationalYardM);
-      SRID_LENGTH_UNITS.Add("yard (indian)", MeasuringUnit.IndianYardM);
-      SRID_LENGTH_UNITS.Add("yard (sears)", MeasuringUnit.SearsYardM);
+      SRID_LENGTH_UNITS.Add("bin width 12.5 metres", MeasuringUnit.Unknown);
+      SRID_LENGTH_UNITS.Add("bin width 165 us survey feet", MeasuringUnit.Unknown);
+      SRID_LENGTH_UNITS.Add("british chain (benoit 1895 b)", MeasuringUnit.BenoitChain);
+      SRID_LENGTH_UNITS.Add("british chain (sears 1922)", MeasuringUnit.SearsChain);
+      SRID_LENGTH_UNITS.Add("british foot (sears 1922)", MeasuringUnit.SearsFoot);
+      SRID_LENGTH_UNITS.Add("british yard (sears 1922)", MeasuringUnit.SearsYard);
+      SRID_LENGTH_UNITS.Add("centimeter", MeasuringUnit.Centimeter);
+      SRID_LENGTH_UNITS.Add("chain", MeasuringUnit.Chain);
+      SRID_LENGTH_UNITS.Add("chain (benoit)", MeasuringUnit.BenoitChain);
+      SRID_LENGTH_UNITS.Add("chain (sears)", MeasuringUnit.SearsChain);
+      SRID_LENGTH_UNITS.Add("clarke's foot", MeasuringUnit.ClarkeFoot);
+      SRID_LENGTH_UNITS.Add("clarke's link", MeasuringUnit.ClarkeLink);
+      SRID_LENGTH_UNITS.Add("fathom", MeasuringUnit.Fathom);
+      SRID_LENGTH_UNITS.Add("foot", MeasuringUnit.Foot);
+      SRID_LENGTH_UNITS.Add("foot (international)", MeasuringUnit.Foot);
+      SRID_LENGTH_UNITS.Add("german legal metre", MeasuringUnit.Unknown);
+      SRID_LENGTH_UNITS.Add("gold coast foot", MeasuringUnit.Unknown);
+      SRID_LENGTH_UNITS.Add("inch", MeasuringUnit.Inch);
+      SRID_LENGTH_UNITS.Add("indian foot", MeasuringUnit.IndianFoot);
+      SRID_LENGTH_UNITS.Add("indian yard", MeasuringUnit.IndianYard);
+      SRID_LENGTH_UNITS.Add("kilometre", MeasuringUnit.Kilometer);
+      SRID_LENGTH_UNITS.Add("kilometer", MeasuringUnit.Kilometer);
+      SRID_LENGTH_UNITS.Add("link", MeasuringUnit.Link);
+      SRID_LENGTH_UNITS.Add("link (benoit)", MeasuringUnit.BenoitLink);
+      SRID_LENGTH_UNITS.Add("link (sears)", MeasuringUnit.SearsLink);
+      SRID_LENGTH_UNITS.Add("meter", MeasuringUnit.Meter);
+      SRID_LENGTH_UNITS.Add("metre", MeasuringUnit.Meter);
+      SRID_LENGTH_UNITS.Add("mile", MeasuringUnit.Mile);
+      SRID_LENGTH_UNITS.Add("millimeter", MeasuringUnit.Millimeter);
+      SRID_LENGTH_UNITS.Add("modified american foot", MeasuringUnit.ModifiedAmericanFoot);
+      SRID_LENGTH_UNITS.Add("nautical mile", MeasuringUnit.NauticalMile);
+      SRID_LENGTH_UNITS.Add("nautical mile (uk)", MeasuringUnit.NauticalMileUK);
+      SRID_LENGTH_UNITS.Add("rod", MeasuringUnit.Rod);
+      SRID_LENGTH_UNITS.Add("u.s. foot", MeasuringUnit.SurveyFoot);
+      SRID_LENGTH_UNITS.Add("US survey foot", MeasuringUnit.SurveyFoot);
+      SRID_LENGTH_UNITS.Add("yard", MeasuringUnit.Yard);
+      SRID_LENGTH_UNITS.Add("yard (indian)", MeasuringUnit.IndianYard);
+      SRID_LENGTH_UNITS.Add("yard (sears)", MeasuringUnit.SearsYard);
     }
 
     public OracleCsDescription(long srid, string name, string wkt, string wktAnalyze = null)
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         // concurrent first reads may each compute the same value.
         if (lengthUnit == null)
         {
-          MeasuringUnit length = MeasuringUnit.Unk;
+          MeasuringUnit length = MeasuringUnit.Unknown;
           string analyze = string.IsNullOrEmpty(wktAnalyze) ? wkt : wktAnalyze;
           if (!string.IsNullOrEmpty(analyze))
           {
@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 MeasuringUnit foundUnit;
                 if (SRID_LENGTH_UNITS.TryGetValue(unit1, out foundUnit))
                 {
-                  if (foundUnit != MeasuringUnit.Unk)
+                  if (foundUnit != MeasuringUnit.Unknown)
                   {
                     length = foundUnit;
                   }
@@ -172,7 +172,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             else if ((analyze.StartsWith("GEOGCS", StringComparison.OrdinalIgnoreCase) ||
                       analyze.StartsWith("GEOCCS", StringComparison.OrdinalIgnoreCase)))
             {
-              length = MeasuringUnit.MeterM; // make a guess. can have different units
+              length = MeasuringUnit.Meter; // make a guess. can have different units
             }
           }
 

@@ -58,7 +58,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             this.SessionId = reader.GetInt32(0);
           }
         }
-        catch (Exception e)
+        catch (System.Exception e)
         {
           // This also catches the no-row exception thrown above, so callers get it wrapped as the
           // inner exception.
@@ -88,7 +88,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             OsUser = reader.GetString(1);
           }
         }
-        catch (Exception e)
+        catch (System.Exception e)
         {
           throw new SessionInformationNotReadableException(e);
         }

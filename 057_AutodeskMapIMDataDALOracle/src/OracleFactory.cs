@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
             // Only ThreadedSqlLoader gets the Oracle-specific inserter, which is built with
             // tempDirectory. Every other InsertMethod is passed unchanged to the base factory.
-            if (method == BulkInserter.InsertMethod.ThreadedSqlLoader)
+            if (method == BulkInserter.InsertMethod.Direct)
                 return new ThreadedSqlLoaderInserter(connection, tempDirectory);
             else
                 return base.CreateBulkInserter(connection, method, tempDirectory);

@@ -173,9 +173,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 {
                     command.CommandType = CommandType.StoredProcedure;
 
-                    command.Parameters.Add(new DataParameter("quantity", DbDataType.Integer, amount, ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("quantity", DbDataType.Int32, amount, ParameterDirection.Input));
 
-                    command.Parameters.Add(new DataParameter("RESULT", DbDataType.Long, ParameterDirection.ReturnValue));
+                    command.Parameters.Add(new DataParameter("RESULT", DbDataType.Int64, ParameterDirection.ReturnValue));
 
                     command.ExecuteNonQuery();
 

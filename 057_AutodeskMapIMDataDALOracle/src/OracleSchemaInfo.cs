@@ -12,7 +12,6 @@ using Autodesk.Map.IM.Data.DAL.Oracle.Schema;
 using Autodesk.Map.IM.Data.DAL.Oracle.Structure;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Support;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
@@ -767,15 +766,15 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // The session-based functions answer for Current and UTC, and the server-based
                 // ones for Timestamp and TimestampUTC. The UTC types use the same function as
                 // their non-UTC counterparts.
-                case TimeStampType.Current:
-                case TimeStampType.UTC:
+                case TimeStampType.ClientDateTime:
+                case TimeStampType.ClientTime:
                     return this.GetServerTimeStamp("current_timestamp");
-                case TimeStampType.Timestamp:
-                case TimeStampType.TimestampUTC:
+                case TimeStampType.ServerDateTime:
+                case TimeStampType.ServerTime:
                     return this.GetServerTimeStamp("systimestamp");
-                case TimeStampType.CurrentDate:
+                case TimeStampType.ClientDate:
                     return this.GetServerTimeStamp("current_date");
-                case TimeStampType.Date:
+                case TimeStampType.ServerDate:
                     return this.GetServerTimeStamp("sysdate");
                 default:
                     // Unknown types fall back to current_timestamp instead of throwing.
@@ -792,7 +791,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             {
                 // The single parameter "name" is bound once, and both procedure calls in the block
                 // refer to it by name.
-                command.Parameters.Add(new DataParameter("name", DbDataType.NVarChar2, this.SchemaName));
+                command.Parameters.Add(new DataParameter("name", DbDataType.String, this.SchemaName, System.Data.ParameterDirection.Input));
                 command.ExecuteNonQuery();
             }
         }
@@ -815,7 +814,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         {
             // Attribute lengths default to characters, not bytes. Both CreateAttribute overloads
             // use this unit.
-            return AttributeLengthUnit.Char;
+            return AttributeLengthUnit.Character;
         }
 
         /// <summary>
@@ -1317,7 +1316,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 MultiHashMap<string, KeyValuePair<string, string>, List<KeyValuePair<string, string>>> result =
                     new MultiHashMap<string, KeyValuePair<string, string>, List<KeyValuePair<string, string>>>(
                         StringComparer.InvariantCultureIgnoreCase,
-                        ContainerManipulators.ListManipulator<KeyValuePair<string, string>>.Instance);
+                        Autodesk.Map.IM.Collections.Generic.ContainerManipulators.ListManipulator<KeyValuePair<string, string>>.Instance);
                 using (Command cmd = new Command(selectAllViewTargetNames, connection))
                 {
                     using (DataReader reader = cmd.ExecuteReader())
@@ -1445,7 +1444,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // because the template already has a WHERE clause.
                 queries =
                     sqlBuilder.BuildMultipleInConditionsEnumerable(
-                        "table_name", DbDataType.NVarChar2, needsFilling, tableNameParameter)
+                        "table_name", DbDataType.String, needsFilling, tableNameParameter, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null))
                         .Select(
                             pair => new KeyValuePair<string, IList<DataParameter>>(" AND " + pair.Key, pair.Value));
             }
@@ -1679,7 +1678,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 OracleSqlBuilder sqlBuilder = new OracleSqlBuilder(this.connection);
                 queries =
                     sqlBuilder.BuildMultipleInConditionsEnumerable(
-                        "table_name", DbDataType.NVarChar2, tableNames, tableNameParameter)
+                        "table_name", DbDataType.String, tableNames, tableNameParameter, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null))
                         .Select(
                             pair => new KeyValuePair<string, IList<DataParameter>>(" AND " + pair.Key, pair.Value));
 
@@ -1811,7 +1810,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // ".
                 queries =
                     sqlBuilder.BuildMultipleInConditionsEnumerable(
-                        "table_name", DbDataType.NVarChar2, tableNames, tableNameParameter)
+                        "table_name", DbDataType.String, tableNames, tableNameParameter, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null))
                         .Select(
                             pair => new KeyValuePair<string, IList<DataParameter>>(" WHERE " + pair.Key, pair.Value));
 
@@ -1944,7 +1943,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 OracleSqlBuilder sqlBuilder = new OracleSqlBuilder(this.connection);
                 queries =
                     sqlBuilder.BuildMultipleInConditionsEnumerable(
-                        "table_name", DbDataType.NVarChar2, tableNames, tableNameParameter)
+                        "table_name", DbDataType.String, tableNames, tableNameParameter, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null))
                         .Select(
                             pair => new KeyValuePair<string, IList<DataParameter>>(" AND " + pair.Key, pair.Value));
 
@@ -2140,7 +2139,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             {
                 // The query compares upper(table_name) with upper(:name), so a lookup matches
                 // regardless of the case used in the name.
-                regularTable.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.NVarChar2, name));
+                regularTable.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.String, name, System.Data.ParameterDirection.Input));
 
                 using (DataReader regularReader = regularTable.ExecuteReader())
                 {
@@ -2171,7 +2170,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // Check synonyms for all nested synonyms and targeted table/views.                
                 using (Command synonymTable = new Command(selectSynonymTable, this.connection))
                 {
-                    synonymTable.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.NVarChar2, name));
+                    synonymTable.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.String, name, System.Data.ParameterDirection.Input));
 
                     using (DataReader synonymReader = synonymTable.ExecuteReader())
                     {
@@ -2228,7 +2227,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // Check views for existing view.
                 using (Command view = new Command(selectView, this.connection))
                 {
-                    view.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.NVarChar2, name));
+                    view.Parameters.Add(new DataParameter(tableNameParameter, DbDataType.String, name, System.Data.ParameterDirection.Input));
 
                     using (DataReader viewReader = view.ExecuteReader())
                     {
@@ -2568,7 +2567,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             // Check regular sequences for existing sequence.
             using (Command regularSequence = new Command(selectSequence, this.connection))
             {
-                regularSequence.Parameters.Add(new DataParameter(sequenceNameParameter, DbDataType.NVarChar2, name));
+                regularSequence.Parameters.Add(new DataParameter(sequenceNameParameter, DbDataType.String, name, System.Data.ParameterDirection.Input));
 
                 using (DataReader regularReader = regularSequence.ExecuteReader())
                 {
@@ -2590,7 +2589,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 // Check synonyms for all nested synonyms and targeted sequences.                
                 using (Command synonymSequence = new Command(selectSynonymSequence, this.connection))
                 {
-                    synonymSequence.Parameters.Add(new DataParameter(sequenceNameParameter, DbDataType.NVarChar2, name));
+                    synonymSequence.Parameters.Add(new DataParameter(sequenceNameParameter, DbDataType.String, name, System.Data.ParameterDirection.Input));
 
                     using (DataReader synonymReader = synonymSequence.ExecuteReader())
                     {

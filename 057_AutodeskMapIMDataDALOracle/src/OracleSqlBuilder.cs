@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         builder.Append("\'");
                         return builder.ToString();
                     }
-                case DbDataType.Bool: {
+                case DbDataType.Boolean: {
                         if (((value == null) 
                                     || (DBNull.Value == value))) {
                             return "null";
@@ -95,11 +95,11 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         return "true";
                     }
                 case DbDataType.Byte:
-                case DbDataType.Float:
+                case DbDataType.Single:
                 case DbDataType.Double:
-                case DbDataType.Short:
-                case DbDataType.Int:
-                case DbDataType.Long: {
+                case DbDataType.Int16:
+                case DbDataType.Int32:
+                case DbDataType.Int64: {
                         value = PrepareNumericalValue(value);
                         if (value == null) {
                             return "null";
@@ -108,8 +108,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         // culture, e.g. 1.5 stays 1.5 rather than 1,5.
                         return string.Format(NumberFormatInfo.InvariantInfo, "{0}", value);
                     }
-                case DbDataType.String:
-                case DbDataType.VarChar: {
+                case DbDataType.String: {
                         // An empty GUID is treated as no value, the same as null.
                         if (((value == null) 
                                     || ((DBNull.Value == value) 
@@ -312,7 +311,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         }
                         return value;
                     }
-                case DbDataType.Bool: {
+                case DbDataType.Boolean: {
                         if (((value == null) || 
                                     (DBNull.Value == value))) {
                             return null;
@@ -333,8 +332,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         }
                         return Convert.ToByte(value);
                     }
-                case DbDataType.String:
-                case DbDataType.VarChar: {
+                case DbDataType.String: {
                         if (((value == null) 
                                     || ((DBNull.Value == value) 
                                     || Guid.Empty.Equals(value)))) {
@@ -465,28 +463,28 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         }
                         return OracleFgfGeomFactory.Instance.CreateDatabaseValues(((coordinateSystemDetails == null) ? null : coordinateSystemDetails.CoordinateSystem), dimension.Value, (value as Geometry));
                     }
-                case DbDataType.Int: {
+                case DbDataType.Int32: {
                         value = PrepareNumericalValue(value);
                         if ((value == null)) {
                             return null;
                         }
                         return Convert.ToInt32(value);
                     }
-                case DbDataType.Long: {
+                case DbDataType.Int64: {
                         value = PrepareNumericalValue(value);
                         if ((value == null)) {
                             return null;
                         }
                         return Convert.ToInt64(value);
                     }
-                case DbDataType.Short: {
+                case DbDataType.Int16: {
                         value = PrepareNumericalValue(value);
                         if ((value == null)) {
                             return null;
                         }
                         return Convert.ToInt16(value);
                     }
-                case DbDataType.Float: {
+                case DbDataType.Single: {
                         value = PrepareNumericalValue(value);
                         if ((value == null)) {
                             return null;
@@ -494,7 +492,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         return Convert.ToSingle(value);
                     }
                 // Row ids are passed through unchanged.
-                case DbDataType.RowId: {
+                case DbDataType.Other: {
                         return value;
                     }
             }

@@ -287,7 +287,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
         attribute.Value = pair.Value;
 
-        if (attribute.Type == DataType.GeometryType)
+        if (attribute.Type == DataType.Geometry)
           r.GeometryRead = true;
         }
 
@@ -497,13 +497,13 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
       // A FileProperty primary key is not loaded, and DataFileText skips it as well. The two
       // methods must agree.
-      if (table.Attributes.PrimaryKey.Type != DataType.FileProperty)
+      if (table.Attributes.PrimaryKey.Type != DataType.BFile)
         {
         sb.Append (table.Attributes.PrimaryKey.Name);
         sb.AppendLine (",");
         }
 
-      foreach (var attribute in table.Attributes.GetAttributes (DataType.GeometryType))
+      foreach (var attribute in table.Attributes.GetAttributes (DataType.Geometry))
         {
         sb.Append ("IS_");
         sb.Append (attribute.Name);
@@ -539,7 +539,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
       foreach (var attribute in table.Attributes)
         {
-        if (attribute.IsPrimaryKey || attribute.Type == DataType.GeometryType || attribute.Type == DataType.FileProperty)
+        if (attribute.IsPrimaryKey || attribute.Type == DataType.Geometry || attribute.Type == DataType.BFile)
           continue;
 
         sb.Append (attribute.Name);
@@ -574,7 +574,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
       {
       var sb = new StringBuilder();
 
-      if (table.Attributes.PrimaryKey.Type != DataType.FileProperty)
+      if (table.Attributes.PrimaryKey.Type != DataType.BFile)
         {
         var pkName = table.Attributes.PrimaryKey.Name;
         var attribute = row.Attributes[pkName];
@@ -585,7 +585,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
       IAttribute schemaGeometryAttribute = null;
 
-      foreach (var dataTableAttribute in table.Attributes.GetAttributes (DataType.GeometryType))
+      foreach (var dataTableAttribute in table.Attributes.GetAttributes (DataType.Geometry))
         {
         var attribute = row.Attributes[dataTableAttribute.Name];
 
@@ -599,7 +599,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
           ICsDescription coordinateSystem;
           int? numberOfDimensions;
 
-          if (schemaTable.TryGetAttribute (attribute.Name, ref schemaGeometryAttribute))
+          if (schemaTable.TryGetAttribute (attribute.Name, out schemaGeometryAttribute))
             {
             coordinateSystem = schemaGeometryAttribute.CoordinateSystem;
             numberOfDimensions = schemaGeometryAttribute.NumberOfDimensions;
@@ -671,7 +671,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
       foreach (var tableAttribute in table.Attributes)
         {
-        if (tableAttribute.IsPrimaryKey || tableAttribute.Type == DataType.GeometryType || tableAttribute.Type == DataType.FileProperty)
+        if (tableAttribute.IsPrimaryKey || tableAttribute.Type == DataType.Geometry || tableAttribute.Type == DataType.BFile)
           continue;
 
         var attribute = row.Attributes[tableAttribute.Name];
@@ -686,7 +686,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
       switch (attr.Type)
         {
         case DataType.DateTime:
-        case DataType.Object:
+        case DataType.Date:
           if (!attr.IsDBNull)
             {
             sb.Append (attr.ValueDateTime.ToString ("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
@@ -694,7 +694,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
           break;
 
-        case DataType.Float:
+        case DataType.Number:
           if (!attr.IsDBNull)
             {
             // NaN floats, double or single, become an empty field, and so load as null.
@@ -710,12 +710,12 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
           break;
 
         case DataType.Char:
-        case DataType.CLOB:
-        case DataType.Int64:
-        case DataType.SByte:
-        case DataType.StringType:
-        case DataType.UInt32:
-        case DataType.UUID:
+        case DataType.Clob:
+        case DataType.Long:
+        case DataType.NChar:
+        case DataType.Varchar2:
+        case DataType.NVarchar2:
+        case DataType.NClob:
           // Guid.Empty is written as an empty field, and so loads as null, the same as DBNull.
           if (!attr.IsDBNull && !Guid.Empty.Equals (attr.Value))
             {
@@ -742,8 +742,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
           break;
 
-        case DataType.ByteArray:
-        case DataType.RasterType:
+        case DataType.Blob:
+        case DataType.Raw:
           byte[] bytes = attr.ValueByteArray;
 
           if (bytes != null)
@@ -766,7 +766,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
           break;
 
-        case DataType.GeometryType:
+        case DataType.Geometry:
           throw new ArgumentOutOfRangeException ("attr");
 
         // Every column type reaching here needs a text form that matches the control file.

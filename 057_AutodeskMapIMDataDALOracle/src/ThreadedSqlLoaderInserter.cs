@@ -5,7 +5,6 @@ using System.Threading;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Jobs3;
-using Autodesk.Map.IM.Data.Orm;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools.Threading;
 using KeyValuePair = System.Collections.Generic.KeyValuePair<Autodesk.Map.IM.Data.DAL.Oracle.SQLLoaderFiles, int>;
@@ -129,7 +128,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
 
         public override InsertMethod Method
         {
-            get { return InsertMethod.ThreadedSqlLoader; }
+            get { return InsertMethod.Direct; }
         }
 
         public override TBConnection Connection
@@ -418,7 +417,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                     // loader files on disk and stops a later cleanup error from hiding this
                     // exception.
                     deleteFromDatabase = true;
-                    throw new SqlLoaderFailedException(files.Table.Name, count - insertedRows, count);
+                    throw new SqlLoaderFailedException(files.Table.Name, count - insertedRows, count, null);
                 }
             }
             catch (System.Exception e)

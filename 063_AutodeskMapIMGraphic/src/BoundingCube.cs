@@ -55,6 +55,11 @@ namespace Autodesk.Map.IM.Graphic
         public double MaxZ { get; private set; }
 
         /// <summary>
+        /// True when the cube spans a real area or point in x and y: no NaN bound and each minimum not above its maximum.
+        /// </summary>
+        public bool IsValid2D => MinX <= MaxX && MinY <= MaxY;
+
+        /// <summary>
         /// Widens the cube to include the point; a NaN coordinate leaves its axis as it is.
         /// </summary>
         public void UpdateBounds(double x, double y, double z)

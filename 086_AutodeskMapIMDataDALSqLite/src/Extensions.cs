@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.DAL.SqLite.Sys;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Provider.Common;
-using Autodesk.Map.IM.Data.TableSpace;
 using Math = System.Math;
 
 namespace Autodesk.Map.IM.Data.DAL.SqLite

@@ -119,7 +119,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                 {
                   unitOfMeasure = coordSys.Unit;
                   // Only distance units are kept; angular or other units become Unknown.
-                  if (unitOfMeasure != MeasuringUnit.Unknown && UnitDefinitions.UnitDef(unitOfMeasure).UnitType != MeasuringUnitType.Distance)
+                  if (unitOfMeasure != MeasuringUnit.Unknown && UnitDefinitions.UnitDef(unitOfMeasure).UnitType != MeasuringUnitType.Length)
                   {
                     unitOfMeasure = MeasuringUnit.Unknown;
                   }

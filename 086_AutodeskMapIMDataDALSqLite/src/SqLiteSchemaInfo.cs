@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Data.DAL.Schema.Common;
 using Autodesk.Map.IM.Exception;
 using JetBrains.Annotations;
 using SchemaElements = Autodesk.Map.IM.Data.DAL.SqLite.Schema;
+using DbException = Autodesk.Map.IM.Exception.DbException;
 
 namespace Autodesk.Map.IM.Data.DAL.SqLite
 {
@@ -628,20 +629,20 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
         /// <returns>Returns date and time of the server.</returns>
         public SchemaElements.SqLiteServerTimeStamp GetServerTimeStamp(TimeStampType type)
         {
-            // Year maps to the date function and TimeOfDay to the time function. Value and any
+            // Server and client types of one kind map to the same function. Other and any
             // unlisted type fall back to the full timestamp.
             switch (type)
             {
-                case TimeStampType.Value:
-                case TimeStampType.DateTime:
+                case TimeStampType.ServerDateTime:
+                case TimeStampType.ClientDateTime:
                     return GetServerTimeStamp("current_timestamp");
 
-                case TimeStampType.Date:
-                case TimeStampType.Year:
+                case TimeStampType.ServerDate:
+                case TimeStampType.ClientDate:
                     return GetServerTimeStamp("current_date");
 
-                case TimeStampType.Time:
-                case TimeStampType.TimeOfDay:
+                case TimeStampType.ServerTime:
+                case TimeStampType.ClientTime:
                     return GetServerTimeStamp("current_time");
 
                 default:
@@ -688,7 +689,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
         public AttributeLengthUnit GetDefaultAttributeLengthUnit()
         {
             // Attribute sizes for this provider are counted in characters.
-            return AttributeLengthUnit.Char;
+            return AttributeLengthUnit.Character;
         }
 
         /// <inheritdoc/>
@@ -744,7 +745,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         geomColsTable.GetAttribute(SqLiteConstants.GeometryColumnsSridColumnName),
                         geomColsTable.GetAttribute(SqLiteConstants.GeometryColumnsGeometryFormatColumnName),
                     },
-                tableName, geomColName, geometryType, geometryDetailType, dimension, srid, geomFormat
+                new object[] { tableName, geomColName, geometryType, geometryDetailType, dimension, srid, geomFormat }
             );
         }
 
@@ -765,7 +766,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         fdoColsTable.GetAttribute(SqLiteConstants.FdoColumnsFdoDataPrecisionColumnName),
                         fdoColsTable.GetAttribute(SqLiteConstants.FdoColumnsFdoDataScaleColumnName),
                     },
-                tableName, colColName, descCol, fdoDataType, fdoDataDetails, len, precision, scale
+                new object[] { tableName, colColName, descCol, fdoDataType, fdoDataDetails, len, precision, scale }
             );
 
         }
@@ -819,9 +820,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                 {
                     pkAttrib = a;
                 }
-                // A key that has a default, or that is a composite or non-Int8 key, is left as
+                // A key that has a default, or that is a composite or non-Int64 key, is left as
                 // declared and gets a separate primary key clause below.
-                if (pkAttrib.DbDataType == Provider.DbDataType.Int8 && string.IsNullOrEmpty(pkAttrib.Default) && pkAttrib.GetDefaultValue() == null)
+                if (pkAttrib.DbDataType == Provider.DbDataType.Int64 && string.IsNullOrEmpty(pkAttrib.Default) && pkAttrib.GetDefaultValue() == null)
                 {
                     //find matching actual attribute in the attributes list
                     //and replace it with a primary key attribute

@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
             switch (type)
             {
                 // DataType.Blob
-                case DbDataType.Binary:
+                case DbDataType.BLOB:
                     {
                         // Null and DBNull both become the SQL keyword null, not an empty blob.
                         if ((value == null) || (DBNull.Value == value))
@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         return string.Format(NumberFormatInfo.InvariantInfo, "{0}", value);
                     }
                 // DataType.Char
-                case DbDataType.AnsiString:
+                case DbDataType.CLOB:
                 case DbDataType.String:
                     {
                         // Guid.Empty is written as null, the same as a missing value.
@@ -316,7 +316,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         return this.GetSqlLiteral(internalValues);
                     }
 
-                case DbDataType.Object:
+                case DbDataType.Other:
                     {
                         throw new NotSupportedException();
                     }
@@ -369,7 +369,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
             switch (type)
             {
                 // DataType.Blob
-                case DbDataType.Binary:
+                case DbDataType.BLOB:
                     {
                         if ((value == null) || (DBNull.Value == value))
                         {
@@ -427,7 +427,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         return Convert.ToByte(value);
                     }
                 // DataType.Char
-                case DbDataType.AnsiString:
+                case DbDataType.CLOB:
                 case DbDataType.String:
                     {
                         if ((value == null) || (DBNull.Value == value) || (Guid.Empty.Equals(value)))
@@ -574,7 +574,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                         return Convert.ToInt64(value);
                     }
                 // DataType.Objectid
-                case DbDataType.Object:
+                case DbDataType.Other:
                     {
                         return value;
                     }

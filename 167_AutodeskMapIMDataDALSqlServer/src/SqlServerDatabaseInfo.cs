@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
                     "SELECT distinct hostname, program_name FROM master.dbo.sysprocesses WITH (nolock) WHERE DB_NAME(dbid) = :dbName AND hostprocess != HOST_ID() AND hostname != ''",
                     connection))
             {
-                command.Parameters.Add(new DataParameter("dbName", DbDataType.Char, catalog));
+                command.Parameters.Add(new DataParameter("dbName", DbDataType.String, catalog, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = command.ExecuteReader())
                 {
@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
 
             using (Command command = new Command(sql, connection))
             {
-                command.Parameters.Add(new DataParameter("databaseName", DbDataType.Char, catalog));
+                command.Parameters.Add(new DataParameter("databaseName", DbDataType.String, catalog, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = command.ExecuteReader())
                 {
@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
                                 csData.Name = coordinateSystem.Name;
 
                                 MeasuringUnit unit = coordinateSystem.Unit;
-                                if (unit != MeasuringUnit.NoUnitDefinition
+                                if (unit != MeasuringUnit.Unknown
                                     && UnitDefinitions.UnitDef(unit).UnitType == MeasuringUnitType.Length)
                                 {
                                     // use factory only if its unit definition is suitable for coordinate system
@@ -191,11 +191,11 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
                                 }
 
                                 MeasuringUnit unit = coordinateSystem.Unit;
-                                if (unit != MeasuringUnit.NoUnitDefinition
+                                if (unit != MeasuringUnit.Unknown
                                     && UnitDefinitions.UnitDef(unit).UnitType != MeasuringUnitType.Length)
                                 {
                                     // if known unit has not Length or Default unit type, use Default
-                                    unit = MeasuringUnit.NoUnitDefinition;
+                                    unit = MeasuringUnit.Unknown;
                                 }
 
                                 // No WKT is stored here, so it is later built from the name
@@ -458,7 +458,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
         private static MeasuringUnit GetMeasuringUnit(string unit)
         {
             if (string.IsNullOrEmpty(unit))
-                return MeasuringUnit.NoUnitDefinition;
+                return MeasuringUnit.Unknown;
 
             //see explanation for wkt unit of measurement
             //http://technet.microsoft.com/en-us/library/bb933965.aspx
@@ -466,13 +466,13 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             {
                 // Matched case-insensitively; an unknown unit or German legal metre maps to
                 // NoUnitDefinition.
-                case "clarke's foot": return MeasuringUnit.ClarksFoot;
+                case "clarke's foot": return MeasuringUnit.ClarkeFoot;
                 case "foot": return MeasuringUnit.Foot;
-                case "german legal metre": return MeasuringUnit.NoUnitDefinition;
+                case "german legal metre": return MeasuringUnit.Unknown;
                 case "indian foot": return MeasuringUnit.IndianFoot;
-                case "metre": return MeasuringUnit.MeterMetric;
-                case "us survey foot": return MeasuringUnit.UsSurveyFoot;
-                default: return MeasuringUnit.NoUnitDefinition;
+                case "metre": return MeasuringUnit.Meter;
+                case "us survey foot": return MeasuringUnit.SurveyFoot;
+                default: return MeasuringUnit.Unknown;
             }
         }
 

@@ -202,10 +202,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
         {
             switch (method)
             {
-                case BulkInserter.InsertMethod.BulkCopy:
+                case BulkInserter.InsertMethod.Direct:
                     return new BulkFeatureInserter(connection);
-                case BulkInserter.InsertMethod.LegacyInsert:
-                case BulkInserter.InsertMethod.LegacyInsertPartialCommitable:
+                case BulkInserter.InsertMethod.SQL:
                     return new DirectFeatureInserter(connection);
                 default:
                     return base.CreateBulkInserter(connection, method, tempDirectory);

@@ -958,14 +958,14 @@ end";
                 var builder = new SqlServerSqlBuilder(connection);
                 // The names are split into several "in" conditions, each with its own parameters,
                 // and every condition runs as a separate query.
-                conditions = builder.BuildMultipleInConditionsEnumerable("name", DbDataType.NVarChar, unreadNames, "name").Select(
+                conditions = builder.BuildMultipleInConditionsEnumerable("name", DbDataType.String, unreadNames, "name", null).Select(
                     pair => new KeyValuePair<string, IList<DataParameter>>(" and " + pair.Key, pair.Value));
             }
             foreach (KeyValuePair<string, IList<DataParameter>> conditionPair in conditions)
             {
                 using (var cmd = new Command(String.Format(selectAllTablesViewsSynonyms, GetSysPrefix(), conditionPair.Key), connection))
                 {
-                    cmd.Parameters.Add(new DataParameter("id", DbDataType.Int, SchemaId, ParameterDirection.Input));
+                    cmd.Parameters.Add(new DataParameter("id", DbDataType.Int32, SchemaId, ParameterDirection.Input));
                     if (conditionPair.Value != null)
                         cmd.Parameters.AddRange(conditionPair.Value);
                     using (DataReader reader = cmd.ExecuteReader())
@@ -1002,7 +1002,7 @@ end";
                 // Synonyms are left out, since the column query looks up columns by the object's
                 // own id.
                 foreach (KeyValuePair<string, IList<DataParameter>> conditionPair in builder.BuildMultipleInConditionsEnumerable(
-                    "c.object_id", DbDataType.Int, unreadTables.Values.Where(table => !table.IsSynonym).Select(table => table.ObjectId), "id"))
+                    "c.object_id", DbDataType.Int32, unreadTables.Values.Where(table => !table.IsSynonym).Select(table => table.ObjectId), "id", null))
                 {
                     using (var cmd = new Command(String.Format(selectTableViewAttributes, GetSysPrefix(), conditionPair.Key), connection))
                     {
@@ -1051,8 +1051,8 @@ end";
                 tables = new AVLTree<string, SqlServerTable>(StringComparer.OrdinalIgnoreCase);
             using (var cmd = new Command(String.Format(selectTableViewSynonym, GetSysPrefix()), connection))
             {
-                cmd.Parameters.Add(new DataParameter("id", DbDataType.Int, SchemaId, ParameterDirection.Input));
-                cmd.Parameters.Add(new DataParameter("name", DbDataType.NVarChar, name, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("id", DbDataType.Int32, SchemaId, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("name", DbDataType.String, name, ParameterDirection.Input));
                 using (DataReader reader = cmd.ExecuteReader())
                 {
                     SqlServerTable sqlServerTable;

@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
     {
       switch (type)
       {
-        case DbDataType.Binary:
+        case DbDataType.BLOB:
           byte[] bytes;
           if (value == null || DBNull.Value == value)
             return "null";
@@ -111,7 +111,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             return "null";
           return !Convert.ToBoolean(boolValue) ? "0" : "1";
         case DbDataType.Byte:
-        case DbDataType.Int:
+        case DbDataType.Int32:
         case DbDataType.Double:
         case DbDataType.Int64:
         case DbDataType.Single:
@@ -121,8 +121,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             return "null";
           // Invariant formatting keeps "." as decimal separator regardless of the current culture.
           return string.Format((IFormatProvider)NumberFormatInfo.InvariantInfo, "{0}", numericValue);
-        case DbDataType.Char:
-        case DbDataType.VarChar:
+        case DbDataType.String:
+        case DbDataType.CLOB:
           // An empty Guid maps to SQL null rather than a string of zeros.
           if (value == null || DBNull.Value == value || Guid.Empty.Equals(value))
             return "null";
@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             return "null";
           DatabaseValues parameterBindingValue = (DatabaseValues)this.GetParameterBindingValue(value, type, attribute);
           return this.GetSqlLiteral(parameterBindingValue);
-        case DbDataType.Variant:
+        case DbDataType.Other:
           throw new NotSupportedException();
         default:
           throw new NotImplementedException();
@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
     {
       switch (type)
       {
-        case DbDataType.Binary:
+        case DbDataType.BLOB:
           if (value == null || DBNull.Value == value)
             return (object)null;
           // byte[] input is returned as the same array, not a copy.
@@ -246,8 +246,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
           if (byteValue == null)
             return (object)null;
           return (object)Convert.ToByte(byteValue);
-        case DbDataType.Char:
-        case DbDataType.VarChar:
+        case DbDataType.String:
+        case DbDataType.CLOB:
           if (value == null || DBNull.Value == value || Guid.Empty.Equals(value))
             return (object)null;
           return (object)string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}", value);
@@ -364,7 +364,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             return (object)SqlServerFgfGeomFactory.Instance.CreateDatabaseValues(coordinateSystem, dimensions.Value, value as Geometry, useGeography);
           }
           return (object)SqlServerFgfGeomFactory.Instance.CreateDatabaseValues(coordinateSystem, dimensions.Value, value as Geometry);
-        case DbDataType.Int:
+        case DbDataType.Int32:
           object int32Value = this.PrepareNumericalValue(value);
           if (int32Value == null)
             return (object)null;
@@ -379,7 +379,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
           if (int64Value == null)
             return (object)null;
           return (object)Convert.ToInt64(int64Value);
-        case DbDataType.Variant:
+        case DbDataType.Other:
           return value;
         case DbDataType.Single:
           object singleValue = this.PrepareNumericalValue(value);

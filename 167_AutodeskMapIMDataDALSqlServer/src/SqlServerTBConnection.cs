@@ -127,8 +127,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             using (Command command = new Command("SetSessionContext", TbConnection))
             {
                 command.CommandType = System.Data.CommandType.StoredProcedure;
-                command.Parameters.Add(new DataParameter("key", DbDataType.Varchar500, key, System.Data.ParameterDirection.Input));
-                command.Parameters.Add(new DataParameter("value", DbDataType.Varchar500, value, System.Data.ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("key", DbDataType.String, key, System.Data.ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("value", DbDataType.String, value, System.Data.ParameterDirection.Input));
                 command.ExecuteNonQuery();
             }
         }

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
         /// </summary>
         protected override Response? FixedResponse
         {
-            get { return Response.Ok; }
+            get { return Response.None; }
         }
     }
 }

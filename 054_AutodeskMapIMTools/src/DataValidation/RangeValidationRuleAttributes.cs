@@ -5,7 +5,7 @@ using Autodesk.Map.IM.Tools.DataValidation.Reflection;
 namespace Autodesk.Map.IM.Tools.DataValidation
 {
 	/// <summary>
-	/// The value must lie between two doubles, both included.
+	/// The value must lie between two doubles, each included unless its Equals...IsValid is false.
 	/// </summary>
 	[Serializable]
 	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
@@ -21,13 +21,19 @@ namespace Autodesk.Map.IM.Tools.DataValidation
 
 		public double Maximum { get; private set; }
 
+		/// <summary>Whether the minimum itself is a valid value (default true).</summary>
+		public bool EqualsMinimumIsValid { get; set; } = true;
+
+		/// <summary>Whether the maximum itself is a valid value (default true).</summary>
+		public bool EqualsMaximumIsValid { get; set; } = true;
+
 		public ValidationRule[] CreatePropertyValidationRule(PropertyDescriptor propertyDescriptor, ResourceManager resourceManager)
 		{
 			string message = GetLocalizedErrorMessage(resourceManager);
 			return new ValidationRule[]
 			{
-				new CompareValidationRule<double>(message, Minimum, CompareOperator.GreaterThanEqual),
-				new CompareValidationRule<double>(message, Maximum, CompareOperator.LessThanEqual)
+				new CompareValidationRule<double>(message, Minimum, EqualsMinimumIsValid ? CompareOperator.GreaterThanEqual : CompareOperator.GreaterThan),
+				new CompareValidationRule<double>(message, Maximum, EqualsMaximumIsValid ? CompareOperator.LessThanEqual : CompareOperator.LessThan)
 			};
 		}
 	}

@@ -184,7 +184,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 			using (Command cmd = new Command(cGetJobIDProcName, aConnection))
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
-				DataParameter dataParameter = new DataParameter(cResult, DbDataType.Long, System.Data.ParameterDirection.ReturnValue);
+				DataParameter dataParameter = new DataParameter(cResult, DbDataType.Int64, System.Data.ParameterDirection.ReturnValue);
 				cmd.Parameters.Add(dataParameter);
 				cmd.ExecuteNonQuery();
 
@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 			using (Command cmd = new Command(cSetJobIDProcName, aConnection))
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
-				cmd.Parameters.Add(new DataParameter(cParaSetJobName, DbDataType.Long, aJobID, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter(cParaSetJobName, DbDataType.Int64, aJobID, System.Data.ParameterDirection.Input));
 				// SETJOB reports no outcome itself. The id is read back with GetJobID, and the
 				// method returns true only if the stack top now equals aJobID.
 				cmd.ExecuteNonQuery();
@@ -345,7 +345,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 			using (Command cmd = new Command(cSetShowDeleted, aConnection))
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
-				cmd.Parameters.Add(new DataParameter(cAttrSetShowDeleted, DbDataType.Bool, showDeleted, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter(cAttrSetShowDeleted, DbDataType.Boolean, showDeleted, System.Data.ParameterDirection.Input));
 				cmd.ExecuteNonQuery();
 			}
 		}
@@ -367,7 +367,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 			using (Command cmd = new Command(cGetShowDeleted, aConnection))
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
-				DataParameter dataParameter = new DataParameter(cResult, DbDataType.Bool, System.Data.ParameterDirection.ReturnValue);
+				DataParameter dataParameter = new DataParameter(cResult, DbDataType.Boolean, System.Data.ParameterDirection.ReturnValue);
 				cmd.Parameters.Add(dataParameter);
 				cmd.ExecuteNonQuery();
 
@@ -414,10 +414,10 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 				command.CommandType = System.Data.CommandType.StoredProcedure;
 
 				// The job id is passed as Int64 to match the Long parameter type.
-				command.Parameters.Add(new DataParameter("JOBID", DbDataType.Long, (Int64)aJob.ID,
+				command.Parameters.Add(new DataParameter("JOBID", DbDataType.Int64, (Int64)aJob.ID,
 					System.Data.ParameterDirection.Input));
 
-				command.Parameters.Add(new DataParameter("topologySurfaceFCId", DbDataType.Long, selectedTopologieFC.ID,
+				command.Parameters.Add(new DataParameter("topologySurfaceFCId", DbDataType.Int64, selectedTopologieFC.ID,
 					System.Data.ParameterDirection.Input));
 
 				command.ExecuteNonQuery();
@@ -473,7 +473,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 			using (Command command = new Command(cJobLeaseName, aConnection))
 			{
 				command.CommandType = System.Data.CommandType.StoredProcedure;
-				command.Parameters.Add(new DataParameter(cJobId, DbDataType.Long, aJob.ID, System.Data.ParameterDirection.Input));
+				command.Parameters.Add(new DataParameter(cJobId, DbDataType.Int64, aJob.ID, System.Data.ParameterDirection.Input));
 				// The lease length goes as fractional seconds with unit SECOND, e.g. 90.5 s is
 				// sent as 90.5, not truncated.
 				command.Parameters.Add(new DataParameter(cUnitValueParam, DbDataType.Double, duration.TotalSeconds, System.Data.ParameterDirection.Input));

@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
         //
         // Summary:
         //     Creates a new instance of the OracleConditionTranslator class.
-        public OracleConditionTranslator(GetSqlBuilderDelegate getSqlBuilder, Lazy<CommonExpressionTranslator> getExpressionTranslator)
+        public OracleConditionTranslator(GetSqlBuilderDelegate getSqlBuilder, Autodesk.Map.IM.Tools.Delegates.Lazy<CommonExpressionTranslator> getExpressionTranslator)
             : base(getSqlBuilder, getExpressionTranslator)
         {
         }
@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
         protected virtual bool IsVariable(AbstractExpression expression)
         {
             // Only the Variable flag is tested; any other flags the analyzer returns are ignored.
-            return (QueryAnalyzer.AnalyzeVariabilityOf(expression) & Identificator.Variable) != 0;
+            return (QueryAnalyzer.AnalyzeVariabilityOf(expression) & QueryAnalyzer.Variability.DatabaseDependent) != 0;
         }
         //
         // Summary:
@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
             // query, for example, becomes: not sdo_relate({0},{1},'mask=TOUCH
             // querytype=WINDOW')='TRUE'.
             stringBuilder.Append("='TRUE'");
-            return TranslateCondition(context, expression, stringBuilder.ToString(), @operator, precedence, delegate
+            return TranslateCondition(context, expression, stringBuilder.ToString(), @operator, precedence, delegate(int? cmp)
             {
                 // This fallback always throws NotSupportedException, so any path in
                 // TranslateCondition that invokes it fails the translation.
@@ -434,7 +434,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
             // spatial defaults. Only after that does the other side copy from the first, so both
             // end up with the same fallback values. Reversing this order would leave the other
             // side without the defaults.
-            translatedExpression.ParameterType = translatedExpression.ParameterType ?? translatedOtherExpression.ParameterType ?? Autodesk.Map.IM.Data.Provider.DbDataType.Spatial;
+            translatedExpression.ParameterType = translatedExpression.ParameterType ?? translatedOtherExpression.ParameterType ?? Autodesk.Map.IM.Data.Provider.DbDataType.Geometry;
             translatedExpression.DotNetType = translatedExpression.DotNetType ?? translatedOtherExpression.DotNetType ?? typeof(Autodesk.Map.IM.Graphic.Geometry);
             // The metadata has no default; if neither side carries any, both stay without it and
             // the dimension count falls back to 2.

@@ -284,7 +284,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
 						string paramName = sqlBuilder.GetParameterName(dpp.ProposedName, lookupSet);
 						// Fixed-value parameter: no replacement key, and the value is bound with
 						// no attribute metadata.
-						parameters.Add(new KeyValuePair<string, KeyValuePair<DataParameter, Converter<object, object>>>(null!, new KeyValuePair<DataParameter, Converter<object, object>>(new DataParameter(paramName, dpp.DataType, dpp.Value), value => sqlBuilder.GetParameterBindingValue(value, dpp.DataType, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null)))));
+						parameters.Add(new KeyValuePair<string, KeyValuePair<DataParameter, Converter<object, object>>>(null!, new KeyValuePair<DataParameter, Converter<object, object>>(new DataParameter(paramName, dpp.DataType, dpp.Value, System.Data.ParameterDirection.Input), value => sqlBuilder.GetParameterBindingValue(value, dpp.DataType, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => null)))));
 
 						// Oracle bind variables use a leading colon, e.g. ":P1".
 						result = ":" + paramName;
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
 						string paramName = sqlBuilder.GetParameterName(rdpp.Name, lookupSet);
 						// Replaceable parameter: keyed by rdpp.Name so its value can be set later,
 						// bound with rdpp.MetaData.
-						parameters.Add(new KeyValuePair<string, KeyValuePair<DataParameter, Converter<object, object>>>(rdpp.Name, new KeyValuePair<DataParameter, Converter<object, object>>(new DataParameter(paramName, rdpp.DataType), value => sqlBuilder.GetParameterBindingValue(value, rdpp.DataType, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => rdpp.MetaData)))));
+						parameters.Add(new KeyValuePair<string, KeyValuePair<DataParameter, Converter<object, object>>>(rdpp.Name, new KeyValuePair<DataParameter, Converter<object, object>>(new DataParameter(paramName, rdpp.DataType, System.Data.ParameterDirection.Input), value => sqlBuilder.GetParameterBindingValue(value, rdpp.DataType, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => rdpp.MetaData)))));
 
 						result = ":" + paramName;
 						placeholderCache.Add(placeholder, result);

@@ -115,8 +115,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = "BFILE";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
-            topobaseDataType = Data.DataType.File;
+            dbDataType = DbDataType.BLOB;
+            topobaseDataType = Data.DataType.BFile;
 
             break;
           }
@@ -126,7 +126,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "BINARY_DOUBLE";
             dotNetType = typeof(double);
             dbDataType = DbDataType.Double;
-            topobaseDataType = Data.DataType.Float;
+            topobaseDataType = Data.DataType.Number;
 
             break;
           }
@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "BINARY_FLOAT";
             dotNetType = typeof(float);
             dbDataType = DbDataType.Single;
-            topobaseDataType = Data.DataType.Float;
+            topobaseDataType = Data.DataType.Number;
 
             break;
           }
@@ -145,7 +145,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = "BLOB";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
+            dbDataType = DbDataType.BLOB;
             topobaseDataType = Data.DataType.Blob;
 
             break;
@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "CLOB";
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.CLob;
+            topobaseDataType = Data.DataType.Clob;
             break;
           }
 
@@ -186,7 +186,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "FLOAT";
             dotNetType = typeof(double);
             dbDataType = DbDataType.Double;
-            topobaseDataType = Data.DataType.Float;
+            topobaseDataType = Data.DataType.Number;
             break;
           }
 
@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = "LONG";
             dotNetType = typeof(string);
-            dbDataType = DbDataType.StringLarge;
+            dbDataType = DbDataType.CLOB;
             topobaseDataType = Data.DataType.Long;
             break;
           }
@@ -203,7 +203,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = "LONG RAW";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
+            dbDataType = DbDataType.BLOB;
             topobaseDataType = Data.DataType.Blob;
             break;
           }
@@ -212,8 +212,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = "MLSLABEL";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
-            topobaseDataType = Data.DataType.UnknownAttribute;
+            dbDataType = DbDataType.BLOB;
+            topobaseDataType = Data.DataType.Null;
             // An MLSLABEL column always reports a size of 5.
             size = 5;
             break;
@@ -226,7 +226,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dbDataType = DbDataType.String;
             topobaseDataType = Data.DataType.NChar;
             size = charLength;
-            sizeUnit = AttributeLengthUnit.Char;
+            sizeUnit = AttributeLengthUnit.Character;
             break;
           }
 
@@ -292,7 +292,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             }
 
             // Every NUMBER form maps to the application type Float, whatever .NET type was chosen.
-            topobaseDataType = Data.DataType.Float;
+            topobaseDataType = Data.DataType.Number;
             break;
           }
 
@@ -301,9 +301,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = string.Format(CultureInfo.InvariantCulture, "NVARCHAR2({0})", charLength);
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.NVarChar;
+            topobaseDataType = Data.DataType.NVarchar2;
             size = charLength;
-            sizeUnit = AttributeLengthUnit.Char;
+            sizeUnit = AttributeLengthUnit.Character;
             break;
           }
 
@@ -311,7 +311,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             dataType = string.Format(CultureInfo.InvariantCulture, "RAW({0})", dataLength);
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
+            dbDataType = DbDataType.BLOB;
             topobaseDataType = Data.DataType.Raw;
             size = dataLength;
             sizeUnit = AttributeLengthUnit.Byte;
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "ROWID";
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.RowId;
+            topobaseDataType = Data.DataType.RowID;
             break;
           }
 
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "UROWID";
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.RowId;
+            topobaseDataType = Data.DataType.RowID;
             break;
           }
 
@@ -352,7 +352,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = string.Format(CultureInfo.InvariantCulture, "VARCHAR2({0} {1})", charLength, GetAttributeLengthUnitString(charLengthUnit));
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.VarChar;
+            topobaseDataType = Data.DataType.Varchar2;
             size = charLength;
             sizeUnit = charLengthUnit;
             break;
@@ -367,7 +367,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             {
               dotNetType = typeof(DateTime);
               dbDataType = DbDataType.DateTime;
-              topobaseDataType = Data.DataType.Timestamp;
+              topobaseDataType = Data.DataType.TimeStamp;
               // For timestamps, the fractional-second precision arrives in the scale metadata and
               // is kept as the size.
               size = numericScale;
@@ -375,21 +375,21 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             else if (type.StartsWith("INTERVAL", StringComparison.Ordinal))
             {
               dotNetType = typeof(TimeSpan);
-              dbDataType = DbDataType.Interval;
-              topobaseDataType = Data.DataType.UnknownAttribute;
+              dbDataType = DbDataType.Other;
+              topobaseDataType = Data.DataType.Null;
             }
             else if (string.Equals("UNDEFINED", type, StringComparison.Ordinal))
             {
               // object data types has only attributes, no data
               dotNetType = typeof(object);
-              dbDataType = DbDataType.Interval;
-              topobaseDataType = Data.DataType.UnknownAttribute;
+              dbDataType = DbDataType.Other;
+              topobaseDataType = Data.DataType.Null;
             }
             else
             {
               dotNetType = typeof(object);
-              dbDataType = DbDataType.Interval;
-              topobaseDataType = Data.DataType.UnknownAttribute;
+              dbDataType = DbDataType.Other;
+              topobaseDataType = Data.DataType.Null;
               scale = numericScale;
               precision = numericPrecision;
               size = dataLength;
@@ -407,15 +407,15 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
       {
         // Unknown attributes, unknown tables, row ids and nested tables cannot be created from the
         // API and are rejected.
-        case Data.DataType.UnknownAttribute:
+        case Data.DataType.Null:
           throw new ArgumentOutOfRangeException("dataType");
 
-        case Data.DataType.File:
+        case Data.DataType.BFile:
           {
             this.dataType = "BFILE";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
-            topobaseDataType = Data.DataType.File;
+            dbDataType = DbDataType.BLOB;
+            topobaseDataType = Data.DataType.BFile;
             break;
           }
 
@@ -423,12 +423,12 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             this.dataType = "BLOB";
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
+            dbDataType = DbDataType.BLOB;
             topobaseDataType = Data.DataType.Blob;
             break;
           }
 
-        case Data.DataType.UnknownTable:
+        case Data.DataType.Array:
           throw new ArgumentOutOfRangeException("dataType");
 
         case Data.DataType.Char:
@@ -447,12 +447,12 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             break;
           }
 
-        case Data.DataType.CLob:
+        case Data.DataType.Clob:
           {
             this.dataType = "CLOB";
             dotNetType = typeof(string);
-            dbDataType = DbDataType.StringLarge;
-            topobaseDataType = Data.DataType.CLob;
+            dbDataType = DbDataType.CLOB;
+            topobaseDataType = Data.DataType.Clob;
             break;
           }
 
@@ -478,7 +478,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             this.dataType = "LONG";
             dotNetType = typeof(string);
-            dbDataType = DbDataType.StringLarge;
+            dbDataType = DbDataType.CLOB;
             topobaseDataType = Data.DataType.Long;
             break;
           }
@@ -493,7 +493,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dbDataType = DbDataType.String;
             topobaseDataType = Data.DataType.NChar;
             this.size = size;
-            this.sizeUnit = AttributeLengthUnit.Char;
+            this.sizeUnit = AttributeLengthUnit.Character;
             break;
           }
 
@@ -501,12 +501,12 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             this.dataType = "NCLOB";
             dotNetType = typeof(string);
-            dbDataType = DbDataType.StringLarge;
+            dbDataType = DbDataType.CLOB;
             topobaseDataType = Data.DataType.NClob;
             break;
           }
 
-        case Data.DataType.Float:
+        case Data.DataType.Number:
           {
             if (precision.HasValue && precision.Value != 0)
             {
@@ -553,11 +553,11 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
               dbDataType = DbDataType.Double;
             }
 
-            topobaseDataType = Data.DataType.Float;
+            topobaseDataType = Data.DataType.Number;
             break;
           }
 
-        case Data.DataType.NVarChar:
+        case Data.DataType.NVarchar2:
           {
             if (!size.HasValue)
               throw new ArgumentNullException("size");
@@ -565,9 +565,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             this.dataType = string.Format(CultureInfo.InvariantCulture, "NVARCHAR2({0})", size);
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.NVarChar;
+            topobaseDataType = Data.DataType.NVarchar2;
             this.size = size;
-            this.sizeUnit = AttributeLengthUnit.Char;
+            this.sizeUnit = AttributeLengthUnit.Character;
             break;
           }
 
@@ -578,20 +578,20 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
 
             this.dataType = string.Format(CultureInfo.InvariantCulture, "RAW({0})", size);
             dotNetType = typeof(byte[]);
-            dbDataType = DbDataType.BinaryLarge;
+            dbDataType = DbDataType.BLOB;
             topobaseDataType = Data.DataType.Raw;
             this.size = size;
             this.sizeUnit = AttributeLengthUnit.Byte;
             break;
           }
 
-        case Data.DataType.RowId:
+        case Data.DataType.RowID:
           throw new ArgumentOutOfRangeException("dataType");
 
         case Data.DataType.Table:
           throw new ArgumentOutOfRangeException("dataType");
 
-        case Data.DataType.Timestamp:
+        case Data.DataType.TimeStamp:
           {
             if (!size.HasValue)
               size = 6;
@@ -599,11 +599,11 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             this.dataType = string.Format(CultureInfo.InvariantCulture, "TIMESTAMP ({0})", size);
             dotNetType = typeof(DateTime);
             dbDataType = DbDataType.DateTime;
-            topobaseDataType = Data.DataType.Timestamp;
+            topobaseDataType = Data.DataType.TimeStamp;
             break;
           }
 
-        case Data.DataType.VarChar:
+        case Data.DataType.Varchar2:
           {
             if (!size.HasValue)
               throw new ArgumentNullException("size");
@@ -611,7 +611,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             this.dataType = string.Format(CultureInfo.InvariantCulture, "VARCHAR2({0} {1})", size, GetAttributeLengthUnitString(sizeUnit));
             dotNetType = typeof(string);
             dbDataType = DbDataType.String;
-            topobaseDataType = Data.DataType.VarChar;
+            topobaseDataType = Data.DataType.Varchar2;
             this.size = size;
             this.sizeUnit = sizeUnit;
             break;
@@ -717,7 +717,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             // Geometry and interval defaults are never parsed and always yield null.
             case DbDataType.Geometry:
-            case DbDataType.Interval:
+            case DbDataType.Other:
               break;
 
             case DbDataType.Boolean:
@@ -733,7 +733,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
                 break;
               }
 
-            case DbDataType.UInt8:
+            case DbDataType.Byte:
               {
                 byte value;
                 if (byte.TryParse(defaultExpression, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
@@ -744,7 +744,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
                 break;
               }
 
-            case DbDataType.StringLarge:
+            case DbDataType.CLOB:
             case DbDataType.String:
               {
                 // remove quotes
@@ -1268,7 +1268,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
         case AttributeLengthUnit.Byte:
           return "BYTE";
 
-        case AttributeLengthUnit.Char:
+        case AttributeLengthUnit.Character:
           return "CHAR";
 
         default:

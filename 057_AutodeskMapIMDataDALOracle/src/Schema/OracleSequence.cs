@@ -83,8 +83,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
 				{
 					using (Command command = new Command(selectSynonymTarget, connection))
 					{
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VariableLengthString, SchemaName, System.Data.ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VariableLengthString, Name, System.Data.ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, SchemaName, System.Data.ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, System.Data.ParameterDirection.Input));
 
 						using (DataReader dr = command.ExecuteReader())
 						{

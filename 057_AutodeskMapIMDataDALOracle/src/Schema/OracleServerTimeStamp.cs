@@ -20,23 +20,23 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
 			switch (functionName.Trim().ToUpperInvariant())
 			{
 				case "CURRENT_TIMESTAMP":
-					type = DAL.Schema.TimeStampType.CurrentTimestamp;
+					type = DAL.Schema.TimeStampType.ClientDateTime;
 					break;
 
 				case "CURRENT_DATE":
-					type = DAL.Schema.TimeStampType.CurrentDate;
+					type = DAL.Schema.TimeStampType.ClientDate;
 					break;
 
 				case "SYSTIMESTAMP":
-					type = DAL.Schema.TimeStampType.CurrentDbTimestamp;
+					type = DAL.Schema.TimeStampType.ServerDateTime;
 					break;
 
 				case "SYSDATE":
-					type = DAL.Schema.TimeStampType.CurrentDb;
+					type = DAL.Schema.TimeStampType.ServerDate;
 					break;
 
 				default:
-					type = DAL.Schema.TimeStampType.SelectedFunction;
+					type = DAL.Schema.TimeStampType.Other;
 					break;
 			}
 		}

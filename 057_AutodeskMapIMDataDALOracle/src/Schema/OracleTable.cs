@@ -167,8 +167,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 					}
 				} else {
 					using (Command command = new Command(selectAttributes, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							while (reader.Read()) {
@@ -258,8 +258,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 					}
 				} else {
 					using (Command command = new Command(selectPrimaryKeys, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							while (reader.Read()) {
@@ -308,8 +308,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 						}
 					} else {
 						using (Command command = new Command(selectUniques, Connection)) {
-							command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-							command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+							command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+							command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 							using (DataReader reader = command.ExecuteReader()) //NOSONAR
 							{
 								string exprName = null;
@@ -362,8 +362,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 				}
 				if (!viewDefinitionSet) {
 					using (Command command = new Command(selectViewDefinition, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							while (reader.Read()) {
@@ -416,8 +416,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 							}
 						} else {
 							using (Command command = new Command(selectViewTargets, Connection)) {
-								command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-								command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+								command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+								command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 								using (DataReader reader = command.ExecuteReader()) //NOSONAR
 								{
 									while (reader.Read()) {
@@ -456,8 +456,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 					dependents.AddRange(SynonymTarget.DependentViewsAndSynonyms.Where(x => !x.Name.Equals(Name) || !x.Owner.Equals(Owner)));
 				} else {
 					using (Command command = new Command(selectDependentViewsAndSynonyms, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							while (reader.Read()) {
@@ -485,8 +485,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 			get {
 				if (!synonymTargetSet) {
 					using (Command command = new Command(selectSynonymTarget, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							while (reader.Read()) {
@@ -522,8 +522,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 						isTemporary = SynonymTarget.IsTemporary;
 					} else {
 						using (Command command = new Command(selectIsTemporary, Connection)) {
-							command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-							command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+							command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+							command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 							using (DataReader reader = command.ExecuteReader()) //NOSONAR
 							{
 								// Any returned row means the table is temporary.
@@ -577,8 +577,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 				// arguments, not a bindable value. Owner and name stay bind parameters.
 				command.CommandText = string.Format(CultureInfo.InvariantCulture, sqlAnalyzeTable, analyzeOption);
 #pragma warning restore CA1863
-				command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-				command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+				command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+				command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 				command.ExecuteNonQuery();
 			}
 		}
@@ -607,8 +607,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 					}
 				} else {
 					using (Command command = new Command(selectIndexes, Connection)) {
-						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.VarChar, Owner, ParameterDirection.Input));
-						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterOwnerName, DbDataType.String, Owner, ParameterDirection.Input));
+						command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 						using (DataReader reader = command.ExecuteReader()) //NOSONAR
 						{
 							string indexName = null;
@@ -1148,7 +1148,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 			String sql = "SELECT nvl(max(" + columnName + ")+1, 1) FROM " + Name;
 			// With "use", only ids below 10000 count, so the result stays in the low range as long
 			// as a gap exists there.
-			if (idGreater == Connection.UseIDGreaterThan10000.use) {
+			if (idGreater == Connection.UseIDGreaterThan10000.True) {
 				sql = sql + " WHERE " + columnName + " < 10000";
 			}
 			using (Command command = new Command(sql, Connection)) {
@@ -1159,7 +1159,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema {
 			}
 			// With "dontUse", the result is raised to at least 10000. Example: largest id 42 gives
 			// 10000, and largest id 12000 gives 12001.
-			if (idGreater == Connection.UseIDGreaterThan10000.dontUse && id < 10000) {
+			if (idGreater == Connection.UseIDGreaterThan10000.False && id < 10000) {
 				id = 10000;
 			}
 			return id;
@@ -1551,7 +1551,7 @@ from dual";
 		private void ReadDiminfo(string tableName, string ownerWhere, OracleStructureSupport support, IDictionary<string, KeyValuePair<CoordinateSystemDetails, DimensionalInfo[]>> map) {
 			string sql = string.Format(SqlSelectSpatialMetadata, tableName, ownerWhere);
 			using (Command command = new Command(sql, Connection)) {
-				command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
+				command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
 				using (DataReader reader = command.ExecuteReader()) //NOSONAR
 				{
 					while (reader.Read()) {
@@ -1569,8 +1569,8 @@ from dual";
 						// dimension.
 						string sqlDiminfo = string.Format(SqlSelectSpatialMetadataDiminfo, tableName, ownerWhere);
 						using (Command diminfoCommand = new Command(sqlDiminfo, Connection)) {//NOSONAR
-							diminfoCommand.Parameters.Add(new DataParameter(parameterTableName, DbDataType.VarChar, Name, ParameterDirection.Input));
-							diminfoCommand.Parameters.Add(new DataParameter("columnName", DbDataType.VarChar, columnName, ParameterDirection.Input));
+							diminfoCommand.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, Name, ParameterDirection.Input));
+							diminfoCommand.Parameters.Add(new DataParameter("columnName", DbDataType.String, columnName, ParameterDirection.Input));
 							using (DataReader diminfoReader = diminfoCommand.ExecuteReader()) {
 								while (diminfoReader.Read()) {
 									if (metaData == null) {

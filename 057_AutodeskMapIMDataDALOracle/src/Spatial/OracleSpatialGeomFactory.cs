@@ -4,7 +4,9 @@ using System.Linq;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Graphic.Exceptions;
 using Autodesk.Map.IM.PlaneGeometry;
-using Autodesk.Map.IM.Exception; 
+using Autodesk.Map.IM.Exception;
+using InvalidGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException;
+using InvalidPolygonGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidPolygonGeometryException;
 
 namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
 {
@@ -310,7 +312,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
             if (vertices.Count > 0)
             {
                 LinePoint prev = vertices[vertices.Count - 1];
-                if (prev.Interpretation == Interpretations.ArcMiddle)
+                if (prev.Interpretation == Interpretations.ArcMidpoint)
                 {
                     double x, y, z;
                     startOffset = ReadCoordinates(startOffset, ordinates, dim, out x, out y, out z);
@@ -347,11 +349,11 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
                 // the arc points are added as pairs
                 double x, y, z;
                 startOffset = ReadCoordinates(startOffset, ordinates, dim, out x, out y, out z);
-                LinePoint p = new LinePoint(x, y, z, Interpretations.ArcStart);
+                LinePoint p = new LinePoint(x, y, z, Interpretations.ArcBegin);
                 vertices.Add(p);
                 
                 startOffset = ReadCoordinates(startOffset, ordinates, dim, out x, out y, out z);
-                p = new LinePoint(x, y, z, Interpretations.ArcMiddle);
+                p = new LinePoint(x, y, z, Interpretations.ArcMidpoint);
                 vertices.Add(p);
             }
 
@@ -487,13 +489,13 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
                                 throw new InvalidPolygonGeometryException(string.Format("Circle interpretation but {0} ordinates.", nextStartOffset - startingOffset));
                             }
                             startingOffset = ReadCoordinates(startingOffset, ordinates, dim, out x, out y, out z);
-                            pt1 = new LinePoint(x, y, z, Interpretations.ArcStart);
+                            pt1 = new LinePoint(x, y, z, Interpretations.ArcBegin);
                             startingOffset = ReadCoordinates(startingOffset, ordinates, dim, out x, out y, out z);
-                            pt2 = new LinePoint(x, y, z, Interpretations.ArcMiddle);
+                            pt2 = new LinePoint(x, y, z, Interpretations.ArcMidpoint);
                             startingOffset = ReadCoordinates(startingOffset, ordinates, dim, out x, out y, out z);
                             // pt3 is tagged ArcStart because the circle is split into two arcs:
                             // pt1→pt2→pt3 and pt3→pt4→pt1.
-                            pt3 = new LinePoint(x, y, z, Interpretations.ArcStart);
+                            pt3 = new LinePoint(x, y, z, Interpretations.ArcBegin);
                             LinePoint cep; // close end point
                             
                             Point2D pt2Flat = pt2.ToPoint2D();
@@ -503,7 +505,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
                             // center. It becomes the middle of the second half-circle.
                             Vector2D directionToCenter = new Vector2D(pt2Flat, arcSegment.Circle.Center);
                             Point2D oppositePoint = new Point2D(arcSegment.Circle.Center, directionToCenter);
-                            pt4 = new LinePoint(oppositePoint.X, oppositePoint.Y, pt1.Z, Interpretations.ArcMiddle);
+                            pt4 = new LinePoint(oppositePoint.X, oppositePoint.Y, pt1.Z, Interpretations.ArcMidpoint);
                             cep = new LinePoint(pt1.X, pt1.Y, pt1.Z, Interpretations.ArcEnd);
 
                             // Swapping the middles reverses the direction of travel. After the
@@ -763,7 +765,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
 
             int offset = ordinates.Count + 1;
             // Whether the line starts as an arc decides the first element's interpretation.
-            bool simpleCurve = line[0].Interpretation == Interpretations.ArcStart;
+            bool simpleCurve = line[0].Interpretation == Interpretations.ArcBegin;
             List<int> offsets = new List<int>();
             offsets.Add(offset);
             offsets.Add(simpleCurve ? ElementInterpretations.SimpleCurve : ElementInterpretations.StraightLineString);
@@ -774,7 +776,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
             while (pos < count)
             {
                 LinePoint point = line[pos];
-                bool nextIsArc = point.Interpretation == Interpretations.ArcStart;
+                bool nextIsArc = point.Interpretation == Interpretations.ArcBegin;
                 // Each switch between straight and arc runs opens a new sub-element. Its offset
                 // points at the current vertex, so the vertex that ends one run also begins the
                 // next.
@@ -790,9 +792,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
 
                 // An ArcMiddle is only valid directly after an ArcStart. Reaching one in a
                 // straight run means the vertex tags are out of order.
-                if (!simpleCurve && point.Interpretation == Interpretations.ArcMiddle)
+                if (!simpleCurve && point.Interpretation == Interpretations.ArcMidpoint)
                 {
-                    throw new IMException(IMExceptionType.InvalidInputData, pos.ToString());
+                    throw new IMException(IMExceptionType.IllegalLineStringGeometry, pos.ToString());
                 }
 
                 ordinates.Add(point.X);
@@ -811,9 +813,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
 
                     // we don't need to encode this, since every second point in a circular arc is encoded
                     // using ElementInterpretations.SimpleCurve
-                    if (point.Interpretation != Interpretations.ArcMiddle)
+                    if (point.Interpretation != Interpretations.ArcMidpoint)
                     {
-                        throw new IMException(IMExceptionType.InvalidInputData, pos.ToString());
+                        throw new IMException(IMExceptionType.IllegalLineStringGeometry, pos.ToString());
                     }
 
                     ordinates.Add(point.X);
@@ -834,7 +836,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Spatial
                 // run.
                 if (point.Interpretation != (simpleCurve ? Interpretations.ArcEnd : Interpretations.Straight))
                 {
-                    throw new IMException(IMExceptionType.InvalidInputData, count.ToString());
+                    throw new IMException(IMExceptionType.IllegalLineStringGeometry, count.ToString());
                 }
                 ordinates.Add(point.X);
                 ordinates.Add(point.Y);

@@ -42,13 +42,13 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
                 cmd.ExecuteNonQuery();
                 // Dropping changes the schema, so cached schema info is cleared to keep later
                 // lookups from seeing the removed intersection.
-                Extensions.ClearCachedSchemaInfo(TBConnection);
+                Autodesk.Map.IM.Data.DAL.Extensions.ClearCachedSchemaInfo(TBConnection);
             }
         }
 
         protected override void AddFeatureRules(FeatureClass intersectionFeatureClass, string intersectionName, string errorFeatureClassName)
         {
-            if (Intersection.Type == IntersectionType.Polygon)
+            if (Intersection.Type == IntersectionType.PolygonPolygon)
             {
                 long ruleDefIdValidate;
                 long ruleDefIdDelete;
@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
 
             }
 
-            else if (Intersection.Type == IntersectionType.Coordinate)
+            else if (Intersection.Type == IntersectionType.LineLine)
             {
                 RuleDef ruleDef = TBConnection.RuleDefs[RULE_DEF_ID_LINE_VALIDATE];
                 if (ruleDef != null && !intersectionFeatureClass.RuleBases.Contains(ruleDef))

@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
             {
                 cmd.CommandType = CommandType.StoredProcedure;
 
-                DataParameter dp = new DataParameter("ID", DbDataType.Long, LabelDef.ID, ParameterDirection.Input);
+                DataParameter dp = new DataParameter("ID", DbDataType.Int64, LabelDef.ID, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
 
                 cmd.ExecuteNonQuery();
@@ -81,9 +81,9 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
             // would land in the wrong columns.
             using (Command cmd = new Command(sqlStatement, TBConnection))
             {
-                var dp = new DataParameter("labelDefId", DbDataType.Long, LabelDef.ID, ParameterDirection.Input);
+                var dp = new DataParameter("labelDefId", DbDataType.Int64, LabelDef.ID, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("labelId", DbDataType.Long, LabelDef.LabelID, ParameterDirection.Input);
+                dp = new DataParameter("labelId", DbDataType.Int64, LabelDef.LabelID, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("labelDefName", DbDataType.String, LabelDef.Name, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
@@ -91,10 +91,10 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("orientation", DbDataType.Double, LabelDef.Orientation, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("positionAlongObject", DbDataType.Integer, LabelDef.PositionAlongObject, ParameterDirection.Input);
+                dp = new DataParameter("positionAlongObject", DbDataType.Int32, LabelDef.PositionAlongObject, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 // Boolean flags are stored as 1 or 0. For example, AutoLabel true is written as 1.
-                dp = new DataParameter("autoLabel", DbDataType.Integer, LabelDef.AutoLabel ? 1 : 0, ParameterDirection.Input);
+                dp = new DataParameter("autoLabel", DbDataType.Int32, LabelDef.AutoLabel ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("example", DbDataType.String, LabelDef.Example, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
@@ -106,21 +106,21 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("RO_x", DbDataType.Double, LabelDef.RelativeOffsetX, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("is_relative_orientation", DbDataType.Integer, LabelDef.IsRelativeOrientation, ParameterDirection.Input);
+                dp = new DataParameter("is_relative_orientation", DbDataType.Int32, LabelDef.IsRelativeOrientation, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("userSelPos", DbDataType.Integer, LabelDef.UserSelectsPosition ? 1 : 0, ParameterDirection.Input);
+                dp = new DataParameter("userSelPos", DbDataType.Int32, LabelDef.UserSelectsPosition ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("overwriteLabelNull", DbDataType.Integer, LabelDef.OverwriteLabelTextWithNull ? 1 : 0, ParameterDirection.Input);
+                dp = new DataParameter("overwriteLabelNull", DbDataType.Int32, LabelDef.OverwriteLabelTextWithNull ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("scaleSelStatement", DbDataType.String, LabelDef.ScaleSelectStatement, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("scale", DbDataType.Integer, LabelDef.Scale ? 1 : 0, ParameterDirection.Input);
+                dp = new DataParameter("scale", DbDataType.Int32, LabelDef.Scale ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("pre", DbDataType.String, LabelDef.Prefix, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("suf", DbDataType.String, LabelDef.Suffix, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
-                dp = new DataParameter("textReadable", DbDataType.Integer, LabelDef.TextReadable, ParameterDirection.Input);
+                dp = new DataParameter("textReadable", DbDataType.Int32, LabelDef.TextReadable, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
                 dp = new DataParameter("geometrySelectStatement", DbDataType.String, LabelDef.GeomSelectStatement, ParameterDirection.Input);
                 cmd.Parameters.Add(dp);
@@ -163,10 +163,10 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 // An ID of 0 fits neither case: it is not sent and no return value is requested.
                 if (LabelDef.ID > 0)
                 {
-                    DataParameter dp = new DataParameter("labelDefId", DbDataType.Long, LabelDef.ID, ParameterDirection.Input);
+                    DataParameter dp = new DataParameter("labelDefId", DbDataType.Int64, LabelDef.ID, ParameterDirection.Input);
                     cmd.Parameters.Add(dp);
                 }
-                DataParameter dp_ = new DataParameter("labelId", DbDataType.Long, LabelDef.LabelID, ParameterDirection.Input);
+                DataParameter dp_ = new DataParameter("labelId", DbDataType.Int64, LabelDef.LabelID, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
                 dp_ = new DataParameter("labelDefName", DbDataType.String, LabelDef.Name, ParameterDirection.Input);
@@ -178,10 +178,10 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 dp_ = new DataParameter("orientation", DbDataType.Double, LabelDef.Orientation, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("positionAlongObject", DbDataType.Integer, LabelDef.PositionAlongObject, ParameterDirection.Input);
+                dp_ = new DataParameter("positionAlongObject", DbDataType.Int32, LabelDef.PositionAlongObject, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("autoLabel", DbDataType.Integer, LabelDef.AutoLabel ? 1 : 0, ParameterDirection.Input);
+                dp_ = new DataParameter("autoLabel", DbDataType.Int32, LabelDef.AutoLabel ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
                 dp_ = new DataParameter("example", DbDataType.String, LabelDef.Example, ParameterDirection.Input);
@@ -199,19 +199,19 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 dp_ = new DataParameter("RO_x", DbDataType.Double, LabelDef.RelativeOffsetX, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("is_relative_orientation", DbDataType.Integer, LabelDef.IsRelativeOrientation, ParameterDirection.Input);
+                dp_ = new DataParameter("is_relative_orientation", DbDataType.Int32, LabelDef.IsRelativeOrientation, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("userSelPos", DbDataType.Integer, LabelDef.UserSelectsPosition ? 1 : 0, ParameterDirection.Input);
+                dp_ = new DataParameter("userSelPos", DbDataType.Int32, LabelDef.UserSelectsPosition ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("overwriteLabelNull", DbDataType.Integer, LabelDef.OverwriteLabelTextWithNull ? 1 : 0, ParameterDirection.Input);
+                dp_ = new DataParameter("overwriteLabelNull", DbDataType.Int32, LabelDef.OverwriteLabelTextWithNull ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
                 dp_ = new DataParameter("scaleSelStatement", DbDataType.String, LabelDef.ScaleSelectStatement, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("scale", DbDataType.Integer, LabelDef.Scale ? 1 : 0, ParameterDirection.Input);
+                dp_ = new DataParameter("scale", DbDataType.Int32, LabelDef.Scale ? 1 : 0, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
                 dp_ = new DataParameter("pre", DbDataType.String, LabelDef.Prefix, ParameterDirection.Input);
@@ -220,7 +220,7 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 dp_ = new DataParameter("suf", DbDataType.String, LabelDef.Suffix, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
-                dp_ = new DataParameter("textReadable", DbDataType.Integer, LabelDef.TextReadable, ParameterDirection.Input);
+                dp_ = new DataParameter("textReadable", DbDataType.Int32, LabelDef.TextReadable, ParameterDirection.Input);
                 cmd.Parameters.Add(dp_);
 
                 dp_ = new DataParameter("geometrySelectStatement", DbDataType.String, LabelDef.GeomSelectStatement, ParameterDirection.Input);
@@ -235,7 +235,7 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
                 DataParameter returnvalue = null;
                 if (LabelDef.ID < 0)
                 {
-                    returnvalue = new DataParameter("RESULT", DbDataType.Long, ParameterDirection.ReturnValue);
+                    returnvalue = new DataParameter("RESULT", DbDataType.Int64, ParameterDirection.ReturnValue);
                     cmd.Parameters.Add(returnvalue);
                 }
 
@@ -268,7 +268,7 @@ WHERE ID = :labelDefId", "TB_LABEL_DEF");
             using (Command cmd = new Command(oracleIdentifier.UserName + ".Label.updateHashMap", TBConnection))
             {
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.Parameters.Add(new DataParameter("ID", DbDataType.Long, id, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("ID", DbDataType.Int64, id, ParameterDirection.Input));
                 cmd.ExecuteNonQuery();
                 }
         }

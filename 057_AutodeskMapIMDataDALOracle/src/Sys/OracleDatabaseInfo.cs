@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                 }
 
                 // A set, so sessions that render to the same text are listed once.
-                var ret = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(EqualityComparers.StringEqualityComparer.Instance);
+                var ret = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(Autodesk.Map.IM.Collections.Generic.EqualityComparers.StringEqualityComparer.Instance);
 
                 // Throws InvalidCastException for a non-Oracle identifier.
                 var oracleIdentifier = (ConnectionIdentifier.Oracle)identifier;
@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
             {
                 // A null or empty user name is searched as the empty string.
                 string userName = string.IsNullOrEmpty(oracleIdentifier.UserName) ? "" : oracleIdentifier.UserName.ToUpperInvariant();
-                command.Parameters.Add(new DataParameter("username", DbDataType.BigInt, userName, System.Data.ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("username", DbDataType.Int64, userName, System.Data.ParameterDirection.Input));
                 object value = command.ExecuteScalar();
                 return value != null;
             }
@@ -285,8 +285,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                                             // Two dimensions map to 2D only; three map to 2D with
                                             // height.
                                             CoordinateSystemDetails.SupportedDimensionality supDim = dims == 2
-                                                ? CoordinateSystemDetails.SupportedDimensionality._2d
-                                                : CoordinateSystemDetails.SupportedDimensionality._2dAndHeight;
+                                                ? CoordinateSystemDetails.SupportedDimensionality.XY
+                                                : CoordinateSystemDetails.SupportedDimensionality.XYZ;
                                             validList.Add(
                                                 new CoordinateSystemDetails(
                                                     description,
@@ -307,7 +307,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                     this.validCsDetails = validList;
                 }
                 // Never returns null, so callers can enumerate without checks.
-                return this.validCsDetails ?? new CoordinateSystemDetails[0];
+                return (IEnumerable<CoordinateSystemDetails>)this.validCsDetails ?? new CoordinateSystemDetails[0];
             }
         }
 
@@ -319,19 +319,17 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
             // Values are byte limits per data type; types not listed are treated as unlimited.
             switch (dataType)
             {
-                case DataType.BigString:
+                case DataType.NClob:
                 case DataType.Clob:
                     return 4000;
-                case DataType.Nvarchar:
-                case DataType.NvarcharMax:
-                case DataType.Varchar:
+                case DataType.NVarchar2:
+                case DataType.Char:
+                case DataType.Varchar2:
                     return 2000;
                 case DataType.NChar:
                     return 10;
-                case DataType.Raster:
-                case DataType.Thumbnail:
                 case DataType.Blob:
-                case DataType.Bfile:
+                case DataType.BFile:
                     // 4 GiB, i.e. 4 × 1024³ = 4,294,967,296 bytes.
                     return 4L * 1024 * 1024 * 1024;
                 default:

@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
 
         #region Constants
 
-        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsDefaultTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 0, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.DropDown, DefaultValue = DefaultValueDefaultTablesSpace)]
+        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsDefaultTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 0, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.ComboBox, DefaultValue = DefaultValueDefaultTablesSpace)]
         public string DefaultTablespace
         {
             get { return defaultTablespace; }
@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
         /// </summary>
         private const string DefaultValueDefaultTablesSpace = "USERS";
 
-        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsTemporaryTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 1, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.DropDown, DefaultValue = DefaultValueTemporaryTablesSpace)]
+        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsTemporaryTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 1, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.ComboBox, DefaultValue = DefaultValueTemporaryTablesSpace)]
         public string TemporaryTablespace
         {
             get { return temporaryTablespace; }
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
 
         private const string DefaultValueTemporaryTablesSpace = "TEMP";
 
-        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsIndexTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 2, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.DropDown, DefaultValue = DefaultValueIndexTablesSpace)]
+        [global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.Attribute("DbSettingsIndexTablespace", typeof(global::Autodesk.Map.IM.Data.DAL.Oracle.Properties.Resources), Position = 2, GuiRepresentation = global::Autodesk.Map.IM.Data.DAL.Sys.DatabaseSettingProperty.UiType.ComboBox, DefaultValue = DefaultValueIndexTablesSpace)]
         public string IndexTablespace
         {
             get { return indexTablespace; }

@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Data.DAL.Oracle.Structure;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Data.DAL.Sys.Common;
-using Autodesk.Map.IM.Data.SysSettings;
 
 namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
 {

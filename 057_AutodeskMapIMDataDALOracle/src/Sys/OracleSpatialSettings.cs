@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                 }
 
                 return new CoordinateSystemDetails(
-                    oracleCoordinateSystem, CoordinateSystemDetails.SupportedDimensionality.Value0To3,
+                    oracleCoordinateSystem, CoordinateSystemDetails.SupportedDimensionality.XY | CoordinateSystemDetails.SupportedDimensionality.XYZ,
                     new Autodesk.Map.IM.Tools.Delegates.Lazy<Data.UnitSupport.UnitDefinition>(() => oracleCoordinateSystem.LengthUnit),
                     new Autodesk.Map.IM.Tools.Delegates.Lazy<bool>(() => oracleCoordinateSystem.IsCarthesian));
             };

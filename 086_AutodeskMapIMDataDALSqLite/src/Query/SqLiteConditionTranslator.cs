@@ -6,9 +6,10 @@ using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.DAL.Queries.Support.Common;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Graphic.Exceptions;
+using InvalidGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Delegates;
 using JetBrains.Annotations;
@@ -31,12 +32,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_bbox({0},{1})", expression, otherExpression, negate);
 			}
 			else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_bbox({0},{1})", otherExpression, expression, negate);
 			}
@@ -51,13 +52,13 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_intersects({0},{1})", expression, otherExpression,
 					negate);
 			}
 			else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_intersects({0},{1})", otherExpression, expression,
 					negate);
@@ -111,12 +112,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			AbstractExpression otherExpression, bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_touches({0},{1})", expression, otherExpression, negate);
 			}
 			else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_touches({0},{1})", otherExpression, expression, negate);
 			}
@@ -130,7 +131,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			AbstractExpression otherExpression, bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_inside({0},{1})", expression, otherExpression, negate);
 			}
@@ -258,13 +259,13 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_overlaps({0},{1})", expression, otherExpression,
 					negate);
 			}
 			else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_overlaps({0},{1})", otherExpression, expression,
 					negate);
@@ -281,12 +282,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			bool negate)
 		{
 			if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_crosses({0},{1})", expression, otherExpression, negate);
 			}
 			else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression),
-				QueryAnalyzer.Variability.PerExecution))
+				QueryAnalyzer.Variability.DatabaseDependent))
 			{
 				return TranslateSpatialCondition(context, "geom_crosses({0},{1})", otherExpression, expression, negate);
 			}
@@ -419,12 +420,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 								// distance 2 expand to -2..12, and another geometry whose box lies
 								// outside that range is rejected without calling the exact
 								// predicate.
-								box = geom.Bounds.ToBoundingBox<object>();
+								box = (MutableBoundingBox<object>)geom.Bounds.ToBoundingBox<object>(null);
 								box.ExpandByScalar(distance);
 								boxCache.Add(geom, box);
 							}
 
-							if (!box.OverlapsOrTouches(otherGeom.Bounds.ToBoundingBox<object>()))
+							if (!box.OverlapsOrTouches(otherGeom.Bounds.ToBoundingBox<object>(null)))
 							{
 								isWithinDistance = false;
 							}
@@ -541,7 +542,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 			var queryVariability = QueryAnalyzer.AnalyzeVariabilityOf(otherExpression);
 			var perExecution =
 				QueryAnalyzer.IsFlagSet(queryVariability,
-					QueryAnalyzer.Variability.PerExecution);
+					QueryAnalyzer.Variability.DatabaseDependent);
 
 			return TranslateSpatialCondition(context, "geom_contains({0},{1})", expression, otherExpression, negate);
 		}
@@ -552,7 +553,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 		{
 			var queryVariability = QueryAnalyzer.AnalyzeVariabilityOf(otherExpression);
 			var perExecution = QueryAnalyzer.IsFlagSet(queryVariability,
-				QueryAnalyzer.Variability.PerExecution);
+				QueryAnalyzer.Variability.DatabaseDependent);
 
 			return TranslateSpatialCondition(context, "geom_within({0},{1})", expression, otherExpression, negate);
 		}
@@ -638,14 +639,14 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
 				// further down is used.
 				if (mask.Contains && mask.Covers && !QueryAnalyzer.IsFlagSet(
 					QueryAnalyzer.AnalyzeVariabilityOf(expression),
-					QueryAnalyzer.Variability.PerExecution))
+					QueryAnalyzer.Variability.DatabaseDependent))
 				{
 					return TranslateContainsCovers(context, expression, otherExpression, negate);
 				}
 
 				if (mask.Inside && mask.CoveredBy && !QueryAnalyzer.IsFlagSet(
 					QueryAnalyzer.AnalyzeVariabilityOf(expression),
-					QueryAnalyzer.Variability.PerExecution))
+					QueryAnalyzer.Variability.DatabaseDependent))
 				{
 					return TranslateInsideCoveredBy(context, expression, otherExpression, negate);
 				}

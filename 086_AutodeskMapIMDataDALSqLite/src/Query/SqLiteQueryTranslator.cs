@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
                 {
                     fragment =
                         commandRewriter.RewriteSelect(text1, fce.DotNetType,
-                            CommandRewriter.OptimizationLevel.Level1);
+                            CommandRewriter.OptimizationLevel.Safe);
 
                     sqlBuilder.Append(' ');
                     sqlBuilder.Append(fragment.Text);

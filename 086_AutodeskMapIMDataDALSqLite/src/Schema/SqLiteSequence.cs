@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
 
             using (Command command = new Command(CreateSequenceSql, connection))
             {
-                command.Parameters.Add(new DataParameter(parameterName, DbDataType.VarChar, sequenceName, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter(parameterName, DbDataType.String, sequenceName, ParameterDirection.Input));
                 // The value is stored as NEXT_VALUE, so it is the first value the
                 // read-and-increment method returns. For example, creating with 10 and then
                 // reading with amount 1 returns 10 and leaves 11.
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
             // statement. For example, an amount of 5 yields "..., NEXT_VALUE, 5, rowid) ...".
             using (Command command = new Command(string.Format(CultureInfo.InvariantCulture, IncrementAndGetSequenceValueSql, amount), connection))
             {
-                command.Parameters.Add(new DataParameter(parameterName, DbDataType.VarChar, sequenceName, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter(parameterName, DbDataType.String, sequenceName, ParameterDirection.Input));
                 using (DataReader dataReader = command.ExecuteReader())
                 {
                     // A missing row means no sequence of that name exists; the custom nextValue
@@ -221,7 +221,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
             using (Command command = new Command(ResetSequenceSql, connection))
             {
                 command.Parameters.Add(new DataParameter(parameterValue, DbDataType.Int64, minValue, ParameterDirection.Input));
-                command.Parameters.Add(new DataParameter(parameterName, DbDataType.VarChar, sequenceName, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter(parameterName, DbDataType.String, sequenceName, ParameterDirection.Input));
 
                 // Zero affected rows means no sequence of that name exists; it is reported as an
                 // argument error instead of passing silently.
@@ -256,7 +256,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
             GetMetadataTable(connection);
             using (Command command = new Command(FindSequenceSql, connection))
             {
-                command.Parameters.Add(new DataParameter(parameterName, DbDataType.VarChar, sequenceName, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter(parameterName, DbDataType.String, sequenceName, ParameterDirection.Input));
                 // The query always returns one row with 1 or 0, so the scalar is never empty.
                 if (Convert.ToInt32(command.ExecuteScalar()) != 0)
                 {
@@ -292,7 +292,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
 
             using (Command command = new Command(DropSequenceSql, connection))
             {
-                command.Parameters.Add(new DataParameter(parameterName, DbDataType.VarChar, sequenceName, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter(parameterName, DbDataType.String, sequenceName, ParameterDirection.Input));
                 // Deleting an unknown name is treated as an error, so a second drop of the same
                 // sequence throws.
                 if (command.ExecuteNonQuery() == 0)

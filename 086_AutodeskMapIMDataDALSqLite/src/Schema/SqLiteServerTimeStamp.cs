@@ -32,16 +32,16 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
             switch (functionName.Trim().ToUpperInvariant())
             {
                 case "CURRENT_TIMESTAMP":
-                    this.type = TimeStampType.COMMON_SQL_CURRENT_TIMESTAMP;
+                    this.type = TimeStampType.ServerDateTime;
                     break;
                 case "CURRENT_DATE":
-                    this.type = TimeStampType.COMMON_SQL_CURRENT_DATE;
+                    this.type = TimeStampType.ServerDate;
                     break;
                 case "CURRENT_TIME":
-                    this.type = TimeStampType.COMMON_SQL_CURRENT_TIME;
+                    this.type = TimeStampType.ServerTime;
                     break;
                 default:
-                    this.type = TimeStampType.COMMON_SQL_UNDEFINED;
+                    this.type = TimeStampType.Other;
                     break;
             }
         }

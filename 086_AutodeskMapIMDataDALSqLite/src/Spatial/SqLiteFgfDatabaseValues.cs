@@ -4,7 +4,6 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Spatial
     using Autodesk.Map.IM.Graphic;
     using System.Text;
 
-    using IGeometryFactory = Autodesk.Map.IM.Data.DAL.Spatial.IGeometryFactory;
 
     /// <summary>
     /// Holds geometry as raw FGF bytes; a null or empty array is treated as a null geometry
@@ -105,7 +104,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Spatial
 
             Geometry geometry = this.BuildGeometry();
             // Always rendered with two dimensions, so any Z values are left out of the text.
-            return AGFGeometryConverter.ConvertToAgf(geometry, AGFGeometryConverter.Dimensionality.Xy);
+            return AGFGeometryConverter.ConvertToAgf(geometry, AGFGeometryConverter.Dimensionality.XY);
         }
     }
 }

@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             // Entries for feature classes and custom tables are in TB_GEOMETRY_COLUMNS, entries for all fields 
             // are in TB_FDO_COLUMNS, 
             // in the latter columns of geometric data type will be skipped.
-            if ((FC.Type != FeatureClassType.TextAnnotation) && (FC.Type != FeatureClassType.Annotation))
+            if ((FC.Type != FeatureClassType.Label) && (FC.Type != FeatureClassType.Dimension))
             {
                 // Annotation and text annotation classes get no TB_GEOMETRY_COLUMNS row, but their
                 // non-geometry fields are still written to TB_FDO_COLUMNS.
@@ -187,8 +187,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             Autodesk.Map.IM.Data.DAL.Schema.ITable fdoColumnsTable = Connection.GetSchemaInfo().GetTable(SqLiteConstants.FdoColumnsTableName);
             fdoColumnsTable.Delete("f_table_name = :tableName and f_column_name = :columnName",
                 new DataParameter[] {
-                    new DataParameter("tableName", DbDataType.Text, FC.Name),
-                    new DataParameter("columnName", DbDataType.Text, attribute.Name) });
+                    new DataParameter("tableName", DbDataType.String, FC.Name, System.Data.ParameterDirection.Input),
+                    new DataParameter("columnName", DbDataType.String, attribute.Name, System.Data.ParameterDirection.Input) });
         }
 
         /// <summary>
@@ -199,8 +199,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             Autodesk.Map.IM.Data.DAL.Schema.ITable geometryColumnsTabe = Connection.GetSchemaInfo().GetTable(SqLiteConstants.GeometryColumnsTableName);
             geometryColumnsTabe.Delete("f_table_name = :tableName and f_geometry_column = :columnName",
                 new DataParameter[] {
-                    new DataParameter("tableName", DbDataType.Text, FC.Name),
-                    new DataParameter("columnName", DbDataType.Text, attribute.Name) });
+                    new DataParameter("tableName", DbDataType.String, FC.Name, System.Data.ParameterDirection.Input),
+                    new DataParameter("columnName", DbDataType.String, attribute.Name, System.Data.ParameterDirection.Input) });
         }
 
         /// <summary>
@@ -211,12 +211,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             // Remove TB_GEOMETRY_COLUMNS entries
             Autodesk.Map.IM.Data.DAL.Schema.ITable geometryColumnsTabe = Connection.GetSchemaInfo().GetTable(SqLiteConstants.GeometryColumnsTableName);
             geometryColumnsTabe.Delete("f_table_name = :tableName",
-                new DataParameter[] { new DataParameter("tableName", DbDataType.Text, FC.Name) });
+                new DataParameter[] { new DataParameter("tableName", DbDataType.String, FC.Name, System.Data.ParameterDirection.Input) });
 
             // Remove TB_FDO_COLUMNS entries
             Autodesk.Map.IM.Data.DAL.Schema.ITable fdoColumnsTable = Connection.GetSchemaInfo().GetTable(SqLiteConstants.FdoColumnsTableName);
             fdoColumnsTable.Delete("f_table_name = :tableName",
-                new DataParameter[] { new DataParameter("tableName", DbDataType.Text, FC.Name) });
+                new DataParameter[] { new DataParameter("tableName", DbDataType.String, FC.Name, System.Data.ParameterDirection.Input) });
         }
 
         /// <summary>
@@ -391,20 +391,20 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             int type = 15;
             switch (FC.Type)
             {
-                case FeatureClassType.Table:
-                case FeatureClassType.Unknown:
+                case FeatureClassType.Attribute:
+                case FeatureClassType.Centroid:
                 case FeatureClassType.Point:
                     type = 1;
                     break;
-                case FeatureClassType.Linear:
-                case FeatureClassType.Raster:
+                case FeatureClassType.LineString:
+                case FeatureClassType.CompoundLineString:
                     type = 2;
                     break;
-                case FeatureClassType.Areal:
-                case FeatureClassType.Terrain:
+                case FeatureClassType.Polygon:
+                case FeatureClassType.CompoundPolygon:
                     type = 4;
                     break;
-                case FeatureClassType.Snap:
+                case FeatureClassType.Collection:
                     type = 7;
                     break;
             }
@@ -421,21 +421,21 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             int type;
             switch (FC.Type)
             {
-                case FeatureClassType.Table:
-                case FeatureClassType.Unknown:
+                case FeatureClassType.Attribute:
+                case FeatureClassType.Centroid:
                 case FeatureClassType.Point:
                     type = 1;
                     break;
-                case FeatureClassType.Linear:
-                case FeatureClassType.Raster:
+                case FeatureClassType.LineString:
+                case FeatureClassType.CompoundLineString:
                     type = 2578;
                     break;
-                case FeatureClassType.Areal:
-                case FeatureClassType.Terrain:
+                case FeatureClassType.Polygon:
+                case FeatureClassType.CompoundPolygon:
                     type = 5156;
                     break;
-                case FeatureClassType.Snap:
-                case FeatureClassType.Annotation:
+                case FeatureClassType.Collection:
+                case FeatureClassType.Dimension:
                     type = 7807;
                     break;
                 // Unlisted class types get a detail type of 0.
@@ -463,9 +463,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
         {
             switch (attribute.Type)
             {
-                case DataType.Binary: return 0;
+                case DataType.Boolean: return 0;
                 case DataType.DateTime: return 2;
-                case DataType.Double:
+                case DataType.Number:
                     // Double mapping: a scale greater than zero gives 3, precision above 8 with
                     // scale 0 gives 7, and precision 1 to 8 gives 6. Zero precision gives 4.
                     if (attribute.Precision != 0)
@@ -487,19 +487,19 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     {
                          return 4;
                     }
-                case DataType.Integer64: return 7;
-                case DataType.Unknown:
-                case DataType.String:
-                case DataType.Time:
-                case DataType.Guid:
-                case DataType.Xml:
+                case DataType.IntegerSixBytes: return 7;
+                case DataType.Null:
+                case DataType.Varchar2:
+                case DataType.TimeStamp:
+                case DataType.Char:
+                case DataType.NVarchar2:
                     return 9;
                 case DataType.Blob:
-                case DataType.Raster:
+                case DataType.Raw:
                 case DataType.Geometry:
                     return 10;
-                case DataType.CLObLink:
-                case DataType.Text: 
+                case DataType.Clob:
+                case DataType.NClob: 
                     return 11;
                 default:
                     // New DataType values must be added to this switch, otherwise creating catalog
@@ -538,7 +538,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                 {
                     using (Command command = new Command("select F_CLASS_ID from TB_DICTIONARY where F_CLASS_NAME = :name", Connection))
                     {
-                        command.Parameters.Add(new DataParameter("name", DbDataType.Text, Table.Name));
+                        command.Parameters.Add(new DataParameter("name", DbDataType.String, Table.Name, System.Data.ParameterDirection.Input));
                         using (DataReader reader = command.ExecuteReader())
                         {
                             if (reader.Read())
@@ -630,7 +630,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             SqLiteSqlBuilder sqlBuilder = new SqLiteSqlBuilder(Connection);
             string sql = String.Format(CultureInfo.InvariantCulture,
                 "select name, sql from sqlite_master where type = 'trigger' and tbl_name = {0}",
-                sqlBuilder.GetSqlLiteral(tableName, DbDataType.Text, new Autodesk.Map.IM.Tools.Delegates.Lazy<Autodesk.Map.IM.Data.DAL.Schema.IAttribute>(() => null)));
+                sqlBuilder.GetSqlLiteral(tableName, DbDataType.String, new Autodesk.Map.IM.Tools.Delegates.Lazy<Autodesk.Map.IM.Data.DAL.Schema.IAttribute>(() => null)));
 
             // SQLite names are not case sensitive, so trigger names are matched without regard to
             // case as well.

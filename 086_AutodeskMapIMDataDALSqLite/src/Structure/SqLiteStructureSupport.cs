@@ -12,7 +12,6 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
     using Autodesk.Map.IM.Data.DAL.SqLite.Sys;
     using Autodesk.Map.IM.Data.DAL.Structure;
     using Autodesk.Map.IM.Data.Provider;
-    using Autodesk.Map.IM.Data.Provider.Support;
     using Autodesk.Map.IM.Exception;
     using Autodesk.Map.IM.Graphic;
     using SysMath = System.Math;
@@ -44,6 +43,14 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                 throw new System.ArgumentNullException("connection");
             }
             this.connection = connection;
+        }
+
+        /// <summary>
+        /// SQLite keeps no grants: whoever opens the file may run every operation on its objects.
+        /// </summary>
+        public System.Collections.Generic.ICollection<PrivilegeType> GetPrivileges(string objectName)
+        {
+            return (PrivilegeType[])System.Enum.GetValues(typeof(PrivilegeType));
         }
 
         [DelegationMethod]
@@ -155,7 +162,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     new object[] { tolerance },
                     SqLiteConstants.SpatialRefSysSridColumnName + " = :coordinateSystemId",
                     new DataParameter[] {
-                        new DataParameter("coordinateSystemId", DbDataType.Decimal, srid, ParameterDirection.Input)
+                        new DataParameter("coordinateSystemId", DbDataType.Double, srid, ParameterDirection.Input)
                     });
 
                 SpatialMetaData spatialMetaData = new SpatialMetaData(attribute.Table.Name, attribute.Name, coordinateSystem, tolerance);
@@ -387,7 +394,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     // The row is checked for existence first because the cache may hold an id
                     // whose row is gone.
                     bool edoKey = new Query()
-                            .Select(Autodesk.Map.IM.Data.DAL.Queries.Expression.Constant(1, Autodesk.Map.IM.Data.Provider.DbDataType.Integer))
+                            .Select(Autodesk.Map.IM.Data.DAL.Queries.Expression.Constant(1, Autodesk.Map.IM.Data.Provider.DbDataType.Int64))
                             .From(new QTable(tableForSrsMetaData))
                             .Where(new QField(attrSRID) == description.Id)
                             .Execute(this.connection).Any();
@@ -395,7 +402,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     {
                         var sqlBuilder = this.connection.CreateSqlBuilder();
                         DataParameter valHandler;
-                        string query = sqlBuilder.BuildSingleCondition(SqLiteConstants.SpatialRefSysSridColumnName, Autodesk.Map.IM.Data.Provider.DbDataType.Decimal, description.Id, "srid", new Lazy<IAttribute>(() => attrSRID), out valHandler);
+                        string query = sqlBuilder.BuildSingleCondition(SqLiteConstants.SpatialRefSysSridColumnName, Autodesk.Map.IM.Data.Provider.DbDataType.Double, description.Id, "srid", new Lazy<IAttribute>(() => attrSRID), out valHandler);
                         tableForSrsMetaData.Update(attrsTable.ToArray(), valuesTable.ToArray(), query, new DataParameter[] { valHandler });
                         this.connection.RemoveAttachedData(cachedSpatialRefSysKey);
                         // Document settings are dropped as well, since they carry a coordinate

@@ -49,7 +49,7 @@ public class SqLiteDocument : IDocument
 			// because another connection still has the file locked.
 			throw new Exception.DbException.InsufficientDbPrivilegesException(
 				string.Format(Properties.Resources.ExceptionTextInsufficientPrivileges, connectionIdentifier.FileName),
-				new UnauthorizedAccessException());
+				new UnauthorizedAccessException(), string.Empty);
 		}
 
 		// Delete failures are mapped to database exceptions: an IOException means the file is
@@ -67,13 +67,13 @@ public class SqLiteDocument : IDocument
 		{
 			throw new Exception.DbException.InsufficientDbPrivilegesException(
 				string.Format(Properties.Resources.ExceptionTextInsufficientPrivileges, connectionIdentifier.FileName),
-				secE);
+				secE, string.Empty);
 		}
 		catch (UnauthorizedAccessException uaE)
 		{
 			throw new Exception.DbException.InsufficientDbPrivilegesException(
 				string.Format(Properties.Resources.ExceptionTextInsufficientPrivileges, connectionIdentifier.FileName),
-				uaE);
+				uaE, string.Empty);
 		}
 	}
 

@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Jobs
 				c.CommandType = CommandType.StoredProcedure;
 				// The stored procedures take a "name" argument; it is always sent as null so the
 				// switch applies globally, matching the null passed to the status function.
-				c.Parameters.Add(new DataParameter("name", DbDataType.VarChar, (object)null, ParameterDirection.Input));
+				c.Parameters.Add(new DataParameter("name", DbDataType.String, (object)null, ParameterDirection.Input));
 
 				c.ExecuteNonQuery();
 			}

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Graphic.Exceptions;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Delegates;
+using InvalidGeometryException = Autodesk.Map.IM.PlaneGeometry.InvalidGeometryException;
 
 namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 {
@@ -41,7 +42,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             // The side flagged FilterVariable holds the filter value. The other side, usually the
             // column, is placed first so it becomes the object of the method call, and its
             // metadata supplies the tolerance.
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // Can we translate whole query to SqlServer?
                 Tolerance tolerance = this.GetTolerance(translatedOtherExpression);
@@ -63,7 +64,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     // Filtered geometry is constant, we can transform it to polygon (together with tolerance)
                     BoundingCube bounds = geometry.Bounds;
                     this.ExpandByTolerance(bounds, tolerance.Value);
-                    expression = Expression.Constant(this.To2DPolygon(bounds), DbDataType.Geometry2D);
+                    expression = Expression.Constant(this.To2DPolygon(bounds), DbDataType.Geometry);
                     // The rectangle constant has no column metadata of its own, so it inherits the
                     // type and metadata of the expression it replaces.
                     CommonTranslatedExpression newTranslatedOtherExpression = (CommonTranslatedExpression)expression.Translate(this.GetExpressionTranslator(), context);
@@ -96,7 +97,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     // Filtered geometry is constant, we can transform it to polygon (together with tolerance)
                     BoundingCube bounds = geometry.Bounds;
                     this.ExpandByTolerance(bounds, tolerance.Value);
-                    otherExpression = Expression.Constant(this.To2DPolygon(bounds), DbDataType.Geometry2D);
+                    otherExpression = Expression.Constant(this.To2DPolygon(bounds), DbDataType.Geometry);
                     CommonTranslatedExpression newTranslatedOtherExpression = (CommonTranslatedExpression)otherExpression.Translate(this.GetExpressionTranslator(), context);
                     newTranslatedOtherExpression.DotNetType = newTranslatedOtherExpression.DotNetType ?? translatedExpression.DotNetType;
                     newTranslatedOtherExpression.MetaData = newTranslatedOtherExpression.MetaData ?? translatedExpression.MetaData;
@@ -116,7 +117,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             FinalizedCommonTranslatedExpression translatedOtherExpression;
             FinalizedCommonTranslatedExpression translatedExpression = this.TranslateGeometryExpressions(context, expression, otherExpression, out translatedOtherExpression);
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // Can we translate whole query to SqlServer?
                 Tolerance tolerance = this.GetTolerance(translatedOtherExpression);
@@ -158,7 +159,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 getPredicate = this.NegatePredicate(getPredicate);
             }
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // When negated, rows that do not interact with the filter value are exactly the
                 // ones that may match. A spatial filter on the server would drop them, so the
@@ -178,7 +179,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 // applies it to the left-hand geometry.
                 return this.TranslateClientSideSpatialCondition(context, result, getPredicate, false, translatedExpression, translatedOtherExpression);
             }
-            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -216,7 +217,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 
             // For equality, zero tolerance can still use the native STEquals. A nonzero tolerance
             // falls back to client-side checking with the tolerance.
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // Can we translate whole query to SqlServer?
                 Tolerance tolerance = this.GetTolerance(translatedExpression);
@@ -242,7 +243,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 // In this branch the right side is the filter value. When the left side is not a
                 // filter value, the sides are swapped so the non-filter side is the object of
                 // STEquals.
-                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
                 {
                     if (tolerance.Value == 0)
                     {
@@ -282,7 +283,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             // With a constant on the right, the predicate is built from the constant and applied
             // to each row geometry. "Row is covered by constant" is therefore asked as "constant
             // covers row", which is why Covers is used here.
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 getPredicate = (Geometry geom, double tol) => geom.Covers2DPredicate(tol);
                 if (negate)
@@ -313,7 +314,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     getPredicate = this.NegatePredicate(getPredicate);
                 }
 
-                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
                 {
                     result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -340,7 +341,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 
             Condition result;
             GetSpatialPredicate getPredicate;
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // This is the reverse of TranslateCoveredBy: "row covers constant" is asked as
                 // "constant is covered by row".
@@ -371,7 +372,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     getPredicate = this.NegatePredicate(getPredicate);
                 }
 
-                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
                 {
                     result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -391,6 +392,68 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             return this.TranslateClientSideSpatialCondition(context, result, getPredicate, true, translatedExpression, translatedOtherExpression);
         }
 
+        /// <summary>
+        /// Decided on the client like <see cref="TranslateCovers"/>; with a constant on the right,
+        /// "row contains constant" is asked as "constant is inside row".
+        /// </summary>
+        public override ITranslatedCondition TranslateContains(ITranslationContext context, AbstractExpression expression, AbstractExpression otherExpression, bool negate)
+        {
+            return this.TranslateDirectedRelation(context, expression, otherExpression, negate,
+                (Geometry geom, double tol) => geom.Contains2DPredicate(tol), (Geometry geom, double tol) => geom.Inside2DPredicate(tol));
+        }
+
+        /// <summary>
+        /// Decided on the client like <see cref="TranslateCoveredBy"/>; with a constant on the right,
+        /// "row is inside constant" is asked as "constant contains row".
+        /// </summary>
+        public override ITranslatedCondition TranslateInside(ITranslationContext context, AbstractExpression expression, AbstractExpression otherExpression, bool negate)
+        {
+            return this.TranslateDirectedRelation(context, expression, otherExpression, negate,
+                (Geometry geom, double tol) => geom.Inside2DPredicate(tol), (Geometry geom, double tol) => geom.Contains2DPredicate(tol));
+        }
+
+        private ITranslatedCondition TranslateDirectedRelation(ITranslationContext context, AbstractExpression expression, AbstractExpression otherExpression, bool negate,
+            GetSpatialPredicate forward, GetSpatialPredicate reversed)
+        {
+            FinalizedCommonTranslatedExpression translatedOtherExpression;
+            FinalizedCommonTranslatedExpression translatedExpression = this.TranslateGeometryExpressions(context, expression, otherExpression, out translatedOtherExpression);
+
+            Condition result;
+            GetSpatialPredicate getPredicate;
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
+            {
+                getPredicate = negate ? this.NegatePredicate(reversed) : reversed;
+                result = negate ? Condition.IsNotNull(expression) : Condition.SpatialFilter(expression, otherExpression);
+
+                // Filter value is constant
+                Geometry value;
+                if (QueryAnalyzer.TryEvaluateConstant<Geometry>(otherExpression, out value))
+                {
+                    return this.TranslateClientSideSpatialCondition(context, result, getPredicate, value, translatedExpression);
+                }
+                return this.TranslateClientSideSpatialCondition(context, result, getPredicate, false, translatedExpression, translatedOtherExpression);
+            }
+
+            getPredicate = negate ? this.NegatePredicate(forward) : forward;
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
+            {
+                result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
+
+                // Filter value is constant
+                Geometry value;
+                if (QueryAnalyzer.TryEvaluateConstant<Geometry>(expression, out value))
+                {
+                    return this.TranslateClientSideSpatialCondition(context, result, getPredicate, value, translatedOtherExpression);
+                }
+            }
+            else
+            {
+                result = negate ? Condition.IsNotNull(expression) & Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
+            }
+
+            return this.TranslateClientSideSpatialCondition(context, result, getPredicate, true, translatedExpression, translatedOtherExpression);
+        }
+
         public override ITranslatedCondition TranslateOn(ITranslationContext context, AbstractExpression expression, AbstractExpression otherExpression, bool negate)
         {
             FinalizedCommonTranslatedExpression translatedOtherExpression;
@@ -403,7 +466,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 getPredicate = this.NegatePredicate(getPredicate);
             }
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(expression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -435,7 +498,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     );
                 }
             }
-            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -466,7 +529,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 getPredicate = this.NegatePredicate(getPredicate);
             }
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(expression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -478,7 +541,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 }
                 return this.TranslateClientSideSpatialCondition(context, result, getPredicate, false, translatedExpression, translatedOtherExpression);
             }
-            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -509,7 +572,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 getPredicate = this.NegatePredicate(getPredicate);
             }
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(expression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -521,7 +584,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                 }
                 return this.TranslateClientSideSpatialCondition(context, result, getPredicate, false, translatedExpression, translatedOtherExpression);
             }
-            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            else if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -545,7 +608,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             FinalizedCommonTranslatedExpression translatedOtherExpression;
             FinalizedCommonTranslatedExpression translatedExpression = this.TranslateGeometryExpressions(context, expression, otherExpression, out translatedOtherExpression);
 
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 // A distance of zero is treated as plain intersection. Any other distance becomes
                 // STDistance < distance, which excludes geometries lying exactly at that distance.
@@ -656,7 +719,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
             GetSpatialPredicate getPredicate;
             // The right side is not a filter value, so it may be a constant that every row is
             // compared against.
-            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.FilterVariable))
+            if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(otherExpression), QueryAnalyzer.Variability.DatabaseDependent))
             {
                 result = negate ? Condition.IsNotNull(expression) : Condition.SpatialFilter(expression, otherExpression);
                 // In the constant case below, this is the row-side expression that the predicate
@@ -734,7 +797,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
                     getPredicate = this.NegatePredicate(getPredicate);
                 }
 
-                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.FilterVariable))
+                if (!QueryAnalyzer.IsFlagSet(QueryAnalyzer.AnalyzeVariabilityOf(expression), QueryAnalyzer.Variability.DatabaseDependent))
                 {
                     result = negate ? Condition.IsNotNull(otherExpression) : Condition.SpatialFilter(expression, otherExpression);
 
@@ -772,7 +835,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
         {
             CommonTranslatedExpression translatedParNameExpression = (CommonTranslatedExpression)expression.Translate(this.GetExpressionTranslator(), context);
             CommonTranslatedExpression translatedOtherExpression = (CommonTranslatedExpression)otherExpression.Translate(this.GetExpressionTranslator(), context);
-            translatedParNameExpression.ParameterType = translatedParNameExpression.ParameterType ?? translatedOtherExpression.ParameterType ?? DbDataType.Geometry2D;
+            translatedParNameExpression.ParameterType = translatedParNameExpression.ParameterType ?? translatedOtherExpression.ParameterType ?? DbDataType.Geometry;
             translatedParNameExpression.DotNetType = translatedParNameExpression.DotNetType ?? translatedOtherExpression.DotNetType ?? typeof(Geometry);
             translatedParNameExpression.MetaData = translatedParNameExpression.MetaData ?? translatedOtherExpression.MetaData;
             translatedOtherExpression.ParameterType = translatedOtherExpression.ParameterType ?? translatedParNameExpression.ParameterType;

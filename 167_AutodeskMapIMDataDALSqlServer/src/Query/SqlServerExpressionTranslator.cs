@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 		{
 			// Both operands share one context whose parameter binding is left to the caller, so
 			// neither side creates its own bound parameters.
-			CommonTranslationContext exprContext = CommonTranslationContext.CreateFrom(context, c => c.UseParameterBinding = CommonTranslationContext.Binding.Caller);
+			CommonTranslationContext exprContext = CommonTranslationContext.CreateFrom(context, c => c.UseParameterBinding = CommonTranslationContext.Binding.Never);
 			CommonTranslatedExpression expressionResult = (CommonTranslatedExpression)expression.Translate(this, exprContext);
 			CommonTranslatedExpression otherExpressionResult = (CommonTranslatedExpression)otherExpression.Translate(this, exprContext);
 			return Combine(expressionResult, otherExpressionResult, "{0}+{1}", null, true,

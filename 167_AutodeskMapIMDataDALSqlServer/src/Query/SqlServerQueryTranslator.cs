@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 				}
 				else
 				{
-					fragment = rewriter.RewriteSelect(text, exp.DotNetType, OptimizationLevel.EvaluationLocation);
+					fragment = rewriter.RewriteSelect(text, exp.DotNetType, OptimizationLevel.Safe);
 					builder.Append(' ');
 					builder.Append(fragment.Text);
 					builder.Append(',');
@@ -252,7 +252,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 		{
 			// The default context creates bound parameters; the SQL Server context still switches
 			// the where clause to evaluation.
-			return new SqlServerTranslationContext { UseParameterBinding = CommonTranslationContext.Binding.Create };
+			return new SqlServerTranslationContext { UseParameterBinding = CommonTranslationContext.Binding.Always };
 		}
 		#endregion
 

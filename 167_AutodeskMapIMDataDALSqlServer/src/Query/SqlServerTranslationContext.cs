@@ -24,8 +24,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 				Location currentLocation=base.CurrentLocation;
 				// In a where clause this overrides any binding value that was set; elsewhere the
 				// stored value applies.
-				if (currentLocation == Location.Where)			// SQL Server's "where" immediately resolves concrete values (no lazy evaluation)
-					return Binding.Evaluate;
+				if (currentLocation == Location.WhereCondition)			// SQL Server's "where" immediately resolves concrete values (no lazy evaluation)
+					return Binding.Never;
 				return base.UseParameterBinding;
 			}
 			set { base.UseParameterBinding = value; }

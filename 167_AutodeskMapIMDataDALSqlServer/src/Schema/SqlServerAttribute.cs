@@ -16,9 +16,6 @@ using SuppressMessageAttribute = System.Diagnostics.CodeAnalysis.SuppressMessage
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Sys;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Query;
-using Autodesk.Map.IM.Data.DAL.SqlServer.Exceptions;
-using Autodesk.Map.IM.Data.DAL.SqlServer.Scripting;
-using Autodesk.Map.IM.Data.Diagnostic;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Graphic;
@@ -198,12 +195,12 @@ and parent_column_id = :columnId";
       string originalTypeLC = type.ToLowerInvariant();
 
       this.dataType = originalTypeLC;
-      this.sizeUnit = AttributeLengthUnit.ByteOrValue;
+      this.sizeUnit = AttributeLengthUnit.Byte;
         switch (originalTypeLC)
         {
           case "bigint":
             this.dotNetType = typeof(long);
-            this.dbDataType = DbDataType.Long;
+            this.dbDataType = DbDataType.Int64;
             this.topobaseDataType = TopobaseType.Long;
             this.precision = 18;
             this.scale = 0;
@@ -213,8 +210,8 @@ and parent_column_id = :columnId";
             // gives binary(16).
             this.dataType = string.Format(CultureInfo.InvariantCulture, "{0}({1})", originalTypeLC, size);
             this.dotNetType = typeof(byte[]);
-            this.dbDataType = DbDataType.Binary;
-            this.topobaseDataType = TopobaseType.BlobType;
+            this.dbDataType = DbDataType.BLOB;
+            this.topobaseDataType = TopobaseType.Blob;
             this.precision = null;
             this.scale = null;
             this.size = size;
@@ -238,7 +235,7 @@ and parent_column_id = :columnId";
             // as double. So numeric(30,2) is read as double, and values beyond double precision
             // lose digits.
             this.dotNetType = precision <= MssqlDecimalVarcharMax ? typeof(decimal) : typeof(double);
-            this.dbDataType = DbDataType.Decimal;
+            this.dbDataType = DbDataType.Double;
             this.topobaseDataType = TopobaseType.Long;
             this.precision = precision;
             this.scale = scale;
@@ -246,7 +243,7 @@ and parent_column_id = :columnId";
           case "int":
           case "integer":
             this.dotNetType = typeof(int);
-            this.dbDataType =  DbDataType.Int;
+            this.dbDataType =  DbDataType.Int32;
             this.topobaseDataType =  TopobaseType.Long;
             this.precision = 9;
             this.scale = 0;
@@ -264,8 +261,8 @@ and parent_column_id = :columnId";
             size = size??-1;
             this.dataType = string.Format(CultureInfo.InvariantCulture,"varchar({0})", size == -1?"max":size.ToString());
             this.dotNetType = typeof(string);
-            this.dbDataType = size == -1 ? DbDataType.Text : DbDataType.String;
-            this.topobaseDataType = size == -1 ? TopobaseType.MemoType : TopobaseType.AnsiStringType;
+            this.dbDataType = size == -1 ? DbDataType.CLOB : DbDataType.String;
+            this.topobaseDataType = size == -1 ? TopobaseType.Clob : TopobaseType.Varchar2;
             this.size = size == -1 ? null : size;
             this.precision = null;
             this.scale = null;
@@ -273,21 +270,21 @@ and parent_column_id = :columnId";
           case "float":
             this.dataType = string.Format(CultureInfo.InvariantCulture,"float({0})", precision);
             this.dotNetType = typeof(double);
-            this.dbDataType = DbDataType.Decimal;
+            this.dbDataType = DbDataType.Double;
             this.topobaseDataType = TopobaseType.Long;
             this.precision = null;
             this.scale = null;
             break;
           case "money":
             this.dotNetType = typeof(decimal);
-            this.dbDataType = DbDataType.Decimal;
+            this.dbDataType = DbDataType.Double;
             this.topobaseDataType = TopobaseType.Long;
             this.precision = 18;
             this.scale = 4;
             break;
           case "smallmoney":
             this.dotNetType = typeof(decimal);
-            this.dbDataType = DbDataType.Decimal;
+            this.dbDataType = DbDataType.Double;
             this.topobaseDataType = TopobaseType.Long;
             this.precision = 9;
             this.scale = 4;
@@ -298,25 +295,25 @@ and parent_column_id = :columnId";
             this.dataType = string.Format(CultureInfo.InvariantCulture, "nchar({0})", size == null ? null : size / 2);
             this.dotNetType = typeof(string);
             this.dbDataType =  DbDataType.String;
-            this.topobaseDataType = TopobaseType.StringFixedLengthType;
+            this.topobaseDataType = TopobaseType.NChar;
             this.precision = null;
             this.scale = null;
             this.size = size == null ? null : size / 2;
-            this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+            this.sizeUnit = AttributeLengthUnit.Character;
             break;
           case "ntext":
             this.dotNetType = typeof(string);
-            this.dbDataType = DbDataType.Text;
-            this.topobaseDataType =  TopobaseType.LongStringType;
+            this.dbDataType = DbDataType.CLOB;
+            this.topobaseDataType =  TopobaseType.NClob;
             this.precision = null;
             this.scale = null;
             this.size = null;
-            this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+            this.sizeUnit = AttributeLengthUnit.Character;
             break;
           case "image":
             this.dotNetType = typeof(byte[]);
-            this.dbDataType =  DbDataType.Binary;
-            this.topobaseDataType = TopobaseType.BlobType;
+            this.dbDataType =  DbDataType.BLOB;
+            this.topobaseDataType = TopobaseType.Blob;
             this.precision = null;
             this.scale = null;
             this.size = null;
@@ -331,26 +328,26 @@ and parent_column_id = :columnId";
           case "date":
             this.dotNetType = typeof(DateTime);
             this.dbDataType = DbDataType.DateTime;
-            this.topobaseDataType = TopobaseType.DateType;
+            this.topobaseDataType = TopobaseType.Date;
             break;
           case "smalldatetime":
             this.dotNetType = typeof(DateTime);
             this.dbDataType = DbDataType.DateTime;
-            this.topobaseDataType = TopobaseType.DateType;
+            this.topobaseDataType = TopobaseType.Date;
             break;
           case "time":
             this.dataType = string.Format(CultureInfo.InvariantCulture,"time({0})", scale);
             this.dotNetType = typeof(DateTime);
             this.dbDataType = DbDataType.DateTime;
-            this.topobaseDataType = TopobaseType.TimeType;
+            this.topobaseDataType = TopobaseType.TimeStamp;
             this.precision = precision;
             this.scale = scale;
             this.size = size;
             break;
           case "text":
             this.dotNetType = typeof(string);
-            this.dbDataType = DbDataType.Text;
-            this.topobaseDataType = TopobaseType.MemoType;
+            this.dbDataType = DbDataType.CLOB;
+            this.topobaseDataType = TopobaseType.Clob;
             this.precision = null;
             this.scale = null;
             this.size = null;
@@ -359,14 +356,14 @@ and parent_column_id = :columnId";
             this.dataType = string.Format(CultureInfo.InvariantCulture,"{0}({1})", originalTypeLC, size);
             this.dotNetType = typeof(string);
             this.dbDataType = DbDataType.String;
-            this.topobaseDataType = TopobaseType.AnsiStringFixedLengthType;
+            this.topobaseDataType = TopobaseType.Char;
             this.precision = null;
             this.scale = null;
             this.size = size;
             break;
           case "smallint":
             this.dotNetType = typeof(short);
-            this.dbDataType = DbDataType.Short;
+            this.dbDataType = DbDataType.Int16;
             this.topobaseDataType =  TopobaseType.Long;
             this.precision = 4;
             this.scale = 0;
@@ -374,7 +371,7 @@ and parent_column_id = :columnId";
           case "datetime":
             this.dotNetType = typeof(DateTime);
             this.dbDataType = DbDataType.DateTime;
-            this.topobaseDataType = TopobaseType.TimeType;
+            this.topobaseDataType = TopobaseType.TimeStamp;
             // datetime has millisecond resolution, so Size is 3 fractional digits.
             this.size=3;
             break;
@@ -386,17 +383,17 @@ and parent_column_id = :columnId";
             // Size is null.
             this.dataType = string.Format(CultureInfo.InvariantCulture,"nvarchar({0})", size == -1?"max":(size / 2).ToString());
             this.dotNetType = typeof(string);
-            this.dbDataType = size == -1 ? DbDataType.Text : DbDataType.String;
-            this.topobaseDataType = size == -1 ? TopobaseType.LongStringType : TopobaseType.StringType;
+            this.dbDataType = size == -1 ? DbDataType.CLOB : DbDataType.String;
+            this.topobaseDataType = size == -1 ? TopobaseType.NClob : TopobaseType.NVarchar2;
             this.size = size == -1 ? null : size / 2;
             this.precision = null;
             this.scale = null;
-            this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+            this.sizeUnit = AttributeLengthUnit.Character;
             break;
           case "geometry":
           case "geography":
             this.dotNetType = typeof(Geometry);
-            this.dbDataType = DbDataType.Unknown;
+            this.dbDataType = DbDataType.Geometry;
             this.topobaseDataType = TopobaseType.Geometry;
             break;
           case "datetime2":
@@ -407,10 +404,10 @@ and parent_column_id = :columnId";
             // makes it a TimeType, with Size holding the digits: datetime2(3) gives TimeType with
             // Size 3.
             if(scale == null || scale.Value == 0)
-              this.topobaseDataType = TopobaseType.DateType;
+              this.topobaseDataType = TopobaseType.Date;
             else 
             {
-              this.topobaseDataType = TopobaseType.TimeType;
+              this.topobaseDataType = TopobaseType.TimeStamp;
               this.size=scale;
             }
             break;
@@ -419,10 +416,10 @@ and parent_column_id = :columnId";
             this.dotNetType = typeof(DateTimeOffset);
             this.dbDataType = DbDataType.DateTime;
             if(scale == null || scale.Value == 0)
-              this.topobaseDataType = TopobaseType.DateType;
+              this.topobaseDataType = TopobaseType.Date;
             else 
             {
-              this.topobaseDataType = TopobaseType.TimeType;
+              this.topobaseDataType = TopobaseType.TimeStamp;
               this.size=scale;
             }
             break;
@@ -432,8 +429,8 @@ and parent_column_id = :columnId";
             size = size??-1;
             this.dataType = string.Format(CultureInfo.InvariantCulture,"varbinary({0})", size == -1?"max":size.ToString());
             this.dotNetType = typeof(byte[]);
-            this.dbDataType = DbDataType.Binary;
-            this.topobaseDataType = TopobaseType.BlobType;
+            this.dbDataType = DbDataType.BLOB;
+            this.topobaseDataType = TopobaseType.Blob;
             this.precision = null;
             this.scale = null;
             this.size = size == -1 ? null : (int?)size;
@@ -441,15 +438,15 @@ and parent_column_id = :columnId";
           case "timestamp":
             this.dotNetType = typeof(DateTime);
             this.dbDataType = DbDataType.DateTime;
-            this.topobaseDataType = TopobaseType.TimeType;
+            this.topobaseDataType = TopobaseType.TimeStamp;
             this.precision = precision;
             this.scale = scale;
             this.size = size;
             break;
           case "hierarchyid":
             this.dotNetType = typeof(byte[]);
-            this.dbDataType = DbDataType.Binary;
-            this.topobaseDataType = TopobaseType.Hierarchy;
+            this.dbDataType = DbDataType.BLOB;
+            this.topobaseDataType = TopobaseType.Raw;
             this.precision = null;
             this.scale = null;
             // 892 is the size used for hierarchyid values.
@@ -457,8 +454,8 @@ and parent_column_id = :columnId";
             break;
           case "sql_variant":
             this.dotNetType = typeof(string);
-            this.dbDataType = DbDataType.Binary;
-            this.topobaseDataType = TopobaseType.AnsiStringType;
+            this.dbDataType = DbDataType.BLOB;
+            this.topobaseDataType = TopobaseType.Varchar2;
             this.precision = null;
             this.scale = null;
             this.size = null;
@@ -466,7 +463,7 @@ and parent_column_id = :columnId";
           case "uniqueidentifier":
             this.dotNetType = typeof(Guid);
             this.dbDataType = DbDataType.String;
-            this.topobaseDataType = TopobaseType.BlobType;
+            this.topobaseDataType = TopobaseType.Blob;
             this.precision = null;
             this.scale = null;
             this.size = 16;
@@ -479,7 +476,7 @@ and parent_column_id = :columnId";
             {
               this.dotNetType = typeof(string);
               this.dbDataType = DbDataType.String;
-              this.topobaseDataType = TopobaseType.StringType;
+              this.topobaseDataType = TopobaseType.NVarchar2;
               this.precision = null;
               this.scale = null;
               this.size = null;
@@ -487,8 +484,8 @@ and parent_column_id = :columnId";
             else
             {
               this.dotNetType = typeof(object);
-              this.dbDataType = DbDataType.Object;
-              this.topobaseDataType =  TopobaseType.Hierarchy;
+              this.dbDataType = DbDataType.Other;
+              this.topobaseDataType =  TopobaseType.Raw;
               this.precision = precision;
               this.scale = scale;
               this.size=size;
@@ -500,15 +497,15 @@ and parent_column_id = :columnId";
     [BlameCallerForException(typeof(ArgumentException), MatchInheriting = true)]
     private void SetDataTypeFromApi(DataType dataType, bool useGeography, int? precision, int? scale, int? size, AttributeLengthUnit? sizeUnit)
     {
-      this.sizeUnit = AttributeLengthUnit.ByteOrValue;
+      this.sizeUnit = AttributeLengthUnit.Byte;
       switch (dataType)
       {
-        case TopobaseType.BlobType:
-        case TopobaseType.Hierarchy:
+        case TopobaseType.Blob:
+        case TopobaseType.Raw:
           // Hierarchy sizes that are null, non-positive or above 2000 are clamped to 2000, so 5000
           // gives varbinary(2000). For blobs, a non-positive size becomes null, which means
           // varbinary(max). Both cases are stored as BlobType.
-          if (dataType == TopobaseType.Hierarchy && (size == null || size > 2000 || size <= 0))
+          if (dataType == TopobaseType.Raw && (size == null || size > 2000 || size <= 0))
             size = 2000;
           else if(size != null && size<=0)
             size = null;
@@ -517,12 +514,12 @@ and parent_column_id = :columnId";
           else
             this.dataType = string.Format(CultureInfo.InvariantCulture, "varbinary({0})", size.Value);
           this.dotNetType = typeof(byte[]);
-          this.dbDataType = DbDataType.Binary;
-          this.topobaseDataType = TopobaseType.BlobType;
+          this.dbDataType = DbDataType.BLOB;
+          this.topobaseDataType = TopobaseType.Blob;
           this.size = size;
           break;
 
-        case TopobaseType.BooleanType:
+        case TopobaseType.Boolean:
           this.dataType = "bit";
           this.dotNetType = typeof(bool);
           this.dbDataType = DbDataType.Boolean;
@@ -534,11 +531,11 @@ and parent_column_id = :columnId";
           this.size = 1;
           break;
         
-        case TopobaseType.AnsiStringFixedLengthType:
+        case TopobaseType.Char:
           if (size == null || size.Value <= 0)
           {
             this.dataType = "varchar(max)";
-            dbDataType = DbDataType.Text;
+            dbDataType = DbDataType.CLOB;
           }
           else
           {
@@ -548,43 +545,43 @@ and parent_column_id = :columnId";
           this.dotNetType = typeof(string);
           // Only a null size falls back to AnsiStringType. A zero or negative size gives
           // varchar(max) but keeps AnsiStringFixedLengthType and that size.
-          topobaseDataType = size.HasValue ? TopobaseType.AnsiStringFixedLengthType : TopobaseType.AnsiStringType;
+          topobaseDataType = size.HasValue ? TopobaseType.Char : TopobaseType.Varchar2;
           this.size = size;
           break;
 
-        case TopobaseType.MemoType:
+        case TopobaseType.Clob:
           this.dataType = "varchar(max)";
           this.dotNetType = typeof(string);
-          this.dbDataType = DbDataType.Text;
-          this.topobaseDataType = TopobaseType.MemoType;
+          this.dbDataType = DbDataType.CLOB;
+          this.topobaseDataType = TopobaseType.Clob;
           break;
 
-        case TopobaseType.DateType:
+        case TopobaseType.Date:
           this.dataType = "datetime2(0)";
           this.dotNetType = typeof(DateTime);
           this.dbDataType = DbDataType.DateTime;
-          this.topobaseDataType = TopobaseType.DateType;
+          this.topobaseDataType = TopobaseType.Date;
           break;
 
         case TopobaseType.Geometry:
           this.dataType = useGeography ? "geography" : "geometry";
           this.dotNetType = typeof(Geometry);
-          this.dbDataType = DbDataType.Unknown;
+          this.dbDataType = DbDataType.Geometry;
           this.topobaseDataType = TopobaseType.Geometry;
           break;
 
-        case TopobaseType.Object:
+        case TopobaseType.Json:
           this.dataType = "varchar(max)";
           this.dotNetType = typeof(string);
-          this.dbDataType = DbDataType.Text;
-          this.topobaseDataType = TopobaseType.MemoType;
+          this.dbDataType = DbDataType.CLOB;
+          this.topobaseDataType = TopobaseType.Clob;
           break;
 
-        case TopobaseType.StringFixedLengthType:
+        case TopobaseType.NChar:
           if (size == null || size.Value <= 0)
           {
             this.dataType = "nvarchar(max)";
-            dbDataType = DbDataType.Text;
+            dbDataType = DbDataType.CLOB;
           }
           else
           {
@@ -594,18 +591,18 @@ and parent_column_id = :columnId";
           this.dotNetType = typeof(string);
           // As with the ANSI case, only a null size falls back to StringType. Fixed lengths are
           // counted in Unicode characters.
-          topobaseDataType = size.HasValue ? TopobaseType.StringFixedLengthType : TopobaseType.StringType;
+          topobaseDataType = size.HasValue ? TopobaseType.NChar : TopobaseType.NVarchar2;
           this.size = size;
-          this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+          this.sizeUnit = AttributeLengthUnit.Character;
           break;
 
-        case TopobaseType.LongStringType:
+        case TopobaseType.NClob:
           this.dataType = "nvarchar(max)";
           this.dotNetType = typeof(string);
-          this.dbDataType = DbDataType.Text;
-          this.topobaseDataType = TopobaseType.LongStringType;
+          this.dbDataType = DbDataType.CLOB;
+          this.topobaseDataType = TopobaseType.NClob;
 
-          this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+          this.sizeUnit = AttributeLengthUnit.Character;
           break;
 
         case TopobaseType.Long:
@@ -621,47 +618,47 @@ and parent_column_id = :columnId";
               {
                 this.dataType = string.Format(CultureInfo.InvariantCulture, "decimal({0},{1})", precision, scale);
                 this.dotNetType = typeof(decimal);
-                this.dbDataType = DbDataType.Decimal;
+                this.dbDataType = DbDataType.Double;
               }
               else
               {
                 this.dataType = string.Format(CultureInfo.InvariantCulture, "numeric({0},{1})", precision, scale);
                 this.dotNetType = typeof(double);
-                this.dbDataType = DbDataType.Decimal;
+                this.dbDataType = DbDataType.Double;
               }
             }
             else if (precision <= 4)
             {
               this.dataType = "smallint";
               this.dotNetType = typeof(short);
-              this.dbDataType = DbDataType.Short;
+              this.dbDataType = DbDataType.Int16;
               precision = 4;
             }
             else if (precision <= 9)
             {
               this.dataType = "int";
               this.dotNetType = typeof(int);
-              this.dbDataType = DbDataType.Int;
+              this.dbDataType = DbDataType.Int32;
               precision = 9;
             }
             else if (precision <= 18)
             {
               this.dataType = "bigint";
               this.dotNetType = typeof(long);
-              this.dbDataType = DbDataType.Long;
+              this.dbDataType = DbDataType.Int64;
               precision = 18;
             }
             else if(precision <= MssqlDecimalVarcharMax)
             {
               this.dataType = string.Format(CultureInfo.InvariantCulture, "decimal({0})", precision);
               this.dotNetType = typeof(decimal);
-              this.dbDataType = DbDataType.Decimal;
+              this.dbDataType = DbDataType.Double;
             }
             else
             {
               this.dataType = string.Format(CultureInfo.InvariantCulture, "numeric({0})", precision);
               this.dotNetType = typeof(double);
-              this.dbDataType = DbDataType.Decimal;
+              this.dbDataType = DbDataType.Double;
             }
 
             this.precision = precision;
@@ -674,14 +671,14 @@ and parent_column_id = :columnId";
             // unset.
             this.dataType = "float(53)";
             this.dotNetType = typeof(double);
-            this.dbDataType = DbDataType.Decimal;
+            this.dbDataType = DbDataType.Double;
           }
 
           this.topobaseDataType = TopobaseType.Long;
           break;
 
 
-        case TopobaseType.StringType:
+        case TopobaseType.NVarchar2:
           // A positive size gives nvarchar(n) counted in characters. Null or non-positive gives
           // nvarchar(max), and the given size is still stored.
           if (size != null && size.Value > 0)
@@ -692,15 +689,15 @@ and parent_column_id = :columnId";
           else
           {
             this.dataType = "nvarchar(max)";
-            dbDataType = DbDataType.Text;
+            dbDataType = DbDataType.CLOB;
           }
           this.dotNetType = typeof(string);
-          topobaseDataType = TopobaseType.StringType;
+          topobaseDataType = TopobaseType.NVarchar2;
           this.size = size;
-          this.sizeUnit = AttributeLengthUnit.UnicodeChars;
+          this.sizeUnit = AttributeLengthUnit.Character;
           break;
 
-        case TopobaseType.TimeType:
+        case TopobaseType.TimeStamp:
           // Size is the number of fractional-second digits, in the range 0 to 7. Null gives 6, and
           // anything outside the range gives 7, so 9 gives datetime2(7) and -1 also gives
           // datetime2(7).
@@ -711,11 +708,11 @@ and parent_column_id = :columnId";
           this.dataType = string.Format(CultureInfo.InvariantCulture, "datetime2({0})", size.Value);
           this.dotNetType = typeof(DateTime);
           this.dbDataType = DbDataType.DateTime;
-          this.topobaseDataType = TopobaseType.TimeType;
+          this.topobaseDataType = TopobaseType.TimeStamp;
           this.size = size;
           break;
 
-        case TopobaseType.AnsiStringType:
+        case TopobaseType.Varchar2:
           if (size != null && size.Value > 0)
           {
             this.dataType = string.Format(CultureInfo.InvariantCulture,"varchar({0})", size.Value);
@@ -724,10 +721,10 @@ and parent_column_id = :columnId";
           else
           {
             this.dataType = "varchar(max)";
-            dbDataType = DbDataType.Text;
+            dbDataType = DbDataType.CLOB;
           }
           this.dotNetType = typeof(string);
-          topobaseDataType = TopobaseType.AnsiStringType;
+          topobaseDataType = TopobaseType.Varchar2;
           this.size = size;
           break;
 
@@ -854,11 +851,11 @@ and parent_column_id = :columnId";
         {
           switch (dbDataType)
           {
-            case DbDataType.Object:
-            case DbDataType.Unknown:
+            case DbDataType.Other:
+            case DbDataType.Geometry:
               break; //ignore
 
-            case DbDataType.Binary:
+            case DbDataType.BLOB:
               #region parse as binary
               {
                 // Parses a hexadecimal literal such as 0x0A1f into the bytes 0x0A and 0x1F. "0x"
@@ -940,7 +937,7 @@ and parent_column_id = :columnId";
               #endregion
               break;
 
-            case DbDataType.Text:
+            case DbDataType.CLOB:
             case DbDataType.String:
               #region parse as string
               {
@@ -1035,7 +1032,7 @@ and parent_column_id = :columnId";
               #endregion
               break;
 
-            case DbDataType.Decimal:
+            case DbDataType.Double:
               #region parse as double
               {
                 double v;
@@ -1048,7 +1045,7 @@ and parent_column_id = :columnId";
               #endregion
               break;
 
-            case DbDataType.Short:
+            case DbDataType.Int16:
               #region parse as short
               {
                 short v;
@@ -1061,7 +1058,7 @@ and parent_column_id = :columnId";
               #endregion
               break;
 
-            case DbDataType.Int:
+            case DbDataType.Int32:
               #region parse as int
               {
                 int v;
@@ -1074,7 +1071,7 @@ and parent_column_id = :columnId";
               #endregion
               break;
 
-            case DbDataType.Long:
+            case DbDataType.Int64:
               #region parse as long
               {
                 long v;
@@ -1130,7 +1127,7 @@ and parent_column_id = :columnId";
         // When this column is spatial, its current type decides between geography and geometry.
         // Otherwise the document's spatial settings decide, and geometry is used when there are
         // none. The choice only matters when the template's type is Geometry.
-        if (this.dbDataType == DbDataType.Unknown)
+        if (this.dbDataType == DbDataType.Geometry)
           useGeography = string.Equals(this.dataType, "geography", StringComparison.OrdinalIgnoreCase);
         else
         {
@@ -1271,7 +1268,7 @@ and parent_column_id = :columnId";
         // sp_rename takes the old name as a quoted [schema.]table.column string. It runs last so
         // that every earlier statement still refers to the old name.
         string statement = string.Format("exec sp_rename {0}, {1}, 'COLUMN'",
-          sqlBuilder.GetSqlLiteral(queryBuilder.ToString(), DbDataType.String), sqlBuilder.GetSqlLiteral(sqlServerTemplate.Name, DbDataType.String));
+          sqlBuilder.GetSqlLiteral(queryBuilder.ToString(), DbDataType.String, null), sqlBuilder.GetSqlLiteral(sqlServerTemplate.Name, DbDataType.String, null));
         nonQueries.Add(statement);
       }
 
@@ -1311,9 +1308,9 @@ and parent_column_id = :columnId";
           using (Command command = new Command(string.Format(statementText, sqlServerTable.GetSysPrefix()), sqlServerTable.Connection))
           {
             {
-              command.Parameters.Add(new DataParameter(parameterObjectId, DbDataType.Int,
+              command.Parameters.Add(new DataParameter(parameterObjectId, DbDataType.Int32,
                 sqlServerTable.ObjectId, System.Data.ParameterDirection.Input));
-              command.Parameters.Add(new DataParameter(parameterColumnId, DbDataType.Int,
+              command.Parameters.Add(new DataParameter(parameterColumnId, DbDataType.Int32,
                 this.columnId, System.Data.ParameterDirection.Input));
             }
             using (DataReader reader = command.ExecuteReader())
@@ -1449,7 +1446,7 @@ and parent_column_id = :columnId";
     {
       // Only spatial columns have the Unknown provider type, so this is the check that the column
       // holds geometries.
-      if (DbDataType != DbDataType.Unknown)
+      if (DbDataType != DbDataType.Geometry)
         throw new InvalidOperationException("Cannot calculate layer bounds af attribute with type " + DbDataType + ".");
 
       BoundingCube layerBounds = new BoundingCube();
@@ -1460,8 +1457,8 @@ and parent_column_id = :columnId";
       queryBuilder.Append(" is not null");
 
       foreach (object[] values in this.Table.Select(
-        new KeyValuePair<IAttribute, Type>(this, typeof(DatabaseValues)), queryBuilder.ToString(),
-        null, CommandRewriter.OptimizationLevel.Full))
+        new[] { new KeyValuePair<IAttribute, Type>(this, typeof(DatabaseValues)) }, queryBuilder.ToString(),
+        null, CommandRewriter.OptimizationLevel.High))
       {
         DatabaseValues databaseValues = (DatabaseValues)values[0];
         // Null geometries and geometries that fail to build are skipped and not counted.
@@ -1515,9 +1512,9 @@ and parent_column_id = :columnId";
       using (Command command = new Command(selectDefaultConstraints, this.table.Connection))
       {
         {
-          command.Parameters.Add(new DataParameter(parameterObjectId, DbDataType.Int,
+          command.Parameters.Add(new DataParameter(parameterObjectId, DbDataType.Int32,
             this.table.ObjectId, System.Data.ParameterDirection.Input));
-          command.Parameters.Add(new DataParameter(parameterColumnId, DbDataType.Int,
+          command.Parameters.Add(new DataParameter(parameterColumnId, DbDataType.Int32,
             this.columnId, System.Data.ParameterDirection.Input));
         }
         using (DataReader reader = command.ExecuteReader())

@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Sys;
-using Autodesk.Map.IM.Data.DAL.SqlServer.Utilities;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Structure;
 using Autodesk.Map.IM.Graphic;
 
@@ -654,7 +653,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
                 using (Command command = new Command(query, this.schemaInfo.Connection))
                 {
                     // Set up parameters
-                    command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.STRING, tableName, System.Data.ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter(parameterTableName, DbDataType.String, tableName, System.Data.ParameterDirection.Input));
 
                     using (DataReader dataReader = command.ExecuteReader())
                     {
@@ -767,7 +766,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
             }
 
             int? hasElevation = null;
-            if (attribute.DbDataType == DbDataType.GEOMETRY)
+            if (attribute.DbDataType == DbDataType.Geometry)
             {
                 // Only geometry columns get an elevation flag: 0 for 2 dimensions, 1 for any other
                 // count. Other columns store null.
@@ -1107,46 +1106,42 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
                 case DbDataType.BLOB:
                     fdoAttributeType = "blob";
                     break;
-                case DbDataType.BOOLEAN:
+                case DbDataType.Boolean:
                     fdoAttributeType = "boolean";
                     break;
-                case DbDataType.BYTE:
+                case DbDataType.Byte:
                     fdoAttributeType = "byte";
                     break;
-                case DbDataType.STRING:
+                case DbDataType.String:
                 case DbDataType.CLOB:
                     fdoAttributeType = "string";
                     break;
-                case DbDataType.DATE_TIME:
+                case DbDataType.DateTime:
                     fdoAttributeType = "datetime";
                     break;
-                case DbDataType.DOUBLE:
+                case DbDataType.Double:
                     fdoAttributeType = "double";
                     break;
-                case DbDataType.GEOMETRY:
+                case DbDataType.Geometry:
                     // A missing feature class type is treated as a polyhedron. Feature class types
                     // not listed below throw.
-                    switch (topobaseGeometryType ?? FeatureClassType.Polyhedron)
+                    switch (topobaseGeometryType ?? FeatureClassType.Collection)
                     {
                         // Simple types from corresponding FdoGeometryType members
-                        case FeatureClassType.Line:
-                        case FeatureClassType.PolyLine:
-                        case FeatureClassType.CadLine:
+                        case FeatureClassType.LineString:
+                        case FeatureClassType.CompoundLineString:
                             fdoAttributeType = "1";
                             fdoGeometryType = "64";
                             break;
                         case FeatureClassType.Polygon:
-                        case FeatureClassType.CadPolygon:
                             fdoAttributeType = "2";
                             fdoGeometryType = "8320";
                             break;
                         case FeatureClassType.Point:
-                        case FeatureClassType.CadPoint:
                             fdoAttributeType = "4";
                             fdoGeometryType = "84224";
                             break;
-                        case FeatureClassType.Polyhedron:
-                        case FeatureClassType.CadPolyhedron:
+                        case FeatureClassType.Collection:
                             fdoAttributeType = "7";
                             fdoGeometryType = "131008";
                             break;
@@ -1155,16 +1150,16 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
                     }
 
                     break;
-                case DbDataType.INT16:
+                case DbDataType.Int16:
                     fdoAttributeType = "int16";
                     break;
-                case DbDataType.INT32:
+                case DbDataType.Int32:
                     fdoAttributeType = "int32";
                     break;
-                case DbDataType.INT64:
+                case DbDataType.Int64:
                     fdoAttributeType = "int64";
                     break;
-                case DbDataType.SINGLE:
+                case DbDataType.Single:
                     fdoAttributeType = "float";
                     break;
                 default:

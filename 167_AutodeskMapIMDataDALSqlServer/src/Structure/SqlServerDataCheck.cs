@@ -5,10 +5,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
     using System.Text;
     using JetBrains.Annotations;
     using Autodesk.Map.IM.Data.DAL.Structure.Common;
-    using Autodesk.Map.IM.Data.Objects;
     using Autodesk.Map.IM.Data.Provider;
     using Autodesk.Map.IM.Data.Sys;
-    using Autodesk.Map.IM.Tools.Exception;
     using SqlServerCommand = Provider.Command;
     using Resources = Properties.Resources;
 

@@ -205,9 +205,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
             if (!versionRead)
                 throw new NotSupportedException();
             SqlServerSqlBuilder literalSqlBuilder = new SqlServerSqlBuilder(connection);
-            string verionString = literalSqlBuilder.GetSqlLiteral(ToString(version), DbDataType.NText);
-            string minCompatibleVersionString = literalSqlBuilder.GetSqlLiteral(ToString(minCompatibleVersion), DbDataType.NText);
-            string minCompatibleReasonString = literalSqlBuilder.GetSqlLiteral(minCompatibleReason, DbDataType.NText);
+            string verionString = literalSqlBuilder.GetSqlLiteral(ToString(version), DbDataType.CLOB, null);
+            string minCompatibleVersionString = literalSqlBuilder.GetSqlLiteral(ToString(minCompatibleVersion), DbDataType.CLOB, null);
+            string minCompatibleReasonString = literalSqlBuilder.GetSqlLiteral(minCompatibleReason, DbDataType.CLOB, null);
             using (Transaction transaction = connection.BeginTransaction())
             {
                 if (deleteOldVersion)

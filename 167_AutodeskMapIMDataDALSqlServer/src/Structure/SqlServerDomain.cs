@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
                 // the domain is created without it.
                 if (schemaInfo.TryGetTable(Domain.Name + "_TBD", out tbdTable))
                 {
-                    ok = metaData.RegisterTable(tbdTable, Domain.Caption);
+                    ok = metaData.RegisterTable(tbdTable, Domain.Caption, null);
                     foreach (SqlServerAttribute attribute in tbdTable.Attributes)
                     {
                         // The ID column gets order 0; all other attributes get -1.
@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
                         // ok collects results but does not affect the commit; failed registrations
                         // are not rolled back.
                         ok &=
-                            metaData.RegisterAttribute(attribute, string.Empty, null, dbOrder);
+                            metaData.RegisterAttribute(attribute, string.Empty, null, dbOrder, false);
                     }
                 }
                 transaction.Commit();

@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
                         // CAD feature classes never tag their geometry column with a feature class
                         // type.
-                        if (FC.Type != FeatureClassType.CadFeatureClass)
+                        if (FC.Type != FeatureClassType.SimpleFile)
                         {
                             Attribute geometryAttribute = FC.Attributes.Geometry;
 
@@ -305,7 +305,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
                       tableInfo.TryGetAttribute(FC.Attributes.Geometry.Name, out geometryAttribute))
                     {
                         // The tolerance is converted to decimal as the spatial metadata expects.
-                        structureSupport.CreateOrReplaceSpatialMetaData(geometryAttribute, FC.Dimensions, FC.CoordinateSystem, (decimal?)FC.Tolerance);
+                        structureSupport.CreateOrReplaceSpatialMetaData(geometryAttribute, FC.Dimensions, FC.CoordinateSystem, (decimal)FC.Tolerance);
                     }
 
                     foreach (SqlServerAttribute schemaAttribute in tableInfo.Attributes)
@@ -319,7 +319,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
                         FeatureClassType? featureClassType = null;
 
-                        if (FC.Type != FeatureClassType.CadFeatureClass)
+                        if (FC.Type != FeatureClassType.SimpleFile)
                         {
                             Attribute geometryAttribute1 = FC.Attributes.Geometry;
 
@@ -641,7 +641,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
         {
           DataParameter parameter = new DataParameter(
             "tableId",
-            DbDataType.Smallint,
+            DbDataType.Int16,
             tableInfo.ObjectId,
             ParameterDirection.Input);
 

@@ -7,6 +7,7 @@ using System.Text;
 using JetBrains.Annotations;
 
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.CoordinateSystem.API;
 using Autodesk.Map.IM.CoordinateSystem.Factory;
 using Autodesk.Map.IM.Data;
@@ -261,7 +262,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
 			var schemaInfo = (SqlServerSchemaInfo)connection.GetSchemaInfo();
 			var fdoMetaDataHandler = schemaInfo.FdoMetaDataHandler;
-			bool result = fdoMetaDataHandler.UnregisterTableWithSpatialContext(table.Name);
+			bool result = fdoMetaDataHandler.UnregisterTableWithSpatialContext(table.Name, null);
 		}
 
 		/// <summary>
@@ -628,6 +629,36 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 		{
 			// currently not supported for SQL Server, so return false
 			return false;
+		}
+
+		/// <summary>
+		/// The permissions SQL Server grants the connected user on the object, from fn_my_permissions.
+		/// </summary>
+		private const string selectMyPermissions = "select distinct permission_name from fn_my_permissions(:objectName, 'OBJECT') where subentity_name = ''";
+		private const string parameterObjectName = "objectName";
+
+		/// <summary>
+		/// Gets the operations the connected user is granted on the named object; SQL Server's
+		/// permission names that have no <see cref="PrivilegeType"/> are left out.
+		/// </summary>
+		/// <param name="objectName">The name of a table, view or procedure.</param>
+		public ICollection<PrivilegeType> GetPrivileges(string objectName)
+		{
+			var result = new List<PrivilegeType>();
+			using (var command = new Command(selectMyPermissions, connection))
+			{
+				command.Parameters.Add(new DataParameter(parameterObjectName, DbDataType.String, objectName, ParameterDirection.Input));
+				using (DataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						PrivilegeType privilege;
+						if (Enum.TryParse(reader.GetString(0), true, out privilege) && !result.Contains(privilege))
+							result.Add(privilege);
+					}
+				}
+			}
+			return result;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 
+using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Data.DAL.Sys.Common;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;

@@ -16,7 +16,6 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Sys
     using Autodesk.Map.IM.Tools;
     using Autodesk.Map.IM.Tools.DataValidation;
     using Autodesk.Map.IM.Tools.Delegates;
-    using Autodesk.Map.IM.Tools.Exception;
     using SpatialSettingProperty = Autodesk.Map.IM.Data.DAL.Sys.SpatialSettingProperty;
     using Resources = Autodesk.Map.IM.Data.DAL.SqlServer.Properties.Resources;
 

@@ -67,13 +67,13 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Doc.PointNumbering
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
 
-				cmd.Parameters.Add(new DataParameter("groupID", DbDataType.Long, PointNumberGroup.ID, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter("groupID", DbDataType.Int64, PointNumberGroup.ID, System.Data.ParameterDirection.Input));
 				cmd.Parameters.Add(new DataParameter("prefixPN", DbDataType.String, prefix, System.Data.ParameterDirection.Input));
-				cmd.Parameters.Add(new DataParameter("rangeMin", DbDataType.Long, rangeMin, System.Data.ParameterDirection.Input));
-				cmd.Parameters.Add(new DataParameter("rangeMax", DbDataType.Long, rangeMax, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter("rangeMin", DbDataType.Int64, rangeMin, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter("rangeMax", DbDataType.Int64, rangeMax, System.Data.ParameterDirection.Input));
 				// checkValue is the preset value handed to the database function along with the
 				// group, prefix and range.
-				cmd.Parameters.Add(new DataParameter("checkValue", DbDataType.Long, value, System.Data.ParameterDirection.Input));
+				cmd.Parameters.Add(new DataParameter("checkValue", DbDataType.Int64, value, System.Data.ParameterDirection.Input));
 
 				cmd.ExecuteNonQuery();
 			}
@@ -108,16 +108,16 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Doc.PointNumbering
 			{
 				cmd.CommandType = System.Data.CommandType.StoredProcedure;
 
-				cmd.Parameters.Add(new DataParameter("groupID", DbDataType.Long,
+				cmd.Parameters.Add(new DataParameter("groupID", DbDataType.Int64,
 					PointNumberGroup.ID, System.Data.ParameterDirection.Input));
 				cmd.Parameters.Add(new DataParameter("prefixPN", DbDataType.String, prefix,
 					System.Data.ParameterDirection.Input));
-				cmd.Parameters.Add(new DataParameter("rangeMin", DbDataType.Long, rangeMin,
+				cmd.Parameters.Add(new DataParameter("rangeMin", DbDataType.Int64, rangeMin,
 					System.Data.ParameterDirection.Input));
-				cmd.Parameters.Add(new DataParameter("rangeMax", DbDataType.Long, rangeMax,
+				cmd.Parameters.Add(new DataParameter("rangeMax", DbDataType.Int64, rangeMax,
 					System.Data.ParameterDirection.Input));
 
-				DataParameter dataParameter = new DataParameter("RESULT", DbDataType.Long, System.Data.ParameterDirection.ReturnValue);
+				DataParameter dataParameter = new DataParameter("RESULT", DbDataType.Int64, System.Data.ParameterDirection.ReturnValue);
 				cmd.Parameters.Add(dataParameter);
 
 				// When the range has no free numbers left, the database raises

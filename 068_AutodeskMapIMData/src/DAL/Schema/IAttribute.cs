@@ -13,6 +13,9 @@ namespace Autodesk.Map.IM.Data.DAL.Schema
 
         string Name { get; }
 
+        /// <summary>The index of the column in its table.</summary>
+        int Position { get; }
+
         bool Nullable { get; }
 
         /// <summary>The provider's own name of the column type.</summary>

@@ -20,6 +20,7 @@ namespace Autodesk.Map.IM.Data.DAL.Schema
         DateTime EstimatedValue { get; }
         DateTime EvaluateFunctionOnServer();
         TimeStampType FunctionType { get; }
+        string FunctionName { get; }
         Connection Connection { get; }
         DateTime ToDateTime(IFormatProvider provider);
         string ToString(IFormatProvider provider);

@@ -11,6 +11,18 @@ namespace Autodesk.Map.IM.Data.DAL.Schema
         ServerDateTime,
         ClientDate,
         ClientTime,
-        ClientDateTime
+        ClientDateTime,
+
+        /// <summary>Kinds the SQL Server layer asks for: the server clock with or without offset,
+        /// in local time, GMT or UTC, for the application or for replication.</summary>
+        SystemDateTimeOffset,
+        SystemDateTimeLocal,
+        DateTimeLocal,
+        ApplicationGmt,
+        ReplicationGmt,
+        Utc,
+        ReplicationUtc,
+        LocalWithoutTimezone,
+        Local
     }
 }

@@ -342,7 +342,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema.Sequence
             {
                 command.CommandType = CommandType.StoredProcedure;
                 // The parameter name must match the procedure's @value output parameter.
-                DataParameter newSequenceValue = new DataParameter("value", DbDataType.BigInteger, ParameterDirection.Output);
+                DataParameter newSequenceValue = new DataParameter("value", DbDataType.Int64, ParameterDirection.Output);
                 command.Parameters.Add(newSequenceValue);
 
                 command.ExecuteNonQuery(); 
@@ -395,8 +395,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema.Sequence
                 // the first number of the range. For example, if the last value given out was 10
                 // and amount is 5, the call returns 11, reserves 11 to 15, and the next caller
                 // gets 16.
-                DataParameter amountParameter= new DataParameter("amount", DbDataType.Integer, amount, ParameterDirection.Input);
-                DataParameter newSequenceValue = new DataParameter("value", DbDataType.BigInteger, ParameterDirection.Output);
+                DataParameter amountParameter= new DataParameter("amount", DbDataType.Int32, amount, ParameterDirection.Input);
+                DataParameter newSequenceValue = new DataParameter("value", DbDataType.Int64, ParameterDirection.Output);
                 command.Parameters.Add(amountParameter);
                 command.Parameters.Add(newSequenceValue);
 
@@ -431,7 +431,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema.Sequence
                 command.CommandType = CommandType.StoredProcedure;
                 // The reset procedure runs its own transaction, which nests inside the caller's
                 // transaction when called from CreateSequence.
-                command.Parameters.Add(new DataParameter("initialValue", DbDataType.BigInteger, minValue, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("initialValue", DbDataType.Int64, minValue, ParameterDirection.Input));
                 // Numbers already handed out are not checked. Resetting below them lets them be
                 // given out again.
                 command.ExecuteNonQuery();

@@ -5,6 +5,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
   using System.Text;
   using Provider;
   using JetBrains.Annotations;
+  using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
   using Schema;
 
   /// <summary>
@@ -46,9 +47,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
       {
         // With rules, the rows are first copied into a variable so the rule section can work on
         // them before the insert reads from that copy.
-        var secondaryVariableName = BuildCopyDataIntoVariableSection(sb, table, "inserted");
+        var secondaryVariableName = BuildCopyDataIntoVariableSection(sb, table, "inserted", null, 1);
         
-        BuildFeatureRulesSection(sb, table, secondaryVariableName, rules);
+        BuildFeatureRulesSection(sb, table, secondaryVariableName, rules, 1);
         BuildInsertDataFromVariableSection(sb, table, secondaryVariableName);
       }
 

@@ -5,13 +5,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Text;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Core;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Schema;
-using Autodesk.Map.IM.Data.Ddl;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Tools;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using static Autodesk.Map.IM.Data.DAL.SqlServer.Schema.SqlServerObjectName;
 
 namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
@@ -209,7 +207,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
         {
             if (table == null) throw new ArgumentNullException(nameof(table));
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BI);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BeforeInsert);
 
             var sb = new StringBuilder();
 
@@ -256,7 +254,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
         {
             if (table == null) throw new ArgumentNullException(nameof(table));
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BU);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BeforeUpdate);
 
             var sb = new StringBuilder();
 
@@ -286,7 +284,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
         {
             if (table == null) throw new ArgumentNullException(nameof(table));
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BD);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.BeforeDelete);
 
             var sb = new StringBuilder();
 
@@ -320,7 +318,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             // Update TB_UFID for inserted FIDs.
             this.BuildUpdateTbUfidSection(sb, table, "inserted", 1);
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AI);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AfterInsert);
             this.BuildFeatureRulesSection(sb, table, "inserted", featureRules, 1);
 
             this.BuildFcTriggerFooter(sb);
@@ -339,7 +337,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             // Update TB_UFID for inserted FIDs.
             this.BuildUpdateTbUfidSection(sb, table, "inserted", 1);
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AU);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AfterUpdate);
             this.BuildFeatureRulesSection(sb, table, "inserted", featureRules, 1);
 
             this.BuildFcTriggerFooter(sb);
@@ -358,7 +356,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             // Maintain TB_UFID for deleted FIDs.
             this.BuildUpdateTbUfidSection(sb, table, "deleted", 1);
 
-            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AD);
+            var featureRules = this.GetFeatureRules(table.Name, RuleTriggerEvent.AfterDelete);
             this.BuildFeatureRulesSection(sb, table, "deleted", featureRules, 1);
 
             this.BuildFcTriggerFooter(sb);
@@ -834,12 +832,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure.Triggers
             string triggerColumn;
             switch (triggerEvent)
             {
-            case RuleTriggerEvent.BI: triggerColumn = "BI"; break;
-            case RuleTriggerEvent.BU: triggerColumn = "BU"; break;
-            case RuleTriggerEvent.BD: triggerColumn = "BD"; break;
-            case RuleTriggerEvent.AI: triggerColumn = "AI"; break;
-            case RuleTriggerEvent.AU: triggerColumn = "AU"; break;
-            case RuleTriggerEvent.AD: triggerColumn = "AD"; break;
+            case RuleTriggerEvent.BeforeInsert: triggerColumn = "BI"; break;
+            case RuleTriggerEvent.BeforeUpdate: triggerColumn = "BU"; break;
+            case RuleTriggerEvent.BeforeDelete: triggerColumn = "BD"; break;
+            case RuleTriggerEvent.AfterInsert: triggerColumn = "AI"; break;
+            case RuleTriggerEvent.AfterUpdate: triggerColumn = "AU"; break;
+            case RuleTriggerEvent.AfterDelete: triggerColumn = "AD"; break;
             default:
                 throw new ArgumentOutOfRangeException(nameof(triggerEvent), triggerEvent, "Unexpected rule trigger event.");
             }
