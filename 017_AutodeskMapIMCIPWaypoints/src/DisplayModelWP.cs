@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
                     wrapper.WaypointReached();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }

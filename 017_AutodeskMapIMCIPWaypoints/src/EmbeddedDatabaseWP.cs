@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
 
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
 
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }
@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
 
                 // Forced to the client product, so this overload reports under the client waypoint
                 // even when standalone is running.
-                using (WaypointWrapper wrapper = CreateWaypoint(Product.Map3DClient))
+                using (WaypointWrapper wrapper = CreateWaypoint(Product.Client))
                 {
                     if (wrapper != null)
                     {
@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
 
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }
@@ -183,16 +183,16 @@ namespace Autodesk.Map.IM.CIP.Waypoints
             Product targetProduct = (product.HasValue) ? product.Value : ProductInfo.CurrentlyRunning;
             switch (targetProduct)
             {
-                case Product.Map3DClient:
+                case Product.Client:
                     wrapper = new WaypointWrapper(WAYPOINT_MAP_CLIENT);
                     break;
-                case Product.Map3DStandAlone:
+                case Product.ClientStandalone:
                     wrapper = new WaypointWrapper(WAYPOINT_MAP_STANDALONE);
                     break;
-                // Any other product is reported under the name of Product.None rather than
+                // Any other product is reported under the name of Product.Unknown rather than
                 // failing.
                 default:
-                    wrapper = new WaypointWrapper(Product.None.ToString());
+                    wrapper = new WaypointWrapper(Product.Unknown.ToString());
                     break;
             }
             return wrapper;

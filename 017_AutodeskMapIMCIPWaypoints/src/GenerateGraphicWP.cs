@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
                     wrapper.WaypointReached();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }
@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
                     wrapper.WaypointReached();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 logger.Error("WaypointWrapper - exception thrown out from method SetWaypoint", e);
             }

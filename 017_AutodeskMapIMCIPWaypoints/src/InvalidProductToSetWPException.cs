@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
         /// </summary>
         /// <param name="message">The message.</param>
         /// <param name="innerException">The inner exception.</param>
-        public InvalidProductToSetWPException(string message, Exception innerException) :
+        public InvalidProductToSetWPException(string message, System.Exception innerException) :
           base(message, innerException)
         {
         }
@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.CIP.Waypoints
         /// <param name="message">The base message.</param>
         /// <param name="innerException">The inner exception.</param>
         /// <param name="parameters">The parameters for the message.</param>
-        public InvalidProductToSetWPException(string message, Exception innerException, params string[] parameters) :
+        public InvalidProductToSetWPException(string message, System.Exception innerException, params string[] parameters) :
           base(message, innerException, parameters)
         {
         }

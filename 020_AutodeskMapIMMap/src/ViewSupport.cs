@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Utilities.Tracing;
 
     using Data.DAL;
     using Data.DAL.Schema;

@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Data.Tools;
 /// was given.
 /// </summary>
 [AttributeUsage(AttributeTargets.Property)]
-public class DbSerializable : Attribute
+public class DbSerializable : System.Attribute
 {
 	private string mColumnName;
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Data.DAL.Oracle.Spatial;
-using Autodesk.Map.IM.Data.DAL.Base;
 using Autodesk.Map.IM.Graphic;
 
 namespace Autodesk.Map.IM.Data.Tools

@@ -13,6 +13,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Data.Tools
 {
+    using Exception = System.Exception;
 	public class RecordReader:IRecordReader, IDisposable
 	{
 

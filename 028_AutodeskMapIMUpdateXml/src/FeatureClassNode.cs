@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Update.Xml
 	/// </summary>
 	[Serializable]
 	[DebuggerDisplay("FeatureClass: Name={" + nameof(Name) + "}; Op={" + nameof(Operation) + ",nq}")]
-	public class FeatureClassNode : StructureNode, IWithParent, IWithParent<TopicNode>, IWithChildren, IWithChildren<TableAttributeNode>, IEquatable<string>
+	public partial class FeatureClassNode : StructureNode, IWithParent, IWithParent<TopicNode>, IWithChildren, IWithChildren<TableAttributeNode>, IEquatable<string>
 	{
 		protected const string NAME_ATTRIBUTE_NAME = "Name";
 

@@ -177,6 +177,11 @@ namespace Autodesk.Map.IM.TbpReader
         ServiceRegistryContainer,
 
         /// <summary>
+        /// The plug-in registers the provider specifics of a database type for the FDO data provider.
+        /// </summary>
+        RdbmsCoordinator,
+
+        /// <summary>
         ///     The type of plugin is unknown.
         /// </summary>
         UnknownPlugInType = int.MinValue

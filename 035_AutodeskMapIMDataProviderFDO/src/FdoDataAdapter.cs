@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
@@ -19,7 +20,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
         /// </summary>
         private int isDisposed;
 
-        private readonly FdoCommand command;
+        private FdoCommand command;
         private readonly DbDataAdapter dataAdapter;
         private CommonCommand updateCommand;
         private CommonCommand insertCommand;
@@ -126,6 +127,27 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
         public override CommonCommand SelectCommand
         {
             get { return command; }
+            set
+            {
+                command = (FdoCommand)value;
+                dataAdapter.SelectCommand = factory.CreateCommandWrapper(command.FdoAdoCommand);
+            }
+        }
+
+        /// <summary>
+        /// Gets the parameters of the select command.
+        /// </summary>
+        public override CommonDataParameter[] GetFillParameters()
+        {
+            var parameters = new List<CommonDataParameter>();
+            if (command != null)
+            {
+                foreach (CommonDataParameter parameter in command.Parameters)
+                {
+                    parameters.Add(parameter);
+                }
+            }
+            return parameters.ToArray();
         }
 
         /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Threading;
 using Autodesk.Map.IM.Collections;
-using Autodesk.Map.IM.Data.Calculation;
-using Autodesk.Map.IM.DataProvider;
 using Autodesk.Map.IM.Data.Provider.Common;
 using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Data;
 using Autodesk.Map.IM.Graphic;
@@ -81,7 +79,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
 		}
 
 		///<copydoc cref="DataReader.GetFieldInformation"/>
-		public override Autodesk.Map.IM.Data.DataReader.FieldInformation[] GetFieldInformation ()
+		public override Autodesk.Map.IM.Data.Provider.DataReader.FieldInformation[] GetFieldInformation ()
 		{
 			System.Data.DataTable schemaTable = this.GetSchemaTable ();
 

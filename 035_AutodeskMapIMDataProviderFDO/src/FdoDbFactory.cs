@@ -7,7 +7,6 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
 	using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper;
 	using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Data;
 	using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper;
-	using Autodesk.Map.IM.DataProvider;
 	using Autodesk.Map.IM.Exception;
 	using Autodesk.Map.IM.Exception.DbException;
 	using JetBrains.Annotations;

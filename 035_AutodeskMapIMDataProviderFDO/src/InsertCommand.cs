@@ -4,16 +4,10 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Data.Provider.Common;
 using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Insert;
 using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Collections;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Constraints;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.System;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Constraints.Simple;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Resources;
 
 using Autodesk.Map.IM.Data.DAL.Schema;
 
 using Autodesk.Map.IM.Data.DAL.Schema.Common;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Join;
 using Autodesk.Map.IM.Exception.DbException;
 
 namespace Autodesk.Map.IM.Data.Provider.FDO

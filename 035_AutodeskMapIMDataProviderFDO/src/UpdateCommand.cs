@@ -4,12 +4,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Data.Provider.Common;
 using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Update;
 using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Join;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Collections;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Constraints;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.System;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Parameter.Constraints.Simple;
-using Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Resources;
 
 using Autodesk.Map.IM.Data.DAL.Schema;
 

@@ -188,20 +188,20 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
                     var end = arcSegment.EndCoordinate;
                     if (isFirst)
                     {
-                        // The arc start is marked on-curve, the control point off-curve and the
-                        // end as a single point. The other converter relies on exactly this
+                        // The arc start is marked arc begin, the control point arc midpoint and the
+                        // end as arc end. The other converter relies on exactly this
                         // pattern to rebuild arcs.
-                        lineString.Add(new LinePoint(start.X, start.Y, Interpretations.InterpretOnCurve));
+                        lineString.Add(new LinePoint(start.X, start.Y, Interpretations.ArcBegin));
                     }
                     else
                     {
                         // On a continuation the shared start is already present, so only its
-                        // interpretation is changed to on-curve.
-                        lineString[lineString.Count - 1].Interpretation = Interpretations.InterpretOnCurve;
+                        // interpretation is changed to arc begin.
+                        lineString[lineString.Count - 1].Interpretation = Interpretations.ArcBegin;
                     }
 
-                    lineString.Add(new LinePoint(mid.X, mid.Y, Interpretations.InterpretOffCurve));
-                    lineString.Add(new LinePoint(end.X, end.Y, Interpretations.SinglePoint));
+                    lineString.Add(new LinePoint(mid.X, mid.Y, Interpretations.ArcMidpoint));
+                    lineString.Add(new LinePoint(end.X, end.Y, Interpretations.ArcEnd));
                     break;
                 }
             }

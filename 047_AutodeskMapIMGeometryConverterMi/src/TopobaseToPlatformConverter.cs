@@ -217,7 +217,7 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
             for (var i = 0; i < lineString.Count; i++)
             {
                 var point = lineString[i];
-                if (point.Interpretation != Interpretations.InterpretOffCurve)
+                if (point.Interpretation != Interpretations.ArcMidpoint)
                 {
                     MgCoordinate coord = CoordinateToPlatform(point);
                     mgCoords.Add(coord);
@@ -304,7 +304,7 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
             ? factory.CreateCoordinateXY(point.X, point.Y)
             : factory.CreateCoordinateXYZ(point.X, point.Y, point.Z);
 
-        private class InvalidTopobaseGeometryException : Exception
+        private class InvalidTopobaseGeometryException : System.Exception
         {
             public InvalidTopobaseGeometryException()
             {

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.Globalization;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Feature.Xml;
+using OSGeo.MisaLor.Schema.FeatureSource;
 using Microsoft.Win32;
 
 namespace Autodesk.MisaLor.Studio.Feature

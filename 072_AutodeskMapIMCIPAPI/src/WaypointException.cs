@@ -20,6 +20,16 @@ namespace Autodesk.Map.IM.CIP.API
         {
         }
 
+        protected WaypointException(string message, params string[] parameters)
+            : base(message, parameters)
+        {
+        }
+
+        protected WaypointException(string message, System.Exception innerException, params string[] parameters)
+            : base(string.Format(message, parameters), innerException)
+        {
+        }
+
         /// <summary>
         /// Serialization constructor; keeps base state restored from the stream.
         /// </summary>

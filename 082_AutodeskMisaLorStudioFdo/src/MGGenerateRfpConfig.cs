@@ -7,7 +7,7 @@ namespace Autodesk.MisaLor.Studio.Fdo
     /// <summary>
     /// RFP configuration
     /// </summary>
-    public class RfpConfiguration
+    public partial class RfpConfiguration
     {
         /// <summary>
         /// Untyped list of image entries; the getter hands out the live list, so callers add images

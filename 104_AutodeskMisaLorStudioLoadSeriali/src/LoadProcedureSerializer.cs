@@ -59,8 +59,7 @@ namespace Autodesk.MisaLor.Studio.Load.Serializer
             LoadProcedureSerializer serializer = null;
 
             // Only Dwf, Sdf, Shp, SQLite, Dwg or Raster can reach this switch, so the Ddf and
-            // image cases here never match. For Raster the type check yields FileType.Raster,
-            // which no case lists, so a raster procedure is returned as null.
+            // image cases here never match; Raster goes with the image cases.
             switch (fileType)
             {
                 case FileType.Dwf:
@@ -107,6 +106,7 @@ namespace Autodesk.MisaLor.Studio.Load.Serializer
                 case FileType.Tif:
                 case FileType.Ecw:
                 case FileType.Sid:
+                case FileType.Raster:
                     loadProcedure = new RasterLoadProcedure();
                     serializer = new RasterSerializer();
                     break;

@@ -102,7 +102,7 @@ namespace Autodesk.Map.IM.DataModel
                 // Item1 is the table name, Item2 the ID column and Item3 the sequence name. The
                 // next free ID of the column becomes the sequence value, so the next generated
                 // number does not collide with existing rows.
-                var lastValue = table.GetNextID(tableIdSequenceTuple.Item2, Connection.UseIDGreaterThan10000.Yes);
+                var lastValue = table.GetNextID(tableIdSequenceTuple.Item2, Connection.UseIDGreaterThan10000.True);
                 structureSupport.ResetSequence(tableIdSequenceTuple.Item3, lastValue);
             }
         }

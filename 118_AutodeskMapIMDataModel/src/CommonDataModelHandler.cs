@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Tools.Logging;
 using ILog = log4net.ILog;
 using LogManager = log4net.LogManager;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.DataModel
 {

@@ -227,7 +227,7 @@ namespace Autodesk.Map.IM.DataModel
           // outdated model is not shown under the current release name. The match ignores case
           // under the current culture.
           if (string.Equals(dataModelService.LatestVersionReleaseString, displayName, StringComparison.CurrentCultureIgnoreCase)
-            && (dataModelService.LatestIndustryModelVersion != version))
+            && ((VersionNumber)dataModelService.LatestIndustryModelVersion != version))
           {
             displayName = null;
           }

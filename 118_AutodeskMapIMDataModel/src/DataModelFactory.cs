@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.DataModel
         {
             // The static constructor registers the data model service once, before any factory of
             // this type is used.
-            ServiceRegistry.GlobalServices.RegisterService(new DataModelService(), addListener: false, mainInstance: false);
+            ServiceRegistry.GlobalServices.RegisterService(new DataModelService(), autoDispose: false, enforce: false);
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.DataModel
         {
             // Loading the database plug-ins runs their registration callbacks, so the tree is
             // filled before the lookup.
-            Autodesk.Map.IM.TbpReader.PlugInSupport.EnsurePlugInsLoaded(PlugInType.Database);
+            Autodesk.Map.IM.TbpReader.PlugInSupport.EnsurePlugInsLoaded(PlugInType.Type_Database);
 
             // Lookups compare type names ordinally, so case must match exactly the value a factory
             // registered.

@@ -402,7 +402,7 @@ namespace Autodesk.Map.IM.DataModel
                     DataParameter dataParameter = null;
                     // The row is addressed by its key value through a bound parameter rather than
                     // by position.
-                    var wherecolumn = sqlBuilder.BuildSingleCondition(idColumn, row[columns.Length], "id", ref dataParameter);
+                    var wherecolumn = sqlBuilder.BuildSingleCondition(idColumn, row[columns.Length], "id", out dataParameter);
 
                     table.Update(updateColumns.ToArray(), updateValues.ToArray(), wherecolumn, new[] { dataParameter });
                 }

@@ -20,14 +20,14 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AdoNetWrapperException"/> class.
 		/// </summary>
-		internal AdoNetWrapperException(string commandText, string providerName, string message, Exception innerException) : base (commandText, providerName, message, innerException)
+		internal AdoNetWrapperException(string commandText, string providerName, string message, System.Exception innerException) : base (commandText, providerName, message, innerException)
 		{
 		}
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AdoNetWrapperException"/> class.
 		/// </summary>
-		internal AdoNetWrapperException(long nativeErrorCode, string commandText, string providerName, string message, Exception innerException) : base (nativeErrorCode, commandText, providerName, message, innerException)
+		internal AdoNetWrapperException(long nativeErrorCode, string commandText, string providerName, string message, System.Exception innerException) : base (nativeErrorCode, commandText, providerName, message, innerException)
 		{
 		}
 	}

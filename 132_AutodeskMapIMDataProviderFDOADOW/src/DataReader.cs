@@ -798,7 +798,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
 				var fieldName = this.providerSpecifics.GetFieldName (this.command, name);
 				return this.dataReader.GetPropertyIndex (fieldName);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// Not all FDO providers support getting field name by unqualified name, such as Oracle.
 

@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
                 }
                 return fdoCommand;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (fdoCommand != null)
                     fdoCommand.Dispose();
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
 
                 switch (type)
                 {
-                    case DbDataType.Binary:
+                    case DbDataType.BLOB:
                         if (value != null)
                         {
                             byte[] blob = (byte[])value;
@@ -388,7 +388,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
 
                 switch (type)
                 {
-                    case DbDataType.Binary:
+                    case DbDataType.BLOB:
                         if (value != null)
                         {
                             byte[] blob = (byte[])value;

@@ -4,19 +4,15 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.DAL.Admin;
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.DAL.Spatial;
 using Autodesk.Map.IM.Data.Sys;
-using Autodesk.Map.IM.DataModel.Update;
 using Autodesk.Map.IM.DataModel.SystemUser;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Schema;
 using Autodesk.Map.IM.DataModel.DocumentUser;
 using Autodesk.Map.IM.DataModel.SqlServer.DocumentUser;
 using Autodesk.Map.IM.DataModel.SqlServer.SystemUser;
-using Autodesk.Map.IM.Update.Models.Provider.SqlServer;
 
 namespace Autodesk.Map.IM.DataModel.SqlServer
 {

@@ -289,7 +289,7 @@ namespace Autodesk.MisaLor.Studio.Load
                         sw.WriteLine(wkt);
                         sw.Close();
                     }
-                    package.AddFeatureSource(fsPath, FeatureSource.CreateDocumentForSHP(connection, extensions), null, null, null, files.ToArray(), null, null);
+                    package.AddFeatureSource(fsPath, FeatureSource.CreateDocumentForSHP(connection, extensions), null, null, null, files.ToArray(), null, null, null, null, null, null);
                 }
 
                 // Cache resource ID

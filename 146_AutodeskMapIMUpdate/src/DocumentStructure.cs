@@ -1196,7 +1196,7 @@ namespace Autodesk.Map.IM.Update
                 throw new FeatureClassNotExistsException(fcName);
             }
 
-            return AddColumn(handling, fc, attributeName, DataType.String, length, 0, true, null, caption, description, MeasuringUnit.Unknown);
+            return AddColumn(handling, fc, attributeName, DataType.Varchar2, length, 0, true, null, caption, description, MeasuringUnit.Unknown);
         }
 
 
@@ -1365,7 +1365,7 @@ namespace Autodesk.Map.IM.Update
                 throw new FeatureClassNotExistsException(fcName);
             }
 
-            return AddColumn(handling, fc, attributeName, DataType.Decimal, precision, scale, true, null, caption, description, unit);
+            return AddColumn(handling, fc, attributeName, DataType.Number, precision, scale, true, null, caption, description, unit);
         }
 
         /// <summary>
@@ -1739,7 +1739,7 @@ namespace Autodesk.Map.IM.Update
         /// <param name="columnName">Name of the column that should be modified.</param>
         /// <param name="newType">New data type of the column.</param>
         /// <param name="lengthOrPrecision">New length or precision of the column.</param>
-        /// <param name="scale">New scale of the column. This parameter is only relevant when <paramref name="lengthOrPrecision"/> describes the precision (ignored if <paramref name="newType"/> is differen from <see cref="DataType.Decimal"/>).</param>
+        /// <param name="scale">New scale of the column. This parameter is only relevant when <paramref name="lengthOrPrecision"/> describes the precision (ignored if <paramref name="newType"/> is differen from <see cref="DataType.Number"/>).</param>
         /// <param name="nullable">Indicate if the value should be nullable.</param>
         /// <param name="defaultValue">New default value for the column. Use <see cref="DBNull.Value"/> or "null" to not set a new default value.</param>
         private void ModifyColumn(StructureUpdateExceptionHandling handling, string tableName, string columnName, object newType, object lengthOrPrecision, object scale, object nullable, object defaultValue)
@@ -1830,7 +1830,7 @@ namespace Autodesk.Map.IM.Update
                     switch (attr.Type)
                     {
                         // Every value can be shown as text, so string columns need no check.
-                        case DataType.String:
+                        case DataType.Varchar2:
                             //all the types are convertable to strings
                             break;
                         case DataType.DateTime:
@@ -1848,8 +1848,7 @@ namespace Autodesk.Map.IM.Update
                                 throw new StructureUpdateException(String.Format(Resources.msgDefaultValueNotFitIntoType2, attr.Default, attr.Type), e);
                             }
                             break;
-                        case DataType.Decimal:
-                        case DataType.Integer:
+                        case DataType.Number:
                             try
                             {
                                 // Decimal and integer defaults only need to parse as a double. A
@@ -2220,7 +2219,7 @@ namespace Autodesk.Map.IM.Update
             labelDef.Active = true;
             // The orientation is converted from 0 into the connection's angular unit, so the
             // stored value matches the model's unit.
-            labelDef.Orientation = Conversion.ToAzimuth(0, TBConnection.GetUnit(MeasuringUnitType.Angular), 0);
+            labelDef.Orientation = Conversion.ToAzimuth(0, TBConnection.GetUnit(MeasuringUnitType.Angle), 0);
             labelDef.IsRelativeOrientation = true;
             labelDef.RelativeOffsetX = 0;
             labelDef.RelativeOffsetY = 1;
@@ -3122,7 +3121,7 @@ namespace Autodesk.Map.IM.Update
                 if (utility == null)
                 {
                     // New utilities are created with bidirectional flow.
-                    utility = Autodesk.Map.IM.Utilities.Maintainance.CreateUtility(TBConnection, utilityName, topologyName, topologyCaption, defaultPointSnap, LogicalTopology.Flow.Bidirectional, pointfc, linefc);
+                    utility = Autodesk.Map.IM.Utilities.Maintainance.CreateUtility(TBConnection, utilityName, topologyName, topologyCaption, defaultPointSnap, LogicalTopology.Flow.Both, pointfc, linefc);
 
                     SendUpdateInfoMessage(UpdateMessageType.Log, String.Format(Resources.msgUtilityAdded1, utilityName));
                 }
@@ -3179,7 +3178,7 @@ namespace Autodesk.Map.IM.Update
                     if (!utility.Dictionary.Contains(fc))
                     {
                         changed = true;
-                        utility.Dictionary.Add(fc.ID, FeatureClassType.Line);
+                        utility.Dictionary.Add(fc.ID, FeatureClassType.LineString);
                     }
                 }
 
@@ -3287,9 +3286,9 @@ namespace Autodesk.Map.IM.Update
                     throw new FeatureClassNotExistsException(centroidFCName);
                 }
 
-                if (lineGeoClass.Type != FeatureClassType.Line)
+                if (lineGeoClass.Type != FeatureClassType.LineString)
                 {
-                    throw new WrongFeatureClassTypeException(lineFCName, lineGeoClass.Type, FeatureClassType.Line);
+                    throw new WrongFeatureClassTypeException(lineFCName, lineGeoClass.Type, FeatureClassType.LineString);
                 }
 
                 if (centroidFC.Type != FeatureClassType.Centroid)
@@ -3737,7 +3736,7 @@ namespace Autodesk.Map.IM.Update
         [Autodesk.Map.IM.Exception.DelegationMethod]
         public virtual Workflow AddOrUpdateWorkflow([NotNull] string workflowName, [NotNull] string caption, [CanBeNull] string picture, long priority, [CanBeNull] string scriptCode, bool isSystem)
         {
-            return AddOrUpdateWorkflow(StructureUpdateExceptionHandling.Skip, workflowName, caption, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.MenuEntries);
+            return AddOrUpdateWorkflow(StructureUpdateExceptionHandling.Skip, workflowName, caption, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.Client);
         }
 
         /// <summary>
@@ -3753,7 +3752,7 @@ namespace Autodesk.Map.IM.Update
         [Autodesk.Map.IM.Exception.DelegationMethod]
         public virtual Workflow AddOrUpdateWorkflow(StructureUpdateExceptionHandling handling, [NotNull] string workflowName, [NotNull] string caption, [CanBeNull] string picture, long priority, [CanBeNull] string scriptCode, bool isSystem)
         {
-            return AddOrUpdateWorkflow(handling, workflowName, caption, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.MenuEntries);
+            return AddOrUpdateWorkflow(handling, workflowName, caption, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.Client);
         }
 
         /// <summary>
@@ -3869,7 +3868,7 @@ namespace Autodesk.Map.IM.Update
         [Autodesk.Map.IM.Exception.DelegationMethod]
         public virtual Workflow AddOrUpdateWorkflow([NotNull] string workflowName, [NotNull] string caption, [CanBeNull] Workflow parentWorkflow, [CanBeNull] string picture, long priority, [CanBeNull] string scriptCode, bool isSystem)
         {
-            return AddOrUpdateWorkflow(StructureUpdateExceptionHandling.Skip, workflowName, caption, parentWorkflow, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.MenuEntries);
+            return AddOrUpdateWorkflow(StructureUpdateExceptionHandling.Skip, workflowName, caption, parentWorkflow, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.Client);
         }
 
         /// <summary>
@@ -3887,7 +3886,7 @@ namespace Autodesk.Map.IM.Update
         [Autodesk.Map.IM.Exception.DelegationMethod]
         public virtual Workflow AddOrUpdateWorkflow(StructureUpdateExceptionHandling handling, [NotNull] string workflowName, [NotNull] string caption, [CanBeNull] Workflow parentWorkflow, [CanBeNull] string picture, long priority, [CanBeNull] string scriptCode, bool isSystem)
         {
-            return AddOrUpdateWorkflow(handling, workflowName, caption, parentWorkflow, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.MenuEntries);
+            return AddOrUpdateWorkflow(handling, workflowName, caption, parentWorkflow, picture, priority, scriptCode, isSystem, Workflow.ExecutionTarget.Client);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace Autodesk.Map.IM.Update
 			var topologicalSort = new TopologicalSort();
 			// If tracing fails, for instance on a dependency cycle, the input order is returned as
 			// is, after a warning, and no exception is raised.
-			if (topologicalSort.Trace(graph.Nodes, null, Direction.FromSource, true, out TracingResult result)) {
+			if (topologicalSort.Trace(graph.Nodes, null, Direction.Forward, true, out TracingResult result)) {
 				// Sorting succeeded.
 				IEnumerable<Node<DocumentStructureUpdatePlugIn>> pluginNodes = Graph<DocumentStructureUpdatePlugIn>.GetNodesFor(result);
 				IEnumerable<DocumentStructureUpdatePlugIn> sortedPlugIns = pluginNodes.Select(n => n.Payload);

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
-using Autodesk.Gis.Map.DoqBib;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
@@ -23,6 +22,8 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Update
 {
+  using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
+  using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
   /// <summary>
   /// This class contains helper methods that are used for updating an existing TopoBase project with structure information from
   ///   an XML file with and UpdateVersionNode as root object.
@@ -122,8 +123,8 @@ namespace Autodesk.Map.IM.Update
     {
       caption = null;
       description = null;
-      unit = MeasuringUnit.None;
-      unitType = MeasuringUnitType.None;
+      unit = MeasuringUnit.Unknown;
+      unitType = MeasuringUnitType.Unknown;
 
       // The following XML elements are valid only within FeatureClass nodes
       if (!(table is FeatureClass))
@@ -148,7 +149,7 @@ namespace Autodesk.Map.IM.Update
         caption = attrNode.Caption != null ? GetLocalizedString(attrNode.Caption) : null;
         description = attrNode.Description != null ? GetLocalizedString(attrNode.Description) : null;
       }
-      else if (attrNode.Operation == StructureOperation.Amend)
+      else if (attrNode.Operation == StructureOperation.Update)
       {
         string resolvedValue;
 
@@ -197,7 +198,7 @@ namespace Autodesk.Map.IM.Update
             domainTableCaption = domainTableCaption.Trim();
           documentStructure.AddDomainTable(domainTable.Name, domainTableCaption);
           break;
-        case StructureOperation.Amend:
+        case StructureOperation.Update:
           string caption;
           if (TryGetLocalizedString(domainTable.Caption, out caption))
           {
@@ -206,7 +207,7 @@ namespace Autodesk.Map.IM.Update
             documentStructure.AddDomainTable(domainTable.Name, caption);
           }
           break;
-        case StructureOperation.Drop:
+        case StructureOperation.Delete:
           documentStructure.DropDomainTable(domainTable.Name);
           // If it is to be dropped we don't need to update the domain entries and we can quit method
           return;
@@ -223,11 +224,11 @@ namespace Autodesk.Map.IM.Update
           {
             switch (domainEntryNode.Operation)
             {
-              case StructureOperation.Drop:
+              case StructureOperation.Delete:
                 documentStructure.DeleteDomainEntry(domainTable.Name, domainEntryNode.Id);
                 break;
               case StructureOperation.Add:
-              case StructureOperation.Amend:
+              case StructureOperation.Update:
                 string localizedValue = null;
                 string localizedCommentary = null;
                 if (domainEntryNode.Operation == StructureOperation.Add)
@@ -235,7 +236,7 @@ namespace Autodesk.Map.IM.Update
                   localizedValue = GetLocalizedString(domainEntryNode.Value);
                   localizedCommentary = GetLocalizedString(domainEntryNode.Commentary);
                 }
-                else if (domainEntryNode.Operation == StructureOperation.Amend)
+                else if (domainEntryNode.Operation == StructureOperation.Update)
                 {
                   // On Amend a missing resource leaves the value or commentary null, which
                   // AddDomainEntry receives as is.
@@ -309,7 +310,7 @@ namespace Autodesk.Map.IM.Update
       switch (topic.Operation)
       {
         case StructureOperation.Add:
-        case StructureOperation.Amend:
+        case StructureOperation.Update:
           string caption;
           if (topic.Operation == StructureOperation.Add)
             caption = GetLocalizedString(topic.Caption);
@@ -330,7 +331,7 @@ namespace Autodesk.Map.IM.Update
             documentStructure.AddTopic(topic.Name, caption);
           }
           break;
-        case StructureOperation.Drop:
+        case StructureOperation.Delete:
           documentStructure.DropTopic(topic.Name);
           // If topic will be dropped we don't need to update the childs and we can quit the method
           return;
@@ -474,7 +475,7 @@ namespace Autodesk.Map.IM.Update
       switch (featureClassNode.Operation)
       {
         case StructureOperation.Add:
-        case StructureOperation.Amend:
+        case StructureOperation.Update:
           string caption;
           if (featureClassNode.Operation == StructureOperation.Add)
             caption = GetLocalizedString(featureClassNode.Caption);
@@ -527,7 +528,7 @@ namespace Autodesk.Map.IM.Update
           documentStructure.AddFeatureClass(parentTopic.Name, featureClassNode.Name, caption, featureClassNode.Type,
                                             parentFcName);
           break;
-        case StructureOperation.Drop:
+        case StructureOperation.Delete:
             // The drop only happens when the existing class sits in the same topic as the node
             // naming it, so a drop listed under another topic is ignored.
             var existingFc = documentStructure.TBConnection.FeatureClasses[featureClassNode.Name];
@@ -587,7 +588,7 @@ namespace Autodesk.Map.IM.Update
           UpdateFeatureClass(featureClassNode.LabelFeatureClass, parentTopic, createViews: false);
 
           // Label definitions are not processed when the label class itself is dropped.
-          if (featureClassNode.LabelFeatureClass.Operation != StructureOperation.Drop)
+          if (featureClassNode.LabelFeatureClass.Operation != StructureOperation.Delete)
           {
             UpdateLabelDefinitions(featureClassNode.LabelFeatureClass);
           }
@@ -620,7 +621,7 @@ namespace Autodesk.Map.IM.Update
         // A name counts as valid only if its resource resolves to a non-empty string.
         bool nameValid = TryGetLocalizedString(labelDefNode.Name, out labelName) && !string.IsNullOrEmpty(labelName);
 
-        if (labelDefNode.Operation == StructureOperation.Add || labelDefNode.Operation == StructureOperation.Amend)
+        if (labelDefNode.Operation == StructureOperation.Add || labelDefNode.Operation == StructureOperation.Update)
         {
           // Add needs a name; Amend without a name is allowed only when the label definition with
           // that Id already exists, and then labelName is passed as null.
@@ -668,7 +669,7 @@ namespace Autodesk.Map.IM.Update
           // All property assignments above take effect only with this Update call.
           labelDef.Update();
         }
-        else if (labelDefNode.Operation == StructureOperation.Drop && labelDefNode.Id > 0)
+        else if (labelDefNode.Operation == StructureOperation.Delete && labelDefNode.Id > 0)
         {
           documentStructure.DropLabelDef(labelDefNode.Id);
         }
@@ -790,7 +791,7 @@ namespace Autodesk.Map.IM.Update
             }
 
             // add relation
-            if (relationNode.Operation == StructureOperation.Add || relationNode.Operation == StructureOperation.Amend)
+            if (relationNode.Operation == StructureOperation.Add || relationNode.Operation == StructureOperation.Update)
             {
               // The relation is added only when the parent table already has the attribute;
               // otherwise the pair is skipped silently.
@@ -818,7 +819,7 @@ namespace Autodesk.Map.IM.Update
               }
                 // remove relation
             }
-            else if (relationNode.Operation == StructureOperation.Drop)
+            else if (relationNode.Operation == StructureOperation.Delete)
             {
               documentStructure.RemoveRelation(foreignTableName, foreignColumn, parentTableName, changedAttribute);
             }
@@ -862,7 +863,7 @@ namespace Autodesk.Map.IM.Update
     /// <param name="status">The status.</param>
     private void UpdateTopology([NotNull] TopologyNode topology, [NotNull] IStatusDisplay status)
     {
-      if (topology.Operation == StructureOperation.Add || topology.Operation == StructureOperation.Amend)
+      if (topology.Operation == StructureOperation.Add || topology.Operation == StructureOperation.Update)
       {
         // Add and Amend both create the topology and then initialise it, so an amend reruns
         // initialisation on existing data.
@@ -879,7 +880,7 @@ namespace Autodesk.Map.IM.Update
           throw new NotImplementedException("Support for topologies of type '" + topology.GetType().FullName + "' is not implemented.");
         }
       }
-      else if (topology.Operation == StructureOperation.Drop)
+      else if (topology.Operation == StructureOperation.Delete)
       {
         documentStructure.DropTopology(topology.Name);
       }
@@ -1022,7 +1023,7 @@ namespace Autodesk.Map.IM.Update
         throw new IncompleteDefinitionInXmlBasedDataModelException(intersection, "SecondaryFeatureClassName");
       }
 
-      if (intersection.Operation == StructureOperation.Add || intersection.Operation == StructureOperation.Amend)
+      if (intersection.Operation == StructureOperation.Add || intersection.Operation == StructureOperation.Update)
       {
         //check for existence of the associated job states
         StringBuilder invalidJobStates = new StringBuilder();
@@ -1116,7 +1117,7 @@ namespace Autodesk.Map.IM.Update
           documentStructure.SendUpdateInfoMessage(String.Format(CultureInfo.CurrentCulture, Resources.UpdatedIntersection, intersection.Name));
         }
       }
-      else if (intersection.Operation == StructureOperation.Drop)
+      else if (intersection.Operation == StructureOperation.Delete)
       {
         documentStructure.DropIntersection(intersection.Name);
       }
@@ -1167,7 +1168,7 @@ namespace Autodesk.Map.IM.Update
       // The prefix, not the name, identifies an existing LRS definition.
       bool exists = lrsFactory.TryGet(lrs.Prefix, out lrsDefinition);
 
-      if (lrs.Operation == StructureOperation.Add || lrs.Operation == StructureOperation.Amend)
+      if (lrs.Operation == StructureOperation.Add || lrs.Operation == StructureOperation.Update)
       {
         if (!exists)
         {
@@ -1182,7 +1183,7 @@ namespace Autodesk.Map.IM.Update
           // A failed lookup leaves the configuration null, which the branches below treat as "not
           // assigned yet".
           lrsDefinition.Assets.TryGet(lrsAsset.FeatureClassName, out assetConfiguration);
-          if (lrsAsset.Operation == StructureOperation.Add || lrsAsset.Operation == StructureOperation.Amend)
+          if (lrsAsset.Operation == StructureOperation.Add || lrsAsset.Operation == StructureOperation.Update)
           {
             if (assetConfiguration == null)
             {
@@ -1201,7 +1202,7 @@ namespace Autodesk.Map.IM.Update
             assetConfiguration.OrientationBehavior = lrsAsset.OrientationBehavior;
             assetConfiguration.LockGeometry = lrsAsset.LockGeometry;
           }
-          else if (lrsAsset.Operation == StructureOperation.Drop)
+          else if (lrsAsset.Operation == StructureOperation.Delete)
           {
             if (assetConfiguration != null)
             {
@@ -1215,7 +1216,7 @@ namespace Autodesk.Map.IM.Update
               lrsDefinition.Assets.Remove(featureClass);
             }
           }
-          else if (lrsAsset.Operation != StructureOperation.Nothing)
+          else if (lrsAsset.Operation != StructureOperation.None)
           {
             // Nothing leaves the item unchanged; any other operation aborts the whole update.
             throw new NotSupportedException(string.Format("Operation {0} is not supported", lrsAsset.Operation));
@@ -1227,7 +1228,7 @@ namespace Autodesk.Map.IM.Update
         {
           SegmentConfiguration segmentConfiguration;
           lrsDefinition.Segments.TryGet(lrsSegment.FeatureClassName, out segmentConfiguration);
-          if (lrsSegment.Operation == StructureOperation.Add || lrsSegment.Operation == StructureOperation.Amend)
+          if (lrsSegment.Operation == StructureOperation.Add || lrsSegment.Operation == StructureOperation.Update)
           {
             if (segmentConfiguration == null)
             {
@@ -1243,7 +1244,7 @@ namespace Autodesk.Map.IM.Update
               segmentConfiguration = lrsDefinition.Segments.Add(featureClass);
             }
           }
-          else if (lrsSegment.Operation == StructureOperation.Drop)
+          else if (lrsSegment.Operation == StructureOperation.Delete)
           {
             if (segmentConfiguration != null)
             {
@@ -1257,7 +1258,7 @@ namespace Autodesk.Map.IM.Update
               lrsDefinition.Segments.Remove(featureClass);
             }
           }
-          else if (lrsSegment.Operation != StructureOperation.Nothing)
+          else if (lrsSegment.Operation != StructureOperation.None)
           {
             throw new NotSupportedException(string.Format("Operation {0} is not supported", lrsSegment.Operation));
           }
@@ -1279,7 +1280,7 @@ namespace Autodesk.Map.IM.Update
         }
 
       }
-      else if (lrs.Operation == StructureOperation.Drop)
+      else if (lrs.Operation == StructureOperation.Delete)
       {
         // Dropping a definition that does not exist is not an error.
         if (exists)
@@ -1289,7 +1290,7 @@ namespace Autodesk.Map.IM.Update
           documentStructure.SendUpdateInfoMessage(string.Format(CultureInfo.CurrentCulture, Resources.msgLrsDefinitionRemoved, lrs.Prefix));
         }
       }
-      else if (lrs.Operation != StructureOperation.Nothing)
+      else if (lrs.Operation != StructureOperation.None)
       {
         throw new NotSupportedException(string.Format("Operation {0} is not supported", lrs.Operation));
       }

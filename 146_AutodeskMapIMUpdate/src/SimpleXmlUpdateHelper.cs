@@ -699,7 +699,7 @@ namespace Autodesk.Map.IM.Update
             this.simpleStructure.SendUpdateInfoMessage(UpdateMessageType.Log, string.Format(Properties.Resources.msgTableEntryOfTableRemoved, dbTable.Name, primaryKeyValue));
         }
 
-        protected virtual void UpdateIndexesAndUniqueConstraints([NotNull] ObservableCollection<IndexNode> indexNodes, [NotNull] Autodesk.Map.IM.Data.Table table)
+        protected virtual void UpdateIndexesAndUniqueConstraints([NotNull] System.Collections.ObjectModel.ObservableCollection<IndexNode> indexNodes, [NotNull] Autodesk.Map.IM.Data.Table table)
         {
             // Indexes are updated only for tables the schema knows about; other tables are left
             // untouched.

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Update.Xml;
 using Autodesk.Map.IM.Update.Xml.Utils;
+using Version = System.Version;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Update
@@ -144,7 +145,7 @@ namespace Autodesk.Map.IM.Update
 			{
 				// This reads the field directly and does not load the XML, so it can fail if
 				// DataModelInfo has not been loaded yet.
-				string descr = _dataModelInfo.DataModelDescription;
+				ResourceElement descr = _dataModelInfo.DataModelDescription;
 				if (descr == null)
 				{
 					return null;

@@ -1034,17 +1034,17 @@ and exists (
                     // 1st try direct privilege
                     using (var command = adminConnection.CreateCommand())
                     {
-                        command.Parameters.Add(new DataParameter("privilege", DbDataType.VarCharUnicode, requiredPrivilege.Key, ParameterDirection.Input));
+                        command.Parameters.Add(new DataParameter("privilege", DbDataType.String, requiredPrivilege.Key, ParameterDirection.Input));
                         if (requiredPrivilege.Value != null)
                         {
                             command.CommandText = sqlWithExplicitCheckForAdminOption;
                             if (requiredPrivilege.Value.Value)
                             {
-                                command.Parameters.Add(new DataParameter("admin_option", DbDataType.VarCharUnicode, "YES", ParameterDirection.Input));
+                                command.Parameters.Add(new DataParameter("admin_option", DbDataType.String, "YES", ParameterDirection.Input));
                             }
                             else
                             {
-                                command.Parameters.Add(new DataParameter("admin_option", DbDataType.VarCharUnicode, "NO", ParameterDirection.Input));
+                                command.Parameters.Add(new DataParameter("admin_option", DbDataType.String, "NO", ParameterDirection.Input));
                             }
                         }
                         else
@@ -1058,18 +1058,18 @@ and exists (
                             // 2nd try privilege from role
                             sqlBase = "select * from user_role_privs a, role_sys_privs b where a.username = user and a.granted_role = b.role and b.privilege = :privilege";
                             sqlWithExplicitCheckForAdminOption = sqlBase + " and b.admin_option = :admin_option";
-                            command.Parameters.Add(new DataParameter("privilege", DbDataType.VarCharUnicode, requiredPrivilege.Key, ParameterDirection.Input));
+                            command.Parameters.Add(new DataParameter("privilege", DbDataType.String, requiredPrivilege.Key, ParameterDirection.Input));
                             
                             if (requiredPrivilege.Value != null)
                             {
                                 command.CommandText = sqlWithExplicitCheckForAdminOption;
                                 if (requiredPrivilege.Value.Value)
                                 {
-                                    command.Parameters.Add(new DataParameter("admin_option", DbDataType.VarCharUnicode, "YES", ParameterDirection.Input));
+                                    command.Parameters.Add(new DataParameter("admin_option", DbDataType.String, "YES", ParameterDirection.Input));
                                 }
                                 else
                                 {
-                                    command.Parameters.Add(new DataParameter("admin_option", DbDataType.VarCharUnicode, "NO", ParameterDirection.Input));
+                                    command.Parameters.Add(new DataParameter("admin_option", DbDataType.String, "NO", ParameterDirection.Input));
                                 }
                             }
                             else

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 
 using Autodesk.Map.IM.Config;
-using Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DataModel.Oracle.Properties;
 using Autodesk.Map.IM.Exception;

@@ -208,7 +208,7 @@ namespace OSGeo.FDO.Expression
         }
     }
 
-    public abstract partial class DataValue : Expression
+    public abstract partial class DataValue : LiteralValue
     {
         public abstract DataType DataType { get; }
         public abstract bool IsNull();

@@ -6,6 +6,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
 
     using JetBrains.Annotations;
     using System.Diagnostics.CodeAnalysis;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
     /// <summary>
     /// Abstracter Basis-Handler

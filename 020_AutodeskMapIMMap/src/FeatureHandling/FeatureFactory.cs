@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
                 // is returned.
                 switch (fcType)
                 {
-                    case FeatureClassType.Basic:
+                    case FeatureClassType.Centroid:
                     case FeatureClassType.Point:
                         newActiveFeatureHandling = new PointHandling();
                         break;
@@ -126,16 +126,16 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
                         newActiveFeatureHandling = new LabelHandling();
                         break;
 
-                    case FeatureClassType.Curve:
+                    case FeatureClassType.LineString:
                         newActiveFeatureHandling = new LineHandling();
                         break;
 
-                    case FeatureClassType.LinearPolygon:
+                    case FeatureClassType.Polygon:
                         newActiveFeatureHandling = new PolygonHandling();
                         break;
 
-                    case FeatureClassType.CompoundCurve:
-                    case FeatureClassType.CompoundSurface:
+                    case FeatureClassType.CompoundLineString:
+                    case FeatureClassType.CompoundPolygon:
                         newActiveFeatureHandling = new CompoundHandling();
                         break;
 

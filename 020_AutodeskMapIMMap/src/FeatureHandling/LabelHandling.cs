@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
 
             // The message is written only when the map interface reports that it supports writing
             // messages.
-            if (mapInterface.IsImplemented(MapInterface.ImplementedMask.Function_WriteMessage))
+            if (mapInterface.IsImplemented(MapInterface.ImplementedMask.WriteMessage))
             {
                 mapInterface.WriteMessage("\n" + message + "\n");
             }            
@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
         /// <returns>Element-Art (inbes. auch Fehler- und NULL-Behaelter)</returns>
         public override MapLogic.Members GetDigitizeMember()
         {
-            return MapLogic.Members.PointDispatcher;
+            return MapLogic.Members.DigitizePoint;
         }
     }    
 }

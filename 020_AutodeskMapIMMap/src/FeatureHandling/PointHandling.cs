@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
         /// <returns>Element-Art (inbes. auch Fehler- und NULL-Behaelter)</returns>
         public override MapLogic.Members GetDigitizeMember()
         {
-            return MapLogic.Members.PointDispatcher;
+            return MapLogic.Members.DigitizePoint;
         }
     }
 }

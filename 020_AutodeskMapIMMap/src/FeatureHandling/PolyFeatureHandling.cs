@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
                     // The cast assumes a LineString; other geometry types would give null and
                     // throw here.
                     if ((newGeometry as LineString).RemoveDuplicateAdjacentVertices(fc.Tolerance)
-                        && mapInterface.IsImplemented(MapInterface.ImplementedMask.Function_WriteMessage))
+                        && mapInterface.IsImplemented(MapInterface.ImplementedMask.WriteMessage))
                     {
                         mapInterface.WriteMessage(Properties.Resources.DuplicateAdjacentVerticesRemoved);
                     }
@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
 
                     if (aktFeature == null)
                     {
-                        throw new IMException(IMExceptionType.IMFeatureNotFound, Properties.Resources.UpdateFeatures, fc.Caption);
+                        throw new IMException(IMExceptionType.FeatureNotFound, Properties.Resources.UpdateFeatures, fc.Caption);
                     }
 
                     // Geometry is only assigned, not saved; the caller must persist the returned

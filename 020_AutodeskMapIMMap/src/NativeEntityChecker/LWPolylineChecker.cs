@@ -1,6 +1,5 @@
 using Autodesk.Map;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Forms.Basis;
 
 
 namespace Autodesk.Map.IM.Map.NativeEntityChecker
@@ -20,7 +19,7 @@ namespace Autodesk.Map.IM.Map.NativeEntityChecker
         {
             // Any other class type records a not-valid-entity message for this native type and
             // rejects the entity.
-            if(classType != FeatureClassType.Curve && classType != FeatureClassType.LinearPolygon && classType != FeatureClassType.Collection)
+            if(classType != FeatureClassType.LineString && classType != FeatureClassType.Polygon && classType != FeatureClassType.Collection)
             {
                 errorMessages.AddNotValidEntityTypeMessage(nativeEntity.NativeType, classType);
                 return false;

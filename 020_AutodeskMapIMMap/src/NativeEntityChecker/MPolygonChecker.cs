@@ -1,6 +1,5 @@
 using Autodesk.Map;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Forms.Basis;
 
 namespace Autodesk.Map.IM.Map.NativeEntityChecker
 {
@@ -19,7 +18,7 @@ namespace Autodesk.Map.IM.Map.NativeEntityChecker
         {
             switch(classType)
             {
-                case FeatureClassType.LinearPolygon:
+                case FeatureClassType.Polygon:
                 case FeatureClassType.Collection:
                     return true;
             }

@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Map.NativeEntityChecker
                 case MapInterface.NativeEntity.NativeGeometryType.LWPolyline:
                     checker = new LWPolylineChecker();
                     break;
-                case MapInterface.NativeEntity.NativeGeometryType.Mpolygon:
+                case MapInterface.NativeEntity.NativeGeometryType.MPolygon:
                     checker = new MPolygonChecker();
                     break;
             }

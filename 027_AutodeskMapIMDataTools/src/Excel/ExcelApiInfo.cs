@@ -12,6 +12,7 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.Map.IM.Data.Tools.Excel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Probes for an installed spreadsheet application through the COM registry and reports its
     /// version-dependent limits, always quitting any instance it starts.

@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace Autodesk.Map.IM.Data.Tools.Excel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Attaches to a running spreadsheet application and reads cells from its current selection
     /// through late-bound COM calls; dispose it to release the COM references and restore the

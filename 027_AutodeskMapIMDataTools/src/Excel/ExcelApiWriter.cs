@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace Autodesk.Map.IM.Data.Tools.Excel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Buffers every value in memory and writes the whole grid to a new application instance only
     /// in Close.

@@ -6,7 +6,7 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
     /// Common contract of both writers: rows and columns are 1-based, and Close must be called once
     /// at the end to produce the file.
     /// </summary>
-    interface IExcelWriter
+    public interface IExcelWriter
     {
         void Format(int col, string format);
         void Write(int row, int col, string value);

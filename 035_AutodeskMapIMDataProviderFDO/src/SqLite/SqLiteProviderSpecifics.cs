@@ -34,6 +34,18 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.SqLite
             DbCreateDataStore.Create(id.FileName);   
         }
 
+        public override void DropUser(CommonConnection dbaConnection)
+        {
+            FdoSQLiteConnectionIdentifier id = (FdoSQLiteConnectionIdentifier)fdoConnection.Identifier;
+            // The store is its file: this store's own connection is closed before the file goes.
+            if (fdoConnection.IsOpen)
+            {
+                fdoConnection.Close();
+            }
+
+            File.Delete(id.FileName);
+        }
+
         public override string GetFdoSchemaName(DAL.Schema.ITable table)
         {
             // SQLite has no per-user schemas, so every table reports the fixed schema "Default".

@@ -70,6 +70,11 @@ namespace Autodesk.Map.IM.Tools.Logging
         /// <summary>
         /// Error message.
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>
+        /// Progress of a long step.
+        /// </summary>
+        Progress
     }
 }

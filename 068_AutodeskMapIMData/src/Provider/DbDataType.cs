@@ -73,5 +73,8 @@ public enum DbDataType
     /// <summary>
     /// Raster.
     /// </summary>
-    Raster
+    Raster,
+
+    /// <summary>A filter text, bound like a string.</summary>
+    Filter
 }

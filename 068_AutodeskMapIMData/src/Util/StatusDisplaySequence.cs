@@ -58,6 +58,12 @@ namespace Autodesk.Map.IM.Data.Util
             return Math.Max(1, (int)Math.Round(weights.Sum() * Scale));
         }
 
+        /// <summary>Number of tasks added to the sequence.</summary>
+        public int NumberOfTasks
+        {
+            get { return weights.Count; }
+        }
+
         /// <summary>Index of the running task; -1 before the first.</summary>
         public int CurrentTask
         {

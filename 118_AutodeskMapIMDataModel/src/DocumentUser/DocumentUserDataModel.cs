@@ -38,6 +38,7 @@ using OffsetSystem = Autodesk.Map.IM.Data.Doc.Lrs.OffsetSystem;
 using DbDataType = Autodesk.Map.IM.Data.Provider.DbDataType;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Version = System.Version;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Viewport = Autodesk.Map.IM.Data.Doc.Viewport;
 namespace Autodesk.Map.IM.DataModel.DocumentUser
 {
@@ -334,11 +335,11 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
 
             // The document version lives in the single row with ID 1001. The row is updated if
             // present and inserted otherwise, so repeated steps never add a second row.
-            bool recordExists = new Query().Select(Expression.Constant(1, DbDataType.Int4)).From(new QTable(tableVersion)).Where((new QField(attrId) == 1001L)).Execute(this.TBConnection).Any();
+            bool recordExists = new Query().Select(Expression.Constant(1, DbDataType.Int32)).From(new QTable(tableVersion)).Where((new QField(attrId) == 1001L)).Execute(this.TBConnection).Any();
             if (recordExists)
             {
                 DataParameter parameterId;
-                string conditionString = this.TBConnection.CreateSqlBuilder().BuildSingleCondition("ID", Autodesk.Map.IM.Data.Provider.DbDataType.LongInteger, 1001L, "id", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => attrId), out parameterId);
+                string conditionString = this.TBConnection.CreateSqlBuilder().BuildSingleCondition("ID", Autodesk.Map.IM.Data.Provider.DbDataType.Int64, 1001L, "id", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => attrId), out parameterId);
                 tableVersion.Update(columns.ToArray(), columnValues.ToArray(), conditionString, new[] { parameterId });
             }
             else
@@ -390,9 +391,9 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
             success &= this.CreateOrUpdateTbInfoEntry(id: 1037, unit: this.DocumentSettings.UnitSettings.TorqueUnit, parameterName: "DEFAULT_TORQUE", commentary: Properties.Resources.TBInfoID1037Commentary, metaTable: metaTable, status: status);
 
             // Old docs might not have the radiant angle unit set!
-            double defaultOrientation = Conversion.BetweenAzimuths(0, MeasuringUnit.NorthUp, 0, this.DocumentSettings.UnitSettings.AngularUnit, Math.PI/2);
+            double defaultOrientation = Conversion.BetweenAzimuths(0, MeasuringUnit.RadianClockwise, 0, this.DocumentSettings.UnitSettings.AngularUnit, Math.PI/2);
             // Round to integer value for non radiant angle unit
-            if (this.DocumentSettings.UnitSettings.AngularUnit != MeasuringUnit.Reciprocal && this.DocumentSettings.UnitSettings.AngularUnit != MeasuringUnit.NorthUp)
+            if (this.DocumentSettings.UnitSettings.AngularUnit != MeasuringUnit.RadianCounterClockwise && this.DocumentSettings.UnitSettings.AngularUnit != MeasuringUnit.RadianClockwise)
                 defaultOrientation = Math.Round(defaultOrientation, 0, MidpointRounding.AwayFromZero);
             success &= this.CreateOrUpdateTbInfoEntry(id: 1016, stringValue: null, numericValue: defaultOrientation, parameterName: "DEFAULT_ORIENTATION", commentary: Properties.Resources.TBInfoID1016Commentary, metaTable: metaTable, status: status);
 
@@ -723,16 +724,16 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
             {
                 var infoMetaTable = new Infos(this.TBConnection);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1013, MeasuringUnit.Meter, unitTypesTable, unitsTable, infoMetaTable, status);
-                success &= this.UpdateTbUnitTypeFromTbInfo(1014, MeasuringUnit.Degree, unitTypesTable, unitsTable, infoMetaTable, status);
-                success &= this.UpdateTbUnitTypeFromTbInfo(1015, MeasuringUnit.Centigrade, unitTypesTable, unitsTable, infoMetaTable, status);
+                success &= this.UpdateTbUnitTypeFromTbInfo(1014, MeasuringUnit.DegreeCounterClockwise, unitTypesTable, unitsTable, infoMetaTable, status);
+                success &= this.UpdateTbUnitTypeFromTbInfo(1015, MeasuringUnit.Celsius, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1017, MeasuringUnit.SquareMeter, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1018, MeasuringUnit.Volt, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1019, MeasuringUnit.Gram, unitTypesTable, unitsTable, infoMetaTable, status);
-                success &= this.UpdateTbUnitTypeFromTbInfo(1021, MeasuringUnit.Liter, unitTypesTable, unitsTable, infoMetaTable, status);
+                success &= this.UpdateTbUnitTypeFromTbInfo(1021, MeasuringUnit.Litre, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1022, MeasuringUnit.Bar, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1023, MeasuringUnit.Ampere, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1024, MeasuringUnit.Watt, unitTypesTable, unitsTable, infoMetaTable, status);
-                success &= this.UpdateTbUnitTypeFromTbInfo(1025, MeasuringUnit.Wattsecond, unitTypesTable, unitsTable, infoMetaTable, status);
+                success &= this.UpdateTbUnitTypeFromTbInfo(1025, MeasuringUnit.Joule, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1026, MeasuringUnit.Ohm, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1027, MeasuringUnit.Siemens, unitTypesTable, unitsTable, infoMetaTable, status);
                 success &= this.UpdateTbUnitTypeFromTbInfo(1028, MeasuringUnit.Coulomb, unitTypesTable, unitsTable, infoMetaTable, status);
@@ -746,8 +747,8 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
             }
 
             // Additionally, the unit types of the units without unit and of the coordinate unit have to be set.
-            success &= this.UpdateTbUnitType(MeasuringUnit.None, unitTypesTable, unitsTable, status);
-            success &= this.UpdateTbUnitType(MeasuringUnit.Degree60, unitTypesTable, unitsTable, status);
+            success &= this.UpdateTbUnitType(MeasuringUnit.Unknown, unitTypesTable, unitsTable, status);
+            success &= this.UpdateTbUnitType(MeasuringUnit.DegreeCounterClockwise, unitTypesTable, unitsTable, status);
 
             return success;
         }
@@ -784,7 +785,7 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
                             if (attrMajorMeasuringUnit != null)
                             {
                                 attrMajorMeasuringUnit.Value = (long)measuringUnit;
-                                unitTypesTable.UpdateRow(ref unitTypeRow, false);
+                                unitTypesTable.UpdateRow(ref unitTypeRow, false, false);
                             }
                         }
                     }
@@ -871,7 +872,7 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
             if (!string.Equals(attr.ValueString, selectStmt, StringComparison.OrdinalIgnoreCase))
             {
                 attr.Value = selectStmt;
-                query.UpdateRow(ref row, false);
+                query.UpdateRow(ref row, false, false);
             }
 
             return;
@@ -895,13 +896,13 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
             // and caption.
             foreach (var row in dbtableTbExplorerItem.GetRows(Condition.Equals(queryField, 1) & Condition.Equals(keyField, '0')))
             {
-                if (row.Attributes.TryGet("NAME", ref attrValue))
+                if (row.Attributes.TryGet("NAME", out attrValue))
                 {
                     attrValue.Value = translatedCellValue;
                     attrValue.Update();
                 }
 
-                if (row.Attributes.TryGet("CAPTION", ref attrValue))
+                if (row.Attributes.TryGet("CAPTION", out attrValue))
                 {
                     attrValue.Value = translatedCellValue;
                     attrValue.Update();
@@ -1191,7 +1192,7 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
 
                     // Finally, we delete from TB_DOCUMENT_VIEW_EXPL_GROUP the previously retrieved TreeGroupViews
                     var table = new DBTable(TBConnection.TBSysConnection, tableNameTbDocumentViewExplGroup);
-                    DataParameter[] parameters1 = { new DataParameter("DocViewId", DbDataType.Guid, docViewId.ToString(), ParameterDirection.Input) };
+                    DataParameter[] parameters1 = { new DataParameter("DocViewId", DbDataType.String, docViewId.ToString(), ParameterDirection.Input) };
                     table.DeleteRows("DOCUMENT_VIEW_ID =:DocViewId", parameters1);
                     // The method returns here, so the branch that creates missing tree group views
                     // runs only when no document was found.
@@ -1206,7 +1207,7 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
                 Attribute attrId = null;
                 foreach (var explGroupRow in explGroups)
                 {
-                    if (explGroupRow.Attributes.TryGet("ID", ref attrId))
+                    if (explGroupRow.Attributes.TryGet("ID", out attrId))
                     {
                         var treeGroupViews = treeGroupViewList[attrId.ValueLong];
                         if (treeGroupViews.Count == 0)
@@ -1391,14 +1392,14 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
                 }
 
                 var table = new DBTable(this.TBConnection.TBSysConnection, tableNameTbDocumentViewViewport);
-                DataParameter[] parameters1 = { new DataParameter("DocViewId", DbDataType.Guid, docViewId.ToString(), ParameterDirection.Input) };
+                DataParameter[] parameters1 = { new DataParameter("DocViewId", DbDataType.String, docViewId.ToString(), ParameterDirection.Input) };
                 // Links are deleted first, then the viewport rows themselves. The delete runs only
                 // when viewports were found for the view.
                 table.DeleteRows("DOCUMENT_VIEW_ID =:DocViewId", parameters1);
 
                 // The ID list is split into several IN conditions, each run as its own
                 // parameterized DELETE.
-                var docViewInfos = this.TBConnection.BuildMultipleInConditionsEnumerable(DbDataType.Guid, dupValidationIDHashSet, tableNameTbDocumentViewport, "ID");
+                var docViewInfos = this.TBConnection.BuildMultipleInConditionsEnumerable(DbDataType.String, dupValidationIDHashSet, tableNameTbDocumentViewport, "ID");
                 foreach (var pair in docViewInfos)
                 {
                     var sql = string.Format("DELETE FROM {0} WHERE {1}", tableNameTbDocumentViewport, pair.Key);
@@ -1642,16 +1643,16 @@ namespace Autodesk.Map.IM.DataModel.DocumentUser
                 var unitTypesTable = new DBTable(this.TBConnection, "TB_UNIT_TYPE");
                 var infoMetaTable = new Infos(this.TBConnection);
                 this.CreateOrUpdateTbInfoEntry(1013, MeasuringUnit.Meter, "DEFAULT_DISTANCE", Properties.Resources.TBInfoID1013Commentary, unitTypesTable, infoMetaTable, status);
-                this.CreateOrUpdateTbInfoEntry(1014, MeasuringUnit.Degree, "DEFAULT_ANGLE", Properties.Resources.TBInfoID1014Commentary, unitTypesTable, infoMetaTable, status);
-                this.CreateOrUpdateTbInfoEntry(1015, MeasuringUnit.Centigrade, "DEFAULT_TEMPERATURE", Properties.Resources.TBInfoID1015Commentary, unitTypesTable, infoMetaTable, status);
+                this.CreateOrUpdateTbInfoEntry(1014, MeasuringUnit.DegreeCounterClockwise, "DEFAULT_ANGLE", Properties.Resources.TBInfoID1014Commentary, unitTypesTable, infoMetaTable, status);
+                this.CreateOrUpdateTbInfoEntry(1015, MeasuringUnit.Celsius, "DEFAULT_TEMPERATURE", Properties.Resources.TBInfoID1015Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1017, MeasuringUnit.SquareMeter, "DEFAULT_AREA", Properties.Resources.TBInfoID1017Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1018, MeasuringUnit.Volt, "DEFAULT_VOLTAGE", Properties.Resources.TBInfoID1018Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1019, MeasuringUnit.Gram, "DEFAULT_MASS", Properties.Resources.TBInfoID1019Commentary, unitTypesTable, infoMetaTable, status);
-                this.CreateOrUpdateTbInfoEntry(1021, MeasuringUnit.Liter, "DEFAULT_VOLUME", Properties.Resources.TBInfoID1021Commentary, unitTypesTable, infoMetaTable, status);
+                this.CreateOrUpdateTbInfoEntry(1021, MeasuringUnit.Litre, "DEFAULT_VOLUME", Properties.Resources.TBInfoID1021Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1022, MeasuringUnit.Bar, "DEFAULT_PRESSURE", Properties.Resources.TBInfoID1022Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1023, MeasuringUnit.Ampere, "DEFAULT_EL_CURRENT", Properties.Resources.TBInfoID1023Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1024, MeasuringUnit.Watt, "DEFAULT_EL_POWER", Properties.Resources.TBInfoID1024Commentary, unitTypesTable, infoMetaTable, status);
-                this.CreateOrUpdateTbInfoEntry(1025, MeasuringUnit.Wattsecond, "DEFAULT_EL_ENERGY", Properties.Resources.TBInfoID1025Commentary, unitTypesTable, infoMetaTable, status);
+                this.CreateOrUpdateTbInfoEntry(1025, MeasuringUnit.Joule, "DEFAULT_EL_ENERGY", Properties.Resources.TBInfoID1025Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1026, MeasuringUnit.Ohm, "DEFAULT_EL_RESISTANCE", Properties.Resources.TBInfoID1026Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1027, MeasuringUnit.Siemens, "DEFAULT_EL_CONDUCTIVITY", Properties.Resources.TBInfoID1027Commentary, unitTypesTable, infoMetaTable, status);
                 this.CreateOrUpdateTbInfoEntry(1028, MeasuringUnit.Coulomb, "DEFAULT_EL_CHARGE", Properties.Resources.TBInfoID1028Commentary, unitTypesTable, infoMetaTable, status);

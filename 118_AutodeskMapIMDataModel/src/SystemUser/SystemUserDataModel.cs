@@ -24,6 +24,7 @@ using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Tools.Logging;
 using Autodesk.Map.IM.Update;
 using Version = System.Version;
+using User = Autodesk.Map.IM.Data.Sys.User;
 
 namespace Autodesk.Map.IM.DataModel.SystemUser
 {

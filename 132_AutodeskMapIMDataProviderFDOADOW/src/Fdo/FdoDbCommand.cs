@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Graphic;
 using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.SQL;
 using OSGeo.FDO.Expression;
-using OSGeo.FDO.Runtime;
 using CommandType = System.Data.CommandType;
 using FdoCommandType = OSGeo.FDO.Commands.CommandType;
 using FdoException = OSGeo.FDO.Common.Exception;
@@ -449,7 +448,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
             var bindParams = new List<IDataParameter>();
             foreach (IDataParameter parameter in _parameters)
             {
-                if (parameter.Direction != ParameterDirection.Input)
+                if (parameter.Direction != System.Data.ParameterDirection.Input)
                 {
                     bindParams.Add(parameter);
                 }

@@ -9,6 +9,8 @@ using JetBrains.Annotations;
 using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.SQL;
 using OSGeo.MisaLor;
+using CommandType = System.Data.CommandType;
+using ParameterDirection = System.Data.ParameterDirection;
 
 namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.SqlServer
 {
@@ -101,7 +103,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.SqlServer
                 dataCommand.SQLStatement = sql.ToString();
                 return dataCommand;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Null if CreateCommand itself threw. Otherwise the half-built command is disposed
                 // before the exception is rethrown.

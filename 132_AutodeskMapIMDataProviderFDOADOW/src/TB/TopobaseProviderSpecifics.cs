@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.TB
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (fdoCommand != null)
                     fdoCommand.Dispose();

@@ -15,13 +15,14 @@ using Autodesk.Map.IM.Data.DAL.SqlServer.Sys;
 using Autodesk.Map.IM.Data.DAL.Structure;
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Data.DAL.Sys.Common;
-using Autodesk.Map.IM.Data.DAL.Sys.Parameterization;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DataModel.DocumentUser;
 using Autodesk.Map.IM.DataModel.SqlServer.Properties;
 using Autodesk.Map.IM.Update;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
   internal class SqlServerDocumentUserDataModel

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.DAL.Admin;
-using Autodesk.Map.IM.Data.DAL.SqlServer.Admin;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Schema;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
@@ -11,6 +9,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools.Logging;
 using Autodesk.Map.IM.Update;
 using JetBrains.Annotations;
+using Version = System.Version;
 
 
 namespace Autodesk.Map.IM.DataModel.SqlServer.SystemUser

@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.Sys
                 localFileConnection.Open();
                 var version = localFileConnection.CheckStructureVersion();
                 // A database whose structure version cannot be determined is left untouched.
-                if (version != DatabaseStructureVersions.Unknown)
+                if (version != (int)StructureVersionNumberError.Undefined)
                 {
                     // This aligns the SysVersion number
                     IDataModelHandler dataModelHandler = DataModelFactory.GetInstance(localFileConnection).CreateDataModelHandler();

@@ -24,6 +24,8 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
+using Version = System.Version;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using System.Linq;
 using Autodesk.Map.IM.Exception.DbException;
@@ -179,7 +181,7 @@ end USER_MGMT;";
                             recreateCmd.CommandType = CommandType.StoredProcedure;
                             // One prepared command is reused, and only the parameter value changes
                             // for each feature class.
-                            DataParameter p = new DataParameter("FeatureClassName", DbDataType.Text, ParameterDirection.Input);
+                            DataParameter p = new DataParameter("FeatureClassName", DbDataType.String, ParameterDirection.Input);
                             recreateCmd.Parameters.Add(p);
                             recreateCmd.Prepare();
                             do
@@ -211,7 +213,7 @@ end USER_MGMT;";
             using (var cmd = new Command(connId.UserName + ".Structure.UpdateRuleDefinition", Connection))
             {
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.Parameters.Add(new DataParameter("id", DbDataType.Number, id, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("id", DbDataType.Int64, id, ParameterDirection.Input));
                 cmd.ExecuteNonQuery();
             }
         }
@@ -225,7 +227,7 @@ end USER_MGMT;";
                 // This selects only the feature classes that have at least one rule based on the
                 // given definition.
                 cmd.CommandText = "select d.F_CLASS_NAME from tb_dictionary d where exists (select 1 from tb_rule_base r where r.RULE_DEF_ID = :ruleDefId and r.F_CLASS_ID = d.F_CLASS_ID)";
-                cmd.Parameters.Add("ruleDefId", DbDataType.Number, ruleDefId, ParameterDirection.Input);
+                cmd.Parameters.Add("ruleDefId", DbDataType.Int64, ruleDefId, ParameterDirection.Input);
                 using (DataReader reader = cmd.ExecuteReader())
                 {
                     while (reader.Read())
@@ -238,7 +240,7 @@ end USER_MGMT;";
                         {
                             recreateCmd.CommandType = CommandType.StoredProcedure;
                             recreateCmd.Parameters.Add(
-                                new DataParameter("FeatureClassName", DbDataType.Text, f_class_name,
+                                new DataParameter("FeatureClassName", DbDataType.String, f_class_name,
                                                   ParameterDirection.Input));
                             recreateCmd.ExecuteNonQuery();
                         }
@@ -591,7 +593,7 @@ where trim(NAME) = '' or NAME is null";
                             // so it resolves in the session's own schema.
                             recreateCmd.CommandText = "Job3.AddTriggers";
                             recreateCmd.CommandType = CommandType.StoredProcedure;
-                            var p = new DataParameter("TableName", DbDataType.Text, fClassName, ParameterDirection.Input);
+                            var p = new DataParameter("TableName", DbDataType.String, fClassName, ParameterDirection.Input);
                             recreateCmd.Parameters.Add(p);
                             recreateCmd.ExecuteNonQuery();
                         }
@@ -904,7 +906,7 @@ where trim(NAME) = '' or NAME is null";
                     // The new ID is the current maximum plus one, or 1 for an empty table. 'S'
                     // adds stroke features to the rule's feature class types.
                     command.CommandText = "INSERT INTO TB_RULE_FCLASSTYPE(id, rule_def_id, f_class_type) VALUES((SELECT NVL(MAX(id), 0) + 1 FROM TB_RULE_FCLASSTYPE), :ruleDefId, 'S')";
-                    command.Parameters.Add("ruleDefId", DbDataType.Number, ruleDefId, ParameterDirection.Input);
+                    command.Parameters.Add("ruleDefId", DbDataType.Int64, ruleDefId, ParameterDirection.Input);
                     try
                     {
                         command.ExecuteNonQuery();
@@ -997,7 +999,7 @@ where trim(NAME) = '' or NAME is null";
                 // The numeric columns allow up to 18 digits, and every column is mandatory.
                 jobLockingAttrs.Add(schema.CreateAttribute("ID", false, DataType.Long, 18));
                 jobLockingAttrs.Add(schema.CreateAttribute("JOB_ID", false, DataType.Long, 18));
-                jobLockingAttrs.Add(schema.CreateAttribute("OS_USER", false, DataType.Text, null, null, 100));
+                jobLockingAttrs.Add(schema.CreateAttribute("OS_USER", false, DataType.Varchar2, null, null, 100));
                 jobLockingAttrs.Add(schema.CreateAttribute("SESSION_ID", false, DataType.Long, 18));
                 jobLockingAttrs.Add(schema.CreateAttribute("SERIAL_NUMBER", false, DataType.Long, 18));
 

@@ -17,7 +17,6 @@ using Autodesk.Map.IM.Data.DAL.Oracle;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SystemConnection;
 using Autodesk.Map.IM.DataModel.Oracle.Properties;
 using Autodesk.Map.IM.DataModel.SystemUser;
 using Autodesk.Map.IM.Exception;
@@ -27,6 +26,7 @@ using Autodesk.Map.IM.Update;
 using log4net;
 
 using JetBrains.Annotations;
+using Version = System.Version;
 
 #endregion
 

@@ -4,7 +4,6 @@ using OSGeo.FDO.Schema;
 
 using System;
 using System.Runtime.CompilerServices;
-using Autodesk.Gis.DwfToolkit.PublishApi;
 
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;

@@ -1,0 +1,32 @@
+using System.Xml.Serialization;
+
+namespace Autodesk.MisaLor.Studio.Feature.Xml
+{
+    /// <summary>
+    /// The feature providers a site offers, as the site lists them (SiteConnection.GetFeatureProviders).
+    /// </summary>
+    [XmlRoot("FeatureProviderRegistry", Namespace = "", IsNullable = false)]
+    public class FeatureProviderRegistry
+    {
+        [XmlElement("FeatureProvider")]
+        public FeatureProviderRegistryFeatureProvider[] FeatureProvider { get; set; }
+    }
+
+    public class FeatureProviderRegistryFeatureProvider
+    {
+        public string Name { get; set; }
+
+        [XmlArrayItem("ConnectionProperty", IsNullable = false)]
+        public FeatureProviderRegistryFeatureProviderConnectionProperty[] ConnectionProperties { get; set; }
+    }
+
+    public class FeatureProviderRegistryFeatureProviderConnectionProperty
+    {
+        public string Name { get; set; }
+
+        public string DefaultValue { get; set; }
+
+        [XmlAttribute]
+        public bool Required { get; set; }
+    }
+}

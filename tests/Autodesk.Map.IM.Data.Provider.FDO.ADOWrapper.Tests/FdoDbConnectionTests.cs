@@ -1,0 +1,124 @@
+using System;
+using System.Data;
+using System.IO;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper;
+using Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Common;
+using Autodesk.Map.IM.Graphic;
+using OSGeo.FDO.ClientServices;
+using OSGeo.FDO.Commands.DataStore;
+using Xunit;
+using IDbCommand = Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Data.IDbCommand;
+using IDbConnection = Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Data.IDbConnection;
+
+public class FdoDbConnectionTests : IDisposable
+{
+    private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sqlite");
+    private readonly IDbConnection connection;
+
+    public FdoDbConnectionTests()
+    {
+        using (var store = FeatureAccessManager.GetConnectionManager().CreateConnection("OSGeo.SQLite"))
+        {
+            var create = (ICreateDataStore)store.CreateCommand(OSGeo.FDO.Commands.CommandType.CommandType_CreateDataStore);
+            create.DataStoreProperties.SetProperty("File", file);
+            create.Execute();
+        }
+        connection = new CommonDbProviderFactory().CreateAppropriateConnection();
+        connection.ConnectionString = "Provider=OSGeo.SQLite.4.2;File=" + file;
+        connection.Open();
+        Execute("CREATE TABLE ROADS (ID INTEGER PRIMARY KEY, NAME TEXT, GEOM GEOMETRY)");
+    }
+
+    public void Dispose()
+    {
+        connection.Dispose();
+        File.Delete(file);
+    }
+
+    private int Execute(string sql, params object[] nameTypeValue)
+    {
+        using (IDbCommand command = connection.CreateCommand())
+        {
+            Bind(command, sql, nameTypeValue);
+            return command.ExecuteNonQuery();
+        }
+    }
+
+    private static void Bind(IDbCommand command, string sql, object[] nameTypeValue)
+    {
+        command.CommandText = sql;
+        for (int i = 0; i < nameTypeValue.Length; i += 3)
+        {
+            var parameter = (Parameter)command.CreateParameter();
+            parameter.ParameterName = (string)nameTypeValue[i];
+            parameter.DbDataType = (DbDataType)nameTypeValue[i + 1];
+            parameter.Value = nameTypeValue[i + 2];
+            command.Parameters.Add(parameter);
+        }
+    }
+
+    [Fact]
+    public void RowsWrittenWithParametersAreReadBackWithTheirGeometry()
+    {
+        var line = new LineString(new[] { new LinePoint(0, 0), new LinePoint(3, 4) });
+        Assert.Equal(1, Execute("INSERT INTO ROADS (ID, NAME, GEOM) VALUES (:id, :name, :geom)",
+            "id", DbDataType.Int64, 7L, "name", DbDataType.String, "Main", "geom", DbDataType.Geometry, new GenericFgfDatabaseValues(FgfGeometryConverter.ConvertToFgf(line, 2))));
+
+        using (IDbCommand command = connection.CreateCommand())
+        {
+            Bind(command, "SELECT ID, NAME, GEOM FROM ROADS WHERE NAME = :name", new object[] { "name", DbDataType.String, "Main" });
+            using (var reader = command.ExecuteReader())
+            {
+                Assert.True(reader.Read());
+                Assert.Equal(7L, reader.GetInt64(reader.GetOrdinal("id")));
+                Assert.Equal("Main", reader.GetString(1));
+                Assert.True(reader.IsGeometryType(2));
+                var back = (LineString)reader.GetDatabaseValues(2).BuildGeometry();
+                Assert.Equal(4, back[1].Y);
+                Assert.False(reader.Read());
+            }
+        }
+    }
+
+    [Fact]
+    public void ARolledBackTransactionLeavesNoRowsAndACommittedOneKeepsThem()
+    {
+        using (var transaction = connection.BeginTransaction())
+        {
+            Execute("INSERT INTO ROADS (ID, NAME) VALUES (1, 'a')");
+            transaction.Rollback();
+        }
+        using (var transaction = connection.BeginTransaction())
+        {
+            Execute("INSERT INTO ROADS (ID, NAME) VALUES (2, 'b')");
+            transaction.Commit();
+        }
+
+        using (IDbCommand command = connection.CreateCommand())
+        {
+            command.CommandText = "SELECT COUNT(*) FROM ROADS";
+            Assert.Equal(1L, Convert.ToInt64(command.ExecuteScalar()));
+        }
+    }
+
+    [Fact]
+    public void AFailingStatementReportsTheProviderAndItsNativeCode()
+    {
+        var error = Assert.Throws<AdoNetWrapperException>(() => Execute("INSERT INTO NOWHERE VALUES (1)"));
+        Assert.Equal(1L, error.NativeErrorCode);
+        Assert.Equal("OSGeo.SQLite.4.2", error.ProviderName);
+    }
+
+    [Fact]
+    public void AMalformedConnectionStringLeavesTheConnectionClosed()
+    {
+        var other = new CommonDbProviderFactory().CreateAppropriateConnection();
+        other.ConnectionString = "Provider=OSGeo.SQLite;File";
+        other.Open();
+        Assert.Equal(ConnectionState.Closed, other.State);
+
+        other.ConnectionString = "Provider=OSGeo.SQLite;File=" + file + ".missing";
+        Assert.Throws<AdoNetWrapperException>(() => other.Open());
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Data;
+using System.IO;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Data.Provider.FDO;
+using Autodesk.Map.IM.Data.Provider.FDO.ProviderSpecifics;
+using Autodesk.Map.IM.Data.Provider.FDO.SqLite;
+using Autodesk.Map.IM.TbpReader;
+using OSGeo.FDO.ClientServices;
+using OSGeo.FDO.Commands.DataStore;
+using Xunit;
+
+public class FdoProviderTests : IDisposable
+{
+    private readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sqlite");
+    private readonly Connection connection;
+
+    public FdoProviderTests()
+    {
+        // The provider's plug-ins come from the tbp file that ships beside its assembly.
+        TbpFile.DefaultDirectories = new[] { new DirectoryInfo(Path.GetDirectoryName(typeof(FdoSQLiteConnectionIdentifier).Assembly.Location)) };
+        using (var store = FeatureAccessManager.GetConnectionManager().CreateConnection("OSGeo.SQLite"))
+        {
+            var create = (ICreateDataStore)store.CreateCommand(OSGeo.FDO.Commands.CommandType.CommandType_CreateDataStore);
+            create.DataStoreProperties.SetProperty("File", file);
+            create.Execute();
+        }
+        connection = new Connection(new FdoSQLiteConnectionIdentifier { FileName = file });
+        connection.Open();
+        connection.ExecuteNonQuery("CREATE TABLE PIPES (FID INTEGER PRIMARY KEY, MATERIAL TEXT, LENGTH REAL)");
+    }
+
+    public void Dispose()
+    {
+        connection.Close();
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void AQueryOverTheSqliteProviderReadsWhatWasWritten()
+    {
+        connection.ExecuteNonQuery("INSERT INTO PIPES (FID, MATERIAL, LENGTH) VALUES (:fid, :material, :length)", new[]
+        {
+            new DataParameter("fid", DbDataType.Int64, 3L, ParameterDirection.Input),
+            new DataParameter("material", DbDataType.String, "PE", ParameterDirection.Input),
+            new DataParameter("length", DbDataType.Double, 12.5, ParameterDirection.Input),
+        });
+
+        using (Command command = connection.CreateCommand())
+        {
+            command.CommandText = "SELECT MATERIAL, LENGTH FROM PIPES WHERE FID = 3";
+            using (DataReader reader = command.ExecuteReader())
+            {
+                Assert.True(reader.Read());
+                Assert.Equal("PE", reader.GetString(0));
+                Assert.Equal(12.5, reader.GetDouble(1));
+            }
+        }
+    }
+
+    [Fact]
+    public void TheSqliteProviderSpecificsAreFoundThroughTheirPlugIn()
+    {
+        IFdoProviderSpecifics specifics = FdoProviderSpecificsFactory.GetInstance(connection);
+
+        Assert.IsType<SqLiteProviderSpecifics>(specifics);
+        Assert.Same(specifics, FdoProviderSpecificsFactory.GetInstance(connection));
+        Assert.Throws<ArgumentNullException>(() => FdoProviderSpecificsFactory.GetInstance((Autodesk.Map.IM.Data.Provider.Common.CommonConnection)null));
+    }
+
+    [Fact]
+    public void ABadStatementFailsWithTheDatabaseError()
+    {
+        Assert.ThrowsAny<Exception>(() => connection.ExecuteNonQuery("INSERT INTO NOWHERE VALUES (1)"));
+    }
+}

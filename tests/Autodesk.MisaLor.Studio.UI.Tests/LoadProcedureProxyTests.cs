@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using Autodesk.MisaLor.Studio.Load;
+using Autodesk.MisaLor.Studio.Load.Serializer;
+using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
+using Xunit;
+
+namespace Autodesk.MisaLor.Studio.UI.Tests
+{
+    public class LoadProcedureProxyTests
+    {
+        [Fact]
+        public void AnEditedShpLoadProcedureIsWrittenToAFile()
+        {
+            ShpLoadProcedureProxy proxy = new ShpLoadProcedureProxy(new ShpLoadProcedure());
+            proxy.SourceFilesAdd("/data/roads.shp");
+            proxy.Generalization = 60;
+            proxy.ConvertToSdf = false;
+            proxy.LayersFolder = "Layers";
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                proxy.WriteXmlToFile(new ShpSerializer(), file);
+                XmlDocument document = new XmlDocument();
+                document.Load(file);
+                XmlNode shp = document.SelectSingleNode("/LoadProcedure/ShpLoadProcedure");
+                Assert.NotNull(shp);
+                Assert.Contains("/data/roads.shp", shp.InnerXml);
+                Assert.Equal("60", shp.SelectSingleNode("Generalization").InnerText);
+                Assert.Equal("false", shp.SelectSingleNode("ConvertToSdf").InnerText);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ChangesAreReportedOnlyWhenAValueChanges()
+        {
+            ShpLoadProcedureProxy proxy = new ShpLoadProcedureProxy(new ShpLoadProcedure());
+            List<string> changed = new List<string>();
+            proxy.PropertyChanged += (s, e) => changed.Add(((PropertyChangeEventArgs)e).Name + "=" + ((PropertyChangeEventArgs)e).NewValue);
+
+            proxy.Generalization = 30;
+            proxy.Generalization = 30;
+            proxy.MapsPath = "Library://Maps/";
+            proxy.MapsPath = "not a folder";
+            proxy.MapsPath = "";
+            proxy.MapsPath = "";
+
+            Assert.Equal(new[] { "Generalization=30", "MapsPath=Library://Maps/", "MapsPath=", "MapsPath=" }, changed);
+            Assert.Equal("", proxy.MapsPath);
+        }
+
+        [Fact]
+        public void SourceFileChangesReportTheFileAndItsIndex()
+        {
+            ShpLoadProcedureProxy proxy = new ShpLoadProcedureProxy(new ShpLoadProcedure());
+            List<string> changes = new List<string>();
+            proxy.SourceFilesChanged += (s, e) =>
+            {
+                CollectionChangedEventArgs c = (CollectionChangedEventArgs)e;
+                Assert.Same(proxy, c.Source);
+                changes.Add(c.Change + " " + c.AffectedContent + " " + c.Index);
+            };
+
+            proxy.SourceFilesAdd("a.shp");
+            proxy.SourceFilesInsert(0, "b.shp");
+            proxy.SourceFilesRemove("a.shp");
+            proxy.SourceFilesRemoveAt(0);
+
+            Assert.Equal(new[] { "Added a.shp 0", "Added b.shp 0", "Removed a.shp 1", "Removed b.shp 0" }, changes);
+            Assert.Equal(0, proxy.SourceFilesCount());
+        }
+    }
+}
