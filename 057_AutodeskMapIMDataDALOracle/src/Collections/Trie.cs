@@ -18,27 +18,27 @@ namespace Autodesk.Map.IM.Collections.Generic
 			this.getElements = getElements;
 			this.buildKey = buildKey;
 			comparer = Comparer<TElement>.Create(compare);
-			Root = new Node(this, new TElement[0]);
+			Root = new TrieNode(this, new TElement[0]);
 		}
 
-		public Node Root { get; }
+		public TrieNode Root { get; }
 
 		/// <summary>
 		/// Adds the value under its key; a key added twice keeps the later value.
 		/// </summary>
 		public void Add(KeyValuePair<TKey, TValue> item)
 		{
-			Node node = Root;
+			TrieNode node = Root;
 			var path = new List<TElement>();
 			using (IEnumerator<TElement> elements = getElements(item.Key))
 			{
 				while (elements.MoveNext())
 				{
 					path.Add(elements.Current);
-					Node child = null;
+					TrieNode child = null;
 					if (!node.TryGetChild(elements.Current, ref child))
 					{
-						child = new Node(this, path.ToArray());
+						child = new TrieNode(this, path.ToArray());
 						node.Children.Add(elements.Current, child);
 					}
 					node = child;
@@ -48,19 +48,19 @@ namespace Autodesk.Map.IM.Collections.Generic
 			node.Value = item.Value;
 		}
 
-		public class Node
+		public class TrieNode
 		{
 			private readonly Trie<TKey, TElement, TValue> trie;
 			private readonly TElement[] path;
 
-			internal Node(Trie<TKey, TElement, TValue> trie, TElement[] path)
+			internal TrieNode(Trie<TKey, TElement, TValue> trie, TElement[] path)
 			{
 				this.trie = trie;
 				this.path = path;
-				Children = new SortedList<TElement, Node>(trie.comparer);
+				Children = new SortedList<TElement, TrieNode>(trie.comparer);
 			}
 
-			internal SortedList<TElement, Node> Children { get; }
+			internal SortedList<TElement, TrieNode> Children { get; }
 
 			/// <summary>The key that ends at this node.</summary>
 			public TKey Key => trie.buildKey(path);
@@ -72,9 +72,9 @@ namespace Autodesk.Map.IM.Collections.Generic
 			/// <summary>
 			/// Gives the child reached by the element; leaves <paramref name="child"/> as it was when there is none.
 			/// </summary>
-			public bool TryGetChild(TElement element, ref Node child)
+			public bool TryGetChild(TElement element, ref TrieNode child)
 			{
-				Node found;
+				TrieNode found;
 				if (Children.TryGetValue(element, out found))
 				{
 					child = found;
