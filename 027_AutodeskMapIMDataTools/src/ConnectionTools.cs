@@ -54,9 +54,9 @@ namespace Autodesk.Map.IM.Data.Tools
             }
         }
 
-        public void Execute(string sql)
+        public int Execute(string sql)
         {
-            ExecuteNonQuery(sql);
+            return ExecuteNonQuery(sql);
         }
 
         public int ExecuteNonQuery(string sql)
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Data.Tools
                     buffer.SetIsRecordAvailable = true;
                     for (int i = 0, loopTo = rs.FieldCount - 1; i <= loopTo; i++)
                     {
-                        if (rs.DataType(i) == DataType.Numeric)
+                        if (rs.DataType(i) == DataType.Number)
                         {
                             // Numeric columns are read as double and stored as text, so integers
                             // and decimals share one format.

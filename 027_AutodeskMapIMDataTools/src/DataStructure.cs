@@ -88,17 +88,17 @@ public class DataStructure
 		Attribute attribute;
 		switch (dataType)
 		{
-		case DataType.Numeric:
-			attribute = new Attribute(table, columnName, DataType.Numeric, size, scale);
+		case DataType.Number:
+			attribute = new Attribute(table, columnName, DataType.Number, size, scale);
 			break;
-		case DataType.LongBinary:
-			attribute = new Attribute(table, columnName, DataType.LongBinary);
+		case DataType.Blob:
+			attribute = new Attribute(table, columnName, DataType.Blob);
 			break;
-		case DataType.VarChar:
-			attribute = ((size <= 4000) ? new Attribute(table, columnName, DataType.VarChar, size) : new Attribute(table, columnName, DataType.LongBinary));
+		case DataType.Varchar2:
+			attribute = ((size <= 4000) ? new Attribute(table, columnName, DataType.Varchar2, size) : new Attribute(table, columnName, DataType.Blob));
 			break;
-		case DataType.Integer:
-			attribute = new Attribute(table, columnName, DataType.Integer);
+		case DataType.Long:
+			attribute = new Attribute(table, columnName, DataType.Long);
 			break;
 		case DataType.DateTime:
 			attribute = new Attribute(table, columnName, DataType.DateTime);
@@ -156,10 +156,10 @@ public class DataStructure
 		Attribute attribute = new DBTable(ConnectionTools.Connection, tableName).Attributes[columnName];
 		// The type starts as Numeric, so the Integer, DateTime and LongBinary cases end up
 		// Numeric, and the VarChar case stays Numeric unless the size is above 4000.
-		attribute.Type = DataType.Numeric;
+		attribute.Type = DataType.Number;
 		switch (dataType)
 		{
-		case DataType.Numeric:
+		case DataType.Number:
 			attribute.Length = size;
 			attribute.Scale = scale;
 			break;
@@ -167,19 +167,19 @@ public class DataStructure
 			attribute.Type = dataType;
 			attribute.Length = size;
 			break;
-		case DataType.VarChar:
+		case DataType.Varchar2:
 			if (size > 4000)
 			{
-				attribute.Type = DataType.LongBinary;
+				attribute.Type = DataType.Blob;
 			}
 			else
 			{
 				attribute.Length = size;
 			}
 			break;
-		case DataType.Integer:
+		case DataType.Long:
 		case DataType.DateTime:
-		case DataType.LongBinary:
+		case DataType.Blob:
 			break;
 		}
 		if (nullable)

@@ -115,14 +115,14 @@ public class DataTableReader : IRecordReader
 	{
 		return mDataTable.Columns[index].DataType.FullName switch
 		{
-			"System.String" => Autodesk.Map.IM.Data.DataType.VarChar, 
-			"System.Decimal" => Autodesk.Map.IM.Data.DataType.Numeric, 
-			"System.Int32" => Autodesk.Map.IM.Data.DataType.Numeric, 
-			"System.Int64" => Autodesk.Map.IM.Data.DataType.Numeric, 
-			"System.Int16" => Autodesk.Map.IM.Data.DataType.Numeric, 
+			"System.String" => Autodesk.Map.IM.Data.DataType.Varchar2, 
+			"System.Decimal" => Autodesk.Map.IM.Data.DataType.Number, 
+			"System.Int32" => Autodesk.Map.IM.Data.DataType.Number, 
+			"System.Int64" => Autodesk.Map.IM.Data.DataType.Number, 
+			"System.Int16" => Autodesk.Map.IM.Data.DataType.Number, 
 			"System.Date" => Autodesk.Map.IM.Data.DataType.DateTime, 
-			"System.Double" => Autodesk.Map.IM.Data.DataType.Numeric, 
-			_ => Autodesk.Map.IM.Data.DataType.VarChar, 
+			"System.Double" => Autodesk.Map.IM.Data.DataType.Number, 
+			_ => Autodesk.Map.IM.Data.DataType.Varchar2, 
 		};
 	}
 

@@ -72,16 +72,16 @@ namespace Autodesk.Map.IM.Data.Tools
                 // Types not listed, and all character types, are written as strings.
                 switch ((DataType)Conversions.ToInteger(mItemTypes[pair.Key]))
                 {
-                    case DataType.AFDateTime:
+                    case DataType.DateTime:
                         writer.WriteAs(column, columnValue, RecordWriter.TargetDataType.Date);
                         break;
-                    case DataType.AFNumber:
+                    case DataType.Number:
                         writer.WriteAs(column, columnValue, RecordWriter.TargetDataType.Double);
                         break;
-                    case DataType.AFBMCHAR:
-                    case DataType.AFVARBMCHAR:
-                    case DataType.AFCHAR:
-                    case DataType.AFVARCHAR:
+                    case DataType.NChar:
+                    case DataType.NVarchar2:
+                    case DataType.Char:
+                    case DataType.Varchar2:
                         writer.WriteAs(column, columnValue, RecordWriter.TargetDataType.String);
                         break;
                     default:
@@ -365,13 +365,13 @@ namespace Autodesk.Map.IM.Data.Tools
         {
             get { return mRecordBuffer.StrValue(mColumnName); }
             // Setting null stores an empty string, which later reads back as DBNull.
-            set { mRecordBuffer.SetData(mColumnName, value ?? "", DataType.AFVARCHAR); }
+            set { mRecordBuffer.SetData(mColumnName, value ?? "", DataType.Varchar2); }
         }
 
         public long LngValue
         {
             get { return mRecordBuffer.LngValue(mColumnName); }
-            set { mRecordBuffer.SetData(mColumnName, Conversions.ToString(value), DataType.AFNumber); }
+            set { mRecordBuffer.SetData(mColumnName, Conversions.ToString(value), DataType.Number); }
         }
 
         public double DblValue
@@ -379,7 +379,7 @@ namespace Autodesk.Map.IM.Data.Tools
             get { return mRecordBuffer.DblValue(mColumnName); }
             // Commas are replaced so the stored text always uses a point as the decimal mark, as
             // DblValue expects.
-            set { mRecordBuffer.SetData(mColumnName, Conversions.ToString(value).Replace(",", "."), DataType.AFNumber); }
+            set { mRecordBuffer.SetData(mColumnName, Conversions.ToString(value).Replace(",", "."), DataType.Number); }
         }
 
         public bool BoolValue

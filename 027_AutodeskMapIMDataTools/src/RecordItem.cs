@@ -147,9 +147,7 @@ namespace Autodesk.Map.IM.Data.Tools
                         result = mColumnValue.ToString();
                         break;
                     case RecordWriter.TargetDataType.Date:
-                        // The value is passed by reference, so the date conversion may replace the
-                        // stored value of this item.
-                        result = mRecordWriter.ConnectionTools().ToSqlDateValue(ref mColumnValue).ToString();
+                        result = mRecordWriter.ConnectionTools().ToSqlDateValue(Microsoft.VisualBasic.CompilerServices.Conversions.ToString(mColumnValue)).ToString();
                         break;
                     case RecordWriter.TargetDataType.Boolean:
                         // The text form goes through the Visual Basic conversion, which accepts
@@ -250,7 +248,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, string value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbString, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.String, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>
@@ -269,7 +267,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, int value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbInt32, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.Int32, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>
@@ -288,7 +286,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, long value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbInt64, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.Int64, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>
@@ -307,7 +305,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, double value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbDouble, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.Double, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>
@@ -326,7 +324,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, bool value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbBoolean, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.Boolean, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>
@@ -345,7 +343,7 @@ namespace Autodesk.Map.IM.Data.Tools
         /// <param name="value">Wert</param>
         public void Add(string name, DateTime value)
         {
-            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DbDateTime, value, System.Data.ParameterDirection.Input));
+            mParameters.Add(new Autodesk.Map.IM.Data.Provider.DataParameter(name, Autodesk.Map.IM.Data.Provider.DbDataType.DateTime, value, System.Data.ParameterDirection.Input));
         }
 
         /// <summary>

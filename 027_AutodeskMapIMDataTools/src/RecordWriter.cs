@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Data.Tools
                         {
                             temp_condition.Append(" AND ");
                         }
-                        temp_condition.Append(sqlBuilder.BuildSingleCondition(attribute, value, parameterName, ref dataParameter));
+                        temp_condition.Append(sqlBuilder.BuildSingleCondition(attribute, value, parameterName, out dataParameter));
                         if (dataParameter != null)
                         {
                             parameters.Add(dataParameter);
@@ -328,7 +328,7 @@ namespace Autodesk.Map.IM.Data.Tools
                 attributes.Add(table.GetAttribute(item.Key));
                 // For the insert, auto columns get their next ID from the table. Any sequence name
                 // given to WriteNext is not used here; it is used only by GetInsertSql.
-                values.Add(table.GetNextID(item.Key));
+                values.Add(table.GetNextID(item.Key, Connection.UseIDGreaterThan10000.Ignore));
             }
             foreach (RecordItem item in this.mKeys.Values)
             {
@@ -398,9 +398,9 @@ namespace Autodesk.Map.IM.Data.Tools
                         continue;
                     }
                     AttributeValidationResult attributeValidationResult = attribute.IsValid(item.ColumnValue);
-                    if (attributeValidationResult != AttributeValidationResult.Valid)
+                    if (attributeValidationResult != AttributeValidationResult.Succeed)
                     {
-                        string errorMessage = attribute.GetValidationErrorMessage(attributeValidationResult, true);
+                        string errorMessage = attribute.GetValidationErrorMessage(attributeValidationResult, true, false);
                         if (ex is ValueTooLargeException)
                         {
                             return new ValueTooLargeException(errorMessage, ex, ((ValueTooLargeException)ex).CommandText);
@@ -738,8 +738,8 @@ namespace Autodesk.Map.IM.Data.Tools
 
                             WriteAs(col_name, Conversions.ToString(row[col_name]), TargetDataType.Date);
                             break;
-                        case (int)DataType.Bool:
-                        case (int)DataType.Float:
+                        case (int)DataType.Boolean:
+                        case (int)DataType.Number:
                         case (int)DataType.Double:
                             if (row.IsNull(col_name))
                                 break;
@@ -749,8 +749,8 @@ namespace Autodesk.Map.IM.Data.Tools
                             // by Val.
                             WriteAs(col_name, Conversions.ToString(row[col_name]), TargetDataType.Double);
                             break;
-                        case (int)DataType.VarChar:
-                        case (int)DataType.Text:
+                        case (int)DataType.Varchar2:
+                        case (int)DataType.Clob:
                             if (row.IsNull(col_name))
                                 break;
 
@@ -856,16 +856,16 @@ namespace Autodesk.Map.IM.Data.Tools
             DataType num = targetType;
             switch (num)
             {
-                case DataType.Bool:
+                case DataType.Boolean:
                     this.WriteAs(columnName, value, TargetDataType.Boolean);
                     break;
                 case DataType.Date:
                     this.WriteAs(columnName, value, TargetDataType.Date);
                     break;
-                case DataType.Float:
+                case DataType.Number:
                     this.WriteAs(columnName, value, TargetDataType.Double);
                     break;
-                case DataType.Text:
+                case DataType.Clob:
                     this.WriteAs(columnName, value ?? "", TargetDataType.String);
                     break;
                 default:

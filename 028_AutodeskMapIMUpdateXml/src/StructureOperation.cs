@@ -26,6 +26,10 @@ namespace  Autodesk.Map.IM.Update.Xml
         ///   Delete items
         /// </summary>
         Delete = 3,
-        AddOrUpdate = 4
+        AddOrUpdate = 4,
+        /// <summary>
+        ///   Drop the items' connection to the data model, keeping the items
+        /// </summary>
+        DropConnection = 5
     }
 }

@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
                         Rollback();
                     }
                 }
-                catch (Exception exception)
+                catch (System.Exception exception)
                 {
                     LogManager.GetLogger(GetType()).Error("Error while disposing object.", exception);
                 }

@@ -492,7 +492,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         return Convert.ToSingle(value);
                     }
                 // Row ids are passed through unchanged.
-                case DbDataType.Other: {
+                case DbDataType.RowId: {
                         return value;
                     }
             }

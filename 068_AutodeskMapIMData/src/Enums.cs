@@ -78,7 +78,33 @@ namespace Autodesk.Map.IM.Data
         /// <summary>Describes a data type that holds JSON text.</summary>
         Json,
         IntegerSixBytes,
-        CaselessChar
+        CaselessChar,
+        /// <summary>Describes a data type that holds an object of no fixed type, stored as text.</summary>
+        Object,
+        /// <summary>Describes a data type that represents a position in a hierarchy, stored as bytes. <note type="tip">SQL Server only.</note></summary>
+        Hierarchy,
+        /// <summary>Describes a data type that represents a 64-bit integral number.</summary>
+        Integer64,
+        /// <summary>Describes a data type that represents a time of day.</summary>
+        Time,
+        /// <summary>Describes a data type that represents a globally unique identifier.</summary>
+        Guid,
+        /// <summary>Describes a data type that holds XML text.</summary>
+        Xml,
+        /// <summary>Describes a data type that holds a raster image.</summary>
+        Raster,
+        /// <summary>Describes a data type that holds a link to a CLOB.</summary>
+        CLObLink,
+        /// <summary>Describes an attribute whose database type is not known.</summary>
+        UnknownAttribute,
+        /// <summary>Describes an attribute whose table type is not known.</summary>
+        UnknownTable,
+        /// <summary>Describes a data type that holds a thumbnail image.</summary>
+        Thumbnail,
+        /// <summary>Describes a data type that represents a double-precision floating-point number.</summary>
+        Double,
+        /// <summary>Describes a data type that represents a floating-point number.</summary>
+        Float
     }
 
     /// <summary>
@@ -179,7 +205,28 @@ namespace Autodesk.Map.IM.Data
         [LRKeyDescription("FeatureClassTypePointCloud")] PointCloud,
 
         /// <summary>A feature class whose features are kept in a simple file.</summary>
-        SimpleFile
+        SimpleFile,
+
+        ///<summary> A polyhedron feature class.</summary>
+        Polyhedron,
+
+        ///<summary> A CAD line feature class.</summary>
+        CadLine,
+
+        ///<summary> A CAD polygon feature class.</summary>
+        CadPolygon,
+
+        ///<summary> A CAD point feature class.</summary>
+        CadPoint,
+
+        ///<summary> A CAD polyhedron feature class.</summary>
+        CadPolyhedron,
+
+        ///<summary> A CAD feature class.</summary>
+        CadFeatureClass,
+
+        ///<summary> A basic (point-like) feature class.</summary>
+        Basic
     }
 
     /// <summary>

@@ -18,6 +18,8 @@ namespace Autodesk.Map.IM.Exception
                                                              Server      = 1,
     [Obsolete("TB3Client has been renamed to Client", false)] TB3Client  = Client,
                                                              Client      = 2,
+                                                             COMPONENT_OSM = 3,
+                                                             COMPONENT_TA  = 4,
   }
   #pragma warning restore 618
 }

@@ -18,6 +18,7 @@ namespace Autodesk.Map.IM.Exception
     Unsupported    = (1 << 5),
     Fatal          = (1 << 6),
     Ignore         = (1 << 7),
-    RetryAllow     = (1 << 8)
+    RetryAllow     = (1 << 8),
+    ShowMessageBox = (1 << 9)
   }
 }

@@ -154,14 +154,14 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
     [DelegationMethod]
     protected override BulkInserter CreateBulkInserter(TBConnection connection, BulkInserter.InsertMethod method, DirectoryInfo tempDirectory)
     {
-      // Direct, SQL and API are each served by a SQLite inserter; any other method
+      // Direct and both temp-table methods are each served by a SQLite inserter; any other method
       // falls back to the base factory.
       switch (method)
       {
         case Autodesk.Map.IM.Data.DAL.BulkInserter.InsertMethod.Direct:
           return new BulkFeatureInserter(connection);
-        case Autodesk.Map.IM.Data.DAL.BulkInserter.InsertMethod.SQL:
-        case Autodesk.Map.IM.Data.DAL.BulkInserter.InsertMethod.API:
+        case Autodesk.Map.IM.Data.DAL.BulkInserter.InsertMethod.Temp:
+        case Autodesk.Map.IM.Data.DAL.BulkInserter.InsertMethod.TempSkipData:
           return new DirectFeatureInserter(connection);
       }
       return base.CreateBulkInserter(connection, method, tempDirectory);

@@ -629,20 +629,20 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
         /// <returns>Returns date and time of the server.</returns>
         public SchemaElements.SqLiteServerTimeStamp GetServerTimeStamp(TimeStampType type)
         {
-            // Server and client types of one kind map to the same function. Other and any
+            // Year maps to the date function and TimeOfDay to the time function. Value and any
             // unlisted type fall back to the full timestamp.
             switch (type)
             {
+                case TimeStampType.Value:
                 case TimeStampType.ServerDateTime:
-                case TimeStampType.ClientDateTime:
                     return GetServerTimeStamp("current_timestamp");
 
                 case TimeStampType.ServerDate:
-                case TimeStampType.ClientDate:
+                case TimeStampType.Year:
                     return GetServerTimeStamp("current_date");
 
                 case TimeStampType.ServerTime:
-                case TimeStampType.ClientTime:
+                case TimeStampType.TimeOfDay:
                     return GetServerTimeStamp("current_time");
 
                 default:

@@ -15,6 +15,11 @@ namespace Autodesk.Map.IM.DataModel
         /// <summary>
         /// Represents Privilege to drop a user
         /// </summary>
-        DropUser
+        DropUser,
+
+        /// <summary>
+        /// Represents Privilege to manage a database
+        /// </summary>
+        ManageDatabase
     }
 }

@@ -16,6 +16,11 @@ namespace Autodesk.Map.IM.DataModel
         /// Indicates that some or all information could not be retrieved.
         /// Further information may be found in the collection.
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>
+        /// Indicates that the information was retrieved, but needs the user's attention.
+        /// </summary>
+        Attention
     }
 }

@@ -174,7 +174,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 throw new InvalidOperationException("The connection is not of type Autodesk.Map.IM.Data.TBConnection!");
             }
 
-            return tbConnection.GetSettings().ReadString(SettingsThema, SettingsKeyPdfFontName, Dependency.User);
+            return tbConnection.GetSettings().ReadString(SettingsThema, SettingsKeyPdfFontName, Dependency.CurrentUser);
         }
 
         internal static void SavePdfFontNameToUserSettings(string pdfFontName)
@@ -189,7 +189,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 throw new InvalidOperationException("The connection is not of type Autodesk.Map.IM.Data.TBConnection!");
             }
 
-            tbConnection.GetSettings().Write(SettingsThema, SettingsKeyPdfFontName, Dependency.User, pdfFontName);
+            tbConnection.GetSettings().Write(SettingsThema, SettingsKeyPdfFontName, Dependency.CurrentUser, pdfFontName);
         }
 
         internal static IList<KeyValueItem> GetSortedReportCaptions(Connection connection)

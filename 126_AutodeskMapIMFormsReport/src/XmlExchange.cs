@@ -150,7 +150,7 @@ public class XmlExchange
             {
                 SaveAsUTF8(dataSet, mExportFilename);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Save errors propagate to the caller. The status form is still closed in the
                 // finally block.
@@ -660,7 +660,7 @@ public class XmlExchange
         {
             return fileType;
         }
-        catch (Exception ex)
+        catch (System.Exception ex)
         {
             return fileType;
         }

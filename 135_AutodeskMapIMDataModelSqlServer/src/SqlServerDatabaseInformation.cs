@@ -299,7 +299,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer
 
             switch(privilege)
             {
-                case AdminUserPrivilegeTo.CreateSystemUserOrMainUser:
+                case AdminUserPrivilegeTo.CreateSystemUser:
                     return CheckForCreateSystemUserPrivileges(adminConnection, connectionIdentifier, out error);
                 case AdminUserPrivilegeTo.ManageDatabase:
                     return CheckForManageUserPrivileges(adminConnection, connectionIdentifier, out error);

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.PlugInHandler;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Update.Xml;
+using Version = System.Version;
 
 using JetBrains.Annotations;
 

@@ -1,3 +1,4 @@
+using Autodesk.Map.IM.Data;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Update

@@ -4,11 +4,9 @@ using System;
 using System.IO;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Sys;
-using Autodesk.Map.IM.Data.Master;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Exception.DataModelException;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Tools.Logging;
 
@@ -60,6 +58,35 @@ namespace Autodesk.Map.IM.DataModel.SqLite
                 // The connection is disposed right after creation, so the new file is not held
                 // open.
                 connection.CreateUser(adminConnection, databaseSettings);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// The SQLite system user is the database file itself, so deleting the user deletes that
+        /// file.
+        /// </summary>
+        protected override bool DeleteDatabaseSystemUser(
+            Connection adminConnection,
+            ConnectionIdentifier identifier,
+            out string errorMessage)
+        {
+            var id = identifier as ConnectionIdentifier.SQLite;
+            if (id == null)
+            {
+                throw new ArgumentException("Invalid connection identifier passed.", "identifier");
+            }
+
+            errorMessage = string.Empty;
+            try
+            {
+                File.Delete(id.FileName);
+            }
+            catch (IOException e)
+            {
+                errorMessage = e.Message;
+                return false;
             }
 
             return true;

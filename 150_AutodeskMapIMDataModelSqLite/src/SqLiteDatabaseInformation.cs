@@ -40,10 +40,10 @@ namespace Autodesk.Map.IM.DataModel.SqLite
             rows[0].Value = id.FileName;
             // The client version comes from the newest data model this build knows, so it can be
             // reported before the file is opened.
-            var clientVersion = SystemUserDataModel.GetLatestDataModelVersion();
+            var clientVersion = (VersionNumber)SystemUserDataModel.GetLatestDataModelVersion();
             var info = new SystemUserInfo(clientVersion, rows);
             rows[2].Value = clientVersion.ToString();
-            rows[2].Status = InformationStatus.Success;
+            rows[2].Status = InformationStatus.Ok;
 
             #region Connect to the database
 
@@ -57,9 +57,9 @@ namespace Autodesk.Map.IM.DataModel.SqLite
 
                     // This will have thrown an exception if there were no rights to connect to the database, so we're fine
                     // about it now...
-                    rows[0].Status = InformationStatus.Success;
+                    rows[0].Status = InformationStatus.Ok;
                     rows[2].Value = clientVersion.ToString();
-                    rows[2].Status = InformationStatus.Success;
+                    rows[2].Status = InformationStatus.Ok;
 
                     // Check the version number.
                     var version = connection.CurrentDataModelVersion;
@@ -68,12 +68,12 @@ namespace Autodesk.Map.IM.DataModel.SqLite
                     // saying whether the file is older or newer than the client.
                     if (clientVersion.Equals(version))
                     {
-                        rows[1].Status = InformationStatus.Success;
+                        rows[1].Status = InformationStatus.Ok;
                         rows[1].Value = version.ToString();
                     }
                     else
                     {
-                        rows[1].Status = InformationStatus.Warning;
+                        rows[1].Status = InformationStatus.Attention;
                         rows[1].Value = string.Format(
                             Resources.SystemUserVersionIncorrect,
                             (version.CompareTo(clientVersion) == -1) ? Resources.SystemUserVersionOlder : Resources.SystemUserVersionNewer);
@@ -83,10 +83,10 @@ namespace Autodesk.Map.IM.DataModel.SqLite
                 {
                     // A file that cannot be opened or read still returns info with every row set
                     // to a warning. CurrentDataModelVersion stays unset in that case.
-                    rows[0].Status = InformationStatus.Warning;
-                    rows[1].Status = InformationStatus.Warning;
+                    rows[0].Status = InformationStatus.Attention;
+                    rows[1].Status = InformationStatus.Attention;
                     rows[1].Value = Resources.SystemUserInvalidFile;
-                    rows[2].Status = InformationStatus.Warning;
+                    rows[2].Status = InformationStatus.Attention;
                     rows[2].Value = Resources.SystemUserVersionNotFound;
                 }
             }

@@ -204,7 +204,8 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
             {
                 case BulkInserter.InsertMethod.Direct:
                     return new BulkFeatureInserter(connection);
-                case BulkInserter.InsertMethod.SQL:
+                case BulkInserter.InsertMethod.LegacyInsert:
+                case BulkInserter.InsertMethod.LegacyInsertPartialCommitable:
                     return new DirectFeatureInserter(connection);
                 default:
                     return base.CreateBulkInserter(connection, method, tempDirectory);

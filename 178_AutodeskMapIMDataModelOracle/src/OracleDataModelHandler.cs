@@ -574,6 +574,8 @@ namespace Autodesk.Map.IM.DataModel.Oracle
             return result;
         }
 
+        private const string RestrictedUserRole = "TBMAIN_ROLE";
+
         private static bool CreateRestrictedUserRoleIfNotExists([NotNull] Connection adminConnection)
         {
             if (RestrictedUserRoleExists(adminConnection))

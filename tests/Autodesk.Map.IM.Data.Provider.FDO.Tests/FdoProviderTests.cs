@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL;
+using Autodesk.Map.IM.Data.DAL.Schema;
 using System.IO;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Provider.FDO;
@@ -18,7 +22,7 @@ public class FdoProviderTests : IDisposable
     public FdoProviderTests()
     {
         // The provider's plug-ins come from the tbp file that ships beside its assembly.
-        TbpFile.DefaultDirectories = new[] { new DirectoryInfo(Path.GetDirectoryName(typeof(FdoSQLiteConnectionIdentifier).Assembly.Location)) };
+        TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
         using (var store = FeatureAccessManager.GetConnectionManager().CreateConnection("OSGeo.SQLite"))
         {
             var create = (ICreateDataStore)store.CreateCommand(OSGeo.FDO.Commands.CommandType.CommandType_CreateDataStore);
@@ -66,6 +70,24 @@ public class FdoProviderTests : IDisposable
         Assert.IsType<SqLiteProviderSpecifics>(specifics);
         Assert.Same(specifics, FdoProviderSpecificsFactory.GetInstance(connection));
         Assert.Throws<ArgumentNullException>(() => FdoProviderSpecificsFactory.GetInstance((Autodesk.Map.IM.Data.Provider.Common.CommonConnection)null));
+    }
+
+    [Fact]
+    public void ATableOfTheDataAccessLayerInsertsAndReadsOverTheFdoConnection()
+    {
+        var schema = connection.GetSchemaInfo();
+        var id = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+        var name = schema.CreateAttribute("NAME", true, DataType.Varchar2, null, null, 5, null);
+        ITable table = schema.CreateTable("VALVE", new List<IAttribute> { id, name }, "VALVE_PK", new[] { id }, null);
+
+        // the provider's insert command comes from the feature service that its plug-in registers
+        table.Insert(new[] { table.GetAttribute("ID"), table.GetAttribute("NAME") }, new object[] { 7L, "gate" });
+
+        using (Command command = connection.CreateCommand())
+        {
+            command.CommandText = "SELECT NAME FROM VALVE WHERE ID = 7";
+            Assert.Equal("gate", command.ExecuteScalar());
+        }
     }
 
     [Fact]

@@ -55,7 +55,7 @@ public class MapImplTests
 
     [Theory]
     [InlineData(FeatureClassType.Point, MapLogic.Members.DigitizePoint)]
-    [InlineData(FeatureClassType.Centroid, MapLogic.Members.DigitizePoint)]
+    [InlineData(FeatureClassType.Basic, MapLogic.Members.DigitizePoint)]
     [InlineData(FeatureClassType.Label, MapLogic.Members.DigitizePoint)]
     [InlineData(FeatureClassType.LineString, MapLogic.Members.DigitizeLineString)]
     [InlineData(FeatureClassType.Polygon, MapLogic.Members.DigitizePolygon)]
@@ -98,7 +98,7 @@ public class MapImplTests
     }
 
     [Theory]
-    [InlineData(NativeType.Point, FeatureClassType.Centroid, true)]
+    [InlineData(NativeType.Point, FeatureClassType.Basic, true)]
     [InlineData(NativeType.Point, FeatureClassType.LineString, false)]
     [InlineData(NativeType.Line, FeatureClassType.LineString, true)]
     [InlineData(NativeType.Line, FeatureClassType.Polygon, false)]

@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Map.FeatureHandling
                 // is returned.
                 switch (fcType)
                 {
-                    case FeatureClassType.Centroid:
+                    case FeatureClassType.Basic:
                     case FeatureClassType.Point:
                         newActiveFeatureHandling = new PointHandling();
                         break;

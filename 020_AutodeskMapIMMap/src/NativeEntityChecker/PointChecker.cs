@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Map.NativeEntityChecker
         {
             // Any other class type records a not-valid-entity message for this native type and
             // rejects the entity.
-            if(classType != FeatureClassType.Centroid && classType != FeatureClassType.Point && classType != FeatureClassType.Collection)
+            if(classType != FeatureClassType.Basic && classType != FeatureClassType.Point && classType != FeatureClassType.Collection)
             {
                 errorMessages.AddNotValidEntityTypeMessage(nativeEntity.NativeType, classType);
                 return false;

@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.SqlServer
             // The catalog name is validated, but the exception reports the user name.
             if (!ValidationFactory.Instance.Validate(identifier.InitialCatalog, ValidationTarget.DBName, out errExceptions))
             {
-                throw new IMException(Exception.IMExceptionType.SDOLT_NODB_NAMEINVALID,
+                throw new IMException(Exception.IMExceptionType.IllegalUserName,
                          identifier.UserName);
             }
 

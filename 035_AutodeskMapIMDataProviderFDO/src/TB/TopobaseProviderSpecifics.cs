@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.TB
             // an invalid name fails with an IMException and nothing is sent.
             if (!ValidationFactory.Instance.Validate(identifier.UserName, ValidationTarget.DBName, out errExceptions))
             {
-                throw new IMException(Exception.IMExceptionType.SDOLT_NODB_NAMEINVALID, identifier.UserName);
+                throw new IMException(Exception.IMExceptionType.IllegalUserName, identifier.UserName);
             }
 
             StringBuilder queryText = new StringBuilder();

@@ -75,6 +75,16 @@ namespace Autodesk.Map.IM.Tools.Logging
         /// <summary>
         /// Progress of a long step.
         /// </summary>
-        Progress
+        Progress,
+
+        /// <summary>
+        /// Warning message.
+        /// </summary>
+        Warning,
+
+        /// <summary>
+        /// Detailed tracing message.
+        /// </summary>
+        Trace
     }
 }

@@ -56,6 +56,8 @@ namespace Autodesk.Map.IM.Tools.Validation
         /// <summary>
         /// Target includes all <see cref="Table">Table</see> and <see cref="DB">DB</see> targets, notably excluding IO, which must be explicitly specified.
         /// </summary>
+        DBName = (1 << 7),
+
         DB = Table | Attribute | DocumentName | (1 << 7), 
 
         /// <summary>

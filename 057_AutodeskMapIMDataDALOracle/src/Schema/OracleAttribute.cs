@@ -213,7 +213,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             dataType = "MLSLABEL";
             dotNetType = typeof(byte[]);
             dbDataType = DbDataType.BLOB;
-            topobaseDataType = Data.DataType.Null;
+            topobaseDataType = Data.DataType.UnknownAttribute;
             // An MLSLABEL column always reports a size of 5.
             size = 5;
             break;
@@ -375,21 +375,21 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             else if (type.StartsWith("INTERVAL", StringComparison.Ordinal))
             {
               dotNetType = typeof(TimeSpan);
-              dbDataType = DbDataType.Other;
-              topobaseDataType = Data.DataType.Null;
+              dbDataType = DbDataType.Interval;
+              topobaseDataType = Data.DataType.UnknownAttribute;
             }
             else if (string.Equals("UNDEFINED", type, StringComparison.Ordinal))
             {
               // object data types has only attributes, no data
               dotNetType = typeof(object);
-              dbDataType = DbDataType.Other;
-              topobaseDataType = Data.DataType.Null;
+              dbDataType = DbDataType.Interval;
+              topobaseDataType = Data.DataType.UnknownAttribute;
             }
             else
             {
               dotNetType = typeof(object);
-              dbDataType = DbDataType.Other;
-              topobaseDataType = Data.DataType.Null;
+              dbDataType = DbDataType.Interval;
+              topobaseDataType = Data.DataType.UnknownAttribute;
               scale = numericScale;
               precision = numericPrecision;
               size = dataLength;
@@ -407,7 +407,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
       {
         // Unknown attributes, unknown tables, row ids and nested tables cannot be created from the
         // API and are rejected.
-        case Data.DataType.Null:
+        case Data.DataType.UnknownAttribute:
           throw new ArgumentOutOfRangeException("dataType");
 
         case Data.DataType.BFile:
@@ -428,7 +428,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
             break;
           }
 
-        case Data.DataType.Array:
+        case Data.DataType.UnknownTable:
           throw new ArgumentOutOfRangeException("dataType");
 
         case Data.DataType.Char:
@@ -717,7 +717,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
           {
             // Geometry and interval defaults are never parsed and always yield null.
             case DbDataType.Geometry:
-            case DbDataType.Other:
+            case DbDataType.Interval:
               break;
 
             case DbDataType.Boolean:

@@ -328,6 +328,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                     return 2000;
                 case DataType.NChar:
                     return 10;
+                case DataType.Raster:
+                case DataType.Thumbnail:
                 case DataType.Blob:
                 case DataType.BFile:
                     // 4 GiB, i.e. 4 × 1024³ = 4,294,967,296 bytes.

@@ -242,7 +242,23 @@ namespace Autodesk.Map.IM.Data.DAL
             /// Inserts the features into the database via direct path loading without
             /// firing triggers. This results in a performance gain.
             /// </summary>
-            Direct
+            Direct,
+            /// <summary>
+            /// Inserts the features into the database through a temporary table.
+            /// </summary>
+            Temp,
+            /// <summary>
+            /// Inserts the features into the database through a temporary table without its data.
+            /// </summary>
+            TempSkipData,
+            /// <summary>
+            /// Inserts the features into the database with the legacy insert.
+            /// </summary>
+            LegacyInsert,
+            /// <summary>
+            /// Inserts the features into the database with the legacy insert, committing in parts.
+            /// </summary>
+            LegacyInsertPartialCommitable
         }
 
         #endregion

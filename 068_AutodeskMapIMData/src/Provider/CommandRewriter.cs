@@ -63,7 +63,12 @@ namespace Autodesk.Map.IM.Data.Provider
             /// If you don't include the subject column in the select, then the range filter will be ignored 
             /// and the SQL will not be rewritten for optimization purposes.
             /// </summary>
-            High
+            High,
+
+            /// <summary>
+            /// This level only decides where each selected expression is evaluated.
+            /// </summary>
+            EvaluationLocation
         };
 
         /// <summary>

@@ -76,5 +76,15 @@ public enum DbDataType
     Raster,
 
     /// <summary>A filter text, bound like a string.</summary>
-    Filter
+    Filter,
+
+    /// <summary>
+    /// Row id.
+    /// </summary>
+    RowId,
+
+    /// <summary>
+    /// Interval.
+    /// </summary>
+    Interval
 }

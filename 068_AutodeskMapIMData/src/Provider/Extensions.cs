@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Data.Provider
         /// Geometries and unknown types are bound as objects, large texts as strings and large
         /// binaries and rasters as binaries.
         /// </summary>
-        public static DbType GetDbType(DbDataType dbDataType)
+        public static DbType GetDbType(this DbDataType dbDataType)
         {
             switch (dbDataType)
             {

@@ -70,6 +70,12 @@ namespace Autodesk.Map.IM.Data.Util
             get { return task; }
         }
 
+        /// <summary>Index of the running task; null before the first.</summary>
+        public int? SelectedTask
+        {
+            get { return task < 0 ? (int?)null : task; }
+        }
+
         /// <summary>Finishes the running task and starts the next one.</summary>
         public void NextTask()
         {

@@ -285,6 +285,9 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
                             : String.Format(CultureInfo.InvariantCulture, "NUMBER({0})", precision.Value);
                     }
                     return scale.HasValue && scale.Value == 0 ? "INTEGER" : "NUMBER";
+                case Data.DataType.Float:
+                case Data.DataType.Double:
+                    return "FLOAT";
                 case Data.DataType.Char:
                 case Data.DataType.CaselessChar:
                     return WithSize("CHAR", size);

@@ -487,17 +487,23 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     {
                          return 4;
                     }
+                case DataType.Integer64: return 7;
                 case DataType.IntegerSixBytes: return 7;
                 case DataType.Null:
                 case DataType.Varchar2:
+                case DataType.Time:
                 case DataType.TimeStamp:
+                case DataType.Guid:
                 case DataType.Char:
+                case DataType.Xml:
                 case DataType.NVarchar2:
                     return 9;
                 case DataType.Blob:
+                case DataType.Raster:
                 case DataType.Raw:
                 case DataType.Geometry:
                     return 10;
+                case DataType.CLObLink:
                 case DataType.Clob:
                 case DataType.NClob: 
                     return 11;

@@ -73,9 +73,11 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Common
         }
 
         /// <summary>An ADO.NET command that hands every call to a command of the wrapper.</summary>
-        private sealed class CommandWrapper : DbCommand
+        private sealed class CommandWrapper : DbCommand, IUnderlyingCommandGetter
         {
             private readonly System.Data.IDbCommand command;
+
+            public System.Data.IDbCommand UnderlyingCommand => command;
 
             public CommandWrapper(System.Data.IDbCommand command)
             {

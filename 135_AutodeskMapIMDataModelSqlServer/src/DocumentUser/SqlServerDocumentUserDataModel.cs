@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
                                                    ?? Connection.ReadDocumentSettings();
       // The FDO metadata tables must exist before the spatial context is created through the
       // handler.
-      this.LoadAndExecuteManifestBatchSql("FdoMetaTables.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("FdoMetaTables.sql.gz", "go");
       var schemaInfo = (SqlServerSchemaInfo)Connection.GetSchemaInfo();
       SqlServerFdoMetaDataHandler h = schemaInfo.FdoMetaDataHandler;
       if (documentSettings.SqlServerSpatialSettings.CoordinateSystem == null) {
@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
         using (var cmd = new Command(
                  "select spatial_reference_id from sys.spatial_reference_systems where well_known_text = :wkt",
                  Connection)) {
-          cmd.Parameters.Add(new DataParameter("wkt", DbDataType.String, cs.Wkt));
+          cmd.Parameters.Add(new DataParameter("wkt", DbDataType.String, cs.Wkt, ParameterDirection.Input));
           using (var r = cmd.ExecuteReader()) {
             // Only the first matching reference system is used if several share the same WKT.
             if (r.Read() && !r.IsDBNull(0))
@@ -127,13 +127,13 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
       }
 
       // These scripts run after the spatial context is set up and before the base step.
-      this.LoadAndExecuteManifestBatchSql("ServerSideExceptions.sql.gz");
-      this.LoadAndExecuteManifestBatchSql("SessionContext.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("ServerSideExceptions.sql.gz", "go");
+      this.LoadAndExecuteManifestBatchSql("SessionContext.sql.gz", "go");
       base.AfterVersion030000(sender, e);
     }
 
     protected virtual void AfterVersion070026(object sender, XmlBasedStructureVersionEventArgs e) {
-      this.LoadAndExecuteManifestBatchSql("ServerSideFeatureRules.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("ServerSideFeatureRules.sql.gz", "go");
       // Finder rows 1 and 2 are optional; a missing row is skipped silently.
       var table = new DBTable(TBConnection, "TB_POSITION_FINDER");
       var row = table.GetRow(1);
@@ -158,15 +158,15 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
       var tbExplorerDef = new DBTable(Connection, "TB_EXPLORER_DEF");
       // Only these five definition IDs are deleted; other definitions in the 400 range are left in
       // place.
-      tbExplorerDef.DeleteRows("ID in (400, 401, 402, 403, 420)");
+      tbExplorerDef.DeleteRows("ID in (400, 401, 402, 403, 420)", null);
       var tbExplorerStmt = new DBTable(Connection, "TB_EXPLORER_STMT");
       // Explorer statements with IDs 400 to 499 inclusive are deleted, matching the definition
       // rows removed just above.
-      tbExplorerStmt.DeleteRows("ID>399 and ID<500");
+      tbExplorerStmt.DeleteRows("ID>399 and ID<500", null);
       var tbExplorerDefStmt = new DBTable(Connection, "TB_EXPLORER_DEF_STMT");
-      tbExplorerDefStmt.DeleteRows("DEF_ID>399 and DEF_ID<500");
+      tbExplorerDefStmt.DeleteRows("DEF_ID>399 and DEF_ID<500", null);
       var tbExplorerStmtStmt = new DBTable(Connection, "TB_EXPLORER_STMT_STMT");
-      tbExplorerStmtStmt.DeleteRows("PARENT_STMT_ID>399 and PARENT_STMT_ID<500");
+      tbExplorerStmtStmt.DeleteRows("PARENT_STMT_ID>399 and PARENT_STMT_ID<500", null);
     }
 
     #endregion Developing the new version
@@ -174,7 +174,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
     #region Topology network feature
 
     protected override void Version100012(SimpleStructureUpdateStep step, IStatusDisplay status) {
-      this.LoadAndExecuteManifestBatchSql("SqlServerDisplayModelFunctions.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("SqlServerDisplayModelFunctions.sql.gz", "go");
     }
 
     protected override void AfterVersion100013(object sender, XmlBasedStructureVersionEventArgs e) {
@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
 
       // The display model functions are loaded again after the base step, so this version's
       // definitions end up installed.
-      this.LoadAndExecuteManifestBatchSql("SqlServerDisplayModelFunctions.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("SqlServerDisplayModelFunctions.sql.gz", "go");
     }
 
     protected override void Version100015([NotNull] SimpleStructureUpdateStep step, [NotNull] IStatusDisplay status) {
@@ -230,7 +230,7 @@ namespace Autodesk.Map.IM.DataModel.SqlServer.DocumentUser {
 
     protected override void Version100023([NotNull] SimpleStructureUpdateStep step, [NotNull] IStatusDisplay status) {
       // This script is reapplied here as well as in AfterVersion070026.
-      this.LoadAndExecuteManifestBatchSql("ServerSideFeatureRules.sql.gz");
+      this.LoadAndExecuteManifestBatchSql("ServerSideFeatureRules.sql.gz", "go");
     }
 
     protected override void Version100024(SimpleStructureUpdateStep step, IStatusDisplay status) {

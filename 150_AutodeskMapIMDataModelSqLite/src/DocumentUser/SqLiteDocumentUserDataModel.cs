@@ -118,7 +118,7 @@ namespace Autodesk.Map.IM.DataModel.SqLite.DocumentUser
             // Every explorer statement with an ID from 1 to 8 is set to draw all records. If a row
             // lacks the column, the loop stops and the rows after it are left unchanged.
             rows = explorerStatement.GetRows(false, "ID < 9");
-            foreach (var row in rows)
+            foreach (Row row in rows)
             {
                 var explorerStatementRow = row;
                 var explorerStatementAttribute = explorerStatementRow.Attributes["DRAW_ALL_RECORDS"];
@@ -138,16 +138,16 @@ namespace Autodesk.Map.IM.DataModel.SqLite.DocumentUser
             var explorerDefinition = new DBTable(Connection, "TB_EXPLORER_DEF");
             // Definitions are removed first, then statements, definition-statement links and
             // statement-statement links in the ID range 400 to 499.
-            explorerDefinition.DeleteRows("ID in (6, 400, 401, 402, 403, 420, 901)");
+            explorerDefinition.DeleteRow("ID in (6, 400, 401, 402, 403, 420, 901)");
 
             var explorerStatement = new DBTable(Connection, "TB_EXPLORER_STMT");
-            explorerStatement.DeleteRows("ID>399 and ID<500");
+            explorerStatement.DeleteRow("ID>399 and ID<500");
 
             var explorerDefinitionStatement = new DBTable(Connection, "TB_EXPLORER_DEF_STMT");
-            explorerDefinitionStatement.DeleteRows("DEF_ID>399 and DEF_ID<500");
+            explorerDefinitionStatement.DeleteRow("DEF_ID>399 and DEF_ID<500");
 
             var explorerStatementStatement = new DBTable(Connection, "TB_EXPLORER_STMT_STMT");
-            explorerStatementStatement.DeleteRows("PARENT_STMT_ID>399 and PARENT_STMT_ID<500");
+            explorerStatementStatement.DeleteRow("PARENT_STMT_ID>399 and PARENT_STMT_ID<500");
         }
 
         /// <inheritdoc/>
@@ -160,13 +160,13 @@ namespace Autodesk.Map.IM.DataModel.SqLite.DocumentUser
             IAttribute zTolAttribute = null;
             // Each tolerance column is added only when it is missing, so running this step again
             // leaves spatial_ref_sys as it is. Both columns are created as nullable Float.
-            if (!spatialRefSysTable.TryGetAttribute(SqLiteConstants.SpatialRefSysSrXYTolColumnName, ref xyTolAttribute))
+            if (!spatialRefSysTable.TryGetAttribute(SqLiteConstants.SpatialRefSysSrXYTolColumnName, out xyTolAttribute))
             {
                 xyTolAttribute = schemaInfo.CreateAttribute(SqLiteConstants.SpatialRefSysSrXYTolColumnName, true,
                     Autodesk.Map.IM.Data.DataType.Float, null, null, null, null);
                 spatialRefSysTable.AddAttribute(xyTolAttribute);
             }
-            if (!spatialRefSysTable.TryGetAttribute(SqLiteConstants.SpatialRefSysSrZTolColumnName, ref zTolAttribute))
+            if (!spatialRefSysTable.TryGetAttribute(SqLiteConstants.SpatialRefSysSrZTolColumnName, out zTolAttribute))
             {
                 zTolAttribute = schemaInfo.CreateAttribute(SqLiteConstants.SpatialRefSysSrZTolColumnName, true,
                     Autodesk.Map.IM.Data.DataType.Float, null, null, null, null);

@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 				}
 				else
 				{
-					fragment = rewriter.RewriteSelect(text, exp.DotNetType, OptimizationLevel.Safe);
+					fragment = rewriter.RewriteSelect(text, exp.DotNetType, OptimizationLevel.EvaluationLocation);
 					builder.Append(' ');
 					builder.Append(fragment.Text);
 					builder.Append(',');

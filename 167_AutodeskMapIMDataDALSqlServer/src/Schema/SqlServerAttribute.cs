@@ -446,7 +446,7 @@ and parent_column_id = :columnId";
           case "hierarchyid":
             this.dotNetType = typeof(byte[]);
             this.dbDataType = DbDataType.BLOB;
-            this.topobaseDataType = TopobaseType.Raw;
+            this.topobaseDataType = TopobaseType.Hierarchy;
             this.precision = null;
             this.scale = null;
             // 892 is the size used for hierarchyid values.
@@ -485,7 +485,7 @@ and parent_column_id = :columnId";
             {
               this.dotNetType = typeof(object);
               this.dbDataType = DbDataType.Other;
-              this.topobaseDataType =  TopobaseType.Raw;
+              this.topobaseDataType =  TopobaseType.Hierarchy;
               this.precision = precision;
               this.scale = scale;
               this.size=size;
@@ -501,11 +501,11 @@ and parent_column_id = :columnId";
       switch (dataType)
       {
         case TopobaseType.Blob:
-        case TopobaseType.Raw:
+        case TopobaseType.Hierarchy:
           // Hierarchy sizes that are null, non-positive or above 2000 are clamped to 2000, so 5000
           // gives varbinary(2000). For blobs, a non-positive size becomes null, which means
           // varbinary(max). Both cases are stored as BlobType.
-          if (dataType == TopobaseType.Raw && (size == null || size > 2000 || size <= 0))
+          if (dataType == TopobaseType.Hierarchy && (size == null || size > 2000 || size <= 0))
             size = 2000;
           else if(size != null && size<=0)
             size = null;
@@ -570,7 +570,7 @@ and parent_column_id = :columnId";
           this.topobaseDataType = TopobaseType.Geometry;
           break;
 
-        case TopobaseType.Json:
+        case TopobaseType.Object:
           this.dataType = "varchar(max)";
           this.dotNetType = typeof(string);
           this.dbDataType = DbDataType.CLOB;

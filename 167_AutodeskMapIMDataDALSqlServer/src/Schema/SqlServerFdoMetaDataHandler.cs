@@ -1125,22 +1125,27 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Schema
                 case DbDataType.Geometry:
                     // A missing feature class type is treated as a polyhedron. Feature class types
                     // not listed below throw.
-                    switch (topobaseGeometryType ?? FeatureClassType.Collection)
+                    switch (topobaseGeometryType ?? FeatureClassType.Polyhedron)
                     {
                         // Simple types from corresponding FdoGeometryType members
                         case FeatureClassType.LineString:
                         case FeatureClassType.CompoundLineString:
+                        case FeatureClassType.CadLine:
                             fdoAttributeType = "1";
                             fdoGeometryType = "64";
                             break;
                         case FeatureClassType.Polygon:
+                        case FeatureClassType.CadPolygon:
                             fdoAttributeType = "2";
                             fdoGeometryType = "8320";
                             break;
                         case FeatureClassType.Point:
+                        case FeatureClassType.CadPoint:
                             fdoAttributeType = "4";
                             fdoGeometryType = "84224";
                             break;
+                        case FeatureClassType.Polyhedron:
+                        case FeatureClassType.CadPolyhedron:
                         case FeatureClassType.Collection:
                             fdoAttributeType = "7";
                             fdoGeometryType = "131008";

@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
                         // CAD feature classes never tag their geometry column with a feature class
                         // type.
-                        if (FC.Type != FeatureClassType.SimpleFile)
+                        if (FC.Type != FeatureClassType.CadFeatureClass)
                         {
                             Attribute geometryAttribute = FC.Attributes.Geometry;
 
@@ -319,7 +319,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Structure
 
                         FeatureClassType? featureClassType = null;
 
-                        if (FC.Type != FeatureClassType.SimpleFile)
+                        if (FC.Type != FeatureClassType.CadFeatureClass)
                         {
                             Attribute geometryAttribute1 = FC.Attributes.Geometry;
 

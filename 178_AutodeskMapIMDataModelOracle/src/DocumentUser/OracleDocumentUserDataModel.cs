@@ -400,7 +400,7 @@ end USER_MGMT;";
             IAttribute id = verTableSubset.GetAttribute("ID");
             // The loop only detects whether the row exists. The row with ID 1001 records the
             // pre-upgrade version once, and later runs never overwrite it.
-            foreach (Record row in new Query().Select((AbstractExpression)new QField(id)).From((AbstractQueryTable)new QTable(verTableSubset)).Where((AbstractExpression)new QField(id) == 1001L).Execute(TBConnection))
+            foreach (Record row in new Query().Select((AbstractExpression)new QField(id)).From((AbstractQueryTable)new QTable(verTableSubset)).Where(new QField(id) == 1001L).Execute(TBConnection))
             {
                 // A record with ID = 1001 already exists (i.e. the Document User repo has been updated for the first time)
                 recordExists = true;
@@ -423,7 +423,7 @@ end USER_MGMT;";
                 recordExists = false;
                 ITable tbInfoTableSubset = TBConnection.GetSchemaInfo().GetTable("TB_INFO");
                 id = tbInfoTableSubset.GetAttribute("ID");
-                foreach (Record row in new Query().Select((AbstractExpression)new QField(id)).From((AbstractQueryTable)new QTable(tbInfoTableSubset)).Where((AbstractExpression)new QField(id) == 1001L).Execute(TBConnection))
+                foreach (Record row in new Query().Select((AbstractExpression)new QField(id)).From((AbstractQueryTable)new QTable(tbInfoTableSubset)).Where(new QField(id) == 1001L).Execute(TBConnection))
                 {
                     // A record with ID = 1001 already exists (i.e. the Document User repo has been updated for the first time)
                     recordExists = true;
@@ -672,7 +672,7 @@ where trim(NAME) = '' or NAME is null";
 
             TbpFile tbp = new TbpFile(tbpFile);
             PlugInDefinition featureRuleDefinition = null;
-            foreach (PlugInDefinition definition in tbp.GetPlugInDefinitions(PlugInType.FeatureRule))
+            foreach (PlugInDefinition definition in tbp.GetPlugInDefinitions(PlugInType.FeatureRulePlugIn))
             {
                 // This is an exact, case-sensitive match, and the first matching definition wins.
                 if (string.Equals("DeleteChildFeaturesRules", definition.ClassName, StringComparison.Ordinal))
@@ -997,14 +997,14 @@ where trim(NAME) = '' or NAME is null";
                 IList<IAttribute> jobLockingAttrs = new List<IAttribute>();
 
                 // The numeric columns allow up to 18 digits, and every column is mandatory.
-                jobLockingAttrs.Add(schema.CreateAttribute("ID", false, DataType.Long, 18));
-                jobLockingAttrs.Add(schema.CreateAttribute("JOB_ID", false, DataType.Long, 18));
-                jobLockingAttrs.Add(schema.CreateAttribute("OS_USER", false, DataType.Varchar2, null, null, 100));
-                jobLockingAttrs.Add(schema.CreateAttribute("SESSION_ID", false, DataType.Long, 18));
-                jobLockingAttrs.Add(schema.CreateAttribute("SERIAL_NUMBER", false, DataType.Long, 18));
+                jobLockingAttrs.Add(schema.CreateAttribute("ID", false, DataType.Long, 18, null, null, null));
+                jobLockingAttrs.Add(schema.CreateAttribute("JOB_ID", false, DataType.Long, 18, null, null, null));
+                jobLockingAttrs.Add(schema.CreateAttribute("OS_USER", false, DataType.Varchar2, null, null, 100, null));
+                jobLockingAttrs.Add(schema.CreateAttribute("SESSION_ID", false, DataType.Long, 18, null, null, null));
+                jobLockingAttrs.Add(schema.CreateAttribute("SERIAL_NUMBER", false, DataType.Long, 18, null, null, null));
 
                 // ID is the primary key, under the constraint name TB_JOB_LOCKING_P.
-                locking = schema.CreateTable("TB_JOB_LOCKING", jobLockingAttrs, "TB_JOB_LOCKING_P", new[] { jobLockingAttrs[0] });
+                locking = schema.CreateTable("TB_JOB_LOCKING", jobLockingAttrs, "TB_JOB_LOCKING_P", new[] { jobLockingAttrs[0] }, null);
             }
 
             var structureSupport = Factory.GetInstance(Connection).CreateStructureSupport(Connection);
@@ -1012,7 +1012,7 @@ where trim(NAME) = '' or NAME is null";
             // rows already present.
             if (!structureSupport.ExistsSequence("TB_JOB_LOCKING_S"))
             {
-                var id = locking.GetNextID("ID");
+                var id = locking.GetNextID("ID", Connection.UseIDGreaterThan10000.Ignore);
                 structureSupport.CreateSequence("TB_JOB_LOCKING_S", id);
             }
         }

@@ -16,6 +16,7 @@ using Schema = Autodesk.Map.IM.Data.DAL.Schema;
 
 namespace Autodesk.Map.IM.DataModel.Oracle.DocumentUser {
   using Autodesk.Map.IM.Tools.Delegates;
+  using Extensions = Autodesk.Map.IM.Data.DAL.Extensions;
 
   /// <summary>
   /// Overwrites the stored definitions of existing rules that have fixed IDs, including their

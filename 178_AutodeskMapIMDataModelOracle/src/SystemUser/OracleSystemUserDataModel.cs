@@ -187,7 +187,7 @@ END TbSysStructure;";
                 // The server-side update moves the stored version forward, so the XML updates
                 // below must start from the version now in the database; passing the original
                 // oldVersion would replay steps already applied.
-                oldVersion = SysConnection.CurrentDataModelVersion;
+                oldVersion = (Version)SysConnection.CurrentDataModelVersion;
             }
 
             if (statusDisplaySequence.CancelRequested)
@@ -241,13 +241,13 @@ END TbSysStructure;";
             // The stored procedure needs a row in VERSION to read and update. When the table is
             // empty, one is seeded with the caller's old version so the server-side update starts
             // from that point.
-            if (versionTable.GetRowCount() == 0)
+            if (versionTable.GetRowCount(null) == 0)
             {
                 Row newVersionRow = versionTable.CreateRow();
 
                 newVersionRow.Attributes["VERSION_NUMBER"].Value = ((VersionNumber)oldVersion).
                                                                        ToString();
-                versionTable.InsertRow(ref newVersionRow, transaction: false, useCallbacks: false);
+                versionTable.InsertRow(ref newVersionRow, false, false);
             }
 
             using (var command = new Command("TbSysStructure.UpdateStructure", SysConnection))

@@ -23,6 +23,15 @@ namespace Autodesk.Map.IM.Data.DAL.Schema
         Utc,
         ReplicationUtc,
         LocalWithoutTimezone,
-        Local
+        Local,
+
+        /// <summary>The full time stamp value.</summary>
+        Value,
+
+        /// <summary>The date part, asked for as the year.</summary>
+        Year,
+
+        /// <summary>The time of day.</summary>
+        TimeOfDay
     }
 }

@@ -32,8 +32,8 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
         {
             // Defaults used for a configuration that has no stored definition yet; Get overwrites
             // them with the stored values.
-            Behavior = LrsBehavior.EditCLR;
-            OrientationBehavior = LrsOrientationBehavior.EditListCor;
+            Behavior = LrsBehavior.Normal;
+            OrientationBehavior = LrsOrientationBehavior.Free;
         }
 
         /// <summary>
@@ -114,9 +114,9 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                 // feature class type is reported as "None".
                 switch (FeatureClass.Type)
                 {
-                    case FeatureClassType.SINGLE_POINT:
+                    case FeatureClassType.Point:
                         return "Point";
-                    case FeatureClassType.MULTI_LINESTRING:
+                    case FeatureClassType.LineString:
                         return "Line";
                     default:
                         return "None";
@@ -276,7 +276,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
 
             // Add split/join methods for line asset feature class 
 
-            if (featureClass.Type == FeatureClassType.MULTI_LINESTRING)
+            if (featureClass.Type == FeatureClassType.LineString)
             {
                 // The split and join rules are registered only for line assets and removed under
                 // the same type check in RemoveFeatureRules; keep the two lists in step.
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
 
 
             // This reads FeatureClass through the argument, which must therefore not be null.
-            if (lrsFeatureClass.FeatureClass.Type == FeatureClassType.MULTI_LINESTRING)
+            if (lrsFeatureClass.FeatureClass.Type == FeatureClassType.LineString)
             {
                 RemoveFeatureRuleIfNoMoreNeeded("LrsAssetFeature_SplitLineAsset_BD",
                     lrsFeatureClass.FeatureClassId, Role.Asset);

@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
             {
                 // Every LRS data model exception reports the Info response, whatever subclass is
                 // thrown.
-                return Response.Info;
+                return Response.ShowMessageBox;
             }
         }
 

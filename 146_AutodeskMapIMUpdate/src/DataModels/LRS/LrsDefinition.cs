@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
     /// ApplyChanges writes that work to the metadata.
     /// </summary>
     [DebuggerDisplay("{Name} ({Prefix}), Assets: {Assets.Count}, Segments: {Segments.Count}")]
-    public class LrsDefinition
+    public class LrsDefinition : ILrsDescription
     {
         /// <summary>
         /// This field is set only by ObserveMetaTables, either from Get or from the Insert branch
@@ -269,7 +269,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     case Role.Asset:
                         xLrs.Assets.AddSimple(AssetConfiguration.Get(featureClass));
                         break;
-                    case Role.None:
+                    case Role.Undefined:
                         // A feature class without a role cannot be mapped to either collection, so
                         // loading fails instead of dropping the class.
                         throw new InvalidLrsConfigurationException(lrs.Prefix, featureClass.FeatureClass.Name);
@@ -359,7 +359,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                         }
 
                         break;
-                    case Role.None:
+                    case Role.Undefined:
                         throw new NotImplementedException();
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -392,7 +392,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
 
                         break;
 
-                    case Role.None:
+                    case Role.Undefined:
                         throw new NotImplementedException();
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -430,7 +430,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     }
 
                     break;
-                case Role.None:
+                case Role.Undefined:
                     throw new NotImplementedException();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     }
 
                     break;
-                case Role.None:
+                case Role.Undefined:
                     throw new NotImplementedException();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -557,7 +557,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
             {
                 var dmCode = new DMCodeNumber(2, 21, 0);
                 if (!Connection.Versions.TryGetWithIndex("DATA_MODEL_CODE",
-                        dmCode.ToString(), ref version))
+                        dmCode.ToString(), out version))
                 {
                     version = new Version(updateVersion, DateTime.Now, dmCode)
                     {
@@ -578,7 +578,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                 // from version zero of this graph. It is removed again in finally, even when the
                 // updates fail.
                 if (!Connection.Versions.TryGetWithIndex("DATA_MODEL_CODE",
-                        dataModelGraph.DataModelCode.ToString(), ref version))
+                        dataModelGraph.DataModelCode.ToString(), out version))
                 {
                     version = new Version(VersionNumber.Zero, DateTime.Now, dataModelGraph.DataModelCode)
                     {
@@ -609,7 +609,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     {
                         // Classes or attributes the updates did not produce are skipped.
                         // Attributes that are already system attributes are not written again.
-                        if (!fc.Attributes.TryGet(dmAttribute.Name, ref fcAttribute)
+                        if (!fc.Attributes.TryGet(dmAttribute.Name, out fcAttribute)
                             || fcAttribute.IsSystemAttribute)
                             continue;
 
@@ -669,7 +669,7 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
             {
                 // if version is not defined, create a new one else update existing
                 if (!Connection.Versions.TryGetWithIndex("DATA_MODEL_CODE",
-                        dataModelGraph.DataModelCode.ToString(), ref version))
+                        dataModelGraph.DataModelCode.ToString(), out version))
                 {
                     version = new Version(VersionNumber.Zero, DateTime.Now, dataModelGraph.DataModelCode)
                     {

@@ -709,7 +709,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                     // The local map host goes through the map feature service API so that undo
                     // history can be recorded. Every other service type calls UpdateFeatures
                     // directly.
-                    if (FeatureServiceManagerFactory.Instance.CurrentFeatureServiceType == FeatureServiceType.LocalAcMap)
+                    if (FeatureServiceManagerFactory.Instance.CurrentFeatureServiceType == FeatureServiceType.Map)
                     {
                         retVal = this.ExecuteOverMapFeatureServiceApi(featureService,fsId, commands,transaction.MgBasedTransaction.MgTransaction);
                     }
@@ -726,7 +726,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         transaction.Dispose();
                     }
                 }
-                catch(Exception)
+                catch(System.Exception)
                 {
                     if (transactionCreated)
                     {
@@ -779,7 +779,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
             MgFeatureCommandCollection commands,
             MgTransaction mgTransaction)
         {
-            // This is only called for the LocalAcMap service type, so the service is cast to
+            // This is only called for the Map service type, so the service is cast to
             // AcMapFeatureService.
             var mapfeatureService = (AcMapFeatureService) featureService;
 

@@ -47,6 +47,8 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
         {
             get
             {
+                // The feature services register themselves when their plug-ins are loaded.
+                Autodesk.Map.IM.TbpReader.PlugInSupport.EnsurePlugInsLoaded(Autodesk.Map.IM.TbpReader.PlugInType.FeatureServicePlugin);
                 lock (registrations)
                 {
                     Registration current = null;

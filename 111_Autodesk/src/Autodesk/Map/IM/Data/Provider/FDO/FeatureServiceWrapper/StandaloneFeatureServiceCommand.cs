@@ -185,7 +185,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                     try
                     {
                         prop = properties.GetItem(i);
-                        if (!attribHash.Contains(prop.Name.Name))
+                        if (!attribHash.Contains(prop.Name))
                             properties.RemoveAt(i);
                     }
                     finally
@@ -243,9 +243,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                 value = null;
             switch (attribute.DbDataType)
             {
-                case DbDataType.ADSK_GEOM:
+                case DbDataType.BLOB:
                     {
-                        // ADSK_GEOM also accepts raw bytes already in FGF form; a DatabaseValues
+                        // BLOB also accepts raw bytes already in FGF form; a DatabaseValues
                         // is turned into FGF bytes, and a null geometry becomes a null blob.
                         if (value is DatabaseValues)
                         {
@@ -272,8 +272,8 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                // A BYTE attribute maps to an FDO boolean, so any nonzero number becomes true.
-                case DbDataType.BYTE:
+                // A Boolean attribute maps to an FDO boolean, so any nonzero number becomes true.
+                case DbDataType.Boolean:
                     {
                         if (value == null)
                         {
@@ -291,9 +291,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                // A CHAR attribute maps to an FDO byte; Convert.ToByte throws for values outside 0
+                // A Byte attribute maps to an FDO byte; Convert.ToByte throws for values outside 0
                 // to 255.
-                case DbDataType.CHAR:
+                case DbDataType.Byte:
                     {
                         if (value == null)
                         {
@@ -312,7 +312,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                     }
                     break;
                 case DbDataType.CLOB:
-                case DbDataType.STRING:
+                case DbDataType.String:
                     {
                         if (value == null)
                         {
@@ -336,7 +336,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.DATETIME:
+                case DbDataType.DateTime:
                     {
                         if (value == null)
                         {
@@ -354,7 +354,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.DOUBLE:
+                case DbDataType.Double:
                     {
                         if (value == null)
                         {
@@ -372,7 +372,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.GEOMETRY:
+                case DbDataType.Geometry:
                     {
                         if (value == null)
                         {
@@ -384,7 +384,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         else
                         {
                             // GEOMETRY requires a DatabaseValues here; raw bytes are accepted only
-                            // for ADSK_GEOM.
+                            // for BLOB.
                             DatabaseValues geom = (DatabaseValues)value;
                             if (geom.IsNullGeometry)
                             {
@@ -404,7 +404,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.INT16:
+                case DbDataType.Int16:
                     {
                         if (value == null)
                         {
@@ -422,7 +422,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.INT32:
+                case DbDataType.Int32:
                     {
                         if (value == null)
                         {
@@ -440,7 +440,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                         }
                     }
                     break;
-                case DbDataType.INT64:
+                case DbDataType.Int64:
                     {
                         if (value == null)
                         {
@@ -459,9 +459,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
                     }
                     break;
                 // Raster columns cannot be written through this path.
-                case DbDataType.RASTER:
+                case DbDataType.Raster:
                     throw new NotSupportedException();
-                case DbDataType.SINGLE:
+                case DbDataType.Single:
                     {
                         if (value == null)
                         {

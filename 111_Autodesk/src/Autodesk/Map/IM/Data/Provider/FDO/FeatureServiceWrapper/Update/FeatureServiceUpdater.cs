@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Update
             }
 
             long rows = 0;
-            List<KeyValuePair<int, Exception>> failedRows = null;
+            List<KeyValuePair<int, System.Exception>> failedRows = null;
             MgResourceIdentifier resourceIdentifier = null;
 
             IFeatureServiceBasedDbTransaction transaction;

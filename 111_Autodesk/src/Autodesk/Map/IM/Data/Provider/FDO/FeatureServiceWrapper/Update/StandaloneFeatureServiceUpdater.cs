@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Update
             }
 
             long rows = 0;
-            List<KeyValuePair<int, Exception>> failedRows = null;
+            List<KeyValuePair<int, System.Exception>> failedRows = null;
             IDbTransaction transaction;
             bool transactionCreated;
             EnsureTransaction(out transaction, out transactionCreated);

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
+namespace Autodesk.Map.IM.Data.Provider.FDO
 {
     /// <summary>
     /// Holds a lock until disposed: the global lock shared by every connection, a connection's own
