@@ -62,5 +62,15 @@ namespace Autodesk.Map.IM.Config
         BentleyUnderground = 12,
 
         Geodatabase10Connector = 13,
+
+        /// <summary>
+        /// Running inside the CAD host, whose own help shows the topics.
+        /// </summary>
+        AutoCAD = 14,
+
+        /// <summary>
+        /// Running inside the CAD host with its online help.
+        /// </summary>
+        AutoCADOnline = 15,
     }
 }

@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Util.Help
                             {UseShellExecute = true};
                 Process.Start(sInfo);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }

@@ -1,0 +1,12 @@
+// Stand-in for the CAD host's application services (acmgd): the host's help viewer is not here, so a
+// help request opens nothing.
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    public static partial class Application
+    {
+        /// <summary>Asks the host to show a help topic; with no host there is no viewer to open.</summary>
+        public static void InvokeHelp(string helpFile, string helpTopic)
+        {
+        }
+    }
+}
