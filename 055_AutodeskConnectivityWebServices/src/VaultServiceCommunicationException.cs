@@ -2,6 +2,7 @@ namespace Autodesk.Connectivity.WebServices
 {
     using System;
 
+    [Serializable]
     sealed public class VaultServiceCommunicationException : VaultServiceException
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using Autodesk.Connectivity.WebServices.Security;
 using Autodesk.Connectivity.WebServicesTools;
 
 namespace Autodesk.Connectivity.WebServices.WCF
@@ -22,7 +21,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             public byte[] downloadTicket;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=1)]
-            public Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam;
+            public WmParam wmParam;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=2)]
             public bool allowSync;
@@ -38,7 +37,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             
             [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
             [System.ComponentModel.BrowsableAttribute(false)]
-            public QueueSVFGenerateJobRequest(byte[] downloadTicket, Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam, bool allowSync, bool overwrite)
+            public QueueSVFGenerateJobRequest(byte[] downloadTicket, WmParam wmParam, bool allowSync, bool overwrite)
             {
                 this.downloadTicket = downloadTicket;
                 this.wmParam = wmParam;
@@ -85,7 +84,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             public byte[] downloadTicket;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=1)]
-            public Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam;
+            public WmParam wmParam;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=2)]
             public string partName;
@@ -98,7 +97,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             
             [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
             [System.ComponentModel.BrowsableAttribute(false)]
-            public GetSvfPartFileSizeRequest(byte[] downloadTicket, Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam, string partName)
+            public GetSvfPartFileSizeRequest(byte[] downloadTicket, WmParam wmParam, string partName)
             {
                 this.downloadTicket = downloadTicket;
                 this.wmParam = wmParam;
@@ -148,7 +147,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             public byte[] downloadTicket;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=1)]
-            public Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam;
+            public WmParam wmParam;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=2)]
             public long firstByte;
@@ -167,7 +166,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             
             [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
             [System.ComponentModel.BrowsableAttribute(false)]
-            public DownloadSVFPartRequest(byte[] downloadTicket, Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam, long firstByte, long lastByte, string partName)
+            public DownloadSVFPartRequest(byte[] downloadTicket, WmParam wmParam, long firstByte, long lastByte, string partName)
             {
                 this.downloadTicket = downloadTicket;
                 this.wmParam = wmParam;
@@ -215,7 +214,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             public byte[] downloadTicket;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=1)]
-            public Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam;
+            public WmParam wmParam;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=2)]
             public bool allowSync;
@@ -228,7 +227,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             
             [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
             [System.ComponentModel.BrowsableAttribute(false)]
-            public GetWatermarkedDwfFileSizeRequest(byte[] downloadTicket, Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam, bool allowSync)
+            public GetWatermarkedDwfFileSizeRequest(byte[] downloadTicket, WmParam wmParam, bool allowSync)
             {
                 this.downloadTicket = downloadTicket;
                 this.wmParam = wmParam;
@@ -274,7 +273,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             public byte[] downloadTicket;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=1)]
-            public Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam;
+            public WmParam wmParam;
             
             [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://AutodeskDM/Filestore/Filestore/12/09/2024/", Order=2)]
             public long firstByte;
@@ -293,7 +292,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             
             [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
             [System.ComponentModel.BrowsableAttribute(false)]
-            public DownloadWatermarkedDwfFilePartRequest(byte[] downloadTicket, Autodesk.Connectivity.WebServices.WCF.FilestoreSvc.WmParam wmParam, long firstByte, long lastByte, bool allowSync)
+            public DownloadWatermarkedDwfFilePartRequest(byte[] downloadTicket, WmParam wmParam, long firstByte, long lastByte, bool allowSync)
             {
                 this.downloadTicket = downloadTicket;
                 this.wmParam = wmParam;

@@ -1,9 +1,6 @@
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using Autodesk.Connectivity.WebServices.Security;
 using Autodesk.Connectivity.WebServicesTools;
-using MsgContracts = Autodesk.Connectivity.WebServices.WCF.MsgContracts;
-using MsgRecordActions = Autodesk.Connectivity.WebServices.MsgRecordActions;
 using System;
 
 namespace Autodesk.Connectivity.WebServices.WCF
@@ -15,7 +12,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
         /// taken from this wrapper.
         /// </summary>
         internal sealed class IdentificationServiceClientWrapper :
-            WebServiceClientWrapper<IdentificationServiceClient, Autodesk.Connectivity.WebServices.IdentificationService>, IIdentificationServiceWebServiceInternal
+            WebServiceClientWrapper<IdentificationServiceClient, IdentificationService>, IIdentificationServiceWebServiceInternal
         {
             public IdentificationServiceClientWrapper(Func<IdentificationServiceClient> serviceCreator) :
                 base(serviceCreator)
@@ -25,7 +22,7 @@ namespace Autodesk.Connectivity.WebServices.WCF
             {
                 // The scope is disposed when the call returns or throws, so per-call setup is
                 // always undone.
-                using (WebServiceClientOperationWrapper.Create<IdentificationServiceClient, Autodesk.Connectivity.WebServices.IdentificationService>(this))
+                using (WebServiceClientOperationWrapper.Create<IdentificationServiceClient, IdentificationService>(this))
                 {
                     return Service.GetServerIdentities();
                 }

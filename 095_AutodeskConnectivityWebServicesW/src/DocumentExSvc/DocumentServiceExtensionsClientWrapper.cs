@@ -1,6 +1,4 @@
 using System;
-using Autodesk.Connectivity.WebServices.Wcf;
-using Autodesk.Connectivity.WebServices.WCF.Configuration;
 
 namespace Autodesk.Connectivity.WebServices.WCF.DocumentExSvc
 {

@@ -59,13 +59,13 @@ namespace Autodesk.Connectivity.WebServices.WCF.LifeCycleSvc
         /// both long arrays. Positional mistakes between these pairs would not be caught by the
         /// compiler.
         /// </summary>
-        public Autodesk.Connectivity.WebServices.LfCycTrans AddLifeCycleStateTransition(long fromStateId, long toStateId, Autodesk.Connectivity.WebServices.EnforceChildStateEnum enforceChildState, Autodesk.Connectivity.WebServices.EnforceContentStateEnum enforceContentState, Autodesk.Connectivity.WebServices.BumpRevisionEnum bumpRevision, Autodesk.Connectivity.WebServices.JobSyncPropEnum syncPropOption, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkUptodate, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkConsumable, bool enforceChildNotObsoleteState, bool useTransitionBasedSecurity, long[] allowedUserIds, long[] deniedUserIds, Autodesk.Connectivity.WebServices.PropDefCond[] conditions, Autodesk.Connectivity.WebServices.RuleSet[] peerReviewRuleSets, bool updateItems, bool executePurge)
+        public Autodesk.Connectivity.WebServices.LfCycTrans AddLifeCycleStateTransition(long fromStateId, long toStateId, Autodesk.Connectivity.WebServices.EnforceChildStateEnum enforceChildState, Autodesk.Connectivity.WebServices.EnforceContentStateEnum enforceContentState, Autodesk.Connectivity.WebServices.BumpRevisionEnum bumpRevision, Autodesk.Connectivity.WebServices.JobSyncPropEnum syncPropOption, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkUptodate, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkConsumable, bool enforceChildNotObsoleteState, bool useTransitionBasedSecurity, long[] allowedUserIds, long[] deniedUserIds, Autodesk.Connectivity.WebServices.PropDefCond[] conditions, Autodesk.Connectivity.WebServices.RuleSet[] peerReviewRuleSets, bool updateItems, bool executePurge, bool extSyncToFM)
         {
             using (WebServiceClientOperationWrapper.Create<LifeCycleServiceClient, LifeCycleService>(this))
             {
                 // The arguments are forwarded in the same order they are declared, which differs
                 // from the update overload below.
-                return this.Service.AddLifeCycleStateTransition(fromStateId, toStateId, enforceChildState, enforceContentState, bumpRevision, syncPropOption, enforceFileLinkUptodate, enforceFileLinkConsumable, enforceChildNotObsoleteState, useTransitionBasedSecurity, allowedUserIds, deniedUserIds, conditions, peerReviewRuleSets, updateItems, executePurge);
+                return this.Service.AddLifeCycleStateTransition(fromStateId, toStateId, enforceChildState, enforceContentState, bumpRevision, syncPropOption, enforceFileLinkUptodate, enforceFileLinkConsumable, enforceChildNotObsoleteState, useTransitionBasedSecurity, allowedUserIds, deniedUserIds, conditions, peerReviewRuleSets, updateItems, executePurge, extSyncToFM);
             }
         }
 
@@ -271,13 +271,13 @@ namespace Autodesk.Connectivity.WebServices.WCF.LifeCycleSvc
         /// syncPropOption come before the enforce-state options. Reusing the add call's argument
         /// list here would mis-assign enum values whose types happen to line up.
         /// </summary>
-        public Autodesk.Connectivity.WebServices.LfCycTrans UpdateLifeCycleStateTransition(long transitionId, Autodesk.Connectivity.WebServices.BumpRevisionEnum bumpRevision, Autodesk.Connectivity.WebServices.JobSyncPropEnum syncPropOption, Autodesk.Connectivity.WebServices.EnforceChildStateEnum enforceChildState, Autodesk.Connectivity.WebServices.EnforceContentStateEnum enforceContentState, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkUptodate, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkConsumable, bool enforceChildNotObsoleteState, bool transBasedSec, long[] allowedUserIds, long[] deniedUserIds, Autodesk.Connectivity.WebServices.PropDefCond[] conditions, Autodesk.Connectivity.WebServices.RuleSet[] peerReviewRuleSets, bool updateItems, bool executePurge)
+        public Autodesk.Connectivity.WebServices.LfCycTrans UpdateLifeCycleStateTransition(long transitionId, Autodesk.Connectivity.WebServices.BumpRevisionEnum bumpRevision, Autodesk.Connectivity.WebServices.JobSyncPropEnum syncPropOption, Autodesk.Connectivity.WebServices.EnforceChildStateEnum enforceChildState, Autodesk.Connectivity.WebServices.EnforceContentStateEnum enforceContentState, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkUptodate, Autodesk.Connectivity.WebServices.FileLinkTypeEnum enforceFileLinkConsumable, bool enforceChildNotObsoleteState, bool transBasedSec, long[] allowedUserIds, long[] deniedUserIds, Autodesk.Connectivity.WebServices.PropDefCond[] conditions, Autodesk.Connectivity.WebServices.RuleSet[] peerReviewRuleSets, bool updateItems, bool executePurge, bool extSyncToFM)
         {
             using (WebServiceClientOperationWrapper.Create<LifeCycleServiceClient, LifeCycleService>(this))
             {
                 // The arguments mirror this method's own declaration order, including
                 // transBasedSec in the position of the add method's transition security flag.
-                return this.Service.UpdateLifeCycleStateTransition(transitionId, bumpRevision, syncPropOption, enforceChildState, enforceContentState, enforceFileLinkUptodate, enforceFileLinkConsumable, enforceChildNotObsoleteState, transBasedSec, allowedUserIds, deniedUserIds, conditions, peerReviewRuleSets, updateItems, executePurge);
+                return this.Service.UpdateLifeCycleStateTransition(transitionId, bumpRevision, syncPropOption, enforceChildState, enforceContentState, enforceFileLinkUptodate, enforceFileLinkConsumable, enforceChildNotObsoleteState, transBasedSec, allowedUserIds, deniedUserIds, conditions, peerReviewRuleSets, updateItems, executePurge, extSyncToFM);
             }
         }
 

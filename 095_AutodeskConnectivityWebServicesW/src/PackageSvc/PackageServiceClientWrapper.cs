@@ -1,5 +1,5 @@
 using System;
-using Svc = Autodesk.Connectivity.WebServices.WCF.PackageSvc;
+using Svc = Autodesk.Connectivity.WebServices;
 
 namespace Autodesk.Connectivity.WebServices.WCF.PackageSvc
 {

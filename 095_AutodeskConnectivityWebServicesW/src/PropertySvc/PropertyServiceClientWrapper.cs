@@ -1,5 +1,5 @@
 using System;
-using Svc = Autodesk.Connectivity.WebServices.WCF.PropertySvc;
+using Svc = Autodesk.Connectivity.WebServices;
 
 namespace Autodesk.Connectivity.WebServices.WCF.PropertySvc
 {

@@ -1,7 +1,6 @@
 namespace Autodesk.Connectivity.WebServices.WCF.ReplicationSvc
 {
     using System;
-    using Services;
 
     /// <summary>
     /// Same wrapper shape as the revision service: every call runs inside an operation scope over a

@@ -1,7 +1,6 @@
 namespace Autodesk.Connectivity.WebServices.WCF.RevisionSvc
 {
     using System;
-    using Services;
 
     /// <summary>
     /// Routes each revision-service call through the shared client layer, so every call uses the
