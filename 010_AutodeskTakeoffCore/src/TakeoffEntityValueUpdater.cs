@@ -152,12 +152,12 @@ namespace Autodesk.Takeoff.Core
                 double totalCostSum = entity.TotalCost;
 
                 // 3.1 update parent group value
-                ITakeoffGroup parent = entity.Parent as ITakeoffGroup;
-                if (parent != null)
+                ITakeoffGroup parentGroup = entity.Parent as ITakeoffGroup;
+                if (parentGroup != null)
                 {
                     // Costs are re-read after recalculation, so each argument is new minus old for
                     // that cost.
-                    ITakeoffEntity topEntity = UpdateParentGroupValue(parent, materialCostSum - materialTotalCost, laborCostSum - laborTotalCost, equipmentCostSum - equipmentTotalCost, subcontractorSum - subcontractorTotalCost, totalCostSum - totalCost);
+                    ITakeoffEntity topEntity = UpdateParentGroupValue(parentGroup, materialCostSum - materialTotalCost, laborCostSum - laborTotalCost, equipmentCostSum - equipmentTotalCost, subcontractorSum - subcontractorTotalCost, totalCostSum - totalCost);
                     if (topEntity != null && !topEntities.Contains(topEntity))
                         topEntities.Add(topEntity);
                 }
@@ -337,10 +337,10 @@ namespace Autodesk.Takeoff.Core
                 double diffTotalCost = entity.TotalCost;
 
                 // 2.1 update parent group value
-                ITakeoffGroup parent = entity.Parent as ITakeoffGroup;
-                if (parent != null)
+                ITakeoffGroup parentGroup = entity.Parent as ITakeoffGroup;
+                if (parentGroup != null)
                 {
-                    ITakeoffEntity topEntity = UpdateParentGroupValue(parent, pipeMaterialTotalCost * -1, laborDiffTotalCost * -1, pipeEquipmentTotalCost * -1, subcontractorTotalDiffCost * -1, diffTotalCost * -1);
+                    ITakeoffEntity topEntity = UpdateParentGroupValue(parentGroup, pipeMaterialTotalCost * -1, laborDiffTotalCost * -1, pipeEquipmentTotalCost * -1, subcontractorTotalDiffCost * -1, diffTotalCost * -1);
                     if (topEntity != null && !topEntities.Contains(topEntity))
                         topEntities.Add(topEntity);
                 }
@@ -369,10 +369,10 @@ namespace Autodesk.Takeoff.Core
                 double diffTotalCost = entity.TotalCost;
 
                 // 2.1 update parent group value
-                ITakeoffGroup parent = entity.Parent as ITakeoffGroup;
-                if (parent != null)
+                ITakeoffGroup parentGroup = entity.Parent as ITakeoffGroup;
+                if (parentGroup != null)
                 {
-                    ITakeoffEntity topEntity = UpdateParentGroupValue(parent, pumpStationMaterialTotalCost * -1, laborDiffTotalCost * -1, pumpEquipmentTotalCost * -1, subcontractorTotalDiffCost * -1, diffTotalCost * -1);
+                    ITakeoffEntity topEntity = UpdateParentGroupValue(parentGroup, pumpStationMaterialTotalCost * -1, laborDiffTotalCost * -1, pumpEquipmentTotalCost * -1, subcontractorTotalDiffCost * -1, diffTotalCost * -1);
                     if (topEntity != null && !topEntities.Contains(topEntity))
                         topEntities.Add(topEntity);
                 }

@@ -347,7 +347,7 @@ namespace Autodesk.Takeoff.Core
                 if (ReadSucceed)
                     return (LabelStyle)labelStyle;
 
-                return LabelStyle.kDefault;
+                return default(LabelStyle);
             }
             set {AddProjectSetting(DEFAULTLABELSTYLE, (int)value, true);}
         }
@@ -455,9 +455,9 @@ namespace Autodesk.Takeoff.Core
                 // Enum.ToObject does not validate the value, and any type other than Summary or
                 // Detail goes to the TLP list.
                 treeListType = (TreeListType)Enum.ToObject(typeof(TreeListType), dealWithColumnInfo.Type);
-                if (treeListType == TreeListType.Summary)
+                if (treeListType == TreeListType.WBSummaryView)
                     mWbSummaryColumnList.Add(columnInfo);
-                else if (treeListType == TreeListType.Detail)
+                else if (treeListType == TreeListType.WBDetailView)
                     mWbDetailColumnList.Add(columnInfo);
                 else
                     mTLPColumnInfoList.Add(columnInfo);
@@ -477,7 +477,7 @@ namespace Autodesk.Takeoff.Core
                 structColumnInfo = new _structColumnInfo
                                        {
                                            EntityID = columnInfo.EntityID,
-                                           Type = Convert.ToInt32(TreeListType.Summary),
+                                           Type = Convert.ToInt32(TreeListType.WBSummaryView),
                                            Index = columnInfo.Index,
                                            VisibleIndex = columnInfo.VisibleIndex,
                                            Width = columnInfo.Width,
@@ -490,7 +490,7 @@ namespace Autodesk.Takeoff.Core
                 structColumnInfo = new _structColumnInfo
                                        {
                                            EntityID = columnInfo.EntityID,
-                                           Type = Convert.ToInt32(TreeListType.Detail),
+                                           Type = Convert.ToInt32(TreeListType.WBDetailView),
                                            Index = columnInfo.Index,
                                            VisibleIndex = columnInfo.VisibleIndex,
                                            Width = columnInfo.Width,

@@ -11,5 +11,9 @@ namespace Autodesk.Map.IM.CommandRegistry.API
 	    protected CommandRegistryException(string message) : base(message) { }
 
 	    protected CommandRegistryException(string message, System.Exception innerException) : base(message, innerException) { }
+
+	    protected CommandRegistryException(string message, params string[] parameters) : base(message, parameters) { }
+
+	    protected CommandRegistryException(string message, System.Exception innerException, params string[] parameters) : base(string.Format(message, parameters), innerException) { }
 	}
 }

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using Autodesk.iLogic.Core.ForRuleCode;
 using Autodesk.iLogic.Core.LogWrapper;
+using Inventor;
+using iLogic;
+using iLogic.RuleStorage;
 using Autodesk.iLogic.Interfaces;
 using Xunit;
 
@@ -47,6 +51,37 @@ namespace Autodesk.iLogic.Core.Tests
             log.RuleEntryExitMessageLevel = LogLevel.kInfo;
             Assert.Equal(NLog.LogLevel.Info, log.GetRuleEntryExitMessageLevel());
             Assert.Throws<InvalidOperationException>(() => { LoggerFactory.SetLogFolder(null); log.SaveLogAs(Path.Combine(_folder, "x.txt")); });
+        }
+
+        [Fact]
+        public void RuleCodeMessagesAreIndentedUnderTheRunningRule()
+        {
+            new iLogicCentral(Host.NewApplication(), new CommonSettingsImplementation(), null);
+            Document doc = Host.NewDocument("/parts/Bracket.ipt", DocumentTypeEnum.kPartDocumentObject);
+            RuleInDocument rule = DocumentRuleListUtil.AddRuleWithoutRunning(doc, "Size", "d0 = 1\r\n", "", new RuleOptions(), true);
+            LogControlImplementation log = LoggerFactory.LogControl;
+            log.Folder = _folder;
+            log.Level = LogLevel.kTrace;
+            log.RuleEntryExitMessageLevel = LogLevel.kInfo;
+            LoggerFactory.SeparatorLine = "--- run {0} ---";
+
+            RuleContextLogger.StartRegisteredRuleGroup();
+            RuleContextLogger.EnterExplicitRun(doc);
+            RuleContextLogger.LogRuleEntry(rule, "Bracket.ipt");
+            new RuleLogger(doc).Info("Mass is {0} kg", 3);
+            RuleContextLogger.LogRuleExit(rule, "Bracket.ipt");
+            RuleContextLogger.ExitCurrentContext();
+            RuleContextLogger.EndRegisteredRuleGroup();
+            LoggerFactory.SeparatorLine = null;
+
+            string[] lines = File.ReadAllLines(LoggerFactory.GetLogFilename());
+            Assert.Equal(new[]
+            {
+                "INFO|iLogic| --- run 1 ---",
+                "INFO|iLogic| Entering rule: Size (in Bracket.ipt)",
+                "INFO|iLogic| \tMass is 3 kg",
+                "INFO|iLogic| Exiting rule: Size (in Bracket.ipt)",
+            }, lines);
         }
     }
 }

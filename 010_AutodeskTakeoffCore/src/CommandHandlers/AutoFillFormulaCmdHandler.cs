@@ -2,8 +2,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using Autodesk.Takeoff.DataModel.Interface;
-using Autodesk.Takeoff.DataModel.Interface.Measurements;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {

@@ -10,7 +10,7 @@ namespace Autodesk.Takeoff.Core.Utilities
     public static class ProjectUOMManager
     {
         #region Static Variables
-        private static UnitSystem mProjectUnitSystem = UnitSystem.NONE;
+        private static UnitSystem mProjectUnitSystem = UnitSystem.Unknown;
         private static string[] mMetricLength = null;
         private static string[] mMetricArea = null;
         private static string[] mMetricVolume = null;
@@ -24,11 +24,11 @@ namespace Autodesk.Takeoff.Core.Utilities
         private static string[] mMetricWeight = null;
         private static string[] mImperialWeight = null;
 
-        private static UnitOfMeasurement mCurrentLengthUOM = UnitOfMeasurement.NONE;
-        private static UnitOfMeasurement mCurrentHeightUOM = UnitOfMeasurement.NONE;
-        private static UnitOfMeasurement mCurrentAreaUOM = UnitOfMeasurement.NONE;
-        private static UnitOfMeasurement mCurrentThicknessUOM = UnitOfMeasurement.NONE;
-        private static UnitOfMeasurement mCurrentVolumnUOM = UnitOfMeasurement.NONE;
+        private static UnitOfMeasurement mCurrentLengthUOM = UnitOfMeasurement.Undefined;
+        private static UnitOfMeasurement mCurrentHeightUOM = UnitOfMeasurement.Undefined;
+        private static UnitOfMeasurement mCurrentAreaUOM = UnitOfMeasurement.Undefined;
+        private static UnitOfMeasurement mCurrentThicknessUOM = UnitOfMeasurement.Undefined;
+        private static UnitOfMeasurement mCurrentVolumnUOM = UnitOfMeasurement.Undefined;
         private static Dictionary<string, UnitOfMeasurement> mUnitToBaseUOMMap = new Dictionary<string, UnitOfMeasurement>();
 
 
@@ -70,20 +70,20 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             switch (type)
             {
-                case UnitType.AREA:
+                case UnitType.Area:
                     return GetCurrentAreaUOM();
-                case UnitType.COUNT:
+                case UnitType.Each:
                     return GetCurrentCountUOM();
-                case UnitType.LENGTH:
+                case UnitType.Linear:
                     return GetCurrentLengthUOM();
-                case UnitType.VOLUME:
+                case UnitType.Volume:
                     return GetCurrentVolumeUOM();
-                case UnitType.TIME:
-                    return UnitOfMeasurement.MINUTE;
-				case UnitType.WEIGHT:
+                case UnitType.Time:
+                    return UnitOfMeasurement.Minute;
+				case UnitType.Weight:
 					return GetCurrentWeightUOM();
             }
-            return UnitOfMeasurement.NONE;            
+            return UnitOfMeasurement.Undefined;            
         }
 
         /// <summary>
@@ -94,22 +94,22 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             switch (type)
             {
-                case TakeoffValueType.AREA:
+                case TakeoffValueType.Area:
                     return GetCurrentAreaUOM();
-                case TakeoffValueType.COUNT:
+                case TakeoffValueType.Count:
                     return GetCurrentCountUOM();
-                case TakeoffValueType.HEIGHT:
+                case TakeoffValueType.Height:
                     return GetCurrentHeightUOM();
-                case TakeoffValueType.LENGTH:
-                case TakeoffValueType.PERIMETER:
+                case TakeoffValueType.Length:
+                case TakeoffValueType.Perimeter:
                     return GetCurrentLengthUOM();
-                case TakeoffValueType.THICKNESS:
+                case TakeoffValueType.Thickness:
                     return GetCurrentThicknessUOM();
-                case TakeoffValueType.VOLUME:
+                case TakeoffValueType.Volume:
                     return GetCurrentVolumeUOM();
             }
 
-            return UnitOfMeasurement.NONE;
+            return UnitOfMeasurement.Undefined;
         }
 
 		/// <summary>
@@ -120,13 +120,13 @@ namespace Autodesk.Takeoff.Core.Utilities
 		public static UnitOfMeasurement GetCurrentWeightUOM()
 		{
 			UnitSystem nUnitSystem = GetProjectSettingUnitSystem();
-			if (nUnitSystem == UnitSystem.IMPERIAL)
+			if (nUnitSystem == UnitSystem.Imperial)
 			{
-                return UnitOfMeasurement.POUND;
+                return UnitOfMeasurement.Pound;
 			}
 			else
 			{
-                return UnitOfMeasurement.KILOGRAM;
+                return UnitOfMeasurement.Kilogram;
 			}
 		}
 
@@ -167,7 +167,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
         public static string[] GetLengthUnit()
         {
-            if (mProjectUnitSystem == UnitSystem.METRIC)
+            if (mProjectUnitSystem == UnitSystem.Metric)
             {
                 return mMetricLength;
             }
@@ -176,7 +176,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
         public static string[] GetAreaUnit()
         {
-            if (mProjectUnitSystem == UnitSystem.METRIC)
+            if (mProjectUnitSystem == UnitSystem.Metric)
             {
                 return mMetricArea;
             }
@@ -185,7 +185,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
         public static string[] GetVolumeUnit()
         {
-            if (mProjectUnitSystem == UnitSystem.METRIC)
+            if (mProjectUnitSystem == UnitSystem.Metric)
             {
                 return mMetricVolume;
             }
@@ -214,7 +214,7 @@ namespace Autodesk.Takeoff.Core.Utilities
         }
 		public static string[] GetWeightUnit()
 		{
-			if (mProjectUnitSystem == UnitSystem.METRIC)
+			if (mProjectUnitSystem == UnitSystem.Metric)
 			{
 				return mMetricWeight;
 			}
@@ -229,17 +229,17 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             switch (unitType)
             {
-                case UnitType.LENGTH:
+                case UnitType.Linear:
                     return GetLengthUnit();
-                case UnitType.AREA:
+                case UnitType.Area:
                     return GetAreaUnit();
-                case UnitType.VOLUME:
+                case UnitType.Volume:
                     return GetVolumeUnit();
-                case UnitType.COUNT:
+                case UnitType.Each:
                     return GetCountUnit();
-				case UnitType.WEIGHT:
+				case UnitType.Weight:
 					return GetWeightUnit();
-                case UnitType.TIME:
+                case UnitType.Time:
                     return GetTimeUOM();
             }
 
@@ -255,7 +255,7 @@ namespace Autodesk.Takeoff.Core.Utilities
             List<string> unitList = new List<string>();
             foreach (UnitType type in unitTypes)
             {
-                if (type != UnitType.NONE)
+                if (type != UnitType.Underfinded)
                 {
                     string[] units = GetUnit(type);
                     foreach (string str in units)
@@ -282,8 +282,8 @@ namespace Autodesk.Takeoff.Core.Utilities
             {
                 switch (unit)
                 {
-                    case UnitType.NONE:
-                    case UnitType.TIME:
+                    case UnitType.Underfinded:
+                    case UnitType.Time:
                         break;
                     default:
                         string[] units = GetUnit(unit);
@@ -320,7 +320,7 @@ namespace Autodesk.Takeoff.Core.Utilities
             }
 
             double settingOUM = 0;
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting(owner,out settingOUM);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting(owner, ref settingOUM);
 
             if (settingOUM >= 0)
             {
@@ -328,12 +328,12 @@ namespace Autodesk.Takeoff.Core.Utilities
             }
 
             UnitSystem unitSystem = ProjectUOMManager.GetProjectSettingUnitSystem();
-            if (unitSystem == UnitSystem.IMPERIAL)
+            if (unitSystem == UnitSystem.Imperial)
             {
                 // Index 1 in the imperial length list (in, ft, yd) is feet.
                 settingOUM = 1;
             }
-            else if (unitSystem == UnitSystem.METRIC)
+            else if (unitSystem == UnitSystem.Metric)
             {
                 // Index 3 in the metric length list (mm, cm, dm, m) is metres.
                 settingOUM = 3;
@@ -354,18 +354,18 @@ namespace Autodesk.Takeoff.Core.Utilities
 		{
 			UnitSystem CurSysType = ProjectUOMManager.GetProjectSettingUnitSystem();
 			string componentUom = string.Empty;
-			if (CurSysType == UnitSystem.IMPERIAL)
+			if (CurSysType == UnitSystem.Imperial)
 			{
-                componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FT, UnitType.LENGTH, Quantifier.NONE);
+                componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Linear, Quantifier.Singular);
 			}
-			else if (CurSysType == UnitSystem.METRIC)
+			else if (CurSysType == UnitSystem.Metric)
 			{
-				componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.M, UnitType.LENGTH, Quantifier.NONE);
+				componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Meters, UnitType.Linear, Quantifier.Singular);
 
 			}
 			else
 			{
-                componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FT, UnitType.LENGTH, Quantifier.NONE);
+                componentUom = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Linear, Quantifier.Singular);
 			}
 			return componentUom;
 		}
@@ -388,14 +388,14 @@ namespace Autodesk.Takeoff.Core.Utilities
 
             // Reset first so that a project without a UNIT_SYSTEM setting does not inherit the
             // previous project's system. These fields are static and outlive any single project.
-            mProjectUnitSystem = UnitSystem.NONE;
+            mProjectUnitSystem = UnitSystem.Unknown;
 
             // The unit system has to be stored before any of the unit lists below are read.
             // GetAreaUnit, GetVolumeUnit and GetLengthUnit pick the metric or imperial list from
             // mProjectUnitSystem, so changing this order would index the previous project's lists.
             // A negative stored value leaves the system at NONE, and every list getter then falls
             // back to the imperial lists.
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("UNIT_SYSTEM", out UOMindex);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("UNIT_SYSTEM", ref UOMindex);
             if (UOMindex >= 0)
             {
                 mProjectUnitSystem = (UnitSystem)((int)UOMindex);
@@ -404,12 +404,12 @@ namespace Autodesk.Takeoff.Core.Utilities
             #region Load areaUnit
             // Each current unit is reset to NONE before it is read. A setting that reports -1
             // therefore leaves NONE instead of the last project's unit.
-            mCurrentAreaUOM = UnitOfMeasurement.NONE;
+            mCurrentAreaUOM = UnitOfMeasurement.Undefined;
 
             string[] areaUnit = GetAreaUnit();
             int indexArea = -1;
 
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("AREA", out indexArea);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("AREA", ref indexArea);
             if (indexArea != -1)
             {
                 // The stored value is a position in the list for the current system, not a unit
@@ -422,12 +422,12 @@ namespace Autodesk.Takeoff.Core.Utilities
             #endregion
 
             #region Load volumeUnit
-            mCurrentVolumnUOM = UnitOfMeasurement.NONE;
+            mCurrentVolumnUOM = UnitOfMeasurement.Undefined;
 
             string[] volumeUnit = GetVolumeUnit();
             int indexVolume = -1;
 
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("VOLUME", out indexVolume);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("VOLUME", ref indexVolume);
             if (indexVolume != -1)
             {
                 // Same indexing rule as area: the stored position is read against the metric or
@@ -438,14 +438,14 @@ namespace Autodesk.Takeoff.Core.Utilities
             #endregion
 
             #region Load thicknessUnit
-            mCurrentThicknessUOM = UnitOfMeasurement.NONE;
+            mCurrentThicknessUOM = UnitOfMeasurement.Undefined;
 
             // Thickness, length and height all index the length list. Only the stored position
             // differs between them.
             string[] thicknessUnit = GetLengthUnit();
             int indexThickness = -1;
 
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("THICKNESS", out indexThickness);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("THICKNESS", ref indexThickness);
             if (indexThickness != -1)
             {
                 mCurrentThicknessUOM = UOMStringConverter.ConvertStringToUOM(thicknessUnit[indexThickness]);
@@ -454,14 +454,14 @@ namespace Autodesk.Takeoff.Core.Utilities
             #endregion
 
             #region Load lengthUnit
-            mCurrentLengthUOM = UnitOfMeasurement.NONE;
+            mCurrentLengthUOM = UnitOfMeasurement.Undefined;
 
             string[] lengthUnit = GetLengthUnit();
             // The thickness index variable is reused for length and height. Each block sets it
             // back to -1 first, so a missing setting is still detected.
             indexThickness = -1;
 
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("LENGTH", out indexThickness);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("LENGTH", ref indexThickness);
             if (indexThickness != -1)
             {
                 mCurrentLengthUOM = UOMStringConverter.ConvertStringToUOM(lengthUnit[indexThickness]);
@@ -469,11 +469,11 @@ namespace Autodesk.Takeoff.Core.Utilities
             #endregion
 
             #region Load heightUnit
-            mCurrentHeightUOM = UnitOfMeasurement.NONE;
+            mCurrentHeightUOM = UnitOfMeasurement.Undefined;
 
             indexThickness = -1;
 
-            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("HEIGHT", out indexThickness);
+            takeoffInstance.ActiveProject.ProjectSettings.GetProjectSetting("HEIGHT", ref indexThickness);
             if (indexThickness != -1)
             {
                 // Height reads from lengthUnit, the list fetched in the length block, so that
@@ -493,7 +493,7 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             if (string.IsNullOrEmpty(unit) == true || !mUnitToBaseUOMMap.ContainsKey(unit))
             {
-                return UnitOfMeasurement.M;
+                return UnitOfMeasurement.Meters;
             }
             else
             {
@@ -559,24 +559,24 @@ namespace Autodesk.Takeoff.Core.Utilities
             string gotQuantity = string.Empty;
             switch (valueType)
             {
-                case TakeoffValueType.LENGTH:
-                case TakeoffValueType.PERIMETER:
-                    gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentLengthUOM(), UnitType.LENGTH,Quantifier.NONE);
+                case TakeoffValueType.Length:
+                case TakeoffValueType.Perimeter:
+                    gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentLengthUOM(), UnitType.Linear,Quantifier.Singular);
                     break;
-                case TakeoffValueType.HEIGHT:
-                    gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentHeightUOM(), UnitType.LENGTH,Quantifier.NONE);
+                case TakeoffValueType.Height:
+                    gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentHeightUOM(), UnitType.Linear,Quantifier.Singular);
                         break;
-                case TakeoffValueType.THICKNESS:
-                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentThicknessUOM(), UnitType.LENGTH,Quantifier.NONE);
+                case TakeoffValueType.Thickness:
+                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentThicknessUOM(), UnitType.Linear,Quantifier.Singular);
                         break;
-                case TakeoffValueType.AREA:
-                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentAreaUOM(), UnitType.AREA);
+                case TakeoffValueType.Area:
+                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentAreaUOM(), UnitType.Area, Quantifier.Singular);
                         break;
-                case TakeoffValueType.VOLUME:
-                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentVolumeUOM(), UnitType.VOLUME);
+                case TakeoffValueType.Volume:
+                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentVolumeUOM(), UnitType.Volume, Quantifier.Singular);
                         break;
-                case TakeoffValueType.COUNT:
-                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentCountUOM(), UnitType.COUNT);
+                case TakeoffValueType.Count:
+                        gotQuantity = UOMStringConverter.ConvertUOMToStringForSys(ProjectUOMManager.GetCurrentCountUOM(), UnitType.Each, Quantifier.Singular);
                         break;
             }
 
@@ -592,24 +592,24 @@ namespace Autodesk.Takeoff.Core.Utilities
             string gotQuantity = string.Empty;
             switch (valueType)
             {
-                case TakeoffValueType.LENGTH:
-                case TakeoffValueType.PERIMETER:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentLengthUOM(), UnitType.LENGTH, Quantifier.NONE);
+                case TakeoffValueType.Length:
+                case TakeoffValueType.Perimeter:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentLengthUOM(), UnitType.Linear, Quantifier.Singular);
                     break;
-                case TakeoffValueType.HEIGHT:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentHeightUOM(), UnitType.LENGTH, Quantifier.NONE);
+                case TakeoffValueType.Height:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentHeightUOM(), UnitType.Linear, Quantifier.Singular);
                     break;
-                case TakeoffValueType.THICKNESS:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentThicknessUOM(), UnitType.LENGTH, Quantifier.NONE);
+                case TakeoffValueType.Thickness:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentThicknessUOM(), UnitType.Linear, Quantifier.Singular);
                     break;
-                case TakeoffValueType.AREA:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentAreaUOM(), UnitType.AREA);
+                case TakeoffValueType.Area:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentAreaUOM(), UnitType.Area, Quantifier.Singular);
                     break;
-                case TakeoffValueType.VOLUME:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentVolumeUOM(), UnitType.VOLUME);
+                case TakeoffValueType.Volume:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentVolumeUOM(), UnitType.Volume, Quantifier.Singular);
                     break;
-                case TakeoffValueType.COUNT:
-                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentCountUOM(), UnitType.COUNT);
+                case TakeoffValueType.Count:
+                    gotQuantity = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentCountUOM(), UnitType.Each, Quantifier.Singular);
                     break;
             }
 
@@ -643,7 +643,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
             if (quantity != null)
             {
-                if (quantity.UnitType == UnitType.WEIGHT)
+                if (quantity.UnitType == UnitType.Weight)
                 {
                     gotQuantity = quantity.UomAbbreviationForSys;
                 }
@@ -669,7 +669,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
             if (quantity != null)
             {
-                if (quantity.UnitType == UnitType.WEIGHT)
+                if (quantity.UnitType == UnitType.Weight)
                 {
                     gotQuantity = quantity.UomAbbreviationForSys;
                 }
@@ -695,24 +695,24 @@ namespace Autodesk.Takeoff.Core.Utilities
         /// </summary>
         public static UnitType GetUnitType(TakeoffValueType valueType)
         {
-            UnitType unitType = UnitType.NONE;
+            UnitType unitType = UnitType.Underfinded;
 
             switch (valueType)
             {
-                case TakeoffValueType.LENGTH:
-                case TakeoffValueType.PERIMETER:
-                case TakeoffValueType.HEIGHT:
-                case TakeoffValueType.THICKNESS:
-                    unitType = UnitType.LENGTH;
+                case TakeoffValueType.Length:
+                case TakeoffValueType.Perimeter:
+                case TakeoffValueType.Height:
+                case TakeoffValueType.Thickness:
+                    unitType = UnitType.Linear;
                     break;
-                case TakeoffValueType.AREA:
-                    unitType = UnitType.AREA;
+                case TakeoffValueType.Area:
+                    unitType = UnitType.Area;
                     break;
-                case TakeoffValueType.VOLUME:
-                    unitType = UnitType.VOLUME;
+                case TakeoffValueType.Volume:
+                    unitType = UnitType.Volume;
                     break;
-                case TakeoffValueType.COUNT:
-                    unitType = UnitType.COUNT;
+                case TakeoffValueType.Count:
+                    unitType = UnitType.Each;
                     break;
             }
             return unitType;
@@ -728,20 +728,20 @@ namespace Autodesk.Takeoff.Core.Utilities
 
             switch (valueType)
             {
-                case TakeoffValueType.LENGTH:
-                case TakeoffValueType.PERIMETER:
+                case TakeoffValueType.Length:
+                case TakeoffValueType.Perimeter:
                     DefaultUnit = ProjectUOMManager.GetCurrentLengthUOM();
                     break;
-                case TakeoffValueType.HEIGHT:
+                case TakeoffValueType.Height:
                         DefaultUnit = ProjectUOMManager.GetCurrentHeightUOM();
                         break;
-                case TakeoffValueType.THICKNESS:
+                case TakeoffValueType.Thickness:
                         DefaultUnit =ProjectUOMManager. GetCurrentThicknessUOM();
                         break;
-                case TakeoffValueType.AREA:
+                case TakeoffValueType.Area:
                         DefaultUnit = ProjectUOMManager.GetCurrentAreaUOM();
                         break;
-                case TakeoffValueType.VOLUME:
+                case TakeoffValueType.Volume:
                         DefaultUnit = ProjectUOMManager.GetCurrentVolumeUOM();
                         break;
             }
@@ -758,29 +758,29 @@ namespace Autodesk.Takeoff.Core.Utilities
         /// </summary>
         private static void MakeUnitToBaseUOMMap()
         {
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_mm, UnitOfMeasurement.MILLIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cm, UnitOfMeasurement.CENTIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_dm, UnitOfMeasurement.DECIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_m, UnitOfMeasurement.M);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_in, UnitOfMeasurement.INCH);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_ft, UnitOfMeasurement.FT);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_yd, UnitOfMeasurement.YARD);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_mm, UnitOfMeasurement.Millimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cm, UnitOfMeasurement.Centimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_dm, UnitOfMeasurement.Decimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_m, UnitOfMeasurement.Meters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_in, UnitOfMeasurement.Inches);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_ft, UnitOfMeasurement.Feet);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_yd, UnitOfMeasurement.Yards);
 
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_mm, UnitOfMeasurement.MILLIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_cm, UnitOfMeasurement.CENTIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_dm, UnitOfMeasurement.DECIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_m, UnitOfMeasurement.M);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_in, UnitOfMeasurement.INCH);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_ft, UnitOfMeasurement.FT);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_yd, UnitOfMeasurement.YARD);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_mm, UnitOfMeasurement.Millimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_cm, UnitOfMeasurement.Centimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_dm, UnitOfMeasurement.Decimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_m, UnitOfMeasurement.Meters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_in, UnitOfMeasurement.Inches);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_ft, UnitOfMeasurement.Feet);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_sq_yd, UnitOfMeasurement.Yards);
 
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_mm, UnitOfMeasurement.MILLIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_cm, UnitOfMeasurement.CENTIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_dm, UnitOfMeasurement.DECIMETER);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_m, UnitOfMeasurement.M);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_in, UnitOfMeasurement.INCH);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_ft, UnitOfMeasurement.FT);
-            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_yd, UnitOfMeasurement.YARD);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_mm, UnitOfMeasurement.Millimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_cm, UnitOfMeasurement.Centimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_dm, UnitOfMeasurement.Decimeters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_m, UnitOfMeasurement.Meters);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_in, UnitOfMeasurement.Inches);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_ft, UnitOfMeasurement.Feet);
+            mUnitToBaseUOMMap.Add(Properties.Resources.STR_CountUnit_cu_yd, UnitOfMeasurement.Yards);
         }
 
 
@@ -793,26 +793,26 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             mMetricLength = new string[]
                 { 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.MILLIMETER, UnitType.LENGTH, Quantifier.NONE), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.CENTIMETER, UnitType.LENGTH, Quantifier.NONE), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.DECIMETER, UnitType.LENGTH, Quantifier.NONE), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.M, UnitType.LENGTH, Quantifier.NONE)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Millimeters, UnitType.Linear, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Centimeters, UnitType.Linear, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Decimeters, UnitType.Linear, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Meters, UnitType.Linear, Quantifier.Singular)
                 };
 
             mMetricArea = new string[]
                 { 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.MILLIMETER, UnitType.AREA), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.CENTIMETER, UnitType.AREA), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.DECIMETER, UnitType.AREA), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.M, UnitType.AREA)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Millimeters, UnitType.Area, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Centimeters, UnitType.Area, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Decimeters, UnitType.Area, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Meters, UnitType.Area, Quantifier.Singular)
                 };
 
             mMetricVolume = new string[]
                 { 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.MILLIMETER, UnitType.VOLUME), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.CENTIMETER, UnitType.VOLUME), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.DECIMETER, UnitType.VOLUME), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.M, UnitType.VOLUME)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Millimeters, UnitType.Volume, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Centimeters, UnitType.Volume, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Decimeters, UnitType.Volume, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Meters, UnitType.Volume, Quantifier.Singular)
                 };
 
             mMetricCountUnit = new string[]
@@ -834,28 +834,28 @@ namespace Autodesk.Takeoff.Core.Utilities
             // The count list holds one unit. GetCurrentCountUOM relies on element 0.
             mMetricCount = new string[] 
                 {
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.TURNS, UnitType.COUNT, Quantifier.NONE)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Each, UnitType.Each, Quantifier.Singular)
                 };
 
             mImperialLength = new string[]
                 { 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.INCH, UnitType.LENGTH, Quantifier.NONE), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FT, UnitType.LENGTH,Quantifier.NONE), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.YARD, UnitType.LENGTH, Quantifier.NONE)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Inches, UnitType.Linear, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Linear,Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Yards, UnitType.Linear, Quantifier.Singular)
                 };
 
             mImperialArea = new string[]
                 { 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.INCH, UnitType.AREA), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FT, UnitType.AREA), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.YARD, UnitType.AREA)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Inches, UnitType.Area, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Area, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Yards, UnitType.Area, Quantifier.Singular)
                 };
 
             mImperialVolume = new string[]
                 {
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.INCH, UnitType.VOLUME), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FT, UnitType.VOLUME), 
-                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.YARD, UnitType.VOLUME)
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Inches, UnitType.Volume, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Volume, Quantifier.Singular), 
+                    UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Yards, UnitType.Volume, Quantifier.Singular)
                 };
 
             mImperialCountUnit = new string[]
@@ -872,20 +872,20 @@ namespace Autodesk.Takeoff.Core.Utilities
                 };
 
             mTimeUOM = new string[]{
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.MINUTE, UnitType.TIME),
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.HOUR, UnitType.TIME),
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.DAY, UnitType.TIME),
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.WEEK, UnitType.TIME)
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Minute, UnitType.Time, Quantifier.Singular),
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Hour, UnitType.Time, Quantifier.Singular),
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Day, UnitType.Time, Quantifier.Singular),
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Week, UnitType.Time, Quantifier.Singular)
             };
 
 			mMetricWeight = new string[]{
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.KILOGRAM, UnitType.WEIGHT),
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.METRIC_TON, UnitType.WEIGHT)
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Kilogram, UnitType.Weight, Quantifier.Singular),
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.MetricTonne, UnitType.Weight, Quantifier.Singular)
 			};
 
 			mImperialWeight = new string[]{
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.POUND, UnitType.WEIGHT),
-                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.US_TON, UnitType.WEIGHT)
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Pound, UnitType.Weight, Quantifier.Singular),
+                UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Tonne, UnitType.Weight, Quantifier.Singular)
 			};
         }
 

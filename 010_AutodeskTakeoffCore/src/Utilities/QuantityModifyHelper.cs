@@ -62,7 +62,7 @@ namespace Autodesk.Takeoff.Core.Utilities
             // cast cannot give null here.
             string newUOMString = newUnit as string;
 
-            UnitType unitType = UnitType.None;
+            UnitType unitType = UnitType.Underfinded;
             UnitOfMeasurement newUOM = UOMStringConverter.ConvertStringToUOM(newUOMString, out unitType);
 
             // The quantity is cloned so the entity's own quantity stays unchanged until the caller
@@ -122,7 +122,7 @@ namespace Autodesk.Takeoff.Core.Utilities
                 uomAblbreviation = GetDefaultUnit(GetUnitType(entity));
             }
 
-            UnitType unitype = UnitType.None;
+            UnitType unitype = UnitType.Underfinded;
             UnitOfMeasurement uom = UOMStringConverter.ConvertStringToUOM(uomAblbreviation, out unitype);
 
             newQuantity = quantity.Clone() as IQuantity;
@@ -386,7 +386,7 @@ namespace Autodesk.Takeoff.Core.Utilities
             // A cost that is not yet estimated gets a quantity type the first time a unit cost is
             // set. Labour and material take Quantity1, equipment and subcontractor take Unit. An
             // existing quantity type is never changed.
-            if (cost.QuantityType == TakeoffQuantityType.NotEstimated)
+            if (cost.QuantityType == TakeoffQuantityType.Undefined)
             {
                 if (type == CostType.Labor || type == CostType.Material)
                 {
@@ -394,7 +394,7 @@ namespace Autodesk.Takeoff.Core.Utilities
                 }
                 else 
                 {
-                    cost.QuantityType = TakeoffQuantityType.Unit;
+                    cost.QuantityType = TakeoffQuantityType.One;
                 }
             }
         }
@@ -579,16 +579,16 @@ namespace Autodesk.Takeoff.Core.Utilities
                     case TakeoffEntityType.Volume:
                         return UnitType.Volume;
                     case TakeoffEntityType.Linear:
-                        return UnitType.Distance;
+                        return UnitType.Linear;
                     case TakeoffEntityType.Count:
-                        return UnitType.Count;
+                        return UnitType.Each;
                     default:
                         break;
                 }
             }
 
             // Any other entity type, or a null entity, has no unit type.
-            return UnitType.None;
+            return UnitType.Underfinded;
         }
 
         /// <summary>
@@ -602,7 +602,7 @@ namespace Autodesk.Takeoff.Core.Utilities
 
             // The default unit is returned as an abbreviation string so that it can go back
             // through ConvertStringToUOM.
-            return UOMStringConverter.ConvertUOMToString(uom, type, Quantifier.Unspecified);
+            return UOMStringConverter.ConvertUOMToString(uom, type, Quantifier.Singular);
         }
 
 
@@ -620,7 +620,7 @@ namespace Autodesk.Takeoff.Core.Utilities
             // list the formula parser accepts.
             foreach (TakeoffValueType valueType in Enum.GetValues(typeof(TakeoffValueType)))
             {
-                if (valueType == TakeoffValueType.None)
+                if (valueType == TakeoffValueType.Undefined)
                 {
                     continue;
                 }

@@ -782,6 +782,18 @@ namespace Autodesk.Takeoff.Utilities.Properties {
             }
         }
         
+        internal static string STR_TIME_MINUTE {
+            get {
+                return ResourceManager.GetString("STR_TIME_MINUTE", resourceCulture);
+            }
+        }
+        
+        internal static string STR_TIME_MINUTE_COMPLEX {
+            get {
+                return ResourceManager.GetString("STR_TIME_MINUTE_COMPLEX", resourceCulture);
+            }
+        }
+        
         internal static string STR_TIME_MONTH {
             get {
                 return ResourceManager.GetString("STR_TIME_MONTH", resourceCulture);

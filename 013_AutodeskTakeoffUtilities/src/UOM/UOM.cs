@@ -163,6 +163,11 @@ namespace Autodesk.Takeoff.Utilities.UOM
         /// Weight unit end
         /// </summary>
         WeightUnitEnd = 21,
+
+        /// <summary>
+        /// Minute(s)
+        /// </summary>
+        Minute = 22,
     }
 
     /// <summary>

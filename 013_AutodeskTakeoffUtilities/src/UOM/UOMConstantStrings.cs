@@ -101,6 +101,8 @@ namespace Autodesk.Takeoff.Utilities.UOM
         public static string TIME_WEEK_COMPLEX   ="wk";
         public static string TIME_DAY_COMPLEX    ="d";
         public static string TIME_HOUR_COMPLEX   ="hr";
+        public static string TIME_MINUTE = "min";
+        public static string TIME_MINUTE_COMPLEX = "min";
 
         //Weight UOM
         public static string WEIGHT_TONNE = "Ton";

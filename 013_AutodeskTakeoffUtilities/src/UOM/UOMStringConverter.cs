@@ -109,6 +109,7 @@ namespace Autodesk.Takeoff.Utilities.UOM
             AddToUomMap(UnitOfMeasurement.Week, UnitType.Time, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_WEEK, string.Empty, UOMConstantStrings.TIME_WEEK);
             AddToUomMap(UnitOfMeasurement.Day, UnitType.Time, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_DAY, string.Empty, UOMConstantStrings.TIME_DAY);
             AddToUomMap(UnitOfMeasurement.Hour, UnitType.Time, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_HOUR, string.Empty, UOMConstantStrings.TIME_HOUR);
+            AddToUomMap(UnitOfMeasurement.Minute, UnitType.Time, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_MINUTE, string.Empty, UOMConstantStrings.TIME_MINUTE);
 
             AddToUomMap(UnitOfMeasurement.Tonne, UnitType.Weight, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_WEIGHT_TONNE, string.Empty, UOMConstantStrings.WEIGHT_TONNE);
             AddToUomMap(UnitOfMeasurement.Pound, UnitType.Weight, Quantifier.Singular, Autodesk.Takeoff.Utilities.Properties.Resources.STR_WEIGHT_POUND, string.Empty, UOMConstantStrings.WEIGHT_POUND);
@@ -170,6 +171,7 @@ namespace Autodesk.Takeoff.Utilities.UOM
             AddToUomMap(UnitOfMeasurement.Week, UnitType.Time, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_WEEK_COMPLEX, string.Empty, UOMConstantStrings.TIME_WEEK_COMPLEX);
             AddToUomMap(UnitOfMeasurement.Day, UnitType.Time, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_DAY_COMPLEX, string.Empty, UOMConstantStrings.TIME_DAY_COMPLEX);
             AddToUomMap(UnitOfMeasurement.Hour, UnitType.Time, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_HOUR_COMPLEX, string.Empty, UOMConstantStrings.TIME_HOUR_COMPLEX);
+            AddToUomMap(UnitOfMeasurement.Minute, UnitType.Time, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_TIME_MINUTE_COMPLEX, string.Empty, UOMConstantStrings.TIME_MINUTE_COMPLEX);
 
             AddToUomMap(UnitOfMeasurement.Tonne, UnitType.Weight, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_WEIGHT_TONNE_COMPLEX, string.Empty, UOMConstantStrings.WEIGHT_TONNE_COMPLEX);
             AddToUomMap(UnitOfMeasurement.Pound, UnitType.Weight, Quantifier.Complex, Autodesk.Takeoff.Utilities.Properties.Resources.STR_WEIGHT_POUND_COMPLEX, string.Empty, UOMConstantStrings.WEIGHT_POUND_COMPLEX);

@@ -78,7 +78,7 @@ namespace Autodesk.Takeoff.Utilities.UOM
             {
                 return UnitType.Linear;
             }
-            if (unit > UnitOfMeasurement.TimeUnitStart && unit <= UnitOfMeasurement.TimeUnitEnd)
+            if ((unit > UnitOfMeasurement.TimeUnitStart && unit <= UnitOfMeasurement.TimeUnitEnd) || unit == UnitOfMeasurement.Minute)
             {
                 return UnitType.Time;
             }
@@ -109,6 +109,7 @@ namespace Autodesk.Takeoff.Utilities.UOM
                 case UnitOfMeasurement.Points: return 0.0254 / 72.0;
                 case UnitOfMeasurement.Twips: return 0.0254 / 1440.0;
                 case UnitOfMeasurement.Each: return 1.0;
+                case UnitOfMeasurement.Minute: return 1.0 / 60.0;
                 case UnitOfMeasurement.Hour: return 1.0;
                 case UnitOfMeasurement.Day: return msHoursPerDay;
                 case UnitOfMeasurement.Week: return msHoursPerDay * msDaysPerWeek;

@@ -44,6 +44,7 @@ namespace Autodesk.Takeoff.Utilities.UOM
 
             // The following UOM are Complex UOM and Parsed Assembly roles
             msUOMs.Add(UnitOfMeasurement.Each, UnitSystem.Unknown);
+            msUOMs.Add(UnitOfMeasurement.Minute, UnitSystem.Unknown);
             msUOMs.Add(UnitOfMeasurement.Hour, UnitSystem.Unknown);
             msUOMs.Add(UnitOfMeasurement.Day, UnitSystem.Unknown);
             msUOMs.Add(UnitOfMeasurement.Week, UnitSystem.Unknown);

@@ -29,5 +29,19 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                     throw new ArgumentOutOfRangeException(nameof(name));
             }
         }
+
+        /// <summary>
+        /// Gets a new icon for a window's title bar by its resource name. A name of the IconNames
+        /// gets that icon; any other name (the programs' own icon names) gets the program icon.
+        /// </summary>
+        public static Icon GetWindowIcon(string name)
+        {
+            IconNames iconName;
+            if (!string.IsNullOrEmpty(name) && Enum.TryParse(name, true, out iconName) && Enum.IsDefined(typeof(IconNames), iconName))
+            {
+                return GetWindowIcon(iconName);
+            }
+            return (Icon)SystemIcons.Application.Clone();
+        }
     }
 }

@@ -185,7 +185,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.StatusDisplay
             {
               PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(name));
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
               // Exceptions from handlers go to the exception dialog instead of escaping into the
               // dispatcher loop.

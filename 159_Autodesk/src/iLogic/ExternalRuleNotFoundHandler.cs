@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Core.Resources;
+using LogWrapper = Autodesk.iLogic.Core.LogWrapper;
 using Inventor;
 
 namespace iLogic

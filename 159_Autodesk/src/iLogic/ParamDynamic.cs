@@ -149,7 +149,7 @@ namespace iLogic
         private ArrayList ListFromParam(Parameter param)
         {
             if (param != null)
-                return Autodesk.iLogic.Core.Common.StringArrayUtil.StringArray_ToArrayList(CadExpressionList.GetExpressionList(param));
+                return StringArrayUtil.StringArray_ToArrayList(CadExpressionList.GetExpressionList(param));
             else {
                 m_finder.FlagError();
                 m_finder.ThrowException(CallingObjectName);	
@@ -250,7 +250,7 @@ namespace iLogic
                 {
                     // Text and boolean parameters return their raw Value; only numeric parameters
                     // go through unit conversion.
-                    if (ParamUtil.GetDataType(param) != ParamDataType.Numeric)
+                    if (ParamUtil.GetDataType(param) != ParameterDataType.DoubleParameter)
                     {
                         return param.Value;
                     }
@@ -297,7 +297,7 @@ namespace iLogic
 
                 Parameter param = m_finder.GetParameterInCompoOrDoc(compoOrDocName, paramName);
                 if (param != null) {
-                    if (ParamUtil.GetDataType(param) != ParamDataType.Numeric)
+                    if (ParamUtil.GetDataType(param) != ParameterDataType.DoubleParameter)
                     {
                         return param.Value;
                     }
@@ -350,7 +350,7 @@ namespace iLogic
             Parameter param = m_finder.GetParameter(docAndParamName);
             if (param != null)
             {
-                if (ParamUtil.GetDataType(param) != ParamDataType.Numeric)
+                if (ParamUtil.GetDataType(param) != ParameterDataType.DoubleParameter)
                     return 0.0;
 
                 return m_finder.GetParamValue(param);
@@ -368,7 +368,7 @@ namespace iLogic
             Parameter param = m_finder.GetParameterInCompoOrDoc(compoOrDocName, paramname);
             if (param != null)
             {
-                if (ParamUtil.GetDataType(param) != ParamDataType.Numeric)
+                if (ParamUtil.GetDataType(param) != ParameterDataType.DoubleParameter)
                     return 0.0;
 
                 return m_finder.GetParamValue(param);

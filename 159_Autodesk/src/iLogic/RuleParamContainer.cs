@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Autodesk.iLogic.Core.Interfaces;
 
 using iLogic.RuleStorage;
 using Inventor;

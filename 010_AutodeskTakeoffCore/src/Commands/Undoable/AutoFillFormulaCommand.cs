@@ -47,10 +47,10 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 new Dictionary<KeyValuePair<int, int>, IDictionary<TakeoffQuantityType, IQuantity>>();
 
             mFormula = formula;
-            UnitType uType = UnitType.None;
+            UnitType uType = UnitType.Underfinded;
             // The parsed unit type comes back through the ref argument; it stays None when the
             // string does not name a known unit.
-            mUnit = UOMStringConverter.ConvertStringToUOM(unit, ref uType);
+            mUnit = UOMStringConverter.ConvertStringToUOM(unit, out uType);
             mUnitType = uType;
             // Snapshots are taken now, before any change, so Undo can restore the values from
             // before the first execution even after a Redo.
@@ -113,7 +113,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                                     // When the restored unit is T0, the parent is forced to the
                                     // same unit, reversing the parent unit change DoExecute may
                                     // have made.
-                                    if (pair1.Value.UOM == UnitOfMeasurement.T0)
+                                    if (pair1.Value.UOM == UnitOfMeasurement.Undefined)
                                     {
                                         ITakeoffItem parent = TryUpdateParent(te, pair1.Key,
                                             q.UnitType, q.UOM, true);
@@ -149,7 +149,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                                 if (q != null)
                                 {
                                     pair1.Value.AssignTo(q);
-                                    if (pair1.Value.UOM == UnitOfMeasurement.T0)
+                                    if (pair1.Value.UOM == UnitOfMeasurement.Undefined)
                                     {
                                         ITakeoffItem parent = TryUpdateParent(compItem, pair1.Key,
                                             q.UnitType, q.UOM, true);
@@ -200,7 +200,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                                 // Only a quantity whose unit is still T0 takes the new unit; a
                                 // quantity with a unit already set keeps it, and only its formula
                                 // is replaced.
-                                if (q.UOM == UnitOfMeasurement.T0)
+                                if (q.UOM == UnitOfMeasurement.Undefined)
                                     SetQuantityUnit(q, mUnit, mUnitType);
                                 // The parent is not forced here, so its unit changes only if it is
                                 // still T0 itself.
@@ -231,7 +231,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                             if (q != null)
                             {
                                 q.OveriddenFormula = mFormula;
-                                if (q.UOM == UnitOfMeasurement.T0)
+                                if (q.UOM == UnitOfMeasurement.Undefined)
                                     SetQuantityUnit(q, mUnit, mUnitType);
                                 ITakeoffItem parent = TryUpdateParent(compItem, pair1.Key, mUnitType, mUnit, false);
                                 if (!entities.Contains(parent))
@@ -289,7 +289,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             {
                 // force is used by Undo to put back the parent's unit even after it has stopped
                 // being T0.
-                if (parentQ.UOM == UnitOfMeasurement.T0 || force)
+                if (parentQ.UOM == UnitOfMeasurement.Undefined || force)
                 {
                     SetQuantityUnit(parentQ, uom, unitType);
                     parentItem.ModifyInDatabase();
@@ -330,9 +330,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                         // type listed twice for the same key makes Add throw.
                         foreach (TakeoffQuantityType t in pair.Value)
                         {
-                            if (t == TakeoffQuantityType.QuantityA)
+                            if (t == TakeoffQuantityType.Quantity1)
                                 oldValues.Add(t, pair.Key.Quantity1.Clone() as IQuantity);
-                            else if (t == TakeoffQuantityType.QuantityB)
+                            else if (t == TakeoffQuantityType.Quantity2)
                                 oldValues.Add(t, pair.Key.Quantity2.Clone() as IQuantity);
                         }
                     }
@@ -348,9 +348,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                         }
                         foreach (TakeoffQuantityType t in pair.Value)
                         {
-                            if (t == TakeoffQuantityType.QuantityA)
+                            if (t == TakeoffQuantityType.Quantity1)
                                 oldValues.Add(t, pair.Key.Quantity1.Clone() as IQuantity);
-                            else if (t == TakeoffQuantityType.QuantityB)
+                            else if (t == TakeoffQuantityType.Quantity2)
                                 oldValues.Add(t, pair.Key.Quantity2.Clone() as IQuantity);
                         }
                     }
@@ -360,9 +360,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
 
         private IQuantity GetQuantity(ITakeoffEntity te, TakeoffQuantityType type)
         {
-            if (type == TakeoffQuantityType.QuantityA)
+            if (type == TakeoffQuantityType.Quantity1)
                 return te.Quantity1;
-            else if (type == TakeoffQuantityType.QuantityB)
+            else if (type == TakeoffQuantityType.Quantity2)
                 return te.Quantity2;
             return null;
         }

@@ -99,7 +99,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 this.UpdateLastModifiedTime(parent, System.DateTime.Now);
 
                 // clear the selection.
-                mTakeoffInstance.TakeoffCore.SelectionSet.Select<Observable>(null);
+                mTakeoffInstance.TakeoffCore.SelectionSet.Select<Observable>((Observable)null);
             }
         }
 

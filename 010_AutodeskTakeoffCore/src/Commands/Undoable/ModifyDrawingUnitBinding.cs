@@ -33,8 +33,8 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
         /// Drawing unit captured before the switch, restored together with the binding flag so the
         /// two never disagree after Undo.
         /// </summary>
-        private Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement beginingDrawingUnit = null;
-        private Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement endingDrawingUnit = null;
+        private Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement beginingDrawingUnit;
+        private Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement endingDrawingUnit;
 
         /// <summary>
         /// Constructor function

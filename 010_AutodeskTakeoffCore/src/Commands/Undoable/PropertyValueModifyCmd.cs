@@ -133,7 +133,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
         protected virtual void NotifyUI(List<PropertyValueChangedEventAgrs.PropertyValueChangedData> changedPropValues)
         {
             PropertyValueChangedEventAgrs eventArgs = new PropertyValueChangedEventAgrs(changedPropValues);
-            TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(TakeoffEvents.DesignPropertyValueChanged, eventArgs);   
+            TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(EventIdentifier.DesignPropertyValueChanged, eventArgs);   
         }
 
         /// <summary>

@@ -261,7 +261,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
                     {
                         PropertyChanged(this, new PropertyChangedEventArgs(name));
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // A handler exception is shown in a dialog rather than propagating out of
                         // the dispatcher callback.

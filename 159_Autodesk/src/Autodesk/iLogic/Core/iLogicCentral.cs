@@ -53,5 +53,7 @@ namespace Autodesk.iLogic.Core
         internal UpdateErrorMessageDisabler UpdateErrorMessageDisabler { get; } = new UpdateErrorMessageDisabler();
 
         internal CodeAssemTable CodeTable { get; } = new CodeAssemTable();
+
+        internal ModelStatesRulesScope ModelStatesRulesScope { get; } = new ModelStatesRulesScope();
     }
 }

@@ -9,6 +9,10 @@ namespace Autodesk.iLogic.Interfaces
     [ComVisible(true)]
     public interface ISharedVariable
     {
+        /// <summary>
+        /// The default property rule code uses: SharedVariable("Name") = value.
+        /// </summary>
+        object this[string name] { get; set; }
         object get_Value(string name);
         void set_Value(string name, object Value);
         bool Exists(string name);

@@ -12,7 +12,7 @@ namespace Autodesk.iLogic.Core.ForRuleCode
     {
         internal static VaultCheckinArguments CurrentArguments;
 
-        internal static VaultCheckinArguments SetCurrentArguments(string fullFileName, string[] allFilenames)
+        internal static VaultCheckinArguments SetCurrentArguments(string fullFileName = null, string[] allFilenames = null)
         {
             CurrentArguments = new VaultCheckinArguments(fullFileName, allFilenames);
             return CurrentArguments;

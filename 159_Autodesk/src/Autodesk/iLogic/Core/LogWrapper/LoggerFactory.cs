@@ -21,6 +21,7 @@ namespace Autodesk.iLogic.Core.LogWrapper
         static LoggerFactory()
         {
             AppDomain.CurrentDomain.ProcessExit += (s, e) => DeleteLogIfAuto();
+            LogManager.Setup().SetupExtensions(e => e.RegisterLayoutRenderer<NestedRuleIndentRenderer>("nestedRuleIndent"));
         }
 
         internal static Logger Logger { get; } = LogManager.GetLogger(LoggerName);
@@ -81,7 +82,7 @@ namespace Autodesk.iLogic.Core.LogWrapper
                 var file = new FileTarget("iLogicLogFile")
                 {
                     FileName = GetLogFilename(),
-                    Layout = "${level:uppercase=true}|${logger}| ${message}",
+                    Layout = "${level:uppercase=true}|${logger}| ${nestedRuleIndent}${message}",
                     KeepFileOpen = false,
                 };
                 config.AddRule(LogLevel.Trace, LogLevel.Fatal, file, LoggerName);

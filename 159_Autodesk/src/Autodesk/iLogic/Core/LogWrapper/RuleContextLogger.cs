@@ -5,10 +5,11 @@ using iLogic;
 using Inventor;
 using NLog;
 using LoggerMessages = Autodesk.iLogic.Core.Resources.LoggerMessages;
-using RuleStorage = iLogic.RuleStorage;
 
 namespace Autodesk.iLogic.Core.LogWrapper
 {
+    using RuleStorage = global::iLogic.RuleStorage;
+
     /// <summary>
     /// This class logs when a rule is explicitly run by the user, or automatically due to an
     /// Inventor event or by parameter change.
@@ -251,7 +252,7 @@ namespace Autodesk.iLogic.Core.LogWrapper
                     {
                         string eventName = InventorEventNames.GetName(context.EventInfo.EventCode);
                         InventorDocumentTypes eventScope = context.EventInfo.Scope;
-                        string docName = (eventScope == InventorDocumentTypes.IDocumentNone) ? CadDocUtil.DisplayNameExt(context.Document)
+                        string docName = (eventScope == InventorDocumentTypes.None) ? CadDocUtil.DisplayNameExt(context.Document)
                             : InventorEventNames.GetEventScopeName(eventScope);
                         l.Log(messageLevel, LoggerMessages.TriggerByEvent, eventName, docName);
                     }
@@ -408,7 +409,7 @@ namespace Autodesk.iLogic.Core.LogWrapper
         internal InventorEventCode EventCode { get; }
 
         // The scope when the event is one that takes a scope. For opening a file,
-        // scope would be the type of file, such as when InventorDocumentTypes.IDocumentAssembly
+        // scope would be the type of file, such as when InventorDocumentTypes.Assembly
         // is passed on an OnOpenDocument event, the rules will only run on an assembly file.
         internal InventorDocumentTypes Scope { get; }
 

@@ -1,0 +1,110 @@
+using System;
+using Autodesk.Takeoff.Common.Interfaces;
+using Microsoft.Data.Sqlite;
+
+namespace Autodesk.Takeoff.DbService
+{
+    /// <summary>
+    /// The project database: one SQLite file per project. Creating a database lays down the
+    /// settings tables; a transaction, once begun, holds every command until it is ended.
+    /// </summary>
+    public class DbConnection : IDbConnection
+    {
+        private const string Schema =
+            "CREATE TABLE IF NOT EXISTS ProjectSetting (Key TEXT PRIMARY KEY, Value TEXT);" +
+            "CREATE TABLE IF NOT EXISTS WbTabOrder (DatabaseID INTEGER PRIMARY KEY, TabIndex INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS CustomFilter (Id INTEGER PRIMARY KEY AUTOINCREMENT, Words TEXT, Search INTEGER, ObjectType INTEGER, Mapping TEXT, DateModified INTEGER, Filter INTEGER, Position INTEGER, SelectedIndex INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS TreeListColumns (Id INTEGER PRIMARY KEY AUTOINCREMENT, Type INTEGER, ColumnIndex INTEGER, Name TEXT, EntityID INTEGER, VisibleIndex INTEGER, Width INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS CrystalReportTemplate (Id INTEGER PRIMARY KEY AUTOINCREMENT, ReportName TEXT, HeaderImageFile TEXT, FooterImageFile TEXT, ReportStyle INTEGER, HeaderStyle INTEGER, FooterStyle INTEGER, Level INTEGER, LabelStyle INTEGER, ShowGrid INTEGER, PageBreak INTEGER, NumberPages INTEGER, Landscape INTEGER, SelectColumns TEXT, SelectEntities TEXT);";
+
+        private SqliteConnection mConnection;
+        private SqliteTransaction mTransaction;
+
+        public bool OpenExistingDatabase(string dbFilePath)
+        {
+            return Open(dbFilePath, SqliteOpenMode.ReadWrite);
+        }
+
+        public bool CreateDatabase(string dbFilePath)
+        {
+            return Open(dbFilePath, SqliteOpenMode.ReadWriteCreate);
+        }
+
+        public void Close()
+        {
+            if (mTransaction != null)
+            {
+                mTransaction.Rollback();
+                mTransaction = null;
+            }
+            if (mConnection != null)
+            {
+                mConnection.Dispose();
+                mConnection = null;
+            }
+        }
+
+        public bool BeginTransaction()
+        {
+            if (mConnection == null || mTransaction != null)
+            {
+                return false;
+            }
+            mTransaction = mConnection.BeginTransaction();
+            return true;
+        }
+
+        public bool EndTransaction()
+        {
+            if (mTransaction == null)
+            {
+                return false;
+            }
+            mTransaction.Commit();
+            mTransaction = null;
+            return true;
+        }
+
+        public bool TransActionIsOpened
+        {
+            get { return mTransaction != null; }
+        }
+
+        public IntPtr NativeConnection
+        {
+            get { return mConnection == null ? IntPtr.Zero : mConnection.Handle.DangerousGetHandle(); }
+        }
+
+        internal SqliteCommand CreateCommand(string sql, params object[] parameters)
+        {
+            SqliteCommand command = mConnection.CreateCommand();
+            command.CommandText = sql;
+            command.Transaction = mTransaction;
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                command.Parameters.AddWithValue("@p" + i, parameters[i] ?? DBNull.Value);
+            }
+            return command;
+        }
+
+        private bool Open(string dbFilePath, SqliteOpenMode mode)
+        {
+            Close();
+            try
+            {
+                mConnection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = dbFilePath, Mode = mode, Pooling = false }.ToString());
+                mConnection.Open();
+                using (SqliteCommand command = CreateCommand(Schema))
+                {
+                    command.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (SqliteException)
+            {
+                Close();
+                return false;
+            }
+        }
+    }
+}
