@@ -877,7 +877,7 @@ namespace Autodesk.Map.IM.Forms
         /// </summary>
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Obsolete("Member not available, Application will crash if you use it anyway !", true)]
-        public static new bool IsMnemonic(char charCode, string text) { return Control.IsMnemonic(charCode, text); }
+        public static new bool IsMnemonic(char charCode, string text) { return System.Windows.Forms.Control.IsMnemonic(charCode, text); }
         /// <summary>
         /// Computes the location of the specified screen point into client coordinates.
         /// </summary>
@@ -1107,7 +1107,7 @@ namespace Autodesk.Map.IM.Forms
             // Static members cannot be overridden, only hidden with new. The obsolete error
             // applies only when the member is named through this type, and
             // Control.DefaultBackColor stays reachable.
-            get { return Control.DefaultBackColor; }
+            get { return System.Windows.Forms.Control.DefaultBackColor; }
         }
         /// <summary>
         /// Gets the default font of the control.
@@ -1118,7 +1118,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // This returns the shared framework default font, the same for every control. Ambient
             // Font resolution falls back to it when no parent supplies one.
-            get { return Control.DefaultFont; }
+            get { return System.Windows.Forms.Control.DefaultFont; }
         }
         /// <summary>
         /// Gets the default foreground color of the control.
@@ -1129,7 +1129,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // Same rule as the other static defaults. Only the name reached through this type is
             // blocked, and the value comes from Control.
-            get { return Control.DefaultForeColor; }
+            get { return System.Windows.Forms.Control.DefaultForeColor; }
         }
         /// <summary>
         /// Gets the default Input Method Editor (IME) mode supported by the control.
@@ -1227,7 +1227,7 @@ namespace Autodesk.Map.IM.Forms
             // This reads the keyboard state at the moment of the call, not the state when the
             // current message was queued. A handler that runs late can therefore see different
             // modifiers than the key event carried.
-            get { return Control.ModifierKeys; }
+            get { return System.Windows.Forms.Control.ModifierKeys; }
         }
         /// <summary>
         /// Gets which mouse buttons are pressed.
@@ -1238,7 +1238,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // Like ModifierKeys, this is the live button state when read, not a snapshot taken
             // with an earlier mouse message.
-            get { return Control.MouseButtons; }
+            get { return System.Windows.Forms.Control.MouseButtons; }
         }
         /// <summary>
         /// Gets the position of the mouse cursor in screen coordinates.
@@ -1249,7 +1249,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // The position is in screen coordinates. Converting it for use inside the control
             // needs a screen-to-client conversion first.
-            get { return Control.MousePosition; }
+            get { return System.Windows.Forms.Control.MousePosition; }
         }
         /// <summary>
         /// Gets or sets the parent container of the control.
@@ -1311,7 +1311,7 @@ namespace Autodesk.Map.IM.Forms
         ///<summary> 
         ///This member overrides <see cref='System.Windows.Forms.UserControl.Controls'/>.
         ///</summary> 
-        public new Control.ControlCollection Controls => base.Controls;
+        public new System.Windows.Forms.Control.ControlCollection Controls => base.Controls;
 
         /// <summary>
         /// Gets or sets the background color of the control.

@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Forms
     /// the DataTypes the default applies to.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = true)]
-    public class DefaultValueAdornerAttribute : Attribute
+    public class DefaultValueAdornerAttribute : System.Attribute
     {
         private string _Key;
         private string _UserDefinedValuePattern;

@@ -463,7 +463,7 @@ namespace Autodesk.Map.IM.Forms
         /// </summary>
         /// <remarks>Key: "{AutoIncrement}"</remarks>
         [LRKeyDescriptionAttribute("AutoIncrement", "AutoIncrementDesc")]
-        [DefaultValueAdorner(Key = "{AutoIncrement}", IncludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{AutoIncrement}", IncludeDataTypes = new[] { Data.DataType.Long })]
         AutoIncrement = 2,
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace Autodesk.Map.IM.Forms
         /// </summary>
         /// <remarks>Key:  "{AutoGuid}"</remarks>
         [LRKeyDescriptionAttribute("AutoGuid", "AutoGuidDesc")]
-        [DefaultValueAdorner(Key = "{AutoGuid}", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{AutoGuid}", ExcludeDataTypes = new[] { Data.DataType.Long })]
         AutoGuid = 4,
 
         /// <summary>
@@ -495,7 +495,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{SystemDate}</value>
         /// <remarks>The current system date.</remarks>
         [LRKeyDescriptionAttribute("SystemDate", "SystemDateDesc")]
-        [DefaultValueAdorner(Key = "{SystemDate}", FormatSpecifier = "d", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{SystemDate}", FormatSpecifier = "d", ExcludeDataTypes = new[] { Data.DataType.Long })]
         SystemDate = 5,
 
         /// <summary>
@@ -504,7 +504,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{SystemTime}</value>
         /// <remarks>The current system time.</remarks>
         [LRKeyDescriptionAttribute("SystemTime", "SystemTimeDesc")]
-        [DefaultValueAdorner(Key = "{SystemTime}", FormatSpecifier = "t", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{SystemTime}", FormatSpecifier = "t", ExcludeDataTypes = new[] { Data.DataType.Long })]
         SystemTime = 6,
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{SystemDateTime}</value>
         /// <remarks>The current system date and time.</remarks>
         [LRKeyDescriptionAttribute("SystemDateTime", "SystemDateTimeDesc")]
-        [DefaultValueAdorner(Key = "{SystemDateTime}", FormatSpecifier = "g", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{SystemDateTime}", FormatSpecifier = "g", ExcludeDataTypes = new[] { Data.DataType.Long })]
         SystemDateTime = 7,
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{Username}</value>
         /// <remarks>The current user name.</remarks>
         [LRKeyDescriptionAttribute("Username", "UsernameDesc")]
-        [DefaultValueAdorner(Key = "{Username}", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{Username}", ExcludeDataTypes = new[] { Data.DataType.Long })]
         Username = 8,
 
         /// <summary>
@@ -531,7 +531,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{Usergroup}</value>
         /// <remarks>The current user group.</remarks>
         [LRKeyDescriptionAttribute("Usergroup", "UsergroupDesc")]
-        [DefaultValueAdorner(Key = "{Usergroup}", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{Usergroup}", ExcludeDataTypes = new[] { Data.DataType.Long })]
         Usergroup = 9,
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace Autodesk.Map.IM.Forms
         /// <value>{IsAdmin}</value>
         /// <remarks>Whether the user is an administrator (t/f).</remarks>
         [LRKeyDescriptionAttribute("IsAdmin", "IsAdminDesc")]
-        [DefaultValueAdorner(Key = "{IsAdmin}", ExcludeDataTypes = new[] { Data.DataType.Int32 })]
+        [DefaultValueAdorner(Key = "{IsAdmin}", ExcludeDataTypes = new[] { Data.DataType.Long })]
         IsAdmin = 10
     }
 }

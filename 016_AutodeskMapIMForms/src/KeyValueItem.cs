@@ -1,3 +1,5 @@
+using System;
+
 namespace Autodesk.Map.IM.Forms;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Autodesk.DataManagement.Client.Framework.Vault.Services;
+using Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation;
 using System.Globalization;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault

@@ -14,6 +14,14 @@ namespace Autodesk.Connectivity.WebServices
         public BOMCompAttr[] CompAttrArray { get; set; }
 
         public BOMProp[] PropArray { get; set; }
+
+        public BOMSchmOccur[] SchmOccArray { get; set; }
+    }
+
+    // A component's occurrence in a BOM scheme.
+    public partial class BOMSchmOccur
+    {
+        public long CompId { get; set; }
     }
 
     public partial class BOMComp
@@ -28,7 +36,7 @@ namespace Autodesk.Connectivity.WebServices
 
         public string Name { get; set; }
 
-        public string CompTyp { get; set; }
+        public ComponentTypeEnum CompTyp { get; set; }
 
         public string BaseUOM { get; set; }
 

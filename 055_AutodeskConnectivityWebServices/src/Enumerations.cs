@@ -151,6 +151,8 @@ namespace Autodesk.Connectivity.WebServices
 		Purchased,
 
 		Document,
+
+		Secondary,
 	}
 
 	[System.Serializable]

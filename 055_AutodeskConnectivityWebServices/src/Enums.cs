@@ -158,6 +158,9 @@ namespace Autodesk.Connectivity.WebServices {
         
         /// <remarks/>
         Consumable=2,
+        
+        /// <remarks/>
+        Selected=3,
     }
     
     /// <remarks/>
@@ -424,6 +427,9 @@ namespace Autodesk.Connectivity.WebServices {
         
         /// <remarks/>
         NoCreate=2,
+        
+        /// <remarks/>
+        Deferred=3,
     }
     
     /// <remarks/>
@@ -744,6 +750,9 @@ namespace Autodesk.Connectivity.WebServices {
         
         /// <remarks/>
         Combined=1,
+        
+        /// <remarks/>
+        eSysAclBehUpdateEntities=2,
     }
     
     /// <remarks/>

@@ -6,5 +6,7 @@ namespace Autodesk.Connectivity.WebServices
         public string[] BhvArray { get; set; }
 
         public EntClassCfg[] EntClassCfgArray { get; set; }
+
+        public CtntSrc[] CtntSrcArray { get; set; }
     }
 }

@@ -324,7 +324,7 @@ namespace Autodesk.Connectivity.WebServices
     }
 #endif
 
-    public sealed class FilestoreService : FilestoreServiceBase
+    public sealed partial class FilestoreService : FilestoreServiceBase
     {
         internal FilestoreService(IFilestoreServiceWebServiceInternal service) : base(service) { }
     }

@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             {
                 this.Font = new System.Drawing.Font("Segoe UI", 9);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 this.Font = System.Drawing.SystemFonts.DefaultFont; // Go with the default font because this has failed for some reason.
             }

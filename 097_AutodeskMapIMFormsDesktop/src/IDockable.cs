@@ -11,6 +11,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
     public delegate void BackgroundJob<T>(
         [NotNull] IStatusDisplay status, [NotNull] params T[] parameters);
 
+#if IDOCKABLE_REPEAT // a repeat of IDockable in DockInContainer.cs, which is built
     /// <summary>
     /// Contract for a window that docks into a host container.
     /// </summary>
@@ -25,4 +26,5 @@ namespace Autodesk.Map.IM.Forms.Desktop
         void OnDockInClosed();
         void OnDockInActivated();
     }
+#endif
 }

@@ -295,6 +295,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
             return nextId;
         }
         /// <summary>
+        /// Whether the component is the root of the BoM, the one that is no instance's child.
+        /// </summary>
+        public static bool IsParent(this BOMComp comp, BOM bom)
+        {
+            int rootIndex = GetRootComponentIndex(bom);
+            return rootIndex >= 0 && bom.CompArray[rootIndex] == comp;
+        }
+
+        /// <summary>
         /// Determines the component index of the root component of a BoM. Returns -1 if the bom is empty or cannot be determined.
         /// </summary>
         /// <param name="bom">The BOM.</param>

@@ -26,7 +26,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                 return false;
             }
 
-            return fileVersion.FileClass == FileClassification.FactoryObject;
+            return fileVersion.FileClass == FileClassification.ConfigurationMember;
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                 return false;
             }
 
-            return fileVersion.FileClass == FileClassification.FactoryDesign;
+            return fileVersion.FileClass == FileClassification.ConfigurationFactory;
         }
 
         /// <summary>

@@ -227,7 +227,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 					// The message lists every missing product, one per indented line. For example,
 					// two missing products give the header followed by two lines starting "\r\n
 					// ".
-					errorMessage = string.Format(Resource.IncompatibleServerMissingRequiredApps, Library.ApplicationName, Library.ApplicationVersion, m_serverIdent.DataServer);
+					errorMessage = string.Format(Resource.IncompatibleServerMissingRequiredApps, Framework.Library.ApplicationName, Framework.Library.ApplicationVersion, m_serverIdent.DataServer);
 					foreach (VaultProduct product in missing)
 					{
 						errorMessage += "\r\n   " + product.Name;
@@ -249,7 +249,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 					}
 					if (offenders.Count > 0)
 					{
-						errorMessage = string.Format(Resource.IncompatibleServerWithIncompatibleApps, Library.ApplicationName, Library.ApplicationVersion, m_serverIdent.DataServer);
+						errorMessage = string.Format(Resource.IncompatibleServerWithIncompatibleApps, Framework.Library.ApplicationName, Framework.Library.ApplicationVersion, m_serverIdent.DataServer);
 						foreach (Product product in offenders)
 						{
 							// Offenders are reported with the server's display name and version
@@ -265,7 +265,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 				// Any failure, including a server call made while reading SupportedProducts,
 				// becomes an incompatible result with the exception text as the message instead of
 				// propagating.
-				errorMessage = Library.ExceptionParser.GetMessage(ex);
+				errorMessage = Framework.Library.ExceptionParser.GetMessage(ex);
 				isCompatible = false;
 			}
 

@@ -8,6 +8,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
+using MappingDirection = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.MappingDirection;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
 {
@@ -98,7 +99,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                             // definition with the failing moniker. A later failure for the same
                             // definition overwrites the earlier one.
                             if (propertyDefinitionFailure.MappingDirection
-                                == MappingDirection.ReadFromContentSource)
+                                == MappingDirection.WriteToVault)
                             {
                                 udpComplianceMappingFailures[propConstraint.PropertyDefinition] =
                                     propertyDefinitionFailure.Moniker;
@@ -215,7 +216,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                         }
 
                         if (cspMapping.MappingDirection
-                            == MappingDirection.ReadFromContentSource
+                            == MappingDirection.WriteToVault
                             || cspMapping.MappingDirection
                             == MappingDirection.ReadWrite)
                         {
@@ -341,11 +342,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                                 continue;
                             }
 
-                            PropWriteReq propWriteReq =
+                            PropWriteReq propWriteRequest =
                                 CreatePorpWriteReq(persistedPropertyValues,
                                     propDefToWriteBack, mapping,
                                     writeBackDateOnly);
-                            propWriteRequests.Add(propWriteReq);
+                            propWriteRequests.Add(propWriteRequest);
                         }
                     }
                 }
@@ -525,7 +526,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                 && propDefToWrite.DataType
                 == PropertyDefinition.PropertyDataType.DateTime
                 && mapping.ContentPropertyDefinition.DataType
-                == ContentSourcePropertyDefinition.PropertyDataType.DateTime
+                == PropertyDefinition.PropertyDataType.DateTime
                 && val is DateTime)
             {
                 //we need to convert date time value into date value only
@@ -707,7 +708,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                             PropertyConstraint propConstraint =
                                 CreatePropertyConstraint(-1, pd,
                                     EntityCategory.EmptyCategory,
-                                    constraintFail.PropConstrFailTyp,
+                                    (PropertyConstraintType)constraintFail.PropConstrFailTyp,
                                     constraintFail.Val, true);
                             failures[pd].ConstraintFailures
                                 .Add(propConstraint);
@@ -747,11 +748,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
                                             Autodesk.Connectivity.WebServices
                                                 .MapDir.kCspToVaultMapDir
                                                 ? MappingDirection
-                                                    .ReadFromContentSource
+                                                    .WriteToVault
                                                 : MappingDirection
                                                     .WriteToContentSource,
                                             equivFail.DispName,
-                                            equivFail.ValTyp,
+                                            (PropertyDefinition.PropertyDataType)equivFail.ValTyp,
                                             equivFail.Val);
 
                                 failures[pd].EquivalenceFailures

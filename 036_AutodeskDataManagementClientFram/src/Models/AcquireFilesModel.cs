@@ -726,7 +726,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
                     // With no version gathering, every gathered id except the explicitly selected
                     // files is replaced by its latest iteration.
-                    if (m_versionGatheringOption == VersionGatheringOption.None)
+                    if (m_versionGatheringOption == VersionGatheringOption.Latest)
                     {
                         // remove all files that aren't top level selected files and replace
                         // them with the latest versions.  We can only differentiate explicitly
@@ -882,7 +882,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                             // The lookup is built once per snapshot, after the relationships have
                             // been loaded.
                             if (m_idToFileRelationshipLookup == null)
-                                m_idToFileRelationshipLookup = m_idToFileRelationship.ToLookup();
+                                m_idToFileRelationshipLookup = m_idToFileRelationship.ToLookup<long, FileAssocLite, HashSet<FileAssocLite>>();
 
                             return m_idToFileRelationshipLookup;
                         }

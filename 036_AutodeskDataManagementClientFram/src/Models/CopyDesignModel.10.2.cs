@@ -53,7 +53,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 			// as child. Those with no such reference get DDM-only status true, the rest false.
 			var groups = newDefinitions.ToLookup(d => !GetReferencesWithChildDefinition_ForMode(
 													  d,
-													  isMultiCad: false).Any());
+													  drawingDesignMode: false).Any());
 
 			IEnumerable<CopyDesignEntityDefinition> definitionsForDDM_Only = groups[true];
 			SetDefinitionsDDMOnlyStatus(definitionsForDDM_Only, true);

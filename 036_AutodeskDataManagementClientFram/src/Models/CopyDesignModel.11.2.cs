@@ -20,6 +20,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
     using System.IO;
     using System.Linq;
     using System.Threading;
+    using Autodesk.DataManagement.Client.Framework.Interfaces;
+    using Folder = Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.Folder;
 
     public sealed partial class CopyDesignModel
     {
@@ -109,15 +111,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                             m_regatheredAssociationsToIncludeLibAndAttachments = fileManager.GetFileAssociations(entityIterationIds, includeLibraryContents);
                             // Associations whose parent counts as cloaked for that reference type
                             // are dropped before anything uses them.
-                            m_regatheredAssociationsToIncludeLibAndAttachments = m_regatheredAssociationsToIncludeLibAndAttachments.Where(assoc => !UploadAndCopyDesignUtil.IsCloaked(assoc.ParentFileIteration, assoc.TypeId.IsReference));
+                            m_regatheredAssociationsToIncludeLibAndAttachments = m_regatheredAssociationsToIncludeLibAndAttachments.Where(assoc => !UploadAndCopyDesignUtil.IsCloaked(assoc.ParentFile, !assoc.IsAttachment));
                             if (!m_gatheringOptions.IncludeAttachments && RemoveAttachments)
                             {
                                 // An association with an empty RefId is treated as an attachment
                                 // here, so this keeps only references when attachments are to be
                                 // removed.
-                                m_regatheredAssociationsToIncludeLibAndAttachments = m_regatheredAssociationsToIncludeLibAndAttachments.Where(assoc => !assoc.RefId.IsNullOrEmpty());
+                                m_regatheredAssociationsToIncludeLibAndAttachments = m_regatheredAssociationsToIncludeLibAndAttachments.Where(assoc => !string.IsNullOrEmpty(assoc.RefId));
                             }
-                            var associatedFileIterations = m_regatheredAssociationsToIncludeLibAndAttachments.Select(assoc => assoc.ChildFileIteration);
+                            var associatedFileIterations = m_regatheredAssociationsToIncludeLibAndAttachments.Select(assoc => assoc.ChildFile);
                             // Parent folders of the associated children are loaded in one batch so
                             // later steps can read their folders.
                             m_connection.FileManager.LoadParentFolders(associatedFileIterations);
@@ -296,7 +298,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
                 if (result.Status != CopyDesignResult.CopyDesignStatus.Restrictions)
                 {
-                    IEnumerable<CopyDesignEntityDefinition> curRoots = m_rootReferences.Select(reference => reference.EntityDefinition).Where(def => def != null);
+                    IEnumerable<CopyDesignEntityDefinition> curRoots = m_rootReferences.Select(reference => reference.Child).Where(def => def != null);
                     if (curRoots.Any())
                     {
                         IEnumerable<CopyDesignEntityDefinition> problemDefinitions = null;
@@ -342,7 +344,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 // Collects, for each definition, the kept non-attachment child associations that
                 // have no RefId; each definition then gets one restriction listing those child
                 // names.
-                var noReferenceForAssociationsCopyDef = new Dictionary<CopyDesignEntityDefinition, List<FileIterationAssociation>>();
+                var noReferenceForAssociationsCopyDef = new Dictionary<CopyDesignEntityDefinition, List<FileRelationship>>();
 
                 foreach (var copyDef in allDefinitions)
                 {
@@ -350,7 +352,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                     {
                         if (curChild.Status == CopyDesignReference.StatusEnum.Remove || curChild.IsAttachment)
                             continue;
-                        var fileAssoc = curChild.EntityRelationship as FileIterationAssociation;
+                        var fileAssoc = curChild.EntityRelationship as FileRelationship;
                         // Only file associations with an empty RefId are collected; other
                         // relationship types and associations with a reference id are skipped.
                         if (fileAssoc == null || !string.IsNullOrEmpty(fileAssoc.RefId))
@@ -358,7 +360,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
                         if (!noReferenceForAssociationsCopyDef.ContainsKey(copyDef))
                         {
-                            noReferenceForAssociationsCopyDef[copyDef] = new List<FileIterationAssociation>();
+                            noReferenceForAssociationsCopyDef[copyDef] = new List<FileRelationship>();
                             noReferenceForAssociationsCopyDef[copyDef].Add(fileAssoc);
                         }
                         else
@@ -366,15 +368,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                     }
                 }
 
-                foreach (KeyValuePair<CopyDesignEntityDefinition, List<FileIterationAssociation>> messageData in noReferenceForAssociationsCopyDef)
+                foreach (KeyValuePair<CopyDesignEntityDefinition, List<FileRelationship>> messageData in noReferenceForAssociationsCopyDef)
                 {
                     System.Text.StringBuilder attachmentsAsText = new System.Text.StringBuilder();
                     // The leading line break places the list of child names below the message
                     // text.
                     attachmentsAsText.AppendLine();
-                    foreach (FileIterationAssociation association in messageData.Value)
+                    foreach (FileRelationship association in messageData.Value)
                     {
-                        attachmentsAsText.AppendLine(association.ChildFileIteration.EntityName);
+                        attachmentsAsText.AppendLine(association.ChildFile.EntityName);
                     }
 
                     var restriction = new CopyDesignRestriction(messageData.Key, Resource.FileRestrictNoRefId + attachmentsAsText.ToString());
@@ -386,7 +388,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 if (result.Status != CopyDesignResult.CopyDesignStatus.Restrictions)
                 {
                     var graph = new Graph<CopyDesignEntityDefinition>();
-                    var rootDefinitions = m_rootReferences.Select(reference => reference.EntityDefinition);
+                    var rootDefinitions = m_rootReferences.Select(reference => reference.Child);
                     // The graph has edges from parents to children, built from the root
                     // references.
                     PopulateGraph(m_rootReferences, graph);
@@ -404,7 +406,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                     IDictionary<long, long> originalDefinitionsToOriginalIdMap = null;
                     // Reads inside this block ignore replication lag, so the tickets, BOMs and ids
                     // come from current server data.
-                    using (var replication = m_connection.WebServiceManager.IgnoreReplicationLag())
+                    using (var replication = new Internal.IgnoreReplicationLagScope(m_connection.WebServiceManager))
                     {
                         // get BOM and BOM comp
                         downloadTicketArrayMap = copiedFiles.GetDownloadTickets(m_connection);
@@ -432,8 +434,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                         {
                             // Server file ids by master id are needed only when there is at least
                             // one level to process; otherwise serverIdentifiers stays null.
-                            var uploadFileArrays = m_connection.WebServiceManager.DocumentService.GetFilesByMasterIds(entitiesToValidateOnServer.Select(file => file.MasterId).ToArray());
-                            serverIdentifiers = uploadFileArrays.SelectMany(fileArray => fileArray.File).ToDictionary(file => file.MasterId, file => file.Id);
+                            var uploadFileArrays = m_connection.WebServiceManager.DocumentService.GetFilesByMasterIds(entitiesToValidateOnServer.Select(file => file.EntityMasterId).ToArray());
+                            serverIdentifiers = uploadFileArrays.SelectMany(fileArray => fileArray.Files).ToDictionary(file => file.MasterId, file => file.Id);
                             propertyMapOptions = PropertyUtils.GetDateMappedOption(m_connection);
                         }
                     }
@@ -469,7 +471,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
                                 // A definition that is the source of a removed edge has a
                                 // reference that is put back later in the circular reference pass.
-                                bool hasOutgoingEdges = removedEdges.Select(edge => edge.Source).Contains(definition);
+                                bool hasOutgoingEdges = removedEdges.Select(edge => edge.Parent).Contains(definition);
                                 BOM bom = null;
                                 bomFiles.TryGetValue(fileIter, out bom);
 
@@ -526,7 +528,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                                     {
                                         bom = null;
                                     }
-                                    else if (bom != null && m_removeBOMObjectParents && bom.CompArray.Any() && bom.CompArray.FirstOrDefault(comp => comp.IsParent())?.CompTyp == ComponentTypeEnum.Secondary)
+                                    else if (bom != null && m_removeBOMObjectParents && bom.CompArray.Any() && bom.CompArray.FirstOrDefault(comp => comp.IsParent(bom))?.CompTyp == ComponentTypeEnum.Secondary)
                                     {
                                         bom = null;
                                     }
@@ -555,7 +557,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                         var establishResults = new ConcurrentBag<CopyDesignResult>();
                         // A destination with several removed edges pointing to it is processed
                         // once.
-                        var establishDefinitions = new HashSet<CopyDesignEntityDefinition>(removedEdges.Select(edge => edge.Destination));
+                        var establishDefinitions = new HashSet<CopyDesignEntityDefinition>(removedEdges.Select(edge => edge.Child));
                         foreach (var definition in establishDefinitions)
                         {
                             establishActions.Add(buildEstablishCircularReferenceAction(definition, result.OriginalDefinitionToUploadedEntity, establishResults, progressReporter, cancellationToken));

@@ -94,7 +94,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 }
             }
 
-            var existingFolders = new Dictionary<string, Folder>();
+            var existingFolders = new Dictionary<string, Autodesk.Connectivity.WebServices.Folder>();
             // The server result is matched to paths by position, so the sorted list must be the
             // one sent to FindFoldersByPaths; a missing folder still holds a slot with Id -1.
             for (int idx = 0; idx < uniquePaths.Capacity; idx++)
@@ -409,7 +409,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
         /// Keyed by master id, so a file reached through several references or associations is
         /// fetched only once. References with status Copy or Remove are skipped.
         /// </summary>
-        private Dictionary<long, FileIteration> GetCommittedTipFileIterationsForCheckedOutFiles(IEnumerable<CopyDesignReference> references, IEnumerable<FileIterationAssociation> associationToBeProcessed)
+        private Dictionary<long, FileIteration> GetCommittedTipFileIterationsForCheckedOutFiles(IEnumerable<CopyDesignReference> references, IEnumerable<FileRelationship> associationToBeProcessed)
         {
             var retVal = new Dictionary<long, FileIteration>();
             foreach (var reference in references)
@@ -430,7 +430,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             {
                 foreach (var association in associationToBeProcessed)
                 {
-                    FileIteration oldFile = association.ChildFileIteration;
+                    FileIteration oldFile = association.ChildFile;
                     FileIteration committedTip = GetCommittedTipFileIterationForCheckedOutFile(oldFile);
 
                     if ((committedTip != null) && (!retVal.ContainsKey(oldFile.EntityMasterId)))

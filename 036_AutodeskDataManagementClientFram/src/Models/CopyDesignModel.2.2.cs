@@ -112,7 +112,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
                 // Property gathering and the filestore copy run while replication lag is ignored,
                 // so they see the latest server state.
-                using (m_connection.WebServiceManager.IgnoreReplicationLag())
+                using (new Internal.IgnoreReplicationLagScope(m_connection.WebServiceManager))
                 {
                     // The original name is passed only when the original file could be found;
                     // otherwise an empty string is used.
@@ -252,7 +252,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 {
                     foreach (var result in propWriteResults.Results)
                     {
-                        if (result.Status == PropWriteStatus.kPropWriteFailed)
+                        if (result.Status == PropWriteStatus.Failure)
                         {
                             if (string.IsNullOrEmpty(result.Msg))
                             {
@@ -263,7 +263,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                                 AddFailure(noticeToFailedProperties, result.Msg, result.Moniker, displayNameToProperty);
                             }
                         }
-                        else if (result.Status == PropWriteStatus.kPropWriteDeferred)
+                        else if (result.Status == PropWriteStatus.Deferred)
                         {
                             AddFailure(noticeToFailedProperties, Resource.PropertyWritebackWarning, result.Moniker, displayNameToProperty);
                         }
@@ -300,10 +300,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             string ret = string.Empty;
             switch (status)
             {
-                case ProvStatus.Access:
+                case ProvStatus.AccessError:
                     ret = Resource.WriteErrAccess;
                     break;
-                case ProvStatus.DataCorruption:
+                case ProvStatus.CorruptionError:
                     ret = Resource.WriteErrCorruption;
                     break;
                 case ProvStatus.Error:
@@ -312,7 +312,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 case ProvStatus.NotSupported:
                     ret = Resource.WriteErrNotSupported;
                     break;
-                case ProvStatus.ProvNotFound:
+                case ProvStatus.ProviderNotFound:
                     ret = Resource.WriteErrProviderNotFound;
                     break;
                 case ProvStatus.Success:

@@ -520,7 +520,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 		/// <param name="reference"></param>
 		private void RevertReference(CopyDesignReference reference)
 		{
-			if (reference.Status == LinkStatus.Unresolved)
+			if (reference.Child == null)
 				return; // unresolved references can't be reverted, because nothing is linked at all
 
             CopyDesignEntityDefinition originalChildDef;

@@ -228,7 +228,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 			var newReferencesList = new List<CopyDesignReference>();
 			var updatedReferencesList = new List<CopyDesignReference>();
 			var deletedReferencesList = new List<CopyDesignReference>();
-			var comparer = EqualityComparers.EntityRelationshipEntityComparer;
+			IEqualityComparer<IEntityRelationship> comparer = new Internal.EqualityComparers.EntityRelationshipEntityComparer();
 			var entityDefinitions = newlyCreatedDefinitions.MergeWith(m_entityToExistingDefinitions);
 
 			/* HACK: We need to update our entityDefinitions dictionary based off of the relationship IDs
@@ -354,6 +354,69 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 				updatedDefinition.UpdateEntityAndDefinitionInfo(entity, definitionInfo);
 			}
 		}
+
+        /// <summary>
+        /// Additive only: unlike the reconcile method above, it creates missing definitions and
+        /// references but never updates or deletes existing ones.
+        /// </summary>
+        private void CreateNewDefinitionsAndNewReferencesFromGetRelationshipsResults(CopyDesignGetRelationshipsResult result, out IEnumerable<CopyDesignEntityDefinition> newDefinitions, out IEnumerable<CopyDesignReference> newRealReferences)
+        {
+            IDictionaryReadonly<IEntity, CopyDesignEntityDefinition.IDefinitionInfo> entityToDefinitionInfo = result.EntityToDefinitionInfo;
+            // ToDictionary keyed by d.Entity throws if two created definitions share an entity
+            // under the default comparer.
+            Dictionary<IEntity, CopyDesignEntityDefinition> newIterationEntitiesToDefinitions = entityToDefinitionInfo.Keys.Where(e => !m_entityToExistingDefinitions.ContainsKey(e))
+                .Select(e => CreateDefinition(e, entityToDefinitionInfo[e]))
+                .ToList().ToDictionary(d => d.Entity);
+            newDefinitions = newIterationEntitiesToDefinitions.Values;
+
+            IDictionary<IEntity, CopyDesignEntityDefinition> entityToDefinitions = newIterationEntitiesToDefinitions.MergeWith(m_entityToExistingDefinitions);
+
+            IDictionaryReadonly<IEntityRelationship, CopyDesignReference.IReferenceInfo> entityRelationshipToReferenceInfo = result.EntityRelationshipToReferenceInfo;
+            var entityToEntityRelationshipsLookup = entityRelationshipToReferenceInfo.Keys.ToLookup(er => er.Parent);
+            // Iterates over parents that have relationships, so entities without any relationship
+            // get a definition but no references.
+            IEnumerable<IEntity> affectedEntities = entityToEntityRelationshipsLookup.Keys();
+
+            var realReferences = new List<CopyDesignReference>();
+            newRealReferences = realReferences;
+
+            foreach (IEntity parentEntity in affectedEntities)
+            {
+                IEnumerable<IEntityRelationship> entityRelationships = entityToEntityRelationshipsLookup[parentEntity];
+
+                CopyDesignEntityDefinition parentNewDefinition;
+                if (newIterationEntitiesToDefinitions.TryGetValue(parentEntity, out parentNewDefinition)) //if its a new definition, turn everything into a new reference
+                {
+                    var newParentReferences = entityRelationships.Select(er => CreateReference(er, entityRelationshipToReferenceInfo[er], parentNewDefinition, entityToDefinitions[er.Child])).ToList();
+                    realReferences.AddRange(newParentReferences);
+                    parentNewDefinition.AddChildReferences(newParentReferences);
+                }
+                else //if its an existing definition, turn all unmatched new relationships into real references
+                {
+                    CopyDesignEntityDefinition existingDefinition = m_entityToExistingDefinitions[parentEntity];
+                    // Existing relationships are matched with m_entityRelationshipComparer so that
+                    // only relationships not already present become new references.
+                    IEnumerable<IEntityRelationship> childReferencesEntityRelationships = existingDefinition.ChildReferences.Select(r => r.EntityRelationship);
+                    var childReferencesEntityRelationshipsHashSet = new HashSet<IEntityRelationship>(childReferencesEntityRelationships, m_entityRelationshipComparer);
+                    IEnumerable<CopyDesignReference> newlyCreatedReferences = entityRelationships.Where(er => !childReferencesEntityRelationshipsHashSet.Contains(er))
+                        .Select(er => CreateReference(er, entityRelationshipToReferenceInfo[er], existingDefinition,
+                            entityToDefinitions[er.Child])).ToList();
+                    realReferences.AddRange(newlyCreatedReferences);
+                    existingDefinition.AddChildReferences(newlyCreatedReferences);
+                }
+            }
+        }
+
+        private void AddReferencesAndDefinitionsFromGetRelationshipsResult(CopyDesignGetRelationshipsResult result, IEnumerable<IEntity> addedEntities)
+        {
+            IEnumerable<CopyDesignEntityDefinition> newDefinitions;
+            IEnumerable<CopyDesignReference> newRealReferences;
+
+            CreateNewDefinitionsAndNewReferencesFromGetRelationshipsResults(result, out newDefinitions, out newRealReferences);
+            // Creation and registration are split so the model is changed only after all new
+            // definitions and references have been built.
+            AddNewDefinitionsAndNewReferencesToModel(newDefinitions, newRealReferences, addedEntities);
+        }
 		#endregion
 		#endregion
 	}

@@ -354,12 +354,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
         /// <param name="isError"></param>
         private void resolveLoggingHandler(string logtext, bool isError = false)
         {
-            if (Library.LoggingProvider != null)
+            if (Framework.Library.LoggingProvider != null)
             {
                 if (isError)
-                    Library.LoggingProvider.LogMessage("UpdateFileReferences", string.Empty, logtext, TraceEventType.Error, 0);
+                    Framework.Library.LoggingProvider.LogMessage("UpdateFileReferences", string.Empty, logtext, TraceEventType.Error, 0);
                 else
-                    Library.LoggingProvider.LogMessage("UpdateFileReferences", string.Empty, logtext, TraceEventType.Information, 0);
+                    Framework.Library.LoggingProvider.LogMessage("UpdateFileReferences", string.Empty, logtext, TraceEventType.Information, 0);
             }
         }
 

@@ -16,7 +16,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services
 		/// Dependency keys, absolute and sliding expiration are optional; null expirations mean
 		/// none of that kind.
 		/// </summary>
-		void Insert( Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections.Connection vltConn, string key, ECacheScope scope, object current, string[] dependencyKeys, DateTime? absoluteExpiration, TimeSpan? slidingExpiration );
+		void Insert( Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections.Connection vltConn, string key, ECacheScope scope, object current, string[] dependencyKeys = null, DateTime? absoluteExpiration = null, TimeSpan? slidingExpiration = null );
 		/// <summary>
 		/// Drops every item the connection holds in the given scope.
 		/// </summary>

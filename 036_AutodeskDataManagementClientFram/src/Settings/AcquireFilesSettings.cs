@@ -469,7 +469,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
             // If there are any restrictions of any type for any file operation, abort the acquisition.
             if (e.Restrictions
                     .SelectMany(g => g)
-                    .FirstOrDefault(r => r.Code != FileAcquisitionRestriction.RestrictionCode.NoRestriction) != null)
+                    .FirstOrDefault(r => r.Code != FileAcquisitionRestriction.RestrictionCode.None) != null)
             {
                 e.AbortAcquire = true;
             }

@@ -9,7 +9,7 @@ using Autodesk.MisaLor.Studio.UI.CoordSys;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Load.Serializer;
-using Preference = Autodesk.MisaLor.Studio.Feature.Preference;
+using Preference = Autodesk.MisaLor.Studio.UI.Preference;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Gis.DwfToolkit.PublishApi;
 

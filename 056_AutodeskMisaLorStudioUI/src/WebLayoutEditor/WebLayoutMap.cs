@@ -1,5 +1,4 @@
 using Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml;
-using Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Commands;
 
 namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 {

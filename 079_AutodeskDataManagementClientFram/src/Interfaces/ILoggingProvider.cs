@@ -27,8 +27,8 @@ namespace Autodesk.DataManagement.Client.Framework.Interfaces
             string subCategory,
             string message,
             TraceEventType eventType,
-            int priorityId,
-            DateTime? startTimeUTC,
-            IDictionary<string, object> properties);
+            int priorityId = 0,
+            DateTime? startTimeUTC = null,
+            IDictionary<string, object> properties = null);
     }
 }

@@ -32,7 +32,7 @@ namespace Autodesk.DataManagement.Client.Framework.Interfaces
         /// <param name="percComplete">The percent complete.</param>
         void ReportProgress(
             string header,
-            IEnumerable<ProgressValue> progressValues,
+            IEnumerable<ProgressValue> progressValues = null,
             int percComplete = -1);
     }
 }

@@ -42,8 +42,8 @@ namespace Autodesk.DataManagement.Client.Framework.Services
         /// <param name="slidingExpiration">Sliding expiration time interval. Can be <c>null</c>.</param>
         void Insert(string key,
             object current,
-            string[] dependencyKeys,
-            DateTime? absoluteExpiration,
-            TimeSpan? slidingExpiration);
+            string[] dependencyKeys = null,
+            DateTime? absoluteExpiration = null,
+            TimeSpan? slidingExpiration = null);
     }
 }

@@ -214,7 +214,7 @@ namespace Autodesk.Map.IM.Forms.Desktop.SqlDialogs
             ITable schemaTable = null;
             // A table missing from the schema is appended by its raw node text, without the
             // builder's name formatting.
-            if (schemaInfo.TryGetTable(currentNodeTable, ref schemaTable))
+            if (schemaInfo.TryGetTable(currentNodeTable, out schemaTable))
             {
                 //it does exist
                 //so we build the query right

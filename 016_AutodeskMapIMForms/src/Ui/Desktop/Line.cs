@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
     /// on every paint.
     /// </summary>
     [ToolboxItem(false)]
-    public class Line : UserControl, Ui.Interfaces.IControl, Ui.Interfaces.ILine
+    public class Line : System.Windows.Forms.UserControl, Ui.Interfaces.IControl, Ui.Interfaces.ILine
     {
         #region Class Members
         private Autodesk.Map.IM.Forms.Line mOwner;

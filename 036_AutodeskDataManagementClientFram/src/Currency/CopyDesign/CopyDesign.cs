@@ -156,6 +156,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 		/// <summary>
 		/// Is false.
 		/// </summary>
-		FALSE = 1014
+		FALSE = 1014,
+		WINK_COMPATIBLE = 1015,
+		WINK_NOT_COMPATIBLE = 1016,
+		WINK_NOT_COMPARED = 1017,
+		LIFE_CYCLE_STATE_RELEASED = 1018,
+		INVENTOR_COMPATIBLE = 1019,
+		INVENTOR_NOT_COMPATIBLE = 1020,
+		NOT_BLANK = 1021,
+		AVAILABLE = 1022,
+		UNAVAILABLE = 1023
 	}
 }

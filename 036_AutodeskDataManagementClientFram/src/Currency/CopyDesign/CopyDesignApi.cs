@@ -406,6 +406,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
         private readonly CopyDesignRevisionSettings m_revisionSettings;
         private readonly bool m_includeAttachments;
         private readonly bool m_includeLibraryContents;
+        private readonly VersionGatheringOption? m_versionGatheringOption;
+
+        public CopyDesignRelationshipGatheringOptions(CopyDesignRevisionSettings revisionSettings, VersionGatheringOption versionGatheringOption, bool includeAttachments, bool includeLibraryContents)
+            : this(revisionSettings, includeAttachments, includeLibraryContents)
+        {
+            m_versionGatheringOption = versionGatheringOption;
+        }
 
         public CopyDesignRelationshipGatheringOptions(CopyDesignRevisionSettings revisionSettings, bool includeAttachments,bool includeLibraryContents)
         {
@@ -421,8 +428,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
         {
             get
             {
-                // Any revision settings switch gathering to Revision. With null settings gathering
-                // uses Latest, and both biases below are false.
+                // An option given at construction wins. Otherwise any revision settings switch
+                // gathering to Revision; with null settings gathering uses Latest, and both biases
+                // below are false.
+                if (m_versionGatheringOption.HasValue)
+                    return m_versionGatheringOption.Value;
                 if (m_revisionSettings != null)
                     return VersionGatheringOption.Revision;
                 return VersionGatheringOption.Latest;

@@ -38,6 +38,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 
         public string NewName { get; set; }
 
+        /// <summary>
+        /// The revision of the entity: 0 for an entity without revisions.
+        /// </summary>
+        public long RevisionNumber
+        {
+            get
+            {
+                var file = Entity as FileIteration;
+                return file == null || file.RevisionInfo == null ? 0 : file.RevisionInfo.RevisionId;
+            }
+        }
+
         public UInt32 Id
         {
             get
@@ -599,7 +611,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 			{
 				return false;
 			}
-            if (m_childReferences.Any(cr => cr.Status != CopyDesignReference.StatusEnum.None || cr.Child.IsAutoCopied()))
+            if (m_childReferences.Any(cr => cr.Status != CopyDesignReference.StatusEnum.Original || cr.Child.IsAutoCopied()))
 			{
 				return true;
 			}
@@ -672,11 +684,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 			    {
 			        var fieldModels = NumberingSchemeFieldPreviews;
                     var result = new List<string>();
-                    foreach (var field in NumberingScheme.Fields)
+                    foreach (var @field in NumberingScheme.Fields)
                     {
-                        if (field is FreeTextServerNumberingSchemeField || field is PredefinedListServerNumberingSchemeField)
+                        if (@field is FreeTextServerNumberingSchemeField || @field is PredefinedListServerNumberingSchemeField)
                         {
-			                result.Add(fieldModels[field]);
+			                result.Add(fieldModels[@field]);
                         }                        
                     }
                     return result;

@@ -18,5 +18,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
         public PropertyDefinition PropertyDefinition { get; private set; }
 
         public object Value { get; private set; }
+
+        public string PropertyDefinitionDisplayName
+        {
+            get { return PropertyDefinition == null ? null : PropertyDefinition.DisplayName; }
+        }
     }
 }

@@ -70,6 +70,19 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
         }
 
         /// <summary>
+        /// Drops the value of the property of the entity; false when none was held.
+        /// </summary>
+        public bool RemoveValue(IEntity entity, PropertyDefinition propDef)
+        {
+            Dictionary<PropertyDefinition, PropertyValue> values;
+            if (!m_entityToValues.TryGetValue(entity, out values) || !values.Remove(propDef))
+            { return false; }
+            if (values.Count == 0)
+            { m_entityToValues.Remove(entity); }
+            return true;
+        }
+
+        /// <summary>
         /// The value of the property of the entity, or null when none is held.
         /// </summary>
         public object GetValue(IEntity entity, PropertyDefinition propDef)

@@ -297,7 +297,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign
             {
                 // The phantom's own entry is the external-read component with no file reference
                 // that shares this UniqueId; only the first such entry is used.
-                if (c.XRefId == -1 && c.XRefTyp == XRefTypeEnum.XRefTypeExternalRead && currentComp.UniqueId == c.UniqueId)
+                if (c.XRefId == -1 && c.XRefTyp == XRefTypeEnum.External && currentComp.UniqueId == c.UniqueId)
                 {
                     RefreshPhantom(currentComp, c, newXRefId);
                     break;
@@ -483,7 +483,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign
                         // phantom's own structure stays intact.
                         CopyChildInstances(copyToCompId, phantomComp.Id, copyFromCompId, inst.CldId);
                         // Nested phantoms are copied level by level by recursing into them.
-                        if (phantomComp.BOMStruct == BOMStructureEnum.BOMStructurePhantom)
+                        if (phantomComp.BOMStruct == BOMStructureEnum.BOM_STRUCTURE_PHANTOM)
                             CopyPhantomChildren(phantomComp.Id, inst.CldId);
                     }
                 }
@@ -554,7 +554,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign
                 newComp.Id = BomUtils.GetNextComponentId(m_bom);
                 // A clone is marked as a download reference so it is not taken for the phantom's
                 // read-only source.
-                newComp.XRefTyp = XRefTypeEnum.XRefTypeExternalDownload;
+                newComp.XRefTyp = XRefTypeEnum.External;
                 bomCompArray.Add(newComp);
                 m_bom.CompArray = bomCompArray.ToArray();
 

@@ -9,6 +9,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign
 	using Currency.Entities;
 	using Currency.Properties;
 	using ExtensionMethods;
+	using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
 	using Models;
 	
 	[EditorBrowsable(EditorBrowsableState.Never)]
@@ -149,7 +150,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign
 				if ((cspMap.PropertyDefinitionId == propDef.Id) && (!cspMap.IsDefaultValueMap))
 					switch (cspMap.MappingDirection)
 					{
-						case Currency.Properties.MappingDirection.ReadFromContentSource:
+						case Currency.Properties.MappingDirection.WriteToVault:
 							readonlyMappings++; break;
 						case Currency.Properties.MappingDirection.WriteToContentSource:
 						case Currency.Properties.MappingDirection.ReadWrite:

@@ -57,8 +57,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionHandl
 
                         // Recurse selects a three-level search; otherwise only the top folder is
                         // scanned.
-                        ExtensionFolder.SearchTypeEnum searchType = (loadPath.Recurse) ? ExtensionFolder.SearchTypeEnum.ThreeLevel :
-                            ExtensionFolder.SearchTypeEnum.TopOnly;
+                        ExtensionFolder.SearchTypeEnum searchType = (loadPath.Recurse) ? ExtensionFolder.SearchTypeEnum.CurrentAndRecurse :
+                            ExtensionFolder.SearchTypeEnum.CurrentOnly;
 
                         extensionLoader.AddExtensionFolder(new ExtensionFolder(path, searchType, false));
                     }

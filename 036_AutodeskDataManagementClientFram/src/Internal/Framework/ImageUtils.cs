@@ -13,7 +13,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
         /// <summary>
         /// The image as PNG bytes; null for no image.
         /// </summary>
-        public static byte[] ImageToBytes(Image image)
+        public static byte[] ImageToBytes(this Image image)
         {
             if (image == null)
             { return null; }

@@ -120,7 +120,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                 0L,
                 associations,
                 "Folder!CreateDate",
-                Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtensions.Resource.propDefFolderCreateDateDisplayName,
+                Autodesk.DataManagement.Client.Framework.Vault.Resource.propDefFolderCreateDateDisplayName,
                 PropertyDefinition.PropertyDataType.DateTime);
             newPropDefs.Add(createDateDef);
 
@@ -283,8 +283,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
             // size share one ImageInfo. Example: "False:False:True:Color [Red]:True".
             string tag = String.Format("{0}:{1}:{2}:{3}:{4}", folder.IsLibraryFolder, folder.IsVaultRoot, folder.Locked, categroyColor, small);
             IImageInfo imageTag = null;
-            Services.ICacheService cacheService = Runtime.Instance.Services.Get<Services.ICacheService>();
-            string cacheKey = Services.CacheServiceKeys.ThumbnailImageCacheKey;
+            Framework.Services.ICacheService cacheService = Runtime.Instance.Services.Get<Framework.Services.ICacheService>();
+            string cacheKey = Framework.Services.CacheServiceKeys.ThumbnailImageCacheKey;
             if(!cacheService.Contains(cacheKey))
             {
                 
@@ -417,8 +417,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                 return (Image)((imageTag.ImageReceiver == null) ? imageTag.Image : imageTag.ImageReceiver()).Clone();
             }
 
-            string expiringKey = Services.CacheServiceKeys.FolderImageCacheKey;
-            Services.ICacheService cacheService = Runtime.Instance.Services.Get<Services.ICacheService>();
+            string expiringKey = Framework.Services.CacheServiceKeys.FolderImageCacheKey;
+            Framework.Services.ICacheService cacheService = Runtime.Instance.Services.Get<Framework.Services.ICacheService>();
 
             if (!cacheService.Contains(expiringKey))
             {

@@ -93,7 +93,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                     foreach (PropertyDefinition.EnumeratedValue propDefEnumeratedValue in fileLinkStatePropDef.ValueList)
                     {
                         // Replace each "FileLinkState" value's display text with its localized value.
-                        propDefEnumeratedValue.Display = Framework.Vault.Currency.Properties.FileLinkState.GetDisplayValue(propDefEnumeratedValue.Value);
+                        propDefEnumeratedValue.Display = Framework.Vault.Currency.Properties.FMLinkState.GetDisplayValue(propDefEnumeratedValue.Value);
                     }
                 }
             }

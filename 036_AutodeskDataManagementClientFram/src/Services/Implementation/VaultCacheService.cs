@@ -25,7 +25,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
         public static TimeSpan? GetVaultConnectionCacheExpiration()
         {
             TimeSpan? expiration = null;
-            int cacheExpirationValue = ConfigurationManager.AppSettings.Get<int>(
+            int cacheExpirationValue = ConfigurationManager.AppSettings.Get(
                     "ConnectionCacheExpiration", 0
                 );
 

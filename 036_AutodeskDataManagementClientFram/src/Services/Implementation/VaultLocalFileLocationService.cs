@@ -100,7 +100,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
             var connectionDir = VaultCommonPath.FullPath;
             // The Servers folder is added whenever any version, server or vault split is
             // requested, so an Invariant, non-specific request returns VaultCommon itself.
-            if (serverVersionSpecific != CommonPreferenceVersionRequirements.Invariant || serverSpecific ||
+            if (serverVersionSpecific != CommonPreferenceVersionRequirements.None || serverSpecific ||
                 vaultSpecific)
             {
                 connectionDir = Path.Combine(connectionDir, @"Servers");

@@ -176,7 +176,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
         {
             get
             {
-                return new string[] { EntityClassIds.Files, EntityClassIds.Folders };
+                return new string[] { EntityClassIds.Files, EntityClassIds.Folder };
             }
         }
 

@@ -165,7 +165,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 				// Providers are keyed by system name, so a later entry with the same name replaces
 				// an earlier one.
 				m_providers[x.SysName] = new ContentSourceProvider(
-					x.Id, x.SysName, x.DispName, x.ReadSrcArray, x.WriteSrcArray, x.MapDirection, x.ReadProvClsNm, x.WriteProvClsNm, x.IsReg);
+					x.Id, x.SysName, x.DispName, x.ReadSrcArray, x.WriteSrcArray, (SupportedMappingDirection)x.MapDirection, x.ReadProvClsNm, x.WriteProvClsNm, x.IsReg);
 			}
 			return m_providers;
 		}

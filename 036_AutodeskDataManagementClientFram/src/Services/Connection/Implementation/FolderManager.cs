@@ -279,7 +279,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
             char[] requiredLeaderChars = new[] { '.' };
             // One character is the shortest name allowed, there is no longest, and the invalid set
             // is the character list above.
-            return Framework.Internal.NameValidator.Validate(folderName, minLength: 1, maxLength: null, allowTrailingWhitespace: true, requiredTrailingChars: null, requiredLeaderChars: requiredLeaderChars, invalidChars: InvalidFolderCharacters, adjustedValue: out adjustedFolderName);
+            return Framework.Internal.NameValidator.Validate(folderName, minLength: 1, maxLength: null, trimWhitespace: true, trimStartChars: requiredLeaderChars, trimEndChars: null, invalidChars: InvalidFolderCharacters, adjustedName: out adjustedFolderName);
         }
 
         public Vault.Currency.Entities.Folder CreateFolder(Vault.Currency.Entities.Folder parentFolder, String folderName, bool isLibraryFolder, Framework.Vault.Currency.Entities.EntityCategory category)

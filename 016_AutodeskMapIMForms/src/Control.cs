@@ -1,0 +1,232 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing;
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Forms.Ui.Interfaces;
+
+namespace Autodesk.Map.IM.Forms
+{
+    /// <summary>
+    /// Logical form control. It holds the control's state and hands it to its UI element: a
+    /// Windows Forms control on the desktop, a <see cref="Ui.Web.Control"/> in the web client.
+    /// </summary>
+    [ToolboxItem(false)]
+    public class Control : Component
+    {
+        private readonly string mGuid;
+
+        private IControl mGui;
+
+        private System.Windows.Forms.Control mDesignerControl;
+
+        private Control mParent;
+
+        private string mName = "";
+
+        private string mText = "";
+
+        private bool mEnabled = true;
+
+        private bool mVisible = true;
+
+        private bool mTabStop = true;
+
+        private int mTabIndex;
+
+        private Point mPosition;
+
+        private Size mSize;
+
+        private readonly ControlCollection mControls;
+
+        protected Control()
+        {
+            mGuid = "C" + System.Guid.NewGuid().ToString().Replace("-", "");
+            mControls = new ControlCollection(this);
+        }
+
+        [Browsable(false)]
+        public string Guid => mGuid;
+
+        [Browsable(false)]
+        public bool IsDesktop => ProductInfo.CurrentlyRunning != Config.Product.Web;
+
+        [Browsable(false)]
+        public bool IsDesignMode => Site != null && Site.DesignMode;
+
+        internal IControl Gui
+        {
+            get { return mGui; }
+            set { mGui = value; }
+        }
+
+        /// <summary>
+        /// The Windows Forms control that shows this control on the desktop; null in the web client.
+        /// </summary>
+        [Browsable(false)]
+        public System.Windows.Forms.Control Component => mGui as System.Windows.Forms.Control;
+
+        [Browsable(false)]
+        public System.Windows.Forms.Control Desktop => Component;
+
+        [Browsable(false)]
+        public Ui.Web.Control Web => mGui as Ui.Web.Control;
+
+        [Browsable(false)]
+        public Control Parent => mParent;
+
+        internal Control SetParent
+        {
+            set { mParent = value; }
+        }
+
+        /// <summary>
+        /// The child controls; on the desktop they are shown in this control's component.
+        /// </summary>
+        [Browsable(false)]
+        public ControlCollection Controls => mControls;
+
+        /// <summary>
+        /// The root designer of the design surface this control is sited on; null at run time.
+        /// </summary>
+        internal DesignTime.ControlRootDesigner Designer
+        {
+            get
+            {
+                IDesignerHost host = Site?.GetService(typeof(IDesignerHost)) as IDesignerHost;
+                if (host?.RootComponent == null)
+                {
+                    return null;
+                }
+                return host.GetDesigner(host.RootComponent) as DesignTime.ControlRootDesigner;
+            }
+        }
+
+        internal virtual System.Windows.Forms.Control DesignerControl => mDesignerControl;
+
+        internal System.Windows.Forms.Control SetDesignerControl
+        {
+            set { mDesignerControl = value; }
+        }
+
+        public virtual string Name
+        {
+            get { return Component?.Name ?? mName; }
+            set
+            {
+                mName = value ?? "";
+                if (Component != null)
+                {
+                    Component.Name = mName;
+                }
+            }
+        }
+
+        [Localizable(true)]
+        public virtual string Text
+        {
+            get { return Component?.Text ?? mText; }
+            set
+            {
+                mText = value ?? "";
+                if (Component != null)
+                {
+                    Component.Text = mText;
+                }
+            }
+        }
+
+        public bool Enabled
+        {
+            get { return Component?.Enabled ?? mEnabled; }
+            set
+            {
+                mEnabled = value;
+                if (Component != null)
+                {
+                    Component.Enabled = value;
+                }
+            }
+        }
+
+        public bool Visible
+        {
+            get { return mVisible; }
+            set
+            {
+                mVisible = value;
+                if (Component != null)
+                {
+                    Component.Visible = value;
+                }
+            }
+        }
+
+        public virtual bool TabStop
+        {
+            get { return Component?.TabStop ?? mTabStop; }
+            set
+            {
+                mTabStop = value;
+                if (Component != null)
+                {
+                    Component.TabStop = value;
+                }
+            }
+        }
+
+        public int TabIndex
+        {
+            get { return Component?.TabIndex ?? mTabIndex; }
+            set
+            {
+                mTabIndex = value;
+                if (Component != null)
+                {
+                    Component.TabIndex = value;
+                }
+            }
+        }
+
+        public Point Position
+        {
+            get { return Component?.Location ?? mPosition; }
+            set
+            {
+                mPosition = value;
+                if (Component != null)
+                {
+                    Component.Location = value;
+                }
+            }
+        }
+
+        public Size Size
+        {
+            get { return Component?.Size ?? mSize; }
+            set
+            {
+                mSize = value;
+                if (Component != null)
+                {
+                    Component.Size = value;
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                (mGui as IDisposable)?.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        protected void RaiseEv(Delegate eventhdl, object sender, object e)
+        {
+            eventhdl?.DynamicInvoke(sender, e);
+        }
+    }
+}

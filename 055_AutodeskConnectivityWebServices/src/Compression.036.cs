@@ -1,0 +1,10 @@
+namespace Autodesk.Connectivity.WebServices
+{
+    // How the content of a file transfer is compressed.
+    public enum Compression
+    {
+        None,
+        Standard,
+        Zlib,
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml
+{
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
+	[System.SerializableAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public class BasicCommandType : CommandType {
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public BasicCommandActionType Action { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using System.Xml.Serialization;
+
+namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml
+{
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
+	[System.SerializableAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public class MapViewType {
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public double CenterX { get; set; }
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public double CenterY { get; set; }
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public double Scale { get; set; }
+	}
+}

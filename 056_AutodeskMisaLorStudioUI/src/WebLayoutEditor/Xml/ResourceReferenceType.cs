@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+
+namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml
+{
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
+	[System.SerializableAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[XmlInclude(typeof(MapType))]
+	public class ResourceReferenceType {
+
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		public string ResourceId { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml
+{
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.26")]
+	[System.SerializableAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public class ViewOptionsCommandType : TargetedCommandType {
+	}
+}

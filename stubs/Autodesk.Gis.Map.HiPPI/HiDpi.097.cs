@@ -1,0 +1,19 @@
+// Stands in for the CAD host's high-DPI helpers (Autodesk.Gis.Map.HiPPI.HiDpi): the error provider's
+// icon at the screen's scaling.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Autodesk.Gis.Map.HiPPI
+{
+    public static partial class HiDpi
+    {
+        public static void LoadErrorIconDPIAware(ErrorProvider errorProvider)
+        {
+            double scale = GetDpiScalingValue();
+            if (errorProvider == null || errorProvider.Icon == null || scale == 1.0)
+                return;
+            int size = (int)(16 * scale);
+            errorProvider.Icon = new Icon(errorProvider.Icon, size, size);
+        }
+    }
+}
