@@ -302,8 +302,8 @@ namespace Autodesk.Map.IM.Data.Tools
                         switch (dataType)
                         {
                             case DataType.Blob:
-                            case DataType.Character:
-                            case DataType.Int:
+                            case DataType.Varchar2:
+                            case DataType.Integer64:
                             case DataType.Number:
                                 {
                                     // Numeric and blob columns are created as VarChar of their
@@ -313,10 +313,7 @@ namespace Autodesk.Map.IM.Data.Tools
                                     break;
                                 }
 
-                            case DataType.Binary:
                             case DataType.Boolean:
-                            case DataType.Byte:
-                            case DataType.Undefined:
                                 {
                                     errorRows = errorRows + "," + columnName + " VarChar(1)";
                                     break;
@@ -398,18 +395,15 @@ namespace Autodesk.Map.IM.Data.Tools
                             switch (dataType)
                             {
                                 case DataType.Blob:
-                                case DataType.Int:
+                                case DataType.Integer64:
                                 case DataType.Number:
-                                case DataType.Character:
+                                case DataType.Varchar2:
                                     {
                                         myWriter.Write(columnName, reader.StrValue(ordinal));
                                         break;
                                     }
 
-                                case DataType.Binary:
                                 case DataType.Boolean:
-                                case DataType.Byte:
-                                case DataType.Undefined:
                                     {
                                         myWriter.Write(columnName, "");
                                         break;
@@ -611,10 +605,7 @@ namespace Autodesk.Map.IM.Data.Tools
                                 // These types are skipped, so the column is left out of the
                                 // insert; null values are left out the same way.
                                 case DataType.Raw:
-                                case DataType.Binary:
                                 case DataType.Boolean:
-                                case DataType.Byte:
-                                case DataType.Undefined:
                                 case DataType.Clob:
                                 case DataType.Raster:
                                 case DataType.Xml:
@@ -622,9 +613,9 @@ namespace Autodesk.Map.IM.Data.Tools
                                         break;
                                     }
                                 case DataType.Blob:
-                                case DataType.Int:
+                                case DataType.Integer64:
                                 case DataType.Number:
-                                case DataType.Character:
+                                case DataType.Varchar2:
                                     {
                                         myWriter.Write(columnName, reader.StrValue(columnName));
                                         break;
@@ -751,8 +742,8 @@ namespace Autodesk.Map.IM.Data.Tools
                         switch (dataType)
                         {
                             case DataType.Blob:
-                            case DataType.Character:
-                            case DataType.Int:
+                            case DataType.Varchar2:
+                            case DataType.Integer64:
                             case DataType.Number:
                                 {
                                     myFile.Write(columnName + " CHAR(" + schemaRow["ColumnSize"] + ")");
@@ -839,9 +830,9 @@ namespace Autodesk.Map.IM.Data.Tools
                         switch (dataType)
                         {
                             case DataType.Blob:
-                            case DataType.Int:
+                            case DataType.Integer64:
                             case DataType.Number:
-                            case DataType.Character:
+                            case DataType.Varchar2:
                                 {
                                     tmpStr = reader.StrValue(i);
                                     // The non-short-circuit '|' still evaluates every Contains,
@@ -1040,16 +1031,13 @@ namespace Autodesk.Map.IM.Data.Tools
                         {
                             switch (reader.DataType(columnName))
                             {
-                                case DataType.Binary:
                                 case DataType.Boolean:
-                                case DataType.Byte:
-                                case DataType.Undefined:
                                     {
                                         break;
                                     }
                                 case DataType.Blob:
-                                case DataType.Character:
-                                case DataType.Int:
+                                case DataType.Varchar2:
+                                case DataType.Integer64:
                                     {
                                         // Tabs inside text values are replaced with spaces,
                                         // because tab is the default separator.
@@ -1244,8 +1232,8 @@ namespace Autodesk.Map.IM.Data.Tools
                         switch (dataType)
                         {
                             case DataType.Blob:
-                            case DataType.Character:
-                            case DataType.Int:
+                            case DataType.Varchar2:
+                            case DataType.Integer64:
                             case DataType.Number:
                                 {
                                     sValue = reader.StrValue(columnName);

@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.SqlSheet
 		    }
 
 		    int loginType = _diskSettings.ReadInt32("SqlSheet",
-                "LastDataBaseTypeIndex", Dependency.User, 0);
+                "LastDataBaseTypeIndex", Dependency.CurrentUser, 0);
 		    if (loginType > listDatabaseTypes.Items.Count - 1)
 		        loginType = 0;
 		    
@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.SqlSheet
 		{
             // The index is stored on every change, so the next dialog opens on the same type.
             _diskSettings.Write("SqlSheet", "LastDataBaseTypeIndex",
-                Dependency.User, listDatabaseTypes.SelectedIndex);
+                Dependency.CurrentUser, listDatabaseTypes.SelectedIndex);
 
             var dbProperties = (DbProperties)listDatabaseTypes.SelectedItem;
 

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
@@ -193,7 +194,7 @@ namespace Autodesk.Map.IM.SqlSheet
 		/// </summary>
 		private RectangleF ConvertBoundingBox(Autodesk.Map.IM.Graphic.BoundingCube boundingBox)
 		{
-			return new RectangleF((float)boundingBox.MinX, (float)boundingBox.MinY, (float)boundingBox.Width, (float)boundingBox.Height);
+			return new RectangleF((float)boundingBox.MinX, (float)boundingBox.MinY, (float)(boundingBox.MaxX - boundingBox.MinX), (float)(boundingBox.MaxY - boundingBox.MinY));
 		}
 		private RectangleF ConvertBoundingBox(IBoundingBox boundingBox)
 		{

@@ -19,6 +19,7 @@ namespace Autodesk.Map.IM.SqlSheet
     using System.Threading;
     using System.Windows.Forms;
     using Exception = System.Exception;
+    using DbSpecific = Autodesk.Map.IM.SqlSheet.DbDependent.DbSpecific;
 
     /// <summary>
     /// Sql SqlEngine. Can execute Sql based commands natively for the core database engines
@@ -923,7 +924,7 @@ namespace Autodesk.Map.IM.SqlSheet
                                             case DataType.Long:
                                             case DataType.Number:
                                             case DataType.Raw:
-                                            case DataType.Varchar:
+                                            case DataType.Varchar2:
                                                 writer.Write("PARAMETER_" + pos.ToString(), reader.StrValue(i));
                                                 break;
                                         }
@@ -1348,7 +1349,7 @@ namespace Autodesk.Map.IM.SqlSheet
                                     strValue = DbSpecific.GetGeometryString(reader, col);
                                     break;
                                 case DataType.Long:
-                                case DataType.Varchar:
+                                case DataType.Varchar2:
                                     strValue = reader.StrValue(col);
                                     if (supressLineFeed)
                                     {
@@ -2500,7 +2501,7 @@ namespace Autodesk.Map.IM.SqlSheet
 
             _SqlExport = new SqlExport(Connection, tablename, tablename, sql);
             _SqlExport.UpdateStatus += new EventHandler(ExportUpdateStatus);
-            _SqlExport.SqlFlavour = SqlExportFlavour.SqlLoaderFile;
+            _SqlExport.SqlFlavour = SqlExportFlavour.OracleSqlLoader;
             _SqlExport.Save(filename);
             _SqlExport.UpdateStatus -= new EventHandler(ExportUpdateStatus);
             if (_Cancel)
@@ -2548,7 +2549,7 @@ namespace Autodesk.Map.IM.SqlSheet
 
             _SqlExport = new SqlExport(Connection, tablename, tablename, sql);
             _SqlExport.UpdateStatus += new EventHandler(ExportUpdateStatus);
-            _SqlExport.SqlFlavour = SqlExportFlavour.SqlFile;
+            _SqlExport.SqlFlavour = SqlExportFlavour.OracleSql;
             _SqlExport.Save(filename);
             _SqlExport.UpdateStatus -= new EventHandler(ExportUpdateStatus);
             if (_Cancel)

@@ -438,18 +438,18 @@ namespace Autodesk.Map.IM.SqlSheet
 			// These setting keys, including the spelling "HeightHistortyList", must match the ones
 			// written in Done, or the stored layout is lost.
 			this.WidthStructureTree = this._DiskSettings.ReadInt32("SqlSheet", "SplitWidth",
-																   Autodesk.Map.IM.Settings.Dependency.Local, this._preferredWidthStructureTree);
+																   Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this._preferredWidthStructureTree);
 			this.HeightInputTextBox = this._DiskSettings.ReadInt32("SqlSheet", "SplitHeight",
-																   Autodesk.Map.IM.Settings.Dependency.Local, this._preferredHeightInputTextBox);
+																   Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this._preferredHeightInputTextBox);
 			this.HeightDetailPanel = this._DiskSettings.ReadInt32("SqlSheet", "SplitHeightDetail",
-																  Autodesk.Map.IM.Settings.Dependency.Local, this._preferredHeightDetailPanel);
+																  Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this._preferredHeightDetailPanel);
 			this.panelHistory.Height = this._DiskSettings.ReadInt32("SqlSheet", "HeightHistortyList",
-																   Autodesk.Map.IM.Settings.Dependency.Local, this._preferredHeightPanelHistory);
+																   Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this._preferredHeightPanelHistory);
 
 			this.MenuItemToolsSyntaxColoring.Checked = this._DiskSettings.ReadBoolean("SqlSheet", "UseSyntaxColoring",
-																				 Autodesk.Map.IM.Settings.Dependency.Local, true);
+																				 Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, true);
 			this.histroyListToolStripMenuItem.Checked = this._DiskSettings.ReadBoolean("SqlSheet", "HistoryList",
-																				 Autodesk.Map.IM.Settings.Dependency.Local, false);
+																				 Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, false);
 			// CheckedChanged fires only when the value actually changes, so the box is also set
 			// explicitly for the case where the stored value equals the current one.
 			this.InputTextBox.SyntaxColoring = this.MenuItemToolsSyntaxColoring.Checked;
@@ -550,7 +550,7 @@ namespace Autodesk.Map.IM.SqlSheet
 			foreach (ToolStripMenuItem menuItem in this._RecentList)
 			{
 				i++;
-				menuItem.Tag = this._DiskSettings.ReadString("SqlSheet",connection.Identifier.DatabaseType+"Connection"+i.ToString(), Autodesk.Map.IM.Settings.Dependency.Local, "");
+				menuItem.Tag = this._DiskSettings.ReadString("SqlSheet",connection.Identifier.DatabaseType+"Connection"+i.ToString(), Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, "");
 				// Forces Tag to hold a string, which the (string) cast in
 				// MenuItemFileRecentConnection_Click and the ToString comparisons rely on.
 				menuItem.Tag = menuItem.Tag.ToString();
@@ -576,7 +576,7 @@ namespace Autodesk.Map.IM.SqlSheet
 			foreach (ToolStripMenuItem menuItem in this._RecentList)
 			{
 				i++;
-				this._DiskSettings.Write("SqlSheet",connection.Identifier.DatabaseType+"Connection"+i.ToString(), Autodesk.Map.IM.Settings.Dependency.Local, menuItem.Tag.ToString());
+				this._DiskSettings.Write("SqlSheet",connection.Identifier.DatabaseType+"Connection"+i.ToString(), Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, menuItem.Tag.ToString());
 			}
 		}
 		/// <summary>
@@ -782,12 +782,12 @@ namespace Autodesk.Map.IM.SqlSheet
 		{
 			this._Engine.CloseTransaction();
 			this._Engine.Done();
-			this._DiskSettings.Write("SqlSheet", "SplitWidth", Autodesk.Map.IM.Settings.Dependency.Local, this.WidthStructureTree);
-			this._DiskSettings.Write("SqlSheet", "SplitHeight", Autodesk.Map.IM.Settings.Dependency.Local, this.HeightInputTextBox);
-			this._DiskSettings.Write("SqlSheet", "SplitHeightDetail", Autodesk.Map.IM.Settings.Dependency.Local, this.HeightDetailPanel);
-			this._DiskSettings.Write("SqlSheet", "UseSyntaxColoring", Autodesk.Map.IM.Settings.Dependency.Local, this.MenuItemToolsSyntaxColoring.Checked);
-			this._DiskSettings.Write("SqlSheet", "HistoryList", Autodesk.Map.IM.Settings.Dependency.Local, this.histroyListToolStripMenuItem.Checked);
-			this._DiskSettings.Write("SqlSheet", "HeightHistortyList", Autodesk.Map.IM.Settings.Dependency.Local, this.panelHistory.Height);
+			this._DiskSettings.Write("SqlSheet", "SplitWidth", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.WidthStructureTree);
+			this._DiskSettings.Write("SqlSheet", "SplitHeight", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.HeightInputTextBox);
+			this._DiskSettings.Write("SqlSheet", "SplitHeightDetail", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.HeightDetailPanel);
+			this._DiskSettings.Write("SqlSheet", "UseSyntaxColoring", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.MenuItemToolsSyntaxColoring.Checked);
+			this._DiskSettings.Write("SqlSheet", "HistoryList", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.histroyListToolStripMenuItem.Checked);
+			this._DiskSettings.Write("SqlSheet", "HeightHistortyList", Autodesk.Map.IM.Settings.Dependency.CurrentMachineUser, this.panelHistory.Height);
 			this.SaveInputText();
 			this._Engine.Tools.SaveHistory();
 		}
@@ -1690,7 +1690,7 @@ namespace Autodesk.Map.IM.SqlSheet
 					this.InputTextBox.SelectionLength=0;
 					this.InputTextBox.ScrollToCaret();
 				}
-				catch (Exception exeption)
+				catch (System.Exception exeption)
 				{
 					MessageBox.Show(exeption.Message,Properties.Resources.DialogTitleError);
 				}
@@ -1705,7 +1705,7 @@ namespace Autodesk.Map.IM.SqlSheet
 				writer.Write(this.InputTextBox.Text);
 				writer.Close();
 			}
-			catch(Exception exception)
+			catch (System.Exception exception)
 			{
 				MessageBox.Show(exception.Message,Properties.Resources.DialogTitleError);
 			}
@@ -1738,7 +1738,7 @@ namespace Autodesk.Map.IM.SqlSheet
 					writer.Write(this.OutputTextBox.Text);
 					writer.Close();
 				}
-				catch(Exception exception)
+				catch (System.Exception exception)
 				{
 					MessageBox.Show(exception.Message,Properties.Resources.DialogTitleError);
 				}
@@ -1935,7 +1935,7 @@ namespace Autodesk.Map.IM.SqlSheet
 				this.textBoxOutput.AppendText(reader.ReadToEnd()+"\r\n");
 				reader.Close();
 			}
-			catch(Exception exception)
+			catch (System.Exception exception)
 			{
 				this.textBoxOutput.AppendText(exception.Message);
 			}

@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.SqlSheet
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            Icon = Desktop.Icons.GetWindowIcon((Autodesk.Map.IM.ImageResources.Desktop.IconNames)1317);
+            Icon = Icons.GetWindowIcon((Autodesk.Map.IM.ImageResources.Desktop.IconNames)1317);
             new FormLocatorDisk(this, true);
 
             sqlSheetControl1.ConnectionChanged += new EventHandler(sqlSheetControl1_ConnectionChanged);
@@ -125,13 +125,13 @@ namespace Autodesk.Map.IM.SqlSheet
                             // If a secondary Oracle connection is needed, will be opened based on diskSettings
                             if (ci is ConnectionIdentifier.Oracle)
                             {
-                                string username = _diskSettings.ReadString("SqlSheet", "SysUsername", Dependency.User);
+                                string username = _diskSettings.ReadString("SqlSheet", "SysUsername", Dependency.CurrentUser);
                                 // An empty SysUsername means no system connection is opened, and
                                 // null is passed on as the secondary connection.
                                 if (username.Length > 0)
                                 {
-                                    string encryptedPass = _diskSettings.ReadString("SqlSheet", "SysPassword", Dependency.User);
-                                    string service = _diskSettings.ReadString("SqlSheet", "Service", Dependency.User);
+                                    string encryptedPass = _diskSettings.ReadString("SqlSheet", "SysPassword", Dependency.CurrentUser);
+                                    string service = _diskSettings.ReadString("SqlSheet", "Service", Dependency.CurrentUser);
 
                                     var identifier = ConnectionIdentifier.Create("Oracle");
                                     // This cast throws if Create does not return an Oracle
@@ -147,7 +147,7 @@ namespace Autodesk.Map.IM.SqlSheet
                                         secondaryOracleConnection = new Connection(sysOracleIdentifier);
                                         secondaryOracleConnection.Open();
                                     }
-                                    catch (Exception ex)
+                                    catch (System.Exception ex)
                                     {
                                         // Dropping the main connection as well sends the code
                                         // below to the interactive Connect path, so no connection
@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.SqlSheet
 
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             // Any failure while creating or opening the connection falls back to
                             // the interactive Connect below.

@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.DAL.SchemaInfo;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.SqlSheet
@@ -108,8 +107,8 @@ namespace Autodesk.Map.IM.SqlSheet
                 {
                     try
                     {
-                        ConnectionIdentifier cId, sysCId;
-                        form.GetConnectionIdentifiers(out cId, out sysCId);
+                        ConnectionIdentifier cId = null, sysCId = null;
+                        form.GetConnectionIdentifiers(ref cId, ref sysCId);
 
                         // A missing main identifier reopens the dialog instead of leaving the
                         // loop.
@@ -139,14 +138,14 @@ namespace Autodesk.Map.IM.SqlSheet
                             // connection, if asked for, opened and passed the check.
                             break;
                         }
-                        catch (Exception e)
+                        catch (System.Exception e)
                         {
                             // A failure on the system connection shows its own title, then falls
                             // through so both locals are cleared and the dialog repeats.
                             MessageBox.Show(e.Message, Properties.Resources.DialogTitleErrorLoginSys);
                         }
                     }
-                    catch (Exception e)
+                    catch (System.Exception e)
                     {
                         MessageBox.Show(e.Message, Properties.Resources.DialogTitleErrorLogin);
                     }
@@ -191,7 +190,7 @@ namespace Autodesk.Map.IM.SqlSheet
                     process.Close();
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 MessageBox.Show(string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.MessageError, e.Message));
             }

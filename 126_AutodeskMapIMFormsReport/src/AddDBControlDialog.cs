@@ -87,11 +87,11 @@ namespace Autodesk.Map.IM.Forms.Report
                         Autodesk.Map.IM.Data.DataType dataType = iRecordReader.DataType(i);
                         // Only these plain types can become text fields, so other columns are left
                         // out of the list.
-                        if (dataType != Autodesk.Map.IM.Data.DataType.Integer
-                            && dataType != Autodesk.Map.IM.Data.DataType.Size
-                            && dataType != Autodesk.Map.IM.Data.DataType.Real
+                        if (dataType != Autodesk.Map.IM.Data.DataType.Long
+                            && dataType != Autodesk.Map.IM.Data.DataType.Integer64
+                            && dataType != Autodesk.Map.IM.Data.DataType.Number
                             && dataType != Autodesk.Map.IM.Data.DataType.Double
-                            && dataType != Autodesk.Map.IM.Data.DataType.String
+                            && dataType != Autodesk.Map.IM.Data.DataType.Varchar2
                             && dataType != Autodesk.Map.IM.Data.DataType.Boolean
                             && dataType != Autodesk.Map.IM.Data.DataType.DateTime)
                         {

@@ -68,7 +68,7 @@ internal partial class DesignerForm :Form {
         SetMainToolBarButtonImages();
         // Printing support is initialized in the constructor, before InitDesigner checks
         // PrinterInstalled.
-        Report.Utils.Printing.Initialize();
+        Utils.Printing.Initialize();
     }
 
     private Definition.Report mReport {
@@ -123,7 +123,7 @@ internal partial class DesignerForm :Form {
     public void InitDesigner() {
         // Without an installed printer the designer refuses to start and throws, instead of
         // opening with menus that depend on printer settings.
-        if (Report.Utils.Printing.PrinterInstalled) {
+        if (Utils.Printing.PrinterInstalled) {
             mConnection = mReportEngine.Host.SystemConnection;
             mConnectionTools = new ConnectionTools(mConnection);
             // The text box limit follows the CONTENT column's maximum length. When that length is
@@ -447,7 +447,7 @@ internal partial class DesignerForm :Form {
             KeyValueItem item = (KeyValueItem)reports.ListReports.SelectedItem;
 
             // The key is text; Val reads the number from it and it is rounded to a long id.
-            OpenReport((long)Math.Round(Conversion.Val(item.Key)));
+            OpenReport((long)Math.Round(Microsoft.VisualBasic.Conversion.Val(item.Key)));
         }
     }
 
@@ -723,7 +723,7 @@ internal partial class DesignerForm :Form {
                 // Each selected report is exported separately. A failure in one save is shown and
                 // the loop goes on with the next report.
                 foreach (KeyValueItem item in dialog.ListReports.SelectedItems) {
-                    long id = (long)Math.Round(Conversion.Val(item.Key));
+                    long id = (long)Math.Round(Microsoft.VisualBasic.Conversion.Val(item.Key));
                     String name = item.Value;
                     name = ToFilename(name);
                     name = directory + name;
@@ -987,7 +987,7 @@ internal partial class DesignerForm :Form {
                 SaveReport();
         }
 
-        if (Report.Utils.Printing.PrinterInstalled) {
+        if (Utils.Printing.PrinterInstalled) {
             // The suggested caption is the default name followed by the current report count plus
             // one. With 4 rows in TB_RPT_REPORT it ends in "5"; the count does not check whether
             // that name is already used.
@@ -1033,8 +1033,8 @@ internal partial class DesignerForm :Form {
                 SaveReport();
         }
 
-        if (Report.Utils.Printing.PrinterInstalled) {
-            var paperSizes = Report.Utils.Printing.Instance.GetPaperSizes();
+        if (Utils.Printing.PrinterInstalled) {
+            var paperSizes = Utils.Printing.Instance.GetPaperSizes();
             // The wizard needs at least one paper size from the default printer; without one, no
             // report is created.
             if (paperSizes != null && paperSizes.Count > 0) {
@@ -1135,7 +1135,7 @@ internal partial class DesignerForm :Form {
     private void TextContent_TextChanged(object sender, EventArgs e) {
         if (TextContent.Enabled)
             if (mReport.PropertyGridControl.SelectedObject is Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Text control) {
-                if (mConnection.GetAttribute("TB_RPT_CONTROL", "CONTENT").IsValid(TextContent.Text) == AttributeValidationResult.ValidationSuccessful) {
+                if (AttributeCache.GetAttribute(mConnection, "TB_RPT_CONTROL", "CONTENT").IsValid(TextContent.Text) == AttributeValidationResult.Succeed) {
                     control.Content = TextContent.Text;
                     mReport.PropertyGridControl.Refresh();
                     mReport.HasChanged = true;
@@ -1165,7 +1165,7 @@ internal partial class DesignerForm :Form {
         mnuPlugIns.DropDownItems.Add(mnuPlugInManage);
         if (mReport.PlugInFunctions.Count > 0)
             mnuPlugIns.DropDownItems.Add(mnuPlugInSeparator1);
-        foreach (Report.Definition.PlugInFunction plugIn in mReport.PlugInFunctions) {
+        foreach (Definition.PlugInFunction plugIn in mReport.PlugInFunctions) {
             String name;
             // A name of one character is used as it is. Longer names keep the first character and
             // lower the rest, so "TOTAL" becomes "Total" and inserts "{Plugin.Total}".
@@ -1186,7 +1186,7 @@ internal partial class DesignerForm :Form {
         mnuFormula.DropDownItems.Add(mnuFormulaManage);
         if (mReport.FunctionCodes.Count > 0)
             mnuFormula.DropDownItems.Add(mnuFormulaSeparator1);
-        foreach (Report.Definition.FunctionCode functionCode in mReport.FunctionCodes) {
+        foreach (Definition.FunctionCode functionCode in mReport.FunctionCodes) {
             String name;
             if (functionCode.Name.Length == 1)
                 name = functionCode.Name;
@@ -1204,7 +1204,7 @@ internal partial class DesignerForm :Form {
         mnuParameters.DropDownItems.Add(mnuParametersManage);
         if (mReport.Parameters.Count() > 0)
             mnuParameters.DropDownItems.Add(mnuParametersSeparator1);
-        foreach (Report.Definition.Parameter parameter in mReport.Parameters) {
+        foreach (Definition.Parameter parameter in mReport.Parameters) {
             String name;
             if (parameter.Name.Length == 1)
                 name = parameter.Name;
@@ -1222,7 +1222,7 @@ internal partial class DesignerForm :Form {
         mnuSql.DropDownItems.Add(mnuSqlManage);
         if (mReport.SqlExpressions.Count() > 0)
             mnuSql.DropDownItems.Add(mnuSqlSeparator1);
-        foreach (Report.Definition.SqlExpression sqlExpression in mReport.SqlExpressions) {
+        foreach (Definition.SqlExpression sqlExpression in mReport.SqlExpressions) {
             String name;
             if (sqlExpression.Name.Length == 1)
                 name = sqlExpression.Name;

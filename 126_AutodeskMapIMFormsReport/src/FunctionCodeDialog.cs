@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Forms.Report.Definition;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Tools.DataValidation.Reflection;
-using Autodesk.Map.IM.Tools.DataValidation.Resources;
 using Autodesk.Map.IM.Util.Help;
 using System;
 using System.Windows.Forms;

@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Forms.Report
 			}
 			// With no interactive session a message box cannot be shown, so non-desktop hosts must
 			// override this.
-			throw new Exception("Please override Host.ShowMessage");
+			throw new System.Exception("Please override Host.ShowMessage");
 		}
 
 		public bool IsWeb

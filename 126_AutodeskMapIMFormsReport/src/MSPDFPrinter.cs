@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Forms.Report
             using (StatusForm<object> statusDisplay = new StatusForm<object>(job))
             {
                 
-                statusDisplay.Type = ProgressBarType.Continuous;
+                statusDisplay.Type = ProgressBarType.ContinuousProgressBar;
                 statusDisplay.SetParameters(new object[] { previewControl, filename });
                 statusDisplay.CancelButtonEnabled = false;
                 statusDisplay.CancelButtonVisible = false;

@@ -17,9 +17,7 @@ namespace Autodesk.Map.IM.Forms.Report
 	using Autodesk.Map.IM.Tools;
 	using Autodesk.Map.IM.Tools.DataValidation;
 	using Autodesk.Map.IM.Util.Help;
-	using Autodesk.Map.IM.Util.Log;
 	using Microsoft.VisualBasic.CompilerServices;
-	using StringUtils = Autodesk.Map.IM.Util.StringUtils;
 	using PaperOrientation = Autodesk.Map.IM.Forms.Report.Utils.Printing.PaperOrientation;
 	using CommonPaperSize = Autodesk.Map.IM.Forms.Report.Utils.Printing.CommonPaperSize;
 

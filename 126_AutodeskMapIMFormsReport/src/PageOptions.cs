@@ -10,6 +10,8 @@ namespace Autodesk.Map.IM.Forms.Report
             InitializeComponent();
 		}
 
+	    private Definition.Page mPage;
+
 	    public void SetPageDefinitions(Definition.Page page)
         {
             // Kept so GetPageDefinitions later writes back to this page.

@@ -1,3 +1,4 @@
+using Label = System.Windows.Forms.Label;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -359,7 +360,7 @@ namespace Autodesk.Map.IM.Forms.Report;
 					AttributeValidationResult attributeValidationResult = attribute.IsValid(this.TextValue.Text);
 					// Only valid text reaches the parameter. Invalid text leaves the last valid
 					// value in place and shows the error beside the field.
-					if (attributeValidationResult == AttributeValidationResult.Valid)
+					if (attributeValidationResult == AttributeValidationResult.Succeed)
 					{
 						parameter.Value = this.TextValue.Text;
 						// A null message clears the error icon.

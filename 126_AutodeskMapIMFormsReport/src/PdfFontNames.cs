@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Forms.Report
         }
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            TypeConverter.StandardValuesCollection sv = new TypeConverter.StandardValuesCollection(ReportHelper.GetRegisteredFonts());
+            TypeConverter.StandardValuesCollection sv = new TypeConverter.StandardValuesCollection(System.Linq.Enumerable.ToArray(ReportHelper.GetRegisteredFonts()));
             return sv;
         }
     }

@@ -235,7 +235,7 @@ namespace Autodesk.Map.IM.Forms.Report
                     // shown and the list stays empty.
                     assembly = Assembly.LoadFrom(DllFullPath);
                 }
-                catch (Exception exception1)
+                catch (System.Exception exception1)
                 {
                     ProjectData.SetProjectError(exception1);
                     Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.InValidDLL, MsgBoxStyle.ApplicationModal);
@@ -269,7 +269,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 {
                     assembly = Assembly.LoadFrom(DllFullPath);
                 }
-                catch (Exception exception1)
+                catch (System.Exception exception1)
                 {
                     ProjectData.SetProjectError(exception1);
                     Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.InValidDLL, MsgBoxStyle.ApplicationModal);
@@ -302,7 +302,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 {
                     assembly = Assembly.LoadFrom(DllFullPath);
                 }
-                catch (Exception exception1)
+                catch (System.Exception exception1)
                 {
                     ProjectData.SetProjectError(exception1);
                     Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.InValidDLL, MsgBoxStyle.ApplicationModal);

@@ -1,6 +1,5 @@
 using Autodesk.Gis.Map.HiPPI;
 using Autodesk.Map.IM.ImageResources.Desktop;
-using Autodesk.Map.IM.Util.Local;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
@@ -47,7 +46,7 @@ namespace Autodesk.Map.IM.Forms.Report
             }
         }
 
-        internal virtual PrintPreviewControl PrintPreview
+        internal virtual System.Windows.Forms.PrintPreviewControl PrintPreview
         {
             get
             {
@@ -408,7 +407,7 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(PreViewControl));
             PanelOutter = new Panel();
-            PrintPreview = new PrintPreviewControl();
+            PrintPreview = new System.Windows.Forms.PrintPreviewControl();
             PanelPreViewTop = new Panel();
             PanelButtons = new Panel();
             ButtonAscii = new Button();
@@ -545,7 +544,7 @@ namespace Autodesk.Map.IM.Forms.Report
         }
 
         private Panel _PanelOutter;
-        private PrintPreviewControl _PrintPreview;
+        private System.Windows.Forms.PrintPreviewControl _PrintPreview;
 
         private Panel _PanelPreViewTop;
         private ComboBox _ListPercentage;

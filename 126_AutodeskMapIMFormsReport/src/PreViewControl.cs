@@ -2,7 +2,6 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.Report.Definition;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Settings;
-using Autodesk.Map.IM.Util.Local;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
@@ -126,7 +125,7 @@ namespace Autodesk.Map.IM.Forms.Report
             // Setting SelectedIndex raises SelectedIndexChanged, which applies the zoom and writes
             // the index back to the settings. A stored value outside 0..13 makes the ComboBox
             // throw.
-            ListPercentage.SelectedIndex = mDiskSettings.ReadInt32("TBReport", "ViewPercentageIndex", Dependency.User, 0);
+            ListPercentage.SelectedIndex = mDiskSettings.ReadInt32("TBReport", "ViewPercentageIndex", Dependency.CurrentUser, 0);
             // Index 0 (200%) is treated the same as "nothing stored", so the view opens at 100%
             // (index 4). A saved 200% is therefore never restored.
             if (ListPercentage.SelectedIndex == 0)
@@ -200,7 +199,7 @@ namespace Autodesk.Map.IM.Forms.Report
 
             // The list position is stored, not the zoom factor, so reordering or inserting entries
             // changes what existing saved values mean.
-            mDiskSettings.Write("TBReport", "ViewPercentageIndex", Dependency.User, ListPercentage.SelectedIndex);
+            mDiskSettings.Write("TBReport", "ViewPercentageIndex", Dependency.CurrentUser, ListPercentage.SelectedIndex);
         }
 
         #endregion
@@ -225,7 +224,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         PrintingCanceled();
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Interaction.MsgBox(ex.Message, MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
                 if (PrintingCanceled != null)

@@ -51,10 +51,10 @@ namespace Autodesk.Map.IM.Forms.Report
             {
                 file = new StreamWriter(filename);
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 ProjectData.SetProjectError(exc);
-                Exception e = exc;
+                System.Exception e = exc;
                 MessageBox.Show(e.Message, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ProjectData.ClearProjectError();
                 return;
@@ -85,10 +85,10 @@ namespace Autodesk.Map.IM.Forms.Report
                     ShellExecute(0, ref operation, ref filename, ref parameters, ref directory, 1);
                     Environment.CurrentDirectory = currentDirectory;
                 }
-                catch (Exception exc)
+                catch (System.Exception exc)
                 {
                     ProjectData.SetProjectError(exc);
-                    Exception e = exc;
+                    System.Exception e = exc;
                     ProjectData.ClearProjectError();
                 }
             }
@@ -439,7 +439,7 @@ namespace Autodesk.Map.IM.Forms.Report
                                                 }
                                                 else
                                                 {
-                                                    originalImage = ImageResources.Desktop.IconAsImage.GetIconAsImage(System.IO.Path.GetFileNameWithoutExtension(iconName));
+                                                    originalImage = (System.Drawing.Bitmap)ImageResources.Desktop.IconAsImage.GetIconAsImage(System.IO.Path.GetFileNameWithoutExtension(iconName));
                                                 }
 
                                                 var path = System.IO.Path.GetTempFileName();
@@ -448,7 +448,7 @@ namespace Autodesk.Map.IM.Forms.Report
                                                     originalImage.Save(path);
                                                     sRealFile = path;
                                                 }
-                                                catch (Exception ex)
+                                                catch (System.Exception ex)
                                                 {
                                                     ProjectData.SetProjectError(ex);
                                                     sRealFile = string.Empty;
@@ -485,10 +485,10 @@ namespace Autodesk.Map.IM.Forms.Report
                                             width = Conversions.ToString(widthCm * 10f);
                                             height = Conversions.ToString(heightCm * 10f);
                                         }
-                                        catch (Exception ex)
+                                        catch (System.Exception ex)
                                         {
                                             ProjectData.SetProjectError(ex);
-                                            Exception e = ex;
+                                            System.Exception e = ex;
                                             ProjectData.ClearProjectError();
                                         }
                                     }

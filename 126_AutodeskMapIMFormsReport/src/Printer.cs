@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.Forms.Report
             }
         }
 
-        PrintPreviewControl mPreView;
+        System.Windows.Forms.PrintPreviewControl mPreView;
         Font mTextFont = new Font("Arial", 12f);
 
 
@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.Forms.Report
         /// Sets up the preview control and page size. It returns false, after telling the user why,
         /// if no printer is installed, the report has no pages, or no paper size can be found.
         /// </summary>
-        public bool InitializePrint(PrintPreviewControl control)
+        public bool InitializePrint(System.Windows.Forms.PrintPreviewControl control)
         {
             bool initialized = false;
             
@@ -233,9 +233,9 @@ namespace Autodesk.Map.IM.Forms.Report
         {
             Content.Page cPage;
             if (mOnePageMode)
-                cPage = mReport.PagesContent[OnePageModePageIndex];
+                cPage = mReport.PagesContent.Item(OnePageModePageIndex);
             else
-                cPage = mReport.PagesContent[mPageIndex];
+                cPage = mReport.PagesContent.Item(mPageIndex);
             if (cPage.Definition.FrameVisible)
             {
                 float left = PrinterUnitConvert.Convert(cPage.Definition.FrameLeft, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);

@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Forms.Report
                     }
                 }
 
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // If building the list fails, the message is shown and the partly filled list
                     // is still returned and cached.
@@ -211,7 +211,7 @@ namespace Autodesk.Map.IM.Forms.Report
                     }
                 }
 
-                catch (Exception)
+                catch (System.Exception)
                 {
                     mDisplayName = mBasePropertyDescriptor.Name;
                 }
@@ -227,7 +227,7 @@ namespace Autodesk.Map.IM.Forms.Report
                         mDescription = strTemp2;
                 }
 
-                catch (Exception)
+                catch (System.Exception)
                 {
                     mDescription = mBasePropertyDescriptor.Description;
                 }

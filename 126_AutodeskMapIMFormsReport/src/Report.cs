@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Forms.Report
 		{
 			if (Definition.Parameters.Contains(name))
 			{
-				Definition.Parameters[name].Value = value;
+				Definition.Parameters.Item(name).Value = value;
 			}
 			else
 			{
@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.Forms.Report
 				mReady = true;
 				mWaitForm.ShowDialog();
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 
 			}
@@ -358,7 +358,7 @@ namespace Autodesk.Map.IM.Forms.Report
 			{
 				mWaitForm.Close();
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 
 			}
@@ -391,6 +391,11 @@ namespace Autodesk.Map.IM.Forms.Report
 			new System.Threading.Timer(tcb, null, 300, Timeout.Infinite);
 		}
 
+		private void t_expired(object state)
+		{
+			DeleteTempFiles(mReportEngine.Host.TempDirectory);
+		}
+
 		/// <summary>
 		/// Matching files are collected first and then deleted. Any IO error ends the pass without
 		/// being reported.
@@ -420,7 +425,7 @@ namespace Autodesk.Map.IM.Forms.Report
 					System.IO.File.Delete(fileToDelete);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 
 			}
@@ -491,7 +496,7 @@ namespace Autodesk.Map.IM.Forms.Report
 						MSPDFPrinter.Print(mPreViewDialog.PreViewControl, filename);
 					}
 				}
-				catch (Exception ex)
+				catch (System.Exception ex)
 				{
 
 				}

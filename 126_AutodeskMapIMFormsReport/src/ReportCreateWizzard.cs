@@ -7,7 +7,6 @@ using System.Collections;
 using Autodesk.Map.IM.Util.Help;
 using System.Runtime.CompilerServices;
 using Autodesk.Map.IM.Data.DAL;
-using System.Collections.Frozen;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -90,10 +89,10 @@ namespace Autodesk.Map.IM.Forms.Report
                     ListTable.SelectedIndex = 0;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception e = ex;
+                System.Exception e = ex;
                 ListTable.SelectedIndex = 0;
                 ProjectData.ClearProjectError();
             }
@@ -109,12 +108,12 @@ namespace Autodesk.Map.IM.Forms.Report
             try
             {
                 // Read Old Format
-                formatIndex = mSettings.ReadInt32("Printer", "Format", Autodesk.Map.IM.Settings.Dependency.User, 0);
+                formatIndex = mSettings.ReadInt32("Printer", "Format", Autodesk.Map.IM.Settings.Dependency.CurrentUser, 0);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception e = ex;
+                System.Exception e = ex;
                 // Setting formatFound here skips the RawKind match in the loop below, so the first
                 // entry of the sorted list gets selected.
                 formatIndex = int.MinValue; // -1 is Keyword for default printer format <> as default value!
@@ -202,10 +201,10 @@ namespace Autodesk.Map.IM.Forms.Report
                     ListColumns.SelectedIndex = 0;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exception = ex;
+                System.Exception exception = ex;
                 mReport.AddError(exception.Message);
                 mReport.ShowErrors();
                 ProjectData.ClearProjectError();
@@ -341,7 +340,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 // only at the very end.
                 if (AttributeCache
                     .GetAttribute(mReport.Connection, TB_RPT_CONTROL, TB_RPT_CONTROL_CONTENT)
-                    .IsValid(TextTitle.Text) != AttributeValidationResult.Ok)
+                    .IsValid(TextTitle.Text) != AttributeValidationResult.Succeed)
                 {
                     MessageBox.Show(
                         Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ValidationMsgTitleContentTooLong,
@@ -356,7 +355,7 @@ namespace Autodesk.Map.IM.Forms.Report
                 var selectedPaperSize = (PaperSize)ListFormat.SelectedItem;
                 // The paper size is remembered per user, and only after the title has passed
                 // validation.
-                mSettings.Write("Printer", "Format", Autodesk.Map.IM.Settings.Dependency.User, selectedPaperSize.RawKind);
+                mSettings.Write("Printer", "Format", Autodesk.Map.IM.Settings.Dependency.CurrentUser, selectedPaperSize.RawKind);
 
                 // Index 0 is Portrait, which is added first in InitWizzard.
                 if (ListFormatStyle.SelectedIndex == 0)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms.Report.My.Resources;

@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.Forms.Report
         public Definition.Report Add()
         {
             // A new report gets id 0 and one empty page. It is not added to this collection.
-            var report = new Definition.Report(mReportEngine, 0L) { IsApiMode = true };
+            var report = new Definition.Report(mReportEngine, 0L, false) { IsApiMode = true };
             report.Pages.Add();
             return report;
         }

@@ -145,7 +145,7 @@ namespace Autodesk.Map.IM.Forms.Report
                     assemblyStream = AssemblyGenerator.CompileVB(script.ToString(), plist);
                 }
 
-                ret = AssemblyGenerator.CreateAssembly(assemblyStream, ref l);
+                ret = AssemblyGenerator.CreateAssembly(assemblyStream, out l);
             }
             catch (System.Exception exception4)
             {

@@ -1,3 +1,4 @@
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Provider;
@@ -252,15 +253,15 @@ namespace Autodesk.Map.IM.Forms.Report
       this.btnHelp.UseVisualStyleBackColor = true;
       componentResourceManager.ApplyResources((object) this, "$this");
       this.ControlBox = false;
-      this.Controls.Add((Control) this.btnHelp);
-      this.Controls.Add((Control) this.ButtonWorkbench);
-      this.Controls.Add((Control) this.Label1);
-      this.Controls.Add((Control) this.ButtonClose);
-      this.Controls.Add((Control) this.LabelValue);
-      this.Controls.Add((Control) this.TextValue);
-      this.Controls.Add((Control) this.ButtonRemove);
-      this.Controls.Add((Control) this.ButtonAdd);
-      this.Controls.Add((Control) this.ListParameter);
+      this.Controls.Add((System.Windows.Forms.Control) this.btnHelp);
+      this.Controls.Add((System.Windows.Forms.Control) this.ButtonWorkbench);
+      this.Controls.Add((System.Windows.Forms.Control) this.Label1);
+      this.Controls.Add((System.Windows.Forms.Control) this.ButtonClose);
+      this.Controls.Add((System.Windows.Forms.Control) this.LabelValue);
+      this.Controls.Add((System.Windows.Forms.Control) this.TextValue);
+      this.Controls.Add((System.Windows.Forms.Control) this.ButtonRemove);
+      this.Controls.Add((System.Windows.Forms.Control) this.ButtonAdd);
+      this.Controls.Add((System.Windows.Forms.Control) this.ListParameter);
       this.FormBorderStyle = FormBorderStyle.FixedSingle;
       this.Name = nameof (SqlExpressionsDialog);
       this.ShowIcon = false;
@@ -389,7 +390,7 @@ namespace Autodesk.Map.IM.Forms.Report
 
     private void WorkbenchTopobaseNone()
     {
-      SqlWorkbench sqlWorkbench = new SqlWorkbench(this.mReport.Connection);
+      Autodesk.Map.IM.Forms.Desktop.SqlDialogs.SqlWorkbench sqlWorkbench = new Autodesk.Map.IM.Forms.Desktop.SqlDialogs.SqlWorkbench(this.mReport.Connection);
       sqlWorkbench.Sql = this.TextValue.Text;
       // Limits the statement edited in the workbench to 4000 characters.
       sqlWorkbench.SqlMaxLength = 4000;
@@ -402,7 +403,7 @@ namespace Autodesk.Map.IM.Forms.Report
 
     private void btnHelp_Click(object sender, EventArgs e)
     {
-      HelpUtility.ShowDesktopHelp((Control) this, Resources.help_SqlExpressionDialog);
+      HelpUtility.ShowDesktopHelp((System.Windows.Forms.Control) this, Resources.help_SqlExpressionDialog);
     }
 
     /// <summary>

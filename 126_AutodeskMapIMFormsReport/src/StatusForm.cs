@@ -56,15 +56,15 @@ namespace Autodesk.Map.IM.Forms.Report
       this.ButtonCancel.UseVisualStyleBackColor = true;
       componentResourceManager.ApplyResources((object) this.LabelInfo, "LabelInfo");
       this.LabelInfo.Name = "LabelInfo";
-      this.Panel1.Controls.Add((Control) this.ButtonCancel);
+      this.Panel1.Controls.Add((System.Windows.Forms.Control) this.ButtonCancel);
       componentResourceManager.ApplyResources((object) this.Panel1, "Panel1");
       this.Panel1.Name = "Panel1";
       componentResourceManager.ApplyResources((object) this, "$this");
       this.AutoScaleDimensions = new SizeF(Convert.ToSingle(HiDpi.GetMonitorStandardDpiX()), Convert.ToSingle(HiDpi.GetMonitorStandardDpiY()));
       this.AutoScaleMode = AutoScaleMode.Dpi;
       this.ControlBox = false;
-      this.Controls.Add((Control) this.LabelInfo);
-      this.Controls.Add((Control) this.Panel1);
+      this.Controls.Add((System.Windows.Forms.Control) this.LabelInfo);
+      this.Controls.Add((System.Windows.Forms.Control) this.Panel1);
       this.FormBorderStyle = FormBorderStyle.FixedSingle;
       this.Name = nameof (StatusForm);
       this.Panel1.ResumeLayout(false);

@@ -8,7 +8,10 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
     /// </summary>
     public enum IconNames
     {
-        EditPropertiesColor
+        EditPropertiesColor,
+        GeneralCommandDropDownIcon,
+        SqlSheet,
+        ShapeAxis
     }
 
     /// <summary>
@@ -24,6 +27,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
             switch (name)
             {
                 case IconNames.EditPropertiesColor:
+                case IconNames.GeneralCommandDropDownIcon:
+                case IconNames.SqlSheet:
+                case IconNames.ShapeAxis:
                     return (Icon)SystemIcons.Application.Clone();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(name));

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
     /// <summary>
     /// The program's desktop images, drawn from the system icons.
     /// </summary>
-    public static class Images
+    public static partial class Images
     {
         private const int BaseSize = 32;
 

@@ -11,6 +11,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Autodesk.Map.IM.SqlSheet;
 using DataType = Autodesk.Map.IM.Data.DataType;
+using Extensions = Autodesk.Map.IM.Data.DAL.Extensions;
 
 
 namespace Autodesk.Map.IM.SqlSheet.DbDependent
@@ -435,19 +436,16 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent
                             case DataType.Char:
                             case DataType.Date:
                             case DataType.Double:
-                            case DataType.Filepath:
-                            case DataType.Integer:
+                            case DataType.Number:
                             case DataType.Long:
-                            case DataType.Single:
-                            case DataType.UDT:
-                            case DataType.VarChar:
+                            case DataType.Float:
+                            case DataType.Object:
+                            case DataType.Varchar2:
                                 tablecols += "," + attribute.Name;
                                 break;
-                            case DataType.Binary:
+                            case DataType.Raw:
                             case DataType.Blob:
                             case DataType.Geometry:
-                            case DataType.SharedBinary:
-                            case DataType.SharedBlob:
                                 break;
                         }
                     }

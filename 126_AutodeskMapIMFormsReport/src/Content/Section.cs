@@ -1408,7 +1408,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                         if (sqlExpression)
                         {
                             var dataType = recordreader.DataType(itemName);
-                            if (dataType == Autodesk.Map.IM.Data.DataType.Numeric)
+                            if (dataType == Autodesk.Map.IM.Data.DataType.Number)
                             {
                                 string text4 = recordreader.StrValue(itemName);
                                 if (StringType.StrCmp(text4, "", false) == 0)
@@ -1429,7 +1429,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                             Autodesk.Map.IM.Data.DataType dataType = recordreader.DataType(itemName);
                             switch (dataType)
                             {
-                                case Autodesk.Map.IM.Data.DataType.Numeric:
+                                case Autodesk.Map.IM.Data.DataType.Number:
                                     // The parameter inside the parentheses takes precedence over
                                     // the control's Format. For example, {AMOUNT(0.00)} formats
                                     // with "0.00" whatever the control says.
@@ -1443,7 +1443,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                     }
 
                                     break;
-                                case Autodesk.Map.IM.Data.DataType.Unknown:
+                                case Autodesk.Map.IM.Data.DataType.Null:
                                     result = "";
                                     break;
                                 case Autodesk.Map.IM.Data.DataType.Date:
@@ -1651,7 +1651,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                 {
                     double num = Conversions.ToDouble(dictionaryEntry.Value);
                     var dataType = reader.DataType(dictionaryEntry.Key.ToString());
-                    if (dataType == Autodesk.Map.IM.Data.DataType.Numeric)
+                    if (dataType == Autodesk.Map.IM.Data.DataType.Number)
                     {
                         num += reader.DblValue(dictionaryEntry.Key.ToString());
                         hashtable.Add(RuntimeHelpers.GetObjectValue(dictionaryEntry.Key), num);

@@ -6,8 +6,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.Forms.Report.PropertyGrid;
-using Autodesk.Map.IM.Tools.Sql;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -127,6 +125,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
         /// Field: SECTION RESET PAGECOUNTER
         /// </summary>
         private bool mResetPageCounter;
+        private Page mPage;
 
         /// <summary>
         /// Field: SQL_ID
@@ -686,6 +685,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                 return false;
             }
         }
+
+        ReportEngineBase ISqlEditor.ReportEngine => ReportEngine;
+        Report ISqlEditor.Report => Report;
+        bool ISqlEditor.IsValidationEnabled => IsValidationEnabled;
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
 			// The root group is created with a null content group; the Content property is set
 			// separately.
-			mGroup = new Group (this, contentGroup);
+			mGroup = new Group (this, null);
 
 			// The section container exists only at design time, so SectionContainer is null
 			// otherwise and RefreshLayout must only run in design mode.
@@ -54,6 +54,8 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 		#endregion
 
 		#region Public and Internal Properties
+        Autodesk.Map.IM.Data.Provider.Connection IExposeConnection.Connection => Connection;
+
         internal Autodesk.Map.IM.Data.Provider.Connection Connection
 		{
 			get{return mReport.Connection;}
@@ -227,5 +229,19 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
 
         private int mTop;
         private int mLeft;
+        private long mId;
+        private string mName;
+        private string mCommentary;
+        private bool mFrameVisible;
+        private int mFrameLeft;
+        private int mFrameTop;
+        private int mFrameHeight;
+        private int mFrameWidth;
+        private Report mReport;
+        private Pages mParentPages;
+        private Group mGroup;
+        private Autodesk.Map.IM.Forms.Report.Content.Group mContent;
+        private Autodesk.Map.IM.Forms.Report.SectionContainer mSectionContainer;
+        private double mDpiXScale;
     }
 }

@@ -3,7 +3,6 @@ using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.Forms.Report.PropertyGrid;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Microsoft.VisualBasic.CompilerServices;
 

@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             name = name.Trim().ToUpper();
             if (this.Contains(name))
             {
-                throw new Exception("PluginFunction with that Name already exists");
+                throw new System.Exception("PluginFunction with that Name already exists");
             }
             else
             {
@@ -133,7 +133,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             get { return mItems.Count; }
         }
 
-        internal DataTable? GetDataTable(PlugInFunction item, string functionName, Section section)
+        internal DataTable? GetDataTable(PlugInFunction item, string functionName, Content.Section section)
         {
             DataTable? table = null;
             string ns;
@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                 // reported, leaving table null.
                 table = (DataTable)Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(instance, functionName, CallType.Get);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.Report.AddError("PlugIn Function " + item.Name + "." + functionName + ":" + ex.Message);
             }
@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             return table;
         }
 
-        internal string GetValue(PlugInFunction item, string functionName, string itemName, Section section)
+        internal string GetValue(PlugInFunction item, string functionName, string itemName, Content.Section section)
         {
             string ret;
             string ns;
@@ -229,7 +229,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                 // fall back to the braced placeholder.
                 ret = Conversions.ToString(Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(instance, functionName, CallType.Get));
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 this.Report.AddError("PlugIn Function " + item.Name + "." + functionName + ":" + ex.Message);
                 // On failure the placeholder text is shown, e.g. itemName "Total" yields

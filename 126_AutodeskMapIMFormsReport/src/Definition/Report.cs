@@ -1,3 +1,5 @@
+using Interaction = Microsoft.VisualBasic.Interaction;
+using Label = System.Windows.Forms.Label;
 using System;
 using System.Collections;
 using System.Diagnostics;
@@ -164,7 +166,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
         /// <summary>
         ///     Parameterliste
         /// </summary>
-        private Parameter.Collection.Parameters mParameters;
+        private Parameters mParameters;
         /// <summary>
         ///     SqlExpression Liste
         /// </summary>
@@ -489,7 +491,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
         /// <summary>
         ///     Parameterliste
         /// </summary>
-        public Parameter.Collection.Parameters Parameters { get { return mParameters; } }
+        public Parameters Parameters { get { return mParameters; } }
         /// <summary>
         ///     Filterliste
         /// </summary>
@@ -1243,7 +1245,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
         /// <remarks></remarks>
         internal void AddTbControl()
         {
-            var dialog = new AddTBControlDialog();
+            var dialog = new AddDBControlDialog();
             dialog.Init(ActiveZone);
         }
         #endregion

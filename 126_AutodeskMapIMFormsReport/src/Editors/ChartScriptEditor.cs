@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 		/// </summary>
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			((Chart)context.Instance).ShowScriptEditor();
+			((Definition.Ctrls.Chart)context.Instance).ShowScriptEditor();
 			return "";
 		}
 	}

@@ -50,11 +50,11 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 				var i = 0;
 				do
 				{
-					customColors[i] = Conversions.ToInteger(defaultSettings.ReadString("Color", "Color" + Conversions.ToString(i), Dependency.User, "16777215"));
+					customColors[i] = Conversions.ToInteger(defaultSettings.ReadString("Color", "Color" + Conversions.ToString(i), Dependency.CurrentUser, "16777215"));
 					i = checked(i + 1);
 				} while (i <= 15);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 			}
 
@@ -114,12 +114,12 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 					var num2 = 0;
 					foreach (var num3 in colorDialog.CustomColors)
 					{
-						defaultSettings.Write("Color", "Color" + Conversions.ToString(num2), Dependency.User, num3);
+						defaultSettings.Write("Color", "Color" + Conversions.ToString(num2), Dependency.CurrentUser, num3);
 						num2 = checked(num2 + 1);
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (System.Exception ex2)
 			{
 			}
 

@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 			{
 				fontDialog.Font = new(text.FontName, text.FontSize, fontStyle);
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 			}
 

@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 				// paths are kept absolute.
 				text = Conversions.ToString(context.Instance.GetType().GetProperty("PicDirectory").GetValue(RuntimeHelpers.GetObjectValue(context.Instance)));
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				text = "";
 			}

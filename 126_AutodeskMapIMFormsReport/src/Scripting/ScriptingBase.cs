@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Forms.Report.Scripting
     /// </summary>
     private Autodesk.Map.IM.Forms.Report.Definition.Report mReport;
     private Autodesk.Map.IM.Forms.Report.Content.Section mSection;
-    private Autodesk.Map.IM.Forms.Report.Scripting.Tools mTools;
+    private Autodesk.Map.IM.Forms.Report.Tools mTools;
     private ArrayList mFunctionParameters;
 
     public ScriptingBase()
@@ -176,13 +176,13 @@ namespace Autodesk.Map.IM.Forms.Report.Scripting
     /// <summary> 
     /// Reference to the Tools class. 
     /// </summary>
-    public Autodesk.Map.IM.Forms.Report.Scripting.Tools Tools
+    public Autodesk.Map.IM.Forms.Report.Tools Tools
     {
       get
       {
         // Created on first access and then reused for the lifetime of this scripting object.
         if (this.mTools == null)
-          this.mTools = new Autodesk.Map.IM.Forms.Report.Scripting.Tools();
+          this.mTools = new Autodesk.Map.IM.Forms.Report.Tools();
         return this.mTools;
       }
     }

@@ -6,7 +6,7 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
     {
         public override string SupportedDatabaseType => "Oracle";
 
-        public override IM.SqlSheet.DbDependent.DbProperties Create(IM.Data.Provider.ConnectionIdentifier connectionIdentifier)
+        public override DbProperties Create(IM.Data.Provider.ConnectionIdentifier connectionIdentifier)
         {
             // The comparison is ordinal and case-sensitive, so only the exact "Oracle" type is
             // accepted.

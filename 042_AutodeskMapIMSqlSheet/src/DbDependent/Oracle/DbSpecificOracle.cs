@@ -1347,7 +1347,7 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 				tools.Execute("drop user " + username + " cascade");
 				sqlControl.WriteLineOutput("User " + username + " dropped.");
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				sqlControl.WriteLineOutput("Error:" + ex.Message);
 			}

@@ -122,22 +122,22 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 
 		private void LoadLastEntries()
 		{
-			textBoxService.Text = _diskSettings.ReadString("SqlSheet", "Service", Dependency.User);
-			comboBoxUsername.Text = _diskSettings.ReadString("SqlSheet", "Username", Dependency.User);
+			textBoxService.Text = _diskSettings.ReadString("SqlSheet", "Service", Dependency.CurrentUser);
+			comboBoxUsername.Text = _diskSettings.ReadString("SqlSheet", "Username", Dependency.CurrentUser);
 			// A username passed to Init overrides the saved one.
 			if (_DefaultUsername != "")
 			{
 				comboBoxUsername.Text = _DefaultUsername;
 			}
-			checkBoxPassword.Checked = _diskSettings.ReadBoolean("SqlSheet", "SavePassword", Dependency.User, false);
-			string input = _diskSettings.ReadString("SqlSheet", "Password", Dependency.User);
+			checkBoxPassword.Checked = _diskSettings.ReadBoolean("SqlSheet", "SavePassword", Dependency.CurrentUser, false);
+			string input = _diskSettings.ReadString("SqlSheet", "Password", Dependency.CurrentUser);
 			if (input != "")
 			{
 				textBoxPassword.Text = Cryptography.Decrypt(input);
 			}
-			textBoxSysUsername.Text = _diskSettings.ReadString("SqlSheet", "SysUsername", Dependency.User);
-			checkBoxSysPassword.Checked = _diskSettings.ReadBoolean("SqlSheet", "SaveSysPassword", Dependency.User, false);
-			input = _diskSettings.ReadString("SqlSheet", "SysPassword", Dependency.User);
+			textBoxSysUsername.Text = _diskSettings.ReadString("SqlSheet", "SysUsername", Dependency.CurrentUser);
+			checkBoxSysPassword.Checked = _diskSettings.ReadBoolean("SqlSheet", "SaveSysPassword", Dependency.CurrentUser, false);
+			input = _diskSettings.ReadString("SqlSheet", "SysPassword", Dependency.CurrentUser);
 			if (input != "")
 			{
 				textBoxSysPassword.Text = Cryptography.Decrypt(input);
@@ -146,26 +146,26 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 
 		private void SaveLastEntries()
 		{
-			_diskSettings.Write("SqlSheet", "Username", Dependency.User, comboBoxUsername.Text);
-			_diskSettings.Write("SqlSheet", "SavePassword", Dependency.User, checkBoxPassword.Checked);
+			_diskSettings.Write("SqlSheet", "Username", Dependency.CurrentUser, comboBoxUsername.Text);
+			_diskSettings.Write("SqlSheet", "SavePassword", Dependency.CurrentUser, checkBoxPassword.Checked);
 			if (checkBoxPassword.Checked)
 			{
-				_diskSettings.Write("SqlSheet", "Password", Dependency.User, Cryptography.Encrypt(textBoxPassword.Text));
+				_diskSettings.Write("SqlSheet", "Password", Dependency.CurrentUser, Cryptography.Encrypt(textBoxPassword.Text));
 			}
 			else
 			{
-				_diskSettings.Write("SqlSheet", "Password", Dependency.User, "");
+				_diskSettings.Write("SqlSheet", "Password", Dependency.CurrentUser, "");
 			}
-			_diskSettings.Write("SqlSheet", "Service", Dependency.User, textBoxService.Text);
-			_diskSettings.Write("SqlSheet", "SysUsername", Dependency.User, textBoxSysUsername.Text);
-			_diskSettings.Write("SqlSheet", "SaveSysPassword", Dependency.User, checkBoxSysPassword.Checked);
+			_diskSettings.Write("SqlSheet", "Service", Dependency.CurrentUser, textBoxService.Text);
+			_diskSettings.Write("SqlSheet", "SysUsername", Dependency.CurrentUser, textBoxSysUsername.Text);
+			_diskSettings.Write("SqlSheet", "SaveSysPassword", Dependency.CurrentUser, checkBoxSysPassword.Checked);
 			if (checkBoxSysPassword.Checked)
 			{
-				_diskSettings.Write("SqlSheet", "SysPassword", Dependency.User, Cryptography.Encrypt(textBoxSysPassword.Text));
+				_diskSettings.Write("SqlSheet", "SysPassword", Dependency.CurrentUser, Cryptography.Encrypt(textBoxSysPassword.Text));
 			}
 			else
 			{
-				_diskSettings.Write("SqlSheet", "SysPassword", Dependency.User, "");
+				_diskSettings.Write("SqlSheet", "SysPassword", Dependency.CurrentUser, "");
 			}
 			// This runs after the writes, so a password looked up here is never written to the
 			// settings by this call.

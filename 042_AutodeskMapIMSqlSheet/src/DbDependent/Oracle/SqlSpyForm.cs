@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
@@ -395,7 +396,7 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
                     }
                     fileOutPut.Close();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     MessageBox.Show(ex.Message, Properties.Resources.DialogTitleError);
                 }

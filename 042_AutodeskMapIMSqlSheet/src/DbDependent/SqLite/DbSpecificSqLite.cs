@@ -384,16 +384,16 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqLite
             {
                 SqlEngine.SendToOutput(string.Format(Resources.CreateTableXY, "USER_TAB_COLUMNS_FAKE"));
                 DBTable table = new DBTable(Connection, "USER_TAB_COLUMNS_FAKE");
-                Attribute id = new Attribute(table, "ID", DataType.Integer, 10);
+                Attribute id = new Attribute(table, "ID", DataType.Number, 10);
                 table.Attributes.AddSimple(id, true);
-                table.Attributes.AddSimple(new Attribute(table, "TABLE_NAME", DataType.String, 1000));
-                table.Attributes.AddSimple(new Attribute(table, "COLUMN_NAME", DataType.String, 1000));
-                table.Attributes.AddSimple(new Attribute(table, "DATA_TYPE", DataType.String, 1000));
-                table.Attributes.AddSimple(new Attribute(table, "DATA_LENGTH", DataType.Integer, 10));
-                table.Attributes.AddSimple(new Attribute(table, "DATA_PRECISION", DataType.Integer, 10));
-                table.Attributes.AddSimple(new Attribute(table, "DATA_SCALE", DataType.Integer, 10));
-                table.Attributes.AddSimple(new Attribute(table, "NULLABLE", DataType.String, 10));
-                table.Attributes.AddSimple(new Attribute(table, "DATA_DEFAULT", DataType.String, 4000));
+                table.Attributes.AddSimple(new Attribute(table, "TABLE_NAME", DataType.Varchar2, 1000));
+                table.Attributes.AddSimple(new Attribute(table, "COLUMN_NAME", DataType.Varchar2, 1000));
+                table.Attributes.AddSimple(new Attribute(table, "DATA_TYPE", DataType.Varchar2, 1000));
+                table.Attributes.AddSimple(new Attribute(table, "DATA_LENGTH", DataType.Number, 10));
+                table.Attributes.AddSimple(new Attribute(table, "DATA_PRECISION", DataType.Number, 10));
+                table.Attributes.AddSimple(new Attribute(table, "DATA_SCALE", DataType.Number, 10));
+                table.Attributes.AddSimple(new Attribute(table, "NULLABLE", DataType.Varchar2, 10));
+                table.Attributes.AddSimple(new Attribute(table, "DATA_DEFAULT", DataType.Varchar2, 4000));
                 table.Create();
             }
             // Clear table

@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqLite
                         result = false;
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                 }
                 finally

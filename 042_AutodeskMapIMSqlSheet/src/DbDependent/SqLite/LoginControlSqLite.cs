@@ -29,12 +29,12 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqLite
 
         private void LoadLastEntries()
         {
-            textFilename.Text = _diskSettings.ReadString("SqlSheet", "SqLiteFileName", Dependency.GlobalData, "");
+            textFilename.Text = _diskSettings.ReadString("SqlSheet", "SqLiteFileName", Dependency.AllUsers, "");
         }
 
         private void SaveLastEntries()
         {
-            _diskSettings.Write("SqlSheet", "SqLiteFileName", Dependency.GlobalData, textFilename.Text);
+            _diskSettings.Write("SqlSheet", "SqLiteFileName", Dependency.AllUsers, textFilename.Text);
         }
 
         public void GetConnectionIdentifiers(ref ConnectionIdentifier connectionIdentifier,

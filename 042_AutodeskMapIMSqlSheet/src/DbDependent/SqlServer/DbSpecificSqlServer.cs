@@ -163,6 +163,22 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqlServer
             get { return SqlEngine.Options.AutoCommitSqlServer; }
         }
 
+        public override string GetObjectDefinition(string objectName)
+        {
+            // OBJECT_DEFINITION covers views, procedures, functions and triggers; tables have none.
+            return ConnectionTools.StrValue("select OBJECT_DEFINITION(OBJECT_ID(:p1))", string.Empty, objectName.Trim());
+        }
+
+        public override string GetViewText(string viewName)
+        {
+            return GetObjectDefinition(viewName);
+        }
+
+        public override void TruncateTable(string tableName)
+        {
+            ConnectionTools.Execute("TRUNCATE TABLE " + tableName);
+        }
+
         public override string GetGeometryString(RecordReader reader, int columnIndex)
         {
             // The provider may return either a built geometry or raw database values, handled

@@ -201,6 +201,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
 			get { return Zone.Report; }
 		}
 
+		ReportEngineBase ISqlEditor.ReportEngine => ReportEngine;
+		Report ISqlEditor.Report => Report;
+		bool ISqlEditor.IsValidationEnabled => IsValidationEnabled;
+
 		internal Forms.Report.Scripting.ChartScripting ScriptClass {
 			get { return mScriptClass; }
 		}
@@ -226,9 +230,9 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
 						// late-bound with no arguments.
 						Microsoft.VisualBasic.CompilerServices.Versioned.CallByName(mScriptClass, "DrawChart", CallType.Method, new object[]{
 				  });
-					} catch (Exception ex) {
+					} catch (System.Exception ex) {
 						Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-						Exception e = ex;
+						System.Exception e = ex;
 						Report.AddError(Autodesk.Map.IM.Forms.Report.My.Resources.Resources.ErrorExecutingChartScripting + "\r\n" + e.Message);
 						Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 					}
@@ -294,17 +298,17 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
                         compilerParams.Add(eRef);
                     }
                 }
-                catch (Exception) {
+                catch (System.Exception) {
 
                 }
             }
             Assembly scriptAssembly;
             try {
-                scriptAssembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(scriptCode.ToString(), compilerParams), ref compileErrors);
+                scriptAssembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(scriptCode.ToString(), compilerParams), out compileErrors);
             }
-            catch (Exception ex) {
+            catch (System.Exception ex) {
                 Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                Exception e = ex;
+                System.Exception e = ex;
                 if (testMode) {
                     Microsoft.VisualBasic.Interaction.MsgBox(e.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
                 } else {
@@ -332,9 +336,9 @@ namespace Autodesk.Map.IM.Forms.Report.Definition.Ctrls
                     Type scriptType = scriptAssembly.GetType("FunChartClass", true, true);
                     mScriptClass = (Forms.Report.Scripting.ChartScripting)Activator.CreateInstance(scriptType);
                     mScriptClass.SetReport = this.Report;
-                } catch (Exception ex) {
+                } catch (System.Exception ex) {
                     Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-                    Exception e = ex;
+                    System.Exception e = ex;
                     if (testMode) {
                         Microsoft.VisualBasic.Interaction.MsgBox(e.Message, Microsoft.VisualBasic.MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Report.My.Resources.Resources.Information);
                     } else {

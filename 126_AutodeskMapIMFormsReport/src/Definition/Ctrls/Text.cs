@@ -1,7 +1,8 @@
+using FontEditor = Autodesk.Map.IM.Forms.Report.Editors.FontEditor;
+using ColorEditor = Autodesk.Map.IM.Forms.Report.Editors.ColorEditor;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms.Report.Definition.Ctrls.Validators;
-using Autodesk.Map.IM.Forms.Report.Design.Ctrls;
 using Autodesk.Map.IM.Forms.Report.Editors;
 using System.Drawing.Design;
 using Microsoft.VisualBasic;
