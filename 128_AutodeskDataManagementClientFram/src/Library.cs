@@ -7,7 +7,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms
     /// Entry point of the forms library. Its services live in the process-wide service manager,
     /// registered on first touch and made on first use.
     /// </summary>
-    public static class Library
+    public static partial class Library
     {
         static Library()
         {

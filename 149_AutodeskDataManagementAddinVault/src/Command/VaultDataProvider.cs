@@ -45,7 +45,7 @@ namespace Autodesk.DataManagement.Addin.Vault.Command
 
             PromptAnswer answer = Autodesk.DataManagement.Client.Framework.Forms.Library.GetAnswer(prompt, msgs, m_context, null);
             // Only OK or Yes count as positive; No, Cancel or any other answer yields false.
-            return (answer == PromptAnswer.OK || answer == PromptAnswer.Yes);
+            return (answer == PromptAnswer.Ok || answer == PromptAnswer.Yes);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Drawing;
 
 using Autodesk.DataManagement.Addin.Framework.Configuration;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Connectivity.Common;
 
 using SystemFonts = Connectivity.Common.SystemFonts;
