@@ -25,16 +25,16 @@ public class FormImages : Form
 	private ImageList _MenuDialogImageList;
 
 	[AccessedThroughProperty("ImgWindowClose")]
-	private Button _ImgWindowClose;
+	private System.Windows.Forms.Button _ImgWindowClose;
 
 	[AccessedThroughProperty("ImgTabPageFlyout")]
-	private Button _ImgTabPageFlyout;
+	private System.Windows.Forms.Button _ImgTabPageFlyout;
 
 	[AccessedThroughProperty("ImgTabPageClose")]
-	private Button _ImgTabPageClose;
+	private System.Windows.Forms.Button _ImgTabPageClose;
 
 	[AccessedThroughProperty("ImgWindowMaximize")]
-	private Button _ImgWindowMaximize;
+	private System.Windows.Forms.Button _ImgWindowMaximize;
 
 	[AccessedThroughProperty("ImgGeneric")]
 	private PictureBox _ImgGeneric;
@@ -43,10 +43,10 @@ public class FormImages : Form
 	private PictureBox _ImgDown;
 
 	[AccessedThroughProperty("ImgCheckAll")]
-	private Button _ImgCheckAll;
+	private System.Windows.Forms.Button _ImgCheckAll;
 
 	[AccessedThroughProperty("ImgUnCheckAll")]
-	private Button _ImgUnCheckAll;
+	private System.Windows.Forms.Button _ImgUnCheckAll;
 
 	[AccessedThroughProperty("ProjectOpenDialogImageList")]
 	private ImageList _ProjectOpenDialogImageList;
@@ -61,10 +61,10 @@ public class FormImages : Form
 	private PictureBox _imgFileSelection;
 
 	[AccessedThroughProperty("ImgHighlight")]
-	private Button _ImgHighlight;
+	private System.Windows.Forms.Button _ImgHighlight;
 
 	[AccessedThroughProperty("ImgFid")]
-	private Button _ImgFid;
+	private System.Windows.Forms.Button _ImgFid;
 
     public FormImages()
     {
@@ -101,7 +101,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgWindowClose
+	internal virtual System.Windows.Forms.Button ImgWindowClose
 	{
 		get
 		{
@@ -114,7 +114,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgTabPageFlyout
+	internal virtual System.Windows.Forms.Button ImgTabPageFlyout
 	{
 		get
 		{
@@ -127,7 +127,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgTabPageClose
+	internal virtual System.Windows.Forms.Button ImgTabPageClose
 	{
 		get
 		{
@@ -140,7 +140,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgWindowMaximize
+	internal virtual System.Windows.Forms.Button ImgWindowMaximize
 	{
 		get
 		{
@@ -179,7 +179,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgCheckAll
+	internal virtual System.Windows.Forms.Button ImgCheckAll
 	{
 		get
 		{
@@ -192,7 +192,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgUnCheckAll
+	internal virtual System.Windows.Forms.Button ImgUnCheckAll
 	{
 		get
 		{
@@ -257,7 +257,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgHighlight
+	internal virtual System.Windows.Forms.Button ImgHighlight
 	{
 		get
 		{
@@ -270,7 +270,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual Button ImgFid
+	internal virtual System.Windows.Forms.Button ImgFid
 	{
 		get
 		{
@@ -293,20 +293,20 @@ public class FormImages : Form
 		components = new Container();
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(base.GetType());
 		MenuDialogImageList = new ImageList(components);
-		ImgWindowClose = new Button();
-		ImgTabPageFlyout = new Button();
-		ImgTabPageClose = new Button();
-		ImgWindowMaximize = new Button();
+		ImgWindowClose = new System.Windows.Forms.Button();
+		ImgTabPageFlyout = new System.Windows.Forms.Button();
+		ImgTabPageClose = new System.Windows.Forms.Button();
+		ImgWindowMaximize = new System.Windows.Forms.Button();
 		ImgGeneric = new PictureBox();
 		ImgDown = new PictureBox();
-		ImgCheckAll = new Button();
-		ImgUnCheckAll = new Button();
+		ImgCheckAll = new System.Windows.Forms.Button();
+		ImgUnCheckAll = new System.Windows.Forms.Button();
 		ProjectOpenDialogImageList = new ImageList(components);
 		ImgCheck = new PictureBox();
 		ImgOpenFile = new PictureBox();
 		imgFileSelection = new PictureBox();
-		ImgHighlight = new Button();
-		ImgFid = new Button();
+		ImgHighlight = new System.Windows.Forms.Button();
+		ImgFid = new System.Windows.Forms.Button();
 		((System.ComponentModel.ISupportInitialize)ImgGeneric).BeginInit();
 		((System.ComponentModel.ISupportInitialize)ImgDown).BeginInit();
 		((System.ComponentModel.ISupportInitialize)ImgCheck).BeginInit();

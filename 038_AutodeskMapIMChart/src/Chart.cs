@@ -351,7 +351,7 @@ namespace Autodesk.Map.IM.Chart
         private Color[] _ItemColor = new Color[100];
         private FillType _ItemFillType = FillType.Brush;
         private SymbolType _ItemSymbol = SymbolType.Diamond;
-        private PieChartLabelType _pieLabelType = PieChartLabelType.Name;
+        private PieLabelType _pieLabelType = PieLabelType.Name;
 
         /// <summary>
         /// Default consturctor
@@ -382,7 +382,7 @@ namespace Autodesk.Map.IM.Chart
         /// <summary>
         /// The field of the pie chart label is displayed.
         /// </summary>
-        public PieChartLabelType PieLabelType { get { return _pieLabelType; } set { _pieLabelType = value; } }
+        public PieLabelType PieLabelType { get { return _pieLabelType; } set { _pieLabelType = value; } }
 
         /// <summary>
         /// The data will be displayed in the chart(including setting of gradient color, data fill effect and zoom).

@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Tools.Localization;
 using ZedGraph;
 
 using Autodesk.Map.IM.Genuine;
-using Autodesk.Map.IM.Exceptions;
 #endregion DirectlyIssuedUsingDirectives
 
 namespace Autodesk.Map.IM.Chart
@@ -227,7 +226,7 @@ namespace Autodesk.Map.IM.Chart
             colorFrame.Color = this.Chart.GraphPane.Border.Color;
 
             listPieLabelType.SelectedIndexChanged -= listPieLabelType_SelectedIndexChanged;
-            IList<KeyValuePair<Enum, string>> pieLabelTypes = EnumLocalize.GetList(typeof(PieChartLabelType), Autodesk.Map.IM.Chart.Properties.Resources.ResourceManager, true);
+            IList<KeyValuePair<Enum, string>> pieLabelTypes = EnumLocalize.GetList(typeof(PieLabelType), Autodesk.Map.IM.Chart.Properties.Resources.ResourceManager, true);
             listPieLabelType.DataSource = pieLabelTypes;
             listPieLabelType.DisplayMember = "Value";
             listPieLabelType.ValueMember = "Key";
@@ -241,7 +240,7 @@ namespace Autodesk.Map.IM.Chart
 
         private void listPieLabelType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            PieChartLabelType newValue = (PieChartLabelType)listPieLabelType.SelectedValue;
+            PieLabelType newValue = (PieLabelType)listPieLabelType.SelectedValue;
             this.Chart.ExtendedChartSettings.PieLabelType = newValue;
             this.RefreshData();
         }

@@ -128,7 +128,7 @@ internal partial class DesignerForm :Form {
             mConnectionTools = new ConnectionTools(mConnection);
             // The text box limit follows the CONTENT column's maximum length. When that length is
             // unknown it falls back to 0, which a TextBox treats as its own maximum.
-            TextContent.MaxLength = mConnection.GetAttribute("TB_RPT_CONTROL", "CONTENT").GetMaxLength() ?? 0;
+            TextContent.MaxLength = AttributeCache.GetAttribute(mConnection, "TB_RPT_CONTROL", "CONTENT").GetMaxLength() ?? 0;
             // Initialize report helper
             ReportHelper.Initialize(mConnection);
             // Update report tables
@@ -199,7 +199,7 @@ internal partial class DesignerForm :Form {
             mnuGroupSeparator1.Visible = mReportEngine.Host.IsTopobaseHost;
             // The generic Unit type is left out, so only concrete measuring types are offered, in
             // the order SortedUnitTypeDefs returns.
-            foreach (var unitDef in UnitTypeDefinitions.SortedUnitTypeDefs().Where(unitDef => unitDef.UnitType != MeasuringUnitType.Unit))
+            foreach (var unitDef in UnitTypeDefinitions.SortedUnitTypeDefs().Where(unitDef => unitDef.UnitType != MeasuringUnitType.Unknown))
                     AddUnitMenuItem(unitDef.DefaultCaption, "{Unit." + unitDef.UnitType + "}");
             InitCustomGeneratorMenuItems();
         } else
@@ -708,12 +708,12 @@ internal partial class DesignerForm :Form {
         Map.IM.Settings.Disk settings = new();
         // The last export folder is stored per machine. "C:\" is used when nothing has been stored
         // yet.
-        dialog.TextBoxDirectory.Text = settings.ReadString("ReportDesigner", "LastReportXMLFolder", Settings.Dependency.Machine, "C:\\");
+        dialog.TextBoxDirectory.Text = settings.ReadString("ReportDesigner", "LastReportXMLFolder", Settings.Dependency.CurrentMachine, "C:\\");
 
         if (dialog.ShowDialog() == DialogResult.OK) {
             // The folder is stored as typed, before it is checked, so an invalid folder is also
             // remembered.
-            settings.Write("ReportDesigner", "LastReportXMLFolder", Settings.Dependency.Machine, dialog.TextBoxDirectory.Text);
+            settings.Write("ReportDesigner", "LastReportXMLFolder", Settings.Dependency.CurrentMachine, dialog.TextBoxDirectory.Text);
             String directory = dialog.TextBoxDirectory.Text;
             // A trailing backslash is added so the file name can be appended by plain
             // concatenation, for example "C:\Out" becomes "C:\Out\".
@@ -1292,7 +1292,7 @@ internal partial class DesignerForm :Form {
     private void mnuUnits_Click(object sender, EventArgs e) {
         var dialog = new UnitForm();
         foreach (var unit in UnitDefinitions.SortedUnitDefs())
-            if (unit.Unit != MeasuringUnit.Unit)
+            if (unit.Unit != MeasuringUnit.Unknown)
                 dialog.ListUnits.Items.Add(new ListBoxUnitItem(unit, unit.DefaultCaption));
         // Selecting index 0 assumes the unit list has at least one entry.
         dialog.ListUnits.SelectedIndex = 0;

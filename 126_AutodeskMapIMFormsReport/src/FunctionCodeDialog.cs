@@ -61,7 +61,7 @@ internal partial class FunctionCodeDialog
 		string functionCodeName = string.Empty;
 		var _validator = new FunctionCodeNameValidator(mReport);
 		// GetValueOrDefault yields 0 when the NAME column reports no maximum length.
-		var _maxNoOfCharacter = mReport.Connection.GetAttribute("TB_RPT_FUNCTION", "NAME").GetMaxLength().GetValueOrDefault();
+		var _maxNoOfCharacter = AttributeCache.GetAttribute(mReport.Connection, "TB_RPT_FUNCTION", "NAME").GetMaxLength().GetValueOrDefault();
 		if (Autodesk.Map.IM.Forms.Desktop.Interaction.InputBox(My.Resources.Resources.FunctionName, My.Resources.Resources.NewFunction, functionCodeName, _maxNoOfCharacter, _validator, ReflectionUtilities.GetPropertyName<FunctionCodeNameValidator, string>(functionCodeNameVal => functionCodeNameVal.Name), false) == DialogResult.OK) {
 			functionCodeName = _validator.Name.Trim();
 			// A new function starts with a sample body that assigns a value to its own name.

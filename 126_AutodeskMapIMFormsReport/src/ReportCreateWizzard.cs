@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Forms.Report
 
             Text = Text + " -  " + mReport.Caption;
 
-            mReport.DataConnectionTools.FillList(ListTable, Autodesk.Map.IM.Data.Tools.FillStyleSimple.ContentOnly);
+            mReport.DataConnectionTools.FillList(ListTable, Autodesk.Map.IM.Data.Tools.FillStyleSimple.DBTables);
             foreach (DictionaryEntry entry in mReport.ReportEngine.DataSources)
             {
                 ListTable.Items.Add(entry.Key);
@@ -183,12 +183,12 @@ namespace Autodesk.Map.IM.Forms.Report
                 for (int i = 0; i <= recordReader.FieldCount - 1; i++)
                 {
                     var datatype = recordReader.DataType(i);
-                    // Only Int32, Int64, Single and Currency columns are offered. Columns of other
+                    // Only Number, Integer64, Float and Double columns are offered. Columns of other
                     // types never appear in the report.
-                    if ((datatype == DataType.Int32)
-                        || (datatype == DataType.Int64)
-                        || (datatype == DataType.Single)
-                        || (datatype == DataType.Currency))
+                    if ((datatype == DataType.Number)
+                        || (datatype == DataType.Integer64)
+                        || (datatype == DataType.Float)
+                        || (datatype == DataType.Double))
                     {
                         ListColumns.Items.Add(recordReader.GetName(i) ?? "");
                     }

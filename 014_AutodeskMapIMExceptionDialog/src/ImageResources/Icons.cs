@@ -11,7 +11,18 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         EditPropertiesColor,
         GeneralCommandDropDownIcon,
         SqlSheet,
-        ShapeAxis
+        ShapeAxis,
+        Report_DesignWindow,
+        Core_New,
+        Core_OpenFolder,
+        Core_Save,
+        Core_PrintPreview,
+        Core_Print,
+        Report_Text,
+        Report_Database,
+        Layout_Line,
+        Report_Picture,
+        Chart_WizardBar
     }
 
     /// <summary>
@@ -30,6 +41,17 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case IconNames.GeneralCommandDropDownIcon:
                 case IconNames.SqlSheet:
                 case IconNames.ShapeAxis:
+                case IconNames.Report_DesignWindow:
+                case IconNames.Core_New:
+                case IconNames.Core_OpenFolder:
+                case IconNames.Core_Save:
+                case IconNames.Core_PrintPreview:
+                case IconNames.Core_Print:
+                case IconNames.Report_Text:
+                case IconNames.Report_Database:
+                case IconNames.Layout_Line:
+                case IconNames.Report_Picture:
+                case IconNames.Chart_WizardBar:
                     return (Icon)SystemIcons.Application.Clone();
                 default:
                     throw new ArgumentOutOfRangeException(nameof(name));

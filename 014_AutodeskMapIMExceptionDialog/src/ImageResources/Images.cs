@@ -8,7 +8,13 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
     /// </summary>
     public enum ImageNames
     {
-        Error
+        Error,
+        WindowGoto_down,
+        WindowGoto_up,
+        WindowMove_up,
+        WindowMove_down,
+        UnCheckAll,
+        CheckAll
     }
 
     /// <summary>
@@ -29,6 +35,14 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
             {
                 case ImageNames.Error:
                     icon = SystemIcons.Error;
+                    break;
+                case ImageNames.WindowGoto_down:
+                case ImageNames.WindowGoto_up:
+                case ImageNames.WindowMove_up:
+                case ImageNames.WindowMove_down:
+                case ImageNames.UnCheckAll:
+                case ImageNames.CheckAll:
+                    icon = SystemIcons.Application;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(name));

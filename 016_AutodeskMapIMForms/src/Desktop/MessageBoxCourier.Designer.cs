@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Desktop
 {
+using Button = System.Windows.Forms.Button;
     [DesignerGenerated()]
     public class MessageBoxCourier : Form
     {

@@ -1,13 +1,13 @@
-namespace Autodesk.Map.IM.Data.Tools.Desktop
+namespace Autodesk.Map.IM.Forms.Desktop.SqlDialogs
 {
 	using System;
 	using System.Data;
 	using System.Collections;
 	using System.ComponentModel;
 	using System.Windows.Forms;
+	using Autodesk.Map.IM.Data.Tools;
 
 
-	[Obsolete("Use class Autodesk.Map.IM.Forms.Desktop.SqlDialogs.SqlWorkbench instead")]
 	public class SqlWorkbench
 	{
 		SqlWorkbenchDialog _mForm =null;

@@ -1,7 +1,7 @@
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using Autodesk.Map.IM.Data.Desktop.DAL;
 using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.Tools;
 using System;
 using System.ComponentModel;
 using System.Collections;
@@ -10,12 +10,12 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
-namespace Autodesk.Map.IM.Data.Tools.Desktop
+namespace Autodesk.Map.IM.Forms.Desktop.SqlDialogs
 {
-    /// <summary>
-    /// The false flag makes callers get a compiler warning rather than an error.
-    /// </summary>
-    [Obsolete("Use class Autodesk.Map.IM.Forms.Desktop.SqlDialogs.SqlWorkbenchDialog instead", false)]
+    using DataTableReader = Autodesk.Map.IM.Data.Tools.DataTableReader;
+    using Interaction = Microsoft.VisualBasic.Interaction;
+    using My = Autodesk.Map.IM.Data.Tools.My;
+
     class SqlWorkbenchDialog : System.Windows.Forms.Form
     {
         #region Windows Form-Designer generated code
