@@ -14,7 +14,8 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         WindowMove_up,
         WindowMove_down,
         UnCheckAll,
-        CheckAll
+        CheckAll,
+        SQL5
     }
 
     /// <summary>
@@ -42,6 +43,7 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case ImageNames.WindowMove_down:
                 case ImageNames.UnCheckAll:
                 case ImageNames.CheckAll:
+                case ImageNames.SQL5:
                     icon = SystemIcons.Application;
                     break;
                 default:
