@@ -13,6 +13,9 @@ namespace Autodesk.Map.IM.SqlSheet.Tests
         static SqlAssistentTests()
         {
             TbpReader.TbpFile.DefaultDirectories = new[] { new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+            // Under MONO_IOMAP, Mono maps '\' in the paths of files it opens but not of folders it
+            // creates, so the scripts folder the sheet writes its version file into is made here.
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Config.InstallationInfo.DataDirectory, "SqlSheet\\Scripts").Replace('\\', '/'));
         }
 
         public SqlAssistentTests()

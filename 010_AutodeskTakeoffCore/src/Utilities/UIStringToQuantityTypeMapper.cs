@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Core.Properties;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Utilities.Common;
+using eQuantity = Autodesk.Takeoff.Common.eQuantity;
 
 namespace Autodesk.Takeoff.Core.Utilities
 {

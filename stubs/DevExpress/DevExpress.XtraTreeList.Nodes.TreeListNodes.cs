@@ -1,0 +1,40 @@
+// Stands in for the DevExpress WinForms suite: DevExpress.XtraTreeList.Nodes.TreeListNodes, the nodes of a tree list or of a node as tree-list nodes (members part 010 calls).
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraTreeList.Nodes
+{
+    /// <summary>The child nodes of a tree list or a node, over the tree view's own collection.</summary>
+    public partial class TreeListNodes : IEnumerable<TreeListNode>
+    {
+        private readonly TreeNodeCollection mNodes;
+
+        public TreeListNodes(TreeNodeCollection nodes)
+        {
+            mNodes = nodes;
+        }
+
+        public int Count { get { return mNodes.Count; } }
+
+        public TreeListNode this[int index] { get { return (TreeListNode)mNodes[index]; } }
+
+        public IEnumerator<TreeListNode> GetEnumerator()
+        {
+            foreach (TreeNode node in mNodes)
+            {
+                yield return (TreeListNode)node;
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public static implicit operator TreeNodeCollection(TreeListNodes nodes)
+        {
+            return nodes.mNodes;
+        }
+    }
+}
