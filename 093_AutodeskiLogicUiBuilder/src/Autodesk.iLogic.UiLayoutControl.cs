@@ -142,7 +142,7 @@ namespace Autodesk.iLogic.UiBuilder
 				m_layoutControl.Root.GroupBordersVisible = false;
 				AddControlSpecs(m_layoutControl.Root, m_formImpl);
 				// The launcher page never gets OK, Apply, Cancel or Done buttons.
-				if (m_formImpl.PredefinedButtons != FormPredefinedButtonsEnum.NoPredefinedButtons && !m_formImpl.IsLauncherPage)
+				if (m_formImpl.PredefinedButtons != FormPredefinedButtonsEnum.None && !m_formImpl.IsLauncherPage)
 				{
 					// add buttons at the bottom
 					// we won't emulate the behaviour of the Inventor dialog in the launcer page
@@ -533,7 +533,7 @@ namespace Autodesk.iLogic.UiBuilder
 				SetParameterValue(parameterControl, value);
 				// In immediate mode the track bar is re-synced from the model after the parameter
 				// has been set.
-				if (parameterControl.EditControlType == ControlType.TrackBarWithText && m_formImpl.ChangesModelImmediately)
+				if (parameterControl.EditControlType == ControlType.TrackBar && m_formImpl.ChangesModelImmediately)
 				{
 					(parameterControl as NumericParameterControl)?.UpdateTrackBarValue(m_InventorConnect);
 				}

@@ -20,7 +20,7 @@ namespace Autodesk.iLogic.UiBuilder
         {
             // Columns reuse the row edit view, so any change to ControlRowSpecEditView affects
             // both kinds of container.
-            return new ControlRowSpecEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 }

@@ -65,7 +65,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override SpecEditView.UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
-            return new SpecEditView.ControlSpecTabGroupEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 
@@ -90,7 +90,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override SpecEditView.UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
-            return new SpecEditView.ControlSpecGroupEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override void ApplyAppearance( LayoutControlGroup group )

@@ -18,7 +18,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new ControlRowSpecEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 }

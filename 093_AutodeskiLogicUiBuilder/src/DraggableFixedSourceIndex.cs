@@ -15,6 +15,7 @@ namespace Autodesk.iLogic.UiBuilder
         FormButton = 5,
         EmptySpace = 6,
         Label = 7,
-        Splitter = 8
+        Splitter = 8,
+        Column = 9
     }
 }

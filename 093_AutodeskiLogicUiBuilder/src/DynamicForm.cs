@@ -5,11 +5,9 @@ using DevExpress.XtraLayout;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.CommonUI.Logging;
 using Autodesk.iLogic.CommonUI.UI;
 using Autodesk.iLogic.Interfaces;
 using Autodesk.iLogic.Runtime;
-using Autodesk.iLogic.UiBuilder.Metadata;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 using Autodesk.iLogic.UiBuilder.SpecEditView;
 using System;
@@ -587,7 +585,7 @@ namespace Autodesk.iLogic.UiBuilder
 				System.Drawing.Point p = base.PointToClient(new System.Drawing.Point((short)((int)m.LParam & 0xFFFF), (short)((int)m.LParam >> 16)));
 				if (this.sizeGripRectangle.Contains(p))
 				{
-					m.Result = HTBOTTOMRIGHT;
+					m.Result = (IntPtr)HTBOTTOMRIGHT;
 				}
 			}
 			else if (UiaObjectAccessor.IsGetUiaObject(m))

@@ -1,5 +1,4 @@
 using Autodesk.AdUiaSupport;
-using DevExpress.Accessibility.UIAutomation;
 using DevExpress.UIAutomation;
 using DevExpress.XtraLayout;
 using System;

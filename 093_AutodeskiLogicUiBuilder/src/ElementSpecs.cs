@@ -14,6 +14,7 @@ using System.Runtime.CompilerServices;
 
 using Autodesk.iLogic.UiBuilder.SpecEditView;
 using DevExpress.XtraTreeList.Nodes;
+using Autodesk.iLogic.UiBuilderCore.Data;
 
 
 namespace Autodesk.iLogic.UiBuilder
@@ -26,6 +27,26 @@ namespace Autodesk.iLogic.UiBuilder
     public string ToolTip { get; set; }
     public FontDescription Font { get; set; }
     public string EnablingParameterName { get; set; }
+    public Guid Guid { get; set; }
+    public SizeConstraints SizeConstraints { get; set; }
+
+    /// <summary>
+    /// True when a minimum or maximum size is set; such sizes then win over the type's own sizing.
+    /// </summary>
+    [XmlIgnore]
+    public bool SizeConstraintsHasData
+    {
+      get { return SizeConstraints != null && !SizeConstraints.IsEmpty; }
+    }
+
+    /// <summary>
+    /// Whether the size constraints of this element include a height.
+    /// </summary>
+    [XmlIgnore]
+    public virtual bool SizeConstraintsUseHeight
+    {
+      get { return true; }
+    }
 
     [XmlIgnore]
     public BaseLayoutItem BaseLayoutItem { get; set; }
@@ -89,7 +110,7 @@ namespace Autodesk.iLogic.UiBuilder
 
     internal virtual UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
     {
-      return new UiElementSpecEditView(this, connector, node); // Default.
+      return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
     }
 
     [XmlIgnore]

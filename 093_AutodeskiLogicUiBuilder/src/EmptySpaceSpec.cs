@@ -18,6 +18,11 @@ namespace Autodesk.iLogic.UiBuilder
         public int MinimumWidth { get; set; }               // relative to character width in current font
         public int MaximumWidth { get; set; }               // relative to character width in current font
 
+        /// <summary>
+        /// Set once the character-based widths above have been turned into size constraints.
+        /// </summary>
+        public bool LegacyMinAndMaxMigrated { get; set; }
+
         public override ModelUiTreeNodeType ModelUiTreeNodeType
         {
             get { return ModelUiTreeNodeType.EmptySpace; }
@@ -30,7 +35,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
-            return new EmptySpaceSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override LayoutControlItem CreateItem()

@@ -1,4 +1,3 @@
-using Autodesk.iLogic.UiBuilder.Metadata;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using DevExpress.Utils;
 using System;

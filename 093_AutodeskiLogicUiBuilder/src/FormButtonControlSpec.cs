@@ -17,7 +17,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new FormButtonControlSpecEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 }

@@ -255,7 +255,7 @@ namespace Autodesk.iLogic.UiBuilder
 
 		public override Control CreateControl(string controlName, FormControlHandlers controlHandlers)
 		{
-			if (EditControlType == ControlType.TextBoxMulti) {
+			if (EditControlType == ControlType.MultilineTextBox) {
 				var multiTextEdit = new MemoEdit();
 				controlHandlers.AddBaseEditHandlers(multiTextEdit);
 				multiTextEdit.Properties.ReadOnly = ReadOnly;
@@ -319,7 +319,7 @@ namespace Autodesk.iLogic.UiBuilder
 				radioGroup.EditValueChanged += controlHandlers.RadioGroupEditValueChanged;
 				return radioGroup;
 			}
-			if (EditControlType == ControlType.ListBoxControl) {
+			if (EditControlType == ControlType.ListBox) {
 				var listBox = new ListBoxControl();
 				if (MinimumItemsToShow > 0 && !UiElementSpec.SizeConstraintsHasData) {
 					listBox.MinimumSize = GetVerticalSizeByFont(MinimumItemsToShow);

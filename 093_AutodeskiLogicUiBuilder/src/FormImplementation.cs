@@ -1,12 +1,7 @@
-using Autodesk.iLogic.Common.CodeDom;
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.UiBuilder.Metadata;
 using Autodesk.iLogic.UiBuilder.Properties;
 using Autodesk.iLogic.UiBuilder.SpecEditView;
-using Autodesk.iLogic.UiBuilder.Views;
-using Autodesk.iLogic.UiBuilderCore.ClassOutput;
 using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.UiBuilderCore.Naming;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using System;
@@ -167,9 +162,9 @@ namespace Autodesk.iLogic.UiBuilder
 		{
 			get
 			{
-				// Forms with OK or OK/Cancel buttons do not change the model immediately; other
+				// Forms with OK/Cancel or OK/Cancel/Apply buttons do not change the model immediately; other
 				// forms do unless a rule button applies changes.
-				if (PredefinedButtons == FormPredefinedButtonsEnum.OkCancel || PredefinedButtons == FormPredefinedButtonsEnum.OK)
+				if (PredefinedButtons == FormPredefinedButtonsEnum.OkCancel || PredefinedButtons == FormPredefinedButtonsEnum.OkCancelApply)
 				{
 					return false;
 				}

@@ -20,7 +20,7 @@ namespace Autodesk.iLogic.UiBuilder
         /// </summary>
         /// <param name="buttons">The command enum value</param>
         /// <returns>The string version of the command name.</returns>
-        public static string GetName(UiBuilderCore.Data.FormPredefinedButtonsEnum buttons)
+        public static string GetName(FormPredefinedButtonsEnum buttons)
         {
             // Looks up the resource string keyed by the enum member name; returns null if no
             // resource has that key.
@@ -32,27 +32,27 @@ namespace Autodesk.iLogic.UiBuilder
         /// </summary>
         /// <param name="name">The string value for the button name, from Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.</param>
         /// <returns>The matching enum value, or None if the name is not recognized.</returns>
-        public static UiBuilderCore.Data.FormPredefinedButtonsEnum GetEnumValue(string name)
+        public static FormPredefinedButtonsEnum GetEnumValue(string name)
         {
             // Compares against localized resource strings, so the name must match the current UI
             // culture's text exactly.
             if (name == Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.OkCancel)
             {
-                return UiBuilderCore.Data.FormPredefinedButtonsEnum.OkCancel;
+                return FormPredefinedButtonsEnum.OkCancel;
             }
 
             if (name == Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.OkCancelApply)
             {
-                return UiBuilderCore.Data.FormPredefinedButtonsEnum.OkCancelApply;
+                return FormPredefinedButtonsEnum.OkCancelApply;
             }
 
             if (name == Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.Done)
             {
-                return UiBuilderCore.Data.FormPredefinedButtonsEnum.Done;
+                return FormPredefinedButtonsEnum.Done;
             }
 
             // Any unrecognized name, including null, maps to None.
-            return UiBuilderCore.Data.FormPredefinedButtonsEnum.None;
+            return FormPredefinedButtonsEnum.None;
         }
     }
 
@@ -158,7 +158,7 @@ namespace Autodesk.iLogic.UiBuilder
         internal void AddButtons()
         {
             // With None, no buttons or spacers are added and ShowChangedStatus is never called.
-            if (formSpec.PredefinedButtons == UiBuilderCore.Data.FormPredefinedButtonsEnum.None)
+            if (formSpec.PredefinedButtons == FormPredefinedButtonsEnum.None)
             {
                 return;
             }
@@ -172,7 +172,7 @@ namespace Autodesk.iLogic.UiBuilder
             EmptySpaceItem nextEmptySpace = new EmptySpaceItem();
             layoutGroup.AddItem(nextEmptySpace);
 
-            if (formSpec.PredefinedButtons == UiBuilderCore.Data.FormPredefinedButtonsEnum.Done)
+            if (formSpec.PredefinedButtons == FormPredefinedButtonsEnum.Done)
             {
                 LayoutControlItem doneButtonItem = AddButton(DoneButtonTag, Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.Done, DoneButtonTag, eventHandlers.DoneButtonClick, null);
                 // Each PlaceButton returns the trailing spacer so the next button is placed to its
@@ -180,8 +180,8 @@ namespace Autodesk.iLogic.UiBuilder
                 nextEmptySpace = PlaceButton(layoutGroup, nextEmptySpace, doneButtonItem);
             }
 
-            if ((formSpec.PredefinedButtons == UiBuilderCore.Data.FormPredefinedButtonsEnum.OkCancel) ||
-                (formSpec.PredefinedButtons == UiBuilderCore.Data.FormPredefinedButtonsEnum.OkCancelApply))
+            if ((formSpec.PredefinedButtons == FormPredefinedButtonsEnum.OkCancel) ||
+                (formSpec.PredefinedButtons == FormPredefinedButtonsEnum.OkCancelApply))
             {
                 LayoutControlItem okButtonItem = AddButton(OkButtonTag, Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.Ok, OkButtonTag, eventHandlers.OkButtonClick, Autodesk.iLogic.CommonUI.Resources.CommonLightImages.NGxGlyphOk);
                 nextEmptySpace = PlaceButton(layoutGroup, nextEmptySpace, okButtonItem);
@@ -206,7 +206,7 @@ namespace Autodesk.iLogic.UiBuilder
                 cancelButton = cancelButtonItem.Control as SimpleButton;
             }
 
-            if (formSpec.PredefinedButtons == UiBuilderCore.Data.FormPredefinedButtonsEnum.OkCancelApply)
+            if (formSpec.PredefinedButtons == FormPredefinedButtonsEnum.OkCancelApply)
             {
                 LayoutControlItem applyButtonItem = AddButton(ApplyButtonTag, Autodesk.iLogic.UiBuilder.Resources.PredefinedButtonNames.Apply, ApplyButtonTag, eventHandlers.ApplyButtonClick, Autodesk.iLogic.CommonUI.Resources.CommonLightImages.NGxGlyphApply);
                 nextEmptySpace = PlaceButton(layoutGroup, nextEmptySpace, applyButtonItem);

@@ -21,7 +21,6 @@ namespace Autodesk.iLogic.UiBuilder
         public bool ItemBordersVisible { set; get; }
         public bool IsLauncherPage { get; set; }
         public bool ShowOnPlaceComponent { get; set; }
-        public Guid Guid { get; set; }
 
         public FormSpecification()
         {
@@ -65,9 +64,9 @@ namespace Autodesk.iLogic.UiBuilder
         internal override UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
             if (!IsLauncherPage)
-                return new FormSpecificationEditView(this, connector, node);
+                return new FormSpecificationEditView(new FormImplementation(this), connector, node);
             else
-                return new LauncherPageEditView(this, connector, node);
+                return new LauncherPageEditView(new FormImplementation(this), connector, node);
         }
 
         [XmlIgnore]

@@ -1,6 +1,5 @@
 namespace Autodesk.iLogic.UiBuilder
 {
-    using Autodesk.iLogic.UiBuilderCore.Utilities;
 
     /// <summary>
     /// Only form buttons are recorded; renames of other elements are ignored.

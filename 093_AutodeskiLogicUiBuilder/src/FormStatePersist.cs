@@ -28,6 +28,13 @@ namespace Autodesk.iLogic.UiBuilder
         public Size Size { get; set; }
         public Point Location { get; set; }
         public List<SplitterLocation> SplitterLocations { get; set; }
+        public List<GroupExpansionState> GroupExpansionStateList { get; set; }
+        public List<TabGroupSelectedPage> TabGroupSelectedPageList { get; set; }
+
+        /// <summary>
+        /// The screen scaling the size and location were recorded with.
+        /// </summary>
+        public DipToPixelConversion DipToPixelConversionFactors { get; set; }
 
         public FormStatePersist()
         {
@@ -55,6 +62,31 @@ namespace Autodesk.iLogic.UiBuilder
         /// <summary>
         /// Compares position by position, so the same splitters in another order count as changed.
         /// </summary>
+        /// <summary>
+        /// True when a splitter moved, a group was expanded or collapsed, or another tab page was
+        /// selected; lists compare in order.
+        /// </summary>
+        protected bool AnyListChanged( FormStatePersist original )
+        {
+            return SplitterLocationsChanged(original)
+                || ListChanged(GroupExpansionStateList, original.GroupExpansionStateList, (a, b) => a.Name == b.Name && a.Expanded == b.Expanded)
+                || ListChanged(TabGroupSelectedPageList, original.TabGroupSelectedPageList, (a, b) => a.Name == b.Name && a.SelectedIndex == b.SelectedIndex);
+        }
+
+        private static bool ListChanged<T>( List<T> current, List<T> original, Func<T, T, bool> equal )
+        {
+            if (current == null || original == null)
+                return current != original;
+            if (current.Count != original.Count)
+                return true;
+            for (int i = 0; i < current.Count; i++)
+            {
+                if (!equal(current[i], original[i]))
+                    return true;
+            }
+            return false;
+        }
+
         private bool SplitterLocationsChanged( FormStatePersist original )
         {
             if (SplitterLocations.Count != original.SplitterLocations.Count)
@@ -271,6 +303,58 @@ namespace Autodesk.iLogic.UiBuilder
         public bool EqualTo( SplitterLocation other )
         {
             return (Name == other.Name && Location == other.Location);
+        }
+
+        /// <summary>
+        /// A copy with the location passed through the given conversion (pixels to DIP or back).
+        /// </summary>
+        public SplitterLocation CopyAndTransform( Func<Point, Point> transform )
+        {
+            return new SplitterLocation { Name = Name, Location = transform(Location) };
+        }
+    }
+
+    /// <summary>
+    /// Whether a named group of the form was expanded.
+    /// </summary>
+    public class GroupExpansionState
+    {
+        public string Name { get; set; }
+        public bool Expanded { get; set; }
+    }
+
+    /// <summary>
+    /// The page a named tabbed group of the form showed.
+    /// </summary>
+    public class TabGroupSelectedPage
+    {
+        public string Name { get; set; }
+        public int SelectedIndex { get; set; }
+    }
+
+    /// <summary>
+    /// The DIP-to-pixel factors (x, y) a form state was recorded with, in a form the XML
+    /// serializer stores.
+    /// </summary>
+    public class DipToPixelConversion
+    {
+        public DipToPixelConversion()
+            : this(new double[] { 1.0, 1.0 })
+        {
+        }
+
+        public DipToPixelConversion( double[] factors )
+        {
+            X = factors[0];
+            Y = factors[1];
+        }
+
+        public double X { get; set; }
+        public double Y { get; set; }
+
+        public double[] GetFactors()
+        {
+            return new double[] { X, Y };
         }
     }
 }

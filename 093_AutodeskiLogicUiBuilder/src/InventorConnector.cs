@@ -1,14 +1,9 @@
 using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.UiBuilderCore.Data.Error;
-using Autodesk.iLogic.UiBuilderCore.Data.Loaded.Bitmap;
-using Autodesk.iLogic.UiBuilderCore.Model.Status;
 using Autodesk.iLogic.UiBuilderCore.Storage;
-using DevExpress.Utils.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using Inv = Autodesk.iLogic.Common;
-using Lang = CommonUIUtilities.LanguageExtensions;
 
 namespace Autodesk.iLogic.UiBuilder
 {

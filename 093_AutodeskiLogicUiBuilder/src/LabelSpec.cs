@@ -22,7 +22,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
-            return new LabelSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override LayoutControlItem CreateItem()

@@ -23,12 +23,12 @@ namespace Autodesk.iLogic.UiBuilder {
     /// </summary>
     string GetLocalizedName() {
       if (string.IsNullOrEmpty(SkinName) && string.IsNullOrEmpty(StyleName)) {
-        throw new System.ArgumentNullException(Resources.NeitherStyleNorSkin);
+        throw new System.ArgumentNullException(Properties.Resources.NeitherStyleNorSkin);
       }
 
       var resourceName = string.IsNullOrEmpty(SkinName) ?
         "Style_" + StyleName : "Skin_" + SkinName;
-      return Resources.ResourceManager.GetString(resourceName);
+      return Properties.Resources.ResourceManager.GetString(resourceName);
     }
 
     public override string ToString() {

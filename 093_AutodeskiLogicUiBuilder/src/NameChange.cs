@@ -21,6 +21,11 @@ namespace Autodesk.iLogic.UiBuilder
       }
     }
 
+    /// <summary>No rename: both names null and Changed false.</summary>
+    public NameChange()
+    {
+    }
+
     public NameChange(string oldName, string newName)
     {
       this.OldName = oldName;

@@ -1,7 +1,6 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Nodes;
-using Autodesk.iLogic.UiBuilderCore.Utilities;
 
 namespace Autodesk.iLogic.UiBuilder
 {

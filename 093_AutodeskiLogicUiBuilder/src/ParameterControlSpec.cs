@@ -25,7 +25,7 @@ namespace Autodesk.iLogic.UiBuilder
         
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new ParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
         
         public override string InventorObjectDisplayName { get { return ParameterName; } }
@@ -102,7 +102,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new NumericParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override Control CreateControl(string controlName, FormControlHandlers controlHandlers)
@@ -213,7 +213,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new TextParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override Control CreateControl(string controlName, FormControlHandlers controlHandlers)
@@ -523,14 +523,14 @@ namespace Autodesk.iLogic.UiBuilder
     {
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new MultiValueParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
     public class MultiValueTextParameterControlSpec : MultiValueParameterControlSpec
     {
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new MultiValueParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 
@@ -549,7 +549,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new BooleanParameterControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override Control CreateControl(string controlName, FormControlHandlers controlHandlers)

@@ -32,7 +32,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new PictureControlSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override Control CreateControl(string controlName, FormControlHandlers controlHandlers)

@@ -42,7 +42,7 @@ namespace Autodesk.iLogic.UiBuilder
         /// Constructor
         /// </summary>
         public PictureSource()
-            : this(new())
+            : this(new PictureSourceSpec())
         {
         }
 
@@ -50,7 +50,7 @@ namespace Autodesk.iLogic.UiBuilder
         /// Constructor
         /// </summary>
         public PictureSource(PictureControl pcs)
-            : this(new())
+            : this(new PictureSourceSpec())
         {
             // Only the name and image are taken over, so a picture control can serve as a source.
             // PictureParameterName and LabelVisible are not carried across.

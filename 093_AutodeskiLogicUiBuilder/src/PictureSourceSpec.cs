@@ -44,7 +44,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new PictureSourceSpecEditView(this, connector);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
     }
 }

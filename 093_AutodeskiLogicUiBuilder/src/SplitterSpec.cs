@@ -23,7 +23,7 @@ namespace Autodesk.iLogic.UiBuilder
         internal override UiElementSpecEditView CreateEditView( InventorConnector connector, TreeListNode node )
         {
             // Splitters have no settings of their own, so the generic edit view is used.
-            return new UiElementSpecEditView(this, connector, node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         public override LayoutControlItem CreateItem()

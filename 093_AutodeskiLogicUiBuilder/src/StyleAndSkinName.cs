@@ -43,7 +43,7 @@ namespace Autodesk.iLogic.UiBuilder
             }
 
             // Look it up in the resource file
-            return Resources.ResourceManager.GetString(resourceName);
+            return Properties.Resources.ResourceManager.GetString(resourceName);
         }
 
         public override string ToString()

@@ -1,6 +1,5 @@
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using Lang = CommonUIUtilities.LanguageExtensions;
 
 namespace Autodesk.iLogic.UiBuilder
 {

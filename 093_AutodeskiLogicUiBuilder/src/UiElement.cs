@@ -3,7 +3,6 @@ using System.Drawing;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using Autodesk.AdUiaSupport;
 using Autodesk.iLogic.UiBuilder.SpecEditView;
-using Autodesk.iLogic.UiBuilderCore.Manipulation;
 using Autodesk.UiaSupport;
 using DevExpress.Utils;
 using System.Windows.Forms;

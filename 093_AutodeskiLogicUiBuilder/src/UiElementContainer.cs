@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.UiBuilderCore.Manipulation;
-using Autodesk.iLogic.UiBuilderCore.Utilities;
 using DevExpress.XtraLayout;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;

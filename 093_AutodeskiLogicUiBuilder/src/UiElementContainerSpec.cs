@@ -243,7 +243,7 @@ namespace Autodesk.iLogic.UiBuilder
             }
         }
 
-        protected bool HasRuleButtonWithApply
+        protected internal bool HasRuleButtonWithApply
         { 
             get
             {
@@ -266,6 +266,21 @@ namespace Autodesk.iLogic.UiBuilder
                 }
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The largest number of items any row in the subtree holds; 0 when there is no row.
+        /// </summary>
+        public int GetMaximumElementCountInAnyRow()
+        {
+            int max = this is ControlRowSpec ? ItemCount : 0;
+            foreach (UiElementSpec spec in m_specItems)
+            {
+                UiElementContainerSpec containerSpec = spec as UiElementContainerSpec;
+                if (containerSpec != null)
+                    max = Math.Max(max, containerSpec.GetMaximumElementCountInAnyRow());
+            }
+            return max;
         }
 
         /// <summary>

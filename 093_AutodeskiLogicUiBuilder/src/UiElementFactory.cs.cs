@@ -1,11 +1,8 @@
 using System;
 
 using Autodesk.iLogic.Runtime;
-using Autodesk.iLogic.UiBuilder.ConversionServices;
 using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.WindowsFormsUtils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 namespace Autodesk.iLogic.UiBuilder
 {
     /// <summary>
@@ -57,6 +54,10 @@ namespace Autodesk.iLogic.UiBuilder
             {
                 if (spec is ControlRowSpec controlRowSpec)
                     return new ControlRow(controlRowSpec);
+            }
+            {
+                if (spec is ControlColumnSpec controlColumnSpec)
+                    return new ControlColumn(controlColumnSpec);
             }
             {
                 // Kept ahead of the plain rule check. The first match wins, so any subtype

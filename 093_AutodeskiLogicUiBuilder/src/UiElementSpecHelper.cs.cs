@@ -1,10 +1,7 @@
 using System;
 
-using Autodesk.iLogic.UiBuilder.ConversionServices;
 using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.WindowsFormsUtils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraTreeList.Nodes;
 
 namespace Autodesk.iLogic.UiBuilder

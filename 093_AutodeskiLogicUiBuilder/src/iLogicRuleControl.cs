@@ -68,7 +68,7 @@ public class iLogicRuleControl : ButtonControl
 
   public bool IsCloseButton
   {
-    get => ruleControlSpec.IsCloseButton;
+    get => ruleControlSpec.IsQuitButton;
   }
 
   #region Methods required by UiElementSpec abstract class

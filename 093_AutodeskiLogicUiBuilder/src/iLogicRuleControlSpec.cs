@@ -27,7 +27,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new iLogicRuleControlSpecEditView(this, connector,node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Autodesk.iLogic.UiBuilder
 
         internal override UiElementSpecEditView CreateEditView(InventorConnector connector, TreeListNode node)
         {
-            return new iLogicExternalRuleControlSpecEditView(this, connector,node);
+            return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
         }
 
         internal override bool TestConnection(FormSpecificationWithConnector connector)

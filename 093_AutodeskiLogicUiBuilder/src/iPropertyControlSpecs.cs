@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 
 using Autodesk.iLogic.UiBuilder.SpecEditView;
+using Autodesk.iLogic.UiBuilder.Resources;
 
 namespace Autodesk.iLogic.UiBuilder
 {
@@ -41,7 +42,7 @@ namespace Autodesk.iLogic.UiBuilder
 
     internal override UiElementSpecEditView CreateEditView(InventorConnector connector, DevExpress.XtraTreeList.Nodes.TreeListNode node)
     {
-      return new iPropertyControlSpecEditView(this, connector);
+      return UiElementFactory.CreateElement(this).CreateEditView(connector, node);
     }
 
     public virtual object ValueForProperty(object value)

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace DevExpress.XtraEditors
 {
     /// <summary>A text editor with a drop-down list of its items.</summary>
-    public partial class ComboBoxEdit : TextEdit
+    public partial class ComboBoxEdit : ButtonEdit
     {
         private ToolStripDropDown m_popup;
         private ListBox m_list;

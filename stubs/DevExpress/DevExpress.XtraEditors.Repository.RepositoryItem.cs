@@ -73,7 +73,7 @@ namespace DevExpress.XtraEditors.Repository
     {
     }
 
-    public partial class RepositoryItemComboBox : RepositoryItemTextEdit
+    public partial class RepositoryItemComboBox : RepositoryItemButtonEdit
     {
         public RepositoryItemComboBox()
         {

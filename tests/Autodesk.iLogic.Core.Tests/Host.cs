@@ -34,6 +34,7 @@ namespace Autodesk.iLogic.Core.Tests
                     case "get_DocumentType": return type;
                     case "get_AttributeSets": return sets;
                     case "get_ReferencedDocuments": return null;
+                    case "get_ReferencingDocuments": return null;
                     default: throw new NotSupportedException(name);
                 }
             });
@@ -129,6 +130,96 @@ namespace Autodesk.iLogic.Core.Tests
                 name == "get_TransactionManager" ? transactions : null);
         }
 
+        /// <summary>
+        /// A part document of the host with both attribute sets (where rules are stored) and
+        /// model parameters.
+        /// </summary>
+        internal static PartDocument NewPart(string fullFileName, HostEvents events, params Parameter[] parameters)
+        {
+            Document doc = NewDocument(fullFileName, DocumentTypeEnum.kPartDocumentObject);
+            var list = HostObject.Create<Parameters>((name, args) =>
+                name == "GetEnumerator" ? parameters.ToList().GetEnumerator() : throw new NotSupportedException(name));
+            var definition = HostObject.Create<PartComponentDefinition>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_Parameters": return list;
+                    case "get_ModelStates": return null;
+                    default: throw new NotSupportedException(name);
+                }
+            });
+            // A parameter's reference key binds back to the parameter whose name it holds.
+            var keys = HostObject.Create<ReferenceKeyManager>((name, args) =>
+                name == "BindKeyToObject"
+                    ? parameters.FirstOrDefault(p => p.Name == System.Text.Encoding.UTF8.GetString((byte[])args[0]))
+                    : throw new NotSupportedException(name));
+            return HostObject.Create<PartDocument>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_ComponentDefinition": return definition;
+                    case "get_ReferenceKeyManager": return keys;
+                    case "get_PartEvents": return events.Source<PartEvents>();
+                    default: return typeof(Document).GetInterfaces().Concat(new[] { typeof(Document) })
+                        .Select(t => t.GetMethod(name)).First(m => m != null).Invoke(doc, args);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The desktop host: an application object with a transaction manager that knows its
+        /// current transaction, and event sources whose handlers the test can raise.
+        /// </summary>
+        internal static Application NewDesktopApplication(HostEvents events)
+        {
+            int nextId = 1;
+            Transaction current = null;
+            var transactions = HostObject.Create<TransactionManager>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_CurrentTransaction": return current ?? throw new InvalidOperationException("no transaction");
+                    case "StartTransaction":
+                        int id = nextId++;
+                        events.LastTransactionId = id;
+                        return current = HostObject.Create<Transaction>((n, a) =>
+                        {
+                            switch (n)
+                            {
+                                case "get_Id": return id;
+                                case "get_DisplayName": return (string)args[1];
+                                case "End":
+                                case "Abort": current = null; return null;
+                                default: throw new NotSupportedException(n);
+                            }
+                        });
+                    case "get_TransactionEvents": return events.Source<TransactionEvents>();
+                    case "get_UndoneTransactions": return HostObject.Create<Transactions>((n, a) => n == "get_Count" ? (object)0 : throw new NotSupportedException(n));
+                    default: throw new NotSupportedException(name);
+                }
+            });
+            bool silent = false;
+            string statusBar = string.Empty;
+            return HostObject.Create<Application>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_TransactionManager": return transactions;
+                    case "get_SilentOperation": return silent;
+                    case "set_SilentOperation": silent = (bool)args[0]; return null;
+                    case "get_IsCIPEnabled": return false;
+                    case "get_StatusBarText": return statusBar;
+                    case "set_StatusBarText": statusBar = (string)args[0]; return null;
+                    case "get_ApplicationEvents": return events.Source<ApplicationEvents>();
+                    case "get_ModelStateEvents": return events.Source<ModelStateEvents>();
+                    case "get_ClientOperationEvents": return events.Source<ClientOperationEvents>();
+                    case "get_ModelingEvents": return events.Source<ModelingEvents>();
+                    case "get_DesignProjectManager": return null;
+                    default: throw new NotSupportedException(name);
+                }
+            });
+        }
+
         private static Transaction NewTransaction(int id, string displayName)
         {
             return HostObject.Create<Transaction>((name, args) =>
@@ -145,6 +236,43 @@ namespace Autodesk.iLogic.Core.Tests
                     default: throw new NotSupportedException(name);
                 }
             });
+        }
+    }
+
+    /// <summary>
+    /// The host's event sources: the handlers the add-in connects, by event name, for the test
+    /// to raise.
+    /// </summary>
+    internal sealed class HostEvents
+    {
+        private readonly Dictionary<string, Delegate> _handlers = new Dictionary<string, Delegate>();
+
+        /// <summary>
+        /// The id of the transaction the host started last.
+        /// </summary>
+        internal int LastTransactionId { get; set; }
+
+        internal T Source<T>()
+        {
+            return HostObject.Create<T>((name, args) =>
+            {
+                // Keyed by the handler's type too, as two sources may have events of one name.
+                string eventName = args.Length == 1 && args[0] is Delegate d
+                    ? d.GetType().Name + "." + name.Substring(name.IndexOf('_') + 1) : name;
+                _handlers.TryGetValue(eventName, out Delegate handlers);
+                if (name.StartsWith("add_"))
+                    _handlers[eventName] = Delegate.Combine(handlers, (Delegate)args[0]);
+                else if (name.StartsWith("remove_"))
+                    _handlers[eventName] = Delegate.Remove(handlers, (Delegate)args[0]);
+                else
+                    throw new NotSupportedException(name);
+                return null;
+            });
+        }
+
+        internal T Handler<T>(string eventName) where T : class
+        {
+            return _handlers.TryGetValue(typeof(T).Name + "." + eventName, out Delegate handler) ? handler as T : null;
         }
     }
 
@@ -174,6 +302,8 @@ namespace Autodesk.iLogic.Core.Tests
         public override IMessage Invoke(IMessage msg)
         {
             var call = (IMethodCallMessage)msg;
+            // All arguments, so that a handler can set the ref and out ones.
+            object[] args = call.Args;
             object result;
             switch (call.MethodName)
             {
@@ -181,9 +311,9 @@ namespace Autodesk.iLogic.Core.Tests
                 case "Equals": result = ReferenceEquals(call.InArgs[0], _proxy); break;
                 case "GetType": result = _type; break;
                 case "ToString": result = _type.Name; break;
-                default: result = _handler(call.MethodName, call.InArgs); break;
+                default: result = _handler(call.MethodName, args); break;
             }
-            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
         }
 
         public string TypeName { get; set; }

@@ -1,5 +1,3 @@
-using Autodesk.iLogic.UiBuilderCore.Data.Error;
-using Autodesk.iLogic.UiBuilderCore.Data.Loaded.Bitmap;
 
 namespace Autodesk.iLogic.UiBuilder.SpecEditView
 {

@@ -1,4 +1,3 @@
-using Autodesk.iLogic.UiBuilder.Launcher;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using DevExpress.XtraTreeList.Nodes;
 using System.ComponentModel;
@@ -93,13 +92,13 @@ internal class FormSpecificationEditView : UiElementContainerSpecEditView
 
     protected bool ShouldSerializePredefinedButtons()
     {
-        // OkDefault is the default button set.
-        return formSpecification.PredefinedButtons != FormPredefinedButtonsEnum.OkDefault;
+        // Done is the default button set.
+        return formSpecification.PredefinedButtons != FormPredefinedButtonsEnum.Done;
     }
 
     protected void ResetPredefinedButtons()
     {
-        formSpecification.PredefinedButtons = FormPredefinedButtonsEnum.OkDefault;
+        formSpecification.PredefinedButtons = FormPredefinedButtonsEnum.Done;
     }
 
     [GlobalizedProperty(CategoryId = "BehaviorCategory")]

@@ -59,7 +59,7 @@ namespace Autodesk.iLogic.UiBuilder.SpecEditView
         /// </summary>
         public void MinimumLinesToShowAttributesProvider(PropertyAttributes attributes)
         {
-            attributes.IsBrowsable = ((ParameterControlSpec.EditControlType == ControlType.Memo) && SizeConstraintsIsDefault);
+            attributes.IsBrowsable = ((ParameterControlSpec.EditControlType == ControlType.MultilineTextBox) && SizeConstraintsIsDefault);
         }
 
         public TextParameterControlSpecEditView(TextParameterControl pcs, InventorConnector connector)

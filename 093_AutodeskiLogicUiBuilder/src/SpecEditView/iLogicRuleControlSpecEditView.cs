@@ -30,14 +30,14 @@ namespace Autodesk.iLogic.UiBuilder.SpecEditView
 
         protected bool ShouldSerializeRuleButtonBehavior()
         {
-            // Execute is the default behavior; other values count as changes and Reset restores
-            // Execute.
-            return iLogicRuleControlSpec.RuleButtonBehavior != Autodesk.iLogic.UiBuilderCore.Data.RuleButtonBehavior.Execute;
+            // RunRule is the default behavior; other values count as changes and Reset restores
+            // RunRule.
+            return iLogicRuleControlSpec.RuleButtonBehavior != Autodesk.iLogic.UiBuilder.RuleButtonBehavior.RunRule;
         }
 
         protected void ResetRuleButtonBehavior()
         {
-            iLogicRuleControlSpec.RuleButtonBehavior = Autodesk.iLogic.UiBuilderCore.Data.RuleButtonBehavior.Execute;
+            iLogicRuleControlSpec.RuleButtonBehavior = Autodesk.iLogic.UiBuilder.RuleButtonBehavior.RunRule;
         }
 
         /// <summary>

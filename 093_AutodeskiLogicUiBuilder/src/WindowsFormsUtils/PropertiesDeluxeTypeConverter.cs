@@ -74,8 +74,8 @@ namespace WindowsFormsUtils
                 }
             }
 
-            public override string DisplayName { get { return Lookup(m_inner.Name, m_inner.DisplayName); } }
-            public override string Description { get { return Lookup(m_inner.Name + "Description", m_inner.Description); } }
+            public override string DisplayName { get { return Lookup(m_inner.Name + "_DisplayName", m_inner.DisplayName); } }
+            public override string Description { get { return Lookup(m_inner.Name + "_Description", m_inner.Description); } }
             public override string Category { get { return Lookup(m_globalized?.CategoryId, m_inner.Category); } }
             public override Type ComponentType { get { return m_inner.ComponentType; } }
             public override bool IsReadOnly { get { return m_readOnly; } }

@@ -14,7 +14,7 @@ namespace WindowsFormsUtils
 
     /// <summary>
     /// A property whose name, description and category come from the type's resources: the name under
-    /// the property's name, the description under name + "Description", the category under CategoryId.
+    /// name + "_DisplayName", the description under name + "_Description", the category under CategoryId.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class GlobalizedPropertyAttribute : Attribute

@@ -6,37 +6,6 @@ using System.Collections.Generic;
 namespace iLogic
 {
     /// <summary>
-    /// Carries the document together with the old and new rule names so listeners can update
-    /// anything keyed by the old name.
-    /// </summary>
-    public class RuleRenamedEventArgs : EventArgs
-    {
-        public Document Document { get; private set; }
-        public string OldName { get; private set; }
-        public string NewName { get; private set; }
-        internal RuleRenamedEventArgs(Document doc, string oldName, string newName)
-        {
-            Document = doc;
-            OldName = oldName;
-            NewName = newName;
-        }
-    }
-
-    /// <summary>
-    /// Reports a rule's name and whether it is now suppressed or unsuppressed.
-    /// </summary>
-    public class RuleSuppressedEventArgs : EventArgs
-    {
-        public string RuleName { get; private set; }
-        public bool Suppressed { get; private set; }
-        internal RuleSuppressedEventArgs(string ruleName, bool suppressed)
-        {
-            RuleName = ruleName;
-            Suppressed = suppressed;
-        }
-    }
-
-    /// <summary>
     /// Releases the items that rules manage in assemblies and drawings when one rule or all rules
     /// are deleted.
     /// </summary>

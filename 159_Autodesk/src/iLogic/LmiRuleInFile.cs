@@ -198,5 +198,26 @@ namespace iLogic
         public List<string> GetRefAssems() { return new List<string>(m_refAssems); }
 
         public string DocDisplayName { get { return string.Empty; } }
+
+        /// <summary>
+        /// True for a rule file kept in one of the external rule folders (or below one): only
+        /// such rules can be offered as commands, with icons, since only they are found again by
+        /// name. A rule opened from another place is not.
+        /// </summary>
+        public static bool ShouldBeShownAsCommand(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+                return false;
+            string fullName = Path.GetFullPath(fileName);
+            foreach (string ruleDir in Autodesk.iLogic.Core.iLogicCentral.Instance.CommonSettings.ExternalRuleDirs)
+            {
+                if (string.IsNullOrEmpty(ruleDir))
+                    continue;
+                string dir = Path.GetFullPath(ruleDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                if (fullName.StartsWith(dir, StringComparison.OrdinalIgnoreCase))
+                    return true;
+            }
+            return false;
+        }
     }
 }

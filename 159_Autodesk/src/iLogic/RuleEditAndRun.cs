@@ -1,5 +1,4 @@
 using Autodesk.iLogic.Core;
-using Autodesk.iLogic.Util;
 using Autodesk.iLogic.Core.LogWrapper;
 using Autodesk.iLogic.Core.Resources;
 using Inventor;

@@ -253,6 +253,8 @@ namespace iLogic
                     ShowCompileResult();
                     return null;
                 }
+                if (!PassesSecurityCheck(compilation, ref status))
+                    return null;
                 assembly = withPdb ? LoadWithDebugInfo(assemblyName, peStream, pdbStream) : Assembly.Load(peStream.ToArray());
             }
             table?.AddAssembly(m_rule, assemblyName, assembly);

@@ -147,4 +147,35 @@ namespace iLogic
             this.Rules = rules;
         }
     }
+
+    /// <summary>
+    /// Carries the document together with the old and new rule names so listeners can update
+    /// anything keyed by the old name.
+    /// </summary>
+    public class RuleRenamedEventArgs : EventArgs
+    {
+        public Inventor.Document Document { get; private set; }
+        public string OldName { get; private set; }
+        public string NewName { get; private set; }
+        internal RuleRenamedEventArgs(Inventor.Document doc, string oldName, string newName)
+        {
+            Document = doc;
+            OldName = oldName;
+            NewName = newName;
+        }
+    }
+
+    /// <summary>
+    /// Reports a rule's name and whether it is now suppressed or unsuppressed.
+    /// </summary>
+    public class RuleSuppressedEventArgs : EventArgs
+    {
+        public string RuleName { get; private set; }
+        public bool Suppressed { get; private set; }
+        internal RuleSuppressedEventArgs(string ruleName, bool suppressed)
+        {
+            RuleName = ruleName;
+            Suppressed = suppressed;
+        }
+    }
 }

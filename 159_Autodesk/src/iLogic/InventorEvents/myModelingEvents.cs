@@ -9,7 +9,7 @@ using iLogic.Utility;
 
 namespace iLogic.InventorEvents
 {
-	internal class myModelingEvents : DynamicHandler
+	internal partial class myModelingEvents : DynamicHandler
 	{
 		InventorServerObject m_server;
 
@@ -60,7 +60,7 @@ namespace iLogic.InventorEvents
                 if (nameChange)
                 {
                     // Assumes the first context entry holds the new name.
-                    var newName = Context[1] as string;
+                    var newName = Context.get_Item(1) as string;
 
                     // Doing a rename.
                     var visitor = new RuleVisitorElemRename(iLogicCentral.Instance, Parameter, string.Empty, newName);
@@ -69,7 +69,7 @@ namespace iLogic.InventorEvents
                     DocumentRuleListTraverse.VisitAllRules((Document)DocumentObject, 0, visitor, null);
 
                     // Update IOMap.
-                    iLogicCentral.Instance.UiBuilderGlue.RenameParameter(DocumentObject, Parameter.Name, newName);
+                    iLogicCentral.Instance.UiBuilderGlue.RenameParameter((Document)DocumentObject, Parameter.Name, newName);
                 }
             }
 
@@ -98,7 +98,7 @@ namespace iLogic.InventorEvents
             try
             {
                 iLogicCentral.Instance.CIP.Listen(Parameter);
-                RuleContextLogger.EnterParameterChange(DocumentObject, Parameter);
+                RuleContextLogger.EnterParameterChange((Document)DocumentObject, Parameter);
                 DocumentRuleListTraverse.RunAllRules(DocumentObject, Parameter, 0, alreadyDone);
             }
             finally

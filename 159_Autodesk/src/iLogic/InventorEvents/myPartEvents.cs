@@ -5,7 +5,7 @@ using Autodesk.iLogic.Core;
 namespace iLogic.InventorEvents
 {
 	// Handler for part events.
-	class MyPartEvents
+	partial class MyPartEvents
 	{
 		Document m_doc;
 

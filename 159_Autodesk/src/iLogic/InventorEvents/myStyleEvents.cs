@@ -3,7 +3,7 @@ using Inventor;
 
 namespace iLogic.InventorEvents
 {
-	internal class MyStyleEvents : DynamicHandler
+	internal partial class MyStyleEvents : DynamicHandler
 	{
 		InventorServerObject m_server;
 

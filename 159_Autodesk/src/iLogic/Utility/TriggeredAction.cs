@@ -3,7 +3,7 @@ using Inventor;
 
 namespace iLogic.Utility
 {
-	class TriggeredAction
+	partial class TriggeredAction
 	{
 		Action action;
 		private const string ClientId = "iLogic";

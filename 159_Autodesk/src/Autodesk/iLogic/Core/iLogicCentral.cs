@@ -50,10 +50,82 @@ namespace Autodesk.iLogic.Core
         /// </summary>
         internal bool RulesDisabled { get; set; }
 
+        /// <summary>
+        /// True while changes (of parameters) must not run rules on their own; explicit runs and
+        /// event triggers still run.
+        /// </summary>
+        internal bool AutoRuleRunDisabled { get; set; }
+
+        /// <summary>
+        /// The forms part of iLogic: set by the part that holds the form builder.
+        /// </summary>
+        internal UiBuilderGlue UiBuilderGlue { get; set; }
+
         internal UpdateErrorMessageDisabler UpdateErrorMessageDisabler { get; } = new UpdateErrorMessageDisabler();
+
+        /// <summary>
+        /// Lets update errors be shown again for every document.
+        /// </summary>
+        internal void ClearErrorDisabling()
+        {
+            UpdateErrorMessageDisabler.Clear();
+        }
+
+        /// <summary>
+        /// The thread that made this object: the host's thread, on which rules run.
+        /// </summary>
+        internal int ManagedThreadId { get; } = System.Threading.Thread.CurrentThread.ManagedThreadId;
 
         internal CodeAssemTable CodeTable { get; } = new CodeAssemTable();
 
         internal ModelStatesRulesScope ModelStatesRulesScope { get; } = new ModelStatesRulesScope();
+
+        /// <summary>
+        /// The add-in that the host started; it made this object.
+        /// </summary>
+        internal iLogicAddIn Addin { get; set; }
+
+        /// <summary>
+        /// The automation object that the add-in hands to other programs; set by whoever makes it.
+        /// </summary>
+        internal Autodesk.iLogic.Interfaces.IiLogicAutomation ExternalApi { get; set; }
+
+        internal RunningRulesList RunningRules { get; } = new RunningRulesList();
+
+        /// <summary>
+        /// The rule running now that collects the rules it triggers; null when none does.
+        /// </summary>
+        internal RuleAndTriggeredEval CurrentRuleAndTriggered { get; set; }
+
+        private DelayedRuleRunner _delayedRuleRunner;
+
+        internal DelayedRuleRunner DelayedRuleRunner
+        {
+            get { return _delayedRuleRunner ?? (_delayedRuleRunner = new DelayedRuleRunner(this)); }
+        }
+
+        private global::iLogic.Utility.CIPManager _cip;
+
+        internal global::iLogic.Utility.CIPManager CIP
+        {
+            get { return _cip ?? (_cip = new global::iLogic.Utility.CIPManager(Application)); }
+        }
+
+        private InventorEvents.TransactionEventsManager _transactionEventsManager;
+
+        internal InventorEvents.TransactionEventsManager TransactionEventsManager
+        {
+            get { return _transactionEventsManager ?? (_transactionEventsManager = new InventorEvents.TransactionEventsManager(InventorServerObject)); }
+        }
+
+        private RuleParamsCache _ruleParamsCache;
+
+        /// <summary>
+        /// Made on first use, as it listens to the transaction events of this object.
+        /// </summary>
+        internal RuleParamsCache RuleParamsCache
+        {
+            get { return _ruleParamsCache ?? (_ruleParamsCache = new RuleParamsCache()); }
+        }
     }
 }

@@ -29,14 +29,16 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
         /// </summary>
         public int ValueInPixels(double emSize, double dipToPixelsFactor)
         {
-            double pixels = Units == UiDimensionUnits.Em ? Value * emSize : Value * dipToPixelsFactor;
+            double pixels = Units == UiDimensionUnits.Em ? Value * emSize
+                : Units == UiDimensionUnits.Inches ? Value * 96 * dipToPixelsFactor : Value * dipToPixelsFactor;
             return (int)Math.Round(pixels);
         }
 
         /// <summary>The reverse of <see cref="ValueInPixels"/>: screen pixels in this dimension's units.</summary>
         public double PixelValueInUnits(int pixels, double emSize, double dipToPixelsFactor)
         {
-            return Units == UiDimensionUnits.Em ? pixels / emSize : pixels / dipToPixelsFactor;
+            return Units == UiDimensionUnits.Em ? pixels / emSize
+                : Units == UiDimensionUnits.Inches ? pixels / (96 * dipToPixelsFactor) : pixels / dipToPixelsFactor;
         }
     }
 }

@@ -7,5 +7,9 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
     {
         public SizeWithUnits MinimumSize { get; set; } = new SizeWithUnits();
         public SizeWithUnits MaximumSize { get; set; } = new SizeWithUnits();
+
+        /// <summary>No minimum and no maximum set.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsEmpty => (MinimumSize == null || MinimumSize.IsEmpty) && (MaximumSize == null || MaximumSize.IsEmpty);
     }
 }

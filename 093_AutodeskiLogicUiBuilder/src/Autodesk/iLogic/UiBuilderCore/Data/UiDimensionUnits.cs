@@ -6,6 +6,8 @@ namespace Autodesk.iLogic.UiBuilderCore.Data
         /// <summary>Device-independent pixels (96 to the inch).</summary>
         Pixels,
         /// <summary>Multiples of the element font's em size.</summary>
-        Em
+        Em,
+        /// <summary>Inches of 96 device-independent pixels.</summary>
+        Inches
     }
 }

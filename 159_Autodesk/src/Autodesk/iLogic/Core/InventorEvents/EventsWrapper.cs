@@ -13,7 +13,7 @@ namespace Autodesk.iLogic.Core.InventorEvents
     /// This class handles the Inventor event that occurs when a model state is activated,
     /// and runs the rules that are triggered by that event.
     /// </summary>
-    internal class ModelStateEventsWrapper : DynamicHandler
+    internal partial class ModelStateEventsWrapper : DynamicHandler
     {
         private readonly InventorServerObject _server;
 
@@ -211,7 +211,7 @@ namespace Autodesk.iLogic.Core.InventorEvents
         }
     }
 
-    internal class ClientOperationEventsWrapper
+    internal partial class ClientOperationEventsWrapper
     {
         private readonly iLogicCentral _iLogicCentral;
         private readonly InventorServerObject _server;

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.IO;
+using Autodesk.iLogic.Core.InventorEvents;
+using iLogic;
+using iLogic.InventorEvents;
+
+namespace Autodesk.iLogic.Core
+{
+    /// <summary>
+    /// The add-in that the host creates by this class's name and starts: it makes the iLogic
+    /// object of the session and connects the rule runtime to the host's events.
+    /// </summary>
+    public class iLogicAddIn : Inventor.ApplicationAddInServer
+    {
+        private iLogicCentral m_central;
+        private readonly List<DynamicHandler> m_handlers = new List<DynamicHandler>();
+
+        public void Activate(Inventor.ApplicationAddInSite addInSiteObject, bool firstTime)
+        {
+            var settings = new CommonSettingsImplementation
+            {
+                AddinPath = Path.GetDirectoryName(typeof(iLogicAddIn).Assembly.Location),
+            };
+            m_central = new iLogicCentral(addInSiteObject.Application, settings, string.Empty) { Addin = this };
+
+            m_handlers.Add(m_central.TransactionEventsManager);
+            m_handlers.Add(new ModelStateEventsWrapper(m_central.InventorServerObject));
+            m_handlers.Add(new ClientOperationEventsWrapper(m_central));
+            m_handlers.Add(new myModelingEvents(m_central.InventorServerObject));
+            foreach (DynamicHandler handler in m_handlers)
+                handler.AddHandlers();
+        }
+
+        public void Deactivate()
+        {
+            foreach (DynamicHandler handler in m_handlers)
+                handler.RemoveHandlers();
+            m_handlers.Clear();
+            m_central = null;
+        }
+
+        public void ExecuteCommand(int commandID)
+        {
+        }
+
+        public object Automation
+        {
+            get { return m_central?.ExternalApi; }
+        }
+
+        /// <summary>
+        /// Takes the host's silent operation as the rules' own before a rule runs, so that a rule
+        /// run while the host shows no dialogs shows none either. The host without user interface
+        /// is always silent.
+        /// </summary>
+        internal void SaveSilentOperation()
+        {
+            Inventor.Application app = m_central.Application;
+            m_central.iLogicSilentOperation = app == null || app.SilentOperation;
+        }
+    }
+}

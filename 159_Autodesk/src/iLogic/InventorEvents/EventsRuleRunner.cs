@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using Autodesk.iLogic.Core;
+using Autodesk.iLogic.Core.LogWrapper;
+using Inventor;
+using iLogic.RuleStorage;
+
+namespace iLogic.InventorEvents
+{
+    /// <summary>
+    /// Runs the rules that a document lists for an event of the host, in their listed order:
+    /// the document's own rules by name, external rules by their file name.
+    /// </summary>
+    internal static class EventsRuleRunner
+    {
+        /// <summary>
+        /// True when the document lists rules for the event.
+        /// </summary>
+        internal static bool HasRulesForEvent(_Document documentObject, InventorEventCode eventCode)
+        {
+            var doc = documentObject as Document;
+            if (doc == null)
+                return false;
+            var rulesCollection = new EventsRulesStorage(doc).Load().RulesCollection;
+            return rulesCollection.Contains(eventCode) && rulesCollection[eventCode].Rules.Count > 0;
+        }
+
+        /// <param name="alreadyDone">Names of the rules that have already run for the change
+        ///   that raised the event; they are skipped, and the rules run here are added.</param>
+        internal static void RunRules(_Document documentObject, iLogicCentral central, InventorEventCode eventCode,
+            HashSet<string> alreadyDone = null)
+        {
+            var doc = documentObject as Document;
+            if (doc == null || central.RulesDisabled)
+                return;
+
+            var rulesOnEvents = new EventsRulesStorage(doc).Load();
+            if (!rulesOnEvents.RulesCollection.Contains(eventCode))
+                return;
+
+            InventorDocumentTypes docType = doc.GetDocumentType();
+            central.CIP.Listen(eventCode, docType);
+            RuleContextLogger.EnterEventRun(doc, eventCode, docType);
+            try
+            {
+                foreach (var ruleOnEvent in rulesOnEvents.RulesCollection[eventCode].Rules)
+                {
+                    string name = ruleOnEvent.IsInternal ? ruleOnEvent.RuleName : EventsRulesStorage.FilePrefix + ruleOnEvent.RuleName;
+                    if (ruleOnEvent.Suppressed || (alreadyDone != null && alreadyDone.Contains(name)))
+                        continue;
+
+                    ILmiRule rule = ruleOnEvent.IsInternal
+                        ? new DocumentRuleList(doc).GetRuleByName(ruleOnEvent.RuleName)
+                        : central.ExternalRules.FindOrAddRuleByPartialPath(ruleOnEvent.RuleName, doc, central.InventorServerObject);
+                    if (rule == null)
+                    {
+                        LoggerFactory.Logger.Warn("{0}: {1} ({2})", eventCode, ruleOnEvent.RuleName, CadDocUtil.DisplayNameExt(doc));
+                        continue;
+                    }
+                    if (rule.Suppressed)
+                        continue;
+
+                    alreadyDone?.Add(name);
+                    var runner = new RuleVisitorRunner(central, null, doc, true, true);
+                    runner.VisitRule(rule, doc);
+                }
+            }
+            finally
+            {
+                RuleContextLogger.ExitCurrentContext();
+                central.CIP.StopListening();
+            }
+        }
+    }
+}

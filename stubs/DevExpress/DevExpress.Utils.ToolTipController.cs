@@ -1,0 +1,43 @@
+// Stands in for the DevExpress WinForms suite: DevExpress.Utils.ToolTipController, built on the WinForms tool tip (only the members the parts call).
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace DevExpress.Utils
+{
+    /// <summary>Shows the tool tips of the controls that share it, with one look and timing.</summary>
+    public partial class ToolTipController : Component
+    {
+        private readonly ToolTip m_toolTip = new ToolTip();
+
+        public int InitialDelay
+        {
+            get { return m_toolTip.InitialDelay; }
+            set { m_toolTip.InitialDelay = value; }
+        }
+
+        public int AutoPopDelay
+        {
+            get { return m_toolTip.AutoPopDelay; }
+            set { m_toolTip.AutoPopDelay = value; }
+        }
+
+        public void SetToolTip(Control control, string text)
+        {
+            m_toolTip.SetToolTip(control, text);
+        }
+
+        public string GetToolTip(Control control)
+        {
+            return m_toolTip.GetToolTip(control);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                m_toolTip.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
