@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     return NewLateBinding.LateGet(mOwner.SelectedItem, null, "Tag", new object[0], null, null, null);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
                     object retVal = null;

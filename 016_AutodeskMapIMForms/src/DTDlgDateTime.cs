@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Forms {
 		[AccessedThroughProperty("ctl_Calendar")]
 		private MonthCalendar _ctl_Calendar;
 
-		public TextBox ParentTextBox;
+		public System.Windows.Forms.TextBox ParentTextBox;
 
 		public DTDlgDateTime() {
 			Deactivate += new EventHandler(DateTimeDialog_Deactivate);

@@ -37,10 +37,10 @@ public class FormImages : Form
 	private System.Windows.Forms.Button _ImgWindowMaximize;
 
 	[AccessedThroughProperty("ImgGeneric")]
-	private PictureBox _ImgGeneric;
+	private System.Windows.Forms.PictureBox _ImgGeneric;
 
 	[AccessedThroughProperty("ImgDown")]
-	private PictureBox _ImgDown;
+	private System.Windows.Forms.PictureBox _ImgDown;
 
 	[AccessedThroughProperty("ImgCheckAll")]
 	private System.Windows.Forms.Button _ImgCheckAll;
@@ -52,13 +52,13 @@ public class FormImages : Form
 	private ImageList _ProjectOpenDialogImageList;
 
 	[AccessedThroughProperty("ImgCheck")]
-	private PictureBox _ImgCheck;
+	private System.Windows.Forms.PictureBox _ImgCheck;
 
 	[AccessedThroughProperty("ImgOpenFile")]
-	private PictureBox _ImgOpenFile;
+	private System.Windows.Forms.PictureBox _ImgOpenFile;
 
 	[AccessedThroughProperty("imgFileSelection")]
-	private PictureBox _imgFileSelection;
+	private System.Windows.Forms.PictureBox _imgFileSelection;
 
 	[AccessedThroughProperty("ImgHighlight")]
 	private System.Windows.Forms.Button _ImgHighlight;
@@ -153,7 +153,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual PictureBox ImgGeneric
+	internal virtual System.Windows.Forms.PictureBox ImgGeneric
 	{
 		get
 		{
@@ -166,7 +166,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual PictureBox ImgDown
+	internal virtual System.Windows.Forms.PictureBox ImgDown
 	{
 		get
 		{
@@ -218,7 +218,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual PictureBox ImgCheck
+	internal virtual System.Windows.Forms.PictureBox ImgCheck
 	{
 		get
 		{
@@ -231,7 +231,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual PictureBox ImgOpenFile
+	internal virtual System.Windows.Forms.PictureBox ImgOpenFile
 	{
 		get
 		{
@@ -244,7 +244,7 @@ public class FormImages : Form
 		}
 	}
 
-	internal virtual PictureBox imgFileSelection
+	internal virtual System.Windows.Forms.PictureBox imgFileSelection
 	{
 		get
 		{
@@ -297,14 +297,14 @@ public class FormImages : Form
 		ImgTabPageFlyout = new System.Windows.Forms.Button();
 		ImgTabPageClose = new System.Windows.Forms.Button();
 		ImgWindowMaximize = new System.Windows.Forms.Button();
-		ImgGeneric = new PictureBox();
-		ImgDown = new PictureBox();
+		ImgGeneric = new System.Windows.Forms.PictureBox();
+		ImgDown = new System.Windows.Forms.PictureBox();
 		ImgCheckAll = new System.Windows.Forms.Button();
 		ImgUnCheckAll = new System.Windows.Forms.Button();
 		ProjectOpenDialogImageList = new ImageList(components);
-		ImgCheck = new PictureBox();
-		ImgOpenFile = new PictureBox();
-		imgFileSelection = new PictureBox();
+		ImgCheck = new System.Windows.Forms.PictureBox();
+		ImgOpenFile = new System.Windows.Forms.PictureBox();
+		imgFileSelection = new System.Windows.Forms.PictureBox();
 		ImgHighlight = new System.Windows.Forms.Button();
 		ImgFid = new System.Windows.Forms.Button();
 		((System.ComponentModel.ISupportInitialize)ImgGeneric).BeginInit();

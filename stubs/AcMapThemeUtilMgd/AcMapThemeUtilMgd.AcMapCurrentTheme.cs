@@ -8,5 +8,11 @@ namespace AcMapThemeUtilMgd
     {
         public static Color ComboBoxSeparatorColor { get { return SystemColors.ControlDark; } }
         public static Color PaletteTabBackgroundColor { get { return SystemColors.Control; } }
+        public static Color ComboBoxBackgroundTopColor { get { return SystemColors.Window; } }
+        public static Color ComboBoxHoverBackgroundTopColor { get { return SystemColors.Highlight; } }
+        public static Color ComboBoxTextColor { get { return SystemColors.WindowText; } }
+        public static Color DisabledTextBoxBackgroundColor { get { return SystemColors.Control; } }
+        public static Color ControlDisabledTextColor { get { return SystemColors.GrayText; } }
+        public static Color ControlTextColor { get { return SystemColors.ControlText; } }
     }
 }

@@ -8,6 +8,8 @@ using System.Windows.Forms;
 namespace Autodesk.Map.IM.Forms.Desktop
 {
 using Button = System.Windows.Forms.Button;
+using Panel = System.Windows.Forms.Panel;
+using TextBox = System.Windows.Forms.TextBox;
     [DesignerGenerated()]
     public class MessageBoxCourier : Form
     {

@@ -169,6 +169,25 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             }
         }
 
+        /// <summary>
+        /// Keeps the height of the text box, and fills the width with the text box and the button
+        /// 6 pixels right of it, as the file name box does.
+        /// </summary>
+        private void DirectoryTextBox_SizeChanged(object sender, EventArgs e)
+        {
+            if (mTextBox == null)
+            {
+                return;
+            }
+            Height = mTextBox.Height;
+            if (mButton.Height > mTextBox.Height)
+            {
+                mButton.Height = mTextBox.Height;
+            }
+            mTextBox.Width = Width - mButton.Width - 6;
+            mButton.Left = mTextBox.Width + 6;
+        }
+
         private void mTextBox_TextChanged(object sender, EventArgs e)
         {
             this.TextChanged?.Invoke(sender, e);

@@ -7,19 +7,19 @@ using System.Windows.Forms;
 namespace Autodesk.Map.IM.Forms.Ui.Desktop
 {
     [ToolboxItem(false)]
-    public class FileTextBox : UserControl, Autodesk.Map.IM.Forms.Ui.Interfaces.IControl, Autodesk.Map.IM.Forms.Ui.Interfaces.IFileTextBox
+    public class FileTextBox : System.Windows.Forms.UserControl, Autodesk.Map.IM.Forms.Ui.Interfaces.IControl, Autodesk.Map.IM.Forms.Ui.Interfaces.IFileTextBox
     {
 
         private Autodesk.Map.IM.Forms.FileTextBox mOwner;
 		
-		private Button _mButton;
+		private System.Windows.Forms.Button _mButton;
 
 		/// <summary>
 		/// Replacing the button moves the Click handler with it: it is unhooked from the old button
 		/// before the new one is hooked up. This way a discarded button never opens the dialog and
 		/// no button gets two subscriptions.
 		/// </summary>
-		private Button mButton {
+		private System.Windows.Forms.Button mButton {
 			get { return _mButton; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
@@ -36,9 +36,9 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 			}
 		}
 
-		private TextBox _mTextBox;
+		private System.Windows.Forms.TextBox _mTextBox;
 
-		private TextBox mTextBox {
+		private System.Windows.Forms.TextBox mTextBox {
 			get { return _mTextBox; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set {
@@ -80,8 +80,8 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 
             mOwner = owner;
 
-            mTextBox = new TextBox();
-            mButton = new Button();
+            mTextBox = new System.Windows.Forms.TextBox();
+            mButton = new System.Windows.Forms.Button();
 
             mTextBox.Location = new Point(0, 0);
             mTextBox.Size = new Size(326, 20);
@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                 mTextBox.Width = Width - mButton.Width - 6;
                 mButton.Left = mTextBox.Width + 6;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }

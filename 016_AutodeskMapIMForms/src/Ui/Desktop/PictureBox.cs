@@ -56,11 +56,11 @@ public class PictureBox : System.Windows.Forms.PictureBox, IControl, IPictureBox
       {
         // IsIcon and IconSize are read only here, so set them before PictureFile.
         if (this.IsIcon)
-          this.Image = (System.Drawing.Image) ImageResources.IconAsImage.GetIconAsImage(this.mPictureFile, this.IconSize);
+          this.Image = (System.Drawing.Image) Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.GetIconAsImage(this.mPictureFile, this.IconSize);
         else
-          this.Image = (System.Drawing.Image) ImageResources.Images.GetImage(this.mPictureFile, true);
+          this.Image = (System.Drawing.Image) Autodesk.Map.IM.ImageResources.Desktop.Images.GetImage(this.mPictureFile, true);
       }
-      catch (Exception ex)
+      catch (System.Exception ex)
       {
         ProjectData.SetProjectError(ex);
         ProjectData.ClearProjectError();

@@ -42,7 +42,7 @@ public class RadioButton : System.Windows.Forms.RadioButton, IControl, IRadioBut
     {
       this.mOwner.PerformCheckedChanged();
     }
-    catch (Exception ex)
+    catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
       Dialog.ShowExceptionDialog(ex, true, false);
@@ -56,7 +56,7 @@ public class RadioButton : System.Windows.Forms.RadioButton, IControl, IRadioBut
     {
       this.mOwner.PerformClick();
     }
-    catch (Exception ex)
+    catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
       Dialog.ShowExceptionDialog(ex, true, false);

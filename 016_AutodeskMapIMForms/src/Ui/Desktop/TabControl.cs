@@ -40,7 +40,7 @@ public class TabControl : System.Windows.Forms.TabControl, IControl, ITabControl
     {
       this.mOwner.PerformTabChanged();
     }
-    catch (Exception ex)
+    catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
       Dialog.ShowExceptionDialog(ex, true, false);

@@ -129,7 +129,7 @@ public class TextBox : System.Windows.Forms.TextBox, IControl, ITextBox
     {
       this.mOwner.PerformDoubleClick();
     }
-    catch (Exception ex)
+    catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
       Dialog.ShowExceptionDialog(ex, true, false);
@@ -149,7 +149,7 @@ public class TextBox : System.Windows.Forms.TextBox, IControl, ITextBox
         return;
       this.mOwner.PerformEnterKeyPressed();
     }
-    catch (Exception ex)
+    catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
       Dialog.ShowExceptionDialog(ex, true, false);

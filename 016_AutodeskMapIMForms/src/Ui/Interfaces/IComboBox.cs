@@ -4,8 +4,13 @@ namespace Autodesk.Map.IM.Forms.Ui.Interfaces
     /// Interface Definition for basic UI Control element Comboy Box
     /// in IM Forms Desktop
     /// </summary>
-    internal interface IComboBox
+    internal interface IComboBox : IControl, IComboBoxItems
     {
+        /// <summary>
+        /// Gets or sets whether the items are drawn in the current theme's colours
+        /// </summary>
+        bool ThemeSupportable { get; set; }
+
         /// <summary>
         /// Gets or sets the Tooltip for this control
         /// </summary>

@@ -1,0 +1,107 @@
+using System.Collections;
+using Autodesk.Map.IM.Forms.Ui.Interfaces;
+
+namespace Autodesk.Map.IM.Forms
+{
+    /// <summary>
+    /// The rows of a <see cref="ListBox"/>, kept in the list its UI element shows. A row is a
+    /// <see cref="KeyValueItem"/> or a plain object, whose key and value are both its text.
+    /// </summary>
+    public class ListBoxItems : IEnumerable
+    {
+        private readonly Ui.Desktop.ListBox mList;
+
+        private bool mInitMode;
+
+        internal ListBoxItems(Ui.Desktop.ListBox list)
+        {
+            mList = list;
+        }
+
+        /// <summary>
+        /// True while rows are added, so adding raises no SelectionChanged.
+        /// </summary>
+        internal bool InitMode => mInitMode;
+
+        public int Count => mList.Items.Count;
+
+        public object this[int index] => mList.Items[index];
+
+        public int Add(object item)
+        {
+            mInitMode = true;
+            try
+            {
+                return mList.Items.Add(item);
+            }
+            finally
+            {
+                mInitMode = false;
+            }
+        }
+
+        public int Add(string key, string value)
+        {
+            return Add(new KeyValueItem(key, value));
+        }
+
+        public void Clear()
+        {
+            mList.Items.Clear();
+        }
+
+        public object SelectedItem
+        {
+            get { return mList.SelectedItem; }
+            set { mList.SelectedItem = value; }
+        }
+
+        public ICollection SelectedItems => ((IListBoxItems)mList).SelectedItems;
+
+        /// <summary>
+        /// The selected row's key, or "" without a selection. Setting a key selects the first row
+        /// with it; an unknown key leaves the selection as it is.
+        /// </summary>
+        public string SelectedKey
+        {
+            get { return SelectedItem == null ? "" : Key(SelectedItem); }
+            set
+            {
+                foreach (object item in mList.Items)
+                {
+                    if (Key(item) == value)
+                    {
+                        mList.SelectedItem = item;
+                        break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The selected row's value, or "" without a selection.
+        /// </summary>
+        public string SelectedValue
+        {
+            get
+            {
+                object item = SelectedItem;
+                if (item == null)
+                {
+                    return "";
+                }
+                return item is KeyValueItem keyValue ? keyValue.Value : item.ToString();
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return mList.Items.GetEnumerator();
+        }
+
+        private static string Key(object item)
+        {
+            return item is KeyValueItem keyValue ? keyValue.Key : item.ToString();
+        }
+    }
+}
