@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			// Plug-ins are loaded first so that their Register calls have run before the table is
 			// read.
-			PlugInSupport.EnsurePlugInsLoaded(PlugInType.InitialForm);
+			PlugInSupport.EnsurePlugInsLoaded(PlugInType.InitialFormPlugIn);
 			SortedList<int, AbstractInitialFormPlugIn> sortedList = new SortedList<int, AbstractInitialFormPlugIn>();
 			if (!object.ReferenceEquals(null, registeredInitialFormPlugIns))
 			{

@@ -899,7 +899,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 // The cast to IPlugIn below needs every option page to implement that interface as
                 // well. Otherwise an InvalidCastException ends Init.
-                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.bj;
+                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.PlugInObject;
                 if (optionPage is not null)
                 {
                     var plugInItem = (Autodesk.Map.IM.Forms.Interfaces.IPlugIn)optionPage;
@@ -982,7 +982,7 @@ namespace Autodesk.Map.IM.Forms
             bool firstLoop = true;
             foreach (PlugIn plugIn in ((System.Collections.IEnumerable)workspacePlugins))
             {
-                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.bj;
+                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.PlugInObject;
                 if (optionPage is not null)
                 {
                     var plugInItem = (Autodesk.Map.IM.Forms.Interfaces.IPlugIn)optionPage;
@@ -1030,7 +1030,7 @@ namespace Autodesk.Map.IM.Forms
             applicationPlugIns.Init();
             foreach (PlugIn plugIn in ((System.Collections.IEnumerable)applicationPlugIns))
             {
-                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.bj;
+                var optionPage = (Autodesk.Map.IM.Forms.Interfaces.IOptionPage)plugIn.PlugInObject;
                 if (optionPage is not null)
                 {
                     var plugInItem = (Autodesk.Map.IM.Forms.Interfaces.IPlugIn)optionPage;

@@ -333,7 +333,7 @@ namespace Autodesk.Map.IM.Forms
 
             foreach (PlugIn pl in thePlugIns)
             {
-                var opij = (Interfaces.IOptionPage)pl.bj;
+                var opij = (Interfaces.IOptionPage)pl.PlugInObject;
                 if (opij != null)
                 {
                     var piij = (Interfaces.IPlugIn)opij;

@@ -195,7 +195,7 @@ private ScriptBase CreateScriptingClass()
     try
     {
       var compileResult = AssemblyGenerator.CompileVB(code, referenceBuilder, null);
-      assembly = AssemblyGenerator.CreateAssembly(compileResult, ref compileErrors);
+      assembly = AssemblyGenerator.CreateAssembly(compileResult, out compileErrors);
     }
     catch (System.Exception ex)
     {

@@ -69,6 +69,11 @@ namespace Autodesk.MisaLor.Studio.Load
         public string SymbolLibrariesPath { get; set; }
         public string SymbolLibrariesFolder { get; set; }
 
+        /// <summary>Releases what a load procedure holds (the drawing loader overrides it); the base holds nothing.</summary>
+        public virtual void Dispose()
+        {
+        }
+
         public virtual bool CanGenerateMaps { get { return false; } }
         public virtual bool CanGenerateSymbolLibraries { get { return false; } }
 

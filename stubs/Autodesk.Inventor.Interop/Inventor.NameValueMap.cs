@@ -12,7 +12,7 @@ namespace Inventor
         object get_Value(string Name);
         void set_Value(string Name, object Value);
         string get_Name(int Index);
-        object get_Item(object Index);
+        object this[object Index] { get; }
         void Add(string Name, object Value);
         void Remove(object Index);
         void Clear();

@@ -19,6 +19,9 @@ namespace MdfModel
         public static char* GetContent(void* p) { return Native.GetStr(p, "Content"); }
         public static void CopyContent(void* p, char* s) { Native.SetStr(p, "Content", s); }
         public static char* GetCoordinateSystem(void* p) { return Native.GetStr(p, "CoordinateSystem"); }
+        /// <summary>A map's extents, the corners' coordinates in the order min x, min y, max x, max y; zero until set.</summary>
+        public static double GetExtents(void* p, int index) { double[] box = Native.Get<double[]>(p, "Extents"); return box != null ? box[index] : 0d; }
+        public static void CopyExtents(void* p, double minX, double minY, double maxX, double maxY) { Native.Set(p, "Extents", new double[] { minX, minY, maxX, maxY }); }
         public static void CopyCoordinateSystem(void* p, char* s) { Native.SetStr(p, "CoordinateSystem", s); }
         public static char* GetDefaultColor(void* p) { return Native.GetStr(p, "DefaultColor"); }
         public static void CopyDefaultColor(void* p, char* s) { Native.SetStr(p, "DefaultColor", s); }

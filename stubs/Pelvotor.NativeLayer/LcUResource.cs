@@ -24,6 +24,19 @@ public unsafe partial struct LcUResource
     /// <summary>Returns null: the host's string tables are not there.</summary>
     public static char* impl_FindString(string id) { return null; }
 
+    /// <summary>
+    /// The host looks for a plugin's file in its language folders; this stand-in has no language
+    /// folders and finds the file only where the plugin put it.
+    /// </summary>
+    public static bool impl_FindLocalisedFile(string dir, string file, char** localised)
+    {
+        if (string.IsNullOrEmpty(dir) || string.IsNullOrEmpty(file)) return false;
+        string path = System.IO.Path.Combine(dir, file);
+        if (!System.IO.File.Exists(path)) return false;
+        *localised = Pin(path);
+        return true;
+    }
+
     public static void InternalDelete(LcUResource* obj) { }
 
     public static void global__op_delete(LcUResource* obj, int flags) { }

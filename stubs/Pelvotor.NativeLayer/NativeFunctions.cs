@@ -38,8 +38,8 @@ public static unsafe partial class LcUEngineUtilityFunctions
 }
 public static unsafe partial class LcUMemory
 {
-    public static LcLUnitVec3f* New(ulong a0) { return default; }
-    public static void Delete(void* a0, ulong a1) { }
+    public static LcLUnitVec3f* New(ulong a0) { return (LcLUnitVec3f*)System.Runtime.InteropServices.Marshal.AllocHGlobal((System.IntPtr)(long)a0); }
+    public static void Delete(void* a0, ulong a1) { NativeMethods.Free3(a0); }
     public static int Alignment;
 }
 public static unsafe partial class LcUNameStandardNameEnum
@@ -1258,7 +1258,7 @@ public static unsafe partial class NativeFunctions
     public static void LcOpRenderSetting_SetLightingMode(LcOpRenderSetting* a0, LcOpRenderSetting.LightingMode a1) { }
     public static void LcOpRenderSetting_SetRenderCondition(LcOpRenderSetting* a0, LcOpRenderSetting.RenderCondition a1) { }
     public static void LcOpRenderSetting_SetPrecision(LcOpRenderSetting* a0, LcOpRenderSetting.NumericPrecision a1) { }
-    public static void* vbh(LcOpState* a0, LcOpState.ProgressEnd a1, void* a2, void* a3) { return default; }
+    public static LcOpProgress* vbh(LcOpState* a0, LcOpState.ProgressEnd a1, void* a2, void* a3) { return default; }
     public static void qib(LcOpKernelEx* a0, LcOpView* a1, bool a2, bool a3, LcOpKernelEx.SaveAttributeSource a4, long a5) { }
     public static LcOpTextureSpace* tof(LcOpTextureSpace.TextureSpaceMapping a0) { return default; }
     public static char* toe(LcOpTextureSpace.UVDirectionEachFace a0) { return default; }
@@ -1286,8 +1286,8 @@ public static unsafe partial class NativeFunctions
 }
 public static unsafe partial class NativeMethods
 {
-    public static LcLColor3f* @new(int a0) { return default; }
-    public static void delete(LcLColor3f* a0, int a1) { }
+    public static LcLColor3f* @new(int a0) { return (LcLColor3f*)System.Runtime.InteropServices.Marshal.AllocHGlobal(a0); }
+    public static void delete(LcLColor3f* a0, int a1) { if (a0 != null) System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)a0); }
     public static void LcLBox2f_QueueDelete(LcLBox2f* a0) { }
     public static void LcLBox2f_Delete(LcLBox2f* a0, uint a1) { }
     public static void LcUWeakReferenceHandle_Delete(LcUWeakReferenceHandle* a0) { }

@@ -6,7 +6,8 @@ using System.Runtime.Remoting.Proxies;
 
 namespace Autodesk.Takeoff.Core.Tests
 {
-    // An interface whose members answer what the test gives them by name, and their defaults otherwise.
+    // An interface whose members answer what the test gives them by name (a Func<object[], object> is called
+    // with the call's arguments), and their defaults otherwise.
     internal sealed class Fake<T> : RealProxy
     {
         private readonly IDictionary<string, object> mAnswers;
@@ -29,6 +30,11 @@ namespace Autodesk.Takeoff.Core.Tests
             if (!mAnswers.TryGetValue(method.Name.Replace("get_", string.Empty), out answer))
             {
                 answer = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+            Func<object[], object> work = answer as Func<object[], object>;
+            if (work != null)
+            {
+                answer = work(call.Args);
             }
             return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
         }

@@ -42,7 +42,21 @@ namespace Autodesk.iLogic.Core.Tests
             return doc;
         }
 
-        private static AttributeSets NewAttributeSets(object parent)
+        /// <summary>
+        /// The parameter with a reference key: its name, which the part's key manager binds back.
+        /// </summary>
+        internal static Parameter WithReferenceKey(Parameter parameter)
+        {
+            return HostObject.Create<Parameter>((name, args) =>
+            {
+                if (name != "GetReferenceKey")
+                    return typeof(Parameter).GetMethod(name).Invoke(parameter, args);
+                args[0] = System.Text.Encoding.UTF8.GetBytes(parameter.Name);
+                return null;
+            });
+        }
+
+        internal static AttributeSets NewAttributeSets(object parent)
         {
             var list = new List<AttributeSet>();
             AttributeSets sets = null;
@@ -160,6 +174,7 @@ namespace Autodesk.iLogic.Core.Tests
                     case "get_ComponentDefinition": return definition;
                     case "get_ReferenceKeyManager": return keys;
                     case "get_PartEvents": return events.Source<PartEvents>();
+                    case "get_DocumentEvents": return events.Source<DocumentEvents>();
                     default: return typeof(Document).GetInterfaces().Concat(new[] { typeof(Document) })
                         .Select(t => t.GetMethod(name)).First(m => m != null).Invoke(doc, args);
                 }
@@ -214,6 +229,7 @@ namespace Autodesk.iLogic.Core.Tests
                     case "get_ModelStateEvents": return events.Source<ModelStateEvents>();
                     case "get_ClientOperationEvents": return events.Source<ClientOperationEvents>();
                     case "get_ModelingEvents": return events.Source<ModelingEvents>();
+                    case "get_AssemblyEvents": return events.Source<AssemblyEvents>();
                     case "get_DesignProjectManager": return null;
                     default: throw new NotSupportedException(name);
                 }

@@ -117,6 +117,24 @@ namespace Autodesk.iLogic.Core.Tests
         }
 
         [Fact]
+        public void PropertyEditRunsThePropertyChangeRules()
+        {
+            ListRuleForEvent(InventorEventCode.AfterAnyiPropertyChange, "OnProps", "Width = 10\r\n");
+            var manager = new DocumentEventsManager();
+            manager.DocEventsAttach(_part);
+            var raise = _events.Handler<DocumentEventsSink_OnChangeEventHandler>("OnChange");
+
+            raise(CommandTypesEnum.kShapeEditCmdType, EventTimingEnum.kAfter, null, out HandlingCodeEnum _);
+            raise(CommandTypesEnum.kFilePropertyEditCmdType, EventTimingEnum.kBefore, null, out HandlingCodeEnum _);
+            Assert.Equal(3.0, _store["Width"]);
+            raise(CommandTypesEnum.kFilePropertyEditCmdType | CommandTypesEnum.kShapeEditCmdType, EventTimingEnum.kAfter, null, out HandlingCodeEnum _);
+            Assert.Equal("10 ul", _store["Width.Expression"]);
+
+            manager.DocEventsDetach(_part);
+            Assert.Null(_events.Handler<DocumentEventsSink_OnChangeEventHandler>("OnChange"));
+        }
+
+        [Fact]
         public void UndoOfTheRunDropsTheRulesCachedParameters()
         {
             RuleInDocument rule = Add("Double", "Width = Width * 2\r\n");

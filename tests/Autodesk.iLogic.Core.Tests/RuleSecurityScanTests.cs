@@ -30,13 +30,7 @@ namespace Autodesk.iLogic.Core.Tests
         public RuleSecurityScanTests()
         {
             Parameter width = RuleParameterTests.NewParameter("Width", "ul", 3.0, _store);
-            _part = Host.NewPart("/parts/Plate.ipt", _events, HostObject.Create<Parameter>((name, args) =>
-            {
-                if (name != "GetReferenceKey")
-                    return typeof(Parameter).GetMethod(name).Invoke(width, args);
-                args[0] = System.Text.Encoding.UTF8.GetBytes("Width");
-                return null;
-            }));
+            _part = Host.NewPart("/parts/Plate.ipt", _events, Host.WithReferenceKey(width));
             Application app = Host.NewDesktopApplication(_events);
             var site = HostObject.Create<ApplicationAddInSite>((name, args) =>
                 name == "get_Application" ? app : throw new NotSupportedException(name));

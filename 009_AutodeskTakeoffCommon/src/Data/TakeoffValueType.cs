@@ -19,6 +19,7 @@ namespace Autodesk.Takeoff.Common.Data
         Cost,
         Slope,
         Vector,
-        Weight
+        Weight,
+        Width
     }
 }

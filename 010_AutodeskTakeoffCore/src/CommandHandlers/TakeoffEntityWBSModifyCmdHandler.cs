@@ -2,7 +2,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.DataModel;
-using Autodesk.Takeoff.DataModel.Natives;
 
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;

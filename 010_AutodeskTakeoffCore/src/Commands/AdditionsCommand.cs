@@ -27,7 +27,7 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 TakeoffInstance.TakeoffCore.TakeoffCommandsManager.ExcuteCommand(
                     "MODIFYSHEETCOMPAREVISIBLE",
-                    new ModifyComparisonVisibleCmdContext(comparisonResult, DifferenceType.Add, Checked));
+                    new ModifyComparisonVisibleCmdContext(comparisonResult, DifferenceType.Addition, Checked));
             }
         }
     }

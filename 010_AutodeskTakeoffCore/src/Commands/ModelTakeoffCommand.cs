@@ -15,7 +15,7 @@ namespace Autodesk.Takeoff.Core.Commands
         public override void DoExecute()
         {
             //Show warning message if modeltakeoff is not supported in this document type
-            if (TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection.SectionType == SectionType.SECTION_TYPE_3D)
+            if (TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection.SectionType == SectionType.Model)
             {
                 TakeoffInstance.TakeoffCore.ChangeActiveTool("MODELTAKEOFFTOOL");
             }

@@ -44,7 +44,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 searchText.Contains(@"*") || searchText.Contains(@"[") || searchText.Contains(@"]") ||
                 searchText.Contains(@":"))
             {
-                ErrMsgReporter.ShowExcliamMsgBox(Resources.STR_ALERT_INVALIDSEARCHSTRING);
+                ErrMsgReporter.ShowExcliamMsgBox(Properties.Resources.STR_ALERT_INVALIDSEARCHSTRING);
                 return;
             }
 
@@ -92,7 +92,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 searchText.Contains(@"*") || searchText.Contains(@"[") || searchText.Contains(@"]") ||
                 searchText.Contains(@":"))
             {
-                ErrMsgReporter.ShowExcliamMsgBox(Resources.STR_ALERT_INVALIDSEARCHSTRING);
+                ErrMsgReporter.ShowExcliamMsgBox(Properties.Resources.STR_ALERT_INVALIDSEARCHSTRING);
                 e.Cancel = true;
                 return;
             }

@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
             // Only render-image and multi-page sections receive an href; for other types an empty
             // list is passed, yet Checked still toggles.
-            if (currentSection.SectionType == SectionType.RenderImageSection || currentSection.SectionType == SectionType.MuliPageSection)
+            if (currentSection.SectionType == SectionType.Raster || currentSection.SectionType == SectionType.Sheet)
             {
                 hrefs.Add(currentSection.Href);
             }

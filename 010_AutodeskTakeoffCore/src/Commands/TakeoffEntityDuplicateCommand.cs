@@ -42,7 +42,7 @@ namespace Autodesk.Takeoff.Core.Commands
 			// The clone is made here and not in DoExecute, so undo and redo act on the same entity
 			// instance and its database identity.
 			mNewTakeoffEntity = mDuplicateTakeOffEntity.Clone(bCloneObjects);
-			mNewTakeoffEntity.Name = Resources.STR_COPYOF + " " + mNewTakeoffEntity.Name;
+			mNewTakeoffEntity.Name = Properties.Resources.STR_COPYOF + " " + mNewTakeoffEntity.Name;
             // Markups are gathered from the clone, not the source, so DuplicateGeometryData and
             // DeleteGeometryData work on the copies.
             GetDuplicatingMarkups(mNewTakeoffEntity);

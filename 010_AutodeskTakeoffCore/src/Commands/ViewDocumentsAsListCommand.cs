@@ -21,7 +21,7 @@ namespace Autodesk.Takeoff.Core.Commands
             // Also skips when the browser has no content browser, leaving Checked unchanged.
             if ((TakeoffInstance != null) && (TakeoffInstance.TakeoffCore != null) && (TakeoffInstance.TakeoffForm.HContentBrowser != null))
 			{
-				this.TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.ListView.ToString());
+				this.TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.List.ToString());
 
 				this.SetDependentCommandState(false);
 				this.Checked = true;

@@ -67,7 +67,7 @@ namespace Autodesk.Takeoff.Core.Commands
 			CommandId = CommandIdentifiers.GuidProperties;
 			if (mPropertiesPalette != null)
 			{
-				mPropertiesPalette.Title = Resources.STR_PROPERTIESPALETTE;
+				mPropertiesPalette.Title = Properties.Resources.STR_PROPERTIESPALETTE;
 				mPropertiesPalette.Show();
 				// The properties control is reused across palette instances; it is detached on
 				// close and added again here.

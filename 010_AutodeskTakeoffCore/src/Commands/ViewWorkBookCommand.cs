@@ -108,7 +108,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
             if (this.mWorkbookPalette != null)
             {
-                this.mWorkbookPalette.Title = Resources.STR_WORKBOOKPALETTE;
+                this.mWorkbookPalette.Title = Properties.Resources.STR_WORKBOOKPALETTE;
                 // The palette is shown here and again by DoExecute, and Checked is set there only
                 // after creation succeeds.
                 this.mWorkbookPalette.Show();

@@ -6,7 +6,7 @@ namespace Autodesk.Takeoff.DbService
 {
     /// <summary>
     /// The project database: one SQLite file per project. Creating a database lays down the
-    /// settings tables; a transaction, once begun, holds every command until it is ended.
+    /// settings and entity tables; a transaction, once begun, holds every command until it is ended.
     /// </summary>
     public class DbConnection : IDbConnection
     {
@@ -15,7 +15,13 @@ namespace Autodesk.Takeoff.DbService
             "CREATE TABLE IF NOT EXISTS WbTabOrder (DatabaseID INTEGER PRIMARY KEY, TabIndex INTEGER);" +
             "CREATE TABLE IF NOT EXISTS CustomFilter (Id INTEGER PRIMARY KEY AUTOINCREMENT, Words TEXT, Search INTEGER, ObjectType INTEGER, Mapping TEXT, DateModified INTEGER, Filter INTEGER, Position INTEGER, SelectedIndex INTEGER);" +
             "CREATE TABLE IF NOT EXISTS TreeListColumns (Id INTEGER PRIMARY KEY AUTOINCREMENT, Type INTEGER, ColumnIndex INTEGER, Name TEXT, EntityID INTEGER, VisibleIndex INTEGER, Width INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS TakeoffEntity (Id INTEGER PRIMARY KEY AUTOINCREMENT, ParentId INTEGER, EntityType INTEGER, Record BLOB);" +
+            "CREATE TABLE IF NOT EXISTS InstanceMarkup (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, SectionHref TEXT, NodeId INTEGER, DwfObjectId INTEGER, InstanceView TEXT, LineWeight TEXT, TextColor TEXT, FontSize TEXT, LabelPosition TEXT, LabelStyle TEXT);" +
+            "CREATE TABLE IF NOT EXISTS UserDefinedField (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, Key TEXT, Value TEXT);" +
+            "CREATE TABLE IF NOT EXISTS CatalogParameter (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, Key TEXT, Value TEXT, Units TEXT, Type INTEGER);" +
             "CREATE TABLE IF NOT EXISTS CrystalReportTemplate (Id INTEGER PRIMARY KEY AUTOINCREMENT, ReportName TEXT, HeaderImageFile TEXT, FooterImageFile TEXT, ReportStyle INTEGER, HeaderStyle INTEGER, FooterStyle INTEGER, Level INTEGER, LabelStyle INTEGER, ShowGrid INTEGER, PageBreak INTEGER, NumberPages INTEGER, Landscape INTEGER, SelectColumns TEXT, SelectEntities TEXT);";
+
+        private static readonly System.Collections.Generic.Dictionary<IntPtr, DbConnection> sOpened = new System.Collections.Generic.Dictionary<IntPtr, DbConnection>();
 
         private SqliteConnection mConnection;
         private SqliteTransaction mTransaction;
@@ -39,6 +45,10 @@ namespace Autodesk.Takeoff.DbService
             }
             if (mConnection != null)
             {
+                lock (sOpened)
+                {
+                    sOpened.Remove(NativeConnection);
+                }
                 mConnection.Dispose();
                 mConnection = null;
             }
@@ -75,6 +85,18 @@ namespace Autodesk.Takeoff.DbService
             get { return mConnection == null ? IntPtr.Zero : mConnection.Handle.DangerousGetHandle(); }
         }
 
+        /// <summary>
+        /// The open project database whose native handle is given; null when none is open on it.
+        /// </summary>
+        internal static DbConnection FromNative(IntPtr nativeConnection)
+        {
+            DbConnection connection;
+            lock (sOpened)
+            {
+                return sOpened.TryGetValue(nativeConnection, out connection) ? connection : null;
+            }
+        }
+
         internal SqliteCommand CreateCommand(string sql, params object[] parameters)
         {
             SqliteCommand command = mConnection.CreateCommand();
@@ -97,6 +119,10 @@ namespace Autodesk.Takeoff.DbService
                 using (SqliteCommand command = CreateCommand(Schema))
                 {
                     command.ExecuteNonQuery();
+                }
+                lock (sOpened)
+                {
+                    sOpened[NativeConnection] = this;
                 }
                 return true;
             }

@@ -37,9 +37,9 @@ namespace Autodesk.Takeoff.Core.EntityHelper
                 // For count, length and area, the base dimension value is stored rather than the
                 // item's value. If the item's value is overridden, that override is first copied
                 // onto the base value.
-                if (dimtype == TakeoffValueType.COUNT ||
-                    dimtype == TakeoffValueType.LINEAR_LENGTH ||
-                    dimtype == TakeoffValueType.AREA)
+                if (dimtype == TakeoffValueType.Count ||
+                    dimtype == TakeoffValueType.Length ||
+                    dimtype == TakeoffValueType.Area)
                 {
                     overridedDimvalue = item.GetBaseDimensionValue(dimtype);
                     itemDimvalue = item.GetValue(dimtype);
@@ -142,7 +142,7 @@ namespace Autodesk.Takeoff.Core.EntityHelper
             // A new count object maps to the "Count" dimension by default.
             defaultMappingDimension = "Count";
             return TakeoffEntityBuilder.CreateTakeoffObject(mTakeoffInstance,
-                TakeoffEntityType.COUNT,
+                TakeoffEntityType.Count,
                 source);
         }
 

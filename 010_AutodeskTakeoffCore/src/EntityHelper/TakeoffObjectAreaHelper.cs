@@ -117,7 +117,7 @@ namespace Autodesk.Takeoff.Core.EntityHelper
             return iEntity;
         }
 
-        public override bool DoMapping(ITakeoffObject takeoffObject, string dimensionName, string mappingValue, IList<Utilities.Common.InstanceDwfProperty> objProperties)
+        public override bool DoMapping(ITakeoffObject takeoffObject, string dimensionName, string mappingValue, IList<Autodesk.Takeoff.Utilities.Common.InstanceDwfProperty> objProperties)
         {
             if (takeoffObject == null)
                 return false;

@@ -130,7 +130,7 @@ namespace Autodesk.Takeoff.Core.EntityHelper
                 // exactly 1.
                 base.DoMapping(takeoffObject, null, null, objProperties);
                 //create the value
-                TakeoffValueType valueType = TakeoffValueType.CALCULATED_1;
+                TakeoffValueType valueType = TakeoffValueType.Count;
                 IOverridableValue takeoffValue = ((ITakeoffEntity)takeoffObject).GetValue(valueType);
                 // An existing value on the entity is reused. A new one is made only if none
                 // exists.
@@ -138,7 +138,7 @@ namespace Autodesk.Takeoff.Core.EntityHelper
                     takeoffValue = ValueFactory.CreateValue(valueType);
                 if (takeoffValue != null)
                 {
-                    takeoffValue.UOM = UnitOfMeasurement.COUNT_EA;
+                    takeoffValue.UOM = UnitOfMeasurement.Each;
                     takeoffValue.OriginalValue = 1;
                     return true;
                 }

@@ -839,9 +839,34 @@ namespace Autodesk.Takeoff.Core.Properties
             get { return ResourceManager.GetString("STR_WORKBOOKPALETTE", Culture); }
         }
 
-        internal static string acadiso
+        internal static string STR_TYPENAME_GROUP
         {
-            get { return ResourceManager.GetString("acadiso", Culture); }
+            get { return ResourceManager.GetString("STR_TYPENAME_GROUP", Culture); }
+        }
+
+        internal static string STR_TYPENAME_UNDEFINED
+        {
+            get { return ResourceManager.GetString("STR_TYPENAME_UNDEFINED", Culture); }
+        }
+
+        internal static string STR_TYPENAME_COMPONENT
+        {
+            get { return ResourceManager.GetString("STR_TYPENAME_COMPONENT", Culture); }
+        }
+
+        internal static string STR_ASERRTUNLOCKENTITY
+        {
+            get { return ResourceManager.GetString("STR_ASERRTUNLOCKENTITY", Culture); }
+        }
+
+        internal static string STR_ALERT_UNLOCKENTITY
+        {
+            get { return ResourceManager.GetString("STR_ALERT_UNLOCKENTITY", Culture); }
+        }
+
+        internal static byte[] acadiso
+        {
+            get { return (byte[])ResourceManager.GetObject("acadiso", Culture); }
         }
     }
 }

@@ -3,6 +3,8 @@ namespace Autodesk.Map.IM.Forms.Interfaces;
 public interface IPlugIn
 {
     bool LicenseAvailable();
+    bool IsPlugInAvailable { get; }
+    Forms.PlugIn PlugIn { get; }
     void PlugInInitEvents();
     void PlugInDeregisterEvents();
     /// <summary>

@@ -12,10 +12,10 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             new Dictionary<Autodesk.Gis.ObjectModels.WatermarkDefinition.Unit, double>
         { 
             { Unit.Centimeters, 10.0 },
-            { Unit.Inches, 254.0 },
+            { Unit.Inches, 25.4 },
             { Unit.Millimeters, 1.0 },
-            { Unit.Pica, 2.0 },
-            { Unit.Points, 3.0 }
+            { Unit.Pica, 25.4 / 6 },
+            { Unit.Points, 25.4 / 72 }
         };
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Types;
 using Inventor;
 using System;
 using System.Collections.Generic;

@@ -88,6 +88,35 @@ namespace Autodesk.Pelvotor.Api
             return true;
         }
 
+        /// <summary>
+        /// A wrapper may change its native object only when it owns it; one that looks at an object
+        /// owned elsewhere is read-only. Wrappers whose objects follow other rules override this.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        protected virtual bool InternalIsReadOnlyByOwnership()
+        {
+            return m_ownership != NativeHandleOwnership.eWRAPPER && m_ownership != NativeHandleOwnership.eMANAGED;
+        }
+
+        /// <summary>
+        /// Adds a reference to a reference-counted native object; wrappers of such objects override
+        /// this, others hold no count.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        protected virtual bool InternalRC()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// A weak reference to the native object, for wrappers whose objects can be weakly
+        /// referenced; others have none.
+        /// </summary>
+        protected virtual unsafe void* InternalWR()
+        {
+            return null;
+        }
+
         internal void RuntimeChecks(bool qconst)
         {
             if (m_handle == IntPtr.Zero)

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
-using Autodesk.Pelvotor.Api.Collections;
 using Autodesk.Pelvotor.Api.Interop;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;

@@ -19,7 +19,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.CCPHandler
 
             // Model takeoff runs only on an intelligent-model section. Any other section shows a
             // warning box and stops.
-            if (TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection.SectionType != SectionType.INTELLIGENT_MODEL)
+            if (TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection.SectionType != SectionType.Model)
             {
                 ErrMsgReporter.ShowExcliamMsgBox(Properties.Resources.STR_MODELTAKEOFF_WARNING);
                 return;

@@ -8,12 +8,10 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.DbService;
-using Autodesk.Takeoff.DataModel.Mapping;
 using Autodesk.Takeoff.Core.Tools.Hatch;
 using Autodesk.Takeoff.Core.EntityHelper;
 using Autodesk.Takeoff.DataModel.Values;
 using Autodesk.Takeoff.DataModel.Assignment;
-using Autodesk.Takeoff.Core.ConfigProperties;
 
 
 namespace Autodesk.Takeoff.Core.Entities.Loader
@@ -491,19 +489,19 @@ namespace Autodesk.Takeoff.Core.Entities.Loader
             // methods then finds and fills this same instance instead of making a duplicate.
             if (comp == null)
             {
-                if (interopComponent.ComponentType == eEntityType.Count)
+                if (interopComponent.ComponentType == eEntityType.EntityType_TAKEOFF_OBJECT_COUNT)
                 {
                     comp = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Count, string.Empty);
                 }
-                else if (interopComponent.ComponentType == eEntityType.Linear)
+                else if (interopComponent.ComponentType == eEntityType.EntityType_TAKEOFF_OBJECT_LINEAR)
                 {
                     comp = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Linear, string.Empty);
                 }
-                else if (interopComponent.ComponentType == eEntityType.Area)
+                else if (interopComponent.ComponentType == eEntityType.EntityType_TAKEOFF_OBJECT_AREA)
                 {
                     comp = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Area, string.Empty);
                 }
-                else if(interopComponent.ComponentType == eEntityType.Volume)
+                else if(interopComponent.ComponentType == eEntityType.EntityType_TAKEOFF_OBJECT_VOLUME)
                 {
                     comp = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Volume, string.Empty);
                 }
@@ -811,19 +809,19 @@ namespace Autodesk.Takeoff.Core.Entities.Loader
 
             if (ti == null)
             {
-                if (type == eEntityType.Count)
+                if (type == eEntityType.EntityType_TAKEOFF_OBJECT_COUNT)
                 {
                     ti = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Count, string.Empty);
                 }
-                else if (type == eEntityType.Linear)
+                else if (type == eEntityType.EntityType_TAKEOFF_OBJECT_LINEAR)
                 {
                     ti = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Linear, string.Empty);
                 }
-                else if (type == eEntityType.Area)
+                else if (type == eEntityType.EntityType_TAKEOFF_OBJECT_AREA)
                 {
                     ti = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Area, string.Empty);
                 }
-                else if (type == eEntityType.Volume)
+                else if (type == eEntityType.EntityType_TAKEOFF_OBJECT_VOLUME)
                 {
                     ti = TakeoffEntityBuilder.CreateTakeoffItem(mApplicationInstance, TakeoffEntityType.Volume, string.Empty);
                 }

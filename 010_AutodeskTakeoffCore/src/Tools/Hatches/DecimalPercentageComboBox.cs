@@ -356,7 +356,7 @@ namespace Autodesk.Takeoff.Core.Tools.Hatches
                 bool validateSuccess = false;
                 switch (InputTextValidater.TryParseStringToDecimal(text, mDecimalPartLength, true, out validatedString))
                 {
-                    case ParseStringToDecimalResult.Successful:
+                    case ParseStringToDecimalResult.IsOK:
                         // The value is parsed from the trimmed user text, while the text shown
                         // afterwards comes from the helper's validated string.
                         value = double.Parse(text, System.Globalization.CultureInfo.CurrentCulture);
@@ -364,11 +364,11 @@ namespace Autodesk.Takeoff.Core.Tools.Hatches
                         validateSuccess = true;
                         break;
 
-                    case ParseStringToDecimalResult.NullOrEmpty:
+                    case ParseStringToDecimalResult.IsNullOrEmpty:
                         validateSuccess = false;
                         break;
 
-                    case ParseStringToDecimalResult.NegativeValue:
+                    case ParseStringToDecimalResult.IsNegative:
                         // These messages are shown through ShowErrMsg, which checks
                         // NeedErrorProvider itself, so they also revert the text to
                         // mLastCorrectText.
@@ -376,22 +376,22 @@ namespace Autodesk.Takeoff.Core.Tools.Hatches
                         validateSuccess = false;
                         break;
 
-                    case ParseStringToDecimalResult.Overflow:
+                    case ParseStringToDecimalResult.IsOverflow:
                         ShowErrMsg(Autodesk.Takeoff.Core.Properties.Resources.STR_DTBOVERFLOWERRMSG);
                         validateSuccess = false;
                         break;
 
-                    case ParseStringToDecimalResult.InvalidFormat:
+                    case ParseStringToDecimalResult.IsFormatError:
                         ShowErrMsg(Autodesk.Takeoff.Core.Properties.Resources.STR_DTBFORMATERRMSG);
                         validateSuccess = false;
                         break;
 
-                    case ParseStringToDecimalResult.InvalidFormatZero:
+                    case ParseStringToDecimalResult.IsArgumentError:
                         ShowErrMsg(Autodesk.Takeoff.Core.Properties.Resources.STR_DTBFORMATERRMSG);
                         validateSuccess = false;
                         break;
 
-                    case ParseStringToDecimalResult.OverDecimalFractionMaximumLength:
+                    case ParseStringToDecimalResult.IsDecimalFractionError:
                         ShowErrMsg(mDecimalPartLength.ToString(System.Globalization.CultureInfo.CurrentCulture) + Autodesk.Takeoff.Core.Properties.Resources.STR_DTBDECIMALFRACTIONERRMSG);
                         validateSuccess = false;
                         break;

@@ -36,12 +36,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Validators
                 }
                 else
                 {
-                    throw new Exception(Resources.PrecisionValidationMessage);
+                    throw new System.Exception(Resources.PrecisionValidationMessage);
                 }
             }
             else
             {
-                throw new Exception(Resources.PrecisionValidationMessage);
+                throw new System.Exception(Resources.PrecisionValidationMessage);
             }
             return obj;
         }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Inventor;
-using iLogic.Event;
 using System.Runtime;
 using Autodesk.iLogic.Core;
-using Autodesk.iLogic.Data;
 
 namespace iLogic.InventorEvents
 {

@@ -74,3 +74,76 @@ namespace iLogic.InventorEvents
         }
     }
 }
+
+namespace iLogic.InventorEvents
+{
+    /// <summary>
+    /// Connects the document-events handler to the changes of one document; it listens from the
+    /// moment it is made until RemoveHandlers.
+    /// </summary>
+    partial class myDocumentEvents
+    {
+        internal myDocumentEvents(Document doc)
+        {
+            m_doc = doc;
+            m_documentEvents = doc.DocumentEvents;
+            if (m_documentEvents != null)
+                m_documentEvents.OnChange += OnChange;
+        }
+
+        internal void RemoveHandlers()
+        {
+            if (m_documentEvents != null)
+                m_documentEvents.OnChange -= OnChange;
+        }
+    }
+}
+
+namespace iLogic.InventorEvents
+{
+    internal partial class DrawingViewEventsManager
+    {
+        /// <summary>
+        /// One view of the drawing with its update events, which it hands to the manager from the
+        /// moment it is made until RemoveHandler.
+        /// </summary>
+        partial class ViewWithEvents
+        {
+            internal ViewWithEvents(DrawingView view, IViewEventsManager viewMan)
+            {
+                View = view;
+                m_viewMan = viewMan;
+                ViewEvents = view.DrawingViewEvents;
+                if (ViewEvents != null)
+                    ViewEvents.OnViewUpdate += viewEvents_OnViewUpdate;
+            }
+
+            internal void RemoveHandler()
+            {
+                if (ViewEvents != null)
+                    ViewEvents.OnViewUpdate -= viewEvents_OnViewUpdate;
+            }
+        }
+    }
+}
+
+namespace iLogic.InventorEvents
+{
+    /// <summary>
+    /// Connects the assembly-events handler to the host's occurrence changes.
+    /// </summary>
+    internal partial class AppAssemblyEvents
+    {
+        public void AddHandlers()
+        {
+            if (m_assemblyEvents != null)
+                m_assemblyEvents.OnOccurrenceChange += OnOccurrenceChange;
+        }
+
+        public void RemoveHandlers()
+        {
+            if (m_assemblyEvents != null)
+                m_assemblyEvents.OnOccurrenceChange -= OnOccurrenceChange;
+        }
+    }
+}

@@ -13,6 +13,12 @@ namespace iLogic.InventorEvents
     internal static class EventsRuleRunner
     {
         /// <summary>
+        /// True while the rule runner changes a document's properties itself; such changes run
+        /// no property-change rules.
+        /// </summary>
+        internal static bool DoingInternalPropertyChange { get; set; }
+
+        /// <summary>
         /// True when the document lists rules for the event.
         /// </summary>
         internal static bool HasRulesForEvent(_Document documentObject, InventorEventCode eventCode)

@@ -5,7 +5,7 @@ using Autodesk.iLogic.Core;
 namespace iLogic.InventorEvents
 {
 	// Handler for  document events.
-	class myDocumentEvents
+	partial class myDocumentEvents
 	{
 		private Document m_doc;
 

@@ -60,7 +60,7 @@ namespace iLogic.InventorEvents
                 if (nameChange)
                 {
                     // Assumes the first context entry holds the new name.
-                    var newName = Context.get_Item(1) as string;
+                    var newName = Context[1] as string;
 
                     // Doing a rename.
                     var visitor = new RuleVisitorElemRename(iLogicCentral.Instance, Parameter, string.Empty, newName);

@@ -86,6 +86,14 @@ namespace iLogic.RuleStorage
         }
 
         /// <summary>
+        /// The name of the rule whose attribute set has the internal name; null when there is none.
+        /// </summary>
+        public string GetRuleNameFromInternalName(string internalName)
+        {
+            return m_nameList.FindInternalName(internalName)?.RuleName;
+        }
+
+        /// <summary>
         /// The name itself when no other rule has it; else a copy name made from it.
         /// </summary>
         public string EnsureUniqueName(string ruleName)

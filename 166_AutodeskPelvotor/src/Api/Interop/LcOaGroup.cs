@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaGroup* _self = GetNativePtr();
+        global::LcOaGroup* _self = GetNativePtr();
         if ( null != _self )
         {
           NativeHandleOwnership myOwnership = NativeHandleImpl.GetOwnership( this );
@@ -36,20 +36,20 @@ namespace Autodesk.Pelvotor.Api.Interop
           {
             if ( queue )
             {
-              Global.tdg( _self );
+              NativeFunctions.tdg( _self );
             }
           }
           else if ( NativeHandleOwnership.eWEAK_REFERENCE == myOwnership )
           {
             if ( queue )
             {
-              Global.LcUWeakReferenceHandle* weakRef = (Global.LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
+              global::LcUWeakReferenceHandle* weakRef = (global::LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
               if ( null != weakRef )
               {
                 // The weak reference is detached before being queued so it is released only once.
                 NativeHandleImpl.SetWeakRef( this, 0 );
 
-                Global.ssz( weakRef );
+                NativeFunctions.ssz( weakRef );
               }
             }
             else
@@ -90,9 +90,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     #endregion
     #region Internal ObjectPtr() methods
 
-    internal unsafe Global.LcOaGroup* GetNativePtr()
+    internal unsafe global::LcOaGroup* GetNativePtr()
     {
-      Global.LcOaGroup* result = (Global.LcOaGroup*)NativeHandleImpl.GetHandle( this );
+      global::LcOaGroup* result = (global::LcOaGroup*)NativeHandleImpl.GetHandle( this );
       GC.KeepAlive(this);
       return result;
     }

@@ -26,7 +26,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaNode* _self = GetNativePtr();
+        global::LcOaNode* _self = GetNativePtr();
         if ( null != _self )
         {
           NativeHandleOwnership myOwnership = NativeHandleImpl.GetOwnership( this );
@@ -36,20 +36,20 @@ namespace Autodesk.Pelvotor.Api.Interop
           {
             if ( queue )
             {
-              Global.tdh( _self );
+              NativeFunctions.tdh( _self );
             }
           }
           else if ( NativeHandleOwnership.eWEAK_REFERENCE == myOwnership )
           {
             if ( queue )
             {
-              Global.LcUWeakReferenceHandle* weakRef = (Global.LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
+              global::LcUWeakReferenceHandle* weakRef = (global::LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
               if ( null != weakRef )
               {
                 // The weak reference is detached before being queued so it is released only once.
                 NativeHandleImpl.SetWeakRef( this, 0 );
 
-                Global.ssz( weakRef );
+                NativeFunctions.ssz( weakRef );
               }
             }
             else
@@ -90,9 +90,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     #endregion
     #region Internal ObjectPtr() methods
 
-    internal unsafe Global.LcOaNode* GetNativePtr()
+    internal unsafe global::LcOaNode* GetNativePtr()
     {
-      Global.LcOaNode* result = (Global.LcOaNode*)NativeHandleImpl.GetHandle( this );
+      global::LcOaNode* result = (global::LcOaNode*)NativeHandleImpl.GetHandle( this );
       GC.KeepAlive(this);
       return result;
     }
@@ -106,13 +106,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaNode* _this = (Global.LcOaNode*)NativeHandleImpl.GetHandle( this );
+        global::LcOaNode* _this = (global::LcOaNode*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         int temp;
         // Returns the node's attribute count from the native object; checks run first so a
         // released wrapper is rejected before the call.
-        temp = Global.odt( _this );
+        temp = global::odt( _this );
         GC.KeepAlive(this);
         return temp;
       }

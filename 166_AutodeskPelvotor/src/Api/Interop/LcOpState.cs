@@ -51,14 +51,14 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Starts progress with the default end: zero, plus two null arguments.
     /// </summary>
-    public unsafe global::Autodesk.Pelvotor.Api.Interop.Progress BeginProgress()
+    public unsafe global::Autodesk.Pelvotor.Api.Progress BeginProgress()
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The returned Progress is marked eEXTERNAL, so its wrapper never frees the native progress
       // object. This state is passed as its parent.
-      global::Autodesk.Pelvotor.Api.Interop.Progress result = global::Autodesk.Pelvotor.Api.Interop.Progress.InternalCreator((IntPtr)(void*)NativeFunctions.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)0, null, null), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+      global::Autodesk.Pelvotor.Api.Progress result = global::Autodesk.Pelvotor.Api.Progress.InternalCreator((IntPtr)(void*)NativeFunctions.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)0, null, null), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
       return result;
 
     }
@@ -67,7 +67,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// The managed end value is cast directly to the native ProgressEnd enum, so the numeric values
     /// of the two enums must stay in step.
     /// </summary>
-    public unsafe global::Autodesk.Pelvotor.Api.Interop.Progress BeginProgress(global::Autodesk.Pelvotor.Api.Interop.LcOpStateProgressEnd end)
+    public unsafe global::Autodesk.Pelvotor.Api.Progress BeginProgress(global::Autodesk.Pelvotor.Api.Interop.LcOpStateProgressEnd end)
     {
       global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
       void* tmpthis = (void*)global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       // The end value is kept alive until the native call has returned.
       global::LcOpProgress* result = NativeFunctions.vbh((global::LcOpState*)tmpthis, (global::LcOpState.ProgressEnd)end, null, null);
       GC.KeepAlive(end);
-      return global::Autodesk.Pelvotor.Api.Interop.Progress.InternalCreator((IntPtr)(void*)result, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+      return global::Autodesk.Pelvotor.Api.Progress.InternalCreator((IntPtr)(void*)result, Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
 
     }
     

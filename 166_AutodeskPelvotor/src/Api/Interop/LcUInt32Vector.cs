@@ -36,7 +36,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        LcUInt32Vector.InternalDelete(handle);
+                        global::LcUInt32Vector.InternalDelete(handle);
                     }
                     else
                     {
@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         GC.KeepAlive(this);
                         if (pObj != null)
                         {
-                            LcUInt32Vector.global__op_delete(pObj, 1);
+                            global::LcUInt32Vector.global__op_delete(pObj, 1);
                         }
                     }
                 }
@@ -138,7 +138,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
             global::LcUInt32Vector* _this = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
-            int res = LcUInt32Vector.impl_Find(_this, to_find);
+            int res = global::LcUInt32Vector.impl_Find(_this, to_find);
             // KeepAlive on value-type arguments has no effect on lifetime but keeps the same shape
             // as the reference-argument calls.
             GC.KeepAlive(to_find);
@@ -154,7 +154,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true);
             global::LcUInt32Vector* _this = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
-            int res = LcUInt32Vector.impl_ItemAt(_this, index);
+            int res = global::LcUInt32Vector.impl_ItemAt(_this, index);
             GC.KeepAlive(index);
             GC.KeepAlive(this);
             return res;
@@ -181,7 +181,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcUInt32Vector* _x = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(x).ToPointer();
             // x is kept alive until after the native copy so its buffer cannot be finalized while
             // it is being read.
-            LcUInt32Vector.impl_SetFrom(_this, _x);
+            global::LcUInt32Vector.impl_SetFrom(_this, _x);
             GC.KeepAlive(x);
             GC.KeepAlive(this);
         }
@@ -194,7 +194,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
             global::LcUInt32Vector* _this = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
-            LcUInt32Vector.impl_SetSize(_this, size);
+            global::LcUInt32Vector.impl_SetSize(_this, size);
             GC.KeepAlive(size);
             GC.KeepAlive(this);
         }
@@ -207,7 +207,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
             global::LcUInt32Vector* _this = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
-            LcUInt32Vector.impl_Reserve(_this, n);
+            global::LcUInt32Vector.impl_Reserve(_this, n);
             GC.KeepAlive(n);
             GC.KeepAlive(this);
         }
@@ -220,7 +220,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
             global::LcUInt32Vector* _this = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
-            LcUInt32Vector.impl_PushBack(_this, x);
+            global::LcUInt32Vector.impl_PushBack(_this, x);
             GC.KeepAlive(x);
             GC.KeepAlive(this);
         }
@@ -243,7 +243,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new System.ArgumentException("Argument 'x' has been Disposed", "x");
             }
             global::LcUInt32Vector* _x = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(x).ToPointer();
-            LcUInt32Vector.impl_Swap(_this, _x);
+            global::LcUInt32Vector.impl_Swap(_this, _x);
             GC.KeepAlive(x);
             GC.KeepAlive(this);
         }
@@ -266,7 +266,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 throw new System.ArgumentException("Argument 'to' has been Disposed", "to");
             }
             global::LcUInt32Vector* _to = (global::LcUInt32Vector*)Internal.ApiImplementation.NativeHandleImpl.GetHandle(to).ToPointer();
-            int res = LcUInt32Vector.impl_Compare(_this, _to);
+            int res = global::LcUInt32Vector.impl_Compare(_this, _to);
             GC.KeepAlive(to);
             GC.KeepAlive(this);
             return res;

@@ -32,7 +32,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
       public static void CopyTo
       (
          IEnumerable<int> that,
-         LcUInt32Vector to
+         Autodesk.Pelvotor.Api.Interop.LcUInt32Vector to
       )
       {
          if(to == null)
@@ -54,7 +54,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
       public static void CopyFrom
       (
          ICollection<int> that, 
-         LcUInt32Vector from
+         Autodesk.Pelvotor.Api.Interop.LcUInt32Vector from
       )
       {
          if(from == null)

@@ -6,6 +6,26 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     public partial class NativeHandleImpl
     {
         /// <summary>
+        /// The checks made before a wrapper is read: it must still hold its native object.
+        /// </summary>
+        public static void RuntimeChecks(Autodesk.Pelvotor.Api.NativeHandle obj)
+        {
+            obj.RuntimeChecks(true);
+        }
+
+        /// <summary>
+        /// The form the geometry wrappers call: with runCheckDisposed the wrapper must still hold its
+        /// native object.
+        /// </summary>
+        public static void RuntimeChecks(Autodesk.Pelvotor.Api.NativeHandle obj, bool runCheckDisposed, bool qconst = true)
+        {
+            if (runCheckDisposed)
+            {
+                obj.RuntimeChecks(qconst);
+            }
+        }
+
+        /// <summary>
         /// Reads the zero-terminated ASCII string at the given native address; zero gives null.
         /// </summary>
         public static string MarshalFromAscii(long address)

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.DocumentParts;
 
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.DocumentParts;
 
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Core.PropertiesPalette.Common.Data;
 using DevExpress.XtraTreeList;
 using Autodesk.Takeoff.Utilities.Diagnostics;

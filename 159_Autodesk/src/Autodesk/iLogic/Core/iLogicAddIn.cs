@@ -14,6 +14,7 @@ namespace Autodesk.iLogic.Core
     {
         private iLogicCentral m_central;
         private readonly List<DynamicHandler> m_handlers = new List<DynamicHandler>();
+        private ManagedGroupsRuleDeleteListener m_managedGroupsListener;
 
         public void Activate(Inventor.ApplicationAddInSite addInSiteObject, bool firstTime)
         {
@@ -29,6 +30,7 @@ namespace Autodesk.iLogic.Core
             m_handlers.Add(new myModelingEvents(m_central.InventorServerObject));
             foreach (DynamicHandler handler in m_handlers)
                 handler.AddHandlers();
+            m_managedGroupsListener = new ManagedGroupsRuleDeleteListener();
         }
 
         public void Deactivate()
@@ -36,6 +38,8 @@ namespace Autodesk.iLogic.Core
             foreach (DynamicHandler handler in m_handlers)
                 handler.RemoveHandlers();
             m_handlers.Clear();
+            m_managedGroupsListener?.Detach();
+            m_managedGroupsListener = null;
             m_central = null;
         }
 

@@ -549,7 +549,7 @@ namespace Autodesk.MisaLor.Studio.Load
 						loadLists = new ArrayList();
 						string throwoffStr = string.Empty;
 
-						error = new DwgLoadError(ErrorTypes.Error, ErrorCodes.CreateFileFailed, throwoffStr, throwoffStr);
+						error = new DwgLoadError(ErrorTypes.Error, ErrorCodes.CreateSdfError, throwoffStr, throwoffStr);
 						loadLists.Add(error);
 						FireLoadErrorsEvent(new DwgLoadEventArgs(Tasks.CreatingResourceData, null, loadLists));
 						// A failed SDF creation is reported, and processing continues with the
@@ -598,7 +598,7 @@ namespace Autodesk.MisaLor.Studio.Load
 			try
 			{
 				string path = ResourcePath.Combine(this.EffectiveSpatialDataSourcesPath, this.SpatialDataSourcesFolder);
-				outId = GetUniqueValidResourceId(path, Path.GetFileNameWithoutExtension(sdfFile), ResourceType.FeatureSourceSdf);
+				outId = GetUniqueValidResourceId(path, Path.GetFileNameWithoutExtension(sdfFile), ResourceType.FeatureSource);
 				string resourceFolderPath = ResourcePath.Combine(ResourcePath.GetFolderPath(outId), ResourcePath.GetBaseNameWithoutExtension(outId));
 				string sdfFileName = Path.GetFileName(sdfFile);
 				featSour = FeatureSource.CreateDocumentForSDF(sdfFileName,siteConn);
@@ -710,7 +710,7 @@ namespace Autodesk.MisaLor.Studio.Load
 					textRule.CompositeSymbolization = compSym;
 					textSym = CreateDefaultTextSymbol();
 					symInst = Autodesk.Gis.Utility.DefaultSymbolizations.CreateInstance(textSym, GeometryContextType.Point);
-					symInst.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MappingUnits;
+					symInst.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MapUnits;
 					symInst.ScaleX = "0.5";
 					symInst.ScaleY = "0.5";
 					compSym.SymbolInstances.Add(symInst);
@@ -733,7 +733,7 @@ namespace Autodesk.MisaLor.Studio.Load
 					textRule.CompositeSymbolization = compSym;
 					areaSymDef = Autodesk.Gis.Utility.DefaultSymbolizations.CreateAreaSymbol();
 					Autodesk.Gis.Utility.DefaultSymbolizations.AddAreaUsage(areaSymDef);
-					symInst = Autodesk.Gis.Utility.DefaultSymbolizations.CreateInstance(areaSymDef, GeometryContextType.Surface);
+					symInst = Autodesk.Gis.Utility.DefaultSymbolizations.CreateInstance(areaSymDef, GeometryContextType.Area);
 					compSym.SymbolInstances.Add(symInst);
 					lineSymDef = Autodesk.Gis.Utility.DefaultSymbolizations.CreateLineSymbol();
 					Autodesk.Gis.Utility.DefaultSymbolizations.AddLineUsage(lineSymDef);

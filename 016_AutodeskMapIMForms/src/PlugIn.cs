@@ -1,0 +1,112 @@
+using System;
+using Autodesk.Map.IM.TbpReader;
+
+namespace Autodesk.Map.IM.Forms
+{
+    /// <summary>
+    /// A plug-in that a tbp file declares, and the instance of its class once its host has started
+    /// it (see <see cref="PlugIns.Init"/>).
+    /// </summary>
+    public class PlugIn
+    {
+        private readonly PlugInDefinition mDefinition;
+        private string mName;
+        private string mClassName;
+        private object mPlugInObject;
+
+        public PlugIn(PlugInDefinition definition)
+        {
+            if (definition == null)
+            {
+                throw new ArgumentNullException("definition");
+            }
+            mDefinition = definition;
+            mName = definition.GetAttribute("Name") ?? definition.ClassName;
+            mClassName = definition.ClassName;
+        }
+
+        public PlugInDefinition PlugInDefinition
+        {
+            get { return mDefinition; }
+        }
+
+        public PlugInType PlugInType
+        {
+            get { return mDefinition.PlugInType; }
+        }
+
+        /// <summary>
+        /// The Name attribute of the definition, else its class name.
+        /// </summary>
+        public string Name
+        {
+            get { return mName; }
+        }
+
+        public string SetName
+        {
+            set { mName = value; }
+        }
+
+        public string ClassNamespace
+        {
+            get { return mDefinition.Namespace; }
+        }
+
+        public string ClassName
+        {
+            get { return mClassName; }
+        }
+
+        public string SetClassName
+        {
+            set { mClassName = value; }
+        }
+
+        /// <summary>
+        /// The assembly file, relative to the tbp file.
+        /// </summary>
+        public string AssemblyName
+        {
+            get { return mDefinition.GetAttribute("Assembly"); }
+        }
+
+        public int Priority
+        {
+            get { return mDefinition.Priority; }
+        }
+
+        /// <summary>
+        /// The started instance of the plug-in class, or null while it is not started.
+        /// </summary>
+        public object PlugInObject
+        {
+            get { return mPlugInObject; }
+            internal set { mPlugInObject = value; }
+        }
+
+        /// <summary>
+        /// Loads the assembly and creates a new instance of the plug-in class.
+        /// </summary>
+        public object CreateInstance()
+        {
+            return mDefinition.CreateInstance(mDefinition.GetOrLoadAssembly());
+        }
+
+        /// <summary>
+        /// A copy of the definition, not started, for another host's list.
+        /// </summary>
+        public PlugIn Clone()
+        {
+            var plugIn = new PlugIn(mDefinition);
+            plugIn.mName = mName;
+            plugIn.mClassName = mClassName;
+            return plugIn;
+        }
+
+        public override string ToString()
+        {
+            return ClassNamespace.Length == 0 ? ClassName : ClassNamespace + "." + ClassName;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for the takeoff program's drawing viewer (Autodesk.Takeoff.Interop's CompositeViewer),
+// the control that wraps the native DWF viewer and renderer. There is no viewer here: the control
+// shows nothing, keeps the settings it is given and ignores the commands sent to it.
+using System.Windows.Forms;
+using Autodesk.Takeoff.Utilities.Common;
+
+namespace Autodesk.Takeoff.Interop
+{
+    public class CompositeViewer : UserControl
+    {
+        public enum ViewerCommand
+        {
+            FitToWindow,
+            SELECT_ALL,
+            Undo,
+            Redo,
+            CW90Degree,
+            Rotate180,
+            RotateLeft,
+            Color,
+            GrayScaleCommand,
+            TOGGLE_BW,
+            DeleteInstances,
+            VIEWER_PRINT_CURRENT_VIEW,
+            cmdShowTop,
+            ViewerStandardViewBottom,
+            ViewerStandardViewRight,
+            E_VIEWERCOMMAND_STANDARDVIEWLEFT,
+            E_VIEWERCOMMAND_STANDARDVIEWFRONTTOPRIGHT3D,
+            StandardViewFrontTopLeft,
+            StandardViewCommandFRONTBOTTOMLEFT,
+            ViewStandardFrontBottomRight,
+            cmdTakeoffRedline_DeleteAllRedline,
+            cmdTakeoffRedline_StandardViewBack
+        }
+
+        public bool IsInternalSave { get; set; }
+
+        public bool TakeoffLabelsVisible { get; set; }
+
+        public bool SnapToGeometry { get; set; }
+
+        public ViewerTool CurrentViewerTool { get; set; }
+
+        public string CurrentSectionHref { get; set; }
+
+        public ViewerTool DefaultViewerTool { get; set; }
+
+        public void ExecuteViewerCommand(ViewerCommand command)
+        {
+        }
+
+        public void ClearCommandStack()
+        {
+        }
+
+        public void PutAutoPanEnabled(bool enabled)
+        {
+        }
+
+        public void SetCurrentViewerToolWithoutLaunch(ViewerTool tool)
+        {
+            CurrentViewerTool = tool;
+        }
+
+        public void SetLegendVisibility(bool visible)
+        {
+        }
+
+        public void SetLegendLabelStyle(int style)
+        {
+        }
+
+        public void SetLegendShowQuantities(int quantityType)
+        {
+        }
+    }
+}
