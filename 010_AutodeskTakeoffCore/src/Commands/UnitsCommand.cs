@@ -38,7 +38,7 @@ namespace Autodesk.Takeoff.Core.Commands
 						// browser may still receive null if neither is set.
 						element = TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection;
 					}
-					browser.ShowProperties(element, true);
+					browser.ShowProperties(element, 1);
 				}
 			}
 			return;

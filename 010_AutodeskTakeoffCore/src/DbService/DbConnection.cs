@@ -19,7 +19,9 @@ namespace Autodesk.Takeoff.DbService
             "CREATE TABLE IF NOT EXISTS InstanceMarkup (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, SectionHref TEXT, NodeId INTEGER, DwfObjectId INTEGER, InstanceView TEXT, LineWeight TEXT, TextColor TEXT, FontSize TEXT, LabelPosition TEXT, LabelStyle TEXT);" +
             "CREATE TABLE IF NOT EXISTS UserDefinedField (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, Key TEXT, Value TEXT);" +
             "CREATE TABLE IF NOT EXISTS CatalogParameter (Id INTEGER PRIMARY KEY AUTOINCREMENT, EntityId INTEGER, Key TEXT, Value TEXT, Units TEXT, Type INTEGER);" +
-            "CREATE TABLE IF NOT EXISTS CrystalReportTemplate (Id INTEGER PRIMARY KEY AUTOINCREMENT, ReportName TEXT, HeaderImageFile TEXT, FooterImageFile TEXT, ReportStyle INTEGER, HeaderStyle INTEGER, FooterStyle INTEGER, Level INTEGER, LabelStyle INTEGER, ShowGrid INTEGER, PageBreak INTEGER, NumberPages INTEGER, Landscape INTEGER, SelectColumns TEXT, SelectEntities TEXT);";
+            "CREATE TABLE IF NOT EXISTS CrystalReportTemplate (Id INTEGER PRIMARY KEY AUTOINCREMENT, ReportName TEXT, HeaderImageFile TEXT, FooterImageFile TEXT, ReportStyle INTEGER, HeaderStyle INTEGER, FooterStyle INTEGER, Level INTEGER, LabelStyle INTEGER, ShowGrid INTEGER, PageBreak INTEGER, NumberPages INTEGER, Landscape INTEGER, SelectColumns TEXT, SelectEntities TEXT);" +
+            "CREATE TABLE IF NOT EXISTS SheetComparison (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, SourceSectionHref TEXT, TargetPath TEXT, TargetSectionName TEXT, CompareTime INTEGER, ProjectInternal INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS SheetDifference (Id INTEGER PRIMARY KEY AUTOINCREMENT, ComparisonId INTEGER, Type INTEGER, MarkupInstanceId INTEGER, DifferenceNumber INTEGER, Visible INTEGER);";
 
         private static readonly System.Collections.Generic.Dictionary<IntPtr, DbConnection> sOpened = new System.Collections.Generic.Dictionary<IntPtr, DbConnection>();
 

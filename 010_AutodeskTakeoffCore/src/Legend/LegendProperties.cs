@@ -23,9 +23,9 @@ namespace Autodesk.Takeoff.Core.Legend
         /// </summary>
         public LegendProperties()
         {
-            // A new legend names items with all their labels and shows the first quantity until
+            // A new legend names items with their whole path and shows the first quantity until
             // the user picks otherwise.
-            this.mEntityNameStyle = EntityNameStyle.IncludeAllLabels;
+            this.mEntityNameStyle = EntityNameStyle.EntityNameWithWholePath;
             this.mShowQuantityType = ShowQuantityType.Qty1;
         }
 

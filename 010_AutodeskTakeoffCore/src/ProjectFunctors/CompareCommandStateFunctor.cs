@@ -41,10 +41,10 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
         {
             if (e.Section != null)
             {
-                // Compare is offered only for page and takeoff-document sections; activating any
+                // Compare is offered only for sheet and raster sections; activating any
                 // section resets the result commands, since no comparison is selected at that
                 // point.
-                if (e.Section.SectionType == SectionType.Page || e.Section.SectionType == SectionType.TakeoffDocument)
+                if (e.Section.SectionType == SectionType.Sheet || e.Section.SectionType == SectionType.Raster)
                 {
                     mTakeoffCore.EnableCommand("COMPARE", true);
                 }
@@ -95,12 +95,12 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
             // left as it was.
             bool enable = (iComparisonResult != null);
             mTakeoffCore.EnableCommand("ADDITIONS", enable);
-            // Additions stays enabled only when the result holds New differences, and its check
-            // mark follows whether they are visible; Deletions does the same for Existing
+            // Additions stays enabled only when the result holds Addition differences, and its check
+            // mark follows whether they are visible; Deletions does the same for Deletion
             // differences.
-            if (enable && iComparisonResult.Differences.ContainsKey(Common.Data.DifferenceType.New))
+            if (enable && iComparisonResult.Differences.ContainsKey(Common.Data.DifferenceType.Addition))
             {
-                bool check = iComparisonResult.Differences[Common.Data.DifferenceType.New].Visible;
+                bool check = iComparisonResult.Differences[Common.Data.DifferenceType.Addition].Visible;
                 mTakeoffCore.CheckCommand("ADDITIONS", check);
             }
             else
@@ -110,9 +110,9 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
             }
 
             mTakeoffCore.EnableCommand("DELETIONS", enable);
-            if (enable && iComparisonResult.Differences.ContainsKey(Common.Data.DifferenceType.Existing))
+            if (enable && iComparisonResult.Differences.ContainsKey(Common.Data.DifferenceType.Deletion))
             {
-                bool check = iComparisonResult.Differences[Common.Data.DifferenceType.Existing].Visible;
+                bool check = iComparisonResult.Differences[Common.Data.DifferenceType.Deletion].Visible;
                 mTakeoffCore.CheckCommand("DELETIONS", check);
             }
             else

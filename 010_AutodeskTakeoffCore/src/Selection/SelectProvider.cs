@@ -340,72 +340,72 @@ namespace Autodesk.Takeoff.Core.Selection
 
         /// <summary>
         /// The first element decides which type is checked, and every element must share that type;
-        /// an empty or null source gives Unknown.
+        /// an empty or null source gives Type_None.
         /// </summary>
         public SelectionType ProvideSelectionType(ReadOnlyCollection<Observable> source)
         {
-            SelectionType selectionType = SelectionType.Unknown;
+            SelectionType selectionType = SelectionType.Type_None;
             if (source != null && source.Count > 0)
             {
                 Observable temp = source[0];
                 // Entities are checked first, so an item that is both an entity and a markup
-                // counts as TakeOffItem.
+                // counts as Type_Takeoff.
                 if (temp is ITakeoffEntity)
                 {
                     if (this.IsSameType<ITakeoffEntity>(source))
                     {
-                        selectionType = SelectionType.TakeOffItem;
+                        selectionType = SelectionType.Type_Takeoff;
                     }
                     else
                     {
-                        selectionType = SelectionType.Mixed;
+                        selectionType = SelectionType.Type_Mixed;
                     }
                 }
                 else if (temp is IZone)
                 {
-                    // A zone selection mixed with other types stays Unknown rather than Mixed,
+                    // A zone selection mixed with other types stays Type_None rather than Type_Mixed,
                     // unlike the other branches.
                     if (this.IsSameType<IZone>(source))
                     {
-                        selectionType = SelectionType.Zone;
+                        selectionType = SelectionType.Type_Zone;
                     }
                 }
                 else if (temp is IADRMarkup)
                 {
                     if (this.IsSameType<IADRMarkup>(source))
                     {
-                        selectionType = SelectionType.ADRMarkup;
+                        selectionType = SelectionType.Type_ADRmarkup;
                     }
                     else
                     {
-                        selectionType = SelectionType.Mixed;
+                        selectionType = SelectionType.Type_Mixed;
                     }
                 }
                 else if (temp is ILegend)
                 {
                     if (this.IsSameType<ILegend>(source))
                     {
-                        selectionType = SelectionType.Legend;
+                        selectionType = SelectionType.Type_Legend;
                     }
                     else
                     {
-                        selectionType = SelectionType.Mixed;
+                        selectionType = SelectionType.Type_Mixed;
                     }
                 }
                 else if (temp is INativeObject)
                 {
                     if (this.IsSameType<INativeObject>(source))
                     {
-                        selectionType = SelectionType.Annotation;
+                        selectionType = SelectionType.Type_NativeObject;
                     }
                     else
                     {
-                        selectionType = SelectionType.Mixed;
+                        selectionType = SelectionType.Type_Mixed;
                     }
                 }
                 else
                 {
-                    selectionType = SelectionType.Unknown;
+                    selectionType = SelectionType.Type_None;
                 }
             }
             return selectionType;

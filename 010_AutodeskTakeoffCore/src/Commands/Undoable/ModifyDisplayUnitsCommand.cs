@@ -49,7 +49,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     // still assigned and its sheet marked dirty.
                     if (pair.Key.DisplayUnit != pair.Value) {
                         changeDatas.Add(new PropertyChangedData(pair.Key,
-                            TakeoffDocumentProperties.DisplayUnit, pair.Key.DisplayUnit, pair.Value));
+                            TakeoffDocumentProperties.DisplayUnits, pair.Key.DisplayUnit, pair.Value));
                     }
                     pair.Key.DisplayUnit = pair.Value;
                     // Marks the sheet for refresh because the unit it displays may have changed.
@@ -69,7 +69,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 foreach (KeyValuePair<ISheetSection, UnitOfMeasurement> pair in mOldSection2Units) {
                     if (pair.Key.DisplayUnit != pair.Value) {
                         changeDatas.Add(new PropertyChangedData(pair.Key,
-                          TakeoffDocumentProperties.DisplayUnit, pair.Key.DisplayUnit, pair.Value));
+                          TakeoffDocumentProperties.DisplayUnits, pair.Key.DisplayUnit, pair.Value));
                     }
                     pair.Key.DisplayUnit = pair.Value;
                     mTakeoffInstance.TakeoffCore.SetSheetVisitingDirty(pair.Key.Href, true);

@@ -89,7 +89,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     if (pair.Key.DrawingUnit != pair.Value)
                     {
                         changedData.Add(new PropertyChangedData(pair.Key,
-                                                                Utilities.Common.TakeoffDocumentProperties.DRAWING_UNIT,
+                                                                Autodesk.Takeoff.Utilities.Common.TakeoffDocumentProperties.DrawingUnits,
                                                                 pair.Key.DrawingUnit,
                                                                 pair.Value));
 
@@ -128,7 +128,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     if (pair.Key.DrawingUnit != pair.Value)
                     {
                         changedData.Add(new PropertyChangedData(pair.Key,
-                                                                Utilities.Common.TakeoffDocumentProperties.DRAWING_UNIT,
+                                                                Autodesk.Takeoff.Utilities.Common.TakeoffDocumentProperties.DrawingUnits,
                                                                 pair.Key.DrawingUnit,
                                                                 pair.Value));
 
