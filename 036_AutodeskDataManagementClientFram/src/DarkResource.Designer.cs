@@ -530,6 +530,16 @@ namespace Autodesk.DataManagement.Client.Framework.Vault {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap ParentArrow_16 {
+            get {
+                object obj = ResourceManager.GetObject("ParentArrow_16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap Warning_16 {
             get {
                 object obj = ResourceManager.GetObject("Warning_16", resourceCulture);

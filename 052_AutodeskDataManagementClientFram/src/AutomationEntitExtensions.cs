@@ -2,9 +2,9 @@ using Autodesk.Connectivity.WebServices;
 using Autodesk.DataManagement.Client.Framework.Internal.Automation;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.PropertyDefinitions;
 using System;
 using System.Linq;
+using Folder = Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.Folder;
 
 /// <summary>
 /// Each Add method writes the keys that its Retrieve counterpart reads back; change them in pairs.

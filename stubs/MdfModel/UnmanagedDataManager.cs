@@ -4,7 +4,7 @@ using System;
 
 namespace MdfModel
 {
-    public static unsafe class UnmanagedDataManager
+    public static unsafe partial class UnmanagedDataManager
     {
         public static char* CStr(char* s) { return s; }
         public static void Delete(void* p) { Native.Delete(p); }

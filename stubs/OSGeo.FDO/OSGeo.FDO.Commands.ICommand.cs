@@ -19,7 +19,8 @@ namespace OSGeo.FDO.Commands
         CommandType_ApplySchema,
         CommandType_SQLCommand,
         CommandType_CreateDataStore,
-        CommandType_DestroyDataStore
+        CommandType_DestroyDataStore,
+        CommandType_GetSpatialContexts
     }
 
     public enum ParameterDirection

@@ -106,6 +106,8 @@ namespace OSGeo.FDO.Providers.SQLite
                     return new SqliteSqlCommand(this);
                 case CommandType.CommandType_CreateDataStore:
                     return new SqliteCreateDataStore(this);
+                case CommandType.CommandType_GetSpatialContexts:
+                    return new SqliteGetSpatialContexts(this);
             }
             ICommand command = null;
             CreateFeatureCommand(commandType, ref command);

@@ -8,7 +8,7 @@ public unsafe partial struct LcLRotation3f
     public double d;
 }
 
-public static unsafe class ApiImpl
+public static unsafe partial class ApiImpl
 {
     public static void* New(ulong size) { return (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((System.IntPtr)(long)size); }
 

@@ -1753,6 +1753,11 @@ public unsafe partial struct LcUData
     }
     public enum Type
     {
+        eDOUBLE_INTERNAL = 1,
+        eDOUBLE_LENGTH = 6,
+        eDOUBLE_ANGLE = 7,
+        eDOUBLE_AREA = 10,
+        eDOUBLE_VOLUME = 11,
     }
 }
 public unsafe partial struct LcUDataVector
@@ -1820,26 +1825,11 @@ public unsafe partial struct LcUNWFileVersion
 public unsafe partial struct LcUName
 {
     public int m_RefCount;
-    public unsafe partial struct StandardNameEnum
+    public enum StandardNameEnum
     {
     }
 }
 public unsafe partial struct LcUNameVector
-{
-}
-public unsafe partial struct LcUName_ApiWrapperHandle_CalcHashCode
-{
-}
-public unsafe partial struct LcUName_ApiWrapperHandle_Equals
-{
-}
-public unsafe partial struct LcUName_ApiWrapperHandle_StandardInternalName
-{
-}
-public unsafe partial struct LcUName_ApiWrapper_GetInt
-{
-}
-public unsafe partial struct LcUName_ApiWrapper_UserEquals
 {
 }
 public unsafe partial struct LcUOptCompositeValidator

@@ -44,7 +44,7 @@ namespace Autodesk.iLogic.Core.Tests
         internal static AssemblyDocument NewAssembly(string fullFileName, AttributeManager attributes, params Parameter[] parameters)
         {
             Document doc = Host.NewDocument(fullFileName, DocumentTypeEnum.kAssemblyDocumentObject);
-            var list = HostObject.Create<Parameters>((name, args) =>
+            var list = HostObject.Create<Inventor.Parameters>((name, args) =>
                 name == "GetEnumerator" ? parameters.ToList().GetEnumerator() : throw new NotSupportedException(name));
             var occurrences = HostObject.Create<ComponentOccurrences>((name, args) =>
                 name == "GetEnumerator" ? new object[0].GetEnumerator() : name == "get_Count" ? (object)0 : throw new NotSupportedException(name));

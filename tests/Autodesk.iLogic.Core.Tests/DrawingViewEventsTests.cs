@@ -59,7 +59,7 @@ namespace Autodesk.iLogic.Core.Tests
         private static DrawingDocument NewDrawing(string fullFileName, Sheet[] sheetList, Sheet active, params Parameter[] parameters)
         {
             Document doc = Host.NewDocument(fullFileName, DocumentTypeEnum.kDrawingDocumentObject);
-            var list = HostObject.Create<Parameters>((name, args) =>
+            var list = HostObject.Create<Inventor.Parameters>((name, args) =>
                 name == "GetEnumerator" ? parameters.ToList().GetEnumerator() : throw new NotSupportedException(name));
             var sheets = HostObject.Create<Sheets>((name, args) =>
                 name == "GetEnumerator" ? sheetList.GetEnumerator() : throw new NotSupportedException(name));

@@ -151,7 +151,7 @@ namespace Autodesk.iLogic.Core.Tests
         internal static PartDocument NewPart(string fullFileName, HostEvents events, params Parameter[] parameters)
         {
             Document doc = NewDocument(fullFileName, DocumentTypeEnum.kPartDocumentObject);
-            var list = HostObject.Create<Parameters>((name, args) =>
+            var list = HostObject.Create<Inventor.Parameters>((name, args) =>
                 name == "GetEnumerator" ? parameters.ToList().GetEnumerator() : throw new NotSupportedException(name));
             var definition = HostObject.Create<PartComponentDefinition>((name, args) =>
             {

@@ -56,7 +56,7 @@ namespace Autodesk.iLogic.Core.Tests
 
         internal static PartDocument NewPart(params Parameter[] parameters)
         {
-            var list = HostObject.Create<Parameters>((name, args) =>
+            var list = HostObject.Create<Inventor.Parameters>((name, args) =>
                 name == "GetEnumerator" ? parameters.ToList().GetEnumerator() : throw new NotSupportedException(name));
             var definition = HostObject.Create<PartComponentDefinition>((name, args) =>
             {

@@ -28,6 +28,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Utils
 			ItemMaster = 5,
             FutureFolder = 6,
             Warning = 7,
+            ParentArrow = 8,
         }
 
 		public const string ImageCategory = "FrameworkVaultImagesCategory";
@@ -45,6 +46,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Utils
 			new Forms.SkinUtils.ImageResourceManager.ResourceMap<ImageIds16>(ImageIds16.ItemMaster, Resource.ItemMaster_16, DarkResource.ItemMaster_16, LightResource.ItemMaster_16),
             new Forms.SkinUtils.ImageResourceManager.ResourceMap<ImageIds16>(ImageIds16.FutureFolder, Resource.FutureFolder_16, DarkResource.FutureFolder_16, LightResource.FutureFolder_16),
             new Forms.SkinUtils.ImageResourceManager.ResourceMap<ImageIds16>(ImageIds16.Warning, Resource.Warning_16, DarkResource.Warning_16, LightResource.Warning_16),
+            new Forms.SkinUtils.ImageResourceManager.ResourceMap<ImageIds16>(ImageIds16.ParentArrow, Resource.ParentArrow_16, DarkResource.ParentArrow_16, LightResource.ParentArrow_16),
 		};
 
 		/// <summary>

@@ -9,7 +9,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls

@@ -18,7 +18,7 @@ using Autodesk.DataManagement.Client.Framework.Forms.Controls.Validation;
 using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
 using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Properties;
-using Autodesk.DataManagement.Client.Framework.Library;
+using static Autodesk.DataManagement.Client.Framework.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {

@@ -18,7 +18,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Replication;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Content;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Requests;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.UIO.Canvas;

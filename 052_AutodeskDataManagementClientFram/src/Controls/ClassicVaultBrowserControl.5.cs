@@ -19,7 +19,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.AdditionalIn
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.AdditionalInfo.Glyphs;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 
 using DevExpress.Utils.Menu;
 using DevExpress.XtraGrid.Columns;

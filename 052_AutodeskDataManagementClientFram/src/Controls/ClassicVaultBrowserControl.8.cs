@@ -1,7 +1,7 @@
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Forms;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
@@ -9,7 +9,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using DevExpress.XtraBars;

@@ -1,6 +1,5 @@
 using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.ViewModels;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Properties;
 using System;
 using System.ComponentModel;
 using System.Drawing;

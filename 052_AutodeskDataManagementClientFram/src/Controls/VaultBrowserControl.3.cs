@@ -6,7 +6,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Library.Dialog;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;

@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;

@@ -4,7 +4,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
 {

@@ -13,6 +13,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
         /// <summary>
         /// Restarts navigation, clearing the forward and back stacks.
         /// </summary>
-        NewContext
+        NewContext,
+
+        /// <summary>
+        /// Moves up to the parent of the current location.
+        /// </summary>
+        MoveUp
     }
 }

@@ -9,7 +9,7 @@ using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Dialogs;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
 using Autodesk.DataManagement.Client.Framework.Internal.TaskExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;

@@ -1,7 +1,7 @@
 using System;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
 {

@@ -4,7 +4,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.ExtensionMethods;
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
 {

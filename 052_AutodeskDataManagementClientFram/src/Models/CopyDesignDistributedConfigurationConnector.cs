@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using Autodesk.DataManagement.Client.Framework.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using PromptStyle = Autodesk.DataManagement.Client.Framework.Forms.Currency.PromptStyle;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Rule = Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign.Rule;
 using System.Linq;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;

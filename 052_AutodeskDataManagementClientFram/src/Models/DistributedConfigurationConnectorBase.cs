@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.DataManagement.Client.Framework.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Services;

@@ -9,7 +9,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.TreeModelUtilities;
+using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.TreeModelUtilities;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionMethods;
 using vault = Autodesk.Connectivity.WebServices;
 

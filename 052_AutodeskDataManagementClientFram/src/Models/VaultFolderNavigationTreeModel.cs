@@ -8,7 +8,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Internal;
 using System.Threading.Tasks;
 using Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods;
 using System.Threading;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.EntityIdentification;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 {

@@ -79,7 +79,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.ViewModels
             m_resultsComputed = true;
             //try and get a more specfic error
             SiteCompatibilityResult siteCompatibility = VDF.Vault.Library.ConnectionManager.GetSiteCompatibilityWithVault(Server, Vault);
-            if (siteCompatibility.Result == SiteCompatibilityResult.ResultType.ServerVaultClientIncompatible)
+            if (siteCompatibility.Result == SiteCompatibilityResult.ResultType.SiteOutOfDate)
             {
                 Title = Resource.UpgradeExceptionDialogTitle_ServerUpgrade;
                 ExceptionMessage = siteCompatibility.SiteOutOfDateError.Message + "  " + Resource.UpdatesAvailableText;

@@ -22,11 +22,11 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Units
       ConnectionProperty = DependencyProperty.Register
         ("Connection", typeof(TBConnection), typeof(UnitDecorator), new UIPropertyMetadata(null));
       UnitTypeProperty = DependencyProperty.Register
-        ("UnitType", typeof(MeasuringUnitType), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnitType.Default, OnUnitTypeChanged));
+        ("UnitType", typeof(MeasuringUnitType), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnitType.Unknown, OnUnitTypeChanged));
       DocumentUnitProperty = DependencyProperty.Register
-        ("DocumentUnit", typeof(MeasuringUnit), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnit.Default, OnDocumentUnitChanged));
+        ("DocumentUnit", typeof(MeasuringUnit), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnit.Unknown, OnDocumentUnitChanged));
       DisplayUnitCaptionProperty = DependencyProperty.Register
-        ("DisplayUnitCaption", typeof(string), typeof(UnitDecorator), new UIPropertyMetadata(UnitDefinitions.UnitDef(MeasuringUnit.Default).DefaultCaption));
+        ("DisplayUnitCaption", typeof(string), typeof(UnitDecorator), new UIPropertyMetadata(UnitDefinitions.UnitDef(MeasuringUnit.Unknown).DefaultCaption));
 
       // Makes the control use the default style keyed by its own type rather than
       // ContentControl's.

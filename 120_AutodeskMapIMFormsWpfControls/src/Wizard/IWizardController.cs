@@ -183,7 +183,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
         /// <param name="items">
         /// The items to pass to <paramref name="method"/> as a parameter.
         /// </param>
-        void BeginExecuteInBackground<T>([NotNull] BackgroundJob<T> method, [CanBeNull] IStatusDisplay status, [CanBeNull] params T[] items);
+        void BeginExecuteInBackground<T>([NotNull] Desktop.BackgroundJob<T> method, [CanBeNull] IStatusDisplay status, [CanBeNull] params T[] items);
 
         /// <summary>
         /// Disables the UI before background thread.

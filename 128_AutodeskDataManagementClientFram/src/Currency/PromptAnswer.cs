@@ -11,7 +11,8 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Currency
         Yes,
         No,
         YesToAll,
-        NoToAll
+        NoToAll,
+        None
     }
 
     /// <summary>
@@ -22,7 +23,9 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Currency
         NotSet,
         PromptAlways,
         PromptNever,
-        PromptOncePerSession
+        PromptOncePerSession,
+        DisableParent,
+        HideImmediate
     }
 
     /// <summary>
@@ -36,6 +39,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Currency
         MultiYesNo,
         MultiYesNoOnly,
         Confirmation,
-        Warning
+        Warning,
+        Information
     }
 }

@@ -4,7 +4,6 @@ using Inventor;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Core.Resources;
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Core.Common;
 using System.Linq;
 
 namespace iLogic

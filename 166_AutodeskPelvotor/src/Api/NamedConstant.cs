@@ -196,7 +196,7 @@ namespace Autodesk.Pelvotor.Api
             }
 
             // otherwise fall through and see if they are the same.
-            bool ret = global::LcUName_ApiWrapperHandle_Equals(this.GetNativePtr(), ptr);
+            bool ret = NativeFunctions.LcUName_ApiWrapperHandle_Equals(this.GetNativePtr(), ptr);
             GC.KeepAlive(this);
             return ret;
         }
@@ -214,7 +214,7 @@ namespace Autodesk.Pelvotor.Api
         /// ExtractBaseName fills the out value, and the property returns whatever it produced.
         /// </summary>
         public string BaseName { get { string unamebase = null; ExtractBaseName(out unamebase); return unamebase; } }
-        private unsafe int GetInt() { Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true); System.Int32 local_ret; local_ret = global::LcUName_ApiWrapper_GetInt(GetNativePtr()); GC.KeepAlive(this); return local_ret; }
+        private unsafe int GetInt() { Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true); System.Int32 local_ret; local_ret = NativeFunctions.LcUName_ApiWrapper_GetInt(GetNativePtr()); GC.KeepAlive(this); return local_ret; }
         /// <summary>
         /// Returns an int value.
         /// </summary>
@@ -242,7 +242,7 @@ namespace Autodesk.Pelvotor.Api
                 throw new System.ArgumentException("Argument 'other' has been Disposed", "other");
             }
             local_pother = (LcUName*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(other).ToPointer();
-            local_ret = global::LcUName_ApiWrapper_UserEquals(GetNativePtr(), local_pother);
+            local_ret = NativeFunctions.LcUName_ApiWrapper_UserEquals(GetNativePtr(), local_pother);
             // Both wrappers stay alive until the native comparison has returned, since both raw
             // pointers are in use.
             GC.KeepAlive(other);
@@ -254,11 +254,11 @@ namespace Autodesk.Pelvotor.Api
         /// Runs RuntimeChecks first, so GetHashCode relies on its own IsDisposed test to avoid this
         /// path for disposed names.
         /// </summary>
-        internal unsafe int CalcHashCode() { Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true); System.Int32 local_ret; local_ret = global::LcUName_ApiWrapperHandle_CalcHashCode(GetNativePtr()); GC.KeepAlive(this); return local_ret; }
+        internal unsafe int CalcHashCode() { Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, true); System.Int32 local_ret; local_ret = NativeFunctions.LcUName_ApiWrapperHandle_CalcHashCode(GetNativePtr()); GC.KeepAlive(this); return local_ret; }
 
         internal static unsafe string StandardInternalName(Interop.LcUNameStandardNameEnum name)
         {
-            sbyte* str = global::LcUName_ApiWrapperHandle_StandardInternalName((global::LcUName.StandardNameEnum)name);
+            sbyte* str = NativeFunctions.LcUName_ApiWrapperHandle_StandardInternalName((global::LcUName.StandardNameEnum)name);
             GC.KeepAlive(name);
             // The native name comes back as UTF-8 bytes and is decoded into a managed string.
             return Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.MarshalFromUtf8(str);

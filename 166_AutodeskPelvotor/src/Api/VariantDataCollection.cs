@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Linq;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
-    [DefaultMemberAttribute("Item")]
     public partial class VariantDataCollection : NativeHandle, System.Collections.Generic.IList<VariantData>, System.Collections.IList
     {
         /// <summary>

@@ -25,6 +25,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections
         /// </summary>
         FolderImage = 8,
         /// <summary>
+        /// Cache the entities (folder contents). The connection keeps no entity cache, so clearing
+        /// it removes nothing.
+        /// </summary>
+        Entities = 16,
+        /// <summary>
         /// Cache all objects. (All in a future version as well)
         /// </summary>
         All = 65535,

@@ -1,6 +1,6 @@
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;

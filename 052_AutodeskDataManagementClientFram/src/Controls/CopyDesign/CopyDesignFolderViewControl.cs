@@ -26,7 +26,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.TreeModelUtilities;
+using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.TreeModelUtilities;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.MultiSelectionSearch;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;

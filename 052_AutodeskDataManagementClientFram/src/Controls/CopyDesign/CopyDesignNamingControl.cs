@@ -13,7 +13,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
     using Autodesk.DataManagement.Client.Framework.Forms.Currency;
     using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
     using Autodesk.DataManagement.Client.Framework.Forms.Internal;
-    using Autodesk.DataManagement.Client.Framework.Forms.Library;
+    using static Autodesk.DataManagement.Client.Framework.Forms.Library;
     using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
     using Autodesk.DataManagement.Client.Framework.Internal.CopyDesign;
     using Autodesk.DataManagement.Client.Framework.Interfaces;

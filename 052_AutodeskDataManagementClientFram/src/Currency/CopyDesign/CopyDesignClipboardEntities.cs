@@ -219,7 +219,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.CopyDesi
 
         public ImageInfo GetImage(Client.Framework.Currency.ShellIconSize size)
         {
-            if( size == Client.Framework.Currency.ShellIconSize.Size16x16)
+            if( size == Client.Framework.Currency.ShellIconSize.Small_16)
             {
                 return new ImageInfo("Pending Data Master", Vault.Resource.Library_16);
             }

@@ -196,7 +196,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             // No condition is produced for an empty value, so a blank field adds no filter.
             if (((this.m_propDef != null) 
                         && (CopyDesignUtils.IsNullOrEmpty(xmlValue) == false))) {
-                sc = new SearchCondition(propDef, new SearchComparer(SearchType.Equals, Resource.CopyDesignRuleConditionIsExactlyEntry), xmlValue);
+                sc = new SearchCondition(propDef, new SearchComparer(SearchType.EQUALS, Resource.CopyDesignRuleConditionIsExactlyEntry), xmlValue);
             }
             return sc;
         }

@@ -146,7 +146,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         public override SearchCondition GetSearchCondition(PropertyDefinition propDef) {
             SearchCondition sc = null;
             if ((this.m_editor.EditValue != null)) {
-                sc = new SearchCondition(propDef, new SearchComparer(SearchType.Equals, Resource.CopyDesignRuleConditionIsExactlyEntry), this.XmlValue);
+                sc = new SearchCondition(propDef, new SearchComparer(SearchType.EQUALS, Resource.CopyDesignRuleConditionIsExactlyEntry), this.XmlValue);
             }
             return sc;
         }

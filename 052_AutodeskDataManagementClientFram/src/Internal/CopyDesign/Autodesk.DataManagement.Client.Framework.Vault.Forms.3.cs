@@ -7,6 +7,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
     using Autodesk.DataManagement.Client.Framework.Currency;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
+    using RuleSet = Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign.RuleSet;
     
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Browsable(false)]

@@ -5,7 +5,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
     using System.IO;
     using System.Windows.Forms;
     using System.Xml.Serialization;
-    using Autodesk.DataManagement.Client.Framework.Forms.Library;
+    using static Autodesk.DataManagement.Client.Framework.Forms.Library;
     
     /// <summary>
     /// The XML namespace is part of the saved format; changing it makes older layout files fail to

@@ -109,7 +109,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             if (m_editor.Text != string.Empty)
             {
                 // The condition carries the localized display text, not the "1" or "0" form.
-                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Vault.Currency.CopyDesign.SearchComparer(Vault.Currency.CopyDesign.SearchType.LogicalEquality, Resource.CopyDesignRuleConditionIsExactlyEntry), m_editor.Text);
+                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Vault.Currency.CopyDesign.SearchComparer(Vault.Currency.CopyDesign.SearchType.EQUALS, Resource.CopyDesignRuleConditionIsExactlyEntry), m_editor.Text);
             }
             return condition;
         }

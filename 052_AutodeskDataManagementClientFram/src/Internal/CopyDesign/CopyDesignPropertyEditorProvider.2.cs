@@ -8,7 +8,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.PropertySheets;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions;
@@ -47,17 +46,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
                
         #region IPropertyEditorProvider Members
 
-        public PropertyEditor GetEditor(PropertyDefinition propDef)
+        public Currency.PropertyEditor GetEditor(PropertyDefinition propDef)
         {
-            PropertyEditor editor = PropertyEditor.None;
+            Currency.PropertyEditor editor = Currency.PropertyEditor.None;
 
             if(propDef.SystemName == "CopyDesign:DestinationPath")
             {
-                editor = PropertyEditor.VaultFolderEditorTextBox;
+                editor = Currency.PropertyEditor.VaultFolderEditorTextBox;
             }
             else if(propDef.SystemName == NamePropDefId)
             {
-                editor = PropertyEditor.TextBox;
+                editor = Currency.PropertyEditor.TextBox;
             }
 
             return editor;

@@ -144,7 +144,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             if (m_editor.Text != String.Empty)
             {
                 // The condition uses the UTC XmlValue rather than the displayed local text.
-                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Vault.Currency.CopyDesign.SearchComparer(Vault.Currency.CopyDesign.SearchType.Is, Resource.CopyDesignRuleConditionIsExactlyEntry), this.XmlValue);
+                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Vault.Currency.CopyDesign.SearchComparer(Vault.Currency.CopyDesign.SearchType.DATE_EQUALS, Resource.CopyDesignRuleConditionIsExactlyEntry), this.XmlValue);
             }
             return condition;
         }

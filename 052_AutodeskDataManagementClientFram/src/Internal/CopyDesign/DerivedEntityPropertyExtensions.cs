@@ -4,7 +4,6 @@ using System.Linq;
 using SysImg = System.Drawing.Image;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.PropertySheets;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Models;
@@ -14,7 +13,6 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Utils;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Events;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign

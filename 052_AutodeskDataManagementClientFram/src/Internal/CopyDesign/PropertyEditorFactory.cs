@@ -33,8 +33,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             PropertyEditor editor = null;
 
             Properties.PropertyDefinition.PropertyDataType dataType = 0;
-            // An explicit editor type other than Any overrides the definition's own data type.
-            if (editorDataType != Properties.PropertyDefinition.PropertyDataType.Any)
+            // An explicit editor type other than NotSpecified overrides the definition's own data type.
+            if (editorDataType != Properties.PropertyDefinition.PropertyDataType.NotSpecified)
             {
                 // If an editor type is specified, it overrides everyting.
                 dataType = editorDataType;
@@ -121,9 +121,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
 
         public PropertyEditor CreateControl(Properties.PropertyDefinition propDef)
         {
-            // Passing the definition's own type is the same as passing Any, as both end up using
+            // Passing the definition's own type is the same as passing NotSpecified, as both end up using
             // propDef.DataType.
-            return CreateControl(propDef, (propDef != null ? propDef.DataType : Properties.PropertyDefinition.PropertyDataType.Any));
+            return CreateControl(propDef, (propDef != null ? propDef.DataType : Properties.PropertyDefinition.PropertyDataType.NotSpecified));
         }
 
         public enum EErrorCheckingStyle

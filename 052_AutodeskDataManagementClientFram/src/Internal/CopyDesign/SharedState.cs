@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Connection = Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections.Connection;
-using ApplicationPreferences = Autodesk.DataManagement.Client.Framework.Forms.Library.ApplicationPreferences;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Folder = Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.Folder;
 using DocumentServiceBase = Autodesk.Connectivity.WebServices.DocumentServiceBase;
 using webFolder = Autodesk.Connectivity.WebServices.Folder;

@@ -58,7 +58,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             Vault.Currency.CopyDesign.SearchCondition condition = null;
             if (m_editor.Text != String.Empty)
             {
-                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Currency.CopyDesign.SearchComparer(Currency.CopyDesign.SearchType.Contains, Resource.CopyDesignRuleConditionContainsEntry), m_editor.Text);
+                condition = new Vault.Currency.CopyDesign.SearchCondition(propDef, new Vault.Currency.CopyDesign.SearchComparer(Vault.Currency.CopyDesign.SearchType.CONTAINS, Resource.CopyDesignRuleConditionContainsEntry), m_editor.Text);
             }
             return condition;
         }

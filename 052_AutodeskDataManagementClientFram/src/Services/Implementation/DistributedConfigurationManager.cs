@@ -123,8 +123,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implemen
                                              context: "DistributedSetting") == AForms.Currency.PromptAnswer.Yes)
                 {
                     // When they agree to bulk sync, then reset each connector now
-                    connector.ResetDistributedConfigurationGroupToDistributedValues(distributedConfigurationManager: this,
-                                                                                    children: null);
+                    connector.ResetDistributedConfigurationGroupToDistributedValues(manager: this,
+                                                                                    distributedConfigurationIdsToReset: null);
 
                     // Save changes.  This is better than doing it individually because let's you bulk persist.
                     AForms.Library.ApplicationPreferences.Save();

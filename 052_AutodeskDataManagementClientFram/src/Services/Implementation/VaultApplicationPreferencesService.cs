@@ -1,7 +1,7 @@
 using System.IO;
 using System.Timers;
 
-using Autodesk.DataManagement.Client.Framework.Vault.Library;
+using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Services.Implementation;
 using AForms = Autodesk.DataManagement.Client.Framework.Forms;

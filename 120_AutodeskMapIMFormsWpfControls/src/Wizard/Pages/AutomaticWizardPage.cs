@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The title for failed state.
         /// </value>
-        public static readonly DependencyProperty TitleFailedProperty = DependencyProperty.Register("TitleFailed", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.TitleFailed));
+        public static readonly DependencyProperty TitleFailedProperty = DependencyProperty.Register("TitleFailed", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.TitleFailed));
 
         /// <summary>
         /// Gets or sets the title for warning state.
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The title for warning state.
         /// </value>
-        public static readonly DependencyProperty TitleWarningProperty = DependencyProperty.Register("TitleWarning", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.TitleWarning));
+        public static readonly DependencyProperty TitleWarningProperty = DependencyProperty.Register("TitleWarning", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.TitleWarning));
 
         /// <summary>
         /// Gets or sets the title for canceled state.
@@ -89,7 +89,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The title for canceled state.
         /// </value>
-        public static readonly DependencyProperty TitleCancelledProperty = DependencyProperty.Register("TitleCancelled", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.TitleCancelled));
+        public static readonly DependencyProperty TitleCancelledProperty = DependencyProperty.Register("TitleCancelled", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.TitleCancelled));
 
         /// <summary>
         /// Gets or sets the description for failed state.
@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The description for failed state.
         /// </value>
-        public static readonly DependencyProperty DescriptionFailedProperty = DependencyProperty.Register("DescriptionFailed", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.DescriptionFailed));
+        public static readonly DependencyProperty DescriptionFailedProperty = DependencyProperty.Register("DescriptionFailed", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.DescriptionFailed));
 
         /// <summary>
         /// Gets or sets the description for warning state.
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The description for warning state.
         /// </value>
-        public static readonly DependencyProperty DescriptionWarningProperty = DependencyProperty.Register("DescriptionWarning", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.DescriptionWarning));
+        public static readonly DependencyProperty DescriptionWarningProperty = DependencyProperty.Register("DescriptionWarning", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.DescriptionWarning));
 
         /// <summary>
         /// Gets or sets the description for canceled state.
@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <value>
         /// The description for canceled state.
         /// </value>
-        public static readonly DependencyProperty DescriptionCancelledProperty = DependencyProperty.Register("DescriptionCancelled", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Resources.DescriptionCancelled));
+        public static readonly DependencyProperty DescriptionCancelledProperty = DependencyProperty.Register("DescriptionCancelled", typeof(string), typeof(AutomaticWizardPage), new UIPropertyMetadata(Properties.Resources.DescriptionCancelled));
 
         /// <summary>
         /// Gets or sets the height of the content-area.

@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// Values are explicit; keep them stable when adding members.
         /// </summary>
         [LRKeyDescription("Succeed")]
-        Succeed = 0,
+        Success = 0,
 
         [LRKeyDescription("Failed")]
         Failed = 1,

@@ -112,7 +112,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         int temp;
         // Returns the node's attribute count from the native object; checks run first so a
         // released wrapper is rejected before the call.
-        temp = global::odt( _this );
+        temp = NativeFunctions.odt( _this );
         GC.KeepAlive(this);
         return temp;
       }

@@ -1,7 +1,5 @@
 using System;
-using Autodesk.iLogic.Core.Browser.EditLogic;
 using Autodesk.iLogic.Core.InventorEvents;
-using Autodesk.iLogic.Core.Logger;
 
 namespace Autodesk.iLogic.Core
 {

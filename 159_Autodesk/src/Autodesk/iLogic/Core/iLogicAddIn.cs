@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using System.IO;
 using Autodesk.iLogic.Core.InventorEvents;
 using iLogic;
@@ -50,6 +52,15 @@ namespace Autodesk.iLogic.Core
         public object Automation
         {
             get { return m_central?.ExternalApi; }
+        }
+
+        /// <summary>
+        /// Shows an exception that a rule operation caught to the user, headed by what was being
+        /// done when it came.
+        /// </summary>
+        internal void ShowException(Exception ex, string caption)
+        {
+            MessageBox.Show(ex.Message, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
         {
         }
 
-        public bool TryGetItem(string name, ref IManagedGeneralNote generalNote)
+        public bool TryGetItem(string name, out IManagedGeneralNote generalNote)
         {
             // Every lookup reports not found and clears the out value, whatever the name.
             generalNote = null;

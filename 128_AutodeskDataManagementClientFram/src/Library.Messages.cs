@@ -1,0 +1,53 @@
+using System;
+using System.Windows.Forms;
+
+namespace Autodesk.DataManagement.Client.Framework.Forms
+{
+    public static partial class Library
+    {
+        /// <summary>
+        /// Shows an error to the user: the exception's message under the given title, or under the
+        /// application's name when there is none.
+        /// </summary>
+        public static void ShowError(Exception ex, string title = null)
+        {
+            MessageBox.Show(ex.Message, title ?? Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    
+        /// <summary>
+        /// Shows an error message to the user under the given title, or under the application's
+        /// name when there is none.
+        /// </summary>
+        public static void ShowError(string message, string title)
+        {
+            MessageBox.Show(message, title ?? Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
+        /// Shows a warning to the user under the given title, or under the application's name when
+        /// there is none.
+        /// </summary>
+        public static void ShowWarning(string message, string title)
+        {
+            MessageBox.Show(message, title ?? Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+    
+        /// <summary>
+        /// Shows a control to the user in a dialog under the given title, with an OK button.
+        /// </summary>
+        public static DialogResult ShowMessage(string title, Control content)
+        {
+            using (Form form = new Form())
+            {
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                content.Dock = DockStyle.Fill;
+                form.Text = title ?? Application.ProductName;
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.Controls.Add(content);
+                form.Controls.Add(ok);
+                form.AcceptButton = ok;
+                return form.ShowDialog();
+            }
+        }
+    }
+}
