@@ -24,7 +24,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
     /// Entry points for the Vault dialogs (login, logout, folder and entity
     /// selection, copy design, file acquisition) and the shared form services.
     /// </summary>
-    public static class Library
+    public static partial class Library
     {
         /// <summary>
         /// Each service is created on first use and then shared for the process; Lazy's default

@@ -33,6 +33,24 @@ namespace Autodesk.DataManagement.Client.Framework.Forms
         }
     
         /// <summary>
+        /// Shows a message to the user under the given title, or under the application's name when
+        /// there is none, with the buttons of the configuration; one a message box lacks gets OK.
+        /// </summary>
+        public static DialogResult ShowMessage(string message, string title, Currency.ButtonConfiguration buttons)
+        {
+            MessageBoxButtons boxButtons;
+            switch (buttons)
+            {
+                case Currency.ButtonConfiguration.OkCancel: boxButtons = MessageBoxButtons.OKCancel; break;
+                case Currency.ButtonConfiguration.YesNo: boxButtons = MessageBoxButtons.YesNo; break;
+                case Currency.ButtonConfiguration.YesNoCancel: boxButtons = MessageBoxButtons.YesNoCancel; break;
+                case Currency.ButtonConfiguration.RetryCancel: boxButtons = MessageBoxButtons.RetryCancel; break;
+                default: boxButtons = MessageBoxButtons.OK; break;
+            }
+            return MessageBox.Show(message, title ?? Application.ProductName, boxButtons);
+        }
+
+        /// <summary>
         /// Shows a control to the user in a dialog under the given title, with an OK button.
         /// </summary>
         public static DialogResult ShowMessage(string title, Control content)

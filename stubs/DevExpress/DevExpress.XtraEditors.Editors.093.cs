@@ -225,7 +225,7 @@ namespace DevExpress.XtraEditors.Controls
         Glyph
     }
 
-    public class EditorButton
+    public partial class EditorButton
     {
         public EditorButton() : this(ButtonPredefines.Ellipsis) { }
 

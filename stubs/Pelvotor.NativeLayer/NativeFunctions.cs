@@ -3,6 +3,7 @@
 // NativeModule, StaticsBlock and the C++ runtime, std). The host cannot be had: every function
 // does nothing and returns the default value.
 #pragma warning disable 0649, 0169
+using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 public static unsafe partial class LcLVecInterop
 {
     public static void lvecRelease(LcLVec* a0) { }

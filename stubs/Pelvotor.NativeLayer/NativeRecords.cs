@@ -1874,9 +1874,6 @@ public unsafe partial struct LcUOptionSet
 public unsafe partial struct LcUOptionValidator
 {
 }
-public unsafe partial struct LcUOwnSchemaConceptVector
-{
-}
 public unsafe partial struct LcUOwnSchemaFieldVector
 {
 }
@@ -1997,12 +1994,6 @@ public unsafe partial struct LcUSchemaComplexField
 public unsafe partial struct LcUSchemaDoubleField
 {
 }
-public unsafe partial struct LcUSchemaEditAccessor
-{
-}
-public unsafe partial struct LcUSchemaField
-{
-}
 public unsafe partial struct LcUSchemaGroupField
 {
 }
@@ -2027,9 +2018,6 @@ public unsafe partial struct LcUSchemaInstanceReader
     public static void Destroy(LcUSchemaInstanceReader* a0, uint a1) { }
 }
 public unsafe partial struct LcUSchemaInt32Field
-{
-}
-public unsafe partial struct LcUSchemaReadAccessor
 {
 }
 public unsafe partial struct LcUSchemaSimpleField

@@ -123,7 +123,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         /// <param name="bDisplayFirstError">bool indicating whether to display a error dialog for the first control encountered
         /// that is in error.</param>
         /// <returns>bool indicating whether any child control is in error.</returns>
-        public bool CheckForErrors(bool bDisplayFirstError)
+        public bool CheckForErrors(bool bDisplayFirstError = true)
         {
             bool hasError = false;
             bool displayedFirstError = false;

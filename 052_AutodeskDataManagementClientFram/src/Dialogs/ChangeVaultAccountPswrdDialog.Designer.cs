@@ -135,7 +135,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                 try
                 {
                     m_viewModel.ChangeVaultAccountPassword();
-                    Autodesk.DataManagement.Client.Framework.Forms.Library.ShowMessage(Resource.PasswordChanged, this.Text, Autodesk.DataManagement.Client.Framework.Forms.Currency.ButtonConfiguration.OK);
+                    Autodesk.DataManagement.Client.Framework.Forms.Library.ShowMessage(Resource.PasswordChanged, this.Text, Autodesk.DataManagement.Client.Framework.Forms.Currency.ButtonConfiguration.Ok);
                 }
                 catch (VaultServiceErrorException ex)
                 {

@@ -27,7 +27,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
             Framework.Forms.Library.ShowWarning(Resource.PasswordNotComplyWithPolicy, Resource.ChangePasswordTitle);
 
             PasswordPolicySetting passwordPolicy = Vault.Library.ConnectionManager.GetPasswordPolicySetting(ex.Data["ServerName"]?.ToString());
-            var passwordOptions = new global::Connectivity.Shared.Utilities.PasswordPolicySetting(passwordPolicy.PasswordPolicyOptions, passwordPolicy.MinPasswordLength);
+            var passwordOptions = new global::Connectivity.Shared.Utilities.PasswordPolicySetting((global::Connectivity.Shared.Utilities.PasswordPolicySetting.PasswordPolicyOptions)passwordPolicy.PasswordPolicyOptions, passwordPolicy.MinPasswordLength);
             var viewModel = new ChangeVaultAccountPswrdDialog.ViewModel(ex.Data["ServerName"]?.ToString(), ex.Data["UserName"]?.ToString(), passwordOptions);
             using (var dlg = new ChangeVaultAccountPswrdDialog(viewModel))
                 dlg.ShowDialog();

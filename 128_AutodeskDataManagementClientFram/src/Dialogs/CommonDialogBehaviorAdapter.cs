@@ -32,6 +32,14 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Dialogs
         private readonly string m_persistenceKey;
         private readonly WindowSettings m_windowSettings;
 
+        /// <summary>
+        /// An adapter with no persistence key: the dialog's bounds are not kept and its name is the help id.
+        /// </summary>
+        public CommonDialogBehaviorAdapter(Form dlg, Control helpButton, WindowSettings windowSettings = null)
+            : this(dlg, helpButton, null, windowSettings)
+        {
+        }
+
         public CommonDialogBehaviorAdapter(Form dlg, Control helpButton, string persistenceKey, WindowSettings windowSettings = null)
         {
             if (dlg == null)

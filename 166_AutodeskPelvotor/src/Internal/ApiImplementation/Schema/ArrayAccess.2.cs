@@ -982,11 +982,11 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
         {
             get
             {
-                Autodesk.Pelvotor.Api.Schema.VectorField field = Field;
+                Autodesk.Pelvotor.Api.Schema.VectorField @field = Field;
                 Autodesk.Pelvotor.Api.Schema.ReadAccessor accessor = Accessor;
                 // The count is read from the record on every access, so it reflects edits made
                 // through another accessor.
-                return field.GetCount(accessor);
+                return @field.GetCount(accessor);
             }
         }
 
@@ -1108,9 +1108,9 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
         {
             get
             {
-                Autodesk.Pelvotor.Api.Schema.VectorField field = Field;
+                Autodesk.Pelvotor.Api.Schema.VectorField @field = Field;
                 Autodesk.Pelvotor.Api.Schema.EditAccessor accessor = Accessor;
-                return field.GetCount(accessor);
+                return @field.GetCount(accessor);
             }
         }
 

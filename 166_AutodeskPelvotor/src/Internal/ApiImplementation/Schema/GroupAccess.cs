@@ -33,7 +33,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
 	/// <summary>
 	/// Base class for access to grouped data
 	/// </summary>
-	public abstract class GroupAccess : FieldAccess<GroupField>, IHasDynamicProperties, IStructuralEquatable, IStructuralComparable
+	public abstract partial class GroupAccess : FieldAccess<GroupField>, IHasDynamicProperties, IStructuralEquatable, IStructuralComparable
 	{
 		/// <summary>
 		/// List of mamber properties exposed by this group from GroupField
@@ -66,12 +66,12 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
 				{
 					var list = new List<String>();
 
-					GroupField field = this.Field;
-					if (field != null)
+					GroupField @field = this.Field;
+					if (@field != null)
 					{
-						for (int i = 0; i < field.NumChildren; ++i)
+						for (int i = 0; i < @field.NumChildren; ++i)
 						{
-							String id = field.GetChildID(i);
+							String id = @field.GetChildID(i);
 							list.Add(id);
 						}
 					}

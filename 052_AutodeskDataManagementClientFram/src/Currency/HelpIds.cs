@@ -1,0 +1,10 @@
+namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
+{
+    /// <summary>
+    /// The help topics of the Vault dialogs, handed to the application's custom help provider.
+    /// </summary>
+    public static class HelpIds
+    {
+        public const string ChangeVaultPasswordDialog = "ChangeVaultPasswordDialog";
+    }
+}
