@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WinForms suite: the editor buttons of DevExpress.XtraEditors.ButtonEdit (EditorButton's full constructor and image options, ButtonPressed, the password char and firing mode of the text editor's settings), built on WinForms (only the members the parts call).
+// Stands in for the DevExpress WinForms suite: the editor buttons of DevExpress.XtraEditors.ButtonEdit (EditorButton's full constructor and image options, ButtonPressed, the password char and firing mode of the text editor's settings, the settings' BeginInit/EndInit), built on WinForms (only the members the parts call).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -48,9 +48,20 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public partial class RepositoryItem
+    /// <summary>Designer code brackets its settings with BeginInit/EndInit, an update like BeginUpdate/EndUpdate.</summary>
+    public partial class RepositoryItem : System.ComponentModel.ISupportInitialize
     {
         public object Tag { get; set; }
+
+        public void BeginInit()
+        {
+            BeginUpdate();
+        }
+
+        public void EndInit()
+        {
+            EndUpdate();
+        }
     }
 
     public partial class RepositoryItemTextEdit
