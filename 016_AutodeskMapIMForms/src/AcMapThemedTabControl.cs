@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms
 {
-	public class AcMapThemedTabControl : TabControl
+	public class AcMapThemedTabControl : System.Windows.Forms.TabControl
 	{
 		private Color mBackColor;
 		private Color mTabActiveBackColor;
@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.Forms
 				Rectangle tabRect = GetTabRect(tabIndex);
 				// Control.MousePosition is in screen coordinates, so it is converted before
 				// testing against the tab rectangle.
-				Point cursorPt = PointToClient(Control.MousePosition);
+				Point cursorPt = PointToClient(System.Windows.Forms.Control.MousePosition);
 				result = tabRect.Contains(cursorPt);
 			}
 			return result;

@@ -354,12 +354,12 @@ namespace Autodesk.Map.IM.Forms
         /// The current application mode: embedded or not
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is Product.Client (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsEmbedded { get { return ProductInfo.CurrentlyRunning == Config.Product.DesktopClient; } }
+        public virtual bool IsEmbedded { get { return ProductInfo.CurrentlyRunning == Config.Product.Client; } }
         /// <summary>
         /// The current application mode: standalone or not
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is Product.ClientStandalone (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsStandalone { get { return ProductInfo.CurrentlyRunning == Config.Product.DesktopClientStandalone; } }
+        public virtual bool IsStandalone { get { return ProductInfo.CurrentlyRunning == Config.Product.ClientStandalone; } }
         /// <summary>
         /// Flat mode has been removed and kept for backwards compatibility
         /// </summary>
@@ -375,25 +375,25 @@ namespace Autodesk.Map.IM.Forms
         /// The current application mode: web (Web only) or not
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is Product.Web (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsWeb { get { return ProductInfo.CurrentlyRunning == Config.Product.WebUI; } }
+        public virtual bool IsWeb { get { return ProductInfo.CurrentlyRunning == Config.Product.Web; } }
 
         /// <summary>
         /// The current application mode: Desktop (preferred) or not
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is not Product.Web (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsDesktop { get { return ProductInfo.CurrentlyRunning != Config.Product.WebUI; } }
+        public virtual bool IsDesktop { get { return ProductInfo.CurrentlyRunning != Config.Product.Web; } }
 
         /// <summary>
         /// The current application mode: Desktop or standalone
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is Product.Client or Product.ClientStandalone (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsClientLoaded { get { return ProductInfo.CurrentlyRunning == Config.Product.DesktopClient || ProductInfo.CurrentlyRunning == Config.Product.DesktopClientStandalone; } }
+        public virtual bool IsClientLoaded { get { return ProductInfo.CurrentlyRunning == Config.Product.Client || ProductInfo.CurrentlyRunning == Config.Product.ClientStandalone; } }
 
         /// <summary>
         /// The current application mode: Admin or not
         /// </summary>
         [Obsolete("Check that Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning is Product.Admin (in Autodesk.Map.IM.Config.dll).", true)]
-        public virtual bool IsAdminApp { get { return ProductInfo.CurrentlyRunning == Config.Product.AdminUI; } }
+        public virtual bool IsAdminApp { get { return ProductInfo.CurrentlyRunning == Config.Product.Admin; } }
         #endregion
         #region Events
         /// <summary>
@@ -491,6 +491,11 @@ namespace Autodesk.Map.IM.Forms
         protected internal abstract Forms.Menus Menus { get; }
 
         protected internal abstract ToolBars ToolBars { get; }
+
+        /// <summary>
+        /// The application itself, as documents and dialogs name their application.
+        /// </summary>
+        public abstract Application ApplicationObject { get; }
 
         public abstract ApplicationDesktop Desktop { get; }
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using Autodesk.Map.IM.ImageResources.Desktop;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Forms.Remote;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.FlyIns;
@@ -694,7 +694,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			foreach (PlugIn Plugin in this.Application.PlugIns)
 			{
-				if (Plugin.PlugInType == PlugInType.FlyIn)
+				if (Plugin.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.ApplicationFlyIn)
 				{
 					// Check for new Flyins
 					if (Plugin.PlugInObject is Autodesk.Map.IM.Forms.Desktop.FlyIn)
@@ -709,9 +709,9 @@ namespace Autodesk.Map.IM.Forms
 						// user id.
 						Tools.LoadFlyInOptions(this.Application.ConnectionTools, flyIn, this.Application.UserId);
 					}
-					if (Plugin.PlugInObject is ApplicationFlyIn)
+					if (Plugin.PlugInObject is FlyIns.ApplicationFlyIn)
 					{
-						Autodesk.Map.IM.Forms.Desktop.FlyIn flyIn = ((ApplicationFlyIn) Plugin.PlugInObject).Desktop;
+						Autodesk.Map.IM.Forms.Desktop.FlyIn flyIn = ((FlyIns.ApplicationFlyIn) Plugin.PlugInObject).Desktop;
 						
 						this.MainControl.ApplicationFlyInHost.FlyIns.Add(flyIn);
 						((System.Windows.Forms.Control) flyIn).Name = Plugin.ClassNamespace + "." + Plugin.ClassName;
@@ -1091,7 +1091,7 @@ namespace Autodesk.Map.IM.Forms
                             {
                                 // Highlight errors are shown to the user here, so they never reach
                                 // the communicator's DataReceived caller.
-                                Interaction.MsgBox(exc.Message);
+                                Microsoft.VisualBasic.Interaction.MsgBox(exc.Message);
                             }
                         }
                         break;

@@ -78,6 +78,9 @@ namespace Autodesk.Map.IM.Forms
         /// <param name="name"> the name of the Dialog to return.</param>
         /// 
         /// <returns> The Dialog or nothing if no dialog found </returns>
+        [System.Runtime.CompilerServices.IndexerName("ItemByName")]
+        public Dialog this[string name] => Item(name);
+
         public Dialog Item(string name)
         {
             // First pass: a dialog already registered in any document wins, even over an earlier

@@ -273,7 +273,7 @@ namespace Autodesk.Map.IM.Forms
                 // the NotPossibleInWebMode text instead.
                 if (mDesktop == null)
                 {
-                    if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Map3DWeb)
+                    if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
                     {
                         Microsoft.VisualBasic.Information.Err().Raise(-2147221503, null, Autodesk.Map.IM.Forms.My.Resources.Resources.NotPossibleInWebMode, null, null);
                     }
@@ -294,7 +294,7 @@ namespace Autodesk.Map.IM.Forms
                 // Basic error with the NotPossibleInDesktopMode text.
                 if (mWeb == null)
                 {
-                    if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Map3DWeb)
+                    if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                     {
                         Microsoft.VisualBasic.Information.Err().Raise(-2147221503, null, Autodesk.Map.IM.Forms.My.Resources.Resources.NotPossibleInDesktopMode, null, null);
                     }
@@ -310,7 +310,7 @@ namespace Autodesk.Map.IM.Forms
             get
             {
                 bool val;
-                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Map3DWeb)
+                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
                 {
                     val = true;
                 }
@@ -425,7 +425,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 string val;
                 string programDirectory = Autodesk.Map.IM.Config.InstallationInfo.LogDirectory;
-                if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     val = programDirectory;
                 }
@@ -463,7 +463,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 string val;
                 string programDirectory = Autodesk.Map.IM.Config.InstallationInfo.DataDirectory;
-                if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     val = programDirectory;
                 }
@@ -505,7 +505,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 string val;
                 string programDirectory = Autodesk.Map.IM.Config.InstallationInfo.ReportDirectory;
-                if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     val = programDirectory;
                 }
@@ -591,7 +591,7 @@ namespace Autodesk.Map.IM.Forms
                 // "Web".
                 if (string.IsNullOrEmpty(mClientIdentity))
                 {
-                    if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                    if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                     {
                         mClientIdentity = "Web";
                     }
@@ -648,7 +648,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 title = Autodesk.Map.IM.Forms.My.Resources.Resources.Information;
             }
-            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Map3DWeb))
+            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web))
             {
                 this.Desktop.Activate();
                 bool TopMost = false;
@@ -693,7 +693,7 @@ namespace Autodesk.Map.IM.Forms
             Autodesk.Map.IM.Forms.Desktop.MessageBoxCourier messageBox;
             // The Courier box exists only on desktop. In web mode the flag is ignored and a normal
             // alert is used.
-            if (useCourierFont & (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
+            if (useCourierFont & (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
             {
                 messageBox = new Autodesk.Map.IM.Forms.Desktop.MessageBoxCourier();
                 messageBox.Text = title;
@@ -712,7 +712,7 @@ namespace Autodesk.Map.IM.Forms
         public override bool ConfirmBox(string prompt)
         {
             bool val;
-            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Map3DWeb))
+            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web))
             {
                 this.Desktop.Activate();
                 // Only Yes gives true. Closing the box counts as No.
@@ -728,7 +728,7 @@ namespace Autodesk.Map.IM.Forms
         public override bool ConfirmBox(string prompt, string title)
         {
             bool val;
-            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Map3DWeb))
+            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web))
             {
                 this.Desktop.Activate();
                 val = System.Windows.Forms.MessageBox.Show(prompt, title, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.None) == System.Windows.Forms.DialogResult.Yes;
@@ -751,7 +751,7 @@ namespace Autodesk.Map.IM.Forms
             args.Data = data;
             // Desktop calls the handler at once on this thread. Web stores the handler and
             // arguments, and this method returns before it runs.
-            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Map3DWeb))
+            if ((Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web))
             {
                 functionAddress(null, args);
             }
@@ -918,7 +918,7 @@ namespace Autodesk.Map.IM.Forms
             var settings = new Settings.Disk();
             string prefix = null;
 
-            if (Autodesk.Map.IM.Config.Product.Map3DAdmin == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Admin == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 prefix = "Admin_";
             }
@@ -927,7 +927,7 @@ namespace Autodesk.Map.IM.Forms
                 prefix = "";
             }
 
-            if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
+            if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
             {
                 // The last user name is remembered on disk only for the default login panel and
                 // only outside web mode. Admin gets its own "Admin_" section so the two programs
@@ -938,7 +938,7 @@ namespace Autodesk.Map.IM.Forms
 
             mIpAddress = IpAddress;
 
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 // ViewMode is true only when the command line option reads "true", ignoring case
                 // and surrounding spaces. In web mode it keeps its previous value.
@@ -952,7 +952,7 @@ namespace Autodesk.Map.IM.Forms
                 case Autodesk.Map.IM.Config.Product.ArcGIS:
                     Server.MapName = "AutoCAD Map 3D";
                     break;
-                case Autodesk.Map.IM.Config.Product.Map3DWeb:
+                case Autodesk.Map.IM.Config.Product.Web:
                     Server.MapName = webMapName;
                     break;
                 default:
@@ -981,10 +981,10 @@ namespace Autodesk.Map.IM.Forms
             int checkResult;
             // A non-zero result means the database structure version does not fit this client.
             // Login stops before any user is selected.
-            checkResult = mConnection.CheckStructureVersion(ref localErrorMessage, ref detailsErrorMessage);
+            checkResult = mConnection.CheckStructureVersion(out localErrorMessage, out detailsErrorMessage);
             if (checkResult != 0)
             {
-                if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
+                if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning))
                 {
                     Autodesk.Map.IM.Forms.Desktop.TaskDialog.Show(  this.Desktop.MainWindowHandle,
                                                                     My.Resources.Resources.ErrorMessageVersionConflictFoundDuringLogIn,
@@ -1059,7 +1059,7 @@ namespace Autodesk.Map.IM.Forms
             }
 
             // The Admin product accepts only administrators. Guests get their own message.
-            if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) && (Autodesk.Map.IM.Config.Product.Map3DAdmin == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) && !this.User.IsAdmin)
+            if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) && (Autodesk.Map.IM.Config.Product.Admin == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) && !this.User.IsAdmin)
             {
                 if (this.Connection.IsGuestUser)
                 {
@@ -1181,7 +1181,7 @@ namespace Autodesk.Map.IM.Forms
             }
 
             // Show application desktop
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 // In web mode OnInitComplete is called here directly after the page loads.
                 this.Web.Load();
@@ -1278,7 +1278,7 @@ namespace Autodesk.Map.IM.Forms
 
         protected internal override void PostUnload()
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 this.Desktop.PostUnload();
             }
@@ -1414,7 +1414,7 @@ namespace Autodesk.Map.IM.Forms
         #region  Map PlugIns
 
         /// <summary>
-        /// The first ArcMap plug-in whose name equals Server.MapName wins. If none loads, the
+        /// The first map plug-in whose name equals Server.MapName wins. If none loads, the
         /// built-in empty connector is used, so mMapInterface is normally set after this.
         /// </summary>
         private void InitMapPlugIn()
@@ -1423,7 +1423,7 @@ namespace Autodesk.Map.IM.Forms
 
             foreach (Autodesk.Map.IM.Forms.PlugIn item in this.AllPlugIns)
             {
-                if ((item.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.ArcMap)
+                if ((item.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.Map)
                             && Microsoft.VisualBasic.CompilerServices.Operators.CompareString(item.Name, mapName, false) == 0)
                 {
                     InitMapInterface(item, null, null);
@@ -1512,7 +1512,7 @@ namespace Autodesk.Map.IM.Forms
 
                 // Interaction is allowed only in web mode. Desktop hosts must enable it elsewhere.
                 mAllowInteraction = false;
-                if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     mAllowInteraction = true;
                 }
@@ -1575,35 +1575,35 @@ namespace Autodesk.Map.IM.Forms
                         {
                             //block registration of plugins, which concern the missing license keys
 
-                            if (!string.IsNullOrEmpty(pi.LicenseKey))
+                            if (!string.IsNullOrEmpty(pi.GetAttribute("LicenseKey")))
                             {
                                 // A license key not yet known is written to the license key table
                                 // as active, and remembered in mAllLicenseKeys so it is inserted
                                 // only once per run.
-                                string key = pi.LicenseKey.Trim().ToUpper();
+                                string key = pi.GetAttribute("LicenseKey").Trim().ToUpper();
                                 if (!mAllLicenseKeys.ContainsKey(key))
                                 {
                                     mAllLicenseKeys.Add(key, key);
 
                                     Autodesk.Map.IM.Data.Sys.Forms.LicenseKeyList licenseKeyList = new Autodesk.Map.IM.Data.Sys.Forms.LicenseKeyList(ApplicationObject.Connection);
                                     Autodesk.Map.IM.Data.Sys.Forms.LicenseKey licenseKey = new Autodesk.Map.IM.Data.Sys.Forms.LicenseKey();
-                                    licenseKey.Key = pi.LicenseKey;
+                                    licenseKey.Key = pi.GetAttribute("LicenseKey");
                                     licenseKey.Active = true;
                                     licenseKeyList.Insert(licenseKey);
                                 }
                             }
 
-                            // The map name filter is not applied to ArcMap plug-ins. InitMapPlugIn
+                            // The map name filter is not applied to map plug-ins. InitMapPlugIn
                             // needs them all in AllPlugIns to pick the one matching
                             // Server.MapName.
-                            if (string.IsNullOrEmpty(pi.MapName) || Microsoft.VisualBasic.CompilerServices.Operators.CompareString(pi.MapName, mapName, false) == 0 || pi.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.ArcMap)
+                            if (string.IsNullOrEmpty(pi.GetAttribute("MapName")) || Microsoft.VisualBasic.CompilerServices.Operators.CompareString(pi.GetAttribute("MapName"), mapName, false) == 0 || pi.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.Map)
                             {
                                 // Plug-ins bound to an application key load only when that key is
                                 // in Keys. LoadApplicationKeys must therefore have run first.
-                                if (string.IsNullOrEmpty(pi.ApplicationKey) || this.Keys.Contains(pi.ApplicationKey))
+                                if (string.IsNullOrEmpty(pi.GetAttribute("ApplicationKey")) || this.Keys.Contains(pi.GetAttribute("ApplicationKey")))
                                 {
                                     //wenn kein JobServer vorhanden ist nur Plugins laden, die nicht von Jobservern abhängig sind
-                                    if (supportsJobs | !pi.RequireJobs)
+                                    if (supportsJobs | !string.Equals(pi.GetAttribute("RequireJobs"), "True", StringComparison.OrdinalIgnoreCase))
                                     {
                                         // Plug-ins that require jobs are skipped when the
                                         // connection does not support jobs.
@@ -1614,20 +1614,9 @@ namespace Autodesk.Map.IM.Forms
                                             // Plug-ins whose license key was loaded as inactive
                                             // are left out. Plug-ins without a key are always
                                             // added.
-                                            if (string.IsNullOrEmpty(pi.LicenseKey) || !mLicenseKeys.ContainsKey(pi.LicenseKey))
+                                            if (string.IsNullOrEmpty(pi.GetAttribute("LicenseKey")) || !mLicenseKeys.ContainsKey(pi.GetAttribute("LicenseKey")))
                                             {
                                                 var plugIn = new Autodesk.Map.IM.Forms.PlugIn(pi);
-                                                // Toolbar, menu and context menu plug-ins are
-                                                // renamed to upper case, so lookups by their name
-                                                // must use upper case.
-                                                switch (pi.PlugInType)
-                                                {
-                                                    case Autodesk.Map.IM.TbpReader.PlugInType.ToolBarItem:
-                                                    case Autodesk.Map.IM.TbpReader.PlugInType.MenuItem:
-                                                    case Autodesk.Map.IM.TbpReader.PlugInType.ContextMenuItem:
-                                                        plugIn.SetName = plugIn.Name.ToUpper();
-                                                        break;
-                                                }
                                                 AllPlugIns.Add(plugIn);
                                             }
                                         }
@@ -1695,40 +1684,34 @@ namespace Autodesk.Map.IM.Forms
             {
                 switch (plugIn.PlugInType)
                 {
-                    case Autodesk.Map.IM.TbpReader.PlugInType.Desktop: // Desktop
-                    case Autodesk.Map.IM.TbpReader.PlugInType.WebClient: // Web
+                    case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationPlugIn:
+                    case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationFlyIn:
                         Autodesk.Map.IM.Forms.PlugIn myPlugIn = plugIn.Clone();
                         this.PlugIns.Add(myPlugIn);
                         break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.DialogViewContent: // DialogView Content (i.e. Tab)
+                    case Autodesk.Map.IM.TbpReader.PlugInType.DialogControl: // DialogView Content (i.e. Tab)
                         Autodesk.Map.IM.Forms.PlugIn myPlugIn3 = plugIn.Clone();
                         DialogControlPlugIns.Add(myPlugIn3);
                         break;
                         
-                    case Autodesk.Map.IM.TbpReader.PlugInType.Option: // Option
+                    case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationOptionPage: // Option
                         Autodesk.Map.IM.Forms.PlugIn myPlugIn2 = plugIn.Clone();
 
                         OptionPlugIns.Add(myPlugIn2);
                         break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.AdminWindow: // Admin
+                    case Autodesk.Map.IM.TbpReader.PlugInType.ApplicationAdminPage: // Admin
                         Autodesk.Map.IM.Forms.PlugIn myPlugIn4 = plugIn.Clone();
 
                         ApplicationAdminPagePlugIns.Add(myPlugIn4);
                         break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.WindowGroupAdminWindow: // WindowGroup Admin
+                    case Autodesk.Map.IM.TbpReader.PlugInType.WorkspaceAdminPage: // WindowGroup Admin
                         Autodesk.Map.IM.Forms.PlugIn myPlugIn5 = plugIn.Clone();
 
                         WorkspaceAdminPagePlugIns.Add(myPlugIn5);
                         break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.Class:
+                    case Autodesk.Map.IM.TbpReader.PlugInType.ReferenceAssembly:
                         if (!ReferenceAssemblies.Contains(plugIn.AssemblyName))
                             ReferenceAssemblies.Add(plugIn.AssemblyName);
-                        break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.Application: // Application Connection
-                        //do nothing as the connection launches the engine in its constructor
-                        break;
-                    case Autodesk.Map.IM.TbpReader.PlugInType.FormsEngine: // FormsEngine Connection
-                        //do nothing as the connection launches the engine in its constructor
                         break;
                     default:
                         break;
@@ -1768,7 +1751,7 @@ namespace Autodesk.Map.IM.Forms
         #region Refreshing the web application
         public override void Refresh()
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 this.Web.Refresh();
             }
@@ -1782,7 +1765,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // Web hosts handle exceptions themselves, so the global handlers are attached only on
             // desktop.
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             { 
                 System.Windows.Forms.Application.ThreadException += HandleAppException;
                 AppDomain.CurrentDomain.UnhandledException += HandleDomainException;
@@ -1791,7 +1774,7 @@ namespace Autodesk.Map.IM.Forms
 
         private void UnloadExceptionHandler()
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 System.Windows.Forms.Application.ThreadException -= HandleAppException;
                 AppDomain.CurrentDomain.UnhandledException -= HandleDomainException;
@@ -1931,7 +1914,7 @@ namespace Autodesk.Map.IM.Forms
 
         public override void ShowHelp(string desktopFilename, string desktopContext, string webUrl)
         {                
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 if (String.IsNullOrEmpty(webUrl))
                 {
@@ -2053,7 +2036,7 @@ namespace Autodesk.Map.IM.Forms
 
         public override void ShowOptionDialog()
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) 
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) 
             {
                 // Desktop creates a fresh modal dialog each time. Web reuses the open form until
                 // it has been disposed.
@@ -2089,7 +2072,7 @@ namespace Autodesk.Map.IM.Forms
                 mMenuFilter = value;
                 // Assigning a new table refreshes the desktop menus at once. Changing entries in
                 // the existing table does not.
-                if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     this.Desktop.RefreshMenuFilter();
                 }
@@ -2203,7 +2186,7 @@ namespace Autodesk.Map.IM.Forms
             OnInitMenus(args);
             LoadMenuFilter();
             UpdateMenuItemTable();
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 this.Desktop.RefreshMenuFilter();
             }
@@ -2440,7 +2423,7 @@ namespace Autodesk.Map.IM.Forms
 
         public override void OpenUrl(string url)
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 this.Desktop.ShowDocument(url);
             }
@@ -2460,7 +2443,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // Only desktop administrators can open it. Reading User.IsAdmin requires a selected
             // user.
-            if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
+            if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
             {
                 if (mAdminForm == null || mAdminForm.IsDisposed)
                 {
@@ -2488,7 +2471,7 @@ namespace Autodesk.Map.IM.Forms
 
         public override void CloseAdminDialog()
         {
-            if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
+            if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
             {
                 if ((mAdminForm != null && !mAdminForm.IsDisposed))
                 {
@@ -2500,7 +2483,7 @@ namespace Autodesk.Map.IM.Forms
 
         public override void CloseAdminDialogPlugins()
         {
-            if (!(Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
+            if (!(Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) & this.ApplicationObject.User.IsAdmin)
             {
                 if ((mAdminForm != null && !mAdminForm.IsDisposed))
                 {
@@ -2647,7 +2630,7 @@ namespace Autodesk.Map.IM.Forms
 
         private void LockMenu(bool locked)
         {
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 // Locking only applies once a desktop main control exists. The admin form is
                 // disabled together with it.
@@ -2828,6 +2811,14 @@ namespace Autodesk.Map.IM.Forms
             RefreshMetaTableInfo();
         }
 
+        /// <summary>
+        /// A user that is being removed leaves no settings of its own behind.
+        /// </summary>
+        private void RemoveUserSpecificSettings(Autodesk.Map.IM.Data.Sys.User user)
+        {
+            this.Settings.Delete(user);
+        }
+
         private void RefreshMetaTableInfo()
         {
             // Writes the current time, so the stored value changes on every removal.
@@ -2943,7 +2934,7 @@ namespace Autodesk.Map.IM.Forms
                 try
                 {
                     Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilationOptions options = new Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilationOptions(Microsoft.CodeAnalysis.OutputKind.DynamicallyLinkedLibrary, null, null, "Script", null, null, Microsoft.CodeAnalysis.VisualBasic.OptionStrict.Off, true, true, false, null, false, Microsoft.CodeAnalysis.OptimizationLevel.Release, true, null, null, default(System.Collections.Immutable.ImmutableArray<byte>), default(System.Nullable<bool>), Microsoft.CodeAnalysis.Platform.AnyCpu, Microsoft.CodeAnalysis.ReportDiagnostic.Error, null, true, false, null, null, null, null, null, false, false, Microsoft.CodeAnalysis.MetadataImportOptions.Public);
-                    System.Reflection.Assembly newAssembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(sourceCode, references, options), ref errors);
+                    System.Reflection.Assembly newAssembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(sourceCode, references, options), out errors);
                 }
                 catch (System.Exception ex)
                 {
@@ -2971,7 +2962,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 // Compiled with default options. Any diagnostic returned here counts as an error
                 // and no object is created.
-                assembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(sourceCode, references, null), ref errors);
+                assembly = Autodesk.Map.IM.Tools.AssemblyGenerator.CreateAssembly(Autodesk.Map.IM.Tools.AssemblyGenerator.CompileVB(sourceCode, references, null), out errors);
             }
             catch (System.Exception ex)
             {
@@ -3022,7 +3013,7 @@ namespace Autodesk.Map.IM.Forms
         {
             // Scripts run only on desktop, and only when a RunScript command line argument names a
             // file.
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 try
                 {
@@ -3118,7 +3109,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 title = Autodesk.Map.IM.Config.ProductInfo.CurrentProductName;
             }
-            if (Autodesk.Map.IM.Config.Product.Map3DWeb == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 MessageBox(message, title);
             }

@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.Provider;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.ReferenceSupport;
 
 namespace Autodesk.Map.IM.Forms {
 	/// <summary>

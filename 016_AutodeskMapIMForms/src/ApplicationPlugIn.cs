@@ -113,6 +113,40 @@ namespace Autodesk.Map.IM.Forms
             Tools.SetPublicNames(this, this.mApplication);
         }
 
+        /// <summary>
+        /// Ties the plug-in's On* methods to the application's events. PlugIns calls this only for a
+        /// plug-in whose licence is available.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void PlugInInitEvents()
+        {
+            this.mApplication.PreLoad += this.OnPreLoad;
+            this.mApplication.Load += this.OnLoad;
+            this.mApplication.Unload += this.OnUnload;
+            this.mApplication.InitMenus += this.OnInitMenus;
+            ((IApplicationEvents)this.mApplication).InitToolBars += this.OnInitToolBars;
+            this.mApplication.InitComplete += this.OnInitComplete;
+            this.mApplication.ExternalWebCall += this.OnExternalWebCall;
+        }
+
+        /// <summary>
+        /// Removes the handlers that PlugInInitEvents registered.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void PlugInDeregisterEvents()
+        {
+            if (this.mApplication != null)
+            {
+                this.mApplication.PreLoad -= this.OnPreLoad;
+                this.mApplication.Load -= this.OnLoad;
+                this.mApplication.Unload -= this.OnUnload;
+                this.mApplication.InitMenus -= this.OnInitMenus;
+                ((IApplicationEvents)this.mApplication).InitToolBars -= this.OnInitToolBars;
+                this.mApplication.InitComplete -= this.OnInitComplete;
+                this.mApplication.ExternalWebCall -= this.OnExternalWebCall;
+            }
+        }
+
         // Properties
         public virtual bool IsPlugInAvailable
         {

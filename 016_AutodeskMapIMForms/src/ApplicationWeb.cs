@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Forms
                 }
                 return menuFilter.ContainsKey(parentMnuItemName + "|" + menuItemName);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 //Error in Filter: return False
                 ProjectData.SetProjectError(ex);
@@ -1080,7 +1080,7 @@ namespace Autodesk.Map.IM.Forms
                 if (copyBack[1]) pe = (WebPageLoadEventArgs)Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[1]), typeof(WebPageLoadEventArgs));
                 OnMapLoad(pe);
             }
-            catch (Exception ee)
+            catch (System.Exception ee)
             {
                 ProjectData.SetProjectError(ee);
                 ProjectData.ClearProjectError();

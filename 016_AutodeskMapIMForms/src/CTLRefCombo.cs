@@ -18,9 +18,9 @@ namespace Autodesk.Map.IM.Forms {
 		private IContainer components;
 
 		[AccessedThroughProperty("ctl_Panel")]
-		private Panel _ctl_Panel;
+		private System.Windows.Forms.Panel _ctl_Panel;
 		[AccessedThroughProperty("cbb_List")]
-		private ComboBox _cbb_List;
+		private System.Windows.Forms.ComboBox _cbb_List;
 		private ContextMenuStrip mContextMenu;
 		[AccessedThroughProperty("mnu_ShowDefinition")]
 		private System.Windows.Forms.ToolStripMenuItem _mnu_ShowDefinition;
@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.Forms {
 			base.Dispose(disposing);
 		}
 
-		internal virtual Panel ctl_Panel {
+		internal virtual System.Windows.Forms.Panel ctl_Panel {
 			get {
 				return _ctl_Panel;
 			}
@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms {
 			}
 		}
 
-		internal virtual ComboBox cbb_List {
+		internal virtual System.Windows.Forms.ComboBox cbb_List {
 			get {
 				return _cbb_List;
 			}
@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Forms {
 				KeyEventHandler keyUpEventHandler = cbb_List_KeyUp;
 				EventHandler dropDownEventHandler = cbb_List_DropDown;
 				MouseEventHandler mouseDownEventHandler = cbb_List_MouseDown;
-				ComboBox comboBox = _cbb_List;
+				System.Windows.Forms.ComboBox comboBox = _cbb_List;
 				if (comboBox != null) {
 					comboBox.SelectedIndexChanged -= selectedIndexChangedHandler;
 					comboBox.KeyDown -= keyDownEventHandler;

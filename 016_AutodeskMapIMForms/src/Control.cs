@@ -215,6 +215,57 @@ namespace Autodesk.Map.IM.Forms
             }
         }
 
+        /// <summary>
+        /// Position under the names the windows toolkit gives it.
+        /// </summary>
+        [Browsable(false)]
+        public Point Location
+        {
+            get { return Position; }
+            set { Position = value; }
+        }
+
+        [Browsable(false)]
+        public int Left
+        {
+            get { return Position.X; }
+            set { Position = new Point(value, Position.Y); }
+        }
+
+        [Browsable(false)]
+        public int Top
+        {
+            get { return Position.Y; }
+            set { Position = new Point(Position.X, value); }
+        }
+
+        [Browsable(false)]
+        public int Width
+        {
+            get { return Size.Width; }
+            set { Size = new Size(value, Size.Height); }
+        }
+
+        [Browsable(false)]
+        public int Height
+        {
+            get { return Size.Height; }
+            set { Size = new Size(Size.Width, value); }
+        }
+
+        /// <summary>
+        /// The help file and topic (or the web help address) that F1 on the control opens; empty
+        /// leaves it to the form's.
+        /// </summary>
+        [DefaultValue("")]
+        public string HelpFilename { get; set; } = "";
+
+        [DefaultValue("")]
+        public string HelpContext { get; set; } = "";
+
+        [DefaultValue("")]
+        public string HelpUrl { get; set; } = "";
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Forms
             // The file is closed before Notepad opens it, so every line is flushed.
             this.mLogFile.Close();
             // Shell does not wait here, so Analyse returns while Notepad stays open.
-            Interaction.Shell("notepad.exe \"" + this.Document.ApplicationObject.LogDirectory + "DialogCheck.log\"", AppWinStyle.MaximizedFocus, false, -1);
+            Microsoft.VisualBasic.Interaction.Shell("notepad.exe \"" + this.Document.ApplicationObject.LogDirectory + "DialogCheck.log\"", AppWinStyle.MaximizedFocus, false, -1);
         }
 
         private void CheckComboBoxRelations()

@@ -1,8 +1,7 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.SqlForms;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.ExceptionDialog;
-using Autodesk.Map.IM.Forms.Commands;
+using static Autodesk.Map.IM.Forms.Commands;
 using Autodesk.Map.IM.Forms.FlyIns;
 using Autodesk.Map.IM.Forms.GridControl;
 using Autodesk.Map.IM.ImageResources;
@@ -1138,7 +1137,7 @@ namespace Autodesk.Map.IM.Forms
 			catch (System.Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.Exclamation, "Error in Desktop.Dialog.InitDialog");
+				Microsoft.VisualBasic.Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.Exclamation, "Error in Desktop.Dialog.InitDialog");
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -1150,7 +1149,7 @@ namespace Autodesk.Map.IM.Forms
 			int num = 0;
 			foreach (PlugIn plugIn in Dialog.PlugIns)
 			{
-				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.FlyIn)
+				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.DialogFlyIn)
 				{
 					continue;
 				}
@@ -1193,7 +1192,7 @@ namespace Autodesk.Map.IM.Forms
 			int num = 0;
 			foreach (PlugIn plugIn in Dialog.PlugIns)
 			{
-				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.FlyIn)
+				if (plugIn.PlugInType != Autodesk.Map.IM.TbpReader.PlugInType.DialogFlyIn)
 				{
 					continue;
 				}
@@ -1731,13 +1730,13 @@ namespace Autodesk.Map.IM.Forms
 					{
 						// The selected key from the filter mode box ("0" to "2") is cast straight
 						// to FilterMode.
-						Dialog.ExecuteFilter((Autodesk.Map.IM.Data.SqlForms.FilterMode)Conversions.ToInteger(cbb_FilterMode.SelectedKey), FilterExecutionSource.FilterDialog);
+						Dialog.ExecuteFilter((FilterMode)Conversions.ToInteger(cbb_FilterMode.SelectedKey), FilterExecutionSource.FilterDialog);
 					}
 					break;
 				case DialogMode.GlobalUpdate:
 					// A bulk update needs two Yes answers, and both show the record count.
 					// Answering No to either does nothing.
-					if (Interaction.MsgBox(string.Format(Forms.My.Resources.Resources.qChangeRecords1, Conversions.ToString(Dialog.Record.Count)), MsgBoxStyle.YesNo, Forms.My.Resources.Resources.sGlobalUpdate) == MsgBoxResult.Yes && Interaction.MsgBox(string.Format(Forms.My.Resources.Resources.qUpdateRecords1, Conversions.ToString(Dialog.Record.Count)) + "\r\n" + Forms.My.Resources.Resources.msgNotUndoChanges, MsgBoxStyle.YesNo, Forms.My.Resources.Resources.sGlobalUpdate) == MsgBoxResult.Yes)
+					if (Microsoft.VisualBasic.Interaction.MsgBox(string.Format(Forms.My.Resources.Resources.qChangeRecords1, Conversions.ToString(Dialog.Record.Count)), MsgBoxStyle.YesNo, Forms.My.Resources.Resources.sGlobalUpdate) == MsgBoxResult.Yes && Microsoft.VisualBasic.Interaction.MsgBox(string.Format(Forms.My.Resources.Resources.qUpdateRecords1, Conversions.ToString(Dialog.Record.Count)) + "\r\n" + Forms.My.Resources.Resources.msgNotUndoChanges, MsgBoxStyle.YesNo, Forms.My.Resources.Resources.sGlobalUpdate) == MsgBoxResult.Yes)
 					{
 						Dialog.ExecuteGlobalUpdate();
 					}

@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Forms
                 Grid.RowMarkers = true;
                 Grid.BookMarkAllText = Resources.sBookmarkUnbookmarkAllRecords;
                 Grid.FitColumnsText = Resources.sFitColumnsToContent;
-                foreach (Control c in Dialog.Controls.GetGridOrderList().Values)
+                foreach (DialogControls.Control c in Dialog.Controls.GetGridOrderList().Values)
                 {
                     // A control gets a column only if it supports the grid, is visible, is not
                     // hidden in the grid, and its tab page group is not suspended.
@@ -84,9 +84,9 @@ namespace Autodesk.Map.IM.Forms
                             g.Format.Alignment = StringAlignment.Near;
                         }
 
-                        if (c is TextBox)
+                        if (c is DialogControls.TextBox)
                         {
-                            var m = (TextBox)c;
+                            var m = (DialogControls.TextBox)c;
                             // Extra width for the buttons drawn beside the cell. A file selection
                             // text box adds 40. A combo box starts at 20 and adds 20 for each
                             // button, so both buttons give 60.
@@ -97,9 +97,9 @@ namespace Autodesk.Map.IM.Forms
                             }
                         }
 
-                        if (c is ComboBox)
+                        if (c is DialogControls.ComboBox)
                         {
-                            var o = (ComboBox)c;
+                            var o = (DialogControls.ComboBox)c;
                             g.ExtendedWidth = 20;
                             if (o.FidButton)
                             {
@@ -147,7 +147,7 @@ namespace Autodesk.Map.IM.Forms
 
         private void Grid_ControlsShowed()
         {
-            Control c = Dialog.Controls.ActiveControl;
+            DialogControls.Control c = Dialog.Controls.ActiveControl;
             if (c is object)
             {
                 c.TBOnControlActivate();
@@ -166,7 +166,7 @@ namespace Autodesk.Map.IM.Forms
         {
             foreach (GridColumn c in Grid.Columns)
             {
-                Control n = c.DialogControl;
+                DialogControls.Control n = c.DialogControl;
                 if (n.SupportsGrid)
                 {
                     n.ColWidth = c.Width;
@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.Forms
             Dialog.Record.MoveSilentTo(Row);
             foreach (GridColumn n in Columns)
             {
-                Control c = n.DialogControl;
+                DialogControls.Control c = n.DialogControl;
                 n.Value = c.GridValue;
             }
         }

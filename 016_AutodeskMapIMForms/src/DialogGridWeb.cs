@@ -217,7 +217,7 @@ namespace Autodesk.Map.IM.Forms
 				var vmob_Max = Columns.Count;
 				for (var i = 1; i <= vmob_Max; i = checked(i + 1))
 				{
-					var vmob_Control = (Control) Columns[checked(i - 1)].Control;
+					var vmob_Control = (DialogControls.Control) Columns[checked(i - 1)].Control;
 					vmob_RenderEventArgs = new RenderEventArgs();
 					if (vmob_Control.SupportsWeb && vmob_Control.SupportsGrid)
 					{
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Forms
 					var vmob_Max = Columns.Count;
 					for (var i = 1; i <= vmob_Max; i = checked(i + 1))
 					{
-						var vmob_Control = (Control) Columns[checked(i - 1)].Control;
+						var vmob_Control = (DialogControls.Control) Columns[checked(i - 1)].Control;
 						if (vmob_Control.SupportsWeb)
 						{
 							vmob_Html.Append("<td class= \"GridItem\" style = 'white-space:nowrap;' >");

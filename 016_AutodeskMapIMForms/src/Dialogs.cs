@@ -2,7 +2,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Tools;
 using System;
-using Autodesk.Map.IM.Data.Doc.Signs;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Forms;
@@ -51,6 +50,12 @@ namespace Autodesk.Map.IM.Forms
         {
             return Item(feature.FeatureClass.Name);
         }
+
+        [System.Runtime.CompilerServices.IndexerName("ItemByName")]
+        public Dialog this[string name] => Item(name);
+
+        [System.Runtime.CompilerServices.IndexerName("ItemByName")]
+        public Dialog this[FeatureClass featureClass] => Item(featureClass);
 
         public Dialog Item(string name)
         {

@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.Data.Const;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Forms.Report;
 using ofs = System.Collections.Specialized.OrderedDictionary;
@@ -526,6 +525,11 @@ namespace Autodesk.Map.IM.Forms
 		public abstract Dialogs Dialogs{get;}
 
 		public abstract Documents Documents{get;}
+
+		/// <summary>
+		/// The application that holds this document.
+		/// </summary>
+		public abstract Application ApplicationObject{get;}
 
 		public abstract DocumentDesktop Desktop{get;}
 

@@ -14,15 +14,15 @@ namespace Autodesk.Map.IM.Forms
     internal partial class MainControl : UserControl, IThemeChange
     {
         private IContainer components;
-        internal Panel PanelOutter;
-        internal Panel pnl_Dialog;
+        internal System.Windows.Forms.Panel PanelOutter;
+        internal System.Windows.Forms.Panel pnl_Dialog;
         internal DockInContainer ctl_dockContainer;
-        internal Splitter ctl_VSplitter;
+        internal System.Windows.Forms.Splitter ctl_VSplitter;
         internal ToolStripStatusLabel ctl_Panel1;
-        internal Panel pnl_Left;
-        internal Panel pnl_Document;
+        internal System.Windows.Forms.Panel pnl_Left;
+        internal System.Windows.Forms.Panel pnl_Document;
         internal AcMapThemedTabControl tab_Document;
-        internal Label LabelTabCaption;
+        internal System.Windows.Forms.Label LabelTabCaption;
         internal AcMapThemedStatusBar ctl_StatusBar;
         internal FlyInContainer ApplicationFlyInHost;
         internal ToolStripMenuItem MenuToolStripMenuItem;
@@ -83,13 +83,13 @@ namespace Autodesk.Map.IM.Forms
 
         private void InitializeComponent()
         {
-            this.PanelOutter = new Panel();
-            this.pnl_Dialog = new Panel();
+            this.PanelOutter = new System.Windows.Forms.Panel();
+            this.pnl_Dialog = new System.Windows.Forms.Panel();
             this.ctl_dockContainer = new DockInContainer();
-            this.ctl_VSplitter = new Splitter();
-            this.pnl_Left = new Panel();
-            this.pnl_Document = new Panel();
-            this.LabelTabCaption = new Label();
+            this.ctl_VSplitter = new System.Windows.Forms.Splitter();
+            this.pnl_Left = new System.Windows.Forms.Panel();
+            this.pnl_Document = new System.Windows.Forms.Panel();
+            this.LabelTabCaption = new System.Windows.Forms.Label();
             this.tab_Document = new AcMapThemedTabControl();
             this.ctl_StatusBar = new AcMapThemedStatusBar();
             this.ctl_Panel1 = new ToolStripStatusLabel();
@@ -508,7 +508,7 @@ namespace Autodesk.Map.IM.Forms
             this.mSaveSizeFlag = true;
         }
 
-        internal void ControlRemove(Control Ctrl)
+        internal void ControlRemove(System.Windows.Forms.Control Ctrl)
         {
             ControlEventArgs e = new ControlEventArgs(Ctrl);
             this.OnControlRemoved(e);
@@ -630,7 +630,7 @@ namespace Autodesk.Map.IM.Forms
                     {
                         mApplication.OnUnload();
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // With ignoreErrors, an unload failure is swallowed so PostUnload and
                         // Quitted still run. Otherwise the failure goes to the outer catch.
@@ -643,7 +643,7 @@ namespace Autodesk.Map.IM.Forms
                     {
                         mApplication.PostUnload();
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         if (!ignoreErrors)
                         {
@@ -659,7 +659,7 @@ namespace Autodesk.Map.IM.Forms
                     }
                     this.mIsLoaded = false;
                 }
-                catch (Exception exception)
+                catch (System.Exception exception)
                 {
                     // After a failure here the method still returns true but mIsLoaded stays true.
                     Application.MessageBox(exception.Message);
@@ -681,7 +681,7 @@ namespace Autodesk.Map.IM.Forms
                 // list, yields "".
                 strIPAddress = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList[0].ToString();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
             Return = strIPAddress;
@@ -788,6 +788,15 @@ namespace Autodesk.Map.IM.Forms
                 // Items[0] is ctl_Panel1, the only item added to the status bar.
                 ctl_StatusBar.Items[0].Text = value;
             }
+        }
+
+        /// <summary>
+        /// A size change of the document panel (the splitter moved, the window resized) is kept in
+        /// the settings; ShowDialogPanel and HideDialogPanel clear mSaveSizeFlag while they lay out.
+        /// </summary>
+        private void pnl_Document_SizeChanged(object sender, EventArgs e)
+        {
+            this.SaveSize();
         }
 
         private void MainControl_SizeChanged(object sender, EventArgs e)

@@ -22,7 +22,7 @@ public class MainDialog : Form, IInitialForm
   private ToolStripMenuItem mMenuEnterprise;
   private ToolStripMenuItem mMenuHelp;
   private IList<AbstractInitialFormPlugIn> initialFormPlugIns;
-  private FormLocatorDisk formLocatorDisk;
+  private Desktop.FormLocatorDisk formLocatorDisk;
   private MainControl mActiveMainControl;
 
   #endregion
@@ -69,9 +69,9 @@ public class MainDialog : Form, IInitialForm
 
   #region UI Control Event Declarations
 
-  internal virtual Panel PanelTop { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
-  internal virtual Panel PanelApplicationPlaceholder { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
-  internal virtual Panel PanelToolbarPlaceholder { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
+  internal virtual System.Windows.Forms.Panel PanelTop { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
+  internal virtual System.Windows.Forms.Panel PanelApplicationPlaceholder { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
+  internal virtual System.Windows.Forms.Panel PanelToolbarPlaceholder { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
   internal virtual MenuStrip TopMenuStrip { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
 
   private ToolStrip _mMainToolStrip;
@@ -102,13 +102,13 @@ public class MainDialog : Form, IInitialForm
   private void InitializeComponent()
   {
     var resources = new ComponentResourceManager(typeof(MainDialog));
-    PanelTop = new Panel();
-    PanelToolbarPlaceholder = new Panel();
+    PanelTop = new System.Windows.Forms.Panel();
+    PanelToolbarPlaceholder = new System.Windows.Forms.Panel();
     mMainToolStrip = new System.Windows.Forms.ToolStrip();
     TopMenuStrip = new MenuStrip();
-    PanelApplicationPlaceholder = new Panel();
-    ((Control)PanelTop).SuspendLayout();
-    ((Control)PanelToolbarPlaceholder).SuspendLayout();
+    PanelApplicationPlaceholder = new System.Windows.Forms.Panel();
+    ((System.Windows.Forms.Control)PanelTop).SuspendLayout();
+    ((System.Windows.Forms.Control)PanelToolbarPlaceholder).SuspendLayout();
     SuspendLayout();
     // 
     // PanelTop
@@ -145,10 +145,10 @@ public class MainDialog : Form, IInitialForm
     Controls.Add(PanelApplicationPlaceholder);
     Controls.Add(PanelTop);
     Name = "MainDialog";
-    ((Control)PanelTop).ResumeLayout(false);
-    ((Control)PanelTop).PerformLayout();
-    ((Control)PanelToolbarPlaceholder).ResumeLayout(false);
-    ((Control)PanelToolbarPlaceholder).PerformLayout();
+    ((System.Windows.Forms.Control)PanelTop).ResumeLayout(false);
+    ((System.Windows.Forms.Control)PanelTop).PerformLayout();
+    ((System.Windows.Forms.Control)PanelToolbarPlaceholder).ResumeLayout(false);
+    ((System.Windows.Forms.Control)PanelToolbarPlaceholder).PerformLayout();
     ResumeLayout(false);
 
   }
@@ -206,7 +206,7 @@ public class MainDialog : Form, IInitialForm
   private void Init()
   {
     // Disposed in Dispose.
-    formLocatorDisk = new FormLocatorDisk(this);
+    formLocatorDisk = new Desktop.FormLocatorDisk(this);
     InitMenus();
     InitToolbars();
 
@@ -353,7 +353,7 @@ public class MainDialog : Form, IInitialForm
     // Precondition: a user is signed in. With ActiveMainControl null this throws
     // NullReferenceException.
     ActiveMainControl.Application.CloseWorkspace();
-    ActiveMainControl.Application.LogOut(bForceLogOut: true);
+    ActiveMainControl.Application.LogOut(true);
     // Setting this to null empties the application panel and leaves only the main tool strip.
     ActiveMainControl = null;
     mMenuHelp.Visible = true;

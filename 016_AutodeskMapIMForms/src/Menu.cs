@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Text;
@@ -110,7 +111,7 @@ public class Menu : GuidBase, IDisposable
         }
         catch (System.Exception exception)
         {
-            Dialog.ShowExceptionDialog(exception, true, false);
+            ExceptionDialog.Dialog.ShowExceptionDialog(exception, true, false);
         }
     }
 
@@ -302,7 +303,7 @@ public class Menu : GuidBase, IDisposable
         }
         catch (System.Exception exception)
         {
-            Dialog.ShowExceptionDialog(exception, true, false);
+            ExceptionDialog.Dialog.ShowExceptionDialog(exception, true, false);
         }
     }
 

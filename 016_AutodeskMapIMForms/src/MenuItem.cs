@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms.Events;

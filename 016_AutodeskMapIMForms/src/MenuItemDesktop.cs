@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms.Ui.Interfaces;
@@ -110,7 +111,7 @@ public class MenuItemDesktop : IMenuItem
         }
         catch (System.Exception exception)
         {
-            Dialog.ShowExceptionDialog(exception, true, false);
+            ExceptionDialog.Dialog.ShowExceptionDialog(exception, true, false);
         }
     }
 

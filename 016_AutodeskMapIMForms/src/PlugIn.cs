@@ -104,6 +104,17 @@ namespace Autodesk.Map.IM.Forms
             return plugIn;
         }
 
+        /// <summary>
+        /// A few lines naming the plug-in, for the log of an error that it raised.
+        /// </summary>
+        public string ShortInfo
+        {
+            get
+            {
+                return "PlugIn: " + Name + "\r\n" + "Class: " + ToString() + "\r\n" + "Assembly: " + AssemblyName + "\r\n";
+            }
+        }
+
         public override string ToString()
         {
             return ClassNamespace.Length == 0 ? ClassName : ClassNamespace + "." + ClassName;

@@ -2559,7 +2559,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				else
 				{
-					StatusForm<Dictionary<string, object>> form = new StatusForm<Dictionary<string, object>>(new BackgroundJob<Dictionary<string, object>>(GlobalUpdateFeatureClass));
+					StatusForm<Dictionary<string, object>> form = new StatusForm<Dictionary<string, object>>(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<Dictionary<string, object>>(GlobalUpdateFeatureClass));
 					form.SetParameters(new Dictionary<string, object>[1] { list });
 					form.DoJobInGuiThread = true;
 					form.ShowAndStartJobInGuiThread();
@@ -2759,7 +2759,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			IDisposable uL = null;
 			IUndoService undoService = null;
-			if (Autodesk.Map.IM.Services.ServiceRegistry.Active.TryGetUndoService(ref undoService) && ((Autodesk.Map.IM.Tools.Flag<bool>)undoService.UndoRecordingEnabled).Value)
+			if (Autodesk.Map.IM.Services.ServiceRegistry.Active.TryGetUndoService(out undoService) && ((Autodesk.Map.IM.Tools.Flag<bool>)undoService.UndoRecordingEnabled).Value)
 			{
 				uL = undoService.AcquireLock(Autodesk.Map.IM.Forms.My.Resources.Resources.FormModificationCommandName, lockInfo);
 			}

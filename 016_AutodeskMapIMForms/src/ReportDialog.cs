@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Plugins;
 using Autodesk.Map.IM.TbpReader;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;

@@ -15,7 +15,6 @@ using Autodesk.Map.IM.AutoCADHelp;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms.DesignTime;
-using Autodesk.Map.IM.Forms.Enumerators;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Interaction;
 using Autodesk.Map.IM.Forms.Interfaces;

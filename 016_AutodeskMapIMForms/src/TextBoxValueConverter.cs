@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Forms
     /// </summary>
     internal class TextBoxValueConverter : ControlValueDefaultConverter
     {
-        protected internal TextBoxValueConverter([NotNull] TextBox parentControl) : base(parentControl)
+        protected internal TextBoxValueConverter([NotNull] DialogControls.TextBox parentControl) : base(parentControl)
         {
         }
 
@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 // The format is used only for IFormattable values. Other values, or an empty
                 // specifier, fall back to ToString.
-                string tBFormatString = ((TextBox)ParentControl).GetFormatSpecifier();
+                string tBFormatString = ((DialogControls.TextBox)ParentControl).GetFormatSpecifier();
                 bool IsFormat = !string.IsNullOrEmpty(tBFormatString);
                 CultureInfo culInfo;
                 if (culture == null)
@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Forms
                 }
                 if (ReferenceEquals(typeof(DateTime), targetType))
                 {
-                    string tBFormatString = ((TextBox)ParentControl).GetFormatSpecifier();
+                    string tBFormatString = ((DialogControls.TextBox)ParentControl).GetFormatSpecifier();
                     bool IsFormat = !string.IsNullOrEmpty(tBFormatString);
                     DataValue = null;
                     try

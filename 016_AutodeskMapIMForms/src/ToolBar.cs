@@ -173,7 +173,7 @@ public class ToolBar : GuidBase, IDisposable
 					hashtable.Add(toolBarButton._Internal.Name, toolBarButton.Text);
 					RecordWriter recordWriter2 = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
 					recordWriter2.Clear();
-					recordWriter2.Write("id", Guid.NewGuid().ToString());
+					recordWriter2.Write("id", System.Guid.NewGuid().ToString());
 					recordWriter2.Write("bar_id", num);
 					recordWriter2.Write("name", toolBarButton._Internal.Name);
 					recordWriter2.Write("caption", toolBarButton.Description);

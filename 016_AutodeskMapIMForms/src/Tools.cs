@@ -35,11 +35,11 @@ namespace Autodesk.Map.IM.Forms
         /// Disposes all descendants depth-first. Null or already disposed roots are ignored, and
         /// the root itself is not disposed.
         /// </summary>
-        public static void DisposeChildControls(Control rootControl)
+        public static void DisposeChildControls(System.Windows.Forms.Control rootControl)
         {
             if (rootControl is not null && !rootControl.IsDisposed && rootControl.Controls.Count > 0)
             {
-                foreach (Control c in rootControl.Controls)
+                foreach (System.Windows.Forms.Control c in rootControl.Controls)
                 {
                     if (!c.IsDisposed)
                     {
@@ -57,7 +57,7 @@ namespace Autodesk.Map.IM.Forms
                             {
                                 c.Dispose();
                             }
-                            catch (Exception e)
+                            catch (System.Exception e)
                             {
                                 // A failure to dispose one control is swallowed so the rest are
                                 // still processed.
@@ -478,7 +478,7 @@ namespace Autodesk.Map.IM.Forms
 
                 tempReplaceSqlParameter = inputValue;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ProjectData.SetProjectError(e);
                 tempReplaceSqlParameter = "#Error#";
@@ -892,7 +892,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     flyIn.FlyInMode = FlyInMode.AutoHide;
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     ProjectData.SetProjectError(e);
                     ProjectData.ClearProjectError();
@@ -957,7 +957,7 @@ namespace Autodesk.Map.IM.Forms
         /// height is the line count times the height of "X". Example: 3 lines at 13 px give 39,
         /// which is compared with textbox.Height.
         /// </summary>
-        internal static void SetAutoScrollBars(TextBox textbox, Graphics graphics)
+        internal static void SetAutoScrollBars(System.Windows.Forms.TextBox textbox, Graphics graphics)
         {
             if (textbox.Text != "")
             {
@@ -1129,7 +1129,7 @@ namespace Autodesk.Map.IM.Forms
                 ProjectData.ClearProjectError();
                 return returnValue;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ProjectData.SetProjectError(e);
                 returnValue = tempGetXMLFileType;

@@ -11,6 +11,8 @@ namespace Autodesk.Map.IM.Forms
         /// </summary>
         private partial class WindowWrapper : IWin32Window
         {
+            private readonly nint mMainWindowHandle;
+
             /// <summary>
             /// Lets a raw handle be passed wherever Windows Forms expects an IWin32Window owner.
             /// </summary>

@@ -40,10 +40,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
             new Lazy<IGridPreferencesService>(() => new GridPreferencesService());
 
         static readonly Lazy<IVaultApplicationConfigurationManager> m_appConfigService =
-            new Lazy<IVaultApplicationConfigurationManager>(
-                () => new VaultApplicationConfigurationManager(
-                    new Models.VaultApplicationConfigurationServiceClient(),
-                    new Models.VaultApplicationConfigurationService()));
+            new Lazy<IVaultApplicationConfigurationManager>(() => new VaultApplicationConfigurationManager());
 
         static readonly Lazy<IDistributedConfigurationService> m_distributedConfigurationService =
             new Lazy<IDistributedConfigurationService>(() => new DistributedConfigurationService());

@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Profile
                     // building a zero-length segment.
                     if (!projectedSEgPoint.Equals(segmentClosest.Start, tolerance))
                     {
-                        if(line2D[segmentIndex].SegmentType == SegmentType.Arc)
+                        if(line2D[segmentIndex].SegmentType == SegmentType.ArcSegment)
                         {
                             // The partial arc keeps the original circle and direction, so its
                             // length is measured along the arc and not as a chord.

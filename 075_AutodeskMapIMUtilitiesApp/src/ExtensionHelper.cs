@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Utility;
+using static Autodesk.Map.IM.Data.Utility;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Basis;

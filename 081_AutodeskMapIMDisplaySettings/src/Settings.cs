@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.GeoDatabase;
-using Autodesk.Map.IM.Data.Providers;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Settings;
@@ -14,7 +12,6 @@ using log4net;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.Display.Settings.Properties;
-using Autodesk.Map.IM.Forms.Document;
 
 namespace Autodesk.Map.IM.Display.Settings
 {
@@ -153,15 +150,15 @@ namespace Autodesk.Map.IM.Display.Settings
           // Even if the mapping is still empty, a Map Definition might be available (overwritten) in the user configuration
           for (int i = 1; i <= NumberOfLastUsed; i++)
           {
-            string newDMname = Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelIDKEY + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+            string newDMname = Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelIDKEY + i + "_" + Workspace.ID, Dependency.CurrentUser);
             string newDMFilename =
-              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + i + "_" + Workspace.ID, Dependency.CurrentUser);
             string newDMmapname =
-              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + i + "_" + Workspace.ID, Dependency.CurrentUser);
             string newDMMapFilename =
-              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + i + "_" + Workspace.ID, Dependency.CurrentUser);
             string newMapDefinition =
-              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+              Application.Settings.ReadString(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + i + "_" + Workspace.ID, Dependency.CurrentUser);
 
             // A slot counts only if both the display model ID and the map ID are set. Slots
             // blanked by the setter are skipped this way.
@@ -247,11 +244,11 @@ namespace Autodesk.Map.IM.Display.Settings
 
             // Each pair takes five keys sharing one slot number. The reader pairs them up by that
             // number, so all five must always be written together.
-            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, DM);
-            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, displayModelMapDefinitonMapping[DM].Key);
-            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, DMMap);
-            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, submapping[DMMap].Key);
-            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, submapping[DMMap].Value);
+            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, DM);
+            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, displayModelMapDefinitonMapping[DM].Key);
+            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, DMMap);
+            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, submapping[DMMap].Key);
+            Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, submapping[DMMap].Value);
 
           }
         }
@@ -272,10 +269,10 @@ namespace Autodesk.Map.IM.Display.Settings
 
           // The display model ID key is not cleared here. The blank map ID alone makes the reader
           // ignore the slot.
-          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, string.Empty);
-          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, string.Empty);
-          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, string.Empty);
-          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.UserConfigOnly, string.Empty);
+          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, string.Empty);
+          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapIDKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, string.Empty);
+          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_DisplayModelMapKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, string.Empty);
+          Application.Settings.Write(DisplayModelThema, DisplayModelMapDefinitionMap_MapDefinitionKEY + newNumberOfLastUsed + "_" + Workspace.ID, Dependency.CurrentUser, string.Empty);
 
           newNumberOfLastUsed++;
         }
@@ -351,8 +348,8 @@ namespace Autodesk.Map.IM.Display.Settings
           break;
         }
 
-        Application.Settings.Write(DisplayModelThema, DisplayModelKey + i+"_"+ Workspace.ID, Dependency.UserConfigOnly, kvp.Key);
-        Application.Settings.Write(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.UserConfigOnly, kvp.Value);
+        Application.Settings.Write(DisplayModelThema, DisplayModelKey + i+"_"+ Workspace.ID, Dependency.CurrentUser, kvp.Key);
+        Application.Settings.Write(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.CurrentUser, kvp.Value);
       }
 
       // After the loop, i is the last slot written, or 21 on overflow. When i is not past the
@@ -366,8 +363,8 @@ namespace Autodesk.Map.IM.Display.Settings
 
       while (i <= NumberOfLastUsed)
       {
-        Application.Settings.Write(DisplayModelThema, DisplayModelKey + i + "_" + Workspace.ID, Dependency.UserConfigOnly, "");
-        Application.Settings.Write(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.UserConfigOnly, "");
+        Application.Settings.Write(DisplayModelThema, DisplayModelKey + i + "_" + Workspace.ID, Dependency.CurrentUser, "");
+        Application.Settings.Write(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.CurrentUser, "");
         i++;
       }
     }
@@ -399,8 +396,8 @@ namespace Autodesk.Map.IM.Display.Settings
       IDictionary<string, string> modelDict = new Dictionary<string, string>();
       for (int i = 1; i <= NumberOfLastUsed; i++)
       {
-        string lu = Application.Settings.ReadString(DisplayModelThema, DisplayModelKey + i +"_"+ Workspace.ID, Dependency.UserConfigOnly);
-        string name = Application.Settings.ReadString(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.UserConfigOnly);
+        string lu = Application.Settings.ReadString(DisplayModelThema, DisplayModelKey + i +"_"+ Workspace.ID, Dependency.CurrentUser);
+        string name = Application.Settings.ReadString(DisplayModelThema, DisplayModelNameKey + i + "_" + Workspace.ID, Dependency.CurrentUser);
 
         if (!string.IsNullOrEmpty(lu))
         {
@@ -426,7 +423,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadString(DisplayModelThema, PathLabelTemplateKey, Dependency.UserConfigOnly, string.Empty);
+        return Application.Settings.ReadString(DisplayModelThema, PathLabelTemplateKey, Dependency.CurrentUser, string.Empty);
       }
     }
 
@@ -437,7 +434,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadString(DisplayModelThema, PathPointTemplateKey, Dependency.UserConfigOnly, string.Empty);
+        return Application.Settings.ReadString(DisplayModelThema, PathPointTemplateKey, Dependency.CurrentUser, string.Empty);
       }
     }
 
@@ -448,7 +445,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadString(DisplayModelThema, PathLineTemplateKey, Dependency.UserConfigOnly, string.Empty);
+        return Application.Settings.ReadString(DisplayModelThema, PathLineTemplateKey, Dependency.CurrentUser, string.Empty);
       }
     }
 
@@ -459,7 +456,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadString(DisplayModelThema, PathPolygonTemplateKey, Dependency.UserConfigOnly, string.Empty);
+        return Application.Settings.ReadString(DisplayModelThema, PathPolygonTemplateKey, Dependency.CurrentUser, string.Empty);
       }
     }
 
@@ -470,7 +467,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadString(DisplayModelThema, PathCollectionTemplateKey, Dependency.UserConfigOnly, string.Empty);
+        return Application.Settings.ReadString(DisplayModelThema, PathCollectionTemplateKey, Dependency.CurrentUser, string.Empty);
       }
     }
 
@@ -481,7 +478,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        return Application.Settings.ReadBoolean(DisplayModelThema, UseAnnotationForLabelFeatureKey, Dependency.UserConfigOnly, true);
+        return Application.Settings.ReadBoolean(DisplayModelThema, UseAnnotationForLabelFeatureKey, Dependency.CurrentUser, true);
       }
     }
 
@@ -529,7 +526,7 @@ namespace Autodesk.Map.IM.Display.Settings
     /// </param>
     public void WriteRepositoryPath(string newRepositoryPath)
     {
-      Application.Settings.Write(DisplayModelThema, RepositoryPathKey, Dependency.UserConfigOnly, newRepositoryPath);
+      Application.Settings.Write(DisplayModelThema, RepositoryPathKey, Dependency.CurrentUser, newRepositoryPath);
       FireRepositoryPathChanged();
     }
 
@@ -557,7 +554,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        bool flag = !Application.Settings.ReadBoolean(DisplayModelThema, CreateNewDocumentsKey, Dependency.UserConfigOnly, false);
+        bool flag = !Application.Settings.ReadBoolean(DisplayModelThema, CreateNewDocumentsKey, Dependency.CurrentUser, false);
         return flag;
       }
 
@@ -566,7 +563,7 @@ namespace Autodesk.Map.IM.Display.Settings
     public void WriteCreateNewDocuments(bool flag)
     {
       // Negated to match the inverted storage read by CreateNewDocuments.
-      Application.Settings.Write(DisplayModelThema, CreateNewDocumentsKey, Dependency.UserConfigOnly, !flag);
+      Application.Settings.Write(DisplayModelThema, CreateNewDocumentsKey, Dependency.CurrentUser, !flag);
       FireCreateNewDocumentsChanged();
     }
 
@@ -590,7 +587,7 @@ namespace Autodesk.Map.IM.Display.Settings
       get
       {
         // 15551: hard coded settings do not really belong here, but to a config file in installation dir.
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, TimingKey, Dependency.UserConfigOnly, false);
+        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, TimingKey, Dependency.CurrentUser, false);
         return flag;
       }
 
@@ -598,14 +595,14 @@ namespace Autodesk.Map.IM.Display.Settings
 
     public void WriteTiming(bool flag)
     {
-      Application.Settings.Write(DisplayModelThema, TimingKey, Dependency.UserConfigOnly, flag);
+      Application.Settings.Write(DisplayModelThema, TimingKey, Dependency.CurrentUser, flag);
     }
 
     public bool ForceHighlight
     {
       get
       {
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, ForceHighlightKey, Dependency.UserConfigOnly, false);
+        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, ForceHighlightKey, Dependency.CurrentUser, false);
         return flag;
       }
 
@@ -613,7 +610,7 @@ namespace Autodesk.Map.IM.Display.Settings
 
     public void WriteForceHighlight(bool flag)
     {
-      Application.Settings.Write(DisplayModelThema, ForceHighlightKey, Dependency.UserConfigOnly, flag);
+      Application.Settings.Write(DisplayModelThema, ForceHighlightKey, Dependency.CurrentUser, flag);
     }
 
     /// <summary>
@@ -624,11 +621,11 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        int optionflag = Application.Settings.ReadInt32(DisplayModelThema, DrawingOptionsKey, Dependency.UserConfigOnly, -1);
+        int optionflag = Application.Settings.ReadInt32(DisplayModelThema, DrawingOptionsKey, Dependency.CurrentUser, -1);
 
         if (optionflag == -1)
         {
-          optionflag = Application.Settings.ReadInt32(DisplayModelThema, DrawingOptionsKey, Dependency.MachineConfigOnly, -1);
+          optionflag = Application.Settings.ReadInt32(DisplayModelThema, DrawingOptionsKey, Dependency.CurrentMachine, -1);
         }
 
         if (optionflag == -1)
@@ -643,7 +640,7 @@ namespace Autodesk.Map.IM.Display.Settings
 
     public void WriteDrawingOptions(DrawingOptionsTypes option)
     {
-      Application.Settings.Write(DisplayModelThema, DrawingOptionsKey, Dependency.UserConfigOnly, (int)option);
+      Application.Settings.Write(DisplayModelThema, DrawingOptionsKey, Dependency.CurrentUser, (int)option);
       FireDocumentOptionsChanged();
     }
 
@@ -716,7 +713,7 @@ namespace Autodesk.Map.IM.Display.Settings
     {
       get
       {
-        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.UserConfigOnly, true);
+        bool flag = Application.Settings.ReadBoolean(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.CurrentUser, true);
         return flag;
       }
 
@@ -724,7 +721,7 @@ namespace Autodesk.Map.IM.Display.Settings
 
     public void WriteAlwaysReferenceLayers(bool option)
     {
-      Application.Settings.Write(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.UserConfigOnly, option);
+      Application.Settings.Write(DisplayModelThema, AlwaysReferenceLayersKey, Dependency.CurrentUser, option);
     }
 
     /// <summary>
@@ -748,7 +745,7 @@ namespace Autodesk.Map.IM.Display.Settings
     /// </summary>
     public void WriteLastOpenedRepositoryPath(string repositoryPath)
     {
-      Application.Settings.Write(DisplayModelThema, LastOpenedRepositoryPathKey, Dependency.UserConfigOnly, repositoryPath);      
+      Application.Settings.Write(DisplayModelThema, LastOpenedRepositoryPathKey, Dependency.CurrentUser, repositoryPath);      
       lastOpenedRepository = repositoryPath;
     }
 
@@ -771,7 +768,7 @@ namespace Autodesk.Map.IM.Display.Settings
           Application.Settings.
                         ReadString(DisplayModelThema,
                                    RepositoryPathKey,
-                                   Dependency.UserConfigOnly);
+                                   Dependency.CurrentUser);
 
       if (string.IsNullOrEmpty(repositoryPath))
       {
@@ -779,7 +776,7 @@ namespace Autodesk.Map.IM.Display.Settings
             Application.Settings.
                         ReadString(DisplayModelThema,
                                    RepositoryPathKey,
-                                   Dependency.MachineConfigOnly);
+                                   Dependency.CurrentMachine);
       }
 
         // Otherwise we fall back to default
@@ -917,7 +914,7 @@ namespace Autodesk.Map.IM.Display.Settings
     private void ReadLastOpenedRepositoryPath()
     {
       // ReSharper disable LocalizableElement 
-      string readLastOpenedPath = Application.Settings.ReadString(DisplayModelThema, LastOpenedRepositoryPathKey, Dependency.UserConfigOnly);
+      string readLastOpenedPath = Application.Settings.ReadString(DisplayModelThema, LastOpenedRepositoryPathKey, Dependency.CurrentUser);
       lastOpenedRepository = readLastOpenedPath;
     }
     #endregion workspace and application

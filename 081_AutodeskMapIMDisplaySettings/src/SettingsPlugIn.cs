@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Display.Settings
                     svc = new Settings(Application);
                     // If registration fails, the new instance is disposed and not kept, so only a
                     // registered service is ever held.
-                    if (Application.Services.RegisterService(svc, true, false) == ServiceRegistry.RegisterStatus.Success)
+                    if (Application.Services.RegisterService(svc, true, false) == ServiceRegistry.RegisterStatus.RegisteredSuccessfully)
                         settings = svc;
                     else
                         svc.Dispose();

@@ -6,13 +6,10 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls;
-using Autodesk.Map.IM.Map.Schema;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Expressions;
 
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App;
-using Autodesk.Map.IM.Utilities.Lib;
 
 
 namespace Autodesk.Map.IM.Workflows
@@ -63,7 +60,7 @@ namespace Autodesk.Map.IM.Workflows
             }
         }
         [NotNull]
-        private Forms.Application Application
+        private Autodesk.Map.IM.Forms.Application Application
         {
             get
             {
@@ -160,7 +157,7 @@ namespace Autodesk.Map.IM.Workflows
                 transaction = Document.Connection.BeginTransaction();
             }
 
-            Forms.UserControls.Utils.ProgressBar progressBar = new Forms.UserControls.Utils.ProgressBar(Config.ProductInfo.CurrentlyRunning != Config.Product.Desktop, WorkflowWorkerMethod);
+            Autodesk.Map.IM.Forms.UserControls.Utils.ProgressBar progressBar = new Autodesk.Map.IM.Forms.UserControls.Utils.ProgressBar(Config.ProductInfo.CurrentlyRunning != Config.Product.Desktop, WorkflowWorkerMethod);
             progressBar.ExecuteInGuiThreadOnDesktop = workflow.ExecuteInGuiThread;
             progressBar.Finished += ProgressBar_Finished;
 

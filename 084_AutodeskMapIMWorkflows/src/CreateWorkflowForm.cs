@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Workflows
         /// <summary>
         /// Null only when the parameterless constructor is used. The text handler needs it.
         /// </summary>
-        private Forms.Document document;
+        private Autodesk.Map.IM.Forms.Document document;
 
         /// <summary>
         /// Required designer variable.
@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Workflows
             InitializeComponent();
         }
 
-        internal CreateWorkflowForm(Forms.Document document)
+        internal CreateWorkflowForm(Autodesk.Map.IM.Forms.Document document)
         {
             if (document == null)
             {
@@ -53,10 +53,10 @@ namespace Autodesk.Map.IM.Workflows
 
         private void ReLayoutUnderHiPPI()
         {
-            if (!Forms.ControlHiPPIHelper.IsHiPPI)
+            if (!Autodesk.Map.IM.Forms.ControlHiPPIHelper.IsHiPPI)
                 return;
 
-            Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.ErrorProvider);
+            Autodesk.Map.IM.Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.ErrorProvider);
         }
 
         private void TextBoxName_TextChanged(object sender, EventArgs e)
@@ -172,7 +172,7 @@ namespace Autodesk.Map.IM.Workflows
             // 
             this.AcceptButton = this.ButtonCreate;
             resources.ApplyResources(this, "$this");
-            this.AutoScaleDimensions = new System.Drawing.SizeF(Forms.ControlHiPPIHelper.StandardDPIX, Forms.ControlHiPPIHelper.StandardDPIY);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(Autodesk.Map.IM.Forms.ControlHiPPIHelper.StandardDPIX, Autodesk.Map.IM.Forms.ControlHiPPIHelper.StandardDPIY);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.CancelButton = this.ButtonCancel;
             this.Controls.Add(this.ButtonHelp);

@@ -4,7 +4,7 @@ using System;
 
 namespace Autodesk.Map.IM.Workflows
 {
-    public class DocumentPlugIn : Forms.DocumentPlugIn
+    public class DocumentPlugIn : Autodesk.Map.IM.Forms.DocumentPlugIn
     {
         /// <summary>
         /// Fixed ids, one per workflow explorer kind.

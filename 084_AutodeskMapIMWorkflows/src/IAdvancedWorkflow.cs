@@ -11,6 +11,7 @@ using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Autodesk.Map.IM.Workflows
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// This interface describes a workflow with pre-, main and post-execution steps
 	/// to support more advanced workflow features.

@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.Workflows
         /// <summary>
         /// The Document that is being used by AMS.
         /// </summary>
-        public Forms.Document Document
+        public Autodesk.Map.IM.Forms.Document Document
         {
             // Read from WorkflowSupport on each access, not captured at construction.
             get
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Workflows
         /// <summary>
         /// The AMS application object.
         /// </summary>
-        public Forms.Application Application
+        public Autodesk.Map.IM.Forms.Application Application
         {
             // Read from WorkflowSupport on each access, not captured at construction.
             get

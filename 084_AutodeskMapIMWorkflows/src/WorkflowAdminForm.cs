@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Workflows
         public WorkflowAdminForm()
         {
             InitializeComponent();
-            Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref ErrorProvider);
+            Autodesk.Map.IM.Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref ErrorProvider);
             SetButtonsImage();
         }
         #endregion Constructor
@@ -1063,7 +1063,7 @@ namespace Autodesk.Map.IM.Workflows
         #region Designer
 
         private IContainer components;
-        private Forms.SqlTreeView.SqlTreeView SqlTreeView;
+        private Autodesk.Map.IM.Forms.SqlTreeView.SqlTreeView SqlTreeView;
         private Panel Panel3;
         private Button ButtonCreate;
         private Button ButtonDelete;
@@ -1107,7 +1107,7 @@ namespace Autodesk.Map.IM.Workflows
             SplitContainerOuter = new SplitContainer();
             SplitContainerInnerTop = new SplitContainer();
             ButtonPriorityDown = new Button();
-            SqlTreeView = new Forms.SqlTreeView.SqlTreeView();
+            SqlTreeView = new Autodesk.Map.IM.Forms.SqlTreeView.SqlTreeView();
             ButtonPriorityUp = new Button();
             GroupBoxExecutionTarget = new GroupBox();
             RadioButtonAll = new RadioButton();
@@ -1358,7 +1358,7 @@ namespace Autodesk.Map.IM.Workflows
             // WorkflowAdminForm
             //
             resources.ApplyResources(this, "$this");
-            var autoScaleDimensions = new SizeF(Forms.ControlHiPPIHelper.StandardDPIX, Forms.ControlHiPPIHelper.StandardDPIY);
+            var autoScaleDimensions = new SizeF(Autodesk.Map.IM.Forms.ControlHiPPIHelper.StandardDPIX, Autodesk.Map.IM.Forms.ControlHiPPIHelper.StandardDPIY);
             SplitContainerInnerTop.AutoScaleDimensions = autoScaleDimensions;
             AutoScaleDimensions = autoScaleDimensions;
             SplitContainerInnerTop.AutoScaleMode = AutoScaleMode.Dpi;

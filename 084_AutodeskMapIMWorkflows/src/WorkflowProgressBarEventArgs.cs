@@ -2,6 +2,7 @@ using System;
 
 namespace Autodesk.Map.IM.Workflows
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Contains the result of the background worker and is returned by the <see cref="WorkflowProgressBarEventHandler"/>.
     /// </summary>

@@ -12,7 +12,7 @@ using UserControl = System.Windows.Forms.UserControl;
 using Label = System.Windows.Forms.Label;
 using Panel = System.Windows.Forms.Panel;
 
-using static Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.Workflows;
 

@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Basis.My.Language;
 using Autodesk.Map.IM.Forms.Basis.My.Resources;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Services;

@@ -4,7 +4,7 @@ using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Interaction;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;

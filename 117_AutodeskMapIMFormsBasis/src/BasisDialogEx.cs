@@ -1,7 +1,6 @@
 using System;
 using Microsoft.VisualBasic.CompilerServices;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Controls;
 using Autodesk.Map.IM.Forms.Events;
 namespace Autodesk.Map.IM.Forms.Basis
 {
@@ -12,13 +11,13 @@ namespace Autodesk.Map.IM.Forms.Basis
 		public BasisDialogEx() : base()
 		{
 			base.InitToolBar += new Autodesk.Map.IM.Forms.Events.ToolBarEventHandler(this.BasisDialogEx_InitToolBar);
-			this.tbb_ContextMenu = new Autodesk.Map.IM.Forms.Controls.ToolBarButton();
+			this.tbb_ContextMenu = new Autodesk.Map.IM.Forms.ToolBarButton();
 		}
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("tbb_ContextMenu")]
-		private Autodesk.Map.IM.Forms.Controls.ToolBarButton _tbb_ContextMenu;
+		private Autodesk.Map.IM.Forms.ToolBarButton _tbb_ContextMenu;
 
-		public virtual Autodesk.Map.IM.Forms.Controls.ToolBarButton tbb_ContextMenu
+		public virtual Autodesk.Map.IM.Forms.ToolBarButton tbb_ContextMenu
 		{
 			get
 			{
@@ -30,7 +29,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				// The setter moves the Click handler from the old button to the new one, so a
 				// replaced button stays wired exactly once.
 				System.EventHandler obj = this.tbb_ContextMenu_Click;
-				Autodesk.Map.IM.Forms.Controls.ToolBarButton tempTemp_tbb_ContextMenu = this._tbb_ContextMenu;
+				Autodesk.Map.IM.Forms.ToolBarButton tempTemp_tbb_ContextMenu = this._tbb_ContextMenu;
 				if (tempTemp_tbb_ContextMenu != null)
 				{
 					tempTemp_tbb_ContextMenu.Click -= obj;

@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Controls;
 using Autodesk.Map.IM.Forms.Events;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
@@ -23,33 +22,33 @@ namespace Autodesk.Map.IM.Forms.Basis
 			base.Info += new Autodesk.Map.IM.Forms.Events.InfoEventHandler(this.BasisDocument_Info);
 			base.Load += new System.EventHandler(this.BasisDocument_Load);
 			base.Unload += new System.EventHandler(this.BasisDocument_Unload);
-			this.mnu_MyMenu = new Autodesk.Map.IM.Forms.Controls.MenuItem();
-			this.mnu_MyMenu3 = new Autodesk.Map.IM.Forms.Controls.MenuItem();
-			this.mnu_MyMenu4 = new Autodesk.Map.IM.Forms.Controls.MenuItem();
-			this.mnu_MyMenu6 = new Autodesk.Map.IM.Forms.Controls.MenuItem();
-			this.ButtonTest1 = new Autodesk.Map.IM.Forms.Controls.ToolBarButton();
-			this.mnuProperies = new Autodesk.Map.IM.Forms.Controls.MenuItem();
+			this.mnu_MyMenu = new Autodesk.Map.IM.Forms.MenuItem();
+			this.mnu_MyMenu3 = new Autodesk.Map.IM.Forms.MenuItem();
+			this.mnu_MyMenu4 = new Autodesk.Map.IM.Forms.MenuItem();
+			this.mnu_MyMenu6 = new Autodesk.Map.IM.Forms.MenuItem();
+			this.ButtonTest1 = new Autodesk.Map.IM.Forms.ToolBarButton();
+			this.mnuProperies = new Autodesk.Map.IM.Forms.MenuItem();
 		}
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("mnu_MyMenu")]
-		private Autodesk.Map.IM.Forms.Controls.MenuItem _mnu_MyMenu;
+		private Autodesk.Map.IM.Forms.MenuItem _mnu_MyMenu;
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("mnu_MyMenu3")]
-		private Autodesk.Map.IM.Forms.Controls.MenuItem _mnu_MyMenu3;
+		private Autodesk.Map.IM.Forms.MenuItem _mnu_MyMenu3;
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("mnu_MyMenu4")]
-		private Autodesk.Map.IM.Forms.Controls.MenuItem _mnu_MyMenu4;
+		private Autodesk.Map.IM.Forms.MenuItem _mnu_MyMenu4;
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("mnu_MyMenu6")]
-		private Autodesk.Map.IM.Forms.Controls.MenuItem _mnu_MyMenu6;
+		private Autodesk.Map.IM.Forms.MenuItem _mnu_MyMenu6;
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("ButtonTest1")]
-		private Autodesk.Map.IM.Forms.Controls.ToolBarButton _ButtonTest1;
+		private Autodesk.Map.IM.Forms.ToolBarButton _ButtonTest1;
 
 		[System.Runtime.CompilerServices.AccessedThroughProperty("mnuProperies")]
-		private Autodesk.Map.IM.Forms.Controls.MenuItem _mnuProperies;
+		private Autodesk.Map.IM.Forms.MenuItem _mnuProperies;
 
-		public virtual Autodesk.Map.IM.Forms.Controls.MenuItem mnu_MyMenu
+		public virtual Autodesk.Map.IM.Forms.MenuItem mnu_MyMenu
 		{
 			get
 			{
@@ -62,7 +61,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 
-		public virtual Autodesk.Map.IM.Forms.Controls.MenuItem mnu_MyMenu3
+		public virtual Autodesk.Map.IM.Forms.MenuItem mnu_MyMenu3
 		{
 			get
 			{
@@ -74,7 +73,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				// The setter moves the Click handler from the old item to the new one, so
 				// replacing the item never leaves two items wired or none.
 				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler obj = this.mnu_MyMenu3_Click;
-				Autodesk.Map.IM.Forms.Controls.MenuItem tempTemp_mnu_MyMenu3 = this._mnu_MyMenu3;
+				Autodesk.Map.IM.Forms.MenuItem tempTemp_mnu_MyMenu3 = this._mnu_MyMenu3;
 				if (tempTemp_mnu_MyMenu3 != null)
 				{
 					tempTemp_mnu_MyMenu3.Click -= obj;
@@ -88,7 +87,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 
-		public virtual Autodesk.Map.IM.Forms.Controls.MenuItem mnu_MyMenu4
+		public virtual Autodesk.Map.IM.Forms.MenuItem mnu_MyMenu4
 		{
 			get
 			{
@@ -101,7 +100,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 
-		public virtual Autodesk.Map.IM.Forms.Controls.MenuItem mnu_MyMenu6
+		public virtual Autodesk.Map.IM.Forms.MenuItem mnu_MyMenu6
 		{
 			get
 			{
@@ -114,7 +113,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 
-		public virtual Autodesk.Map.IM.Forms.Controls.ToolBarButton ButtonTest1
+		public virtual Autodesk.Map.IM.Forms.ToolBarButton ButtonTest1
 		{
 			get
 			{
@@ -127,7 +126,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 
-		public virtual Autodesk.Map.IM.Forms.Controls.MenuItem mnuProperies
+		public virtual Autodesk.Map.IM.Forms.MenuItem mnuProperies
 		{
 			get
 			{
@@ -139,7 +138,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				// Same rewiring as mnu_MyMenu3, so the Click handler follows whichever item is
 				// currently assigned.
 				Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler obj = this.mnuProperies_Click;
-				Autodesk.Map.IM.Forms.Controls.MenuItem tempTemp_mnuProperies = this._mnuProperies;
+				Autodesk.Map.IM.Forms.MenuItem tempTemp_mnuProperies = this._mnuProperies;
 				if (tempTemp_mnuProperies != null)
 				{
 					tempTemp_mnuProperies.Click -= obj;
@@ -155,7 +154,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void BasisDocument_InitMenus(object sender, Autodesk.Map.IM.Forms.Events.MenusEventArgs e)
 		{
-			e.Menus.Item(Autodesk.Map.IM.Forms.Controls.DocumentContextMenuType.Forms_Explorer).MenuItems.Add(this.mnuProperies, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.DocumentOptions);
+			e.Menus.Item(Autodesk.Map.IM.Forms.DocumentContextMenuType.Forms_Explorer).MenuItems.Add(this.mnuProperies, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.DocumentOptions);
 		}
 
 		private void BasisDocument_InitComplete(object sender, System.EventArgs e)
@@ -179,7 +178,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void BasisDocument_InitToolBars(object sender, Autodesk.Map.IM.Forms.Events.ToolBarsEventArgs e)
 		{
-			e.ToolBars.Item(Autodesk.Map.IM.Forms.Controls.DocumentToolbarType.Tools);
+			e.ToolBars.Item(Autodesk.Map.IM.Forms.DocumentToolbarType.Tools);
 		}
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822")]

@@ -5,14 +5,14 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms.Base;
-using Autodesk.Map.IM.Forms.OptionPages;
+using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Settings;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Basis
 {
-	public class BasisDocumentOptions : Autodesk.Map.IM.Forms.OptionPages.DocumentOptionPage
+	public class BasisDocumentOptions : Autodesk.Map.IM.Forms.Desktop.DocumentOptionPage
 	{
 		[System.Runtime.CompilerServices.AccessedThroughProperty("ListKeys")]
 		private ListBox _ListKeys;

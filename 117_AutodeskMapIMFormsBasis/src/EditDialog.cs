@@ -333,7 +333,7 @@ namespace Autodesk.Map.IM.Forms.Basis
             get
             {
                 // With nothing selected, SelectedItem is null and the name is null.
-                var report = (Report.Report)ReportFilename.SelectedItem;
+                var report = (Forms.Report.Report)ReportFilename.SelectedItem;
                 return report != null ? report.Name : null;
             }
 
@@ -523,13 +523,13 @@ namespace Autodesk.Map.IM.Forms.Basis
             ReportFilename.SelectedIndex = -1;
         }
 
-        IList<Report.Report> GetReports()
+        IList<Forms.Report.Report> GetReports()
         {
-            var result = new List<Report.Report>();
+            var result = new List<Forms.Report.Report>();
 
             if (mReportEngine.Reports().Count > 0)
             {
-                foreach (Report.Report r in mReportEngine.Reports())
+                foreach (Forms.Report.Report r in mReportEngine.Reports())
                 {
                     // Do not return private reports
                     if (!r.IsPrivate)

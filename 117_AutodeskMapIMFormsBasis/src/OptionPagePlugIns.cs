@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.OptionPages;
+using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.TbpReader;
 
 namespace Autodesk.Map.IM.Forms.Basis

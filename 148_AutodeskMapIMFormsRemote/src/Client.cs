@@ -2,6 +2,7 @@ namespace Autodesk.Map.IM.Forms.Remote
 {
     using Microsoft.VisualBasic;
     using Microsoft.VisualBasic.CompilerServices;
+    using Autodesk.Map.IM.Forms.Events;
     using mshtml;
     using System;
     using System.Collections;

@@ -1,5 +1,6 @@
 namespace Autodesk.Map.IM.Forms.Remote
 {
+    using Autodesk.Map.IM.Forms.Events;
     using Microsoft.VisualBasic;
     using Microsoft.VisualBasic.CompilerServices;
     using System;

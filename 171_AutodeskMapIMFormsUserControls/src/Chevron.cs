@@ -26,11 +26,11 @@ namespace Autodesk.Map.IM.Forms.UserControls
         {
             InitializeComponent();
 
-            this.buttonChevron.Image = Desktop.Images.ChevronDown;
+            this.buttonChevron.Image = ImageResources.Desktop.Images.ChevronDown;
             // The hidden picture boxes hold both arrows so the Expanded setter can swap one onto
             // the button.
-            this.pictureDown.Image = Desktop.Images.ChevronDown;
-            this.pictureUp.Image = Desktop.Images.ChevronUp;
+            this.pictureDown.Image = ImageResources.Desktop.Images.ChevronDown;
+            this.pictureUp.Image = ImageResources.Desktop.Images.ChevronUp;
         }
 
         [Browsable(true)]

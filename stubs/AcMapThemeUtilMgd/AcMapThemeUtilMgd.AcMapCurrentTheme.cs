@@ -13,6 +13,12 @@ namespace AcMapThemeUtilMgd
         public static Color ComboBoxTextColor { get { return SystemColors.WindowText; } }
         public static Color DisabledTextBoxBackgroundColor { get { return SystemColors.Control; } }
         public static Color ControlDisabledTextColor { get { return SystemColors.GrayText; } }
+        public static Color PaletteContainerBackgroundColor { get { return SystemColors.Control; } }
+        public static Color PaletteTabInactiveColor { get { return SystemColors.ControlLight; } }
+        public static Color ButtonClickBackgroundColor { get { return SystemColors.ControlDark; } }
+        public static Color ButtonHoverBackgroundColor { get { return SystemColors.ControlLight; } }
+        public static Color SquareButtonToggledBackgroundColor { get { return SystemColors.ControlLight; } }
+        public static Color SquareButtonToggledBorderColor { get { return SystemColors.ControlDark; } }
         public static Color ControlTextColor { get { return SystemColors.ControlText; } }
     }
 }

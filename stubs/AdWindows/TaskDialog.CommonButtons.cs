@@ -12,7 +12,9 @@ namespace Autodesk.Windows
         Ok = 1,
         Yes = 2,
         No = 4,
-        Cancel = 8
+        Cancel = 8,
+        Retry = 16,
+        Close = 32
     }
 
     /// <summary>The ids Show returns for the common buttons.</summary>
@@ -21,8 +23,10 @@ namespace Autodesk.Windows
         None = 0,
         Ok = 1,
         Cancel = 2,
+        Retry = 4,
         Yes = 6,
-        No = 7
+        No = 7,
+        Close = 8
     }
 
     public partial class TaskDialog
@@ -35,7 +39,12 @@ namespace Autodesk.Windows
         /// </summary>
         public int Show(IntPtr owner)
         {
-            foreach (TaskDialogCommonButtons button in new[] { TaskDialogCommonButtons.Ok, TaskDialogCommonButtons.Yes, TaskDialogCommonButtons.No, TaskDialogCommonButtons.Cancel })
+            return Show(new WindowHandle(owner));
+        }
+
+        private void AddCommonButtons()
+        {
+            foreach (TaskDialogCommonButtons button in new[] { TaskDialogCommonButtons.Ok, TaskDialogCommonButtons.Yes, TaskDialogCommonButtons.No, TaskDialogCommonButtons.Cancel, TaskDialogCommonButtons.Retry, TaskDialogCommonButtons.Close })
             {
                 var result = (int)Enum.Parse(typeof(TaskDialogResult), button.ToString());
                 if ((CommonButtons & button) != 0 && !Buttons.Exists(b => b.Id == result))
@@ -43,8 +52,6 @@ namespace Autodesk.Windows
                     Buttons.Add(new TaskDialogButton(result, button.ToString()));
                 }
             }
-
-            return Show(new WindowHandle(owner));
         }
 
         private sealed class WindowHandle : IWin32Window

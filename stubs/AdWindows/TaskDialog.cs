@@ -7,12 +7,14 @@ using System.Windows.Forms;
 
 namespace Autodesk.Windows
 {
+    /// <summary>The icons, with the values of the Win32 task dialog's icon constants.</summary>
     public enum TaskDialogIcon
     {
-        None,
-        Information,
-        Warning,
-        Error
+        None = 0,
+        Shield = ushort.MaxValue - 3,
+        Information = ushort.MaxValue - 2,
+        Error = ushort.MaxValue - 1,
+        Warning = ushort.MaxValue
     }
 
     public partial class TaskDialogButton
@@ -48,6 +50,7 @@ namespace Autodesk.Windows
 
         public int Show(IWin32Window owner)
         {
+            AddCommonButtons();
             using (var form = new Form { Text = WindowTitle, Width = 480, Height = 320, StartPosition = FormStartPosition.CenterParent, ControlBox = AllowDialogCancellation })
             {
                 var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 60, FlowDirection = FlowDirection.RightToLeft };
@@ -59,7 +62,7 @@ namespace Autodesk.Windows
                     button.Click += (sender, e) => { result = taskButton.Id; form.Close(); };
                     buttons.Controls.Add(button);
                 }
-                form.Controls.Add(new TextBox { Text = ExpandedText ?? string.Empty, Multiline = true, ReadOnly = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Vertical });
+                form.Controls.Add(new TextBox { Text = ShownText(), Multiline = true, ReadOnly = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Vertical });
                 form.Controls.Add(new Label { Text = MainInstruction, Dock = DockStyle.Top, Height = 40, Font = new Font(form.Font, FontStyle.Bold) });
                 form.Controls.Add(buttons);
                 form.ShowDialog(owner);

@@ -15,6 +15,20 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         public static bool LcOpComment_EqualOperator(LcOpComment* a, LcOpComment* b) { return false; }
 
+        public static LcOpFindSelectionPath* LcOpFindSelectionPath_Constructor(LcOpFindSelectionPath* at, LcOpFindSelectionPath* from) { return at; }
+
+        public static void LcOpFindSelectionPath_Destructor(LcOpFindSelectionPath* path, int flags) { }
+
+        public static void LcOpFindSelectionPath_DestructorFn(void* path) { }
+
+        public static void LcOpFindSelectionPath_AnyRef_Release(LcOpFindSelectionPath* path) { }
+
+        public static bool LcOpFindSelectionPath_EqualOperator(LcOpFindSelectionPath* a, LcOpFindSelectionPath* b) { return false; }
+
+        public static bool LcOpFindSelectionPath_Resolve(LcOpFindSelectionPath* path, LcOpState* state, LcOpFindSpec* search) { return false; }
+
+        public static bool LcOpFindSelectionPath_Resolve(LcOpFindSelectionPath* path, LcOpState* state, LcOpSelection* selection) { return false; }
+
         public static void LcUWeakReferenceHandle_RetireInactiveHandle_AsyncSafe(LcUWeakReferenceHandle* handle) { }
     }
 }

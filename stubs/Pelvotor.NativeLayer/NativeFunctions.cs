@@ -1,7 +1,8 @@
 // Stands in for the 3D-model host's native functions that the managed API calls (unqualified from
 // Module1 and the wrappers through `using static NativeFunctions;`, or through NativeMethods,
 // NativeModule, StaticsBlock and the C++ runtime, std). The host cannot be had: every function
-// does nothing and returns the default value.
+// does nothing and returns the default value, but for the item selections (LcOpSelection), whose
+// paths SelectionStore keeps (NativeMethods.Selection.cs).
 #pragma warning disable 0649, 0169
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 public static unsafe partial class LcLVecInterop
@@ -503,7 +504,7 @@ public static unsafe partial class NativeFunctions
     public static void LcOpFileResolver_ClearStaticCache() { }
     public static void oyp(qg* a0, qg* a1) { }
     public static void tkn(LcOpGridSystem* a0) { }
-    public static void* vzd(LcUWeakReferenceTarget* a0) { return default; }
+    public static LcUWeakReferenceHandle* vzd(LcUWeakReferenceTarget* a0) { return default; }
     public static char[] tkm(LcOpGridSystem* a0) { return default; }
     public static System.IntPtr tkl(LcOpGridSystem* a0) { return default; }
     public static void tkk(LcOpGridSystem* a0, LcOpGridLevel* a1) { }
@@ -567,8 +568,8 @@ public static unsafe partial class NativeFunctions
     public static bool oai(LcOaModel* a0) { return default; }
     public static bool oag(LcOaModel* a0) { return default; }
     public static void* oac(LcOaModel* a0) { return default; }
-    public static int oab(LcOaModel* a0) { return default; }
-    public static int nzz(LcOaModel* a0) { return default; }
+    public static LcUGuid* oab(LcOaModel* a0) { return default; }
+    public static LcUGuid* nzz(LcOaModel* a0) { return default; }
     public static void* nzx(LcOaModel* a0) { return default; }
     public static void* nzw(LcOaModel* a0) { return default; }
     public static double tad(LcOaModelGeometry* a0) { return default; }
@@ -1370,7 +1371,7 @@ public static unsafe partial class NativeMethods
     public static void Delete(LcOglTextFontInfo* a0, ulong a1) { }
     public static void LcOglTextExtents_unref(LcOglTextExtents* a0) { }
     public static void DeleteTextExtents(LcOglTextExtents* a0) { }
-    public static void CopySelection(LcOpSelection* a0, LcOpSelection* a1) { }
+    public static void CopySelection(LcOpSelection* a0, LcOpSelection* a1) { SelectionStore.Copy(a0, a1); }
     public static void LcOmWin32BuiltinDataObjectFormat_UnProtectQueued(LcOmWin32BuiltinDataObjectFormat* a0) { }
     public static void LcOmWin32BuiltinDataObjectFormat_DeletingDestructor(LcOmWin32BuiltinDataObjectFormat* a0, int a1) { }
     public static void ReleaseWeakReferenceQueued(LcUWeakReferenceHandle* a0) { }
@@ -1380,13 +1381,13 @@ public static unsafe partial class NativeMethods
     public static bool SelectionIsContained(LcOpSelection* a0, LcOpSelection* a1) { return default; }
     public static bool SelectionIsAnyContained(LcOpSelection* a0, LcOpSelection* a1) { return default; }
     public static bool SelectionIsContentsIntersected(LcOpSelection* a0, LcOpSelection* a1) { return default; }
-    public static bool SelectionIsSelected(LcOpSelection* a0, LcOpSelection* a1) { return default; }
+    public static bool SelectionIsSelected(LcOpSelection* a0, LcOpSelection* a1) { return SelectionStore.Contains(a0, a1); }
     public static void SelectionAddAllInstances(LcOpSelection* a0) { }
     public static bool SelectionIsDisjoint(LcOpSelection* a0) { return default; }
     public static void SelectionMakeDisjoint(LcOpSelection* a0) { }
     public static void SelectionMinimize(LcOpSelection* a0) { }
-    public static int SelectionGetNumPaths(LcOpSelection* a0) { return default; }
-    public static void SelectionSelectNone(LcOpSelection* a0) { }
+    public static int SelectionGetNumPaths(LcOpSelection* a0) { return SelectionStore.Paths(a0).Count; }
+    public static void SelectionSelectNone(LcOpSelection* a0) { SelectionStore.Paths(a0).Clear(); }
     public static void SelectionMakeVisible(LcOpSelection* a0, LcOpState* a1) { }
     public static char[] LcOmWin32BuiltinDataObjectFormat_GetName() { return default; }
     public static uint LcOmWin32BuiltinDataObjectFormat_GetId() { return default; }
@@ -1400,17 +1401,17 @@ public static unsafe partial class NativeMethods
     public static void RefManager_destroyWeakReference(LcUWeakReferenceHandle* a0) { }
     public static int NameVector_indexOf(LcUNameVector* a0, LcUName* a1) { return default; }
     public static bool Vec2fEquals(LcLVec2f* a0, LcLVec2f* a1) { return default; }
-    public static void DeleteSelection(LcOpSelection* a0) { }
-    public static void ReleaseSelection(LcOpSelection* a0, uint a1) { }
+    public static void DeleteSelection(LcOpSelection* a0) { SelectionStore.Free(a0); }
+    public static void ReleaseSelection(LcOpSelection* a0, uint a1) { SelectionStore.Free(a0); }
     public static void ClearWeakHandle(LcUWeakReferenceHandle* a0) { }
     public static LcUWeakReferenceHandle* CreateWeakHandle(LcUWeakReferenceTarget* a0) { return default; }
-    public static void InitializeSelection(LcOpSelection* a0, bool a1) { }
+    public static void InitializeSelection(LcOpSelection* a0, bool a1) { SelectionStore.Paths(a0); }
     public static double GetDefaultTolerance() { return default; }
     public static bool Pos2fTolerantEquals(LcLPos2f* a0, LcLPos2f* a1, double a2) { return default; }
     public static bool Pos2fIsOrigin(LcLPos2f* a0) { return default; }
-    public static bool SelectionEquals(LcOpSelection* a0, LcOpSelection* a1) { return default; }
-    public static int SelectionGetFirstPath(LcOpSelection* a0) { return default; }
-    public static bool SelectionIsNoneSelected(LcOpSelection* a0) { return default; }
+    public static bool SelectionEquals(LcOpSelection* a0, LcOpSelection* a1) { return SelectionStore.Contains(a0, a1) && SelectionStore.Contains(a1, a0); }
+    public static int SelectionGetFirstPath(LcOpSelection* a0) { return SelectionStore.Paths(a0).Count == 0 ? 0 : SelectionStore.Token(SelectionStore.Paths(a0)[0]); }
+    public static bool SelectionIsNoneSelected(LcOpSelection* a0) { return SelectionStore.Paths(a0).Count == 0; }
     public static void LcOwBitmapRegistry_UnProtectQueued(LcOwBitmapRegistry* a0) { }
     public static int LcOwBitmapRegistry_RegisterBitmap(void* a0) { return default; }
     public static bool LcOwBitmapRegistry_UnregisterBitmap(int a0) { return default; }
@@ -1446,7 +1447,7 @@ public static unsafe partial class NativeMethods
     public static void FindSpecClear(LcOpFindSpec* a0) { }
     public static bool FindSpecCanMerge(LcOpFindSpec* a0, LcOpFindSpec* a1) { return default; }
     public static void FindSpecAddGroups(LcOpFindSpec* a0, LcOpFindConditionVector* a1) { }
-    public static LcOpSelection* FindSelectionGetSelectionCopy(LcOpFindSelection* a0, LcOpState* a1) { return default; }
+    public static LcOpSelection* FindSelectionGetSelectionCopy(LcOpFindSelection* a0, LcOpState* a1) { var copy = NativeMethods.SelectionNew(); SelectionStore.Copy(copy, a0); return copy; }
     public static void QueueDeleteMatrix4f(LcLMatrix4f* a0) { }
     public static void @delete(void* a0, ulong a1) { }
     public static int __nF_getAnimatorInterface() { return default; }
@@ -1554,7 +1555,7 @@ public static unsafe partial class NativeMethods
     public static void LcOpUndoRedoAutoLockQueueRelease(LcOpUndoRedoAutoLock* a0) { }
     public static void LcOpUndoRedoAutoLockDecRefCount(LcOpUndoRedoAutoLock* a0, int a1) { }
     public static void SetGridRenderMode(LcOpGridElementData* a0, LcOpGridElementData.RenderMode a1) { }
-    public static System.IntPtr GetPathPointer(int a0) { return default; }
+    public static System.IntPtr GetPathPointer(int a0) { return SelectionStore.FromToken(a0); }
     public static void LcOpKernelToolSetTool(LcOpKernelTool* a0, LcNvTool.Tool a1, int a2, int a3) { }
     public static void LcOpKernelToolSetGizmoType(LcOpKernelTool* a0, LcOpKernelTool.GizmoType a1, int a2) { }
 }
@@ -1572,10 +1573,10 @@ public static unsafe partial class NativeModule
     public static void QueueRelease(LcUWeakReferenceHandle* a0) { }
     public static void RemoveReference(LcOpFindConditionFlags* a0) { }
     public static void Delete(void* a0, ulong a1) { }
-    public static global::LcOpFind.Result FindAll(LcOpFind* a0, LcOpSelection* a1) { return default; }
-    public static global::LcOpFind.Result FindFirst(LcOpFind* a0) { return default; }
-    public static global::LcOpFind.Result FindNext(LcOpFind* a0) { return default; }
-    public static global::LcOpFind.Result FindNextNotContained(LcOpFind* a0) { return default; }
+    public static global::LcOpFind.Result FindAll(LcOpFind* a0, LcOpSelection* a1) { return global::LcOpFind.Result.eRESULT_NONE; }
+    public static global::LcOpFind.Result FindFirst(LcOpFind* a0) { return global::LcOpFind.Result.eRESULT_NONE; }
+    public static global::LcOpFind.Result FindNext(LcOpFind* a0) { return global::LcOpFind.Result.eRESULT_NONE; }
+    public static global::LcOpFind.Result FindNextNotContained(LcOpFind* a0) { return global::LcOpFind.Result.eRESULT_NONE; }
     public static void Reset(LcOpFind* a0) { }
     public static void RemoveReference(LcOpFindCacheApi* a0) { }
     public static void* GetFindCacheElementClass() { return default; }

@@ -19,3 +19,20 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
     {
     }
 }
+
+// The host's schema-instance functions that the schema data wrapper calls as Internal.LcUSchemaInstance.
+namespace Internal
+{
+    public static unsafe class LcUSchemaInstance
+    {
+        public static new bool Equals(global::LcUSchemaInstance* one, global::LcUSchemaInstance* other)
+        {
+            return one == other;
+        }
+
+        public static global::LcUSchema* GetSchema(global::LcUSchemaInstance* instance)
+        {
+            return default;
+        }
+    }
+}

@@ -336,7 +336,7 @@ public unsafe partial struct LcOaUnit
     public enum AngularDisplayFormat
     {
     }
-    public unsafe partial struct Linear
+    public enum Linear
     {
     }
     public enum LinearDisplayFormat
@@ -822,9 +822,13 @@ public unsafe partial struct LcOpFileUI
 public unsafe partial struct LcOpFind
 {
     public void Reset() { }
-    public int GetCurrentPath() { return default; }
-    public unsafe partial struct Result
+    public LcOaModelItem* GetCurrentPath() { return default; }
+    public enum Result
     {
+        eRESULT_OK,
+        eRESULT_NONE,
+        eRESULT_ABORT,
+        eRESULT_NO_SPEC,
     }
 }
 public unsafe partial struct LcOpFindCacheApi
@@ -1984,8 +1988,9 @@ public unsafe partial struct LcUSchemaBuilder
     public static void ReleaseInstance(LcUSchemaBuilder* a0) { }
     public System.IntPtr BuildDefinition() { return default; }
     public void FinalizeInstance(LcUSchemaBuilder.InstanceCollection a0) { }
-    public unsafe partial struct InstanceCollection
+    public enum InstanceCollection
     {
+        eI_AM_STILL_USED,
     }
 }
 public unsafe partial struct LcUSchemaComplexField
@@ -1999,8 +2004,15 @@ public unsafe partial struct LcUSchemaGroupField
 }
 public unsafe partial struct LcUSchemaGuidField
 {
-    public unsafe partial struct OwnershipSemantics
+    public enum OwnershipSemantics
     {
+        eGeneric,
+        eIdentifier,
+        eUniqueReference,
+        eSharedReference,
+        eWeakReference,
+        eOwnerReference,
+        eExternalReference,
     }
 }
 public unsafe partial struct LcUSchemaInstance

@@ -55,5 +55,35 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Tests
                 Assert.True(combo.Properties.Appearance.Options.UseBackColor);
             }
         }
+
+        private sealed class FollowingForm : ThemedXtraForm
+        {
+            public int Applied;
+
+            public FollowingForm()
+            {
+                AddThemeChangedHandler = true;
+            }
+
+            protected override void OnApplyTheme(object sender, EventArgs e)
+            {
+                Applied++;
+                base.OnApplyTheme(sender, e);
+            }
+        }
+
+        [Fact]
+        public void ThemedForm_TakesTheThemeOnLoadAndFollowsLaterChanges()
+        {
+            using (var form = new FollowingForm())
+            {
+                form.Show();
+                Assert.False(form.IsDisposed);
+                Assert.Equal(1, form.Applied);
+
+                WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
+                Assert.Equal(2, form.Applied);
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using RulesOnEvents = Autodesk.iLogic.Core.EventsFireRules.Model.RulesOnEvents;
 using RulesOnEvent = Autodesk.iLogic.Core.EventsFireRules.Model.RulesOnEvent;
 using RuleOnEvent = Autodesk.iLogic.Core.EventsFireRules.Model.RuleOnEvent;
 using Autodesk.iLogic.Core.RuleProcessing;
+using Autodesk.iLogic.Interfaces;
 using Inventor;
 using iLogic;
 using iLogic.InventorEvents;
@@ -166,6 +167,10 @@ namespace Autodesk.iLogic.Core.Tests
             Assert.Equal(RuleVisitorRunner.RuleRuntimeError, manager.RunRule("Throws", null));
             Assert.Equal(RuleVisitorRunner.RuleRuntimeError, manager.RunRule("Throws", null));
             Assert.Equal(0, iLogicCentral.Instance.RunningRules.Count);
+            Assert.Equal(2, iLogicCentral.Instance.RuleExceptionsLog.Count);
+            ExceptionLogEntryImplementation logged = iLogicCentral.Instance.RuleExceptionsLog.Exceptions[1];
+            Assert.Equal(new object[] { "Throws", "stop", "/parts/Plate.ipt", ExceptionContext.Runtime, typeof(InvalidOperationException).ToString() },
+                new object[] { logged.RuleName, logged.Message, logged.DocumentPath, logged.Context, logged.ExceptionType });
             Assert.Throws<ArgumentException>(() => manager.RunRule("Missing", null));
         }
 

@@ -70,11 +70,17 @@ namespace Autodesk.iLogic.Core.Tests
             }) };
             var sketchList = Collection<PlanarSketches, PlanarSketch>(sketches, s => s.Name);
             var workPoints = Collection<WorkPoints, WorkPoint>(points, p => p.Name);
+            PartDocument part = null;
             var definition = HostObject.Create<PartComponentDefinition>((name, args) =>
                 name == "get_WorkPlanes" ? workPlanes : name == "get_WorkAxes" ? workAxes
-                : name == "get_WorkPoints" ? workPoints : name == "get_Sketches" ? (object)sketchList : throw new NotSupportedException(name));
-            return HostObject.Create<PartDocument>((name, args) =>
+                : name == "get_WorkPoints" ? workPoints : name == "get_Sketches" ? sketchList
+                : name == "get_Document" ? (object)part : throw new NotSupportedException(name));
+            // No face, edge or vertex of this part has a name.
+            var noNames = HostObject.Create<AttributeManager>((name, args) => HostObject.Create<AttributeSetsEnumerator>((n, a) =>
+                n == "GetEnumerator" ? new object[0].GetEnumerator() : throw new NotSupportedException(n)));
+            return part = HostObject.Create<PartDocument>((name, args) =>
                 name == "get_DocumentType" ? DocumentTypeEnum.kPartDocumentObject
+                : name == "get_AttributeManager" ? noNames
                 : name == "get_ComponentDefinition" ? (object)definition : throw new NotSupportedException(name));
         }
 

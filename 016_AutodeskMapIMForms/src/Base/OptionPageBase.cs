@@ -211,6 +211,11 @@ namespace Autodesk.Map.IM.Forms.Base
         private string mMenuItemText;
         public string MenuItemText
         {
+            get
+            {
+                // An unset menu text falls back to Text, as on the desktop option pages.
+                return string.IsNullOrEmpty(mMenuItemText) ? Text : mMenuItemText;
+            }
             set
             {
                 mMenuItemText = value;

@@ -10,16 +10,16 @@ namespace Autodesk.Map.IM.Forms.DesignTime;
 internal class SelectionItem: IDisposable
 {
     #region Variables
-    private Control _mControl;
+    private System.Windows.Forms.Control _mControl;
     private DesignerView _mHost;
-    private Panel _mMarkerLeftTop;
-    private Panel _mMarkerMiddleTop;
-    private Panel _mMarkerRightTop;
-    private Panel _mMarkerLeftBottom;
-    private Panel _mMarkerMiddleBottom;
-    private Panel _mMarkerRightBottom;
-    private Panel _mMarkerLeftMiddle;
-    private Panel _mMarkerRightMiddle;
+    private System.Windows.Forms.Panel _mMarkerLeftTop;
+    private System.Windows.Forms.Panel _mMarkerMiddleTop;
+    private System.Windows.Forms.Panel _mMarkerRightTop;
+    private System.Windows.Forms.Panel _mMarkerLeftBottom;
+    private System.Windows.Forms.Panel _mMarkerMiddleBottom;
+    private System.Windows.Forms.Panel _mMarkerRightBottom;
+    private System.Windows.Forms.Panel _mMarkerLeftMiddle;
+    private System.Windows.Forms.Panel _mMarkerRightMiddle;
     /// <summary>
     /// Side length of each grip in pixels; it is also the offset that places the corner grips just
     /// outside the control.
@@ -36,7 +36,7 @@ internal class SelectionItem: IDisposable
     private int mMouseX;
     private int mMouseY;
 
-    private Control mControl
+    private System.Windows.Forms.Control mControl
     {
       get
       {
@@ -72,7 +72,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerLeftTop
+    private System.Windows.Forms.Panel mMarkerLeftTop
     {
       get
       {
@@ -84,7 +84,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerMiddleTop
+    private System.Windows.Forms.Panel mMarkerMiddleTop
     {
       get
       {
@@ -96,7 +96,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerRightTop
+    private System.Windows.Forms.Panel mMarkerRightTop
     {
       get
       {
@@ -108,7 +108,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerLeftBottom
+    private System.Windows.Forms.Panel mMarkerLeftBottom
     {
       get
       {
@@ -120,7 +120,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerMiddleBottom
+    private System.Windows.Forms.Panel mMarkerMiddleBottom
     {
       get
       {
@@ -132,7 +132,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerRightBottom
+    private System.Windows.Forms.Panel mMarkerRightBottom
     {
       get
       {
@@ -144,7 +144,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerLeftMiddle
+    private System.Windows.Forms.Panel mMarkerLeftMiddle
     {
       get
       {
@@ -156,7 +156,7 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    private Panel mMarkerRightMiddle
+    private System.Windows.Forms.Panel mMarkerRightMiddle
     {
       get
       {
@@ -168,20 +168,20 @@ internal class SelectionItem: IDisposable
       }
     }
 
-    public SelectionItem(DesignerView host, Control control)
+    public SelectionItem(DesignerView host, System.Windows.Forms.Control control)
     {
       // The grips must exist before mControl is assigned, because attaching to the control's
       // events can run RefreshMarkers, which reads all eight.
-      mMarkerLeftTop = new Panel();
-      mMarkerMiddleTop = new Panel();
-      mMarkerRightTop = new Panel();
+      mMarkerLeftTop = new System.Windows.Forms.Panel();
+      mMarkerMiddleTop = new System.Windows.Forms.Panel();
+      mMarkerRightTop = new System.Windows.Forms.Panel();
 
-      mMarkerLeftBottom = new Panel();
-      mMarkerMiddleBottom = new Panel();
-      mMarkerRightBottom = new Panel();
+      mMarkerLeftBottom = new System.Windows.Forms.Panel();
+      mMarkerMiddleBottom = new System.Windows.Forms.Panel();
+      mMarkerRightBottom = new System.Windows.Forms.Panel();
 
-      mMarkerLeftMiddle = new Panel();
-      mMarkerRightMiddle = new Panel();
+      mMarkerLeftMiddle = new System.Windows.Forms.Panel();
+      mMarkerRightMiddle = new System.Windows.Forms.Panel();
 
       // Must be set before InitMarker sizes the panels.
       mWidth = 7;
@@ -256,7 +256,7 @@ internal class SelectionItem: IDisposable
     /// <summary>
     /// Replaces a marker and moves its MouseMove handler to the new one
     /// </summary>
-    private static void SetMarker(ref Panel field, Panel value, MouseEventHandler handler)
+    private static void SetMarker(ref System.Windows.Forms.Panel field, System.Windows.Forms.Panel value, MouseEventHandler handler)
     {
       if (field != null)
       {
@@ -274,7 +274,7 @@ internal class SelectionItem: IDisposable
     /// <summary>
     /// Initialize the marker
     /// </summary>
-    private void InitMarker(Panel marker)
+    private void InitMarker(System.Windows.Forms.Panel marker)
     {
       marker.Height = mWidth;
       marker.Width = mWidth;
@@ -307,7 +307,7 @@ internal class SelectionItem: IDisposable
     #endregion
 
     #region Properties
-    public Control Control
+    public System.Windows.Forms.Control Control
     {
       get
       {
@@ -337,7 +337,7 @@ internal class SelectionItem: IDisposable
       // the chain ends without reaching the host, the grips are hidden and not positioned.
       int controlLeft = mControl.Left;
       int controlTop = mControl.Top;
-      Control controlParent = mControl.Parent;
+      System.Windows.Forms.Control controlParent = mControl.Parent;
       while (true)
       {
         if (controlParent == null)

@@ -60,9 +60,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
 		}
 
 		private MenuStrip _mMainMenuControl;
-		private Panel _PanelToolbarPlaceholder;
+		private System.Windows.Forms.Panel _PanelToolbarPlaceholder;
 		private ToolStripButton _ToolStripButton1;
-		private Panel _PanelCurrentApplicationPlaceholder;
+		private System.Windows.Forms.Panel _PanelCurrentApplicationPlaceholder;
 		private ToolStripMenuItem _mMenuHelpHelp;
 		private ToolStrip _mMainToolStrip;
 		private ToolStripMenuItem _mMenuFileExit;
@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
 			set => _mMainMenuControl = value;
 		}
 
-		internal virtual Panel PanelToolbarPlaceholder
+		internal virtual System.Windows.Forms.Panel PanelToolbarPlaceholder
 		{
 			get => _PanelToolbarPlaceholder;
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -88,7 +88,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
 			set => _ToolStripButton1 = value;
 		}
 
-		internal virtual Panel PanelCurrentApplicationPlaceholder
+		internal virtual System.Windows.Forms.Panel PanelCurrentApplicationPlaceholder
 		{
 			get => _PanelCurrentApplicationPlaceholder;
 			[MethodImpl(MethodImplOptions.Synchronized)]

@@ -299,6 +299,43 @@ namespace  Autodesk.Map.IM.Forms.Desktop
             }
         }
 
+        /// <summary>
+        /// Registers this panel for the application events that it passes on, as the document
+        /// fly-in does for its document; an unavailable panel registers for none.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void PlugInInitEvents()
+        {
+            if (this.mIsAvailable)
+            {
+                this.mApplication.PreLoad += this.OnPreLoad;
+                this.mApplication.Load += this.OnLoad;
+                this.mApplication.Unload += this.OnUnload;
+                this.mApplication.InitMenus += this.OnInitMenus;
+                ((IApplicationEvents)this.mApplication).InitToolBars += this.OnInitToolBars;
+                this.mApplication.InitComplete += this.OnInitComplete;
+                this.mApplication.ExternalWebCall += this.OnExternalWebCall;
+            }
+        }
+
+        /// <summary>
+        /// Removes the handlers that PlugInInitEvents registered.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void PlugInDeregisterEvents()
+        {
+            if (this.mApplication != null)
+            {
+                this.mApplication.PreLoad -= this.OnPreLoad;
+                this.mApplication.Load -= this.OnLoad;
+                this.mApplication.Unload -= this.OnUnload;
+                this.mApplication.InitMenus -= this.OnInitMenus;
+                ((IApplicationEvents)this.mApplication).InitToolBars -= this.OnInitToolBars;
+                this.mApplication.InitComplete -= this.OnInitComplete;
+                this.mApplication.ExternalWebCall -= this.OnExternalWebCall;
+            }
+        }
+
         /// <summary> returns the plugIn that holds this flyIn </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public Autodesk.Map.IM.Forms.PlugIn PlugIn

@@ -65,9 +65,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
         [AccessedThroughProperty("cmbDatabase")]
-        private ComboBox _cmbDatabase;
+        private System.Windows.Forms.ComboBox _cmbDatabase;
 
-        private ComboBox cmbDatabase
+        private System.Windows.Forms.ComboBox cmbDatabase
         {
             [System.Diagnostics.DebuggerNonUserCode()]
             get
@@ -91,9 +91,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
         [AccessedThroughProperty("cmbAuthenticationModes")]
-        private ComboBox _cmbAuthenticationModes;
+        private System.Windows.Forms.ComboBox _cmbAuthenticationModes;
 
-        private ComboBox cmbAuthenticationModes
+        private System.Windows.Forms.ComboBox cmbAuthenticationModes
         {
             [System.Diagnostics.DebuggerNonUserCode()]
             get

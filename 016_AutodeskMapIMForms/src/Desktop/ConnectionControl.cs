@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Data.Factories;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms.My;
@@ -13,7 +12,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Desktop
 {
-    public partial class ConnectionControl : UserControl
+    public partial class ConnectionControl : System.Windows.Forms.UserControl
     {
         public enum UsageMode
         {
@@ -100,11 +99,11 @@ namespace Autodesk.Map.IM.Forms.Desktop
 
             // The caller's list is replaced, not appended to.
             invalidProperties = new System.Collections.Generic.List<string>();
-            foreach (Control con in flowLayout.Controls)
+            foreach (System.Windows.Forms.Control con in flowLayout.Controls)
             {
-                if (!(con is Label))
+                if (!(con is System.Windows.Forms.Label))
                 {
-                    Control control = con;
+                    System.Windows.Forms.Control control = con;
                     bool valid = IsValid(ref control);
                     if (!valid)
                     {
@@ -168,7 +167,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             this.mSettings.Write(this.SettingsDiskTheme, this.ConnectionIdentifierSetting, Settings.Dependency.Local, conIdent.DatabaseType);
             this.mSettings.Write(this.SettingsDiskTheme, this.AuthenticationModeSetting, Settings.Dependency.Local, conIdent.AuthenticationMode);
 
-            foreach (Control con in this.flowLayout.Controls)
+            foreach (System.Windows.Forms.Control con in this.flowLayout.Controls)
             {
                 // PasswordBox is tested first so it always takes the encrypted branch, even if it
                 // also matches a later type test.
@@ -181,9 +180,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
                     // key and decrypts it.
                     this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.Local, passWord);
                 }
-                else if (con is TextBox)
+                else if (con is System.Windows.Forms.TextBox)
                 {
-                    string text = ((TextBox)con).Text.Trim();
+                    string text = ((System.Windows.Forms.TextBox)con).Text.Trim();
                     this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.Local, text);
                 }
                 else if (con is Ui.Desktop.FileTextBox)
@@ -192,9 +191,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
                     string key = conIdent.DatabaseType + con.Name;
                     this.mSettings.Write(SettingsDiskTheme, key, Settings.Dependency.Local, fileBox.Text.Trim());
                 }
-                else if (con is CheckBox)
+                else if (con is System.Windows.Forms.CheckBox)
                 {
-                    CheckBox checkBox = (CheckBox)con;
+                    System.Windows.Forms.CheckBox checkBox = (System.Windows.Forms.CheckBox)con;
                     string checkState = checkBox.Checked.ToString();
                 }
             }
@@ -265,7 +264,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             if (connectionIdentifiers.Count > 1)
             {
                 // create databse control
-                cmbDatabase = new ComboBox();
+                cmbDatabase = new System.Windows.Forms.ComboBox();
                 cmbDatabase.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(200);
                 cmbDatabase.Height = ControlHiPPIHelper.ReCalcValueUnderHiPPI(cmbDatabase.Height);
 
@@ -280,7 +279,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 flowLayoutDatabase.AutoSizeMode = AutoSizeMode.GrowAndShrink;
                 flowLayoutDatabase.FlowDirection = FlowDirection.TopDown;
 
-                Panel p = new Panel();
+                System.Windows.Forms.Panel p = new System.Windows.Forms.Panel();
                 p.Controls.Add(this.cmbDatabase);
                 p.AutoSize = true;
                 p.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -311,29 +310,29 @@ namespace Autodesk.Map.IM.Forms.Desktop
             return;
         }
 
-        protected virtual void OnSelectedDatabaseChanged(Tools.EventArgs<ConnectionIdentifier> e)
+        protected virtual void OnSelectedDatabaseChanged(Autodesk.Map.IM.Tools.EventArgs<ConnectionIdentifier> e)
         {
             SelectedDatabaseChanged?.Invoke(this, e);
         }
 
-        public event System.EventHandler<Tools.EventArgs<ConnectionIdentifier>> SelectedDatabaseChanged;
+        public event System.EventHandler<Autodesk.Map.IM.Tools.EventArgs<ConnectionIdentifier>> SelectedDatabaseChanged;
 
         private void cmbDatabase_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            ComboBox cmbDatabase = (ComboBox)sender;
+            System.Windows.Forms.ComboBox cmbDatabase = (System.Windows.Forms.ComboBox)sender;
             
             if (cmbDatabase.SelectedItem != null)
             {
                 var conIden = ((ConnectionIdentifierItem)cmbDatabase.SelectedItem).connectionIdentifier;
                 CreateDatabaseSettings(conIden);
                 // The event fires after the fields are rebuilt, so handlers see the new field set.
-                this.OnSelectedDatabaseChanged(new Tools.EventArgs<ConnectionIdentifier>(conIden));
+                this.OnSelectedDatabaseChanged(new Autodesk.Map.IM.Tools.EventArgs<ConnectionIdentifier>(conIden));
             }
         }
 
         private void cmbAuthenticationModes_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            ComboBox cmbDatabase = (ComboBox)sender;
+            System.Windows.Forms.ComboBox cmbDatabase = (System.Windows.Forms.ComboBox)sender;
             if (cmbDatabase.SelectedItem != null)
             {
                 var item = ((AuthenticationModeItem)cmbDatabase.SelectedItem);
@@ -418,13 +417,13 @@ namespace Autodesk.Map.IM.Forms.Desktop
 
         private object GetControlValueByName(string name)
         {
-            foreach (Control con in this.flowLayout.Controls)
+            foreach (System.Windows.Forms.Control con in this.flowLayout.Controls)
             {
                 if (Operators.CompareString(con.Name, name, false) == 0)
                 {
-                    if (con is TextBox)
+                    if (con is System.Windows.Forms.TextBox)
                     {
-                        TextBox tBox = (TextBox)con;
+                        System.Windows.Forms.TextBox tBox = (System.Windows.Forms.TextBox)con;
                         return tBox.Text;
                     }
                     else if (con is Ui.Desktop.FileTextBox)
@@ -432,9 +431,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
                         Ui.Desktop.FileTextBox fileBox = (Ui.Desktop.FileTextBox)con;
                         return fileBox.Text;
                     }
-                    else if (con is CheckBox)
+                    else if (con is System.Windows.Forms.CheckBox)
                     {
-                        CheckBox checkBox = (CheckBox)con;
+                        System.Windows.Forms.CheckBox checkBox = (System.Windows.Forms.CheckBox)con;
                         return checkBox.Checked;
                     }
                 }
@@ -442,7 +441,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             return null;
         }
 
-        private bool IsValid(ref Control control)
+        private bool IsValid(ref System.Windows.Forms.Control control)
         {
             bool bValid;
             bool optional = false;
@@ -464,17 +463,17 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 }
             }
 
-            if (control is TextBox)
+            if (control is System.Windows.Forms.TextBox)
             {
                 // Empty text passes only for optional properties. Whitespace-only text counts as
                 // filled here, though it is stored trimmed.
-                bValid = !string.IsNullOrEmpty(((TextBox) control).Text) | optional;
+                bValid = !string.IsNullOrEmpty(((System.Windows.Forms.TextBox) control).Text) | optional;
             }
             else if (control is Ui.Desktop.FileTextBox)
             {
                 bValid = !string.IsNullOrEmpty(((Ui.Desktop.FileTextBox) control).Text) | optional;
             }
-            else if (control is CheckBox)
+            else if (control is System.Windows.Forms.CheckBox)
             {
                 bValid = true;
             }
@@ -506,7 +505,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             {
                 // Assigning through the property moves the SelectedIndexChanged handler from the
                 // old combo box to this one.
-                cmbAuthenticationModes = new ComboBox();
+                cmbAuthenticationModes = new System.Windows.Forms.ComboBox();
                 cmbAuthenticationModes.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(200);
                 cmbAuthenticationModes.Height = ControlHiPPIHelper.ReCalcValueUnderHiPPI(cmbAuthenticationModes.Height);
                 cmbAuthenticationModes.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -617,7 +616,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
         {
             // A representation not handled below leaves this plain Control, which is still tagged,
             // named and added.
-            Control c = new Control();
+            System.Windows.Forms.Control c = new System.Windows.Forms.Control();
             string settingValue = mSettings.ReadString(SettingsDiskTheme,
                 connectionIdentifier.DatabaseType + attributeProperty.Name, Settings.Dependency.Local);
 

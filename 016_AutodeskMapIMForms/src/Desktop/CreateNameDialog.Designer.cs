@@ -48,11 +48,11 @@ namespace Autodesk.Map.IM.Forms.Desktop
             components = new Container();
             var resources = new ComponentResourceManager(typeof(CreateNameDialog));
             this.ErrorProvider = new ErrorProvider(components);
-            this.ButtonOK = new Button();
-            this.ButtonCancel = new Button();
-            this.ButtonHelp = new Button();
-            this.TextBoxName = new TextBox();
-            this.LabelName = new Label();
+            this.ButtonOK = new System.Windows.Forms.Button();
+            this.ButtonCancel = new System.Windows.Forms.Button();
+            this.ButtonHelp = new System.Windows.Forms.Button();
+            this.TextBoxName = new System.Windows.Forms.TextBox();
+            this.LabelName = new System.Windows.Forms.Label();
             ((ISupportInitialize)this.ErrorProvider).BeginInit();
             SuspendLayout();
             // 
@@ -126,9 +126,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
 
-        private TextBox _TextBoxName;
+        private System.Windows.Forms.TextBox _TextBoxName;
 
-        public virtual TextBox TextBoxName
+        public virtual System.Windows.Forms.TextBox TextBoxName
         {
             get
             {
@@ -154,9 +154,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
 
-        private Button _ButtonHelp;
+        private System.Windows.Forms.Button _ButtonHelp;
 
-        public virtual Button ButtonHelp
+        public virtual System.Windows.Forms.Button ButtonHelp
         {
             get
             {
@@ -182,9 +182,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
 
-        private Button _ButtonCancel;
+        private System.Windows.Forms.Button _ButtonCancel;
 
-        public virtual Button ButtonCancel
+        public virtual System.Windows.Forms.Button ButtonCancel
         {
             get
             {
@@ -198,9 +198,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
 
-        private Button _ButtonOK;
+        private System.Windows.Forms.Button _ButtonOK;
 
-        public virtual Button ButtonOK
+        public virtual System.Windows.Forms.Button ButtonOK
         {
             get
             {
@@ -214,9 +214,9 @@ namespace Autodesk.Map.IM.Forms.Desktop
             }
         }
 
-        private Label _LabelName;
+        private System.Windows.Forms.Label _LabelName;
 
-        public virtual Label LabelName
+        public virtual System.Windows.Forms.Label LabelName
         {
             get
             {

@@ -3,7 +3,6 @@ using System.Security.Permissions;
 using Microsoft.VisualBasic;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Interfaces;
-using Autodesk.Map.IM.Forms.Interfaces.Common;
 
 namespace Autodesk.Map.IM.Forms.Desktop
 {

@@ -233,10 +233,10 @@ namespace Autodesk.Map.IM.Forms.Desktop
             // None leaves CommonButtons untouched, so the dialog's own default button set applies.
             if (commandButtons != TaskDialogButtons.None)
             {
-                dialog.CommonButtons = commandButtons;
+                dialog.CommonButtons = (TaskDialogCommonButtons)commandButtons;
             }
 
-            dialog.MainIcon = icon;
+            dialog.MainIcon = (TaskDialogIcon)icon;
 
             if (linkButtons != null)
             {

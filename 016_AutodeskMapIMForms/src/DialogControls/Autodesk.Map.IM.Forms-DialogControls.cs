@@ -524,7 +524,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			mDialog = textbox.Dialog;
 			// A null key stays null. Any other key is passed through Tools.ToSQLValue before it is
 			// used in the query.
-			mFilter = (Key == null) ? Key : Tools.ToSQLValue(Key);
+			mFilter = (Key == null) ? Key : Forms.Tools.ToSQLValue(Key);
 			ctl_TextBox.Text = Key;
 			// Puts the caret after the key. Strings.Len returns 0 for null.
 			ctl_TextBox.SelectionStart = Strings.Len(Key);
@@ -703,7 +703,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			// resets the selection to row 1.
 			default:
 				mFilter = ctl_TextBox.Text.Trim().ToUpper();
-				mFilter = Tools.ToSQLValue(mFilter);
+				mFilter = Forms.Tools.ToSQLValue(mFilter);
 				RequeryList();
 				InitGrid();
 				break;

@@ -378,8 +378,16 @@ public sealed class ColorBox : ControlBaseDb
 			mTextBox.Controls.Add(mButtonRGB);
 			mButton.Dock = DockStyle.Right;
 			mButtonRGB.Dock = DockStyle.Right;
-			((Control)base.Container).SizeChanged += Container_SizeChanged;
+			((System.Windows.Forms.Control)base.Container).SizeChanged += Container_SizeChanged;
 		}
+	}
+
+	/// <summary>
+	/// Keeps the combo box, whose list the drop-down button opens, as wide as the control.
+	/// </summary>
+	private void Container_SizeChanged(object sender, EventArgs e)
+	{
+		mColorBox.Width = base.Container.Width;
 	}
 
 	protected override void Dispose(bool disposing)
@@ -389,7 +397,7 @@ public sealed class ColorBox : ControlBaseDb
 		{
 			if (base.Container != null)
 			{
-				((Control)base.Container).SizeChanged -= Container_SizeChanged;
+				((System.Windows.Forms.Control)base.Container).SizeChanged -= Container_SizeChanged;
 			}
 			mColorBox.Dispose();
 			mColorLabel.Dispose();
@@ -538,7 +546,7 @@ public sealed class ColorBox : ControlBaseDb
 	{
 		base.OnTBDesignTimeInit(e);
 		System.Windows.Forms.Button button = new System.Windows.Forms.Button();
-		((Control)base.DesignTimeControl).Controls.Add(button);
+		((System.Windows.Forms.Control)base.DesignTimeControl).Controls.Add(button);
 		button.Dock = DockStyle.Right;
 		// At design time a disabled button stands in for the drop-down button, with width scaled
 		// for high DPI.
@@ -729,7 +737,7 @@ public sealed class ColorBox : ControlBaseDb
 			// example, with Left 100 and e.x 10 the caption spans 0 to 105 and the field starts at
 			// 110.
 			stream.Append("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Left + e.x - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-			stream.Append(Tools.ToHtml(Caption) + "\r\n");
+			stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
 			stream.Append("</p>\r\n");
 			style = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Width) + "px; height:" + Conversions.ToString(Height) + "px;";
 		}
@@ -750,7 +758,7 @@ public sealed class ColorBox : ControlBaseDb
 			}
 			stream.Append("'\r\n");
 			stream.Append("       name    = '" + base.Guid + "'\r\n");
-			stream.Append("       value   = '" + Tools.ToHtml(TextValue) + "'\r\n");
+			stream.Append("       value   = '" + Forms.Tools.ToHtml(TextValue) + "'\r\n");
 			stream.Append(">\r\n");
 			break;
 		default:
@@ -796,7 +804,7 @@ public sealed class ColorBox : ControlBaseDb
 			}
 			else
 			{
-				stream.Append("<option selected value='" + Tools.ToHtml(value) + "'>" + Tools.ToHtml(textValue) + "\r\n");
+				stream.Append("<option selected value='" + Forms.Tools.ToHtml(value) + "'>" + Forms.Tools.ToHtml(textValue) + "\r\n");
 			}
 			bool showOptions = true;
 			switch (Dialog.Mode)
@@ -817,7 +825,7 @@ public sealed class ColorBox : ControlBaseDb
 				foreach (RGBItem item in mWebColorList)
 				{
 					// Each option's background shows its own colour.
-					stream.Append("<option style='background-color:#" + Tools.ToHtml(item.RGBValue) + "' value='" + Tools.ToHtml(item.Id) + "'>" + Tools.ToHtml(item.Name) + "\r\n");
+					stream.Append("<option style='background-color:#" + Forms.Tools.ToHtml(item.RGBValue) + "' value='" + Forms.Tools.ToHtml(item.Id) + "'>" + Forms.Tools.ToHtml(item.Name) + "\r\n");
 				}
 			}
 			stream.Append("</select>\r\n");
@@ -852,7 +860,7 @@ public sealed class ColorBox : ControlBaseDb
         string description = "";
         // Value writes the text as "code - name", for example "1 - Red". The part before the dash,
         // trimmed, is taken back as the code "1".
-        Tools.StrSplit(ref colorCode, ref description, "-");
+        Forms.Tools.StrSplit(ref colorCode, ref description, "-");
         colorCode = colorCode.Trim();
         // This sets mValue and not Value, so the text box is not rewritten while the user is
         // typing.

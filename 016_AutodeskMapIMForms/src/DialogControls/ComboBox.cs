@@ -964,7 +964,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     RR.Close();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // A failed preload is ignored, and lookups then query one key at a time.
                     ProjectData.SetProjectError(ex);
@@ -1096,7 +1096,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                                         mBuffer.Add(key, result);
                                     }
-                                    catch (Exception ex)
+                                    catch (System.Exception ex)
                                     {
                                         ProjectData.SetProjectError(ex);
                                         result = "#Error#";
@@ -1648,7 +1648,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     }
                 }
             }
-            catch (Exception e0)
+            catch (System.Exception e0)
             {
                 ProjectData.SetProjectError(e0);
                 this.Dialog.ApplicationObject.MessageBox(Resources.msgActionAborted);
@@ -1674,7 +1674,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     connD.Map.HighlightFeatures(FList, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Single, true);
                 }
-                catch (Exception e0)
+                catch (System.Exception e0)
                 {
                     ProjectData.SetProjectError(e0);
                     this.Dialog.ApplicationObject.MessageBox(Resources.msgActionAborted);
@@ -1820,7 +1820,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 // The caption is right-aligned in a block that ends 5 px to the left of the
                 // control.
                 s.Append("       style   = 'position:absolute; left:0px; top:" + (Top + e.y) + "px; width:" + (Left + e.x - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-                s.Append(Tools.ToHtml(Caption) + "\r\n");
+                s.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                 s.Append("</p>\r\n");
                 plc = "position:absolute; left:" + (Left + e.x) + "px; top:" + (Top + e.y) + "px; width:" + w + "px; height:" + Height + "px;";
             }
@@ -1853,7 +1853,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                         s.Append("'\r\n");
                         s.Append("       name    = '" + Guid + "'\r\n");
-                        s.Append("       value   = '" + Tools.ToHtml(DisplayValue) + "'\r\n");
+                        s.Append("       value   = '" + Forms.Tools.ToHtml(DisplayValue) + "'\r\n");
                         if (Operators.CompareString(WebToolTipText, "", false) > 0)
                         {
                             s.AppendLine("   title='" + WebToolTipText + "'");
@@ -2085,7 +2085,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         // rows or outside the detail filter.
                         if (!wasSelected)
                         {
-                            s.Append("<option selected value='" + HttpUtility.HtmlAttributeEncode(V_Key) + "'>" + Tools.ToHtml(V_Value) + "\r\n");
+                            s.Append("<option selected value='" + HttpUtility.HtmlAttributeEncode(V_Key) + "'>" + Forms.Tools.ToHtml(V_Value) + "\r\n");
                         }
 
                         // Locked controls in Edit, AddNew or View load no rows, leaving only the
@@ -2151,12 +2151,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                                     V_Key = RR.StrValue(0);
                                     V_Value = RR.StrValue(1);
-                                    s.Append("<option value='" + HttpUtility.HtmlAttributeEncode(V_Key) + "'>" + Tools.ToHtml(V_Value) + "\r\n");
+                                    s.Append("<option value='" + HttpUtility.HtmlAttributeEncode(V_Key) + "'>" + Forms.Tools.ToHtml(V_Value) + "\r\n");
                                 }
 
                                 RR.Close();
                             }
-                            catch (Exception ex)
+                            catch (System.Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 // A failed query adds one ERROR option after whatever rows were
@@ -2349,11 +2349,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     MasterKeyValue = "";
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // A failed lookup is reported and leaves the master key as it was.
                 ProjectData.SetProjectError(e);
-                Exception err = e;
+                System.Exception err = e;
                 this.Application.MsgBox(err.Message);
                 ProjectData.ClearProjectError();
                 return;

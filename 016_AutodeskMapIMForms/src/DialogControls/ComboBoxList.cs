@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 using Autodesk.Map.IM.Services;
-using Autodesk.Map.IM.Forms.Services;
 using Autodesk.Map.IM.ImageResources;
 
 using System.Collections;
@@ -232,7 +231,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			mCombobox = combobox;
 			mDialog = combobox.Dialog;
-			mFilter = Tools.ToSQLValue(Key);
+			mFilter = Forms.Tools.ToSQLValue(Key);
 			ctl_TextBox.Text = Key;
 			ctl_TextBox.SelectionStart = Strings.Len(Key);
 			if (RequeryList()) {
@@ -446,7 +445,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					}
 					mCount = connectionTools.LngValue(sql);
 				}
-			} catch (Exception ex) {
+			} catch (System.Exception ex) {
 				mDataError = true;
 				mData.Clear();
 				mKeys.Clear();
@@ -535,7 +534,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					// Any other key re-queries the list with the current text as prefix.
 					mFilter = ctl_TextBox.Text.Trim().ToUpper();
 
-					mFilter = Tools.ToSQLValue(mFilter);
+					mFilter = Forms.Tools.ToSQLValue(mFilter);
 
 					if (RequeryList()) {
 						InitGrid();

@@ -83,18 +83,18 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public UserControl Container
+    public System.Windows.Forms.UserControl Container
     {
         get
         {
             // Raises in web mode. ContainerEx creates the container in either mode.
             if (!IsDesktop) Information.Err().Raise(-2147221503, null, "Calling Property Container is not possible in Web Mode");
-            return mContainer ?? (mContainer = new UserControl());
+            return mContainer ?? (mContainer = new System.Windows.Forms.UserControl());
         }
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public UserControl ContainerEx => mContainer ?? (mContainer = new UserControl());
+    public System.Windows.Forms.UserControl ContainerEx => mContainer ?? (mContainer = new System.Windows.Forms.UserControl());
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected System.Windows.Forms.Control.ControlCollection Controls => Container.Controls;
@@ -105,12 +105,12 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
         set { mWebValue = value; }
     }
 
-    protected TextBox MainControl => mMaincontrol;
+    protected System.Windows.Forms.TextBox MainControl => mMaincontrol;
 
-    internal TextBox MainControlInternal => MainControl;
+    internal System.Windows.Forms.TextBox MainControlInternal => MainControl;
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public TextBox DesignTimeControl
+    public System.Windows.Forms.TextBox DesignTimeControl
     {
         get { return mDesignTimeControl; }
         set { mDesignTimeControl = value; }
@@ -190,7 +190,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
         {
             if (mReferenceSign == null)
             {
-                mReferenceSign = new Label();
+                mReferenceSign = new System.Windows.Forms.Label();
                 // A 9 by 10 marker scaled for high-DPI screens, created once and reused.
                 mReferenceSign.Size = ControlHiPPIHelper.ReCalcSizeUnderHiPPI(new Size(9, 10));
                 mReferenceSign.BackColor = Color.FromArgb(128, 255, 128);
@@ -377,7 +377,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                 // Enter moves to the next control only in single-line boxes; multiline boxes keep
                 // Enter as a line break.
                 bool multiline = false;
-                if (sender is TextBox && ((TextBox)sender).Multiline)
+                if (sender is System.Windows.Forms.TextBox && ((System.Windows.Forms.TextBox)sender).Multiline)
                     multiline = true;
                 if (multiline == false)
                 {
@@ -575,7 +575,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
         }
     }
 
-    protected void InitMainControl(TextBox control)
+    protected void InitMainControl(System.Windows.Forms.TextBox control)
     {
         InitMainControl(control, true);
     }
@@ -595,7 +595,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
         }
     }
 
-    protected void InitMainControl(TextBox control, bool setKeyHandlers)
+    protected void InitMainControl(System.Windows.Forms.TextBox control, bool setKeyHandlers)
     {
         mMaincontrol = control;
         if (AlignRight)
@@ -1855,7 +1855,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
             }
             catch (System.Exception ex)
             {
-                Interaction.MsgBox(ex.Message, MsgBoxStyle.ApplicationModal);
+                Microsoft.VisualBasic.Interaction.MsgBox(ex.Message, MsgBoxStyle.ApplicationModal);
             }
         }
 
@@ -2507,6 +2507,15 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
         System.Windows.Forms.Clipboard.SetDataObject(DisplayValue);
     }
 
+    /// <summary>
+    /// Writes the text on the clipboard into the control's value (the counterpart of CopyValue
+    /// for the paste key and the context menu's paste entry).
+    /// </summary>
+    public virtual void PasteValue()
+    {
+        Value = System.Windows.Forms.Clipboard.GetText();
+    }
+
     protected internal void DesktopCheck()
     {
         if (Autodesk.Map.IM.Config.Product.MapMaker == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
@@ -2645,19 +2654,19 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
     private string mValueClipboard;
 
     // Zeigt ein grünes "R" im Control an wenn die Referenzfunktion genutzt wird
-    private Label mReferenceSign;
+    private System.Windows.Forms.Label mReferenceSign;
 
     // Controlspezifische Tooltips
     private ToolTip mToolTip;
 
-    private TextBox mDesignTimeControl;
+    private System.Windows.Forms.TextBox mDesignTimeControl;
 
-    private TextBox mMaincontrol;
+    private System.Windows.Forms.TextBox mMaincontrol;
 
     /// <summary>
     ///     This member holds a UserControl for the Desktop-Dialog-Environment.
     /// </summary>
-    private UserControl mContainer;
+    private System.Windows.Forms.UserControl mContainer;
 
     // Controlspezifische :
     private LinkLabel mCaptionControl;

@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.Forms.DialogControls.Classes;
 using Autodesk.Map.IM.Forms.Events;
 using Microsoft.VisualBasic;
 using System;
@@ -9,8 +8,6 @@ using System.Globalization;
 using Autodesk.Map.IM.Forms.DialogControls;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Forms.ControlUtilities;
-using Autodesk.Map.IM.Forms.DialogControls.Classes.Attributes;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.DialogControls
@@ -95,15 +92,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                 switch (this.ColumnDefinition.Type)
                 {
-                    case Map.IM.Data.DataType.Char:
-                    case Map.IM.Data.DataType.Binary:
-                    case Map.IM.Data.DataType.Clob:
-                    case Map.IM.Data.DataType.Blob:
-                    case Map.IM.Data.DataType.NChar:
-                    case Map.IM.Data.DataType.NClob:
+                    case Autodesk.Map.IM.Data.DataType.Char:
+                    case Autodesk.Map.IM.Data.DataType.Binary:
+                    case Autodesk.Map.IM.Data.DataType.Clob:
+                    case Autodesk.Map.IM.Data.DataType.Blob:
+                    case Autodesk.Map.IM.Data.DataType.NChar:
+                    case Autodesk.Map.IM.Data.DataType.NClob:
                         s = s + "(" + this.ColumnDefinition.Length + ")";
                         break;
-                    case Map.IM.Data.DataType.Number:
+                    case Autodesk.Map.IM.Data.DataType.Number:
                         {
                             if (this.ColumnDefinition.Scale == 0)
                             {
@@ -204,16 +201,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     switch (this.ColumnDefinition.Type)
                     {
-                        case Map.IM.Data.DataType.Char:
-                        case Map.IM.Data.DataType.Binary:
-                        case Map.IM.Data.DataType.Clob:
-                        case Map.IM.Data.DataType.Blob:
-                        case Map.IM.Data.DataType.NChar:
-                        case Map.IM.Data.DataType.NClob:
+                        case Autodesk.Map.IM.Data.DataType.Char:
+                        case Autodesk.Map.IM.Data.DataType.Binary:
+                        case Autodesk.Map.IM.Data.DataType.Clob:
+                        case Autodesk.Map.IM.Data.DataType.Blob:
+                        case Autodesk.Map.IM.Data.DataType.NChar:
+                        case Autodesk.Map.IM.Data.DataType.NClob:
                             this.DBValue = this.Value;
                             break;
-                        case Map.IM.Data.DataType.Date:
-                        case Map.IM.Data.DataType.DateTime:
+                        case Autodesk.Map.IM.Data.DataType.Date:
+                        case Autodesk.Map.IM.Data.DataType.DateTime:
                             object obj1;
                             // If the converter returns null, DBValue is left as it was rather than
                             // cleared.
@@ -248,7 +245,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             var lControl = new Autodesk.Map.IM.Data.Doc.Forms.ControlBaseDbControl(dialog);
 
             //Create the name using a Guid
-            lControl.Name = Guid.NewGuid().ToString();
+            lControl.Name = System.Guid.NewGuid().ToString();
 
             //Add a new page
             dialog.Controls.Add(lControl);

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.Events;
-using ImageResources = Autodesk.Map.IM.ImageResources.ImageResources;
 
 namespace Autodesk.Map.IM.Forms.DialogControls
 {
@@ -105,7 +104,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             var lControl = new Autodesk.Map.IM.Data.Doc.Forms.ControlBaseSimpleControl(dialog);
 
             //Create the name using a Guid
-            lControl.Name = Guid.NewGuid().ToString();
+            lControl.Name = System.Guid.NewGuid().ToString();
 
             //Add a new page
             dialog.Controls.Add(lControl);

@@ -230,6 +230,10 @@ public class Controls : IEnumerable
     /// spaces inside are kept.
     /// </summary>
     [CanBeNull]
+    [System.Runtime.CompilerServices.IndexerName("ItemByName")]
+    public Control this[[CanBeNull] string name] => Item(name);
+
+    [CanBeNull]
     public Control Item([CanBeNull] string name)
     {
         Control? control;
@@ -442,7 +446,7 @@ public class Controls : IEnumerable
                         // stay.
                         var controlRaw = Activator.CreateInstance(assembly.GetType(classNamespace + "." + className, true, true));
                         if (controlRaw is not Control control)
-                            throw new Exception("Class: " + classNamespace + "." + className + " is no Control");
+                            throw new System.Exception("Class: " + classNamespace + "." + className + " is no Control");
 
                         // The order matters here. Init support runs first, and name, dialog, id
                         // and layout entry are set before the stored properties are read. DPI
@@ -501,7 +505,7 @@ public class Controls : IEnumerable
                 _inValidationMessage = "";
             }
         }
-        catch (Exception e)
+        catch (System.Exception e)
         {
             Dialog.ApplicationObject.LogFile.WriteLine(e.Message);
             Dialog.ApplicationObject.MessageBox(e.Message);
@@ -981,7 +985,7 @@ public class Controls : IEnumerable
         var nextPos = 0;
         foreach (var control in _items.Values.Cast<Control>())
         {
-            nextPos = (int)Math.Round((double)Tools.GetTextSize(control.Caption));
+            nextPos = (int)Math.Round((double)Forms.Tools.GetTextSize(control.Caption));
             if (nextPos > newLeftPos)
             {
                 newLeftPos = nextPos;

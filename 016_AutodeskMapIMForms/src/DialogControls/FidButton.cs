@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
     [DialogControl("LINK", 43)]
     public sealed class FidButton : Control
     {
-        private Button _ButtonFid;
+        private System.Windows.Forms.Button _ButtonFid;
 
         private Events.WebEvent _WebButtonFid;
 
@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
         private string mSelectedValue;
 
-        private Button ButtonFid
+        private System.Windows.Forms.Button ButtonFid
         {
             get { return _ButtonFid; }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             mSelectedValue = "";
             if (IsDesktop)
             {
-                ButtonFid = new Button
+                ButtonFid = new System.Windows.Forms.Button
                 {
                     Dock = DockStyle.Fill,
                     Location = new Point((int)0f, (int)0f),
@@ -195,7 +195,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             base.OnTBDesignTimeInit(e);
             // A disabled placeholder labelled "F" stands in for the button in the designer.
-            var mybutton = new Button();
+            var mybutton = new System.Windows.Forms.Button();
             DesignTimeControl.BorderStyle = BorderStyle.None;
             DesignTimeControl.Controls.Add(mybutton);
             mybutton.Dock = DockStyle.Fill;
@@ -419,7 +419,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// <summary>
         /// Access to the execution reference of a GUI element.
         /// </summary>
-        public Button DesktopControl
+        public System.Windows.Forms.Button DesktopControl
         {
             get
             {

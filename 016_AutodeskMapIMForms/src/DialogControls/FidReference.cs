@@ -23,13 +23,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
     [DialogControl("REF", 22)]
     public sealed class FidReference : Control
     {
-        private Button _ButtonJumpTo;
+        private System.Windows.Forms.Button _ButtonJumpTo;
 
         private string mMasterFieldName;
 
         private Events.WebEvent _WebJumpTo;
 
-        private Button ButtonJumpTo
+        private System.Windows.Forms.Button ButtonJumpTo
         {
             get { return _ButtonJumpTo; }
 
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             WebJumpTo = new Events.WebEvent();
             if (IsDesktop)
             {
-                ButtonJumpTo = new Button
+                ButtonJumpTo = new System.Windows.Forms.Button
                 {
                     Dock = DockStyle.Fill,
                     Location = new Point((int)0f, (int)0f),
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             base.OnTBDesignTimeInit(e);
             // A disabled placeholder labelled "..." stands in for the button in the designer.
-            var mybutton = new Button();
+            var mybutton = new System.Windows.Forms.Button();
             DesignTimeControl.BorderStyle = BorderStyle.None;
             DesignTimeControl.Controls.Add(mybutton);
             mybutton.Dock = DockStyle.Fill;
@@ -289,7 +289,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// <summary>
         /// Access to the execution reference of a GUI element.
         /// </summary>
-        public Button DesktopControl
+        public System.Windows.Forms.Button DesktopControl
         {
             get
             {

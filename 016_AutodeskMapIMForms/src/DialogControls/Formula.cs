@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     mErrorText = "";
                     TextValue = FormulaClass.Result();
                 }
-                catch (Exception cEx)
+                catch (System.Exception cEx)
                 {
                     // On any script exception the box shows "#Error#" and keeps the message.
                     // Double-clicking the box then displays that message.
@@ -373,7 +373,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // an error does nothing.
             if (Operators.CompareString(mErrorText, "", false) > 0)
             {
-                Interaction.MsgBox(mErrorText, Microsoft.VisualBasic.MsgBoxStyle.Information, "Errortext of Formula");
+                Microsoft.VisualBasic.Interaction.MsgBox(mErrorText, Microsoft.VisualBasic.MsgBoxStyle.Information, "Errortext of Formula");
             }
         }
 

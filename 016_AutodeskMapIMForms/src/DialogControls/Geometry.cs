@@ -1,4 +1,3 @@
-using AcControlsMgd;
 using AcMapThemeUtilMgd;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -28,7 +27,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// The mGeoList
         /// </summary>
         [AccessedThroughProperty("mGeoList")]
-        private ListBox _mGeoList;
+        private System.Windows.Forms.ListBox _mGeoList;
 
         /// <summary>
         /// Gets or sets the mGeoList
@@ -37,7 +36,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// <returns>
         /// List box containing values to display
         /// </returns>
-        private ListBox mGeoList
+        private System.Windows.Forms.ListBox mGeoList
         {
             get
             {
@@ -59,13 +58,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// The ButtonEdit
         /// </summary>
         [AccessedThroughProperty("ButtonEdit")]
-        private Button _ButtonEdit;
+        private System.Windows.Forms.Button _ButtonEdit;
 
         /// <summary>
         /// Gets or sets the ButtonEdit
         /// </summary>
         /// <remarks>Connects the click handler of the edit button</remarks>
-        private Button ButtonEdit
+        private System.Windows.Forms.Button ButtonEdit
         {
             get
             {
@@ -95,12 +94,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// The PanelEdit
         /// </summary>
         [AccessedThroughProperty("PanelEdit")]
-        private Panel _PanelEdit;
+        private System.Windows.Forms.Panel _PanelEdit;
 
         /// <summary>
         /// Gets or sets the PanelEdit
         /// </summary>
-        private Panel PanelEdit
+        private System.Windows.Forms.Panel PanelEdit
         {
             get
             {
@@ -118,12 +117,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// The PanelOutter
         /// </summary>
         [AccessedThroughProperty("PanelOutter")]
-        private Panel _PanelOutter;
+        private System.Windows.Forms.Panel _PanelOutter;
 
         /// <summary>
         /// Gets or sets the PanelOutter
         /// </summary>
-        private Panel PanelOutter
+        private System.Windows.Forms.Panel PanelOutter
         {
             get
             {
@@ -141,12 +140,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// The ListFilter
         /// </summary>
         [AccessedThroughProperty("ListFilter")]
-        private ComboBox _ListFilter;
+        private System.Windows.Forms.ComboBox _ListFilter;
 
         /// <summary>
         /// Gets or sets the ListFilter
         /// </summary>
-        private ComboBox ListFilter
+        private System.Windows.Forms.ComboBox ListFilter
         {
             get
             {
@@ -447,11 +446,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             if (IsDesktop)
             {
                 var Resources = new System.Resources.ResourceManager(typeof(Geometry));
-                mGeoList = new ListBox();
-                ButtonEdit = new Button();
-                PanelEdit = new Panel();
-                PanelOutter = new Panel();
-                ListFilter = new ComboBox();
+                mGeoList = new System.Windows.Forms.ListBox();
+                ButtonEdit = new System.Windows.Forms.Button();
+                PanelEdit = new System.Windows.Forms.Panel();
+                PanelOutter = new System.Windows.Forms.Panel();
+                ListFilter = new System.Windows.Forms.ComboBox();
 
                 // GeoList
                 // 
@@ -806,7 +805,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                                     if (ShowX)
                                     {
-                                        displayNode = Tools.FormatNumber(pPoint.X.ToString(), PrecisionXY);
+                                        displayNode = Forms.Tools.FormatNumber(pPoint.X.ToString(), PrecisionXY);
                                     }
 
                                     if (ShowY)
@@ -817,7 +816,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                         {
                                             displayNode = displayNode + " / ";
                                         }
-                                        displayNode = displayNode + Tools.FormatNumber(pPoint.Y.ToString(), PrecisionXY);
+                                        displayNode = displayNode + Forms.Tools.FormatNumber(pPoint.Y.ToString(), PrecisionXY);
                                     }
 
                                     if (ShowZ)
@@ -827,7 +826,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                             displayNode = displayNode + " / ";
                                         }
                                        
-                                        displayNode = displayNode + Tools.FormatNumber(pPoint.Z.ToString(), PrecisionZ);
+                                        displayNode = displayNode + Forms.Tools.FormatNumber(pPoint.Z.ToString(), PrecisionZ);
                                     }
 
                                     GeoListAddItem(displayNode);
@@ -987,7 +986,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     // Parameters in the statement are filled from the current row. The "#Error#"
                     // result means that substitution failed, and it is shown as no geometry.
-                    strSQL = Tools.ReplaceSqlParameter(strSQL, Dialog.Record.Row);
+                    strSQL = Forms.Tools.ReplaceSqlParameter(strSQL, Dialog.Record.Row);
 
                     if (strSQL == "#Error#")
                     {
@@ -1045,7 +1044,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
             if (ShowX)
             {
-                linePointCoord = Tools.FormatNumber(geoLinePoint.X.ToString(), PrecisionXY);
+                linePointCoord = Forms.Tools.FormatNumber(geoLinePoint.X.ToString(), PrecisionXY);
             }
 
             if (ShowY)
@@ -1056,7 +1055,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     linePointCoord = linePointCoord + " / ";
                 }
-                linePointCoord = linePointCoord + Tools.FormatNumber(geoLinePoint.Y.ToString(), PrecisionXY);
+                linePointCoord = linePointCoord + Forms.Tools.FormatNumber(geoLinePoint.Y.ToString(), PrecisionXY);
             }
 
             if (ShowZ)
@@ -1065,7 +1064,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     linePointCoord = linePointCoord + " / ";
                 }
-                linePointCoord = linePointCoord + Tools.FormatNumber(geoLinePoint.Z.ToString(), PrecisionZ);
+                linePointCoord = linePointCoord + Forms.Tools.FormatNumber(geoLinePoint.Z.ToString(), PrecisionZ);
             }
 
             // The suffixes " AB", " AE" and " AM" mark the beginning, end and middle
@@ -1227,7 +1226,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             // control. With Left 120 and e.x 10, the caption spans 0 to 125 px and
                             // the list starts at 130 px.
                             Stream.Append("       style   = 'position:absolute; left:0px; top:" + (this.Top + e.y) + "px; width:" + (this.Left + e.x - 5) + "px; font-family:verdana,arial; font-size:xx-small; text-align:right; z-index:900'>" + "\r\n");
-                            Stream.Append(Tools.ToHtml(Caption) + "\r\n");
+                            Stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                             Stream.Append("</p>" + "\r\n");
 
                             // Data control
@@ -1432,7 +1431,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         /// <value>The desktop control.</value>
         /// <returns>Desktop ListBox</returns>
-        public ListBox DesktopControl
+        public System.Windows.Forms.ListBox DesktopControl
         {
             get
             {

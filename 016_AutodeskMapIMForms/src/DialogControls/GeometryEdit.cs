@@ -71,15 +71,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private ListBox _ListCoordinates;
-        internal virtual ListBox ListCoordinates
+        private System.Windows.Forms.ListBox _ListCoordinates;
+        internal virtual System.Windows.Forms.ListBox ListCoordinates
         {
             get { return _ListCoordinates; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ListCoordinates_SelectedIndexChanged;
-                ListBox listCoordinates = _ListCoordinates;
+                System.Windows.Forms.ListBox listCoordinates = _ListCoordinates;
                 if (listCoordinates != null) listCoordinates.SelectedIndexChanged -= value2;
                 _ListCoordinates = value;
                 listCoordinates = _ListCoordinates;
@@ -87,15 +87,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Button _ButtonAdd;
-        internal virtual Button ButtonAdd
+        private System.Windows.Forms.Button _ButtonAdd;
+        internal virtual System.Windows.Forms.Button ButtonAdd
         {
             get { return _ButtonAdd; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ButtonAdd_Click;
-                Button buttonAdd = _ButtonAdd;
+                System.Windows.Forms.Button buttonAdd = _ButtonAdd;
                 if (buttonAdd != null) buttonAdd.Click -= value2;
                 _ButtonAdd = value;
                 buttonAdd = _ButtonAdd;
@@ -103,15 +103,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Button _ButtonRemove;
-        internal virtual Button ButtonRemove
+        private System.Windows.Forms.Button _ButtonRemove;
+        internal virtual System.Windows.Forms.Button ButtonRemove
         {
             get { return _ButtonRemove; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ButtonRemove_Click;
-                Button buttonRemove = _ButtonRemove;
+                System.Windows.Forms.Button buttonRemove = _ButtonRemove;
                 if (buttonRemove != null) buttonRemove.Click -= value2;
                 _ButtonRemove = value;
                 buttonRemove = _ButtonRemove;
@@ -119,15 +119,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private ComboBox _ListInterpretation;
-        internal virtual ComboBox ListInterpretation
+        private System.Windows.Forms.ComboBox _ListInterpretation;
+        internal virtual System.Windows.Forms.ComboBox ListInterpretation
         {
             get { return _ListInterpretation; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ListInterpretation_SelectedIndexChanged;
-                ComboBox listInterpretation = _ListInterpretation;
+                System.Windows.Forms.ComboBox listInterpretation = _ListInterpretation;
                 if (listInterpretation != null) listInterpretation.SelectedIndexChanged -= value2;
                 _ListInterpretation = value;
                 listInterpretation = _ListInterpretation;
@@ -135,47 +135,47 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Label _LabelX;
-        internal virtual Label LabelX
+        private System.Windows.Forms.Label _LabelX;
+        internal virtual System.Windows.Forms.Label LabelX
         {
             get { return _LabelX; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set { _LabelX = value; }
         }
 
-        private Label _LabelY;
-        internal virtual Label LabelY
+        private System.Windows.Forms.Label _LabelY;
+        internal virtual System.Windows.Forms.Label LabelY
         {
             get { return _LabelY; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set { _LabelY = value; }
         }
 
-        private Label _LabelZ;
-        internal virtual Label LabelZ
+        private System.Windows.Forms.Label _LabelZ;
+        internal virtual System.Windows.Forms.Label LabelZ
         {
             get { return _LabelZ; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set { _LabelZ = value; }
         }
 
-        private Label _LabelInterpretation;
-        internal virtual Label LabelInterpretation
+        private System.Windows.Forms.Label _LabelInterpretation;
+        internal virtual System.Windows.Forms.Label LabelInterpretation
         {
             get { return _LabelInterpretation; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set { _LabelInterpretation = value; }
         }
 
-        private Button _ButtonCancel;
-        internal virtual Button ButtonCancel
+        private System.Windows.Forms.Button _ButtonCancel;
+        internal virtual System.Windows.Forms.Button ButtonCancel
         {
             get { return _ButtonCancel; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ButtonCancel_Click;
-                Button buttonCancel = _ButtonCancel;
+                System.Windows.Forms.Button buttonCancel = _ButtonCancel;
                 if (buttonCancel != null) buttonCancel.Click -= value2;
                 _ButtonCancel = value;
                 buttonCancel = _ButtonCancel;
@@ -183,15 +183,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Button _ButtonOK;
-        internal virtual Button ButtonOK
+        private System.Windows.Forms.Button _ButtonOK;
+        internal virtual System.Windows.Forms.Button ButtonOK
         {
             get { return _ButtonOK; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ButtonOK_Click;
-                Button buttonOK = _ButtonOK;
+                System.Windows.Forms.Button buttonOK = _ButtonOK;
                 if (buttonOK != null) buttonOK.Click -= value2;
                 _ButtonOK = value;
                 buttonOK = _ButtonOK;
@@ -199,23 +199,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Label _LabelNr;
-        internal virtual Label LabelNr
+        private System.Windows.Forms.Label _LabelNr;
+        internal virtual System.Windows.Forms.Label LabelNr
         {
             get { return _LabelNr; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set { _LabelNr = value; }
         }
 
-        private Button _ButtonAddHole;
-        internal virtual Button ButtonAddHole
+        private System.Windows.Forms.Button _ButtonAddHole;
+        internal virtual System.Windows.Forms.Button ButtonAddHole
         {
             get { return _ButtonAddHole; }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
                 EventHandler value2 = ButtonAddHole_Click;
-                Button buttonAddHole = _ButtonAddHole;
+                System.Windows.Forms.Button buttonAddHole = _ButtonAddHole;
                 if (buttonAddHole != null) buttonAddHole.Click -= value2;
                 _ButtonAddHole = value;
                 buttonAddHole = _ButtonAddHole;
@@ -223,8 +223,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
         }
 
-        private Panel _PanelInput;
-        internal virtual Panel PanelInput
+        private System.Windows.Forms.Panel _PanelInput;
+        internal virtual System.Windows.Forms.Panel PanelInput
         {
             get { return _PanelInput; }
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -270,20 +270,20 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             TextX = new WF.TextBox();
             TextY = new WF.TextBox();
             TextZ = new WF.TextBox();
-            ListCoordinates = new ListBox();
-            ButtonAdd = new Button();
-            ButtonRemove = new Button();
-            ListInterpretation = new ComboBox();
-            ButtonCancel = new Button();
-            LabelX = new Label();
-            LabelY = new Label();
-            LabelZ = new Label();
-            LabelInterpretation = new Label();
-            ButtonOK = new Button();
-            LabelNr = new Label();
+            ListCoordinates = new System.Windows.Forms.ListBox();
+            ButtonAdd = new System.Windows.Forms.Button();
+            ButtonRemove = new System.Windows.Forms.Button();
+            ListInterpretation = new System.Windows.Forms.ComboBox();
+            ButtonCancel = new System.Windows.Forms.Button();
+            LabelX = new System.Windows.Forms.Label();
+            LabelY = new System.Windows.Forms.Label();
+            LabelZ = new System.Windows.Forms.Label();
+            LabelInterpretation = new System.Windows.Forms.Label();
+            ButtonOK = new System.Windows.Forms.Button();
+            LabelNr = new System.Windows.Forms.Label();
             TextNr = new WF.TextBox();
-            ButtonAddHole = new Button();
-            PanelInput = new Panel();
+            ButtonAddHole = new System.Windows.Forms.Button();
+            PanelInput = new System.Windows.Forms.Panel();
             PanelInput.SuspendLayout();
             SuspendLayout();
             // 
@@ -542,7 +542,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     {
                         ProjectData.SetProjectError(ex);
                         System.Exception ex2 = ex;
-                        Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                        Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
                         ProjectData.ClearProjectError();
                         return;
                     }
@@ -601,7 +601,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         {
                             ProjectData.SetProjectError(ex);
                             System.Exception ex2 = ex;
-                            Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                            Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
                             ProjectData.ClearProjectError();
                             return;
                         }

@@ -68,7 +68,7 @@ public sealed class HighlightButton : DialogControls.Control
         set
         {
             // Same rewiring for the web event, so the handler is attached to exactly one WebEvent.
-            var webButtonHighlightExecuteEventHandler = WebButtonHighlight_Execute;
+            WebEventHandler webButtonHighlightExecuteEventHandler = WebButtonHighlight_Execute;
             var prev = _WebButtonHighlight;
             if (prev != null)
             {
@@ -247,14 +247,14 @@ public sealed class HighlightButton : DialogControls.Control
                     string sql = DetailFilter;
                     // Parameters in the filter are filled from the current record row before the
                     // query runs.
-                    sql = Tools.ReplaceSqlParameter(sql, Dialog.Record.Row);
+                    sql = Forms.Tools.ReplaceSqlParameter(sql, Dialog.Record.Row);
                     try
                     {
                         // If the query fails, the error is shown and fid keeps the field value, so
                         // highlighting still goes ahead with it.
                         fid = Dialog.ConnectionTools.StrValue(sql);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
                         Dialog.ApplicationObject.MessageBox(My.Resources.Resources.msgError + Information.Err().Description);
@@ -277,7 +277,7 @@ public sealed class HighlightButton : DialogControls.Control
                     FeatureList fl = new FeatureList(Dialog.Connection, fids, true);
                     Dialog.Document.Map.HighlightFeatures(fl, Map.MapLogic.HighlightModes.Selset, true);
                 }
-                catch (Exception projectError)
+                catch (System.Exception projectError)
                 {
                     ProjectData.SetProjectError(projectError);
                     Dialog.ApplicationObject.MessageBox(string.Format(My.Resources.Resources.NoFeatureFoundForFid, fid));
@@ -289,7 +289,7 @@ public sealed class HighlightButton : DialogControls.Control
                 Dialog.ApplicationObject.MessageBox(My.Resources.Resources.msgDetailFieldNameNotExist);
             }
         }
-        catch (Exception ex2)
+        catch (System.Exception ex2)
         {
             ProjectData.SetProjectError(ex2);
             Dialog.ApplicationObject.MessageBox(My.Resources.Resources.msgError + Information.Err().Description);
@@ -315,7 +315,7 @@ public sealed class HighlightButton : DialogControls.Control
                     // The caption is right-aligned in a box that ends 5px before the button. For
                     // example, Left 100 and e.x 10 give width 105, and the button starts at 110.
                     s.Append("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Left + e.x - 5) + "px; font-family:verdana,arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-                    s.Append(Tools.ToHtml(Caption) + "\r\n");
+                    s.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                     s.Append("</p>\r\n");
                 }
 

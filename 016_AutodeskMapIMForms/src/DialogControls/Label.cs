@@ -228,6 +228,15 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
         }
     }
 
+    /// <summary>
+    /// Shows text, font and colour on the design-time control.
+    /// </summary>
+    private void RefreshDesignTimeControl()
+    {
+        DesignTimeControl.Text = Text;
+        Tools.ApplyFontAndColor(DesignTimeControl, FontName, FontSize, FontStyle, ForeColor);
+    }
+
     protected override void OnTBDesignTimeInit(EventArgs e)
     {
         base.OnTBDesignTimeInit(e);
@@ -318,7 +327,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
                 _itemThema = _faction.Trim();
                 _itemName = "";
                 _itemParameter = "";
-                Tools.StrSplit(ref _itemThema, ref _itemParameter, "(");
+                Forms.Tools.StrSplit(ref _itemThema, ref _itemParameter, "(");
                 // The text after "(" is the parameter; one trailing ")" is removed.
                 if (Operators.CompareString(_itemParameter, "", TextCompare: false) > 0)
                 {
@@ -331,7 +340,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
                     }
                 }
 
-                Tools.StrSplit(ref _itemThema, ref _itemName, ".");
+                Forms.Tools.StrSplit(ref _itemThema, ref _itemName, ".");
 
                 // Without a dot the whole text is the name and the theme is empty. Such a
                 // placeholder, like any unknown one, is appended as it stands but without its
@@ -382,7 +391,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
         string unit = "";
 
         attributeName = itemParameter;
-        Tools.StrSplit(ref attributeName, ref unit, ",");
+        Forms.Tools.StrSplit(ref attributeName, ref unit, ",");
 
         attributeName = attributeName.Replace(@"""", "").Trim();
         unit = unit.Replace(@"""", "").Trim();
@@ -487,7 +496,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
                 return true;
             }
         }
-        catch (Exception projectError)
+        catch (System.Exception projectError)
         {
             ProjectData.SetProjectError(projectError);
             ProjectData.ClearProjectError();
@@ -541,7 +550,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
         s.Append(" color:" + ForeColor + ";" + "  border-style:solid; border-width:0; border-color:0;z-index:900;'\r\n");
         s.Append("       name    = '" + Guid + "'\r\n");
         // Outputs the expanded DisplayValue, not the raw Text.
-        s.Append(">" + Tools.ToHtml(DisplayValue));
+        s.Append(">" + Forms.Tools.ToHtml(DisplayValue));
         s.Append("</p>\r\n");
     }
 

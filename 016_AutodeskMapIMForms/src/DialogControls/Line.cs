@@ -551,7 +551,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             var newLine = new LineControl(Dialog.DataDocFormsDialog);
             // A fresh GUID name cannot collide with the name of any other control in the dialog.
-            newLine.Name = Guid.NewGuid().ToString();
+            newLine.Name = System.Guid.NewGuid().ToString();
             Dialog.DataDocFormsDialog.Controls.Add(newLine);
             // Id is read only after the new control has been added to the dialog's collection.
             mDataDocFormsControl = newLine;
@@ -577,7 +577,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// <seealso cref="TextBox"/>
         /// <seealso cref="Timer"/>
         /// <seealso cref="MFormsControl"/>
-        public UserControl DesktopControl
+        public System.Windows.Forms.UserControl DesktopControl
         {
             get
             {

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.Collections;
 using System.Drawing;
@@ -10,7 +11,7 @@ using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Interfaces;
 using Autodesk.Map.IM.Forms.Web;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -988,7 +989,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 ST.Append("<p \r\n");
                 ST.Append("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Left + e.x - 5) + "px; font-family:verdana,arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-                ST.Append(Tools.ToHtml(Caption) + "\r\n");
+                ST.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                 ST.Append("</p>\r\n");
 
                 Style = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(ControlWidth) + "px; height:" + Conversions.ToString(Height) + "px;";
@@ -1011,7 +1012,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             ST.Append("background: #d4d0c8;");
                         }
                         ST.Append("'\r\n");
-                        ST.Append("       value   = '" + Tools.ToHtml(this.DisplayValue) + "'\r\n");
+                        ST.Append("       value   = '" + Forms.Tools.ToHtml(this.DisplayValue) + "'\r\n");
                         ST.Append(">\r\n");
 
                         ST.Append("<input type    = 'hidden' \r\n");

@@ -63,13 +63,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 			}
 		}
-		internal virtual Panel Panel1
+		internal virtual System.Windows.Forms.Panel Panel1
 		{
 			get => withEventsField__Panel1;
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set => withEventsField__Panel1 = value;
 		}
-		internal virtual Button ButtonDropDown
+		internal virtual System.Windows.Forms.Button ButtonDropDown
 		{
 			get => withEventsField__ButtonDropDown;
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 			}
 		}
-		internal virtual TextBox ctl_TextBox
+		internal virtual System.Windows.Forms.TextBox ctl_TextBox
 		{
 			get => withEventsField_ctl_TextBox;
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -117,9 +117,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			ResourceManager resources = new ResourceManager(typeof(MasterBoxList));
 			Grid = new DropDownList();
-			ctl_TextBox = new TextBox();
-			Panel1 = new Panel();
-			ButtonDropDown = new Button();
+			ctl_TextBox = new System.Windows.Forms.TextBox();
+			Panel1 = new System.Windows.Forms.Panel();
+			ButtonDropDown = new System.Windows.Forms.Button();
 			Panel1.SuspendLayout();
 			SuspendLayout();
 			// 
@@ -180,9 +180,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		private DropDownList withEventsField__Grid;
-		private Panel withEventsField__Panel1;
-		private Button withEventsField__ButtonDropDown;
-		private TextBox withEventsField_ctl_TextBox;
+		private System.Windows.Forms.Panel withEventsField__Panel1;
+		private System.Windows.Forms.Button withEventsField__ButtonDropDown;
+		private System.Windows.Forms.TextBox withEventsField_ctl_TextBox;
 		private void Grid_RowClicked(long Row)
 		{
 			KeySelected();

@@ -510,7 +510,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 stream.Append("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(Top + e.y) +
                               "px; width:" + Conversions.ToString(Left + e.x - 5) +
                               "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-                stream.Append(Tools.ToHtml(Caption) + "\r\n");
+                stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                 stream.Append("</p>\r\n");
                 str1 = "position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" +
                        Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(num2) + "px; height:" +
@@ -538,7 +538,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     stream.Append("'\r\n");
                     stream.Append("       name    = '" + Guid + "'\r\n");
-                    stream.Append("       value   = '" + Tools.ToHtml(DisplayValue) + "'\r\n");
+                    stream.Append("       value   = '" + Forms.Tools.ToHtml(DisplayValue) + "'\r\n");
                     // The tooltip attribute is written only for a non-empty tooltip.
                     if (Operators.CompareString(WebToolTipText, "", false) > 0)
                         stream.AppendLine("   title='" + WebToolTipText + "'");
@@ -662,7 +662,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     if (!flag)
                     {
-                        stream.Append("<option selected value='" + Tools.ToHtml(str2) + "'>" + Tools.ToHtml(s1) + "\r\n");
+                        stream.Append("<option selected value='" + Forms.Tools.ToHtml(str2) + "'>" + Forms.Tools.ToHtml(s1) + "\r\n");
                     }
 
                     // In Edit, Filter and GlobalUpdate a locked control loads no model rows. Only
@@ -711,7 +711,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                                 string s2 = recordReader.StrValue(0);
                                 string s3 = recordReader.StrValue(1);
-                                stream.Append("<option value='" + Tools.ToHtml(s2) + "'>" + Tools.ToHtml(s3) + "\r\n");
+                                stream.Append("<option value='" + Forms.Tools.ToHtml(s2) + "'>" + Forms.Tools.ToHtml(s3) + "\r\n");
                             }
 
                             recordReader.Close();

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using Autodesk.Map.IM.Data.UnitSupport.Convert;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Util;
 using Autodesk.Map.IM.Forms.GridControl;
@@ -183,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			Panel1.TabIndex = 2;
 
 			ButtonDropDown.BackColor = SystemColors.Control;
-			ButtonDropDown.Image = ImageResources.IconAsImage.DropDown;
+			ButtonDropDown.Image = Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.DropDown;
 			ButtonDropDown.Location = new Point(167, 0);
 			ButtonDropDown.Name = "ButtonDropDown";
 			ButtonDropDown.Size = new Size(16, 20);
@@ -406,7 +405,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 			}
 			
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				mDataError = true;
 				mData.Clear();
@@ -533,7 +532,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						// Every other key, including ones that do not change the text, re-runs the
 						// query and resets the grid.
 						mFilter = ctl_TextBox.Text.Trim().ToUpper();
-						mFilter = Tools.ToSQLValue(mFilter);
+						mFilter = Forms.Tools.ToSQLValue(mFilter);
 						var b = RequeryList();
 						if (b)
 							InitGrid();

@@ -330,8 +330,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             foreach (var text in array)
             {
                 var left = text;
-                Tools.StrSplit(ref left, ref toTable, "->");
-                Tools.StrSplit(ref toTable, ref tocolumn1, ".");
+                Forms.Tools.StrSplit(ref left, ref toTable, "->");
+                Forms.Tools.StrSplit(ref toTable, ref tocolumn1, ".");
                 val2 = Dialog.Controls.Item(left).Value;
                 switch (Dialog.Controls.Item(left).ColumnDefinition.Type)
                 {
@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     case DataType.DATE:
                     case DataType.TIME:
                     case DataType.COORDREF:
-                        val2 = "'" + Tools.ToSQLValue(val2) + "'";
+                        val2 = "'" + Forms.Tools.ToSQLValue(val2) + "'";
                         break;
                 }
 
@@ -436,8 +436,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             for (var i = 0; i < array.Length; i++)
             {
                 var left = array[i];
-                Tools.StrSplit(ref left, ref toTable, "->");
-                Tools.StrSplit(ref toTable, ref toColumn, ".");
+                Forms.Tools.StrSplit(ref left, ref toTable, "->");
+                Forms.Tools.StrSplit(ref toTable, ref toColumn, ".");
                 filter = Operators.CompareString(Dialog.Filter, "", TextCompare: false) <= 0 ? "(0=0)" : toColumn + " in (select " + left + " from " + Dialog.TableName + " where " + Dialog.Filter + ")";
 
                 var sql = "select count(*) from " + toTable + " where " + filter;
@@ -461,7 +461,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 stream.Append("<p \r\n");
                 stream.Append("       style   = 'position:absolute; left:0px; top:" + checked(Top + e.y) + "px; width:" + checked(Left + e.x - 5) + "px; font-family:verdana,arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-                stream.Append(Tools.ToHtml(Caption) + "\r\n");
+                stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
                 stream.Append("</p>\r\n");
             }
 

@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 // AutoSize is off so the DPI-scaled height set below is kept.
                 this.mTextBox.AutoSize = false;
                 this.mTextBox.Size = new System.Drawing.Size(400, 22);
-                this.mTextBox.Height = Autodesk.Map.IM.Forms.DialogControls.ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
+                this.mTextBox.Height = Autodesk.Map.IM.Forms.ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
                 this.mTextBox.TabIndex = 0;
                 this.mTextBox.Text = "";
                 this.mPanel.Controls.Add(this.mTextBox);
@@ -251,7 +251,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 int num = this.mTextBox.SelectionStart;
                 string text = this.mTextBox.Text;
-                this.Dialog.Mode = this.Dialog.DefaultMode;
+                this.Dialog.Mode = (DialogMode)this.Dialog.DefaultMode;
                 this.mTextBox.Text = text;
                 this.mTextBox.SelectionStart = num;
             }
@@ -263,7 +263,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // editable.
             if (this.Dialog.Mode == DialogMode.View)
             {
-                this.Dialog.Mode = this.Dialog.DefaultMode;
+                this.Dialog.Mode = (DialogMode)this.Dialog.DefaultMode;
             }
             this.Value = this.SelectPictureFile(this.Value);
             this.RefreshPicture();
@@ -386,7 +386,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             base.OnTBRender(e);
             Autodesk.Map.IM.Forms.Web.Stream stream1 = null;
-            int buttonWidth = Autodesk.Map.IM.Forms.DialogControls.ControlHiPPIHelper.ReCalcValueUnderHiPPI(30);
+            int buttonWidth = Autodesk.Map.IM.Forms.ControlHiPPIHelper.ReCalcValueUnderHiPPI(30);
             stream1 = e.Stream;
             if (!this.Dialog.GridMode)
             {

@@ -13,7 +13,6 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 	using System.Drawing;
 	using System.Windows.Forms;
 	using Autodesk.Map.IM.Data.DataValidation;
-	using Autodesk.Map.IM.Data.SqlSheet.Runtime.Design;
 	using Autodesk.Map.IM.Data.Tools;
 	using Autodesk.Map.IM.Forms.Events;
 	using Autodesk.Map.IM.ImageResources.Desktop;
@@ -21,7 +20,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 	[DialogControl("COMBOBOX", 33)]
 	public sealed partial class PictureComboBox : ControlBaseDb
 	{
-		private class InternalPictureComboBox : ComboBox
+		private class InternalPictureComboBox : System.Windows.Forms.ComboBox
 		{
 			private int mItemWidth;
 
@@ -159,9 +158,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		[AccessedThroughProperty("mPicture")]
-		private PictureBox _mPicture;
+		private System.Windows.Forms.PictureBox _mPicture;
 
-		private PictureBox mPicture
+		private System.Windows.Forms.PictureBox mPicture
 		{
 			get
 			{
@@ -175,9 +174,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		[AccessedThroughProperty("mPanelLeft")]
-		private Panel _mPanelLeft;
+		private System.Windows.Forms.Panel _mPanelLeft;
 
-		private Panel mPanelLeft
+		private System.Windows.Forms.Panel mPanelLeft
 		{
 			get
 			{
@@ -191,9 +190,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		[AccessedThroughProperty("mPanelOutter")]
-		private Panel _mPanelOutter;
+		private System.Windows.Forms.Panel _mPanelOutter;
 
-		private Panel mPanelOutter
+		private System.Windows.Forms.Panel mPanelOutter
 		{
 			get
 			{
@@ -207,9 +206,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		[AccessedThroughProperty("mTextBox")]
-		private TextBox _mTextBox;
+		private System.Windows.Forms.TextBox _mTextBox;
 
-		private TextBox mTextBox
+		private System.Windows.Forms.TextBox mTextBox
 		{
 			get
 			{
@@ -220,7 +219,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// Same handler swap for the text box's TextChanged.
 				EventHandler value2 = mTextBox_TextChanged;
-				TextBox textBox = _mTextBox;
+				System.Windows.Forms.TextBox textBox = _mTextBox;
 				if (textBox != null)
 				{
 					textBox.TextChanged -= value2;
@@ -235,9 +234,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		}
 
 		[AccessedThroughProperty("mButton")]
-		private Button _mButton;
+		private System.Windows.Forms.Button _mButton;
 
-		private Button mButton
+		private System.Windows.Forms.Button mButton
 		{
 			get
 			{
@@ -248,7 +247,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				// Same handler swap for the button's Click.
 				EventHandler value2 = mButton_Click;
-				Button button = _mButton;
+				System.Windows.Forms.Button button = _mButton;
 				if (button != null)
 				{
 					button.Click -= value2;
@@ -460,11 +459,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				_ = new ResourceManager(typeof(ComboBox));
 				mPictureComboBox = new InternalPictureComboBox();
-				mTextBox = new TextBox();
-				mButton = new Button();
-				mPicture = new PictureBox();
-				mPanelLeft = new Panel();
-				mPanelOutter = new Panel();
+				mTextBox = new System.Windows.Forms.TextBox();
+				mButton = new System.Windows.Forms.Button();
+				mPicture = new System.Windows.Forms.PictureBox();
+				mPanelLeft = new System.Windows.Forms.Panel();
+				mPanelOutter = new System.Windows.Forms.Panel();
 				mPictureComboBox.DrawMode = DrawMode.OwnerDrawFixed;
 				mPictureComboBox.Location = new System.Drawing.Point(0, 0);
 				mPictureComboBox.Name = "mPictureComboBox";
@@ -514,8 +513,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				// The button lives inside the text box and is docked to its right edge.
 				mTextBox.Controls.Add(mButton);
 				mButton.Dock = DockStyle.Right;
-				((Control)base.Container).SizeChanged += Container_SizeChanged;
+				((System.Windows.Forms.Control)base.Container).SizeChanged += Container_SizeChanged;
 			}
+		}
+
+		/// <summary>
+		/// Keeps the combo box, whose list the drop-down button opens, as wide as the control.
+		/// </summary>
+		private void Container_SizeChanged(object sender, EventArgs e)
+		{
+			mPictureComboBox.Width = base.Container.Width;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -526,7 +533,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			{
 				if (base.Container != null)
 				{
-					((Control)base.Container).SizeChanged -= Container_SizeChanged;
+					((System.Windows.Forms.Control)base.Container).SizeChanged -= Container_SizeChanged;
 				}
 				mPictureComboBox.Dispose();
 				mPicture.Dispose();
@@ -654,8 +661,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		protected override void OnTBDesignTimeInit(EventArgs e)
 		{
 			base.OnTBDesignTimeInit(e);
-			Button button = new Button();
-			((Control)this.DesignTimeControl).Controls.Add(button);
+			System.Windows.Forms.Button button = new System.Windows.Forms.Button();
+			((System.Windows.Forms.Control)this.DesignTimeControl).Controls.Add(button);
 			button.Dock = DockStyle.Right;
 			// The designer preview shows a disabled drop-down button, 22 px scaled for high DPI.
 			button.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(22);
@@ -675,7 +682,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				mPictureComboBox.ItemWidth = ItemWidth;
 				// Aligns the hidden combo box with the bottom edge of the container, so its list
 				// drops below the visible text box.
-				mPictureComboBox.Top = checked(((Control)base.Container).Height - mPictureComboBox.Height);
+				mPictureComboBox.Top = checked(((System.Windows.Forms.Control)base.Container).Height - mPictureComboBox.Height);
 				// The runtime button is 20 px wide, scaled for high DPI.
 				mButton.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
 			}
@@ -718,7 +725,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				stream.Append("<p \r\n");
 				// The caption is right-aligned in a box that ends 5 px left of the control.
 				stream.Append("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(base.Top + e.y) + "px; width:" + Conversions.ToString(base.Left + e.x - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-				stream.Append(Tools.ToHtml(Caption) + "\r\n");
+				stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
 				stream.Append("</p>\r\n");
 				style = "position:absolute; left:" + Conversions.ToString(base.Left + e.x) + "px; top:" + Conversions.ToString(base.Top + e.y) + "px; width:" + Conversions.ToString(base.Width) + "px; height:" + Conversions.ToString(base.Height) + "px;";
 			}
@@ -740,7 +747,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 				stream.Append("'\r\n");
 				stream.Append("       name    = '" + base.Guid + "'\r\n");
-				stream.Append("       value   = '" + Tools.ToHtml(TextValue) + "'\r\n");
+				stream.Append("       value   = '" + Forms.Tools.ToHtml(TextValue) + "'\r\n");
 				stream.Append("/>\r\n");
 			}
 			else
@@ -784,7 +791,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				}
 				else
 				{
-					stream.Append("<option selected value='" + Tools.ToHtml(value) + "'>" + Tools.ToHtml(textValue) + "\r\n");
+					stream.Append("<option selected value='" + Forms.Tools.ToHtml(value) + "'>" + Forms.Tools.ToHtml(textValue) + "\r\n");
 				}
 				bool flag = true;
 				mode2 = base.Dialog.Mode;
@@ -805,7 +812,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 							PictureItem pictureItem = (PictureItem)enumerator.Current;
 							// Web options use the code as both value and label, because no images
 							// are rendered.
-							stream.Append("<option value='" + Tools.ToHtml(pictureItem.Text) + "'>" + Tools.ToHtml(pictureItem.Text) + "\r\n");
+							stream.Append("<option value='" + Forms.Tools.ToHtml(pictureItem.Text) + "'>" + Forms.Tools.ToHtml(pictureItem.Text) + "\r\n");
 						}
 					}
 					finally
@@ -834,7 +841,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 				string text2 = "";
 				// The Value setter can write "code - name". The text is split at the dash and
 				// trimmed, and only a known code is kept. Anything else clears the value to "".
-				Tools.StrSplit(ref text, ref text2, "-");
+				Forms.Tools.StrSplit(ref text, ref text2, "-");
 				text = text.Trim();
 				if (mPictureList.ContainsKey(text))
 				{

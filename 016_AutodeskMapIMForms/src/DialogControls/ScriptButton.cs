@@ -8,7 +8,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.DialogControls
 {
-    [DialogControlAttribute("API", 51)]
+    [DialogControl("API", 51)]
     public sealed class ScriptButton : Control
     {
         private System.Windows.Forms.Button _DesktopButton;

@@ -45,9 +45,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		private Hashtable mBuffer;
 		private bool mIsValueUpToDate;
 
-		private TextBox _mTextBox;
+		private System.Windows.Forms.TextBox _mTextBox;
 
-		private TextBox mTextBox
+		private System.Windows.Forms.TextBox mTextBox
 		{ 
 			get
 			{ 
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			if (IsDesktop)
 			{
 				// desktop controls
-				this.mTextBox = new TextBox();
+				this.mTextBox = new System.Windows.Forms.TextBox();
 				this.mTextBox.BackColor = System.Drawing.Color.White;
 				this.mTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
 				this.mTextBox.Location = new System.Drawing.Point(16, 16);
@@ -263,6 +263,22 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			}
 		}
 
+		/// <summary>
+		/// Shows font and colour on the design-time control.
+		/// </summary>
+		private void RefreshDesignTimeControl()
+		{
+			Tools.ApplyFontAndColor(this.DesignTimeControl, this.FontName, this.FontSize, this.FontStyle, this.ForeColor);
+		}
+
+		/// <summary>
+		/// Shows font and colour on the text box that displays the query result.
+		/// </summary>
+		private void InitFontAndColor()
+		{
+			Tools.ApplyFontAndColor(this.mTextBox, this.FontName, this.FontSize, this.FontStyle, this.ForeColor);
+		}
+
 		protected override void OnTBDesignTimeInit(EventArgs e)
 		{
 			base.OnTBDesignTimeInit(e);
@@ -388,7 +404,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						case DataType.DateTime:
 						case DataType.Time:
 						case DataType.Clob:
-							sql = sql + "'" + value.ToSQLValue() + "'";
+							sql = sql + "'" + Forms.Tools.ToSQLValue(value) + "'";
 							break;
 						case DataType.Number:
 						{
@@ -448,7 +464,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 							// Val reads the leading number of Precision, e.g. "2" gives 2, which
 							// is passed to FormatNumber. An empty Precision leaves the value as
 							// read.
-							retValue = retValue.FormatNumber((int) Math.Round(Conversion.Val(Precision)));
+							retValue = Forms.Tools.FormatNumber(retValue, (int) Math.Round(Conversion.Val(Precision)));
 						}
 						if (testMode)
 						{
@@ -577,7 +593,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						// The caption ends 5px left of the field, e.g. Left 100 and x 10 give
 						// width 105 for a field starting at 110.
 						s.Append("       style   = 'position:absolute; left:0px; top:" + (this.Top + e.y).ToString() + "px; width:" + (this.Left + e.x - 5).ToString() + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n");
-						s.Append((this.Caption).ToHtml() + "\r\n");
+						s.Append(Forms.Tools.ToHtml(this.Caption) + "\r\n");
 						s.Append("</p>\r\n");
 
 						style = (("position:absolute; left:" + (this.Left + e.x).ToString() + "px; top:" + (this.Top + e.y).ToString() + "px; width:" + this.Width.ToString() + "px; height:" + this.Height.ToString() + "px;"));
@@ -598,7 +614,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					s.Append("'\r\n");
 
 					s.Append("       name    = '" + this.Guid + "'\r\n");
-					s.Append("       value   = '" + this.TextValue.ToHtml() + "'\r\n");
+					s.Append("       value   = '" + Forms.Tools.ToHtml(this.TextValue) + "'\r\n");
 					s.Append("/>\r\n");
 					break;
 
@@ -723,7 +739,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			this.Id = c.ID;
 		}
 
-		public TextBox DesktopControl
+		public System.Windows.Forms.TextBox DesktopControl
 		{
 			get
 			{

@@ -336,7 +336,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 			case Autodesk.Map.IM.Data.DataType.Clob:
 			case Autodesk.Map.IM.Data.DataType.NClob:
 				// Text-like types, Currency included, are written as quoted literals.
-				text = "'" + Tools.ToSQLValue(text) + "'";
+				text = "'" + Forms.Tools.ToSQLValue(text) + "'";
 				break;
 			default:
 				// Numeric input takes a comma as the decimal point, so "1,5" becomes "1.5". It
@@ -352,7 +352,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 			}
 		}
 		string text2 = DetailFilter;
-		text2 = Tools.ReplaceSqlParameter(text2, Dialog.Record.Row);
+		text2 = Forms.Tools.ReplaceSqlParameter(text2, Dialog.Record.Row);
 		text2 = text2.TrimEnd();
 		// Writes only when the filter, with the current row's values filled in, resolved without
 		// "#Error#" and matches the data source's filter after trimming.
@@ -376,10 +376,10 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 				{
 					Dialog.ConnectionTools.Execute(sql);
 				}
-				catch (Exception projectError)
+				catch (System.Exception projectError)
 				{
 					ProjectData.SetProjectError(projectError);
-					Exception ex = projectError;
+					System.Exception ex = projectError;
 					Application.MessageBox(ex.Message, Resources.ErrorWhileUpdatingRecord, showDetails: true);
 					ProjectData.ClearProjectError();
 				}
@@ -408,7 +408,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		{
 			stream.Append("<p \r\n");
 			stream.Append(unchecked("       style   = 'position:absolute; left:0px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Left + e.x - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>\r\n"));
-			stream.Append(Tools.ToHtml(Caption) + "\r\n");
+			stream.Append(Forms.Tools.ToHtml(Caption) + "\r\n");
 			stream.Append("</p>\r\n");
 			arg = unchecked("position:absolute; left:" + Conversions.ToString(Left + e.x) + "px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(Width) + "px; height:" + Conversions.ToString(Height) + "px; ");
 		}
@@ -530,7 +530,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 		{
 			return "";
 		}
-		text = Autodesk.Map.IM.Forms.Tools.GetFilterValue(Dialog.ConnectionTools, DetailFieldName, text, DetailFieldType);
+		text = Autodesk.Map.IM.Forms.DialogControls.Tools.GetFilterValue(Dialog.ConnectionTools, DetailFieldName, text, DetailFieldType);
 		string text2 = Autodesk.Map.IM.Forms.Tools.ReplaceParameterWithTableName(DetailFilter, "a");
 		// Builds an existence test, e.g. " AND (0<(select count(*) FROM T where <filter>
 		// <condition>))", with the filter's parameters replaced by the alias "a". An empty value

@@ -18,9 +18,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 	[DialogControl("STATIC",62)]
 	public sealed class StaticPicture : Control
 	{
-		private PictureBox mDesignTimePictureBox;
-		private PictureBox _mPictureBox;
-		private PictureBox mPictureBox
+		private System.Windows.Forms.PictureBox mDesignTimePictureBox;
+		private System.Windows.Forms.PictureBox _mPictureBox;
+		private System.Windows.Forms.PictureBox mPictureBox
 		{
 			get
 			{
@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			if (IsDesktop)
 			{
 				// defines the picture box
-				mPictureBox = new PictureBox();
+				mPictureBox = new System.Windows.Forms.PictureBox();
 				mPictureBox.Dock = DockStyle.Fill;
 				mPictureBox.Location = new System.Drawing.Point(0, 0);
 				mPictureBox.Size = new System.Drawing.Size(200, 80);
@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		protected override void OnTBDesignTimeInit(EventArgs e)
 		{
 			base.OnTBDesignTimeInit(e);
-			mDesignTimePictureBox = new PictureBox();
+			mDesignTimePictureBox = new System.Windows.Forms.PictureBox();
 			// add a border around the control in form editor...
 			DesignTimeControl.BorderStyle = BorderStyle.FixedSingle;
 			DesignTimeControl.Controls.Add(mDesignTimePictureBox);
@@ -455,7 +455,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		/// <summary>
 		/// Gets reference to desktop-control
 		/// </summary>
-		public PictureBox DesktopControl
+		public System.Windows.Forms.PictureBox DesktopControl
 		{
 			get
 			{

@@ -2,11 +2,9 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Doc.Forms;
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms.DialogControls.Editors;
 using Autodesk.Map.IM.Forms.DialogControls.Validators;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Forms;
 using Autodesk.Map.IM.Forms.Interaction;
 using Autodesk.Map.IM.Forms.My.Resources;
 using Autodesk.Map.IM.Forms.Web;
@@ -69,13 +67,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         /// <remarks></remarks>
         [AccessedThroughProperty("mButtonDate")]
-        private Button _mButtonDate;
+        private System.Windows.Forms.Button _mButtonDate;
         
         /// <summary>
         /// gets or sets the mButtonDate.
         /// </summary>
         /// <remarks></remarks>
-        private Button mButtonDate
+        private System.Windows.Forms.Button mButtonDate
         {
             get
             {
@@ -85,7 +83,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 EventHandler value2 = mButtonDate_Click;
-                Button buttonDate = _mButtonDate;
+                System.Windows.Forms.Button buttonDate = _mButtonDate;
                 if (buttonDate != null)
                 {
                     buttonDate.Click -= value2;
@@ -104,13 +102,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         /// <remarks></remarks>
         [AccessedThroughProperty("mButtonFileOpen")]
-        private Button _mButtonFileOpen;
+        private System.Windows.Forms.Button _mButtonFileOpen;
 
         /// <summary>
         /// gets or sets the mButtonFileOpen.
         /// </summary>
         /// <remarks></remarks>
-        private Button mButtonFileOpen
+        private System.Windows.Forms.Button mButtonFileOpen
         {
             get
             {
@@ -120,7 +118,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 EventHandler value2 = mButtonFileOpen_Click;
-                Button buttonFileOpen = _mButtonFileOpen;
+                System.Windows.Forms.Button buttonFileOpen = _mButtonFileOpen;
                 if (buttonFileOpen != null)
                 {
                     buttonFileOpen.Click -= value2;
@@ -139,13 +137,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         /// <remarks></remarks>
         [AccessedThroughProperty("mButtonFileSelect")]
-        private Button _mButtonFileSelect;
+        private System.Windows.Forms.Button _mButtonFileSelect;
 
         /// <summary>
         /// gets or sets the mButtonFileSelect.
         /// </summary>
         /// <remarks></remarks>
-        private Button mButtonFileSelect
+        private System.Windows.Forms.Button mButtonFileSelect
         {
             get
             {
@@ -155,7 +153,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 EventHandler value2 = mButtonFileSelect_Click;
-                Button buttonFileSelect = _mButtonFileSelect;
+                System.Windows.Forms.Button buttonFileSelect = _mButtonFileSelect;
                 if (buttonFileSelect != null)
                 {
                     buttonFileSelect.Click -= value2;
@@ -173,13 +171,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         /// </summary>
         /// <remarks></remarks>
         [AccessedThroughProperty("mButtonFilterComboBox")]
-        private Button _mButtonFilterComboBox;
+        private System.Windows.Forms.Button _mButtonFilterComboBox;
 
         /// <summary>
         /// gets or sets the mButtonFilterComboBox.
         /// </summary>
         /// <remarks></remarks>
-        private Button mButtonFilterComboBox
+        private System.Windows.Forms.Button mButtonFilterComboBox
         {
             get
             {
@@ -189,7 +187,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             set
             {
                 EventHandler value2 = mButtonFilterComboBox_Click;
-                Button buttonFilterComboBox = _mButtonFilterComboBox;
+                System.Windows.Forms.Button buttonFilterComboBox = _mButtonFilterComboBox;
                 if (buttonFilterComboBox != null)
                 {
                     buttonFilterComboBox.Click -= value2;
@@ -605,7 +603,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 //set the scrollbars
                 if (MultiLine)
                 {
-                    Tools.SetAutoScrollBars(mTextBox, mGraphics);
+                    Forms.Tools.SetAutoScrollBars(mTextBox, mGraphics);
                 }
                 else
                 {
@@ -688,7 +686,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         {
                             case DialogMode.View:
                                 {
-                                    mButtonFilterComboBox.Visible = Dialog.DefaultMode == DialogDefaultMode.Filter;
+                                    mButtonFilterComboBox.Visible = (DialogDefaultMode)Dialog.DefaultMode == DialogDefaultMode.Filter;
                                     break;
                                 }
                             case DialogMode.Filter:
@@ -739,7 +737,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     x = checked((int)Math.Round(Conversion.Val(Precision)));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
@@ -904,7 +902,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             //  Set Autoscroll bars for desktop.
             if (MultiLine)
             {
-                Tools.SetAutoScrollBars(mTextBox, mGraphics);
+                Forms.Tools.SetAutoScrollBars(mTextBox, mGraphics);
             }
 
             if (mAllowTextChangedEvent && Dialog.Mode == DialogMode.View)
@@ -1048,7 +1046,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 page.AppendLine("<p ");
                 page.AppendLine("       style   = 'position:absolute; left:0px; top:" + (Top + e.y) + "px; width:" + (Left + e.x - 5) + "px; font-family:arial; font-size:xx-small; text-align:right; z-index:900'>");
-                page.AppendLine(Tools.ToHtml(Caption));
+                page.AppendLine(Forms.Tools.ToHtml(Caption));
                 page.AppendLine("</p>");
             }
 
@@ -1187,7 +1185,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             }
             else
             {
-                page.Append("       value   = '" + Tools.ToHtml(DisplayValue) + "'\r\n");
+                page.Append("       value   = '" + Forms.Tools.ToHtml(DisplayValue) + "'\r\n");
                 page.Append("/>\r\n");
             }
             int h = 0;
@@ -1482,10 +1480,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             {
                 File.Move(e.ServerFilename, destdir + mFilename);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
+                System.Exception ex2 = ex;
                 Application.MessageBox(ex2.Message + ".\r\n(" + e.ServerFilename + " -> " + destdir + mFilename);
                 ProjectData.ClearProjectError();
             }
@@ -1514,7 +1512,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             if (mButtonDate is null)
             {
                 //add the button
-                mButtonDate = new Button();
+                mButtonDate = new System.Windows.Forms.Button();
                 mButtonDate.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
                 mButtonDate.Text = "..";
                 mTextBox.Controls.Add(mButtonDate);
@@ -1536,7 +1534,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 if (mButtonFilterComboBox is null)
                 {
                     // Add the Filter Combo Box button.
-                    mButtonFilterComboBox = new Button();
+                    mButtonFilterComboBox = new System.Windows.Forms.Button();
 
                     mButtonFilterComboBox.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
                     mButtonFilterComboBox.Text = "";
@@ -1577,7 +1575,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 if (mButtonFileOpen is null)
                 {
                     // add the file open button.
-                    mButtonFileOpen = new Button();
+                    mButtonFileOpen = new System.Windows.Forms.Button();
 
                     mButtonFileOpen.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
                     mButtonFileOpen.Text = "";
@@ -1590,7 +1588,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                     //add the select a file button
 
-                    mButtonFileSelect = new Button();
+                    mButtonFileSelect = new System.Windows.Forms.Button();
 
                     mButtonFileSelect.Width = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
                     mButtonFileSelect.Text = "";

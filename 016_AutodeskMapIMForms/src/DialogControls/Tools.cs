@@ -18,6 +18,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 {
     internal class Tools
     {
+        /// <summary>
+        /// Shows a control's font (name, size and the style the font editor stores, a number or
+        /// style names) and its colour (a name or #RRGGBB) on a Windows Forms control.
+        /// </summary>
+        internal static void ApplyFontAndColor(System.Windows.Forms.Control target, string fontName, int fontSize, string fontStyle, string foreColor)
+        {
+            System.Drawing.FontStyle style = (System.Drawing.FontStyle)Enum.Parse(typeof(System.Drawing.FontStyle), fontStyle);
+            target.Font = new System.Drawing.Font(fontName, fontSize, style);
+            target.ForeColor = System.Drawing.ColorTranslator.FromHtml(foreColor);
+        }
+
         public Tools()
         {
         }
@@ -356,7 +367,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
                 returnValue = tmp;
             }
-            catch (Exception ex4)
+            catch (System.Exception ex4)
             {
                 ProjectData.SetProjectError(ex4);
                 var err = Information.Err().Description;

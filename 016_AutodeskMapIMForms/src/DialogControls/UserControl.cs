@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			Autodesk.Map.IM.Data.Doc.Forms.UserControl dbControl = new Autodesk.Map.IM.Data.Doc.Forms.UserControl(this.Dialog.DataDocFormsDialog);
 			// A fresh GUID gives every stored control its own name.
-			dbControl.Name = Guid.NewGuid().ToString();
+			dbControl.Name = System.Guid.NewGuid().ToString();
 			this.Dialog.DataDocFormsDialog.Controls.Add(dbControl);
 
 			this.mDataDocFormsControl = dbControl;

@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Forms.Init
 				// to ci. Overriding this metadata a second time throws.
 				FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata((object)XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)));
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// Any failure is discarded, leaving the culture unchanged without notice.
 				ProjectData.SetProjectError(ex);
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Forms.Init
 			// Only an open main dialog blocks the start. An administration window does not.
 			if (mMainForm != null)
 			{
-				Interaction.MsgBox((object)Resources.ApplicationIsAlreadyRunning, MsgBoxStyle.ApplicationModal);
+				Microsoft.VisualBasic.Interaction.MsgBox((object)Resources.ApplicationIsAlreadyRunning, MsgBoxStyle.ApplicationModal);
 			}
 			else
 			{
@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Forms.Init
 		{
 			if (mMainForm != null)
 			{
-				Interaction.MsgBox((object)Resources.ApplicationIsAlreadyRunning, MsgBoxStyle.ApplicationModal);
+				Microsoft.VisualBasic.Interaction.MsgBox((object)Resources.ApplicationIsAlreadyRunning, MsgBoxStyle.ApplicationModal);
 			}
 			else
 			{

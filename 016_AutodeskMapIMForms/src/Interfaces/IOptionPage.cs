@@ -19,7 +19,7 @@ public interface IOptionPage
     void OnReset(object sender, EventArgs e);
     void OnTreeNodeClicked(object sender, TreeNodeEventArgs e);
     bool ShowReopenHint { get; }
-    Control Desktop { get; }
+    System.Windows.Forms.Control Desktop { get; }
     string Text { get; set; }
     string MenuItemText { get; set; }
     TreeNode TreeNode { get; set; }

@@ -85,13 +85,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
 				}
 				InitialWidth = DateFormatWidth;
 			}
-			else if (propDef.DataType == PC.PropertyDataType.Boolean
+			else if (propDef.DataType == PC.PropertyDataType.Bool
 				&& propDef.IsSystem)
 			{
 				Alignment = HAlignment.Center;
 				ImageList = new ColumnImageList();
-				ImageList.AssignImage(() => VaultFormsImages.GetImage(VaultFormsImages.ImageIds16.Check), true);
-				ImageList.AssignImage(() => VaultFormsImages.GetImage(VaultFormsImages.ImageIds16.BlankImage), false);
+				ImageList.AssignImage(() => VaultFormsImages.GetImage(VaultFormsImages.ImageIds16.Check), true, null, false);
+				ImageList.AssignImage(() => VaultFormsImages.GetImage(VaultFormsImages.ImageIds16.BlankImage), false, null, false);
 			}
 		}
 

@@ -285,7 +285,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
             }
             else
             {
-                columnSettings = ColumnSettings.GetColumnSettings(this.Connection, propdefSystemName);
+                columnSettings = Library.ColumnSettings.GetColumnSettings(this.Connection, propdefSystemName);
 
                 // If a custom column width hasn't been populated, then use the default.
                 if (columnSettings == null)

@@ -375,18 +375,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 				// against either the tree children or the plain name list, whichever this instance
 				// was given.
 				var ret = base.ValidateFolderName(folderName, out adjustedName, out errorMessage);
-				if (ret == ValidateNameErrorCode.Valid)
+				if (ret == ValidateNameErrorCode.None)
 				{
 					string newName = adjustedName;
 					if (m_existingChildren != null && m_existingChildren.Any(c => c.Entity.EntityName.Equals(newName, StringComparison.InvariantCultureIgnoreCase)))
 					{
 						errorMessage = string.Format(Resource.FolderExistsErrorMessage, newName);
-						return ValidateNameErrorCode.ItemExists;
+						return ValidateNameErrorCode.NameIsNotUnique;
 					}
 					if (m_existingNames != null && m_existingNames.Any(n => n.Equals(newName, StringComparison.InvariantCultureIgnoreCase)))
 					{
 						errorMessage = string.Format(Resource.FolderExistsErrorMessage, newName);
-						return ValidateNameErrorCode.ItemExists;
+						return ValidateNameErrorCode.NameIsNotUnique;
 					}
 				}
 

@@ -37,7 +37,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             m_copyDesignClientConfigurationPrompt = new PromptDefinition(
                  "CopyDesignClientConfigurationPrompt", Resource.CopyDesignDistributedConfigsPromptMsg,
                  Resource.CopyDesignDistributedConfigsPromptCommand, PromptStyle.YesNo, PromptAnswer.Yes,
-                 Resource.CopyDesignDistributedConfigsPromptTitle, PromptAnswer.No, PromptInstruction.Connect);
+                 Resource.CopyDesignDistributedConfigsPromptTitle, PromptAnswer.No, PromptInstruction.PromptAlways);
 
             // register the prompt with the Forms.Library.PromptService
             PromptService.RegisterPrompt(m_copyDesignClientConfigurationPrompt, false);

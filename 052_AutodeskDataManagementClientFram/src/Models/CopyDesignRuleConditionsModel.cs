@@ -91,7 +91,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 // The duplicate is reported to the user with a message box and false is returned,
                 // so callers can keep the edit open.
-                Library.ShowMessage(Resource.CopyDesignRuleCriteriaDuplicate, Resource.CopyDesignRuleCriteriaDuplicateTitle, ButtonConfiguration.Ok);
+                Framework.Forms.Library.ShowMessage(Resource.CopyDesignRuleCriteriaDuplicate, Resource.CopyDesignRuleCriteriaDuplicateTitle, ButtonConfiguration.Ok);
                 return false;
             }
             // Appends the condition at the end, which keeps the order in which conditions were
@@ -122,7 +122,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 // Any equal condition counts here, including oldCond itself, so saving an edit
                 // with no changes shows the duplicate warning and leaves the list as it was.
-                Library.ShowMessage(Resource.CopyDesignRuleCriteriaDuplicate, Resource.CopyDesignRuleCriteriaDuplicateTitle, ButtonConfiguration.Ok);
+                Framework.Forms.Library.ShowMessage(Resource.CopyDesignRuleCriteriaDuplicate, Resource.CopyDesignRuleCriteriaDuplicateTitle, ButtonConfiguration.Ok);
                 return;
             }
 

@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.Profile.API
             selectedMainFeatures = null;
             // One tolerance from the connection's spatial tolerance is used for every projection
             // in this profile.
-            tolerance = Tolerance.CreateFromSDOTolerance(Connection.DefaultSpatialTolerance);
+            tolerance = PlaneGeometry.Tolerance.CreateFromSDOTolerance(Connection.DefaultSpatialTolerance);
             invalidMainFeaturesField = new List<InvalidMainFeature>();
             featuresForDetail = new Dictionary<DefinitionDetail, FeatureList>();
         }
@@ -429,11 +429,11 @@ namespace Autodesk.Map.IM.Profile.API
             }
 
             boundingBoxField = new Polygon();
-            boundingBoxField.Add(new LinePoint(minEasting, minNorthing, 0));
-            boundingBoxField.Add(new LinePoint(minEasting, maxNorthing, 0));
-            boundingBoxField.Add(new LinePoint(maxEasting, maxNorthing, 0));
-            boundingBoxField.Add(new LinePoint(maxEasting, minNorthing, 0));
-            boundingBoxField.Add(new LinePoint(minEasting, minNorthing, 0));
+            boundingBoxField.Add(new LinePoint(minEasting, minNorthing, 0.0));
+            boundingBoxField.Add(new LinePoint(minEasting, maxNorthing, 0.0));
+            boundingBoxField.Add(new LinePoint(maxEasting, maxNorthing, 0.0));
+            boundingBoxField.Add(new LinePoint(maxEasting, minNorthing, 0.0));
+            boundingBoxField.Add(new LinePoint(minEasting, minNorthing, 0.0));
         }
 
         /// <summary>
@@ -661,7 +661,7 @@ namespace Autodesk.Map.IM.Profile.API
                 if (mainFeatures.Count != 0)
                 {
                     whereClauses =
-                        Extensions.BuildMultipleInConditionsEnumerable(Connection, mainFeatures.FIDs, mainFeatureClass.Attributes.PrimaryKey);
+                        Data.DAL.Extensions.BuildMultipleInConditionsEnumerable(Connection, mainFeatures.FIDs, mainFeatureClass.Attributes.PrimaryKey);
                 }
                 else
                 {
@@ -1554,7 +1554,7 @@ namespace Autodesk.Map.IM.Profile.API
 
             // The FID list may be split into several IN conditions, so one query runs per
             // condition and the results are combined.
-            var temp1 = Extensions.BuildMultipleInConditionsEnumerable(this.Connection, mainFeatureFIDs, mainFeatureClass.Attributes.PrimaryKey);
+            var temp1 = Data.DAL.Extensions.BuildMultipleInConditionsEnumerable(this.Connection, mainFeatureFIDs, mainFeatureClass.Attributes.PrimaryKey);
             FeatureList filteredMainFeatures = new FeatureList();
             foreach (var temp2 in temp1)
             {
@@ -2479,7 +2479,7 @@ namespace Autodesk.Map.IM.Profile.API
                         subFeatures = new FeatureList();
                         // FID_PARENT of sub-features refers to the FIDs of the profile features,
                         // split into as many IN conditions as needed.
-                        var whereClause = Extensions.BuildMultipleInConditionsEnumerable(
+                        var whereClause = Data.DAL.Extensions.BuildMultipleInConditionsEnumerable(
                         Connection,
                         "FID_PARENT",
                         features[featureClass].FIDs,
@@ -2770,7 +2770,7 @@ namespace Autodesk.Map.IM.Profile.API
             }
         }
         #endregion
-        [ChildRelation("TB_PROFILE_AXIS", "FID_PROFILE", "FID", RelationType.OneToOne)]
+        [ChildRelation("TB_PROFILE_AXIS", "FID_PROFILE", "FID", Modules.Common.API.RelationType.OneToOne)]
         public ProfileAxis ProfileAxis
         {
             get

@@ -81,8 +81,8 @@ namespace Autodesk.Map.IM.Profile.Administrator
             // When parsing fails tryDouble is 0, so only the parse check above causes the
             // rejection. Rounding to 9 places means that, for example, 9999999999.9999999999
             // rounds to 1e10 and is rejected.
-            double tryDoubleRound = Math.Round(tryDouble, 9);
-            if (Math.Abs(tryDoubleRound) >= ACCEPTED_MAX_VALUE)
+            double tryDoubleRound = System.Math.Round(tryDouble, 9);
+            if (System.Math.Abs(tryDoubleRound) >= ACCEPTED_MAX_VALUE)
             {
                 result = new ValidationResult(false, ErrorMessage);
             }          

@@ -61,7 +61,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                 result = new ValidationResult(false, ErrorMessage);
             }
 
-            double tryDoubleRound = Math.Round(tryDouble, 9);
+            double tryDoubleRound = System.Math.Round(tryDouble, 9);
             // No Math.Abs is needed here, because negative values were already rejected above.
             if (tryDoubleRound >= NumericStringValidationRule.ACCEPTED_MAX_VALUE)
             {

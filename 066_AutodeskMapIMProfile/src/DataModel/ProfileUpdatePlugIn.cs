@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Profile.DataModel
 
         public override CategoryType Category()
         {
-            return CategoryType.DataObjects;
+            return CategoryType.Extension;
         }
 
         /// <summary>

@@ -13,16 +13,16 @@ namespace Autodesk.Map.IM.Profile.Math
     public class GeometryTransformer2D
     {
         /// <summary>
-        /// Rotates the given point around a center with hte specified angle in <see cref="MeasuringUnit.Degree"/>.
+        /// Rotates the given point around a center with hte specified angle in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.
         /// </summary>
         /// <param name="point">The point to transform.</param>
         /// <param name="center">The center where to transform the point around.</param>
-        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.Degree"/>.</param>
-        /// <returns>The Point after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</param>
+        /// <returns>The Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static Point RotateBy(Point point, Point center, double angle)
         {
             // Forwards with Degree, so the private overload skips its unit conversion.
-            return RotateBy(point, center, angle, MeasuringUnit.Degree);
+            return RotateBy(point, center, angle, MeasuringUnit.DegreeCounterClockwise);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <param name="center">The center where to transform the point around.</param>
         /// <param name="angle">The angle to rotate.</param>
         /// <param name="unit">The <see cref="MeasuringUnit"/> of the <paramref name="angle"/>.</param>
-        /// <returns>The Point after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <returns>The Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         private static Point RotateBy(Point point, Point center, double angle, MeasuringUnit unit)
         {
             // convert the angle to the default unit if necessary
@@ -40,9 +40,9 @@ namespace Autodesk.Map.IM.Profile.Math
 
             // The angle is converted only when another unit is given. The point itself is modified
             // and the same instance is returned.
-            if (unit != MeasuringUnit.Degree)
+            if (unit != MeasuringUnit.DegreeCounterClockwise)
             {
-                tmpAngle = Conversion.FromUnitToUnit(tmpAngle, unit, MeasuringUnit.Degree);
+                tmpAngle = Conversion.FromUnitToUnit(tmpAngle, unit, MeasuringUnit.DegreeCounterClockwise);
             }
 
             // move point to origin
@@ -81,15 +81,15 @@ namespace Autodesk.Map.IM.Profile.Math
 
         /// <summary>
         /// Rotates a copy of the given <paramref name="point"/> around the <paramref name="center"/> with the specified <paramref name="angle"/> in 
-        /// <see cref="MeasuringUnit.Degree"/>.
+        /// <see cref="MeasuringUnit.DegreeCounterClockwise"/>.
         /// </summary>
         /// <param name="point">The point to be used to create the copy.</param>
         /// <param name="center">The center where to transform the point around.</param>
-        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.Degree"/>.</param>
-        /// <returns>The copy of the Point after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</param>
+        /// <returns>The copy of the Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static Point RotatedCopyBy(Point point, Point center, double angle)
         {
-            return RotatedCopyBy(point, center, angle, MeasuringUnit.Degree);
+            return RotatedCopyBy(point, center, angle, MeasuringUnit.DegreeCounterClockwise);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <param name="center">The center where to transform the point around.</param>
         /// <param name="angle">The angle to rotate.</param>
         /// <param name="unit">The <see cref="MeasuringUnit"/> of the <paramref name="angle"/>.</param>
-        /// <returns>The copy of the Point after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <returns>The copy of the Point after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static Point RotatedCopyBy(Point point, Point center, double angle, MeasuringUnit unit)
         {
             // The copy keeps X, Y and Z, so the caller's point is never modified here.
@@ -109,15 +109,15 @@ namespace Autodesk.Map.IM.Profile.Math
         }
 
         /// <summary>
-        /// Rotates the given LineString around a center with the specified angle in <see cref="MeasuringUnit.Degree"/>..
+        /// Rotates the given LineString around a center with the specified angle in <see cref="MeasuringUnit.DegreeCounterClockwise"/>..
         /// </summary>
         /// <param name="lineString">The LineString to be transformed.</param>
         /// <param name="center">The center where to transform the LineString around.</param>
-        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.Degree"/>.</param>
-        /// <returns>The LineString after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</param>
+        /// <returns>The LineString after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static LineString RotateBy(LineString lineString, Point center, double angle)
         {
-            return RotateBy(lineString, center, angle, MeasuringUnit.Degree);
+            return RotateBy(lineString, center, angle, MeasuringUnit.DegreeCounterClockwise);
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <param name="center">The center where to transform the LineString around.</param>
         /// <param name="angle">The angle to rotate.</param>
         /// <param name="unit">The <see cref="MeasuringUnit"/> of the <paramref name="angle"/>.</param>
-        /// <returns>The LineString after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <returns>The LineString after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static LineString RotateBy(LineString lineString, Point center, double angle, MeasuringUnit unit)
         {
             // Each point is rotated in place through the indexer. An empty LineString comes back
@@ -143,15 +143,15 @@ namespace Autodesk.Map.IM.Profile.Math
 
         /// <summary>
         /// Rotates a copy of the given <paramref name="lineString"/> around the <paramref name="center"/> with the specified <paramref name="angle"/> in 
-        /// <see cref="MeasuringUnit.Degree"/>.
+        /// <see cref="MeasuringUnit.DegreeCounterClockwise"/>.
         /// </summary>
         /// <param name="lineString">The LineString to be used to create a copy.</param>
         /// <param name="center">The center where to transform the LineString around.</param>
-        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.Degree"/>.</param>
-        /// <returns>The copy of the LineString after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <param name="angle">The angle to rotate in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</param>
+        /// <returns>The copy of the LineString after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static LineString RotatedCopyBy(LineString lineString, Point center, double angle)
         {
-            return RotatedCopyBy(lineString, center, angle, MeasuringUnit.Degree);
+            return RotatedCopyBy(lineString, center, angle, MeasuringUnit.DegreeCounterClockwise);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <param name="center">The center where to transform the LineString around.</param>
         /// <param name="angle">The angle to rotate.</param>
         /// <param name="unit">The <see cref="MeasuringUnit"/> of the <paramref name="angle"/>.</param>
-        /// <returns>The copy of the LineString after transforming in <see cref="MeasuringUnit.Degree"/>.</returns>
+        /// <returns>The copy of the LineString after transforming in <see cref="MeasuringUnit.DegreeCounterClockwise"/>.</returns>
         public static LineString RotatedCopyBy(LineString lineString, Point center, double angle, MeasuringUnit unit)
         {
             // creates a copy of the list of LinePoints of the LineString

@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Profile.Math
         /// <param name="orientation">The orientation in which the comparing should be done.</param>
         /// <remarks>The default sort mode is set to <see cref="SortType.Ascending"/>.</remarks>
         public PointComparer(double orientation)
-            : this(orientation, MeasuringUnit.Degree)
+            : this(orientation, MeasuringUnit.DegreeCounterClockwise)
         { }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Autodesk.Map.IM.Profile.Math
         {
             // The orientation is stored in degrees whatever unit it came in. A zero orientation
             // skips rotation in Compare.
-            this.orientation = Conversion.FromUnitToUnit(orientation, unit, MeasuringUnit.Degree);
+            this.orientation = Conversion.FromUnitToUnit(orientation, unit, MeasuringUnit.DegreeCounterClockwise);
             this.sort = sort;
         }
         #region IComparer<T> Members

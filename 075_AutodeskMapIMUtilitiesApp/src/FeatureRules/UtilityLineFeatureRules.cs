@@ -9,7 +9,7 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.FeatureRules;

@@ -14,7 +14,7 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.PlaneGeometry.Predicates;
-using Autodesk.Map.IM.PlaneGeometry.Predicates.WithinDistance;
+using static Autodesk.Map.IM.PlaneGeometry.Predicates.WithinDistance;
 using JetBrains.Annotations;
 using Document = Autodesk.Map.IM.Forms.Document;
 

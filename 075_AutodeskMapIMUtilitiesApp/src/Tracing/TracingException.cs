@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace Autodesk.Map.IM.Utilities.App.Tracing
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This is the base for tracing errors and is abstract so that callers can catch every tracing
     /// failure together.

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
-using Autodesk.Map.IM.Utilities.Logging;
 using Autodesk.Map.IM.Workflows.Properties;
 using Button = System.Windows.Forms.Button;
 using Control = System.Windows.Forms.Control;

@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
     /// <summary>
     /// This is the data class for the file UserInterface/TraceOptionsControl.
     /// </summary>
-    [WorkflowUserControl(typeof(TraceOptionsControlDesktop))]
+    [WorkflowUserControl(typeof(TraceOptionsControlDesktop), null)]
     public class TraceOptionsData : WorkflowData
     {
         #region Fields

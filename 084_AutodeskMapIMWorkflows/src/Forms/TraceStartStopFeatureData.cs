@@ -5,10 +5,11 @@ using Autodesk.Map.IM.Data.Doc.Topologies;
 
 namespace Autodesk.Map.IM.Workflows.Forms
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Represents the data used for user selection of trace start-stop features.
     /// </summary>
-    [WorkflowUserControl(typeof(TraceStartStopFeatureControlDesktop))]
+    [WorkflowUserControl(typeof(TraceStartStopFeatureControlDesktop), null)]
     public class TraceStartStopFeatureData : WorkflowData
     {
         /// <summary>

@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
                 cmd.CommandText = string.Format(CultureInfo.InvariantCulture,
                     "select 1 from {0} where FID = :fid",
                     _featureClassName);
-                cmd.Parameters.Add(new DataParameter("fid", DbDataType.BigInt, FID, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("fid", DbDataType.Int64, FID, ParameterDirection.Input));
                 
                 Object result = cmd.ExecuteScalar();
                 // Any returned row means the FID exists. A missing row gives null from
@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
                 "{0} = :parentFid",
                 childColumnName);
 
-            DataParameter parentFidParameter = new DataParameter("parentFid", DbDataType.BigInt, parentFid, ParameterDirection.Input);
+            DataParameter parentFidParameter = new DataParameter("parentFid", DbDataType.Int64, parentFid, ParameterDirection.Input);
 
             // Rows are ordered by FID, so when several children match, the one with the lowest FID
             // is returned and a warning is logged.

@@ -376,7 +376,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
                         BindingFlags.NonPublic | BindingFlags.CreateInstance,
                         null, new object[] { parameter }, (CultureInfo) null);
                 }
-            } catch (Exception ex) {
+            } catch (System.Exception ex) {
                 if (throwException) {
                     // Reflection failures reach the caller wrapped as TargetInvocationException,
                     // not as the exception the factory or constructor threw.

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Doc.Attributes;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SystemModel;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Utilities;
@@ -378,7 +376,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
     /// Implements the interface for utility feature items.
     /// Utility feature items have a <see cref="Utility"/> attached (via <see cref="UtilityFeatureClass"/>).
     /// </summary>
-    public interface IUtilityFeatureItem : ILogicalTopologyFeatureItem
+    public interface IUtilityFeatureItem : IGeometryLogicalTopologyFeatureItem
     {
         /// <summary>
         /// Related utility data source with the two feature classes: <see cref="Utility.AttributeFeatureClassName"/> and <see cref="Utility.GeometryFeatureClassName"/>

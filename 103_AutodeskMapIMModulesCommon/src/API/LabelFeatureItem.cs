@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
             : base(feature) {
         }
 
-        [Feature(ATTRIBUTE_FID_PARENT)]
+        [FeatureAttribute(ATTRIBUTE_FID_PARENT)]
         public long? ParentFID {
             get {
                 Autodesk.Map.IM.Data.Attribute parentFid = Feature.Attributes.Get(ATTRIBUTE_FID_PARENT);
@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
             if (Log.IsDebugEnabled) {
                 Log.DebugFormat("Validate FeatureClass {0}", featureClass.Name);
             }
-	        return featureClass.Type == FeatureClassType.LabelPointFeatures;
+	        return featureClass.Type == FeatureClassType.Label;
         }
 
         public static bool ValidateFeatureClass(FeatureClass featureClass) {
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
             if (Log.IsDebugEnabled) {
                 Log.DebugFormat("Validate FeatureClass {0}", featureClass.Name);
             }
-	        return featureClass.Type == FeatureClassType.LabelPointFeatures;
+	        return featureClass.Type == FeatureClassType.Label;
         }
 
         /// <summary>

@@ -395,10 +395,10 @@ namespace Autodesk.Map.IM.Modules.Common.API
         public Line2D ToLine2D([NotNull]Tolerance tolerance)
         {
             if (tolerance == null) throw new ArgumentNullException(nameof(tolerance));
-            return ToLine2D(new Settings(tolerance, true));
+            return ToLine2D(new PlaneGeometry.Settings(tolerance, true));
         }
 
-        public Line2D ToLine2D([NotNull]Settings planeGeometrySettings)
+        public Line2D ToLine2D([NotNull]PlaneGeometry.Settings planeGeometrySettings)
         {
             if (planeGeometrySettings == null) throw new ArgumentNullException(nameof(planeGeometrySettings));
             if (Count == 0) return null;
@@ -447,10 +447,10 @@ namespace Autodesk.Map.IM.Modules.Common.API
         public Line3D ToLine3D([NotNull]Tolerance tolerance)
         {
             if (tolerance == null) throw new ArgumentNullException(nameof(tolerance));
-            return ToLine3D(new Settings(tolerance, true));
+            return ToLine3D(new PlaneGeometry.Settings(tolerance, true));
         }
 
-        public Line3D ToLine3D([NotNull]Settings planeGeometrySettings)
+        public Line3D ToLine3D([NotNull]PlaneGeometry.Settings planeGeometrySettings)
         {
             if (planeGeometrySettings == null) throw new ArgumentNullException(nameof(planeGeometrySettings));
             lock (lockObject)
@@ -469,7 +469,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         // vertex optimisation flag comes from the caller. The final cleanup uses
                         // the caller's tolerance.
                         var tol = Tolerance.CreateFromSDOTolerance(this[i].Tolerance);
-                        result = result.GetJoined(this[i].Geometry.ToLine3D(), new Settings(tol, planeGeometrySettings.OptimizeVertexOnJoinSegments));
+                        result = result.GetJoined(this[i].Geometry.ToLine3D(), new PlaneGeometry.Settings(tol, planeGeometrySettings.OptimizeVertexOnJoinSegments));
                     }
 
                     var cleanResult = result.GetCleanedUp(planeGeometrySettings.Tolerance);
@@ -497,7 +497,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
                 }
 
                 Tolerance tolerance = Tolerance.CreateFromSDOTolerance(this[0].Tolerance);
-                return ToLineString(new Settings(tolerance, optimizeVertexOnLine));
+                return ToLineString(new PlaneGeometry.Settings(tolerance, optimizeVertexOnLine));
             }
         }
 
@@ -508,14 +508,14 @@ namespace Autodesk.Map.IM.Modules.Common.API
         public LineString ToLineString(Tolerance tolerance)
         {
             if (tolerance == null) throw new ArgumentNullException(nameof(tolerance));
-            return ToLineString(new Settings(tolerance, true));
+            return ToLineString(new PlaneGeometry.Settings(tolerance, true));
         }
 
         /// <summary>
         /// Merges all Line2D and returns one LineString
         /// </summary>
         /// <param name="planeGeometrySettings">The plane geometry settings for the tolerance</param>
-        public LineString ToLineString(Settings planeGeometrySettings)
+        public LineString ToLineString(PlaneGeometry.Settings planeGeometrySettings)
         {
             lock (lockObject)
             {

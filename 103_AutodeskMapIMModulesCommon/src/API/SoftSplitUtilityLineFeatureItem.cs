@@ -352,7 +352,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
 				return flow;
 			}
 
-			using (ElementFinder elementFinder = new ElementFinder(this.Utility)) {
+			using (Utilities.ElementFinder elementFinder = new Utilities.ElementFinder(this.Utility)) {
 				// Connections are looked up by geometry FID: the start point is matched against
 				// the first segment and the end point against the last. With one segment both ends
 				// share a single query result.
@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Modules.Common.API {
 			if (utilityFeatureClass == null) {
 				return false;
 			}
-			return utilityFeatureClass.GeometryType == FeatureClassType.Line;
+			return utilityFeatureClass.GeometryType == FeatureClassType.LineString;
 		}
 
 		/// <summary>

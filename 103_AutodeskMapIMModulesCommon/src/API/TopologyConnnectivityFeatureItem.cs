@@ -1,6 +1,6 @@
 using System;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Data.Provider;
 using JetBrains.Annotations;

@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
             {
                 // Only the attribute feature class is tried here, never the geometry class, unlike
                 // the non-generic overload.
-                featureItemType = GetFeatureItemTypeCached(featureClassName: utilityFeature.UtilityFeatureClass.AttrFeatureClass.Name, throwException: throwException);
+                featureItemType = GetFeatureItemTypeCached(featureClasseName: utilityFeature.UtilityFeatureClass.AttrFeatureClass.Name, throwException: throwException);
             }
 
             if (featureItemType == null)

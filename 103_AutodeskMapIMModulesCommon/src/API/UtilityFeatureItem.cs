@@ -17,7 +17,7 @@ using log4net;
 using JetBrains.Annotations;
 
 // FLOWS
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
 namespace Autodesk.Map.IM.Modules.Common.API
 {

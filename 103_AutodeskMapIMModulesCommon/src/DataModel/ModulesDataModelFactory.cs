@@ -138,7 +138,7 @@ namespace Autodesk.Map.IM.Modules.Common.DataModel
         /// </summary>
         private static bool TryGet([NotNull] String databaseType, out HashMap<string, ModulesDataModelFactory> registeredModuleFactories)
         {
-            PlugInSupport.EnsurePlugInsLoaded(PlugInType.DataModelFactory);
+            PlugInSupport.EnsurePlugInsLoaded(PlugInType.Type_Database);
             if (registeredFactories == null || !registeredFactories.TryGetValue(databaseType, out registeredModuleFactories))
             {
                 registeredModuleFactories = null;

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Management.Web
 
 			foreach (Autodesk.Map.IM.Forms.PlugIn br in document.PlugIns)
 			{
-				var r = br.PlugIn as OnlineFlyIn;
+				var r = br.PlugInObject as OnlineFlyIn;
 				if (r != null)
 				{
 					return r;

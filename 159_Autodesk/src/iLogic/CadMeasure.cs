@@ -8,11 +8,14 @@ namespace iLogic
     {
         /// <summary>
         /// A work plane, axis or point of the definition by its name (the origin features also by
-        /// their canonical names); null when nothing matches.
+        /// their canonical names), else, in a part, the face, edge or vertex given that name; null
+        /// when nothing matches.
         /// </summary>
         public static object GetEntityByNameInCompDef(CadComponentDefinition compDef, string entityName)
         {
             object entity = CadWorkFeatureUtil.TryToGetWorkFeature(compDef, entityName);
+            if (entity == null && compDef.PartDefinition != null)
+                entity = new EntityNameStorage.EntityNameUtil((Inventor.Document)compDef.PartDefinition.Document).FindEntity(entityName);
             return entity;
         }
     }

@@ -522,6 +522,16 @@ namespace iLogic
             return SharedVariables;
         }
 
+        public ICadWorkPlane GetWorkPlane()
+        {
+            return new CadWorkPlane(m_rootDoc, iLogicCentral.Instance.InventorServerObject);
+        }
+
+        public ICadSketch GetCadSketch()
+        {
+            return new CadSketch(m_rootDoc);
+        }
+
         /// <summary>
         /// Lets go of the document and its parameters once the rule has run.
         /// </summary>

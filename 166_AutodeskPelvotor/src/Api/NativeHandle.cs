@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.Api
     /// Base of every managed wrapper over a native object: holds the native pointer, who owns it,
     /// an optional weak reference record, and the document and parent the wrapper belongs to.
     /// </summary>
-    public abstract class NativeHandle : IDisposable
+    public abstract partial class NativeHandle : IDisposable
     {
         private IntPtr m_handle;
         private NativeHandleOwnership m_ownership;

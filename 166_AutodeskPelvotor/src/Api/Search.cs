@@ -163,7 +163,7 @@ namespace Autodesk.Pelvotor.Api
                     }
                     // Any result other than success or abort, such as no match, gives null rather
                     // than an exception.
-                    if (result != Autodesk.Pelvotor.Api.Interop.LcOpFindResult.eRESULT_SUCCESS)
+                    if (result != Autodesk.Pelvotor.Api.Interop.LcOpFindResult.eRESULT_OK)
                     {
                         GC.KeepAlive(this);
                         return null;

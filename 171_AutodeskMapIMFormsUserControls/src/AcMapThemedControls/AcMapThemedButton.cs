@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 /// <summary>
 /// Themed flat button
 /// </summary>
-public class AcMapThemedButton : Button
+public class AcMapThemedButton : System.Windows.Forms.Button
 {
     /// <summary>
     /// Buttons border size

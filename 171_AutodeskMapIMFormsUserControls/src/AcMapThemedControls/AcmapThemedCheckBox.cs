@@ -9,7 +9,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls
     /// <summary>
     /// AcmapThemedCheckBox
     /// </summary>
-    public class AcmapThemedCheckBox : CheckBox, IThemeChange, IDisposable
+    public class AcmapThemedCheckBox : System.Windows.Forms.CheckBox, IThemeChange, IDisposable
     {
         #region --- Property ---
 

@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls
     /// <summary>
     /// AcmapThemedGroupBox
     /// </summary>
-    public class AcMapThemedGroupBox : GroupBox
+    public class AcMapThemedGroupBox : System.Windows.Forms.GroupBox
     {
         #region --- Constructor ---
 

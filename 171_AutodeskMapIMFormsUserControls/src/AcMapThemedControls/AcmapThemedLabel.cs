@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls
     /// <summary>
     /// AcmapThemedLabel
     /// </summary>
-    public class AcMapThemedLabel : Label
+    public class AcMapThemedLabel : System.Windows.Forms.Label
     {
         #region --- Property ---
         

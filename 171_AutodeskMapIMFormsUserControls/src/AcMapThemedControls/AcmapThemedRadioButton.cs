@@ -9,7 +9,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls
     /// <summary>
     /// AcMapThemedRadioButton
     /// </summary>
-    public class AcMapThemedRadioButton : RadioButton, IThemeChange, IDisposable
+    public class AcMapThemedRadioButton : System.Windows.Forms.RadioButton, IThemeChange, IDisposable
     {
         #region --- Property ---
 

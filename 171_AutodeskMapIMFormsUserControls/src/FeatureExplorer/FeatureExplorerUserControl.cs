@@ -11,7 +11,7 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.ImageResources.Tiff;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Util;
 using AcMapThemeUtilMgd;
 

@@ -6,5 +6,5 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
     /// A handler sets handled to true to mark the exception as dealt with; it is passed by
     /// reference so the caller sees the change.
     /// </summary>
-    public delegate void MenuItemAttributeExceptionHandler(Exception ex, ref bool handled);
+    public delegate void MenuItemAttributeExceptionHandler(System.Exception ex, ref bool handled);
 }

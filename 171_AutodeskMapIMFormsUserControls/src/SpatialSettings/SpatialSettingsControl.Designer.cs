@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
     private TableLayoutPanel contentTable;
     private Panel panel2;
     private FlowLayoutPanel flowLayoutPanel;
-    private PictureBox pbxWarning;
+    private System.Windows.Forms.PictureBox pbxWarning;
     private TableLayoutPanel tltSpatialInfo;
 
   }

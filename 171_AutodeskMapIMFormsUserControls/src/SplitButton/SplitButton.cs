@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SplitButton
     /// mouse click reaches Click only through the OnClick call in OnMouseUp.
     /// </summary>
     [System.ComponentModel.DesignerCategory("code")]
-    public class SplitButton : Button
+    public class SplitButton : System.Windows.Forms.Button
     {
         /// <summary>
         /// Theme colour state, tracked separately for the main area and the arrow area;

@@ -13,6 +13,7 @@ using log4net;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Utils
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Class for managing the application clipboard
   /// </summary>

@@ -661,7 +661,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.ContextMenus
                             {
                                 // Dates and integer types are compared as upper-cased text on both
                                 // sides, not as native values.
-                                Dialog.Filter = "UPPER(" + ActiveControl.ColumnName + ")='" + Tools.ToSQLValue(columnValue.ToUpper()) + "'";
+                                Dialog.Filter = "UPPER(" + ActiveControl.ColumnName + ")='" + Forms.Tools.ToSQLValue(columnValue.ToUpper()) + "'";
                                 break;
                             }
 

@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 					customColors[index] = checked((int) ((Autodesk.Map.IM.Settings.SettingsBase) firstControl.Application.Settings).ReadInt64("Color", "Color" + Conversions.ToString(index), Autodesk.Map.IM.Settings.Dependency.CallerMachine, Conversions.ToLong("16777215")));
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 				}
 
 			}
-			catch(Exception ex)
+			catch(System.Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
 				ProjectData.ClearProjectError();

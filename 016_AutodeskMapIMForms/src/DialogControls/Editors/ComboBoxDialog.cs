@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 				{	
 					CurrentConnectionTools.FillList(Combo, cbb_BoundTable.Text, FillStyle.Column);
 				}
-				catch (Exception ex)
+				catch (System.Exception ex)
 				{
 					// On failure the message is shown and the combo keeps its current items.
 					Microsoft.VisualBasic.Interaction.MsgBox(ex.Message, global::Microsoft.VisualBasic.MsgBoxStyle.ApplicationModal, null);
@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			{
 				rr.Open(sql);
 			}
-			catch (Exception exc)
+			catch (System.Exception exc)
 			{
 				mCtrlItem.Dialog.ApplicationObject.MessageBox(exc.Message);
 				return;

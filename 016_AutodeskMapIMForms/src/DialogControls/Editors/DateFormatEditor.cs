@@ -52,7 +52,7 @@ public class DateFormatEditor : UITypeEditor
         }
         else
         {
-            Interaction.MsgBox(Resources.UseOnlyForOracleDateType, MsgBoxStyle.Information, Resources.Information);
+            Microsoft.VisualBasic.Interaction.MsgBox(Resources.UseOnlyForOracleDateType, MsgBoxStyle.Information, Resources.Information);
             return null;
         }
         List<TextBox>.Enumerator enumerator = list.GetEnumerator();

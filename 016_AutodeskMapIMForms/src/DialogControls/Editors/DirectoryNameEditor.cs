@@ -36,7 +36,7 @@ public class DirectoryNameEditor : UITypeEditor
             // empty, meaning no base. Concatenating with "" turns null into empty.
             text = Conversions.ToString(Operators.ConcatenateObject(NewLateBinding.LateGet(RuntimeHelpers.GetObjectValue(context.Instance), null, "DefaultDirectory", new object[0], new string[0], null, null), ""));
         }
-        catch (Exception projectError)
+        catch (System.Exception projectError)
         {
             ProjectData.SetProjectError(projectError);
             text = "";

@@ -651,7 +651,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             mCtrlItem.FormulaText = TextFormula.Text;
             // The generator receives only mCtrlItem, so the text must be stored on it first. Check
             // passes true where Test passes false.
-            Autodesk.Map.IM.Forms.DialogControls.Scripting.Tools.CreateFormulaScriptingClass(mCtrlItem, true);
+            Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(mCtrlItem, true);
         }
 
 
@@ -667,7 +667,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             {
                 // A test needs a loaded record to evaluate against. With none, only a message is
                 // shown and nothing is stored.
-                Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.SorryCanNotTestNoRecord, Constants.vbInformation, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
+                Microsoft.VisualBasic.Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.SorryCanNotTestNoRecord, Constants.vbInformation, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
                 return;
             }
 
@@ -678,7 +678,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 mCtrlItem.FormulaText = TextFormula.Text;
                 // The text is stored on the item before generation, as in Check, but with false as
                 // the second argument.
-                Autodesk.Map.IM.Forms.DialogControls.Scripting.Tools.CreateFormulaScriptingClass(mCtrlItem, false);
+                Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(mCtrlItem, false);
 
 
                 // Try to Execute with the current Current Dataset
@@ -689,14 +689,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                     // than escaping the click handler.
                     mCtrlItem.FormulaClass.Control = mCtrlItem;
                     string myResult = mCtrlItem.FormulaClass.Result();
-                    Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.ResultForTheCurrentRecordIs + myResult, Constants.vbInformation, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
+                    Microsoft.VisualBasic.Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.ResultForTheCurrentRecordIs + myResult, Constants.vbInformation, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
                 }
                 catch (System.Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
                     // Err().Description gives the caught exception's message only because
                     // SetProjectError stored it on the line before. That order must be kept.
-                    Interaction.MsgBox("Result for current Record is: #Error#" + "\r\n\r\n" + "Error Description:" + "\r\n" + Information.Err().Description + "\r\n\r\n" + "In some cases test will fail if you have changed other Controls in the current Designer Session. " + "To avoid this reopen the Designer. " + "Test can also fail if some of the Data is NULL.", Constants.vbInformation, "Test result");
+                    Microsoft.VisualBasic.Interaction.MsgBox("Result for current Record is: #Error#" + "\r\n\r\n" + "Error Description:" + "\r\n" + Information.Err().Description + "\r\n\r\n" + "In some cases test will fail if you have changed other Controls in the current Designer Session. " + "To avoid this reopen the Designer. " + "Test can also fail if some of the Data is NULL.", Constants.vbInformation, "Test result");
                     ProjectData.ClearProjectError();
                 }
             }

@@ -40,25 +40,25 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         private void InitializeComponent()
         {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(MasterBoxDialog));
-            LabelMasterFieldname = new Label();
-            listMasterFieldname = new ComboBox();
-            cmb_OK = new Button();
-            cmb_Cancel = new Button();
-            LabelDetailFieldName = new Label();
-            LabelMasterTable = new Label();
-            listMasterList = new ComboBox();
-            LabelMasterList = new Label();
-            listMasterTable = new ComboBox();
-            TextMasterFilter = new TextBox();
-            labelMasterFilter = new Label();
-            LabelMasterOrderBy = new Label();
-            listMasterOrderBy = new ComboBox();
-            ListDetailControl = new ComboBox();
-            LabelDetailControl = new Label();
-            TextDetailTable = new TextBox();
-            LabelDetailTable = new Label();
-            ListDetailFieldname = new ComboBox();
-            ButtonHelp = new Button();
+            LabelMasterFieldname = new System.Windows.Forms.Label();
+            listMasterFieldname = new System.Windows.Forms.ComboBox();
+            cmb_OK = new System.Windows.Forms.Button();
+            cmb_Cancel = new System.Windows.Forms.Button();
+            LabelDetailFieldName = new System.Windows.Forms.Label();
+            LabelMasterTable = new System.Windows.Forms.Label();
+            listMasterList = new System.Windows.Forms.ComboBox();
+            LabelMasterList = new System.Windows.Forms.Label();
+            listMasterTable = new System.Windows.Forms.ComboBox();
+            TextMasterFilter = new System.Windows.Forms.TextBox();
+            labelMasterFilter = new System.Windows.Forms.Label();
+            LabelMasterOrderBy = new System.Windows.Forms.Label();
+            listMasterOrderBy = new System.Windows.Forms.ComboBox();
+            ListDetailControl = new System.Windows.Forms.ComboBox();
+            LabelDetailControl = new System.Windows.Forms.Label();
+            TextDetailTable = new System.Windows.Forms.TextBox();
+            LabelDetailTable = new System.Windows.Forms.Label();
+            ListDetailFieldname = new System.Windows.Forms.ComboBox();
+            ButtonHelp = new System.Windows.Forms.Button();
             SuspendLayout();
             // 
             // LabelMasterFieldname
@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             PerformLayout();
         }
 
-        internal virtual Button cmb_OK
+        internal virtual System.Windows.Forms.Button cmb_OK
         {
             get
             {
@@ -218,8 +218,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Button _cmb_OK;
-        internal virtual Button cmb_Cancel
+        private System.Windows.Forms.Button _cmb_OK;
+        internal virtual System.Windows.Forms.Button cmb_Cancel
         {
             get
             {
@@ -244,8 +244,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Button _cmb_Cancel;
-        internal virtual Label LabelMasterTable
+        private System.Windows.Forms.Button _cmb_Cancel;
+        internal virtual System.Windows.Forms.Label LabelMasterTable
         {
             get
             {
@@ -259,8 +259,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelMasterTable;
-        internal virtual ComboBox listMasterTable
+        private System.Windows.Forms.Label _LabelMasterTable;
+        internal virtual System.Windows.Forms.ComboBox listMasterTable
         {
             get
             {
@@ -285,8 +285,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _listMasterTable;
-        internal virtual ComboBox listMasterList
+        private System.Windows.Forms.ComboBox _listMasterTable;
+        internal virtual System.Windows.Forms.ComboBox listMasterList
         {
             get
             {
@@ -311,8 +311,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _listMasterList;
-        internal virtual Label LabelMasterList
+        private System.Windows.Forms.ComboBox _listMasterList;
+        internal virtual System.Windows.Forms.Label LabelMasterList
         {
             get
             {
@@ -326,8 +326,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelMasterList;
-        internal virtual TextBox TextMasterFilter
+        private System.Windows.Forms.Label _LabelMasterList;
+        internal virtual System.Windows.Forms.TextBox TextMasterFilter
         {
             get
             {
@@ -341,8 +341,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private TextBox _TextMasterFilter;
-        internal virtual Label labelMasterFilter
+        private System.Windows.Forms.TextBox _TextMasterFilter;
+        internal virtual System.Windows.Forms.Label labelMasterFilter
         {
             get
             {
@@ -356,8 +356,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _labelMasterFilter;
-        internal virtual Label LabelMasterOrderBy
+        private System.Windows.Forms.Label _labelMasterFilter;
+        internal virtual System.Windows.Forms.Label LabelMasterOrderBy
         {
             get
             {
@@ -371,8 +371,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelMasterOrderBy;
-        internal virtual ComboBox listMasterOrderBy
+        private System.Windows.Forms.Label _LabelMasterOrderBy;
+        internal virtual System.Windows.Forms.ComboBox listMasterOrderBy
         {
             get
             {
@@ -397,8 +397,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _listMasterOrderBy;
-        internal virtual Label LabelDetailFieldName
+        private System.Windows.Forms.ComboBox _listMasterOrderBy;
+        internal virtual System.Windows.Forms.Label LabelDetailFieldName
         {
             get
             {
@@ -412,8 +412,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelDetailFieldName;
-        internal virtual Label LabelMasterFieldname
+        private System.Windows.Forms.Label _LabelDetailFieldName;
+        internal virtual System.Windows.Forms.Label LabelMasterFieldname
         {
             get
             {
@@ -427,8 +427,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelMasterFieldname;
-        internal virtual ComboBox listMasterFieldname
+        private System.Windows.Forms.Label _LabelMasterFieldname;
+        internal virtual System.Windows.Forms.ComboBox listMasterFieldname
         {
             get
             {
@@ -453,8 +453,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _listMasterFieldname;
-        internal virtual ComboBox ListDetailControl
+        private System.Windows.Forms.ComboBox _listMasterFieldname;
+        internal virtual System.Windows.Forms.ComboBox ListDetailControl
         {
             get
             {
@@ -479,8 +479,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _ListDetailControl;
-        internal virtual Label LabelDetailControl
+        private System.Windows.Forms.ComboBox _ListDetailControl;
+        internal virtual System.Windows.Forms.Label LabelDetailControl
         {
             get
             {
@@ -494,8 +494,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelDetailControl;
-        internal virtual TextBox TextDetailTable
+        private System.Windows.Forms.Label _LabelDetailControl;
+        internal virtual System.Windows.Forms.TextBox TextDetailTable
         {
             get
             {
@@ -509,8 +509,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private TextBox _TextDetailTable;
-        internal virtual Label LabelDetailTable
+        private System.Windows.Forms.TextBox _TextDetailTable;
+        internal virtual System.Windows.Forms.Label LabelDetailTable
         {
             get
             {
@@ -524,8 +524,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Label _LabelDetailTable;
-        internal virtual Button ButtonHelp
+        private System.Windows.Forms.Label _LabelDetailTable;
+        internal virtual System.Windows.Forms.Button ButtonHelp
         {
             get
             {
@@ -550,8 +550,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private Button _ButtonHelp;
-        internal virtual ComboBox ListDetailFieldname
+        private System.Windows.Forms.Button _ButtonHelp;
+        internal virtual System.Windows.Forms.ComboBox ListDetailFieldname
         {
             get
             {
@@ -576,6 +576,6 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
         }
 
-        private ComboBox _ListDetailFieldname;
+        private System.Windows.Forms.ComboBox _ListDetailFieldname;
     }
 }

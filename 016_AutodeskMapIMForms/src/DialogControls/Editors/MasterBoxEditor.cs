@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         // A type mismatch only informs the user; the dialog still closes with OK.
         if (MasterType != DetailType)
         {
-          Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.UseSameDatatype, MsgBoxStyle.Information, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
+          Microsoft.VisualBasic.Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.UseSameDatatype, MsgBoxStyle.Information, Autodesk.Map.IM.Forms.My.Resources.Resources.Information);
         }
       }
       DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       {
         ProjectData.SetProjectError(ex);
         // On failure the error is shown and the combo stays empty after the Clear.
-        Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
+        Microsoft.VisualBasic.Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
         ProjectData.ClearProjectError();
       }
     }
@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       catch (System.Exception ex)
       {
         ProjectData.SetProjectError(ex);
-        Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
+        Microsoft.VisualBasic.Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
         ProjectData.ClearProjectError();
       }
     }

@@ -32,12 +32,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MultiReferenceDialog));
-            cmb_OK = new Button();
+            cmb_OK = new System.Windows.Forms.Button();
             cmb_OK.Click += new EventHandler(cmb_OK_Click);
-            cmb_Cancel = new Button();
+            cmb_Cancel = new System.Windows.Forms.Button();
             cmb_Cancel.Click += new EventHandler(cmb_Cancel_Click);
-            ListDetailTables = new CheckedListBox();
-            ButtonHelp = new Button();
+            ListDetailTables = new System.Windows.Forms.CheckedListBox();
+            ButtonHelp = new System.Windows.Forms.Button();
             ButtonHelp.Click += new EventHandler(ButtonHelp_Click);
             this.SuspendLayout();
             // 
@@ -80,9 +80,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             this.ResumeLayout(false);
         }
 
-        internal virtual Button cmb_OK { get; set; }
-        internal virtual Button cmb_Cancel { get; set; }
-        internal virtual Button ButtonHelp { get; set; }
-        internal virtual CheckedListBox ListDetailTables { get; set; }
+        internal virtual System.Windows.Forms.Button cmb_OK { get; set; }
+        internal virtual System.Windows.Forms.Button cmb_Cancel { get; set; }
+        internal virtual System.Windows.Forms.Button ButtonHelp { get; set; }
+        internal virtual System.Windows.Forms.CheckedListBox ListDetailTables { get; set; }
     }
 }

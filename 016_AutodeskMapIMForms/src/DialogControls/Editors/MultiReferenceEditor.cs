@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 // initial folder is set and the full path is stored.
                 strResourceFilepointer = Conversions.ToString(NewLateBinding.LateGet(context.Instance, null, "DefaultDirectory", new object[] { }, null, null, null) + "");
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
                 strResourceFilepointer = "";

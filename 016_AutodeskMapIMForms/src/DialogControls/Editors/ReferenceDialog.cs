@@ -517,7 +517,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 // SetProjectError makes Information.Err() describe this exception.
                 // ClearProjectError resets it so the error does not linger for later Err() calls.
                 Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exc);
-                Interaction.MsgBox(Information.Err().Description + "\r\nMaybe related the Document is closed", MsgBoxStyle.ApplicationModal, null);
+                Microsoft.VisualBasic.Interaction.MsgBox(Information.Err().Description + "\r\nMaybe related the Document is closed", MsgBoxStyle.ApplicationModal, null);
                 Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }
@@ -533,7 +533,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             catch (System.Exception exc)
             {
                 Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exc);
-                Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
+                Microsoft.VisualBasic.Interaction.MsgBox(Information.Err().Description, MsgBoxStyle.ApplicationModal, null);
                 Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
             }
         }

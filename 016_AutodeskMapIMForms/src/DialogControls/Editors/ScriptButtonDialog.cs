@@ -25,34 +25,34 @@ internal class ScriptButtonDialog : Form
 	private IContainer components;
 
 	[AccessedThroughProperty("cmb_OK")]
-	private Button _cmb_OK;
+	private System.Windows.Forms.Button _cmb_OK;
 
 	[AccessedThroughProperty("cmb_Cancel")]
-	private Button _cmb_Cancel;
+	private System.Windows.Forms.Button _cmb_Cancel;
 
 	[AccessedThroughProperty("TextFormula")]
 	private VbCodeTextBox _TextFormula;
 
 	[AccessedThroughProperty("ButtonCheck")]
-	private Button _ButtonCheck;
+	private System.Windows.Forms.Button _ButtonCheck;
 
 	[AccessedThroughProperty("ButtonTest")]
-	private Button _ButtonTest;
+	private System.Windows.Forms.Button _ButtonTest;
 
 	[AccessedThroughProperty("ButtonClear")]
-	private Button _ButtonClear;
+	private System.Windows.Forms.Button _ButtonClear;
 
 	[AccessedThroughProperty("Panel1")]
-	private Panel _Panel1;
+	private System.Windows.Forms.Panel _Panel1;
 
 	[AccessedThroughProperty("Panel4")]
-	private Panel _Panel4;
+	private System.Windows.Forms.Panel _Panel4;
 
 	[AccessedThroughProperty("ButtonHelp")]
-	private Button _ButtonHelp;
+	private System.Windows.Forms.Button _ButtonHelp;
 
 	[AccessedThroughProperty("ButtonCreateTemplate")]
-	private Button _ButtonCreateTemplate;
+	private System.Windows.Forms.Button _ButtonCreateTemplate;
 
 	private Dialog mDialog;
 
@@ -62,7 +62,7 @@ internal class ScriptButtonDialog : Form
 
 	private ScriptButton mCtrlItem;
 
-	internal virtual Button cmb_OK
+	internal virtual System.Windows.Forms.Button cmb_OK
 	{
 		get
 		{
@@ -75,7 +75,7 @@ internal class ScriptButtonDialog : Form
 			// Reassigning the field never leaves it wired to a discarded button or fires it twice.
 			// The other control properties follow the same pattern.
 			EventHandler value2 = cmb_OK_Click;
-			Button button = _cmb_OK;
+			System.Windows.Forms.Button button = _cmb_OK;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -89,7 +89,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button cmb_Cancel
+	internal virtual System.Windows.Forms.Button cmb_Cancel
 	{
 		get
 		{
@@ -99,7 +99,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = cmb_Cancel_Click;
-			Button button = _cmb_Cancel;
+			System.Windows.Forms.Button button = _cmb_Cancel;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -137,7 +137,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button ButtonCheck
+	internal virtual System.Windows.Forms.Button ButtonCheck
 	{
 		get
 		{
@@ -147,7 +147,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = ButtonCheck_Click;
-			Button button = _ButtonCheck;
+			System.Windows.Forms.Button button = _ButtonCheck;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -161,7 +161,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button ButtonTest
+	internal virtual System.Windows.Forms.Button ButtonTest
 	{
 		get
 		{
@@ -171,7 +171,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = ButtonTest_Click;
-			Button button = _ButtonTest;
+			System.Windows.Forms.Button button = _ButtonTest;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -185,7 +185,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button ButtonClear
+	internal virtual System.Windows.Forms.Button ButtonClear
 	{
 		get
 		{
@@ -195,7 +195,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = ButtonClear_Click;
-			Button button = _ButtonClear;
+			System.Windows.Forms.Button button = _ButtonClear;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -209,7 +209,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Panel Panel1
+	internal virtual System.Windows.Forms.Panel Panel1
 	{
 		get
 		{
@@ -222,7 +222,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Panel Panel4
+	internal virtual System.Windows.Forms.Panel Panel4
 	{
 		get
 		{
@@ -235,7 +235,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button ButtonHelp
+	internal virtual System.Windows.Forms.Button ButtonHelp
 	{
 		get
 		{
@@ -245,7 +245,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = ButtonHelp_Click;
-			Button button = _ButtonHelp;
+			System.Windows.Forms.Button button = _ButtonHelp;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -259,7 +259,7 @@ internal class ScriptButtonDialog : Form
 		}
 	}
 
-	internal virtual Button ButtonCreateTemplate
+	internal virtual System.Windows.Forms.Button ButtonCreateTemplate
 	{
 		get
 		{
@@ -269,7 +269,7 @@ internal class ScriptButtonDialog : Form
 		set
 		{
 			EventHandler value2 = ButtonCreateTemplate_Click;
-			Button button = _ButtonCreateTemplate;
+			System.Windows.Forms.Button button = _ButtonCreateTemplate;
 			if (button != null)
 			{
 				button.Click -= value2;
@@ -418,7 +418,7 @@ internal class ScriptButtonDialog : Form
 		// Check changes ScriptCode on the control even if the dialog is later cancelled.
 		// ScriptButtonEditor restores the saved code on any result other than OK.
 		mCtrlItem.ScriptCode = TextFormula.Text;
-		Tools.CreateButtonScriptingClass(mCtrlItem, loadready: true);
+		Tools.CreateButtonScriptingClass(mCtrlItem, testMode: true);
 	}
 
 	private void ButtonTest_Click(object sender, EventArgs e)
@@ -427,22 +427,22 @@ internal class ScriptButtonDialog : Form
 		// untouched.
 		if (mCtrlItem.Dialog.Record.Count == 0L)
 		{
-			Interaction.MsgBox(Resources.SorryCanNotTestNoRecord, MsgBoxStyle.Information, Resources.Information);
+			Microsoft.VisualBasic.Interaction.MsgBox(Resources.SorryCanNotTestNoRecord, MsgBoxStyle.Information, Resources.Information);
 			return;
 		}
 		mCtrlItem.ScriptCode = TextFormula.Text;
-		Tools.CreateButtonScriptingClass(mCtrlItem, loadready: false);
+		Tools.CreateButtonScriptingClass(mCtrlItem, testMode: false);
 		try
 		{
 			// The script class is given the control before Button_Click runs.
 			mCtrlItem.ScriptClass.Control = mCtrlItem;
 			mCtrlItem.ScriptClass.Button_Click();
-			Interaction.MsgBox(Resources.TestOk, MsgBoxStyle.Information, Resources.Information);
+			Microsoft.VisualBasic.Interaction.MsgBox(Resources.TestOk, MsgBoxStyle.Information, Resources.Information);
 		}
 		catch (System.Exception ex)
 		{
 			ProjectData.SetProjectError(ex);
-			Interaction.MsgBox(Resources.TestFailed, MsgBoxStyle.Information, Resources.Information);
+			Microsoft.VisualBasic.Interaction.MsgBox(Resources.TestFailed, MsgBoxStyle.Information, Resources.Information);
 			ProjectData.ClearProjectError();
 		}
 	}
@@ -458,7 +458,7 @@ internal class ScriptButtonDialog : Form
 		// overwritten.
 		if (Operators.CompareString(TextFormula.Text, "", TextCompare: false) != 0)
 		{
-			Interaction.MsgBox(Resources.ClearTheExistingCodeFirst);
+			Microsoft.VisualBasic.Interaction.MsgBox(Resources.ClearTheExistingCodeFirst);
 			return;
 		}
 		StringBuilder stringBuilder = new StringBuilder();

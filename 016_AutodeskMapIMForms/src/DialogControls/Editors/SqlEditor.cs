@@ -29,7 +29,7 @@ public class SqlEditor : UITypeEditor
 		string text2 = text;
 		while (true)
 		{
-			string text3 = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.Tools.SqlDialog(mCtrlItem.Dialog, text, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(text);
+			string text3 = (!(mCtrlItem is ISqlControl)) ? Autodesk.Map.IM.Forms.DialogControls.Tools.SqlDialog(mCtrlItem.Dialog, text, false) : ((ISqlControl)mCtrlItem).ShowSqlDialog(text);
 			// The text "NULL" from the dialog means cancel and restores the original value. A
 			// statement that is exactly NULL therefore can never be saved.
 			if (Operators.CompareString(text3, "NULL", TextCompare: false) != 0)

@@ -237,7 +237,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             // The check runs against the control, so the code is stored there first and stays even
             // if the dialog is later cancelled.
             mCtrlItem.ValidationCode = TextCode.Text;
-            Tools.CreateValidationScriptingClass(mCtrlItem, bCheck: true);
+            Tools.CreateValidationScriptingClass(mCtrlItem, testMode: true);
         }
 
         private void ListFields_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Microsoft.VisualBasic.CompilerServices;
 using Autodesk.Map.IM.Services;
-using Autodesk.Map.IM.Forms.Services;
 using Autodesk.Map.IM.ImageResources;
 using Microsoft.VisualBasic;
 

@@ -241,7 +241,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Scripting
                         GeometryAvailableRet = true;
                     }
                 }
-                catch (Exception cEx)
+                catch (System.Exception cEx)
                 {
                     ProjectData.SetProjectError(cEx);
                     GeometryAvailableRet = false;
@@ -265,7 +265,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Scripting
                     long lFID = Conversions.ToLong(mCtrl.Dialog.Controls.Item("FID").ColumnValue);
                     DocumentCountRet = (int)mCtrl.Dialog.ConnectionTools.LngValue("select count(*) from TB_FEATURE_DOCUMENT where FID_PARENT=:p1", 0L, lFID);
                 }
-                catch (Exception cEx)
+                catch (System.Exception cEx)
                 {
                     ProjectData.SetProjectError(cEx);
                     DocumentCountRet = 0;

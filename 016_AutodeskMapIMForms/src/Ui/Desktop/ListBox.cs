@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             catch (System.Exception ex)
             {
                 System.Exception exc = ex;
-                Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
             }
         }
         

@@ -45,7 +45,7 @@ public class RadioButton : System.Windows.Forms.RadioButton, IControl, IRadioBut
     catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
-      Dialog.ShowExceptionDialog(ex, true, false);
+      ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
       ProjectData.ClearProjectError();
     }
   }
@@ -59,7 +59,7 @@ public class RadioButton : System.Windows.Forms.RadioButton, IControl, IRadioBut
     catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
-      Dialog.ShowExceptionDialog(ex, true, false);
+      ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
       ProjectData.ClearProjectError();
     }
   }

@@ -43,7 +43,7 @@ public class TabControl : System.Windows.Forms.TabControl, IControl, ITabControl
     catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
-      Dialog.ShowExceptionDialog(ex, true, false);
+      ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
       ProjectData.ClearProjectError();
     }
   }

@@ -132,7 +132,7 @@ public class TextBox : System.Windows.Forms.TextBox, IControl, ITextBox
     catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
-      Dialog.ShowExceptionDialog(ex, true, false);
+      ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
       ProjectData.ClearProjectError();
     }
   }
@@ -152,7 +152,7 @@ public class TextBox : System.Windows.Forms.TextBox, IControl, ITextBox
     catch (System.Exception ex)
     {
       ProjectData.SetProjectError(ex);
-      Dialog.ShowExceptionDialog(ex, true, false);
+      ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
       ProjectData.ClearProjectError();
     }
   }

@@ -9,5 +9,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Interfaces
     interface IToolBarControl : IDisposable
     {
         void RefreshToolbar();
+
+        bool ThemeSupportable { get; set; }
     }
 }

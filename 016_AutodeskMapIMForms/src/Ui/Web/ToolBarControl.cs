@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.Web;
 using Autodesk.Map.IM.Forms.Ui.Interfaces;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Events.Extensions;
 
 namespace Autodesk.Map.IM.Forms.Ui.Web;
 /// <summary>

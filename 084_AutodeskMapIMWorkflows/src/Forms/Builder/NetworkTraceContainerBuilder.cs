@@ -18,6 +18,7 @@ using Autodesk.Map.IM.Workflows.Forms;
 
 namespace Autodesk.Map.IM.Workflows.Forms.Builder
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// This class builds a workflow container for a network trace.
 	/// </summary>

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Data.Doc.Topologies;
 
 namespace Autodesk.Map.IM.Workflows.Forms.Builder
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Class that builds the container for the selecting features workflow.
     /// </summary>

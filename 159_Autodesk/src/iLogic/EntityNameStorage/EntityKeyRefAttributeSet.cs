@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.CSharp.RuntimeBinder;
+using Inventor;
 
 namespace iLogic.EntityNameStorage
 {

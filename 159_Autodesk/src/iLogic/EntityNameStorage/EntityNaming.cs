@@ -2,6 +2,7 @@ using Inventor;
 using System;
 using System.Collections.Generic;
 using Autodesk.iLogic.Core;
+using Resources = Autodesk.iLogic.Core.Resources;
 using ObjectTypeEnum = Inventor.ObjectTypeEnum;
 
 namespace iLogic.EntityNameStorage

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.iLogic.Core;
+using Autodesk.iLogic.Core.EventsFireRules.Model;
 using Autodesk.iLogic.Core.LogWrapper;
 using Inventor;
 using iLogic.RuleStorage;
@@ -30,13 +31,36 @@ namespace iLogic.InventorEvents
             return rulesCollection.Contains(eventCode) && rulesCollection[eventCode].Rules.Count > 0;
         }
 
+        /// <summary>
+        /// The document's own rules on a document event (new, open, close): those that the
+        /// document lists for it.
+        /// </summary>
+        internal static void RunInternalRules(_Document documentObject, iLogicCentral central, InventorEventCode eventCode)
+        {
+            RunRules(documentObject, central, eventCode);
+        }
+
+        /// <summary>
+        /// The rule listed for an event: a rule of the document by its name, an external rule by
+        /// its file name; null (and a warning in the log) when there is none.
+        /// </summary>
+        internal static ILmiRule FindRule(RuleOnEvent ruleOnEvent, Document doc, iLogicCentral central, InventorEventCode eventCode)
+        {
+            ILmiRule rule = ruleOnEvent.IsInternal
+                ? new DocumentRuleList(doc).GetRuleByName(ruleOnEvent.RuleName)
+                : central.ExternalRules.FindOrAddRuleByPartialPath(ruleOnEvent.RuleName, doc, central.InventorServerObject);
+            if (rule == null)
+                LoggerFactory.Logger.Warn("{0}: {1} ({2})", eventCode, ruleOnEvent.RuleName, CadDocUtil.DisplayNameExt(doc));
+            return rule;
+        }
+
         /// <param name="alreadyDone">Names of the rules that have already run for the change
         ///   that raised the event; they are skipped, and the rules run here are added.</param>
         internal static void RunRules(_Document documentObject, iLogicCentral central, InventorEventCode eventCode,
             HashSet<string> alreadyDone = null)
         {
             var doc = documentObject as Document;
-            if (doc == null || central.RulesDisabled)
+            if (doc == null || central.RulesDisabled || !central.CommonSettings.RulesOnEventsEnabled)
                 return;
 
             var rulesOnEvents = new EventsRulesStorage(doc).Load();
@@ -54,15 +78,8 @@ namespace iLogic.InventorEvents
                     if (ruleOnEvent.Suppressed || (alreadyDone != null && alreadyDone.Contains(name)))
                         continue;
 
-                    ILmiRule rule = ruleOnEvent.IsInternal
-                        ? new DocumentRuleList(doc).GetRuleByName(ruleOnEvent.RuleName)
-                        : central.ExternalRules.FindOrAddRuleByPartialPath(ruleOnEvent.RuleName, doc, central.InventorServerObject);
-                    if (rule == null)
-                    {
-                        LoggerFactory.Logger.Warn("{0}: {1} ({2})", eventCode, ruleOnEvent.RuleName, CadDocUtil.DisplayNameExt(doc));
-                        continue;
-                    }
-                    if (rule.Suppressed)
+                    ILmiRule rule = FindRule(ruleOnEvent, doc, central, eventCode);
+                    if (rule == null || rule.Suppressed)
                         continue;
 
                     alreadyDone?.Add(name);

@@ -12,7 +12,7 @@ using NewDocumentManager = Autodesk.iLogic.Core.Security.NewDocumentManager;
 namespace iLogic.InventorEvents
 {
     // Class encapsulates all of the Inventor's event handling code.
-    internal class myApplicationEvents : DynamicHandler
+    internal partial class myApplicationEvents : DynamicHandler
     {
         // A reference to the Inventor Application.  Events can be handled from plugins and from external
         // apps.  If this event handler is being used for a plugin, this object can be used to access the
@@ -338,7 +338,7 @@ namespace iLogic.InventorEvents
             // Check for OccurrenceChanged rules.
             if (docType == DocumentTypeEnum.kAssemblyDocumentObject)
             {
-                m_eventsConnector.AssemblyEvents.ConditionalAddDocument(DocumentObject);
+                m_eventsConnector.AssemblyEvents.ConditionalAddDocument((Document)DocumentObject);
             }
 
             // Check for AfterDrawingViewsUpdate rules.
@@ -391,7 +391,7 @@ namespace iLogic.InventorEvents
             {
                 // Listeners are notified for every timing, even while the close handler is
                 // disabled.
-                OnCloseDocumentWrapper.RaiseEvent(DocumentObject, FullDocumentName, BeforeOrAfter, Context, HandlingCode);
+                OnCloseDocumentWrapper.RaiseEvent((Document)DocumentObject, FullDocumentName, BeforeOrAfter, Context, HandlingCode);
             }
 
             // the case of inactive in process server (with no ui) we may not want to do anything here
@@ -410,7 +410,7 @@ namespace iLogic.InventorEvents
                     InventorEventCode.DocClose);
 
                 // Run OnClose internal rules.
-                if(iLogic.Utility.DocOfInterest.DocumentHasiLogicInterest(DocumentObject))
+                if(iLogic.Utility.DocOfInterest.DocumentHasiLogicInterest((Document)DocumentObject))
                 {
                     EventsRuleRunner.RunInternalRules(DocumentObject, iLogicCentral.Instance, InventorEventCode.DocClose);
                 }
@@ -433,7 +433,7 @@ namespace iLogic.InventorEvents
                 }
                 else if (docType == DocumentTypeEnum.kAssemblyDocumentObject)
                 {
-                    m_eventsConnector.AssemblyEvents.RemoveDocument(DocumentObject);
+                    m_eventsConnector.AssemblyEvents.RemoveDocument((Document)DocumentObject);
 
                     // Flush all assembly entity name caches for this doc.
                     var assemblyDoc = (AssemblyDocument)DocumentObject;
@@ -448,7 +448,7 @@ namespace iLogic.InventorEvents
 
                 // Remove from the delayed rule runner.
                 // Should not have rules that refer to the doc at this point but we will check for all cases.
-                iLogicCentral.Instance.DelayedRuleRunner.DocumentClosed(DocumentObject);
+                iLogicCentral.Instance.DelayedRuleRunner.DocumentClosed((Document)DocumentObject);
             }
             else if (BeforeOrAfter == EventTimingEnum.kAfter)
             {
@@ -483,7 +483,7 @@ namespace iLogic.InventorEvents
                 if (iLogicCentral.Instance.CommonSettings.RuleInspectionEnabled)
                 {
                     // Runs after the after-save rules, so the acceptance reflects the saved state.
-                    NewDocumentManager.EnsureSaveSecurityAcceptance(DocumentObject);
+                    NewDocumentManager.EnsureSaveSecurityAcceptance((Document)DocumentObject);
                 }
             }
         }

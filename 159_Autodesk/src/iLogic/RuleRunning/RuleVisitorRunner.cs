@@ -1,6 +1,8 @@
 using System;
 using Autodesk.iLogic.Core;
 using Autodesk.iLogic.Core.LogWrapper;
+using Autodesk.iLogic.Core.RuleProcessing;
+using Autodesk.iLogic.Interfaces;
 using Inventor;
 
 namespace iLogic
@@ -69,6 +71,8 @@ namespace iLogic
             catch (Exception ex)
             {
                 LoggerFactory.Logger.Error(ex, "{0}: {1}", rule.Name, ex.Message);
+                m_iLogicCentral.RuleExceptionsLog.Add(ex, m_triggeredByChange ? ExceptionContext.EventDrivenRule : ExceptionContext.Runtime,
+                    runDoc, rule.Name, new RuntimeExceptionLineMapping(rule, runDoc).FindLineNumbers(ex));
                 return RuleRuntimeError;
             }
         }

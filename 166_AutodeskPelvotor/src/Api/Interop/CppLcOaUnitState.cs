@@ -149,7 +149,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		}
 	}
 
-	public class LcOaPartition : LcOaGroup
+	public partial class LcOaPartition : LcOaGroup
 	{
 		[SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// <summary>
   /// Wraps <c>LcOaPathLinkGuidIt</c>.
   /// </summary>
-  public class LcOaPathLinkGuidIt : NativeHandle
+  public partial class LcOaPathLinkGuidIt : NativeHandle
   {
     #region NativeHandle
     /// <summary>

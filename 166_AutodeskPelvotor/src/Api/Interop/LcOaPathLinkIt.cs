@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Wraps a native iterator over model paths; the first 64-bit word is the current position, and
   /// zero means exhausted or invalidated.
   /// </summary>
-  public class LcOaPathLinkIt : NativeHandle
+  public partial class LcOaPathLinkIt : NativeHandle
   {
     [EditorBrowsable( EditorBrowsableState.Never )]
     protected unsafe override void InternalCleanup( [MarshalAs( UnmanagedType.U1 )] bool queue )
@@ -27,7 +27,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _self = GetNativePtr();
+        global::LcOaPathLinkIt* _self = GetNativePtr();
         if ( null != _self )
         {
           NativeHandleOwnership myOwnership = NativeHandleImpl.GetOwnership( this );
@@ -37,27 +37,27 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               // Owned iterators are either queued for release or, on direct cleanup, destroyed
               // through the native call with flag 1.
-              Global.tdc( _self );
+              NativeFunctions.tdc( _self );
             }
             else
             {
               // The handle is reread just before the direct destroy, and a null handle skips it.
-              _self = (Global.LcOaPathLinkIt*)(NativeHandleImpl.GetHandle(this));
+              _self = (global::LcOaPathLinkIt*)(NativeHandleImpl.GetHandle(this));
               if (_self != null)
-                Global.tdb(_self, 1u);
+                NativeFunctions.tdb(_self, 1u);
             }
           }
           else if ( NativeHandleOwnership.eWEAK_REFERENCE == myOwnership )
           {
             if ( queue )
             {
-              Global.LcUWeakReferenceHandle* weakRef = (Global.LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
+              global::LcUWeakReferenceHandle* weakRef = (global::LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef( this );
               if ( null != weakRef )
               {
                 // The weak reference is detached before being queued so it is released only once.
                 NativeHandleImpl.SetWeakRef( this, 0 );
 
-                Global.ssz( weakRef );
+                NativeFunctions.ssz( weakRef );
               }
             }
             else
@@ -101,7 +101,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     [EditorBrowsable( EditorBrowsableState.Never )]
     public static unsafe LcOaPathLinkIt InternalCreator( IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent )
     {
-      Global.LcOaPathLinkIt* _handle = (Global.LcOaPathLinkIt*)handleIn.ToPointer();
+      global::LcOaPathLinkIt* _handle = (global::LcOaPathLinkIt*)handleIn.ToPointer();
 
       // A null native pointer yields a null wrapper rather than a wrapper around nothing.
       if ( null == _handle )
@@ -120,9 +120,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     #endregion
     #region Internal ObjectPtr() methods
 
-    internal unsafe Global.LcOaPathLinkIt* GetNativePtr()
+    internal unsafe global::LcOaPathLinkIt* GetNativePtr()
     {
-      Global.LcOaPathLinkIt* result = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+      global::LcOaPathLinkIt* result = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
       GC.KeepAlive(this);
       return result;
     }
@@ -136,13 +136,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         ModelItem temp;
         // The model item is built from the current position word and parented to this iterator;
         // call only while IsValid is true.
-        temp = ModelItem.InternalCustomCreator( new IntPtr(Global.tdj( *(long*)_this )), this );
+        temp = ModelItem.InternalCustomCreator( new IntPtr(NativeFunctions.tdj( *(long*)_this )), this );
         return temp;
       }
     }
@@ -154,11 +154,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         // Advances to the next path; checks run with false because the native state changes.
-        Global.tcy( _this );
+        NativeFunctions.tcy( _this );
         GC.KeepAlive(this);
       }
 
@@ -171,11 +171,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         // Advances to the next sibling, skipping the current path's children.
-        Global.tcx( _this );
+        NativeFunctions.tcx( _this );
         GC.KeepAlive(this);
       }
 
@@ -189,7 +189,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         bool temp;
@@ -208,7 +208,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         if ( (NativeHandle)null == (NativeHandle)p )
@@ -223,7 +223,7 @@ namespace Autodesk.Pelvotor.Api.Interop
           throw new System.ArgumentException( "Argument 'p' has been Disposed", "p" );
         }
 
-        Global.LcOaPathLinkIt* arg1 = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( p );
+        global::LcOaPathLinkIt* arg1 = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( p );
         bool temp;
         // Iterators compare equal by position word alone.
         temp = *(long*)_this == *(long*)arg1;
@@ -240,7 +240,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
       unsafe
       {
-        Global.LcOaPathLinkIt* _this = (Global.LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
+        global::LcOaPathLinkIt* _this = (global::LcOaPathLinkIt*)NativeHandleImpl.GetHandle( this );
         GC.KeepAlive(this);
 
         *(long*)_this = 0 ;

@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
   /// Wrapper around a native selection-path iterator. Cleanup follows the same ownership rules as
   /// CommentCollection, and the iterator always reports itself as writable.
   /// </summary>
-  public class LcOpSelectPathIt : NativeHandle {
+  public partial class LcOpSelectPathIt : NativeHandle {
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected override unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool queue) {
       if (queue && NativeHandleOwnership.eEXTERNAL == NativeHandleImpl.GetOwnership(this)) {

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Wraps a shading-fragment material element. It adds no behavior beyond the handle access of
 	/// LcOpElement.
 	/// </summary>
-	public class LcOpShadFragMaterialElement : LcOpElement
+	public partial class LcOpShadFragMaterialElement : LcOpElement
 	{
 		[EditorBrowsable(EditorBrowsableState.Never), SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 		protected LcOpShadFragMaterialElement(ref NativeHandleInit init)

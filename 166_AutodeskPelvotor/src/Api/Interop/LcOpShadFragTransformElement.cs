@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Shading-fragment transform element with static helpers for creating it and querying its
     /// class.
     /// </summary>
-    public class LcOpShadFragTransformElement : LcOpElement
+    public partial class LcOpShadFragTransformElement : LcOpElement
     {
 	    [EditorBrowsable(EditorBrowsableState.Never), SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 	    protected LcOpShadFragTransformElement(ref NativeHandleInit init)

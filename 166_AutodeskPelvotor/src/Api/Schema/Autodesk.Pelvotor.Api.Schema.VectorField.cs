@@ -17,7 +17,7 @@ namespace Autodesk.Pelvotor.Api.Schema
   /// <document>DevGuide-Schema</document>
   /// <seealso cref="Autodesk.Pelvotor.Api.Schema.VectorFieldCollectionType" />
   /// <seealso cref="Autodesk.Pelvotor.Api.Schema.VectorEnvelopeType" />
-  public class VectorField : ComplexField
+  public partial class VectorField : ComplexField
   {
     /// <summary>
     /// Access class for Read.

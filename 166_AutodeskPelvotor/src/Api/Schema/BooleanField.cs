@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Dynamic;
@@ -45,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                         
     internal unsafe LcUSchemaBooleanField* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
       return (LcUSchemaBooleanField*)_sepvar_convert_ret;
     }
     #endregion Public - NativeHandle - ImplFactory, ctor, cleanup, weakref
@@ -58,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe bool GetDefaultValue()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_BooleanField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_BooleanField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       bool _autogen__ret = LcUSchemaBooleanField_defaultValue((LcUSchemaBooleanField*)_sepvar_arg_BooleanField__thisObj);
@@ -69,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe void SetDefaultValue([MarshalAs(UnmanagedType.U1)]bool default_value)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_BooleanField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_BooleanField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       // The argument and this wrapper are kept alive below until the native write completes.

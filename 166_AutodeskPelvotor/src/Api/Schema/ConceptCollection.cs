@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using System.Collections.Generic;
 using System.Collections;
 using Autodesk.Pelvotor.Internal.ApiImplementation;

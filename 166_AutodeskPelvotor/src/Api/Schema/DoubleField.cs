@@ -1,6 +1,7 @@
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 using System;
+using static NativeFunctions;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices; 
@@ -48,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                         
     internal unsafe LcUSchemaDoubleField* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
       return (LcUSchemaDoubleField*)_sepvar_convert_ret;
     }
     #endregion Public - NativeHandle - ImplFactory, ctor, cleanup, weakref
@@ -62,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Schema
       // Reads pass true to the runtime check and writes pass false, so the setter is the path
       // subject to edit restrictions.
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       double _autogen__ret = LcUSchemaDoubleField_defaultValue((LcUSchemaDoubleField*)_sepvar_arg_DoubleField__thisObj);
@@ -73,7 +74,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe void SetDefaultValue(double default_value)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUSchemaDoubleField_setDefaultValue((LcUSchemaDoubleField*)_sepvar_arg_DoubleField__thisObj,
@@ -91,7 +92,7 @@ namespace Autodesk.Pelvotor.Api.Schema
 )
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUSchemaUnitGroup.UnitGroup _sepvar_ret = LcUSchemaDoubleField_unitGroup((LcUSchemaDoubleField*)_sepvar_arg_DoubleField__thisObj);
@@ -104,7 +105,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe void SetUnitGroup(UnitGroup unit_group)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_DoubleField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUSchemaDoubleField_setUnitGroup((LcUSchemaDoubleField*)_sepvar_arg_DoubleField__thisObj,

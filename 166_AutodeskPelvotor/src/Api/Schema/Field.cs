@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 using System.ComponentModel;

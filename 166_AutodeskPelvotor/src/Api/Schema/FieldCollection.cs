@@ -1,6 +1,7 @@
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 using System;
+using static NativeFunctions;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -288,7 +289,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
         throw new InvalidOperationException(@"Internal error: !Api::Schema::FieldCollection should be supressed for eEXTERNAL");
       }
 
-      void* ptr = NativeHandleImpl.GetHandle(this);
+      void* ptr = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       //raii impl here
@@ -303,7 +304,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
           // script-owned reference and lets the native side decide when to free it.
           if (queue)
           {
-            void* _sepvar = NativeHandleImpl.GetHandle(this);
+            void* _sepvar = NativeHandleImpl.GetHandle(this).ToPointer();
             GC.KeepAlive(this);
             LcUOwnSchemaFieldVector_Destruct((LcUOwnSchemaFieldVector*)_sepvar);
           }
@@ -396,7 +397,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
 
     internal unsafe LcUOwnSchemaFieldVector* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
       return (LcUOwnSchemaFieldVector*)_sepvar_convert_ret;
     }
@@ -409,7 +410,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
 )
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_FieldCollection__i = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_FieldCollection__i = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUOwnSchemaFieldVector_RemoveAt((LcUOwnSchemaFieldVector*)_sepvar_arg_FieldCollection__i,
@@ -423,7 +424,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
 )
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_FieldCollection__this_obj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_FieldCollection__this_obj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       // Null and disposed fields are rejected before their handle is read, since a native lookup
@@ -442,7 +443,7 @@ namespace Autodesk.Pelvotor.Api.Schema {
     internal unsafe void SwigClear()
     {
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_FieldCollection__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_FieldCollection__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUOwnSchemaFieldVector_Clear((LcUOwnSchemaFieldVector*)_sepvar_arg_FieldCollection__thisObj);

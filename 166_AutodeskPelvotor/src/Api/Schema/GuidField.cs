@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Dynamic;
@@ -45,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                         
     internal unsafe LcUSchemaGuidField* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
       return (LcUSchemaGuidField*)_sepvar_convert_ret;
     }
     #endregion Public - NativeHandle - ImplFactory, ctor, cleanup, weakref
@@ -59,7 +60,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe GuidFieldOwnershipType GetOwnershipSemantics()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_GuidField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_GuidField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUSchemaGuidField.OwnershipSemantics _sepvar_ret = LcUSchemaGuidField_ownership((LcUSchemaGuidField*)_sepvar_arg_GuidField__thisObj);
@@ -79,7 +80,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe String GetTargetConcept()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_GuidField__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_GuidField__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       // The native string is copied into a new managed string, so the result stays valid after the

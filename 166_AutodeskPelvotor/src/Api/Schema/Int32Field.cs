@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Dynamic;
@@ -46,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                         
     internal unsafe LcUSchemaInt32Field* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
       return (LcUSchemaInt32Field*)_sepvar_convert_ret;
     }
     #endregion Public - NativeHandle - ImplFactory, ctor, cleanup, weakref
@@ -54,7 +55,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     private unsafe int GetDefaultValue()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      void* _sepvar_arg_Int32Field__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_Int32Field__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       // The default is read from native storage on each access and is not cached, so it reflects
@@ -69,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Schema
       // False marks this as a write, so the check can reject read-only or disposed fields before
       // native memory is modified.
       NativeHandleImpl.RuntimeChecks(this, false);
-      void* _sepvar_arg_Int32Field__thisObj = NativeHandleImpl.GetHandle(this);
+      void* _sepvar_arg_Int32Field__thisObj = NativeHandleImpl.GetHandle(this).ToPointer();
       GC.KeepAlive(this);
 
       LcUSchemaInt32Field_setDefaultValue((LcUSchemaInt32Field*)_sepvar_arg_Int32Field__thisObj,

@@ -1,4 +1,5 @@
 using System;
+using static NativeFunctions;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;

@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     /// NotSupportedException, and the native memory is released in InternalCleanup according to the
     /// handle's ownership.
     /// </summary>
-    public class SchemaDefinitionCollection : 
+    public partial class SchemaDefinitionCollection : 
         NativeHandle,
         IList<SchemaDefinition>,
         IList

@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Schema
                         
     internal unsafe LcUSchemaSimpleField* GetNativePtr()
     {
-      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this); GC.KeepAlive(this);
+      void* _sepvar_convert_ret = NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
       return (LcUSchemaSimpleField*)_sepvar_convert_ret;
     }
     #endregion Public - NativeHandle - ImplFactory, ctor, cleanup, weakref

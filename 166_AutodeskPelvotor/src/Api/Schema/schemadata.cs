@@ -353,7 +353,7 @@ namespace Autodesk.Pelvotor.Api.Schema
     System.GC.KeepAlive(this);
     // The schema wrapper is created as externally owned, so disposing it never frees the schema
     // held by the record.
-    SchemaDefinition retVal = SchemaDefinition.InternalCreator(((System.IntPtr)Internal.LcUSchemaInstance.GetSchema((LcUSchemaInstance *)handle)), NativeHandleOwnership.eEXTERNAL, null);
+    SchemaDefinition retVal = SchemaDefinition.InternalCreator(((System.IntPtr)global::Internal.LcUSchemaInstance.GetSchema((LcUSchemaInstance *)handle)), NativeHandleOwnership.eEXTERNAL, null);
     System.GC.KeepAlive(this);
     return retVal;
   }

@@ -4,10 +4,11 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+    using Autodesk.Pelvotor.Api.Interop;
+
    /// <summary>
    /// Walks a chain of items from a start item, yielding the start first and then whatever
    /// GetNextItem returns until it yields null.
@@ -525,6 +526,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 		#region Implementation
 
 		private ModelItem m_item;
+		public ModelItemChildCollection(ModelItem item) { m_item = item; }
 
 		#endregion Implementation
 	}

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+    using Autodesk.Pelvotor.Api.Interop;
+
     /// <summary>
     /// Walks every instance of one item, starting from its first instance; filters treat each
     /// instance as a plain member, since the search location is Self.
@@ -15,6 +16,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemInstanceCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -150,6 +152,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemDescendantsAndSelfCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -219,6 +222,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
 
     partial class ModelItemDescendantsWhereInstanceGuidEnumerable : ModelItemDescendantsAndSelfWhereInstanceGuidEnumerable
     {
+        internal ModelItemDescendantsWhereInstanceGuidEnumerable(ModelItem item, Guid guid) : base(item, guid) { }
+
         #region Public methods [NativeObjectInnerImplementation]
 
         public override IEnumerator<ModelItem> GetEnumerator()
@@ -246,6 +251,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemDescendantsCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -320,6 +326,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemAncestorsAndSelfCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -386,6 +393,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemAncestorsCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -450,6 +458,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItem m_item;
+        public ModelItemSelfCollection(ModelItem item) { m_item = item; }
 
         #endregion
 
@@ -763,6 +772,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItemCollection m_p;
+        internal LcOpSelectPathItNotSelfEnumerator(ModelItemCollection p) : base(p.BeginPathContained()) { m_p = p; }
 
         #endregion
     }
@@ -831,6 +841,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItemCollection m_p;
+        public ModelItemCollectionDescendantsAndSelfCollection(ModelItemCollection p) { m_p = p; }
 
         #endregion
     }
@@ -909,6 +920,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         #region Private fields
 
         private ModelItemCollection m_p;
+        public ModelItemCollectionDescendantsCollection(ModelItemCollection p) { m_p = p; }
 
         #endregion
     }

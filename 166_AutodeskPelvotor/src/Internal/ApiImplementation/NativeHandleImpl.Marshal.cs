@@ -26,6 +26,14 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         }
 
         /// <summary>
+        /// The GUID a native GUID record holds; a null record gives the empty GUID.
+        /// </summary>
+        public static unsafe Guid MarshalGuid(global::LcUGuid* guid)
+        {
+            return null == guid ? Guid.Empty : *(Guid*)guid;
+        }
+
+        /// <summary>
         /// Reads the zero-terminated ASCII string at the given native address; zero gives null.
         /// </summary>
         public static string MarshalFromAscii(long address)

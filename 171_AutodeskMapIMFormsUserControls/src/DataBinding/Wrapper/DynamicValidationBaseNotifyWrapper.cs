@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper
         private EventDescriptor realIPropChangedEvent;
 
         public NotifyAndValidatePropertyDescriptor([NotNull] PropertyDescriptor originalPropertyDescriptor, [NotNull] MethodInvoke notifyAndValidateInvoker, [NotNull] Type componentType)
-            : base(originalPropertyDescriptor, originalPropertyDescriptor.Attributes.Cast<Attribute>().ToArray())
+            : base(originalPropertyDescriptor, originalPropertyDescriptor.Attributes.Cast<System.Attribute>().ToArray())
         {
             if (originalPropertyDescriptor == null)
             {

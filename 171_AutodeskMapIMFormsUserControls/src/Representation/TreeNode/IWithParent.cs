@@ -7,7 +7,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
 	/// <summary>
 	/// Child side of the tree, which raises Deleting and Deleted around its removal.
 	/// </summary>
-	[DefaultProperty("Name")]
     public interface IWithParent : INotifyPropertyChanged
     {
         event EventHandler Deleted;
@@ -42,7 +41,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
         void OnDeleting(CancelEventArgs e);		
     }
 
-    [DefaultProperty("Name")]
     public interface IWithParent<T> : IWithParent where T : IWithChildren
     {
         [XmlIgnore]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
 using Autodesk.iLogic.Interfaces;
-using Autodesk.iLogic.Types;
 using iLogic;
 using Autodesk.iLogic.Core.RuleProcessing;
 

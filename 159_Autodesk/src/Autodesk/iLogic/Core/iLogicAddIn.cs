@@ -30,6 +30,7 @@ namespace Autodesk.iLogic.Core
             m_handlers.Add(new ModelStateEventsWrapper(m_central.InventorServerObject));
             m_handlers.Add(new ClientOperationEventsWrapper(m_central));
             m_handlers.Add(new myModelingEvents(m_central.InventorServerObject));
+            m_handlers.Add(new myApplicationEvents(m_central));
             foreach (DynamicHandler handler in m_handlers)
                 handler.AddHandlers();
             m_managedGroupsListener = new ManagedGroupsRuleDeleteListener();
@@ -52,6 +53,15 @@ namespace Autodesk.iLogic.Core
         public object Automation
         {
             get { return m_central?.ExternalApi; }
+        }
+
+        /// <summary>
+        /// Tells the rules browser to show the rules again (of the document, or of every document
+        /// when none is given).
+        /// </summary>
+        internal void RulesBrowserUpdate(Inventor.Document doc, bool rulesChanged = false)
+        {
+            IlogicBrowserNodeOperations.RuleBrowserUpdateNotify();
         }
 
         /// <summary>

@@ -93,6 +93,26 @@ namespace Autodesk.iLogic.Core
         internal RunningRulesList RunningRules { get; } = new RunningRulesList();
 
         /// <summary>
+        /// The errors of the rules run in this session.
+        /// </summary>
+        internal RuleExceptionsLog RuleExceptionsLog { get; } = new RuleExceptionsLog();
+
+        /// <summary>
+        /// True while a rule runs.
+        /// </summary>
+        internal bool RuleIsRunning { get { return RunningRules.Count > 0; } }
+
+        /// <summary>
+        /// True once rules' code has been compiled and is kept (see CodeTable).
+        /// </summary>
+        internal bool DomainManagerLoaded { get { return CodeTable.HasCode; } }
+
+        /// <summary>
+        /// What the user does while rules run: the rules run and the commands active.
+        /// </summary>
+        internal UserInput UserInput { get; set; } = new UserInputState();
+
+        /// <summary>
         /// The rule running now that collects the rules it triggers; null when none does.
         /// </summary>
         internal RuleAndTriggeredEval CurrentRuleAndTriggered { get; set; }
@@ -116,6 +136,16 @@ namespace Autodesk.iLogic.Core
         internal InventorEvents.TransactionEventsManager TransactionEventsManager
         {
             get { return _transactionEventsManager ?? (_transactionEventsManager = new InventorEvents.TransactionEventsManager(InventorServerObject)); }
+        }
+
+        private InventorEventsConnector _eventsConnector;
+
+        /// <summary>
+        /// What the host's document events hand on to the rest of the rule runtime.
+        /// </summary>
+        internal InventorEventsConnector EventsConnector
+        {
+            get { return _eventsConnector ?? (_eventsConnector = new InventorEventsConnector(InventorServerObject)); }
         }
 
         private RuleParamsCache _ruleParamsCache;

@@ -14,6 +14,8 @@ namespace Autodesk.iLogic.Interfaces
         IRuleLogger GetLogger();
         IRuleArguments GetRuleArguments();
         ISharedVariable GetSharedVariable();
+        ICadWorkPlane GetWorkPlane();
+        ICadSketch GetCadSketch();
 
         /// <summary>
         /// The file name the compiled code of a rule is known by: the main rule when ruleName and

@@ -713,7 +713,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
     /// </summary>
     /// <typeparam name="SimpleFieldType">The simple collection field type</typeparam>
     /// <typeparam name="SimpleType">The simple type of the collection field entry</typeparam>
-    public class SimpleReader<SimpleFieldType, SimpleType> : SimpleAccess<SimpleFieldType, SimpleType>, IDataReadAccess,
+    public partial class SimpleReader<SimpleFieldType, SimpleType> : SimpleAccess<SimpleFieldType, SimpleType>, IDataReadAccess,
         IEquatable<SimpleReader<SimpleFieldType, SimpleType>>, IComparable<SimpleReader<SimpleFieldType, SimpleType>>
         where SimpleFieldType : global::Autodesk.Pelvotor.Api.Schema.SimpleField where SimpleType : IComparable<SimpleType>
     {
@@ -783,7 +783,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
     /// <suppress>P6:description</suppress>
     /// <typeparam name="SimpleFieldType">The simple collection field type</typeparam>
     /// <typeparam name="SimpleType">The simple type of the collection field entry</typeparam>
-    public class SimpleEditor<SimpleFieldType, SimpleType> : SimpleAccess<SimpleFieldType, SimpleType>, IDataEditAccess,
+    public partial class SimpleEditor<SimpleFieldType, SimpleType> : SimpleAccess<SimpleFieldType, SimpleType>, IDataEditAccess,
         IEquatable<SimpleEditor<SimpleFieldType, SimpleType>>, IComparable<SimpleEditor<SimpleFieldType, SimpleType>>
         where SimpleFieldType : global::Autodesk.Pelvotor.Api.Schema.SimpleField where SimpleType : IComparable<SimpleType>
     {
@@ -874,7 +874,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
     /// </summary>
     /// <typeparam name="ValueType">The array value type</typeparam>
     /// <suppress>P6:description</suppress>
-    public class VectorReader<ValueType>: ArrayAccess<Autodesk.Pelvotor.Api.Schema.VectorField, ValueType>, IDataReadAccess
+    public partial class VectorReader<ValueType>: ArrayAccess<Autodesk.Pelvotor.Api.Schema.VectorField, ValueType>, IDataReadAccess
     {
         #region Constructors
 
@@ -1001,7 +1001,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
     /// </summary>
     /// <typeparam name="ValueType">The array value type</typeparam>
     /// <suppress>P6:description</suppress>
-    public class VectorEditor<ValueType>: ArrayAccess<Autodesk.Pelvotor.Api.Schema.VectorField, ValueType>, IDataEditAccess
+    public partial class VectorEditor<ValueType>: ArrayAccess<Autodesk.Pelvotor.Api.Schema.VectorField, ValueType>, IDataEditAccess
     {
         #region Constructors
 

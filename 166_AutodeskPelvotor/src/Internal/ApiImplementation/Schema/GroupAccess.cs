@@ -214,6 +214,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
 	{
 		private readonly ReadAccessor m_accessor;
 
+		public GroupReader(GroupField field, ReadAccessor accessor) : base(field) { m_accessor = accessor; }
+
 		/// <summary>
 		/// Accessor incapsulating read access to grouped information
 		/// </summary>
@@ -260,6 +262,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation.Schema
 	public class GroupEditor : GroupAccess, IDataEditAccess
 	{
 		private readonly EditAccessor m_accessor;
+
+		public GroupEditor(GroupField field, EditAccessor accessor) : base(field) { m_accessor = accessor; }
 
 		/// <summary>
 		/// Accessor incapsulating edit access to grouped information

@@ -15,6 +15,14 @@ namespace Autodesk.MisaLor.Studio.Load
 	public partial class DwgLoadProcedure
 	{
 		/// <summary>
+		/// The drawing units a drawing may be in (DwgDrawingUnits), for the editor to offer.
+		/// </summary>
+		public ArrayList DrawingUnits
+		{
+			get { return new ArrayList(Enum.GetValues(typeof(DwgDrawingUnits))); }
+		}
+
+		/// <summary>
 		/// Reads a drawing; null, after an error event, when the engine cannot read it.
 		/// </summary>
 		unsafe AcDbDatabase* OpenAcDb(string dwgFileName)

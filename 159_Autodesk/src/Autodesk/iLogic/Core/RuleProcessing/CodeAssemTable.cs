@@ -106,6 +106,32 @@ namespace Autodesk.iLogic.Core
         }
 
         /// <summary>
+        /// True once code compiled for a rule is kept.
+        /// </summary>
+        internal bool HasCode
+        {
+            get
+            {
+                lock (_lock)
+                    return _assemblies.Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// Drops the compiled code of the document's rules, as the document closes.
+        /// </summary>
+        internal void RemoveAllForDoc(Inventor._Document documentObject, iLogicCentral central)
+        {
+            var doc = documentObject as Inventor.Document;
+            if (doc == null)
+                return;
+            foreach (RuleInDocument rule in new DocumentRuleList(doc))
+                RemoveNode(rule);
+            lock (_lock)
+                _docNamesToDelete.Remove(doc.InternalName);
+        }
+
+        /// <summary>
         /// A rule in a document is the same node as long as its attribute set is; a rule file is
         /// known by its path.
         /// </summary>

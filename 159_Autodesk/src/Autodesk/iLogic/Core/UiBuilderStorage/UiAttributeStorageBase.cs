@@ -2,8 +2,6 @@ using System;
 
 using Autodesk.iLogic.Common.InventorUtils;
 using Autodesk.iLogic.Common.Utility;
-using Autodesk.iLogic.UiBuilderCore.Data;
-using Autodesk.iLogic.UiBuilderCore.Storage;
 
 using Inventor;
 

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace Autodesk.Map.IM.ImageResources.Tiff
+{
+    /// <summary>
+    /// Names of the program's tool and tree images.
+    /// </summary>
+    public enum TiffNames
+    {
+        BuiltIn_Collapse_24,
+        BuiltIn_Expand_24,
+        BuiltIn_DWF_16,
+        BuiltIn_LINE_16,
+        BuiltIn_MultiGeometry_16,
+        BuiltIn_PointCloud_16,
+        BuiltIn_Point_V16,
+        BuiltIn_Polygon_16,
+        BuiltIn_Query_16,
+        BuiltIn_Raster_16,
+        BuiltIn_SolidObject_16,
+        BuiltIn_TIN_16,
+        BuiltIn_Text_16,
+        Minus16x16Transparent,
+        Plus16x16Transparent,
+        RUNSET_ZOOM_ON_CLICK,
+        TB_GIS_ICON_FS_ADD_FROM_JOB,
+        TB_GIS_ICON_FS_ADD_FROM_MAP,
+        TiffImage24,
+        TiffImage25,
+        TiffImage26,
+        TracingEndFeature,
+        TracingHighlight,
+        TracingRemove,
+        TracingStartFeature,
+        TracingStopFeature,
+        TracingZoom,
+        collapse,
+        expand,
+        lock_locked,
+        lock_unlocked
+    }
+
+    /// <summary>
+    /// Makes the program's images by name: an image file when the name is a path, else the
+    /// image drawn for that name (a system icon at 16 pixels, or 24 when the name ends in 24),
+    /// scaled to the screen's DPI when asked.
+    /// </summary>
+    public static class TiffFactory
+    {
+        public static Image GetImage(TiffNames name, bool dpiAware, bool themeSupportable)
+        {
+            return GetImage(name.ToString(), dpiAware, themeSupportable);
+        }
+
+        public static Image GetImage(string name, bool dpiAware, bool themeSupportable)
+        {
+            if (string.IsNullOrEmpty(name))
+                return null;
+            if (File.Exists(name))
+                return new Bitmap(name);
+            int size = name.EndsWith("24", StringComparison.Ordinal) ? 24 : 16;
+            if (dpiAware)
+            {
+                using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+                {
+                    size = (int)Math.Round(size * screen.DpiX / 96f);
+                }
+            }
+            using (Bitmap icon = SystemIcons.Application.ToBitmap())
+            {
+                return new Bitmap(icon, size, size);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The image lists shared by trees and tool bars (one for the host's theme, one plain): an
+    /// image is added to both, under its name, the first time its index is asked for.
+    /// </summary>
+    public static class TiffImageListProvider
+    {
+        private static readonly ImageList mPlain = NewList();
+        private static readonly ImageList mThemed = NewList();
+
+        private static ImageList NewList()
+        {
+            return new ImageList { ColorDepth = ColorDepth.Depth32Bit, ImageSize = new Size(16, 16) };
+        }
+
+        public static ImageList GetImageList(bool themeSupportable)
+        {
+            return themeSupportable ? mThemed : mPlain;
+        }
+
+        public static int GetImageIndex(TiffNames name)
+        {
+            return GetImageIndex(name.ToString());
+        }
+
+        /// <summary>
+        /// The index of the named image in both lists; -1 for no name.
+        /// </summary>
+        public static int GetImageIndex(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return -1;
+            lock (mPlain)
+            {
+                int index = mPlain.Images.IndexOfKey(name);
+                if (index < 0)
+                {
+                    mPlain.Images.Add(name, TiffFactory.GetImage(name, false, false));
+                    mThemed.Images.Add(name, TiffFactory.GetImage(name, false, true));
+                    index = mPlain.Images.IndexOfKey(name);
+                }
+                return index;
+            }
+        }
+    }
+}

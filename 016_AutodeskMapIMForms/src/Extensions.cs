@@ -1,0 +1,51 @@
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Exception;
+
+namespace Autodesk.Map.IM.Forms
+{
+    /// <summary>
+    /// Lets the program's exception handlers (Exception.Extensions.CanHandleException, with the
+    /// document's connection where there is one) decide about an exception that a command caught.
+    /// An exception no handler knows is left to the caller, which rethrows it.
+    /// </summary>
+    public static class Extensions
+    {
+        /// <returns>true when a handler took the exception: the command is aborted or the
+        /// exception ignored, after its message was shown where the handler asks for one.</returns>
+        public static bool HandleException(this System.Exception ex, Application application, string caption)
+        {
+            return HandleException(application, ex, ex.CanHandleException(), caption);
+        }
+
+        /// <summary>
+        /// The same for an exception whose handlers were already asked.
+        /// </summary>
+        public static bool HandleException(this Application application, System.Exception ex, CanHandleExceptionResult canHandle, string caption)
+        {
+            return Handle(canHandle, application, caption);
+        }
+
+        public static bool HandleException(this System.Exception ex, Document document, string caption)
+        {
+            return Handle(ex.CanHandleException(document.Connection), document.ApplicationObject, caption);
+        }
+
+        private static bool Handle(CanHandleExceptionResult result, Application application, string caption)
+        {
+            if (result.Response == Response.None)
+            {
+                return false;
+            }
+            if (result.Response.Test(Response.ShowMessageBox))
+            {
+                string message = result.GetMessageFor(Response.ShowMessageBox);
+                if (!string.IsNullOrEmpty(message) && application != null)
+                {
+                    application.MessageBox(message, caption ?? ProductInfo.CurrentProductName);
+                }
+            }
+            return result.Response.Test(Response.AbortAction) || result.Response.Test(Response.Ignore);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Autodesk.Map.IM.Forms.Events
+{
+    /// <summary>
+    /// Handler for a remote command that a Client passes on (016's ApplicationDesktop raises it too).
+    /// </summary>
+    public delegate void RemoteEventHandler(object sender, RemoteEventArgs e);
+}

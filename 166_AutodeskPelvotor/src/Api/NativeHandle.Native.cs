@@ -1,0 +1,15 @@
+using Autodesk.Pelvotor.Internal.ApiImplementation;
+
+namespace Autodesk.Pelvotor.Api
+{
+    /// <summary>
+    /// The native pointer of a wrapper, as the schema and file-protocol wrappers read it.
+    /// </summary>
+    public abstract partial class NativeHandle
+    {
+        internal unsafe void* InternalPtr
+        {
+            get { return NativeHandleImpl.GetHandle(this).ToPointer(); }
+        }
+    }
+}

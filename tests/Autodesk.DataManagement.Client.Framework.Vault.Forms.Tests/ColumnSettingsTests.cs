@@ -1,0 +1,87 @@
+using System;
+using System.Drawing;
+using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
+using Xunit;
+using PropertyDefinition = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.PropertyDefinition;
+using DataType = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.PropertyDefinition.PropertyDataType;
+
+namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
+{
+    /// <summary>The column settings a property definition gives, and the column image list behind them.</summary>
+    public class ColumnSettingsTests
+    {
+        private static PropertyDefinition NewDefinition(DataType type, bool isSystem)
+        {
+            return new PropertyDefinition(7, new Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.PropertyDefinitionToEntityClassAssociation[0], "Prop", "Prop", type,
+                isSystem, null, null, true, PropertyDefinition.EBasicSearch.Searched);
+        }
+
+        [Fact]
+        public void Settings_FollowTheDefinitionsTypeAndKind()
+        {
+            var systemDate = new ColumnSettings(NewDefinition(DataType.DateTime, true));
+            Assert.Equal("g", systemDate.FormatString);
+            Assert.Equal("d", new ColumnSettings(NewDefinition(DataType.DateTime, false)).FormatString);
+            Assert.Equal(systemDate.InitialWidth, new ColumnSettings(NewDefinition(DataType.DateTime, false)).InitialWidth);
+            Assert.NotEqual(-1, systemDate.InitialWidth);
+
+            // a system yes/no column shows a centred check image for true and a blank one for false
+            var systemBool = new ColumnSettings(NewDefinition(DataType.Bool, true));
+            Assert.Equal(ColumnSettings.HAlignment.Center, systemBool.Alignment);
+            Assert.NotNull(systemBool.ImageList.GetImage(true));
+            Assert.NotNull(systemBool.ImageList.GetImage(false));
+
+            // a user yes/no column and other types keep the plain defaults
+            var userBool = new ColumnSettings(NewDefinition(DataType.Bool, false));
+            Assert.Null(userBool.ImageList);
+            Assert.Equal(ColumnSettings.HAlignment.Left, userBool.Alignment);
+            Assert.Null(new ColumnSettings(NewDefinition(DataType.String, true)).FormatString);
+        }
+
+        [Fact]
+        public void ImageList_KeepsTheFirstImageOfATagUnlessToldToOverwrite()
+        {
+            var list = new ColumnImageList();
+            int calls = 0;
+            int first = list.AssignImage(() => { calls++; return new Bitmap(16, 16); }, "tag", "first", false);
+            int again = list.AssignImage(() => { calls++; return new Bitmap(16, 16); }, "tag", "again", false);
+            Assert.Equal(first, again);
+            Assert.Equal(1, calls);
+
+            int replaced = list.AssignImage(() => new Bitmap(16, 16), "tag", "replaced", true);
+            Assert.NotEqual(first, replaced);
+
+            // a failing image source and a missing tag are reported, not thrown
+            Assert.Equal(-1, list.AssignImage(() => { throw new InvalidOperationException(); }, "bad", "bad", false));
+            Assert.Null(list.GetImage("bad"));
+            Assert.Null(list.GetImage(null));
+
+            // a repository issued later starts with the items so far and is given the ones added after
+            var repository = list.CreateRepositoryItem();
+            int before = repository.Items.Count;
+            list.AssignImage(() => new Bitmap(16, 16), "other", "other", false);
+            Assert.Equal(before + 1, repository.Items.Count);
+
+            list.Clear();
+            Assert.Null(list.GetImage("tag"));
+            Assert.Empty(repository.Items);
+        }
+
+        [Fact]
+        public void ImageList_TakesItsImagesAgainWhenTheThemeChangesUntilCleanedUp()
+        {
+            var list = new ColumnImageList();
+            int calls = 0;
+            list.AssignImage(() => { calls++; return new Bitmap(16, 16); }, "tag", "tag", false);
+            Assert.Equal(1, calls);
+
+            WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
+            Assert.Equal(2, calls);
+
+            list.CleanUp();
+            WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
+            Assert.Equal(2, calls);
+        }
+    }
+}

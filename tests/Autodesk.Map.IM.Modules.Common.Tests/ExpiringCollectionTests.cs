@@ -1,0 +1,83 @@
+using System;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Data.Sys;
+using Autodesk.Map.IM.Modules.Common.API;
+using Xunit;
+
+namespace Autodesk.Map.IM.Modules.Common.Tests
+{
+    /// <summary>
+    /// A collection of fetched items that watches its connection: once data is changed through
+    /// the connection, the items may be stale and the collection reports itself expired.
+    /// </summary>
+    public class ExpiringCollectionTests : IDisposable
+    {
+        private readonly SqliteFile identifier;
+        private readonly TBConnection connection;
+
+        static ExpiringCollectionTests()
+        {
+            // The SQLite data access registers through its plug-in file in the test's folder.
+            TbpReader.TbpFile.DefaultDirectories = new[] { new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
+
+        public ExpiringCollectionTests()
+        {
+            identifier = SqliteFile.CreateNew();
+            connection = new TBConnection(identifier, new SysConnection(identifier));
+            connection.OpenSimple();
+            Execute("create table PIPE (ID integer primary key, NAME varchar(20))");
+        }
+
+        public void Dispose()
+        {
+            connection.Dispose();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            System.IO.File.Delete(identifier.FileName);
+        }
+
+        private void Execute(string sql)
+        {
+            using (var command = new Command(sql, connection))
+            {
+                command.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void WatchedCollection_ExpiresOnDataChangeOnly()
+        {
+            var items = new ExpiringCollection<string>(connection, new[] { "PIPE 1" });
+            items.WatchExpiration = true;
+
+            Execute("select count(*) from PIPE");
+            Assert.False(items.IsExpired);
+
+            Execute("  insert into PIPE (ID, NAME) values (1, 'main')");
+            Assert.True(items.IsExpired);
+        }
+
+        [Fact]
+        public void EmptyCollection_StartsWatchingWithItsFirstItem()
+        {
+            var items = new ExpiringCollection<string>(connection);
+            items.WatchExpiration = true;
+            Execute("insert into PIPE (ID, NAME) values (1, 'main')");
+            Assert.False(items.IsExpired);
+
+            items.Add("PIPE 1");
+            Execute("delete from PIPE");
+            Assert.True(items.IsExpired);
+        }
+
+        [Fact]
+        public void IsExpired_WithoutWatching_Throws()
+        {
+            var items = new ExpiringCollection<string>(connection, new[] { "PIPE 1" });
+            var error = Assert.Throws<InvalidOperationException>(() => items.IsExpired);
+            Assert.False(string.IsNullOrEmpty(error.Message));
+        }
+    }
+}
