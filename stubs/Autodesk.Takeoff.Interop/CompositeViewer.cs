@@ -74,5 +74,10 @@ namespace Autodesk.Takeoff.Interop
         public void SetLegendShowQuantities(int quantityType)
         {
         }
+
+        // The viewer draws the legend; here the command only names what it would do with the items.
+        public void UpdateLegend(string command, System.Collections.Generic.IList<LegendItemData> items)
+        {
+        }
     }
 }

@@ -58,9 +58,9 @@ namespace Autodesk.Takeoff.Core.CCP {
                 if(hasManualObject(entityData.Entity)) {
                     Autodesk.Takeoff.Common.Interfaces.Documents.ISection section = takeoffInstance.ActiveProject.DocumentManager.ActivatedSection;
                     Autodesk.Takeoff.Common.Interfaces.Documents.ISheetSection sectionSheet = section as Autodesk.Takeoff.Common.Interfaces.Documents.ISheetSection;
-                    // Annotations can be pasted onto a sheet that is not set up for takeoff, so
+                    // Notes can be pasted onto a sheet that is not set up for takeoff, so
                     // only other types prompt for units.
-                    if(sectionSheet != null && !sectionSheet.TakeoffEnabled && entityData.Entity.Type != Common.Data.TakeoffEntityType.Annotation) {
+                    if(sectionSheet != null && !sectionSheet.TakeoffEnabled && entityData.Entity.Type != Common.Data.TakeoffEntityType.Note) {
                         DialogResult dialogResult = SetUnitsMessageBox.ShowModelDialog(takeoffInstance.TakeoffForm.Form);
                         if(dialogResult == DialogResult.OK) {
                             if(takeoffInstance.ActiveProject.DocumentManager.ActivatedSection != null)
@@ -71,9 +71,9 @@ namespace Autodesk.Takeoff.Core.CCP {
                             return false;
                         }
                     }
-                    // Pasting manual objects onto the canvas of a model or 2D section is refused;
+                    // Pasting manual objects onto the canvas of a model section is refused;
                     // a tree paste into these sections is not affected.
-                    if((takeoffInstance.ActiveProject.DocumentManager.ActivatedSection).SectionType == Autodesk.Takeoff.Common.Interfaces.Documents.SectionType.ModelSection || (takeoffInstance.ActiveProject.DocumentManager.ActivatedSection).SectionType == Autodesk.Takeoff.Common.Interfaces.Documents.SectionType.Section2D)
+                    if((takeoffInstance.ActiveProject.DocumentManager.ActivatedSection).SectionType == Autodesk.Takeoff.Common.Interfaces.Documents.SectionType.Model)
                         if(isCanvasPaste) {
                             ccpErrorCollection.AddErrMsg(new CCPErrMSGPASTEENTITIESONNON2DSECTION());
                             rs = false;
@@ -153,11 +153,11 @@ namespace Autodesk.Takeoff.Core.CCP {
             // Mixed object types are only refused for tree copies; the first object sets the type,
             // non-object entities are ignored, and an empty list passes.
             if(!isCanvasCopy) {
-                TakeoffEntityType entityType = TakeoffEntityType.Unknown;
+                TakeoffEntityType entityType = TakeoffEntityType.None;
                 foreach(ITakeoffEntity entity in entityList) {
                     ITakeoffObject takeoffObject = entity as ITakeoffObject;
                     if(null != takeoffObject) {
-                        if(entityType == TakeoffEntityType.Unknown) {
+                        if(entityType == TakeoffEntityType.None) {
                             entityType = takeoffObject.Type;
                         } else if(takeoffObject.Type != entityType) {
                             rs = false;

@@ -3,7 +3,6 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Utilities;
-using Autodesk.Takeoff.Common.Utilities;
 using Autodesk.Takeoff.Core.Commands.Undoable.TakeoffListPalette;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers

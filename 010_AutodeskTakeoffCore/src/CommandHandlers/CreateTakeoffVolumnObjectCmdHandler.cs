@@ -24,7 +24,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             {
                 // The new object is built but not yet attached; if no parent is found it is
                 // dropped, and no command is pushed.
-                ITakeoffObject obj = TakeoffEntityBuilder.CreateTakeoffObject(this.TakeoffInstance, TakeoffEntityType.Volume, EntitySource.TakeoffEntity);
+                ITakeoffObject obj = TakeoffEntityBuilder.CreateTakeoffObject(this.TakeoffInstance, TakeoffEntityType.Volume, EntitySource.Unknown);
                 obj.Name = Properties.Resources.STR_NEW_VOLUME_OBJECT_NAME;
 
                 // Find a parent to add

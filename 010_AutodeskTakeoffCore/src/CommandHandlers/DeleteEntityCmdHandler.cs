@@ -10,10 +10,8 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.CCP;
-using Autodesk.Takeoff.Common.Interfaces.Configuration;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.Controls;
-using Autodesk.Takeoff.Core.TreeView;
 using Autodesk.Takeoff.Core.Properties;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
@@ -57,7 +55,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 				
 
                 IList<ITakeoffEntity> selectedEntities = null;
-                SelectionSet.Provider.ProvideTakeoffEntity(observableObjs, out selectedEntities);
+                SelectionSet.Provider.ProvideTakeoffEntity(observableObjs, ref selectedEntities);
 
                 // Nothing is deleted or pushed when the provider returns no entity list.
                 if (selectedEntities == null) return;
@@ -95,7 +93,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 				// The list stays null if the provider leaves it unset; the zone lookup and the
 				// count check below then dereference it.
 				IList<IADRMarkup> adrMarkupList = null;
-				if (SelectionSet.Provider.ProvideADRMarkup(observableObjs, out adrMarkupList))
+				if (SelectionSet.Provider.ProvideADRMarkup(observableObjs, ref adrMarkupList))
 				{
 					RemoveLegendMarkup(adrMarkupList);
 				}

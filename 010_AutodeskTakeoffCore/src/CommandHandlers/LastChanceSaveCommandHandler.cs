@@ -25,8 +25,8 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
             // With no project, a read-only project or one in the NONE state there is nothing that
             // can be saved, so only the error is shown.
-            if (this.TakeoffInstance.ActiveProject == null || this.TakeoffInstance.ActiveProject.State == Autodesk.Takeoff.Common.Interfaces.Projects.TakeoffProjectState.READ_ONLY
-                 || this.TakeoffInstance.ActiveProject.State == Autodesk.Takeoff.Common.Interfaces.Projects.TakeoffProjectState.NONE)
+            if (this.TakeoffInstance.ActiveProject == null || this.TakeoffInstance.ActiveProject.ReadOnly
+                 || this.TakeoffInstance.ActiveProject.State == Autodesk.Takeoff.Common.Interfaces.Projects.TakeoffProjectState.Unknown)
             {
                 sMsg = string.Format(CultureInfo.CurrentUICulture, Resources.STR_APPLICATION_ERROR, TakeoffInstance.TakeoffApplication.ApplicationProductName);
                 System.Windows.Forms.MessageBox.Show(sMsg, TakeoffInstance.TakeoffApplication.ApplicationProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);

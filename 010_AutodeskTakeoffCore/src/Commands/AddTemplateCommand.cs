@@ -78,7 +78,7 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 // The folder of the chosen file is remembered so the next browse opens there.
                 TakeoffInstance.TakeoffSettings.RecentBrowseTemplatePath = System.IO.Path.GetDirectoryName(path);
-                TakeoffInstance.TakeoffCore.ApplyTemplate(path, false, MergeChoice.AddTemplate);
+                TakeoffInstance.TakeoffCore.ApplyTemplate(path, false, MergeChoice.LeaveExisting);
             }
         }
 

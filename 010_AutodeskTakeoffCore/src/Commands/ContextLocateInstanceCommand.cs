@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.Interfaces.Taxonomy;
-using Autodesk.Takeoff.Common.Services;
 using Autodesk.Takeoff.Utilities.Common;
-using Autodesk.Takeoff.Utilities.Logger;
 
 namespace Autodesk.Takeoff.Core.Commands
 {
@@ -36,13 +33,13 @@ namespace Autodesk.Takeoff.Core.Commands
             // nothing.
             if (selSet != null)
             {
-                IList<Common.Interfaces.ITakeoffObject> toLocate;
+                IList<Common.Interfaces.ITakeoffObject> toLocate = null;
                 // The call must return true and give a non-empty list; otherwise no LocateObject
                 // event is raised, so an empty selection on this sheet does nothing.
                 if (selSet.Provider.ProvideSelectedObjectsOnSection(selSet.SelectedObservable,
                                                                     mTakeoffInstance.TakeoffCore.
                                                                         TakeoffInstanceEditor.CurrentSectionHref,
-                                                                    out toLocate) && toLocate.Count > 0)
+                                                                    ref toLocate) && toLocate.Count > 0)
                 {
                     // Each object is copied into an entity list because the event arguments take
                     // ITakeoffEntity items, not the object list.

@@ -1,7 +1,6 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
-using Autodesk.Takeoff.Utilities.Controls.Utils;
 using Autodesk.Takeoff.Common.Data;
 
 namespace Autodesk.Takeoff.Core.Commands
@@ -28,7 +27,7 @@ namespace Autodesk.Takeoff.Core.Commands
             if (result != null)
             {
                 base.TakeoffInstance.TakeoffCore.TakeoffCommandsManager.ExcuteCommand("MODIFYSHEETCOMPAREVISIBLE",
-                    new Core.CommandHandlers.ModifyComparisonVisibleCmdContext(result, DifferenceType.RecordedDeleted, base.Checked ));
+                    new Core.CommandHandlers.ModifyComparisonVisibleCmdContext(result, DifferenceType.Deletion, base.Checked ));
             }          
         }
     }

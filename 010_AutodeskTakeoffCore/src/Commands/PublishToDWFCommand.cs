@@ -4,16 +4,12 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
-using Autodesk.Takeoff.Common.UI;
-using Autodesk.Takeoff.Common.UI.ViewerObject;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Entities.UI;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Utilities.Controls;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Utilities.Geometry;
-using Autodesk.Takeoff.Utilities.Renderer;
 
 using Autodesk.Takeoff.Core.Commands.Resources;
 

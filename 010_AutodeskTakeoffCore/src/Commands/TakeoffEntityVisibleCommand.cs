@@ -6,7 +6,6 @@ using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.DbService;
-using Autodesk.Takeoff.Common.Actors;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Utilities.Diagnostics;

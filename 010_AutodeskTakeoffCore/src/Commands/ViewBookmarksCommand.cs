@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Autodesk.Internal.Toolbox;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.DiskOperations;
-using Autodesk.Takeoff.Common.Licensing;
-using Autodesk.Takeoff.Common.Theme;
-using Autodesk.Takeoff.Common.Utilities;
-using Autodesk.Takeoff.Common.Printing;
 using Autodesk.Takeoff.DbService;
-using Autodesk.Takeoff.Common.Forms;
 using Autodesk.Takeoff.Core.Properties;
 
 namespace Autodesk.Takeoff.Core.Commands
@@ -103,7 +96,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
             if (mBookmarksPalette != null)
             {
-                mBookmarksPalette.Title = Resources.STR_BOOKMARK_TITLE;
+                mBookmarksPalette.Title = Properties.Resources.STR_BOOKMARK_TITLE;
                 mBookmarksPalette.Show();
                 mBookmarksPalette.PaletteClosed += mBookmarksPalette_PaletteClosed;
                 Control bookmarksControl = TakeoffInstance.TakeoffCore.BookmarksControl;

@@ -1,5 +1,4 @@
 using Autodesk.Takeoff.Utilities.Attributes;
-using Autodesk.Takeoff.Core.Clipboard;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Utilities.Types;
@@ -28,7 +27,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 && TakeoffInstance.TakeoffForm.HContentBrowser!=null)
             {
                 /// Show documents as small thumbnails.
-                TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.SmallThumb.ToString());
+                TakeoffInstance.TakeoffForm.HContentBrowser.SetCurrentView(DocumentViewType.SmallThumbnail.ToString());
                 /// update command state
                 this.SetDependentCommandState(false);
                 this.Checked = true;

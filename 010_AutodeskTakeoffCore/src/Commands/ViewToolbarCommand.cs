@@ -4,11 +4,9 @@ using System.Windows.Forms;
 using Autodesk.Takeoff;
 using Autodesk.Takeoff.Core.Commands.Resources;
 using Autodesk.Takeoff.Common;
-using Autodesk.Takeoff.Common.UI;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Plugin;
-using Autodesk.Takeoff.Plugin.Helpers;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

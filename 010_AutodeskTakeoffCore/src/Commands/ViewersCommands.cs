@@ -6,7 +6,6 @@ using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Utilities.Types;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
-using Autodesk.Takeoff.Utilities.Types.CompositeViewer;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using System.Globalization;
 
@@ -276,8 +275,8 @@ namespace Autodesk.Takeoff.Core.Commands
 
             if (bState)
             {
-                DocumentViewType viewLevel = DocumentViewType.None;
-                // An unknown or empty saved view name leaves the view type as None, so no view
+                DocumentViewType viewLevel = DocumentViewType.Empty;
+                // An unknown or empty saved view name leaves the view type as Empty, so no view
                 // command runs.
                 try
                 {
@@ -291,16 +290,16 @@ namespace Autodesk.Takeoff.Core.Commands
 
                 switch (viewLevel)
                 {
-                    case DocumentViewType.Details:
+                    case DocumentViewType.Detail:
                         command = base.TakeoffInstance.TakeoffCore.GetCommandByIdentifier("VIEWDOCDETAIL");
                         break;
                     case DocumentViewType.List:
                         command = base.TakeoffInstance.TakeoffCore.GetCommandByIdentifier("VIEWDOCLIST");
                         break;
-                    case DocumentViewType.LargeThumb:
+                    case DocumentViewType.LargeThumbnail:
                         command = base.TakeoffInstance.TakeoffCore.GetCommandByIdentifier("VIEWDOCLARGETHUMB");
                         break;
-                    case DocumentViewType.SmallThumb:
+                    case DocumentViewType.SmallThumbnail:
                         command = base.TakeoffInstance.TakeoffCore.GetCommandByIdentifier("VIEWDOCSMALLTHUMB");
                         break;
                 }

@@ -74,6 +74,11 @@ namespace Autodesk.Takeoff.DbService
         {
             return NativeEntityInterface.SetLocked(DbConnection.FromNative(nativeConnection), databaseIDs, locked);
         }
+
+        public static bool SetVisibility(IntPtr nativeConnection, IList<int> databaseIDs, bool visible)
+        {
+            return NativeEntityInterface.SetVisibility(DbConnection.FromNative(nativeConnection), databaseIDs, visible);
+        }
     }
 
     [Serializable]

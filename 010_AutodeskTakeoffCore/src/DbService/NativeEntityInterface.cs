@@ -40,6 +40,19 @@ namespace Autodesk.Takeoff.DbService
 
         public static bool SetLocked(DbConnection db, IList<int> databaseIDs, bool locked)
         {
+            return Update(db, databaseIDs, entity => entity.Locked = locked);
+        }
+
+        /// <summary>
+        /// Shows or hides the stored entities with these IDs; false when one of them is not stored.
+        /// </summary>
+        public static bool SetVisibility(DbConnection db, IList<int> databaseIDs, bool visible)
+        {
+            return Update(db, databaseIDs, entity => entity.Visible = visible);
+        }
+
+        private static bool Update(DbConnection db, IList<int> databaseIDs, Action<InteropTakeoffEntity> change)
+        {
             if (db == null || db.NativeConnection == IntPtr.Zero || databaseIDs == null)
             {
                 return false;
@@ -62,7 +75,7 @@ namespace Autodesk.Takeoff.DbService
                     continue;
                 }
                 entity.DatabaseID = databaseID;
-                entity.Locked = locked;
+                change(entity);
                 all &= Store(db, entity);
             }
             return all;

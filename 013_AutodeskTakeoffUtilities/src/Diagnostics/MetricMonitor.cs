@@ -152,6 +152,13 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
                 // diagnostics.ini is looked up next to the process executable, not in the working
                 // directory.
                 string iniFile = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "diagnostics.ini");
+                // Without the file every key reads as its default ("0": no logging), so the native
+                // calls, which Mono does not have, are skipped.
+                if (!File.Exists(iniFile))
+                {
+                    initialized = true;
+                    return;
+                }
                 // The buffer must hold 64 characters, because the native call writes up to nSize
                 // characters into it in place.
                 string Value = new string(' ', 64);

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Projects;
 using Autodesk.Takeoff.Core.CCP;
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using Autodesk.Takeoff.Geometry2D;
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Core.Properties;
 using Autodesk.Takeoff.Common.Events;
@@ -78,11 +76,11 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.CCPHandler
        IList<ITakeoffEntity> entities = null;
          if (isCanvasCopy)
          {
-            TakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideSelectedObjectsOnSection(TakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, TakeoffInstance.TakeoffCore.TakeoffInstanceEditor.CurrentSectionHref, out entities);
+            TakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideSelectedObjectsOnSection(TakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, TakeoffInstance.TakeoffCore.TakeoffInstanceEditor.CurrentSectionHref, ref entities);
          }
          else
          {
-            TakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(TakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out entities);
+            TakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(TakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref entities);
          }
          return entities;
       }

@@ -94,9 +94,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             // that existed beforehand stays even when it ends up empty.
             IList<ITakeoffEntity> toRemoves = new List<ITakeoffEntity>();
 
-            InitRemoveEntityList(mUncategorizedAreaCreated, TakeoffEntityType.UncategorizedArea, toRemoves);
-            InitRemoveEntityList(mUncategorizedLinearCreated, TakeoffEntityType.UncategorizedLinear, toRemoves);
-            InitRemoveEntityList(mUncategorizedCountCreated, TakeoffEntityType.UncategorizedCount, toRemoves);
+            InitRemoveEntityList(mUncategorizedAreaCreated, TakeoffEntityType.Area, toRemoves);
+            InitRemoveEntityList(mUncategorizedLinearCreated, TakeoffEntityType.Linear, toRemoves);
+            InitRemoveEntityList(mUncategorizedCountCreated, TakeoffEntityType.Count, toRemoves);
 
             RemoveEntity(toRemoves);
 
@@ -182,27 +182,27 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                             // update.
                             switch (entity.Type)
                             {
-                                case TakeoffEntityType.UncategorizedCount:
+                                case TakeoffEntityType.Count:
                                     if (countEntity == null)
                                     {
                                         SetUncategorizedEntity(ref countEntity,
-                                            TakeoffEntityType.UncategorizedCount, ref mUncategorizedCountCreated);
+                                            TakeoffEntityType.Count, ref mUncategorizedCountCreated);
                                     }
                                     mUncategorizedCountObjects.Add(entity);
                                     break;
-                                case TakeoffEntityType.UncategorizedLinear:
+                                case TakeoffEntityType.Linear:
                                     if (linearEntity == null)
                                     {
                                         SetUncategorizedEntity(ref linearEntity,
-                                            TakeoffEntityType.UncategorizedLinear, ref mUncategorizedLinearCreated);
+                                            TakeoffEntityType.Linear, ref mUncategorizedLinearCreated);
                                     }
                                     mUncategorizedLinearObjects.Add(entity);
                                     break;
-                                case TakeoffEntityType.UncategorizedArea:
+                                case TakeoffEntityType.Area:
                                     if (autoEntity == null)
                                     {
                                         SetUncategorizedEntity(ref autoEntity,
-                                            TakeoffEntityType.UncategorizedArea, ref mUncategorizedAreaCreated);
+                                            TakeoffEntityType.Area, ref mUncategorizedAreaCreated);
                                     }
                                     mUncategorizedAreaObjects.Add(entity);
                                     break;
@@ -358,9 +358,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 ITakeoffEntity tempEntity = null;
                 switch (type)
                 {
-                    case TakeoffEntityType.UncategorizedCount:
-                    case TakeoffEntityType.UncategorizedLinear:
-                    case TakeoffEntityType.UncategorizedArea:
+                    case TakeoffEntityType.Count:
+                    case TakeoffEntityType.Linear:
+                    case TakeoffEntityType.Area:
                         tempEntity = base.EntityProcessor.UncategorizedEntityManager.GetUncategorizedItem(type);
                         break;
                     default:

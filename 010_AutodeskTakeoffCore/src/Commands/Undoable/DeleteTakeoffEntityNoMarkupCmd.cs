@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             // A null list is still stored; only the metric entry is skipped for it.
             if (deletedEntities != null)
             {
-                Utilities.Diagnostics.MetricMonitor.Instance.WriteInfo("Delete Entities without markup: " + deletedEntities.Count);
+                Autodesk.Takeoff.Utilities.Diagnostics.MetricMonitor.Instance.WriteInfo("Delete Entities without markup: " + deletedEntities.Count);
             }
 
 

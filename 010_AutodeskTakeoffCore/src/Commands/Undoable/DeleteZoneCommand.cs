@@ -3,11 +3,9 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Document;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Utilities.Geometry;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable
 {
@@ -52,7 +50,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
 		/// </summary>
 		public override void Undo()
 		{
-            TakeoffInstance.TakeoffCore.ZoneProcessor.RemoveZone(mZone);
+            TakeoffInstance.TakeoffCore.ZoneProcessor.AddZone(mZone);
 
             IList<IZone> newZoneList = new List<IZone>();
             newZoneList.Add(mZone);

@@ -25,7 +25,7 @@ namespace Autodesk.Takeoff.Core.Entities.UI
             // colour-wheel colour, then the item's colour. With a null item the panel keeps the
             // colour-wheel colour and the opacity box keeps its designer setting.
             InitializeComponent();
-            mPanelColor.BackColor = Utilities.Color.ColorWheel.CurrentColor;
+            mPanelColor.BackColor = Autodesk.Takeoff.Utilities.Color.ColorWheel.CurrentColor;
             ShowObjectGeneralProperty(item);
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Common = Autodesk.Takeoff.Common;
-using Autodesk.Takeoff.Common.Modes;
 using Autodesk.Takeoff.Utilities.Diagnostics;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable.CCPCmd

@@ -8,7 +8,7 @@ using Autodesk.Takeoff.Core.Assign;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable.TakeoffListPalette
 {
-    [Utilities.Attributes.DataOperation]
+    [Autodesk.Takeoff.Utilities.Attributes.DataOperation]
     class AssimilateCommand : AChangeModifiedTimeCmd
     {
         private IList<ITakeoffItem> mItems= new List<ITakeoffItem>();
