@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Forms
 					Rectangle rect = new Rectangle(0, 0, rectangle.Size.Width - this.borderWidth, rectangle.Size.Height - this.borderWidth);
 					// When hovered, a checked button shows the hover color instead of the toggled
 					// color, but it keeps the toggled border.
-					Color color = (Color)RuntimeHelpers.GetObjectValue(Interaction.IIf(Conversions.ToBoolean(NewLateBinding.LateGet(obj, null, "Selected", new object[0], null, null, null)), AcMapCurrentTheme.ButtonHoverBackgroundColor, AcMapCurrentTheme.SquareButtonToggledBackgroundColor));
+					Color color = (Color)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(Conversions.ToBoolean(NewLateBinding.LateGet(obj, null, "Selected", new object[0], null, null, null)), AcMapCurrentTheme.ButtonHoverBackgroundColor, AcMapCurrentTheme.SquareButtonToggledBackgroundColor));
 					Color squareButtonToggledBorderColor = AcMapCurrentTheme.SquareButtonToggledBorderColor;
 					using (Pen pen = new Pen(squareButtonToggledBorderColor, (float)this.borderWidth)) {
 						using (SolidBrush solidBrush = new SolidBrush(color))

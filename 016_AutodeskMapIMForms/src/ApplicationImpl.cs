@@ -2825,6 +2825,15 @@ namespace Autodesk.Map.IM.Forms
             this.ApplicationObject.Settings.Write("SYSTEM", "METATABLEREFRESH", Autodesk.Map.IM.Settings.Dependency.All, Microsoft.VisualBasic.DateAndTime.Now.ToString());
         }
 
+        /// <summary>
+        /// A user group that is being removed leaves no menu or toolbar filters behind.
+        /// </summary>
+        private void RemoveUserGroupSpecificSettings(string userGroupId)
+        {
+            DeleteMenuFilter(userGroupId);
+            DeleteToolbarFilter(userGroupId);
+        }
+
         private void DeleteMenuFilter(string userGroupId)
         {
             var menuItemFilterList = new Autodesk.Map.IM.Data.Sys.Forms.MenuItemFilterList(ApplicationObject.Connection);

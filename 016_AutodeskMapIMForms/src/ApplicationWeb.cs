@@ -932,7 +932,7 @@ namespace Autodesk.Map.IM.Forms
 				page.ClearResponseData();
 				page.Write("NoFeedback");
 			}
-			catch (Exception exc)
+			catch (System.Exception exc)
 			{
 				ProjectData.SetProjectError(exc);
 				string err = "Error !!\r\n" + Information.Err().Description;
@@ -952,10 +952,10 @@ namespace Autodesk.Map.IM.Forms
 
 				Server.FireWebCustomContentEvent(eventGuid, value, page);
 			}
-			catch (Exception exc)
+			catch (System.Exception exc)
 			{
 				ProjectData.SetProjectError(exc);
-				Exception e = exc;
+				System.Exception e = exc;
                 Application.MessageBox(e.ToString());
 				ProjectData.ClearProjectError();
 			}

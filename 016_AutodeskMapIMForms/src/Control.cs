@@ -53,6 +53,9 @@ namespace Autodesk.Map.IM.Forms
         public bool IsDesktop => ProductInfo.CurrentlyRunning != Config.Product.Web;
 
         [Browsable(false)]
+        public bool IsWeb => !IsDesktop;
+
+        [Browsable(false)]
         public bool IsDesignMode => Site != null && Site.DesignMode;
 
         internal IControl Gui
@@ -251,6 +254,26 @@ namespace Autodesk.Map.IM.Forms
         {
             get { return Size.Height; }
             set { Size = new Size(Size.Width, value); }
+        }
+
+        /// <summary>
+        /// The docking of the desktop control; the web view lays out by position.
+        /// </summary>
+        [Browsable(false)]
+        public System.Windows.Forms.DockStyle Dock
+        {
+            get { return Component?.Dock ?? System.Windows.Forms.DockStyle.None; }
+            set { if (Component != null) Component.Dock = value; }
+        }
+
+        public void BringToFront()
+        {
+            Component?.BringToFront();
+        }
+
+        public void SendToBack()
+        {
+            Component?.SendToBack();
         }
 
         /// <summary>

@@ -44,6 +44,25 @@ namespace Autodesk.Map.IM.Forms
             set { _UserDefinedValuePattern = value; }
         }
 
+        /// <summary>
+        /// Whether value is the Key with a user value in place of the UserDefinedValuePattern, as
+        /// "{Sequence(MYSEQ)}" for "{Sequence(?)}"; the user value ("MYSEQ") is handed back.
+        /// </summary>
+        public bool TryExtractUserValue(string value, ref string userValue)
+        {
+            if (string.IsNullOrEmpty(_UserDefinedValuePattern) || string.IsNullOrEmpty(_Key) || value == null)
+                return false;
+            int index = _Key.IndexOf(_UserDefinedValuePattern, System.StringComparison.Ordinal);
+            if (index < 0)
+                return false;
+            string prefix = _Key.Substring(0, index);
+            string suffix = _Key.Substring(index + _UserDefinedValuePattern.Length);
+            if (value.Length < prefix.Length + suffix.Length || !value.StartsWith(prefix, System.StringComparison.Ordinal) || !value.EndsWith(suffix, System.StringComparison.Ordinal))
+                return false;
+            userValue = value.Substring(prefix.Length, value.Length - prefix.Length - suffix.Length);
+            return true;
+        }
+
         public string UserDefinedValueNameResourceKey
         {
             get { return _UserDefinedValueNameResourceKey; }

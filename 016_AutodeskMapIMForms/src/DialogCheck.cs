@@ -167,9 +167,9 @@ namespace Autodesk.Map.IM.Forms
 
             invalidDialogs = 0;
             dialogsToRemove = 0;
-            List<Dialog> lstDialogsToRemove = new();
+            List<Autodesk.Map.IM.Data.Doc.Forms.Dialog> lstDialogsToRemove = new();
 
-            foreach (Dialog dialogItem in Document.Connection.DialogList)
+            foreach (Autodesk.Map.IM.Data.Doc.Forms.Dialog dialogItem in Document.Connection.DialogList)
             {
                 tableName = dialogItem.TableName;
                 dialogId = dialogItem.ID;
@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Forms
             }
 
             // Remove Dialogs in the list
-            foreach (Dialog dialogTmp in lstDialogsToRemove)
+            foreach (Autodesk.Map.IM.Data.Doc.Forms.Dialog dialogTmp in lstDialogsToRemove)
             {
                 Document.Connection.DialogList.Remove(dialogTmp);
             }

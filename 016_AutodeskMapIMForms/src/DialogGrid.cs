@@ -127,11 +127,11 @@ namespace Autodesk.Map.IM.Forms
             Grid.HeaderClicked += new GridControl.Grid.HeaderClickedEventHandler(Grid_HeaderClicked);
             Grid.ControlsShowed -= new GridControl.Grid.ControlsShowedEventHandler(Grid_ControlsShowed);
             Grid.ControlsShowed += new GridControl.Grid.ControlsShowedEventHandler(Grid_ControlsShowed);
-            // In search mode the grid is read-only; every other mode allows editing.
+            // In filter (search) mode the grid is read-only; every other mode allows editing.
             var h = Dialog.Mode;
             switch (h)
             {
-                case DialogMode.SEARCH:
+                case DialogMode.Filter:
                     {
                         Grid.EditMode = false;
                         break;

@@ -197,8 +197,8 @@ namespace Autodesk.Map.IM.Forms
 			{
 
                 vmob_Html.Append("<th class= \"GridHead\" style='cursor:hand; font-size:8pt;white-space: nowrap; background-color:Silver;height:20px;width: " + System.Convert.ToString(vmob_Column.Width) + "px;'\r\n");
-				// Header and row clicks only post back in DialogHost mode.
-				if (Dialog.Mode == DialogMode.DialogHost)
+				// Header and row clicks only post back in View mode.
+				if (Dialog.Mode == DialogMode.View)
 				{
 					vmob_Html.Append(" onclick=\"FireWithValue('" + WebCaptionClick.Guid + "','" + vmob_Column.Name + "');\"");
 				}
@@ -279,7 +279,7 @@ namespace Autodesk.Map.IM.Forms
 				else
 				{
 					vmob_Html.Append(" style='cursor:hand;'");
-					if (dialogMode == DialogMode.DialogHost)
+					if (dialogMode == DialogMode.View)
 					{
 						vmob_Html.Append(" onclick=\"FireWithValue('" + WebRowClick.Guid + "','" + System.Convert.ToString(vmob_Row) + "');\"");
 					}

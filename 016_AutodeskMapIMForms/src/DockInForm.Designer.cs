@@ -14,19 +14,19 @@ namespace Autodesk.Map.IM.Forms
 	{
 		private IContainer components;
 
-		private Panel _PanelTopInInside;
+		private System.Windows.Forms.Panel _PanelTopInInside;
 
-		private Panel _PanelHead;
+		private System.Windows.Forms.Panel _PanelHead;
 
-		private Label _LabelCaption;
+		private System.Windows.Forms.Label _LabelCaption;
 
-		private Button _ButtonDockIn;
+		private System.Windows.Forms.Button _ButtonDockIn;
 
-		private Button _ButtonClose;
+		private System.Windows.Forms.Button _ButtonClose;
 
-		private Panel _PanelInner;
+		private System.Windows.Forms.Panel _PanelInner;
 
-		private Panel _PanelControlParent;
+		private System.Windows.Forms.Panel _PanelControlParent;
 
 		private ToolStripMenuItem _mnuMinimize;
 
@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Forms
 
 		private AlwaysOnTopChangedEventHandler AlwaysOnTopChangedEvent;
 
-		internal virtual Panel PanelTopInInside
+		internal virtual System.Windows.Forms.Panel PanelTopInInside
 		{
 			get
 			{
@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Panel PanelHead
+		internal virtual System.Windows.Forms.Panel PanelHead
 		{
 			get
 			{
@@ -62,7 +62,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Label LabelCaption
+		internal virtual System.Windows.Forms.Label LabelCaption
 		{
 			get
 			{
@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Forms
 				MouseEventHandler value3 = LabelCaption_MouseDown;
 				MouseEventHandler value4 = LabelCaption_MouseUp;
 				EventHandler value5 = LabelCaption_DoubleClick;
-				Label labelCaption = _LabelCaption;
+				System.Windows.Forms.Label labelCaption = _LabelCaption;
 				if (labelCaption != null)
 				{
 					labelCaption.MouseMove -= value2;
@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Button ButtonDockIn
+		internal virtual System.Windows.Forms.Button ButtonDockIn
 		{
 			get
 			{
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Forms
 			set
 			{
 				EventHandler value2 = ButtonDockIn_Click;
-				Button buttonDockIn = _ButtonDockIn;
+				System.Windows.Forms.Button buttonDockIn = _ButtonDockIn;
 				if (buttonDockIn != null)
 				{
 					buttonDockIn.Click -= value2;
@@ -119,7 +119,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Button ButtonClose
+		internal virtual System.Windows.Forms.Button ButtonClose
 		{
 			get
 			{
@@ -129,7 +129,7 @@ namespace Autodesk.Map.IM.Forms
 			set
 			{
 				EventHandler value2 = ButtonClose_Click;
-				Button buttonClose = _ButtonClose;
+				System.Windows.Forms.Button buttonClose = _ButtonClose;
 				if (buttonClose != null)
 				{
 					buttonClose.Click -= value2;
@@ -143,7 +143,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Panel PanelInner
+		internal virtual System.Windows.Forms.Panel PanelInner
 		{
 			get
 			{
@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 		}
 
-		internal virtual Panel PanelControlParent
+		internal virtual System.Windows.Forms.Panel PanelControlParent
 		{
 			get
 			{
@@ -300,13 +300,13 @@ namespace Autodesk.Map.IM.Forms
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DockInForm));
-			PanelTopInInside = new Panel();
-			PanelHead = new Panel();
-			LabelCaption = new Label();
-			ButtonDockIn = new Button();
-			ButtonClose = new Button();
-			PanelInner = new Panel();
-			PanelControlParent = new Panel();
+			PanelTopInInside = new System.Windows.Forms.Panel();
+			PanelHead = new System.Windows.Forms.Panel();
+			LabelCaption = new System.Windows.Forms.Label();
+			ButtonDockIn = new System.Windows.Forms.Button();
+			ButtonClose = new System.Windows.Forms.Button();
+			PanelInner = new System.Windows.Forms.Panel();
+			PanelControlParent = new System.Windows.Forms.Panel();
 			PanelHead.SuspendLayout();
 			PanelInner.SuspendLayout();
 			SuspendLayout();

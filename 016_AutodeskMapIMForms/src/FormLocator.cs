@@ -347,6 +347,39 @@ public partial class FormLocator : IDisposable
         }
     }
 
+    /// <summary>
+    /// Stores the cached bounds under the form's name (per user and client identity while an
+    /// application is active) and lets go of the form.
+    /// </summary>
+    private void Closing(object sender, System.ComponentModel.CancelEventArgs e)
+    {
+        if (isLoadedValue)
+        {
+            Application active = Application.Active;
+            Data.Doc.Forms.FormLocation formLocation = (active != null) ? mFormLocationList.GetFormLocation(nameValue, active.UserId, active.ClientIdentity) : mFormLocationList.GetFormLocation(nameValue);
+            bool isNew = formLocation == null;
+            if (isNew)
+            {
+                formLocation = new Data.Doc.Forms.FormLocation();
+                formLocation.Name = nameValue;
+                if (active != null)
+                {
+                    formLocation.UserId = active.UserId;
+                    formLocation.ClientIdentity = active.ClientIdentity;
+                }
+            }
+            formLocation.Left = checked((int)Math.Round(mLeft));
+            formLocation.Top = checked((int)Math.Round(mTop));
+            formLocation.Width = checked((int)Math.Round(mWidth));
+            formLocation.Height = checked((int)Math.Round(mHeight));
+            if (isNew)
+                mFormLocationList.Insert(formLocation);
+            else
+                mFormLocationList.Update(formLocation);
+        }
+        ReleaseResources();
+    }
+
     private void ReleaseResources()
     {
         // The handlers are detached and formValue is cleared only while the form is not yet

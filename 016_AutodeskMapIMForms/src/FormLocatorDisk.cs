@@ -81,4 +81,42 @@ public partial class FormLocatorDisk
         // FormLoad runs once here with null arguments and again when the form raises Load.
         FormLoad(null, null);
     }
+
+    /// <summary>
+    /// Puts the form at the bounds kept on disk for its name (the size too when saveSize).
+    /// </summary>
+    private void FormLoad(object sender, EventArgs e)
+    {
+        int left = mSettings.ReadInt32("Form", mFormName + "_Left", Autodesk.Map.IM.Settings.Dependency.CurrentUser, int.MinValue);
+        int top = mSettings.ReadInt32("Form", mFormName + "_Top", Autodesk.Map.IM.Settings.Dependency.CurrentUser, int.MinValue);
+        if (left != int.MinValue && top != int.MinValue)
+        {
+            formValue.Left = left;
+            formValue.Top = top;
+            if (saveSizeValue)
+            {
+                formValue.Width = mSettings.ReadInt32("Form", mFormName + "_Width", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Width);
+                formValue.Height = mSettings.ReadInt32("Form", mFormName + "_Height", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Height);
+            }
+        }
+        isLoadedValue = true;
+    }
+
+    /// <summary>
+    /// Keeps the bounds of a normal (not minimized or maximized) form on disk.
+    /// </summary>
+    private void FormClosing(object sender, System.ComponentModel.CancelEventArgs e)
+    {
+        if (formValue.WindowState != FormWindowState.Normal)
+        {
+            return;
+        }
+        mSettings.Write("Form", mFormName + "_Left", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Left);
+        mSettings.Write("Form", mFormName + "_Top", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Top);
+        if (saveSizeValue)
+        {
+            mSettings.Write("Form", mFormName + "_Width", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Width);
+            mSettings.Write("Form", mFormName + "_Height", Autodesk.Map.IM.Settings.Dependency.CurrentUser, formValue.Height);
+        }
+    }
 }

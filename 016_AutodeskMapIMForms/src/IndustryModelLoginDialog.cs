@@ -666,7 +666,7 @@ namespace Autodesk.Map.IM.Forms
 
             // The section is "Login", or "Admin_Login" in the admin application. An empty or
             // missing stored name falls back to the product default.
-            string username = mSettings.ReadString(mAppType + "Login", "LastUserName");
+            string username = mSettings.ReadString(mAppType + "Login", "LastUserName", Autodesk.Map.IM.Settings.Dependency.Program, "");
             userNameText.Text = string.IsNullOrEmpty(username) ? ProductInfo.DefaultEnterpriseUserName : username;
 
             optionsButton.Text = My.Resources.Resources.OptionsContract;
@@ -848,7 +848,7 @@ namespace Autodesk.Map.IM.Forms
                     }
                 }
                 // The joined captions fill the first placeholder of the message.
-                Interaction.MsgBox(string.Format(My.Resources.Resources.PleaseEnterCredentials, fields.ToString()), MsgBoxStyle.Information, My.Resources.Resources.Information);
+                Microsoft.VisualBasic.Interaction.MsgBox(string.Format(My.Resources.Resources.PleaseEnterCredentials, fields.ToString()), MsgBoxStyle.Information, My.Resources.Resources.Information);
                 return;
             }
 

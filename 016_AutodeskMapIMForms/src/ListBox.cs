@@ -49,6 +49,9 @@ namespace Autodesk.Map.IM.Forms
         [Browsable(false)]
         public string SelectedKey => mItems.SelectedKey;
 
+        [Browsable(false)]
+        public string SelectedValue => mItems.SelectedValue;
+
         /// <summary>
         /// Lets the user select several rows with Ctrl and Shift.
         /// </summary>

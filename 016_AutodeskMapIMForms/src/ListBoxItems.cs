@@ -45,6 +45,21 @@ namespace Autodesk.Map.IM.Forms
             return Add(new KeyValueItem(key, value));
         }
 
+        /// <summary>
+        /// Removes the first row with this key; an unknown key changes nothing.
+        /// </summary>
+        public void Remove(string key)
+        {
+            foreach (object item in mList.Items)
+            {
+                if (Key(item) == key)
+                {
+                    mList.Items.Remove(item);
+                    break;
+                }
+            }
+        }
+
         public void Clear()
         {
             mList.Items.Clear();
@@ -54,6 +69,15 @@ namespace Autodesk.Map.IM.Forms
         {
             get { return mList.SelectedItem; }
             set { mList.SelectedItem = value; }
+        }
+
+        /// <summary>
+        /// The selected row's index, -1 without a selection.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return mList.SelectedIndex; }
+            set { mList.SelectedIndex = value; }
         }
 
         public ICollection SelectedItems => ((IListBoxItems)mList).SelectedItems;

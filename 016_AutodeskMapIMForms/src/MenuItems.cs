@@ -453,7 +453,7 @@ public class MenuItems : IEnumerable, IDisposable
             Application active = Application.Active;
             // With no active Application, or a browser other than IE or Safari, the Firefox markup
             // is used.
-            if (active != null && active.Web.Browser == BrowserType.IE)
+            if (active != null && active.Web.Browser == BrowserType.InternetExplorer)
             {
                 result = GetHtmlContextMenuIE(parentGuid, menuName, menuFilter);
             }
@@ -884,7 +884,7 @@ public class MenuItems : IEnumerable, IDisposable
             }
             result = menuFilter.ContainsKey(menuName + itemName);
         }
-        catch (Exception ex)
+        catch (System.Exception ex)
         {
             ProjectData.SetProjectError(ex);
             result = false;

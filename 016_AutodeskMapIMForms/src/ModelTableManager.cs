@@ -68,7 +68,7 @@ public class ModelTableManager
     {
         if (dialog.FeatureClass != null && dialog.FeatureClass.ModelFeatureClass != null)
         {
-            if (dialog.Mode == DialogMode.None)
+            if (dialog.Mode == DialogMode.NoRecord)
             {
                 dialog.Mode = (DialogMode)dialog.DefaultMode;
             }

@@ -89,7 +89,7 @@ namespace Autodesk.Map.IM.Forms
         {
             Closed += new EventHandler(this.OptionsDialogWeb_Closed);
             Load += new EventHandler(OptionsDialog_Load);
-            Closing += new EventHandler(OptionsDialog_Closing);
+            Closing += OptionsDialog_Closing;
 
             this.mOptionPlugIns = new ArrayList();
             this.mPluginsUnloaded = false;

@@ -1477,7 +1477,7 @@ namespace Autodesk.Map.IM.Forms
 				}
 				string d = ctl.ValueDefault;
 				AttributeDefaultValue adv = new AttributeDefaultValue(d);
-				if (adv.Type == AttributeDefaultValue.DefaultType.Undefined)
+				if (adv.Type == AttributeDefaultValueType.None)
 				{
 					continue;
 				}
@@ -2525,7 +2525,7 @@ namespace Autodesk.Map.IM.Forms
 				bool result = false;
 				if (Dialog.DisplayDeletedInJob && mIsFeatureClass)
 				{
-					result = ((Feature)Row).JobInfo.GetOperation() == Feature.JobFeatureInfo.JobInfoOperation.Delete;
+					result = ((Feature)Row).JobInfo.GetOperation() == Feature.JobFeatureInfo.JobInfoOperation.Deleted;
 				}
 				return result;
 			}

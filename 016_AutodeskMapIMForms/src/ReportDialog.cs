@@ -60,7 +60,7 @@ namespace Autodesk.Map.IM.Forms
             // Dieser Aufruf ist für den WindowsForm-Designer erforderlich.
             InitializeComponent();
             // Eine beliebige mit "InitializeComponent()" aufgerufene Initialisierung anfügen
-            ReLayoutUnderHiPPI(this);
+            ReLayoutUnderHiPPI();
             // Runs after InitializeComponent because PreInit needs PanelButtons to exist.
             PreInit();
         }

@@ -42,7 +42,7 @@ public class SecurityLog
         }
         securityLogWriter.Write("IP", mApplication.IpAddress);
         securityLogWriter.Write("IDENTITY", mApplication.ClientIdentity);
-        securityLogWriter.Write("LOGTIME", DateTime.Now);
+        securityLogWriter.Write("LOGTIME", System.DateTime.Now);
         securityLogWriter.Write("THEMA", thema);
         securityLogWriter.Write("ACTION", action);
         securityLogWriter.Write("COMMENTARY", commentary);

@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms
                         stringValue = dbValue.ToString();
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // A bad format specifier can throw here. The box then shows "#Error#" instead
                     // of the failure propagating.
@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.Forms
                             DataValue = value;
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // Any exception leaves the result null.
                         ProjectData.SetProjectError(ex);

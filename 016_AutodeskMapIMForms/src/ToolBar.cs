@@ -260,7 +260,7 @@ public class ToolBar : GuidBase, IDisposable
 					barItems.Add(toolBarButton._Internal.Name, toolBarButton.Text);
 					RecordWriter recordWriter = new RecordWriter(connectionTools.Connection, tableName + "_ITEM");
 					recordWriter.Clear();
-					recordWriter.Write("id", Guid.NewGuid().ToString());
+					recordWriter.Write("id", System.Guid.NewGuid().ToString());
 					recordWriter.Write("bar_id", toolBarId);
 					recordWriter.Write("name", toolBarButton._Internal.Name);
 					recordWriter.Write("caption", toolBarButton.Description);

@@ -132,7 +132,7 @@ namespace Autodesk.Map.IM.Forms
                 if (Server.IsWeb())
                 {
                     desktop = null;
-                    Information.Err().Raise((int)TeltaTroRunTimeErrors.FeatureNotSupportedAtDesktop, null, "Calling Property Desktop is not possible in Web Mode");
+                    Information.Err().Raise(-2147221503, null, "Calling Property Desktop is not possible in Web Mode");
                 }
                 else
                 {
@@ -160,7 +160,7 @@ namespace Autodesk.Map.IM.Forms
                 }
                 else
                 {
-                    Information.Err().Raise((int)TeltaTroRunTimeErrors.FeatureNotSupportedAtWeb, null, "Calling Property Web is not possible in Desktop Mode");
+                    Information.Err().Raise(-2147221503, null, "Calling Property Web is not possible in Desktop Mode");
                     return null;
                 }
             }
@@ -537,7 +537,7 @@ namespace Autodesk.Map.IM.Forms
                 // In Internet Explorer one onmousedown handler reports the click and shows the
                 // menu. Other browsers report the click on mousedown and again from oncontextmenu,
                 // which also shows the menu.
-                if (app != null && app.Web.Browser == Application.WebProperties.WebBrowserType.Ie)
+                if (app != null && app.Web.Browser == BrowserType.InternetExplorer)
                 {
                     buffer.Append(" onmousedown=\"");
                 }
@@ -553,7 +553,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     // Internet Explorer positions the menu from client coordinates; other browsers
                     // use page coordinates.
-                    if (app != null && app.Web.Browser == Application.WebProperties.WebBrowserType.Ie)
+                    if (app != null && app.Web.Browser == BrowserType.InternetExplorer)
                     {
                         buffer.Append("mnu_" + mGuidContextMenu + "_Show(this,event,event.button,event.clientX,event.clientY);");
                     }
@@ -567,7 +567,7 @@ namespace Autodesk.Map.IM.Forms
             }
             else
             {
-                if (app != null && app.Web.Browser == Application.WebProperties.WebBrowserType.Ie)
+                if (app != null && app.Web.Browser == BrowserType.InternetExplorer)
                 {
                     buffer.Append(" onmousedown=\"");
                 }
@@ -579,7 +579,7 @@ namespace Autodesk.Map.IM.Forms
                 buffer.Append("tv_" + rootGuid + "_InActiveItemClicked('" + this.Guid + "');");
                 if (!string.IsNullOrEmpty(mGuidContextMenu))
                 {
-                    if (app != null && app.Web.Browser == Application.WebProperties.WebBrowserType.Ie)
+                    if (app != null && app.Web.Browser == BrowserType.InternetExplorer)
                     {
                         buffer.Append("mnu_" + mGuidContextMenu + "_Show(this,event,event.button,event.clientX,event.clientY);");
                     }

@@ -39,6 +39,12 @@ namespace Autodesk.Map.IM.Forms
         /// <summary>
         /// The top-level nodes.
         /// </summary>
+        /// <summary>
+        /// The menu filter the tree's node menus are shown with (as the form designer sets it).
+        /// </summary>
+        [Browsable(false)]
+        public System.Collections.Hashtable MenuFilter { get; set; } = new System.Collections.Hashtable();
+
         public TreeNodes Nodes
         {
             get { return mRoot.Nodes; }

@@ -459,7 +459,7 @@ public static unsafe partial class NativeFunctions
     public static void DereferenceWeakReferenceHandle(LcUWeakReferenceHandle* a0) { }
     public static void* ConstructLcNwLcRefCounted(LcOpAssignee* a0, LcOpAssignee* a1) { return default; }
     public static bool LcOpAssignee_Eq(LcOpAssignee* a0, LcOpAssignee* a1) { return default; }
-    public static int LcOpAssignee_IsAssigned(LcOpAssignee* a0) { return default; }
+    public static bool LcOpAssignee_IsAssigned(LcOpAssignee* a0) { return default; }
     public static LcUSchemaInstance* veq(int a0, LcUSchemaInstance* a1) { return default; }
     public static void rha(tt* a0) { }
     public static void qyc(sw* a0) { }
@@ -1586,8 +1586,10 @@ public static unsafe partial class NativeModule
     public static void SetCloseFileAfterLoad(bool a0) { }
     public static int GetOptimiseOnLoad() { return default; }
     public static void QueueDelete(LcOpSelectProps* a0) { }
-    public static int GetPickResolution() { return default; }
-    public static void SetPickResolution(LcOpSelectProps.BehaviourType a0) { }
+    // The pick resolution is kept here, as the host's select properties would keep it.
+    private static int s_pickResolution;
+    public static int GetPickResolution() { return s_pickResolution; }
+    public static void SetPickResolution(LcOpSelectProps.BehaviourType a0) { s_pickResolution = (int)a0; }
 }
 public static unsafe partial class StaticsBlock
 {

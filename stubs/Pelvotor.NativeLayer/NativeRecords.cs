@@ -1400,7 +1400,7 @@ public unsafe partial struct LcOpSelectPathIt
 }
 public unsafe partial struct LcOpSelectProps
 {
-    public unsafe partial struct BehaviourType
+    public enum BehaviourType
     {
     }
 }

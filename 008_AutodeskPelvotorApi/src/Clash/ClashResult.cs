@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Clash
     /// held by the SavedItem base, so a result whose handle has been released cannot be read or
     /// written.
     /// </summary>
-    public class ClashResult : SavedItem, IClashResult
+    public partial class ClashResult : SavedItem, IClashResult
     {
         #region ClashResult creators
 

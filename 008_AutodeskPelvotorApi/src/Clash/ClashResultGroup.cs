@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Clash
     /// Wraps a native group of clash results. Fields read from a group report either one value
     /// shared by the children, or a Varies flag and a null timestamp when the children differ.
     /// </summary>
-    public class ClashResultGroup : GroupItem, IClashResult
+    public partial class ClashResultGroup : GroupItem, IClashResult
     {
         #region ClashResultGroup creators
 

@@ -16,5 +16,22 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 return sized.ToBitmap();
             }
         }
+
+        public static Image DropDown => GetIconAsImage("DropDown");
+        public static Image ImgFid => GetIconAsImage("ImgFid");
+        public static Image ImgHighlight => GetIconAsImage("ImgHighlight");
+        public static Image ImgButtonEdit => GetIconAsImage("ImgButtonEdit");
+        public static Image imgFileSelection => GetIconAsImage("imgFileSelection");
+        public static Image ImgTabPageClose => GetIconAsImage("ImgTabPageClose");
+        public static Image ImgTabPageFlyout => GetIconAsImage("ImgTabPageFlyout");
+        public static Image ButtonDock => GetIconAsImage("ButtonDock");
+        public static Image ButtonClose => GetIconAsImage("ButtonClose");
+        public static Image ImgLeftBottom => GetIconAsImage("ImgLeftBottom");
+        public static Image ImgLeftTop => GetIconAsImage("ImgLeftTop");
+        public static Image Left => GetIconAsImage("Left");
+        public static Image Right => GetIconAsImage("Right");
+
+        /// <summary>A blank picture, shown where a picture could not be loaded.</summary>
+        public static Image Empty => new Bitmap(16, 16);
     }
 }

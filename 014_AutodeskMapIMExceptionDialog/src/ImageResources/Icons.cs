@@ -22,7 +22,14 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         Report_Database,
         Layout_Line,
         Report_Picture,
-        Chart_WizardBar
+        Chart_WizardBar,
+        // The names the forms framework (016) shows its windows, dialogs and tree nodes with.
+        IconMainWindow, ACMDesktop, App_Logo_16x16x32, Applicationicon, NIL_ICON, Dialog, PreviewWindow, SettingsIcon,
+        DialogIconMap3d, DialogIconMap3dOem, DialogIconMap3dFNo3, DialogIconTeigha2, DialogIconTeigha2Geopkg, DialogIconTeigha2GeopkgFNo3,
+        Map16x16, WebMap16x16, Address16x16, MapElectricDB16x16, MapFireDB16x16, MapWebMobileProximity16x16,
+        Icon_Logo_UM_16Pixel, Icon_Logo_NM_16Pixel, Icon_Logo_FM_16Pixel, Icon_Logo_TM_16Pixel, Icon_Logo_RM_16Pixel, Icon_Logo_FI_16Pixel,
+        TopobaseSystemUser, IndustryModelServer, ArrowBlueN, ArrowBlueS, OpenInBrowser,
+        Property, CadastralStatusBar, Network, Topology, Workflow, LogicsLite
     }
 
     /// <summary>
@@ -35,27 +42,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         /// </summary>
         public static Icon GetWindowIcon(IconNames name)
         {
-            switch (name)
-            {
-                case IconNames.EditPropertiesColor:
-                case IconNames.GeneralCommandDropDownIcon:
-                case IconNames.SqlSheet:
-                case IconNames.ShapeAxis:
-                case IconNames.Report_DesignWindow:
-                case IconNames.Core_New:
-                case IconNames.Core_OpenFolder:
-                case IconNames.Core_Save:
-                case IconNames.Core_PrintPreview:
-                case IconNames.Core_Print:
-                case IconNames.Report_Text:
-                case IconNames.Report_Database:
-                case IconNames.Layout_Line:
-                case IconNames.Report_Picture:
-                case IconNames.Chart_WizardBar:
-                    return (Icon)SystemIcons.Application.Clone();
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(name));
-            }
+            if (!Enum.IsDefined(typeof(IconNames), name))
+                throw new ArgumentOutOfRangeException(nameof(name));
+            return (Icon)SystemIcons.Application.Clone();
         }
 
         /// <summary>
@@ -70,6 +59,29 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 return GetWindowIcon(iconName);
             }
             return (Icon)SystemIcons.Application.Clone();
+        }
+
+        /// <summary>Gets a new icon of the given name.</summary>
+        public static Icon GetIcon(IconNames name) => GetWindowIcon(name);
+
+        /// <summary>Gets a new icon of the given name in the given size (for example 16).</summary>
+        public static Icon GetIcon(IconNames name, int size)
+        {
+            // The system icon has no image of every size, so it is drawn at the size asked.
+            using (Icon icon = GetWindowIcon(name))
+            using (Bitmap image = icon.ToBitmap())
+            using (Bitmap sized = new Bitmap(image, size, size))
+                return Icon.FromHandle(sized.GetHicon());
+        }
+
+        /// <summary>Gets a new icon by its resource name, as GetWindowIcon(string).</summary>
+        public static Icon GetIcon(string name) => GetWindowIcon(name);
+
+        /// <summary>Tells whether an icon of the given name (one of the IconNames) exists.</summary>
+        public static bool IconExists(string name)
+        {
+            IconNames iconName;
+            return !string.IsNullOrEmpty(name) && Enum.TryParse(name, true, out iconName) && Enum.IsDefined(typeof(IconNames), iconName);
         }
     }
 }

@@ -41,7 +41,9 @@ namespace Autodesk.Map.IM.ImageResources.Tiff
         collapse,
         expand,
         lock_locked,
-        lock_unlocked
+        lock_unlocked,
+        LayerControlComboOverflow,
+        MORE
     }
 
     /// <summary>

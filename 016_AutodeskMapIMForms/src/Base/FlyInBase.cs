@@ -38,6 +38,16 @@ namespace Autodesk.Map.IM.Forms.Base
         public abstract Application Application { get; }
 
         /// <summary>
+        /// The height of the panel's area when flown in (desktop only; 0 in the web client).
+        /// </summary>
+        [Browsable(false)]
+        public int FlyInHeight
+        {
+            get { return Desktop?.FlyInHeight ?? 0; }
+            set { if (Desktop != null) Desktop.FlyInHeight = value; }
+        }
+
+        /// <summary>
         /// The desktop panel; null in the web client.
         /// </summary>
         [Browsable(false)]

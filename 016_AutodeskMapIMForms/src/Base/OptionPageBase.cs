@@ -170,6 +170,12 @@ namespace Autodesk.Map.IM.Forms.Base
             base.Initialize();
         }
 
+        /// <summary>
+        /// The application whose options the page shows.
+        /// </summary>
+        [Browsable(false)]
+        public Application Application => Application.Active;
+
         #region Control
         public new System.Windows.Forms.Control Desktop
         {

@@ -124,7 +124,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             set { mMenuItemText = value; }
         }
         
-        public Control Desktop
+        public System.Windows.Forms.Control Desktop
         {
             get { return this; }
         }

@@ -147,8 +147,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
 		private void Calendar_DateSelected(object sender, DateRangeEventArgs e)
 		{
-			// A dialog in Null mode is switched to its default mode before the date is written.
-			if (mCtrl.Dialog.Mode == DialogMode.Null)
+			// A dialog without a record (NoRecord) is switched to its default mode before the date is written.
+			if (mCtrl.Dialog.Mode == DialogMode.NoRecord)
 			{
 				mCtrl.Dialog.Mode = (DialogMode)mCtrl.Dialog.DefaultMode;
 			}
@@ -510,8 +510,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			}
 			// Must stay after the lookup above, because CloseThis clears mKeys.
 			CloseThis();
-			// A dialog in Null mode is switched to its default mode before the value is written.
-			if (mDialog.Mode == DialogMode.Null)
+			// A dialog without a record (NoRecord) is switched to its default mode before the value is written.
+			if (mDialog.Mode == DialogMode.NoRecord)
 			{
 				mDialog.Mode = (DialogMode)mDialog.DefaultMode;
 			}

@@ -2391,6 +2391,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             ControlRefreshInternal();
         }
 
+        string Autodesk.Map.IM.Forms.Interfaces.IMasterBox.MasterControlName
+        {
+            get { return MasterControlName; }
+            set { MasterControlName = value; }
+        }
+
         internal override void AddDatabaseEntry()
         {
             // The new composite is named with a fresh GUID, so names do not collide, and this

@@ -220,8 +220,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					break;
 			}
 			CloseThis();
-			// NotABasicMode is reset to the dialog's default mode before the value is handed back.
-			if (mDialog.Mode == DialogMode.NotABasicMode) {
+			// A dialog without a record (NoRecord) is reset to the dialog's default mode before the value is handed back.
+			if (mDialog.Mode == DialogMode.NoRecord) {
 				mDialog.Mode = (DialogMode)mDialog.DefaultMode;
 			}
 			mCombobox.Value = sValue;

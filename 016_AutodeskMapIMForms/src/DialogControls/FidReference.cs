@@ -167,12 +167,12 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
         private void ButtonJumpTo_Click(object sender, EventArgs e)
         {
-            // The jump is made only for an existing record. In Add, Synchronize and NoRecord modes
+            // The jump is made only for an existing record. In AddNew, GlobalUpdate and NoRecord modes
             // a click does nothing.
             switch (Dialog.Mode)
             {
-                case DialogMode.Add:
-                case DialogMode.Synchronize:
+                case DialogMode.AddNew:
+                case DialogMode.GlobalUpdate:
                 case DialogMode.NoRecord:
                     break;
                 default:

@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
 
             // *** Only in browse mode, calculate value ***
-            if (this.Dialog.Mode == DialogMode.Browse && !(FormulaClass == null))
+            if (this.Dialog.Mode == DialogMode.View && !(FormulaClass == null))
             {
                 try
                 {
@@ -313,7 +313,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // Only Browse mode writes HTML. Every other mode renders nothing for this control.
             switch (this.Dialog.Mode)
             {
-                case DialogMode.Browse:
+                case DialogMode.View:
 
                     // In grid mode there is no caption and no absolute position, because the grid
                     // cell places the input.

@@ -1186,10 +1186,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             Autodesk.Map.IM.Forms.Web.Stream Stream = e.Stream;
             string Style;
 
-            // Only Normal mode writes HTML; other modes add nothing beyond the base output.
+            // Only View mode writes HTML; other modes add nothing beyond the base output.
             switch (Dialog.Mode)
             {
-                case DialogMode.Normal:
+                case DialogMode.View:
                     {
                         if (Dialog.GridMode)
                         {

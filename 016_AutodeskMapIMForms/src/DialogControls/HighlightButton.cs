@@ -298,7 +298,7 @@ public sealed class HighlightButton : DialogControls.Control
     }
 
     /// <summary>
-    /// Writes HTML only in web mode; other modes add nothing. In grid mode the caption is left out
+    /// Writes HTML only in View mode; other modes add nothing. In grid mode the caption is left out
     /// and the button is not positioned.
     /// </summary>
     protected override void OnTBRender(RenderEventArgs e)
@@ -308,7 +308,7 @@ public sealed class HighlightButton : DialogControls.Control
         string style;
         switch (Dialog.Mode)
         {
-            case DialogMode.Web:
+            case DialogMode.View:
                 if (!Dialog.GridMode)
                 {
                     s.Append("<p \r\n");

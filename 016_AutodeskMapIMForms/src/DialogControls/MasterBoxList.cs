@@ -195,7 +195,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
 			CloseThis();
 
-			if (mDialog.Mode == DialogMode.Query)
+			if (mDialog.Mode == DialogMode.Filter)
 				mDialog.Mode = (DialogMode)mDialog.DefaultMode;
 
 			// The key changes and dependent fields are cleared only when a different record is

@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 key = Conversions.ToString(mKeys[Grid.SelectedRow]);
 
             CloseThis();
-            if (mDialog.Mode == DialogMode.DataStatistics)
+            if (mDialog.Mode == DialogMode.NoRecord)
                 mDialog.Mode = (DialogMode)mDialog.DefaultMode;
 
           

@@ -578,7 +578,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			Stream stream = e.Stream;
 			switch (this.Dialog.Mode)
 			{
-				case DialogMode.SelectObject:
+				case DialogMode.ReferenceRecord:
 				case DialogMode.Filter:
 					if (!this.Dialog.GridMode)
 					{

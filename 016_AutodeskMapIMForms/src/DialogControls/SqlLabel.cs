@@ -585,7 +585,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			DialogMode dialogMode = this.Dialog.Mode;
 			switch (dialogMode)
 			{
-				case DialogMode.cView:
+				case DialogMode.View:
 					string style;
 					if (!this.Dialog.GridMode)
 					{
@@ -640,7 +640,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			this.mIsValueUpToDate = false;
 
 			DialogMode dialogMode = this.Dialog.Mode;
-			if (dialogMode != DialogMode.cView)
+			if (dialogMode != DialogMode.View)
 			{
 				// Outside view mode the field is blank; it is recomputed on the next access after
 				// mIsValueUpToDate was cleared.

@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Forms.Editors
             string Path = Autodesk.Map.IM.Forms.Server.DesignTimeRootDirectory();
             if (string.IsNullOrEmpty(Path))
             {
-                Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.SystemCouldntFindYourBinDirectory + "\r\n" +
+                Microsoft.VisualBasic.Interaction.MsgBox(Autodesk.Map.IM.Forms.My.Resources.Resources.SystemCouldntFindYourBinDirectory + "\r\n" +
                        Autodesk.Map.IM.Forms.My.Resources.Resources.PleaseSetReferencePath, MsgBoxStyle.ApplicationModal);
 
                 return null;
@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Forms.Editors
                 // Case-insensitive prefix check; files outside the picture folder are refused.
                 if (Microsoft.VisualBasic.Strings.Left(myDialog.FileName.ToUpper(), Microsoft.VisualBasic.Strings.Len(Path)) != Path.ToUpper())
                 {
-                    Interaction.MsgBox(string.Format(Autodesk.Map.IM.Forms.My.Resources.Resources.PleaseSelectAFilelocatedUnder, Path), MsgBoxStyle.ApplicationModal);
+                    Microsoft.VisualBasic.Interaction.MsgBox(string.Format(Autodesk.Map.IM.Forms.My.Resources.Resources.PleaseSelectAFilelocatedUnder, Path), MsgBoxStyle.ApplicationModal);
                     return null;
                 }
                 else

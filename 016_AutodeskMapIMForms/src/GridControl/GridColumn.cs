@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Forms.GridControl
         public int Left;
         public int Width;
         public string Value;
-        public Control Control;
+        public System.Windows.Forms.Control Control;
         public Autodesk.Map.IM.Forms.DialogControls.Control DialogControl;
         public StringFormat Format;
         public int ExtendedWidth;

@@ -9,6 +9,11 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.GridControl;
+using Panel = System.Windows.Forms.Panel;
+using Label = System.Windows.Forms.Label;
+using Button = System.Windows.Forms.Button;
+using Control = System.Windows.Forms.Control;
+using Splitter = System.Windows.Forms.Splitter;
 
 [ToolboxItem(false)]
 internal partial class Grid : UserControl
@@ -1004,6 +1009,60 @@ internal partial class Grid : UserControl
         vmob_DrawBrush = new SolidBrush(Color.Black);
         vmob_SelectedBrush = new SolidBrush(Color.LightBlue);
         vmob_DrawRect = new RectangleF();
+    }
+
+    /// <summary>
+    /// Paints the rows from the first visible one down to the panel's bottom, the columns from the
+    /// first visible one on (as the mouse hit-test reads them), with the current row highlighted.
+    /// Rows not yet buffered are read through ReadData, between BeginReadData and EndReadData.
+    /// </summary>
+    public void DrawGrid()
+    {
+        if (!vmob_IsInitialized || mBlockReading || vmob_GridColumns == null || vmob_GridColumns.Count == 0 || vmin_RowHeight <= 0)
+        {
+            return;
+        }
+        using (Graphics graphics = ctl_GridDraw.CreateGraphics())
+        {
+            graphics.Clear(mGroundColor);
+            int offset = vmob_GridColumns[vmin_FirstVisibleCol - 1].Left;
+            long row = vmlo_FirstVisibleRow;
+            bool reading = false;
+            for (int top = 0; top < ctl_GridDraw.Height && row <= vmlo_Rows; top += vmin_RowHeight, row++)
+            {
+                DataRow dataRow = (DataRow)vmob_DataPointer[row];
+                if (dataRow == null)
+                {
+                    if (!reading)
+                    {
+                        reading = true;
+                        BeginReadData?.Invoke();
+                    }
+                    dataRow = FillBufferData(row);
+                }
+                if (row == vmlo_Row)
+                {
+                    graphics.FillRectangle(vmob_SelectedBrush, 0, top, ctl_GridDraw.Width, vmin_RowHeight);
+                }
+                int field = 1;
+                foreach (GridColumn column in vmob_GridColumns)
+                {
+                    int left = column.Left - offset;
+                    if (left + column.Width >= 0 && left < ctl_GridDraw.Width)
+                    {
+                        vmob_DrawRect = new RectangleF(left + 2, top, column.Width - 2, vmin_RowHeight);
+                        graphics.DrawString(Conversions.ToString(Operators.ConcatenateObject(dataRow[field], "")), vmob_DrawFont, vmob_DrawBrush, vmob_DrawRect, column.Format ?? vmob_TextFormat);
+                        graphics.DrawLine(vmob_DrawPen, left + column.Width, top, left + column.Width, top + vmin_RowHeight);
+                    }
+                    field++;
+                }
+                graphics.DrawLine(vmob_DrawPen, 0, top + vmin_RowHeight - 1, ctl_GridDraw.Width, top + vmin_RowHeight - 1);
+            }
+            if (reading)
+            {
+                EndReadData?.Invoke();
+            }
+        }
     }
 
     private void ctl_GridDraw_Paint(object sender, PaintEventArgs e)

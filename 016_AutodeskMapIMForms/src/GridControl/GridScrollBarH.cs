@@ -10,6 +10,9 @@ using Autodesk.Map.IM.Forms;
 
 namespace Autodesk.Map.IM.Forms.GridControl
 {
+    using Button = System.Windows.Forms.Button;
+    using Control = System.Windows.Forms.Control;
+    using PictureBox = System.Windows.Forms.PictureBox;
     internal partial class GridScrollBarH : UserControl
     {
         private IContainer components;
@@ -246,8 +249,9 @@ namespace Autodesk.Map.IM.Forms.GridControl
         }
 
         /// <summary>
-        /// Has no public setter. It changes through the arrow buttons and background presses, each
-        /// by one step.
+        /// It changes through the arrow buttons and background presses, each by one step, and by
+        /// dragging the roller. Setting it (the grid does) only moves the roller; it raises no
+        /// Scrolled.
         /// </summary>
         public long Value
         {
@@ -256,6 +260,48 @@ namespace Autodesk.Map.IM.Forms.GridControl
                 long value = this.vmlo_Value;
                 return value;
             }
+            set
+            {
+                this.vmlo_Value = value;
+                PlaceRoller();
+            }
+        }
+
+        // The roller runs between the left (down) button and the right (up) button; column 1 puts
+        // it at the left, the last column at the right.
+        private int TrackStart => this.cmb_Down.Right;
+
+        private int TrackLength => this.cmb_Up.Left - this.cmb_Down.Right - this.cmb_Roller.Width;
+
+        private void PlaceRoller()
+        {
+            int length = TrackLength;
+            if (length <= 0)
+            {
+                return;
+            }
+            long value = Math.Max(1L, Math.Min(this.vmlo_Value, this.vmlo_Count));
+            this.cmb_Roller.Left = TrackStart + (this.vmlo_Count > 1 ? checked((int)((value - 1) * length / (this.vmlo_Count - 1))) : 0);
+        }
+
+        private void CtrlScrollBar_SizeChanged(object sender, EventArgs e)
+        {
+            this.cmb_Down.Left = 0;
+            this.cmb_Up.Left = this.Width - this.cmb_Up.Width;
+            PlaceRoller();
+        }
+
+        private void cmb_Roller_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (!this.vmbo_LayoutMouseDown)
+            {
+                return;
+            }
+            int length = Math.Max(TrackLength, 0);
+            int left = Math.Max(TrackStart, Math.Min(TrackStart + length, this.cmb_Roller.Left + (int)(e.X - this.vmdo_LayoutMouseDownX)));
+            this.cmb_Roller.Left = left;
+            this.vmlo_Value = (length > 0 && this.vmlo_Count > 1) ? 1 + (long)Math.Round((double)(left - TrackStart) * (this.vmlo_Count - 1) / length) : 1;
+            this.ShowInfoEvent?.Invoke(this.vmlo_Value, this.vmlo_Value + " / " + this.vmlo_Count);
         }
 
         /// <summary>

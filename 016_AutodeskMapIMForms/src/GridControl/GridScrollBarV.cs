@@ -10,6 +10,9 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.GridControl
 {
+    using Button = System.Windows.Forms.Button;
+    using Control = System.Windows.Forms.Control;
+    using PictureBox = System.Windows.Forms.PictureBox;
 	internal partial class GridScrollBarV : UserControl
 	{
 		/// <summary>
@@ -246,6 +249,10 @@ namespace Autodesk.Map.IM.Forms.GridControl
 			}
 		}
 
+		/// <summary>
+		/// Setting the value (the grid does when it moves to a row) only moves the roller; it
+		/// raises no Scrolled.
+		/// </summary>
 		public long Value
 		{
 			get
@@ -253,6 +260,52 @@ namespace Autodesk.Map.IM.Forms.GridControl
 				long result = vmlo_Value;
 				return result;
 			}
+			set
+			{
+				vmlo_Value = value;
+				PlaceRoller();
+			}
+		}
+
+		// The roller runs between the up button at the top and the down button at the bottom; row
+		// 1 puts it at the top, the last row at the bottom.
+		private int TrackStart => cmb_Up.Bottom;
+
+		private int TrackLength => cmb_Down.Top - cmb_Up.Bottom - cmb_Roller.Height;
+
+		private void PlaceRoller()
+		{
+			int length = TrackLength;
+			if (length <= 0)
+			{
+				return;
+			}
+			long value = Math.Max(1L, Math.Min(vmlo_Value, vmlo_Count));
+			cmb_Roller.Top = TrackStart + (vmlo_Count > 1 ? checked((int)((value - 1) * length / (vmlo_Count - 1))) : 0);
+		}
+
+		private void CtrlScrollBar_SizeChanged(object sender, EventArgs e)
+		{
+			cmb_Up.Top = 0;
+			cmb_Down.Top = Height - cmb_Down.Height;
+			PlaceRoller();
+		}
+
+		/// <summary>
+		/// Dragging the roller turns its position into a value and shows it; Scrolled follows on
+		/// release.
+		/// </summary>
+		private void cmb_Roller_MouseMove(object sender, MouseEventArgs e)
+		{
+			if (!vmbo_LayoutMouseDown)
+			{
+				return;
+			}
+			int length = Math.Max(TrackLength, 0);
+			int top = Math.Max(TrackStart, Math.Min(TrackStart + length, cmb_Roller.Top + (int)(e.Y - vmdo_LayoutMouseDownY)));
+			cmb_Roller.Top = top;
+			vmlo_Value = (length > 0 && vmlo_Count > 1) ? 1 + (long)Math.Round((double)(top - TrackStart) * (vmlo_Count - 1) / length) : 1;
+			ShowInfo?.Invoke(vmlo_Value, Conversions.ToString(vmlo_Value) + " / " + Conversions.ToString(vmlo_Count));
 		}
 
 		public long Max

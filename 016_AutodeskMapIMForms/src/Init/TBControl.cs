@@ -6,6 +6,8 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Init;
+using Panel = System.Windows.Forms.Panel;
+using Button = System.Windows.Forms.Button;
 
 /// <summary>
 /// Hosts the application's main control in a panel, with a login button strip. The desktop's
@@ -24,7 +26,7 @@ public class TBControl : UserControl
 
     private Button _ButtonLogIn;
 
-    public Application Application => MainControl.Application;
+    public Autodesk.Map.IM.Forms.Application Application => MainControl.Application;
 
     public TBControl(Autodesk.Map.IM.Forms.Application application)
     {

@@ -46,6 +46,8 @@ namespace Autodesk.Map.IM.Forms.Interfaces
         /// </summary>
         event MenuEventHandler InitContextMenu;
 
+        event ToolBarEventHandler InitToolbar;
+
         /// <summary>
         /// The (ISMF ~dash~ FORM) InitComplete event
         /// </summary>

@@ -1,6 +1,3 @@
-using Autodesk.Map.IM.Forms.Properties;
-using Autodesk.Map.IM.Resources;
-
 namespace Autodesk.Map.IM.Forms.Interfaces;
 
 /// <summary>

@@ -15,12 +15,12 @@ namespace Autodesk.Map.IM.Forms.Web
             mValue = "";
             mIsExecuted = false;
             // Registers with the server under its Guid as soon as it is created.
-            Web.Server.AddEvent(Guid, this);
+            Autodesk.Map.IM.Forms.Server.AddEvent(Guid, this);
         }
 
         public bool IsAvailable()
         {
-            return Web.Server.ActiveInteractionThread != null;
+            return Autodesk.Map.IM.Forms.Server.ActiveInteractionThread != null;
         }
 
         public int Timeout
@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Forms.Web
             }
             // When the thread cannot be suspended, an error vbObjectError + 1 is raised with the
             // resource message.
-            if (!Web.Server.SuspendInteractionThread())
+            if (!Autodesk.Map.IM.Forms.Server.SuspendInteractionThread())
             {
                 Microsoft.VisualBasic.Information.Err().Raise(Microsoft.VisualBasic.Constants.vbObjectError + 1, null, Autodesk.Map.IM.Forms.My.Resources.Resources.WebInteractionCallThisFun, null, null);
                 return false;
@@ -66,10 +66,10 @@ namespace Autodesk.Map.IM.Forms.Web
                 app.SharedValues.SetValue("InteractionGuid", Guid);
                 // The assembly name is joined to the server bin directory by plain string
                 // concatenation.
-                app.SharedValues.SetValue("InteractionAssemblyName", Web.Server.BinDirectory() + assemblyName);
+                app.SharedValues.SetValue("InteractionAssemblyName", Autodesk.Map.IM.Forms.Server.BinDirectory() + assemblyName);
                 app.SharedValues.SetValue("InteractionClassName", className);
             }
-            if (!Web.Server.SuspendInteractionThread())
+            if (!Autodesk.Map.IM.Forms.Server.SuspendInteractionThread())
             {
                 Microsoft.VisualBasic.Information.Err().Raise(Microsoft.VisualBasic.Constants.vbObjectError + 1, null, Autodesk.Map.IM.Forms.My.Resources.Resources.WebInteractionCallThisFun, null, null);
                 return false;
@@ -93,14 +93,14 @@ namespace Autodesk.Map.IM.Forms.Web
             // The value is stored before the thread resumes, so the resumed code reads the new
             // answer.
             mValue = e.Value;
-            Web.Server.ResumeInteractionThread();
+            Autodesk.Map.IM.Forms.Server.ResumeInteractionThread();
         }
 
         public void Break(string value)
         {
             // Break does not set the executed flag, so a later OnExecute is still accepted once.
             mValue = value;
-            Web.Server.ResumeInteractionThread();
+            Autodesk.Map.IM.Forms.Server.ResumeInteractionThread();
         }
 
         public string Value()

@@ -68,4 +68,11 @@ namespace Autodesk.Pelvotor.Api
   {
     None = 0,
   }
+
+  /// <summary>
+  /// What a pick in a view selects, as the native select properties keep it; no file names a member.
+  /// </summary>
+  public enum SelectionBehavior
+  {
+  }
 }

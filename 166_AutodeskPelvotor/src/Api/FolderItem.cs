@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api
     /// <summary>
     /// A folder containing a group of saved items
     /// </summary>
-    public class FolderItem : GroupItem
+    public partial class FolderItem : GroupItem
     {
         /// <summary>
         /// Constructor for InternalFactory

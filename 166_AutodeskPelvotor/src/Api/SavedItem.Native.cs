@@ -41,7 +41,7 @@ namespace Autodesk.Pelvotor.Api
       return InternalCreator((IntPtr)copy, NativeHandleOwnership.eWRAPPER, this);
     }
 
-    internal unsafe string GetName()
+    protected internal unsafe string GetName()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
       char* name = NativeMethods.SavedItemGetName(GetNativePtr());
@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api
       return null == name ? string.Empty : new string(name);
     }
 
-    internal unsafe void SetName(string value)
+    protected internal unsafe void SetName(string value)
     {
       NativeHandleImpl.RuntimeChecks(this, false);
       if (null == value)

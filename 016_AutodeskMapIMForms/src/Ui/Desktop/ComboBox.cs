@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                 mThemeSupportable = value;
                 // Themed mode switches to OwnerDrawFixed so that DrawItem paints the items. In
                 // Normal mode the system draws them and DrawItem is not raised.
-                base.DrawMode = (DrawMode)RuntimeHelpers.GetObjectValue(Interaction.IIf(mThemeSupportable, (object)DrawMode.OwnerDrawFixed, (object)DrawMode.Normal));
+                base.DrawMode = (DrawMode)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(mThemeSupportable, (object)DrawMode.OwnerDrawFixed, (object)DrawMode.Normal));
             }
         }
 
@@ -177,11 +177,11 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
                     e.DrawBackground();
                     // Background colour comes from the current theme. A disabled box uses the
                     // disabled text-box colour.
-                    Color rgbColor = (Color)RuntimeHelpers.GetObjectValue(Interaction.IIf(base.Enabled, (object)AcMapCurrentTheme.ComboBoxBackgroundTopColor, (object)AcMapCurrentTheme.DisabledTextBoxBackgroundColor));
-                    Color color = (Color)RuntimeHelpers.GetObjectValue(Interaction.IIf(base.Enabled, (object)AcMapCurrentTheme.ComboBoxTextColor, (object)AcMapCurrentTheme.ControlDisabledTextColor));
+                    Color rgbColor = (Color)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(base.Enabled, (object)AcMapCurrentTheme.ComboBoxBackgroundTopColor, (object)AcMapCurrentTheme.DisabledTextBoxBackgroundColor));
+                    Color color = (Color)RuntimeHelpers.GetObjectValue(Microsoft.VisualBasic.Interaction.IIf(base.Enabled, (object)AcMapCurrentTheme.ComboBoxTextColor, (object)AcMapCurrentTheme.ControlDisabledTextColor));
                     // The selected row gets the hover colour only while the list is open. When
                     // closed, the shown item uses the normal background.
-                    if (comboBox.DroppedDown && Conversions.ToInteger(Interaction.IIf(((e.State & DrawItemState.Selected) == DrawItemState.Selected), (object)1, (object)0)) == 1)
+                    if (comboBox.DroppedDown && Conversions.ToInteger(Microsoft.VisualBasic.Interaction.IIf(((e.State & DrawItemState.Selected) == DrawItemState.Selected), (object)1, (object)0)) == 1)
                         e.Graphics.FillRectangle((Brush)new SolidBrush(AcMapCurrentTheme.ComboBoxHoverBackgroundTopColor), e.Bounds);
                     else
                         e.Graphics.FillRectangle((Brush)new SolidBrush(rgbColor), e.Bounds);

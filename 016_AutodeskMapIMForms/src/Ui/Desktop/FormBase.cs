@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 
                 mOwner.PerformLoad();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             {
                 mOwner.PerformClosed();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             {
                 mOwner.PerformClosing();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }

@@ -201,6 +201,16 @@ public partial class PictureComboBox : System.Windows.Forms.UserControl, IContro
   private void PictureComboBox_SizeChanged(object sender, EventArgs e) => this.UpdateSize();
 
   /// <summary>
+  /// Keeps the control one item high, plus the 3D border of the outer panel (2 px each side).
+  /// </summary>
+  private void UpdateSize()
+  {
+    int height = this.IntComboBox.ItemHeight + 4;
+    if (this.Height != height)
+      this.Height = height;
+  }
+
+  /// <summary>
   /// Selection changes do not update the label and picture here, so call this after the selection
   /// changes.
   /// </summary>

@@ -21,6 +21,27 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
         {
         }
 
+        private readonly System.Text.StringBuilder mJavaScriptCode = new System.Text.StringBuilder();
+        private int mJavaScriptFunctionCount;
+
+        /// <summary>
+        /// Queues script for the form's next page; a protected block runs in a function of its own,
+        /// as the application's scripts do.
+        /// </summary>
+        public void AddJavaScriptCode(string code, bool protectedCodeBlock)
+        {
+            if (protectedCodeBlock)
+            {
+                mJavaScriptFunctionCount++;
+                string name = "tb__Form__" + mJavaScriptFunctionCount;
+                mJavaScriptCode.Append("function " + name + "(){\r\n" + code + "\r\n}\r\n" + name + "();\r\n");
+            }
+            else
+            {
+                mJavaScriptCode.Append(code + "\r\n");
+            }
+        }
+
         internal void MainRender(Page page)
         {
             string eventGuid = page.get_Form("TBG_EventGuid");
@@ -45,6 +66,8 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
             page.WriteLine("function Fire(Guid){window.document._Generic.TBG_EventGuid.value=Guid;window.document._Generic.submit();}");
             page.WriteLine("function FireWithValue(Guid,Param){window.document._Generic.TBG_EventGuid.value=Guid;window.document._Generic.TBG_EventValue.value=Param;window.document._Generic.submit();}");
             PostRender(page);
+            page.Write(mJavaScriptCode.ToString());
+            mJavaScriptCode.Length = 0;
             page.WriteLine("</script>");
             page.WriteLine("</body>");
         }

@@ -99,10 +99,10 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
         {
             page.Write("<div  \r\n");
             page.Write("     style   = 'position:absolute; font-family:Arial; font-size:xx-small;" +
-                "Left:" + Conversions.ToString(Left + page.OffsetX) +
-                "px; Top:" + Conversions.ToString(Top + page.OffsetY) +
-                "px; Width:" + Conversions.ToString(Width) +
-                "px; height:" + Conversions.ToString(Height) + "px;");
+                "Left:" + Conversions.ToString(mOwner.Left + page.OffsetX) +
+                "px; Top:" + Conversions.ToString(mOwner.Top + page.OffsetY) +
+                "px; Width:" + Conversions.ToString(mOwner.Width) +
+                "px; height:" + Conversions.ToString(mOwner.Height) + "px;");
             if (!mOwner.Visible) { page.Write("visibility:hidden; "); }
             page.Write("'>\r\n");
             page.Write("<input type='Radio' \r\n");

@@ -62,12 +62,12 @@ public class ToolBarControl : Control, IToolBarControl
         if (mOwner.LargeButtons)
         {
             page.Write("<div id='" + mOwner.Guid);
-            page.Write("'" + "  style='position:absolute; left:" + Convert.ToString(Left + dx) + "px; top:" + Convert.ToString(Top + dy) + "px; width:" + Convert.ToString(Width) + "px; height:" + Convert.ToString(Height) + "px;");
+            page.Write("'" + "  style='position:absolute; left:" + Convert.ToString(mOwner.Left + dx) + "px; top:" + Convert.ToString(mOwner.Top + dy) + "px; width:" + Convert.ToString(mOwner.Width) + "px; height:" + Convert.ToString(mOwner.Height) + "px;");
         }
         else
         {
             page.Write("<div id='" + mOwner.Guid);
-            page.Write("'" + "  style='position:absolute; left:" + Convert.ToString(Left + dx) + "px; top:" + Convert.ToString(Top + dy) + "px;");
+            page.Write("'" + "  style='position:absolute; left:" + Convert.ToString(mOwner.Left + dx) + "px; top:" + Convert.ToString(mOwner.Top + dy) + "px;");
         }
 
         if (!mOwner.Visible)
@@ -165,7 +165,7 @@ public class ToolBarControl : Control, IToolBarControl
                     strOut += " src='Pics/DropDown.gif' alt='DropDown.gif'" + "\r\n";
                     // Internet Explorer passes viewport coordinates (clientX/Y) and other browsers
                     // pass document coordinates (pageX/Y) to the menu's show function.
-                    if (Application.Web.Browser == Autodesk.Map.IM.Forms.Web.BrowserType.InternetExplorer)
+                    if (Autodesk.Map.IM.Forms.Application.Active.Web.Browser == Autodesk.Map.IM.Forms.BrowserType.InternetExplorer)
                     {
                         strOut += " onclick=\"mnu_" + mnuDropDown.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"" + "\r\n";
                     }

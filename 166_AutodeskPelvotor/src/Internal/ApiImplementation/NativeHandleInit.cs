@@ -11,5 +11,12 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         public void* NativePtr;
         public NativeHandleOwnership Ownership;
         public NativeHandle Source;
+
+        public NativeHandleInit(void* nativePtr, NativeHandleOwnership ownership, NativeHandle source)
+        {
+            NativePtr = nativePtr;
+            Ownership = ownership;
+            Source = source;
+        }
     }
 }

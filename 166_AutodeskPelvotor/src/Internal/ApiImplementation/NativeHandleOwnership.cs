@@ -24,6 +24,14 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     eOWNED = eWRAPPER,
     eOWN = eWRAPPER,
     eWRAPPED = eWRAPPER,
-    eOWNED_BY_OTHER = eEXTERNAL
+    eOWNED_BY_OTHER = eEXTERNAL,
+    Hard = eWRAPPER,
+    Weak = eWEAK_REFERENCE,
+    SwOwns = eEXTERNAL,
+    Reference = eEXTERNAL,
+    Mixed = eEXTERNAL,
+    Owner = eWRAPPER,
+    kCollection = eEXTERNAL,
+    Copy = eWRAPPER
   } ;
 }

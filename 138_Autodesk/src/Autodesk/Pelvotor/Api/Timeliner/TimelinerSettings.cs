@@ -16,7 +16,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
   /// A saved item holding Timeliner-wide settings, currently the default simulation status given to
   /// new tasks.
   /// </summary>
-  public class TimelinerSettings : SavedItem
+  public partial class TimelinerSettings : SavedItem
   {
     #region Constructors and Static Factories
 

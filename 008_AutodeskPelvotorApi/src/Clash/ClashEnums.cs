@@ -1,0 +1,20 @@
+namespace Autodesk.Pelvotor.Api.Clash
+{
+    // The numeric values of these enums are the native layer's own (ClashResult casts them from
+    // and to the native values); no file names a member.
+
+    /// <summary>The kind of clash test a result came from.</summary>
+    public enum ClashTestType
+    {
+    }
+
+    /// <summary>The workflow status of a clash result.</summary>
+    public enum ClashResultStatus
+    {
+    }
+
+    /// <summary>The kind of simulation event a clash was found in; 0 is none.</summary>
+    public enum SimulationType
+    {
+    }
+}
