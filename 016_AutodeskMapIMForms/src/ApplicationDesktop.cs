@@ -569,7 +569,7 @@ namespace Autodesk.Map.IM.Forms
 			mMainControl = value;
 			// Conversion.Val gives 0 for non-numeric text, so only a setting that reads as a
 			// non-zero number turns AlwaysOnTop on.
-			AlwaysOnTop = !(Conversion.Val(Application.Settings.ReadString("TOPOBASE", "AlwaysOnTop", Autodesk.Map.IM.Settings.Dependency.User)) == 0);
+			AlwaysOnTop = !(Conversion.Val(Application.Settings.ReadString("TOPOBASE", "AlwaysOnTop", Autodesk.Map.IM.Settings.Dependency.CurrentUser)) == 0);
 
 			InitMenuDialog();
 		}
@@ -578,12 +578,25 @@ namespace Autodesk.Map.IM.Forms
 		{
 			get
 			{
-				bool b = !(Conversion.Val(Application.Settings.ReadString("TOPOBASE", "LoadLastUsedDialogs", Autodesk.Map.IM.Settings.Dependency.User)) == 0);
+				bool b = !(Conversion.Val(Application.Settings.ReadString("TOPOBASE", "LoadLastUsedDialogs", Autodesk.Map.IM.Settings.Dependency.CurrentUser)) == 0);
 				return b;
 			}
 			set
 			{
-				this.Application.Settings.Write("TOPOBASE", "LoadLastUsedDialogs", Autodesk.Map.IM.Settings.Dependency.User, value);
+				this.Application.Settings.Write("TOPOBASE", "LoadLastUsedDialogs", Autodesk.Map.IM.Settings.Dependency.CurrentUser, value);
+			}
+		}
+
+		/// <summary>Whether errors that close a dialog without a prompt are shown; the user's setting, as LoadLastUsedDialogs.</summary>
+		public bool ShowExceptions
+		{
+			get
+			{
+				return !(Conversion.Val(Application.Settings.ReadString("TOPOBASE", "ShowExceptions", Autodesk.Map.IM.Settings.Dependency.CurrentUser)) == 0);
+			}
+			set
+			{
+				this.Application.Settings.Write("TOPOBASE", "ShowExceptions", Autodesk.Map.IM.Settings.Dependency.CurrentUser, value);
 			}
 		}
 
@@ -681,7 +694,7 @@ namespace Autodesk.Map.IM.Forms
 			if (toolBarItem.IsAvailable)
 			{
 				this.MainControl.ApplicationFlyInHost.FlyIns.Add(mFlyIn.Desktop);
-				mFlyIn.Desktop.FlyInMode = Autodesk.Map.IM.Forms.Desktop.FlyInMode.OnlyToolbarSymbols;
+				mFlyIn.Desktop.FlyInMode = Autodesk.Map.IM.Forms.Desktop.FlyInMode.FlyIn;
 				mFlyIn.Desktop.AutoSize = true;
 				mFlyIn.Name = flyInName;
 				mFlyIn.Desktop.Name = flyInName;
@@ -1085,7 +1098,7 @@ namespace Autodesk.Map.IM.Forms
                             }
                             try
                             {
-                                doc.Map.HighlightFeatures(fl, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Fit, true);
+                                doc.Map.HighlightFeatures(fl, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
                             }
                             catch (System.Exception exc)
                             {
@@ -1170,7 +1183,7 @@ namespace Autodesk.Map.IM.Forms
                 // toolbar, since that name starts with the same text.
                 if (fi.Name.Contains("AUTODESK.MAP.IM.FORMS.APPLICATIONTOOLBARTYPE.MAIN"))
                 {
-                    fi.FlyInMode = Autodesk.Map.IM.Forms.Desktop.FlyInMode.Discrete;
+                    fi.FlyInMode = Autodesk.Map.IM.Forms.Desktop.FlyInMode.Hidden;
                 }
             }
         }

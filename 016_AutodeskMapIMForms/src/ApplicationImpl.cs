@@ -434,7 +434,7 @@ namespace Autodesk.Map.IM.Forms
                     // A configured log directory is used only if it already exists; otherwise the
                     // installation default is returned. The setter stores any value, even a path
                     // that does not exist.
-                    string programLogDirectory = this.Settings.ReadString("TOPOBASE", "LogDirectory", Autodesk.Map.IM.Settings.Dependency.Program, programDirectory);
+                    string programLogDirectory = this.Settings.ReadString("TOPOBASE", "LogDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, programDirectory);
                     if (!System.IO.Directory.Exists(programLogDirectory))
                     {
                         programLogDirectory = programDirectory;
@@ -445,7 +445,7 @@ namespace Autodesk.Map.IM.Forms
             }
             set
             {
-                this.Settings.Write("TOPOBASE", "LogDirectory", Autodesk.Map.IM.Settings.Dependency.Program, value);
+                this.Settings.Write("TOPOBASE", "LogDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, value);
             }
         }
 
@@ -471,7 +471,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     // Same rule as LogDirectory: a configured path counts only while it exists on
                     // disk.
-                    string programDataDirectory = this.Settings.ReadString("TOPOBASE", "DataDirectory", Autodesk.Map.IM.Settings.Dependency.Program, programDirectory);
+                    string programDataDirectory = this.Settings.ReadString("TOPOBASE", "DataDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, programDirectory);
                     if (!System.IO.Directory.Exists(programDataDirectory))
                     {
                         programDataDirectory = programDirectory;
@@ -482,7 +482,7 @@ namespace Autodesk.Map.IM.Forms
             }
             set
             {
-                this.Settings.Write("TOPOBASE", "DataDirectory", Autodesk.Map.IM.Settings.Dependency.Program, value);
+                this.Settings.Write("TOPOBASE", "DataDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, value);
             }
         }
 
@@ -513,7 +513,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     // Same rule as LogDirectory: a configured path counts only while it exists on
                     // disk.
-                    string programReportDirectory = this.Settings.ReadString("TOPOBASE", "ReportDirectory", Autodesk.Map.IM.Settings.Dependency.Program, programDirectory);
+                    string programReportDirectory = this.Settings.ReadString("TOPOBASE", "ReportDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, programDirectory);
                     if (!System.IO.Directory.Exists(programReportDirectory))
                     {
                         programReportDirectory = programDirectory;
@@ -524,7 +524,7 @@ namespace Autodesk.Map.IM.Forms
             }
             set
             {
-                this.Settings.Write("TOPOBASE", "ReportDirectory", Autodesk.Map.IM.Settings.Dependency.Program, value);
+                this.Settings.Write("TOPOBASE", "ReportDirectory", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, value);
             }
         }
 
@@ -933,7 +933,7 @@ namespace Autodesk.Map.IM.Forms
                 // only outside web mode. Admin gets its own "Admin_" section so the two programs
                 // keep separate values.
                 if (LoginPlugIn is DefaultLoginPlugIn)
-                    settings.Write(prefix + "Login", "LastUserName", Autodesk.Map.IM.Settings.Dependency.Program, Username);
+                    settings.Write(prefix + "Login", "LastUserName", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, Username);
             }
 
             mIpAddress = IpAddress;
@@ -1082,13 +1082,13 @@ namespace Autodesk.Map.IM.Forms
             CreateDirectories();
 
             //Force creation of repository keys
-            this.Settings.Write("Language", "IsLanguageEnabled", Autodesk.Map.IM.Settings.Dependency.All, true);
+            this.Settings.Write("Language", "IsLanguageEnabled", Autodesk.Map.IM.Settings.Dependency.AllUsers, true);
 
             //Add and Load Language Settings
-            if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(this.Settings.ReadString("TOPOBASE", "LANGUAGE", Autodesk.Map.IM.Settings.Dependency.Program), "", false) == 0)
+            if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(this.Settings.ReadString("TOPOBASE", "LANGUAGE", Autodesk.Map.IM.Settings.Dependency.CurrentMachine), "", false) == 0)
             {
                 // An empty LANGUAGE setting is initialised to "EN" once and then kept.
-                this.Settings.Write("TOPOBASE", "LANGUAGE", Autodesk.Map.IM.Settings.Dependency.Program, "EN");
+                this.Settings.Write("TOPOBASE", "LANGUAGE", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, "EN");
             }
 
             mLanguageInfoText = Autodesk.Map.IM.Forms.My.Resources.Resources.Information;
@@ -2573,9 +2573,9 @@ namespace Autodesk.Map.IM.Forms
 
                         // With OPEN_LAST_WORKSPACE on, the id of the opened workspace is stored as
                         // the default for next start.
-                        if (this.ApplicationObject.Settings.ReadBoolean("MANAGEMENT", "OPEN_LAST_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.Program, false))
+                        if (this.ApplicationObject.Settings.ReadBoolean("MANAGEMENT", "OPEN_LAST_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, false))
                         {
-                            this.ApplicationObject.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.Program, workspacePlugIn.SelectedWorkspace.ID.ToString());
+                            this.ApplicationObject.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, workspacePlugIn.SelectedWorkspace.ID.ToString());
                         }
                     }
                     finally
@@ -2822,7 +2822,7 @@ namespace Autodesk.Map.IM.Forms
         private void RefreshMetaTableInfo()
         {
             // Writes the current time, so the stored value changes on every removal.
-            this.ApplicationObject.Settings.Write("SYSTEM", "METATABLEREFRESH", Autodesk.Map.IM.Settings.Dependency.All, Microsoft.VisualBasic.DateAndTime.Now.ToString());
+            this.ApplicationObject.Settings.Write("SYSTEM", "METATABLEREFRESH", Autodesk.Map.IM.Settings.Dependency.AllUsers, Microsoft.VisualBasic.DateAndTime.Now.ToString());
         }
 
         /// <summary>

@@ -284,7 +284,7 @@ namespace Autodesk.Map.IM.Forms
                     }
                 }
             }
-            string oBackColor = this.Application.Settings.ReadString("Web", "BackColor", Dependency.User, "#ffffff");
+            string oBackColor = this.Application.Settings.ReadString("Web", "BackColor", Dependency.CurrentUser, "#ffffff");
 			response.Write("<body style='background-color:" + oBackColor + "'");
 			if (Browser != BrowserType.InternetExplorer)
 			{
@@ -305,7 +305,7 @@ namespace Autodesk.Map.IM.Forms
 			int top = intEmptyHeightBetweenMenuAndDocument + 5;
 			response.Write("<div id='ChangeMapPanel' style='font-family:Verdana; font-size:8pt; position:absolute; top:" + Conversions.ToString(top) + "px; left:0px; width:100%; height:16px; text-align:center;'>\r\n");
 			top = top + 16 + 4;
-            string templateURL = this.Application.Settings.ReadString("Application", "MapTemplateFile", Dependency.System);
+            string templateURL = this.Application.Settings.ReadString("Application", "MapTemplateFile", Dependency.AllUsers);
             if (string.IsNullOrEmpty(templateURL))
             {
                 response.Write("    <b style='font-weight:normal; white-space: nowrap; top: -1px;'>" + My.Resources.Resources.Text_DisplayModel + "</b>&nbsp;&nbsp;<select id='ChangeMapSelect' onchange='return SwitchMap(this);' style='width:" + My.Resources.Resources.SwitchMapComboBoxWidth + "px; font-family:Verdana; font-size:8pt; top: -1px;'>\r\n");
@@ -553,7 +553,7 @@ namespace Autodesk.Map.IM.Forms
 
             int top = 9;
 
-            string oBackColor = this.Application.Settings.ReadString("Web", "BackColor", Dependency.User, "#ffffff");
+            string oBackColor = this.Application.Settings.ReadString("Web", "BackColor", Dependency.CurrentUser, "#ffffff");
 			response.Write("<body style='background-color:" + oBackColor + ";'>\r\n");
 			response.Write("<form name='_Generic' method='post' runat='server'>\r\n");
 			response.Write("<input type='hidden' name='TBSID' value='" + this.Application.SessionId + "' />\r\n");

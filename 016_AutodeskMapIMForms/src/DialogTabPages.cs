@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 mVisible = value;
-                if (Autodesk.Map.IM.Config.Product.ARXAPP != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.AutoCAD != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     mDialog.Desktop.SetTabPageVisibility();
                 }
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Forms
             set
             {
                 mSelected = value;
-                if (Autodesk.Map.IM.Config.Product.ARXAPP != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                if (Autodesk.Map.IM.Config.Product.AutoCAD != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
                 {
                     mDialog.Desktop.ActivateTab(mSelected!.Index);
                 }

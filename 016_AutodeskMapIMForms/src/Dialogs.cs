@@ -472,7 +472,7 @@ namespace Autodesk.Map.IM.Forms
                         // Detail names are read before the definition is removed.
                         dependencies.Add(detail.DetailDialogName);
                     }
-                    DataDocFormsDialogs.Remove(dialogId, dependencies);
+                    DataDocFormsDialogs.Remove(dialogId, true);
                     foreach (string detail in dependencies)
                     {
                         // Detail dialogs are removed recursively, but only in the same layout.

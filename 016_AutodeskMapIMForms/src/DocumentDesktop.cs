@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Forms
             foreach (FlyIn fi in mToolbarFlyInHost.FlyIns)
             {
                 if (fi.Name.Contains("AUTODESK.MAP.IM.FORMS.DOCUMENTTOOLBARTYPE.MAIN"))
-                    fi.FlyInMode = FlyInMode.Discrete;
+                    fi.FlyInMode = FlyInMode.Hidden;
             }
         }
 

@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.Forms
                     {
                         // LastDocument is written per user, only after a successful Init, and with
                         // the uppercased name.
-                        Application.Settings.Write("Forms", "LastDocument", Autodesk.Map.IM.Settings.Dependency.User, name);
+                        Application.Settings.Write("Forms", "LastDocument", Autodesk.Map.IM.Settings.Dependency.CurrentUser, name);
                         if (!silent)
                             documentInCollection.Show();
                         currentDocument = documentInCollection;
@@ -223,7 +223,7 @@ namespace Autodesk.Map.IM.Forms
 
                 if (doc.Init(name, display))
                 {
-                    Application.Settings.Write("Forms", "LastDocument", Autodesk.Map.IM.Settings.Dependency.User, name);
+                    Application.Settings.Write("Forms", "LastDocument", Autodesk.Map.IM.Settings.Dependency.CurrentUser, name);
                     doc.Show();
                     result = doc;
                 }

@@ -666,7 +666,7 @@ namespace Autodesk.Map.IM.Forms
 
             // The section is "Login", or "Admin_Login" in the admin application. An empty or
             // missing stored name falls back to the product default.
-            string username = mSettings.ReadString(mAppType + "Login", "LastUserName", Autodesk.Map.IM.Settings.Dependency.Program, "");
+            string username = mSettings.ReadString(mAppType + "Login", "LastUserName", Autodesk.Map.IM.Settings.Dependency.CurrentMachine, "");
             userNameText.Text = string.IsNullOrEmpty(username) ? ProductInfo.DefaultEnterpriseUserName : username;
 
             optionsButton.Text = My.Resources.Resources.OptionsContract;
@@ -789,7 +789,7 @@ namespace Autodesk.Map.IM.Forms
 		{
 			get
 			{
-				return Product.Tap == ProductInfo.CurrentlyRunning;
+				return Product.Admin == ProductInfo.CurrentlyRunning;
 			}
 		}
 

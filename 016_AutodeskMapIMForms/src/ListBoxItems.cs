@@ -46,6 +46,24 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
+        /// Adds the rows of the query, as ComboBoxItems does: one column gives plain rows,
+        /// otherwise the first column is the key and the second the value.
+        /// </summary>
+        public void Add(Autodesk.Map.IM.Data.Provider.Connection connection, string sql)
+        {
+            Autodesk.Map.IM.Data.Tools.RecordReader rs = new Autodesk.Map.IM.Data.Tools.RecordReader(connection);
+            rs.Open(sql);
+            while (rs.Read())
+            {
+                if (rs.FieldCount == 1)
+                    Add(rs.StrValue(0));
+                else
+                    Add(rs.StrValue(0), rs.StrValue(1));
+            }
+            rs.Close();
+        }
+
+        /// <summary>
         /// Removes the first row with this key; an unknown key changes nothing.
         /// </summary>
         public void Remove(string key)

@@ -361,9 +361,9 @@ namespace Autodesk.Map.IM.Forms
 
                         // The placeholder is empty only before the first accepted page, so later
                         // pages are loaded but not shown.
-                        if ((PanelPlaceholder.Controls.Count == 0))
+                        if ((PanelPlaceholder.Desktop.Controls.Count == 0))
                         {
-                            PanelPlaceholder.Controls.Add(opij);
+                            PanelPlaceholder.Desktop.Controls.Add(opij.Desktop);
                             this.mCurrentPage = opij;
                         }
 
@@ -477,7 +477,7 @@ namespace Autodesk.Map.IM.Forms
             }
 
             global::Autodesk.Map.IM.Forms.Interfaces.IOptionPage op = (global::Autodesk.Map.IM.Forms.Interfaces.IOptionPage)cur.Tag;
-            PanelPlaceholder.Controls.Clear();
+            PanelPlaceholder.Desktop.Controls.Clear();
 
             if ((!this.mFirstTimeList.Contains(op)))
             {
@@ -485,9 +485,9 @@ namespace Autodesk.Map.IM.Forms
                 op.OnActivatedFirstTime(op, null);
             }
 
-            if ((PanelPlaceholder.Controls.Count == 0))
+            if ((PanelPlaceholder.Desktop.Controls.Count == 0))
             {
-                PanelPlaceholder.Controls.Add(op);
+                PanelPlaceholder.Desktop.Controls.Add(op.Desktop);
                 this.mCurrentPage = op;
 
                 if (Autodesk.Map.IM.Config.Product.LightUI != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)

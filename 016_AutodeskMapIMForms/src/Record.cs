@@ -730,7 +730,7 @@ namespace Autodesk.Map.IM.Forms
 					ProjectData.ClearProjectError();
 				}
 				Dialog.Document.Map.AutoRegenerate = autoRegenerate;
-				if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.Regenerate))
+				if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))
 				{
 					Dialog.Document.Map.RegenenerateFromModificationLog();
 				}
@@ -955,8 +955,8 @@ namespace Autodesk.Map.IM.Forms
 			case DataType.Char:
 			case DataType.Clob:
 			case DataType.NClob:
-			case DataType.NVarChar:
-			case DataType.VarChar:
+			case DataType.NVarchar2:
+			case DataType.Varchar2:
 			case DataType.LongVarChar:
 				mIsKeyColumnNumeric = false;
 				break;
@@ -1700,14 +1700,14 @@ namespace Autodesk.Map.IM.Forms
 							{
 								switch (col.Type)
 								{
-								case DataType.Numeric:
+								case DataType.Number:
 									col.Value = 0;
 									break;
 								case DataType.Char:
 								case DataType.Clob:
 								case DataType.NClob:
-								case DataType.NVarChar:
-								case DataType.VarChar:
+								case DataType.NVarchar2:
+								case DataType.Varchar2:
 								case DataType.LongVarChar:
 									col.Value = "#Deleted#";
 									break;
@@ -1901,8 +1901,8 @@ namespace Autodesk.Map.IM.Forms
 					switch (ctl.ColumnDefinition.Type)
 					{
 					case DataType.NClob:
-					case DataType.VarChar:
-					case DataType.NVarChar:
+					case DataType.Varchar2:
+					case DataType.NVarchar2:
 						sql = "select count(*) from " + Dialog.TableName + " where " + ctl.ColumnName + "='" + Tools.ToSQLValue(ctl.Value) + "' and " + sqlKey;
 						break;
 					default:
@@ -1937,7 +1937,7 @@ namespace Autodesk.Map.IM.Forms
 				while (enumerator.MoveNext())
 				{
 					Autodesk.Map.IM.Forms.DialogControls.Control ctl = (Autodesk.Map.IM.Forms.DialogControls.Control)enumerator.Current;
-					if (ctl.SupportsDatabase && ctl.ColumnDefinition != null && ctl.ColumnDefinition.Type == DataType.Numeric)
+					if (ctl.SupportsDatabase && ctl.ColumnDefinition != null && ctl.ColumnDefinition.Type == DataType.Number)
 					{
 						string v = ctl.Value ?? "";
 						v = v.Trim();
@@ -2249,7 +2249,7 @@ namespace Autodesk.Map.IM.Forms
 					Dialog.ApplicationObject.MessageBox(exception3.Message, ProductInfo.CurrentProductName, MessageBoxIcon.Error);
 					ProjectData.ClearProjectError();
 				}
-				if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.Regenerate))
+				if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))
 				{
 					Dialog.Document.Map.RegenenerateFromModificationLog();
 				}
@@ -2570,7 +2570,7 @@ namespace Autodesk.Map.IM.Forms
 				if (oldAutoRegenerate)
 				{
 					Dialog.Document.Map.AutoRegenerate = true;
-					if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.Regenerate))
+					if (Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))
 					{
 						Dialog.Document.Map.RegenenerateFromModificationLog();
 					}
@@ -2659,13 +2659,13 @@ namespace Autodesk.Map.IM.Forms
 								case DataType.Char:
 								case DataType.Clob:
 								case DataType.LongVarChar:
-								case DataType.NVarChar:
+								case DataType.NVarchar2:
 									dataColumn3.Value = Dialog.ConnectionTools.StrValue(text);
 									break;
-								case DataType.Numeric:
+								case DataType.Number:
 									dataColumn3.Value = Dialog.ConnectionTools.DblValue(text);
 									break;
-								case DataType.Timestamp:
+								case DataType.TimeStamp:
 								{
 									RecordReader rdr2 = new RecordReader(Dialog.Connection);
 									rdr2.Open(text);

@@ -212,7 +212,7 @@ public class ReferenceRecords
                                 {
                                     // Only String columns get a length check. Other types are
                                     // stored as they were entered.
-                                    if ((a.Type == DataType.String) && (av.Length > a.Length))
+                                    if ((a.Type == DataType.Varchar2) && (av.Length > a.Length))
                                     {
                                         mess += string.Format(Autodesk.Map.IM.Forms.My.Resources.Resources.ValueTooLong, c.Caption, a.Name) + "\r\n";
                                         av = "";

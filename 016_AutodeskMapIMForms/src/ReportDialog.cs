@@ -347,7 +347,7 @@ namespace Autodesk.Map.IM.Forms
                 mnuAdd.Text = My.Resources.Resources.sAdd;
                 mnuRemove.Text = My.Resources.Resources.sRemove;
                 mnuEdit.Text = My.Resources.Resources.sEdit;
-                if (Product.Desktop!=ProductInfo.CurrentlyRunning)
+                if (Product.Client!=ProductInfo.CurrentlyRunning)
                     Desktop.ContextMenuStrip = mContextMenu;
             }
 
@@ -445,7 +445,7 @@ namespace Autodesk.Map.IM.Forms
             string sqlFilter;
             // Admins outside the Desktop product see every report. Everyone else sees only the
             // reports enabled for the platform they are running.
-            if (this.Application.User.IsAdmin & (Product.Desktop != ProductInfo.CurrentlyRunning))
+            if (this.Application.User.IsAdmin & (Product.Client != ProductInfo.CurrentlyRunning))
                 sqlFilter = "";
             else if (IsDesktop)
                 sqlFilter = "and Desktop=1";

@@ -175,7 +175,7 @@ namespace Autodesk.Map.IM.Forms
 			// The product check is done once and cached for the process lifetime.
 			if (!_checkedIsWeb)
 			{
-				_mIsWeb = ProductInfo.CurrentlyRunning == Product.CADnetWebserver;
+				_mIsWeb = ProductInfo.CurrentlyRunning == Product.Web;
 				_checkedIsWeb = true;
 			}
 			return _mIsWeb;
@@ -775,11 +775,11 @@ namespace Autodesk.Map.IM.Forms
 
 		internal static void ShowHelp(ref int lastHelpProcessId, string filename, string helpContext)
 		{
-			if (ProductInfo.CurrentlyRunning == Product.CADnetOnAutoCAD2000)
+			if (ProductInfo.CurrentlyRunning == Product.AutoCAD)
 			{
 				AutoCADHelp.AutoCADHelp.ShowHelp(helpContext);
 			}
-			else if (ProductInfo.CurrentlyRunning == Product.CADnet)
+			else if (ProductInfo.CurrentlyRunning == Product.AutoCADOnline)
 			{
 				HelpUtility.ShowAutoCADHelp(helpContext);
 			}

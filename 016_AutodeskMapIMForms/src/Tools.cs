@@ -437,12 +437,12 @@ namespace Autodesk.Map.IM.Forms
                         dataValue = Conversions.ToString(Operators.ConcatenateObject(tempAttribute.Value, ""));
                         switch (tempAttribute.Type)
                         {
-                            case var @case when @case == DataType.Text:
+                            case var @case when @case == DataType.Varchar2:
                             case var case1 when case1 == DataType.Date:
-                            case var case2 when case2 == DataType.Single_Text:
-                            case var case3 when case3 == DataType.XML:
-                            case var case4 when case4 == DataType.Long_Data:
-                            case var case5 when case5 == DataType.Long_Text:
+                            case var case2 when case2 == DataType.Varchar2:
+                            case var case3 when case3 == DataType.Xml:
+                            case var case4 when case4 == DataType.Blob:
+                            case var case5 when case5 == DataType.Clob:
                                 {
                                     dataType = "'";
                                     dataValue = ToSQLValue(dataValue);
@@ -518,12 +518,12 @@ namespace Autodesk.Map.IM.Forms
                     var attribute = row.Attributes[tmp[i]];
                     switch (attribute.Type)
                     {
-                        case var @case when @case == DataType.Text:
+                        case var @case when @case == DataType.Varchar2:
                         case var case1 when case1 == DataType.Date:
-                        case var case2 when case2 == DataType.Single_Text:
-                        case var case3 when case3 == DataType.XML:
-                        case var case4 when case4 == DataType.Long_Data:
-                        case var case5 when case5 == DataType.Long_Text:
+                        case var case2 when case2 == DataType.Varchar2:
+                        case var case3 when case3 == DataType.Xml:
+                        case var case4 when case4 == DataType.Blob:
+                        case var case5 when case5 == DataType.Clob:
                             {
                                 tempReplaceVbScriptParameter += "\"" + Conversions.ToString(Operators.ConcatenateObject(attribute.Value, "")) + '"';
                                 break;
@@ -870,13 +870,13 @@ namespace Autodesk.Map.IM.Forms
                 recwrite.WriteKey("NAME", flyIn.Name);
                 // A fly-in that is available but disabled is saved as AutoHide, so the stored
                 // state is never Disabled for it.
-                if (flyIn.IsAvailable & flyIn.FlyInMode == FlyInMode.Disabled)
+                if (flyIn.IsAvailable & flyIn.FlyInMode == FlyInMode.Hidden)
                 {
-                    recwrite.WriteAs("DockState", Conversions.ToString((int)FlyInMode.AutoHide), RecordWriter.TargetDataType.AsNumeric);
+                    recwrite.WriteAs("DockState", Conversions.ToString((int)FlyInMode.Hidden), RecordWriter.TargetDataType.Double);
                 }
                 else
                 {
-                    recwrite.WriteAs("DockState", Conversions.ToString((int)flyIn.FlyInMode), RecordWriter.TargetDataType.AsNumeric);
+                    recwrite.WriteAs("DockState", Conversions.ToString((int)flyIn.FlyInMode), RecordWriter.TargetDataType.Double);
                 }
 
                 recwrite.Write("AlwaysOnTop", flyIn.AllwaysOnTop);
@@ -890,7 +890,7 @@ namespace Autodesk.Map.IM.Forms
                 // the one the user had. A failure to switch is ignored.
                 try
                 {
-                    flyIn.FlyInMode = FlyInMode.AutoHide;
+                    flyIn.FlyInMode = FlyInMode.Hidden;
                 }
                 catch (System.Exception e)
                 {
@@ -912,7 +912,7 @@ namespace Autodesk.Map.IM.Forms
             }
             else
             {
-                flyIn.FlyInMode = FlyInMode.Disabled;
+                flyIn.FlyInMode = FlyInMode.Hidden;
             }
 
             flyIn.AllwaysOnTop = rs.BoolValue("AlwaysOnTop", false);
@@ -932,13 +932,13 @@ namespace Autodesk.Map.IM.Forms
             }
         }
 
-        public static bool IsWeb => ProductInfo.CurrentlyRunning == Config.Product.WebStandard;
+        public static bool IsWeb => ProductInfo.CurrentlyRunning == Config.Product.Web;
 
         /// <summary>
         /// Anything other than WebStandard counts as desktop here, including WebProfessional.
         /// ShowHelp instead excludes both web editions.
         /// </summary>
-        public static bool IsDesktop => !(Config.Product.WebStandard == ProductInfo.CurrentlyRunning);
+        public static bool IsDesktop => !(Config.Product.Web == ProductInfo.CurrentlyRunning);
 
         public static string BinDirectory => Server.BinDirectory();
 
@@ -1085,7 +1085,7 @@ namespace Autodesk.Map.IM.Forms
             {
                 app.ShowHelp(desktopFilename, desktopContext, webUrl);
             }
-            else if (Config.Product.WebProfessional != ProductInfo.CurrentlyRunning & Config.Product.WebStandard != ProductInfo.CurrentlyRunning)
+            else if (Config.Product.Web != ProductInfo.CurrentlyRunning & Config.Product.Web != ProductInfo.CurrentlyRunning)
             {
                 ApplicationDesktop.ShowHelp(desktopFilename, desktopContext);
             }

@@ -15,7 +15,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         WindowMove_down,
         UnCheckAll,
         CheckAll,
-        SQL5
+        SQL5,
+        /// <summary>The drop-down triangle of a combo box's button.</summary>
+        iconeComboTri
     }
 
     /// <summary>
@@ -44,6 +46,7 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case ImageNames.UnCheckAll:
                 case ImageNames.CheckAll:
                 case ImageNames.SQL5:
+                case ImageNames.iconeComboTri:
                     icon = SystemIcons.Application;
                     break;
                 default:

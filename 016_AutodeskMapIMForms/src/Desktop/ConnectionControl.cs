@@ -164,8 +164,8 @@ namespace Autodesk.Map.IM.Forms.Desktop
             // the first Write throws a NullReferenceException.
             var conIdent = this.CreateConnectionIdentifier();
 
-            this.mSettings.Write(this.SettingsDiskTheme, this.ConnectionIdentifierSetting, Settings.Dependency.Local, conIdent.DatabaseType);
-            this.mSettings.Write(this.SettingsDiskTheme, this.AuthenticationModeSetting, Settings.Dependency.Local, conIdent.AuthenticationMode);
+            this.mSettings.Write(this.SettingsDiskTheme, this.ConnectionIdentifierSetting, Settings.Dependency.CurrentMachineUser, conIdent.DatabaseType);
+            this.mSettings.Write(this.SettingsDiskTheme, this.AuthenticationModeSetting, Settings.Dependency.CurrentMachineUser, conIdent.AuthenticationMode);
 
             foreach (System.Windows.Forms.Control con in this.flowLayout.Controls)
             {
@@ -178,18 +178,18 @@ namespace Autodesk.Map.IM.Forms.Desktop
                     // The key is DatabaseType plus control name, so a property with the same name
                     // is kept separately per database type. AddAttributeControl reads this same
                     // key and decrypts it.
-                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.Local, passWord);
+                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.CurrentMachineUser, passWord);
                 }
                 else if (con is System.Windows.Forms.TextBox)
                 {
                     string text = ((System.Windows.Forms.TextBox)con).Text.Trim();
-                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.Local, text);
+                    this.mSettings.Write(SettingsDiskTheme, conIdent.DatabaseType + con.Name, Settings.Dependency.CurrentMachineUser, text);
                 }
                 else if (con is Ui.Desktop.FileTextBox)
                 {
                     Ui.Desktop.FileTextBox fileBox = (Ui.Desktop.FileTextBox)con;
                     string key = conIdent.DatabaseType + con.Name;
-                    this.mSettings.Write(SettingsDiskTheme, key, Settings.Dependency.Local, fileBox.Text.Trim());
+                    this.mSettings.Write(SettingsDiskTheme, key, Settings.Dependency.CurrentMachineUser, fileBox.Text.Trim());
                 }
                 else if (con is System.Windows.Forms.CheckBox)
                 {
@@ -357,7 +357,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 // next read work it out again.
                 if (mSettingsDiskTheme.Length == 0)
                 {
-                    mSettingsDiskTheme = Conversions.ToString(Interaction.IIf(this.IsAdminApp, "AdminSystem", "System"));
+                    mSettingsDiskTheme = Conversions.ToString(Microsoft.VisualBasic.Interaction.IIf(this.IsAdminApp, "AdminSystem", "System"));
                 }
                 return mSettingsDiskTheme;
             }
@@ -369,12 +369,12 @@ namespace Autodesk.Map.IM.Forms.Desktop
 
         private string RestoreAuthenticationMode()
         {
-            return this.mSettings.ReadString(SettingsDiskTheme, AuthenticationModeSetting, Settings.Dependency.Local);
+            return this.mSettings.ReadString(SettingsDiskTheme, AuthenticationModeSetting, Settings.Dependency.CurrentMachineUser);
         }
 
         private ConnectionIdentifier RestoreDatabaseType()
         {
-            string databaseType = this.mSettings.ReadString(this.SettingsDiskTheme, ConnectionIdentifierSetting, Settings.Dependency.Local);
+            string databaseType = this.mSettings.ReadString(this.SettingsDiskTheme, ConnectionIdentifierSetting, Settings.Dependency.CurrentMachineUser);
             ConnectionIdentifier conIdent = null;
             // With no stored type, the highest Priority wins. The strict < keeps the first of
             // equal values: priorities 1, 5, 5 pick the first 5.
@@ -618,7 +618,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
             // named and added.
             System.Windows.Forms.Control c = new System.Windows.Forms.Control();
             string settingValue = mSettings.ReadString(SettingsDiskTheme,
-                connectionIdentifier.DatabaseType + attributeProperty.Name, Settings.Dependency.Local);
+                connectionIdentifier.DatabaseType + attributeProperty.Name, Settings.Dependency.CurrentMachineUser);
 
             switch (attributeProperty.Attributes.GuiRepresentation)
             {

@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
 				base.FlyInMode = value;
 
 				// Ensure that changing a flyin to active mode causes all active exclusive flyins to switch to hidden mode.
-				if (FlyInMode == FlyInMode.Active && InExclusiveMode && Document != null)
+				if (FlyInMode == FlyInMode.FlyIn && InExclusiveMode && Document != null)
 					foreach (PlugIn plug in Document.PlugIns)
 						if (plug.PlugInObject != null && plug.PlugInObject is DocumentFlyIn)
 						{
@@ -184,7 +184,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
 		{
 			// A docked flyin is hidden before Unload handlers run. Hidden is not Active, so this
 			// does not hide any rival flyins.
-			if (this.FlyInMode == FlyInMode.Docked)
+			if (this.FlyInMode == FlyInMode.FlyIn)
             {
                 this.FlyInMode = FlyInMode.Hidden;
             }

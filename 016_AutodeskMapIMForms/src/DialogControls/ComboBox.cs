@@ -1043,10 +1043,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                 switch (ColumnDefinition.Type)
                                 {
                                     case Autodesk.Map.IM.Data.DataType.Char:
-                                    case Autodesk.Map.IM.Data.DataType.VarChar:
+                                    case Autodesk.Map.IM.Data.DataType.Varchar2:
                                     case Autodesk.Map.IM.Data.DataType.Blob:
                                     case Autodesk.Map.IM.Data.DataType.Date:
-                                    case Autodesk.Map.IM.Data.DataType.LongChar:
+                                    case Autodesk.Map.IM.Data.DataType.LongVarChar:
                                     case Autodesk.Map.IM.Data.DataType.DateTime:
                                         {
                                             SQLStatement = SQLStatement + "'" + Autodesk.Map.IM.Forms.Tools.ToSQLValue(key) + "'";
@@ -1344,7 +1344,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     {
                         where = "";
                     }
-                    else if (ColumnDefinition.Type == Autodesk.Map.IM.Data.DataType.Integer && Information.IsNumeric(Value))
+                    else if (ColumnDefinition.Type == Autodesk.Map.IM.Data.DataType.Long && Information.IsNumeric(Value))
                     {
                         where = DetailFieldName + "=" + ToSqlNumber(Value);
                     }
@@ -1672,7 +1672,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         connD = Dialog.Document;
                     }
 
-                    connD.Map.HighlightFeatures(FList, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Single, true);
+                    connD.Map.HighlightFeatures(FList, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
                 }
                 catch (System.Exception e0)
                 {

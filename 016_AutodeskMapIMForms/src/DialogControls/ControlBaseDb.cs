@@ -93,7 +93,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 switch (this.ColumnDefinition.Type)
                 {
                     case Autodesk.Map.IM.Data.DataType.Char:
-                    case Autodesk.Map.IM.Data.DataType.Binary:
+                    case Autodesk.Map.IM.Data.DataType.Raw:
                     case Autodesk.Map.IM.Data.DataType.Clob:
                     case Autodesk.Map.IM.Data.DataType.Blob:
                     case Autodesk.Map.IM.Data.DataType.NChar:
@@ -202,7 +202,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     switch (this.ColumnDefinition.Type)
                     {
                         case Autodesk.Map.IM.Data.DataType.Char:
-                        case Autodesk.Map.IM.Data.DataType.Binary:
+                        case Autodesk.Map.IM.Data.DataType.Raw:
                         case Autodesk.Map.IM.Data.DataType.Clob:
                         case Autodesk.Map.IM.Data.DataType.Blob:
                         case Autodesk.Map.IM.Data.DataType.NChar:

@@ -184,7 +184,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             string text;
                             switch (Dialog.Controls[MasterFieldName].ColumnDefinition.Type)
                             {
-                                case DataType.Decimal:
+                                case DataType.Number:
                                     // Concatenating with "" turns a null column value into an
                                     // empty string.
                                     text = Conversions.ToString(Operators.ConcatenateObject(Dialog.Controls[MasterFieldName].ColumnValue, ""));

@@ -1071,13 +1071,13 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // interpretations. Any other interpretation adds nothing.
             switch (geoLinePoint.Interpretation)
             {
-                case Graphic.Interpretations.Beginning:
+                case Graphic.Interpretations.ArcBegin:
                     linePointCoord = linePointCoord + " AB";
                     break;
-                case Graphic.Interpretations.End:
+                case Graphic.Interpretations.ArcEnd:
                     linePointCoord = linePointCoord + " AE";
                     break;
-                case Graphic.Interpretations.Middle:
+                case Graphic.Interpretations.ArcMidpoint:
                     linePointCoord = linePointCoord + " AM";
                     break;
             }

@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             ButtonAdd.Enabled = true;
             // A point feature class may hold only one row.
-            if (mDialog.FeatureClassType == FeatureClassType.POINT && ListCoordinates.Items.Count == 1)
+            if (mDialog.FeatureClassType == FeatureClassType.Point && ListCoordinates.Items.Count == 1)
                 ButtonAdd.Enabled = false;
         }
 
@@ -577,9 +577,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             // "Point" label both map to NONE. Any other text must be an
                             // Interpretations name, or Enum.Parse throws.
                             if (string.Compare(words[3].Trim(), "", false) == 0)
-                                lp.Interpretation = Interpretations.NONE;
+                                lp.Interpretation = Interpretations.Straight;
                             else if (string.Compare(words[3].Trim(), "Point", false) == 0)
-                                lp.Interpretation = Interpretations.NONE;
+                                lp.Interpretation = Interpretations.Straight;
                             else
                                 lp.Interpretation = (Interpretations) Conversions.ToInteger(Enum.Parse(typeof(Interpretations), words[3].Trim()));
 
@@ -621,9 +621,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         lp.Z = Conversion.Val(words[2].Trim().Replace(",", "."));
 
                         if (string.Compare(words[3].Trim(), "", false) == 0)
-                            lp.Interpretation = Interpretations.NONE;
+                            lp.Interpretation = Interpretations.Straight;
                         else if (string.Compare(words[3].Trim(), "Point", false) == 0)
-                            lp.Interpretation = Interpretations.NONE;
+                            lp.Interpretation = Interpretations.Straight;
                         else
                             lp.Interpretation = (Interpretations) Conversions.ToInteger(Enum.Parse(typeof(Interpretations), words[3].Trim()));
 

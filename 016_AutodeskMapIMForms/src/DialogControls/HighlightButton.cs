@@ -275,7 +275,7 @@ public sealed class HighlightButton : DialogControls.Control
                     // overflow and are reported as no feature found.
                     fids[0] = checked((long)Math.Round(Conversion.Val(fid)));
                     FeatureList fl = new FeatureList(Dialog.Connection, fids, true);
-                    Dialog.Document.Map.HighlightFeatures(fl, Map.MapLogic.HighlightModes.Selset, true);
+                    Dialog.Document.Map.HighlightFeatures(fl, Map.MapLogic.HighlightModes.Highlight, true);
                 }
                 catch (System.Exception projectError)
                 {

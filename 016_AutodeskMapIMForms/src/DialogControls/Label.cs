@@ -430,7 +430,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
                 }
                 else
                 {
-                    ut = MeasuringUnitType.Undefined;
+                    ut = MeasuringUnitType.Unknown;
                 }
 
                 un = Dialog.Connection.GetUnit(ut);
@@ -463,7 +463,7 @@ public sealed class Label : Control, Interfaces.IDialogControlFont
         }
         else
         {
-            ut = MeasuringUnitType.Undefined;
+            ut = MeasuringUnitType.Unknown;
         }
 
         UnitDefinition ud = UnitDefinitions.UnitDef(Dialog.Connection.GetUnit(ut));

@@ -1273,7 +1273,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     var FIDS = new long[1];
                     FIDS[0] = (long)Math.Round(Conversion.Val(FID));
                     var FL = new FeatureList(this.Dialog.Connection, FIDS, true);
-                    this.Dialog.Document.Map.HighlightFeatures(FL, HighlightModes.ClearExisting, true);
+                    this.Dialog.Document.Map.HighlightFeatures(FL, HighlightModes.Highlight, true);
                 }
             }
             return;

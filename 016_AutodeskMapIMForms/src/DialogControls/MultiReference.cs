@@ -335,11 +335,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 val2 = Dialog.Controls.Item(left).Value;
                 switch (Dialog.Controls.Item(left).ColumnDefinition.Type)
                 {
-                    case DataType.MEMO:
-                    case DataType.CHAR:
+                    case DataType.Clob:
+                    case DataType.Char:
                     case DataType.MULTICHOICE:
-                    case DataType.DATE:
-                    case DataType.TIME:
+                    case DataType.Date:
+                    case DataType.Time:
                     case DataType.COORDREF:
                         val2 = "'" + Forms.Tools.ToSQLValue(val2) + "'";
                         break;

@@ -420,7 +420,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					// These types are quoted and escaped through ToSQLValue. Any other type is
 					// appended unquoted, so the value must already be a valid SQL literal, e.g.
 					// "PARENT_ID=42".
-					if (type == DataType.Text || type == DataType.Date || type == DataType.Boolean || type == DataType.Link || type == DataType.GUID)
+					if (type == DataType.Varchar2 || type == DataType.Date || type == DataType.Boolean || type == DataType.Link || type == DataType.Guid)
 					{
 						filter = this.DetailFieldName + "='" + cstype.ToSQLValue(value) + "'";
 					}

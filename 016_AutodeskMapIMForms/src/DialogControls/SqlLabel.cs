@@ -398,7 +398,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					}
 					switch (item.ColumnDefinition.Type)
 					{
-						case DataType.String:
+						case DataType.Varchar2:
 						case DataType.Char:
 						case DataType.Date:
 						case DataType.DateTime:

@@ -329,9 +329,9 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 			case Autodesk.Map.IM.Data.DataType.Date:
 				text = Dialog.ConnectionTools.ToSqlDateValue(text);
 				break;
-			case Autodesk.Map.IM.Data.DataType.WideChar:
-			case Autodesk.Map.IM.Data.DataType.NarrowChar:
-			case Autodesk.Map.IM.Data.DataType.LongString:
+			case Autodesk.Map.IM.Data.DataType.NVarchar2:
+			case Autodesk.Map.IM.Data.DataType.Varchar2:
+			case Autodesk.Map.IM.Data.DataType.LongVarChar:
 			case Autodesk.Map.IM.Data.DataType.Currency:
 			case Autodesk.Map.IM.Data.DataType.Clob:
 			case Autodesk.Map.IM.Data.DataType.NClob:

@@ -1466,9 +1466,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
             //try to move the file to the desired location
             string destdir = Dialog.Document.Settings.ReadString("FILEUPLOAD", "DirectoryName",
-                           Autodesk.Map.IM.Settings.Dependency.Mandatory);
+                           Autodesk.Map.IM.Settings.Dependency.AllUsers);
             string webdir = Dialog.Document.Settings.ReadString("FILEUPLOAD", "WebUrl",
-                           Autodesk.Map.IM.Settings.Dependency.Mandatory);
+                           Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
             if (Operators.CompareString(destdir, "", false) == 0 | Operators.CompareString(webdir, "", false) == 0)
             {

@@ -75,11 +75,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         {
 
                             case DataType.Byte:
-                            case DataType.Character:
+                            case DataType.Char:
                             case DataType.Time:
                             case DataType.Currency:
                             case DataType.Boolean:
-                            case DataType.Decimal:
+                            case DataType.Number:
                             {
                                 tmp = Forms.Tools.ToSQLValue(tmp);
                                 filter = "UPPER(LTRIM(RTRIM( " + filter + " )))";
@@ -610,11 +610,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             }
 
                             case DataType.Byte:
-                            case DataType.Character:
+                            case DataType.Char:
                             case DataType.Time:
                             case DataType.Currency:
                             case DataType.Boolean:
-                            case DataType.Decimal:
+                            case DataType.Number:
                             {
                                 tmpText = "StrValue(\"" + attribute.Name + "\")";
                                 break;
@@ -737,9 +737,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 string tmpValue = "";
                 switch (attribute.Type)
                 {
-                    case DataType.Character:
+                    case DataType.Char:
                     case DataType.Currency:
-                    case DataType.Decimal:
+                    case DataType.Number:
                     {
                         tmpValue = "''";
                         if (dialog.Record.Count > 0L && dialog.Controls.Contains(attribute.Name))

@@ -93,7 +93,7 @@ public class Selection
         // Only the first column of the query is used as the key.
         reader.Open(sql);
         // use integer or char as the key
-        column = Conversions.ToString(Microsoft.VisualBasic.Interaction.IIf(reader.DataType(0) == Data.DataType.Int32, "KEYVALUE", "CHARVALUE"));
+        column = Conversions.ToString(Microsoft.VisualBasic.Interaction.IIf(reader.DataType(0) == Data.DataType.Long, "KEYVALUE", "CHARVALUE"));
 
         while (reader.Read() == true)
         {

@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Forms.Web
             // Nothing is highlighted when no non-empty id arrived.
             if (selectedFeatures.Count > 0)
             {
-                Document.Map.HighlightFeatures(selectedFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Deselect, true);
+                Document.Map.HighlightFeatures(selectedFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
             }
         }
 

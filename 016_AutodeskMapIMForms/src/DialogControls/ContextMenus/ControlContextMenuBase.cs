@@ -644,7 +644,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.ContextMenus
                     {
                         // These types set no filter, so Dialog.Filter keeps its previous value.
                         // Types not listed in this switch also leave it unchanged.
-                        case DataType.Decimal:
+                        case DataType.Number:
                         case DataType.DateTime:
                         case DataType.Time:
                             {
@@ -657,7 +657,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.ContextMenus
                         case DataType.Int:
                         case DataType.Long:
                         case DataType.Short:
-                        case DataType.BigInt:
+                        case DataType.Integer64:
                             {
                                 // Dates and integer types are compared as upper-cased text on both
                                 // sides, not as native values.
@@ -673,7 +673,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.ContextMenus
                                 break;
                             }
 
-                        case DataType.Bool:
+                        case DataType.Boolean:
                             {
                                 // Uses the control's own FilterValue without its first four
                                 // characters. FilterValue must be at least four characters long,

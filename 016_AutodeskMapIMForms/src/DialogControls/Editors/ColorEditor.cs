@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 int index = 0;
                 for (index = 0; index <= 15; index++)
 				{
-					customColors[index] = checked((int) ((Autodesk.Map.IM.Settings.SettingsBase) firstControl.Application.Settings).ReadInt64("Color", "Color" + Conversions.ToString(index), Autodesk.Map.IM.Settings.Dependency.CallerMachine, Conversions.ToLong("16777215")));
+					customColors[index] = checked((int) ((Autodesk.Map.IM.Settings.SettingsBase) firstControl.Application.Settings).ReadInt64("Color", "Color" + Conversions.ToString(index), Autodesk.Map.IM.Settings.Dependency.CurrentMachine, Conversions.ToLong("16777215")));
 				}
 			}
 			catch (System.Exception ex)
@@ -102,7 +102,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 											
 					foreach (int intColor in dialog.CustomColors)
 					{
-						((Autodesk.Map.IM.Settings.SettingsBase) firstControl.Application.Settings).Write("Color", "Color" + Conversions.ToString(index), Autodesk.Map.IM.Settings.Dependency.CallerMachine, intColor);
+						((Autodesk.Map.IM.Settings.SettingsBase) firstControl.Application.Settings).Write("Color", "Color" + Conversions.ToString(index), Autodesk.Map.IM.Settings.Dependency.CurrentMachine, intColor);
 						index++;
 					}
 				}

@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 			// The list is filled only on the first drop-down and is kept afterwards.
 			if (cbb_BoundTable.Items.Count == 0)
 			{
-				CurrentConnectionTools.FillList(cbb_BoundTable, FillStyleSimple.Table);
+				CurrentConnectionTools.FillList(cbb_BoundTable, FillStyleSimple.DBTables);
 				// A multi-parent entry is added after the plain table names.
 				string detailTable = GetMultiRelations();
 				if (detailTable != "")
@@ -146,7 +146,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 				}
 				try
 				{	
-					CurrentConnectionTools.FillList(Combo, cbb_BoundTable.Text, FillStyle.Column);
+					CurrentConnectionTools.FillList(Combo, cbb_BoundTable.Text, FillStyle.DBColumns);
 				}
 				catch (System.Exception ex)
 				{

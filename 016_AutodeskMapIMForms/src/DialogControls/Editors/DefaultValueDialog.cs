@@ -391,7 +391,7 @@ internal class DefaultValueDialog : System.Windows.Forms.Form
             // The column's own limits decide validity. Any failure shows that column's message and
             // keeps the dialog open.
             Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult val = columnDefinition.IsValid(number);
-            if (val != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Success)
+            if (val != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed)
             {
                 TaskDialog.Show(this, Autodesk.Map.IM.Data.Extensions.GetValidationErrorMessage(columnDefinition, val, true, true), ProductInfo.CurrentProductName, TaskDialogButtons.Ok, TaskDialogIcons.Error, string.Empty, false);
                 return false;

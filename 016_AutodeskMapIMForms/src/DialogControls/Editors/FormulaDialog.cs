@@ -574,7 +574,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                     case Autodesk.Map.IM.Data.DataType.Currency:
                     case Autodesk.Map.IM.Data.DataType.Boolean:
                     case Autodesk.Map.IM.Data.DataType.Char:
-                    case Autodesk.Map.IM.Data.DataType.Text:
+                    case Autodesk.Map.IM.Data.DataType.Varchar2:
                     case Autodesk.Map.IM.Data.DataType.DateTime:
                         ListFields.Items.Add("{" + myAttribute.Name + "}");
                         break;

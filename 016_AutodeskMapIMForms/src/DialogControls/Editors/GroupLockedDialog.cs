@@ -23,11 +23,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 
             switch (Config.ProductInfo.CurrentlyRunning)
             {
-                case Config.Product.Map:
+                case Config.Product.Client:
                     this.Icon = ImageResources.Desktop.Icons.GetIcon(ImageResources.Desktop.IconNames.Map16x16);
                     break;
 
-                case Config.Product.WebMap:
+                case Config.Product.Web:
                     this.Icon = ImageResources.Desktop.Icons.GetIcon(ImageResources.Desktop.IconNames.WebMap16x16);
                     break;
 

@@ -37,6 +37,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
     }
 
     /// <summary>
+    /// Lists the dialog's other ComboBox and MasterBox controls as detail controls and shows the
+    /// box's own detail control.
+    /// </summary>
+    private void InitControlList()
+    {
+      ListDetailControl.Items.Clear();
+      foreach (Control c in mDialog.Controls)
+      {
+        if ((c is ComboBox || c is MasterBox) && !ReferenceEquals(c, mCtrlItem))
+        {
+          ListDetailControl.Items.Add(c.Name);
+        }
+      }
+      ListDetailControl.Text = mCtrlItem.DetailControl;
+    }
+
+    /// <summary>
     /// Shows the table behind the chosen detail control: DetailTable for a ComboBox, MasterTable
     /// for a MasterBox. The first control whose name matches wins; with no match the previous text
     /// stays.
@@ -101,7 +118,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       // Tables are loaded only on the first drop-down; later drop-downs reuse the list.
       if (listMasterTable.Items.Count == 0)
       {
-        mDialog.ConnectionTools.FillList(listMasterTable, FillStyleSimple.Tables);
+        mDialog.ConnectionTools.FillList(listMasterTable, FillStyleSimple.DBTables);
       }
     }
 
@@ -134,7 +151,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       try
       {
         Combo.Items.Clear();
-        mDialog.ConnectionTools.FillList(Combo, listMasterTable.Text, FillStyle.AttributeColumns);
+        mDialog.ConnectionTools.FillList(Combo, listMasterTable.Text, FillStyle.DBColumns);
       }
       catch (System.Exception ex)
       {
@@ -151,7 +168,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       {
         Combo.Items.Clear();
         // Depends on TextDetailTable, which is set only when a detail control is selected.
-        mDialog.ConnectionTools.FillList(Combo, TextDetailTable.Text, FillStyle.AttributeColumns);
+        mDialog.ConnectionTools.FillList(Combo, TextDetailTable.Text, FillStyle.DBColumns);
       }
       catch (System.Exception ex)
       {

@@ -471,7 +471,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             // Resolved again on every drop-down, so the table list follows the document typed or
             // picked at that moment.
             RefreshActualDocument();
-            mfoundDocItem.ConnectionTools.FillList(listDetailTable, FillStyleSimple.FillSimpleTableStyle);
+            mfoundDocItem.ConnectionTools.FillList(listDetailTable, FillStyleSimple.DBTables);
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 // Lists key fields of the table currently typed in listDetailTable, read through
                 // the chosen detail document's connection. An unknown table or document surfaces
                 // as the message box below, not as an exception.
-                mfoundDocItem.ConnectionTools.FillList(Combo, listDetailTable.Text, FillStyle.FillKeysStyle);
+                mfoundDocItem.ConnectionTools.FillList(Combo, listDetailTable.Text, FillStyle.DBColumns);
             }
             catch (System.Exception exc)
             {
@@ -528,7 +528,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             {
                 // Master key fields always come from the dialog's own connection and table,
                 // whatever detail document is selected.
-                mDialog.ConnectionTools.FillList(listMasterFieldName, mDialog.TableName, FillStyle.FillKeysStyle);
+                mDialog.ConnectionTools.FillList(listMasterFieldName, mDialog.TableName, FillStyle.DBColumns);
             }
             catch (System.Exception exc)
             {
@@ -566,7 +566,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         /// </summary>
         private void ShowHelp()
         {
-            var pApplicationObj = ApplicationObject.CurrentApplicationObject;
+            var pApplicationObj = global::Autodesk.Map.IM.Forms.Application.Active;
             if (mDialog is not null)
             {
                 pApplicationObj = mDialog.ApplicationObject;

@@ -28,7 +28,7 @@ public class SqlTextBoxColumnEditor : UITypeEditor
 		{
 			// The list is emptied first so that only columns of the current DetailTable appear.
 			listDialog.List.Items.Clear();
-			sqlTextBox.Dialog.ConnectionTools.FillList(listDialog.List, sqlTextBox.DetailTable, FillStyle.Columns);
+			sqlTextBox.Dialog.ConnectionTools.FillList(listDialog.List, sqlTextBox.DetailTable, FillStyle.DBColumns);
 			listDialog.Text = Resources.sColumns;
 			if (listDialog.Show())
 			{

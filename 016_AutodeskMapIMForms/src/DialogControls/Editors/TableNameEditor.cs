@@ -24,7 +24,7 @@ public class TableNameEditor : UITypeEditor
 	{
 		Control control = (Control)context.Instance;
 		ListDialog listDialog = new ListDialog(control.Application);
-		control.Dialog.ConnectionTools.FillList(listDialog.List, FillStyleSimple.TablesViewsSynonyms);
+		control.Dialog.ConnectionTools.FillList(listDialog.List, FillStyleSimple.DBObjects);
 		listDialog.Text = Resources.sTablesViewsSynonmys;
 		string selectedValue;
 		if (listDialog.Show())

@@ -189,9 +189,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
                 // Only numeric and date/time attributes are offered; every other type is skipped.
                 switch (objAttribute.Type)
                 {
-                    case DataType.Integer:
-                    case DataType.SmallInteger:
-                    case DataType.Decimal:
+                    case DataType.Long:
+                    case DataType.Short:
+                    case DataType.Number:
                     case DataType.Float:
                     case DataType.Time:
                     case DataType.Date:

@@ -300,7 +300,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Scripting
                     Autodesk.Map.IM.Data.Attribute att = fc.Attributes[columnName];
 
                     MeasuringUnit unit = (MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(MeasuringUnit), Conversions.ToString(att.UnitID)));
-                    if (unit != MeasuringUnit.None)
+                    if (unit != MeasuringUnit.Unknown)
                     {
                         myDef = UnitDefinitions.UnitDef(unit);
                     }

@@ -108,8 +108,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Scripting
                     case DataType.Date:
                     case DataType.DateTime:
                     case DataType.SubType:
-                    case DataType.Integer:
-                    case DataType.IPicture:
+                    case DataType.Long:
+                    case DataType.Image:
                         ValueRet = myCnt.Value;
                         break;
                     default:

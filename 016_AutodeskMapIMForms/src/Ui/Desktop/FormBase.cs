@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             Icon icon;
             switch (Config.ProductInfo.CurrentlyRunning)
             {
-                case Config.Product.AutocadMap3D:
+                case Config.Product.AutoCAD:
                     {
                         icon = Icons.GetIcon(IconNames.DialogIconMap3d);
                         break;

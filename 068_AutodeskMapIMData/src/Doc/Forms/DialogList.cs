@@ -64,6 +64,23 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
         }
 
         /// <summary>
+        /// Removes the dialog of that id from the list and its table. With resetList false a
+        /// caller batches several removals and resets the list once.
+        /// </summary>
+        public void Remove(long id, bool resetList)
+        {
+            Dialog dialog = this[id];
+            if (dialog is not null)
+            {
+                Remove(dialog);
+            }
+            if (resetList)
+            {
+                Reset();
+            }
+        }
+
+        /// <summary>
         /// Creates a dialog with its default parts and adds it to the list.
         /// </summary>
         /// <exception cref="ArgumentException">A dialog of that name exists.</exception>
