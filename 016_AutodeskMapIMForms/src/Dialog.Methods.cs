@@ -312,6 +312,7 @@ namespace Autodesk.Map.IM.Forms
 			{
 				mDesktop.Close();
 			}
+			mWeb?.SetInvisible();
 		}
 
 		/// <summary>
@@ -328,6 +329,20 @@ namespace Autodesk.Map.IM.Forms
 			SaveUserSettings();
 		}
 
+		private DialogControls.Reference mFilterOpener;
+
+		/// <summary>
+		/// Shows the form in filter mode to build a filter for a reference control of another form;
+		/// confirming it hands the filter (and its readable form) to that control.
+		/// </summary>
+		public void ShowAsFilterDialog(DialogControls.Reference opener)
+		{
+			mFilterOpener = opener;
+			mIsFilterDialog = true;
+			Show();
+			Mode = DialogMode.Filter;
+		}
+
 		/// <summary>
 		/// Closes a form opened to build a filter. When the filter was confirmed (the data source
 		/// is unchanged), the opener gets the filter of the controls.
@@ -338,6 +353,11 @@ namespace Autodesk.Map.IM.Forms
 			{
 				mOpener.Filter = mControls.GetFilter();
 			}
+			if (!FilterSimpleDataSourceChanged && mFilterOpener != null)
+			{
+				mFilterOpener.SetFilterValue(mControls.GetFilter(), mControls.GetDisplayFilter());
+			}
+			mFilterOpener = null;
 			mIsFilterDialog = false;
 			Close(noQuestion: true);
 		}

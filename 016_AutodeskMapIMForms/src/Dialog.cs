@@ -51,6 +51,7 @@ namespace Autodesk.Map.IM.Forms
 		private Menu mContextMenu;
 		private ToolBar mToolBar;
 		private DialogDesktop mDesktop;
+		private DialogWeb mWeb;
 
 		/// <summary>
 		/// A form of the given document's forms; <see cref="InitDialog"/> loads its definition.
@@ -271,6 +272,11 @@ namespace Autodesk.Map.IM.Forms
 		{
 			set => mDesktop = value;
 		}
+
+		/// <summary>
+		/// The web view of the form (its page and scripts); made on first use.
+		/// </summary>
+		public DialogWeb Web => mWeb ??= new DialogWeb(this);
 
 		public bool IsDesktop => ProductInfo.CurrentlyRunning != Product.Web;
 

@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.Forms
 			// IE reports the clicked element as srcElement with client coordinates; other browsers
 			// use target and page coordinates. A named element records itself as the active
 			// control, and anything else opens the context menu.
-			if (Dialog.ApplicationObject.Web.Browser == Autodesk.Map.IM.Forms.Web.WebEnvironment.BrowserEnum.IE)
+			if (Dialog.ApplicationObject.Web.Browser == Autodesk.Map.IM.Forms.BrowserType.InternetExplorer)
 			{
 				vmob_Html.Append(" onmousedown=\"if (event.srcElement.name){window.document._Generic.TBG_ActiveControl.value=event.srcElement.name} else {mnu_" + Dialog.ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY)};\"");
 			}

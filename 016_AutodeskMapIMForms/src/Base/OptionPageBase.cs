@@ -55,6 +55,12 @@ namespace Autodesk.Map.IM.Forms.Base
             Server.RaiseEv(LoadEvent, RuntimeHelpers.GetObjectValue(sender), e);
             PerformLoad();
         }
+        /// <summary>
+        /// The page's own load steps, after the Load handlers.
+        /// </summary>
+        protected virtual void PerformLoad()
+        {
+        }
         public event UnloadEventHandler Unload
         {
             [MethodImpl(MethodImplOptions.Synchronized)]

@@ -566,10 +566,10 @@ namespace Autodesk.Map.IM.Forms.Desktop
             flowLayout.Controls.Clear();
             foreach (ConnectionProperty connectionProperty in connectionIdentifier.GetConnectionProperties(authenticationModeName))
             {
-                // This is a flag test: only properties carrying the Configurable bit get a
+                // This is a flag test: only properties carrying the Connect bit get a
                 // control.
-                if ((connectionProperty.Attributes.PropertyUsage & Attribute.ConnectionAttribute.AttributeUsage.Configurable)
-                    == Attribute.ConnectionAttribute.AttributeUsage.Configurable)
+                if ((connectionProperty.Attributes.PropertyUsage & ConnectionProperty.Usage.Connect)
+                    == ConnectionProperty.Usage.Connect)
                 {
                     this.AddAttributeControl(connectionIdentifier, connectionProperty);
                 }
@@ -622,12 +622,12 @@ namespace Autodesk.Map.IM.Forms.Desktop
 
             switch (attributeProperty.Attributes.GuiRepresentation)
             {
-                case ConnectionProperty.UiType.Label:
+                case ConnectionProperty.UiType.TextBox:
                     flowLayout.Controls.Add(CreateLabel(attributeProperty));
                     // A Label representation gives a caption plus an editable text box.
-                    c = new TextBox { Text = settingValue };
+                    c = new System.Windows.Forms.TextBox { Text = settingValue };
                     break;
-                case ConnectionProperty.UiType.Password:
+                case ConnectionProperty.UiType.PasswordTextBox:
                     flowLayout.Controls.Add(CreateLabel(attributeProperty));
                     c = new PasswordBox
                     {
@@ -635,7 +635,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
                         Text = Cryptography.Decrypt(settingValue)
                     };
                     break;
-                case ConnectionProperty.UiType.Browse:
+                case ConnectionProperty.UiType.OpenFileDialog:
                     flowLayout.Controls.Add(CreateLabel(attributeProperty));
                     var browseBox = new Forms.FileTextBox {Text = settingValue};
                     browseBox.Desktop.TextBoxReadOnly = true;
@@ -656,10 +656,10 @@ namespace Autodesk.Map.IM.Forms.Desktop
                     // added to the panel.
                     c = browseBox.Desktop;
                     break;
-                case ConnectionProperty.UiType.GroupBox:
+                case ConnectionProperty.UiType.CheckBox:
                     // A GroupBox becomes a check box with no separate label; its caption is the
                     // check box text.
-                    c = new CheckBox { Text = attributeProperty.Attributes.Caption.Trim() };
+                    c = new System.Windows.Forms.CheckBox { Text = attributeProperty.Attributes.Caption.Trim() };
                     break;
             }
 

@@ -1859,7 +1859,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                             s.AppendLine("   title='" + WebToolTipText + "'");
                         }
 
-                        if (this.Application.Web.Browser == Autodesk.Map.IM.Forms.Browser.MSIE)
+                        if (this.Application.Web.Browser == Autodesk.Map.IM.Forms.BrowserType.InternetExplorer)
                         {
                             s.Append("       onmousedown=\"mnu_" + ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"\r\n");
                         }
@@ -1964,7 +1964,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         // Choosing the "!MORE!" entry snaps back to the first option before
                         // firing, so the marker itself is not kept as the selection.
                         s.Append(" onchange = \"if (this.value=='!MORE!'){this.selectedIndex=0;Fire('" + WebOnOpenFormClick.Guid + "');};\"");
-                        if (this.Application.Web.Browser == Autodesk.Map.IM.Forms.Browser.MSIE)
+                        if (this.Application.Web.Browser == Autodesk.Map.IM.Forms.BrowserType.InternetExplorer)
                         {
                             s.Append("       onmousedown=\"mnu_" + ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"\r\n");
                         }

@@ -113,6 +113,37 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
 
 
+        /// <summary>
+        /// Set by the formula's script (result colours): a colour name or "#RRGGBB", shown as the
+        /// text box's background.
+        /// </summary>
+        public string BackColor
+        {
+            set
+            {
+                mBackColor = System.Drawing.ColorTranslator.FromHtml(value);
+                if (IsDesktop && mTextBox != null)
+                {
+                    mTextBox.BackColor = mBackColor;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Set by the formula's script: a colour name or "#RRGGBB", shown as the text colour.
+        /// </summary>
+        public string ForeColor
+        {
+            set
+            {
+                mForeColor = System.Drawing.ColorTranslator.FromHtml(value);
+                if (IsDesktop && mTextBox != null)
+                {
+                    mTextBox.ForeColor = mForeColor;
+                }
+            }
+        }
+
         private Scripting.FormulaScripting mFormulaClass;
         internal Scripting.FormulaScripting FormulaClass
         {

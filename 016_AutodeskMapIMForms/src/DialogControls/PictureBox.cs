@@ -501,7 +501,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 stream1.Append("       value   = '" + System.Net.WebUtility.HtmlEncode(this.DisplayValue) + "'\r\n");
                 // For MSIE the context menu is positioned with clientX/clientY, and for other
                 // browsers with pageX/pageY.
-                if (this.Application.Web.Browser == Web.Application.BrowserType.MSIE)
+                if (this.Application.Web.Browser == BrowserType.InternetExplorer)
                 {
                     stream1.Append("       onmousedown=\"mnu_" + this.ContextMenu.Guid + "_Show(this,event,event.button,event.clientX,event.clientY);\"\r\n");
                 }

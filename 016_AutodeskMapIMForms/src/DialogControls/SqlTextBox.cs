@@ -380,7 +380,7 @@ public sealed partial class SqlTextBox : Control, ISqlControl
 				{
 					ProjectData.SetProjectError(projectError);
 					System.Exception ex = projectError;
-					Application.MessageBox(ex.Message, Resources.ErrorWhileUpdatingRecord, showDetails: true);
+					Application.MessageBox(ex.Message, Resources.ErrorWhileUpdatingRecord);
 					ProjectData.ClearProjectError();
 				}
 			}

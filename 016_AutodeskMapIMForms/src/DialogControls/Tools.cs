@@ -441,14 +441,14 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
         internal static void CreateFormulaScriptingClass(Formula ctrl, bool testMode)
         {
-            if (Operators.CompareString(ctrl.FormulaCode.Trim(), "", false) == 0)
+            if (Operators.CompareString(ctrl.bh.Trim(), "", false) == 0)
             {
                 ctrl.FormulaClass = null;
             }
             else
             {
                 string error = "";
-                ctrl.FormulaClass = Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(ctrl.Application, ctrl.FormulaCode, ctrl.Dialog.TableDefinition, testMode, ref error);
+                ctrl.FormulaClass = Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(ctrl.Application, ctrl.bh, ctrl.Dialog.TableDefinition, testMode, ref error);
                 if (error.Length > 0)
                 {
                     error = Conversions.ToString(

@@ -86,7 +86,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
 
             response.Write(string.Format("<body id='{0}' style='background-color:#ffffff'", Owner.Guid));
 
-            if (Application.Web.Browser != Forms.Web.Browser.Opera)
+            if (Application.Web.Browser != Forms.BrowserType.NotSupported)
             {
                 response.Write(" onmousedown='javascript:checkContextMenu(event,\"onmousedown\")'");
                 response.Write(" onclick='javascript:checkContextMenu(event,\"onclick\")'");
@@ -175,7 +175,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
             response.Write("    window.document._Generic.submit();\r\n");
             response.Write("}\r\n");
 
-            if (Application.Web.Browser != Forms.Web.Browser.Opera)
+            if (Application.Web.Browser != Forms.BrowserType.NotSupported)
             {
                 response.Write("function checkContextMenu(e,action)\r\n");
                 response.Write("{\r\n");
