@@ -104,7 +104,14 @@ namespace Autodesk.Map.IM.Data
         /// <summary>Describes a data type that represents a double-precision floating-point number.</summary>
         Double,
         /// <summary>Describes a data type that represents a floating-point number.</summary>
-        Float
+        Float,
+
+        // Types the forms framework (016) names and that no member above holds.
+        [Browsable(false)] LongVarChar, [Browsable(false)] Int, [Browsable(false)] Short, [Browsable(false)] UInteger,
+        [Browsable(false)] Currency, [Browsable(false)] Image, [Browsable(false)] Link, [Browsable(false)] SubType,
+        [Browsable(false)] MULTICHOICE, [Browsable(false)] COORDREF, [Browsable(false)] Byte,
+        /// <summary>Not a type: marks a cached type that has not been looked up yet.</summary>
+        [Browsable(false)] NotEvaluated
     }
 
     /// <summary>
@@ -226,7 +233,13 @@ namespace Autodesk.Map.IM.Data
         CadFeatureClass,
 
         ///<summary> A basic (point-like) feature class.</summary>
-        Basic
+        Basic,
+
+        ///<summary> A feature class over a database view (016's Record keeps no row lock on it).</summary>
+        View,
+
+        ///<summary> A feature class of pictures (016's geometry control offers no edit for it).</summary>
+        ImagesCollection
     }
 
     /// <summary>

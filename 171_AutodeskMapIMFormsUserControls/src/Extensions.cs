@@ -339,7 +339,7 @@ namespace Autodesk.Map.IM.Forms.UserControls
     /// <summary>
     /// Returns the Full path of expanded nodes in the tree.
     /// </summary>
-    public static IList<string> GetExpandedState([CanBeNull] this IEnumerable<TreeNode> treeNodes)
+    public static IList<string> GetExpandedState([CanBeNull] this IEnumerable<System.Windows.Forms.TreeNode> treeNodes)
     {
       if (treeNodes == null)
       {
@@ -353,10 +353,10 @@ namespace Autodesk.Map.IM.Forms.UserControls
       // listed before its children's.
       while (currentLevelTreeNodes.Count() > 0)
       {
-        var expandedTreeNodes = currentLevelTreeNodes.OfType<TreeNode>().Where(tn => tn.IsExpanded);
+        var expandedTreeNodes = currentLevelTreeNodes.OfType<System.Windows.Forms.TreeNode>().Where(tn => tn.IsExpanded);
         // Paths are stored in the normalised form that RestoreExpandedState compares against.
         list.AddRange(expandedTreeNodes.Select(tn => Regex.Replace(tn.FullPath, bracesRegexPattern, string.Empty)));
-        currentLevelTreeNodes = expandedTreeNodes.SelectMany(tn => tn.Nodes.OfType<TreeNode>());
+        currentLevelTreeNodes = expandedTreeNodes.SelectMany(tn => tn.Nodes.OfType<System.Windows.Forms.TreeNode>());
       }
 
       return list;
@@ -367,14 +367,14 @@ namespace Autodesk.Map.IM.Forms.UserControls
     /// </summary>
     /// <param name="treeNodes"></param>
     /// <param name="list"></param>
-    public static void RestoreExpandedState([CanBeNull] this IEnumerable<TreeNode> treeNodes, [NotNull] IList<string> list)
+    public static void RestoreExpandedState([CanBeNull] this IEnumerable<System.Windows.Forms.TreeNode> treeNodes, [NotNull] IList<string> list)
     {
       if (treeNodes == null)
       {
         return;
       }
 
-      TreeNode firstTreeNode = treeNodes.FirstOrDefault();
+      System.Windows.Forms.TreeNode firstTreeNode = treeNodes.FirstOrDefault();
       if (firstTreeNode == null)
       {
         return;
@@ -393,14 +393,14 @@ namespace Autodesk.Map.IM.Forms.UserControls
           // For example, "A\B\C" with separator "\" gives the prefixes "A", "A\B" and "A\B\C" in
           // turn.
           var subPath = string.Join(buffer, levels, 0, levelIndex + 1);
-          TreeNode node;
+          System.Windows.Forms.TreeNode node;
           // If a prefix matches no node, the search stays at the same level and tries the next,
           // deeper prefix there.
           if (currentLevelTreeNodes.TryGetFirst(out node
                               , tn => subPath.Equals(Regex.Replace(tn.FullPath, bracesRegexPattern, string.Empty))))
           {
             node.Expand();
-            currentLevelTreeNodes = node.Nodes.OfType<TreeNode>();
+            currentLevelTreeNodes = node.Nodes.OfType<System.Windows.Forms.TreeNode>();
           }
         }
       }

@@ -30,7 +30,8 @@ namespace Autodesk.Map.IM.Forms.Tests
                 "<D Type='InitialFormPlugIn' Class='LateInitialForm' Priority='20' />" +
                 "<E Type='InitialFormPlugIn' Class='EarlyInitialForm' Priority='5' /></PlugIn>",
                 typeof(TestTbpFolder).Assembly.Location, typeof(TestTbpFolder).Namespace));
-            TbpFile.DefaultDirectories = new[] { dir };
+            // the build folder too: its data access plug-in files serve the tests on an SQLite file
+            TbpFile.DefaultDirectories = new[] { dir, new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
         }
 
         internal static PlugIns ApplicationPlugIns(IPlugInHost host)

@@ -1249,6 +1249,23 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         }
 
         /// <summary>
+        /// The column the filter tests: a geometry control is always bound to GEOM (see Control.Init).
+        /// </summary>
+        private string GemoryMemberFieldName
+        {
+            get { return "GEOM"; }
+        }
+
+        /// <summary>
+        /// With Sql set, the geometry shown belongs to another feature, so only the own column is
+        /// tested and no further condition is added.
+        /// </summary>
+        private string GeometrySqlCondition
+        {
+            get { return ""; }
+        }
+
+        /// <summary>
         /// Handles the filter value of the control
         /// </summary>
         /// <value>The filter value.</value>

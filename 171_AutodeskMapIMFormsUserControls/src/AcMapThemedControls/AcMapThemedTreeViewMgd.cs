@@ -8,7 +8,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls
     /// theme's colours and, through <see cref="RefreshImageList"/>, the themed image list, and
     /// refreshes both when the theme changes.
     /// </summary>
-    public class AcMapThemedTreeViewMgd : TreeView, IThemeChange
+    public class AcMapThemedTreeViewMgd : System.Windows.Forms.TreeView, IThemeChange
     {
         private bool isThemeSupportable;
 

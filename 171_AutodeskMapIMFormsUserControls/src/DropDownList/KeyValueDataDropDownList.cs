@@ -57,9 +57,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
     readonly System.Windows.Forms.Control parentControl;
     int maxHeight;
     private IContainer components;
-    private Panel pnlEntries;
+    private System.Windows.Forms.Panel pnlEntries;
     private VScrollBar vScrollBar;
-    private Panel panel1;
+    private System.Windows.Forms.Panel panel1;
     #endregion
 
     #region Constructors
@@ -665,9 +665,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
 
     private void InitializeComponent()
     {
-      pnlEntries = new Panel();
+      pnlEntries = new System.Windows.Forms.Panel();
       vScrollBar = new VScrollBar();
-      panel1 = new Panel();
+      panel1 = new System.Windows.Forms.Panel();
       panel1.SuspendLayout();
       SuspendLayout();
       //

@@ -623,7 +623,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SplitButton
                 Rectangle rect = ClientRectangle;
                 // Without visual styles, a default button gets an extra frame: the face is inset
                 // by one pixel and a window-frame rectangle is drawn round it.
-                bool drawDefaulted = ((State != PushButtonState.Pressed) && IsDefault && !Application.RenderWithVisualStyles);
+                bool drawDefaulted = ((State != PushButtonState.Pressed) && IsDefault && !System.Windows.Forms.Application.RenderWithVisualStyles);
                 if (drawDefaulted)
                 {
                     rect.Inflate(-1, -1);
@@ -663,7 +663,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SplitButton
             Rectangle rect = ClientRectangle;
             // Without themes, the divider appears only when hot or pressed, unless visual styles
             // are off, in which case it is always drawn.
-            bool drawSplitLine = ((State == PushButtonState.Hot || State == PushButtonState.Pressed) || !Application.RenderWithVisualStyles);
+            bool drawSplitLine = ((State == PushButtonState.Hot || State == PushButtonState.Pressed) || !System.Windows.Forms.Application.RenderWithVisualStyles);
 
             if (RightToLeft == RightToLeft.Yes)
             {

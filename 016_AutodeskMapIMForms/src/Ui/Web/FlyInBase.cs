@@ -302,5 +302,38 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
             js = js + "window.TBWebPageVar.w" + mOwner.Guid + " = true;\r\n";
             Application.Web.AddJavaScriptCode(js);
         }
+
+        private string mSubmitControlGuid;
+
+        /// <summary>
+        /// Only the bound control that raised the posted event, and is its data-bindings submit
+        /// control, writes its values back to its data source.
+        /// </summary>
+        private void EnableControlsToUpdateDataSourceMembers(string eventGuid)
+        {
+            mSubmitControlGuid = eventGuid;
+        }
+
+        /// <summary>
+        /// Writes the posted values of the enabled submit control to its data source and appends
+        /// the message of each failing binding, one per line.
+        /// </summary>
+        private void CollectDataBindingErrors(ref string messageBuilder)
+        {
+            foreach (Autodesk.Map.IM.Forms.Control child in Owner.Controls)
+            {
+                if (child is IBindable bindable && bindable.IsDataBindingsSubmitControl && child.Guid == mSubmitControlGuid)
+                {
+                    try
+                    {
+                        bindable.SynchronizeDataSourceMembersWithControlMembers(SynchronizationDirection.ControlMemberToDataSourceMember);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        messageBuilder += ex.Message + "\r\n";
+                    }
+                }
+            }
+        }
     }
 }

@@ -142,6 +142,17 @@ namespace Autodesk.Map.IM.Forms.Ui.Web
             }
         }
 
+        /// <summary>
+        /// A bound radio button writes its new checked state back to its data source.
+        /// </summary>
+        private void UpdateCheckedDataBinding(bool isChecked)
+        {
+            if (mOwner is IBindable bindable)
+            {
+                bindable.SynchronizeDataSourceMembersWithControlMembers(SynchronizationDirection.ControlMemberToDataSourceMember, nameof(Checked));
+            }
+        }
+
         private void WebClick_Execute(object sender, WebEventArgs e)
         {
             mOwner.PerformClick();
