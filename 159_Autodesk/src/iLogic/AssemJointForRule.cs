@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using Autodesk.iLogic.Core;
+using Resources = Autodesk.iLogic.Core.Resources;
 
 #endregion
 

@@ -36,6 +36,16 @@ namespace iLogic
             return found;
         }
 
+        /// <summary>
+        /// A component of the root document by name or path, as the rule objects that change a
+        /// component's member row look for it.
+        /// </summary>
+        internal static ComponentOccurrence FindIComponentOccurrence(Document rootDoc, InventorServerObject app, object componentName,
+            bool throwIfNotFound, out Document parentDoc, bool needFactory)
+        {
+            return FindComponentOccurrence(rootDoc, componentName, throwIfNotFound, true, out parentDoc, needFactory);
+        }
+
         internal static ComponentOccurrence FindComponentOccurrence(Document rootDoc, object componentName)
         {
             Document parentDoc;
@@ -93,6 +103,14 @@ namespace iLogic
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The definition of a component; null for no component.
+        /// </summary>
+        internal static ComponentDefinition DefinitionFromComponentOccurrence(ComponentOccurrence compo)
+        {
+            return compo?.Definition;
         }
 
         /// <summary>

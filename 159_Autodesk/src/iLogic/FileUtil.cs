@@ -40,6 +40,15 @@ namespace iLogic
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(docFile), fileName));
         }
 
+        /// <summary>
+        /// The name of a file to be written: a relative name is taken relative to the folder of the
+        /// document.
+        /// </summary>
+        internal static string NewFileNameRelativeToDoc(string fileName, Inventor.Document doc)
+        {
+            return AbsoluteFileNameRelativeToDoc(fileName, doc, null, true);
+        }
+
         static readonly string[] InventorExtensions = { ".ipt", ".iam", ".idw", ".dwg", ".ipn", ".ide" };
 
         /// <summary>

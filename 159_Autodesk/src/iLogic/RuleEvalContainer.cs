@@ -57,6 +57,7 @@ namespace iLogic
         private readonly List<string> m_references = new List<string>();
         private string m_execText;
         private bool m_preprocessed;
+        private readonly StylesInEnglishHandler m_stylesInEnglishHandler = new StylesInEnglishHandler();
 
         internal RuleEvalContainer(ILmiRule rule, Document doc, RuleEvalErrorList errors)
             : base(doc)
@@ -530,6 +531,52 @@ namespace iLogic
         public ICadSketch GetCadSketch()
         {
             return new CadSketch(m_rootDoc);
+        }
+
+        /// <summary>
+        /// iProperties and Feature of one rule share its styles-language setting: setting
+        /// iProperties.StylesInEnglish passes it on to Feature.
+        /// </summary>
+        public IiProperties GetiProperties()
+        {
+            return new CadPropertiesInRule(m_rootDoc, m_stylesInEnglishHandler);
+        }
+
+        public ICadFeature GetCadFeature()
+        {
+            var feature = new FeatureInRule(m_rootDoc);
+            m_stylesInEnglishHandler.FeatureInRule = feature;
+            return feature;
+        }
+
+        public ISheetMetal GetSheetMetal()
+        {
+            return new SheetMetalInRule(m_rootDoc);
+        }
+
+        public IiPartRowChanger GetiPartRowChanger()
+        {
+            return new iPartRowChanger(m_rootDoc, iLogicCentral.Instance.InventorServerObject);
+        }
+
+        public IiFeatureRowChanger GetiFeatureRowChanger()
+        {
+            return new iFeatureRowChanger(m_rootDoc);
+        }
+
+        public ICadBom GetCadBom()
+        {
+            return new CadBom(m_rootDoc);
+        }
+
+        public IAssemConstraint GetAssemConstraint()
+        {
+            return new AssemConstraintForRule(m_rootDoc);
+        }
+
+        public IAssemJoint GetAssemJoint()
+        {
+            return new AssemJointForRule(m_rootDoc);
         }
 
         /// <summary>

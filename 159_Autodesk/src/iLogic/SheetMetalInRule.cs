@@ -137,7 +137,7 @@ namespace iLogic
             if (NumberOfSolidBodies(def) != 1)
             {
                 Inventor.Application iApp = iLogicCentral.Instance.Application;
-                if ((iApp != null) && (iApp.ActiveEditObject is Sketch))
+                if ((iApp != null) && (iApp.ActiveEditObject is Inventor.Sketch))
                 {
                     if (iApp.ActiveEditDocument != iApp.ActiveDocument)
                     {

@@ -23,6 +23,26 @@ namespace Autodesk.iLogic.Core
         internal MemberEditScopeEnum? ParameterMemberEditScope { get; set; }
 
         /// <summary>
+        /// The scope the rule set for iProperties edits (iProperties.MemberEditScope).
+        /// </summary>
+        internal MemberEditScopeEnum? IPropertiesMemberEditScope { get; set; }
+
+        /// <summary>
+        /// The scope the rule set for feature edits (Feature.MemberEditScope).
+        /// </summary>
+        internal MemberEditScopeEnum? FeatureMemberEditScope { get; set; }
+
+        /// <summary>
+        /// The scope the rule set for constraint edits (Constraint.MemberEditScope).
+        /// </summary>
+        internal MemberEditScopeEnum? ConstraintMemberEditScope { get; set; }
+
+        /// <summary>
+        /// The scope the rule set for joint edits (Joint.MemberEditScope).
+        /// </summary>
+        internal MemberEditScopeEnum? JointMemberEditScope { get; set; }
+
+        /// <summary>
         /// An edit meant for all model states is made on the factory document, which holds them.
         /// </summary>
         internal bool IsNeededFactoryDocument(ObjectTypeEditScopeEnum objectType)
@@ -54,6 +74,10 @@ namespace Autodesk.iLogic.Core
             _originalScopes.Clear();
             ILogicVBMemberEditScope = null;
             ParameterMemberEditScope = null;
+            IPropertiesMemberEditScope = null;
+            FeatureMemberEditScope = null;
+            ConstraintMemberEditScope = null;
+            JointMemberEditScope = null;
         }
 
         private MemberEditScopeEnum? ScopeFor(ObjectTypeEditScopeEnum objectType)
@@ -63,6 +87,14 @@ namespace Autodesk.iLogic.Core
                 case ObjectTypeEditScopeEnum.kParameterEditScope:
                 case ObjectTypeEditScopeEnum.kModelStates:
                     return ParameterMemberEditScope ?? ILogicVBMemberEditScope;
+                case ObjectTypeEditScopeEnum.kWritingObjTypeEditScope:
+                    return IPropertiesMemberEditScope ?? ILogicVBMemberEditScope;
+                case ObjectTypeEditScopeEnum.otesFeature:
+                    return FeatureMemberEditScope ?? ILogicVBMemberEditScope;
+                case ObjectTypeEditScopeEnum.kAnyEditScope:
+                    return ConstraintMemberEditScope ?? ILogicVBMemberEditScope;
+                case ObjectTypeEditScopeEnum.kJointEditScope:
+                    return JointMemberEditScope ?? ILogicVBMemberEditScope;
                 default:
                     return ILogicVBMemberEditScope;
             }

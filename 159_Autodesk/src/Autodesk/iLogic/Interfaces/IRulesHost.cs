@@ -16,6 +16,14 @@ namespace Autodesk.iLogic.Interfaces
         ISharedVariable GetSharedVariable();
         ICadWorkPlane GetWorkPlane();
         ICadSketch GetCadSketch();
+        IiProperties GetiProperties();
+        ICadFeature GetCadFeature();
+        ISheetMetal GetSheetMetal();
+        IiPartRowChanger GetiPartRowChanger();
+        IiFeatureRowChanger GetiFeatureRowChanger();
+        ICadBom GetCadBom();
+        IAssemConstraint GetAssemConstraint();
+        IAssemJoint GetAssemJoint();
 
         /// <summary>
         /// The file name the compiled code of a rule is known by: the main rule when ruleName and
