@@ -57,6 +57,24 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             get { return Get<VectorScaleRangeCollection>(); }
             set { Set(value); }
         }
+
+        public string Filter
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string ToolTip
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Url
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
     }
 
     public class DrawingLayerDefinition : BaseLayerDefinition
@@ -69,6 +87,32 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             : base(node)
         {
             ReadXml(node);
+        }
+
+        /// <summary>The sheet of the drawing source that the layer shows.</summary>
+        public string Sheet
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        /// <summary>The drawing's layers that the layer shows, separated by commas.</summary>
+        public string LayerFilter
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public double MinScale
+        {
+            get { return Get<double>(); }
+            set { Set(value); }
+        }
+
+        public double MaxScale
+        {
+            get { return Get<double>(); }
+            set { Set(value); }
         }
     }
 
@@ -106,6 +150,18 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         public FeatureTypeStyleCollection FeatureTypeStyles
         {
             get { return Get<FeatureTypeStyleCollection>(); }
+            set { Set(value); }
+        }
+
+        public double MinScale
+        {
+            get { return Get<double>(); }
+            set { Set(value); }
+        }
+
+        public double MaxScale
+        {
+            get { return Get<double>(); }
             set { Set(value); }
         }
     }
@@ -596,6 +652,13 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         {
         }
 
+        /// <summary>Whether the symbol keeps its width to height ratio when it is sized.</summary>
+        public bool MaintainAspect
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
         protected Symbol(XmlNode node)
             : base(node)
         {
@@ -793,7 +856,71 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             get { return "W2D"; }
         }
 
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new W2DSymbolReference(), "W2DSymbol");
+        }
+
         public string SymbolName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        /// <summary>The symbol library and the symbol in it that this symbol draws.</summary>
+        public W2DSymbolReference W2DSymbol
+        {
+            get { return Get<W2DSymbolReference>(); }
+            set { Set(value); }
+        }
+
+        public string FillColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string LineColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string TextColor
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+    }
+
+    /// <summary>
+    /// A symbol of a symbol library: the library's resource id and the symbol's name in it.
+    /// </summary>
+    public class W2DSymbolReference : LayerDefinitionObject
+    {
+        public W2DSymbolReference()
+        {
+        }
+
+        public W2DSymbolReference(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "W2DSymbol"; }
+        }
+
+        public string ResourceId
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string LibraryItemName
         {
             get { return Get<string>(); }
             set { Set(value); }

@@ -15,6 +15,9 @@ namespace Autodesk.MisaLor.Studio.Feature
         {
         }
 
+        /// <summary>The extension that holds this calculation; null until it is added to one.</summary>
+        public Extension Extension { get; internal set; }
+
         public CalculatedProperty(CalculatedPropertyType cpt)
         {
             nameField = cpt.Name;

@@ -27,14 +27,18 @@ namespace Autodesk.MisaLor.Studio.Feature
             {
                 foreach (CalculatedPropertyType cpt in fste.CalculatedProperty)
                 {
-                    calculationsField.Add(new CalculatedProperty(cpt));
+                    CalculatedProperty calculation = new CalculatedProperty(cpt);
+                    calculation.Extension = this;
+                    calculationsField.Add(calculation);
                 }
             }
             if (fste.AttributeRelate != null)
             {
                 foreach (AttributeRelateType art in fste.AttributeRelate)
                 {
-                    attributeRelatesField.Add(new Relate(art));
+                    Relate relate = new Relate(art);
+                    relate.Extension = this;
+                    attributeRelatesField.Add(relate);
                 }
             }
         }
@@ -96,8 +100,17 @@ namespace Autodesk.MisaLor.Studio.Feature
         public void InsertAttributeRelate(int position, Relate relate)
         {
             relate.SetFeatureSource(featureSource);
+            relate.Extension = this;
             attributeRelatesField.Insert(position, relate);
             FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.RelateAdded, relate));
+        }
+
+        public void RemoveAttributeRelate(Relate relate)
+        {
+            if (attributeRelatesField.Remove(relate))
+            {
+                FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.RelateRemoved, relate));
+            }
         }
 
         public List<CalculatedProperty> GetCalculations()
@@ -113,8 +126,17 @@ namespace Autodesk.MisaLor.Studio.Feature
         public void InsertCalculation(int position, CalculatedProperty calculation)
         {
             calculation.SetFeatureSource(featureSource);
+            calculation.Extension = this;
             calculationsField.Insert(position, calculation);
             FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.CalculationAdded, calculation));
+        }
+
+        public void RemoveCalculation(CalculatedProperty calculation)
+        {
+            if (calculationsField.Remove(calculation))
+            {
+                FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.CalculationRemoved, calculation));
+            }
         }
 
         private void FireChangeEvent(FeatureSourceEventArgs arg)

@@ -33,7 +33,9 @@ namespace Autodesk.MisaLor.Studio.Feature
             {
                 foreach (RelatePropertyType rpt in art.RelateProperty)
                 {
-                    relatePropertiesField.Add(new RelateProperty(rpt));
+                    RelateProperty property = new RelateProperty(rpt);
+                    property.Relate = this;
+                    relatePropertiesField.Add(property);
                 }
             }
         }
@@ -96,9 +98,21 @@ namespace Autodesk.MisaLor.Studio.Feature
         public void InsertRelateProperty(int position, RelateProperty relateProperty)
         {
             relateProperty.SetFeatureSource(featureSource);
+            relateProperty.Relate = this;
             relatePropertiesField.Insert(position, relateProperty);
             FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyAdded, relateProperty));
         }
+
+        public void RemoveRelateProperty(RelateProperty relateProperty)
+        {
+            if (relatePropertiesField.Remove(relateProperty))
+            {
+                FireChangeEvent(new FeatureSourceEventArgs(FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyRemoved, relateProperty));
+            }
+        }
+
+        /// <summary>The extension that holds this relate; null until it is added to one.</summary>
+        public Extension Extension { get; internal set; }
 
         private void FireUpdated()
         {

@@ -15,6 +15,9 @@ namespace Autodesk.MisaLor.Studio.Feature
         {
         }
 
+        /// <summary>The relate that holds this pair; null until it is added to one.</summary>
+        public Relate Relate { get; internal set; }
+
         public RelateProperty(RelatePropertyType rpt)
         {
             featureClassPropertyField = rpt.FeatureClassProperty;

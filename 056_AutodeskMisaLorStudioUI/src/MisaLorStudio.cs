@@ -1820,7 +1820,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 // Update WMSWFS Publish menu item
             bool isMapOrFs = (null != ctrl && null != ctrl.ResourceInfo
                               && (ctrl.ResourceType == ResourceType.FeatureSource
-                                  || ctrl.ResourceType == ResourceType.Map));
+                                  || ctrl.ResourceType == ResourceType.MapDefinition));
             menuItemPublish.Enabled = isMapOrFs;
             menuItemPublish.Visible = isMapOrFs;
             menuItemSeparator2.Visible = isMapOrFs;
@@ -1868,7 +1868,7 @@ namespace Autodesk.MisaLor.Studio.UI
                     menuItemPublish.Text = LocalizedStrings.GetString("MisaLorStudio.PublishAsWFS");
                     toolBarButtonPublish.ToolTipText = LocalizedStrings.GetString("MisaLorStudio.PublishAsWFS");
                 }
-                else if (ctrl.ResourceType == ResourceType.Map)
+                else if (ctrl.ResourceType == ResourceType.MapDefinition)
                 {
                     menuItemPublish.Text = LocalizedStrings.GetString("MisaLorStudio.PublishAsWMS");
                     toolBarButtonPublish.ToolTipText = LocalizedStrings.GetString("MisaLorStudio.PublishAsWMS");
@@ -2017,7 +2017,7 @@ namespace Autodesk.MisaLor.Studio.UI
                     {
                         // Reset this flag
                         openPreCacheTilesConfigNeeded = false;
-                        if (control.ResourceType == ResourceType.Map)
+                        if (control.ResourceType == ResourceType.MapDefinition)
                         {
                             (control as MapEditor.MapEditor).OpenPrecacheTilesConfig();
                         }
@@ -2034,7 +2034,7 @@ namespace Autodesk.MisaLor.Studio.UI
                     {
                         // Reset this flag only AFTER calling NewControlForExistingResource
                         openPreCacheTilesConfigNeeded = false;
-                        if (openControl != null && openControl.ResourceType == ResourceType.Map)
+                        if (openControl != null && openControl.ResourceType == ResourceType.MapDefinition)
                         {
                             (openControl as MapEditor.MapEditor).OpenPreCacheTilesConfigNeeded = true;
                         }
@@ -2219,10 +2219,10 @@ namespace Autodesk.MisaLor.Studio.UI
             bool isControlForResourceType = false;
             switch( resourceType )
             {
-                case ResourceType.Map:
+                case ResourceType.MapDefinition:
                     isControlForResourceType = (control is MapEditor.MapEditor);
                     break;
-                case ResourceType.Layer:
+                case ResourceType.LayerDefinition:
                     isControlForResourceType = (control is LayerEditor.LayerEditor);
                     break;
                 case ResourceType.SymbolLibrary:
@@ -2237,7 +2237,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 case ResourceType.ApplicationDefinition:
                     isControlForResourceType = (control is ApplicationDefinitionEditor.ApplicationDefinitionEditor);
                     break;
-                case ResourceType.Watermark:
+                case ResourceType.WatermarkDefinition:
                     isControlForResourceType = (control is WatermarkEditor.WatermarkEditor);
                     break;
                 case ResourceType.DrawingSource:
@@ -2277,7 +2277,7 @@ namespace Autodesk.MisaLor.Studio.UI
             ResourceControl control = null;
             switch (resourceType)
             {
-                case ResourceType.Map:
+                case ResourceType.MapDefinition:
                     MapEditor.MapEditor mapEditor = new MapEditor.MapEditor();
                     // Resources referenced from inside the map editor open through the same path
                     // as a double-click in the site explorer.
@@ -2287,14 +2287,14 @@ namespace Autodesk.MisaLor.Studio.UI
                     mapEditor.BaseMap.LayerProperties.ResourceOpen += new ResourceInfoEventHandler(siteExplorer_ResourceOpen);
                     mapEditor.BaseMap.LayersList.ResourceOpen += new ResourceInfoEventHandler(siteExplorer_ResourceOpen);
                     mapEditor.WatermarkList.ResourceOpen += new ResourceInfoEventHandler(siteExplorer_ResourceOpen);
-                    mapEditor.DefaultLayerResources = siteExplorer.GetSelectedResources(ResourceType.Layer);
+                    mapEditor.DefaultLayerResources = siteExplorer.GetSelectedResources(ResourceType.LayerDefinition);
                     control = mapEditor;
                     break;
                 case ResourceType.DrawingSource:
                     Autodesk.MisaLor.Studio.UI.DrawingSourceEditor.ReadOnlyDwfEditor dwfEditor = new Autodesk.MisaLor.Studio.UI.DrawingSourceEditor.ReadOnlyDwfEditor();
                     control = dwfEditor;
                     break;
-                case ResourceType.Layer:
+                case ResourceType.LayerDefinition:
                     LayerEditor.LayerEditor layerEditor = new LayerEditor.LayerEditor();
                     layerEditor.WatermarkList.ResourceOpen += new ResourceInfoEventHandler(siteExplorer_ResourceOpen);
                     control = layerEditor;
@@ -2311,7 +2311,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 case ResourceType.ApplicationDefinition:
                     control = new ApplicationDefinitionEditor.ApplicationDefinitionEditor();
                     break;
-                case ResourceType.Watermark:
+                case ResourceType.WatermarkDefinition:
                     control = new WatermarkEditor.WatermarkEditor();
                     break;
                 case ResourceType.FeatureSource:
@@ -2903,13 +2903,13 @@ namespace Autodesk.MisaLor.Studio.UI
                 filter.Append( GetFilter( (ResourceType)(-1) ) + "|" );
                 filter.Append( GetFilter( ResourceType.WebLayout ) + "|" );
                 filter.Append( GetFilter( ResourceType.ApplicationDefinition ) + "|" );
-                filter.Append( GetFilter( ResourceType.Map ) + "|" );
-                filter.Append( GetFilter( ResourceType.Layer ) + "|" );
+                filter.Append( GetFilter( ResourceType.MapDefinition ) + "|" );
+                filter.Append( GetFilter( ResourceType.LayerDefinition ) + "|" );
                 filter.Append( GetFilter( ResourceType.FeatureSource ) + "|" );
                 filter.Append( GetFilter( ResourceType.DrawingSource ) + "|" );
                 filter.Append( GetFilter( ResourceType.SymbolLibrary ) + "|" );
                 filter.Append( GetFilter( ResourceType.PrintLayout ) + "|" );
-                filter.Append( GetFilter( ResourceType.Watermark ) + "|" );
+                filter.Append( GetFilter( ResourceType.WatermarkDefinition ) + "|" );
                 filter.Append( GetFilter( ResourceType.LoadProcedure ) );
                 formOpen.Filter = filter.ToString();
                 
@@ -3578,12 +3578,12 @@ namespace Autodesk.MisaLor.Studio.UI
 
         private void menuItemNewLayer_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Layer, TemplateType.None);
+            NewResource(ResourceType.LayerDefinition, TemplateType.None);
         }
 
         private void menuItemNewMap_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Map, TemplateType.None);
+            NewResource(ResourceType.MapDefinition, TemplateType.None);
         }
 
         private void menuItemNewSymbolLibrary_Click(object sender, EventArgs e)
@@ -3608,7 +3608,7 @@ namespace Autodesk.MisaLor.Studio.UI
 
         private void menuItemNewWatermark_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Watermark, TemplateType.None);
+            NewResource(ResourceType.WatermarkDefinition, TemplateType.None);
         }
 
         private void menuItemNewSpatialDataSource_Click(object sender, EventArgs e)
@@ -3849,12 +3849,12 @@ namespace Autodesk.MisaLor.Studio.UI
 
         private void menuItemContextNewLayer_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Layer, TemplateType.None);
+            NewResource(ResourceType.LayerDefinition, TemplateType.None);
         }
 
         private void menuItemContextNewMap_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Map, TemplateType.None);
+            NewResource(ResourceType.MapDefinition, TemplateType.None);
         }
 
         private void menuItemContextNewWebLayout_Click(object sender, EventArgs e)
@@ -3879,7 +3879,7 @@ namespace Autodesk.MisaLor.Studio.UI
 
         private void menuItemContextNewWatermark_Click(object sender, EventArgs e)
         {
-            NewResource(ResourceType.Watermark, TemplateType.None);
+            NewResource(ResourceType.WatermarkDefinition, TemplateType.None);
         }
 
         private void menuItemNew_Click(object sender, EventArgs e)
@@ -4034,7 +4034,7 @@ namespace Autodesk.MisaLor.Studio.UI
                         // explorer.
                         editor.Model.RootPath = siteExplorer.CurrentFolder;
 
-                        IconType iconType = editor.IsRaster ? IconType.LoadProcedureRaster : IconType.LoadProcedureVector;
+                        IconType iconType = editor.IsRaster ? IconType.LoadProcedureRaster : IconType.LoadProcedure;
                         (control.Parent as TabPage).ImageIndex = SiteExplorer.ImageIndexFromIconType(iconType);
                     }
                 }

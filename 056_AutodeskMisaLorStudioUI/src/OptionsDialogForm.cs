@@ -77,7 +77,7 @@ namespace Autodesk.MisaLor.Studio.UI
             InitializeComponent();
 
             //Populate the "Size Context" drop down for Text Item Style
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             // Display values must be registered before the GetDisplayValue calls below read them.
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
             // Order matters: the size context preference is stored as SelectedIndex, and the
@@ -85,7 +85,7 @@ namespace Autodesk.MisaLor.Studio.UI
             // DeviceUnits. Keep MappingUnits first in all three lists.
             this.comboBoxStyleLabelSizeContext.Items.AddRange(
                 new Object[] {
-                    EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                    EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                     EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits),
                 }
             );
@@ -93,7 +93,7 @@ namespace Autodesk.MisaLor.Studio.UI
             //Populate the "Size Context" drop down for Point Style
             this.comboBoxStylePointSizeContext.Items.AddRange(
                 new Object[] {
-                    EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                    EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                     EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits),
                 }
             );
@@ -101,7 +101,7 @@ namespace Autodesk.MisaLor.Studio.UI
             //Populate the "Size Context" drop down for Line/Area Border Color Style
             this.comboBoxStyleLineAreaBorderSizeContext.Items.AddRange(
                 new Object[] {
-                    EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                    EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                     EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits),
                 }
             );
@@ -782,10 +782,10 @@ namespace Autodesk.MisaLor.Studio.UI
 
             // Layer Editor Options
             // Text Labels
-            this.unitComboBoxStyleLabel.SelectedItem = LengthUnit.mm;
+            this.unitComboBoxStyleLabel.SelectedItem = LengthUnit.Millimeters;
             // Each unit combo is first given mm, then overwritten below by the stored preference.
-            this.unitComboBoxStylePoint.SelectedItem = LengthUnit.mm;
-            this.unitComboBoxStyleLineAreaBorder.SelectedItem = LengthUnit.mm;
+            this.unitComboBoxStylePoint.SelectedItem = LengthUnit.Millimeters;
+            this.unitComboBoxStyleLineAreaBorder.SelectedItem = LengthUnit.Millimeters;
 
             // Setting SelectedIndex raises the handler that updates the unit combo's SizeContext,
             // so the context is applied before the stored unit is assigned on the next line. A
@@ -910,7 +910,7 @@ namespace Autodesk.MisaLor.Studio.UI
             // Index 0 is MappingUnits. Any other index, including -1 for no selection, is treated
             // as DeviceUnits.
             SizeContext sizeContext = (this.comboBoxStyleLabelSizeContext.SelectedIndex == 0 ?
-                SizeContext.MappingUnits :
+                SizeContext.MapUnits :
                 SizeContext.DeviceUnits);
 
             // Changing SizeContext on the unit combo happens on every selection change, including
@@ -921,7 +921,7 @@ namespace Autodesk.MisaLor.Studio.UI
         private void comboBoxStylePointSizeContext_SelectedIndexChanged(object sender, EventArgs e)
         {
             SizeContext sizeContext = (this.comboBoxStylePointSizeContext.SelectedIndex == 0 ?
-                SizeContext.MappingUnits :
+                SizeContext.MapUnits :
                 SizeContext.DeviceUnits);
 
             this.unitComboBoxStylePoint.SizeContext = sizeContext;
@@ -930,7 +930,7 @@ namespace Autodesk.MisaLor.Studio.UI
         private void comboBoxStyleLineAreaBorderSizeContext_SelectedIndexChanged(object sender, EventArgs e)
         {
             SizeContext sizeContext = (this.comboBoxStyleLineAreaBorderSizeContext.SelectedIndex == 0 ?
-                SizeContext.MappingUnits :
+                SizeContext.MapUnits :
                 SizeContext.DeviceUnits);
 
             this.unitComboBoxStyleLineAreaBorder.SizeContext = sizeContext;

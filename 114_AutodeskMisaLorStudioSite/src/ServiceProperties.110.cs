@@ -66,6 +66,24 @@ namespace Autodesk.MisaLor.Studio.Site
         }
 
         /// <summary>
+        /// The namespace prefix the feature web service gives the resource's feature types.
+        /// </summary>
+        public string Prefix
+        {
+            get { return this.Get("Prefix"); }
+            set { this.properties["Prefix"] = value; }
+        }
+
+        /// <summary>
+        /// The namespace URL that goes with Prefix.
+        /// </summary>
+        public string Url
+        {
+            get { return this.Get("Url"); }
+            set { this.properties["Url"] = value; }
+        }
+
+        /// <summary>
         /// The stored text of a property; empty when the header holds none.
         /// </summary>
         private string Get(string name)

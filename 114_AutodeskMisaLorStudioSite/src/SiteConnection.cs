@@ -19,6 +19,7 @@ namespace Autodesk.MisaLor.Studio.Site
         internal SiteConnection(RequestManager requestManager, string siteVersion)
         {
             this.requestManager = requestManager;
+            this.siteVersion = siteVersion;
             this.CachedResourceListTable = new Hashtable();
             this.CachedResourceCountTable = new Hashtable();
             this.CachedPrintLayoutListTable = new Hashtable();
@@ -217,6 +218,25 @@ namespace Autodesk.MisaLor.Studio.Site
                 default: return new ResourceInfo(this, fullName, type);
             }
         }
+
+        /// <summary>
+        /// A resource of the given type under a new name in this session's repository, so that a
+        /// preview can write it without touching the library.
+        /// </summary>
+        public ResourceInfo NewSessionResourceInfo(ResourceType type)
+        {
+            return this.NewResourceInfo("Session:" + this.SessionId + "//" + Guid.NewGuid().ToString("N"), type);
+        }
+
+        /// <summary>
+        /// The version the site reported when this connection was made, as "major.minor.build.revision".
+        /// </summary>
+        public string GetSiteVersion()
+        {
+            return this.siteVersion;
+        }
+
+        private readonly string siteVersion;
 
         public FeatureSourceInfo NewFeatureSourceInfo(string fullName)
         {

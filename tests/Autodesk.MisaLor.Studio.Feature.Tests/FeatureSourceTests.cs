@@ -119,6 +119,34 @@ namespace Autodesk.MisaLor.Studio.Feature.Tests
             Assert.Null(source["Unknown"]);
         }
 
+        [Fact]
+        public void JoinsAndCalculationsKnowTheirExtensionAndReportTheirRemoval()
+        {
+            FeatureSource source = Read(FeatureSource.CreateDocumentForSDF("roads.sdf", null));
+            Extension extension = new Extension();
+            source.InsertExtension(0, extension);
+            Relate relate = new Relate();
+            RelateProperty pair = new RelateProperty();
+            CalculatedProperty calculation = new CalculatedProperty();
+            extension.InsertAttributeRelate(0, relate);
+            relate.InsertRelateProperty(0, pair);
+            extension.InsertCalculation(0, calculation);
+            List<FeatureSourceEventArgs.ChangeTypeEnum> changes = new List<FeatureSourceEventArgs.ChangeTypeEnum>();
+            source.FeatureSourceChanged += (sender, e) => changes.Add(e.ChangeType);
+
+            relate.RemoveRelateProperty(pair);
+            extension.RemoveCalculation(calculation);
+            extension.RemoveAttributeRelate(relate);
+            extension.RemoveAttributeRelate(relate);
+
+            Assert.Same(extension, relate.Extension);
+            Assert.Same(extension, calculation.Extension);
+            Assert.Same(relate, pair.Relate);
+            Assert.Equal(new[] { FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyRemoved, FeatureSourceEventArgs.ChangeTypeEnum.CalculationRemoved,
+                FeatureSourceEventArgs.ChangeTypeEnum.RelateRemoved }, changes.ToArray());
+            Assert.Equal(0, extension.GetAttributeRelatesCount() + extension.GetCalculationsCount() + relate.GetRelatePropertiesCount());
+        }
+
         [Theory]
         [InlineData("OSGeo.SDF.3.2", "OSGeo.SDF")]
         [InlineData("OSGeo.SDF", "OSGeo.SDF")]

@@ -111,9 +111,9 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.CalcPropertyAdded:
-                case FeatureSourceEventArgs.ChangeTypeEnum.CalcPropertyRemoved:
-                case FeatureSourceEventArgs.ChangeTypeEnum.CalcPropertyUpdated:
+                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationRemoved:
+                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationUpdated:
                     UpdateProperties();
                     break;
             }

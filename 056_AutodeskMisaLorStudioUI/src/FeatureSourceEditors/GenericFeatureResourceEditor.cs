@@ -203,10 +203,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.Provider:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceProvider:
                     textBoxProvider.Text = GetShowFDOProvider(FeatureSource.Provider);
                     return;
-                case FeatureSourceEventArgs.ChangeTypeEnum.LongTransaction:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceLongTransaction:
                     textBoxVersion.Text = GetLongTransactionText(FeatureSource.LongTransaction);
                     return;
                 case FeatureSourceEventArgs.ChangeTypeEnum.ParameterAdded:
@@ -214,7 +214,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     // Added or removed parameters are passed on with a null name.
                     UpdateConnectionProperty(null, null);
                     return;
-                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterModified:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     NameValuePair nvp = arg.Data as NameValuePair;
                     // A modified parameter updates only the matching row's value. The other rows
                     // are not rebuilt.

@@ -81,7 +81,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionInserted:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionAdded:
                     this.AddExtension(arg.Data as Extension);
                     break;
 
@@ -89,21 +89,21 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     this.RemoveExtension(arg.Data as Extension);
                     break;
                 
-                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionModified:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionUpdated:
                     this.UpdateExtension(arg.Data as Extension);
                     break;
 
-                case FeatureSourceEventArgs.ChangeTypeEnum.AttributeRelateInserted:
-                case FeatureSourceEventArgs.ChangeTypeEnum.AttributeRelateTypeChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.RelateAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.RelateUpdated:
                     this.UpdateExtension((arg.Data as Relate).Extension);
                     break;
                
-                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationInserted:
-                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationExpressionChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.CalculationUpdated:
                     this.UpdateExtension((arg.Data as CalculatedProperty).Extension);
                     break;
 
-                case FeatureSourceEventArgs.ChangeTypeEnum.AttributeRelateRemoved:
+                case FeatureSourceEventArgs.ChangeTypeEnum.RelateRemoved:
                     Relate relateToRemove = arg.Data as Relate;
                     if (relateToRemove != null)
                     {
@@ -125,7 +125,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     }
                     break;
 
-                case FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyInserted:
+                case FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyAdded:
                 case FeatureSourceEventArgs.ChangeTypeEnum.RelatePropertyRemoved:
                     TreeNode updateNode = this.FindNode(this.RootNode, (arg.Data as RelateProperty).Relate.Extension);
                     if (updateNode != null)

@@ -810,7 +810,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         #endregion
         #region Commands
 
-        private class RemoveExtensionCommand : Command
+        private class RemoveExtensionCommand : Command.Command
         {
             private FeatureSource featureSource;
             private Extension extension;
@@ -838,7 +838,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
         }
 
-        private class RemoveRelateCommand : Command
+        private class RemoveRelateCommand : Command.Command
         {
             private Extension extension;
             private Relate relate;
@@ -867,7 +867,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
         }
 
-        private class CreateNewExtensionCommand : Command
+        private class CreateNewExtensionCommand : Command.Command
         {
             private FeatureSource featureSource;
             private Extension extension;
@@ -899,7 +899,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
         }
 
-        private class CreateNewRelateCommand : Command
+        private class CreateNewRelateCommand : Command.Command
         {
             private Extension extension;
             private Relate relate;
@@ -925,7 +925,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
         }
 
-        private class RenameExtensionCommand : Command
+        private class RenameExtensionCommand : Command.Command
         {
             private string newName;
             private string oldName;
@@ -953,7 +953,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
         }
 
-        private class RenameRelateCommand : Command
+        private class RenameRelateCommand : Command.Command
         {
             private string newName;
             private string oldName;

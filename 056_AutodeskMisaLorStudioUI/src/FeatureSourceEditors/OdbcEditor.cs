@@ -145,7 +145,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         private System.Windows.Forms.Button buttonBrowseDSN;
         private System.Windows.Forms.HelpProvider helpProvider;
         private System.Windows.Forms.TextBox textBoxExternalFile;
-        private Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel collapsiblePanelConfigure;
+        private Autodesk.MisaLor.Studio.UI.CollapsiblePanel collapsiblePanelConfigure;
         private System.Windows.Forms.Panel panelOptions;
         private System.Windows.Forms.Panel panelTestConnection;
         private System.Windows.Forms.Panel panelCredentials;
@@ -165,10 +165,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         private System.Windows.Forms.Label labelTypeOfConfig;
         private System.Windows.Forms.Button buttonShowTables;
         private System.Windows.Forms.DataGrid dataGridGeometryProperties;
-        private Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel collapsiblePanelJoin;
+        private Autodesk.MisaLor.Studio.UI.CollapsiblePanel collapsiblePanelJoin;
         private Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl joinControl;
         private System.Windows.Forms.ErrorProvider errorProvider;
-        private Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel collapsiblePanelGeometryProperties;
+        private Autodesk.MisaLor.Studio.UI.CollapsiblePanel collapsiblePanelGeometryProperties;
 
         #endregion
 
@@ -1214,7 +1214,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.buttonBrowseDSN = new System.Windows.Forms.Button();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.textBoxExternalFile = new System.Windows.Forms.TextBox();
-            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.panelOptions = new System.Windows.Forms.Panel();
             this.panelTestConnection = new System.Windows.Forms.Panel();
             this.panelCredentials = new System.Windows.Forms.Panel();
@@ -1234,10 +1234,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.labelTypeOfConfig = new System.Windows.Forms.Label();
             this.buttonShowTables = new System.Windows.Forms.Button();
             this.dataGridGeometryProperties = new System.Windows.Forms.DataGrid();
-            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
-            this.collapsiblePanelGeometryProperties = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelGeometryProperties = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.panelConnectionString.SuspendLayout();
             this.collapsiblePanelConfigure.SuspendLayout();
             this.panelOptions.SuspendLayout();

@@ -641,10 +641,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.radioButtonConnectionString = new System.Windows.Forms.RadioButton();
             this.radioButtonDataSourceName = new System.Windows.Forms.RadioButton();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.buttonShowTables = new System.Windows.Forms.Button();
             this.dataGridGeometryProperties = new System.Windows.Forms.DataGrid();
-            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl_old();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.panelDataFiles.SuspendLayout();

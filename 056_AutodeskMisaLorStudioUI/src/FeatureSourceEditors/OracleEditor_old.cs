@@ -148,8 +148,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.testConnectionControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.TestConnectionControl();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.SpatialContextCoordSysControl_old();
-            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
-            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
+            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl_old();
             this.collapsiblePanelJoin.SuspendLayout();
             this.SuspendLayout();

@@ -992,7 +992,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 e.Effect = DragDropEffects.None;
         }
 
-        private class UpdateRelateProperty :Command
+        private class UpdateRelateProperty :Command.Command
         {
             private RelateProperty relateProperty;
             private string oldPrimaryProperty;
@@ -1034,7 +1034,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
         }
 
-        private class AddRelatePropertyCommand: Command
+        private class AddRelatePropertyCommand: Command.Command
         {
             private Relate relate;
             private RelateProperty relateProperty;
@@ -1064,7 +1064,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
         }
 
-        private class RemoveRelatePropertyCommand : Command
+        private class RemoveRelatePropertyCommand : Command.Command
         {
             private Relate relate;
             private RelateProperty relateProperty;

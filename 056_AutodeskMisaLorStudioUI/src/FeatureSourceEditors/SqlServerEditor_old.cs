@@ -103,8 +103,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.contextControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.ContextControl();
             this.testConnectionControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.TestConnectionControl();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
-            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
+            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl_old();
             this.collapsiblePanelConfigure.SuspendLayout();
             this.collapsiblePanelJoin.SuspendLayout();

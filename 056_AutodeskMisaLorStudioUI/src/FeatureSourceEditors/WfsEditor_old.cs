@@ -119,8 +119,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.testConnectionControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.TestConnectionControl();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.optionalCredentialsControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.OptionalCredentialsControl();
-            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
-            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CollapsiblePanel();
+            this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
+            this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl_old();
             this.collapsiblePanelJoin.SuspendLayout();
             this.SuspendLayout();

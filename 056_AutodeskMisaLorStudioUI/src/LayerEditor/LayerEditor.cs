@@ -93,7 +93,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
             InitializeComponent();
 
             this.panelSettingsLoaded = false;
-            this.layerPropertiesAndSetup1.ShowDataSetup(ResourceType.Undefined);
+            this.layerPropertiesAndSetup1.ShowDataSetup(ResourceType.ValueNotSet);
 
             this.panelViewMode = PanelViewMode.None;
 
@@ -1114,7 +1114,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                     else
                     {
                         layerEditorPreview.Enabled = false;
-                        layerPropertiesAndSetup1.ShowDataSetup(ResourceType.Undefined);
+                        layerPropertiesAndSetup1.ShowDataSetup(ResourceType.ValueNotSet);
                     }
 
                     if (resInfo != null && resInfo.Exists && this.Layer != null && dataSourceHelper.IsValid)

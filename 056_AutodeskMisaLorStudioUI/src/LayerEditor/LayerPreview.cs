@@ -168,7 +168,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 
             if (this.temporaryLayerResource == null)
             {
-                this.temporaryLayerResource = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.Layer) as LayerInfo;
+                this.temporaryLayerResource = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.LayerDefinition) as LayerInfo;
                 isNewResource = true;
             }
 

@@ -73,7 +73,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
         {
             int heightPlus = this.layerPropertiesEditor1.Size.Height;
             // Drawing
-            if (resourceType == ResourceType.DrawingLayer && Layer.BaseLayerDefinition is DrawingLayerDefinition)
+            if (resourceType == ResourceType.DrawingSource && Layer.BaseLayerDefinition is DrawingLayerDefinition)
             {
                 featureDataSetupEditor1.Visible = false;
                 drawingDataSetupEditor1.Visible = true;

@@ -372,7 +372,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
             {
                 return false;
             }
-            else if (resInfo.ResourceType == ResourceType.Drawing)
+            else if (resInfo.ResourceType == ResourceType.DrawingSource)
             {
                 newLayer = new Autodesk.Gis.ObjectModels.LayerDefinition.LayerDefinition();
                 // Returns true only when the current layer is already a drawing layer whose clone
@@ -584,7 +584,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                 string filterFDS = LocalizedStrings.GetString("MisaLorStudio.FilterDataSource");
                 string filter = OpenResourceDialogForm.GetFilterString(
                     filterFDS,
-                    new ResourceType[] { ResourceType.Drawing, ResourceType.FeatureSource });
+                    new ResourceType[] { ResourceType.DrawingSource, ResourceType.FeatureSource });
 
                 OpenResourceDialogForm openDlg = new OpenResourceDialogForm();
                 openDlg.SiteExplorer = MisaLorStudio.GetInstance().SiteExplorer;
@@ -769,7 +769,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         ResourceInfo resInfo = (ResourceInfo)td.transferResources[0];
                         if (resInfo != null)
                         {
-                            if (resInfo.ResourceType.Equals(ResourceType.Drawing) ||
+                            if (resInfo.ResourceType.Equals(ResourceType.DrawingSource) ||
                                 resInfo.ResourceType.Equals(ResourceType.FeatureSource))
                             {
                                 resource = resInfo.ToString();

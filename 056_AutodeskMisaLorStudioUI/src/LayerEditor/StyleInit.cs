@@ -513,11 +513,11 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                 {
                     // The context type is reassigned in each block, so every composite
                     // symbolization is built for its own geometry kind.
-                    GeometryContextType geomContexType = GeometryContextType.GeometryContextType_Undefined;
+                    GeometryContextType geomContexType = GeometryContextType.Unspecified;
 
                     if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Point) == FeatureGeometryType.FeatureGeometryType_Point)
                     {
-                        geomContexType = GeometryContextType.GeometryContextType_Point;
+                        geomContexType = GeometryContextType.Point;
                         CompositeTypeStyle ts = new CompositeTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
                         ts.ShowInLegend = true;
@@ -529,7 +529,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 
                     if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Curve) == FeatureGeometryType.FeatureGeometryType_Curve)
                     {
-                        geomContexType = GeometryContextType.GeometryContextType_SimpleCurve;
+                        geomContexType = GeometryContextType.Line;
                         CompositeTypeStyle ts = new CompositeTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
                         ts.ShowInLegend = true;
@@ -542,7 +542,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 
                     if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Surface) == FeatureGeometryType.FeatureGeometryType_Surface)
                     {
-                        geomContexType = GeometryContextType.GeometryContextType_Area;
+                        geomContexType = GeometryContextType.Area;
                         CompositeTypeStyle ts = new CompositeTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
                         ts.ShowInLegend = true;

@@ -1053,7 +1053,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             SdfKeyTreatment sdfKeyTreatment = this.Model.SdfKeyTreatment;
             // Any value other than AutoGenerateUniqueKeys or DiscardDuplicates checks Merge, so an
             // unexpected enum value shows as Merge here.
-            if ( sdfKeyTreatment == SdfKeyTreatment.AutoGenerateUniqueKeys )
+            if ( sdfKeyTreatment == SdfKeyTreatment.AutogenerateAll )
                 this.radioButtonAutoGenerateUniqueKeys.Checked = true;
             else if ( sdfKeyTreatment == SdfKeyTreatment.DiscardDuplicates )
                 this.radioButtonDiscardDuplicates.Checked = true;
@@ -1105,7 +1105,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         /// </summary>
         private SdfKeyTreatment GetSdfKeyTreatment()
         {
-            SdfKeyTreatment sdfKeyTreatment = SdfKeyTreatment.AutoGenerateUniqueKeys;
+            SdfKeyTreatment sdfKeyTreatment = SdfKeyTreatment.AutogenerateAll;
             if (this.radioButtonDiscardDuplicates.Checked)
                 sdfKeyTreatment = SdfKeyTreatment.DiscardDuplicates;
             else if (this.radioButtonMergeDuplicates.Checked)

@@ -135,7 +135,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
 
         public override ResourceType ResourceType
         {
-            get { return ResourceType.Load; }
+            get { return ResourceType.LoadProcedure; }
         }
 
         public override void EndEditing()
@@ -164,7 +164,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             }
             catch (Exception)
             {
-                if (ResourceInfo.Icon == IconType.DWGLoadProcedure)
+                if (ResourceInfo.Icon == IconType.LoadProcedureDwg)
                 {
                     // The localized text stores line breaks as a literal backslash and n.
                     MessageBox.Show(LocalizedStrings.GetString("LoadProcedureEditors.InvalidDWGLoadProcedure").Replace("\\n", "\n"), 
@@ -227,48 +227,48 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         /// </summary>
         private FileType GetFileType(string type)
         {
-            FileType fType = FileType.SDF;
+            FileType fType = FileType.Sdf;
             switch (type)
             {
                 case ".SDF":
-                    fType = FileType.SDF;
+                    fType = FileType.Sdf;
                     break;
                 case ".SHP":
-                    fType = FileType.SHP;
+                    fType = FileType.Shp;
                     break;
                 case ".SQLITE":
                     fType = FileType.SQLite;
                     break;
                 case ".DWF":
-                    fType = FileType.DWF;
+                    fType = FileType.Dwf;
                     break;
                 case ".DWG":
                 case ".DXF":
-                    fType = FileType.DWG;
+                    fType = FileType.Dwg;
                     break;
                 case ".ECW":
-                    fType = FileType.ECW;
+                    fType = FileType.Ecw;
                     break;
                 case ".SID":
-                    fType = FileType.MrSID;
+                    fType = FileType.Sid;
                     break;
                 case ".BMP":
-                    fType = FileType.BMP;
+                    fType = FileType.Bmp;
                     break;
                 case ".JPG":
-                    fType = FileType.JPEG;
+                    fType = FileType.Jpg;
                     break;
                 case ".PNG":
-                    fType = FileType.PNG;
+                    fType = FileType.Png;
                     break;
                 case ".TGA":
-                    fType = FileType.TGA;
+                    fType = FileType.Tga;
                     break;
                 case ".TIF":
-                    fType = FileType.TIFF;
+                    fType = FileType.Tif;
                     break;
                 case ".CAL":
-                    fType = FileType.CAL;
+                    fType = FileType.Cal;
                     break;
             }
 

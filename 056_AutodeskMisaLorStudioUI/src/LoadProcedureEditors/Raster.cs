@@ -174,13 +174,13 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Raster));
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.collapsiblePanelLoad = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.CollapsiblePanel();
+            this.collapsiblePanelLoad = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.textBoxResourceName = new System.Windows.Forms.TextBox();
             this.labelResourceName = new System.Windows.Forms.Label();
             this.locationControl = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.LocationControl();
-            this.customScrollPanelRaster = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.CustomScrollPanel();
+            this.customScrollPanelRaster = new Autodesk.MisaLor.Studio.UI.CustomScrollPanel();
             this.panelInner = new System.Windows.Forms.Panel();
-            this.collapsiblePanelTransform = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.CollapsiblePanel();
+            this.collapsiblePanelTransform = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.groupBoxSubsample = new System.Windows.Forms.GroupBox();
             this.labelSubSampleFactor = new System.Windows.Forms.Label();
             this.labelPercentage = new System.Windows.Forms.Label();
@@ -193,7 +193,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             this.buttonSelectSystem = new System.Windows.Forms.Button();
             this.labelCoordSystem = new System.Windows.Forms.Label();
             this.textBoxCoordinateSystem = new System.Windows.Forms.TextBox();
-            this.collapsiblePanelSelect = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.CollapsiblePanel();
+            this.collapsiblePanelSelect = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.tabControl = new System.Windows.Forms.TabControl();
             this.tabPageSettings = new System.Windows.Forms.TabPage();
             this.groupBoxGeo = new System.Windows.Forms.GroupBox();
@@ -1190,7 +1190,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
 
         #region Commands
 
-        public class AddOverridesCommand : Command
+        public class AddOverridesCommand : Command.Command
         {
             RasterLoadProcedureProxy model;
             string file;
@@ -1220,7 +1220,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             }
         }
 
-        public class RemoveOverridesCommand : Command
+        public class RemoveOverridesCommand : Command.Command
         {
             RasterLoadProcedureProxy model;
             string file;

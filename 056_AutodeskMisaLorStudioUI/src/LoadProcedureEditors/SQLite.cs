@@ -121,7 +121,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
                 System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SQLite));
                 this.helpProvider = new System.Windows.Forms.HelpProvider();
                 this.collapsiblePanelSourceSQLites = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-                this.sourceFilesControl = new Autodesk.MisaLor.Studio.UI.SourceFilesControl();
+                this.sourceFilesControl = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.SourceFilesControl();
                 this.collapsiblePanelTransform = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
                 this.textBoxGeneralizePercentage = new System.Windows.Forms.TextBox();
                 this.panelTextField = new System.Windows.Forms.Panel();
@@ -131,7 +131,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
                 this.buttonCoordinateSystemSelect = new System.Windows.Forms.Button();
                 this.labelUseThisCoordinateSystem = new System.Windows.Forms.Label();
                 this.collapsiblePanelWhereToLoad = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-                this.locationControl = new Autodesk.MisaLor.Studio.UI.LocationControl();
+                this.locationControl = new Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.LocationControl();
                 this.panelInner = new System.Windows.Forms.Panel();
                 this.customScrollPanelSQLite = new Autodesk.MisaLor.Studio.UI.CustomScrollPanel();
                 this.collapsiblePanelSourceSQLites.SuspendLayout();

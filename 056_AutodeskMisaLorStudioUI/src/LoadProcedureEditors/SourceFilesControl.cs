@@ -519,7 +519,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
                 e as Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy.CollectionChangedEventArgs;
             if (ce != null)
             {
-                if (ce.Change == Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy.CollectionChangeType.Added)
+                if (ce.Change == Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy.CollectionChange.Added)
                 {
                     this.listBoxSpecifyFiles.Items.Insert(ce.Index, ce.AffectedContent);
 
@@ -534,7 +534,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
                     }
                     this.listBoxSpecifyFiles.SelectedItem = ce.AffectedContent;
                 }
-                else // Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy.CollectionChangeType.Removed
+                else // Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy.CollectionChange.Removed
                 {
                     // The index is read before removal so the item that slides into the removed
                     // slot can be selected. For example, removing index 2 of five items selects

@@ -471,7 +471,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         {
             this.RebuildTreeView();
 
-            MdfBaseMapLayerGroup group = pArgs.AffectedContent as MdfBaseMapLayerGroup;
+            MdfBaseMapLayerGroup group = pArgs.Element as MdfBaseMapLayerGroup;
             switch (pArgs.Change)
             {
             case MdfCollectionChange.Add:

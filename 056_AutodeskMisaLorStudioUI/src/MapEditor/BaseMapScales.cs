@@ -285,7 +285,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         {
             // Only an added or removed group changes handler wiring. Other changes are ignored
             // here.
-            MdfBaseMapLayerGroup baseMapLayerGroup = pArgs.AffectedContent as MdfBaseMapLayerGroup;
+            MdfBaseMapLayerGroup baseMapLayerGroup = pArgs.Element as MdfBaseMapLayerGroup;
             if (pArgs.Change == MdfCollectionChange.Remove)
             {
                 // If layer group removed then remove event handler
@@ -478,7 +478,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     this.textBoxNearestZoomIn.Enabled = true;
                     this.linkLabelNearestZoomIn.Enabled = this.enableScaleLinks;
                     firstScale = map.FiniteDisplayScales[0] as MdfDisplayScale;
-                    this.textBoxNearestZoomIn.Text = firstScale.Value.ToString();
+                    this.textBoxNearestZoomIn.Text = firstScale.Scale.ToString();
                 }
                 else
                 {
@@ -492,13 +492,13 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     this.linkLabelFarthestZoomOut.Enabled = this.enableScaleLinks;
                     MdfDisplayScaleCollection   scales = map.FiniteDisplayScales;
                     lastScale = scales[scales.Count-1] as MdfDisplayScale;
-                    this.textBoxFarthestZoomOut.Text = lastScale.Value.ToString();
+                    this.textBoxFarthestZoomOut.Text = lastScale.Scale.ToString();
                     this.textBoxTotalNumberOfScales.Text = scales.Count.ToString();
 
                     // update scale list
                     double[]    list = new double[scales.Count];
                     for (int i=0; i < scales.Count; i++)
-                        list[i] = (scales[i] as MdfDisplayScale).Value;
+                        list[i] = (scales[i] as MdfDisplayScale).Scale;
                     UpdateScalesList(list);
                     DisplaySummaryMessage(list);
 
@@ -698,9 +698,9 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         /// </summary>
         private void GetFormValues(out double nearestZoom, out double farthestZoom, out int numberScales)
         {
-            nearestZoom = (this.MapDefInfo.Map.FiniteDisplayScales[0] as MdfDisplayScale).Value;
+            nearestZoom = (this.MapDefInfo.Map.FiniteDisplayScales[0] as MdfDisplayScale).Scale;
             numberScales = this.MapDefInfo.Map.FiniteDisplayScales.Count;
-            farthestZoom = (this.MapDefInfo.Map.FiniteDisplayScales[numberScales - 1] as MdfDisplayScale).Value;
+            farthestZoom = (this.MapDefInfo.Map.FiniteDisplayScales[numberScales - 1] as MdfDisplayScale).Scale;
 
             try
             {
@@ -884,7 +884,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     saveScales = new ArrayList();
                     MdfDisplayScaleCollection scales = baseMapScalesForm.MapDefInfo.Map.FiniteDisplayScales;
                     foreach (MdfDisplayScale mds in scales)
-                        saveScales.Add(new MdfDisplayScale(mds.Value));
+                        saveScales.Add(new MdfDisplayScale(mds.Scale));
                     //Save the parameters we are going to set
                     baseMapScalesForm.GetFormValues(out nearestZoom, out farthestZoom, out numScales);
                 }
@@ -907,7 +907,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 // map and stays usable for the next redo and undo cycle.
                 scales.Clear();
                 foreach (MdfDisplayScale mds in saveScales)
-                    scales.Add(new MdfDisplayScale(mds.Value));
+                    scales.Add(new MdfDisplayScale(mds.Scale));
             }
         }
 
@@ -979,7 +979,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     saveScales = new ArrayList();
                     MdfDisplayScaleCollection scales = baseMapScalesForm.MapDefInfo.Map.FiniteDisplayScales;
                     foreach (MdfDisplayScale mds in scales)
-                        saveScales.Add(new MdfDisplayScale(mds.Value));
+                        saveScales.Add(new MdfDisplayScale(mds.Scale));
                 }
             }
 
@@ -991,7 +991,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 MdfDisplayScaleCollection scales = baseMapScalesForm.MapDefInfo.Map.FiniteDisplayScales;
                 scales.Clear();
                 foreach (MdfDisplayScale mds in saveScales)
-                    scales.Add(new MdfDisplayScale(mds.Value));
+                    scales.Add(new MdfDisplayScale(mds.Scale));
             }
         }
 

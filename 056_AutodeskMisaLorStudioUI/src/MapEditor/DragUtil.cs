@@ -69,7 +69,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 }
                 else
                 {
-                    val = ((ResourceInfo)transferData.transferResources[0]).ResourceType.Equals(ResourceType.Layer);
+                    val = ((ResourceInfo)transferData.transferResources[0]).ResourceType.Equals(ResourceType.LayerDefinition);
                 }
             }
             
@@ -95,7 +95,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 {
                     foreach (ResourceInfo res in transferData.transferResources)
                     {
-                        val = val && res.ResourceType.Equals(ResourceType.Layer);
+                        val = val && res.ResourceType.Equals(ResourceType.LayerDefinition);
                     }
                 }
             }
@@ -115,7 +115,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 {
                     ResourceInfo transferResource = (ResourceInfo)transferData.transferResources[0];
                     if (transferResource != null &&
-                        transferResource.ResourceType.Equals(ResourceType.Layer))
+                        transferResource.ResourceType.Equals(ResourceType.LayerDefinition))
                     {
                         // The resource identifier is taken from ResourceInfo.ToString().
                         val = transferResource.ToString();

@@ -38,14 +38,14 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         private CollapsiblePanel settingsCollapsiblePanel;
         private System.Windows.Forms.LinkLabel settingsLink;
         private bool constructing = false;
-        private Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel collapsiblePanelBaseMap;
+        private Autodesk.MisaLor.Studio.UI.CollapsiblePanel collapsiblePanelBaseMap;
         private Autodesk.MisaLor.Studio.UI.MapEditor.BaseMap baseMapEditor;
         private Autodesk.MisaLor.Studio.UI.MapEditor.PreCacheTiles preCacheTilesConfig;
         private CollapsiblePanel collapsiblePanelPreCacheTiles;
         private CustomScrollPanel customScrollPanelMapEditor;
         private System.Windows.Forms.LinkLabel linkLabelBaseMap;
         private System.Windows.Forms.LinkLabel linkLabelPreCacheTiles;
-        private Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel watermarkCollapsiblePanel;
+        private Autodesk.MisaLor.Studio.UI.CollapsiblePanel watermarkCollapsiblePanel;
         private System.Windows.Forms.LinkLabel watermarkLink;
         private Autodesk.MisaLor.Studio.UI.WatermarkEditor.WatermarkInstanceCollectionEditor watermarkInstanceCollectionEditor;
 
@@ -129,26 +129,26 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MapEditor));
             this.propertyAndLayerPanel = new System.Windows.Forms.Panel();
-            this.watermarkCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.watermarkCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.watermarkInstanceCollectionEditor = new Autodesk.MisaLor.Studio.UI.WatermarkEditor.WatermarkInstanceCollectionEditor();
-            this.collapsiblePanelPreCacheTiles = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.collapsiblePanelPreCacheTiles = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.preCacheTilesConfig = new Autodesk.MisaLor.Studio.UI.MapEditor.PreCacheTiles();
-            this.collapsiblePanelBaseMap = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.collapsiblePanelBaseMap = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.baseMapEditor = new Autodesk.MisaLor.Studio.UI.MapEditor.BaseMap();
-            this.layersCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.layersCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.layerList1 = new Autodesk.MisaLor.Studio.UI.MapEditor.LayerList();
-            this.settingsCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.settingsCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.mapProperties1 = new Autodesk.MisaLor.Studio.UI.MapEditor.MapProperties();
             this.splitter1 = new System.Windows.Forms.Splitter();
-            this.previewCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.previewCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.mapEditorPreview = new Autodesk.MisaLor.Studio.UI.MapEditor.MapEditorPreview();
-            this.mapEditorCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.MapEditor.CollapsiblePanel();
+            this.mapEditorCollapsiblePanel = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.watermarkLink = new System.Windows.Forms.LinkLabel();
             this.linkLabelPreCacheTiles = new System.Windows.Forms.LinkLabel();
             this.linkLabelBaseMap = new System.Windows.Forms.LinkLabel();
             this.layersLink = new System.Windows.Forms.LinkLabel();
             this.settingsLink = new System.Windows.Forms.LinkLabel();
-            this.customScrollPanelMapEditor = new Autodesk.MisaLor.Studio.UI.MapEditor.CustomScrollPanel();
+            this.customScrollPanelMapEditor = new Autodesk.MisaLor.Studio.UI.CustomScrollPanel();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.propertyAndLayerPanel.SuspendLayout();
             this.watermarkCollapsiblePanel.SuspendLayout();
@@ -498,7 +498,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 
         public override ResourceType ResourceType
         {
-            get { return ResourceType.Map; }
+            get { return ResourceType.MapDefinition; }
         }
 
         #endregion Properties

@@ -297,7 +297,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MapPreview));
 			this.mainPanel = new System.Windows.Forms.Panel();
 			this.viewerPanel = new System.Windows.Forms.Panel();
-			this.viewer1 = new Autodesk.MisaLor.Studio.UI.MapEditor.Viewer();
+			this.viewer1 = new Autodesk.MisaLor.Studio.UI.Viewer();
 			this.panelToolbar = new System.Windows.Forms.Panel();
 			this.panelMainToolbar = new System.Windows.Forms.Panel();
 			this.toolBarMain = new System.Windows.Forms.ToolBar();
@@ -651,7 +651,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 if (temporaryMapResource == null)
                 {
                     temporaryMapResource = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(
-                        Autodesk.MisaLor.Studio.Site.ResourceType.Map) as
+                        Autodesk.MisaLor.Studio.Site.ResourceType.MapDefinition) as
                         Autodesk.MisaLor.Studio.Site.TeltaTro;
                 }
                 if (this.MapEditor != null)

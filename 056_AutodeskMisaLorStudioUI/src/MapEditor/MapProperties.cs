@@ -328,10 +328,10 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             // This writes the backing fields directly, not the MinX..MaxY setters. The setters
             // would call UpdateModelExtents, which would write the extents back to the map and
             // raise another ModelChanged while this one is still being handled.
-            minX = Map.Extents.X1;
-            maxX = Map.Extents.X2;
-            minY = Map.Extents.Y1;
-            maxY = Map.Extents.Y2;
+            minX = Map.Extents.MinX;
+            maxX = Map.Extents.MaxX;
+            minY = Map.Extents.MinY;
+            maxY = Map.Extents.MaxY;
             minX_textBox.Text = Conversion.DoubleToLocaleSpecificString(MinX);
             maxX_textBox.Text = Conversion.DoubleToLocaleSpecificString(MaxX);
             minY_textBox.Text = Conversion.DoubleToLocaleSpecificString(MinY);
@@ -408,9 +408,9 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             this.browseCoordSys_button = new System.Windows.Forms.Button();
             this.backgroundColorLabel = new System.Windows.Forms.Label();
             this.coordinateSystemLabel = new System.Windows.Forms.Label();
-            this.customColorDialog = new Autodesk.MisaLor.Studio.UI.MapEditor.CustomColorDialog();
+            this.customColorDialog = new Autodesk.MisaLor.Studio.UI.CustomColorDialog();
             this.descriptionLabel = new System.Windows.Forms.Label();
-            this.backgroundColorBox = new Autodesk.MisaLor.Studio.UI.MapEditor.ColorComboBox();
+            this.backgroundColorBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.initialViewGroupBox = new System.Windows.Forms.GroupBox();
             this.setExtentsLink = new System.Windows.Forms.LinkLabel();
             this.maxY_textBox = new System.Windows.Forms.TextBox();

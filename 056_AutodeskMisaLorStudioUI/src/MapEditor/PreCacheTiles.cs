@@ -199,7 +199,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             {
                 MdfBaseMapLayerGroupCollection bmlgc = pSource as MdfBaseMapLayerGroupCollection;
                 bmlgc.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
-                (bmlgc[pArgs.NewIndex] as MdfBaseMapLayerGroup).BaseMapLayers.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
+                (bmlgc[pArgs.Index] as MdfBaseMapLayerGroup).BaseMapLayers.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
             }
             // Any change to groups, base layers or scales rebuilds everything. This re-checks
             // every tree node and clears the bounds text.
@@ -220,7 +220,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             // nothing rather than a stale map.
             if (!MapCanBePreCached())
             {
-                tempMapResourceInfo = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.Map) as TeltaTro;
+                tempMapResourceInfo = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.MapDefinition) as TeltaTro;
                 MdfMapDefinition mdfMapDefinition = new MdfMapDefinition("Temp", "");
                 MapEditor.SaveMap(mdfMapDefinition, tempMapResourceInfo);
                 return;
@@ -260,7 +260,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                         mdfMapDefinition.Layers.Add(baseMapLayerClone);
                     }
                 }
-                tempMapResourceInfo = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.Map) as TeltaTro;
+                tempMapResourceInfo = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.MapDefinition) as TeltaTro;
                 MapEditor.SaveMap(mdfMapDefinition, tempMapResourceInfo);
             }
             catch (Exception ex)
@@ -393,7 +393,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     {
                         for (int i = 0; i < this.MapDefInfo.Map.FiniteDisplayScales.Count; i++)
                         {
-                            double scale = (this.MapDefInfo.Map.FiniteDisplayScales[i] as MdfDisplayScale).Value;
+                            double scale = (this.MapDefInfo.Map.FiniteDisplayScales[i] as MdfDisplayScale).Scale;
                             TreeNode scaleNode = new TreeNode(scale.ToString());
                             // The Tag is the scale's index, not its value. The index is what
                             // --scaleindex sends, and an Int32 Tag is how AfterCheck tells scale

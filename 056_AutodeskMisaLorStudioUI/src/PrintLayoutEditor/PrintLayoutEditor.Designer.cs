@@ -44,7 +44,7 @@ namespace Autodesk.MisaLor.Studio.UI.PrintLayoutEditor
             this.captionBar.BackColor = System.Drawing.SystemColors.ActiveCaption;
             this.captionBar.HelpButtonVisible = true;
             this.captionBar.HelpKeyword = "HelpID_PrintLayoutEditor.htm";
-            this.captionBar.HelpNamespace = Autodesk.MisaLor.Studio.MisaLorStudio.HelpNamespace;
+            this.captionBar.HelpNamespace = Autodesk.MisaLor.Studio.UI.MisaLorStudio.HelpNamespace;
             this.captionBar.Name = "captionBar";
             this.helpProvider.SetShowHelp(this.captionBar, ((bool)(resources.GetObject("captionBar.ShowHelp"))));
             // 

@@ -212,7 +212,7 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
             }
 
             //Save into temprory map
-            TeltaTro tempMI_ = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.Map) as TeltaTro;
+            TeltaTro tempMI_ = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.MapDefinition) as TeltaTro;
             MapEditor.MapEditor.SaveMap(mdf, tempMI_);
 
             this.resourceInfo = tempMI_;

@@ -160,7 +160,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.borderThicknessLabel = new System.Windows.Forms.Label();
             this.panelFill = new System.Windows.Forms.Panel();
             this.panelBackgroundColor = new System.Windows.Forms.Panel();
-            this.fillBackgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
+            this.fillBackgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.fillBackgroundLabel = new System.Windows.Forms.Label();
             this.panelTransparency = new System.Windows.Forms.Panel();
             this.labelMaxTransparency = new System.Windows.Forms.Label();
@@ -170,14 +170,14 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.labelTransparency = new System.Windows.Forms.Label();
             this.fillPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.FillPatternComboBox();
             this.fillPatternLabel = new System.Windows.Forms.Label();
-            this.fillForegroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
+            this.fillForegroundColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.fillForegroundLabel = new System.Windows.Forms.Label();
             this.captionBarFill = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.unitsLabel = new System.Windows.Forms.Label();
             this.borderPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
             this.borderThicknessComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
-            this.borderColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
+            this.borderColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.panelBorder = new System.Windows.Forms.Panel();
             this.captionBarBorder = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();

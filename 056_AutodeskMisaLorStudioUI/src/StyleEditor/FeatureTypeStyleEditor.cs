@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using Rule = Autodesk.Gis.ObjectModels.LayerDefinition.Rule;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.UIContext;
 using Autodesk.MisaLor.Studio.UI.StyleEditor.Theming;
@@ -1674,29 +1675,29 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             #region Global style context
             if (fts is PointTypeStyle)
             {
-                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.GeometryContextPoint;
+                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.Point;
             }
             else if (fts is LineTypeStyle)
             {
-                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.GeometryContextLine;
+                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.Line;
             }
             else if (fts is AreaTypeStyle)
             {
-                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.GeometryContextArea;
+                return Autodesk.Gis.ObjectModels.LayerDefinition.GeometryContextType.Area;
             }
             #endregion Global style context
             #region Composite symbolization context
-            if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.GeometryContextPoint))
+            if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.Point))
             {
-                return GeometryContextType.GeometryContextPoint;
+                return GeometryContextType.Point;
             }
-            else if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.GeometryContextLine))
+            else if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.Line))
             {
-                return GeometryContextType.GeometryContextLine;
+                return GeometryContextType.Line;
             }
-            else if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.GeometryContextArea))
+            else if (Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(fts, GeometryContextType.Area))
             {
-                return GeometryContextType.GeometryContextArea;
+                return GeometryContextType.Area;
             }
             #endregion Composite symbolization context
             #region Layer geometry
@@ -1720,15 +1721,15 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                                     // symbol.
                                     if (symbol.PointUsage != null)
                                     {
-                                        return GeometryContextType.GeometryContextPoint;
+                                        return GeometryContextType.Point;
                                     }
                                     else if (symbol.LineUsage != null)
                                     {
-                                        return GeometryContextType.GeometryContextLine;
+                                        return GeometryContextType.Line;
                                     }
                                     else if (symbol.AreaUsage != null)
                                     {
-                                        return GeometryContextType.GeometryContextArea;
+                                        return GeometryContextType.Area;
                                     }
                                 }
                             }
@@ -1749,23 +1750,23 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                             // These flags show which geometry contexts the scale range already
                             // styles. A type is chosen only if the feature class supports it and
                             // it is not yet present.
-                            bool ispoint = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.GeometryContextPoint);
-                            bool isline = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.GeometryContextLine);
-                            bool isarea = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.GeometryContextArea);
+                            bool ispoint = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.Point);
+                            bool isline = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.Line);
+                            bool isarea = Autodesk.Gis.Utility.StandardSymbols.HasGeometryContextType(scaleRange, GeometryContextType.Area);
                             int geomTypes = geom_prop.GeometryTypes;
                             // GeometryTypes is a bit mask. A class with both point and curve bits,
                             // where points are already styled, gives Line.
                             if (((geomTypes & (int)OSGeo.FDO.Schema.GeometricType.GeometricType_Point) != 0) && (!ispoint))
                             {
-                                return GeometryContextType.GeometryContextPoint;
+                                return GeometryContextType.Point;
                             }
                             else if (((geomTypes & (int)OSGeo.FDO.Schema.GeometricType.GeometricType_Curve) != 0) && (!isline))
                             {
-                                return GeometryContextType.GeometryContextLine;
+                                return GeometryContextType.Line;
                             }
                             else if (((geomTypes & (int)OSGeo.FDO.Schema.GeometricType.GeometricType_Surface) != 0) && (!isarea))
                             {
-                                return GeometryContextType.GeometryContextArea;
+                                return GeometryContextType.Area;
                             }
                             else
                             {
@@ -1858,7 +1859,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         /// <summary>
         /// Command to remove a rule from the list.
         /// </summary>
-        public class RemoveRuleCommand : Command
+        public class RemoveRuleCommand : Command.Command
         {
             System.Collections.IList collection;
             Rule rule;
@@ -1895,7 +1896,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         /// <summary>
         /// Command to insert a rule into a list.
         /// </summary>
-        public class InsertRuleCommand : Command
+        public class InsertRuleCommand : Command.Command
         {
             System.Collections.IList    collection;
             Rule                        rule;

@@ -76,7 +76,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FontSymbolEditor));
 			this.labelFormat = new System.Windows.Forms.Label();
-			this.comboBoxTextColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
+			this.comboBoxTextColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
 			this.labelText = new System.Windows.Forms.Label();
 			this.horizontalLine1 = new System.Windows.Forms.GroupBox();
 			this.helpProvider = new System.Windows.Forms.HelpProvider();

@@ -61,10 +61,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
             this.newSymbolizations = new ArrayList();
                        
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));           
 
-            comboBoxSizeContext.Items.AddRange(new Object[] {EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits), 
+            comboBoxSizeContext.Items.AddRange(new Object[] {EnumLocalizer.GetDisplayValue(SizeContext.MapUnits), 
                                                             EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)});           
         }
 
@@ -149,7 +149,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                 // Index 0 is mapping units and 1 is device units, matching the order the
                 // constructor adds the items; any other SizeContext value shows as device units.
-                this.comboBoxSizeContext.SelectedIndex = (this.currentSymbolization.SizeContext == SizeContext.MappingUnits) ? 0 : 1;
+                this.comboBoxSizeContext.SelectedIndex = (this.currentSymbolization.SizeContext == SizeContext.MapUnits) ? 0 : 1;
                 this.unitComboBox.SelectedItem = this.currentSymbolization.Unit;
 
                 this.lineWeightComboBox.Unit = this.currentSymbolization.Unit;
@@ -185,7 +185,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.unitsLabel = new System.Windows.Forms.Label();
             this.styleComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
-            this.colorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.ColorComboBox();
+            this.colorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.lineWeightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
             this.thicknessLabel = new System.Windows.Forms.Label();
             this.colorLabel = new System.Windows.Forms.Label();
@@ -676,10 +676,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         {
             if (!this.ignoreChanges)
             {
-                SizeContext newSizeContext = (this.comboBoxSizeContext.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+                SizeContext newSizeContext = (this.comboBoxSizeContext.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits;
                 if (this.currentSymbolization.SizeContext != newSizeContext)
                 {
-                    if ((this.currentSymbolization.SizeContext == SizeContext.MappingUnits) && (newSizeContext == SizeContext.DeviceUnits))
+                    if ((this.currentSymbolization.SizeContext == SizeContext.MapUnits) && (newSizeContext == SizeContext.DeviceUnits))
                     {
                         // Must be set before the unit combo's SizeContext changes below, because
                         // that change can re-enter unitComboBox_SelectedIndexChanged, which reads

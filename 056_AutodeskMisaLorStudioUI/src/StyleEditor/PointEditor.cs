@@ -567,7 +567,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
         /// the rule a fresh clone, so later edits to the rule never change what redo or undo will
         /// restore.
         /// </summary>
-        public class ApplyPointSymbolizationCommand : Command {
+        public class ApplyPointSymbolizationCommand : Command.Command {
             PointRule rule;
             PointSymbolization2D original;
             PointSymbolization2D changed;

@@ -50,11 +50,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 		{
 			InitializeComponent();
 
-			EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+			EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
 			EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
 			comboBoxContext.Items.AddRange(new object[] {
-				EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+				EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
 				EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)});
 
 			// When the user is in this TabPage the cursor should be an arrow.
@@ -92,7 +92,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 				// handlers from writing those values back into the symbol being loaded.
 				reactToChanges = false;
 
-				comboBoxContext.SelectedIndex = currentSymbol.SizeContext == SizeContext.MappingUnits ? 0 : 1;
+				comboBoxContext.SelectedIndex = currentSymbol.SizeContext == SizeContext.MapUnits ? 0 : 1;
 				comboBoxUnits.SelectedItem = currentSymbol.Unit;
 				comboBoxWidth.Value = currentSymbol.SizeX;
 				comboBoxHeight.Value = currentSymbol.SizeY;
@@ -311,7 +311,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 		{
 			if (reactToChanges)
 			{
-				SizeContext newContext = comboBoxContext.SelectedIndex == 0 ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+				SizeContext newContext = comboBoxContext.SelectedIndex == 0 ? SizeContext.MapUnits : SizeContext.DeviceUnits;
 				// The unit list is updated only when the context really changes, since the
 				// available units depend on the size context.
 				if (currentSymbol.SizeContext != newContext)

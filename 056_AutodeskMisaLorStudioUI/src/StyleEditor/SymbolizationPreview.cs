@@ -110,7 +110,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         }
 
         [Description("True if labels should be displayed rather than symbolizations.")]
-        [DefaultValue(Autodesk.Gis.StylePreview.ShowSymbolsFor.Rules)]
+        [DefaultValue(Autodesk.Gis.StylePreview.ShowSymbolsFor.Features)]
         public ShowSymbolsFor ShowSymbolsFor
         {
             get

@@ -40,7 +40,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
             // Display text must be registered before GetDisplayValue is used below and before
             // GetEnumValue maps a selection back to its enum value.
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
             backgroundStyleComboBox.Items.AddRange(new object[] {
@@ -66,7 +66,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             // Index 0 is mapping units and index 1 device units; the Symbol setter and
             // contextComboBox_SelectedIndexChanged depend on this order.
             this.contextComboBox.Items.AddRange(new object[] {
-                    EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                    EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                     EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)
                 });
 
@@ -239,7 +239,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 }
                 comboBoxProperty.SelectedItem = propName;
                 fontComboBox.SelectedItem = currentSymbol.FontName;
-                contextComboBox.SelectedIndex = currentSymbol.SizeContext == SizeContext.MappingUnits ? 0 : 1;
+                contextComboBox.SelectedIndex = currentSymbol.SizeContext == SizeContext.MapUnits ? 0 : 1;
                 // Set before the size so the points option matches the unit the size is expressed
                 // in.
                 unitsComboBox.SelectedItem = currentSymbol.Unit;
@@ -433,7 +433,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         {
             if (reactToChanges)
             {
-                SizeContext sizeContext = contextComboBox.SelectedIndex == 0 ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+                SizeContext sizeContext = contextComboBox.SelectedIndex == 0 ? SizeContext.MapUnits : SizeContext.DeviceUnits;
                 if (currentSymbol.SizeContext != sizeContext)
                 {
                     currentSymbol.SizeContext = sizeContext;

@@ -43,7 +43,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
         #region Properties
 		
-        public override ResourceType ResourceType { get { return ResourceType.Watermark; } }
+        public override ResourceType ResourceType { get { return ResourceType.WatermarkDefinition; } }
 
 		#endregion
 

@@ -594,7 +594,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
         #endregion
         #region Undo/Redo
 
-        private class InsertWatermarkCommand : Command
+        private class InsertWatermarkCommand : Command.Command
         {
             private readonly IWatermarkInstanceCollection mCollection;
             private readonly WatermarkInfo mInfo;
@@ -625,7 +625,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             }
         }
 
-        private class CopyWatermarkCommand : Command
+        private class CopyWatermarkCommand : Command.Command
         {
             private readonly IWatermarkInstanceCollection mCollection;
             private readonly IWatermarkInstanceEditable mWatermark;
@@ -652,7 +652,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             }
         }
 
-        private class MoveWatermarkCommand : Command
+        private class MoveWatermarkCommand : Command.Command
         {
             private readonly IWatermarkInstanceCollection mCollection;
             private readonly int mOldIndex;
@@ -688,7 +688,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             }
         }
 
-        private class RemoveWatermarkCommand : Command
+        private class RemoveWatermarkCommand : Command.Command
         {
             private readonly IWatermarkInstanceCollection mCollection;
             private IWatermarkInstanceEditable mWatermark;

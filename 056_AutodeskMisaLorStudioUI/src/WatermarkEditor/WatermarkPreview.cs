@@ -39,7 +39,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
             this.isClosing = false;
             this.showLegend = false;
-            this.backgroundColor = Autodesk.MisaLor.Studio.UI.WatermarkEditor.Conversion.StringToColor(Preference.WatermarkEditor.WatermarkPreview.BackgroundColor.Value); ;
+            this.backgroundColor = Autodesk.MisaLor.Studio.UI.Conversion.StringToColor(Preference.WatermarkEditor.WatermarkPreview.BackgroundColor.Value); ;
         }
 
         protected override void SiteConnection_SessionChanged(object sender, EventArgs e)
@@ -83,7 +83,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
                 if (this.backgroundColor != value)
                 {
                     this.backgroundColor = value;
-                    string s = Autodesk.MisaLor.Studio.UI.WatermarkEditor.Conversion.ColorToString(this.backgroundColor);
+                    string s = Autodesk.MisaLor.Studio.UI.Conversion.ColorToString(this.backgroundColor);
                     // The colour is stored in the preferences so the constructor restores it for
                     // the next preview.
                     Preference.WatermarkEditor.WatermarkPreview.BackgroundColor.Value = s;
@@ -170,7 +170,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
             if (this.temporaryWatermarkResource == null)
             {
-                this.temporaryWatermarkResource = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.Watermark) as WatermarkInfo;
+                this.temporaryWatermarkResource = MisaLorStudio.GetInstance().SiteConnection.NewSessionResourceInfo(ResourceType.WatermarkDefinition) as WatermarkInfo;
                 createNew = true;
             }
 
@@ -200,7 +200,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             if (this.temporaryWatermarkResource != null)
             {
                 mapDefinition = new MdfMapDefinition("Map", "");
-                mapDefinition.BackgroundColor = Autodesk.MisaLor.Studio.UI.WatermarkEditor.Conversion.ColorToString(this.backgroundColor);
+                mapDefinition.BackgroundColor = Autodesk.MisaLor.Studio.UI.Conversion.ColorToString(this.backgroundColor);
                 // Extents cover the whole world, -180 to 180 longitude and -90 to 90 latitude,
                 // with no coordinate system.
                 mapDefinition.Extents = new MdfBox2D(-180d, -90d, 180d, 90d);

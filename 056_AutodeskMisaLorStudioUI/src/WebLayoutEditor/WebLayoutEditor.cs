@@ -490,7 +490,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
             webLayoutProperties.OnOpenWebLayout();
 
             //update the resourceid of the webLayoutMap to match the containing map, when the webmap is openned
-            if (this.WebLayout != null && this.SupportingResource != null && SupportingResource.ResourceType == ResourceType.Map)
+            if (this.WebLayout != null && this.SupportingResource != null && SupportingResource.ResourceType == ResourceType.MapDefinition)
                 {
                 this.WebLayout.Map.ResourceId = this.SupportingResource.ToString();
                 }

@@ -675,7 +675,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                 // both out values stay null.
                 if (layerResInfo!=null &&
                     layerResInfo.Exists &&
-                    layerResInfo.ResourceType == ResourceType.Layer)
+                    layerResInfo.ResourceType == ResourceType.LayerDefinition)
                 {
                     VectorLayerDefinition featureLayer = GetFeatureLayer(layerResInfo);
                     if (featureLayer != null)
@@ -693,7 +693,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
         {
             VectorLayerDefinition result = null;
 
-            if (resInfo.ResourceType == ResourceType.Layer)
+            if (resInfo.ResourceType == ResourceType.LayerDefinition)
             {
                 LayerInfo layerInfo = resInfo as LayerInfo;
                 Autodesk.Gis.ObjectModels.LayerDefinition.LayerDefinition layer = Autodesk.MisaLor.Studio.UI.LayerEditor.LayerEditor.GetLayerFromResource(layerInfo);

@@ -51,7 +51,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 		private int minHeight = 0;
 
 		//the current length unit
-		private Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Point;
+		private Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Points;
 
 		//array of acceptable points to choose from defaults
 		private int[] points = {0,1,2,3,4,6,8,10,12,14};
@@ -163,7 +163,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 			indexForCustom = -1;
 
 			//check which unit is in use
-			if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Point) {
+			if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Points) {
 				//add the default points to be enter points
 				for(int i = 0; i < points.Length; i++) {
 					// Stored as double because LineWeight looks items up with a double and the
@@ -172,7 +172,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 					comboBox.Items.Add((double)(points[i]));
 				}
 
-			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inch) {
+			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inches) {
 				//add 0 to .2 inches in steps of .02
 				for(double i = 0.0; i <= 0.2; i += 0.02) {
 					// The step is added repeatedly in binary floating point, so items can differ
@@ -180,13 +180,13 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 					// these accumulated values.
 					comboBox.Items.Add(i);
 				}
-			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Millimeter) {
+			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Millimeters) {
 				//add 0 to 5 millimeters in steps of .5
 				for(double i = 0.0; i <= 5.0; i += 0.5) {
 					// 0.5 is exact in binary, so this gives exactly the 11 values 0, 0.5, up to 5.
 					comboBox.Items.Add(i);
 				}
-			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Centimeter) {
+			} else if(unit == Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Centimeters) {
 				//add 0 to .5 centimeters in steps of .05
 				for(double i = 0.0; i <= 0.5; i += 0.05) {
 					comboBox.Items.Add(i);
@@ -261,7 +261,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 				//convert it to meters
 				double inMeters = LengthConversion.UnitToMeters(unit,value);
 				//convert it to inches
-				double inInches = LengthConversion.MetersToUnit(Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inch,inMeters);
+				double inInches = LengthConversion.MetersToUnit(Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inches,inMeters);
 				//multiply the value by the dpi for the final pixel height sought
 				double res = inInches * dpi;
 				//Don't want it to partially equal any pixels
@@ -363,7 +363,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 						//convert the value to meters
 						double inMeters = LengthConversion.UnitToMeters(unit, boxValue);
 						//convert to inches
-						double inInches = LengthConversion.MetersToUnit(Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inch, inMeters);
+						double inInches = LengthConversion.MetersToUnit(Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inches, inMeters);
 						//handles the dpi for display so that each line width shows and is measured correctly
 						//with respect to e.Graphics
 						double pixelHeight = inInches * dpi;

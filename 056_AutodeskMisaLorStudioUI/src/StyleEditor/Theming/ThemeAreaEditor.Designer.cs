@@ -250,7 +250,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.labelBorderFrom = new System.Windows.Forms.Label();
             this.labelSizeContext = new System.Windows.Forms.Label();
             this.comboBoxSizeContext = new System.Windows.Forms.ComboBox();
-            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
+            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.borderThicknessComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
@@ -576,7 +576,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             // 
             resources.ApplyResources(this.previewCaptionBar, "previewCaptionBar");
             this.previewCaptionBar.BackColor = System.Drawing.SystemColors.ActiveCaption;
-            this.previewCaptionBar.HelpNamespace = Autodesk.MisaLor.Studio.MisaLorStudio.HelpNamespace;
+            this.previewCaptionBar.HelpNamespace = Autodesk.MisaLor.Studio.UI.MisaLorStudio.HelpNamespace;
             this.previewCaptionBar.Name = "previewCaptionBar";
             this.helpProvider.SetShowHelp(this.previewCaptionBar, ((bool)(resources.GetObject("previewCaptionBar.ShowHelp"))));
             this.previewCaptionBar.TabStop = false;
@@ -639,7 +639,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.styleCaptionBar.BackColor = System.Drawing.SystemColors.ActiveCaption;
             this.styleCaptionBar.HelpButtonVisible = true;
             this.styleCaptionBar.HelpKeyword = "HelpID_StyleEditor_Theming_ThemeAreaEditor.htm";
-            this.styleCaptionBar.HelpNamespace = Autodesk.MisaLor.Studio.MisaLorStudio.HelpNamespace;
+            this.styleCaptionBar.HelpNamespace = Autodesk.MisaLor.Studio.UI.MisaLorStudio.HelpNamespace;
             this.styleCaptionBar.Name = "styleCaptionBar";
             this.helpProvider.SetShowHelp(this.styleCaptionBar, ((bool)(resources.GetObject("styleCaptionBar.ShowHelp"))));
             this.styleCaptionBar.TabStop = false;

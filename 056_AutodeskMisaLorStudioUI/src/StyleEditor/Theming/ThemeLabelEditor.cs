@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using Rule = Autodesk.Gis.ObjectModels.LayerDefinition.Rule;
 using Autodesk.Gis.ObjectModels.WatermarkDefinition;
 
 using Autodesk.MisaLor.Studio.MdfModel.UICommon;

@@ -84,12 +84,12 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
             // Device units are assumed until a stroke's size context is loaded.
             this.unitComboBox.SizeContext = SizeContext.DeviceUnits;
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
             // The item order here defines the index mapping used in UpdateUI and
             // comboBoxSizeContext_SelectedIndexChanged.
             this.comboBoxSizeContext.Items.AddRange(new object[]{ 
-                EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits), 
+                EnumLocalizer.GetDisplayValue(SizeContext.MapUnits), 
                 EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits) });
 
             this.fts = new LineTypeStyle();
@@ -196,7 +196,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             // Index 0 is mapping units and 1 is device units, matching the order the items were
             // added in the constructor.
             comboBoxSizeContext.SelectedIndex = 
-                firstSymbolization.SizeContext == SizeContext.MappingUnits ? 
+                firstSymbolization.SizeContext == SizeContext.MapUnits ? 
                 0 : 
                 1;
         }
@@ -226,15 +226,15 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.toLabel = new System.Windows.Forms.Label();
             this.fromLabel = new System.Windows.Forms.Label();
             this.lastLineWeightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
-            this.lastColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.lastColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.styleComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
-            this.firstColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.firstColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.firstLineWeightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
             this.thicknessLabel = new System.Windows.Forms.Label();
             this.colorLabel = new System.Windows.Forms.Label();
             this.styleLabel = new System.Windows.Forms.Label();
             this.previewPanel = new System.Windows.Forms.Panel();
-            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
+            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.lastPanel = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();
@@ -387,7 +387,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.lastLineWeightComboBox.Name = "lastLineWeightComboBox";
             this.helpProvider.SetShowHelp(this.lastLineWeightComboBox, ((bool)(resources.GetObject("lastLineWeightComboBox.ShowHelp"))));
             this.lastLineWeightComboBox.Tooltip = "";
-            this.lastLineWeightComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Pixel;
+            this.lastLineWeightComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Pixels;
             this.lastLineWeightComboBox.SelectedIndexChanged += new System.EventHandler(this.lastLineWeightComboBox_SelectedIndexChanged);
             // 
             // lastColorComboBox
@@ -427,7 +427,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.firstLineWeightComboBox.Name = "firstLineWeightComboBox";
             this.helpProvider.SetShowHelp(this.firstLineWeightComboBox, ((bool)(resources.GetObject("firstLineWeightComboBox.ShowHelp"))));
             this.firstLineWeightComboBox.Tooltip = "";
-            this.firstLineWeightComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Pixel;
+            this.firstLineWeightComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Pixels;
             this.firstLineWeightComboBox.SelectedIndexChanged += new System.EventHandler(this.firstLineWeightComboBox_SelectedIndexChanged);
             // 
             // thicknessLabel
@@ -801,7 +801,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             // else for device units.
             SizeContext sizeContext =
                 this.comboBoxSizeContext.SelectedIndex == 0 ?
-                SizeContext.MappingUnits :
+                SizeContext.MapUnits :
                 SizeContext.DeviceUnits;
 
             if (this.firstSymbolization.SizeContext != sizeContext)
@@ -809,7 +809,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 // Only a mapping-to-device switch sets the flag. The shown code never clears it,
                 // so it stays set for the rest of the dialog's life and affects every later unit
                 // change.
-                if (this.firstSymbolization.SizeContext == SizeContext.MappingUnits &&
+                if (this.firstSymbolization.SizeContext == SizeContext.MapUnits &&
                     sizeContext == SizeContext.DeviceUnits)
                 {
                     // Unpleasant but necessary hack.

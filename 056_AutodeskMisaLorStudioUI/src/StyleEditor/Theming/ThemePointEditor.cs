@@ -218,7 +218,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.labelSymbol = new System.Windows.Forms.Label();
             this.panelTop = new System.Windows.Forms.Panel();
             this.captionBarPreview = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
-            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
+            this.ftsPreview = new Autodesk.MisaLor.Studio.UI.StyleEditor.SymbolizationPreview();
             this.fontSymbolEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ThemeFontSymbolEditor();
             this.markSymbolEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ThemeMarkSymbolEditor();
             this.w2DSymbolEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ThemeW2DSymbolEditor();

@@ -88,10 +88,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
         {
             this.InitializeComponent();
 
-            EnumLocalizer.SetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
-            this.comboBoxContext.Items.AddRange(new object[] { EnumLocalizer.GetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MappingUnits),
+            this.comboBoxContext.Items.AddRange(new object[] { EnumLocalizer.GetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MapUnits),
                                                                EnumLocalizer.GetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits) });
 
             // This subscription is to a static event and keeps the control reachable until it is
@@ -150,7 +150,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.comboBoxLastWidth.Enabled = widthHeightEnabled;
             this.checkBoxAspect.Enabled = widthHeightEnabled;
 
-            this.comboBoxContext.SelectedIndex = (this.firstSymbol.SizeContext == Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MappingUnits) ? 0 : 1;
+            this.comboBoxContext.SelectedIndex = (this.firstSymbol.SizeContext == Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MapUnits) ? 0 : 1;
             this.comboBoxUnits.SelectedItem = this.firstSymbol.Unit;
             this.checkBoxAspect.Checked = this.firstSymbol.MaintainAspect;
 
@@ -424,7 +424,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
         {
             if (this.reactToChanges)
             {
-                SizeContext context = (this.comboBoxContext.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+                SizeContext context = (this.comboBoxContext.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits;
                 // Both symbols always share one size context, so only the first is compared.
                 if (this.firstSymbol.SizeContext != context)
                 {

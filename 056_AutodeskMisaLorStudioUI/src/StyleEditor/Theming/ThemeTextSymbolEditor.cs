@@ -97,7 +97,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Capline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Capline"));
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Halfline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Halfline"));
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Top, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Top"));
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
             this.backgroundStyleComboBox.Items.AddRange(new object[]{
@@ -129,7 +129,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
 
             this.contextComboBox.Items.AddRange(new object[]{
-				EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits), 
+				EnumLocalizer.GetDisplayValue(SizeContext.MapUnits), 
 				EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)});
 
             //
@@ -302,7 +302,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
                 // Index 0 is mapping units and index 1 is device units, the order they were added
                 // in the constructor.
-                this.contextComboBox.SelectedIndex = this.firstSymbol.SizeContext == SizeContext.MappingUnits ? 0 : 1;
+                this.contextComboBox.SelectedIndex = this.firstSymbol.SizeContext == SizeContext.MapUnits ? 0 : 1;
                 this.unitsComboBox.SelectedItem = this.firstSymbol.Unit;
                 this.sizeComboBox.Value = this.firstSymbol.SizeY;
 
@@ -494,13 +494,13 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.radioButtonAdvanced = new System.Windows.Forms.RadioButton();
             this.radioButtonStandard = new System.Windows.Forms.RadioButton();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.lastBackgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.lastTextColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.lastBackgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.lastTextColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.lastSizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
             this.styleCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
-            this.textColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.textColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.sizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-            this.backgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.backgroundColorComboBox = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.rotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
             this.lastRotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
             this.SuspendLayout();
@@ -931,7 +931,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             {
                 //
                 // Set the size context
-                SizeContext context = this.contextComboBox.SelectedIndex == 0 ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+                SizeContext context = this.contextComboBox.SelectedIndex == 0 ? SizeContext.MapUnits : SizeContext.DeviceUnits;
                 // Only a real change is applied. The units combo is given the new context so it
                 // can offer the matching units.
                 if (this.firstSymbol.SizeContext != context)

@@ -72,12 +72,12 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.labelTo = new System.Windows.Forms.Label();
             this.labelFrom = new System.Windows.Forms.Label();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.comboBoxFillColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.comboBoxLineColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.comboBoxTextColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.comboBoxLastTextColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.comboBoxLastFillColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
-            this.comboBoxLastLineColor = new Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ColorComboBox();
+            this.comboBoxFillColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.comboBoxLineColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.comboBoxTextColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.comboBoxLastTextColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.comboBoxLastFillColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
+            this.comboBoxLastLineColor = new Autodesk.MisaLor.Studio.UI.ColorComboBox();
             this.SuspendLayout();
             // 
             // labelFill
