@@ -2,7 +2,8 @@
 // Module1 and the wrappers through `using static NativeFunctions;`, or through NativeMethods,
 // NativeModule, StaticsBlock and the C++ runtime, std). The host cannot be had: every function
 // does nothing and returns the default value, but for the item selections (LcOpSelection), whose
-// paths SelectionStore keeps (NativeMethods.Selection.cs).
+// paths SelectionStore keeps (NativeMethods.Selection.cs), and the few functions at the end of
+// this file whose comments say what they give.
 #pragma warning disable 0649, 0169
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 public static unsafe partial class LcLVecInterop
@@ -43,9 +44,6 @@ public static unsafe partial class LcUMemory
     public static LcLUnitVec3f* New(ulong a0) { return (LcLUnitVec3f*)System.Runtime.InteropServices.Marshal.AllocHGlobal((System.IntPtr)(long)a0); }
     public static void Delete(void* a0, ulong a1) { NativeMethods.Free3(a0); }
     public static int Alignment;
-}
-public static unsafe partial class LcUNameStandardNameEnum
-{
 }
 public static unsafe partial class LcUSQL
 {
@@ -330,20 +328,12 @@ public static unsafe partial class NativeFunctions
     public static bool API_File_file_info_has_modification_time(LcUFileInfo* a0) { return default; }
     public static bool API_File_file_info_has_revision_id(LcUFileInfo* a0) { return default; }
     public static bool API_File_file_info_has_size(LcUFileInfo* a0) { return default; }
-    public static void LcOpRule_readLock_smartrelease(LcOpRule* a0) { }
-    public static void LcOpRule_release(LcOpRule* a0, int a1) { }
     public static void LcUWeakReferenceHandle_weakCleanup(LcUWeakReferenceHandle* a0) { }
     public static void Managed_UnitVector3D_Cleanup_LcLUnitVec3f(LcLUnitVec3f* a0) { }
     public static void LcLUnitVec3f_Destructor(LcLUnitVec3f* a0, uint a1) { }
     public static void LcUWeakReferenceHandle_Destructor(LcUWeakReferenceHandle* a0) { }
-    public static LcUWeakReferenceHandle* LcOpRule_weakRefGet(LcOpRule* a0) { return default; }
     public static long API_File_file_info_get_modification_time(LcUFileInfo* a0) { return default; }
-    public static bool LcOpRule_isValueEqual(LcOpRule* a0, LcOpRule* a1) { return default; }
     public static LcLUnitVec3f* Managed_UnitVector3D_InternalFactory_LcLUnitVec3f(LcLUnitVec3f* a0, LcLUnitVec3f* a1) { return default; }
-    public static int LcOpRule_Plugin_isPluginLoaded(LcOpRule* a0) { return default; }
-    public static System.IntPtr LcOpRule_createCopy(LcOpRule* a0) { return default; }
-    public static int LcOpRule_Plugin_allParamsSet(LcOpRule* a0) { return default; }
-    public static int LcOpRule_Plugin_someParamsSet(LcOpRule* a0) { return default; }
     public static bool Managed_UnitVector3D_Equals_LcLUnitVec3f(LcLUnitVec3f* a0, LcLUnitVec3f* a1) { return default; }
     public static int Managed_UnitVector3D_DefaultTolerance() { return default; }
     public static bool Managed_UnitVector3D_TolerantEquals_LcLUnitVec3f_LcLUnitVec3f_double(LcLUnitVec3f* a0, LcLUnitVec3f* a1, double a2) { return default; }
@@ -1362,6 +1352,8 @@ public static unsafe partial class NativeMethods
     public static void DeleteCategoryVector(LcOaInfoPropertyCategoryVector* a0, uint a1) { }
     public static char* GetCategoryDisplayName(LcOaExPropertyAttribute* a0) { return default; }
     public static LcOaExPropertyAttribute* GetCategoryVectorItem(LcOaInfoPropertyCategoryVector* a0, int a1) { return default; }
+    /// <summary>The number of categories of a document's or sheet's information; the stand-in's documents carry none.</summary>
+    public static int GetCategoryVectorSize(LcOaInfoPropertyCategoryVector* a0) { return 0; }
     public static void DeleteWeakReference(LcUWeakReferenceHandle* a0) { }
     public static void LcOglFontMetrics_unref(LcOglFontMetrics* a0) { }
     public static void Delete(void* a0, ulong a1) { }
@@ -1779,4 +1771,41 @@ public static unsafe partial class std
     public unsafe partial struct te
     {
     }
+}
+
+// The point-list append behind Point3DList.Add and the tool/paradigm conversions behind LcNvTool
+// (part 166's lib.cs). The host's point lists and navigation tools cannot be had: the append keeps
+// nothing, and a tool and its paradigm share their number.
+public static unsafe partial class Module1
+{
+    public static void naj(hz* list, LcLPos3f* point) { }
+}
+
+public static unsafe partial class NativeFunctions
+{
+    public static LcNvTool.Tool svt(LcNvTool.DriverParadigm paradigm) { return (LcNvTool.Tool)(int)paradigm; }
+    public static LcNvTool.DriverParadigm svs(LcNvTool.Tool tool) { return (LcNvTool.DriverParadigm)(int)tool; }
+}
+
+// The ownership setters of the render-setting and tone-mapping records: the stand-in's records own
+// nothing, so there is nothing to change (the ownership is the API's own enum, which this layer
+// cannot name).
+public static unsafe partial class NativeFunctions
+{
+    public static void LcOpRenderSetting_SetOwnership<TOwnership>(void* setting, TOwnership ownership) { }
+    public static void LcOpToneMapping_SetOwnership<TOwnership>(void* mapping, TOwnership ownership) { }
+}
+
+// Viewer, background and lock functions behind part 166's LcNvViewer, LcOpBackground and LcOpLock
+// wrappers. The host's viewer cannot be had: the transform is not applied, the default background
+// style is the first one, and releasing a lock frees nothing.
+public static unsafe partial class NativeFunctions
+{
+    public static void suu(LcNvViewer* viewer, LcLTransform3f* transform) { }
+    public static LcOpBackground.BackgroundStyle uzh() { return default; }
+}
+
+public static unsafe partial class Module1
+{
+    public static void ssl(void* block, ulong size) { }
 }

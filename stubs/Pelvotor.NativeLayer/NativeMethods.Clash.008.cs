@@ -189,6 +189,169 @@ public static unsafe partial class Module1
     public static void delete(void* p, ulong size) { Marshal.FreeHGlobal((IntPtr)p); }
 }
 
+public unsafe partial struct LcClTestFolder { }
+public unsafe partial struct LcOclClashSelection { }
+
+public unsafe partial struct LcLPrimitiveTypes
+{
+    public enum Enum { }
+}
+
+internal sealed unsafe class ClashSelectionRecord
+{
+    internal IntPtr Selection = (IntPtr)NativeMethods.SelectionNew();
+    internal bool SelfIntersect;
+    internal int PrimitiveTypes;
+}
+
+// The native records of the clash element's helpers (part 008's Interop wrappers): the wrappers hold
+// their pointers; no clash engine stands behind them.
+public unsafe partial struct LcClClashElementHelper { }
+public unsafe partial struct LcClClashGUIProxy { }
+public unsafe partial struct LcClClashProgress { }
+public unsafe partial struct LcClClashReport { }
+public unsafe partial struct LcClClashResultHighlighter { }
+public unsafe partial struct LcClClashRules { }
+public unsafe partial struct LcClClashTestRunner { }
+public unsafe partial struct LcClClashUtils { }
+public unsafe partial struct LcClCurrentIssue { }
+public unsafe partial struct LcClCurrentIssueNotify { }
+public unsafe partial struct LcClCustomClashTests { }
+public unsafe partial struct LcClReportField { }
+public unsafe partial struct LcClStatusFlag { }
+public unsafe partial struct LcClTestDefaultsStore { }
+public unsafe partial struct LcClashReportResultSelector { }
+public unsafe partial struct LcOclClashUtils { }
+public unsafe partial struct LcClClashDisplaySettings
+{
+    public enum SelectionFilteringMode { }
+    public enum ViewInContextMode { }
+}
+
+/// <summary>A flag the stand-in keeps for a native record (a report field's enabled state).</summary>
+internal sealed class NativeFlagRecord
+{
+    internal bool Value;
+}
+
+/// <summary>
+/// The clash rules and clash utils subsystems, report fields and the report's result selector (part
+/// 008's Interop wrappers). The subsystems know whether they are started; the unit-test plug-ins
+/// of the host register nothing; a report field keeps its enabled flag; the selector holds no
+/// results, so clearing it changes nothing.
+/// </summary>
+public static unsafe partial class NativeFunctions
+{
+    private static bool s_clashRulesInitialised, s_clashUtilsInitialised;
+
+    public static void LcClClashRules_Initialise() { s_clashRulesInitialised = true; }
+    public static void LcClClashRules_Terminate() { s_clashRulesInitialised = false; }
+    public static bool LcClClashRules_IsInitialised() { return s_clashRulesInitialised; }
+    public static void LcClClashUtils_Initialise() { s_clashUtilsInitialised = true; }
+    public static void LcClClashUtils_Terminate() { s_clashUtilsInitialised = false; }
+    public static bool LcClClashUtils_IsInitialised() { return s_clashUtilsInitialised; }
+    public static void LcClClashUtils_AddFakeIgnorePluginForUnitTest(int version) { }
+    public static void LcClClashUtils_RegisterPluginsForUnitTest() { }
+    public static bool LcClReportField_GetEnabled(LcClReportField* field) { return NativeRecordStore<NativeFlagRecord>.Of(field).Value; }
+    public static void LcClReportField_SetEnabled(LcClReportField* field, bool enabled) { NativeRecordStore<NativeFlagRecord>.Of(field).Value = enabled; }
+    public static void LcClashReportResultSelector_Clear(LcClashReportResultSelector* selector) { }
+}
+
+/// <summary>A status flag's enabled state and whether the clash test defaults store is started.</summary>
+public static unsafe partial class Module1
+{
+    private static bool s_testDefaultsStoreInitialised;
+
+    public static bool bri(LcClStatusFlag* flag) { return NativeRecordStore<NativeFlagRecord>.Of(flag).Value; }
+    public static void brh(LcClStatusFlag* flag, bool enabled) { NativeRecordStore<NativeFlagRecord>.Of(flag).Value = enabled; }
+    public static void bqo() { s_testDefaultsStoreInitialised = true; }
+    public static void bqn() { s_testDefaultsStoreInitialised = false; }
+    public static bool bqm() { return s_testDefaultsStoreInitialised; }
+}
+
+/// <summary>The clash element helper's start and end: it knows whether it is started.</summary>
+public static class LcClClashElementHelperManaged
+{
+    private static bool s_initialised;
+
+    public static void LcClClashElementHelper_Initialise() { s_initialised = true; }
+    public static void LcClClashElementHelper_Terminate() { s_initialised = false; }
+    public static bool LcClClashElementHelper_IsInitialised() { return s_initialised; }
+}
+
+/// <summary>
+/// The clash test runner. The host's clash engine cannot be had: the runner knows whether it is
+/// started, but it can run no test (each run reports failure, and no test can run), compacting
+/// finds no results to drop, and a progress controller handed to it is kept only.
+/// </summary>
+public static unsafe partial class Module1
+{
+    private static bool s_clashTestRunnerInitialised;
+    private static LcClClashProgress* s_clashTestRunnerProgress;
+
+    public static void bqh() { s_clashTestRunnerInitialised = true; }
+    public static void bqg() { s_clashTestRunnerInitialised = false; }
+    public static bool bqf() { return s_clashTestRunnerInitialised; }
+    public static bool bqb(LcClClashTestRunner* runner, LcOclClashTest* test) { return false; }
+    public static bool bqa(LcClClashTestRunner* runner) { return false; }
+    public static bool bpz(LcClClashTestRunner* runner, LcOclClashTest* test) { return false; }
+    public static void bpy(LcClClashTestRunner* runner, LcOclClashTest* test) { }
+    public static void bpx(LcClClashTestRunner* runner) { }
+    public static void bpw(LcClClashTestRunner* runner, LcClClashProgress* progress) { s_clashTestRunnerProgress = progress; }
+}
+
+/// <summary>
+/// The clash tool's display settings: each flag and mode written is kept, for real, per record.
+/// </summary>
+internal sealed class ClashDisplaySettingsRecord
+{
+    internal readonly System.Collections.Generic.Dictionary<string, bool> Flags = new System.Collections.Generic.Dictionary<string, bool>();
+    internal LcClClashDisplaySettings.SelectionFilteringMode SelectFilter;
+    internal LcClClashDisplaySettings.ViewInContextMode ViewInContextMode;
+
+    internal bool Flag(string name) { bool value; return Flags.TryGetValue(name, out value) && value; }
+}
+
+public static unsafe class LcClClashDisplaySettingsManaged
+{
+    private static ClashDisplaySettingsRecord Of(LcClClashDisplaySettings* s) { return NativeRecordStore<ClashDisplaySettingsRecord>.Of(s); }
+    public static bool LcClClashDisplaySettings_getAnimateTransitions(LcClClashDisplaySettings* s) { return Of(s).Flag("AnimateTransitions"); }
+    public static void LcClClashDisplaySettings_setAnimateTransitions(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["AnimateTransitions"] = value; }
+    public static bool LcClClashDisplaySettings_getAutoLoad(LcClClashDisplaySettings* s) { return Of(s).Flag("AutoLoad"); }
+    public static void LcClClashDisplaySettings_setAutoLoad(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["AutoLoad"] = value; }
+    public static bool LcClClashDisplaySettings_getAutoSave(LcClClashDisplaySettings* s) { return Of(s).Flag("AutoSave"); }
+    public static void LcClClashDisplaySettings_setAutoSave(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["AutoSave"] = value; }
+    public static bool LcClClashDisplaySettings_getAutoSimulate(LcClClashDisplaySettings* s) { return Of(s).Flag("AutoSimulate"); }
+    public static void LcClClashDisplaySettings_setAutoSimulate(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["AutoSimulate"] = value; }
+    public static bool LcClClashDisplaySettings_getAutoZoom(LcClClashDisplaySettings* s) { return Of(s).Flag("AutoZoom"); }
+    public static void LcClClashDisplaySettings_setAutoZoom(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["AutoZoom"] = value; }
+    public static bool LcClClashDisplaySettings_getCustomHighlightColors(LcClClashDisplaySettings* s) { return Of(s).Flag("CustomHighlightColors"); }
+    public static void LcClClashDisplaySettings_setCustomHighlightColors(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["CustomHighlightColors"] = value; }
+    public static bool LcClClashDisplaySettings_getDimOther(LcClClashDisplaySettings* s) { return Of(s).Flag("DimOther"); }
+    public static void LcClClashDisplaySettings_setDimOther(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["DimOther"] = value; }
+    public static bool LcClClashDisplaySettings_getHideOther(LcClClashDisplaySettings* s) { return Of(s).Flag("HideOther"); }
+    public static void LcClClashDisplaySettings_setHideOther(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["HideOther"] = value; }
+    public static bool LcClClashDisplaySettings_getHighlightAll(LcClClashDisplaySettings* s) { return Of(s).Flag("HighlightAll"); }
+    public static void LcClClashDisplaySettings_setHighlightAll(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["HighlightAll"] = value; }
+    public static bool LcClClashDisplaySettings_getLockPivot(LcClClashDisplaySettings* s) { return Of(s).Flag("LockPivot"); }
+    public static void LcClClashDisplaySettings_setLockPivot(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["LockPivot"] = value; }
+    public static bool LcClClashDisplaySettings_getObject1Highlight(LcClClashDisplaySettings* s) { return Of(s).Flag("Object1Highlight"); }
+    public static void LcClClashDisplaySettings_setObject1Highlight(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["Object1Highlight"] = value; }
+    public static bool LcClClashDisplaySettings_getObject2Highlight(LcClClashDisplaySettings* s) { return Of(s).Flag("Object2Highlight"); }
+    public static void LcClClashDisplaySettings_setObject2Highlight(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["Object2Highlight"] = value; }
+    public static bool LcClClashDisplaySettings_getReveal(LcClClashDisplaySettings* s) { return Of(s).Flag("Reveal"); }
+    public static void LcClClashDisplaySettings_setReveal(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["Reveal"] = value; }
+    public static bool LcClClashDisplaySettings_getTransparentDimming(LcClClashDisplaySettings* s) { return Of(s).Flag("TransparentDimming"); }
+    public static void LcClClashDisplaySettings_setTransparentDimming(LcClClashDisplaySettings* s, bool value) { Of(s).Flags["TransparentDimming"] = value; }
+    public static LcClClashDisplaySettings.SelectionFilteringMode LcClClashDisplaySettings_getSelectFilter(LcClClashDisplaySettings* s) { return Of(s).SelectFilter; }
+    public static void LcClClashDisplaySettings_setSelectFilter(LcClClashDisplaySettings* s, LcClClashDisplaySettings.SelectionFilteringMode value) { Of(s).SelectFilter = value; }
+    public static LcClClashDisplaySettings.ViewInContextMode LcClClashDisplaySettings_getViewInContextMode(LcClClashDisplaySettings* s) { return Of(s).ViewInContextMode; }
+    public static void LcClClashDisplaySettings_setViewInContextMode(LcClClashDisplaySettings* s, LcClClashDisplaySettings.ViewInContextMode value) { Of(s).ViewInContextMode = value; }
+}
+
+public unsafe partial struct LcOclDirectionSortEnum { }
+public unsafe partial struct LcOclResultSortEnum { }
+
 namespace Autodesk.Pelvotor.Api.Interop
 {
     /// <summary>The native fields of a clash issue's external link: label, data, kind and colour.</summary>
@@ -203,21 +366,6 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static LcLColor3f* GetColour(LcOclTestIssueExternalLink* l) { var c = ClashStore.Get(l).Colour; return NativeMethods.ColorNew(c[0], c[1], c[2]); }
         public static void SetColour(LcOclTestIssueExternalLink* l, LcLColor3f* colour) { var c = ClashStore.Get(l).Colour; double* p = (double*)colour; c[0] = p[0]; c[1] = p[1]; c[2] = p[2]; }
     }
-}
-
-public unsafe partial struct LcClTestFolder { }
-public unsafe partial struct LcOclClashSelection { }
-
-public unsafe partial struct LcLPrimitiveTypes
-{
-    public enum Enum { }
-}
-
-internal sealed unsafe class ClashSelectionRecord
-{
-    internal IntPtr Selection = (IntPtr)NativeMethods.SelectionNew();
-    internal bool SelfIntersect;
-    internal int PrimitiveTypes;
 }
 
 namespace Autodesk.Pelvotor.Api.Interop

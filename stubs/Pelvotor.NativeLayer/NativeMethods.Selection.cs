@@ -2,7 +2,7 @@
 // document-state functions around them. A selection is a small block of heap memory whose item
 // paths this stand-in keeps in a list, by the block's address: items are added, removed, counted,
 // read, copied and compared for real, and a search's selection (LcOpFindSelection) keeps its explicit
-// items the same way. The host's model, its searches and its state cannot be had:
+// items the same way, as a search (LcOpFindSpec) keeps the conditions added to it. The host's model, its searches and its state cannot be had:
 // those functions do nothing and return the default value (no parent, no children, no model, no
 // state, nothing found, a clear document); a new iterator or search is a fresh block that holds
 // nothing.
@@ -126,8 +126,22 @@ public static unsafe partial class NativeMethods
         if (0 == *(long*)spec) *(long*)spec = (long)SelectionStore.Block();
         return (LcOpFindSelection*)*(long*)spec;
     }
-    public static void* FindSpecGetConditions(LcOpFindSpec* spec) { return default; }
-    public static void FindSpecAddCondition(LcOpFindSpec* spec, LcOpFindCondition* condition) { }
+    public static void* FindSpecGetConditions(LcOpFindSpec* spec)
+    {
+        // The conditions are a list kept in the search's second word, made on first use.
+        if (0 == ((long*)spec)[1]) ((long*)spec)[1] = (long)SelectionStore.Block();
+        return (void*)((long*)spec)[1];
+    }
+    public static void FindSpecAddCondition(LcOpFindSpec* spec, LcOpFindCondition* condition) { SelectionStore.Paths(FindSpecGetConditions(spec)).Add((IntPtr)condition); }
+    public static int ConditionVectorSize(void* conditions) { return SelectionStore.Paths(conditions).Count; }
+    /// <summary>A new search with the same conditions and selection as the given one.</summary>
+    public static LcOpFindSpec* FindSpecCopy(LcOpFindSpec* spec)
+    {
+        var copy = FindSpecNew();
+        SelectionStore.Copy(FindSpecGetConditions(copy), FindSpecGetConditions(spec));
+        SelectionStore.Copy(FindSpecGetSelection(copy), FindSpecGetSelection(spec));
+        return copy;
+    }
     public static bool FindSpecIsResultDisjoint(LcOpFindSpec* spec) { return default; }
     public static void FindSpecSetResultDisjoint(LcOpFindSpec* spec, bool value) { }
     public static int FindSpecGetSearchMode(LcOpFindSpec* spec) { return default; }

@@ -931,6 +931,8 @@ public unsafe partial struct LcOpICivilAlignment
     public double GetNextStation(double a0, double a1) { return default; }
     public int GetMajorStationDistance() { return default; }
     public void MakeStationLabel(double a0, out string a1) { a1 = default; }
+    /// <summary>The point and direction at a distance along the alignment; the stand-in has no alignment geometry, so none is found.</summary>
+    public bool GetPointForDistance(double a0, object a1, object a2) { return false; }
 }
 public unsafe partial struct LcOpIdleEvent
 {
@@ -1227,16 +1229,6 @@ public unsafe partial struct LcOpRulePlugin
 }
 public unsafe partial struct LcOpRuleVec
 {
-    public void ReleaseReference() { }
-    public static void delete(void* a0, uint a1) { }
-    public bool ValueEquals(LcOpRuleVec* a0) { return default; }
-    public void MergeInContents(LcOpRuleVec* a0) { }
-    public System.IntPtr Clone() { return default; }
-    public void Clear() { }
-    public void RemoveAt(int a0) { }
-    public void set(int a0, LcOpRule* a1) { }
-    public void push_back(LcOpRule* a0) { }
-    public void InsertAt(int a0, LcOpRule* a1) { }
 }
 public unsafe partial struct LcOpSaveCommonEvent
 {
@@ -1455,7 +1447,7 @@ public unsafe partial struct LcOpSimulationEvent
 {
     public static void Release(LcOpSimulationEvent* a0) { }
     public static void Dispose(LcOpSimulationEvent* a0, uint a1) { }
-    public unsafe partial struct Type
+    public enum Type
     {
     }
 }
@@ -1483,13 +1475,14 @@ public unsafe partial struct LcOpState
 public enum LcOpStateEvent
 {
 }
-public unsafe partial struct LcOpStatePart
+[System.Flags]
+public enum LcOpStatePart
 {
-    public static int ePART_NONE;
-    public static int ePART_SCENE_SET;
-    public static int ePART_VIEWER;
-    public static LcOpStatePart ePART_UNDO_NOTIFY;
-    public static LcOpStatePart ePART_REDO_NOTIFY;
+    ePART_NONE = 0,
+    ePART_SCENE_SET = 1,
+    ePART_VIEWER = 2,
+    ePART_UNDO_NOTIFY = 4,
+    ePART_REDO_NOTIFY = 8,
 }
 public unsafe partial struct LcOpStateWatcher
 {

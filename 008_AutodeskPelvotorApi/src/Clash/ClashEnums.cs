@@ -8,6 +8,12 @@ namespace Autodesk.Pelvotor.Api.Clash
     {
     }
 
+    /// <summary>The run status of a clash test; New is a test with no results yet.</summary>
+    public enum ClashTestStatus
+    {
+        New,
+    }
+
     /// <summary>The workflow status of a clash result.</summary>
     public enum ClashResultStatus
     {

@@ -49,7 +49,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         return null;
       }
       NativeHandleInit h = new NativeHandleInit((void*)ptr, ownership, parent);
-      return InternalFactory(ref h);
+      return (LcClStatusFlag)InternalFactory(ref h);
     }
 
     internal unsafe global::LcClStatusFlag* GetNativePtr()

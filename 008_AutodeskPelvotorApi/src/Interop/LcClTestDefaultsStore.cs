@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         return null;
       }
       NativeHandleInit h = new NativeHandleInit((void*)ptr, ownership, parent);
-      return InternalFactory(ref h);
+      return (LcClTestDefaultsStore)InternalFactory(ref h);
     }
 
     internal unsafe global::LcClTestDefaultsStore* GetNativePtr()

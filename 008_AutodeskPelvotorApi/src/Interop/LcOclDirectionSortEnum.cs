@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Autodesk.Pelvotor.Api.Runtime;
 using IntPtr = System.IntPtr;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 namespace Autodesk.Pelvotor.Api.Interop

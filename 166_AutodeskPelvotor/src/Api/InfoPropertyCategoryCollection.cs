@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api
 /// <summary>
 /// Indexed, enumerable view over a native vector of property categories.
 /// </summary>
-public class InfoPropertyCategoryCollection : NativeHandle, IEnumerable<InfoPropertyCategory>, IEnumerable
+public partial class InfoPropertyCategoryCollection : NativeHandle, IEnumerable<InfoPropertyCategory>, IEnumerable
 {
   [EditorBrowsable(EditorBrowsableState.Never)]
   public virtual IEnumerator InternalGetEnumerator()

@@ -162,11 +162,10 @@ namespace Autodesk.Pelvotor.Api
             {
                 return false;
             }
-            to.InternalCleanup(false);
-            to.m_handle = from.m_handle;
-            to.m_ownership = from.m_ownership;
-            from.m_handle = IntPtr.Zero;
-            from.m_ownership = NativeHandleOwnership.eEXTERNAL;
+            // The native object is now owned by the native side of 'to' (the collection or group
+            // it is put in): its wrapper keeps the handle, stays writable and no longer frees it.
+            from.m_ownership = NativeHandleOwnership.eMANAGED;
+            from.ParentObject = to;
             return true;
         }
     }

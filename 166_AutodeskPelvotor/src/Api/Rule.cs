@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
+using static NativeFunctions;
 
 namespace Autodesk.Pelvotor.Api
 {
@@ -25,7 +26,7 @@ namespace Autodesk.Pelvotor.Api
                 throw new System.InvalidOperationException(
     "Internal error: !Api::Rule should be supressed for eEXTERNAL");
             }
-            void* pNativeHandle = GetHandle();
+            void* pNativeHandle = GetHandle().ToPointer();
             GC.KeepAlive(this);
             LcOpRule* pNative;
             if (null != pNativeHandle)
@@ -190,7 +191,7 @@ namespace Autodesk.Pelvotor.Api
 
         internal unsafe LcOpRule* GetNativePtr()
         {
-            void* returnValue = GetHandle();
+            void* returnValue = GetHandle().ToPointer();
             GC.KeepAlive(this);
             return (LcOpRule*)returnValue;
         }

@@ -19,6 +19,20 @@ namespace Autodesk.Pelvotor.Api
       get { return InternalIsReadOnlyByOwnership(); }
     }
 
+    /// <summary>
+    /// The number of conditions in the search.
+    /// </summary>
+    public unsafe int Count
+    {
+      get
+      {
+        NativeHandleImpl.RuntimeChecks(this, true);
+        int count = NativeMethods.ConditionVectorSize(NativeHandleImpl.GetHandle(this).ToPointer());
+        GC.KeepAlive(this);
+        return count;
+      }
+    }
+
     public static NativeHandle InternalFactory(ref NativeHandleInit reserved)
     {
       return new SearchConditionCollection(ref reserved);

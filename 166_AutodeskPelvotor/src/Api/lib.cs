@@ -5,7 +5,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Interop;
 using System.Windows;
-using Autodesk.Pelvotor.Internal.InteropAccess;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Internal.ApiImplementation;

@@ -9,5 +9,20 @@ namespace Autodesk.Pelvotor.Api.ApplicationParts
         /// Whether the dock pane of the plugin with this id shows.
         /// </summary>
         bool GetDockPanePluginVisibility(string pluginId);
+
+        /// <summary>
+        /// Prints the main view; null for the printer, driver or port picks the default.
+        /// </summary>
+        void Print(string printer, string driver, string port);
+
+        /// <summary>
+        /// Shows progress while the application is driven by automation.
+        /// </summary>
+        void EnableProgressWhenAutomated();
+
+        /// <summary>
+        /// Hides progress while the application is driven by automation.
+        /// </summary>
+        void DisableProgressWhenAutomated();
     }
 }

@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// <summary>
 	/// Wraps one native civil alignment. It has no cleanup of its own here.
 	/// </summary>
-	public class LcOpICivilAlignment : NativeHandle
+	public partial class LcOpICivilAlignment : NativeHandle
 	{
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

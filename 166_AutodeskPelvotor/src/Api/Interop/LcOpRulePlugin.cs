@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         /// </summary>
         internal unsafe global::LcOpRulePlugin* GetNativePtr()
         {
-            void* returnValue = GetHandle();
+            void* returnValue = GetHandle().ToPointer();
             GC.KeepAlive(this);
             return (global::LcOpRulePlugin*)returnValue;
         }

@@ -20,5 +20,20 @@ namespace Autodesk.Pelvotor.Api.Interop
       init.Source = parent;
       return (LcOpState)InternalFactory(ref init);
     }
+  
+    /// <summary>
+    /// Writes the cache file of the state's model to the path; false where none could be written.
+    /// </summary>
+    public unsafe bool CreateCache(string fileName)
+    {
+      NativeHandleImpl.RuntimeChecks(this, true);
+      bool created;
+      fixed (char* path = fileName)
+      {
+        created = NativeMethods.StateCreateCache(GetNativePtr(), path);
+      }
+      GC.KeepAlive(this);
+      return created;
+    }
   }
 }

@@ -27,11 +27,13 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     eOWNED_BY_OTHER = eEXTERNAL,
     Hard = eWRAPPER,
     Weak = eWEAK_REFERENCE,
-    SwOwns = eEXTERNAL,
+    SwOwns = eMANAGED,
     Reference = eEXTERNAL,
     Mixed = eEXTERNAL,
     Owner = eWRAPPER,
     kCollection = eEXTERNAL,
-    Copy = eWRAPPER
+    Copy = eWRAPPER,
+    Standard = eREF_COUNTED,
+    ThirdParty = eEXTERNAL
   } ;
 }

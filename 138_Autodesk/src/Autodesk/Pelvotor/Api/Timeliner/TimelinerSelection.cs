@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
+using static NativeFunctions;
 
 #pragma warning disable 1591
 
@@ -566,7 +567,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
          GC.KeepAlive(this);
       }
 
-      internal unsafe ModelItemCollection GetSelectionCopy(Navisworks.Api.Interop.LcOpState state)
+      internal unsafe ModelItemCollection GetSelectionCopy(Autodesk.Pelvotor.Api.Interop.LcOpState state)
       {
          NativeHandleImpl.RuntimeChecks(this, true);
          LcTlSelection * pThis;
