@@ -7,7 +7,6 @@ using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Utilities;
-using Autodesk.Takeoff.DataModel.Interfaces;
 using Autodesk.Takeoff.Utilities.Common;
 using System.Linq;
 
@@ -108,9 +107,6 @@ namespace Autodesk.Takeoff.Core
 
 			foreach (ITakeoffEntity entity in e.NewTakeoffEntities)
 			{
-				// Page entities carry no cost or quantity and are skipped.
-				if (entity.Type == TakeoffEntityType.Page)
-					continue;
 				var takeoffObject = entity as ITakeoffObject;
 				// A new object changes its parent item's totals, so the parent item is
 				// recalculated instead of the object.
@@ -156,8 +152,6 @@ namespace Autodesk.Takeoff.Core
 			IList<ITakeoffEntity> updatedEntities = new List<ITakeoffEntity>();
 			foreach (ITakeoffEntity entity in e.DeletedEntities)
 			{
-				if (entity.Type == TakeoffEntityType.Page)
-					continue;
 				var takeoffObject = entity as ITakeoffObject;
 				if (takeoffObject != null)
 				{
@@ -180,8 +174,6 @@ namespace Autodesk.Takeoff.Core
 			}
 			foreach (KeyValuePair<ITakeoffEntity, ITakeoffEntity> kvp in itemSet)
 			{
-				if (kvp.Key.Type == TakeoffEntityType.Page)
-					continue;
 				TakeoffEntityValueUpdater.UpdateEntityValue(kvp.Key, ref updatedEntities,
 															mTakeoffInstance.ActiveProject.EntityProcessor, engine);
 			}
@@ -326,13 +318,13 @@ namespace Autodesk.Takeoff.Core
 			// Only the column for costType gets diffVal; the others stay 0, so the parent update
 			// changes one column only.
 			double lc = 0, me = 0, sc = 0, oc = 0;
-			if (costType == CostType.SubContractorCost)
+			if (costType == CostType.Subcontractor)
 				sc = diffVal;
-			else if (costType == CostType.MaterialCost)
+			else if (costType == CostType.Material)
 				me = diffVal;
-			else if (costType == CostType.LaborCost)
+			else if (costType == CostType.Labor)
 				lc = diffVal;
-			else if (costType == CostType.OverheadCost)
+			else if (costType == CostType.Equipment)
 				oc = diffVal;
 			else
 				return;
@@ -345,15 +337,15 @@ namespace Autodesk.Takeoff.Core
 			// parent group.
 			if (item is ITakeoffComponent)
 			{
-				var updatedItem = TakeoffEntityValueUpdater.UpdateParentItemValue(item.Parent, lc, me,
-				                                                        sc, oc, totalCost);
+				var updatedItem = TakeoffEntityValueUpdater.UpdateParentItemValue(item.Parent, me, lc,
+				                                                        oc, sc, totalCost);
                 if (!updatedEntities.Contains(updatedItem))
                     updatedEntities.Add(updatedItem);
 			}
 			else
 			{
-                var updatedGroup = TakeoffEntityValueUpdater.UpdateParentGroupValue(item.Parent, lc,
-				                                            me, sc, oc, totalCost);
+                var updatedGroup = TakeoffEntityValueUpdater.UpdateParentGroupValue(item.Parent, me,
+				                                            lc, oc, sc, totalCost);
                 if (!updatedEntities.Contains(updatedGroup))
                     updatedEntities.Add(updatedGroup);
 			}

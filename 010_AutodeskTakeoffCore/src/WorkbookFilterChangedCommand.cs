@@ -6,9 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities.Parsers;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Data;
-using Autodesk.Takeoff.Common.Events.Data;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Core.Document.Sections;
 using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Core.Properties;
 

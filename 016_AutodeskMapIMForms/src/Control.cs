@@ -289,6 +289,9 @@ namespace Autodesk.Map.IM.Forms
         [DefaultValue("")]
         public string HelpUrl { get; set; } = "";
 
+        /// <summary>User data carried with the control (a flyin keeps a text box's column name here).</summary>
+        public object Tag { get; set; }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -4,6 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.SqlTreeView {
+    using Button = System.Windows.Forms.Button;
+    using CheckBox = System.Windows.Forms.CheckBox;
+    using Label = System.Windows.Forms.Label;
+    using TextBox = System.Windows.Forms.TextBox;
   public class SearchNodeForm : Form {
     private readonly SqlTreeView tree;
     private TextBox tbxSearchText;

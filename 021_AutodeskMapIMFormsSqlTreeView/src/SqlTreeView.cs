@@ -22,6 +22,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Forms.SqlTreeView
 {
+    using TreeNode = System.Windows.Forms.TreeNode;
     using Exception = System.Exception;
 
     /// <summary>

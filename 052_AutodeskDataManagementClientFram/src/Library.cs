@@ -12,6 +12,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Services;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implementation;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.ViewModels;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Forms.Utils
 
         private void DocumentPlugIn_InitMenus(object sender, MenusEventArgs e)
         {
-            e.Menus.Item(DocumentContextMenuType.Layers).MenuItems.Add(myShiftCoord, Forms.Utils.My.Resources.Resources.shiftCoordinates);
+            e.Menus.Item(DocumentContextMenuType.AllFeatureTypesWithGeometry).MenuItems.Add(myShiftCoord, Forms.Utils.My.Resources.Resources.shiftCoordinates);
         }
         private void myShiftCoord_Click(object sender, MenuItemClickEventArgs e)
         {

@@ -79,8 +79,8 @@ namespace Autodesk.Map.IM.Forms.Utils
             while (true)
             {
                 IntI = (IntI + 1);
-                Caption = this.PlugIn.Parameter("CAPTION" + Conversions.ToString(IntI));
-                Column = this.PlugIn.Parameter("COLUMN" + Conversions.ToString(IntI));
+                Caption = this.PlugIn.PlugInDefinition.GetAttribute("CAPTION" + Conversions.ToString(IntI));
+                Column = this.PlugIn.PlugInDefinition.GetAttribute("COLUMN" + Conversions.ToString(IntI));
                 // A pair with only one part empty does not stop the loop; it falls through to the
                 // column check below.
                 if (((Operators.CompareString(Caption, "", false) == 0 ? 1 : 0) & (Operators.CompareString(Column, "", false) == 0 ? 1 : 0)) != 0)

@@ -111,7 +111,11 @@ namespace Autodesk.Map.IM.Data
         [Browsable(false)] Currency, [Browsable(false)] Image, [Browsable(false)] Link, [Browsable(false)] SubType,
         [Browsable(false)] MULTICHOICE, [Browsable(false)] COORDREF, [Browsable(false)] Byte,
         /// <summary>Not a type: marks a cached type that has not been looked up yet.</summary>
-        [Browsable(false)] NotEvaluated
+        [Browsable(false)] NotEvaluated,
+        // Types the industry model editor (134) names and that no member above holds.
+        [Browsable(false)] String, [Browsable(false)] Text, [Browsable(false)] VarText, [Browsable(false)] UID,
+        [Browsable(false)] Binary, [Browsable(false)] TinyInt, [Browsable(false)] BigDec, [Browsable(false)] SmallInt,
+        [Browsable(false)] Integer
     }
 
     /// <summary>
@@ -239,7 +243,10 @@ namespace Autodesk.Map.IM.Data
         View,
 
         ///<summary> A feature class of pictures (016's geometry control offers no edit for it).</summary>
-        ImagesCollection
+        ImagesCollection,
+
+        ///<summary> A feature class of documents (the industry model editor (134) offers no geometry for it).</summary>
+        Document
     }
 
     /// <summary>

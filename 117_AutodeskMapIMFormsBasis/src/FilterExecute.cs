@@ -223,7 +223,7 @@ namespace Autodesk.Map.IM.Forms.Basis
         public FilterExecute(Dialog dialog) : base(dialog)
         {
             InitializeComponent();
-            ReLayoutUnderHiPPI(this);
+            ReLayoutUnderHiPPI();
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Forms.Basis
         public FilterManager(Dialog dialog) : base(dialog)
         {
             InitializeComponent();
-            base.ReLayoutUnderHiPPI(this);
+            base.ReLayoutUnderHiPPI();
         }
 
         internal virtual ListBox ListFilter

@@ -94,7 +94,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 		{
 			mFilterValue = "";
 			InitializeComponent();
-			ReLayoutUnderHiPPI(this);
+			ReLayoutUnderHiPPI();
 		}
 
 		internal virtual Button ButtonCancel

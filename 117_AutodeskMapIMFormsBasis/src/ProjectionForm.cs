@@ -390,7 +390,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			base.Load += ProjectionForm_Load;
 			// This call is required by the designer.
 			InitializeComponent();
-			this.ReLayoutUnderHiPPI(this);
+			this.ReLayoutUnderHiPPI();
 		}
 		
 		private void ProjectionForm_Load(object sender, EventArgs e)

@@ -146,7 +146,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
 			// Runs after InitializeComponent so that the controls it lays out already exist.
-			base.ReLayoutUnderHiPPI(this);
+			base.ReLayoutUnderHiPPI();
 		}
 
 		

@@ -10,7 +10,7 @@ using Autodesk.Map.IM.Forms.Basis.My.Resources;
 
 namespace Autodesk.Map.IM.Forms.Basis
 {
-	using Report = Autodesk.Map.IM.Forms.Report.Report;
+	using EngineReport = Autodesk.Map.IM.Forms.Report.Report;
 
 	/// <summary>
 	/// Lets the user pick one non-private report of the document and opens its preview.
@@ -172,9 +172,9 @@ namespace Autodesk.Map.IM.Forms.Basis
 				((System.Windows.Forms.Form)(this.Desktop)).MaximizeBox = false;
 				((System.Windows.Forms.Form)(this.Desktop)).ShowIcon = false;
 			}
-			List<Report> reports = new List<Report>();
-			Report rpt = default(Report);
-			foreach (Report tempLoopVar_rpt in ((ReportEngineBase)this.Document.ReportEngine).Reports())
+			List<EngineReport> reports = new List<EngineReport>();
+			EngineReport rpt = default(EngineReport);
+			foreach (EngineReport tempLoopVar_rpt in ((ReportEngineBase)this.Document.ReportEngine).Reports())
 			{
 			    rpt = tempLoopVar_rpt;
 			    // Private reports are never offered.
@@ -184,11 +184,11 @@ namespace Autodesk.Map.IM.Forms.Basis
 			    }
 			}
 			// The ordinal sort is case-sensitive, so "Zone" comes before "area".
-			reports.Sort(delegate (Report r1, Report r2)
+			reports.Sort(delegate (EngineReport r1, EngineReport r2)
 			{
 			    return string.Compare(r1.Caption, r2.Caption, System.StringComparison.Ordinal);
 			});
-			foreach (Report report in reports)
+			foreach (EngineReport report in reports)
 			{
 			    // Items are keyed by report Name and display the Caption. The OK handler looks the
 			    // report up by that key.
@@ -207,7 +207,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			string report_name = this.ComboBoxReport.SelectedKey;
 			// The list holds only names, so the report is fetched again here. A name that is not
 			// found shows a message and leaves the dialog open.
-			Report toPrint = ((ReportEngineBase)this.Document.ReportEngine).Reports().Item(report_name);
+			EngineReport toPrint = ((ReportEngineBase)this.Document.ReportEngine).Reports().Item(report_name);
 			if (toPrint == null)
 			{
 				base.Application.MessageBox(string.Format(Resources.ReportDoesNotExists, report_name));

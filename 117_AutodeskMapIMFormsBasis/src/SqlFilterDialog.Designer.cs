@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Forms.Basis
             ButtonHelp = new Button();
             TextSql.Dock = global::System.Windows.Forms.DockStyle.Fill;
             resources.ApplyResources(TextSql, "TextSql");
-            TextSql.Multiline = true;
+            TextSql.MultiLine = true;
             Panel1.Controls.Add(ButtonCancel);
             Panel1.Controls.Add(ButtonOK);
             Panel1.Controls.Add(ButtonHelp);

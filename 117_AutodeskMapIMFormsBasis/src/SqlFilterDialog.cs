@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Forms.Basis
       base.Closed += new System.EventHandler(this.SqlFilterDialog_Closed);
       base.Load += new System.EventHandler(this.SqlFilterDialog_Load);
       this.InitializeComponent();
-      base.ReLayoutUnderHiPPI(this);
+      base.ReLayoutUnderHiPPI();
     }
 
     private void SqlFilterDialog_Closed(object sender, System.EventArgs e)
@@ -39,9 +39,9 @@ namespace Autodesk.Map.IM.Forms.Basis
             string text = base.Dialog.Filter;
             // Any order clause is appended after the filter, so one text box shows both; with
             // filter "a=1" and order "name" it reads "a=1 order by name".
-            if (Operators.CompareString(base.Dialog.OrderBy, "", false) > 0)
+            if (Operators.CompareString(base.Dialog.Record.OrderBy, "", false) > 0)
             {
-                text = text + " order by " + base.Dialog.OrderBy;
+                text = text + " order by " + base.Dialog.Record.OrderBy;
             }
             this.TextSql.Text = text;
         }

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using JetBrains.Annotations;
 using PlugIn = Autodesk.Map.IM.Forms.PlugIn;
+using ObjectContainer = Autodesk.Map.IM.SqlSheet.ObjectContainer;
 
 namespace Autodesk.Map.IM.Management
 {
@@ -48,7 +49,7 @@ namespace Autodesk.Map.IM.Management
 						doc.TBConnection.RegenerateGraphic -= new EventHandler(Connection_RegenerateGraphic);
 				}
 			}
-			catch (Exception)
+			catch (System.Exception)
 			{
 				// With ignoreErrors set, a failure while detaching handlers still lets the
 				// documents close and the selection reset.

@@ -24,6 +24,37 @@ namespace Autodesk.DataManagement.Client.Framework.Forms
         }
 
         /// <summary>
+        /// Shows an error message with a second button, under the given text, that opens the help
+        /// topic through the application's help provider; without a provider that can show the
+        /// topic the button is left out.
+        /// </summary>
+        public static void ShowError(string message, string title, string helpButtonText, string helpId)
+        {
+            var helpProvider = ApplicationConfiguration.CustomHelpProvider;
+            if (helpProvider == null || !helpProvider.CanShowHelp(helpId, null))
+            {
+                ShowError(message, title);
+                return;
+            }
+            using (Form form = new Form())
+            {
+                var text = new Label { Text = message, Dock = DockStyle.Fill, Padding = new Padding(8) };
+                var buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, AutoSize = true };
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+                Button help = new Button { Text = helpButtonText, AutoSize = true };
+                help.Click += (s, e) => helpProvider.ShowHelp(helpId, null);
+                buttons.Controls.Add(ok);
+                buttons.Controls.Add(help);
+                form.Text = title ?? Application.ProductName;
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.Controls.Add(text);
+                form.Controls.Add(buttons);
+                form.AcceptButton = ok;
+                form.ShowDialog();
+            }
+        }
+
+        /// <summary>
         /// Shows a warning to the user under the given title, or under the application's name when
         /// there is none.
         /// </summary>

@@ -24,6 +24,10 @@ namespace Autodesk.DataManagement.Client.Framework.Forms
             {
                 services.Add<IPromptService>(new Services.Implementation.PromptService());
             }
+            if (!services.Contains<ICustomUIExceptionRegistrationService>())
+            {
+                services.Add<ICustomUIExceptionRegistrationService>(new Services.Implementation.CustomUIExceptionRegistrationService());
+            }
         }
 
         public static IApplicationConfigurationService ApplicationConfiguration
@@ -34,6 +38,14 @@ namespace Autodesk.DataManagement.Client.Framework.Forms
         public static IApplicationPreferencesService ApplicationPreferences
         {
             get { return Runtime.Instance.Services.Get<IApplicationPreferencesService>(); }
+        }
+
+        /// <summary>
+        /// The providers that show an exception in their own way, by exception type and error code.
+        /// </summary>
+        public static ICustomUIExceptionRegistrationService CustomUIExceptionRegistration
+        {
+            get { return Runtime.Instance.Services.Get<ICustomUIExceptionRegistrationService>(); }
         }
 
         public static IPromptService PromptService

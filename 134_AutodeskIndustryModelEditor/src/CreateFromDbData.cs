@@ -19,6 +19,7 @@ using log4net;
 using Autodesk.IndustryModelEditor.Properties;
 using System.Reflection;
 using System.Collections.ObjectModel;
+using User = Autodesk.Map.IM.Config.User;
 
 #endregion
 
@@ -160,12 +161,12 @@ namespace Autodesk.IndustryModelEditor
         /// Identifies the <see cref="AvailableTableFilters"/> property.
         /// </summary>
         public static readonly DependencyProperty AvailableTableFiltersProperty =
-            DependencyProperty.Register("AvailableTableFilters", typeof(ObservableCollection<TableFilter>), typeof(CreateFromDbData), new PropertyMetadata(GetAvailableTableFilters()));
+            DependencyProperty.Register("AvailableTableFilters", typeof(System.Collections.ObjectModel.ObservableCollection<TableFilter>), typeof(CreateFromDbData), new PropertyMetadata(GetAvailableTableFilters()));
 
         [NotNull]
-        private static ObservableCollection<TableFilter> GetAvailableTableFilters()
+        private static System.Collections.ObjectModel.ObservableCollection<TableFilter> GetAvailableTableFilters()
         {
-            return new ObservableCollection<TableFilter>
+            return new System.Collections.ObjectModel.ObservableCollection<TableFilter>
                        {
                            new TableFilter
                                {
@@ -194,11 +195,11 @@ namespace Autodesk.IndustryModelEditor
         /// Gets or sets the table filters the user is able to choose from.
         /// </summary>
         [NotNull]
-        public ObservableCollection<TableFilter> AvailableTableFilters
+        public System.Collections.ObjectModel.ObservableCollection<TableFilter> AvailableTableFilters
         {
             get
             {
-                return (ObservableCollection<TableFilter>)GetValue(AvailableTableFiltersProperty);
+                return (System.Collections.ObjectModel.ObservableCollection<TableFilter>)GetValue(AvailableTableFiltersProperty);
             }
             set
             {
@@ -322,7 +323,7 @@ namespace Autodesk.IndustryModelEditor
                         {
                             // A failed structure version check returns false with the message from
                             // CheckStructureVersion and leaves both fields unset.
-                            if (newSysConnection.CheckStructureVersion(out errorMessage) == Map.IM.VersioningHandler.VersionValidationState.Valid)
+                            if (newSysConnection.CheckStructureVersion(out errorMessage) == (int)StructureVersionNumberError.NoUpdate)
                             {
                                 log.Value.InfoFormat(Resources.LogInfoConnect0, newSysConnection.Identifier.SafeConnectionString);
                                 newSysConnection.SetSelectedUser(username, password);

@@ -15,6 +15,9 @@ using Autodesk.Map.IM.Update.Xml;
 using JetBrains.Annotations;
 using ResourcesIME = Autodesk.IndustryModelEditor.Properties.Resources;
 
+using TextBox = System.Windows.Forms.TextBox;
+using CheckBox = System.Windows.Forms.CheckBox;
+
 namespace Autodesk.IndustryModelEditor
 {
     /// <summary>
@@ -285,7 +288,7 @@ namespace Autodesk.IndustryModelEditor
                                                // plug-in failed.
                                                if (!string.IsNullOrEmpty(loadResult.ErrorMessage))
                                                {
-                                                   TaskDialog.Show(this, ResourcesIME.ErrorMessageLoadExistingDataModelsFailed, this.Text, ResourcesIME.ErrorDescriptionLoadExistingDataModelsFailed, TaskDialogButtons.OK, TaskDialogIcons.Warning, string.Format(ResourcesIME.ErrorAdditionalInfoLoadExistingDataModelsFailed, loadResult.ErrorMessage), false);
+                                                   TaskDialog.Show(this, ResourcesIME.ErrorMessageLoadExistingDataModelsFailed, this.Text, ResourcesIME.ErrorDescriptionLoadExistingDataModelsFailed, TaskDialogButtons.Ok, TaskDialogIcons.Warning, string.Format(ResourcesIME.ErrorAdditionalInfoLoadExistingDataModelsFailed, loadResult.ErrorMessage), false);
                                                }
                                            };
             bgWorker.RunWorkerAsync();
@@ -302,7 +305,7 @@ namespace Autodesk.IndustryModelEditor
             // Plug-in discovery runs off the UI thread, so this method must not touch the form.
             var updatePlugIns = Autodesk.Map.IM.Update.UpdatePlugInHandler.GetUpdatePlugIns(
                     null,
-                    null,
+                    Guid.Empty,
                     null,
                     (DocumentStructureUpdatePlugIn plugIn) =>
                     {

@@ -23,6 +23,8 @@ using JetBrains.Annotations;
 
 using log4net;
 
+using IWithParent = Autodesk.Map.IM.Update.Xml.IWithParent;
+
 namespace Autodesk.IndustryModelEditor
 {
     /// <summary>Dialog for selecting collection items.</summary>
@@ -185,11 +187,11 @@ namespace Autodesk.IndustryModelEditor
             // stack trace. All other exceptions show ToString() as details.
             if (exception is ValidationException)
             {
-                TaskDialog.Show(this, exception.Message, Properties.Resources.ApplicationTitleTopobaseStructureEditor + " - " + Properties.Resources.DialogTitleSuffixLoadCollection, TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconWarning, null, false);
+                TaskDialog.Show(this, exception.Message, Properties.Resources.ApplicationTitleTopobaseStructureEditor + " - " + Properties.Resources.DialogTitleSuffixLoadCollection, TaskDialogButtons.Ok, TaskDialogIcons.Warning, null, false);
             }
             else
             {
-                TaskDialog.Show(this, exception.Message, Properties.Resources.ApplicationTitleTopobaseStructureEditor + " - " + Properties.Resources.DialogTitleSuffixLoadCollection, TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconError, exception.ToString(), false);
+                TaskDialog.Show(this, exception.Message, Properties.Resources.ApplicationTitleTopobaseStructureEditor + " - " + Properties.Resources.DialogTitleSuffixLoadCollection, TaskDialogButtons.Ok, TaskDialogIcons.Error, exception.ToString(), false);
             }
         }
 
@@ -203,7 +205,7 @@ namespace Autodesk.IndustryModelEditor
             if (ex is ValidationException)
             {
                 MenuItemAttribute item = (MenuItemAttribute)sender;
-                MainForm.ShowMessage(this, item.Caption, null, TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconWarning, ex.Message);
+                MainForm.ShowMessage(this, item.Caption, null, TaskDialogButtons.Ok, TaskDialogIcons.Warning, ex.Message);
 
                 return true;
             }

@@ -15,12 +15,10 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Autodesk.IDM.Embedded;
 using Autodesk.IndustryModelEditor.ObjectToStringTemplate;
-using Autodesk.IndustryModelEditor.ObjectToStringTemplate.Extensions;
 using Autodesk.IndustryModelEditor.ObjectToStringTemplate.Forms;
 using Autodesk.IndustryModelEditor.Properties;
 using Autodesk.IndustryModelEditor.Representation.Versioning;
 using Autodesk.IndustryModelEditor.Utils;
-using Autodesk.Map.IM.CER.Genuine;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -48,6 +46,11 @@ using JetBrains.Annotations;
 using log4net;
 using log4net.Appender;
 using log4net.Config;
+using Version = System.Version;
+using Application = System.Windows.Forms.Application;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
+using IWithParent = Autodesk.Map.IM.Update.Xml.IWithParent;
+using Autodesk.IndustryModelEditor.ObjectToStringTemplate.Extensions;
 using TreeNode = Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode.CustomTreeNode;
 
 namespace Autodesk.IndustryModelEditor
@@ -458,7 +461,7 @@ namespace Autodesk.IndustryModelEditor
         CanHandleExceptionResult canHandleException = ex.CanHandleException();
         // Exceptions the extension cannot classify, and that CanHandleException does not list, are
         // rethrown instead of being shown.
-        if (canHandleException.Response == Response.Unknown &&
+        if (canHandleException.Response == Response.None &&
             !CanHandleException(ex))
         {
           throw;
@@ -772,7 +775,7 @@ namespace Autodesk.IndustryModelEditor
           this,
           Resources.ExceptionTitleExportResourceFile,
           Resources.TaskDetailsInvalidResourceKeysFound,
-          TaskDialogButtons.OK,
+          TaskDialogButtons.Ok,
           TaskDialogIcons.Warning,
           Resources.TaskMessageInvalidResourceKeysFound);
       }
@@ -1364,7 +1367,7 @@ namespace Autodesk.IndustryModelEditor
           this,
           item.Caption,
           null,
-          TaskDialogButtons.OK,
+          TaskDialogButtons.Ok,
           TaskDialogIcons.Warning,
           ex.Message);
 
@@ -1509,7 +1512,7 @@ namespace Autodesk.IndustryModelEditor
 
         // Matches are collected through CollectionChanged, so every added node becomes a list
         // entry as soon as it is found.
-        ObservableCollection<object> itemTags = new ObservableCollection<object>();
+        System.Collections.ObjectModel.ObservableCollection<object> itemTags = new System.Collections.ObjectModel.ObservableCollection<object>();
         // sometimes the Tag item is changed or removed so the ListViewItem
         // can't be created.
         // at the moment (v1.1.2.0) this is the case with PropertyNode items of a SchemaTableTreeNode
@@ -1615,7 +1618,7 @@ namespace Autodesk.IndustryModelEditor
                 this,
                 Resources.MessageTitleNoFileNameAvailable,
                 null,
-                TaskDialogButtons.OK,
+                TaskDialogButtons.Ok,
                 TaskDialogIcons.Information,
                 Resources.MessagePleaseSaveTheTemplateFactoryToAFile);
               e.Cancel = true;
@@ -2390,7 +2393,7 @@ namespace Autodesk.IndustryModelEditor
         mainInstruction,
         title,
         contentText,
-        TaskDialogButtons.OK,
+        TaskDialogButtons.Ok,
         TaskDialogIcons.Error,
         null,
         false);

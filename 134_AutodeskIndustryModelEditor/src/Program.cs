@@ -12,8 +12,6 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.CER;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Services;
-using Autodesk.Map.IM.Forms.Support;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.LRS.DataModel.Forms;
 using Autodesk.Map.IM.Services;
@@ -22,6 +20,8 @@ using Autodesk.Map.IM.Wrapper;
 using JetBrains.Annotations;
 using log4net;
 using WinForms = System.Windows.Forms;
+using StyleInfo = Autodesk.Map.IM.Forms.Desktop.StyleInfo;
+using static System.Windows.Forms.ApplicationHighDpiExtensions;
 
 namespace Autodesk.IndustryModelEditor
 {

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.LRS.DataModel
             return (from featureClass in topic.FeatureClasses
                 where !featureClass.IsView()
                 where featureClass.Type == FeatureClassType.Point ||
-                      featureClass.Type == FeatureClassType.Line
+                      featureClass.Type == FeatureClassType.LineString
                 select featureClass).Any();
         }
 

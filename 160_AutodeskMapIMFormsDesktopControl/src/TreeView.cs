@@ -6,12 +6,8 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Forms.Controls;
-using Autodesk.Map.IM.Forms.Controls.System.Windows.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Shared;
-using Autodesk.Map.IM.MGForms;
 
 namespace Autodesk.Map.IM.Forms.Desktop.Controls;
 

@@ -46,6 +46,12 @@ namespace Autodesk.Takeoff.Interop
 
         public ViewerTool DefaultViewerTool { get; set; }
 
+        public string TakeoffProjectName { get; set; }
+
+        public void EnableCommand(string command, bool enabled)
+        {
+        }
+
         public void ExecuteViewerCommand(ViewerCommand command)
         {
         }

@@ -83,7 +83,7 @@ namespace DevExpress.XtraBars
             ItemLinks = new BarItemLinkCollection();
         }
 
-        public BarManager Manager { get; private set; }
+        public BarManager Manager { get; set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
 
         public BarItemLink AddItem(BarItem item)

@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WinForms suite: the selection members of DevExpress.XtraEditors.ComboBoxEdit, built on WinForms (only the members the parts call).
+// Stands in for the DevExpress WinForms suite: the selection members of DevExpress.XtraEditors.ComboBoxEdit (SelectedItem, SelectedIndex and their change events), built on WinForms (only the members the parts call).
 using System;
 
 namespace DevExpress.XtraEditors
@@ -26,9 +26,21 @@ namespace DevExpress.XtraEditors
             set { EditValue = (value >= 0 && value < Properties.Items.Count) ? Properties.Items[value] : null; }
         }
 
+        private int m_lastSelectedIndex = -1;
+
+        /// <summary>
+        /// A new edit value raises SelectedValueChanged, and SelectedIndexChanged when it moves the
+        /// selection to another item (set from the list, in code or by typing an item's text).
+        /// </summary>
         protected override void OnEditValueChanged(EventArgs e)
         {
             base.OnEditValueChanged(e);
+            int index = SelectedIndex;
+            if (index != m_lastSelectedIndex)
+            {
+                m_lastSelectedIndex = index;
+                OnSelectedIndexChanged(EventArgs.Empty);
+            }
             EventHandler handler = SelectedValueChanged;
             if (handler != null)
             {

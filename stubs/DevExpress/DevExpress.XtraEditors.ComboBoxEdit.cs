@@ -65,8 +65,8 @@ namespace DevExpress.XtraEditors
         {
             if (m_list.SelectedItem != null)
             {
+                // A changed index raises SelectedIndexChanged through the edit value.
                 EditValue = m_list.SelectedItem;
-                OnSelectedIndexChanged(EventArgs.Empty);
             }
             ClosePopup();
         }

@@ -194,6 +194,11 @@ namespace DevExpress.XtraEditors
             {
                 menu.ShowPopup(this, new Point(0, Height));
             }
+            DevExpress.XtraBars.PopupMenu barMenu = args.DropDownControl as DevExpress.XtraBars.PopupMenu;
+            if (barMenu != null)
+            {
+                barMenu.ShowPopup(this, new Point(0, Height));
+            }
         }
     }
 }

@@ -5,10 +5,8 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Utilities.UOM;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Core.Commands;
-using Autodesk.Takeoff.Common.Markups;
 using Autodesk.Takeoff.DataModel;
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using ADR = Autodesk.Takeoff.Common.Markups.ADR;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {
@@ -38,7 +36,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             if (takeoffToolCmdContext != null)
             {
                 TakeoffEntityType entityType = this.TakeoffEntityType;
-                ITakeoffEntity newEntity = TakeoffEntityBuilder.CreateTakeoffObject(this.TakeoffInstance, entityType, EntitySource.ManualTakeoff) as ITakeoffEntity;
+                ITakeoffEntity newEntity = TakeoffEntityBuilder.CreateTakeoffObject(this.TakeoffInstance, entityType, EntitySource.Manual) as ITakeoffEntity;
                 // When no parent fits, the uncategorized item for this entity type is used, and it
                 // is created first if it does not exist yet.
                 ITakeoffEntity parent = TakeoffEntityProcessor.GetParentFoNewEntity(newEntity as ITakeoffEntity);
@@ -67,7 +65,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 if (takeoffObject != null)
                 {
                     mib = TakeoffInstance.TakeoffCore.TakeoffInstanceEditor.CreateMarkup(takeoffObject, takeoffToolCmdContext.HREF,
-                        takeoffToolCmdContext.MarkupID, ADR.LinkRoleFlags.None);
+                        takeoffToolCmdContext.MarkupID, 0L);
                     if (mib != null)
                     {
                         takeoffObject.MarkupInstanceBrokerList.Add(mib);

@@ -5,13 +5,10 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Utilities.UOM;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Core.Entities;
-using Autodesk.Takeoff.Common.Markups;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.DataModel;
 using Autodesk.Takeoff.DataModel.Values;
-using ADR = Autodesk.Takeoff.Common.Markups.ADR;
-using Environment = Autodesk.Takeoff.Common.Markups.Environment;
 using Markup = Autodesk.Takeoff.Common.Data.Markup;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
@@ -37,18 +34,18 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 return;
             }
             IOverridableValue areaValue = ValueFactory.CreateAreaValue(areaContext.Area, areaContext.UnitOfMeasure);
-            newEntity.SetValue(TakeoffValueType.Quantity1, areaValue);
+            newEntity.SetValue(TakeoffValueType.Area, areaValue);
 
             // Perimeter uses the same unit object as the area, passed to the linear value factory.
             IOverridableValue linearValue = ValueFactory.CreateLinearValue(areaContext.Perimeter, areaContext.UnitOfMeasure);
-            newEntity.SetValue(TakeoffValueType.Quantity2, linearValue);
+            newEntity.SetValue(TakeoffValueType.Perimeter, linearValue);
         }
 
         protected override TakeoffEntityType TakeoffEntityType
         {
             get
             {
-                return TakeoffEntityType.TakeoffItemArea;
+                return TakeoffEntityType.Area;
             }
         }
     }

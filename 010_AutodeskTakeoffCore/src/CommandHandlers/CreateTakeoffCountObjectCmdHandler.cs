@@ -4,7 +4,6 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
     using Autodesk.Takeoff.Common.Data;
     using Autodesk.Takeoff.Common.Interfaces;
     using Autodesk.Takeoff.DataModel.Values;
-    using Autodesk.Takeoff.DataModel.Values.Maths;
     using Commands;
 
     /// <summary>
@@ -36,7 +35,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 //create standard count measurement values
                 IOverridableValue valueCount = ValueFactory.CreateCountValue(countContext.UnitOfMeasure);
                 // The only value set is a count measurement.
-                newEntity.SetValue(TakeoffValueType.Measurement, valueCount);
+                newEntity.SetValue(TakeoffValueType.Count, valueCount);
             }
         }
 
@@ -48,7 +47,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
         {
             // Count objects are created as ordinary takeoff items; what makes them counts is the
             // measurement value set above.
-            get { return TakeoffEntityType.TakeoffItem; }
+            get { return TakeoffEntityType.Count; }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             // The length goes under the LinearCount value type, and a count value in the same unit
             // of measure is set alongside it.
             IOverridableValue lengthValue = ValueFactory.CreateLinearValue(cmdContext.Length, cmdContext.UnitOfMeasure);
-            newEntity.SetValue(TakeoffValueType.LinearCount, lengthValue);
+            newEntity.SetValue(TakeoffValueType.Length, lengthValue);
             IOverridableValue counterValue = ValueFactory.CreateCountValue(cmdContext.UnitOfMeasure);
             newEntity.SetValue(TakeoffValueType.Count, counterValue);
         }

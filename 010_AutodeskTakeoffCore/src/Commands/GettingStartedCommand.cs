@@ -15,7 +15,7 @@ namespace Autodesk.Takeoff.Core.Commands
         public override void DoExecute()
         {
             // Opens the welcome guide page of the help system.
-            Utilities.Common.HelpUtil.ShowHelp(HelpUtil.eHelpType.WelcomeGuide);
+            Autodesk.Takeoff.Utilities.Common.HelpUtil.ShowHelp(HelpUtil.eHelpType.WelcomeGuide);
         }
     }
 }

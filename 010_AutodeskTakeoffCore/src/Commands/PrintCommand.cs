@@ -3,7 +3,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.Attributes;
-using Autodesk.Takeoff.Common.Membership;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

@@ -1,26 +1,17 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Takeoff.TakeoffInterface;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Core.Pref;
-using Autodesk.Takeoff.Resources;
 using Autodesk.Takeoff.Core.PropertiesPalette.Common.Data;
 using Autodesk.Takeoff.Utilities.UOM;
-using Autodesk.Takeoff.FileLoader;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Utilities.Attributes;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using Autodesk.Takeoff.Common.Utilities;
-using Autodesk.Takeoff.Interfaces;
-using Autodesk.Takeoff.Engine;
-using Autodesk.Takeoff.Core.Engine;
 using Autodesk.Takeoff.Utilities;
-using Autodesk.Takeoff.Core.MarkupGroups;
 
 namespace Autodesk.Takeoff.Core.Commands
 {
@@ -77,7 +68,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 entity.ModifyInDatabase();
                 List<ITakeoffEntity> entityList = new List<ITakeoffEntity>();
                 entityList.Add(entity);
-                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(TakeoffEvents.NameModify, new NameModifyEventArgs(entityList));
+                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(EventIdentifier.NameModifyEvent, new NameModifyEventArgs(entityList));
                 UpdateLastModifiedTime(entity, DateTime.Now);
             }
 
@@ -99,7 +90,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 entity.ModifyInDatabase();
                 List<ITakeoffEntity> entityList = new List<ITakeoffEntity>();
                 entityList.Add(entity);
-                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(TakeoffEvents.NameModify, new NameModifyEventArgs(entityList));
+                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(EventIdentifier.NameModifyEvent, new NameModifyEventArgs(entityList));
                 UpdateLastModifiedTime(entity, DateTime.Now);
             }
 
@@ -131,7 +122,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 entity.ModifyInDatabase();
                 List<ITakeoffEntity> entityList = new List<ITakeoffEntity>();
                 entityList.Add(entity);
-                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(TakeoffEvents.NameModify, new NameModifyEventArgs(entityList));
+                mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify(EventIdentifier.NameModifyEvent, new NameModifyEventArgs(entityList));
                 UpdateLastModifiedTime(entity, DateTime.Now);
             }
 

@@ -48,7 +48,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
             
             foreach (PropertyChangedData data in e.ChangedData)
             {
-                if (data.Type == TakeoffDocumentProperties.DrawingUnit)
+                if (data.Type == TakeoffDocumentProperties.DrawingUnits)
                 {
                     haveTackedUnitChanged = true;
 
@@ -170,22 +170,18 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
 
         private void UpdateObject(ITakeoffObject obj, UnitOfMeasurement oldUom, UnitOfMeasurement newUom)
         {
-            // Only polygon, line and polygon-area objects are converted and saved; other types
+            // Only area and linear objects are converted and saved; other types
             // fall through untouched.
             bool save = false;
             switch (obj.Type)
             {
-                case TakeoffEntityType.Polygon:
-                    UpdateObjectValue(obj.GetValue(TakeoffValueType.MeasurementValue), oldUom, newUom);
-                    UpdateObjectValue(obj.GetValue(TakeoffValueType.PerimeterValue), oldUom, newUom);
+                case TakeoffEntityType.Area:
+                    UpdateObjectValue(obj.GetValue(TakeoffValueType.Area), oldUom, newUom);
+                    UpdateObjectValue(obj.GetValue(TakeoffValueType.Perimeter), oldUom, newUom);
                     save = true;
                     break;
-                case TakeoffEntityType.Line:
-                    UpdateObjectValue(obj.GetValue(TakeoffValueType.LengthValue), oldUom, newUom);
-                    save = true;
-                    break;
-                case TakeoffEntityType.PolygonArea:
-                    UpdateObjectValue(obj.GetValue(TakeoffValueType.AreaValue), oldUom, newUom);
+                case TakeoffEntityType.Linear:
+                    UpdateObjectValue(obj.GetValue(TakeoffValueType.Length), oldUom, newUom);
                     save = true;
                     break;
                 default:
@@ -246,8 +242,8 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
         {
             switch (obj.Type)
             {
-                case TakeoffEntityType.Polygon:
-                    IValue measurement = obj.GetValue(TakeoffValueType.MeasurementValue);
+                case TakeoffEntityType.Area:
+                    IValue measurement = obj.GetValue(TakeoffValueType.Area);
                     if (measurement != null)
                     {
                         double measurementRate = UOMTranslator.ConversionRate(newUOM, measurement.UOM, measurement.UnitType);
@@ -256,29 +252,21 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
                         measurement.Value = measurementValue * measurementRate;
                     }
 
-                    IValue perimeter = obj.GetValue(TakeoffValueType.PerimeterValue);
+                    IValue perimeter = obj.GetValue(TakeoffValueType.Perimeter);
                     if (perimeter != null)
                     {
                         double perimeterRate = UOMTranslator.ConversionRate(newUOM, perimeter.UOM, perimeter.UnitType);
                         perimeter.Value = perimeterValue * perimeterRate;
                     }
                     break;
-                case TakeoffEntityType.Line:
-                    IValue length = obj.GetValue(TakeoffValueType.LengthValue);
+                case TakeoffEntityType.Linear:
+                    IValue length = obj.GetValue(TakeoffValueType.Length);
                     if (length != null)
                     {
                         double lengthRate = UOMTranslator.ConversionRate(newUOM, length.UOM, length.UnitType);
                         // For lines the tool data's Measurement holds the length, so it is reused
                         // here.
                         length.Value = measurementValue * lengthRate;
-                    }
-                    break;
-                case TakeoffEntityType.PolygonArea:
-                    IValue area = obj.GetValue(TakeoffValueType.AreaValue);
-                    if (area != null)
-                    {
-                        double areaRate = UOMTranslator.ConversionRate(newUOM, area.UOM, area.UnitType);
-                        area.Value = measurementValue * areaRate;
                     }
                     break;
                 default:

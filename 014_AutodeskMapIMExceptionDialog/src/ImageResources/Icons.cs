@@ -29,7 +29,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         Map16x16, WebMap16x16, Address16x16, MapElectricDB16x16, MapFireDB16x16, MapWebMobileProximity16x16,
         Icon_Logo_UM_16Pixel, Icon_Logo_NM_16Pixel, Icon_Logo_FM_16Pixel, Icon_Logo_TM_16Pixel, Icon_Logo_RM_16Pixel, Icon_Logo_FI_16Pixel,
         TopobaseSystemUser, IndustryModelServer, ArrowBlueN, ArrowBlueS, OpenInBrowser,
-        Property, CadastralStatusBar, Network, Topology, Workflow, LogicsLite
+        Property, CadastralStatusBar, Network, Topology, Workflow, LogicsLite,
+        // The names the industry model editor (134) shows its window and tree nodes with.
+        ADSK_Genuine, AppICON, ApplicationImportToplogy, DataView, DomainEntry, EditDB, EditDataTable, EditLiteDBLibrary, EditRelationObject, EditTopic, FeatureClass, FeatureObject, Help_Index, IndexIcon, LRS, Layers, MetadataConstraintsComplete, MetadataTableField, Models, Module, RepresentationOfBarriersIntersections, RepresentationOfLinearReferencingSystems, SpreadSheet, SpreadSheets, Step, StructureHistory, Variable, Versioning_Topic, Versioning_Topologies
     }
 
     /// <summary>

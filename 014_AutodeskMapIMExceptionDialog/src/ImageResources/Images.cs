@@ -17,7 +17,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         CheckAll,
         SQL5,
         /// <summary>The drop-down triangle of a combo box's button.</summary>
-        iconeComboTri
+        iconeComboTri,
+        /// <summary>The industry model editor's (134) File menu: New, Open, Save.</summary>
+        Menu_New, Menu_Open, Menu_Save
     }
 
     /// <summary>
@@ -47,6 +49,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case ImageNames.CheckAll:
                 case ImageNames.SQL5:
                 case ImageNames.iconeComboTri:
+                case ImageNames.Menu_New:
+                case ImageNames.Menu_Open:
+                case ImageNames.Menu_Save:
                     icon = SystemIcons.Application;
                     break;
                 default:

@@ -159,7 +159,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
         }
 
         [NotNull]
-        protected RowNode LoadTableDataRow([NotNull] Row row, [NotNull] ObservableCollection<TableAttributeNode> attributes, bool loadDbNull)
+        protected RowNode LoadTableDataRow([NotNull] Row row, [NotNull] System.Collections.ObjectModel.ObservableCollection<TableAttributeNode> attributes, bool loadDbNull)
         {
             RowNode rowHandle = new RowNode();
             rowHandle.Cells = LoadTableEntries(row, attributes, loadDbNull);

@@ -695,7 +695,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             };
             topologyNode.Caption.Text = logicalTopology.Caption;
 
-            topologyNode.FeatureClasses = new ObservableCollection<string>();
+            topologyNode.FeatureClasses = new System.Collections.ObjectModel.ObservableCollection<string>();
             // Maps each split ID to the topology definition that owns it, so matrix entries, which
             // reference split IDs, can be resolved to feature classes. Put is called for every
             // split, so a split ID shared by two definitions ends up mapped to the later one.
@@ -710,7 +710,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 }
             }
 
-            topologyNode.AllowedConnectionNames = new ObservableCollection<Pair<string>>();
+            topologyNode.AllowedConnectionNames = new System.Collections.ObjectModel.ObservableCollection<Pair<string>>();
             foreach (var topoMatrix in logicalTopology.TopologyMatrix)
             {
                 TopologyDef fromDef, toDef;
@@ -810,7 +810,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 // otherwise.
                 if (intersection.JobStates != null)
                 {
-                    intersectionNode.ExecuteInJobStates = new ObservableCollection<long>(intersection.JobStates);
+                    intersectionNode.ExecuteInJobStates = new System.Collections.ObjectModel.ObservableCollection<long>(intersection.JobStates);
                 }
                 intersectionNode.UseJobIdForPrimaryFeatureClass = intersection.PrimJobID;
                 intersectionNode.UseJobIdForSecondaryFeatureClass = intersection.SecJobID;
@@ -1029,7 +1029,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             var loadAll = domainEntryIds == null;
 
             var entryNodes = new ObservableCollection<DomainEntryNode>();
-            foreach (var entry in domain.Entries)
+            foreach (DomainEntry entry in domain.Entries)
             {
                 // A null ID list loads every entry; otherwise entries whose IDs are not in the
                 // list are left out, and an empty list gives a table with no entries.
@@ -1061,7 +1061,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 
         [NotNull]
         private ObservableCollection<RowNode> LoadTableData([NotNull] FeatureClass featureClass,
-                                                            [NotNull] ObservableCollection<TableAttributeNode> attributes, bool loadGeometry, bool loadDbNull,
+                                                            [NotNull] System.Collections.ObjectModel.ObservableCollection<TableAttributeNode> attributes, bool loadGeometry, bool loadDbNull,
                                                             [CanBeNull] ICollection<long> rowIds)
         {
             var rows = new ObservableCollection<RowNode>();

@@ -6,5 +6,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
     public static class HelpIds
     {
         public const string ChangeVaultPasswordDialog = "ChangeVaultPasswordDialog";
+        public const string LoginDialog = "LoginDialog";
     }
 }

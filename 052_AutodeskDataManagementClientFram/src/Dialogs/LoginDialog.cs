@@ -14,7 +14,6 @@ using Autodesk.DataManagement.Client.Framework.Internal.Automation;
 using Autodesk.DataManagement.Client.Framework.Internal.TaskExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Named;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.ViewModels;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
@@ -195,7 +194,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
             {
                 if (m_viewModel.AutoLogin)
                 {
-                    Autodesk.DataManagement.Client.Framework.Forms.Library.ShowError(Resource.AdskIdAutoLoginErrorMessage, Resource.AdskIdAutoLoginErrorTitle);
+                    Autodesk.DataManagement.Client.Framework.Forms.Library.ShowError(Resource.JalranixIdAutoLoginErrorMessage, Resource.JalranixIdAutoLoginErrorTitle);
                     m_viewModel.AutoLogin = false;
                 }
                 // After we display this message, prioritize displaying the closest standard login dialog.

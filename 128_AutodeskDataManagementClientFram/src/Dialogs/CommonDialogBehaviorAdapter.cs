@@ -66,6 +66,32 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Dialogs
         /// </summary>
         public Diagnostics SuppressDiagnostics { get; set; }
 
+        /// <summary>
+        /// Replays a recorded action, the name of the dialog result it ended with: OK clicks the
+        /// dialog's accept button, Cancel its cancel button, any other result closes it with that
+        /// result.
+        /// </summary>
+        public void PerformAction(string action)
+        {
+            DialogResult result;
+            if (!Enum.TryParse(action, out result))
+            {
+                throw new ArgumentException("action");
+            }
+            if (result == DialogResult.OK && m_dialog.AcceptButton != null)
+            {
+                m_dialog.AcceptButton.PerformClick();
+            }
+            else if (result == DialogResult.Cancel && m_dialog.CancelButton != null)
+            {
+                m_dialog.CancelButton.PerformClick();
+            }
+            else
+            {
+                m_dialog.DialogResult = result;
+            }
+        }
+
         private void helpButton_Click(object sender, EventArgs e)
         {
             var helpProvider = Library.ApplicationConfiguration.CustomHelpProvider;

@@ -239,6 +239,13 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
       }
     }
 
+    public U GetTopMost<U>() where U : class
+    {
+      // As the collections do it: a match further up wins over the direct parent.
+      U top = Parent != null ? ((IWithParent)Parent).GetTopMost<U>() : null;
+      return top ?? Parent as U;
+    }
+
     public Boolean Delete()
     {
       if (Parent == null)
@@ -497,7 +504,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
     /// nodes of an external data model render as "".
     /// </summary>
     [NotNull]
-    public String ToString([NotNull] Object component, [CanBeNull] String indent)
+    public String ToString([NotNull] Object component, [CanBeNull] String indent = null)
     {
       if (String.IsNullOrEmpty(Content))
       {
@@ -674,7 +681,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
           if(o is IEnabled && !((IEnabled)o).Enabled)
             continue;
 
-          if(o is IOperation && ((IOperation)o).Operation == StructureOperation.Deleted)
+          if(o is IOperation && ((IOperation)o).Operation == StructureOperation.Delete)
             continue;
 
           var valueAsString = GetSubValues(o, indent);

@@ -8,6 +8,7 @@ namespace Autodesk.IndustryModelEditor.Properties
     using System.Globalization;
     using System.Resources;
     using JetBrains.Annotations;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
     using KeyNames = global::Autodesk.IndustryModelEditor.Properties.Resources.KeyNames;
 

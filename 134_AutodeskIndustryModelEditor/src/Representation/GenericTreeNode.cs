@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Update.Xml;
 using JetBrains.Annotations;
+using IWithParent = Autodesk.Map.IM.Update.Xml.IWithParent;
 
 namespace Autodesk.IndustryModelEditor.Representation
 {
@@ -107,7 +108,7 @@ namespace Autodesk.IndustryModelEditor.Representation
             RecursiveHelper.EnumerateOverItem<IOperation>(newItem, delegate (IOperation item, object[] parameters)
             {
                 if (item.Operation == StructureOperation.Delete)
-                    item.Operation = StructureOperation.Nothing;
+                    item.Operation = StructureOperation.None;
             });
         }
     }

@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
         /// </summary>
         /// <param name="featureClass">The asset <see cref="FeatureClass"/>.</param>
         public Asset([NotNull] FeatureClass featureClass)
-            : this(featureClass.Name, featureClass.Type, featureClass.Caption, LrsBehavior.PROPORTIONAL, LrsOrientationBehavior.ORTHOGONAL, false)
+            : this(featureClass.Name, featureClass.Type, featureClass.Caption, LrsBehavior.Normal, LrsOrientationBehavior.Perpendicular, false)
         {
         }
 

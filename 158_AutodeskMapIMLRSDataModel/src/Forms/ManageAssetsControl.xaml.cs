@@ -12,11 +12,11 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.LRS.DataModel.Properties;
-using Autodesk.Map.IM.LRS.Service;
+
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Tools.Localization;
-using FeatureClass = Autodesk.Map.IM.LRS.Service.FeatureClass;
+using FeatureClass = Autodesk.Map.IM.LRS.DataModel.Forms.FeatureClass;
 using MessageBox = System.Windows.MessageBox;
 
 namespace Autodesk.Map.IM.LRS.DataModel.Forms
@@ -295,7 +295,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
 			{
 				var behaviorTypes = new[]
 				{
-												new LocalizedEnumItemWrapper<LrsBehavior>(LrsBehavior.CreateDynamicSegment),
+												new LocalizedEnumItemWrapper<LrsBehavior>(LrsBehavior.Normal),
 												new LocalizedEnumItemWrapper<LrsBehavior>(LrsBehavior.Anchor),
 												new LocalizedEnumItemWrapper<LrsBehavior>(LrsBehavior.Link)
 					};
@@ -476,7 +476,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
 						foundEntries.Add(keyValuePair);
 					}
 				}
-				catch (Exception)
+				catch (System.Exception)
 				{
 					// Text that is not a valid regular expression throws here. This drops the hits
 					// collected so far, but the loop goes on with the remaining captions.
@@ -556,7 +556,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
 						SelectedAssets.Insert(index, new Asset(fclass));
 						OnConfigurationChanged(EventArgs.Empty);
 					}
-					catch (Exception)
+					catch (System.Exception)
 					{
 						//make sure the Control state is consistent
 						InitializeDataModelTree();

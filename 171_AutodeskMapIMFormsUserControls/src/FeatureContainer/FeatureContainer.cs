@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.FeatureContainers;
-using Autodesk.Map.IM.Data.MetaData.Helper;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception.DbException;

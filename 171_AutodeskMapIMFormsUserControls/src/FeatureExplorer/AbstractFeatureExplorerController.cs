@@ -6,7 +6,6 @@ using System.Reflection;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Data.Doc.Themes;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms.UserControls.Properties;
 using Autodesk.Map.IM.Settings;

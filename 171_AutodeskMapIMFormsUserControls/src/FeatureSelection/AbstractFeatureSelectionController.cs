@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Forms.Desktop.Base;
+using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls;

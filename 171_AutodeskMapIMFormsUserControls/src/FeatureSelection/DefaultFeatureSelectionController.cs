@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Forms.UserControls.FeatureSelection;
 using Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Forms.Desktop.Base;
+using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.UserControls.Properties;

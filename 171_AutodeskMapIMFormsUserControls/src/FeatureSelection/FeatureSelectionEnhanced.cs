@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Forms.Desktop.Viz;
 using Autodesk.Map.IM.Forms.UserControls.CollapsibleGroupBox;
 using Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls;
 using Autodesk.Map.IM.Forms.UserControls.FeatureSelection.Filter;

@@ -3,7 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Forms.Desktop.Base;
+using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.UserControls.Properties;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Config;

@@ -12,7 +12,7 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 using System.Windows.Forms;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Desktop.Base;
+using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Utilities;

@@ -78,6 +78,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
 
         public Keys ShortCutKeys { get; set; }
 
+        /// <summary>The item's place in its menu: lower first.</summary>
+        public int DisplayIndex { get; set; }
+
         /// <summary>
         /// The key of the control (grid, feature container) that the item is meant for.
         /// </summary>

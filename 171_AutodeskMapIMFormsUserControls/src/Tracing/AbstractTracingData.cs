@@ -6,7 +6,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
     /// <summary>
     /// The data of an TracingControl
     /// </summary>
-    public class AbstractTracingData : Tools.DataValidation.ValidationBaseNotify
+    public class AbstractTracingData : Autodesk.Map.IM.Tools.DataValidation.ValidationBaseNotify
     {
         /// <summary>
         /// Every property of this data reads through the controller, so the controller owns the

@@ -9,7 +9,7 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 using Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls;
 using Autodesk.Map.IM.Forms.UserControls.Tracing.Result;
 using Autodesk.Map.IM.Tracing;
-using ApplicationException = Autodesk.Map.IM.Exception.ApplicationException;
+using ApplicationException = System.ApplicationException;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 {

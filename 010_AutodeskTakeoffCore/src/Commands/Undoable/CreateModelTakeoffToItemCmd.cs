@@ -2,30 +2,14 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Interfaces.Markups;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.Markups;
 using Autodesk.Takeoff.Common;
-using Autodesk.Takeoff.Common.Geometry2D;
 using Autodesk.Takeoff.DataModel;
-using Autodesk.Takeoff.Common.Persistence;
-using Autodesk.Takeoff.Common.Copy;
-using Autodesk.Takeoff.Utilities.Log;
-using Autodesk.Takeoff.Common.Calculate;
-using Autodesk.Takeoff.Common.Markups.Properties;
-using Autodesk.Takeoff.Common.Values;
-using Autodesk.Takeoff.Common.Formula;
-using Autodesk.Takeoff.Common.Scaling;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Utilities.UOM;
 using System.Data;
 using ADODB;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
-using Autodesk.Takeoff.Core.Persistence.Entities;
-using Autodesk.Takeoff.Core.CTakeoffTool.Takeoff;
-using Autodesk.Takeoff.Core.Commands.Markup;
-using Autodesk.Takeoff.Utilities.CommandPattern.Command;
-using Autodesk.Takeoff.Core.Commands.Entity;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable
 {    

@@ -9,7 +9,6 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
     using Autodesk.Takeoff.Common.Interfaces;
     using Autodesk.Takeoff.Core.Entities;
     using Autodesk.Takeoff.Core.Entities.UI;
-    using Autodesk.Takeoff.Utilities.LocalizationFramework;
     using Autodesk.Takeoff.Utilities.UOM;
     using Autodesk.Takeoff.Utilities.Parsers;
     using Autodesk.Takeoff.Core.Commands.Undoable.PropertyModifyCommands;
@@ -99,7 +98,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     newCost.QuantityType = costComputationInfo.MaterialCostQuantityType;
                 }
 
-                costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.MaterialCost), newCost);
+                costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.Material), newCost);
             }
 
             // A difference in either the unit cost or the quantity type is enough to replace the
@@ -113,7 +112,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     newCost.UnitCost = costComputationInfo.LaborUnitCost;
                     newCost.QuantityType = costComputationInfo.LaborCostQuantityType;
 
-                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.LaborCost), newCost);
+                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.Labor), newCost);
                 }
             }
 
@@ -126,7 +125,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     newCost.UnitCost = costComputationInfo.SubcontractorUnitCost;
                     newCost.QuantityType = costComputationInfo.SubcontractorCostQuantityType;
 
-                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.SubcontractorCost), newCost);
+                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.Subcontractor), newCost);
                 }
             }
 
@@ -139,7 +138,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     newCost.UnitCost = costComputationInfo.EquipmentUnitCost;
                     newCost.QuantityType = costComputationInfo.EquipmentCostQuantityType;
 
-                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.EquipmentCost), newCost);
+                    costs.Add(new KeyValuePair<ITakeoffItem, CostType>(takeoffItem, CostType.Equipment), newCost);
                 }
             }
 
@@ -479,12 +478,12 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 newMeasuredQuantity.DefaultFormula = quantityInfo.MeasuredQuantityName;
 
                 // set uom type
-                UnitType uomType = UnitType.Unknown;
-                // The converter also reports the unit type through the ref argument. Both the unit
+                UnitType uomType = UnitType.Underfinded;
+                // The converter also reports the unit type through the out argument. Both the unit
                 // and its type are passed to the helper.
-                UnitOfMeasurement measuredQuantityUom = UOMStringConverter.ConvertStringToUOM(quantityInfo.MeasuredQuantityUOM, ref uomType);
+                UnitOfMeasurement measuredQuantityUom = UOMStringConverter.ConvertStringToUOM(quantityInfo.MeasuredQuantityUOM, out uomType);
                 QuantityModifyHelper.SetQuantityUnit(newMeasuredQuantity, measuredQuantityUom, uomType);
-                newQuantities.Add(new KeyValuePair<ITakeoffEntity, TakeoffQuantityType>(sourceItem, TakeoffQuantityType.MeasuredQuantity), newMeasuredQuantity);
+                newQuantities.Add(new KeyValuePair<ITakeoffEntity, TakeoffQuantityType>(sourceItem, TakeoffQuantityType.Quantity1), newMeasuredQuantity);
             }
 
             if (quantityInfo.CalculatedQuantityName != sourceItem.Quantity2.DefaultFormula || quantityInfo.CalculatedQuantityUOM != sourceItem.Quantity2.UomAbbreviation)
@@ -493,10 +492,10 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 newCalculatedQuantity.DefaultFormula = quantityInfo.CalculatedQuantityName;
 
                 // set uom type
-                UnitType uomType = UnitType.Unknown;
-                UnitOfMeasurement calculatedQuantityUom = UOMStringConverter.ConvertStringToUOM(quantityInfo.CalculatedQuantityUOM, ref uomType);
+                UnitType uomType = UnitType.Underfinded;
+                UnitOfMeasurement calculatedQuantityUom = UOMStringConverter.ConvertStringToUOM(quantityInfo.CalculatedQuantityUOM, out uomType);
                 QuantityModifyHelper.SetQuantityUnit(newCalculatedQuantity, calculatedQuantityUom, uomType);
-                newQuantities.Add(new KeyValuePair<ITakeoffEntity, TakeoffQuantityType>(sourceItem, TakeoffQuantityType.CalculatedQuantity), newCalculatedQuantity);
+                newQuantities.Add(new KeyValuePair<ITakeoffEntity, TakeoffQuantityType>(sourceItem, TakeoffQuantityType.Quantity2), newCalculatedQuantity);
             }
 
             // Measured and calculated changes share one command, so they undo together.

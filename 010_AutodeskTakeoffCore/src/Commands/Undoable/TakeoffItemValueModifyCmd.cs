@@ -4,7 +4,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Core.Dal;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Core.Entities.UI;
 using Autodesk.Takeoff.Utilities.Attributes;
@@ -44,20 +43,20 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             {
                 return;
             }
-            IOverridableValue itemHeight = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.ItemHeight);
+            IOverridableValue itemHeight = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.Height);
             if(itemHeight != null)
             {
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemHeight, itemHeight);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Height, itemHeight);
             }
-            IOverridableValue itemThickness = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.ItemThickness);
+            IOverridableValue itemThickness = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.Thickness);
             if (itemThickness != null)
             {
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemThickness, itemThickness);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Thickness, itemThickness);
             }
-            IOverridableValue itemWidth = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.ItemWidth);
+            IOverridableValue itemWidth = mCloneSourceItem.GetBaseDimensionValue(TakeoffValueType.Width);
             if (itemWidth != null)
             {
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemWidth, itemWidth);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Width, itemWidth);
             }
             // Undo saves and raises the change event like DoExecute but adds no changed-dimension
             // list to the event.
@@ -83,41 +82,41 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 IOverridableValue itemHeight = ValueFactory.CreateLinearValue(
                         double.Parse(mItemData.HeightValue, System.Globalization.CultureInfo.CurrentCulture),
                         UOMStringConverter.ConvertStringToUOM(mItemData.HeighUOM));
-                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.ItemHeight, itemHeight);
+                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.Height, itemHeight);
 
                 // A separate value instance is built for the base dimension rather than reusing
                 // the one passed to SetValue.
                 itemHeight = ValueFactory.CreateLinearValue(
                         double.Parse(mItemData.HeightValue, System.Globalization.CultureInfo.CurrentCulture),
                         UOMStringConverter.ConvertStringToUOM(mItemData.HeighUOM));
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemHeight, itemHeight);
-                changedType.Add(TakeoffValueType.ItemHeight);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Height, itemHeight);
+                changedType.Add(TakeoffValueType.Height);
             }
             if (mItemData.WidthValue != null && mItemData.WidthUOM != null)
             {
                 IOverridableValue itemWidth = ValueFactory.CreateLinearValue(
                          double.Parse(mItemData.WidthValue, System.Globalization.CultureInfo.CurrentCulture),
                          UOMStringConverter.ConvertStringToUOM(mItemData.WidthUOM));
-                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.ItemWidth, itemWidth);
+                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.Width, itemWidth);
 
                 itemWidth = ValueFactory.CreateLinearValue(
                     double.Parse(mItemData.WidthValue, System.Globalization.CultureInfo.CurrentCulture),
                     UOMStringConverter.ConvertStringToUOM(mItemData.WidthUOM));
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemWidth, itemWidth);
-                changedType.Add(TakeoffValueType.ItemWidth);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Width, itemWidth);
+                changedType.Add(TakeoffValueType.Width);
             }
             if (mItemData.ThicknessValue != null && mItemData.ThicknessUOM != null)
             {
                 IOverridableValue itemThickness = ValueFactory.CreateLinearValue(
                        double.Parse(mItemData.ThicknessValue, System.Globalization.CultureInfo.CurrentCulture),
                        UOMStringConverter.ConvertStringToUOM(mItemData.ThicknessUOM));
-                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.ItemThickness, itemThickness);
+                (mSourceItem as ITakeoffEntity).SetValue(TakeoffValueType.Thickness, itemThickness);
 
                 itemThickness = ValueFactory.CreateLinearValue(
                       double.Parse(mItemData.ThicknessValue, System.Globalization.CultureInfo.CurrentCulture),
                       UOMStringConverter.ConvertStringToUOM(mItemData.ThicknessUOM));
-                mSourceItem.SetBaseDimensionValue(TakeoffValueType.ItemThickness, itemThickness);
-                changedType.Add(TakeoffValueType.ItemThickness);
+                mSourceItem.SetBaseDimensionValue(TakeoffValueType.Thickness, itemThickness);
+                changedType.Add(TakeoffValueType.Thickness);
             }
             // The item is saved before listeners are notified, so handlers reading it see the
             // stored state.

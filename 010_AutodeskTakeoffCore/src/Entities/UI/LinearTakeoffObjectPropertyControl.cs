@@ -1,5 +1,4 @@
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.DataSource;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Utilities;
 using Autodesk.Takeoff.DataModel;
@@ -232,9 +231,9 @@ namespace Autodesk.Takeoff.Core.Entities.UI
             // events fired during construction raise nothing, since no handler can be attached
             // yet.
             InitializeDimensionGroupBox();
-            // Only an entity of type TakeoffItem is read. Null or any other type gets the project
+            // Only a linear entity is read. Null or any other type gets the project
             // defaults.
-            if (item != null && item.Type == TakeoffEntityType.TakeoffItem)
+            if (item != null && item.Type == TakeoffEntityType.Linear)
             {
                 ShowObjectGeneralProperty(item);
             }
@@ -269,7 +268,7 @@ namespace Autodesk.Takeoff.Core.Entities.UI
                     // On a DropDownList, setting Text selects the item with that text.
                     mComboBoxLinearHeightUOM.Text = heightValue.UomAbbreviation;
                 }
-                IOverridableValue wickValue = item.GetBaseDimensionValue(TakeoffValueType.Wick);
+                IOverridableValue wickValue = item.GetBaseDimensionValue(TakeoffValueType.Thickness);
                 if (wickValue != null)
                 {
                     mTextBoxLinearThickness.Text = wickValue.OriginalValue.ToString(CultureInfo.CurrentCulture);
@@ -439,7 +438,7 @@ namespace Autodesk.Takeoff.Core.Entities.UI
                 // feet gives 6. Empty or non-numeric text makes double.Parse throw, so callers
                 // need a valid number and a selected unit.
                 IOverridableValue wickValue = ValueFactory.CreateLinearValue(double.Parse(ThicknessValue, CultureInfo.CurrentCulture), UOMStringConverter.ConvertStringToUOM(ThicknessUOM));
-                double linearValue = wickValue.GetValueAs(UnitOfMeasurement.Inch);
+                double linearValue = wickValue.GetValueAs(UnitOfMeasurement.Inches);
 
                 return linearValue;
             }

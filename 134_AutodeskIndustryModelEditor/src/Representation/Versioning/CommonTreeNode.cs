@@ -71,7 +71,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
 	{
 		public CommonClassTreeNode([NotNull] CommonClassNode item, [NotNull] Func<object, bool> childrenFilter) : base(item, childrenFilter)
 		{
-			ImageIndex = SelectedImageIndex = ImageListProvider.GetImageIndex(IconNames.Module);
+			ImageIndex = SelectedImageIndex = ImageListProvider.GetImageIndex(IconNames.Module.ToString());
 		}
 	}
 
@@ -79,7 +79,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
 	{
 		public CommonTableTreeNode([NotNull] CommonTableNode item, [NotNull] Func<object, bool> childrenFilter) : base(item, childrenFilter)
 		{
-			ImageIndex = SelectedImageIndex = ImageListProvider.GetImageIndex(IconNames.Variable);
+			ImageIndex = SelectedImageIndex = ImageListProvider.GetImageIndex(IconNames.Variable.ToString());
 		}
 	}
 }

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.IndustryModelEditor.Properties;
-using Autodesk.Map.IM.Forms.UserControls.Commands;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
 using Autodesk.Map.IM.Forms.UserControls.Representation;
 using Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode;

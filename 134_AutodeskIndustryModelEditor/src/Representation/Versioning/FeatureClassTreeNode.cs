@@ -27,7 +27,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
     /// </summary>
     [Serializable]
     [DebuggerDisplay("FC: {Item.Name}")]
-    public class FeatureClassTreeNode : GenericTreeNode<FeatureClassNode>, IPaste<FeatureClassNode>, IPaste<TableAttributeNode>, IPaste<RowNode>, IPaste<IndexNode>
+    public class FeatureClassTreeNode : Representation.GenericTreeNode<FeatureClassNode>, IPaste<FeatureClassNode>, IPaste<TableAttributeNode>, IPaste<RowNode>, IPaste<IndexNode>
     {
         public FeatureClassTreeNode([NotNull] FeatureClassNode item, [NotNull] Func<object, bool> childrenFilter)
             : base(item, childrenFilter, GetRepresentation)
@@ -172,7 +172,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
                                                      Resources.ApplicationTitleTopobaseStructureEditor,
                                                      null,
                                                      TaskDialogButtons.YesNo,
-                                                     TaskDialogIcons.Question,
+                                                     TaskDialogIcons.Information,
                                                      missingAttributesString);
 
                         if (result == TaskDialogResult.Yes)

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.IndustryModelEditor.Properties;
-using Autodesk.Map.IM.Forms.UserControls.Commands;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
 using Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode;
 using Autodesk.Map.IM.ImageResources.Desktop;

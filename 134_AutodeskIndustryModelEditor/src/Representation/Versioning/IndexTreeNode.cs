@@ -18,7 +18,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
     /// </summary>
     [Serializable]
     [DebuggerDisplay("Sequence: {Item.Name}")]
-    public class IndexTreeNode : GenericTreeNode<IndexNode>
+    public class IndexTreeNode : Representation.GenericTreeNode<IndexNode>
     {
         public IndexTreeNode([NotNull] IndexNode node, [NotNull] Func<object, bool> childrenFilter)
             : base(node, childrenFilter, GetTreeRepresentation)

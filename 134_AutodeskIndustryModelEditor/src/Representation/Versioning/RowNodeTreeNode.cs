@@ -17,7 +17,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
     /// XPathDocument.
     /// </summary>
     [Serializable]
-    public class RowNodeTreeNode : GenericTreeNode<RowNode>, IPaste<CellNode>
+    public class RowNodeTreeNode : Representation.GenericTreeNode<RowNode>, IPaste<CellNode>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="RowNodeTreeNode"/> class with a

@@ -9,6 +9,8 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
 
     using JetBrains.Annotations;
 
+    using IWithParent = Autodesk.Map.IM.Update.Xml.IWithParent;
+
     /// <summary>
     /// Collection node for a list of <see cref="RowNode"/>s .
     /// </summary>

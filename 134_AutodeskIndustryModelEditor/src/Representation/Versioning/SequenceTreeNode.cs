@@ -16,7 +16,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
     /// </summary>
     [Serializable]
     [DebuggerDisplay("Sequence: {Item.Name}")]
-    public class SequenceTreeNode : GenericTreeNode<SequenceNode>
+    public class SequenceTreeNode : Representation.GenericTreeNode<SequenceNode>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SequenceTreeNode"/> class with a sequence XML node as its item.

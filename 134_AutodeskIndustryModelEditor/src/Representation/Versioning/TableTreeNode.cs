@@ -14,7 +14,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
     /// </summary>
     [Serializable]
     [System.Diagnostics.DebuggerDisplay("Table: {Item.Name}")]
-    public class TableTreeNode : GenericTreeNode<TableNode>
+    public class TableTreeNode : Representation.GenericTreeNode<TableNode>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="TableTreeNode"/> class with a

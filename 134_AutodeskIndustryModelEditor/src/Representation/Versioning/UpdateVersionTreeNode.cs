@@ -141,7 +141,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
       {
         args.EnableMenuItem = true;
         var settingsManager = new StandaloneSettingManager<App>();
-        settingsManager.Set(nameof(App.ExtendedMenuItemsForDevelopers), args.VisibleMenuItem);
+        settingsManager.Set("ExtendedMenuItemsForDevelopers", args.VisibleMenuItem);
         return;
       }
 
@@ -175,7 +175,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
           return "".PadLeft(y.Count, '\t') + name + ObjectExtensions.DefaultOutput(x, y, z);
         };
 
-        Tag.ExportToTextFile(fileDialog.FileName, output);
+        Tag.ExportToTextFile(fileDialog.FileName, output, null, null);
       }
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Browse;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Tools;

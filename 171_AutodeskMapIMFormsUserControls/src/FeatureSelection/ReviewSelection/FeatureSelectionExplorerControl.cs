@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Autodesk.Map.IM.Browse;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Tools;

@@ -15,9 +15,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
         /// <summary>
         /// Same as the two-argument form, additionally placing the entry in the given menu group.
         /// </summary>
-        public TreeNodeMenuItemAttribute([CanBeNull] string key,
-                                         [CanBeNull] string captionResourceName,
-                                         MenuItemGroup group) : base(key, captionResourceName, group)
+        public TreeNodeMenuItemAttribute([CanBeNull] string id,
+                                         [CanBeNull] string resourceString,
+                                         MenuItemGroup group) : base(id, resourceString, group)
         {
         }
     }

@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Provides a default <see cref="ITracingFeatureSelectionValidator"/> validator for the tracing
     /// feature selections.

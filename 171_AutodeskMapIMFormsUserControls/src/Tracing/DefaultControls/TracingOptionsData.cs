@@ -3,7 +3,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
     using System;
     using System.Collections.Generic;
 
-    using Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
+    using static Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
     using Autodesk.Map.IM.Logging;
     using Autodesk.Map.IM.Tools.Localization;
 

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Data;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Map.MapLogic.HighlightLayer;
 using Autodesk.Map.IM.Forms.UserControls.Properties;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Collections.Generic;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result

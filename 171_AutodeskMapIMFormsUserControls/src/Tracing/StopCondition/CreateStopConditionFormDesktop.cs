@@ -24,6 +24,7 @@ using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
   /// <summary>
   /// Dialog that picks, creates, edits or deletes a stop condition for a logical topology. The
   /// result is read through StopCondition.

@@ -12,6 +12,7 @@ using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 	#region CreateStopConditionFormWeb class
 
 	/// <summary>

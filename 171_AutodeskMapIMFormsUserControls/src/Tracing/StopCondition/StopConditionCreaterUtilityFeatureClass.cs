@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.DAL.Query;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 {

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Data.Doc.Catalog;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Forms.UserControls.Properties;
-using Autodesk.Map.IM.Data.Doc.FCs;
 using Padding = System.Windows.Forms.Padding;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition

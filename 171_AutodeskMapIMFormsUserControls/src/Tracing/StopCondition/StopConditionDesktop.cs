@@ -8,13 +8,11 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Data.Doc.FCs;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.Properties;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 using Autodesk.Map.IM.ImageResources.Tiff;
-using Autodesk.Map.IM.Forms.Windows;
 using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition

@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
         /// </summary>
         /// <param name="ex">The exception that occured.</param>
         /// <returns>True if the exception could be handled, false if the exception is unknown.</returns>
-        public bool ShowTracingErrorMessage(Exception ex)
+        public bool ShowTracingErrorMessage(System.Exception ex)
         {
             if (ex is Autodesk.Map.IM.Forms.Desktop.StatusFormException)
             {

@@ -1,5 +1,4 @@
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Core.SystemEntities;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.DataModel.Entities;
 

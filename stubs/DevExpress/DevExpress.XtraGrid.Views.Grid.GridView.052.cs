@@ -1,0 +1,869 @@
+// Stands in for the DevExpress WinForms suite: the table view of DevExpress.XtraGrid (GridView with
+// its options, sorting, selection, cell editing events, hit test and view info; GridControl's data
+// binding through its main view; GridColumn's sort and size settings), built on the WinForms
+// DataGridView (only the members the parts call). Rows are shown in the view's sort order, one
+// grid row a data row; group rows are not drawn.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.Data
+{
+    public enum ColumnSortOrder
+    {
+        None,
+        Ascending,
+        Descending
+    }
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public class SelectionChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace DevExpress.XtraEditors.ViewInfo
+{
+    /// <summary>What a text editor shows in a cell; here it shows no context image.</summary>
+    public class TextEditViewInfo
+    {
+        public Rectangle ContextImageBounds { get; set; }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public partial class RepositoryItem
+    {
+        private bool m_enabled = true;
+
+        public bool Enabled { get { return m_enabled; } set { m_enabled = value; } }
+    }
+
+    public partial class RepositoryItemTextEdit
+    {
+        private readonly ContextImageOptions m_contextImageOptions = new ContextImageOptions();
+
+        public ContextImageOptions ContextImageOptions { get { return m_contextImageOptions; } }
+    }
+
+    public class ContextImageOptions
+    {
+        public Image Image { get; set; }
+        public DevExpress.XtraEditors.ContextImageAlignment Alignment { get; set; }
+    }
+}
+
+namespace DevExpress.XtraEditors
+{
+    public enum ContextImageAlignment
+    {
+        Near,
+        Far
+    }
+}
+
+namespace DevExpress.Utils
+{
+    public class ToolTipControlInfo
+    {
+        public ToolTipControlInfo(object obj, string text, string title)
+        {
+            Object = obj;
+            Text = text;
+            Title = title;
+        }
+
+        public object Object { get; private set; }
+        public string Text { get; private set; }
+        public string Title { get; private set; }
+    }
+
+    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
+
+    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
+    {
+        public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, Point controlMousePosition)
+        {
+            SelectedControl = control;
+            ControlMousePosition = controlMousePosition;
+        }
+
+        public Control SelectedControl { get; private set; }
+        public Point ControlMousePosition { get; private set; }
+        public object SelectedObject { get; set; }
+        public ToolTipControlInfo Info { get; set; }
+    }
+
+    public partial class ToolTipController
+    {
+        /// <summary>Asked, as the pointer rests over a control, what tool tip to show.</summary>
+        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
+
+        /// <summary>Shows the tool tip the handlers give for the point of the control, if any.</summary>
+        public void ShowActiveObjectInfo(Control control, Point controlMousePosition)
+        {
+            var args = new ToolTipControllerGetActiveObjectInfoEventArgs(control, controlMousePosition);
+            ToolTipControllerGetActiveObjectInfoEventHandler handler = GetActiveObjectInfo;
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+            SetToolTip(control, args.Info == null ? null : args.Info.Text);
+        }
+    }
+
+    /// <summary>The controller shared by the controls that set no own one.</summary>
+    public class DefaultToolTipController : Component
+    {
+        private static readonly ToolTipController s_default = new ToolTipController();
+
+        public DefaultToolTipController()
+        {
+        }
+
+        public DefaultToolTipController(IContainer container)
+        {
+            if (container != null)
+            {
+                container.Add(this);
+            }
+        }
+
+        public ToolTipController DefaultController { get { return s_default; } }
+
+        public void SetAllowHtmlText(Control control, DefaultBoolean value)
+        {
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid
+{
+    public partial class GridControl
+    {
+        private readonly ViewCollection m_viewCollection = new ViewCollection();
+        private object m_dataSource;
+        private int m_updateCount;
+
+        public ViewCollection ViewCollection { get { return m_viewCollection; } }
+
+        public DevExpress.Utils.ToolTipController ToolTipController { get; set; }
+
+        /// <summary>
+        /// The rows' data. A table view with columns shows the rows in its sort order; otherwise
+        /// the data grid binds the source itself.
+        /// </summary>
+        public new object DataSource
+        {
+            get { return m_dataSource; }
+            set
+            {
+                m_dataSource = value;
+                RefreshDataSource();
+            }
+        }
+
+        public void BeginUpdate()
+        {
+            m_updateCount++;
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            m_updateCount = Math.Max(0, m_updateCount - 1);
+            ResumeLayout();
+            if (m_updateCount == 0)
+            {
+                Invalidate();
+            }
+        }
+
+        public void RefreshDataSource()
+        {
+            GridView view = MainView as GridView;
+            if (view != null && view.Columns.Count > 0)
+            {
+                view.Bind(m_dataSource as IEnumerable);
+            }
+            else
+            {
+                base.DataSource = m_dataSource;
+            }
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (ToolTipController != null)
+            {
+                ToolTipController.ShowActiveObjectInfo(this, e.Location);
+            }
+        }
+    }
+
+    public enum ColumnSortMode
+    {
+        Default,
+        Value,
+        DisplayText,
+        Custom
+    }
+
+    public class ViewCollection : System.Collections.ObjectModel.Collection<BaseView>
+    {
+        public void AddRange(BaseView[] views)
+        {
+            foreach (BaseView view in views)
+            {
+                Add(view);
+            }
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Columns
+{
+
+    public partial class GridColumn
+    {
+        private readonly AppearanceObject m_appearanceHeader = new AppearanceObject();
+        private int m_width = 75;
+
+        public string Name { get; set; }
+        public string FieldNameSortGroup { get; set; }
+        public ColumnSortMode SortMode { get; set; }
+        public AppearanceObject AppearanceHeader { get { return m_appearanceHeader; } }
+        public int MinWidth { get; set; }
+
+        public int Width
+        {
+            get { return m_width; }
+            set { m_width = Math.Max(value, MinWidth); }
+        }
+
+        /// <summary>The width the caption needs in the header's font, with room for the margins.</summary>
+        public int GetHeaderBestWidth()
+        {
+            return TextRenderer.MeasureText(Caption ?? string.Empty, AppearanceHeader.Font).Width + 12;
+        }
+    }
+
+    public partial class OptionsColumn
+    {
+        private bool m_allowSize = true;
+
+        public bool FixedWidth { get; set; }
+        public bool AllowSize { get { return m_allowSize; } set { m_allowSize = value; } }
+    }
+
+    public partial class GridColumnCollection
+    {
+        public void AddRange(GridColumn[] columns)
+        {
+            foreach (GridColumn column in columns)
+            {
+                Add(column);
+            }
+        }
+    }
+
+    public class GridColumnSortInfo
+    {
+        public GridColumnSortInfo(GridColumn column, DevExpress.Data.ColumnSortOrder sortOrder)
+        {
+            Column = column;
+            SortOrder = sortOrder;
+        }
+
+        public GridColumn Column { get; private set; }
+        public DevExpress.Data.ColumnSortOrder SortOrder { get; private set; }
+    }
+
+    public class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
+    {
+        public void AddRange(GridColumnSortInfo[] infos)
+        {
+            foreach (GridColumnSortInfo info in infos)
+            {
+                Add(info);
+            }
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public class CellValueChangedEventArgs : EventArgs
+    {
+        public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            Value = value;
+        }
+
+        public int RowHandle { get; private set; }
+        public GridColumn Column { get; private set; }
+        public object Value { get; private set; }
+    }
+
+    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
+
+    public class CustomColumnSortEventArgs : EventArgs
+    {
+        public CustomColumnSortEventArgs(GridColumn column, object value1, object value2)
+        {
+            Column = column;
+            Value1 = value1;
+            Value2 = value2;
+        }
+
+        public GridColumn Column { get; private set; }
+        public object Value1 { get; private set; }
+        public object Value2 { get; private set; }
+        public int Result { get; set; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void CustomColumnSortEventHandler(object sender, CustomColumnSortEventArgs e);
+
+    public class RowObjectCustomDrawEventArgs : EventArgs
+    {
+        private readonly Action m_defaultDraw;
+
+        public RowObjectCustomDrawEventArgs(Graphics graphics, Rectangle bounds, object info, Action defaultDraw)
+        {
+            Graphics = graphics;
+            Bounds = bounds;
+            Info = info;
+            m_defaultDraw = defaultDraw;
+        }
+
+        public Graphics Graphics { get; private set; }
+        public Rectangle Bounds { get; private set; }
+        public object Info { get; private set; }
+        public bool Handled { get; set; }
+
+        public void DefaultDraw()
+        {
+            if (m_defaultDraw != null)
+            {
+                m_defaultDraw();
+            }
+        }
+    }
+
+    public delegate void RowObjectCustomDrawEventHandler(object sender, RowObjectCustomDrawEventArgs e);
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    public enum GridHitTest
+    {
+        None,
+        Row,
+        RowCell,
+        Column
+    }
+
+    public class GridHitInfo
+    {
+        public GridHitTest HitTest { get; set; }
+        public GridColumn Column { get; set; }
+        public int RowHandle { get; set; }
+    }
+
+    public class GridGroupRowInfo
+    {
+        public string GroupText { get; set; }
+        public string GroupValueText { get; set; }
+    }
+
+    public class GridColumnInfoArgs
+    {
+        public Rectangle Bounds { get; set; }
+        public string Caption { get; set; }
+    }
+
+    public class GridCellInfo
+    {
+        public Rectangle Bounds { get; set; }
+        public object ViewInfo { get; set; }
+    }
+
+    public class GridColumnsInfo
+    {
+        private readonly GridView m_view;
+
+        internal GridColumnsInfo(GridView view)
+        {
+            m_view = view;
+        }
+
+        /// <summary>The header of a column: where the grid shows it and its caption.</summary>
+        public GridColumnInfoArgs this[GridColumn column]
+        {
+            get
+            {
+                DataGridViewColumn gridColumn = m_view.FindGridColumn(column);
+                Rectangle bounds = gridColumn == null || m_view.GridControl == null ? Rectangle.Empty
+                    : m_view.GridControl.GetColumnDisplayRectangle(gridColumn.Index, false);
+                return new GridColumnInfoArgs { Bounds = bounds, Caption = column.Caption };
+            }
+        }
+    }
+
+    public class GridViewInfo : DevExpress.XtraGrid.Views.Base.ViewInfo.BaseViewInfo
+    {
+        private readonly GridView m_view;
+
+        internal GridViewInfo(GridView view)
+        {
+            m_view = view;
+            ColumnsInfo = new GridColumnsInfo(view);
+        }
+
+        public GridColumnsInfo ColumnsInfo { get; private set; }
+
+        /// <summary>The cell at a hit, with a text editor's view for the text cells.</summary>
+        public GridCellInfo GetGridCellInfo(GridHitInfo hitInfo)
+        {
+            DataGridViewColumn gridColumn = m_view.FindGridColumn(hitInfo.Column);
+            if (gridColumn == null || hitInfo.RowHandle < 0 || m_view.GridControl == null)
+            {
+                return null;
+            }
+            return new GridCellInfo
+            {
+                Bounds = m_view.GridControl.GetCellDisplayRectangle(gridColumn.Index, hitInfo.RowHandle, false),
+                ViewInfo = gridColumn is DataGridViewCheckBoxColumn ? null : new DevExpress.XtraEditors.ViewInfo.TextEditViewInfo()
+            };
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public enum GridMultiSelectMode
+    {
+        RowSelect,
+        CellSelect,
+        CheckBoxRowSelect
+    }
+
+    public enum GroupDrawMode
+    {
+        Default,
+        Standard,
+        Office
+    }
+
+    public enum GroupFooterShowMode
+    {
+        Hidden,
+        VisibleIfExpanded,
+        VisibleAlways
+    }
+
+    public class CustomRowCellEditEventArgs : EventArgs
+    {
+        public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, DevExpress.XtraEditors.Repository.RepositoryItem repositoryItem)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+            RepositoryItem = repositoryItem;
+        }
+
+        public int RowHandle { get; private set; }
+        public GridColumn Column { get; private set; }
+        public DevExpress.XtraEditors.Repository.RepositoryItem RepositoryItem { get; set; }
+    }
+
+    public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
+
+    public class GridOptionsBehavior
+    {
+        public DefaultBoolean AlignGroupSummaryInGroupRow { get; set; }
+        public DefaultBoolean AllowFixedGroups { get; set; }
+        public DefaultBoolean AllowGroupExpandAnimation { get; set; }
+        public bool AutoExpandAllGroups { get; set; }
+    }
+
+    public class GridOptionsCustomization
+    {
+        public bool AllowColumnMoving { get; set; }
+        public bool AllowColumnResizing { get; set; }
+        public bool AllowFilter { get; set; }
+        public bool AllowGroup { get; set; }
+        public DefaultBoolean AllowMergedGrouping { get; set; }
+        public bool AllowQuickHideColumns { get; set; }
+    }
+
+    public class GridOptionsMenu
+    {
+        public bool EnableColumnMenu { get; set; }
+        public bool EnableFooterMenu { get; set; }
+        public bool EnableGroupPanelMenu { get; set; }
+        public bool ShowAutoFilterRowItem { get; set; }
+        public bool ShowDateTimeGroupIntervalItems { get; set; }
+        public bool ShowGroupSortSummaryItems { get; set; }
+    }
+
+    public class GridOptionsSelection
+    {
+        private readonly GridView m_view;
+        private bool m_multiSelect;
+
+        internal GridOptionsSelection(GridView view)
+        {
+            m_view = view;
+        }
+
+        public bool MultiSelect
+        {
+            get { return m_multiSelect; }
+            set { m_multiSelect = value; m_view.ApplyOptions(); }
+        }
+
+        public GridMultiSelectMode MultiSelectMode { get; set; }
+        public int CheckBoxSelectorColumnWidth { get; set; }
+        public DefaultBoolean ShowCheckBoxSelectorInGroupRow { get; set; }
+    }
+
+    public class GridOptionsView
+    {
+        private readonly GridView m_view;
+        private bool m_showColumnHeaders = true;
+        private bool m_showIndicator = true;
+
+        internal GridOptionsView(GridView view)
+        {
+            m_view = view;
+        }
+
+        public GroupDrawMode GroupDrawMode { get; set; }
+        public GroupFooterShowMode GroupFooterShowMode { get; set; }
+        public bool ShowChildrenInGroupPanel { get; set; }
+        public bool ShowGroupPanel { get; set; }
+
+        public bool ShowColumnHeaders
+        {
+            get { return m_showColumnHeaders; }
+            set { m_showColumnHeaders = value; m_view.ApplyOptions(); }
+        }
+
+        public bool ShowIndicator
+        {
+            get { return m_showIndicator; }
+            set { m_showIndicator = value; m_view.ApplyOptions(); }
+        }
+    }
+
+    public class GridViewAppearances
+    {
+        private readonly AppearanceObject m_groupRow = new AppearanceObject();
+
+        public AppearanceObject GroupRow { get { return m_groupRow; } }
+    }
+
+    public partial class GridView : ISupportInitialize
+    {
+        private readonly List<object> m_rows = new List<object>();
+        private readonly Dictionary<GridColumn, DataGridViewColumn> m_gridColumns = new Dictionary<GridColumn, DataGridViewColumn>();
+        private GridControl m_attachedGrid;
+
+        public GridView()
+        {
+            OptionsBehavior = new GridOptionsBehavior();
+            OptionsCustomization = new GridOptionsCustomization();
+            OptionsMenu = new GridOptionsMenu();
+            OptionsSelection = new GridOptionsSelection(this);
+            OptionsView = new GridOptionsView(this);
+            SortInfo = new GridColumnSortInfoCollection();
+            PaintAppearance = new GridViewAppearances();
+        }
+
+        public string Name { get; set; }
+        public int GroupCount { get; set; }
+        public GridOptionsBehavior OptionsBehavior { get; private set; }
+        public GridOptionsCustomization OptionsCustomization { get; private set; }
+        public GridOptionsMenu OptionsMenu { get; private set; }
+        public GridOptionsSelection OptionsSelection { get; private set; }
+        public GridOptionsView OptionsView { get; private set; }
+        public GridColumnSortInfoCollection SortInfo { get; private set; }
+        public GridViewAppearances PaintAppearance { get; private set; }
+
+        public event CellValueChangedEventHandler CellValueChanging;
+        public event CustomRowCellEditEventHandler CustomRowCellEdit;
+        public event DevExpress.Data.SelectionChangedEventHandler SelectionChanged;
+        public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;
+        public event CustomColumnSortEventHandler CustomColumnSort;
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+
+        /// <summary>The data row shown at a row handle (the grid row's index), or null.</summary>
+        public object GetRow(int rowHandle)
+        {
+            return rowHandle >= 0 && rowHandle < m_rows.Count ? m_rows[rowHandle] : null;
+        }
+
+        /// <summary>The handles of the selected rows, in their order on screen.</summary>
+        public int[] GetSelectedRows()
+        {
+            if (GridControl == null)
+            {
+                return new int[0];
+            }
+            return GridControl.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+        }
+
+        public void SelectRow(int rowHandle)
+        {
+            if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Rows.Count)
+            {
+                GridControl.Rows[rowHandle].Selected = true;
+            }
+        }
+
+        public void LayoutChanged()
+        {
+            if (GridControl != null)
+            {
+                GridControl.Invalidate();
+            }
+        }
+
+        public GridViewInfo GetViewInfo()
+        {
+            return new GridViewInfo(this);
+        }
+
+        public GridHitInfo CalcHitInfo(Point point)
+        {
+            var hitInfo = new GridHitInfo { RowHandle = -1 };
+            if (GridControl == null)
+            {
+                return hitInfo;
+            }
+            DataGridView.HitTestInfo hit = GridControl.HitTest(point.X, point.Y);
+            if (hit.Type == DataGridViewHitTestType.Cell)
+            {
+                hitInfo.HitTest = GridHitTest.Row;
+                hitInfo.RowHandle = hit.RowIndex;
+                hitInfo.Column = FindColumn(hit.ColumnIndex);
+            }
+            else if (hit.Type == DataGridViewHitTestType.ColumnHeader)
+            {
+                hitInfo.HitTest = GridHitTest.Column;
+                hitInfo.Column = FindColumn(hit.ColumnIndex);
+            }
+            return hitInfo;
+        }
+
+        internal DataGridViewColumn FindGridColumn(GridColumn column)
+        {
+            DataGridViewColumn gridColumn;
+            return column != null && m_gridColumns.TryGetValue(column, out gridColumn) ? gridColumn : null;
+        }
+
+        private GridColumn FindColumn(int index)
+        {
+            return m_gridColumns.Where(p => p.Value.Index == index).Select(p => p.Key).FirstOrDefault();
+        }
+
+        internal void ApplyOptions()
+        {
+            if (GridControl == null)
+            {
+                return;
+            }
+            GridControl.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
+            GridControl.RowHeadersVisible = OptionsView.ShowIndicator;
+            GridControl.MultiSelect = OptionsSelection.MultiSelect;
+            GridControl.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+        }
+
+        /// <summary>
+        /// Shows the rows of the source in the sort order of SortInfo (a column of the Custom sort
+        /// mode asks CustomColumnSort; equal rows keep their order), with a grid column for each
+        /// column of the view: a check box for a field of yes or no.
+        /// </summary>
+        internal void Bind(IEnumerable source)
+        {
+            GridControl grid = GridControl;
+            attach(grid);
+            m_rows.Clear();
+            if (source != null)
+            {
+                m_rows.AddRange(source.Cast<object>());
+            }
+            List<object> ordered = m_rows.ToList();
+            if (SortInfo.Count > 0)
+            {
+                var indexed = m_rows.Select((row, index) => new KeyValuePair<int, object>(index, row)).ToList();
+                indexed.Sort((a, b) =>
+                {
+                    foreach (GridColumnSortInfo info in SortInfo)
+                    {
+                        int result = compare(info.Column, a.Value, b.Value);
+                        if (info.SortOrder == DevExpress.Data.ColumnSortOrder.Descending)
+                        {
+                            result = -result;
+                        }
+                        if (result != 0)
+                        {
+                            return result;
+                        }
+                    }
+                    return a.Key.CompareTo(b.Key);
+                });
+                ordered = indexed.Select(p => p.Value).ToList();
+            }
+            m_rows.Clear();
+            m_rows.AddRange(ordered);
+
+            grid.AutoGenerateColumns = false;
+            grid.AllowUserToAddRows = false;
+            grid.AllowUserToDeleteRows = false;
+            if (grid.Columns.Count == 0)
+            {
+                m_gridColumns.Clear();
+                Type rowType = m_rows.Count > 0 ? m_rows[0].GetType() : null;
+                foreach (GridColumn column in Columns)
+                {
+                    var property = rowType == null ? null : rowType.GetProperty(column.FieldName ?? string.Empty);
+                    DataGridViewColumn gridColumn = property != null && property.PropertyType == typeof(bool)
+                        ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                    gridColumn.Name = column.Name;
+                    gridColumn.DataPropertyName = column.FieldName;
+                    gridColumn.HeaderText = column.Caption;
+                    gridColumn.Width = column.Width;
+                    gridColumn.MinimumWidth = Math.Max(2, column.MinWidth);
+                    gridColumn.Resizable = column.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False;
+                    gridColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    m_gridColumns[column] = gridColumn;
+                    grid.Columns.Add(gridColumn);
+                }
+            }
+            ApplyOptions();
+            ((DataGridView)grid).DataSource = new BindingList<object>(m_rows.ToList());
+            foreach (KeyValuePair<GridColumn, DataGridViewColumn> pair in m_gridColumns)
+            {
+                pair.Value.ReadOnly = !pair.Key.OptionsColumn.AllowEdit;
+            }
+        }
+
+        private int compare(GridColumn column, object row1, object row2)
+        {
+            object value1 = getValue(row1, column.FieldNameSortGroup ?? column.FieldName);
+            object value2 = getValue(row2, column.FieldNameSortGroup ?? column.FieldName);
+            if (column.SortMode == ColumnSortMode.Custom)
+            {
+                var args = new CustomColumnSortEventArgs(column, value1, value2);
+                CustomColumnSortEventHandler handler = CustomColumnSort;
+                if (handler != null)
+                {
+                    handler(this, args);
+                }
+                if (args.Handled)
+                {
+                    return args.Result;
+                }
+            }
+            return Comparer<object>.Default.Compare(value1, value2);
+        }
+
+        private static object getValue(object row, string fieldName)
+        {
+            var property = row == null || fieldName == null ? null : row.GetType().GetProperty(fieldName);
+            return property == null ? null : property.GetValue(row, null);
+        }
+
+        private void raiseCellValueChanging(int rowHandle, int columnIndex, object value)
+        {
+            CellValueChangedEventHandler handler = CellValueChanging;
+            if (handler != null)
+            {
+                handler(this, new CellValueChangedEventArgs(rowHandle, FindColumn(columnIndex), value));
+            }
+        }
+
+        private void attach(GridControl grid)
+        {
+            if (m_attachedGrid == grid)
+            {
+                return;
+            }
+            m_attachedGrid = grid;
+            // The bound list holds the rows themselves, so an edit in a cell writes to the row.
+            grid.CellBeginEdit += (s, e) =>
+            {
+                GridColumn column = FindColumn(e.ColumnIndex);
+                if (column == null)
+                {
+                    return;
+                }
+                var args = new CustomRowCellEditEventArgs(e.RowIndex, column, null);
+                CustomRowCellEditEventHandler handler = CustomRowCellEdit;
+                if (handler != null)
+                {
+                    handler(this, args);
+                }
+                if (!column.OptionsColumn.AllowEdit || (args.RepositoryItem != null && !args.RepositoryItem.Enabled))
+                {
+                    e.Cancel = true;
+                }
+            };
+            // A cell's new value is reported once an edit makes the cell dirty, or else when the
+            // edit is committed.
+            bool reported = false;
+            grid.CellBeginEdit += (s, e) => reported = false;
+            grid.CurrentCellDirtyStateChanged += (s, e) =>
+            {
+                if (!grid.IsCurrentCellDirty || reported)
+                {
+                    return;
+                }
+                reported = true;
+                DataGridViewCell cell = grid.CurrentCell;
+                raiseCellValueChanging(cell.RowIndex, cell.ColumnIndex, cell.EditedFormattedValue);
+                grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            };
+            grid.CellValueChanged += (s, e) =>
+            {
+                if (reported || e.RowIndex < 0)
+                {
+                    return;
+                }
+                reported = true;
+                raiseCellValueChanging(e.RowIndex, e.ColumnIndex, grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
+            };
+            grid.SelectionChanged += (s, e) =>
+            {
+                DevExpress.Data.SelectionChangedEventHandler handler = SelectionChanged;
+                if (handler != null)
+                {
+                    handler(this, new DevExpress.Data.SelectionChangedEventArgs());
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.Forms.Basis.Tests
+{
+    public class PlugInTbpTests
+    {
+        [Fact]
+        public void TheShippedTbpGivesTheReportDialogTheBasisReportPlugInWithItsText()
+        {
+            var tbp = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Forms.Basis.tbp"));
+            var definition = new TbpFile(tbp).GetPlugInDefinitions(PlugInType.ReportPlugIn).Single();
+
+            // as the report dialog makes it from the application's plug-ins
+            var report = Assert.IsType<Report>((ReportPlugIn)new PlugIn(definition).CreateInstance());
+
+            Assert.Equal("Industry Model report", report.Text());
+        }
+    }
+}
