@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Settings;
 using Application = Autodesk.Map.IM.Forms.Application;
 using Control = System.Windows.Forms.Control;
+using RadioButton = System.Windows.Forms.RadioButton;
 namespace Autodesk.Map.IM.Map
 {
     /// <summary>

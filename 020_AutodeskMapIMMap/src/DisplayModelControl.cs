@@ -100,16 +100,16 @@ namespace Autodesk.Map.IM.Map
         {
             get
             {
-                // If no button is checked, the result falls back to CloseDrawings, the same
+                // If no button is checked, the result falls back to Close, the same
                 // default the setter uses.
                 if (radioButton_CloseDrawings.Checked)
-                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.CloseDrawings;
+                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Close;
                 else if (radioButton_KeepDrawings.Checked)
-                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.KeepDrawings;
+                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Keep;
                 else if (radioButton_ReuseDrawings.Checked)
-                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.ReuseDrawings;
+                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Reuse;
                 else
-                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.CloseDrawings;
+                    return Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Close;
             }
             set
             {
@@ -118,13 +118,13 @@ namespace Autodesk.Map.IM.Map
                 // value selects CloseDrawings.
                 switch (value)
                 {
-                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.CloseDrawings:
+                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Close:
                         radioButton_CloseDrawings.Checked = true;
                         break;
-                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.KeepDrawings:
+                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Keep:
                         radioButton_KeepDrawings.Checked = true;
                         break;
-                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.ReuseDrawings:
+                    case Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Reuse:
                         radioButton_ReuseDrawings.Checked = true;
                         break;
                     default:

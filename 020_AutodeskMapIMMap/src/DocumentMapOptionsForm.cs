@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Map.Properties;
+using CheckBox = System.Windows.Forms.CheckBox;
 
 #endregion // Using directives
 

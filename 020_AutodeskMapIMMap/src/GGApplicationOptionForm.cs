@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Map
             // 
             // displayModelControl
             // 
-            this.displayModelControl.DrawingOptions = Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.ReuseDrawings;
+            this.displayModelControl.DrawingOptions = Autodesk.Map.IM.Display.Settings.DrawingOptionsTypes.Reuse;
             resources.ApplyResources(this.displayModelControl, "displayModelControl");
             this.displayModelControl.Name = "displayModelControl";
             this.displayModelControl.PathChanged = false;

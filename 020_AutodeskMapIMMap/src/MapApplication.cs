@@ -1,7 +1,6 @@
 using System;
 
 using Autodesk.Map.IM.Map.Properties;
-using Autodesk.Map.IM.MapCommon;
 using Autodesk.Map.IM.Util.Help;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;

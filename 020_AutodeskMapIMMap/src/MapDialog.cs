@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Map.Properties;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools;
+using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
 
 namespace Autodesk.Map.IM.Map
 {

@@ -11,10 +11,8 @@ using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Map.Properties;
 using Autodesk.Map.IM.Settings;
 using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
-using ToolBarSeparator = Autodesk.Map.IM.Forms.ToolBarSeparator;
 using Menu = Autodesk.Map.IM.Forms.Menu;
 using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
-using MenuSeparator = Autodesk.Map.IM.Forms.MenuSeparator;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Map;

@@ -9,6 +9,8 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Display.Settings;
 using Properties = Autodesk.Map.IM.Map.Properties;
+using CheckBox = System.Windows.Forms.CheckBox;
+using ISettings = Autodesk.Map.IM.Display.Settings.ISettings;
 namespace Autodesk.Map.IM.Map
 {
   /// <summary>

@@ -120,12 +120,12 @@ namespace Autodesk.Map.IM.Utilities.App
                 if (utilityFeature.AttrFeature != null)
                 {
                     Autodesk.Map.IM.Forms.Dialog attrDialog = aDocument.Dialogs.Item(utilityFeature.UtilityFeatureClass.AttrFeatureClass);
-                    attrDialog.Show(utilityFeature.AttrFeature);
+                    attrDialog.Show(new[] { utilityFeature.AttrFeature.FID });
                 }
                 else if (utilityFeature.GeomFeature != null)
                 {
                     Dialog geomDialog = aDocument.Dialogs.Item(utilityFeature.UtilityFeatureClass.GeomFeatureClass);
-                    geomDialog.Show(utilityFeature.GeomFeature);
+                    geomDialog.Show(new[] { utilityFeature.GeomFeature.FID });
                 }
             }
         }

@@ -21,6 +21,8 @@ using Autodesk.Map.IM.Services;
 using log4net;
 using JetBrains.Annotations;
 using Application = Autodesk.Map.IM.Forms.Application;
+using Control = System.Windows.Forms.Control;
+using Document = Autodesk.Map.IM.Forms.Document;
 
 namespace Autodesk.Map.IM.CommandRegistry.API
 {
@@ -185,11 +187,11 @@ namespace Autodesk.Map.IM.CommandRegistry.API
             DocumentEventArgs docEventArgs = e;
             // No old name means nothing was bound under it, and an unchanged name needs no
             // rewrite.
-            if (string.IsNullOrEmpty(docEventArgs.OldName)
-                || string.Equals(docEventArgs.OldName, docEventArgs.Document.Name, StringComparison.Ordinal))
+            if (string.IsNullOrEmpty(docEventArgs.OldDocumentName)
+                || string.Equals(docEventArgs.OldDocumentName, docEventArgs.Document.Name, StringComparison.Ordinal))
                 return;
 
-            string oldDocumentPrefix = BuildDocumentPrefix(docEventArgs.OldName);
+            string oldDocumentPrefix = BuildDocumentPrefix(docEventArgs.OldDocumentName);
 
             string newDocumentPrefix = BuildDocumentPrefix(docEventArgs.Document.Name);
 
@@ -367,7 +369,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                     // current user may add or edit; otherwise registration still succeeds without
                     // a database entry.
                     if (functionalItemList != null
-                        && functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Add, PrivilegeType.Edit))
+                        && functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Insert, PrivilegeType.Update))
                         functionalItemList.Add(tbCommand.GUID, tbCommand.GlobalCommandName, tbCommand.LocalCommandName);
                 }
                 else
@@ -378,7 +380,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                         throw new ArgumentException(
                             "Document '" + documentName + "' does not exist", "documentName");
                     FunctionalItemList functionalItemList = Application.Documents[documentName].Connection.FunctionalItems;
-                    if(functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Add, PrivilegeType.Edit))
+                    if(functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Insert, PrivilegeType.Update))
                         functionalItemList.Add(tbCommand.GUID, tbCommand.GlobalCommandName, tbCommand.LocalCommandName);
                 }
                 return true;
@@ -432,7 +434,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                     externalApplicationLevelCommands.Add(tbCommand);
                     FunctionalItemList functionalItemList = Application.Connection.FunctionalItems;
                     if (functionalItemList != null
-                        && functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Add, PrivilegeType.Edit))
+                        && functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Insert, PrivilegeType.Update))
                         functionalItemList.Add(tbCommand.GUID, tbCommand.GlobalCommandName, tbCommand.LocalCommandName);
                 }
                 else
@@ -442,7 +444,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                     // The Contains check above runs by name only; this line uses the passed
                     // document's own connection.
                     FunctionalItemList functionalItemList = document.Connection.FunctionalItems;
-                    if (functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Add, PrivilegeType.Edit))
+                    if (functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Insert, PrivilegeType.Update))
                         functionalItemList.Add(tbCommand.GUID, tbCommand.GlobalCommandName, tbCommand.LocalCommandName);
                 }
                 return true;
@@ -923,7 +925,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                         return false;
                     if (document == null && ex.HandleException(Application, null))
                         return false;
-                    Dialog.ShowExceptionDialog(ex, true, false);
+                    ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                     throw;
                 }
                 return false;
@@ -1012,7 +1014,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                                                                    return;
                                                                if (document == null && ex.HandleException(Application, null))
                                                                    return;
-                                                               Dialog.ShowExceptionDialog(ex, true, false);
+                                                               ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                                                                // On the BeginInvoke path this rethrow happens
                                                                // inside the message loop, not in the caller of
                                                                // Execute.
@@ -1120,7 +1122,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
                     }
                     catch (System.Exception ex)
                     {
-                        Dialog.ShowExceptionDialog(ex, true, false);
+                        ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                     }
                     if(args.Handled)
                         break;
@@ -1157,12 +1159,12 @@ namespace Autodesk.Map.IM.CommandRegistry.API
             // A functional item in the active document takes precedence; its filters come from the
             // same document connection.
             if (Application.Documents.Active != null
-                && Application.Documents.Active.Connection.FunctionalItems.TryGet(globalCommandName, ref functionalItem))
+                && Application.Documents.Active.Connection.FunctionalItems.TryGet(globalCommandName, out functionalItem))
                 functionalItemFilters = Application.Documents.Active.Connection.FunctionalItemFilters;
             // Falls back to the application connection only when the document does not define the
             // command.
             if (null == functionalItem
-                && Application.Connection.FunctionalItems.TryGet(globalCommandName, ref functionalItem))
+                && Application.Connection.FunctionalItems.TryGet(globalCommandName, out functionalItem))
                 functionalItemFilters = Application.Connection.FunctionalItemFilters;
             // A command without a functional item or filters is allowed for everyone.
             if (null == functionalItem || functionalItemFilters == null)

@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
             // and only when the user may add or edit them. The plug-in's base load runs afterwards
             // either way.
             FunctionalItemList functionalItemList = Document.Connection.FunctionalItems;
-            if (functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Add, PrivilegeType.Edit))
+            if (functionalItemList.IsDatabaseOperationAllowed(PrivilegeType.Insert, PrivilegeType.Update))
             {
                 List<TBCommand> commands = TBCommands.ExtractCommands(TBCommandFlags.CMD_DOCLEVEL);
                 foreach (TBCommand cmd in commands)

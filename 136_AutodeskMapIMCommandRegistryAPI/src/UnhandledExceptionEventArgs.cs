@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
         /// </summary>
         /// <param name="exception">Unhandled exception</param>
         /// <param name="globalName">The commandcommand where the exception occurred</param>
-        internal UnhandledExceptionEventArgs([NotNull] Exception exception, [NotNull] string globalName, [CanBeNull] Autodesk.Map.IM.Forms.Document document) : this(exception, globalName)
+        internal UnhandledExceptionEventArgs([NotNull] System.Exception exception, [NotNull] string globalName, [CanBeNull] Autodesk.Map.IM.Forms.Document document) : this(exception, globalName)
         {
             // The chained constructor has already validated the exception and the global name and
             // set both; repeating the assignment here leaves the same values, so only the document
@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
         /// </summary>
         /// <param name="exception"></param>
         /// <param name="globalName"></param>
-        internal UnhandledExceptionEventArgs([NotNull] Exception exception, [NotNull] string globalName)
+        internal UnhandledExceptionEventArgs([NotNull] System.Exception exception, [NotNull] string globalName)
         {
             // A null exception or a null or empty global name is rejected, so handlers can rely on
             // both being set.
@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.CommandRegistry.API
         /// <summary>
         /// Access to unhandled exception
         /// </summary>
-        public Exception Exception { get; private set; }
+        public System.Exception Exception { get; private set; }
 
         /// <summary>
         /// Access to the global name of the command where the exception has occurred

@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Profile.API {
 			ProfileAxis profileAxis = FeatureItem.CreateNew<ProfileAxis>(this.connectionField, ProfileAxis.FEATURE_CLASS_NAME);
 			String message = String.Empty;
 			//check if user has inserting privileges
-			if (profileAxis.FeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Insert, ref message)) {
+			if (profileAxis.FeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Insert, out message)) {
 				profileAxis.Insert();
 				return profileAxis;
 			}
@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Profile.API {
 			FeatureClass profileFeatureClass = this.connectionField.FeatureClasses["TB_PROFILE"];
 			String message = String.Empty;
 			//check if user is allowed to insert new features
-			if (profileFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Insert, ref message)) {
+			if (profileFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Insert, out message)) {
 				Feature feature = profileFeatureClass.CreateFeature();
 				Profile profile = new Profile(feature);
 				profile.UserID = userID;
@@ -233,7 +233,7 @@ namespace Autodesk.Map.IM.Profile.API {
 			if (withStatusForm) {
 				try {
 					using (StatusForm<Profile> statusForm = new StatusForm<Profile>(SaveProfileBackgroundJob)) {
-						statusForm.Type = ProgressBarType.Marquee;
+						statusForm.Type = ProgressBarType.ContinuousProgressBar;
 						statusForm.Parameters = new Profile[] { profile };
 						statusForm.CancelButtonVisible = false;
 						int max = 0;
@@ -251,7 +251,7 @@ namespace Autodesk.Map.IM.Profile.API {
 					// The bounding box is erased only after the dialog closes; if the job throws,
 					// the box stays on the map.
 					EraseBoundingBox();
-				} catch (StatusFormException statusFormException) {
+				} catch (Autodesk.Map.IM.Forms.Desktop.StatusFormException statusFormException) {
 					if (statusFormException.InnerException != null) {
 						// The job's own exception is rethrown so callers see the real failure
 						// instead of the status form wrapper.
@@ -445,7 +445,7 @@ namespace Autodesk.Map.IM.Profile.API {
 			if (withStatusForm) {
 				try {
 					using (StatusForm<Profile> statusForm = new StatusForm<Profile>(DeleteProfileBackgroundJob)) {
-						statusForm.Type = ProgressBarType.Marquee;
+						statusForm.Type = ProgressBarType.ContinuousProgressBar;
 						statusForm.Parameters = new Profile[] { profile };
 						statusForm.CancelButtonVisible = false;
 						// This counts classes, not features, which matches the one step per class
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Profile.API {
 						statusForm.Maximum = profile.AllFeaturesWithoutSub.Values.Count + profile.SubFeatures.Values.Count;
 						statusForm.ShowDialog();
 					}
-				} catch (StatusFormException statusFormException) {
+				} catch (Autodesk.Map.IM.Forms.Desktop.StatusFormException statusFormException) {
 					if (statusFormException.InnerException != null) {
 						throw statusFormException.InnerException;
 					}

@@ -160,7 +160,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
         /// </summary>
         private void GetGeomFeatures(string sql, FeatureClass geomFClass, FeatureList geomFeatures)
         {
-            using (Command cmd = new Command(sql, (Connection)Document.Connection))
+            using (Command cmd = new Command(sql, (Autodesk.Map.IM.Data.Provider.Connection)Document.Connection))
             {
                 // Checked before the query runs and on each row. Stopping returns early and leaves
                 // the features already added in the list.

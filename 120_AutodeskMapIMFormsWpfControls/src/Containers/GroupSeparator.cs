@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Containers
     /// <summary>
     /// GroupBox for separating two controls from each other.
     /// </summary>
-    public class GroupSeparator : GroupBox
+    public class GroupSeparator : System.Windows.Controls.GroupBox
     {
         static GroupSeparator()
         {

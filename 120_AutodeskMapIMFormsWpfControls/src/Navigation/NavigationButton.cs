@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Navigation
   /// wins, and otherwise the button stays disabled while it has no link.
   /// </summary>
   [DebuggerDisplay("NavigationButton: {Content}; IsEnabled = {IsEnabled}; Link = {NavigationLink == null ? null : NavigationLink.DisplayText}")]
-  public class NavigationButton : Button
+  public class NavigationButton : System.Windows.Controls.Button
   {
     private static readonly ILog logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Navigation
 			}
 			catch (System.Exception ex)
 			{
-				Dialog.ShowExceptionDialog(ex, true, false);
+				ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
 			}
 			// IsEnabled is set as a side effect. NavigationPanel relies on it when it picks
 			// previous and next links and in NavigateTo.
@@ -238,7 +238,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Navigation
 			}
 			catch (System.Exception ex)
 			{
-				Dialog.ShowExceptionDialog(ex, true, false);
+				ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
 			}
 			// True means cancel, and OnClick then skips the Navigated event.
 			return (navArgs.Handled);
@@ -283,7 +283,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Navigation
 			}
 			catch (System.Exception ex)
 			{
-				Dialog.ShowExceptionDialog(ex, true, false);
+				ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
 			}
 		}
 

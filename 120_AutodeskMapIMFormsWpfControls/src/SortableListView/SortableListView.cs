@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.SortableListView
   /// Clicking a SortableGridViewColumn header sorts by its SortPropertyName, repeated clicks toggle
   /// the direction, and header templates are swapped to show the state.
   /// </summary>
-  public class SortableListView : Control
+  public class SortableListView : System.Windows.Controls.Control
   {
     private SortableGridViewColumn lastSortedOnColumn;
     private ListSortDirection lastDirection;

@@ -189,7 +189,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.StatusDisplay
             {
               // Exceptions from handlers go to the exception dialog instead of escaping into the
               // dispatcher loop.
-              Dialog.ShowExceptionDialog(ex, true, false);
+              ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
           }
         };

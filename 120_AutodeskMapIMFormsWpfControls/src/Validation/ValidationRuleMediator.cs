@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Validation
                 return root;
             }
 
-            Application application = Application.Current;
+            System.Windows.Application application = System.Windows.Application.Current;
             if (application == null)
             {
                 return null;

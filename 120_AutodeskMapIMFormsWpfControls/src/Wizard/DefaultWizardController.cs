@@ -825,7 +825,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
             get { return dataObject; }
         }
 
-        public virtual void BeginExecuteInBackground<T>([NotNull] BackgroundJob<T> method,
+        public virtual void BeginExecuteInBackground<T>([NotNull] Desktop.BackgroundJob<T> method,
             [CanBeNull] IStatusDisplay status, [CanBeNull] params T[] items)
         {
             // The UI is disabled before the single-thread check. If a job is already running, the
@@ -998,11 +998,11 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
         private class BackgroundExecution<T> : BackgroundExecution
         {
             private readonly IStatusDisplay statusDisplay;
-            private readonly BackgroundJob<T> backgroundJob;
+            private readonly Desktop.BackgroundJob<T> backgroundJob;
             private readonly T[] parameters;
 
             public BackgroundExecution([CanBeNull] IStatusDisplay statusDisplay, 
-                [NotNull] BackgroundJob<T> backgroundJob, [CanBeNull] T[] parameters)
+                [NotNull] Desktop.BackgroundJob<T> backgroundJob, [CanBeNull] T[] parameters)
             {
                 this.statusDisplay = statusDisplay;
                 this.backgroundJob = backgroundJob;

@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
         /// The searched button or <see langword="null" /> in case the button wasn't found.
         /// </returns>
         [CanBeNull]
-        Button GetButton([NotNull] string buttonName);
+        System.Windows.Controls.Button GetButton([NotNull] string buttonName);
 
         /// <summary>
         /// Renames a button object.

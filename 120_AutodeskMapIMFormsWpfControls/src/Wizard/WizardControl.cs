@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
     /// <summary>
     /// Represents a WPF wizard.
     /// </summary>
-    public class WizardControl : Control
+    public class WizardControl : System.Windows.Controls.Control
     {
         /// <summary>
         /// Assigned in the static constructor before any instance exists, so FinishCommand never

@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
                                 if (Document != null ? e.HandleException(Document, null) : Application.Active != null ? e.HandleException(Application.Active, null) : false)
                                     return;
 
-                                Dialog.ShowExceptionDialog(e, true, false);
+                                ExceptionDialog.Dialog.ShowExceptionDialog(e, true, false);
                                 // If the exception is unhandled, it is shown to the user and then
                                 // rethrown out of the dispatcher operation.
                                 throw;

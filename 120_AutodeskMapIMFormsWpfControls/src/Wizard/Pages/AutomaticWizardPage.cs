@@ -17,9 +17,9 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
     /// Represents a page in a wizard that performs an automatic task.
     /// </summary>
     [TemplatePart(Name = "PART_LogMessagesTbx", Type = typeof(RichTextBox))]
-    [TemplatePart(Name = "PART_ViewLogButton", Type = typeof(Button))]
-    [TemplatePart(Name = "PART_ViewReportButton", Type = typeof(Button))]
-    [TemplatePart(Name = "PART_CustomActionButton", Type = typeof(Button))]
+    [TemplatePart(Name = "PART_ViewLogButton", Type = typeof(System.Windows.Controls.Button))]
+    [TemplatePart(Name = "PART_ViewReportButton", Type = typeof(System.Windows.Controls.Button))]
+    [TemplatePart(Name = "PART_CustomActionButton", Type = typeof(System.Windows.Controls.Button))]
     public abstract class AutomaticWizardPage : BasePage, IAutomaticWizardPage
     {
         #region Private Members
@@ -32,17 +32,17 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
         /// <summary>
         /// View log button.
         /// </summary>
-        private Button viewLogButton;
+        private System.Windows.Controls.Button viewLogButton;
 
         /// <summary>
         /// View report button.
         /// </summary>
-        private Button viewReportButton;
+        private System.Windows.Controls.Button viewReportButton;
 
         /// <summary>
         /// Invoke Delegate Button.
         /// </summary>
-        private Button invokeDelegateButton;
+        private System.Windows.Controls.Button invokeDelegateButton;
 
         #endregion Private Members
 
@@ -192,9 +192,9 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
             // The log box is looked up again lazily by LogMessagesTbx, so a message logged before
             // Loaded still reaches it once the template exists.
             logMessagesTbx = Template.FindName("PART_LogMessagesTbx", this) as RichTextBox;
-            viewLogButton = Template.FindName("PART_ViewLogButton", this) as Button;
-            viewReportButton = Template.FindName("PART_ViewReportButton", this) as Button;
-            invokeDelegateButton = Template.FindName("PART_CustomActionButton", this) as Button;
+            viewLogButton = Template.FindName("PART_ViewLogButton", this) as System.Windows.Controls.Button;
+            viewReportButton = Template.FindName("PART_ViewReportButton", this) as System.Windows.Controls.Button;
+            invokeDelegateButton = Template.FindName("PART_CustomActionButton", this) as System.Windows.Controls.Button;
         }
 
         #endregion Constructor

@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
     /// Header control for a wizard page. BasePage's template looks it up by name to find the task
     /// button part "PART_TaskBtn".
     /// </summary>
-    public class PageHeader : Control
+    public class PageHeader : System.Windows.Controls.Control
     {
         static PageHeader()
         {

@@ -265,7 +265,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
                     {
                         // A handler exception is shown in a dialog rather than propagating out of
                         // the dispatcher callback.
-                        Dialog.ShowExceptionDialog(ex, true, false);
+                        ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                     }
                 }
             };
