@@ -28,8 +28,6 @@ public delegate void RecordModifyEventHandler(object sender, RecordModifyEventAr
 
 public delegate void RecordMovedEventHandler(object sender, RecordMovedEventArgs e);
 
-public delegate void RemoteEventHandler(object sender, RemoteEventArgs e);
-
 public delegate void RenderEventHandler(object sender, RenderEventArgs e);
 
 public delegate void ShowMessageHandler(object sender, ShowMessageEventArgs e);
