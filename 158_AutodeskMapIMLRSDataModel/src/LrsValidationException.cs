@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.LRS.DataModel
         /// <summary>
         /// The command text travels with the exception so a failed statement can be reported.
         /// </summary>
-        protected LrsValidationException([NotNull] string message, [CanBeNull] Exception innerException,
+        protected LrsValidationException([NotNull] string message, [CanBeNull] System.Exception innerException,
             [CanBeNull] string commandText)
             : base(message, innerException, commandText) {}
 

@@ -1539,7 +1539,7 @@ namespace Autodesk.Map.IM.LRS.API
             // if segment is not found, return true
             if (!edittedSegment)
             {
-                newMeasure = double.NaN;
+                newMeasure = (DoubleWithTolerance)double.NaN;
                 segmentGeomHasChanged = false;
                 segment = null;
                 offsetDirectionHasChanged = false;
@@ -1550,7 +1550,7 @@ namespace Autodesk.Map.IM.LRS.API
             // has no clone, so nothing changed and the result is false.
             if (!edittedSegmentReceiver.Tags.TryGetValue(ModifiedSegmentKeyName, out segment))
             {
-                newMeasure = double.NaN;
+                newMeasure = (DoubleWithTolerance)double.NaN;
                 segmentGeomHasChanged = false;
                 segment = null;
                 offsetDirectionHasChanged = false;
@@ -1574,7 +1574,7 @@ namespace Autodesk.Map.IM.LRS.API
             // this measure.
             if (!segmentGeomHasChanged && edittedSegmentReceiver.CompareByMeasure(segment) == 0 && !directionHasChanged)
             {
-                newMeasure = double.NaN;
+                newMeasure = (DoubleWithTolerance)double.NaN;
                 segment = null;
                 offsetDirectionHasChanged = false;
                 return false;

@@ -149,6 +149,61 @@ namespace Autodesk.Map.IM.LRS.API
         }
 
         /// <summary>
+        /// The plan form of <see cref="TryGetClosestPoint3DService"/>, with the same rules.
+        /// </summary>
+        public bool TryGetClosestPoint2DService([CanBeNull] ISegment segment, Point2D point2D,
+                                                double baseMeasure, out double abscissaOf,
+                                                out Vector2D? vectorAtClosestPoint,
+                                                out Point2D closestPointOnSegment)
+        {
+            if (segment == null)
+            {
+                abscissaOf = 0;
+                vectorAtClosestPoint = null;
+                closestPointOnSegment = Point2D.Undefined;
+                return false;
+            }
+
+            if (!segment.MeasureStart.HasValue)
+            {
+                throw new InvalidOperationException("Measure start is not defined");
+            }
+
+            if (services.Count > 0)
+            {
+                var tags = new Dictionary<string, object>(segment.Tags) { { segment.LineString.GetType().ToString(), segment.LineString } };
+                foreach (var calculationService in services.OrderBy(x => x.Priority))
+                {
+                    Vector2D vector;
+                    if (calculationService.TryGetMeasureAndOffset(
+                        new CalculatePointInfo2DArgs(tags, point2D, baseMeasure, segment.Tolerance),
+                            out abscissaOf,
+                            out closestPointOnSegment,
+                            out vector))
+                    {
+                        var abscissaFactor = 1.0;
+                        if (segment.MeasureEnd.HasValue)
+                            abscissaFactor = Math.Abs(segment.MeasureEnd.Value.Value - segment.MeasureStart.Value.Value) / segment.Length;
+
+                        var measure = segment.MeasureStart.Value + (abscissaOf * abscissaFactor);
+                        if (baseMeasure != Double.MinValue)
+                            if (measure <= baseMeasure)
+                                throw new MeasureNotValidException(Properties.Resources.Exception_TheCalculatedMeasureIsSmallerOrEqualsTheBaseMeasure(
+                                    measure, baseMeasure));
+
+                        vectorAtClosestPoint = vector;
+                        return true;
+                    }
+                }
+            }
+
+            abscissaOf = Double.NaN;
+            vectorAtClosestPoint = null;
+            closestPointOnSegment = Point2D.Undefined;
+            return false;
+        }
+
+        /// <summary>
         /// Attempts to get the point geometry at the specified abscissa value <paramref name="abscissa"/> of the specified <paramref name="segment"/>, if the <see cref="segment"/> 
         /// is using an external calculation service
         /// </summary>

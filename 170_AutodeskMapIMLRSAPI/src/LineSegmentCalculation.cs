@@ -89,6 +89,43 @@ namespace Autodesk.Map.IM.LRS.API
         /// Overload that skips the base-measure check by passing double.MinValue.
         /// </summary>
         public bool GetMeasureAndOffset([CanBeNull] Point point, out IPointInfo pointInfo) { return GetMeasureAndOffset(Double.MinValue, point, out pointInfo); }
+
+        /// <summary>
+        /// The abscissa (length along this line segment) of the <paramref name="measure"/>. Without a measure start the
+        /// measure is taken as relative to the start of the line segment.
+        /// </summary>
+        protected double AbscissaOfMeasure(double measure)
+        {
+            return MeasureStart.HasValue ? (measure - MeasureStart.Value.Value) * MeasureFactor : measure;
+        }
+
+        /// <summary>
+        /// True when the <paramref name="abscissa"/> lies on this line segment within the tolerance.
+        /// </summary>
+        protected bool IsOnSegment(double abscissa)
+        {
+            var a = new DoubleWithTolerance(abscissa, Tolerance);
+            return a >= 0 && a <= Length;
+        }
+
+        /// <summary>
+        /// Builds the point info of <paramref name="point"/> whose closest point on this line segment lies at
+        /// <paramref name="abscissa"/> with the <paramref name="tangent"/> there. The offset is positive to the left; where
+        /// the point does not lie perpendicular to the tangent (beyond an end) the direction to it is given as well.
+        /// </summary>
+        protected bool CreatePointInfo(double baseMeasure, double abscissa, Vector2D tangent, Vector2D toPoint, out IPointInfo pointInfo)
+        {
+            double start = MeasureStart.HasValue ? MeasureStart.Value.Value : (baseMeasure == Double.MinValue ? 0 : baseMeasure);
+            var measure = new DoubleWithTolerance(start + abscissa / MeasureFactor, Tolerance);
+            if (MeasureStart.HasValue && baseMeasure != Double.MinValue && measure <= baseMeasure)
+            {
+                pointInfo = null;
+                return false;
+            }
+
+            pointInfo = PointInfoFactory.Create(measure, tangent, toPoint, PointInfoFactory.IsPerpendicular(tangent, toPoint, Tolerance), Tolerance);
+            return true;
+        }
     }
 
     internal sealed class LineSegmentCalculation2D : LineSegmentCalculation<LineSegment2D>
@@ -150,6 +187,29 @@ namespace Autodesk.Map.IM.LRS.API
             tangent.Multiply(Math.Abs(offset));
 
             return new Point2D(start, tangent);
+        }
+
+        public override bool GetMeasureAndOffset(double baseMeasure, [CanBeNull] Point point, out IPointInfo pointInfo)
+        {
+            if (point == null) { throw new ArgumentNullException("point"); }
+            var p = point.ToPoint2D();
+            var closest = LineSegment.CalculateClosestPoint(p);
+            var abscissa = LineSegment.AbscissaOf(closest);
+            return CreatePointInfo(baseMeasure, abscissa, LineSegment.VectorAt(abscissa), new Vector2D(closest, p), out pointInfo);
+        }
+
+        public override bool TryGetPoint(double measure, double offset, out Point point, out MathOrientation tangentOrientation, MathOrientation? direction)
+        {
+            var abscissa = AbscissaOfMeasure(measure);
+            if (!IsOnSegment(abscissa))
+            {
+                point = null;
+                tangentOrientation = MathOrientation.Empty;
+                return false;
+            }
+
+            point = GetPoint(LineSegment, Math.Min(Math.Max(abscissa, 0), Length), offset, out tangentOrientation, direction).ToPoint();
+            return true;
         }
 
         /// <summary>
@@ -225,6 +285,30 @@ namespace Autodesk.Map.IM.LRS.API
 
             var offsetVector = new Vector3D(direction2D.X, direction2D.Y, 0);
             return new Point3D(start, offsetVector);
+        }
+
+        public override bool GetMeasureAndOffset(double baseMeasure, [CanBeNull] Point point, out IPointInfo pointInfo)
+        {
+            if (point == null) { throw new ArgumentNullException("point"); }
+            var p = point.ToPoint3D();
+            var closest = LineSegment.CalculateClosestVerticalProjectedPoint(p);
+            var abscissa = LineSegment.AbscissaOf(closest);
+            var tangent = LineSegment.VectorAt(abscissa);
+            return CreatePointInfo(baseMeasure, abscissa, new Vector2D(tangent.X, tangent.Y), new Vector2D(closest.ToPoint2D(), p.ToPoint2D()), out pointInfo);
+        }
+
+        public override bool TryGetPoint(double measure, double offset, out Point point, out MathOrientation tangentOrientation, MathOrientation? direction)
+        {
+            var abscissa = AbscissaOfMeasure(measure);
+            if (!IsOnSegment(abscissa))
+            {
+                point = null;
+                tangentOrientation = MathOrientation.Empty;
+                return false;
+            }
+
+            point = GetPoint(LineSegment, Math.Min(Math.Max(abscissa, 0), Length), offset, out tangentOrientation, direction).ToPoint();
+            return true;
         }
 
         public override double DistanceToClosestPoint([NotNull] Point point)

@@ -10,13 +10,13 @@ using Autodesk.Map.IM.Tracing;
 namespace Autodesk.Map.IM.LRS.API
 {
     /// <summary>
-    /// Base of all LRS API errors. The response is fixed to PRODUCT_FEHLER whatever the subclass
+    /// Base of all LRS API errors. The response is fixed to AbortAction whatever the subclass
     /// is.
     /// </summary>
     [Serializable]
     public abstract class LRSApiException : Exception.IndustryModelException
     {
-        protected override IM.Exception.Response? FixedResponse => Exception.Response.PRODUCT_FEHLER;
+        protected override IM.Exception.Response? FixedResponse => Exception.Response.AbortAction;
 
         public LRSApiException()
         {

@@ -310,7 +310,7 @@ namespace Autodesk.Map.IM.LRS.API
                 // exactly one line.
                 if (hashDone.Contains(node.Segment.ID))
                     continue;
-                alg.Trace(new[] { node }, null, Direction.Both, false, ref tracingResult);
+                alg.Trace(new[] { node }, null, Direction.Both, false, out tracingResult);
                 Queue<TracingResult> queue = new Queue<TracingResult>(new[] { tracingResult });
 
                 while (queue.Count > 0)

@@ -26,7 +26,8 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
         ClippedOnLine,
         MovingWithLine,
         Recalculate,
-        RoutingSpatial
+        RoutingSpatial,
+        LrsFeature
     }
 
     /// <summary>
@@ -40,6 +41,7 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
         InSegmentOrientation,
         RelativeToAxis,
         MoveWithAsset,
-        AfterAsset
+        AfterAsset,
+        ChangeIfOffsetLeft
     }
 }
