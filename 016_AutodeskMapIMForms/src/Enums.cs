@@ -294,6 +294,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
     public enum TaskDialogButtons
     {
         Ok = 0x1,
+        OK = Ok,
         Yes = 0x2,
         No = 0x4,
         Cancel = 0x8,
@@ -338,6 +339,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
         /// Error icon
         /// </summary>
         Error = ushort.MaxValue - 1,
+        CriticalError = Error,
 
         /// <summary>
         /// Warning icon

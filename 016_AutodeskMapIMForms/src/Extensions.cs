@@ -11,6 +11,14 @@ namespace Autodesk.Map.IM.Forms
     /// </summary>
     public static class Extensions
     {
+        /// <summary>
+        /// <see cref="Tools.ToSQLValue"/> as an extension of the text it quotes.
+        /// </summary>
+        public static string ToSQLValue(this string value)
+        {
+            return Tools.ToSQLValue(value);
+        }
+
         /// <returns>true when a handler took the exception: the command is aborted or the
         /// exception ignored, after its message was shown where the handler asks for one.</returns>
         public static bool HandleException(this System.Exception ex, Application application, string caption)
@@ -29,6 +37,26 @@ namespace Autodesk.Map.IM.Forms
         public static bool HandleException(this System.Exception ex, Document document, string caption)
         {
             return Handle(ex.CanHandleException(document.Connection), document.ApplicationObject, caption);
+        }
+
+        /// <summary>
+        /// The active application's open document that works on this connection; null where there
+        /// is none, as in a batch run.
+        /// </summary>
+        public static Document GetDocument(this TBConnection connection)
+        {
+            if (Application.Active == null || Application.Active.Documents == null)
+            {
+                return null;
+            }
+            foreach (Document document in Application.Active.Documents)
+            {
+                if (document.Connection == connection)
+                {
+                    return document;
+                }
+            }
+            return null;
         }
 
         private static bool Handle(CanHandleExceptionResult result, Application application, string caption)

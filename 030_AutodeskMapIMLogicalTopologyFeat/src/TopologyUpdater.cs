@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules
         // returns true. Other topology types are skipped.
         foreach (var r in Connection.Topologies)
         {
-          if (r.Type != TopologyType.LogicalTopology)
+          if (r.Type != TopologyType.Logical)
           {
             continue;
           }
@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules
     {
       // A wrong plug-in type in the definition is rejected with InvalidTbpFileException, which
       // names the class and the file.
-      if (definition.PlugInType != PlugInType.FeatureRules)
+      if (definition.PlugInType != PlugInType.FeatureRulePlugIn)
       {
         throw new InvalidTbpFileException(definition.File,
           string.Format(Properties.Resources.TopologyUpdaterMustBeFeatureRulePlugIn,

@@ -6,29 +6,25 @@ using System.IO;
 using Autodesk.Map.IM.AreaTopology.ConflictResolution;
 using Autodesk.Map.IM.AreaTopology.History;
 using Autodesk.Map.IM.AreaTopology.FeatureRules.Properties;
-using Autodesk.Map.IM.AreaTopology.IO;
 using Autodesk.Map.IM.AreaTopology.OnlineMode;
 using Autodesk.Map.IM.AreaTopology.Writer;
 using Autodesk.Map.IM.Collections.Generic;
-using Autodesk.Map.IM.Config3;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.Doc.Rendering;
-using Autodesk.Map.IM.Data.Doc.Rendering.Setup;
-using Autodesk.Map.IM.Data.Doc.Rendering.Setup.AreaTopology;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.Versions;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Forms.Windows.TaskPane;
 using Autodesk.Map.IM.PlaneGeometry;
 using log4net;
 using OperationCanceledException = Autodesk.Map.IM.Exception.OperationCanceledException;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using FidGetter = Autodesk.Map.IM.Data.DAL.FidGetter;
 
 namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 {
@@ -927,7 +923,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 
 			foreach (Topology topology in Connection.Topologies)
 			{
-				if (topology.Type == TopologyType.AreaTopology)
+				if (topology.Type == TopologyType.Area)
 				{
 					AreaTopology areaTopology = (AreaTopology)topology;
 					_fcIdToTopologies.AddValue(areaTopology.CentroidClass.ID, areaTopology);
@@ -969,7 +965,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 			{
 				foreach (Topology topology in Connection.Topologies)
 				{
-					if (topology.Type != TopologyType.AreaTopology || !topology.Initialized)
+					if (topology.Type != TopologyType.Area || !topology.Initialized)
 					{
 						continue;
 					}
@@ -1045,9 +1041,9 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 				// fails after SaveToDb has already failed.
 				canHandled = true;
 				CanHandleExceptionResult cheResult = ex.CanHandleException(Connection);
-				if(cheResult.Response.Test(Response.RollbackJob))
+				if(cheResult.Response.Test(Response.AbortAction))
 				{
-					ShowCanNotModifyTopologyMessage(transaction.Writer.Topology, cheResult.GetMessageFor(Response.RollbackJob), ex);
+					ShowCanNotModifyTopologyMessage(transaction.Writer.Topology, cheResult.GetMessageFor(Response.AbortAction), ex);
 				}
 				else
 				{
@@ -1071,9 +1067,9 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 					if (!canHandled)
 					{
 						CanHandleExceptionResult cheResult = ex.CanHandleException(Connection);
-						if (cheResult.Response.Test(Response.RollbackJob))
+						if (cheResult.Response.Test(Response.AbortAction))
 						{
-							ShowCanNotModifyTopologyMessage(transaction.Writer.Topology, cheResult.GetMessageFor(Response.RollbackJob), ex);
+							ShowCanNotModifyTopologyMessage(transaction.Writer.Topology, cheResult.GetMessageFor(Response.AbortAction), ex);
 						}
 						else
 						{

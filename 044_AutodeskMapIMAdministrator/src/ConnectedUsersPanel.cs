@@ -153,7 +153,7 @@ namespace Autodesk.Map.IM.Administrator
             {
                 ReadConnectedUsers();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Stop before rethrowing, so a failure that keeps happening is raised once and not
                 // on every 5-second tick.

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Schema;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Administrator.Properties;
@@ -124,7 +123,7 @@ namespace Autodesk.Map.IM.Administrator
                 // thrown.
                 Clipboard.SetDataObject(rtbCommands.Text , true);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message, Resources.Error, MessageBoxButtons.OK,
                    MessageBoxIcon.Error);

@@ -4,13 +4,14 @@ using System.Windows.Forms;
 
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.AttributeValidation.Validation;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Util.Help;
+using Button = System.Windows.Forms.Button;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Administrator
 {

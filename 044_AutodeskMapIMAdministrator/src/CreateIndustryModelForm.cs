@@ -8,29 +8,21 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Util.Core;
-using Autodesk.Map.IM.Util.Serialization;
 using Autodesk.Map.IM.Util;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Util.Help;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Util.Xml;
-using Autodesk.Map.IM.Update.ViewInformation;
-using Autodesk.Map.IM.Data.AttributeValidation.Validation;
-using Autodesk.Map.IM.Data.AttributeValidation;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
 using PGD = Autodesk.Map.IM.Util.Xml.PGD;
-using Autodesk.Map.IM.Update.DcoFilePackage;
-using Autodesk.Map.IM.Data.DataTypes;
-using Autodesk.Map.IM.Data.DAL.Sql;
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Display;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Administrator.DocumentSettings;
+using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -18,6 +18,7 @@ using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
 using JetBrains.Annotations;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Administrator
 
             cbxTopics.Enabled = !topicReadOnly;
 
-            Icon = Desktop.Icons.GetWindowIcon(Resources.TopobaseAdminIconName);
+            Icon = ImageResources.Desktop.Icons.GetWindowIcon(Resources.TopobaseAdminIconName);
         }
 
         /// <summary>

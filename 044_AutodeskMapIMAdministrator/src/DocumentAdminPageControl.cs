@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Events;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.ImageResources;

@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
@@ -24,6 +25,14 @@ using Autodesk.Map.IM.SqlSheet;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.Util.Help;
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using ComboBox = System.Windows.Forms.ComboBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Panel = System.Windows.Forms.Panel;
+using PictureBox = System.Windows.Forms.PictureBox;
+using RadioButton = System.Windows.Forms.RadioButton;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Administrator
 {

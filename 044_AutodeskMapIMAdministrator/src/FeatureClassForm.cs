@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -30,6 +31,15 @@ using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Util.Help;
 using JetBrains.Annotations;
 using log4net;
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using ComboBox = System.Windows.Forms.ComboBox;
+using ListBox = System.Windows.Forms.ListBox;
+using Panel = System.Windows.Forms.Panel;
+using RadioButton = System.Windows.Forms.RadioButton;
+using TabControl = System.Windows.Forms.TabControl;
+using TabPage = System.Windows.Forms.TabPage;
+using TextBox = System.Windows.Forms.TextBox;
 using Attribute=Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Administrator

@@ -13,13 +13,12 @@ using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Util.Help;
-using Autodesk.Map.IM.LogicalTopology.Maintainance;
+using static Autodesk.Map.IM.LogicalTopology.Maintainance;
 using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Tools.DataValidation.Reflection;
 using Autodesk.Map.IM.Tools.Interface;
 using Autodesk.Map.IM.Tools.Localization;
-using Autodesk.Map.IM.Tools.Resource;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
@@ -27,7 +26,7 @@ using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Data.Provider;
-using DisplayType = Autodesk.Map.IM.Data.DisplayType;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Data.Doc.Labeling;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Provider;
@@ -9,7 +8,6 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Desktop.CustomControls;
 using Autodesk.Map.IM.LRS.DataModel.Forms;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using Autodesk.Map.IM.Tools;

@@ -32,6 +32,8 @@ using Autodesk.Map.IM.Collections.Generic;
 
 namespace Autodesk.Map.IM.Administrator
 {
+    // Autodesk.Map.IM.Utility (a static helper) would hide the utility model inside this namespace.
+    using Utility = Autodesk.Map.IM.Data.Utility;
     partial class SearchConditionForm
     {
         #region Private Static Fields

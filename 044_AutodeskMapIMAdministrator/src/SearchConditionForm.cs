@@ -25,6 +25,7 @@ using FeatureClass = Autodesk.Map.IM.Data.FeatureClass;
 using Table = Autodesk.Map.IM.Data.Table;
 using UtilityEntity = Autodesk.Map.IM.Data.UtilityEntity;
 using Autodesk.Map.IM.Collections.Generic;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.LogicalTopology.Tracing;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Util.Help;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -12,9 +12,13 @@ using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using SchemaPlan = Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaPlan;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.ImageResources.Tiff;
+using TreeNode = System.Windows.Forms.TreeNode;
+using TreeView = System.Windows.Forms.TreeView;
 
 namespace Autodesk.Map.IM.Administrator
 {
+    // Autodesk.Map.IM.Utility (a static helper) would hide the utility model inside this namespace.
+    using Utility = Autodesk.Map.IM.Data.Utility;
     /// <summary>
     /// Summary description for TBTreeForm.
     /// </summary>

@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Administrator
             set
             {
                 name = value;
-                NotifyAndValidate();
+                NotifyAndValidate("NameProperty");
             }
         }
 
@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Administrator
             set
             {
                 caption = value;
-                NotifyAndValidate();
+                NotifyAndValidate("CaptionProperty");
             }
         }
 

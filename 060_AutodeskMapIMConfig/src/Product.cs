@@ -116,5 +116,14 @@ namespace Autodesk.Map.IM.Config
         VIM_Telecom_Manager = 64,
         VIM_Roxen_Project_Manager = 65,
         VIM_FibreMan = 66,
+
+        // Products that the forms manager (065) tells apart:
+        Configurator = 67,
+        FDU = 68,
+        Standalone = 69,
+        Desktop = 70,
+        IMDC = 71,
+        Server = 72,
+        ServerDWFViewer = 73,
     }
 }

@@ -60,6 +60,11 @@ namespace Autodesk.Map.IM.Graphic
         public bool IsValid2D => MinX <= MaxX && MinY <= MaxY;
 
         /// <summary>
+        /// The point halfway between the minimum and the maximum corner.
+        /// </summary>
+        public Point CenterPoint => new Point((MinX + MaxX) / 2, (MinY + MaxY) / 2, (MinZ + MaxZ) / 2);
+
+        /// <summary>
         /// Widens the cube to include the point; a NaN coordinate leaves its axis as it is.
         /// </summary>
         public void UpdateBounds(double x, double y, double z)

@@ -423,7 +423,7 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
         int num = 1;
         do
         {
-            text = ((SettingsBase)base.Application.Settings).ReadString("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.User);
+            text = ((SettingsBase)base.Application.Settings).ReadString("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.CurrentUser);
             // Only non-empty settings values are added, so blank slots written by SaveRecentList
             // do not become empty menu entries.
             if (Operators.CompareString(text, "", TextCompare: false) > 0)
@@ -444,7 +444,7 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
         {
             text = Conversions.ToString(mRecent);
             num++;
-            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.User, text);
+            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(num), Dependency.CurrentUser, text);
         }
 
         // num now points past the last written key; the remaining keys up to RECENT_4 are blanked
@@ -452,7 +452,7 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
         num++;
         for (int i = num; i <= 4; i++)
         {
-            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(i), Dependency.User, "");
+            base.Application.Settings.Write("MANAGEMENT", "RECENT_" + Conversions.ToString(i), Dependency.CurrentUser, "");
         }
     }
 

@@ -13,6 +13,9 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
    /// <summary>
    /// MAP Database specifics of Import &amp; Export
    /// </summary>
@@ -37,14 +40,14 @@ namespace Autodesk.Map.IM.Forms.Manager
          {
             switch (connection.Identifier.DatabaseType)
             {
-               case Connection.kSupportedDatabaseTypes.Oracle:
-                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, OracleImportExportHandler>();
+               case ConnectionIdentifier.Oracle.Type:
+                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, OracleImportExportHandler>(false);
                   break;
-               case Connection.kSupportedDatabaseTypes.SQLite:
-                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, SqLiteImportExportHandler>();
+               case ConnectionIdentifier.SQLite.Type:
+                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, SqLiteImportExportHandler>(false);
                   break;
-               case Connection.kSupportedDatabaseTypes.SqlServer:
-                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, SqlServerImportExportHandler>();
+               case ConnectionIdentifier.SqlServer.Type:
+                  connection.RegisterDbSpecificType<DbSpecificsImportExportHandler, SqlServerImportExportHandler>(false);
                   break;
             }
 

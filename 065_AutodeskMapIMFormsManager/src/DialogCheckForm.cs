@@ -1,4 +1,10 @@
 namespace Autodesk.Map.IM.Forms.Manager{
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Button = System.Windows.Forms.Button;
+    using CheckBox = System.Windows.Forms.CheckBox;
+    using Label = System.Windows.Forms.Label;
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
 	using Autodesk.Map.IM.Forms.Interaction;
 	using Autodesk.Map.IM.Util;
 	using Microsoft.VisualBasic;
@@ -289,7 +295,7 @@ namespace Autodesk.Map.IM.Forms.Manager{
 		/// </summary>
 		private void mStatusBar_Execute(object sender, System.EventArgs e) {
 
-			var dlgCheck = new Autodesk.Map.IM.Forms.Manager.DialogCheck(Document);
+			var dlgCheck = new Autodesk.Map.IM.Forms.DialogCheck(Document);
 			dlgCheck.RemoveControlsOfDroppedColumns = chk_RemoveControlsOfDroppedColumns.Checked;
 			dlgCheck.RemoveDialogsOfDroppedTables = chk_RemoveDialogIfTableNotFound.Checked;
 			dlgCheck.RemoveInvalidTBRelationEntries = Chk_CleanTBRelations.Checked;

@@ -1,7 +1,6 @@
 namespace Autodesk.Map.IM.Forms.Manager {
 	using Autodesk.Map.IM.DataModel;
 	using Autodesk.Map.IM.Forms;
-	using Autodesk.Map.IM.Forms.Exceptions;
 	using System.Windows.Forms;
 
 	/// <summary>

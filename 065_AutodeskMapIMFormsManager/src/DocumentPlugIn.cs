@@ -221,7 +221,7 @@ namespace Autodesk.Map.IM.Forms.Manager
       // Non-admin users get no extra menu entries at all.
       if (Application.User.IsAdmin)
       {
-        Menu vCtxMenu = e.Menus.Item(Autodesk.Map.IM.Forms.DocumentContextMenuType.toolsMenu);
+        Menu vCtxMenu = e.Menus.Item(Autodesk.Map.IM.Forms.DocumentContextMenuType.DocumentAdmin);
         vCtxMenu.MenuItems.Add(mnuDialogManager, My.Resources.Resources.sFormManager);
         // In the Configurator, only the empty form-manager parent is added. The sub-items and the
         // settings and dump entries are left out.
@@ -233,9 +233,9 @@ namespace Autodesk.Map.IM.Forms.Manager
           mnuDialogManager.MenuItems.Add(mnuDialogAnalyse, My.Resources.Resources.sFormPerformanceHints);
 
           // This relies on the tools menu already holding the named Import and Export submenus.
-          vCtxMenu.MenuItems.Item(NamedMenuItemType.Import).MenuItems.Add(mnuDocumentSettingsImport,
+          vCtxMenu.MenuItems.Item(NamedMenuItemType.Imports).MenuItems.Add(mnuDocumentSettingsImport,
             My.Resources.Resources.DocumentSettingsMenuItem);
-          MenuItem vExportMenu = vCtxMenu.MenuItems.Item(NamedMenuItemType.Export);
+          MenuItem vExportMenu = vCtxMenu.MenuItems.Item(NamedMenuItemType.Exports);
           vExportMenu.MenuItems.Add(mnuDocumentSettingsExport, My.Resources.Resources.DocumentSettingsMenuItem);
 
           // The dump export is offered only for Oracle connections.
@@ -296,8 +296,8 @@ namespace Autodesk.Map.IM.Forms.Manager
     {
       // The handler is created from the application connection, and then exports the current
       // document.
-      Autodesk.Map.IM.Data.DbSpecificsImportExportHandler vHandler =
-        Autodesk.Map.IM.Data.DbSpecificsImportExportHandler.Create(Application.Connection);
+      DbSpecificsImportExportHandler vHandler =
+        DbSpecificsImportExportHandler.Create(Application.Connection);
       vHandler.ExportDocument(Document);
     }
 

@@ -18,6 +18,9 @@ using System.Xml;
 
 namespace Autodesk.Map.IM.Forms.Manager;
 
+// WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
 public class DocumentSettings
 {
 	[AccessedThroughProperty("mExportProgress")]

@@ -5,6 +5,9 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using FileTextBox = Autodesk.Map.IM.Forms.Desktop.Controls.FileTextBox;
+
 	internal class DocumentSettingsExportForm : Autodesk.Map.IM.Forms.Desktop.DocumentForm
 	{
 		private System.ComponentModel.IContainer components;
@@ -273,7 +276,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			ExportFileTextBox.FilterIndex = 0;
 			ExportFileTextBox.InitialDirectory = null;
 			componentResourceManager.ApplyResources(ExportFileTextBox, "ExportFileTextBox");
-			ExportFileTextBox.Mode = Autodesk.Map.IM.Forms.Desktop.Controls.FileTextBox.FileTextBoxMode.SaveFile;
+			ExportFileTextBox.Mode = Autodesk.Map.IM.Forms.FileTextBox.FileTextBoxMode.Save;
 			ExportFileTextBox.Name = "ExportFileTextBox";
 			CheckMenusBasis.Checked = true;
 			CheckMenusBasis.CheckState = global::System.Windows.Forms.CheckState.Checked;

@@ -6,6 +6,10 @@ using Autodesk.Map.IM.Forms.Desktop;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Button = System.Windows.Forms.Button;
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
 	[Obsolete("Unsupported form", true)]
 	public class DocumentTypeForm : ApplicationForm
 	{

@@ -8,6 +8,10 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Control = System.Windows.Forms.Control;
+    using ListBox = System.Windows.Forms.ListBox;
+
 	[global::Microsoft.VisualBasic.CompilerServices.DesignerGenerated]
 	public class DosShell : Form
 	{

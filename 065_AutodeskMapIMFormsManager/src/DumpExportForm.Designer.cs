@@ -11,6 +11,13 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Manager;
 
+// WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+using Button = System.Windows.Forms.Button;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
+using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
 [DesignerGenerated]
 public class DumpExportForm : ApplicationForm {
 	private System.ComponentModel.IContainer components;
@@ -301,12 +308,12 @@ public class DumpExportForm : ApplicationForm {
 	}
 
 	private void DumpExportForm_Load(object sender, EventArgs e) {
-		DirectoryText.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_DIRECTORY", Dependency.User);
+		DirectoryText.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_DIRECTORY", Dependency.CurrentUser);
 		if (Operators.CompareString(DirectoryText.Text, "", false) == 0) {
 			DirectoryText.Text = base.Application.TempDirectory;
 		}
-		TextExecutable.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_EXECUTABLE", Dependency.User);
-		TextArguments.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_ARGUMENTS", Dependency.User);
+		TextExecutable.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_EXECUTABLE", Dependency.CurrentUser);
+		TextArguments.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_EXPORT_ARGUMENTS", Dependency.CurrentUser);
 		if (Operators.CompareString(TextExecutable.Text, "", false) == 0) {
 			TextExecutable.Text = OracleHomeDirectory() + "\\bin\\exp.exe";
 		}
@@ -338,9 +345,9 @@ public class DumpExportForm : ApplicationForm {
 	}
 
 	private void DumpExportForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_DIRECTORY", Dependency.User, DirectoryText.Text);
-		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_EXECUTABLE", Dependency.User, TextExecutable.Text);
-		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_ARGUMENTS", Dependency.User, TextArguments.Text);
+		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_DIRECTORY", Dependency.CurrentUser, DirectoryText.Text);
+		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_EXECUTABLE", Dependency.CurrentUser, TextExecutable.Text);
+		base.Application.Settings.Write("MANAGEMENT", "LAST_EXPORT_ARGUMENTS", Dependency.CurrentUser, TextArguments.Text);
 	}
 
 	private void ButtonCancel_Click(object sender, EventArgs e) {

@@ -18,6 +18,14 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Button = System.Windows.Forms.Button;
+    using Control = System.Windows.Forms.Control;
+    using GroupBox = System.Windows.Forms.GroupBox;
+    using Label = System.Windows.Forms.Label;
+    using TextBox = System.Windows.Forms.TextBox;
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
 	/// <summary>
 	/// Dialog for importing a dump into a new database user. It validates the user name and
 	/// password live and saves its choices when it closes.
@@ -647,9 +655,9 @@ namespace Autodesk.Map.IM.Forms.Manager
 			TextExecutable.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.Automatic);
 			TextArguments.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.Automatic);
 			// The last argument is the fallback used when no value has been saved yet.
-			ListDefaultTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_DEFAULT_TS", Dependency.User, "USER_DATA");
-			ListTempTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.User, "TEMPORAY_DATA");
-			ListIndexTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_INDEX_TS", Dependency.User, "USER_DATA");
+			ListDefaultTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_DEFAULT_TS", Dependency.CurrentUser, "USER_DATA");
+			ListTempTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.CurrentUser, "TEMPORAY_DATA");
+			ListIndexTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_INDEX_TS", Dependency.CurrentUser, "USER_DATA");
 			// With no saved executable, the Oracle home is used. If no Oracle home is found, this
 			// gives the relative path \bin\imp.exe.
 			if (Operators.CompareString(TextExecutable.Text, "", false) == 0)
@@ -707,9 +715,9 @@ namespace Autodesk.Map.IM.Forms.Manager
 		{
 			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.Automatic, TextExecutable.Text);
 			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.Automatic, TextArguments.Text);
-			base.Application.Settings.Write("TOPOBASE", "LAST_DEFAULT_TS", Dependency.User, ListDefaultTS.Items.SelectedKey);
-			base.Application.Settings.Write("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.User, ListTempTS.Items.SelectedKey);
-			base.Application.Settings.Write("TOPOBASE", "LAST_INDEX_TS", Dependency.User, ListIndexTS.Items.SelectedKey);
+			base.Application.Settings.Write("TOPOBASE", "LAST_DEFAULT_TS", Dependency.CurrentUser, ListDefaultTS.Items.SelectedKey);
+			base.Application.Settings.Write("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.CurrentUser, ListTempTS.Items.SelectedKey);
+			base.Application.Settings.Write("TOPOBASE", "LAST_INDEX_TS", Dependency.CurrentUser, ListIndexTS.Items.SelectedKey);
 		}
 
 		private void ButtonHelp_Click(object sender, EventArgs e)

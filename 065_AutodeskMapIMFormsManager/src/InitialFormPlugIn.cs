@@ -23,6 +23,10 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Util;
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Exception = System.Exception;
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
 	public partial class InitialFormPlugIn : AbstractInitialFormPlugIn
 	{
 		public enum FileType
@@ -239,7 +243,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private ToolStripButton _toolEnterpriseDrop;
 
-		private Autodesk.Map.IM.Application _mApplication;
+		private Autodesk.Map.IM.Forms.Application _mApplication;
 
 		private InitialFormStatus formStatus;
 
@@ -815,7 +819,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			}
 		}
 
-		internal Autodesk.Map.IM.Application Application
+		internal Autodesk.Map.IM.Forms.Application Application
 		{
 			get
 			{
@@ -825,17 +829,17 @@ namespace Autodesk.Map.IM.Forms.Manager
 				{
 					throw new InvalidOperationException("Application must be assigned before using it");
 				}
-				Autodesk.Map.IM.Application result;
+				Autodesk.Map.IM.Forms.Application result;
 				result = _mApplication;
 				return result;
 			}
 		}
 
-		private Autodesk.Map.IM.Application mApplication
+		private Autodesk.Map.IM.Forms.Application mApplication
 		{
 			get
 			{
-				Autodesk.Map.IM.Application result = _mApplication;
+				Autodesk.Map.IM.Forms.Application result = _mApplication;
 				return result;
 			}
 			set
@@ -1568,9 +1572,9 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private void OpenSqliteOrDwgFileWithStatusDisplay(string fileName, FileType fType)
 		{
-			using (StatusForm<KeyValuePair<string, FileType>> statusForm = new StatusForm<KeyValuePair<string, FileType>>(new BackgroundJob<KeyValuePair<string, FileType>>(OpenSqliteOrDwgFileHelper)))
+			using (StatusForm<KeyValuePair<string, FileType>> statusForm = new StatusForm<KeyValuePair<string, FileType>>(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<KeyValuePair<string, FileType>>(OpenSqliteOrDwgFileHelper)))
 			{
-				statusForm.Type = ProgressBarType.Marquee;
+				statusForm.Type = ProgressBarType.ContinuousProgressBar;
 				statusForm.CancelButtonEnabled = false;
 				// The job runs on the GUI thread because it shows dialogs and touches form
 				// controls.
@@ -1904,9 +1908,9 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private void OpenSqliteOrDwgFileWithStatusDisplay(string fileName)
 		{
-			using (StatusForm<string> statusForm = new StatusForm<string>(new BackgroundJob<string>(OpenSqliteOrDwgFileHelper)))
+			using (StatusForm<string> statusForm = new StatusForm<string>(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<string>(OpenSqliteOrDwgFileHelper)))
 			{
-				statusForm.Type = ProgressBarType.Marquee;
+				statusForm.Type = ProgressBarType.ContinuousProgressBar;
 				statusForm.CancelButtonEnabled = false;
 				statusForm.DoJobInGuiThread = true;
 				statusForm.SetParameters(new string[]
@@ -2418,7 +2422,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 				// Settings keys look like "AdminRecentFile1" to "AdminRecentFile4", with a
 				// separate set for Standalone.
 				string prefix = ProductInfo.CurrentlyRunning == Product.Admin ? "Admin" : "Standalone";
-				mDiskSettings.Write(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.User, toolStripMenuItem.Tag.ToString());
+				mDiskSettings.Write(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.CurrentUser, toolStripMenuItem.Tag.ToString());
 			}
 		}
 
@@ -2440,7 +2444,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 					ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)enumerator.Current;
 					num = checked(num + 1);
 					string prefix = ProductInfo.CurrentlyRunning == Product.Admin ? "Admin" : "Standalone";
-					toolStripMenuItem.Tag = mDiskSettings.ReadString(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.User);
+					toolStripMenuItem.Tag = mDiskSettings.ReadString(TOPOBASE_THEME, prefix + "RecentFile" + num.ToString(), Dependency.CurrentUser);
 					// An empty stored path hides the slot, and the menu text is just its number.
 					flag = string.IsNullOrEmpty(toolStripMenuItem.Tag.ToString());
 					toolStripMenuItem.Text = Conversions.ToString(num) + ". " + Path.GetFileName(toolStripMenuItem.Tag.ToString());
@@ -2491,7 +2495,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			hasRecentFile = true;
 		}
 
-		private bool CheckinSqliteFile(string fileName, string workspaceName, Autodesk.Map.IM.Application application, IStatusDisplay status)
+		private bool CheckinSqliteFile(string fileName, string workspaceName, Autodesk.Map.IM.Forms.Application application, IStatusDisplay status)
 		{
 			ConnectionIdentifier.SQLite identifier = (ConnectionIdentifier.SQLite)ConnectionIdentifier.Create("SQLite");
 			identifier.FileName = fileName;
@@ -2501,7 +2505,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			return result;
 		}
 
-		private bool CheckinSqliteFile(TBConnection tbConnection, string description, string workspaceName, Autodesk.Map.IM.Application application, IStatusDisplay status)
+		private bool CheckinSqliteFile(TBConnection tbConnection, string description, string workspaceName, Autodesk.Map.IM.Forms.Application application, IStatusDisplay status)
 		{
 			bool result;
 			try
@@ -2551,7 +2555,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			return result;
 		}
 
-		private bool CreateSqliteDataModel(string workspaceName, Autodesk.Map.IM.Application application, string sqliteFileName, bool checkIn)
+		private bool CreateSqliteDataModel(string workspaceName, Autodesk.Map.IM.Forms.Application application, string sqliteFileName, bool checkIn)
 		{
 			bool result;
 			ConnectionIdentifier.SQLite sQLite = ConnectionIdentifier.Create<ConnectionIdentifier.SQLite>();

@@ -6,6 +6,12 @@ using Autodesk.Map.IM.Forms.Desktop;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Button = System.Windows.Forms.Button;
+    using Label = System.Windows.Forms.Label;
+    using Panel = System.Windows.Forms.Panel;
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
 	[Microsoft.VisualBasic.CompilerServices.DesignerGenerated()]
 	public partial class LoginForm : ApplicationForm
 	{

@@ -6,6 +6,9 @@ using Autodesk.Map.IM.Util.Help;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
     public partial class LoginForm : ApplicationForm
     {
 
@@ -18,7 +21,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             InitializeComponent();
 
             ConnectionControl1.SettingsDiskTheme = "MANAGER";
-            ConnectionControl1.Usage = ConnectionControl.UsageMode.Sys;
+            ConnectionControl1.Usage = ConnectionControl.UsageMode.Login;
             // Theme and usage are set before Create, which builds the control from the passed
             // identifier.
             ConnectionControl1.Create(connectionIdentifier);

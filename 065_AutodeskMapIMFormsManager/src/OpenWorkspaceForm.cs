@@ -10,6 +10,9 @@ using Autodesk.Map.IM.Settings;
 namespace Autodesk.Map.IM.Forms.Manager
 
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
     /// <summary>
     /// Lists the connection's workspaces and preselects the one saved under
     /// MANAGEMENT/LAST_SELECTED_WORKSPACE for the user. SelectedWorkspace holds the chosen
@@ -293,7 +296,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             int imageIndex = ImageListProvider.GetImageIndex(icon.ToString());
             // "no selection" is only the default used when nothing was saved. It is not a
             // workspace name.
-            string lastSelectedWorkspace = Application.Settings.ReadString("MANAGEMENT", "LAST_SELECTED_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.User, "no selection");
+            string lastSelectedWorkspace = Application.Settings.ReadString("MANAGEMENT", "LAST_SELECTED_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.CurrentUser, "no selection");
 
             foreach (Autodesk.Map.IM.Data.Sys.Workspace ws in Application.Connection.Workspaces)
             {
@@ -345,7 +348,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             // reading Name would then throw.
             if (ListViewWorkspaces.SelectedItems.Count > 0)
             {
-                Application.Settings.Write("MANAGEMENT", "LAST_SELECTED_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.User, SelectedWorkspace.Name);
+                Application.Settings.Write("MANAGEMENT", "LAST_SELECTED_WORKSPACE", Autodesk.Map.IM.Settings.Dependency.CurrentUser, SelectedWorkspace.Name);
             }
         }
 

@@ -6,6 +6,9 @@ using Autodesk.Map.IM.Forms.Desktop;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
     public partial class OracleCheckInForm : ApplicationForm
     {
         private Connection mSysDbaConnection;

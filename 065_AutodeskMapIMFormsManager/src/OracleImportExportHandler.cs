@@ -38,6 +38,9 @@ using Oracle = Autodesk.Map.IM.Data.Provider.ConnectionIdentifier.Oracle;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
     public class OracleImportExportHandler : DbSpecificsImportExportHandler
     {
         public OracleImportExportHandler() : base()
@@ -434,7 +437,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             {
                 var loginForm = new SysDbaLoginForm(application);
                 // read the values of the last time from ini file
-                loginForm.TextUsername.Text = application.Settings.ReadString("MANAGER", "DBA_USERNAME", Dependency.User, "SYSTEM");
+                loginForm.TextUsername.Text = application.Settings.ReadString("MANAGER", "DBA_USERNAME", Dependency.CurrentUser, "SYSTEM");
                 var oraConnectInfo = (Oracle)(application.Connection.Identifier);
                 loginForm.TextService.Text = oraConnectInfo.ServiceName;
                 if (!(loginForm.ShowDialog() == DialogResult.OK))
@@ -445,7 +448,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 
                 // The user name is stored before the login is tried, so a rejected name is still
                 // offered next time.
-                application.Settings.Write("MANAGER", "DBA_USERNAME", Dependency.User, loginForm.TextUsername.Text);
+                application.Settings.Write("MANAGER", "DBA_USERNAME", Dependency.CurrentUser, loginForm.TextUsername.Text);
                 try
                 {
                     var oConnectionId = (Oracle)application.Connection.Identifier.Clone();
@@ -498,7 +501,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                             try
                             {
                                 optimizeConnection.Open();
-                                var job = new BackgroundJob<object>(this.OptimizeDatabase);
+                                var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(this.OptimizeDatabase);
                                 StatusForm<object>.ShowContinuousForm(Resources.OptimizingDatabase, job, optimizeConnection);
                             }
                             catch (OpenTBConnectionFailedException oex)

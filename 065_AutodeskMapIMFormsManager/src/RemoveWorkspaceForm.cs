@@ -6,6 +6,9 @@ using Autodesk.Map.IM.Forms.Desktop;
 namespace Autodesk.Map.IM.Forms.Manager
 
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using ApplicationForm = Autodesk.Map.IM.Forms.Desktop.ApplicationForm;
+
     /// <summary>
     /// Shows every workspace of the connection as a checkable entry, in the order the connection
     /// returns them. The entries are name strings, not Workspace objects.

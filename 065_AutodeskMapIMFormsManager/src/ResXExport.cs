@@ -9,6 +9,9 @@ using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Exception = System.Exception;
+
     public class ResXExport : Client
     {
         public ResXExport(TBConnection tbConnection) : base(tbConnection)

@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             fileTextBox.FilterIndex = 0;
             fileTextBox.InitialDirectory = null;
             fileTextBox.Location = new System.Drawing.Point(12, 76);
-            fileTextBox.Mode = Desktop.Controls.FileTextBox.FileTextBoxMode.OpenFile;
+            fileTextBox.Mode = Autodesk.Map.IM.Forms.FileTextBox.FileTextBoxMode.Open;
             fileTextBox.Name = "fileTextBox";
             fileTextBox.Size = new System.Drawing.Size(409, 28);
             fileTextBox.TabIndex = 1;

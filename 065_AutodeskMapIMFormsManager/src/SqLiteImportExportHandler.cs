@@ -9,6 +9,9 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Exception = System.Exception;
+
     public class SqLiteImportExportHandler : DbSpecificsImportExportHandler
     {
         public SqLiteImportExportHandler() : base()

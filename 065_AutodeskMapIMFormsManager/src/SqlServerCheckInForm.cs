@@ -1,4 +1,9 @@
 namespace Autodesk.Map.IM.Forms.Manager{
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Button = System.Windows.Forms.Button;
+    using CheckedListBox = System.Windows.Forms.CheckedListBox;
+    using Label = System.Windows.Forms.Label;
+
 	using Microsoft.VisualBasic.CompilerServices;
 	using System;
 	using System.Collections.Generic;

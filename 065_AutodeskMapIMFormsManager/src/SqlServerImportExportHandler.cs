@@ -1,4 +1,7 @@
 namespace Autodesk.Map.IM.Forms.Manager {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Exception = System.Exception;
+
 	using System;
 	using System.Windows.Forms;
 

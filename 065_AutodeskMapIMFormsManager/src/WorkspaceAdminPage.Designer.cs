@@ -18,13 +18,21 @@ using Autodesk.Map.IM.Tools.DataValidation;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Document = Autodesk.Map.IM.Data.Sys.Document;
+    using Button = System.Windows.Forms.Button;
+    using GroupBox = System.Windows.Forms.GroupBox;
+    using Label = System.Windows.Forms.Label;
+    using ListBox = System.Windows.Forms.ListBox;
+    using TextBox = System.Windows.Forms.TextBox;
+
 	[Microsoft.VisualBasic.CompilerServices.DesignerGenerated]
 	public class WorkspaceAdminPage : ApplicationAdminPage
 	{
 		public WorkspaceAdminPage() : base()
 		{
 			ActivatedFirstTime += new EventHandler(WorkspaceAdminPage_ActivatedFirstTime);
-			Closing += new Map.IM.Forms.Events.CancelEventHandler(WorkspaceAdminPage_Closing);
+			Closing += new Autodesk.Map.IM.Forms.Events.CancelEventHandler(WorkspaceAdminPage_Closing);
 			Load += new EventHandler(WorkspaceAdminPage_Load);
 			mWorkspaceNameChanged = false;
 			mInitDocumentList = false;
@@ -243,7 +251,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		/// <remarks></remarks>
 		private void ButtonAdd_Click(object sender, EventArgs e)
 		{
-			if (!(AddAnotherIndustryModel() == Map.IM.Forms.Desktop.TaskDialogResult.No))
+			if (!(AddAnotherIndustryModel() == Autodesk.Map.IM.Forms.Desktop.TaskDialogResult.No))
 			{
 				//Show the dialog with the information for a new workspace and import.
 				using (Administrator.CreateIndustryModelForm createIndustryModelForm = new Administrator.CreateIndustryModelForm(Application))
@@ -332,7 +340,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		private void ButtonImport_Click(object sender, EventArgs e)
 		{
 			//Show import form
-			if (!(AddAnotherIndustryModel() == Map.IM.Forms.Desktop.TaskDialogResult.No))
+			if (!(AddAnotherIndustryModel() == Autodesk.Map.IM.Forms.Desktop.TaskDialogResult.No))
 			{
                 DbSpecificsImportExportHandler handler = DbSpecificsImportExportHandler.Create(Application.Connection);
 				if (!object.ReferenceEquals(handler, null) && handler.ImportDocument(this))
@@ -416,7 +424,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		{
 			if (ListAllDocuments.SelectedItems.Count > 0)
 			{
-				if (!(AddAnotherIndustryModel() == Map.IM.Forms.Desktop.TaskDialogResult.No))
+				if (!(AddAnotherIndustryModel() == Autodesk.Map.IM.Forms.Desktop.TaskDialogResult.No))
 				{
 					Document selectedDocument = (Document)ListAllDocuments.SelectedItem;
 					if (!ListDocumentsInWorkspace.Items.Contains(selectedDocument))
@@ -434,7 +442,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 							}
 							catch (System.Exception ex)
 							{
-								if (ex.InnerException is Map.IM.Exception.DbException.InvalidUsernamePasswordException)
+								if (ex.InnerException is Autodesk.Map.IM.Exception.DbException.InvalidUsernamePasswordException)
 								{
 									SetPasswordDialog dlg = new SetPasswordDialog();
 									dlg.SetDocumentName(selectedDocument.Name);
@@ -444,12 +452,12 @@ namespace Autodesk.Map.IM.Forms.Manager
 										addAgain = true;
 									}
 								}
-								else if (ex.InnerException is Map.IM.Exception.DbException.UserDoesNotExistException)
+								else if (ex.InnerException is Autodesk.Map.IM.Exception.DbException.UserDoesNotExistException)
 								{
 									Application.MessageBox(My.Resources.Resources.MsgUserDoesNotExistAnymoreAndWillBeRemoved);
 									Application.Connection.Documents.Remove(selectedDocument.Name);
 								}
-								else if (ex.InnerException is Map.IM.Exception.DbException.DatabaseException)
+								else if (ex.InnerException is Autodesk.Map.IM.Exception.DbException.DatabaseException)
 								{
 									Application.MessageBox(ex.Message);
 								}
@@ -526,7 +534,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		/// <param name="sender">Object that raised the Closing event</param>
 		/// <param name="e">CancelEventArgs</param>
 		/// <remarks></remarks>
-		private void WorkspaceAdminPage_Closing(object sender, Map.IM.Forms.Events.CancelEventArgs e)
+		private void WorkspaceAdminPage_Closing(object sender, Autodesk.Map.IM.Forms.Events.CancelEventArgs e)
 		{
 			TextBoxWorkspacename.DataBindings.Clear();
 		} //end sub WorkspaceAdminPage_Closing
@@ -585,7 +593,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			}
 			catch (System.Exception ex)
 			{
-				if (!Extensions.HandleException(ex, mApplication, Map.IM.Config.ProductInfo.CurrentProductName))
+				if (!Extensions.HandleException(ex, mApplication, Autodesk.Map.IM.Config.ProductInfo.CurrentProductName))
 				{
 					throw ex;
 				}
@@ -607,7 +615,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 && this.Application.Workspace.EditSetDrawingTemplate != null
                 && !string.IsNullOrEmpty(this.Application.Workspace.EditSetFileName)) 
             {
-				returnValue = TaskDialog.Show(My.Resources.Resources.EditSetAndOfflineEditingAddAnotherIndustryModel, Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.YesNo);
+				returnValue = TaskDialog.Show(My.Resources.Resources.EditSetAndOfflineEditingAddAnotherIndustryModel, Autodesk.Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.YesNo);
 			}
 			else
 			{
@@ -685,7 +693,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		/// <param name="sender">Object that raised the Event</param>
 		/// <param name="e">DocumentEventArgs</param>
 		/// <remarks></remarks>
-		private void DocumentAdded(object sender, Map.IM.Events.DocumentEventArgs e)
+		private void DocumentAdded(object sender, Autodesk.Map.IM.Events.DocumentEventArgs e)
 		{
 			RefreshDocumentList();
 		} //end sub DocumentAdded
@@ -696,7 +704,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		/// <param name="sender">Object that raised the Event</param>
 		/// <param name="e">DocumentEventArgs</param>
 		/// <remarks></remarks>
-		private void DocumentRemoved(object sender, Map.IM.Events.DocumentEventArgs e)
+		private void DocumentRemoved(object sender, Autodesk.Map.IM.Events.DocumentEventArgs e)
 		{
 			RefreshDocumentList();
 		} //end sub DocumentRemoved

@@ -26,6 +26,11 @@ using ConnectionIdentifier = Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
 
 namespace Autodesk.Map.IM.Forms.Manager
 {
+    // WinForms, VB and System names that the enclosing Autodesk.Map.IM.Forms namespace would otherwise shadow
+    using Document = Autodesk.Map.IM.Data.Sys.Document;
+    using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
     public class WorkspaceManager
     {
         #region "Member Variables"
@@ -173,7 +178,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 Application.Connection.Documents.Remove(document);
                 try
                 {
-                    var job = new BackgroundJob<object>(DropDocumentBackground);
+                    var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(DropDocumentBackground);
                     StatusForm<object>.ShowContinuousForm(Resources.sDropDocument, job, mSysDbaConnection, document);
                 }
                 catch (Autodesk.Map.IM.Exception.DbException.InsufficientDbPrivilegesException ex)

@@ -94,11 +94,10 @@ namespace Autodesk.Map.IM.Schematics.Core
         {
             switch (fc.Type)
             {
-                // Point, PoI, text and vertex classes all count as point based for schematics.
-                case FcType.PointFC:
-                case FcType.PoIFC:
-                case FcType.TextFC:
-                case FcType.VertexFC:
+                // Point and text (label) classes count as point based for schematics; this
+                // version has no separate point-of-interest or vertex class type.
+                case FcType.Point:
+                case FcType.Label:
                     return true;
 
                 default:
@@ -117,8 +116,8 @@ namespace Autodesk.Map.IM.Schematics.Core
         {
             switch (fc.Type)
             {
-                // Only LineFC counts as line based; every other type falls to the default.
-                case FcType.LineFC:
+                // Only LineString counts as line based; every other type falls to the default.
+                case FcType.LineString:
                     return true;
 
                 default:

@@ -3,6 +3,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.DBMaintenance.Checks;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.PlugInHandler;
+using Autodesk.Map.IM.Update;
 
 namespace Autodesk.Map.IM.DBMaintenance {
     /// <summary>

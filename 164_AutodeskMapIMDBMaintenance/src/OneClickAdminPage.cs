@@ -14,6 +14,8 @@ using Autodesk.Gis.Map.HiPPI;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Forms;
 using ListView = System.Windows.Forms.ListView;
+using Panel = System.Windows.Forms.Panel;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.DBMaintenance
 {
@@ -326,7 +328,7 @@ namespace Autodesk.Map.IM.DBMaintenance
         /// Starts the given job and displays a status dialog
         /// </summary>
         /// <param name="job">the job to execute</param>
-        private void StartJob(BackgroundJob<object> job)
+        private void StartJob(Forms.Desktop.BackgroundJob<object> job)
         {
             StatusForm<object> job1 = new StatusForm<object>(job)
             {

@@ -6,7 +6,7 @@ namespace Autodesk.Map.IM.Validators
     /// <summary>
     /// An abstract class for geometric validators.
     /// </summary>
-    public abstract class GeometricValidator : Validator
+    public abstract partial class GeometricValidator : Validator
     {
         /// <summary>
         /// Corrects a <see cref="LineString">LineString</see> in the given

@@ -5,7 +5,7 @@ namespace Autodesk.Map.IM.Validators {
     /// <summary>
     /// Базовый класс геометрических валидаторов.
     /// </summary>
-    public abstract class GeometricValidator : Validator {
+    public abstract partial class GeometricValidator : Validator {
 
         protected void setInvalidGeometry(FeatureClass fc, String tablename) {
         }

@@ -11,7 +11,7 @@ using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
+using static Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Settings;

@@ -31,7 +31,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         TopobaseSystemUser, IndustryModelServer, ArrowBlueN, ArrowBlueS, OpenInBrowser,
         Property, CadastralStatusBar, Network, Topology, Workflow, LogicsLite,
         // The names the industry model editor (134) shows its window and tree nodes with.
-        ADSK_Genuine, AppICON, ApplicationImportToplogy, DataView, DomainEntry, EditDB, EditDataTable, EditLiteDBLibrary, EditRelationObject, EditTopic, FeatureClass, FeatureObject, Help_Index, IndexIcon, LRS, Layers, MetadataConstraintsComplete, MetadataTableField, Models, Module, RepresentationOfBarriersIntersections, RepresentationOfLinearReferencingSystems, SpreadSheet, SpreadSheets, Step, StructureHistory, Variable, Versioning_Topic, Versioning_Topologies
+        ADSK_Genuine, AppICON, ApplicationImportToplogy, DataView, DomainEntry, EditDB, EditDataTable, EditLiteDBLibrary, EditRelationObject, EditTopic, FeatureClass, FeatureObject, Help_Index, IndexIcon, LRS, Layers, MetadataConstraintsComplete, MetadataTableField, Models, Module, RepresentationOfBarriersIntersections, RepresentationOfLinearReferencingSystems, SpreadSheet, SpreadSheets, Step, StructureHistory, Variable, Versioning_Topic, Versioning_Topologies,
+        // The names the forms manager (065) shows its workspace dialogs with.
+        DesktopIconFormTitle, IMDCIconFormTitle, ServerIconFormTitle, DWFViewerIconFormTitle, SmallWorkspace
     }
 
     /// <summary>

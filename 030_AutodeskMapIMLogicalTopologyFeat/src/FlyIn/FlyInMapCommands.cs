@@ -4,7 +4,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules.Properties;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
     {
     }
 
-    [TBCommand(MapCommandTBConnectivity, "MapCommandTBConnectivity0", TBCommandFlags.FuncKey0, "{1E269CD3-1857-4cf9-B080-050AEF8F427A}", MapCommandFlags.UsePickSet | MapCommandFlags.Session | MapCommandFlags.NoUndoMarker, false)]
+    [TBCommand(MapCommandTBConnectivity, "MapCommandTBConnectivity0", TBCommandFlags.CMD_DOCLEVEL, "{1E269CD3-1857-4cf9-B080-050AEF8F427A}", MapCommandFlags.UsePickSet | MapCommandFlags.Session | MapCommandFlags.NoUndoMarker, false)]
     public void TBConnectivity([CanBeNull] params object[] parameters)
     {
       var flyInPlugIn = FlyInDesktop;

@@ -2,13 +2,15 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.ADO;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Sys;
 using Autodesk.Map.IM.Config;
 using System.Windows;
+using ComboBox = System.Windows.Forms.ComboBox;
+using Panel = System.Windows.Forms.Panel;
 
 namespace Autodesk.Map.IM.Administrator.DocumentSettings
 {

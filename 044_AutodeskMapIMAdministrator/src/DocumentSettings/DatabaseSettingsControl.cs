@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Administrator.Properties;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Administrator.DocumentSettings
 {

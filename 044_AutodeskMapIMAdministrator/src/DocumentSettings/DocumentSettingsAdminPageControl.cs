@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms;
+using Panel = System.Windows.Forms.Panel;
 
 namespace Autodesk.Map.IM.Administrator.DocumentSettings
 {

@@ -22,7 +22,6 @@ using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms.UserControls;
 using System.Globalization;
 using JetBrains.Annotations;
-using Autodesk.Map.IM.Administrator.JobAdministration;
 using Autodesk.Map.IM.Administrator.Properties;
 using Application = Autodesk.Map.IM.Forms.Application;
 

@@ -17,6 +17,8 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Tools.DataValidation;
 using JetBrains.Annotations;
+using Label = System.Windows.Forms.Label;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Autodesk.Map.IM.Administrator.DocumentSettings
 {

@@ -21,7 +21,6 @@ namespace Autodesk.Map.IM.Administrator.Properties {
         
         private static CultureInfo resourceCulture;
         
-        internal static string Properties { get; }
         
         internal Resources() {
         }

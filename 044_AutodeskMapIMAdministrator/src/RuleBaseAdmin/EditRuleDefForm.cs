@@ -3,6 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -13,6 +14,12 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Util.Help;
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Panel = System.Windows.Forms.Panel;
+using RadioButton = System.Windows.Forms.RadioButton;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
 {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
 {

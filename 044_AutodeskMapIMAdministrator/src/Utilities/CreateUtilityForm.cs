@@ -16,17 +16,18 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
-using Autodesk.Map.IM.Data.DataValidation.ObjectValidation;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
-using Autodesk.Map.IM.Forms.UserControls.ErrorProvider;
 using Autodesk.Map.IM.LogicalTopology;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Util.Help;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Administrator.Utilities
 {
+    // Autodesk.Map.IM.Utility (a static helper) would hide the utility model inside this namespace.
+    using Utility = Autodesk.Map.IM.Data.Utility;
   using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
   public class CreateUtilityForm : Form

@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.OpenSchema;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.DataChecker.Desktop;
 using Autodesk.Map.IM.DataChecker.Exception;
@@ -24,6 +23,10 @@ using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using TreeNode = System.Windows.Forms.TreeNode;
+using GroupBox = System.Windows.Forms.GroupBox;
+using TabControl = System.Windows.Forms.TabControl;
+using TabPage = System.Windows.Forms.TabPage;
 
 namespace Autodesk.Map.IM.DataChecker.Admin;
 

@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms;
 using System.ComponentModel;
 using Autodesk.Map.IM.DataChecker.Exception;
-using Autodesk.Map.IM.Data.Exception;
 
 namespace Autodesk.Map.IM.DataChecker.Scheduled
 {

@@ -57,7 +57,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
 				DBTable table = new DBTable(Connection, tableName);
 				if (table.Exists() == false) continue;
 				
-				long rowcount = table.GetRowCount();
+				long rowcount = table.GetRowCount((string)null);
 				if (rowcount > 0)
 				{
 					Results.Add(new Result(Issue.TableNotEmpty, table));
@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
 
 						// Success is judged by re-counting rows after Empty, so rows left behind
 						// give a warning and do not raise FixedIssues.
-						if (table.GetRowCount() == 0)
+						if (table.GetRowCount((string)null) == 0)
 						{
 							FixedIssues++;
 							Messages.Add(new Message(string.Format(Resources.CleanUpLogTablesSuccessful, table), Status.Information));

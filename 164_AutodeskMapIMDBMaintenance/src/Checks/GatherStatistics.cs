@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Factories.DAL;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Checks.DAL;
 using Autodesk.Map.IM.DBMaintenance.Properties;

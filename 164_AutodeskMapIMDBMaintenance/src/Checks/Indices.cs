@@ -1,6 +1,5 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.Factories.DAL;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Checks.DAL;

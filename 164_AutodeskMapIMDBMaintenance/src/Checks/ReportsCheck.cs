@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Properties;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Report;
-using Autodesk.Map.IM.Forms.Report.ReportPI;
 using Autodesk.Map.IM.Tools.Localization;
 
 namespace Autodesk.Map.IM.DBMaintenance.Checks

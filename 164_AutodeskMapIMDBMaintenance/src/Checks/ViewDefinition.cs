@@ -1,6 +1,5 @@
 using System;
 
-using Autodesk.Map.IM.Batch.Checking;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception.DbException;

@@ -1,7 +1,7 @@
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.DAL.Extensions;
+using static Autodesk.Map.IM.Data.DAL.Extensions;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.DAL.Schema;
@@ -13,7 +13,7 @@ using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Map.IM.Data.Provider.CommandRewriter;
+using static Autodesk.Map.IM.Data.Provider.CommandRewriter;
 using Autodesk.Map.IM.Data.Provider;
 using KeyValuePair = System.Collections.Generic.KeyValuePair<Autodesk.Map.IM.Data.DAL.Schema.IAttribute, System.Type>;
 

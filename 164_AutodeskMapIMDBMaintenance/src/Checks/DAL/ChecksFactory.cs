@@ -54,7 +54,9 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL
         ///   Creates new <see cref = "IGeometryValidation" />.
         /// </summary>
         /// <returns>New IGeometryValidation.</returns>
+#if GEOMETRYVALIDATION // waits for GeometryValidation, which waits for 176_AutodeskMapIMValidators
         public abstract IGeometryValidation CreateGeometryValidation();
+#endif
 
         /// <summary>
         ///   Creates instance specific for given <paramref name = "connection" />.
@@ -75,18 +77,18 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL
                 switch (connection.Identifier.DatabaseType)
                 {
                     case "Oracle":
-                        connection.RegisterDbSpecificType<ChecksFactory, DAL.Oracle.OracleChecksFactory>();
+                        connection.RegisterDbSpecificType<ChecksFactory, DAL.Oracle.OracleChecksFactory>(false);
                         break;
                     case "SQLite":
-                        connection.RegisterDbSpecificType<ChecksFactory, SqLiteChecksFactory>();
+                        connection.RegisterDbSpecificType<ChecksFactory, SqLiteChecksFactory>(false);
                         break;
                     case "SQL Server":
-                        connection.RegisterDbSpecificType<ChecksFactory, SqlServer.SqlServerChecksFactory>();
+                        connection.RegisterDbSpecificType<ChecksFactory, SqlServer.SqlServerChecksFactory>(false);
                         break;
                     // Unknown database types fall back to the common implementation rather than
                     // failing.
                     default:
-                        connection.RegisterDbSpecificType<ChecksFactory, CommonChecksFactory>();
+                        connection.RegisterDbSpecificType<ChecksFactory, CommonChecksFactory>(false);
                         break;
                 }
             }

@@ -74,7 +74,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages.GenericUserControls
 				{
 					this.userIdentificationConnectionProperty = connectionProperty;
 				}
-				else if (connectionProperty.Attributes.GuiRepresentation == ConnectionProperty.UiType.Password)
+				else if (connectionProperty.Attributes.GuiRepresentation == ConnectionProperty.UiType.PasswordTextBox)
 				{
 					this.passwordConnectionProperty = connectionProperty;
 				}
@@ -144,7 +144,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages.GenericUserControls
 			//password check failed
 			this.passwordConnectionProperty.Value = null;
 			TaskDialog.Show(
-				Resources.PasswordCheckFailed,
+				Properties.Resources.PasswordCheckFailed,
 				ProductInfo.CurrentProductName,
 				TaskDialogButtons.OK,
 				Autodesk.Map.IM.Forms.Desktop.TaskDialogIcons.Error);

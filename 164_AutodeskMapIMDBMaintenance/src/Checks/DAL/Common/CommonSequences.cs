@@ -61,7 +61,7 @@ public class CommonSequences : ISequences
             }
 
             // See if primary key exists and is an integer
-            if (table.PrimaryKey == null || table.PrimaryKey.Count != 1 || table.PrimaryKey[0].DbDataType != DbDataType.Integer)
+            if (table.PrimaryKey == null || table.PrimaryKey.Count != 1 || (table.PrimaryKey[0].DbDataType != DbDataType.Int32 && table.PrimaryKey[0].DbDataType != DbDataType.Int64))
             {
                 continue;
             }

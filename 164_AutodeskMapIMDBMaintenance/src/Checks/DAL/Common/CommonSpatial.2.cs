@@ -4,7 +4,6 @@ using System.Globalization;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Visitor;
 
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Graphic;
@@ -68,7 +67,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common
                 FeatureClass fc = r.Values[0] as FeatureClass;
                 if (fc != null)
                 {
-                    if (r.Issue == Spatial.Issue.NoSpatialIndex || r.Issue == Spatial.Issue.NoValidSpatialIndex)
+                    if (r.Issue.Equals(Spatial.Issue.NoSpatialIndex) || r.Issue.Equals(Spatial.Issue.NoValidSpatialIndex))
                     {
                         missingObjectFCs.Add(fc);
                     }
@@ -88,7 +87,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common
                     if (result.IsSelected)
                     {
                         statusDisplay.Status = string.Format(DBMaintenance.Properties.Resources.SpatialStatusFixing, fc);
-                        Spatial.Issue issue = result.Issue;
+                        Spatial.Issue issue = (Spatial.Issue)result.Issue;
 
                         try
                         {

@@ -8,7 +8,6 @@ using System.Text;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Cache;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Provider;
@@ -165,7 +164,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common
                              "(select f.FID from TB_JOB_VERSION f");
 
             var sqlBuilder = Factory.GetInstance(tbUfid.Connection).CreateSqlBuilder(tbUfid.Connection);
-            IList<KeyValuePair<int, Data.Provider.CommandRewriter.SelectFragment>> selectFragments = null;
+            KeyValuePair<int, Data.Provider.CommandRewriter.SelectFragment>[] selectFragments = null;
 
             // Job enabled feature classes are skipped; their FIDs are covered by the
             // TB_JOB_VERSION select at the start of the union.

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.FDO;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common;

@@ -15,10 +15,12 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.SqlServer
         ///   Creates new <see cref = "ISpatial" />.
         /// </summary>
         /// <returns>New ISpatial.</returns>
+#if SPATIAL_PROVIDERS // waits for OracleSpatial/SqlServerSpatial, which are of another version (FeatureClassType.Raster/Link/Object, BoundingCube.Width)
         public override ISpatial CreateSpatial()
         {
             return new SqlServerSpatial();
         }
+#endif
 
         /// <summary>
         ///   Creates new <see cref = "IGatherStatistics" />.

@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Schema;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.DocCache;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common;
 using Autodesk.Map.IM.Graphic;

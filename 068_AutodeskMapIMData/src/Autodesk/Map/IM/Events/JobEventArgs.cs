@@ -200,6 +200,25 @@ namespace Autodesk.Map.IM.Events
         public Connection JobConnection { get; private set; }
     }
     /// <summary>
+    /// Values that one handler of an event keeps on the event data for a later handler of it.
+    /// </summary>
+    internal sealed class EventData
+    {
+        private Dictionary<object, object> values;
+
+        internal void Set(object key, object value)
+        {
+            (values ??= new Dictionary<object, object>())[key] = value;
+        }
+
+        internal bool TryGet(object key, out object value)
+        {
+            value = null;
+            return values != null && values.TryGetValue(key, out value);
+        }
+    }
+
+    /// <summary>
     /// Event data of a roll back of a job, one of its topics, a feature class or a feature, with
     /// the job's connection.
     /// </summary>
@@ -238,6 +257,19 @@ namespace Autodesk.Map.IM.Events
         public Feature Feature { get; private set; }
 
         public Connection JobConnection { get; private set; }
+
+        private readonly EventData data = new EventData();
+
+        /// <summary>
+        /// Keeps a value under a key. The same event data goes to the before- and the
+        /// after-rollback handlers, so a value set before the roll back is read after it.
+        /// </summary>
+        public void SetData(object key, object value) => data.Set(key, value);
+
+        /// <summary>
+        /// Returns false when nothing was kept under the key.
+        /// </summary>
+        public bool GetData(object key, out object value) => data.TryGet(key, out value);
     }
     /// <summary>
     /// Event data of features extracted from one job into another.
@@ -259,6 +291,19 @@ namespace Autodesk.Map.IM.Events
         public ICollection<JobConflictFeature> FeaturesToExtract { get; private set; }
 
         public Connection JobConnection { get; private set; }
+
+        private readonly EventData data = new EventData();
+
+        /// <summary>
+        /// Keeps a value under a key. The same event data goes to the extracting and the
+        /// extracted handlers, so a value set before the extraction is read after it.
+        /// </summary>
+        public void SetData(object key, object value) => data.Set(key, value);
+
+        /// <summary>
+        /// Returns false when nothing was kept under the key.
+        /// </summary>
+        public bool GetData(object key, out object value) => data.TryGet(key, out value);
     }
 
     /// <summary>
