@@ -21,10 +21,10 @@ internal class MyPrintController : StandardPrintController
         {
             base.OnStartPrint(document, e);
         }
-        catch (Exception ex)
+        catch (System.Exception ex)
         {
             ProjectData.SetProjectError(ex);
-            Exception exc = ex;
+            System.Exception exc = ex;
             ((MyPrintDocument)document).Canceled = true;
             _ = MessageBox.Show(exc.Message);
             ProjectData.ClearProjectError();

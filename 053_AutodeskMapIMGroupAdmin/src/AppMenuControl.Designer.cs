@@ -1,3 +1,8 @@
+using Button = System.Windows.Forms.Button;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TreeNode = System.Windows.Forms.TreeNode;
+using TreeView = System.Windows.Forms.TreeView;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;

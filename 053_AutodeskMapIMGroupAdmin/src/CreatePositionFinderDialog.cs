@@ -301,7 +301,7 @@ namespace Autodesk.Map.IM.GroupAdmin
             mHelpContext = "";
             // Kind 1 matches index 0, which ShowDialog selects; the kind is always the index plus
             // one.
-            mGuiType = (Map.IM.Data.PositionFinderEntry.GUITypeEnum)1;
+            mGuiType = (Data.PositionFinderEntry.GUITypeEnum)1;
 			//Dieser Aufruf ist für den Windows Form-Designer erforderlich.
 			InitializeComponent();
 		}
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.GroupAdmin
 		private System.Collections.ArrayList mForbiddenNames;
 		private string mHelpFilename;
 		private string mHelpContext;
-        private Map.IM.Data.PositionFinderEntry.GUITypeEnum mGuiType;
+        private Data.PositionFinderEntry.GUITypeEnum mGuiType;
 
         private void CreatePositionFinderDialog_Load(object sender, EventArgs e)
         {
@@ -346,7 +346,7 @@ namespace Autodesk.Map.IM.GroupAdmin
 			}
 		}
 		
-		public Map.IM.Data.PositionFinderEntry.GUITypeEnum PositionFinderGUIType
+		public Data.PositionFinderEntry.GUITypeEnum PositionFinderGUIType
 		{
 			get
 			{
@@ -425,7 +425,7 @@ namespace Autodesk.Map.IM.GroupAdmin
         {
             // Item order gives the kind: sequential = 1, flat = 2, plug-in = 3. Any change to the
             // order in ShowDialog changes the stored kind.
-            mGuiType = (Map.IM.Data.PositionFinderEntry.GUITypeEnum)checked(ComboBoxType.SelectedIndex + 1);
+            mGuiType = (Data.PositionFinderEntry.GUITypeEnum)checked(ComboBoxType.SelectedIndex + 1);
         }
         
         private void CreatePositionFinderDialog_HelpRequested(System.Object eventSender, System.Windows.Forms.HelpEventArgs eventArgs)

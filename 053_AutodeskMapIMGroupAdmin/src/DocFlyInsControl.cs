@@ -1,3 +1,4 @@
+using CheckedListBox = System.Windows.Forms.CheckedListBox;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -247,7 +248,7 @@ namespace Autodesk.Map.IM.GroupAdmin
         {
             // For other products the load runs under a marquee status form without cancel. For
             // this one it runs directly with no status display.
-            if (Map.IM.Config.Product.AutodeskGeomediaCommand != Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Config.Product.AutodeskGeomediaCommand != Config.ProductInfo.CurrentlyRunning)
             {
                 var statusForm = new StatusForm<ObjectContainer>(RefreshDataBackgroundJob);
                 statusForm.Type = ProgressBarType.Marquee;

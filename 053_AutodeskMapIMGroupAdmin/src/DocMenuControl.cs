@@ -1,3 +1,5 @@
+using Document = Autodesk.Map.IM.Data.Sys.Document;
+using TreeNode = System.Windows.Forms.TreeNode;
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -1,3 +1,9 @@
+using Button = System.Windows.Forms.Button;
+using Document = Autodesk.Map.IM.Data.Sys.Document;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TreeNode = System.Windows.Forms.TreeNode;
+using TreeView = System.Windows.Forms.TreeView;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Sys;

@@ -1,3 +1,8 @@
+using Control = System.Windows.Forms.Control;
+using Button = System.Windows.Forms.Button;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -4,9 +4,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.UserControls.SqlTreeView;
-using Autodesk.Map.IM.UserControls.SqlTreeView.Sys;
-using Autodesk.Map.IM.UserControls.SqlTreeView.Sys.Menu;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.GroupAdmin;

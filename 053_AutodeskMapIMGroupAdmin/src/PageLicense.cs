@@ -1,3 +1,7 @@
+using CheckedListBox = System.Windows.Forms.CheckedListBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +16,6 @@ using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.GroupAdmin.My.Resources;
-using Autodesk.Map.IM.UserControls.SqlTreeView.Sys;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.GroupAdmin;

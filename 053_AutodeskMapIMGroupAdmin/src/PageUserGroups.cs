@@ -18,7 +18,7 @@ using Microsoft.VisualBasic.CompilerServices;
 using Autodesk.Map.IM.Config;
 using System.Linq;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 
 namespace Autodesk.Map.IM.GroupAdmin
 {

@@ -1,3 +1,4 @@
+using Label = System.Windows.Forms.Label;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -1,3 +1,10 @@
+using Button = System.Windows.Forms.Button;
+using ComboBox = System.Windows.Forms.ComboBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using ListBox = System.Windows.Forms.ListBox;
+using Panel = System.Windows.Forms.Panel;
+using User = Autodesk.Map.IM.Data.Sys.User;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Util.Help;
 using Microsoft.VisualBasic;

@@ -126,7 +126,7 @@ namespace Autodesk.Map.IM.GroupAdmin {
                 case global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBox:
                     this.ComboBoxInputType.SelectedIndex = 1;
                     break;
-                case global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC:
+                case global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox:
                     this.ComboBoxInputType.SelectedIndex = 2;
                     break;
             }
@@ -185,7 +185,7 @@ namespace Autodesk.Map.IM.GroupAdmin {
                     mInputType = global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBox;
                     break;
                 case 2:
-                    mInputType = global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC;
+                    mInputType = global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox;
                     break;
             }
             // The comparison keeps RefreshData, which sets SelectedIndex from the item, from
@@ -239,11 +239,11 @@ namespace Autodesk.Map.IM.GroupAdmin {
         }
         private void ValidateSqlStatement() {
             // validate that there is a LIKE statement!
-            if (this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC | this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBox) {
+            if (this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox | this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBox) {
                 // The test is a case-insensitive substring match, so "like" anywhere in the text,
                 // even inside a name, passes. An empty statement is never flagged.
                 if (!string.IsNullOrEmpty(this.TextBoxSelectStatement.Text) & !this.TextBoxSelectStatement.Text.ToLower().Contains("like")) {
-                    if (this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC) {
+                    if (this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox) {
                         this.errorProvider.SetError(this.TextBoxSelectStatement, My.Resources.Resources.NoLikeKeywordFound);
                     } else {
                         // The message names the plain text box input type through its display
@@ -330,7 +330,7 @@ namespace Autodesk.Map.IM.GroupAdmin {
         /// <param name="e">The <see cref="EventArgs" /> instance containing the event data.</param>
         /// <remarks></remarks>
         private void btnExecuteStmt_Click(object sender, global::System.EventArgs e) {
-            string sql = this.GetSqlForTest(this.mPositionFinderItem.SelectStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC);
+            string sql = this.GetSqlForTest(this.mPositionFinderItem.SelectStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox);
             if (!string.IsNullOrEmpty(sql)) {
                 // The substituted statement is only executed in the assistant. saveSqlBack is
                 // false, so the test values never reach the text box.
@@ -346,7 +346,7 @@ namespace Autodesk.Map.IM.GroupAdmin {
         /// <remarks></remarks>
         private void btnValidateStmt_Click(object sender, global::System.EventArgs e) {
             try {
-                string sql = this.GetSqlForTest(this.mPositionFinderItem.SelectStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC);
+                string sql = this.GetSqlForTest(this.mPositionFinderItem.SelectStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox);
                 if (!string.IsNullOrEmpty(sql)) {
                     using (global::Autodesk.Map.IM.Data.Provider.Command cmd = new global::Autodesk.Map.IM.Data.Provider.Command(sql, this.mDocument.Connection)) {
                         // Only the first Read is attempted and its result is ignored, so a
@@ -368,7 +368,7 @@ namespace Autodesk.Map.IM.GroupAdmin {
         /// <remarks></remarks>
         private void btnValidateGeomStmt_Click(object sender, global::System.EventArgs e) {
             try {
-                string sql = this.GetSqlForTest(this.mPositionFinderItem.GeometryStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.TextBoxWithAC);
+                string sql = this.GetSqlForTest(this.mPositionFinderItem.GeometryStatement, this.mPositionFinderItem.InputType == global::Autodesk.Map.IM.Data.PositionFinderEntry.InputType.ACTextBox);
                 if (!string.IsNullOrEmpty(sql)) {
                     using (global::Autodesk.Map.IM.Data.Provider.Command cmd = new global::Autodesk.Map.IM.Data.Provider.Command(sql, this.mDocument.Connection)) {
                         cmd.ExecuteReader().Read();

@@ -125,5 +125,8 @@ namespace Autodesk.Map.IM.Config
         IMDC = 71,
         Server = 72,
         ServerDWFViewer = 73,
+        Civil = 74,
+        // The product the default report (033) tells apart:
+        OfflineEditor = 75,
     }
 }

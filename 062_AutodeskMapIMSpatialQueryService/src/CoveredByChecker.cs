@@ -23,7 +23,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             Polygon3D poly3DOne = polygonOne.ToPolygon3D();
             Polygon3D poly3DTwo = polygonTwo.ToPolygon3D();
 
-            return SpatialRelationDecision.Relate(poly3DOne, poly3DTwo, tolerance) == SpatialRelation.CoveredBy;
+            return SpatialRelationDecision.Relate(poly3DOne, poly3DTwo, tolerance) == SpatialRelation.Coveredby;
         }
     }
 }

@@ -189,7 +189,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 if (i.Type == Interaction3D.Overlap)
                 {
                     int indexOverlapSeg = 0;
-                    line.CalculateClosestPoint(i.Location, ref indexOverlapSeg);
+                    line.CalculateClosestPoint(i.Location, out indexOverlapSeg);
                     LineSegment3D oSeg = line[indexOverlapSeg];
 
                     if (oSeg.Start.Equals(i.Location))

@@ -23,7 +23,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
     /// <summary>
     /// Summary description for OracleSpatialService.
     /// </summary>
-    internal partial class OracleSpatialService : ISpatialQueryService, ISQLManager
+    internal partial class OracleSpatialService : ISpatialQueryService, ISQLManager, IService
     {
         #region ISpatialQueryService Members
 
@@ -412,7 +412,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             sqlText += " and p2.job_id = :jobId";
             using (Command cmd = new Command(sqlText, connection))
             {
-                cmd.Parameters.Add(new DataParameter("jobId", DbDataType.Number, jobID, ParameterDirection.Input));
+                cmd.Parameters.Add(new DataParameter("jobId", DbDataType.Int64, jobID, ParameterDirection.Input));
 
                 using (var reader = cmd.ExecuteReader())
                 {
@@ -473,7 +473,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
 
             using (Command cmd = new Command(sb.ToString(), fc.Connection))
             {
-                DataParameter param = new DataParameter("jobID", DbDataType.Number, ParameterDirection.Input);
+                DataParameter param = new DataParameter("jobID", DbDataType.Int64, ParameterDirection.Input);
                 param.Value = jobID;
                 cmd.Parameters.Add(param);
 
@@ -784,7 +784,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             // with the command text. Both the reader and the command are disposed here, so callers
             // must not reuse the command.
             Rows rows = new Rows();
-            Map.IM.Collections.Generic.HashSet<object> keys = new Map.IM.Collections.Generic.HashSet<object>(fc.Attributes.Count);
+            Autodesk.Map.IM.Collections.Generic.HashSet<object> keys = new Autodesk.Map.IM.Collections.Generic.HashSet<object>(fc.Attributes.Count);
             DataReader rdr = null;
 
             try
@@ -850,7 +850,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                             // object.
                             if (!keys.Put(val))
                             {
-                                keys.TryGetItem(val, ref val);
+                                keys.TryGetItem(val, out val);
                             }
                             row = new Row(fc, val, fc.Attributes, false);
                         }

@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 cmdStr = "SELECT f1.fid,f1.GEOM FROM {0} f1 WHERE SDO_NN(f1.GEOM,:geom,'" + sdoParaStr + "')='TRUE'";
             }
             cmdStr = string.Format(cmdStr,fc.Name);
-            DataParameter param = new DataParameter("geom", DbDataType.Graphic, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input);
+            DataParameter param = new DataParameter("geom", DbDataType.Geometry, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input);
             Command cmd = new Command(cmdStr, fc.Connection);
             cmd.Parameters.Add(param);
             return cmd;

@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
 			Command cmd = new Command(sb.ToString(), fc.Connection);
 			// The geometry is converted with fc's own geometry attribute, so it is bound in fc's
 			// representation.
-			cmd.Parameters.Add(new DataParameter("geom", Autodesk.Map.IM.Data.Provider.DbDataType.Graphic, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input));
+			cmd.Parameters.Add(new DataParameter("geom", Autodesk.Map.IM.Data.Provider.DbDataType.Geometry, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input));
 			return cmd;
 		}
 
@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
 			}
 
 			Command cmd = new Command(sb.ToString(), fc.Connection);
-			cmd.Parameters.Add(new DataParameter("geom", Autodesk.Map.IM.Data.Provider.DbDataType.Graphic, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input));
+			cmd.Parameters.Add(new DataParameter("geom", Autodesk.Map.IM.Data.Provider.DbDataType.Geometry, fc.Attributes.Geometry.GetParameterBindingValue(geom), System.Data.ParameterDirection.Input));
 			return cmd;
 		}
 	}

@@ -39,8 +39,8 @@ namespace Autodesk.Map.IM.SpatialQueryService
             checkers = new Dictionary<SpatialRelation, SpatialRelationChecker>();
             checkers.Add(SpatialRelation.AnyInteract, new AnyInteractChecker());
             checkers.Add(SpatialRelation.Contains, new ContainsChecker());
-            checkers.Add(SpatialRelation.CoveredBy, new CoveredByChecker());
-            checkers.Add(SpatialRelation.Cover, new CoverChecker());
+            checkers.Add(SpatialRelation.Coveredby, new CoveredByChecker());
+            checkers.Add(SpatialRelation.Covers, new CoverChecker());
             checkers.Add(SpatialRelation.Disjoint, new DisjointChecker());
             checkers.Add(SpatialRelation.Equal, new EqualChecker());
             checkers.Add(SpatialRelation.Inside, new InsideChecker());

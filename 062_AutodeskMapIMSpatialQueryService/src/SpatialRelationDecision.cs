@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Map.IM.Data.Internal;
 using Autodesk.Map.IM.Data.SpatialQueryService;
-using Autodesk.Map.IM.Genuine.SpatialQueryService;
-using Autodesk.Map.IM.Graphic.SpatialQueryService;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 

@@ -187,7 +187,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
         {
             // A small R-tree over the ring's segment boxes, each tagged with its index in the
             // ring, so only segments near the tested one are examined.
-            CRTree<MutableBoundingBox3D<int>> rtree = new CRTree<MutableBoundingBox3D<int>>();
+            Autodesk.Map.IM.SpaceGeometry.CRTree<MutableBoundingBox3D<int>> rtree = new Autodesk.Map.IM.SpaceGeometry.CRTree<MutableBoundingBox3D<int>>();
             for (int i = 0; i < ring.Count; i++)
             {
                 BoundingBox3D<LineSegment3D> box = ring[i].CalculateBoundingBox();

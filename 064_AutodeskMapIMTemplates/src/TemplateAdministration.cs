@@ -1,3 +1,5 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;

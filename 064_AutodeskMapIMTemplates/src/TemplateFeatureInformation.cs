@@ -1,3 +1,4 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using System;
 using System.Collections.Generic;
 
@@ -357,7 +358,7 @@ namespace Autodesk.Map.IM.Templates
                     // System attributes are left out, except the label definition id of an
                     // annotation feature class.
                     if (!attr.IsSystemAttribute ||                                  //if not a system attribute 
-                        (feature.FeatureClass.Type == FeatureClassType.Annotation && //or the label definition id of an annotation feature class
+                        (feature.FeatureClass.Type == FeatureClassType.Label && //or the label definition id of an annotation feature class
                          attr.Name == AttributeNames.LabelFeatureClass.ATTR_LABEL_DEF_ID)) 
                     {
                         //this makes the attribute a part of the refernce row

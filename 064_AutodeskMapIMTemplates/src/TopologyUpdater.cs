@@ -1,3 +1,5 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules;
@@ -108,7 +110,7 @@ namespace Autodesk.Map.IM.Templates
             return result;
         }
 
-        public override IList<Data.Attribute> GetNeededAttributes(LogicalTopology topology, FeatureClass fc)
+        public override IList<IM.Data.Attribute> GetNeededAttributes(LogicalTopology topology, FeatureClass fc)
         {
             return null;
         }

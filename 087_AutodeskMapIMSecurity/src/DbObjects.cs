@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.Security
       int t = 0;
       // The progress maximum is the count stored by the previous refresh, defaulting to 500
       // objects and 1000 grants.
-      int progressCount = security.DiskSettings.ReadInt32("SecurityAdministrator", _DataUser.Name + "_OBJECT_COUNT", Dependency.Local, 500);
+      int progressCount = security.DiskSettings.ReadInt32("SecurityAdministrator", _DataUser.Name + "_OBJECT_COUNT", Dependency.CurrentMachineUser, 500);
 
       string ownerName = _DataUser.Name.Replace("'", "''");
       string select = "select table_name as objectName, 'TABLE', owner, ''  from dba_tables where owner='" + ownerName + "' " +
@@ -147,10 +147,10 @@ namespace Autodesk.Map.IM.Security
         }
       }
 
-      security.DiskSettings.Write("SecurityAdministrator", _DataUser.Name + "_OBJECT_COUNT", Dependency.Local, t);
+      security.DiskSettings.Write("SecurityAdministrator", _DataUser.Name + "_OBJECT_COUNT", Dependency.CurrentMachineUser, t);
 
       t = 0;
-      progressCount = security.DiskSettings.ReadInt32("SecurityAdministrator", _DataUser.Name + "_PRIV_COUNT", Dependency.Local, 1000);
+      progressCount = security.DiskSettings.ReadInt32("SecurityAdministrator", _DataUser.Name + "_PRIV_COUNT", Dependency.CurrentMachineUser, 1000);
       select = "select owner,table_name,privilege from dba_tab_privs where grantee='" + role.Name.Replace("'", "''") + "' and owner='" + ownerName + "'";
       using (Command command = new Command(select, security.Connection))
       {
@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Security
           }
         }
       }
-      security.DiskSettings.Write("SecurityAdministrator", _DataUser.Name + "_PRIV_COUNT", Dependency.Local, t);
+      security.DiskSettings.Write("SecurityAdministrator", _DataUser.Name + "_PRIV_COUNT", Dependency.CurrentMachineUser, t);
       security.UpdateStatusBar(0, 0);
     }
 

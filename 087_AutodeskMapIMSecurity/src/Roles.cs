@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Security
             int counter = 0;
             // The role count from the last load serves as the progress total, with 100 as the
             // default. The actual count is saved afterward for the next load.
-            int roleCount = security.DiskSettings.ReadInt32("SecurityAdmin", "RoleCount", Settings.Dependency.User, 100);
+            int roleCount = security.DiskSettings.ReadInt32("SecurityAdmin", "RoleCount", Settings.Dependency.CurrentUser, 100);
 
             
             
@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.Security
                 }
             }
 
-            security.DiskSettings.Write("SecurityAdmin", "RoleCount", Settings.Dependency.User, counter);
+            security.DiskSettings.Write("SecurityAdmin", "RoleCount", Settings.Dependency.CurrentUser, counter);
 
             security.UpdateStatusBar("", 0, 0);
 

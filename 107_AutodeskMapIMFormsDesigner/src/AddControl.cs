@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Forms.Designer
 				if (att.Name != "GEOM" && att.Name != "ROWID" && !string.IsNullOrEmpty(att.Name))
 				{
 					bool setValue = false;
-					foreach (Control c in dialog.Controls)
+					foreach (DialogControls.Control c in dialog.Controls)
 					{
 						// A field counts as taken only when a database-bound control uses it as
 						// its column.

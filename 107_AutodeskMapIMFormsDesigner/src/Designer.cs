@@ -18,6 +18,14 @@ using Autodesk.Map.IM.Forms.DialogControls;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using TextBox = System.Windows.Forms.TextBox;
+    using Label = System.Windows.Forms.Label;
+    using Control = System.Windows.Forms.Control;
+    using ComboBox = System.Windows.Forms.ComboBox;
+    using CheckBox = System.Windows.Forms.CheckBox;
+    using PictureBox = System.Windows.Forms.PictureBox;
+    using Interaction = Microsoft.VisualBasic.Interaction;
+    using Exception = System.Exception;
     internal partial class Designer : Form
     {
         public Designer()

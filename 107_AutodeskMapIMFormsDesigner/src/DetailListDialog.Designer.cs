@@ -3,6 +3,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Panel = System.Windows.Forms.Panel;
+    using Button = System.Windows.Forms.Button;
+    using Label = System.Windows.Forms.Label;
+    using ListBox = System.Windows.Forms.ListBox;
     [global::Microsoft.VisualBasic.CompilerServices.DesignerGenerated()]
     public partial class DetailListDialog : Form
     {

@@ -12,6 +12,8 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Panel = System.Windows.Forms.Panel;
+    using Exception = System.Exception;
     /// <summary>
     /// Wraps another PropertyDescriptor and forwards everything to it except the display name and
     /// description, which are looked up in resources. Category is copied from the base unchanged.

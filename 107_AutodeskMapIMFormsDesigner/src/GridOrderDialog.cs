@@ -8,6 +8,9 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Panel = System.Windows.Forms.Panel;
+    using Button = System.Windows.Forms.Button;
+    using CheckBox = System.Windows.Forms.CheckBox;
     [DesignerGenerated()]
     internal partial class GridOrderDialog : Form
     {

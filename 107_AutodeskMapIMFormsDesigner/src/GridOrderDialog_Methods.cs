@@ -11,6 +11,7 @@ using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Control = System.Windows.Forms.Control;
     partial class GridOrderDialog
     {
         /// <summary>

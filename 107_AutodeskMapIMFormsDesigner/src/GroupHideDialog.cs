@@ -10,6 +10,7 @@ using System.Drawing;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Button = System.Windows.Forms.Button;
     /// <summary>
     /// Lets the administrator tick the user groups for which one dialog tab page is suspended. The
     /// choice is stored in the page's GroupSuspend as upper-case names, each followed by ";".

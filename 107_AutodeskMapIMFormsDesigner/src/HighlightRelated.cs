@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Button = System.Windows.Forms.Button;
     /// <summary>
     /// Lists the DialogHighlights of the current dialog definition and lets the user add, edit or
     /// remove them. Every change is applied straight to the definition.

@@ -13,7 +13,6 @@ using Autodesk.Map.IM.Data.Doc.Forms;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Desktop.Controls;
-using Autodesk.Map.IM.Forms.Desktop.Designer;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.SqlSheet;

@@ -13,6 +13,14 @@ using System.Linq;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Panel = System.Windows.Forms.Panel;
+    using TextBox = System.Windows.Forms.TextBox;
+    using Label = System.Windows.Forms.Label;
+    using TabControl = System.Windows.Forms.TabControl;
+    using Control = System.Windows.Forms.Control;
+    using TabPage = System.Windows.Forms.TabPage;
+    using PictureBox = System.Windows.Forms.PictureBox;
+    using Interaction = Microsoft.VisualBasic.Interaction;
 	internal class Layout : UserControl
 	{
 		public Layout()
@@ -692,9 +700,9 @@ namespace Autodesk.Map.IM.Forms.Designer
 			}
 		}
 
-		private void SetControlColor(Color color,Control.ControlCollection ctrls)
+		private void SetControlColor(Color color,System.Windows.Forms.Control.ControlCollection ctrls)
 		{
-			foreach (Control c in ctrls) {
+			foreach (System.Windows.Forms.Control c in ctrls) {
 				c.BackColor = color;
 				if (c.Controls.Count>0) {
 					SetControlColor(color, c.Controls);

@@ -8,10 +8,8 @@ using Microsoft.VisualBasic.CompilerServices;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Base;
-using Autodesk.Map.IM.Forms.Dialog;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms.Desktop.Controls;
-using Autodesk.Map.IM.Forms.Support;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms.Designer.My.Resources;
 using Resources = Autodesk.Map.IM.ImageResources.Desktop;
@@ -19,6 +17,8 @@ using System.Runtime.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using Button = System.Windows.Forms.Button;
+    using Label = System.Windows.Forms.Label;
     internal class MasterDetail : Form
     {
         public MasterDetail()

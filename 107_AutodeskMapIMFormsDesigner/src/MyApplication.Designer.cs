@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.Base;
-using Autodesk.Map.IM.Forms.Support;
 using Autodesk.Map.IM.Forms.Events;
 using System.ComponentModel;
 using Autodesk.Map.IM.Config;

@@ -1,6 +1,4 @@
 using System;
-using Autodesk.Map.IM.Forms.Dialog;
-using Autodesk.Map.IM.Forms.Support;
 using Autodesk.Map.IM.Forms.Events;
 using System.ComponentModel;
 using Autodesk.Map.IM.Forms.Base;

@@ -13,6 +13,8 @@ using System.Windows.Forms;
 using CheckedListBox = Autodesk.Map.IM.Forms.Desktop.Controls.CheckedListBox;
 
 namespace Autodesk.Map.IM.Forms.Designer;
+    using Panel = System.Windows.Forms.Panel;
+    using Button = System.Windows.Forms.Button;
 
 /// <summary>
 /// Modal dialog for editing a comma-separated sort order of a table's columns. Entries may carry "

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM
             // CreateWorkspace may have added a numeric postfix, so the actual name is taken from
             // the opened workspace rather than from drawingName.
             LoginInfo.Workspace = Workspace.Name;
-            if (Autodesk.Map.IM.Config.Product.IM == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && showForms)
+            if (Autodesk.Map.IM.Config.Product.IMEditor == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && showForms)
             {
                 Autodesk.Map.IM.Forms.Init.TBControl tbcontrol = new TBControl(this);
                 tbcontrol.Init();
@@ -203,10 +203,10 @@ namespace Autodesk.Map.IM
                         Workspace workspace = workspaces[uudmWorkspace.Name];
                         if (workspace != null)
                         {
-                            Documents documents = workspace.Documents;
+                            Autodesk.Map.IM.Data.Sys.Documents documents = workspace.Documents;
                             if (documents != null)
                             {
-                                foreach (var document in documents)
+                                foreach (Autodesk.Map.IM.Data.Sys.Document document in documents)
                                 {
                                     if (document != null)
                                     {
@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM
                         workspaces.Remove(workspace);
                     }
 
-                    Documents documents2 = Connection.Documents;
+                    Autodesk.Map.IM.Data.Sys.Documents documents2 = Connection.Documents;
                     if (documents2 != null)
                     {
                         foreach (string doc in documentsToRemove)

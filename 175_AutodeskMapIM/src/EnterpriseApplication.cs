@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM
                 // on.
                 Connection.Close();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 if (!ignoreErrors)
                 {

@@ -1,3 +1,5 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +57,7 @@ namespace Autodesk.Map.IM.Templates.Data
         /// Constructor of the class.
         /// </summary>
         public FeatureGroupList(TBConnection connection)
-            : base(delegate
+            : base((Func<FeatureGroup>)delegate
         {
             return new FeatureGroup();
         })
@@ -197,9 +199,9 @@ namespace Autodesk.Map.IM.Templates.Data
             foreach (Record record in new Query().Select(new QField("FID"), new QField(TB_FEATURE_GROUP_FEATURE.FID_FEATURE_GROUP))
                 .From(fgFc).Where(new QField("F_CLASS_ID") == fcId).Execute(Connection))
             {
-                fcFeatures.Put(record.GetInt64("FID").Value);
+                fcFeatures.Put(record.GetInt64(0).Value);
 
-                long? nFidFg = record.GetInt64(TB_FEATURE_GROUP_FEATURE.FID_FEATURE_GROUP);
+                long? nFidFg = record.GetInt64(1);
                 if (nFidFg != null)
                 {
                     fgFids.Put(nFidFg.Value);

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Templates.DataModel
         /// <returns></returns>
         public override CategoryType Category()
         {
-            return CategoryType.Application;
+            return CategoryType.Extension;
         }
 
         const String dataModelFileName = "TemplatesDataModel.genx.gz";
@@ -76,14 +76,14 @@ namespace Autodesk.Map.IM.Templates.DataModel
         /// Attach version events
         /// </summary>
         /// <param name="versionEvents">The version events</param>
-        protected override void AttachVersionEvents(IDictionary<Version, XmlBasedStructureVersionEvents> versionEvents)
+        protected override void AttachVersionEvents(IDictionary<System.Version, XmlBasedStructureVersionEvents> versionEvents)
         {
             // Before 1.0.0 is applied, the old TB_FEATURE_GROUP table receives its
             // geometry-related columns and its feature class type is set to NONE.
-            Version version10000 = new Version(1, 0, 0);
+            System.Version version10000 = new System.Version(1, 0, 0);
             versionEvents[version10000].BeforeStructureUpdate += Version10000_BeforeStructureUpdate;
 
-            Version version10002 = new Version(1, 0, 2);
+            System.Version version10002 = new System.Version(1, 0, 2);
             versionEvents[version10002].AfterStructureUpdate += Version10002_AfterStructureUpdate;
         }
 
@@ -118,23 +118,23 @@ namespace Autodesk.Map.IM.Templates.DataModel
                 {
                     // Each column is added only when missing, so running this more than once gives
                     // the same result.
-                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Geometry, Map.IM.Data.DataType.GEOMETRY);
+                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Geometry, Autodesk.Map.IM.Data.DataType.Geometry);
                 }
                 if (null == fc.Attributes[DMConst.TB_FEATURE_GROUP._Orientation])
                 {
-                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Orientation, Map.IM.Data.DataType.FLOAT, 6, 3, false, 90);
+                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Orientation, Autodesk.Map.IM.Data.DataType.Float, 6, 3, false, 90);
                 }
                 if (null == fc.Attributes[DMConst.TB_FEATURE_GROUP._Quality])
                 {
-                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Quality, Map.IM.Data.DataType.FLOAT, 10, 0);
+                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Quality, Autodesk.Map.IM.Data.DataType.Float, 10, 0);
                 }
                 if (null == fc.Attributes[DMConst.TB_FEATURE_GROUP._Z])
                 {
-                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Z, Map.IM.Data.DataType.FLOAT, 20, 8);
+                    fc.Attributes.Add(DMConst.TB_FEATURE_GROUP._Z, Autodesk.Map.IM.Data.DataType.Float, 20, 8);
                 }
                 // Setting the type to NONE switches off geometry for existing jobs; Update writes
                 // the change.
-                fc.Type = FeatureClassType.NONE;
+                fc.Type = FeatureClassType.Attribute;
                 fc.Update();
             }
         }

@@ -1,3 +1,4 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -508,7 +509,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     logicalTopologyFeatureClasses = new Autodesk.Map.IM.Collections.Generic.HashSet<FeatureClass>();
                     foreach (Topology topology in tbConnection.Topologies)
                     {
-                        LogicalTopology logicalTopology = topology as LogicalTopology;
+                        Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology logicalTopology = topology as Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
                         if (logicalTopology != null)
                         {
                             logicalTopologyFeatureClasses.Add(logicalTopology.ConnectivityClass);

@@ -47,8 +47,8 @@ namespace Autodesk.Map.IM.Templates.Forms {
 		private TabPage tabPageAccess;
 		private GroupBox gbxAccess;
 		private ListView lstViewAccess;
-		private Label lblAccessFeatureClass;
-		private Label lblAccessDescription;
+		private System.Windows.Forms.Label lblAccessFeatureClass;
+		private System.Windows.Forms.Label lblAccessDescription;
 		private TabPage tabPageConnectivity;
 		private GroupBox groupBox2;
 		private RichTextBox rtbxConnections;
@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.Templates.Forms {
 		private GroupBox gbxRelations;
 		private RichTextBox rtbxRelations;
 		private Panel panel1;
-		private Label label1;
+		private System.Windows.Forms.Label label1;
 		private TextBox txtTemplateName;
 		private Button btnTemplateNameEdit;
 

@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Data.Doc.Templates;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Templates.Properties;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Configuration;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Settings;
 

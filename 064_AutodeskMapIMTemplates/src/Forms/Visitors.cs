@@ -1,3 +1,4 @@
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 namespace Autodesk.Map.IM.Templates.Forms
 {
     using System.Collections.Generic;

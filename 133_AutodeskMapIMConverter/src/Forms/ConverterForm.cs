@@ -3,13 +3,12 @@ using System.Data;
 using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Converter.Oracle;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.Oracle;
-using Autodesk.Map.IM.Data.Util;
+using IStatusDisplay = Autodesk.Map.IM.Data.Util.IStatusDisplay;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Util;
 using Autodesk.Map.IM.Util.Help;
@@ -105,9 +104,9 @@ namespace Autodesk.Map.IM.Converter.Forms
 		{
 			InitializeComponent();
 			// Runs after InitializeComponent, which creates the three providers.
-			ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.tableNameErrorProvider);
-			ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.tableTypeErrorProvider);
-			ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.primGeomErrorProvider);
+			Autodesk.Map.IM.Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.tableNameErrorProvider);
+			Autodesk.Map.IM.Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.tableTypeErrorProvider);
+			Autodesk.Map.IM.Forms.ControlHiPPIHelper.LoadErrorIconDPIAware(ref this.primGeomErrorProvider);
 
 			// The form opens this connection for analysis and closes it when the form closes.
 			this.connection = converter.Connection;
@@ -856,7 +855,7 @@ namespace Autodesk.Map.IM.Converter.Forms
 				BackgroundJob<object> bgJob = new BackgroundJob<object>(this.converter.AnalyzeSchema);
 				using (StatusForm<object> statusForm = new StatusForm<object>(bgJob))
 				{
-					statusForm.Type = ProgressBarType.MarqueeProgressBar;
+					statusForm.Type = ProgressBarType.ContinuousProgressBar;
 					statusForm.Minimum = 0;
 					statusForm.CancelButtonEnabled = false;
 					statusForm.CancelButtonVisible = false;

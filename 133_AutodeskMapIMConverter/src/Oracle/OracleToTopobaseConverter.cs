@@ -230,7 +230,7 @@ namespace Autodesk.Map.IM.Converter.Oracle
 				// in SQL.
 				using (Command cmd = new Command("select count(*) from TB_CONVERTER where status <> :state", conn))
 				{
-					DataParameter state = new DataParameter("state", DbDataType.VARCHAR, ParameterDirection.Input);
+					DataParameter state = new DataParameter("state", DbDataType.String, ParameterDirection.Input);
 					state.Value = "CONVERTED";
 					cmd.Parameters.Add(state);
 
@@ -392,7 +392,7 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			/// performing analysis by analyzing each connected table
 			using (Command cmd = new Command("select table_name from TB_CONVERTER where status is null OR status = :state AND action is null", conn))
 			{
-				DataParameter state = new DataParameter("state", DbDataType.VARCHAR, ParameterDirection.Input);
+				DataParameter state = new DataParameter("state", DbDataType.String, ParameterDirection.Input);
 				state.Value = "ERROR";
 				cmd.Parameters.Add(state);
 
@@ -483,9 +483,9 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			// AND binds first: all CONVERTED rows plus ERROR rows that have an action text.
 			using (Command cmd = new Command("select table_name, status, action from TB_CONVERTER where status = :convState OR status = :errState AND action is not null", conn))
 			{
-				DataParameter convState = new DataParameter("convState", DbDataType.VARCHAR, ParameterDirection.Input);
+				DataParameter convState = new DataParameter("convState", DbDataType.String, ParameterDirection.Input);
 				convState.Value = "CONVERTED";
-				DataParameter errState = new DataParameter("errState", DbDataType.VARCHAR, ParameterDirection.Input);
+				DataParameter errState = new DataParameter("errState", DbDataType.String, ParameterDirection.Input);
 				errState.Value = "ERROR";
 				cmd.Parameters.Add(convState);
 				cmd.Parameters.Add(errState);

@@ -189,11 +189,11 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			sql = "update TB_CONVERTER set table_name = :newTableName where table_name = :tableName";
 			using ( var command = new Autodesk.Map.IM.Data.Provider.Command( sql, conn ) )
 			{
-				var newTableNameParam = new DataParameter( "newTableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var newTableNameParam = new DataParameter( "newTableName", DbDataType.String, System.Data.ParameterDirection.Input );
 				newTableNameParam.Value = newTableName;
 				command.Parameters.Add( newTableNameParam );
 
-				var tableNameParam = new DataParameter( "tableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var tableNameParam = new DataParameter( "tableName", DbDataType.String, System.Data.ParameterDirection.Input );
 				tableNameParam.Value = TableName;
 				command.Parameters.Add( tableNameParam );
 
@@ -215,27 +215,27 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			using ( var command = new Autodesk.Map.IM.Data.Provider.Command(
 				"update TB_CONVERTER set table_type = :type, primary_geom = :geom, status = :status, action = :action where table_name = :tableName", conn ) )
 			{
-				var typeParam = new DataParameter( "type", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var typeParam = new DataParameter( "type", DbDataType.String, System.Data.ParameterDirection.Input );
 				// A negative TableType stores a null type. Any other value is used as an index
 				// into TB_F_CLASS_TYPES.
 				int typeLength = ( int )TableType;
 				typeParam.Value = typeLength < 0 ? null : TB_F_CLASS_TYPES[ typeLength ];
 				command.Parameters.Add( typeParam );
 
-				var geomParam = new DataParameter( "geom", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var geomParam = new DataParameter( "geom", DbDataType.String, System.Data.ParameterDirection.Input );
 				geomParam.Value = string.IsNullOrEmpty( PrimaryGeomColumn ) ? null : PrimaryGeomColumn;
 				command.Parameters.Add( geomParam );
 
-				var statusParam = new DataParameter( "status", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var statusParam = new DataParameter( "status", DbDataType.String, System.Data.ParameterDirection.Input );
 				statusParam.Value = isReady ? TABLE_STATE_ERROR : TABLE_STATE_READY;
 				command.Parameters.Add( statusParam );
 
-				var actionParam = new DataParameter( "action", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var actionParam = new DataParameter( "action", DbDataType.String, System.Data.ParameterDirection.Input );
 				// The action column is always cleared when the entry is refreshed.
 				actionParam.Value = null;
 				command.Parameters.Add( actionParam );
 
-				var tableNameParam = new DataParameter( "tableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var tableNameParam = new DataParameter( "tableName", DbDataType.String, System.Data.ParameterDirection.Input );
 				tableNameParam.Value = TableName;
 				command.Parameters.Add( tableNameParam );
 
@@ -247,7 +247,7 @@ namespace Autodesk.Map.IM.Converter.Oracle
 		{
 			using ( var command = new Autodesk.Map.IM.Data.Provider.Command( "delete from TB_CONVERTER where table_name = :tableName", conn ) )
 			{
-				var tableNameParam = new DataParameter( "tableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var tableNameParam = new DataParameter( "tableName", DbDataType.String, System.Data.ParameterDirection.Input );
 				tableNameParam.Value = TableName;
 				command.Parameters.Add( tableNameParam );
 
@@ -283,7 +283,7 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			//Add geom columns to GeomColumns list
 			using ( var command = new Command( "select column_name, data_type, data_type_owner from user_tab_columns where table_name = :tableName", conn ) )
 			{
-				var tableNameParam = new DataParameter( "tableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var tableNameParam = new DataParameter( "tableName", DbDataType.String, System.Data.ParameterDirection.Input );
 				tableNameParam.Value = TableName;
 				command.Parameters.Add( tableNameParam );
 
@@ -348,11 +348,11 @@ namespace Autodesk.Map.IM.Converter.Oracle
 							// view instead.
 							using ( var metadataCommand = new Command( "select srid from USER_SDO_GEOM_METADATA where table_name = :tableName AND column_name = :columnName", conn ) )
 							{
-								var metaTableParam = new DataParameter( "tableName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+								var metaTableParam = new DataParameter( "tableName", DbDataType.String, System.Data.ParameterDirection.Input );
 								metaTableParam.Value = TableName;
 								metadataCommand.Parameters.Add( metaTableParam );
 
-								var metaColumnParam = new DataParameter( "columnName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+								var metaColumnParam = new DataParameter( "columnName", DbDataType.String, System.Data.ParameterDirection.Input );
 								metaColumnParam.Value = geomColumn;
 								metadataCommand.Parameters.Add( metaColumnParam );
 
@@ -437,11 +437,11 @@ namespace Autodesk.Map.IM.Converter.Oracle
 			// equality.
 			using ( var command = new Command( "select count(*) from user_objects where object_type = :type and object_name = :triggerName", conn ) )
 			{
-				var typeParam = new DataParameter( "type", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var typeParam = new DataParameter( "type", DbDataType.String, System.Data.ParameterDirection.Input );
 				typeParam.Value = "TRIGGER";
 				command.Parameters.Add( typeParam );
 
-				var triggerNameParam = new DataParameter( "triggerName", DbDataType.VarChar, System.Data.ParameterDirection.Input );
+				var triggerNameParam = new DataParameter( "triggerName", DbDataType.String, System.Data.ParameterDirection.Input );
 				triggerNameParam.Value = whereLikeParam;
 				command.Parameters.Add( triggerNameParam );
 

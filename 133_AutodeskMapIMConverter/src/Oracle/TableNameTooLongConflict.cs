@@ -2,7 +2,6 @@ using System.Globalization;
 
 using Autodesk.Map.IM.Converter.Properties;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Util.Log;
 
 namespace Autodesk.Map.IM.Converter.Oracle
 {

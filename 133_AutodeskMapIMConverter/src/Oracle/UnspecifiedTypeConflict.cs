@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Util.Log;
 
 namespace Autodesk.Map.IM.Converter.Oracle
 {

@@ -1,3 +1,4 @@
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using System;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms;

@@ -6,9 +6,12 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Manager;
 using Autodesk.Map.IM.Security.Properties;
 using Autodesk.Map.IM.Settings;
+using Button = System.Windows.Forms.Button;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Security.UI.Win32;
 
@@ -58,7 +61,7 @@ internal class AccessControl : UserControl
 
     public void RefreshData()
     {
-        this.labelInfo.Text = string.Format(Resources.AccessOfXY, this.GuestUser.Name);
+        this.labelInfo.Text = string.Format(Resources.AccessOfXY, this.GuestUser.Name, this.GuestUser.GetGuestUsers().GetRole().Name);
         this.textBoxName.Text = this.GuestUser.Name;
         this.textBoxPassword.Text = "*****";
         this.textBoxPasswordConfirm.Text = "*****";
@@ -146,7 +149,7 @@ internal class AccessControl : UserControl
             TaskDialog.Show(Resources.PasswordSet, ProductInfo.CurrentProductName, TaskDialogButtons.Ok,
                 TaskDialogIcons.Information);
         }
-        catch (Exception ex)
+        catch (System.Exception ex)
         {
             TaskDialog.Show(Resources.InvalidPassword + " " + ex.Message, ProductInfo.CurrentProductName,
                 TaskDialogButtons.Ok, TaskDialogIcons.Error);
