@@ -34,6 +34,11 @@ namespace Autodesk.Map.IM.Data
 		}
 
 		/// <summary>
+		/// Creates a new instance of <see cref="VersionNumber"/> from a sub-version written as an unsigned literal (the gas module's steps).
+		/// </summary>
+		public VersionNumber(int major, int minor, uint subVersion) : this(major, minor, checked((int)subVersion)) { }
+
+		/// <summary>
 		/// Creates a new instance of <see cref="VersionNumber"/>.
 		/// </summary>
 		public VersionNumber(int major, int minor, int subVersion)

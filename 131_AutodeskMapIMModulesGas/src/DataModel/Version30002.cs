@@ -1,6 +1,7 @@
 using Autodesk.Map.IM.Modules.Gas.Properties;
 using Autodesk.Map.IM.Update;
 using System;
+using Autodesk.Map.IM.Data;
 using System.IO;
 
 namespace Autodesk.Map.IM.Modules.Gas.DataModel

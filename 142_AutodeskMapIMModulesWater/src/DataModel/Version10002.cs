@@ -2,7 +2,6 @@ using System;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Utilities.App.Update;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.Water.Properties;
 

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception.DbException;
-using Autodesk.Map.IM.Exception.ApplicationException;
 using Autodesk.Map.IM.Data.MetaData;
 
 namespace Autodesk.Map.IM.Modules.Water.DataModel

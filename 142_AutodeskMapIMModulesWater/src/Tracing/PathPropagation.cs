@@ -1,7 +1,5 @@
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Modules.Common.Tracing.Core;
-using Autodesk.Map.IM.Modules.Water.DataModel.DAL;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.Utilities;
 

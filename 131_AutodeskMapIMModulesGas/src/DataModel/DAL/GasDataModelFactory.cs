@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel.DAL
     /// structure updates do nothing; subclasses set DatabaseType and may return database-specific
     /// versions.
     /// </summary>
-    public class GasDataModelFactory : Common.DataModel.ModulesDataModelFactory
+    public class GasDataModelFactory : Autodesk.Map.IM.Modules.Common.DataModel.ModulesDataModelFactory
     {
         #region Constant
 
