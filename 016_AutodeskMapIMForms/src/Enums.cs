@@ -344,7 +344,11 @@ namespace Autodesk.Map.IM.Forms.Desktop
         /// <summary>
         /// Warning icon
         /// </summary>
-        Warning = ushort.MaxValue
+        Warning = ushort.MaxValue,
+        BigExclamation = Warning,
+        ExclamationMark = Warning,
+        WarningBlueBar = Warning,
+        Alert = Warning
     }
 }
 

@@ -24,6 +24,8 @@ using Autodesk.Map.IM.Util.Help;
 
 namespace Autodesk.Map.IM.Administrator
 {
+    using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
+    using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
     /// <summary>
     /// Dialog to create or edit an area topology.
     /// </summary>

@@ -192,7 +192,7 @@ namespace Autodesk.Map.IM.Administrator
                 listWeblayout.Items.AddRange(webConfig.GetResourceList("WebLayout|ApplicationDefinition", refreshData).Select(obj => (object)obj).ToArray());
                 listWebSymbolLibrary.Items.AddRange(webConfig.GetResourceList("SymbolLibrary", refreshData).Select(obj => (object)obj).ToArray());
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The lists keep whatever was added before the failure, and the stored names are
                 // still selected where found.

@@ -88,15 +88,15 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                 if (ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
                 {
                     Autodesk.Map.IM.Forms.Web.Page page = Dialog.ApplicationObject.Web.Page;
-                    page.set_Session("UserId", Dialog.ApplicationObject.UserId);
+                    page["UserId"] = Dialog.ApplicationObject.UserId;
 
                     var identifier = (ConnectionIdentifier.Oracle)Dialog.Connection.Identifier;
 
-                    page.set_Session("Username", identifier.UserName);
-                    page.set_Session("Password", identifier.Password);
-                    page.set_Session("Service", Conversions.ToString(Interaction.IIf((Operators.CompareString((identifier).ServiceName, "", false) == 0), "orcl", (identifier).ServiceName)));
+                    page["Username"] = identifier.UserName;
+                    page["Password"] = identifier.Password;
+                    page["Service"] = Conversions.ToString(Interaction.IIf((Operators.CompareString((identifier).ServiceName, "", false) == 0), "orcl", (identifier).ServiceName));
 
-                    page.set_Session("Filename", Dialog.ApplicationObject.ReportDirectory + filename);
+                    page["Filename"] = Dialog.ApplicationObject.ReportDirectory + filename;
                     Dialog.ApplicationObject.Web.AddJavaScriptCode("window.open('../CrystalWeb/CrystalReport.aspx');");
                 }
                 else
@@ -162,10 +162,10 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                 Dialog.ApplicationObject.MessageBox(Resources.errorSAPCrystalEngineNotInstalled);
                 ProjectData.ClearProjectError();
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ProjectData.SetProjectError(e);
-                Exception ex = e;
+                System.Exception ex = e;
                 Dialog.ApplicationObject.MessageBox(Resources.errorTopobaseReportCrystalReports10 + "\r\n\r\n" + ex.Message);
                 ProjectData.ClearProjectError();
             }
@@ -208,7 +208,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                         Dialog.ApplicationObject.MessageBox(Resources.errorSAPCrystalEngineNotInstalled);
                         ProjectData.ClearProjectError();
                     }
-                    catch (Exception e)
+                    catch (System.Exception e)
                     {
                         ProjectData.SetProjectError(e);
                         Dialog.ApplicationObject.MessageBox(Resources.msgReportError);

@@ -326,7 +326,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                 Interaction.MsgBox(exLo.Message, MsgBoxStyle.Critical, null);
                 ProjectData.ClearProjectError();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ProjectData.SetProjectError(ex);
                 // After SetProjectError, Err().Description carries the caught exception's message.

@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
             {
                 // For a known application, TryGetValue fills configEngine directly and nothing
                 // else happens.
-                if(registeredApplications.TryGetValue(value, ref configEngine))
+                if(registeredApplications.TryGetValue(value, out configEngine))
                 {
                     return;
                 }
@@ -167,7 +167,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
 
                 FireBeforePublish(path.TrimEnd('/'));
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 // Failures are logged and rethrown, so the publish stops instead of continuing
                 // with a half-initialized engine.
@@ -206,7 +206,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
                 // With no engine or no authorization, the XML passes through unchanged.
                 return configEngine != null && configEngine.IsAuthorized ? configEngine.ChangeLayerDefinition(layerDefinitionXml) : layerDefinitionXml;
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 logger.Fatal(Resources.Exception_LayerPublishError, ex);
                 throw;
@@ -222,7 +222,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
                     configEngine.MapDefinition = mapResourceId;
                 }
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 logger.Fatal(Resources.Exception_LayoutPublishError, ex);
                 throw;
@@ -255,7 +255,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
 
                 return result;
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 logger.Fatal(Resources.Exception_LayoutPublishError, ex);
                 throw;
@@ -298,7 +298,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
                 configEngine.InitialView = initialView;
                 configEngine.PublishBasicWebLayout();
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 logger.Fatal(Resources.Exception_LayoutPublishError, ex);
                 throw;
@@ -310,7 +310,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
                 // Published fires only after the workspace has been updated.
                 FirePublished(configEngine.MapDefinition);
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 logger.Fatal(Resources.Exception_PostPublishError, ex);
                 throw;

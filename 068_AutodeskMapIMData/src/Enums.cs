@@ -115,7 +115,9 @@ namespace Autodesk.Map.IM.Data
         // Types the industry model editor (134) names and that no member above holds.
         [Browsable(false)] String, [Browsable(false)] Text, [Browsable(false)] VarText, [Browsable(false)] UID,
         [Browsable(false)] Binary, [Browsable(false)] TinyInt, [Browsable(false)] BigDec, [Browsable(false)] SmallInt,
-        [Browsable(false)] Integer
+        [Browsable(false)] Integer,
+        // Types the report-engine report (051) names and that no member above holds.
+        [Browsable(false)] ActiveX, [Browsable(false)] GUID, [Browsable(false)] VarChar
     }
 
     /// <summary>

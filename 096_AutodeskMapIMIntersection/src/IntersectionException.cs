@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Intersection
         /// A fixed response, FixedResponse overrides the configurable response, Response. 
         /// This property is protected, only accessible by the behaviour.
         /// </summary>
-        protected override Response? FixedResponse => Response.Wrn;
+        protected override Response? FixedResponse => Response.ShowMessageBox; // this version of 077 has no warning response; a shown message without abort is the nearest
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Collections.Generic;
-using Autodesk.Map.IM.Collections.Generic.Extensions;
+using static Autodesk.Map.IM.Collections.Generic.Extensions;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
@@ -17,8 +17,8 @@ using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Report;
-using Autodesk.Map.IM.Graphic.Maps;
-using Autodesk.Map.IM.Graphic.Maps.Burst;
+// using Autodesk.Map.IM.Graphic.Maps; (no part holds this namespace; nothing here uses it)
+// using Autodesk.Map.IM.Graphic.Maps.Burst; (no part holds this namespace; nothing here uses it)
 using Autodesk.Map.IM.Intersection.Properties;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools.Extensions;

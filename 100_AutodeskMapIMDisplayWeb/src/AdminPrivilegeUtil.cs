@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Display.Web
                     return Cryptography.Encrypt(ADMIN_STRING + lToken);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 mLogger.Error(Resources.Error_ErrorWhenCreatingAdminKey, ex);
                 return string.Empty;
@@ -50,7 +50,7 @@ namespace Autodesk.Map.IM.Display.Web
                 var token = (DateTime.Now.ToBinary()).ToString(CultureInfo.InvariantCulture);
                 return Cryptography.Encrypt(token);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 mLogger.Error(Resources.Error_ErrorWhenCreatingAdminKey, ex);
                 return string.Empty;
@@ -74,8 +74,8 @@ namespace Autodesk.Map.IM.Display.Web
                 //avoid disappear because of minus after DateTime compare
                 var abstractVal = date.CompareTo(now) > 0 ? (date - now) : (now - date);
                 return abstractVal <= TOLERACE_TIME_OUT
-                           ? AdminPrivilegeKeyStatus.HAVE_ADMIN_PRIVILEGE
-                           : AdminPrivilegeKeyStatus.SESSION_TOKEN_EXPIRED;
+                           ? AdminPrivilegeKeyStatus.ADMIN_PRIVILEGE
+                           : AdminPrivilegeKeyStatus.TIME_OUT;
             }
             catch
             {

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace Autodesk.Map.IM.Display.Web
 {
     [Serializable]
-    public class AdminServiceException : Exception
+    public class AdminServiceException : System.Exception
     {
         public AdminServiceException()
         {
@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Display.Web
         {
         }
 
-        public AdminServiceException(string message, Exception inner)
+        public AdminServiceException(string message, System.Exception inner)
             : base(message, inner)
         {
         }

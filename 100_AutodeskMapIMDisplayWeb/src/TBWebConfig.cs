@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Display.Web.Properties;
 using Autodesk.Map.IM.Forms;
+using Autodesk.Map.IM.Settings;
 
 namespace Autodesk.Map.IM.Display.Web
 {
@@ -109,13 +110,13 @@ namespace Autodesk.Map.IM.Display.Web
         /// </summary>
         public void LoadSiteInfo()
         {
-            string lSite = mApplication.Settings.ReadString(SETTING_THEMA, TB_SITE, Dependency.LAYOUT, string.Empty).TrimEnd('/');
+            string lSite = mApplication.Settings.ReadString(SETTING_THEMA, TB_SITE, Dependency.AllUsers, string.Empty).TrimEnd('/');
             if (string.IsNullOrEmpty(lSite))
-                lSite = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.LAYOUT, string.Empty).
+                lSite = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.AllUsers, string.Empty).
                     TrimEnd('/') + "/" + TBWEB_SITE_NAME;
 
-            var lUsername = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.LAYOUT, DEFAULT_ADMIN);
-            var lPassword = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.LAYOUT, DEFAULT_ADMIN_PWD);
+            var lUsername = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.AllUsers, DEFAULT_ADMIN);
+            var lPassword = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.AllUsers, DEFAULT_ADMIN_PWD);
             if (IsSameInfo(lSite, lUsername, lPassword))
                 return;
 
@@ -201,17 +202,17 @@ namespace Autodesk.Map.IM.Display.Web
             bool hasSaved = false;
             if (!String.Equals(SitePosition, siteInfo, StringComparison.InvariantCultureIgnoreCase))
             {
-                mApplication.Settings.Write(SETTING_THEMA, TB_SITE, Dependency.LAYOUT, siteInfo);
+                mApplication.Settings.Write(SETTING_THEMA, TB_SITE, Dependency.AllUsers, siteInfo);
                 hasSaved = true;
             }
             if (!String.Equals(Username, username, StringComparison.InvariantCulture))
             {
-                mApplication.Settings.Write(SETTING_THEMA, MG_USERNAME, Dependency.LAYOUT, username);
+                mApplication.Settings.Write(SETTING_THEMA, MG_USERNAME, Dependency.AllUsers, username);
                 hasSaved = true;
             }
             if (!String.Equals(Password, password, StringComparison.InvariantCulture))
             {
-                mApplication.Settings.Write(SETTING_THEMA, MG_PASSWORD, Dependency.LAYOUT, password);
+                mApplication.Settings.Write(SETTING_THEMA, MG_PASSWORD, Dependency.AllUsers, password);
                 hasSaved = true;
             }
             if (hasSaved)
@@ -329,7 +330,7 @@ namespace Autodesk.Map.IM.Display.Web
             {
                 throw new AdminServiceException(Resources.Error_NotXMLInvalid, ex);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new AdminServiceException(Resources.Error_ErrorWhenCallingAdminService, ex);
             }

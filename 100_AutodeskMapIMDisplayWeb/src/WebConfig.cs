@@ -169,9 +169,9 @@ namespace Autodesk.Map.IM.Display.Web
 
       public void SetLoginInformation(String sitePosition, String username, String password, bool load)
       {
-         mApplication.Settings.Write(SETTING_THEMA, MG_SITE, Dependency.User, sitePosition);
-         mApplication.Settings.Write(SETTING_THEMA, MG_USERNAME, Dependency.User, username);
-         mApplication.Settings.Write(SETTING_THEMA, MG_PASSWORD, Dependency.User, password); 
+         mApplication.Settings.Write(SETTING_THEMA, MG_SITE, Dependency.CurrentUser, sitePosition);
+         mApplication.Settings.Write(SETTING_THEMA, MG_USERNAME, Dependency.CurrentUser, username);
+         mApplication.Settings.Write(SETTING_THEMA, MG_PASSWORD, Dependency.CurrentUser, password); 
          
          if (load)
             Load();
@@ -184,9 +184,9 @@ namespace Autodesk.Map.IM.Display.Web
 
       public bool Load(bool isMandantory)
       {
-         String sitePosition = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.User, String.Empty).TrimEnd('/');
-         String username = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.User, DEFAULT_ADMIN);
-         String password = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.User, DEFAULT_ADMIN_PWD);
+         String sitePosition = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.CurrentUser, String.Empty).TrimEnd('/');
+         String username = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.CurrentUser, DEFAULT_ADMIN);
+         String password = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.CurrentUser, DEFAULT_ADMIN_PWD);
          String workspace = String.Empty;
          if (mApplication.Workspace != null)
             workspace = mApplication.Workspace.Name;
@@ -257,9 +257,9 @@ namespace Autodesk.Map.IM.Display.Web
 
       private void LoadSiteInformation()
       {
-        SitePosition = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.User, String.Empty);
-        Username = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.User, DEFAULT_ADMIN);
-        Password = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.User, DEFAULT_ADMIN_PWD);
+        SitePosition = mApplication.Settings.ReadString(SETTING_THEMA, MG_SITE, Dependency.CurrentUser, String.Empty);
+        Username = mApplication.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.CurrentUser, DEFAULT_ADMIN);
+        Password = mApplication.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.CurrentUser, DEFAULT_ADMIN_PWD);
       }
 
       private void FilterMapDefinitionList()

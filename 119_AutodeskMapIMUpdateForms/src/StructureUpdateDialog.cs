@@ -242,7 +242,7 @@ namespace Autodesk.Map.IM.Update.Forms
 						++errorCount;
 						// Okay, this is a known exception. So we do not need a message box, just print it out
 						ShowUpdateExceptionMessage(plugIn, ex, Resources.ExceptionTextStructureUpdateException);
-					} catch (Exception ex) {
+					} catch (System.Exception ex) {
 						++errorCount;
 						ShowUpdateExceptionMessage(plugIn, ex, Resources.ExceptionTextUnhandledException);
 					} finally {
@@ -284,7 +284,7 @@ namespace Autodesk.Map.IM.Update.Forms
 
 		private void ShowUpdateExceptionMessage(
 			[NotNull] DocumentStructureUpdatePlugIn plugIn,
-			[NotNull] Exception ex,
+			[NotNull] System.Exception ex,
 			[NotNull] string errorMessageFormat)
 		{
 			string additionalMessage = string.Empty;

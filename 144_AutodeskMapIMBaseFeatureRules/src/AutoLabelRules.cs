@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.Data.Props;
 using log4net;
 using Autodesk.Map.IM.Exception.DbException;
 using Attribute = Autodesk.Map.IM.Data.Attribute;

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Update
         /// Gets every update plug-in found for the document of this handler.
         /// </summary>
         [NotNull]
-        public IEnumerable<DocumentStructureUpdatePlugIn> AllStructureUpdatePlugIns
+        public List<DocumentStructureUpdatePlugIn> AllStructureUpdatePlugIns
         {
             get
             {
@@ -59,6 +59,12 @@ namespace Autodesk.Map.IM.Update
                 return allStructureUpdatePlugIns;
             }
         }
+
+        /// <summary>
+        /// Gets the connection of the document whose updates this handler runs.
+        /// </summary>
+        [NotNull]
+        public TBConnection Connection => connection;
 
         /// <summary>
         /// Gets whether a plug-in that the document uses has a newer version than the document holds.

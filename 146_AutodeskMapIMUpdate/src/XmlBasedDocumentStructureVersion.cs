@@ -22,6 +22,12 @@ namespace Autodesk.Map.IM.Update
 		}
 
 		/// <summary>
+		/// Gets the translator of the data model's texts, that of the plug-in this step belongs to.
+		/// </summary>
+		[NotNull]
+		public ResourceTranslator DataModelResourceTranslator => plugIn.DataModelResourceTranslator;
+
+		/// <summary>
 		/// Creates the step for <paramref name="versionNode"/>, bound to the connection of <paramref name="plugIn"/>.
 		/// </summary>
 		[NotNull]

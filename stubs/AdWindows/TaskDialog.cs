@@ -48,6 +48,8 @@ namespace Autodesk.Windows
 
         public List<TaskDialogButton> Buttons { get; } = new List<TaskDialogButton>();
 
+        public int Show() => Show((IWin32Window)null);
+
         public int Show(IWin32Window owner)
         {
             AddCommonButtons();

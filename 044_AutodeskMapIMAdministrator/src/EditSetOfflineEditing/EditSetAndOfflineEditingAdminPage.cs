@@ -100,7 +100,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
 					statusForm.ShowDialog();
 				}
 			}
-			catch (Exception exception)
+			catch (System.Exception exception)
 			{
 				if (!exception.HandleException(Application, ProductInfo.CurrentProductName))
 				{
@@ -132,7 +132,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
 						statusForm.ShowDialog();
 					}
 				}
-				catch (Exception exception)
+				catch (System.Exception exception)
 				{
 					if (!exception.HandleException(Application, ProductInfo.CurrentProductName))
 					{
@@ -251,7 +251,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
 
 					trans.Commit();
 				}
-				catch (Exception exception)
+				catch (System.Exception exception)
 				{
 					// Exceptions that HandleException accepts end the save after the rollback; any
 					// others are rethrown to btnSave_Click, which shows the exception dialog.
@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
 
 					trans.Commit();
 				}
-				catch (Exception exception)
+				catch (System.Exception exception)
 				{
 					trans.Rollback();
 					if (!exception.HandleException(Application, ProductInfo.CurrentProductName))
@@ -357,7 +357,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
 					Directory.Delete(directory, true);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				logger.Warn(ex.Message, ex);
 			}

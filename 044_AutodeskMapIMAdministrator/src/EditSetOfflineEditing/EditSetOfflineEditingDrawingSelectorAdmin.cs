@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
                     return false;
                 }
             }
-            catch (Exception ex) {
+            catch (System.Exception ex) {
                 message = String.Format(Resources.ExceptionDuringExtractEmbeddedIndustrySqliteFile, ex.Message);
                 // Only paths added before the exception are deleted.
                 DeleteExtractedSqliteFiles(extractedSqliteFiles);
@@ -218,7 +218,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
                     if (String.IsNullOrEmpty(message) == false) { return false; }
                 }
             }
-            catch (Exception ex) {
+            catch (System.Exception ex) {
                 // The exception is shown to the user before its text is returned as the message.
                 if (ex.HandleException(application, Config.ProductInfo.CurrentProductName) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, false, true);
@@ -296,7 +296,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
                         targetConnection.ExecuteNonQuery(sourceLabelDef.SelectStatement);
                         targetConnection.ExecuteNonQuery(sourceLabelDef.GeomSelectStatement);
                     }
-                    catch (Exception) {
+                    catch (System.Exception) {
                         missingLabelDefs.Add(sourceLabelDef);
                     }
                 }
@@ -346,7 +346,7 @@ namespace Autodesk.Map.IM.Administrator.EditSetOfflineEditing
                     }
                 }
             }
-            catch (Exception exc) {
+            catch (System.Exception exc) {
                 logger.Error("There is an error occured while saving Edit Set- and Offline Editing industry model template. " +
                     "Updating structure of embedded SQLite file failed.", exc);
                 errorMessage = String.Format(Resources.ExceptionDuringStructureUpdateOfEmbeddedIndustrySqliteFile, exc.Message);

@@ -80,6 +80,22 @@ namespace Autodesk.Map.IM.Tools.DataValidation
 	}
 
 	/// <summary>
+	/// The value must be a long other than <see cref="InitialValue"/>, the value that stands for
+	/// "nothing chosen yet".
+	/// </summary>
+	[Serializable]
+	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+	public sealed class RequiredLongValidationRuleAttribute : DelegateCreatorValidationRuleAttribute
+	{
+		public long InitialValue { get; set; }
+
+		protected override Action<object, CustomValidationEventArgs> CreateValidationDelegate(PropertyDescriptor propertyDescriptor, ResourceManager resourceManager)
+		{
+			return (s, e) => e.IsValid = e.TargetValue is long value && value != InitialValue;
+		}
+	}
+
+	/// <summary>
 	/// The value is checked with the rules of a property of another type (the layer underneath)
 	/// that stores the same value.
 	/// </summary>

@@ -84,9 +84,9 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration.WebConfigEngine
             this.username = string.Empty;
             password = string.Empty;
 
-            // Get current username and password from .ini
-            var themeUsername = application.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.InstallDependent, DEFAULT_ADMIN);
-            var themePassword = application.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.InstallDependent, DEFAULT_ADMIN_PWD);
+            // Get current username and password from .ini (the machine-wide setting: 015's Dependency has no InstallDependent)
+            var themeUsername = application.Settings.ReadString(SETTING_THEMA, MG_USERNAME, Dependency.CurrentMachine, DEFAULT_ADMIN);
+            var themePassword = application.Settings.ReadString(SETTING_THEMA, MG_PASSWORD, Dependency.CurrentMachine, DEFAULT_ADMIN_PWD);
             // When the publishing user differs from the stored setting, the user must confirm
             // before the stored credentials are used. Any answer but Yes leaves the engine
             // unauthorized.

@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Data.DataValidation
         /// <exception cref="ArgumentOutOfRangeException">Is thrown if the given <paramref name="type"/> or
         /// <paramref name="propertyName"/> doesn't reference a valid member for <see cref="Attribute"/> caching.</exception>
         [NotNull]
-        public static Attribute GetAttribute([NotNull] Provider.Connection connection, [NotNull] Type type, [NotNull] string propertyName)
+        public static Attribute GetAttribute([NotNull] this Provider.Connection connection, [NotNull] Type type, [NotNull] string propertyName)
         {
             if (connection == null)
             {

@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Intersection.ResultSet
 		/// <summary>
 		/// HandledException, NonHandledException -> MBA-8756.
 		/// </summary>
-		Exception GetHandledException();
+		System.Exception GetHandledException();
 
 		/// <summary>
 		/// Ermittelt, ob das Ergebnis gespeichert werden kann.

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
-using Autodesk.Map.IM.Data.Extensions;
+using static Autodesk.Map.IM.Data.Extensions;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
