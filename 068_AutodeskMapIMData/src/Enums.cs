@@ -117,7 +117,9 @@ namespace Autodesk.Map.IM.Data
         [Browsable(false)] Binary, [Browsable(false)] TinyInt, [Browsable(false)] BigDec, [Browsable(false)] SmallInt,
         [Browsable(false)] Integer,
         // Types the report-engine report (051) names and that no member above holds.
-        [Browsable(false)] ActiveX, [Browsable(false)] GUID, [Browsable(false)] VarChar
+        [Browsable(false)] ActiveX, [Browsable(false)] GUID, [Browsable(false)] VarChar,
+        // Types the Oracle data import (113) names and that no member above holds.
+        [Browsable(false)] Int16, [Browsable(false)] Int32, [Browsable(false)] Int64, [Browsable(false)] Single
     }
 
     /// <summary>
@@ -248,7 +250,10 @@ namespace Autodesk.Map.IM.Data
         ImagesCollection,
 
         ///<summary> A feature class of documents (the industry model editor (134) offers no geometry for it).</summary>
-        Document
+        Document,
+
+        ///<summary> A relationship feature class (173's XML export asks for it).</summary>
+        Relationship
     }
 
     /// <summary>

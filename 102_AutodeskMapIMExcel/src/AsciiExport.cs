@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Forms.Interaction;
 
 namespace Autodesk.Map.IM.Excel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Exports the grid-visible, export-capable controls of a dialog by stepping the dialog's own
     /// record cursor, so values come from each control's ExcelExportValue.

@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Excel.Properties;
 
 namespace Autodesk.Map.IM.Excel
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Exports database attributes by reading rows straight from the table with the dialog's filter
 	/// and order, instead of moving the dialog's record cursor.

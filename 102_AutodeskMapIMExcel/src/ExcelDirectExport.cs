@@ -12,12 +12,11 @@ using Autodesk.Map.IM.Forms.Interaction;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Settings;
-using IException = Autodesk.Map.IM.Config.IException;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
-using EventArgs = Autodesk.Map.IM.Tools.EventArgs;
 
 namespace Autodesk.Map.IM.Excel
 {
+	using Exception = System.Exception;
 	#region Class ExcelDirectExport
 	/// <summary>
 	/// Exports the records of a form to a spreadsheet using database column names, so columns

@@ -8,10 +8,10 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Interaction;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools;
-using IException = Autodesk.Map.IM.Config.IException;
 
 namespace Autodesk.Map.IM.Excel
 {
+	using Exception = System.Exception;
 	#region Class ExcelFilter
 	/// <summary>
 	/// Filters the form by criteria typed into the selected range of a running Excel; row 1 holds

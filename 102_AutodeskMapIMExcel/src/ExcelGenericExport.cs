@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Data.Tools.Excel;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Tools;
-using EventArgs = Autodesk.Map.IM.Tools.EventArgs;
 using KeyValueItem = Autodesk.Map.IM.Forms.KeyValueItem;
 
 

@@ -12,6 +12,7 @@ using static Autodesk.Map.IM.Forms.Global;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Excel;
+using Exception = System.Exception;
 
 /// <summary>
 /// Imports the rows selected in the attached spreadsheet as new records of the dialog's table. Row

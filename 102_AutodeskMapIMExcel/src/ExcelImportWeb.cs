@@ -16,6 +16,7 @@ using Autodesk.Map.IM.Forms.Events;
 
 namespace Autodesk.Map.IM.Excel
 {
+    using Exception = System.Exception;
     internal class ExcelImportWeb
     {
         private Dialog mDialog;

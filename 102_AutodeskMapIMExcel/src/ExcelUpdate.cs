@@ -15,6 +15,7 @@ using static Autodesk.Map.IM.Forms.Global;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Excel;
+using Exception = System.Exception;
 
 /// <summary>
 /// Updates existing records from the spreadsheet selection. Each row is matched either by the

@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Data.DAL.Schema;
 
 namespace Autodesk.Map.IM.Excel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Form that picks the SQL flavour, the columns and the output folder, then writes the script
     /// for the dialog's current records.

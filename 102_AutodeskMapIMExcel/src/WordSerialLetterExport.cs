@@ -3,11 +3,13 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.DialogControls;
+using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 using Autodesk.Map.IM.Forms.Interaction;
 using log4net;
 using Microsoft.VisualBasic;
 
 namespace Autodesk.Map.IM.Excel;
+using Exception = System.Exception;
 
 public class WordSerialLetterExport
 {

@@ -24,6 +24,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.OracleDataImport.DbDependent.Base;
+using DbSpecific = Autodesk.Map.IM.OracleDataImport.DbDependent.Base.DbSpecific;
 using Autodesk.Map.IM.OracleDataImport.Events;
 using Autodesk.Map.IM.OracleDataImport.Properties;
 using JetBrains.Annotations;
@@ -498,11 +499,11 @@ namespace Autodesk.Map.IM.OracleDataImport
                             bool isMappingToFeatureClass = true;
                             ITable sourceTable = null;
                             ITable targetTable = null;
-                            if (!schemaInfo.TryGetTable(sourceTableName, ref sourceTable))
+                            if (!schemaInfo.TryGetTable(sourceTableName, out sourceTable))
                             {
                                 AddError(string.Format(Resources.SourceTableDoesNotExist, sourceTableName));
                             }
-                            else if (!targetSchemaInfo.TryGetTable(targetTableName, ref targetTable))
+                            else if (!targetSchemaInfo.TryGetTable(targetTableName, out targetTable))
                             {
                                 AddError(string.Format(Resources.TargetTableDoesNotExist, targetTableName));
                             }
@@ -706,14 +707,14 @@ namespace Autodesk.Map.IM.OracleDataImport
                                             }
 
                                             IAttribute sourceAttribute = null;
-                                            sourceTable.TryGetAttribute(sourceColumnValue, ref sourceAttribute);
+                                            sourceTable.TryGetAttribute(sourceColumnValue, out sourceAttribute);
 
                                             // try finding attributes in topobase
                                             IAttribute targetAttribute = null;
                                             // A missing target attribute is only an error for the
                                             // API path. Otherwise the column goes into the SQL and
                                             // the database reports the problem.
-                                            if (!targetTable.TryGetAttribute(targetColumnName, ref targetAttribute))
+                                            if (!targetTable.TryGetAttribute(targetColumnName, out targetAttribute))
                                             {
                                                 if (useApi)
                                                 {
@@ -1703,8 +1704,8 @@ namespace Autodesk.Map.IM.OracleDataImport
 
                 // Cuts the statement around " ON " and " FROM " to get the object name for the
                 // message. The statement is executed unchanged.
-                Tools.StrSplit(ref grantstmt, ref tmpstmt, " ON ");
-                Tools.StrSplit(ref tmpstmt, ref grantstmt, " FROM ");
+                Forms.Tools.StrSplit(ref grantstmt, ref tmpstmt, " ON ");
+                Forms.Tools.StrSplit(ref tmpstmt, ref grantstmt, " FROM ");
 
                 AddInfo(string.Format(Resources.RevokeGrantsFrom, tmpstmt));
                 LogFile.WriteLine(revokeGrant);

@@ -4,6 +4,8 @@ using Autodesk.Map.IM.Explorer.Properties;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms;
 using System.Windows.Forms;
+using Menu = Autodesk.Map.IM.Forms.Menu;
+using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
 
 namespace Autodesk.Map.IM.Explorer
 {

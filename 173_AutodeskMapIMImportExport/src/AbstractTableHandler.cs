@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.ImportExport.Exceptions;
 using Autodesk.Map.IM.Update.Xml;

@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.ImportExport
             Domain domain = tbConnection.Domains[domainName];
             if (domain == null)
             {
-                throw new DomainNotFoundException(domainName);
+                throw new Exceptions.DomainNotFoundException(domainName);
             }
 
             return UpdateExistingDomain(domain, overwriteExisting);

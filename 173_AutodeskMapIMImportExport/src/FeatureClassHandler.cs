@@ -472,13 +472,13 @@ namespace Autodesk.Map.IM.ImportExport
         ///<inheritDoc/>
         protected override AcXml.ObservableCollection<AcXml.TableAttributeNode> ReadAttributeNodes(AcXml.FeatureClassNode structureNode)
         {
-            return structureNode.Attributes;
+            return (AcXml.ObservableCollection<AcXml.TableAttributeNode>)structureNode.Attributes;
         }
 
         ///<inheritDoc/>
         protected override AcXml.ObservableCollection<AcXml.RowNode> ReadDataRows(AcXml.FeatureClassNode structureNode)
         {
-            return structureNode.DataRows;
+            return (AcXml.ObservableCollection<AcXml.RowNode>)structureNode.DataRows;
         }
 
         ///<inheritDoc/>

@@ -7,6 +7,9 @@ using Autodesk.Map.IM.Forms;
 
 namespace Autodesk.Map.IM.ImportExport
 {
+    using TaskDialogResult = Autodesk.Windows.TaskDialogResult;
+    using TaskDialog = Autodesk.Windows.TaskDialog;
+
 	///<summary>Gives you the option to show a task dialog to select what to do on a naming conflict with table templates.</summary>
     public class NamingConflictDialog
     {

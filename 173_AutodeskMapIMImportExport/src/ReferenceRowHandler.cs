@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Reference;
 using Autodesk.Map.IM.Update.Xml;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.ImportExport.Exceptions;
 using Autodesk.Map.IM.ImportExport.Properties;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Data;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.App;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.MetaData;

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Collections.Generic;
-using Autodesk.Map.IM.Data.App;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.ImportExport

@@ -120,7 +120,7 @@ namespace Autodesk.Map.IM.ImportExport
 				// XmlSerializer wraps errors raised while reading in InvalidOperationException.
 				// The chain is searched so that a ValidationException at any depth becomes the
 				// reported cause; without one, the outer exception is wrapped as it is.
-				for (Exception innerException = ioe.InnerException; innerException != null; innerException = innerException.InnerException)
+				for (System.Exception innerException = ioe.InnerException; innerException != null; innerException = innerException.InnerException)
 				{
 					if (innerException is ValidationException)
 					{

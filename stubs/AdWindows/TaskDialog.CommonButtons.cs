@@ -22,6 +22,7 @@ namespace Autodesk.Windows
     {
         None = 0,
         Ok = 1,
+        OK = 1,
         Cancel = 2,
         Retry = 4,
         Yes = 6,

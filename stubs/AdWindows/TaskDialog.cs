@@ -67,6 +67,7 @@ namespace Autodesk.Windows
                 form.Controls.Add(new TextBox { Text = ShownText(), Multiline = true, ReadOnly = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Vertical });
                 form.Controls.Add(new Label { Text = MainInstruction, Dock = DockStyle.Top, Height = 40, Font = new Font(form.Font, FontStyle.Bold) });
                 form.Controls.Add(buttons);
+                AddVerification(form);
                 form.ShowDialog(owner);
                 return result;
             }

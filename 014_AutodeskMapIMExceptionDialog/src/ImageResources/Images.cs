@@ -19,7 +19,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         /// <summary>The drop-down triangle of a combo box's button.</summary>
         iconeComboTri,
         /// <summary>The industry model editor's (134) File menu: New, Open, Save.</summary>
-        Menu_New, Menu_Open, Menu_Save
+        Menu_New, Menu_Open, Menu_Save,
+        /// <summary>The explorer administration's (115) picture dialog.</summary>
+        Picture
     }
 
     /// <summary>
@@ -52,6 +54,7 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case ImageNames.Menu_New:
                 case ImageNames.Menu_Open:
                 case ImageNames.Menu_Save:
+                case ImageNames.Picture:
                     icon = SystemIcons.Application;
                     break;
                 default:

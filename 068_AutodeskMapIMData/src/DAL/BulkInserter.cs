@@ -258,7 +258,11 @@ namespace Autodesk.Map.IM.Data.DAL
             /// <summary>
             /// Inserts the features into the database with the legacy insert, committing in parts.
             /// </summary>
-            LegacyInsertPartialCommitable
+            LegacyInsertPartialCommitable,
+            /// <summary>
+            /// Inserts the features into the database with array inserts (the Oracle data import's default).
+            /// </summary>
+            ArrayInsert
         }
 
         #endregion

@@ -279,7 +279,7 @@ namespace Autodesk.Map.IM.OracleDataImport.Config
         }
         else
         {
-          retValue = Autodesk.Map.IM.ImageResources.Desktop.ImageListProvider.GetImageIndex(Autodesk.Map.IM.ImageResources.Desktop.IconNames.Exclamation.ToString());
+          retValue = Autodesk.Map.IM.ImageResources.Desktop.ImageListProvider.GetImageIndex("Exclamation");
         }
 
         return retValue; 

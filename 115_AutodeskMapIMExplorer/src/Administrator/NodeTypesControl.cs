@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using TreeView = System.Windows.Forms.TreeView;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;

@@ -2,6 +2,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.ImageResources.Tiff;
 using System.Windows.Forms;
+using PictureBox = System.Windows.Forms.PictureBox;
 
 namespace Autodesk.Map.IM.Explorer.Administrator
 {

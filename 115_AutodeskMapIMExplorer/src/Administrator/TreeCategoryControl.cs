@@ -1,6 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
+using PictureBox = System.Windows.Forms.PictureBox;
+using CheckBox = System.Windows.Forms.CheckBox;
+using Control = System.Windows.Forms.Control;
 using log4net;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;

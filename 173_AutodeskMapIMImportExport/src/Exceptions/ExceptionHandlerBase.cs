@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.ImportExport.Exceptions {
             }
             if(ownerWindow !=null) {
                 if(this.UseTaskDialogStyle) {
-                    TaskDialog.Show(ownerWindow, errorMessage, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error);
+                    TaskDialog.Show(ownerWindow, errorMessage, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error, null);
                     return;
                 }
                 MessageBox.Show(ownerWindow, errorMessage, ProductInfo.CurrentProductName);

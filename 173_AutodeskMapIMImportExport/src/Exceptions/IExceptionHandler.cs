@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.ImportExport.Exceptions
         /// </summary>
         /// <param name="sysEx">The exception to handle</param>
         /// <returns><c>true</c> if the exception was handled, <c>false</c> otherwise</returns>
-        bool Handle(Exception sysEx);
+        bool Handle(System.Exception sysEx);
 
         /// <summary>
         /// Gets whether the handler initiates an error report

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.ImportExport.Exceptions
 		/// Returns true only when a message was shown. Every branch that matches no listed type
 		/// returns false, so the exception counts as not handled here.
 		/// </summary>
-		protected override bool HandleDerived(Exception sysEx)
+		protected override bool HandleDerived(System.Exception sysEx)
 		{
 			// This is tested before the ImportExportException cast. A validation error raised
 			// directly is reported with the export text, while one wrapped in a deserialization
@@ -153,7 +153,7 @@ namespace Autodesk.Map.IM.ImportExport.Exceptions
 			else if (importExportException is DeserializationFailedException)
 			{
 				DeserializationFailedException deserializationException = ((DeserializationFailedException)importExportException);
-				Exception innerException = deserializationException.InnerException;
+				System.Exception innerException = deserializationException.InnerException;
 				// Only the inner exception decides the message. A null inner exception, or one of
 				// an unlisted type, gets the generic not-deserializable text.
 				if (innerException == null)
@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.ImportExport.Exceptions
 				{
 					// The cause is looked for one level below the InvalidOperationException.
 					// Deeper nesting is not searched.
-					Exception innerInvalidOperationException = innerException.InnerException;
+					System.Exception innerInvalidOperationException = innerException.InnerException;
 					if (innerInvalidOperationException == null)
 					{
 						ShowError(Resources.ErrorXmlNotDeserializable);

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Map.IM.OracleDataImport.DbDependent.Base;
+using DbSpecific = Autodesk.Map.IM.OracleDataImport.DbDependent.Base.DbSpecific;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Data;
@@ -102,7 +103,7 @@ namespace Autodesk.Map.IM.OracleDataImport.DbDependent.Oracle
                             revokeList.Add("revoke select,insert,update,delete ON "
                                 + argTableName + " FROM " + srcId.UserName);
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             migrationManager.ErrFile.WriteLine(sql);
                             migrationManager.ErrFile.WriteLine(Resources.Error + ":" + ex.Message);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.OracleDataImport.DbDependent.Base;
+using DbSpecific = Autodesk.Map.IM.OracleDataImport.DbDependent.Base.DbSpecific;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Data.Provider;
 
