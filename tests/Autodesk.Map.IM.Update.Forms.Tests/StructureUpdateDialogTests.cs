@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Sys;
+using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
 namespace Autodesk.Map.IM.Update.Forms.Tests
@@ -33,6 +34,12 @@ namespace Autodesk.Map.IM.Update.Forms.Tests
 
         private readonly SqliteFile identifier;
         private readonly TBConnection connection;
+
+        static StructureUpdateDialogTests()
+        {
+            // The data-access factories register from the tbp files beside the tests, wherever xunit copies the assemblies.
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
 
         public StructureUpdateDialogTests()
         {
