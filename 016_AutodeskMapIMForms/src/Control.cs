@@ -266,6 +266,16 @@ namespace Autodesk.Map.IM.Forms
             set { if (Component != null) Component.Dock = value; }
         }
 
+        /// <summary>
+        /// The desktop control's anchoring, as Dock (171's affected-features chooser anchors its controls).
+        /// </summary>
+        [Browsable(false)]
+        public System.Windows.Forms.AnchorStyles Anchor
+        {
+            get { return Component?.Anchor ?? (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left); }
+            set { if (Component != null) Component.Anchor = value; }
+        }
+
         public void BringToFront()
         {
             Component?.BringToFront();

@@ -45,6 +45,18 @@ namespace Autodesk.Map.IM.Forms
         [Browsable(false)]
         public System.Collections.Hashtable MenuFilter { get; set; } = new System.Collections.Hashtable();
 
+        /// <summary>
+        /// The application the tree is shown in.
+        /// </summary>
+        [Browsable(false)]
+        public Application Application => Application.Active;
+
+        /// <summary>
+        /// Set by web trees that ask for the web client's minimal script only.
+        /// </summary>
+        [Browsable(false)]
+        public bool IsMinWebCode { get; set; }
+
         public TreeNodes Nodes
         {
             get { return mRoot.Nodes; }

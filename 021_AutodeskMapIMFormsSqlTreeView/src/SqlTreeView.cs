@@ -287,8 +287,8 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                     rootNode = new TreeNode
                                {
                                    Text = databaseName,
-                                   ImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.DBConnection32oranyV48),
-                                   SelectedImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.DBConnection32oranyV48),
+                                   ImageIndex = TiffImageListProvider.GetImageIndex("DBConnection32oranyV48"),
+                                   SelectedImageIndex = TiffImageListProvider.GetImageIndex("DBConnection32oranyV48"),
                                    Checked = true
                                };
 
@@ -296,7 +296,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                                    {
                                        Name = "Root",
                                        Caption = databaseName,
-                                       NodeTypesAsString = DocumentContextMenuType.Document
+                                       NodeTypesAsString = "Autodesk.Map.IM.Forms.DocumentContextMenuType.Document"
                                    };
                     rootNode.Tag = treeItem;
                 }
@@ -328,7 +328,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
             }
             catch (IMException ume)
             {
-                if (ume.Type == IMExceptionType.MD_USER_DOES_NOT_EXIST)
+                if (ume is UserDoesNotExistException)
                 {
                     Application.MessageBox(ume.Message);
                     connectionLost = true;
@@ -379,8 +379,8 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
             rootNode = new TreeNode
             {
                 Text = explorerNode.Item.Caption,
-                ImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.DBConnection32oranyV48), // DB Connection in topwin
-                SelectedImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.DBConnection32oranyV48), // DB Connection in topwin
+                ImageIndex = TiffImageListProvider.GetImageIndex("DBConnection32oranyV48"), // DB Connection in topwin
+                SelectedImageIndex = TiffImageListProvider.GetImageIndex("DBConnection32oranyV48"), // DB Connection in topwin
                 Checked = true,
                 Tag = explorerNode.Item
             };
@@ -844,7 +844,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                 return;
             }
 
-            if (ProductInfo.CurrentlyRunning != Product.TopDesktop)
+            if (ProductInfo.CurrentlyRunning != Product.Client)
             {
                 Cursor.Current = Cursors.WaitCursor;
             }
@@ -885,7 +885,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
             // and reloaded.
             Explorer.Groups.OnItemsUpdated(new GroupEventArgs(SelectedGroup));
 
-            if (ProductInfo.CurrentlyRunning != Product.TopDesktop)
+            if (ProductInfo.CurrentlyRunning != Product.Client)
             {
                 Cursor.Current = Cursors.Default;
             }
@@ -1099,7 +1099,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                             parentTreeItem.StatementID == treeItem.StatementID)
                         {
                             throw new IMException(
-                                IMExceptionType.MD_RECURSIVE_ACTION_STATEMENT_DETECTED, treeItem.Statement.Name);
+                                IMExceptionType.ExploreStatementRecursive, treeItem.Statement.Name);
                         }
                     }
                 }
@@ -1297,7 +1297,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                                             // No "{0}" means child pattern does not contain a filter so it is the same as parent
                                         {
                                             throw new IMException(
-                                                IMExceptionType.MD_RECURSIVE_ACTION_STATEMENT_DETECTED, item.Statement.Name);
+                                                IMExceptionType.ExploreStatementRecursive, item.Statement.Name);
                                         }
                                         // With a filter, recursion is only rejected when the same
                                         // statement repeats with the same key as the ancestor,
@@ -1306,7 +1306,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                                             String.Compare(item.Key.ToString(), parentTreeItem.Key.ToString(), StringComparison.Ordinal) == 0)
                                         {
                                             throw new IMException(
-                                                IMExceptionType.MD_RECURSIVE_ACTION_STATEMENT_DETECTED, item.Statement.Name);
+                                                IMExceptionType.ExploreStatementRecursive, item.Statement.Name);
                                         }
                                     }
                                 }
@@ -1349,7 +1349,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                     }
                     catch (IMException ume)
                     {
-                        if (ume.Type == IMExceptionType.MD_RECURSIVE_ACTION_STATEMENT_DETECTED)
+                        if (ume.Type == IMExceptionType.ExploreStatementRecursive)
                         {
                             // The recursion message is shown once per check action;
                             // AfterCheckMethod resets the flag on each mouse check, since
@@ -1360,7 +1360,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                                 Application.MessageBox(ume.Message);
                             }
                         }
-                        else if (ume.Type == IMExceptionType.MD_USER_DOES_NOT_EXIST)
+                        else if (ume is UserDoesNotExistException)
                         {
                             Application.MessageBox(ume.Message);
                         }
@@ -1735,25 +1735,25 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                 if (Connection != null && treeItem.Name != null)
                 {
                     // now set object according to TreeItem
-                    if (treeItem.NodeTypes.Contains(DocumentContextMenuType.AllFeatureTypes) ||
-                        treeItem.NodeTypes.Contains(DocumentContextMenuType.AllFeatureTypesWithGeometry))
+                    if (treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.AllFeatureTypes") ||
+                        treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.AllFeatureTypesWithGeometry"))
                     {
                         // Table is a FeatureClass
                         SelectedTBItem = Connection.FeatureClasses[treeItem.Name];
                     }
-                    else if (treeItem.NodeTypes.Contains(DocumentContextMenuType.Domain))
+                    else if (treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.Domain"))
                     {
                         SelectedTBItem = Connection.Domains[treeItem.Name];
                     }
-                    else if (treeItem.NodeTypes.Contains(DocumentContextMenuType.Topic))
+                    else if (treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.Topic"))
                     {
                         SelectedTBItem = Connection.Topics[treeItem.Name];
                     }
-                    else if (treeItem.NodeTypes.Contains(DocumentContextMenuType.Topology))
+                    else if (treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.Topology"))
                     {
                         SelectedTBItem = Connection.Topologies[treeItem.Name];
                     }
-                    else if (treeItem.NodeTypes.Contains(DocumentContextMenuType.LabelDefinition))
+                    else if (treeItem.NodeTypes.Contains("Autodesk.Map.IM.Forms.DocumentContextMenuType.LabelDefinition"))
                     {
                         // can be labeldefinition for table or label
                         // TopobaseExplorer Document loads it's own LabelDefinition Dialog because the dialog of desktop is for symbology...
@@ -1783,7 +1783,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
         {
             // Compared case-insensitively against the full name of the Table type.
             var typeName = typeof(Table).FullName;
-            foreach (var nodeType in treeItem.NodeTypes)
+            foreach (TreeNodeType nodeType in treeItem.NodeTypes)
             {
                 if (string.Equals(nodeType.Name, typeName, StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -1850,7 +1850,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
             {
                 // Outside the desktop product checks propagate through AfterCheckMethod; it is
                 // removed first so setting the document repeatedly never attaches it twice.
-                if (ProductInfo.CurrentlyRunning != Product.TopDesktop)
+                if (ProductInfo.CurrentlyRunning != Product.Client)
                 {
                     this.AfterCheck -= AfterCheckMethod;
                 }
@@ -1873,7 +1873,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                     ImageList = TiffImageListProvider.GetImageList(this.IsThemeSupportable);
                 }
 
-                if (ProductInfo.CurrentlyRunning != Product.TopDesktop)
+                if (ProductInfo.CurrentlyRunning != Product.Client)
                 {
                     this.AfterCheck += AfterCheckMethod;
                 }
@@ -2164,7 +2164,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
             {
                 if (disposing)
                 {
-                    if (ProductInfo.CurrentlyRunning != Product.TopDesktop)
+                    if (ProductInfo.CurrentlyRunning != Product.Client)
                     {
                         AfterCheck -= AfterCheckMethod;
                     }

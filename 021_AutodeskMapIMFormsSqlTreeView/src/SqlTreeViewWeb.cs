@@ -289,11 +289,11 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                             }
                             else if (parentKey is float)
                             {
-                                dbType = DbDataType.Float;
+                                dbType = DbDataType.Single;
                             }
                             else
                             {
-                                dbType = DbDataType.UInt32;
+                                dbType = DbDataType.Int64;
                             }
 
                             command.Parameters.Add(new DataParameter("id", dbType, parentKey, System.Data.ParameterDirection.Input));
@@ -372,7 +372,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                                     }
                                     else
                                     {
-                                        throw new IMException(IMExceptionType.InvalidCustomNodeType, new string[] { statement.ID.ToString(CultureInfo.CurrentCulture), customNodeType });
+                                        throw new IMException(IMExceptionType.ExplorerNotRegisteredNodeType, new string[] { statement.ID.ToString(CultureInfo.CurrentCulture), customNodeType });
                                     }
                                 }
                             }
@@ -649,7 +649,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
         /// <param name="userRelevant">"true" if the current user is taken into account, else the information is generally valid for all users.</param>
         public void UpdateCheckStates(bool userRelevant)
         {
-            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.IMWeb)
+            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
             {
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             }
@@ -691,7 +691,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
 
             Explorer.Groups.OnItemsUpdated(new GroupEventArgs(SelectedGroup));
 
-            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.IMWeb)
+            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
             {
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             }

@@ -494,7 +494,7 @@ namespace Autodesk.Map.IM.GroupAdmin
             if (global::Autodesk.Map.IM.Config.Product.Basic != global::Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 var status = new global::Autodesk.Map.IM.Forms.Desktop.StatusForm<global::Autodesk.Map.IM.Data.Util.ObjectContainer>(RefreshDataBackgroundJob);
-                status.Type = global::Autodesk.Map.IM.Forms.Desktop.ProgressBarType.Adjustable;
+                status.Type = global::Autodesk.Map.IM.Forms.Desktop.ProgressBarType.ProgressBar;
                 status.CancelButtonEnabled = false;
                 status.CancelButtonVisible = false;
                 status.DoJobInGuiThread = true;
@@ -594,6 +594,19 @@ namespace Autodesk.Map.IM.GroupAdmin
 
         public void Save()
         {
+        }
+
+        /// <summary>
+        /// Shows the title and the internal name (node name and menu item name, as stored in
+        /// TB_GN_MENU_NODE_FILTER) of the entry selected in the right-hand tree.
+        /// </summary>
+        private void ButtonInfo_Click(object sender, global::System.EventArgs e)
+        {
+            var tn = TreeDefinition.SelectedNode;
+            if (tn is not null)
+            {
+                global::Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.InfoForCurrentItem + "\r\n\r\n" + My.Resources.Resources.Title + "\r\n  " + tn.Text + "\r\n\r\n" + My.Resources.Resources.InternalName + "\r\n  " + tn.Data["NODE_NAME"] + "\r\n  " + tn.Data["MENU_ITEM_NAME"], global::Microsoft.VisualBasic.MsgBoxStyle.Information, My.Resources.Resources.Information);
+            }
         }
 
         private void SqlTreeView1_AfterSelect(object sender, global::System.Windows.Forms.TreeViewEventArgs e)

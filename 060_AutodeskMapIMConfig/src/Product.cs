@@ -128,5 +128,7 @@ namespace Autodesk.Map.IM.Config
         Civil = 74,
         // The product the default report (033) tells apart:
         OfflineEditor = 75,
+        // The product group administration (053) loads its menu nodes in without a status form:
+        Basic = 76,
     }
 }

@@ -253,7 +253,10 @@ namespace Autodesk.Map.IM.Data
         Document,
 
         ///<summary> A relationship feature class (173's XML export asks for it).</summary>
-        Relationship
+        Relationship,
+
+        ///<summary> A text line feature class (the plot feature rules (161) name it).</summary>
+        TextLine
     }
 
     /// <summary>

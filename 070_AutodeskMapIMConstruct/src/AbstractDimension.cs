@@ -2,6 +2,7 @@ using System;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Graphic;
+using Point = Autodesk.Map.IM.Graphic.Point;
 using Autodesk.Map.IM.Math;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.UnitSupport;

@@ -3,6 +3,7 @@ using System;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Graphic;
+using Point = Autodesk.Map.IM.Graphic.Point;
 using Autodesk.Map.IM.Math;
 using Autodesk.Map.IM.Data.UnitSupport;
 
@@ -61,7 +62,7 @@ namespace Autodesk.Map.IM.Construct
                 startAbscissa.X, startAbscissa.Y, startAbscissa.Z),
               new Point3D(
                 endAbscissa.X, endAbscissa.Y, endAbscissa.Z),
-              Calculations.UnitOfAngle.Radian, false);
+              Calculations.UnitOfAngle.Radians, false);
 
             //calculate azimuth, to retract the end of the dim line from actual end point, because of the arrow
             MathOrientation zMath = new MathOrientation(argZ + System.Math.PI / 2, false);

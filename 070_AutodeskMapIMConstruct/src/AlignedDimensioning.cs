@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Map.IM.Construct.Properties;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Construct.Procedure;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Forms;

@@ -1,5 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Graphic;
+using Point = Autodesk.Map.IM.Graphic.Point;
 
 namespace Autodesk.Map.IM.Construct
 {

@@ -91,19 +91,19 @@ namespace Autodesk.Map.IM.Construct
 
 					double length = arc.CalculateLength();
 
-					points[0] = new LinePoint(a.X, a.Y, Graphic.Interpretations.arc);
+					points[0] = new LinePoint(a.X, a.Y, Graphic.Interpretations.ArcBegin);
 					PlaneGeometry.Point2D p = arc.PointAt(length * 0.25);
-					points[1] = new LinePoint(p.X, p.Y, Graphic.Interpretations.circleControl);
+					points[1] = new LinePoint(p.X, p.Y, Graphic.Interpretations.ArcMidpoint);
 					p = arc.CalculateMidPoint();
-					points[2] = new LinePoint(p.X, p.Y, Graphic.Interpretations.arc);
+					points[2] = new LinePoint(p.X, p.Y, Graphic.Interpretations.ArcBegin);
 					p = arc.PointAt(length * 0.75);
-					points[3] = new LinePoint(p.X, p.Y, Graphic.Interpretations.circleControl);
-					points[4] = new LinePoint(c.X, c.Y, Graphic.Interpretations.circleEnd);
+					points[3] = new LinePoint(p.X, p.Y, Graphic.Interpretations.ArcMidpoint);
+					points[4] = new LinePoint(c.X, c.Y, Graphic.Interpretations.ArcEnd);
 				} else {    // arc may be drawn as one segment
 					points = new LinePoint[3];
-					points[0] = new LinePoint(a.X, a.Y, Graphic.Interpretations.arc);
-					points[1] = new LinePoint(b.X, b.Y, Graphic.Interpretations.circleControl);
-					points[2] = new LinePoint(c.X, c.Y, Graphic.Interpretations.circleEnd);
+					points[0] = new LinePoint(a.X, a.Y, Graphic.Interpretations.ArcBegin);
+					points[1] = new LinePoint(b.X, b.Y, Graphic.Interpretations.ArcMidpoint);
+					points[2] = new LinePoint(c.X, c.Y, Graphic.Interpretations.ArcEnd);
 				}
 
 				lines[i] = new LineString(points);
@@ -292,8 +292,8 @@ namespace Autodesk.Map.IM.Construct
 					continue;
 				}
 				LinePoint[] points = new LinePoint[2];
-				points[0] = new LinePoint(element.P1.X, element.P1.Y, 0);
-				points[1] = new LinePoint(element.P2.X, element.P2.Y, 0);
+				points[0] = new LinePoint(element.P1.X, element.P1.Y, 0d);
+				points[1] = new LinePoint(element.P2.X, element.P2.Y, 0d);
 				lines[i++] = new LineString(points);
 			}
 
@@ -644,8 +644,8 @@ namespace Autodesk.Map.IM.Construct
 				_mp1 = start;
 				_sp1 = Point3DMathToSpace(_mp1);
 
-				Vector3D v = new Vector3D(distanceBetweenPoints, 0, 0);
-				v.Rotate(tangent, Calculations.UnitOfAngle.RAD);
+				Vector3D v = new Vector3D(distanceBetweenPoints, 0d, 0d);
+				v.Rotate(tangent, Calculations.UnitOfAngle.Radians);
 				_mp2 = new Point3D(_mp1, v);
 				_sp2 = Point3DMathToSpace(_mp2);
 
@@ -682,10 +682,10 @@ namespace Autodesk.Map.IM.Construct
 				get
 				{
 					Autodesk.Map.IM.Math.Vector3D v1 = VectorSpaceToMath(_line.Vector);
-					Autodesk.Map.IM.Math.Vector3D v2 = new Vector3D(1, 0, 0);
+					Autodesk.Map.IM.Math.Vector3D v2 = new Vector3D(1, 0d, 0d);
 
 					// Direction angle in radians, measured from the +X axis.
-					return v2.Angle(v1, Calculations.UnitOfAngle.RAD, false);
+					return v2.Angle(v1, Calculations.UnitOfAngle.Radians, false);
 				}
 			}
 
@@ -788,7 +788,7 @@ namespace Autodesk.Map.IM.Construct
 				}
 
 				Vector3D v = new Vector3D(_mp1, _mp2);
-				v.Rotate(rot, Calculations.UnitOfAngle.RAD);
+				v.Rotate(rot, Calculations.UnitOfAngle.Radians);
 				v.Length = System.Math.Abs(shiftP1);
 				shiftedP1 = new Point3D(_mp1, v);
 				shiftedP2 = new Point3D(_mp2);
@@ -809,7 +809,7 @@ namespace Autodesk.Map.IM.Construct
 				}
 
 				Vector3D v = new Vector3D(_mp1, _mp2);
-				v.Rotate(rot, Calculations.UnitOfAngle.RAD);
+				v.Rotate(rot, Calculations.UnitOfAngle.Radians);
 				v.Length = System.Math.Abs(shiftP2);
 				shiftedP2 = new Point3D(_mp2, v);
 			}
@@ -836,7 +836,7 @@ namespace Autodesk.Map.IM.Construct
 					}
 
 					v = new Vector3D(_mp1, _mp2);
-					v.Rotate(pi2, Calculations.UnitOfAngle.RAD);
+					v.Rotate(pi2, Calculations.UnitOfAngle.Radians);
 					v.Length = System.Math.Abs(shiftP1);
 					shiftedP1 = new Point3D(_mp1, v);
 
@@ -844,7 +844,7 @@ namespace Autodesk.Map.IM.Construct
 					// lie on opposite sides.
 					pi2 -= System.Math.PI;
 					v = new Vector3D(_mp1, _mp2);
-					v.Rotate(pi2, Calculations.UnitOfAngle.RAD);
+					v.Rotate(pi2, Calculations.UnitOfAngle.Radians);
 					v.Length = System.Math.Abs(shiftP2);
 					shiftedP2 = new Point3D(_mp2, v);
 					return;
@@ -873,12 +873,12 @@ namespace Autodesk.Map.IM.Construct
 				}
 
 				v = new Vector3D(_mp1, _mp2);
-				v.Rotate(pi2, Calculations.UnitOfAngle.RAD);
+				v.Rotate(pi2, Calculations.UnitOfAngle.Radians);
 				v.Length = System.Math.Abs(shiftP1);
 				shiftedP1 = new Point3D(_mp1, v);
 
 				v = new Vector3D(_mp1, _mp2);
-				v.Rotate(pi2, Calculations.UnitOfAngle.RAD);
+				v.Rotate(pi2, Calculations.UnitOfAngle.Radians);
 				v.Length = System.Math.Abs(shiftP2);
 				shiftedP2 = new Point3D(_mp2, v);
 			}
@@ -910,7 +910,7 @@ namespace Autodesk.Map.IM.Construct
 					// The closest point on this line is returned.
 					PlaneGeometry.Tolerance tol = PlaneGeometry.Tolerance.Create(1e-10);
 					SpaceGeometry.Vector3D shortest = new Autodesk.Map.IM.SpaceGeometry.Vector3D(0, 0, 0);
-					SpaceGeometry.Point3D p = _line.CalculateClosestPoint(sline._line, ref shortest);
+					SpaceGeometry.Point3D p = _line.CalculateClosestPoint(sline._line, out shortest);
 					if (shortest.LengthSquared == 0 || shortest.LengthSquared < tol.ValueSquared) {
 						return new Point3D[] { Point3DSpaceToMath(p) };
 					}
@@ -1117,7 +1117,7 @@ namespace Autodesk.Map.IM.Construct
 					v.Length *= 0.5;
 					Point3D p = new Point3D(_mp1, v);
 					// Marker at the midpoint, rotated to the line direction.
-					mop.DrawMarker(p, new Vector3D(1, 0, 0).Angle(v, Calculations.UnitOfAngle.RAD, false), key, features);
+					mop.DrawMarker(p, new Vector3D(1, 0d, 0d).Angle(v, Calculations.UnitOfAngle.Radians, false), key, features);
 				}
 			}
 			#endregion
@@ -1198,8 +1198,8 @@ namespace Autodesk.Map.IM.Construct
 				_radius = System.Math.Abs(radius);
 				_p1 = ProjXY(start);
 
-				Vector3D v = new Autodesk.Map.IM.Math.Vector3D(_radius, 0, 0);
-				v.Rotate(tangent, Calculations.UnitOfAngle.RAD);
+				Vector3D v = new Autodesk.Map.IM.Math.Vector3D(_radius, 0d, 0d);
+				v.Rotate(tangent, Calculations.UnitOfAngle.Radians);
 				v = RotatedQuarterXY(v, clockwise);
 				Point3D p = new Point3D(_p1, v);
 				v = RotatedQuarterXY(v, !clockwise);
@@ -1291,7 +1291,7 @@ namespace Autodesk.Map.IM.Construct
 				_radius = System.Math.Abs(radius);
 
 				Point3D proj = ProjXY(center);
-				Vector3D v = new Vector3D(_radius, 0, 0);
+				Vector3D v = new Vector3D(_radius, 0d, 0d);
 				_p1 = new Point3D(proj, v);
 				_p2 = new Point3D(proj, RotatedQuarterXY(v, clockwise));
 
@@ -1339,7 +1339,7 @@ namespace Autodesk.Map.IM.Construct
 					Vector3D v2 = new Vector3D(_arc.Center, _p2);
 					// Sweep from P1 to P2 in the arc's own direction, times |radius|. For example,
 					// a quarter turn at radius 10 gives about 15.71.
-					double angle = v1.Angle(v2, Calculations.UnitOfAngle.RAD, _arc.Clockwise);
+					double angle = v1.Angle(v2, Calculations.UnitOfAngle.Radians, _arc.Clockwise);
 					return (angle * System.Math.Abs(_radius));
 				}
 			}
@@ -1505,7 +1505,7 @@ namespace Autodesk.Map.IM.Construct
 						// on.
 						line1 = new Construct.Element.StraightLine(Arc.Center, arc.Arc.Center);
 					} catch (Autodesk.Map.IM.Exception.IMException ex) {
-						if (ex.Type == Autodesk.Map.IM.Exception.Type.NoStraightLine) {
+						if (ex.Type == Autodesk.Map.IM.Exception.IMExceptionType.MathIdenticalPointsStraightLine) {
 							return new Graphic.LineString[0];
 						} else {
 							throw;
@@ -1777,13 +1777,13 @@ namespace Autodesk.Map.IM.Construct
 
 				Vector3D v1 = new Vector3D(center, _p1);
 				Vector3D v2 = new Vector3D(center, proj);
-				double angle = v1.Angle(v2, Calculations.UnitOfAngle.RAD, _arc.Clockwise);
+				double angle = v1.Angle(v2, Calculations.UnitOfAngle.Radians, _arc.Clockwise);
 
 				// Sweeps past half a turn are reduced by half a turn when the reduced value still
 				// lies within the arc's sweep to P2.
 				if (angle > System.Math.PI) {
 					Vector3D v3 = new Vector3D(center, _p2);
-					double angle2 = v1.Angle(v3, Calculations.UnitOfAngle.RAD, _arc.Clockwise);
+					double angle2 = v1.Angle(v3, Calculations.UnitOfAngle.Radians, _arc.Clockwise);
 					if (angle > angle2 && angle - System.Math.PI <= angle2) {
 						angle -= System.Math.PI;
 					}
@@ -1807,11 +1807,11 @@ namespace Autodesk.Map.IM.Construct
 
 					Vector3D v1 = new Vector3D(center, _p1);
 					Vector3D v2 = new Vector3D(center, proj);
-					double angle = v1.Angle(v2, Calculations.UnitOfAngle.RAD, _arc.Clockwise);
+					double angle = v1.Angle(v2, Calculations.UnitOfAngle.Radians, _arc.Clockwise);
 
 					if (angle > System.Math.PI) {
 						Vector3D v3 = new Vector3D(center, _p2);
-						double angle2 = v1.Angle(v3, Calculations.UnitOfAngle.RAD, _arc.Clockwise);
+						double angle2 = v1.Angle(v3, Calculations.UnitOfAngle.Radians, _arc.Clockwise);
 						if (angle > angle2 && angle - System.Math.PI <= angle2) {
 							angle -= System.Math.PI;
 							wKrAngle = true;
@@ -1846,7 +1846,7 @@ namespace Autodesk.Map.IM.Construct
 				Point3D center = _arc.Center;
 
 				Vector3D v1 = new Vector3D(center, _p1);
-				v1.Rotate(phi, Calculations.UnitOfAngle.RAD);
+				v1.Rotate(phi, Calculations.UnitOfAngle.Radians);
 
 				return new Point(new Point3D(center, v1));
 			}
@@ -1857,7 +1857,7 @@ namespace Autodesk.Map.IM.Construct
 				Point3D center = _arc.Center;
 
 				Vector3D v1 = new Vector3D(center, _p1);
-				v1.Rotate(phi, Calculations.UnitOfAngle.RAD);
+				v1.Rotate(phi, Calculations.UnitOfAngle.Radians);
 				// Positive ordinate moves toward the center on clockwise arcs and away on
 				// counterclockwise arcs, which is to the right in both cases.
 				v1.Length += _radius > 0 ? -ordinate : ordinate;
@@ -1872,12 +1872,12 @@ namespace Autodesk.Map.IM.Construct
 				Point3D center = _arc.Center;
 
 				Vector3D v1 = new Vector3D(center, _p1);
-				v1.Rotate(phi, Calculations.UnitOfAngle.RAD);
+				v1.Rotate(phi, Calculations.UnitOfAngle.Radians);
 				v1 = RotatedQuarterXY(v1, _radius > 0);
 
-				Vector3D v2 = new Vector3D(1, 0, 0);
+				Vector3D v2 = new Vector3D(1, 0d, 0d);
 
-				return v2.Angle(v1, Calculations.UnitOfAngle.RAD, false);
+				return v2.Angle(v1, Calculations.UnitOfAngle.Radians, false);
 			}
 
 
@@ -1905,10 +1905,10 @@ namespace Autodesk.Map.IM.Construct
 					// tangent at the arc midpoint.
 					if (v.Length == 0) {
 						v = new Vector3D(_arc.Center, m);
-						v.Rotate(_arc.Clockwise ? -System.Math.PI / 2 : System.Math.PI / 2, Calculations.UnitOfAngle.RAD);
+						v.Rotate(_arc.Clockwise ? -System.Math.PI / 2 : System.Math.PI / 2, Calculations.UnitOfAngle.Radians);
 					}
 
-					mop.DrawMarker(m, new Autodesk.Map.IM.Math.Vector3D(1, 0, 0).Angle(v, Calculations.UnitOfAngle.RAD, false), key, features);
+					mop.DrawMarker(m, new Autodesk.Map.IM.Math.Vector3D(1, 0d, 0d).Angle(v, Calculations.UnitOfAngle.Radians, false), key, features);
 				}
 			}
 			#endregion
@@ -2049,12 +2049,12 @@ namespace Autodesk.Map.IM.Construct
 			}
 
 			// An index on an arc control vertex is moved back to the arc's start.
-			if (ls[startIndex].Interpretation == Interpretations.circleControl) {
+			if (ls[startIndex].Interpretation == Interpretations.ArcMidpoint) {
 				startIndex--;
 			}
 
 			int middle = startIndex + 1;
-			if (ls[middle].Interpretation == Interpretations.circleControl) {
+			if (ls[middle].Interpretation == Interpretations.ArcMidpoint) {
 				middle++;
 			}
 
@@ -2075,9 +2075,9 @@ namespace Autodesk.Map.IM.Construct
 		public static Element CreateElement(PlaneGeometry.LineSegment2D s)
 		{
 			switch (s.SegmentType) {
-				case PlaneGeometry.SegmentType.Line:
+				case PlaneGeometry.SegmentType.StraightSegment:
 					return new Construct.Element.StraightLine(new Point3D(s.Start.X, s.Start.Y, 0), new Point3D(s.End.X, s.End.Y, 0));
-				case PlaneGeometry.SegmentType.Arc:
+				case PlaneGeometry.SegmentType.ArcSegment:
 					PlaneGeometry.ArcSegment2D a = (PlaneGeometry.ArcSegment2D)s;
 					return new Construct.Element.Circle(new Point3D(a.Start.X, a.Start.Y, 0),
 														new Point3D(a.ArcMid.X, a.ArcMid.Y, 0),

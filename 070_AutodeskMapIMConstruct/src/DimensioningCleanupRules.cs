@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Construct
             "6.00.45",
             IsDefaultRule = false,
             Group = GROUP_NAME)]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [RuleFeatureClassType(FeatureClassType.Point)]
         private void DimensionCleanup_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -60,7 +60,7 @@ namespace Autodesk.Map.IM.Construct
                 // Only lines and points whose parent class is a Dimension class are handled.
                 if (f != null && fc.ParentFeatureClass != null && fc.ParentFeatureClass.Type == FeatureClassType.Dimension)
                 {
-                    if (fc.Type == FeatureClassType.Line)
+                    if (fc.Type == FeatureClassType.LineString)
                     {
                         string lineType = f.Attributes["LINE_TYPE"].ValueString;
                             
@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Construct
                                 // several leave the dimension in place.
                                 if (fl.Count == 1)
                                 {
-                                    SetValue(e, new CleanupInfo(fl[0].FID, FeatureClassType.Line));
+                                    SetValue(e, new CleanupInfo(fl[0].FID, FeatureClassType.LineString));
                                 }                              
                             }                  
                         
@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Construct
             "6.00.45",
             IsDefaultRule = false,
             Group = GROUP_NAME)]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [RuleFeatureClassType(FeatureClassType.Point)]
         private void DimensionCleanup_AD(FidEventArgs[] eventArgs, params string[] parameters)
         {
@@ -122,7 +122,7 @@ namespace Autodesk.Map.IM.Construct
                 CleanupInfo info = GetValue(e) as CleanupInfo;
                 if (info != null)
                 {
-                    if (info.FeatureClassType == FeatureClassType.Line)
+                    if (info.FeatureClassType == FeatureClassType.LineString)
                     {
                         // For a line, TopFID is the dimension feature itself, deleted from the
                         // parent class.
@@ -131,7 +131,7 @@ namespace Autodesk.Map.IM.Construct
                     else if (info.FeatureClassType == FeatureClassType.Point)
                     {
                         // delete unused dimensioning line
-                        if (fc.ParentFeatureClass.ChildFeatureClasses[0].Type == FeatureClassType.Line)
+                        if (fc.ParentFeatureClass.ChildFeatureClasses[0].Type == FeatureClassType.LineString)
                         {
                             fc.ParentFeatureClass.ChildFeatureClasses[0].DeleteFeature(info.TopFID);
                         }

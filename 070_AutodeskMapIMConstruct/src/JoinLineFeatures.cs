@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Extensions.App;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;

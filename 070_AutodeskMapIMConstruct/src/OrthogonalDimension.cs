@@ -7,10 +7,12 @@ using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;
+using Point = Autodesk.Map.IM.Graphic.Point;
 using Autodesk.Map.IM.Math;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using JetBrains.Annotations;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Autodesk.Map.IM.Construct
 {

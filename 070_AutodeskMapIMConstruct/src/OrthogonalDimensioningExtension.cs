@@ -3,6 +3,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Construct.Properties;
 using Autodesk.Map.IM.Math;
 using Autodesk.Map.IM.PlaneGeometry;
+using Point2D = Autodesk.Map.IM.PlaneGeometry.Point2D;
 using System;
 
 namespace Autodesk.Map.IM.Construct

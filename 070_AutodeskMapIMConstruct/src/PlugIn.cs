@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms;
+using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
+using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
 
-using Autodesk.Map.IM.Construct.Commands;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms.Events;
@@ -16,8 +17,6 @@ using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Construct.DataModel;
 
 using Autodesk.Map.IM.CommandRegistry.API;
-using Autodesk.Map.IM.Construct.Commands.Freestanding;
-using Autodesk.Map.IM.Construct.Alt;
 
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Construct.Properties;

@@ -6,12 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Adapter;
-using Autodesk.Map.IM.Data.Conversion;
-using Autodesk.Map.IM.Data.FieldTypes;
-using Autodesk.Map.IM.Data.FilerConversion;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SortOrders;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;

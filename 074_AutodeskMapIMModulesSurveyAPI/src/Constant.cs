@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API
         /// <summary>
         /// The internal angle unit
         /// </summary>
-        public const MeasuringUnit InternalAngleUnit = MeasuringUnit.Radian;
+        public const MeasuringUnit InternalAngleUnit = MeasuringUnit.RadianClockwise;
 
         /// <summary>
         /// Max value in database for double values such as date times

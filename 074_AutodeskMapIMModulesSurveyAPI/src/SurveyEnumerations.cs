@@ -40,7 +40,91 @@ namespace Autodesk.Map.IM.Modules.Survey.API
         ZenithAngle = 14,
         //measured angle
         [LRKeyDescription("NadirAngle")]        
-        NadirAngle = 15
+        NadirAngle = 15,
+        [LRKeyDescription("Direction")]
+        Direction = 16,
+        [LRKeyDescription("S1")]
+        S1 = 17,
+        [LRKeyDescription("S2")]
+        S2 = 18,
+        [LRKeyDescription("SHz")]
+        SHz = 19,
+        [LRKeyDescription("V1")]
+        V1 = 20,
+        [LRKeyDescription("V2")]
+        V2 = 21,
+        [LRKeyDescription("OldV2")]
+        OldV2 = 22,
+        [LRKeyDescription("Wx")]
+        Wx = 23,
+        [LRKeyDescription("Wy")]
+        Wy = 24,
+        [LRKeyDescription("Wz")]
+        Wz = 25,
+        [LRKeyDescription("dHt")]
+        dHt = 26,
+        [LRKeyDescription("Easting")]
+        Easting = 27,
+        [LRKeyDescription("Northing")]
+        Northing = 28,
+        [LRKeyDescription("Height")]
+        Height = 29,
+        [LRKeyDescription("Azimut")]
+        Azimut = 30,
+        [LRKeyDescription("Convergency")]
+        Convergency = 31,
+        [LRKeyDescription("Parallactic")]
+        Parallactic = 32,
+        [LRKeyDescription("VerticalCircle")]
+        VerticalCircle = 33,
+        [LRKeyDescription("X")]
+        X = 34,
+        [LRKeyDescription("Y")]
+        Y = 35,
+        [LRKeyDescription("Z")]
+        Z = 36,
+        [LRKeyDescription("InstrumentHeight")]
+        InstrumentHeight = 37,
+        [LRKeyDescription("InstrumentLevelingHeight")]
+        InstrumentLevelingHeight = 38,
+        [LRKeyDescription("TargetHeight")]
+        TargetHeight = 39,
+        [LRKeyDescription("HorizontalDistanceFromStation")]
+        HorizontalDistanceFromStation = 40,
+        [LRKeyDescription("InclinedDistance")]
+        InclinedDistance = 41,
+        [LRKeyDescription("HorizontalStationDistance")]
+        HorizontalStationDistance = 42,
+        [LRKeyDescription("VerticalStationDistance")]
+        VerticalStationDistance = 43,
+        [LRKeyDescription("MisclosureBasePoint")]
+        MisclosureBasePoint = 44,
+        [LRKeyDescription("StandardDeviation")]
+        StandardDeviation = 45,
+        [LRKeyDescription("DirectionBackSideTachymetry")]
+        DirectionBackSideTachymetry = 46,
+        [LRKeyDescription("DirectionObservation")]
+        DirectionObservation = 47,
+        [LRKeyDescription("DirectionForeSight")]
+        DirectionForeSight = 48,
+        [LRKeyDescription("PolarPointTachometry")]
+        PolarPointTachometry = 49,
+        [LRKeyDescription("GPSObservation")]
+        GPSObservation = 50,
+        [LRKeyDescription("TwoLevelObservationTachometry")]
+        TwoLevelObservationTachometry = 51,
+        [LRKeyDescription("Distance")]
+        Distance = 52,
+        [LRKeyDescription("WaterPassLevelObservation")]
+        WaterPassLevelObservation = 53,
+        [LRKeyDescription("HeightDifferenceTachometry")]
+        HeightDifferenceTachometry = 54,
+        [LRKeyDescription("Tacheometry")]
+        Tacheometry = 55,
+        [LRKeyDescription("DirectionObservationGeodimeter")]
+        DirectionObservationGeodimeter = 56,
+        [LRKeyDescription("DirectionBackSight")]
+        DirectionBackSight = 57
     }
 
     /// <remarks>Default equals normal measurement for first point</remarks>
@@ -72,7 +156,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API
         [LRKeyDescription("ControlDistance")]
         ControlDistance = 5,
         [LRKeyDescription("TopobasePoint")]
-        TopobasePoint = 6
+        TopobasePoint = 6,
+        [LRKeyDescription("MoveablePoint")]
+        MoveablePoint = 7
     }
 
     /// <remarks>Fields are database values. For other objects: SurveyPointType</remarks>
@@ -176,7 +262,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API
         [LRKeyDescription("CDTypeNotSuccessfulGeometry")]
         NotSuccessfulGeometry = 2,
         [LRKeyDescription("CDTypeNotSuccessful")]
-        NotSuccessful = 3
+        NotSuccessful = 3,
+        [LRKeyDescription("CDTypeNok")]
+        Nok = 4,
+        /// <summary>No result set yet</summary>
+        [LRKeyDescription("CDTypeUndefine")]
+        Undefine = 5
     }
 
     /// <summary>

@@ -37,11 +37,11 @@ namespace Autodesk.Map.IM.Modules.Survey.API
         {
             // Only these three angle units are offered, whatever other angle units the unit
             // definitions hold.
-            var unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.Gon);
+            var unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.GonClockwise);
             Add(new TranslatedEnumValue<Enum>(Properties.Resources.Gon, unit.Unit));
-            unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.Radian);
+            unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.RadianClockwise);
             Add(new TranslatedEnumValue<Enum>(Properties.Resources.Radian, unit.Unit));
-            unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.Degree);
+            unit = Data.UnitSupport.UnitDefinitions.UnitDef(MeasuringUnit.DegreeClockwise);
             Add(new TranslatedEnumValue<Enum>(Properties.Resources.Degree, unit.Unit));
             // The add order above has no effect on what is shown, since the list is sorted here.
             InnerList.Sort();

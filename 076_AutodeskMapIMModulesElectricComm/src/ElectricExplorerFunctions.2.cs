@@ -26,6 +26,7 @@ using log4net;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
 {
+    using Exception = System.Exception;
   public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunctions
   {
     #region Methods

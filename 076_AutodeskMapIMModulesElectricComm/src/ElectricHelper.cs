@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     using Autodesk.Map.IM.Data;
     using Autodesk.Map.IM.Data.Doc;
     using Autodesk.Map.IM.Data.Doc.Topologies;
-    using Autodesk.Map.IM.Data.Spatial_Mask;
+    using static Autodesk.Map.IM.Data.Spatial_Mask;
     using Autodesk.Map.IM.Exception;
     using Autodesk.Map.IM.Exception.DbException;
     using Autodesk.Map.IM.Forms;
@@ -115,13 +115,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </remarks>
         /// <value>The structure / structural topology.</value>
         [NotNull]
-        public abstract Topology StructureTopology { get; }
+        public abstract Data.Doc.Topologies.Topology StructureTopology { get; }
 
         /// <summary>
         /// Gets the topology for electrical equipment.
         /// </summary>
         [NotNull]
-        public abstract Topology ElectricalTopology { get; }
+        public abstract Data.Doc.Topologies.Topology ElectricalTopology { get; }
 
 
         [NotNull]

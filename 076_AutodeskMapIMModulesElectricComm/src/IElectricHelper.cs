@@ -323,13 +323,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// Gets the structure topology.
         /// </summary>
         [NotNull]
-        Topology StructureTopology { get; }
+        Data.Doc.Topologies.Topology StructureTopology { get; }
 
         /// <summary>
         /// Gets the electrical topology.
         /// </summary>
         [NotNull]
-        Topology ElectricalTopology { get; }
+        Data.Doc.Topologies.Topology ElectricalTopology { get; }
 
         /// <summary>
         /// Gets the electric settings.

@@ -147,9 +147,9 @@ namespace Autodesk.Map.IM.Modules.Common {
                     inserter.Tag = dialog.Record.Fid();
                     inserter.FeatureInserting += Marker_FeatureInserting;
                     FeatureList newMarker = dialog.Document.Map.DigitizeFeatures(
-                        markerFClass, FeatureClassType.Vector,
+                        markerFClass, FeatureClassType.Point,
                         Autodesk.Map.IM.Modules.Common.Properties.Resources.DigitizeAMarker, null, true, null,
-                        inserter.FeatureInsert);
+                        inserter.FeatureInsert, null);
                     // When digitizing yields no feature, a marker without geometry is still
                     // inserted, so the feature always ends up marked.
                     if (newMarker.Count == 0) {

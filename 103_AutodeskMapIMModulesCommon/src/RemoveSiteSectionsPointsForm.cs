@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Modules.Common {
         }
 
         private void btnHelp_Click(object sender, EventArgs e) {
-            Help.HelpUtility.ShowDesktopHelp(this, Resources.help_RemoveSiteSectionsPointsForm);
+            Autodesk.Map.IM.Util.Help.HelpUtility.ShowDesktopHelp(this, Resources.help_RemoveSiteSectionsPointsForm);
         }
     }
 }

@@ -15,7 +15,7 @@ using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App;
 using JetBrains.Annotations;
-using Exception = Autodesk.Map.IM.Exception.Exception;
+using Exception = Autodesk.Map.IM.Exception.IndustryModelException;
 
 #endregion
 

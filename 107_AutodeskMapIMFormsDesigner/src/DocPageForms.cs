@@ -18,6 +18,11 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Designer;
 
+using ComboBox = System.Windows.Forms.ComboBox;
+using Control = System.Windows.Forms.Control;
+using TreeNode = System.Windows.Forms.TreeNode;
+using TreeView = System.Windows.Forms.TreeView;
+
 public partial class DocPageForms : DocumentAdminPage
 {
 	private bool mInitializing;
@@ -341,7 +346,7 @@ public partial class DocPageForms : DocumentAdminPage
 
 	private static DataParameter CreateTextParameter(string name, string value)
 	{
-		DataParameter dataParameter = new DataParameter(name, DbDataType.DBTYPE_WVARCHAR, ParameterDirection.Input);
+		DataParameter dataParameter = new DataParameter(name, DbDataType.String, ParameterDirection.Input);
 		dataParameter.Value = value;
 		return dataParameter;
 	}
@@ -446,8 +451,8 @@ public partial class DocPageForms : DocumentAdminPage
 				validFormTypeName = GetValidFormTypeName(validFormTypeName, text);
 				string commandText = "select count(*) from tb_gn_dialog where dialogLayoutName=:diagLayoutName and dialogname=:diagName";
 				RecordReader recordReader = new RecordReader(base.Document.Connection);
-				DataParameter dataParameter = new DataParameter(":diagLayoutName", DbDataType.DBTYPE_WVARCHAR, ParameterDirection.Input);
-				DataParameter dataParameter2 = new DataParameter(":diagName", DbDataType.DBTYPE_WVARCHAR, ParameterDirection.Input);
+				DataParameter dataParameter = new DataParameter(":diagLayoutName", DbDataType.String, ParameterDirection.Input);
+				DataParameter dataParameter2 = new DataParameter(":diagName", DbDataType.String, ParameterDirection.Input);
 				dataParameter.Value = validFormTypeName;
 				dataParameter2.Value = selectedDialogName;
 				recordReader.Open(commandText, dataParameter, dataParameter2);
@@ -472,7 +477,7 @@ public partial class DocPageForms : DocumentAdminPage
 	private string GetValidFormTypeName(string formTypeName, string stringAddedToTheEnd)
 	{
 		Autodesk.Map.IM.Data.Attribute attribute = AttributeCache.GetAttribute(base.Document.Connection, "TB_GN_DIALOG", "DIALOGLAYOUTNAME");
-		if (attribute.IsValid(formTypeName) == AttributeValidationResult.InvalidTooLong)
+		if (attribute.IsValid(formTypeName) == AttributeValidationResult.LengthError)
 		{
 			int valueOrDefault = attribute.GetMaxLength().GetValueOrDefault(-1);
 			if (valueOrDefault != -1)

@@ -30,6 +30,15 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.Designer;
 
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using ComboBox = System.Windows.Forms.ComboBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using RadioButton = System.Windows.Forms.RadioButton;
+using TextBox = System.Windows.Forms.TextBox;
+
 [DesignerGenerated]
 public class InfoRedirectForm : Form
 {
@@ -720,7 +729,7 @@ public class InfoRedirectForm : Form
         }
         else
         {
-            TaskDialog.Show(this, mInfoRedirectWrapper.Error, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error, null, HideCheckbox: false);
+            TaskDialog.Show(this, mInfoRedirectWrapper.Error, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error, null);
             base.DialogResult = DialogResult.None;
         }
     }

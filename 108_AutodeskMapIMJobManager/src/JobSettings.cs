@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.JobManager
         internal static PreselectJobOption GetPreselectJobOption(Document document)
         {
             //User
-            const Dependency dependency = Dependency.UserAppData;
+            const Dependency dependency = Dependency.CurrentUser;
             // Stored per user and defaults to false, so the default job is preselected unless the
             // user chose otherwise.
             bool openLastJobOption = document.Settings.ReadBoolean(SettingsSection, KeyOpenLastSelectedJob, dependency, false);
@@ -82,28 +82,28 @@ namespace Autodesk.Map.IM.JobManager
 
         internal static void SetPreselectJobOption(Document document, PreselectJobOption selectedPreselectJobOption)
         {
-            document.Settings.Write(SettingsSection, KeyOpenLastSelectedJob, Dependency.UserAppData, (selectedPreselectJobOption == PreselectJobOption.OpenLastOpenedJob));
+            document.Settings.Write(SettingsSection, KeyOpenLastSelectedJob, Dependency.CurrentUser, (selectedPreselectJobOption == PreselectJobOption.OpenLastOpenedJob));
         }
 
         internal static long GetLastSelectedJobId(Document document)
         {
             // The last selected job is kept per user, while the default job below is kept per
             // machine and is shared by every user on it.
-            return document.Settings.ReadInt64(SettingsSection, KeyLastSelectedJobId, Dependency.UserAppData, LiveJobId);
+            return document.Settings.ReadInt64(SettingsSection, KeyLastSelectedJobId, Dependency.CurrentUser, LiveJobId);
         }
 
         public static void SetLastSelectedJobId(Document document, long jobId)
         {
-            document.Settings.Write(SettingsSection, KeyLastSelectedJobId, Dependency.UserAppData, jobId);
+            document.Settings.Write(SettingsSection, KeyLastSelectedJobId, Dependency.CurrentUser, jobId);
         }
         internal static long GetDefaultJobId(Document document)
         {
-            return document.Settings.ReadInt64(SettingsSection, KeyDefaultJobId, Dependency.MachineAppData, LiveJobId);
+            return document.Settings.ReadInt64(SettingsSection, KeyDefaultJobId, Dependency.CurrentMachine, LiveJobId);
         }
 
         internal static void SetDefaultJobId(Document document, long jobId)
         {
-            document.Settings.Write(SettingsSection, KeyDefaultJobId, Dependency.MachineAppData, jobId);
+            document.Settings.Write(SettingsSection, KeyDefaultJobId, Dependency.CurrentMachine, jobId);
         }
         #endregion
 
@@ -114,12 +114,12 @@ namespace Autodesk.Map.IM.JobManager
         {
             // Keyed by the job state ID in invariant culture; a state that has never been stored
             // counts as active in the job bar.
-            return document.Settings.ReadBoolean(SettingsThemaJobBar, jobState.ID.ToString(CultureInfo.InvariantCulture), Dependency.UserAppData, true);
+            return document.Settings.ReadBoolean(SettingsThemaJobBar, jobState.ID.ToString(CultureInfo.InvariantCulture), Dependency.CurrentUser, true);
         }
 
         public static void SetJobStateActiveInJobBar(Document document, JobState jobState, bool active)
         {
-            document.Settings.Write(SettingsThemaJobBar, jobState.ID.ToString(CultureInfo.InvariantCulture), Dependency.UserAppData, active);
+            document.Settings.Write(SettingsThemaJobBar, jobState.ID.ToString(CultureInfo.InvariantCulture), Dependency.CurrentUser, active);
         }
 
         #endregion Job BAR

@@ -8,6 +8,7 @@ using Autodesk.Map.IM.JobManager.Properties;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
 
 namespace Autodesk.Map.IM.JobManager
 {

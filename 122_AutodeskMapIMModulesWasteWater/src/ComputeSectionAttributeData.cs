@@ -154,7 +154,7 @@ internal class ComputeSectionAttributeData
             Feature startManhole = StartManhole;
             if (startManhole != null && startManhole.Modified)
             {
-                startManhole.FeatureClass.UpdateFeature(ref startManhole, updateSpatialInfo: false, updateAttr: false);
+                startManhole.FeatureClass.UpdateFeature(ref startManhole, readGeometryAfterUpdate: false, updateGeometry: false);
                 // Clearing the flag makes a second call a no-op instead of writing the same record
                 // again.
                 startManhole.Modified = false;
@@ -169,7 +169,7 @@ internal class ComputeSectionAttributeData
             Feature endManhole = EndManhole;
             if (endManhole != null && endManhole.Modified)
             {
-                endManhole.FeatureClass.UpdateFeature(ref endManhole, updateSpatialInfo: false, updateAttr: false);
+                endManhole.FeatureClass.UpdateFeature(ref endManhole, readGeometryAfterUpdate: false, updateGeometry: false);
                 endManhole.Modified = false;
             }
         }
@@ -184,7 +184,7 @@ internal class ComputeSectionAttributeData
             {
                 // Covers are written with updateAttr: true, unlike manholes and the section, which
                 // use false.
-                startCover.FeatureClass.UpdateFeature(ref startCover, updateSpatialInfo: false, updateAttr: true);
+                startCover.FeatureClass.UpdateFeature(ref startCover, readGeometryAfterUpdate: false, updateGeometry: true);
                 startCover.Modified = false;
             }
         }
@@ -197,7 +197,7 @@ internal class ComputeSectionAttributeData
             Feature endCover = EndCover;
             if (endCover != null && endCover.Modified)
             {
-                endCover.FeatureClass.UpdateFeature(ref endCover, updateSpatialInfo: false, updateAttr: true);
+                endCover.FeatureClass.UpdateFeature(ref endCover, readGeometryAfterUpdate: false, updateGeometry: true);
                 endCover.Modified = false;
             }
         }
@@ -210,7 +210,7 @@ internal class ComputeSectionAttributeData
             Feature section = Section;
             if (section != null && section.Modified)
             {
-                section.FeatureClass.UpdateFeature(ref section, updateSpatialInfo: false, updateAttr: false);
+                section.FeatureClass.UpdateFeature(ref section, readGeometryAfterUpdate: false, updateGeometry: false);
                 section.Modified = false;
             }
         }

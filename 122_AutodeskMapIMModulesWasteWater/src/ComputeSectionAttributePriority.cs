@@ -1406,7 +1406,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				// 3D Manhole Location is a special case as it is also Geometry so would be found by name, but we
 				// would rather touch the feature's actual Geometry rather than a copy.
 				if (attrFeature.FeatureClass.Dimensions == 3 &&
-						attrFeature.FeatureClass.Type == FeatureClassType.Geometry &&
+						attrFeature.FeatureClass.Type == FeatureClassType.Point &&
 						string.Compare(attrName, "Z", StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					return ((Row)attrFeature).Attributes["GEOM"];

@@ -29,6 +29,6 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         }
 
         /// <inheritdoc />
-        protected override Response? FixedResponse => Response.Cancel;
+        protected override Response? FixedResponse => Response.AbortAction;
     }
 }

@@ -60,11 +60,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeySectionManholeValidationEnabled, Dependency.User, true);
+                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeySectionManholeValidationEnabled, Dependency.CurrentUser, true);
             }
             set
             {
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySectionManholeValidationEnabled, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySectionManholeValidationEnabled, Dependency.CurrentUser, value);
             }
         }
 
@@ -72,11 +72,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeySubDrainAreaModelValidationEnabled, Dependency.User, true);
+                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeySubDrainAreaModelValidationEnabled, Dependency.CurrentUser, true);
             }
             set
             {
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySubDrainAreaModelValidationEnabled, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySubDrainAreaModelValidationEnabled, Dependency.CurrentUser, value);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                string settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.User);
+                string settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.CurrentUser);
                 return settingString != null;
             }
         }
@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             {
                 var result = new HashMap<ComputeSectionAttribute, ComputeSectionAttributePriority>();
                 var wwLocalizeResourceManager = Resources.ResourceManager;
-                var settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.User);
+                var settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.CurrentUser);
                 if (settingString == null)
                 {
                     return ComputeSectionAttributePrioritiesDefault
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 {
                     sb.Length--;
                 }
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.User, sb.ToString());
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyComputeSectionAttributePriorities, Dependency.CurrentUser, sb.ToString());
             }
         }
 
@@ -188,11 +188,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyCopyInputZtoStartZandOutputZtoEndZ, Dependency.User, CopyInputZtoStartZandOutputZtoEndZDefault);
+                return connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyCopyInputZtoStartZandOutputZtoEndZ, Dependency.CurrentUser, CopyInputZtoStartZandOutputZtoEndZDefault);
             }
             set
             {
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyCopyInputZtoStartZandOutputZtoEndZ, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyCopyInputZtoStartZandOutputZtoEndZ, Dependency.CurrentUser, value);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             get
             {
                 var defaultValue = Conversion.ToInternalUnit(1, MeasuringUnit.Meter);
-                return connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyConnectToCoverFunctionSearchDistance, Dependency.Database, defaultValue);
+                return connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyConnectToCoverFunctionSearchDistance, Dependency.AllUsers, defaultValue);
             }
 
             set
@@ -211,7 +211,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     throw new ArgumentOutOfRangeException(nameof(value), value, Resources.ExceptionTextSearchDistanceOutOfRange);
                 }
 
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyConnectToCoverFunctionSearchDistance, Dependency.Database, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyConnectToCoverFunctionSearchDistance, Dependency.AllUsers, value);
             }
         }
         /// <summary>
@@ -222,7 +222,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                var settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeySelectedWWClassifier, Dependency.User);
+                var settingString = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingsKeySelectedWWClassifier, Dependency.CurrentUser);
                 var classifierList = Classification.ClassificationRegistry.RegisteredClassifier;
                 foreach (var classifier in classifierList)
                 {
@@ -233,7 +233,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             }
             set
             {
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySelectedWWClassifier, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeySelectedWWClassifier, Dependency.CurrentUser, value);
             }
         }
 
@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             get
             {
-                var tolerance = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingKeyObservationConnectionPointTolerance, Dependency.User, defaultObservationConnectionPointTolerance);
+                var tolerance = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingKeyObservationConnectionPointTolerance, Dependency.CurrentUser, defaultObservationConnectionPointTolerance);
                 if (tolerance >= 0)
                 {
                     observatioConnectionPointTolerance = tolerance;
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     throw new ArgumentOutOfRangeException(nameof(value), value, $"{nameof(ObservatioConnectionPointTolerance)} value must be greater or equals than 0.");
                 }
                 observatioConnectionPointTolerance = value;
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingKeyObservationConnectionPointTolerance, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingKeyObservationConnectionPointTolerance, Dependency.CurrentUser, value);
             }
         }
 
@@ -325,12 +325,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     }
                 }
             }
-            connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingKeyCreateConnPointsExcludeFunctionID, Dependency.User, sb.ToString());
+            connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingKeyCreateConnPointsExcludeFunctionID, Dependency.CurrentUser, sb.ToString());
         }
 
         private void GetExcludedFunctionIDs()
         {
-            var exludeFunctionIdsList = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingKeyCreateConnPointsExcludeFunctionID, Dependency.User);
+            var exludeFunctionIdsList = connection.GetSettings().ReadString("Autodesk.Map.IM.Modules.WasteWater", settingKeyCreateConnPointsExcludeFunctionID, Dependency.CurrentUser);
             excludedFunctionIDs.Clear();
             if (string.IsNullOrEmpty(exludeFunctionIdsList))
             {
@@ -357,14 +357,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             {
                 if (!inspectionLengthCheckErrorToleranceEnabled.HasValue)
                 {
-                    inspectionLengthCheckErrorToleranceEnabled = connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorToleranceEnabled, Dependency.User, defaultValueInspectionLengthCheckErrorToleranceEnabled);
+                    inspectionLengthCheckErrorToleranceEnabled = connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorToleranceEnabled, Dependency.CurrentUser, defaultValueInspectionLengthCheckErrorToleranceEnabled);
                 }
                 return inspectionLengthCheckErrorToleranceEnabled.Value;
             }
             set
             {
                 inspectionLengthCheckErrorToleranceEnabled = value;
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorToleranceEnabled, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorToleranceEnabled, Dependency.CurrentUser, value);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             {
                 if (!inspectionLengthCheckErrorTolerance.HasValue)
                 {
-                    var setting = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorTolerance, Dependency.User, defaultValueInspectionLengthCheckErrorTolerance);
+                    var setting = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorTolerance, Dependency.CurrentUser, defaultValueInspectionLengthCheckErrorTolerance);
                     if (setting >= 0)
                     {
                         inspectionLengthCheckErrorTolerance = setting;
@@ -393,7 +393,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     throw new ArgumentOutOfRangeException(nameof(value), value, $"{nameof(InspectionLengthCheckMinSectionLength)} value must be greater or equals than 0 or null.");
                 }
                 inspectionLengthCheckErrorTolerance = value;
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorTolerance, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckErrorTolerance, Dependency.CurrentUser, value);
             }
         }
 
@@ -403,14 +403,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             {
                 if (!inspectionLengthCheckMinSectionLengthEnabled.HasValue)
                 {
-                    inspectionLengthCheckMinSectionLengthEnabled = connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLengthEnabled, Dependency.User, defaultValueInspectionLengthCheckMinSectionLengthEnabled);
+                    inspectionLengthCheckMinSectionLengthEnabled = connection.GetSettings().ReadBoolean("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLengthEnabled, Dependency.CurrentUser, defaultValueInspectionLengthCheckMinSectionLengthEnabled);
                 }
                 return inspectionLengthCheckMinSectionLengthEnabled.Value;
             }
             set
             {
                 inspectionLengthCheckMinSectionLengthEnabled = value;
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLengthEnabled, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLengthEnabled, Dependency.CurrentUser, value);
             }
         }
 
@@ -420,7 +420,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             {
                 if (!inspectionLengthCheckMinSectionLength.HasValue)
                 {
-                    var setting = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLength, Dependency.User, defaultValueInspectionLengthCheckMinSectionLength);
+                    var setting = connection.GetSettings().ReadDouble("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLength, Dependency.CurrentUser, defaultValueInspectionLengthCheckMinSectionLength);
                     if (setting >= 0)
                     {
                         inspectionLengthCheckMinSectionLength = setting;
@@ -440,7 +440,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 }
 
                 inspectionLengthCheckMinSectionLength = value;
-                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLength, Dependency.User, value);
+                connection.GetSettings().Write("Autodesk.Map.IM.Modules.WasteWater", settingsKeyInspectionLengthCheckMinSectionLength, Dependency.CurrentUser, value);
             }
         }
 

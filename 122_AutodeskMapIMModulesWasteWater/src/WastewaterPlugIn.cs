@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 }
 
                 plugInsLoaded = true;
-                PlugInSupport.EnsurePlugInsLoaded(PlugInType.WasteWaterDataStructureBuilder);
+                PlugInSupport.EnsurePlugInsLoaded(PlugInType.WastewaterPlugIn);
             }
         }
     }

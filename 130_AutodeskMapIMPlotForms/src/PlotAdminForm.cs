@@ -11,6 +11,8 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Plot.Data;
 
 using JetBrains.Annotations;
+using TextBox = System.Windows.Forms.TextBox;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Plot.Forms
 {

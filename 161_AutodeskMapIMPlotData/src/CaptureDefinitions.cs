@@ -35,6 +35,11 @@ namespace Autodesk.Map.IM.Plot.Data {
 		/// <summary>
 		/// Every required capture parameter is sest.
 		/// </summary>
-		All = Scale | WorldInsertionPoint | Rotation | DisplayModel
+		All = Scale | WorldInsertionPoint | Rotation | DisplayModel,
+
+		// The names the plot map's capture checks use.
+		WorldCapture = WorldInsertionPoint,
+		Orientation = Rotation,
+		DependentDisplayModel = DisplayModel
 	}
 }

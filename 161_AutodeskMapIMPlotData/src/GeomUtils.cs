@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Data;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;

@@ -21,6 +21,11 @@ namespace Autodesk.Map.IM.Plot.Data {
 		/// <summary>
 		/// The text is right aligned related to the fixed paper position.
 		/// </summary>
-		Right = 102
+		Right = 102,
+
+		// The names the geometry code (GeomUtils) places by.
+		MinLeft = Left,
+		MaxRight = Right,
+		CenterX = Center
 	}
 }

@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Plot.Data {
 		/// <exception cref="DataModelException">If this group already contains plots</exception>
 		/// <exception cref="ArgumentOutOfRangeException">Name must not be null or empty</exception>
 		[NotNull]
-		IPlotTemplateGroup CreateTemplateGroup(string templateGroupName);
+		IPlotTemplateGroup CreateTemplateGroup(string templateGroupName = null);
 
 		/// <summary>
 		/// Clones the given template group and adds the copy to this group.

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.ImportExport.Exceptions;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.ImportExport.Updates;
 
 namespace Autodesk.Map.IM.Plot.Data {
     /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using Autodesk.Map.IM.Collections.Resource;
-using Autodesk.Map.IM.Data.Plot;
 
 namespace Autodesk.Map.IM.Plot.Data {
     /// <summary>This exception is thrown, if you're trying to load or query a library item object,

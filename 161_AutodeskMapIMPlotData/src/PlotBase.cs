@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Model;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Reference;
 using Autodesk.Map.IM.PlaneGeometry;

@@ -91,7 +91,7 @@ public class PlotCaptureInfo : ICloneable
         if (paperToWorldScale.IsScaleValid)
             this.paperToWorldScale = paperToWorldScale;
         else if (!double.IsNaN(worldModelWidth))
-            this.paperToWorldScale = Scale.GetNormalizedScale(worldModelWidth, this.lengthUnit, this.paperWidth, MeasuringUnit.Millimeters);
+            this.paperToWorldScale = Scale.GetNormalizedScale(worldModelWidth, this.lengthUnit, this.paperWidth, MeasuringUnit.Millimeter);
         else
             this.paperToWorldScale = default(Scale);
 
@@ -101,7 +101,7 @@ public class PlotCaptureInfo : ICloneable
             this.virtualScale = this.paperToWorldScale;
         else
             this.virtualScale = Scale.GetNormalizedScale(plotModelWidth, this.lengthUnit, this.paperWidth,
-                MeasuringUnit.Millimeters);
+                MeasuringUnit.Millimeter);
     }
 
     public PlotCaptureInfo([NotNull] PlotCaptureInsertionPoint insertionPoint, double plotModelWidth,
@@ -161,12 +161,12 @@ public class PlotCaptureInfo : ICloneable
         if (double.IsNaN(plotModelWidth) || double.IsNaN(plotModelHeight) || double.IsInfinity(plotModelWidth) ||
             double.IsInfinity(plotModelHeight) || plotModelWidth <= 0.0 || plotModelHeight <= 0.0)
         {
-            plotModelWidth = scale.GetModelLength(paperWidth, MeasuringUnit.Millimeters, modelUnit);
-            plotModelHeight = scale.GetModelLength(paperHeight, MeasuringUnit.Millimeters, modelUnit);
+            plotModelWidth = scale.GetModelLength(paperWidth, MeasuringUnit.Millimeter, modelUnit);
+            plotModelHeight = scale.GetModelLength(paperHeight, MeasuringUnit.Millimeter, modelUnit);
         }
 
-        double worldModelWidth = scale.GetModelLength(paperWidth, MeasuringUnit.Millimeters, modelUnit);
-        double worldModelHeight = scale.GetModelLength(paperHeight, MeasuringUnit.Millimeters, modelUnit);
+        double worldModelWidth = scale.GetModelLength(paperWidth, MeasuringUnit.Millimeter, modelUnit);
+        double worldModelHeight = scale.GetModelLength(paperHeight, MeasuringUnit.Millimeter, modelUnit);
 
         this.InitInstance(insertionPoint, plotModelWidth, plotModelHeight, worldModelWidth, worldModelHeight, modelUnit,
             paperWidth, paperHeight, sdoTolerance, displayModelInfo, scale, treatDefinedValuesAsFixed);
@@ -220,14 +220,14 @@ public class PlotCaptureInfo : ICloneable
         // The plot extent goes back to paper mm via the plot base scale, then on to model units
         // via the map scale. Without a valid map scale, the world size stays NaN.
         double plotCapturePaperWidth =
-            plotScale.GetPaperLength(plotCaptureWidth, paperLengthUnit, MeasuringUnit.Millimeters);
+            plotScale.GetPaperLength(plotCaptureWidth, paperLengthUnit, MeasuringUnit.Millimeter);
         double plotCapturePaperHeight =
-            plotScale.GetPaperLength(plotCaptureHeight, paperLengthUnit, MeasuringUnit.Millimeters);
+            plotScale.GetPaperLength(plotCaptureHeight, paperLengthUnit, MeasuringUnit.Millimeter);
         double plotCaptureModelWidth = mapScale.IsScaleValid
-            ? mapScale.GetModelLength(plotCapturePaperWidth, MeasuringUnit.Millimeters, plotMapLengthUnit)
+            ? mapScale.GetModelLength(plotCapturePaperWidth, MeasuringUnit.Millimeter, plotMapLengthUnit)
             : double.NaN;
         double plotCaptureModelHeight = mapScale.IsScaleValid
-            ? mapScale.GetModelLength(plotCapturePaperHeight, MeasuringUnit.Millimeters, plotMapLengthUnit)
+            ? mapScale.GetModelLength(plotCapturePaperHeight, MeasuringUnit.Millimeter, plotMapLengthUnit)
             : double.NaN;
 
         Point worldCapture = plotMap.WorldCapture;
@@ -285,9 +285,9 @@ public class PlotCaptureInfo : ICloneable
                 return default;
 
             Scale widthScale = Scale.GetNormalizedScale(worldModelWidth, this.lengthUnit, this.paperWidth,
-                MeasuringUnit.Millimeters);
+                MeasuringUnit.Millimeter);
             Scale heightScale = Scale.GetNormalizedScale(worldModelHeight, this.lengthUnit, this.paperHeight,
-                MeasuringUnit.Millimeters);
+                MeasuringUnit.Millimeter);
 
             if (widthScale.NormalizedDenominator > heightScale.NormalizedDenominator)
                 return widthScale;
@@ -344,7 +344,7 @@ public class PlotCaptureInfo : ICloneable
             if (!this.paperToWorldScale.IsScaleValid)
                 return Double.NaN;
             else
-                return this.paperToWorldScale.GetModelLength(this.paperWidth, MeasuringUnit.Millimeters, this.lengthUnit);
+                return this.paperToWorldScale.GetModelLength(this.paperWidth, MeasuringUnit.Millimeter, this.lengthUnit);
         }
     }
 
@@ -355,7 +355,7 @@ public class PlotCaptureInfo : ICloneable
             if (!this.paperToWorldScale.IsScaleValid)
                 return Double.NaN;
             else
-                return this.paperToWorldScale.GetModelLength(this.paperHeight, MeasuringUnit.Millimeters, this.lengthUnit);
+                return this.paperToWorldScale.GetModelLength(this.paperHeight, MeasuringUnit.Millimeter, this.lengthUnit);
         }
     }
 

@@ -851,6 +851,14 @@ namespace Autodesk.Map.IM.Plot.Data
         private const long MaxItemPriority = 1048576L;
         private const string RootGroupName = "8CBD951E-A6CE-4CE7-86DB-C89D4005EB28";
 
+        // The table and columns of a library folder, as the library code names them.
+        internal const string PlotGroupClassName = "PLT_PLOT_GROUP";
+        internal const string GroupNameAttribute = "GROUP_NAME";
+        internal const string ParentGroupFidAttribute = "FID_PARENT_GROUP";
+        internal const string PriorityAttribute = "PRIORITY";
+        internal const string TemplateGroupAttribute = "IS_TEMPLATE_GROUP";
+        internal const string BatchActiveAttribute = "BATCH_ACTIVE";
+
         long? priority;                 // Cached priority, updated via the priority property
         readonly bool isRootGroup;
         #endregion

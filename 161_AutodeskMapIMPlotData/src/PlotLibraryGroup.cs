@@ -36,7 +36,11 @@ namespace Autodesk.Map.IM.Plot.Data
             /// <summary>
             /// The template group library items
             /// </summary>
-            HandleTemplateSubGroups = 0x08
+            HandleTemplateSubGroups = 0x08,
+
+            // The names the plot code also uses for the first two.
+            Plots = HandlePlots,
+            Templates = HandleTemplates
         }
 
         /// <summary>

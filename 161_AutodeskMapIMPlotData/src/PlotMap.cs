@@ -1261,7 +1261,7 @@ namespace Autodesk.Map.IM.Plot.Data
                 catch (LineNotClosedException)
                 {
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                 }
             }
@@ -1301,7 +1301,7 @@ namespace Autodesk.Map.IM.Plot.Data
                         nameof(islandFeatures));
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 throw new ArgumentException(
                     @"The list of features passed in could not be joined into a polygon / multi-polygon that can be used as an island-cover geometry",
@@ -2386,8 +2386,8 @@ namespace Autodesk.Map.IM.Plot.Data
 
             // Construct the leader line
             LineString leader = new LineString();
-            leader.Add(new LinePoint(pointA.X, pointA.Y, 0));
-            leader.Add(new LinePoint(pointB.X, pointB.Y, 0));
+            leader.Add(new LinePoint(pointA.X, pointA.Y, 0.0));
+            leader.Add(new LinePoint(pointB.X, pointB.Y, 0.0));
 
             var leaderFeature = leaderFC.CreateFeature();
             leaderFeature.Geometry = leader;
@@ -2595,8 +2595,8 @@ namespace Autodesk.Map.IM.Plot.Data
             if (GetPairedIntersectionPoints(lineA, lineB, tolerance, out ptA, out ptB))
             {
                 LineString retVal = new LineString();
-                retVal.Add(new LinePoint(ptA.X, ptA.Y, 0));
-                retVal.Add(new LinePoint(ptB.X, ptB.Y, 0));
+                retVal.Add(new LinePoint(ptA.X, ptA.Y, 0.0));
+                retVal.Add(new LinePoint(ptB.X, ptB.Y, 0.0));
                 return retVal;
             }
             return null;
@@ -2632,8 +2632,8 @@ namespace Autodesk.Map.IM.Plot.Data
                 for (double currX = minX - remaining; currX <= maxX; currX += interval)
                 {
                     LineString newLine = new LineString();
-                    newLine.Add(new LinePoint(currX, minY, 0));
-                    newLine.Add(new LinePoint(currX, maxY, 0));
+                    newLine.Add(new LinePoint(currX, minY, 0.0));
+                    newLine.Add(new LinePoint(currX, maxY, 0.0));
 
                     retVal.Add(newLine);
                 }
@@ -2651,8 +2651,8 @@ namespace Autodesk.Map.IM.Plot.Data
                 for (double currY = minY - remaining; currY <= maxY; currY += interval)
                 {
                     LineString newLine = new LineString();
-                    newLine.Add(new LinePoint(minX, currY, 0));
-                    newLine.Add(new LinePoint(maxX, currY, 0));
+                    newLine.Add(new LinePoint(minX, currY, 0.0));
+                    newLine.Add(new LinePoint(maxX, currY, 0.0));
 
                     retVal.Add(newLine);
                 }
@@ -2669,11 +2669,11 @@ namespace Autodesk.Map.IM.Plot.Data
         private Polygon CreatePolygonFromBounds(BoundingCube bounds)
         {
             List<LinePoint> pts = new List<LinePoint>();
-            pts.Add(new LinePoint(bounds.MinX, bounds.MinY, 0));
-            pts.Add(new LinePoint(bounds.MaxX, bounds.MinY, 0));
-            pts.Add(new LinePoint(bounds.MaxX, bounds.MaxY, 0));
-            pts.Add(new LinePoint(bounds.MinX, bounds.MaxY, 0));
-            pts.Add(new LinePoint(bounds.MinX, bounds.MinY, 0));
+            pts.Add(new LinePoint(bounds.MinX, bounds.MinY, 0.0));
+            pts.Add(new LinePoint(bounds.MaxX, bounds.MinY, 0.0));
+            pts.Add(new LinePoint(bounds.MaxX, bounds.MaxY, 0.0));
+            pts.Add(new LinePoint(bounds.MinX, bounds.MaxY, 0.0));
+            pts.Add(new LinePoint(bounds.MinX, bounds.MinY, 0.0));
 
             return new Polygon(pts);
         }

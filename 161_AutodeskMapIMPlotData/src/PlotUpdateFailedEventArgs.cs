@@ -8,7 +8,7 @@ namespace Autodesk.Map.IM.Plot.Data
     /// </summary>
     public class PlotUpdateFailedEventArgs : EventArgs
     {
-        public PlotUpdateFailedEventArgs([NotNull] IPlot plot, [NotNull] Exception sysEx)
+        public PlotUpdateFailedEventArgs([NotNull] IPlot plot, [NotNull] System.Exception sysEx)
         {
             Plot = plot;
             Exception = sysEx;
@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Plot.Data
         /// Gets the exception that caused the failure.
         /// </summary>
         [NotNull]
-        public Exception Exception { get; private set; }
+        public System.Exception Exception { get; private set; }
 
         /// <summary>
         /// Gets/Sets whether this failure event has been handled.

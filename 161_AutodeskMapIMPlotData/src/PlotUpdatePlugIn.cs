@@ -6,7 +6,9 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Update.Xml;
+using Autodesk.Map.IM.Plot.Data.Model;
 using Autodesk.Map.IM.Plot.Data.Properties;
+using Version = System.Version;
 
 
 namespace Autodesk.Map.IM.Plot.Data

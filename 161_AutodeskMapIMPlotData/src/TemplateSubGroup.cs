@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Plot.Data.Model;
 
 namespace Autodesk.Map.IM.Plot.Data
 {

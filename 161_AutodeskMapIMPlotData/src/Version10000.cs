@@ -2,6 +2,7 @@ using Autodesk.Map.IM.Data;
 
 using Autodesk.Map.IM.Plot.Data.FeatureRules;
 using Autodesk.Map.IM.Plot.Data.Properties;
+using Autodesk.Map.IM.Plot.Data.Model;
 using Autodesk.Map.IM.Update;
 
 namespace Autodesk.Map.IM.Plot.Data

@@ -22,5 +22,10 @@ namespace Autodesk.Map.IM.Plot.Data {
 		/// The text is above the fixed paper position.
 		/// </summary>
 		Top = 102,
+
+		// The names the geometry code (GeomUtils) places by.
+		MinBottom = Bottom,
+		MaxTop = Top,
+		CenterY = Middle,
 	}
 }

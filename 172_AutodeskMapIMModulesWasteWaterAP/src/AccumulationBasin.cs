@@ -412,7 +412,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // Loads the parent record by its FID from WW_ENV_PARAMETERS on each read; the
                 // result is not cached.
-                return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
 
@@ -427,7 +427,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if (!LocationFID.HasValue)
                     return null;
 
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -443,7 +443,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if (!SiteFID.HasValue)
                     return null;
 
-                return Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+                return FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
             }
         }
 
@@ -471,7 +471,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 	                {
 		                // Children are matched on FID_FEATURE equal to this basin's FID, not on
 		                // the FID/FID pair named in the ChildRelation attribute.
-		                collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(this.Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", this.FID);
+		                collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(this.Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", this.FID);
 	                }
                 }
 
@@ -496,7 +496,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 	                {
 		                // Storage-site children are matched on FID_FEATURE equal to this basin's
 		                // FID and then cached.
-		                collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(this.Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", this.FID);
+		                collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(this.Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", this.FID);
 	                }
                 }
 
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 	                {
 		                // Imported-feature children are matched on FID_FEATURE equal to this
 		                // basin's FID and then cached.
-		                collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(this.Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", this.FID);
+		                collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(this.Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", this.FID);
 	                }
                 }
 
@@ -546,7 +546,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 	                {
 		                // Observations are matched on FID_FEATURE equal to this basin's FID and
 		                // then cached.
-		                collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(this.Connection, "WW_SITE_OBSERVE", "FID_FEATURE", this.FID);
+		                collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(this.Connection, "WW_SITE_OBSERVE", "FID_FEATURE", this.FID);
 	                }
                 }
 
@@ -571,7 +571,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 	                {
 		                // Computations are matched on FID_FEATURE equal to this basin's FID and
 		                // then cached.
-		                collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(this.Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", this.FID);
+		                collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(this.Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", this.FID);
 	                }
                 }
 

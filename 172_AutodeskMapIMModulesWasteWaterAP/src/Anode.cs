@@ -1,11 +1,9 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Graphic.API;
 using JetBrains.Annotations;
 using System;
 using log4net;
-using Autodesk.Map.IM.Collections.API;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.API
 {

@@ -1310,7 +1310,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
 
@@ -1330,7 +1330,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -1357,7 +1357,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Children are matched on their FID_FEATURE column against this basin's
                         // FID; the result is cached, so later changes in the database are not seen
                         // until the field is cleared.
-                        collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
+                        collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
                     } 
                 }
 
@@ -1384,7 +1384,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
+                        collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
                     } 
                 }
 
@@ -1411,7 +1411,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+                        collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
                     } 
                 }
 
@@ -1438,7 +1438,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
+                        collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
                     } 
                 }
 
@@ -1465,7 +1465,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
+                        collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
                     } 
                 }
 

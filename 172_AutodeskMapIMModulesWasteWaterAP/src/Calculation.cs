@@ -624,7 +624,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the DischargeComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_DISCHARGE_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_DISCHARGE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<DischargeComputation> DischargeComputations
         {
             get
@@ -656,7 +656,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the FreeOutfallComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_F_OUTFALL_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_F_OUTFALL_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<FreeOutfallComputation> FreeOutfallComputations
         {
             get
@@ -689,7 +689,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the ManholeComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_MANHOLE_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_MANHOLE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ManholeComputation> ManholeComputations
         {
             get
@@ -713,7 +713,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the OutfallComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_OUTFALL_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_OUTFALL_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<OutfallComputation> OutfallComputations
         {
             get
@@ -737,7 +737,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the PumpComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_PUMP_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_PUMP_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<PumpComputation> PumpComputations
         {
             get
@@ -761,7 +761,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the SectionComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_SECTION_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_SECTION_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SectionComputation> SectionComputations
         {
             get
@@ -785,7 +785,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the StorSiteComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<StorSiteComputation> StorSiteComputations
         {
             get
@@ -809,7 +809,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the ValveComputations at Calculation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_VALVE_COMPUTATION", "FID", "FID", RelationType.MultipleBack)]
+        [ChildRelation("WW_VALVE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ValveComputation> ValveComputations
         {
             get

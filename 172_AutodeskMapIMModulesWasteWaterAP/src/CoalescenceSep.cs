@@ -441,7 +441,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
 
                 // A fresh lookup runs on every access; the result is not cached in this class.
-                var result = Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                var result = FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
                 return result;
             }
         }
@@ -462,7 +462,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // The lookup is repeated on each access, so changes to LocationFID take effect on
                 // the next read.
-                var result = Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                var result = FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
                 return result;
             }
         }
@@ -481,7 +481,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                var result = Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+                var result = FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
                 return result;
             }
         }
@@ -515,7 +515,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Imported features are selected by their FID_FEATURE column matching this
                         // node's FID.
                         collectionImportedFeatures =
-                            Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection,
+                            FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection,
                                 "WW_IMPORTED_FEATURE",
                                 "FID_FEATURE", FID);
                     }

@@ -18,6 +18,11 @@ public static class Constants
     public const string UtilityName = "WW";
 
     /// <summary>
+    /// Name of the key attribute of every feature class
+    /// </summary>
+    public const string ATTRIBUTE_FID = "FID";
+
+    /// <summary>
     /// name of the network topology.
     /// </summary>
     [Obsolete("Renamed to LogicalTopologyName.", true)]

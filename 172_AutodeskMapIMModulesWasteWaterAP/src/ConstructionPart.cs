@@ -2,7 +2,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Common;
-using Autodesk.Map.IM.Utilities.SettingsModel;
 using JetBrains.Annotations;
 using log4net;
 using System;

@@ -3,6 +3,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     using System;
     using System.Data;
     using Autodesk.Map.IM.Data;
+    using RelationType = Autodesk.Map.IM.Modules.Common.API.RelationType;
     using Autodesk.Map.IM.Data.DataValidation;
     using Autodesk.Map.IM.Modules.Common.API;
     using JetBrains.Annotations;

@@ -883,7 +883,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_COVER", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<Cover> Covers1
 	{
 		get
@@ -910,7 +910,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_COVER", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<Cover> Covers2
 	{
 		get
@@ -1035,7 +1035,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_DISCHARGE_COMPUTATION", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_DISCHARGE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<DischargeComputation> DischargeComputations
 	{
 		get
@@ -1058,7 +1058,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_HYD_DISCHARGE", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_HYD_DISCHARGE", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<HydDischarge> HydDischarges
 	{
 		get
@@ -1079,7 +1079,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
 	{
 		get
@@ -1102,7 +1102,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<HydStorageSite> HydStorageSites
 	{
 		get
@@ -1123,7 +1123,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<ImportedFeature> ImportedFeatures
 	{
 		get
@@ -1144,7 +1144,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<Maintenance> Maintenances
 	{
 		get
@@ -1165,7 +1165,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_MARKER", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<Marker> Markers
 	{
 		get
@@ -1186,7 +1186,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<WWSiteObservation> SiteObservations
 	{
 		get
@@ -1207,7 +1207,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<StorSiteComputation> StorSiteComputations
 	{
 		get
@@ -1228,7 +1228,7 @@ public class Discharge : NodeFeature
 	}
 
 	[NotNull]
-	[ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.AllRelated)]
+	[ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
 	public FeatureItemCollection<SubDrainArea> SubDrainAreas
 	{
 		get

@@ -102,7 +102,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Holt die Collection der verknŸpften Objekte Ÿber die Relation Calculations
         /// </summary>
         [ChildRelation(Calculation.FEATURE_CLASS_NAME, Calculation.ATTRIBUTE_FID,
-            nameof(Autodesk.Map.IM.Modules.Common.API.Discharge.FID), RelationType.OneToN)]
+            nameof(Discharge.FID), RelationType.OneToN)]
         [NotNull]
         public FeatureItemCollection<Calculation> Calculations
         {
@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [ChildRelation(WasteWater.API.SingleDischarger.FEATURE_CLASS_NAME, WasteWater.API.SingleDischarger.ATTRIBUTE_FID,
-            nameof(Autodesk.Map.IM.Modules.Common.API.Discharge.FID), RelationType.OneToN)]
+            nameof(Discharge.FID), RelationType.OneToN)]
         [NotNull]
         public FeatureItemCollection<SingleDischarger> SingleDischargers
         {

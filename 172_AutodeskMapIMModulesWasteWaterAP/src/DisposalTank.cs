@@ -1124,7 +1124,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// link column.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_COVER", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers1
         {
             get
@@ -1155,7 +1155,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_COVER", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers2
         {
             get
@@ -1269,7 +1269,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// computation children all link back through FID_FEATURE.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
         {
             get
@@ -1292,7 +1292,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydStorageSite> HydStorageSites
         {
             get
@@ -1313,7 +1313,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -1334,7 +1334,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
@@ -1355,7 +1355,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Marker> Markers
         {
             get
@@ -1376,7 +1376,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<WWSiteObservation> SiteObservations
         {
             get
@@ -1397,7 +1397,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<StorSiteComputation> StorSiteComputations
         {
             get
@@ -1418,7 +1418,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         }
 
         [NotNull]
-        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Composition)]
+        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

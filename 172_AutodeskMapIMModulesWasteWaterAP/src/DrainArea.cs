@@ -225,7 +225,7 @@ public class DrainArea : PolygonFeatureItem
     /// reused afterwards.
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_SECTION", "FID", "FID", relationType: RelationType.Composition)]
+    [ChildRelation("WW_SECTION", "FID", "FID", relationType: RelationType.OneToMany)]
     public FeatureItemCollection<Section> Sections
     {
         get
@@ -248,7 +248,7 @@ public class DrainArea : PolygonFeatureItem
     /// access.
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", relationType: RelationType.Composition)]
+    [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", relationType: RelationType.OneToMany)]
     public FeatureItemCollection<SubDrainArea> SubDrainAreas
     {
         get

@@ -213,7 +213,7 @@ public class DryWeather : FeatureItem
     /// DrainArea.DryWeather. Loaded once on first access and reused afterwards.
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_DRAIN_AREA", "FID", "FID", relationType: RelationType.Composition)]
+    [ChildRelation("WW_DRAIN_AREA", "FID", "FID", relationType: RelationType.OneToMany)]
     public FeatureItemCollection<DrainArea> DrainAreas
     {
         get
@@ -253,7 +253,7 @@ public class DryWeather : FeatureItem
     /// from DrainArea.SubDrainAreas, which filters on FID_DRAIN_AREA.
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", relationType: RelationType.Composition)]
+    [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", relationType: RelationType.OneToMany)]
     public FeatureItemCollection<SubDrainArea> SubDrainAreas
     {
         get

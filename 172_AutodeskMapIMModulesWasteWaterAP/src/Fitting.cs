@@ -4,13 +4,13 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
-using Polygon = Autodesk.Map.IM.PlaneGeometry.Polygon;
+using Polygon = Autodesk.Map.IM.Graphic.Polygon;
 using log4net;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.API
@@ -877,7 +877,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.ConcessionaireFID.Value);
+        return FeatureItem.Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.ConcessionaireFID.Value);
       }
     }
 
@@ -896,7 +896,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<EnvParameters>(Connection, EnvParameters.FEATURE_CLASS_NAME, this.EnvParametersFID.Value);
+        return FeatureItem.Get<EnvParameters>(Connection, EnvParameters.FEATURE_CLASS_NAME, this.EnvParametersFID.Value);
       }
     }
 
@@ -915,7 +915,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.InstallerFID.Value);
+        return FeatureItem.Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.InstallerFID.Value);
       }
     }
 
@@ -934,7 +934,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Location>(Connection, Location.FEATURE_CLASS_NAME, this.LocationFID.Value);
+        return FeatureItem.Get<Location>(Connection, Location.FEATURE_CLASS_NAME, this.LocationFID.Value);
       }
     }
 
@@ -953,7 +953,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.MaintenanceFID.Value);
+        return FeatureItem.Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.MaintenanceFID.Value);
       }
     }
 
@@ -972,7 +972,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.OperatorFID.Value);
+        return FeatureItem.Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.OperatorFID.Value);
       }
     }
 
@@ -991,7 +991,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           return null;
         }
 
-        return Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.OwnerFID.Value);
+        return FeatureItem.Get<Contact>(Connection, Contact.FEATURE_CLASS_NAME, this.OwnerFID.Value);
       }
     }
 
@@ -1019,7 +1019,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             // Child imported features are matched through their FID_FEATURE column against this
             // fitting's FID.
             collectionImportedFeatures =
-              Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, ImportedFeature.FEATURE_CLASS_NAME, ImportedFeature.ATTRIBUTE_FID_FEATURE, FID);
+              FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, ImportedFeature.FEATURE_CLASS_NAME, ImportedFeature.ATTRIBUTE_FID_FEATURE, FID);
           }
         }
         return collectionImportedFeatures;
@@ -1045,7 +1045,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           else
           {
             collectionMaintenances =
-              Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, Maintenance.FEATURE_CLASS_NAME, Maintenance.ATTRIBUTE_FID_FEATURE, FID);
+              FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, Maintenance.FEATURE_CLASS_NAME, Maintenance.ATTRIBUTE_FID_FEATURE, FID);
           }
         }
         return collectionMaintenances;
@@ -1073,7 +1073,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             // Classifications link to this fitting through their FID_MANHOLE column, not
             // FID_FEATURE.
             collectionManholeClassifications =
-              Get<ManholeClassification, FeatureItemCollection<ManholeClassification>>(Connection, ManholeClassification.FEATURE_CLASS_NAME, ManholeClassification.ATTRIBUTE_FID_MANHOLE, FID);
+              FeatureItem.Get<ManholeClassification, FeatureItemCollection<ManholeClassification>>(Connection, ManholeClassification.FEATURE_CLASS_NAME, ManholeClassification.ATTRIBUTE_FID_MANHOLE, FID);
           }
         }
         return collectionManholeClassifications;
@@ -1099,7 +1099,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           {
             // Observations link through FID_MANHOLE, the same key column as the classifications.
             collectionManholeObservations =
-              Get<ManholeObservation, FeatureItemCollection<ManholeObservation>>(Connection, ManholeObservation.FEATURE_CLASS_NAME, ManholeObservation.ATTRIBUTE_FID_MANHOLE, FID);
+              FeatureItem.Get<ManholeObservation, FeatureItemCollection<ManholeObservation>>(Connection, ManholeObservation.FEATURE_CLASS_NAME, ManholeObservation.ATTRIBUTE_FID_MANHOLE, FID);
           }
         }
         return collectionManholeObservations;
@@ -1125,7 +1125,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           {
             // Markers link through their FID_FEATURE column.
             collectionMarkers =
-              Get<Marker, FeatureItemCollection<Marker>>(Connection, Marker.FEATURE_CLASS_NAME, Marker.ATTRIBUTE_FID_FEATURE, FID);
+              FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, Marker.FEATURE_CLASS_NAME, Marker.ATTRIBUTE_FID_FEATURE, FID);
           }
         }
         return collectionMarkers;
@@ -1152,7 +1152,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             // Section observations link through their FID_FITTING column, a different key from the
             // other child classes.
             collectionSectionObservations =
-              Get<SectionObservation, FeatureItemCollection<SectionObservation>>(Connection, SectionObservation.FEATURE_CLASS_NAME, SectionObservation.ATTRIBUTE_FID_FITTING, FID);
+              FeatureItem.Get<SectionObservation, FeatureItemCollection<SectionObservation>>(Connection, SectionObservation.FEATURE_CLASS_NAME, SectionObservation.ATTRIBUTE_FID_FITTING, FID);
           }
         }
         return collectionSectionObservations;

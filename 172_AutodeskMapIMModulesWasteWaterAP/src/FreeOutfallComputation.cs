@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.API;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;

@@ -2210,7 +2210,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				// The parent is fetched again on every read; this property keeps no cache. With no
 				// key it returns null and makes no query. A key without a matching record gives
 				// whatever Get returns for that case.
-				return EnvParametersFID.HasValue ? Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value) : null;
+				return EnvParametersFID.HasValue ? FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value) : null;
 			}
 		}
 
@@ -2239,7 +2239,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 			{
 				// As with EnvParameters, the parent is looked up on each access and null is
 				// returned when LocationFID has no value.
-				return LocationFID.HasValue ? Get<Location>(Connection, "WW_LOCATION", LocationFID.Value) : null;
+				return LocationFID.HasValue ? FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value) : null;
 			}
 		}
 
@@ -2281,7 +2281,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Children are selected where their FID_FEATURE equals this drain's FID.
 						// The ChildRelation attribute above names FID as the key, but this query
 						// is what decides the match.
-						collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
+						collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
 					}
 				}
 				// The same instance is returned on every read. Callers that add to it are changing
@@ -2332,7 +2332,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					else
 					{
 						// Storage sites are matched by FID_FEATURE against this drain's FID.
-						collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
+						collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
 					}
 				}
 				return collectionHydStorageSites;
@@ -2379,7 +2379,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					else
 					{
 						// Import records are matched on FID_FEATURE equal to this drain's FID.
-						collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+						collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
 					}
 				}
 				return collectionImportedFeatures;
@@ -2428,7 +2428,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Observations are matched by FID_FEATURE against this FID. The relation
 						// table above lists Restrict rather than Cascade for deleting these
 						// children.
-						collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
+						collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
 					}
 				}
 				return collectionSiteObservations;
@@ -2475,7 +2475,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					else
 					{
 						// Computations are matched by FID_FEATURE against this drain's FID.
-						collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
+						collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
 					}
 				}
 				return collectionStorSiteComputations;

@@ -753,7 +753,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// FID_FEATURE_1 column. The attribute and the Get call have to be changed together.
 		/// </summary>
 		[NotNull]
-		[ChildRelation("WW_COVER", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<Cover> Covers1
 		{
 			get
@@ -775,7 +775,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Covers1 and Covers2 both read WW_COVER but filter on different columns,
 						// FID_FEATURE_1 here and FID_FEATURE_2 in Covers2. A cover is listed here
 						// only when this trap's FID is in its first slot.
-						collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+						collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
 					}
 				}
 				return collectionCovers1;
@@ -783,7 +783,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		}
 		
 		[NotNull]
-		[ChildRelation("WW_COVER", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<Cover> Covers2
 		{
 			get
@@ -798,7 +798,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					{
 						// This is the counterpart of Covers1, filtered on FID_FEATURE_2. A cover
 						// holding this FID in both slots appears in both collections.
-						collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+						collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
 					}
 				}
 				return collectionCovers2;
@@ -819,7 +819,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+				return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
 			}
 		}
 		
@@ -833,7 +833,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+				return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
 			}
 		}
 			
@@ -847,7 +847,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+				return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
 			}
 		}
 			
@@ -861,7 +861,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+				return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
 			}
 		}
 			
@@ -875,7 +875,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+				return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
 			}
 		}
 			
@@ -889,7 +889,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+				return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
 			}
 		}
 			
@@ -903,7 +903,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+				return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
 			}
 		}
 			
@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				{
 					return null;
 				}
-				return Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+				return FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
 			}
 		}
 		
@@ -926,7 +926,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// equal to this trap's FID.
 		/// </summary>
 		[NotNull]
-		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
 			get
@@ -939,7 +939,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					}
 					else
 					{
-						collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+						collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
 					}
 				}
 				return collectionImportedFeatures;
@@ -947,7 +947,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		}
 		
 		[NotNull]
-		[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<Maintenance> Maintenances
 		{
 			get
@@ -960,7 +960,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					}
 					else
 					{
-						collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+						collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
 					}
 				}
 				return collectionMaintenances;
@@ -968,7 +968,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		}
 		
 		[NotNull]
-		[ChildRelation("WW_MARKER", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<Marker> Markers
 		{
 			get
@@ -981,7 +981,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					}
 					else
 					{
-						collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+						collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
 					}
 				}
 				return collectionMarkers;
@@ -993,7 +993,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// drain areas.
 		/// </summary>
 		[NotNull]
-		[ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<SubDrainArea> SubDrainAreas
 		{
 			get
@@ -1009,7 +1009,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Drain areas are matched on FID_END_POINT_ATTR rather than a FID_FEATURE
 						// column, so only areas whose end point refers to this trap's FID are
 						// loaded.
-						collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+						collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
 					}
 				}
 				return collectionSubDrainAreas;

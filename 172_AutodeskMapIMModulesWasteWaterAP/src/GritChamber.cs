@@ -935,7 +935,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // A cover can point to this chamber through either FID_FEATURE_1 or
                         // FID_FEATURE_2. Covers1 lists only those on the first column, and a cover
                         // linked on both shows up in Covers1 and Covers2.
-                        collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+                        collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
                     }
                 }
                 return collectionCovers1;
@@ -961,7 +961,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // This is the second cover link column. A cover whose FID_FEATURE_2 is
                         // this chamber appears here even when its FID_FEATURE_1 points elsewhere.
-                        collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+                        collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
                     }
                 }
                 return collectionCovers2;
@@ -985,7 +985,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 // This fetches the contact on every read because the result is not cached.
                 // Repeated reads each perform a lookup.
-                return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
             }
         }
 
@@ -1003,7 +1003,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
                 // This lookup is not cached. Each read of EnvParameters fetches the row again.
-                return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     return null;
                 }
-                return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
             }
         }
 
@@ -1039,7 +1039,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 // The Location lookup is not cached, so each access fetches it again by
                 // LocationFID.
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -1056,7 +1056,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     return null;
                 }
-                return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
             }
         }
 
@@ -1073,7 +1073,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     return null;
                 }
-                return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
             }
         }
 
@@ -1090,7 +1090,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     return null;
                 }
-                return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
             }
         }
 
@@ -1110,7 +1110,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
                 // This reads WW_SITE by SiteFID each time, and the result is not kept in a field.
-                return Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+                return FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
             }
         }
 
@@ -1136,7 +1136,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // The collection is filled from WW_IMPORTED_FEATURE rows whose FID_FEATURE
                         // equals this chamber's FID.
-                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+                        collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
                     }
                 }
                 return collectionImportedFeatures;
@@ -1164,7 +1164,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // The collection is filled from WW_MAINTENANCE rows whose FID_FEATURE
                         // equals this chamber's FID.
-                        collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+                        collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
                     }
                 }
                 return collectionMaintenances;
@@ -1192,7 +1192,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // The collection is filled from WW_MARKER rows whose FID_FEATURE equals
                         // this chamber's FID.
-                        collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+                        collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
                     }
                 }
                 return collectionMarkers;
@@ -1221,7 +1221,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Sub-drain areas link back through FID_END_POINT_ATTR, not FID_FEATURE
                         // like the other child tables, so only areas whose end point is this
                         // chamber are listed.
-                        collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+                        collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
                     }
                 }
                 return collectionSubDrainAreas;

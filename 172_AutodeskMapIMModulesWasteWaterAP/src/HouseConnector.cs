@@ -871,7 +871,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // The FID is read a second time here, so the attribute is fetched again. The value
                 // tested above and the one used here come from the same attribute.
-                return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
             }
         }
 
@@ -886,7 +886,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
             }
         }
 
@@ -903,7 +903,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // The location is read from WW_LOCATION by its FID. This is unrelated to
                 // LocationString, which is a free-text column on this feature.
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -920,7 +920,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // This relation resolves FID_MAINTENANCE against WW_CONTACT, so the result is a
                 // contact, not a record from the Maintenances collection.
-                return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
             }
         }
 
@@ -935,7 +935,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
             }
         }
 
@@ -950,7 +950,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
             }
         }
 
@@ -982,7 +982,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     // their FID_FEATURE column to this connector's FID, and the result is cached
                     // in the field. Records added to the table later are not seen through this
                     // property until the cached collection is cleared.
-                    collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+                    collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
                 }
                 }
 
@@ -1015,7 +1015,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Markers are matched by FID_FEATURE against this connector's FID, the
                         // same way as maintenance records, and the result is cached in the field
                         // until the cache is cleared.
-                        collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+                        collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
                     }
                 }
 

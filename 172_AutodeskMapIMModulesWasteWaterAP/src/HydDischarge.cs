@@ -696,7 +696,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// Get related child features of the type ImportedFeature 
 		/// </summary>
 		/// <value>The collection of ImportedFeature</value>
-		[ChildRelationAttribute("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Many2Many)]
+		[ChildRelationAttribute("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
@@ -730,7 +730,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// Get related child features of the type SingleDischarger 
 		/// </summary>
 		/// <value>The collection of SingleDischarger</value>
-		[ChildRelationAttribute("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.Many2Many)]
+		[ChildRelationAttribute("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<SingleDischarger> SingleDischargers
 		{
@@ -756,7 +756,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// Get related child features of the type SubDrainArea 
 		/// </summary>
 		/// <value>The collection of SubDrainArea</value>
-		[ChildRelationAttribute("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Many2Many)]
+		[ChildRelationAttribute("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<SubDrainArea> SubDrainAreas
 		{

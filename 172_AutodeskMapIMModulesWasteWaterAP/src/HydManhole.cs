@@ -3,9 +3,7 @@ using log4net;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Graphic.Styling;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.PlaneGeometry.Geometries;
 using StringComparison = System.StringComparison;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
@@ -269,7 +267,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the parent ComputedNet.
         /// </summary>
         [CanBeNull]
-        [ParentRelation(ComputedNet.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID_COMPUTED_NET)]
+        [ParentRelation(ComputedNet.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID_COMPUTED_NET)]
         public ComputedNet ComputedNet
         {
             get
@@ -290,7 +288,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the parent Manhole.
         /// </summary>
         [CanBeNull]
-        [ParentRelation(Manhole.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID_MANHOLE)]
+        [ParentRelation(Manhole.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID_MANHOLE)]
         public Manhole Manhole
         {
             get
@@ -311,7 +309,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child ImportedFeatures.
         /// </summary>
         [NotNull]
-        [ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.Association)]
+        [ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -342,7 +340,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child SingleDischargers.
         /// </summary>
         [NotNull]
-        [ChildRelation(SingleDischarger.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.Association)]
+        [ChildRelation(SingleDischarger.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<SingleDischarger> SingleDischargers
         {
             get
@@ -371,7 +369,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child SubDrainAreas.
         /// </summary>
         [NotNull]
-        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.Association)]
+        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

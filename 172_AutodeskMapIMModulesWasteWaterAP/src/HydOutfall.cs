@@ -435,7 +435,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child <c>WW_IMPORTED_FEATURE</c> features.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Memory)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -462,7 +462,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child <c>WW_SINGLE_DISCHARGER</c> features.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.Memory)]
+        [ChildRelation("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SingleDischarger> SingleDischargers
         {
             get
@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the child <c>WW_SUB_DRAIN_AREA</c> features.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Memory)]
+        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

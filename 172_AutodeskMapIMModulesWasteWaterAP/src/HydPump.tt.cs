@@ -978,7 +978,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the collection of features based on WW_HYD_PUMP_LINE records
         /// related to this object.
         /// </summary>
-        [ChildRelation("WW_HYD_PUMP_LINE", "FID", "FID", RelationType.Child)]
+        [ChildRelation("WW_HYD_PUMP_LINE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<HydPumpLine> HydPumpLines
         {
@@ -1015,7 +1015,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the collection of features based on WW_IMPORTED_FEATURE records
         /// related to this object.
         /// </summary>
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Child)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
@@ -1043,7 +1043,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the collection of features based on WW_SINGLE_DISCHARGER records
         /// related to this object.
         /// </summary>
-        [ChildRelation("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.Child)]
+        [ChildRelation("WW_SINGLE_DISCHARGER", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<SingleDischarger> SingleDischargers
         {
@@ -1073,7 +1073,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the collection of features based on WW_SUB_DRAIN_AREA records
         /// related to this object.
         /// </summary>
-        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Child)]
+        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {

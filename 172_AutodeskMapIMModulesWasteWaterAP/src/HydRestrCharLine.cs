@@ -116,7 +116,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<SingleDischarger> collectionSingleDischargers;
 
         [NotNull]
-        [ChildRelation(SingleDischarger.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(SingleDischarger.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<SingleDischarger> SingleDischargers
         {
             get
@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<SubDrainArea> collectionSubDrainAreas;
 
         [NotNull]
-        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

@@ -267,7 +267,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<Calculation> collectionCalculations;
 
         [NotNull]
-        [ChildRelation(Calculation.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(Calculation.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<Calculation> Calculations
         {
             get
@@ -294,7 +294,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<ComputedNet> collectionComputedNets;
 
         [NotNull]
-        [ChildRelation(ComputedNet.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(ComputedNet.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<ComputedNet> ComputedNets
         {
             get
@@ -332,7 +332,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<ImportedFeature> collectionImportedFeatures;
 
         [NotNull]
-        [ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -355,7 +355,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<Load> collectionLoads;
 
         [NotNull]
-        [ChildRelation(Load.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(Load.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<Load> Loads
         {
             get
@@ -378,7 +378,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<Procedure> collectionProcedures;
 
         [NotNull]
-        [ChildRelation(Procedure.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(Procedure.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<Procedure> Procedures
         {
             get
@@ -401,7 +401,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         private FeatureItemCollection<SubDrainArea> collectionSubDrainAreas;
 
         [NotNull]
-        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.E1_NMR)]
+        [ChildRelation(SubDrainArea.FEATURE_CLASS_NAME, ATTRIBUTE_FID, ATTRIBUTE_FID, RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

@@ -789,7 +789,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Get child object collection (WW_REPORT_IMPORT_CONFLICT).
         /// </summary>
-        [NotNull, ChildRelation("WW_REPORT_IMPORT_CONFLICT", "FID", "FID", RelationType.Composition)]
+        [NotNull, ChildRelation("WW_REPORT_IMPORT_CONFLICT", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ReportImportConflict> ReportImportConflicts
         {
             get

@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 FROM ww_imported_feature
 WHERE fid_inspection = :FidInspection", (Connection)connection))
 			{
-				cmd.Parameters.Add(new DataParameter("FidInspection", DbDataType.Long,
+				cmd.Parameters.Add(new DataParameter("FidInspection", DbDataType.Int64,
 													   feature.FID, System.Data.ParameterDirection.Input));
 				object scalar = cmd.ExecuteScalar();
 
@@ -311,7 +311,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 				// A true result from CheckFeaturesLocked means some of the old observations are
 				// locked under another job. The locked FIDs and their job ids come back through
 				// the ref dictionary.
-				if (!featureClass.CheckFeaturesLocked(connection.Jobs.Selected.ID, oldActiveObservations.Select(activeObservation => activeObservation.FID).ToList(), ref lockedFidsToJobIds))
+				if (!featureClass.CheckFeaturesLocked(connection.Jobs.Selected.ID, oldActiveObservations.Select(activeObservation => activeObservation.FID).ToList(), out lockedFidsToJobIds))
 				{
 					// The old observations are unset and saved in their own batch before the new
 					// ones are set. If an observation is in both lists, the second batch runs
@@ -1348,7 +1348,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of ImportedFeature.</value>
 		/// <exception cref="Exception">'ImportedFeature' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
 			get
@@ -1432,7 +1432,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of LeakageTest.</value>
 		/// <exception cref="Exception">'LeakageTest' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_LEAKAGE_TEST", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_LEAKAGE_TEST", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<LeakageTest> LeakageTests
 		{
 			get
@@ -1464,7 +1464,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of ManholeClassification.</value>
 		/// <exception cref="Exception">'ManholeClassification' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_MANHOLE_CLASSIFICATION", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_MANHOLE_CLASSIFICATION", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<ManholeClassification> ManholeClassifications
 		{
 			get
@@ -1496,7 +1496,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of ManholeObservation.</value>
 		/// <exception cref="Exception">'ManholeObservation' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_MANHOLE_OBSERVE", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_MANHOLE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<ManholeObservation> ManholeObservations
 		{
 			get
@@ -1528,7 +1528,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of SectionClassification.</value>
 		/// <exception cref="Exception">'SectionClassification' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_SECTION_CLASSIFICATION", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_SECTION_CLASSIFICATION", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<SectionClassification> SectionClassifications
 		{
 			get
@@ -1558,7 +1558,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of SectionObservation.</value>
 		/// <exception cref="Exception">'SectionObservation' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-		[ChildRelation("WW_SECTION_OBSERVE", "FID", "FID", RelationType.ShareSameField)]
+		[ChildRelation("WW_SECTION_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<SectionObservation> SectionObservations
 		{
 			get
@@ -1590,7 +1590,7 @@ WHERE fid_inspection = :FidInspection", (Connection)connection))
 		/// <value>The value of WWSiteObservation.</value>
 		/// <exception cref="Exception">'WWSiteObservation' class is related with an object in a memory mode, can not get this related objects.</exception>
 		[NotNull]
-				[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.ShareSameField)]
+				[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<WWSiteObservation> SiteObservations
 		{
 			get

@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Map.IM.Data;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Utilities;
@@ -189,7 +190,7 @@ public class IntermediatePoint : NodeFeature
                 {
                     // Maintenances are linked through FID_FEATURE, unlike the inspection children,
                     // which are linked through FID_INSPECTION_COLLECTION.
-                    collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE",
+                    collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE",
                         "FID_FEATURE", FID);
                 }
             }
@@ -218,7 +219,7 @@ public class IntermediatePoint : NodeFeature
                 {
                     // Markers use the same FID_FEATURE link, so both child lists are keyed by this
                     // point's FID.
-                    collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER",
+                    collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER",
                         "FID_FEATURE", FID);
                 }
             }

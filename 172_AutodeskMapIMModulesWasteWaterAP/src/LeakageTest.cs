@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Autodesk.Map.IM.Data;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Exception;
 using JetBrains.Annotations;

@@ -20,7 +20,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     {
         #region Properties
         [NotNull]
-        [ChildRelation("WW_ACC_BASIN", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<AccumulationBasin> AccBasins { get { 
+        [ChildRelation("WW_ACC_BASIN", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<AccumulationBasin> AccBasins { get { 
 				// The collection is loaded once and cached in this field. Only a null field
 				// triggers a load, so whatever the first call builds (empty or queried) is
 				// returned on every later call until the field is reset.
@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionAccBasins; } }
         [NotNull]
-        [ChildRelation("WW_BASIN", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Basin> Basins { get { 
+        [ChildRelation("WW_BASIN", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Basin> Basins { get { 
 				// Basins use the same lazy pattern. The first access decides between an empty
 				// in-memory collection and a query on FID_LOCATION.
 				if (collectionBasins == null) {
@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionBasins; } }
         [NotNull]
-        [ChildRelation("WW_COALESCENCE_SEP", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<CoalescenceSep> CoalescenceSeps { get { 
+        [ChildRelation("WW_COALESCENCE_SEP", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<CoalescenceSep> CoalescenceSeps { get { 
 				if (collectionCoalescenceSeps == null) {
 					if (IsMemoryMode) {
 						collectionCoalescenceSeps = new FeatureItemCollection<CoalescenceSep>(Connection);;
@@ -61,7 +61,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionCoalescenceSeps; } }
         [NotNull]
-        [ChildRelation("WW_DISCHARGE", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Discharge> Discharges { get { 
+        [ChildRelation("WW_DISCHARGE", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Discharge> Discharges { get { 
 				if (collectionDischarges == null) {
 					if (IsMemoryMode) {
 						collectionDischarges = new FeatureItemCollection<Discharge>(Connection);;
@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionDischarges; } }
         [NotNull]
-        [ChildRelation("WW_DISPOSAL_TANK", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<DisposalTank> DisposalTanks { get { 
+        [ChildRelation("WW_DISPOSAL_TANK", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<DisposalTank> DisposalTanks { get { 
 				if (collectionDisposalTanks == null) {
 					if (IsMemoryMode) {
 						collectionDisposalTanks = new FeatureItemCollection<DisposalTank>(Connection);;
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionDisposalTanks; } }
         [NotNull]
-        [ChildRelation("WW_EMULSION_SPLIT", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<EmulsionSplit> EmulsionSplits { get { 
+        [ChildRelation("WW_EMULSION_SPLIT", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<EmulsionSplit> EmulsionSplits { get { 
 				if (collectionEmulsionSplits == null) {
 					if (IsMemoryMode) {
 						collectionEmulsionSplits = new FeatureItemCollection<EmulsionSplit>(Connection);;
@@ -91,7 +91,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionEmulsionSplits; } }
         [NotNull]
-        [ChildRelation("WW_FITTING", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Fitting> Fittings { get { 
+        [ChildRelation("WW_FITTING", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Fitting> Fittings { get { 
 				if (collectionFittings == null) {
 					if (IsMemoryMode) {
 						collectionFittings = new FeatureItemCollection<Fitting>(Connection);;
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionFittings; } }
         [NotNull]
-        [ChildRelation("WW_FRENCH_DRAINS", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<FrenchDrains> FrenchDrainss { get { 
+        [ChildRelation("WW_FRENCH_DRAINS", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<FrenchDrains> FrenchDrainss { get { 
 				// The doubled "s" in FrenchDrainss and its field is part of the public name.
 				// Renaming it changes the API seen by callers.
 				if (collectionFrenchDrainss == null) {
@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionFrenchDrainss; } }
         [NotNull]
-        [ChildRelation("WW_GREASE_TRAP", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<GreaseTrap> GreaseTraps { get { 
+        [ChildRelation("WW_GREASE_TRAP", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<GreaseTrap> GreaseTraps { get { 
 				if (collectionGreaseTraps == null) {
 					if (IsMemoryMode) {
 						collectionGreaseTraps = new FeatureItemCollection<GreaseTrap>(Connection);;
@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionGreaseTraps; } }
         [NotNull]
-        [ChildRelation("WW_GRIT_CHAMBER", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<GritChamber> GritChambers { get { 
+        [ChildRelation("WW_GRIT_CHAMBER", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<GritChamber> GritChambers { get { 
 				if (collectionGritChambers == null) {
 					if (IsMemoryMode) {
 						collectionGritChambers = new FeatureItemCollection<GritChamber>(Connection);;
@@ -133,7 +133,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionGritChambers; } }
         [NotNull]
-        [ChildRelation("WW_HOUSE_CONNECTOR", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<HouseConnector> HouseConnectors { get { 
+        [ChildRelation("WW_HOUSE_CONNECTOR", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<HouseConnector> HouseConnectors { get { 
 				if (collectionHouseConnectors == null) {
 					if (IsMemoryMode) {
 						collectionHouseConnectors = new FeatureItemCollection<HouseConnector>(Connection);;
@@ -143,7 +143,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionHouseConnectors; } }
         [NotNull]
-        [ChildRelation("WW_IMPORT", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Import> Imports { get { 
+        [ChildRelation("WW_IMPORT", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Import> Imports { get { 
 				if (collectionImports == null) {
 					if (IsMemoryMode) {
 						collectionImports = new FeatureItemCollection<Import>(Connection);;
@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionImports; } }
         [NotNull]
-        [ChildRelation("WW_INSPECTION", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Inspection> Inspections { get { 
+        [ChildRelation("WW_INSPECTION", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Inspection> Inspections { get { 
 				// Inspections are loaded through FeatureItem.Get. If no inspection references this
 				// FID, the result comes from that helper with no extra handling here.
 				if (collectionInspections == null) {
@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionInspections; } }
         [NotNull]
-        [ChildRelation("WW_MANHOLE", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Manhole> Manholes { get { 
+        [ChildRelation("WW_MANHOLE", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Manhole> Manholes { get { 
 				// Manholes use the same pattern. In memory mode the result stays empty until the
 				// cached field is cleared, even after items are added elsewhere.
 				if (collectionManholes == null) {
@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionManholes; } }
         [NotNull]
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Marker> Markers { get { 
+        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Marker> Markers { get { 
 				if (collectionMarkers == null) {
 					if (IsMemoryMode) {
 						collectionMarkers = new FeatureItemCollection<Marker>(Connection);;
@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionMarkers; } }
         [NotNull]
-        [ChildRelation("WW_MISC_PLANT", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<MiscPlant> MiscPlants { get { 
+        [ChildRelation("WW_MISC_PLANT", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<MiscPlant> MiscPlants { get { 
 				if (collectionMiscPlants == null) {
 					if (IsMemoryMode) {
 						collectionMiscPlants = new FeatureItemCollection<MiscPlant>(Connection);;
@@ -200,7 +200,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionMiscPlants; } }
         [NotNull]
-        [ChildRelation("WW_NEUTRALIZER", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Neutralizer> Neutralizers { get { 
+        [ChildRelation("WW_NEUTRALIZER", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Neutralizer> Neutralizers { get { 
 				if (collectionNeutralizers == null) {
 					if (IsMemoryMode) {
 						collectionNeutralizers = new FeatureItemCollection<Neutralizer>(Connection);;
@@ -210,7 +210,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionNeutralizers; } }
         [NotNull]
-        [ChildRelation("WW_OIL_WATER_SEP", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<OilWaterSep> OilWaterSeps { get { 
+        [ChildRelation("WW_OIL_WATER_SEP", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<OilWaterSep> OilWaterSeps { get { 
 				if (collectionOilWaterSeps == null) {
 					if (IsMemoryMode) {
 						collectionOilWaterSeps = new FeatureItemCollection<OilWaterSep>(Connection);;
@@ -220,7 +220,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionOilWaterSeps; } }
         [NotNull]
-        [ChildRelation("WW_OUTFALL", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Outfall> Outfalls { get { 
+        [ChildRelation("WW_OUTFALL", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Outfall> Outfalls { get { 
 				if (collectionOutfalls == null) {
 					if (IsMemoryMode) {
 						collectionOutfalls = new FeatureItemCollection<Outfall>(Connection);;
@@ -230,7 +230,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionOutfalls; } }
         [NotNull]
-        [ChildRelation("WW_PUMP", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Pump> Pumps { get { 
+        [ChildRelation("WW_PUMP", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Pump> Pumps { get { 
 				// Pumps use the same pattern. The query runs only on first access, so pumps linked
 				// afterwards are not seen until the cache is cleared.
 				if (collectionPumps == null) {
@@ -242,7 +242,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionPumps; } }
         [NotNull]
-        [ChildRelation("WW_RESTRICTOR", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Restrictor> Restrictors { get { 
+        [ChildRelation("WW_RESTRICTOR", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Restrictor> Restrictors { get { 
 				if (collectionRestrictors == null) {
 					if (IsMemoryMode) {
 						collectionRestrictors = new FeatureItemCollection<Restrictor>(Connection);;
@@ -252,7 +252,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionRestrictors; } }
         [NotNull]
-        [ChildRelation("WW_SCREEN", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Screen> Screens { get { 
+        [ChildRelation("WW_SCREEN", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Screen> Screens { get { 
 				if (collectionScreens == null) {
 					if (IsMemoryMode) {
 						collectionScreens = new FeatureItemCollection<Screen>(Connection);;
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionScreens; } }
         [NotNull]
-        [ChildRelation("WW_SECTION", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Section> Sections { get { 
+        [ChildRelation("WW_SECTION", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Section> Sections { get { 
 				if (collectionSections == null) {
 					if (IsMemoryMode) {
 						collectionSections = new FeatureItemCollection<Section>(Connection);;
@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionSections; } }
         [NotNull]
-        [ChildRelation("WW_SITE", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<WWSite> Sites { get { 
+        [ChildRelation("WW_SITE", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<WWSite> Sites { get { 
 				// The property is named Sites, but the element type is WWSite and the table is
 				// WW_SITE. Keep all three in step when editing.
 				if (collectionSites == null) {
@@ -287,7 +287,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionSites; } }
         [NotNull]
-        [ChildRelation("WW_STARCH", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Starch> Starchs { get { 
+        [ChildRelation("WW_STARCH", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Starch> Starchs { get { 
 				// Starchs keeps its spelling as the public property name. The table is WW_STARCH.
 				if (collectionStarchs == null) {
 					if (IsMemoryMode) {
@@ -298,7 +298,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionStarchs; } }
         [NotNull]
-        [ChildRelation("WW_STRAINER", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Strainer> Strainers { get { 
+        [ChildRelation("WW_STRAINER", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Strainer> Strainers { get { 
 				if (collectionStrainers == null) {
 					if (IsMemoryMode) {
 						collectionStrainers = new FeatureItemCollection<Strainer>(Connection);;
@@ -308,7 +308,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionStrainers; } }
         [NotNull]
-        [ChildRelation("WW_TREATMENT_PLANT", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<TreatmentPlant> TreatmentPlants { get { 
+        [ChildRelation("WW_TREATMENT_PLANT", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<TreatmentPlant> TreatmentPlants { get { 
 				if (collectionTreatmentPlants == null) {
 					if (IsMemoryMode) {
 						collectionTreatmentPlants = new FeatureItemCollection<TreatmentPlant>(Connection);;
@@ -318,7 +318,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
 				return collectionTreatmentPlants; } }
         [NotNull]
-        [ChildRelation("WW_VALVE", "FID", "FID", RelationType.Destination)] public FeatureItemCollection<Valve> Valves { get { 
+        [ChildRelation("WW_VALVE", "FID", "FID", RelationType.OneToMany)] public FeatureItemCollection<Valve> Valves { get { 
 				// Valves use the same pattern. A collection already cached in memory mode is never
 				// replaced by a database query.
 				if (collectionValves == null) {

@@ -137,7 +137,7 @@ and i.{2} = :{3})",
                         "FidManhole");
 
                     DataParameter dpIdManhole = new DataParameter("FidManhole",
-                                                                  DbDataType.Integer,
+                                                                  DbDataType.Int32,
                                                                   FID,
                                                                   ParameterDirection.Input);
 

@@ -2,6 +2,7 @@ using System;
 using JetBrains.Annotations;
 using log4net;
 using Autodesk.Map.IM.Data;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
 

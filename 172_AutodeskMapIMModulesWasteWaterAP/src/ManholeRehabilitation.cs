@@ -994,7 +994,7 @@ public class ManholeRehabilitation : Rehabilitation {
     /// Gets the observations based on the database relation WW_MANHOLE_OBSERVE.
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_MANHOLE_OBSERVE", "FID", "FID", RelationType.ChildRelation)]
+    [ChildRelation("WW_MANHOLE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<ManholeObservation> ManholeObservations {
         get {
             // The collection is built once, on first access, and reused from then on. It is

@@ -5,6 +5,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     using JetBrains.Annotations;
     using log4net;
     using Autodesk.Map.IM.Data;
+    using RelationType = Autodesk.Map.IM.Modules.Common.API.RelationType;
+    using DataValidation = Autodesk.Map.IM.Data.DataValidation;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
     using Autodesk.Map.IM.Modules.Common.API;
     using Attribute = Autodesk.Map.IM.Data.Attribute;
 
@@ -215,7 +218,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Casings is a collection of Casing. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_CASING", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_CASING", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Casing> Casings
         {
             get
@@ -247,7 +250,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Covers is a collection of Cover. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_COVER", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers
         {
             get
@@ -271,7 +274,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Manholes is a collection of Manhole. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_MANHOLE", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_MANHOLE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Manhole> Manholes
         {
             get
@@ -297,7 +300,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Markers is a collection of Marker. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_MARKER", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Marker> Markers
         {
             get
@@ -321,7 +324,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Meters is a collection of Meter. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_METER", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_METER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Meter> Meters
         {
             get
@@ -345,7 +348,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Pumps is a collection of Pump. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_PUMP", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_PUMP", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Pump> Pumps
         {
             get
@@ -369,7 +372,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Sections is a collection of Section. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_SECTION", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_SECTION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Section> Sections
         {
             get
@@ -395,7 +398,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Valves is a collection of Valve. 
         /// </summary>
         [NotNull]
-        [ChildRelationAttribute("WW_VALVE", "FID", "FID", RelationType.Composition)]
+        [ChildRelationAttribute("WW_VALVE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Valve> Valves
         {
             get

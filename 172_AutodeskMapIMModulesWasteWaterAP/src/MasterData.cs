@@ -318,7 +318,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     private FeatureItemCollection<ComputedNet> collectionComputedNets;
 
     [NotNull]
-    [ChildRelation("WW_COMPUTED_NET", "FID", "FID", RelationType.MULTI)]
+    [ChildRelation("WW_COMPUTED_NET", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<ComputedNet> ComputedNets
     {
       get
@@ -350,7 +350,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     private FeatureItemCollection<Contract> collectionContracts;
 
     [NotNull]
-    [ChildRelation("WW_CONTRACT", "FID", "FID", RelationType.MULTI)]
+    [ChildRelation("WW_CONTRACT", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<Contract> Contracts
     {
       get
@@ -377,7 +377,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     private FeatureItemCollection<ImportedFeature> collectionImportedFeatures;
 
     [NotNull]
-    [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.MULTI)]
+    [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<ImportedFeature> ImportedFeatures
     {
       get
@@ -422,7 +422,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     private FeatureItemCollection<Outerfield> collectionOuterfields;
 
     [NotNull]
-    [ChildRelation("WW_OUTERFIELD", "FID", "FID", RelationType.MULTI)]
+    [ChildRelation("WW_OUTERFIELD", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<Outerfield> Outerfields
     {
       get

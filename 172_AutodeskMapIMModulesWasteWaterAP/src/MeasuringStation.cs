@@ -367,7 +367,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// <exception cref="InvalidOperationException">The FID of this FeatureItem <see cref="FeatureItem.FID"/> is invalid, e.g. because this instance was created extenally.</exception>
 		/// <exception cref="InvalidOperationException">The database table <em>WW_IMPORTED_FEATURE.FID_FEATURE</em> is missing or the associated column is missing.</exception>
 		[NotNull]
-		[ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, FeatureItem.ATTRIBUTE_FID, RelationType.FeatureToFeatureItem)]
+		[ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, FeatureItem.ATTRIBUTE_FID, RelationType.OneToMany)]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
 			get
@@ -392,7 +392,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// <exception cref="InvalidOperationException">The FID of this FeatureItem <see cref="FeatureItem.FID"/> is invalid, e.g. because this instance was created extenally.</exception>
 		/// <exception cref="InvalidOperationException">The database table <em>WW_MEASURING.FID_MEASURING_STATION</em> is missing or the associated column is missing.</exception>
 		[NotNull]
-		[ChildRelation(Measuring.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, FeatureItem.ATTRIBUTE_FID, RelationType.FeatureToFeatureItem)]
+		[ChildRelation(Measuring.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, FeatureItem.ATTRIBUTE_FID, RelationType.OneToMany)]
 		public FeatureItemCollection<Measuring> Measurings
 		{
 			get

@@ -441,7 +441,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         [ClearFeatureCacheField]
         private FeatureItemCollection<Maintenance> collectionMaintenances = null;
         [NotNull]
-        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.ONE_TO_MANY)]
+        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
@@ -476,7 +476,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         [ClearFeatureCacheField]
         private FeatureItemCollection<Marker> collectionMarkers = null;
         [NotNull]
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.ONE_TO_MANY)]
+        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Marker> Markers
         {
             get

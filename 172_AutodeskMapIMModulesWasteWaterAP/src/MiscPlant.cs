@@ -412,7 +412,7 @@ public class MiscPlant : NodeFeature
                 {
                     // Children are matched on their FID_FEATURE column equal to this plant's FID,
                     // even though the ChildRelation attribute above names FID on both sides.
-                    collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
+                    collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
                 }
             }
             return collectionHydFreeOutfalls;
@@ -434,7 +434,7 @@ public class MiscPlant : NodeFeature
                 }
                 else
                 {
-                    collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
+                    collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
                 }
             }
             return collectionHydStorageSites;
@@ -456,7 +456,7 @@ public class MiscPlant : NodeFeature
                 }
                 else
                 {
-                    collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+                    collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
                 }
             }
             return collectionImportedFeatures;
@@ -476,7 +476,7 @@ public class MiscPlant : NodeFeature
             }
             // The parent is looked up on every read and is not cached, so a change to
             // EnvParametersFID takes effect on the next read.
-            return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+            return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
         }
     }
     [CanBeNull]
@@ -492,7 +492,7 @@ public class MiscPlant : NodeFeature
             }
             // Fetched afresh on each read from the current LocationFID value; nothing is cached
             // here.
-            return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+            return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
         }
     }
     /// <summary>
@@ -512,7 +512,7 @@ public class MiscPlant : NodeFeature
             }
             // Each read queries WW_SITE by the current SiteFID, so setting SiteFID changes what
             // this property returns at once.
-            return Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+            return FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
         }
     }
     [NotNull]
@@ -531,7 +531,7 @@ public class MiscPlant : NodeFeature
                 }
                 else
                 {
-                    collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
+                    collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
                 }
             }
             return collectionSiteObservations;
@@ -555,7 +555,7 @@ public class MiscPlant : NodeFeature
                 {
                     // Rows are matched on FID_FEATURE equal to this plant's FID; the result stays
                     // cached until the field is cleared.
-                    collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
+                    collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
                 }
             }
             return collectionStorSiteComputations;

@@ -7,7 +7,7 @@ using Autodesk.Map.IM.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Map.IM.Data.Extensions;
+using static Autodesk.Map.IM.Data.Extensions;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.API
@@ -570,7 +570,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
             public override double GetDirectionAt(double abscissa)
             {
-                double result = ConcatLine3D.VectorAt(abscissa).Direction;
+                Vector3D vector = ConcatLine3D.VectorAt(abscissa);
+                double result = new Vector2D(vector.X, vector.Y).Direction;
                 return result;
             }
 

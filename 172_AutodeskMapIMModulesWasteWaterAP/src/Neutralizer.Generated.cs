@@ -1078,7 +1078,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Covers1 and Covers2 both read WW_COVER. Covers1 selects rows whose
                         // FID_FEATURE_1 equals this FID, and Covers2 uses FID_FEATURE_2. A cover
                         // linked through both columns appears in both collections.
-                        collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+                        collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
                     }
                 }
 
@@ -1105,7 +1105,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // This uses the second link column of WW_COVER. Swapping it with
                         // FID_FEATURE_1 would exchange the contents of Covers1 and Covers2.
-                        collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+                        collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
                     }
                 }
 
@@ -1132,7 +1132,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Imported features are matched by their FID_FEATURE column against this
                         // feature's FID.
-                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+                        collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1159,7 +1159,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Maintenance records link back through FID_FEATURE, the same column name
                         // the imported features use.
-                        collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+                        collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1186,7 +1186,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Markers are found through their FID_FEATURE column, loaded once and then
                         // cached.
-                        collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+                        collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1216,7 +1216,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // The concessionaire, installer, maintenance, operator and owner links all resolve
                 // against WW_CONTACT. Only the FID column they read differs.
-                return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
             }
         }
         /// <summary>
@@ -1236,7 +1236,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // The result is fetched anew on each access. Hold the returned object if it is
                 // needed repeatedly.
-                return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
         /// <summary>
@@ -1254,7 +1254,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
             }
         }
         /// <summary>
@@ -1274,7 +1274,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 // Location resolves through LocationFID. Changing that property changes what the
                 // next read returns.
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
         /// <summary>
@@ -1292,7 +1292,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
             }
         }
         /// <summary>
@@ -1310,7 +1310,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
             }
         }
         /// <summary>
@@ -1328,7 +1328,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
             }
         }
         /// <summary>
@@ -1349,7 +1349,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
 
                 // The site is looked up in WW_SITE by SiteFID on every read, with no cached copy.
-                return Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
+                return FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value);
             }
         }
 
@@ -1378,7 +1378,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Sub drain areas link through FID_END_POINT_ATTR, not FID_FEATURE. Only
                         // rows naming this neutralizer as their end point are returned.
-                        collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+                        collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
                     }
                 }
 

@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 			if (feature == null)
 				throw new ArgumentNullException(nameof(feature));
 
-			if (feature.FeatureClass.Type != FeatureClassType.TypeAttribute && feature.FeatureClass.Type != FeatureClassType.TypePoint)
+			if (feature.FeatureClass.Type != FeatureClassType.Attribute && feature.FeatureClass.Type != FeatureClassType.Point)
 				throw new ArgumentException("The type of the feature has to be point or attribute.", nameof(feature));
 
 			UtilityFeatureClass utilityFeatureClass = UtilityFeatureClassFactory.GetInstance(feature);
@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				throw new ArgumentException("Feature doesn't belong to a utility model.", nameof(feature));
 
 			UtilityPoint utilityPoint;
-			if (feature.FeatureClass.Type == FeatureClassType.TypeAttribute)
+			if (feature.FeatureClass.Type == FeatureClassType.Attribute)
 			{
 				UtilityFeature[] utilityFeatures = utilityFeatureClass.GetUtilityFeatures(feature);
 				if (utilityFeatures.Length == 0)

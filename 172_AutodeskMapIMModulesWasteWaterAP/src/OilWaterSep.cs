@@ -796,7 +796,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionCovers1 = new FeatureItemCollection<Cover>(Connection);
           else
-            collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+            collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
         }
         return collectionCovers1;
       }
@@ -815,7 +815,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionCovers2 = new FeatureItemCollection<Cover>(Connection);
           else
-            collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+            collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
         }
         return collectionCovers2;
       }
@@ -834,7 +834,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionImportedFeatures = new FeatureItemCollection<ImportedFeature>(Connection);
           else
-            collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+            collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
         }
         return collectionImportedFeatures;
       }
@@ -852,7 +852,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionMaintenances = new FeatureItemCollection<Maintenance>(Connection);
           else
-            collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+            collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
         }
         return collectionMaintenances;
       }      
@@ -870,7 +870,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionMarkers = new FeatureItemCollection<Marker>(Connection);
           else
-            collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+            collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
         }
         return collectionMarkers;
       }
@@ -885,7 +885,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
       // The contact is looked up on every read and is not cached. A null FID_CONCESSIONAIRE gives
       // null without a query. A FID that matches no row gives whatever Get returns for a missing
       // row.
-      get { return ConcessionaireFID == null ? null : Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value); }
+      get { return ConcessionaireFID == null ? null : FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value); }
     }
 
     /// <summary>
@@ -896,7 +896,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     public EnvParameters EnvParameters {
       // A null FID_ENV_PARAMETERS gives null without a query. Otherwise WW_ENV_PARAMETERS is read
       // again each time the property is accessed.
-      get { return EnvParametersFID == null ? null : Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value); }
+      get { return EnvParametersFID == null ? null : FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value); }
     }
 
     /// <summary>
@@ -907,7 +907,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     public Contact InstallerContact {
       // Several contact properties resolve into WW_CONTACT. They differ only in which foreign key
       // column they read, here FID_INSTALLER.
-      get { return InstallerFID == null ? null : Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value); }
+      get { return InstallerFID == null ? null : FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value); }
     }
 
     /// <summary>
@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     [ParentRelation("WW_LOCATION", "FID", "FID_LOCATION")]
     public Location Location {
       // Looked up fresh on every access. It is null when FID_LOCATION is unset.
-      get { return LocationFID == null ? null : Get<Location>(Connection, "WW_LOCATION", LocationFID.Value); }
+      get { return LocationFID == null ? null : FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value); }
     }
 
     /// <summary>
@@ -928,7 +928,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     public Contact MaintenanceContact {
       // Resolves through FID_MAINTENANCE into WW_CONTACT. This is a contact, not a row of the
       // Maintenances collection.
-      get { return MaintenanceFID == null ? null : Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value); }
+      get { return MaintenanceFID == null ? null : FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value); }
     }
 
     /// <summary>
@@ -938,7 +938,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     [ParentRelation("WW_CONTACT", "FID", "FID_OPERATOR")]
     public Contact OperatorContact {
       // Looked up fresh on every access. It is null when FID_OPERATOR is unset.
-      get { return OperatorFID == null ? null : Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value); }
+      get { return OperatorFID == null ? null : FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value); }
     }
 
     /// <summary>
@@ -948,7 +948,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     [ParentRelation("WW_CONTACT", "FID", "FID_OWNER")]
     public Contact OwnerContact {
       // Looked up fresh on every access. It is null when FID_OWNER is unset.
-      get { return OwnerFID == null ? null : Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value); }
+      get { return OwnerFID == null ? null : FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value); }
     }
 
     /// <summary>
@@ -959,7 +959,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
     public override WWSite Site {
       // Overrides the base Site so that it resolves through this class's FID_SITE column into
       // WW_SITE. It is null when that key is unset.
-      get { return SiteFID == null ? null : Get<WWSite>(Connection, "WW_SITE", SiteFID.Value); }
+      get { return SiteFID == null ? null : FeatureItem.Get<WWSite>(Connection, "WW_SITE", SiteFID.Value); }
     }
     /// <summary>
     /// SubDrainAreas FK_WW_SDA_WW_EP_ATTR_Key collection
@@ -974,7 +974,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API {
           if(IsMemoryMode)
             collectionSubDrainAreas = new FeatureItemCollection<SubDrainArea>(Connection);
           else
-            collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+            collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
         }
         return collectionSubDrainAreas;
       }

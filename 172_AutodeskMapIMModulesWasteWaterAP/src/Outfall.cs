@@ -1251,7 +1251,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using Covers1 relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_COVER", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers1
         {
             get
@@ -1273,7 +1273,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Covers1 and Covers2 read the same WW_COVER table but match on different
                         // columns, FID_FEATURE_1 here and FID_FEATURE_2 in Covers2, so a cover
                         // whose FID_FEATURE_2 names this outfall appears only in Covers2.
-                        collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+                        collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
                     }
                 }
 
@@ -1285,7 +1285,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using Covers2 relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_COVER", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers2
         {
             get
@@ -1301,7 +1301,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Matches on FID_FEATURE_2, the counterpart of Covers1; the ChildRelation
                         // attribute above names FID on both sides for both properties, so the
                         // attribute alone does not tell the two relations apart.
-                        collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+                        collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
                     }
                 }
 
@@ -1313,7 +1313,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using FreeOutfallComputations relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_F_OUTFALL_COMPUTATION", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_F_OUTFALL_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<FreeOutfallComputation> FreeOutfallComputations
         {
             get
@@ -1329,7 +1329,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Computation tables link through FID_OUTFALL while most other child
                         // tables use FID_FEATURE; the column must match the child table's own
                         // foreign key or the query returns nothing.
-                        collectionFreeOutfallComputations = Get<FreeOutfallComputation, FeatureItemCollection<FreeOutfallComputation>>(Connection, "WW_F_OUTFALL_COMPUTATION", "FID_OUTFALL", FID);
+                        collectionFreeOutfallComputations = FeatureItem.Get<FreeOutfallComputation, FeatureItemCollection<FreeOutfallComputation>>(Connection, "WW_F_OUTFALL_COMPUTATION", "FID_OUTFALL", FID);
                     }
                 }
 
@@ -1341,7 +1341,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using HydFreeOutfalls relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
         {
             get
@@ -1356,7 +1356,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Hydraulic free outfall and storage site records link through
                         // FID_FEATURE; the outfall computation tables link through FID_OUTFALL.
-                        collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
+                        collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1368,7 +1368,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using HydOutfalls relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_HYD_OUTFALL", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_HYD_OUTFALL", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydOutfall> HydOutfalls
         {
             get
@@ -1383,7 +1383,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // HydOutfalls links through FID_OUTFALL, unlike HydFreeOutfalls and
                         // HydStorageSites, which use FID_FEATURE.
-                        collectionHydOutfalls = Get<HydOutfall, FeatureItemCollection<HydOutfall>>(Connection, "WW_HYD_OUTFALL", "FID_OUTFALL", FID);
+                        collectionHydOutfalls = FeatureItem.Get<HydOutfall, FeatureItemCollection<HydOutfall>>(Connection, "WW_HYD_OUTFALL", "FID_OUTFALL", FID);
                     }
                 }
 
@@ -1395,7 +1395,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using HydStorageSites relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydStorageSite> HydStorageSites
         {
             get
@@ -1408,7 +1408,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
+                        collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1420,7 +1420,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using ImportedFeatures relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -1433,7 +1433,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+                        collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1445,7 +1445,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using Maintenances relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
@@ -1458,7 +1458,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+                        collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1470,7 +1470,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using Markers relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Marker> Markers
         {
             get
@@ -1483,7 +1483,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+                        collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1505,7 +1505,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!ConcessionaireFID.HasValue)
                     return null;
                 else
-                    return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
             }
         }
 
@@ -1523,7 +1523,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!EnvParametersFID.HasValue)
                     return null;
                 else
-                    return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                    return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
 
@@ -1542,7 +1542,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!InstallerFID.HasValue)
                     return null;
                 else
-                    return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
             }
         }
 
@@ -1560,7 +1560,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!LocationFID.HasValue)
                     return null;
                 else
-                    return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                    return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -1578,7 +1578,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!MaintenanceFID.HasValue)
                     return null;
                 else
-                    return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
             }
         }
 
@@ -1595,7 +1595,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!OperatorFID.HasValue)
                     return null;
                 else
-                    return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
             }
         }
 
@@ -1612,7 +1612,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if(!OwnerFID.HasValue)
                     return null;
                 else
-                    return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
             }
         }
 
@@ -1620,7 +1620,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using OutfallComputations relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_OUTFALL_COMPUTATION", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_OUTFALL_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<OutfallComputation> OutfallComputations
         {
             get
@@ -1633,7 +1633,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     }
                     else
                     {
-                        collectionOutfallComputations = Get<OutfallComputation, FeatureItemCollection<OutfallComputation>>(Connection, "WW_OUTFALL_COMPUTATION", "FID_OUTFALL", FID);
+                        collectionOutfallComputations = FeatureItem.Get<OutfallComputation, FeatureItemCollection<OutfallComputation>>(Connection, "WW_OUTFALL_COMPUTATION", "FID_OUTFALL", FID);
                     }
                 }
 
@@ -1645,7 +1645,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using SiteObservations relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<WWSiteObservation> SiteObservations
         {
             get
@@ -1660,7 +1660,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Site observations come from WW_SITE_OBSERVE with the generic FID_FEATURE
                         // key, so the query is filtered only by the FID, not by the feature class.
-                        collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
+                        collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1672,7 +1672,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using StorSiteComputations relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<StorSiteComputation> StorSiteComputations
         {
             get
@@ -1687,7 +1687,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Storage site computations link through FID_FEATURE, unlike the other two
                         // computation tables, which use FID_OUTFALL.
-                        collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
+                        collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
                     }
                 }
 
@@ -1699,7 +1699,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Collection of all related features, using SubDrainAreas relation.
         /// </summary>
         [NotNull]
-        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Components)]
+        [ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get
@@ -1715,7 +1715,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         // Sub drain areas link through FID_END_POINT_ATTR, not FID_FEATURE or
                         // FID_OUTFALL like the other child tables, so changing the column here
                         // changes which areas count as draining to this outfall.
-                        collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+                        collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
                     }
                 }
 

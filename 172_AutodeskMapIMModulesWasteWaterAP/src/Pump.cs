@@ -5,6 +5,7 @@ using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
+using RelationType = Autodesk.Map.IM.Modules.Common.API.RelationType;
 using Autodesk.Map.IM.Utilities;
 
 using JetBrains.Annotations;
@@ -1024,7 +1025,7 @@ public class Pump : NodeFeature
     /// Gets the related HydFreeOutfalls
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
     {
         get
@@ -1057,7 +1058,7 @@ public class Pump : NodeFeature
     /// Gets the related HydPumps
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_HYD_PUMP", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_HYD_PUMP", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<HydPump> HydPumps
     {
         get
@@ -1084,7 +1085,7 @@ public class Pump : NodeFeature
     /// Gets the related HydStorageSites
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<HydStorageSite> HydStorageSites
     {
         get
@@ -1108,7 +1109,7 @@ public class Pump : NodeFeature
     /// Gets the related ImportedFeatures
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<ImportedFeature> ImportedFeatures
     {
         get
@@ -1132,7 +1133,7 @@ public class Pump : NodeFeature
     /// Gets the related Maintenances
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<Maintenance> Maintenances
     {
         get
@@ -1156,7 +1157,7 @@ public class Pump : NodeFeature
     /// Gets the related Markers
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_MARKER", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<Marker> Markers
     {
         get
@@ -1337,7 +1338,7 @@ public class Pump : NodeFeature
     /// Gets the related PumpComputations
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_PUMP_COMPUTATION", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_PUMP_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<PumpComputation> PumpComputations
     {
         get
@@ -1365,7 +1366,7 @@ public class Pump : NodeFeature
     /// Gets the related SiteObservations
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<WWSiteObservation> SiteObservations
     {
         get
@@ -1389,7 +1390,7 @@ public class Pump : NodeFeature
     /// Gets the related StorSiteComputations
     /// </summary>
     [NotNull]
-    [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.ManyToOne)]
+    [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
     public FeatureItemCollection<StorSiteComputation> StorSiteComputations
     {
         get

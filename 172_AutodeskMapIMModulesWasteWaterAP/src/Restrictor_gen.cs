@@ -8,6 +8,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     using Autodesk.Map.IM.Collections;
     using Autodesk.Map.IM.Utilities;
     using Autodesk.Map.IM.Data;
+    using RelationType = Autodesk.Map.IM.Modules.Common.API.RelationType;
     using Autodesk.Map.IM.Modules.Common.API;
     using PlaneGeometry;
     using Exception;

@@ -703,7 +703,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// </summary>
 		/// <returns>A FeatureItemCollection containing all the HydFreeOutfall features related to this parent Feature</returns>
 		[NotNull]
-		[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
 		{
 			get
@@ -723,7 +723,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Loads the child rows whose FID_FEATURE equals this feature's FID. With
 						// no matching rows the result is an empty collection, which is why the
 						// property is marked NotNull.
-						collectionHydFreeOutfalls = Get<HydFreeOutfall,FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
+						collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall,FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID);
           }
         }
 
@@ -743,7 +743,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// </summary>
 		/// <returns>A FeatureItemCollection containing all the HydStorageSite features related to this parent Feature</returns>
 		[NotNull]
-		[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<HydStorageSite> HydStorageSites
 		{
 			get
@@ -758,7 +758,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           {
 						// Filters on FID_FEATURE equal to this FID. The result is kept until the
 						// cached field is cleared.
-						collectionHydStorageSites = Get<HydStorageSite,FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
+						collectionHydStorageSites = FeatureItem.Get<HydStorageSite,FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID);
           }
         }
 
@@ -778,7 +778,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// </summary>
 		/// <returns>A FeatureItemCollection containing all the ImportedFeature features related to this parent Feature</returns>
 		[NotNull]
-		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
 			get
@@ -793,7 +793,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           }
           else
           {
-						collectionImportedFeatures = Get<ImportedFeature,FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
+						collectionImportedFeatures = FeatureItem.Get<ImportedFeature,FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID);
           }
         }
 
@@ -824,7 +824,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         
           // Unlike the child collections, this is not cached. Each read runs a new lookup by the
           // current EnvParametersFID, so a changed key takes effect at once.
-          return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+          return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
 			}
 		}
 
@@ -845,7 +845,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 				}
         
           // Looked up again on every read. Repeated access inside a loop queries each time.
-          return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+          return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
 			}
 		}
 
@@ -864,7 +864,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// </summary>
 		/// <returns>A FeatureItemCollection containing all the WWSiteObservation features related to this parent Feature</returns>
 		[NotNull]
-		[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<WWSiteObservation> SiteObservations
 		{
 			get
@@ -880,7 +880,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           else
           {
 						// Site observations are matched on FID_FEATURE equal to this FID.
-						collectionSiteObservations = Get<WWSiteObservation,FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
+						collectionSiteObservations = FeatureItem.Get<WWSiteObservation,FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID);
           }
         }
 
@@ -900,7 +900,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 		/// </summary>
 		/// <returns>A FeatureItemCollection containing all the StorSiteComputation features related to this parent Feature</returns>
 		[NotNull]
-		[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.Composition)]
+		[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
 		public FeatureItemCollection<StorSiteComputation> StorSiteComputations
 		{
 			get
@@ -916,7 +916,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
           else
           {
 						// Computations are matched on FID_FEATURE equal to this FID.
-						collectionStorSiteComputations = Get<StorSiteComputation,FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
+						collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation,FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID);
           }
         }
 

@@ -627,7 +627,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     // bound as a parameter.
                     string whereClause = string.Format(CultureInfo.InvariantCulture, whereImportedFeature, fcNameImportedFeature, fieldNameInspectionFID, fieldNameFID, parameterName);
                     var fcInspections = Connection.FeatureClasses.Get("WW_INSPECTION");
-                    FeatureList inspections = fcInspections.GetFeatures(whereClause, new[] { new DataParameter(parameterName, DbDataType.Long, FID, ParameterDirection.Input) });
+                    FeatureList inspections = fcInspections.GetFeatures(whereClause, new[] { new DataParameter(parameterName, DbDataType.Int64, FID, ParameterDirection.Input) });
                     var resultList = new List<SectionInspection>(inspections.Count);
                     foreach (Feature inspection in inspections)
                     {
@@ -3569,7 +3569,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_ANODE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_ANODE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Anode> Anodes
         {
             get
@@ -3598,7 +3598,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_CASING", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_CASING", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Casing> Casings
         {
             get
@@ -3622,7 +3622,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_FILM_FEATURE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_FILM_FEATURE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<FilmFeature> FilmFeatures
         {
             get
@@ -3647,7 +3647,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
         {
             get
@@ -3671,7 +3671,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_HYD_SECTION", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_HYD_SECTION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydSection> HydSections
         {
             get
@@ -3695,7 +3695,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<HydStorageSite> HydStorageSites
         {
             get
@@ -3719,7 +3719,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -3743,7 +3743,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
@@ -3958,7 +3958,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_SECTION_CLASSIFICATION", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_SECTION_CLASSIFICATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SectionClassification> SectionClassifications
         {
             get
@@ -3982,7 +3982,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_SECTION_COMPUTATION", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_SECTION_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SectionComputation> SectionComputations
         {
             get
@@ -4006,7 +4006,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_SECTION_OBSERVE", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_SECTION_OBSERVE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SectionObservation> SectionObservations
         {
             get
@@ -4030,7 +4030,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_SECTION_REHABILITATION", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_SECTION_REHABILITATION", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SectionRehabilitation> SectionRehabilitations
         {
             get
@@ -4054,7 +4054,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// If you changed the geometry outside an editing session, you must call <see cref="FeatureCache.ClearFeatureCache"/>
         /// to update the child relation.
         /// </summary>
-        [NotNull, ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Rel1ToN)]
+        [NotNull, ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get

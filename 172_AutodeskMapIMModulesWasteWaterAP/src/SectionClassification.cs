@@ -14,6 +14,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     /// </summary>
     [FeatureItem("WW_SECTION_CLASSIFICATION")]
     public class SectionClassification : Classification {
+        private Attributes Attributes => Feature.Attributes;
+
         /// <summary>
         /// Must match the class name in the FeatureItem attribute above. IsValidFeatureClass and
         /// IsValidFeature compare against it ordinally, so any difference in case makes every

@@ -82,7 +82,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     return null;
                 }
 
-                HashSet<long> sectionsFIDs = new HashSet<long>(Sections.Count);
+                var sectionsFIDs = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(Sections.Count);
                 foreach (IFeatureItem item in Sections)
                 {
                     Section section = (Section)item;

@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Graphic.ShapeType;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Exception;
@@ -493,7 +492,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets Covers1.
         /// </summary>
-        [NotNull, ChildRelation("WW_COVER", "FID", "FID", RelationType.Aggregation)]
+        [NotNull, ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers1
         {
             get
@@ -515,7 +514,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 						// Covers are matched on the FID_FEATURE_1 column of WW_COVER against this
 						// tank's FID. Covers2 uses FID_FEATURE_2 instead, so a cover appears in
 						// one list or the other depending on which column holds the FID.
-						collectionCovers1 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
+						collectionCovers1 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_1", FID);
 					}
                 }
                 return collectionCovers1;
@@ -531,7 +530,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets Covers2.
         /// </summary>
-        [NotNull, ChildRelation("WW_COVER", "FID", "FID", RelationType.Aggregation)]
+        [NotNull, ChildRelation("WW_COVER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Cover> Covers2
         {
             get
@@ -548,7 +547,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					{
 						// This matches on FID_FEATURE_2, which is the only difference from
 						// Covers1.
-						collectionCovers2 = Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
+						collectionCovers2 = FeatureItem.Get<Cover, FeatureItemCollection<Cover>>(Connection, "WW_COVER", "FID_FEATURE_2", FID);
 					}
                 }
                 return collectionCovers2;
@@ -564,7 +563,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets Maintenances.
         /// </summary>
-        [NotNull, ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Aggregation)]
+        [NotNull, ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Maintenance> Maintenances
         {
             get
@@ -581,7 +580,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					{
 						// Maintenance rows are found through their FID_FEATURE column equal to
 						// this tank's FID. The result is cached in the field after the first read.
-						collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
+						collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID);
 					}
                 }
                 return collectionMaintenances;
@@ -597,7 +596,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets Markers.
         /// </summary>
-        [NotNull, ChildRelation("WW_MARKER", "FID", "FID", RelationType.Aggregation)]
+        [NotNull, ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<Marker> Markers
         {
             get
@@ -613,7 +612,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					{
 						// Markers are found through their FID_FEATURE column equal to this tank's
 						// FID, and the result is cached after the first read.
-						collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
+						collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID);
 					}
                 }
                 return collectionMarkers;
@@ -638,7 +637,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     // The lookup uses the current FID attribute value, so changing
                     // ConcessionaireFID changes what the next read returns.
-                    return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
                 }
             }
         }
@@ -659,7 +658,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 else
                 {
-                    return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
                 }
             }
         }
@@ -680,7 +679,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 else
                 {
-                    return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
                 }
             }
         }
@@ -701,7 +700,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 else
                 {
-                    return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
                 }
             }
         }
@@ -722,7 +721,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 }
                 else
                 {
-                    return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                    return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
                 }
             }
         }
@@ -736,7 +735,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Gets SubDrainAreas.
         /// </summary>
-        [NotNull, ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.Aggregation)]
+        [NotNull, ChildRelation("WW_SUB_DRAIN_AREA", "FID", "FID", RelationType.OneToMany)]
         public FeatureItemCollection<SubDrainArea> SubDrainAreas
         {
             get
@@ -753,7 +752,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 					{
 						// Sub drain areas link to this tank through their FID_END_POINT_ATTR
 						// column, not through an FID_FEATURE column like the other child lists.
-						collectionSubDrainAreas = Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
+						collectionSubDrainAreas = FeatureItem.Get<SubDrainArea, FeatureItemCollection<SubDrainArea>>(Connection, "WW_SUB_DRAIN_AREA", "FID_END_POINT_ATTR", FID);
 					}
                 }
                 return collectionSubDrainAreas;

@@ -14,6 +14,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
     {
         private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SubDrainArea));
 
+        private const string FIELD_FID = ATTRIBUTE_FID;
+
         /// <summary>
         /// The feature is expected to belong to WW_SUB_DRAIN_AREA; IsValidFeatureClass below checks
         /// the class name.
@@ -1208,7 +1210,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Never returns null: either a cached, freshly queried or empty collection is handed back.
         /// </summary>
-        [NotNull, ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, FIELD_FID, FIELD_FID, RelationType.Auto)]
+        [NotNull, ChildRelation(ImportedFeature.FEATURE_CLASS_NAME, FIELD_FID, FIELD_FID, RelationType.OneToMany)]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
             get
@@ -1227,7 +1229,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                     {
                         // Imported records are matched on their FID_FEATURE column against this
                         // area's FID.
-                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, ImportedFeature.FEATURE_CLASS_NAME, ImportedFeature.FIELD_FID_FEATURE,
+                        collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, ImportedFeature.FEATURE_CLASS_NAME, ImportedFeature.ATTRIBUTE_FID_FEATURE,
                             FID);
                     }
                 }

@@ -257,7 +257,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type DischargeComputation
         /// </value>
-        [ChildRelation(DischargeComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(DischargeComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<DischargeComputation> DischargeComputations
         {
@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type FreeOutfallComputation
         /// </value>
-        [ChildRelation(FreeOutfallComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(FreeOutfallComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<FreeOutfallComputation> FreeOutfallComputations
         {
@@ -322,7 +322,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type ManholeComputation
         /// </value>
-        [ChildRelation(ManholeComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(ManholeComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<ManholeComputation> ManholeComputations
         {
@@ -351,7 +351,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type OutfallComputation
         /// </value>
-        [ChildRelation(OutfallComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(OutfallComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<OutfallComputation> OutfallComputations
         {
@@ -380,7 +380,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type PumpComputation
         /// </value>
-        [ChildRelation(PumpComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(PumpComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<PumpComputation> PumpComputations
         {
@@ -409,7 +409,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type SectionComputation
         /// </value>
-        [ChildRelation(SectionComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(SectionComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<SectionComputation> SectionComputations
         {
@@ -438,7 +438,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type StorSiteComputation
         /// </value>
-        [ChildRelation(StorSiteComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(StorSiteComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<StorSiteComputation> StorSiteComputations
         {
@@ -492,7 +492,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <value>
         /// Collection of child of type ValveComputation
         /// </value>
-        [ChildRelation(ValveComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.Composition)]
+        [ChildRelation(ValveComputation.FEATURE_CLASS_NAME, Constants.ATTRIBUTE_FID, Constants.ATTRIBUTE_FID, RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<ValveComputation> ValveComputations
         {

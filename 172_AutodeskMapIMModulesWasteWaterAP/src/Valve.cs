@@ -402,7 +402,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID</para>
         /// </summary>
-        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
         {
@@ -419,7 +419,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionHydFreeOutfalls = new FeatureItemCollection<HydFreeOutfall>(Connection);
                     }
                     else
-                    { collectionHydFreeOutfalls = Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID); }
+                    { collectionHydFreeOutfalls = FeatureItem.Get<HydFreeOutfall, FeatureItemCollection<HydFreeOutfall>>(Connection, "WW_HYD_FREE_OUTFALL", "FID_FEATURE", FID); }
                 }
                 // The result is never null, whichever branch ran.
                 return collectionHydFreeOutfalls;
@@ -433,7 +433,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID</para>
         /// </summary>
-        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<HydStorageSite> HydStorageSites
         {
@@ -449,7 +449,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionHydStorageSites = new FeatureItemCollection<HydStorageSite>(Connection);
                     }
                     else
-                    { collectionHydStorageSites = Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID); }
+                    { collectionHydStorageSites = FeatureItem.Get<HydStorageSite, FeatureItemCollection<HydStorageSite>>(Connection, "WW_HYD_STORAGE_SITE", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null, as the NotNull attribute promises.
                 return collectionHydStorageSites;
@@ -463,7 +463,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_VALVE</para>
         /// </summary>
-        [ChildRelation("WW_HYD_VALVE", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_HYD_VALVE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<HydValve> HydValves
         {
@@ -478,7 +478,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionHydValves = new FeatureItemCollection<HydValve>(Connection);
                     }
                     else
-                    { collectionHydValves = Get<HydValve, FeatureItemCollection<HydValve>>(Connection, "WW_HYD_VALVE", "FID_VALVE", FID); }
+                    { collectionHydValves = FeatureItem.Get<HydValve, FeatureItemCollection<HydValve>>(Connection, "WW_HYD_VALVE", "FID_VALVE", FID); }
                 }
                 return collectionHydValves;
             }
@@ -491,7 +491,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_FEATURE</para>
         /// </summary>
-        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<ImportedFeature> ImportedFeatures
         {
@@ -507,7 +507,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionImportedFeatures = new FeatureItemCollection<ImportedFeature>(Connection);
                     }
                     else
-                    { collectionImportedFeatures = Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID); }
+                    { collectionImportedFeatures = FeatureItem.Get<ImportedFeature, FeatureItemCollection<ImportedFeature>>(Connection, "WW_IMPORTED_FEATURE", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null.
                 return collectionImportedFeatures;
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_FEATURE</para>
         /// </summary>
-        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<Maintenance> Maintenances
         {
@@ -536,7 +536,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionMaintenances = new FeatureItemCollection<Maintenance>(Connection);
                     }
                     else
-                    { collectionMaintenances = Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID); }
+                    { collectionMaintenances = FeatureItem.Get<Maintenance, FeatureItemCollection<Maintenance>>(Connection, "WW_MAINTENANCE", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null.
                 return collectionMaintenances;
@@ -550,7 +550,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_FEATURE</para>
         /// </summary>
-        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<Marker> Markers
         {
@@ -565,7 +565,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionMarkers = new FeatureItemCollection<Marker>(Connection);
                     }
                     else
-                    { collectionMarkers = Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID); }
+                    { collectionMarkers = FeatureItem.Get<Marker, FeatureItemCollection<Marker>>(Connection, "WW_MARKER", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null.
                 return collectionMarkers;
@@ -579,7 +579,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_FEATURE</para>
         /// </summary>
-        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<WWSiteObservation> SiteObservations
         {
@@ -595,7 +595,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionSiteObservations = new FeatureItemCollection<WWSiteObservation>(Connection);
                     }
                     else
-                    { collectionSiteObservations = Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID); }
+                    { collectionSiteObservations = FeatureItem.Get<WWSiteObservation, FeatureItemCollection<WWSiteObservation>>(Connection, "WW_SITE_OBSERVE", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null.
                 return collectionSiteObservations;
@@ -609,7 +609,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_FEATURE</para>
         /// </summary>
-        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<StorSiteComputation> StorSiteComputations
         {
@@ -624,7 +624,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionStorSiteComputations = new FeatureItemCollection<StorSiteComputation>(Connection);
                     }
                     else
-                    { collectionStorSiteComputations = Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID); }
+                    { collectionStorSiteComputations = FeatureItem.Get<StorSiteComputation, FeatureItemCollection<StorSiteComputation>>(Connection, "WW_STOR_SITE_COMPUTATION", "FID_FEATURE", FID); }
                 }
                 // The result is always non-null.
                 return collectionStorSiteComputations;
@@ -658,7 +658,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 if (ConcessionaireFID == null) return null;
                 // The lookup goes by the key's value in WW_CONTACT. The same table also backs the
                 // installer, maintenance, operator and owner contacts, each through its own key.
-                return Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", ConcessionaireFID.Value);
             }
         }
 
@@ -678,7 +678,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset EnvParametersFID returns null without a query.
                 if (EnvParametersFID == null) return null;
                 // This is not cached: every access fetches from WW_ENV_PARAMETERS again.
-                return Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
+                return FeatureItem.Get<EnvParameters>(Connection, "WW_ENV_PARAMETERS", EnvParametersFID.Value);
             }
         }
 
@@ -698,7 +698,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset InstallerFID yields null with no query.
                 if (InstallerFID == null) return null;
                 // A fresh lookup in WW_CONTACT runs on every read.
-                return Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", InstallerFID.Value);
             }
         }
 
@@ -718,7 +718,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset LocationFID yields null without querying.
                 if (LocationFID == null) return null;
                 // The location is fetched again on every read and is never cached.
-                return Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
+                return FeatureItem.Get<Location>(Connection, "WW_LOCATION", LocationFID.Value);
             }
         }
 
@@ -739,7 +739,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // null key gives a null contact.
                 if (MaintenanceFID == null) return null;
                 // A fresh WW_CONTACT lookup runs on each access.
-                return Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", MaintenanceFID.Value);
             }
         }
 
@@ -759,7 +759,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset ManufacturerFID yields null without querying.
                 if (ManufacturerFID == null) return null;
                 // The manufacturer is fetched again on every access.
-                return Get<Manufacturer>(Connection, "WW_MANUFACTURER", ManufacturerFID.Value);
+                return FeatureItem.Get<Manufacturer>(Connection, "WW_MANUFACTURER", ManufacturerFID.Value);
             }
         }
 
@@ -779,7 +779,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset OperatorFID yields null with no query.
                 if (OperatorFID == null) return null;
                 // Each access runs a new WW_CONTACT lookup.
-                return Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OperatorFID.Value);
             }
         }
 
@@ -799,7 +799,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // An unset OwnerFID yields null with no query.
                 if (OwnerFID == null) return null;
                 // Each access runs a new WW_CONTACT lookup.
-                return Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
+                return FeatureItem.Get<Contact>(Connection, "WW_CONTACT", OwnerFID.Value);
             }
         }
 
@@ -810,7 +810,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <para>SourceFK:    FID</para>
         /// <para>TargetKey:   FID_VALVE</para>
         /// </summary>
-        [ChildRelation("WW_VALVE_COMPUTATION", "FID", "FID", RelationType.BeadedRelation)]
+        [ChildRelation("WW_VALVE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
         [NotNull]
         public FeatureItemCollection<ValveComputation> ValveComputations
         {
@@ -830,7 +830,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         collectionValveComputations = new FeatureItemCollection<ValveComputation>(Connection);
                     }
                     else
-                    { collectionValveComputations = Get<ValveComputation, FeatureItemCollection<ValveComputation>>(Connection, "WW_VALVE_COMPUTATION", "FID_VALVE", FID); }
+                    { collectionValveComputations = FeatureItem.Get<ValveComputation, FeatureItemCollection<ValveComputation>>(Connection, "WW_VALVE_COMPUTATION", "FID_VALVE", FID); }
                 }
                 // This never returns null, which matches the NotNull contract: either the cached
                 // instance or the one just created.
@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// <summary>
         /// Checks whether the provided feature is of type <see cref="Valve" />
         /// </summary>
-        public static bool IsValidFeature(Map.IM.Data.Feature feature)
+        public static bool IsValidFeature(Autodesk.Map.IM.Data.Feature feature)
         {
             // A null feature is reported as not a valve rather than throwing, so callers can pass
             // lookup results straight in. The debug message is the only trace of that case.

@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the calculation (n:1).
         /// </summary>
         [CanBeNull]
-        [ParentRelation(Calculation.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID_CALCULATION)]
+        [ParentRelation(Calculation.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID_CALCULATION)]
         public Calculation Calculation
         {
             get
@@ -364,7 +364,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the target values (n:1).
         /// </summary>
         [CanBeNull]
-        [ParentRelation(TargetValues.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID_TARGET_VALUES)]
+        [ParentRelation(TargetValues.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID_TARGET_VALUES)]
         public TargetValues TargetValues
         {
             get
@@ -383,7 +383,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// Gets the valve (n:1).
         /// </summary>
         [CanBeNull]
-        [ParentRelation(Valve.FEATURE_CLASS_NAME, Feature.ATTRIBUTE_FID, ATTRIBUTE_FID_VALVE)]
+        [ParentRelation(Valve.FEATURE_CLASS_NAME, FeatureItem.ATTRIBUTE_FID, ATTRIBUTE_FID_VALVE)]
         public Valve Valve
         {
             get

@@ -428,7 +428,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 					FeatureClass inspectionFeatureClass = Connection.FeatureClasses.Get("WW_INSPECTION");
 					// The parameter name must match the ":FidSite" placeholder built above.
 					// Renaming one without the other breaks the query.
-					FeatureList inspections = inspectionFeatureClass.GetFeatures(query, new DataParameter[] { new DataParameter("FidSite", DbDataType.Integer, FID, ParameterDirection.Input) });
+					FeatureList inspections = inspectionFeatureClass.GetFeatures(query, new DataParameter[] { new DataParameter("FidSite", DbDataType.Int32, FID, ParameterDirection.Input) });
 					List<WWSiteInspection> wwSiteInspections = new List<WWSiteInspection>(inspections.Count);
 					foreach (Feature inspection in inspections)
 					{
@@ -1997,7 +1997,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="AccumulationBasin"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="AccumulationBasin"/> collection.</value>
-		[ChildRelation("WW_ACC_BASIN", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_ACC_BASIN", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<AccumulationBasin> AccumulationBasins
 		{
@@ -2025,7 +2025,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="CoalescenceSep"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="CoalescenceSep"/> collection.</value>
-		[ChildRelation("WW_COALESCENCE_SEP", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_COALESCENCE_SEP", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<CoalescenceSep> CoalescenceSeps
 		{
@@ -2049,7 +2049,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="EmulsionSplit"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="EmulsionSplit"/> collection.</value>
-		[ChildRelation("WW_EMULSION_SPLIT", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_EMULSION_SPLIT", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<EmulsionSplit> EmulsionSplits
 		{
@@ -2073,7 +2073,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="GreaseTrap"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="GreaseTrap"/> collection.</value>
-		[ChildRelation("WW_GREASE_TRAP", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_GREASE_TRAP", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<GreaseTrap> GreaseTraps
 		{
@@ -2097,7 +2097,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="GritChamber"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="GritChamber"/> collection.</value>
-		[ChildRelation("WW_GRIT_CHAMBER", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_GRIT_CHAMBER", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<GritChamber> GritChambers
 		{
@@ -2121,7 +2121,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="HydFreeOutfall"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="HydFreeOutfall"/> collection.</value>
-		[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_HYD_FREE_OUTFALL", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<HydFreeOutfall> HydFreeOutfalls
 		{
@@ -2148,7 +2148,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="HydStorageSite"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="HydStorageSite"/> collection.</value>
-		[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_HYD_STORAGE_SITE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<HydStorageSite> HydStorageSites
 		{
@@ -2172,7 +2172,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="ImportedFeature"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="ImportedFeature"/> collection.</value>
-		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_IMPORTED_FEATURE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<ImportedFeature> ImportedFeatures
 		{
@@ -2198,7 +2198,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="Maintenance"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="Maintenance"/> collection.</value>
-		[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_MAINTENANCE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<Maintenance> Maintenances
 		{
@@ -2223,7 +2223,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="Marker"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="Marker"/> collection.</value>
-		[ChildRelation("WW_MARKER", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_MARKER", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<Marker> Markers
 		{
@@ -2248,7 +2248,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="MiscPlant"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="MiscPlant"/> collection.</value>
-		[ChildRelation("WW_MISC_PLANT", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_MISC_PLANT", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<MiscPlant> MiscPlants
 		{
@@ -2272,7 +2272,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="Neutralizer"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="Neutralizer"/> collection.</value>
-		[ChildRelation("WW_NEUTRALIZER", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_NEUTRALIZER", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<Neutralizer> Neutralizers
 		{
@@ -2296,7 +2296,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="OilWaterSep"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="OilWaterSep"/> collection.</value>
-		[ChildRelation("WW_OIL_WATER_SEP", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_OIL_WATER_SEP", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<OilWaterSep> OilWaterSeps
 		{
@@ -2528,7 +2528,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="SiteLine"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="SiteLine"/> collection.</value>
-		[ChildRelation("WW_SITE_LINE", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_SITE_LINE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<SiteLine> SiteLines
 		{
@@ -2553,7 +2553,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="WWSiteObservation"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="WWSiteObservation"/> collection.</value>
-		[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_SITE_OBSERVE", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<WWSiteObservation> SiteObservations
 		{
@@ -2580,7 +2580,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="SitePoint"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="SitePoint"/> collection.</value>
-		[ChildRelation("WW_SITE_POINT", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_SITE_POINT", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<SitePoint> SitePoints
 		{
@@ -2605,7 +2605,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="SitePolygon"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="SitePolygon"/> collection.</value>
-		[ChildRelation("WW_SITE_POLYGON", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_SITE_POLYGON", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<SitePolygon> SitePolygons
 		{
@@ -2631,7 +2631,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="WWSiteRehabilitation"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="WWSiteRehabilitation"/> collection.</value>
-		[ChildRelation("WW_SITE_REHABILITATION", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_SITE_REHABILITATION", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<WWSiteRehabilitation> SiteRehabilitations
 		{
@@ -2657,7 +2657,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="Starch"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="Starch"/> collection.</value>
-		[ChildRelation("WW_STARCH", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_STARCH", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<Starch> Starchs
 		{
@@ -2682,7 +2682,7 @@ and i.{2} = :{3})", "WW_IMPORTED_FEATURE", "FID_INSPECTION", "FID_FEATURE", "Fid
 		/// Gets a collection of <see cref="StorSiteComputation"/> ordered by the key field.
 		/// </summary>
 		/// <value>The child <see cref="StorSiteComputation"/> collection.</value>
-		[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.Dependent)]
+		[ChildRelation("WW_STOR_SITE_COMPUTATION", "FID", "FID", RelationType.OneToMany)]
 		[NotNull]
 		public FeatureItemCollection<StorSiteComputation> StorSiteComputations
 		{

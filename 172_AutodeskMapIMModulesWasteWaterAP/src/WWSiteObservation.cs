@@ -136,6 +136,18 @@ public class WWSiteObservation : Observation
         set => throw new NotSupportedException();
     }
 
+    public override long? PositionFrom
+    {
+        get => throw new NotSupportedException();
+        set => throw new NotSupportedException();
+    }
+
+    public override long? PositionTo
+    {
+        get => throw new NotSupportedException();
+        set => throw new NotSupportedException();
+    }
+
     [FeatureAttribute(ATTRIBUTE_CLASS_VALUES_WRITE_PROTECTED)]
     [AttributeValidationRule(FEATURE_CLASS_NAME, ATTRIBUTE_CLASS_VALUES_WRITE_PROTECTED)]
     public bool? ClassificationValuesWriteProtected

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Exceptions;
 using JetBrains.Annotations;
 using log4net;
 using Attribute = Autodesk.Map.IM.Data.Attribute;

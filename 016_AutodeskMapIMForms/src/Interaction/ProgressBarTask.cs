@@ -48,7 +48,23 @@ public class ProgressBarTask : Autodesk.Map.IM.Data.Util.IStatusDisplay
     /// <summary>
     /// Set when the user cancels on the page; the task reads it and stops.
     /// </summary>
-    public bool Cancel { get; set; }
+    public bool Cancel
+    {
+        get => mCancel;
+        set
+        {
+            mCancel = value;
+            if (value)
+                Canceled?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    private bool mCancel;
+
+    /// <summary>
+    /// Raised when the user cancels on the page (171's progress bar waits there for its worker).
+    /// </summary>
+    public event EventHandler Canceled;
 
     /// <summary>
     /// Raised on each post of the progress page, so the task can bring Status and Percentage

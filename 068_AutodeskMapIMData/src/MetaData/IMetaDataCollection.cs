@@ -19,6 +19,11 @@ namespace Autodesk.Map.IM.Data.MetaData
         void LoadLazyValues(MetaDataEntry entry);
 
         /// <summary>
+        /// Reset the status of the metadata collection.
+        /// </summary>
+        void Reset();
+
+        /// <summary>
         /// Called before an attribute value changes so the owning list can move the entry between
         /// index keys.
         /// </summary>

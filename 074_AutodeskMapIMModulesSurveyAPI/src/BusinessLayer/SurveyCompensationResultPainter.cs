@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 
          // Results exist only after the compensation step with heights enabled; otherwise
          // NoCompensationDoneException is thrown.
-         if (calculationProject.CurrentCalculationStep < SurveyCalculationProject.SurveyCalculationStep.Compensation ||
+         if (calculationProject.CurrentCalculationStep < CalculationSteps.CalculateProject ||
               !calculationProject.CalculateHeights)
             throw new Exceptions.NoCompensationDoneException();
 
@@ -387,7 +387,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             throw new ArgumentNullException("connection", Resources.NullTBSurveyUserForConnecting);
 
          // Results exist only after the compensation step with plan positions enabled.
-         if (calculationProject.CurrentCalculationStep < SurveyCalculationProject.SurveyCalculationStep.Compensation ||
+         if (calculationProject.CurrentCalculationStep < CalculationSteps.CalculateProject ||
               !calculationProject.CalculatePlanimetry)
             throw new Exceptions.NoCompensationDoneException();
 

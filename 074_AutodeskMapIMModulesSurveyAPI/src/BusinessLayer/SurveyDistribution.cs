@@ -11,8 +11,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Graphic.HandlerManagers;
-using Autodesk.Map.IM.Graphic.NetWrapper;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;

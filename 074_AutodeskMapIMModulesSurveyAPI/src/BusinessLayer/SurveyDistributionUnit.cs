@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Tools.DataValidation;
-using Autodesk.Map.IM.Util.Application;
-using Autodesk.Map.IM.Util.Legacy;
 using Autodesk.Map.IM.Modules.Survey.API;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Forms;
@@ -12,7 +10,6 @@ using Autodesk.Map.IM.Forms;
 
 using Autodesk.Map.IM.Modules.Survey.API.Util.Layers;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
-using filterData = Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveyFilterAttributeData;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;

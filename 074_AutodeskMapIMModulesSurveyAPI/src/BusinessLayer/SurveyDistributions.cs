@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 using Autodesk.Map.IM.Modules.Survey.API.Util.Layers;
 using Autodesk.Map.IM.Tools;
-using Autodesk.Map.IM.Util.Application;
 using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer

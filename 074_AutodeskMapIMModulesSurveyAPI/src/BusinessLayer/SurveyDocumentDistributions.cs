@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Modules.Survey.API;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Gets a list of the surveydocumnetdistributions for a project and a surveyfieldcodelist.
     /// This object serves as an in-memory setting for specifying survey reference documents create via a fieldcodelist.

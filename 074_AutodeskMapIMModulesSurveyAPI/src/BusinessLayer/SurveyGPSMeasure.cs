@@ -89,8 +89,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             // parent and is added to its element list.
             SurveyMeasure sMeasure = SurveyMeasure.Create(connection, false);
             sMeasure.ParentSession = session;
-            sMeasure.TypeID = (int)ObservationTypes.GPSObservation;
-            sMeasure.SubTypeID = (int)ObservationSubTypes.pointingLateral;
+            sMeasure.TypeID = (int)SurveyMeasureType.GPS;
+            sMeasure.SubTypeID = (int)SurveyMeasureSubType.NormalMeasurement;
             // FieldPoint returns surFieldPoint, which was set just above, so the measure is linked
             // to the new point.
             sMeasure.FieldPointFID = FieldPoint.FID;

@@ -9,7 +9,6 @@ using Autodesk.Map.IM.Modules.Survey.API.Util.Layers;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Collections;
-using Autodesk.Map.IM.Modules.Survey.PointCalculation.DataStructure;
 using Autodesk.Map.IM.Graphic;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer

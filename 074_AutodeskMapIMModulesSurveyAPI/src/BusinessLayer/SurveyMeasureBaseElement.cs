@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                     case SurveyMeasureElementType.HeightAboveSea:
                         return MeasuringUnitType.Length;
                 }
-                return MeasuringUnitType.None;
+                return MeasuringUnitType.Unknown;
             }
         }
 

@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
               // The bearing is computed in degrees and then converted to the connection's angle
               // unit, so stored orientations follow the user's angle setting.
               var newOrientation = SurveyConvert.CalculateBearing(standEast, standNorth, targetEast, targetNorth);
-              newOrientation = Conversion.FromUnitToUnit(newOrientation, MeasuringUnit.UnitToDegree, Connection.GetUnit(MeasuringUnitType.Angle));
+              newOrientation = Conversion.FromUnitToUnit(newOrientation, MeasuringUnit.DegreeClockwise, Connection.GetUnit(MeasuringUnitType.Angle));
 
               var newLinePoint = SurveyNetplanPoint.Create(Connection);
               newLinePoint.LineFID = this.surNetplanLine.FID;
@@ -385,8 +385,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
       double returnOrienation = SurveyConvert.CalculateReturnBearing(newOrientation);
 
       MeasuringUnit angleUnit = Connection.GetUnit(MeasuringUnitType.Angle);
-      newOrientation = Conversion.FromUnitToUnit(newOrientation, MeasuringUnit.UnitToDegree, angleUnit);
-      returnOrienation = Conversion.FromUnitToUnit(returnOrienation, MeasuringUnit.UnitToDegree, angleUnit);
+      newOrientation = Conversion.FromUnitToUnit(newOrientation, MeasuringUnit.DegreeClockwise, angleUnit);
+      returnOrienation = Conversion.FromUnitToUnit(returnOrienation, MeasuringUnit.DegreeClockwise, angleUnit);
 
       // calculate middlepoint
       double middleE = (fromEast + toEast) / 2;

@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
         /// Gets or sets the decimal format.
         /// </summary>
         [RequiredIntValidationRule(ErrorMessageKey = "ValidationMsgFormatIsRequired", InitialValue = int.MinValue)]
-        [RangeIntValidationRule(0, 15, ErrorMessageKey = "ValidationMsgFormatMustBeBetween0And15", EqualsMaximumIsValid = true)]
+        [RangeIntValidationRule(0, 15, ErrorMessageKey = "ValidationMsgFormatMustBeBetween0And15")]
         public int DecimalFormat
         {
             get

@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
         {
             // Only tachymeter sessions can hold this kind of reading. Any other session type
             // throws before anything is created.
-            if (session.Type != Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveySessionType.Tachymeter)
+            if (session.Type != Autodesk.Map.IM.Modules.Survey.API.SurveySessionType.Tachymeter)
             {
                 throw new NoTachymeterSessionException(session.FID);
             }
@@ -1239,9 +1239,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                 double temperatureInDegK;
                 // double.MinValue marks an unset temperature. It is passed on unchanged rather
                 // than converted, so the sentinel is never scaled into a different number.
-                if (temperatureUnit != MeasuringUnit.DegreeKelvin && this.Session.Temperature != double.MinValue)
+                if (temperatureUnit != MeasuringUnit.Kelvin && this.Session.Temperature != double.MinValue)
                 {
-                    temperatureInDegK = Conversion.FromUnitToUnit(this.Session.Temperature, temperatureUnit, MeasuringUnit.DegreeKelvin);
+                    temperatureInDegK = Conversion.FromUnitToUnit(this.Session.Temperature, temperatureUnit, MeasuringUnit.Kelvin);
                 }
                 else
                 {
@@ -1257,12 +1257,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                 {
                     pressureInMBar = double.MinValue;
                 }
-                else if (pressureUnit != MeasuringUnit.MilliBar)
+                else if (pressureUnit != MeasuringUnit.Hectopascal)
                 {
                     // The converted pressure is divided by 1000 before it is passed on. That same
                     // scale is applied in the branch below, so both branches hand over the same
                     // unit.
-                    pressureInMBar = Conversion.FromUnitToUnit(this.Session.Pressure, pressureUnit, MeasuringUnit.MilliBar) / 1000;
+                    pressureInMBar = Conversion.FromUnitToUnit(this.Session.Pressure, pressureUnit, MeasuringUnit.Hectopascal) / 1000;
                 }
                 else
                 {
@@ -1273,7 +1273,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             }
 
             // Apply the instrument corrections, including the second face
-            SurveyCorrections.CorrectTachymeterMeasure(ref distanceInMtr, (SurveyDistanceType)this.DistanceType, ref hzAngleInDeg, ref vzAngleInDeg, (SurveyVerticalAngleType)this.VAngleType, this.Instrument.AngleUnit, this.Measure.SubType == Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveyMeasureSubType.SecondFaceMeasurement);
+            SurveyCorrections.CorrectTachymeterMeasure(ref distanceInMtr, (SurveyDistanceType)this.DistanceType, ref hzAngleInDeg, ref vzAngleInDeg, (SurveyVerticalAngleType)this.VAngleType, this.Instrument.AngleUnit, this.Measure.SubType == Autodesk.Map.IM.Modules.Survey.API.SurveyMeasureSubType.SecondFaceMeasurement);
 
             // Reduce length offset, note that this must be before cross offset reduction
             if (this.LengthOffset != double.MinValue)
@@ -1283,7 +1283,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                 // offset, and then this step is skipped.
                 distanceInMtr = SurveyCorrections.CorrectLengthOffset(
                         distanceInMtr,
-                        SurveyConvert.FromUnitToUnit(this.LengthOffset, this.Connection.GetUnit(MeasuringUnitType.Distance), this.Instrument.DistanceUnit),
+                        SurveyConvert.FromUnitToUnit(this.LengthOffset, this.Connection.GetUnit(MeasuringUnitType.Length), this.Instrument.DistanceUnit),
                         vzAngleInDeg,
                         this.Instrument.AngleUnit,
                         (SurveyDistanceType)this.DistanceType);
@@ -1298,7 +1298,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                         ref distanceInMtr,
                         ref hzAngleInDeg,
                         this.Instrument.AngleUnit,
-                        SurveyConvert.FromUnitToUnit(this.CrossOffset, this.Connection.GetUnit(MeasuringUnitType.Distance), this.Instrument.DistanceUnit));
+                        SurveyConvert.FromUnitToUnit(this.CrossOffset, this.Connection.GetUnit(MeasuringUnitType.Length), this.Instrument.DistanceUnit));
             }
 
             // Each calculated value is written through its property, which raises change

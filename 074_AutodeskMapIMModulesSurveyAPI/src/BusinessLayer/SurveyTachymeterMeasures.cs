@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 {
+    using Exception = System.Exception;
     /// <summary>Stores the tachymeter measures of a session.</summary>
     public class SurveyTachymeterMeasures : StateLayerListBase<SurveyTachymeterMeasure>
     {

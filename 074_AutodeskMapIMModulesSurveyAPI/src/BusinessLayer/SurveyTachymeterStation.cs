@@ -1,10 +1,10 @@
 using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
-using Autodesk.Map.IM.Modules.Survey.API.PreferenceManagement;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 using Autodesk.Map.IM.Modules.Survey.API.Util.Layers;
@@ -12,6 +12,7 @@ using log4net;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 {
+    using Exception = System.Exception;
     /// <summary>Represents a station of a tachymeter session.</summary>
     /// <remarks>This class wraps 3 database objects: SURVEYFIELDPOINT, SURVEYSESSION and
     /// SURVEYMEASURETACHYMETER.<br />In most cases setting an atttribute for this class will also

@@ -10,6 +10,7 @@ using log4net;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 {
+    using Exception = System.Exception;
     /// <summary>Represents a collection of stations. The underlying layer 
     /// of this class is a calculation project that contains tachymeter session
     /// and tachymeter measurements.</summary>

@@ -9,6 +9,7 @@ using System.Data;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Wraps one TB_SUR_FC_SETTING row, which links a project to a field code and a document name.
     /// </summary>

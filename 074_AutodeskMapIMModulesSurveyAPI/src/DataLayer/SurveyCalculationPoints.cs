@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
 	/// <summary>
 	///   List class for calculation points
 	/// </summary>

@@ -15,6 +15,7 @@ using Resources = Autodesk.Map.IM.Modules.Survey.API.Properties.Resources;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     [CustomLayerValidationRule("Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveyCalculationProject, Autodesk.Map.IM.Modules.Survey.API", "CheckRequiredCalculate", ErrorMessageKey = "ValidationMsgCalculatePlanimetryOrCalculateAltimetryIsRequired")]
     [CustomLayerValidationRule("Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveyCalculationProject, Autodesk.Map.IM.Modules.Survey.API", "CheckRequiredReduction", ErrorMessageKey = "ValidationMsgReductionModuleAndReferenceframeIsRequired")]
     [CustomLayerValidationRule("Autodesk.Map.IM.Modules.Survey.API.DataLayer.SurveyCalculationProject, Autodesk.Map.IM.Modules.Survey.API", "CheckRequiredReductionHeight", ErrorMessageKey = "ValidationMsgReductionHeightIsRequired")]

@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 #endregion
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer {
+    using Exception = System.Exception;
 
   /// <summary>
   /// Wraps the calculation project rows of one parent project, or of every project when the parent

@@ -10,6 +10,7 @@ using JetBrains.Annotations;
 #endregion
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer {
+    using Exception = System.Exception;
 
   /// <summary>
   /// Loads the control distances of one calculation project, ordered by FID.

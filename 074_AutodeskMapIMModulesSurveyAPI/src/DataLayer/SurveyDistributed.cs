@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Exceptions;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Modules.Survey.API.Util;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Map.IM.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Data;
@@ -8,6 +7,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// List that contains SurveyDistributed objects
     /// </summary>

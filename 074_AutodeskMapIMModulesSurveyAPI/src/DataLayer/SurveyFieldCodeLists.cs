@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer {
+    using Exception = System.Exception;
 	/// <summary>
 	/// Manages survey field code lists
 	/// </summary>

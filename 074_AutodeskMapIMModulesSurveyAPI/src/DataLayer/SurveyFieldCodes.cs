@@ -9,6 +9,7 @@ using System.Data;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Wraps the field code rows, all of them or only those of one code list, sorted by code length
     /// and then by ordinal text.

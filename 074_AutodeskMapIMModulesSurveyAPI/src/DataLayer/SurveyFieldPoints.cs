@@ -13,6 +13,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
   /// <summary> Collection of SurveyField Points </summary>
   public class SurveyFieldPoints:RowWrapperListBase<SurveyFieldPoint, SurveyFieldPoint.DataColumnDefinition>
   {

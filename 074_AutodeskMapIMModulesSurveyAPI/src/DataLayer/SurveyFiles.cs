@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Utilities;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
   /// <summary> Collection of SurveyFile objects</summary>
   public class SurveyFiles: RowWrapperListBase<SurveyFile, SurveyFile.DataColumnDefinition>
   {

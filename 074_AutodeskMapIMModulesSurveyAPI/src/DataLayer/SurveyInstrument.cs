@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 
 		public MeasuringUnit AngleUnit
 		{
-			get { return (AngleUnitID == long.MinValue) ? MeasuringUnit.Gon : (MeasuringUnit) AngleUnitID; }
+			get { return (AngleUnitID == long.MinValue) ? MeasuringUnit.GonClockwise : (MeasuringUnit) AngleUnitID; }
 			set { AngleUnitID = (int) value; }
 		}
 

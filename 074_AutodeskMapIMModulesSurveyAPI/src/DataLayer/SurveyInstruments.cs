@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
 	public class SurveyInstruments : RowWrapperListBase<SurveyInstrument, SurveyInstrument.DataColumnDefinition>
 	{
 		#region Members

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Represents the TB_SUR_MEASURE_ELEMENT table in the survey database 
     /// </summary>

@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Collection for reading or creation of surveymeasures.
     /// </summary>

@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Collection for reading or creation of surveymessages.
     /// </summary>

@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Implements the Netplan Line Segments list
     /// </summary>

@@ -13,6 +13,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
     /// </summary>
     public class SurveyObservationGroup : LightDataRowWrapper<SurveyObservationGroup.DataColumnDefinition>
     {
+        /// <summary>No group: the start value of a group looked up with TryGetValue.</summary>
+        public static readonly SurveyObservationGroup None = null;
+
         // ReSharper disable once PossibleInvalidOperationException
         public SurveyObservationGroup(TBConnection connection, long fidGroup) : base(connection)
         {
@@ -39,7 +42,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (Type != value)
                 {
                     SetValue(DataColumnDefinition.IdType, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Type");
                 }
             }
         }
@@ -61,7 +64,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (StandardDeviation1 != value)
                 {
                     SetValue(DataColumnDefinition.StandardDeviation1, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("StandardDeviation1");
                 }
             }
         }
@@ -74,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (StandardDeviation2 != value)
                 {
                     SetValue(DataColumnDefinition.StandardDeviation2, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("StandardDeviation2");
                 }
             }
         }
@@ -87,7 +90,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (StandardDeviation3 != value)
                 {
                     SetValue(DataColumnDefinition.StandardDeviation3, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("StandardDeviation3");
                 }
             }
         }
@@ -105,7 +108,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (CenteringError != value)
                 {
                     SetValue(DataColumnDefinition.CenteringError, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("CenteringError");
                 }
             }
         }
@@ -118,7 +121,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (Active != value)
                 {
                     SetValue(DataColumnDefinition.Active, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Active");
                 }
             }
         }
@@ -134,7 +137,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (ObservationsCount != value)
                 {
                     SetValue(DataColumnDefinition.ObservationsCount, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("ObservationsCount");
                 }
             }
         }
@@ -147,7 +150,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (StandardDeviation != value)
                 {
                     SetValue(DataColumnDefinition.StandardDeviation, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("StandardDeviation");
                 }
             }
         }
@@ -160,7 +163,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (SoComp != value)
                 {
                     SetValue(DataColumnDefinition.SoComp, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("SoComp");
                 }
             }
         }
@@ -173,7 +176,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (RedundanceFraction != value)
                 {
                     SetValue(DataColumnDefinition.RedundanceFraction, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("RedundanceFraction");
                 }
             }
         }
@@ -186,7 +189,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (Quotient != value)
                 {
                     SetValue(DataColumnDefinition.Quotient, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Quotient");
                 }
             }
         }
@@ -199,7 +202,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 if (Chi2Test != value)
                 {
                     SetValue(DataColumnDefinition.Chi2Test, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Chi2Test");
                 }
             }
         }

@@ -8,6 +8,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Observation groups of one calculation project, with a lazily built lookup by instrument and
     /// type.

@@ -60,7 +60,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                         value = value.Trim();
 
                     SetValue(DataColumnDefinition.Remark, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Remark");
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                         value = value.Trim();
 
                     SetValue(DataColumnDefinition.Shortcut, value);
-                    NotifyAndValidate();
+                    NotifyAndValidate("Shortcut");
                 }
             }
         }

@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// All operators in the database, loaded once on construction without a filter.
     /// </summary>

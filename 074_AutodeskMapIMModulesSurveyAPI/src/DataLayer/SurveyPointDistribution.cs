@@ -1,7 +1,5 @@
 using System;
 
-using Autodesk.Map.IM.Data.Exceptions;
-using Autodesk.Map.IM.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Logic;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
@@ -10,7 +8,6 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 using log4net;
 
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Selection;
 using Autodesk.Map.IM.Collections;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer

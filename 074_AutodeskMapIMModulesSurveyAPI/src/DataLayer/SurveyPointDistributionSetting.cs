@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 
-using Autodesk.Map.IM.Data.Exceptions;
-using Autodesk.Map.IM.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Modules.Survey.API.Util;

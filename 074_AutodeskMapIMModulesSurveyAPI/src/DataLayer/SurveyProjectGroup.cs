@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.SQL;
 using System;
 using System.Diagnostics;
 using System.Data.Common;

@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.SQL;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Utilities;
 using System;
@@ -9,6 +8,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// A list of all the project groups in the project definition.
     /// </summary>

@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.SQL;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Utilities;
 using System;
@@ -8,6 +7,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 {
+    using Exception = System.Exception;
     /// <summary>
     /// A list of all the projects in the project definition.
     /// </summary>

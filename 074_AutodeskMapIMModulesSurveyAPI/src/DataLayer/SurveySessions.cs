@@ -7,7 +7,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Modules.Survey.PointCalculation;
 using Autodesk.Map.IM.Modules.Survey.API.BusinessLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;

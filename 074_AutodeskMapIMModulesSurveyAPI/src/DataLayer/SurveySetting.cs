@@ -122,7 +122,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                 this.row = row;
 
                 if (this.row == null)
-                    throw new IMException(IMExceptionType.DLayerOther, String.Empty);
+                    throw new IMException(IMExceptionType.UndefinedError, String.Empty);
 
                 this.State = state;
                 // Delete, Insert and Update all go through the table taken from the row itself.

@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
         {
             switch (type)
             {
-                case MeasuringUnitType.Angular:
+                case MeasuringUnitType.Angle:
                     switch (category)
                     {
                         case SurveyUnitCategory.MainDisplay:
@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                             return this.UnitPartDisplayAngle;
                     }
 
-                 case MeasuringUnitType.Linear:
+                 case MeasuringUnitType.Length:
                     switch (category)
                     {
                         case SurveyUnitCategory.MainDisplay:
@@ -158,7 +158,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
         {
             switch (type)
             {
-                case MeasuringUnitType.Angular:
+                case MeasuringUnitType.Angle:
                     switch (category)
                     {
                         case SurveyUnitCategory.MainDisplay:
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                             return "N" + Convert.ToString(this.DecimalUnitPartDisplayAngle, CultureInfo.InvariantCulture);
                     }
 
-                 case MeasuringUnitType.Linear:
+                 case MeasuringUnitType.Length:
                     switch (category)
                     {
                         case SurveyUnitCategory.MainDisplay:

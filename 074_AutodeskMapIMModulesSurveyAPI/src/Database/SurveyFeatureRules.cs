@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
             // first one is read.
             string tableForeignKey = eventArgs[0].FeatureClass.Name;
             FeatureClass fieldpoints = null;
-            if (Connection.FeatureClasses.TryGet(tableName, ref fieldpoints))
+            if (Connection.FeatureClasses.TryGet(tableName, out fieldpoints))
             {
                 // The FIDs are split into several IN conditions, each with its own parameters.
                 // This keeps a very large delete within the database's limits on list length.

@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Update;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Database
 {
@@ -530,7 +531,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
             version.ExecuteNonQuery(
                 String.Format(
                 "update TB_SUR_CALC_PROJECT set CD_TOLERANCE = {0} where CD_TOLERANCE is null",
-                    Convert.ToString(Conversion.FromInternalUnit(0.05, TBConnection.GetUnit(MeasuringUnitType.Distance)), CultureInfo.InvariantCulture)));
+                    Convert.ToString(Conversion.FromInternalUnit(0.05, TBConnection.GetUnit(MeasuringUnitType.Length)), CultureInfo.InvariantCulture)));
 
             var ver = new Version20005();
             ver.Init(this);

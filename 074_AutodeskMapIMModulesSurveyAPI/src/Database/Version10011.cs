@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
             // gives.
             SetReferenceValue(featureClass, referenceRow, "APPR_ORIENTATION_THRESHOLD",
                                Math.Abs(Conversion.FromUnitToUnit(0.03,
-                                                         MeasuringUnit.Angle_Deg_Dec, tbConnection.GetUnit(MeasuringUnitType.Angle))));
+                                                         MeasuringUnit.DegreeClockwise, tbConnection.GetUnit(MeasuringUnitType.Angle))));
 
             SetReferenceValue(featureClass, referenceRow, "CALCULATE_HEIGHTS", false);
             SetReferenceValue(featureClass, referenceRow, "CALCULATE_PLANIMETRY", true);
@@ -306,9 +306,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
             // Angle deviations are written as 0.005 decimal degrees and converted into the
             // instrument angle unit stored in ID_ANGLE_UNIT.
             SetReferenceValue(featureClass, referenceRow, "STD_HZ_ANGLE",
-                               Conversion.FromUnitToUnit(0.005, MeasuringUnit.Angle_Deg_Dec, angleUnit));
+                               Conversion.FromUnitToUnit(0.005, MeasuringUnit.DegreeClockwise, angleUnit));
             SetReferenceValue(featureClass, referenceRow, "STD_V_ANGLE",
-                               Conversion.FromUnitToUnit(0.005, MeasuringUnit.Angle_Deg_Dec, angleUnit));
+                               Conversion.FromUnitToUnit(0.005, MeasuringUnit.DegreeClockwise, angleUnit));
             SetReferenceValue(featureClass, referenceRow, "STD_POSITION", Conversion.FromInternalUnit(0.005, distanceUnit));
             referenceRow.Update();
         }

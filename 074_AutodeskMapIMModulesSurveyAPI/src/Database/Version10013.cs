@@ -131,8 +131,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 
 			// 0.005 is given in internal units and converted to the connection's linear unit. This
 			// keeps the stored default consistent with the unit written to ID_DISTANCE_UNIT.
-			MeasuringUnit distanceUnit = TBConnection.GetUnit(MeasuringUnitType.Linear);
-			SetReferenceValue(fcInst, refRow, "CENTERING_ERROR", Conversion.FromInternalUnit(0.005, TBConnection.GetUnit(MeasuringUnitType.Linear)));
+			MeasuringUnit distanceUnit = TBConnection.GetUnit(MeasuringUnitType.Length);
+			SetReferenceValue(fcInst, refRow, "CENTERING_ERROR", Conversion.FromInternalUnit(0.005, TBConnection.GetUnit(MeasuringUnitType.Length)));
 			SetReferenceValue(fcInst, refRow, "ID_DISTANCE_UNIT", distanceUnit);
 			SetReferenceValue(fcInst, refRow, "STD_HEIGHT", Conversion.FromInternalUnit(0.005, distanceUnit));
 			SetReferenceValue(fcInst, refRow, "STD_POSITION", Conversion.FromInternalUnit(0.005, distanceUnit));

@@ -3,6 +3,7 @@ using System;
 using System.Resources;
 using System.Text;
 using Autodesk.Map.IM.Data;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Reference;
 using Autodesk.Map.IM.Update;
@@ -81,7 +82,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 
 			// Only inserts when no instrument of the Tape type exists yet, so reruns and user-made
 			// tape instruments stop a duplicate default.
-			FeatureList mp = featureClass.GetFeatures(false, string.Format("ID_TYPE = {0}", (int)MeasuringTypes.Tape));
+			FeatureList mp = featureClass.GetFeatures(false, string.Format("ID_TYPE = {0}", (int)SurveyInstrumentType.Tape));
 			if (mp.Count == 0)
 			{
 				// Every attribute below must exist on the new feature; if one is missing the step
@@ -112,7 +113,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 				{
 					throw new UnexpectedException(string.Format(Resources.ExceptionMsgAttributeDoesNotExistInFeatureClass, attrName, featureClassName));
 				}
-				attr.Value = (int)MeasuringTypes.Tape;
+				attr.Value = (int)SurveyInstrumentType.Tape;
 
 				attrName = "PARAM_A";
 				attr = f.Attributes[attrName];

@@ -3,6 +3,7 @@ using System;
 using System.Resources;
 using System.Text;
 using Autodesk.Map.IM.Data;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Reference;
 using Autodesk.Map.IM.Update;

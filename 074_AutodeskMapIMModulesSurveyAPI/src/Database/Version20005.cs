@@ -1001,7 +1001,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
                 // The default of 15 decimal minutes is converted to the survey's angle unit and
                 // stored as invariant-culture text, so readers must parse VALUE with the invariant
                 // culture.
-                newRow.Attributes["VALUE"].Value = Convert.ToString(Conversion.FromUnitToUnit(15, MeasuringUnit.DecimalMinutes, SurveyConvert.AngleUnit(this.TBConnection)), CultureInfo.InvariantCulture);
+                newRow.Attributes["VALUE"].Value = Convert.ToString(Conversion.FromUnitToUnit(15 / 60.0, MeasuringUnit.DegreeClockwise, SurveyConvert.AngleUnit(this.TBConnection)), CultureInfo.InvariantCulture);
                 table.InsertRow(ref newRow);
             }
         }

@@ -256,7 +256,7 @@ p.MAX_WI WI_THRESHOLD, P.MIN_ZI ZI_THRESHOLD
 FROM TB_SUR_NETPLAN_LINE_L a, TB_SUR_NETPLAN_LINE b, TB_SUR_CALC_PROJECT p
 WHERE a.FID_PARENT = b.FID AND b.FID_CALCPROJECT = p.FID";
 
-            this.AddOrUpdateView("TB SURVEY", "TB_SUR_V_NETPLAN_LINE", GetString("fcTB_SUR_V_NETPLAN_LINE"), sqlText, FeatureClassType.Line, "TB_SUR_NETPLAN_LINE_L");
+            this.AddOrUpdateView("TB SURVEY", "TB_SUR_V_NETPLAN_LINE", GetString("fcTB_SUR_V_NETPLAN_LINE"), sqlText, FeatureClassType.LineString, "TB_SUR_NETPLAN_LINE_L");
         }
 
         /// <summary>

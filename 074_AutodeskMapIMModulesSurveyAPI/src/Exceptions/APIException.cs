@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Exceptions
 {
+    using Exception = System.Exception;
 	#region Exceptions
 
 	/// <summary>

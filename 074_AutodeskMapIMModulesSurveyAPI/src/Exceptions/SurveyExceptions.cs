@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Exceptions
 {
+    using Exception = System.Exception;
 	/// <summary>
 	/// Exception class for Point calculation
 	/// </summary>

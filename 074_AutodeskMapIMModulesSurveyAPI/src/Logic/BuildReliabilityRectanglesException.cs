@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Raised when reliability rectangles cannot be built; the message carries the calculation
     /// project FID.

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Exception beim Loeschen der Netplan-Objekte
     /// </summary>

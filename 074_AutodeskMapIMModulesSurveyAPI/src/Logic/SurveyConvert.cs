@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 case SurveyMeasureElementType.Convergency:
                 case SurveyMeasureElementType.Parallactic:
                 case SurveyMeasureElementType.VerticalCircle:
-                    result = Conversion.FromUnitToUnit(value, MeasuringUnit.Degree, angleUnit);
+                    result = Conversion.FromUnitToUnit(value, MeasuringUnit.DegreeClockwise, angleUnit);
                     break;
                 case SurveyMeasureElementType.X:
                 case SurveyMeasureElementType.Y:
@@ -217,7 +217,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 // above.
                 case SurveyMeasureElementType.MisclosureBasePoint:
                 case SurveyMeasureElementType.StandardDeviation:
-                    result = Conversion.FromUnitToUnit(value, MeasuringUnit.Degree, angleUnit);
+                    result = Conversion.FromUnitToUnit(value, MeasuringUnit.DegreeClockwise, angleUnit);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("SurveyMeasureElementType", "Convert measure to unit dosn't support this unit.");
@@ -410,13 +410,13 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
             // Gon is returned as Grad.
             switch (connection.GetUnit(MeasuringUnitType.Angle))
             {
-                case MeasuringUnit.Degree:
-                    return MeasuringUnit.Degree;
-                case MeasuringUnit.Radian:
-                case MeasuringUnit.Gon:
-                    return MeasuringUnit.Gon;
+                case MeasuringUnit.DegreeClockwise:
+                    return MeasuringUnit.DegreeClockwise;
+                case MeasuringUnit.RadianClockwise:
+                case MeasuringUnit.GonClockwise:
+                    return MeasuringUnit.GonClockwise;
                 default:
-                    return MeasuringUnit.Grad;
+                    return MeasuringUnit.GonClockwise;
             }
         }
 
@@ -446,7 +446,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
             }
 
             // The temperature unit is read from the Misc unit type.
-            return connection.GetUnit(MeasuringUnitType.Misc);
+            return connection.GetUnit(MeasuringUnitType.Temperature);
         }
         #endregion Unit Methods
 

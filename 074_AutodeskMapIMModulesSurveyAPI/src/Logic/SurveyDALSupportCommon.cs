@@ -1,6 +1,7 @@
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms;
@@ -216,8 +217,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 			}
 
 			MultiHashMap<SurveyFieldPoint, Feature, List<Feature>> foundExistingFeatures = new MultiHashMap<SurveyFieldPoint, Feature, List<Feature>>(ContainerManipulators.CollectingListManipulator<Feature>.Instance);
-			MeasuringUnit surveyDocumentUnit = Document.Connection.GetUnit(MeasuringUnitType.Distance);
-			MeasuringUnit searchDocumentUnit = featureClassExistingPoints.Connection.GetUnit(MeasuringUnitType.Distance);
+			MeasuringUnit surveyDocumentUnit = Document.Connection.GetUnit(MeasuringUnitType.Length);
+			MeasuringUnit searchDocumentUnit = featureClassExistingPoints.Connection.GetUnit(MeasuringUnitType.Length);
 			bool unitDifferent = surveyDocumentUnit != searchDocumentUnit;
 			// The tolerance passed in is in survey document units; the database query needs it in
 			// the units of the searched connection. The in-memory checks below keep using the

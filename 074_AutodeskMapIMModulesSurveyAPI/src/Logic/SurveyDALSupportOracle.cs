@@ -1,6 +1,5 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Serial;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;

@@ -7,14 +7,14 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Modules.Survey.API.BusinessLayer;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
-using Autodesk.Map.IM.Modules.Survey.API.Logger;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
-using Autodesk.Map.IM.Modules.Survey.PointCalculation.Exceptions;
 using Autodesk.Map.IM.Forms;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Summary description for SurveyLogic.
     /// </summary>
@@ -876,7 +876,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 // defined is the value assumed to be in the feature document unit.
                 double sE = accuracyPositionAttribute.ValueDouble;
                 if (accuracyPositionAttribute.Unit.Unit
-                    != MeasuringUnit.NotDefined)
+                    != MeasuringUnit.Unknown)
                 {
                     sE = Conversion.FromUnitToUnit(
                         sE,
@@ -990,7 +990,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                     // Here too the attribute's own unit has precedence over the document unit.
                     double sH = accuracyHeightAttribute.ValueDouble;
                     if (accuracyHeightAttribute.Unit.Unit
-                        != MeasuringUnit.NotDefined)
+                        != MeasuringUnit.Unknown)
                     {
                         sH = Conversion.FromUnitToUnit(
                             sH,

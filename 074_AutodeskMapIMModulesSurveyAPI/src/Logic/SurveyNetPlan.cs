@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Util;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Raised when measurements cannot be switched to active or inactive; the message is filled
     /// with the requested state as "active" or "inactive" and the point type name.

@@ -535,7 +535,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                     MeasuringUnit measUnitValue;
                     // An attribute with its own fixed unit gets the value in that unit; one
                     // following the current unit gets it in the connection's length unit.
-                    if (tfa.Unit.Unit != MeasuringUnit.CurrentUnit)
+                    if (tfa.Unit.Unit != MeasuringUnit.Unknown)
                     {
                         measUnitValue = tfa.Unit.Unit;
                     }
@@ -555,7 +555,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                     {
                         Autodesk.Map.IM.Data.Attribute tfa = feature.Attributes[pnId];
                         MeasuringUnit measUnitValue;
-                        if (tfa.Unit.Unit != MeasuringUnit.CurrentUnit)
+                        if (tfa.Unit.Unit != MeasuringUnit.Unknown)
                         {
                             measUnitValue = tfa.Unit.Unit;
                         }
@@ -573,7 +573,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 {
                     Autodesk.Map.IM.Data.Attribute tfa = feature.Attributes[pnId];
                     MeasuringUnit measUnitValue;
-                    if (tfa.Unit.Unit != MeasuringUnit.CurrentUnit)
+                    if (tfa.Unit.Unit != MeasuringUnit.Unknown)
                     {
                         measUnitValue = tfa.Unit.Unit;
                     }
@@ -591,7 +591,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                     {
                         Autodesk.Map.IM.Data.Attribute tfa = feature.Attributes[pnId];
                         MeasuringUnit measUnitValue;
-                        if (tfa.Unit.Unit != MeasuringUnit.CurrentUnit)
+                        if (tfa.Unit.Unit != MeasuringUnit.Unknown)
                         {
                             measUnitValue = tfa.Unit.Unit;
                         }
@@ -933,7 +933,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
             bool isUtilityFeature = utilityFeatureClass != null;
             if (isUtilityFeature)
             {
-                if (utilityFeatureClass.GeometryType != FeatureClassType.PointFeatureClass)
+                if (utilityFeatureClass.GeometryType != FeatureClassType.Point)
                 {
                     SurveyMessage SM = SurveyMessage.Create(connection);
                     SM.Message = string.Format(Resources.TypeOfUtilityFeatureClassDefinedForUsedFieldCodeDistributionIsNotSupported, featureClassName, surDistribution.FieldCode, documentName);
@@ -943,7 +943,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                     throw new Exceptions.DistributePointsDataException(string.Format(Resources.TypeOfUtilityFeatureClassDefinedForUsedFieldCodeDistributionIsNotSupported, featureClassName, surDistribution.FieldCode, documentName));
                 }
             }
-            else if (featureClass.Type != FeatureClassType.PointFeatureClass)
+            else if (featureClass.Type != FeatureClassType.Point)
             {
                 SurveyMessage SM = SurveyMessage.Create(connection);
                 SM.Message = string.Format(Resources.TypeOfFeatureClassDefinedForUsedFieldCodeDistributionIsNotSupported, featureClassName, surDistribution.FieldCode, documentName);

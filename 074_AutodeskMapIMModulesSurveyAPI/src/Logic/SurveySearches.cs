@@ -465,7 +465,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
         }
       }
 
-      MeasuringUnit calcUnit = this.connection.GetUnit(MeasuringUnitType.Geometric);
+      MeasuringUnit calcUnit = this.connection.GetUnit(MeasuringUnitType.Length);
 
       // External documents are handled first, then the project's detail points. A later match
       // overwrites the coordinates and source of an earlier one.
@@ -710,8 +710,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
           featuresToConnect.Add(feature2Connect);
         }
 
-        MeasuringUnit docUnit = document.Connection.GetUnit(MeasuringUnitType.Geometric);
-        MeasuringUnit surveyDocUnit = this.connection.GetUnit(MeasuringUnitType.Geometric);
+        MeasuringUnit docUnit = document.Connection.GetUnit(MeasuringUnitType.Length);
+        MeasuringUnit surveyDocUnit = this.connection.GetUnit(MeasuringUnitType.Length);
         // Coordinates are converted only when the two documents use different geometric units.
         bool convertGeom = !(docUnit == surveyDocUnit);
         foreach (Feature feature in featuresToConnect)
@@ -758,7 +758,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 
       string documentName = this.connection.DocumentName;
       string featureClassName = featureClass.Name;
-      MeasuringUnit unit = this.connection.GetUnit(MeasuringUnitType.Geometric);
+      MeasuringUnit unit = this.connection.GetUnit(MeasuringUnitType.Length);
       foreach (Feature feature in featureClass.GetFeatures(new QField(featureClass.Attributes.Get(POINTNUMBERCOLUMNNAME)).In(allBasePointIdentifiers)))
       {
         string identifier = feature.Attributes.Get(POINTNUMBERCOLUMNNAME).ValueString;
@@ -1935,7 +1935,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
         this.Tolerance = tolerance;
         // The unit is read from the document's connection when the object is built, and the
         // existing point search uses it for conversions.
-        this.DocumentUnit = document.Connection.GetUnit(MeasuringUnitType.Geometric);
+        this.DocumentUnit = document.Connection.GetUnit(MeasuringUnitType.Length);
         this.FieldPoints = fieldPoints;
       }
     }

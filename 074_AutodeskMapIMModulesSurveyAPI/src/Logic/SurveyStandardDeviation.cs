@@ -2,7 +2,6 @@ using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
-using Autodesk.Map.IM.Modules.Survey.API.Obsolete;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 {

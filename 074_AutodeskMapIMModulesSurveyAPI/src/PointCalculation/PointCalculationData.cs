@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                 // The threshold is stored in the document angle unit and converted to grad, the
                 // engine's angle unit. For example, 90 degrees becomes 100 gon.
                 apprOrientationThreshold = Conversion.FromUnitToUnit(                    apprOrientationThreshold,
-                    connection.GetUnit(MeasuringUnitType.Angle), MeasuringUnit.Grad);
+                    connection.GetUnit(MeasuringUnitType.Angle), MeasuringUnit.GonClockwise);
                 parameters.ApprOrientationThreshold = apprOrientationThreshold;
             }
             if (surCalcProject.ErrorSecondType != double.MinValue)
@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
             parameters.ControlDistanceGeomCheckThreshold = Conversion.FromUnitToUnit(
                 Math.Abs(connection.Settings().ControlDistanceGeomCheckThreshold),
                 angleUnitDocSurvey,
-                MeasuringUnit.Grad);
+                MeasuringUnit.GonClockwise);
 
             parameters.ReduceDistance = surCalcProject.ReduceDistances;
             parameters.ReductionSystemID = surCalcProject.ReductionSystemID;
@@ -580,12 +580,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
 
                         if (surSession.UseRot1 != TristateBool.NotUsed && !IsPCNull(datSession.ApproximateRot1))
                         {
-                            surSession.Rot1 = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRot1, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.Rot1 = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRot1, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
 
                         if (surSession.UseRot2 != TristateBool.NotUsed && !IsPCNull(datSession.ApproximateRot2))
                         {
-                            surSession.Rot2 = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRot2, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.Rot2 = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRot2, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
 
                         if (surSession.UseScaleE != TristateBool.NotUsed && !IsPCNull(datSession.ApproximateScaleE))
@@ -603,7 +603,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                     {
                         if (!IsPCNull(datSession.ApproximateOrientation))
                         {
-                            surSession.Orientation = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateOrientation, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.Orientation = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateOrientation, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
                     }
                 }
@@ -618,12 +618,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
 
                         if (surSession.UseRotE != TristateBool.NotUsed && !IsPCNull(datSession.ApproximateRotE))
                         {
-                            surSession.RotE = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRotE, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.RotE = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRotE, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
 
                         if (surSession.UseRotN != TristateBool.NotUsed && !IsPCNull(datSession.ApproximateRotN))
                         {
-                            surSession.RotN = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRotN, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.RotN = convertFromPCNull(Conversion.FromUnitToUnit(datSession.ApproximateRotN, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
                     }
                 }
@@ -728,12 +728,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                         {
                             if (!IsPCNull(resSession.Rot1))
                             {
-                                surSession.Rot1 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Rot1, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.Rot1 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Rot1, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
 
                             if (!IsPCNull(resSession.StdRot1))
                             {
-                                surSession.StdRot1 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRot1, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.StdRot1 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRot1, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
                         }
 
@@ -741,12 +741,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                         {
                             if (!IsPCNull(resSession.Rot2))
                             {
-                                surSession.Rot2 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Rot2, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.Rot2 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Rot2, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
 
                             if (!IsPCNull(resSession.StdRot2))
                             {
-                                surSession.StdRot2 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRot2, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.StdRot2 = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRot2, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
                         }
 
@@ -781,12 +781,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                     {
                         if (!IsPCNull(resSession.Orientation))
                         {
-                            surSession.Orientation = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Orientation, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.Orientation = convertFromPCNull(Conversion.FromUnitToUnit(resSession.Orientation, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
 
                         if (!IsPCNull(resSession.StdOrientation))
                         {
-                            surSession.StdOrientation = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdOrientation, MeasuringUnit.Grad, angleUnitDocSurvey));
+                            surSession.StdOrientation = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdOrientation, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                         }
                     }
                 }
@@ -811,12 +811,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                         {
                             if (!IsPCNull(resSession.RotE))
                             {
-                                surSession.RotE = convertFromPCNull(Conversion.FromUnitToUnit(resSession.RotE, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.RotE = convertFromPCNull(Conversion.FromUnitToUnit(resSession.RotE, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
 
                             if (!IsPCNull(resSession.StdRotE))
                             {
-                                surSession.StdRotE = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRotE, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.StdRotE = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRotE, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
                         }
 
@@ -824,12 +824,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                         {
                             if (!IsPCNull(resSession.RotN))
                             {
-                                surSession.RotN = convertFromPCNull(Conversion.FromUnitToUnit(resSession.RotN, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.RotN = convertFromPCNull(Conversion.FromUnitToUnit(resSession.RotN, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
 
                             if (!IsPCNull(resSession.StdRotN))
                             {
-                                surSession.StdRotN = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRotN, MeasuringUnit.Grad, angleUnitDocSurvey));
+                                surSession.StdRotN = convertFromPCNull(Conversion.FromUnitToUnit(resSession.StdRotN, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                             }
                         }
                     }
@@ -936,10 +936,10 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                 {
                     surCalcPoint.EMA = convertFromPCNull(Conversion.FromInternalUnit(resCoordinate.EMA, lengthUnitDocSurvey));
                     surCalcPoint.EMB = convertFromPCNull(Conversion.FromInternalUnit(resCoordinate.EMB, lengthUnitDocSurvey));
-                    surCalcPoint.EMBearing = convertFromPCNull(Conversion.FromUnitToUnit(resCoordinate.EllipseBearing, MeasuringUnit.Grad, angleUnitDocSurvey));
+                    surCalcPoint.EMBearing = convertFromPCNull(Conversion.FromUnitToUnit(resCoordinate.EllipseBearing, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
                     surCalcPoint.NA = convertFromPCNull(Conversion.FromInternalUnit(resCoordinate.NA, lengthUnitDocSurvey));
                     surCalcPoint.NB = convertFromPCNull(Conversion.FromInternalUnit(resCoordinate.NB, lengthUnitDocSurvey));
-                    surCalcPoint.NBearing = convertFromPCNull(Conversion.FromUnitToUnit(resCoordinate.ReliabilityBearing, MeasuringUnit.Grad, angleUnitDocSurvey));
+                    surCalcPoint.NBearing = convertFromPCNull(Conversion.FromUnitToUnit(resCoordinate.ReliabilityBearing, MeasuringUnit.GonClockwise, angleUnitDocSurvey));
 
                     if (resCoordinate.MeasureForNA != null)
                     {
@@ -1276,7 +1276,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
             {
                 return Conversion.FromUnitToUnit(
                     value,
-                    MeasuringUnit.Grad,
+                    MeasuringUnit.GonClockwise,
                     documentUnit);
             }
             if (unitDef.UnitType == MeasuringUnitType.Length)
@@ -1309,7 +1309,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.PointCalculation
                 return Conversion.FromUnitToUnit(
                     value,
                     unit,
-                    MeasuringUnit.Grad);
+                    MeasuringUnit.GonClockwise);
             }
             if (unitDef.UnitType == MeasuringUnitType.Length)
             {

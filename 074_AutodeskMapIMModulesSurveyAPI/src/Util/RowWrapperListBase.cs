@@ -11,6 +11,7 @@ using log4net;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Util
 {
+    using Exception = System.Exception;
     /// <summary>
     /// A BindingList for IDataRowWrapper
     /// </summary>

@@ -16,6 +16,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
 		/// <summary>A persistent object that has been deleted.</summary>
 		PersistentDeleted,
 		/// <summary>A object that has been removed from the database after deletion.</summary>
-		Deleted
+		Deleted,
+		/// <summary>An object that has not been loaded yet; Reset always reloads it.</summary>
+		Initial
 	};//State
 }//namespace

@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Util
 {
+    using Exception = System.Exception;
     ///<summary>
     /// Implements the general corrections useful when processing measures from survey tools.
     ///</summary>
@@ -40,9 +41,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                 {
                     // Face conversion works in radians, so the angle goes to radians, is
                     // reflected, and goes back to the caller's unit.
-                    newHzAngle = Conversion.FromUnitToUnit(newHzAngle, angleUnit, MeasuringUnit.Radian);
+                    newHzAngle = Conversion.FromUnitToUnit(newHzAngle, angleUnit, MeasuringUnit.RadianClockwise);
                     newHzAngle = ConvertHzAngleToFirstFace(newHzAngle);
-                    newHzAngle = Conversion.FromUnitToUnit(newHzAngle, MeasuringUnit.Radian, angleUnit);
+                    newHzAngle = Conversion.FromUnitToUnit(newHzAngle, MeasuringUnit.RadianClockwise, angleUnit);
                 }
             }
 
@@ -50,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
             {
                 // The vertical angle is always normalised to elevation above the horizon, not only
                 // on second face, so Zenith and Nadir readings come back in Vertical form.
-                newvAngle = Conversion.FromUnitToUnit(newvAngle, angleUnit, MeasuringUnit.Radian);
+                newvAngle = Conversion.FromUnitToUnit(newvAngle, angleUnit, MeasuringUnit.RadianClockwise);
 
                 if (secondFace)
                 {
@@ -58,7 +59,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                 }
                 newvAngle = ConvertToHorizontalBasedVAngle(newvAngle, vAngleType);
 
-                newvAngle = Conversion.FromUnitToUnit(newvAngle, MeasuringUnit.Radian, angleUnit);
+                newvAngle = Conversion.FromUnitToUnit(newvAngle, MeasuringUnit.RadianClockwise, angleUnit);
             }
 
             // Distance is returned unchanged; distanceType is not used in this method.
@@ -174,7 +175,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
             {
                 // If vAngle is double.MinValue, this conversion runs before the missing-value
                 // check below. The unit conversion may therefore change the marker.
-                vAngle = Conversion.FromUnitToUnit(vAngle, angleUnit, MeasuringUnit.Radian);
+                vAngle = Conversion.FromUnitToUnit(vAngle, angleUnit, MeasuringUnit.RadianClockwise);
 
                 if (type == SurveyDistanceType.Horizontal)
                     return distance + lengthOffset;
@@ -223,7 +224,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                     // The turn is atan(offset/distance). For example, an offset of 1 m at 100 m
                     // turns the angle by about 0.0100 rad. A positive offset adds and a negative
                     // offset subtracts.
-                    var hzAngleInRad = Conversion.FromUnitToUnit(hzAngle, angleUnit, MeasuringUnit.Radian);
+                    var hzAngleInRad = Conversion.FromUnitToUnit(hzAngle, angleUnit, MeasuringUnit.RadianClockwise);
                     //Dont take distance correct since, corrected distance is the hypothenuse of right triangle
                     //sina = crossOffset / distance 
 
@@ -233,7 +234,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                         hzAngleInRad -= Math.Atan(-crossOffset / distance);
                         
                     hzAngleInRad = TrimRadianCircleAngle(hzAngleInRad);
-                    hzAngle = Conversion.FromUnitToUnit(hzAngleInRad, MeasuringUnit.Radian, angleUnit);
+                    hzAngle = Conversion.FromUnitToUnit(hzAngleInRad, MeasuringUnit.RadianClockwise, angleUnit);
                 }
                 // The distance becomes the hypotenuse, for example √(100² + 1²) ≈ 100.005 m. This
                 // happens after the angle step, which needs the original distance.

@@ -4,11 +4,13 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Exception.DbException.Spatial;
 using Autodesk.Map.IM.Forms.Desktop;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 using Autodesk.Map.IM.Modules.Survey.API.Exceptions;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Util
 {
+    using Exception = System.Exception;
     ///<summary>
     /// Implements general exception handling functions.
     ///</summary>

@@ -93,7 +93,6 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
         {
           // Need to convert the targetObject to databaseformat
           var cvea = new CustomValidationEventArgs(ColumnDescriptor.Converter.ConvertToDB(e.TargetValue));
-          cvea.ValidationRule = e.ValidationRule;
           cvea.ErrorMessage = e.ErrorMessage;
 
           // The base delegate writes its result into cvea, not into e, so IsValid and ErrorMessage

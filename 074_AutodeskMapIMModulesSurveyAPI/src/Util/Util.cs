@@ -286,7 +286,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
 		private bool useGeometry;
 		private bool isFeatureClass;
 
-		public DataTableAttribute(string tableName, bool isFeatureClass, bool useGeometry)
+		public DataTableAttribute(string tableName, bool isFeatureClass, bool useGeometry = false)
 		{
 			this.tableName = tableName;
 			this.useGeometry = useGeometry;

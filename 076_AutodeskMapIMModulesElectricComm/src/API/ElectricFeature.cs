@@ -11,7 +11,7 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
@@ -22,6 +22,7 @@ using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
     using Autodesk.Map.IM.Collections.Generic;
     using Attribute = Autodesk.Map.IM.Data.Attribute;
 

@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
 using JetBrains.Annotations;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {

@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Modules.Common.API;
 using JetBrains.Annotations;

@@ -8,10 +8,11 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// A class that allows using one class of both SIE's Logical and Spatial topology
     /// </summary>
-	public abstract class MixedTopologyFeatureItem : LogicalTopologyFeatureItem, IMixedTopologyFeatureItem
+	public abstract class MixedTopologyFeatureItem : LogicalTopologyFeatureItem, IMixedTopologyFeatureItem, IGeometryFeatureItem
     {
         /// <summary>
         /// Set only by the UtilityFeature constructor and replaced by ReGetFeatureFromDatabase;
@@ -37,7 +38,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         /// <param name="topology">The topology to use for this feature.</param>
         /// <exception cref="ArgumentNullException">feature or topology is null</exception>
         protected MixedTopologyFeatureItem([NotNull] Feature feature, [NotNull] LogicalTopology topology)
-            : base(feature, topology)
+            : base(feature, null, topology)
         {
 
         }

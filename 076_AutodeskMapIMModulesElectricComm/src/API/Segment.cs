@@ -29,6 +29,7 @@ using Tolerance = Autodesk.Map.IM.PlaneGeometry.Tolerance;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
     /// <summary>
     /// A <see cref="Segment">electric segment</see> feature.
     /// </summary>

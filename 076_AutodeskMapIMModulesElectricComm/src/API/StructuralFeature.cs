@@ -10,6 +10,8 @@ using log4net;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 	public abstract class StructuralFeature : MixedTopologyFeatureItem
 	{
 		private static readonly ILog Log = LogManager.GetLogger(typeof (StructuralFeature));

@@ -4,6 +4,7 @@ using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This exception indicates that something went wrong while performing an operation that was internal, but not
     /// necessarily illegal. When this exception is thrown, it does not necessarily means something 'illegal' was done.

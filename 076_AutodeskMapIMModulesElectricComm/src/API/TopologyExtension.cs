@@ -7,6 +7,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.API
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Lookups that find the logical topology holding a feature class, and the utility features
     /// behind a feature.

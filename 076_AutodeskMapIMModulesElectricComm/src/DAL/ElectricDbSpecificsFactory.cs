@@ -25,9 +25,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DAL
                 // Only an exact "SQL Server" database type, ignoring case, gets the SQL Server
                 // variant. Every other type falls back to the common SQL.
                 if(String.Equals(connection.Identifier.DatabaseType, "SQL Server", StringComparison.OrdinalIgnoreCase))
-                    connection.RegisterDbSpecificType<IElectricDbSpecifics, SqlServerElectricDbSpecifics>();
+                    connection.RegisterDbSpecificType<IElectricDbSpecifics, SqlServerElectricDbSpecifics>(false);
                 else
-                    connection.RegisterDbSpecificType<IElectricDbSpecifics, CommonElectricDbSpecifics>();
+                    connection.RegisterDbSpecificType<IElectricDbSpecifics, CommonElectricDbSpecifics>(false);
 
                 // Reads the instance back after registration. If registration yielded nothing,
                 // instance stays null and null is returned.

@@ -9,6 +9,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Base for structure updates. Electric updates run inside a temporary job that is merged to
     /// live on success and deleted on failure; topology updates run in a single database

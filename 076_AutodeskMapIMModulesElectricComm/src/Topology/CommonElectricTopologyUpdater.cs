@@ -16,6 +16,7 @@ using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
 {
+    using Link = Autodesk.Map.IM.LogicalTopology.OnlineMode.Link;
 	/// <summary>
 	/// Common topology updater used by modules for managing electric topology using the Autodesk.Map.IM.LogicalTopology topology adapter. This base class
 	/// provides a implementation of the TopologyUpdater for topologies that are connection based using TopologyTransaction.

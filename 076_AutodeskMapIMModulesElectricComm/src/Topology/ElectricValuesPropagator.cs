@@ -16,6 +16,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Fills a newly inserted or changed electric feature from its neighbours, spreads the values
     /// along the network, then validates the recorded links. Flags and errors persist on the

@@ -14,6 +14,7 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
   /// <summary>
   /// When accessing this singleton for an Electric Distribution project two topologies, the Electric Fundamental Topology and the Electric Distribution Topology, must exist.<para/>
   /// 
@@ -91,7 +92,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
     /// <param name="fcToSpecialStopCondition">The fc to special stop condition.</param>
     /// <returns></returns>
     [NotNull]
-    public abstract List<NetworkSearchCondition> CreateGeneralConditionsWithORStatementForAllFcs([NotNull] LogicalTopology topology, [NotNull] string templateName, [NotNull] HashSet<FeatureClass> featureClasses, [NotNull] IDictionary<string, string> attributeNamesToConditions, [NotNull] IDictionary<string, string> fcToSpecialStopCondition);
+    public abstract List<NetworkSearchCondition> CreateGeneralConditionsWithORStatementForAllFcs([NotNull] LogicalTopology topology, [NotNull] string templateName, [NotNull] System.Collections.Generic.HashSet<FeatureClass> featureClasses, [NotNull] IDictionary<string, string> attributeNamesToConditions, [NotNull] IDictionary<string, string> fcToSpecialStopCondition);
     /// <summary>
     /// Gets the stop condition fid holder.
     /// </summary>

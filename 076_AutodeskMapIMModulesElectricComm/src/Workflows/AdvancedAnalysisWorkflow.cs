@@ -18,6 +18,8 @@ using Autodesk.Map.IM.Workflows.Forms.Builder;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows;
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 /// <summary>
 /// Base class for Advanced Analysis workflows. In this type of workflow
 /// the structural network will be used as well a the electric network.

@@ -16,6 +16,8 @@ using log4net;
 using log4net.Core;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows;
+    using Exception = System.Exception;
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
 /// <summary>
 /// This class defines the base class for all the advanced workflows.

@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Workflows;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Describs the find connected workflow
     /// </summary>

@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Workflows;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     /// <summary>
     /// Describes the FindFedDevices workflow
     /// </summary>

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Modules.Common.API;

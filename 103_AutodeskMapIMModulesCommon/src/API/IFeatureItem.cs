@@ -457,6 +457,16 @@ namespace Autodesk.Map.IM.Modules.Common.API
         /// <summary>
         /// One to one relation
         /// </summary>
-        OneToOne
+        OneToOne,
+
+        /// <summary>
+        /// One to N relation, as the waste-water API names it
+        /// </summary>
+        OneToMany = OneToN,
+
+        /// <summary>
+        /// One to N relation that may have no child
+        /// </summary>
+        ZeroOrMany = OneToN
     }
 }

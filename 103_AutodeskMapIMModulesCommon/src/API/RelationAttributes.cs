@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
     public sealed class ChildRelationAttribute : Attribute
     {
         public ChildRelationAttribute([NotNull] string childTableName, [NotNull] string childKeyFieldName,
-                                      [NotNull] string parentKeyFieldName, RelationType relationType)
+                                      [NotNull] string parentKeyFieldName, RelationType relationType = RelationType.OneToN)
         {
             ChildTableName = childTableName;
             ChildKeyFieldName = childKeyFieldName;
@@ -42,6 +42,17 @@ namespace Autodesk.Map.IM.Modules.Common.API
             ParentTableName = parentTableName;
             ParentKeyFieldName = parentKeyFieldName;
         }
+
+        /// <summary>Also names this item's foreign key field that holds the parent's key.</summary>
+        public ParentRelationAttribute([NotNull] string parentTableName, [NotNull] string parentKeyFieldName,
+                                       [NotNull] string childKeyFieldName)
+            : this(parentTableName, parentKeyFieldName)
+        {
+            ChildKeyFieldName = childKeyFieldName;
+        }
+
+        [CanBeNull]
+        public string ChildKeyFieldName { get; private set; }
 
         [NotNull]
         public string ParentTableName { get; private set; }

@@ -8,6 +8,15 @@ using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
+using Button = System.Windows.Forms.Button;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
+using TabControl = System.Windows.Forms.TabControl;
+using TabPage = System.Windows.Forms.TabPage;
+using CheckedListBox = System.Windows.Forms.CheckedListBox;
+using TreeNode = System.Windows.Forms.TreeNode;
+using Document = Autodesk.Map.IM.Forms.Document;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.Forms.SqlTreeView;
 

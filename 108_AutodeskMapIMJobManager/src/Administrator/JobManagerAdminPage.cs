@@ -15,7 +15,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Forms.SqlTreeView;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.ImageResources.Desktop;

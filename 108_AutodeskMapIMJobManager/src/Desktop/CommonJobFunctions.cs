@@ -16,7 +16,6 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.JobManager.ConflictManager.Desktop;
 using System.Threading;
 using Autodesk.Map.IM.Tools.Localization;
-using Autodesk.Map.IM.JobManager.Pipes;
 using OperationCanceledException = Autodesk.Map.IM.Exception.OperationCanceledException;
 
 namespace Autodesk.Map.IM.JobManager.Desktop

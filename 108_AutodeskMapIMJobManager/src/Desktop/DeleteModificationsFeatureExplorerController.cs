@@ -12,11 +12,12 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Config;
 
 using SWF=System.Windows.Forms;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.JobManager.Desktop
 {

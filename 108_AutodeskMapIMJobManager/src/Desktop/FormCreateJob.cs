@@ -9,12 +9,11 @@ using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.JobManager;
-using Autodesk.Map.IM.JobManager.Model;
-using Autodesk.Map.IM.JobManager.Model.Desktop;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.DataValidation;
 
@@ -59,7 +58,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
             if (doc == null)
                 throw new ArgumentNullException("doc");
 
-            Icon = Icons.JobManager16;
+            Icon = Icons.GetWindowIcon("JobManager16");
             this.jobWrapper = new DynamicValidationBaseNotifyWrapper<JobValidator>(new JobValidator(Document.Connection),Document.Connection);
 
             // errorProvider is created here, so the DPI-aware icon can only be loaded afterwards.
@@ -195,9 +194,9 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 				{
 					Data.Attribute attr = Data.DataValidation.AttributeCache.GetAttribute(conn, typeof(Data.Jobs3.Job), "Name");
 					Data.DAL.Schema.AttributeValidationResult result = attr.IsValid(e.TargetValue);
-					// NULLNOTALLOWED counts as valid, so an empty name passes this rule; the
+					// NullableError counts as valid, so an empty name passes this rule; the
 					// uniqueness check in btnOK_Click also skips empty names.
-					e.IsValid = (result == Data.DAL.Schema.AttributeValidationResult.OK || result == Data.DAL.Schema.AttributeValidationResult.NULLNOTALLOWED);
+					e.IsValid = (result == Data.DAL.Schema.AttributeValidationResult.Succeed || result == Data.DAL.Schema.AttributeValidationResult.NullableError);
 					e.ErrorMessage = attr.GetValidationErrorMessage(result, true, true);
 				};
             }

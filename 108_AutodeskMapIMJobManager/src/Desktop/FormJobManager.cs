@@ -16,6 +16,7 @@ using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 using Autodesk.Map.IM.Forms.SqlTreeView;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.ImageResources;

@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.ImageResources.Desktop;

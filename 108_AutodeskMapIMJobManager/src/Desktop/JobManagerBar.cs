@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using ComboBox = System.Windows.Forms.ComboBox;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.JobManager.Properties;

@@ -5,9 +5,10 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Forms;
+using Label = Autodesk.Map.IM.Forms.Label;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
-using Autodesk.Map.IM.JobManager.Desktop.FormCreateJob;
+using static Autodesk.Map.IM.JobManager.Desktop.FormCreateJob;
 using Autodesk.Map.IM.JobManager.Properties;
 using Autodesk.Map.IM.Tools;
 

@@ -16,7 +16,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.JobManager.Properties;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Settings;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.ImageResources.Web;

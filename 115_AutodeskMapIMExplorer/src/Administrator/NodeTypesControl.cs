@@ -294,7 +294,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                     {
                         // A duplicate name can arrive either as an error code or as an exception
                         // type, so both are checked.
-                        if (ex.Type == DatabaseErrorCode.UniqueConstraintViolated || ex is UniqueConstraintViolatedException)
+                        if (ex is UniqueConstraintViolatedException)
                         {
                             MessageBox.Show(Resources.NodeTypeAlreadyExist, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
@@ -327,11 +327,11 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 
             // A name that is too long gets this control's own message. Any other failure uses the
             // attribute's message.
-            if (validationResult == AttributeValidationResult.ValueLargerThanPrecision)
+            if (validationResult == AttributeValidationResult.LengthError)
             {
                 errorMessage = Resources.ValLargerThanPrecision;
             }
-            else if (validationResult != AttributeValidationResult.Ok)
+            else if (validationResult != AttributeValidationResult.Succeed)
             {
                 errorMessage = nameAttribute.GetValidationErrorMessage(validationResult, true, true);
             }
@@ -398,7 +398,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                     }
                     catch (IMException ex)
                     {
-                        if (ex.Type == DatabaseErrorCode.UniqueConstraintViolated || ex is UniqueConstraintViolatedException)
+                        if (ex is UniqueConstraintViolatedException)
                         {
                             MessageBox.Show(Resources.NodeTypeAlreadyExist, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }

@@ -30,12 +30,12 @@ namespace Autodesk.Map.IM.Explorer.Administrator
         /// These are indexes into the list of TiffImageListProvider, looked up again on every
         /// access.
         /// </summary>
-        internal static int Statement { get { return TiffImageListProvider.GetImageIndex(TiffNames.Category_STATEMENT); } }
+        internal static int Statement { get { return TiffImageListProvider.GetImageIndex("Category_STATEMENT"); } }
 
-        internal static int Definition { get { return TiffImageListProvider.GetImageIndex(TiffNames.Category_SYMBOLOGY); } }
+        internal static int Definition { get { return TiffImageListProvider.GetImageIndex("Category_SYMBOLOGY"); } }
 
-        internal static int Category { get { return TiffImageListProvider.GetImageIndex(TiffNames.Category_CATEGORY); } }
+        internal static int Category { get { return TiffImageListProvider.GetImageIndex("Category_CATEGORY"); } }
 
-        internal static int Root { get { return TiffImageListProvider.GetImageIndex(TiffNames.Category_ROOT); } }
+        internal static int Root { get { return TiffImageListProvider.GetImageIndex("Category_ROOT"); } }
     }
 }

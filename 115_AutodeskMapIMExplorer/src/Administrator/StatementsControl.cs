@@ -132,11 +132,11 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 				// Check the statement against the column definition
 				Data.Attribute attribute = AttributeCache.GetAttribute(Document.Connection, typeof(TreeStatement), ReflectionUtilities.GetPropertyName<TreeStatement, string>(lengthTreeStatement => lengthTreeStatement.SelectStatement));
 				Data.DAL.Schema.AttributeValidationResult result = attribute.IsValid(treeStatement.Statement.SelectStatement);
-				if (result == Data.DAL.Schema.AttributeValidationResult.CommittedValueTooLarge)
+				if (result == Data.DAL.Schema.AttributeValidationResult.LengthError)
 				{
 					MessageBox.Show(Resources.ValLargerThanPrecision, Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
-				else if(result == Data.DAL.Schema.AttributeValidationResult.Valid)
+				else if(result == Data.DAL.Schema.AttributeValidationResult.Succeed)
 				{
 					treeStatement.UpdateStatement();
 					StatementEventArgs args = new StatementEventArgs(treeStatement.Statement);
@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 				{
 					// An empty statement gets its own message; other invalid results use the
 					// attribute's message.
-					var msg = (result == Data.DAL.Schema.AttributeValidationResult.Empty) ? Resources.Exception_StatementIsRequired : attribute.GetValidationErrorMessage(result, true, true);
+					var msg = (result == Data.DAL.Schema.AttributeValidationResult.NullableError) ? Resources.Exception_StatementIsRequired : attribute.GetValidationErrorMessage(result, true, true);
 					System.Windows.Forms.MessageBox.Show(msg, Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}

@@ -276,12 +276,12 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 				// attribute's own message; both cancel the edit.
 				Autodesk.Map.IM.Data.Attribute nameAttribute = AttributeCache.GetAttribute( this.Explorer.Connection, typeof( Autodesk.Map.IM.Data.Explorer.TreeCategory ), ReflectionUtilities.GetPropertyName<Autodesk.Map.IM.Data.Explorer.TreeCategory, String>( treeCategory => treeCategory.Name ) );
 				AttributeValidationResult validResult = nameAttribute.IsValid( e.Label );
-				if( validResult == AttributeValidationResult.ValueToLong )
+				if( validResult == AttributeValidationResult.LengthError )
 				{
 					MessageBox.Show( Resources.ValLargerThanPrecision, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error );
 					e.CancelEdit = true;
 				}
-				else if( validResult != AttributeValidationResult.Valid )
+				else if( validResult != AttributeValidationResult.Succeed )
 				{
 					MessageBox.Show( nameAttribute.GetValidationErrorMessage( validResult, true, true ), Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error );
 					e.CancelEdit = true;
@@ -430,7 +430,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                                 if (category.IsParentOf(parentCategory))
                                 {
                                     // In this case don't move the folder but throw an exception
-                                    throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.TreeCategoryIsParentOf, 
+                                    throw new Autodesk.Map.IM.Exception.IMException(Autodesk.Map.IM.Exception.IMExceptionType.ExplorerNewChildCategoryAlreadyParent, 
                                         category.Name, parentCategory.Name);
                                 }
                                 

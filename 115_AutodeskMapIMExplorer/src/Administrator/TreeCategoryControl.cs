@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
         private void SetNameMaxLength()
         {
             if (MainForm != null) {
-                tbxName.MaxLength = Extensions.GetMaxLength(AttributeCache.GetAttribute(MainForm.Document.Connection, typeof(TreeCategory), ReflectionUtilities.GetPropertyName<TreeCategory, string>(lengthTreeCategory => lengthTreeCategory.Name))) ?? 0;
+                tbxName.MaxLength = Data.Extensions.GetMaxLength(AttributeCache.GetAttribute(MainForm.Document.Connection, typeof(TreeCategory), ReflectionUtilities.GetPropertyName<TreeCategory, string>(lengthTreeCategory => lengthTreeCategory.Name))) ?? 0;
             }
         }
 

@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                         this.tbxPriority.BackColor = color;
                     }
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // Clearing the box also lands here, so the box can never stay empty.
                     var color = this.tbxPriority.BackColor;
@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
         private void SetNameMaxLength()
         {
             if (MainForm != null) {
-                tbxName.MaxLength = Extensions.GetMaxLength(AttributeCache.GetAttribute(MainForm.Document.Connection, typeof(TreeDefinition), ReflectionUtilities.GetPropertyName<TreeDefinition, string>(lengthTreeDefinition => lengthTreeDefinition.Name))) ?? 0;
+                tbxName.MaxLength = Data.Extensions.GetMaxLength(AttributeCache.GetAttribute(MainForm.Document.Connection, typeof(TreeDefinition), ReflectionUtilities.GetPropertyName<TreeDefinition, string>(lengthTreeDefinition => lengthTreeDefinition.Name))) ?? 0;
             }
         }
                 

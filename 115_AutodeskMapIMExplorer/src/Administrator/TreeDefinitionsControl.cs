@@ -569,14 +569,14 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                     
                     AttributeValidationResult result = atr.IsValid(e.Label);
                     
-                    if (result == AttributeValidationResult.TooLargeValue)
+                    if (result == AttributeValidationResult.LengthError)
                     {
                         MessageBox.Show(Autodesk.Map.IM.Explorer.Properties.Resources.ValLargerThanPrecision, Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
                         e.CancelEdit = true;
                         return;
                     }
-                    else if (result != AttributeValidationResult.Ok)
+                    else if (result != AttributeValidationResult.Succeed)
                     {
                         MessageBox.Show(atr.GetValidationErrorMessage(result, true, true), Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
@@ -620,14 +620,14 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 
                     AttributeValidationResult result = atr.IsValid(e.Label);
                     
-                    if (result == AttributeValidationResult.TooLargeValue)
+                    if (result == AttributeValidationResult.LengthError)
                     {
                         MessageBox.Show(Autodesk.Map.IM.Explorer.Properties.Resources.ValLargerThanPrecision, Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
                         e.CancelEdit = true;
                         return;
                     }
-                    else if (result != AttributeValidationResult.Ok)
+                    else if (result != AttributeValidationResult.Succeed)
                     {
                         MessageBox.Show(atr.GetValidationErrorMessage(result, true, true), Autodesk.Map.IM.Explorer.Properties.Resources.Error, MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
@@ -762,7 +762,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
                                 // ancestor of the target.
                                 if (CheckStatementRecursive(stmt, draggedStatement))
                                 {
-                                    throw new IMException(IMExceptionType.ChildStatementIsInParentStatement);
+                                    throw new IMException(IMExceptionType.ExplorerNewChildStatementAlreadyParent);
                                 }
 
                                 // A return value of -1 means no link was added. In that case the

@@ -725,11 +725,11 @@ namespace Autodesk.Map.IM.Explorer.Administrator
             while (sqlForm.ShowDialog() == DialogResult.OK)
             {
                 AttributeValidationResult isValid = imAttribute.IsValid(sqlForm.SqlStatement);
-                if (isValid == AttributeValidationResult.ValueLargerThanPrecision)
+                if (isValid == AttributeValidationResult.LengthError)
                 {
                     MessageBox.Show(Properties.Resources.ValLargerThanPrecision, Properties.Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                else if (isValid == AttributeValidationResult.Valid)
+                else if (isValid == AttributeValidationResult.Succeed)
                 {
                     // Setting the text raises TbxSelectStatementTextChanged, which marks the field
                     // and stores the SQL in the statement.

@@ -389,7 +389,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 				Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult validationResult = nameAttr.IsValid(e.Label);
 				// This validation result gets its own resource message instead of the attribute's
 				// generic validation text.
-				if (validationResult == Data.DAL.Schema.AttributeValidationResult.ValueNotInValueList)
+				if (validationResult == Data.DAL.Schema.AttributeValidationResult.LengthError)
 				{
 					MessageBox.Show(Resources.ValLargerThanPrecision, Resources.Error,
 									MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -397,7 +397,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 					e.CancelEdit = true;
 					return;
 				}
-				if (validationResult != Data.DAL.Schema.AttributeValidationResult.Success)
+				if (validationResult != Data.DAL.Schema.AttributeValidationResult.Succeed)
 				{
 					MessageBox.Show(nameAttr.GetValidationErrorMessage(validationResult, true, true), Resources.Error,
 									MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
             if (classificationRuleGroups == null)
             {
                 logger.WarnFormat("Unknown type ({0}) of observation. Can't classify.", observation.GetType());
-                return ObservationType.NotSet;
+                return ObservationType.Unknown;
             }
 
             foreach (var group in classificationRuleGroups)
@@ -93,7 +93,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
                 }
             }
 
-            return ObservationType.NotSet;
+            return ObservationType.Unknown;
         }
 
         /// <summary>
@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
         {
             // Write protection is checked before the code check, so a protected observation with
             // an empty code produces no message.
-            IClassifiable classifyValues = observation;
+            IClassifiable classifyValues = (IClassifiable)observation;
 
             //
             // never(!) override ManualOverwrite

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
             // validated and reports its messages even after one fails. An empty manhole returns
             // true.
             var ret = true;
-            foreach (var manholeObservation in manhole.ManholeObservations)
+            foreach (ManholeObservation manholeObservation in manhole.ManholeObservations)
             {
                 ret &= ValidateObservation(manholeObservation, errorMessages);
             }
@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
             // As with manholes, all observations are checked, and a section with no observations
             // counts as valid.
             var ret = true;
-            foreach (var sectionObservation in section.SectionObservations)
+            foreach (SectionObservation sectionObservation in section.SectionObservations)
             {
                 ret &= ValidateObservation(sectionObservation, errorMessages);
             }

@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Modules.WasteWater.Characterizations;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Classification;
 

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration;
-using Autodesk.Map.IM.Modules.WasteWater.Classification.ConfigurationTables;
 using Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching;
 using log4net;
 using JetBrains.Annotations;

@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Modules.Common.DataModel;
 using Autodesk.Map.IM.Modules.WasteWater.DataModel.DAL;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 using System;
 using System.Resources;
 

@@ -4,7 +4,7 @@ using System.Globalization;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 {
@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 						cmd.CommandText = string.Format(CultureInfo.InvariantCulture,
 							"UPDATE {0} SET {1} = {1} * :{2}", "WW_IMPORT", "STEPS_COMPLETED", "factor");
 
-						cmd.Parameters.Add(new DataParameter("factor", DbDataType.Number, 10u, ParameterDirection.Input));
+						cmd.Parameters.Add(new DataParameter("factor", DbDataType.Double, 10u, ParameterDirection.Input));
 
 						int count = cmd.ExecuteNonQuery();
 					}

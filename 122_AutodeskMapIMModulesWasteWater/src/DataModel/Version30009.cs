@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 using Autodesk.Map.IM.Modules.WasteWater.DataModel.DAL;
 using Autodesk.Map.IM.Modules.Common.DataModel;
 using Attribute = Autodesk.Map.IM.Data.Attribute;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Doc.Files;
 using Version40009Resx = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel

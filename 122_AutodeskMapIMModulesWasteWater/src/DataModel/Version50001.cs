@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Modules.WasteWater.Data;
 using Autodesk.Map.IM.Update;
 using Version50001Resx = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 

@@ -163,12 +163,12 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		[BeforeInsertUpdateFeatureRuleDef(15, "PLT_PreventInsertOnTemlateInstances_BI",
 			"FeatureRuleDescrPreventInsertOnTemlateInstances", RuleTriggerEvent.BeforeInsert, "1.00.00")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.Area)]
-		[RuleFeatureClassType(FeatureClassType.Text)]
-		[RuleFeatureClassType(FeatureClassType.Relation)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
+		[RuleFeatureClassType(FeatureClassType.Label)]
+		[RuleFeatureClassType(FeatureClassType.Relationship)]
 		[RuleFeatureClassType(FeatureClassType.TextLine)]
-		[RuleFeatureClassType(FeatureClassType.RelationalObject)]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
 		[RuleParameter(1, "PARENT_TABLE_1")]
 		[RuleParameter(2, "CHILD_ATTRIBUTE_1")]
 		[RuleParameter(3, "PARENT_TABLE_2")]
@@ -197,12 +197,12 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		[BeforeInsertUpdateFeatureRuleDef(15, "PLT_PreventEditGeometryOnTemlateInstances_BU",
 			"FeatureRuleDescrPreventEditGeometryOnTemlateInstances", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.Area)]
-		[RuleFeatureClassType(FeatureClassType.Text)]
-		[RuleFeatureClassType(FeatureClassType.Relation)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
+		[RuleFeatureClassType(FeatureClassType.Label)]
+		[RuleFeatureClassType(FeatureClassType.Relationship)]
 		[RuleFeatureClassType(FeatureClassType.TextLine)]
-		[RuleFeatureClassType(FeatureClassType.RelationalObject)]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
 		[RuleParameter(1, "PARENT_TABLE_1")]
 		[RuleParameter(2, "CHILD_ATTRIBUTE_1")]
 		[RuleParameter(3, "PARENT_TABLE_2")]
@@ -230,12 +230,12 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		[BeforeInsertUpdateFeatureRuleDef(15, "PLT_PreventEditAttributesOnTemlateInstances_BU",
 			"FeatureRuleDescrPreventEditAttributesOnTemlateInstances", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.Area)]
-		[RuleFeatureClassType(FeatureClassType.Text)]
-		[RuleFeatureClassType(FeatureClassType.Relation)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
+		[RuleFeatureClassType(FeatureClassType.Label)]
+		[RuleFeatureClassType(FeatureClassType.Relationship)]
 		[RuleFeatureClassType(FeatureClassType.TextLine)]
-		[RuleFeatureClassType(FeatureClassType.RelationalObject)]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
 		[RuleParameter(1, "PARENT_TABLE_1")]
 		[RuleParameter(2, "CHILD_ATTRIBUTE_1")]
 		[RuleParameter(3, "PARENT_TABLE_2")]
@@ -266,12 +266,12 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		[BeforeDeleteFeatureRuleDef(15, "PLT_PreventDeleteOnTemlateInstances_BD",
 			"FeatureRuleDescrPreventDeleteOnTemlateInstances", "1.00.00")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.Area)]
-		[RuleFeatureClassType(FeatureClassType.Text)]
-		[RuleFeatureClassType(FeatureClassType.Relation)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
+		[RuleFeatureClassType(FeatureClassType.Label)]
+		[RuleFeatureClassType(FeatureClassType.Relationship)]
 		[RuleFeatureClassType(FeatureClassType.TextLine)]
-		[RuleFeatureClassType(FeatureClassType.RelationalObject)]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
 		[RuleParameter(1, "PARENT_TABLE_1")]
 		[RuleParameter(2, "CHILD_ATTRIBUTE_1")]
 		[RuleParameter(3, "PARENT_TABLE_2")]
@@ -306,12 +306,12 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		[AfterInsertUpdateFeatureRuleDef(156, "PLT_SetFixedPosition_AIU",
 			"FeatureRuleDescrSetFixedPosition", RuleTriggerEvent.AfterInsertUpdate, "1.00.00")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.Area)]
-		[RuleFeatureClassType(FeatureClassType.Text)]
-		[RuleFeatureClassType(FeatureClassType.Relation)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
+		[RuleFeatureClassType(FeatureClassType.Label)]
+		[RuleFeatureClassType(FeatureClassType.Relationship)]
 		[RuleFeatureClassType(FeatureClassType.TextLine)]
-		[RuleFeatureClassType(FeatureClassType.RelationalObject)]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
 		public void SetFixedPosition_AIU(FeatureEventArgs[] eventArgs, params string[] parameters)
 		{
 			for (int e = 0, el = eventArgs.Length; e < el; e++)
@@ -654,7 +654,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 
 		[BeforeInsertUpdateFeatureRuleDef(35, "PLT_ValidateMapPlaceHolder_BIU",
 			"FeatureRuleDescrValidateMapPlaceholder", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Area)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
 		public void ValidateMapPlaceHolder_BIU(FeatureCancelEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -906,7 +906,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		#region MoveModelInsertionPoint_AIU
 
 		[AfterInsertUpdateFeatureRuleDef(155, "PLT_MoveModelInsertionPoint_AIU", "FeatureRuleDescrMoveModelInsertionPoint", RuleTriggerEvent.AfterInsertUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Area)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
 		public void MoveModelInsertionPoint_AIU(FeatureEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -1006,7 +1006,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 
 		[BeforeDeleteFeatureRuleDef(14, "PLT_PreventDeleteMainMapPlaceholder_BD",
 			"FeatureRuleDescrMoveModelPreventDeleteMainMapPlaceholder", "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Area)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
 		public void PreventDeleteMainMapPlaceholder_BD(FidCancelEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -1082,7 +1082,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 
 		#region UpdatePlotCover_BD
 		[BeforeDeleteFeatureRuleDef(75, "PLT_UpdatePlotCover_BD", "FeatureRuleDescrMoveModelUpdatePlotCover", "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Area)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
 		public void UpdatePlotCover_BD(FidCancelEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -1178,7 +1178,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 		#endregion
 		#region UpdatePlotCover_AD
 		[AfterDeleteFeatureRuleDef(155, "PLT_UpdatePlotCover_AD", "FeatureRuleDescrMoveModelUpdatePlotCover", "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Area)]
+		[RuleFeatureClassType(FeatureClassType.Polygon)]
 		public void UpdatePlotCover_AD(FidEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -1471,7 +1471,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 
 		[BeforeDeleteFeatureRuleDef(15, "PLT_PreventDeleteOfRootGroup_BD",
 			"FeatureRuleDescrPreventDeleteOfRootGroup", "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Group)]
+		[RuleFeatureClassType(FeatureClassType.Collection)]
 		public void PreventDeleteOfRootGroup_BD(FidCancelEventArgs[] eventArgs,
 			params string[] parameters)
 		{
@@ -1562,7 +1562,7 @@ namespace Autodesk.Map.IM.Plot.Data.FeatureRules
 
 		[BeforeInsertUpdateFeatureRuleDef(35, "PLT_ValidatePlotGroup_BIU",
 			"FeatureRuleDescrValidatePlotGroup", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Group)]
+		[RuleFeatureClassType(FeatureClassType.Collection)]
 		public void ValidatePlotGroup_BIU(FeatureCancelEventArgs[] eventArgs,
 			params string[] parameters)
 		{

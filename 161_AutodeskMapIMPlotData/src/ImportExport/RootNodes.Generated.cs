@@ -8,9 +8,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
     /// <summary>
     /// Top level Root node for export XML file. This class contains all the plot bases.
     /// </summary>
-    [ExportMetaInformation(MetaInformation = MetaInformationType.GlobalCategoriesAndFeatures | MetaInformationType.CoordinateSystemAndValidationOptions | MetaInformationType.RequiredStructureComponentsAndModuleCode)]
-    [DocumentUnitMatch(MeasuringUnitType.AngularUnit)]
-    [DocumentUnitMatch(MeasuringUnitType.LinearUnit)]
+    [ExportMetaInformation(MetaInformation = MetaInformationType.Default | MetaInformationType.Spatial | MetaInformationType.ModuleCodes)]
+    [DocumentUnitMatch(MeasuringUnitType.Angle)]
+    [DocumentUnitMatch(MeasuringUnitType.Length)]
     [CoordinateSystemMatch(AllowNull = true)]
     [RequiredModuleCodeAttribute(2, 12, 0)]
     [TbsysVersionMatch(Force = false)]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.Plot.Data.ImportExport
 {

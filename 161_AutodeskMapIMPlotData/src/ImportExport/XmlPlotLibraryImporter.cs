@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Plot.Data.Model;
 using Autodesk.Map.IM.Plot.Data.Validation;
 using Autodesk.Map.IM.Update.Xml;
 using JetBrains.Annotations;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.Plot.Data.ImportExport
 {
@@ -642,7 +643,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				SortedDictionary<long, ICollection<long>> sortedDict = new SortedDictionary<long, ICollection<long>>();
 				foreach (KeyValuePair<long, RowNode> rootGroup in rootGroups)
 				{
-					long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(rootGroup.Value, "PRIORITY", recursiveSearch: false, 0L);
+					long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(rootGroup.Value, "PRIORITY", false, 0L);
 					if (!sortedDict.TryGetValue(requiredRowAttribute, out ICollection<long> value))
 					{
 						value = new List<long>();
@@ -773,7 +774,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			}
 			RowNode rowNode = plotGroups[xmlGroupId];
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", recursiveSearch: true, string.Empty);
+			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
 			if (string.IsNullOrEmpty(text))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT_GROUP", "GROUP_NAME");
@@ -922,7 +923,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			foreach (RowNode row2 in classHandler.GetRows("PLT_PLOT_GROUP_PLOT", "FID_PLOT_GROUP", xmlGroupId))
 			{
 				long cellAsKey = classHandler.GetCellAsKey(row2, "FID_PLOT");
-				long requiredRowAttribute = classHandler.GetRequiredRowAttribute(row2, "PRIORITY", recursiveSearch: true, 0);
+				long requiredRowAttribute = classHandler.GetRequiredRowAttribute(row2, "PRIORITY", true, 0);
 				if (!orderedPlotBasesInGroup.ContainsKey(requiredRowAttribute))
 				{
 					orderedPlotBasesInGroup.Add(requiredRowAttribute, new List<long>());
@@ -1025,7 +1026,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
 				fctHandler.CreateIndex("PLT_PLOT", "FID");
 				RowNode row = fctHandler.GetRow("PLT_PLOT", "FID", xmlPlotId);
-				long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(row, "FID_PARENT_TEMPLATE", recursiveSearch: false, 0);
+				long requiredRowAttribute = fctHandler.GetRequiredRowAttribute(row, "FID_PARENT_TEMPLATE", false, 0);
 				// A parent template id of 0 or less means the plot has no template. A link to a
 				// template missing from the export is left as the insert callback set it, cleared
 				// to null.
@@ -1034,7 +1035,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 					RowNode row2 = fctHandler.GetRow("PLT_PLOT", "FID", requiredRowAttribute);
 					if (row2 != null)
 					{
-						string requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(row2, "PLOT_NAME", recursiveSearch: true, string.Empty);
+						string requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(row2, "PLOT_NAME", true, string.Empty);
 						IPlotTemplate plotTemplate = null;
 						bool flag = false;
 						bool flag2 = false;
@@ -1094,7 +1095,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			VerifyReadIn(verifyOpenConnection: true);
 			RowNode rowNode = templateSubGroups[templateSubGroupId];
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", recursiveSearch: true, string.Empty);
+			string text = fctHandler.GetRequiredRowAttribute(rowNode, "GROUP_NAME", true, string.Empty);
 			if (string.IsNullOrEmpty(text))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT_GROUP", "GROUP_NAME");
@@ -1144,7 +1145,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				throw new ArgumentException($"The XML content doesn't contain a template with the FID '{xmlPlotBaseId}'", "xmlPlotBaseId");
 			}
-			string text = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "PLOT_NAME", recursiveSearch: true, string.Empty);
+			string text = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "PLOT_NAME", true, string.Empty);
 			PlotBaseImportingEventArgs plotBaseImportingEventArgs = new PlotBaseImportingEventArgs(xmlPlotBaseId, text);
 			OnPlotBaseImporting(plotBaseImportingEventArgs);
 			if (plotBaseImportingEventArgs.Cancel)
@@ -1239,7 +1240,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				return false;
 			}
 			bool flag3 = destGroup is IPlotTemplateGroup;
-			bool requiredRowAttribute = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "IS_TEMPLATE", recursiveSearch: true, false);
+			bool requiredRowAttribute = readerInstance.GetFeatureClassHandler().GetRequiredRowAttribute(row, "IS_TEMPLATE", true, false);
 			// The IS_TEMPLATE flag must match the kind of destination group: a template cannot go
 			// into a plot group, or a plot into a template group.
 			if ((flag3 && !requiredRowAttribute) || (!flag3 && requiredRowAttribute))
@@ -1304,7 +1305,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				using (Autodesk.Map.IM.Data.Provider.Transaction transaction = plotConnection.Connection.BeginTransaction())
 				{
-					Feature feature = readerInstance.GetFeatureClassHandler().CreateFeature("PLT_PLOT", xmlPlotBaseId, createGeometryAttributes: true, rowNodeImportingCallback, featureInsertingCallback);
+					Feature feature = readerInstance.GetFeatureClassHandler().CreateFeature("PLT_PLOT", xmlPlotBaseId, true, rowNodeImportingCallback, featureInsertingCallback);
 					PlotBase plotBase = PlotBase.Create(feature, plotConnection);
 					// The cover and the grid cross are reset after creation, before the attributes
 					// are validated.
@@ -1348,7 +1349,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			if (flag)
 			{
 				PlotBase plotBase2 = (PlotBase)importedPlotBase;
-				plotBase = plotBase2.AttachToGroup((PlotLibraryGroup)destGroup);
+				plotBase = plotBase2.AttachToGroup((PlotLibraryGroup)destGroup, true);
 				if (openTransaction != null)
 				{
 					// The commit happens only after attaching to the group, so the group link is
@@ -1360,7 +1361,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			else
 			{
 				PlotBase plotBase3 = (PlotBase)importedPlotBase;
-				plotBase = plotBase3.AttachToGroup((PlotLibraryGroup)destGroup);
+				plotBase = plotBase3.AttachToGroup((PlotLibraryGroup)destGroup, true);
 				if (openTransaction != null)
 				{
 					openTransaction.Commit();
@@ -1397,9 +1398,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 		private bool VerifyPlotBaseNotExist(IPlotLibraryGroup destGroup, RowNode xmlRowNode, out string newPlotBaseName)
 		{
 			FeatureClassHandler fctHandler = readerInstance.GetFeatureClassHandler();
-			string requiredRowAttribute = fctHandler.GetRequiredRowAttribute(xmlRowNode, "PLOT_NAME", recursiveSearch: true, (string)null);
-			double requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_NUMERATOR", recursiveSearch: true, 0.0);
-			double requiredRowAttribute3 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_DENOMINATOR", recursiveSearch: true, 0.0);
+			string requiredRowAttribute = fctHandler.GetRequiredRowAttribute(xmlRowNode, "PLOT_NAME", true, (string)null);
+			double requiredRowAttribute2 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_NUMERATOR", true, 0.0);
+			double requiredRowAttribute3 = fctHandler.GetRequiredRowAttribute(xmlRowNode, "SCALE_DENOMINATOR", true, 0.0);
 			if (string.IsNullOrEmpty(requiredRowAttribute))
 			{
 				throw new InvalidAttributeValueException("PLT_PLOT", "PLOT_NAME");
@@ -1468,11 +1469,11 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			ConflictHandling conflictHandling = ConflictHandler(conflictInfoArgs);
 			switch (conflictHandling)
 			{
-			case Autodesk.Map.IM.ImportExport.ConflictHandling.Cancel:
+			case Autodesk.Map.IM.ImportExport.ConflictHandling.Fail:
 				return false;
 			case Autodesk.Map.IM.ImportExport.ConflictHandling.Skip:
 				return true;
-			case Autodesk.Map.IM.ImportExport.ConflictHandling.Rename:
+			case Autodesk.Map.IM.ImportExport.ConflictHandling.CreateNew:
 				newPlotBaseName = conflictInfoArgs.NewName;
 				return true;
 			case Autodesk.Map.IM.ImportExport.ConflictHandling.Overwrite:
@@ -1515,9 +1516,9 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				newPlotBaseName = name;
 				return true;
 			}
-			// This combined flag value means cancel, the same as Cancel: the conflicting item is
-			// neither replaced nor imported and the import stops.
-			case Autodesk.Map.IM.ImportExport.ConflictHandling.Skip | Autodesk.Map.IM.ImportExport.ConflictHandling.Rename | Autodesk.Map.IM.ImportExport.ConflictHandling.Diff:
+			// Callback, the combined flag value (Skip | CreateNew | 16), means cancel, the same as
+			// Fail: the conflicting item is neither replaced nor imported and the import stops.
+			case Autodesk.Map.IM.ImportExport.ConflictHandling.Callback:
 				return false;
 			default:
 				throw new ArgumentOutOfRangeException();
@@ -1573,7 +1574,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			foreach (RowNode row in featureClassHandler.GetRows("PLT_PLOT_GROUP"))
 			{
 				long cellAsKey = featureClassHandler.GetCellAsKey(row, "FID");
-				int requiredRowAttribute = featureClassHandler.GetRequiredRowAttribute(row, "IS_TEMPLATE_GROUP", recursiveSearch: true, 0);
+				int requiredRowAttribute = featureClassHandler.GetRequiredRowAttribute(row, "IS_TEMPLATE_GROUP", true, 0);
 				HashMap<long, RowNode> hashMap6 = requiredRowAttribute switch
 				{
 					1 => hashMap3, 
@@ -1592,7 +1593,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				long key2 = item4.Key;
 				RowNode value = item4.Value;
-				long requiredRowAttribute2 = featureClassHandler.GetRequiredRowAttribute(value, "FID_PARENT_GROUP", recursiveSearch: false, 0);
+				long requiredRowAttribute2 = featureClassHandler.GetRequiredRowAttribute(value, "FID_PARENT_GROUP", false, 0);
 				// A parent FID of 0, or one with no PLT_PLOT_GROUP row in the export, makes the
 				// plot group a root group. Root groups are listed under id 0 by GetPlotGroups.
 				RowNode value2 = ((requiredRowAttribute2 != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", requiredRowAttribute2) : null);
@@ -1603,7 +1604,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						value3 = new List<KeyValuePair<long, long>>();
 						hashOfSortedToBeImportedChildGroups.Add(requiredRowAttribute2, value3);
 					}
-					long requiredRowAttribute3 = featureClassHandler.GetRequiredRowAttribute(value, "PRIORITY", recursiveSearch: false, 0L);
+					long requiredRowAttribute3 = featureClassHandler.GetRequiredRowAttribute(value, "PRIORITY", false, 0L);
 					value3.Add(new KeyValuePair<long, long>(key2, requiredRowAttribute3));
 				}
 				else
@@ -1615,7 +1616,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			foreach (KeyValuePair<long, RowNode> item5 in hashMap3)
 			{
 				RowNode value4 = item5.Value;
-				long requiredRowAttribute4 = featureClassHandler.GetRequiredRowAttribute(value4, "FID_PARENT_GROUP", recursiveSearch: true, 0L);
+				long requiredRowAttribute4 = featureClassHandler.GetRequiredRowAttribute(value4, "FID_PARENT_GROUP", true, 0L);
 				// Only a template group whose parent is a plot group in the export gets linked to
 				// that parent. A template group whose parent is missing or not a plot group is
 				// orphaned, and ImportAll puts it under the destination's own template group.
@@ -1643,7 +1644,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 				RowNode value5 = item6.Value;
 				// Sub groups may hang off a template group or another sub group. Only a parent id
 				// with no PLT_PLOT_GROUP row makes a sub group orphaned.
-				long requiredRowAttribute5 = featureClassHandler.GetRequiredRowAttribute(value5, "FID_PARENT_GROUP", recursiveSearch: true, 0);
+				long requiredRowAttribute5 = featureClassHandler.GetRequiredRowAttribute(value5, "FID_PARENT_GROUP", true, 0);
 				RowNode value6 = ((requiredRowAttribute5 != 0) ? featureClassHandler.GetRow("PLT_PLOT_GROUP", "FID", requiredRowAttribute5) : null);
 				if (value6 != null)
 				{
@@ -1652,7 +1653,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 						value7 = new List<KeyValuePair<long, long>>();
 						hashOfSortedToBeImportedChildGroups.Add(requiredRowAttribute5, value7);
 					}
-					long requiredRowAttribute6 = featureClassHandler.GetRequiredRowAttribute(value5, "PRIORITY", recursiveSearch: false, 0L);
+					long requiredRowAttribute6 = featureClassHandler.GetRequiredRowAttribute(value5, "PRIORITY", false, 0L);
 					value7.Add(new KeyValuePair<long, long>(key3, requiredRowAttribute6));
 				}
 				else

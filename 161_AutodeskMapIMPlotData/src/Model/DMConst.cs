@@ -122,6 +122,34 @@ namespace Autodesk.Map.IM.Plot.Data.Model
         public const string FeatureRuleParentTableParamPrefix = "PARENT_TABLE_";
         public const string FeatureRuleChildAttributeParamPrefix = "CHILD_ATTRIBUTE_";
 
+        // The flat names the plot layer and its validators read these tables and columns by.
+        public const string PLT_PLOT_MAP_FEATCLASS = "PLT_PLOT_MAP";
+        public const string PLT_PLOTField_DISPLAYMODEL = "DISPLAYMODEL";
+        public const string PLT_PLOTField_DISPLAYMODEL_MAP = "DISPLAYMODEL_MAP";
+        public const string PLT_PLOTField_LANDSCAPE = "LANDSCAPE";
+        public const string PLT_PLOTField_ORIENTATION = "ORIENTATION";
+        public const string PLT_PLOTField_PAPER_HEIGHT = "PAPER_HEIGHT";
+        public const string PLT_PLOTField_PAPER_WIDTH = "PAPER_WIDTH";
+        public const string PLT_PLOTField_SCALE_DENOMINATOR = "SCALE_DENOMINATOR";
+        public const string PLT_PLOTField_SCALE_NUMERATOR = "SCALE_NUMERATOR";
+        public const string PLT_PLOT_MAPField_DRAWORDER = "DRAWORDER";
+        public const string PLT_PLOT_MAPField_FID_PREDEFINED_SCALE = "FID_PREDEFINED_SCALE";
+        public const string PLT_PLOT_MAPField_MODEL_INSERTION_POINT_X = "MODEL_INSERTION_POINT_X";
+        public const string PLT_PLOT_MAPField_MODEL_INSERTION_POINT_Y = "MODEL_INSERTION_POINT_Y";
+        public const string PLT_PLOT_MAPField_ORIENTATION = "ORIENTATION";
+        public const string PLT_PLOT_MAPField_SCALE_DENOMINATOR = "SCALE_DENOMINATOR";
+        public const string PLT_PLOT_MAPField_SCALE_NUMERATOR = "SCALE_NUMERATOR";
+
+        /// <summary>The plot table and its positioning columns.</summary>
+        public static class DomPlot
+        {
+            public const string tablePLT_PLOT = "PLT_PLOT";
+            public const string ColID_HORIZONTAL_POSITION = DefaultHorizontalPositioningColumnName;
+            public const string ColID_VERTICAL_POSITION = DefaultVerticalPositioningColumnName;
+            public const string ColHORIZONTAL_OFFSET = DefaultHorizontalOffsetColumnName;
+            public const string ColVERTICAL_OFFSET = DefaultVerticalOffsetColumnName;
+        }
+
 
         /// <summary>
         /// Set containing the names of all known plotting module feature classes.

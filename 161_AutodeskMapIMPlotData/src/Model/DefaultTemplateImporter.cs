@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Plot.Data.Model
                 // are collected instead of displayed, and then rethrown as a single
                 // StructureUpdateException.
                 var handler = (PlotDataExceptionHandler)PlotDataExceptionHandler.GetHandler(true);
-                var importExportHandler = new ImportExportExceptionHandler(null, false);
+                var importExportHandler = new ImportExportExceptionHandler((Autodesk.Map.IM.Forms.Application)null, false);
                 handler.AddToHandlerChain(importExportHandler);
                 handler.DirectOutput = false;
                 if (handler.Handle(exception))

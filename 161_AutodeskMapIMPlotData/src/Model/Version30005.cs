@@ -68,11 +68,11 @@ public class Version30005 : DocumentStructureUpdateVersionBase
     }
     catch (TableNotFoundException ex)
     {
-      throw new StructureUpdateException(Resources.UpdateMessageViewCreationFailed((object) "PLT_V_GRID_EXTLINE_TBL"), (Exception) ex);
+      throw new StructureUpdateException(Resources.UpdateMessageViewCreationFailed((object) "PLT_V_GRID_EXTLINE_TBL"), (System.Exception) ex);
     }
     catch (FieldNotFoundException ex)
     {
-      throw new StructureUpdateException(Resources.UpdateMessageViewCreationFailed((object) "PLT_V_GRID_EXTLINE_TBL"), (Exception) ex);
+      throw new StructureUpdateException(Resources.UpdateMessageViewCreationFailed((object) "PLT_V_GRID_EXTLINE_TBL"), (System.Exception) ex);
     }
     FeatureClass featureClass1 = this.TBConnection.FeatureClasses["PLT_PLOT_GRID_EXTLINE"];
     ViewsUtil.AddFeatureClassForView(this, "PLT_V_GRID_EXTLINE_TBL", (FeatureClassType) 4, featureClass1);

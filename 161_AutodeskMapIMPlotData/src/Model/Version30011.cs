@@ -38,7 +38,8 @@ namespace Autodesk.Map.IM.Plot.Data.Model
       }
 
       // The icon is stored as a file name built from the shared icon name plus the .ico extension.
-      category.DesktopIcon = ImageResources.Desktop.IconNames.Plot + ".ico";
+      // The shared icon names (014) have no Plot entry here; its name is written as it reads.
+      category.DesktopIcon = "Plot" + ".ico";
       category.Update();
     }
   }

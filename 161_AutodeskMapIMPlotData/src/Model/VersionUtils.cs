@@ -12,6 +12,8 @@ using System.Reflection;
 using System.Resources;
 using System.Text.RegularExpressions;
 using Annotations = JetBrains.Annotations;
+using Version = System.Version;
+using Dialog = Autodesk.Map.IM.Data.Doc.Forms.Dialog;
 
 namespace Autodesk.Map.IM.Plot.Data.Model
 {
@@ -123,7 +125,7 @@ namespace Autodesk.Map.IM.Plot.Data.Model
     /// <param name="parameterValues">
     /// The parameter values.
     /// </param>
-    internal static void DefineRuleParameters(AfterDeleteFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, string[] parameterValues)
+    internal static void DefineRuleParameters(AfterDeleteFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, params string[] parameterValues)
     {
       MethodInfo methodInfo = featureRuleMethod.Method;
       Type declaringType = methodInfo.DeclaringType;
@@ -150,7 +152,7 @@ namespace Autodesk.Map.IM.Plot.Data.Model
     /// <param name="parameterValues">
     /// The parameter values.
     /// </param>
-    internal static void DefineRuleParameters(BeforeInsertUpdateFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, string[] parameterValues)
+    internal static void DefineRuleParameters(BeforeInsertUpdateFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, params string[] parameterValues)
     {
       MethodInfo methodInfo = featureRuleMethod.Method;
       Type declaringType = methodInfo.DeclaringType;
@@ -175,7 +177,7 @@ namespace Autodesk.Map.IM.Plot.Data.Model
     /// <param name="parameterValues">
     /// The parameter values.
     /// </param>
-    internal static void DefineRuleParameters(AfterInsertUpdateFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, string[] parameterValues)
+    internal static void DefineRuleParameters(AfterInsertUpdateFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, params string[] parameterValues)
     {
       MethodInfo methodInfo = featureRuleMethod.Method;
       Type declaringType = methodInfo.DeclaringType;
@@ -200,7 +202,7 @@ namespace Autodesk.Map.IM.Plot.Data.Model
     /// <param name="parameterValues">
     /// The parameter values.
     /// </param>
-    internal static void DefineRuleParameters(BeforeDeleteFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, string[] parameterValues)
+    internal static void DefineRuleParameters(BeforeDeleteFeatureRuleDelegate featureRuleMethod, FeatureClass featureClass, params string[] parameterValues)
     {
       MethodInfo methodInfo = featureRuleMethod.Method;
       Type declaringType = methodInfo.DeclaringType;

@@ -9,6 +9,9 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
 {
+	// the desktop explorer works on the Windows Forms tree (016's Forms.TreeView is the web/desktop dialog control)
+	using TreeView = System.Windows.Forms.TreeView;
+	using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// This class provides the controller for the desktop feature explorer usercontrol.
     /// </summary>

@@ -310,7 +310,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
         private void RetrieveSettings()
         {
             // Read per user; without a stored value zoom on click is off.
-            _zoomOnClick = this._document.Settings.ReadBoolean(SettingsThema, SettingsKeyZoomOnClick, Dependency.User, false);
+            _zoomOnClick = this._document.Settings.ReadBoolean(SettingsThema, SettingsKeyZoomOnClick, Dependency.CurrentUser, false);
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
         /// </summary>
         private void SaveSettings()
         {
-            _document.Settings.Write(SettingsThema, SettingsKeyZoomOnClick, Dependency.User, _zoomOnClick);
+            _document.Settings.Write(SettingsThema, SettingsKeyZoomOnClick, Dependency.CurrentUser, _zoomOnClick);
         }
 
         /// <summary>

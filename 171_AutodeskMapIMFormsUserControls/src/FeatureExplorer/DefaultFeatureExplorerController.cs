@@ -7,6 +7,9 @@ using Autodesk.Map.IM.Exception;
 using System.Globalization;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer {
+	// the desktop explorer works on the Windows Forms tree (016's Forms.TreeView is the web/desktop dialog control)
+	using TreeView = System.Windows.Forms.TreeView;
+	using TreeNode = System.Windows.Forms.TreeNode;
 	/// <summary>
 	/// The default controller for feature explorers that handles the actions: 
 	/// 'open generic dialog', 'highlight', 'zoom to', 'clear' and 'delete'. 
@@ -329,7 +332,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer {
 			// HighlightFeatures is called only for a non-empty list of loaded features that have
 			// geometry.
 			if (featureList.Count > 0) {
-				Document.Map.HighlightFeatures(featureList, Map.MapLogic.HighlightModes.EnlargeSelection, true);
+				Document.Map.HighlightFeatures(featureList, Map.MapLogic.HighlightModes.Highlight, true);
 			}
 		}
 
@@ -425,7 +428,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer {
 							string format = string.Format(CultureInfo.CurrentCulture, Properties.Resources.TreeNodeFeatureDescriptionFormat,
 								"{" + feature.Attributes.PrimaryKey.Name + "}",
 								"{" + textAttrib.Name + "}");
-							feature.GetStringForUser(format, ref text);
+							feature.GetStringForUser(format, out text);
 						}
 					}
 					if (text == null) {

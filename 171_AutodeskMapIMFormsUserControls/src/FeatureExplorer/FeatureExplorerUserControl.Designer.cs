@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer {
+	// the desktop explorer works on the Windows Forms tree (016's Forms.TreeView is the web/desktop dialog control)
+	using TreeView = System.Windows.Forms.TreeView;
+	using TreeNode = System.Windows.Forms.TreeNode;
   partial class FeatureExplorerUserControl {
     /// <summary> 
     /// 必需的设计器变量。

@@ -17,6 +17,9 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
 {
+	// the desktop explorer works on the Windows Forms tree (016's Forms.TreeView is the web/desktop dialog control)
+	using TreeView = System.Windows.Forms.TreeView;
+	using TreeNode = System.Windows.Forms.TreeNode;
   /// <summary>
   /// Control for displaying the features of a Schema as Feature Explorer <b>Important:</b>The caller is obligated, because of internal tracking reasons, to individually dispose the AbstractFeatureExplorerController.
   /// </summary>
@@ -318,7 +321,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
 
         // Without ModifyFeature rights the zoom-on-click button is hidden and the mode is forced
         // off.
-        if (!_controller.Document.Map.IsValid(MapIm.ModifyFeature))
+        if (!_controller.Document.Map.IsValid(Members.UpdateFeatures))
         {
           _showZoomOnClickButton = false;
           // #953283.正常要通过ShowZoomOnClickButton来屏蔽按钮

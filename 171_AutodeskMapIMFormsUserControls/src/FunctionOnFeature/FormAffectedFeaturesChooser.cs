@@ -62,7 +62,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature
         {
             // These settings are for the desktop only. In the web product the form keeps its
             // defaults and is confirmed through the Confirmed event instead.
-            if (ProductInfo.Product.IndustryModelWeb != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 Desktop.FormBorderStyle = FormBorderStyle.FixedDialog;
 
@@ -88,7 +88,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature
 
             // This runs after the anchors are set, so the scale and layout pass positions the
             // controls by them.
-            if (ProductInfo.Product.IndustryModelWeb != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 // Needed to really set the size of the control. The AutoSize property is important here!
                 Desktop.AutoScaleDimensions = new System.Drawing.SizeF(ControlHiPPIHelper.StandardDPIX, ControlHiPPIHelper.StandardDPIY);

@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature
                 else
                 {
                     FormAffectedFeaturesChooser form = new FormAffectedFeaturesChooser(dialog.Document, dialog, moduleName, helpContext);
-                    if (ProductInfo.Product.IndustryModelWeb != ProductInfo.CurrentlyRunning)
+                    if (Product.Web != ProductInfo.CurrentlyRunning)
                     {
                         if (form.Desktop.ShowDialog() == DialogResult.OK)
                         {
@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature
                 throw new ArgumentNullException("application");
             }
 
-            if (ProductInfo.Product.IndustryModelWeb != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 System.Windows.Forms.MessageBox.Show(Resources.MsgBoxTextImpossibleToExecuteFunction,
                                                      moduleName,
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature
 
             button.Text = buttonText;
             button.Click += clickHandler;
-            if (ProductInfo.Product.IndustryModelWeb == ProductInfo.CurrentlyRunning && !visibleInWeb)
+            if (Product.Web == ProductInfo.CurrentlyRunning && !visibleInWeb)
             {
                 button.Visible = false;
             }

@@ -132,7 +132,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
                 {
                     statusForm.DoJobInGuiThread = true;
                     // Success requires an OK result, so a cancel or close counts as failure.
-                    succeeded = statusForm.ShowAndStartJobInGuiThread() == DialogResult.OK;
+                    statusForm.ShowAndStartJobInGuiThread();
+                    succeeded = statusForm.DialogResult == DialogResult.OK;
                 }
                 else
                     succeeded = (statusForm.ShowDialog() == DialogResult.OK);
@@ -164,7 +165,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Utils
         {
             task = new ProgressBarTask();
             task.Status = statusText;
-            task.Maximum = 100;
+            task.Max = 100;
             task.UpdateInterval = 3;
             task.ShowCancelButton = allowCancel;
 

@@ -186,9 +186,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer.CustomGridSetting
                 if (columnSetting != null)
                     columnSetting.Save();
 
-            foreach (DictionaryEntry item in instrUnitColumnSettings)
+            foreach (object item in instrUnitColumnSettings.Values)
             {
-                DataGridCustomColumnSetting columnSetting = (DataGridCustomColumnSetting)item.Value;
+                DataGridCustomColumnSetting columnSetting = (DataGridCustomColumnSetting)item;
                 if (columnSetting != null)
                     columnSetting.Save();
             }

@@ -116,8 +116,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer.CustomGridSetting
 
             DataGridCustomColumnSetting[] result = new DataGridCustomColumnSetting[dataGrid.ColumnCount];
 
-            MeasuringUnit defaultLength = connection.GetUnit(MeasuringUnitType.DefaultLength);
-            MeasuringUnit defaultAngle = connection.GetUnit(MeasuringUnitType.DefaultAngle);
+            MeasuringUnit defaultLength = connection.GetUnit(MeasuringUnitType.Length);
+            MeasuringUnit defaultAngle = connection.GetUnit(MeasuringUnitType.Angle);
 
             string[] columnProperties = dataGrid.ColumnDataPropertyNames;
             string[] formats = dataGrid.ColumnFormats;
@@ -175,7 +175,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer.CustomGridSetting
 
             //Load column settings stored for specific instrument units.
             Rows instrUnitRows = settingsTable.GetRows(String.Format("ID_GRID = {0} and UNITDATA is not NULL", gridID));
-            MultiHash instrUnitColumnSettings = new MultiHash(instrUnitRows.Count);
+            MultiHash instrUnitColumnSettings = new MultiHash();
             foreach (Row row in instrUnitRows)
             {
                 String columnName = SurveyConvert.DBValueToSurveyString(row.Attributes["COLUMNNAME"]);

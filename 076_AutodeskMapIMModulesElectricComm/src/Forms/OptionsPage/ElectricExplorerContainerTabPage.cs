@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Settings;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Tab page to maintain the order of the feature containers and the visibility and order of their attributes.
     /// </summary>

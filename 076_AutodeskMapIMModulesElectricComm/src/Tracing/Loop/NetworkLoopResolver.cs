@@ -389,7 +389,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing.Loop {
       var graph = new Graph();
 
       // The root of the trace becomes the root node of the graph.
-      rootNode = graph.AddNode(ResultWithLoops.Item);
+      rootNode = graph.AddNode((INode)ResultWithLoops.Item);
 
       // Each edge result is followed by its node result, so the graph is built from edge/node
       // pairs.
@@ -431,7 +431,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing.Loop {
         // Only the first distinct node result is used as the edge's far end.
         var currentChild = currentChildren.First();
 
-        var currentNode = graph.AddNode(currentChild.Item);
+        var currentNode = graph.AddNode((INode)currentChild.Item);
         graph.AddEdge(currentEdge, parent, currentNode);
 
         var grandChildren = currentChildren.SelectMany(c => ChildrenExtension.RemoveIdentical(c.Children));

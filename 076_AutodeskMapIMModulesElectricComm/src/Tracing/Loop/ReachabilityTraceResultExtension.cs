@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing.Loop
                     nodes.Add(feature.Fid);
             }
 
-            mapLogic.HighlightFeatures(nodes.ToArray(), MapLogic.HighlightModes.Higlight, false);
+            mapLogic.HighlightFeatures(nodes.ToArray(), MapLogic.HighlightModes.Highlight, false);
         }
 
         [Obsolete("Use GetNodesCount")]

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Map.IM.Modules.Electric.Common.Api;
+using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Tracing;
 using Autodesk.Map.IM.Tracing.Data;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Autodesk.Map.IM.Modules.Electric.Common.Api;
+using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Tracing;
 using Autodesk.Map.IM.Tracing.Data;
 using JetBrains.Annotations;

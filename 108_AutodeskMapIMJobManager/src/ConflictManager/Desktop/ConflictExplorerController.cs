@@ -11,8 +11,9 @@ using Autodesk.Map.IM.JobManager.Properties;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Data.Jobs3;
 using System.Collections;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.JobManager.ConflictManager.Desktop
 {

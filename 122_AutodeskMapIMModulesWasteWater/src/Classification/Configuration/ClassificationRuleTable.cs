@@ -50,6 +50,16 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
     /// </returns>
     public abstract bool ClassifyObservation([NotNull] TObservation observation, [NotNull] IClassifier classifier, [NotNull] List<string> errorMessages);
 
+    bool IClassificationRuleTable.ClassifyObservation(Observation observation, IClassifier classifier, List<string> errorMessages)
+    {
+      return ClassifyObservation((TObservation)observation, classifier, errorMessages);
+    }
+
+    bool IClassificationRuleTable.ValidateObservation(Observation observation, IDataValidator dataValidator, List<string> errorMessages)
+    {
+      return ValidateObservation((TObservation)observation, dataValidator, errorMessages);
+    }
+
     #endregion
 
     #region Protected Abstract Methods

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Map.IM.Modules.WasteWater.API;
-using Autodesk.Map.IM.Modules.WasteWater.Configuration;
 using Autodesk.Map.IM.Util;
 using JetBrains.Annotations;
 

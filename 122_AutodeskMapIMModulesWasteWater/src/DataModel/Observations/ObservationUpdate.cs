@@ -147,7 +147,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel.Observations
                 // The keys are split into several IN conditions, each paired with its parameters,
                 // so one statement per chunk is run.
                 var tableUpdateParameterDictionary = sqlBuilder.BuildMultipleInConditionsEnumerable(primaryKeyColumn,
-                    DbDataType.Long, observePKs, "PK", schemaInfo.GetLazyAttribute(GetFeatureClass().Name, primaryKeyColumn));
+                    DbDataType.Int64, observePKs, "PK", schemaInfo.GetLazyAttribute(GetFeatureClass().Name, primaryKeyColumn));
 
                 foreach (var item in tableUpdateParameterDictionary)
                 {

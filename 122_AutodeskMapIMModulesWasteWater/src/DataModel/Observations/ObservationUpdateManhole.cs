@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel.Observations
             // Manholes load through UtilityFeatureItem.Get; the result is enumerated once.
             var manholes = UtilityFeatureItem.Get<Manhole, FeatureItemCollection<Manhole>>(
                 tbConnection, GetFeatureClass().Name, featureIdList);
-            foreach (var manhole in manholes)
+            foreach (Manhole manhole in manholes)
             {
                 // get the latest inspection for the Manhole feature
                 var latestObservePks = GetObservePksOfLatestInspection(manhole);

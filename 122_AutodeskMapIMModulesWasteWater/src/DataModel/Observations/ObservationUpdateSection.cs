@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel.Observations
 
 			// The section items are loaded through the soft-split line helper rather than plain
 			// FeatureItem.Get.
-			foreach (var section in SoftSplitUtilityLineFeatureItem.Get<Section, FeatureItemCollection<Section>>(
+			foreach (Section section in SoftSplitUtilityLineFeatureItem.Get<Section, FeatureItemCollection<Section>>(
 				tbConnection, GetFeatureClass().Name, featureIdList))
 			{
 				// get the latest inspection for the Section feature

@@ -91,7 +91,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel.Observations
                 new Dictionary<long, List<long>>(featureIdList.Count);
 
             // Sites load through the plain FeatureItem.Get, unlike the line and manhole classes.
-            foreach (var wwSite in FeatureItem.Get<WWSite, FeatureItemCollection<WWSite>>(
+            foreach (WWSite wwSite in FeatureItem.Get<WWSite, FeatureItemCollection<WWSite>>(
                 tbConnection, GetFeatureClass().Name, featureIdList))
             {
                 // get the latest inspection for the Site feature

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries;
+using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Modules.WasteWater.API;
@@ -15,6 +16,8 @@ using Attribute = Autodesk.Map.IM.Data.Attribute;
 using IStatusDisplay = Autodesk.Map.IM.Data.Util.IStatusDisplay;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching;
+using Exception = System.Exception;
+using Math = System.Math;
 
 /// <summary>
 /// Keeps, per import, the imported parent features of matched child features and the main-database
@@ -228,7 +231,7 @@ public class ParentFeatureMatchHelper
         using Transaction transaction = tbImpConnection.BeginTransaction();
         try
         {
-            ExecuteBulkInserter(tbImpConnection, impFeatParentMatchFeatures, impFeatParentFeatures, importedFeatureParentMatchFc, importedFeatureParentFc, BulkInserter.InsertMethod.InsertAppend, statusDisplay);
+            ExecuteBulkInserter(tbImpConnection, impFeatParentMatchFeatures, impFeatParentFeatures, importedFeatureParentMatchFc, importedFeatureParentFc, BulkInserter.InsertMethod.API, statusDisplay);
         }
         catch (Exception)
         {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
-using Autodesk.Map.IM.Mathematics;
-using Autodesk.Map.IM.Mathematics.Linear;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;

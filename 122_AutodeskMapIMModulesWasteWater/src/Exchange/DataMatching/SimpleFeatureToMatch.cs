@@ -10,13 +10,13 @@ using Autodesk.Map.IM.Graphic;
 using JetBrains.Annotations;
 
 using Attribute = Autodesk.Map.IM.Data.Attribute;
-using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using FeatureItem = Autodesk.Map.IM.Modules.Common.API.FeatureItem;
 using API = Autodesk.Map.IM.Modules.WasteWater.API;
 using Properties = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 {
+    using Math = System.Math;
     using Autodesk.Map.IM.Collections.Generic;
 
     /// <summary>
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
             Attribute attribute = feature.Attributes[attributeName];
             if (attribute.IsDBNull)
             {
-                return Properties.AttributeValueNull;
+                return Properties.Resources.AttributeValueNull;
             }
             object value = attribute.Value;
             if (value is Geometry)
@@ -319,37 +319,37 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
                 {
                     if (simpleGeom is Point)
                     {
-                        return Properties.AttributeValuePoint;
+                        return Properties.Resources.AttributeValuePoint;
                     }
                     if (simpleGeom is Polygon)
                     {
-                        return Properties.AttributeValuePolygon;
+                        return Properties.Resources.AttributeValuePolygon;
                     }
                     if (simpleGeom is LineString)
                     {
-                        return Properties.AttributeValueLineString;
+                        return Properties.Resources.AttributeValueLineString;
                     }
                 }
                 else
                 {
                     if (value is MultiPoint)
                     {
-                        return Properties.AttributeValueMultiPoint;
+                        return Properties.Resources.AttributeValueMultiPoint;
                     }
                     if (value is MultiLineString)
                     {
-                        return Properties.AttributeValueMultiLine;
+                        return Properties.Resources.AttributeValueMultiLine;
                     }
                     if (value is MultiPolygon)
                     {
-                        return Properties.AttributeValueMultiPolygon;
+                        return Properties.Resources.AttributeValueMultiPolygon;
                     }
                     if (value is Collection)
                     {
-                        return Properties.AttributeValueCompoundGeometry;
+                        return Properties.Resources.AttributeValueCompoundGeometry;
                     }
                 }
-                return Properties.AttributeValueUnknownGeometry;
+                return Properties.Resources.AttributeValueUnknownGeometry;
             }
             var fc = feature.FeatureClass;
             var db = fc.Connection;
@@ -829,7 +829,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
             {
                 attributesToIgnoreInMatching.Add("JOB_VERSION");
             }
-            if (fc.Type == FeatureClassType.Line || fc.Type == FeatureClassType.MultiLine || fc.Type == FeatureClassType.MultiLine || fc.Type == FeatureClassType.Collection)
+            if (fc.Type == FeatureClassType.LineString || fc.Type == FeatureClassType.CompoundLineString || fc.Type == FeatureClassType.CompoundLineString || fc.Type == FeatureClassType.Collection)
             {
                 // Computed lengths are excluded, LENGTH for 2D classes and the 2D/3D pair
                 // otherwise.
@@ -843,7 +843,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
                     attributesToIgnoreInMatching.Add("LENGTH3D");
                 }
             }
-            if (fc.Type == FeatureClassType.Polygon || fc.Type == FeatureClassType.MultiPolygon || fc.Type == FeatureClassType.Collection)
+            if (fc.Type == FeatureClassType.Polygon || fc.Type == FeatureClassType.CompoundPolygon || fc.Type == FeatureClassType.Collection)
             {
                 attributesToIgnoreInMatching.Add("AREA");
             }

@@ -33,9 +33,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
             return deps;
         }
 
-        protected override HashSet<string> GetSpecialAttributesForMatching()
+        protected override Autodesk.Map.IM.Collections.Generic.HashSet<string> GetSpecialAttributesForMatching()
         {
-            HashSet<string> attributeNames = base.GetSpecialAttributesForMatching();
+            Autodesk.Map.IM.Collections.Generic.HashSet<string> attributeNames = base.GetSpecialAttributesForMatching();
             // Marked special because its value is set below from the target connection, not taken
             // from the incoming feature.
             attributeNames.Put("F_CLASS_ID_ATTR");

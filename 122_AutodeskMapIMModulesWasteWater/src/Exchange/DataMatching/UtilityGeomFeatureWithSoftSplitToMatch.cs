@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Geometry;
-using Autodesk.Map.IM.ObjectModel.Base;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching

@@ -15,6 +15,9 @@ using Autodesk.Map.IM.ImageResources.Tiff;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 {
+	// the desktop explorer works on the Windows Forms tree (016's Forms.TreeView is the web/desktop dialog control)
+	using TreeView = System.Windows.Forms.TreeView;
+	using TreeNode = System.Windows.Forms.TreeNode;
   internal class DesktopFeatureExplorerController : AbstractDesktopFeatureExplorerController, IFeatureExplorerController
   {
     #region Types
@@ -42,7 +45,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
         toForward.Execute += Execute;
       }
 
-      private void AdaptActionToSelection(object sender, Desktop.SelectionEventArgs e)
+      private void AdaptActionToSelection(object sender, SelectionEventArgs e)
       {
         try
         {
@@ -53,13 +56,13 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
         {
 		  	// Exceptions are first offered to the document handler, and the dialog is shown only
 		  	// if that handler does not take them.
-		  	if (!Extensions.HandleException(ex, desktopController.Document,
+		  	if (!Autodesk.Map.IM.Forms.Extensions.HandleException(ex, desktopController.Document,
                                           action.ContextMenuCaption ?? action.TooltipText))
             Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
         }
       }
 
-      private void Execute(object sender, Desktop.SelectionEventArgs e)
+      private void Execute(object sender, SelectionEventArgs e)
       {
         try
         {
@@ -68,7 +71,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
         }
         catch (System.Exception ex)
         {
-		  	if (!Extensions.HandleException(ex, desktopController.Document,
+		  	if (!Autodesk.Map.IM.Forms.Extensions.HandleException(ex, desktopController.Document,
                                           action.ContextMenuCaption ?? action.TooltipText))
             Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
         }
@@ -104,7 +107,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
     private readonly HashMap<string, UniversalAction> actions;
 
     internal DesktopFeatureExplorerController(UniversalController controller, Document document, bool isThemeSupportable = false)
-      : base (document)
+      : base (document, null, null)
     {
       this.controller = controller;
       this.imageList = TiffImageListProvider.GetImageList(isThemeSupportable);
@@ -453,7 +456,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
     {
       Map.MapFeatureClassFIDs feats = new Map.MapFeatureClassFIDs();
       feats.Add(features);
-      Document.Map.HighlightFeatures(feats, Map.MapLogic.HighlightModes.MultipleSelection, false);
+      Document.Map.HighlightFeatures(feats, Map.MapLogic.HighlightModes.Highlight, false);
     }
 
     public void Unhighlight()

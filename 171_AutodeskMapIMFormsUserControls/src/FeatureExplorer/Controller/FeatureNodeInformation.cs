@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 			typeToImage.Add(FeatureClassType.Centroid, "Centroid");
 			typeToImage.Add(FeatureClassType.Collection, "Collection");
 			typeToImage.Add(FeatureClassType.CompoundLineString, "CompoundLineString");
-			typeToImage.Add(FeatureClassType.CompoundSurface, "CompoundSurface");
+			typeToImage.Add(FeatureClassType.CompoundPolygon, "CompoundSurface");
 			typeToImage.Add(FeatureClassType.Dimension, "Dimension");
 			typeToImage.Add(FeatureClassType.Label, "Label");
 			typeToImage.Add(FeatureClassType.LineString, "LineString");

@@ -313,7 +313,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 				throw new System.ArgumentNullException("action");
 
 			// only adapt action to selected node if map is connected
-			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.APIHighlightThemeManager) || !Document.Map.IsConnected())
+			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.HighlightFeatures) || !Document.Map.IsConnected(false))
 				action.Enabled = false;
 			else
 			{
@@ -414,7 +414,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 				throw new System.ArgumentNullException("action");
 
 			// only adapt action to selected node if map is connected
-			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.APIUnhighlight) || !Document.Map.IsConnected())
+			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.UnhighlightFeatures) || !Document.Map.IsConnected(false))
 				action.Enabled = false;
 			else
 			{
@@ -531,7 +531,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 			{
 
 				// first check whether data model allows such an operation
-				if (!fc.IsDatabaseOperationAllowed(errorMessage: out errorMessage, privilegeTypes: PrivilegeType.AttributeTable|PrivilegeType.Update))
+				if (!fc.IsDatabaseOperationAllowed(new[] { PrivilegeType.Update }, out errorMessage))
 					return false;
 
 				// only feature classes modifiable in the selected job can be deleted
@@ -679,7 +679,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 			// Drawing updates are held back and topology work is batched for every affected class
 			// until both scopes are disposed. The using order means the topology burst ends before
 			// the draw burst.
-			using (Document.Map.InitiateDrawBurst(update: false))
+			using (Document.Map.InitiateDrawBurst(setWaitCursor: false))
 			using (Document.Connection.StartTopologyBurst(mapFcToFids.Keys))
 			{
 
@@ -715,7 +715,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 				throw new System.ArgumentNullException("action");
 
 			// only adapt action if map is connected
-			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.APIZoom) || !Document.Map.IsConnected())
+			if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.ZoomGoTo) || !Document.Map.IsConnected(false))
 				action.Enabled = false;
 			else
 			{

@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
 		/// <param name="showFcTypeImage"><c>true</c> to show feature class type icon to be shown; otherwise, <c>false</c>.</param>
 		[BlameCallerForException(typeof(ArgumentNullException))]
 		public UtilityFeatureClassNodeInformation([NotNull] UtilityFeatureClass utilityFeatureClass, [CanBeNull] string caption, bool showFcTypeImage)
-			: base(feature: NodeInformation.VerifyNotNull(utilityFeatureClass).AttrFeatureClass, caption: caption, showFcTypeImage: showFcTypeImage)
+			: base(fc: NodeInformation.VerifyNotNull(utilityFeatureClass).AttrFeatureClass, caption: caption, showFcTypeImage: showFcTypeImage)
 		{
 			// The base call has already checked for null through VerifyNotNull. This check guards
 			// the field if that call is changed.

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using DelegationMethodAttribute = Autodesk.Map.IM.Exception.DelegationMethodAttribute;
 using Path = System.IO.Path;
 using GenericDelegate = Autodesk.Map.IM.Data.Util.GenericDelegate<Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller.INodeInformation, System.Collections.Generic.IList<Autodesk.Map.IM.Data.FcFidPair>>;

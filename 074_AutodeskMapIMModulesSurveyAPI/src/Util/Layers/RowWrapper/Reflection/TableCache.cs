@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Schema;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 
 namespace Autodesk.Map.IM.Modules.Survey.API.Util.Layers.RowWrapper.Reflection

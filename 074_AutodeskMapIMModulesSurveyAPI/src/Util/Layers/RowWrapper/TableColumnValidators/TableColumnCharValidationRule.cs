@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Controls;
-using Autodesk.Map.IM.Data.DataValidation.Attributes;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Tools.DataValidation;
 using ValidationResult = System.Windows.Controls.ValidationResult;
@@ -104,7 +103,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util.Layers.RowWrapper.TableColumnV
             }
         }
 
-        protected override String GetComputedErrorMessage(String tokenizedMemberName)
+        protected String GetComputedErrorMessage(String tokenizedMemberName)
         {
             return String.Format(ResourcesBaseLayers.ErrorMsgTheMemberMustBeLessOrEqualsThanCharactersInLength, tokenizedMemberName, this.Length);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Controls;
-using Autodesk.Map.IM.Data.DataValidation.Attributes;
 using Autodesk.Map.IM.Modules.Survey.API.Properties;
 using Autodesk.Map.IM.Tools.DataValidation;
 using ValidationResult = System.Windows.Controls.ValidationResult;
@@ -94,7 +93,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util.Layers.RowWrapper.TableColumnV
         /// </summary>
         /// <param name="tokenizedMemberName">The tokenized member name.</param>
         /// <returns>The error message.</returns>
-        protected override String GetComputedErrorMessage(String tokenizedMemberName)
+        protected String GetComputedErrorMessage(String tokenizedMemberName)
         {
             // Only the range is formatted into the message; the member name is not used.
             return String.Format(this.errorMessageFormat, this.minimum, this.maximum);

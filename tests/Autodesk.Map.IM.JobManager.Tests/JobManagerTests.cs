@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Map.IM.JobManager.Desktop;
+using Autodesk.Map.IM.JobManager.JobExplorer.Desktop;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.JobManager.Tests
+{
+    /// <summary>
+    /// The job manager joins the program through its plug-in file: the job dialog's plug-in and the job option page
+    /// are created from it.
+    /// </summary>
+    public class PlugInTbpTests
+    {
+        [Fact]
+        public void ThePlugInFileCreatesTheJobDialogPlugInAndTheJobOptionPage()
+        {
+            var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.JobManager.tbp")));
+
+            Assert.IsType<DialogPlugIn>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single()).CreateInstance());
+            using (var page = Assert.IsType<JobDesktopOptionPage>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentOptionPage).Single()).CreateInstance()))
+            {
+                Assert.NotNull(page);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The box that asks before features are locked to a job: a yes/no question, or a message the user only
+    /// acknowledges.
+    /// </summary>
+    public class LockFeaturesConfirmBoxTests
+    {
+        private static Button ButtonOf(LockFeaturesConfirmBox box, string name)
+        {
+            return (Button)typeof(LockFeaturesConfirmBox).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
+        [Fact]
+        public void AYesNoBoxAnswersYesOrNo()
+        {
+            using (var box = new LockFeaturesConfirmBox(LockFeaturesConfirmBox.Buttons.YesNo))
+            {
+                box.Message = "Lock 3 features?";
+                Assert.Equal("Lock 3 features?", box.Message);
+                box.Show();
+                ButtonOf(box, "btn1").PerformClick();
+                Assert.Equal(DialogResult.Yes, box.DialogResult);
+            }
+
+            using (var box = new LockFeaturesConfirmBox(LockFeaturesConfirmBox.Buttons.YesNo))
+            {
+                box.Show();
+                ButtonOf(box, "btn2").PerformClick();
+                Assert.Equal(DialogResult.No, box.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void AnOkBoxHidesTheFirstButtonAndAnswersOk()
+        {
+            using (var box = new LockFeaturesConfirmBox(LockFeaturesConfirmBox.Buttons.Ok))
+            {
+                box.ErrorMessage = "The features are locked by another job.";
+                box.Show();
+                Assert.False(ButtonOf(box, "btn1").Visible);
+                Assert.True(ButtonOf(box, "btn2").Visible);
+                ButtonOf(box, "btn2").PerformClick();
+                Assert.Equal(DialogResult.OK, box.DialogResult);
+            }
+        }
+    }
+}
