@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
             MeasuringUnit ladmGeometryUnit = geomFeature.Attributes.Geometry.Unit.Unit;
             // An undefined geometry unit falls back to the connection's length unit. Otherwise the
             // coordinates could not be converted to metres.
-            if (ladmGeometryUnit == MeasuringUnit.Undefined)
+            if (ladmGeometryUnit == MeasuringUnit.Unknown)
             {
                 // use topobase unit system for geometry
                 ladmGeometryUnit = regionUnit;
@@ -146,7 +146,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
                 {
                     MeasuringUnit ladmHeightUnit = geomFeature.Attributes.Get(ATTR_Z).Unit.Unit;
 
-                    if (ladmHeightUnit == MeasuringUnit.Undefined)
+                    if (ladmHeightUnit == MeasuringUnit.Unknown)
                     {
                         // use topobase unit system for geometry
                         ladmHeightUnit = regionUnit;

@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
 						ExportFieldCodes);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// Only errors about creating or writing the file become a fatal log entry. Any
 				// other exception is rethrown.
