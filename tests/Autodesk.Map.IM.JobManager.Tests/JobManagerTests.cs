@@ -75,3 +75,35 @@ namespace Autodesk.Map.IM.JobManager.Tests
         }
     }
 }
+
+namespace Autodesk.Map.IM.JobManager.Tests
+{
+    /// <summary>
+    /// The job template form of the job manager's admin page: a template needs a name before it can be confirmed.
+    /// </summary>
+    public class AdminFormJobSelectFeatureClassTests
+    {
+        private sealed class TestApplication : Forms.ApplicationImpl
+        {
+            protected override void LogOutSysConnection(bool ignoreErrors)
+            {
+            }
+        }
+
+        [Fact]
+        public void ATemplateWithoutAName_CannotBeConfirmedAndTheBoxAsksForOne()
+        {
+            var document = (Forms.Document)Activator.CreateInstance(typeof(Forms.DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new TestApplication().Documents }, null);
+            using (var form = new Administrator.AdminFormJobSelectFeatureClass(document, null))
+            {
+                typeof(Administrator.AdminFormJobSelectFeatureClass).GetMethod("ValidateTemplateName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                Button ok = (Button)typeof(Administrator.AdminFormJobSelectFeatureClass).GetField("btnOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var box = (TextBox)typeof(Administrator.AdminFormJobSelectFeatureClass).GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var errors = (ErrorProvider)typeof(Administrator.AdminFormJobSelectFeatureClass).GetField("errorProvider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.False(ok.Enabled);
+                Assert.Equal("Set Name", errors.GetError(box));
+            }
+        }
+    }
+}

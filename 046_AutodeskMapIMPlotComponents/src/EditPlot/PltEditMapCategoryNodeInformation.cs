@@ -20,7 +20,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
         /// </summary>
         /// <param name="placeHolderFeatureClass">Reference to the plot placeholder</param>
         public PltEditMapCategoryNodeInformation([NotNull]FeatureClass placeHolderFeatureClass)
-            : base(placeHolderFeatureClass, placeHolderFeatureClass.Caption, ImageNames.Autodesk_Map_Activity_19_20_RectangleCautionMiltiButtonTool.ToString("G"))
+            : base(placeHolderFeatureClass, placeHolderFeatureClass.Caption, "Autodesk_Map_Activity_19_20_RectangleCautionMiltiButtonTool")
         {
         }
     }

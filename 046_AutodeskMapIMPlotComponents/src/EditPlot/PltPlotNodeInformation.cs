@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
 		/// </summary>
 		/// <param name="plotBase">the IPlotBase which will be represented in the tree</param>
 		public PltPlotNodeInformation(IPlotBase plotBase)
-			: base(GetPlotName(plotBase), IconNames.PlotManipulation_Book_Plot.ToString())
+			: base(GetPlotName(plotBase), "PlotManipulation_Book_Plot")
 		{
 			plot = plotBase;
 		}
@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
 		/// <returns></returns>
 		public override NodeInformation.Amount GetAmountOfFeaturesForHighlightOrZoom()
 		{
-			return NodeInformation.Amount.Single;
+			return NodeInformation.Amount.OneFeature;
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
 		/// <returns></returns>
 		public override NodeInformation.Amount GetAmountOfFeatures()
 		{
-			return NodeInformation.Amount.Single;
+			return NodeInformation.Amount.OneFeature;
 		}
 
 		#endregion

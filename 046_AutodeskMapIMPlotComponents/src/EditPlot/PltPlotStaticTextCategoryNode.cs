@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     /// </summary>
     /// <param name="fc">The FeatureClass of the associated PlotText Features</param>
     public PltPlotStaticTextCategoryNode(FeatureClass fc)
-      : base(fc, Resources.featuretree_decorationText, IconNames.Feature_NoncartographicElement_DecorationText.ToString())
+      : base(fc, Resources.featuretree_decorationText, "Feature_NoncartographicElement_DecorationText")
     {
       
     }

@@ -23,7 +23,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     /// </summary>
     /// <param name="plotText">the IPlotText which spatial Feature will be represented in the tree</param>
     public PltPlotStaticTextFeatureNode(IPlotText plotText)
-      : base(GetFeature(plotText), CreatePlotTextNodeContent(plotText), IconNames.SymbolLibrary_TextSymbol.ToString())
+      : base(GetFeature(plotText), CreatePlotTextNodeContent(plotText), "SymbolLibrary_TextSymbol")
     {
      
     }

@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Desktop
 			RemoveAction("TB_ACT_DELETE");
 
 			// creates new actions for the conflict explorer
-			Action deleteModificationAction = new Action(ConflictExplorerController.cDeleteModificationAction, IconNames.MenuMainRedo.ToString(), Resources.undoTitle, Resources.undoTooltip, true, true, true);
+			Action deleteModificationAction = new Action(ConflictExplorerController.cDeleteModificationAction, "MenuMainRedo", Resources.undoTitle, Resources.undoTooltip, true, true, true);
 			// The undo action is added after the predefined ones, so it always appears last in the
 			// returned collection.
 			deleteModificationAction.Execute += new EventHandler<SelectionEventArgs>(this.deleteModificationAction_Execute);
@@ -584,7 +584,7 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Desktop
 			fidArray.Add(this.Data.JobConflictFeature.FID);
 
 			// the conflict explorer contains only one feature class and fids are unique in every table.
-			this.Document.Map.HighlightFeatures(fidArray.ToArray(), HighlightModes.Dynamic, true);
+			this.Document.Map.HighlightFeatures(fidArray.ToArray(), HighlightModes.Highlight, true);
 			
 		}
 

@@ -9,11 +9,9 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.JobManager.Desktop;
 using Autodesk.Map.IM.JobManager.Web;
-using Autodesk.Map.IM.Menu;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Collections.Generic.Comparers;
 using Autodesk.Map.IM.Tools.Localization;
@@ -36,7 +34,7 @@ using System.Linq;
 
 namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 {
-  class JobExplorerController : UniversalController, IDisposable
+  partial class JobExplorerController : UniversalController, IDisposable
   {
     #region Constants
 
@@ -117,15 +115,6 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       control.Controller.TreeView.ShowNodeToolTips = false;
       control.Controller.TreeView.MouseMove += this.control_MouseMove;
 
-      this.Initialize();
-    }
-
-    /// <summary>
-    /// Constructor
-    /// </summary>
-    public JobExplorerController(Document document, WebFeatureExplorerUserControl control)
-      : base(document, control)
-    {
       this.Initialize();
     }
 

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.Data.Sys;
+using Autodesk.Map.IM.Forms;
+using Autodesk.Map.IM.JobManager.ConflictManager.Desktop;
+using Autodesk.Map.IM.JobManager.ConflictManager.Data;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.JobManager.Tests
+{
+    /// <summary>
+    /// The conflict explorer's controller on a document of an SQLite workspace: it takes the feature explorer's
+    /// actions, without the delete, and adds the undo of a job's modification.
+    /// </summary>
+    public class ConflictExplorerTests : IDisposable
+    {
+        private sealed class TestApplication : ApplicationImpl
+        {
+            protected override void LogOutSysConnection(bool ignoreErrors)
+            {
+            }
+        }
+
+        private readonly SqliteFile file = SqliteFile.CreateNew();
+        private readonly SqliteFile sysFile = SqliteFile.CreateNew();
+        private readonly TBConnection connection;
+        private readonly SysConnection sysConnection;
+        private readonly DocumentImplementation document;
+
+        static ConflictExplorerTests()
+        {
+            if (ProductInfo.CurrentlyRunning == Product.Unknown)
+                ProductInfo.SetCurrentlyRunningProduct(Product.IMEditor);
+            // the SQLite data access plug-in is found through its tbp in the test's own folder
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
+
+        public ConflictExplorerTests()
+        {
+            sysConnection = new SysConnection(sysFile);
+            connection = new TBConnection(file, sysConnection);
+            connection.OpenSimple();
+            document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new TestApplication().Documents }, null);
+            Set("mConnection", connection);
+            // the settings table the explorer reads its zoom-on-click option from
+            ISchemaInfo schema = connection.GetSchemaInfo();
+            var id = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+            var columns = new List<IAttribute> { id };
+            columns.AddRange(new[] { "ITEMKEY", "ITEMTHEMA", "ITEMVALUE", "MACHINE_ID", "USER_ID" }.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 200, null)));
+            schema.CreateTable("TB_SETTINGS", columns, "TB_SETTINGS_PK", new[] { id }, null);
+            Factory.GetInstance(connection).CreateStructureSupport(connection).CreateSequence("TB_SETTINGS_S1", 1);
+            Set("mMap", Map.MapLogicService.GetInstance().CreateMapLogic(null, connection));
+            Set("mSettings", new Settings.Database((Data.Provider.Connection)connection, "user"));
+        }
+
+        private void Set(string field, object value)
+        {
+            typeof(DocumentImplementation).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(document, value);
+        }
+
+        public void Dispose()
+        {
+            connection.Dispose();
+            sysConnection.Dispose();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(file.FileName);
+            File.Delete(sysFile.FileName);
+        }
+
+        [Fact]
+        public void TheConflictExplorer_DropsTheDeleteActionAndEndsWithTheUndoOfTheModification()
+        {
+            var data = new ConflictExplorerData<ConflictExplorerCategory<ConflictExplorerNode>>(new List<ConflictExplorerCategory<ConflictExplorerNode>>());
+            var controller = new ConflictExplorerController(document, data);
+
+            var ids = controller.InitActions().Select(a => a.Id).ToList();
+
+            Assert.DoesNotContain("TB_ACT_DELETE", ids);
+            Assert.Contains("TB_ACT_HIGHLIGHT", ids);
+            Assert.Equal("TB_JOBMANAGER_ACT_DELETE_MODIFICATION", ids.Last());
+        }
+    }
+}
