@@ -35,6 +35,10 @@ namespace Autodesk.Map.IM.Forms
         public new Ui.Web.CheckBox Web => (Ui.Web.CheckBox)base.Web;
 
         [DefaultValue(false)]
+        /// <summary>Whether a click on the web view is sent back as a Click event.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool AllowClickEvent { get; set; }
+
         public bool Checked
         {
             get { return mGui.Checked; }

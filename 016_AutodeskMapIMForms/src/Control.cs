@@ -44,7 +44,15 @@ namespace Autodesk.Map.IM.Forms
         {
             mGuid = "C" + System.Guid.NewGuid().ToString().Replace("-", "");
             mControls = new ControlCollection(this);
+            mControls.ControlAdded += (sender, args) => ControlAdded?.Invoke(this, args);
         }
+
+        public delegate void ControlAddedEventHandler(object sender, ControlCollection.ControlAddedEventArgs args);
+
+        /// <summary>
+        /// Raised when a child joins Controls (the web workflow container moves its panels' children with it).
+        /// </summary>
+        public event ControlAddedEventHandler ControlAdded;
 
         [Browsable(false)]
         public string Guid => mGuid;
@@ -301,6 +309,10 @@ namespace Autodesk.Map.IM.Forms
 
         /// <summary>User data carried with the control (a flyin keeps a text box's column name here).</summary>
         public object Tag { get; set; }
+
+        /// <summary>Whether the web view leaves the control's state to the server (the workflow panels' check boxes set it).</summary>
+        [Browsable(false)]
+        public bool ManagedByServer { get; set; }
 
         protected override void Dispose(bool disposing)
         {

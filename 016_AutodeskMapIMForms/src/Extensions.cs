@@ -40,6 +40,31 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
+        /// A caller's own handling of an exception that the handlers were asked about; true when it
+        /// handled it, so the default handling (message box) is skipped.
+        /// </summary>
+        public delegate bool CustomAction(System.Exception ex, CanHandleExceptionResult result, Response action, string title);
+
+        public static bool HandleException(this System.Exception ex, Document document, string caption, CustomAction customAction)
+        {
+            return Handle(ex, ex.CanHandleException(document.Connection), document.ApplicationObject, caption, customAction);
+        }
+
+        public static bool HandleException(this System.Exception ex, Application application, string caption, CustomAction customAction)
+        {
+            return Handle(ex, ex.CanHandleException(), application, caption, customAction);
+        }
+
+        private static bool Handle(System.Exception ex, CanHandleExceptionResult result, Application application, string caption, CustomAction customAction)
+        {
+            if (customAction != null && customAction(ex, result, result.Response, caption))
+            {
+                return true;
+            }
+            return Handle(result, application, caption);
+        }
+
+        /// <summary>
         /// The active application's open document that works on this connection; null where there
         /// is none, as in a batch run.
         /// </summary>

@@ -10,6 +10,8 @@ using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.CommandRegistry.API;
 using Autodesk.Map.IM.Data.Explorer;
 using WorkflowResources = Autodesk.Map.IM.Workflows.Properties.Resources;
+using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+using Document = Autodesk.Map.IM.Forms.Document;
 
 namespace Autodesk.Map.IM.Workflows
 {

@@ -88,10 +88,14 @@ public class WorkflowSupport
       if (this.mWorkflowFlyIn is WorkflowSupport.DummyWorkflowExplorerFlyIn)
       {
         IWorkflowExplorerFlyIn workflowExplorerFlyIn;
+#if WORKFLOW_EXPLORER_FLYINS // the explorer fly-ins are written against another version of 016/097 and stay out of the build
         if (Product.Web != ProductInfo.CurrentlyRunning)
           workflowExplorerFlyIn = (IWorkflowExplorerFlyIn) WorkflowExplorerDesktopFlyIn.GetInstance(this.Document);
         else
           workflowExplorerFlyIn = (IWorkflowExplorerFlyIn) WorkflowExplorerWebFlyIn.GetInstance(this.Document);
+#else
+        workflowExplorerFlyIn = null;
+#endif
         if (workflowExplorerFlyIn != null)
           this.mWorkflowFlyIn = workflowExplorerFlyIn;
       }
@@ -148,12 +152,12 @@ public class WorkflowSupport
     DocumentFlyIn workflowExplorerFlyIn = this.WorkflowExplorerFlyIn as DocumentFlyIn;
     // A hidden fly-in is docked first so that its screen position is meaningful.
     if (workflowExplorerFlyIn != null && workflowExplorerFlyIn.FlyInMode == FlyInMode.Hidden)
-      workflowExplorerFlyIn.FlyInMode = FlyInMode.Docked;
+      workflowExplorerFlyIn.FlyInMode = FlyInMode.FlyIn;
 
     Control control = (Control) this.WorkflowExplorerFlyIn;
     Point location1 = control.PointToScreen(control.Location);
     // The continuous form is created only to read its width.
-    StatusForm<object> instance = StatusForm<object>.CreateContinuousForm((ThreadStart) (() => { }));
+    StatusForm<object> instance = StatusForm<object>.CreateContinuousForm((BackgroundJob<object>) ((status, parameters) => { }));
     int width1 = ((Control) instance).Width;
     instance.Dispose();
     int width2;
@@ -199,7 +203,7 @@ public class WorkflowSupport
   {
     // Wrapper exceptions are unwrapped recursively so that the inner cause is reported instead of
     // the wrapper.
-    if (ex is StatusFormException || ex is DbWriterException || ex is TargetInvocationException && ex.InnerException != null)
+    if (ex is Autodesk.Map.IM.Forms.Desktop.StatusFormException || ex is DbWriterException || ex is TargetInvocationException && ex.InnerException != null)
     {
       this.DefaultWorkflowExceptionHandler(ex.InnerException, ref handled);
     }

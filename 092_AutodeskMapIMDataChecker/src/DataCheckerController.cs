@@ -11,7 +11,9 @@ using Autodesk.Map.IM.DataChecker.Properties;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
+#if WEB_FEATURE_EXPLORER // the web feature explorer: 171 keeps it out with the web control set no part holds
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
+#endif
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
@@ -79,6 +81,7 @@ namespace Autodesk.Map.IM.DataChecker
             Nodes.Add(RootNode);
         }
 
+#if WEB_FEATURE_EXPLORER
         /// <summary>
         /// Initializes a new instance of the <see cref="DataCheckerController" /> class.
         /// </summary>
@@ -118,6 +121,7 @@ namespace Autodesk.Map.IM.DataChecker
             RootNode = new CategoryNodeInformation(rootNodeCaption);
             Nodes.Add(RootNode);
         }
+#endif
 
         /// <summary>
         /// Key for the menu entry "Create Report".
@@ -281,7 +285,7 @@ namespace Autodesk.Map.IM.DataChecker
                 node = new DataCheckNodeInformation(dataCheck);
                 dataCheckToNode.Add(dataCheck, node);
                 // Shows only the node's own count, not a total including nested child checks.
-                node.CountDisplay = CategoryNodeInformation.CountDisplayType.OwnOnly;
+                node.CountDisplay = CategoryNodeInformation.CountDisplayType.Children;
 
                 DataCheck parent = dataCheck.ParentDataCheck;
                 // A child check nests under its parent only if the parent was shown earlier;
@@ -334,7 +338,7 @@ namespace Autodesk.Map.IM.DataChecker
                 actions.Add(new UniversalAction(CREATE_REPORT_KEY,
                                                 Resources.CreateReport,
                                                 Resources.CreateReport,
-                                                IconNames.TbPrint16Png.ToString(),
+                                                "TbPrint16Png",
                                                 true,
                                                 true,
                                                 null,
@@ -460,7 +464,7 @@ namespace Autodesk.Map.IM.DataChecker
                     {
                         node = new FeatureClassCategoryNodeInformation(featureClass, true)
                                    {
-                                       CountDisplay = CategoryNodeInformation.CountDisplayType.OwnOnly
+                                       CountDisplay = CategoryNodeInformation.CountDisplayType.Children
                                    };
                         dataCheckNode.GetSubnodes().Add(node);
                     }
@@ -470,7 +474,7 @@ namespace Autodesk.Map.IM.DataChecker
                     {
                         // Results that are not of the feature type are shown by feature class and
                         // FID along with their user string.
-                        if (result.Type == DataCheckResult.ResultType.Feature)
+                        if (result.Type == DataCheckResult.ResultType.Complete)
                         {
                             data.Add(new FeatureNodeInformation(result.Feature));
                         }
@@ -486,7 +490,7 @@ namespace Autodesk.Map.IM.DataChecker
                     {
                         node = new UtilityFeatureClassNodeInformation(utilFeatureClass, true)
                                    {
-                                       CountDisplay = CategoryNodeInformation.CountDisplayType.OwnOnly
+                                       CountDisplay = CategoryNodeInformation.CountDisplayType.Children
                                    };
                         dataCheckNode.GetSubnodes().Add(node);
                     }
@@ -497,7 +501,7 @@ namespace Autodesk.Map.IM.DataChecker
                     List<INodeInformation> others = new List<INodeInformation>();
                     foreach (DataCheckResult result in localResults)
                     {
-                        if (result.Type == DataCheckResult.ResultType.Feature)
+                        if (result.Type == DataCheckResult.ResultType.Complete)
                         {
                             // Feature results are collected so they can be converted in one call.
                             features.Add(result.Feature);

@@ -8,7 +8,9 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms.Base;
+#if WEB_FEATURE_EXPLORER // the web checker waits for 171's web feature explorer
 using Autodesk.Map.IM.DataChecker.Web;
+#endif
 using wfm = System.Windows.Forms;
 
 namespace Autodesk.Map.IM.DataChecker
@@ -40,10 +42,10 @@ namespace Autodesk.Map.IM.DataChecker
 		{
 			// The same button instance goes on the Properties toolbar and, in the Flex web viewer,
 			// also on the Flex toolbar, so both share one Click handler.
-			e.ToolBars[DocumentToolbarType.Properties ].Buttons.Add(dataCheckerToolbarButton, "DataChecker", Properties.Resources.ToolbarButtonCaption);
-			if (Product.FlexWeb == ProductInfo.CurrentlyRunning && Application.Web.WebViewerType == WebViewerType.Flex)
+			e.ToolBars.Item(DocumentToolbarType.Main).Buttons.Add(dataCheckerToolbarButton, "DataChecker", Properties.Resources.ToolbarButtonCaption);
+			if (Product.Web == ProductInfo.CurrentlyRunning && Application.Web.WebViewerType == WebViewerType.Fusion)
 			{
-				ToolBar tbFlex = e.ToolBars[DocumentToolbarType.Flex];
+				ToolBar tbFlex = e.ToolBars.Item(DocumentToolbarType.FusionCommon);
 				tbFlex.Buttons.Add(dataCheckerToolbarButton, "DataChecker", Properties.Resources.ToolbarButtonCaption);
 			}
 			// The handler is attached once, after all Adds, so a click on either toolbar runs the
@@ -53,7 +55,7 @@ namespace Autodesk.Map.IM.DataChecker
 
 		private void DocumentPlugIn_InitMenus(object sender, MenusEventArgs e)
 		{
-			e.Menus[DocumentContextMenuType.Map].MenuItems.Add(dataCheckerMenuItem, Properties.Resources.DocumentMenuItem);
+			e.Menus.Item(DocumentContextMenuType.Document).MenuItems.Add(dataCheckerMenuItem, Properties.Resources.DocumentMenuItem);
 			dataCheckerMenuItem.Click += new MenuItemClickEventHandler(dataCheckerMenuItem_Click);
 
 			// The checker is obtained here rather than in Load, so the toolbar, menu and command

@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Data.Provider;
 using static Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
+using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
 using Autodesk.Map.IM.Settings;
 
 using Autodesk.Map.IM.Validators.GeometricValidationExplorer;

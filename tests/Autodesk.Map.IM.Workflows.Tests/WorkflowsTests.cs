@@ -17,7 +17,8 @@ public class WorkflowsTests
         File.WriteAllText(Path.Combine(dir.FullName, "db.tbp"), string.Format(
             "<PlugIn><F Type='Type_Database' Assembly='{0}' Namespace='{1}' Class='{2}' /></PlugIn>",
             typeof(ClosedFactory).Assembly.Location, typeof(ClosedFactory).Namespace, nameof(ClosedFactory)));
-        TbpFile.DefaultDirectories = new[] { dir };
+        // The base directory too, for the SQLite provider the workflow container tests open.
+        TbpFile.DefaultDirectories = new[] { dir, new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
     }
 
     private static Workflow NewWorkflow(TBConnection connection, string script)

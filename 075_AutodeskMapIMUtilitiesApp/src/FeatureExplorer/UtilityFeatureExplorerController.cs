@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Config;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
 

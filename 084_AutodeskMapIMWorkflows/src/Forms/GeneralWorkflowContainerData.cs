@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Workflows.Properties;
+using HashSet = Autodesk.Map.IM.Collections.Generic.HashSet<string>;
 
 namespace Autodesk.Map.IM.Workflows.Forms
 {
@@ -96,7 +97,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 
             // Keys are compared ignoring case, matching TryGetButton, so "ok" and "OK" count as
             // duplicates.
-            HashSet<string> buttonKeys = new HashSet<string>(buttonDataList.Count, StringComparer.OrdinalIgnoreCase);
+            HashSet buttonKeys = new HashSet(buttonDataList.Count, StringComparer.OrdinalIgnoreCase);
             foreach (ButtonData button in buttonDataList)
             {
                 // Put returning false is treated as the key already being present.

@@ -261,7 +261,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     Closed(this, EventArgs.Empty);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 if (WorkflowSupport.WorkflowExplorerFlyIn != null)
                     WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls();
@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                         return;
                 }
 
-                Dialog.ShowExceptionDialog(e, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(e, true, false);
             }
         }
         #endregion

@@ -206,7 +206,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     Closed(this, EventArgs.Empty);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 if (WorkflowSupport.WorkflowExplorerFlyIn != null)
                     WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls();

@@ -19,9 +19,10 @@ namespace Autodesk.Map.IM.Workflows.Forms
         private string _settingsKey;
         private bool _controlEnabled = true;
         /// <summary>
-        /// Settings dependency defaults to GenericDocument.
+        /// Settings dependency defaults to the settings shared by all users (this version's Settings has no
+        /// GenericDocument level).
         /// </summary>
-        private Dependency _settingsDependency = Dependency.GenericDocument;
+        private Dependency _settingsDependency = Dependency.AllUsers;
         #endregion
         #region Instance
         #region Ctors

@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using JetBrains.Annotations;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 
 namespace Autodesk.Map.IM.DataChecker.Desktop
 {

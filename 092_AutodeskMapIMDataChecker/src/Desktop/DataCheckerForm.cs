@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms; 
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using Autodesk.Map.IM.Data;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using JetBrains.Annotations;
 using Resources = Autodesk.Map.IM.DataChecker.Properties.Resources;
@@ -35,7 +37,7 @@ namespace Autodesk.Map.IM.DataChecker.Desktop
             // whether to tick the preselected checks.
             this.preselectChecks = preselectChecks;
             InitializeComponent();
-            Icon = Icons.GetWindowIcon(IconNames.CheckWrench);
+            Icon = Icons.GetWindowIcon("CheckWrench");
             // A null message keeps the label text from the designer resources.
             if (labelMessage != null)
             {

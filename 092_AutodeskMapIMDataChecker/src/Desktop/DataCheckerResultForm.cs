@@ -6,7 +6,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.DataChecker.Properties;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.RequestHandling;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 
@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.DataChecker.Desktop
             // The controller is not kept in a field; after the constructor it is reached only
             // through the explorer control.
             var tempController = new DataCheckerController(Document, featureExplorer, Resources.RootNode);
-            this.Icon = Icons.GetWindowIcon(IconNames.CheckWrench);
+            this.Icon = Icons.GetWindowIcon("CheckWrench");
             // Feature class nodes must be enabled before ShowResults builds the explorer tree.
             tempController.ShowFeatureClassNode = true;
             tempController.ShowResults(this.data);

@@ -10,6 +10,8 @@ using Autodesk.Map.IM.Forms;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 {
+    using UserControl = System.Windows.Forms.UserControl;
+
     public partial class SideViewArrowControl : UserControl
     {
         #region constructor

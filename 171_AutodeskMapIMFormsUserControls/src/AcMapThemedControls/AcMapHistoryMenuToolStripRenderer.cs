@@ -73,7 +73,7 @@ internal class AcMapHistoryMenuToolStripRenderer : AcMapToolStripThemeRenderer
 
         // item.Bounds is relative to the owning strip, so the screen mouse position is converted
         // into the owner's coordinates first.
-        var pos = item.Owner.PointToClient(Control.MousePosition);
+        var pos = item.Owner.PointToClient(System.Windows.Forms.Control.MousePosition);
         return item.Bounds.Contains(pos);
     }
 

@@ -28,7 +28,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 case DataType.Boolean:
                     type = typeof(System.Boolean);
                     break;
-                case DataType.Character:
+                case DataType.Char:
+                case DataType.Varchar2:
                     type = typeof(System.Char);
                     break;
                 case DataType.Date:
@@ -45,6 +46,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                     type = typeof(System.String);
                     break;
                 case DataType.Integer:
+                case DataType.Number:
                     // An integer with scale 0 and precision 1 is shown as a boolean; other
                     // integers are long when the scale is 0 and decimal otherwise.
                     if (attribute.Scale == 0 && attribute.Precision == 1) type = typeof(System.Boolean);
@@ -57,14 +59,15 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 case DataType.Time:
                     type = typeof(System.DateTime);
                     break;
-                case DataType.Timestamp:
+                case DataType.TimeStamp:
                     type = typeof(System.String);
                     break;
-                case DataType.Unicode:
+                case DataType.NChar:
+                case DataType.NVarchar2:
                     type = typeof(System.Object);
                     break;
-                case DataType.Undefined:
-                case DataType.UnknownDataType:
+                case DataType.Null:
+                case DataType.UnknownAttribute:
                 // Undefined, unknown and unlisted types throw instead of mapping to a type.
                 default:
                     throw new NotImplementedException();

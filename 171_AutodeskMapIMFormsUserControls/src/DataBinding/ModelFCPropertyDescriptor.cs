@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 .OrderBy(attributeToDisplay, modelFC.Attributes.PrimaryKey);
             
 
-            foreach (Record record in query.Execute(modelFC.Connection))
+            foreach (Autodesk.Map.IM.Data.DAL.Queries.Record record in query.Execute(modelFC.Connection))
             {
                 // GetInt64(0).Value throws when a primary key comes back null.
                 var value = record.GetInt64(0).Value;

@@ -196,7 +196,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
                 // Sorts the domain's own entry list in place, not a copy. Inactive entries are
                 // skipped.
                 entries.Sort();
-                foreach (var entry in entries)
+                foreach (DomainEntry entry in entries)
                 {
                     if (entry.Active)
                     {

@@ -13,7 +13,7 @@ using Autodesk.Map.IM.Data.Doc.FeatureContainers;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception.DbException;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
 using Autodesk.Map.IM.Forms.UserControls.GridView;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
@@ -31,6 +31,10 @@ using DbFeatureContainer = Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureCon
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
 {
+  using PictureBox = System.Windows.Forms.PictureBox;
+  using Panel = System.Windows.Forms.Panel;
+  using Label = System.Windows.Forms.Label;
+  using Control = System.Windows.Forms.Control;
   [DebuggerDisplay("Name = {Name}")]
   public class FeatureContainer : ExpandablePanel.ExpandablePanel, IFeatureContainer, IComparable, IComparable<IFeatureContainer>
   {
@@ -39,7 +43,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
     private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(typeof(FeatureContainer));
 
     private static readonly int resizeHandleHeight = 2;
-    private static readonly int avoidWordWrapWidth = HiPPIHelper.ControlHiPPIHelper.ReCalcValueUnderHiPPI(2);
+    private static readonly int avoidWordWrapWidth = ControlHiPPIHelper.ReCalcValueUnderHiPPI(2);
 
     #endregion
     #region private member: non readonly
@@ -722,7 +726,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
     /// <returns></returns>
     private bool IsThemedColorAccessible()
     {
-      return ProductInfo.CurrentlyRunning != Product.Undefined;
+      return ProductInfo.CurrentlyRunning != Product.Unknown;
     }
     /// <summary>
     /// Releases resources. All defined event handler are removed.
@@ -772,7 +776,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         FeatureContainerList containers = this.Document.Connection.FeatureContainerBase.Containers;
         // Containers are looked up by their NAME index, which uses the control's Name. Every
         // control registered under the same Name shares one database row.
-        if(!containers.TryGetWithIndex("NAME", this.Name, ref container))
+        if(!containers.TryGetWithIndex("NAME", this.Name, out container))
         {
           if(containers.IsDatabaseOperationAllowed(PrivilegeType.Select) == true)
           {
@@ -786,7 +790,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             }
             catch (UniqueConstraintViolatedException uex)
             {
-              if (!containers.TryGetWithIndex("NAME", this.Name, ref container))
+              if (!containers.TryGetWithIndex("NAME", this.Name, out container))
               {
                 throw new UserCurrentlyInUseException(Resources.ExceptionText_DocumentMetatablesHasBeenModifiedFromADiffernetConnection, uex);
               }
@@ -1494,7 +1498,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
     {
       // True when the running product is not IMap. Attributes flagged HideIfMapNotAvailable are
       // then rejected.
-      bool hideIfMapNotAvailable = !(Product.IMap == ProductInfo.CurrentlyRunning);
+      bool hideIfMapNotAvailable = !(Product.AutoCAD == ProductInfo.CurrentlyRunning);
 
       List<MenuItemHandler> declinedHandlers = new List<MenuItemHandler>();
       // Collect all FeatureContainerMoreMenuItemAttributes from the object and apply it to this feature container
@@ -2305,7 +2309,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
       // FeatureContainer
       // 
       this.AutoScaleMode = AutoScaleMode.Dpi;
-      this.AutoScaleDimensions = new SizeF(HiPPIHelper.ControlHiPPIHelper.StandardDPIX, HiPPIHelper.ControlHiPPIHelper.StandardDPIY);
+      this.AutoScaleDimensions = new SizeF(ControlHiPPIHelper.StandardDPIX, ControlHiPPIHelper.StandardDPIY);
       this.Name = "FeatureContainer";
       resources.ApplyResources(this, "$this");
       this.Load += new EventHandler(this.FeatureContainer_Load);

@@ -143,7 +143,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView {
                     // DataBoundItem, and a missing property ends up in the catch below.
                     PropertyDescriptor.SetValue(DataBoundItem, value);
                 }
-                catch (Exception ex) {
+                catch (System.Exception ex) {
                     // A failing setter does not throw; the message shows as the cell error and the
                     // grid gets a DataError event.
                     ErrorText = ex.Message; // indicate an error for the user

@@ -274,7 +274,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                         // ParseError context rather than thrown.
                         ErrorText = e.Message;
                         RaiseDataError(new DataGridViewDataErrorEventArgs(e, ColumnIndex, RowIndex,
-                                                                          DataGridViewDataErrorContexts.ParseError));
+                                                                          DataGridViewDataErrorContexts.Parsing));
 
                     }
                     finally

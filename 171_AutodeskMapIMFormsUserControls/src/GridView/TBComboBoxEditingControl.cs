@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 namespace Autodesk.Map.IM.Forms.UserControls.GridView
 {
+    using Panel = System.Windows.Forms.Panel;
     /// <summary>
     /// Editing control for TBComboBoxCell: a label showing the display text plus a button that
     /// opens a key/value drop-down. The value holds the key, and the formatted value holds the

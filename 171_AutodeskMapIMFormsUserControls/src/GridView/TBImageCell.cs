@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             PropertyDescriptor pd = PropertyDescriptor;
             if (pd == null)
             {
-                cellStyle.BackColor = AcMapTheme.AcMapThemeUtilMgd.AcMapCurrentTheme.ListViewDisabledBackgroundColor;
+                cellStyle.BackColor = AcMapThemeUtilMgd.AcMapCurrentTheme.ListViewDisabledBackgroundColor;
                 ReadOnly = true;
                 return value;
             }
@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     // is reported like a bad value.
                     PropertyDescriptor.SetValue(DataBoundItem, value);
                 }
-                catch (Exception x)
+                catch (System.Exception x)
                 {
                     ErrorText = x.Message;
                     RaiseDataError(new DataGridViewDataErrorEventArgs(x, 

@@ -5,7 +5,7 @@ using Autodesk.Map.IM.Forms.UserControls.DataBinding;
 using log4net;
 using System.ComponentModel;
 using Autodesk.Map.IM.Collections;
-using AcMapTheme;
+using AcMapThemeUtilMgd;
 using System.Drawing;
 using Autodesk.Map.IM.Logging;
 
@@ -109,7 +109,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     // as a data error.
                     PropertyDescriptor.SetValue(DataBoundItem, value);
                 }
-                catch (Exception x)
+                catch (System.Exception x)
                 {
                     ErrorText = x.Message;
                     RaiseDataError(new DataGridViewDataErrorEventArgs(x, ColumnIndex, RowIndex,

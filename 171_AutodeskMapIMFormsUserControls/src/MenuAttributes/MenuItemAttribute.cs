@@ -89,6 +89,29 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
         public MenuItemHandler MenuItemHandler { get; set; }
 
         /// <summary>
+        /// The item's icon (IconName from the image resources); null without a name.
+        /// </summary>
+        public System.Drawing.Image Icon
+        {
+            get { return string.IsNullOrEmpty(IconName) ? null : TiffFactory.GetImage(IconName, true, false); }
+        }
+
+        /// <summary>
+        /// Asks the handler whether the item is enabled and shown: the handler gets arguments that
+        /// ask it to declare its status and sets EnableMenuItem and VisibleMenuItem on them.
+        /// </summary>
+        [NotNull]
+        public MenuItemEventArgs GetMenuState([CanBeNull] params object[] items)
+        {
+            var args = new MenuItemEventArgs(this, true, items);
+            if (MenuItemHandler != null)
+            {
+                MenuItemHandler(this, args);
+            }
+            return args;
+        }
+
+        /// <summary>
         /// The attributes of type T on the methods of the component's type and of the interfaces
         /// it implements (with inherit, those declared on base types too), each bound to the
         /// component; an interface method's attribute is bound to the component's implementation.

@@ -3,6 +3,7 @@ using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
 {

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
+{
+    /// <summary>
+    /// The rows a feature container's grid shows.
+    /// </summary>
+    public class FeaturePropertyItemBindingList : BindingList<DynamicPropertyItem>
+    {
+        /// <summary>
+        /// Adds the items with one reset notice at the end instead of one per item.
+        /// </summary>
+        public void AddRange(IEnumerable<DynamicPropertyItem> items)
+        {
+            bool raise = RaiseListChangedEvents;
+            RaiseListChangedEvents = false;
+            try
+            {
+                foreach (DynamicPropertyItem item in items)
+                {
+                    Add(item);
+                }
+            }
+            finally
+            {
+                RaiseListChangedEvents = raise;
+            }
+            if (raise)
+            {
+                ResetBindings();
+            }
+        }
+
+        public DynamicPropertyItem[] ToArray()
+        {
+            var result = new DynamicPropertyItem[Count];
+            CopyTo(result, 0);
+            return result;
+        }
+    }
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.Data.Sys;
+using Autodesk.Map.IM.Forms;
+using Autodesk.Map.IM.Workflows;
+using Autodesk.Map.IM.Workflows.Forms;
+using Xunit;
+using ButtonData = Autodesk.Map.IM.Workflows.Forms.GeneralWorkflowContainerData.ButtonData;
+
+/// <summary>
+/// The workflow core on a document over a SQLite model the test makes: the support object a module
+/// builds, the general container the factory picks for the running product, and the rules they rest on.
+/// </summary>
+public class WorkflowContainerTests : IDisposable
+{
+    private sealed class TestApplication : ApplicationImpl
+    {
+        protected override void LogOutSysConnection(bool ignoreErrors)
+        {
+        }
+    }
+
+    private readonly SqliteFile file = SqliteFile.CreateNew();
+    private readonly SqliteFile sysFile = SqliteFile.CreateNew();
+    private readonly TBConnection connection;
+    private readonly SysConnection sysConnection;
+    private readonly DocumentImplementation document;
+
+    static WorkflowContainerTests()
+    {
+        if (ProductInfo.CurrentlyRunning == Product.Unknown)
+            ProductInfo.SetCurrentlyRunningProduct(Product.IMEditor);
+        // One set of plug-in folders for the whole run: the provider plug-ins load once.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(WorkflowsTests).TypeHandle);
+    }
+
+    public WorkflowContainerTests()
+    {
+        sysConnection = new SysConnection(sysFile);
+        connection = new TBConnection(file, sysConnection);
+        connection.OpenSimple();
+        document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new TestApplication().Documents }, null);
+        typeof(DocumentImplementation).GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(document, connection);
+    }
+
+    public void Dispose()
+    {
+        connection.Dispose();
+        sysConnection.Dispose();
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        File.Delete(file.FileName);
+        File.Delete(sysFile.FileName);
+    }
+
+    [Fact]
+    public void TheFactoryBuildsTheDesktopContainerWithOkAndCancel()
+    {
+        var support = new WorkflowSupport(document, "Test");
+
+        var container = WorkflowContainerFactory.Create(support, ContainerButtons.OkCancel, "Test");
+
+        Assert.IsType<GeneralWorkflowContainerDesktop>(container);
+        Assert.Same(support, container.WorkflowSupport);
+        ((IDisposable)container).Dispose();
+    }
+
+    [Fact]
+    public void TheFactoryBuildsTheDesktopCheckBoxPanelForCheckBoxData()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        var data = new CheckBoxData(support, "OPTIONS", "Options", null, null);
+
+        var control = WorkflowUserControlFactory.Create(data);
+
+        Assert.IsType<CheckBoxControlDesktop>(control);
+        Assert.Same(data, control.Data);
+        ((IDisposable)control).Dispose();
+    }
+
+    [Fact]
+    public void DataNeedsAKeyAndAControlToShowIt()
+    {
+        var support = new WorkflowSupport(document, "Test");
+
+        Assert.Throws<ArgumentNullException>(() => new CheckBoxData(support, "", "Options", null, null));
+        Assert.Throws<ArgumentNullException>(() => WorkflowUserControlFactory.Create(null));
+        Assert.Throws<ArgumentException>(() => WorkflowUserControlFactory.Create(new UnshownData(support)));
+    }
+
+    private sealed class UnshownData : WorkflowData
+    {
+        public UnshownData(WorkflowSupport support) : base(support, "UNSHOWN", null, null)
+        {
+        }
+
+        public override void SaveSettings()
+        {
+        }
+
+        public override void RetrieveSettings()
+        {
+        }
+    }
+
+    [Fact]
+    public void ButtonKeysMustBeUniqueIgnoringCase()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        var buttons = new List<ButtonData> { new ButtonData { Key = "ok" }, new ButtonData { Key = "OK" } };
+
+        Assert.Throws<ArgumentException>(() => new GeneralWorkflowContainerData(support, buttons));
+        Assert.Throws<ArgumentException>(() => new GeneralWorkflowContainerData(support, new List<ButtonData>()));
+        Assert.Single(new GeneralWorkflowContainerData(support, new List<ButtonData> { new ButtonData { Key = "GO" } }).ButtonDataList);
+    }
+
+    [Fact]
+    public void AHandledExceptionStopsThereAndTheSupportNeedsADocument()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        Exception seen = null;
+
+        Assert.True(support.HandleException(new InvalidOperationException("x"), (Exception ex, ref bool handled) => { seen = ex; handled = true; }));
+        Assert.IsType<InvalidOperationException>(seen);
+        Assert.Throws<ArgumentNullException>(() => support.HandleException(null));
+        Assert.Throws<ArgumentNullException>(() => new WorkflowSupport(null));
+    }
+}
