@@ -146,7 +146,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                        && featureClass != Document.Connection.FeatureClasses["WW_SITE_POLYGON"])
                 {
                     Workflow.WorkflowExplorerFlyIn.ShowMessage(Resources.ChooseSiteToConnectEsc);
-                    Document.Map.ChooseFeature(Resources.SelectSite, ref feature, ref featureClass, ref screenX, ref screenY);
+                    Document.Map.ChooseFeature(Resources.SelectSite, out feature, out featureClass, out screenX, out screenY);
 
                     // An empty pick offers to retry; declining leaves the point unchanged.
                     if (feature == null)
@@ -279,8 +279,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // from another class prompts the same as an empty pick.
                 while (connectAgain)
                 {
-                    Document.Map.ChooseFeature(Resources.ChooseCover, ref coverFeature, ref selectedFC, ref screenX,
-                                               ref screenY);
+                    Document.Map.ChooseFeature(Resources.ChooseCover, out coverFeature, out selectedFC, out screenX,
+                                               out screenY);
                     if (coverFeature == null)
                     {
                         connectAgain = Document.ApplicationObject.ConfirmBox(Resources.NoCoverSelectedConnect,

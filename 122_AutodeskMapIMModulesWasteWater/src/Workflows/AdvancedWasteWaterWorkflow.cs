@@ -146,7 +146,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 			// The base implementation has nothing to prepare, so it reports success at once; an
 			// override that skips this event leaves the framework waiting for the pre step to
 			// finish.
-			OnPreWorkflowFinished(WorkflowResult.Successful);
+			OnPreWorkflowFinished(WorkflowResult.Succeeded);
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Utilities.Setting;
 using Autodesk.Map.IM.PlaneGeometry;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Workflows

@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Forms
 
             // Settings are read and written with the Owner dependency, so the remembered choice is
             // scoped the same way in both directions.
-            settingsDependency = Settings.Dependency.Owner;
+            settingsDependency = Settings.Dependency.CurrentUser;
             chooseExistingStructureRadio.ManagedByServer = true;
             createStructureRadio.ManagedByServer = true;
 
