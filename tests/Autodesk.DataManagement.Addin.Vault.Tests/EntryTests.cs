@@ -1,4 +1,7 @@
+using Autodesk.DataManagement.Addin.Framework.Currency;
+using Autodesk.DataManagement.Addin.Framework.Services;
 using Autodesk.DataManagement.Addin.Vault;
+using Autodesk.DataManagement.Addin.Vault.Services;
 using Xunit;
 
 public class EntryTests
@@ -20,5 +23,35 @@ public class EntryTests
 
         Entry.Shutdown();
         Assert.Null(Autodesk.DataManagement.Addin.Vault.Services.Root.SharedInstance.DataController);
+    }
+
+    /// <summary>The host's part: it raises its system events to the add-in.</summary>
+    private sealed class HostEvents : IEventDispatcher
+    {
+        public event SystemEventHandler SystemStarted;
+
+        public bool? RaiseStarted()
+        {
+            return SystemStarted?.Invoke(Autodesk.DataManagement.Addin.Vault.Services.Root.SharedInstance, null, null);
+        }
+    }
+
+    [Fact]
+    public void HostSystemStartStartsTheAddinUntilTheListenerIsUnhooked()
+    {
+        Entry.Init("Vault", "Autodesk Vault");
+        var host = new HostEvents();
+        var listener = new SystemEventListener(host);
+
+        Assert.True(host.RaiseStarted());
+        Assert.NotNull(Entry.ActiveConnection);
+
+        listener.UnhookEvents();
+        Entry.Shutdown();
+        Assert.Null(host.RaiseStarted());
+        Assert.Null(Entry.ActiveConnection);
+        Assert.Null(listener.EventDispatcher);
+        // the start-up workflow fails outside a root
+        Assert.False((bool)new Autodesk.DataManagement.Addin.Workflow.Startup().Execute(new ExecutionParam()));
     }
 }

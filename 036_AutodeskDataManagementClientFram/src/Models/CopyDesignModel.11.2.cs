@@ -587,6 +587,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             CopyEndAction?.Invoke(result);
 
             CurrentActionResults = result;
+            ActionCompleted?.Invoke(this, new CopyDesignDefinitionsEventArgs(allDefinitions.Union(EditedDefinitions).ToArray()));
 
             return result;
         }

@@ -39,6 +39,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
         /// <summary>The result of the last Copy that had something to do.</summary>
         public CopyDesignResult CurrentActionResults { get; private set; }
 
+        /// <summary>Raised when Copy ended, with the definitions it copied or edited, once CurrentActionResults holds its result.</summary>
+        public event EventHandler<CopyDesignDefinitionsEventArgs> ActionCompleted;
+
         /// <summary>Whether a file of the model is cloaked, so its relationships must be gathered again.</summary>
         private bool HasCloakedEntity
         {
