@@ -51,6 +51,24 @@ namespace Autodesk.iLogic.UiBuilder
             Guid = baseForm.Guid;
         }
 
+        /// <summary>
+        /// Gives the form and every element in it that has no Guid yet (read from an older file) a
+        /// new one, so stored specifications always carry them.
+        /// </summary>
+        public void EnsureGuids()
+        {
+            EnsureGuids(this);
+        }
+
+        private static void EnsureGuids(UiElementSpec spec)
+        {
+            if (spec.Guid == System.Guid.Empty)
+                spec.Guid = System.Guid.NewGuid();
+            if (spec is UiElementContainerSpec container)
+                foreach (UiElementSpec item in container.Items)
+                    EnsureGuids(item);
+        }
+
         public override ModelUiTreeNodeType ModelUiTreeNodeType
         {
             get { return ModelUiTreeNodeType.Form; }

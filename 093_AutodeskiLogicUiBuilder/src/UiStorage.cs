@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autodesk.iLogic.UiBuilderCore.Storage;
 
 namespace Autodesk.iLogic.UiBuilder
 {
@@ -6,7 +7,7 @@ namespace Autodesk.iLogic.UiBuilder
     {
         bool IsGlobal { get; }
         bool HaveWriteAccess { get; }
-        bool AnyExist { get; }
+        bool ContainsForms { get; }
         void DeleteFormSpecification(string formName);
         void DeleteOldFormSpecification(NameChange nameChange);
         void DeleteAll();
@@ -24,7 +25,7 @@ namespace Autodesk.iLogic.UiBuilder
         void SaveFormState(FormSpecification formSpec, FormStatePersist formSize);
         FormStatePersist LoadFormState(FormSpecification formSpec);
         void ResetFormState(FormSpecification formSpec);
-        void SaveCustomization(FormSpecification formSpec, LayoutControlCustomizationPersist customizationPersist);
+        void SaveCustomization(FormSpecification formSpec, CustomizationStorage customizationPersist);
         /// <summary>
         /// Two forms of customization storage: through the persist object or as raw bytes.
         /// </summary>
@@ -32,7 +33,7 @@ namespace Autodesk.iLogic.UiBuilder
         /// <summary>
         /// Returns whether a stored customization was found and loaded into the given object.
         /// </summary>
-        bool LoadCustomization(FormSpecification formSpec, LayoutControlCustomizationPersist customizationPersist);
+        bool LoadCustomization(FormSpecification formSpec, CustomizationStorage customizationPersist);
         byte[] LoadCustomization(FormSpecification formSpec);
         void DeleteCustomization(FormSpecification formSpec);
         /// <summary>

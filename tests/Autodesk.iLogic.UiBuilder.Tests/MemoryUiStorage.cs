@@ -11,7 +11,7 @@ internal sealed class MemoryUiStorage : UiStorage
 
     public bool IsGlobal => false;
     public bool HaveWriteAccess => true;
-    public bool AnyExist => forms.Count > 0;
+    public bool ContainsForms => forms.Count > 0;
     public ICollection<string> FormNames => forms.Keys;
     public void DeleteFormSpecification(string formName) => forms.Remove(formName);
     public void DeleteOldFormSpecification(NameChange nameChange) => forms.Remove(nameChange.OldName);
@@ -25,9 +25,9 @@ internal sealed class MemoryUiStorage : UiStorage
     public void SaveFormState(FormSpecification formSpec, FormStatePersist formSize) => states[formSpec.Name] = formSize.SaveToByteArray();
     public FormStatePersist LoadFormState(FormSpecification formSpec) => states.TryGetValue(formSpec.Name, out var b) ? FormStatePersist.RestoreFromByteArray(b) : new FormStatePersist();
     public void ResetFormState(FormSpecification formSpec) => states.Remove(formSpec.Name);
-    public void SaveCustomization(FormSpecification formSpec, LayoutControlCustomizationPersist customizationPersist) => customizations[formSpec.Name] = customizationPersist.SaveToByteArray();
+    public void SaveCustomization(FormSpecification formSpec, Autodesk.iLogic.UiBuilderCore.Storage.CustomizationStorage customizationPersist) => customizations[formSpec.Name] = customizationPersist.SaveToByteArray();
     public void SaveCustomization(FormSpecification formSpec, byte[] bytes) => customizations[formSpec.Name] = bytes;
-    public bool LoadCustomization(FormSpecification formSpec, LayoutControlCustomizationPersist customizationPersist) => customizations.TryGetValue(formSpec.Name, out var b) && customizationPersist.RestoreFromByteArray(b);
+    public bool LoadCustomization(FormSpecification formSpec, Autodesk.iLogic.UiBuilderCore.Storage.CustomizationStorage customizationPersist) => customizations.TryGetValue(formSpec.Name, out var b) && customizationPersist.RestoreFromByteArray(b);
     public byte[] LoadCustomization(FormSpecification formSpec) => customizations.TryGetValue(formSpec.Name, out var b) ? b : new byte[0];
     public void DeleteCustomization(FormSpecification formSpec) => customizations.Remove(formSpec.Name);
     public void ResetStateAndCustomization(FormSpecification formSpec) { states.Remove(formSpec.Name); customizations.Remove(formSpec.Name); }

@@ -170,6 +170,64 @@ namespace iLogic
         /// <summary>
         /// A component name for messages: a path of names is shown as "a|b".
         /// </summary>
+        /// <summary>
+        /// A model entity that a rule names in a component (or, with no component, in the root
+        /// document): a work feature by name, else a face, edge or vertex given that name. In a
+        /// component it is the entity's proxy in the root assembly. Names are held by the entities
+        /// themselves, so a flat pattern's entity is found by its own name as well.
+        /// </summary>
+        internal static object FindComponentEntity(Document rootDoc, bool inFlatPattern, Autodesk.iLogic.Types.ComponentArgument component,
+            string entityName, string callerName)
+        {
+            return FindComponentEntity(rootDoc, component, entityName, callerName);
+        }
+
+        internal static object FindComponentEntity(Document rootDoc, Autodesk.iLogic.Types.ComponentArgument component,
+            string entityName, string callerName)
+        {
+            CadCompoOrDoc compoOrDoc = ComponentOrRoot(rootDoc, component, callerName);
+            object entity = CadMeasure.GetEntityByNameInCompDef(new CadComponentDefinition(compoOrDoc.Document), entityName);
+            if (entity == null)
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
+                    Autodesk.iLogic.Core.Resources.ExceptionMsgs.EntityNotFound, entityName,
+                    Autodesk.iLogic.Types.ComponentArgument.IsContainingAssembly(component) ? compoOrDoc.Document.DisplayName : component.ToString()));
+            return ProxyInRoot(compoOrDoc.Component, entity);
+        }
+
+        /// <summary>
+        /// A part feature of a component by its name (or of the root document, with no component):
+        /// in a component, the feature's proxy in the root assembly.
+        /// </summary>
+        internal static object FindPartComponentFeature(Document rootDoc, Autodesk.iLogic.Types.ComponentArgument component,
+            string featureName, string callerName)
+        {
+            CadCompoOrDoc compoOrDoc = ComponentOrRoot(rootDoc, component, callerName);
+            PartFeature feature = CadDocUtil.GetFeature(rootDoc, ComponentNameOrBlank(component), featureName, false, callerName, ref compoOrDoc);
+            return ProxyInRoot(compoOrDoc.Component, feature);
+        }
+
+        static object ComponentNameOrBlank(Autodesk.iLogic.Types.ComponentArgument component)
+        {
+            return Autodesk.iLogic.Types.ComponentArgument.IsContainingAssembly(component) ? string.Empty : component.Value;
+        }
+
+        static CadCompoOrDoc ComponentOrRoot(Document rootDoc, Autodesk.iLogic.Types.ComponentArgument component, string callerName)
+        {
+            object name = ComponentNameOrBlank(component);
+            var compoOrDoc = new CadCompoOrDoc(rootDoc, name);
+            if (compoOrDoc.Document == null)
+                throw new ArgumentException(compoOrDoc.DocumentNotFoundMessage(callerName, name));
+            return compoOrDoc;
+        }
+
+        static object ProxyInRoot(ComponentOccurrence occurrence, object entity)
+        {
+            if (occurrence == null)
+                return entity;
+            occurrence.CreateGeometryProxy(entity, out object proxy);
+            return proxy;
+        }
+
         internal static string ComponentNameToString(object componentName)
         {
             var path = componentName as string[];

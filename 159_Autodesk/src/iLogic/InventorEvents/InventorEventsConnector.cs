@@ -31,6 +31,14 @@ namespace iLogic.InventorEvents
         /// The connector keeps nothing per document: the managers that hold a document are told
         /// of its close by the application events themselves.
         /// </summary>
+        /// <summary>
+        /// Told before rules, forms or names are first stored in a document. Nothing is kept: a
+        /// document's interest is read from what it holds (see OnOpenDocument).
+        /// </summary>
+        internal void BeforeAddingiLogicObject(Document document)
+        {
+        }
+
         internal void OnCloseDocumentBefore(_Document documentObject)
         {
         }

@@ -100,6 +100,19 @@ namespace Autodesk.iLogic.Common.Utility
     public static class FileUtility
     {
         /// <summary>
+        /// The name of the file written last of the two; a file that does not exist counts as
+        /// older than one that does, and the first name wins a tie.
+        /// </summary>
+        public static string GetNewerFileName(string fileName1, string fileName2)
+        {
+            if (!File.Exists(fileName2))
+                return fileName1;
+            if (!File.Exists(fileName1))
+                return fileName2;
+            return File.GetLastWriteTimeUtc(fileName2) > File.GetLastWriteTimeUtc(fileName1) ? fileName2 : fileName1;
+        }
+
+        /// <summary>
         /// True when the folder exists and a probe file can be written and removed in it.
         /// </summary>
         public static bool HaveWriteAccessToFolder(string dir)

@@ -1,6 +1,7 @@
 using System.IO;
 
 using Autodesk.iLogic.Common.Utility;
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 
 namespace Autodesk.iLogic.Core.UiBuilderStorage

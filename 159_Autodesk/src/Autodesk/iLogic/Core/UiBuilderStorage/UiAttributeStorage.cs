@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using Autodesk.iLogic.Common.Utility;
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 
@@ -16,7 +17,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 	/// <summary>
 	/// Stores the form specifications within a document.
 	/// </summary>
-	public class UiAttributeStorage : UiAttributeStorageBase, iLogic.UiBuilderCore.Storage.UiStorage
+	public class UiAttributeStorage : UiAttributeStorageBase, iLogic.UiBuilder.UiStorage
 	{
 		/// <summary>
 		/// One storage wraps one document; all forms live in attribute sets on it whose names start
@@ -72,7 +73,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 				attribSet.Delete();
 		}
 
-		public void DeleteOldFormSpecification( iLogic.UiBuilderCore.Utilities.NameChange nameChange )
+		public void DeleteOldFormSpecification( iLogic.UiBuilder.NameChange nameChange )
 		{
 			// The comparison is ordinal here, so a case-only rename deletes the old set, since set
 			// names are built from an encoding of the exact name.

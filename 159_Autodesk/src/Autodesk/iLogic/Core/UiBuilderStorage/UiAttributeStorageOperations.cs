@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 
 using Inventor;

@@ -5,6 +5,7 @@ using System.IO;
 
 using Autodesk.iLogic.Common.InventorUtils;
 using Autodesk.iLogic.Common.Utility;
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 
@@ -15,7 +16,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 	/// <summary>
 	/// Stores the form specification in a file.
 	/// </summary>
-	public class UiFileStorage : iLogic.UiBuilderCore.Storage.UiStorage
+	public class UiFileStorage : iLogic.UiBuilder.UiStorage
 	{
 		public UiFileStorage( Application app )
 		{
@@ -95,7 +96,7 @@ namespace Autodesk.iLogic.Core.UiBuilderStorage
 			GlobalFormsEvents.OnFormRemoved( formName );
 		}
 
-		public void DeleteOldFormSpecification( UiBuilderCore.Utilities.NameChange nameChange )
+		public void DeleteOldFormSpecification( UiBuilder.NameChange nameChange )
 		{
 			// File names ignore case, so a case-only rename keeps the file that was just written.
 			if(!string.Equals( nameChange.OldName, nameChange.NewName, StringComparison.OrdinalIgnoreCase ))

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Data;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 

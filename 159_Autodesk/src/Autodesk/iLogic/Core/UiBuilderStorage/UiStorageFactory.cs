@@ -1,3 +1,4 @@
+using Autodesk.iLogic.UiBuilder;
 using Autodesk.iLogic.UiBuilderCore.Storage;
 
 using Inventor;
