@@ -20,6 +20,13 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             get { return Get<string>(); }
             set { Set(value); }
         }
+
+        /// <summary>The layer's watermarks; null while it has none.</summary>
+        public Autodesk.Gis.ObjectModels.WatermarkDefinition.WatermarkInstanceCollection Watermarks
+        {
+            get { return Get<Autodesk.Gis.ObjectModels.WatermarkDefinition.WatermarkInstanceCollection>(); }
+            set { Set(value); }
+        }
     }
 
     public class VectorLayerDefinition : BaseLayerDefinition
@@ -38,6 +45,7 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         {
             base.InitializeComplexMembers();
             Set(new VectorScaleRangeCollection(), "VectorScaleRanges");
+            Set(new ObservableCollection<NameStringPair>(), "PropertyMappings");
         }
 
         public string FeatureName
@@ -71,6 +79,43 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         }
 
         public string Url
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        /// <summary>The feature properties the layer shows, each with the name it shows it under.</summary>
+        public ObservableCollection<NameStringPair> PropertyMappings
+        {
+            get { return Get<ObservableCollection<NameStringPair>>(); }
+        }
+    }
+
+    /// <summary>A feature property (Name) and the name it is shown under (Value).</summary>
+    public class NameStringPair : LayerDefinitionObject
+    {
+        public NameStringPair()
+        {
+        }
+
+        public NameStringPair(XmlNode node)
+            : base(node)
+        {
+            ReadXml(node);
+        }
+
+        protected internal override string ElementName
+        {
+            get { return "PropertyMapping"; }
+        }
+
+        public string Name
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Value
         {
             get { return Get<string>(); }
             set { Set(value); }
@@ -126,6 +171,29 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             : base(node)
         {
             ReadXml(node);
+        }
+
+        protected override void InitializeComplexMembers()
+        {
+            base.InitializeComplexMembers();
+            Set(new GridScaleRangeCollection(), "GridScaleRanges");
+        }
+
+        public string FeatureName
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public string Geometry
+        {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+
+        public GridScaleRangeCollection GridScaleRanges
+        {
+            get { return Get<GridScaleRangeCollection>(); }
         }
     }
 

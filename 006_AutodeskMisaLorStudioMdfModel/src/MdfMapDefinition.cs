@@ -80,6 +80,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
                 MdfModel.MapDefinition* pMdfMapDefinition = GetInternalMapDefinition();
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetCoordinateSystem(pMdfMapDefinition)));
             }
+            set
+            {
+                string old = CoordinateSystem;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyCoordinateSystem(GetInternalMapDefinition(), s);
+                RaisePropertyChanged("CoordinateSystem", old);
+            }
         }
 
         public unsafe string BackgroundColor
@@ -88,6 +95,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 MdfModel.MapDefinition* pMdfMapDefinition = GetInternalMapDefinition();
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetBackgroundColor(pMdfMapDefinition)));
+            }
+            set
+            {
+                string old = BackgroundColor;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyBackgroundColor(GetInternalMapDefinition(), s);
+                RaisePropertyChanged("BackgroundColor", old);
             }
         }
 
@@ -108,6 +122,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 MdfModel.MapDefinition* pMdfMapDefinition = GetInternalMapDefinition();
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetMetadata(pMdfMapDefinition)));
+            }
+            set
+            {
+                string old = Metadata;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyMetadata(GetInternalMapDefinition(), s);
+                RaisePropertyChanged("Metadata", old);
             }
         }
 

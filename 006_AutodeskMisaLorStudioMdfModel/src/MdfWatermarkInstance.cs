@@ -36,6 +36,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             {
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetName(GetInternalWatermarkInstance())));
             }
+            set
+            {
+                string old = Name;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyName(GetInternalWatermarkInstance(), s);
+                RaisePropertyChanged("Name", old);
+            }
         }
 
         public unsafe string ResourceId
@@ -43,6 +50,13 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             get
             {
                 return new String(MdfModel.UnmanagedDataManager.CStr(MdfModel.UnmanagedDataManager.GetResourceId(GetInternalWatermarkInstance())));
+            }
+            set
+            {
+                string old = ResourceId;
+                fixed (char* s = value)
+                    MdfModel.UnmanagedDataManager.CopyResourceId(GetInternalWatermarkInstance(), s);
+                RaisePropertyChanged("ResourceId", old);
             }
         }
 

@@ -66,6 +66,12 @@ public class MenuItems : IEnumerable, IDisposable
         Add(item);
     }
 
+    /// <summary>
+    /// The item with the given text, or null (as Item(text)).
+    /// </summary>
+    [IndexerName("ItemOf")]
+    public MenuItem this[string text] => Item(text);
+
     public MenuItem Item(string text)
     {
         IEnumerator enumerator = default;

@@ -232,6 +232,12 @@ public class Menus : IEnumerable, IDisposable
 		return ItemIntern("Autodesk.Map.IM.Forms.DocumentContextMenuType." + menuType.ToString());
 	}
 
+	/// <summary>
+	/// The menu of the given item type (as Item(itemType)).
+	/// </summary>
+	[System.Runtime.CompilerServices.IndexerName("ItemOf")]
+	public Menu this[Enum itemType] => Item(itemType);
+
 	public Menu Item(Enum itemType)
 	{
 		// Nested types report '+' in FullName; replacing it with '.' gives the same key form the

@@ -164,7 +164,7 @@ namespace Autodesk.Map.IM.NetworkTracer
         // Relies on this assembly's document plug-in being registered; the result is cast without
         // a check.
         PlugIn plugIn = Document.PlugIns[typeof(DocumentPlugIn)];
-        return (DocumentPlugIn)plugIn.PlugIn;
+        return (DocumentPlugIn)plugIn.PlugInObject;
       }
     }
 
@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.NetworkTracer
       foreach (Data.Doc.Topologies.Topology topology in Document.Connection.Topologies)
       {
         // Only initialized logical networks pass; the cast below depends on this type check.
-        if (topology.Type != TopologyType.LogicalNetwork
+        if (topology.Type != TopologyType.Logical
             || !topology.Initialized)
         {
           continue;
@@ -302,8 +302,8 @@ namespace Autodesk.Map.IM.NetworkTracer
         }
 
         // A class takes part when the utility dictionary lists it as an edge or a junction class.
-        if (utility.Dictionary.GetFeatureClasses(FeatureClassType.Edge).Contains(mainFeatureClass) ||
-            utility.Dictionary.GetFeatureClasses(FeatureClassType.Junction).Contains(mainFeatureClass))
+        if (utility.Dictionary.GetFeatureClasses(FeatureClassType.LineString).Contains(mainFeatureClass) ||
+            utility.Dictionary.GetFeatureClasses(FeatureClassType.Point).Contains(mainFeatureClass))
         {
           topologies.Put(logicalTopology);
         }
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.NetworkTracer
       List<Feature> tracingFeatures = new List<Feature>();
       // For utility instances, the geometry features behind each instance are traced instead of
       // the instance records. Instances without a geometry feature are dropped.
-      if (dialog.FeatureClassType == FeatureClassType.UtilityInstance)
+      if (dialog.FeatureClassType == FeatureClassType.Attribute)
       {
         var utilityFeatureClass = Autodesk.Map.IM.Utilities.UtilityFeatureClassFactory.GetInstance(dialog.FeatureClass);
         if (utilityFeatureClass != null)

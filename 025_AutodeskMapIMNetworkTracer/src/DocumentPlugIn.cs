@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.NetworkTracer
       }
 
       // The item goes only into the logical-network topology menu.
-      Menu menuTopologies = e.Menus[TopologyType.LogicalNetwork];
+      Menu menuTopologies = e.Menus[TopologyType.Logical];
       menuTopologies.MenuItems.Add(miNetTopology, Properties.Resources.MenuItemNetworkTracer);
 
       miNetTopology.Click += miNetTopology_Click;
@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.NetworkTracer
           // Only logical networks open a tracer; other topology types are ignored.
           switch (currentTopology.Type)
           {
-              case TopologyType.LogicalNetwork:
+              case TopologyType.Logical:
                   if (!currentTopology.Initialized)
                   {
                       Application.MessageBox(Properties.Resources.ErrorTopologyNotInitialized,
@@ -174,7 +174,12 @@ namespace Autodesk.Map.IM.NetworkTracer
       // any other form is closed and disposed before a new one is made.
       if (networkTracingForm != null)
       {
+#if WEB_CONTROLS
         TracingFormWeb webForm = networkTracingForm as TracingFormWeb;
+#else
+        // the web form is out with 171's web controls (the web control set is held by no part)
+        object webForm = null;
+#endif
         if (webForm == null)
         {
           if (networkTracingForm.AbstractTracingController.Topology.ID == topology.ID)
@@ -193,6 +198,7 @@ namespace Autodesk.Map.IM.NetworkTracer
         }
         else
         {
+#if WEB_CONTROLS
           if (webForm.Visible)
           {
             webForm.Closed -= NetworkTracerForm_Closed;
@@ -205,6 +211,7 @@ namespace Autodesk.Map.IM.NetworkTracer
             webForm.Dispose();
           }
 
+#endif
           networkTracingForm = null;
         }
       }
@@ -225,8 +232,12 @@ namespace Autodesk.Map.IM.NetworkTracer
       }
       else
       {
+#if WEB_CONTROLS
         networkTracingForm = new TracingFormWeb(Document);
         abstractTracingController = new DefaultTracingControllerWeb(Document, topology, networkTracingForm.TracingContainer, tracingSettingsData);
+#else
+        throw new NotSupportedException("The web tracing form is not part of this build.");
+#endif
       }
 
       // The controller is attached before Initialize. On failure, the form stays in the field but
@@ -273,7 +284,7 @@ namespace Autodesk.Map.IM.NetworkTracer
     {
       TopologyType topologyType = topology.Type;
       // True only for a logical network whose defining classes include the feature's class.
-      return topologyType == TopologyType.LogicalNetwork && topology.DefiningFeatureClasses.Contains(feature.FeatureClass);
+      return topologyType == TopologyType.Logical && topology.DefiningFeatureClasses.Contains(feature.FeatureClass);
     }
     #endregion  // helper functions
   }

@@ -1,7 +1,6 @@
 namespace Autodesk.Map.IM.Plot.Components
 {
     using System;
-    using Autodesk.Map.IM.Plot.Api;
 
     /// <summary>
     /// The exception class that is thrown when a plot operation is attepmted while another capturing is beign performed

@@ -13,6 +13,8 @@ namespace Autodesk.MisaLor.Studio.Feature
     {
         private DataFilesBuffer dataFiles = new DataFilesBuffer();
         private string configurationDocument;
+        private string username;
+        private string password;
 
         public DataFilesBuffer DataFiles
         {
@@ -25,7 +27,68 @@ namespace Autodesk.MisaLor.Studio.Feature
         public string ConfigurationDocument
         {
             get { return configurationDocument; }
-            set { configurationDocument = value; }
+            set
+            {
+                configurationDocument = value;
+                OnStringChanged(StringChanged.PropertyEnum.ConfigurationDocument, value);
+            }
+        }
+
+        /// <summary>The user name the feature source connects with.</summary>
+        public string Username
+        {
+            get { return username; }
+            set
+            {
+                username = value;
+                OnStringChanged(StringChanged.PropertyEnum.Username, value);
+            }
+        }
+
+        /// <summary>The password the feature source connects with.</summary>
+        public string Password
+        {
+            get { return password; }
+            set
+            {
+                password = value;
+                OnStringChanged(StringChanged.PropertyEnum.Password, value);
+            }
+        }
+
+        public delegate void FeatureSourceDataChangedEventHandler(EventArgs eventArgs);
+
+        /// <summary>Raised when the credentials or the configuration document change.</summary>
+        public event FeatureSourceDataChangedEventHandler FeatureSourceDataChanged;
+
+        private void OnStringChanged(StringChanged.PropertyEnum property, string newValue)
+        {
+            FeatureSourceDataChangedEventHandler handler = FeatureSourceDataChanged;
+            if (handler != null)
+            {
+                handler(new StringChanged(property, newValue));
+            }
+        }
+
+        /// <summary>The change of one of the data's texts, with its new value.</summary>
+        public class StringChanged : EventArgs
+        {
+            public enum PropertyEnum
+            {
+                Username,
+                Password,
+                ConfigurationDocument
+            }
+
+            public StringChanged(PropertyEnum property, string newValue)
+            {
+                Property = property;
+                NewValue = newValue;
+            }
+
+            public PropertyEnum Property { get; private set; }
+
+            public string NewValue { get; private set; }
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using static Autodesk.Map.IM.Tools.DataValidation.DataValidationExtensions;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.GroupAdmin.My.Resources;
 using Autodesk.Map.IM.Tools;
+using Autodesk.Map.IM.Tools.DataValidation;
 using System.Collections.Generic;
 using Microsoft.VisualBasic;
 using static Autodesk.Map.IM.GroupAdmin.My.Resources.Resources;

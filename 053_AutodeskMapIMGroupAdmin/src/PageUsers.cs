@@ -890,7 +890,7 @@ namespace Autodesk.Map.IM.GroupAdmin
             {
                 var validator = new CreateLoginUserForm.PasswordValidator(Application.Connection);
                 // A missing maximum length becomes 0, and InputBox receives that 0 as its limit.
-                int pwdMaxValue = Application.Connection.CreateTableInstance("TB_USER").Attributes["PASSWORD"].GetMaxLength() ?? default;
+                int pwdMaxValue = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Application.Connection, "TB_USER", "PASSWORD").GetMaxLength() ?? default;
                 // The validator receives the typed password through the property named here, and
                 // the value is read back from the validator rather than from the dialog.
                 if (global::Autodesk.Map.IM.Forms.Desktop.Interaction.InputBox(global::Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.PleaseEnterNewPassword, global::Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.ResetPassword, "", pwdMaxValue, validator, ReflectionUtilities.GetPropertyName((CreateLoginUserForm.UserAndPasswordValidator userPasswdVal) => userPasswdVal.Password)) != DialogResult.Cancel)

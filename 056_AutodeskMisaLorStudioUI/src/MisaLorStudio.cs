@@ -3481,9 +3481,8 @@ namespace Autodesk.MisaLor.Studio.UI
                 if (null != featureSourceInfo)
                 {
                     // Check provider type
-                    if (featureSourceInfo.Icon == IconType.RasterFeature 
-                        || featureSourceInfo.Icon == IconType.G3eRasterFeature 
-                        || featureSourceInfo.Icon == IconType.HydraRasterFeature)
+                    if (featureSourceInfo.Icon == IconType.FeatureSourceRasterAtil 
+                        || featureSourceInfo.Icon == IconType.FeatureSourceRasterGdal)
                     {
                         MessageBox.Show(LocalizedStrings.GetString("PublishServiceWFSRasterMsg"), LocalizedStrings.GetString("PublishServiceWFSRasterTitle"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;

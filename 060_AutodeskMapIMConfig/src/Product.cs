@@ -130,5 +130,7 @@ namespace Autodesk.Map.IM.Config
         OfflineEditor = 75,
         // The product group administration (053) loads its menu nodes in without a status form:
         Basic = 76,
+        // The schematics explorer, whose dialogs the schematics dialog plug-in (083) leaves alone:
+        Schematics = 77,
     }
 }

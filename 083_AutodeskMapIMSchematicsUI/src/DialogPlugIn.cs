@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.Schematics.UI
 
         #endregion
 
-        public ToolBarButton toolbarButtonAddToSchematicsExplorer = new ToolBarButton();
+        public Autodesk.Map.IM.Forms.ToolBarButton toolbarButtonAddToSchematicsExplorer = new Autodesk.Map.IM.Forms.ToolBarButton();
 
         public DialogPlugIn()
         {
@@ -58,7 +58,7 @@ namespace Autodesk.Map.IM.Schematics.UI
             }
 
             // plug toolbar button
-            InitToolBar += new ToolBarEventHandler(this.DialogPlugIn_InitToolBar);
+            InitToolbar += new ToolBarEventHandler(this.DialogPlugIn_InitToolBar);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Schematics.UI
 
                 // Runs AddSelectedFeatures on a background job behind a modal progress window, so
                 // the dialog stays blocked until the features have been sent.
-                StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(AddSelectedFeatures));
+                StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(AddSelectedFeatures));
                 statusForm.Status = Resources.StatusFormAddFeaturesToFeatureExplorer;
                 // Cancel is disabled and the thread is not aborted on cancel, so the send to the
                 // explorer runs to completion once it has started.

@@ -17,7 +17,7 @@ using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.PlugInHandler;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Schematics.Core;
@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                 // over here. Clearing Filter and DialogName stops the caller from also opening the
                 // generic dialog for the drawing class itself.
                 if (featureClass.Type == FeatureClassType.Point && featureClass.ID == locationDef.PointFeatureClassID
-                    || featureClass.Type == FeatureClassType.Line && featureClass.ID == locationDef.LineFeatureClassID
+                    || featureClass.Type == FeatureClassType.LineString && featureClass.ID == locationDef.LineFeatureClassID
                     || featureClass.Type == FeatureClassType.Polygon && featureClass.ID == locationDef.PolygonFeatureClassID
                     || featureClass.Type == FeatureClassType.Collection && featureClass.ID == locationDef.CollectionFeatureClassID)
                 {
@@ -283,7 +283,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                         PlugInName
                     });
 
-                foreach (PlugIn plugin in handler.LoadedPlugIns)
+                foreach (Autodesk.Map.IM.PlugInHandler.PlugIn plugin in handler.LoadedPlugIns)
                 {
                     try
                     {
@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                                     return;
                                 }
                             }
-                            else if (representationFC.Type == FeatureClassType.Line)
+                            else if (representationFC.Type == FeatureClassType.LineString)
                             {
                                 schemaorGeneralizationFeatureClassToDigitize = doc.Connection.FeatureClasses[locationDef.LineFeatureClassID];
                                 if (schemaorGeneralizationFeatureClassToDigitize == null)
@@ -486,7 +486,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                             return;
                         }
                     }
-                    else if (representationFC.Type == FeatureClassType.Line)
+                    else if (representationFC.Type == FeatureClassType.LineString)
                     {
                         schemaorGeneralizationFeatureClassToDigitize = doc.Connection.FeatureClasses[locationDef.LineFeatureClassID];
                         if (schemaorGeneralizationFeatureClassToDigitize == null)
@@ -657,7 +657,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                     // parameterised conditions, and each pair gives a condition template with
                     // "{0}" for the column name plus its parameters. The queries below run once
                     // per chunk.
-                    foreach (KeyValuePair<string, IList<DataParameter>> parameter in connection.BuildMultipleInConditionsEnumerable("{0}", DbDataType.Long, comparedFeatureClass.Value, "fid", "TB_UFID", DocumentPlugIn.FID_COLUMN))
+                    foreach (KeyValuePair<string, IList<DataParameter>> parameter in connection.BuildMultipleInConditionsEnumerable("{0}", DbDataType.Int64, comparedFeatureClass.Value, "fid", "TB_UFID", DocumentPlugIn.FID_COLUMN))
                     {
                         // The same FID list is matched against FID_GEOM, FID_ATTR and FID, so a
                         // highlighted feature finds drawing features that point to its geometry,
@@ -733,7 +733,7 @@ namespace Autodesk.Map.IM.Schematics.UI
             foreach (LocationDef locationDef in this.Document.Connection.LocationDefs)
             {
                 // Insert handlers are attached only when the running product is not AutoCAD Map.
-                if (Product.AutoCADMap != ProductInfo.CurrentlyRunning)
+                if (Product.AutoCAD != ProductInfo.CurrentlyRunning)
                 {
                     FeatureClass locationPointFC = this.Document.Connection.FeatureClasses[locationDef.PointFeatureClassID];
                     FeatureClass locationLineFC = this.Document.Connection.FeatureClasses[locationDef.LineFeatureClassID];
@@ -1021,7 +1021,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                             result = true;
                             break;
                         }
-                        else if (featureClass.Type == FeatureClassType.Line && location.LineFeatureClassID == featureClass.ID)
+                        else if (featureClass.Type == FeatureClassType.LineString && location.LineFeatureClassID == featureClass.ID)
                         {
                             result = true;
                             break;
@@ -1059,7 +1059,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                         {
                             result = true;
                         }
-                        else if (featureClass.Type == FeatureClassType.Line && utility.LineFeatureClass == featureClass)
+                        else if (featureClass.Type == FeatureClassType.LineString && utility.LineFeatureClass == featureClass)
                         {
                             result = true;
                         }

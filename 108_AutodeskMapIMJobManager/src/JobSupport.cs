@@ -347,7 +347,7 @@ namespace Autodesk.Map.IM.JobManager
                         state = nextState;
                         // Two or more merge transitions between the same pair would leave the step
                         // ambiguous, and none means it cannot be merged, so both cases fail.
-                        JobStateTransition[] jobStatesavailable = predState.GetJobStateTransitions(succState, JobState.ReturnTransitionTypes.Merge);
+                        JobStateTransition[] jobStatesavailable = predState.GetJobStateTransitions(succState, JobState.ReturnTransitionTypes.Starting);
                         if (jobStatesavailable.Length != 1)
                         {
                             return false;

@@ -29,9 +29,9 @@ namespace Autodesk.Map.IM.JobManager
         public LockFeaturesDialogPlugIn()
         {
             lockFeaturesToolBarButton.Text = Resources.LockFeaturesButtonText;
-            lockFeaturesToolBarButton.PictureFile = ImageNames.world.ToString();
+            lockFeaturesToolBarButton.PictureFile = "world";
             lockFeaturesToolBarButton.Click += new EventHandler(lockFeaturesToolBarButton_Click);
-            InitToolBar += new ToolBarEventHandler(LockFeaturesDialogPlugIn_InitToolBar);
+            InitToolbar += new ToolBarEventHandler(LockFeaturesDialogPlugIn_InitToolBar);
         }
 
         #endregion Constructors
@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.JobManager
                 return;
             }
 
-            if (Dialog.FeatureClass.FeatureLockingType != FeatureLockingType.Primary)
+            if (Dialog.FeatureClass.FeatureLockingType != FeatureLockingType.PessimisticLocking)
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace Autodesk.Map.IM.JobManager
                 Job selectedJob = confirmBox.Tag as Job;
                 if (selectedJob != null)
                 {
-                    if (confirmBox.ConfirmBoxResult == ConfirmBoxLockCurrentAll.Result.LockCurrentFeature)
+                    if (confirmBox.ConfirmBoxResult == ConfirmBoxLockCurrentAll.Result.LockCurrent)
                     {
                         LockFeatures(selectedJob, false);
                     }

@@ -29,6 +29,12 @@ namespace Autodesk.MisaLor.Studio.Site.UI
             }
         }
 
+        public SiteEntry(string siteURI, string userName)
+        {
+            this.siteURI = siteURI ?? string.Empty;
+            this.userName = userName;
+        }
+
         public string SiteURI
         {
             get { return this.siteURI; }

@@ -179,8 +179,8 @@ namespace Autodesk.Map.IM.Plot.Forms
             /* Apply unit settings. */
             
             // First buffer unit
-            MeasuringUnit uofDistance = Document.Connection.GetUnit(MeasuringUnitType.Longitude);
-            // All four unit labels use the connection's Longitude unit symbol, so buffers and
+            MeasuringUnit uofDistance = Document.Connection.GetUnit(MeasuringUnitType.Length);
+            // All four unit labels use the connection's length unit symbol, so buffers and
             // insertion point share one distance unit.
             UnitDefinition unitDefDistance = UnitDefinitions.UnitDef(uofDistance);
             string lblUnitdefText = String.Format(Properties.Resources.Text_UnitCaption, unitDefDistance.DefaultSymbol);

@@ -81,6 +81,11 @@ namespace Autodesk.Takeoff.Interop
         {
         }
 
+        // The viewer measures a markup again from its geometry and the sheet's scale; here nothing is drawn or measured.
+        public void UpdateMarkupMeasurement(string sectionHref, int markupNodeId)
+        {
+        }
+
         // The viewer draws the legend; here the command only names what it would do with the items.
         public void UpdateLegend(string command, System.Collections.Generic.IList<LegendItemData> items)
         {

@@ -401,7 +401,21 @@ public unsafe partial struct LcTlDataSourceProviderV8 { }
 public unsafe partial struct LcTlGUISettingsElement { }
 public unsafe partial struct LcTlSimulationHelper { }
 public unsafe partial struct LcTlSimulationHelperCallbacks { }
-public unsafe partial struct LcTlTimelinerElement { }
+/// <summary>The timeliner element of a document: like the timeliner's data, the stand-in holds no
+/// folders or settings in it, and clearing it has nothing to clear.</summary>
+public unsafe partial struct LcTlTimelinerElement
+{
+    public void ClearHierarchy() { }
+    public LcTlFolderItem* GetDataSourcesRoot() { return null; }
+    public LcTlFolderItem* GetTasksRoot() { return null; }
+    public LcTlFolderItem* GetSimulationTaskTypesRoot() { return null; }
+    public LcTlFolderItem* GetSimulationAppearancesRoot() { return null; }
+    public LcTlTimelinerSettings* GetSettings() { return null; }
+    public static LcOpElement* Create() { return null; }
+    public static LcOpElementClass* GetClass() { return null; }
+    public static sbyte* GetElementClassName() { return null; }
+    public static char* GetClassUserName() { return null; }
+}
 public unsafe partial struct LcTlTimelinerManager { }
 public unsafe partial struct LcTlUserColumnHelper { }
 public unsafe partial struct LcTlUserColumnHelperCallback { }

@@ -268,10 +268,10 @@ public static unsafe partial class NativeFunctions
     public static LcUString* ukj() { return default; }
     public static void uyo(LcOpSelection* a0, bool a1) { }
     public static LcUString* ukp() { return default; }
-    public static LcUString* ukv() { return default; }
-    public static LcUString* uky() { return default; }
-    public static LcUString* ula() { return default; }
-    public static LcUString* ulk() { return default; }
+    public static LcOpElementClass* ukv() { return default; }
+    public static LcOpElementClass* uky() { return default; }
+    public static LcOpElementClass* ula() { return default; }
+    public static LcOpElementClass* ulk() { return default; }
     public static void umu(LcOpRedline* a0) { }
     public static void umg(LcLPos2fList* a0) { }
     public static void sgp(string a0, string a1, bool a2) { }
@@ -575,7 +575,6 @@ public static unsafe partial class NativeFunctions
     public static void vpk(hx* a0) { }
     public static int uoa(LcOpSavedItem* a0) { return default; }
     public static void* uny(LcOpSavedItem* a0) { return default; }
-    public static void qaf(LcOpSelectionSet* a0, LcOpSelectionSet* a1) { }
     public static bool vyx(LcOpSelectionSet* a0, LcOpSelectionSet* a1) { return default; }
     public static bool rik() { return default; }
     public static void rij(bool a0) { }
@@ -600,7 +599,6 @@ public static unsafe partial class NativeFunctions
     public static void vnn(LcUOptionValidator* a0) { }
     public static void vnm(LcUOptionValidator* a0) { }
     public static bool qae(LcOpSelectionSet* a0) { return default; }
-    public static bool pzz(LcOpSelectionSet* a0) { return default; }
     public static void rid(LcLColor3f* a0) { }
     public static void rib(LcLColor3f* a0) { }
     public static void rhz(LcLColor3f* a0) { }

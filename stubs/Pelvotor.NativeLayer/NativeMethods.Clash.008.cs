@@ -349,7 +349,9 @@ public static unsafe class LcClClashDisplaySettingsManaged
     public static void LcClClashDisplaySettings_setViewInContextMode(LcClClashDisplaySettings* s, LcClClashDisplaySettings.ViewInContextMode value) { Of(s).ViewInContextMode = value; }
 }
 
-public unsafe partial struct LcOclDirectionSortEnum { }
+public unsafe partial struct LcOclDirectionSortEnum { public enum SortDirection { } }
+public unsafe partial struct LcOclTestSortEnum { public enum TestsSortBy { } }
+public unsafe partial struct LcOpClashElement { }
 public unsafe partial struct LcOclResultSortEnum { }
 
 namespace Autodesk.Pelvotor.Api.Interop

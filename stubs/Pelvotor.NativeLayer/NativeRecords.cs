@@ -169,19 +169,19 @@ public unsafe partial struct LcNvTool
 }
 public unsafe partial struct LcNvViewPoint
 {
-    public unsafe partial struct DistanceType
+    public enum DistanceType
     {
     }
-    public unsafe partial struct ImageFitting
+    public enum ImageFitting
     {
     }
-    public unsafe partial struct Lighting
+    public enum Lighting
     {
     }
     public unsafe partial struct Parts
     {
     }
-    public unsafe partial struct RenderStyle
+    public enum RenderStyle
     {
     }
 }
@@ -1269,7 +1269,7 @@ public unsafe partial struct LcOpSavedItemsDelta
 }
 public unsafe partial struct LcOpSavedItemsElement
 {
-    public unsafe partial struct Status
+    public enum Status
     {
     }
 }

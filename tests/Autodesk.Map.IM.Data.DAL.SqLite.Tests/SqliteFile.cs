@@ -149,6 +149,16 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Tests
         }
         public override bool IsDisposed => disposed;
         protected override IDbTransaction IDbTransaction => inner;
+
+        // a finished transaction no longer binds the connection's commands (the program commits
+        // without disposing, which other providers accept)
+        public override void Commit() { base.Commit(); Release(); }
+        public override void Rollback() { base.Rollback(); Release(); }
+        private void Release()
+        {
+            var conn = (SqliteConn)Connection;
+            if (conn.Current == this) conn.Current = null;
+        }
     }
 
     internal class SqliteCmd : CommonCommand

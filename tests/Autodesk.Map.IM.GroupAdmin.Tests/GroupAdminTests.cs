@@ -12,13 +12,17 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
     public class PlugInTbpTests
     {
         [Fact]
-        public void TheShippedTbpStartsTheUserGroupsPageTheWorkspacePagesAndTheDocumentPlugIn()
+        public void TheShippedTbpStartsTheUserGroupsAndUsersPagesTheWorkspacePagesAndTheDocumentPlugIn()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.GroupAdmin.tbp")));
 
-            using (var page = (PageUserGroups)new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.ApplicationAdminPage).Single()).CreateInstance())
+            var adminPages = file.GetPlugInDefinitions(PlugInType.ApplicationAdminPage)
+                .Select(d => new Forms.PlugIn(d).CreateInstance()).ToArray();
+            Assert.NotNull(Assert.Single(adminPages.OfType<PageUserGroups>()).ListUserGroups);
+            Assert.Single(adminPages.OfType<PageUsers>());
+            foreach (IDisposable page in adminPages)
             {
-                Assert.NotNull(page.ListUserGroups);
+                page.Dispose();
             }
 
             var workspacePages = file.GetPlugInDefinitions(PlugInType.WorkspaceAdminPage)

@@ -11,17 +11,21 @@ using Xunit;
 namespace Autodesk.Map.IM.JobManager.Tests
 {
     /// <summary>
-    /// The job manager joins the program through its plug-in file: the job dialog's plug-in and the job option page
+    /// The job manager joins the program through its plug-in file: the job dialog's plug-in, the lock-features button's
+    /// dialog plug-in and the job option page
     /// are created from it.
     /// </summary>
     public class PlugInTbpTests
     {
         [Fact]
-        public void ThePlugInFileCreatesTheJobDialogPlugInAndTheJobOptionPage()
+        public void ThePlugInFileCreatesTheJobAndLockFeaturesDialogPlugInsAndTheJobOptionPage()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.JobManager.tbp")));
 
-            Assert.IsType<DialogPlugIn>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single()).CreateInstance());
+            var dialogPlugIns = file.GetPlugInDefinitions(PlugInType.DialogPlugIn).Select(d => new Forms.PlugIn(d).CreateInstance()).ToArray();
+            Assert.Equal(2, dialogPlugIns.Length);
+            Assert.IsType<DialogPlugIn>(dialogPlugIns[0]);
+            Assert.IsType<LockFeaturesDialogPlugIn>(dialogPlugIns[1]);
             using (var page = Assert.IsType<JobDesktopOptionPage>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentOptionPage).Single()).CreateInstance()))
             {
                 Assert.NotNull(page);

@@ -23,4 +23,20 @@ namespace Autodesk.Pelvotor.Api.Clash
     public enum SimulationType
     {
     }
+    /// <summary>What the clash tests of a document are sorted by (cast to the native sort enum).</summary>
+    public enum ClashTestSortMode
+    {
+    }
+
+    /// <summary>What the results of a clash test are sorted by (cast to the native sort enum);
+    /// a proximity sort needs a point to measure from.</summary>
+    public enum ClashResultSortMode
+    {
+        ProximitySort,
+    }
+
+    /// <summary>The direction of a sort (cast to the native sort enum).</summary>
+    public enum ClashSortDirection
+    {
+    }
 }

@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Clash
     /// Folder of clash tests; whether it may be edited depends on how its handle is owned, not on a
     /// fixed value.
     /// </summary>
-    public class ClashTestFolder : FolderItem
+    public partial class ClashTestFolder : FolderItem
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

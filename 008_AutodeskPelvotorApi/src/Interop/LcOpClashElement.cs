@@ -9,6 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.InteropServices;
+    using static global::NativeFunctions;
 
     public partial class LcOpClashElement : LcOpSavedItemsElement
     {

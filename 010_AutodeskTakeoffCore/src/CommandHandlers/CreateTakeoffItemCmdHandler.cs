@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 		public override void OnCommand(CmdContext context)
 		{
 			// create the item
-			ITakeoffItem takeoffItem = TakeoffEntityBuilder.CreateTakeoffItem(TakeoffInstance, TakeoffEntityType.kItem, Properties.Resources.STR_ITEM_DESCRIPTION);
+			ITakeoffItem takeoffItem = TakeoffEntityBuilder.CreateTakeoffItem(TakeoffInstance, TakeoffEntityType.Undefined, Properties.Resources.STR_ITEM_DESCRIPTION);
 			
 			// find the parent for the item
 			ITakeoffEntity groupItem = NewGroupItemPositionFinder.FindParent(TakeoffInstance, takeoffItem);
@@ -52,11 +52,11 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 			// fire an event to expand the the group item's parent.
 			// this event should be handled also in WbTree but the order of the event handling
 			// is critical so here we make another fire of this event.
-			TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<EntityExpandedEventArgs>(Common.Events.EventConstant.EntityExpanded,
+			TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<EntityExpandedEventArgs>(Common.Events.EventIdentifier.EntityExpanded,
 				new EntityExpandedEventArgs(groupItem));
 
 			// this event handler notifies its sub-observor to switch to the default tab when adding newly a takoeff item
-			TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<EntityEditingEventArgs>(EventConstant.EntityEditing,
+			TakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<EntityEditingEventArgs>(EventIdentifier.EntityEditing,
 				new EntityEditingEventArgs(takeoffItem));
 		}
 
@@ -133,7 +133,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 				IOverridableValue height = DataModel.Values.ValueFactory.CreateLinearValue(
 					double.Parse(generalData.HeightValue, CultureInfo.CurrentCulture),
 					UOMStringConverter.ConvertStringToUOM(generalData.HeighUOM));
-				takeoffItem.SetValue(TakeoffValueType.kHeight, height);
+				takeoffItem.SetValue(TakeoffValueType.Height, height);
 			}
 
 			//set width value
@@ -142,7 +142,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 				IOverridableValue width = DataModel.Values.ValueFactory.CreateLinearValue(
 					double.Parse(generalData.WidthValue, CultureInfo.CurrentCulture),
 					UOMStringConverter.ConvertStringToUOM(generalData.WidthUOM));
-				takeoffItem.SetValue(TakeoffValueType.kWidth, width);
+				takeoffItem.SetValue(TakeoffValueType.Width, width);
 			}
 
 			//set thickness value
@@ -151,7 +151,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 				IOverridableValue thickness = DataModel.Values.ValueFactory.CreateLinearValue(
 					double.Parse(generalData.ThicknessValue, CultureInfo.CurrentCulture),
 					UOMStringConverter.ConvertStringToUOM(generalData.ThicknessUOM));
-				takeoffItem.SetValue(TakeoffValueType.kThickness, thickness);
+				takeoffItem.SetValue(TakeoffValueType.Thickness, thickness);
 			}
 		}
 	}

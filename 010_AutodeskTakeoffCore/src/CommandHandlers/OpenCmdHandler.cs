@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Modes;
-using Autodesk.Takeoff.Common.Project;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Resources;
 using Autodesk.Takeoff.Utilities.Controls;
@@ -142,7 +140,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 					// Only an invalid file type counts as a failure. Other results, such as
 					// version issues, still count as a usable backup.
 					FileImportResult fileImportResult = fileImport.VerifyFileValidity(backupFile, ref messageString, false, true, out extension, out version);
-					if (FileImportResult.InvalidTakeoffFileType != fileImportResult)
+					if (FileImportResult.Error != fileImportResult)
 					{
 						return true;
 					}

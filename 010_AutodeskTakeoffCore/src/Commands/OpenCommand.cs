@@ -121,7 +121,7 @@ namespace Autodesk.Takeoff.Core.Commands
                     string version = string.Empty;
                     double lowestSupportedVersion = 0;
                     FileImportResult result = import.VerifyFileValidity(backupFile, ref userName, false, true, out version, out lowestSupportedVersion);
-                    if (result != FileImportResult.FileMissing)
+                    if (result != FileImportResult.Error)
                     {
                         return true;
                     }

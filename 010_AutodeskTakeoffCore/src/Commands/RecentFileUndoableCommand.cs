@@ -75,7 +75,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 {
                     // Out-of-memory gets its own fixed message rather than the exception text. Any
                     // other failure shows its own message, and the exception is not rethrown.
-                    MessageBox.Show(Resources.STR_OUTOFMEMORY_EXCEPTION_MESSAGE,
+                    MessageBox.Show(Properties.Resources.STR_OUTOFMEMORY_EXCEPTION_MESSAGE,
                                     TakeoffInstance.TakeoffApplication.ApplicationProductName);
                 }
                 catch (Exception ex)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Entities;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Attributes;
 using Autodesk.Takeoff.Utilities.Diagnostics;
@@ -97,8 +96,8 @@ namespace Autodesk.Takeoff.Core.Commands
             // A redefinition between a linear and an area condition skips the canvas measurement
             // refresh. Every other type pair recomputes the measurements drawn for the redefined
             // item.
-            if (!(mOriginalItem.Type == TakeoffEntityType.ToLinearCondition && mRedefinedItem.Type == TakeoffEntityType.ToAreaCondition)
-                    && !(mOriginalItem.Type == TakeoffEntityType.ToAreaCondition && mRedefinedItem.Type == TakeoffEntityType.ToLinearCondition))
+            if (!(mOriginalItem.Type == TakeoffEntityType.Linear && mRedefinedItem.Type == TakeoffEntityType.Area)
+                    && !(mOriginalItem.Type == TakeoffEntityType.Area && mRedefinedItem.Type == TakeoffEntityType.Linear))
             {
                 UpdateCanvasMeasurementCommand UpdateCanvasMeasurementCommand = new UpdateCanvasMeasurementCommand(mTakeoffInstance, mRedefinedItem);
                 UpdateCanvasMeasurementCommand.Execute();
@@ -161,7 +160,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
             if (mManualObjects.Count > 0)
             {
-                IDictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
+                Dictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
                 foreach (KeyValuePair<ITakeoffEntity, string> kvp in mManualObjects)
                 {
                     ITakeoffEntity item = kvp.Key;
@@ -208,8 +207,8 @@ namespace Autodesk.Takeoff.Core.Commands
             }
             // This is the same linear/area exclusion as in DoExecute, applied to the restored
             // original item. Keep the three copies of this condition in step.
-            if (!(mOriginalItem.Type == TakeoffEntityType.ToLinearCondition && mRedefinedItem.Type == TakeoffEntityType.ToAreaCondition)
-                && !(mOriginalItem.Type == TakeoffEntityType.ToAreaCondition && mRedefinedItem.Type == TakeoffEntityType.ToLinearCondition))
+            if (!(mOriginalItem.Type == TakeoffEntityType.Linear && mRedefinedItem.Type == TakeoffEntityType.Area)
+                && !(mOriginalItem.Type == TakeoffEntityType.Area && mRedefinedItem.Type == TakeoffEntityType.Linear))
             {
                 UpdateCanvasMeasurementCommand UpdateCanvasMeasurementCommand = new UpdateCanvasMeasurementCommand(TakeoffInstance, mOriginalItem);
                 UpdateCanvasMeasurementCommand.Execute();
@@ -240,7 +239,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
             if (mManualObjects.Count > 0)
             {
-                IDictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
+                Dictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
                 foreach (KeyValuePair<ITakeoffEntity, string> kvp in mManualObjects)
                 {
                     ITakeoffEntity item = kvp.Key;
@@ -325,8 +324,8 @@ namespace Autodesk.Takeoff.Core.Commands
             }
 
             // This is the same linear/area exclusion as in DoExecute and Undo.
-            if (!(mOriginalItem.Type == TakeoffEntityType.ToLinearCondition && mRedefinedItem.Type == TakeoffEntityType.ToAreaCondition)
-                && !(mOriginalItem.Type == TakeoffEntityType.ToAreaCondition && mRedefinedItem.Type == TakeoffEntityType.ToLinearCondition))
+            if (!(mOriginalItem.Type == TakeoffEntityType.Linear && mRedefinedItem.Type == TakeoffEntityType.Area)
+                && !(mOriginalItem.Type == TakeoffEntityType.Area && mRedefinedItem.Type == TakeoffEntityType.Linear))
             {
                 UpdateCanvasMeasurementCommand UpdateCanvasMeasurementCommand = new UpdateCanvasMeasurementCommand(TakeoffInstance, mRedefinedItem);
                 UpdateCanvasMeasurementCommand.Execute();
@@ -396,7 +395,7 @@ namespace Autodesk.Takeoff.Core.Commands
             }
 
             IList<ITakeoffEntity> list = new List<ITakeoffEntity>();
-            IDictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
+            Dictionary<ITakeoffEntity, ITakeoffEntity> dic = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
             foreach (ITakeoffObject child in mManualObjects.Keys)
             {
                 // Names are made unique within the uncategorized item. A child is stored again and

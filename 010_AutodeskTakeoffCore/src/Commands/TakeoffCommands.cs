@@ -3,8 +3,6 @@
 namespace Autodesk.Takeoff.Core.Commands
 {
     using System;
-    using RawImage = Autodesk.Takeoff.DataModel.RawImage;
-    using IRawImage = Autodesk.Takeoff.Common.Data.IRawImage;
     using Autodesk.Takeoff.Common;
     using Autodesk.Takeoff.Common.Interfaces;
     using Autodesk.Takeoff.Common.Data;
@@ -71,7 +69,7 @@ namespace Autodesk.Takeoff.Core.Commands
             if (!string.IsNullOrEmpty(this.FileName))
             {
                 // open existing file
-                TakeoffCore takeoffCore = this.mTakeoffInstance.TakeoffCore as TakeoffCore;
+                ITakeoffCore takeoffCore = this.mTakeoffInstance.TakeoffCore;
                 if (takeoffCore == null)
                 {
                     // Pops here because the return skips the pop at the end of the method.
@@ -87,7 +85,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 catch (OutOfMemoryException)
                 {
                     MetricMonitor.Instance.WriteInfo("Failed to open project", "Out of memory");
-                    MessageBox.Show(Resources.STR_OUTOFMEMORY_EXCEPTION_MESSAGE, this.TakeoffInstance.TakeoffApplication.ApplicationProductName);
+                    MessageBox.Show(Properties.Resources.STR_OUTOFMEMORY_EXCEPTION_MESSAGE, this.TakeoffInstance.TakeoffApplication.ApplicationProductName);
                 }
                 catch (Exception e)
                 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Utilities.Exceptions;
 
 namespace Autodesk.Takeoff.Core.Commands
 {

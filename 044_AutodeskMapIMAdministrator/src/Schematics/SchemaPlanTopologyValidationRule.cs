@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Administrator.Schematics
         {
             // A null value or one that is not a LogicalTopology fails just like a topology that
             // Facade rejects.
-            LogicalTopology topology = value as LogicalTopology;
+            Data.Doc.Topologies.LogicalTopology topology = value as Data.Doc.Topologies.LogicalTopology;
             if ((topology == null) || (!Facade.Instance.IsTopologyValid(topology)))
             {
                 return new ValidationResult(false, Resources.SchemaPlanTopologyNotValid);

@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
         /// Uses the connection to the database, which is contained in the provided document to get an instance of
         /// all available plugins which can be used to parse the infiles.
         /// </summary>
-        public System.Collections.Generic.ICollection<PlugIn> ParserPlugins
+        public System.Collections.Generic.ICollection<Autodesk.Map.IM.PlugInHandler.PlugIn> ParserPlugins
         {
             get
             {

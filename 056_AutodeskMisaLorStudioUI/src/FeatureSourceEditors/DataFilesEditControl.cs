@@ -467,13 +467,13 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 				if (dataFiles != value) 
 				{
 					if (dataFiles!=null)
-						dataFiles.ContentChanged -= new Autodesk.MisaLor.Studio.Feature.DataFilesBufferChanged(ContentChangedHandler);
+						dataFiles.ContentChanged -= new Autodesk.MisaLor.Studio.Feature.DataFilesBuffer.DataFilesBufferChanged(ContentChangedHandler);
 
 					dataFiles = value;
 
 					if (dataFiles!=null) 
 					{
-						dataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBufferChanged(ContentChangedHandler);
+						dataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBuffer.DataFilesBufferChanged(ContentChangedHandler);
 						UpdateUI();
 					}
 

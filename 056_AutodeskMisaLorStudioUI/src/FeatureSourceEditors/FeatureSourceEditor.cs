@@ -140,33 +140,19 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.SetName:
-                case FeatureSourceEventArgs.ChangeTypeEnum.SetConfigDocument:
-				case FeatureSourceEventArgs.ChangeTypeEnum.WriteExtensions:
-				case FeatureSourceEventArgs.ChangeTypeEnum.SetExtensions:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddExtension:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertExtension:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveExtensionAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddCapability:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertCapabilityAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveCapabilityAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddSupportedSpatialContextAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertSupportedSpatialContextAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveSupportedSpatialContextAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddOverrideDefinition:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertOverrideDefinitionAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveOverrideDefinitionAt:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceConfiguration:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionAdded:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionRemoved:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionUpdated:
 					// don't need to do anything
 					break;
-				case FeatureSourceEventArgs.ChangeTypeEnum.SetDescription:
-				case FeatureSourceEventArgs.ChangeTypeEnum.SetConnectionProperties:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddConnectionProperty:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertConnectionPropertyAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveConnectionPropertyAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.UpdateConnectionPropertyAt:
-				case FeatureSourceEventArgs.ChangeTypeEnum.AddSupportedSpatialContextName:
-				case FeatureSourceEventArgs.ChangeTypeEnum.InsertSupportedSpatialContextName:
-				case FeatureSourceEventArgs.ChangeTypeEnum.RemoveSupportedSpatialContextName:
+				case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceProvider:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ParameterAdded:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ParameterRemoved:
+				case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
+				case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextAdded:
+				case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextRemoved:
+				case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
                     ResetFeatureClassCache();
                     break;
             }

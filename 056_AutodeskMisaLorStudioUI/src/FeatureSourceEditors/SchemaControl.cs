@@ -167,9 +167,13 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.DatastoreChanged:
-                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionChanged:
-                case FeatureSourceEventArgs.ChangeTypeEnum.NameValueChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceProvider:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionRemoved:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionUpdated:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterRemoved:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     this.featureSourceModified = true;
                     this.UpdateControlAvailability();
                     break;

@@ -86,16 +86,15 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             // don't reach the table.
             if (customEditorBase.IgnoreModelEvents == false)
             {
-                // For the three spatial-context change types, arg.Data must be a SpatialContext;
+                // For the two spatial-context change types, arg.Data must be a SpatialContext;
                 // it is read without a null check.
                 SpatialContext sc = arg.Data as SpatialContext;
                 switch (arg.ChangeType)
                 {
-                case FeatureSourceEventArgs.ChangeTypeEnum.SPATIAL_CONTEXT_NAME_CHANGED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.SPATIAL_CONTEXT_COORDSYS_CHANGED:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
                     UpdateCooordSysTable(sc.Name, sc.CoordinateSystem);
                     break;
-                case FeatureSourceEventArgs.ChangeTypeEnum.SPATIAL_CONTEXT_REMOVED:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextRemoved:
                     // A removed context has no override left, so its override column is blanked.
                     UpdateCooordSysTable(sc.Name, "");
                     break;

@@ -583,7 +583,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         try
                         {
                             fClass = StyleInit.FindBestFeatureClass(featureSourcePath, fcName);
-                            geometry = (fClass == null) ? null : StyleInit.FindBestGeometry(geomName, fClass, FeatureGeometryType.Surface);
+                            geometry = (fClass == null) ? null : StyleInit.FindBestGeometry(geomName, fClass, FeatureGeometryType.GeometryType_Surface);
                         }
                         catch (System.Exception)
                         {
@@ -829,7 +829,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         {
                             // If the helper is not a FeatureSourceHelper, null is passed.
                             fClass = StyleInit.FindBestFeatureClass(helper as FeatureSourceHelper, fcName);
-                            geometry = (fClass == null) ? null : StyleInit.FindBestGeometry(geomName, fClass, FeatureGeometryType.Surface);
+                            geometry = (fClass == null) ? null : StyleInit.FindBestGeometry(geomName, fClass, FeatureGeometryType.GeometryType_Surface);
                         }
                         catch (System.Exception)
                         {

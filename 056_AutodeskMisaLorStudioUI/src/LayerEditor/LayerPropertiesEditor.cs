@@ -499,7 +499,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                             FeatureProperty savedGeometry = StyleInit.FindBestGeometry(
                                 (currLayer.BaseLayerDefinition as Autodesk.Gis.ObjectModels.LayerDefinition.VectorLayerDefinition).Geometry, //ok to throw when null
                                 savedClass,
-                                FeatureGeometryType.None);
+                                FeatureGeometryType.GeometryType_None);
 
                             FeatureProperty bestGeometry = StyleInit.FindBestGeometry(
                                 vectorLayerDef.Geometry,
@@ -545,7 +545,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         if (fc != null)
                         {
                             vectorLayerDef.FeatureName = fc.QualifiedName;
-                            FeatureProperty geom = StyleInit.FindBestGeometry(vectorLayerDef.Geometry, fc, FeatureGeometryType.None);
+                            FeatureProperty geom = StyleInit.FindBestGeometry(vectorLayerDef.Geometry, fc, FeatureGeometryType.GeometryType_None);
                             if (geom != null)
                             {
                                 vectorLayerDef.Geometry = geom.Name;

@@ -299,10 +299,10 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 			if (templateClass != null && existingClass != null)
 			{
 				//Find the geometries
-				FeatureProperty templateGeometry = FindBestGeometry(firstLayer.Geometry, templateClass, FeatureGeometryType.FeatureGeometryType_None);
+				FeatureProperty templateGeometry = FindBestGeometry(firstLayer.Geometry, templateClass, FeatureGeometryType.GeometryType_None);
 				// Passing None skips the type-based search, so each side uses its named geometry
 				// or else its class's first geometry property.
-				FeatureProperty existingGeometry = FindBestGeometry(secondLayer.Geometry, existingClass, FeatureGeometryType.FeatureGeometryType_None);
+				FeatureProperty existingGeometry = FindBestGeometry(secondLayer.Geometry, existingClass, FeatureGeometryType.GeometryType_None);
 
 				if (templateGeometry != null && existingGeometry != null)
 				{
@@ -421,7 +421,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 			{
 				// Here the property's GeometryType must equal the requested type exactly, not
 				// merely share flags.
-				if (featureGeometryType != FeatureGeometryType.FeatureGeometryType_None)
+				if (featureGeometryType != FeatureGeometryType.GeometryType_None)
 				{
 					foreach (FeatureProperty fp in featureClass.FeatureProperties)
 					{
@@ -478,7 +478,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                 {
                     // The flags are tested independently. For example, a geometry allowing point,
                     // curve and surface gets three styles, added in point, line, area order.
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Point) == FeatureGeometryType.FeatureGeometryType_Point)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Point) == FeatureGeometryType.GeometryType_Point)
                     {
                         PointTypeStyle ts = new PointTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
@@ -489,7 +489,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         rule.PointSymbolization2D = ps;
                     }
 
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Curve) == FeatureGeometryType.FeatureGeometryType_Curve)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Curve) == FeatureGeometryType.GeometryType_Curve)
                     {
                         LineTypeStyle ts = new LineTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
@@ -499,7 +499,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         rule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultStroke());
                     }
 
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Surface) == FeatureGeometryType.FeatureGeometryType_Surface)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Surface) == FeatureGeometryType.GeometryType_Surface)
                     {
                         AreaTypeStyle ts = new AreaTypeStyle();
                         scaleRange.FeatureTypeStyles.Add(ts);
@@ -515,7 +515,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                     // symbolization is built for its own geometry kind.
                     GeometryContextType geomContexType = GeometryContextType.Unspecified;
 
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Point) == FeatureGeometryType.FeatureGeometryType_Point)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Point) == FeatureGeometryType.GeometryType_Point)
                     {
                         geomContexType = GeometryContextType.Point;
                         CompositeTypeStyle ts = new CompositeTypeStyle();
@@ -527,7 +527,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         rule.CompositeSymbolization = cs;                        
                     }
 
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Curve) == FeatureGeometryType.FeatureGeometryType_Curve)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Curve) == FeatureGeometryType.GeometryType_Curve)
                     {
                         geomContexType = GeometryContextType.Line;
                         CompositeTypeStyle ts = new CompositeTypeStyle();
@@ -540,7 +540,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                         rule.CompositeSymbolization = cs;                        
                     }
 
-                    if ((geometry.GeometryType & FeatureGeometryType.FeatureGeometryType_Surface) == FeatureGeometryType.FeatureGeometryType_Surface)
+                    if ((geometry.GeometryType & FeatureGeometryType.GeometryType_Surface) == FeatureGeometryType.GeometryType_Surface)
                     {
                         geomContexType = GeometryContextType.Area;
                         CompositeTypeStyle ts = new CompositeTypeStyle();

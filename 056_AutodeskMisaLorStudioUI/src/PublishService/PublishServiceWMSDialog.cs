@@ -131,9 +131,8 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
                                 // connected user is considered.
                                 if (permission.User.Name == siteExplorer.SiteConnection.UserName)
                                 {
-                                    // Exact equality, not a flag test. Any access other than
-                                    // precisely DataRead | DataOverwrite counts as denied.
-                                    if (permission.ResourceAccess != (ResourceAccess)((int)Autodesk.MisaLor.Studio.Site.ResourceAccess.DataRead | (int)Autodesk.MisaLor.Studio.Site.ResourceAccess.DataOverwrite))
+                                    // Any access other than read-write counts as denied.
+                                    if (permission.ResourceAccess != Autodesk.MisaLor.Studio.Site.ResourceAccess.ReadWrite)
                                     {
                                         noPermissionResource += Environment.NewLine + resourceID;
                                     }

@@ -557,10 +557,10 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
                 // black otherwise.
                 switch (mWatermark.Usage)
                 {
-                    case Autodesk.Gis.ObjectModels.WatermarkDefinition.Usage.WmsOnly:
+                    case Autodesk.Gis.ObjectModels.WatermarkDefinition.Usage.WMS:
                         ForeColor = WMS_USAGE_COLOR;
                         break;
-                    case Autodesk.Gis.ObjectModels.WatermarkDefinition.Usage.ViewerOnly:
+                    case Autodesk.Gis.ObjectModels.WatermarkDefinition.Usage.Viewer:
                         ForeColor = VIEWER_USAGE_COLOR;
                         break;
                     default:

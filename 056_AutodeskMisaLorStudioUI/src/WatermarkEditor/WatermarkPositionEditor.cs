@@ -51,7 +51,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
             // This order sets the order of the unit lists. The alignment lists follow enum
             // declaration order.
-            Unit[] units = new[] { Unit.PIXEL, Unit.INCH, Unit.CENTIMETER, Unit.MILLIMETER, Unit.POINT };
+            Unit[] units = new[] { Unit.Pixels, Unit.Inches, Unit.Centimeters, Unit.Millimeters, Unit.Points };
             verticalDistanceUnitComboBox.Items.AddRange(
                         units.Cast<Unit>().Select(unit => UnitComboBoxItem.GetUnitComboBoxItem(unit)).Cast<object>().ToArray());
 
@@ -260,7 +260,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
         /// </summary>
         private void ChangeUnit(Unit unit)
         {
-            if (unit == Unit.PIXEL)
+            if (unit == Unit.Pixels)
             {
                 vDistanceUpDown.DecimalPlaces = 0;
                 hDistanceUpDown.DecimalPlaces = 0;
@@ -341,8 +341,8 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             // command after the alignment command. The reset runs even when the same alignment is
             // chosen again.
             vDistanceUpDown.Value = 
-                Convert.ToDecimal((selectedItem.VerticalAlignment == WatermarkVerticalAlignment.MIDDLE) ? DEFAULT_ZERO_DOUBLE_OFFSET :
-                      WatermarkUnitConverter.ConvertUnit(DEFAULT_NOT_ZERO_DOUBLE_OFFSET, Unit.PIXEL, selectedUnit.Unit));
+                Convert.ToDecimal((selectedItem.VerticalAlignment == WatermarkVerticalAlignment.Center) ? DEFAULT_ZERO_DOUBLE_OFFSET :
+                      WatermarkUnitConverter.ConvertUnit(DEFAULT_NOT_ZERO_DOUBLE_OFFSET, Unit.Pixels, selectedUnit.Unit));
         }
 
         private void horDistanceAlignComboBox_SelectionChangeCommitted(object sender, EventArgs e)
@@ -358,8 +358,8 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             // Same reset as the vertical case, with CENTER giving 0. For example, with PIXEL
             // selected, LEFT gives 20 and CENTER gives 0.
             hDistanceUpDown.Value =
-                Convert.ToDecimal((selectedItem.HorizontalAlignment == WatermarkHorizontalAlignment.CENTER) ? DEFAULT_ZERO_DOUBLE_OFFSET :
-                      WatermarkUnitConverter.ConvertUnit(DEFAULT_NOT_ZERO_DOUBLE_OFFSET, Unit.PIXEL, selectedUnit.Unit));
+                Convert.ToDecimal((selectedItem.HorizontalAlignment == WatermarkHorizontalAlignment.Center) ? DEFAULT_ZERO_DOUBLE_OFFSET :
+                      WatermarkUnitConverter.ConvertUnit(DEFAULT_NOT_ZERO_DOUBLE_OFFSET, Unit.Pixels, selectedUnit.Unit));
         }
 
         private void tileSizeNumUpDown_ValueChanged(object sender, EventArgs e)

@@ -179,7 +179,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             }
 
             var watermarks = new List<Watermark>();
-            foreach (var instance in map.Watermarks)
+            foreach (MdfWatermarkInstance instance in map.Watermarks)
             {
                 var watermark = ToObjectModel(instance);
                 // The usage override is applied before the duplicate check, so a layer watermark

@@ -17,8 +17,19 @@ namespace Autodesk.Map.IM.Data.Jobs3
     /// </list>
     /// The filter text is appended to the query as it is (it uses the alias u).
     /// </summary>
-    internal static class JobConflict
+    public static class JobConflict
     {
+        /// <summary>
+        /// The filter that leaves out the features of area topologies but their centroids and edges, as the state changes
+        /// of JobTopicStateList pass it.
+        /// </summary>
+        public const string SqlWhere_Excluding_Topology =
+            " and not u.f_class_id in ( " +
+            "     select F_CLASS_ID from TB_TOPOLOGY_DEF " +
+            "     where TOPOLOGY_ID in (select ID from TB_TOPOLOGY where TYPE = 'A') " +
+            "     and not (DEF_TYPE = 'C' " +
+            "        or DEF_TYPE = 'E')) ";
+
         private const string SelectChanged =
             "SELECT jv.fid, u.f_class_id, jv.job_operation_id, jv.job_version, jv.job_old_version " +
             "FROM tb_job_version jv, tb_ufid u " +
@@ -64,6 +75,43 @@ namespace Autodesk.Map.IM.Data.Jobs3
         public static ReadOnlyCollection<JobConflictFeature> CheckConflictFeatures([NotNull] JobTopic jobTopic, [NotNull] TBConnection connection, [CanBeNull] string filter)
         {
             return Conflicts(jobTopic, connection, (filter ?? string.Empty) + SharedBaseCondition);
+        }
+
+        public static ReadOnlyCollection<JobChangedFeature> CheckChangedFeatures([NotNull] IList<JobTopic> jobTopics, [NotNull] TBConnection connection, [CanBeNull] string filter)
+        {
+            var result = new List<JobChangedFeature>();
+            foreach (JobTopic jobTopic in jobTopics)
+                result.AddRange(CheckChangedFeatures(jobTopic, connection, filter));
+            return result.AsReadOnly();
+        }
+
+        public static ReadOnlyCollection<JobConflictFeature> CheckForwardConflicts([NotNull] IList<JobTopic> jobTopics, [NotNull] TBConnection connection, [CanBeNull] string filter)
+        {
+            return Conflicts(jobTopics, connection, (filter ?? string.Empty) + ForwardCondition);
+        }
+
+        public static ReadOnlyCollection<JobConflictFeature> CheckBackwardConflicts([NotNull] IList<JobTopic> jobTopics, [NotNull] TBConnection connection, [CanBeNull] string filter)
+        {
+            return Conflicts(jobTopics, connection, (filter ?? string.Empty) + BackwardCondition);
+        }
+
+        public static ReadOnlyCollection<JobConflictFeature> CheckDeleteConflicts([NotNull] IList<JobTopic> jobTopics, [NotNull] TBConnection connection, [CanBeNull] string filter)
+        {
+            return Conflicts(jobTopics, connection, (filter ?? string.Empty) + BackwardCondition);
+        }
+
+        public static ReadOnlyCollection<JobConflictFeature> CheckConflictFeatures([NotNull] IList<JobTopic> jobTopics, [NotNull] TBConnection connection, [CanBeNull] string filter)
+        {
+            return Conflicts(jobTopics, connection, (filter ?? string.Empty) + SharedBaseCondition);
+        }
+
+        private static ReadOnlyCollection<JobConflictFeature> Conflicts(IList<JobTopic> jobTopics, TBConnection connection, string filter)
+        {
+            if (jobTopics == null) throw new ArgumentNullException("jobTopics");
+            var result = new List<JobConflictFeature>();
+            foreach (JobTopic jobTopic in jobTopics)
+                result.AddRange(Conflicts(jobTopic, connection, filter));
+            return result.AsReadOnly();
         }
 
         private static ReadOnlyCollection<JobConflictFeature> Conflicts(JobTopic jobTopic, TBConnection connection, string filter)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using Autodesk.Map.IM.Schematics.UI.Forms;
-using Autodesk.Map.IM.Schematics.UI.Graph;
+
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.Doc.Topologies;

@@ -10,7 +10,12 @@ namespace Autodesk.Map.IM.Workflows.Forms
     /// <summary>
     /// Workflow framework user control data for the use of assembling stop conditions.
     /// </summary>
+#if WEB_CONTROLS
     [WorkflowUserControl(typeof(AssembleStopConditionControlDesktop), typeof(AssembleStopConditionControlWeb))]
+#else
+    // the web half is out with 171's web controls (the web control set is held by no part)
+    [WorkflowUserControl(typeof(AssembleStopConditionControlDesktop), null)]
+#endif
     public class AssembleStopConditionData : WorkflowData
     {
         /// <summary>

@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 }
                 if (_showLineAttrFClasses)
                 {
-                    return _utility.Dictionary.GetFeatureClasses(FeatureClassType.Line);
+                    return _utility.Dictionary.GetFeatureClasses(FeatureClassType.LineString);
                 }
                 // Not reached while the constructor check holds.
                 return null;

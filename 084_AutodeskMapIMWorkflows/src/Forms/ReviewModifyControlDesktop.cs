@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Forms;
 
 namespace Autodesk.Map.IM.Workflows.Forms
 {
+    using Label = System.Windows.Forms.Label;
     /// <summary>
     /// Hosts the collapsible review tree and resizes itself so that collapsing the panel frees its
     /// space and expanding takes it back.

@@ -284,12 +284,12 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     {
                         invalidFeatureMap.PutValue(newFeature.FeatureClass, newFeature);
                     }
-                    else if (newFeature.FeatureClass.Type == FeatureClassType.Relation)
+                    else if (newFeature.FeatureClass.Type == FeatureClassType.Attribute)
                     {
                         utilityAttributeFeatureMap.PutValue(type, newFeature);
                     }
                     else if (newFeature.FeatureClass.Type == FeatureClassType.Point ||
-                        newFeature.FeatureClass.Type == FeatureClassType.Line)
+                        newFeature.FeatureClass.Type == FeatureClassType.LineString)
                     {
                         utilityGraphicFeatureMap.PutValue(type, newFeature);
                     }

@@ -241,7 +241,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
             if (features.Count > 0)
             {
                 // The last argument false highlights the selection without zooming to it.
-                Document.Map.HighlightFeatures(features, MapLogic.HighlightModes.HighlightAndUnhighlightExisting, false);
+                Document.Map.UnhighlightFeatures();
+                Document.Map.HighlightFeatures(features, MapLogic.HighlightModes.Highlight, false);
             }
         }
 
@@ -260,7 +261,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             {
                 // Zooms to the selection by highlighting with zoom on, then clears the highlight
                 // at once, so only the zoom remains.
-                Document.Map.HighlightFeatures(features, MapLogic.HighlightModes.HighlightAndUnhighlightExisting, true);
+                Document.Map.HighlightFeatures(features, MapLogic.HighlightModes.Highlight, true);
                 Document.Map.UnhighlightFeatures();
             }
         }

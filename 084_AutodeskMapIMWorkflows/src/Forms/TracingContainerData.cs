@@ -12,7 +12,12 @@ namespace Autodesk.Map.IM.Workflows.Forms
     /// Pairs this data with its desktop and web controls; the attribute checks that each type
     /// derives from the matching user control base.
     /// </summary>
+#if WEB_CONTROLS
     [WorkflowUserControl(typeof (TracingContainerControlDesktop), typeof (TracingContainerControlWeb))]
+#else
+    // the web half is out with 171's web controls (the web control set is held by no part)
+    [WorkflowUserControl(typeof(TracingContainerControlDesktop), null)]
+#endif
     public class TracingContainerData : WorkflowData
     {
         #region Members

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Collections.Generic;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Jobs3;
@@ -135,7 +136,7 @@ internal class CommonJobExplorerFunctions
                 continue;
             }
 
-            if (fc.FeatureLockingType != FeatureLockingType.Database)
+            if (fc.FeatureLockingType != FeatureLockingType.PessimisticLocking)
             {
                 errorMessages.Add(string.Format(CultureInfo.CurrentCulture, Resources.ErrMsgLockWrongLockingType, fc.Caption));
                 continue;

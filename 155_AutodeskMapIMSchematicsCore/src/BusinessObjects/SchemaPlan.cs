@@ -80,11 +80,11 @@ namespace Autodesk.Map.IM.Schematics.Core.BusinessObjects
         /// <summary>
         /// The logical topology associated with this schematic.
         /// </summary>
-        public LogicalTopology Topology
+        public Data.Doc.Topologies.LogicalTopology Topology
         {
             get
             {
-                return Connection.Topologies[topologyID] as LogicalTopology;
+                return Connection.Topologies[topologyID] as Data.Doc.Topologies.LogicalTopology;
             }
             set
             {

@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Saving;
 using Autodesk.Map.IM.Schematics.Core.PlugInFramework;
 using Autodesk.Map.IM.Schematics.Core.Properties;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;

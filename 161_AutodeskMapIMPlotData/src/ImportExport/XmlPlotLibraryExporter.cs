@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.ImportExport;
 using Autodesk.Map.IM.Plot.Data.Model;
 using System.Xml;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 
 namespace Autodesk.Map.IM.Plot.Data.ImportExport

@@ -76,3 +76,75 @@ namespace Autodesk.Pelvotor.Api
   {
   }
 }
+
+namespace Autodesk.Pelvotor.Api
+{
+  /// <summary>
+  /// How a viewpoint's near and far distances are set, as the native viewpoint keeps them; no file names a member.
+  /// </summary>
+  public enum ViewpointDistanceType
+  {
+  }
+
+  /// <summary>
+  /// How a viewpoint's image fits the view, as the native viewpoint keeps it; no file names a member.
+  /// </summary>
+  public enum ViewpointImageFit
+  {
+  }
+
+  /// <summary>
+  /// A camera's projection, as the native camera keeps it; no file names a member.
+  /// </summary>
+  public enum ViewpointProjection
+  {
+  }
+
+  /// <summary>
+  /// How a viewpoint renders the model, as the native viewpoint keeps it; no file names a member.
+  /// </summary>
+  public enum ViewpointRenderStyle
+  {
+  }
+
+  /// <summary>
+  /// How a viewpoint lights the model, as the native viewpoint keeps it; no file names a member.
+  /// </summary>
+  public enum ViewpointLighting
+  {
+  }
+
+  /// <summary>
+  /// The navigation mode a viewpoint's camera is driven in, as the native tool numbers it; no file names a member.
+  /// </summary>
+  public enum CameraMode
+  {
+  }
+
+  /// <summary>
+  /// Whether a clip-plane set cuts by planes or by a box, as the native set keeps it; no file names a member.
+  /// </summary>
+  public enum ClipPlaneSetMode
+  {
+  }
+
+  /// <summary>
+  /// How a saved-viewpoint animation moves between its viewpoints, as the native animation keeps it; no file names a member.
+  /// </summary>
+  public enum SavedViewpointAnimationSmoothing
+  {
+  }
+  /// <summary>
+  /// What a clip plane is aligned to, as the native plane keeps it; no file names a member.
+  /// </summary>
+  public enum ClipPlaneAlignment
+  {
+  }
+
+  /// <summary>
+  /// Whether a clip plane is on, as the native plane keeps it; no file names a member.
+  /// </summary>
+  public enum ClipPlaneState
+  {
+  }
+}

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Diagnostics.CodeAnalysis;
+using static NativeFunctions;
 
 namespace Autodesk.Pelvotor.Api
 {

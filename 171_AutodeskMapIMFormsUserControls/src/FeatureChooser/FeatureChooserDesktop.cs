@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
                 {
                     // The map must support the SelectedFeatures member, because btnChoose reads
                     // the map's feature selection.
-                    if (!(_data.Document.Map.IsValid(Map.MapLogic.Members.SelectedFeatures))) throw new InvalidOperationException(Resources.ExceptionTextMapDoesNotSupportChooseFeature);
+                    if (!(_data.Document.Map.IsValid(Map.MapLogic.Members.SelectFeatures))) throw new InvalidOperationException(Resources.ExceptionTextMapDoesNotSupportChooseFeature);
                     _data.DataChanged += Data_DataChanged;
                 }
                 // Also runs when value is null, which clears the label and the error icon.

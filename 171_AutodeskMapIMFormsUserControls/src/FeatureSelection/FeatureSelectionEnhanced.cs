@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls.Contracts;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
 {
@@ -392,7 +391,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
 			// controller are initialized, so those components start from the saved filter.
 			if (!string.IsNullOrEmpty(settingThema))
 			{
-				IList<long> list = document.Settings.ReadCollection<long>(settingThema, FilterFeatureClassIDSettingsKey, Dependency.User, null);
+				IList<long> list = document.Settings.ReadCollection<long>(settingThema, FilterFeatureClassIDSettingsKey, Dependency.CurrentUser, null);
 				if (list != null)
 				{
 					featureSelectionLayer.FilteredFeatureClassIDs = list;
@@ -442,11 +441,11 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
 				// the user's entry is deleted.
 				if (featureSelectionLayer.NonFilteredFeatureClasses.Count > 0)
 				{
-					featureSelectionLayer.Document.Settings.Write<long>(settingThema, FilterFeatureClassIDSettingsKey, Dependency.User, featureSelectionLayer.FilteredFeatureClassIDs);
+					featureSelectionLayer.Document.Settings.Write<long>(settingThema, FilterFeatureClassIDSettingsKey, Dependency.CurrentUser, featureSelectionLayer.FilteredFeatureClassIDs);
 				}
 				else
 				{
-					featureSelectionLayer.Document.Settings.Delete(settingThema, FilterFeatureClassIDSettingsKey, Dependency.User);
+					featureSelectionLayer.Document.Settings.Delete(settingThema, FilterFeatureClassIDSettingsKey, Dependency.CurrentUser);
 				}
 			}
 		}

@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection
                         }
                     }
                 }
-                else if (keyValuePair.Key.Type == FeatureClassType.Line || keyValuePair.Key.Type == FeatureClassType.Polygon)
+                else if (keyValuePair.Key.Type == FeatureClassType.LineString || keyValuePair.Key.Type == FeatureClassType.Polygon)
                 {
                     Autodesk.Map.IM.Data.Utility utility = keyValuePair.Key.Connection.Utilities.GetUtility(keyValuePair.Key);
                     if (utility != null)

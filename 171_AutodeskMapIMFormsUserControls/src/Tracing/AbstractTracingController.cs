@@ -724,7 +724,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 			// ID stays in the settings.
 			if(this.TracingContainerData.SelectedNetworkSearchTemplate != null)
 			{
-				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingTemplateKey, Settings.Dependency.ActiveDocument, this.TracingContainerData.SelectedNetworkSearchTemplate.ID);
+				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingTemplateKey, Settings.Dependency.AllUsers, this.TracingContainerData.SelectedNetworkSearchTemplate.ID);
 			}
 
 			if(this.TracingContainerData.StopConditions != null && this.TracingContainerData.StopConditions.Count > 0)
@@ -747,23 +747,23 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 					conditionIds.Length--;
 				}
 
-				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.ActiveDocument, conditionIds.ToString());
+				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.AllUsers, conditionIds.ToString());
 			}
 			else
 			{
 				// Writing an empty string clears any earlier selection, so RetrieveSettings
 				// restores no stop conditions.
-				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.ActiveDocument, string.Empty);
+				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.AllUsers, string.Empty);
 			}
 
 			// NotSet is never written, so a direction stored earlier is kept.
-			if(this.TracingContainerData.TraceDirection != NetworkSearchTemplate.TraceDirection.NotSet)
+			if(this.TracingContainerData.TraceDirection != default(NetworkSearchTemplate.TraceDirection))
 			{
-				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingDirectionKey, Settings.Dependency.ActiveDocument, (int)this.TracingContainerData.TraceDirection);
+				this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingDirectionKey, Settings.Dependency.AllUsers, (int)this.TracingContainerData.TraceDirection);
 			}
 
 			// bool.ToString() writes "True" or "False", the form RetrieveSettings parses back.
-			this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingIncludeStopFeaturesKey, Settings.Dependency.ActiveDocument, this.TracingContainerData.IncludeStopFeatures.ToString());
+			this.Document.Settings.Write(this.TracingSettingsData.SettingsThema, this.TracingIncludeStopFeaturesKey, Settings.Dependency.AllUsers, this.TracingContainerData.IncludeStopFeatures.ToString());
 		}
         
 		/// <summary>
@@ -780,7 +780,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 
 			try
 			{
-				string tracingTemplateString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingTemplateKey, Settings.Dependency.ActiveDocument);
+				string tracingTemplateString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingTemplateKey, Settings.Dependency.AllUsers);
 				NetworkSearchTemplate tracingTemplate = null;
 				if(!string.IsNullOrEmpty(tracingTemplateString))
 				{
@@ -812,7 +812,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 					conditionKeys.Add(condition.ID.ToString(culture), condition);
 				}
 
-				string tracingStopConditionsString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.ActiveDocument);
+				string tracingStopConditionsString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingStopConditionsKey, Settings.Dependency.AllUsers);
 				// Nothing is restored when the topology has no conditions or the stored string is
 				// empty.
 				if(conditionKeys.Count > 0 && !string.IsNullOrEmpty(tracingStopConditionsString))
@@ -840,7 +840,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 					}
 				}
 
-				string tracingDirectionString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingDirectionKey, Settings.Dependency.ActiveDocument);
+				string tracingDirectionString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingDirectionKey, Settings.Dependency.AllUsers);
 				if(!string.IsNullOrEmpty(tracingDirectionString))
 				{
                     if (this.TracingContainerData.SupportsDirections)
@@ -871,7 +871,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 					}
 				}
 
-				string tracingIncludeStopFeaturesString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingIncludeStopFeaturesKey, Settings.Dependency.ActiveDocument);
+				string tracingIncludeStopFeaturesString = this.Document.Settings.ReadString(this.TracingSettingsData.SettingsThema, this.TracingIncludeStopFeaturesKey, Settings.Dependency.AllUsers);
 				if(!string.IsNullOrEmpty(tracingIncludeStopFeaturesString))
 				{
 					// Accepts the "True" or "False" text written by SaveSettings, in any letter

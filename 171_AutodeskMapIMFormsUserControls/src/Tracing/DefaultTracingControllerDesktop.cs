@@ -186,16 +186,16 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
       }
       // Result actions are bit flags; a template may request highlighting, the result list, both,
       // or neither.
-      if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplateAction.HighlightFeature) != NetworkSearchTemplateAction.None ||
-          (TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplateAction.DisplayInFeatureExplorer) != NetworkSearchTemplateAction.None)
+      if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplate.TraceAction.Highlight) != default(NetworkSearchTemplate.TraceAction) ||
+          (TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplate.TraceAction.ShowInTree) != default(NetworkSearchTemplate.TraceAction))
       {
-        if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplateAction.HighlightFeature) != NetworkSearchTemplateAction.None)
+        if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplate.TraceAction.Highlight) != default(NetworkSearchTemplate.TraceAction))
         {
           HighlightFeatures();
         }
         // The result list also needs IsResultDisplayedInFeatureExplorer, so the template flag
         // alone is not enough.
-        if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplateAction.DisplayInFeatureExplorer) != NetworkSearchTemplateAction.None && IsResultDisplayedInFeatureExplorer)
+        if ((TracingContainerData.SelectedNetworkSearchTemplate.Action & NetworkSearchTemplate.TraceAction.ShowInTree) != default(NetworkSearchTemplate.TraceAction) && IsResultDisplayedInFeatureExplorer)
         {
           ShowResultFeatures();
         }

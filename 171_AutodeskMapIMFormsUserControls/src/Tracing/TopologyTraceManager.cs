@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
         {
             // Only LOGICAL is supported. Every other type raises NotSupportedException, with the
             // type in the message.
-            if (TopologyType.LOGICAL == topologyType)
+            if (TopologyType.Logical == topologyType)
             {
                 return this.LogicalTopologyTracer;
             }
@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
                 throw new System.ArgumentNullException(nameof(topologyTracer));
             }
 
-            if (TopologyType.LOGICAL == topologyType)
+            if (TopologyType.Logical == topologyType)
             {
                 // A replacement stored here is what GetTopologyTracer returns from then on. If it
                 // is set before the first request, the default tracer is never created.

@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
         /// Stays All until UpdateRelatedProperty takes a direction from a template whose algorithm
         /// supports directions.
         /// </summary>
-        private NetworkSearchTemplate.TraceDirection traceDirection = NetworkSearchTemplate.TraceDirection.All;
+        private NetworkSearchTemplate.TraceDirection traceDirection = NetworkSearchTemplate.TraceDirection.Both;
 
         /// <summary>
         /// Starts as true; UpdateRelatedProperty brings it into line with the selected algorithm.
@@ -716,7 +716,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
                 TracingAlgorithms tracingAlgorithms = new LogicalTopology.Tracing.LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)Topology);
                 // The algorithm is chosen by the template's Type, and all flags below are derived
                 // from it.
-                TracingAlgorithm tracingAlgorithm = tracingAlgorithms.GetAlgorithm(selectedNetworkSearchTemplate.Type);
+                TracingAlgorithm tracingAlgorithm = tracingAlgorithms.GetAlgorithm((Autodesk.Map.IM.Tracing.TraceType)selectedNetworkSearchTemplate.Type);
 
                 // Update the point feature classes for the selected NetworkSearchTemplate
                 switch (Topology.Type)
@@ -767,10 +767,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
                             TracingValidatorFilteredFeatureClasses = null;
                         }
                         break;
-                    // For a facility topology the validator filter keeps whatever value it already
-                    // had.
-                    case TopologyType.Facility:
-                        break;
                     default:
                         throw new NotImplementedException();
                 }
@@ -785,7 +781,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
                 // Update TraceDirection
                 if (tracingAlgorithm.SupportsDirections == false)
                 {
-                    TraceDirection = NetworkSearchTemplate.TraceDirection.All;
+                    TraceDirection = NetworkSearchTemplate.TraceDirection.Both;
                 }
                 else
                 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing
 {
+    using Control = System.Windows.Forms.Control;
     /// <summary>
     /// Represents the tracing container.
     /// </summary>

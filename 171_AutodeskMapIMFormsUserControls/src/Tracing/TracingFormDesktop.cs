@@ -93,7 +93,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            this.Icon = Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon(Autodesk.Map.IM.ImageResources.Desktop.IconNames.LogicalTracing);
+            this.Icon = Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon("LogicalTracing");
             // The Trace button starts disabled. Only AbstractTracingController_PropertyChanged
             // enables it, so a controller whose condition is already fulfilled at load leaves it
             // disabled until it raises its next change.

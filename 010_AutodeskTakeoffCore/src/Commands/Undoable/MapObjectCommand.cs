@@ -98,7 +98,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                     bool applied = false;
                     TakeoffValueType dimensionType =
                         TakeoffValueConverter.StringToValueType(dimensionInfo.DimensionName);
-                    if (dimensionType != TakeoffValueType.None)
+                    if (dimensionType != TakeoffValueType.Undefined)
                     {
                         TeltaTro oldTeltaTro = new TeltaTro();
                         oldTeltaTro.DimensionName = dimensionInfo.DimensionName; // keep the same
@@ -247,7 +247,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 dimensionType = TakeoffValueType.Volume;
                 break;
             case "Count":
-                dimensionType = TakeoffValueType.ItemCount;
+                dimensionType = TakeoffValueType.Count;
                 break;
             default:
                 return false;

@@ -1,7 +1,6 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 
-using Autodesk.Takeoff.Common.UI;
 
 
 namespace Autodesk.Takeoff.Core.Search.UI

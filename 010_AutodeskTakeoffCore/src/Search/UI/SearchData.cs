@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Data.Properties;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 
 namespace Autodesk.Takeoff.Core.Search.UI

@@ -333,5 +333,70 @@ namespace Autodesk.Map.IM.GroupAdmin.My.Resources
         {
             get { return ResourceManager.GetString("sUnCheckChildren", resourceCulture); }
         }
+
+        internal static string DeleteUser
+        {
+            get { return ResourceManager.GetString("DeleteUser", resourceCulture); }
+        }
+
+        internal static string DeleteUserXY
+        {
+            get { return ResourceManager.GetString("DeleteUserXY", resourceCulture); }
+        }
+
+        internal static string ErrorMessageUserName
+        {
+            get { return ResourceManager.GetString("ErrorMessageUserName", resourceCulture); }
+        }
+
+        internal static string IllegalCharacterInUsername
+        {
+            get { return ResourceManager.GetString("IllegalCharacterInUsername", resourceCulture); }
+        }
+
+        internal static string MenuItemUsers
+        {
+            get { return ResourceManager.GetString("MenuItemUsers", resourceCulture); }
+        }
+
+        internal static string MinimumOneAdminUserhastobeavailable
+        {
+            get { return ResourceManager.GetString("MinimumOneAdminUserhastobeavailable", resourceCulture); }
+        }
+
+        internal static string NewUserAlreadyExists
+        {
+            get { return ResourceManager.GetString("NewUserAlreadyExists", resourceCulture); }
+        }
+
+        internal static string PleaseEnterNewPassword
+        {
+            get { return ResourceManager.GetString("PleaseEnterNewPassword", resourceCulture); }
+        }
+
+        internal static string ResetPassword
+        {
+            get { return ResourceManager.GetString("ResetPassword", resourceCulture); }
+        }
+
+        internal static string UserCanNotBeMoved
+        {
+            get { return ResourceManager.GetString("UserCanNotBeMoved", resourceCulture); }
+        }
+
+        internal static string UserTOPOBASEcannotbedropped
+        {
+            get { return ResourceManager.GetString("UserTOPOBASEcannotbedropped", resourceCulture); }
+        }
+
+        internal static string Users
+        {
+            get { return ResourceManager.GetString("Users", resourceCulture); }
+        }
+
+        internal static string YouCanNotDropYourself
+        {
+            get { return ResourceManager.GetString("YouCanNotDropYourself", resourceCulture); }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using Autodesk.Map.IM.Schematics.Core.Commands;
+using Autodesk.Map.IM.Schematics.Core.DataStructures;
 
 namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Conditioning
 {

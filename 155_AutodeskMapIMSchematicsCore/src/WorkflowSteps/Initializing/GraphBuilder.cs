@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Schematics.Core.DataStructures;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.LogicalTopology.Analysis;
+using ElementFinder = Autodesk.Map.IM.LogicalTopology.Analysis.ElementFinder;
 
 namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Initializing
 {
@@ -65,7 +66,7 @@ namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Initializing
             #region Utility
 
             //utility data needs special handling
-            if (fc.Type == FeatureClassType.Utility)
+            if (fc.IsAttributeTable)
             {
                 List<UtilityFeature> utilityFeatures = null;
                 var utilityFC = UtilityFeatureClassFactory.GetInstance(fc);
@@ -185,7 +186,7 @@ namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Initializing
             {
                 //create new schemafeature // normal case
                 //utility FCs will not be created this way
-                if (fc.Type != FeatureClassType.Utility)
+                if (!fc.IsAttributeTable)
                 {
                     foreach (Feature feature in features)
                     {

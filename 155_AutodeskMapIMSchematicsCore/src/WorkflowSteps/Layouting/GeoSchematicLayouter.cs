@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
 
                 // Only point feature classes carry an orientation that is copied, and only when a
                 // location feature exists to receive it.
-                if (feature.GeomFeature.FeatureClass.Type == global::Autodesk.Map.IM.Data.FeatureClassType.PointFC &&
+                if (feature.GeomFeature.FeatureClass.Type == global::Autodesk.Map.IM.Data.FeatureClassType.Point &&
                     feature.LocationFeature != null)
                 {
                     feature.LocationFeature.Attributes[SchemaFeature.ORIENTATION].Value =

@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
     /// The OrthogonalLayouter lays out new edges as orthogonal lines.
     /// The direction can be specified by the DirectionPriority (Horizontal, Vertical, Left or Right).
     /// </summary>
-    [DefaultSetting(OrthogonalLayouter.DIRECTION_PRIORITY_KEY, OrthogonalLayouter.DIRECTION_PRIORITY_CAPTION_KEY, OrthogonalLayouter.DIRECTION_PRIORITY_DEFAULT_VALUE, typeof(DirectionPriority), SchemaType = SchemaTypes.Orthogonal, UnitType = MeasuringUnitType.Plain, DescriptionKey = OrthogonalLayouter.DIRECTION_PRIORITY_DESCRIPTION_KEY)]
+    [DefaultSetting(OrthogonalLayouter.DIRECTION_PRIORITY_KEY, OrthogonalLayouter.DIRECTION_PRIORITY_CAPTION_KEY, OrthogonalLayouter.DIRECTION_PRIORITY_DEFAULT_VALUE, typeof(DirectionPriority), SchemaType = SchemaTypes.Orthogonal, UnitType = MeasuringUnitType.Unknown, DescriptionKey = OrthogonalLayouter.DIRECTION_PRIORITY_DESCRIPTION_KEY)]
     public class OrthogonalLayouter : BaseGraphLayouter
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// NativeHandleImpl and calls GC.KeepAlive afterwards so the wrapper cannot be finalized while
     /// native code still uses the pointer.
     /// </summary>
-    public class LcNvCamera : NativeHandle
+    public partial class LcNvCamera : NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected override unsafe void InternalCleanup(bool queue)

@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
     /// Managed wrapper over a native viewpoint. Getters pass true to RuntimeChecks and setters pass
     /// false, so the flag tells the check whether the call only reads.
     /// </summary>
-    public class LcNvViewPoint : NativeHandle {
+    public partial class LcNvViewPoint : NativeHandle {
         
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         protected override unsafe void InternalCleanup([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool queue) {

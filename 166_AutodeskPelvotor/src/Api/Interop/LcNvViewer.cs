@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper over a native viewer object, with the same ownership and cleanup rules as
     /// LcNvCamera.
     /// </summary>
-    public class LcNvViewer : NativeHandle
+    public partial class LcNvViewer : NativeHandle
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected override unsafe void InternalCleanup(bool queue)

@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Subclass of LcOpStateWatcher that inherits all of its watch and write operations. It adds only
   /// its own factory and a native pointer typed as LcOpSwigStateWatcher.
   /// </summary>
-  public class LcOpSwigStateWatcher : LcOpStateWatcher
+  public partial class LcOpSwigStateWatcher : LcOpStateWatcher
     {
     [EditorBrowsableAttribute(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -5,7 +5,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     /// <summary>
     /// The application state behind Autodesk.Pelvotor.Api.Application.
     /// </summary>
-    public static class ApplicationImpl
+    public static partial class ApplicationImpl
     {
         private static IApplicationGui s_gui;
 

@@ -1,9 +1,9 @@
 using System;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
-
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+    using Autodesk.Pelvotor.Api.Interop;
+
     /// <summary>
     /// Raises one change event per document for a single element class, and exists only while at
     /// least one handler is subscribed.

@@ -1,11 +1,12 @@
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 #nullable disable
 namespace Autodesk.Pelvotor.Internal.ApiImplementation;
+
+using Autodesk.Pelvotor.Api.Interop;
 
 /// <summary>
 /// Wraps one native state watch on a document and fans each native notification out to a multicast

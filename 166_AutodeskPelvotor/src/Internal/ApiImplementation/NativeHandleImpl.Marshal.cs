@@ -41,6 +41,11 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             return Marshal.PtrToStringAnsi(new IntPtr(address));
         }
 
+        public static unsafe string MarshalFromAscii(sbyte* str)
+        {
+            return MarshalFromAscii((long)str);
+        }
+
         /// <summary>
         /// Reads the zero-terminated UTF-8 string at the given native address; zero gives null.
         /// </summary>

@@ -28,6 +28,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     Hard = eWRAPPER,
     Weak = eWEAK_REFERENCE,
     SwOwns = eMANAGED,
+    Managed = eMANAGED,
     Reference = eEXTERNAL,
     Mixed = eEXTERNAL,
     Owner = eWRAPPER,

@@ -10,6 +10,9 @@ using Autodesk.Map.IM.ImageResources.Tiff;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
 {
+    using Button = System.Windows.Forms.Button;
+    using Label = System.Windows.Forms.Label;
+    using ComboBox = System.Windows.Forms.ComboBox;
 	/// <summary>
 	/// Base class for implementation class of <see cref="IFeatureSelectionControl"/>.  
 	/// </summary>

@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Map;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
 {
+    using ComboBox = System.Windows.Forms.ComboBox;
     /// <summary>
     /// Lists area topologies sorted by caption and selects every feature inside the topology
     /// polygons the user picks on the map.
@@ -255,7 +256,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
 				// Evaluated left to right, so the topology lookup only runs when a controller
 				// exists and the product matches.
 				return this.FeatureSelectionController != null &&
-							   ProductInfo.CurrentlyRunning == Product.MisaLor &&
+							   ProductInfo.CurrentlyRunning == Product.AutoCAD &&
 							   IsAtLeastOneAreaTopologyAvailable;
 			}
 		}

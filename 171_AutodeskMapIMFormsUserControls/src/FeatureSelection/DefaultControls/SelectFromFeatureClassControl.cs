@@ -14,6 +14,9 @@ using Autodesk.Map.IM.ImageResources.Tiff;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
 {
+    using TreeView = System.Windows.Forms.TreeView;
+    using TreeNode = System.Windows.Forms.TreeNode;
+    using Label = System.Windows.Forms.Label;
     public class SelectFromFeatureClassControl : UserControl, IFeatureSelectionControl, AcMapThemeUtilMgd.IThemeChange
     {
         // TreeView related stuff
@@ -281,34 +284,34 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
             {
                 switch (featureClass.Type)
                 {
-                    case FeatureClassType.GenericMulti:
+                    case FeatureClassType.Collection:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_MultiGeometry_16);
                         break;
                     case FeatureClassType.Point:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_Point_V16);
                         break;
-                    case FeatureClassType.Line:
+                    case FeatureClassType.LineString:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_LINE_16);
                         break;
-                    case FeatureClassType.Area:
+                    case FeatureClassType.Polygon:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_Polygon_16);
                         break;
-                    case FeatureClassType.Alpha:
+                    case FeatureClassType.Label:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_Text_16);
                         break;
                     case FeatureClassType.PointCloud:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_PointCloud_16);
                         break;
-                    case FeatureClassType.Surface3d:
+                    case FeatureClassType.Polyhedron:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_TIN_16);
                         break;
-                    case FeatureClassType.Solid3D:
+                    case FeatureClassType.CadPolyhedron:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_SolidObject_16);
                         break;
-                    case FeatureClassType.DWFRaster:
+                    case FeatureClassType.SimpleFile:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_DWF_16);
                         break;
-                    case FeatureClassType.Raster:
+                    case FeatureClassType.ImagesCollection:
                         imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.BuiltIn_Raster_16);
                         break;
                 }

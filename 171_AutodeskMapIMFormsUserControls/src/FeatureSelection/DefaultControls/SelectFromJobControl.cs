@@ -199,7 +199,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
             {
                 // Deleted features and any other operation are skipped; only added or updated
                 // features are loaded into the selection.
-                if ((jobFeature.JobOperation == JobOperation.Added)
+                if ((jobFeature.JobOperation == JobOperation.Inserted)
                     || (jobFeature.JobOperation == JobOperation.Updated))
                 {
                     FeaturesNeededToLoad.Add(jobFeature.Feature);

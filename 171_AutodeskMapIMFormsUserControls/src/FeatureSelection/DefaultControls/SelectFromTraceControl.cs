@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Forms.UserControls.Tracing;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.DefaultControls
 {
+    using ComboBox = System.Windows.Forms.ComboBox;
     /// <summary>
     /// A user control for adding features from a trace result.
     /// </summary>

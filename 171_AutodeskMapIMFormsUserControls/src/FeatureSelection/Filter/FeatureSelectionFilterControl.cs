@@ -11,6 +11,10 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.Filter
 {
+    using ListBox = System.Windows.Forms.ListBox;
+    using Panel = System.Windows.Forms.Panel;
+    using Label = System.Windows.Forms.Label;
+    using Button = System.Windows.Forms.Button;
     /// <summary>
     /// Represents a control for managing the available and selected feature classes in the feature selection filter.
     /// </summary>

@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.ReviewSelection
 
             // The designer shows the zoom-on-click button by default. It is hidden only when the
             // map cannot zoom.
-            if (!this.featureSelectionLayer.Document.Map.IsValid(Map.MapLogic.Members.Zoom))
+            if (!this.featureSelectionLayer.Document.Map.IsValid(Map.MapLogic.Members.ZoomGoTo))
             {
                 this.featureExplorerUserControl.ShowZoomOnClickButton = false;
             }

@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
         public TracingFeatureSelectionDesktop(bool isThemeSupportable)
         {
             InitializeComponent(isThemeSupportable);
-            collapsibleGroupBoxDesktop.CollapsedStatusChanged += CollapsibleGroupBoxDesktop_CollapsedStatusChanged;
+            collapsibleGroupBoxDesktop.CollapsedChanged += CollapsibleGroupBoxDesktop_CollapsedStatusChanged;
             collapsibleGroupOffset = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
             if (isThemeSupportable)
             {
@@ -403,7 +403,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
 
             // The last argument is false, so the features are highlighted without zooming. The
             // Zoom button differs from this handler only by passing true.
-            this.TracingFeatureSelectionData.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.WindowAndMap, false);
+            this.TracingFeatureSelectionData.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.Highlight, false);
         }
 
         /// <summary>
@@ -438,7 +438,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
             }
 
             // The last argument is true, so the highlighted features are also zoomed to.
-            this.TracingFeatureSelectionData.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.WindowAndMap, true);
+            this.TracingFeatureSelectionData.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.Highlight, true);
         }
         #endregion
 
@@ -825,7 +825,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
             // A message is written to the map prompt only when the map is connected and the prompt
             // context is valid. Otherwise it is dropped without being shown.
             if (this.TracingFeatureSelectionData.Document.Map.IsConnected(false)
-                && this.TracingFeatureSelectionData.Document.Map.IsValid(MapLogic.Members.PromptContext))
+                && this.TracingFeatureSelectionData.Document.Map.IsValid(MapLogic.Members.WriteMessage))
             {
                 this.TracingFeatureSelectionData.Document.Map.WriteMessage(message);
             }

@@ -9,7 +9,11 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
 {
-    /// <summary>
+    using ComboBox = System.Windows.Forms.ComboBox;
+    using GroupBox = System.Windows.Forms.GroupBox;
+    using CheckBox = System.Windows.Forms.CheckBox;
+    using Label = System.Windows.Forms.Label;
+                /// <summary>
     /// Desktop panel for trace direction and the include-stop-features flag, backed by
     /// TracingOptionsData. Data must be a TracingOptionsData before the control loads, because
     /// OnLoad dereferences it.

@@ -8,6 +8,7 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls
 {
+    using ComboBox = System.Windows.Forms.ComboBox;
     /// <summary>
     /// Desktop template picker. Data must be a TracingTemplateSelectionData before load, because
     /// InitializeUI dereferences it.

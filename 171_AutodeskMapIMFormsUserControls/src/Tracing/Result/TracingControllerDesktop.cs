@@ -9,9 +9,11 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Collections.Generic;
 using static Autodesk.Map.IM.Map.MapLogic;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
 {
+    using TreeNode = System.Windows.Forms.TreeNode;
     /// <summary>
     /// The tracing controller used for Desktop version.
     /// </summary>
@@ -354,7 +356,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
 			FeatureList fl = GetHighlightFeaturesForTreeNode(treeNode, true);
             if (fl.Count > 0)
             {
-				Document.Map.HighlightFeatures(fl, HighlightModes.DemandObjectsWithoutSymbol, true);
+				Document.Map.HighlightFeatures(fl, HighlightModes.Highlight, true);
             }
         }
 

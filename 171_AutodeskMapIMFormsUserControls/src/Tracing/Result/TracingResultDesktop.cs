@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Map;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
 {
+    using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
     /// <summary>
     /// Dialog that shows the features found by a tracing operation.
     /// </summary>
@@ -64,7 +65,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
 
             InitializeComponent();
 
-            Icon = Icons.GetWindowIcon(IconNames.TracingResultDesktop);
+            Icon = Icons.GetWindowIcon("TracingResultDesktop");
         }
 
         /// <summary>
@@ -171,7 +172,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
             // Closing runs this whatever the route: the Close button, Escape through CancelButton,
             // or the window frame. It only clears the highlight when the map is connected and the
             // highlight member is valid, so closing after the map has gone does not throw.
-            if (Document.Map.IsConnected(false) && Document.Map.IsValid(MapLogic.Members.Highlight))
+            if (Document.Map.IsConnected(false) && Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
             {
                 Document.Map.UnhighlightFeatures();
             }

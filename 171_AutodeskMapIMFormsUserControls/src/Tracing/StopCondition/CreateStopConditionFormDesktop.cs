@@ -24,6 +24,7 @@ using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 {
+    using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
     using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
   /// <summary>
   /// Dialog that picks, creates, edits or deletes a stop condition for a logical topology. The
@@ -89,7 +90,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 
       InitializeComponent();
 
-      Icon = Icons.GetWindowIcon(IconNames.CreateStopCondition);
+      Icon = Icons.GetWindowIcon("CreateStopCondition");
 
       this.logicalTopology = logicalTopology;
       // A copy is taken because Load sorts the list in place.

@@ -172,6 +172,17 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 
 		#region Internal Methods
 
+		/// <summary>
+		/// Stop conditions are written to the topology's search condition table (TB_NET_SCOND_DEF),
+		/// so creating, editing and deleting them needs select, insert, update and delete rights on
+		/// it. Returns false with the reason in message where a right is missing.
+		/// </summary>
+		public bool HasSearchConditionTableSufficientPrivileges(out string message)
+		{
+			return LogicalTopology.NetworkSearchConditions.IsDatabaseOperationAllowed(
+				new[] { Data.Provider.PrivilegeType.Select, Data.Provider.PrivilegeType.Insert, Data.Provider.PrivilegeType.Update, Data.Provider.PrivilegeType.Delete }, out message);
+		}
+
 		internal void AddStopCondition(UserCreatedStopCondition stopCondition)
 		{
 			if (stopCondition == null)

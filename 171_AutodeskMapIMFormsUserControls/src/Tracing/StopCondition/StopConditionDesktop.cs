@@ -17,6 +17,8 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 {
+    using Label = System.Windows.Forms.Label;
+    using Panel = System.Windows.Forms.Panel;
 	public class StopConditionDesktop : UserControl, ITracingContainerControl, IThemeChange
 	{
 		private AbstractTracingData abstractTracingData;
@@ -405,10 +407,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.StopCondition
 							StopConditionData.Document.Connection);
 
 				if (handle.Response.Test(
-						Autodesk.Map.IM.Exception.Response.Show))
+						Autodesk.Map.IM.Exception.Response.ShowMessageBox))
 				{
 					MessageBox.Show(handle.GetMessageFor(
-						Autodesk.Map.IM.Exception.Response.Show),
+						Autodesk.Map.IM.Exception.Response.ShowMessageBox),
 						Resources.TRMessageBoxTitle,
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Error);

@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                         foreach (Feature feature in this.TracingContainerData.StopFeatures)
                         {
                             logicalTracing.TemporaryStopIdStates[feature.FID] =
-                                Autodesk.Map.IM.Tracing.TemporaryStopType.STOP_ON;
+                                Autodesk.Map.IM.Tracing.TemporaryStopType.IsStopItem;
                         }
                     }
 
@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                         foreach (Feature feature in this.TracingContainerData.StartFeatures)
                         {
                             logicalTracing.TemporaryStopIdStates[feature.FID] =
-                                Autodesk.Map.IM.Tracing.TemporaryStopType.STOP_AT_FEATURE;
+                                Autodesk.Map.IM.Tracing.TemporaryStopType.NoStopItem;
                         }
                     }
 
@@ -250,7 +250,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
             }
 
             // Without a valid highlight canvas nothing is highlighted.
-            if (!this.AbstractTracingController.Document.Map.IsValid(MapLogic.Members.HighlightCanvas))
+            if (!this.AbstractTracingController.Document.Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
@@ -264,15 +264,15 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
 
             // Only the highlight actions of the working copy are honoured; other actions leave the
             // map untouched.
-            if ((Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceAction.HIGHLIGHT == this.TemporaryNetworkSearchTemplate.Action) ||
-                (Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceAction.HIGHLIGHT_PERMANENTLY == this.TemporaryNetworkSearchTemplate.Action))
+            if ((Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceAction.Highlight == this.TemporaryNetworkSearchTemplate.Action) ||
+                (Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceAction.HighlightAndShowInTree == this.TemporaryNetworkSearchTemplate.Action))
             {
                 // Existing highlights are cleared first, so the map shows only this trace's
                 // result.
                 this.AbstractTracingController.Document.Map.UnhighlightFeatures();
 
                 var featureList = new Autodesk.Map.IM.Data.FeatureList(this.ResultFeaturesGeometry);
-                this.AbstractTracingController.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.ADD_HIGHLIGHT, true);
+                this.AbstractTracingController.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.Highlight, true);
             }
         }
 
@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                 return this.ShowTracingErrorMessage(ex.InnerException);
             }
 
-            if (ex is InvalidTopologyDefinitionException ||
+            if (ex is Autodesk.Map.IM.Tracing.InvalidTopologyDefinitionException ||
                 ex is DirectionNotSupportedException || ex is ConnectionsNotSupportedException ||
                 ex is NegativeCostsNotSupportedException || ex is InvalidTraceConditionException)
             {
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                 if (0 < this.ResultFeaturesGeometry.Count)
                 {
                     var featureList = new Autodesk.Map.IM.Data.FeatureList(this.ResultFeaturesGeometry);
-                    this.AbstractTracingController.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.ADD_HIGHLIGHT, true);
+                    this.AbstractTracingController.Document.Map.HighlightFeatures(featureList, MapLogic.HighlightModes.Highlight, true);
                 }
 
                 this.AbstractTracingController.Document.ApplicationObject.MessageBox(ex.Message, Properties.Resources.TRMessageBoxTitle);
@@ -455,7 +455,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                             return;
                         }
                         UtilityFeature[] utilityFeatures =
-                            nextUFC.Key.GetUtilityFeaturesFromGeomFeatures(unresolvedResult);
+                            nextUFC.Key.GetUtilityFeaturesFromGeomFeatures((ICollection<Feature>)unresolvedResult);
 
                         foreach (UtilityFeature utilityFeature in utilityFeatures)
                         {
@@ -474,7 +474,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.TopologyTracer
                 if (unresolvedResult.Count > 0)
                 {
                     UtilityFeature[] utilityFeatures =
-                        nextUFC.Key.GetUtilityFeaturesFromGeomFeatures(unresolvedResult);
+                        nextUFC.Key.GetUtilityFeaturesFromGeomFeatures((ICollection<Feature>)unresolvedResult);
 
                     foreach (UtilityFeature utilityFeature in utilityFeatures)
                     {

@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
     /// <summary>
     /// Returns true when the exception was logged here, and false when the caller must rethrow it.
     /// </summary>
-    private bool HandleException(Exception ex)
+    private bool HandleException(System.Exception ex)
     {
       if (ex is ParseException)
       {
@@ -188,7 +188,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
     /// Assigning a list the view already shows does not redraw it, so Refresh is called to show
     /// points that were parsed again.
     /// </summary>
-    private void ShowPointsAsync(List<Point> points)
+    private void ShowPointsAsync(List<Common.Point> points)
     {
       Dispatcher.BeginInvoke(DispatcherPriority.Normal,
         (GenericDelegate)(() =>

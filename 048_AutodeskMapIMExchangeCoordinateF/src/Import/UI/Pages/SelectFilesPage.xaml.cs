@@ -20,7 +20,6 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
     using Gis.UI.CoordinateSystem.Controls;
     using System.IO;
     using System.Globalization;
-    using Class;
     #endregion
 
     /// <summary>

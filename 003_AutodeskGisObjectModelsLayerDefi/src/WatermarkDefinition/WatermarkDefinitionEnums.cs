@@ -1,8 +1,6 @@
 namespace Autodesk.Gis.ObjectModels.WatermarkDefinition
 {
-    // The watermark definition model's value types, as the watermark editors name them. The
-    // position editor names the same values in another version's spelling (PIXEL, CENTER,
-    // MIDDLE...); those names stand here as aliases of the same values.
+    // The watermark definition model's value types, as the watermark editors name them.
 
     /// <summary>
     /// Unit of a watermark offset.
@@ -14,12 +12,7 @@ namespace Autodesk.Gis.ObjectModels.WatermarkDefinition
         Centimeters,
         Millimeters,
         Points,
-        Pica,
-        PIXEL = Pixels,
-        INCH = Inches,
-        CENTIMETER = Centimeters,
-        MILLIMETER = Millimeters,
-        POINT = Points
+        Pica
     }
 
     /// <summary>
@@ -36,15 +29,13 @@ namespace Autodesk.Gis.ObjectModels.WatermarkDefinition
     {
         Left,
         Center,
-        Right,
-        CENTER = Center
+        Right
     }
 
     public enum WatermarkVerticalAlignment
     {
         Top,
         Center,
-        Bottom,
-        MIDDLE = Center
+        Bottom
     }
 }
