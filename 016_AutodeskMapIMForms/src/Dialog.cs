@@ -131,7 +131,15 @@ namespace Autodesk.Map.IM.Forms
 
 		public string TableName => GetEmptyIfNothing(mDefinition?.TableName).Trim().ToUpper();
 
-		public string DialogLayoutName => mDialogLayoutName;
+		public string DialogLayoutName
+		{
+			get => mDialogLayoutName;
+			set
+			{
+				mDialogLayoutName = value;
+				mDefinition.DialogLayoutName = value;
+			}
+		}
 
 		public long ToolBarId
 		{
@@ -190,7 +198,11 @@ namespace Autodesk.Map.IM.Forms
 		/// </summary>
 		public string GridColWidths => mGridColWidths;
 
-		public bool AutoGridOrder => mDefinition?.AutoGridOrder ?? false;
+		public bool AutoGridOrder
+		{
+			get => mDefinition?.AutoGridOrder ?? false;
+			set => mDefinition.AutoGridOrder = value;
+		}
 
 		public string MasterFieldName
 		{

@@ -83,6 +83,25 @@ namespace Autodesk.Map.IM.Forms
             mList.Items.Clear();
         }
 
+        /// <summary>
+        /// Moves the selected row one place up (MoveUp) or down (MoveDown) and keeps it selected; nothing at the list's end.
+        /// </summary>
+        public void MoveUp() { MoveSelected(-1); }
+
+        public void MoveDown() { MoveSelected(1); }
+
+        private void MoveSelected(int step)
+        {
+            int index = mList.SelectedIndex;
+            int target = index + step;
+            if (index < 0 || target < 0 || target >= mList.Items.Count)
+                return;
+            object item = mList.Items[index];
+            mList.Items.RemoveAt(index);
+            mList.Items.Insert(target, item);
+            mList.SelectedIndex = target;
+        }
+
         public object SelectedItem
         {
             get { return mList.SelectedItem; }

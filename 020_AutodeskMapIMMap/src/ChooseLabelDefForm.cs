@@ -79,12 +79,12 @@ namespace Autodesk.Map.IM.Map
             if (application.Documents.Count > 0 && application.Documents.Active != null)
             {
                 chkAutoZoom.Checked = application.Documents.Active.Settings.ReadBoolean(AutoZoomTheme, AutoZoomKey,
-                    Dependency.UserMachine, false);
+                    Dependency.CurrentMachineUser, false);
             }
             // Attached only after the stored value is loaded, so loading it does not write it
             // straight back.
             chkAutoZoom.CheckedChanged += new EventHandler(chkAutoZoom_CheckedChanged);
-            Icon = Icons.GetWindowIcon(IconNames.DefineLabels);
+            Icon = Icons.GetWindowIcon("DefineLabels");
             gbDirectCall.SuspendLayout();
             gbGenericFormCall.SuspendLayout();
             SuspendLayout();
@@ -387,7 +387,7 @@ namespace Autodesk.Map.IM.Map
 
         private void chkAutoZoom_CheckedChanged(object sender, EventArgs e)
         {
-            application.Documents.Active.Settings.Write(AutoZoomTheme, AutoZoomKey, Dependency.UserMachine,
+            application.Documents.Active.Settings.Write(AutoZoomTheme, AutoZoomKey, Dependency.CurrentMachineUser,
                     chkAutoZoom.Checked);
         }
 

@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Map
 			//
 			InitializeComponent();
 			
-			this.Icon = Icons.GetWindowIcon(IconNames.WindowPointInVicinity);
+			this.Icon = Icons.GetWindowIcon("WindowPointInVicinity");
 			this.application = application;
 			application.LocateForm(this,true);
 		}

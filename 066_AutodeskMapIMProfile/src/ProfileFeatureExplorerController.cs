@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Profile
 
             bool attachedToBackBone = true;
             bool enabled = true;
-            Action removeAction = new Action(RemoveFeatureFromExplorerAction, IconNames.OverlayRemoveFromFeatureExplorer.ToString(),
+            Action removeAction = new Action(RemoveFeatureFromExplorerAction, "OverlayRemoveFromFeatureExplorer",
                 Resources.RemoveFromFeatureExplorerActionCaption,
                 Resources.RemoveFromFeatureExplorerActionTooltip,
                 attachedToBackBone,

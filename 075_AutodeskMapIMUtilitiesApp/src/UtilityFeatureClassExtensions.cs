@@ -194,30 +194,6 @@ namespace Autodesk.Map.IM.Utilities.App
         #region Static methods
 
         /// <summary>
-        /// Opens attribute forms for the given features. Null arguments throw, and an empty
-        /// collection does nothing.
-        /// </summary>
-        public static void OpenGenericDialog(Autodesk.Map.IM.Forms.Document aDocument, ICollection<UtilityFeature> utilityFeatures)
-        {
-            if (aDocument == null)
-            {
-                throw new ArgumentNullException("aDocument");
-            }
-
-            if (utilityFeatures == null)
-            {
-                throw new ArgumentNullException("utilityFeatures");
-            }
-
-            if (utilityFeatures.Count == 0)
-            {
-                return;
-            }
-
-            Helper.OpenGenericDialog(aDocument, utilityFeatures);
-        }
-
-        /// <summary>
         /// Digitizes a single feature and returns null when the user digitized nothing.
         /// </summary>
         public static UtilityFeature Digitize(this UtilityFeatureClass ufc, Autodesk.Map.IM.Forms.Document document)
@@ -534,83 +510,6 @@ namespace Autodesk.Map.IM.Utilities.App
             return null;
         }
 
-        /// <summary>
-        /// Highlights only features that have geometry, adding them to the existing highlight
-        /// instead of replacing it. It does nothing when the map cannot highlight.
-        /// </summary>
-        public static void HighlightFeatures(Autodesk.Map.IM.Forms.Document aDocument, ICollection<UtilityFeature> utilityFeatures, bool zoomTo)
-        {
-            if (aDocument == null)
-            {
-                throw new ArgumentNullException("aDocument");
-            }
-
-            if (utilityFeatures == null)
-            {
-                throw new ArgumentNullException("utilityFeatures");
-            }
-
-            if (utilityFeatures.Count == 0)
-            {
-                return;
-            }
-
-            if (!aDocument.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.HighLightFeatureList))
-            {
-                return;
-            }
-
-            Autodesk.Map.IM.Data.FeatureList features = new Autodesk.Map.IM.Data.FeatureList();
-
-            foreach (UtilityFeature utilityFeature in utilityFeatures)
-            {
-                if (utilityFeature.GeomFeature != null)
-                {
-                    features.Add(utilityFeature.GeomFeature);
-                }
-            }
-
-            aDocument.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Add, zoomTo);
-        }
-
-        public static void ZoomToFeatures(Autodesk.Map.IM.Forms.Document aDocument, ICollection<UtilityFeature> utilityFeatures)
-        {
-            if (aDocument == null)
-            {
-                throw new ArgumentNullException("aDocument");
-            }
-
-            if (utilityFeatures == null)
-            {
-                throw new ArgumentNullException("utilityFeatures");
-            }
-
-            if (utilityFeatures.Count == 0)
-            {
-                return;
-            }
-
-            if (!aDocument.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.SelectedZoom))
-            {
-                return;
-            }
-
-            // Features without geometry are skipped. If none had geometry, MinX stays at its
-            // initial double.MaxValue and no zoom happens.
-            Autodesk.Map.IM.Graphic.BoundingCube bounds = new Autodesk.Map.IM.Graphic.BoundingCube();
-            foreach (UtilityFeature utilityFeature in utilityFeatures)
-            {
-                if (utilityFeature.GeomFeature != null && utilityFeature.GeomFeature.Geometry != null)
-                {
-                    bounds.UpdateBounds(utilityFeature.GeomFeature.Geometry.Bounds);
-                }
-            }
-
-            if (bounds.MinX != double.MaxValue)
-            {
-                aDocument.Map.ZoomGoTo(new Autodesk.Map.IM.Graphic.Point(bounds.MinX, bounds.MinY), new Autodesk.Map.IM.Graphic.Point(bounds.MaxX, bounds.MaxY));
-            }
-        }
 
         #endregion
     }

@@ -587,7 +587,7 @@ namespace Autodesk.Map.IM.Forms.Designer
         /// </summary>
         private void SetBrowsableAttribute(PropertyDescriptor pd, bool value)
         {
-            var attributes = pd.Attributes.Cast<Attribute>().Where(attr => attr as BrowsableAttribute == null).ToList();
+            var attributes = pd.Attributes.Cast<System.Attribute>().Where(attr => attr as BrowsableAttribute == null).ToList();
             attributes.Add(new BrowsableAttribute(value));
             typeof(MemberDescriptor).GetProperty("AttributeArray", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pd, attributes.ToArray());
         }

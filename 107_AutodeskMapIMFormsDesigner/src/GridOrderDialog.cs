@@ -8,6 +8,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
+    using CheckedListBox = System.Windows.Forms.CheckedListBox;
     using Panel = System.Windows.Forms.Panel;
     using Button = System.Windows.Forms.Button;
     using CheckBox = System.Windows.Forms.CheckBox;

@@ -11,7 +11,8 @@ using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Forms.Designer
 {
-    using Control = System.Windows.Forms.Control;
+    using CheckedListBox = System.Windows.Forms.CheckedListBox;
+    using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
     partial class GridOrderDialog
     {
         /// <summary>

@@ -16,6 +16,7 @@ namespace Autodesk.Map.IM.Forms.Designer
     using global::Autodesk.Map.IM.SqlSheet;
     using global::Autodesk.Map.IM.Tools;
     using global::Autodesk.Map.IM.Tools.DataValidation;
+    using Dialog = global::Autodesk.Map.IM.Forms.Dialog;
     [global::Microsoft.VisualBasic.CompilerServices.DesignerGeneratedAttribute()]
     public partial class HighlightRelatedEdit : System.Windows.Forms.Form
     {

@@ -13,6 +13,8 @@ namespace Autodesk.Map.IM.Forms.Designer
     using global::Autodesk.Map.IM.Tools;
     using global::Autodesk.Map.IM.Tools.DataValidation;
     using global::Autodesk.Map.IM.Config;
+    using Dialog = global::Autodesk.Map.IM.Forms.Dialog;
+    using Tools = global::Autodesk.Map.IM.Forms.Tools;
 
     public partial class HighlightRelatedEdit
     {
@@ -31,7 +33,7 @@ namespace Autodesk.Map.IM.Forms.Designer
             mDialog = dialog;
             mHighlightItem = highlightItem;
 
-            mDialog.ConnectionTools.FillList(ComboBox1, FillStyleSimple.LayersAndTables);
+            mDialog.ConnectionTools.FillList(ComboBox1, FillStyleSimple.DBObjects);
             // A new highlight defaults to the first entry; otherwise the stored name is selected,
             // and in a drop-down list a name not in the list leaves the selection unchanged.
             if (string.IsNullOrEmpty(highlightItem.HighlightFeatureClass))
@@ -77,8 +79,8 @@ namespace Autodesk.Map.IM.Forms.Designer
                 global::Autodesk.Map.IM.Forms.Desktop.TaskDialog.Show(
                     this,
                     mHighlightRelatedEditWrapper.Error,
-                    ProductInfo.CurrentProductName,
-                    TaskDialogButtons.OK);
+                    TaskDialogButtons.OK,
+                    TaskDialogIcons.Warning);
                 // Save carries DialogResult.OK from the designer; resetting to None keeps the
                 // dialog open so the user can correct the filter.
                 DialogResult = global::System.Windows.Forms.DialogResult.None;

@@ -2177,7 +2177,7 @@ namespace Autodesk.Map.IM.Forms.Designer
 
                     var _REGISTERNAMESDbAttributeTemp = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(connectionVal, "TB_GN_DIALOG", "REGISTERNAMES");
                     var attributeValidationResult = _REGISTERNAMESDbAttributeTemp.IsValid(newRegName);
-                    if (attributeValidationResult == Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Success) {
+                    if (attributeValidationResult == Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed) {
                         e.IsValid = true;
                     } else {
                         e.ErrorMessage = Autodesk.Map.IM.Data.Extensions.GetValidationErrorMessage(_REGISTERNAMESDbAttributeTemp, attributeValidationResult, true, true);

@@ -10,9 +10,10 @@ using Autodesk.Map.IM.ImageResources.Desktop;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Windows.Forms;
-using CheckedListBox = Autodesk.Map.IM.Forms.Desktop.Controls.CheckedListBox;
 
 namespace Autodesk.Map.IM.Forms.Designer;
+
+using CheckedListBox = Autodesk.Map.IM.Forms.Desktop.Controls.CheckedListBox;
     using Panel = System.Windows.Forms.Panel;
     using Button = System.Windows.Forms.Button;
 

@@ -5,7 +5,7 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Data.SpatialQueryService;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             FunctionOnFeatureHelper.InvokeFunctionOnFeatureMethodOnButtonClick(Dialog, Resources.ModuleName,
                 AssociatePressureZoneToUtilityFeature);
         }
-        public void AssociateSupplyZoneToUtilityFeature(Forms.Dialog dialog,
+        public void AssociateSupplyZoneToUtilityFeature(Autodesk.Map.IM.Forms.Dialog dialog,
             string moduleName,
             bool allFeaturesInFilter)
         {
@@ -285,7 +285,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             AssociateZoneToUtilityFeatures(dialog, moduleName, allFeaturesInFilter, false, true,
                 "FID_SUPPLYZONE");
         }
-        public void AssociatePressureZoneToUtilityFeature(Forms.Dialog dialog,
+        public void AssociatePressureZoneToUtilityFeature(Autodesk.Map.IM.Forms.Dialog dialog,
             string moduleName,
             bool allFeaturesInFilter)
         {
@@ -298,7 +298,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         /// by writing the zone fid into fkAttribute. The flags choose which geometry tables are
         /// searched.
         /// </summary>
-        public void AssociateZoneToUtilityFeatures(Forms.Dialog dialog,
+        public void AssociateZoneToUtilityFeatures(Autodesk.Map.IM.Forms.Dialog dialog,
             string moduleName,
             bool allFeaturesInFilter,
             bool findPointFeatures,

@@ -4,7 +4,7 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.SpatialQueryService;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature;
 using Autodesk.Map.IM.Modules.Water.Properties;

@@ -25,5 +25,13 @@ namespace Autodesk.Map.IM.Schematics.UI.Tests
 
             Assert.IsType<DialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single()).CreateInstance());
         }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheDocumentPlugInThatHandsDrawingFeaturesToTheirRealWorldFeatures()
+        {
+            var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Schematics.UI.tbp")));
+
+            Assert.IsType<DocumentPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single()).CreateInstance());
+        }
     }
 }

@@ -110,6 +110,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
       }
     }
 
+#if WEB_CONTROLS // the web fly-in is out with 171's web control set
     private ConnectivityFlyInWeb FlyInWeb
     {
       get
@@ -125,6 +126,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
         return null;
       }
     }
+#endif
 
     /// <summary>
     /// The desktop panel is touched only while visible. It is cleared if its root was deleted and
@@ -152,6 +154,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
           }
         }
       }
+#if WEB_CONTROLS
       var web = FlyInWeb;
       if (web != null)
       {
@@ -171,6 +174,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
           }
         }
       }
+#endif
     }
   }
 }

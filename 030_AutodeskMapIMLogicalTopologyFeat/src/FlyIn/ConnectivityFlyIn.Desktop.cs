@@ -23,6 +23,7 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
     using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+    using TabControl = System.Windows.Forms.TabControl;
 
     public class ConnectivityFlyInDesktop : DocumentFlyIn {
         public ConnectivityFlyInDesktop() {

@@ -55,12 +55,19 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				return;
 			}
 		}
+#if WEB_CONTROLS // the web fly-in is out with 171's web control set
 		else
 		{
 			if (FlyInWeb == null || !FlyInWeb.IsBaseAvailable) {
 				return;
 			}
 		}
+#else
+		else
+		{
+			return;
+		}
+#endif
 		long fcId = Dialog.FeatureClass.ID;
 		// The button is added only when the dialog's feature class is a base class of some logical
 		// topology.
@@ -142,13 +149,16 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
           			flyIn.ShowFlyIn(f);
 				}));
 	      	}
-		}  else
+		}
+#if WEB_CONTROLS
+		else
 		{
 			ConnectivityFlyInWeb flyIn = FlyInWeb;
 			if (flyIn != null) {
 				flyIn.ShowFlyIn(f);
 	      	}
 		}
+#endif
     }
   
   	private ConnectivityFlyInDesktop FlyInDesktop
@@ -164,6 +174,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       	}
     }
     
+#if WEB_CONTROLS
   	private ConnectivityFlyInWeb FlyInWeb
   	{
   		get
@@ -176,6 +187,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       		return plugIn.PlugInObject as ConnectivityFlyInWeb;
       	}
     }
+#endif
     
     private ICollection<LogicalTopology> GetTopologiesForFc(long fcId)
     {

@@ -122,6 +122,48 @@ namespace Autodesk.Map.IM.Data.Jobs3
             return result.AsReadOnly();
         }
 
+        private const string SelectConcurrent =
+            "SELECT DISTINCT jvo.job_id FROM tb_job_version jv, tb_job_version jvo, tb_ufid u " +
+            "WHERE jv.job_id = :jobId AND jv.job_operation_id <> -1 AND jvo.fid = jv.fid AND jvo.job_id <> :jobId " +
+            "AND jvo.job_operation_id <> -1 AND jv.fid = u.fid " +
+            "AND u.f_class_id IN (SELECT f_class_id FROM tb_job_fclass WHERE job_topic_id = :topicId)";
+
+        /// <summary>
+        /// The concurrent jobs of each topic of a job: the names of the other jobs, not yet in a final state,
+        /// that changed a feature this job changed in the topic's feature classes. With allTopics false the
+        /// topics already in a final state are left out, as a change per topic leaves them.
+        /// </summary>
+        public static Autodesk.Map.IM.Collections.Generic.MultiHashMap<JobTopic, string, List<string>> CheckWarnings([NotNull] TBConnection connection, [NotNull] Job job, bool allTopics)
+        {
+            if (connection == null) throw new ArgumentNullException("connection");
+            if (job == null) throw new ArgumentNullException("job");
+            var result = new Autodesk.Map.IM.Collections.Generic.MultiHashMap<JobTopic, string, List<string>>(
+                Autodesk.Map.IM.Collections.Generic.ContainerManipulators.ListManipulator<string>.Instance);
+            var openJobs = new Dictionary<long, string>();
+            foreach (Job openJob in connection.Jobs.GetJobsNotInFinalState())
+                openJobs[openJob.ID] = openJob.Name;
+            foreach (JobTopic topic in job.JobTopics)
+            {
+                if (!allTopics && topic.InFinalState)
+                    continue;
+                using (var command = new Command(SelectConcurrent, connection.Jobs.JobConnection))
+                {
+                    command.Parameters.Add(new DataParameter("jobId", DbDataType.Int64, job.ID, ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("topicId", DbDataType.Int64, topic.ID, ParameterDirection.Input));
+                    using (DataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            string name;
+                            if (openJobs.TryGetValue(reader.GetInt64(0), out name))
+                                result.PutValue(topic, name);
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
         private struct VersionRow
         {
             public long Fid;

@@ -252,7 +252,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
           // On success only the node is removed instead of rebuilding the whole tree.
           RemoveTreeNode(treeNode);
         }
-        catch (Exception e)
+        catch (System.Exception e)
         {
           // Unhandled exceptions are rethrown with their original stack; handled ones fall through
           // to a tree rebuild.
@@ -275,7 +275,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
       }
 
       // Returns quietly when the map does not support highlighting.
-      if (!Document.Map.IsValid((MapLogic.Members) MapLogic.Members.HighlightCompat))
+      if (!Document.Map.IsValid((MapLogic.Members) MapLogic.Members.HighlightFeatures))
       {
         return;
       }
@@ -430,7 +430,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
 
     private void Unhighlight(TreeNode treeNode)
     {
-      if (!Document.Map.IsValid((MapLogic.Members)MapLogic.Members.UnhighlightCompat))
+      if (!Document.Map.IsValid((MapLogic.Members)MapLogic.Members.UnhighlightFeatures))
       {
         return;
       }

@@ -17,6 +17,7 @@ using Autodesk.Map.IM.PlaneGeometry.Predicates;
 using static Autodesk.Map.IM.PlaneGeometry.Predicates.WithinDistance;
 using JetBrains.Annotations;
 using Document = Autodesk.Map.IM.Forms.Document;
+using Point = Autodesk.Map.IM.Graphic.Point;
 
 namespace Autodesk.Map.IM.Utilities.App.Tracing
 {
@@ -338,9 +339,9 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 
 				FeatureClass lineFeatureClass = utility.LineFeatureClass;
 				ITable lineTable = lineFeatureClass.Connection.GetSchemaInfo().GetTable(lineFeatureClass.Name);
-				var lineRows = lineTable.Select(
+				var lineRows = lineTable.Select(new[] {
 					new KeyValuePair<IAttribute, Type>(lineTable.GetAttribute(lineFeatureClass.Attributes.PrimaryKey.Name), typeof(long)),
-					new KeyValuePair<IAttribute, Type>(lineTable.GetAttribute(lineFeatureClass.Attributes.Geometry.Name), typeof(Geometry)));
+					new KeyValuePair<IAttribute, Type>(lineTable.GetAttribute(lineFeatureClass.Attributes.Geometry.Name), typeof(Geometry)) }, null, null);
 
 				stopTracingCount = 0;
 				List<long> lineFids = null;
@@ -382,9 +383,9 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 
 							if (withinCircleCheck.Matches(circleCenter))
 							{
-								// TryGetValue needs a ref variable, which is why lineFids is
+								// TryGetValue needs an out variable, which is why lineFids is
 								// declared outside the loop and shared.
-								if (!pointToLineFids.TryGetValue(circle.BoundedObject, ref lineFids))
+								if (!pointToLineFids.TryGetValue(circle.BoundedObject, out lineFids))
 								{
 									lineFids = new List<long>(1);
 									pointToLineFids.Add(circle.BoundedObject, lineFids);
@@ -449,7 +450,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 						long fidFrom = record.GetInt64(0).Value;
 						long fidTo = record.GetInt64(1).Value;
 
-						if (pointToLineFids.TryGetValue(fidFrom, ref lineFids))
+						if (pointToLineFids.TryGetValue(fidFrom, out lineFids))
 						{
 							// fidFrom is a non-split point
 							// That means that the other fid is a line so we can remove it
@@ -461,7 +462,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 							if (lineFids.Count == 0)
 								pointToLineFids.Remove(fidFrom);
 						}
-						else if (pointToLineFids.TryGetValue(fidTo, ref lineFids))
+						else if (pointToLineFids.TryGetValue(fidTo, out lineFids))
 						{
 							// fidTo is a non-split point
 
@@ -580,7 +581,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 					{
 						ISqlBuilder sqlBuilder = utility.TBConnection.CreateSqlBuilder();
 
-						string fClassCondition = sqlBuilder.BuildInCondition("p.f_class_id_attr", DbDataType.Long, attrFClassIds,
+						string fClassCondition = sqlBuilder.BuildInCondition("p.f_class_id_attr", DbDataType.Int64, attrFClassIds,
 							utility.TBConnection.GetSchemaInfo().GetLazyAttribute(utility.PointFeatureClass.Name, "F_CLASS_ID_ATTR"));
 
 						queryBuilder.Append(" AND ");

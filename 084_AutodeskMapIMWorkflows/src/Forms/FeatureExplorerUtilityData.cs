@@ -93,11 +93,15 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 		public override AbstractFeatureExplorerController Controller {
 			get {
 				if (_controller == null) {
-					if (ProductInfo.CurrentlyRunning != Product.WebFramework) {
+					if (ProductInfo.CurrentlyRunning != Product.Web) {
 						_controller = new UtilityFeatureExplorerController(Document, Data);
 					}
 					else {
+#if WEB_CONTROLS
 						_controller = new UtilityWebFeatureExplorerController(Document, Data);
+#else
+						throw new System.NotSupportedException("The web feature explorer is not part of this build.");
+#endif
 					}
 				}
 

@@ -17,6 +17,8 @@ using Autodesk.Map.IM.JobManager.ConflictManager.Desktop;
 using System.Threading;
 using Autodesk.Map.IM.Tools.Localization;
 using OperationCanceledException = Autodesk.Map.IM.Exception.OperationCanceledException;
+using Application = System.Windows.Forms.Application;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.JobManager.Desktop
 {
@@ -168,7 +170,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
                         // The state change runs off the GUI thread (DoJobInGuiThread is false), so
                         // any message shown from it goes through ShowMessageBoxInUiThread.
-                        BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(this.ChangeJobState_BackgroundJob);
+                        Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(this.ChangeJobState_BackgroundJob);
 
                         StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(jobAction);
                         statusForm.CancelButtonEnabled = false;
@@ -287,10 +289,10 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
                             // Delete states are never offered here; deleting goes through
                             // DeleteJob.
-                            foreach (JobState state in Document.Connection.JobStates)
+                            foreach (JobState jobState in Document.Connection.JobStates)
                             {
-                                if (state.DeleteState)
-                                    set.Remove(state);
+                                if (jobState.DeleteState)
+                                    set.Remove(jobState);
                             }
 
                             // If all topics share one current state, that state is removed, since
@@ -386,7 +388,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                                     }
                                 }
 
-                                BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(
+                                Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(
                                 delegate(IStatusDisplay form, ObjectContainer[] obj)
                                 {
                                     JobTopic topic = obj[0].O as JobTopic;
@@ -538,7 +540,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                             passwordTransition = formPassword.Password;
                         }
 
-                        BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(
+                        Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(
                             delegate(IStatusDisplay form, ObjectContainer[] obj)
                             {
                                 JobTopic topic = obj[0].O as JobTopic;
@@ -841,7 +843,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
                 try
                 {
-                    BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(this.DeleteJob_BackgroundJob);
+                    Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(this.DeleteJob_BackgroundJob);
                     StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(jobAction);
                     statusForm.CancelButtonEnabled = false;
                     statusForm.CancelButtonVisible = false;
@@ -964,7 +966,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                 if (DialogResult.Yes != question)
                     return;
 
-                BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(this.DeleteAllModification_BackgroundJob);
+                Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(this.DeleteAllModification_BackgroundJob);
                 StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(jobAction);
                 statusForm.CancelButtonEnabled = false;
                 statusForm.CancelButtonVisible = false;
@@ -1003,7 +1005,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                 if (DialogResult.Yes != question)
                     return;
 
-                BackgroundJob<ObjectContainer> jobAction = new BackgroundJob<ObjectContainer>(
+                Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> jobAction = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(
                     delegate(IStatusDisplay form, ObjectContainer[] obj)
                     {
                         JobTopic topic = obj[0].O as JobTopic;
@@ -1256,7 +1258,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 #region New Job Creation
                 using (Document.Map.InitiateDrawBurst(false))
                 {
-                    BackgroundJob<object> bgJob = new BackgroundJob<object>(this.PartialPosting_BackgroundJob);
+                    Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object> bgJob = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(this.PartialPosting_BackgroundJob);
                     StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(bgJob);
                     statusForm.CancelButtonEnabled = false;
                     statusForm.CancelButtonVisible = false;
@@ -1399,15 +1401,15 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
             switch (e.Direction)
             {
-                case JobStateConflictException.StateChangeDirection.Backward:
+                case JobStateConflictException.StateChangeDirection.backward:
                     title = Resources.dependenFeatuers;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.backwardExceptionMessage, e.conflicts.Count, job.Name, System.Environment.NewLine, toState.Name);
                     break;
-                case JobStateConflictException.StateChangeDirection.Delete:
+                case JobStateConflictException.StateChangeDirection.delete:
                     title = Resources.dependenFeatuers;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.deleteExceptionMessage, e.conflicts.Count, job.Name, System.Environment.NewLine, toState.Name);
                     break;
-                case JobStateConflictException.StateChangeDirection.Forward:
+                case JobStateConflictException.StateChangeDirection.forward:
                     title = Resources.overatake;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.forwardExceptionMessage, e.conflicts.Count, job.Name, System.Environment.NewLine, toState.Name);
                     break;
@@ -1423,15 +1425,15 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
             switch (e.Direction)
             {
-                case JobStateConflictException.StateChangeDirection.Backward:
+                case JobStateConflictException.StateChangeDirection.backward:
                     title = Resources.jobDependendFeatures;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.jobBackwardExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, System.Environment.NewLine, toState.Name);
                     break;
-                case JobStateConflictException.StateChangeDirection.Delete:
+                case JobStateConflictException.StateChangeDirection.delete:
                     title = Resources.jobDependendFeatures;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.jobDeleteExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, System.Environment.NewLine, toState.Name);
                     break;
-                case JobStateConflictException.StateChangeDirection.Forward:
+                case JobStateConflictException.StateChangeDirection.forward:
                     title = Resources.jobOvertake;
                     message = String.Format(CultureInfo.CurrentCulture, Resources.jobForwardExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, System.Environment.NewLine, toState.Name);
                     break;
@@ -1484,7 +1486,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                         {
                             JobStateTransition[] transitions = topic.CurrentJobState.GetJobStateTransitions(
                                                 nextState,
-                                                JobState.ReturnTransitionTypes.ForwardOrInside);
+                                                JobState.ReturnTransitionTypes.Starting);
                             // Exactly one forward-or-inside transition must join the current and
                             // next state; zero or several abort the walk.
                             if (transitions.Length != 1)

@@ -85,8 +85,8 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
 			InitializeComponent();
 
-			Icon = Icons.JobManager16;
-			btnHighlight.Image = IconAsImage.HighlightFeature;
+			Icon = Icons.GetWindowIcon("JobManager16");
+			btnHighlight.Image = IconAsImage.ImgHighlight;
 			btnDeletePerimeter.Image = IconAsImage.Delete;
 			btnDeletePerimeter.ImageAlign = System.Drawing.ContentAlignment.MiddleCenter;
 
@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			updateStatusLabel();
 			// Together with featureChanges, this flag decides which warning
 			// CheckPerimeterModifyable shows before a replacement.
-			if(job.GetJobPerimeter(PerimeterType.JobPerimeter) != null)
+			if(job.GetJobPerimeter(PerimeterType.Default) != null)
 			{
 				perimeterUpdate = true;
 			}
@@ -223,7 +223,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			{
 				// The chosen class is saved as an application setting. updateListPolygon selects
 				// it again only if it is still listed.
-				Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Application, (long)cbxPolygon.SelectedValue);
+				Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, (long)cbxPolygon.SelectedValue);
 			}
 			FeatureList polygonFeature;
 			
@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 				}
 				if(cbxTopologyPolygon.SelectedValue != null)
 				{
-					Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.Application, (long)cbxTopologyPolygon.SelectedValue);
+					Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, (long)cbxTopologyPolygon.SelectedValue);
 				}
 				FeatureList feature;
 				try
@@ -335,13 +335,13 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 				updateListTopologyPolygon();
 				updateStatusLabel();
 			}
-			catch(Exception exception)
+			catch(System.Exception exception)
 			{
 				// HandleException gets the first chance. The exception dialog is shown only when
 				// it returns false.
 				if(!exception.HandleException(Document, Text))
 				{
-					Dialog.ShowExceptionDialog(this, exception, true, false);
+					Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, exception, true, false);
 				}
 			}
 		}
@@ -356,7 +356,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			}
 			if(cbxPolygon.SelectedValue != null)
 			{
-				Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Application, (long)cbxPolygon.SelectedValue);
+				Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, (long)cbxPolygon.SelectedValue);
 			}
 			FeatureList feature;
 			try
@@ -456,7 +456,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			{
 				// A stored ID that is no longer listed is ignored, and the combo box keeps its
 				// first item.
-				long canidate = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.Application, -1);
+				long canidate = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, -1);
 				if(usedClasses.Contains(canidate))
 				{
 					cbxTopologyPolygon.SelectedValue = canidate;
@@ -474,7 +474,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 				// The list holds the perimeter classes of job-enabled classes, not those classes
 				// themselves. Each perimeter class must also be job-enabled and of area type.
 				if(featureClass != null && featureClass.IsJobEnabled && featureClass.PerimeterFeatureClass != null && featureClass.PerimeterFeatureClass.IsJobEnabled &&
-				   featureClass.PerimeterFeatureClass.Type == FeatureClassType.Area)
+				   featureClass.PerimeterFeatureClass.Type == FeatureClassType.Polygon)
 				{
 					if(usedClasses.Put(featureClass.PerimeterFeatureClass.ID))
 					{
@@ -488,7 +488,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			cbxPolygon.DataSource = tmp;
 			if(tmp.Count > 0)
 			{
-				long canidate = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Application, -1);
+				long canidate = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, -1);
 				if(usedClasses.Contains(canidate))
 				{
 					cbxPolygon.SelectedValue = canidate;
@@ -502,7 +502,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 		{
 			// This also refreshes the cached perimeter that the highlight button draws. Call it
 			// after every change to the perimeter.
-			perimeter = myJob.GetJobPerimeter(PerimeterType.JobPerimeter);
+			perimeter = myJob.GetJobPerimeter(PerimeterType.Default);
 			string newText;
 			if(perimeter != null)
 			{
@@ -534,9 +534,9 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 				feature = Document.Map.GetGeometricRelatedFeatures(perimeterFeatureClass, JobSettings.GetPerimeterColor(Document), JobSettings.GetPerimeterPatternName(Document),
 																   JobSettings.GetPerimeterPatternSpace(Document), JobSettings.GetPerimeterPatternSpace(Document));
 			}
-			else if(Document.Map.IsValid(MapLogic.Members.Digitize))
+			else if(Document.Map.IsValid(MapLogic.Members.DigitizePolygon))
 			{
-				feature = Document.Map.DigitizeFeatures(perimeterFeatureClass, perimeterFeatureClass.Type, Resources.digitizePerimeter, null, true, null, DontInsertTemporaryFeatureDelegate);
+				feature = Document.Map.DigitizeFeatures(perimeterFeatureClass, perimeterFeatureClass.Type, Resources.digitizePerimeter, null, true, null, DontInsertTemporaryFeatureDelegate, null);
 			}
 			else
 			{
@@ -645,7 +645,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			// remove the existing perimeter from the map
 			if(nativeEntityIds.Count > 0)
 			{
-				if(map.IsValid(MapLogic.Members.NativeEntity))
+				if(map.IsValid(MapLogic.Members.EraseNativeEntities))
 				{
 					// ToArray(typeof(long)) requires every stored element to be a boxed long.
 					var erase = (long[])nativeEntityIds.ToArray(typeof(long));
@@ -687,7 +687,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			MapLogic map = Document.Map;
 			// If the map cannot draw polygons, nothing is drawn or zoomed and an empty array is
 			// returned.
-			if(map.IsValid(MapLogic.Members.CPolygon))
+			if(map.IsValid(MapLogic.Members.DrawNativeEntityPolygon))
 			{
 				// The bounds start at the opposite extremes so the first polygon sets them. For
 				// example, boxes (0,0)-(10,5) and (8,2)-(20,12) zoom to (0,0)-(20,12).

@@ -13,7 +13,6 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Interaction;
 using Autodesk.Map.IM.Forms.SqlTreeView;
-using Autodesk.Map.IM.Forms.UserControls.Data;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App;
