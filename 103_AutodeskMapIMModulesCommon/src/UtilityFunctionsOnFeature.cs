@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.Common
 						// The message string is filled in by IsDatabaseOperationAllowed and is
 						// reused for the label-class check.
 						string message = null;
-						if (privTypesToCheckInFClass != null && !fClass.IsDatabaseOperationAllowed(privTypesToCheckInFClass, ref message))
+						if (privTypesToCheckInFClass != null && !fClass.IsDatabaseOperationAllowed(privTypesToCheckInFClass, out message))
 						{
 							ShowMessageBox(message, functionOnFeatureData.moduleName, MessageBoxIcon.Error, functionOnFeatureData.document);
 							return;
@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.Modules.Common
 							return;
 						}
 
-						if (fLabelClass != null && privTypesToCheckInFClass != null && !fLabelClass.IsDatabaseOperationAllowed(privTypesToCheckInFClass, ref message))
+						if (fLabelClass != null && privTypesToCheckInFClass != null && !fLabelClass.IsDatabaseOperationAllowed(privTypesToCheckInFClass, out message))
 						{
 							ShowMessageBox(message, functionOnFeatureData.moduleName, MessageBoxIcon.Error, functionOnFeatureData.document);
 							return;

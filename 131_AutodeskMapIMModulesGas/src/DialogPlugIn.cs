@@ -16,6 +16,10 @@ using Autodesk.Map.IM.Modules.Gas.Properties;
 
 namespace Autodesk.Map.IM.Modules.Gas
 {
+    using Autodesk.Map.IM.Collections.Generic;
+    using Autodesk.Map.IM.Data.DAL.Queries.Support;
+    using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
+
     /// <summary>
     /// Dialog extension for the gas module that offers maintenance, marker, pipe tracing, site and
     /// zone assignment functions depending on the feature class shown.
