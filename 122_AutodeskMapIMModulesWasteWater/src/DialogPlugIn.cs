@@ -23,7 +23,7 @@ using Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Modules.Common;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater.API;
@@ -40,6 +40,8 @@ using Point = Autodesk.Map.IM.Graphic.Point;
 
 namespace Autodesk.Map.IM.Modules.WasteWater
 {
+	using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+
 	public class DialogPlugIn : Autodesk.Map.IM.Forms.DialogPlugIn
 	{
 		private static readonly ILog logger = LogManager.GetLogger(typeof (DialogPlugIn));

@@ -83,6 +83,22 @@ public class WorkflowContainerTests : IDisposable
     }
 
     [Fact]
+    public void TheFactoryBuildsTheDesktopTextBoxAndTypingSetsTheContent()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        var data = new TextBoxData(support, "NAME", "Name", null, null);
+
+        var control = WorkflowUserControlFactory.Create(data);
+
+        Assert.IsType<TextBoxControlDesktop>(control);
+        var box = (System.Windows.Forms.TextBox)((System.Windows.Forms.Control)control).Controls.Find("textBoxValue", true)[0];
+        box.Text = "Main street";
+        Assert.Equal("Main street", data.Content);
+        Assert.Throws<ArgumentNullException>(() => new TextBoxData(support, "NAME", "", null, null));
+        ((IDisposable)control).Dispose();
+    }
+
+    [Fact]
     public void DataNeedsAKeyAndAControlToShowIt()
     {
         var support = new WorkflowSupport(document, "Test");

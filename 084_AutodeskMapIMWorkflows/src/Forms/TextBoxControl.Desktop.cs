@@ -52,7 +52,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 
         private void InitUnitLabel()
         {
-            if (_data.UnitType == MeasuringUnitType.None)
+            if (_data.UnitType == MeasuringUnitType.Unknown)
             {
                 lblUnit.Text = String.Empty;
             }

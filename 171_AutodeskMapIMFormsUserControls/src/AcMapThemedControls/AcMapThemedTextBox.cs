@@ -1,0 +1,52 @@
+using System;
+using System.Windows.Forms;
+
+namespace Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
+
+/// <summary>
+/// Text box that takes the host's theme colours
+/// </summary>
+public class AcMapThemedTextBox : System.Windows.Forms.TextBox
+{
+    /// <summary>
+    /// Default Constructor: themed
+    /// </summary>
+    public AcMapThemedTextBox() : this(true)
+    {
+    }
+
+    /// <summary>
+    /// Constructor
+    /// <paramref name="isThemeSupportable"/> whether the box takes the theme colours
+    /// </summary>
+    public AcMapThemedTextBox(bool isThemeSupportable)
+    {
+        IsThemeSupportable = isThemeSupportable;
+        SetThemeColor();
+    }
+
+    /// <summary>
+    /// Gets whether the box takes the theme colours
+    /// </summary>
+    public bool IsThemeSupportable { get; }
+
+    /// <summary>
+    /// Set Theme color
+    /// </summary>
+    public virtual void SetThemeColor()
+    {
+        if (!IsThemeSupportable)
+        {
+            return;
+        }
+
+        ForeColor = Enabled ? AcMapThemeUtilMgd.AcMapCurrentTheme.ControlTextColor : AcMapThemeUtilMgd.AcMapCurrentTheme.ControlDisabledTextColor;
+        BackColor = Enabled ? AcMapThemeUtilMgd.AcMapCurrentTheme.ComboBoxBackgroundTopColor : AcMapThemeUtilMgd.AcMapCurrentTheme.DisabledTextBoxBackgroundColor;
+    }
+
+    protected override void OnEnabledChanged(EventArgs e)
+    {
+        base.OnEnabledChanged(e);
+        SetThemeColor();
+    }
+}
