@@ -34,6 +34,9 @@ namespace Autodesk.MisaLor.Studio.MdfModel
 
         /// <summary>The element added, inserted or removed.</summary>
         public object Element { get { return m_pobjElement; } }
+
+        /// <summary>The collection that changed.</summary>
+        public MdfCollection Collection { get; internal set; }
     }
 
     /// <summary>
@@ -129,7 +132,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
         {
             MDFCollectionChangedEventHandler ev = CollectionChanged;
             if (ev != null)
-                ev(this, new MdfCollectionChangedEventArgs(change, index, element));
+                ev(this, new MdfCollectionChangedEventArgs(change, index, element) { Collection = this });
         }
     }
 }

@@ -6,8 +6,9 @@ namespace Autodesk.MisaLor.Studio.MdfModel
     /// <summary>
     /// Reads a map definition document with the SAX parser (the parser stands in stubs/MdfModel,
     /// which cannot see the map wrapper): the map's name, coordinate system, extents, background
-    /// colour and its layers, in their order, as MdfMapDefinitionWriter writes them. A document
-    /// that is not a map definition leaves Succeeded false and Map null.
+    /// colour and its layers, in their order, as MdfMapDefinitionWriter writes them. A layer
+    /// definition is read by MdfLayerDefinitionReader. A document that is neither leaves
+    /// Succeeded false and Map null.
     /// </summary>
     public static class MdfMapDefinitionReader
     {
@@ -17,7 +18,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
         {
             public bool Succeeded
             {
-                get { return parser.Map != null; }
+                get { return parser.Map != null || MdfLayerDefinitionReader.Layer(parser) != null; }
             }
 
             public MdfMapDefinition Map
@@ -32,6 +33,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             public void ParseString(string xml)
             {
                 maps.Remove(parser);
+                MdfLayerDefinitionReader.Parse(parser, xml);
                 MdfMapDefinition map = Read(xml);
                 if (map != null)
                 {

@@ -10,6 +10,12 @@ namespace Autodesk.MisaLor.Studio.MdfModel
         {
         }
 
+        public new MdfMapLayer this[int index]
+        {
+            get { return (MdfMapLayer)base[index]; }
+            set { base[index] = value; }
+        }
+
         protected override MdfObject Wrap(void* pElement)
         {
             return new MdfMapLayer((MdfModel.MapLayer*)pElement);

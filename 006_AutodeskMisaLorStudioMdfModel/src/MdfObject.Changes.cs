@@ -25,10 +25,14 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             raise_ModelChanged(this, new MapDefinitionChangedEventArgs(this, new PropertyData(this, pstrPropertyName, pOldValue), false, true, true));
         }
 
-        /// <summary>Tells the listeners that an element of one of this object's collections changed.</summary>
+        /// <summary>
+        /// Tells the listeners that an element of one of this object's collections changed: the
+        /// collection's method that changed it, on the collection.
+        /// </summary>
         protected void RaiseCollectionChanged(string pstrPropertyName, MdfCollectionChangedEventArgs pArgs)
         {
-            raise_ModelChanged(this, new MapDefinitionChangedEventArgs(this, new IndexedPropertyData(this, pstrPropertyName, pArgs.Index, pArgs.Element), false, true, true));
+            object owner = pArgs.Collection != null ? (object)pArgs.Collection : this;
+            raise_ModelChanged(this, new MapDefinitionChangedEventArgs(this, new MethodData(owner, MethodData.NameOf(pArgs.Change), pstrPropertyName, pArgs.Index, pArgs.Element), false, true, true));
         }
     }
 }

@@ -5,7 +5,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces.Data;
-using Autodesk.Takeoff.Common.Configuration;
 using Autodesk.Takeoff.Utilities.UOM;
 using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Common.Events;
@@ -170,14 +169,14 @@ namespace Autodesk.Takeoff.Core
             IList<IMarkup> modifiedMarkups2 = new List<IMarkup>();
             foreach (IMarkup markup in markups)
             {
-                if (markup.MarkupType != MarkupType.LocalMarkup || !string.Equals(markup.URI, href) || markup.LabelData.Style == LabelStyle.None)
+                if (markup.MarkupType != MarkupType.Takeoff || !string.Equals(markup.URI, href) || markup.LabelData.Style == LabelStyle.None)
                     continue;
 
                 bool contentChanged = false;
                 if (UpdateValue(val, markup as Markup, type, displayUnit, out contentChanged))
                 {
                     modifiedMarkups.Add(markup);
-                    if(type != LabelPropertyType.Style || contentChanged)
+                    if(type != LabelPropertyType.LabelStyle || contentChanged)
                         modifiedMarkups2.Add(markup);
                 }
             }
@@ -185,7 +184,7 @@ namespace Autodesk.Takeoff.Core
                 viewer.UpdateLabel(modifiedMarkups2);
             // A ResetContent refresh only recomputes derived text, so it neither dirties the
             // project nor rewrites geometry properties.
-            if (type != LabelPropertyType.ResetContent&&modifiedMarkups.Count != 0)
+            if (type != LabelPropertyType.LabelContent&&modifiedMarkups.Count != 0)
             {
                 mTakeoffInstance.ActiveProject.IsDirty = true;
                 mTakeoffInstance.TakeoffCore.GeometryProcessor.UpdateMarkupGeometryProperties(modifiedMarkups);
@@ -214,20 +213,20 @@ namespace Autodesk.Takeoff.Core
             foreach (KeyValuePair<IMarkup, object> pair in markups)
             {
                 temMarkup = pair.Key;
-                if (temMarkup.MarkupType != MarkupType.LocalMarkup || !string.Equals(temMarkup.URI, href))
+                if (temMarkup.MarkupType != MarkupType.Takeoff || !string.Equals(temMarkup.URI, href))
                     continue;
 
                 bool contentChanged = false;
                 if (UpdateValue(pair.Value, temMarkup as Markup, type, displayUnit, out contentChanged))
                 {
                     modifiedMarkups.Add(temMarkup);
-                    if (type != LabelPropertyType.Style || contentChanged)
+                    if (type != LabelPropertyType.LabelStyle || contentChanged)
                         modifiedMarkups2.Add(temMarkup);
                 }
             }
             if (modifiedMarkups2.Count != 0)
                 viewer.UpdateLabel(modifiedMarkups2);
-            if (type != LabelPropertyType.ResetContent && modifiedMarkups.Count != 0)
+            if (type != LabelPropertyType.LabelContent && modifiedMarkups.Count != 0)
             {
                 mTakeoffInstance.ActiveProject.IsDirty = true;
                 mTakeoffInstance.TakeoffCore.GeometryProcessor.UpdateMarkupGeometryProperties(modifiedMarkups);
@@ -254,7 +253,7 @@ namespace Autodesk.Takeoff.Core
                     MetricMonitor.Instance.Pop();
                 }
             } 
-            UpdateLabels(null, markups, LabelPropertyType.ResetContent);
+            UpdateLabels(null, markups, LabelPropertyType.LabelContent);
         }
         /// <summary>
         /// Only the first matching markup that is not on a model section is cleared, because of the
@@ -290,7 +289,7 @@ namespace Autodesk.Takeoff.Core
 
             switch (type)
             {
-                case LabelPropertyType.Color:
+                case LabelPropertyType.LabelColor:
                     int color = (int)val;
                     if (mk.LabelData.Color != color)
                     {
@@ -299,7 +298,7 @@ namespace Autodesk.Takeoff.Core
                     }
 
                     break;
-                case LabelPropertyType.FontSize:
+                case LabelPropertyType.LabelFontSize:
                     int fontSize = (int)val;
                     if (mk.LabelData.FontSize != fontSize)
                     {
@@ -308,7 +307,7 @@ namespace Autodesk.Takeoff.Core
                     }
 
                     break;
-                case LabelPropertyType.Position:
+                case LabelPropertyType.LabelPosition:
                     if (mk.LabelData.Position != (Autodesk.Takeoff.Utilities.Common.eLabelPositionType)val)
                     {
                         mk.LabelData.Position = (Autodesk.Takeoff.Utilities.Common.eLabelPositionType)val;
@@ -318,7 +317,7 @@ namespace Autodesk.Takeoff.Core
                     break;
                 // A style change alone counts as a modification, even when the recomputed text is
                 // the same.
-                case LabelPropertyType.Style:
+                case LabelPropertyType.LabelStyle:
                     if (mk.LabelData.Style != (LabelStyle)val)
                     {
                         mk.LabelData.Style = (LabelStyle)val;
@@ -332,7 +331,7 @@ namespace Autodesk.Takeoff.Core
                     }
 
                     break;
-                case LabelPropertyType.ResetContent:
+                case LabelPropertyType.LabelContent:
 
                     string current = UpdateLabelContent(mk, displayUnit);
                     if (!string.Equals(current, mk.LabelData.LabelContent))
@@ -389,28 +388,28 @@ namespace Autodesk.Takeoff.Core
             string labelContent = string.Empty;
             ITakeoffObject takeoffObject = takeoffMarkup.TakeoffObject as ITakeoffObject;
 
-            if (takeoffObject == null || takeoffObject.Type == TakeoffEntityType.Root || takeoffObject.Type == TakeoffEntityType.Group)
+            if (takeoffObject == null)
                 return labelContent;
 
             LabelData labelData = takeoffMarkup.LabelData;
             double val = 0;
-            UnitOfMeasurement uom = UnitOfMeasurement.Unknown;
-            UnitType unitType = UnitType.Unknown;
-            if (labelData.Style == LabelStyle.Area || labelData.Style == LabelStyle.CategoryArea)
+            UnitOfMeasurement uom = UnitOfMeasurement.Undefined;
+            UnitType unitType = UnitType.Underfinded;
+            if (labelData.Style == LabelStyle.Quantity2Only || labelData.Style == LabelStyle.WBSAndQuantity2)
             {
                 IValue qua = takeoffObject.Quantity2;
                 val = qua.Value;
                 uom = qua.UOM;
                 unitType = qua.UnitType;
             }
-            else if (labelData.Style == LabelStyle.Volume || labelData.Style == LabelStyle.CategoryVolume)
+            else if (labelData.Style == LabelStyle.Quantity1Only || labelData.Style == LabelStyle.WBSAndQuantity1)
             {
                 IValue qua = takeoffObject.Quantity1;
                 val = qua.Value;
                 uom = qua.UOM;
                 unitType = qua.UnitType;
             }
-            else if(labelData.Style == LabelStyle.Wbs)
+            else if(labelData.Style == LabelStyle.WBSOnly)
             {
                 return Autodesk.Takeoff.Common.Data.ConcatenatedWBS.getConcatenatedWBS(takeoffObject);
             }
@@ -421,7 +420,7 @@ namespace Autodesk.Takeoff.Core
 
             labelContent = FormatOutputMeasurement.GetFormatedMeasurement(val, uom, unit, unitType);
 
-            if (labelData.Style == LabelStyle.CategoryArea || labelData.Style == LabelStyle.CategoryVolume)
+            if (labelData.Style == LabelStyle.WBSAndQuantity2 || labelData.Style == LabelStyle.WBSAndQuantity1)
                 labelContent = Autodesk.Takeoff.Common.Data.ConcatenatedWBS.getConcatenatedWBS(takeoffObject) + mSeperator + labelContent;
 
             return labelContent;
@@ -436,12 +435,12 @@ namespace Autodesk.Takeoff.Core
             IList<IMarkup> markupsToChange = new List<IMarkup>();
             foreach (IMarkup temMk in markupList)
             {
-                if (temMk.LabelData.Style == LabelStyle.WhiteBackgroundHiddenBorder)//markup needs to be updated
+                if (temMk.LabelData.Style == LabelStyle.Undefined)//markup needs to be updated
                 {
                     markupsToChange.Add(temMk);
                     // The style changes before the lookup, so a markup is still converted and
                     // queued even if NodeID <= 0, the lookup returns null, or it throws.
-                    temMk.LabelData.Style = LabelStyle.Volume;
+                    temMk.LabelData.Style = LabelStyle.Quantity1Only;
                     long color;
                     MarkupFormatProperties mfps;
                     MarkupFormatProperty mfp;
@@ -453,15 +452,15 @@ namespace Autodesk.Takeoff.Core
                             if (mfps == null)
                                 continue;
 
-                            mfp = mfps.Get(MarkupFormatPropertyType.LabelSize);
+                            mfp = mfps.Get(MarkupFormatPropertyType.FormatProperty_Fontsize);
                             if (mfp != null)
                                 temMk.LabelData.FontSize = (int)mfp.Value;
-                            mfp = mfps.Get(MarkupFormatPropertyType.LabelPosition);
+                            mfp = mfps.Get(MarkupFormatPropertyType.FormatProperty_LabelPosition);
                             // Undefined position codes are ignored, which keeps an out-of-range
                             // enum out of LabelData.
                             if (mfp != null && Enum.IsDefined(typeof(Autodesk.Takeoff.Utilities.Common.eLabelPositionType), mfp.Value))
                                 temMk.LabelData.Position = (Autodesk.Takeoff.Utilities.Common.eLabelPositionType)mfp.Value;
-                            mfp = mfps.Get(MarkupFormatPropertyType.LabelColor);
+                            mfp = mfps.Get(MarkupFormatPropertyType.FormatProperty_TextColor);
                             if (mfp != null
                                 )
                             {

@@ -46,6 +46,14 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
+        /// Adds a row with a tag, which SelectedTag gives back while the row is selected.
+        /// </summary>
+        public int Add(string key, string value, object tag)
+        {
+            return Add(new KeyValueItem(key, value) { Tag = tag });
+        }
+
+        /// <summary>
         /// Adds the rows of the query, as ComboBoxItems does: one column gives plain rows,
         /// otherwise the first column is the key and the second the value.
         /// </summary>
@@ -118,6 +126,11 @@ namespace Autodesk.Map.IM.Forms
         }
 
         public ICollection SelectedItems => ((IListBoxItems)mList).SelectedItems;
+
+        /// <summary>
+        /// The selected row's tag, null without a selection or for a row added without one.
+        /// </summary>
+        public object SelectedTag => (SelectedItem as KeyValueItem)?.Tag;
 
         /// <summary>
         /// The selected row's key, or "" without a selection. Setting a key selects the first row

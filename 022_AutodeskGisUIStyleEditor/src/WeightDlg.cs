@@ -6,7 +6,7 @@ namespace Autodesk.Gis.UI.StyleEditor
     /// <summary>
     /// Asks for a line weight that the list of standard weights does not hold.
     /// </summary>
-    internal class WeightDlg : Form
+    public class WeightDlg : Form
     {
         private NumericUpDown numericWeight;
 

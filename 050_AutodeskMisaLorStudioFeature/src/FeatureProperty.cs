@@ -28,7 +28,13 @@ namespace Autodesk.MisaLor.Studio.Feature
 		/// <summary>Character data.</summary>
 		DataType_Clob    = 10,
 		/// <summary>Date and time data.</summary>
-		DataType_DateTime = 11
+		DataType_DateTime = 11,
+		/// <summary>Decimal data.</summary>
+		DataType_Decimal = 12,
+		/// <summary>Raster data (a grid source's property).</summary>
+		DataType_Raster = 13,
+		/// <summary>XML data.</summary>
+		DataType_Xml = 14
 	};
 
 	/// <summary>Feature class geometry type flags. Combine these flags to specify 

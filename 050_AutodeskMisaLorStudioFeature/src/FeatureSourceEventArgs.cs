@@ -167,7 +167,24 @@ namespace Autodesk.MisaLor.Studio.Feature
             /// <summary>
             /// A <see cref="ExtensionCalculationProperty">ExtensionCalculationProperty</see> has be updated.
             /// </summary>
-            CalculationUpdated = 20
+            CalculationUpdated = 20,
+
+            /// <summary>
+            /// A feature class of the schema was added, removed or renamed.
+            /// </summary>
+            ClassAdded = 21,
+            ClassRemoved = 22,
+            ClassNameChanged = 23,
+
+            /// <summary>
+            /// A property of a feature class was added, removed or renamed, or an identity property
+            /// was added or removed.
+            /// </summary>
+            PropertyAdded = 24,
+            PropertyRemoved = 25,
+            PropertyNameChanged = 26,
+            IdentityPropertyAdded = 27,
+            IdentityPropertyRemoved = 28
 
 		}
 	}

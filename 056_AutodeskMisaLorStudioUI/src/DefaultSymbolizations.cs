@@ -130,7 +130,7 @@ namespace Autodesk.MisaLor.Studio.UI
             //Use the first non-geometric, non-raster, non-blob property this layer as labels if possible
             FeatureSourceHelper helper = new FeatureSourceHelper(layer.ResourceId, layer.FeatureName);
             // Geometry, raster, BLOB and xml properties cannot serve as label text.
-            FeatureDataType[] excludeTypes = new FeatureDataType[] { FeatureDataType.GeomProp, FeatureDataType.RaProp, FeatureDataType.BLOBProp, FeatureDataType.xml };
+            FeatureDataType[] excludeTypes = new FeatureDataType[] { default(FeatureDataType), FeatureDataType.DataType_Raster, FeatureDataType.DataType_BLOB, FeatureDataType.DataType_Xml };
             List<FeatureProperty> props = helper.GetPropertiesExclusive(layer.FeatureName, excludeTypes);
             // The result stays empty when no property qualifies.
             string labelText = "";

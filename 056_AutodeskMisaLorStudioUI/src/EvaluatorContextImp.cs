@@ -68,7 +68,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 {
                     OSGeo.FDO.Expression.Expression.Parse(exprVal);
                 }
-                details.State = ValidateReturnType.Success;
+                details.State = ValidateReturnType.NoError;
             }
             catch (OSGeo.FDO.Common.Exception ex)
             {
@@ -76,7 +76,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 // The FDO exception gives no error position, so -1 is reported. Only FDO
                 // exceptions are caught; others propagate.
                 details.ErrorPosition = -1;
-                details.State = ValidateReturnType.Fail;
+                details.State = ValidateReturnType.InvalidExpression;
             }
 
             return details;

@@ -3955,9 +3955,9 @@ namespace Autodesk.MisaLor.Studio.UI
 
         internal void NewLoadProcedure()
         {
-            // The DWG-capable filter is offered only when the FileType.DGN type is supported,
+            // The DWG-capable filter is offered only when the FileType.Dwg type is supported,
             // matching the check in CreateLoadProcedures.
-            openFileDialogNewLoadProcedure.Filter = LoadProcedureSerializer.IsSupportedType(FileType.DGN) == true
+            openFileDialogNewLoadProcedure.Filter = LoadProcedureSerializer.IsSupportedType(FileType.Dwg) == true
                                                         ? LocalizedStrings.GetString("MisaLorStudio.FilterLoadProcedureFileWithDwg")
                                                         : LocalizedStrings.GetString("MisaLorStudio.FilterLoadProcedureFileWithoutDwg");
 
@@ -4010,9 +4010,9 @@ namespace Autodesk.MisaLor.Studio.UI
                 }
             }
 
-            // DWG and DXF files are dropped when the serializer does not support the FileType.DGN
+            // DWG and DXF files are dropped when the serializer does not support the FileType.Dwg
             // type.
-            if( dwgFiles.Count > 0 && !LoadProcedureSerializer.IsSupportedType( FileType.DGN ) )
+            if( dwgFiles.Count > 0 && !LoadProcedureSerializer.IsSupportedType( FileType.Dwg ) )
             {
                 dwgFiles.Clear();
             }

@@ -132,5 +132,12 @@ namespace Autodesk.Map.IM.Config
         Basic = 76,
         // The schematics explorer, whose dialogs the schematics dialog plug-in (083) leaves alone:
         Schematics = 77,
+        // The logical network product, whose feature explorer tree holds the forms' own TreeNode (084's non-split-point workflow):
+        LogicalNetwork = 78,
+        // The hydrant product, in which the gas information workflow (131's AcquisitionWorkflows) starts nothing on a double click:
+        Hydrant = 79,
+        // The gas product and the project server, for which the gas module (131's DocumentPlugIn) adds its workflow menus:
+        Gas = 80,
+        ProjectServer = 81,
     }
 }

@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.Templates
         /// <param name="eventArgs">An array of FeatureCancelEventArgs, representing the features before commit.</param>
         /// <param name="parameters">String parameters of the rule.</param>
         [BeforeInsertUpdateFeatureRuleDef(75, "UpdateTemplateInstances_BU", "UpdateTemplateInstances_BU",
-            RuleTriggerEvent.FEATURE_INSERT | RuleTriggerEvent.FEATURE_UPDATE, RuleVersionNumber, IsDefaultRule = true, Group = GroupName)]
+            RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, RuleVersionNumber, IsDefaultRule = true, Group = GroupName)]
         public void UpdateTemplateInstances_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         { // UpdateTemplateInstances_BU
             // Built only when first needed, then reused for all features in this batch.
@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Templates
         /// <param name="eventArgs">An array of FeatureEventArgs, representing the features after commit.</param>
         /// <param name="parameters">String parameters of the rule.</param>
         [AfterInsertUpdateFeatureRuleDef(150, "UpdateTemplateInstances_AU", "UpdateTemplateInstances_AU",
-            RuleTriggerEvent.FEATURE_INSERT | RuleTriggerEvent.FEATURE_UPDATE, RuleVersionNumber, IsDefaultRule = true, Group = GroupName)]
+            RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, RuleVersionNumber, IsDefaultRule = true, Group = GroupName)]
         public void UpdateTemplateInstances_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
         { // UpdateTemplateInstances_AU
             foreach (FeatureEventArgs args in eventArgs)

@@ -256,7 +256,13 @@ namespace Autodesk.Map.IM.Data
         Relationship,
 
         ///<summary> A text line feature class (the plot feature rules (161) name it).</summary>
-        TextLine
+        TextLine,
+
+        ///<summary> An electrical point: no site geometry, so the gas acquisition workflows (131) show the geometry choice for it.</summary>
+        ElectricalPoint,
+
+        ///<summary> The menu of a feature class whatever its geometry (131's DocumentPlugIn adds its workflow entries there).</summary>
+        QuadState
     }
 
     /// <summary>

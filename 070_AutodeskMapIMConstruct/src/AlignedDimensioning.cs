@@ -49,16 +49,16 @@ namespace Autodesk.Map.IM.Construct
                 if (string.Compare(dimensionType, ALIGNED_COMPLETE, StringComparison.Ordinal) == 0 ||
                     string.Compare(dimensionType, ALIGNED_ABSCISSA_ONLY, StringComparison.Ordinal) == 0)
                 {
-                    Map.IM.Settings.Database dbSettings = new Map.IM.Settings.Database(doc.Connection, doc.ApplicationObject.UserId);
+                    Autodesk.Map.IM.Settings.Database dbSettings = new Autodesk.Map.IM.Settings.Database(doc.Connection, doc.ApplicationObject.UserId);
 
-                    double dimSettingsOffset = dbSettings.ReadDouble(THEMA_DIMENSION_SETTINGS, KEY_DIM_CONST_OFFSET_SETTINGS, Settings.Dependency.User, 0);
+                    double dimSettingsOffset = dbSettings.ReadDouble(THEMA_DIMENSION_SETTINGS, KEY_DIM_CONST_OFFSET_SETTINGS, Autodesk.Map.IM.Settings.Dependency.CurrentUser, 0);
 
                     // A stored per-user offset of zero counts as unset, so the user is asked to
                     // pick an offset point instead.
                     if (dimSettingsOffset != 0.0)
                         listOfOffsets.Add(dimSettingsOffset);
                     else
-                        if (SelectOffsetPoint(mapOperations) != MapOperations.SelectResultType.Normal)
+                        if (SelectOffsetPoint(mapOperations) != SelectionResult.ValidSelection)
                         return;
                 }
 

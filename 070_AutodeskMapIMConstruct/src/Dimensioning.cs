@@ -190,11 +190,11 @@ namespace Autodesk.Map.IM.Construct
                                                         listOfOffsets.ToArray()
                                                        );
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // HandleException decides whether the error is shown to the user; only when it
                 // declines is the exception rethrown.
-                if (!doc.HandleException(e, Properties.Resources.Construct))
+                if (!e.HandleException(doc, Properties.Resources.Construct))
                 {
                     throw;
                 }
@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Construct
 
                 // Only line children are descended into; points found directly under the dimension
                 // are collected but not walked further.
-                if (dimFc.Type == FeatureClassType.Line)
+                if (dimFc.Type == FeatureClassType.LineString)
                 {
                     IList<FeatureClass> labFcList = dimFc.ChildFeatureClasses;
                     foreach (FeatureClass labFc in labFcList)

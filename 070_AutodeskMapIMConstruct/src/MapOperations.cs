@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Construct {
 	using IBoundingBoxable = Autodesk.Map.IM.SpaceGeometry.IBoundingBoxable;
 	using Tolerance = Autodesk.Map.IM.PlaneGeometry.Tolerance;
 
-	public class MapOperations : IDisposable {
+	public partial class MapOperations : IDisposable {
 		public MapOperations( Document document ) : this( document, double.NaN ) {
 		}
 
@@ -203,17 +203,17 @@ namespace Autodesk.Map.IM.Construct {
 					foreach ( KeyValuePair<FeatureClass,System.Collections.Generic.ICollection<long>> item in points ) {
 						item.Key.DeleteFeatures( item.Value );
 					}
-				} catch ( Exception ex ) {
+				} catch ( System.Exception ex ) {
 					// Errors the handler cannot report are rethrown. Reportable ones are shown
 					// only once per instance, and every later reportable error is swallowed
 					// without a message.
 					CanHandleExceptionResult result = ex.CanHandleException( _document.Connection );
-					if ( !result.Response.Test( Response.Report ) ) {
+					if ( !result.Response.Test( Response.ShowMessageBox ) ) {
 						throw;
 					}
 					if ( !_exceptionHandled ) {
 						_exceptionHandled = true;
-						string message = result.GetMessageFor( Response.Report );
+						string message = result.GetMessageFor( Response.ShowMessageBox );
 						_document.ApplicationObject.ShowErrorMessage( ex, Resources.Construct, message );
 					}
 				} finally {
@@ -249,18 +249,18 @@ namespace Autodesk.Map.IM.Construct {
 							}
 							fc.DeleteFeatures( fidArray );
 						}
-						if ( _keyToFeatures.Contains( key ) ) {
+						if ( _keyToFeatures.ContainsKey( key ) ) {
 							_keyToFeatures.Remove( key );
 						}
 						_keyToValue.Remove( key );
-					} catch ( Exception ex ) {
+					} catch ( System.Exception ex ) {
 						CanHandleExceptionResult result = ex.CanHandleException( _document.Connection );
-						if ( !result.Response.Test( Response.Report ) ) {
+						if ( !result.Response.Test( Response.ShowMessageBox ) ) {
 							throw;
 						}
 						if ( !_exceptionHandled ) {
 							_exceptionHandled = true;
-							string message = result.GetMessageFor( Response.Report );
+							string message = result.GetMessageFor( Response.ShowMessageBox );
 							_document.ApplicationObject.ShowErrorMessage( ex, Resources.Construct, message );
 						}
 					}
@@ -290,7 +290,7 @@ namespace Autodesk.Map.IM.Construct {
 							}
 							fc.DeleteFeatures( fidArray );
 						}
-						if ( _keyToFeatures.Contains( key ) ) {
+						if ( _keyToFeatures.ContainsKey( key ) ) {
 							if ( _keyToFeatures.ValueCountOfKey( key ) == 0 ) {
 								_keyToFeatures.Remove( key );
 								_keyToValue.Remove( key );
@@ -298,14 +298,14 @@ namespace Autodesk.Map.IM.Construct {
 						} else {
 							_keyToValue.Remove( key );
 						}
-					} catch ( Exception ex ) {
+					} catch ( System.Exception ex ) {
 						CanHandleExceptionResult result = ex.CanHandleException( _document.Connection );
-						if ( !result.Response.Test( Response.Report ) ) {
+						if ( !result.Response.Test( Response.ShowMessageBox ) ) {
 							throw;
 						}
 						if ( !_exceptionHandled ) {
 							_exceptionHandled = true;
-							string message = result.GetMessageFor( Response.Report );
+							string message = result.GetMessageFor( Response.ShowMessageBox );
 							_document.ApplicationObject.ShowErrorMessage( ex, Resources.Construct, message );
 						}
 					}
@@ -336,7 +336,7 @@ namespace Autodesk.Map.IM.Construct {
 			feature.Attributes[ "FID_PARENT" ].Value = MainFeature.FID;
 			// Converted with ToAzimuth in the connection's angular unit, using a π/2 offset,
 			// before being stored in ORIENTATION.
-			orientation = orientation.ToAzimuth( TBConnection.GetUnit( Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Angular ), Math.PI / 2.0 );
+			orientation = Conversion.ToAzimuth( orientation, TBConnection.GetUnit( Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Angle ), Math.PI / 2.0 );
 			feature.Attributes[ "ORIENTATION" ].Value = orientation;
 			StoreFeature( key, feature );
 		}
@@ -380,14 +380,14 @@ namespace Autodesk.Map.IM.Construct {
 				if ( !_keyToValue.Contains( key ) ) {
 					_keyToValue.Add( key, f.Geometry );
 				}
-			} catch ( Exception ex ) {
+			} catch ( System.Exception ex ) {
 				CanHandleExceptionResult result = ex.CanHandleException( _document.Connection );
-				if ( !result.Response.Test( Response.Report ) ) {
+				if ( !result.Response.Test( Response.ShowMessageBox ) ) {
 					throw;
 				}
 				if ( !_exceptionHandled ) {
 					_exceptionHandled = true;
-					string message = result.GetMessageFor( Response.Report );
+					string message = result.GetMessageFor( Response.ShowMessageBox );
 					_document.ApplicationObject.ShowErrorMessage( ex, Resources.Construct, message );
 				}
 			}
@@ -411,8 +411,8 @@ namespace Autodesk.Map.IM.Construct {
 		public void DrawLine( Point3D start, Point3D end, string desc, object key, IList features ) {
 			Feature feature = GetFeature( LineFeatureClass, features );
 			LinePoint[] lps = new LinePoint[ 2 ];
-			lps[ 0 ] = new LinePoint( start.X, start.Y, start.Z, Interpretations.Normal );
-			lps[ 1 ] = new LinePoint( end.X, end.Y, end.Z, Interpretations.Normal );
+			lps[ 0 ] = new LinePoint( start.X, start.Y, start.Z, Interpretations.Straight );
+			lps[ 1 ] = new LinePoint( end.X, end.Y, end.Z, Interpretations.Straight );
 			feature.Geometry = new Autodesk.Map.IM.Graphic.LineString( lps );
 			feature.Attributes[ "FID_PARENT" ].Value = MainFeature.FID;
 			feature.Attributes[ "DESCRIPTION" ].Value = desc;
@@ -467,9 +467,9 @@ namespace Autodesk.Map.IM.Construct {
 		internal void DrawArc( Autodesk.Map.IM.Math.Arc arc, string desc, object key, IList features ) {
 			Feature feature = GetFeature( LineFeatureClass, features );
 			var lPoints = new LinePoint[ 3 ];
-			lPoints[ 0 ] = new LinePoint( arc.StartPoint.X, arc.StartPoint.Y, Interpretations.ArcStart );
+			lPoints[ 0 ] = new LinePoint( arc.StartPoint.X, arc.StartPoint.Y, Interpretations.ArcBegin );
 			AddToBoundingBox( new Autodesk.Map.IM.SpaceGeometry.Point3D( lPoints[ 0 ].X, lPoints[ 0 ].Y, lPoints[ 0 ].Z ) );
-			lPoints[ 1 ] = new LinePoint( arc.MidPoint.X, arc.MidPoint.Y, Interpretations.ArcMid );
+			lPoints[ 1 ] = new LinePoint( arc.MidPoint.X, arc.MidPoint.Y, Interpretations.ArcMidpoint );
 			AddToBoundingBox( new Autodesk.Map.IM.SpaceGeometry.Point3D( lPoints[ 1 ].X, lPoints[ 1 ].Y, lPoints[ 1 ].Z ) );
 			lPoints[ 2 ] = new LinePoint( arc.EndPoint.X, arc.EndPoint.Y, Interpretations.ArcEnd );
 			AddToBoundingBox( new Autodesk.Map.IM.SpaceGeometry.Point3D( lPoints[ 2 ].X, lPoints[ 2 ].Y, lPoints[ 2 ].Z ) );
@@ -485,17 +485,17 @@ namespace Autodesk.Map.IM.Construct {
 				Vector3D vector = new Vector3D( center, arc.StartPoint );
 				for ( int i = 0; i < 5; ++i ) {
 					Point3D point1 = new Point3D( center, vector );
-					Interpretations interpretation = Interpretations.Normal;
+					Interpretations interpretation = Interpretations.Straight;
 					switch ( i ) {
 					case 4:
 						interpretation = Interpretations.ArcEnd;
 						break;
 					case 0:
 					case 2:
-						interpretation = Interpretations.ArcStart;
+						interpretation = Interpretations.ArcBegin;
 						break;
 					default:
-						interpretation = Interpretations.ArcMid;
+						interpretation = Interpretations.ArcMidpoint;
 						break;
 					}
 					lPoints[ i ] = new LinePoint( point1.X, point1.Y, interpretation );
@@ -558,18 +558,18 @@ namespace Autodesk.Map.IM.Construct {
 						Autodesk.Map.IM.PlaneGeometry.Point2D p1_2 = l2.PointAt( length2 );
 						Point3D point2 = new Point3D( p1_2.X, p1_2.Y, 0 );
 						Autodesk.Map.IM.PlaneGeometry.Vector2D v2d = l2.VectorAt( length2 );
-						Vector3D vector = new Vector3D( v2d.X, v2d.Y, 0 );
+						Vector3D vector = new Vector3D( v2d.X, v2d.Y, 0.0 );
 						//Pfeilspitze einzeichnen
-						DrawMarker( point2, ( new Vector3D( 1, 0, 0 ) ).Angle( vector, UnitOfAngle.Radiant, false ), key, features );
+						DrawMarker( point2, ( new Vector3D( 1.0, 0.0, 0.0 ) ).Angle( vector, UnitOfAngle.Radians, false ), key, features );
 					} else {
 						Line3D l2 = ls.ToLine3D();
 						double length2 = l2.CalculateLength() * 0.5;
 						Autodesk.Map.IM.SpaceGeometry.Point3D p3 = l2.PointAt( length2 );
 						Point3D point2 = new Point3D( p3.X, p3.Y, p3.Z );
 						Autodesk.Map.IM.SpaceGeometry.Vector3D p1_1 = l2.VectorAt( length2 );
-						Vector3D vector = new Vector3D( p1_1.X, p1_1.Y, 0 );
+						Vector3D vector = new Vector3D( p1_1.X, p1_1.Y, 0.0 );
 						//Pfeilspitze einzeichnen
-						DrawMarker( point2, ( new Vector3D( 1, 0, 0 ) ).Angle( vector, UnitOfAngle.Radiant, false ), key, features );
+						DrawMarker( point2, ( new Vector3D( 1.0, 0.0, 0.0 ) ).Angle( vector, UnitOfAngle.Radians, false ), key, features );
 					}
 				}
 			}
@@ -702,10 +702,10 @@ namespace Autodesk.Map.IM.Construct {
 					}
 					// Shifted endpoints within the point class tolerance of e's endpoints are not
 					// drawn again, so no second point lands on one already drawn under keyE.
-					if ( !( shifted is Element.Point ) && shifted.P1.IsDefined() && !e.P1.Tolerance2DEquals( shifted.P1, PointFeatureClass.Tolerance ) ) {
+					if ( !( shifted is Element.Point ) && shifted.P1.IsDefined() && !Point3D.Tolerance2DEquals( e.P1, shifted.P1, PointFeatureClass.Tolerance ) ) {
 						DrawPoint( shifted.P1, descSP1, keyShifted, features );
 					}
-					if ( shifted.P2.IsDefined() && !e.P2.Tolerance2DEquals( shifted.P2, PointFeatureClass.Tolerance ) ) {
+					if ( shifted.P2.IsDefined() && !Point3D.Tolerance2DEquals( e.P2, shifted.P2, PointFeatureClass.Tolerance ) ) {
 						DrawPoint( shifted.P2, descSP2, keyShifted, features );
 					}
 					DrawElement( shifted, descS, marker, keyShifted, features );
@@ -892,11 +892,11 @@ namespace Autodesk.Map.IM.Construct {
 					if ( _disposed ) {
 						break;
 					}
-					if ( maprest.Status == MapPromptStatus.OK_Pick ) {
+					if ( maprest.Status == MapPromptStatus.OK ) {
 						picked = true;
 						break;
 					}
-					if ( maprest.Status != MapPromptStatus.Invalid_Feature_NotPartOfIndustryDataModel ) {
+					if ( maprest.Status != MapPromptStatus.Other ) {
 						break;
 					}
 					Document.ApplicationObject.MessageBox( Resources.SelectedFeatureNotPartOfIndustryDataModel );
@@ -961,11 +961,11 @@ namespace Autodesk.Map.IM.Construct {
 					if ( _disposed ) {
 						break;
 					}
-					if ( maprest.Status == MapPromptStatus.OK_Pick ) {
+					if ( maprest.Status == MapPromptStatus.OK ) {
 						picked = true;
 						break;
 					}
-					if ( maprest.Status != MapPromptStatus.Invalid_Feature_NotPartOfIndustryDataModel ) {
+					if ( maprest.Status != MapPromptStatus.Other ) {
 						break;
 					}
 					Document.ApplicationObject.MessageBox( Resources.SelectedFeatureNotPartOfIndustryDataModel );
@@ -1019,10 +1019,10 @@ namespace Autodesk.Map.IM.Construct {
 				if ( prev != SelectOperation.None ) {
 					throw new SelectOperationUnderwayException( ConvertToString( prev ) );
 				}
-				Autodesk.Map.IM.Graphic.Point point = MapLogic.GetPoint( prompt, ref promptState );
+				Autodesk.Map.IM.Graphic.Point point = MapLogic.GetPoint( prompt, out promptState );
 				// Only a user abort sets aborted. Disposal or a null point still return the NaN
 				// point, with aborted false.
-				aborted = ( promptState == MapPromptStatus.Abort_User );
+				aborted = ( promptState == MapPromptStatus.Cancel );
 				if ( !_disposed ) {
 					MapLogic.UnhighlightFeatures();
 				}
@@ -1051,7 +1051,7 @@ namespace Autodesk.Map.IM.Construct {
 				// DrawingCenter.
 				Point3D drawingCenter = from != null && from.IsDefined() ? from : DrawingCenter;
 				double result = 0;
-				bool aborted = MapLogic.GetDistance( prompt, new Autodesk.Map.IM.Graphic.Point( drawingCenter.X, drawingCenter.Y, drawingCenter.Z ), ref result );
+				bool aborted = MapLogic.GetDistance( prompt, new Autodesk.Map.IM.Graphic.Point( drawingCenter.X, drawingCenter.Y, drawingCenter.Z ), out result );
 				if ( !_disposed ) {
 					MapLogic.UnhighlightFeatures();
 				}
@@ -1080,7 +1080,7 @@ namespace Autodesk.Map.IM.Construct {
 				// The orientation is taken at from when it is defined, otherwise at DrawingCenter.
 				Point3D drawingCenter = from.IsDefined() ? from : DrawingCenter;
 				double result = 0;
-				bool aborted = MapLogic.GetOrientation( prompt, new Autodesk.Map.IM.Graphic.Point( drawingCenter.X, drawingCenter.Y, drawingCenter.Z ), ref result );
+				bool aborted = MapLogic.GetOrientation( prompt, new Autodesk.Map.IM.Graphic.Point( drawingCenter.X, drawingCenter.Y, drawingCenter.Z ), out result );
 				if ( !_disposed ) {
 					MapLogic.UnhighlightFeatures();
 				}
@@ -1089,7 +1089,7 @@ namespace Autodesk.Map.IM.Construct {
 				}
 				// Converted with FromAzimuth in RadPlane, using the same π/2 offset that
 				// DrawMarker passes to ToAzimuth.
-				result = Conversion.FromAzimuth( result, MeasuringUnit.RadPlane, Math.PI / 2 );
+				result = Conversion.FromAzimuth( result, MeasuringUnit.RadianCounterClockwise, Math.PI / 2 );
 				return result;
 			} finally {
 				if ( _disposed && prev == SelectOperation.None ) {
@@ -1150,7 +1150,8 @@ namespace Autodesk.Map.IM.Construct {
 		/// Plane boxes are lifted into a 3D box before merging.
 		/// </summary>
 		private void AddToBoundingBox( Autodesk.Map.IM.PlaneGeometry.IBoundingBoxable item ) {
-			MutableBoundingBox3D<object> mfb3d = new MutableBoundingBox3D<object>( item.CalculateBoundingBox(), null );
+			Autodesk.Map.IM.PlaneGeometry.IBoundingBox planeBox = item.CalculateBoundingBox();
+			MutableBoundingBox3D<object> mfb3d = new MutableBoundingBox3D<object>( planeBox.MinX, planeBox.MinY, 0, planeBox.MaxX, planeBox.MaxY, 0, null );
 			if ( _box == null ) {
 				_box = mfb3d;
 			} else {

@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Construct
     /// <summary>
     /// OrthogonalDimension provides create and modify methods for an orthogonal dimension.
     /// </summary>
-    public class OrthogonalDimension : AbstractDimension
+    public partial class OrthogonalDimension : AbstractDimension
     {
         /// <summary>
         /// Points that define the offset of the dimension line.
@@ -80,11 +80,11 @@ namespace Autodesk.Map.IM.Construct
             double azimuth = Calculations.Azimuth(
                 new Math.Point3D(this.startPoint.X, this.startPoint.Y, this.startPoint.Z),
                 new Math.Point3D(this.endPoint.X, this.endPoint.Y, this.endPoint.Z),
-                Calculations.UnitOfAngle.Radian);
+                Calculations.UnitOfAngle.Radians);
 
             // The baseline azimuth plus a quarter turn gives the ordinate direction. Every point
             // angle below is derived from this value in document units.
-            var mathOrientation = new MathOrientation(azimuth + (Constants.PI / 2d), false);
+            var mathOrientation = new MathOrientation(azimuth + (System.Math.PI / 2d), false);
             DocumentOrientation docOrientation =
                 DocumentOrientation.FromMathOrientation(this.DimensionFeatureClass.Connection, mathOrientation);
             double azimuthOrdinate = docOrientation.Value;
@@ -170,8 +170,8 @@ namespace Autodesk.Map.IM.Construct
             double azimuth = Calculations.Azimuth(
                 new Math.Point3D(this.startPoint.X, this.startPoint.Y, this.startPoint.Z),
                 new Math.Point3D(this.endPoint.X, this.endPoint.Y, this.endPoint.Z),
-                Calculations.UnitOfAngle.Radian);
-            var mathOrientation = new MathOrientation(azimuth + (Constants.PI / 2d), false);
+                Calculations.UnitOfAngle.Radians);
+            var mathOrientation = new MathOrientation(azimuth + (System.Math.PI / 2d), false);
             DocumentOrientation docOrientation =
                 DocumentOrientation.FromMathOrientation(this.DimensionFeatureClass.Connection, mathOrientation);
             double azimuthOrdinate = docOrientation.Value;
@@ -481,13 +481,13 @@ namespace Autodesk.Map.IM.Construct
         /// </returns>
         private static bool IsAngleUnitClockwise(MeasuringUnit angleUnit)
         {
-            // Only the three named clockwise degree units count as clockwise. Every other unit,
-            // including gon, is treated as counter-clockwise.
+            // Only the three clockwise angle units count as clockwise. Every other unit is
+            // treated as counter-clockwise.
             switch (angleUnit)
             {
-                case MeasuringUnit.DegreeMinuteSecondClockwise:
-                case MeasuringUnit.DegreeMinuteClockwise:
-                case MeasuringUnit.DecimalDegreeClockwise:
+                case MeasuringUnit.DegreeClockwise:
+                case MeasuringUnit.GonClockwise:
+                case MeasuringUnit.RadianClockwise:
                     return true;
 
                 default:
@@ -537,7 +537,7 @@ namespace Autodesk.Map.IM.Construct
                 IEnumerable<Record> records = new Query()
                                                    .Select(fidField, orientationField, horizontalAlignmentField, verticalAlignmentField, definitionIdField)
                                                    .From(table)
-                                                   .Where(fidParentField == ordinateFID && splitConditionByLabelDefinitionId)
+                                                   .Where(fidParentField == ordinateFID & splitConditionByLabelDefinitionId)
                                                    .Execute(connection);
 
                 // rotate labels aligned paralelly on ordinate start side to not readable label orientation

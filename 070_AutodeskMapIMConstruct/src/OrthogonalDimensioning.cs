@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Construct
                 // An empty pick repeats the prompt; only a valid pick or an abort leaves the loop.
                 do
                     result = SelectOffsetPoint(mapOps);
-                while (result == SelectionResult.NoSelection);
+                while (result == SelectionResult.Skipped);
 
                 if (result == SelectionResult.Aborted)
                     return;
@@ -80,10 +80,10 @@ namespace Autodesk.Map.IM.Construct
                 dimensionFeature = mapOps.SelectFeature(Resources.SelectExistingAbscissa, out index, out aborted);
                 if ((dimensionFeature != null) && ((dimensionFeature.Geometry as LineString) != null))
                 {
-                    // Only features whose class has a boundary-type parent class count as
+                    // Only features whose class has a dimension-type parent class count as
                     // dimension features here.
                     if ((dimensionFeature.FeatureClass.ParentFeatureClass == null) ||
-                        (dimensionFeature.FeatureClass.ParentFeatureClass.Type.CompareTo(FeatureClassType.Boundary) != 0))
+                        (dimensionFeature.FeatureClass.ParentFeatureClass.Type.CompareTo(FeatureClassType.Dimension) != 0))
                     {
                         doc.ApplicationObject.MessageBox(Resources.NoDimensionFeatureSelected);
                         return;
@@ -106,8 +106,8 @@ namespace Autodesk.Map.IM.Construct
 
                     // Z is forced to 0, so the rebuilt line always lies in the plane whatever
                     // height the stored points had.
-                    StartPoint = new Point3D(startPoint.X, startPoint.Y, 0);
-                    EndPoint = new Point3D(endPoint.X, endPoint.Y, 0);
+                    StartPoint = new Autodesk.Map.IM.Math.Point3D(startPoint.X, startPoint.Y, 0);
+                    EndPoint = new Autodesk.Map.IM.Math.Point3D(endPoint.X, endPoint.Y, 0);
 
                     var baseSourceCoordinates = new double[parentFeatureClass.Dimensions];
                     var startSourceCoordinates = new double[parentFeatureClass.Dimensions];
@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.Construct
                     SelectionResult result;
                     do
                         result = SelectOffsetPoint(mapOps);
-                    while (result == SelectionResult.NoSelection);
+                    while (result == SelectionResult.Skipped);
 
                     if (result == SelectionResult.Aborted)
                         return;
@@ -242,8 +242,8 @@ namespace Autodesk.Map.IM.Construct
         {
             Feature embeddedFeature;
             LineString dimLine = new LineString();
-            dimLine.Add(new LinePoint(StartPoint.X, StartPoint.Y, 0));
-            dimLine.Add(new LinePoint(EndPoint.X, EndPoint.Y, 0));
+            dimLine.Add(new LinePoint(StartPoint.X, StartPoint.Y, 0.0));
+            dimLine.Add(new LinePoint(EndPoint.X, EndPoint.Y, 0.0));
             var line3D = dimLine.ToLine3D();
 
             do

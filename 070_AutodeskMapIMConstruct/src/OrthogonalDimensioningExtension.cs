@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Construct
                 SelectionResult result;
                 do
                     result = SelectOffsetPoint(mapOps);
-                while (result == SelectionResult.NoSelection);
+                while (result == SelectionResult.Skipped);
 
                 if (result == SelectionResult.Aborted)
                     return;

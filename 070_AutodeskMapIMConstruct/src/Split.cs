@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Construct
                 Line2D ln = ls.ToLine2D();
                 // Only X and Y are used, so the point's Z plays no part in a two-dimensional
                 // split.
-                Point2D pnt = new Point2D(point.X, point.Y);
+                Autodesk.Map.IM.PlaneGeometry.Point2D pnt = new Autodesk.Map.IM.PlaneGeometry.Point2D(point.X, point.Y);
                 Line2D[] lns = ln.GetSplit(pnt, tol) as Line2D[];
                 // Only the first two parts are read. The "as" casts give null when the split or
                 // the built geometry is not of the expected type.

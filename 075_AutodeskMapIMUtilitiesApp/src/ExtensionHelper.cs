@@ -475,7 +475,7 @@ namespace Autodesk.Map.IM.Utilities.App
         }
     }
 
-    public static class UtilityLineExtensions
+    public static partial class UtilityLineExtensions
     {
         private static void ReplaceAttributesAfterSplit([JetBrains.Annotations.NotNull] this UtilityLine lineToSplit, [JetBrains.Annotations.NotNull] UtilityLine newLine1, [JetBrains.Annotations.NotNull] UtilityLine newLine2, Utilities.App.FeatureRules.GeometryFeatureRules geomRules)
         {

@@ -53,16 +53,17 @@ namespace Autodesk.Map.IM.Utilities.App
 
                 try
                 {
+#if UTILITY_FEATURE_RULES // the rule sets live in FeatureRules/UtilityPoint/LineFeatureRules.cs, still out (see the csproj); until they come in no rule reads them
                     // SuppressMode is a flag set, so each suppression is tested on its own and
                     // several can apply at once.
-                    if ((SuppressMode.NoSoftSplit & suppressMode) == SuppressMode.NoSoftSplit)
+                    if ((SuppressMode.NoAutoSplit & suppressMode) == SuppressMode.NoAutoSplit)
                     {
                         // Which set is used depends on the feature type. Points go into the
                         // no-auto-soft-split set, and lines go into the no-split-at-vertices set.
                         // Any other type adds nothing here.
                         switch (geomFeature.FeatureClass.Type)
                         {
-                            case Autodesk.Map.IM.Data.FeatureClassType.UFC_POINT:
+                            case Autodesk.Map.IM.Data.FeatureClassType.Point:
                                 FeatureRules.UtilityPointFeatureRules pointRules = FeatureRules.UtilityPointFeatureRules.GetInstance(document.Connection);
                                 if (pointRules != null)
                                 {
@@ -70,7 +71,7 @@ namespace Autodesk.Map.IM.Utilities.App
                                 }
 
                                 break;
-                            case Autodesk.Map.IM.Data.FeatureClassType.UFC_LINE:
+                            case Autodesk.Map.IM.Data.FeatureClassType.LineString:
                                 FeatureRules.UtilityLineFeatureRules lineRules1 = FeatureRules.UtilityLineFeatureRules.GetInstance(document.Connection);
                                 if (lineRules1 != null)
                                 {
@@ -83,9 +84,9 @@ namespace Autodesk.Map.IM.Utilities.App
 
                     // This applies only to lines, and only when the caller asked not to create
                     // start and end points for the new line.
-                    if ((SuppressMode.NoConnectedNoStart & suppressMode) == SuppressMode.NoConnectedNoStart)
+                    if ((SuppressMode.NoStartEndPointCreation & suppressMode) == SuppressMode.NoStartEndPointCreation)
                     {
-                        if (geomFeature.FeatureClass.Type == Autodesk.Map.IM.Data.FeatureClassType.UFC_LINE)
+                        if (geomFeature.FeatureClass.Type == Autodesk.Map.IM.Data.FeatureClassType.LineString)
                         {
                             FeatureRules.UtilityLineFeatureRules lineRules2 = FeatureRules.UtilityLineFeatureRules.GetInstance(document.Connection);
                             if (lineRules2 != null)
@@ -94,6 +95,7 @@ namespace Autodesk.Map.IM.Utilities.App
                             }
                         }
                     }
+#endif
 
                     // The sets are locked while they change because the rule instances come from
                     // GetInstance per connection, which other code may share.
@@ -198,7 +200,7 @@ namespace Autodesk.Map.IM.Utilities.App
         /// </summary>
         public static UtilityFeature Digitize(this UtilityFeatureClass ufc, Autodesk.Map.IM.Forms.Document document)
         {
-            UtilityFeature[] utilityFeatures = UtilityFeatureClassExtensions.Digitize(ufc, document, false, SuppressMode.NoSuppression);
+            UtilityFeature[] utilityFeatures = UtilityFeatureClassExtensions.Digitize(ufc, document, false, SuppressMode.None);
             if (utilityFeatures.Length == 0)
             {
                 return null;
@@ -220,7 +222,7 @@ namespace Autodesk.Map.IM.Utilities.App
 
         public static UtilityFeature[] DigitizeMultiple(this UtilityFeatureClass ufc, Autodesk.Map.IM.Forms.Document document)
         {
-            return UtilityFeatureClassExtensions.Digitize(ufc, document, true, SuppressMode.NoSuppression);
+            return UtilityFeatureClassExtensions.Digitize(ufc, document, true, SuppressMode.None);
         }
 
         /// <summary>
@@ -278,7 +280,7 @@ namespace Autodesk.Map.IM.Utilities.App
             }
 
             // The multi-digitize path opens one form showing all new attribute FIDs together.
-            UtilityFeature[] digitizedFeatures = UtilityFeatureClassExtensions.Digitize(ufc, document, true, SuppressMode.NoSuppression);
+            UtilityFeature[] digitizedFeatures = UtilityFeatureClassExtensions.Digitize(ufc, document, true, SuppressMode.None);
             if (digitizedFeatures.Length == 0)
             {
                 return digitizedFeatures;

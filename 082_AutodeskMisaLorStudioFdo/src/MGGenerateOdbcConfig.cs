@@ -114,7 +114,7 @@ namespace Autodesk.MisaLor.Studio.Fdo
     /// <summary>
     /// Configuration for initializing an ODBC connection
     /// </summary>
-    public class OdbcConfiguration
+    public partial class OdbcConfiguration
     {
         private string schemaName;
         /// <summary>

@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Intersection
 		}
 
 		/// <summary>
-		/// Returns true when the checks should go ahead. Under OMF there is no prompt and the
+		/// Returns true when the checks should go ahead. Under the web product there is no prompt and the
 		/// answer is always true; otherwise the user confirms with Yes, and the message depends on
 		/// whether the job has any perimeter.
 		/// </summary>
@@ -158,7 +158,7 @@ namespace Autodesk.Map.IM.Intersection
 		{
 			bool cancel = true;
 			
-      if (ProductInfo.CurrentlyRunning != Product.OMF)
+      if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				JobPerimeter[] jobPerimeters = job.GetJobPerimeters();
 
@@ -250,7 +250,7 @@ namespace Autodesk.Map.IM.Intersection
 				{
           // The ID of the last deleted job is stored as a per-user setting under
           // JOB_DELETE/LAST_DELETE_JOB.
-          this.TBConnection.GetDocument().Settings.Write(SETTINGS_THEMA, SETTINGS_KEY, Dependency.User, e.Job.ID.ToString());
+          this.TBConnection.GetDocument().Settings.Write(SETTINGS_THEMA, SETTINGS_KEY, Dependency.CurrentUser, e.Job.ID.ToString());
 
 					foreach (List<FeatureClass> featureClasses in jobDeleteData.ListOfFeatureClasses)
 					{
@@ -408,10 +408,10 @@ namespace Autodesk.Map.IM.Intersection
 
 		private void ExecuteIntersections(IEnumerable<Intersection> intersections, Job currentJob)
 		{
-      // Under OMF with an active web interaction, the checks run directly. Otherwise they are
+      // Under the web product with an active web interaction, the checks run directly. Otherwise they are
       // queued through Interaction, and the arguments are packed into object[2] and unpacked in
       // ExecuteIntersections_Interaction.
-      if (ProductInfo.CurrentlyRunning == Product.OMF && TBConnection.GetDocument().ApplicationObject.Web.IsInteractionActive)
+      if (ProductInfo.CurrentlyRunning == Product.Web && TBConnection.GetDocument().ApplicationObject.Web.IsInteractionActive)
 			{
 				DoExecuteIntersections(intersections, currentJob);
 				return;
@@ -497,9 +497,9 @@ namespace Autodesk.Map.IM.Intersection
 			        // Intersection not executed for intersection jobs based on different job topics
 			        bool confirmModifiedFeatures = false;
 			        
-              // Under OMF confirmModifiedFeatures stays false, so empty checks of other jobs are
+              // Under the web product confirmModifiedFeatures stays false, so empty checks of other jobs are
               // always skipped.
-              if (ProductInfo.CurrentlyRunning != Product.OMF)
+              if (ProductInfo.CurrentlyRunning != Product.Web)
               {
                 confirmModifiedFeatures = this.TBConnection.GetDocument().ApplicationObject.ConfirmBox(string.Format(Resources.msgNoModifiedFeatures, primaryJobName, secondaryJobName, intersection.Caption, currentJob.Name), Resources.IntersectionTitle);
               }
@@ -660,17 +660,17 @@ namespace Autodesk.Map.IM.Intersection
 				{
 					switch (conflictFeature.Feature.JobInfo.GetOperation())
 					{
-						case Feature.JobFeatureInfo.JobInfoOperation.Delete:
+						case Feature.JobFeatureInfo.JobInfoOperation.Deleted:
 							modifiedOrDeletedHistory.ModifiedOrDeletedFeatures.PutValue(conflictFeature.FeatureClass.ID, conflictFeature.Feature.FID);
 							hasDeletedFeatures = true;
 							break;
-						case Feature.JobFeatureInfo.JobInfoOperation.Create:
+						case Feature.JobFeatureInfo.JobInfoOperation.Inserted:
 							if (!featureList.Contains(conflictFeature.Feature.FID))
 							{
 								featureList.Add(conflictFeature.Feature);
 							}
 							break;
-						case Feature.JobFeatureInfo.JobInfoOperation.Modify:
+						case Feature.JobFeatureInfo.JobInfoOperation.Updated:
 							modifiedOrDeletedHistory.ModifiedOrDeletedFeatures.PutValue(conflictFeature.FeatureClass.ID, conflictFeature.Feature.FID);
 							if (!featureList.Contains(conflictFeature.Feature.FID))
 							{
@@ -758,7 +758,7 @@ namespace Autodesk.Map.IM.Intersection
 
 				foreach (Topology topology in TBConnection.Topologies)
 				{
-					if (topology is AreaTopology && topology.FeatureClasses.Contains(intersection.PrimaryFeatureClass))
+					if (topology is Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology && topology.FeatureClasses.Contains(intersection.PrimaryFeatureClass))
 					{
 						if (topoId == -1)
 						{
@@ -772,7 +772,7 @@ namespace Autodesk.Map.IM.Intersection
 					}
 				}
 
-				var perimeter = jobPerimeters.Where(p => p.JobID == job.ID && p.JobPerimeterType.Type == PerimeterType.Area && p.TopologyID == topoId).FirstOrDefault();
+				var perimeter = jobPerimeters.Where(p => p.JobID == job.ID && p.JobPerimeterType.Type == PerimeterType.Default && p.TopologyID == topoId).FirstOrDefault();
 
 				if (perimeter != null)
 				{

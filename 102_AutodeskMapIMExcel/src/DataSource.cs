@@ -52,7 +52,7 @@ namespace Autodesk.Map.IM.Excel
             // Restores the saved setting, then regenerates once from the modification log, but
             // only if the map's data is valid.
             mDocument.Map.AutoRegenerate = mOldAutoRegenerate;
-            if (mDocument.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.Data))
+            if (mDocument.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))
             {
                 mDocument.Map.RegenenerateFromModificationLog();
             }

@@ -8,7 +8,6 @@ using Microsoft.VisualBasic;
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using static Autodesk.Map.IM.Forms.Global;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Excel;
@@ -250,7 +249,7 @@ internal class ExcelImport
                                         // Long attributes stored as Real columns are parsed as
                                         // double. All others are parsed as long, and both are then
                                         // assigned as double.
-                                        if (attribute.DbDataType == Autodesk.Map.IM.Data.Provider.DbDataType.Real)
+                                        if (attribute.DbDataType == Autodesk.Map.IM.Data.Provider.DbDataType.Double)
                                         {
                                             num8 = double.Parse(text3);
                                             attribute.Value = num8;

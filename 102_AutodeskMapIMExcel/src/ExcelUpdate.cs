@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using static Autodesk.Map.IM.Forms.Global;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Excel;
@@ -41,8 +40,8 @@ internal class ExcelUpdate
     {
         dialog = dialogItem;
         application = dialog.ApplicationObject;
-        // Under Uberasys the update starts without asking for confirmation.
-        if (ProductInfo.CurrentlyRunning == Product.Uberasys)
+        // Under Batch the update starts without asking for confirmation.
+        if (ProductInfo.CurrentlyRunning == Product.Batch)
             statusBar.Run();
         else if (MessageBox.Show(Autodesk.Map.IM.Excel.Properties.Resources.qUpdateExistingRecords, Autodesk.Map.IM.Excel.Properties.Resources.sExcelUpdate, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             statusBar.Run();
@@ -310,7 +309,7 @@ internal class ExcelUpdate
                                     // A selector condition must match at most one record. If a
                                     // second match appears, flag is cleared. Zero matches leaves
                                     // row null and the sheet row is skipped.
-                                    IEnumerable<Feature> features = featureClass.GetFeatures(refresh: true, condition);
+                                    IEnumerable<Feature> features = featureClass.GetFeatures(condition);
                                     foreach (Feature current3 in features)
                                     {
                                         if (feature != null)

@@ -21,11 +21,11 @@ namespace Autodesk.Map.IM.JobManager
         private void DocumentPlugIn_Load(object sender, EventArgs e)
         {
             bool jobSettingOk;
-            // The configuration check runs only while DA is the running product, so inside this
-            // branch the Topobase branch below is not reached.
-            if (ProductInfo.CurrentlyRunning == Product.DA && !this.Document.Connection.CheckJobConfiguration(out jobSettingOk))
+            // The configuration check runs only while the desktop client is the running product, so inside this
+            // branch the CAD host branch below is not reached.
+            if (ProductInfo.CurrentlyRunning == Product.Client && !this.Document.Connection.CheckJobConfiguration(out jobSettingOk))
             {
-                if (ProductInfo.CurrentlyRunning != Product.Topobase)
+                if (ProductInfo.CurrentlyRunning != Product.AutoCAD)
                 {
                     MessageBox.Show(string.Format(CultureInfo.CurrentCulture, Resources.InvalidJobConfiguration, this.Document.Name), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }

@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Forms.Basis {
         }
 
         private void ChangePasswordForm_Load(object sender, EventArgs e) {
-            if (Product.IM != ProductInfo.CurrentlyRunning) {
+            if (Product.IMEditor != ProductInfo.CurrentlyRunning) {
                 ((System.Windows.Forms.TextBox)Txt_NewPassword.Desktop).PasswordChar   = '*';
                 ((System.Windows.Forms.TextBox)Txt_OldPassword.Desktop).PasswordChar   = '*';
                 ((System.Windows.Forms.TextBox)Txt_ReEnterPassword.Desktop).PasswordChar = '*';

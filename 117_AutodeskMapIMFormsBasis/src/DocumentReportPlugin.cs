@@ -52,7 +52,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
         private void DocumentReportPlugin_InitMenus(object sender, MenusEventArgs e)
         {
-            e.Menus.Item(DocumentContextMenuType.TBDocument).MenuItems.Add(mnuDocumentReport, Forms.Basis.My.Resources.Resources.Report);
+            e.Menus.Item(DocumentContextMenuType.Document).MenuItems.Add(mnuDocumentReport, Forms.Basis.My.Resources.Resources.Report);
         }
 
         private void mnuDocumentReport_Click(object sender, MenuItemClickEventArgs e)

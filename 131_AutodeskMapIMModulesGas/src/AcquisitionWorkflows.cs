@@ -11,7 +11,7 @@ using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.SpatialQueryService;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Report;
@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Modules.Gas
 
         //PRQA S 3200 3
         FeatureList casings = Document.Map.DigitizeFeatures(Document.Connection.FeatureClasses["GA_CASING"],
-          FeatureClassType.Area, Resources.Casing, null, false);
+          FeatureClassType.Polygon, Resources.Casing, null, false);
 
         // Each casing is linked to the pipe in _line, so _line must be set before this method is
         // called.
@@ -247,8 +247,8 @@ namespace Autodesk.Map.IM.Modules.Gas
              fClass != Document.Connection.FeatureClasses["GA_SITE_POLYGON"])
       {
         WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageChooseSiteConnectESC);
-        Document.Map.ChooseFeature(Resources.SelectSiteToConnectWith, ref selectedSite, ref fClass, ref subLayerId,
-          ref attr);
+        Document.Map.ChooseFeature(Resources.SelectSiteToConnectWith, out selectedSite, out fClass, out subLayerId,
+          out attr);
         if (selectedSite == null)
         {
           bool doContinue = Application.ConfirmBox(Resources.NoSiteSelectedStillConnect, Resources.NoSiteSelected);
@@ -358,7 +358,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first <see cref="Utility"/>.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateNetworkPoint, "WorkflowNameNetworkPointCreation",
-      IconNames.Sketching_Default_Sketch_16, 0, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Sketching_Default_Sketch_16", 0, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void NetworkPointCreation()
     {
@@ -539,7 +539,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizeNetworkPointESC);
         //PRQA S 3405 4
         var digitizedPoint = utilityFeatureClass.Digitize(Document,
-          SuppressMode.SuppressPointsOnNetLines) as UtilityPoint;
+          SuppressMode.NoAutoSplit) as UtilityPoint;
         if (digitizedPoint == null)
         {
           WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls();
@@ -833,7 +833,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// <para>Workflow name: <see cref="WorkflowNameCreateNetworkPipe"/>.</para>
     /// </summary>
     [WorkflowMethodDescription(WorkflowNameCreateNetworkPipe, "WorkflowNameNetworkPipeCreation",
-      IconNames.Sketching2_04_Freehand_Polyline_16, 1, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Sketching2_04_Freehand_Polyline_16", 1, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void NetworkPipeCreation()
     {
@@ -988,7 +988,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateNonEndingPipe, "WorkflowNameNetworkPipeWithFittingPointCreation",
-      IconNames.Segmenting_01_Digitize_Polyline2_16, 3, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Segmenting_01_Digitize_Polyline2_16", 3, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void NetworkPipeWithFittingPointCreation()
     {
@@ -1031,8 +1031,7 @@ namespace Autodesk.Map.IM.Modules.Gas
           {
             // Points and lines are suppressed on existing network points, so the new pipe does not
             // connect to them and receives fittings at its free ends.
-            var line = pipeFClass.Digitize(Document, SuppressMode.SuppressPointsOnNetPoints | //PRQA S 3419
-                                                SuppressMode.SuppressLinesOnNetPoints) as UtilityLine;
+            var line = pipeFClass.Digitize(Document, SuppressMode.NoStartEndPointCreation) as UtilityLine;
             if (line == null)
             {
               return;
@@ -1082,7 +1081,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateHouseConnection, "WorkflowNameHouseConnectionCreation",
-      IconNames.UtilityTools_Connect_Splitter_16, 4, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "UtilityTools_Connect_Splitter_16", 4, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void HouseConnectionCreation()
     {
@@ -1703,7 +1702,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameControlCreateControlCable, "WorkflowNameControlCableCreation",
-      IconNames.Parts_Line_16, 0, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Parts_Line_16", 0, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameControlParentNode)]
     public void ControlCableCreation()
     {
@@ -1773,7 +1772,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameControlCreateControlPoint, "WorkflowNameControlPointCreation",
-      IconNames.Plant_Control_Point_16, 1, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Plant_Control_Point_16", 1, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameControlParentNode)]
     public void ControlPointCreation()
     {
@@ -1939,7 +1938,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateDamage, "WorkflowNameDamageCreation",
-      IconNames.RepairMaintenance_Damage_16, 12, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "RepairMaintenance_Damage_16", 12, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void DamageCreation()
     {
@@ -2143,7 +2142,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreatePressureZone, "WorkflowNamePressureZoneCreation",
-      IconNames.Parts_Metering_Area_16, 13, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Parts_Metering_Area_16", 13, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void PressureZoneCreation()
     {
@@ -2163,7 +2162,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         //PRQA S 3200 2
         WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizePressureZoneESC);
         FeatureList pressureList =
-          Document.Map.DigitizeFeatures(Document.Connection.FeatureClasses["GA_PRESSUREZONE"], FeatureClassType.Area,
+          Document.Map.DigitizeFeatures(Document.Connection.FeatureClasses["GA_PRESSUREZONE"], FeatureClassType.Polygon,
             Resources.DigitizePressureZone, null, false);
         if (pressureList.Count != 0)
         {
@@ -2185,7 +2184,7 @@ namespace Autodesk.Map.IM.Modules.Gas
               // GA_POINT is the generic point table. Each record carries the id of the concrete
               // feature class and the FID within it, so the real feature is loaded through that
               // class.
-              foreach (Record pointDataRecord in query.Execute(Document.Connection))
+              foreach (Autodesk.Map.IM.Data.DAL.Queries.Record pointDataRecord in query.Execute(Document.Connection))
               {
                 //PRQA S 3200 3
                 FeatureClass fClass = Document.Connection.FeatureClasses[(long)pointDataRecord.GetInt64(0)];
@@ -2266,7 +2265,7 @@ namespace Autodesk.Map.IM.Modules.Gas
                 .From(new QTable(lineFC))
                 .Where(condition);
               FeatureClass fClass = Document.Connection.FeatureClasses["GA_PIPE"];
-              foreach (Record lineDataRecord in query.Execute(Document.Connection))
+              foreach (Autodesk.Map.IM.Data.DAL.Queries.Record lineDataRecord in query.Execute(Document.Connection))
               {
                 // FIDs from the generic GA_LINE table are looked up in GA_PIPE.
                 long? fidLine = lineDataRecord.GetInt64(0);
@@ -2348,8 +2347,8 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// <para>Workflow name: <see cref="WorkflowNameCreateProtection"/>.</para>
     /// </summary>
     [WorkflowMethodDescription(WorkflowNameCreateProtection, "WorkflowNameProtectionCreation",
-      IconNames.RehabilitationRenovation_Insert_Reference_Betw_Two_Points_16,
-      14, IsSystem = true, Target = ExecutionTarget.Geodatabase, ParentWorkflowName = WorkflowNameParentNode)]
+      "RehabilitationRenovation_Insert_Reference_Betw_Two_Points_16",
+      14, IsSystem = true, Target = ExecutionTarget.Client, ParentWorkflowName = WorkflowNameParentNode)]
     public void ProtectionCreation()
     {
       ProtectionCreation(null);
@@ -2485,8 +2484,8 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// <para>Workflow name: <see cref="WorkflowNameCreateAdministrativeInformation"/>.</para>
     /// </summary>
     [WorkflowMethodDescription(WorkflowNameCreateAdministrativeInformation,
-      "WorkflowNameAdministrativeInformationCreation", IconNames.Layer_Area_New_16,
-      15, Target = ExecutionTarget.Geodatabase, IsSystem = true, ParentWorkflowName = WorkflowNameParentNode)]
+      "WorkflowNameAdministrativeInformationCreation", "Layer_Area_New_16",
+      15, Target = ExecutionTarget.Client, IsSystem = true, ParentWorkflowName = WorkflowNameParentNode)]
     public void AdministrativeInformationCreation()
     {
       AdministrativeInformationCreation(null);
@@ -2614,7 +2613,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         //PRQA S 3204 12
         while (true)
         {
-          FeatureList areaFList = Document.Map.DigitizeFeatures(fClass, FeatureClassType.Area,
+          FeatureList areaFList = Document.Map.DigitizeFeatures(fClass, FeatureClassType.Polygon,
             Resources.DigitizeArea, string.Empty, true);
           if (areaFList.Count == 0)
           {
@@ -2649,7 +2648,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         }
 
         Autodesk.Map.IM.Forms.Dialog infoForm = Document.Dialogs.Item(newInformation);
-        infoForm.Show(newInformation);
+        infoForm.Show(new[] { newInformation.FID });
       }
     }
 
@@ -2671,8 +2670,8 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateSiteFacility, "WorkflowNameSiteOrFacilityCreation",
-      IconNames.FacilityManagement_Structures_Structural_Manual_16, 6, IsSystem = true,
-      Target = ExecutionTarget.Geodatabase,
+      "FacilityManagement_Structures_Structural_Manual_16", 6, IsSystem = true,
+      Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void SiteFacilityCreation()
     {
@@ -2751,11 +2750,11 @@ namespace Autodesk.Map.IM.Modules.Gas
             (_geomData.PointItem).Checked = true;
             container.AddWorkflowData(_geomData);
             break;
-          case FeatureClassType.Line:
+          case FeatureClassType.LineString:
             (_geomData.LineStringItem).Checked = true;
             container.AddWorkflowData(_geomData);
             break;
-          case FeatureClassType.Area:
+          case FeatureClassType.Polygon:
             (_geomData.PolygonItem).Checked = true;
             container.AddWorkflowData(_geomData);
             break;
@@ -2882,10 +2881,10 @@ namespace Autodesk.Map.IM.Modules.Gas
             case FeatureClassType.Point:
               facilityTypeName = "GA_SITE_POINT";
               break;
-            case FeatureClassType.Line:
+            case FeatureClassType.LineString:
               facilityTypeName = "GA_SITE_LINE";
               break;
-            case FeatureClassType.Area:
+            case FeatureClassType.Polygon:
               facilityTypeName = "GA_SITE_POLYGON";
               break;
           }
@@ -2927,8 +2926,8 @@ namespace Autodesk.Map.IM.Modules.Gas
               FeatureClass fclassPoint = Utility.PointFeatureClass;
               do
               {
-                Document.Map.ChooseFeature(Resources.sSelectPointToConnect, ref point, ref subLayerPoint,
-                  ref subLayerId, ref attrInd);
+                Document.Map.ChooseFeature(Resources.sSelectPointToConnect, out point, out subLayerPoint,
+                  out subLayerId, out attrInd);
               } while (point != null && subLayerPoint != fclassPoint);
 
               if (point != null) // if a point has been selected
@@ -2969,10 +2968,10 @@ namespace Autodesk.Map.IM.Modules.Gas
             case FeatureClassType.Point:
               facilityTypeName = "GA_FACILITY_POINT";
               break;
-            case FeatureClassType.Line:
+            case FeatureClassType.LineString:
               facilityTypeName = "GA_FACILITY_LINE";
               break;
-            case FeatureClassType.Area:
+            case FeatureClassType.Polygon:
               facilityTypeName = "GA_FACILITY_POLYGON";
               break;
           }
@@ -3035,8 +3034,8 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// this workflow can not choose the correct utility. The workflow chooses first utility.
     /// </remarks>
     [WorkflowMethodDescription(WorkflowNameCreateFacility, "WorkflowNameFacilityCreation",
-      IconNames.FacilityManagement_Structures_Structural_Manual_16, 7, IsSystem = true,
-      Target = ExecutionTarget.Geodatabase,
+      "FacilityManagement_Structures_Structural_Manual_16", 7, IsSystem = true,
+      Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameParentNode)]
     public void FacilityCreation()
     {
@@ -3105,10 +3104,10 @@ namespace Autodesk.Map.IM.Modules.Gas
           case FeatureClassType.Point:
             (geomData.PointItem).Checked = true;
             break;
-          case FeatureClassType.Line:
+          case FeatureClassType.LineString:
             (geomData.LineStringItem).Checked = true;
             break;
-          case FeatureClassType.Area:
+          case FeatureClassType.Polygon:
             (geomData.PolygonItem).Checked = true;
             break;
         }
@@ -3164,12 +3163,12 @@ namespace Autodesk.Map.IM.Modules.Gas
       else if (detailData.CheckedItem == detailData.PolygonItem)
       {
         facilityFClass = Document.Connection.FeatureClasses["GA_FACILITY_POLYGON"];
-        facilityFClassType = FeatureClassType.Area;
+        facilityFClassType = FeatureClassType.Polygon;
       }
       else if (detailData.CheckedItem == detailData.LineStringItem)
       {
         facilityFClass = Document.Connection.FeatureClasses["GA_FACILITY_LINE"];
-        facilityFClassType = FeatureClassType.Line;
+        facilityFClassType = FeatureClassType.LineString;
       }
 
       WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizeFacilityESC);
@@ -3253,7 +3252,7 @@ namespace Autodesk.Map.IM.Modules.Gas
     /// <para>Workflow name: <see cref="WorkflowNameReportGenerateReport"/>.</para>
     /// </summary>
     [WorkflowMethodDescription(WorkflowNameReportGenerateReport, "WorkflowNameReportGeneration",
-      IconNames.Reports_Report_16, 0, IsSystem = true, Target = ExecutionTarget.Geodatabase,
+      "Reports_Report_16", 0, IsSystem = true, Target = ExecutionTarget.Client,
       ParentWorkflowName = WorkflowNameReportParentNode)]
     [WorkflowAlternativeLocation(true)]
     public void ReportGeneration()

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Query;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Modules.Gas.Properties;
@@ -112,7 +111,7 @@ namespace Autodesk.Map.IM.Modules.Gas
 
         #region Find connected
 
-        [WorkflowMethodDescription(WorkflowNameFindConnected, "WorkflowNameFindConnected", IconNames.IDI_GA_TRACE_CONNECTED_ALISGA, 1, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.SERVER)]
+        [WorkflowMethodDescription(WorkflowNameFindConnected, "WorkflowNameFindConnected", "IDI_GA_TRACE_CONNECTED_ALISGA", 1, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.All)]
 		public void FindConnected()
 		{
             // When the start conditions fail, no builder is created and nothing is shown. The same
@@ -122,13 +121,13 @@ namespace Autodesk.Map.IM.Modules.Gas
 
             // Trace without stop conditions. This overload takes an extra false argument that the
             // stop condition trace below leaves out.
-            NetworkTraceContainerBuilder builder = new NetworkTraceContainerBuilder(WorkflowSupport, Utility.Topology, true, false, new Forms.UserControls.Tracing.TracingSettingsData(Constants.SettingsThema));
+            NetworkTraceContainerBuilder builder = new NetworkTraceContainerBuilder(WorkflowSupport, Utility.Topology, true, false, new Autodesk.Map.IM.Forms.UserControls.Tracing.TracingSettingsData(Constants.SettingsThema));
 
 		    AdvancedWorkflowExecuter executer = new AdvancedWorkflowExecuter(builder);
             executer.ExecuteWorkflow();
 		}
 
-	    [WorkflowMethodDescription(WorkflowNameFindConnectedWithStopConditions, "WorkflowNameFindConnectedWithStopConditions", IconNames.IDI_GA_TRACE_UP_DOWN_ALISGA, 2, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.SERVER)]
+	    [WorkflowMethodDescription(WorkflowNameFindConnectedWithStopConditions, "WorkflowNameFindConnectedWithStopConditions", "IDI_GA_TRACE_UP_DOWN_ALISGA", 2, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.All)]
         public void FindConnectedWithStopConditions()
         {
             if (!AcquisitionWorkflows.CheckWorkflowStartConditions(Document, Utility, new GenericDelegate(FindConnectedWithStopConditions), true, true))
@@ -136,13 +135,13 @@ namespace Autodesk.Map.IM.Modules.Gas
 
             // Trace with stop conditions, built over the same topology and settings theme as the
             // plain trace.
-            NetworkTraceContainerBuilder builder = new NetworkTraceContainerBuilder(WorkflowSupport, Utility.Topology, true, new Forms.UserControls.Tracing.TracingSettingsData(Constants.SettingsThema));
+            NetworkTraceContainerBuilder builder = new NetworkTraceContainerBuilder(WorkflowSupport, Utility.Topology, true, new Autodesk.Map.IM.Forms.UserControls.Tracing.TracingSettingsData(Constants.SettingsThema));
 
 		    AdvancedWorkflowExecuter executer = new AdvancedWorkflowExecuter(builder);
             executer.ExecuteWorkflow();
 		}
 
-        [WorkflowMethodDescription(WorkflowNameFindNonSplitPointOnSection, "WorkflowNameFindNonSplitPointOnSection", IconNames.IDI_GA_GET_SECTION_TRACE_INTERSECTION_DTM2D, 3, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.SERVER)]
+        [WorkflowMethodDescription(WorkflowNameFindNonSplitPointOnSection, "WorkflowNameFindNonSplitPointOnSection", "IDI_GA_GET_SECTION_TRACE_INTERSECTION_DTM2D", 3, ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = Data.Workflow.ExecutionTarget.All)]
 		public void FindNonSplitPointOnSection()
 		{
             if (!AcquisitionWorkflows.CheckWorkflowStartConditions(Document, Utility, new GenericDelegate(FindNonSplitPointOnSection), true, true))

@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.Gas
         {
             foreach (Autodesk.Map.IM.Forms.PlugIn plugIn in document.PlugIns)
             {
-                DocumentPlugIn docPlugIn = plugIn.PlugIn as DocumentPlugIn;
+                DocumentPlugIn docPlugIn = plugIn.PlugInObject as DocumentPlugIn;
                 if (docPlugIn != null)
                     return docPlugIn;
             }
@@ -130,14 +130,14 @@ namespace Autodesk.Map.IM.Modules.Gas
 
             #region LINE
             // Add the menu to the polyline
-            menuItems = e.Menus.Item("GA_LINE", FeatureClassType.Line).MenuItems;
+            menuItems = e.Menus.Item("GA_LINE", FeatureClassType.LineString).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateNetworkPipe, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameNetworkPipeCreation));
             menuItems.Add(miCreatePipeWithFitting, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameNetworkPipeWithFittingPointCreation));
 
             // Line classes get the pipe, fitting, damage and protection entries. The plain line
             // menu above gets only the pipe and fitting entries.
-            foreach (FeatureClass featureClass in gaUtility.Dictionary.GetFeatureClasses(FeatureClassType.Line))
+            foreach (FeatureClass featureClass in gaUtility.Dictionary.GetFeatureClasses(FeatureClassType.LineString))
             {
                 menuItems = e.Menus.Item(featureClass.Name, FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
@@ -160,11 +160,11 @@ namespace Autodesk.Map.IM.Modules.Gas
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateSitePoint, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateSitePoint));
 
-            menuItems = e.Menus.Item("GA_SITE_LINE", FeatureClassType.Line).MenuItems;
+            menuItems = e.Menus.Item("GA_SITE_LINE", FeatureClassType.LineString).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateSiteLine, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateSiteLine));
 
-            menuItems = e.Menus.Item("GA_SITE_POLYGON", FeatureClassType.Region).MenuItems;
+            menuItems = e.Menus.Item("GA_SITE_POLYGON", FeatureClassType.Polygon).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateSitePolygon, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateSitePolygon));
 
@@ -173,11 +173,11 @@ namespace Autodesk.Map.IM.Modules.Gas
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateFacilityPoint, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateFacilityPoint));
 
-            menuItems = e.Menus.Item("GA_FACILITY_LINE", FeatureClassType.Line).MenuItems;
+            menuItems = e.Menus.Item("GA_FACILITY_LINE", FeatureClassType.LineString).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateFacilityLine, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateFacilityLine));
 
-            menuItems = e.Menus.Item("GA_FACILITY_POLYGON", FeatureClassType.Region).MenuItems;
+            menuItems = e.Menus.Item("GA_FACILITY_POLYGON", FeatureClassType.Polygon).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateFacilityPolygon, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.msgWorkflowCreateFacilityPolygon));
 
@@ -199,15 +199,15 @@ namespace Autodesk.Map.IM.Modules.Gas
 
             // Each administrative class offers the same entry. The click handler tells them apart
             // by the selected class name.
-            menuItems = e.Menus.Item("GA_METERAREA", FeatureClassType.Region).MenuItems;
+            menuItems = e.Menus.Item("GA_METERAREA", FeatureClassType.Polygon).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateAdministrativeInformation, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameAdministrativeInformationCreation));
 
-            menuItems = e.Menus.Item("GA_SUPPLYZONE", FeatureClassType.Region).MenuItems;
+            menuItems = e.Menus.Item("GA_SUPPLYZONE", FeatureClassType.Polygon).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateAdministrativeInformation, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameAdministrativeInformationCreation));
 
-            menuItems = e.Menus.Item("GA_PRESSUREZONE", FeatureClassType.Region).MenuItems;
+            menuItems = e.Menus.Item("GA_PRESSUREZONE", FeatureClassType.Polygon).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateAdministrativeInformation, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameAdministrativeInformationCreation));
 
@@ -223,7 +223,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateAdministrativeInformation, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameAdministrativeInformationCreation));
 
-            menuItems = e.Menus.Item("GA_C_LINE", FeatureClassType.Line).MenuItems;
+            menuItems = e.Menus.Item("GA_C_LINE", FeatureClassType.LineString).MenuItems;
             menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
             menuItems.Add(miCreateControlCable, String.Format(Properties.Resources.WorkflowContextMenuName, Properties.Resources.WorkflowNameControlCableCreation));
 
@@ -421,9 +421,11 @@ namespace Autodesk.Map.IM.Modules.Gas
                 // false here.
                 if (Autodesk.Map.IM.Config.Product.ProjectServer == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && prepareForExternalWebCall)
                 {
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn belongs to the web control set, out of the build
                     // Prepare for external workflow call to initialize in web workflows
                     WorkflowExplorerWebFlyIn webFlyIn = WorkflowExplorerWebFlyIn.GetInstance(_workflowSupport.Document);
                     webFlyIn.PrepareForExternalWorkflowCall(Document);
+#endif
                 }
 
                 // Invoke workflow

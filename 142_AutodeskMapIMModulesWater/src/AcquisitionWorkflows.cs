@@ -7,7 +7,7 @@ using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.SpatialQueryService;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
@@ -362,8 +362,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #region network point creation
 
-    [WorkflowMethodDescription(WorkflowNameCreateNetworkPoint, "WorkflowNameNetworkPointCreation", DesktopIconNames.WaterNetworkPointNew, 0,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateNetworkPoint, "WorkflowNameNetworkPointCreation", "WaterNetworkPointNew", 0,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void NetworkPointCreation()
     {
       NetworkPointCreation(null);
@@ -844,8 +844,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #region network pipe creation
 
-    [WorkflowMethodDescription(WorkflowNameCreateNetworkPipe, "WorkflowNameNetworkPipeCreation", DesktopIconNames.WaterNetworkPipeNew, 1,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateNetworkPipe, "WorkflowNameNetworkPipeCreation", "WaterNetworkPipeNew", 1,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void NetworkPipeCreation()
     {
       NetworkPipeCreation(null);
@@ -935,8 +935,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #region fitting creation
 
-    [WorkflowMethodDescription(WorkflowNameCreateNonEndingPipe, "WorkflowNameNetworkPipeWithFittingPointCreation", DesktopIconNames.WaterNonEndingPipeNew, 3,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateNonEndingPipe, "WorkflowNameNetworkPipeWithFittingPointCreation", "WaterNonEndingPipeNew", 3,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void NetworkPipeWithFittingPointCreation()
     {
       NetworkPipeWithFittingPointCreation(null);
@@ -1007,8 +1007,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #region house connection creation
 
-    [WorkflowMethodDescription(WorkflowNameCreateHouseConnection, "WorkflowNameHouseConnectionCreation", DesktopIconNames.WaterHouseConnectorNew, 4,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateHouseConnection, "WorkflowNameHouseConnectionCreation", "WaterHouseConnectorNew", 4,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void HouseConnectionCreation()
     {
       HouseConnectionCreation(null);
@@ -1052,8 +1052,8 @@ namespace Autodesk.Map.IM.Modules.Water
       WorkflowSupport.WorkflowExplorerFlyIn.ShowWorkflowContainer(cont);
     }
 
-    [WorkflowMethodDescription(WorkflowNameCreateFireHydrant, "WorkflowNameFireHydrantCreation", DesktopIconNames.WaterFireHydrantNew, 5,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateFireHydrant, "WorkflowNameFireHydrantCreation", "WaterFireHydrantNew", 5,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void FireHydrantCreation()
     {
       FireHydrantCreation(null);
@@ -1394,8 +1394,8 @@ namespace Autodesk.Map.IM.Modules.Water
     #endregion
 
     #region site, facility creation
-    [WorkflowMethodDescription(WorkflowNameCreateSiteFacility, "WorkflowNameSiteOrFacilityCreation", DesktopIconNames.WaterSiteFacilityNew, 6,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateSiteFacility, "WorkflowNameSiteOrFacilityCreation", "WaterSiteFacilityNew", 6,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void SiteFacilityCreation()
     {
       SiteFacilityCreation(null);
@@ -1706,8 +1706,8 @@ namespace Autodesk.Map.IM.Modules.Water
     }
     #endregion
 
-    [WorkflowMethodDescription(WorkflowNameCreateFacility, "WorkflowNameFacilityCreation", DesktopIconNames.WaterSiteFacilityNew, 7,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateFacility, "WorkflowNameFacilityCreation", "WaterSiteFacilityNew", 7,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void FacilityCreation()
     {
       FacilityCreation(null);
@@ -1861,8 +1861,8 @@ namespace Autodesk.Map.IM.Modules.Water
     #endregion
 
     #region control pipes and points
-    [WorkflowMethodDescription(WorkflowNameControlCreateControlCable, "WorkflowNameControlCableCreation", DesktopIconNames.WaterControlCableNew, 0,
-      ParentWorkflowName = WorkflowNameControlParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameControlCreateControlCable, "WorkflowNameControlCableCreation", "WaterControlCableNew", 0,
+      ParentWorkflowName = WorkflowNameControlParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void ControlCableCreation()
     {
       ControlCableCreation(null);
@@ -1903,8 +1903,8 @@ namespace Autodesk.Map.IM.Modules.Water
     }
     #endregion
 
-    [WorkflowMethodDescription(WorkflowNameControlCreateControlPoint, "WorkflowNameControlPointCreation", DesktopIconNames.WaterControlPointNew, 1,
-      ParentWorkflowName = WorkflowNameControlParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameControlCreateControlPoint, "WorkflowNameControlPointCreation", "WaterControlPointNew", 1,
+      ParentWorkflowName = WorkflowNameControlParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void ControlPointCreation()
     {
       ControlPointCreation(null);
@@ -2051,8 +2051,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #region pressurezone
 
-    [WorkflowMethodDescription(WorkflowNameCreateDamage, "WorkflowNameDamageCreation", DesktopIconNames.WaterDamageNew, 12,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateDamage, "WorkflowNameDamageCreation", "WaterDamageNew", 12,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void DamageCreation()
     {
       DamageCreation(null);
@@ -2212,8 +2212,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
     #endregion
 
-    [WorkflowMethodDescription(WorkflowNameCreatePressureZone, "WorkflowNamePressureZoneCreation", DesktopIconNames.WaterPressurezoneNew, 13,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreatePressureZone, "WorkflowNamePressureZoneCreation", "WaterPressurezoneNew", 13,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void PressureZoneCreation()
     {
       if (CheckWorkflowStartConditions(Document, Utility, PressureZoneCreation, true, false) == false)
@@ -2396,8 +2396,8 @@ namespace Autodesk.Map.IM.Modules.Water
     }
     #endregion
 
-    [WorkflowMethodDescription(WorkflowNameCreateProtection, "WorkflowNameProtectionCreation", DesktopIconNames.WaterProtectionNew, 14,
-      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+    [WorkflowMethodDescription(WorkflowNameCreateProtection, "WorkflowNameProtectionCreation", "WaterProtectionNew", 14,
+      ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
     public void ProtectionCreation()
     {
       ProtectionCreation(null);
@@ -2514,8 +2514,8 @@ namespace Autodesk.Map.IM.Modules.Water
     /// The only workflow here marked for alternative locations. It needs neither a map connection
     /// nor a topology.
     /// </summary>
-    [WorkflowMethodDescription( WorkflowNameReportGenerateReport, "WorkflowNameReportGeneration", DesktopIconNames.WaterReportGenerate, 0,
-    ParentWorkflowName = WorkflowNameReportParentNode, IsSystem = true, Target = ExecutionTarget.Desktop), WorkflowAlternativeLocation(true)]
+    [WorkflowMethodDescription( WorkflowNameReportGenerateReport, "WorkflowNameReportGeneration", "WaterReportGenerate", 0,
+    ParentWorkflowName = WorkflowNameReportParentNode, IsSystem = true, Target = ExecutionTarget.Client), WorkflowAlternativeLocation(true)]
     public void ReportGeneration()
     {
       if (CheckWorkflowStartConditions(Document, Utility, ReportGeneration, false, false) == false)

@@ -1,7 +1,8 @@
 #nullable disable
+using System;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Forms.UserControls.Tracing;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Modules.Water.Properties;
@@ -100,7 +101,7 @@ namespace Autodesk.Map.IM.Modules.Water
 
         [WorkflowMethodDescription(WorkflowNameFindConnected,
             "WorkflowNameFindConnected",
-            IconNames.PlanningAnalysisElementsFindElements, 1,
+            "PlanningAnalysisElementsFindElements", 1,
             ParentWorkflowName = WorkflowNameAnalysisParentNode,
             IsSystem = true,
             Target = ExecutionTarget.All)]
@@ -122,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.Water
 
         [WorkflowMethodDescription(WorkflowNameFindConnectedWithStopConditions,
             "WorkflowNameFindConnectedWithStopConditions",
-            IconNames.PlanningAnalysisStopFinding, 2,
+            "PlanningAnalysisStopFinding", 2,
             ParentWorkflowName = WorkflowNameAnalysisParentNode,
             IsSystem = true,
             Target = ExecutionTarget.All)]
@@ -143,7 +144,7 @@ namespace Autodesk.Map.IM.Modules.Water
 
         [WorkflowMethodDescription(WorkflowNameFindNonSplitPointOnSection,
             "WorkflowNameFindNonSplitPointOnSection",
-            IconNames.PlanningAnalysisFindAllNonSplittedsNodes, 3,
+            "PlanningAnalysisFindAllNonSplittedsNodes", 3,
             ParentWorkflowName = WorkflowNameAnalysisParentNode,
             IsSystem = true,
             Target = ExecutionTarget.All)]

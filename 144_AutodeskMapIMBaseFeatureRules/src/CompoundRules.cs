@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.BeforeInsert, RuleVersion, Group = polyGroupName,
             FixedRuleDefId = polyRuleDefID_BI, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_BI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
         }
@@ -86,7 +86,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.AfterInsert, RuleVersion, Group = polyGroupName,
             FixedRuleDefId = polyRuleDefID_AIS, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_AI(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             // The first rule parameter names the subfeature class; an empty name or unknown class
@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.BeforeUpdate, RuleVersion, Group = polyGroupName,
             Column = "GEOM", FixedRuleDefId = polyRuleDefID_BU, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -177,7 +177,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.AfterUpdate, RuleVersion, Group = polyGroupName,
             FixedRuleDefId = polyRuleDefID_AUS, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -224,7 +224,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = polyGroupName,
             FixedRuleDefId = polyRuleDefID_AD, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -258,7 +258,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = polyGroupName,
             FixedRuleDefId = polyRuleDefID_ADS, FixedRuleGroupId = polyGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundPolygon_AD(FidEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = delCompoundGroupName, IsDefaultRule = true,
             FixedRuleDefId = delCompoundDefID_BD, FixedRuleGroupId = delCompoundGroupId)]
         [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundPolygon)]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundLine)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundLineString)]
         private void DeleteCompound_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
             // Runs for compound classes at order 75, after the subfeature before-delete rules at
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = delCompoundGroupName, IsDefaultRule = true,
             FixedRuleDefId = delCompoundDefID_AD, FixedRuleGroupId = delCompoundGroupId)]
         [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundPolygon)]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundLine)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.CompoundLineString)]
         private void DeleteCompound_AD(FidEventArgs[] eventArgs, params string[] parameters)
         {
             // Runs at order 195, after the rebuild rules at 150, so the mark is still present
@@ -357,7 +357,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.BeforeInsert, RuleVersion, Group = lineGroupName,
             FixedRuleDefId = lineRuleDefID_BI, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_BI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
         }
@@ -369,7 +369,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.AfterInsert, RuleVersion, Group = lineGroupName,
             FixedRuleDefId = lineRuleDefID_AIS, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_AI(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -412,7 +412,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.BeforeUpdate, RuleVersion, Group = lineGroupName,
             Column = "GEOM", FixedRuleDefId = lineRuleDefID_BU, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -448,7 +448,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleTriggerEvent.AfterUpdate, RuleVersion, Group = lineGroupName,
             FixedRuleDefId = lineRuleDefID_AUS, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -493,7 +493,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = lineGroupName,
             FixedRuleDefId = lineRuleDefID_AD, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);
@@ -525,7 +525,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             RuleVersion, Group = lineGroupName,
             FixedRuleDefId = lineRuleDefID_ADS, FixedRuleGroupId = lineGroupId)]
         [RuleParameterAttribute(1, "feature class name")]
-        [RuleFeatureClassTypeAttribute(FeatureClassType.Line)]
+        [RuleFeatureClassTypeAttribute(FeatureClassType.LineString)]
         private void CompoundLine_AD(FidEventArgs[] eventArgs, params string[] parameters)
         {
             string featClassName = ParseStringParameterValue(parameters, 0);

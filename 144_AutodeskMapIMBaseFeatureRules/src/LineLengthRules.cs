@@ -1,5 +1,5 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
@@ -52,9 +52,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules
         /// </summary>
         /// <param name="eventArgs">Event arguments: features</param>
         [BeforeInsertUpdateFeatureRuleDef(39, "LineLength_BIU", "CalculateLineLengthBeforeInsertOrUpdate", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "6.00.30", Column = "GEOM", IsDefaultRule = true)]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [RuleFeatureClassType(FeatureClassType.Basic)]
-        [RuleFeatureClassType(FeatureClassType.Graph)]
         private void CalculateLineLength_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             foreach (FeatureCancelEventArgs arg in eventArgs)
@@ -245,14 +244,14 @@ namespace Autodesk.Map.IM.BaseFeatureRules
         #region Split - Iteration 1 - simplified model
 
         [BeforeInsertUpdateFeatureRuleDef(72, "AutomaticLineSplit_BIU", "FeatureRuleDescrAutomaticLineSplitExistingLinesOnAllPositions", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "1.00.00", Column = "GEOM")]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         public void AutomaticLineSplit_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             AutoSplitLineString(eventArgs, false);
         }
 
         [BeforeInsertUpdateFeatureRuleDef(72, "AutomaticLineSplitAtVertex_BIU", "FeatureRuleDescrAutomaticLineSplitExistingLinesOnlyAtVertexPositions", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "1.00.00", Column = "GEOM")]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         public void AutomaticLineSplitAtVertex_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             AutoSplitLineString(eventArgs, true);

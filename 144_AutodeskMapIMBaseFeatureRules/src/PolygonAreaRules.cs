@@ -29,9 +29,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules
         [BeforeInsertUpdateFeatureRuleDef(39, "PolygonArea_BIU", "CalculatePolygonAreaBeforeInsertOrUpdate",
             RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "6.00.30",
             Column = "GEOM", IsDefaultRule = true)]
-        [RuleFeatureClassType(FeatureClassType.Area)]
-        [RuleFeatureClassType(FeatureClassType.Text)]
-        [RuleFeatureClassType(FeatureClassType.Symbol)]
+        [RuleFeatureClassType(FeatureClassType.Polygon)]
+        [RuleFeatureClassType(FeatureClassType.Label)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         private void CalculatePolygonArea_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             // Features without an AREA attribute are skipped. Every other feature in the batch
@@ -213,7 +213,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
         private double CalculateMaxValue(Attribute attribute)
         {
             // check if our Attribute is of type Decimal and don't return the Max as a discontinuing Jump.
-            if (attribute.Type != DataType.Decimal)
+            if (attribute.Type != DataType.Number)
             {
                 return Double.NegativeInfinity;
             }

@@ -15,9 +15,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		private const string ATTR_AREA_NOMINAL = "AREA_NOMINAL";
 		private const string EXACT_AREA = "EXACT_AREA";
 
-		[BeforeInsertUpdateFeatureRuleDef(45, "Truncate area", "CalculateTruncatedPolygonAreaFromArea", RuleTriggerEvent.Insert | RuleTriggerEvent.Update, RuleVersion, Column = "GEOM", FixedRuleDefId = 23L)]
+		[BeforeInsertUpdateFeatureRuleDef(45, "Truncate area", "CalculateTruncatedPolygonAreaFromArea", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, RuleVersion, Column = "GEOM", FixedRuleDefId = 23L)]
 		[RuleParameter(1, "number of decimals to truncate", DefaultValue = "0")]
-		[RuleFeatureClassType(FeatureClassType.Polygon), RuleFeatureClassType(FeatureClassType.MultiPolygon)]
+		[RuleFeatureClassType(FeatureClassType.Polygon), RuleFeatureClassType(FeatureClassType.CompoundPolygon)]
 		private void CalculateTruncatedPolygonAreaFromArea(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			// The parameter is the count of decimals; it defaults to 0 when missing.
 			int decimalNumber = ParseIntParameterValue(parameters, 0, 0);
@@ -44,9 +44,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		/// Same as the AREA rule, but it reads EXACT_AREA. Both write AREA_NOMINAL, so if both are
 		/// active the one that runs last wins.
 		/// </summary>
-		[BeforeInsertUpdateFeatureRuleDef(45, "Truncate exact_area", "CalculateTruncatedPolygonAreaFromExactArea", RuleTriggerEvent.Insert | RuleTriggerEvent.Update, RuleVersion, Column = "GEOM", FixedRuleDefId = 24L)]
+		[BeforeInsertUpdateFeatureRuleDef(45, "Truncate exact_area", "CalculateTruncatedPolygonAreaFromExactArea", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, RuleVersion, Column = "GEOM", FixedRuleDefId = 24L)]
 		[RuleParameter(1, "number of decimals to truncate", DefaultValue = "0")]
-		[RuleFeatureClassType(FeatureClassType.Polygon), RuleFeatureClassType(FeatureClassType.MultiPolygon)]
+		[RuleFeatureClassType(FeatureClassType.Polygon), RuleFeatureClassType(FeatureClassType.CompoundPolygon)]
 		private void CalculateTruncatedPolygonAreaFromExactArea(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			int decimalNumber = ParseIntParameterValue(parameters, 0, 0);
 

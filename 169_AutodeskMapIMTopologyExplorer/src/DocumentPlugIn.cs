@@ -14,7 +14,6 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Data.Explorer;
 using Autodesk.Map.IM.Config;
-using Autodesk.Map.IM.Data.Jobs;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.MetaData;
@@ -22,6 +21,9 @@ using Autodesk.Map.IM.Data.Util;
 
 namespace Autodesk.Map.IM.TopologyExplorer
 {
+    using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     /// <summary>
     /// Adds a topology checker entry to the menus of area and logical topologies and opens the
     /// checker fly-in for the selected topology. It also holds the registered logical error finders
@@ -32,7 +34,9 @@ namespace Autodesk.Map.IM.TopologyExplorer
         List<LogicalErrorFinder> logicalErrorFinders;
 
         TopologyCheckerFlyIn flyInDesktop;
+#if WEB_FEATURE_EXPLORER
         TopologyCheckerFlyInWeb flyInWeb;
+#endif
 
         public MenuItem miAreaTopology = new MenuItem();
         public MenuItem miLogicalTopology = new MenuItem();
@@ -197,6 +201,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
         void DocumentPlugIn_InitComplete(object sender, EventArgs e)
         {
             // Look up TopologyCheckerFlyIn
+#if WEB_FEATURE_EXPLORER
             if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
             {
                 if (!TopologyCheckerFlyInWeb.TryGetFlyIn(Document, out flyInWeb))
@@ -208,6 +213,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
                 }
             }
             else
+#endif
             {
                 if (!TopologyCheckerFlyIn.TryGetFlyIn(Document, out flyInDesktop))
                 {
@@ -302,6 +308,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 
         void ShowTopologyChecker(Topology topology)
         {
+#if WEB_FEATURE_EXPLORER
             if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
             {
                 if (flyInWeb != null)
@@ -311,6 +318,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
                 }
             }
             else
+#endif
             {
                 if (flyInDesktop != null)
                 {

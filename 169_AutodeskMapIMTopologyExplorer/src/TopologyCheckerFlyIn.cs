@@ -23,6 +23,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 {
 	using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
 	using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+	using Label = System.Windows.Forms.Label;
 
 	public partial class TopologyCheckerFlyIn : DocumentFlyIn
 	{

@@ -86,6 +86,11 @@ namespace Autodesk.Takeoff.Interop
         {
         }
 
+        // The viewer redraws the labels of the given markups; here nothing is drawn.
+        public void UpdateLabel(System.Collections.IEnumerable markups)
+        {
+        }
+
         // The viewer draws the legend; here the command only names what it would do with the items.
         public void UpdateLegend(string command, System.Collections.Generic.IList<LegendItemData> items)
         {

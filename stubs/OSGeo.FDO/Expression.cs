@@ -55,7 +55,7 @@ namespace OSGeo.FDO.Expression
     /// Reads literals ('text', numbers, TRUE, FALSE, NULL), identifiers (plain or "quoted"),
     /// function calls, unary minus, + - * / and parentheses. Bad text throws FormatException.
     /// </summary>
-    internal class ExpressionReader
+    internal partial class ExpressionReader
     {
         private readonly string text;
         private int pos;

@@ -397,7 +397,26 @@ public static unsafe partial class NativeMethods
 public unsafe partial struct LcTlCsvExportSWIG { }
 public unsafe partial struct LcTlCurrentTask { }
 public unsafe partial struct LcTlCurrentTaskNotify { }
-public unsafe partial struct LcTlDataSourceProviderV8 { }
+public unsafe partial struct LcTlDataSourceProviderV8
+{
+    public enum Provider { }
+}
+
+/// <summary>
+/// The host's table of the data-source providers of the older timeliner (one entry for each scheduling
+/// program it links to, with their ids and names). The stand-in host registers none: the table is empty.
+/// </summary>
+public static unsafe partial class NativeMethods
+{
+    public static int LcTlDataSourceProviderV8_GetEntryCount() { return 0; }
+    public static LcTlDataSourceProviderV8* LcTlDataSourceProviderV8_GetEntry(int index) { return null; }
+    public static LcTlDataSourceProviderV8* LcTlDataSourceProviderV8_FindByProvider(LcTlDataSourceProviderV8.Provider provider) { return null; }
+    public static int LcTlDataSourceProviderV8_GetProvider(LcTlDataSourceProviderV8* entry) { return default; }
+    public static char* LcTlDataSourceProviderV8_GetV8Id(LcTlDataSourceProviderV8* entry) { return default; }
+    public static char* LcTlDataSourceProviderV8_GetProgId(LcTlDataSourceProviderV8* entry) { return default; }
+    public static char* LcTlDataSourceProviderV8_GetId(LcTlDataSourceProviderV8* entry) { return default; }
+    public static char* LcTlDataSourceProviderV8_GetName(LcTlDataSourceProviderV8* entry) { return default; }
+}
 public unsafe partial struct LcTlGUISettingsElement { }
 public unsafe partial struct LcTlSimulationHelper { }
 public unsafe partial struct LcTlSimulationHelperCallbacks { }
@@ -467,4 +486,10 @@ public static unsafe partial class Module1
     }
 
     public static void adr(LcTlUserColumnHelper* helper, LcTlUserColumnHelperCallback* callback) { NativeRecordStore<UserColumnHelperRecord>.Of(helper).Callbacks.Remove((IntPtr)callback); }
+}
+
+public static unsafe partial class NativeMethods
+{
+    /// <summary>The native side of a settings validator written in managed code (the host calls it back).</summary>
+    public static LcTlValidator* TimelinerValidatorNew() { return (LcTlValidator*)System.Runtime.InteropServices.Marshal.AllocHGlobal(System.IntPtr.Size); }
 }

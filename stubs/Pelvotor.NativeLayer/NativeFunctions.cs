@@ -1070,7 +1070,9 @@ public static unsafe partial class NativeFunctions
     public static void LcOpSwigFileResolveCB_RegisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { }
     public static void LcOpSwigFileResolveCB_UnregisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { }
     public static void vbg(LcOpState* a0) { }
-    public static void* vbf() { return default; }
+    /// <summary>The host's active state: one, empty (no model loaded), for as long as the host runs.</summary>
+    public static void* vbf() { return s_activeState; }
+    private static readonly void* s_activeState = (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal(64);
     public static void tnr(LcOpTextureSpaceCylinder* a0, LcLVec3f* a1, LcLVec3f* a2) { }
     public static void tnq(LcOpTextureSpaceCylinder* a0, LcLVec3f* a1, LcLVec3f* a2) { }
     public static System.IntPtr tnl() { return default; }

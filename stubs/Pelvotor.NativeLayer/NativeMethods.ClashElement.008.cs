@@ -8,7 +8,13 @@ using System.Collections.Generic;
 
 internal sealed class ClashElementRecord
 {
+    internal static readonly List<ClashElementRecord> All = new List<ClashElementRecord>();
     internal readonly List<IntPtr> Tests = new List<IntPtr>();
+
+    public ClashElementRecord()
+    {
+        lock (All) All.Add(this);
+    }
 }
 
 public static unsafe partial class NativeFunctions
@@ -44,6 +50,15 @@ public static unsafe partial class NativeFunctions
         to.DefaultAssignee = from.DefaultAssignee;
         to.AnimatorSimulation = from.AnimatorSimulation;
         ClashElementOf(element).Tests.Add((IntPtr)copy);
+    }
+
+    /// <summary>Whether some clash element holds the test.</summary>
+    internal static bool ClashElementHoldsTest(LcOclClashTest* test)
+    {
+        lock (ClashElementRecord.All)
+            foreach (ClashElementRecord element in ClashElementRecord.All)
+                if (element.Tests.Contains((IntPtr)test)) return true;
+        return false;
     }
 
     public static void LcOpClashElement_ClearTests(LcOpClashElement* element) { ClashElementOf(element).Tests.Clear(); }

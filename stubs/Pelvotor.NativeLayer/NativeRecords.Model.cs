@@ -1,6 +1,10 @@
 // Stands in for the host's native records and functions behind the managed model items, progress,
 // groups, nodes and property categories. The host cannot be had: every function does nothing and
 // returns the default value (nothing found, no record).
+public unsafe partial struct LcOaExGroup
+{
+}
+
 public unsafe partial struct LcOaGroup
 {
 }

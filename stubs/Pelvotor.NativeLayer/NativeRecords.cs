@@ -1031,7 +1031,8 @@ public unsafe partial struct LcOpMeasureTool
     public enum MeasureAlong
     {
     }
-    public unsafe partial struct ValueType
+
+    public enum ValueType
     {
     }
 }

@@ -15,7 +15,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
         [Fact]
         public void Initialize_RegistersTheVaultPromptsWithTheirRestrictionsAndKeys()
         {
-            Prompts.Initialize();
+            if (Prompts.DownloadConfirmReplaceLocalEdits == null) Prompts.Initialize();
 
             var ids = FormsLibrary.PromptService.GetPromptDefinitions().Select(p => p.PromptId).ToList();
             Assert.Contains("DownloadConfirmReplaceCheckedOut", ids);

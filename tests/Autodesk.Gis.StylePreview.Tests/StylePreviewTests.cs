@@ -88,4 +88,36 @@ public class StylePreviewTests
             Assert.False(IsDrawn(bitmap, 0, 100, 10));
         }
     }
+    /// <summary>
+    /// The symbol library editor's thumbnail: the symbol file rendered into a PNG of the asked
+    /// size; a file that is not there gives the error text instead of a symbol.
+    /// </summary>
+    [Fact]
+    public void SymbolThumbnailIsSavedAsPng()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "SavePng_" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        try
+        {
+            string symbols = Path.Combine(folder, "one.dwf");
+            File.WriteAllBytes(symbols, new byte[] { 1 });
+            string png = Path.Combine(folder, "one.png");
+            using (Preview preview = new Preview(new Context(), "", "", 3, 96))
+            {
+                preview.SavePng(symbols, 60, 60, png, "Tree");
+                preview.SavePng(Path.Combine(folder, "missing.dwf"), 60, 60, Path.Combine(folder, "missing.png"), "Tree");
+            }
+            using (Bitmap drawn = new Bitmap(png))
+            {
+                Assert.Equal(new Size(60, 60), drawn.Size);
+                Assert.True(IsDrawn(drawn, 0, 60, 30));
+            }
+            using (Bitmap error = new Bitmap(Path.Combine(folder, "missing.png")))
+                Assert.False(IsDrawn(error, 0, 60, 30));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
 }

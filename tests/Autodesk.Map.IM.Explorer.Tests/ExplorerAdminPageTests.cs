@@ -14,15 +14,21 @@ namespace Autodesk.Map.IM.Explorer.Tests
     public class ExplorerAdminPageTests
     {
         [Fact]
-        public void TheTbpRegistersTheExplorerConfiguratorAsADocumentAdminPage()
+        public void TheTbpRegistersTheExplorerConfiguratorAndTheExplorerManagerAsDocumentAdminPages()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Explorer.tbp")));
-            var definition = file.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single();
+            var definitions = file.GetPlugInDefinitions(PlugInType.DocumentAdminPage).ToArray();
+            Assert.Equal(2, definitions.Length);
 
-            using (var page = Assert.IsType<Administrator.MainForm>(new PlugIn(definition).CreateInstance()))
+            using (var page = Assert.IsType<Administrator.MainForm>(new PlugIn(definitions[0]).CreateInstance()))
             {
                 var tabs = page.tabControl1.TabPages.Cast<System.Windows.Forms.TabPage>().Select(t => t.Name);
                 Assert.Equal(new[] { "tpDefinitions", "tpStatements", "tpCategories", "tpPreview" }, tabs);
+            }
+            // the explorer manager page (profiles, their definitions and user groups) is the second
+            using (var page = Assert.IsType<Configuration.MainForm>(new PlugIn(definitions[1]).CreateInstance()))
+            {
+                Assert.Equal("Explorer Manager", page.Text);
             }
         }
     }

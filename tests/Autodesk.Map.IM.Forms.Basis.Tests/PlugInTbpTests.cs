@@ -19,5 +19,17 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
 
             Assert.Equal("Industry Model report", report.Text());
         }
+
+        [Fact]
+        public void TheShippedTbpGivesTheDocumentTheReportPlugInWithItsMenuEntry()
+        {
+            var tbp = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Forms.Basis.tbp"));
+            var definition = new TbpFile(tbp).GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single();
+
+            // as the application makes a document's plug-ins
+            var plugIn = Assert.IsType<DocumentReportPlugin>((DocumentPlugIn)new PlugIn(definition).CreateInstance());
+
+            Assert.NotNull(plugIn.mnuDocumentReport);
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel.Tests
         }
 
         [Theory]
-        [InlineData("<LayerDefinition><VectorLayerDefinition/></LayerDefinition>")]
+        [InlineData("<WebLayout><Map/></WebLayout>")]
         [InlineData("not xml")]
         public void ADocumentThatIsNoMapLeavesNoMap(string xml)
         {

@@ -78,7 +78,8 @@ namespace Autodesk.MisaLor.Studio.MdfModel.Tests
 
             Assert.Equal(new[] { MdfCollectionChange.Add, MdfCollectionChange.insert, MdfCollectionChange.Remove }, changes.ToArray());
             Assert.Equal(new object[] { "Layers", 3, wells }, new[] { data[2].PropertyName, data[2].Index, data[2].OldValue });
-            Assert.Same(map, data[2].Owner);
+            Assert.Same(map.Layers, data[2].Owner);
+            Assert.Equal(new[] { "Add", "Insert", "Remove" }, data.ConvertAll(d => ((MethodData)d).MethodName).ToArray());
         }
 
         [Fact]

@@ -7,6 +7,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.InteropServices;
     using Autodesk.Pelvotor.Internal.ApiImplementation;
+    using static global::NativeFunctions;
 
     public partial class LcClClashReport : NativeHandle
     {

@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed handle for a native notification sink; it exposes only its pointer, which AddNotify
   /// and DelNotify pass to native code.
   /// </summary>
-  public class LcClCurrentIssueNotify : NativeHandle
+  public partial class LcClCurrentIssueNotify : NativeHandle
   {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -50,7 +50,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Wraps the native current-issue tracker: the focused issue, the current clash test,
   /// notification sinks and a disable counter.
   /// </summary>
-  public class LcClCurrentIssue : NativeHandle
+  public partial class LcClCurrentIssue : NativeHandle
   {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         return null;
       }
       NativeHandleInit h = new NativeHandleInit((void*)ptr, ownership, parent);
-      return InternalFactory(ref h);
+      return (LcClCurrentIssue)InternalFactory(ref h);
     }
 
     internal unsafe global::LcClCurrentIssue* GetNativePtr()

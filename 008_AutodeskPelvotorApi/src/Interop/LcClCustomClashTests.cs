@@ -70,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// <summary>
   /// Turns native issue and test change callbacks into managed events.
   /// </summary>
-  internal class ClashCurrentIssueNotify : LcClCurrentIssueNotify
+  internal partial class ClashCurrentIssueNotify : LcClCurrentIssueNotify
   {
     public sealed override void OnCurrentIssueChanged([MarshalAs(UnmanagedType.U1)]bool show)
     {

@@ -2,20 +2,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.Interfaces.ObjectPSetModels;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
-using Autodesk.Takeoff.Common.Logging;
-using Autodesk.Takeoff.Common.SpecData;
 using Autodesk.Takeoff.Core.Commands;
-using Autodesk.Takeoff.Core.Controllers;
-using Autodesk.Takeoff.Core.Documents;
 using Autodesk.Takeoff.Core.Entities;
-using Autodesk.Takeoff.Core.Labels;
-using Autodesk.Takeoff.Core.ObjectPropertySet;
-using Autodesk.Takeoff.Core.ObjectPSetModels;
 using Autodesk.Takeoff.Core.Properties;
-using Autodesk.Takeoff.Core.TakeoffObjects;
-using Autodesk.Takeoff.Core.UI.ObjectProperties;
 using Autodesk.Takeoff.Utilities.Controls;
 
 

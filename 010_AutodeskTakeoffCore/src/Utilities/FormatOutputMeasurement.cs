@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Takeoff.DbService.DatabaseActions.Utilities;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.UOM;
 using Autodesk.Takeoff.Common.Data;
@@ -16,9 +15,9 @@ namespace Autodesk.Takeoff.Core.Utilities
         {
             // A Feet_Inch display request for a length is changed to decimal Feet. Lengths
             // therefore go through the decimal branch below.
-            if (unitType == UnitType.Length_US || unitType == UnitType.Length_Metric)
+            if (unitType == UnitType.Linear)
             {
-                if (displayUnit == UnitOfMeasurement.Feet_Inch)
+                if (displayUnit == UnitOfMeasurement.FeetAndInches)
                 {
                     displayUnit = UnitOfMeasurement.Feet;
                 }
@@ -27,14 +26,14 @@ namespace Autodesk.Takeoff.Core.Utilities
             // Areas are always shown in US square feet, whatever display unit was requested.
             if (unitType == UnitType.Area)
             {
-                displayUnit = UnitOfMeasurement.Square_Feet_US;
+                displayUnit = UnitOfMeasurement.Feet;
             }
 
             double dConRate = UOMTranslator.ConversionRate(uom, displayUnit, unitType);
-            string strUnit = UOMStringConverter.ConvertUOMToString(displayUnit, unitType, Quantifier.Abbreviation);
+            string strUnit = UOMStringConverter.ConvertUOMToString(displayUnit, unitType, Quantifier.Singular);
             dMeasurement = dMeasurement * dConRate;
 
-            if (displayUnit != UnitOfMeasurement.Feet_Inch)
+            if (displayUnit != UnitOfMeasurement.FeetAndInches)
             {
                 // Shows at most three decimals and drops trailing zeros, for example 12.5000
                 // becomes "12.5". The current culture picks the decimal separator.
@@ -46,8 +45,8 @@ namespace Autodesk.Takeoff.Core.Utilities
                 // Flooring -2.5 directly would give -3.
                 bool isNegative = (dMeasurement < 0);
                 dMeasurement = Math.Abs(dMeasurement);
-                double ft = UOMTranslator.ConversionRate(UnitOfMeasurement.Feet_Inch, UnitOfMeasurement.Feet, unitType);
-                double inch = UOMTranslator.ConversionRate(UnitOfMeasurement.Feet_Inch, UnitOfMeasurement.Inch, unitType);
+                double ft = UOMTranslator.ConversionRate(UnitOfMeasurement.FeetAndInches, UnitOfMeasurement.Feet, unitType);
+                double inch = UOMTranslator.ConversionRate(UnitOfMeasurement.FeetAndInches, UnitOfMeasurement.Inches, unitType);
 
                 int cFeet = (int)Math.Floor(dMeasurement * ft);
                 // The inches are the part left over after the whole feet, converted to inches.
@@ -81,18 +80,15 @@ namespace Autodesk.Takeoff.Core.Utilities
         /// </summary>
         public static UnitType EntityTypeToUnitType(Common.Data.TakeoffEntityType objType)
         {
-            UnitType unit = UnitType.Count;
+            UnitType unit = UnitType.Each;
 
             switch (objType)
             {
-                case TakeoffEntityType.measurement_stlinear:
-                    unit = UnitType.Length_US;
+                case TakeoffEntityType.Linear:
+                    unit = UnitType.Linear;
                     break;
                 case TakeoffEntityType.Area:
                     unit = UnitType.Area;
-                    break;
-                case TakeoffEntityType.measurement_metriclinear:
-                    unit = UnitType.Length_Metric;
                     break;
             }
             return unit;

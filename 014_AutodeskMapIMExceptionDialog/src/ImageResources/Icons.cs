@@ -33,7 +33,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The names the industry model editor (134) shows its window and tree nodes with.
         ADSK_Genuine, AppICON, ApplicationImportToplogy, DataView, DomainEntry, EditDB, EditDataTable, EditLiteDBLibrary, EditRelationObject, EditTopic, FeatureClass, FeatureObject, Help_Index, IndexIcon, LRS, Layers, MetadataConstraintsComplete, MetadataTableField, Models, Module, RepresentationOfBarriersIntersections, RepresentationOfLinearReferencingSystems, SpreadSheet, SpreadSheets, Step, StructureHistory, Variable, Versioning_Topic, Versioning_Topologies,
         // The names the forms manager (065) shows its workspace dialogs with.
-        DesktopIconFormTitle, IMDCIconFormTitle, ServerIconFormTitle, DWFViewerIconFormTitle, SmallWorkspace
+        DesktopIconFormTitle, IMDCIconFormTitle, ServerIconFormTitle, DWFViewerIconFormTitle, SmallWorkspace,
+        // The names the job manager (108) shows its window and tool buttons with.
+        Window_Explorer_Jobs, ApplyState, CreateJob, DeleteJob, UnDo_Icon, EditJob, Map_Select, Map_Select2, Undo, Hightlight, HightlightBlock
     }
 
     /// <summary>

@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             // counts as applied.
             if (dmf != null)
             {
-                Version20025DataModel v20025Structure = dmf.GetVersion20025();
+                IVersion20025 v20025Structure = dmf.GetVersion20025();
                 // The real structure changes for 2.0.25 live in the data model object, and this
                 // step passes itself in so those changes go through the same update context.
                 v20025Structure.UpdateStructure(this);

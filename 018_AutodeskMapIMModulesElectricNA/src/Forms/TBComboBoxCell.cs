@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
+using Autodesk.Map.IM.Forms.UserControls.GridView;
 
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Forms

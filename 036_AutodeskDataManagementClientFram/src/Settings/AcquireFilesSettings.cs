@@ -1125,7 +1125,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
             /// <summary>
             /// The file on the file system is checked out and contains edits.
             /// </summary>
-            FileOnDiskContainsEdits                 =   1 << 6
+            FileOnDiskContainsEdits                 =   1 << 6,
+
+            /// <summary>
+            /// The file can't be downloaded as asked (it could not be checked out, or its path is invalid).
+            /// </summary>
+            DownloadConflict                        =   1 << 7,
+
+            /// <summary>
+            /// There is no local copy of the file.
+            /// </summary>
+            NoLocalFile                             =   1 << 8
         }
 
         /// <summary>
@@ -1136,7 +1146,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
         {
             Never,
             Validate,
-            Always
+            Always,
+            /// <summary>
+            /// The interactive settings ask the user about each such file.
+            /// </summary>
+            Prompt
         }
 
         /// <summary>
@@ -1164,7 +1178,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
             /// <summary>
             /// Abort the entire process.
             /// </summary>
-            Abort                                   =   1 << 2
+            Abort                                   =   1 << 2,
+
+            /// <summary>
+            /// The user agreed to replace the local file: download it and ask nothing more about it.
+            /// </summary>
+            Overwrite                               =   1 << 3
         }
     }
 }

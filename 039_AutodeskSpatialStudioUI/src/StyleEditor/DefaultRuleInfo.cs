@@ -1,11 +1,7 @@
 using System;
-using Autodesk.Gis.Map.Constants;
-using Autodesk.Gis.Map.UI;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Attributes;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using DataType = Autodesk.Gis.Map.Constants.DataType;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {

@@ -24,9 +24,15 @@ namespace Autodesk.MisaLor.Studio.Feature.Xml
     {
         public string Name { get; set; }
 
+        public string LocalizedName { get; set; }
+
         public string DefaultValue { get; set; }
 
         [XmlAttribute]
         public bool Required { get; set; }
+
+        /// <summary>The property takes one of the values the provider lists for it.</summary>
+        [XmlAttribute]
+        public bool Enumerable { get; set; }
     }
 }

@@ -77,13 +77,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
             var restrictions = e.Restrictions;
             ShowRestrictionsSettings restrictionSettings = new ShowRestrictionsSettings(
                 Resource.DownloadRestrictionsCaption,
-                ShowRestrictionsSettings.IconType.Information);
+                ShowRestrictionsSettings.IconType.Info);
 
             // An operation with only Undetermined restrictions counts as downloadable, so the user
             // is offered the choice to continue with the rest.
             foreach (var fileOp in restrictions)
             {
-                var fileRestrictions = fileOp.Where(fr => fr.Code != FileAcquisitionRestriction.FileRestrictionCode.Undetermined);
+                var fileRestrictions = fileOp.Where(fr => fr.Code != FileAcquisitionRestriction.RestrictionCode.Undetermined);
                 if (!fileRestrictions.Any())
                 {
                     allowContinue = true;
@@ -128,7 +128,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
             AcquireFilesResults results = e.Results;
             ShowRestrictionsSettings restrictionSettings = new ShowRestrictionsSettings(
                 Resource.AcquireFilesErrorsCaption,
-                ShowRestrictionsSettings.IconType.Information);
+                ShowRestrictionsSettings.IconType.Info);
 
             restrictionSettings.ShowDetailsArea = true;
             restrictionSettings.RestrictedObjectNameColumnCaption = Resource.FileNameColumnHeading;
@@ -233,7 +233,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
                 {
                     return DefaultPreAcquireBehavior_ShowRestrictions(restrictionSettings);
                 };
-                return Framework.Library.MainThreadDispatcher.Invoke(del);
+                return (bool)Framework.Library.MainThreadDispatcher.Invoke(del);
             }
             return Autodesk.DataManagement.Client.Framework.Forms.Library.ShowRestrictions(restrictionSettings) == System.Windows.Forms.DialogResult.Yes;
         }
@@ -246,13 +246,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
             AcquireFilesSettings.AcquireFileExtensibilityOptions.PreFileAcquireEventArgs e)
         {
             AcquireFilesSettings.FileAcquisitionInfo issues = e.FileAcquisitionInfo;
-            if (issues == AcquireFilesSettings.FileAcquisitionInfo.NoInfo)
+            if (issues == AcquireFilesSettings.FileAcquisitionInfo.None)
                 return;
 
             AcquireFilesSettings.FileAcquisitionInfo queryIssues =
                 DefaultPreFileAcquireBehavior_GetFileAcuisitionOptionsToQueryUserAbout(e.FileOp, issues);
 
-            if (queryIssues == AcquireFilesSettings.FileAcquisitionInfo.NoInfo)
+            if (queryIssues == AcquireFilesSettings.FileAcquisitionInfo.None)
                 return;
 
             lock (m_promptLockObj)
@@ -264,46 +264,46 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
         }
 
         /// <summary>
-        /// Filters the reported issues down to those worth a prompt; returns NoInfo when none
+        /// Filters the reported issues down to those worth a prompt; returns None when none
         /// remain.
         /// </summary>
         private AcquireFilesSettings.FileAcquisitionInfo DefaultPreFileAcquireBehavior_GetFileAcuisitionOptionsToQueryUserAbout(Autodesk.DataManagement.Client.Framework.Vault.Currency.IFileAcquisitionOperation fileOp, AcquireFilesSettings.FileAcquisitionInfo info)
         {
-            AcquireFilesSettings.FileAcquisitionInfo queryIssues = AcquireFilesSettings.FileAcquisitionInfo.NoInfo;
+            AcquireFilesSettings.FileAcquisitionInfo queryIssues = AcquireFilesSettings.FileAcquisitionInfo.None;
 
             // NoLocalFile alone ends the check, but with OtherLocalEdit also set the local-edit
             // prompt is still considered.
             if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.DownloadConflict))
                     || ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.NoLocalFile))
-                        && (!info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.OtherLocalEdit))))
+                        && (!info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileOnDiskContainsEdits))))
             {
                 // No reason to continue checking - we couldn't check out the file or the path is invalid.
                 return queryIssues;
             }
 
-            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.RemoteLocalForNoOverwrite))
+            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileNeedsSyncWithRemoteSite))
                 && (base.OptionsResolution.SyncWithRemoteSiteSetting == AcquireFilesSettings.SyncWithRemoteSite.Prompt))
             {
-                queryIssues |= FileAcquisitionInfo.RemoteLocalForNoOverwrite; // always prompt the user
+                queryIssues |= FileAcquisitionInfo.FileNeedsSyncWithRemoteSite; // always prompt the user
             }
             // With the Overwrite option set, local edits and checked-out files are replaced
             // without asking.
-            bool overwriteFiles = base.OptionsResolution.OverwriteOption == AcquireFilesSettings.AcquireFileResolutionOptions.OverwriteOptions.Overwrite;
+            bool overwriteFiles = base.OptionsResolution.OverwriteOption == AcquireFilesSettings.AcquireFileResolutionOptions.OverwriteOptions.ForceOverwriteAll;
 
-            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.OtherLocalEdit))
+            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileOnDiskContainsEdits))
                 && !overwriteFiles)
             {
-                queryIssues |= AcquireFilesSettings.FileAcquisitionInfo.OtherLocalEdit;
+                queryIssues |= AcquireFilesSettings.FileAcquisitionInfo.FileOnDiskContainsEdits;
             }
 
-            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileAlreadyCheckedOut))
+            if ((info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileCheckedOutToCurrentUserInSameLocation))
                 && !overwriteFiles)
             {
                 // A checked-out file prompts only when a local copy exists at the target path,
                 // since there is nothing to replace otherwise.
                 if (new System.IO.FileInfo(fileOp.LocalPath.FullPath).Exists)
                 {
-                    queryIssues |= AcquireFilesSettings.FileAcquisitionInfo.FileAlreadyCheckedOut;
+                    queryIssues |= AcquireFilesSettings.FileAcquisitionInfo.FileCheckedOutToCurrentUserInSameLocation;
                 }
             }
             return queryIssues;
@@ -323,29 +323,29 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
                 {
                     return DefaultPreFileAcquireBehavior_GetResultForProblem(info, promptArgs);
                 };
-                return Framework.Library.MainThreadDispatcher.Invoke(del);
+                return (AcquireFilesSettings.PreFileAcquisitionResult)Framework.Library.MainThreadDispatcher.Invoke(del);
             }
 
             // Step through each possible issue and prompt the user as appropriate
-            AcquireFilesSettings.PreFileAcquisitionResult result = AcquireFilesSettings.PreFileAcquisitionResult.NoInfo;
-            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileAlreadyCheckedOut))
+            AcquireFilesSettings.PreFileAcquisitionResult result = AcquireFilesSettings.PreFileAcquisitionResult.OK;
+            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileCheckedOutToCurrentUserInSameLocation))
             {
                 result = DefaultPreFileAcquireBehavior_GetResultForProblem_Prompt(Currency.Prompts.DownloadConfirmReplaceCheckedOut,
                     promptArgs);
-                // OK or NA yields NoInfo, which lets the next issue be prompted.
-                if (result != AcquireFilesSettings.PreFileAcquisitionResult.NoInfo)
+                // OK or None yields OK, which lets the next issue be prompted.
+                if (result != AcquireFilesSettings.PreFileAcquisitionResult.OK)
                     return result;
             }
 
-            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.RemoteLocalForNoOverwrite))
+            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileNeedsSyncWithRemoteSite))
             {
                 result = DefaultPreFileAcquireBehavior_GetResultForProblem_Prompt(Currency.Prompts.SyncWithRemoteSite,
                     null);
-                if (result != AcquireFilesSettings.PreFileAcquisitionResult.NoInfo)
+                if (result != AcquireFilesSettings.PreFileAcquisitionResult.OK)
                     return result;
             }
 
-            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.OtherLocalEdit))
+            if (info.HasFlag(AcquireFilesSettings.FileAcquisitionInfo.FileOnDiskContainsEdits))
             {
                 result = DefaultPreFileAcquireBehavior_GetResultForProblem_Prompt(
                     Currency.Prompts.DownloadConfirmReplaceLocalEdits, promptArgs);
@@ -355,7 +355,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
         }
 
         /// <summary>
-        /// Maps the answer: No or Cancel gives Abort, Yes gives Overwrite, OK or NA gives NoInfo;
+        /// Maps the answer: No or Cancel gives Abort, Yes gives Overwrite, OK or None gives OK;
         /// any other answer throws.
         /// </summary>
         private AcquireFilesSettings.PreFileAcquisitionResult DefaultPreFileAcquireBehavior_GetResultForProblem_Prompt(PromptDefinition prompt, object[] args)
@@ -374,9 +374,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings
             {
                 return AcquireFilesSettings.PreFileAcquisitionResult.Overwrite;
             }
-            else if ((answer == PromptAnswer.OK) || (answer == PromptAnswer.NA))
+            else if ((answer == PromptAnswer.Ok) || (answer == PromptAnswer.None))
             {
-                return AcquireFilesSettings.PreFileAcquisitionResult.NoInfo;
+                return AcquireFilesSettings.PreFileAcquisitionResult.OK;
             }
             else
             {

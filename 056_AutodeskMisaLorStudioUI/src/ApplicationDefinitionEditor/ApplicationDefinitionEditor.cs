@@ -453,7 +453,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         public override ResourceType ResourceType
         {
-            get { return Site.ResourceType.ApplicationDefinition; }
+            get { return Autodesk.MisaLor.Studio.Site.ResourceType.ApplicationDefinition; }
         }
 
         public override void EndEditing()
@@ -834,18 +834,18 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                         SiteConnection siteConnection = MisaLorStudio.GetInstance().SiteConnection;
                         if (siteConnection != null)
                         {
-                            Site.UI.OpenResourceDialogForm dialog = new Site.UI.OpenResourceDialogForm();
+                            Autodesk.MisaLor.Studio.Site.UI.OpenResourceDialogForm dialog = new Autodesk.MisaLor.Studio.Site.UI.OpenResourceDialogForm();
                             dialog.SiteExplorer = MisaLorStudio.GetInstance().SiteExplorer;
                             dialog.SaveAs = true;
-                            dialog.ResourceType = Site.ResourceType.ApplicationDefinition;
+                            dialog.ResourceType = Autodesk.MisaLor.Studio.Site.ResourceType.ApplicationDefinition;
                             dialog.Text = LocalizedStrings.GetString("ApplicationDefinition.SaveBeforeViewing");
                             string defaultFilter = LocalizedStrings.GetString("MisaLorStudio.Filter" + ResourceType.ApplicationDefinition.ToString());
-                            string filter = Site.UI.OpenResourceDialogForm.GetFilterString(defaultFilter, new ResourceType[1] { ResourceType.ApplicationDefinition } );
+                            string filter = Autodesk.MisaLor.Studio.Site.UI.OpenResourceDialogForm.GetFilterString(defaultFilter, new ResourceType[1] { ResourceType.ApplicationDefinition } );
                             dialog.Filter = filter;
 
                             if (dialog.ShowDialog(this) == DialogResult.OK &&
                                 dialog.ResourceName != null && dialog.ResourceName.Length > 0 &&
-                                dialog.ResourceType == Site.ResourceType.ApplicationDefinition)
+                                dialog.ResourceType == Autodesk.MisaLor.Studio.Site.ResourceType.ApplicationDefinition)
                             {
                                 ApplicationDefinitionInfo appDefInfo = siteConnection.NewApplicationDefinitionInfo(dialog.ResourceName);
 

@@ -439,10 +439,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                     EvaluatorContextImp evaluatorContext = new EvaluatorContextImp(helper, featureClassName);
                     // The filter must evaluate to a boolean, and $USER_VARIABLE is offered as a
                     // string constant filled in from user input.
-                    evaluatorContext.ExpectedResultType = ExpectedResultType.BoolExpression;
+                    evaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
                     evaluatorContext.UIOptions = OptionsInterfaceType.None;
                     evaluatorContext.AddConstantDefinition("$USER_VARIABLE", 
-                        VisibleType.UserInputOnly, true, ConstantType.String);
+                        VisibleType.VisibleOnValuesSide, true, ConstantType.String);
 
                     // The two-argument editor is used only when a filter already exists, so an
                     // empty filter opens a blank editor.
@@ -611,10 +611,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                     {
                         // Only scalar properties can be result columns; BLOB, CLOB, geometry and
                         // raster properties are skipped.
-                        if (property.DataType != FeatureDataType.BLOBProperty &&
-                            property.DataType != FeatureDataType.CLOBProperty &&
-                            property.DataType != FeatureDataType.GeometricProperty &&
-                            property.DataType != FeatureDataType.RasterProperty)
+                        if (property.DataType != FeatureDataType.DataType_BLOB &&
+                            property.DataType != FeatureDataType.DataType_Clob &&
+                            property.DataType != default(FeatureDataType) &&
+                            property.DataType != FeatureDataType.DataType_Raster)
                         {
                             newProperties.Add(property.Name);
                         }

@@ -177,8 +177,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             }
 
             EvaluatorContextImp ec = new EvaluatorContextImp(featureSourceHelper, Calculation.Extension.FeatureClass);
-            ec.UIOptions = OptionsInterfaceType.ShowComputedProperties | OptionsInterfaceType.ShowFunctionsAndOperators;
-            ec.ExpectedResultType = ExpectedResultType.ResultTypeAny;
+            ec.UIOptions = OptionsInterfaceType.None;
+            ec.ExpectedResultType = ExpectedResultType.Expression;
 
             // Existing calculations are offered to the builder only when exactly one extended
             // class is present. The commit is skipped when there are none.

@@ -140,7 +140,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
         private void FeatureSource_FeatureSourceChanged(object source, FeatureSourceEventArgs arg)
         {
-            if (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.JoinExtensionListChanged)
+            if (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.ExtensionAdded || arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.ExtensionRemoved)
             {
                 UpdateProperties();
             }

@@ -140,7 +140,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 // Only a resource id change refreshes this panel, since the displayed path depends
                 // on it.
-                case FeatureSourceEventArgs.ChangeTypeEnum.ResourceIdChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionUpdated:
                     UpdateProperties();
                     break;
             }

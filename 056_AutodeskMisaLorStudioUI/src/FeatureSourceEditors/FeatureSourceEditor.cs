@@ -234,7 +234,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.browserPreview_collapsiblePanel.Controls.Add(this.schemaControl1);
             resources.ApplyResources(this.browserPreview_collapsiblePanel, "browserPreview_collapsiblePanel");
             this.browserPreview_collapsiblePanel.FancyCaptionBackground = false;
-            this.browserPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Schema;
+            this.browserPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Preview;
             this.helpProvider1.SetHelpKeyword(this.browserPreview_collapsiblePanel, resources.GetString("browserPreview_collapsiblePanel.HelpKeyword"));
             this.browserPreview_collapsiblePanel.HelpKeyword = "HelpID_FeatureSourceEditor_PreviewData.htm";
             this.browserPreview_collapsiblePanel.Name = "browserPreview_collapsiblePanel";
@@ -254,7 +254,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.editor_collapsiblePanel.CollapsedSize = new System.Drawing.Size(647, 21);
             resources.ApplyResources(this.editor_collapsiblePanel, "editor_collapsiblePanel");
             this.editor_collapsiblePanel.FancyCaptionBackground = false;
-            this.editor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.FeatureSource;
+            this.editor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Edit;
             this.editor_collapsiblePanel.HelpKeyword = null;
             this.editor_collapsiblePanel.Name = "editor_collapsiblePanel";
             this.editor_collapsiblePanel.UncollapsedSize = new System.Drawing.Size(647, 476);

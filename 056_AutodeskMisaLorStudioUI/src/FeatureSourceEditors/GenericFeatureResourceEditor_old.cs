@@ -278,19 +278,19 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.PropertyChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceLongTransaction:
                     {
                         textBoxVersion.Text = GetLongTransactionText(FeatureSource.LongTransaction);
                         break;
                     }
 
-                case FeatureSourceEventArgs.ChangeTypeEnum.ProviderChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceProvider:
                     {
                         textBoxProvider.Text = FeatureSource.Provider;
                         break;
                     }
 
-                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     {
                         NameValuePair nvp = arg.Data as NameValuePair;
                         // This assumes Data carries a NameValuePair for this change type.

@@ -678,7 +678,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 foreach (FeatureProperty property in featureClass.FeatureProperties)
                 {
                     if (!property.IsIdentity && (property.DataType
-                        != FeatureDataType.FdoDataType_BLOB))
+                        != FeatureDataType.DataType_BLOB))
                     {
                         rasterFeatureClass = false;
                         break;

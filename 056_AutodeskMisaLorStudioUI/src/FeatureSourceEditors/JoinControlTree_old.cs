@@ -158,14 +158,14 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionRemoved:
                     RemoveExtension(arg.Data as Extension);
                     break;
-                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ExtensionUpdated:
                     UpdateExtension(arg.Data as Extension);
                     break;
                 case FeatureSourceEventArgs.ChangeTypeEnum.RelateAdded:
                 // Any relate change refreshes the whole owning extension node, which rebuilds it
                 // if its relates differ.
                 case FeatureSourceEventArgs.ChangeTypeEnum.RelateRemoved:
-                case FeatureSourceEventArgs.ChangeTypeEnum.RelateChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.RelateUpdated:
                     Extension extension = (arg.Data as Relate).Extension;
                     UpdateExtension(extension);
                     break;
@@ -468,7 +468,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 foreach (FeatureProperty property in featureClass.FeatureProperties)
                 {
-                    if (!property.IsIdentity && property.DataType != FeatureDataType.FdoDataType_Raster)
+                    if (!property.IsIdentity && property.DataType != FeatureDataType.DataType_Raster)
                     {
                         isRasterFeatureClass = false;
                         break;

@@ -501,7 +501,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             foreach (FeatureProperty fp in fc.FeatureProperties)
             {
                 // skip unknown types
-                if (fp.DataType != FeatureDataType.Null)
+                if (fp.DataType != default(FeatureDataType))
                 {
                     oProperty = new OProperty(this);
                     oProperty.Column = fp.Name;
@@ -726,16 +726,16 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                         }
                     }
 
-                    if (dataType != FeatureDataType.Null)
+                    if (dataType != default(FeatureDataType))
                     {
                         if(numericNonKeyOnly)
                         {
-                            if (dataType != FeatureDataType.Decimal &&
-                                dataType != FeatureDataType.Double &&
-                                dataType != FeatureDataType.Float &&
-                                dataType != FeatureDataType.Int16 &&
-                                dataType != FeatureDataType.Int32 &&
-                                dataType != FeatureDataType.Int64)
+                            if (dataType != FeatureDataType.DataType_Decimal &&
+                                dataType != FeatureDataType.DataType_Double &&
+                                dataType != FeatureDataType.DataType_Single &&
+                                dataType != FeatureDataType.DataType_Int16 &&
+                                dataType != FeatureDataType.DataType_Int32 &&
+                                dataType != FeatureDataType.DataType_Int64)
                                 continue;
                             // A property already mapped for this table decides key status by its
                             // own IsKey flag. Only unmapped columns fall back to the table's

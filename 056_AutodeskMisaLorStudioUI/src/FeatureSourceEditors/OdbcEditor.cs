@@ -2006,7 +2006,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 // Ignore changes of the configuration document
                 FeatureSourceData.StringChanged strChanged = eventArgs as FeatureSourceData.StringChanged;
-                if (strChanged != null && strChanged.Property == FeatureSourceData.StringChanged.PropertyEnum.Configuration)
+                if (strChanged != null && strChanged.Property == FeatureSourceData.StringChanged.PropertyEnum.ConfigurationDocument)
                     return;
 
                 this.UpdateUI();
@@ -2017,7 +2017,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             if (!IgnoreModelEvents)
             {
-                if (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.PropertyValue)
+                if (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated)
                 {
                     // if a string property has changed check for those of interest and refresh all
                     // values from the FS into the gui
@@ -2047,7 +2047,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 // Any change other than a Data change invalidates the table list, since the
                 // connection may now point at different tables.
-                if (arg.ChangeType != FeatureSourceEventArgs.ChangeTypeEnum.Data)
+                if (arg.ChangeType != FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceConfiguration)
                 {
                     this.UpdateDisplayOfGeometryProperties();
                 }

@@ -1112,10 +1112,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             // If the change comes from this editor, ignore it.
             if (!this.IgnoreModelEvents)
             {
-                if (arg.ChangeType == Autodesk.MisaLor.Studio.Feature.FeatureSourceEventArgs.ChangeTypeEnum.PropertyChanged)
+                if (arg.ChangeType == Autodesk.MisaLor.Studio.Feature.FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated)
                 {
                     Autodesk.MisaLor.Studio.Feature.NameValuePair pair = arg.Data as Autodesk.MisaLor.Studio.Feature.NameValuePair;
-                    // pair is read only for PropertyChanged events. Credential changes are handled
+                    // pair is read only for ParameterUpdated events. Credential changes are handled
                     // by the credentials control itself.
                     switch (pair.Name)
                     {

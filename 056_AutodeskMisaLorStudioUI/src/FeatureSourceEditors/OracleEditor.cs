@@ -267,7 +267,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 // Only property changes are handled; other change types are ignored.
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.PropertyChanged:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         {
                             // Assumes property-change data is always a NameValuePair; any other
                             // type leaves pair null and the next line throws.

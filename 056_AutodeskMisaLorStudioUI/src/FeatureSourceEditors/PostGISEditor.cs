@@ -150,7 +150,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.PropertyChanged:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         NameValuePair pair = arg.Data as NameValuePair;
                         // Only Service is mirrored back into a control here; username, password
                         // and data store are accepted and ignored.

@@ -15,7 +15,7 @@ using ComboBox = System.Windows.Forms.ComboBox;
 using Autodesk.MisaLor.Studio.UI;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.Feature;
-using Autodesk.MisaLor.Studio.Feature.Xml.Schema;
+using OSGeo.MisaLor.Schema.FeatureSource;
 using Autodesk.MisaLor.Studio.Fdo;
 using Autodesk.MisaLor.Studio.UI.FeatureSourceEditors;
 using Autodesk.MisaLor.Studio.Feature.Xml;
@@ -339,7 +339,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     pname += "*";
 
                 if (fp.DataType != FeatureDataType.DataType_BLOB &&
-                    fp.DataType != FeatureDataType.DataType_CLOB)
+                    fp.DataType != FeatureDataType.DataType_Clob)
 
                     //Add the name
                     propertyList.Add(pname, fp.Name);
@@ -479,7 +479,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     pname += "*";
 
                 if (fp.DataType != FeatureDataType.DataType_BLOB &&
-                    fp.DataType != FeatureDataType.DataType_CLOB)
+                    fp.DataType != FeatureDataType.DataType_Clob)
 
                     //Add the name
                     propertyList.Add(pname, fp.Name);
@@ -515,7 +515,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     // through others, are not offered. This stops a join from keying on a join
                     // that depends on it.
                     if (fp.DataType != FeatureDataType.DataType_BLOB &&
-                        fp.DataType != FeatureDataType.DataType_CLOB
+                        fp.DataType != FeatureDataType.DataType_Clob
                         && relateName!=Relate.Name)             
                         if (!dependentJoins.Contains(relateName))
                         {

@@ -459,7 +459,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 }
 
                 if (featureProperty.DataType != FeatureDataType.DataType_BLOB &&
-                    featureProperty.DataType != FeatureDataType.DataType_CLOB)
+                    featureProperty.DataType != FeatureDataType.DataType_Clob)
                 {
                     // SortedList.Add throws if two properties produce the same display name.
                     propertyNames.Add(name, featureProperty.Name);

@@ -98,12 +98,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     // A removed context has no override left, so its override column is blanked.
                     UpdateCooordSysTable(sc.Name, "");
                     break;
-                case FeatureSourceEventArgs.ChangeTypeEnum.FOLDER_ADDED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.FOLDER_REMOVED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.FEATURE_CLASS_ADDED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.FEATURE_CLASS_REMOVED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.PROPERTY_ADDED:
-                case FeatureSourceEventArgs.ChangeTypeEnum.PROPERTY_REMOVED:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ClassAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ClassRemoved:
+                case FeatureSourceEventArgs.ChangeTypeEnum.PropertyAdded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.PropertyRemoved:
                     // A schema change may alter which contexts exist, so the table is cleared and
                     // the user must refresh it.
                     DisableCoordSysControl();

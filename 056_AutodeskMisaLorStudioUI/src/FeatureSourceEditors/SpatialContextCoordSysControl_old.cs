@@ -439,7 +439,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextModified:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
                         // Only spatial context modifications touch this grid; other change types
                         // are ignored.
                         SpatialContext spatialContext = arg.Data as SpatialContext;

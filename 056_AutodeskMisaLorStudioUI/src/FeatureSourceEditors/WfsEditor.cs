@@ -388,7 +388,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.PropertyChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     NameValuePair nvp = arg.Data as NameValuePair;
                     switch (nvp.Name)
                     {

@@ -212,7 +212,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
             this.layerPreview_collapsiblePanel.Controls.Add(this.layerEditorPreview);
             resources.ApplyResources(this.layerPreview_collapsiblePanel, "layerPreview_collapsiblePanel");
             this.layerPreview_collapsiblePanel.FancyCaptionBackground = false;
-            this.layerPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.BlueModern;
+            this.layerPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Preview;
             this.layerPreview_collapsiblePanel.HelpKeyword = "HelpID_LayerEditor_LayerGraphicView.htm";
             this.layerPreview_collapsiblePanel.Name = "layerPreview_collapsiblePanel";
             this.helpProvider.SetShowHelp(this.layerPreview_collapsiblePanel, ((bool)(resources.GetObject("layerPreview_collapsiblePanel.ShowHelp"))));
@@ -238,7 +238,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
             this.layerEditor_collapsiblePanel.Controls.Add(this.settings_linkLabel);
             resources.ApplyResources(this.layerEditor_collapsiblePanel, "layerEditor_collapsiblePanel");
             this.layerEditor_collapsiblePanel.FancyCaptionBackground = false;
-            this.layerEditor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Layer;
+            this.layerEditor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Edit;
             this.layerEditor_collapsiblePanel.HelpKeyword = "HelpID_LayerEditor.htm";
             this.layerEditor_collapsiblePanel.Name = "layerEditor_collapsiblePanel";
             this.helpProvider.SetShowHelp(this.layerEditor_collapsiblePanel, ((bool)(resources.GetObject("layerEditor_collapsiblePanel.ShowHelp"))));

@@ -400,10 +400,10 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                 newLayer = new Autodesk.Gis.ObjectModels.LayerDefinition.LayerDefinition();
                 FeatureSourceHelper helper = new FeatureSourceHelper(dataResource, null);
 
-                FeatureDataType[] allFeatures = new FeatureDataType[] { FeatureDataType.FEATURE };
+                FeatureDataType[] allFeatures = new FeatureDataType[] { FeatureDataType.DataType_Raster };
                 FeatureClass defaultClass = null;
                 FeatureProperty defaultProperty = null;
-                // Only the first feature class is examined. If it has FEATURE properties, the
+                // Only the first feature class is examined. If it has raster properties, the
                 // source becomes a grid layer. Otherwise the loop stops with defaultClass null and
                 // the vector path runs, even if a later class has such properties.
                 foreach (FeatureClass fc in helper.FeatureClasses)

@@ -406,8 +406,8 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 				{
 					if (fp.Name == layerGeom)
 					{
-						if (fp.DataType == FeatureDataType.FeatureDataType_Geometry ||
-							fp.DataType == FeatureDataType.FeatureDataType_ClobProperty)
+						if (fp.DataType == default(FeatureDataType) ||
+							fp.DataType == FeatureDataType.DataType_Clob)
 						{
 							geometry = fp;
 							break;
@@ -427,8 +427,8 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 					{
 						if (fp.GeometryType == featureGeometryType)
 						{
-							if (fp.DataType == FeatureDataType.FeatureDataType_Geometry ||
-								fp.DataType == FeatureDataType.FeatureDataType_ClobProperty)
+							if (fp.DataType == default(FeatureDataType) ||
+								fp.DataType == FeatureDataType.DataType_Clob)
 							{
 								geometry = fp;
 								break;
@@ -444,8 +444,8 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 				// When the class has no geometry or clob property, null is returned.
 				foreach (FeatureProperty fp in featureClass.FeatureProperties)
 				{
-					if (fp.DataType == FeatureDataType.FeatureDataType_Geometry ||
-						fp.DataType == FeatureDataType.FeatureDataType_ClobProperty)
+					if (fp.DataType == default(FeatureDataType) ||
+						fp.DataType == FeatureDataType.DataType_Clob)
 					{
 						geometry = fp;
 						break;

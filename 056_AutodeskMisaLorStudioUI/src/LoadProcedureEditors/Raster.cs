@@ -20,6 +20,7 @@ using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 using Autodesk.MisaLor.Studio.UI.Command;
 using OSGeo.MisaLor.Geometry;
 using OSGeo.FDO.Common;
+using Exception = System.Exception;
 
 namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
 {
@@ -951,17 +952,17 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             {
                 // Comparing with the model's current value keeps UpdatePropertyUI, which sets
                 // Checked from the model, from adding a command again.
-                if (this.radioButtonForeground1.Checked && ot != OverlapTreatment.Foreground1)
+                if (this.radioButtonForeground1.Checked && ot != OverlapTreatment.ForegroundOn)
                 {
                     CommandHandler.FindCommandHandler(this).AddCommand(
                         new SetPropertyCommand(Model, "OverlapTreatment",
-                        OverlapTreatment.Foreground1,LocalizedStrings.GetString("LoadProcedureEditors.OverlapTreatment")));
+                        OverlapTreatment.ForegroundOn,LocalizedStrings.GetString("LoadProcedureEditors.OverlapTreatment")));
                 }
-                else if (this.radioButtonForeground0.Checked && ot != OverlapTreatment.Foreground0)
+                else if (this.radioButtonForeground0.Checked && ot != OverlapTreatment.ForegroundOff)
                 {
                     CommandHandler.FindCommandHandler(this).AddCommand(
                         new SetPropertyCommand(Model, "OverlapTreatment",
-                        OverlapTreatment.Foreground0,LocalizedStrings.GetString("LoadProcedureEditors.OverlapTreatment")));
+                        OverlapTreatment.ForegroundOff,LocalizedStrings.GetString("LoadProcedureEditors.OverlapTreatment")));
                 }
                 else if (this.radioButtonNone.Checked && ot != OverlapTreatment.None)
                 {
@@ -1152,9 +1153,9 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             double percentage = 1.0 / (Model.SubsampleFactor * Model.SubsampleFactor);
             labelPercentageValue.Text = percentage.ToString(LocalizedStrings.GetString("RasterLoadProcedureEditor.PercentFormat"), NumberFormatInfo.CurrentInfo);
 
-            if (Model.OverlapTreatment == OverlapTreatment.Foreground0)
+            if (Model.OverlapTreatment == OverlapTreatment.ForegroundOff)
                 radioButtonForeground0.Checked = true;
-            else if (Model.OverlapTreatment == OverlapTreatment.Foreground1)
+            else if (Model.OverlapTreatment == OverlapTreatment.ForegroundOn)
                 radioButtonForeground1.Checked = true;
             else
                 radioButtonNone.Checked = true;

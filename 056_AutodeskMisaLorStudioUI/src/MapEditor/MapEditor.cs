@@ -316,7 +316,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             this.previewCollapsiblePanel.Controls.Add(this.mapEditorPreview);
             resources.ApplyResources(this.previewCollapsiblePanel, "previewCollapsiblePanel");
             this.previewCollapsiblePanel.FancyCaptionBackground = false;
-            this.previewCollapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.e_StopSign;
+            this.previewCollapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Preview;
             this.previewCollapsiblePanel.HelpKeyword = "HelpID_MapEditor_MapGraphicView.htm";
             this.previewCollapsiblePanel.Name = "previewCollapsiblePanel";
             this.helpProvider.SetShowHelp(this.previewCollapsiblePanel, ((bool)(resources.GetObject("previewCollapsiblePanel.ShowHelp"))));
@@ -345,7 +345,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             this.mapEditorCollapsiblePanel.Controls.Add(this.customScrollPanelMapEditor);
             resources.ApplyResources(this.mapEditorCollapsiblePanel, "mapEditorCollapsiblePanel");
             this.mapEditorCollapsiblePanel.FancyCaptionBackground = false;
-            this.mapEditorCollapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.e_RedX;
+            this.mapEditorCollapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Edit;
             this.mapEditorCollapsiblePanel.HelpKeyword = "HelpID_MapEditor_MapEditor.htm";
             this.mapEditorCollapsiblePanel.Name = "mapEditorCollapsiblePanel";
             this.helpProvider.SetShowHelp(this.mapEditorCollapsiblePanel, ((bool)(resources.GetObject("mapEditorCollapsiblePanel.ShowHelp"))));

@@ -456,7 +456,7 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
 
             if (form.ShowDialog() == DialogResult.OK)
             {
-                MgCoordinateSystem cs = form.SelectedDefinition as MgCoordinateSystem;
+                Autodesk.Infrastructure.SpatialReferenceMgd.DefinitionBase cs = form.SelectedDefinition;
                 string code = cs.EpsgCode.ToString();
                 // Duplicates are checked against both the default and the other codes.
                 if (this.otherSRS.Contains(code) || this.primarySRS == code)

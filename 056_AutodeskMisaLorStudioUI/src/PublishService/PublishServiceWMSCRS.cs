@@ -368,7 +368,7 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
             form.Icon = Autodesk.MisaLor.Studio.UI.Properties.Resources.App;
             if (form.ShowDialog() == DialogResult.OK)
             {
-                var selectedDefinition = form.SelectedDefinition as OSGeo.MisaLor.MgCoordinateSystem;
+                var selectedDefinition = form.SelectedDefinition;
                 var srsCode = selectedDefinition.EpsgCode.ToString();
 
                 // check EPSG exist or not

@@ -15,6 +15,7 @@ using Autodesk.MisaLor.Studio.UI.WatermarkEditor;
 using Autodesk.Gis.ObjectModels.WatermarkDefinition;
 using Autodesk.MisaLor.Studio.SpatialContextUI;
 using Autodesk.Gis.CoordinateSystems;
+using Autodesk.MisaLor.Studio.UI.CoordSys;
 
 namespace Autodesk.MisaLor.Studio.UI.PublishService
 {

@@ -26,6 +26,7 @@ using System.Linq;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.MisaLor.Studio.Feature;
 using OSGeo.FDO.Common;
+using Exception = System.Exception;
 using System.Xml;
 using System.IO;
 

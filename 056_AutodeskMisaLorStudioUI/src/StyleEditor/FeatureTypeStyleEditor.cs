@@ -1111,7 +1111,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.labelPreview.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             resources.ApplyResources(this.labelPreview, "labelPreview");
             this.labelPreview.Name = "labelPreview";
-            this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.Point;
+            this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.LabelsOnly;
             this.labelPreview.Click += new System.EventHandler(this.editLabelButton_Click);
             //
             // advancedButton
@@ -1361,7 +1361,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                     }
 
                     CompositeRule compositeRule = compositeTypeStyle.CompositeRules[0];
-                    compositeEditor.SetContents(this.context, layer, compositeRule, SymbolizationType.Graphical);
+                    compositeEditor.SetContents(this.context, layer, compositeRule, SymbolizationType.Style);
 
                     // The composite editor works on a copy, so the result is applied as one
                     // command only when the dialog returns OK.
@@ -1398,7 +1398,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                     }
 
                     CompositeRule compositeRule = compositeTypeStyle.CompositeRules[0];
-                    compositeEditor.SetContents(this.context, layer, compositeRule, SymbolizationType.Textual);
+                    compositeEditor.SetContents(this.context, layer, compositeRule, SymbolizationType.TextLabel);
 
                     if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
                     {

@@ -358,7 +358,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 				// message queue empties.
 				this.TopLevelControl.Cursor = Cursors.WaitCursor;
 				this.waitCursorSet = true;
-				bitmap = this.stylePreview.CreateBitmap( this.rule, this.imageSize, this.imageSize, this.previewPanel.BackColor, ShowSymbolsFor.SymbolLibraries );
+				bitmap = this.stylePreview.CreateBitmap( this.rule, this.imageSize, this.imageSize, this.previewPanel.BackColor, ShowSymbolsFor.Features );
 				this.bitmaps[ bitmapIndex ] = bitmap;
 			}
 

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 using Autodesk.Gis.StylePreview;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.UI.Forms;
@@ -93,7 +94,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 					newLabel.Text = DefaultSymbolizations.DefaultLabelText(layer);
 					if (featureTypeStyle is AreaTypeStyle)
 					{
-						newLabel.VerticalAlignment = "'" + VerticalAlignment.Center + "'";
+						newLabel.VerticalAlignment = "'" + VerticalAlignment.Halfline + "'";
 					}
 						
 				}
@@ -181,7 +182,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             resources.ApplyResources(this.labelPreview, "labelPreview");
             this.labelPreview.Name = "labelPreview";
             this.helpProvider.SetShowHelp(this.labelPreview, ((bool)(resources.GetObject("labelPreview.ShowHelp"))));
-            this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.Rule;
+            this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.LabelsOnly;
             // 
             // previewCaptionBar
             // 

@@ -79,7 +79,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 if (this.newRule != null)
                 {
                     //de-register event handler
-                    StrokeCollection currentLineSymbolization = this.newRule.LineSymbolization2Ds;
+                    RuleCollection<Stroke> currentLineSymbolization = this.newRule.LineSymbolization2Ds;
                     currentLineSymbolization.CollectionChanged -= SymbolizationCollectionChanged;
                 }
 
@@ -100,7 +100,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 }
 
                 //register event handler
-                StrokeCollection newLineSymbolization = this.newRule.LineSymbolization2Ds;
+                RuleCollection<Stroke> newLineSymbolization = this.newRule.LineSymbolization2Ds;
                 newLineSymbolization.CollectionChanged += SymbolizationCollectionChanged;
 
                 // newSymbolizations keeps the strokes so the apply checkbox can restore them after
@@ -448,7 +448,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 if (this.newRule != null)
                 {
                     //de-register event handler
-                    StrokeCollection currentLineSymbolization = this.newRule.LineSymbolization2Ds;
+                    RuleCollection<Stroke> currentLineSymbolization = this.newRule.LineSymbolization2Ds;
                     // Detaches from the edited clone's collection so it holds no reference back to
                     // the closed dialog.
                     currentLineSymbolization.CollectionChanged -= SymbolizationCollectionChanged;

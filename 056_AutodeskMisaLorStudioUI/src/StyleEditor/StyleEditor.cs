@@ -5,10 +5,8 @@ using System.Windows.Interop;
 using System.Windows.Media;
 
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.Gis.UI.EnhancedStyleEditor.Styles.Interfaces;
 using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Gis.UI.StyleEditor.Styles;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.UI.Command;
 

@@ -4,13 +4,10 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.Gis.UI.EnhancedStyleEditor.Styles.Interfaces;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Gis.UI.StyleEditor.Styles;
 using Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles;
 using Autodesk.Gis.UI.EnhancedStyleEditor.View;
 using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
-using Autodesk.Gis.UI.EnhancedStyleEditor.Helpers;
 using Autodesk.MisaLor.Studio.UI.Command;
 
 namespace Autodesk.MisaLor.Studio.UI.StyleEditor

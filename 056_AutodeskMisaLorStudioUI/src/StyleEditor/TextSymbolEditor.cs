@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 using Autodesk.Gis.Utility;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.MisaLor.Studio.Feature;
@@ -125,7 +126,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                     // Geometry, raster and large-object properties cannot supply label text and
                     // are left out of the list.
-                    FeatureDataType[] filter = new FeatureDataType[] { FeatureDataType.DataType_Geometry, FeatureDataType.DataType_Raster, FeatureDataType.DataType_CLOB, FeatureDataType.DataType_BLOB };
+                    FeatureDataType[] filter = new FeatureDataType[] { default(FeatureDataType), FeatureDataType.DataType_Raster, FeatureDataType.DataType_Clob, FeatureDataType.DataType_BLOB };
 
                     List<FeatureProperty> fsProperties = fsHelper.GetPropertiesExclusive(layer.FeatureName, filter);
 
@@ -348,10 +349,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                     // Create a context to wrap our desired functionality
                     EvaluatorContextImp context = new EvaluatorContextImp(props, layer.FeatureName);
-                    context.UIOptions = OptionsInterfaceType.Eol | OptionsInterfaceType.Feature;
-                    // The result type for label text is set to Geometry here, and the editor is
+                    context.UIOptions = OptionsInterfaceType.None;
+                    // The result type for label text is set to Text here, and the editor is
                     // built with that setting.
-                    context.ExpectedResultType = ExpectedResultType.Geometry;
+                    context.ExpectedResultType = ExpectedResultType.Text;
                     expressionEditor = new ExpressionEditorUI(context);
                     this.TopLevelControl.Cursor = Cursors.Arrow;
                 }

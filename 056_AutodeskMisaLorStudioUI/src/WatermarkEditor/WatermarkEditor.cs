@@ -128,7 +128,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             this.watermarkEditor_collapsiblePanel.Controls.Add(this.settings_linkLabel);
             resources.ApplyResources(this.watermarkEditor_collapsiblePanel, "watermarkEditor_collapsiblePanel");
             this.watermarkEditor_collapsiblePanel.FancyCaptionBackground = false;
-            this.watermarkEditor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Blue;
+            this.watermarkEditor_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Edit;
             this.helpProvider.SetHelpKeyword(this.watermarkEditor_collapsiblePanel, resources.GetString("watermarkEditor_collapsiblePanel.HelpKeyword"));
             this.watermarkEditor_collapsiblePanel.HelpKeyword = "HelpID_watermark_editor.htm";
             this.watermarkEditor_collapsiblePanel.Name = "watermarkEditor_collapsiblePanel";
@@ -185,7 +185,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             this.watermarkPreview_collapsiblePanel.Controls.Add(this.watermarkEditorPreview);
             resources.ApplyResources(this.watermarkPreview_collapsiblePanel, "watermarkPreview_collapsiblePanel");
             this.watermarkPreview_collapsiblePanel.FancyCaptionBackground = false;
-            this.watermarkPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Grey;
+            this.watermarkPreview_collapsiblePanel.HeaderType = Autodesk.Gis.Forms.CollapsiblePanelRenderer.LeftSideBitmap.Preview;
             this.helpProvider.SetHelpKeyword(this.watermarkPreview_collapsiblePanel, resources.GetString("watermarkPreview_collapsiblePanel.HelpKeyword"));
             this.watermarkPreview_collapsiblePanel.HelpKeyword = "HelpID_watermark_editor.htm";
             this.watermarkPreview_collapsiblePanel.Name = "watermarkPreview_collapsiblePanel";

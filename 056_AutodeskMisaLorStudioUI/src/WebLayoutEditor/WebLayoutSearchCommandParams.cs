@@ -588,11 +588,11 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                         EvaluatorContextImp context = new EvaluatorContextImp(fsHelper, featureClass);
                         // A search filter must evaluate to true or false for each feature, so only
                         // Boolean expressions are accepted.
-                        context.ExpectedResultType = ExpectedResultType.Boolean;
-                        context.UIOptions = OptionsInterfaceType.OptionsNone;
+                        context.ExpectedResultType = ExpectedResultType.Filter;
+                        context.UIOptions = OptionsInterfaceType.None;
                         // $USER_VARIABLE is offered as a public constant so a filter can refer to
                         // it.
-                        context.AddConstantDefinition("$USER_VARIABLE", VisibleType.Public, true, ConstantType.Constant);
+                        context.AddConstantDefinition("$USER_VARIABLE", VisibleType.VisibleOnValuesSide, true, ConstantType.String);
                         ExpressionEditorUI dlg;
                         // With no filter yet, the editor opens empty rather than with an empty
                         // expression.
@@ -785,10 +785,10 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                     {
                         // Default-value, geometry, XML and raster properties are left out; only
                         // the remaining data types can be offered as result columns.
-                        if (property.DataType != FeatureDataType.DefaultValue &&
-                            property.DataType != FeatureDataType.GeometricProperty &&
-                            property.DataType != FeatureDataType.XMLProperty &&
-                            property.DataType != FeatureDataType.RasterProperty)
+                        if (property.DataType != default(FeatureDataType) &&
+                            property.DataType != default(FeatureDataType) &&
+                            property.DataType != FeatureDataType.DataType_Xml &&
+                            property.DataType != FeatureDataType.DataType_Raster)
                         {
                             propertyNames.Add(property.Name);
                         }

@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Construct.DataModel
         /// <returns></returns>
         public override CategoryType Category()
         {
-            return CategoryType.Structure;
+            return CategoryType.Extension;
         }
 
         /// <summary>

@@ -66,8 +66,8 @@ namespace Autodesk.Map.IM.Construct.DataModel
                     }
                 }
 
-                // Existing report definitions with the same name are overwritten without asking.
-                ImportReportDefinition(StructureUpdateExceptionHandling.OverwriteWithoutQuestion,
+                // A missing report file is logged, not thrown; files already imported are skipped.
+                ImportReportDefinition(StructureUpdateExceptionHandling.Skip,
                     reportDefinitionFile.DirectoryName, reportDefinitionFile.Name, false);
             }
         }

@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Construct.DataStructureDimension
         /// <returns></returns>
         public override CategoryType Category()
         {
-            return CategoryType.Structure;
+            return CategoryType.Extension;
         }
 
         /// <summary>

@@ -105,22 +105,22 @@ namespace Autodesk.Map.IM.Intersection.DAL
             // An unknown type fails at construction, not during the run.
             switch (intersection.Type)
             {
-                case IntersectionType.PolygonIntersection:
+                case IntersectionType.PolygonPolygon:
                     geometryIntersection = new PolygonPolygon(document, intersection);
                     break;
-                case IntersectionType.LinesPolygonIntersection:
+                case IntersectionType.PolygonLine:
                     // The tolerance is passed only to the line-based strategies. The point
                     // strategies take none, and the polygon strategy reads its settings from the
                     // intersection.
                     geometryIntersection = new PolygonLine(intersection.Tolerance);
                     break;
-                case IntersectionType.LineIntersection:
+                case IntersectionType.LineLine:
                     geometryIntersection = new LineLine(intersection.Tolerance);
                     break;
-                case IntersectionType.IntersectionPoint:
+                case IntersectionType.LinePoint:
                     geometryIntersection = new LinePoint();
                     break;
-                case IntersectionType.PolygonPointIntersection:
+                case IntersectionType.PolygonPoint:
                     geometryIntersection = new PolygonPoint();
                     break;
                 default:
@@ -148,13 +148,13 @@ namespace Autodesk.Map.IM.Intersection.DAL
 
                     // Insert is the default and is kept whenever an update statement is
                     // configured.
-                    var insertMethod = BulkInserter.InsertMethod.Insert;
+                    var insertMethod = BulkInserter.InsertMethod.SQL;
 
                     // If the update statements are used, we need parallel execution and inserts.
                     // The CopyFrom functionality inserts the records too quickly and can not be used.
                     if (string.IsNullOrEmpty(intersection.UpdateStatementPrimFC) && string.IsNullOrEmpty(intersection.UpdateStatementSecFC))
                     {
-                        insertMethod = BulkInserter.InsertMethod.CopyFrom;
+                        insertMethod = BulkInserter.InsertMethod.Direct;
                     }
 
                     bulkInserter = BulkInserter.Create(intersection.TBConnection, insertMethod);
@@ -186,7 +186,7 @@ namespace Autodesk.Map.IM.Intersection.DAL
                         intersection.PrimSecFeatureHashMap = featureTuples;
                         IntersectOverFeatures(form);
                     }
-                    else if (intersection.PrimFeatures.Count == 0 && intersection.SecFeatures.Count == 0 && document.Connection.Jobs.Selected.GetJobPerimeter(Data.Jobs3.PerimeterType.Work) != null)
+                    else if (intersection.PrimFeatures.Count == 0 && intersection.SecFeatures.Count == 0 && document.Connection.Jobs.Selected.GetJobPerimeter(Data.Jobs3.PerimeterType.Default) != null)
                     {
                         // Primaries come from the job perimeter, and their secondaries are looked
                         // up spatially.
@@ -758,10 +758,10 @@ namespace Autodesk.Map.IM.Intersection.DAL
         private void HandleException(long primFID, long secFID, System.Exception exception)
         {
             // The connection decides per exception whether to skip or abort. Anything that does
-            // not allow Skip is rethrown and ends the whole run.
+            // not allow Ignore is rethrown and ends the whole run.
             var canHandleResult = exception.CanHandleException(this.document.Connection);
 
-            if (!canHandleResult.Response.Test(Response.Skip))
+            if (!canHandleResult.Response.Test(Response.Ignore))
             {
                 throw exception;
             }

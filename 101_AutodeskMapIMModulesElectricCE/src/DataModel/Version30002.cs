@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.LocalizationHelper.Framework.Extensions;
 using Autodesk.Map.IM.Modules.Common.DataModel;
 using Autodesk.Map.IM.Modules.ElectricCE.DataModel.DAL;
 using Autodesk.Map.IM.Modules.ElectricCE.Properties;

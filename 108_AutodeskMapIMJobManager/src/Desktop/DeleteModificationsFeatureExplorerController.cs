@@ -119,13 +119,13 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                         // Every feature class is checked against these privileges before any
                         // rollback starts, so a single refused class aborts the whole undo and
                         // leaves no feature half rolled back.
-                        PrivilegeType[] privileges = new PrivilegeType[] { PrivilegeType.None, PrivilegeType.Update };
+                        PrivilegeType[] privileges = new PrivilegeType[] { PrivilegeType.Select, PrivilegeType.Update };
 
                         string errMessage = null;
                         foreach (JobConflictFeature conflictFeature in conflictFeatures)
                         {
                             FeatureClass fc = conflictFeature.FeatureClass;
-                            if (!fc.IsDatabaseOperationAllowed(privileges, ref errMessage))
+                            if (!fc.IsDatabaseOperationAllowed(privileges, out errMessage))
                             {
                                 MessageBox.Show(string.Format(CultureInfo.CurrentCulture, Autodesk.Map.IM.JobManager.Properties.Resources.ErrRequestedActionFailed, errMessage), JobManager.Properties.Resources.rollbackFailedTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;
@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                 // In geometry-only mode a feature counts only if it has geometry and its job
                 // operation is not Delete, since a deleted feature has nothing to show on the map.
                 if (!geometryFeaturesOnly || (container.Feature.Geometry != null
-                                               && container.JobConflictFeature.JobOperation != JobOperation.Delete))
+                                               && container.JobConflictFeature.JobOperation != JobOperation.Deleted))
                     featureList.Add(container.JobConflictFeature);
             }
 
@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
             // Highlighting replaces any current highlight on the map.
             if (features.Count > 0)
                 Document.Map.HighlightFeatures(features,
-                                            HighlightModes.CreateNew, true);
+                                            HighlightModes.Highlight, true);
         }
 
         protected override void ZoomTo(TreeNode treeNode)
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                 ICollection<Feature> featuresDeletedInClass = null;
                 foreach (FeatureClass fc in attrFeatures.Keys)
                 {
-                    if(attrFeatures.TryGetValue(fc, ref featuresDeletedInClass))        // should always return true
+                    if(attrFeatures.TryGetValue(fc, out featuresDeletedInClass))        // should always return true
                     {
 
                         // A class without a utility feature class yields null, and its

@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
       base.Document.Connection.Jobs.JobTopicStateChanged += this.Jobs_JobTopicStateChanged;
 
       // Windows versions older than 5.1 get the classic menu renderer.
-      if(Environment.OSVersion.Version < new Version(5, 1))
+      if(Environment.OSVersion.Version < new System.Version(5, 1))
       {
         this.menuStrip.Renderer = new ClassicMenuToolStripRenderer();
       }
@@ -844,7 +844,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
         e.ContextMenuStrip.Items.Add(this.miDeleteAllModifications);
         e.ContextMenuStrip.Items.Add(this.miDeleteSomeModifications);
-        if(base.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.ViewBased)
+        if(base.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.OptimisticLocking)
         {
           e.ContextMenuStrip.Items.Add("-");
           e.ContextMenuStrip.Items.Add(this.miCheckJobConflicts);
@@ -1087,7 +1087,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
         // loop over all possible job operations
         foreach(JobOperation jobOperation in Enum.GetValues(typeof(JobOperation)))
         {
-          if(jobOperation != JobOperation.None)
+          if(jobOperation != JobOperation.Unchanged)
           {
             string jobOperationName = EnumLocalize.GetEnumDescription(jobOperation);
             Category fec = new Category(jobOperationName);
@@ -1159,7 +1159,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
         // loop over all possible job operations
         foreach(JobOperation jobOperation in Enum.GetValues(typeof(JobOperation)))
         {
-          if(jobOperation != JobOperation.None)
+          if(jobOperation != JobOperation.Unchanged)
           {
             string jobOperationName = EnumLocalize.GetEnumDescription(jobOperation);
             Category fec = new Category(jobOperationName);

@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
         /// <returns>PluginCategory</returns>
         public override DocumentFlyInCategory Category()
         {
-            return DocumentFlyInCategory.Management;
+            return DocumentFlyInCategory.ToolBar;
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
                 // if user logs into N-version, where Job Manager is
                 // unavailable, then this plugin has to be removed
-                if (ProductInfo.CurrentlyRunning == Product.N_Version)
+                if (ProductInfo.CurrentlyRunning == Product.Network)
                 {
                     return false;
                 }

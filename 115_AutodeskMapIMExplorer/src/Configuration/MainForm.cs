@@ -85,6 +85,21 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 			this.MenuItemText = Resources.MenuItemExplorerManager;
 		}
 
+		/// <summary>
+		/// The explorer of the page's document is taken on first activation, as the explorer's
+		/// configurator page does; the tree preview is attached to the document and the profiles are listed.
+		/// </summary>
+		private void MainForm_ActivatedFirstTime(object sender, System.EventArgs e)
+		{
+			explorer = Document.Connection.TreeExplorer;
+			explorer.Definitions.AfterAdd += Definitions_Added;
+			explorer.Definitions.AfterUpdate += Definitions_Updated;
+			explorer.Definitions.AfterRemove += Definitions_Removed;
+			sqlTV.Document = Document;
+			RefreshGroups();
+			Enabled = !Document.Connection.IsGuestUser;
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null)
@@ -153,7 +168,7 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 
 			if (SelectedGroup != null)
 			{
-				foreach (var usergroup in Application.Connection.UserGroups)
+				foreach (Autodesk.Map.IM.Data.Sys.UserGroup usergroup in Application.Connection.UserGroups)
 				{
 					if (SelectedGroup.UserGroups.Contains(usergroup))
 						lbxUserGroupWithAccess.Items.Add(usergroup);
@@ -166,8 +181,8 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 
 				// Each button is enabled only if the current user holds the database privileges
 				// that the matching change needs.
-				btnAddUsergroup.Enabled = SelectedGroup.UserGroups.Table.IsDatabaseOperationAllowed(PrivilegeType.Read, PrivilegeType.Update);
-				btnRemoveUsergroup.Enabled = SelectedGroup.UserGroups.Table.IsDatabaseOperationAllowed(PrivilegeType.Read, PrivilegeType.Delete);
+				btnAddUsergroup.Enabled = SelectedGroup.UserGroups.Table.IsDatabaseOperationAllowed(PrivilegeType.Select, PrivilegeType.Update);
+				btnRemoveUsergroup.Enabled = SelectedGroup.UserGroups.Table.IsDatabaseOperationAllowed(PrivilegeType.Select, PrivilegeType.Delete);
 				return;
 			}
 
@@ -302,12 +317,12 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 
 		private bool canAddDefinition
 		{
-			get { return explorer.GroupDefs.IsDatabaseOperationAllowed(PrivilegeType.Read, PrivilegeType.Update, PrivilegeType.Create); }
+			get { return explorer.GroupDefs.IsDatabaseOperationAllowed(PrivilegeType.Select, PrivilegeType.Update, PrivilegeType.Insert); }
 		}
 
 		private bool canRemoveDefinition
 		{
-			get { return explorer.GroupDefs.IsDatabaseOperationAllowed(PrivilegeType.Read, PrivilegeType.Delete); }
+			get { return explorer.GroupDefs.IsDatabaseOperationAllowed(PrivilegeType.Select, PrivilegeType.Delete); }
 		}
 
 		private void AddDefaultDefinitions()
@@ -896,7 +911,7 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 			this.lblProfileSettings.LineColor = System.Drawing.Color.Black;
 			this.lblProfileSettings.LineWidth = 1F;
 			this.lblProfileSettings.Name = "lblProfileSettings";
-			this.lblProfileSettings.Orientation = Autodesk.Map.IM.Forms.UserControls.LineLabel.LineOrientation.Horisontal;
+			this.lblProfileSettings.Orientation = Autodesk.Map.IM.Forms.UserControls.LineLabel.LineOrientation.Horizontal;
 			this.lblProfileSettings.TextColor = System.Drawing.SystemColors.ControlText;
 			// 
 			// label3
@@ -1028,7 +1043,7 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 			this.lblProfileSecurity.LineColor = System.Drawing.Color.Black;
 			this.lblProfileSecurity.LineWidth = 1F;
 			this.lblProfileSecurity.Name = "lblProfileSecurity";
-			this.lblProfileSecurity.Orientation = Autodesk.Map.IM.Forms.UserControls.LineLabel.LineOrientation.Horisontal;
+			this.lblProfileSecurity.Orientation = Autodesk.Map.IM.Forms.UserControls.LineLabel.LineOrientation.Horizontal;
 			this.lblProfileSecurity.TextColor = System.Drawing.SystemColors.ControlText;
 			// 
 			// MainForm

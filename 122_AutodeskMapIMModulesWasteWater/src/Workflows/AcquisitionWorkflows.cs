@@ -9,10 +9,9 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Extensions.Desktop;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Events;
@@ -30,7 +29,6 @@ using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App;
 using Autodesk.Map.IM.Utilities.App.Tracing;
-using Autodesk.Map.IM.Extensions;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;
 using Autodesk.Map.IM.Workflows.Forms.Predefined;
@@ -194,7 +192,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameManholeCreation, "WorkflowNameManholeCreation", "WastewaterManholeCreation",
-			0, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+			0, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
 		public void ManholeCreation() {
 			// Calls the internal overload with null. The manhole workflow does not read
 			// fcNameOrNull.
@@ -391,7 +389,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameNetworkPointCreation, "WorkflowNameNetworkPointCreation", "WastewaterNetworkPointCreation",
-			1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Desktop)]
+			1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
 		public void NetworkPointCreation() {
 			this.NetworkPointCreation(null);
 		}
@@ -734,7 +732,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameSectionCreation, "WorkflowNameSectionCreation", "WastewaterSectionCreation",
-			2, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+			2, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void SectionCreation() {
 			this.SectionCreation(null);
 		}
@@ -869,7 +867,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// Provides the workflow method for removing a section.
 		/// </summary>
 		[WorkflowMethodDescription(WorkflowNameSectionRemove, "WorkflowNameSectionRemove",
- 			"WastewaterRemoveSection", 4, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+ 			"WastewaterRemoveSection", 4, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void SectionRemove() {
 			this.SectionRemove(null);
 		}
@@ -1056,7 +1054,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// Provides the workflow method for removing a section.
 		/// </summary>
 		[WorkflowMethodDescription(WorkflowNameHouseConnectionRemove, "WorkflowNameHouseConnectionRemove",
- 			"HouseConnectionRemove", 5, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+ 			"HouseConnectionRemove", 5, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void HouseConnectionRemove() {
 			this.Application.Interaction(this.HouseConnectionRemoveInteraction);
 		}
@@ -1344,7 +1342,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		[WorkflowMethodDescription(
 			WorkflowNameSubDrainAreaCreation, "WorkflowNameSubDrainAreaCreation",
 			"WastewaterSubDrainAreaCreation",
-			6, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+			6, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void SubDrainAreaCreation() {
 			this.SubDrainAreaCreation(null);
 		}
@@ -1449,7 +1447,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameSiteCreation, "WorkflowNameSiteCreation", "SiteCreation",
-			7, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+			7, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void SiteCreation() {
 			this.SiteCreation(null);
 		}
@@ -1599,7 +1597,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameAdministrativeInformationCreation, "WorkflowNameAdministrativeInformationCreation", "Workflow",
-			8, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+			8, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void AdministrativeInformationCreation() {
 			this.AdministrativeInformationCreation(null);
 		}
@@ -1721,7 +1719,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameProtectionCreation, "WorkflowNameProtectionCreation", "ProtectionCreation",
-			9, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Desktop)]
+			9, ParentWorkflowName = WorkflowNameParentNode, IsSystem=true, Target = ExecutionTarget.Client)]
 		public void ProtectionCreation() {
 			this.ProtectionCreation(null);
 		}
@@ -1909,7 +1907,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		/// </summary>
 		[WorkflowMethodDescription(
 			WorkflowNameReportGenerateReport, "WorkflowNameReportGeneration", "GenerateReport",
-			0, ParentWorkflowName = WorkflowNameReportParentNode, IsSystem=true, Target = ExecutionTarget.Desktop),
+			0, ParentWorkflowName = WorkflowNameReportParentNode, IsSystem=true, Target = ExecutionTarget.Client),
 		WorkflowAlternativeLocation(true)]
 		public void ReportGeneration() {
 			// checks

@@ -1,6 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Forms.UserControls.Tracing;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 		}
 
 		[WorkflowMethodDescription(WorkflowNameFindConnected, "WorkflowNameFindConnected", "FindConnected", 1,
-				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.AllDatabaseTypes)]
+				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.All)]
 		public void FindConnected()
 		{
 			// If the start conditions fail, the workflow ends silently at this point and no
@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 		}
 
 		[WorkflowMethodDescription(WorkflowNameFindConnectedWithStopCondition, "WorkflowNameFindConnectedWithStopCondition", "FindConnectedWithStopsConditions", 2,
-				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.AllDatabaseTypes)]
+				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.All)]
 		public void FindConnectedWithStopConditions()
 		{
 			if (!AcquisitionWorkflows.CheckWorkflowStartConditions(Document, Utility, FindConnectedWithStopConditions, true, true))
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 		}
 
 		[WorkflowMethodDescription(WorkflowNameFindNonSplitPointOnSection, "WorkflowNameFindNonSplitPointOnSection", "FindNonSplitPointOnSection", 3,
-				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.AllDatabaseTypes)]
+				ParentWorkflowName = WorkflowNameAnalysisParentNode, IsSystem = true, Target = ExecutionTarget.All)]
 		public void FindNonSplitPointOnSection()
 		{
 			if (!AcquisitionWorkflows.CheckWorkflowStartConditions(Document, Utility, FindNonSplitPointOnSection, true, true))

@@ -1,6 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 namespace Autodesk.Map.IM.Modules.Gas.DataModel
 {
   /// <summary>
@@ -17,13 +17,13 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
 
     public override void UpdateStructure()
     {
-      // ExecutionTarget.Both is passed to each parent node. The names, labels and sort positions 0
+      // ExecutionTarget.All is passed to each parent node. The names, labels and sort positions 0
       // to 3 stay the same as in 1.0.6, so AddOrUpdateWorkflow updates the existing nodes instead
       // of adding duplicates.
-      this.AddOrUpdateWorkflow("GA ACQUISITION ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAcquisition, "Workflow", 0L, (string) null, true, Workflow.ExecutionTarget.Both);
-      this.AddOrUpdateWorkflow("GA ANALYSIS ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAnalysis, "Workflow", 1L, (string) null, true, Workflow.ExecutionTarget.Both);
-      this.AddOrUpdateWorkflow("GA CONTROL ACQUISITION ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAcquisitionCable, "Workflow", 2L, (string) null, true, Workflow.ExecutionTarget.Both);
-      this.AddOrUpdateWorkflow("GA REPORT ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameReport, "Workflow", 3L, (string) null, true, Workflow.ExecutionTarget.Both);
+      this.AddOrUpdateWorkflow("GA ACQUISITION ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAcquisition, "Workflow", 0L, (string) null, true, Workflow.ExecutionTarget.All);
+      this.AddOrUpdateWorkflow("GA ANALYSIS ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAnalysis, "Workflow", 1L, (string) null, true, Workflow.ExecutionTarget.All);
+      this.AddOrUpdateWorkflow("GA CONTROL ACQUISITION ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameAcquisitionCable, "Workflow", 2L, (string) null, true, Workflow.ExecutionTarget.All);
+      this.AddOrUpdateWorkflow("GA REPORT ParentNode", Autodesk.Map.IM.Modules.Gas.Properties.Resources.WorkflowNameReport, "Workflow", 3L, (string) null, true, Workflow.ExecutionTarget.All);
       // The method workflows listed here are the same set as in 1.0.6, refreshed after the parent
       // nodes so that they attach to the updated nodes.
       AcquisitionWorkflows acquisitionWorkflows = new AcquisitionWorkflows();

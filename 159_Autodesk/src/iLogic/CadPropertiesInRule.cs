@@ -659,7 +659,7 @@ namespace iLogic
         /// The internal name of the user-defined property set. It decides where lookup by display
         /// name and creation of missing properties are allowed.
         /// </summary>
-        private const string UserDefinedPropertiesGuid = "{D5CDD505-2E9C-101B-9397-08002B2CF9AE}";
+        internal const string UserDefinedPropertiesGuid = "{D5CDD505-2E9C-101B-9397-08002B2CF9AE}";
 
         /// <summary>Return an InventorProperty</summary>
         /// <param name="doc">Document that the property is in</param>

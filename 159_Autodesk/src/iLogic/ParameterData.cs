@@ -39,6 +39,14 @@ namespace iLogic
         }
 
         public object Value => m_param.Value;
+
+        /// <summary>
+        /// Sets the parameter's value in its database units, as ParamValueDirect asks.
+        /// </summary>
+        internal void SetValue(object value)
+        {
+            m_param.Value = value;
+        }
     }
 
     internal partial class ParamDynamicFinder

@@ -62,7 +62,7 @@ namespace iLogic
         //--------------------------------------------------
         // Convert the given Array List to an Array of Strings.
         //
-        public static string[] ArrayList_ToStringArray(ArrayList aList)
+        public static string[] ArrayList_ToStringArray(IList aList)
         {
             int alLength = 0;
             if (aList != null)

@@ -447,7 +447,7 @@ namespace iLogic
 			}
 
 			// The above two lines retrieves a copy of the rule. But its text might be different from the one in the browser. Below fixes the issue.
-			Autodesk.iLogic.Core.IlogicBrowserRuleDataEvents browserData = 
+			Autodesk.iLogic.Core.RuleInBrowserEventArgs browserData = 
 				Autodesk.iLogic.Core.IlogicBrowserRuleDataEvents.GetRuleInBrowser(doc, rule);
 			iLogic.RuleStorage.RuleInDocument ruleInBrowser = browserData.RuleFromBrowser as iLogic.RuleStorage.RuleInDocument;
 			if (ruleInBrowser != null)
@@ -634,7 +634,7 @@ namespace iLogic
 				}
 				// Parameters whose data type is kMissingDataType are skipped, so the enumeration
 				// can yield fewer items than m_params.Count and never shows such a parameter.
-				Inventor.ParameterTypeEnum paramType = ParamUtil.GetDataType(m_params[m_curIndex + 1]);
+				var paramType = ParamUtil.GetDataType(m_params[m_curIndex + 1]);
 				if ((int)paramType == (int)Inventor.ParameterTypeEnum.kMissingDataType) continue; //skip
 				return true;
 			}

@@ -147,4 +147,11 @@ namespace Autodesk.Pelvotor.Api
   public enum ClipPlaneState
   {
   }
+
+  /// <summary>
+  /// What the measure tool measures, as the native tool keeps it; no file names a member.
+  /// </summary>
+  public enum MeasurementType
+  {
+  }
 }

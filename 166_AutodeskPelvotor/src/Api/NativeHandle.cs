@@ -22,6 +22,29 @@ namespace Autodesk.Pelvotor.Api
             NativeHandleImpl.InitDocumentObject(this, init.Source);
         }
 
+        /// <summary>
+        /// The same start for wrappers that hand their init over by value.
+        /// </summary>
+        protected NativeHandle(NativeHandleInit init) : this(ref init)
+        {
+        }
+
+        /// <summary>
+        /// A wrapper that makes its own native object starts empty (base(null)) and takes the object
+        /// through InternalInit once it is constructed.
+        /// </summary>
+        protected NativeHandle(object unused)
+        {
+        }
+
+        protected unsafe void InternalInit(void* nativePtr, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            m_handle = (IntPtr)nativePtr;
+            m_ownership = ownership;
+            ParentObject = parent;
+            NativeHandleImpl.InitDocumentObject(this, parent);
+        }
+
         internal IntPtr Handle
         {
             get { return m_handle; }
@@ -76,6 +99,14 @@ namespace Autodesk.Pelvotor.Api
         {
             InternalCleanup(false);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// What a wrapper's constructor calls when it fails after taking its native object.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            InternalCleanup(false);
         }
 
         internal unsafe bool CleanupAnyWeakRef()

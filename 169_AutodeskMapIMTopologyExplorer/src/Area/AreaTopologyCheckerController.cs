@@ -6,16 +6,15 @@ using Autodesk.Map.IM;
 using Autodesk.Map.IM.AreaTopology.Analysis;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Selection;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Basic;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
-using Autodesk.Map.IM.Map.MapLogic;
+#if WEB_FEATURE_EXPLORER
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
+#endif
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.TopologyExplorer.Properties;
 
@@ -58,6 +57,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             this.rescan = rescan;
         }
 
+#if WEB_FEATURE_EXPLORER
         /// <summary>
         /// Constructor.
         /// </summary>
@@ -71,6 +71,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             isDesktop = false;
             this.rescan = rescan;
         }
+#endif
 
         #endregion
 

@@ -26,6 +26,13 @@ public class AcMapThemedTextBox : System.Windows.Forms.TextBox
     }
 
     /// <summary>
+    /// Constructor for a box whose focus a controller of its dialog steers (046's edit-plot view passes none)
+    /// </summary>
+    public AcMapThemedTextBox(bool isThemeSupportable, IFocusController focusController) : this(isThemeSupportable)
+    {
+    }
+
+    /// <summary>
     /// Gets whether the box takes the theme colours
     /// </summary>
     public bool IsThemeSupportable { get; }

@@ -3,6 +3,9 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
 {
+  using Label = System.Windows.Forms.Label;
+  using Panel = System.Windows.Forms.Panel;
+
   partial class SpatialSettingsControl
   {
     /// <summary>

@@ -26,6 +26,11 @@ using Autodesk.Map.IM.ImageResources.Desktop;
 
 namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
 {
+  using Control = System.Windows.Forms.Control;
+  using ContainerControl = System.Windows.Forms.ContainerControl;
+  using TextBox = System.Windows.Forms.TextBox;
+  using Label = System.Windows.Forms.Label;
+
   /// <summary>
   /// User control for the ui representation of spatial settings
   /// </summary>
@@ -177,7 +182,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
           // from the document's unit.
           if (
             unitDef != null &&
-            unitDef.Unit != MeasuringUnit.None &&
+            unitDef.Unit != MeasuringUnit.Unknown &&
             unitDef.Unit != documentUnit
             )
           {
@@ -238,7 +243,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
 
           if (MessageBox.Show(confirmationMessage, ProductInfo.CurrentProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
           {
-            var job = new BackgroundJob<object>(ChangeCoordinateSystemBackground);
+            var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(ChangeCoordinateSystemBackground);
 
             var statusForm = StatusForm<object>.CreateContinuousForm(job);
 
@@ -267,9 +272,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
 
               // Only a cancel response is reported as a failure. Any other response is rethrown,
               // but the finally block still lists the failed feature classes first.
-              if (response.Response == Autodesk.Map.IM.Exception.Response.CancelResponse)
+              if (response.Response == Autodesk.Map.IM.Exception.Response.AbortAction)
               {
-                MessageBox.Show(string.Format(Resources.UpdateCoordinateSystemFailed, response.GetMessageFor(Autodesk.Map.IM.Exception.Response.CancelResponse)), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(string.Format(Resources.UpdateCoordinateSystemFailed, response.GetMessageFor(Autodesk.Map.IM.Exception.Response.AbortAction)), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
               }
               else
               {
@@ -461,7 +466,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
           csd = selection.CoordinateSystem.CoordinateSystem;
           lengthUnit = selection.CoordinateSystem.LengthUnit.Unit;
           // A None unit is reported to listeners as null.
-          if (lengthUnit == MeasuringUnit.None)
+          if (lengthUnit == MeasuringUnit.Unknown)
           {
             lengthUnit = null;
           }
@@ -627,7 +632,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings
       SpatialSettingProperty.UiType uiType = spatialSettingProperty.Attributes.GuiRepresentation;
       switch (uiType)
       {
-        case SpatialSettingProperty.UiType.Input:
+        case SpatialSettingProperty.UiType.TextBox:
           TextBox textBox = new TextBox();
           textBox.Height = ControlHiPPIHelper.ReCalcValueUnderHiPPI(20);
           textBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.spatialSettingsWrapper, spatialSettingProperty.Name, true));

@@ -14,6 +14,8 @@ using System.Windows.Forms.Design;
 
 namespace Autodesk.Map.IM.Forms.UserControls.SpatialSettings;
 
+using ComboBox = System.Windows.Forms.ComboBox;
+
 /// <summary>
 /// A ComboBox with items of type <see cref="SrsComboBoxItem"/> that can be initialized with all available SRSs of a
 /// certain <see cref="Connection"/> instance.
@@ -115,7 +117,7 @@ public class SrsComboBox : ComboBox
                 // other error is rethrown and reaches RunWorkerCompleted through e.Error with
                 // Result left unset.
                 Response eResponse = ex.CanHandleException().Response;
-                if (eResponse.Test(Response.Cancel))
+                if (eResponse.Test(Response.AbortAction))
                 {
                     e.Result = null;
                     e.Cancel = true;
@@ -462,10 +464,10 @@ public class SrsComboBox : ComboBox
         switch (dimensions)
         {
             case 2:
-                sd = CoordinateSystemDetails.SupportedDimensionality.TwoDimensions;
+                sd = CoordinateSystemDetails.SupportedDimensionality.XY;
                 break;
             case 3:
-                sd = CoordinateSystemDetails.SupportedDimensionality.ThreeDimensions;
+                sd = CoordinateSystemDetails.SupportedDimensionality.XYZ;
                 break;
             default:
                 throw new ArgumentOutOfRangeException("dimensions", dimensions, "Number of dimensions must be 2 or 3.");

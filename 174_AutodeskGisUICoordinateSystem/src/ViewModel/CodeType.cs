@@ -6,6 +6,8 @@ namespace Autodesk.Gis.UI.CoordinateSystem.ViewModel
     public enum CodeType
     {
         Autodesk,
-        EPSG
+        EPSG,
+        /// <summary>No naming scheme: every definition, with or without a code of one.</summary>
+        None
     }
 }

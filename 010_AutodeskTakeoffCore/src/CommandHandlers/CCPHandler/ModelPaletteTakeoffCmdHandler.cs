@@ -4,7 +4,6 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 
 using Autodesk.Takeoff.Core.Commands.Undoable;
-using Autodesk.Takeoff.DataModel.Natives;
 using Autodesk.Takeoff.DataModel;
 
 using Autodesk.Takeoff.Core.CCP;

@@ -5,11 +5,7 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
-using Autodesk.Takeoff.Common.OfflineRendering;
 using Autodesk.Takeoff.Core.Entities;
-using Autodesk.Takeoff.Core.Labels;
-using Autodesk.Takeoff.Core.Rendering;
-using Autodesk.Takeoff.Core.TakeoffObjects;
 
 namespace Autodesk.Takeoff.Core.Commands.Undoable
 {
@@ -82,15 +78,15 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             LabelPropertyType labelPropType = propertyType;
             switch (labelPropType)
             {
-                case LabelPropertyType.Color:
+                case LabelPropertyType.LabelColor:
                     return mk.LabelData.Color;
-                case LabelPropertyType.FontSize:
+                case LabelPropertyType.LabelFontSize:
                     return mk.LabelData.FontSize;
-                case LabelPropertyType.Position:
+                case LabelPropertyType.LabelPosition:
                     return mk.LabelData.Position;
-                case LabelPropertyType.Style:
+                case LabelPropertyType.LabelStyle:
 					return mk.LabelData.Style;
-				case LabelPropertyType.Contents:
+				case LabelPropertyType.LabelContent:
 					return mk.LabelData.LabelContent;
                 default:
                     return null;

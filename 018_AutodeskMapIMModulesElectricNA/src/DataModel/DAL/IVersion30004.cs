@@ -1,4 +1,3 @@
-using Autodesk.Map.Models;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel.DAL
 {

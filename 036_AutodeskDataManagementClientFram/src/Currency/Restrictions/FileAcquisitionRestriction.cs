@@ -30,6 +30,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions
             LocalFilePathTooLong = 128, // in case of checkout, the path to relocated file is too long, hence checkout would cause files to be downloaded in a folder totally different from original
 
             FileOutOfScope = 128,
+
+            // not known yet: the file may still be acquired
+            Undetermined = 256,
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
                 }
 
                 CompositeRule r = (fts as CompositeTypeStyle).CompositeRules[0];
-                this.compositeEditor.SetContents(this.context, this.layer, r, SymbolizationType.Simple); // Type doesn't matter here
+                this.compositeEditor.SetContents(this.context, this.layer, r, SymbolizationType.Style); // Type doesn't matter here
                 // Changes are pushed through the command handler only on OK, so cancel leaves the
                 // rule untouched.
                 if (DialogResult.OK == FormsUtilities.SetupDialog(this.compositeEditor))
@@ -232,7 +232,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
             
             FeatureTypeStyle fts = GetColumnValueAtRow(source, rowNum) as FeatureTypeStyle; 
             Bitmap bmp = stylePreview.CreateBitmap(fts, bounds.Width, bounds.Height, backColor,
-                        bounds.Height, ShowSymbolsFor.NoneShow);
+                        bounds.Height, ShowSymbolsFor.Features);
 
             g.DrawImage(bmp, bounds.Left, bounds.Top);
         }

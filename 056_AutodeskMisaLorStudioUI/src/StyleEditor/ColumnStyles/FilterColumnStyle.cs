@@ -86,8 +86,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
 
                 // Options are reset on every edit because the shared editor context may have been
                 // set up for a different expression type.
-                expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.FilterExpressionInterface;
-                expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Boolean;
+                expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.None;
+                expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
                 // Rebuilds the editor UI so the filter options and boolean result type above take
                 // effect.
                 expressionEditor.ForceRebuildUserInterface();

@@ -196,7 +196,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
                 Rectangle r2 = new Rectangle(bounds.X, bounds.Y, bounds.Width - 16, bounds.Height);
 
                 Bitmap preview = this.stylePreview.CreateBitmap(this.rule, r2.Width, r2.Height,
-                                                                bkgcolor, ShowSymbolsFor.ShowAll);
+                                                                bkgcolor, ShowSymbolsFor.AllSymbols);
                 g.DrawImage(preview, r2.Left, r2.Top);
             }
         }

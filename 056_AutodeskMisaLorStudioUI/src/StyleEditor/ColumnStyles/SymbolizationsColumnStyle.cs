@@ -145,7 +145,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
                             compositeEditor = new Autodesk.Gis.UI.StyleEditor.CompositeRuleEditor();
                         }
                         CompositeRule compositeRule = rule as CompositeRule;
-                        compositeEditor.SetContents(context, layer, compositeRule, Autodesk.Gis.UI.StyleEditor.SymbolizationType.Any);
+                        compositeEditor.SetContents(context, layer, compositeRule, Autodesk.Gis.UI.StyleEditor.SymbolizationType.Style);
                         // The edited symbolization is applied only on OK, and only through a
                         // command added to the handler. Cancel leaves the rule unchanged.
                         if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
@@ -215,7 +215,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
             Rule rule = (Rule)this.GetColumnValueAtRow(source, rowNum);
             // The preview background uses the same color as the cell fill, so the bitmap blends
             // with the highlight.
-            Bitmap icon = stylePreview.CreateBitmap(rule, previewBounds.Width, previewBounds.Height, colorKnownColor, ShowSymbolsFor.SolidFill);
+            Bitmap icon = stylePreview.CreateBitmap(rule, previewBounds.Width, previewBounds.Height, colorKnownColor, ShowSymbolsFor.Features);
             g.DrawImage(icon, previewBounds.Left, previewBounds.Top);
         }
 

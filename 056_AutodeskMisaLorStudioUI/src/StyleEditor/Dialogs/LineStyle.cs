@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Gis.UI.StyleEditor.Models;
 
 namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs
 {

@@ -6,6 +6,7 @@ using Autodesk.Gis.Utility;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
 using System.Globalization;
+using WeightDlg = Autodesk.Gis.UI.StyleEditor.WeightDlg;
 
 namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 	/// <summary>

@@ -186,7 +186,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs
 				this.TopLevelControl.Cursor = Cursors.WaitCursor;
 				FeatureSourceHelper	 fs = new FeatureSourceHelper(((BaseLayerDefinition)layer).ResourceId, layer.FeatureName);
 				EvaluatorContextImp ctx = new EvaluatorContextImp(fs, layer.FeatureName);
-				ctx.UIOptions = OptionsInterfaceType.GenerateNumericResult | OptionsInterfaceType.GenerateTextResult;
+				ctx.UIOptions = OptionsInterfaceType.None;
 				ctx.ExpectedResultType = ExpectedResultType.Text;
 
 				expressionEditor = new ExpressionEditorUI(ctx);

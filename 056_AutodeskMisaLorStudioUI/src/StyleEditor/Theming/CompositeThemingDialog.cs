@@ -246,7 +246,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 {
                     foreach (FeatureProperty fp in fc.FeatureProperties)
                     {
-                        if (fp.DataType != FeatureDataType.DataType_Geometry && fp.DataType != FeatureDataType.DataType_Raster)
+                        if (fp.DataType != default(FeatureDataType) && fp.DataType != FeatureDataType.DataType_Raster)
                         {
                             properties.Add(fp);
                             conditionComboBox.Items.Add(fp.Name);
@@ -318,7 +318,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             stylePreview.Object = tempFts;
             labelPreview.Object = labelRule;
 
-            labelPreview.ShowSymbolsFor = ShowSymbolsFor.Labels;
+            labelPreview.ShowSymbolsFor = ShowSymbolsFor.LabelsOnly;
         }
 
         private bool SettingsChanged
@@ -886,7 +886,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                     for (int i = 0; i < paramTypes.Count; i++)
                     {
                         // Type Unknown, but it's a DrawSymbol; assume color and modify
-                        if ((tempInst.GeometryContext == GeometryContextType.All || tempInst.GeometryContext == GeometryContextType.Line) && paramTypes[i] == DataType.Line)
+                        if ((tempInst.GeometryContext == GeometryContextType.Unspecified || tempInst.GeometryContext == GeometryContextType.Line) && paramTypes[i] == DataType.Line)
                         {
                             tempInst.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[12]);
                             tempInst2.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[14]);
@@ -1227,7 +1227,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             }
 
             this.editor.SetContents(this.context, this.featureLayer, this.tempFts, this.labelRule,
-                                    SymbolizationType.Label, this.palettes);
+                                    SymbolizationType.TextLabel, this.palettes);
             FormsUtilities.SetupDialog(editor);
         }
 

@@ -39,7 +39,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             resources.ApplyResources(this.ftsPreview, "ftsPreview");
             this.ftsPreview.Name = "ftsPreview";
             this.helpProvider.SetShowHelp(this.ftsPreview, ((bool)(resources.GetObject("ftsPreview.ShowHelp"))));
-            this.ftsPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.BestFit;
+            this.ftsPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.AllSymbols;
             // 
             // previewCaptionBar
             // 

@@ -9,6 +9,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
     using System.Windows.Forms;
     using Autodesk.Gis.ObjectModels.LayerDefinition;
     using HorizontalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment;
+    using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
     /// <summary>
     /// Edits the text symbols of the first and last theme step together. Text, font, units, bold,
@@ -192,7 +193,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                     FeatureSourceHelper fs = new FeatureSourceHelper(this.layer.ResourceId, this.layer.FeatureName);
                     // Blob, Clob, Double and Feature properties are left out of the list of label
                     // fields.
-                    ICollection collection = fs.GetPropertiesExclusive(this.layer.FeatureName, new Feature.FeatureDataType[] { Feature.FeatureDataType.Blob, Feature.FeatureDataType.Clob, Feature.FeatureDataType.Double, Feature.FeatureDataType.Feature });
+                    ICollection collection = fs.GetPropertiesExclusive(this.layer.FeatureName, new Feature.FeatureDataType[] { Feature.FeatureDataType.DataType_BLOB, Feature.FeatureDataType.DataType_Clob, Feature.FeatureDataType.DataType_Double, default(Feature.FeatureDataType) });
 
                     foreach (Feature.FeatureProperty property in collection)
                     {
@@ -399,10 +400,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
                     FeatureSourceHelper fs = new FeatureSourceHelper(this.layer.ResourceId, this.layer.FeatureName);
                     EvaluatorContextImp ec = new EvaluatorContextImp(fs, this.layer.FeatureName);
-                    ec.UIOptions = Gis.UI.ExpressionEditor.OptionsInterfaceType.AllGis;
+                    ec.UIOptions = Gis.UI.ExpressionEditor.OptionsInterfaceType.All;
 
                     //Strings Only!
-                    ec.ExpectedResultType = Gis.UI.ExpressionEditor.ExpectedResultType.StringType;
+                    ec.ExpectedResultType = Gis.UI.ExpressionEditor.ExpectedResultType.Text;
                     this.expressionEditor = new Autodesk.Gis.UI.ExpressionEditor.ExpressionEditorUI(ec);
 
                     this.TopLevelControl.Cursor = Cursors.Arrow;

@@ -164,11 +164,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 // These types are excluded from the attribute list because they cannot be themed
                 // here.
                 FeatureDataType[] types = {
-			                                      FeatureDataType.NullType, 
-			                                      FeatureDataType.ObjectType,
+			                                      default(FeatureDataType), 
 			                                      default(FeatureDataType),
-			                                      FeatureDataType.ClobType,
-			                                      FeatureDataType.BlobType
+			                                      default(FeatureDataType),
+			                                      FeatureDataType.DataType_Clob,
+			                                      FeatureDataType.DataType_BLOB
 		                                      };
                 this.properties = this.featureSourceHelper.GetPropertiesExclusive(this.featureLayer.FeatureName, types);
 
@@ -557,7 +557,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 			resources.ApplyResources(this.labelPreview, "labelPreview");
 			this.labelPreview.Name = "labelPreview";
 			this.helpProvider.SetShowHelp(this.labelPreview, ((bool)(resources.GetObject("labelPreview.ShowHelp"))));
-			this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.Labels;
+			this.labelPreview.ShowSymbolsFor = Autodesk.Gis.StylePreview.ShowSymbolsFor.LabelsOnly;
 			// 
 			// editLabelButton
 			// 
@@ -842,7 +842,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 						}
 					}
 				}
-                else if (property.DataType == FeatureDataType.Text)
+                else if (property.DataType == FeatureDataType.DataType_String)
 				{
                     string[] curPropValues = (string[])this.propertyValues[this.conditionComboBox.SelectedIndex];
 					for (int i = 0; i < curPropValues.Length; ++i)
@@ -854,7 +854,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 						}
 					}
 				}
-                else if (property.DataType == FeatureDataType.DateTime)
+                else if (property.DataType == FeatureDataType.DataType_DateTime)
 				{
                     string[] curPropValues = (string[])this.propertyValues[this.conditionComboBox.SelectedIndex];
 					for (int i = 0; i < curPropValues.Length; ++i)
@@ -931,14 +931,14 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                         this.distributionComboBox.SelectedIndex = 0;
 					}
 				}
-                else if (property.DataType == FeatureDataType.Text || property.DataType == FeatureDataType.DateTime)
+                else if (property.DataType == FeatureDataType.DataType_String || property.DataType == FeatureDataType.DataType_DateTime)
                 {
 					//if the collection of select property values has at least one value, set min and max of the string-type condition to first and last elements of collection
                     string[] propArrayCollection = (string[])this.propertyValues[this.conditionComboBox.SelectedIndex];
 
                     if (propArrayCollection.Length > 0)
                     {
-                        if (property.DataType == FeatureDataType.DateTime)
+                        if (property.DataType == FeatureDataType.DataType_DateTime)
                         {
                             this.minimumTextBox.Text = DateTimeUtilities.FdoToLocalized(propArrayCollection[0]);
                             this.maximumTextBox.Text = DateTimeUtilities.FdoToLocalized(propArrayCollection[propArrayCollection.Length - 1]);
@@ -955,7 +955,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                         this.maximumTextBox.Text = "";
                     }
                     
-                    if (property.DataType == FeatureDataType.Text)
+                    if (property.DataType == FeatureDataType.DataType_String)
 					{
 						// Text attributes only support by-value themes, so the last entry is
 						// forced and the control locked.
@@ -992,7 +992,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 					this.minimumTextBox.Text = this.minNumberValue.ToString(NumberFormatInfo.CurrentInfo);
 				}
 			}
-            else if (prop.DataType == FeatureDataType.DateTime)
+            else if (prop.DataType == FeatureDataType.DataType_DateTime)
 			{
                 string minFdoDateTime = DateTimeUtilities.LocalizedToFdo(this.minimumTextBox.Text);
                 if (minFdoDateTime != "")
@@ -1031,7 +1031,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 					this.maximumTextBox.Text = this.maxNumberValue.ToString(NumberFormatInfo.CurrentInfo);
 				}
 			}
-            else if (prop.DataType == FeatureDataType.DateTime)
+            else if (prop.DataType == FeatureDataType.DataType_DateTime)
 			{
                 string maxFdoDateTime = DateTimeUtilities.LocalizedToFdo(this.maximumTextBox.Text);
                 if (maxFdoDateTime != "")
@@ -1394,7 +1394,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 						}
 					}
 				}
-                else if (prop.DataType == FeatureDataType.Text)
+                else if (prop.DataType == FeatureDataType.DataType_String)
 				{
                     string[] propertyCollection = (string[])this.propertyValues[this.conditionComboBox.SelectedIndex];
 
@@ -1423,7 +1423,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 						}
 					}
 				}
-                else if (prop.DataType == FeatureDataType.DateTime)
+                else if (prop.DataType == FeatureDataType.DataType_DateTime)
                 {
 					string[] propertyCollection = (string[])this.propertyValues[this.conditionComboBox.SelectedIndex];
 
@@ -1484,7 +1484,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                     for (int i = 0; i < numRuleBoundaries; i++)
 					{
                         PropertyType propertyType = propSet.Properties.PropertyCollection[i].Property;
-                        if (prop.DataType == FeatureDataType.DateTime)
+                        if (prop.DataType == FeatureDataType.DataType_DateTime)
                         {
                             propertyCollection[i] = propertyType.Value;
                             infoCollection[i] = DateTimeUtilities.FdoToLocalized(propertyCollection[i]);
@@ -1692,7 +1692,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                     {
                         List.Add(new double[0]);
                     }
-                    else if (property.DataType == FeatureDataType.Text || property.DataType == FeatureDataType.DateTime)
+                    else if (property.DataType == FeatureDataType.DataType_String || property.DataType == FeatureDataType.DataType_DateTime)
                     {
                         List.Add(new string[0]);
                     }
@@ -1758,8 +1758,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             }
                         }
                     }
-                    else if (property.DataType == FeatureDataType.Text
-                        || property.DataType == FeatureDataType.DateTime)
+                    else if (property.DataType == FeatureDataType.DataType_String
+                        || property.DataType == FeatureDataType.DataType_DateTime)
                     {
                         if (((string[])List[index]).Length == 0)
                         {
@@ -1787,7 +1787,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                                 }
                                 valueArray.Sort();
 
-                                if (property.DataType == FeatureDataType.Text && valueArray.Count > 0)
+                                if (property.DataType == FeatureDataType.DataType_String && valueArray.Count > 0)
                                 {
                                     // if it's a string, remove empty strings if it's the first one
                                     if ("" == ((string)valueArray[0]))
@@ -1796,7 +1796,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                                     }
                                 }
 
-                                if (property.DataType == FeatureDataType.DateTime && valueArray.Count > 0)
+                                if (property.DataType == FeatureDataType.DataType_DateTime && valueArray.Count > 0)
                                 {
                                     // if it's a date, remove the invalid date if it's the last or the first one
                                     DateTime invalidDate = new DateTime(1582, 10, 15); //Gregorian calendar epoch

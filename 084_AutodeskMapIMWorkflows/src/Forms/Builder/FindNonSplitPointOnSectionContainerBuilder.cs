@@ -441,7 +441,7 @@ namespace Autodesk.Map.IM.Workflows.Forms.Builder
 				                    // The &= keeps every line of the point being split even after
 				                    // one split fails; the point counts as failed if any split
 				                    // returned false.
-				                    splitSucceeded &= line.Split(workflowSupport.Document, point.Point, ref lineA, ref lineB, hardSplit);
+				                    splitSucceeded &= line.Split(workflowSupport.Document, point.Point, out lineA, out lineB, hardSplit);
 							    }
 					            if (!splitSucceeded)
 					            {

@@ -349,6 +349,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Settings
             NoParent,
             UseCurrentlyActiveWindow,
             UseSpecificWindow,
+            WindowsFormsControl,
         }
 
         public WindowSettings()
@@ -368,9 +369,10 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Settings
 
         public void SetParent(ParentType alg, IntPtr parent)
         {
-            // A handle is accepted only with UseSpecificWindow, but UseSpecificWindow with a zero
+            // A handle is accepted only with UseSpecificWindow or WindowsFormsControl (the handle of a
+            // WinForms control that becomes the owner), but UseSpecificWindow with a zero
             // handle is not rejected.
-            if (parent != IntPtr.Zero && alg != ParentType.UseSpecificWindow)
+            if (parent != IntPtr.Zero && alg != ParentType.UseSpecificWindow && alg != ParentType.WindowsFormsControl)
             {
                 throw new InvalidOperationException("If a parent is specified, the UseSpecificAlgorithm parent type must be used");
             }

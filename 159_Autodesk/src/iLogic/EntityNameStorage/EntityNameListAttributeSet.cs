@@ -13,7 +13,7 @@ namespace iLogic.EntityNameStorage
     /// entity when the document is saved, and the document's attribute manager finds it again.
     /// Names are unique in the document, without regard to case.
     /// </summary>
-    public class EntityNameListAttributeSet : EntityAttributeSetBase
+    public partial class EntityNameListAttributeSet : EntityAttributeSetBase
     {
         private const string EntityNameAttribute = "iLogicEntityName";
 

@@ -39,6 +39,13 @@ namespace iLogic.InventorEvents
         {
         }
 
+        /// <summary>
+        /// Told when a document's last rules are deleted. Nothing is kept per document to drop.
+        /// </summary>
+        internal void iLogicDocumentRemoved()
+        {
+        }
+
         internal void OnCloseDocumentBefore(_Document documentObject)
         {
         }

@@ -185,6 +185,20 @@ namespace iLogic.RuleStorage
         }
 
         /// <summary>
+        /// Adds a rule and runs it once, as a rule added in the editor is. Returns null when the
+        /// rule cannot be added.
+        /// </summary>
+        internal static RuleInDocument AddRule(Inventor.Document doc, string ruleName, bool isCodeblocks, string ruleText, RuleOptions ruleOptions, bool setCurrentVersion, string codeblocksData)
+        {
+            var rule = AddRuleWithoutRunning(doc, ruleName, ruleText, isCodeblocks ? codeblocksData : null, ruleOptions, setCurrentVersion);
+            if (rule == null)
+                return null;
+            var runner = new RuleVisitorRunner(Autodesk.iLogic.Core.iLogicCentral.Instance, null, doc, false, false) { RunImmediately = true };
+            runner.VisitRule(rule, doc);
+            return rule;
+        }
+
+        /// <summary>
         /// Deletes a rule of the document; the rule list is refreshed after it.
         /// </summary>
         internal static void DeleteRule(RuleInDocument rule, DocumentRuleList ruleList, Inventor.Document doc, bool notify)

@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Returns the same handle as the base class, typed as the extended group.
     /// </summary>
-    internal unsafe Global.LcOaExGroup* GetNativePtr()
+    internal unsafe global::LcOaExGroup* GetNativePtr()
     {
-      Global.LcOaExGroup* result = (Global.LcOaExGroup*)NativeHandleImpl.GetHandle( this );
+      global::LcOaExGroup* result = (global::LcOaExGroup*)NativeHandleImpl.GetHandle( this );
       GC.KeepAlive(this);
       return result;
     }

@@ -39,9 +39,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Returns the raw handle, which is null once the wrapper is released.
     /// </summary>
-    internal unsafe Global.LcOaFragment* GetNativePtr()
+    internal unsafe global::LcOaFragment* GetNativePtr()
     {
-      Global.LcOaFragment* result = (Global.LcOaFragment*)NativeHandleImpl.GetHandle( this );
+      global::LcOaFragment* result = (global::LcOaFragment*)NativeHandleImpl.GetHandle( this );
       GC.KeepAlive(this);
       return result;
     }

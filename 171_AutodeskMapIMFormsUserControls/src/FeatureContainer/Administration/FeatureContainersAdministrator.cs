@@ -16,6 +16,12 @@ using ProductInfo=Autodesk.Map.IM.Config.ProductInfo;
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
 {
     using FeatureContainer = Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureContainer;
+    using TreeView = System.Windows.Forms.TreeView;
+    using TreeNode = System.Windows.Forms.TreeNode;
+    using GroupBox = System.Windows.Forms.GroupBox;
+    using Label = System.Windows.Forms.Label;
+    using TextBox = System.Windows.Forms.TextBox;
+    using Control = System.Windows.Forms.Control;
 
     /// <summary>
     /// Represents the Feature Container Administration component for defining Feature Containers within a Connection Document.
@@ -136,8 +142,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
 
                     newFeatureMenuNode.ImageIndex =
                         newFeatureMenuNode.SelectedImageIndex =
-                            TiffImageListProvider.GetImageIndex(TiffNames
-                                .CreateFeature_16x16_x24); // 24 = NewFeature Icon
+                            TiffImageListProvider.GetImageIndex("CreateFeature_16x16_x24"); // 24 = NewFeature Icon
 
                     // A menu node is checked only if at least one of its items is still allowed
                     // for the group; an empty menu stays unchecked.
@@ -147,8 +152,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
                     moreMenuNode.Text = Properties.Resources.MenuItem_MoreMenu;
                     moreMenuNode.ImageIndex =
                         moreMenuNode.SelectedImageIndex =
-                            TiffImageListProvider.GetImageIndex(TiffNames
-                                .NavigateMore_16x16_x24); // 289 = More Icon
+                            TiffImageListProvider.GetImageIndex("NavigateMore_16x16_x24"); // 289 = More Icon
 
                     gfcNode.Nodes.Add(moreMenuNode);
 
@@ -158,8 +162,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
                     contextMenuNode.Text = Properties.Resources.MenuItem_ContextMenu;
                     contextMenuNode.ImageIndex =
                         contextMenuNode.SelectedImageIndex =
-                            TiffImageListProvider.GetImageIndex(TiffNames
-                                .SelectRecord_16x16_x24); // 151 = ContextMenu Icon
+                            TiffImageListProvider.GetImageIndex("SelectRecord_16x16_x24"); // 151 = ContextMenu Icon
 
                     gfcNode.Nodes.Add(contextMenuNode);
                     contextMenuNode.Checked = AddMenuItems(contextMenuNode.Nodes, featureContainer, "CONTEXT");
@@ -274,14 +277,14 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Administration
 
         private void RefreshData()
         {
-            // For every product except Matisse, the reload runs inside a marquee status form that
+            // For every product except the web client, the reload runs inside a marquee status form that
             // cannot be cancelled. It still runs on the GUI thread because it touches the
             // controls.
-            if (Product.Matisse != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 using (var job = new StatusForm<ObjectContainer>(RefreshDataBackgroundJob))
                 {
-                    job.Type = ProgressBarType.Marquee;
+                    job.Type = ProgressBarType.ContinuousProgressBar;
                     job.CancelButtonEnabled = false;
                     job.CancelButtonVisible = false;
                     job.DoJobInGuiThread = true;

@@ -92,10 +92,10 @@ namespace Autodesk.Pelvotor.Api.Interop
             string handleNameReplaced = new String(global::Module1.no((void*)handle, ((sbyte*)handleName) + 2U, wrapperNameNS)).Replace("::", ".");
             string wrapperNameReplaced = new String(wrapperNameNS).Replace("::", ".");
             NativeHandleInit init = new NativeHandleInit(handle, ownership, parent);
-            NativeHandle obj = FactoryDict.Factory(handleNameReplaced, init);
+            NativeHandle obj = InternalFactory(init);
             if (obj == null)
             {
-                obj = FactoryDict.Factory(wrapperNameReplaced, init);
+                obj = InternalFactory(init);
             }
             return (LcTlExternalLink)obj;
         }

@@ -44,9 +44,9 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // handleName + 2 skips the first two characters of the native name before the class
             // cast.
-            managedTypeName = new String(LcClassCast.lcjClassCast_LcRdClass_LcRdClass_v1((void*)providedHandle, handleName + 2, wrapperNameNS));
+            managedTypeName = new String(global::Module1.no((void*)providedHandle, handleName + 2, wrapperNameNS));
             // Native names use "::" between scopes, so they are converted to the dotted form that
-            // FactoryDict looks up.
+            // older factories looked up; InternalFactory now builds the wrapper itself.
             managedTypeName = managedTypeName.Replace("::", ".");
 
             // this is to be ready for the c# 2.0 version which is compatible with the C++ mangled names
@@ -54,13 +54,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             mmangledTypeName = mmangledTypeName.Replace("::", "."); // don't forget old ojects using the old names syntax!!!
 
             NativeHandleInit interfacedInit = new NativeHandleInit((void*)providedHandle, ownership, parent);
-            baseWrapper = (LcTlExternalLinksElement)FactoryDict.Factory(managedTypeName, interfacedInit);
+            baseWrapper = (LcTlExternalLinksElement)InternalFactory(interfacedInit);
 
             // If the resolved name is not registered, the wrapper name is tried next, and null is
             // returned when neither is.
             if (baseWrapper == null)
             {
-                baseWrapper = (LcTlExternalLinksElement)FactoryDict.Factory(mmangledTypeName, interfacedInit);
+                baseWrapper = (LcTlExternalLinksElement)InternalFactory(interfacedInit);
                 // to be back compatible with all those really really old plugins...
                 if (baseWrapper == null)
                     return null;

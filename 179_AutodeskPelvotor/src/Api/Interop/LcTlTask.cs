@@ -86,12 +86,12 @@ namespace Autodesk.Pelvotor.Api.Interop
             string handleNameReplaced = new String(global::Module1.no((void*)handle, ((sbyte*)handleName) + 2U, wrapperNameNS)).Replace("::", ".");
             string wrapperNameReplaced = new String(wrapperNameNS).Replace("::", ".");
             NativeHandleInit init = new NativeHandleInit(handle, ownership, parent);
-            NativeHandle obj = FactoryDict.Factory(handleNameReplaced, init);
+            NativeHandle obj = InternalFactory(init);
             // If no factory is registered for the runtime type name, the declared wrapper type is
             // used, so a subtype without a wrapper still wraps as its base.
             if (obj == null)
             {
-                obj = FactoryDict.Factory(wrapperNameReplaced, init);
+                obj = InternalFactory(init);
             }
             return (LcTlTask)obj;
         }

@@ -45,8 +45,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             // handleName + 2 skips the first two characters before the class cast resolves the
             // runtime class name.
-            managedTypeName = new String(LcClassCast.lcjClassCast_LcRdClass_LcRdClass_v1((void*)providedHandle, handleName + 2, wrapperNameNS));
-            // Native "::" separators are converted to "." so the name matches FactoryDict keys.
+            managedTypeName = new String(global::Module1.no((void*)providedHandle, handleName + 2, wrapperNameNS));
+            // Native "::" separators are converted to "." as older factories keyed them; InternalFactory now builds the wrapper itself.
             managedTypeName = managedTypeName.Replace("::", ".");
 
             // this is to be ready for the c# 2.0 version which is compatible with the C++ mangled names
@@ -54,13 +54,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             mmangledTypeName = mmangledTypeName.Replace("::", "."); // don't forget old ojects using the old names syntax!!!
 
             NativeHandleInit interfacedInit = new NativeHandleInit((void*)providedHandle, ownership, parent);
-            baseWrapper = (LcTlTaskTypeDefinitionsElement)FactoryDict.Factory(managedTypeName, interfacedInit);
+            baseWrapper = (LcTlTaskTypeDefinitionsElement)InternalFactory(interfacedInit);
 
             // Falls back to the wrapper name so that plug-ins registered under the older name
             // still resolve; otherwise null is returned.
             if (baseWrapper == null)
             {
-                baseWrapper = (LcTlTaskTypeDefinitionsElement)FactoryDict.Factory(mmangledTypeName, interfacedInit);
+                baseWrapper = (LcTlTaskTypeDefinitionsElement)InternalFactory(interfacedInit);
                 // to be back compatible with all those really really old plugins...
                 if (baseWrapper == null)
                     return null;

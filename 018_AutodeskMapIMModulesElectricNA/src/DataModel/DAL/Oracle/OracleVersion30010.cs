@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SQL;
 using Autodesk.Map.IM.Modules.ElectricNA.DataModel.DAL.Common;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Update;

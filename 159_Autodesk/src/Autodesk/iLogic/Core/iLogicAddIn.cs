@@ -65,6 +65,14 @@ namespace Autodesk.iLogic.Core
         }
 
         /// <summary>
+        /// Told when a document's entity names change. This version has no browser of entity
+        /// names, so there is nothing to show again.
+        /// </summary>
+        internal void EntityNameBrowserUpdate(bool namesChanged, bool selectionChanged)
+        {
+        }
+
+        /// <summary>
         /// Shows an exception that a rule operation caught to the user, headed by what was being
         /// done when it came.
         /// </summary>

@@ -46,6 +46,11 @@ namespace Autodesk.iLogic.Core
         internal bool iLogicSilentOperation { get; set; }
 
         /// <summary>
+        /// Set by a program that drives rules through the automation API while it calls.
+        /// </summary>
+        internal bool CallingFromOutside { get; set; }
+
+        /// <summary>
         /// True while events must not run rules.
         /// </summary>
         internal bool RulesDisabled { get; set; }

@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// A managed handle over a native validator object. It is never read-only and only exposes its
   /// native pointer.
   /// </summary>
-  public class LcTlValidator : NativeHandle
+  public partial class LcTlValidator : NativeHandle
   {
     /// <exclude/>
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -35,6 +35,18 @@ namespace Autodesk.iLogic.Core
         }
 
         /// <summary>
+        /// The assembly name of the code compiled for the rule; null while the rule has none.
+        /// </summary>
+        internal string AssemNameForNode(ILmiRule rule)
+        {
+            lock (_lock)
+            {
+                _assemNameForNode.TryGetValue(NodeKey(rule), out string name);
+                return name;
+            }
+        }
+
+        /// <summary>
         /// Keeps the code compiled for the rule; it replaces what the rule had.
         /// </summary>
         internal void AddAssembly(ILmiRule rule, string assemblyName, Assembly assembly)
