@@ -17,7 +17,7 @@ using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Data.DataValidation;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
-using PGD = Autodesk.Map.IM.Util.Xml.PGD;
+
 using Autodesk.Map.IM.Data.DAL.Sys;
 using Autodesk.Map.IM.Display;
 using Autodesk.Map.IM.Data.Sys;

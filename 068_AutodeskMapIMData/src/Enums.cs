@@ -119,7 +119,9 @@ namespace Autodesk.Map.IM.Data
         // Types the report-engine report (051) names and that no member above holds.
         [Browsable(false)] ActiveX, [Browsable(false)] GUID, [Browsable(false)] VarChar,
         // Types the Oracle data import (113) names and that no member above holds.
-        [Browsable(false)] Int16, [Browsable(false)] Int32, [Browsable(false)] Int64, [Browsable(false)] Single
+        [Browsable(false)] Int16, [Browsable(false)] Int32, [Browsable(false)] Int64, [Browsable(false)] Single,
+        // A type the spatial settings control (171) names and that no member above holds: a topology attribute.
+        [Browsable(false)] Topology
     }
 
     /// <summary>

@@ -29,6 +29,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using DesktopIconNames = Autodesk.Map.IM.ImageResources.Desktop.IconNames;
+using PipeRBData = Autodesk.Map.IM.Modules.Gas.Forms.PipeRBData;
+using ProtectionCBData = Autodesk.Map.IM.Modules.Gas.Forms.ProtectionCBData;
+// the structure step (CreateFacility) uses Gas's structure chooser: no part holds the Water StructureControlDesktop/Web that Water's own StructureData and UserControlFactory wait for
+using StructureData = Autodesk.Map.IM.Modules.Gas.Forms.StructureData;
+using UserControlFactory = Autodesk.Map.IM.Modules.Gas.UserControlFactory;
 
 
 namespace Autodesk.Map.IM.Modules.Water
@@ -249,7 +254,7 @@ namespace Autodesk.Map.IM.Modules.Water
              foundFClass != Document.Connection.FeatureClasses["WA_SITE_POLYGON"])
       {
         WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageChooseSiteConnectESC);
-        Document.Map.ChooseFeature(Resources.SelectSiteToConnectWith, ref foundFeature, ref foundFClass, out _,
+        Document.Map.ChooseFeature(Resources.SelectSiteToConnectWith, out foundFeature, out foundFClass, out _,
                                    out _);
         if (foundFeature == null)
         {
@@ -398,7 +403,7 @@ namespace Autodesk.Map.IM.Modules.Water
       {
         preselectedFClass = Document.Connection.FeatureClasses[fcNameOrNull];
       }
-      if (preselectedFClass != null && preselectedFClass.Type == FeatureClassType.ObjectClassPoint)
+      if (preselectedFClass != null && preselectedFClass.Type == FeatureClassType.ElectricalPoint)
       {
         ChooseFeatureClassData fClassData = new ChooseFeatureClassData(WorkflowSupport, "chooseFClassData", pointClasses, false,
           "Autodesk.Map.IM.Modules.Water", "LastFClassCreateNetPoint");
@@ -539,9 +544,9 @@ namespace Autodesk.Map.IM.Modules.Water
         UtilityFeatureClass? pointFClass = UtilityFeatureClassFactory.GetInstance(fClass);
 
         WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizeNetworkPointESC);
-        // SuppressMode.Topology keeps the new point from being connected automatically. The code
+        // SuppressMode.NoAutoSplit keeps the new point from being connected automatically. The code
         // below decides on a split itself.
-        UtilityPoint? uPoint = pointFClass!.Digitize(Document, SuppressMode.Topology) as UtilityPoint;
+        UtilityPoint? uPoint = pointFClass!.Digitize(Document, SuppressMode.NoAutoSplit) as UtilityPoint;
         if (uPoint == null)
         {
           // ESC or an empty digitize ends the workflow.
@@ -968,7 +973,7 @@ namespace Autodesk.Map.IM.Modules.Water
           WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizePipeESC);
           using (Document.Map.InitiateDrawBurst())
           {
-            UtilityLine? uPipe = pipeFClass!.Digitize(Document, SuppressMode.FeatureClassAndResult) as UtilityLine;
+            UtilityLine? uPipe = pipeFClass!.Digitize(Document, SuppressMode.NoStartEndPointCreation) as UtilityLine;
             if (uPipe == null)
             {
               return;
@@ -1454,7 +1459,7 @@ namespace Autodesk.Map.IM.Modules.Water
             _geomData.PointItem.Checked = true;
             cont.AddWorkflowData(_geomData);
             break;
-          case FeatureClassType.Polyline:
+          case FeatureClassType.LineString:
             _geomData.LineStringItem.Checked = true;
             cont.AddWorkflowData(_geomData);
             break;
@@ -1462,7 +1467,7 @@ namespace Autodesk.Map.IM.Modules.Water
             _geomData.PolygonItem.Checked = true;
             cont.AddWorkflowData(_geomData);
             break;
-          case FeatureClassType.ObjectClassPoint:
+          case FeatureClassType.ElectricalPoint:
             geomChooseList = WorkflowUserControlFactory.Create(_geomData);
             break;
         }
@@ -1579,7 +1584,7 @@ namespace Autodesk.Map.IM.Modules.Water
             case FeatureClassType.Point:
               selectedFClass = "WA_SITE_POINT";
               break;
-            case FeatureClassType.Polyline:
+            case FeatureClassType.LineString:
               selectedFClass = "WA_SITE_LINE";
               break;
             case FeatureClassType.Polygon:
@@ -1622,7 +1627,7 @@ namespace Autodesk.Map.IM.Modules.Water
 
               do
               {
-                Document.Map.ChooseFeature(Resources.sSelectPointToConnect, ref selectedFeat, ref selectedFClassType, out _, out _);
+                Document.Map.ChooseFeature(Resources.sSelectPointToConnect, out selectedFeat, out selectedFClassType, out _, out _);
               } while (selectedFeat != null && selectedFClassType != pointLay);
 
               if (selectedFeat != null)
@@ -1659,7 +1664,7 @@ namespace Autodesk.Map.IM.Modules.Water
             case FeatureClassType.Point:
               selectedFClass = "WA_FACILITY_POINT";
               break;
-            case FeatureClassType.Polyline:
+            case FeatureClassType.LineString:
               selectedFClass = "WA_FACILITY_LINE";
               break;
             case FeatureClassType.Polygon:
@@ -1795,7 +1800,7 @@ namespace Autodesk.Map.IM.Modules.Water
       else if (detailData.CheckedItem == detailData.LineStringItem)
       {
         oFeatureClassToDigitizeOn = Document.Connection.FeatureClasses["WA_FACILITY_LINE"];
-        fClassType = FeatureClassType.Polyline;
+        fClassType = FeatureClassType.LineString;
       }
 
       WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Resources.WorkflowMessageDigitizeFacilityESC);
@@ -2250,7 +2255,7 @@ namespace Autodesk.Map.IM.Modules.Water
               Condition sqlCondition = Condition.AnyInteract(oQFieldClassId, pressZoneFeature.Geometry);
               var query = new Query().Select(new QField(pointFClass.Attributes["F_CLASS_ID_ATTR"]), new QField(pointFClass.Attributes["FID_ATTR"])).From(new QTable(pointFClass)).Where(sqlCondition);
 
-              foreach (Record record in query.Execute(Document.Connection))
+              foreach (Autodesk.Map.IM.Data.DAL.Queries.Record record in query.Execute(Document.Connection))
               {
                 // The query returns the concrete class id, so each point is loaded from its own
                 // class.
@@ -2326,7 +2331,7 @@ namespace Autodesk.Map.IM.Modules.Water
               var query = new Query().Select(new QField(lineFClass.Attributes["FID_ATTR"])).From(new QTable(lineFClass)).Where(sqlCondition);
 
               FeatureClass fClassPipe = Document.Connection.FeatureClasses["WA_PIPE"];
-              foreach (Record record in query.Execute(Document.Connection))
+              foreach (Autodesk.Map.IM.Data.DAL.Queries.Record record in query.Execute(Document.Connection))
               {
                 long fidLine = record.GetInt64(0)!.Value;
                 // Every line FID is loaded from WA_PIPE.

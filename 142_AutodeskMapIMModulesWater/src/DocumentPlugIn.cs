@@ -229,8 +229,8 @@ namespace Autodesk.Map.IM.Modules.Water
         {
             // Returns the first matching plug-in in load order, or null when none is loaded for
             // this document.
-            foreach (var plugin in document.PlugIns)
-                if (plugin.PlugIn is DocumentPlugIn) return plugin.PlugIn as DocumentPlugIn;
+            foreach (Autodesk.Map.IM.Forms.PlugIn plugin in document.PlugIns)
+                if (plugin.PlugInObject is DocumentPlugIn) return plugin.PlugInObject as DocumentPlugIn;
             return null;
         }
 
@@ -254,9 +254,9 @@ namespace Autodesk.Map.IM.Modules.Water
 
             // Menu entries and their handlers exist only in these two products. Anywhere else, the
             // click handlers below can never run.
-            if (ProductInfo.CurrentlyRunning == Product.PowerMap || ProductInfo.CurrentlyRunning == Product.PowerMapWeb)
+            if (ProductInfo.CurrentlyRunning == Product.Client || ProductInfo.CurrentlyRunning == Product.Web)
             {
-                var menuItems = e.Menus["WA_POINT", FeatureClassType.Point].MenuItems;
+                var menuItems = e.Menus.Item("WA_POINT", FeatureClassType.Point).MenuItems;
                 // The same separator instance is added to many menus. A "-" caption makes the item
                 // render as a separator.
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
@@ -268,7 +268,7 @@ namespace Autodesk.Map.IM.Modules.Water
                 {
                     // Each point class from the WA dictionary offers the same network point item
                     // in its member menu.
-                    menuItems = e.Menus[fc.Name, FeatureClassType.Member].MenuItems;
+                    menuItems = e.Menus.Item(fc.Name, FeatureClassType.QuadState).MenuItems;
                     menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     menuItems.Add(miCreateNetworkPoint,
                         string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameNetworkPointCreation));
@@ -279,24 +279,24 @@ namespace Autodesk.Map.IM.Modules.Water
                 miCreateNetworkPoint.Click += _miCreateNetworkPoint_Click;
 
                 //_miCreateHouseConnector
-                menuItems = e.Menus["WA_HOUSE_CONNECTOR", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_HOUSE_CONNECTOR", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(miCreateHouseConnector,
                     string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameHouseConnectionCreation));
                 miCreateHouseConnector.Click += _miCreateHouseConnector_Click;
 
                 //_miCreateFireHydrant
-                menuItems = e.Menus["WA_HYDRANT", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_HYDRANT", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(miCreateFireHydrant,
                     string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameFireHydrantCreation));
                 miCreateFireHydrant.Click += _miCreateFireHydrant_Click;
 
                 //_miCreateNetworkPipe
-                foreach (FeatureClass fc in utility.Dictionary.GetFeatureClasses(FeatureClassType.Line))
+                foreach (FeatureClass fc in utility.Dictionary.GetFeatureClasses(FeatureClassType.LineString))
                 {
                     // Every line class from the WA dictionary gets the pipe, pipe-with-fitting,
                     // damage and protection items. These four items are shared instances across
                     // all those menus.
-                    var menuItems2 = e.Menus[fc.Name, FeatureClassType.Member].MenuItems;
+                    var menuItems2 = e.Menus.Item(fc.Name, FeatureClassType.QuadState).MenuItems;
                     menuItems2.Add(mi1stSeparator, MenuItemSeparatorString);
                     menuItems2.Add(miCreateNetworkPipe,
                         string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameNetworkPipeCreation));
@@ -317,84 +317,84 @@ namespace Autodesk.Map.IM.Modules.Water
 
 
                 //_miCreateSite
-                menuItems = e.Menus["WA_SITE", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_SITE", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateSite,
                     string.Format(Resources.WorkflowContextMenuName, Resources.CreateASite));
                 miCreateSite.Click += _miCreateSite_Click;
 
                 //_miCreateFacility
-                menuItems = e.Menus["WA_FACILITY", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_FACILITY", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateFacility,
                     string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameFacilityCreation));
                 miCreateFacility.Click += _miCreateFacility_Click;
 
                 //_miCreateSitePoint
-                menuItems = e.Menus["WA_SITE_POINT", FeatureClassType.Point].MenuItems;
+                menuItems = e.Menus.Item("WA_SITE_POINT", FeatureClassType.Point).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateSitePoint,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateSitePoint));
                 miCreateSitePoint.Click += _miCreateSitePoint_Click;
 
                 //_miCreateSiteLine
-                menuItems = e.Menus["WA_SITE_LINE", FeatureClassType.Line].MenuItems;
+                menuItems = e.Menus.Item("WA_SITE_LINE", FeatureClassType.LineString).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateSiteLine,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateSiteLine));
                 miCreateSiteLine.Click += _miCreateSiteLine_Click;
 
                 //_miCreateSitePolygon
-                menuItems = e.Menus["WA_SITE_POLYGON", FeatureClassType.Polygon].MenuItems;
+                menuItems = e.Menus.Item("WA_SITE_POLYGON", FeatureClassType.Polygon).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateSitePolygon,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateSitePolygon));
                 miCreateSitePolygon.Click += _miCreateSitePolygon_Click;
 
                 //_miCreateFacilityPoint
-                menuItems = e.Menus["WA_FACILITY_POINT", FeatureClassType.Point].MenuItems;
+                menuItems = e.Menus.Item("WA_FACILITY_POINT", FeatureClassType.Point).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateFacilityPoint,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateFacilityPoint));
                 miCreateFacilityPoint.Click += _miCreateFacilityPoint_Click;
 
                 //_miCreateFacilityLine
-                menuItems = e.Menus["WA_FACILITY_LINE", FeatureClassType.Line].MenuItems;
+                menuItems = e.Menus.Item("WA_FACILITY_LINE", FeatureClassType.LineString).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateFacilityLine,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateFacilityLine));
                 miCreateFacilityLine.Click += _miCreateFacilityLine_Click;
 
                 //_miCreateFacilityPolygon
-                menuItems = e.Menus["WA_FACILITY_POLYGON", FeatureClassType.Polygon].MenuItems;
+                menuItems = e.Menus.Item("WA_FACILITY_POLYGON", FeatureClassType.Polygon).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateFacilityPolygon,
                     string.Format(Resources.WorkflowContextMenuName, Resources.msgWorkflowCreateFacilityPolygon));
                 miCreateFacilityPolygon.Click += _miCreateFacilityPolygon_Click;
 
                 //_miCreateControlCable
-                menuItems = e.Menus["WA_C_CABLE", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_C_CABLE", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateControlCable,
                     string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameControlCableCreation));
                 miCreateControlCable.Click += _miCreateControlCable_Click;
 
                 //_miCreateControlPoint
-                menuItems = e.Menus["WA_C_CABLE_POINT", FeatureClassType.Member].MenuItems;
+                menuItems = e.Menus.Item("WA_C_CABLE_POINT", FeatureClassType.QuadState).MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateControlPoint,
                     string.Format(Resources.WorkflowContextMenuName, Resources.WorkflowNameControlPointCreation));
                 miCreateControlPoint.Click += _miCreateControlPoint_Click;
 
                 //_miCreateAnode
-                menuItems = e.Menus["WA_ANODE"].MenuItems;
+                menuItems = e.Menus.Item("WA_ANODE").MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateAnode,
                     string.Format(Resources.WorkflowContextMenuName, Resources.CreateAnAnode));
                 miCreateAnode.Click += _miCreateAnode_Click;
 
                 //_miCreateCasing
-                menuItems = e.Menus["WA_CASING"].MenuItems;
+                menuItems = e.Menus.Item("WA_CASING").MenuItems;
                 menuItems.Add(mi1stSeparator, MenuItemSeparatorString);
                 menuItems.Add(miCreateCasing,
                     string.Format(Resources.WorkflowContextMenuName, Resources.CreateCasings));
@@ -427,11 +427,13 @@ namespace Autodesk.Map.IM.Modules.Water
             {
                 #region Cleanup the manual tasks table on workflow start to refresh data in Web Viewer
 
-                if (Product.PowerMapWeb == ProductInfo.CurrentlyRunning)
+                if (Product.Web == ProductInfo.CurrentlyRunning)
                 {
                     // Only the web viewer needs its manual tasks table cleaned up before an
                     // external workflow call, so its data is refreshed.
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn belongs to the web control set, out of the build
                     WorkflowExplorerWebFlyIn.GetInstance(_workflow.Document).PrepareForExternalWorkflowCall(Document);
+#endif
                 }
 
                 #endregion

@@ -24,5 +24,13 @@ namespace Autodesk.Map.IM.Modules.Water.Tests
             var dialog = file.GetPlugInDefinitions(PlugInType.DialogPlugIn, true).Single();
             Assert.IsType<DialogPlugIn>(dialog.CreateInstance(dialog.GetOrLoadAssembly()));
         }
+
+        [Fact]
+        public void ThePlugInFileHandsTheWaterWorkflowsToTheDocument()
+        {
+            TbpFile file = TbpFile.GetTbpFiles().Single(f => f.File.Name == "Autodesk.Map.IM.Modules.Water.tbp");
+            var document = file.GetPlugInDefinitions(PlugInType.DocumentPlugIn, true).Single();
+            Assert.IsType<DocumentPlugIn>(document.CreateInstance(document.GetOrLoadAssembly()));
+        }
     }
 }

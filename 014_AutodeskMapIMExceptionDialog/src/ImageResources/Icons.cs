@@ -83,6 +83,17 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         /// <summary>Gets a new icon by its resource name, as GetWindowIcon(string).</summary>
         public static Icon GetIcon(string name) => GetWindowIcon(name);
 
+        /// <summary>Gets a new icon of the given icon drawn at the given size (the spatial settings control (171) and
+        /// the job settings panel (044) size their error providers' icons with it).</summary>
+        public static Icon ResizeIcon(Icon icon, Size size)
+        {
+            if (icon == null)
+                throw new ArgumentNullException(nameof(icon));
+            using (Bitmap image = icon.ToBitmap())
+            using (Bitmap sized = new Bitmap(image, size))
+                return Icon.FromHandle(sized.GetHicon());
+        }
+
         /// <summary>Tells whether an icon of the given name (one of the IconNames) exists.</summary>
         public static bool IconExists(string name)
         {

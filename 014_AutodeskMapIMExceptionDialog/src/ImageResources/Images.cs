@@ -21,7 +21,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         /// <summary>The industry model editor's (134) File menu: New, Open, Save.</summary>
         Menu_New, Menu_Open, Menu_Save,
         /// <summary>The explorer administration's (115) picture dialog.</summary>
-        Picture
+        Picture,
+        /// <summary>The spatial settings control's (171) warning picture.</summary>
+        SmallInformation
     }
 
     /// <summary>
@@ -42,6 +44,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
             {
                 case ImageNames.Error:
                     icon = SystemIcons.Error;
+                    break;
+                case ImageNames.SmallInformation:
+                    icon = SystemIcons.Information;
                     break;
                 case ImageNames.WindowGoto_down:
                 case ImageNames.WindowGoto_up:

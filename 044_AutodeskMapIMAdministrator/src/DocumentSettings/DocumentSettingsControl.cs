@@ -36,6 +36,8 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
     using Document = Autodesk.Map.IM.Forms.Document;
     using TaskDialog = Autodesk.Map.IM.Forms.Desktop.TaskDialog;
     using Version = Autodesk.Map.IM.Data.Version;
+    using TabPage = System.Windows.Forms.TabPage;
+    using ComboBox = System.Windows.Forms.ComboBox;
 
     /// <summary>
     /// Class for the document settings form

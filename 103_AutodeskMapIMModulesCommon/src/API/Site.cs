@@ -79,6 +79,21 @@ namespace Autodesk.Map.IM.Modules.Common.API
         }
 
         /// <summary>
+        /// The related points, lines and polygons of the site together.
+        /// </summary>
+        [NotNull]
+        public FeatureList AllSubFeatures
+        {
+            get
+            {
+                FeatureList all = new FeatureList(RelatedPoints);
+                all.AddRange(RelatedLines);
+                all.AddRange(RelatedPolygons);
+                return all;
+            }
+        }
+
+        /// <summary>
         /// Runs before the constants are set, so any class is taken here; a module's site class
         /// narrows it to its own class name.
         /// </summary>

@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				}
 			}
 
-			if (checkGraphic && !document.Map.IsConnected(interactive: true)) {
+			if (checkGraphic && !document.Map.IsConnected(true)) {
 				return false;
 			}
 
@@ -258,7 +258,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 			this.WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Properties.Resources.DigitizeManhole);
 
 			UtilityPoint digitizedManhole =
-				ufc.Digitize(this.Document, SuppressMode.SuppressEvents) as UtilityPoint;
+				ufc.Digitize(this.Document, SuppressMode.None) as UtilityPoint;
 
 			if (digitizedManhole == null) {
 				this.WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls();
@@ -583,7 +583,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				this.WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Properties.Resources.DigitizePoint);
 
 				UtilityPoint digitizedPoint =
-					ufc.Digitize(this.Document, SuppressMode.SuppressEvents) as UtilityPoint;
+					ufc.Digitize(this.Document, SuppressMode.None) as UtilityPoint;
 
 				if (digitizedPoint == null) {
 					this.WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls();
@@ -951,7 +951,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 
 			NetworkSearchCondition missingStartOrEndNodeCondition = new NetworkSearchCondition();
 			missingStartOrEndNodeCondition.IsCost = false;
-			missingStartOrEndNodeCondition.Type = NetworkSearchCondition.ConditionType.Edge;
+			missingStartOrEndNodeCondition.Type = NetworkSearchCondition.ConditionType.EdgeCondition;
 			string sqlSkeleton, nodeAlias;
 			sqlSkeleton = LogicalTracing.CreateStopConditionSkeleton(this.Utility.PointFeatureClass, out nodeAlias);
 			// Formatted with InvariantCulture so that table names and the alias go into the SQL
@@ -973,7 +973,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				if (line.AttrFeature != null) {
 					flowMappedCondition = new NetworkSearchCondition();
 					flowMappedCondition.IsCost = false;
-					flowMappedCondition.Type = NetworkSearchCondition.ConditionType.Node;
+					flowMappedCondition.Type = NetworkSearchCondition.ConditionType.NodeCondition;
 					sqlSkeleton = LogicalTracing.CreateStopConditionSkeleton(this.Utility.LineFeatureClass, out nodeAlias);
 					// Stops the trace at any line record whose attribute FID differs from the
 					// chosen line's. The trace then stays on the geometry pieces of this one
@@ -1010,7 +1010,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 					}
 					notConnectedMustBeContainedCondition = new NetworkSearchCondition();
 					notConnectedMustBeContainedCondition.IsCost = false;
-					notConnectedMustBeContainedCondition.Type = NetworkSearchCondition.ConditionType.Node;
+					notConnectedMustBeContainedCondition.Type = NetworkSearchCondition.ConditionType.NodeCondition;
 					sqlSkeleton = LogicalTracing.CreateStopConditionSkeleton(this.Utility.PointFeatureClass, out nodeAlias);
 					// Stops at this line's own end nodes when they have more than one connected
 					// edge. The trace therefore does not go past the chosen section into
@@ -1124,7 +1124,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 			IEnumerable<UtilityFeature> chosenFeatures) {
 			NetworkSearchCondition missingStartOrEndNodeCondition = new NetworkSearchCondition();
 			missingStartOrEndNodeCondition.IsCost = false;
-			missingStartOrEndNodeCondition.Type = NetworkSearchCondition.ConditionType.Edge;
+			missingStartOrEndNodeCondition.Type = NetworkSearchCondition.ConditionType.EdgeCondition;
 			string sqlSkeleton, nodeAlias;
 			sqlSkeleton = LogicalTracing.CreateStopConditionSkeleton(this.Utility.PointFeatureClass, out nodeAlias);
 			string tracingCondition = String.Format(CultureInfo.InvariantCulture,
@@ -1191,7 +1191,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 
 			// Under Civil 3D the tracings run synchronously on the calling thread. Elsewhere a
 			// status dialog runs them and offers a cancel button.
-			if (ProductInfo.CurrentlyRunning != Product.Civil3d) {
+			if (ProductInfo.CurrentlyRunning != Product.Civil) {
 				StatusForm<UtilityTracing> statusForm =
 						new StatusForm<UtilityTracing>(ExecutePreparedTracings_BackgroundJob);
 				statusForm.CancelButtonEnabled = true;
@@ -1318,7 +1318,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 
 			// user interface
 			var container = WorkflowContainerFactory.Create(
-				this.WorkflowSupport, ContainerButtons.CloseOnly, Properties.Resources.ModuleName,
+				this.WorkflowSupport, ContainerButtons.Close, Properties.Resources.ModuleName,
 				false);
 			container.Closed += this.closeContainer_Closed;
 			FeatureExplorerData fxData = new FeatureExplorerData(this.WorkflowSupport, "FeatureExplorerData",
@@ -1434,7 +1434,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 			// area was set.
 			if (drain != null) {
 				Dialog dialog = this.Document.Dialogs.Item(drainAreaFC);
-				dialog.Show(drain);
+				dialog.Show(new[] { drain.FID });
 			}
 		}
 
@@ -1556,7 +1556,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 					Data.Feature point = null;
 					bool searching = true;
 					while (searching) {
-						this.Document.Map.ChooseFeature(Properties.Resources.ChoosePoint, out point, out pointFC);
+						this.Document.Map.ChooseFeature(Properties.Resources.ChoosePoint, out point, out pointFC, out _, out _);
 
 						// Only features of WW_POINT are accepted. Picking another class or nothing
 						// asks whether to choose again.
@@ -1706,7 +1706,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				}
 				Dialog dialog = this.Document.Dialogs.Item(feature);
 
-				dialog.Show(feature);
+				dialog.Show(new[] { feature.FID });
 			}
 		}
 
@@ -2065,7 +2065,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				if (diameterAttr.ValueNullableDouble.HasValue) {
 					if (diameterAttr.ValueNullableDouble.Value > 0) {
 						double diameter = diameterAttr.ValueDouble;
-						if (diameterAttr.Unit.Unit != MeasuringUnit.None) {
+						if (diameterAttr.Unit.Unit != MeasuringUnit.Unknown) {
 							// Values are converted to the connection's length unit, so that they
 							// match the map coordinates.
 							diameter = Conversion.FromUnitToUnit(diameter, diameterAttr.Unit.Unit,
@@ -2078,7 +2078,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 							if (widthAttr.ValueNullableDouble.HasValue) {
 								if (widthAttr.ValueNullableDouble.Value > 0) {
 									double width = widthAttr.ValueDouble;
-									if (widthAttr.Unit.Unit != MeasuringUnit.None) {
+									if (widthAttr.Unit.Unit != MeasuringUnit.Unknown) {
 										width = Conversion.FromUnitToUnit(width, widthAttr.Unit.Unit,
 										                                  this.Document.Connection.GetUnit(MeasuringUnitType.Length));
 									}
@@ -2169,7 +2169,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 				if (diameterAttr.ValueNullableDouble.HasValue) {
 					if (diameterAttr.ValueNullableDouble.Value > 0) {
 						double diameter = diameterAttr.ValueDouble;
-						if (diameterAttr.Unit.Unit != MeasuringUnit.None) {
+						if (diameterAttr.Unit.Unit != MeasuringUnit.Unknown) {
 							diameter = Conversion.FromUnitToUnit(diameter, diameterAttr.Unit.Unit,
 							                                     this.Document.Connection.GetUnit(MeasuringUnitType.Length));
 						}
@@ -2179,7 +2179,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 							if (widthAttr.ValueNullableDouble.HasValue) {
 								if (widthAttr.ValueNullableDouble.Value > 0) {
 									double width = widthAttr.ValueDouble;
-									if (widthAttr.Unit.Unit != MeasuringUnit.None) {
+									if (widthAttr.Unit.Unit != MeasuringUnit.Unknown) {
 										width = Conversion.FromUnitToUnit(width, widthAttr.Unit.Unit,
 										                                  this.Document.Connection.GetUnit(MeasuringUnitType.Length));
 									}
@@ -2196,11 +2196,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 									                                 this.Document.Connection.GetUnit(MeasuringUnitType.Angle),
 									                                 this.Document.Connection.DefaultOrientation);
 
-									distVec.Direction += azimuth;
-									lenVec.Direction += azimuth;
+									distVec = new Vector3D(dist * System.Math.Cos(azimuth), dist * System.Math.Sin(azimuth), 0);
+									lenVec = new Vector3D(-len * System.Math.Sin(azimuth), len * System.Math.Cos(azimuth), 0);
 
 									// create rectangle
-									Vector3D crossVec = new Vector3D(distVec, lenVec);
+									Vector3D crossVec = distVec + lenVec;
 									crossVec.Multiply(0.5);
 									Point3D leftLowerFirst = new Point3D(center, crossVec);
 
@@ -2241,7 +2241,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		private static Autodesk.Map.IM.Graphic.Point CalculateIntermediatePointWithPolygons(
 			Section section, IList<Polygon> polygons, bool calculateForStartPoint) {
 			Tolerance tolerance = Tolerance.Create(section.UtilityFeatureClass.GeomFeatureClass.Tolerance);
-			LineString sectionGeometry = ((SoftSplitUtilityLineFeatureItem) section).Geometry;
+			LineString sectionGeometry = ((Autodesk.Map.IM.Modules.Common.API.SoftSplitUtilityLineFeatureItem) section).Geometry;
 
 			Line2D sectionLine = sectionGeometry.ToLine2D();
 			Autodesk.Map.IM.Graphic.Point intermediatePoint = null;
@@ -2275,7 +2275,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows {
 		private static Autodesk.Map.IM.Graphic.Point CalculateIntermediatePointWithPolygons3D(
 			Section section, IList<Polygon> polygons, bool calculateForStartPoint) {
 			Tolerance tolerance = Tolerance.Create(section.UtilityFeatureClass.GeomFeatureClass.Tolerance);
-			LineString sectionGeometry = ((SoftSplitUtilityLineFeatureItem) section).Geometry;
+			LineString sectionGeometry = ((Autodesk.Map.IM.Modules.Common.API.SoftSplitUtilityLineFeatureItem) section).Geometry;
 
 			Line3D sectionLine = sectionGeometry.ToLine3D();
 			Autodesk.Map.IM.Graphic.Point intermediatePoint = null;

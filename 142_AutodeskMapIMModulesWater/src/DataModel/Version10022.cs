@@ -3,8 +3,7 @@ using System.Linq;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
-using Autodesk.Map.IM.Modules.Water.Workflows;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 using Autodesk.Map.IM.Collections.Generic;
 
 namespace Autodesk.Map.IM.Modules.Water.DataModel
