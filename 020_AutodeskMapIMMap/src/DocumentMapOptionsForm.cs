@@ -11,6 +11,8 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Map.Properties;
 using CheckBox = System.Windows.Forms.CheckBox;
+using Control = System.Windows.Forms.Control;
+using RadioButton = System.Windows.Forms.RadioButton;
 
 #endregion // Using directives
 
@@ -383,7 +385,7 @@ namespace Autodesk.Map.IM.Map
             textBoxPerimeterPatternSpace.Text = _mapSettingsRead.ERPerimeterPatternSpace.ToString();
 
             MapInterface mapInterface = _document.ApplicationObject.MapInterface;
-            bool isSearchRadiusImplemented = mapInterface.IsImplemented(MapInterface.ImplementedMask.SelectByGeometry);
+            bool isSearchRadiusImplemented = mapInterface.IsImplemented(MapInterface.ImplementedMask.Select);
             // Without geometry selection support the whole vicinity group is disabled, and no
             // radio button is checked here.
             if(! isSearchRadiusImplemented)
@@ -399,15 +401,15 @@ namespace Autodesk.Map.IM.Map
                 RadioButton rb = null;
                 switch (_mapSettingsRead.VicinitySearchType)
                 {
-                    case DocumentMapSettings.VicinitySearch.CurrentMap:
+                    case DocumentMapSettings.VicinitySearch.CurrentClassOnly:
                         rb = this.rbCurr;
                         break;
 
-                    case DocumentMapSettings.VicinitySearch.AllMaps:
+                    case DocumentMapSettings.VicinitySearch.AllPointClasses:
                         rb = this.rbAll;
                         break;
 
-                    case DocumentMapSettings.VicinitySearch.Selection:
+                    case DocumentMapSettings.VicinitySearch.ClassesInList:
                         rb = this.rbList;
                         break;
                 }
@@ -463,13 +465,13 @@ namespace Autodesk.Map.IM.Map
         {
             Autodesk.Map.IM.Settings.Database appDatabase = _document.Settings;
 
-            // Anything other than current map or all maps is saved as Selection. This includes the
+            // Anything other than the current class or all point classes is saved as ClassesInList. This includes the
             // case where no button is checked because the vicinity group was disabled on load.
             DocumentMapSettings.VicinitySearch cs =
-                this.rbCurr.Checked ? DocumentMapSettings.VicinitySearch.CurrentMap :
+                this.rbCurr.Checked ? DocumentMapSettings.VicinitySearch.CurrentClassOnly :
                 (
-                    this.rbAll.Checked ? DocumentMapSettings.VicinitySearch.AllMaps
-                    : DocumentMapSettings.VicinitySearch.Selection
+                    this.rbAll.Checked ? DocumentMapSettings.VicinitySearch.AllPointClasses
+                    : DocumentMapSettings.VicinitySearch.ClassesInList
                 );
 
 

@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Util;
 
 namespace Autodesk.Map.IM.Map
 {
-    internal class MapDrawBurstImpl : Autodesk.Map.IM.Graphic.MapDrawBurst
+    internal class MapDrawBurstImpl : MapDrawBurst
     {
         private Autodesk.Map.IM.Map.MapLogicImpl mapLogic;
         private bool setWaitCursor;

@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map.FeatureHandling;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Utility;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.Util;
 

@@ -22,7 +22,6 @@ namespace Autodesk.Map.IM.Map
     using Autodesk.Map.IM.Display.Settings;
     using Autodesk.Map.IM.Events;
     using Autodesk.Map.IM.Exception;
-    using Autodesk.Map.IM.Extensions;
     using Autodesk.Map.IM.Forms;
     using Autodesk.Map.IM.Forms.Basis;
     using Autodesk.Map.IM.Forms.UserControls;
@@ -32,14 +31,12 @@ namespace Autodesk.Map.IM.Map
     using Autodesk.Map.IM.Map.MapServices.MapEditorService;
     using Autodesk.Map.IM.Map.PromptResults;
     using Autodesk.Map.IM.Settings;
-    using Autodesk.Map.IM.Threading;
     using Autodesk.Map.IM.Utilities;
 
     using Captions = Autodesk.Map.IM.Map.Properties.Resources;
     using CoordinateSystem = Autodesk.Map.IM.CoordinateSystem.API;
 
     using log4net;
-	using OSGeo.MisaLor.Foundation;
 
     /// <summary>
     /// Implements the IM Map interface. IM Map defines managed wrapper like elements that encapsulate the 

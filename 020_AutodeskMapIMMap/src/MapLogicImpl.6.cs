@@ -11,12 +11,9 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Display.Settings;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Basis.Interfaces;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.CoordinateSystems.MapCS;
-using Autodesk.Map.IM.Map.InputOutputManager;
 using Autodesk.Map.IM.Map.Properties;
 using Autodesk.Map.IM.SpatialService;
 

@@ -10,15 +10,10 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SdfProvider;
-using Autodesk.Map.IM.Data.SpatialQueries;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Util;
-using Autodesk.Map.IM.SpatialService.Connection;
-using Autodesk.Map.IM.SpatialService.Configuration;
-using IMColor = Autodesk.Map.IM.Graphic.Color;
 namespace Autodesk.Map.IM.Map
 {
   /// <summary>
