@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -96,10 +97,38 @@ namespace Autodesk.Map.IM.Forms
         public DocumentForm(Document document) : base(document.ApplicationObject)
         {
             mDocument = document;
+            Load += RaiseInitMenu;
         }
 
         [Browsable(false)]
         public Document Document => mDocument;
+
+        /// <summary>
+        /// Raised when the form loads, with the form's own menu to fill (070's COGO forms); on the
+        /// desktop the filled menu becomes the window's menu strip.
+        /// </summary>
+        public event MenuEventHandler InitMenu;
+
+        /// <summary>
+        /// Raised after InitMenu, when the menu items have their desktop items.
+        /// </summary>
+        public event EventHandler InitComplete;
+
+        private void RaiseInitMenu(object sender, EventArgs e)
+        {
+            if (InitMenu != null)
+            {
+                MenuEventArgs args = new MenuEventArgs { Menu = new Menu() };
+                InitMenu(this, args);
+                if (IsDesktop && Desktop != null)
+                {
+                    MenuStrip strip = args.Menu.CreateMenuStrip();
+                    Desktop.Controls.Add(strip);
+                    Desktop.MainMenuStrip = strip;
+                }
+            }
+            InitComplete?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>

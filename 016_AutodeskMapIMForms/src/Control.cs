@@ -294,6 +294,12 @@ namespace Autodesk.Map.IM.Forms
             Component?.SendToBack();
         }
 
+        /// <summary>Repaints the desktop control at once (108's web job option page after a load).</summary>
+        public void Refresh()
+        {
+            Component?.Refresh();
+        }
+
         /// <summary>
         /// The help file and topic (or the web help address) that F1 on the control opens; empty
         /// leaves it to the form's.

@@ -13,6 +13,7 @@ namespace Autodesk.Map.IM.Forms
             if (IsDesktop)
             {
                 Gui = new Ui.Desktop.TabPage(this);
+                Desktop.HandleCreated += (sender, e) => Load?.Invoke(this, e);
             }
             else
             {
@@ -25,5 +26,24 @@ namespace Autodesk.Map.IM.Forms
 
         [Browsable(false)]
         public new Ui.Web.TabPage Web => (Ui.Web.TabPage)base.Web;
+
+        /// <summary>
+        /// Raised when the desktop page is created for showing (122's option tab pages lay themselves out then).
+        /// </summary>
+        public event System.EventHandler Load;
+
+        /// <summary>
+        /// Whether the web page submits its data bindings (set by 122's observation tab page).
+        /// </summary>
+        [Browsable(false)]
+        public bool IsDataBindingsSubmitControl { get; set; }
+
+        /// <summary>
+        /// Lays the page out again for the screen's DPI, through its front end.
+        /// </summary>
+        protected void ReLayoutUnderHiPPI()
+        {
+            (Gui as Ui.Interfaces.ILayout)?.ReLayoutUnderHiPPI();
+        }
     }
 }

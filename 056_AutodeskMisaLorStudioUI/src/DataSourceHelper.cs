@@ -1,5 +1,4 @@
 using System.Windows;
-using Autodesk.MisaLor.Studio.UI.StatusDialog;
 
 namespace Autodesk.MisaLor.Studio.UI
 {

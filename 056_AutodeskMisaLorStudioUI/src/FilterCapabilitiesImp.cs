@@ -7,7 +7,6 @@ using OSGeo.FDO.Schema;
 using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.Schema;
 using OSGeo.FDO.Common;
-using OSGeo.MisaLor.Foundation;
 using OSGeo.FDO.Connections;
 using System.Data.Common;
 using System.Data.SqlClient;

@@ -22,7 +22,6 @@ using Autodesk.MisaLor.Studio.SpatialContextUI;
 using Autodesk.MisaLor.Studio.UIContext;
 using Autodesk.MisaLor.Studio.UI.WebLayoutEditor;
 using Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor;
-using Autodesk.MisaLor.Studio.UI.PackageEditors;
 using Autodesk.MisaLor.Studio.UI.LayerEditor;
 using Autodesk.MisaLor.Studio.UI.FeatureSourceEditors;
 using Autodesk.MisaLor.Studio.UI.DrawingSourceEditor;

@@ -17,7 +17,7 @@ namespace Autodesk.MisaLor.Studio.UI
         private MdfMapDefinition map = null;
         private TeltaTro mapResource = null;
         private string previewCoordSys = null;
-        private MdfBox2D previewInitialExtent = null;
+        private MdfBox2D previewInitialExtent;
 
         #region Windows Form Designer generated code
 

@@ -8,11 +8,9 @@ using System.IO;
 using System.Text;
 
 using Autodesk.MisaLor.Studio.MdfModel;
-using Autodesk.MisaLor.Studio.SiteUI.ResourceEditors;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.Gis.Forms;
 
-using Autodesk.Gis.UI.Controls;
 
 namespace Autodesk.MisaLor.Studio.UI
 {

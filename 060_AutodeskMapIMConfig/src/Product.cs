@@ -139,5 +139,8 @@ namespace Autodesk.Map.IM.Config
         // The gas product and the project server, for which the gas module (131's DocumentPlugIn) adds its workflow menus:
         Gas = 80,
         ProjectServer = 81,
+        // The products for which the templates (064) add no menu (Smart) and delete a whole template instance without asking (Vaultdotnet):
+        TopobaseSmart = 82,
+        Vaultdotnet = 83,
     }
 }

@@ -14,17 +14,20 @@ using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Gu.Logging;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Templates.Data;
 using Autodesk.Map.IM.Templates.DataModel;
 using Autodesk.Map.IM.Templates.Forms;
+#if TEMPLATE_FORMS
 using Autodesk.Map.IM.Templates.Forms.Web;
+#endif
 using Autodesk.Map.IM.Templates.Properties;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Utilities;
+#if UTILITY_DOCUMENT_PLUGIN
 using Autodesk.Map.IM.Utilities.App.PlugIns;
+#endif
 using Autodesk.Map.IM.Forms;
 using System.Windows.Forms;
 using log4net;
@@ -60,8 +63,11 @@ namespace Autodesk.Map.IM.Templates
 		#endregion
 
 		private bool templatesExtensionActivated;
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
 		private TemplateFormManageWeb webTemplateManageForm;
 		private TemplateFormCreateWeb webTemplateCreateFrom;
+#endif
 		private FeatureGroupList featureGroupList;
 		private bool datamodelValid;
 		private bool dataModelReadOnly;
@@ -114,7 +120,7 @@ namespace Autodesk.Map.IM.Templates
 
 			// The export and import commands exist only outside the web product and are keyed by
 			// document name, so OnUnload must unregister with the same name.
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				ICommandRegistry commandRegistry = this.Document.ApplicationObject.Services.GetService(typeof(ICommandRegistry)) as ICommandRegistry;
 				if (commandRegistry == null)
@@ -137,7 +143,7 @@ namespace Autodesk.Map.IM.Templates
 		private void ShowDataModelError(string dataModelError)
 		{
 
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				/*The messagebox does not show until the client window is activated in the task bar */
 				Dispatcher.CurrentDispatcher.BeginInvoke((GenericDelegate)(() =>
@@ -152,7 +158,7 @@ namespace Autodesk.Map.IM.Templates
 		private void ShowDataModelReadOnly(string dataModelError)
 		{
 
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				/*The messagebox does not show until the client window is activated in the task bar */
 				Dispatcher.CurrentDispatcher.BeginInvoke((GenericDelegate)(() =>
@@ -221,7 +227,7 @@ namespace Autodesk.Map.IM.Templates
 				isValid = false;
 				AppendMessage(ref dataModelError, message);
 			}
-			else if (!connection.Templates.IsInsertUpdateDelereOperationAllowed(ref message))
+			else if (!connection.Templates.IsInsertUpdateDelereOperationAllowed(out message))
 			{
 				isReadOnly = true;
 				if (showReadOnlyMessage)
@@ -236,7 +242,7 @@ namespace Autodesk.Map.IM.Templates
 				isValid = false;
 				AppendMessage(ref dataModelError, message);
 			}
-			else if (!connection.TemplateExplorers.IsInsertUpdateDelereOperationAllowed(ref message))
+			else if (!connection.TemplateExplorers.IsInsertUpdateDelereOperationAllowed(out message))
 			{
 				isReadOnly = true;
 				if (showReadOnlyMessage)
@@ -319,7 +325,7 @@ namespace Autodesk.Map.IM.Templates
 				Extensions.UnregisterTemplatePlugIn(connection);
 			}
 
-			if (ProductInfo.CurrentlyRunning != Config.Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning != Config.Product.Web)
 			{
 				ICommandRegistry commandRegistry = this.Document.ApplicationObject.Services.GetService(typeof(ICommandRegistry)) as ICommandRegistry;
 				if (commandRegistry == null)
@@ -345,8 +351,8 @@ namespace Autodesk.Map.IM.Templates
 			{
 				return;
 			}
-			Autodesk.Map.IM.Forms.Menu menu = e.Menus.Item(DocumentContextMenuType.LayersFeatureClass);
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+			Autodesk.Map.IM.Forms.Menu menu = e.Menus.Item(DocumentContextMenuType.AllFeatureTypes);
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				menu.MenuItems.Add(miTemplates, Resources.MenuItemTemplates);
 
@@ -354,7 +360,7 @@ namespace Autodesk.Map.IM.Templates
 				// miTemplates.Desktop, which is null until then.
 				miTemplates_DesktopItemInitialized();
 
-				if (ProductInfo.CurrentlyRunning == Product.TopobaseClient)
+				if (ProductInfo.CurrentlyRunning == Product.Client)
 				{
 
 					miTemplates.MenuItems.Add(miCreate, Resources.MenuItemCreate);
@@ -428,7 +434,7 @@ namespace Autodesk.Map.IM.Templates
 			Extensions.RegisterFeatureGroupList(Document.Connection, this.featureGroupList, false);
 			miManage.Enabled = !dataModelReadOnly;
 
-			if (ProductInfo.CurrentlyRunning == Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning == Product.Web)
 			{
 				miTemplateFormWeb.Enabled = !dataModelReadOnly;
 				miCreate.Enabled = !dataModelReadOnly;
@@ -444,7 +450,7 @@ namespace Autodesk.Map.IM.Templates
 			/// </summary>
 			private void Connection_MetaTablesCleared(object sender, EventArgs e)
 		{
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				if (miTemplates.Desktop != null)
 				{
@@ -581,7 +587,9 @@ namespace Autodesk.Map.IM.Templates
 			else
 			{
 
-				if (ProductInfo.CurrentlyRunning == Product.TopobaseWeb)
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
+				if (ProductInfo.CurrentlyRunning == Product.Web)
 				{
 					// Only one web manage form is kept. An open one is closed with its Closed
 					// handler detached first, so the handler does not clear the field while it is
@@ -616,6 +624,7 @@ namespace Autodesk.Map.IM.Templates
 					// rebuilt after it closes.
 					UpdateMenuItems();
 				}
+#endif
 			}
 		}
 
@@ -658,6 +667,8 @@ namespace Autodesk.Map.IM.Templates
 				DocumentPlugIn.CheckDataModel(Document.Connection, true, false, out isReadOnly, ShowDataModelReadOnly, ShowDataModelError);
 				return;
 			}
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
 			else
 				using (TemplateManagementForm managementForm = new TemplateManagementForm(Document))
 				{
@@ -694,6 +705,7 @@ namespace Autodesk.Map.IM.Templates
 					Application.Desktop.Activate();
 					managementForm.ShowDialog();
 				}
+#endif
 			UpdateMenuItems();
 		}
 
@@ -709,15 +721,19 @@ namespace Autodesk.Map.IM.Templates
 				DocumentPlugIn.CheckDataModel(Document.Connection, true, true, out isReadOnly, ShowDataModelReadOnly, ShowDataModelError);
 				return;
 			}
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
 			else
 				using (TemplateManagementForm frm = new TemplateManagementForm(Document))
 				{
 					Application.Desktop.Activate();
 					frm.ShowDialog(TemplateManagementForm.StartupOption.RunImport);
 				}
+#endif
 			UpdateMenuItems();
 		}
 
+#if TEMPLATE_FORMS
 		/// <summary>
 		/// Fires after the template toolbar window has been closed
 		/// </summary>
@@ -729,6 +745,7 @@ namespace Autodesk.Map.IM.Templates
 				webTemplateManageForm = null;
 			}
 		}
+#endif
 
 		private void miCreate_Click(object sender, MenuItemClickEventArgs e)
 		{
@@ -741,7 +758,7 @@ namespace Autodesk.Map.IM.Templates
 				DocumentPlugIn.CheckDataModel(Document.Connection, true, false, out isReadOnly, ShowDataModelReadOnly, ShowDataModelError);
 			}
 			else
-				if (ProductInfo.CurrentlyRunning == Product.TopobaseWeb)
+				if (ProductInfo.CurrentlyRunning == Product.Web)
 				{
 					// In the web product creation runs as a map interaction, so the map prompts in
 					// CreateNewTemplate happen inside that interaction.
@@ -780,6 +797,8 @@ namespace Autodesk.Map.IM.Templates
 		private void miTemplateFormWeb_Click(object sender, MenuItemClickEventArgs e)
 		{
 			FeatureClass fc = this.Document.SelectedTreeItem as FeatureClass;
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
 			if (fc != null)
 			{
 				SelectTemplateFormWeb form = new SelectTemplateFormWeb(this.Document, fc);
@@ -787,8 +806,10 @@ namespace Autodesk.Map.IM.Templates
 
 				form.Show();
 			}
+#endif
 		}
 
+#if TEMPLATE_FORMS
 		private void selectTemplateForm_Confirmed(object sender, ConfirmedEventArgs e)
 		{
 			if (e.Result == DialogResult.OK)
@@ -801,6 +822,7 @@ namespace Autodesk.Map.IM.Templates
 				}
 			}
 		}
+#endif
 
 		private void InteractionInstanciateTemplate(object sender, InteractionEventArgs e)
 		{
@@ -818,10 +840,13 @@ namespace Autodesk.Map.IM.Templates
 		/// </summary>
 		internal void OnGetFeaturesForTemplate(ICollection<Feature> features, ICollection<long> fidsToIgnore)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			foreach (Feature utilityFeature in UtilityDocumentPlugIn.GetUtilityFeaturesForTemplate(Document, features, fidsToIgnore))
 			{
 				features.Add(utilityFeature);
 			}
+#endif
 			if (GetFeaturesForTemplate != null)
 			{
 				FeaturesForTemplateEventArgs e = new FeaturesForTemplateEventArgs(features, fidsToIgnore);
@@ -849,7 +874,10 @@ namespace Autodesk.Map.IM.Templates
 		/// </summary>
 		internal void OnTemplateInstantiating(TemplateInstantiationEventArgs args)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantiating(Document, args.NewInstances.Values);
+#endif
 			if (TemplateInstantiating != null)
 			{
 				this.TemplateInstantiating(this, args);
@@ -860,7 +888,10 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstantiated(TemplateInstantiationEventArgs args)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantingDone(Document, args.NewInstances.Values);
+#endif
 			if (TemplateInstantiated != null)
 			{
 				this.TemplateInstantiated(this, args);
@@ -871,7 +902,10 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstantiationFailed(TemplateInstantiationEventArgs args)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantingDone(Document, args.NewInstances.Values);
+#endif
 			if (TemplateInstantiationFailed != null)
 			{
 				this.TemplateInstantiationFailed(this, args);
@@ -883,7 +917,10 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstanceModifying(TemplateInstanceModificationEventArgs args)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstanceModifying(Document, args.Features);
+#endif
 			if (TemplateInstanceModifying != null)
 			{
 				this.TemplateInstanceModifying(this, args);
@@ -894,7 +931,10 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstanceModified(TemplateInstanceModificationEventArgs args)
 		{
+		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
+#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstanceModified(Document, args.Features);
+#endif
 			if (TemplateInstanceModified != null)
 			{
 				this.TemplateInstanceModified(this, args);
@@ -912,7 +952,7 @@ namespace Autodesk.Map.IM.Templates
 		/// </summary>
 		public void UpdateMenuItems()
 		{
-			if (ProductInfo.CurrentlyRunning == Product.TopobaseWeb)
+			if (ProductInfo.CurrentlyRunning == Product.Web)
 				return;
 
 			if (miTemplates.Desktop != null)
@@ -925,7 +965,7 @@ namespace Autodesk.Map.IM.Templates
 				menuEntryToTemplateId.Clear();
 
 				//Create menu entries for templates if Template module is in use with Topobase Client and user has SELECT privilege for Template table
-				if (ProductInfo.CurrentlyRunning == Product.TopobaseClient)
+				if (ProductInfo.CurrentlyRunning == Product.Client)
 				{
 					List<ToolStripItem> menuItems = new List<ToolStripItem>();
 					string message;
@@ -1024,7 +1064,7 @@ namespace Autodesk.Map.IM.Templates
 						new Autodesk.Map.IM.Data.Provider.PrivilegeType[]{                
                                 Autodesk.Map.IM.Data.Provider.PrivilegeType.Select, 
                                 Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert };
-					if (!fc.IsDatabaseOperationAllowed(privileges, ref checkResult))
+					if (!fc.IsDatabaseOperationAllowed(privileges, out checkResult))
 					{
 						Application.MessageBox(checkResult);
 						return result;
@@ -1059,8 +1099,8 @@ namespace Autodesk.Map.IM.Templates
 				{
 					placed = true;
 					Point pt;
-					if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
-						pt = Document.Map.GetPoint(Resources.SelectRefPoint, ref status);
+					if (ProductInfo.CurrentlyRunning != Product.Web)
+						pt = Document.Map.GetPoint(Resources.SelectRefPoint, out status);
 					else
 					{
 						//must use the following, but have messagebox and no snapping
@@ -1075,7 +1115,7 @@ namespace Autodesk.Map.IM.Templates
 					{
 						// The azimuth in degrees is turned into a mathematical angle in radians,
 						// using a quarter turn (0.5 * pi) as the reference.
-						double cartesianRad = Conversion.FromAzimuth(azimuth, MeasuringUnit.Degrees, 0.5 * Math.PI);
+						double cartesianRad = Conversion.FromAzimuth(azimuth, MeasuringUnit.DegreeClockwise, 0.5 * Math.PI);
 						MathOrientation orientation = new MathOrientation(cartesianRad, false);
 
 						TemplateInstance instance = new TemplateInstance(Document.Connection, Document.Map, template.ID.Value);
@@ -1181,8 +1221,8 @@ namespace Autodesk.Map.IM.Templates
 
 			Point pt;
 			MapPromptStatus status = default(MapPromptStatus);
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
-				pt = Document.Map.GetPoint(Resources.SelectRefPoint, ref status);
+			if (ProductInfo.CurrentlyRunning != Product.Web)
+				pt = Document.Map.GetPoint(Resources.SelectRefPoint, out status);
 			else
 			{
 				//must use the following, but have messagebox and no snapping
@@ -1199,10 +1239,12 @@ namespace Autodesk.Map.IM.Templates
 			if (!Document.Map.GetOrientation(Resources.SelectRefPoint, pt, out azimuth))
 				return;
 
-			double cartesianRad = Conversion.FromAzimuth(azimuth, MeasuringUnit.Degrees, 0.5 * Math.PI);
+			double cartesianRad = Conversion.FromAzimuth(azimuth, MeasuringUnit.DegreeClockwise, 0.5 * Math.PI);
 			MathOrientation orientation = new MathOrientation(cartesianRad, false);
 
-			if (ProductInfo.CurrentlyRunning != Product.TopobaseWeb)
+		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_FORMS
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				using (TemplateManagementForm managementForm = new TemplateManagementForm(Document))
 				{
@@ -1242,8 +1284,10 @@ namespace Autodesk.Map.IM.Templates
 
 				webTemplateCreateFrom.Show();
 			}
+#endif
 		}
 
+#if TEMPLATE_FORMS
 		/// <summary>
 		/// Fires after the template create toolbar window has been closed
 		/// </summary>
@@ -1269,6 +1313,7 @@ namespace Autodesk.Map.IM.Templates
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Saves the template, then links it to each access feature class with one explorer row per

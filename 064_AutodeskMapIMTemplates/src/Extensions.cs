@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Templates
                 // The list is only built when the data model check passes; otherwise null is
                 // cached, so later calls return null without checking again until the tag is
                 // cleared.
-                if (DocumentPlugIn.CheckDataModel(connection, false, false, out dbMidstWrite))
+                if (DocumentPlugIn.CheckDataModel(connection, false, false, out dbMidstWrite, null, null))
                 {
                     featureGroupList = new FeatureGroupList(connection);
                 }

@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Templates
         {
             // The value is read as an azimuth and converted to a mathematical orientation in
             // radians before calling the current overload.
-            double orientation = Conversion.FromAzimuth(referenceOrientation, MeasuringUnit.Radian);
+            double orientation = Conversion.FromAzimuth(referenceOrientation, MeasuringUnit.RadianClockwise, System.Math.PI / 2);
             return TemplateAdministration.CreateTemplate(templateList, referencePoint, new MathOrientation(orientation), name, templateFeatures, templateRelations, enableFeatureTracking, null);
         }
 
@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.Templates
         {
             // The value is read as an azimuth and converted to a mathematical orientation in
             // radians before calling the current overload.
-            double orientation = Conversion.FromAzimuth(referenceOrientation, MeasuringUnit.Radian);
+            double orientation = Conversion.FromAzimuth(referenceOrientation, MeasuringUnit.RadianClockwise, System.Math.PI / 2);
             return TemplateAdministration.CreateTemplate(templateList, referencePoint, new MathOrientation(orientation), name, templateFeatures, templateRelations, enableFeatureTracking, userFlag);
         }
 
@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.Templates
             GeometryTransformation referenceTransformation = GeometryTransformation.ToRelativeGeometry(referencePoint, referenceOrientation);
             // The unit is read once for all features, which assumes every feature's orientation
             // attribute uses the connection's angular unit.
-            MeasuringUnit featureOrientationUnit = templateList.Connection.GetUnit(MeasuringUnitType.AngularUnit);
+            MeasuringUnit featureOrientationUnit = templateList.Connection.GetUnit(MeasuringUnitType.Angle);
             foreach (TemplateFeatureInformation tfi in templateFeatures)
             {
                 Attribute oriAttribute = tfi.Feature.Attributes[AttributeNames.ATTR_ORIENTATION];
@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Templates
             {
                 foreach (Topology topology in connection.Topologies)
                 {
-                    if (topology.Type != TopologyType.Stateful)
+                    // this version knows no stateful topology type (only Area and Logical), so every topology counts
                     {
                         foreach (var fClass in topology.SupportFeatureClasses)
                         {

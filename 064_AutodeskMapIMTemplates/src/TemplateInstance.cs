@@ -37,6 +37,15 @@ namespace Autodesk.Map.IM.Templates
             this.templateId = templateId;
         }
 
+        /// <summary>
+        /// An instance of the template with the given id, on the connection and map of the document whose
+        /// template plug-in places it.
+        /// </summary>
+        public TemplateInstance(DocumentPlugIn plugIn, long templateId)
+            : this((plugIn ?? throw new ArgumentNullException("plugIn")).Document.Connection, plugIn.Document.Map, templateId)
+        {
+        }
+
         private TemplateInstance(TBConnection connection, MapLogic map, FeatureGroup featureGroup)
             : this(connection, map, featureGroup.TemplateID.GetValueOrDefault())
         {

@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.Templates
                     continue;
 
                 // get feature groups
-                FeatureGroupList fgs = after.Connection.GetFeatureGroupList();
+                FeatureGroupList fgs = after.FeatureClass.Connection.GetFeatureGroupList();
                 // fgs is null if templates tables were not imported
                 if (fgs == null)
                     continue;
@@ -245,7 +245,7 @@ namespace Autodesk.Map.IM.Templates
 
                 // whether fg was modifiable in last transformation
                 String reason;
-                if (!DocumentPlugIn.GetFeatureGroupModifiableInSelectedJob(after.Connection, out reason))
+                if (!DocumentPlugIn.GetFeatureGroupModifiableInSelectedJob(after.FeatureClass.Connection, out reason))
                 {
                     args.Cancel = true;
                     continue;
@@ -260,10 +260,13 @@ namespace Autodesk.Map.IM.Templates
                     Geometry beforeGeometry = before.Geometry;
                     Geometry afterGeometry = after.Geometry;
                     // maybe ApplyRoundings rules was processed. We use the original geometry to determine correct transformation
+                    // waits for 144's RoundGeometry, which 144 keeps out
+#if ROUND_GEOMETRY
                     if (!RoundGeometry.TryGetOriginalGeometry(args, out afterGeometry))
                     {
                         afterGeometry = after.Geometry;
                     }
+#endif
                     Autodesk.Map.IM.Data.Attribute beforeOrientation = before.Attributes[AttributeNames.ATTR_ORIENTATION];
                     Autodesk.Map.IM.Data.Attribute afterOrientation = after.Attributes[AttributeNames.ATTR_ORIENTATION];
                     Double? fromAzimuth = null;
@@ -274,8 +277,8 @@ namespace Autodesk.Map.IM.Templates
                         MeasuringUnit azimuthUnit = before.FeatureClass.Connection.GetUnit(MeasuringUnitType.Angle);
                         // A null orientation counts as 0, so setting or clearing an orientation
                         // still counts as a rotation.
-                        fromAzimuth = Conversion.FromAzimuth(beforeOrientation.IsDBNull ? 0 : beforeOrientation.ValueDouble, azimuthUnit);
-                        toAzimuth = Conversion.FromAzimuth(afterOrientation.IsDBNull ? 0 : afterOrientation.ValueDouble, azimuthUnit);
+                        fromAzimuth = Conversion.FromAzimuth(beforeOrientation.IsDBNull ? 0 : beforeOrientation.ValueDouble, azimuthUnit, Math.PI / 2);
+                        toAzimuth = Conversion.FromAzimuth(afterOrientation.IsDBNull ? 0 : afterOrientation.ValueDouble, azimuthUnit, Math.PI / 2);
                     }//has az...
 
                     // there should have been a geometry modification, but check anyway
@@ -314,7 +317,7 @@ namespace Autodesk.Map.IM.Templates
                         continue;
                     }// no valid transform...
                     
-                    LogicalTopologyRules topologyRules = DocumentPlugIn.GetTopologyRules(after.Connection);
+                    LogicalTopologyRules topologyRules = DocumentPlugIn.GetTopologyRules(after.FeatureClass.Connection);
                     // Keeps the topology links between the group's features fixed while the group
                     // is moved.
                     if (topologyRules != null)
@@ -403,7 +406,7 @@ namespace Autodesk.Map.IM.Templates
                     continue;
 
                 // get feature groups
-                FeatureGroupList fgs = args.Connection.GetFeatureGroupList();
+                FeatureGroupList fgs = args.FeatureClass.Connection.GetFeatureGroupList();
                 // fgs is null if templates tables were not imported
                 if (fgs == null)
                     continue;
@@ -421,7 +424,7 @@ namespace Autodesk.Map.IM.Templates
 
                 // whether fg was modifiable in last transformation
                 String reason;
-                if (!DocumentPlugIn.GetFeatureGroupModifiableInSelectedJob(args.Connection, out reason))
+                if (!DocumentPlugIn.GetFeatureGroupModifiableInSelectedJob(args.FeatureClass.Connection, out reason))
                 {
                     args.Cancel = true;
                     continue;
@@ -452,7 +455,7 @@ namespace Autodesk.Map.IM.Templates
                     // deleted without asking.
                     remove = true;
 
-                    var document = args.Connection.GetDocument();
+                    var document = args.FeatureClass.Connection.GetDocument();
                     if (document != null && Product.Vaultdotnet != ProductInfo.CurrentlyRunning)
                         remove = document.ApplicationObject.ConfirmBox(Properties.Resources.QuestionRemoveWholeTemplateInstance, ProductInfo.CurrentProductName);
                     fgRemoveOrDelete[fg.ID ?? System.Int64.MinValue] = remove.Value;
@@ -661,7 +664,7 @@ namespace Autodesk.Map.IM.Templates
                     logger.Error(
                         e.Message, e);
                     this.ShowMessage(
-                        e.Message, LogLevel.ERROR);
+                        e.Message, LogLevel.Error);
                 } // exc
                 else { throw; }
             } // catch

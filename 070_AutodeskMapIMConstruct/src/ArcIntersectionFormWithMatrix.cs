@@ -180,9 +180,9 @@ namespace Autodesk.Map.IM.Construct
 			buttonSaveFeatureBis.Position = new System.Drawing.Point(buttonSaveFeatureBis.Position.X - (buttonSaveFeatureBis.Width - widthButtonSaveFeature2), buttonSaveFeatureBis.Position.Y);
 
 			Settings.Database setting = new Autodesk.Map.IM.Settings.Database(Application.Documents.Active.Connection, Application.UserId);
-			this._DimensionFeatureClassName = setting.ReadString(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION, Autodesk.Map.IM.Settings.Dependency.Database);
+			this._DimensionFeatureClassName = setting.ReadString(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 			// The check state is read back here from the value that ClickClose writes.
-			this.checkBoxSaveDimension.Checked = setting.ReadBoolean(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION_CHECK, Autodesk.Map.IM.Settings.Dependency.Database, false);
+			this.checkBoxSaveDimension.Checked = setting.ReadBoolean(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION_CHECK, Autodesk.Map.IM.Settings.Dependency.AllUsers, false);
 
 			// With no dimension feature class configured, dimensions can never be saved, so the
 			// stored check state is overridden.
@@ -253,7 +253,7 @@ namespace Autodesk.Map.IM.Construct
         if (this._calculatePoints)
         {
           _intersections = _element1.GetIntersectionPoints(_element2);
-          PopulateComboBox(FeatureClassType.POINT);
+          PopulateComboBox(FeatureClassType.Point);
         } else
         {
           double mr = this._intersectionRadius;
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.Construct
 
 					object[] ts = _element1.GetIntersectionTangentials(_element2, mr);
 					_intersections = ts;
-          PopulateComboBox(FeatureClassType.LINE);
+          PopulateComboBox(FeatureClassType.LineString);
         }
 
         if (0 == _intersections.Length)
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.Construct
 				{
         // Focus moves back to the map and then to the dialog only on the desktop, and only when
         // the map interface supports bringing a window to the front.
-        if (true == Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.ToFront))
+        if (true == Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus))
 				{
             Application.MapInterface.SetFocus();
             this.BringToFront();
@@ -1696,7 +1696,7 @@ namespace Autodesk.Map.IM.Construct
     {
         Settings.Database setting = new Autodesk.Map.IM.Settings.Database(Application.Documents.Active.Connection, Application.UserId);
         // Persist the dimension check state for this user before the base class closes the form.
-        setting.Write(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION_CHECK, Autodesk.Map.IM.Settings.Dependency.Database, this.checkBoxSaveDimension.Checked);
+        setting.Write(MatrixForm.THEMA_COGO_DIMENSION_SETTING, MatrixForm.KEY_ARC_INTERSECTION_CHECK, Autodesk.Map.IM.Settings.Dependency.AllUsers, this.checkBoxSaveDimension.Checked);
         base.ClickClose();
     }
     #endregion

@@ -82,10 +82,10 @@ namespace Autodesk.Map.IM.Construct {
 			tbbNew.Click += new EventHandler(tbbNew_Click);
 			tbbSave.Click += new EventHandler(tbbSave_Click);
 			tbbInfo.Click += new EventHandler(tbbInfo_Click);
-			menuFileImport.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuFileImport_Click);
-			menuFileExport.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuFileExport_Click);
-			menuCalculateIntersection.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuCalculateIntersection_Click);
-			menuHelpDynamical.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuHelpDynamical_Click);
+			menuFileImport.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuFileImport_Click);
+			menuFileExport.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuFileExport_Click);
+			menuCalculateIntersection.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuCalculateIntersection_Click);
+			menuHelpDynamical.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuHelpDynamical_Click);
 			buttonCalculate.Click += new EventHandler(buttonCalculate_Click);
 			buttonNew.Click += new EventHandler(buttonNew_Click);
 			buttonSaveFeatureBis.Click += new System.EventHandler(this.buttonAdd_Click);
@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.Construct {
 				// single point it is still calculated and shown in the grid, but its drawing is
 				// removed.
 				if (num4 > 1) {
-					MapOperations.DrawElementConditionally(_centerPoint, title, hasTolerance: false, title, title, 1);
+					MapOperations.DrawElementConditionally(_centerPoint, title, false, title, title, 1);
 				} else {
 					MapOperations.RemoveFeatures(1);
 				}
@@ -175,7 +175,7 @@ namespace Autodesk.Map.IM.Construct {
 			}
 			// Focus goes back to the map and the form is raised only outside the cloud product and
 			// where the map interface supports SetFocus.
-			if (Autodesk.Map.IM.Config.Product.CloudApp != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus)) {
+			if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus)) {
 				Application.MapInterface.SetFocus();
 				BringToFront();
 			}
@@ -284,7 +284,7 @@ namespace Autodesk.Map.IM.Construct {
 				_pointBlocks.Add(point2);
 				point2.Draw();
 			}
-			PopulateComboBox(FeatureClassType.Unknown);
+			PopulateComboBox(FeatureClassType.Point);
 
 			CalculateAndDraw();
 			UpdateMatrixFromMembers();
@@ -363,12 +363,12 @@ namespace Autodesk.Map.IM.Construct {
 
 			Menu contextMenu = matrix.ContextMenu;
 			contextMenu.MenuItems.Add(menuAddElement, Resources.MenuAdd);
-			menuAddElement.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuAddElement_Click);
+			menuAddElement.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuAddElement_Click);
 			contextMenu.MenuItems.Add(new MenuItem(), "-");
 			contextMenu.MenuItems.Add(menuCalculateIntersection, Resources.MenuCalculate);
 			contextMenu.MenuItems.Add(new MenuItem(), "-");
 			contextMenu.MenuItems.Add(menuSave, Resources.MenuSave);
-			menuSave.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuSave_Click);
+			menuSave.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuSave_Click);
 
 			matrix.BorderStyle = BorderStyle.Fixed3D;
 			// Column keys 100 to 103 are the label, easting, northing and elevation columns.
@@ -391,7 +391,7 @@ namespace Autodesk.Map.IM.Construct {
 			cell = GetCell(1, 100);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_HighlightElementClick);
-			if (Autodesk.Map.IM.Config.Product.CloudApp != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
+			if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
 				cell.Desktop.Button.Image = Highlight;
 				cell.Desktop.Button.Text = string.Empty;
 			} else {
@@ -408,7 +408,7 @@ namespace Autodesk.Map.IM.Construct {
 			menuFile.MenuItems.Add(menuFileClose, Resources.MenuClose);
 			e.Menu.MenuItems.Add(menuView, Resources.MenuView);
 			menuView.MenuItems.Add(menuViewHighlightElement, Resources.MenuHighlightCenter);
-			menuViewHighlightElement.Click += new Map.IM.Forms.Events.MenuItemClickEventHandler(menuViewHighlightElement_Click);
+			menuViewHighlightElement.Click += new Autodesk.Map.IM.Forms.Events.MenuItemClickEventHandler(menuViewHighlightElement_Click);
 			e.Menu.MenuItems.Add(menuCalculate, Resources.MenuCalculate);
 			menuCalculate.MenuItems.Add(menuCalculateIntersection, Resources.MenuCalculate);
 			e.Menu.MenuItems.Add(menuHelp, Resources.MenuHelp);
@@ -511,7 +511,7 @@ namespace Autodesk.Map.IM.Construct {
 				cell.Readonly = true;
 				cell.Button = true;
 				cell.ButtonClick += new EventHandler(cell_RemoveClick);
-				if (Autodesk.Map.IM.Config.Product.CloudApp != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
+				if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
 					cell.Desktop.Button.Image = _outer.ConstructRemove;
 					cell.Desktop.Button.Text = string.Empty;
 				} else {
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Construct {
 				cell = _outer.GetCell(_htKeyRow, _htKeyCols[2]);
 				cell.Button = true;
 				cell.ButtonClick += new EventHandler(cell_GetPointClick);
-				if (Autodesk.Map.IM.Config.Product.CloudApp != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
+				if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning) {
 					cell.Desktop.Button.Image = _outer.GetGeometry;
 					cell.Desktop.Button.Text = string.Empty;
 				} else {
@@ -584,9 +584,9 @@ namespace Autodesk.Map.IM.Construct {
 			}
 
 			public void Draw() {
-				Element element = Element.CreateElement(_point, new Point3D(double.NaN, double.NaN, double.NaN), double.NaN, hasTolerance: false, 1E-10);
+				Element element = Element.CreateElement(_point, new Point3D(double.NaN, double.NaN, double.NaN), double.NaN, false, 1E-10);
 				string text = string.Format(Resources.LabelPoint, _index);
-				_outer.MapOperations.DrawElementConditionally(element, text, hasTolerance: false, text, text, DrawingKey);
+				_outer.MapOperations.DrawElementConditionally(element, text, false, text, text, DrawingKey);
 			}
 
 			public void Remove() {

@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.Construct
               {
                 listOfFreeStandpoints.Add
                         ( new FreeStandpoint( measurement.Point, measurement.Distance,
-                                              measurement.Direction, Calculations.UnitOfAngle.RAD ) );
+                                              measurement.Direction, Calculations.UnitOfAngle.Radians ) );
                 listOfFreeStandpointsCount++;
               }
               else
@@ -164,7 +164,7 @@ namespace Autodesk.Map.IM.Construct
             {
               listOfFreeStandpoints.Add
                       ( new FreeStandpoint( measurement.Point, measurement.Direction,
-                                            Calculations.UnitOfAngle.RAD ) );
+                                            Calculations.UnitOfAngle.Radians ) );
               listOfFreeStandpointsCount++;
             }
           }
@@ -225,10 +225,10 @@ namespace Autodesk.Map.IM.Construct
         }
       }
       //if we are using the line we will set the focus on the window every drawing action.
-      if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+      if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
       {
         if( Application.MapInterface.IsImplemented( 
-              Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocusInMap ) )
+              Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocus ) )
         {
           Application.MapInterface.SetFocus();
           BringToFront();
@@ -395,7 +395,7 @@ namespace Autodesk.Map.IM.Construct
 
       // Offers polygon feature classes as the target; insertFunc below decides what is actually
       // created.
-      PopulateComboBox( FeatureClassType.POLYGON );
+      PopulateComboBox( FeatureClassType.Polygon );
       CalculateAndDraw();
       UpdateMatrixFromMembers();
 
@@ -541,7 +541,7 @@ namespace Autodesk.Map.IM.Construct
       MatrixCell highlightCell = GetCell( HT_KEY_CONSTRUCTED, HT_KEY_NAME_OF_ROWS );
       highlightCell.Button = true;
       highlightCell.ButtonClick += cell_HighlightElementClick;
-      if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+      if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
       {
         highlightCell.Desktop.Button.Image = Highlight;
         highlightCell.Desktop.Button.Text = string.Empty;
@@ -708,7 +708,7 @@ namespace Autodesk.Map.IM.Construct
         curCell.Readonly = true;
         curCell.Button = true;
         curCell.ButtonClick += cell_RemoveClick;
-        if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+        if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
         {
           curCell.Desktop.Button.Image = _outer.ConstructRemove;
           curCell.Desktop.Button.Text = string.Empty;
@@ -722,7 +722,7 @@ namespace Autodesk.Map.IM.Construct
         curCell = _outer.GetCell( _htKeyRow, _htKeyCols[2] );
         curCell.Button = true;
         curCell.ButtonClick += cell_GetPointClick;
-        if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+        if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
         {
           curCell.Desktop.Button.Image = _outer.GetGeometry;
           curCell.Desktop.Button.Text = string.Empty;
@@ -735,7 +735,7 @@ namespace Autodesk.Map.IM.Construct
         curCell = _outer.GetCell( _htKeyRow, _htKeyCols[3] );
         curCell.Button = true;
         curCell.ButtonClick += cell_GetDistanceClick;
-        if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+        if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
         {
           curCell.Desktop.Button.Image = _outer.GetGeometry;
           curCell.Desktop.Button.Text = string.Empty;
@@ -753,7 +753,7 @@ namespace Autodesk.Map.IM.Construct
         curCell = _outer.GetCell( _htKeyRow, _htKeyCols[5] );
         curCell.Button = true;
         curCell.ButtonClick += cell_GetDirectionClick;
-        if( Config.Product.ArchitectureDesktopMap != Config.ProductInfo.CurrentlyRunning )
+        if( Config.Product.Web != Config.ProductInfo.CurrentlyRunning )
         {
           curCell.Desktop.Button.Image = _outer.GetGeometry;
           curCell.Desktop.Button.Text = string.Empty;
@@ -852,7 +852,7 @@ namespace Autodesk.Map.IM.Construct
           Vector3D direction = new Vector3D( laenge, 0, 0 );
           // Adding PI reverses the oriented direction so the ray points from the reference point
           // back to the station.
-          direction.Rotate( _direction + _outer._omega + System.Math.PI, Calculations.UnitOfAngle.RAD );
+          direction.Rotate( _direction + _outer._omega + System.Math.PI, Calculations.UnitOfAngle.Radians );
           Point3D point2 = new Point3D( _point, direction );
           _outer.MapOperations.DrawLine( _point, point2, "", suffix );
           
@@ -979,7 +979,7 @@ namespace Autodesk.Map.IM.Construct
             {
               if( !double.IsNaN( Direction ) )
               {
-                return new FreeStandpoint( Point, Distance, Direction, Calculations.UnitOfAngle.RAD );
+                return new FreeStandpoint( Point, Distance, Direction, Calculations.UnitOfAngle.Radians );
               }
               else
               {
@@ -988,7 +988,7 @@ namespace Autodesk.Map.IM.Construct
             }
             else if( !double.IsNaN( Direction ) )
             {
-                return new FreeStandpoint( Point, Direction, Calculations.UnitOfAngle.RAD );
+                return new FreeStandpoint( Point, Direction, Calculations.UnitOfAngle.Radians );
             }
           }
           return new FreeStandpoint( new Point3D( double.NaN, double.NaN, 0 ) );

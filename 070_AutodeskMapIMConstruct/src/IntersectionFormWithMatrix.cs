@@ -210,7 +210,7 @@ namespace Autodesk.Map.IM.Construct
 					if (_intersections.Length == 2 && Calculations.Tolerance3DEquals((Point3D)_intersections[0], (Point3D)_intersections[1], MapOperations.PointFeatureClass.Tolerance))
 						_intersections = new Point3D[] { (Point3D)_intersections[0] };
 
-					PopulateComboBox(FeatureClassType.PointFeatureClass);
+					PopulateComboBox(FeatureClassType.Point);
 				}
 				else
 				{
@@ -228,7 +228,7 @@ namespace Autodesk.Map.IM.Construct
 						r = 0;
 
 					_intersections = e1Shifted.GetIntersectionTangentials(e2Shifted, r);
-					PopulateComboBox(FeatureClassType.LineFeatureClass);
+					PopulateComboBox(FeatureClassType.LineString);
 				}
 
 				// The shown count depends on the inputs. Two shown results are used only when all

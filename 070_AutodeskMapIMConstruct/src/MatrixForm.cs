@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Client;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.ImageResources.Desktop;
@@ -182,7 +181,7 @@ namespace Autodesk.Map.IM.Construct
         protected override void ReLayoutUnderHiPPI()
         {
             // Inside the Map product the form is not re-laid out for high DPI.
-            if (ProductInfo.CurrentlyRunning == Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning == Config.Product.Web)
             {
                 return;
             }
@@ -215,14 +214,14 @@ namespace Autodesk.Map.IM.Construct
             }
 
             Database settings = base.Application.Settings;
-            this._guiAngularUnit = Connection.GetUnit(MeasuringUnitType.DefAngUnit);
+            this._guiAngularUnit = Connection.GetUnit(MeasuringUnitType.Angle);
             // This is 90 degrees in radians, the reference-axis shift used by every azimuth
             // conversion.
             this._omegaRadians = 90.0 * (System.Math.PI / 180);
             // Default 0 means "unset" and makes Precision fall back to the line tolerance.
-            this._precision = settings.ReadDouble(MatrixForm.THEMA_COGO_OPTIONS, MatrixForm.PRECISION_KEY, Dependency.User, 0);
+            this._precision = settings.ReadDouble(MatrixForm.THEMA_COGO_OPTIONS, MatrixForm.PRECISION_KEY, Dependency.CurrentUser, 0);
             // The map's zoom factor setting is used here, defaulting to 30 when it is not set.
-            this._zoomFactor = settings.ReadDouble(MatrixForm.THEMA_MAP_OPTIONS, MatrixForm.ZOOM_FACTOR, Dependency.User, 30); // This setting is defined in the map for 30 as default
+            this._zoomFactor = settings.ReadDouble(MatrixForm.THEMA_MAP_OPTIONS, MatrixForm.ZOOM_FACTOR, Dependency.CurrentUser, 30); // This setting is defined in the map for 30 as default
             this._mapOps = new MapOperations(this.Document, this._zoomFactor);
         }
 
@@ -434,7 +433,7 @@ namespace Autodesk.Map.IM.Construct
             this.InitComplete += new EventHandler(this.MatrixForm_InitComplete);
             // Key handling, cancel button wiring and matrix resize tracking exist only on the
             // desktop.
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 this.Desktop.KeyDown += new KeyEventHandler(this.MatrixForm_KeyDown);
             }
@@ -451,11 +450,11 @@ namespace Autodesk.Map.IM.Construct
             buttonNew.Text = Resources.ButtonNew;
             buttonSaveFeature.Text = Resources.ButtonSaveFeature;
 
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 this.matrix.Desktop.Resize += new System.EventHandler(this.matrix_Resize);
             }
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 this.Desktop.CancelButton = buttonCancel.Desktop;
                 this.buttonCancel.Desktop.DialogResult = DialogResult.Cancel;
@@ -472,7 +471,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     // Only a not-null violation confirmed with OK gets the specific message. Every
                     // other exception goes back to the generic handling.
-                    if (response == Response.OK && ex is NotNullException)
+                    if (response == Response.ShowMessageBox && ex is NotNullException)
                     {
                         this.Application.ShowErrorMessage(ex, title, Resources.UnableToInsertFeatureNullConstraint);
                         return true;
@@ -665,17 +664,17 @@ namespace Autodesk.Map.IM.Construct
             {
                 switch ( this._guiAngularUnit )
                 {
-                    case MeasuringUnit.ClockwiseRadian:
-                    case MeasuringUnit.CounterClockwiseRadian:
-                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Radian;
+                    case MeasuringUnit.RadianClockwise:
+                    case MeasuringUnit.RadianCounterClockwise:
+                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Radians;
 
-                    case MeasuringUnit.ClockwiseDegree:
-                    case MeasuringUnit.CounterClockwiseDegree:
-                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Degree;
+                    case MeasuringUnit.DegreeClockwise:
+                    case MeasuringUnit.DegreeCounterClockwise:
+                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Degrees;
 
-                    case MeasuringUnit.ClockwiseGrad:
-                    case MeasuringUnit.CounterClockwiseGrad:
-                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Gradian;
+                    case MeasuringUnit.GonClockwise:
+                    case MeasuringUnit.GonCounterClockwise:
+                        return Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Gons;
 
                     default:
                         // Only the six clockwise and counter-clockwise radian, degree and gradian
@@ -700,13 +699,13 @@ namespace Autodesk.Map.IM.Construct
                 }
                 switch ( this._guiAngularUnit )
                 {
-                        case MeasuringUnit.CounterClockwiseDegree:
-                        case MeasuringUnit.CounterClockwiseGrad:
-                        case MeasuringUnit.CounterClockwiseRadian:
+                        case MeasuringUnit.DegreeCounterClockwise:
+                        case MeasuringUnit.GonCounterClockwise:
+                        case MeasuringUnit.RadianCounterClockwise:
                             return false;
-                        case MeasuringUnit.ClockwiseDegree:
-                        case MeasuringUnit.ClockwiseGrad:
-                        case MeasuringUnit.ClockwiseRadian:
+                        case MeasuringUnit.DegreeClockwise:
+                        case MeasuringUnit.GonClockwise:
+                        case MeasuringUnit.RadianClockwise:
                             return true;
 
                         // The same six units as in GuiUnit are accepted. Any other unit throws.
@@ -884,7 +883,7 @@ namespace Autodesk.Map.IM.Construct
 
             deltaY -= this.matrix.Height;
             
-            SuspendLayout();
+            this.Desktop?.SuspendLayout();
             AutoSize = false;
 
             #region Set new size of form
@@ -914,7 +913,7 @@ namespace Autodesk.Map.IM.Construct
             // Column widths are redistributed once the matrix has its new size.
             this.matrix_Resize(null,null);
             #endregion
-            ResumeLayout();
+            this.Desktop?.ResumeLayout();
         }
 
         /// <summary>
@@ -969,7 +968,7 @@ namespace Autodesk.Map.IM.Construct
             // After the omega-based conversion, the result is normalized to one counter-clockwise
             // turn, so the internal azimuth lies in the range of one full turn.
             double angle = Conversion.FromAzimuth(azimuth, this._guiAngularUnit, this._omegaRadians);
-            angle = Conversion.NormalizeAzimuth(angle, MeasuringUnit.CounterClockwiseRadian);
+            angle = Conversion.NormalizeAzimuth(angle, MeasuringUnit.RadianCounterClockwise);
             return angle;
         }
         /// <summary>
@@ -995,11 +994,11 @@ namespace Autodesk.Map.IM.Construct
             // NaN, but GuiUnit throws first for units it does not map.
             switch (GuiUnit)
             {
-                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Gradian:
+                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Gons:
                     return 0.0001;
-                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Degree:
+                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Degrees:
                     return 0.0001;
-                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Radian:
+                case Autodesk.Map.IM.Math.Calculations.UnitOfAngle.Radians:
                     return 0.000001;
                 default:
                     return double.NaN;
@@ -1038,7 +1037,7 @@ namespace Autodesk.Map.IM.Construct
                 // and opens the class dialog filtered to those features.
                 String whereClause = Autodesk.Map.IM.Data.DAL.Factory.GetInstance(fc.Connection).CreateSqlBuilder(fc.Connection).BuildInCondition(
                     "FID",
-                    DbDataType.Long,
+                    DbDataType.Int64,
                     featureIds,
                     new Autodesk.Map.IM.Tools.Delegates.Lazy<Autodesk.Map.IM.Data.DAL.Schema.IAttribute>(
                         () => fc.Connection.GetSchemaInfo().GetAttribute( fc.Attributes.PrimaryKey )));
@@ -1178,7 +1177,7 @@ namespace Autodesk.Map.IM.Construct
 	            cell.ForeColor = FORECOLOR_OF_TITLE_ROW;
 	            cell.TextAlign = HorizontalAlignment.Center;
 	            cell.Readonly = true;
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web)
                 {
                     cell.Desktop.TextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
                     cell.Desktop.TextBox.KeyPress += new KeyPressEventHandler(TextBox_KeyPress);
@@ -1205,7 +1204,7 @@ namespace Autodesk.Map.IM.Construct
                 cell.BackColor = BACKCOLOR_OF_EDITABLE_CELL;
                 }
 	            cell.ForeColor = FORECOLOR_OF_TEXT;
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web)
                 {
                     cell.Desktop.TextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
                     cell.Desktop.TextBox.KeyPress += new KeyPressEventHandler(TextBox_KeyPress);
@@ -1558,7 +1557,7 @@ namespace Autodesk.Map.IM.Construct
         /// </summary>
         protected void SetInformationText(string info)
         {
-        	if(ProductInfo.CurrentlyRunning != Config.Product.Map)
+        	if(ProductInfo.CurrentlyRunning != Config.Product.Web)
                 statusBar.Text = (info == null ? "" : info);
         }
 
@@ -1576,7 +1575,7 @@ namespace Autodesk.Map.IM.Construct
         /// </summary>
         public void Activate()
         {
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 Application.Desktop.Activate();
             }
@@ -1656,7 +1655,7 @@ namespace Autodesk.Map.IM.Construct
 
         public void Show()
         {
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 Application.Desktop.Activate();
             }
@@ -1673,7 +1672,7 @@ namespace Autodesk.Map.IM.Construct
         {
             if (_doRefresh)
             {
-                base.Refresh();
+                this.Desktop?.Refresh();
             }
         }
 
@@ -1721,7 +1720,7 @@ namespace Autodesk.Map.IM.Construct
 
         protected virtual void MatrixForm_InitComplete(object sender, EventArgs e)
         {
-            if (Application != null && ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (Application != null && ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 menuFileNew.Desktop.ToolStripMenuItem.ShortcutKeys = Keys.Control | Keys.N;
                 menuFileSave.Desktop.ToolStripMenuItem.ShortcutKeys = Keys.Control | Keys.S;
@@ -1753,7 +1752,7 @@ namespace Autodesk.Map.IM.Construct
                 this.Document.Connection.JobSelected -= new JobEventHandler(this.Connection_JobSelected);
             }
             // Focus goes back to the map, if the map interface supports it, after the form closes.
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map && Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocus))
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web && Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocus))
             {
                 Application.MapInterface.SetFocus();
             }
@@ -1819,7 +1818,7 @@ namespace Autodesk.Map.IM.Construct
             int RowsCount = this._columnWidths.Length;
             double curHeight = this.matrix.Height;
             double curWidth = this.matrix.Width;
-            if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+            if (ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 curWidth -= 4;
                 curHeight -= 4;
@@ -1892,7 +1891,7 @@ namespace Autodesk.Map.IM.Construct
         protected void ValidationCallBack(Object sender, ValidationEventArgs e)
         {
             // Schema validation errors are raised as out-of-range exceptions.
-            throw new IMException(IMExceptionType.OutOfRange, e.Message);
+            throw new IMException(IMExceptionType.CstrctXMLValidationError, e.Message);
         }
         #endregion
         #region Abstract methods
@@ -1915,11 +1914,11 @@ namespace Autodesk.Map.IM.Construct
 
         #region Icons of buttons
 
-        public Image GetGeometry { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage(IconNames.GetGeometry, this.preferredSize); } }
-        public Image SwitchImage { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage(IconNames.Switch, this.preferredSize); } }
-        public Image ConstructCalculate { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage(IconNames.ConstructCalculate, this.preferredSize); } }
-        public Image Highlight { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage(IconNames.Highlight, this.preferredSize); } }
-        public Image ConstructRemove { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage(IconNames.ConstructRemove, this.preferredSize); } }
+        public Image GetGeometry { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage("GetGeometry", this.preferredSize); } }
+        public Image SwitchImage { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage("Switch", this.preferredSize); } }
+        public Image ConstructCalculate { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage("ConstructCalculate", this.preferredSize); } }
+        public Image Highlight { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage("Highlight", this.preferredSize); } }
+        public Image ConstructRemove { get { if(base.DesignMode)return null; return IconAsImage.GetIconAsImage("ConstructRemove", this.preferredSize); } }
 
         private void btnHelp_Click(object sender, System.EventArgs e)
         {
@@ -2546,7 +2545,7 @@ namespace Autodesk.Map.IM.Construct
                 cell.ForeColor = MatrixForm.FORECOLOR_OF_DIMMED_TEXT;
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(this.cell_ElementClick);
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map)
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web)
                 {
                     cell.Desktop.Button.Image = this._outer.GetGeometry;
                     cell.Desktop.Button.Text = string.Empty;
@@ -2575,7 +2574,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.ButtonClick += new EventHandler(this.cell_ElementOffsetClick);
                 }
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
                     cell.Desktop.Button.Image = this._outer.GetGeometry;
                     cell.Desktop.Button.Text = string.Empty;
                 } else 
@@ -2595,7 +2594,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.Button = true;
                     cell.ButtonClick += new EventHandler(this.cell_ElementRadiusClick);
-                    if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                    if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                    cell.Desktop.Button.Image = this._outer.GetGeometry;
 		                cell.Desktop.Button.Text = string.Empty;
 		            } else 
@@ -2615,7 +2614,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.ButtonClick += new EventHandler(this.cell_ElementTangentClick);
                 }
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.GetGeometry;
 	                cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2628,7 +2627,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = this._outer.GetCell(this._rowKeys[1], this._columnKeys[2]);
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(this.cell_Point1Click);
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.GetGeometry;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2647,7 +2646,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.ButtonClick += new EventHandler(this.cell_Point1OffsetClick);
                 }
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.GetGeometry;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2667,7 +2666,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.ButtonClick += new EventHandler(this.cell_FlipShortLongClick);
                 }
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.SwitchImage;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2681,7 +2680,7 @@ namespace Autodesk.Map.IM.Construct
                 cell.BackColor = BACKCOLOR_OF_READ_ONLY_CELL;
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(this.cell_FlipDirectionClick);
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.SwitchImage;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2694,7 +2693,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = this._outer.GetCell(this._rowKeys[2], this._columnKeys[2]);
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(this.cell_Point2Click);
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.GetGeometry;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 
@@ -2713,7 +2712,7 @@ namespace Autodesk.Map.IM.Construct
                 {
                     cell.ButtonClick += new EventHandler(this.cell_Point2OffsetClick);
                 }
-                if (ProductInfo.CurrentlyRunning != Config.Product.Map) {
+                if (ProductInfo.CurrentlyRunning != Config.Product.Web) {
 	                cell.Desktop.Button.Image = this._outer.GetGeometry;
 		            cell.Desktop.Button.Text = string.Empty;
 				} else 

@@ -187,7 +187,7 @@ namespace Autodesk.Map.IM.Construct
 
             // The web product takes no map focus. Elsewhere focus goes only where the map
             // interface implements SetFocus, and the dialog is then brought back in front.
-            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                 if (this.Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocus))
                 {
                     this.Application.MapInterface.SetFocus();
@@ -255,7 +255,7 @@ namespace Autodesk.Map.IM.Construct
                 if (_ls != null && _ls is Autodesk.Map.IM.Graphic.Polygon)
                     _ls = null;
 
-                this.PopulateComboBox(Autodesk.Map.IM.Data.FeatureClassType.Lines);
+                this.PopulateComboBox(Autodesk.Map.IM.Data.FeatureClassType.LineString);
 
                 // No usable line resets the FID to the -1 sentinel and clears the caption.
                 if (_ls == null)
@@ -389,7 +389,7 @@ namespace Autodesk.Map.IM.Construct
             if (_ls != null && _ls is Autodesk.Map.IM.Graphic.Polygon)
                 _ls = null;
 
-            this.PopulateComboBox(Autodesk.Map.IM.Data.FeatureClassType.Lines);
+            this.PopulateComboBox(Autodesk.Map.IM.Data.FeatureClassType.LineString);
 
             if (_ls == null)
             {
@@ -520,7 +520,7 @@ namespace Autodesk.Map.IM.Construct
             cell.ButtonClick += new System.EventHandler(this.cell_HighlightElementClick);
             // The web product uses icon paths where the desktop uses images, and every button cell
             // makes the same choice.
-            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
             {
                 cell.Desktop.Button.Image = Highlight;
                 cell.Desktop.Button.Text = System.String.Empty;
@@ -533,7 +533,7 @@ namespace Autodesk.Map.IM.Construct
             cell = this.GetCell(HT_KEY_ELEMENT, HT_KEY_START_ABSCISSA);
             cell.Button = true;
             cell.ButtonClick += new System.EventHandler(this.cell_ElementClick);
-            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+            if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = System.String.Empty;
@@ -758,7 +758,7 @@ namespace Autodesk.Map.IM.Construct
                 cell.Readonly = true;
                 cell.Button = true;
                 cell.ButtonClick += new System.EventHandler(this.cell_RemoveClick);
-                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                 {
                     cell.Desktop.Button.Image = this._outer.ConstructRemove;
                     cell.Desktop.Button.Text = System.String.Empty;
@@ -771,7 +771,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = _outer.GetCell(_htKeyRow, _htKeyCols[1]);
                 cell.Button = true;
                 cell.ButtonClick += new System.EventHandler(this.cell_StartPointClick);
-                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                 {
                     cell.Desktop.Button.Image = this._outer.ConstructCalculate;
                     cell.Desktop.Button.Text = System.String.Empty;
@@ -784,7 +784,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = _outer.GetCell(_htKeyRow, _htKeyCols[2]);
                 cell.Button = true;
                 cell.ButtonClick += new System.EventHandler(this.cell_EndPointClick);
-                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                 {
                     cell.Desktop.Button.Image = this._outer.ConstructCalculate;
                     cell.Desktop.Button.Text = System.String.Empty;
@@ -797,7 +797,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = _outer.GetCell(_htKeyRow, _htKeyCols[3]);
                 cell.Button = true;
                 cell.ButtonClick += new System.EventHandler(this.cell_GetOffsetClick);
-                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.AppMapWeb)
+                if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web)
                 {
                     cell.Desktop.Button.Image = this._outer.GetGeometry;
                     cell.Desktop.Button.Text = System.String.Empty;
@@ -1065,7 +1065,7 @@ namespace Autodesk.Map.IM.Construct
                         {
                             // On an arc, one full circumference is taken off the abscissa, so a
                             // pick before the arc start gives a positive extension.
-                            if (ls.StartSegment.SegmentType == Autodesk.Map.IM.PlaneGeometry.SegmentType.Arc)
+                            if (ls.StartSegment.SegmentType == Autodesk.Map.IM.PlaneGeometry.SegmentType.ArcSegment)
                                 this._startAbscissa = -(ls.StartSegment.AbscissaOf(p) - ((Autodesk.Map.IM.PlaneGeometry.ArcSegment2D)ls.StartSegment).Circle.Radius * 2 * System.Math.PI);
                             else
                                 this._startAbscissa = -ls.StartSegment.AbscissaOf(p);
@@ -1130,7 +1130,7 @@ namespace Autodesk.Map.IM.Construct
                             // A pick before the start puts the end ahead of the start. The result
                             // is less than or equal to -length, so the clipped range ends at or
                             // before 0.
-                            if (ls.StartSegment.SegmentType == Autodesk.Map.IM.PlaneGeometry.SegmentType.Arc)
+                            if (ls.StartSegment.SegmentType == Autodesk.Map.IM.PlaneGeometry.SegmentType.ArcSegment)
                                 this._endAbscissa = -ls.CalculateLength() + (ls.StartSegment.AbscissaOf(p) - ((Autodesk.Map.IM.PlaneGeometry.ArcSegment2D)ls.StartSegment).Circle.Radius * 2 * System.Math.PI);
                             else
                                 this._endAbscissa = -ls.CalculateLength() + ls.StartSegment.AbscissaOf(p);

@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.Construct
 				Vector3D vHelper = new Vector3D(formShiftedElement.P1, formShiftedElement.P2);
 				vHelper.Length = _distance;
 				double elementAngle = Double.IsNaN(_elementAngle) ? 0.0 : _elementAngle;
-				vHelper.Rotate(_angle - elementAngle, UnitOfAngle.Radian);
+				vHelper.Rotate(_angle - elementAngle, UnitOfAngle.Radians);
 
 				// Without lateral or longitunidal shift
 				_measuredOne = new Point3D(_zero, vHelper);
@@ -323,8 +323,8 @@ namespace Autodesk.Map.IM.Construct
 			}
 
 			// we do want to show what the user did to interact to see plus/minus points etc.
-			if (Product.Map != ProductInfo.CurrentlyRunning &&
-				Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.MapInterface_SetFocus))
+			if (Product.Web != ProductInfo.CurrentlyRunning &&
+				Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus))
 			{
 				Application.MapInterface.SetFocus();
 				this.BringToFront();
@@ -387,7 +387,7 @@ namespace Autodesk.Map.IM.Construct
 					// NaN.
 					double hypothenusa = System.Math.Sqrt(v1.Length * v1.Length - lateralShift * lateralShift);
 					double angle = System.Math.Atan(lateralShift / hypothenusa);
-					v1.Rotate(angle, UnitOfAngle.Radian);
+					v1.Rotate(angle, UnitOfAngle.Radians);
 					v1.Length = hypothenusa;
 				}
 				// The longitudinal shift is removed after the lateral one because it was applied
@@ -408,7 +408,7 @@ namespace Autodesk.Map.IM.Construct
 				// The angle is measured from the element direction P1→P2 and then has the base
 				// angle added. This is the reverse of the subtraction in CalculateAndDraw.
 				// Negative results are moved into [0, 2π).
-				_angle = reference.Angle(v1, UnitOfAngle.Radian, false) + elementAngle;
+				_angle = reference.Angle(v1, UnitOfAngle.Radians, false) + elementAngle;
 				if (_angle < 0.0)
 					_angle = _angle + System.Math.PI * 2.0;
 
@@ -603,13 +603,13 @@ namespace Autodesk.Map.IM.Construct
 				return;
 
 			Vector3D reference = new Vector3D(shiftedElement.P1, shiftedElement.P2);
-			Vector3D direction = new Vector3D(1, 0, 0);
-			direction.Rotate(azimuth, UnitOfAngle.Radian);
+			Vector3D direction = new Vector3D(1.0, 0.0, 0.0);
+			direction.Rotate(azimuth, UnitOfAngle.Radians);
 
 			double elementAngle = Double.IsNaN(_elementAngle) ? 0.0 : _elementAngle;
 			// The picked direction is converted to an angle against the element direction P1→P2.
 			// The base angle is added and the result is wrapped into [0, 2π).
-			_angle = reference.Angle(direction, UnitOfAngle.Radian, false) + elementAngle;
+			_angle = reference.Angle(direction, UnitOfAngle.Radians, false) + elementAngle;
 			if (_angle < 0.0)
 				_angle = _angle + System.Math.PI * 2.0;
 			if (_angle >= System.Math.PI * 2.0)
@@ -630,11 +630,11 @@ namespace Autodesk.Map.IM.Construct
 				return;
 
 			Vector3D pointer = new Vector3D(_zero, _measuredTwo);
-			Vector3D direction = new Vector3D(1, 0, 0);
-			direction.Rotate(azimuth, UnitOfAngle.Radian);
+			Vector3D direction = new Vector3D(1.0, 0.0, 0.0);
+			direction.Rotate(azimuth, UnitOfAngle.Radians);
 			// The delta is the turn from the current measured ray towards the picked direction. It
 			// is applied only when Calculate is run.
-			_angleDelta = pointer.Angle(direction, UnitOfAngle.Radian, false);
+			_angleDelta = pointer.Angle(direction, UnitOfAngle.Radians, false);
 
 			CalculateAndDraw();
 			UpdateMatrixFromMembers();
@@ -651,11 +651,11 @@ namespace Autodesk.Map.IM.Construct
 				return;
 
 			Vector3D pointer = new Vector3D(_eb.P1, _eb.P2);
-			Vector3D direction = new Vector3D(1, 0, 0);
-			direction.Rotate(azimuth, UnitOfAngle.Radian);
+			Vector3D direction = new Vector3D(1.0, 0.0, 0.0);
+			direction.Rotate(azimuth, UnitOfAngle.Radians);
 			// Unlike the other Angle calls, this one passes true. A NaN result becomes 0, which
 			// matches the default base angle.
-			_elementAngle = pointer.Angle(direction, UnitOfAngle.Radian, true);
+			_elementAngle = pointer.Angle(direction, UnitOfAngle.Radians, true);
 			if (Double.IsNaN(_elementAngle))
 				_elementAngle = 0.0;
 
@@ -729,7 +729,7 @@ namespace Autodesk.Map.IM.Construct
 			{
 				double hypothenusa = System.Math.Sqrt(v1.Length * v1.Length - lateralShift * lateralShift);
 				double angle = System.Math.Atan(lateralShift / hypothenusa);
-				v1.Rotate(angle, UnitOfAngle.Radian);
+				v1.Rotate(angle, UnitOfAngle.Radians);
 				v1.Length = hypothenusa;
 			}
 			if (longitudinalShift != 0.0)
@@ -740,7 +740,7 @@ namespace Autodesk.Map.IM.Construct
 			if (_distance == 0.0)
 				_distance = Double.NaN;
 			double elementAngle = Double.IsNaN(_elementAngle) ? 0.0 : _elementAngle;
-			_angle = reference.Angle(v1, UnitOfAngle.Radian, false) + elementAngle;
+			_angle = reference.Angle(v1, UnitOfAngle.Radians, false) + elementAngle;
 			if (_angle < 0.0)
 				_angle = _angle + System.Math.PI * 2.0;
 			if (Double.IsNaN(_angle))
@@ -829,7 +829,7 @@ namespace Autodesk.Map.IM.Construct
 
 			CalculateAndDraw();
 			UpdateMatrixFromMembers();
-			PopulateComboBox(FeatureClassType.AnyOfLineOrRegion);
+			PopulateComboBox(FeatureClassType.LineString);
 			this.BringToFront();
 			return true;
 		}
@@ -1090,7 +1090,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_HighlightElementClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = Highlight;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1103,7 +1103,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_HighlightConstructedClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = Highlight;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1115,7 +1115,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_ConstructedPointClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1127,7 +1127,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_AzimuthClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1139,7 +1139,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_AbscissaClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1151,7 +1151,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_AbscissaDeltaClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1163,7 +1163,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_OrdinateClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1175,7 +1175,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_OrdinateDeltaClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1187,7 +1187,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_LongitudinalShiftClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1199,7 +1199,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_LateralShiftClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
@@ -1211,7 +1211,7 @@ namespace Autodesk.Map.IM.Construct
 			cell.Button = true;
 			cell.ButtonClick += cell_ElementAngleClick;
 
-			if (Product.Map != ProductInfo.CurrentlyRunning)
+			if (Product.Web != ProductInfo.CurrentlyRunning)
 			{
 				cell.Desktop.Button.Image = GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;

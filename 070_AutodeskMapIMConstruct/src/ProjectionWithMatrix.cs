@@ -322,7 +322,7 @@ namespace Autodesk.Map.IM.Construct
 			}
 
 			// bring to front unless running on the web
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.MapWeb &&
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web &&
 				Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.DesignFeatureEngine))
 			{
 				Application.MapInterface.SetFocus();
@@ -967,78 +967,78 @@ namespace Autodesk.Map.IM.Construct
 			cell = GetCell(HT_KEY_ELEMENT, HT_KEY_NAME_OF_ROWS);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_HighlightElementClick);
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebHighlightImgName;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.Highlight;
+				cell.Desktop.Button.Image = this.Highlight;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 
 			cell = GetCell(HT_KEY_PROJECTION, HT_KEY_NAME_OF_ROWS);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_HighlightConstructedClick);
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebHighlightImgName;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.Highlight;
+				cell.Desktop.Button.Image = this.Highlight;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 
 			cell = GetCell(HT_KEY_TO_BE_PROJECTED, HT_KEY_Y_COORDINATE);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_ConstructedPointClick);			
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebGetGeometryImgName;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.GetGeometry;
+				cell.Desktop.Button.Image = this.GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 
 			cell = GetCell(HT_KEY_ABSCISSA, HT_KEY_RADIUS);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_MeasuredDistanceClick);
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebGetGeometryImgName;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.GetGeometry;
+				cell.Desktop.Button.Image = this.GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 
 			cell = GetCell(HT_KEY_LOWEST, HT_KEY_OFFSET);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_AbscissaAtPoint1Click);
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebConstructCalculate;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.ConstructCalculate;
+				cell.Desktop.Button.Image = this.ConstructCalculate;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 
 			cell = GetCell(HT_KEY_LOWEST, HT_KEY_RADIUS);
 			cell.Button = true;
 			cell.ButtonClick += new EventHandler(cell_AbscissaAtPoint1DistanceClick);
-			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.MapWeb)
+			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
 			{
 				cell.WebIconFilePath = WebGetGeometryImgName;
 			}
 			else
 			{
-				cell.Desktop.Button.Image = MatrixForm.GetGeometry;
+				cell.Desktop.Button.Image = this.GetGeometry;
 				cell.Desktop.Button.Text = string.Empty;
 			}
 		}

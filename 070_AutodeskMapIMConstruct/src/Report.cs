@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 // A failed insert returns -1 without running the update.
@@ -253,12 +253,12 @@ namespace Autodesk.Map.IM.Construct {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null)
                 {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 // Exactly one row must match the ID. Any other count is treated as a query error.
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -466,14 +466,14 @@ namespace Autodesk.Map.IM.Construct {
                     object irow = updateCommand.ExecuteNonQuery();
                     if (irow == null)
                     {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                     Int32 val = Convert.ToInt32(irow);
                     // A single-row UPDATE that touches 0 rows means the expected row ID does not
                     // exist. That case is thrown rather than returned as false, so the method
                     // never returns false.
                     if (val != 1) {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                 }
             }
@@ -727,11 +727,11 @@ namespace Autodesk.Map.IM.Construct {
                     object irow = updateCommand.ExecuteNonQuery();
                     if (irow == null)
                     {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                     Int32 val = Convert.ToInt32(irow);
                     if (val != 1) {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                 }
             }
@@ -790,7 +790,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
@@ -992,11 +992,11 @@ namespace Autodesk.Map.IM.Construct {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null)
                 {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -1052,7 +1052,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
@@ -1231,11 +1231,11 @@ namespace Autodesk.Map.IM.Construct {
             using (Command updateCommand = new Command(commandString, doc.Connection)) {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -1281,7 +1281,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
@@ -1415,11 +1415,11 @@ namespace Autodesk.Map.IM.Construct {
             using (Command updateCommand = new Command(commandString, doc.Connection)) {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -1466,7 +1466,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
@@ -1597,11 +1597,11 @@ namespace Autodesk.Map.IM.Construct {
             using (Command updateCommand = new Command(commandString, doc.Connection)) {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -1650,7 +1650,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
@@ -1776,11 +1776,11 @@ namespace Autodesk.Map.IM.Construct {
             using (Command updateCommand = new Command(commandString, doc.Connection)) {
                 object irow = updateCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 Int32 val = Convert.ToInt32(irow);
                 if (val != 1) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 return true;
             }
@@ -1848,7 +1848,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(commandString, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
             }
 
@@ -1957,11 +1957,11 @@ namespace Autodesk.Map.IM.Construct {
                 using (Command updateCommand = new Command(commandString, doc.Connection)) {
                     object irow = updateCommand.ExecuteNonQuery();
                     if (irow == null) {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                     Int32 val = Convert.ToInt32(irow);
                     if (val != 1) {
-                        throw new IMException(IMExceptionType.DBQueryError);
+                        throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                     }
                 }
             }
@@ -2002,7 +2002,7 @@ namespace Autodesk.Map.IM.Construct {
             using (Command insertCommand = new Command(command, doc.Connection)) {
                 object irow = insertCommand.ExecuteNonQuery();
                 if (irow == null) {
-                    throw new IMException(IMExceptionType.DBQueryError);
+                    throw new IMException(IMExceptionType.CstrctUncorrectSQLStatement);
                 }
                 // ExecuteNonQuery returns the number of affected rows, and a single-row insert
                 // must report exactly 1; any other count is reported to the caller as -1 rather

@@ -94,7 +94,7 @@ namespace Autodesk.Map.IM.Construct
 
       InitializeForm();
 
-      if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+      if (ProductInfo.CurrentlyRunning != Product.Web)
       {
         matrix.EnterNavigation = false;
       }
@@ -259,13 +259,13 @@ namespace Autodesk.Map.IM.Construct
               //Calculate the scale
               double a = (wantedDistances.Length == resultedDistances.Length) ? 1 : wantedDistances.Length / resultedDistances.Length;
               //Calculate the angle
-              double b = resultedDistances.Angle(wantedDistances, Calculations.UnitOfAngle.Radian, false);
+              double b = resultedDistances.Angle(wantedDistances, Calculations.UnitOfAngle.Radians, false);
 
               for (int j = i; j <= iBuf; j++)
               {
                 SectionBlock block = (SectionBlock) _sectionBlocks[j];
                 Vector3D tempVector = tempPoints[j-i];
-                tempVector.Rotate(b, Calculations.UnitOfAngle.Radian);
+                tempVector.Rotate(b, Calculations.UnitOfAngle.Radians);
                 // tempPoint is the rotated point before scaling. The error below is therefore how
                 // far scaling moved the point away from the entered distances.
                 Point3D tempPoint = new Point3D(startPoint, tempVector);
@@ -351,7 +351,7 @@ namespace Autodesk.Map.IM.Construct
       }
 
       //Make sure the form is the first one in Z order
-      if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop && base.Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.APPLICATION_SET_FOCUS))
+      if (ProductInfo.CurrentlyRunning != Product.Web && base.Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus))
       {
         base.Application.MapInterface.SetFocus();
         this.BringToFront();
@@ -536,7 +536,7 @@ namespace Autodesk.Map.IM.Construct
         AddRow(0);
       }
 
-      PopulateComboBox(FeatureClassType.Line);
+      PopulateComboBox(FeatureClassType.LineString);
       CalculateAndDraw();
       UpdateMatrixFromMembers();
       this.BringToFront();
@@ -691,7 +691,7 @@ namespace Autodesk.Map.IM.Construct
       // typed coordinates.
       c.Button      = true;
       c.ButtonClick += new EventHandler(cell_PointOneClick);
-      if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+      if (ProductInfo.CurrentlyRunning != Product.Web)
       {
         c.Desktop.Button.Image = GetGeometry;
         c.Desktop.Button.Text = string.Empty;
@@ -744,7 +744,7 @@ namespace Autodesk.Map.IM.Construct
     {
       base.MatrixForm_InitComplete(sender, e);
 
-      if (base.Application != null && ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+      if (base.Application != null && ProductInfo.CurrentlyRunning != Product.Web)
       {
         this.menuRowsDelete.Desktop.ToolStripMenuItem.ShortcutKeys = ((Keys)((Keys.Control | Keys.D)));
         this.menuRowsInsert.Desktop.ToolStripMenuItem.ShortcutKeys = ((Keys)((Keys.Control | Keys.I)));
@@ -1008,7 +1008,7 @@ namespace Autodesk.Map.IM.Construct
         cell.Readonly = true;
         cell.Button = true;
         cell.ButtonClick += new EventHandler(cell_RemoveClick);
-        if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+        if (ProductInfo.CurrentlyRunning != Product.Web)
         {
           cell.Desktop.Button.Image = _outer.ConstructRemove;
           cell.Desktop.Button.Text = string.Empty;
@@ -1022,7 +1022,7 @@ namespace Autodesk.Map.IM.Construct
         cell = _outer.GetCell(_htKeyRow, _htKeyCols[2]);
         cell.Button = true;
         cell.ButtonClick += new EventHandler(cell_GetPointClick);
-        if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+        if (ProductInfo.CurrentlyRunning != Product.Web)
         {
           cell.Desktop.Button.Image = _outer.GetGeometry;
           cell.Desktop.Button.Text = string.Empty;
@@ -1036,7 +1036,7 @@ namespace Autodesk.Map.IM.Construct
         cell = _outer.GetCell(_htKeyRow, _htKeyCols[3]);
         cell.Button = true;
         cell.ButtonClick += new EventHandler(cell_GetDistanceClick);
-        if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+        if (ProductInfo.CurrentlyRunning != Product.Web)
         {
           cell.Desktop.Button.Image = _outer.GetGeometry;
           cell.Desktop.Button.Text = string.Empty;
@@ -1129,7 +1129,7 @@ namespace Autodesk.Map.IM.Construct
         // left empty.
         if (prevPreviousPoint.Distance2D(previousPoint) >= bufTolerance && previousPoint.Distance2D(_calculatedPoint) >= bufTolerance)
         {
-          double a = new Vector3D(prevPreviousPoint, previousPoint).Angle(new Vector3D(previousPoint, _calculatedPoint), Calculations.UnitOfAngle.Gradian, true);
+          double a = new Vector3D(prevPreviousPoint, previousPoint).Angle(new Vector3D(previousPoint, _calculatedPoint), Calculations.UnitOfAngle.Gons, true);
           _outer.SetFieldDouble(_htKeyRow, _htKeyCols[6], a);
         }
         else
@@ -1288,7 +1288,7 @@ namespace Autodesk.Map.IM.Construct
         Remove();
         // Focus is restored only when the removed row was the selected one. After the last row it
         // moves up one.
-        if (row == _index + 4 && ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+        if (row == _index + 4 && ProductInfo.CurrentlyRunning != Product.Web)
         {
           if (row > _outer.matrix.RowCount)
             row--;
@@ -1350,7 +1350,7 @@ namespace Autodesk.Map.IM.Construct
               break;
           }
           
-          if (ProductInfo.CurrentlyRunning != Product.InfraWorksDesktop)
+          if (ProductInfo.CurrentlyRunning != Product.Web)
           {
             cell.Desktop.TextBox.KeyDown -= new KeyEventHandler(_outer.TextBox_KeyDown);
             cell.Desktop.TextBox.KeyPress -= new KeyPressEventHandler(_outer.TextBox_KeyPress);

@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Construct
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(cell_RemoveClick);
                 // Desktop cells take an image; the web product takes an icon path instead.
-                if(Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if(Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     cell.Desktop.Button.Image = _outer.ConstructRemove;
                     cell.Desktop.Button.Text = string.Empty;
@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = _outer.GetCell(_htKeyRow, _htKeyCols[2]);
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(cell_GetPointClick);
-                if(Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if(Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     cell.Desktop.Button.Image = _outer.GetGeometry;
                     cell.Desktop.Button.Text = string.Empty;
@@ -100,7 +100,7 @@ namespace Autodesk.Map.IM.Construct
                 cell = _outer.GetCell(_htKeyRow, _htKeyCols[3]);
                 cell.Button = true;
                 cell.ButtonClick += new EventHandler(cell_GetDistanceClick);
-                if(Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if(Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     cell.Desktop.Button.Image = _outer.GetGeometry;
                     cell.Desktop.Button.Text = string.Empty;
@@ -286,7 +286,7 @@ namespace Autodesk.Map.IM.Construct
                             break;
                     }
 
-                    if (Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                    if (Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                     {
                         cell.Desktop.TextBox.KeyDown -= new System.Windows.Forms.KeyEventHandler(_outer.TextBox_KeyDown);
                         cell.Desktop.TextBox.KeyPress -= new System.Windows.Forms.KeyPressEventHandler(_outer.TextBox_KeyPress);
@@ -424,7 +424,7 @@ namespace Autodesk.Map.IM.Construct
 
                 // Focus is restored only when the removed row was the selected one. Grid rows
                 // start at 4 for index 0 here, and r is pulled back when the grid shrank past it.
-                if (r == _index + 4 && Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if (r == _index + 4 && Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     if (r > _outer.matrix.RowCount)
                     {
@@ -573,7 +573,7 @@ namespace Autodesk.Map.IM.Construct
             InitializeForm();
 
             // fix behavior of moving to the next cell
-            if (Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+            if (Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
             {
                 // Enter is handled in TextBox_KeyPress instead of the grid's own navigation.
                 matrix.EnterNavigation = false;
@@ -620,7 +620,7 @@ namespace Autodesk.Map.IM.Construct
                 // The form is shown only after the base points have been picked. If the user
                 // cancels, the map operations are disposed.
                 base.Show();
-                if (Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if (Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     Application.Desktop.Activate();
                     // Focuses the distance cell of the first section row.
@@ -917,8 +917,8 @@ namespace Autodesk.Map.IM.Construct
             }
 
             // Focus goes back to the map window after drawing, on desktop hosts that support it.
-            if (Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning &&
-                Application.MapInterface.IsImplemented(Map.MapInterface.ImplementedMask.SetActiveWindow))
+            if (Config.Product.Web != Config.ProductInfo.CurrentlyRunning &&
+                Application.MapInterface.IsImplemented(Map.MapInterface.ImplementedMask.SetFocus))
             {
                 Application.MapInterface.SetFocus();
                 BringToFront();
@@ -1127,7 +1127,7 @@ namespace Autodesk.Map.IM.Construct
                 AddRow(0);
             }
 
-            PopulateComboBox(FeatureClassType.Line);
+            PopulateComboBox(FeatureClassType.LineString);
 
             CalculateAndDraw();
             UpdateMatrixFromMembers();
@@ -1276,7 +1276,7 @@ namespace Autodesk.Map.IM.Construct
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_PointOneClick);
             {
-                if(Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+                if(Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
                 {
                     cell.Desktop.Button.Image = GetGeometry;
                     cell.Desktop.Button.Text = string.Empty;
@@ -1291,7 +1291,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(2, HT_KEY_Y_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_PointTwoClick);
-            if (Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+            if (Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1353,7 +1353,7 @@ namespace Autodesk.Map.IM.Construct
             base.MatrixForm_InitComplete(sender, e);
 
             // Special treatment for AutoCAD
-            if (Application != null && Config.Product.WebCoGo != Config.ProductInfo.CurrentlyRunning)
+            if (Application != null && Config.Product.Web != Config.ProductInfo.CurrentlyRunning)
             {
                 // Keyboard shortcuts are only set up for the desktop menus.
                 menuRowsDelete.Desktop.ToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D;

@@ -410,7 +410,7 @@ namespace Autodesk.Map.IM.Construct
       this._eb.UpdateMembersFromMatrix();
       this._indexToMove = (int)GetFieldDouble(HT_KEY_POINT_TO_MOVE, HT_KEY_OFFSET);
       if (this._feature == null ||
-        this._feature.FeatureClass.Type != FeatureClassType.LineStringTable ||
+        this._feature.FeatureClass.Type != FeatureClassType.LineString ||
         this._feature.Geometry == null ||
         ((LineString)this._feature.Geometry).Count <= this._indexToMove)
         this._indexToMove = -1;
@@ -513,7 +513,7 @@ namespace Autodesk.Map.IM.Construct
       }
 
       if (this._feature == null ||
-          this._feature.FeatureClass.Type != FeatureClassType.LineStringTable ||
+          this._feature.FeatureClass.Type != FeatureClassType.LineString ||
           this._feature.Geometry == null)
       {
         this._indexToMove = -1;
@@ -540,7 +540,7 @@ namespace Autodesk.Map.IM.Construct
         return;
 
       if (this._feature == null ||
-          this._feature.FeatureClass.Type != FeatureClassType.LineStringTable ||
+          this._feature.FeatureClass.Type != FeatureClassType.LineString ||
           this._feature.Geometry == null)
         return;
       this.UpdateMembersFromMatrix();
@@ -652,7 +652,7 @@ namespace Autodesk.Map.IM.Construct
       }
 
       if (this._feature == null ||
-        this._feature.FeatureClass.Type != FeatureClassType.LineStringTable ||
+        this._feature.FeatureClass.Type != FeatureClassType.LineString ||
         this._feature.Geometry == null)
       {
         this._indexToMove = -1;
@@ -867,7 +867,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebHighlightImgName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.Highlight;
+        cell.Desktop.Button.Image = this.Highlight;
         cell.Desktop.Button.Text = String.Empty;
       }
 
@@ -878,7 +878,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebGetGeometryImgName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.GetGeometry;
+        cell.Desktop.Button.Image = this.GetGeometry;
         cell.Desktop.Button.Text = String.Empty;
       }
 
@@ -889,7 +889,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebHighlightImgName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.Highlight;
+        cell.Desktop.Button.Image = this.Highlight;
         cell.Desktop.Button.Text = String.Empty;
       }
 
@@ -900,7 +900,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebGetGeometryImgName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.GetGeometry;
+        cell.Desktop.Button.Image = this.GetGeometry;
         cell.Desktop.Button.Text = String.Empty;
       }
 
@@ -911,7 +911,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebHighlightImgName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.Highlight;
+        cell.Desktop.Button.Image = this.Highlight;
         cell.Desktop.Button.Text = String.Empty;
       }
 
@@ -923,7 +923,7 @@ namespace Autodesk.Map.IM.Construct
         cell.WebIconFilePath = MatrixForm.WebSwitchImageName;
       else
       {
-        cell.Desktop.Button.Image = MatrixForm.SwitchImage;
+        cell.Desktop.Button.Image = this.SwitchImage;
         cell.Desktop.Button.Text = String.Empty;
       }
     }

@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <exception cref="UnitDoesNotExistException"></exception>
         [BeforeInsertUpdateFeatureRuleDef(70, "EL_RotateCrossSection_BU", //rule_id
                              "FeatureRuleDescrRotateCrossSection", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_RotateCrossSection", Column = "ORIENTATION" )] //version
     [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
     public void RotateCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -353,7 +353,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <exception cref="UnitDoesNotExistException"></exception>
     [AfterInsertUpdateFeatureRuleDef(156, "EL_RotateCrossSection_AU", //rule_id
                              "FeatureRuleDescrRotateCrossSection", //description
-                             RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.AfterUpdate, //triggered_event
                              "1.00.00", Group = "EL_RotateCrossSection")] //version
     [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
     public void RotateCrossSection_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -400,11 +400,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="parameters"></param>
     [BeforeInsertUpdateFeatureRuleDef(70, "EL_CreateSegmentCrossSection_BU", //rule_id
                              "FeatureRuleDescrCreateSegmentCrossSection", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_CreateSegmentCrossSection", Column = "FID_TEMPLATE")]
     [RuleParameter(1, "Template is mandatory", DefaultValue= "YES")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Segment
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
     public void CreateSegmentCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FeatureCancelEventArgs e in eventArgs)
@@ -457,10 +456,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="parameters"></param>
     [AfterInsertUpdateFeatureRuleDef(135, "EL_CreateSegmentCrossSection_AU", //rule_id
                              "FeatureRuleDescrCreateSegmentCrossSection", //description
-                             RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.AfterUpdate, //triggered_event
                              "1.00.00", Group = "EL_CreateSegmentCrossSection")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Segment
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
     public void CreateSegmentCrossSection_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FeatureEventArgs e in eventArgs)
@@ -527,10 +525,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="parameters"></param>
     [BeforeInsertUpdateFeatureRuleDef(70, "EL_CreateDuctCrossSection_BU", //rule_id
                              "FeatureRuleDescrCreateDuctCrossSection", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_CreateDuctCrossSection", Column = "FID_TEMPLATE")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Duct
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Duct
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Duct
     public void CreateDuctCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FeatureCancelEventArgs e in eventArgs)
@@ -737,10 +734,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="parameters"></param>
     [BeforeInsertUpdateFeatureRuleDef(70, CommonFeatureRules.CREATE_STRUCTURE_INTERNAL_BIU, //rule_id
                              "FeatureRuleDescriptionInsertStructureInternal", //description
-                             RuleTriggerEvent.BEFORE_INSERT_EVENT | RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group="EL_CreateStructureInternal")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Internals
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Internals
+    [RuleFeatureClassType(FeatureClassType.Point)] // Internals
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Internals
     [RuleFeatureClassType(FeatureClassType.Attribute)] // ElectricalFeature of Job Perimeter
     [SuppressMessage("ReSharper", "PossibleInvalidOperationException")]
     public void ElectricalFeature_BIU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -776,7 +773,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             // An internal may not be saved while its external structure is read-only for this
             // user.
-            if (!externalStructure.IsDatabaseOperationAllowed(PrivilegeType.Write))
+            if (!externalStructure.IsDatabaseOperationAllowed(PrivilegeType.Update))
             {
                 message = string.Format(Resources.exception_ExternalStructure01NotModifiable, externalStructure.FeatureClass.Caption, externalStructure.FID);
                 ElectricHelper.ShowMessageToUser(message, true, false);
@@ -825,10 +822,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="parameters"></param>
     [AfterInsertUpdateFeatureRuleDef(135, CommonFeatureRules.CREATE_STRUCTURE_INTERNAL_AIU, //rule_id
                           "FeatureRuleDescriptionInsertStructureInternal", //description
-                          RuleTriggerEvent.AFTER_INSERT_EVENT | RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                          RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, //triggered_event
                           "1.00.00", Group="EL_CreateStructureInternal")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Internals
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Internals
+    [RuleFeatureClassType(FeatureClassType.Point)] // Internals
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Internals
     [RuleFeatureClassType(FeatureClassType.Attribute)] // ElectricalFeature of JobPerimeter
     public void ElectricalFeature_AIU(FeatureEventArgs[] eventArgs, params String[] parameters)
     {
@@ -856,8 +853,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, DELETE_INTERNAL_FEATURE_BD, //rule_id
                           "FeatureRuleDescrDeleteInternalFeature", //description
                           "1.00.00", Group="EL_DeleteInternalFeature")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Internals
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Internals
+    [RuleFeatureClassType(FeatureClassType.Point)] // Internals
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Internals
     [RuleFeatureClassType(FeatureClassType.Attribute)] // ElectricalFeature of Job Perimeter
     public void DeleteInternalFeature_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
@@ -878,7 +875,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                   if (externalStructure != null)
                   {
-                      if (!externalStructure.IsDatabaseOperationAllowed(PrivilegeType.Write))
+                      if (!externalStructure.IsDatabaseOperationAllowed(PrivilegeType.Update))
                       {
                           string message = string.Format(Resources.exception_ExternalStructure01NotModifiable, 
                               externalStructure.FeatureClass.Caption, 
@@ -911,8 +908,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         "FeatureRuleDescrDeleteInternalFeature", //description
         "1.00.00", Group = "EL_DeleteInternalFeature")]
     [RuleFeatureClassType(FeatureClassType.Attribute)] // Internals
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Internals
-    [RuleFeatureClassType(FeatureClassType.Topology)] // ElectricalFeature of Job Perimeter
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Internals
+    [RuleFeatureClassType(FeatureClassType.Point)] // ElectricalFeature of Job Perimeter
     public void DeleteInternalFeature_AD(FidEventArgs[] eventArgs, params String[] parameter)
     {
         foreach (FidEventArgs e in eventArgs)
@@ -928,7 +925,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
     [BeforeInsertUpdateFeatureRuleDef(70, "EL_ScaleCrossSection_BU", //rule_id
                              "FeatureRuleDescrScaleCrossSection", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_ScaleCrossSection", Column="SCALE")]
     [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
     public void ScaleCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -992,7 +989,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
     [AfterInsertUpdateFeatureRuleDef(135, "EL_ScaleCrossSection_AU", //rule_id
                              "FeatureRuleDescrScaleCrossSection", //description
-                             RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.AfterUpdate, //triggered_event
                              "1.00.00", Group = "EL_ScaleCrossSection")]
     [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
     public void ScaleCrossSection_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -1061,7 +1058,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
       [BeforeInsertUpdateFeatureRuleDef(70, "EL_ScaleCrossSectionDuct_BU", //rule_id
                                 "FeatureRuleDescrScaleCrossSectionDuct", //description
-                                RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                                RuleTriggerEvent.BeforeUpdate, //triggered_event
                                 "1.00.00", Group = "EL_ScaleCrossSectionDuct", Column="SCALE")]
       [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionDuct
       public void ScaleCrossSectionDuct_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -1119,7 +1116,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
       [AfterInsertUpdateFeatureRuleDef(135, "EL_ScaleCrossSectionDuct_AU", //rule_id
                                 "FeatureRuleDescrScaleCrossSectionDuct", //description
-                                RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                                RuleTriggerEvent.AfterUpdate, //triggered_event
                                 "1.00.00", Group = "EL_ScaleCrossSectionDuct")]
       [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionDuct
       public void ScaleCrossSectionDuct_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -1193,7 +1190,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       /// <param name="parameters"></param>
       [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveDuctInCrossSection_BU", //rule_id
                              "FeatureRuleDescrMoveDuctInCrossSection", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_MoveDuctInCrossSection", Column="GEOM")]
       [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionDuct
       public void MoveDuctInCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -1227,7 +1224,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
       [AfterInsertUpdateFeatureRuleDef(155, "EL_MoveDuctInCrossSection_AU", //rule_id
                               "FeatureRuleDescrMoveDuctInCrossSection", //description
-                              RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                              RuleTriggerEvent.AfterUpdate, //triggered_event
                               "1.00.00", Group = "EL_MoveDuctInCrossSection")]
       [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionDuct
       public void MoveDuctInCrossSection_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -1250,7 +1247,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveConductorInCrossSection_BU", //rule_id
                                           "FeatureRuleDescrMoveConductorInCrossSection", //description
-                                          RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                                          RuleTriggerEvent.BeforeUpdate, //triggered_event
                                           "1.00.00", Group = "EL_MoveConductorInCrossSection", Column = "GEOM")]
         [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionConductor
         public void MoveConductorInCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -1293,7 +1290,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
         [AfterInsertUpdateFeatureRuleDef(135, "EL_MoveConductorInCrossSection_AU", //rule_id
                                 "FeatureRuleDescrMoveAccordingSegment", //description
-                                RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                                RuleTriggerEvent.AfterUpdate, //triggered_event
                                 "1.00.00", Group = "EL_MoveConductorInCrossSection")]
         [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSectionConductor
         public void MoveConductorInCrossSection_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -1316,7 +1313,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveCsLegendDecoration_BU", //rule_id
                              "FeatureRuleDescrMoveCsLegendDecoration", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_MoveCsLegendDecoration", Column = "GEOM")]
         [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
         public void MoveCsLegendDecoration_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -1355,7 +1352,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="parameters"></param>
         [AfterInsertUpdateFeatureRuleDef(135, "EL_MoveCsLegendDecoration_AU", //rule_id
                                  "FeatureRuleDescrMoveCsLegendDecoration", //description
-                                 RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                                 RuleTriggerEvent.AfterUpdate, //triggered_event
                                  "1.00.00", Group = "EL_MoveCsLegendDecoration")]
         [RuleFeatureClassType(FeatureClassType.Attribute)] // CrossSection
         public void MoveCsLegendDecoration_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -1387,7 +1384,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveAccordingSnappoint_BU", //rule_id
                              "FeatureRuleDescrMoveAccordingSnappoint", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_MoveAccordingSegment", Column = "GEOM")]
         [RuleFeatureClassType(FeatureClassType.Attribute)] // Snappoint
         public void MoveAccordingSnappoint_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -1420,9 +1417,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveAccordingSegment_BU", //rule_id
                              "FeatureRuleDescrMoveAccordingSegment", //description
-                             RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                             RuleTriggerEvent.BeforeUpdate, //triggered_event
                              "1.00.00", Group = "EL_MoveAccordingSegment", Column="GEOM")]
-        [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
+        [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
         public void MoveAccordingSegment_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
         {
           foreach (FeatureCancelEventArgs e in eventArgs)
@@ -1448,9 +1445,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
         [AfterInsertUpdateFeatureRuleDef(135, "EL_MoveAccordingSegment_AU", //rule_id
                                 "FeatureRuleDescrMoveAccordingSegment", //description
-                                RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                                RuleTriggerEvent.AfterUpdate, //triggered_event
                                 "1.00.00", Group = "EL_MoveAccordingSegment")]
-        [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
+        [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
         public void MoveAccordingSegment_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
         {
             foreach (FeatureEventArgs e in eventArgs)
@@ -1471,8 +1468,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, "EL_DeleteSegment_BD", //rule_id
                           "FeatureRuleDescrDeleteSegment", //description
                           "1.00.00", Group = "EL_DeleteSegment")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Segment
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
     [SuppressMessage("ReSharper", "ImplicitlyCapturedClosure")]
     public void DeleteSegment_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
@@ -1569,8 +1565,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, "EL_DeleteSegment_AD", //rule_id
                           "FeatureRuleDescrDeleteSegment", //description
                           "1.00.00", Group="EL_DeleteSegment")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Segment
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Segment
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Segment
     public void DeleteSegment_AD(FidEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidEventArgs fidArgs in eventArgs)
@@ -1654,8 +1649,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, "EL_DeleteConductor_BD", //rule_id
                           "FeatureRuleDescrDeleteConductor", //description
                           "1.00.00", Group="EL_DeleteConductor")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Conductor
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Conductor
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Conductor
     public void DeleteConductor_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidCancelEventArgs fidArgs in eventArgs)
@@ -1697,8 +1691,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, "EL_DeleteConductor_AD", //rule_id
                           "FeatureRuleDescrDeleteConductor", //description
                           "1.00.00", Group="EL_DeleteConductor")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Conductor
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Conductor
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Conductor
     public void DeleteConductor_AD(FidEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidEventArgs fidArgs in eventArgs)
@@ -1786,8 +1779,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, "EL_DeleteCSDuct_AD", //rule_id
                           "FeatureRuleDescrDeleteCSDuct", //description
                           "1.00.00", Group="EL_DeleteCSDuct")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // CrossSectionDuct
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // CrossSectionDuct
+    [RuleFeatureClassType(FeatureClassType.LineString)] // CrossSectionDuct
     public void DeleteCSDuct_AD(FidEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidEventArgs args in eventArgs)
@@ -1814,8 +1806,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, "EL_DeleteDuct_BD", //rule_id
                           "FeatureRuleDescrDeleteDuct", //description
                           "1.00.00", Group = "EL_DeleteDuct")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Duct
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Duct
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Duct
     public void DeleteDuct_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
         foreach (FidCancelEventArgs fidArgs in eventArgs)
@@ -1880,8 +1871,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, "EL_DeleteDuct_AD", //rule_id
                           "FeatureRuleDescrDeleteDuct", //description
                           "1.00.00", Group="EL_DeleteDuct")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // Duct
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Duct
+    [RuleFeatureClassType(FeatureClassType.LineString)] // Duct
     public void DeleteDuct_AD(FidEventArgs[] eventArgs, params String[] parameters)
     {
         foreach (FidEventArgs fidArgs in eventArgs)
@@ -1962,7 +1952,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, DELETE_STRUCTURE_POINT_BD, //rule_id
                           "FeatureRuleDescrDeleteStructurePoint", //description
                           "1.00.00", Group="EL_DeleteStructurePoint")]
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // StructuralNode
+    [RuleFeatureClassType(FeatureClassType.Point)] // StructuralNode
     [RuleFeatureClassType(FeatureClassType.Attribute)] // StructuralNode
     public void DeleteStructurePoint_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
@@ -1986,8 +1976,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, DELETE_STRUCTURE_POINT_AD, //rule_id
                           "FeatureRuleDescrDeleteStructurePoint", //description
                           "1.00.00", Group="EL_DeleteStructurePoint")]
-    [RuleFeatureClassType(FeatureClassType.Topology)] // StructuralNode
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // StructuralNode
+    [RuleFeatureClassType(FeatureClassType.Point)] // StructuralNode
     public void DeleteStructurePoint_AD(FidEventArgs[] eventArgs, params String[] parameter)
     {
       foreach (FidEventArgs fidArgs in eventArgs)
@@ -1998,7 +1987,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
     [BeforeInsertUpdateFeatureRuleDef(70, "EL_MoveStructurePoint_BU", //rule_id
                           "FeatureRuleDescrMoveConductorInCrossSection", //description
-                          RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                          RuleTriggerEvent.BeforeUpdate, //triggered_event
                           "1.00.00", Group = "EL_MoveStructurePoint", Column="GEOM")]
     [RuleFeatureClassType(FeatureClassType.Attribute)] // ElectricalFeature
     public void MoveStructurePoint_BU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -2071,7 +2060,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
     [AfterInsertUpdateFeatureRuleDef(135, "EL_MoveStructurePoint_AU", //rule_id
                           "FeatureRuleDescrMoveAccordingSegment", //description
-                          RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+                          RuleTriggerEvent.AfterUpdate, //triggered_event
                           "1.00.00", Group = "EL_MoveStructurePoint")]
     [RuleFeatureClassType(FeatureClassType.Attribute)] // ElectricalFeature
     public void MoveStructurePoint_AU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -2161,7 +2150,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
       [BeforeInsertUpdateFeatureRuleDef(55, FORBID_DUPLICATE_DEVICE_BIU, //rule_id
                             "FeatureRuleDescForbidDuplicateDevice", //description
-                            RuleTriggerEvent.BEFORE_INSERT_EVENT | RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                            RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, //triggered_event
                             "1.00.00", Group = "EL_ForbidDuplicateDevice", Column="GEOM")]
       [RuleFeatureClassType(FeatureClassType.Attribute)] // Device
       public void ForbidDuplicateDevice_BIU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
@@ -2213,9 +2202,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
       [BeforeInsertUpdateFeatureRuleDef(35, "EL_ComputeNextMaintDate_BIU", //rule_id
                             "FeatureRuleDescrComputeNextMaintenanceDate", //description
-                            RuleTriggerEvent.BEFORE_INSERT_EVENT | RuleTriggerEvent.BEFORE_UPDATE_EVENT, //triggered_event
+                            RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, //triggered_event
                             "1.00.00")]
-      [RuleFeatureClassType(FeatureClassType.Geometry)] // ElectricalFeature
+      [RuleFeatureClassType(FeatureClassType.Point)] // ElectricalFeature
+      [RuleFeatureClassType(FeatureClassType.LineString)] // ElectricalFeature
       public void ComputeNextMaintenanceDate_BIU(FeatureCancelEventArgs[] eventArgs, params String[] parameters)
       {
           foreach (FeatureCancelEventArgs e in eventArgs)
@@ -2273,9 +2263,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <exception cref="UnitDoesNotExistException"></exception>
     [AfterInsertUpdateFeatureRuleDef(70, AUTO_SPLIT_SEGMENT, //rule_id
          "FeatureRuleDescrAutoSplitSegment", //description
-         RuleTriggerEvent.AFTER_INSERT_EVENT | RuleTriggerEvent.AFTER_UPDATE_EVENT, //triggered_event
+         RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, //triggered_event
          "1.00.00", Group = "EL Split/Merge")] //version
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // structuralNode
+    [RuleFeatureClassType(FeatureClassType.Point)] // structuralNode
     [RuleFeatureClassType(FeatureClassType.Attribute)] // structuralNode
 
     public void AutoSplitSegment_AIU(FeatureEventArgs[] eventArgs, params String[] parameters)
@@ -2326,8 +2316,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       [BeforeDeleteFeatureRuleDef(70, "ValidateSplit_BD", //rule_id
             "FeatureRuleDescrSplitMergeValidation", //description
             "1.00.00", Group = "EL Split/Merge")]
-      [RuleFeatureClassType(FeatureClassType.Topology)] // Duct, Conductor
-      [RuleFeatureClassType(FeatureClassType.Geometry)] // Duct, Conductor
+      [RuleFeatureClassType(FeatureClassType.LineString)] // Duct, Conductor
       [SuppressMessage("ReSharper", "ImplicitlyCapturedClosure")]
       public void ValidateSplit_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
       {
@@ -2523,7 +2512,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [BeforeDeleteFeatureRuleDef(70, "EL_Circuit_BD", //rule_id
                           "FeatureRuleDescrUpdatesTheDashboard", //description
                           "1.00.00", Group = "EL_Circuit")]
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Circuit
+    [RuleFeatureClassType(FeatureClassType.Attribute)] // Circuit
     public void Circuit_BD(FidCancelEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidCancelEventArgs fidArgs in eventArgs)
@@ -2554,7 +2543,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     [AfterDeleteFeatureRuleDef(135, "EL_Circuit_AD", //rule_id
                           "FeatureRuleDescrUpdatesTheDashboard", //description
                           "1.00.00", Group = "EL_Circuit")]
-    [RuleFeatureClassType(FeatureClassType.Geometry)] // Circuit
+    [RuleFeatureClassType(FeatureClassType.Attribute)] // Circuit
     public void Circuit_AD(FidEventArgs[] eventArgs, params String[] parameters)
     {
       foreach (FidEventArgs fidArgs in eventArgs)

@@ -15,8 +15,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     using Autodesk.Map.IM.Map.PromptResults;
     using Autodesk.Map.IM.Modules.Common;
     using Autodesk.Map.IM.Modules.Common.API;
-    using Autodesk.Map.IM.Modules.Common.API.Util;
-    using Autodesk.Map.IM.Modules.Common.Forms;
     using Autodesk.Map.IM.Modules.Electric.Common.API;
     using Autodesk.Map.IM.Modules.Electric.Common.Forms;
     using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
@@ -179,7 +177,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="parameters"> Parameters from Map Console </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateDevice", "MapCommandELCreateDevice", TBCommandFlags.None, "{0E269CD3-1857-4cf9-B080-050AEF8F427A}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELCreateDevice", "MapCommandELCreateDevice", TBCommandFlags.CMD_APPLEVEL, "{0E269CD3-1857-4cf9-B080-050AEF8F427A}", MapCommandFlags.Modal, false)]
         public void ELCreateDevice([CanBeNull]params object[] parameters)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -250,7 +248,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="parameters">The command parameters</param>
         [UsedImplicitly]
-        [TBCommand("ELCreateStructure", "MapCommandELCreateStructure", TBCommandFlags.Option1, "{25DB2147-602E-42ac-A7D5-90513AD52E12}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELCreateStructure", "MapCommandELCreateStructure", TBCommandFlags.CMD_DOCLEVEL, "{25DB2147-602E-42ac-A7D5-90513AD52E12}", MapCommandFlags.Modal, false)]
         public void ELCreateStructure([CanBeNull]params object[] parameters)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -302,7 +300,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="parameters">The command parameters</param>
         [UsedImplicitly]
-        [TBCommand("ELCreateSegment", "MapCommandELCreateSegment", TBCommandFlags.Option1, "{45B9D2B5-C068-49cf-9310-F5B99E28BA19}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELCreateSegment", "MapCommandELCreateSegment", TBCommandFlags.CMD_DOCLEVEL, "{45B9D2B5-C068-49cf-9310-F5B99E28BA19}", MapCommandFlags.Modal, false)]
         public void ELCreateSegment([CanBeNull]params object[] parameters)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -334,7 +332,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELAddByFID", "MapCommandELAddByFID", TBCommandFlags.Option1, "{4515C6C5-C6E8-4194-8A19-B566D4F5B2B7}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELAddByFID", "MapCommandELAddByFID", TBCommandFlags.CMD_DOCLEVEL, "{4515C6C5-C6E8-4194-8A19-B566D4F5B2B7}", MapCommandFlags.Modal, false)]
         public void ELAddByFID([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -438,7 +436,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELAddFromMap", "MapCommandELAddFromMap", TBCommandFlags.Option1, "{4D19D6FA-E3B3-42ED-861D-E1D855D17230}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELAddFromMap", "MapCommandELAddFromMap", TBCommandFlags.CMD_DOCLEVEL, "{4D19D6FA-E3B3-42ED-861D-E1D855D17230}", MapCommandFlags.Modal, false)]
         public void ELAddFromMap([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -535,7 +533,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELAddFromTrace", "MapCommandELAddFromTrace", TBCommandFlags.Option1, "{7FF5F018-421A-4DEB-A8B7-65E3072F20C3}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELAddFromTrace", "MapCommandELAddFromTrace", TBCommandFlags.CMD_DOCLEVEL, "{7FF5F018-421A-4DEB-A8B7-65E3072F20C3}", MapCommandFlags.Modal, false)]
         public void ELAddFromTrace([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -629,7 +627,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELClearContainer", "MapCommandELClearContainer", TBCommandFlags.Option1, "{E8511120-ADC7-4C7D-9054-68D6F0D96A42}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELClearContainer", "MapCommandELClearContainer", TBCommandFlags.CMD_DOCLEVEL, "{E8511120-ADC7-4C7D-9054-68D6F0D96A42}", MapCommandFlags.Modal, false)]
         public void ELClearContainers([CanBeNull]params object[] args)
         {
             bool canceled;
@@ -710,7 +708,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELAutoZoom", "MapCommandELAutoZoom", TBCommandFlags.Option1, "{1ECE5F41-37EA-4905-B305-45B4D052C746}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELAutoZoom", "MapCommandELAutoZoom", TBCommandFlags.CMD_DOCLEVEL, "{1ECE5F41-37EA-4905-B305-45B4D052C746}", MapCommandFlags.Modal, false)]
         public void ELAutoZoom([CanBeNull]params object[] args)
         {
             // currentValue holds the negated flag. The prompt therefore defaults to the opposite
@@ -739,7 +737,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> command args </param>
         [UsedImplicitly]
-        [TBCommand("ELAutoHighlight", "MapCommandELAutoHighlight", TBCommandFlags.Option1, "{DAAEC1E8-93D7-4107-AC71-D3ABC04D3D33}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELAutoHighlight", "MapCommandELAutoHighlight", TBCommandFlags.CMD_DOCLEVEL, "{DAAEC1E8-93D7-4107-AC71-D3ABC04D3D33}", MapCommandFlags.Modal, false)]
         public void ELAutoHighlight([CanBeNull]params object[] args)
         {
             // The prompt defaults to the inverted current state, so the default answer toggles the
@@ -768,7 +766,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELShowStructureInternal", "MapCommandELShowStructureInternal", TBCommandFlags.Option1, "{5759260C-BF7A-49FD-B84C-3012D7C840AD}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELShowStructureInternal", "MapCommandELShowStructureInternal", TBCommandFlags.CMD_DOCLEVEL, "{5759260C-BF7A-49FD-B84C-3012D7C840AD}", MapCommandFlags.Modal, false)]
         public void ELShowStructureInternal([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -794,7 +792,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELDeleteStructureInternal", "MapCommandELDeleteStructureInternal", TBCommandFlags.Option1, "{51B47849-4D10-4289-9C73-A295B876080A}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELDeleteStructureInternal", "MapCommandELDeleteStructureInternal", TBCommandFlags.CMD_DOCLEVEL, "{51B47849-4D10-4289-9C73-A295B876080A}", MapCommandFlags.Modal, false)]
         public void ELDeleteStructureInternal([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -825,7 +823,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCrossSection", "MapCommandELCrossSection", TBCommandFlags.Option1, "{5C74FCEC-3DA2-4870-AE6B-9FB725A71C49}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELCrossSection", "MapCommandELCrossSection", TBCommandFlags.CMD_DOCLEVEL, "{5C74FCEC-3DA2-4870-AE6B-9FB725A71C49}", MapCommandFlags.Modal, false)]
         public void ELCrossSection([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1003,7 +1001,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateDuct", "MapCommandELCreateDuct", TBCommandFlags.Option1, "{514DB072-8787-4529-A13B-0DB64CE9EF54}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELCreateDuct", "MapCommandELCreateDuct", TBCommandFlags.CMD_DOCLEVEL, "{514DB072-8787-4529-A13B-0DB64CE9EF54}", MapCommandFlags.Modal, false)]
         public void ELCreateDuct([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1027,7 +1025,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELSwapDucts", "MapCommandELSwapDucts", TBCommandFlags.Option1, "{64712C73-C68D-465C-ADA9-AF386D9867FE}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELSwapDucts", "MapCommandELSwapDucts", TBCommandFlags.CMD_DOCLEVEL, "{64712C73-C68D-465C-ADA9-AF386D9867FE}", MapCommandFlags.Modal, false)]
         public void ELSwapDuct([CanBeNull]params object[] args)
         {
             this.Functions.SwapDucts();
@@ -1038,7 +1036,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELAddUndergroundConductor", "MapCommandELAddUndergroundConductor", TBCommandFlags.Option1, "{B2EF0A15-8681-41C4-AD89-545392C3283B}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELAddUndergroundConductor", "MapCommandELAddUndergroundConductor", TBCommandFlags.CMD_DOCLEVEL, "{B2EF0A15-8681-41C4-AD89-545392C3283B}", MapCommandFlags.Modal, false)]
         public void ELAddUndergroundConductor([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1062,7 +1060,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateLinestringConductor", "MapCommandELCreateLinestringConductor", TBCommandFlags.Option1, "{B7FC2DDA-5FAE-4F84-912E-68A1514A7517}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELCreateLinestringConductor", "MapCommandELCreateLinestringConductor", TBCommandFlags.CMD_DOCLEVEL, "{B7FC2DDA-5FAE-4F84-912E-68A1514A7517}", MapCommandFlags.Modal, false)]
         public void ELCreateLinestringConductor([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1084,7 +1082,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELProfile", "MapCommandELProfile", TBCommandFlags.Option1, "{44ED0DC6-F543-4F07-80CA-D14F9980AC8B}", MapCommandFlags.Menu)]
+        [TBCommand("ELProfile", "MapCommandELProfile", TBCommandFlags.CMD_DOCLEVEL, "{44ED0DC6-F543-4F07-80CA-D14F9980AC8B}", MapCommandFlags.Modal, false)]
         public void ELProfile([CanBeNull]params object[] args)
         {
             List<FeatureContainerProfile> availableProfiles = this.Document.Connection.FeatureContainerBase.GetGrantedProfiles(this.Document.Connection.TBSysConnection.SelectedUser);
@@ -1111,7 +1109,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateCircuitFromSelection", "MapCommandELCreateCircuitFromSelection", TBCommandFlags.Option1, "{CBAA64AE-E195-4730-8F9D-3BCDBE3EF1DE}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELCreateCircuitFromSelection", "MapCommandELCreateCircuitFromSelection", TBCommandFlags.CMD_DOCLEVEL, "{CBAA64AE-E195-4730-8F9D-3BCDBE3EF1DE}", MapCommandFlags.Modal, false)]
         public void ELCreateCircuitFromSelection([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1134,7 +1132,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateCircuitFromTrace", "MapCommandsELCreateCircuitFromTrace", TBCommandFlags.Option1, "{AB0E377B-A58C-4fc8-94E3-A5E665076E10}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELCreateCircuitFromTrace", "MapCommandsELCreateCircuitFromTrace", TBCommandFlags.CMD_DOCLEVEL, "{AB0E377B-A58C-4fc8-94E3-A5E665076E10}", MapCommandFlags.Modal, false)]
         public void ELCreateCircuitFromTrace([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1157,7 +1155,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELCreateFiber", "MapCommandELCreateFiber", TBCommandFlags.Option1, "{536412E3-4088-42f9-972C-74C4002AEB29}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELCreateFiber", "MapCommandELCreateFiber", TBCommandFlags.CMD_DOCLEVEL, "{536412E3-4088-42f9-972C-74C4002AEB29}", MapCommandFlags.Modal, false)]
         public void ELCreateFiber([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1181,7 +1179,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args"> parameter </param>
         [UsedImplicitly]
-        [TBCommand("ELDuplicateFeature", "MapCommandELDuplicateFeature", TBCommandFlags.Option1, "{3FC7C942-F06B-443e-B171-259B3422E324}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELDuplicateFeature", "MapCommandELDuplicateFeature", TBCommandFlags.CMD_DOCLEVEL, "{3FC7C942-F06B-443e-B171-259B3422E324}", MapCommandFlags.Modal, false)]
         public void ELDuplicateFeature([CanBeNull]params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1428,7 +1426,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args">Parameters</param>
         [UsedImplicitly]
-        [TBCommand("ELSplit", "MapCommandELSplit", TBCommandFlags.Option1, "{6570F4EC-CA85-4310-9F32-1DE71CEBCC37}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELSplit", "MapCommandELSplit", TBCommandFlags.CMD_DOCLEVEL, "{6570F4EC-CA85-4310-9F32-1DE71CEBCC37}", MapCommandFlags.Modal, false)]
         public void ELSplit([CanBeNull] params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1551,7 +1549,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="args">Parameters</param>
         [UsedImplicitly]
-        [TBCommand("ELJoin", "MapCommandELJoin", TBCommandFlags.Option1, "{23E2A015-EB46-4b95-871A-3792B136D9DE}", MapCommandFlags.NonDefault)]
+        [TBCommand("ELJoin", "MapCommandELJoin", TBCommandFlags.CMD_DOCLEVEL, "{23E2A015-EB46-4b95-871A-3792B136D9DE}", MapCommandFlags.Modal, false)]
         public void ELJoin([CanBeNull] params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))
@@ -1753,7 +1751,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [UsedImplicitly]
-        [TBCommand("ELContinuousCreate", "ELContinuousCreate", TBCommandFlags.Option1, "{C120631B-B93B-414c-A44F-81E092466362}", MapCommandFlags.SnapAutoTrace)]
+        [TBCommand("ELContinuousCreate", "ELContinuousCreate", TBCommandFlags.CMD_DOCLEVEL, "{C120631B-B93B-414c-A44F-81E092466362}", MapCommandFlags.Modal, false)]
         public void ELContinuousCreate([CanBeNull]params object[] args)
         {
             IElectricSettings electricSettings = ElectricHelperExtension.GetElectricHelper(this.Document.Connection).ElectricSettings;

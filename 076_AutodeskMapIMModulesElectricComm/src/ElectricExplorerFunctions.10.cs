@@ -35,16 +35,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args"></param>
         [FeatureContainerMoreMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Devices",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         [FeatureContainerContextMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Devices",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         protected void SelectSuperior_Devices(object sender, MenuItemEventArgs args)
         {
             var electricArgs = new ElectricMenuEventArgs(args);
@@ -130,16 +130,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args"></param>
         [FeatureContainerMoreMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Structural",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         [FeatureContainerContextMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Structural",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         protected void SelectSuperior_Structures(object sender, MenuItemEventArgs args)
         {
             var electricArgs = new ElectricMenuEventArgs(args);
@@ -184,16 +184,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         [TargetKey("Tower")]
         [FeatureContainerMoreMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", null,
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         [FeatureContainerContextMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", null,
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         protected void SelectSuperior_StructuralNode(object sender, MenuItemEventArgs args)
         {
             var electricArgs = new ElectricMenuEventArgs(args);
@@ -233,16 +233,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args"></param>
         [FeatureContainerMoreMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Fiber",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         [FeatureContainerContextMenuItem("SelectSuperior",
             "FunctionNameSelectSuperior", "Fiber",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "10Select",
             DisplayIndex = 100,
-            IconNameEnum = IconNames.SelectSuperior)]
+            IconName = "SelectSuperior")]
         protected void SelectSuperior_Fiber(object sender, MenuItemEventArgs args)
         {
             var electricArgs = new ElectricMenuEventArgs(args);
@@ -623,14 +623,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args"></param>
         [FeatureContainerMoreMenuItem("AddTopology",
             "FunctionNameAddTopologyToConductor", "Devices",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "StructureInternal",
-            IconNameEnum = IconNames.LT_AddTopolgy)]
+            IconName = "LT_AddTopolgy")]
         [FeatureContainerContextMenuItem("AddTopology",
             "FunctionNameAddTopologyToConductor", "Devices",
-            TBGridViewContextMenuItemState.FeatureContainer_Select_Required,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "StructureInternal",
-            IconNameEnum = IconNames.LT_AddTopolgy)]
+            IconName = "LT_AddTopolgy")]
         protected virtual void Add_LogicalTopologyToConductor(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             // Conductors and devices are read from their fixed explorer containers, not from the

@@ -35,11 +35,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs"/> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("AddTopology", "FunctionNameAddTopologyToDevice", "Conductor",
-            TBGridViewContextMenuItemState.ConnectionOpen,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.ententity)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            GroupName = "StructureInternal", IconName = "ententity")]
         [FeatureContainerContextMenuItem("AddTopology", "FunctionNameAddTopologyToDevice", "Conductor",
-            TBGridViewContextMenuItemState.ConnectionOpen,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.ententity)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            GroupName = "StructureInternal", IconName = "ententity")]
         protected virtual void Add_LogicalTopologyToDevice(object sender, MenuItemEventArgs args)
         {
             var conductorFeatureContainer = electricHelper.ElectricExplorer.Containers["Conductor"];
@@ -157,11 +157,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs"/> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("Open_StructureInternal", "FunctionNameStructureInternal", "Structural",
-            TBGridViewContextMenuItemState.ConnectionAndMapAvailable,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.elecbndcell, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            GroupName = "StructureInternal", IconName = "elecbndcell", HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItem("Open_StructureInternal", "FunctionNameStructureInternal", "Structural",
-            TBGridViewContextMenuItemState.ConnectionOpen,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.elecbndcell, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            GroupName = "StructureInternal", IconName = "elecbndcell", HideIfMapNotAvailable = true)]
         protected virtual void Open_StructureInternal(object sender, MenuItemEventArgs args)
         {
             var ctsi = ProductInfo.CurrentlyRunning;
@@ -324,11 +324,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs"/> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("Remove_Internal", "FunctionNameRemoveInternal", "Structural",
-            TBGridViewContextMenuItemState.ConnectionAndMapAvailable,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.delinternal, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            GroupName = "StructureInternal", IconName = "delinternal", HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItem("Remove_Internal", "FunctionNameRemoveInternal", "Structural",
-            TBGridViewContextMenuItemState.ConnectionSelection,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.delinternal, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
+            GroupName = "StructureInternal", IconName = "delinternal", HideIfMapNotAvailable = true)]
         protected virtual void Remove_Internal(object sender, MenuItemEventArgs args)
         {
             using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
@@ -467,11 +467,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs" /> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("Remove_OuterTopology", "FunctionNameRemoveTopologyToConductor", "Devices",
-            TBGridViewContextMenuItemState.ConnectionSelection,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.disconductor)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
+            GroupName = "StructureInternal", IconName = "disconductor")]
         [FeatureContainerContextMenuItem("Remove_OuterTopology", "FunctionNameRemoveTopologyToConductor", "Devices",
-            TBGridViewContextMenuItemState.ConnectionSelection,
-            GroupName = "StructureInternal", IconNameEnum = IconNames.disconductor)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
+            GroupName = "StructureInternal", IconName = "disconductor")]
         protected virtual void Remove_OuterTopology(object sender, MenuItemEventArgs args)
         {
             var eventArgs = new ElectricMenuEventArgs(args);
@@ -520,13 +520,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs"/> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("Split", "FunctionNameSplit", "Segment",
-            TBGridViewContextMenuItemState.ConnectionAndMapAvailable,
-            ToolTipResourceName = "FunctionToolTipSplitSegmentInTheMap",
-            GroupName = "15JoinSplit", IconNameEnum = IconNames.elsplitentity, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipSplitSegmentInTheMap",
+            GroupName = "15JoinSplit", IconName = "elsplitentity", HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItem("Split", "FunctionNameSplit", "Segment",
-            TBGridViewContextMenuItemState.ConnectionSelection,
-            ToolTipResourceName = "FunctionToolTipSplitTheSelectedSegment",
-            GroupName = "15JoinSplit", IconNameEnum = IconNames.elsplitentity, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
+            ToolTip = "FunctionToolTipSplitTheSelectedSegment",
+            GroupName = "15JoinSplit", IconName = "elsplitentity", HideIfMapNotAvailable = true)]
         protected void Split_Segment(object sender, MenuItemEventArgs args)
         {
             // Split is an edit action, so it stops here when the edit start conditions are not
@@ -640,13 +640,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender">The sender.</param>
         /// <param name="args">The <see cref="MenuItemEventArgs"/> instance containing the event data.</param>
         [FeatureContainerMoreMenuItem("Split", "FunctionNameSplit", "Duct",
-            TBGridViewContextMenuItemState.ConnectionAndMapAvailable,
-            ToolTipResourceName = "FunctionToolTipSplitDuctInTheMap",
-            GroupName = "15JoinSplit", IconNameEnum = IconNames.elsplitentity, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipSplitDuctInTheMap",
+            GroupName = "15JoinSplit", IconName = "elsplitentity", HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItem("Split", "FunctionNameSplit", "Duct",
-            TBGridViewContextMenuItemState.ConnectionSelection,
-            ToolTipResourceName = "FunctionToolTipSplitTheSelectedDuct",
-            GroupName = "15JoinSplit", IconNameEnum = IconNames.elsplitentity, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
+            ToolTip = "FunctionToolTipSplitTheSelectedDuct",
+            GroupName = "15JoinSplit", IconName = "elsplitentity", HideIfMapNotAvailable = true)]
         protected void Split_Duct(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(isEdit: true))

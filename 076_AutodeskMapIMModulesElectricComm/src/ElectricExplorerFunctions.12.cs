@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using log4net;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.FeatureBuilder;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Exception;
@@ -22,7 +21,6 @@ using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
-using Autodesk.Map.IM.Templates.Util;
 using Autodesk.Map.IM.Tools.Extensions;
 using JetBrains.Annotations;
 using Exception = System.Exception;
@@ -120,12 +118,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender"> The object on which the action originated.</param>
         /// <param name="args"> A <see cref="MenuItemEventArgs"/> that contains the event data.
         /// For a duct the subtype is <see cref="FeatureContainerMoreMenuItemEventArgs"/> and <see cref="TBGridViewContextMenuItemEventArgs"/>.</param>
-        [FeatureContainerMoreMenuItem("Split", "FunctionNameSplit", "Conductor", TBGridViewContextMenuItemState.LoadedMap,
-            ToolTipResourceName = "FunctionToolTipSplitConductorInTheMap", GroupName = "15JoinSplit",
-            IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.split, HideIfMapNotAvailable = true)]
-        [FeatureContainerContextMenuItem("Split", "FunctionNameSplit", "Conductor", TBGridViewContextMenuItemState.SelectedMap,
-            ToolTipResourceName = "FunctionToolTipSplitTheSelectedConductor",
-            GroupName = "15JoinSplit", IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.split, HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("Split", "FunctionNameSplit", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipSplitConductorInTheMap", GroupName = "15JoinSplit",
+            IconName = "split", HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("Split", "FunctionNameSplit", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipSplitTheSelectedConductor",
+            GroupName = "15JoinSplit", IconName = "split", HideIfMapNotAvailable = true)]
         protected void Split_Conductor(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             // Every path, including the map command, depends on the start conditions, so this
@@ -313,12 +311,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender"> The object on which the action originated.</param>
         /// <param name="args"> A <see cref="MenuItemEventArgs"/> that contains the event data.
         /// For a segment the subtype is <see cref="FeatureContainerMoreMenuItemEventArgs"/> and <see cref="TBGridViewContextMenuItemEventArgs"/>.</param>
-        [FeatureContainerContextMenuItem("Join", "FunctionNameJoin", "Segment", TBGridViewContextMenuItemState.MultipleFeaturesSelected | TBGridViewContextMenuItemState.LoadedMap,
-            ToolTipResourceName = "FunctionToolTipJoinTheSelectedSegmentsWithTheFirstSelectedSegment",
-            GroupName = "15JoinSplit", IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.merge, HideIfMapNotAvailable = true)]
-        [FeatureContainerMoreMenuItem("Join", "FunctionNameJoin", "Segment", TBGridViewContextMenuItemState.LoadedMap,
-            ToolTipResourceName = "FunctionToolTipJoinSegmentsInTheMap", GroupName = "15JoinSplit",
-            IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.merge, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("Join", "FunctionNameJoin", "Segment", TBGridViewContextMenuItemState.EnableWhenMoreThanOneItemsAreSelected,
+            ToolTip = "FunctionToolTipJoinTheSelectedSegmentsWithTheFirstSelectedSegment",
+            GroupName = "15JoinSplit", IconName = "merge", HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("Join", "FunctionNameJoin", "Segment", TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipJoinSegmentsInTheMap", GroupName = "15JoinSplit",
+            IconName = "merge", HideIfMapNotAvailable = true)]
         protected void Join_Segment(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             if (!this.electricHelper.CheckActionStartConditions(true))
@@ -480,12 +478,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="sender"> The object on which the action originated.</param>
         /// <param name="args"> A <see cref="MenuItemEventArgs"/> that contains the event data.
         /// For a conductor the subtype is <see cref="FeatureContainerMoreMenuItemEventArgs"/> and <see cref="TBGridViewContextMenuItemEventArgs"/>.</param>
-        [FeatureContainerContextMenuItem("Join", "FunctionNameJoin", "Conductor", TBGridViewContextMenuItemState.MultipleFeaturesSelected | TBGridViewContextMenuItemState.LoadedMap,
-            ToolTipResourceName = "FunctionToolTipJoinTheSelectedConductorsWithTheFirstSelectedConductor",
-            GroupName = "15JoinSplit", IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.join, HideIfMapNotAvailable = true)]
-        [FeatureContainerMoreMenuItem("Join", "FunctionNameJoin", "Conductor", TBGridViewContextMenuItemState.LoadedMap,
-            ToolTipResourceName = "FunctionToolTipJoinConductorsInTheMap", GroupName = "15JoinSplit",
-            IconNameEnum = Autodesk.Map.IM.ImageResources.Desktop.IconNames.join, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("Join", "FunctionNameJoin", "Conductor", TBGridViewContextMenuItemState.EnableWhenMoreThanOneItemsAreSelected,
+            ToolTip = "FunctionToolTipJoinTheSelectedConductorsWithTheFirstSelectedConductor",
+            GroupName = "15JoinSplit", IconName = "join", HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("Join", "FunctionNameJoin", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled,
+            ToolTip = "FunctionToolTipJoinConductorsInTheMap", GroupName = "15JoinSplit",
+            IconName = "join", HideIfMapNotAvailable = true)]
         protected void Join_Conductor(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             if (!this.electricHelper.CheckActionStartConditions(true)) {

@@ -36,7 +36,6 @@ using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Forms.FlyIns;
-using Autodesk.Map.IM.Workflows.Steps;
 #endregion
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
@@ -55,17 +54,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args">The arguments.</param>
         [FeatureContainerContextMenuItem(
             "Join", "FunctionNameJoin", "Duct",
-            TBGridViewContextMenuItemState.UserControl,
+            TBGridViewContextMenuItemState.AlwaysEnabled,
             GroupName = "15JoinSplit",
-            IconNameEnum = IconNames.Icon16CommandEditencasajoin,
-            ToolTipResourceName = "FunctionToolTipJoinTheSelectedDuctsWithTheFirstSelectedDuct",
+            IconName = "Icon16CommandEditencasajoin",
+            ToolTip = "FunctionToolTipJoinTheSelectedDuctsWithTheFirstSelectedDuct",
             HideIfMapNotAvailable = true)]
         [FeatureContainerMoreMenuItem(
             "Join", "FunctionNameJoin", "Duct",
-            TBGridViewContextMenuItemState.Explorer,
+            TBGridViewContextMenuItemState.AlwaysEnabled,
             GroupName = "15JoinSplit",
-            IconNameEnum = IconNames.Icon16CommandEditencasajoin,
-            ToolTipResourceName = "FunctionToolTipJoinDuctsInTheMap",
+            IconName = "Icon16CommandEditencasajoin",
+            ToolTip = "FunctionToolTipJoinDuctsInTheMap",
             HideIfMapNotAvailable = true)]
         protected void Join_Duct(object sender, MenuItemEventArgs args)
         {
@@ -297,16 +296,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         [FeatureContainerMoreMenuItem(
             MK_MAINTAIN_CS_TEMPLATE, "WorkflowCaptionCrossSectionTemplateMaintenance",
             "Segment",
-            TBGridViewContextMenuItemState.Explorer,
-            IconNameEnum = IconNames.Icon16TablesplantemplateMaintaintcsfortemplate,
+            TBGridViewContextMenuItemState.AlwaysEnabled,
+            IconName = "Icon16TablesplantemplateMaintaintcsfortemplate",
             GroupName = "TemplateWorkflow",
             HideIfMapNotAvailable = true)]
         [FeatureContainerMoreMenuItem(
             MK_CREATE_DT_TEMPLATE, "WorkflowCaptionCreateDuctTemplate",
             "Duct",
-            TBGridViewContextMenuItemState.Explorer,
+            TBGridViewContextMenuItemState.AlwaysEnabled,
             GroupName = "TemplateWorkflow",
-            IconNameEnum = IconNames.Icon16TablesplantemplateCreateduct,
+            IconName = "Icon16TablesplantemplateCreateduct",
             HideIfMapNotAvailable = true)]
         protected void ExecuteTemplateWorkflow_Handler(object sender, MenuItemEventArgs args)
         {
@@ -377,9 +376,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="args">The arguments.</param>
         [FeatureContainerMoreMenuItem(
             "Templates", "FunctionNameTemplates", null,
-            TBGridViewContextMenuItemState.DocumentAndExplorer,
+            TBGridViewContextMenuItemState.AlwaysEnabled,
             DisplayIndex=0,
-            IconNameEnum = IconNames.Icon16CommandCreatetemplatecreate,
+            IconName = "Icon16CommandCreatetemplatecreate",
             GroupName = "0Template",
             HideIfMapNotAvailable = true)]
 

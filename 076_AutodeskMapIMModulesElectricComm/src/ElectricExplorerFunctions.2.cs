@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Autodesk.Map.IM.CommandRegistry.API.Menu;
 using Autodesk.Map.IM.CommandRegistry.API.Util;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -445,12 +444,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// <param name="sender"></param>
     /// <param name="args"></param>
     [FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewDuct", "Duct",
-      TBGridViewContextMenuItemState.NoSpecialState,
-      IconNameEnum = IconNames.NewDuct,
+      TBGridViewContextMenuItemState.AlwaysEnabled,
+      IconName = "NewDuct",
       GroupName = "10New",
       HideIfMapNotAvailable = true
     )]
-    [FeatureContainerHistoryClickedHandler("CreateNew", "FunctionNameNewDuct", "Duct", IconNameEnum = IconNames.NewDuct,
+    [FeatureContainerHistoryClickedHandler("CreateNew", "FunctionNameNewDuct", "Duct", IconName = "NewDuct",
       GroupName = "10New",
       HideIfMapNotAvailable = true
     )]
@@ -552,15 +551,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     /// Context menu for New->Conductor
     /// </summary>
     [FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewConductor", "Conductor",
-      TBGridViewContextMenuItemState.NoSpecialState,
-      ToolTipResourceName = "FunctionToolTipNewConductor",
-      IconNameEnum = IconNames.NewConductor,
+      TBGridViewContextMenuItemState.AlwaysEnabled,
+      ToolTip = "FunctionToolTipNewConductor",
+      IconName = "NewConductor",
       GroupName = "10New",
       HideIfMapNotAvailable = true
     )]
     [FeatureContainerHistoryClickedHandler(
       "CreateNew", "FunctionNameNewConductor", "Conductor",
-      IconNameEnum = IconNames.NewConductor,
+      IconName = "NewConductor",
       GroupName = "10New",
       HideIfMapNotAvailable = true
     )]
@@ -650,12 +649,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     }
 
     [FeatureContainerNewMenuItem("1DigitizeNewConductor", "FunctionNameDigitizeNewConductor", "Conductor",
-      TBGridViewContextMenuItemState.NoSpecialState,
-      ToolTipResourceName = "FunctionToolTipDigitizeNewConductor",IconNameEnum = IconNames.DigitizeNewConductor,
+      TBGridViewContextMenuItemState.AlwaysEnabled,
+      ToolTip = "FunctionToolTipDigitizeNewConductor",IconName = "DigitizeNewConductor",
       GroupName = "11New",
       HideIfMapNotAvailable = true)]
     [FeatureContainerHistoryClickedHandler("1DigitizeNewConductor", "FunctionNameDigitizeNewConductor", "Conductor",
-      IconNameEnum = IconNames.DigitizeNewConductor,
+      IconName = "DigitizeNewConductor",
       GroupName = "11New",
       HideIfMapNotAvailable = true)]
     protected void DigitizeNew_Conductor(object sender, MenuItemEventArgs args)

@@ -9,7 +9,6 @@ using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.FeatureCollections;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
@@ -226,7 +225,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
   /// source was used, and a history item supplies the template feature.
   /// </summary>
   [FeatureContainer.FeatureContainerHistoryClickedHandlerAttribute("CreateNew_Segment", "FunctionNameNewSegment", "Segment", GroupName = "10New", HideIfMapNotAvailable = true)]
-  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew_Segment", "FunctionNameNewSegment", "Segment", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", HideIfMapNotAvailable = true)]
+  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew_Segment", "FunctionNameNewSegment", "Segment", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", HideIfMapNotAvailable = true)]
   protected void CreateNew_Segment(object sender, MenuItemEventArgs args)
   {
     if (electricHelper.CheckActionStartConditions(true) == false)
@@ -283,7 +282,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
   }
 
   [FeatureContainer.FeatureContainerHistoryClickedHandlerAttribute("CreateNew", "FunctionNameNewTower", "Tower", HideIfMapNotAvailable = true)]
-  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew", "FunctionNameNewTower", "Tower", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", HideIfMapNotAvailable = true)]
+  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew", "FunctionNameNewTower", "Tower", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", HideIfMapNotAvailable = true)]
   protected void CreateNew_Tower(object sender, MenuItemEventArgs args)
   {
     if (electricHelper.CheckActionStartConditions(true) == false)
@@ -359,7 +358,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
   }
 
   [FeatureContainer.FeatureContainerHistoryClickedHandlerAttribute("CreateNew", "FunctionNameNewPole", "Pole", HideIfMapNotAvailable = true)]
-  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew", "FunctionNameNewPole", "Pole", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", HideIfMapNotAvailable = true)]
+  [FeatureContainer.FeatureContainerNewMenuItemAttribute("CreateNew", "FunctionNameNewPole", "Pole", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", HideIfMapNotAvailable = true)]
   protected void CreateNew_Pole(object sender, MenuItemEventArgs args)
   {
     if (electricHelper.CheckActionStartConditions(true) == false)
@@ -434,7 +433,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
   /// Only a history click handler is declared here. The New branch runs only when the handler is
   /// invoked with New menu args.
   /// </summary>
-  [FeatureContainer.FeatureContainerHistoryClickedHandlerAttribute("CreateNew", null, "Devices", Caption = "", HideIfMapNotAvailable = true)]
+  [FeatureContainer.FeatureContainerHistoryClickedHandlerAttribute("CreateNew", null, "Devices", HideIfMapNotAvailable = true)]
   public void CreateNew_Devices(object sender, MenuItemEventArgs args)
   {
     if (electricHelper.CheckActionStartConditions(true) == false)

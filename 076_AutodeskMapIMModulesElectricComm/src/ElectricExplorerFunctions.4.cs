@@ -12,22 +12,14 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
-using Autodesk.Map.IM.Collections.Extensions;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms.UserControls.GridView;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.CommandRegistry.API.Util;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.API.ElectricAlgorithms;
-using Autodesk.Map.IM.Modules.Common.API.Validation;
-using Autodesk.Map.IM.Modules.Common.API.ValueTypes;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.UserControls.FeatureContainer.Containers;
-using Autodesk.Map.IM.Forms.UserControls.GridView.Columns;
-using Autodesk.Map.IM.Modules.Common.API.FeatureContainer;
 using Autodesk.Map.IM.Data.Jobs3;
-using Autodesk.Map.IM.Utilities.Extensions;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
 {
@@ -153,7 +145,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
-        [FeatureContainerHistoryClickedHandler("CreateNew", null, "Structural", Caption = "", HideIfMapNotAvailable = true)]
+        [FeatureContainerHistoryClickedHandler("CreateNew", null, "Structural", HideIfMapNotAvailable = true)]
         public void CreateNew_Structures(object sender, MenuItemEventArgs args)
         {
             // Menu handler for new structures. It either repeats the type and feature of a history
@@ -286,7 +278,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [FeatureContainerHistoryClickedHandler("CreateNew", "FunctionNameNewFiber", "Fiber", GroupName = "10New", HideIfMapNotAvailable = true),
-         FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewFiber", "Fiber", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", HideIfMapNotAvailable = true)]
+         FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewFiber", "Fiber", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", HideIfMapNotAvailable = true)]
         protected void CreateNew_Fiber(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -495,8 +487,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [UsedImplicitly]
-        [FeatureContainerHistoryClickedHandler("CreateNew", "FunctionNameNewCircuit", "Circuit", GroupName = "10New", IconNameEnum = IconNames.NewCircuit, HideIfMapNotAvailable = true),
-         FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewCircuit", "Circuit", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", IconNameEnum = IconNames.NewCircuit, HideIfMapNotAvailable = true)]
+        [FeatureContainerHistoryClickedHandler("CreateNew", "FunctionNameNewCircuit", "Circuit", GroupName = "10New", IconName = "NewCircuit", HideIfMapNotAvailable = true),
+         FeatureContainerNewMenuItem("CreateNew", "FunctionNameNewCircuit", "Circuit", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", IconName = "NewCircuit", HideIfMapNotAvailable = true)]
         protected void CreateNew_Circuit(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -671,8 +663,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [UsedImplicitly]
-        [FeatureContainerHistoryClickedHandler("CreateNewFromTrace", "FunctionNameCircuitFromTrace", "Circuit", GroupName = "10New", IconNameEnum = IconNames.CircuitFromTrace, HideIfMapNotAvailable = true),
-         FeatureContainerNewMenuItem("CreateNewFromTrace", "FunctionNameCircuitFromTrace", "Circuit", TBGridViewContextMenuItemState.Enabled, GroupName = "10New", IconNameEnum = IconNames.CircuitFromTrace, HideIfMapNotAvailable = true)]
+        [FeatureContainerHistoryClickedHandler("CreateNewFromTrace", "FunctionNameCircuitFromTrace", "Circuit", GroupName = "10New", IconName = "CircuitFromTrace", HideIfMapNotAvailable = true),
+         FeatureContainerNewMenuItem("CreateNewFromTrace", "FunctionNameCircuitFromTrace", "Circuit", TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "10New", IconName = "CircuitFromTrace", HideIfMapNotAvailable = true)]
         protected void CreateNew_CircuitFromTrace(object sender, MenuItemEventArgs args)
         {
             // Same dispatch as the other create handlers: send the command line first, and run the

@@ -7,9 +7,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     using System.Linq;
 
     using Autodesk.Map.IM.CommandRegistry.API.Util;
-    using Autodesk.Map.IM.Collections.API;
     using Autodesk.Map.IM.Data;
-    using Autodesk.Map.IM.Data.Commands;
     using Autodesk.Map.IM.Forms;
     using Autodesk.Map.IM.Forms.UserControls;
     using Autodesk.Map.IM.Forms.UserControls.DataBinding;
@@ -97,9 +95,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [FeatureContainerContextMenuItem("AddElementsFromMap", "FunctionNameAddElementsFromMap", "Circuit",
-            TBGridViewContextMenuItemState.SingleRowSelected, GroupName = "11Add", IconNameEnum = IconNames.LineString,
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "11Add", IconName = "LineString",
             HideIfMapNotAvailable = true)]
-        protected void AddElementsFromMapToExistingCircuit([NotNull] object sender, MenuAttributes.MenuItemEventArgs args)
+        protected void AddElementsFromMapToExistingCircuit([NotNull] object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             // This action works on exactly one selected circuit row. Other argument types or
             // selection counts are ignored.
@@ -347,9 +345,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [FeatureContainerContextMenuItem("ReconfigureCircuit", "FunctionNameReconfigureCircuit", "Circuit",
-            TBGridViewContextMenuItemState.MultiRow, GroupName = "41Modify",
-            IconNameEnum = IconNames.Reconfigure, HideIfMapNotAvailable = true)]
-        protected void ReconfigureSelectedCircuits([NotNull] object sender, MenuAttributes.MenuItemEventArgs args)
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "41Modify",
+            IconName = "Reconfigure", HideIfMapNotAvailable = true)]
+        protected void ReconfigureSelectedCircuits([NotNull] object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             if (args is not TBGridViewContextMenuItemEventArgs tbGridViewArgs)
             {
@@ -412,10 +410,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
         [FeatureContainerContextMenuItem("SelectCircuitFeeder", "FunctionNameSelectStartFeeder", "Circuit",
-            TBGridViewContextMenuItemState.SingleRowSelected, GroupName = "41Modify",
-            IconNameEnum = IconNames.OriginRemove, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "41Modify",
+            IconName = "OriginRemove", HideIfMapNotAvailable = true)]
         // Select feeder device for a circuit. Structures can have internal devices
-        protected void SelectStartFeederForCircuit([NotNull] object sender, MenuAttributes.MenuItemEventArgs args)
+        protected void SelectStartFeederForCircuit([NotNull] object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             if (args is not TBGridViewContextMenuItemEventArgs tbGridArgs ||
                 tbGridArgs.SelectedFeatures.Count != 1)
@@ -650,11 +648,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// Removes all selected features from a container
         /// </summary>
         [FeatureContainerMoreMenuItem("ClearSelected", "FunctionNameClearSelected", null,
-            TBGridViewContextMenuItemState.MultiRow, GroupName = "20Selection",
-            IconNameEnum = IconNames.RemoveFeatureSet)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "20Selection",
+            IconName = "RemoveFeatureSet")]
         [FeatureContainerContextMenuItem("ClearSelected", "FunctionNameClearSelected", null,
-            TBGridViewContextMenuItemState.MultiRow, GroupName = "20Selection",
-            IconNameEnum = IconNames.RemoveFeatureSet)]
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "20Selection",
+            IconName = "RemoveFeatureSet")]
         [TargetKey("Conductor")]
         [TargetKey("Devices")]
         [TargetKey("Duct")]
@@ -664,7 +662,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         [TargetKey("Structural")]
         [TargetKey("Pole")]
         [TargetKey("Tower")]
-        protected void ClearSelected(object sender, MenuAttributes.MenuItemEventArgs args)
+        protected void ClearSelected(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             var elArgs = new ElectricMenuEventArgs(args);
 
@@ -705,16 +703,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             "ClearAll",
             "FunctionNameClearAll",
             null,
-            TBGridViewContextMenuItemState.OneOrMoreRow,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "20Selection",
-            IconNameEnum = IconNames.RemoveFeatureSetAll)]
+            IconName = "RemoveFeatureSetAll")]
         [FeatureContainerContextMenuItem(
             "ClearAll",
             "FunctionNameClearAll",
             null,
-            TBGridViewContextMenuItemState.OneOrMoreRow,
+            TBGridViewContextMenuItemState.EnableWhenItemsSelected,
             GroupName = "20Selection",
-            IconNameEnum = IconNames.RemoveFeatureSetAll)]
+            IconName = "RemoveFeatureSetAll")]
         [TargetKey("Conductor")]
         [TargetKey("Devices")]
         [TargetKey("Duct")]
@@ -724,7 +722,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         [TargetKey("Structural")]
         [TargetKey("Pole")]
         [TargetKey("Tower")]
-        protected void ClearAll(object sender, MenuAttributes.MenuItemEventArgs args)
+        protected void ClearAll(object sender, Autodesk.Map.IM.Forms.UserControls.MenuAttributes.MenuItemEventArgs args)
         {
             try
             {

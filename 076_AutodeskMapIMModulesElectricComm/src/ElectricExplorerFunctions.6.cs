@@ -29,12 +29,12 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "InvertSelection",
         "FunctionNameInvertSelection",
         null,
-        TBGridViewContextMenuItemState.Enabled, GroupName = "20Selection", IconNameEnum = IconNames.Grid_InvertSelection_Default_16x16)]
+        TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "20Selection", IconName = "Grid_InvertSelection_Default_16x16")]
     [FeatureContainerContextMenuItem(
         "InvertSelection",
         "FunctionNameInvertSelection",
         null,
-        TBGridViewContextMenuItemState.Enabled, GroupName = "20Selection", IconNameEnum = IconNames.Grid_InvertSelection_Default_16x16)]
+        TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "20Selection", IconName = "Grid_InvertSelection_Default_16x16")]
     protected void InvertSelection(object sender, MenuItemEventArgs args)
     {
         var argument = new ElectricMenuEventArgs(args);
@@ -80,7 +80,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "HighlightAll",
         "FunctionNameHighlightAll",
         null,
-        TBGridViewContextMenuItemState.Enabled, GroupName = "30Highlight", IconNameEnum = IconNames.Grid_HighlightAll_Default_16x16, HideIfMapNotAvailable = true)]
+        TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "30Highlight", IconName = "Grid_HighlightAll_Default_16x16", HideIfMapNotAvailable = true)]
     protected void HighlightAll(object sender, MenuItemEventArgs args)
     {
         try
@@ -114,12 +114,12 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "HighlightSelected",
         "FunctionNameHighlightSelected",
         null,
-        TBGridViewContextMenuItemState.SelectOne_, GroupName = "30Highlight", IconNameEnum = IconNames.Grid_HighlightSelected_Default_16x16, HideIfMapNotAvailable = true)]
+        TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "30Highlight", IconName = "Grid_HighlightSelected_Default_16x16", HideIfMapNotAvailable = true)]
     [FeatureContainerContextMenuItem(
         "HighlightSelected",
         "FunctionNameHighlightSelected",
         null,
-        TBGridViewContextMenuItemState.SelectOne_, GroupName = "30Highlight", IconNameEnum = IconNames.Grid_HighlightSelected_Default_16x16, HideIfMapNotAvailable = true)]
+        TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "30Highlight", IconName = "Grid_HighlightSelected_Default_16x16", HideIfMapNotAvailable = true)]
     protected void HighlightSelected(object sender, MenuItemEventArgs args)
     {
         try
@@ -151,7 +151,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "RefreshGrid",
         "FunctionNameRefresh",
         null,
-        TBGridViewContextMenuItemState.Enabled, GroupName = "99Refresh", IconNameEnum = IconNames.Grid_Refresh_Default_16x16, ToolTipResourceName = "FunctionToolTipRefreshTheCurrentList")]
+        TBGridViewContextMenuItemState.AlwaysEnabled, GroupName = "99Refresh", IconName = "Grid_Refresh_Default_16x16", ToolTip = "FunctionToolTipRefreshTheCurrentList")]
     protected void RefreshItems(object sender, MenuItemEventArgs args)
     {
         try
@@ -171,10 +171,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "SelectFromMap",
         "FunctionNameSelectFromMap",
         "Duct",
-        TBGridViewContextMenuItemState.None,
+        TBGridViewContextMenuItemState.AlwaysEnabled,
         GroupName = "10Select",
         DisplayIndex = 10,
-        IconNameEnum = IconNames.Grid_SelectFromMap_Default_16x16,
+        IconName = "Grid_SelectFromMap_Default_16x16",
         HideIfMapNotAvailable = true)]
     protected virtual void SelectFromMap_Duct(object sender, MenuItemEventArgs args)
     {
@@ -297,10 +297,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "SelectFromMap",
         "FunctionNameSelectFromMap",
         "Conductor",
-        TBGridViewContextMenuItemState.None,
+        TBGridViewContextMenuItemState.AlwaysEnabled,
         GroupName = "10Select",
         DisplayIndex = 10,
-        IconNameEnum = IconNames.Grid_SelectFromMap_Default_16x16,
+        IconName = "Grid_SelectFromMap_Default_16x16",
         HideIfMapNotAvailable = true)]
     protected void SelectFromMap_Conductor(object sender, MenuItemEventArgs args)
     {
@@ -401,10 +401,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "SelectFromMap",
         "FunctionNameSelectFromMap",
         "Segment",
-        TBGridViewContextMenuItemState.None,
+        TBGridViewContextMenuItemState.AlwaysEnabled,
         GroupName = "10Select",
         DisplayIndex = 10,
-        IconNameEnum = IconNames.Grid_SelectFromMap_Default_16x16,
+        IconName = "Grid_SelectFromMap_Default_16x16",
         HideIfMapNotAvailable = true)]
     protected void SelectFromMap_Segment(object sender, MenuItemEventArgs args)
     {
@@ -472,10 +472,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "SelectFromMap",
         "FunctionNameSelectFromMap",
         "Fiber",
-        TBGridViewContextMenuItemState.None,
+        TBGridViewContextMenuItemState.AlwaysEnabled,
         GroupName = "10Select",
         DisplayIndex = 10,
-        IconNameEnum = IconNames.Grid_SelectFromMap_Default_16x16,
+        IconName = "Grid_SelectFromMap_Default_16x16",
         HideIfMapNotAvailable = true)]
     protected void SelectFromMap_Fiber(object sender, MenuItemEventArgs args)
     {
@@ -560,10 +560,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         "SelectFromMap",
         "FunctionNameSelectFromMap",
         "Circuit",
-        TBGridViewContextMenuItemState.None,
+        TBGridViewContextMenuItemState.AlwaysEnabled,
         GroupName = "10Select",
         DisplayIndex = 10,
-        IconNameEnum = IconNames.Grid_SelectFromMap_Default_16x16,
+        IconName = "Grid_SelectFromMap_Default_16x16",
         HideIfMapNotAvailable = true)]
     protected void SelectFromMap_Circuit(object sender, MenuItemEventArgs args)
     {

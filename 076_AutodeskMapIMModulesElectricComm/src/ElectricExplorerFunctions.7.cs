@@ -1,17 +1,16 @@
 namespace Autodesk.Map.IM.Modules.Electric.Common {
+    using Autodesk.Map.IM.Forms.UserControls.GridView;
     using System;
     using System.Collections.Generic;
 
     using Autodesk.Map.IM.Collections;
     using Autodesk.Map.IM.CommandRegistry.API.Util;
     using Autodesk.Map.IM.Data;
-    using Autodesk.Map.IM.FeatureRules.General;
     using Autodesk.Map.IM.Forms;
     using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
     using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
     using Autodesk.Map.IM.ImageResources;
     using Autodesk.Map.IM.ImageResources.Desktop;
-    using Autodesk.Map.IM.Map.Api;
     using Autodesk.Map.IM.Map.PromptResults;
     using Autodesk.Map.IM.Modules.Common.API;
     using Autodesk.Map.IM.Modules.Electric.Common.API;
@@ -234,8 +233,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromMap", "FunctionNameSelectFromMap",
-            DisplayIndex = 10, GroupName = "10Select", IconNameEnum = IconNames.Mirror,
+        [FeatureContainerMoreMenuItem("SelectFromMap", "FunctionNameSelectFromMap", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 10, GroupName = "10Select", IconName = "Mirror",
             HideIfMapNotAvailable = true)]
         [TargetKey("Devices")]
         [TargetKey("Structural")]
@@ -305,8 +304,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Segment",
-            DisplayIndex = 20, GroupName = "10Select", IconNameEnum = IconNames.TraceTopology,
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Segment", TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Segment(object sender, MenuItemEventArgs args) {
             if (!this.electricHelper.CheckActionStartConditions()) {
@@ -376,8 +375,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Structural",
-            DisplayIndex = 20, GroupName = "10Select", IconNameEnum = IconNames.TraceTopology,
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Structural", TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Structures(object sender, MenuItemEventArgs args) {
             if (!this.electricHelper.CheckActionStartConditions()) {
@@ -443,8 +442,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace",
-            DisplayIndex = 20, GroupName = "10Select", IconNameEnum = IconNames.TraceTopology,
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         [TargetKey("Tower")]
         [TargetKey("Pole")]
@@ -531,8 +530,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Conductor",
-            DisplayIndex = 20, GroupName = "10Select", IconNameEnum = IconNames.TraceTopology,
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Conductor(object sender, MenuItemEventArgs args) {
             if (!this.electricHelper.CheckActionStartConditions()) {
@@ -597,8 +596,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="args">The args.</param>
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Devices",
-            DisplayIndex = 20, GroupName = "10Select", IconNameEnum = IconNames.TraceTopology,
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Devices", TBGridViewContextMenuItemState.AlwaysEnabled,
+            DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Devices(object sender, MenuItemEventArgs args) {
             if (!this.electricHelper.CheckActionStartConditions()) {

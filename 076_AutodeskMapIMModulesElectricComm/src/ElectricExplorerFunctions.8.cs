@@ -1,3 +1,4 @@
+using Autodesk.Map.IM.Forms.UserControls.GridView;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,9 +22,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         #region Select From Trace
 
 
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Fiber",
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Fiber", TBGridViewContextMenuItemState.AlwaysEnabled,
             DisplayIndex = 20, GroupName = "10Select",
-            IconNameEnum = IconNames.SelectAssociatedFeatures, HideIfMapNotAvailable = true)]
+            IconName = "SelectAssociatedFeatures", HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Fiber(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true)) return;
@@ -80,9 +81,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         }
 
 
-        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Circuit",
+        [FeatureContainerMoreMenuItem("SelectFromTrace", "FunctionNameSelectFromTrace", "Circuit", TBGridViewContextMenuItemState.AlwaysEnabled,
             DisplayIndex = 20, GroupName = "10Select",
-            IconNameEnum = IconNames.SelectAssociatedFeatures, HideIfMapNotAvailable = true)]
+            IconName = "SelectAssociatedFeatures", HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Circuit(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true)) return;
@@ -306,10 +307,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         ///   The <see cref="FeatureContainer" /> this method is called from.
         /// </param>
         /// <param name="args">Arguments for the event.</param>
-        [FeatureContainerMoreMenuItem("ShowForm", "FunctionNameShowForm",
-            IconNameEnum = IconNames.Properties, GroupName = "40Show")]
-        [FeatureContainerContextMenuItem("ShowForm", "FunctionNameShowForm",
-           IconNameEnum = IconNames.Properties, GroupName = "40Show")]
+        [FeatureContainerMoreMenuItem("ShowForm", "FunctionNameShowForm", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+            IconName = "Properties", GroupName = "40Show")]
+        [FeatureContainerContextMenuItem("ShowForm", "FunctionNameShowForm", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+           IconName = "Properties", GroupName = "40Show")]
         [TargetKey("Structural")]
         [TargetKey("Devices")]
         [TargetKey("Conductor")]
@@ -335,10 +336,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         #endregion
 
         #region Delete
-        [FeatureContainerMoreMenuItem("Delete", "FunctionNameDelete",
-            IconNameEnum = IconNames.Erase, GroupName = "50Delete")]
-        [FeatureContainerContextMenuItem("Delete", "FunctionNameDelete",
-            IconNameEnum = IconNames.Erase, GroupName = "50Delete")]
+        [FeatureContainerMoreMenuItem("Delete", "FunctionNameDelete", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+            IconName = "Erase", GroupName = "50Delete")]
+        [FeatureContainerContextMenuItem("Delete", "FunctionNameDelete", null, TBGridViewContextMenuItemState.AlwaysEnabled,
+            IconName = "Erase", GroupName = "50Delete")]
         [TargetKey("Structural")]
         [TargetKey("Devices")]
         [TargetKey("Conductor")]

@@ -22,9 +22,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunctions
     {
         [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior",
-                        "Segment", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+                        "Segment", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior",
-            "Segment", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+            "Segment", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         protected void SelectInferior_Segment(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -83,8 +83,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
         }
 
-        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Duct", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
-        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Duct", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Duct", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
+        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Duct", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         protected void SelectInferior_Duct(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -133,8 +133,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
         }
 
-        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Circuit", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
-        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Circuit", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Circuit", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
+        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Circuit", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         protected void SelectInferior_Circuit(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -164,8 +164,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
             }
         }
-        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Conductor", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
-        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Conductor", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
+        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         protected void SelectInferior_Conductor(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -228,8 +228,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
         }
 
-        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Structural", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
-        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Structural", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 200, GroupName = "10Select", IconNameEnum = IconNames.SelectOutline)]
+        [FeatureContainerMoreMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Structural", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
+        [FeatureContainerContextMenuItemAttribute("SelectInferior", "FunctionNameSelectInferior", "Structural", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 200, GroupName = "10Select", IconName = "SelectOutline")]
         protected void SelectInferior_Structures(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -272,8 +272,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
         }
 
-        [FeatureContainerMoreMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Conductor", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 100, GroupName = "10Select", IconNameEnum = IconNames.SelectParents)]
-        [FeatureContainerContextMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Conductor", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 100, GroupName = "10Select", IconNameEnum = IconNames.SelectParents)]
+        [FeatureContainerMoreMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 100, GroupName = "10Select", IconName = "SelectParents")]
+        [FeatureContainerContextMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Conductor", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 100, GroupName = "10Select", IconName = "SelectParents")]
         protected void SelectSuperior_Conductor(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);
@@ -339,8 +339,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
         }
 
-        [FeatureContainerMoreMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Duct", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 100, GroupName = "10Select", IconNameEnum = IconNames.SelectParents)]
-        [FeatureContainerContextMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Duct", TBGridViewContextMenuItemState.AlwaysActive, DisplayIndex = 100, GroupName = "10Select", IconNameEnum = IconNames.SelectParents)]
+        [FeatureContainerMoreMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Duct", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 100, GroupName = "10Select", IconName = "SelectParents")]
+        [FeatureContainerContextMenuItemAttribute("SelectSuperior", "FunctionNameSelectSuperior", "Duct", TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 100, GroupName = "10Select", IconName = "SelectParents")]
         protected void SelectSuperior_Duct(object sender, MenuItemEventArgs args)
         {
             ElectricMenuEventArgs eventArgs = new ElectricMenuEventArgs(args);

@@ -6,10 +6,7 @@ using System.Windows.Forms;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Data.LogicalTopology.API;
 using Autodesk.Map.IM.Data.UnitSupport;
-using Autodesk.Map.IM.Data.UnitSupport.Definitions;
-using Autodesk.Map.IM.Engine;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
@@ -21,27 +18,19 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Genuine;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.Geometry;
 using Autodesk.Map.IM.Map.MeasuringUnitOptions;
 using Autodesk.Map.IM.CommandRegistry.API.Util;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Modules.Common;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.Topology;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Data;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
-using Autodesk.Map.IM.Modules.Electric.Common.Rules;
-using Autodesk.Map.IM.Modules.Electric.Common.Templates.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Topology;
-using Autodesk.Map.IM.SpaceGeometry.API;
 using Autodesk.Map.IM.Templates;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Utilities.Progress;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Modules.Electric.Common.API.ViewModels;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.SpaceGeometry;
@@ -59,7 +48,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         protected readonly IElectricDashboard electricDashboard;
 
         [NotNull]
-        protected readonly DocumentPlugIn templatePlugIn;
+        protected readonly Autodesk.Map.IM.Templates.DocumentPlugIn templatePlugIn;
 
         [CanBeNull]
         protected WorkflowSupport workflowSupport;
@@ -196,10 +185,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         #region Cross Section Functions
 
         [FeatureContainerContextMenuItem("AddNewCrossSection", "FunctionNameAddNewCrossSection", "Segment",
-             TBGridViewContextMenuItemState.Multi, GroupName = "20CrossSection",
-             IconNameEnum = IconNames.Icon_03A5, HideIfMapNotAvailable = true)]
+             TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "20CrossSection",
+             IconName = "Icon_03A5", HideIfMapNotAvailable = true)]
         [FeatureContainerMoreMenuItem("AddNewCrossSection", "FunctionNameAddNewCrossSection", "Segment",
-            TBGridViewContextMenuItemState.Single, GroupName = "20CrossSection", IconNameEnum = IconNames.Icon_03A5, HideIfMapNotAvailable = true)]
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_03A5", HideIfMapNotAvailable = true)]
         public void AddNewCrossSection_Segment(object sender, MenuItemEventArgs args) {
             if (!electricHelper.CheckActionStartConditions()) {
                 return;
@@ -265,7 +254,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         }
 
         [FeatureContainerMoreMenuItem("RotateCrossSection", "FunctionNameRotateCrossSection", "Segment",
-            TBGridViewContextMenuItemState.Single, GroupName = "20CrossSection", IconNameEnum = IconNames.Icon_0481,
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0481",
             HideIfMapNotAvailable = true)]
         public void RotateCrossSection(object sender, MenuItemEventArgs args) {
             if (!electricHelper.CheckActionStartConditions()) {
@@ -341,7 +330,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         }
 
         [FeatureContainerMoreMenuItem("MirrorCrossSection", "FunctionNameMirrorCrossSection", "Segment",
-            TBGridViewContextMenuItemState.Single, GroupName = "20CrossSection", IconNameEnum = IconNames.Icon_0374,
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0374",
             HideIfMapNotAvailable = true)]
         public void MirrorCrossSection(object sender, MenuItemEventArgs args) {
             if (!electricHelper.CheckActionStartConditions()) {
@@ -377,7 +366,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         }
 
         [FeatureContainerMoreMenuItem("ScaleCrossSection", "FunctionNameScaleCrossSection", "Segment",
-            TBGridViewContextMenuItemState.Single, GroupName = "20CrossSection", IconNameEnum = IconNames.Icon_0489,
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0489",
             HideIfMapNotAvailable = true)]
         public void ScaleCrossSection(object sender, MenuItemEventArgs args) {
             if (!electricHelper.CheckActionStartConditions()) {
@@ -558,7 +547,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         }
 
         [FeatureContainerMoreMenuItem("Swap Duct", "FunctionNameSwapDuct", "Duct",
-            TBGridViewContextMenuItemState.Single, GroupName = "20CrossSection", IconNameEnum = IconNames.Icon_04FA,
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_04FA",
             HideIfMapNotAvailable = true)]
         public void SwapDuct_Segment(object sender, MenuItemEventArgs args) {
             if (!electricHelper.CheckActionStartConditions()) {

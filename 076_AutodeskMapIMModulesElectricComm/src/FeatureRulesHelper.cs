@@ -12,7 +12,6 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Common;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.Infrastructure;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
@@ -2556,7 +2555,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// Deletes every other member of the template feature group that contains csDuct, and
         /// removes the group. The csDuct itself is kept.
         /// </summary>
-        private void DeleteExistingFeatureGroup(CrossSectionDuct csDuct, DocumentPlugIn templatePlugin)
+        private void DeleteExistingFeatureGroup(CrossSectionDuct csDuct, Autodesk.Map.IM.Templates.DocumentPlugIn templatePlugin)
         {
             var group = (templatePlugin.FeatureGroupList)
                     .GetFeatureGroupOfFeature(csDuct.FID, csDuct.FeatureClass.ID);

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.LRS.DataModel
         public IEnumerable<long> FIDs { get; set; }
 
         public InvalidFeatureClassException(string message, IEnumerable<long> fids)
-            : base(message)
+            : base(message, fids, ValidationTarget.TableName)
         {
             FIDs = fids;
         }
@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.LRS.DataModel
         public IEnumerable<long> MissingFIDs { get; set; }
 
         public FeaturesNotFoundException(string message, IEnumerable<long> missingFIDs)
-            : base(message)
+            : base(message, missingFIDs, ValidationTarget.Undefined)
         {
             MissingFIDs = missingFIDs;
         }
@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.LRS.DataModel
         public IEnumerable<long> FeatureIDs { get; set; }
 
         public MissingValueException(string message, string attributeName, IEnumerable<long> featureIDs)
-            : base(message)
+            : base(message, featureIDs, ValidationTarget.Attribute)
         {
             AttributeName = attributeName;
             FeatureIDs = featureIDs;

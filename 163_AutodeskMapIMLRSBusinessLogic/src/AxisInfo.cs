@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.PlaneGeometry;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
+using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;
 
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {

@@ -18,9 +18,11 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools.Extensions;
 using JetBrains.Annotations;
 using log4net;
-using UnitConverterExtensionMethods = Autodesk.Map.IM.Graphic.UnitConverterExtensionMethods;
+//TMP using UnitConverterExtensionMethods = Autodesk.Map.IM.Graphic.UnitConverterExtensionMethods;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
+using PointAsset = Autodesk.Map.IM.LRS.DataModel.DataAccess.PointAsset;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
 	/// <summary>
@@ -31,8 +33,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 	{
 		#region Rule definitions
 
-		[RuleFeatureClassType(FeatureClassType.RouteSegment)]
-		[BeforeInsertUpdateFeatureRuleDef(31, "LrsRouteSegmentFeature_PreventSegmentsOutOfAxisBoundaries_BIU", "FeatureRuleDescription_RouteSegmentFeaturePreventMeasuresOutOfAxisBoundaries_BIU", RuleTriggerEvent.InsertOrUpdate, "1.00.00")]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[BeforeInsertUpdateFeatureRuleDef(31, "LrsRouteSegmentFeature_PreventSegmentsOutOfAxisBoundaries_BIU", "FeatureRuleDescription_RouteSegmentFeaturePreventMeasuresOutOfAxisBoundaries_BIU", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
 		[UsedImplicitly]
 		private void RouteSegmentFeaturePreventSegmentsOutOfAxisBoundariesBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
 		{
@@ -45,7 +47,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 				if (Connection.FeatureClasses.GetFeatureClassesWithFIDs(new[] { grouping.Key }).TryGetFirst(out var kv)) {
 					var axisFc = kv.Key;
 
-					if (Connection.LrsDefinitions.GetWithFC(axisFc).TryGetFirst(out var lrs)) {
+					if (Connection.LrsDefinitions.GetWithFC(axisFc, null).TryGetFirst(out var lrs)) {
 						var segmentTable = Connection.FeatureClasses.Get(lrs.AxisSegmentTableName);
 
 						foreach (var routeSegment in grouping) {
@@ -94,8 +96,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 				}
 		}
 
-		[RuleFeatureClassType(FeatureClassType.RouteSegment)]
-		[BeforeInsertUpdateFeatureRuleDef(35, "LrsRouteSegmentFeature_UpdateGeometry_BIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.InsertOrUpdate, "1.00.00")]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[BeforeInsertUpdateFeatureRuleDef(35, "LrsRouteSegmentFeature_UpdateGeometry_BIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
 		[UsedImplicitlyAttribute]
 		private void RouteSegmentFeatureUpdateGeometryBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			// The after-insert rule sets this flag while it writes recomputed geometry back, so
@@ -165,8 +167,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 				));
 		}
 
-		[RuleFeatureClassType(FeatureClassType.RouteSegment)]
-		[AfterInsertUpdateFeatureRuleDef(150, "LrsRouteSegmentFeature_UpdateGeometry_AIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.Insert | RuleTriggerEvent.Update, "1.00.00")]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
+		[AfterInsertUpdateFeatureRuleDef(150, "LrsRouteSegmentFeature_UpdateGeometry_AIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, "1.00.00")]
 		[UsedImplicitlyAttribute]
 		private void RouteSegmentFeatureUpdateGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters) {
 			using (var context = GetRecursionContext(RecursionContextName)) {
@@ -227,8 +229,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 		/// </summary>
 		/// <param name="eventArgs">Event args</param>
 		/// <param name="parameters">Parameters</param>
-		[RuleFeatureClassType(FeatureClassType.Route)]
-		[BeforeInsertUpdateFeatureRuleDef(50, "LrsRouteSegmentFeature_RoundValues_BIU", "FeatureRuleDescription_RouteSegmentFeatureRoundValues_Biu", RuleTriggerEvent.InsertOrUpdate, "1.00.00")]
+		[RuleFeatureClassType(FeatureClassType.Attribute)]
+		[BeforeInsertUpdateFeatureRuleDef(50, "LrsRouteSegmentFeature_RoundValues_BIU", "FeatureRuleDescription_RouteSegmentFeatureRoundValues_Biu", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
 		[UsedImplicitly]
 		private void RouteSegmentFeatureRoundValuesBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
 		{
@@ -269,7 +271,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 			// changes the data being read.
 			var assets = axis.GetAssets(minMeasure, maxMeasure).ToList(); // NOTE - ToList so it won't become dirty
 
-			var lrsSettings = LrsSettings.GetInstance(Connection, Dependency.Document);
+			var lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
 			foreach (LRSGeometryFeatureItem generalAsset in assets) {
 				// NOTE - This both pointAsset and lineString, because the DB has added other columns to view:
@@ -288,10 +290,10 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 						// setting chooses between deleting the asset or only its axis link.
 						if (api_asset.Geometry == null) {
 							if (lrsSettings.AfterDeleteSegmentBehavior ==
-									AfterDeleteSegmentBehavior.DeleteAssetAndSegments) {
+									AfterDeleteSegmentBehavior.DeleteChildAssets) {
 								asset.Delete();
 							} else if (lrsSettings.AfterDeleteSegmentBehavior ==
-									AfterDeleteSegmentBehavior.DeleteAssetOnly) {
+									AfterDeleteSegmentBehavior.DetachChildAssets) {
 								asset.AxisAsset.Delete();
 							} else {
 								throw new NotSupportedException("Behavior not supported");
@@ -300,11 +302,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 							asset.Geometry = api_asset.Geometry;
 							asset.Measure = api_asset.Measure;
 							asset.OffsetMathematical = api_asset.Offset;
-							asset.DocumentOrientation = api_asset.Orientation.ToDocumentOrientation(Connection);
+							asset.DocumentOrientation = DocumentOrientation.FromMathOrientation(Connection, api_asset.Orientation);
 							// Save changes
 							using (this.DisableAssetGeomPrevention()) {
 								using (this.DisableAssetMeasureUpdate()) {
-									asset.Update(optimize: false);
+									asset.Update(false);
 								}
 							}
 						}
@@ -317,10 +319,10 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 					if (apiAxis.UpdateAsset(api_asset)) {
 						if (api_asset.Geometry == null) {
 							if (lrsSettings.AfterDeleteSegmentBehavior ==
-									AfterDeleteSegmentBehavior.DeleteAssetAndSegments) {
+									AfterDeleteSegmentBehavior.DeleteChildAssets) {
 								asset.Delete();
 							} else if (lrsSettings.AfterDeleteSegmentBehavior ==
-									AfterDeleteSegmentBehavior.DeleteAssetOnly) {
+									AfterDeleteSegmentBehavior.DetachChildAssets) {
 								asset.AxisAsset.Delete();
 							} else {
 								throw new NotSupportedException("Behavior not supported");
@@ -342,7 +344,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 							// Save changes
 							using (this.DisableAssetGeomPrevention()) {
 								using (this.DisableAssetMeasureUpdate()) {
-									asset.Update(optimize: false);
+									asset.Update(false);
 								}
 							}
 						}

@@ -2,19 +2,19 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Graphic.Extensions;
-using Autodesk.Map.IM.Interfaces;
+using static Autodesk.Map.IM.Graphic.Extensions;
+//TMP using Autodesk.Map.IM.Interfaces;
 using Autodesk.Map.IM.LRS.API;
 using Autodesk.Map.IM.LRS.API.Tracing;
 using Autodesk.Map.IM.LRS.BusinessLogic.Properties;
-using Autodesk.Map.IM.LRS.BusinessLogic.Tracing;
+//TMP using Autodesk.Map.IM.LRS.BusinessLogic.Tracing;
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-using Autodesk.Map.IM.LRS.DataModel.Versioning;
+//TMP using Autodesk.Map.IM.LRS.DataModel.Versioning;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.Exceptions;
-using Autodesk.Map.IM.Modules.Common.Settings;
-using Autodesk.Map.IM.Modules.Common.Utilities.Mapscript;
+//TMP using Autodesk.Map.IM.Modules.Common.Exceptions;
+//TMP using Autodesk.Map.IM.Modules.Common.Settings;
+//TMP using Autodesk.Map.IM.Modules.Common.Utilities.Mapscript;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Utilities;
@@ -27,6 +27,7 @@ using System.Linq;
 using System.Reflection;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     /// <summary>
@@ -74,14 +75,13 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 // LineString are dropped by OfType below.
                 var geometries = entireAxis.Segments.Select(cs =>
                 {
-                    const int tolDim = 2;
                     if (!dim3d)
                     {
                         return cs.SelectMany(s => s.LineString.ToLineSegments2D()).GetCleanedUp(axisTolerance)
-                            .BuildGeometry(tolDim);
+                            .BuildGeometry();
                     }
 
-                    return cs.SelectMany(s => s.LineString.ToLineSegments3D()).GetCleanedUp(axisTolerance)
+                    return cs.SelectMany(s => s.LineString.ToLineSegments3D()).GetCleanedUp(axisTolerance, true)
                         .BuildGeometry();
                 });
                 var multiLineString = new MultiLineString(geometries.OfType<LineString>());
@@ -157,9 +157,9 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             double endMeasure)
         {
             var dim3d = false;
-            var entireAxis = new API.Axis(migrateToVersion: true);
+            var entireAxis = new API.Axis();
             entireAxis.Segments.Add(axis.GetSegments().Where(x => x?.HasGeometry == true)
-                .Select(seg => seg.GetAPISegment(migrateToVersion: false)));
+                .Select(seg => seg.GetAPISegment()));
 
             if (axis.FeatureClass.Dimensions != 2)
             {
@@ -170,14 +170,13 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
             var geometries = entireAxis.Segments.Select(cs =>
             {
-                const int tolDim = 2;
                 if (!dim3d)
                 {
                     return cs.SelectMany(s => s.LineString.ToLineSegments2D()).GetCleanedUp(axisTolerance)
-                        .BuildGeometry(tolDim);
+                        .BuildGeometry();
                 }
 
-                return cs.SelectMany(s => s.LineString.ToLineSegments3D()).GetCleanedUp(axisTolerance).BuildGeometry();
+                return cs.SelectMany(s => s.LineString.ToLineSegments3D()).GetCleanedUp(axisTolerance, true).BuildGeometry();
             });
             var multiLineString = new MultiLineString(geometries.OfType<LineString>());
             axis.Geometry = multiLineString.Count > 0 ? multiLineString : null;
@@ -197,15 +196,15 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 }
             }
 
-            var settings = LrsSettings.GetInstance(Connection);
+            var settings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
             foreach (var asset in axis.GetAssets(startMeasure, endMeasure))
             {
                 // With any other setting, assets in the removed range are left unchanged.
-                if (settings.AfterDeleteSegmentBehavior == AfterDeleteSegmentBehavior.DeleteAsset)
+                if (settings.AfterDeleteSegmentBehavior == AfterDeleteSegmentBehavior.DeleteChildAssets)
                 {
                     asset.Delete();
                 }
-                else if (settings.AfterDeleteSegmentBehavior == AfterDeleteSegmentBehavior.DeleteAxisAsset)
+                else if (settings.AfterDeleteSegmentBehavior == AfterDeleteSegmentBehavior.DetachChildAssets)
                 {
                     asset.AxisAsset.Delete();
                 }
@@ -213,7 +212,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
             //Delete or move non-touching lineassets that are partially on the deleted segment
             ILineAsset parallelLocation = null;
-            var lrsImd = LrsSettings.GetInstance(Connection);
+            var lrsImd = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
             // Only line assets with an end strictly inside the open range (startMeasure,
             // endMeasure) are chosen here. An asset that starts or ends exactly on a range bound
             // is not chosen, and neither is one that spans the whole range with both ends outside
@@ -223,12 +222,12 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                              startMeasure < lsa.MeasureEnd && lsa.MeasureEnd < endMeasure ||
                              startMeasure < lsa.MeasureStart && lsa.MeasureStart < endMeasure))
             {
-                if (lrsImd.AssetPartInSegmentRangeBehavior == AssetPartInSegmentRangeBehavior.DeleteAssetOffAxis)
+                if (lrsImd.AssetPartInSegmentRangeBehavior == AssetPartInSegmentRangeBehavior.DetachLineAsset)
                 {
                     lsa.AxisAsset.Delete();
                 }
                 else if (lrsImd.AssetPartInSegmentRangeBehavior ==
-                         AssetPartInSegmentRangeBehavior.SnapAssetOffOfDeletedSegment)
+                         AssetPartInSegmentRangeBehavior.TrimDeletedPart)
                 {
                     // The asset is deleted here, but execution continues, and the parallel
                     // calculation and update below still run for it.
@@ -239,7 +238,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
                     // Any failure to find a parallel line aborts the whole rule with an exception,
                     // not just this asset.
-                    if (!entireAxis.TryGetParallel(lsa.MeasureStart, lsa.MeasureEnd, lsa.OffsetMathematical,
+                    if (!entireAxis.TryGetParallel(lsa.MeasureStart.Value, lsa.MeasureEnd.Value, lsa.OffsetMathematical.Value,
                             out parallelLocation, lsa.DirectionStart, lsa.DirectionEnd, lsa.Dimensions))
                     {
                         throw new LrsInvalidOperationException(

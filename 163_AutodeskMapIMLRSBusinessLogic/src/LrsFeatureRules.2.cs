@@ -2,28 +2,30 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.UnitSupport.API;
-using Autodesk.Map.IM.Data.UnitSupport.ValueTypes;
-using Autodesk.Map.IM.Data.Utilities.API;
+//TMP using Autodesk.Map.IM.Data.UnitSupport.API;
+//TMP using Autodesk.Map.IM.Data.UnitSupport.ValueTypes;
+//TMP using Autodesk.Map.IM.Data.Utilities.API;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LRS.API;
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-using Autodesk.Map.IM.LRS.BusinessLogic.Framework;
-using Autodesk.Map.IM.LRS.BusinessLogic.MeasureFeatureRules;
+//TMP using Autodesk.Map.IM.LRS.BusinessLogic.Framework;
+//TMP using Autodesk.Map.IM.LRS.BusinessLogic.MeasureFeatureRules;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.API.Events;
+//TMP using Autodesk.Map.IM.Modules.Common.API.Events;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.SpaceGeometry;
-using Autodesk.Map.IM.SpaceGeometry.Algorithms.TransformationComponentBased;
-using Autodesk.Map.IM.Tools.Utilities.API;
+//TMP using Autodesk.Map.IM.SpaceGeometry.Algorithms.TransformationComponentBased;
+//TMP using Autodesk.Map.IM.Tools.Utilities.API;
 using JetBrains.Annotations;
 using DataAccess = Autodesk.Map.IM.LRS.DataModel.DataAccess;
-using Display = Autodesk.Map.IM.Graphic.API.Display;
+//TMP using Display = Autodesk.Map.IM.Graphic.API.Display;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
+using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     /// <summary>
@@ -37,7 +39,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [AfterInsertUpdateFeatureRuleDef(150, "LrsSegmentFeatureGeometry_UpdateRouteSegmentGeometry_AIU", "FeatureRuleDescription_SegmentFeatureGeometry_UpdateRouteSegment", RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureGeometryUpdateRouteSegmentGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -83,7 +85,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [BeforeDeleteFeatureRuleDef(70, "LrsSegmentFeature_SplitSegments_BD", "FeatureRuleDescription_SegmentFeature_DeleteSegmentSplit", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureSplitSegmentsBd(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -137,7 +139,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [AfterDeleteFeatureRuleDef(135, "LrsSegmentFeature_SplitSegments_AD", "FeatureRuleDescription_SegmentFeature_DeleteSegmentSplit", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureSplitSegmentsAd(FidEventArgs[] eventArgs, params string[] parameters)
         {
@@ -146,7 +148,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             {
                 // The data is only present when the before-delete rule ran for this feature, so
                 // deletes outside a split are skipped.
-                if (!fidEventArgs.IsPartOfSplit || !fidEventArgs.TryGetValue("LrsSegmentFeature_SplitSegments_BD", ref data))
+                if (!fidEventArgs.IsPartOfSplit || !fidEventArgs.TryGetValue("LrsSegmentFeature_SplitSegments_BD", out data))
                 {
                     continue;
                 }
@@ -210,12 +212,12 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         // 40, the pieces get 0 to 40 and 40 to 100.
                         if (segment.MeasureDirection)
                         {
-                            if (!rangeToRepair.GetMeasureAndOffset(seg.End, ref info))
+                            if (!rangeToRepair.GetMeasureAndOffset(seg.End, out info))
                             {
                                 throw new LrsInvalidOperationException(Properties.Resources.Exception_FailedToGetPointOnSegmentSplitOperation(seg.End.ToString(), segment.FIDGeom));
                             }
                         }
-                        else if (!rangeToRepair.GetMeasureAndOffset(seg.Start, ref info))
+                        else if (!rangeToRepair.GetMeasureAndOffset(seg.Start, out info))
                         {
                             throw new LrsInvalidOperationException(Properties.Resources.Exception_FailedToGetPointOnSegmentSplitOperation(seg.Start.ToString(), segment.FIDGeom));
                         }
@@ -257,7 +259,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsSegmentFeature_JoinSegments_BI", "FeatureRuleDescription_SegmentFeature_InsertSegmentJoin", RuleTriggerEvent.BeforeInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureJoinSegmentsBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -355,7 +357,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [AfterInsertUpdateFeatureRuleDef(150, "LrsSegmentFeature_JoinSegments_AI", "FeatureRuleDescription_SegmentFeature_InsertSegmentJoin", RuleTriggerEvent.AfterInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureJoinSegmentsAi(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -454,14 +456,14 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     }
 
                     // if setting is enabled update dependent data
-                    var setting = LrsSettings.GetInstance(Connection, Dependency.LrsClassicFeatureRules);
+                    var setting = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
                     // The following segment is only adjusted when the setting asks for repair, and
                     // its update fires its own event.
-                    if (setting.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.NotifyUserAndRepair)
+                    if (setting.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.KeepFollowingMeasures)
                     {
                         long segmentFID = 0;
-                        if (axis.GetFollowingSegmentFID(jdata.FirstFoundSegment.MeasureStart.Value, ref segmentFID))
+                        if (axis.GetFollowingSegmentFID(jdata.FirstFoundSegment.MeasureStart.Value, out segmentFID))
                         {
                             foreach (var aSeg in AxisSegment.GetWithSegment(Connection, segmentFID))
                             {
@@ -498,7 +500,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">The event args.</param>
         /// <param name="parameters">The parameters.</param>
         [BeforeDeleteFeatureRuleDef(70, "LrsSegmentFeature_Delete_BD", "FeatureRuleDescription_SegmentFeature_DeleteSegment", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Geometry)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void SegmentFeatureDeleteBd(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {

@@ -10,6 +10,7 @@ using JetBrains.Annotations;
 using System.Linq;
 using log4net;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 namespace Autodesk.Map.IM.LRS.BusinessLogic;
 
 public partial class LrsFeatureRules : FeatureRulePlugIn
@@ -17,7 +18,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     #region Methods
 
     [AfterDeleteFeatureRuleDef(130, "LrsSegmentFeature_Delete_AD", "FeatureRuleDescription_SegmentFeature_DeleteSegment", "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.Feature)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void SegmentFeatureDeleteAd(FidEventArgs[] eventArgs, params string[] parameters)
     {
@@ -34,8 +35,8 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     /// <summary>
     /// This rule runs before insert only and rejects new axis segments with invalid data.
     /// </summary>
-    [BeforeInsertUpdateFeatureRuleDef(29, "LrsAxisSegmentFeature_ValidateData_BI", "FeatureRuleDescription_AxisSegmentFeatureValidateData", RuleTriggerEvent.Insert, "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.LRSAxisSegment)]
+    [BeforeInsertUpdateFeatureRuleDef(29, "LrsAxisSegmentFeature_ValidateData_BI", "FeatureRuleDescription_AxisSegmentFeatureValidateData", RuleTriggerEvent.BeforeInsert, "1.00.00")]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeatureValidateDataBI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -57,8 +58,8 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             throw validationException;
         }
     }
-    [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU", "FeatureRuleDescription_AxisSegmentFeature_PreventReferenceFidUpdates", RuleTriggerEvent.Update, "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.LRSAxisSegment)]
+    [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU", "FeatureRuleDescription_AxisSegmentFeature_PreventReferenceFidUpdates", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeaturePreventReferenceFidUpdatesBu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -87,8 +88,8 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             throw new LrsInvalidOperationException(Resources.LrsFeatureRules_AxisSegmentFeaturePreventReferenceFidUpdatesBu_AttributesCanNotBeUpdated);
         }
     }
-    [BeforeInsertUpdateFeatureRuleDef(35, "LrsAxisSegmentFeature_UpdateMeasure_BI", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BI", RuleTriggerEvent.Insert, "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.LRSAxisSegment)]
+    [BeforeInsertUpdateFeatureRuleDef(35, "LrsAxisSegmentFeature_UpdateMeasure_BI", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BI", RuleTriggerEvent.BeforeInsert, "1.00.00")]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeatureUpdateSegmentMeasureBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {

@@ -19,6 +19,8 @@ using ApiAxis = Autodesk.Map.IM.LRS.API.Axis;
 using SegmentID = System.Int64;
 using FeatureID = System.Int64;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
+using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     public partial class LrsFeatureRules : FeatureRulePlugIn
@@ -113,13 +115,13 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
             LrsSettings settings =
                 LrsSettings.GetInstance(
-                    this.Connection, Dependency.AfterMeasureChangedRule);
+                    this.Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
 
             // Unless values are recalculated, the nearest existing segment before and after each
             // chain is added as well. A chain whose ends have no measure can then take them from
             // its neighbours.
-            if (settings.AfterMeasureChangedBehavior != AfterMeasureChangedBehavior.RecalculateValues)
+            if (settings.AfterMeasureChangedBehavior != AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
             {
                 List<FeatureID> closestFIDs = new List<FeatureID>();
 
@@ -140,7 +142,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                                     (segment.MeasureStart ??
                                     segment.MeasureEnd).Value.Value;
                                 FeatureID fid = 0;
-                                if (axis.GetPrecedingSegmentFID(alpha, ref fid))
+                                if (axis.GetPrecedingSegmentFID(alpha, out fid))
                                 {
                                     closestFIDs.Add(fid);
                                 }
@@ -164,7 +166,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                                     segment.MeasureStart).Value.Value;
 
                                 FeatureID fid = 0;
-                                if (axis.GetFollowingSegmentFID(omega, ref fid))
+                                if (axis.GetFollowingSegmentFID(omega, out fid))
                                 {
                                     closestFIDs.Add(fid);
                                 }
@@ -193,11 +195,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             List<double?> originalMeasureStart =
                 new List<double?>(
                     settings.AfterMeasureChangedBehavior ==
-                        AfterMeasureChangedBehavior.RecalculateValues ?
+                        AfterMeasureChangedBehavior.RecalculateFollowingMeasures ?
                     newAxis.Segments.Count : 0);
 
             if (settings.AfterMeasureChangedBehavior ==
-                AfterMeasureChangedBehavior.RecalculateValues)
+                AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
             {
                 // Chains are sorted before their starts are recorded. The list is read back by
                 // index after recalculation, so the chain order must not change in between.
@@ -252,7 +254,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             }
 
             if (settings.AfterMeasureChangedBehavior ==
-                AfterMeasureChangedBehavior.RecalculateValues)
+                AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
             {
                 for (int i = 0; i < newAxis.Segments.Count; ++i)
                 {
@@ -260,10 +262,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     // recalculated values stay.
                     if (originalMeasureStart[i] != null)
                     {
-                        newAxis.Segments[i].UpdateMeasures(
-                            originalMeasureStart[i].Value,
-                            overwriteModified: true,
-                            throwOverlappingSegmentsException: true);
+                        newAxis.Segments[i].UpdateMeasures(originalMeasureStart[i].Value);
                     }
                 }
             }
@@ -290,17 +289,14 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 if (isFirstBoxExisting != isSecondBoxExisting &&
                     measureDistance.HasValue && measureDistance.Value < 0.0)
                 {
-                    secondBox.UpdateMeasures(
-                        firstBox.Last.MeasureEnd.Value.Value,
-                        overwriteModified: true,
-                        throwOverlappingSegmentsException: true);
+                    secondBox.UpdateMeasures(firstBox.Last.MeasureEnd.Value.Value);
                 }
             }
 
             // Without recalculation, overlaps and any change to an existing segment's measures
             // reject the addition.
             if (settings.AfterMeasureChangedBehavior !=
-                AfterMeasureChangedBehavior.RecalculateValues)
+                AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
             {
                 IEnumerable<LRSMeasureOverlapException> overlapExceptions =
                     exceptions.OfType<LRSMeasureOverlapException>();

@@ -1,3 +1,4 @@
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     using Autodesk.Map.IM.Data;
@@ -25,7 +26,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event arguments</param>
         /// <param name="parameters">Optional list of rule parameters not in use</param>
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisSegmentFeature_UpdateMeasure_BU", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BUAU", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LinearMGA)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AxisSegmentFeatureUpdateSegmentMeasureBu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -53,9 +54,9 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 }
 
                 var allSegsForAxis = axis.GetSegments().Select(s => s.GetAPISegment()).ToList();
-                var axInfo = new AxisInfo(axis, allSegsForAxis);
+                var axInfo = new AxisInfo(axis, allSegsForAxis, null);
 
-                var lrsSettings = LrsSettings.GetInstance(Connection, Dependency.LrsSettings);
+                var lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
                 foreach (var feature in fgroup)
                 {
@@ -86,7 +87,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         // The end-after-start check runs only in UpdateAffectedAxisSegments mode.
                         // Equal measures within the tolerance of the first segment count as
                         // invalid, so a zero-length segment is rejected.
-                        if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.UpdateAffectedAxisSegments)
+                        if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.KeepFollowingMeasures)
                         {
                             //Check if end is smaller than start..
                             if (measureEnd < measureStart || (allSegsForAxis[0].Tolerance.AreEqual(measureEnd, measureStart)))
@@ -102,7 +103,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         // end is moved to keep the original length. Example: original 100..150
                         // (length 50) with start set to 120 gives end 170. If both ends were
                         // edited, both new values stand.
-                        if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.PreserveSegmentLength)
+                        if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
                         {
                             var diff = origSegment.MeasureEnd - origSegment.MeasureStart;
 
@@ -128,7 +129,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event arguments</param>
         /// <param name="parameters">Optional list of rule parameters not in use</param>
         [AfterInsertUpdateFeatureRuleDef(150, "LrsAxisSegmentFeature_UpdateMeasure_AI", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_AI", RuleTriggerEvent.AfterUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LinearMGA)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AxisSegmentFeatureUpdateMeasureAi([NotNull] FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -140,10 +141,10 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 if (dontUpdateMeasure)
                     return;
             }
-            var lrsSettings = LrsSettings.GetInstance(Connection, Dependency.LrsSettings);
+            var lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
             // Measures are shifted here only in PreserveSegmentLength mode.
-            if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.PreserveSegmentLength)
+            if (lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.RecalculateFollowingMeasures)
             {
                 var featuresGrouped = eventArgs.GroupBy(x => x.Feature.Attributes.Get("FID_AXIS").ValueLong);
 

@@ -14,7 +14,7 @@ using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
-using Autodesk.Map.IM.Tools.Extensions.Logging;
+//TMP using Autodesk.Map.IM.Tools.Extensions.Logging;
 using DoubleWithTolerance = Autodesk.Map.IM.PlaneGeometry.DoubleWithTolerance;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 using log4net;
@@ -41,9 +41,9 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         150,
         "LrsAxisSegmentFeature_UpdateMeasure_AU",
         "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BUAU",
-        RuleTriggerEvent.AU,
+        RuleTriggerEvent.AfterUpdate,
         "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureUpdateMeasureAu(FeatureEventArgs[] eventArgs, params string[] parameters)
     {
@@ -57,9 +57,9 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         }
 
         //Group by axis ID as transaction may have updated segments across multiple axes
-        IEnumerable<IGrouping<long, FeatureEventArgs>> allAxesEventArgs = eventArgs.GroupBy(e => e.Feature.GetInt64(WellKnownFields.FidAxis, -1));
+        IEnumerable<IGrouping<long, FeatureEventArgs>> allAxesEventArgs = eventArgs.GroupBy(e => e.Feature.Attributes.TryGet(AxisSegment.ATTRIBUTE_FID_AXIS, out var fidAxis) && !fidAxis.IsDBNull ? fidAxis.ValueLong : -1);
 
-        LrsSettings lrsSettings = LrsSettings.GetInstance(Connection);
+        LrsSettings lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
         foreach (var axisEventArgs in allAxesEventArgs)
         {
@@ -87,7 +87,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             foreach (var eArgs in axisEventArgs)
             {
                 AxisSegment thisAxisSegment = null;
-                if (!AxisSegment.TryGet(eArgs.Feature, ref thisAxisSegment))
+                if (!AxisSegment.TryGet(eArgs.Feature, out thisAxisSegment))
                 {
                     continue;
                 }
@@ -104,7 +104,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
                 }
             }
 
-            bool measureByLength = lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.ByLengthOnlyModifiedSegment;
+            bool measureByLength = lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.KeepFollowingMeasures;
 
             if (measureByLength)
             {
@@ -113,7 +113,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
 
                 // Segments are processed in OID order so that earlier renumbering is in place
                 // before later segments read their neighbours' measures.
-                foreach (FeatureEventArgs eArg in axisEventArgs.OrderBy(eArg => eArg.Feature.OID)) // assuming OIDs increment as features are inserted
+                foreach (FeatureEventArgs eArg in axisEventArgs.OrderBy(eArg => eArg.Feature.FID)) // assuming OIDs increment as features are inserted
                 {
                     if (!eArg.TryGetValue(out measure))
                     {
@@ -121,7 +121,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
                         continue;
                     }
 
-                    if (!AxisSegment.TryGet(eArg.Feature, ref axisSeg))
+                    if (!AxisSegment.TryGet(eArg.Feature, out axisSeg))
                     {
                         Log.WarnFormat("Failed to fetch AxisSegment for feature {0}", eArg.Feature.FID);
                         continue;
@@ -162,7 +162,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
 
                                 // Only the segments after the modified one are renumbered; the
                                 // modified segment keeps the measures copied from its feature.
-                                segs.Skip(index + 1).UpdateMeasures(start.Value);
+                                segs.Skip(index + 1).UpdateMeasures(start.Value.Value);
 
                                 break;
                             }
@@ -189,7 +189,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
                                 var start = next.MeasureStart.Value - measure.EndMeasureBefore;
                                 var end = segment.MeasureEnd + start;
 
-                                segs.Skip(index + 1).UpdateMeasures(end.Value);
+                                segs.Skip(index + 1).UpdateMeasures(end.Value.Value);
 
                                 break;
                             }
@@ -226,9 +226,9 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         155,
         "LrsAxisSegmentFeature_UpdateAxisGeometry_AIU",
         "FeatureRuleDescription_AxisSegmentFeature_UpdateAxisGeometry_AIU",
-        RuleTriggerEvent.AI|RuleTriggerEvent.AU,
+        RuleTriggerEvent.AfterInsert|RuleTriggerEvent.AfterUpdate,
         "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureUpdateAxisGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters)
     {
@@ -242,7 +242,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     /// <param name="parameters"></param>
     [BeforeDeleteFeatureRuleDef(70, "LrsAxisSegmentFeature_UpdateAxis_BD",
         "FeatureRuleDescription_AxisSegmentFeature_DeleteUpdateAxis", "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureUpdateAxisBd(FidCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -281,7 +281,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         "LrsAxisSegmentFeature_UpdateAxis_AD",
         "FeatureRuleDescription_AxisSegmentFeature_DeleteUpdateAxis",
         "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureUpdateAxisAd(FidEventArgs[] eventArgs, params string[] parameters)
     {
@@ -295,7 +295,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         AxisSegmentInfo axisInfo = null;
         foreach (FidEventArgs args in eventArgs)
         {
-            if (args.TryGetValue(ref axisInfo))
+            if (args.TryGetValue(out axisInfo))
             {
                 // Runs once for each deleted segment, using the measure range stored before the
                 // delete.
@@ -313,9 +313,9 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
         50,
         "LrsAxisSegmentFeature_RoundValues_BIU",
         "FeatureRuleDescription_AxisSegmentFeatureRoundValues_Biu",
-        RuleTriggerEvent.BI|RuleTriggerEvent.BU,
+        RuleTriggerEvent.BeforeInsert|RuleTriggerEvent.BeforeUpdate,
         "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureRoundValuesBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -334,17 +334,17 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     /// <param name="parameters"></param>
     [BeforeDeleteFeatureRuleDef(70, "LrsAxisSegmentFeature_DeleteSegment_BD",
         "FeatureRuleDescription_AxisSegmentFeature_DeleteSegment", "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureDeleteSegmentBd(FidCancelEventArgs[] eventArgs, params string[] parameters)
     {
         if (eventArgs.Length == 0)
             return;
         
-        LrsSettings settings = LrsSettings.GetInstance(Connection);
+        LrsSettings settings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
         // Underlying segments are removed only when the settings ask for it; otherwise the
         // after-delete rule finds no stored map and does nothing.
-        if (settings.AfterDeleteAxisBehavior != AfterDeleteAxisBehavior.DeleteSegments)
+        if (settings.AfterDeleteAxisBehavior != AfterDeleteAxisBehavior.DeleteChildSegments)
             return;
 
         var featureClassToFids = new MultiHashMap<long, long, List<long>>(ContainerManipulators.CollectingListManipulator<long>.Instance);
@@ -358,7 +358,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             .From(mainFeatureClass)
             .Where(new QField("FID").In(eventArgs.Select(e => e.FID)))
             .Execute(Connection)
-            .ForEach(r => featureClassToFids.PutValue(r.GetInt64(0), r.GetInt64(1)));
+            .ForEach(r => featureClassToFids.PutValue(r.GetInt64(0).Value, r.GetInt64(1).Value));
 
         // The same map is attached to every event, but the after-delete rule reads it only from
         // the first one.
@@ -372,7 +372,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     /// <param name="parameters"></param>
     [AfterDeleteFeatureRuleDef(130, "LrsAxisSegmentFeature_DeleteSegment_AD",
         "FeatureRuleDescription_AxisSegmentFeature_DeleteSegment", "1.00.00")]
-    [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+    [RuleFeatureClassType(FeatureClassType.Attribute)]
     [JetBrains.Annotations.UsedImplicitly]
     private void AxisSegmentFeatureDeleteSegmentAd(FidEventArgs[] eventArgs, params string[] parameters)
     {

@@ -10,7 +10,7 @@ using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Tools.Extensions;
-using Autodesk.Map.IM.Tools.Helpers;
+//TMP using Autodesk.Map.IM.Tools.Helpers;
 using JetBrains.Annotations;
 using log4net;
 using System;
@@ -18,12 +18,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Expression = Autodesk.Map.IM.Data.DAL.Queries.Expression;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     public partial class LrsFeatureRules : FeatureRulePlugIn
     {
         [BeforeInsertUpdateFeatureRuleDef(200, "LrsAxisSegmentFeature_Constraint_BI", "FeatureRuleDescription_AxisSegmentFeatureConstraint", RuleTriggerEvent.BeforeInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.AxisSegment)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AxisSegmentFeatureConstraintBi(Events.FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -60,7 +61,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisFeature_PreventGeomEdit_BIU", "FeatureRuleDescription_AxisFeaturePreventGeomEdit_BIU", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Axis)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitlyAttribute]
         private void AxisFeaturePreventGeomEditBiu(Events.FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -87,7 +88,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [AfterInsertUpdateFeatureRuleDef(150, "LrsAxisFeature_UpdateGeometry_AI", "FeatureRuleDescription_AxisFeature_UpdateGeometry_AI", RuleTriggerEvent.AfterInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Axis)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AxisFeatureUpdateGeometryAi(Events.FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -104,7 +105,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
                 // Null referents take every segment of the new axis, whose geometry is then
                 // rebuilt.
-                var segments = axis.GetAxisSegments(startReferent: null, endReferent: null);
+                var segments = axis.GetAxisSegments(null, null);
                 var featureArgs = segments
                     .Select(axs => new Events.FeatureEventArgs(axs.Feature))
                     .ToList();
@@ -114,7 +115,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [BeforeDeleteFeatureRuleDef(70, "LrsAxisFeature_Delete_BD", "FeatureRuleDescription_AxisFeature_Delete", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Axis)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AxisFeatureDeleteBd(Events.FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -123,7 +124,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 return;
             }
             Lrs lrs;
-            if (Connection.LrsDefinitions.GetWithFC(eventArgs[0].FeatureClass).TryGetFirst(out lrs))
+            if (Connection.LrsDefinitions.GetWithFC(eventArgs[0].FeatureClass, null).TryGetFirst(out lrs))
             {
                 // Route segment FIDs must be gathered before the axes are deleted, while FID_AXIS
                 // still matches; the after-delete rule reads this list back.
@@ -140,7 +141,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [AfterDeleteFeatureRuleDef(130, "LrsAxisFeature_Delete_AD", "FeatureRuleDescription_AxisFeature_Delete", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Axis)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AxisFeatureDeleteAd(Events.FidEventArgs[] eventArgs, params string[] parameters)
         {
@@ -157,7 +158,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             // rule for axes, so the cast holds unless that key is written elsewhere.
             var deleteList = (List<long>)value;
             Lrs lrs;
-            if (Connection.LrsDefinitions.GetWithFC(eventArgs[0].FeatureClass).TryGetFirst(out lrs))
+            if (Connection.LrsDefinitions.GetWithFC(eventArgs[0].FeatureClass, null).TryGetFirst(out lrs))
             {
                 // The deletion runs after the axes are gone, so a failure here leaves the axes
                 // already deleted.
@@ -166,8 +167,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsAssetFeature_PreventGeomEdit_BU", "FeatureRuleDescription_AssetFeaturePreventGeomEdit_BU", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
-        [RuleFeatureClassType(FeatureClassType.AssetList)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitlyAttribute]
         private void AssetFeaturePreventGeomEditBu(Events.FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -233,8 +234,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [AfterInsertUpdateFeatureRuleDef(150, "LrsAssetFeatureGeometry_UpdateAssetMeasure_AU", "FeatureRuleDescription_AssetFeatureGeometry_UpdateAssetMeasure_AU", RuleTriggerEvent.AfterUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
-        [RuleFeatureClassType(FeatureClassType.AssetList)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AssetFeatureGeometryUpdateAssetMeasureAu(Events.FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -267,7 +268,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         }
 
         [BeforeDeleteFeatureRuleDef(70, "LrsAssetFeature_SplitLineAsset_BD", "FeatureRuleDescription_AssetFeature_DeleteAssetSplit", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.AssetList)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AssetFeatureSplitLineAssetBd(Events.FidCancelEventArgs[] eventArgs, params string[] parameters)
         {

@@ -24,6 +24,7 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
 using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
 
+using PointAsset = Autodesk.Map.IM.LRS.DataModel.DataAccess.PointAsset;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     /// <inheritdoc />
@@ -37,7 +38,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [AfterDeleteFeatureRuleDef(130, "LrsAssetFeature_SplitLineAsset_AD", "FeatureRuleDescription_AssetFeature_DeleteAssetSplit", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSLineStringAsset)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AssetFeatureSplitLineAssetAd(FidEventArgs[] eventArgs, params string[] parameters)
         {
@@ -100,7 +101,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsAssetFeature_JoinLineAssets_BI", "FeatureRuleDescription_AssetFeature_InsertAssetJoin", RuleTriggerEvent.BeforeInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSLineStringAsset)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AssetFeatureJoinLineAssetsBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -129,7 +130,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [AfterInsertUpdateFeatureRuleDef(150, "LrsAssetFeature_JoinLineAssets_AI", "FeatureRuleDescription_AssetFeature_InsertAssetJoin", RuleTriggerEvent.AfterInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSLineStringAsset)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void AssetFeatureJoinLineAssetsAi(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -169,7 +170,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [BeforeInsertUpdateFeatureRuleDef(34, "LrsAxisAssetFeature_ValidateData_BI", "FeatureRuleDescription_AxisAssetFeatureValidateData", RuleTriggerEvent.BeforeInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSAxisAsset)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AxisAssetFeatureValidateDataBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -197,7 +198,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [BeforeInsertUpdateFeatureRuleDef(35, "LrsAxisAssetFeature_UpdateAsset_BIU", "FeatureRuleDescription_AxisAssetFeatureUpdateAsset", RuleTriggerEvent.BeforeInsertUpdate, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSAxisAsset)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AxisAssetFeatureUpdateAssetBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -241,7 +242,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                                             args.Feature.FID));
                     }
 
-                    if (axisAsset.AssetFeatureClass.Type == FeatureClassType.LRSPointAsset)
+                    if (axisAsset.AssetFeatureClass.Type == FeatureClassType.Point)
                     {
                         // A point asset must have equal start and end measures. An explicitly set
                         // start wins, and the end is copied from it; the end is copied back only
@@ -255,7 +256,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                             axisAsset.MeasureStart = axisAsset.MeasureEnd;
                         }
                     }
-                    else if (axisAsset.AssetFeatureClass.Type == FeatureClassType.LRSLineStringAsset)
+                    else if (axisAsset.AssetFeatureClass.Type == FeatureClassType.LineString)
                     {
                         // A line asset needs both measures or neither. When neither is given, they
                         // are derived from the geometry further down.
@@ -290,7 +291,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                                             axisAsset.AssetFID));
                     }
 
-                    if (axisAsset.AssetFeatureClass.Type == FeatureClassType.LRSLineStringAsset && axisAsset.MeasureStartSet)
+                    if (axisAsset.AssetFeatureClass.Type == FeatureClassType.LineString && axisAsset.MeasureStartSet)
                     {
                         if (axisAsset.MeasureEnd < axisAsset.MeasureStart)
                         {
@@ -321,7 +322,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         }
                     }
 
-                    if (!axisAsset.MeasureStartSet && axisAsset.AssetFeatureClass.Type == FeatureClassType.LRSPointAsset)
+                    if (!axisAsset.MeasureStartSet && axisAsset.AssetFeatureClass.Type == FeatureClassType.Point)
                     {
                         Point geometry = null;
                         geometry = ((PointAsset)asset).Geometry;
@@ -340,7 +341,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         axisAsset.OffsetMathematical = pointInfo.Offset;
                         axisAsset.DirectionStart = pointInfo.Direction ?? null;
                     }
-                    else if (!axisAsset.MeasureStartSet && axisAsset.AssetFeatureClass.Type == FeatureClassType.LRSLineStringAsset)
+                    else if (!axisAsset.MeasureStartSet && axisAsset.AssetFeatureClass.Type == FeatureClassType.LineString)
                     {
                         var la = (LineStringAsset)asset;
                         IPointInfo start;
@@ -392,7 +393,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         if (start.Offset == end.Offset)
                         {
                             ILineAsset parallelLine;
-                            if (!api.TryGetParallel(start.Measure, end.Measure, start.Offset, out parallelLine, start.Direction, end.Direction, asset.Dimensions))
+                            if (!api.TryGetParallel(start.Measure.Value, end.Measure.Value, start.Offset.Value, out parallelLine, start.Direction, end.Direction, asset.Dimensions))
                             {
                                 throw new LrsInvalidOperationException((Resources
                                         .Exception_LrsFeatureRules_AxisAssetFeatureUpdateAssetBiu_FailedToGetParallelLineOnAxis0WithStartMeasure1EndMeasure2Offset3(
@@ -433,7 +434,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs">Event information.</param>
         /// <param name="parameters">Parameters passed from Map.Dat</param>
         [BeforeInsertUpdateFeatureRuleDef(200, "LrsAxisAssetFeature_Constraint_BI", "FeatureRuleDescription_AxisAssetFeatureConstraint", RuleTriggerEvent.BeforeInsert, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.LRSAxisAsset)]
+        [RuleFeatureClassType(FeatureClassType.Attribute)]
         [UsedImplicitly]
         private void AxisAssetFeatureConstraintBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {

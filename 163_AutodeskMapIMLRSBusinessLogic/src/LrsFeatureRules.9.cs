@@ -18,6 +18,8 @@ using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.LRS.BusinessLogic.Properties;
 using JetBrains.Annotations;
 
+using LrsInvalidOperationException = Autodesk.Map.IM.LRS.DataModel.LrsInvalidOperationException;
+using PointAsset = Autodesk.Map.IM.LRS.DataModel.DataAccess.PointAsset;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
     /// <summary>
@@ -32,8 +34,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs"></param>
         /// <param name="parameters"></param>
         [AfterInsertUpdateFeatureRuleDef(150, "LrsAxisAssetFeature_UpdateAsset_AIU",
-            "FeatureRuleDescription_AxisAssetFeatureUpdateAsset", RuleTriggerEvent.DataChangedEvent, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
+            "FeatureRuleDescription_AxisAssetFeatureUpdateAsset", RuleTriggerEvent.AfterInsertUpdate, "1.00.00")]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [UsedImplicitly]
         private void AxisAssetFeatureUpdateAssetAiu(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
@@ -82,7 +84,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     // To avoid the geometry triggering, we need to check for whether someone already modified geometry (i.e. synchronization/API)
                     if (!pointAsset.HasGeometry)
                     {
-                        pointAsset.DocumentOrientation = orientation.ToDocumentOrientation(Connection);
+                        pointAsset.DocumentOrientation = DocumentOrientation.FromMathOrientation(Connection, orientation);
                         pointAsset.Geometry = point;
 
                         // Both guards are held only around this Update, so the save below does not
@@ -112,16 +114,16 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                                     var assetOrientation = pointAsset.DocumentOrientation.ToMathOrientation().Value + relativeDifference;
 
                                     // Doc orientation allows for only 3 decimal places
-                                    pointAsset.DocumentOrientation = new MathOrientation(assetOrientation, false).ToDocumentOrientation(Connection);
+                                    pointAsset.DocumentOrientation = DocumentOrientation.FromMathOrientation(Connection, new MathOrientation(assetOrientation, false));
                                 }
                                 else
                                 {
-                                    pointAsset.DocumentOrientation = orientation.ToDocumentOrientation(Connection);
+                                    pointAsset.DocumentOrientation = DocumentOrientation.FromMathOrientation(Connection, orientation);
                                 }
                             }
                             else
                             {
-                                pointAsset.DocumentOrientation = orientation.ToDocumentOrientation(Connection);
+                                pointAsset.DocumentOrientation = DocumentOrientation.FromMathOrientation(Connection, orientation);
                             }
                         }
 
@@ -156,7 +158,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
                         // The parallel is built in axis direction. A false MEASURE_DIRECTION means
                         // the asset runs against the axis, so its vertices are reversed in place.
-                        if (!lineAsset.MeasureDirection.Value)
+                        if (!lineAsset.MeasureDirection)
                             lineAsset.Geometry.Reverse();
 
                         using (DisableAssetGeomPrevention())
@@ -180,7 +182,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         var apiAsset = lineAsset.GetAPIAsset();
 
                         // take the previously evaluted value if measures are available
-                        if (previousAxisAsset != null && !axis.RecalculateGeometry(apiAsset, previousAxisAsset.MeasureStart))
+                        if (previousAxisAsset != null && !axis.RecalculateGeometry(apiAsset, previousAxisAsset.MeasureStart.Value))
                         {
                             throw new LrsInvalidOperationException(
                                 Resources.Exception_LrsFeatureRules_AxisAssetFeatureUpdateAssetAiu_Measure0Offset1ForTheLineAsset2TreatedAPointAssetCouldNotBeRecalculatedOnTheAxis3
@@ -212,9 +214,9 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs"></param>
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisAssetFeature_PreventReferenceFidUpdates_BU",
-            "FeatureRuleDescription_AxisAssetFeature_PreventReferenceFidUpdates", RuleTriggerEvent.UpdateEvent,
+            "FeatureRuleDescription_AxisAssetFeature_PreventReferenceFidUpdates", RuleTriggerEvent.BeforeUpdate,
             "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [UsedImplicitly]
         private void AxisAssetFeaturePreventReferenceFidUpdatesBu(FeatureCancelEventArgs[] eventArgs,
             params string[] parameters)
@@ -250,9 +252,9 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="eventArgs"></param>
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(50, "LrsAxisAssetFeature_RoundValues_BIU",
-            "FeatureRuleDescription_AxisAssetFeatureRoundValues_Biu", RuleTriggerEvent.InsertEvent |
-                                                                      RuleTriggerEvent.UpdateEvent, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
+            "FeatureRuleDescription_AxisAssetFeatureRoundValues_Biu", RuleTriggerEvent.BeforeInsert |
+                                                                      RuleTriggerEvent.BeforeUpdate, "1.00.00")]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [UsedImplicitly]
         private void AxisAssetFeatureRoundValuesBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
             => eventArgs.Select(e => e.Feature).Select(AxisAsset.Get).Where(a => a != null).RoundValues().Count();
@@ -262,7 +264,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="parameters"></param>
         [BeforeDeleteFeatureRuleDef(70, "LrsAxisAssetFeature_DeleteAsset_BD",
             "FeatureRuleDescription_AxisAssetFeature_DeleteAsset", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [UsedImplicitly]
         private void AxisAssetFeatureDeleteAssetBd(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -271,11 +273,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 return;
             }
 
-            var settings = LrsSettings.GetInstance(Connection);
+            var settings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
             // Linked assets are collected only under MergeOrDeleteSegment. Under other settings
             // the after-delete rule finds no stored value and does nothing.
-            if (settings.AfterDeleteSegmentBehavior != AfterDeleteSegmentBehavior.MergeOrDeleteSegment)
+            if (settings.AfterDeleteSegmentBehavior != AfterDeleteSegmentBehavior.DeleteChildAssets)
             {
                 return;
             }
@@ -293,7 +295,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             // are gone.
             new Query().Select(new QField("F_CLASS_ID_ASSET"), new QField("FID_ASSET")).From(featureClass)
                 .Where(new QField("FID").In(eventArgs.Select(e => e.FID))).Execute(Connection)
-                .ForEach(r => { dict.PutValue(r.GetInt64(0), r.GetInt64(1)); });
+                .ForEach(r => { dict.PutValue(r.GetInt64(0).Value, r.GetInt64(1).Value); });
 
             eventArgs.ForEach(e => e.SetValue("LrsAxisAssetFeature_DeleteAsset_BD", dict));
         }
@@ -303,7 +305,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="parameters"></param>
         [AfterDeleteFeatureRuleDef(130, "LrsAxisAssetFeature_DeleteAsset_AD",
             "FeatureRuleDescription_AxisAssetFeature_DeleteAsset", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.Asset)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [UsedImplicitly]
         private void AxisAssetFeatureDeleteAssetAd(FidEventArgs[] eventArgs, params string[] parameters)
         {
@@ -336,8 +338,8 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
         /// <param name="parameters"></param>
         [BeforeInsertUpdateFeatureRuleDef(30, "LrsRouteSegmentFeature_PreventGeometryEdit_BIU",
             "FeatureRuleDescription_RouteSegmentFeaturePreventGeomEdit_BIU",
-            RuleTriggerEvent.InsertEvent | RuleTriggerEvent.UpdateEvent, "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.RouteSegment)]
+            RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "1.00.00")]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         [UsedImplicitly]
         private void RouteSegmentFeaturePreventGeomEditBiu(FeatureCancelEventArgs[] eventArgs,
             params string[] parameters)

@@ -5,26 +5,27 @@ using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.Genuine.Diagnostics;
+//TMP using Autodesk.Map.IM.Genuine.Diagnostics;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LRS.API;
-using Autodesk.Map.IM.LRS.API.AxisAssets;
+//TMP using Autodesk.Map.IM.LRS.API.AxisAssets;
 using Autodesk.Map.IM.LRS.API.Tracing;
 using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
-using Autodesk.Map.IM.LRS.DataModel.DataAccess.Events;
+//TMP using Autodesk.Map.IM.LRS.DataModel.DataAccess.Events;
 using Autodesk.Map.IM.LRS.DataModel.Properties;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Utilities.Extensions;
-using Autodesk.Map.IM.Utilities.Pooling;
+//TMP using Autodesk.Map.IM.Utilities.Extensions;
+//TMP using Autodesk.Map.IM.Utilities.Pooling;
 using JetBrains.Annotations;
 using log4net;
 using Axis = Autodesk.Map.IM.LRS.API.Axis;
 
+using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {
 	// Feature Events Rules
@@ -118,7 +119,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
 		[BeforeInsertUpdateFeatureRuleDef(30, "LrsSegmentFeatureGeometry_UpdateAxisAssetRouteGeometries_BIU",
 			"FeatureRuleDescription_SegmentFeatureGeometry_UpdateAxisAssetRouteGeometries", RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Line)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		[UsedImplicitly]
 		private void SegmentFeatureGeometryUpdateAxisAssetRouteGeometriesBiu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
 		{
@@ -165,7 +166,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
 		[AfterInsertUpdateFeatureRuleDef(150, "LrsSegmentFeatureGeometry_UpdateAxisGeometry_AIU",
 			"FeatureRuleDescription_SegmentFeatureGeometry_UpdateAxis", RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Line)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		[UsedImplicitly]
 		private void SegmentFeatureGeometryUpdateAxesGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters)
 		{
@@ -218,7 +219,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 					else
 					{
 						return GeomFactoryExtensionMethods.BuildGeometry(cs.SelectMany(s => s.LineString.ToLineSegments3D())
-							.GetCleanedUp(axisTolerance));
+							.GetCleanedUp(axisTolerance, true));
 					}
 				});
 
@@ -238,7 +239,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
 		[AfterInsertUpdateFeatureRuleDef(151, "LrsSegmentFeatureGeometry_UpdateAssetGeometry_AIU",
 			"FeatureRuleDescription_SegmentFeatureGeometry_UpdateAssetGeometries", RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, "1.00.00")]
-		[RuleFeatureClassType(FeatureClassType.Line)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		[UsedImplicitly]
 		private void SegmentFeatureGeometryUpdateAssetGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters)
 		{
@@ -287,9 +288,9 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 				}
 				// re-calculate the measures on all segments whose underlying geometry have been modified.
 
-				var lrsSettings = LrsSettings.GetInstance(Connection);
+				var lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 				var afterMeasureModifiedBehavior = lrsSettings.AfterMeasureChangedBehavior;
-				if (afterMeasureModifiedBehavior == AfterMeasureChangedBehavior.FixMeasures)
+				if (afterMeasureModifiedBehavior == AfterMeasureChangedBehavior.KeepFollowingMeasures)
 				{
 					// Segments are re-sorted before measures are fixed. Edited segments are
 					// processed from the highest MeasureStart down, so shifting later segments
@@ -385,7 +386,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 				}
 
 				// update the asset geometries for each asset on the axis.
-				UpdateAssets(axisInfo.Axis, newAxis);
+				UpdateAssets(axisInfo.Axis, newAxis, null, null);
 			}
 		}
 

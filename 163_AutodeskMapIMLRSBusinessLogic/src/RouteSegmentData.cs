@@ -6,6 +6,7 @@ using Autodesk.Map.IM.LRS.DataModel;
 using Autodesk.Map.IM.LRS.DataModel.DataAccess;
 using Autodesk.Map.IM.PlaneGeometry;
 using Axis = Autodesk.Map.IM.LRS.DataModel.DataAccess.Axis;
+using Segment = Autodesk.Map.IM.LRS.DataModel.DataAccess.Segment;
 
 namespace Autodesk.Map.IM.LRS.BusinessLogic
 {

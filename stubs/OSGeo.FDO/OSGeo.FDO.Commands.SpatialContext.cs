@@ -14,9 +14,19 @@ namespace OSGeo.FDO.Commands.SpatialContext
         ISpatialContextReader Execute();
     }
 
+    public enum SpatialContextExtentType { SpatialContextExtentType_Static, SpatialContextExtentType_Dynamic }
+
     public partial interface ISpatialContextReader : IDisposable
     {
         bool ReadNext();
+        string GetName();
+        string GetDescription();
+        string GetCoordinateSystem();
+        string GetCoordinateSystemWkt();
+        double GetXYTolerance();
+        double GetZTolerance();
+        SpatialContextExtentType GetExtentType();
+        byte[] GetExtent();
     }
 }
 
@@ -41,8 +51,8 @@ namespace OSGeo.FDO.Providers.SQLite
             command.CommandText = "SELECT name FROM sqlite_master WHERE type = 'table' AND name = 'spatial_ref_sys'";
             bool hasTable = command.ExecuteScalar() != null;
             command.CommandText = hasTable
-                ? "SELECT srid FROM spatial_ref_sys ORDER BY srid" + (ActiveOnly ? " LIMIT 1" : string.Empty)
-                : "SELECT 1 WHERE 0";
+                ? "SELECT srid, sr_name, srtext FROM spatial_ref_sys ORDER BY srid" + (ActiveOnly ? " LIMIT 1" : string.Empty)
+                : "SELECT 1, '', '' WHERE 0";
             try
             {
                 return new Reader(command, command.ExecuteReader());
@@ -66,6 +76,30 @@ namespace OSGeo.FDO.Providers.SQLite
             }
 
             public bool ReadNext() => reader.Read();
+
+            public string GetName() => reader.IsDBNull(1) ? string.Empty : reader.GetString(1);
+
+            public string GetDescription() => string.Empty;
+
+            /// <summary>The name the WKT gives its system (its first quoted text); empty without one.</summary>
+            public string GetCoordinateSystem()
+            {
+                string wkt = GetCoordinateSystemWkt();
+                int start = wkt.IndexOf('"');
+                int end = start < 0 ? -1 : wkt.IndexOf('"', start + 1);
+                return end < 0 ? string.Empty : wkt.Substring(start + 1, end - start - 1);
+            }
+
+            public string GetCoordinateSystemWkt() => reader.IsDBNull(2) ? string.Empty : reader.GetString(2);
+
+            // The file records no tolerances, and its extent follows the data it holds.
+            public double GetXYTolerance() => 0.0;
+
+            public double GetZTolerance() => 0.0;
+
+            public SpatialContextExtentType GetExtentType() => SpatialContextExtentType.SpatialContextExtentType_Dynamic;
+
+            public byte[] GetExtent() => null;
 
             public void Dispose()
             {

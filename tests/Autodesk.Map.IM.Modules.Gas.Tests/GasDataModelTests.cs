@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Provider;
@@ -10,13 +13,14 @@ using Autodesk.Map.IM.Modules.Gas.DataModel.DAL;
 using Autodesk.Map.IM.Modules.Gas.DataModel.DAL.Common;
 using Autodesk.Map.IM.Modules.Gas.DataModel.DAL.Oracle;
 using Autodesk.Map.IM.TbpReader;
+using Autodesk.Map.IM.Update;
 using Xunit;
 
 namespace Autodesk.Map.IM.Modules.Gas.Tests
 {
     /// <summary>
-    /// The gas module's update steps on a document the test makes: the factories are found
-    /// through the module's plug-in file, the label step rewrites label 400's geometry query.
+    /// The gas module's update steps on a document the test makes: the update plug-in and the factories are
+    /// found through the module's plug-in file, the label step rewrites label 400's geometry query.
     /// </summary>
     public class GasDataModelTests : IDisposable
     {
@@ -118,6 +122,26 @@ namespace Autodesk.Map.IM.Modules.Gas.Tests
             step.Init(connection, null, null);
             step.UpdateStructure();
             Assert.Null(connection.LabelDefs[400L]);
+        }
+
+        [Fact]
+        public void TheStructureUpdateFindsTheGasPlugIn_AndItsLabelStepRunsOnTheDocument()
+        {
+            MakeLabelDefTable();
+            Execute("insert into TB_LABEL_DEF (ID, LABEL_ID, NAME, SELECT_STATEMENT, SELECT_STATEMENT_GEOMETRY) values (400, 400, 'GA_LINE', 'select 1', null)");
+            var plugIn = Assert.IsType<GasUpdatePlugIn>(UpdatePlugInHandler.GetUpdatePlugIns(connection, Guid.Empty, null, p => p is GasUpdatePlugIn, e => true).Single());
+            Assert.Same(connection, plugIn.TBConnection);
+            // a module's data model, which the update sorts after the base models
+            Assert.Equal(CategoryType.Extension, plugIn.Category());
+
+            var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(GasUpdatePlugIn)
+                .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
+            Assert.Equal(new[] { "1.0.6", "1.0.7", "1.0.9", "1.0.10", "1.0.16", "2.0.1", "3.0.2" }, steps.Select(v => v.Version.ToString()));
+            var step = steps.OfType<Version10016>().Single();
+            // Init(plugIn) would read the caption prefix from GasDataModel.genx.gz, which no part ships
+            step.Init(plugIn.TBConnection, null, null);
+            step.UpdateStructure();
+            Assert.Equal(GasQuery, connection.LabelDefs[400L].GeomSelectStatement);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml;
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 using Xunit;
 
@@ -35,6 +36,36 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void AnSdfKeyTreatmentSetThroughTheEditorsCommandIsWrittenAndUndone()
+        {
+            // The Sdf panel sets the key treatment on its proxy with a SetPropertyCommand.
+            SdfLoadProcedureProxy proxy = new SdfLoadProcedureProxy(new SdfLoadProcedure());
+            proxy.SourceFilesAdd("/data/parcels.sdf");
+            List<string> changed = new List<string>();
+            proxy.PropertyChanged += (s, e) => changed.Add(((PropertyChangeEventArgs)e).Name + "=" + ((PropertyChangeEventArgs)e).NewValue);
+            SetPropertyCommand command = new SetPropertyCommand(proxy, "SdfKeyTreatment", SdfKeyTreatment.MergeDuplicates, "key treatment");
+            command.Execute();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                proxy.WriteXmlToFile(new SdfSerializer(), file);
+                XmlDocument document = new XmlDocument();
+                document.Load(file);
+                XmlNode sdf = document.SelectSingleNode("/LoadProcedure/SdfLoadProcedure");
+                Assert.NotNull(sdf);
+                Assert.Equal("MergeDuplicates", sdf.SelectSingleNode("SdfKeyTreatment").InnerText);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            command.Undo();
+            Assert.Equal(SdfKeyTreatment.AutogenerateAll, proxy.SdfKeyTreatment);
+            Assert.Equal(new[] { "SdfKeyTreatment=MergeDuplicates", "SdfKeyTreatment=AutogenerateAll" }, changed);
         }
 
         [Fact]

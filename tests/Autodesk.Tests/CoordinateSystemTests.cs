@@ -37,6 +37,15 @@ namespace Autodesk.Tests
         }
 
         [Fact]
+        public void AWktGivesTheCodeOfTheSystemItDefinesAndNoneForASystemTheDictionaryLacks()
+        {
+            string utm = MapCoordinateSystem.ConvertCoordinateSystemCodeToWkt("UTM84-32N");
+
+            Assert.Equal("UTM84-32N", MapCoordinateSystem.ConvertWktToCoordinateSystemCode(utm));
+            Assert.Equal(string.Empty, MapCoordinateSystem.ConvertWktToCoordinateSystemCode(utm.Replace("\"central_meridian\",9", "\"central_meridian\",15")));
+        }
+
+        [Fact]
         public void ArbitrarySystemsConvertOnlyAmongThemselvesByTheirUnits()
         {
             MapCoordinateSystem meters = new MapCoordinateSystem("XY-M");

@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
 			this.panelAll = new System.Windows.Forms.Panel();
 			this.panelContent = new System.Windows.Forms.Panel();
 			this.documentSettingsControl = new Autodesk.Map.IM.Administrator.DocumentSettings.DocumentSettingsControl();
-			this.connectedUsersPanel = new Autodesk.Map.IM.Administrator.DocumentSettings.ConnectedUsersPanel();
+			this.connectedUsersPanel = new Autodesk.Map.IM.Administrator.ConnectedUsersPanel();
 			this.groupBox.SuspendLayout();
 			this.panelAll.SuspendLayout();
 			this.panelContent.SuspendLayout();

@@ -38,6 +38,8 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
     using Version = Autodesk.Map.IM.Data.Version;
     using TabPage = System.Windows.Forms.TabPage;
     using ComboBox = System.Windows.Forms.ComboBox;
+    using Control = System.Windows.Forms.Control;
+    using Point = System.Drawing.Point;
 
     /// <summary>
     /// Class for the document settings form
@@ -272,8 +274,8 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 IEnumerator<DocumentStructureUpdatePlugIn> plugInEnumerator = updatePlugInEnumerator.GetEnumerator();
 
                 listViewModules.Groups.Clear();
-                listViewModules.Groups.Add(new ListViewGroup(CategoryType.DataModel.ToString(), Properties.Resources.Extensions));
-                listViewModules.Groups.Add(new ListViewGroup(CategoryType.Standard.ToString(), Properties.Resources.Modules));
+                listViewModules.Groups.Add(new ListViewGroup(CategoryType.Extension.ToString(), Properties.Resources.Extensions));
+                listViewModules.Groups.Add(new ListViewGroup(CategoryType.Module.ToString(), Properties.Resources.Modules));
                 listViewModules.Groups.Add(new ListViewGroup(listViewKeyCustom, Properties.Resources.ListViewGroup_CustomModulesExtensions));
 
                 while (plugInEnumerator.MoveNext()) {
@@ -575,9 +577,9 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 connection = Document.Connection;
             }
 
-            IEnumerable<DocumentStructureUpdatePlugIn> allAvailableModules = UpdatePlugInHandler.GetUpdatePlugIns(connection, Application.Workspace.ID,
+            IEnumerable<DocumentStructureUpdatePlugIn> allAvailableModules = UpdatePlugInHandler.GetUpdatePlugIns(connection as TBConnection, Application.Workspace.ID,
                 commonNodeHelper, plugIn => plugIn.DataModelCode != null, ex => {
-                    ShowErrorMessage(Properties.Resources.ExceptionTitleLoadModules, null, ex.Message, Properties.Resources.ExceptionTextAnInstanceOfThePlugIn0CannotBeCreatedPleaseCheckThe, ex.PlugIn.FullName);
+                    ShowErrorMessage(Properties.Resources.ExceptionTitleLoadModules, null, ex.Message, Properties.Resources.ExceptionTextAnInstanceOfThePlugIn0CannotBeCreatedPleaseCheckThe, ex.PlugInName);
                     return true;
                 });
 
@@ -631,7 +633,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 // do nothing, simply do not format
             }
 
-            return TaskDialog.Show(this, mainInstruction, title, contentText, buttons, TaskDialogIcons.Undefined, null);
+            return TaskDialog.Show(this, mainInstruction, title, contentText, buttons, TaskDialogIcons.None, null);
         }
 
         [StringFormatMethod("args")]
@@ -664,7 +666,9 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                     into a
                                                                                   where a.updatePlugIn != null
                                                                                   select a.updatePlugIn;
+#if FILE_BASED_XML_PLUGIN_STORE // this version's UpdatePlugInHandler has no store for file-based data models (its XML data models come from XmlBasedMultiStructureUpdatePlugIns)
                 UpdatePlugInHandler.SaveFileBasedXmlStructureUpdatePlugIns(plugInsToSave);
+#endif
 
                 if (Document != null) {
                     EditExistingDocument();
@@ -731,14 +735,14 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 MeasuringUnit unitSetInDocument = Document.Connection.GetUnit(type);
                 MeasuringUnit unitChosen = GetUnit(type);
                 if (unitChosen != unitSetInDocument) {
-                    Document.Connection.UpdateMeasuringUnit(type, unitChosen, ref recalcIM);
+                    Document.Connection.UpdateMeasuringUnit(type, unitChosen, out recalcIM);
 
                     // The area unit has no combo box and follows the length unit; for example a
                     // length change also stores the area unit mapped to it.
                     if (type == MeasuringUnitType.Length) {
                         UnitDefinition areaDef = UnitDefinitions.GetAreaUnitDef(unitChosen);
-                        Document.Connection.UpdateMeasuringUnit(MeasuringUnitType.Area, areaDef.Unit, ref recalcIM);
-                    } else if (type == MeasuringUnitType.Angular) {
+                        Document.Connection.UpdateMeasuringUnit(MeasuringUnitType.Area, areaDef.Unit, out recalcIM);
+                    } else if (type == MeasuringUnitType.Angle) {
                         // The default orientation is stored in the angular unit, so an angular
                         // change converts it with both azimuth origins at pi/2 and rounds to 8
                         // decimals so repeated conversions do not drift.
@@ -773,7 +777,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
                 // NoGeometries with jobs enabled disables jobs; a
                 // JobFeatureClassDisableNotPossibleException is reported and processing continues.
-                if (Document.Connection.IsJobEnabled && jobSettings.FeatureLockingType == FeatureLockingType.NoGeometries) {
+                if (Document.Connection.IsJobEnabled && jobSettings.FeatureLockingType == FeatureLockingType.NotJobEnabled) {
                     //Disable jobs
                     try {
                         using (StatusForm<object> statusForm = new StatusForm<object>(delegate(IStatusDisplay status, object[] parameters) {
@@ -781,7 +785,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         })) {
                             statusForm.ShowDialog();
                         }
-                    } catch (StatusFormException ex) {
+                    } catch (Forms.Desktop.StatusFormException ex) {
                         if (ex.InnerException is JobFeatureClassDisableNotPossibleException) {
                             ShowErrorMessage(Properties.Resources.ExceptionTitleApplyJobSettings, null, null, ex.Message);
                         } else {
@@ -791,7 +795,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
                     jobStateChanged = true;
                 } else {
-                    if (!Document.Connection.IsJobEnabled && (jobSettings.FeatureLockingType == FeatureLockingType.StandardGeometries || jobSettings.FeatureLockingType == FeatureLockingType.Path)) {
+                    if (!Document.Connection.IsJobEnabled && (jobSettings.FeatureLockingType == FeatureLockingType.OptimisticLocking || jobSettings.FeatureLockingType == FeatureLockingType.PessimisticLocking)) {
                         // The perimeter feature class chosen in the panel is read before enabling,
                         // since enabling jobs changes the feature classes.
                         FeatureClass oldPerimeterFc = jobSettings.PerimeterFeatureClass;
@@ -968,7 +972,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         documentSettings.DocumentName = DocumentCaption;
                         documentSettings.UnitSettings.LengthUnit = GetUnit(MeasuringUnitType.Length);
                         documentSettings.UnitSettings.AreaUnit = GetUnit(MeasuringUnitType.Area);
-                        documentSettings.UnitSettings.AngularUnit = GetUnit(MeasuringUnitType.Angular);
+                        documentSettings.UnitSettings.AngularUnit = GetUnit(MeasuringUnitType.Angle);
                         documentSettings.UnitSettings.TemperatureUnit = GetUnit(MeasuringUnitType.Temperature);
                         documentSettings.UnitSettings.MassUnit = GetUnit(MeasuringUnitType.Mass);
                         documentSettings.UnitSettings.MassPerLengthUnit = GetUnit(MeasuringUnitType.MassPerLength);
@@ -977,16 +981,16 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         documentSettings.UnitSettings.ForceUnit = GetUnit(MeasuringUnitType.Force);
                         documentSettings.UnitSettings.ForcePerLengthUnit = GetUnit(MeasuringUnitType.ForcePerLength);
                         documentSettings.UnitSettings.TorqueUnit = GetUnit(MeasuringUnitType.Torque);
-                        documentSettings.UnitSettings.VoltageUnit = GetUnit(MeasuringUnitType.ElectricPotential);
-                        documentSettings.UnitSettings.CurrentUnit = GetUnit(MeasuringUnitType.ElectricCurrent);
-                        documentSettings.UnitSettings.ResistanceUnit = GetUnit(MeasuringUnitType.ElectricResistance);
-                        documentSettings.UnitSettings.ConductivityUnit = GetUnit(MeasuringUnitType.ElectricConductance);
-                        documentSettings.UnitSettings.ResistancePerLengthUnit = GetUnit(MeasuringUnitType.ElectricResistancePerLength);
-                        documentSettings.UnitSettings.PowerUnit = GetUnit(MeasuringUnitType.ElectricPower);
-                        documentSettings.UnitSettings.EnergyUnit = GetUnit(MeasuringUnitType.ElectricEnergy);
-                        documentSettings.UnitSettings.ChargeUnit = GetUnit(MeasuringUnitType.ElectricCharge);
-                        documentSettings.UnitSettings.CapacitanceUnit = GetUnit(MeasuringUnitType.ElectricCapacitance);
-                        documentSettings.UnitSettings.InductanceUnit = GetUnit(MeasuringUnitType.ElectricInductance);
+                        documentSettings.UnitSettings.VoltageUnit = GetUnit(MeasuringUnitType.Voltage);
+                        documentSettings.UnitSettings.CurrentUnit = GetUnit(MeasuringUnitType.Current);
+                        documentSettings.UnitSettings.ResistanceUnit = GetUnit(MeasuringUnitType.Resistance);
+                        documentSettings.UnitSettings.ConductivityUnit = GetUnit(MeasuringUnitType.Conductivity);
+                        documentSettings.UnitSettings.ResistancePerLengthUnit = GetUnit(MeasuringUnitType.ResistancePerLength);
+                        documentSettings.UnitSettings.PowerUnit = GetUnit(MeasuringUnitType.Power);
+                        documentSettings.UnitSettings.EnergyUnit = GetUnit(MeasuringUnitType.Energy);
+                        documentSettings.UnitSettings.ChargeUnit = GetUnit(MeasuringUnitType.Charge);
+                        documentSettings.UnitSettings.CapacitanceUnit = GetUnit(MeasuringUnitType.Capacitance);
+                        documentSettings.UnitSettings.InductanceUnit = GetUnit(MeasuringUnitType.Inductance);
 
                         TBConnectionRequiredData data = new TBConnectionRequiredData(documentSettings, plugins);
 
@@ -1006,7 +1010,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         }
                     }
                 }
-            } catch (StatusFormException ex) {
+            } catch (Forms.Desktop.StatusFormException ex) {
                 ShowErrorMessage(Properties.Resources.ExceptionTitleCreateNewDocument, null, null, ex.InnerException.Message);
             }
 
@@ -1041,7 +1045,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                             // file-based module with an older latest version; otherwise the loaded
                             // module is kept and selected.
                             replacePlugin = plugin is MissingDocumentStructureUpdatePlugIn ||
-                                            (plugin is FileXMLDocumentStructureUpdatePlugIn && plugin.GetLatestVersion() < dataModelInfo.MaxVersion);
+                                            (plugin is FileXMLDocumentStructureUpdatePlugIn && plugin.GetLatestVersion() < (VersionNumber)dataModelInfo.MaxVersion);
                             break;
                         }
                     }
@@ -1382,7 +1386,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
             TBConnectionRequiredData data = (TBConnectionRequiredData)parameters[0];
             ObjectContainer objectContainer = (ObjectContainer)parameters[1];
             FeatureLockingType featureLockingType = (FeatureLockingType)parameters[2];
-            bool jobCreation = featureLockingType == FeatureLockingType.StandardGeometries || featureLockingType == FeatureLockingType.Path;
+            bool jobCreation = featureLockingType == FeatureLockingType.OptimisticLocking || featureLockingType == FeatureLockingType.PessimisticLocking;
 
             // Status steps: user creation, opening, modules and job enabling; the job step gets no
             // weight when jobs are not created.
@@ -1394,9 +1398,9 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 using (TBConnection connection = new TBConnection(connectionIdentifier, DbaConnection)) {
                     // If the document user cannot be created, the partly created system user is
                     // deleted before reporting the error.
-                    if (!dataModelHandler.CreateDocumentUser(DbaConnection, connectionIdentifier, data.DocumentSettings, status)) {
+                    if (!dataModelHandler.CreateDocumentUser(DbaConnection, connectionIdentifier, data.DocumentSettings, status, null)) {
                         string internalErrorMessage = null;
-                        dataModelHandler.DeleteSystemUser(DbaConnection!, connectionIdentifier, status, ref internalErrorMessage);
+                        dataModelHandler.DeleteSystemUser(DbaConnection!, connectionIdentifier, status, out internalErrorMessage);
                         objectContainer.O = Properties.Resources.CreateDocumentError;
                         return;
                     }
@@ -1458,7 +1462,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                     }
 
                     // Each module is added starting from version 0.0.0.
-                    updatePlugIn.AddDataModelCodeInformation(new VersionNumber(0, 0, 0), null);
+                    updatePlugIn.AddDataModelCodeInformation(new VersionNumber(0, 0, 0), (string)null);
                 }
             }
         }
@@ -1630,12 +1634,10 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         MeasuringUnit lengthUnit = GetUnit(MeasuringUnitType.Length);
                         return UnitDefinitions.GetAreaUnitDef(lengthUnit).Unit;
                     }
-                    case MeasuringUnitType.ElectricConductance: {
-                        switch (GetUnit(MeasuringUnitType.ElectricResistance)) {
-                            case MeasuringUnit.MicroOhm:
-                                return MeasuringUnit.MicroSiemens;
-                            case MeasuringUnit.MilliOhm:
-                                return MeasuringUnit.MilliSiemens;
+                    case MeasuringUnitType.Conductivity: {
+                        switch (GetUnit(MeasuringUnitType.Resistance)) {
+                            case MeasuringUnit.Milliohm:
+                                return MeasuringUnit.Millisiemens;
                             case MeasuringUnit.Ohm:
                                 return MeasuringUnit.Siemens;
                         }
@@ -1670,10 +1672,9 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                         }
                         break;
                     }
-                    case MeasuringUnitType.ElectricConductance: {
-                        switch (GetUnit(MeasuringUnitType.ElectricResistance)) {
-                            case MeasuringUnit.MicroOhm:
-                            case MeasuringUnit.MilliOhm:
+                    case MeasuringUnitType.Conductivity: {
+                        switch (GetUnit(MeasuringUnitType.Resistance)) {
+                            case MeasuringUnit.Milliohm:
                             case MeasuringUnit.Ohm:
                                 throw new ArgumentOutOfRangeException("type");
                         }
@@ -1703,30 +1704,30 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
             ComboBox cb;
             switch (type) {
-                case MeasuringUnitType.Angular:
+                case MeasuringUnitType.Angle:
                     cb = cbAngularUnit;
-                    defaultUnit = MeasuringUnit.DecimalDegrees;
+                    defaultUnit = MeasuringUnit.DegreeCounterClockwise;
                     break;
                 case MeasuringUnitType.Area:
                     cb = null;
                     break;
-                case MeasuringUnitType.ElectricCapacitance:
+                case MeasuringUnitType.Capacitance:
                     cb = cbCapacitanceUnit;
                     break;
-                case MeasuringUnitType.ElectricCharge:
+                case MeasuringUnitType.Charge:
                     cb = cbChargeUnit;
                     break;
-                case MeasuringUnitType.ElectricConductance:
+                case MeasuringUnitType.Conductivity:
                     cb = null;
                     break;
-                case MeasuringUnitType.ElectricCurrent:
+                case MeasuringUnitType.Current:
                     cb = cbCurrentUnit;
                     break;
-                case MeasuringUnitType.ElectricEnergy:
+                case MeasuringUnitType.Energy:
                     cb = cbEnergyUnit;
-                    defaultUnit = MeasuringUnit.GigawattHour;
+                    defaultUnit = MeasuringUnit.Gigawatthour;
                     break;
-                case MeasuringUnitType.ElectricInductance:
+                case MeasuringUnitType.Inductance:
                     cb = cbInductanceUnit;
                     break;
                 case MeasuringUnitType.Length:
@@ -1735,26 +1736,27 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 case MeasuringUnitType.Mass:
                     cb = cbMassUnit;
                     break;
-                case MeasuringUnitType.ElectricPower:
+                case MeasuringUnitType.Power:
                     cb = cbPowerUnit;
                     break;
                 case MeasuringUnitType.Pressure:
                     cb = cbPressureUnit;
                     break;
-                case MeasuringUnitType.ElectricResistance:
+                case MeasuringUnitType.Resistance:
                     cb = cbResistanceUnit;
                     break;
                 case MeasuringUnitType.Temperature:
                     cb = cbTemperatureUnit;
-                    defaultUnit = MeasuringUnit.DegreesCelsius;
+                    defaultUnit = MeasuringUnit.Celsius;
                     break;
                 case MeasuringUnitType.Time:
                     cb = null;
                     break;
-                case MeasuringUnitType.WorkingLength:
+                // the unknown unit (this version lists it among the unit definitions) has no box
+                case MeasuringUnitType.Unknown:
                     cb = null;
                     break;
-                case MeasuringUnitType.ElectricPotential:
+                case MeasuringUnitType.Voltage:
                     cb = cbPotentialUnit;
                     break;
                 case MeasuringUnitType.Volume:
@@ -1763,7 +1765,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
                 case MeasuringUnitType.Force:
                     cb = this.cbForceUnit;
                     break;
-                case MeasuringUnitType.ElectricResistancePerLength:
+                case MeasuringUnitType.ResistancePerLength:
                     cb = this.cbResistancePerLengthUnit;
                     break;
                 case MeasuringUnitType.ForcePerLength:

@@ -27,6 +27,9 @@ using Application = Autodesk.Map.IM.Forms.Application;
 
 namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 	using Autodesk.Map.IM.Collections.Generic;
+	using Autodesk.Map.IM.Administrator.JobAdministration;
+	using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
+	using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 	public class JobSettingsPanel : UserControl
 	{
@@ -77,12 +80,12 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 			get {
 				if (cbxEnableJobs.Checked) {
 					if (rbOptimisticLocking.Checked) {
-						return FeatureLockingType.Optimistic;
+						return FeatureLockingType.OptimisticLocking;
 					} else {
-						return FeatureLockingType.Pessimistic;
+						return FeatureLockingType.PessimisticLocking;
 					}
 				} else {
-					return FeatureLockingType.None;
+					return FeatureLockingType.NotJobEnabled;
 				}
 			}
 		}
@@ -215,7 +218,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 			this.document = document;
 			this.documentExists = documentExists;
 			if (this.documentExists) {
-				UnitDefinition unitDef = UnitDefinitions.UnitDef(Connection.GetUnit(MeasuringUnitType.Linear));
+				UnitDefinition unitDef = UnitDefinitions.UnitDef(Connection.GetUnit(MeasuringUnitType.Length));
                 lblUnit.Text = string.Format(Resources.jobEnablingUnitText, unitDef.DefaultSymbol);
 
                 // Metadata reloads rebuild the maps and refresh the controls.
@@ -335,7 +338,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 								// The repair runs as a background job behind a modal status
 								// dialog. A false result only sets a flag, which is shown after
 								// the dialog closes.
-								BackgroundJob<object> job = new BackgroundJob<object>(delegate(IStatusDisplay status, object[] parameters) 
+								Forms.Desktop.BackgroundJob<object> job = new Forms.Desktop.BackgroundJob<object>(delegate(IStatusDisplay status, object[] parameters) 
                                 {
 									if (!Connection.TryRepairJobConfiguration(status)) {
 										showMessage = true;
@@ -344,7 +347,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 								using (StatusForm<object> repairStatus = new StatusForm<object>(job)) {
 									repairStatus.ShowDialog(this);
 								}
-							} catch (StatusFormException exception) {
+							} catch (Forms.Desktop.StatusFormException exception) {
 								// Only an IndustryModelException wrapped by the status form is
 								// reported as a failed repair; anything else goes to the outer
 								// handler.
@@ -374,11 +377,11 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 				// the application; the dialog appears only if that handling declines.
 				if (document != null) {
 					if (!ex.HandleException(document, ProductInfo.CurrentProductName)) {
-						Dialog.ShowExceptionDialog(this, ex, false, true);
+						ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false, true);
 					}
 				} else {
 					if (!ex.HandleException(application, ProductInfo.CurrentProductName)) {
-						Dialog.ShowExceptionDialog(this, ex, false, true);
+						ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false, true);
 					}
 				}
 			}
@@ -620,7 +623,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
 			// create perimeter buffer column;
 			DataGridViewTextBoxColumn perimeterBufferColumn = new DataGridViewTextBoxColumn();
-			UnitDefinition unitDef = UnitDefinitions.UnitDef(Connection.GetUnit(MeasuringUnitType.Linear));
+			UnitDefinition unitDef = UnitDefinitions.UnitDef(Connection.GetUnit(MeasuringUnitType.Length));
             perimeterBufferColumn.HeaderText = string.Format(Resources.JobSettingsPanelPerimBuffer, unitDef.DefaultSymbol);
 			perimeterBufferColumn.Name = GRID_COL_PERIM_BUFFER;
 			dataGridPerimeterSettings.Columns.Add(perimeterBufferColumn);
@@ -859,7 +862,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 				// JobCanBeLocked keeps the stored value so SaveJobLockStatus writes only on
 				// change. The setting is read only when jobs are enabled in the database and the
 				// box is checked.
-				cbxLockJobs.Checked = JobCanBeLocked = Connection.GetSettings().ReadBoolean("TOPOBASE.JOBS.OPTIONS", "JOB_LOCKING_ENABLED", Dependency.Document);
+				cbxLockJobs.Checked = JobCanBeLocked = Connection.GetSettings().ReadBoolean("TOPOBASE.JOBS.OPTIONS", "JOB_LOCKING_ENABLED", Dependency.AllUsers);
 
 
 			} else {
@@ -877,7 +880,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 
 					// JobClearHistory plays the same role for SaveJobClearHistoryStatus; the
 					// stored value defaults to false.
-					cbxClearHistory.Checked = JobClearHistory = ((SettingsBase) Connection.GetSettings()).ReadBoolean("TOPOBASE.JOBS.OPTIONS", "JOB_CLEAR_LIVE_HISTORY", Dependency.Document, false);
+					cbxClearHistory.Checked = JobClearHistory = ((SettingsBase) Connection.GetSettings()).ReadBoolean("TOPOBASE.JOBS.OPTIONS", "JOB_CLEAR_LIVE_HISTORY", Dependency.AllUsers, false);
 
 
 				} else {
@@ -920,8 +923,8 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 						enableJobsErrorProvider.SetError(cbxEnableJobs, jobDisablePossibleReason);
 					}
 
-					rbOptimisticLocking.Checked = document.Connection.DefaultFeatureLockingType == FeatureLockingType.Optimistic;
-					rbPessimisticLocking.Checked = document.Connection.DefaultFeatureLockingType == FeatureLockingType.Pessimistic;
+					rbOptimisticLocking.Checked = document.Connection.DefaultFeatureLockingType == FeatureLockingType.OptimisticLocking;
+					rbPessimisticLocking.Checked = document.Connection.DefaultFeatureLockingType == FeatureLockingType.PessimisticLocking;
 				} else {
 					String diabledReason = null;
 					if (Connection.Identifier.DatabaseType == "Oracle") {
@@ -1037,7 +1040,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 		/// </summary>
 		public void SaveJobLockStatus() {
 			if (JobCanBeLocked != cbxLockJobs.Checked) {
-				((SettingsBase) Connection.GetSettings()).Write("TOPOBASE.JOBS.OPTIONS", "JOB_LOCKING_ENABLED", Dependency.Document, cbxLockJobs.Checked);
+				((SettingsBase) Connection.GetSettings()).Write("TOPOBASE.JOBS.OPTIONS", "JOB_LOCKING_ENABLED", Dependency.AllUsers, cbxLockJobs.Checked);
                 JobCanBeLocked = cbxLockJobs.Checked;
 			}
 		}
@@ -1047,7 +1050,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 		/// </summary>
 		internal void SaveJobClearHistoryStatus() {
 			if (JobClearHistory != cbxClearHistory.Checked) {
-				((SettingsBase) Connection.GetSettings()).Write("TOPOBASE.JOBS.OPTIONS", "JOB_CLEAR_LIVE_HISTORY", Dependency.Document, cbxClearHistory.Checked);
+				((SettingsBase) Connection.GetSettings()).Write("TOPOBASE.JOBS.OPTIONS", "JOB_CLEAR_LIVE_HISTORY", Dependency.AllUsers, cbxClearHistory.Checked);
 				JobClearHistory = cbxClearHistory.Checked;
 			}
 		}

@@ -30,6 +30,9 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
 
         #endregion
 
+        // Properties used both when the document user is created and when it is edited.
+        private const ConnectionProperty.Usage CreateOrUpdate = ConnectionProperty.Usage.CreateUser | ConnectionProperty.Usage.EditUser;
+
         public EventHandler<EventArgs> DataModified;
         private ConnectionIdentifier connectionIdentifier;
         private DynamicValidationBaseNotifyWrapper connectionIdentifierWrapper;
@@ -99,7 +102,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                 // Only properties that are not server identifiers and that carry both
                 // CreateOrUpdate flags get fields.
                 if (!connectionProperty.Attributes.ServerIdentificator &&
-                        (connectionProperty.Attributes.PropertyUsage & PropertyUsage.CreateOrUpdate) == PropertyUsage.CreateOrUpdate)
+                        (connectionProperty.Attributes.PropertyUsage & CreateOrUpdate) == CreateOrUpdate)
                 {
                     Label caption = null;
                     Control control = CreateControlForConnectionProperty(connectionIdentifierWrapper, connectionProperty, 
@@ -130,7 +133,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                         controlCounter++;
                         AddControl2ContentTable(repeatControl, controlCounter, !(repeatLabel is null));
 
-                        if ((connectionProperty.Attributes.PropertyUsage & PropertyUsage.CreateOrUpdate) != PropertyUsage.CreateOrUpdate)
+                        if ((connectionProperty.Attributes.PropertyUsage & CreateOrUpdate) != CreateOrUpdate)
                         {
                             control.Enabled = false;
 
@@ -384,7 +387,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                         TaskDialog.Show(
                             this,
                             documentNameWrapper.Error,
-                            Autodesk.Map.IM.Config.ProductInfo.CurrentProductName);
+                            Autodesk.Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.Ok, TaskDialogIcons.Error, null);
                     }
                 }
                 return false;
@@ -399,7 +402,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                         TaskDialog.Show(
                             this,
                             connectionIdentifierWrapper.Error,
-                            Autodesk.Map.IM.Config.ProductInfo.CurrentProductName);
+                            Autodesk.Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.Ok, TaskDialogIcons.Error, null);
 
                     }
                 }
@@ -524,7 +527,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
 
             switch (connectionProperty.Attributes.GuiRepresentation)
             {
-                case ConnectionProperty.UiType.Normal:
+                case ConnectionProperty.UiType.TextBox:
 
                     caption = CreateLabelOnDemand(labelText);
 
@@ -547,7 +550,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                     control = textBox;
                     break;
 
-                case ConnectionProperty.UiType.Password:
+                case ConnectionProperty.UiType.PasswordTextBox:
 
                     caption = CreateLabelOnDemand(labelText);
 
@@ -567,7 +570,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                     control = passwordBox;
                     break;
 
-                case ConnectionProperty.UiType.Filename:
+                case ConnectionProperty.UiType.OpenFileDialog:
 
                     caption = CreateLabelOnDemand(labelText);
 
@@ -575,8 +578,8 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                     filenameBox.Text = connectionProperty.Value;
                     if (!isConfirmation)//avoid double binding
                     { 
-                        filenameBox.DataBindings.Add(new Forms.ControlBinding(nameof(Forms.Control.Text), wrapper, 
-                        connectionProperty.Name, Forms.FormsDataSourceUpdateMode.OnValidation, null));
+                        filenameBox.Desktop.DataBindings.Add(new Binding(nameof(Forms.Control.Text), wrapper, 
+                        connectionProperty.Name, false, DataSourceUpdateMode.OnValidation));
                     }
                     filenameBox.Mode = Forms.FileTextBox.FileTextBoxMode.Open;
                     // The path can only be chosen through the file dialog, not typed.
@@ -602,7 +605,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                     control = filenameBox.Desktop;
                     break;
 
-                case ConnectionProperty.UiType.Boolean:
+                case ConnectionProperty.UiType.CheckBox:
                     //no label on demand!
                     var checkBox = new CheckBox();
                     checkBox.Text = labelText;

@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
         /// </summary>
         protected override Response? FixedResponse
         {
-            get { return Response.OK; }
+            get { return Response.ShowMessageBox; }
         }
 
 

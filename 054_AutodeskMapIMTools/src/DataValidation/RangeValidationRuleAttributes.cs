@@ -80,6 +80,19 @@ namespace Autodesk.Map.IM.Tools.DataValidation
 	}
 
 	/// <summary>
+	/// The value must be set (not <see langword="null" />).
+	/// </summary>
+	[Serializable]
+	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+	public sealed class RequiredObjectValidationRuleAttribute : DelegateCreatorValidationRuleAttribute
+	{
+		protected override Action<object, CustomValidationEventArgs> CreateValidationDelegate(PropertyDescriptor propertyDescriptor, ResourceManager resourceManager)
+		{
+			return (s, e) => e.IsValid = e.TargetValue != null;
+		}
+	}
+
+	/// <summary>
 	/// The value must be a long other than <see cref="InitialValue"/>, the value that stands for
 	/// "nothing chosen yet".
 	/// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 
-using Autodesk.MisaLor.Studio.UI.Internal;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.MisaLor.Studio.Site.Comm;

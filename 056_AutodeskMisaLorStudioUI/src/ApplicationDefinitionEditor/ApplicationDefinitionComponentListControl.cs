@@ -8,7 +8,8 @@ using System.Text;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.MisaLor.Studio.UI.Command;
-using ApplicationDefinitionCommands=Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.Commands;
+using CollectionChangeType = Autodesk.Gis.ObjectModels.ApplicationDefinition.CollectionChangeType;
+using ApplicationDefinitionCommands=Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.ApplicationDefinitionCommands;
 
 using Autodesk.MisaLor.Studio.Site.Comm;
 
@@ -573,10 +574,9 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor {
                 UpdateControls();
                 int index = -1;
                 switch (e.ChangeType) {
-                    case CollectionChangeType.Added:
+                    case CollectionChangeType.Add:
                     case CollectionChangeType.Move:
-                    case CollectionChangeType.ReplaceAll:
-                    case CollectionChangeType.Sort:
+                    case CollectionChangeType.Replace:
                         index = e.NewIndex;
                         break;
                     case CollectionChangeType.Remove:
@@ -589,10 +589,9 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor {
                 UpdateControls();
                 int index = -1;
                 switch (e.ChangeType) {
-                    case CollectionChangeType.Added:
+                    case CollectionChangeType.Add:
                     case CollectionChangeType.Move:
-                    case CollectionChangeType.ReplaceAll:
-                    case CollectionChangeType.Sort:
+                    case CollectionChangeType.Replace:
                         index = e.NewIndex;
                         break;
                     case CollectionChangeType.Remove:
@@ -809,14 +808,14 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor {
                         }
                     }
                     if (widgetsToRemove.Count > 0) {
-                        handler.AddCommand(new Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.Commands.RemoveItemsCommand(widgetSet.Widgets, widgetsToRemove.ToArray(), LocalizedStrings.GetString("ApplicationDefinition.RemoveComponents")));
+                        handler.AddCommand(new Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.ApplicationDefinitionCommands.RemoveItemsCommand(widgetSet.Widgets, widgetsToRemove.ToArray(), LocalizedStrings.GetString("ApplicationDefinition.RemoveComponents")));
                     }
                     if (containersToRemove.Count > 0) {
                         try {
                             if (widgetsToRemove.Count > 0) {
                                 handler.StartCompositeCommand(LocalizedStrings.GetString("ApplicationDefinition.RemoveComponents"));
                             }
-                            handler.AddCommand(new Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.Commands.RemoveItemsCommand(widgetSet.Containers, containersToRemove.ToArray(), LocalizedStrings.GetString("ApplicationDefinition.RemoveComponents")));
+                            handler.AddCommand(new Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.ApplicationDefinitionCommands.RemoveItemsCommand(widgetSet.Containers, containersToRemove.ToArray(), LocalizedStrings.GetString("ApplicationDefinition.RemoveComponents")));
                         } finally {
                             if (handler.BuildingCompositeCommand) {
                                 handler.EndCompositeCommand();

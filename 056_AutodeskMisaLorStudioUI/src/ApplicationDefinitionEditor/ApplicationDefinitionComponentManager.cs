@@ -8,7 +8,6 @@ using OSGeo.FDO.Geometry;
 using OSGeo.FDO.Connections;
 using OSGeo.FDO.Commands.Schema;
 using OSGeo.FDO.Commands.DataStore;
-using API = Autodesk.MisaLor.Studio.Fdo.API;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.Comm;
 
@@ -87,7 +86,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             // SelectionChanged, which loads the item into the properties panel.
             UpdateControls(false);
             // If an item was added, select it in the list
-            if (e.ChangeType == CollectionChangeType.AddItem)
+            if (e.ChangeType == CollectionChangeType.Add)
             {
                 ApplicationDefinitionComponent comp = e.AffectedObject as ApplicationDefinitionComponent;
                 if (null != comp)

@@ -210,7 +210,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             // A newly added pair becomes the selection, so an Add shows its row. Other changes
             // keep the current selection.
             ApplicationDefinitionParameterPair pairToSelect = null;
-            if (e.ChangeType == Autodesk.Gis.ObjectModels.ApplicationDefinition.CollectionChangeType.ItemAdded &&
+            if (e.ChangeType == Autodesk.Gis.ObjectModels.ApplicationDefinition.CollectionChangeType.Add &&
                 e.AffectedObject is ApplicationDefinitionParameterPair)
             {
                 pairToSelect = e.AffectedObject as ApplicationDefinitionParameterPair;

@@ -256,7 +256,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 		private void InitializeComponent()
 		{
          this.components = new System.ComponentModel.Container();
-         System.Resources.ComponentResourceManager resources = new System.Resources.ComponentResourceManager(typeof(ApplicationDefinitionNumberParamEditor));
+         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ApplicationDefinitionNumberParamEditor));
          this.label = new System.Windows.Forms.Label();
          this.textBox = new System.Windows.Forms.TextBox();
          this.toolTip = new System.Windows.Forms.ToolTip(this.components);

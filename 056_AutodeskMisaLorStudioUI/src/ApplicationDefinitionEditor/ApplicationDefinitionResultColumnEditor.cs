@@ -73,6 +73,12 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             set { properties = value ?? new ArrayList(); }
         }
 
+        /// <summary>The result column shown in a grid row, or null for a row with none.</summary>
+        public ApplicationDefinitionResultColumn GetResultColumn(int rowNum)
+        {
+            return resultColumns == null ? null : resultColumns.GetResultColumn(rowNum);
+        }
+
         private void Columns_CollectionChanged(object sender, ApplicationDefinitionObjectCollectionChangeEventArgs e)
         {
             FillTable();

@@ -3,7 +3,7 @@ using System.Text;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.MisaLor.Studio.Site.Comm;
-using Autodesk.MisaLor.Studio.UI.ApplicationDefinitionCommands;
+using static Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.ApplicationDefinitionCommands;
 
 namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 {

@@ -5,9 +5,9 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using System.Text;
-using OSGeo.MisaLor.Foundation;
 using Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor;
 using Autodesk.MisaLor.Studio.UI.Command;
+using CollectionChangeType = Autodesk.Gis.ObjectModels.ApplicationDefinition.CollectionChangeType;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.ImageEngine;
@@ -723,7 +723,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
                 switch (e.ChangeType)
                 {
-                    case CollectionChangeType.Removal:
+                    case CollectionChangeType.Remove:
                         // After a removal the previous sibling is selected. Example: removing
                         // index 3 selects index 2. Removing index 0 selects whatever now sits at
                         // index 0.
@@ -734,13 +734,13 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                         }
 
                         break;
-                    case CollectionChangeType.ItemsMoved:
+                    case CollectionChangeType.MoveMultiple:
                         // A move keeps the current selection, because a null selection makes
                         // UpdateControls reselect the current node's item.
                         indexToSelect = -1; 
                         break;
-                    case CollectionChangeType.Insertion:
-                    case CollectionChangeType.InsertionRange:
+                    case CollectionChangeType.Insert:
+                    case CollectionChangeType.InsertMultiple:
                         // Inserted objects arrive as an array and all of them become selected.
                         // Entries that are not UI items turn into null and match no node.
                         if (e.AffectedObject != null)

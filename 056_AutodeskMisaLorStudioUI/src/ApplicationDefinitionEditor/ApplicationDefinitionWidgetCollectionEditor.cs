@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.ApplicationDefinitionCommands;
+using static Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor.ApplicationDefinitionCommands;
 
 namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 {

@@ -6,10 +6,8 @@ using FdoConnection = OSGeo.FDO.Connections.IConnection;
 
 using Autodesk.MisaLor.Studio.UI;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.Controller;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Site;
-using TaskService = Autodesk.MisaLor.Studio.Site.TaskService;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.Fdo;
 
@@ -370,7 +368,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.PropertyModified:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     NameValuePair nameValuePair = arg.Data as NameValuePair;
                     switch (nameValuePair.Name)
                     {

@@ -120,14 +120,14 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.textBoxServer = new System.Windows.Forms.TextBox();
             this.labelInstance = new System.Windows.Forms.Label();
             this.textBoxInstance = new System.Windows.Forms.TextBox();
-            this.credentialsControl1 = new Autodesk.MisaLor.Studio.UI.CredentialsControl();
-            this.contextControl1 = new Autodesk.MisaLor.Studio.UI.ContextControl();
-            this.testConnectionControl1 = new Autodesk.MisaLor.Studio.UI.TestConnectionControl();
+            this.credentialsControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.CredentialsControl();
+            this.contextControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.ContextControl();
+            this.testConnectionControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.TestConnectionControl();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
-            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.SpatialContextCoordSysControl_old();
+            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.SpatialContextCoordSysControl_old();
             this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-            this.joinControl = new Autodesk.MisaLor.Studio.UI.JoinControl_old();
+            this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl_old();
             this.collapsiblePanelConfigure.SuspendLayout();
             this.collapsiblePanelJoin.SuspendLayout();
             this.SuspendLayout();
@@ -297,8 +297,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
 			switch (arg.ChangeType)
 			{
-				case FeatureSourceEventArgs.ChangeTypeEnum.NameValueChanged:
-					// A NameValueChanged event is expected to carry a NameValuePair; any other
+				case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
+					// A ParameterUpdated event is expected to carry a NameValuePair; any other
 					// payload makes item null and the switch throws.
 					NameValuePair item = arg.Data as NameValuePair;
 					switch (item.Name)

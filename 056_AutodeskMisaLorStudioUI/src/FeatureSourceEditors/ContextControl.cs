@@ -272,10 +272,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 // No hint text is substituted here, so an empty long transaction leaves the box
                 // empty.
-                case FeatureSourceEventArgs.ChangeTypeEnum.LongTransactionChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceLongTransaction:
                     textBoxLongTransaction.Text = customEditorBase.GetLongTransactionText(featureSource.LongTransaction);
                     break;
-                case FeatureSourceEventArgs.ChangeTypeEnum.PropertySet:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     NameValuePair item = arg.Data as NameValuePair;
                     // Setting the text raises TextChanged, then DataStoreChanged, which lets the
                     // owning editor refresh its enabled states.

@@ -20,6 +20,19 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
     [ToolboxItem(false)]
     public class CustomEditorBase : System.Windows.Forms.UserControl
     {
+        /// <summary>Connection values that the server replaces with the studio login's credentials.</summary>
+        public const string LoginUSERNAME = "%MG_LOGIN_USERNAME%";
+        public const string LoginPASSWORD = "%MG_LOGIN_PASSWORD%";
+        /// <summary>Connection values that the server replaces with the credentials stored with the resource (MG_USER_CREDENTIALS).</summary>
+        public const string UserUSERNAME = "%MG_USERNAME%";
+        public const string UserPASSWORD = "%MG_PASSWORD%";
+        /// <summary>Folder of the resource's own data files, as the feature source documents write it.</summary>
+        public const string DATAFILEPATH = "%MG_DATA_FILE_PATH%";
+        /// <summary>Names of the properties that the editors set through SetPropertyCommand.</summary>
+        public const string USERNAME_DATA_PROPERTY = "Username";
+        public const string PASSWORD_DATA_PROPERTY = "Password";
+        public const string LONGTRANSACTION = "LongTransaction";
+
         private readonly FeatureSourceEditor featureSourceEditor;
         private bool registered;
         private bool ignoreModelEvents;
@@ -108,7 +121,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             return CreateConnectionString(GetDataStorePropertyName());
         }
 
-        private string CreateConnectionString(string leaveOut)
+        /// <summary>
+        /// The connection string without the named property (for asking the server for that property's values).
+        /// </summary>
+        protected string CreateConnectionString(string leaveOut)
         {
             StringBuilder connection = new StringBuilder();
             foreach (NameValuePair parameter in FeatureSource.GetParameters())

@@ -12,7 +12,6 @@ using System.IO;
 
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.UI.SpatialContextUI;
 using FeatureClass = Autodesk.MisaLor.Studio.Feature.FeatureClass;
 using Autodesk.MisaLor.Studio.Fdo;
 

@@ -12,11 +12,9 @@ using Autodesk.MisaLor.Studio.SpatialContextUI;
 
 using Autodesk.MisaLor.Studio.UI.Command;
 using System.Data;
-using Autodesk.MisaLor.Studio.MdfModel.Services;
 using Autodesk.MisaLor.Studio.Feature.Xml;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Site.ResourceIdentifiers;
 
 
 namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
@@ -156,7 +154,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 }
             }
 
-            NameValuePair[] v = FeatureSource.GetParameters();
+            NameValuePair[] v = FeatureSource.GetParameters().ToArray();
             foreach (NameValuePair p in v)
             {
                 string localizeName = "";

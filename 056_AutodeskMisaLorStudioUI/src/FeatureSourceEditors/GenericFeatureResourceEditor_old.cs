@@ -12,7 +12,6 @@ using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Feature.Xml;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Site.Data;
 
 namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 {

@@ -9,7 +9,6 @@ using Autodesk.MisaLor.Studio.UI;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Site;
-using TaskService = Autodesk.MisaLor.Studio.Site.TaskService;
 using Autodesk.MisaLor.Studio.Site.Comm;
 using Autodesk.MisaLor.Studio.Fdo;
 

@@ -11,6 +11,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
     using Autodesk.MisaLor.Studio.Fdo;
     using Autodesk.MisaLor.Studio.Feature;
     using Autodesk.MisaLor.Studio.Site;
+    using Autodesk.MisaLor.Studio.Site.UI;
 
     [ToolboxItem(false)]
     public class JoinControlTree : System.Windows.Forms.UserControl

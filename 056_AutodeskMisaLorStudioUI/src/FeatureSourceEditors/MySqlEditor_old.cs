@@ -251,7 +251,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.Property:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         NameValuePair pair = arg.Data as NameValuePair;
                         // pair is dereferenced without a check, so Property changes must carry a
                         // NameValuePair. Only SERVICE is copied back; the other known names and

@@ -1704,7 +1704,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 this.textBoxConnectionString.Text = FeatureSource[CONNECTIONSTRING];
 
                 dataFilesEditControl1.DataFilesBuffer = FeatureSourceData.DataFiles;
-                FeatureSourceData.DataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBufferChanged(DataFiles_ContentChanged);
+                FeatureSourceData.DataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBuffer.DataFilesBufferChanged(DataFiles_ContentChanged);
 
                 // Note: The remaining controls are set in UpdateUI() depending on the connection type
                 credentialsControl1.PopulateControls();

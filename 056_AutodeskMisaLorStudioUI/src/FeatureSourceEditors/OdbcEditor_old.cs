@@ -932,7 +932,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             dataFilesEditControl1.DataFilesBuffer = FeatureSourceData.DataFiles;
             // The handler is attached on every call. When this runs again after a connection
             // change, another subscription is added.
-            FeatureSourceData.DataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBufferChanged(DataFiles_ContentChanged);
+            FeatureSourceData.DataFiles.ContentChanged += new Autodesk.MisaLor.Studio.Feature.DataFilesBuffer.DataFilesBufferChanged(DataFiles_ContentChanged);
 
             // Populate the credentials control.
             credentialsControl1.PopulateControls();

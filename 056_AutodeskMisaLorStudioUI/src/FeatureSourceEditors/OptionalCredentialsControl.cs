@@ -198,10 +198,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         /// <param name="arg"></param>
         private void FeatureSource_FeatureSourceChanged(object source, FeatureSourceEventArgs arg)
         {
-            // Only a revert refreshes the check box. Other change types are ignored here.
+            // Only a connection parameter change (the credentials are parameters) refreshes the check box.
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceReverted:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     UpdateUI();
                     break;
             }

@@ -305,7 +305,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.ConnectionPropertyChanged:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         NameValuePair nvp = arg.Data as NameValuePair;
 
                         switch (nvp.Name)

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.Site.UI.Tree;
 using static Autodesk.MisaLor.Studio.Site.UI.SiteExplorer;
 using TreeNode = System.Windows.Forms.TreeNode;
 using ComboBox = System.Windows.Forms.ComboBox;

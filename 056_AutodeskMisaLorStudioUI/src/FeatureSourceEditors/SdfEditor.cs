@@ -49,12 +49,12 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SdfEditor));
             this.collapsiblePanelFeatureSource = new CollapsiblePanel();
             this.labelDataFiles = new System.Windows.Forms.Label();
-            this.dataFilesEditControl = new Autodesk.MisaLor.Studio.UI.DataFilesEditControl();
+            this.dataFilesEditControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.DataFilesEditControl();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-            this.joinControl = new Autodesk.MisaLor.Studio.UI.JoinControl();
+            this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl();
             this.collapsiblePanelCoordSysOverride = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.SpatialContextCoordSysControl();
+            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.SpatialContextCoordSysControl();
             this.collapsiblePanelFeatureSource.SuspendLayout();
             this.collapsiblePanelJoin.SuspendLayout();
             this.collapsiblePanelCoordSysOverride.SuspendLayout();

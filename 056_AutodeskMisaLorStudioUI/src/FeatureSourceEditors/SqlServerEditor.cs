@@ -129,9 +129,9 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.collapsiblePanelConfigure = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.collapsiblePanelJoin = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-            this.joinControl = new Autodesk.MisaLor.Studio.UI.JoinControl();
+            this.joinControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.JoinControl();
             this.collapsiblePanelCoordSysOverride = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
-            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.SpatialContextCoordSysControl();
+            this.spatialContextCoordSysControl1 = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.SpatialContextCoordSysControl();
             this.collapsiblePanelConfigure.SuspendLayout();
             this.collapsiblePanelJoin.SuspendLayout();
             this.collapsiblePanelCoordSysOverride.SuspendLayout();
@@ -281,7 +281,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.PropertySet:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         NameValuePair item = arg.Data as NameValuePair;
                         switch (item.Name)
                         {

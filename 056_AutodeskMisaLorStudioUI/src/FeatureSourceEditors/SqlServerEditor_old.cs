@@ -237,7 +237,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 FeatureSourceEventArgs.ChangeTypeEnum type = arg.ChangeType;
                 switch (type)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.PropertyValueChanged:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     {
                         NameValuePair nvp = arg.Data as NameValuePair;
                         switch (nvp.Name)

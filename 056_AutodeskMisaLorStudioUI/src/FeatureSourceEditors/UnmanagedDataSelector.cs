@@ -287,7 +287,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             // ignoring model events.
             if (
                 (customEditorBase.IgnoreModelEvents == false) &&
-                (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.Property)
+                (arg.ChangeType == FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated)
                 )
             {
                 UpdateUI();

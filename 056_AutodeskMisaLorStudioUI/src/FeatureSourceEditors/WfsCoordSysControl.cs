@@ -107,10 +107,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
 
                 case FeatureSourceEventArgs.ChangeTypeEnum.ClassAdded:
-                case FeatureSourceEventArgs.ChangeTypeEnum.ClassChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextAdded:
                     UpdateCooordSysTable(spatialContext.Name, spatialContext.CoordinateSystem);
                     break;
-                case FeatureSourceEventArgs.ChangeTypeEnum.CoordinateSystemChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
                     // The name is expected to carry an EPSG code after the colon, for example
                     // "EPSG:4326" gives "4326". Without a colon, IndexOf returns -1 and the whole
                     // name is used as the code.
@@ -601,9 +601,9 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         private SpatialContextInfo GetSpatialContextInfoFromProperty(PropertyDefinition prop)
         {
             SpatialContextInfo sci = null;
-            PropertyType propType = prop.PropertyType;
+            OSGeo.FDO.Schema.PropertyType propType = prop.PropertyType;
 
-            if (propType == PropertyType.PropertyType_GeometricProperty)
+            if (propType == OSGeo.FDO.Schema.PropertyType.PropertyType_GeometricProperty)
             {
                 GeometricPropertyDefinition geomProp = (GeometricPropertyDefinition)prop;
                 string spatialContext = geomProp.SpatialContextAssociation;

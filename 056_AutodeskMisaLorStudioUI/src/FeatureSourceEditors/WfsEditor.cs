@@ -412,7 +412,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             if (eventArgs is FeatureSourceData.StringChanged)
             {
                 FeatureSourceData.StringChanged sc = (FeatureSourceData.StringChanged)eventArgs;
-                string s = sc.Property;
+                string s = sc.Property.ToString();
             }
         }
 

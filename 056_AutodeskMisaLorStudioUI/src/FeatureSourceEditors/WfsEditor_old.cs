@@ -231,7 +231,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 switch (arg.ChangeType)
                 {
-                    case FeatureSourceEventArgs.ChangeTypeEnum.ConnectionPropertyChanged:
+                    case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                         NameValuePair nvp = arg.Data as NameValuePair;
 
                         // Only the server property is mirrored into the text box. Credential keys
@@ -262,7 +262,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 if (eventArgs is FeatureSourceData.StringChanged)
                 {
                     FeatureSourceData.StringChanged fsd = eventArgs as FeatureSourceData.StringChanged;
-                    string property = fsd.Property;
+                    string property = fsd.Property.ToString();
                 }
             }
         }

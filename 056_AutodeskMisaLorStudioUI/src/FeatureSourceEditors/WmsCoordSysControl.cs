@@ -289,13 +289,12 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             switch (arg.ChangeType)
             {
                 //supplemented feature class information add
-                case FeatureSourceEventArgs.ChangeTypeEnum.XmlRootAdded:
-                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextRenamed:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextAdded:
                     UpdateCooordSysTable(sci.Name, sci.CoordinateSystem);
                     return;
 
                 //coordinate system of a spatial context changed
-                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextCoordSysChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
                     // The EPSG code is the text after the first colon, so "EPSG:4326" gives
                     // "4326". A name without a colon is passed whole, since IndexOf returns -1.
                     int index = sci.Name.IndexOf(":");
@@ -306,7 +305,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     return;
 
                 //refreshes schema listview
-                case FeatureSourceEventArgs.ChangeTypeEnum.Reloaded:
+                case FeatureSourceEventArgs.ChangeTypeEnum.FeatureSourceConfiguration:
 
                     // The check boxes go first, because the refresh adds a new one to every layer
                     // row.
@@ -316,10 +315,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 //schema changes disable the control
                 case FeatureSourceEventArgs.ChangeTypeEnum.ClassAdded:
-                case FeatureSourceEventArgs.ChangeTypeEnum.ClassRenamed:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ClassNameChanged:
                 case FeatureSourceEventArgs.ChangeTypeEnum.ClassRemoved:
-                case FeatureSourceEventArgs.ChangeTypeEnum.DataCommandAdded:
-                case FeatureSourceEventArgs.ChangeTypeEnum.DataCommandRemoved:
                     break;
 
                 default:
@@ -1321,7 +1318,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     }
                 }
 
-                OSGeo.FDO.IConnectionManager connectionManager =
+                OSGeo.FDO.ClientServices.IConnectionManager connectionManager =
                     OSGeo.FDO.ClientServices.FeatureAccessManager.GetConnectionManager();
                 // A new connection replaces the previous one on every refresh. The other methods
                 // open and close this field as they need it.

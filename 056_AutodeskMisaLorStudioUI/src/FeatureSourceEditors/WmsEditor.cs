@@ -11,7 +11,6 @@ using System.Drawing;
 using System.ComponentModel;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Feature;
-using Autodesk.MisaLor.Studio.UI.ExportImport;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.MisaLor.Studio.SpatialContextUI;
 using System.Web;
@@ -147,7 +146,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             this.collapsiblePanelCoordinateSystemOverride = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.collapsiblePanelConfiguration = new Autodesk.MisaLor.Studio.UI.CollapsiblePanel();
             this.wmsSpatialContextCoorSysControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.WmsCoordSysControl();
-            this.optionalCredentialsControl = new Autodesk.MisaLor.Studio.UI.OptionalCredentialsControl();
+            this.optionalCredentialsControl = new Autodesk.MisaLor.Studio.UI.FeatureSourceEditors.OptionalCredentialsControl();
             this.collapsiblePanelConfiguration.SuspendLayout();
             this.collapsiblePanelCoordinateSystemOverride.SuspendLayout();
             this.SuspendLayout();
@@ -395,7 +394,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
             switch (arg.ChangeType)
             {
-                case FeatureSourceEventArgs.ChangeTypeEnum.ConnectionPropertyChanged:
+                case FeatureSourceEventArgs.ChangeTypeEnum.ParameterUpdated:
                     {
                         // The username and password changes are received here but not acted on.
                         NameValuePair pair = arg.Data as NameValuePair;

@@ -12,8 +12,6 @@ using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.Load;
 
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.ResourceExplorer;
-using Autodesk.MisaLor.Studio.UI.ResourcePreview;
 
 namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 {

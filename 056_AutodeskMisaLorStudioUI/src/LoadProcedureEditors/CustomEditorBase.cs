@@ -11,7 +11,6 @@ using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Preference = Autodesk.MisaLor.Studio.UI.Preference;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.Gis.DwfToolkit.PublishApi;
 
 namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
 {

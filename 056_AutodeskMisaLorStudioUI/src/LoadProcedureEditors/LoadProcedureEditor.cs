@@ -14,7 +14,6 @@ using Autodesk.MisaLor.Studio;
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.Feature;
-using Autodesk.MisaLor.Studio.UI.Util;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 

@@ -10,7 +10,6 @@ using Autodesk.MisaLor.Studio.UI.Properties;
 using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;
-using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.ListViewControls;
 
 namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
 {

@@ -8,9 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Globalization;
 
-using OSGeo.MisaLor.Foundation;
 
-using Autodesk.Gis.Map.Constants;
 
 using Autodesk.MisaLor.Studio.Fdo;
 using Autodesk.MisaLor.Studio.Load;
@@ -18,7 +16,6 @@ using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.UI.LoadProcedureEditors.Proxy;
 using Autodesk.MisaLor.Studio.UI.Command;
-using OSGeo.MisaLor.Geometry;
 using OSGeo.FDO.Common;
 using Exception = System.Exception;
 
@@ -618,7 +615,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             {
                 switch (collectionChange.Change)
                 {
-                    case LoadProcedureProxy.Change.Add:
+                    case CollectionChange.Added:
                         {
                             // The first file added supplies the default resource name; the flag is
                             // cleared so later additions never overwrite it.

@@ -7,7 +7,6 @@ using Autodesk.MisaLor.Studio.Site;
 using Autodesk.MisaLor.Studio.MdfModel;
 using Autodesk.MisaLor.Studio.Site.UI;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.Resources;
 
 namespace Autodesk.MisaLor.Studio.UI.MapEditor
 {

@@ -220,7 +220,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             resources.ApplyResources(this.layersByGroup1, "layersByGroup1");
             this.layersByGroup1.MapDefInfo = null;
             this.layersByGroup1.Name = "layersByGroup1";
-            this.layersByGroup1.SelectionChanged += new Autodesk.MisaLor.Studio.UI.MapEditor.SelectionEventHandler(this.SelectionModified);
+            this.layersByGroup1.SelectionChanged += new SelectionEventHandler(this.SelectionModified);
             // 
             // drawOrderTab
             // 
@@ -233,7 +233,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             resources.ApplyResources(this.layerDrawOrder1, "layerDrawOrder1");
             this.layerDrawOrder1.MapDefInfo = null;
             this.layerDrawOrder1.Name = "layerDrawOrder1";
-            this.layerDrawOrder1.SelectionChanged += new Autodesk.MisaLor.Studio.UI.MapEditor.SelectionEventHandler(this.SelectionModified);
+            this.layerDrawOrder1.SelectionChanged += new SelectionEventHandler(this.SelectionModified);
             // 
             // contextMenu1
             // 

@@ -342,7 +342,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 			resources.ApplyResources(this.viewer1, "viewer1");
 			this.viewer1.Name = "viewer1";
 			this.viewer1.Initialized += new System.EventHandler(this.viewer1_Initialized);
-			this.viewer1.MapScaleChanged += new Autodesk.MisaLor.Studio.UI.MapEditor.MapScaleChangedEventHandler(this.OnMapScaleChanged);
+			this.viewer1.MapScaleChanged += new MapScaleChangedEventHandler(this.OnMapScaleChanged);
 			//
 			// panelToolbar
 			//

@@ -51,9 +51,20 @@ namespace Autodesk.MisaLor.Studio.UI.PreferenceFramework
 			{
 				list = new ArrayList();
 
-				foreach (System.Type t in model.Assembly.GetTypes())
+				System.Type[] types;
+				try
 				{
-					if (t.IsClass && t.FullName.StartsWith(model.FullName))
+					types = model.Assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					// Where the assembly's WPF types (the enhanced style editor) cannot load, as under Mono,
+					// the settings classes still can.
+					types = e.Types;
+				}
+				foreach (System.Type t in types)
+				{
+					if (t != null && t.IsClass && t.FullName.StartsWith(model.FullName))
 					{
 						foreach (PropertyInfo pi in t.GetProperties())
 						{

@@ -5,10 +5,7 @@ using Autodesk.Gis.Map;
 using Autodesk.MisaLor.Studio.ImageEngine;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Site.QueryEngine;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.UI.DownloadService;
-using Autodesk.MisaLor.Studio.UI.Wizards.PublishWizard;
 
 namespace Autodesk.MisaLor.Studio.UI.PublishService
 {

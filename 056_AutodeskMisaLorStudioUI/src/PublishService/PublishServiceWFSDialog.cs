@@ -9,10 +9,7 @@ using Autodesk.Gis.Map;
 using Autodesk.MisaLor.Studio.ImageEngine;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Site.QueryEngine;
 using Autodesk.MisaLor.Studio.Site.UI;
-using Autodesk.MisaLor.Studio.UI.DownloadService;
-using Autodesk.MisaLor.Studio.UI.Wizards.PublishWizard;
 
 using Autodesk.Gis.UI.CoordinateSystem.Controls;
 using Autodesk.Gis.UI.CoordinateSystem.ViewModel;

@@ -145,11 +145,11 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
                             // later layer is added, even one with full access.
                             if (string.IsNullOrEmpty(noPermissionResource))
                             {
-                                ServiceProperties properties = layerResource.GetServiceProperties();
-                                serviceProperties.Add(resourceID, properties);
+                                ServiceProperties layerProperties = layerResource.GetServiceProperties();
+                                serviceProperties.Add(resourceID, layerProperties);
 
                                 //Save the original publish status
-                                originalPublish.Add(resourceID, properties.IsPublished);
+                                originalPublish.Add(resourceID, layerProperties.IsPublished);
                             }
                         }
                     }

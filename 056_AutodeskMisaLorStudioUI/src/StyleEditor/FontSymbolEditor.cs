@@ -43,9 +43,9 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
 				// Suppresses the colour combo's change event while the controls load the symbol,
 				// so loading does not write the colour back.
 				this.reactToChanges = false;
-				this.boldButton.Pushed = this.currentSymbol.Bold;
-				this.italicButton.Pushed = this.currentSymbol.Italic;
-				this.underlinedButton.Pushed = this.currentSymbol.Underlined;
+				this.boldButton.Pushed = Flag(this.currentSymbol.Bold);
+				this.italicButton.Pushed = Flag(this.currentSymbol.Italic);
+				this.underlinedButton.Pushed = Flag(this.currentSymbol.Underlined);
 				this.comboBoxTextColor.Color = Conversion.StringToColor(this.currentSymbol.ForegroundColor);
 				this.reactToChanges = true;
 			}
@@ -170,16 +170,27 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
 			{
 				// Each click flips the symbol's own flag rather than reading the button's Pushed
 				// state.
-				this.currentSymbol.Bold = !this.currentSymbol.Bold;
+				this.currentSymbol.Bold = Flag(!Flag(this.currentSymbol.Bold));
 			}
 			else if( e.Button == this.italicButton )
 			{
-				this.currentSymbol.Italic = !this.currentSymbol.Italic;
+				this.currentSymbol.Italic = Flag(!Flag(this.currentSymbol.Italic));
 			}
 			else if( e.Button == this.underlinedButton )
 			{
-				this.currentSymbol.Underlined = !this.currentSymbol.Underlined;
+				this.currentSymbol.Underlined = Flag(!Flag(this.currentSymbol.Underlined));
 			}
+		}
+	
+		// The layer definition keeps the font flags as text ("true"/"false").
+		private static bool Flag(string value)
+		{
+			return string.Equals(value, "true", System.StringComparison.OrdinalIgnoreCase);
+		}
+
+		private static string Flag(bool value)
+		{
+			return value ? "true" : "false";
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.MisaLor.Studio.UI.Strings;
 using Autodesk.MisaLor.Studio.UIContext;
 using Autodesk.Gis.StylePreview;
 

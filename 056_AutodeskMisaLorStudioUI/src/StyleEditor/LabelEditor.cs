@@ -127,7 +127,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             this.panelEdit = new System.Windows.Forms.Panel();
             this.textSymbolEditor = new Autodesk.MisaLor.Studio.UI.StyleEditor.TextSymbolEditor();
             this.panelPreview = new System.Windows.Forms.Panel();
-            this.labelPreview = new Autodesk.Gis.StylePreview.SymbolizationPreview();
+            this.labelPreview = new SymbolizationPreview();
             this.previewCaptionBar = new Autodesk.MisaLor.Studio.UI.StudioCaptionBar();
             this.panelLast = new System.Windows.Forms.Panel();
             this.cancelButton = new System.Windows.Forms.Button();

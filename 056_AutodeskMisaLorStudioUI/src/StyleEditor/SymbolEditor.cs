@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Forms;
-using ADTDataType = Autodesk.Gis.ObjectModels.LayerDefinition.DataType;
 using ADTSizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext;
-using ADTVerticalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.VerticalAlignment;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;

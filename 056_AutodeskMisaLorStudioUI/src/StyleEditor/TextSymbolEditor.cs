@@ -301,7 +301,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 {
                     // The verticalComboBox is not empty and therefore the current value set by the
                     // user is the expression and must be added back.
-                    Enum verticalValue = EnumLocalizer.GetEnumValue(typeof(Autodesk.Gis.ObjectModels.LayerDefinition.VerticalAlignment), verticalComboBox.SelectedItem.ToString());
+                    Enum verticalValue = EnumLocalizer.GetEnumValue(typeof(VerticalAlignment), verticalComboBox.SelectedItem.ToString());
                     currentSymbol.VerticalAlignment = "'" + verticalValue.ToString() + "'";
                 }
 
@@ -581,14 +581,14 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             {
                 // Same split as for horizontal alignment: the first five items are the enum
                 // constants, later ones are string fields.
-                int aligmentCount = Enum.GetValues(typeof(Gis.ObjectModels.LayerDefinition.VerticalAlignment)).Length;
+                int aligmentCount = Enum.GetValues(typeof(VerticalAlignment)).Length;
                 if (this.verticalComboBox.SelectedIndex >= aligmentCount)
                 {
                     this.currentSymbol.VerticalAlignment = "\"" + this.verticalComboBox.SelectedItem.ToString() + "\"";
                 }
                 else
                 {
-                    Enum value = EnumLocalizer.GetEnumValue(typeof(Autodesk.Gis.ObjectModels.LayerDefinition.VerticalAlignment), this.verticalComboBox.SelectedItem.ToString());
+                    Enum value = EnumLocalizer.GetEnumValue(typeof(VerticalAlignment), this.verticalComboBox.SelectedItem.ToString());
                     currentSymbol.VerticalAlignment = "'" + value.ToString() + "'";
                 }
             }

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using Autodesk.Gis.DwfToolkit;
-using Autodesk.MisaLor.Studio.Base;
 using Autodesk.MisaLor.Studio.UI.Command;
 
 #endregion

@@ -242,7 +242,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 		/// <param name="constructing">true if called from the object constructor, false if called afterwards.</param>
 		private void SetPanelViewMode(PanelViewMode viewMode, bool constructing)
 		{
-			if (viewMode == PanelViewMode.Unspecified)
+			if (viewMode == PanelViewMode.None)
 			{
                 throw new ArgumentException();
 			}

@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using Autodesk.MisaLor.Studio.Load;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.MdfModel;
-using Autodesk.MisaLor.Studio.UI.RenderingRulesEditor;
-using Autodesk.MisaLor.Studio.UI.RenderingRulesEditor.PointDrawingEditor;
-using Autodesk.MisaLor.Studio.UI.BaseMapLayerEditor;
 using Autodesk.MisaLor.Studio.UI.MapEditor;
 
 using Autodesk.Gis.ObjectModels.LayerDefinition;

@@ -176,9 +176,9 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         private void AddCommand(WebLayoutCommand command)
         {
-            // Unsupported commands are never listed. Editable commands count as Custom and the
+            // Commands with no known target viewer are never listed. Editable commands count as Custom and the
             // rest as BuiltIn.
-            if (command.TargetViewer != WebLayoutCommand.TargetViewerType.Unsupported &&
+            if (Enum.IsDefined(typeof(Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml.TargetViewerType), command.TargetViewer) &&
                 (commandViewFilter == CommandFilter.All ||
                 (commandViewFilter == CommandFilter.BuiltIn && !command.IsEditable()) ||
                 (commandViewFilter == CommandFilter.Custom && command.IsEditable())))

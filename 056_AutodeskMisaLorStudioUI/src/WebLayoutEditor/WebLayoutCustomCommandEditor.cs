@@ -6,10 +6,8 @@ using System.Windows.Forms;
 
 using OSGeo.MisaLor;
 
-using Autodesk.MisaLor.Studio.Localization;
 using Autodesk.MisaLor.Studio.Load.Serializer;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.Site.UI.Database;
 
 namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 {
@@ -804,8 +802,8 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
             // Basic Commands
             foreach (WebLayoutBasicCommand command in WebLayoutBasicCommand.BASIC_COMMANDS)
             {
-                // Reference commands whose target viewer is None are never offered for adding.
-                if (command.TargetViewer != WebLayoutCommand.WebTargetViewer.None)
+                // Commands with no known target viewer are never offered for adding.
+                if (Enum.IsDefined(typeof(Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml.TargetViewerType), command.TargetViewer))
                 {
                     sortedCommands.Add(command.Name, command);
                 }
@@ -814,7 +812,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
             // Custom Commands
             foreach (WebLayoutCustomCommand command in WebLayoutCustomCommand.CUSTOM_COMMANDS)
             {
-                if (command.TargetViewer != WebLayoutCommand.WebTargetViewer.None)
+                if (Enum.IsDefined(typeof(Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml.TargetViewerType), command.TargetViewer))
                 {
                     sortedCommands.Add(command.Name, command);
                 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Autodesk.MisaLor.Studio.Site;
-using Autodesk.MisaLor.Studio.Property;
 using Autodesk.MisaLor.Studio.UI.WebLayoutEditor.Xml;
 using System.IO;
 using System.Xml.Serialization;

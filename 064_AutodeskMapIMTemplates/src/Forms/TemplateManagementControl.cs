@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Templates.Forms {
         protected override void OnLoad(EventArgs e) {
             base.OnLoad(e);
 
-            this.btnTemplateNameEdit.Image = IconAsImage.GetIconAsImage(IconNames.Edit);
+            this.btnTemplateNameEdit.Image = IconAsImage.GetIconAsImage("Edit");
         }
 
         /// <summary>

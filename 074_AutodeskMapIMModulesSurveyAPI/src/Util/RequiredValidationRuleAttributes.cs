@@ -35,17 +35,4 @@ namespace Autodesk.Map.IM.Tools.DataValidation
 			return (s, e) => e.IsValid = e.TargetValue is int value && value != InitialValue;
 		}
 	}
-
-	/// <summary>
-	/// The value must be set (not <see langword="null" />).
-	/// </summary>
-	[Serializable]
-	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
-	public sealed class RequiredObjectValidationRuleAttribute : DelegateCreatorValidationRuleAttribute
-	{
-		protected override Action<object, CustomValidationEventArgs> CreateValidationDelegate(PropertyDescriptor propertyDescriptor, ResourceManager resourceManager)
-		{
-			return (s, e) => e.IsValid = e.TargetValue != null;
-		}
-	}
 }

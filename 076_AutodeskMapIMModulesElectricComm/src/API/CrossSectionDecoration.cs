@@ -1,7 +1,7 @@
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Graphic.Geometries;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.PropertyDescriptors;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Modules.Common.API;

@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
 		public LineStringFeatureItemCollection<ISegment> GetConnectedSegments()
 		{
-			var setFeatureClassIds = new HashSet<long>();
+			var setFeatureClassIds = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
 			FeatureClass segementFeatureClass = Segment.GetGeometryFeatureClass(Connection);
 			setFeatureClassIds.Put(segementFeatureClass.ID);
 
@@ -62,7 +62,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
 		public GeometryFeatureItemCollection<IPointLogicalTopologyFeatureItem> GetConnectedNodes()
 		{
-			var setFeatureClassIds = new HashSet<long>();
+			var setFeatureClassIds = new Autodesk.Map.IM.Collections.Generic.HashSet<long>();
 			FeatureClass segementFeatureClass = Segment.GetGeometryFeatureClass(Connection);
 
 			// Every base class of the topology except the segment class is asked for, so any node

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         throw new ArgumentNullException("connection");
       }
       FeatureClass featureClass = connection.FeatureClasses.Get(FEATURE_CLASS_NAME);
-      StructureInternalSettings settings = StructureInternalSettings.GetInstance(connection, Settings.Dependency.Company);
+      StructureInternalSettings settings = StructureInternalSettings.GetInstance(connection, Settings.Dependency.AllUsers);
       Autodesk.Map.IM.Graphic.Point basePoint = new Autodesk.Map.IM.Graphic.Point(settings.BaseInternalsHor, settings.BaseInternalsVer);
       // Find all Structural-Nodes the decoration can relate to.
       var candidates = StructuralNode.InternalCell.GetAllInternalCells(connection, basePoint, settings.CellWidth);

@@ -6,7 +6,7 @@ using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.API.StructuralNode;
+using static Autodesk.Map.IM.Modules.Electric.Common.API.StructuralNode;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Settings;
@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 
             // Skips loading settings and cells when no decoration carries a user flag.
             bool usedUserFlag = new Query()
-                .Select(Expression.Constant(1, DbDataType.Numeric))
+                .Select(Expression.Constant(1, DbDataType.Int32))
                 .From(decoFC)
                 .Where(new QField("USER_FLAG").IsNotNull)
                 .LimitTo(1)
@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
             }
             
             StructureInternalSettings internalSettings =
-                StructureInternalSettings.GetInstance(TBConnection, Dependency.Document);
+                StructureInternalSettings.GetInstance(TBConnection, Dependency.AllUsers);
 
             // The cell geometry is laid out relative to this base point and the configured cell
             // width.

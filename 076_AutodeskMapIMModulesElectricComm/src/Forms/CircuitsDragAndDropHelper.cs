@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
-using Autodesk.Map.IM.Modules.Electric.UI;
 using System;
 using System.Linq;
 using System.Windows.Forms;

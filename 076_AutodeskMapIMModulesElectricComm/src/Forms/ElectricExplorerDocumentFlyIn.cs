@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         protected ToolStripMenuItem miCircuitReconfigAll;
         protected ToolStripMenuItem miPhaseReconfigAll;
         private ToolStripButton mnuSelectFromTrace;
-        private ComboBox mnuComboProfiles;
+        private System.Windows.Forms.ComboBox mnuComboProfiles;
         protected Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls.AcMapThemedToolStrip mnuHeaderMenu;
 
         #endregion

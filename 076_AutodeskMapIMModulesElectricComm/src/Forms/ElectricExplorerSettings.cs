@@ -13,8 +13,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
     /// <summary>
     /// Represents the settings of the ElectricExplorer control
     /// </summary>
-	[Autodesk.Map.IM.Tracing.Trace]
-	[Autodesk.Map.IM.Exception.ExceptionHandling]
 	public class ElectricExplorerSettings : SaveRestoreControlState
     {
         /// <summary>

@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Exception;
-using Autodesk.Map.IM.Forms.UserControls.CustomControls;
 using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Logging;
@@ -9,7 +8,6 @@ using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
-using Autodesk.Map.IM.Modules.Electric.UI;
 using Autodesk.Map.IM.Settings;
 using System;
 using System.Linq;

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Utils;
 using Resources=Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Forms

@@ -60,7 +60,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         /// the domain.
         /// </summary>
         [SettingsName("InternalUseCurrentDisplayModel")]
-        [SettingsDependency(Dependency.Device)]
+        [SettingsDependency(Dependency.CurrentMachineUser)]
         public bool UseCurrentDisplayModel
         {
             get { return this.useCurrentDisplayModel; }
@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         [SettingsName("InternalOutDisplayModel")]
-        [SettingsDependency(Dependency.Device)]
+        [SettingsDependency(Dependency.CurrentMachineUser)]
         public string OutDisplayModel
         {
             get;
@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         [SettingsName("InternalWidth")]
-        [SettingsDependency(Dependency.Domain)]
+        [SettingsDependency(Dependency.AllUsers)]
         public int CellWidth
         {
             get { return this.cellWidth; }
@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         [SettingsName(BaseInternalsHorSettingName)]
-        [SettingsDependency(Dependency.Domain)]
+        [SettingsDependency(Dependency.AllUsers)]
         public long BaseInternalsHor
         {
             get { return this.baseInternalsHor; }
@@ -92,7 +92,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         [SettingsName(BaseInternalsVerSettingName)]
-        [SettingsDependency(Dependency.Domain)]
+        [SettingsDependency(Dependency.AllUsers)]
         public long BaseInternalsVer
         {
             get { return this.baseInternalsVer; }
@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         [SettingsName]
-        [SettingsDependency(Dependency.Device)]
+        [SettingsDependency(Dependency.CurrentMachineUser)]
         public bool CloseMapOnDelete
         {
             get;

@@ -9,7 +9,7 @@ using Autodesk.Map.IM.Data.Doc.FeatureContainers;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Forms.FlyIns;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
@@ -283,7 +283,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             }
         }
 
-        public override bool Enabled
+        public new bool Enabled
         {
             get
             {

@@ -50,7 +50,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             }
         }
 
-        [BeforeInsertUpdateFeatureRuleDef(55, "ValidateElectricToplogy_BI", "FeatureRuleDescrValidateConnectivity", RuleTriggerEvent.OnBeforeInsert, RULE_VERSION, Group = VALIDATE_GROUP_NAME)]
+        [BeforeInsertUpdateFeatureRuleDef(55, "ValidateElectricToplogy_BI", "FeatureRuleDescrValidateConnectivity", RuleTriggerEvent.BeforeInsert, RULE_VERSION, Group = VALIDATE_GROUP_NAME)]
         public void ValidateElectricToplogy_BI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             var errorMessages = new List<string>();
@@ -86,7 +86,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             }
         }
 
-        [BeforeInsertUpdateFeatureRuleDef(55, "ValidateElectricToplogy_BU", "FeatureRuleDescrValidateConnectivity", RuleTriggerEvent.OnBeforeUpdate, RULE_VERSION, Group = VALIDATE_GROUP_NAME)]
+        [BeforeInsertUpdateFeatureRuleDef(55, "ValidateElectricToplogy_BU", "FeatureRuleDescrValidateConnectivity", RuleTriggerEvent.BeforeUpdate, RULE_VERSION, Group = VALIDATE_GROUP_NAME)]
         public void ValidateElectricToplogy_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             var validationSucceeded = true;
@@ -116,9 +116,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             }
         }
 
-        [AfterInsertUpdateFeatureRuleDef(150, PROPAGATE_ELECTRIC_VALUES_AI, "FeatureRuleDescrPropagateElectricValues", RuleTriggerEvent.OnAfterInsert, RULE_VERSION, Group = PROPAGATE_GROUP_NAME)]
-        [RuleFeatureClassType(FeatureClassType.LinkEdge)]
-        [RuleFeatureClassType(FeatureClassType.RegionEdge)]
+        [AfterInsertUpdateFeatureRuleDef(150, PROPAGATE_ELECTRIC_VALUES_AI, "FeatureRuleDescrPropagateElectricValues", RuleTriggerEvent.AfterInsert, RULE_VERSION, Group = PROPAGATE_GROUP_NAME)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
+        [RuleFeatureClassType(FeatureClassType.Polygon)]
         public void PropagateElectricValues_AI([NotNull] FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             // Re-entry guard: saving features during propagation fires this rule again, and
@@ -154,9 +154,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             }
         }
 
-        [AfterInsertUpdateFeatureRuleDef(150, PROPAGATE_ELECTRIC_VALUES_AU, "FeatureRuleDescrPropagateElectricValues", RuleTriggerEvent.OnAfterUpdate, RULE_VERSION, Group = PROPAGATE_GROUP_NAME)]
-        [RuleFeatureClassType(FeatureClassType.LinkEdge)]
-        [RuleFeatureClassType(FeatureClassType.RegionEdge)]
+        [AfterInsertUpdateFeatureRuleDef(150, PROPAGATE_ELECTRIC_VALUES_AU, "FeatureRuleDescrPropagateElectricValues", RuleTriggerEvent.AfterUpdate, RULE_VERSION, Group = PROPAGATE_GROUP_NAME)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
+        [RuleFeatureClassType(FeatureClassType.Polygon)]
         public void PropagateElectricValues_AU([NotNull] FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             if (updating.Value)

@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             // moves into the warning's place and the warning is hidden.
             if (this.Document.Connection.Jobs.GetLeasedJob() != null)
             {
-                this.pictureBoxWarning.PictureFile = ImageNames.warning_16.ToString();
+                this.pictureBoxWarning.PictureFile = "warning_16";
             }
             else
             {

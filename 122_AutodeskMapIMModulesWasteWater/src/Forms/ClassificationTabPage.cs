@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
     /// <summary>
     /// Page to edit the classification settings
     /// </summary>
-    partial class ClassificationTabPage : UserControl
+    partial class ClassificationTabPage : System.Windows.Forms.UserControl
     {
         private UnitDefinition lengthUnitDef;
 
@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 UnitDefinition unitToUseForLabel = lengthUnitDef;
                 // With no unit or an unspecified unit, the label shows the meter symbol. The field
                 // still keeps the value as given, including null.
-                if (unitToUseForLabel == null || unitToUseForLabel.Unit == MeasuringUnit.Unspecified)
+                if (unitToUseForLabel == null || unitToUseForLabel.Unit == MeasuringUnit.Unknown)
                 {
                     unitToUseForLabel = UnitDefinitions.UnitDef(MeasuringUnit.Meter);
                 }

@@ -61,7 +61,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 			InitializeComponent();
 
 			// The Desktop view is only touched outside FDO.
-			if (ProductInfo.CurrentlyRunning != Product.FDO)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				tabControlOptions.Desktop.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right | System.Windows.Forms.AnchorStyles.Bottom;
 			}
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 			this.tabControlOptions.TabPages.Add(this.observationTabPage);
 
 			// add classification to the desktop tab control
-			if (ProductInfo.CurrentlyRunning != Product.FDO)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				// The classification page is wrapped in a plain Windows Forms tab page titled from
 				// resources. Under FDO it is never shown, yet ReadOptions and SaveOptions still
@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 							Properties.Resources.TitleWWIndustryModelOptions);
 
 					// show message box with instructions
-					if (ProductInfo.CurrentlyRunning != Product.FDO)
+					if (ProductInfo.CurrentlyRunning != Product.Web)
 					{
 						// Desktop shows a task dialog owned by the process window; FDO goes
 						// through the application's message box. Both show the registry

@@ -32,10 +32,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             InitializeComponent();
 
-            this._priorityUpButton.PictureFile = IconNames.ACTIONMOVEUP.ToString();
-            this._priorityDownButton.PictureFile = IconNames.ACTIONMOVEDOWN.ToString();
+            this._priorityUpButton.PictureFile = IconNames.ArrowBlueN.ToString();
+            this._priorityDownButton.PictureFile = IconNames.ArrowBlueS.ToString();
 
-            if (ProductInfo.CurrentlyRunning != Product.FDO)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 // The up/down buttons only follow the selection on desktop.
                 this._attributesCheckedListBox.Desktop.SelectedIndexChanged += Desktop_SelectedIndexChanged;
@@ -235,7 +235,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             // 
             // cbxCopyValues
             // 
-            this.cbxCopyValues.AllowClickEvent = null;
+            this.cbxCopyValues.AllowClickEvent = false;
             resources.ApplyResources(this.cbxCopyValues, "cbxCopyValues");
             // 
             // btnRestoreDefault

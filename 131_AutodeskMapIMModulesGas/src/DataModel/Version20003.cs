@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
             {
                 // Delete column FID_MODEL from features class management in system table and create/add column
                 // in data table
-                base.AddColumn("GA_MARKER", "FID_MODEL", DataType.Numeric, 10, 0);
+                base.AddColumn("GA_MARKER", "FID_MODEL", DataType.Number, 10, 0);
 
                 // Create attribute relation
                 base.AddAttributeRelation("GA_MARKER", "FID_MODEL", "GA_MARKER_MODEL", "FID", "N");

@@ -2,8 +2,7 @@ using System;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
-using Autodesk.Map.IM.Modules.Water.Workflows;
+using static Autodesk.Map.IM.Update.DocumentStructure;
 using Autodesk.Map.IM.Modules.Water;
 
 namespace Autodesk.Map.IM.Modules.Water.DataModel
@@ -19,10 +18,10 @@ namespace Autodesk.Map.IM.Modules.Water.DataModel
             #region ParentNode Workflows
 
             // Add the parent nodes as non hidden/frozen
-            AddOrUpdateWorkflow("WA ACQUISITION ParentNode", Properties.Resources.WorkflowNameAcquisition, "Workflow", 0, null, true, Workflow.ExecutionTarget.Engine);
-            AddOrUpdateWorkflow("WA ANALYSIS ParentNode", Properties.Resources.WorkflowNameAnalysis, "Workflow", 1, null, true, Workflow.ExecutionTarget.Engine);
-            AddOrUpdateWorkflow("WA CONTROL ACQUISITION ParentNode", Properties.Resources.WorkflowNameAcquisitionCable, "Workflow", 2, null, true, Workflow.ExecutionTarget.Engine);
-            AddOrUpdateWorkflow("WA REPORT ParentNode", Properties.Resources.WorkflowNameReport, "Workflow", 3, null, true, Workflow.ExecutionTarget.Engine);
+            AddOrUpdateWorkflow("WA ACQUISITION ParentNode", Properties.Resources.WorkflowNameAcquisition, "Workflow", 0, null, true, Workflow.ExecutionTarget.All);
+            AddOrUpdateWorkflow("WA ANALYSIS ParentNode", Properties.Resources.WorkflowNameAnalysis, "Workflow", 1, null, true, Workflow.ExecutionTarget.All);
+            AddOrUpdateWorkflow("WA CONTROL ACQUISITION ParentNode", Properties.Resources.WorkflowNameAcquisitionCable, "Workflow", 2, null, true, Workflow.ExecutionTarget.All);
+            AddOrUpdateWorkflow("WA REPORT ParentNode", Properties.Resources.WorkflowNameReport, "Workflow", 3, null, true, Workflow.ExecutionTarget.All);
 
             #endregion
 

@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
             // TrimLine takes the document setting at conversion time, so changing the option later
             // does not affect assets already converted.
-            var lrsSettings = LrsSettings.GetInstance(lineAsset.Connection, Dependency.Transactable);
+            var lrsSettings = LrsSettings.GetInstance(lineAsset.Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 
             var asset = new LineAsset(lineAsset.FIDGeom.Value, (LineString) ((Geometry) lineAsset.Geometry).Clone(), apiPointInfoStart, apiPointInfoEnd)
                 {

@@ -519,7 +519,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 return null;
             }
 
-            if (!assetFeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass.Key).
+            if (!assetFeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass.Key, null).
                 TryGetFirst(out var lrs))
             {
                 Log.WarnFormat("LRS Definition not found for feature class {0}", axisFeatureClass.Key.Name);

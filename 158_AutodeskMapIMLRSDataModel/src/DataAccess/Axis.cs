@@ -15,16 +15,12 @@ using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Utilities.Extensions;
 using System.Reflection;
 using System.Data;
-using Autodesk.Map.IM.Data.Doc.SW;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.Modules.Common.API.Conventions;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Tools;
-using Autodesk.Map.IM.Utilities.DelayedRun;
 using Autodesk.Map.IM.Graphic;
 
 namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
@@ -50,7 +46,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 Log.DebugFormat("Validate FeatureClass {0}", featureClass.Name);
             }
 
-            if (!featureClass.Connection.LrsDefinitions.GetWithFC(featureClass).TryGetFirst(out Data.Doc.Lrs.Lrs lrs) 
+            if (!featureClass.Connection.LrsDefinitions.GetWithFC(featureClass, null).TryGetFirst(out Data.Doc.Lrs.Lrs lrs) 
                 || !string.Equals(lrs.AxisTableName, featureClass.Name, StringComparison.InvariantCultureIgnoreCase))
             {
                 return false;
@@ -72,7 +68,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 Log.DebugFormat("Validate feature {0} fc: {1}", feature.FID, feature.FeatureClass);
             }
 
-            if (!feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass).TryGetFirst(out Data.Doc.Lrs.Lrs lrs)
+            if (!feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass, null).TryGetFirst(out Data.Doc.Lrs.Lrs lrs)
                 || !string.Equals(lrs.AxisTableName, feature.FeatureClass.Name, StringComparison.InvariantCultureIgnoreCase))
             {
                 return false;
@@ -229,7 +225,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             }
             // The merge in the public overload relies on this ascending MEASURE_START order within
             // each feature class. MEASURE_END breaks ties between segments with the same start.
-            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), SortOrder.Asc), new OrderByExpression(new QField("MEASURE_END"), SortOrder.Asc) };
+            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending), new OrderByExpression(new QField("MEASURE_END"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending) };
             IEnumerable<Segment> segments = axisSegmentFClass.GetFeatures(null, qCondition, orderByMeasureAsc)
                                                              .Select(feature =>
                                                                      {
@@ -344,12 +340,12 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 // Both row sets are ordered by the segment FID so they can be walked together as a
                 // sorted merge join. The two ORDER BY clauses must stay consistent with each
                 // other.
-                IEnumerable<Feature> segmentFRows = segmentFClassIt.Key.GetFeatures(withGeometry, new QField("FID").In(segmentFClassIt.Value), new OrderByExpression(new QField("FID"), SortOrder.Asc));
+                IEnumerable<Feature> segmentFRows = segmentFClassIt.Key.GetFeatures(withGeometry, new QField("FID").In(segmentFClassIt.Value), new OrderByExpression(new QField("FID"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending));
                 // The full segmentFIDs list is used here rather than the FIDs of this class. Axis
                 // segment rows from other classes either never match a FID in segmentFRows or are
                 // skipped by the branch that advances the axis segment enumerator.
                 IEnumerable<Feature> axisSegmentRows = axisSegmentFC.GetFeatures(false, new QField("FID_AXIS") == this.FID
-                                    & new QField("FID_SEGMENT").In(segmentFIDs), new OrderByExpression(new QField("FID_SEGMENT"), SortOrder.Asc));
+                                    & new QField("FID_SEGMENT").In(segmentFIDs), new OrderByExpression(new QField("FID_SEGMENT"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending));
 
                 var segmentEnumerator = segmentFRows.GetEnumerator();
                 var axisSegmentEnumerator = axisSegmentRows.GetEnumerator();
@@ -482,7 +478,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             {
                 qCondition &= new QField("MEASURE_END") <= toMeasure.Value;
             }
-            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), SortOrder.Asc), new OrderByExpression(new QField("MEASURE_END"), SortOrder.Asc) };
+            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending), new OrderByExpression(new QField("MEASURE_END"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending) };
             IEnumerable<Asset> assets = axisAssetFClass.GetFeatures(null, qCondition, orderByMeasureAsc)
                                                        .Select(feature =>
                                                                {
@@ -528,7 +524,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 condition &= new QField("MEASURE_END") <= toMeasure.Value;
             }
 
-            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), SortOrder.Asc), new OrderByExpression(new QField("MEASURE_END"), SortOrder.Asc) };
+            var orderByMeasureAsc = new OrderByExpression[] { new OrderByExpression(new QField("MEASURE_START"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending), new OrderByExpression(new QField("MEASURE_END"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending) };
             IEnumerable<RouteSegment> routeSegments = routeSegmentFC.GetFeatures(withGeometry, null, condition, orderByMeasureAsc)
                                                                     .Select(feature =>
                                                                             {
@@ -826,7 +822,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                         if (lineAsset.MeasureStart == segmentOnSecondAxis.MeasureStart)
                         {
                             var assetAPI = lineAsset.GetAPIAsset();
-                            assetAPI.Behavior = LrsBehavior.SetMeasureStart;
+                            assetAPI.Behavior = LrsBehavior.DirectlyOnLine;
                             if (apiSecondAxis.UpdateAsset(assetAPI))
                             {
                                 if (assetAPI.Geometry == null)
@@ -874,8 +870,8 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                         // setting. In both cases the generic update below is skipped.
                         if (firstAxis.GetMeasureEnd() is double firstAxisMeasureEnd && lineAsset.MeasureEnd > firstAxisMeasureEnd)
                         {
-                            LrsSettings lrsSettings = LrsSettings.GetInstance(Connection);
-                            if (lrsSettings.AssetPartInSegmentRangeBehavior == AssetPartInSegmentRangeBehavior.SplitIntoTwoPart)
+                            LrsSettings lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
+                            if (lrsSettings.AssetPartInSegmentRangeBehavior == AssetPartInSegmentRangeBehavior.TrimDeletedPart)
                             {
                                 // The end is clamped to the first axis's end measure, keeping the
                                 // original tolerance. For example, an asset from 80 to 130 on an
@@ -885,7 +881,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                                 // The geometry is rebuilt as a line parallel to the first axis at
                                 // the asset's offset. nearestLineForSnap receives the result and
                                 // is reused across assets.
-                                if (!apiFirstAxis.TryGetParallel(lineAsset.MeasureStart.Value, lineAsset.MeasureEnd.Value, lineAsset.OffsetMathematical.Value, ref nearestLineForSnap))
+                                if (!apiFirstAxis.TryGetParallel(lineAsset.MeasureStart.Value, lineAsset.MeasureEnd.Value, lineAsset.OffsetMathematical.Value, out nearestLineForSnap))
                                 {
                                     throw new LrsInvalidOperationException($"Could re-create geometry (parallel line) for asset feature {lineAsset.FID} with the defined measure start {lineAsset.MeasureStart}, measure end {lineAsset.MeasureEnd} and offset {lineAsset.OffsetMathematical}");
                                 }
@@ -960,7 +956,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                         newRouteSegment.RouteFID = routeSegment.RouteFID;
                         newRouteSegment.AxisFID = secondAxis.FID;
                         
-                        var routeXAxisSegments = routeSegment.GetRoute().GetRouteSegments();
+                        var routeXAxisSegments = routeSegment.GetRoute().GetRouteSegments(null);
                         foreach (RouteSegment xaxisRouteSegment in routeXAxisSegments)
                         {
                             // shift existing segments
@@ -992,7 +988,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 FeatureClass routeSegmentFClass = Connection.FeatureClasses.Get(LRS.RouteSegmentTableName);
                 // This writes the cut-off route segments collected so far. It runs on every loop
                 // pass, so earlier entries are written again.
-                routeSegmentFClass.UpdateFeatures(routeSegments);
+                routeSegmentFClass.UpdateFeatures(routeSegments, true);
             }
         }
 
@@ -1070,8 +1066,8 @@ and f.MEASURE_START =
             {
                 command.CommandText = string.Format(qMeasure, LRS.AxisSegmentTableName);
                 // The same :FID parameter serves both the outer query and the subquery.
-                command.Parameters.Add("FID", DbDataType.DB_INT32, FID, ParameterDirection.Input);
-                command.Parameters.Add("Measure", DbDataType.DB_DOUBLE, measure, ParameterDirection.Input);
+                command.Parameters.Add("FID", DbDataType.Int32, FID, ParameterDirection.Input);
+                command.Parameters.Add("Measure", DbDataType.Double, measure, ParameterDirection.Input);
                 using (var reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -1104,8 +1100,8 @@ and f.MEASURE_END =
             using (Command command = Connection.CreateCommand())
             {
                 command.CommandText = string.Format(qMeasure, LRS.AxisSegmentTableName);
-                command.Parameters.Add("FID", DbDataType.DB_INT32, FID, ParameterDirection.Input);
-                command.Parameters.Add("Measure", DbDataType.DB_DOUBLE, measure, ParameterDirection.Input);
+                command.Parameters.Add("FID", DbDataType.Int32, FID, ParameterDirection.Input);
+                command.Parameters.Add("Measure", DbDataType.Double, measure, ParameterDirection.Input);
                 using (var reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -1329,7 +1325,7 @@ and f.MEASURE_END =
                 }
             }
 
-            LrsSettings lrsSettings = LrsSettings.GetInstance(Connection);
+            LrsSettings lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
             bool recalculateFollowingMeasures = lrsSettings.AfterMeasureChangedBehavior == AfterMeasureChangedBehavior.RecalculateFollowingMeasures;
 
             // If the axes do not touch and measures are not recalculated, the other axis keeps its
@@ -1337,7 +1333,7 @@ and f.MEASURE_END =
             // tolerance, or measures would repeat on the merged axis.
             if (!othersInSequence && !recalculateFollowingMeasures)
             {
-                Tolerance tol = Tolerance.Create(Tolerance);
+                Tolerance tol = PlaneGeometry.Tolerance.Create(Tolerance);
 
                 DoubleWithTolerance otherMeasureStartWithTol = new DoubleWithTolerance(otherMeasureStart.Value, tol);
                 DoubleWithTolerance otherMeasureEndWithTol = new DoubleWithTolerance(otherMeasureEnd.Value, tol);
@@ -1381,7 +1377,7 @@ and f.MEASURE_END =
                                         .Where(f => f != null);
 
                 fclass = Connection.FeatureClasses.Get(LRS.AxisSegmentTableName);
-                fclass.UpdateFeatures(axisSegmentsFeatures);
+                fclass.UpdateFeatures(axisSegmentsFeatures, true);
             }
 
 
@@ -1398,7 +1394,7 @@ and f.MEASURE_END =
                                      .Where(a => a != null);
 
                 afclass = Connection.FeatureClasses.Get(LRS.AxisAssetTableName);
-                afclass.UpdateFeatures(axisAssetsFeatures);
+                afclass.UpdateFeatures(axisAssetsFeatures, true);
             }
 
             IEnumerable<Feature> routeSegmentsFeatures;
@@ -1414,7 +1410,7 @@ and f.MEASURE_END =
                                     .Where(f => f != null);
 
                 routeClass = Connection.FeatureClasses.Get(LRS.RouteSegmentTableName);
-                routeClass.UpdateFeatures(routeSegmentsFeatures);
+                routeClass.UpdateFeatures(routeSegmentsFeatures, true);
             }
 
             // need to recalculate the measure
@@ -1452,7 +1448,7 @@ and f.MEASURE_END =
                 ICollection<LRSApiException> recalculationErrors = null;
                 // The other axis's segments are renumbered starting from
                 // measureForNewAxisSegments.
-                apiAxis.RecalculateMeasure(ref recalculationErrors, measureForNewAxisSegments, true, true);
+                apiAxis.RecalculateMeasure(out recalculationErrors, measureForNewAxisSegments, true, true);
 
                 using (DisableAllAxisSegmentFeatureRules(LRS.AxisSegmentTableName))
                 {
@@ -1478,7 +1474,7 @@ and f.MEASURE_END =
                                                       })
                                               .Where(f => f != null);
 
-                    fclass.UpdateFeatures(segmentsToUpdate);
+                    fclass.UpdateFeatures(segmentsToUpdate, true);
 
                     // intentionally do not recalc geometries. This will be done afterwards by a passed geometry update
 
@@ -1494,7 +1490,7 @@ and f.MEASURE_END =
                                      var assetAPI = asset.GetAPIAsset();
                                      // NoAssetChange has the API report the asset's new measures
                                      // without changing its geometry.
-                                     assetAPI.Behavior = LrsBehavior.NoAssetChange;
+                                     assetAPI.Behavior = LrsBehavior.MovingWithLine;
 
                                      if (apiAxis.UpdateAsset(assetAPI))
                                      {
@@ -1538,7 +1534,7 @@ and f.MEASURE_END =
                                  })
                                  .Where(a => a != null);
 
-                    afclass.UpdateFeatures(assetsToUpdate);
+                    afclass.UpdateFeatures(assetsToUpdate, true);
                 }
 
                 using (DisableAllRouteSegmentFeatureRules(LRS.RouteSegmentTableName))
@@ -1591,7 +1587,7 @@ and f.MEASURE_END =
                                              })
                                      .Where(f => f != null);
 
-                    fclass.UpdateFeatures(segmentsToAdd);
+                    fclass.UpdateFeatures(segmentsToAdd, true);
                 }
 
                 using (DisableAllAxisAssetFeatureRules(LRS.AxisAssetTableName))
@@ -1604,7 +1600,7 @@ and f.MEASURE_END =
                                     })
                                     .Where(f => f != null);
 
-                    afclass.UpdateFeatures(assetsToAdd);
+                    afclass.UpdateFeatures(assetsToAdd, true);
                 }
 
                 using (DisableAllRouteSegmentFeatureRules(LRS.RouteSegmentTableName))
@@ -1618,7 +1614,7 @@ and f.MEASURE_END =
                                  .Where(f => f != null);
 
                     var rsClass = Connection.FeatureClasses.Get(LRS.RouteSegmentTableName);
-                    rsClass.UpdateFeatures(routesToAdd);
+                    rsClass.UpdateFeatures(routesToAdd, true);
                 }
             }
 
@@ -1675,7 +1671,7 @@ and f.MEASURE_END =
                             || lineAsset.MeasureStart == otherMeasureStart.Value || lineAsset.MeasureStart == otherMeasureEnd.Value)
                         {
                             var assetAPI = lineAsset.GetAPIAsset();
-                            assetAPI.Behavior = LrsBehavior.SetMeasureStart;
+                            assetAPI.Behavior = LrsBehavior.DirectlyOnLine;
                             if (apiAxis.UpdateAsset(assetAPI))
                             {
                                 if (assetAPI.Geometry == null)
@@ -1751,7 +1747,7 @@ and f.MEASURE_END =
                                 .Select(s => s.AxisSegment.Feature);
 
                 var fclass = Connection.FeatureClasses.Get(LRS.AxisSegmentTableName);
-                var cnt = fclass.UpdateFeatures(rsChanged);
+                var cnt = fclass.UpdateFeatures(rsChanged, true);
 
                 // Geometry is null-annotated, so this line assumes the axis already has geometry.
                 Geometry.ForEach(g => g.Reverse());
@@ -1769,7 +1765,7 @@ and f.MEASURE_END =
                 var asChanged = GetAssets().Select(ass =>
                                                    {
                                                        var assetAPI = ass.GetAPIAsset();
-                                                       assetAPI.Behavior = LrsBehavior.NoAssetChange;
+                                                       assetAPI.Behavior = LrsBehavior.MovingWithLine;
                                                        // The return value is ignored here. Each asset is
                                                        // still mapped from the API result.
                                                        apiAxis.UpdateAsset(assetAPI);
@@ -1815,7 +1811,7 @@ and f.MEASURE_END =
                                              .Select(x => x.AxisAsset.Feature);
 
                 var clss = Connection.FeatureClasses.Get(LRS.AxisAssetTableName);
-                var cnt = clss.UpdateFeatures(asChanged);
+                var cnt = clss.UpdateFeatures(asChanged, true);
             }
             var lassToChange = new List<LineStringAsset>();
             // recalc assets geometry for updated segments ends
@@ -1829,7 +1825,7 @@ and f.MEASURE_END =
                     if (asset.MeasureEnd == updatedSegment.MeasureEnd || asset.MeasureStart == updatedSegment.MeasureEnd)
                     {
                         var assetAPI = asset.GetAPIAsset();
-                        assetAPI.Behavior = LrsBehavior.SetMeasureStart;
+                        assetAPI.Behavior = LrsBehavior.DirectlyOnLine;
                         if (apiAxis.UpdateAsset(assetAPI))
                         {
                             if (assetAPI.Geometry == null)
@@ -2123,7 +2119,7 @@ and f.MEASURE_END =
                     return false;
                 }
                 axisFC = fidToFClass.Key;
-                lrsDef = connection.LrsDefinitions.GetWithFC(axisFC).FirstOrDefault();
+                lrsDef = connection.LrsDefinitions.GetWithFC(axisFC, null).FirstOrDefault();
                 // A null LRS definition or a name that does not match both give false.
                 if (lrsDef?.AxisTableName.Equals(axisFC.Name, StringComparison.InvariantCultureIgnoreCase) != true)
                 {

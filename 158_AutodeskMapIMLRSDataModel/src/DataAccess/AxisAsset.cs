@@ -504,7 +504,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             Asset asset;
             // Needs a resolvable FeatureClassIDAsset; returns null when the asset cannot be
             // wrapped.
-            var geom = AssetFeatureClass.GetFeature(AssetFID, false);
+            var geom = AssetFeatureClass.GetFeature(AssetFID, false, false);
             Asset.TryGet(geom, this, out asset);
             return asset;
         }
@@ -525,7 +525,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             if (Log.IsDebugEnabled)
                 Log.DebugFormat("Validate FeatureClass {0}", featureClass.Name);
 
-            var lrs = featureClass.Connection.LrsDefinitions.GetWithFC(featureClass).FirstOrDefault();
+            var lrs = featureClass.Connection.LrsDefinitions.GetWithFC(featureClass, null).FirstOrDefault();
             // A feature class qualifies only when it is the axis asset table of the first LRS
             // definition that contains it, compared ignoring case.
             if (lrs == null || !string.Equals(featureClass.Name, lrs.AxisAssetTableName, StringComparison.InvariantCultureIgnoreCase))
@@ -546,7 +546,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             if (Log.IsDebugEnabled)
                 Log.DebugFormat("Validate feature {0} fc: {1}", feature.FID, feature.FeatureClass);
 
-            var lrs = feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass).FirstOrDefault();
+            var lrs = feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass, null).FirstOrDefault();
             // Same rule as IsValidFeatureClass, applied to the feature's own class.
             if (lrs == null || !string.Equals(feature.FeatureClass.Name, lrs.AxisAssetTableName, StringComparison.InvariantCultureIgnoreCase))
                 return false;
@@ -646,7 +646,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             // Records are grouped by the LRS definition of their own axis asset table so each
             // asset feature class is checked against the rules of that definition.
             var dataByLrs = data
-                .GroupBy(d => connection.LrsDefinitions.GetWithFC(d.f.FeatureClass).FirstOrDefault())
+                .GroupBy(d => connection.LrsDefinitions.GetWithFC(d.f.FeatureClass, null).FirstOrDefault())
                 .ToDictionary(g => g.Key, g => g.Select(d => d));
 
             // Maps each found asset FID to the id of the feature class that holds it; FIDs not
@@ -874,7 +874,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             {
                 // The axis asset table is taken from the first LRS definition that contains the
                 // class; classes in no definition are skipped.
-                if (connection.LrsDefinitions.GetWithFC(item.Key).TryGetFirst(out var lrs))
+                if (connection.LrsDefinitions.GetWithFC(item.Key, null).TryGetFirst(out var lrs))
                 {
                     FeatureClass axisAssetFC = connection.FeatureClasses.Get(lrs.AxisAssetTableName);
                     var fidField = new QField(axisAssetFC, "FID");
@@ -883,7 +883,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                     // connection.
                     foreach (var con in fidAxisField.In(item.Value).Split(connection))
                     {
-                        SelectFromWhereQuery q = new Query().Select(fidField).From(axisAssetFC).Where(con);
+                        Autodesk.Map.IM.Data.DAL.Queries.Support.SelectFromWhereQuery q = new Query().Select(fidField).From(axisAssetFC).Where(con);
                         foreach (var r in q.Execute(connection))
                             yield return r.GetInt64(0).Value;
                     }
@@ -932,7 +932,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 return null;
             }
 
-            if(!connection.LrsDefinitions.GetWithFC(fcFids.Key).TryGetFirst(out var lrs))
+            if(!connection.LrsDefinitions.GetWithFC(fcFids.Key, null).TryGetFirst(out var lrs))
                 return null;
             // The axis FID is set only after the new record is created in the axis asset table of
             // the axis's LRS definition.

@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 Log.DebugFormat("Validate FeatureClass {0}", featureClass.Name);
             }
 
-            var lrs = featureClass.Connection.LrsDefinitions.GetWithFC(featureClass).FirstOrDefault();
+            var lrs = featureClass.Connection.LrsDefinitions.GetWithFC(featureClass, null).FirstOrDefault();
 
             // Only the LRS's axis segment table qualifies; a class in the same LRS with another
             // role is rejected.
@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 Log.DebugFormat("Validate feature {0} fc: {1}", feature.FID, feature.FeatureClass);
             }
 
-            var lrs = feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass).FirstOrDefault();
+            var lrs = feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass, null).FirstOrDefault();
 
             // Same rule as IsValidFeatureClass, applied to the feature's own class.
             if (lrs == null || !string.Equals(feature.FeatureClass.Name, lrs.AxisSegmentTableName, StringComparison.InvariantCultureIgnoreCase))
@@ -469,7 +469,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
             // Records are grouped by their own table's LRS so each segment class is checked
             // against the LRS it belongs to.
-            var group = data.GroupBy(d => connection.LrsDefinitions.GetWithFC(d.Feature.FeatureClass).FirstOrDefault()).ToDictionary(g => g.Key, g => g.Select(d => d));
+            var group = data.GroupBy(d => connection.LrsDefinitions.GetWithFC(d.Feature.FeatureClass, null).FirstOrDefault()).ToDictionary(g => g.Key, g => g.Select(d => d));
 
             var segmentFIDfcIDDict = segmentFCWithFIDs.SelectMany(e => e.Value.Select(v => new { FID = v, FC = e.Key })).ToDictionary(e => e.FID, e => e.FC.ID);
 
@@ -647,7 +647,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                     // by part.
                     foreach (var condition in conditions)
                     {
-                        var features = fcFid.Key.GetFeatures(onlySpatial:false, condition);
+                        var features = fcFid.Key.GetFeatures(withGeometry: false, condition);
 
                         foreach (var feature in features)
                         {
@@ -761,7 +761,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             var featureClass = kvp.Key;
 
             // Uses the first LRS that contains the axis class; if none does, null is returned.
-            if (!connection.LrsDefinitions.GetWithFC(featureClass).TryGetFirst(out var lrs))
+            if (!connection.LrsDefinitions.GetWithFC(featureClass, null).TryGetFirst(out var lrs))
             {
                 return null;
             }

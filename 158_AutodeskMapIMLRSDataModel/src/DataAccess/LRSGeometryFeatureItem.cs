@@ -137,10 +137,9 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 // Matches this item's LrsDataTable class name, case-insensitively, against the
                 // axis segment table or the axis asset table of each LRS definition. The first
                 // match wins.
-                if (!Connection.LrsDefinitions.TryGetFirst(
+                if (!Connection.LrsDefinitions.TryGetFirst(out lrs,
                     l => string.Equals(l.AxisSegmentTableName, LrsDataTable.FeatureClass.Name, StringComparison.OrdinalIgnoreCase)
-                        || string.Equals(l.AxisAssetTableName, LrsDataTable.FeatureClass.Name, StringComparison.OrdinalIgnoreCase),
-                    out lrs))
+                        || string.Equals(l.AxisAssetTableName, LrsDataTable.FeatureClass.Name, StringComparison.OrdinalIgnoreCase)))
                 {
                     // The message reports FeatureClass.Name, which can differ from the
                     // LrsDataTable class name that was actually searched.
@@ -371,7 +370,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             QTable table = new QTable(fcName);
             QField field = new QField(table, "FID");
 
-            Query query = new Query()
+            var query = new Query()
                 .Select(Expression.Constant(1))
                 .From(table)
                 .Where(field == fid);

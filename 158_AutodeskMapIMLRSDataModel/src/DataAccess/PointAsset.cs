@@ -132,31 +132,14 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
         {
             get
             {
-                // The returned orientation always uses the connection's mathematical-direction
-                // unit and the default direction, regardless of how the value was entered.
-                MeasuringUnit orientationUnit = Connection.GetUnit(MeasuringUnitType.MathematicalDirection);
-                MathOrientation displayOrientation = DocumentOrientation.DefaultDirection;
-
-                return new DocumentOrientation(orientationUnit, displayOrientation, Orientation, false);
+                // The orientation is shown in the connection's angle unit.
+                return DocumentOrientation.FromMathOrientation(Connection, new MathOrientation(Orientation));
             }
 
             set
             {
-                if (value.IsEmpty)
-                    throw new ArgumentNullException("value", "DocumentOrientation is Empty.");
-
-                // A delta is relative to some other angle and cannot be stored as an absolute
-                // orientation.
-                if (value.IsDelta)
-                    throw new ArgumentException("Orientation is a delta value");
-
-                MeasuringUnit mathOrientatioUnit = Connection.GetUnit(MeasuringUnitType.MathematicalDirection);
-                // Only values already in the connection's mathematical-direction unit are
-                // accepted, because the stored Orientation is written without any unit conversion.
-                if (value.MeasuringUnit != mathOrientatioUnit)
-                    throw new ArgumentException("DocumentOrientation.MeasuringUnit does not match the Document MeasuringUnit.");
-
-                Orientation = value.Value;
+                // The stored Orientation is mathematical, so the value is converted from the unit it was entered in.
+                Orientation = value.ToMathOrientation().Value;
             }
         }
 

@@ -41,8 +41,8 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             get
             {
                 Lrs lrs;
-                if (!Connection.LrsDefinitions.TryGetFirst(
-                    l => string.Equals(l.RouteTableName, FeatureClass.Name, StringComparison.OrdinalIgnoreCase), out lrs))
+                if (!Connection.LrsDefinitions.TryGetFirst(out lrs,
+                    l => string.Equals(l.RouteTableName, FeatureClass.Name, StringComparison.OrdinalIgnoreCase)))
                 {
                     throw new InvalidOperationException(Properties.Resources.Exception_CouldNotFindTheLRSDefinition(FeatureClass.Name));
                 }
@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             Lrs lrsDef;
 			// Only the first LRS definition that uses this class is considered. The class must be
 			// that definition's route table, compared case-insensitively.
-			if (!(featureClass.Connection.LrsDefinitions.GetWithFC(featureClass).TryGetFirst(out lrsDef)
+			if (!(featureClass.Connection.LrsDefinitions.GetWithFC(featureClass, null).TryGetFirst(out lrsDef)
                                            && string.Equals(lrsDef.RouteTableName, featureClass.Name, StringComparison.InvariantCultureIgnoreCase)))
             {
                 return false;
@@ -174,7 +174,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 			}
             
             Lrs lrsDef;
-			if (!(feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass).TryGetFirst(out lrsDef)
+			if (!(feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass, null).TryGetFirst(out lrsDef)
                                            && string.Equals(lrsDef.RouteTableName, feature.FeatureClass.Name, StringComparison.InvariantCultureIgnoreCase)))
             {
                 return false;
@@ -271,8 +271,8 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
             // Lazily evaluated, so the query runs on each enumeration. Rows that fail RouteSegment
             // validation are dropped silently rather than thrown.
-            return fc.GetFeatures(orderByExpressions: new OrderByExpression(new QField("SEGMENT_ORDER"), SortOrder.Ascending), 
-                                  whereExpression: whereCondition)
+            return fc.GetFeatures(whereCondition,
+                                  new OrderByExpression(new QField("SEGMENT_ORDER"), Autodesk.Map.IM.Data.DAL.Queries.Support.SortOrder.Ascending))
                 .Select(f =>
                     {
                         RouteSegment rs;

@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LRS.API;
-using Autodesk.Map.IM.LRS.DataModel.DataAccess.Queries;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Tools.Extensions;
@@ -173,11 +172,11 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 					var newMeasure1 = RecalculatePointForMeasure(MeasureStart, startPoint, apiAxis);
 					var newMeasure2 = RecalculatePointForMeasure(MeasureEnd, endPoint, apiAxis);
 
-					var lrsSettings = LrsSettings.GetInstance(Connection);
+					var lrsSettings = LrsSettings.GetInstance(Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers);
 					// Operator precedence makes this read as NaN(start) || (NaN(end) &&
 					// UseMinMax), so a NaN start measure enters the fallback under any range
 					// behavior, while a NaN end measure enters it only with UseMinMax.
-					if (double.IsNaN(newMeasure1.Value) || double.IsNaN(newMeasure2.Value) && lrsSettings.AssetPartInSegmentRangeBehavior == AssetOutsideRangeBehavior.UseMinMax)
+					if (double.IsNaN(newMeasure1.Value) || double.IsNaN(newMeasure2.Value) && lrsSettings.AssetPartInSegmentRangeBehavior == AssetPartInSegmentRangeBehavior.TrimDeletedPart)
 					{
 						var bestMeasureMin = default(double?);
 						var bestMeasureMax = default(double?);
@@ -204,7 +203,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 							if (apiAxis.Segments
 								.SelectMany(cs => cs)
 								.Where(aseg => aseg.MeasureEnd < MeasureEnd)
-								.MaxBy(ref lastSegment, (oldMax, item) => oldMax.MeasureEnd.Value.Value.CompareTo(item.MeasureEnd.Value.Value), true))
+								.MaxBy(out lastSegment, (oldMax, item) => oldMax.MeasureEnd.Value.Value.CompareTo(item.MeasureEnd.Value.Value), true))
 							{
 								bestMeasureMax = lastSegment.MeasureEnd.Value.Value;
 							}
@@ -224,12 +223,12 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
 						if (bestMeasureMin.HasValue)
 						{
-							newMeasure1 = bestMeasureMin.Value;
+							newMeasure1 = new DoubleWithTolerance(bestMeasureMin.Value, newMeasure1.Tolerance);
 						}
 
 						if (bestMeasureMax.HasValue)
 						{
-							newMeasure2 = bestMeasureMax.Value;
+							newMeasure2 = new DoubleWithTolerance(bestMeasureMax.Value, newMeasure2.Tolerance);
 						}
 					}
 
@@ -304,9 +303,9 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 			var newMeasure = measure;
 
 			var filmInfo = new PointInfo(measure, new DoubleWithTolerance(0, measure.Tolerance), MathOrientation.ReferenceDirection);
-			var filmPointAsset = new PointAsset(-1, point, filmInfo)
+			var filmPointAsset = new Autodesk.Map.IM.LRS.API.PointAsset(-1, point, filmInfo)
 			{
-				Behavior = LrsBehavior.AssetPartNotInSegmentRange,
+				Behavior = LrsBehavior.MovingWithLine,
 				OrientationBehavior = LrsOrientationBehavior.Perpendicular,
 			};
 			if (apiAxis.UpdateAsset(filmPointAsset))
@@ -346,7 +345,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
 			// A feature class is valid only when an LRS definition references it and that
 			// definition's route segment table name matches it, ignoring case.
-			if (!featureClass.Connection.LrsDefinitions.GetWithFC(featureClass).TryGetFirst(out var lrs)
+			if (!featureClass.Connection.LrsDefinitions.GetWithFC(featureClass, null).TryGetFirst(out var lrs)
 				|| !string.Equals(lrs.RouteSegmentTableName, featureClass.Name, StringComparison.InvariantCultureIgnoreCase))
 			{
 				return false;
@@ -366,7 +365,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 			if (_Log.IsDebugEnabled)
 				_Log.DebugFormat("Validate feature {0} fc: {1}", feature.FID, feature.FeatureClass);
 
-			if (!feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass).TryGetFirst(out var lrs)
+			if (!feature.FeatureClass.Connection.LrsDefinitions.GetWithFC(feature.FeatureClass, null).TryGetFirst(out var lrs)
 				|| !string.Equals(lrs.RouteSegmentTableName, feature.FeatureClass.Name, StringComparison.InvariantCultureIgnoreCase))
 			{
 				return false;
@@ -473,7 +472,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
 			foreach (var kvp in dict)
 			{
-				if (connection.LrsDefinitions.GetWithFC(kvp.Key).TryGetFirst(out var lrs))
+				if (connection.LrsDefinitions.GetWithFC(kvp.Key, null).TryGetFirst(out var lrs))
 				{
 					var fcRouteSegment = connection.FeatureClasses.Get(lrs.RouteSegmentTableName);
 					var fidField = new QField(fcRouteSegment, "FID");

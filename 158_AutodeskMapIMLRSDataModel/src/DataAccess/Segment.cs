@@ -285,7 +285,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 return UtilityFeature.UtilityFeatureClass.DeleteFeature(UtilityFeature);
             }
 
-            return FeatureClass.DeleteFeature(FID);
+            return FeatureClass.DeleteFeature(FID.Value);
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             var axisFeatureClass = result.Key;
             // The LRS found here is not used further; the call only confirms that the axis class
             // is part of some LRS.
-            if (!segmentFeature.FeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass).TryGetFirst(out Document lrs))
+            if (!segmentFeature.FeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass, null).TryGetFirst(out Document lrs))
             {
                 segment = null;
                 return false;
@@ -748,7 +748,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             var axisFeatureClass = result.Key;
             Document lrs;
             if (
-                !segmentFeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass)
+                !segmentFeatureClass.Connection.LrsDefinitions.GetWithFC(axisFeatureClass, null)
                     .TryGetFirst(out lrs))
             {
                 return null;

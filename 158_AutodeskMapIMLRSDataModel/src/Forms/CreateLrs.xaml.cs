@@ -82,7 +82,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
             // The data context is set on load, so the bindings resolve only once the window has
             // loaded.
             DataContext = this;
-            _lrsValidatorWrapper.WrappedObject.OffsetSystem = OffsetSystem.PLUSOFFSET;
+            _lrsValidatorWrapper.WrappedObject.OffsetSystem = OffsetSystem.GeodesicLike;
 
             // With no candidates, the binding is swapped for a placeholder item. Selecting it
             // gives no Forms.FeatureClass, so the selected segment stays null and Create shows an

@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
 
         [LrsPrefixExistenceValidationRule(ErrorMessageKey = "LrsPrefixAlreadyExists")]
         [UnderlyingLayerValidationRule(typeof(Autodesk.Map.IM.Data.Doc.Lrs.Lrs), "Prefix")]
-        [ValidationFactory(ValidationTarget.DbName)]
+        [ValidationFactory(ValidationTarget.DBName)]
         [LrsPrefixSpecialLengthCheckValidationRule]
         public string Prefix { get; set; }
 
@@ -246,7 +246,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms
                            string testString = e.TargetValue != null ? string.Format(this.longestTemplate, e.TargetValue.ToString()) : String.Empty;
 
                            ValidationExceptions validationExceptions;
-                           if (ValidationFactory.Instance.Validate(testString, ValidationTarget.ResourceName, out validationExceptions) != true)
+                           if (ValidationFactory.Instance.Validate(testString, ValidationTarget.TableName, out validationExceptions) != true)
                            {
                                e.IsValid = false;
                                // An empty test string gets the validator's own messages, since a

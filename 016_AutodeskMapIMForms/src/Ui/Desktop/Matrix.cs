@@ -16,12 +16,12 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
     /// is a top-docked text box followed by a 1-pixel silver label.
     /// </summary>
     [ToolboxItem(false)]
-    public class Matrix : UserControl, Ui.Interfaces.IControl, Ui.Interfaces.IMatrix
+    public class Matrix : System.Windows.Forms.UserControl, Ui.Interfaces.IControl, Ui.Interfaces.IMatrix
     {
         private Autodesk.Map.IM.Forms.Matrix mOwner;
         private System.Windows.Forms.Panel mPanelOutter;
         private System.Windows.Forms.Panel mPanelInner;
-        private Desktop.Menu mContextMenu;
+        private Forms.Menu mContextMenu;
         /// <summary>
         /// Column panels keyed by 1-based column number and kept between ReDraw calls, so existing
         /// columns are reused rather than rebuilt.
@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
 
         internal Matrix(Autodesk.Map.IM.Forms.Matrix owner) : base()
         {
-            mContextMenu = new Desktop.Menu();
+            mContextMenu = new Forms.Menu();
             mColumnPanels = new Hashtable();
             mScrollBars = ScrollBars.Both;
 
@@ -94,11 +94,11 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             }
         }
 
-        public Desktop.Menu ContextMenu
+        public Forms.Menu ContextMenu
         {
             get
             {
-                Desktop.Menu functionReturnValue;
+                Forms.Menu functionReturnValue;
                 if (!base.DesignMode)
                 {
                     functionReturnValue = mContextMenu;

@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             catch (System.Exception ex)
             {
                 System.Exception exc = ex;
-                Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
             }
         }
         private void TextBoxControl_GotFocus(System.Object sender, System.EventArgs e)
@@ -223,7 +223,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             catch (System.Exception ex)
             {
                 System.Exception exc = ex;
-                Dialog.ShowExceptionDialog(exc);
+                ExceptionDialog.Dialog.ShowExceptionDialog(exc);
             }
         }
         #endregion

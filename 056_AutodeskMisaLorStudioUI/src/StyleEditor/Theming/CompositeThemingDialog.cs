@@ -20,10 +20,10 @@ using Autodesk.MisaLor.Studio.UI;
 using Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.Palettes;
 using Autodesk.MisaLor.Studio.UIContext;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.MisaLor.Studio.UI.GridControl;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.MisaLor.Studio.Fdo;
 using Autodesk.MisaLor.Studio.Site;
+using LocalizedStringsS = Autodesk.MisaLor.Studio.UI.LocalizedStrings;
 
 namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 {
@@ -886,7 +886,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                     for (int i = 0; i < paramTypes.Count; i++)
                     {
                         // Type Unknown, but it's a DrawSymbol; assume color and modify
-                        if ((tempInst.GeometryContext == GeometryContextType.Unspecified || tempInst.GeometryContext == GeometryContextType.Line) && paramTypes[i] == DataType.Line)
+                        if ((tempInst.GeometryContext == GeometryContextType.Unspecified || tempInst.GeometryContext == GeometryContextType.Line) && paramTypes[i] == DataType.LineColor)
                         {
                             tempInst.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[12]);
                             tempInst2.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[14]);
@@ -895,7 +895,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                             // only change the first one
                             break;
                         }
-                        else if (tempInst.GeometryContext == GeometryContextType.Polygon && paramTypes[i] == DataType.Fill)
+                        else if (tempInst.GeometryContext == GeometryContextType.Polygon && paramTypes[i] == DataType.FillColor)
                         {
                             tempInst.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[12]);
                             tempInst2.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[14]);

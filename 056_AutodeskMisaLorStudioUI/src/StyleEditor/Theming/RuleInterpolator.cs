@@ -95,8 +95,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             // Only the first rule's symbol kind decides the branch below, so the last rule must
             // hold the same kind or the end-symbol casts yield null and the colour blending
             // throws.
-            Symbol startSymbol = ((PointSymbolization)firstRule.PointSymbolization2D).Symbol;
-            Symbol endSymbol = ((PointSymbolization)lastRule.PointSymbolization2D).Symbol;
+            Symbol startSymbol = firstRule.PointSymbolization2D.Symbol;
+            Symbol endSymbol = lastRule.PointSymbolization2D.Symbol;
             
             W2DSymbolX startW2d = startSymbol as W2DSymbolX;
             W2DSymbolX endW2d = endSymbol as W2DSymbolX;
@@ -119,11 +119,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 {
                     // A rule holding a different symbol kind is replaced with a new symbol of the
                     // first rule's kind.
-                    W2DSymbolX currentW2d = ((PointSymbolization)pr.PointSymbolization2D).Symbol as W2DSymbolX;
+                    W2DSymbolX currentW2d = pr.PointSymbolization2D.Symbol as W2DSymbolX;
                     if (currentW2d == null)
                     {
                         currentW2d = new W2DSymbolX();
-                        ((PointSymbolization)pr.PointSymbolization2D).Symbol = currentW2d;
+                        pr.PointSymbolization2D.Symbol = currentW2d;
                     }
                     currentW2d.W2DSymbol.ResourceId = startW2d.W2DSymbol.ResourceId;
                     currentW2d.W2DSymbol.LibraryItemName = startW2d.W2DSymbol.LibraryItemName;
@@ -134,11 +134,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 }
                 else if (startMark != null)
                 {
-                    MarkSymbol currentMark = ((PointSymbolization)pr.PointSymbolization2D).Symbol as MarkSymbol;
+                    MarkSymbol currentMark = pr.PointSymbolization2D.Symbol as MarkSymbol;
                     if (currentMark == null)
                     {
                         currentMark = new MarkSymbol();
-                        ((PointSymbolization)pr.PointSymbolization2D).Symbol = currentMark;
+                        pr.PointSymbolization2D.Symbol = currentMark;
                     }
                     currentMark.Shape = startMark.Shape;
 
@@ -174,11 +174,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 }
                 else if (startFont != null)
                 {
-                    FontSymbol currentFont = ((PointSymbolization)pr.PointSymbolization2D).Symbol as FontSymbol;
+                    FontSymbol currentFont = pr.PointSymbolization2D.Symbol as FontSymbol;
                     if (currentFont == null)
                     {
                         currentFont = new FontSymbol();
-                        ((PointSymbolization)pr.PointSymbolization2D).Symbol = currentFont;
+                        pr.PointSymbolization2D.Symbol = currentFont;
                     }
                     currentFont.FontName = startFont.FontName;
                     currentFont.Character = startFont.Character;

@@ -56,9 +56,9 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 			this.lastSymbol.Bold = this.firstSymbol.Bold;
 			this.lastSymbol.Italic = this.firstSymbol.Italic;
 			this.lastSymbol.Underlined = this.firstSymbol.Underlined;
-			this.buttonBold.Pushed = this.firstSymbol.Bold;
-			this.buttonItalic.Pushed = this.firstSymbol.Italic;
-			this.buttonUnderlined.Pushed = this.firstSymbol.Underlined;
+			this.buttonBold.Pushed = Flag(this.firstSymbol.Bold);
+			this.buttonItalic.Pushed = Flag(this.firstSymbol.Italic);
+			this.buttonUnderlined.Pushed = Flag(this.firstSymbol.Underlined);
             this.comboBoxForegroundColor.Color = Autodesk.MisaLor.Studio.UI.Conversion.StringToColor(this.firstSymbol.ForegroundColor);
             this.comboBoxLastForegroundColor.Color = Autodesk.MisaLor.Studio.UI.Conversion.StringToColor(this.lastSymbol.ForegroundColor);
         }
@@ -227,19 +227,30 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 		{
 			if (e.Button == this.buttonBold)
 			{
-				this.firstSymbol.Bold = !this.firstSymbol.Bold;
+				this.firstSymbol.Bold = Flag(!Flag(this.firstSymbol.Bold));
 			}
 			else if (e.Button == this.buttonItalic)
 			{
-				this.firstSymbol.Italic = !this.firstSymbol.Italic;
+				this.firstSymbol.Italic = Flag(!Flag(this.firstSymbol.Italic));
 			}
 			else if (e.Button == this.buttonUnderlined)
 			{
-				this.firstSymbol.Underlined = !this.firstSymbol.Underlined;
+				this.firstSymbol.Underlined = Flag(!Flag(this.firstSymbol.Underlined));
 			}
 			this.lastSymbol.Bold = this.firstSymbol.Bold;
 			this.lastSymbol.Italic = this.firstSymbol.Italic;
 			this.lastSymbol.Underlined = this.firstSymbol.Underlined;
+		}
+	
+		// The layer definition keeps the font flags as text ("true"/"false").
+		private static bool Flag(string value)
+		{
+			return string.Equals(value, "true", System.StringComparison.OrdinalIgnoreCase);
+		}
+
+		private static string Flag(bool value)
+		{
+			return value ? "true" : "false";
 		}
 	}
 }

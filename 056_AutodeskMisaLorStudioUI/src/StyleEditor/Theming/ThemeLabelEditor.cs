@@ -8,7 +8,6 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Rule = Autodesk.Gis.ObjectModels.LayerDefinition.Rule;
 using Autodesk.Gis.ObjectModels.WatermarkDefinition;
 
-using Autodesk.MisaLor.Studio.MdfModel.UICommon;
 
 namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 {

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.MisaLor.Studio.UI.StyleEditor;
 using Autodesk.MisaLor.Studio.UI;
-using Autodesk.MisaLor.Studio.UILocalize;
 using System.Windows.Forms;
 using System.Drawing;
 

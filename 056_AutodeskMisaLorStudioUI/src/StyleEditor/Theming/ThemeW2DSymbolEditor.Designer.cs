@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.Gis.Map.ArgParsers;
 using Autodesk.Gis.Map;
 
 

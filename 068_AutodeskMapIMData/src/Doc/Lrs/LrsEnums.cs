@@ -8,7 +8,9 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
         Undefined = 0,
         LeftToRight,
         BetweenStartAndEnd,
-        Measured
+        Measured,
+        AutocadLike,
+        GeodesicLike
     }
 
     /// <summary>

@@ -148,15 +148,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         /// </summary>
         [FeatureContainerNewMenuItemAttribute(MENU_KEY_NEW_DECORATION_POINT,
                                               "MenuItemDecorationPoint",
-                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.Always,
+                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.AlwaysEnabled,
                                               DisplayIndex = 0)]
         [FeatureContainerNewMenuItemAttribute(MENU_KEY_NEW_DECORATION_LINE,
                                               "MenuItemDecorationLine",
-                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.Always,
+                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.AlwaysEnabled,
                                               DisplayIndex = 1)]
         [FeatureContainerNewMenuItemAttribute(MENU_KEY_NEW_DECORATION_POLYGON,
                                               "MenuItemDecorationPolygon",
-                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.Always,
+                                              FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.AlwaysEnabled,
                                               DisplayIndex = 2)]
         private void NewDecoration_Handler(object sender, MenuItemEventArgs args)
         {
@@ -192,11 +192,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         /// </summary>
         [FeatureContainerMoreMenuItemAttribute("DELETE_SELECTED",
                                            "FunctionNameDelete",
-                                           FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.HasSelection,
+                                           FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.EnableWhenItemsSelected,
                                            DisplayIndex = 1, HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItemAttribute("DELETE_SELECTED",
                                           "FunctionNameDelete",
-                                          FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.HasSelection,
+                                          FEATURE_CONTAINER_DECORATION, TBGridViewContextMenuItemState.EnableWhenItemsSelected,
                                           DisplayIndex = 1, HideIfMapNotAvailable = true)]
         protected void DeleteSelected(object sender, MenuItemEventArgs args)
         {
@@ -209,12 +209,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         [FeatureContainerMoreMenuItemAttribute("HIGHLIGHT_SELECTED",
                                                "FunctionNameHighlight",
                                                FEATURE_CONTAINER_DECORATION,
-                                               TBGridViewContextMenuItemState.HasSelection,
+                                               TBGridViewContextMenuItemState.EnableWhenItemsSelected,
                                                DisplayIndex = 0, HideIfMapNotAvailable = true)]
         [FeatureContainerContextMenuItemAttribute("HIGHLIGHT_SELECTED",
                                                 "FunctionNameHighlight",
                                                 FEATURE_CONTAINER_DECORATION,
-                                                TBGridViewContextMenuItemState.HasSelection,
+                                                TBGridViewContextMenuItemState.EnableWhenItemsSelected,
                                                 DisplayIndex = 0, HideIfMapNotAvailable = true)]
         protected void HighlightSelected(object sender, MenuItemEventArgs args)
         {

@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             }
         }
         #region Constructor menus
-        [FeatureContainerNewMenuItem(MENU_KEY_NEW_DUCT, "MenuItemCrossSectionDuct", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.Enabled, DisplayIndex = 0)]
+        [FeatureContainerNewMenuItem(MENU_KEY_NEW_DUCT, "MenuItemCrossSectionDuct", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0)]
         #endregion
         protected void CreateNew_Duct(Object sender, MenuItemEventArgs args)
         {
@@ -164,8 +164,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         }
 
         #region Data Management Menu Item
-        [FeatureContainerMoreMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 1, HideIfMapNotAvailable = true)]
-        [FeatureContainerContextMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 1, HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 1, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 1, HideIfMapNotAvailable = true)]
         #endregion
         protected void DeleteSelected(Object sender, MenuItemEventArgs args)
         {
@@ -174,8 +174,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         }
 
         #region Map Menu Item
-        [FeatureContainerMoreMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 0, HideIfMapNotAvailable = true)]
-        [FeatureContainerContextMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 0, HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.DuctContainerItem.FEATURE_CONTAINER_DUCT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0, HideIfMapNotAvailable = true)]
         #endregion
         protected void HighlightSelected(Object sender, MenuItemEventArgs args)
         {

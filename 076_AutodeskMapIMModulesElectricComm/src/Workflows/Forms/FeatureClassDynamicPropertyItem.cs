@@ -1,3 +1,4 @@
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
     using Autodesk.Map.IM.Forms;
     using Autodesk.Map.IM.Forms.UserControls.DataBinding;
     using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
-    using Autodesk.Map.IM.Map.Display;
     using Autodesk.Map.IM.Map.MapServices.MapDocumentService;
     using Autodesk.Map.IM.Modules.Electric.Common.Properties;
     using Autodesk.Map.IM.Settings;

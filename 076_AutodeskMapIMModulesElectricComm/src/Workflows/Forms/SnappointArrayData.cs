@@ -3,7 +3,7 @@ using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Modules.Common.API;

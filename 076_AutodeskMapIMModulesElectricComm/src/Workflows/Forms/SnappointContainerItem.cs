@@ -287,8 +287,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         #region New Methods
 
         #region Constructor menus
-        [FeatureContainerNewMenuItem(MENU_KEY_NEW_SNAPPOINT_SINGLE, "MenuItemSnapPointSingle", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.Enabled, DisplayIndex = 0)]
-        [FeatureContainerNewMenuItem(MENU_KEY_NEW_SNAPPOINT_ARRAY, "MenuItemSnapPointArray", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.Enabled, DisplayIndex = 1)]
+        [FeatureContainerNewMenuItem(MENU_KEY_NEW_SNAPPOINT_SINGLE, "MenuItemSnapPointSingle", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0)]
+        [FeatureContainerNewMenuItem(MENU_KEY_NEW_SNAPPOINT_ARRAY, "MenuItemSnapPointArray", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 1)]
         #endregion
         protected void CreateNew_SnapPoint(Object sender, MenuItemEventArgs args)
         {
@@ -353,8 +353,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         }
 
         #region Data Management Menu Item
-        [FeatureContainerMoreMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 1, HideIfMapNotAvailable = true)]
-        [FeatureContainerContextMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 1, HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 1, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("DELETE_SELECTED", "FunctionNameDelete", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 1, HideIfMapNotAvailable = true)]
         #endregion
         protected void DeleteSelected(Object sender, MenuItemEventArgs args)
         {
@@ -363,8 +363,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         }
 
         #region Map Menu Item
-        [FeatureContainerMoreMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 0, HideIfMapNotAvailable = true)]
-        [FeatureContainerContextMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.MapSelection, DisplayIndex = 0, HideIfMapNotAvailable = true)]
+        [FeatureContainerMoreMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0, HideIfMapNotAvailable = true)]
+        [FeatureContainerContextMenuItem("HIGHLIGHT_SELECTED", "FunctionNameHighlight", Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms.SnappointContainerItem.FEATURE_CONTAINER_SNAPPOINT, TBGridViewContextMenuItemState.AlwaysEnabled, DisplayIndex = 0, HideIfMapNotAvailable = true)]
         #endregion
         protected void HighlightSelected(Object sender, MenuItemEventArgs args)
         {

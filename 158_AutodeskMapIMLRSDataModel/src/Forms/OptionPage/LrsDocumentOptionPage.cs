@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms.OptionPage
                 return;
             }
 
-            Settings.Save(Dependency.Transactable);
+            Settings.Save(Dependency.AllUsers);
         }
 
         private void LrsDocumentOptionPage_Load(object sender, EventArgs e)
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms.OptionPage
 
             // Reading Settings here also creates the settings field on first access. The snapshot
             // below reads that field directly and relies on it being set.
-            Settings.LoadSettings(Dependency.Transactable);
+            Settings.LoadSettings(Dependency.AllUsers);
 
             // This is a separate instance, so later radio clicks do not change the values kept for
             // restore.
@@ -182,7 +182,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.Forms.OptionPage
             get
             {
                 if (settings == null)
-                    settings = LrsSettings.GetInstance(Document.Connection, Dependency.Transactable);
+                    settings = LrsSettings.GetInstance(Document.Connection, Dependency.AllUsers);
                 return settings;
             }
         }

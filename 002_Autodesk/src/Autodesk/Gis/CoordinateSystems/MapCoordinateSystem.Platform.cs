@@ -128,6 +128,14 @@ namespace Autodesk.Gis.CoordinateSystems
         }
 
         /// <summary>
+        /// The dictionary code of the system a WKT defines; empty when the dictionary holds none.
+        /// </summary>
+        public static string ConvertWktToCoordinateSystemCode(string wkt)
+        {
+            return Catalog.GetFormatConverter().WktToCode(WktFlavorOgc, wkt, CodeFormatMentor);
+        }
+
+        /// <summary>
         /// The categories of the dictionary's systems, each once.
         /// </summary>
         public static ArrayList GetCategories()

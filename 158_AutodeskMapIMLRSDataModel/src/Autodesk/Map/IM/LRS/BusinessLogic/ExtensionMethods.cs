@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             Dictionary<FeatureClass, Func<double, double>> dictionaryFunctions = new Dictionary<FeatureClass, Func<double, double>>();
             foreach (AxisAsset axisAsset in axisAssets)
             {
-                if (settings == null) settings = GetInstance(axisAsset.Connection, Settings.Dependency.Init);
+                if (settings == null) settings = GetInstance(axisAsset.Connection, Settings.Dependency.AllUsers);
 
                 if (!dictionaryFunctions.TryGetValue(axisAsset.FeatureClass, out Func<double, double> functionToRound))
                 {
@@ -53,14 +53,14 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     double newMs;
                     // The property is written back only when rounding changed the value.
                     if (axisAsset.MeasureStart.Value != (newMs = functionToRound(axisAsset.MeasureStart.Value)))
-                        axisAsset.MeasureStart = newMs;
+                        axisAsset.MeasureStart = new DoubleWithTolerance(newMs, axisAsset.MeasureStart.Tolerance);
                 }
 
                 if (axisAsset.MeasureEndSet)
                 {
                     double newMe;
                     if (axisAsset.MeasureEnd.Value != (newMe = functionToRound(axisAsset.MeasureEnd.Value)))
-                        axisAsset.MeasureEnd = newMe;
+                        axisAsset.MeasureEnd = new DoubleWithTolerance(newMe, axisAsset.MeasureEnd.Tolerance);
                 }
 
                 if (axisAsset.OffsetSet)
@@ -92,7 +92,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
             Dictionary<FeatureClass, Func<double, double>> dictionaryFunctions = new Dictionary<FeatureClass, Func<double, double>>();
             foreach (AxisSegment axisSegment in axisSegments)
             {
-                if (settings == null) settings = GetInstance(axisSegment.Connection, Settings.Dependency.Init);
+                if (settings == null) settings = GetInstance(axisSegment.Connection, Settings.Dependency.AllUsers);
 
                 if (!dictionaryFunctions.TryGetValue(axisSegment.FeatureClass, out Func<double, double> functionToRound))
                 {
@@ -103,11 +103,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 // Segments have no set-flags here, so both measures are always read and rounded.
                 double newMs = functionToRound(axisSegment.MeasureStart.Value);
                 if (axisSegment.MeasureStart.Value != newMs)
-                    axisSegment.MeasureStart = newMs;
+                    axisSegment.MeasureStart = new DoubleWithTolerance(newMs, axisSegment.MeasureStart.Tolerance);
 
                 double newMe = functionToRound(axisSegment.MeasureEnd.Value);
                 if (axisSegment.MeasureEnd.Value != newMe)
-                    axisSegment.MeasureEnd = newMe;
+                    axisSegment.MeasureEnd = new DoubleWithTolerance(newMe, axisSegment.MeasureEnd.Tolerance);
 
                 yield return axisSegment;
             }
@@ -132,7 +132,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 // Connection and FeatureClass are read through the FeatureItem, while measures are
                 // read and written on the RouteSegment.
                 FeatureItem featureItem = routeSegment;
-                if (settings == null) settings = GetInstance(featureItem.Connection, Settings.Dependency.Init);
+                if (settings == null) settings = GetInstance(featureItem.Connection, Settings.Dependency.AllUsers);
 
                 if (!dictionaryFunctions.TryGetValue(featureItem.FeatureClass, out Func<double, double> functionToRound))
                 {
@@ -142,11 +142,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
                 double newMs = functionToRound(routeSegment.MeasureStart.Value);
                 if (routeSegment.MeasureStart.Value != newMs)
-                    routeSegment.MeasureStart = newMs;
+                    routeSegment.MeasureStart = new DoubleWithTolerance(newMs, routeSegment.MeasureStart.Tolerance);
 
                 double newMe = functionToRound(routeSegment.MeasureEnd.Value);
                 if (routeSegment.MeasureEnd.Value != newMe)
-                    routeSegment.MeasureEnd = newMe;
+                    routeSegment.MeasureEnd = new DoubleWithTolerance(newMe, routeSegment.MeasureEnd.Tolerance);
 
                 yield return routeSegment;
             }

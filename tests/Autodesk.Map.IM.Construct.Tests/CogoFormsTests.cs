@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL;
+using Autodesk.Map.IM.Data.DAL.Schema;
+using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Data.Sys;
+using Autodesk.Map.IM.Forms;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.Construct.Tests
+{
+    /// <summary>
+    /// The COGO forms on a document of an SQLite workspace that carries the construction feature classes:
+    /// what is typed into a form's matrix is computed, drawn into the construction classes and shown back.
+    /// </summary>
+    public class CogoFormsTests : IDisposable
+    {
+        private sealed class TestApplication : ApplicationImpl
+        {
+            public Settings.Database AppSettings;
+            public override Settings.Database Settings => AppSettings;
+            public override string UserId => "user";
+
+            protected override void LogOutSysConnection(bool ignoreErrors)
+            {
+            }
+        }
+
+        /// <summary>The drawing of the CAD host, which implements nothing the form asks for.</summary>
+        private sealed class HostMap : Map.MapInterface
+        {
+            public override ImplementedMask ImplementedMembers => ImplementedMask.None;
+            public override string DisplayName => "drawing";
+            public override bool CanWrite => false;
+        }
+
+        // the matrix keys of IntersectionFormWithMatrix: rows point 1..4 and intersection 1, columns easting/northing
+        private const int Element1 = 1, Point1 = 2, Point2 = 3, Element2 = 4, Point3 = 5, Point4 = 6, Intersection1 = 7, Intersection2 = 8,
+            Easting = 102, Northing = 103, Radius = 106;
+
+        private readonly SqliteFile file = SqliteFile.CreateNew();
+        private readonly SqliteFile sysFile = SqliteFile.CreateNew();
+        private readonly TBConnection connection;
+        private readonly SysConnection sysConnection;
+        private readonly DocumentImplementation document;
+
+        static CogoFormsTests()
+        {
+            if (ProductInfo.CurrentlyRunning == Product.Unknown)
+                ProductInfo.SetCurrentlyRunningProduct(Product.IMEditor);
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
+
+        public CogoFormsTests()
+        {
+            sysConnection = new SysConnection(sysFile);
+            connection = new TBConnection(file, sysConnection);
+            connection.OpenSimple();
+            ISchemaInfo schema = connection.GetSchemaInfo();
+            Table(schema, "TB_DICTIONARY", new[] { "F_CLASS_NAME", "CAPTION", "F_CLASS_TYPE", "SPATIAL_RELATE", "FEATURE_REPRESENTATION" },
+                new[] { "READ_ONLY", "ACTIVE", "TABLE_DOES_NOT_EXIST", "TOPIC_ID", "PARENT_F_CLASS_ID", "MIN_X", "MIN_Y", "MIN_Z", "MAX_X", "MAX_Y", "MAX_Z",
+                    "TOLERANCE", "DIMENSION", "SRID", "USER_DEFINED_ORIENTATION", "USER_DEFINED_ELEVATION", "MODEL_F_CLASS_ID" }, "F_CLASS_ID");
+            Table(schema, "TB_TOPIC", new[] { "NAME", "CAPTION" }, new[] { "TOPIC_ID" });
+            Table(schema, "TB_ATTRIBUTE", new[] { "NAME", "CAPTION", "DESCRIPTION" }, new[] { "F_CLASS_ID", "UNIT_ID", "IS_SYSTEM" });
+            Table(schema, "TB_INFO", new[] { "PARAM", "VALUE_CHAR", "COMMENTARY" }, new[] { "VALUE_NUMBER" });
+            Execute("insert into TB_TOPIC (ID, NAME, CAPTION) values (1, 'CONSTRUCT', 'Construct')");
+            // the construction classes the form draws its elements and results into
+            ConstructTable(schema, "CONSTRUCT", false, new string[0], new string[0]);
+            ConstructTable(schema, "CONSTRUCT_LINES", true, new[] { "DESCRIPTION" }, new[] { "FID_PARENT" });
+            ConstructTable(schema, "CONSTRUCT_POINTS", true, new[] { "DESCRIPTION" }, new[] { "FID_PARENT" });
+            ConstructTable(schema, "CONSTRUCT_MARKERS", true, new string[0], new[] { "FID_PARENT", "ORIENTATION" });
+            int id = 1;
+            foreach (var fc in new[] { ("CONSTRUCT", "T"), ("CONSTRUCT_LINES", "L"), ("CONSTRUCT_POINTS", "P"), ("CONSTRUCT_MARKERS", "P") })
+                Execute("insert into TB_DICTIONARY (F_CLASS_ID, F_CLASS_NAME, CAPTION, F_CLASS_TYPE, ACTIVE, READ_ONLY, TABLE_DOES_NOT_EXIST, TOPIC_ID, TOLERANCE, DIMENSION) values ("
+                    + id++ + ", '" + fc.Item1 + "', '" + fc.Item1 + "', '" + fc.Item2 + "', 1, 0, 0, 1, 0.001, 2)");
+            SetConnection("_featureClasses", typeof(FeatureClasses));
+            SetConnection("_topics", typeof(Topics));
+            var settingsId = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+            var columns = new List<IAttribute> { settingsId };
+            columns.AddRange(new[] { "ITEMKEY", "ITEMTHEMA", "ITEMVALUE", "MACHINE_ID", "USER_ID" }.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 200, null)));
+            schema.CreateTable("TB_SETTINGS", columns, "TB_SETTINGS_PK", new[] { settingsId }, null);
+            Factory.GetInstance(connection).CreateStructureSupport(connection).CreateSequence("TB_SETTINGS_S1", 1);
+            Factory.GetInstance(connection).CreateStructureSupport(connection).CreateSequence("TB_UFID_S", 1);
+
+            // the document's units: metres and degrees
+            var unitId = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+            var unitColumns = new List<IAttribute> { unitId };
+            unitColumns.AddRange(new[] { "NAME", "CAPTION" }.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 200, null)));
+            unitColumns.AddRange(new[] { "EXP_LENGTH", "EXP_MASS", "EXP_TIME", "EXP_ELECTRICCURRENT", "EXP_TEMPERATURE", "EXP_LUMINOUSINTENSITY", "EXP_SUBSTANCEAMOUNT", "ID_MAJOR_UNIT", "ID_MINOR_UNIT" }.Select(c => schema.CreateAttribute(c, true, DataType.Number, 10, 0, null, null)));
+            schema.CreateTable("TB_UNIT_TYPE", unitColumns, "TB_UNIT_TYPE_PK", new[] { unitId }, null);
+            foreach (var unit in new[] { ((long)Data.UnitSupport.MeasuringUnitType.Length, "LENGTH", (long)Data.UnitSupport.MeasuringUnit.Meter),
+                ((long)Data.UnitSupport.MeasuringUnitType.Angle, "ANGLE", (long)Data.UnitSupport.MeasuringUnit.DegreeCounterClockwise) })
+            {
+                using (var command = new Command("insert into TB_UNIT_TYPE (ID, NAME, ID_MAJOR_UNIT) values (:id, :name, :unit)", connection))
+                {
+                    command.Parameters.Add("id", unit.Item1);
+                    command.Parameters.Add("name", unit.Item2);
+                    command.Parameters.Add("unit", unit.Item3);
+                    command.ExecuteNonQuery();
+                }
+            }
+            SetConnection("_unitTypes", typeof(UnitTypes));
+            SetConnection("_settingList", typeof(Data.Doc.TbSettingList));
+            var application = new TestApplication();
+            var settings = new Settings.Database((Data.Provider.Connection)connection, "user");
+            application.AppSettings = settings;
+            typeof(ApplicationImpl).GetField("mMapInterfaceInstance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, new HostMap());
+            document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
+            Set("mConnection", connection);
+            // the active document, whose connection the arc intersection reads its dimension settings from
+            typeof(DocumentsImplementation).GetField("mActiveDocument", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application.Documents, document);
+            Set("mMap", Map.MapLogicService.GetInstance().CreateMapLogic(null, connection));
+            Set("mSettings", settings);
+        }
+
+        private void SetConnection(string field, Type type)
+        {
+            object value = Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { connection }, null);
+            typeof(TBConnection).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, value);
+        }
+
+        private void Set(string field, object value)
+        {
+            typeof(DocumentImplementation).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(document, value);
+        }
+
+        private static void Table(ISchemaInfo schema, string name, string[] textColumns, string[] numberColumns, string key = "ID")
+        {
+            var id = schema.CreateAttribute(key, false, DataType.Number, 10, 0, null, null);
+            var attributes = new List<IAttribute> { id };
+            attributes.AddRange(textColumns.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 100, null)));
+            attributes.AddRange(numberColumns.Select(c => schema.CreateAttribute(c, true, DataType.Number, 10, 3, null, null)));
+            schema.CreateTable(name, attributes, name + "_PK", new[] { id }, null);
+        }
+
+        private static void ConstructTable(ISchemaInfo schema, string name, bool geometry, string[] textColumns, string[] numberColumns)
+        {
+            var fid = schema.CreateAttribute("FID", false, DataType.Number, 10, 0, null, null);
+            var attributes = new List<IAttribute> { fid };
+            if (geometry)
+                attributes.Add(schema.CreateAttribute("GEOM", true, DataType.Geometry, null, null, null, null));
+            attributes.AddRange(textColumns.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 100, null)));
+            attributes.AddRange(numberColumns.Select(c => schema.CreateAttribute(c, true, DataType.Number, 10, 3, null, null)));
+            schema.CreateTable(name, attributes, name + "_PK", new[] { fid }, null);
+        }
+
+        private void Execute(string sql)
+        {
+            using (var command = new Command(sql, connection))
+                command.ExecuteNonQuery();
+        }
+
+        public void Dispose()
+        {
+            connection.Dispose();
+            sysConnection.Dispose();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(file.FileName);
+            File.Delete(sysFile.FileName);
+        }
+
+        private static object Call(MatrixForm form, string method, params object[] args)
+        {
+            return typeof(MatrixForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(form, args);
+        }
+
+        private static void SetPoint(MatrixForm form, int row, double x, double y)
+        {
+            Call(form, "SetFieldDouble", row, Easting, x);
+            Call(form, "SetFieldDouble", row, Northing, y);
+        }
+
+        [Fact]
+        public void TheFormIntersectsTheTwoArcsTypedIntoItsMatrix()
+        {
+            var form = new IntersectionFormWithMatrix(document);
+            // New resets the form to point intersections; the map offers no element to pick, so the
+            // elements are typed into the matrix
+            typeof(IntersectionFormWithMatrix).GetMethod("ClickNew", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null).Invoke(form, null);
+            // element 1: the half circle from (0,0) to (10,0) of radius 5 (centre (5,0)); element 2: the one
+            // from (0,0) to (0,10) (centre (0,5)); their circles meet in (0,0) and (5,5)
+            SetPoint(form, Point1, 0, 0);
+            SetPoint(form, Point2, 10, 0);
+            Call(form, "SetFieldDouble", Element1, Radius, 5.0);
+            SetPoint(form, Point3, 0, 0);
+            SetPoint(form, Point4, 0, 10);
+            Call(form, "SetFieldDouble", Element2, Radius, 5.0);
+
+            form.UpdateMembersFromMatrix();
+            form.CalculateAndDraw();
+            form.UpdateMatrixFromMembers();
+
+            // two arcs give a pair of results, both shown
+            var found = new[] { Intersection1, Intersection2 }
+                .Select(row => (System.Math.Round((double)Call(form, "GetFieldDouble", row, Easting), 6), System.Math.Round((double)Call(form, "GetFieldDouble", row, Northing), 6)))
+                .OrderBy(p => p.Item1).ToArray();
+            Assert.Equal(new[] { (0.0, 0.0), (5.0, 5.0) }, found);
+        }
+
+        [Fact]
+        public void TheArcIntersectionFormIntersectsTheTwoCirclesTypedIntoItsMatrix()
+        {
+            // the matrix keys of ArcIntersectionFormWithMatrix: rows centre 1, centre 2, intersection 1 and 2;
+            // columns easting, northing, radius
+            const int centre1 = 1, centre2 = 2, intersection1 = 4, intersection2 = 5, easting = 101, northing = 102, radius = 103;
+            var form = new ArcIntersectionFormWithMatrix(document);
+            typeof(ArcIntersectionFormWithMatrix).GetMethod("ClickNew", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null).Invoke(form, null);
+            // circles of radius 5 about (0,0) and (6,0) meet in (3,4) and (3,-4)
+            Call(form, "SetFieldDouble", centre1, easting, 0.0);
+            Call(form, "SetFieldDouble", centre1, northing, 0.0);
+            Call(form, "SetFieldDouble", centre1, radius, 5.0);
+            Call(form, "SetFieldDouble", centre2, easting, 6.0);
+            Call(form, "SetFieldDouble", centre2, northing, 0.0);
+            Call(form, "SetFieldDouble", centre2, radius, 5.0);
+
+            form.UpdateMembersFromMatrix();
+            form.CalculateAndDraw();
+            form.UpdateMatrixFromMembers();
+
+            var found = new[] { intersection1, intersection2 }
+                .Select(row => (System.Math.Round((double)Call(form, "GetFieldDouble", row, easting), 6), System.Math.Round((double)Call(form, "GetFieldDouble", row, northing), 6)))
+                .OrderBy(p => p.Item2).ToArray();
+            Assert.Equal(new[] { (3.0, -4.0), (3.0, 4.0) }, found);
+        }
+    }
+}
