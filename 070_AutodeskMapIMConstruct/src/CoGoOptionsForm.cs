@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Settings;
 
 using Desktop = Autodesk.Map.IM.Forms.Ui.Desktop;
 using CancelEventArgs = Autodesk.Map.IM.Forms.Events.CancelEventArgs;
+using Label = Autodesk.Map.IM.Forms.Label;
 
 #endregion 
 
@@ -50,6 +51,11 @@ namespace Autodesk.Map.IM.Construct
 		private GroupBox Right_angle_course;
 		private GroupBox groupBoxPointInsertion;
 		private GroupBox groupBoxMain;
+
+		public CoGoOptionsForm()
+		{
+			InitializeComponent();
+		}
 
 		protected override void Dispose( bool disposing )
 		{
@@ -127,46 +133,46 @@ namespace Autodesk.Map.IM.Construct
 			if ( !double.IsNaN( doubleValue = TryDouble( textBoxPrecision, labelPrecision, true, true ) ) )
 			{
 				settings.Write( "CoGoOptions", "Precision",
-								Dependency.Application, doubleValue );
+								Dependency.AllUsers, doubleValue );
 			}
 			// Stored as "1" for base-line mode and "0" for point mode. SetValuesOfControls treats
 			// anything other than 1 as point mode.
 			if ( radioButtonBaseLineMode.Checked )
 			{
 				settings.Write( "CoGoOptions", "RightAngleCourse",
-							   Dependency.Application, 1.ToString() );
+							   Dependency.AllUsers, 1.ToString() );
 			}
 			else
 			{
 				settings.Write( "CoGoOptions", "RightAngleCourse",
-								Dependency.Application, 0.ToString() );
+								Dependency.AllUsers, 0.ToString() );
 			}
 
 			double value;
 			if ( !double.IsNaN( value = TryDouble( textBoxSplitTolerance, labelSplitTolerance, true, true ) ) )
 			{
 				settings.Write( "CoGoOptions", "Split tolerance",
-								Dependency.Application, value );
+								Dependency.AllUsers, value );
 			}
 
 			if ( checkBoxSplit.Checked )
 			{
 				settings.Write( "CoGoOptions", "Split after inserting point",
-								Dependency.Application, "True" );
+								Dependency.AllUsers, "True" );
 			}
 			else
 			{
 				settings.Write( "CoGoOptions", "Split after inserting point",
-								Dependency.Application, "False" );
+								Dependency.AllUsers, "False" );
 			}
 
 			// Attribute names are stored as typed, even when SetWarning has flagged them as
 			// missing from every table.
 			settings.Write( "CoGoPointInsertionSettings", "Point insertion precision",
-						   Dependency.Application, textBoxPointPrecision.Text );
+						   Dependency.AllUsers, textBoxPointPrecision.Text );
 
 			settings.Write( "CoGoPointInsertionSettings", "Point insertion reliability",
-						   Dependency.Application, textBoxReliability.Text );
+						   Dependency.AllUsers, textBoxReliability.Text );
 
 			bool integerValuesOk;
 			// Errors are not reported per field here. A single combined message is shown below
@@ -194,10 +200,10 @@ namespace Autodesk.Map.IM.Construct
 			if ( integerValuesOk )
 			{
 				settings.Write( "CoGoPointInsertionSettings", "Point insertion not reliable",
-						   Dependency.Application, isnotReliableValue.ToString( NumberFormatInfo.InvariantInfo ) );
+						   Dependency.AllUsers, isnotReliableValue.ToString( NumberFormatInfo.InvariantInfo ) );
 
 				settings.Write( "CoGoPointInsertionSettings", "Point insertion reliable",
-					   Dependency.Application, isReliableValue.ToString( NumberFormatInfo.InvariantInfo ) );
+					   Dependency.AllUsers, isReliableValue.ToString( NumberFormatInfo.InvariantInfo ) );
 			}
 			else
 			{
@@ -211,8 +217,8 @@ namespace Autodesk.Map.IM.Construct
 		/// </summary>
 		private void SetValuesOfControls()
 		{
-			// Runs from the Layout handler, so the controls are refilled from settings on every
-			// layout pass. Unsaved edits are replaced by the stored values at that point.
+			// Runs from the Load handler, so the controls are refilled from settings each time the
+			// options dialog loads the page. Unsaved edits are replaced by the stored values then.
 			ReLayoutUnderHiPPI();
 
 			// Set the option page text
@@ -233,14 +239,14 @@ namespace Autodesk.Map.IM.Construct
 			// Defaults apply when nothing is stored: 0.001 for precision and 0.01 for split
 			// tolerance.
 			double precision = appSettings.ReadDouble( "CoGoOptions", "Precision",
-													   Dependency.Application, 0.001 );
+													   Dependency.AllUsers, 0.001 );
 			textBoxPrecision.Text = precision.ToString();
 
 			double splitTolerance = appSettings.ReadDouble( "CoGoOptions", "Split tolerance",
-														   Dependency.Application, 0.01 );
+														   Dependency.AllUsers, 0.01 );
 			textBoxSplitTolerance.Text = splitTolerance.ToString();
 
-			string startOption = appSettings.ReadString( "CoGoOptions", "RightAngleCourse", Dependency.Application );
+			string startOption = appSettings.ReadString( "CoGoOptions", "RightAngleCourse", Dependency.AllUsers );
 			int startOptionValue = 0;
 			if ( startOption != null )
 			{
@@ -259,7 +265,7 @@ namespace Autodesk.Map.IM.Construct
 				radioButtonPointMode.Checked = true;
 			}
 
-			string tempStrValue = appSettings.ReadString( "CoGoOptions", "Split after inserting point", Dependency.Application );
+			string tempStrValue = appSettings.ReadString( "CoGoOptions", "Split after inserting point", Dependency.AllUsers );
 			// Only the exact string "True" checks the box. A missing or empty value is written
 			// back as "False", so reading the page also seeds the setting.
 			if ( tempStrValue != null && tempStrValue != "" )
@@ -275,11 +281,11 @@ namespace Autodesk.Map.IM.Construct
 			}
 			else
 			{
-				appSettings.Write( "CoGoOptions", "Split after inserting point", Dependency.Application, "False" );
+				appSettings.Write( "CoGoOptions", "Split after inserting point", Dependency.AllUsers, "False" );
 				checkBoxSplit.Checked = false;
 			}
 
-			string pointInsertionPrecision = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion precision", Dependency.Application );
+			string pointInsertionPrecision = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion precision", Dependency.AllUsers );
 			// An empty stored attribute name leaves the text box as it is and skips the warning
 			// check.
 			if ( !string.IsNullOrEmpty( pointInsertionPrecision ) )
@@ -288,14 +294,14 @@ namespace Autodesk.Map.IM.Construct
 				SetWarning( textBoxPointPrecision, errorProviderPrecision );
 			}
 
-			string pointInsertionReliability = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion reliability", Dependency.Application );
+			string pointInsertionReliability = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion reliability", Dependency.AllUsers );
 			if ( !string.IsNullOrEmpty( pointInsertionReliability ) )
 			{
 				textBoxReliability.Text = pointInsertionReliability;
 				SetWarning( textBoxReliability, errorProviderReliability );
 			}
 
-			string pointInsertionIsReliableValue = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion reliable", Dependency.Application );
+			string pointInsertionIsReliableValue = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion reliable", Dependency.AllUsers );
 			if ( !string.IsNullOrEmpty( pointInsertionIsReliableValue ) )
 			{
 				textBoxIsReliable.Text = pointInsertionIsReliableValue;
@@ -304,18 +310,18 @@ namespace Autodesk.Map.IM.Construct
 			{
 				// Defaults are 1 for reliable and 0 for not reliable. They are persisted straight
 				// away, so later saves and readers find a value.
-				appSettings.Write( "CoGoPointInsertionSettings", "Point insertion reliable", Dependency.Application, 1.ToString() );
+				appSettings.Write( "CoGoPointInsertionSettings", "Point insertion reliable", Dependency.AllUsers, 1.ToString() );
 				textBoxIsReliable.Text = 1.ToString();
 			}
 
-			string pointInsertionIsnotReliableValue = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion not reliable", Dependency.Application );
+			string pointInsertionIsnotReliableValue = appSettings.ReadString( "CoGoPointInsertionSettings", "Point insertion not reliable", Dependency.AllUsers );
 			if ( !string.IsNullOrEmpty( pointInsertionIsnotReliableValue ) )
 			{
 				textBoxIsNotReliable.Text = pointInsertionIsnotReliableValue;
 			}
 			else
 			{
-				appSettings.Write( "CoGoPointInsertionSettings", "Point insertion not reliable", Dependency.Application, 0.ToString() );
+				appSettings.Write( "CoGoPointInsertionSettings", "Point insertion not reliable", Dependency.AllUsers, 0.ToString() );
 				textBoxIsNotReliable.Text = 0.ToString();
 			}
 		}
@@ -486,6 +492,7 @@ namespace Autodesk.Map.IM.Construct
 			// CoGoOptionsForm
 			// 
 			resources.ApplyResources( this, "$this" );
+			this.Load += new EventHandler( this.CoGoOptionsForm_Layout );
 			this.Unload += new Autodesk.Map.IM.Forms.Events.UnloadEventHandler( this.CoGoOptionsForm_Unload );
 			((System.ComponentModel.ISupportInitialize)(this.errorProviderPrecision)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.errorProviderReliability)).EndInit();
@@ -543,18 +550,18 @@ namespace Autodesk.Map.IM.Construct
 			if ( control != null && !string.IsNullOrEmpty( control.Text ) )
 			{
 				bool isValid = ValidateAttributeName( control.Text );
-				if ( !isValid && ProductInfo.CurrentlyRunning != Product.Arx )
+				if ( !isValid && ProductInfo.CurrentlyRunning != Product.Web )
 				{
 					errorProvider.SetError( control.Desktop, Resources.ErrorAttributeNotExisting );    //In Desktop show error icon.
 				}
-				else if ( isValid && ProductInfo.CurrentlyRunning != Product.Arx )
+				else if ( isValid && ProductInfo.CurrentlyRunning != Product.Web )
 				{
 					errorProvider.Clear();
 				}
-				else if ( ProductInfo.CurrentlyRunning == Product.Arx )
+				else if ( ProductInfo.CurrentlyRunning == Product.Web )
 				{
 
-					control.Web.ForeColor = isValid ? System.Drawing.Color.Black : System.Drawing.Color.Red; //In Web change the text colour
+					control.ForeColor = isValid ? System.Drawing.Color.Black : System.Drawing.Color.Red; //In Web change the text colour
 				}
 			}
 		}
@@ -569,7 +576,7 @@ namespace Autodesk.Map.IM.Construct
 			{
 				foreach ( IM.Data.FeatureClass featureClass in Application.Documents.Active.Connection.FeatureClasses)
 				{
-					if ( featureClass.Type.Equals( FeatureClassType.Table ) && featureClass.IsTable && featureClass.Attributes.Contains( attributeName.ToUpper() ) )
+					if ( featureClass.Type.Equals( FeatureClassType.Attribute ) && featureClass.IsTable && featureClass.Attributes.Contains( attributeName.ToUpper() ) )
 					{
 						isValid = true;
 						break;

@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.FeatureRules
         /// <param name="descriptionResourceKey">The description resource key for localization.</param>
         /// <param name="version">The version of the feature rule..</param>
         public BeforeDeleteFeatureRuleDefAttribute(int priority, string name, string descriptionResourceKey, string version)
-          : base(priority, name, descriptionResourceKey, RuleTriggerEvent.BeforeDelete, version)
+          : base(priority, name, descriptionResourceKey, RuleTriggerEvent.Delete, version)
         {
         }
 

@@ -244,7 +244,10 @@ namespace Autodesk.Map.IM.FeatureRules
             AfterInsertUpdateFeatureRuleDelegate insertUpdateDelegate = this.GetAfterInsertUpdateDelegate(plugIn, method);
             BeforeDeleteFeatureRuleDelegate deleteDelegate = this.GetBeforeDeleteDelegate(plugIn, method);
             AfterDeleteFeatureRuleDelegate afterDeleteDelegate = this.GetAfterDeleteDelegate(plugIn, method);
-            FeatureRuleDef featureRuleDef = new FeatureRuleDef(this.Priority, this.Name, description, this.Events, this.Column, updateDelegate, insertUpdateDelegate, deleteDelegate, afterDeleteDelegate, this.HandlesUndo, this.Group, version);
+            // An attribute serves its own side only: a both-sides event such as Insert or Delete
+            // keeps just the bits of the hook its subclass binds.
+            RuleTriggerEvent events = this.Events & ((updateDelegate != null ? RuleTriggerEvent.BeforeInsertUpdate : RuleTriggerEvent.None) | (insertUpdateDelegate != null ? RuleTriggerEvent.AfterInsertUpdate : RuleTriggerEvent.None) | (deleteDelegate != null ? RuleTriggerEvent.BeforeDelete : RuleTriggerEvent.None) | (afterDeleteDelegate != null ? RuleTriggerEvent.AfterDelete : RuleTriggerEvent.None));
+            FeatureRuleDef featureRuleDef = new FeatureRuleDef(this.Priority, this.Name, description, events, this.Column, updateDelegate, insertUpdateDelegate, deleteDelegate, afterDeleteDelegate, this.HandlesUndo, this.Group, version);
             featureRuleDef.IsDefaultRule = this.IsDefaultRule;
             // Fixed IDs are copied only when assigned, leaving the definition's own IDs null
             // otherwise.

@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 		}
 
 		[RuleFeatureClassType(FeatureClassType.LineString)]
-		[AfterInsertUpdateFeatureRuleDef(150, "LrsRouteSegmentFeature_UpdateGeometry_AIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, "1.00.00")]
+		[AfterInsertUpdateFeatureRuleDef(150, "LrsRouteSegmentFeature_UpdateGeometry_AIU", "FeatureRuleDescription_RouteSegmentFeature_UpdateGeometry", RuleTriggerEvent.Insert | RuleTriggerEvent.Update, "1.00.00")]
 		[UsedImplicitlyAttribute]
 		private void RouteSegmentFeatureUpdateGeometryAiu(FeatureEventArgs[] eventArgs, params string[] parameters) {
 			using (var context = GetRecursionContext(RecursionContextName)) {

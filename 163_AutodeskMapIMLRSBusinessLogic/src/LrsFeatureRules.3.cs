@@ -35,7 +35,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
     /// <summary>
     /// This rule runs before insert only and rejects new axis segments with invalid data.
     /// </summary>
-    [BeforeInsertUpdateFeatureRuleDef(29, "LrsAxisSegmentFeature_ValidateData_BI", "FeatureRuleDescription_AxisSegmentFeatureValidateData", RuleTriggerEvent.BeforeInsert, "1.00.00")]
+    [BeforeInsertUpdateFeatureRuleDef(29, "LrsAxisSegmentFeature_ValidateData_BI", "FeatureRuleDescription_AxisSegmentFeatureValidateData", RuleTriggerEvent.Insert, "1.00.00")]
     [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeatureValidateDataBI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
@@ -58,7 +58,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             throw validationException;
         }
     }
-    [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU", "FeatureRuleDescription_AxisSegmentFeature_PreventReferenceFidUpdates", RuleTriggerEvent.BeforeUpdate, "1.00.00")]
+    [BeforeInsertUpdateFeatureRuleDef(30, "LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU", "FeatureRuleDescription_AxisSegmentFeature_PreventReferenceFidUpdates", RuleTriggerEvent.Update, "1.00.00")]
     [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeaturePreventReferenceFidUpdatesBu(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
@@ -88,7 +88,7 @@ public partial class LrsFeatureRules : FeatureRulePlugIn
             throw new LrsInvalidOperationException(Resources.LrsFeatureRules_AxisSegmentFeaturePreventReferenceFidUpdatesBu_AttributesCanNotBeUpdated);
         }
     }
-    [BeforeInsertUpdateFeatureRuleDef(35, "LrsAxisSegmentFeature_UpdateMeasure_BI", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BI", RuleTriggerEvent.BeforeInsert, "1.00.00")]
+    [BeforeInsertUpdateFeatureRuleDef(35, "LrsAxisSegmentFeature_UpdateMeasure_BI", "FeatureRuleDescription_AxisSegmentFeatureUpdateMeasure_BI", RuleTriggerEvent.Insert, "1.00.00")]
     [RuleFeatureClassType(FeatureClassType.Attribute)]
     [UsedImplicitly]
     private void AxisSegmentFeatureUpdateSegmentMeasureBi(FeatureCancelEventArgs[] eventArgs, params string[] parameters)

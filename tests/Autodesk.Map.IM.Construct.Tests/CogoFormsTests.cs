@@ -50,6 +50,7 @@ namespace Autodesk.Map.IM.Construct.Tests
         private readonly TBConnection connection;
         private readonly SysConnection sysConnection;
         private readonly DocumentImplementation document;
+        private readonly Settings.Database appSettings;
 
         static CogoFormsTests()
         {
@@ -111,6 +112,7 @@ namespace Autodesk.Map.IM.Construct.Tests
             var application = new TestApplication();
             var settings = new Settings.Database((Data.Provider.Connection)connection, "user");
             application.AppSettings = settings;
+            appSettings = settings;
             typeof(ApplicationImpl).GetField("mMapInterfaceInstance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, new HostMap());
             document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
             Set("mConnection", connection);
@@ -229,5 +231,30 @@ namespace Autodesk.Map.IM.Construct.Tests
                 .OrderBy(p => p.Item2).ToArray();
             Assert.Equal(new[] { (3.0, -4.0), (3.0, 4.0) }, found);
         }
-    }
+
+        [Fact]
+        public void TheCogoOptionPageFromTheTbpShowsTheDefaultsAndStoresTheSplitToleranceWhenLeft()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Construct.tbp")));
+            var page = Assert.IsType<CoGoOptionsForm>(tbp.GetPlugInDefinitions(PlugInType.ApplicationOptionPage)
+                .Select(d => new PlugIn(d).CreateInstance()).Single());
+            using (page)
+            {
+                // the options dialog shows the pages of the active application
+                Application.Activate(document.ApplicationObject);
+                page.PlugInInit(document.ApplicationObject, nameof(CoGoOptionsForm), null);
+                page.OnLoad(page, EventArgs.Empty);
+                var tolerance = (TextBox)typeof(CoGoOptionsForm).GetField("textBoxSplitTolerance", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                Assert.Equal(0.01.ToString(), tolerance.Text);
+
+                tolerance.Text = 0.25.ToString();
+                page.OnUnload(page, new Forms.Events.CancelEventArgs { Cancel = true });
+                Assert.Equal(-1.0, appSettings.ReadDouble("CoGoOptions", "Split tolerance", Settings.Dependency.AllUsers, -1.0));
+
+                page.OnUnload(page, new Forms.Events.CancelEventArgs());
+            }
+            Assert.Equal(0.25, appSettings.ReadDouble("CoGoOptions", "Split tolerance", Settings.Dependency.AllUsers, 0.01));
+            Assert.Equal("1", appSettings.ReadString("CoGoPointInsertionSettings", "Point insertion reliable", Settings.Dependency.AllUsers));
+        }
+}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.PlugInHandler;
 using Autodesk.Map.IM.TbpReader;
@@ -37,6 +38,20 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic.Tests
             // ... and none of those the structure update removes as obsolete
             Assert.DoesNotContain("LrsAxisSegmentFeature_UpdateAxisGeometry_BD", names);
             Assert.DoesNotContain("LrsRouteSegmentFeature_PreventSegmentsOutOfAxisBoundaries_BI", names);
+        }
+
+        [Fact]
+        public void ARuleDeclaredForBothSidesLoadsOnTheSideOfItsAttribute()
+        {
+            var handler = new Handler(null, Guid.Empty);
+            handler.LoadPlugIns(FeatureRulePlugInHandler.PlugInName);
+            var rules = (LrsFeatureRules)handler.LoadedPlugIns.Single(p => p.ClassName == nameof(LrsFeatureRules)).CreateInstance();
+            var defs = rules.GetRules().ToDictionary(d => d.Name);
+
+            // Insert | Update on an after attribute, Insert and Update on before attributes
+            Assert.Equal(RuleTriggerEvent.AfterInsertUpdate, defs["LrsRouteSegmentFeature_UpdateGeometry_AIU"].AvailableEvents);
+            Assert.Equal(RuleTriggerEvent.BeforeInsert, defs["LrsAxisSegmentFeature_ValidateData_BI"].AvailableEvents);
+            Assert.Equal(RuleTriggerEvent.BeforeUpdate, defs["LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU"].AvailableEvents);
         }
     }
 }
