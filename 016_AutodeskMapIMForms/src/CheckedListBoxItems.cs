@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Data;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms.Ui.Interfaces;
 
 namespace Autodesk.Map.IM.Forms
@@ -184,6 +187,57 @@ namespace Autodesk.Map.IM.Forms
         private void ShowCheckedState(int index, bool @checked)
         {
             (mGui as ICheckedListBoxItems)?.RefreshCheckedState(index, @checked);
+        }
+
+        /// <summary>
+        /// Checks the rows that <see cref="SaveState"/> stored for this user and list in the given table;
+        /// a model without that table keeps the rows as they are.
+        /// </summary>
+        public void LoadState(Connection connection, string table, string userId, string listName)
+        {
+            if (connection == null || !connection.ExistsTable(table))
+                return;
+            using (Command command = new Command("select ITEM_KEY, CHECKED from " + table + " where USER_ID=:userid and LIST_NAME=:listname", connection))
+            {
+                command.Parameters.Add(new DataParameter("userid", DbDataType.String, userId, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("listname", DbDataType.String, listName, ParameterDirection.Input));
+                using (DataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        string key = Convert.ToString(reader[0]);
+                        for (int i = 0; i < Count; i++)
+                        {
+                            if (this[i].Key == key)
+                                this[i].Checked = Convert.ToInt64(reader[1]) != 0;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>Stores which rows are checked for this user and list, where the model has the table.</summary>
+        public void SaveState(Connection connection, string table, string userId, string listName)
+        {
+            if (connection == null || !connection.ExistsTable(table))
+                return;
+            using (Command command = new Command("delete from " + table + " where USER_ID=:userid and LIST_NAME=:listname", connection))
+            {
+                command.Parameters.Add(new DataParameter("userid", DbDataType.String, userId, ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("listname", DbDataType.String, listName, ParameterDirection.Input));
+                command.ExecuteNonQuery();
+            }
+            foreach (CheckedListBoxItem item in this)
+            {
+                using (Command command = new Command("insert into " + table + " (USER_ID, LIST_NAME, ITEM_KEY, CHECKED) values (:userid, :listname, :itemkey, :checked)", connection))
+                {
+                    command.Parameters.Add(new DataParameter("userid", DbDataType.String, userId, ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("listname", DbDataType.String, listName, ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("itemkey", DbDataType.String, item.Key, ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("checked", DbDataType.Int64, item.Checked ? 1L : 0L, ParameterDirection.Input));
+                    command.ExecuteNonQuery();
+                }
+            }
         }
     }
 }

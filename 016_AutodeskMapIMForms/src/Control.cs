@@ -82,7 +82,7 @@ namespace Autodesk.Map.IM.Forms
         public System.Windows.Forms.Control Desktop => Component;
 
         [Browsable(false)]
-        public Ui.Web.Control Web => mGui as Ui.Web.Control;
+        public virtual Ui.Web.Control Web => mGui as Ui.Web.Control;
 
         [Browsable(false)]
         public Control Parent => mParent;
@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Forms
             }
         }
 
-        public bool Enabled
+        public virtual bool Enabled
         {
             get { return Component?.Enabled ?? mEnabled; }
             set
@@ -161,7 +161,7 @@ namespace Autodesk.Map.IM.Forms
             }
         }
 
-        public bool Visible
+        public virtual bool Visible
         {
             get { return mVisible; }
             set

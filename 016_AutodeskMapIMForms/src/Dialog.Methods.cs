@@ -563,6 +563,49 @@ namespace Autodesk.Map.IM.Forms
 			Document.DocumentManager.ShowDialog(mRecord.Fid());
 		}
 
+		/// <summary>
+		/// Opens the report list of the form, to print the current or all filtered records.
+		/// </summary>
+		public void Print()
+		{
+			var reportDialog = new ReportDialog(ApplicationObject);
+			reportDialog.Init(this, false);
+			reportDialog.Show();
+		}
+
+		/// <summary>
+		/// Drops the values the controls keep buffered (lists of combo boxes, SQL labels), so they
+		/// are read again.
+		/// </summary>
+		public void ResetBuffers()
+		{
+			mControls.OnTBResetBuffers();
+		}
+
+		/// <summary>
+		/// Fills the {COLUMN} parameters of an SQL text from the current record.
+		/// </summary>
+		public string ReplaceParameters(string value)
+		{
+			return Tools.ReplaceSqlParameter(value, mRecord);
+		}
+
+		/// <summary>
+		/// True when a record of the filtered set is locked by another job (the form's feature
+		/// class in a job-enabled model).
+		/// </summary>
+		public bool IsAnyRecordReadOnly
+		{
+			get
+			{
+				if (FeatureClass == null || !Connection.IsJobEnabled || mRecord.Count == 0)
+				{
+					return false;
+				}
+				return FeatureClass.CheckFeaturesLocked(Connection.Jobs.Selected.ID, mRecord.Fids, out IDictionary<long, long> locked) && locked != null && locked.Count > 0;
+			}
+		}
+
 		#endregion
 
 		#region Helpers

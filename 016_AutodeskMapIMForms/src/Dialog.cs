@@ -189,9 +189,33 @@ namespace Autodesk.Map.IM.Forms
 		public string InternalName => string.IsNullOrEmpty(mDialogLayoutName) ? mName : mName + " (" + mDialogLayoutName + ")";
 
 		/// <summary>
-		/// The mode a form opens in, from the definition (a <see cref="DialogMode"/> value).
+		/// The mode a form opens in (a <see cref="DialogMode"/> value): the user's choice, else the
+		/// definition's. Setting it stores the user's choice.
 		/// </summary>
-		public long DefaultMode => mDefinition?.DefaultMode ?? (long)DialogMode.View;
+		public long DefaultMode
+		{
+			get => (mDefinition == null ? null : UserSettings(create: false)?.DefaultMode) ?? mDefinition?.DefaultMode ?? (long)DialogMode.View;
+			set
+			{
+				Autodesk.Map.IM.Data.Doc.Forms.DialogUser user = UserSettings(create: true);
+				user.DefaultMode = value;
+				user.Update();
+			}
+		}
+
+		/// <summary>
+		/// How the user's form starts (records, none, or filter); stored per user, View when unset.
+		/// </summary>
+		public DialogStartMode StartMode
+		{
+			get => (DialogStartMode)((mDefinition == null ? null : UserSettings(create: false)?.StartMode) ?? (long)DialogStartMode.View);
+			set
+			{
+				Autodesk.Map.IM.Data.Doc.Forms.DialogUser user = UserSettings(create: true);
+				user.StartMode = (long)value;
+				user.Update();
+			}
+		}
 
 		/// <summary>
 		/// The user's grid column widths, "|"-separated, as the grid last stored them.

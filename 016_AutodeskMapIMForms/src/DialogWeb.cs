@@ -32,6 +32,14 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
+        /// The client script that opens the dialog's context menu at the clicked button, as a
+        /// tool bar's drop-down buttons open theirs.
+        /// </summary>
+        public string FormContextHandlerCode => "mnu_" + mDialog.ContextMenu.Guid + (mDialog.ApplicationObject.Web.Browser == BrowserType.InternetExplorer
+            ? "_Show(this,event,event.button,event.clientX,event.clientY);"
+            : "_Show(this,event,event.button,event.pageX,event.pageY);");
+
+        /// <summary>
         /// Queues script for the dialog's next page; a protected block runs in a function of its
         /// own, called from the head, as the fly-ins do.
         /// </summary>

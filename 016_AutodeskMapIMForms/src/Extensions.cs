@@ -27,6 +27,14 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
+        /// The same, asked of the application (the wizard's (120) background jobs).
+        /// </summary>
+        public static bool HandleException(this Application application, System.Exception ex, string caption)
+        {
+            return HandleException(ex, application, caption);
+        }
+
+        /// <summary>
         /// The same for an exception whose handlers were already asked.
         /// </summary>
         public static bool HandleException(this Application application, System.Exception ex, CanHandleExceptionResult canHandle, string caption)

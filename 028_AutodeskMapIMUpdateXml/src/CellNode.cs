@@ -44,14 +44,15 @@ namespace Autodesk.Map.IM.Update.Xml
 		}
 
 		/// <summary>
-		/// Gets or sets the value of the cell.
+		/// Gets or sets the value of the cell. A NULL column (<see cref="DBNull"/>) is kept as no value,
+		/// which the XML writer can write.
 		/// </summary>
 		[CanBeNull]
 		[XmlElement("Value")]
 		public object Value
 		{
 			get { return value; }
-			set { ReplaceValue(ref this.value, value, "Value"); }
+			set { ReplaceValue(ref this.value, value is DBNull ? null : value, "Value"); }
 		}
 
 		/// <summary>

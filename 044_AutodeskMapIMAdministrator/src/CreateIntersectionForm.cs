@@ -1087,7 +1087,7 @@ namespace Autodesk.Map.IM.Administrator
 		#endregion Properties
 
 		/// <summary>
-		/// Only Surface, Polygon, TopologySurface and TopologyArea classes may be primary. The list
+		/// Only Polygon classes may be primary. The list
 		/// is sorted by caption.
 		/// </summary>
 		private void FillPrimaryFCs(BindingList<FeatureClass> observableList)
@@ -1095,10 +1095,7 @@ namespace Autodesk.Map.IM.Administrator
 			List<FeatureClass> allPrimaryFeatureClasses = new List<FeatureClass>();
 			foreach (FeatureClass featureClass in intersectionValidatorWrapper.WrappedObject.TBConnection.FeatureClasses)
 			{
-				if (featureClass.Type == FeatureClassType.Surface ||
-						featureClass.Type == FeatureClassType.Polygon ||
-						featureClass.Type == FeatureClassType.TopologySurface ||
-						featureClass.Type == FeatureClassType.TopologyArea)
+				if (featureClass.Type == FeatureClassType.Polygon)
 				{
 					allPrimaryFeatureClasses.Add(featureClass);
 				}
@@ -1357,19 +1354,16 @@ namespace Autodesk.Map.IM.Administrator
 			tbxIntersectionName.Enabled = false;
 			tbxFeatureClassName.Enabled = false;
 			tbxTolerance.Enabled = false;
-			// Only Polygon intersections keep area adjustment. For every other type it is forced
+			// Only polygon-polygon intersections keep area adjustment. For every other type it is forced
 			// off.
-			if (checkRelatesTo.Type != IntersectionType.Polygon)
+			if (checkRelatesTo.Type != IntersectionType.PolygonPolygon)
 			{
 				//disable adjust area checkbox, the second area tolrence and the whereclause for adjusting
 				cbxAdjustSecFC.Enabled = false;
 				intersectionValidatorWrapper.GetProperties()["AdjustArea"].SetValue(intersectionValidatorWrapper, false);
 			}
-			// The selection buffer stays editable only for Polygon, Sheetlining and Topology
-			// intersections.
-			if (checkRelatesTo.Type != IntersectionType.Polygon && 
-				checkRelatesTo.Type != IntersectionType.Sheetlining && 
-				checkRelatesTo.Type != IntersectionType.Topology)
+			// The selection buffer stays editable only for polygon-polygon intersections.
+			if (checkRelatesTo.Type != IntersectionType.PolygonPolygon)
 			{
 				tbxBufferPrimFC.Enabled = false;
 			}
@@ -1379,7 +1373,7 @@ namespace Autodesk.Map.IM.Administrator
 		/// </summary>
 		private void CreateIntersectionForm_Load(object sender, EventArgs e)
 		{
-			this.Icon = Resources.TopobaseAdminIconName.GetWindowIcon();
+			this.Icon = ImageResources.Desktop.Icons.GetWindowIcon(Resources.TopobaseAdminIconName);
 
 			// The error provider reads its per-property messages from the validation wrapper.
 			errorProvider1.DataSource = intersectionValidatorWrapper;
@@ -1401,7 +1395,7 @@ namespace Autodesk.Map.IM.Administrator
 			tbxFeatureClassCaption.DataBindings.Add(new Binding("Text", intersectionValidatorWrapper, "IntersectionFCCaption", false, DataSourceUpdateMode.OnPropertyChanged));
 			// The feature class caption length comes from the CAPTION column of TB_DICTIONARY, not
 			// from an Intersection attribute.
-			tbxFeatureClassCaption.MaxLength = intersectionValidatorWrapper.WrappedObject.Connection.GetAttribute("TB_DICTIONARY", "CAPTION").GetMaxLength().GetValueOrDefault();
+			tbxFeatureClassCaption.MaxLength = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(intersectionValidatorWrapper.WrappedObject.Connection, "TB_DICTIONARY", "CAPTION").GetMaxLength().GetValueOrDefault();
 
 			cbxStoreGeometry.DataBindings.Add(new Binding("Checked", intersectionValidatorWrapper, "StoreGeometry", false, DataSourceUpdateMode.OnPropertyChanged));
 
@@ -1561,10 +1555,8 @@ namespace Autodesk.Map.IM.Administrator
 			{
 				if (primaryFC.IsTable && secondaryFC.IsTable)
 				{
-					if ((primaryFC.Type == FeatureClassType.Polygon ||
-						primaryFC.Type == FeatureClassType.TopologyArea) &&
-						(secondaryFC.Type == FeatureClassType.Polygon ||
-						secondaryFC.Type == FeatureClassType.TopologyArea))
+					if (primaryFC.Type == FeatureClassType.Polygon &&
+						secondaryFC.Type == FeatureClassType.Polygon)
 					{
 						cbxAdjustSecFC.Enabled = true;
 						return;
@@ -1682,8 +1674,8 @@ namespace Autodesk.Map.IM.Administrator
 	    /// </summary>
 	    private void SetUnitText()
 	    {
-	        var horUnitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(intersectionValidatorWrapper.WrappedObject.TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Horizontal));
-	        var verUnitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(intersectionValidatorWrapper.WrappedObject.TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Vertical));
+	        var horUnitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(intersectionValidatorWrapper.WrappedObject.TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length));
+	        var verUnitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(intersectionValidatorWrapper.WrappedObject.TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length));
             label16.Text = String.Format(Resources.UnitSymbolFormat, horUnitDef.DefaultSymbol);
 	        label17.Text = String.Format(Resources.UnitSymbolFormat, verUnitDef.DefaultSymbol);
 	        label18.Text = String.Format(Resources.UnitSymbolFormat, verUnitDef.DefaultSymbol);

@@ -33,6 +33,7 @@ using Panel = System.Windows.Forms.Panel;
 using PictureBox = System.Windows.Forms.PictureBox;
 using RadioButton = System.Windows.Forms.RadioButton;
 using TextBox = System.Windows.Forms.TextBox;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -212,7 +213,7 @@ namespace Autodesk.Map.IM.Administrator
 
             // Beginning and end of the object only apply to linear features, so they are disabled
             // for points and annotations.
-            if (_parentFC.Type == FeatureClassType.Point || _parentFC.Type == FeatureClassType.Annotation)
+            if (_parentFC.Type == FeatureClassType.Point || _parentFC.Type == FeatureClassType.Label)
             {
                 rbnPosAlongObjectBeginning.Enabled = false;
                 rbnPosAlongObjectEnd.Enabled = false;
@@ -695,17 +696,6 @@ namespace Autodesk.Map.IM.Administrator
                 return;
             }
 
-            // Route labels need either a geometry statement or a user-chosen position; otherwise
-            // there is nothing to place them on.
-            if (_labelDef.Label.ParentFeatureClass != null && _labelDef.Label.ParentFeatureClass.Type == FeatureClassType.Route)
-            {
-                if (String.IsNullOrEmpty(_labelDef.GeomSelectStatement) && !_labelDef.UserSelectsPosition)
-                {
-                    MessageBox.Show(Resources.PleaseSetGeomSelectStmt, ProductInfo.CurrentProductName);
-                    return;
-                }
-            }
-
             if (SQLStmtsAreValid())
             {
                 SetInternalAlignment();
@@ -728,7 +718,7 @@ namespace Autodesk.Map.IM.Administrator
             {
                 var relOrientation = Convert.ToDouble(tbxOrientation.Text, Thread.CurrentThread.CurrentCulture.NumberFormat);
                 var unit = _tbConnection.GetUnit(MeasuringUnitType.Angle);
-                var orientation = Conversion.FromUnitToUnit(relOrientation, unit, MeasuringUnit.Degree);
+                var orientation = Conversion.FromUnitToUnit(relOrientation, unit, MeasuringUnit.DegreeCounterClockwise);
 
                 var itemAzimuth = _oriAzimuth;
 

@@ -30,6 +30,8 @@ using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Administrator
 {
+  using Utility = Autodesk.Map.IM.Data.Utility;
+
   using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
   /// <summary>
@@ -67,7 +69,7 @@ namespace Autodesk.Map.IM.Administrator
 
     private const double defaultPointSnapValue = 0.05;
     private const Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow defaultFlow =
-      Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.DirectionFirstSecond;
+      Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Forward;
 
     /// <summary>
     /// These cells form the value column of the three fixed flow rows and are reused for whichever
@@ -127,6 +129,44 @@ namespace Autodesk.Map.IM.Administrator
     {}
 
     /// <summary>
+    /// Constructor for a new topology
+    /// </summary>
+    public LogicalTopologyForm(TBConnection connection)
+      : this(connection, (ICollection<TopologyFeatureClassInfo>)null)
+    {}
+
+    /// <summary>
+    /// Constructor for a new topology whose classes, when checked, take the given infos
+    /// </summary>
+    public LogicalTopologyForm(TBConnection connection, ICollection<TopologyFeatureClassInfo> predefinedTopologyFeatureClassInfos)
+      : this(connection, new LogicalTopology(connection), true, predefinedTopologyFeatureClassInfos)
+    {}
+
+    /// <summary>
+    /// Constructor for a new utility network: the topology is named after the utility, and the utility's line and point
+    /// classes start checked and connected to each other, as if the user had checked them.
+    /// </summary>
+    public LogicalTopologyForm(TBConnection connection, string utilityName, FeatureClass lineFc, FeatureClass pointFc, ICollection<TopologyFeatureClassInfo> predefinedTopologyFeatureClassInfos)
+      : this(connection, new LogicalTopology(connection), true, predefinedTopologyFeatureClassInfos)
+    {
+      logicalTopologyValidatorWrapper.WrappedObject.Name = utilityName;
+      foreach (FeatureClass fc in new[] { lineFc, pointFc })
+      {
+        if (fc == null || DefiningFeatureClasses.Contains(fc))
+          continue;
+        TopologyFeatureClassInfo fcNew = AddFeatureClass(fc);
+        foreach (TopologyFeatureClassInfo other in TopologyFeatureClassInfos)
+        {
+          if (other == fcNew)
+            continue;
+          foreach (TopologyFeatureType topologyFeatureType1 in fcNew.TopologyFeatureTypes)
+            foreach (TopologyFeatureType topologyFeatureType2 in other.TopologyFeatureTypes)
+              AddConnection(topologyFeatureType1, topologyFeatureType2);
+        }
+      }
+    }
+
+    /// <summary>
     /// utilityMode is set when any utility refers to this topology's ID. Only the first schema plan
     /// using the topology is named in later warnings.
     /// </summary>
@@ -152,7 +192,7 @@ namespace Autodesk.Map.IM.Administrator
         }
       }
 
-      foreach (Schematics.Core.BusinessObjects.SchemaPlan schemaPlan in new Schematics.Core.BusinessObjects.SchemaPlanList<Schematics.Core.BusinessObjects.SchemaPlan>(connection))
+      foreach (global::Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaPlan schemaPlan in new global::Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaPlanList<global::Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaPlan>(connection))
       {
         if (schemaPlan.Topology.Equals(topology))
         {
@@ -479,9 +519,9 @@ namespace Autodesk.Map.IM.Administrator
         if (utilityMode)
         {
           if (!(topologyFeatureType1.Parent.FeatureClass.Type == FeatureClassType.Point &&
-            topologyFeatureType2.Parent.FeatureClass.Type == FeatureClassType.Line))
+            topologyFeatureType2.Parent.FeatureClass.Type == FeatureClassType.LineString))
           {
-            if (!(topologyFeatureType1.Parent.FeatureClass.Type == FeatureClassType.Line &&
+            if (!(topologyFeatureType1.Parent.FeatureClass.Type == FeatureClassType.LineString &&
             topologyFeatureType2.Parent.FeatureClass.Type == FeatureClassType.Point))
             {
               e.Item.Checked = false;
@@ -547,9 +587,7 @@ namespace Autodesk.Map.IM.Administrator
             {
               if (fc.IsTable)
               {
-                // A TidyUp class is added only when the user checks it directly. It is never added
-                // through a cascade from a parent node.
-                if (fc.Type != FeatureClassType.TidyUp || e.Action == TreeViewAction.ByKeyboard || e.Action == TreeViewAction.ByMouse)
+                // (this version has no TidyUp classes, which were added only when checked directly)
                 {
                   // This guard keeps the same class ID out of featureClassInfos twice.
                   if (!DefiningFeatureClasses.Contains(fc))
@@ -582,12 +620,6 @@ namespace Autodesk.Map.IM.Administrator
                       isAddingDefaultConnections = false;
                     }
                   }
-                }
-                else
-                {
-                  // Unchecking raises AfterCheck again with Checked false. RemoveFeatureClass then
-                  // finds nothing for this ID and does nothing.
-                  e.Node.Checked = false;
                 }
               }
               else
@@ -704,7 +736,7 @@ namespace Autodesk.Map.IM.Administrator
         {
           if (!attribute.IsPrimaryKey && !attribute.IsSystemAttribute)
           {
-            if (attribute.Type == DataType.Integer || attribute.Type == DataType.SmallInteger ||
+            if (attribute.Type == DataType.Integer || attribute.Type == DataType.SmallInt ||
               attribute.Type == DataType.Char)
             {
               cbxFlowAttributes.Items.Add(attribute);
@@ -1001,7 +1033,7 @@ namespace Autodesk.Map.IM.Administrator
       // this warning.
       if (Created && !isAddingDefaultConnections && isUsedInSchematics)
       {
-        if (!Schematics.Core.Facade.Instance.IsConnectionValid(topologyFeatureType1.Parent.FeatureClass,
+        if (!global::Autodesk.Map.IM.Schematics.Core.Facade.Instance.IsConnectionValid(topologyFeatureType1.Parent.FeatureClass,
               topologyFeatureType2.Parent.FeatureClass))
         {
           MessageBox.Show(string.Format(Resources.TopologyNoLongerValidForSchematic, schemaPlanName),
@@ -1139,21 +1171,21 @@ namespace Autodesk.Map.IM.Administrator
       treeViewFeatureClasses.ExpandAll();
 
       DataGridViewTextBoxCell cellFlowForward = new DataGridViewTextBoxCell();
-      cellFlowForward.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.DirectionFirstSecond);
+      cellFlowForward.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.Forward);
       DataGridViewRow rowForward = new DataGridViewRow();
       rowForward.Cells.Add(cellFlowForward);
       rowForward.Cells.Add(cellForwardValues);
       cellFlowForward.ReadOnly = true;
 
       DataGridViewTextBoxCell cellFlowBackward = new DataGridViewTextBoxCell();
-      cellFlowBackward.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.DirectionSecondFirst);
+      cellFlowBackward.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.Backward);
       DataGridViewRow rowBackward = new DataGridViewRow();
       rowBackward.Cells.Add(cellFlowBackward);
       rowBackward.Cells.Add(cellBackwardValues);
       cellFlowBackward.ReadOnly = true;
 
       DataGridViewTextBoxCell cellFlowBoth = new DataGridViewTextBoxCell();
-      cellFlowBoth.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.DirectionBoth);
+      cellFlowBoth.Value = EnumLocalize.GetEnumDescription(LogicalTopology.Flow.Both);
       DataGridViewRow rowBoth = new DataGridViewRow();
       rowBoth.Cells.Add(cellFlowBoth);
       rowBoth.Cells.Add(cellBothValues);
@@ -1165,8 +1197,8 @@ namespace Autodesk.Map.IM.Administrator
 
       errProvider.DataSource = logicalTopologyValidatorWrapper;
 
-      // DirectionAutomatic is not offered as a default flow.
-      List<KeyValuePair<System.Enum, string>> flowList = EnumLocalize.GetList(typeof(LogicalTopology.Flow)).Where(pair => (LogicalTopology.Flow)pair.Key != LogicalTopology.Flow.DirectionAutomatic).ToList();
+      // None is not offered as a default flow.
+      List<KeyValuePair<System.Enum, string>> flowList = EnumLocalize.GetList(typeof(LogicalTopology.Flow)).Where(pair => (LogicalTopology.Flow)pair.Key != LogicalTopology.Flow.None).ToList();
       cbxDefaultFlow.DataSource = flowList;
       cbxDefaultFlow.ValueMember = "Key";
       cbxDefaultFlow.DisplayMember = "Value";
@@ -1187,7 +1219,7 @@ namespace Autodesk.Map.IM.Administrator
       // the text box validates, not on every keystroke.
       tbxSearchTolerance.DataBindings.Add(new Binding("Text", logicalTopologyValidatorWrapper, "PointSnap"));
       tbxSearchTolerance.MaxLength = Autodesk.Map.IM.Data.Extensions.GetMaxLength(AttributeCache.GetAttribute(connection, typeof(LogicalTopology), pointSnapPropName)).GetValueOrDefault();
-      Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(connection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Distance));
+      Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(connection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length));
       lblUnit.Text = string.Format(Resources.UnitSymbolFormat, unitDef.DefaultSymbol);
 
       if (!logicalTopologyValidatorWrapper.WrappedObject.IsNew)

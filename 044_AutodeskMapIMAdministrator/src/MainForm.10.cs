@@ -12,7 +12,7 @@ using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
-using TaskbarTool;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator
 {

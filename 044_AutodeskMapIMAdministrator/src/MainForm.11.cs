@@ -17,6 +17,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using FeatureClass = Autodesk.Map.IM.Data.FeatureClass;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
+using Topic = Autodesk.Map.IM.Data.Topic;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -40,7 +43,7 @@ namespace Autodesk.Map.IM.Administrator
       // Only line feature classes that are not views may be chosen as the linear feature of a
       // definition. Each is listed under its parent feature class, or under its topic when it has
       // none, and the list is sorted by display text.
-      var allowedLinearFeatures = FeatureClassCollection.Cast<FeatureClass>().Where(fc => fc.Type == FeatureClassType.Line && !Autodesk.Map.IM.LRS.DataModel.Extensions.IsView(fc))
+      var allowedLinearFeatures = FeatureClassCollection.Cast<FeatureClass>().Where(fc => fc.Type == FeatureClassType.LineString && !Autodesk.Map.IM.LRS.DataModel.Extensions.IsView(fc))
                                                         .Select(fc => new Autodesk.Map.IM.LRS.DataModel.Forms.FeatureClass(fc.ParentFeatureClass ?? (object)fc.ParentTopic, fc, x => false)).OrderBy(fc => fc.DisplayText).ToList();
       try
       {

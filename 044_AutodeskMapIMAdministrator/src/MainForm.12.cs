@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Tools;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -49,7 +50,7 @@ namespace Autodesk.Map.IM.Administrator
             // runs on the untrimmed label, but the trimmed label is what gets stored.
             Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
-            if (valRes != AttributeValidationResult.AttributeValid)
+            if (valRes != AttributeValidationResult.Succeed)
             {
               MessageBox.Show(attrCaption.GetValidationErrorMessage(valRes, true, true), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
               e.CancelEdit = true;
@@ -85,7 +86,7 @@ namespace Autodesk.Map.IM.Administrator
             // Check for valid attribute values
             Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Topic), ReflectionUtilities.GetPropertyName<Topic, string>(valTopic => valTopic.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
-            if (valRes != AttributeValidationResult.AttributeValid)
+            if (valRes != AttributeValidationResult.Succeed)
             {
               MessageBox.Show(attrCaption.GetValidationErrorMessage(valRes, true, true), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
               e.CancelEdit = true;
@@ -142,7 +143,7 @@ namespace Autodesk.Map.IM.Administrator
           {
             Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Domain), ReflectionUtilities.GetPropertyName<Domain, string>(valDomain => valDomain.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
-            if (valRes != AttributeValidationResult.AttributeValid)
+            if (valRes != AttributeValidationResult.Succeed)
             {
               MessageBox.Show(attrCaption.GetValidationErrorMessage(valRes, true, true), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
               e.CancelEdit = true;
@@ -193,7 +194,7 @@ namespace Autodesk.Map.IM.Administrator
           {
             Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Lrs), ReflectionUtilities.GetPropertyName<Lrs, string>(lrs => lrs.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
-            if (valRes != AttributeValidationResult.AttributeValid)
+            if (valRes != AttributeValidationResult.Succeed)
             {
               MessageBox.Show(attrCaption.GetValidationErrorMessage(valRes, true, true), ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
               e.CancelEdit = true;

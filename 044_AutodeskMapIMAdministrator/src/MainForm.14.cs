@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using JetBrains.Annotations;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -110,7 +111,7 @@ namespace Autodesk.Map.IM.Administrator
             }
 
             [NotNull]
-            internal static BackgroundJob<object> Create([NotNull] Action method, [NotNull] MainForm mainForm,
+            internal static Forms.Desktop.BackgroundJob<object> Create([NotNull] Action method, [NotNull] MainForm mainForm,
                                                          [CanBeNull] Func<System.Exception, string> exceptionHandler = null)
             {
                 GenericBackgroundJob job = new GenericBackgroundJob(method, mainForm, exceptionHandler);
@@ -118,7 +119,7 @@ namespace Autodesk.Map.IM.Administrator
             }
 
             [NotNull]
-            internal static BackgroundJob<object> Create([NotNull] Action<IStatusDisplay> method,
+            internal static Forms.Desktop.BackgroundJob<object> Create([NotNull] Action<IStatusDisplay> method,
                                                          [NotNull] MainForm mainForm,
                                                          [CanBeNull] Func<System.Exception, string> exceptionHandler = null)
             {
@@ -126,7 +127,7 @@ namespace Autodesk.Map.IM.Administrator
                 return job.BackgroundJob;
             }
 
-            internal static BackgroundJob<T1> Create<T1>([NotNull] Action<IStatusDisplay, T1> method,
+            internal static Forms.Desktop.BackgroundJob<T1> Create<T1>([NotNull] Action<IStatusDisplay, T1> method,
                                                          [NotNull] MainForm mainForm,
                                                          [CanBeNull] Func<System.Exception, string> exceptionHandler = null)
             {

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.ExceptionDialog;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -51,7 +52,7 @@ namespace Autodesk.Map.IM.Administrator
 
 					// This test runs after the drop on purpose. An excluded class that had an
 					// index loses it and does not get it back.
-					if (aFeatureClass.Type != FeatureClassType.Table && aFeatureClass.Type != FeatureClassType.BlockReference && !errorClassList.Contains(aFeatureClass.ID) && !aFeatureClass.TableDoesNotExist)
+					if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference && !errorClassList.Contains(aFeatureClass.ID) && !aFeatureClass.TableDoesNotExist)
 					{
 						aFeatureClass.CreateSpatialIndex();
 					}
@@ -189,7 +190,7 @@ namespace Autodesk.Map.IM.Administrator
 					// Rounding runs only on classes with a geometry attribute where the current
 					// user holds both write and create privileges. The rest are skipped without
 					// any message.
-					if (aFeatureClass.Attributes.Geometry != null && ((Table)aFeatureClass).IsDatabaseOperationAllowed(PrivilegeType.Write, PrivilegeType.Create))
+					if (aFeatureClass.Attributes.Geometry != null && ((Table)aFeatureClass).IsDatabaseOperationAllowed(PrivilegeType.Update, PrivilegeType.Insert))
 					{
 						aFeatureClass.RoundGeometry();
 					}
@@ -504,7 +505,7 @@ namespace Autodesk.Map.IM.Administrator
 				{
 					// Tables and block references get no spatial metadata, which matches the types
 					// skipped when indexes are created.
-					if (aFeatureClass.Type != FeatureClassType.Table && aFeatureClass.Type != FeatureClassType.BlockReference)
+					if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference)
 					{
 						aFeatureClass.InsertOrUpdateSpatialMetaData();
 					}
@@ -578,7 +579,7 @@ namespace Autodesk.Map.IM.Administrator
 				}
 			}
 
-			if (aFeatureClass.Type != FeatureClassType.Table && aFeatureClass.Type != FeatureClassType.BlockReference && !aFeatureClass.TableDoesNotExist)
+			if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference && !aFeatureClass.TableDoesNotExist)
 			{
 				aFeatureClass.CreateSpatialIndex();
 			}
@@ -648,7 +649,7 @@ namespace Autodesk.Map.IM.Administrator
 
 			// Same write-and-create privilege test as the all-classes job. When it fails, the job
 			// finishes without a message and without rounding.
-			if (aFeatureClass.Attributes.Geometry != null && ((Table)aFeatureClass).IsDatabaseOperationAllowed(PrivilegeType.Write, PrivilegeType.Create))
+			if (aFeatureClass.Attributes.Geometry != null && ((Table)aFeatureClass).IsDatabaseOperationAllowed(PrivilegeType.Update, PrivilegeType.Insert))
 			{
 				aFeatureClass.RoundGeometry();
 			}

@@ -17,6 +17,7 @@ namespace Autodesk.Map.IM.Administrator
   using Autodesk.Map.IM.LogicalTopology.FeatureRules;
   using Autodesk.Map.IM.LRS.DataModel;
   using Autodesk.Map.IM.Forms;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 
   public partial class MainForm : TBTreeForm
   {
@@ -417,7 +418,7 @@ namespace Autodesk.Map.IM.Administrator
             }
             // The drop runs in a second, separate status form, and only after the clear dialog has
             // closed, so a topology is never dropped while its clear is still running.
-            statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(PerformTopologyJob));
+            statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(PerformTopologyJob));
             statusForm.SetParameters(topology, TopologyJob.Drop, null);
             statusForm.Status = String.Format(Properties.Resources.MainFormDroppingTopology, topology.Name);
             statusForm.ShowDialog();

@@ -12,7 +12,7 @@ using Autodesk.Map.IM.Converter.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
+using static Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms;
@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Administrator
                             // again to keep it selected.
                             FindObject(TopicsNode, labelDef);
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             if (ex.HandleException(Application, miLabelProperties.Text) == false)
                                 Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Administrator
                         //shows the new definition
                         FindObject(TopicsNode, labelDef);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         if (ex.HandleException(Application, miCreateLabelDefinition.Text) == false)
                             Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -191,7 +191,7 @@ namespace Autodesk.Map.IM.Administrator
                 Connection.LabelDefs.Delete(label);
                 UpdateTBTree(true);
                 FindObject(TopicsNode, parent);
-            } catch (Exception ex)
+            } catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miDropLabelDefinition.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -243,7 +243,7 @@ namespace Autodesk.Map.IM.Administrator
                     FindObject(DomainsNode, Connection.Domains[0]);
                 }
 
-            } catch (Exception ex)
+            } catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miDropDomain.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -289,7 +289,7 @@ namespace Autodesk.Map.IM.Administrator
                             throw new NotImplementedException();
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (ex.HandleException(Application, miPropertiesTopology.Text) == false)
                         Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -331,7 +331,7 @@ namespace Autodesk.Map.IM.Administrator
                     FindObject(TopologiesNode, cond);
                 }
 
-            } catch (Exception ex)
+            } catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miCreateCondition.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -374,7 +374,7 @@ namespace Autodesk.Map.IM.Administrator
                 }
 
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miConditionProperties.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -412,7 +412,7 @@ namespace Autodesk.Map.IM.Administrator
                 // an error dialog.
                 MessageBox.Show(ex.Message, Autodesk.Map.IM.Administrator.Properties.Resources.MsgDeleteConditionTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miDropCondition.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -463,7 +463,7 @@ namespace Autodesk.Map.IM.Administrator
                         FindObject(TbtTreeView.SelectedNode, "cmTemplates");
                 }
                 
-            } catch (Exception ex)
+            } catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miCreateTemplate.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -615,7 +615,7 @@ namespace Autodesk.Map.IM.Administrator
             {
                 UpdateDataGridView();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, ProductInfo.CurrentProductName) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -679,7 +679,7 @@ namespace Autodesk.Map.IM.Administrator
                     OpenFormDesigner(domain.Name);
                 }
                     
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (ex.HandleException(Application, miOpenFormDesignerDomain.Text) == false)
                         Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -696,7 +696,7 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     OpenFormDesigner(fc.Name);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (ex.HandleException(Application, miOpenFormDesigner.Text) == false)
                         Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -743,7 +743,7 @@ namespace Autodesk.Map.IM.Administrator
                 sbpJob.Text = string.Format(CultureInfo.CurrentCulture,
                     Autodesk.Map.IM.Administrator.Properties.Resources.MainFormSelectJob, Connection.Jobs.Selected.Name);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (ex.HandleException(Application, miChooseJob.Text) == false)
                     Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false);
@@ -807,7 +807,7 @@ namespace Autodesk.Map.IM.Administrator
                 // ---------------------------------------------------------------------------------------
                 UpdateDataGridView();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Exceptions from this handler are reported against the connection's document
                 // rather than the application.
@@ -843,7 +843,7 @@ namespace Autodesk.Map.IM.Administrator
                     // has been released.
                     MetaTablesLoaded(this, EventArgs.Empty);
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // Exceptions the handler does not accept are rethrown. Accepted exceptions are
                     // treated as a lost connection, and the workspace is closed.

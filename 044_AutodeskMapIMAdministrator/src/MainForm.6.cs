@@ -19,6 +19,7 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Tools.Extensions;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Exception.DbException;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 #endregion
 
@@ -199,7 +200,7 @@ namespace Autodesk.Map.IM.Administrator
             {
                 TaskDialog.Show(this, String.Format(Resources.MainForm_CannotDeleteTopic_MainMessage, topic.Caption),
                     ProductInfo.CurrentProductName, Resources.MainFormDropTopicNotAllowed,
-                    TaskDialogButtons.OK, TaskDialogIcons.Stop, topic.OwnedBy().Select(ex => ex.Message).JoinToString("\n"), false);
+                    TaskDialogButtons.OK, TaskDialogIcons.Error, topic.OwnedBy().Select(ex => ex.Message).JoinToString("\n"), false);
                 return;
             }
 
@@ -218,7 +219,7 @@ namespace Autodesk.Map.IM.Administrator
 
                     // Drops run in a continuous progress dialog; ShowDialog returns once the
                     // background job finishes.
-                    StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(DropTopicBackground));
+                    StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(DropTopicBackground));
                     f.Status = string.Format(Resources.MainFormDroppingTopic, topic.Caption);
                     f.SetParameters(topic);
                     f.ShowDialog();
@@ -300,7 +301,7 @@ namespace Autodesk.Map.IM.Administrator
 
                         // The background job writes into the dialog form and the container passed
                         // as parameters 0 and 1, in that order.
-                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(CreateFeatureClassBackground));
+                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(CreateFeatureClassBackground));
                         dlg.Status = string.Format(Resources.MainFormCreatingFeatureClass, form.FeatureClassName);
                         ObjectContainer parameters = new ObjectContainer();
                         dlg.SetParameters(form, parameters);
@@ -406,7 +407,7 @@ namespace Autodesk.Map.IM.Administrator
                     {
                         StateWorking();
 
-                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(CreateFeatureClassBackground));
+                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(CreateFeatureClassBackground));
                         dlg.Status = string.Format(Resources.MainFormCreatingFeatureClass, form.FeatureClassName);
                         ObjectContainer parameters = new ObjectContainer();
                         dlg.SetParameters(form, parameters);
@@ -450,7 +451,7 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     TaskDialog.Show(this, String.Format(Resources.MainForm_CannotDeleteFeatureClass_MainMessage, fc.Caption),
                         ProductInfo.CurrentProductName, Resources.MainFormModifyFeatureClassNotAllowed,
-                        TaskDialogButtons.OK, TaskDialogIcons.Stop, fc.OwnedBy().Select(ex => ex.Message).JoinToString("\n"), false);
+                        TaskDialogButtons.OK, TaskDialogIcons.Error, fc.OwnedBy().Select(ex => ex.Message).JoinToString("\n"), false);
                     return;
                 }
 
@@ -467,7 +468,7 @@ namespace Autodesk.Map.IM.Administrator
                         // ShowDialog throws it stays unhooked, because the catch does not restore
                         // it.
                         Connection.MetaTablesLoaded -= MetaTablesLoaded;
-                        StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.Drop, this, null).BackgroundJob));
+                        StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.Drop, this, null).BackgroundJob));
                         f.Status = string.Format(Resources.MainFormDroppingFeatureClass, fc.Caption);
                         f.ShowDialog();
                         Connection.MetaTablesLoaded += MetaTablesLoaded;
@@ -515,7 +516,7 @@ namespace Autodesk.Map.IM.Administrator
                             // Read before the drop so the parent topic can be selected after the
                             // rebuild.
                             Topic parentTopic = fc.ParentTopic;
-                            StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.Drop, this, null).BackgroundJob));
+                            StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.Drop, this, null).BackgroundJob));
                             f.Status = string.Format(Resources.MainFormDroppingFeatureClass, fc.Caption);
                             f.ShowDialog();
                             UpdateTBTree(true);
@@ -650,7 +651,7 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     StateWorking();
 
-                    StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(CreateIntersectionBackground));
+                    StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(CreateIntersectionBackground));
                     dlg.Status = string.Format(Resources.MainFormCreatingIntersection, form.IntersectionName);
                     ObjectContainer parameters = new ObjectContainer();
                     dlg.SetParameters(form, parameters);
@@ -734,7 +735,7 @@ namespace Autodesk.Map.IM.Administrator
                     {
                         StateWorking();
 
-                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(sel.Drop, this, null).BackgroundJob));
+                        StatusForm<object> dlg = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(sel.Drop, this, null).BackgroundJob));
                         dlg.Status = string.Format(Resources.MainFormDroppingIntersection, sel.Name);
 
                         dlg.ShowDialog();

@@ -31,7 +31,6 @@ using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Schematics.Core;
-using Autodesk.Map.IM.Schematics.Core.Document;
 using System.Drawing;
 using Autodesk.Map.IM.Exception;
 using System.Xml.Linq;
@@ -40,6 +39,7 @@ using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Config;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator {
     public partial class MainForm : TBTreeForm {
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Administrator {
                         string captionErrorIsnFc = string.Format("{0} {1}", captionIsnFcForm, Resources.Error);
                         Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
                         AttributeValidationResult validationResult = attrCaption.IsValid(captionErrorIsnFc);
-                        if (validationResult == AttributeValidationResult.MaxLengthExceeded) {
+                        if (validationResult == AttributeValidationResult.LengthError) {
                             // A missing length limit maps to -1, which leaves the untrimmed error
                             // caption in place.
                             int maximumLength = attrCaption.GetMaxLength().GetValueOrDefault(-1);
@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Administrator {
             FeatureClass fc = TbtTreeView.SelectedNode.Tag as FeatureClass;
             if (fc != null) {
                 // Only plain line and area classes can become compounds; other types do nothing.
-                if (fc.Type == FeatureClassType.Line || fc.Type == FeatureClassType.Area) {
+                if (fc.Type == FeatureClassType.LineString || fc.Type == FeatureClassType.Polygon) {
                     bool hasTopology = false;
                     // A class that is the line class of an area topology, or defines a logical
                     // topology, cannot be converted. The first match stops the scan.
@@ -192,7 +192,7 @@ namespace Autodesk.Map.IM.Administrator {
                         return;
                     }
                     string confirmationMessage = string.Format(Resources.MainFormConvertToFeatureClass, fc.Type,
-                        fc.Caption, fc.Type == FeatureClassType.Area ? EnumLocalize.GetEnumDescription(FeatureClassType.CompoundArea) : EnumLocalize.GetEnumDescription(FeatureClassType.CompoundLine));
+                        fc.Caption, fc.Type == FeatureClassType.Polygon ? EnumLocalize.GetEnumDescription(FeatureClassType.CompoundPolygon) : EnumLocalize.GetEnumDescription(FeatureClassType.CompoundLineString));
                     // Conversion runs only after explicit confirmation, because it changes the
                     // class type.
                     if (MessageBox.Show(confirmationMessage, ProductInfo.CurrentProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes) {
@@ -201,7 +201,7 @@ namespace Autodesk.Map.IM.Administrator {
                             StateWorking();
                             // The conversion runs in the background behind a modal status form, so
                             // the UI thread waits at ShowDialog.
-                            StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.ConvertToCompoundFeatureClass, this).BackgroundJob));
+                            StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.ConvertToCompoundFeatureClass, this).BackgroundJob));
                             statusForm.Status = string.Format(Resources.MainFormConvertingFeatureClass, fc.Caption);
                             statusForm.ShowDialog();
 
@@ -237,13 +237,13 @@ namespace Autodesk.Map.IM.Administrator {
             // Only classes that have a compound child can be reverted.
             if (fc != null && fc.CompoundChildFeatureClass != null) {
                 string confirmationMessage = string.Format(Resources.MainFormConvertToFeatureClassAttention, new object[] { fc.Type,
-                    fc.Caption, fc.Type == FeatureClassType.CompoundArea ? EnumLocalize.GetEnumDescription(FeatureClassType.Area) : EnumLocalize.GetEnumDescription(FeatureClassType.Line), Environment.NewLine, Environment.NewLine, fc.CompoundChildFeatureClass.Caption });
+                    fc.Caption, fc.Type == FeatureClassType.CompoundPolygon ? EnumLocalize.GetEnumDescription(FeatureClassType.Polygon) : EnumLocalize.GetEnumDescription(FeatureClassType.LineString), Environment.NewLine, Environment.NewLine, fc.CompoundChildFeatureClass.Caption });
                 if (MessageBox.Show(confirmationMessage, ProductInfo.CurrentProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes) {
                     try 
                     {
                         //compound fc data has to be deleted
                         StateWorking();
-                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(EliminateCompoundInFcBackground));
+                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(EliminateCompoundInFcBackground));
                         statusForm.Status = string.Format(Resources.MainFormConvertingFeatureClass, fc.Caption);
                         ObjectContainer container = new ObjectContainer();
                         // The container carries the recreated feature class back out of the
@@ -288,10 +288,10 @@ namespace Autodesk.Map.IM.Administrator {
                 FeatureClass newFC = Connection.FeatureClasses[fc.Name];
                 // The compound type maps back to its plain line or area type; any other type stays
                 // as it is.
-                if (newFC.Type == FeatureClassType.CompoundLine) {
-                    newFC.Type = FeatureClassType.Line;
-                } else if (newFC.Type == FeatureClassType.CompoundArea) {
-                    newFC.Type = FeatureClassType.Area;
+                if (newFC.Type == FeatureClassType.CompoundLineString) {
+                    newFC.Type = FeatureClassType.LineString;
+                } else if (newFC.Type == FeatureClassType.CompoundPolygon) {
+                    newFC.Type = FeatureClassType.Polygon;
                 }
                 // The invalid-geometry attribute is removed only if it exists, so a missing one
                 // does not fail.
@@ -315,7 +315,7 @@ namespace Autodesk.Map.IM.Administrator {
             if (fc != null && fc.CompoundChildFeatureClass != null) {
                 try {
                     StateWorking();
-                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.BuildCompounds, this).BackgroundJob));
+                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.BuildCompounds, this).BackgroundJob));
                     statusForm.Status = Resources.MainFormBuildingCompounds;
                     statusForm.ShowDialog();
                     // The success message shows after the dialog closes, even if the background
@@ -337,7 +337,7 @@ namespace Autodesk.Map.IM.Administrator {
         private void miResetFIDSequence_Click(object sender, System.EventArgs e) {
             try {
                 StateWorking();
-                StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(Connection.ResetFIDSequence, this).BackgroundJob));
+                StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(Connection.ResetFIDSequence, this).BackgroundJob));
                 form.Status = Resources.MainFormResetingFIDSequence;
                 form.ShowDialog();
 
@@ -358,7 +358,7 @@ namespace Autodesk.Map.IM.Administrator {
             if (SysConnection != null && SysConnection.IsOpen) {
                 try {
                     StateWorking();
-                    StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(CreateGrantsBackground));
+                    StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(CreateGrantsBackground));
                     form.Status = Resources.MainFormCreatingGrants;
                     // The system connection is passed in as a parameter, so the background job
                     // does not read form state.
@@ -390,7 +390,7 @@ namespace Autodesk.Map.IM.Administrator {
             try {
                 StateWorking();
 
-                StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(SetEnvironmentVariablesBackground));
+                StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(SetEnvironmentVariablesBackground));
                 form.Status = Resources.MainFormSettingEnvironmentVariables;
                 form.ShowDialog();
             } catch (System.Exception ex) {
@@ -454,7 +454,7 @@ namespace Autodesk.Map.IM.Administrator {
                 try {
                     StateWorking();
                     FeatureClass fc = (FeatureClass)(TbtTreeView.SelectedNode).Tag;
-                    StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.UpdateAreas, this).BackgroundJob));
+                    StatusForm<object> form = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.UpdateAreas, this).BackgroundJob));
                     form.Status = Resources.MainFormUpdatingAreaAttribute;
                     form.ShowDialog();
                 } catch (System.Exception ex) {
@@ -473,7 +473,7 @@ namespace Autodesk.Map.IM.Administrator {
                 // the user answers No.
                 if (MessageBox.Show(Resources.MainFormEnableAllTriggersInTopobase, ProductInfo.CurrentProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
                     StateWorking();
-                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(Connection.EnableTriggers, this).BackgroundJob));
+                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(Connection.EnableTriggers, this).BackgroundJob));
                     statusForm.Status = Resources.MainFormEnableAllTriggers;
                     statusForm.ShowDialog();
                 }
@@ -490,7 +490,7 @@ namespace Autodesk.Map.IM.Administrator {
             try {
                 if (MessageBox.Show(Resources.MainFormDisableAllTriggersInTopobase, ProductInfo.CurrentProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
                     StateWorking();
-                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(Connection.DisableTriggers, this).BackgroundJob));
+                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(Connection.DisableTriggers, this).BackgroundJob));
                     statusForm.Status = Resources.MainFormDisableAllTriggers;
                     statusForm.ShowDialog();
                 }
@@ -508,7 +508,7 @@ namespace Autodesk.Map.IM.Administrator {
                 try {
                     StateWorking();
                     FeatureClass fc = (FeatureClass)(TbtTreeView.SelectedNode).Tag;
-                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.EnableTriggers, this).BackgroundJob));
+                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.EnableTriggers, this).BackgroundJob));
                     statusForm.Status = string.Format(Resources.MainFormEnableTriggersInFeatureClass, fc.Caption);
                     statusForm.ShowDialog();
                 } catch (System.Exception ex) {
@@ -526,7 +526,7 @@ namespace Autodesk.Map.IM.Administrator {
                 try {
                     StateWorking();
                     FeatureClass fc = (FeatureClass)(TbtTreeView.SelectedNode).Tag;
-                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.DisableTriggers, this).BackgroundJob));
+                    StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.DisableTriggers, this).BackgroundJob));
                     statusForm.Status = string.Format(Resources.MainFormDisableTriggersInFeatureClass, fc.Caption);
                     statusForm.ShowDialog();
                 } catch (System.Exception ex) {
@@ -545,7 +545,7 @@ namespace Autodesk.Map.IM.Administrator {
                 if (fc.CompoundChildFeatureClass != null) {
                     try {
                         StateWorking();
-                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(new GenericBackgroundJob(fc.CompoundChildFeatureClass.EnableCompoundTrigger, this).BackgroundJob));
+                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.CompoundChildFeatureClass.EnableCompoundTrigger, this).BackgroundJob));
                         statusForm.Status = string.Format(Resources.MainFormCheckingSpatialConfiguration, fc.Caption);
                         statusForm.ShowDialog();
                         // Rule bases are reset afterwards so cached rules reflect the enabled

@@ -20,6 +20,7 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.ExceptionDialog;
 using ListView = System.Windows.Forms.ListView;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 
 namespace Autodesk.Map.IM.Administrator
 {
@@ -42,7 +43,7 @@ namespace Autodesk.Map.IM.Administrator
                     {
                         StateWorking();
 
-                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(
+                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(
                             new GenericBackgroundJob(
                                 featureClass.CompoundChildFeatureClass.DisableCompoundTrigger, this).BackgroundJob));
                         statusForm.Status = string.Format(Properties.Resources.MainFormDisableCompoundTriggerInFeatureClass, featureClass.Caption);
@@ -266,7 +267,7 @@ namespace Autodesk.Map.IM.Administrator
                                         // reloading of MetaObjects
                                         Connection.MetaTablesLoaded -= MetaTablesLoaded;
 
-                                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(
+                                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(
                                             new GenericBackgroundJob(featureClass.AddDefaultReliabilityAndAccuracyAttributes, this).BackgroundJob));
                                         statusForm.Status = Properties.Resources.MainFormAddingReliabilityAndAccuracyAttributes;
                                         statusForm.ShowDialog();
@@ -293,7 +294,7 @@ namespace Autodesk.Map.IM.Administrator
                                         // reloading of MetaObjects
                                         Connection.MetaTablesLoaded -= MetaTablesLoaded;
 
-                                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(
+                                        StatusForm<object> statusForm = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(
                                             new GenericBackgroundJob(featureClass.RemoveDefaultReliabilityAndAccuracyAttributes, this).BackgroundJob));
                                         statusForm.Status = Properties.Resources.MainFormDeletingReliabilityAndAccuracyAttributes;
                                         statusForm.ShowDialog();

@@ -26,8 +26,9 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.LogicalTopology;
 using Autodesk.Map.IM.SqlSheet;
 using Autodesk.Map.IM.Tools;
-using Autodesk.Map.IM.Update.Forms.Administrator;
 using Autodesk.Map.IM.Update.Xml;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
+using ObjectContainer = Autodesk.Map.IM.Data.Util.ObjectContainer;
 
 
 
@@ -35,80 +36,7 @@ namespace Autodesk.Map.IM.Administrator
 {
     public partial class MainForm : TBTreeForm
     {
-        /// <summary>
-        /// This is set only while a purge runs; Jobs_PurgeJobInfo does nothing while it is null.
-        /// </summary>
-        StatusForm<PurgeJobData> _purgeJobProgressForm;
-
-                private AdminMenuItem miCreateAreaTopology;
-                
-        #region private AdminMenuItem miCreateAreaTopology
-        #endregion private AdminMenuItem miCreateAreaTopology
-                private AdminMenuItem miEditFeatureRules;
-                
-        #region private AdminMenuItem miEditFeatureRules
-        #endregion private AdminMenuItem miEditFeatureRules
-                private AdminMenuItem miCreateAutoLabelsInFeatureClass;
-                
-        #region private AdminMenuItem miCreateAutoLabelsInFeatureClass
-        #endregion private AdminMenuItem miCreateAutoLabelsInFeatureClass
-                private AdminMenuItem miCreateUtilityModel;
-                
-        #region private AdminMenuItem miCreateUtilityModel
-        #endregion private AdminMenuItem miCreateUtilityModel
-                private AdminMenuItem miDropUtilityModel;
-                
-        #region private AdminMenuItem miDropUtilityModel
-        #endregion private AdminMenuItem miDropUtilityModel
-                private AdminMenuItem miEditUtilityModel;
-                
-        #region private AdminMenuItem miEditUtilityModel
-        #endregion private AdminMenuItem miEditUtilityModel
-                private AdminMenuItem miSqlProtocol;
-                
-        #region private AdminMenuItem miSqlProtocol
-        #endregion private AdminMenuItem miSqlProtocol
-                private AdminMenuItem miCreateLogicalTopology;
-                
-        #region private AdminMenuItem miCreateLogicalTopology
-        #endregion private AdminMenuItem miCreateLogicalTopology
-                private AdminMenuItem miConvertTable;
-                
-        #region private AdminMenuItem miConvertTable
-        #endregion private AdminMenuItem miConvertTable
-                private AdminMenuItem miCreateGeneralization;
-                
-        #region private AdminMenuItem miCreateGeneralization
-        #endregion private AdminMenuItem miCreateGeneralization
-                private AdminMenuItem miEmptyGeneralization;
-                
-        #region private AdminMenuItem miEmptyGeneralization
-        #endregion private AdminMenuItem miEmptyGeneralization
-                private AdminMenuItem miEditGeneralization;
-                
-        #region private AdminMenuItem miEditGeneralization
-        #endregion private AdminMenuItem miEditGeneralization
-        /// <summary>
-        /// Checks, if the meta tables were loaded.
-        /// </summary>
-        private bool metaTablesLoaded = false;
-
-        /// <summary>
-        /// Gets the active application.
-        /// </summary>
-        /// <value>The active application.</value>
-        Autodesk.Map.IM.Forms.Application Application 
-        {
-            get
-            {
-                return Autodesk.Map.IM.Forms.Application.Instance;
-            }
-        }
-
-        /// <summary>
-        /// flag to indicate whether the tree must be updated after the transaction service has been initialized (please read the exclamtion box on TBTreeForm overlay for further details)
-        /// </summary>
-        internal bool UpdateTreeAfterMetaTablesLoaded { get; set; }
+        // _purgeJobProgressForm, the twelve menu items, metaTablesLoaded, Application and UpdateTreeAfterMetaTablesLoaded are declared in MainForm.cs.
 
 
         #region JobBasedTopo4
@@ -129,7 +57,7 @@ namespace Autodesk.Map.IM.Administrator
 
             switch (task)
             {
-                case Data.Jobs3.Jobs.JobPurgeTask.Processing:
+                case Data.Jobs3.Jobs.JobPurgeTask.PurgeJob:
                     // Processing data is expected to be a PurgedJob; any other payload makes this
                     // cast throw.
                     Data.Jobs3.Jobs.PurgedJob purgedJob = (Data.Jobs3.Jobs.PurgedJob)data;
@@ -140,11 +68,11 @@ namespace Autodesk.Map.IM.Administrator
                     this._purgeJobProgressForm.Value = step;
                     this._purgeJobProgressForm.Status = String.Format(Properties.Resources.MainFormProcessingJob, purgedJob.Name);
                     break;
-                case Data.Jobs3.Jobs.JobPurgeTask.Commit:
+                case Data.Jobs3.Jobs.JobPurgeTask.DBCommit:
                     this._purgeJobProgressForm.Type = ProgressBarType.AnimatedProgressBar;
                     this._purgeJobProgressForm.Status = Properties.Resources.MainFormExecutingDatabaseCommit;
                     break;
-                case Data.Jobs3.Jobs.JobPurgeTask.Rollback:
+                case Data.Jobs3.Jobs.JobPurgeTask.DBRollback:
                     this._purgeJobProgressForm.Type = ProgressBarType.AnimatedProgressBar;
                     this._purgeJobProgressForm.Status = Properties.Resources.MainFormExecutingDatabaseRollback;
                     break;
@@ -370,7 +298,7 @@ namespace Autodesk.Map.IM.Administrator
 
             // Auto labels are created only for feature classes that have geometry. Plain tables,
             // and nodes whose Tag is not a FeatureClass, do nothing.
-            if (workingFeatureClass != null && workingFeatureClass.Type != FeatureClassType.Table)
+            if (workingFeatureClass != null && workingFeatureClass.Type != FeatureClassType.Attribute)
             {
                 //Ask for confirmation
                 if (MessageBox.Show(String.Format(
@@ -566,7 +494,7 @@ namespace Autodesk.Map.IM.Administrator
 
                 foreach (FeatureClass attributeLineFc in createUtilityForm.LineAttributeFeatureClasses)
                 {
-                    newUtility.Dictionary.Add(attributeLineFc.ID, FeatureClassType.Line);
+                    newUtility.Dictionary.Add(attributeLineFc.ID, FeatureClassType.LineString);
                 }
 
                 newUtility.AddDefaultFeatureRules();
@@ -643,14 +571,14 @@ namespace Autodesk.Map.IM.Administrator
                         foreach (FeatureClass attributeLineFc in createUtilityForm.LineAttributeFeatureClasses)
                         {
                             Autodesk.Map.IM.Data.UtilityEntity entity = (Autodesk.Map.IM.Data.UtilityEntity)currentDictionaryClasses[attributeLineFc.ID];
-                            if (entity != null && entity.GeometryType == FeatureClassType.Line)
+                            if (entity != null && entity.GeometryType == FeatureClassType.LineString)
                             {
                                 //Feature class already in dictionary.
                                 currentDictionaryClasses.Remove(attributeLineFc.ID);
                             }
                             else
                             { //New entry.
-                                workingUtilModel.Dictionary.Add(attributeLineFc.ID, FeatureClassType.Line);
+                                workingUtilModel.Dictionary.Add(attributeLineFc.ID, FeatureClassType.LineString);
                             }
                         }
 

@@ -44,18 +44,17 @@ namespace Autodesk.Map.IM.Administrator
         }
 
         /// <summary>
-        /// The attribute panel is enabled only for Point. The digitize panel is enabled for Point,
-        /// Text and Geodetic. For UtilityNetwork it is enabled only when fc is the attribute
+        /// The attribute panel is enabled only for Point. The digitize panel is enabled for Point
+        /// and Label. For an Attribute (no geometry) class it is enabled only when fc is the attribute
         /// feature class of a point entity in one of the connection's utilities. With fc null that
         /// check is skipped and the panel stays disabled.
         /// </summary>
         public void SetEnabledState([CanBeNull] Autodesk.Map.IM.Data.FeatureClass fc, FeatureClassType type)
         {
             bool attributesEnabled = type == FeatureClassType.Point;
-            bool digitizeEnabled = attributesEnabled || type == FeatureClassType.Text ||
-                                   type == FeatureClassType.Geodetic;
+            bool digitizeEnabled = attributesEnabled || type == FeatureClassType.Label;
 
-            if (!digitizeEnabled && type == FeatureClassType.UtilityNetwork && fc != null)
+            if (!digitizeEnabled && type == FeatureClassType.Attribute && fc != null)
             {
                 //show digitizing inputs if Utilitiy Network is only composed of points but has no point feature classes
                 bool enablePoints = false;

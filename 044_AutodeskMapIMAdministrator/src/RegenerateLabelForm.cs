@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Administrator
         public RegenerateLabelForm(LabelDef labelDefinition)
         {
             InitializeComponent();
-            Icon = Desktop.Icons.GetWindowIcon(Resources.TopobaseAdminIconName);
+            Icon = ImageResources.Desktop.Icons.GetWindowIcon(Resources.TopobaseAdminIconName);
             _connection = labelDefinition.Label.LabelFeatureClass.Connection;
             _labelDefId = labelDefinition.ID;
             // If any of the five feature rule definitions is missing, the dialog still opens for
@@ -861,7 +861,7 @@ namespace Autodesk.Map.IM.Administrator
             ArrayList fcArrList = new ArrayList(_connection.FeatureClasses.Count - 1);
             foreach (FeatureClass fc in _connection.FeatureClasses)
             {
-                if (fc.Type != FeatureClassType.Undefined &&
+                if (Enum.IsDefined(typeof(FeatureClassType), fc.Type) &&
                     fc.ID != parentFcId)
                 {
                     fcArrList.Add(new FeatureClassEntry(fc.ID, fc.Caption));

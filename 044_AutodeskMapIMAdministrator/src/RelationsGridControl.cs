@@ -238,7 +238,7 @@ namespace Autodesk.Map.IM.Administrator
             this.originalRelations = new Hashtable();
 
             // リレーションの作成を許可されている属性、
-            if (this.attribute == null || this.Attribute.Type == DataType.CHARACTER || this.Attribute.Type == DataType.INTEGER)
+            if (this.attribute == null || this.Attribute.Type == DataType.Varchar2 || this.Attribute.Type == DataType.Number)
             {
                 #region ドメインテーブルのロード
 
@@ -284,8 +284,7 @@ namespace Autodesk.Map.IM.Administrator
                 #region フィーチャクラスのロード
 
                 // フィーチャクラスをロード
-                IOrderedEnumerable<FeatureClass> featureClasses = this.TBConnection.FeatureClasses.Where(fc => fc.Type != FeatureClassType.ANNOTATION
-                                                                                                 && fc.Type != FeatureClassType.ANNOTATION_LEADER
+                IOrderedEnumerable<FeatureClass> featureClasses = this.TBConnection.FeatureClasses.Where(fc => fc.Type != FeatureClassType.Label
                                                                                                  && fc.ID != this.FeatureClass.ID
                                                                          ).OrderBy(fc => fc.Caption);
 

@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.Administrator
         {
             if (_topology.Type == TopologyType.Logical)
             {
-                conditionWrapper.WrappedObject.Type = NetworkSearchCondition.ConditionType.Logical;
+                // (this version's conditions are node or edge conditions; the type is kept as the condition has it)
                 if("select 1 from dual".Equals(conditionWrapper.WrappedObject.SqlStatement))
                 {
                     conditionWrapper.WrappedObject.SqlStatement = "1";	
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Administrator
                             Resources.ErrorSearchConditionSettingsInvalid,
                             ProductInfo.CurrentProductName,
                             TaskDialogButtons.Ok,
-                            TaskDialogIcons.Xcross,
+                            TaskDialogIcons.Error,
                             conditionWrapper.Error);
                     }
                     return;
@@ -303,7 +303,7 @@ namespace Autodesk.Map.IM.Administrator
             {
                 var featuresTmp = from fclass in utility
                             .Dictionary
-                            .GetFeatureClasses(FeatureClassType.Line).Concat(
+                            .GetFeatureClasses(FeatureClassType.LineString).Concat(
                                 utility.Dictionary.GetFeatureClasses(FeatureClassType.Attribute))
                             orderby fclass.Caption
                             select fclass;
@@ -392,7 +392,7 @@ namespace Autodesk.Map.IM.Administrator
                     Resources.SearchConditionInvalid,
                     ProductInfo.CurrentProductName,
                     TaskDialogButtons.Ok,
-                    TaskDialogIcons.Xcross,
+                    TaskDialogIcons.Error,
                     exDetail);
 
                 return false;
@@ -410,7 +410,7 @@ namespace Autodesk.Map.IM.Administrator
         {
             #region classIDKeyValue
 
-            Collections.Generic.AVLTree<Int64, FeatureClass> childsSearcConditionClasses = new Collections.Generic.AVLTree<long, FeatureClass>(Comparers.Int64Comparer.Instance);
+            Collections.Generic.AVLTree<Int64, FeatureClass> childsSearcConditionClasses = new Collections.Generic.AVLTree<long, FeatureClass>(Autodesk.Map.IM.Collections.Generic.Comparers.Int64Comparer.Instance);
 
             foreach (Int32 index in clbFeatures.CheckedIndices)
             {
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Administrator
                         Resources.CearchConditionUtilityOnlyOneType,
                         ProductInfo.CurrentProductName,
                         TaskDialogButtons.Ok,
-                        TaskDialogIcons.Xcross);
+                        TaskDialogIcons.Error);
                     return null;
                 }
 
@@ -475,7 +475,7 @@ namespace Autodesk.Map.IM.Administrator
                                     Resources.CearchConditionUtilityOnlyPointOrLine,
                                     ProductInfo.CurrentProductName,
                                     TaskDialogButtons.Ok,
-                                    TaskDialogIcons.Xcross);
+                                    TaskDialogIcons.Error);
                                 return null;
                             }
                         }
@@ -483,11 +483,11 @@ namespace Autodesk.Map.IM.Administrator
 
                     if (conditionWrapper.WrappedObject.IsCost)
                     {
-                        condition = ElementFinder.CreateCostFunctionSkeleton(geometryFC, childClasses, ref featureIDAndClassID);
+                        condition = ElementFinder.CreateCostFunctionSkeleton(geometryFC, childClasses, out featureIDAndClassID);
                     }
                     else
                     {
-                        condition = ElementFinder.CreateStopConditionSkeleton(geometryFC, childClasses, ref featureIDAndClassID);
+                        condition = ElementFinder.CreateStopConditionSkeleton(geometryFC, childClasses, out featureIDAndClassID);
                     }
                 }
             }
@@ -496,11 +496,11 @@ namespace Autodesk.Map.IM.Administrator
             {
                 if (conditionWrapper.WrappedObject.IsCost)
                 {
-                    condition = LogicalTracing.CreateCostFunctionSkeleton(childClasses, ref featureIDAndClassID);
+                    condition = LogicalTracing.CreateCostFunctionSkeleton(childClasses, out featureIDAndClassID);
                 }
                 else
                 {
-                    condition = LogicalTracing.CreateStopConditionSkeleton(childClasses, ref featureIDAndClassID);
+                    condition = LogicalTracing.CreateStopConditionSkeleton(childClasses, out featureIDAndClassID);
                 }
             }
 

@@ -52,9 +52,8 @@ namespace Autodesk.Map.IM.Administrator
                 new List<KeyValuePair<bool, NetworkSearchCondition>>();
             foreach (NetworkSearchCondition cond in topology.NetworkSearchConditions)
             {
-                // The condition indexer yields null when the template does not reference this
-                // condition id.
-                bool contained = template.Conditions[cond.ID] != null;
+                // contained when one of the template's conditions refers to this condition
+                bool contained = template.Conditions.Any(c => c.SearchConditionID == cond.ID);
                 _conditionsInList.Add(new KeyValuePair<bool, NetworkSearchCondition>(contained, cond));
             }
 
@@ -139,19 +138,19 @@ namespace Autodesk.Map.IM.Administrator
             ckbEnabled.DataBindings.Add("Checked", templateWrapper, propActive, false, DataSourceUpdateMode.OnPropertyChanged);
 
             //Action
-            cbxHighlight.Checked = (templateWrapper.WrappedObject.Action & NetworkSearchTemplate.TraceAction.Color) ==
-                                   NetworkSearchTemplate.TraceAction.Color;
+            cbxHighlight.Checked = (templateWrapper.WrappedObject.Action & NetworkSearchTemplate.TraceAction.Highlight) ==
+                                   NetworkSearchTemplate.TraceAction.Highlight;
             // Setting Checked raises CheckedChanged, which writes the same flag back to Action, so
             // the value does not change.
             cbxShowFeatureExplorer.Checked =
-                   (templateWrapper.WrappedObject.Action & NetworkSearchTemplate.TraceAction.ShowTraceResults) ==
-                   NetworkSearchTemplate.TraceAction.ShowTraceResults;
+                   (templateWrapper.WrappedObject.Action & NetworkSearchTemplate.TraceAction.ShowInTree) ==
+                   NetworkSearchTemplate.TraceAction.ShowInTree;
 
             // Type
             bool containsTraceType = false;
             foreach (var al in _topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical ? new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).GetAlgorithms() : null)
             {
-                var item = new ComboBoxContainer<NetworkSearchTemplate.TraceType>(al.TraceTypeName, al.TraceType);
+                var item = new ComboBoxContainer<NetworkSearchTemplate.TraceType>(al.TraceTypeName, (NetworkSearchTemplate.TraceType)al.TraceType);
                 cobType.Items.Add(item);
                 if (templateWrapper.WrappedObject.Type.Equals(al.TraceType))
                 {
@@ -188,11 +187,11 @@ namespace Autodesk.Map.IM.Administrator
         {
             if (cbxHighlight.Checked)
             {
-                templateWrapper.WrappedObject.Action |= NetworkSearchTemplate.TraceAction.Color;
+                templateWrapper.WrappedObject.Action |= NetworkSearchTemplate.TraceAction.Highlight;
             }
             else
             {
-                templateWrapper.WrappedObject.Action &= ~NetworkSearchTemplate.TraceAction.Color;
+                templateWrapper.WrappedObject.Action &= ~NetworkSearchTemplate.TraceAction.Highlight;
             }
         }
 
@@ -200,12 +199,12 @@ namespace Autodesk.Map.IM.Administrator
         {
             if (cbxShowFeatureExplorer.Checked)
             {
-                templateWrapper.WrappedObject.Action |= NetworkSearchTemplate.TraceAction.ShowTraceResults;
+                templateWrapper.WrappedObject.Action |= NetworkSearchTemplate.TraceAction.ShowInTree;
             }
             else
             {
                 templateWrapper.WrappedObject.Action &=
-                    ~NetworkSearchTemplate.TraceAction.ShowTraceResults;
+                    ~NetworkSearchTemplate.TraceAction.ShowInTree;
 
             }
         }
@@ -218,13 +217,13 @@ namespace Autodesk.Map.IM.Administrator
 
             // Directions count as supported only for logical topologies. A type with no registered
             // algorithm, such as the "unknown" entry, keeps the direction box enabled.
-            var directionsSupported = _topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical && (!new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).IsAlgorithmRegistered(selectedType) || (new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).GetAlgorithm(selectedType).SupportsDirections));
+            var directionsSupported = _topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical && (!new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).IsAlgorithmRegistered((Autodesk.Map.IM.Tracing.TraceType)selectedType) || (new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).GetAlgorithm((Autodesk.Map.IM.Tracing.TraceType)selectedType).SupportsDirections));
 
             if (!directionsSupported)
             {
-                if (templateWrapper.WrappedObject.Direction != NetworkSearchTemplate.TraceDirection.Optional)
+                if (templateWrapper.WrappedObject.Direction != NetworkSearchTemplate.TraceDirection.Both)
                 {
-                    // Index 2 is taken as Optional, per the +1 mapping in
+                    // Index 2 is taken as Both, per the +1 mapping in
                     // cobDirection_SelectedIndexChanged.
                     cobDirection.SelectedIndex = 2;
                 }
@@ -242,11 +241,11 @@ namespace Autodesk.Map.IM.Administrator
             // order, so list index 0 maps to the value 1. This only holds while TraceDirection's
             // values run 1, 2, 3… without gaps.
             NetworkSearchTemplate.TraceDirection selectedDir = (NetworkSearchTemplate.TraceDirection)(cobDirection.SelectedIndex + 1);
-            if (selectedDir != NetworkSearchTemplate.TraceDirection.Optional && templateWrapper.WrappedObject.Type == NetworkSearchTemplate.TraceType.LogicalCircularitySearch)
+            if (selectedDir != NetworkSearchTemplate.TraceDirection.Both && templateWrapper.WrappedObject.Type == NetworkSearchTemplate.TraceType.CycleDetection)
             {
-                // This cast relies on index 2 being Optional, as in cobType_SelectedIndexChanged.
-                // Setting the index raises this handler again, which then stores Optional, so a
-                // circularity search always keeps Optional.
+                // This cast relies on index 2 being Both, as in cobType_SelectedIndexChanged.
+                // Setting the index raises this handler again, which then stores Both, so a
+                // cycle detection always keeps Both.
                 cobDirection.SelectedIndex = 2;
             }
             else

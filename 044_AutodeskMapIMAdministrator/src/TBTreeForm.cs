@@ -220,12 +220,12 @@ namespace Autodesk.Map.IM.Administrator
                                 // The icon follows the schema type: simple and tabular plans get
                                 // their own icons, and any other type gets the attribute table
                                 // icon.
-                                if (schemaPlan.SchemaType == SchemaTypes.Simple)
+                                if (schemaPlan.SchemaType == SchemaTypes.Geoschematic)
                                 {
                                     int imageIndex11 = TiffImageListProvider.GetImageIndex(TiffNames.CmObjectView);
                                     treeNode = new TreeNode(schemaPlan.Name, imageIndex11, imageIndex11);
                                 }
-                                else if (schemaPlan.SchemaType == SchemaTypes.Tabular)
+                                else if (schemaPlan.SchemaType == SchemaTypes.Orthogonal)
                                 {
                                     int imageIndex12 = TiffImageListProvider.GetImageIndex(TiffNames.CmTabularSchemaPlan);
                                     treeNode = new TreeNode(schemaPlan.Name, imageIndex12, imageIndex12);
@@ -270,11 +270,11 @@ namespace Autodesk.Map.IM.Administrator
                 //print topologies
                 foreach (Topology top in topolgies)
                 {
-                    // Topology types other than planar and network keep this default icon.
+                    // Topology types other than area and logical keep this default icon.
                     int imageIndex11 = TiffImageListProvider.GetImageIndex(TiffNames.CmAssociationClass);
                     switch (top.Type)
                     {
-                        case TopologyType.Planar:
+                        case TopologyType.Area:
                             // Uninitialized topologies get a separate icon, so their state is
                             // visible in the tree.
                             imageIndex11 = top.Initialized
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Administrator
                                                : TiffImageListProvider.GetImageIndex(
                                                    TiffNames.CmPlanarTopologyUninitialized);
                             break;
-                        case TopologyType.Network:
+                        case TopologyType.Logical:
                             imageIndex11 = top.Initialized
                                                ? TiffImageListProvider.GetImageIndex(TiffNames.CmNetworkTopology)
                                                : TiffImageListProvider.GetImageIndex(
@@ -294,8 +294,8 @@ namespace Autodesk.Map.IM.Administrator
                     topNode.Tag = top;
                     _topologiesNode.Nodes.Add(topNode);
                     int imageIndex12 = TiffImageListProvider.GetImageIndex(TiffNames.CmNodeRule);
-                    // Only network topologies get the Conditions and Propagations child folders.
-                    if (top.Type == TopologyType.Network)
+                    // Only logical topologies get the Conditions and Propagations child folders.
+                    if (top.Type == TopologyType.Logical)
                     {
                         TreeNode conditionsNode = new TreeNode(Administrator.Properties.Resources.Conditions,
                                                                imageIndex12, imageIndex12);
@@ -353,25 +353,17 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     // Intersection types not listed below keep the generic intersection icon.
                     int imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmIntersection);
-                    if (intersection.Type == IntersectionType.Point)
+                    if (intersection.Type == IntersectionType.PolygonPoint || intersection.Type == IntersectionType.LinePoint)
                     {
                         imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationPointProperties);
                     }
-                    else if (intersection.Type == IntersectionType.Line)
+                    else if (intersection.Type == IntersectionType.PolygonLine || intersection.Type == IntersectionType.LineLine)
                     {
                         imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationLineProperties);
                     }
-                    else if (intersection.Type == IntersectionType.Area)
+                    else if (intersection.Type == IntersectionType.PolygonPolygon)
                     {
                         imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationAreaProperties);
-                    }
-                    else if (intersection.Type == IntersectionType.Layer)
-                    {
-                        imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmAllLayers);
-                    }
-                    else if (intersection.Type == IntersectionType.Raster)
-                    {
-                        imageIndex10 = TiffImageListProvider.GetImageIndex(TiffNames.CmDynamicSegmentationRasterProperties);
                     }
 
                     TreeNode inNode = new TreeNode(intersection.Caption, imageIndex10, imageIndex10);
@@ -565,7 +557,7 @@ namespace Autodesk.Map.IM.Administrator
                         {
                             pointtn.Nodes.Add(tnFeatureClass);
                         }
-                        else if (utilityEntity.GeometryType == FeatureClassType.Line && linetn != null)
+                        else if (utilityEntity.GeometryType == FeatureClassType.LineString && linetn != null)
                         {
                             linetn.Nodes.Add(tnFeatureClass);
                         }
@@ -940,35 +932,20 @@ namespace Autodesk.Map.IM.Administrator
  
             switch (type)
             {
-                case FeatureClassType.Unknown:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmFeatureClass);
-                    break;
                 case FeatureClassType.Point:
                     imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmPointFC);
                     break;
-                case FeatureClassType.Line:
+                case FeatureClassType.LineString:
                     imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLineFC);
                     break;
-                case FeatureClassType.Area:
+                case FeatureClassType.Polygon:
                     imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAreaFC);
                     break;
                 case FeatureClassType.Label:
                     imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLabelFC);
                     break;
-                case FeatureClassType.Annotation:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAnnotationFC);
-                    break; 
-                case FeatureClassType.BusinessFeatureClass:
+                case FeatureClassType.Attribute:
                     imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmBusinessFeatureClass);
-                    break;
-                case FeatureClassType.Raster:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmRasterFC);
-                    break;
-                case FeatureClassType.CompoundLabel:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLabelStyle);
-                    break;
-                case FeatureClassType.Topology:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmTopologyClass);
                     break;
             }
             return imageIndex;

@@ -18,7 +18,7 @@ using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Templates.Data;
 using Autodesk.Map.IM.Templates.DataModel;
 using Autodesk.Map.IM.Templates.Forms;
-#if TEMPLATE_FORMS
+#if TEMPLATE_WEB_FORMS
 using Autodesk.Map.IM.Templates.Forms.Web;
 #endif
 using Autodesk.Map.IM.Templates.Properties;
@@ -63,8 +63,8 @@ namespace Autodesk.Map.IM.Templates
 		#endregion
 
 		private bool templatesExtensionActivated;
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
+		// waits for the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_WEB_FORMS
 		private TemplateFormManageWeb webTemplateManageForm;
 		private TemplateFormCreateWeb webTemplateCreateFrom;
 #endif
@@ -587,8 +587,8 @@ namespace Autodesk.Map.IM.Templates
 			else
 			{
 
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
+		// waits for the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_WEB_FORMS
 				if (ProductInfo.CurrentlyRunning == Product.Web)
 				{
 					// Only one web manage form is kept. An open one is closed with its Closed
@@ -613,6 +613,7 @@ namespace Autodesk.Map.IM.Templates
 
 				}
 				else
+#endif
 				{
 					Application.Desktop.Activate();
 					using (TemplateManagementForm frm = new TemplateManagementForm(Document))
@@ -624,7 +625,6 @@ namespace Autodesk.Map.IM.Templates
 					// rebuilt after it closes.
 					UpdateMenuItems();
 				}
-#endif
 			}
 		}
 
@@ -667,8 +667,6 @@ namespace Autodesk.Map.IM.Templates
 				DocumentPlugIn.CheckDataModel(Document.Connection, true, false, out isReadOnly, ShowDataModelReadOnly, ShowDataModelError);
 				return;
 			}
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
 			else
 				using (TemplateManagementForm managementForm = new TemplateManagementForm(Document))
 				{
@@ -705,7 +703,6 @@ namespace Autodesk.Map.IM.Templates
 					Application.Desktop.Activate();
 					managementForm.ShowDialog();
 				}
-#endif
 			UpdateMenuItems();
 		}
 
@@ -721,19 +718,16 @@ namespace Autodesk.Map.IM.Templates
 				DocumentPlugIn.CheckDataModel(Document.Connection, true, true, out isReadOnly, ShowDataModelReadOnly, ShowDataModelError);
 				return;
 			}
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
 			else
 				using (TemplateManagementForm frm = new TemplateManagementForm(Document))
 				{
 					Application.Desktop.Activate();
 					frm.ShowDialog(TemplateManagementForm.StartupOption.RunImport);
 				}
-#endif
 			UpdateMenuItems();
 		}
 
-#if TEMPLATE_FORMS
+#if TEMPLATE_WEB_FORMS
 		/// <summary>
 		/// Fires after the template toolbar window has been closed
 		/// </summary>
@@ -797,8 +791,8 @@ namespace Autodesk.Map.IM.Templates
 		private void miTemplateFormWeb_Click(object sender, MenuItemClickEventArgs e)
 		{
 			FeatureClass fc = this.Document.SelectedTreeItem as FeatureClass;
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
+		// waits for the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_WEB_FORMS
 			if (fc != null)
 			{
 				SelectTemplateFormWeb form = new SelectTemplateFormWeb(this.Document, fc);
@@ -809,7 +803,7 @@ namespace Autodesk.Map.IM.Templates
 #endif
 		}
 
-#if TEMPLATE_FORMS
+#if TEMPLATE_WEB_FORMS
 		private void selectTemplateForm_Confirmed(object sender, ConfirmedEventArgs e)
 		{
 			if (e.Result == DialogResult.OK)
@@ -1242,8 +1236,6 @@ namespace Autodesk.Map.IM.Templates
 			double cartesianRad = Conversion.FromAzimuth(azimuth, MeasuringUnit.DegreeClockwise, 0.5 * Math.PI);
 			MathOrientation orientation = new MathOrientation(cartesianRad, false);
 
-		// waits for the template management form and the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_FORMS
 			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				using (TemplateManagementForm managementForm = new TemplateManagementForm(Document))
@@ -1262,6 +1254,8 @@ namespace Autodesk.Map.IM.Templates
 			}
 			else
 			{
+		// waits for the web forms, which 064 keeps out (see the csproj)
+#if TEMPLATE_WEB_FORMS
 				// Only one web create form is kept; its handlers are detached before Close so the
 				// old form cannot confirm or clear the field.
 				if (webTemplateCreateFrom != null)
@@ -1283,11 +1277,11 @@ namespace Autodesk.Map.IM.Templates
 				webTemplateCreateFrom.Closed += webTemplateCreateFrom_Closed;
 
 				webTemplateCreateFrom.Show();
-			}
 #endif
+			}
 		}
 
-#if TEMPLATE_FORMS
+#if TEMPLATE_WEB_FORMS
 		/// <summary>
 		/// Fires after the template create toolbar window has been closed
 		/// </summary>

@@ -69,9 +69,9 @@ namespace Autodesk.Map.IM.Construct
 
             try
             {
-                // The wait cursor is set and reset only when not running as Product.RunAs, and the
+                // The wait cursor is set and reset only when not running as Product.Web, and the
                 // check is repeated in the finally block so both sides stay matched.
-                if (ProductInfo.CurrentlyRunning != Product.RunAs)
+                if (ProductInfo.CurrentlyRunning != Product.Web)
                 {
                     Cursor.Current = Cursors.WaitCursor;
                 }
@@ -116,7 +116,7 @@ namespace Autodesk.Map.IM.Construct
                     this.Document.Map.RegenerateFeatures(true, features);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Exceptions the handler does not take care of are rethrown. The finally block
                 // still restores the cursor first.
@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.Construct
             }
             finally
             {
-                if (ProductInfo.CurrentlyRunning != Product.RunAs)
+                if (ProductInfo.CurrentlyRunning != Product.Web)
                 {
                     Cursor.Current = Cursors.Default;
                 }
@@ -160,7 +160,7 @@ namespace Autodesk.Map.IM.Construct
 
             this.labelArcIntersection.Text = Resources.TitleArcIntersection;
 
-            // Settings are read with Dependency.User, so each user has their own stored selections
+            // Settings are read with Dependency.CurrentUser, so each user has their own stored selections
             // and offset.
             var db = new Database(this.Document.Connection, this.Application.UserId);
 
@@ -168,7 +168,7 @@ namespace Autodesk.Map.IM.Construct
 
             // When no offset has been stored, 0.0 is used. ToString formats it with the current
             // culture, which matches the culture TryParse uses when saving.
-            double constOffset = db.ReadDouble("DIMENSIONING", "CONST_OFFSET", Dependency.User, 0.0);
+            double constOffset = db.ReadDouble("DIMENSIONING", "CONST_OFFSET", Dependency.CurrentUser, 0.0);
             this.textBoxConstOffset.Text = constOffset.ToString();
         }
 
@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.Construct
 
             if (this.comboBoxOrthogonalCalculate.Items.Count > 0)
             {
-                string strOrthFC = db.ReadString("CoGoDimensionSettings", "Orthogonal_Calculation_Dimension", Dependency.User);
+                string strOrthFC = db.ReadString("CoGoDimensionSettings", "Orthogonal_Calculation_Dimension", Dependency.CurrentUser);
                 if (!string.IsNullOrEmpty(strOrthFC))
                 {
                     FeatureClass fc = this.Document.Connection.FeatureClasses[strOrthFC];
@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM.Construct
 
             if (this.comboBoxArcIntersection.Items.Count > 0)
             {
-                string strArcInterFC = db.ReadString("CoGoDimensionSettings", "ArcIntersection_Dimension", Dependency.User);
+                string strArcInterFC = db.ReadString("CoGoDimensionSettings", "ArcIntersection_Dimension", Dependency.CurrentUser);
                 if (!string.IsNullOrEmpty(strArcInterFC))
                 {
                     FeatureClass fc = this.Document.Connection.FeatureClasses[strArcInterFC];
@@ -251,12 +251,12 @@ namespace Autodesk.Map.IM.Construct
             {
                 // The feature class name is stored, not the object, and it is resolved again
                 // through FeatureClasses by name on load.
-                db.Write("CoGoDimensionSettings", "Orthogonal_Calculation_Dimension", Dependency.User, (this.comboBoxOrthogonalCalculate.Items.SelectedItem as FeatureClass).Name);
+                db.Write("CoGoDimensionSettings", "Orthogonal_Calculation_Dimension", Dependency.CurrentUser, (this.comboBoxOrthogonalCalculate.Items.SelectedItem as FeatureClass).Name);
             }
 
             if (this.comboBoxArcIntersection.Items.SelectedItem != null)
             {
-                db.Write("CoGoDimensionSettings", "ArcIntersection_Dimension", Dependency.User, (this.comboBoxArcIntersection.Items.SelectedItem as FeatureClass).Name);
+                db.Write("CoGoDimensionSettings", "ArcIntersection_Dimension", Dependency.CurrentUser, (this.comboBoxArcIntersection.Items.SelectedItem as FeatureClass).Name);
             }
 
             double constOffset;
@@ -266,7 +266,7 @@ namespace Autodesk.Map.IM.Construct
             // fails, the old stored value is left unchanged and a message names the field.
             if (double.TryParse(this.textBoxConstOffset.Text, out constOffset) && this.textBoxConstOffset.Text.Length <= 10)
             {
-                db.Write("DIMENSIONING", "CONST_OFFSET", Dependency.User, constOffset);
+                db.Write("DIMENSIONING", "CONST_OFFSET", Dependency.CurrentUser, constOffset);
             }
             else
             {

@@ -13,6 +13,7 @@ namespace Autodesk.Map.IM.Construct
   using Autodesk.Map.IM.Math;
   using Autodesk.Map.IM.Map;
   using Autodesk.Map.IM.PlaneGeometry;
+  using Point2D = Autodesk.Map.IM.PlaneGeometry.Point2D;
   using Menu = Autodesk.Map.IM.Forms.Menu;
   using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
   using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
@@ -186,7 +187,7 @@ namespace Autodesk.Map.IM.Construct
           else
           {
             _constructed = Calculations.FreeStandpointRelative
-              ( listOfFreeStandpoints, Calculations.Tolerance, false, ref _omega );
+              ( listOfFreeStandpoints, Calculations.Tolerance, false, out _omega );
           }
         }
         catch( IMException )
@@ -849,7 +850,7 @@ namespace Autodesk.Map.IM.Construct
           double laenge = _outer._constructed.IsDefined() ?
                         1.05 * ( _point.Distance2D( _outer._constructed ) ) :
                         1e1;
-          Vector3D direction = new Vector3D( laenge, 0, 0 );
+          Vector3D direction = new Vector3D( laenge, 0.0, 0.0 );
           // Adding PI reverses the oriented direction so the ray points from the reference point
           // back to the station.
           direction.Rotate( _direction + _outer._omega + System.Math.PI, Calculations.UnitOfAngle.Radians );

@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Construct
                                 // utility join; a null factory result or any other geometry type
                                 // falls back to the ordinary feature join.
                                 var utilityFeautreClass = Autodesk.Map.IM.Utilities.UtilityFeatureClassFactory.GetInstance(targetFeature);
-                                if (utilityFeautreClass == null || utilityFeautreClass.GeometryType != FeatureClassType.Line)
+                                if (utilityFeautreClass == null || utilityFeautreClass.GeometryType != FeatureClassType.LineString)
                                 {
                                     // The new feature is created from the target, so it starts
                                     // with the target's values, and then takes the merged geometry
@@ -140,14 +140,14 @@ namespace Autodesk.Map.IM.Construct
                     var exception = e.CanHandleException(_doc.Connection);
                     // Only exceptions that ask for a rollback are handled here; any other
                     // exception is rethrown unchanged.
-                    if (exception.Response.Test(IMException.Response.Rollback) == false)
+                    if (exception.Response.Test(IMException.Response.AbortAction) == false)
                     {
                         throw;
                     }
 
                     // The rollback message goes to the map's message output rather than a dialog,
                     // and an empty message writes nothing.
-                    var msg = exception.GetMessageFor(IMException.Response.Rollback);
+                    var msg = exception.GetMessageFor(IMException.Response.AbortAction);
                     if (string.IsNullOrEmpty(msg) == false)
                     {
                         mapOps.MapLogic.WriteMessage(msg);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Autodesk.Map.IM.ApplicationFramework;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Construct.Properties;
 using Autodesk.Map.IM.Data;
@@ -194,8 +193,8 @@ namespace Autodesk.Map.IM.Construct
             buttonSaveFeature.Text = Resources.ButtonSaveFeature;
             buttonSaveFeatureBis.Visible = false;
             Database db = new Database(Application.Documents.Active.Connection, Application.UserId);
-            _DimensionFeatureClassName = db.ReadString(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION, Dependency.All);
-            checkBoxSaveDimension.Checked = db.ReadBoolean(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION_CHECK, Dependency.All, false);
+            _DimensionFeatureClassName = db.ReadString(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION, Dependency.AllUsers);
+            checkBoxSaveDimension.Checked = db.ReadBoolean(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION_CHECK, Dependency.AllUsers, false);
             if (string.IsNullOrEmpty(_DimensionFeatureClassName))
             {
                 checkBoxSaveDimension.Checked=false; // Disable check box 
@@ -398,7 +397,7 @@ namespace Autodesk.Map.IM.Construct
                 }
             }
             // Bring the MapWindow to front if needed
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 if (Application.MapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus))
                 {
@@ -868,7 +867,7 @@ namespace Autodesk.Map.IM.Construct
             CalculateAndDraw();
             UpdateMatrixFromMembers();
            
-            PopulateComboBox(FeatureClassType.PointAndLine);
+            PopulateComboBox(FeatureClassType.Point);
 
             // Bring the order of windows back
             this.BringToFront();
@@ -993,7 +992,7 @@ namespace Autodesk.Map.IM.Construct
                 // Open Generic Mask
                 OpenGenericMask(createds);
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 // Exceptions the handler does not consume are rethrown unchanged, and the form is
                 // still enabled again.
@@ -1033,7 +1032,7 @@ namespace Autodesk.Map.IM.Construct
                 double shiftedLength = shiftedElement.Length;
 
                 // Create the report
-                long reportFid = Forms.Report.InsertTBReportOrthogonal(Document, title, 0,
+                long reportFid = Report.InsertTBReportOrthogonal(Document, title, 0,
                                                                 OmegaGui,
                                                                 feature.FeatureClass.Caption, feature.FID, Point3d,
                                                                 _eb.FcName, _eb.Fid,
@@ -1222,7 +1221,7 @@ namespace Autodesk.Map.IM.Construct
             cell.ButtonClick += new EventHandler(cell_HighlightElementClick);
             // The desktop product shows an image on the cell button, while IMWI needs an icon file
             // path instead.
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = Highlight;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1236,7 +1235,7 @@ namespace Autodesk.Map.IM.Construct
                                     OrthogonalFormWithMatrix.HT_KEY_NAME_OF_ROWS);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_HighlightConstructedClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = Highlight;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1249,7 +1248,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_CONSTRUCTED, OrthogonalFormWithMatrix.HT_KEY_Y_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_ConstructedPointClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1262,7 +1261,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_ABSCISSA, OrthogonalFormWithMatrix.HT_KEY_X_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_AbscissaClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1275,7 +1274,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_ABSCISSA, OrthogonalFormWithMatrix.HT_KEY_Y_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_AbscissaDeltaClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1288,7 +1287,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_ORDINATE, OrthogonalFormWithMatrix.HT_KEY_X_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_OrdinateClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1301,7 +1300,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_ORDINATE, OrthogonalFormWithMatrix.HT_KEY_Y_COORDINATE);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_OrdinateDeltaClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1314,7 +1313,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_ABSCISSA, OrthogonalFormWithMatrix.HT_KEY_RADIUS);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_MeasuredDistanceClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1328,7 +1327,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_LOWEST, OrthogonalFormWithMatrix.HT_KEY_OFFSET);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_AbscissaAtPoint1Click);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = ConstructCalculate;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1341,7 +1340,7 @@ namespace Autodesk.Map.IM.Construct
             cell = GetCell(OrthogonalFormWithMatrix.HT_KEY_LOWEST, OrthogonalFormWithMatrix.HT_KEY_RADIUS);
             cell.Button = true;
             cell.ButtonClick += new EventHandler(cell_AbscissaAtPoint1DistanceClick);
-            if (ProductInfo.CurrentlyRunning != Product.IMWI)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 cell.Desktop.Button.Image = GetGeometry;
                 cell.Desktop.Button.Text = string.Empty;
@@ -1502,7 +1501,7 @@ namespace Autodesk.Map.IM.Construct
             Database db = new Database(Application.Documents.Active.Connection, Application.UserId);
             // The checkbox state is stored per user on closing. The constructor reads it back,
             // defaulting to unchecked.
-            db.Write(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION_CHECK, Dependency.All, checkBoxSaveDimension.Checked);
+            db.Write(THEMA_COGO_DIMENSION_SETTING, KEY_ORTHOGONAL_CALCULATION_CHECK, Dependency.AllUsers, checkBoxSaveDimension.Checked);
             base.ClickClose();
         }
 

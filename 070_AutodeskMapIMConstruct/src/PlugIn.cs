@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms;
-using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
-using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+using ToolBar = Autodesk.Map.IM.Forms.ToolBar;
 
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Events;
@@ -126,7 +125,7 @@ namespace Autodesk.Map.IM.Construct
                 // The admin check reads the desktop command line, which is only consulted outside
                 // the LocationRebuilder product; there admin mode is always false.
                 bool isAdministrator = false;
-                if (Product.LocationRebuilder != ProductInfo.CurrentlyRunning)
+                if (Product.Web != ProductInfo.CurrentlyRunning)
                 {
                     isAdministrator = this.Application.Desktop.GetCommandLineArg("Admin") == "True";
                 }
@@ -143,7 +142,7 @@ namespace Autodesk.Map.IM.Construct
                     // Buttons are grouped by the map table they rely on: construction tools need
                     // the spatial feature table, free standpoint and center need the control
                     // feature table. In admin mode both groups are always added.
-                    if (isAdministrator || Document.Map.IsValid(MapLogic.Members.SpatialFeatureTable))
+                    if (isAdministrator || Document.Map.IsValid(MapLogic.Members.SelectFeature))
                     {
                         toolBar.Buttons.Add(IntersectionTB, "ConstructIntersection", Properties.Resources.TitleIntersection);
                         toolBar.Buttons.Add(ArcIntersectionTB, "ConstructArcIntersection", Properties.Resources.TitleArcIntersection);
@@ -161,7 +160,7 @@ namespace Autodesk.Map.IM.Construct
                         toolBar.Buttons.Add(RightAngleCourseTB, "ConstructRightAngleCourse", Properties.Resources.TitleRightAngleCourse);
                     }
 
-                    if (isAdministrator || Document.Map.IsValid(MapLogic.Members.ControlFeatureTable))
+                    if (isAdministrator || Document.Map.IsValid(MapLogic.Members.GetPoint))
                     {
                         toolBar.Buttons.Add(FreeStandpointTB, "ConstructFreeStandpoint", Properties.Resources.TitleFreeStation);
                         toolBar.Buttons.Add(CenterTB, "ConstructCenter", Properties.Resources.TitleCenter);
@@ -311,7 +310,7 @@ namespace Autodesk.Map.IM.Construct
                 IntersectionFormWithMatrix IntersectionForm = new IntersectionFormWithMatrix(this.Document);
                 IntersectionForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 // HandleException decides whether the error has been dealt with; if it returns
                 // false, the exception is rethrown with its original stack.
@@ -345,7 +344,7 @@ namespace Autodesk.Map.IM.Construct
                 ArcIntersectionFormWithMatrix ArcIntersectionForm = new ArcIntersectionFormWithMatrix(this.Document);
                 ArcIntersectionForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -375,7 +374,7 @@ namespace Autodesk.Map.IM.Construct
                 OrthogonalFormWithMatrix OrthogonalForm = new OrthogonalFormWithMatrix(this.Document);
                 OrthogonalForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -405,7 +404,7 @@ namespace Autodesk.Map.IM.Construct
                 PolarFormWithMatrix PolarForm = new PolarFormWithMatrix(this.Document);
                 PolarForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -429,7 +428,7 @@ namespace Autodesk.Map.IM.Construct
                 ProjectionWithMatrix ProjectionForm = new ProjectionWithMatrix(this.Document);
                 ProjectionForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -459,7 +458,7 @@ namespace Autodesk.Map.IM.Construct
                 FreeStandPointFormWithMatrix FreeStandPointForm = new FreeStandPointFormWithMatrix(this.Document);
                 FreeStandPointForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -483,7 +482,7 @@ namespace Autodesk.Map.IM.Construct
                 CenterFormWithMatrix CenterForm = new CenterFormWithMatrix(this.Document);
                 CenterForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -512,7 +511,7 @@ namespace Autodesk.Map.IM.Construct
             Autodesk.Map.IM.Settings.Database settingdatabase = this.Document.ApplicationObject.Settings;
             // The setting is read per document. A value of exactly 1 selects the baseline form; a
             // missing value, a non-number or any other number falls back to the standard form.
-            string RightAngleCourseOption = settingdatabase.ReadString("CoGoOptions", "RightAngleCourse", Autodesk.Map.IM.Settings.Dependency.Document);
+            string RightAngleCourseOption = settingdatabase.ReadString("CoGoOptions", "RightAngleCourse", Autodesk.Map.IM.Settings.Dependency.AllUsers);
             int nRightAngleCourseOption = 0;
             if (RightAngleCourseOption != null)
                 int.TryParse(RightAngleCourseOption, out nRightAngleCourseOption);
@@ -531,7 +530,7 @@ namespace Autodesk.Map.IM.Construct
                 }
 
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -555,7 +554,7 @@ namespace Autodesk.Map.IM.Construct
                 SnapTrimFormWithMatrix SnapTrimForm = new SnapTrimFormWithMatrix(this.Document);
                 SnapTrimForm.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -581,7 +580,7 @@ namespace Autodesk.Map.IM.Construct
                 Split spliting = new Split(this.Document);
                 spliting.PerformSplitting();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -605,7 +604,7 @@ namespace Autodesk.Map.IM.Construct
                 AddVertex addvertex = new AddVertex(this.Document);
                 addvertex.PerformAddingVertex();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -629,7 +628,7 @@ namespace Autodesk.Map.IM.Construct
                 RemoveVertex removevertex = new RemoveVertex(this.Document);
                 removevertex.PerformRemovingVertex();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -653,7 +652,7 @@ namespace Autodesk.Map.IM.Construct
                 PointInsertion pointinsertion = new PointInsertion(this.Document);
                 pointinsertion.PerformPointInsertion();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -677,7 +676,7 @@ namespace Autodesk.Map.IM.Construct
                 PointExtraction pointextraction = new PointExtraction(this.Document);
                 pointextraction.PerformPointExtraction();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -707,7 +706,7 @@ namespace Autodesk.Map.IM.Construct
                 OffsetForm Form = new OffsetForm(this.Document);
                 Form.Show();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -777,7 +776,7 @@ namespace Autodesk.Map.IM.Construct
                 JoinLineFeatures joinLine = new JoinLineFeatures(this.Document);
                 joinLine.PerformJoinLine();
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (!exc.HandleException(this.Document, Properties.Resources.Construct))
                     throw;
@@ -901,7 +900,7 @@ namespace Autodesk.Map.IM.Construct
         /// </summary>
         private void ShowMessageBox(string message, string title)
         {
-            if (Product.LocationRebuilder != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 System.Windows.Forms.MessageBox.Show(message,
                     title,
@@ -950,7 +949,7 @@ namespace Autodesk.Map.IM.Construct
                 }
 
                 //In LR, the nested menu can't be shown correctly, so add it as flat menu.
-                if (Product.LocationRebuilder != ProductInfo.CurrentlyRunning)
+                if (Product.Web != ProductInfo.CurrentlyRunning)
                 {
                     MenuItem menuIMMDimensioningAligned = new MenuItem();
                     menuIMMDimensioningAligned.Text = Autodesk.Map.IM.Construct.Properties.Resources.MenuAlignedDimensioning;
@@ -1090,6 +1089,28 @@ namespace Autodesk.Map.IM.Construct
             if (fc != null && !this.CheckFeatureClassEditable(fc))
                 return false;
 
+            return true;
+        }
+
+        /// <summary>
+        /// A dimension feature class can be edited when the user may change its data and it is
+        /// editable in the selected job; otherwise the reason is shown.
+        /// </summary>
+        private bool CheckFeatureClassEditable(FeatureClass fc)
+        {
+            string message;
+            if (!fc.IsDatabaseOperationAllowed(new Autodesk.Map.IM.Data.Provider.PrivilegeType[] {
+                    Autodesk.Map.IM.Data.Provider.PrivilegeType.Select, Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert,
+                    Autodesk.Map.IM.Data.Provider.PrivilegeType.Update, Autodesk.Map.IM.Data.Provider.PrivilegeType.Delete }, out message))
+            {
+                this.Application.MessageBox(message);
+                return false;
+            }
+            if (!fc.ModifiableInSelectedJob)
+            {
+                this.Application.MessageBox(Properties.Resources.FeatureClassNotEditableInJob);
+                return false;
+            }
             return true;
         }
         #endregion

@@ -22,6 +22,8 @@ using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Services;
 using Point3D = Autodesk.Map.IM.Math.Point3D;
 using Tolerance = Autodesk.Map.IM.PlaneGeometry.Tolerance;
+using Point2D = Autodesk.Map.IM.PlaneGeometry.Point2D;
+using Vector3D = Autodesk.Map.IM.Math.Vector3D;
 
 namespace Autodesk.Map.IM.Construct
 {
@@ -68,7 +70,7 @@ namespace Autodesk.Map.IM.Construct
                         return;
 
                     // Exception for databaseprotected
-                    PrivilegeType[] allowedTypes = new PrivilegeType[]{PrivilegeType.Modify, PrivilegeType.Administer};
+                    PrivilegeType[] allowedTypes = new PrivilegeType[]{PrivilegeType.Update, PrivilegeType.Alter};
                     string message;
                     if (!lineOrSurator.FeatureClass.IsDatabaseOperationAllowed(allowedTypes, out message))
                     {
@@ -136,7 +138,7 @@ namespace Autodesk.Map.IM.Construct
                                     lineOrSurator.FeatureClass.Tolerance * 2, lineOrSurator.FeatureClass.Dimensions);
 
                                 // Check if point is a vertex
-                                if (indexLineBeingBuilt == -1 || lineBeingBuilt[indexLineBeingBuilt].Interpretation == Interpretations.Arc)
+                                if (indexLineBeingBuilt == -1 || lineBeingBuilt[indexLineBeingBuilt].Interpretation == Interpretations.ArcMidpoint)
                                 {
                                     operations.MapLogic.WriteMessage(Properties.Resources.LineNoVertextAtPosition);
                                     return;
@@ -259,7 +261,7 @@ namespace Autodesk.Map.IM.Construct
                                         if (lineToExam != null)
                                         {
                                             Job currentJob = lineOrSurator.FeatureClass.Connection.Jobs.Selected;
-                                            JobPerimeter perimeter = currentJob.GetJobPerimeter(PerimeterType.CurrentPerimeter);
+                                            JobPerimeter perimeter = currentJob.GetJobPerimeter(PerimeterType.Default);
                                             if (perimeter != null)
                                             {
                                                 if (PointInsertion.IsLineInPerimeter(_doc, perimeter, lineToExam))
@@ -330,9 +332,9 @@ namespace Autodesk.Map.IM.Construct
                                             if (savingLine.Attributes.Contains(SPLIT_FLAG_ATTRIBUTE))
                                             {
                                                 if (lineOrSurator.JobInfo.GetOperation() ==
-                                                    Feature.JobFeatureInfo.JobInfoOperation.Delete ||
+                                                    Feature.JobFeatureInfo.JobInfoOperation.Deleted ||
                                                     lineToJoin.JobInfo.GetOperation() ==
-                                                    Feature.JobFeatureInfo.JobInfoOperation.Delete)
+                                                    Feature.JobFeatureInfo.JobInfoOperation.Deleted)
                                                 {
                                                     if (!lineOrSurator.Attributes[SPLIT_FLAG_ATTRIBUTE].IsDBNull &&
                                                         lineOrSurator.Attributes[SPLIT_FLAG_ATTRIBUTE].ValueInt == 1)
@@ -452,9 +454,9 @@ namespace Autodesk.Map.IM.Construct
                                         // Only a RowModified response is handled here, by writing
                                         // its message, if it has one, to the message line.
                                         CanHandleExceptionResult canHandleResult = e.CanHandleException(_doc.Connection);
-                                        if (canHandleResult.Response.Test(Response.RowModified))
+                                        if (canHandleResult.Response.Test(Response.ShowMessageBox))
                                         {
-                                            string text = canHandleResult.GetMessageFor(Response.RowModified);
+                                            string text = canHandleResult.GetMessageFor(Response.ShowMessageBox);
                                             if (!String.IsNullOrEmpty(text))
                                             {
                                                 operations.MapLogic.WriteMessage(text);
@@ -497,7 +499,7 @@ namespace Autodesk.Map.IM.Construct
                 {
 					Database settingsDatabase = _doc.ApplicationObject.Settings;
                     _splitTolerance = settingsDatabase.ReadDouble("CoGoOptions", "Split tolerance",
-                                                                  Dependency.Application, 0.01);
+                                                                  Dependency.AllUsers, 0.01);
                 }
 
                 return _splitTolerance;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MatrixForm;
+using static Autodesk.Map.IM.Construct.MatrixForm;
 using Autodesk.Map.IM.AreaTopology.Analysis;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.Config;
@@ -20,6 +20,9 @@ using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.SpaceGeometry;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Exception;
+using Point = Autodesk.Map.IM.Graphic.Point;
+using Point2D = Autodesk.Map.IM.PlaneGeometry.Point2D;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Construct {
     public class PointInsertion
@@ -61,7 +64,7 @@ namespace Autodesk.Map.IM.Construct {
                 {
                     foreach (FeatureClass point in _doc.Connection.FeatureClasses)
                     {
-                        if (point.Type.Equals(FeatureClassType.FeatureClass) && point.IsTable)
+                        if (point.Type.Equals(FeatureClassType.Point) && point.IsTable)
                         {
                             if (point.Attributes.Contains(PrecisionAttrName.ToUpper()) && 
                                 point.Attributes.Contains(ReliabilityAttrName.ToUpper()))
@@ -161,7 +164,7 @@ namespace Autodesk.Map.IM.Construct {
                             // An intersection found within twice the tolerance at a vertex that is
                             // not an arc middle point would create a duplicate vertex, so the
                             // command stops there.
-                            if (indexIntersection != -1 && ls[indexIntersection].Interpretation != Interpretations.Interior)
+                            if (indexIntersection != -1 && ls[indexIntersection].Interpretation != Interpretations.ArcMidpoint)
                             {
                                 operations.MapLogic.WriteMessage(Resources.LineAlreadyVertexAtPosition);
                                 return;
@@ -173,7 +176,7 @@ namespace Autodesk.Map.IM.Construct {
                             // Interior vertex is the middle point of an arc, so the vertex after
                             // it is taken instead.
                             int indexBeforeInsert = indexIntersection + 1;
-                            if (ls[indexBeforeInsert].Interpretation == Interpretations.Interior)
+                            if (ls[indexBeforeInsert].Interpretation == Interpretations.ArcMidpoint)
                             {
                                 indexBeforeInsert++;
                             }
@@ -228,7 +231,7 @@ namespace Autodesk.Map.IM.Construct {
                             // Here index is the vertex after the new one, skipping an arc middle
                             // point in the same way.
                             int index = indexBeforeInsert + 1;
-                            if (newXy[index].Interpretation == Interpretations.Interior)
+                            if (newXy[index].Interpretation == Interpretations.ArcMidpoint)
                             {
                                 index++;
                             }
@@ -314,7 +317,7 @@ namespace Autodesk.Map.IM.Construct {
                             {
                                 HashSet selectedSurfaces = new HashSet();
                                 Job selectedJob = fLine.FeatureClass.Connection.Jobs.Selected;
-                                JobPerimeter jobPerimeter = selectedJob.GetJobPerimeter(PerimeterType.Update);
+                                JobPerimeter jobPerimeter = selectedJob.GetJobPerimeter(PerimeterType.Default);
                                 if (jobPerimeter != null && IsLineInPerimeter(_doc, jobPerimeter, fLine))
                                 {
                                     foreach (Topology topology in fLine.FeatureClass.Connection.Topologies)
@@ -367,7 +370,7 @@ namespace Autodesk.Map.IM.Construct {
                                         // 11/2005: job update afhandelen
                                         if (fLine.Attributes.Contains(SPLIT_FLAG_ATTRIBUTE))
                                         {
-                                            if (fLine.JobInfo.GetOperation() == Feature.JobFeatureInfo.JobInfoOperation.Update)
+                                            if (fLine.JobInfo.GetOperation() == Feature.JobFeatureInfo.JobInfoOperation.Updated)
                                             {
                                                 if (!fLine.Attributes[SPLIT_FLAG_ATTRIBUTE].IsDBNull 
                                                     && fLine.Attributes[SPLIT_FLAG_ATTRIBUTE].ValueInt == 1)
@@ -472,13 +475,13 @@ namespace Autodesk.Map.IM.Construct {
                                     // All others are rethrown, and the finally block still
                                     // disposes the operations.
                                     CanHandleExceptionResult check = e.CanHandleException(_doc.Connection);
-                                    if (!check.Response.Test(Response.ISSUE_ERROR_MESSAGE))
+                                    if (!check.Response.Test(Response.ShowMessageBox))
                                     {
                                         throw;
                                     }
                                     else
                                     {
-                                        string customMessage = check.GetMessageFor(Response.ISSUE_ERROR_MESSAGE);
+                                        string customMessage = check.GetMessageFor(Response.ShowMessageBox);
                                         if (!string.IsNullOrEmpty(customMessage)) operations.MapLogic.WriteMessage(customMessage);
                                     }
                                 }
@@ -600,12 +603,12 @@ namespace Autodesk.Map.IM.Construct {
     		_splitTolerance = settings.ReadDouble(
 				"CoGoOptions", 
 				"Split tolerance", 
-				Dependency.Folder, 
+				Dependency.AllUsers, 
 				0.01);
     		string value = settings.ReadString(
 				"CoGoOptions", 
 				"Split after inserting point", 
-				Dependency.Folder).Trim();
+				Dependency.AllUsers).Trim();
 			// Only the exact text "True" after trimming turns splitting on. Any other stored text,
 			// including other casing, turns it off.
 			_splitAfterInsert = "True".Equals(value) ? TriStateLogic.True : TriStateLogic.False;
@@ -613,13 +616,13 @@ namespace Autodesk.Map.IM.Construct {
             // These values are trimmed, so a stored name of only spaces becomes empty and counts
             // as not configured in PerformPointInsertion.
             _precisionAttributeName = settings.ReadString("CoGoPointInsertionSettings", "Point insertion precision",
-                                                            Dependency.Folder).Trim();
+                                                            Dependency.AllUsers).Trim();
             _reliabilityAttributeName = settings.ReadString("CoGoPointInsertionSettings", "Point insertion reliability",
-                                                            Dependency.Folder).Trim();
+                                                            Dependency.AllUsers).Trim();
             _reliableValue = settings.ReadString("CoGoPointInsertionSettings", "Point insertion reliable",
-                                                            Dependency.Folder).Trim();
+                                                            Dependency.AllUsers).Trim();
             _notReliableValue = settings.ReadString("CoGoPointInsertionSettings", "Point insertion not reliable",
-                                                            Dependency.Folder).Trim();
+                                                            Dependency.AllUsers).Trim();
         }
 
         /// <summary>
@@ -652,7 +655,7 @@ namespace Autodesk.Map.IM.Construct {
                     // An arc takes two vertices, a middle point and an end point, so the start
                     // index of the next section moves by two. The 3D branch counts one vertex per
                     // segment.
-                    if (seg.SegmentType == SegmentType.Arc)
+                    if (seg.SegmentType == SegmentType.ArcSegment)
                     {
                         //arcs always consist of 2 Points in our geometry model.
                         startIndexOfSegment++;

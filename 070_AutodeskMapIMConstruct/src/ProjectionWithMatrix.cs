@@ -193,7 +193,7 @@ namespace Autodesk.Map.IM.Construct
 				// Compute the coordinates of the projection
 				// i.e. project the point on the element j.i.t.
 				double t = element.Abscissa(_toBeProjected);
-				PointOnElement	poe = element.GetPointOnElement(t);
+				Element.Point poe = element.GetPointOnElement(t);
 				_projected		= poe.Point3D;
 
 				// Case of the circle: if the projection is on the difference arc
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Construct
 
 			// bring to front unless running on the web
 			if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Web &&
-				Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.DesignFeatureEngine))
+				Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.SetFocus))
 			{
 				Application.MapInterface.SetFocus();
 				this.BringToFront();
@@ -474,7 +474,7 @@ namespace Autodesk.Map.IM.Construct
 			UpdateMembersFromMatrix();
 
 			// interactive routine that runs as instrincated process
-			SelectPointResult sp = MapOperations.SelectPoint( Properties.Resources.SelectStartPoint, out bool esc);
+			Element.Point sp = MapOperations.SelectPoint( Properties.Resources.SelectStartPoint, out bool esc);
 			Point3D p = sp.Point3D;
 			// The dialog can be closed during the interactive pick, so nothing more is done once
 			// disposed.
@@ -592,7 +592,7 @@ namespace Autodesk.Map.IM.Construct
 			Element element = _eb.ShiftedElement();
 
 			// interactive routine that runs as instrincated process
-			SelectPointResult sp = MapOperations.SelectPoint( Properties.Resources.SelectPoint, out bool esc);
+			Element.Point sp = MapOperations.SelectPoint( Properties.Resources.SelectPoint, out bool esc);
 			Point3D pointTBP = sp.Point3D;
 			if (MapOperations.IsDisposed)
 			{

@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Construct
                 string message;
                 // Both read and write rights are required. When either is missing, the denial
                 // message is shown and the command ends.
-                if (!findFeature.FeatureClass.IsDatabaseOperationAllowed(new PrivilegeType[] { PrivilegeType.Read, PrivilegeType.Write }, out message))
+                if (!findFeature.FeatureClass.IsDatabaseOperationAllowed(new PrivilegeType[] { PrivilegeType.Select, PrivilegeType.Update }, out message))
                 {
                     gis.MapLogic.WriteMessage(message);
                     return;
@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Construct
                 var poly = findFeature.Geometry as Polygon;
                 if (poly != null)
                 {
-                    gis.DrawPolygon(poly);
+                    gis.DrawPolygon(poly, string.Empty, true, 1);
                     var pWindow = gis.SelectPoint(Resources.SelectPoint, out canceled).Point3D;
                     if (canceled || gis.IsDisposed) return;
                     // An undefined pick point ends the command without changing anything.
@@ -134,8 +134,8 @@ namespace Autodesk.Map.IM.Construct
                             {
                                 // Only configuration and working-condition failures are reported
                                 // to the user. Every other IMException propagates.
-                                if (ex.Type != ExceptionType.PrepareRowFailedDueToConfiguration &&
-                                    ex.Type != ExceptionType.ErrorInWorkingCondition)
+                                if (ex.Type != IMExceptionType.GraphicIntegrityViolated &&
+                                    ex.Type != IMExceptionType.GraphicPolygonNotClosed)
                                     throw;
                                 gis.MapLogic.WriteMessage(ex.Message);
                             }
@@ -145,9 +145,9 @@ namespace Autodesk.Map.IM.Construct
                                 // it is not accepted, it is rethrown. If it is accepted, its
                                 // message is shown only when it is non-empty.
                                 var r = ex.CanHandleException(_doc.Connection);
-                                if (!r.Response.Test(Response.Accept))
+                                if (!r.Response.Test(Response.ShowMessageBox))
                                     throw;
-                                var message2 = r.GetMessageFor(Response.Accept);
+                                var message2 = r.GetMessageFor(Response.ShowMessageBox);
                                 if (!String.IsNullOrEmpty(message2))
                                     gis.MapLogic.WriteMessage(message2);
                             }
@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Construct
                 // after the removal. Shorter lines fall through with no message.
                 if (ls != null && ls.Count > 2)
                 {
-                    gis.DrawLineString(ls);
+                    gis.DrawLineString(ls, string.Empty, true, 1);
                     var pWindow = gis.SelectPoint(Resources.SelectPoint, out canceled).Point3D;
                     if (canceled || gis.IsDisposed) return;
                     if (pWindow.IsDefined())
@@ -182,9 +182,9 @@ namespace Autodesk.Map.IM.Construct
                             catch (System.Exception ex)
                             {
                                 var r = ex.CanHandleException(_doc.Connection);
-                                if (!r.Response.Test(Response.Accept))
+                                if (!r.Response.Test(Response.ShowMessageBox))
                                     throw;
-                                var message2 = r.GetMessageFor(Response.Accept);
+                                var message2 = r.GetMessageFor(Response.ShowMessageBox);
                                 if (!String.IsNullOrEmpty(message2))
                                     gis.MapLogic.WriteMessage(message2);
                             }
@@ -394,7 +394,7 @@ namespace Autodesk.Map.IM.Construct
                 // An arc's midpoint also counts as a removable point. If it is closer than any
                 // vertex, idx0 and idx2 both point at the arc, and the arc is replaced by its
                 // straight chord.
-                if (line[i].SegmentType == SegmentType.Arc)
+                if (line[i].SegmentType == SegmentType.ArcSegment)
                 {
                     var arc = (ArcSegment2D)line[i];
                     var arcd = arc.ArcMid.SquaredDistanceTo(p);
@@ -479,7 +479,7 @@ namespace Autodesk.Map.IM.Construct
                 }
                 // Arcs in 3D data are rejected with NotSupportedException rather than being
                 // merged.
-                if (line[i].SegmentType == SegmentType.Arc)
+                if (line[i].SegmentType == SegmentType.ArcSegment)
                 {
                     throw new NotSupportedException("arc in 3D data is not supported!");
                 }

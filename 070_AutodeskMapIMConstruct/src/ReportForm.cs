@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Construct
 
             // Runs after InitializeComponent so that it sees the positions and sizes the resources
             // applied to the controls.
-            ReLayoutUnderHiPPI(this);
+            ReLayoutUnderHiPPI();
 
             comboBoxJob.AllowSelectionChangedEvent = true;
             comboBoxJob.ColorBoxStyle = false;
@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Construct
 
             comboBoxReport.Items.Clear();
             var rpts = Document.ReportEngine.Reports("TB_COGO");
-            List<KeyValuePair<string, string>> sorted_rpts = rpts.Cast<Report>().Select(report => new KeyValuePair<string, string>(report.Name, report.Caption)).ToList();
+            List<KeyValuePair<string, string>> sorted_rpts = rpts.Cast<Autodesk.Map.IM.Forms.Report.Report>().Select(report => new KeyValuePair<string, string>(report.Name, report.Caption)).ToList();
             // Ordinal comparison sorts by caption code points, so the order is the same in every
             // culture and uppercase sorts before lowercase.
             sorted_rpts.Sort((kvp1, kvp2) => string.Compare(kvp1.Value, kvp2.Value, StringComparison.Ordinal));
@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.Construct
             }
             // The lookup uses all reports, while the list was filled from the "TB_COGO" set only;
             // the key comes from that filtered list.
-            Report report = Document.ReportEngine.Reports()[reportName];
+            Autodesk.Map.IM.Forms.Report.Report report = Document.ReportEngine.Reports().Item(reportName);
 
             for (int k = 0; k < parameterNames.Length; k++)
             {
@@ -238,11 +238,11 @@ namespace Autodesk.Map.IM.Construct
             resources.ApplyResources(buttonCancel, "buttonCancel");
             buttonCancel.TabIndex = 9;
             buttonCancel.Click += new System.EventHandler(buttonCancel_Click);
-            dateTimePickerFrom.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Long;
+            dateTimePickerFrom.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Date;
             resources.ApplyResources(dateTimePickerFrom, "dateTimePickerFrom");
             dateTimePickerFrom.TabIndex = 10;
             dateTimePickerFrom.Value = new System.DateTime(2006, 8, 22, 11, 1, 31, 18);
-            dateTimePickerTo.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Long;
+            dateTimePickerTo.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Date;
             resources.ApplyResources(dateTimePickerTo, "dateTimePickerTo");
             dateTimePickerTo.TabIndex = 11;
             dateTimePickerTo.Value = new System.DateTime(2006, 8, 22, 11, 1, 31, 34);

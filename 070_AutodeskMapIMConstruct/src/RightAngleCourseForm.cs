@@ -195,7 +195,7 @@ namespace Autodesk.Map.IM.Construct
           _lineString     = null;
           foreach (SectionBlock sb in _sectionBlocks)
           {
-            sb.CalculatedPoint = new Point3D(double.NaN, double.NaN);
+            sb.CalculatedPoint = new Point3D(double.NaN, double.NaN, 0.0);
           }
         }
         else
@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.Construct
                   }
                 }
                 previousDistance = distance;
-                tempPoints[j-i] = new Vector3D(resultedDistances.XComponent, resultedDistances.YComponent);
+                tempPoints[j-i] = new Vector3D(resultedDistances.XComponent, resultedDistances.YComponent, 0.0);
               }
               //Calculate the scale
               double a = (wantedDistances.Length == resultedDistances.Length) ? 1 : wantedDistances.Length / resultedDistances.Length;
@@ -281,7 +281,7 @@ namespace Autodesk.Map.IM.Construct
               for (int j = i; j <= iBuf; j++)
               {
                 SectionBlock block = (SectionBlock) _sectionBlocks[j];
-                block.CalculatedPoint = new Point3D(double.NaN, double.NaN);
+                block.CalculatedPoint = new Point3D(double.NaN, double.NaN, 0.0);
                 block.ErrorOverAll = double.NaN;
               }
             }
@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Construct
           // geometry has no near-duplicate vertices.
           List<LinePoint> pList = new List<LinePoint>();
           pList.Add(new LinePoint(_p1.X, _p1.Y));
-          Point3D lastPoint = new Point3D(_p1.X, _p1.Y);
+          Point3D lastPoint = new Point3D(_p1.X, _p1.Y, 0.0);
           double tolerance2 = this.MapOperations.LineFeatureClass.SDOTolerance * 2;
           foreach (SectionBlock block in _sectionBlocks)
           {
@@ -362,7 +362,7 @@ namespace Autodesk.Map.IM.Construct
     /// </summary>
     public override void UpdateMembersFromMatrix()
     {
-      _p1 = new Point3D(GetFieldDouble(HT_KEY_POINT_ONE, HT_KEY_X_COORDINATE), GetFieldDouble(HT_KEY_POINT_ONE, HT_KEY_Y_COORDINATE));
+      _p1 = new Point3D(GetFieldDouble(HT_KEY_POINT_ONE, HT_KEY_X_COORDINATE), GetFieldDouble(HT_KEY_POINT_ONE, HT_KEY_Y_COORDINATE), 0.0);
 
       foreach (SectionBlock block in _sectionBlocks)
       {
@@ -494,7 +494,7 @@ namespace Autodesk.Map.IM.Construct
         return false;
       }
      
-      _p1        = new Point3D(double.NaN, double.NaN);
+      _p1        = new Point3D(double.NaN, double.NaN, 0.0);
       _lineString   = null;
 
       bool isCancel;
@@ -1061,7 +1061,7 @@ namespace Autodesk.Map.IM.Construct
 
       public void UpdateMembersFromMatrix()
       {
-        _point = new Point3D(_outer.GetFieldDouble(_htKeyRow, _htKeyCols[1]), _outer.GetFieldDouble(_htKeyRow, _htKeyCols[2]));
+        _point = new Point3D(_outer.GetFieldDouble(_htKeyRow, _htKeyCols[1]), _outer.GetFieldDouble(_htKeyRow, _htKeyCols[2]), 0.0);
         _distance = _outer.GetFieldDouble(_htKeyRow, _htKeyCols[3]);
       }
 
@@ -1196,8 +1196,8 @@ namespace Autodesk.Map.IM.Construct
 
       public void Clear()
       {
-        _point = new Point3D(double.NaN, double.NaN);
-        _calculatedPoint = new Point3D(double.NaN, double.NaN);
+        _point = new Point3D(double.NaN, double.NaN, 0.0);
+        _calculatedPoint = new Point3D(double.NaN, double.NaN, 0.0);
         _distance = double.NaN;
         _errorOverAll = double.NaN;
       }
@@ -1271,7 +1271,7 @@ namespace Autodesk.Map.IM.Construct
 
         _outer.UpdateMembersFromMatrix();
 
-        _point = new Point3D(double.NaN, double.NaN);
+        _point = new Point3D(double.NaN, double.NaN, 0.0);
         _outer.CalculateAndDraw();
         _outer.UpdateMatrixFromMembers();
       }

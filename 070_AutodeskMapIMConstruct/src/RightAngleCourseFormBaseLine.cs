@@ -11,6 +11,7 @@ using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.Utilities;
 using MapCalculations = Autodesk.Map.IM.Math.Calculations;
+using Point2D = Autodesk.Map.IM.PlaneGeometry.Point2D;
 #pragma warning disable 618 // Obsolete
 
 namespace Autodesk.Map.IM.Construct
@@ -846,8 +847,8 @@ namespace Autodesk.Map.IM.Construct
 
                     // The course line starts with the base line from point 1 to point 2.
                     List<LinePoint> linePoints = new List<LinePoint>();
-                    linePoints.Add(new LinePoint(_p1.X, _p1.Y, Interpretations.Node));
-                    linePoints.Add(new LinePoint(_p2.X, _p2.Y, Interpretations.Node));
+                    linePoints.Add(new LinePoint(_p1.X, _p1.Y, Interpretations.Straight));
+                    linePoints.Add(new LinePoint(_p2.X, _p2.Y, Interpretations.Straight));
 
                     Point3D lastPoint = new Point3D(_p2.X, _p2.Y, 0.0);
                     double distTolerance = MapOperations.LineFeatureClass.SDOTolerance * 2.0;
@@ -859,7 +860,7 @@ namespace Autodesk.Map.IM.Construct
                             block.CalculatedPoint.Distance2D(lastPoint) >= distTolerance)
                         {
                             lastPoint = block.CalculatedPoint;
-                            linePoints.Add(new LinePoint(lastPoint.X, lastPoint.Y, Interpretations.Node));
+                            linePoints.Add(new LinePoint(lastPoint.X, lastPoint.Y, Interpretations.Straight));
                         }
                     }
                     _lineString = linePoints.Count > 1
@@ -1178,7 +1179,7 @@ namespace Autodesk.Map.IM.Construct
                 CreateReport(savedFeatures);
                 OpenGenericMask(savedFeatures);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Exceptions that HandleException does not take care of are rethrown.
                 if (!ex.HandleException(Document, Properties.Resources.Construct))

@@ -6,7 +6,7 @@ using Autodesk.Map.IM.SpaceGeometry;
 
 namespace Autodesk.Map.IM.Construct
 {
-    public class Split
+    public partial class Split
     {
         private Document _doc;
         public Split(Document document)

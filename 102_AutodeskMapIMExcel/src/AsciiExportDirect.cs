@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Excel
 
             // Point classes also get pseudo-columns for the coordinates; these keys are not table
             // attributes and are resolved from the geometry when writing.
-            if (Dialog.FeatureClassType == Autodesk.Map.IM.Data.FeatureClassType.PointFC)
+            if (Dialog.FeatureClassType == Autodesk.Map.IM.Data.FeatureClassType.Point)
             {
                 columns.Add(new KeyValueItem("GEOM.Y", "Y (Geometry)"));
                 columns.Add(new KeyValueItem("GEOM.X", "X (Geometry)"));
@@ -247,9 +247,9 @@ namespace Autodesk.Map.IM.Excel
                                     switch (attribute.Type)
                                     {
                                         case Autodesk.Map.IM.Data.DataType.Text:
-                                        case Autodesk.Map.IM.Data.DataType.MemoText:
-                                        case Autodesk.Map.IM.Data.DataType.FormattedText:
-										case Autodesk.Map.IM.Data.DataType.UniqueIdentifier:
+                                        case Autodesk.Map.IM.Data.DataType.Clob:
+                                        case Autodesk.Map.IM.Data.DataType.NClob:
+										case Autodesk.Map.IM.Data.DataType.Guid:
 											outValue = attribute.ValueString ?? "";
                                             // Windows line breaks become "\n". A bare "\n" still
                                             // remains in the value, so a text field can still span
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.Excel
                                             // in the date.
                                             outValue = attribute.ValueDateTime.ToString() ?? "";
                                             break;
-										case Autodesk.Map.IM.Data.DataType.JNull:
+										case Autodesk.Map.IM.Data.DataType.Null:
                                             outValue = "NULL";
                                             break;
 										case Autodesk.Map.IM.Data.DataType.Float:

@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Excel
 					exportItems.Add(ki);
 				}
 			}
-			if (dialog.FeatureClassType == FeatureClassType.GeometryType)
+			if (dialog.FeatureClassType == FeatureClassType.Point)
 			{
 				// Coordinate columns use keys that are not attributes of the table, so later steps
 				// recognise them by a null descriptor Tag.
@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.Excel
 
             // On the server every export gets a unique temp file so parallel users do not
             // overwrite each other, while the client still receives a name built from the table.
-            if (ProductInfo.CurrentlyRunning == Product.ProductServer)
+            if (ProductInfo.CurrentlyRunning == Product.Web)
             {
                 mFilename = Path.Combine(InstallationInfo.TempDirectory,"Excel_" + Guid.NewGuid().ToString().Replace("-","") + "." + mExtension);
                 clientFilename = dialog.TableName + "." + mExtension;
@@ -204,7 +204,7 @@ namespace Autodesk.Map.IM.Excel
 
 				exportControlCount = mExportColumns.Count;
 				IExcelWriter excel;
-				if (ProductInfo.CurrentlyRunning == Product.ProductServer)
+				if (ProductInfo.CurrentlyRunning == Product.Web)
 				{
 					// The writer is sized for the record count plus the title and field name rows.
 					excel = new Autodesk.Map.IM.Data.Tools.Excel.ExcelXLSWriter(
@@ -274,12 +274,12 @@ namespace Autodesk.Map.IM.Excel
 						Autodesk.Map.IM.Data.Attribute attrDefinition = ki.Tag as Autodesk.Map.IM.Data.Attribute;
 						switch(attrDefinition.Type)
 						{
-							case DataType.Numeric:
+							case DataType.Number:
 								formatString = "0.#";
 								break;
 							case DataType.VarChar:
 							case DataType.Text:
-							case DataType.LongText:
+							case DataType.Clob:
 							case DataType.Binary:
 								formatString = "@";
 								break;
@@ -348,7 +348,7 @@ namespace Autodesk.Map.IM.Excel
 							{
 								case DataType.VarChar:
 								case DataType.Text:
-								case DataType.LongText:
+								case DataType.Clob:
 								case DataType.Binary:
 									sValue = attrance.ValueString;
                                     sValue = sValue.Replace("\r\n", "\n");
@@ -362,13 +362,13 @@ namespace Autodesk.Map.IM.Excel
                                     sValue = attrance.ValueDateTime.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, System.Globalization.CultureInfo.CurrentCulture);
                                     excel.Write(intRow, intCol, sValue);
 									break;
-								case DataType.UnknownType:	// This is NULL
+								case DataType.Null:	// This is NULL
                                     // UnknownType stands for a database NULL and is written as the
                                     // literal text NULL.
                                     sValue = "NULL";
                                     excel.Write(intRow, intCol, sValue);
 									continue;
-								case DataType.Numeric:
+								case DataType.Number:
 									if (attrance.IsDBNull)
 						        		continue;
                                     excel.Write(intRow, intCol, attrance.ValueDouble);
@@ -404,7 +404,7 @@ namespace Autodesk.Map.IM.Excel
 				{
 					if (!silent)
 					{
-						if (ProductInfo.CurrentlyRunning != Product.ProductServer)
+						if (ProductInfo.CurrentlyRunning != Product.Web)
 						{
 							if (Autodesk.Map.IM.Data.Tools.Excel.ExcelApiInfo.IsApiAvailable())
 							{

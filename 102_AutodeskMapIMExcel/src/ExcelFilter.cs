@@ -144,14 +144,14 @@ namespace Autodesk.Map.IM.Excel
 									query += " AND " + sqlBuilder.BuildSingleCondition
 										(columnName, DbDataType.DateTime, Convert.ToDateTime(keyvalue), null);
 									continue;			// next loop
-								case Autodesk.Map.IM.Data.DataType.Numeric:
+								case Autodesk.Map.IM.Data.DataType.Number:
 									// Commas are read as decimal points, so "1,5" becomes 1.5;
 									// unparsable numbers or dates raise an exception and abort the
 									// whole filter.
 									query += " AND " + columnName + "=" + Convert.ToDouble(keyvalue.Replace(",","."), System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
 									continue;			// next loop
 								case Autodesk.Map.IM.Data.DataType.Text:
-								case Autodesk.Map.IM.Data.DataType.LongText:
+								case Autodesk.Map.IM.Data.DataType.Clob:
 								case Autodesk.Map.IM.Data.DataType.VarChar:
 								case Autodesk.Map.IM.Data.DataType.Binary:
 									query += " AND " + columnName + "='" + 

@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Excel
                 mExportControls.Add(dialog.Controls.Item(it.Key));
             }
             mExportTitles = exportTitles;
-            if (ProductInfo.CurrentlyRunning == Product.ProductServer)
+            if (ProductInfo.CurrentlyRunning == Product.Web)
             {
                 mFilename = Path.Combine(InstallationInfo.TempDirectory,"Excel_" + Guid.NewGuid().ToString().Replace("-","") + "." + mExtension);
                 clientFilename = dialog.TableName + "." + mExtension;
@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Excel
 			columnCount = mExportControls.Count;
 			// get Excel driver: XLS writer or Excel API interface
             IExcelWriter excel;
-            if ( ProductInfo.CurrentlyRunning == Product.ProductServer )
+            if ( ProductInfo.CurrentlyRunning == Product.Web )
             {
                 excel = new ExcelXLSWriter(
                     mFilename, Convert.ToInt32(dialog.Record.Count + 2), columnCount);
@@ -187,12 +187,12 @@ namespace Autodesk.Map.IM.Excel
 					string formatString = "";
 					switch(ctrl.ColumnDefinition.Type)
 					{
-						case DataType.Numeric:
+						case DataType.Number:
 							formatString = "0.#";
 							break;
 						case DataType.VarChar:
 						case DataType.Text:
-						case DataType.LongText:
+						case DataType.Clob:
 						case DataType.Binary:
 							formatString = "@";
 							break;
@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.Excel
             {
                 // Unlike the direct export, the result is always opened or downloaded, and no Done
                 // event is raised.
-                if (ProductInfo.CurrentlyRunning != Product.ProductServer)
+                if (ProductInfo.CurrentlyRunning != Product.Web)
                 {
                     application.Desktop.ShowDocument(mFilename);
                 }

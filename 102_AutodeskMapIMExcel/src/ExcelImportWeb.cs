@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Excel
         public void Run(Forms.Dialog dialog)
         {
             mDialog = dialog; mApplication = mDialog.Application;
-            if (ProductInfo.CurrentlyRunning == Product.WebInteractive)
+            if (ProductInfo.CurrentlyRunning == Product.Web)
             {
                 mUpload = new FileUpload(); mUpload.FileUploaded += new FileUploadEventHandler(mUpload_FileUploaded);
                 mUpload.Show(Properties.Resources.msgChooseExcelFile);

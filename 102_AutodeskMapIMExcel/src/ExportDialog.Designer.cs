@@ -18,7 +18,7 @@ internal class ExportDialog : DialogForm
     public ExportDialog(Dialog dialog) : base(dialog)
     {
         InitializeComponent();
-        ReLayoutUnderHiPPI(this);
+        ReLayoutUnderHiPPI();
         Init();
     }
 
@@ -63,7 +63,7 @@ internal class ExportDialog : DialogForm
                 this.mFilename = System.IO.Path.GetTempPath() + this.Dialog.TableName + "_" + fileSuffix + "." + extension;
             }
             this.ExportFileName.Text = this.mFilename;
-            this.ExportFileName.Mode = FileTextBox.FileTextBoxMode.SaveFile;
+            this.ExportFileName.Mode = FileTextBox.FileTextBoxMode.Save;
             this.ExportFileName.Filter = $"*.{this.mFileExtension}" + "|" + $"*.{this.mFileExtension}";
         }
         else
@@ -76,18 +76,18 @@ internal class ExportDialog : DialogForm
         this.Lst_List.Items.Clear();
         foreach (KeyValueItem item in itemList)
         {
-            this.Lst_List.Items.Add(item.Key, item.Value);
+            this.Lst_List.Items.Add(item.Key, item.Value, false);
         }
 
         // loading saved items
         Lst_List.Items.LoadState((Connection)Dialog.Connection, "TB_GN_LIST_CONFIG", Dialog.ApplicationObject.UserId, this.Dialog.Name + "_Export");
 
-        this.Chk_ExportTitles.Checked = this.Dialog.ApplicationObject.Settings.ReadBoolean("Export", "ExportTitles", Dependency.User, true);
-        this.TextBoxValueSeparator.Text = this.Dialog.ApplicationObject.Settings.ReadString("Export", "ValueSeparator", Dependency.User, ",");
+        this.Chk_ExportTitles.Checked = this.Dialog.ApplicationObject.Settings.ReadBoolean("Export", "ExportTitles", Dependency.CurrentUser, true);
+        this.TextBoxValueSeparator.Text = this.Dialog.ApplicationObject.Settings.ReadString("Export", "ValueSeparator", Dependency.CurrentUser, ",");
         this.ComboBoxDecimalSeparator.Items.Clear();
         this.ComboBoxDecimalSeparator.Items.Add(".");
         this.ComboBoxDecimalSeparator.Items.Add(",");
-        this.ComboBoxDecimalSeparator.Items.SelectedIndex = this.Dialog.ApplicationObject.Settings.ReadInt32("Export", "DecimalSeparatorIndex", Dependency.User, 0);
+        this.ComboBoxDecimalSeparator.Items.SelectedIndex = this.Dialog.ApplicationObject.Settings.ReadInt32("Export", "DecimalSeparatorIndex", Dependency.CurrentUser, 0);
 
         // show the dialog
         this.Show();
@@ -138,9 +138,9 @@ internal class ExportDialog : DialogForm
         // saving state
         Lst_List.Items.SaveState((Connection)Dialog.Connection, "TB_GN_LIST_CONFIG", Dialog.ApplicationObject.UserId, this.Dialog.Name + "_Export");
 
-        this.Dialog.ApplicationObject.Settings.Write("Export", "ExportTitles", Dependency.User, this.Chk_ExportTitles.Checked);
-        this.Dialog.ApplicationObject.Settings.Write("Export", "ValueSeparator", Dependency.User, this.TextBoxValueSeparator.Text);
-        this.Dialog.ApplicationObject.Settings.Write("Export", "DecimalSeparatorIndex", Dependency.User, this.ComboBoxDecimalSeparator.Items.SelectedIndex);
+        this.Dialog.ApplicationObject.Settings.Write("Export", "ExportTitles", Dependency.CurrentUser, this.Chk_ExportTitles.Checked);
+        this.Dialog.ApplicationObject.Settings.Write("Export", "ValueSeparator", Dependency.CurrentUser, this.TextBoxValueSeparator.Text);
+        this.Dialog.ApplicationObject.Settings.Write("Export", "DecimalSeparatorIndex", Dependency.CurrentUser, this.ComboBoxDecimalSeparator.Items.SelectedIndex);
 
         // run the export
 
@@ -287,7 +287,7 @@ internal class ExportDialog : DialogForm
         this.Lbl_Info.TabIndex = 7;
         resources.ApplyResources(this.ExportFileNameLabel, "ExportFileNameLabel");
         this.ExportFileNameLabel.TabIndex = 10;
-        this.Chk_ExportTitles.AllowClickEvent = null;
+        this.Chk_ExportTitles.AllowClickEvent = false;
         resources.ApplyResources(this.Chk_ExportTitles, "Chk_ExportTitles");
         this.Chk_ExportTitles.TabIndex = 11;
         this.Panel1.Controls.Add(this.ExportFileNameLabel);

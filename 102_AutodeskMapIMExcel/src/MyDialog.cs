@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Excel
                 mnuImport.MenuItems.Add(mnuExcelImportDirect, Autodesk.Map.IM.Excel.Properties.Resources.ExcelImportDirect);
 
                 // Update
-                if (Config.ProductInfo.CurrentlyRunning != Config.Product.ULTRA)
+                if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
                 {
                     mnuExcelUpdate.Click += mnuExcelUpdate_Click;
                     mnuImport.MenuItems.Add(mnuExcelUpdate, Autodesk.Map.IM.Excel.Properties.Resources.ExcelUpdateDirect);
@@ -114,14 +114,14 @@ namespace Autodesk.Map.IM.Excel
 
                 // Mail-merge export is hidden under ULTRA, the same as Update and the Excel
                 // filter.
-                if (Config.ProductInfo.CurrentlyRunning != Config.Product.ULTRA)
+                if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
                 {
                     mnuWordSerialLetter.Click += mnuWordSerialLetter_Click;
                     mnuExport.MenuItems.Add(mnuWordSerialLetter, Autodesk.Map.IM.Excel.Properties.Resources.WordSerialLetter);
                 }
             }
 
-            if (Config.ProductInfo.CurrentlyRunning != Config.Product.ULTRA)
+            if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
             {
                 mnuFilter = e.Menu.MenuItems.GetItemByKey(BasisDialog.MenuItem_FiltersKey);
                 if (mnuFilter != null)
@@ -154,8 +154,8 @@ namespace Autodesk.Map.IM.Excel
             // ValidateDialog, so it also runs with no records selected.
             switch (Dialog.Mode)
             {
-                case DialogMode.Read:
-                case DialogMode.WhiteBoard:
+                case DialogMode.View:
+                case DialogMode.NoRecord:
                     // No Excel Installed, no need to go further
                     if (!ExcelApiInfo.IsApiAvailable())
                     {
@@ -216,8 +216,8 @@ namespace Autodesk.Map.IM.Excel
         {
             switch (Dialog.Mode)
             {
-                case DialogMode.Read:
-                case DialogMode.WhiteBoard:
+                case DialogMode.View:
+                case DialogMode.NoRecord:
                     var objForm = new ExcelFilter();
                     objForm.Run(Dialog);
                     break;
@@ -236,8 +236,8 @@ namespace Autodesk.Map.IM.Excel
 
             switch (Dialog.Mode)
             {
-                case DialogMode.Read:
-                case DialogMode.WhiteBoard:
+                case DialogMode.View:
+                case DialogMode.NoRecord:
                     blnEnabled = true;
                     break;
 
@@ -263,8 +263,8 @@ namespace Autodesk.Map.IM.Excel
         {
             switch (Dialog.Mode)
             {
-                case DialogMode.Read:
-                case DialogMode.WhiteBoard:
+                case DialogMode.View:
+                case DialogMode.NoRecord:
                     var objForm = new ExcelUpdate();
                     objForm.Run(Dialog);
                     break;
@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.Excel
                 return false;
             }
 
-            if (this.Dialog.Mode != DialogMode.Read)
+            if (this.Dialog.Mode != DialogMode.View)
             {
                 Application.MessageBox(Autodesk.Map.IM.Excel.Properties.Resources.ChangeToViewMode);
                 return false;

@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.Excel
 
             // The form is re-laid out for high DPI before Init adds items, so the layout is based
             // on the designer sizes.
-            ReLayoutUnderHiPPI(this);
+            ReLayoutUnderHiPPI();
             this.Init();
         }
 
@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Excel
                 {
                     // In client/server mode the file gets a unique temp name, "Sql_" plus 32 hex
                     // digits plus ".dat". The download uses the table-based name instead.
-                    strFileName = Application.TempDirectory + "Sql_" + Guid.NewGuid().ToString().Replace("-", "") + @".dat";
+                    strFileName = Application.TempDirectory + "Sql_" + System.Guid.NewGuid().ToString().Replace("-", "") + @".dat";
                 }
 
                 // Status

@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Excel
 			string webFileName = "";
 			// On the application server no dialog is shown: a unique temp file name avoids clashes
 			// between sessions, and webFileName is the name offered to the browser.
-			if (ProductInfo.CurrentlyRunning == Product.ApplicationServer)
+			if (ProductInfo.CurrentlyRunning == Product.Web)
 			{
 				filename = Path.Combine(InstallationInfo.TempDirectory,"XML_"+Guid.NewGuid().ToString().Replace("-","")+".xml");
 				webFileName = dialog.TableName + ".xml";
@@ -80,17 +80,17 @@ namespace Autodesk.Map.IM.Excel
 					{
 						switch (dialog.FeatureClass.Type)
 						{
-							case FeatureClassType.TSMPointType:
-								classtype = FeatureClassType.TSMPointType;
+							case FeatureClassType.Point:
+								classtype = FeatureClassType.Point;
 								break;
 							default:
-								classtype = FeatureClassType.GeoBaseType;
+								classtype = FeatureClassType.Attribute;
 								break;
 						}
 					}
 					else
 					{
-						classtype = FeatureClassType.GeoBaseType;
+						classtype = FeatureClassType.Attribute;
 					}
 
 					reader.Open(sSqlStatement);
@@ -108,8 +108,8 @@ namespace Autodesk.Map.IM.Excel
 							{
 								case DataType.Boolean:
 								case DataType.Long:
-								case DataType.Money:
-								case DataType.VARCHAR:
+								case DataType.Number:
+								case DataType.VarChar:
 									tw.WriteElementString(attr.Name,reader.StrValue(attr.Name));
 									break;
 								case DataType.Date:
@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.Excel
 									break;
 								case DataType.Geometry:
 									Geometry geom = reader.GeometryValue(attr.Name);
-									if (classtype ==  FeatureClassType.TSMPointType)
+									if (classtype ==  FeatureClassType.Point)
                                     {
                                         // Null or non-point geometry still writes both coordinate
                                         // elements, left empty, so every record has the same
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Excel
 			}
 			// The file is opened only after the writer is disposed, so the document is complete on
 			// disk.
-			if (ProductInfo.CurrentlyRunning != Product.ApplicationServer)
+			if (ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				dialog.ApplicationObject.Desktop.ShowDocument(filename, 2);
 			}

@@ -9,6 +9,12 @@ using Autodesk.Map.IM.Util.Help;
 
 namespace Autodesk.Map.IM.Forms.Basis
 {
+	// The designer's controls are the WinForms ones, which Forms.Button/Label/TextBox/ComboBox hide here.
+	using Button = System.Windows.Forms.Button;
+	using ComboBox = System.Windows.Forms.ComboBox;
+	using Label = System.Windows.Forms.Label;
+	using TextBox = System.Windows.Forms.TextBox;
+
 	internal class AddNamedProjection : Form
 	{
 		public AddNamedProjection()
@@ -32,8 +38,8 @@ namespace Autodesk.Map.IM.Forms.Basis
 			this.mUpdate = update;
 			this.mDialog = dialog;
 			this.mDialog.Document.LocateForm(this, false);
-			this.mDialog.ConnectionTools.FillList(this.ListTable, FillStyleSimple.Label);
-			this.mDialog.ConnectionTools.FillList(this.ListTable, FillStyleSimple.Simple);
+			this.mDialog.ConnectionTools.FillList(this.ListTable, FillStyleSimple.DBTables);
+			this.mDialog.ConnectionTools.FillList(this.ListTable, FillStyleSimple.DBViews);
 			if (this.mUpdate)
 			{
 				this.TextTitle.Text = projectionItem.ProjectionName;

@@ -231,10 +231,10 @@ namespace Autodesk.Map.IM.Forms.Basis {
             TextName.TabIndex = 2;
             resources.ApplyResources(LabelName, "LabelName");
             LabelName.TabIndex = 3;
-            chk_Public.AllowClickEvent = null;
+            chk_Public.AllowClickEvent = false;
             resources.ApplyResources(chk_Public, "chk_Public");
             chk_Public.TabIndex = 4;
-            Chk_UseLastValue.AllowClickEvent = null;
+            Chk_UseLastValue.AllowClickEvent = false;
             resources.ApplyResources(Chk_UseLastValue, "Chk_UseLastValue");
             Chk_UseLastValue.TabIndex = 5;
             resources.ApplyResources(Chk_UseCurrentRecord, "Chk_UseCurrentRecord");
@@ -380,7 +380,7 @@ namespace Autodesk.Map.IM.Forms.Basis {
         private void SyncAddRef() {
             // Runs through Synchronize after the new record is selected, putting the owning dialog
             // into update mode.
-            base.Dialog.Mode = DialogMode.Update;
+            base.Dialog.Mode = DialogMode.Edit;
         }
 
         /// <summary>

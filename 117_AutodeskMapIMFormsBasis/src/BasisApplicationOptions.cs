@@ -548,7 +548,7 @@ public class BasisApplicationOptions : ApplicationOptionPage
 		{
 			chk_LoadLastUsedDialogs.Checked = base.Application.Desktop.LoadLastUsedDialogs;
 			chk_LoadLastUsedDialogs.Enabled = true;
-			Chk_RememberLastWorkspace.Checked = base.Application.Settings.ReadBoolean("MANAGEMENT", "OPEN_LAST_WORKSPACE", Dependency.User, false);
+			Chk_RememberLastWorkspace.Checked = base.Application.Settings.ReadBoolean("MANAGEMENT", "OPEN_LAST_WORKSPACE", Dependency.CurrentUser, false);
 			Chk_RememberLastWorkspace.Enabled = true;
 		}
 		else
@@ -577,7 +577,7 @@ public class BasisApplicationOptions : ApplicationOptionPage
 			base.Application.DataDirectory = TextDataDir.Text;
 			base.Application.LogDirectory = TextLogDir.Text;
 			base.Application.TempDirectory = TextTempDir.Text;
-			base.Application.Settings.Write("MANAGEMENT", "OPEN_LAST_WORKSPACE", Dependency.User, Chk_RememberLastWorkspace.Checked);
+			base.Application.Settings.Write("MANAGEMENT", "OPEN_LAST_WORKSPACE", Dependency.CurrentUser, Chk_RememberLastWorkspace.Checked);
 			if (mChanged)
 			{
 				ActivateReopenHint();
@@ -636,12 +636,12 @@ public class BasisApplicationOptions : ApplicationOptionPage
 			// default.
 			if (base.Application.Workspace != null)
 			{
-				base.Application.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Dependency.User, base.Application.Workspace.ID.ToString());
+				base.Application.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Dependency.CurrentUser, base.Application.Workspace.ID.ToString());
 			}
 		}
 		else
 		{
-			base.Application.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Dependency.User, "");
+			base.Application.Settings.Write("MANAGEMENT", "DEFAULT_WORKSPACE", Dependency.CurrentUser, "");
 		}
 	}
 

@@ -1592,7 +1592,7 @@ public partial class BasisDialog : DialogPlugIn
 	public BasisDialog()
 	{
 		base.PreLoad += BasisDialog_PreLoad;
-		base.InitToolBar += BasisDialog_InitToolBar;
+		base.InitToolbar += BasisDialog_InitToolBar;
 		base.InitMenu += BasisDialog_InitMenu;
 		base.InitContextMenu += BasisDialog_InitContextMenu;
 		base.ModeChanged += BasisDialog_ModeChanged;
@@ -1676,7 +1676,7 @@ public partial class BasisDialog : DialogPlugIn
 	/// </summary>
 	private void BasisDialog_PreLoad(object sender, EventArgs e)
 	{
-		mAllowEdit = base.Dialog.TableDefinition.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Edit);
+		mAllowEdit = base.Dialog.TableDefinition.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Update);
 		mAllowGlobalUpdate = mAllowEdit;
 		mAllowDelete = base.Dialog.TableDefinition.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Delete);
 		mAllowAddNew = base.Dialog.TableDefinition.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert);
@@ -1816,7 +1816,7 @@ public partial class BasisDialog : DialogPlugIn
 	private bool LoadBoundHighlightData()
 	{
 		bool result = false;
-		if (base.Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.LayerManager) && base.Dialog.Definition.DialogHighlights.Count > 0)
+		if (base.Application.MapInterface.IsImplemented(Autodesk.Map.IM.Map.MapInterface.ImplementedMask.HighlightFeatures) && base.Dialog.Definition.DialogHighlights.Count > 0)
 		{
 			result = true;
 		}
@@ -1848,7 +1848,7 @@ public partial class BasisDialog : DialogPlugIn
 			tbb_AutoZoom.Style = ToolBarButtonStyle.ToggleButton;
 			// The toggle starts from the per-user setting and defaults to off when nothing has
 			// been stored. tbb_AutoZoom_Click writes it back under the same section and key.
-			tbb_AutoZoom.Pushed = base.Document.Settings.ReadBoolean(AutoZoomSettings, AutoZoomKey, Autodesk.Map.IM.Settings.Dependency.User, false);
+			tbb_AutoZoom.Pushed = base.Document.Settings.ReadBoolean(AutoZoomSettings, AutoZoomKey, Autodesk.Map.IM.Settings.Dependency.CurrentUser, false);
 			e.ToolBar.Buttons.Add(tbb_AutoZoom, "AutoZoom", Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.sAutoZoom);
 			e.ToolBar.Buttons.Add(tbb_RelatedHighlight, "HighlightAllBounded", Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.sHighlightRelated);
 		}
@@ -1941,7 +1941,7 @@ public partial class BasisDialog : DialogPlugIn
 
 	/// <summary>
 	/// The first switch allows filter, import/export, options, delete and reference records only in
-	/// View, NoRecords and Power. The second switch then fine-tunes per mode.
+	/// View, NoRecord and ReferenceRecord. The second switch then fine-tunes per mode.
 	/// </summary>
 	private void BasisDialog_ModeChanged(object sender, EventArgs e)
 	{
@@ -1949,8 +1949,8 @@ public partial class BasisDialog : DialogPlugIn
 		switch (base.Dialog.Mode)
 		{
 		case DialogMode.View:
-		case DialogMode.NoRecords:
-		case DialogMode.Power:
+		case DialogMode.NoRecord:
+		case DialogMode.ReferenceRecord:
 			enabled = true;
 			break;
 		default:
@@ -1969,7 +1969,7 @@ public partial class BasisDialog : DialogPlugIn
 		switch (base.Dialog.Mode)
 		{
 		// With no records there is nothing to copy, yet reference records stay available.
-		case DialogMode.NoRecords:
+		case DialogMode.NoRecord:
 			mnu_CopyPaste.Enabled = false;
 			mnu_CopyRecord.Enabled = false;
 			mnu_PasteRecord.Enabled = false;
@@ -1984,8 +1984,8 @@ public partial class BasisDialog : DialogPlugIn
 			mnu_CopyAddPasteRecord.Enabled = true;
 			mnu_ReferenceRecords.Enabled = true;
 			break;
-		case DialogMode.EditedRecord:
-		case DialogMode.NewRecord:
+		case DialogMode.Edit:
+		case DialogMode.AddNew:
 			mnu_CopyPaste.Enabled = true;
 			mnu_CopyRecord.Enabled = true;
 			mnu_PasteRecord.Enabled = true;
@@ -1993,7 +1993,7 @@ public partial class BasisDialog : DialogPlugIn
 			mnu_CopyAddPasteRecord.Enabled = false;
 			mnu_ReferenceRecords.Enabled = false;
 			break;
-		case DialogMode.SqlFilter:
+		case DialogMode.Filter:
 		case DialogMode.GlobalUpdate:
 			mnu_CopyPaste.Enabled = false;
 			mnu_CopyRecord.Enabled = false;
@@ -2001,7 +2001,7 @@ public partial class BasisDialog : DialogPlugIn
 			mnu_CopyAddPasteRecord.Enabled = false;
 			mnu_ReferenceRecords.Enabled = false;
 			break;
-		case DialogMode.Power:
+		case DialogMode.ReferenceRecord:
 			mnu_CopyPaste.Enabled = false;
 			mnu_CopyRecord.Enabled = false;
 			mnu_PasteRecord.Enabled = false;
@@ -2020,7 +2020,7 @@ public partial class BasisDialog : DialogPlugIn
 			mnu_DefaultMode.Enabled = false;
 		}
 		// This runs after both switches and overrides them. Delete is enabled whenever the user
-		// has the delete right, including in Power and edit modes that the switches turned it off
+		// has the delete right, including in ReferenceRecord and edit modes that the switches turned it off
 		// for.
 		mnu_Delete.Enabled = mAllowDelete;
 		RefreshLockState();
@@ -2035,8 +2035,8 @@ public partial class BasisDialog : DialogPlugIn
 	{
 		if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
 		{
-			mnu_DefaultModeFilter.Checked = base.Dialog.DefaultMode == DialogDefaultMode.ModeFilter;
-			mnu_DefaultModeEdit.Checked = base.Dialog.DefaultMode == DialogDefaultMode.ModeEdit;
+			mnu_DefaultModeFilter.Checked = (DialogDefaultMode)base.Dialog.DefaultMode == DialogDefaultMode.Filter;
+			mnu_DefaultModeEdit.Checked = (DialogDefaultMode)base.Dialog.DefaultMode == DialogDefaultMode.Edit;
 			SetStartMode(base.Dialog.StartMode);
 			// Assigning through the property moves the three job event handlers from any previous
 			// connection to this one.
@@ -2115,7 +2115,7 @@ public partial class BasisDialog : DialogPlugIn
 
 	private void tbb_Filter_Click(object sender, EventArgs e)
 	{
-		base.Dialog.Mode = DialogMode.SqlFilter;
+		base.Dialog.Mode = DialogMode.Filter;
 	}
 
 	/// <summary>
@@ -2134,13 +2134,13 @@ public partial class BasisDialog : DialogPlugIn
 		}
 		else
 		{
-			base.Dialog.Mode = DialogMode.EditedRecord;
+			base.Dialog.Mode = DialogMode.Edit;
 		}
 	}
 
 	private void tbb_AddNew_Click(object sender, EventArgs e)
 	{
-		base.Dialog.Mode = DialogMode.NewRecord;
+		base.Dialog.Mode = DialogMode.AddNew;
 	}
 
 	private void tbb_GlobalUpdate_Click(object sender, EventArgs e)
@@ -2246,14 +2246,14 @@ public partial class BasisDialog : DialogPlugIn
 	/// </summary>
 	private void mnu_DefaultModeEdit_Click(object sender, MenuItemClickEventArgs e)
 	{
-		base.Dialog.DefaultMode = DialogDefaultMode.ModeEdit;
+		base.Dialog.DefaultMode = (long)DialogDefaultMode.Edit;
 		mnu_DefaultModeEdit.Checked = true;
 		mnu_DefaultModeFilter.Checked = false;
 	}
 
 	private void mnu_DefaultModeFilter_Click(object sender, MenuItemClickEventArgs e)
 	{
-		base.Dialog.DefaultMode = DialogDefaultMode.ModeFilter;
+		base.Dialog.DefaultMode = (long)DialogDefaultMode.Filter;
 		mnu_DefaultModeEdit.Checked = false;
 		mnu_DefaultModeFilter.Checked = true;
 	}
@@ -2269,19 +2269,19 @@ public partial class BasisDialog : DialogPlugIn
 	/// </summary>
 	private void mnu_StartModeFilter_Click(object sender, MenuItemClickEventArgs e)
 	{
-		SetStartMode(DialogStartMode.ModeFilter);
+		SetStartMode(DialogStartMode.Filter);
 		DisplayModeChangeMessage();
 	}
 
 	private void mnu_StartModeView_Click(object sender, MenuItemClickEventArgs e)
 	{
-		SetStartMode(DialogStartMode.ModeView);
+		SetStartMode(DialogStartMode.View);
 		DisplayModeChangeMessage();
 	}
 
 	private void mnu_StartModeEmptyView_Click(object sender, MenuItemClickEventArgs e)
 	{
-		SetStartMode(DialogStartMode.ModeEmptyView);
+		SetStartMode(DialogStartMode.EmptyView);
 		DisplayModeChangeMessage();
 	}
 
@@ -2297,13 +2297,13 @@ public partial class BasisDialog : DialogPlugIn
 		mnu_StartModeEmptyView.Checked = false;
 		switch (value)
 		{
-		case DialogStartMode.ModeEmptyView:
+		case DialogStartMode.EmptyView:
 			mnu_StartModeEmptyView.Checked = true;
 			break;
-		case DialogStartMode.ModeFilter:
+		case DialogStartMode.Filter:
 			mnu_StartModeFilter.Checked = true;
 			break;
-		case DialogStartMode.ModeView:
+		case DialogStartMode.View:
 			mnu_StartModeView.Checked = true;
 			break;
 		}
@@ -2390,7 +2390,7 @@ public partial class BasisDialog : DialogPlugIn
 		FeatureList features = new FeatureList(base.Dialog.Connection, list, true);
 		// Keeps the current zoom while highlighting. Zooming happens only below, when the
 		// auto-zoom toggle is pushed.
-		base.Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.HighlightKeepZooming, true);
+		base.Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, false);
 		if (tbb_AutoZoom.Pushed)
 		{
 			Autodesk.Map.IM.Map.MapFeatureClassFIDs mapFeatureClassFIDs = new Autodesk.Map.IM.Map.MapFeatureClassFIDs();
@@ -2406,7 +2406,21 @@ public partial class BasisDialog : DialogPlugIn
 		tbb_AutoZoom.Pushed = !tbb_AutoZoom.Pushed;
 		if (base.Document != null)
 		{
-			base.Document.Settings.Write(AutoZoomSettings, AutoZoomKey, Autodesk.Map.IM.Settings.Dependency.User, tbb_AutoZoom.Pushed);
+			base.Document.Settings.Write(AutoZoomSettings, AutoZoomKey, Autodesk.Map.IM.Settings.Dependency.CurrentUser, tbb_AutoZoom.Pushed);
+		}
+	}
+
+	/// <summary>
+	/// The lock state follows the record moved to. With auto highlight on (Options menu), that
+	/// record's feature is highlighted in the map, and zoomed to while the auto-zoom toggle is pushed.
+	/// </summary>
+	private void BasisDialog_RecordMoved(object sender, RecordMovedEventArgs e)
+	{
+		RefreshLockState();
+		if (mAutoHighlight && base.Dialog.FeatureClass != null && Operators.CompareString(base.Dialog.Record.Key(), "", TextCompare: false) != 0)
+		{
+			FeatureList features = new FeatureList(base.Dialog.Connection, new List<long> { base.Dialog.Record.Fid() }, true);
+			base.Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, tbb_AutoZoom.Pushed);
 		}
 	}
 
@@ -2560,7 +2574,7 @@ public partial class BasisDialog : DialogPlugIn
 					featureList.Add(feature);
 					// The map is regenerated only when it is connected and its layers are valid.
 					// Otherwise the record refresh below is the only update.
-					if (base.Dialog.Document.Map.IsConnected(false) && base.Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.Layers))
+					if (base.Dialog.Document.Map.IsConnected(false) && base.Dialog.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.RegenerateFeatures))
 					{
 						base.Dialog.Document.Map.RegenerateFeatures(false, featureList);
 					}
@@ -2580,9 +2594,9 @@ public partial class BasisDialog : DialogPlugIn
 		{
 			foreach (Autodesk.Map.IM.Forms.DialogControls.Control control in item.Controls)
 			{
-				if (control is DocumentManager)
+				if (control is Autodesk.Map.IM.Forms.DialogControls.DocumentManager)
 				{
-					((DocumentManager)control).RefreshState();
+					((Autodesk.Map.IM.Forms.DialogControls.DocumentManager)control).RefreshState();
 				}
 			}
 		}

@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		public BasisDialogEx() : base()
 		{
-			base.InitToolBar += new Autodesk.Map.IM.Forms.Events.ToolBarEventHandler(this.BasisDialogEx_InitToolBar);
+			base.InitToolbar += new Autodesk.Map.IM.Forms.Events.ToolBarEventHandler(this.BasisDialogEx_InitToolBar);
 			this.tbb_ContextMenu = new Autodesk.Map.IM.Forms.ToolBarButton();
 		}
 

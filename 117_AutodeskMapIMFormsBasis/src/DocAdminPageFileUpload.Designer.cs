@@ -188,18 +188,18 @@ namespace Autodesk.Map.IM.Forms.Basis
 
         private void DocAdminPageFileUpload_ActivatedFirstTime(object sender, EventArgs e)
         {
-            TextBoxLocalDirectory.Text = Document.Settings.ReadString("FILEUPLOAD", "DirectoryName", Dependency.Document);
-            TextBoxIISAlias.Text = Document.Settings.ReadString("FILEUPLOAD", "WebUrl", Dependency.Document);
+            TextBoxLocalDirectory.Text = Document.Settings.ReadString("FILEUPLOAD", "DirectoryName", Dependency.AllUsers);
+            TextBoxIISAlias.Text = Document.Settings.ReadString("FILEUPLOAD", "WebUrl", Dependency.AllUsers);
         }
 
         private void TextBoxLocalDirectory_TextChanged(object sender, EventArgs e)
         {
-            Document.Settings.Write("FILEUPLOAD", "DirectoryName", Dependency.Document, TextBoxLocalDirectory.Text);
+            Document.Settings.Write("FILEUPLOAD", "DirectoryName", Dependency.AllUsers, TextBoxLocalDirectory.Text);
         }
 
         private void TextBoxIISAlias_TextChanged(object sender, EventArgs e)
         {
-            Document.Settings.Write("FILEUPLOAD", "WebUrl", Dependency.Document, TextBoxIISAlias.Text);
+            Document.Settings.Write("FILEUPLOAD", "WebUrl", Dependency.AllUsers, TextBoxIISAlias.Text);
         }
 
         public override bool IsPlugInAvailable

@@ -10,7 +10,7 @@ using Autodesk.Map.IM.Forms;
 namespace Autodesk.Map.IM.Forms.Basis
 {
 	/// <summary>
-	/// Lists the owner reference records. Choosing one selects it, switches the dialog to Newsearch
+	/// Lists the owner reference records. Choosing one selects it, switches the dialog to View
 	/// mode and refreshes it.
 	/// </summary>
 	internal class ModifyRefRecordDialog : DialogForm
@@ -220,7 +220,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			// The selected entry's key is passed to SelectRow as the row name.
 			string name = ListRef.SelectedKey;
 			Dialog.ReferenceRecords.SelectRow(name);
-			Dialog.Mode = DialogMode.Newsearch;
+			Dialog.Mode = DialogMode.View;
 			Dialog.Refresh();
 			Close();
 		}

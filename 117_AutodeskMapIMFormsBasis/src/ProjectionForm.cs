@@ -398,8 +398,8 @@ namespace Autodesk.Map.IM.Forms.Basis
 			this.FillAllProjections();
 			this.FillNamedProjections();
 			// The non-short-circuit | evaluates both tests; the add, edit and remove panel is
-			// hidden for non-administrators and always when the running product is Designer.
-			if (!base.Application.User.IsAdmin | ProductInfo.CurrentlyRunning == Product.Designer)
+			// hidden for non-administrators and always when the running product is ProductBIMDesigner.
+			if (!base.Application.User.IsAdmin | ProductInfo.CurrentlyRunning == Product.ProductBIMDesigner)
 			{
 				this.PanelNamed.Visible = false;
 			}

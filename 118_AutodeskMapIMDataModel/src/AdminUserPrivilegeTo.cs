@@ -20,6 +20,12 @@ namespace Autodesk.Map.IM.DataModel
         /// <summary>
         /// Represents Privilege to manage a database
         /// </summary>
-        ManageDatabase
+        ManageDatabase,
+
+        /// <summary>
+        /// Represents Privilege to log in as the administrator (the set-up wizard's (165) connect
+        /// step); no provider asks for more than the open connection
+        /// </summary>
+        Administrator
     }
 }

@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             foreach (PlugIn lplugIn in document.PlugIns)
             {
-                DocumentPlugIn lDocumentPlugIn = lplugIn.PlugIn as DocumentPlugIn;
+                DocumentPlugIn lDocumentPlugIn = lplugIn.PlugInObject as DocumentPlugIn;
                 if (lDocumentPlugIn != null)
                 {
                     return lDocumentPlugIn;
@@ -373,14 +373,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 
                 if (!IsMainDocument)
                 {
-                    MenuItem lTablesItem = lDocLevelMenu.MenuItems.Item(NamedMenuItemType.Open);
+                    MenuItem lTablesItem = lDocLevelMenu.MenuItems.Item(NamedMenuItemType.Imports);
                     lTablesItem.MenuItems.Add(miImport, Resources.MenuItemWastewaterImport);
                     miImport.Click += miImport_Click;
                 }
 
                 if (IsMainDocument)
                 {
-                    MenuItem lTablesItem = lDocLevelMenu.MenuItems.Item(NamedMenuItemType.Save);
+                    MenuItem lTablesItem = lDocLevelMenu.MenuItems.Item(NamedMenuItemType.Exports);
                     lTablesItem.MenuItems.Add(miExport, Resources.MenuItemWastewaterExport);
                     miExport.Click += miExport_Click;
                 }

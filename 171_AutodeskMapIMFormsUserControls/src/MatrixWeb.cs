@@ -10,6 +10,9 @@ using WindowsControl = System.Windows.Forms.Control;
 
 namespace Autodesk.Map.IM.Forms.UserControls
 {
+  // the grid's own Matrix, not 016's logical Forms.Matrix (COGO grid), which the enclosing namespace finds first
+  using Matrix = Autodesk.Map.IM.Forms.UserControls.GridView.Matrix.Matrix;
+
   /// <summary>
   /// Web renderer for a Matrix: an absolutely positioned scroll container, a splitter to drag its
   /// height, and the scroll position kept across posts in hidden fields.
@@ -146,10 +149,10 @@ var matrixContainer = null;
     {
       // The fields are empty on first load, when the stored scroll position is left unchanged; a
       // non-numeric value makes Convert throw.
-      if (page.Form[string.Format("{0}_scrollLeft", owner.Guid)] != "")
+      if (page.get_Form(string.Format("{0}_scrollLeft", owner.Guid)) != "")
       {
-        scrollTop = Convert.ToInt32(page.Form[string.Format("{0}_scrollTop", owner.Guid)]);
-        scrollLeft = Convert.ToInt32(page.Form[string.Format("{0}_scrollLeft", owner.Guid)]);
+        scrollTop = Convert.ToInt32(page.get_Form(string.Format("{0}_scrollTop", owner.Guid)));
+        scrollLeft = Convert.ToInt32(page.get_Form(string.Format("{0}_scrollLeft", owner.Guid)));
       }
     }
 

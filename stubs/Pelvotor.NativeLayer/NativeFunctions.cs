@@ -1201,7 +1201,7 @@ public static unsafe partial class NativeFunctions
     public static void nxr(std.od* a0) { }
     public static void owg(std.qn* a0, std.qn* a1) { }
     public static void owf(std.qm* a0, std.qm* a1) { }
-    public static void hti(LcOwGlobalProps.EPresenterMITS a0) { }
+    public static void hti(LcOwGlobalProps.EPresenterMITS a0) { s_presenterMits = (int)a0; }
     public static LcOpSavedItemsElement.Status ulf(LcOpState* a0, long a1, int a2, LcOpGroupItem* a3, int a4, LcOpSavedItem* a5) { return default; }
     public static LcOpSavedItemsElement.Status ulg(LcOpState* a0, long a1, int a2, LcOpGroupItem* a3, int a4, LcOpSavedItem* a5) { return default; }
     public static LcOpSavedItemsElement.Status ulh(LcOpState* a0, long a1, int a2, LcOpGroupItem* a3, int a4) { return default; }
@@ -1574,9 +1574,9 @@ public static unsafe partial class NativeModule
     public static void* GetFindCacheElementClass() { return default; }
     public static void RemoveReference(LcOpFindConditionOp* a0) { }
     public static void QueueDelete(LcOpPerformanceProps* a0) { }
-    public static int GetCloseFileAfterLoad() { return default; }
+    public static bool GetCloseFileAfterLoad() { return default; }
     public static void SetCloseFileAfterLoad(bool a0) { }
-    public static int GetOptimiseOnLoad() { return default; }
+    public static bool GetOptimiseOnLoad() { return default; }
     public static void QueueDelete(LcOpSelectProps* a0) { }
     // The pick resolution is kept here, as the host's select properties would keep it.
     private static int s_pickResolution;

@@ -356,7 +356,7 @@ public unsafe partial struct LcOaUnitState
 }
 public unsafe partial struct LcOaViewer
 {
-    public unsafe partial struct StereoProjection
+    public enum StereoProjection
     {
     }
 }
@@ -961,7 +961,7 @@ public unsafe partial struct LcOpKernel
 }
 public unsafe partial struct LcOpKernelEx
 {
-    public unsafe partial struct SaveAttributeSource
+    public enum SaveAttributeSource
     {
     }
 }
@@ -1299,7 +1299,7 @@ public unsafe partial struct LcOpSavedViewsElement
 }
 public unsafe partial struct LcOpSceneConstants
 {
-    public unsafe partial struct SceneItemIdType
+    public enum SceneItemIdType
     {
     }
 }
@@ -1640,7 +1640,7 @@ public unsafe partial struct LcOwDocumentPtrVecBase
 }
 public unsafe partial struct LcOwGlobalProps
 {
-    public unsafe partial struct EPresenterMITS
+    public enum EPresenterMITS
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stands in for the host's native point primitives that Point3D calls (LcLPos3f: three doubles).
 // The records live in memory from the process heap; the comparisons and distances are done on
 // their three values.
-public static unsafe class UnsafeNativeMethods
+public static unsafe partial class UnsafeNativeMethods
 {
     public static void* @new(ulong size) { return (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((System.IntPtr)(long)size); }
 

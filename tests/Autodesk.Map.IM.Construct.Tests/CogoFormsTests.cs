@@ -81,6 +81,10 @@ namespace Autodesk.Map.IM.Construct.Tests
             foreach (var fc in new[] { ("CONSTRUCT", "T"), ("CONSTRUCT_LINES", "L"), ("CONSTRUCT_POINTS", "P"), ("CONSTRUCT_MARKERS", "P") })
                 Execute("insert into TB_DICTIONARY (F_CLASS_ID, F_CLASS_NAME, CAPTION, F_CLASS_TYPE, ACTIVE, READ_ONLY, TABLE_DOES_NOT_EXIST, TOPIC_ID, TOLERANCE, DIMENSION) values ("
                     + id++ + ", '" + fc.Item1 + "', '" + fc.Item1 + "', '" + fc.Item2 + "', 1, 0, 0, 1, 0.001, 2)");
+            // the COGO data model is installed: the plug-in shows its toolbar
+            Table(schema, "TB_DATAMODELCODE", new[] { "DATA_MODEL_CODE" }, new string[0]);
+            Execute("insert into TB_DATAMODELCODE (ID, DATA_MODEL_CODE) values (1, '" + DataModel.CogoUpdatePlugIn.DMCode + "')");
+            SetConnection("_dmCodes", typeof(DMCodes));
             SetConnection("_featureClasses", typeof(FeatureClasses));
             SetConnection("_topics", typeof(Topics));
             var settingsId = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
@@ -114,6 +118,9 @@ namespace Autodesk.Map.IM.Construct.Tests
             application.AppSettings = settings;
             appSettings = settings;
             typeof(ApplicationImpl).GetField("mMapInterfaceInstance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, new HostMap());
+            // the desktop (command line arguments, activation) without its window channel, which needs Windows
+            typeof(ApplicationImpl).GetField("mDesktop", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(application, System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ApplicationDesktop)));
             document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
             Set("mConnection", connection);
             // the active document, whose connection the arc intersection reads its dimension settings from
@@ -237,7 +244,7 @@ namespace Autodesk.Map.IM.Construct.Tests
         {
             var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Construct.tbp")));
             var page = Assert.IsType<CoGoOptionsForm>(tbp.GetPlugInDefinitions(PlugInType.ApplicationOptionPage)
-                .Select(d => new PlugIn(d).CreateInstance()).Single());
+                .Select(d => new Forms.PlugIn(d).CreateInstance()).Single());
             using (page)
             {
                 // the options dialog shows the pages of the active application
@@ -255,6 +262,109 @@ namespace Autodesk.Map.IM.Construct.Tests
             }
             Assert.Equal(0.25, appSettings.ReadDouble("CoGoOptions", "Split tolerance", Settings.Dependency.AllUsers, 0.01));
             Assert.Equal("1", appSettings.ReadString("CoGoPointInsertionSettings", "Point insertion reliable", Settings.Dependency.AllUsers));
+        }
+
+        [Fact]
+        public void TheRightAngleCourseFormFitsTheCourseBetweenTheStartAndTheKnownEndPoint()
+        {
+            // the matrix keys of RightAngleCourseForm: row point 1, section rows from 1001; columns easting, northing, distance
+            const int point1 = 1, section1 = 1001, section2 = 1002, easting = 101, northing = 102, distance = 103;
+            var form = new RightAngleCourseForm(document);
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            // New starts with one section row (1001); the host map gives no start point, so it is typed in
+            typeof(RightAngleCourseForm).GetMethod("ClickNew", flags, null, Type.EmptyTypes, null).Invoke(form, null);
+            typeof(RightAngleCourseForm).GetMethod("AddRow", flags, null, new[] { typeof(int) }, null).Invoke(form, new object[] { 1 });
+            Call(form, "SetFieldDouble", point1, easting, 0.0);
+            Call(form, "SetFieldDouble", point1, northing, 0.0);
+            // 10 along, then 5 at a right angle, ending in the known point (10,5): the course is turned
+            // so that it ends there, its corner lies at (6,8)
+            Call(form, "SetFieldDouble", section1, distance, 10.0);
+            Call(form, "SetFieldDouble", section2, distance, 5.0);
+            Call(form, "SetFieldDouble", section2, easting, 10.0);
+            Call(form, "SetFieldDouble", section2, northing, 5.0);
+
+            form.UpdateMembersFromMatrix();
+            form.CalculateAndDraw();
+            form.UpdateMatrixFromMembers();
+
+            var course = (Graphic.LineString)typeof(RightAngleCourseForm).GetField("_lineString", flags).GetValue(form);
+            var vertices = Enumerable.Range(0, course.Count).Select(i => (System.Math.Round(course[i].X, 6), System.Math.Round(course[i].Y, 6))).ToArray();
+            Assert.Equal(new[] { (0.0, 0.0), (6.0, 8.0), (10.0, 5.0) }, vertices);
+        }
+
+        [Fact]
+        public void TheFreeStandpointFormLocatesTheStationFromTheDistancesToKnownPoints()
+        {
+            // the matrix keys of FreeStandPointFormWithMatrix: row station 1, measurement rows from 1000;
+            // columns easting, northing, distance
+            const int station = 1, easting = 101, northing = 102, distance = 103;
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var form = new FreeStandPointFormWithMatrix(document);
+            // New asks the map for the known points until none is picked; here they are typed in as rows
+            var blockType = typeof(FreeStandPointFormWithMatrix).GetNestedType("MeasurementBlock", BindingFlags.NonPublic);
+            var blocks = (System.Collections.IList)typeof(FreeStandPointFormWithMatrix).GetField("_measurementBlocks", flags).GetValue(form);
+            // the station (3,4) lies 5 from (0,0), from (6,0) and from (3,9)
+            int row = 1000;
+            foreach (var known in new[] { (0.0, 0.0), (6.0, 0.0), (3.0, 9.0) })
+            {
+                blocks.Add(Activator.CreateInstance(blockType, form, new Math.Point3D(known.Item1, known.Item2, 0),
+                    row, new[] { 100, easting, northing, distance, 104, 105, 106 }));
+                Call(form, "SetFieldDouble", row, easting, known.Item1);
+                Call(form, "SetFieldDouble", row, northing, known.Item2);
+                Call(form, "SetFieldDouble", row, distance, 5.0);
+                row++;
+            }
+
+            form.UpdateMembersFromMatrix();
+            form.CalculateAndDraw();
+            form.UpdateMatrixFromMembers();
+
+            Assert.Equal(3.0, System.Math.Round((double)Call(form, "GetFieldDouble", station, easting), 6));
+            Assert.Equal(4.0, System.Math.Round((double)Call(form, "GetFieldDouble", station, northing), 6));
+        }
+
+        [Fact]
+        public void TheDocumentCogoOptionPageFromTheTbpStoresTheUsersDimensionOffsetWhenLeft()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Construct.tbp")));
+            var page = Assert.IsType<CoGoDocumentOptionsForm>(tbp.GetPlugInDefinitions(PlugInType.DocumentOptionPage)
+                .Select(d => new Forms.PlugIn(d).CreateInstance()).Single());
+            using (page)
+            {
+                Application.Activate(document.ApplicationObject);
+                page.PlugInInit(document, nameof(CoGoDocumentOptionsForm), null);
+                page.OnLoad(page, EventArgs.Empty);
+                var offset = (TextBox)typeof(CoGoDocumentOptionsForm).GetField("textBoxConstOffset", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+                Assert.Equal(0.0.ToString(), offset.Text);
+
+                offset.Text = 2.5.ToString();
+                page.OnUnload(page, new Forms.Events.CancelEventArgs { Cancel = true });
+                Assert.Equal(-1.0, new Settings.Database((Data.Provider.Connection)connection, "user").ReadDouble("DIMENSIONING", "CONST_OFFSET", Settings.Dependency.CurrentUser, -1.0));
+
+                page.OnUnload(page, new Forms.Events.CancelEventArgs());
+            }
+            // the aligned dimensioning reads it back at the same level
+            Assert.Equal(2.5, new Settings.Database((Data.Provider.Connection)connection, "user").ReadDouble("DIMENSIONING", "CONST_OFFSET", Settings.Dependency.CurrentUser, 0.0));
+        }
+
+        [Fact]
+        public void TheDocumentPlugInFromTheTbpAddsTheCogoToolbarWhenTheDataModelIsInstalled()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Construct.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single();
+            var plugIn = Assert.IsType<Construct.PlugIn>(new Forms.PlugIn(definition).CreateInstance());
+            plugIn.PlugInInit(document, definition.ClassName, null);
+
+            var e = new Forms.Events.ToolBarsEventArgs
+            {
+                ToolBars = (ToolBars)Activator.CreateInstance(typeof(ToolBars), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { false }, null)
+            };
+            plugIn.OnInitToolBars(document, e);
+
+            // the host map offers neither feature selection nor point picking, so only the report button is there
+            var toolBar = e.ToolBars.Item("CONSTRUCT");
+            Assert.NotNull(toolBar);
+            Assert.Equal(new[] { plugIn.ReportTB }, toolBar.Buttons.Cast<ToolBarButton>().ToArray());
         }
 }
 }

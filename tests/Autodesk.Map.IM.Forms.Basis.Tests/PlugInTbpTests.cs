@@ -31,5 +31,20 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
 
             Assert.NotNull(plugIn.mnuDocumentReport);
         }
+
+        [Fact]
+        public void TheShippedTbpGivesTheDocumentAdministrationTheFileUploadPageWithItsFields()
+        {
+            var tbp = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Forms.Basis.tbp"));
+            var definition = new TbpFile(tbp).GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single();
+
+            // as the administration makes a document's admin pages
+            var page = Assert.IsType<DocAdminPageFileUpload>((Desktop.DocumentAdminPage)new PlugIn(definition).CreateInstance());
+
+            // the two fields the page keeps in the document's settings, under their labels
+            var fields = page.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => c.Controls.Cast<System.Windows.Forms.Control>()).ToList();
+            Assert.Equal(2, fields.OfType<System.Windows.Forms.TextBox>().Count());
+            Assert.Contains(fields, c => c.Text == "Local directory:");
+        }
     }
 }

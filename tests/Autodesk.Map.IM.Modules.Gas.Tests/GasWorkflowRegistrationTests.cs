@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Modules.Gas.DataModel;
+using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
 namespace Autodesk.Map.IM.Modules.Gas.Tests
@@ -29,6 +30,12 @@ namespace Autodesk.Map.IM.Modules.Gas.Tests
 
         private readonly SqliteFile identifier;
         private readonly TBConnection connection;
+
+        static GasWorkflowRegistrationTests()
+        {
+            // The installation points the plug-in reader at the program folder; here that is the test's own folder.
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
 
         public GasWorkflowRegistrationTests()
         {

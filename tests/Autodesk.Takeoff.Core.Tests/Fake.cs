@@ -7,7 +7,7 @@ using System.Runtime.Remoting.Proxies;
 namespace Autodesk.Takeoff.Core.Tests
 {
     // An interface whose members answer what the test gives them by name (a Func<object[], object> is called
-    // with the call's arguments), and their defaults otherwise.
+    // with the call's arguments, which it may change for ref parameters), and their defaults otherwise.
     internal sealed class Fake<T> : RealProxy
     {
         private readonly IDictionary<string, object> mAnswers;
@@ -36,7 +36,7 @@ namespace Autodesk.Takeoff.Core.Tests
             {
                 answer = work(call.Args);
             }
-            return new ReturnMessage(answer, null, 0, call.LogicalCallContext, call);
+            return new ReturnMessage(answer, call.Args, call.ArgCount, call.LogicalCallContext, call);
         }
     }
 }

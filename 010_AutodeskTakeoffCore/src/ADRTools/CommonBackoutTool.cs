@@ -79,7 +79,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         private void SetToolPropertiesForDefaultLine()
         {
-            ILinearTakeoffItem uncategorizeLine = mTakeoffInstance.ActiveProject.EntityProcessor.UncategorizedEntityManager.GetUncategorizedItem(TakeoffEntityType.LinearTakeoffItem) as ILinearTakeoffItem;
+            ILinearTakeoffItem uncategorizeLine = mTakeoffInstance.ActiveProject.EntityProcessor.UncategorizedEntityManager.GetUncategorizedItem(TakeoffEntityType.Linear) as ILinearTakeoffItem;
             if (uncategorizeLine == null)
             {
                 double lineWidth = mTakeoffInstance.ActiveProject.ProjectSettings.DefaultLineWeight;
@@ -100,7 +100,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         private void SetToolPropertiesForDefaultArea()
         {
-            IAreaTakeoffItem uncategorizeArea = mTakeoffInstance.ActiveProject.EntityProcessor.UncategorizedEntityManager.GetUncategorizedItem(TakeoffEntityType.AreaTakeoffItem) as IAreaTakeoffItem;
+            IAreaTakeoffItem uncategorizeArea = mTakeoffInstance.ActiveProject.EntityProcessor.UncategorizedEntityManager.GetUncategorizedItem(TakeoffEntityType.Area) as IAreaTakeoffItem;
             if (uncategorizeArea == null)
             {
                 System.Drawing.Color FillColor = TakeoffUISettings.Colors.DefaultColor;

@@ -7,7 +7,6 @@ namespace Autodesk.Takeoff.Core.ADRTools
     using System.Drawing;
     using Autodesk.Takeoff.Common.Data;
     using Autodesk.Takeoff.Utilities.Common;
-    using Autodesk.Takeoff.Core.Interfaces.ViewHandlers;
 
     internal class CommonLinearTakeoffTool : Tool, ITakeoffTool
     {
@@ -67,30 +66,30 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             List<ToolbarFormat> contextualStates = new System.Collections.Generic.List<ToolbarFormat>();
 
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ForeColor, true);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, true);
             contextualStates.Add(format);
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.Opacity, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, true);
             contextualStates.Add(format);
 
             // With no target item the toolbar shows the default colour and opacity but is hidden.
             // Alpha is forced to 255 because opacity is shown as a separate value.
             if (targetItem == null)
             {
-                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ForeColor, Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
+                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
                 contextualStates.Add(format);
 
-                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.Opacity, (long)TakeoffUISettings.Colors.DefaultOpacity);
+                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)TakeoffUISettings.Colors.DefaultOpacity);
                 contextualStates.Add(format);
 
                 EnableContextualToolBar(false);
             }
             else
             {
-                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ForeColor, Color.FromArgb(255, targetItem.Color));
+                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, Color.FromArgb(255, targetItem.Color));
                 contextualStates.Add(format);
 
-                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.Opacity, (long)targetItem.Opacity);
+                format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)targetItem.Opacity);
                 contextualStates.Add(format);
 
                 // Colour and opacity stay hidden for a locked item or one that is not the focused
@@ -131,9 +130,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private void EnableContextualToolBar(bool enble)
         {
             List<ToolbarFormat> contextualStates = new System.Collections.Generic.List<ToolbarFormat>();
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ForeColor, enble);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, enble);
             contextualStates.Add(format);
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.Opacity, enble);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.Opacity, enble);
             contextualStates.Add(format);
 
             mToolsManager.FireUpdateUI(contextualStates);

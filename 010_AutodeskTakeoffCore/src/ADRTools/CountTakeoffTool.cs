@@ -129,7 +129,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
 		{
 			get
 			{
-				return TakeoffEntityType.COUNTTAKEOFF;
+				return TakeoffEntityType.Count;
 			}
 		}
 
@@ -146,13 +146,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
 			#region Must have Format
 			// All four controls are made selectable on every call, whether or not an item is
 			// targeted.
-			var tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetSelectable, ContextualToolbarControlIdentify.LINECOLOR, true);
+			var tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, true);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetSelectable, ContextualToolbarControlIdentify.OPACITY, true);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.Opacity, true);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetSelectable, ContextualToolbarControlIdentify.COUNTMARKER, true);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbol, true);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetSelectable, ContextualToolbarControlIdentify.MARKERSIZE, true);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbolSize, true);
 			format.Add(tempFormat);
 			#endregion Must have Format
 
@@ -161,15 +161,15 @@ namespace Autodesk.Takeoff.Core.ADRTools
 				#region Default Format
 				// Alpha is forced to 255 so the colour swatch shows fully opaque; opacity travels
 				// separately on the OPACITY control.
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.LINECOLOR, System.Drawing.Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, System.Drawing.Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
 				format.Add(tempFormat);
 				// Opacity is passed as long, so the toolbar control receives that type in both
 				// branches.
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.OPACITY, (long)TakeoffUISettings.Colors.DefaultOpacity);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)TakeoffUISettings.Colors.DefaultOpacity);
 				format.Add(tempFormat);
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.COUNTMARKER, TakeoffUISettings.Symbols.DefaultSymbol);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbol, TakeoffUISettings.Symbols.DefaultSymbol);
 				format.Add(tempFormat);
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.MARKERSIZE, TakeoffUISettings.Symbols.DefaultSymbolSize);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbolSize, TakeoffUISettings.Symbols.DefaultSymbolSize);
 				format.Add(tempFormat);
 				#endregion Default Format
 
@@ -179,13 +179,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
 			else
 			{
 				#region Items's Format
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.LINECOLOR, System.Drawing.Color.FromArgb(255, targetItem.Color));
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, System.Drawing.Color.FromArgb(255, targetItem.Color));
 				format.Add(tempFormat);
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.OPACITY, (long)targetItem.Opacity);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)targetItem.Opacity);
 				format.Add(tempFormat);
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.COUNTMARKER, targetItem.Symbol);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbol, targetItem.Symbol);
 				format.Add(tempFormat);
-				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetFormat, ContextualToolbarControlIdentify.MARKERSIZE, targetItem.SymbolSize);
+				tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbolSize, targetItem.SymbolSize);
 				format.Add(tempFormat);
 				#endregion Items's Format
 
@@ -234,13 +234,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
 			var format = new List<ToolbarFormat>();
 
 			// The same flag applies to all four controls; they are never enabled one by one.
-			var tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnabled, ContextualToolbarControlIdentify.LINECOLOR, enble);
+			var tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, enble);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnabled, ContextualToolbarControlIdentify.OPACITY, enble);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, enble);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnabled, ContextualToolbarControlIdentify.COUNTMARKER, enble);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbol, enble);
 			format.Add(tempFormat);
-			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnabled, ContextualToolbarControlIdentify.MARKERSIZE, enble);
+			tempFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbolSize, enble);
 			format.Add(tempFormat);
 			mToolsManager.FireUpdateUI(format);
 		}

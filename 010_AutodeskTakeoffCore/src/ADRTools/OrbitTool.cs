@@ -27,12 +27,12 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         internal override void ADRSetEnable(ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, controlIdentify, enabled);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(format);
         }
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, Object value)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, controlIdentify, value);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
             mToolsManager.FireUpdateUI(format);
         }
 

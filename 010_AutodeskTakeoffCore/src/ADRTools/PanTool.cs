@@ -55,13 +55,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         override internal void ADRSetEnable(ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            ToolbarFormat tf = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE, controlIdentify, enabled);
+            ToolbarFormat tf = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(tf);
         }
 
         override internal void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            ToolbarFormat tf = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, controlIdentify, value);
+            ToolbarFormat tf = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
             mToolsManager.FireUpdateUI(tf);
         }
         #endregion Internal Methodes

@@ -52,11 +52,11 @@ namespace Autodesk.Takeoff.Core.ADRTools
             base.ContextualToolbarValueChanged(identify, value);
             switch (identify)
             {
-                case ContextualToolbarControlIdentify.LINEMODE_BUTTON:
+                case ContextualToolbarControlIdentify.AreaLineMode:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(true);
                     mLastLineMode = true;
                     break;
-                case ContextualToolbarControlIdentify.POLYGONMODE_BUTTON:
+                case ContextualToolbarControlIdentify.AreaArcMode:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(false);
                     mLastLineMode = false;
                     break;
@@ -75,14 +75,14 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private void UpdateModesProperties()
         {
             List<ToolbarFormat> formats = new List<ToolbarFormat>();
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.CONTROL_VISIBLE, ContextualToolbarControlIdentify.LINEMODE_BUTTON, true);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.AreaLineMode, true);
             formats.Add(format);
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.CONTROL_VISIBLE, ContextualToolbarControlIdentify.POLYGONMODE_BUTTON, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.AreaArcMode, true);
             formats.Add(format);
 
-            ContextualToolbarControlIdentify identify = mLastLineMode ? ContextualToolbarControlIdentify.LINEMODE_BUTTON :
-                ContextualToolbarControlIdentify.POLYGONMODE_BUTTON;
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.CONTROL_CHECKED, identify, true);
+            ContextualToolbarControlIdentify identify = mLastLineMode ? ContextualToolbarControlIdentify.AreaLineMode :
+                ContextualToolbarControlIdentify.AreaArcMode;
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, identify, true);
             formats.Add(format);
 
             mToolsManager.FireUpdateUI(formats);
@@ -92,14 +92,14 @@ namespace Autodesk.Takeoff.Core.ADRTools
         }
 
         /// <summary>
-        /// Only LINEMODE is handled; other identifiers do nothing. Value must be a bool, or the
+        /// Only LineMode is handled; other identifiers do nothing. Value must be a bool, or the
         /// cast throws.
         /// </summary>
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            if (controlIdentify == ContextualToolbarControlIdentify.LINEMODE)
+            if (controlIdentify == ContextualToolbarControlIdentify.LineMode)
             {
-                ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.CONTROL_CHECKED, ContextualToolbarControlIdentify.LINEMODE_BUTTON, value);
+                ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, ContextualToolbarControlIdentify.AreaLineMode, value);
                 mToolsManager.FireUpdateUI(format);
 
                 // This only updates the button and the remembered mode; the editor gets the new

@@ -56,11 +56,11 @@ namespace Autodesk.Takeoff.Core.ADRTools
             {
                 // Updating the remembered mode here lets UpdateModesProperties restore it the next
                 // time the tool is activated.
-                case ContextualToolbarControlIdentify.ArcGeometryToolLine:
+                case ContextualToolbarControlIdentify.PolylineBackoutLineMode:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(true);
                     mLastLineMode = true;
                     break;
-                case ContextualToolbarControlIdentify.ArcGeometryToolArc:
+                case ContextualToolbarControlIdentify.PolylineBackoutArcMode:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(false);
                     mLastLineMode = false;
                     break;
@@ -81,15 +81,15 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             List<ToolbarFormat> toolbarFormatList = new List<ToolbarFormat>();
             ToolbarFormat toolbarFormat;
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.StateSettingUpdate, ContextualToolbarControlIdentify.ArcGeometryToolLine, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.PolylineBackoutLineMode, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.StateSettingUpdate, ContextualToolbarControlIdentify.ArcGeometryToolArc, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.PolylineBackoutArcMode, true);
             toolbarFormatList.Add(toolbarFormat);
 
-            ContextualToolbarControlIdentify identifyValue = ContextualToolbarControlIdentify.ArcGeometryToolLine;
-            identifyValue = mLastLineMode ? ContextualToolbarControlIdentify.ArcGeometryToolLine : ContextualToolbarControlIdentify.ArcGeometryToolArc;
+            ContextualToolbarControlIdentify identifyValue = ContextualToolbarControlIdentify.PolylineBackoutLineMode;
+            identifyValue = mLastLineMode ? ContextualToolbarControlIdentify.PolylineBackoutLineMode : ContextualToolbarControlIdentify.PolylineBackoutArcMode;
 
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ContextualToolbarFormat, identifyValue, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, identifyValue, true);
             toolbarFormatList.Add(toolbarFormat);
 
             mToolsManager.FireUpdateUI(toolbarFormatList);
@@ -98,11 +98,11 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            // The incoming id is PolylineBackoutToolLine, but the toolbar update is sent for
-            // ArcGeometryToolLine.
-            if (controlIdentify == ContextualToolbarControlIdentify.PolylineBackoutToolLine)
+            // The incoming id is LineMode, but the toolbar update is sent for
+            // PolylineBackoutLineMode.
+            if (controlIdentify == ContextualToolbarControlIdentify.LineMode)
             {
-                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ContextualToolbarFormat, ContextualToolbarControlIdentify.ArcGeometryToolLine, value);
+                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, ContextualToolbarControlIdentify.PolylineBackoutLineMode, value);
                 mToolsManager.FireUpdateUI(toolbarFormat);
                 // The value must be a bool here, or the cast throws after the UI has already been
                 // updated.

@@ -31,23 +31,23 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
             switch (identify)
             {
-                case ContextualToolbarControlIdentify.PolyLinearTakeoff_LineMode:
+                case ContextualToolbarControlIdentify.LinearLineMode:
                     // The editor and the cached flag are set together, so the next
                     // UpdateModesProperties puts back the same mode.
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(true);
                     mLastLineMode = true;
                     break;
-                case ContextualToolbarControlIdentify.PolyLinearTakeoff_PolyLineMode:
+                case ContextualToolbarControlIdentify.LinearArcMode:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetLineMode(false);
                     mLastLineMode = false;
                     break;
-                case ContextualToolbarControlIdentify.PolyLinearTakeoff_CombineMode:
+                case ContextualToolbarControlIdentify.MultipleSegment:
                     // Combine mode means SetSegmentMode(true), and segment mode means
                     // SetSegmentMode(false).
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetSegmentMode(true);
                     mLastSegmentMode = true;
                     break;
-                case ContextualToolbarControlIdentify.PolyLinearTakeoff_SegmentMode:
+                case ContextualToolbarControlIdentify.SingleSegment:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetSegmentMode(false);
                     mLastSegmentMode = false;
                     break;
@@ -73,36 +73,36 @@ namespace Autodesk.Takeoff.Core.ADRTools
             List<ToolbarFormat> formats = new List<ToolbarFormat>();
 
             ToolbarFormat format;
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.PolyLinearTakeoff_LineMode, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.LinearLineMode, true);
 
             formats.Add(format);
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.PolyLinearTakeoff_PolyLineMode, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.LinearArcMode, true);
 
             formats.Add(format);
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.PolyLinearTakeoff_CombineMode, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.MultipleSegment, true);
 
             formats.Add(format);
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.PolyLinearTakeoff_SegmentMode, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.SingleSegment, true);
 
             formats.Add(format);
 
             ContextualToolbarControlIdentify m1identify =
-                (mLastLineMode) ? ContextualToolbarControlIdentify.PolyLinearTakeoff_LineMode :
-                ContextualToolbarControlIdentify.PolyLinearTakeoff_PolyLineMode;
+                (mLastLineMode) ? ContextualToolbarControlIdentify.LinearLineMode :
+                ContextualToolbarControlIdentify.LinearArcMode;
 
             // Only the selected button of each pair gets a value; the other one is left as it is.
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, m1identify, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, m1identify, true);
 
             formats.Add(format);
 
             ContextualToolbarControlIdentify m2identify =
-              (mLastSegmentMode) ? ContextualToolbarControlIdentify.PolyLinearTakeoff_CombineMode :
-              ContextualToolbarControlIdentify.PolyLinearTakeoff_SegmentMode;
+              (mLastSegmentMode) ? ContextualToolbarControlIdentify.MultipleSegment :
+              ContextualToolbarControlIdentify.SingleSegment;
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, m2identify, true);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, m2identify, true);
 
             formats.Add(format);
 
@@ -119,18 +119,18 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             // The LinearMode_State value is shown on the LineMode button, not on a control of its
             // own. The value must be a bool or the cast throws.
-            if (controlIdentify == ContextualToolbarControlIdentify.PolyLinearTakeoff_LinearMode_State)
+            if (controlIdentify == ContextualToolbarControlIdentify.LineMode)
             {
                 ToolbarFormat format =
-                    new ToolbarFormat(ToolbarFormat.FormatIdentify.Value,
-                        ContextualToolbarControlIdentify.PolyLinearTakeoff_LineMode, value);
+                    new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue,
+                        ContextualToolbarControlIdentify.LinearLineMode, value);
                 this.mToolsManager.FireUpdateUI(format);
                 mLastLineMode = (bool)value;
             }
             // A separate if, not else-if, so both checks run. The value must be a bool.
-            if (controlIdentify == ContextualToolbarControlIdentify.PolyLinearTakeoff_CombineMode)
+            if (controlIdentify == ContextualToolbarControlIdentify.MultipleSegment)
             {
-                ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, controlIdentify, value);
+                ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
 
                 this.mToolsManager.FireUpdateUI(format);
                 mLastSegmentMode = (bool)value;

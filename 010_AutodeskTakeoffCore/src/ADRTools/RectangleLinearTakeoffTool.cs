@@ -40,11 +40,11 @@ namespace Autodesk.Takeoff.Core.ADRTools
             {
                 // Both the editor and the remembered mode are updated, so reactivating the tool
                 // restores this choice.
-                case ContextualToolbarControlIdentify.PolylineToolSegment:
+                case ContextualToolbarControlIdentify.SingleSegment:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetSegmentMode(true);
                     mLastSegmentMode = true;
                     break;
-                case ContextualToolbarControlIdentify.PolylineToolBisector:
+                case ContextualToolbarControlIdentify.MultipleSegment:
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetSegmentMode(false);
                     mLastSegmentMode =false;
                     break;
@@ -61,9 +61,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            if (controlIdentify == ContextualToolbarControlIdentify.PolylineToolSegment)
+            if (controlIdentify == ContextualToolbarControlIdentify.SingleSegment)
             {
-                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ContextualToolbarFormat, controlIdentify, value);
+                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, controlIdentify, value);
                 mToolsManager.FireUpdateUI(toolbarFormat);
                 // The value must be a bool here, or the cast throws after the UI has already been
                 // updated.
@@ -89,15 +89,15 @@ namespace Autodesk.Takeoff.Core.ADRTools
             List<ToolbarFormat> toolbarFormatList = new List<ToolbarFormat>();
             ToolbarFormat toolbarFormat;
             // Both mode buttons are enabled, then only the remembered one is marked as selected.
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.StateSettingUpdate, ContextualToolbarControlIdentify.PolylineToolSegment, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.SingleSegment, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.StateSettingUpdate, ContextualToolbarControlIdentify.PolylineToolBisector, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.MultipleSegment, true);
             toolbarFormatList.Add(toolbarFormat);
 
-            ContextualToolbarControlIdentify identifyValue = ContextualToolbarControlIdentify.PolylineToolSegment;
-            identifyValue = mLastSegmentMode ? ContextualToolbarControlIdentify.PolylineToolSegment : ContextualToolbarControlIdentify.PolylineToolBisector;
+            ContextualToolbarControlIdentify identifyValue = ContextualToolbarControlIdentify.SingleSegment;
+            identifyValue = mLastSegmentMode ? ContextualToolbarControlIdentify.SingleSegment : ContextualToolbarControlIdentify.MultipleSegment;
 
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ContextualToolbarFormat, identifyValue, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, identifyValue, true);
             toolbarFormatList.Add(toolbarFormat);
 
             mToolsManager.FireUpdateUI(toolbarFormatList);

@@ -142,7 +142,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             }
 
             // When the focused entity does not lead to an item of this tool's type, the
-            // uncategorized item of that type is used instead. With the base type TEtNone this is
+            // uncategorized item of that type is used instead. With the base type None this is
             // the path always taken.
             if ((item == null) || (item.Type != TargetEntityType))
             {
@@ -157,7 +157,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         protected virtual TakeoffEntityType TargetEntityType
         {
-            get { return TakeoffEntityType.TEtNone; }
+            get { return TakeoffEntityType.None; }
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             {
                 switch (identify)
                 {
-                    case ContextualToolbarControlIdentify.ColorEditSwatchItem:
+                    case ContextualToolbarControlIdentify.ItemColor:
                     case ContextualToolbarControlIdentify.Opacity:
                         // The casts in this switch assume the toolbar sends the matching boxed
                         // type for each identifier. A mismatched type throws InvalidCastException.
@@ -277,7 +277,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                         // item's RGB and takes only the alpha. So for both identifiers the value
                         // must be a Color. For example, an item of (A=128, R=10, G=20, B=30) given
                         // a red swatch becomes (128, 255, 0, 0).
-                        Color newColor = (identify == ContextualToolbarControlIdentify.ColorEditSwatchItem) ? Color.FromArgb(item.Color.A, newRGB) : Color.FromArgb(newRGB.A, item.Color);
+                        Color newColor = (identify == ContextualToolbarControlIdentify.ItemColor) ? Color.FromArgb(item.Color.A, newRGB) : Color.FromArgb(newRGB.A, item.Color);
                         // A command is queued only when the value really differs, so re-sending
                         // the current value adds no undo step.
                         if (item.Color != newColor)
@@ -286,7 +286,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             commandBlock.AddCommand(cmd);
                         }
                         break;
-                    case ContextualToolbarControlIdentify.TakeoffSymbol:
+                    case ContextualToolbarControlIdentify.CountSymbol:
                         int newSymbol = (int)value;
                         if (item.Symbol != newSymbol)
                         {
@@ -294,7 +294,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             commandBlock.AddCommand(cmd);
                         }
                         break;
-                    case ContextualToolbarControlIdentify.TakeoffSymbolSizePanel:
+                    case ContextualToolbarControlIdentify.CountSymbolSize:
                         int newSize = (int)value;
                         if (item.SymbolSize != newSize)
                         {
@@ -302,7 +302,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             commandBlock.AddCommand(cmd);
                         }
                         break;
-                    case ContextualToolbarControlIdentify.Angle:
+                    case ContextualToolbarControlIdentify.HatchAngle:
                         IAreaTakeoffItem atItem = item as IAreaTakeoffItem;
                         // Hatch edits apply only to area items that already have a hatch. Other
                         // items in the list are skipped without a command.
@@ -318,7 +318,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             }
                         }
                         break;
-                    case ContextualToolbarControlIdentify.Scale:
+                    case ContextualToolbarControlIdentify.HatchScale:
                         IAreaTakeoffItem atItem2 = item as IAreaTakeoffItem;
                         if ((atItem2 != null) && (atItem2.Hatch != null))
                         {
@@ -330,7 +330,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             }
                         }
                         break;
-                    case ContextualToolbarControlIdentify.TakeoffPattern:
+                    case ContextualToolbarControlIdentify.HatchPattern:
                         IAreaTakeoffItem atItem3 = item as IAreaTakeoffItem;
                         if ((atItem3 != null) && (atItem3.Hatch != null))
                         {
@@ -407,7 +407,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
             //set context tool bar color editor
             List<ToolbarFormat> toolbarFormatList = new List<ToolbarFormat>();
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.StampColorEditSwatchItem, true);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, true);
             toolbarFormatList.Add(toolbarFormat);
             mToolsManager.FireUpdateUI(toolbarFormatList);
         }
@@ -418,14 +418,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
             // are ignored. If no command manager is present, the change is dropped.
             switch (identify)
             {
-                case ContextualToolbarControlIdentify.RealOfflineTakeoff:
-                case ContextualToolbarControlIdentify.RealOnlineTakeoff:
-                case ContextualToolbarControlIdentify.StampSymbol:
-                case ContextualToolbarControlIdentify.StampSymbolSizePanel:
-                case ContextualToolbarControlIdentify.CalibrateScale:
-                case ContextualToolbarControlIdentify.CustomizeToolBelt:
-                case ContextualToolbarControlIdentify.StampLabel:
-                case ContextualToolbarControlIdentify.StampColorEditSwatchItem:
+                case ContextualToolbarControlIdentify.Stamp:
+                case ContextualToolbarControlIdentify.ItemColor:
                     ITakeoffCommandsManager cmdMgr = mTakeoffInstance.TakeoffCore.TakeoffCommandsManager;
                     if (cmdMgr != null)
                     {
@@ -444,7 +438,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             // The format is FormatVisible, so "enabled" here shows or hides the control rather
             // than greying it out.
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, controlIdentify, enabled);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(toolbarFormat);
         }
 
@@ -455,7 +449,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// <param name="value">Represent the value of a toolbar item</param>
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, controlIdentify, value);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
             mToolsManager.FireUpdateUI(toolbarFormat);
         }
     }
@@ -528,7 +522,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             get
             {
-                return TakeoffEntityType.TEtArea;
+                return TakeoffEntityType.Area;
             }
         }
 
@@ -545,30 +539,30 @@ namespace Autodesk.Takeoff.Core.ADRTools
             List<ToolbarFormat> toolbarFormatList = new List<ToolbarFormat>();
 
             //for tool serial control visibles
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.ColorEditSwatchItem, true);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.Opacity, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.Opacity, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.TakeoffPattern, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchPattern, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.Angle, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchAngle, true);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatVisible, ContextualToolbarControlIdentify.Scale, true);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchScale, true);
             toolbarFormatList.Add(toolbarFormat);
 
             if (targetItem == null)
             {
                 // With no item, the toolbar shows the default colour fully opaque, the default
                 // opacity, no pattern, angle 0 and scale 100. All controls are then disabled.
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.ColorEditSwatchItem, Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, Color.FromArgb(255, TakeoffUISettings.Colors.DefaultColor));
                 toolbarFormatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Opacity, (long)TakeoffUISettings.Colors.DefaultOpacity);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)TakeoffUISettings.Colors.DefaultOpacity);
                 toolbarFormatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.TakeoffPattern, null);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchPattern, null);
                 toolbarFormatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Angle, 0d);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchAngle, 0d);
                 toolbarFormatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Scale, 100d);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchScale, 100d);
                 toolbarFormatList.Add(toolbarFormat);
                 // The enabled states are sent in their own update, before the value list is sent
                 // below.
@@ -578,9 +572,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
             {
                 // Alpha is forced to 255 so the swatch shows the pure colour. Opacity is reported
                 // separately as a long.
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.ColorEditSwatchItem, Color.FromArgb(255, targetItem.Color));
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, Color.FromArgb(255, targetItem.Color));
                 toolbarFormatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Opacity, (long)targetItem.Opacity);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)targetItem.Opacity);
                 toolbarFormatList.Add(toolbarFormat);
 
                 IAreaTakeoffItem ODATargetItem = targetItem as IAreaTakeoffItem;
@@ -588,14 +582,14 @@ namespace Autodesk.Takeoff.Core.ADRTools
                 // toolbar.
                 if ((ODATargetItem != null) && (ODATargetItem.Hatch != null))
                 {
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.TakeoffPattern, ODATargetItem.Hatch.Data);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchPattern, ODATargetItem.Hatch.Data);
                     toolbarFormatList.Add(toolbarFormat);
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Angle, ODATargetItem.Hatch.Angle);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchAngle, ODATargetItem.Hatch.Angle);
                     toolbarFormatList.Add(toolbarFormat);
                     // The toolbar shows the scale as a percentage. For example, a hatch scale of
                     // 1.5 is shown as 150.
                     double scale = ODATargetItem.Hatch.Scale * 100;
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.Scale, scale);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchScale, scale);
                     toolbarFormatList.Add(toolbarFormat);
                 }
 
@@ -652,15 +646,15 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             List<ToolbarFormat> toolbarFormatList = new List<ToolbarFormat>();
             // FormatEnabled greys controls in or out without changing their visibility.
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.ColorEditSwatchItem, enble);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, enble);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.Opacity, enble);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, enble);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.TakeoffPattern, enble);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchPattern, enble);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.Angle, enble);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchAngle, enble);
             toolbarFormatList.Add(toolbarFormat);
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.Scale, enble);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchScale, enble);
             toolbarFormatList.Add(toolbarFormat);
 
             mToolsManager.FireUpdateUI(toolbarFormatList);

@@ -3,12 +3,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
     using System.Windows.Forms;
     using Autodesk.Takeoff.Common.Interfaces;
     using Autodesk.Takeoff.Core;
-    using Autodesk.Takeoff.Core.Interfaces;
     using Autodesk.Takeoff.Common;
-    using Autodesk.Takeoff.Utilities.Math;
     using Autodesk.Takeoff.Utilities;
     using Autodesk.Takeoff.Common.Data;
-    using Autodesk.Takeoff.Core.Interfaces.ViewHandlers;
 
     /// <summary>
     /// Tool with the identifier "ZOOMTOOL" whose toolbar updates are forwarded to the tools
@@ -43,7 +40,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             // Enable and value changes are sent as ToolbarFormat messages through FireUpdateUI
             // rather than applied to controls directly.
             ToolbarFormat toolbarFormat =
-                new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, controlIdentify, enabled);
+                new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(toolbarFormat);
         }
 
@@ -54,7 +51,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// <param name="value">The value.</param>
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, controlIdentify, value);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
             mToolsManager.FireUpdateUI(toolbarFormat);
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Common.UI.ViewerObject;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Entities.UI;
 using Autodesk.Takeoff.Core.UI.Dialog;
@@ -14,18 +13,10 @@ using System.Collections.ObjectModel;
 using Autodesk.Takeoff.Utilities;
 
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common.UI.DockForm;
 using Autodesk.Takeoff.Utilities.Diagnostics;
-using Autodesk.Takeoff.Common.Document;
 using Autodesk.Takeoff.Core.Entities.UI.ObjectBrowseDlgHelper;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.UI.PropertiesInspector;
-using Autodesk.Takeoff.Common.UI.ControlContainer;
-using Autodesk.Takeoff.Common.Interfaces.CalibrationInterface;
-using Autodesk.Takeoff.Common.Modes;
-using Autodesk.Takeoff.Common.UI.DockWindows;
 
-using Autodesk.Takeoff.Utilities.Renderer;
 using Autodesk.Takeoff.Calculate;
 using Autodesk.Takeoff.Core.Properties;
 

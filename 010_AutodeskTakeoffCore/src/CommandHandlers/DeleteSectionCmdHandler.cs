@@ -6,7 +6,6 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.DataModel;
-using Autodesk.Takeoff.DataModel.Natives;
 
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.CCP;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Common.Licensing;
-using Autodesk.Takeoff.Common.Interfaces.Forms;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Utilities.Diagnostics;
 using Autodesk.Takeoff.Utilities.Attributes;

@@ -13,5 +13,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         public static Image DocumentJobSettings => GetIconAsImage("DocumentJobSettings");
         public static Image ExpanderCollapse => GetIconAsImage("ExpanderCollapse");
         public static Image ExpanderExpand => GetIconAsImage("ExpanderExpand");
+        // The label form's offset arrows and the logical topology form's connectivity picture.
+        public static Image ArrowHorizontal => GetIconAsImage("ArrowHorizontal");
+        public static Image ArrowVertical => GetIconAsImage("ArrowVertical");
+        public static Image ConnectivitySymbol => GetIconAsImage("ConnectivitySymbol");
     }
 }

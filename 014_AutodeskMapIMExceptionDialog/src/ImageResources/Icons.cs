@@ -35,7 +35,11 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The names the forms manager (065) shows its workspace dialogs with.
         DesktopIconFormTitle, IMDCIconFormTitle, ServerIconFormTitle, DWFViewerIconFormTitle, SmallWorkspace,
         // The names the job manager (108) shows its window and tool buttons with.
-        Window_Explorer_Jobs, ApplyState, CreateJob, DeleteJob, UnDo_Icon, EditJob, Map_Select, Map_Select2, Undo, Hightlight, HightlightBlock
+        Window_Explorer_Jobs, ApplyState, CreateJob, DeleteJob, UnDo_Icon, EditJob, Map_Select, Map_Select2, Undo, Hightlight, HightlightBlock,
+        // The name the administrator (044) shows its job chooser with.
+        IMOpenMapViewIconName,
+        // The names the wizard window (120) shows its icon with.
+        MapDesign, FDO
     }
 
     /// <summary>
@@ -79,6 +83,12 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
             using (Bitmap sized = new Bitmap(image, size, size))
                 return Icon.FromHandle(sized.GetHicon());
         }
+
+        /// <summary>The up and down arrows in 16 and 32 pixels (the administrator's (044) rule base order buttons).</summary>
+        public static Icon Up16 => GetIcon(IconNames.ArrowBlueN, 16);
+        public static Icon Up32 => GetIcon(IconNames.ArrowBlueN, 32);
+        public static Icon Down16 => GetIcon(IconNames.ArrowBlueS, 16);
+        public static Icon Down32 => GetIcon(IconNames.ArrowBlueS, 32);
 
         /// <summary>Gets a new icon by its resource name, as GetWindowIcon(string).</summary>
         public static Icon GetIcon(string name) => GetWindowIcon(name);

@@ -43,7 +43,15 @@ namespace Autodesk.Map.IM.ImageResources.Tiff
         lock_locked,
         lock_unlocked,
         LayerControlComboOverflow,
-        MORE
+        MORE,
+        // The administrator's (044) data model tree icons.
+        CmAllLayers, CmAnnotationFC, CmAreaFC, CmAssociationClass, CmAssociations, CmAttributeTable,
+        CmBusinessFeatureClass, CmDatabase, CmDomain, CmDomains, CmDynamicSegmentationAreaProperties,
+        CmDynamicSegmentationLineProperties, CmDynamicSegmentationPointProperties,
+        CmDynamicSegmentationRasterProperties, CmFeatureClass, CmIntersection, CmLabel, CmLabelFC, CmLabelStyle,
+        CmLineFC, CmMasterViews, CmMeasure, CmNetworkTopology, CmNetworkTopologyUninitialized, CmNodeRule, CmObjectView,
+        CmPlanarTopology, CmPlanarTopologyUninitialized, CmPointFC, CmRasterFC, CmTabularSchemaPlan, CmTopicFolder,
+        CmTopologyClass, CmUtilityFolder
     }
 
     /// <summary>

@@ -111,6 +111,14 @@ namespace Autodesk.Map.IM.Forms.Desktop
         }
 
         /// <summary>
+        /// Shows IM Core Task dialog with a title and no additional information.
+        /// </summary>
+        public static TaskDialogResult Show(IWin32Window parent, [NotNull] string mainInstruction, [CanBeNull] string title, TaskDialogButtons commandButtons, TaskDialogIcons icon)
+        {
+            return Show(parent, mainInstruction, title, null, commandButtons, icon, null);
+        }
+
+        /// <summary>
         /// Shows IM Core Task dialog
         /// </summary>
         /// <param name="parent">Handle to parent Window (or null).</param>

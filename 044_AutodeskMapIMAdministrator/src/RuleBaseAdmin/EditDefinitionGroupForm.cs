@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Util.Help;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
 {

@@ -11,6 +11,9 @@ using Autodesk.Map.IM.Forms.UserControls.DataBinding.Wrapper;
 using Autodesk.Map.IM.Tools.DataValidation;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Util.Help;
+using CheckBox = System.Windows.Forms.CheckBox;
+using Control = System.Windows.Forms.Control;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
 {

@@ -20,6 +20,7 @@ using GroupBox = System.Windows.Forms.GroupBox;
 using Panel = System.Windows.Forms.Panel;
 using RadioButton = System.Windows.Forms.RadioButton;
 using TextBox = System.Windows.Forms.TextBox;
+using Control = System.Windows.Forms.Control;
 
 namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
 {

@@ -258,7 +258,7 @@ namespace Autodesk.Map.IM.Administrator.Schematics
             List<Data.FeatureClass> lineFCs = new List<Data.FeatureClass>();
             foreach (Data.FeatureClass fc in Connection.FeatureClasses)
             {
-                if (fc.Type == Data.FeatureClassType.Line)
+                if (fc.Type == Data.FeatureClassType.LineString)
                 {
                     lineFCs.Add(fc);
                 }
@@ -607,10 +607,10 @@ namespace Autodesk.Map.IM.Administrator.Schematics
 
         private void OnNewLine(object sender, RoutedEventArgs args)
         {
-            string newLineName = ReplaceSpaceWithUnderscore(nameTBox.Text + "_" + Data.FeatureClassType.Line.GetEnumDescription());
+            string newLineName = ReplaceSpaceWithUnderscore(nameTBox.Text + "_" + Data.FeatureClassType.LineString.GetEnumDescription());
             FeatureClassForm form =
                 new FeatureClassForm(Connection,
-                Data.FeatureClassType.Line, newLineName, false);
+                Data.FeatureClassType.LineString, newLineName, false);
             if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 Data.FeatureClass newFC = CreateNewFeatureClass(form,

@@ -29,6 +29,7 @@ namespace Autodesk.Map.IM.Administrator.Utilities
     // Autodesk.Map.IM.Utility (a static helper) would hide the utility model inside this namespace.
     using Utility = Autodesk.Map.IM.Data.Utility;
   using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 
   public class CreateUtilityForm : Form
   {
@@ -142,7 +143,7 @@ namespace Autodesk.Map.IM.Administrator.Utilities
         {
           // Topology creation runs as a background job; its result comes back through the
           // container because the job delegate returns nothing.
-          StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new BackgroundJob<object>(CreateLogicalTopologyBackground));
+          StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(CreateLogicalTopologyBackground));
           f.Status = string.Format(Administrator.Properties.Resources.CreatingTopology, form.TopologyName);
           // The creation cannot be cancelled once started.
           f.CancelButtonEnabled = false;
@@ -224,7 +225,7 @@ namespace Autodesk.Map.IM.Administrator.Utilities
 
     private void lblCreateLineFeatureClass_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      FeatureClassForm form = new FeatureClassForm(_tbConnection, FeatureClassType.Line, UtilityName + Administrator.Properties.Resources.UtilityLineFcAppendix, false);
+      FeatureClassForm form = new FeatureClassForm(_tbConnection, FeatureClassType.LineString, UtilityName + Administrator.Properties.Resources.UtilityLineFcAppendix, false);
       if (form.ShowDialog() == DialogResult.OK)
       {
         FeatureClass fc = null;
@@ -881,7 +882,7 @@ namespace Autodesk.Map.IM.Administrator.Utilities
       Collections.Generic.HashSet<FeatureClass> lineFeatureClasses = new Collections.Generic.HashSet<FeatureClass>();
       foreach (FeatureClass fc in _tbConnection.FeatureClasses)
       {
-        if (fc.Type == FeatureClassType.Line)
+        if (fc.Type == FeatureClassType.LineString)
         {
           lineFeatureClasses.Put(fc);
         }

@@ -444,7 +444,7 @@ namespace Autodesk.Map.IM.Templates.Forms
         {
             // Nothing happens for an empty list or when the map cannot highlight. Features are
             // passed to the map by FID only.
-            if (featuresToHighlight.Count > 0 && this.document.Map.IsValid(MapLogic.Members.Highlighting))
+            if (featuresToHighlight.Count > 0 && this.document.Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 var ids = new List<long>();
 
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     ids.Add(feature.FID);
                 }
 
-                this.document.Map.HighlightFeatures(ids.ToArray(), MapLogic.HighlightModes.White);
+                this.document.Map.HighlightFeatures(ids.ToArray(), MapLogic.HighlightModes.Highlight, false);
             }
         }
 
@@ -564,14 +564,14 @@ namespace Autodesk.Map.IM.Templates.Forms
                     throw;
                 }
 
-                TaskDialog.Show(this, errorMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, dbex.Message);
+                TaskDialog.Show(this, errorMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, dbex.Message);
                 // doReload is set before returning so that the finally block sees it.
                 doReload = reloadMetaInfoOnError;
                 return false;
             }
             catch (InvalidTemplateException ex)
             {
-                TaskDialog.Show(this, errorMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, ex.Message);
+                TaskDialog.Show(this, errorMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, ex.Message);
                 doReload = reloadMetaInfoOnError;
                 return false;
             }
@@ -630,9 +630,9 @@ namespace Autodesk.Map.IM.Templates.Forms
                 return;
             }
 
-            this.Icon = (Autodesk.Map.IM.Config.Product.TopobaseIm == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
-                          ? Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon(Autodesk.Map.IM.ImageResources.Desktop.IconNames.TopobaseIm)
-                          : Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon(Autodesk.Map.IM.ImageResources.Desktop.IconNames.TopobaseApplicationFrame);
+            this.Icon = (Autodesk.Map.IM.Config.Product.IMEditor == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+                          ? Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon(Autodesk.Map.IM.ImageResources.Desktop.IconNames.ADSK_Genuine)
+                          : Autodesk.Map.IM.ImageResources.Desktop.Icons.GetWindowIcon(Autodesk.Map.IM.ImageResources.Desktop.IconNames.Applicationicon);
 
             //// Create template controllers.
             this.templateTreeController = new TemplateTreeController(this.document.Connection, this.treeTemplates);
@@ -804,7 +804,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     throw;
                 }
 
-                TaskDialog.Show(this, Resources.ErrorTemplateExportFail, Resources.TitleExportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, StringExtensions.Concatenate(exportExceptionHandler.Errors));
+                TaskDialog.Show(this, Resources.ErrorTemplateExportFail, Resources.TitleExportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, StringExtensions.Concatenate(exportExceptionHandler.Errors));
                 return;
             }
             finally
@@ -912,7 +912,7 @@ namespace Autodesk.Map.IM.Templates.Forms
         private string GetLastUsedImportExportDirectory()
         {
             TemplateSettings settings = TemplateSettings.GetInstane(
-                this.document, Dependency.Document);
+                this.document, Dependency.CurrentUser);
             // Falls back from the stored location to My Documents, then to the temp folder, then
             // to an empty string. GetFolderPath returns an empty string when the folder is
             // unavailable.
@@ -944,10 +944,10 @@ namespace Autodesk.Map.IM.Templates.Forms
         private void SaveLastUsedImportExportDirectory(string importExportDirectory)
         {
             TemplateSettings settings = TemplateSettings.GetInstane(
-                this.document, Dependency.Document);
-            // Saved with the same Dependency.Document scope used for reading.
+                this.document, Dependency.CurrentUser);
+            // Saved with the same Dependency.CurrentUser scope used for reading.
             settings.LastUsedImportExportLocation = importExportDirectory;
-            settings.Save(Dependency.Document);
+            settings.Save(Dependency.CurrentUser);
         }
 
         /// <summary>
@@ -993,7 +993,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     throw;
                 }
 
-                TaskDialog.Show(this, Resources.ErrorNotAllDuplicated, Resources.TitleDuplicateTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, StringExtensions.Concatenate(exportExceptionHandler.Errors));
+                TaskDialog.Show(this, Resources.ErrorNotAllDuplicated, Resources.TitleDuplicateTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, StringExtensions.Concatenate(exportExceptionHandler.Errors));
             }
 
             // The reload selects the root, and then the duplicates are checked and their parents
@@ -1031,7 +1031,7 @@ namespace Autodesk.Map.IM.Templates.Forms
             // A dialog returning OK with an empty file name is reported and ends the import.
             if (string.IsNullOrEmpty(importFile))
             {
-                TaskDialog.Show(this, Resources.ErrorInvalidImportFileSelected, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation);
+                TaskDialog.Show(this, Resources.ErrorInvalidImportFileSelected, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark);
                 return;
             }
 
@@ -1065,7 +1065,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                 XmlTemplateImporter templateImporter = null;
                 var importSettings = new XmlTemplateImportSettings
                 {
-                    TemplateHandling = ConflictHandling.ImportAndReplace | ConflictHandling.DontImport,
+                    TemplateHandling = ConflictHandling.Callback,
                     TemplateConflictHandler = (string currentTemplateName, out string newTemplateName) =>
                         {
                             newTemplateName = null;
@@ -1090,12 +1090,12 @@ namespace Autodesk.Map.IM.Templates.Forms
 								// would receive.
 								conflictDialog.AddButton(1003, string.Format(Resources.NamingConflictImportButKeep, templateImporter.CreateNonExistingTemplateName(currentTemplateName)));
 
-                                TaskDialogResult choice = conflictDialog.ShowDialog(this.Handle);
+                                Autodesk.Windows.TaskDialogResult choice = conflictDialog.ShowDialog(this.Handle);
 
                                 // Cancel asks whether to abort. Yes leaves the loop and returns
                                 // DontImport for this template. confirmation is only assigned in
                                 // this branch, because the other branch always returns.
-                                if (TaskDialogResult.Cancel == choice)
+                                if (Autodesk.Windows.TaskDialogResult.Cancel == choice)
                                 {
                                     confirmation = TaskDialog.Show(this, Resources.CancelWholeImport, Resources.TitleImportTemplates, TaskDialogButtons.YesNo, TaskDialogIcons.Warning);
 
@@ -1117,7 +1117,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                             }
                             while (TaskDialogResult.No == confirmation);
 
-                            return ConflictHandling.DontImport;
+                            return ConflictHandling.Skip;
                         }
                 };
 
@@ -1177,14 +1177,14 @@ namespace Autodesk.Map.IM.Templates.Forms
                 }
                 catch (ModuleCodeNotFoundException)
                 {
-                    TaskDialog.Show(this, Resources.ErrorTemplateImportNotResolved, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, Resources.ErrorTemplateDmCodeNotFound);
+                    TaskDialog.Show(this, Resources.ErrorTemplateImportNotResolved, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, Resources.ErrorTemplateDmCodeNotFound);
                     return;
                 }
                 catch (ModuleCodeVersionMismatchException moduleCodeVersionMismatchException)
                 {
                     VersionNumber currentVersion =
                         new TemplateUpdatePlugin().GetLatestVersion();
-                    TaskDialog.Show(this, Resources.ErrorTemplateImportNotResolved, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, string.Format(CultureInfo.CurrentCulture, Resources.ErrorTemplateDmCodeVersionMismatch, moduleCodeVersionMismatchException.XmlModuleVersion, currentVersion));
+                    TaskDialog.Show(this, Resources.ErrorTemplateImportNotResolved, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, string.Format(CultureInfo.CurrentCulture, Resources.ErrorTemplateDmCodeVersionMismatch, moduleCodeVersionMismatchException.XmlModuleVersion, currentVersion));
                     return;
                 }
                 catch (Exception preImportException)
@@ -1195,7 +1195,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     {
                         throw;
                     }
-                    TaskDialog.Show(this, Resources.ErrorTemplateImportFail, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, StringExtensions.Concatenate(exceptionHandler.Errors));
+                    TaskDialog.Show(this, Resources.ErrorTemplateImportFail, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, StringExtensions.Concatenate(exceptionHandler.Errors));
                     return;
                 }
 
@@ -1276,7 +1276,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     // when ImportTemplates returned a collection.
                     if (!string.IsNullOrEmpty(mergedErrors))
                     {
-                        TaskDialog.Show(this, mergedErrors, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation, importWarnings.ToString());
+                        TaskDialog.Show(this, mergedErrors, Resources.TitleImportTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark, importWarnings.ToString());
                     }
                     else if (importWarnings.Length > 0)
                     {
@@ -1461,7 +1461,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                     if (!documentGroup.ModifiableInSelectedJob || !documentFeatureClass.ModifiableInSelectedJob)
                     {
                         string questionMessage = string.Format(Resources.TemplateNotRemoveableJobNotCorrect, templateToRemove.Name, documentGroup.Caption, documentFeatureClass.Caption);
-                        if (TaskDialogResult.Cancel != TaskDialog.Show(this, questionMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation))
+                        if (TaskDialogResult.Cancel != TaskDialog.Show(this, questionMessage, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark))
                         {
                             continue;
                         }
@@ -1483,7 +1483,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                         string.Format(Resources.ErrorTemplateNotDeleted, templateToRemove.Name),
                         Resources.TitleTopobaseTemplates,
                         TaskDialogButtons.YesNo,
-                        TaskDialogIcons.Exclamation,
+                        TaskDialogIcons.ExclamationMark,
                         ex.Message))
                     {
                         break;
@@ -1501,7 +1501,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                         string.Format(Resources.ErrorTemplateNotDeleted, templateToRemove.Name),
                         Resources.TitleTopobaseTemplates,
                         TaskDialogButtons.YesNo,
-                        TaskDialogIcons.Exclamation,
+                        TaskDialogIcons.ExclamationMark,
                         dbex.Message))
                     {
                         break;
@@ -1628,7 +1628,7 @@ namespace Autodesk.Map.IM.Templates.Forms
             if (clashTemplate != null)
             {
                 // The dialog result is ignored, and the rename is cancelled either way.
-                TaskDialog.Show(this, Resources.TemplateNameAlreadyExist, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                TaskDialog.Show(this, Resources.TemplateNameAlreadyExist, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                 eventArgs.Cancel = true;
                 return;
             }
@@ -1724,7 +1724,7 @@ namespace Autodesk.Map.IM.Templates.Forms
 
             if (string.IsNullOrEmpty(newTemplateName))
             {
-                TaskDialog.Show(this, Resources.TemplateNameMustNotBeEmpty, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                TaskDialog.Show(this, Resources.TemplateNameMustNotBeEmpty, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                 this.templateInfoController.ManagementControl.TemplateNameTextBox.Focus();
                 return;
             }
@@ -1739,7 +1739,7 @@ namespace Autodesk.Map.IM.Templates.Forms
             ICollection<FeatureClass> accessFeatureClasses = this.templateInfoController.CheckedFeatureClasses;
             if (accessFeatureClasses.Count == 0)
             {
-                TaskDialog.Show(this, Resources.NoAccessFeatureClassSelected, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                TaskDialog.Show(this, Resources.NoAccessFeatureClassSelected, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                 return;
             }
 
@@ -1757,14 +1757,14 @@ namespace Autodesk.Map.IM.Templates.Forms
                 // feature. Nothing is written when either check fails.
                 if (connection.Templates[newTemplateName] != null)
                 {
-                    TaskDialog.Show(this, Resources.TemplateNameAlreadyExist, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                    TaskDialog.Show(this, Resources.TemplateNameAlreadyExist, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                     this.templateInfoController.ManagementControl.TemplateNameTextBox.Focus();
                     return;
                 }
 
                 if (this.templateInfoController.TemplateFeatures.Count == 0)
                 {
-                    TaskDialog.Show(this, Resources.NoFeaturesAvailableToCreateTemplate, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                    TaskDialog.Show(this, Resources.NoFeaturesAvailableToCreateTemplate, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                     return;
                 }
 
@@ -1778,14 +1778,14 @@ namespace Autodesk.Map.IM.Templates.Forms
                     // can change the input or cancel. A lost connection shows no message.
                     if (!(dbex is NotConnectedToDbException))
                     {
-                        TaskDialog.Show(this, dbex.Message, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                        TaskDialog.Show(this, dbex.Message, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                     }
 
                     return;
                 }
                 catch (InvalidTemplateException ex)
                 {
-                    TaskDialog.Show(this, ex.Message, Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                    TaskDialog.Show(this, ex.Message, Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                     return;
                 }
 
@@ -1824,7 +1824,7 @@ namespace Autodesk.Map.IM.Templates.Forms
             {
                 if (connection.Templates[newTemplateName] != null)
                 {
-                    TaskDialog.Show(this, string.Format(Resources.TemplateDoesAlreadyExist, newTemplateName), Resources.TitleTopobaseTemplates, TaskDialogButtons.OKCancel, TaskDialogIcons.Exclamation);
+                    TaskDialog.Show(this, string.Format(Resources.TemplateDoesAlreadyExist, newTemplateName), Resources.TitleTopobaseTemplates, TaskDialogButtons.OkCancel, TaskDialogIcons.ExclamationMark);
                     this.templateInfoController.ManagementControl.TemplateNameTextBox.Focus();
                     return;
                 }
@@ -1945,9 +1945,9 @@ namespace Autodesk.Map.IM.Templates.Forms
             Autodesk.Map.IM.Data.Attribute attribute = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(this.Document.Connection, "TB_TEMPLATE", "NAME_NUMBER");
             Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult result = attribute.IsValid(templateName);
 
-            if (result != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Valid)
+            if (result != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed)
             {
-                TaskDialog.Show(this, attribute.GetValidationErrorMessage(result, true, true), Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.Exclamation);
+                TaskDialog.Show(this, attribute.GetValidationErrorMessage(result, true, true), Resources.TitleTopobaseTemplates, TaskDialogButtons.Close, TaskDialogIcons.ExclamationMark);
                 return false;
             }
             else

@@ -7,9 +7,9 @@ namespace Autodesk.Map.IM.Templates.ImportExport
     {
         private string featureClassName;
         private string templateName;
-        private Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult;
+        private RecordUpdateResult updateResult;
 
-        public AccessSettingHandledEventArgs(string featureClassName, string templateName, Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult)
+        public AccessSettingHandledEventArgs(string featureClassName, string templateName, RecordUpdateResult updateResult)
         {
             // Unlike the other event args, no argument is checked, so both names may be null or
             // empty.
@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             }
         }
 
-        public Autodesk.Map.IM.ImportExport.RecordUpdateResult UpdateResult
+        public RecordUpdateResult UpdateResult
         {
             get
             {

@@ -8,9 +8,9 @@ namespace Autodesk.Map.IM.Templates.ImportExport
     {
         private string xmlDomainName;
         private long xmlDomainValueId;
-        private Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult;
+        private RecordUpdateResult updateResult;
 
-        public DomainHandledEventArgs(string xmlDomainName, long xmlDomainValueId, Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult)
+        public DomainHandledEventArgs(string xmlDomainName, long xmlDomainValueId, RecordUpdateResult updateResult)
         {
             if (xmlDomainName == null)
             {
@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             }
         }
 
-        public Autodesk.Map.IM.ImportExport.RecordUpdateResult UpdateResult
+        public RecordUpdateResult UpdateResult
         {
             get
             {

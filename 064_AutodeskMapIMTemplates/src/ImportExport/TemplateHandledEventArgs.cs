@@ -6,9 +6,9 @@ namespace Autodesk.Map.IM.Templates.ImportExport
     public class TemplateHandledEventArgs : System.EventArgs
     {
         private string xmlTemplateName;
-        private Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult;
+        private RecordUpdateResult updateResult;
 
-        public TemplateHandledEventArgs(string xmlTemplateName, Autodesk.Map.IM.ImportExport.RecordUpdateResult updateResult)
+        public TemplateHandledEventArgs(string xmlTemplateName, RecordUpdateResult updateResult)
         {
             if (xmlTemplateName == null)
             {
@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             }
         }
 
-        public Autodesk.Map.IM.ImportExport.RecordUpdateResult UpdateResult
+        public RecordUpdateResult UpdateResult
         {
             get
             {

@@ -349,7 +349,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
         }
 
         /// <summary>
-        /// Imports the specified template with a new name. Handling conflicts with existing templates is done the same way as if <see cref="F:Autodesk.Map.IM.ImportExport.ConflictHandling.Create" /> would have been assigned to the <see cref="P:Autodesk.Map.IM.ImportExport.XmlImportSettings.TemplateHandling" /> property of a copy of the <see cref="P:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportSettings" /> of this instance and that copy was used to call <see cref="M:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportTemplate(System.String,Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImportSettings)" />. This method DOES NOT make any modifications to the <see cref="P:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportSettings" /> object of this instance.
+        /// Imports the specified template with a new name. Handling conflicts with existing templates is done the same way as if <see cref="F:Autodesk.Map.IM.ImportExport.ConflictHandling.CreateNew" /> would have been assigned to the <see cref="P:Autodesk.Map.IM.ImportExport.XmlImportSettings.TemplateHandling" /> property of a copy of the <see cref="P:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportSettings" /> of this instance and that copy was used to call <see cref="M:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportTemplate(System.String,Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImportSettings)" />. This method DOES NOT make any modifications to the <see cref="P:Autodesk.Map.IM.Templates.ImportExport.XmlTemplateImporter.ImportSettings" /> object of this instance.
         /// </summary>
         /// <param name="xmlTemplateName">The name of the template as specified in the file that has been loaded or imported. Must not be null, must not be an empty string, must be defined in the XML file</param>
         /// <param name="newDatabaseName">The name that shall be assigned to the template after importing it into the template explorer list. Must not be equal to a reference to an empty string; a null reference is allowed though.</param>
@@ -382,7 +382,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             // A clone is changed so the instance settings keep their conflict handling; only the
             // template handling is forced to Create.
             var settings = (XmlTemplateImportSettings)importSettings.Clone();
-            settings.TemplateHandling = ConflictHandling.Create;
+            settings.TemplateHandling = ConflictHandling.CreateNew;
             return ImportTemplate(xmlTemplateName, newDatabaseName, settings);
         }
 
@@ -507,7 +507,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             {
                 // in this elseif clause the newDatabaseName is null and we check for existing templates
                 ConflictHandling handling = importSettings.TemplateHandling;
-                if (ConflictHandling.Default == handling)
+                if (ConflictHandling.Callback == handling)
                 {
                     // ask the callback in case the handling is default
                     TemplateConflictHandler templateConflictHandler = importSettings.TemplateConflictHandler;
@@ -521,9 +521,9 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                     }
                     // A callback that answers Default again is treated as ExceptionOnConflict, so
                     // the conflict cannot fall through unresolved.
-                    if (ConflictHandling.Default == handling)
+                    if (ConflictHandling.Callback == handling)
                     {
-                        handling = ConflictHandling.ExceptionOnConflict;
+                        handling = ConflictHandling.Fail;
                     }
                 }
                 // The switch only runs when no replacement name is known, either because none was
@@ -537,19 +537,19 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                                 string message = $"The conflict handling type of '{Enum.GetName(typeof(ConflictHandling), handling)}' is not supported";
                                 throw new NotImplementedException(message);
                             }
-                        case ConflictHandling.ExceptionOnConflict:
+                        case ConflictHandling.Fail:
                             throw new TemplateNameExistsException(xmlTemplateName);
-                        case ConflictHandling.SkipOnConflict:
+                        case ConflictHandling.Skip:
                             OnTemplateHandled(new TemplateHandledEventArgs(xmlTemplateName, RecordUpdateResult.Skipped));
                             return null;
                         // CreateNonExistingTemplateName appends "(2)", "(3)" and so on until the
                         // connection has no template of that name.
-                        case ConflictHandling.Create:
+                        case ConflictHandling.CreateNew:
                             newDatabaseName = CreateNonExistingTemplateName(xmlTemplateName);
                             break;
                         // Update removes the existing template before the new one is created, so
                         // if the creation below fails, the old template is already gone.
-                        case ConflictHandling.Update:
+                        case ConflictHandling.Overwrite:
                         {
                             var obj = tbConnection.Templates[xmlTemplateName];
                             if (obj != null)
@@ -624,7 +624,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                 }
 
                 // extracting the geometry
-                CellNode geomCell = tableHandler.GetRequiredRowAttribute(templateFeatureRow, "GEOM");
+                CellNode geomCell = tableHandler.GetRowAttribute(templateFeatureRow, "GEOM");
                 // The -1 argument is passed to CreateFeature before any attribute values are set
                 // on the feature.
                 var newFeature = featureFeatureClass.CreateFeature(-1);
@@ -661,8 +661,8 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                 }
 
                 // set the reference row
-                Data.Reference.ReferenceRow newReferenceRow = null;
-                CellNode referenceId = tableHandler.GetRequiredRowAttribute(templateFeatureRow, "ID_REFERENCE_RECORD");
+                Autodesk.Map.IM.Data.Reference.ReferenceRow newReferenceRow = null;
+                CellNode referenceId = tableHandler.GetRequiredRowAttribute(templateFeatureRow, "ID_REFERENCE_RECORD", false);
                 // Only a key-valued reference cell triggers a reference row import; a null cell
                 // leaves the feature without a reference row.
                 if (tableHandler.IsKeyValueCell(referenceId, out long xmlReferenceRecordId))
@@ -673,7 +673,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                 IEnumerable<XmlRelation> domainRelations = domainHandler.GetDomainRelationsForTable(featureFeatureClass.Name);
                 foreach (XmlRelation domainRelation in domainRelations)
                 {
-                    Data.Relation relation = domainRelation.GetMatchingRelation();
+                    Autodesk.Map.IM.Data.Relation relation = domainRelation.GetMatchingRelation();
                     if (relation == null)
                     {
                         throw new DomainRelationDoesNotExistException(xmlTemplateName, domainRelation.ParentTableName, domainRelation.ChildTableName);
@@ -684,14 +684,14 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                     // including Default and Create, keeps the entries already in the database.
                     switch (importSettings.DomainHandling)
                     {
-                        case ConflictHandling.Update:
+                        case ConflictHandling.Overwrite:
                             updateDomain = true;
                             break;
-                        case ConflictHandling.Create:
-                        case ConflictHandling.Default:
+                        case ConflictHandling.CreateNew:
+                        case ConflictHandling.Callback:
                             updateDomain = false;
                             break;
-                        case ConflictHandling.SkipOnConflict:
+                        case ConflictHandling.Skip:
                         default:
                             updateDomain = false;
                             break;
@@ -775,7 +775,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                     CellNode relationIdCell = tableHandler.GetRequiredRowAttribute(relationRow, "ID_RELATIONS", true);
                     // Relation IDs in the file are mapped to the relation of the target database;
                     // no match means the target model lacks that relation.
-                    Data.Relation relation = relationHandler.GetMatchingRelation(relationIdCell);
+                    Autodesk.Map.IM.Data.Relation relation = relationHandler.GetMatchingRelation(relationIdCell);
                     if (relation == null)
                     {
                         throw new FeatureRelationNotFoundException(templateName);
@@ -836,14 +836,14 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             }
         }
 
-        private Data.Reference.ReferenceRow ImportReferenceRow(string xmlTemplateName, Data.FeatureClass featureFeatureClass, long xmlReferenceRecordId, XmlTemplateImportSettings importSettings)
+        private Autodesk.Map.IM.Data.Reference.ReferenceRow ImportReferenceRow(string xmlTemplateName, Autodesk.Map.IM.Data.FeatureClass featureFeatureClass, long xmlReferenceRecordId, XmlTemplateImportSettings importSettings)
         {
             var rrHandler = reader.GetReferenceRowHandler();
             // A reference row already imported from the same XML ID is reused, so several features
             // sharing it produce one database row and one event.
             if (rrHandler.IsReferenceRowImported(xmlReferenceRecordId, out var remoteRefRows))
             {
-                foreach (Data.Reference.ReferenceRow refRow in remoteRefRows)
+                foreach (Autodesk.Map.IM.Data.Reference.ReferenceRow refRow in remoteRefRows)
                 {
                     return refRow;
                 }
@@ -867,7 +867,7 @@ namespace Autodesk.Map.IM.Templates.ImportExport
             }
 
             // Conflicts are detected by name within the feature's class.
-            Data.Reference.ReferenceRow existingReferenceRow = tbConnection.ReferenceRows.GetReferenceRow(featureFeatureClass, xmlReferenceRow.Name);
+            Autodesk.Map.IM.Data.Reference.ReferenceRow existingReferenceRow = tbConnection.ReferenceRows.GetReferenceRow(featureFeatureClass, xmlReferenceRow.Name);
             if (existingReferenceRow == null)
             {
                 var importedReferenceRow = rrHandler.ImportReferenceRow(featureClassName, xmlReferenceRow.Name);
@@ -883,21 +883,21 @@ namespace Autodesk.Map.IM.Templates.ImportExport
                         string message = $"The conflict handling type of '{Enum.GetName(typeof(ConflictHandling), referenceRowHandling)}' is not supported";
                         throw new NotImplementedException(message);
                     }
-                case ConflictHandling.ExceptionOnConflict:
+                case ConflictHandling.Fail:
                 // Default counts as ExceptionOnConflict here; no callback is asked for reference
                 // rows.
-                case ConflictHandling.Default:
+                case ConflictHandling.Callback:
                     throw new ReferenceRowExistsException(xmlReferenceRow.Name, featureFeatureClass.Name);
                 // Skip reuses the existing database row and raises no event.
-                case ConflictHandling.SkipOnConflict:
+                case ConflictHandling.Skip:
                     return existingReferenceRow;
-                case ConflictHandling.Update:
+                case ConflictHandling.Overwrite:
                     {
                         var result = rrHandler.UpdateReferenceRow(featureClassName, xmlReferenceRow.Name);
                         OnReferenceRowHandled(new ReferenceRowHandledEventArgs(xmlTemplateName, xmlReferenceRow, result, RecordUpdateResult.Updated));
                         return result;
                     }
-                case ConflictHandling.Create:
+                case ConflictHandling.CreateNew:
                     // Create imports under a separate row instead of overwriting the existing one
                     // of the same name.
                     var referenceRow = rrHandler.ImportReferenceRow(featureClassName, xmlReferenceRow.Name, null);

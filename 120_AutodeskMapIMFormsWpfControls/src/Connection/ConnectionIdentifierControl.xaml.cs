@@ -4,8 +4,6 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Forms.WpfControls.FileSelection;
-using Autodesk.Map.IM.Forms.WpfControls.Markup;
-using Autodesk.Map.IM.Forms.WpfControls.Util;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Forms.WpfControls.Converters;
 using Autodesk.Map.IM.Forms.WpfControls.Properties;
@@ -21,6 +19,12 @@ using System.Windows.Data;
 
 namespace Autodesk.Map.IM.Forms.WpfControls.Connection
 {
+    // The WPF controls: without these, the names go to the forms framework's (016) controls of the enclosing namespace Autodesk.Map.IM.Forms.
+    using CheckBox = System.Windows.Controls.CheckBox;
+    using ComboBox = System.Windows.Controls.ComboBox;
+    using Label = System.Windows.Controls.Label;
+    using TextBox = System.Windows.Controls.TextBox;
+
     /// <summary>
     /// This class is used to display the needed name / values pairs, needed to open a certain database connection.
     /// </summary>
@@ -41,7 +45,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
             DependencyProperty.Register("SettingsDiskThema", typeof(string), typeof(ConnectionIdentifierControl), new UIPropertyMetadata(String.Empty));
 
         public static readonly DependencyProperty SettingsDependencyProperty =
-            DependencyProperty.Register("SettingsDependency", typeof(Dependency), typeof(ConnectionIdentifierControl), new UIPropertyMetadata(Dependency.User));
+            DependencyProperty.Register("SettingsDependency", typeof(Dependency), typeof(ConnectionIdentifierControl), new UIPropertyMetadata(Dependency.CurrentUser));
 
         /// <summary>
         /// When false, encrypted properties are neither written nor read back, so secrets are not
@@ -223,17 +227,17 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
 
         /// <summary>
         /// Clears and refills the property panel. A property is shown only if its usage contains
-        /// the current flag, e.g. with Usage.User requested, a property flagged User|Dba is shown,
-        /// one flagged Dba only is not.
+        /// the current flag, e.g. with Usage.Connect requested, a property flagged Connect|DbaConnect is shown,
+        /// one flagged DbaConnect only is not.
         /// </summary>
         private void CreateAttributeControls([CanBeNull] string authenticationModeName, [NotNull] ConnectionIdentifier connectionIdentifier)
         {
             // the sub settings control are inside of the ConnectionPropertiesPanel.
             ConnectionPropertiesPanel.Children.Clear();
-            var usageFlag = ConnectionProperty.Usage.User;
+            var usageFlag = ConnectionProperty.Usage.Connect;
             if (DbaUsage)
             {
-                usageFlag = ConnectionProperty.Usage.Dba;
+                usageFlag = ConnectionProperty.Usage.DbaConnect;
             }
 
             foreach (var attributeProperty in connectionIdentifier.GetConnectionProperties(authenticationModeName))
@@ -272,7 +276,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
             var storedValue = ReadSetting(connectionIdentifier, attributeProperty);
             switch (attributeProperty.Attributes.GuiRepresentation)
             {
-                case ConnectionProperty.UiType.String:
+                case ConnectionProperty.UiType.TextBox:
                     ConnectionPropertiesPanel.Children.Add(CreateLabel(attributeProperty));
                     var textBoxControl = new TextBox();
 
@@ -284,14 +288,13 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
                     textBoxControl.SetBinding(TextBox.TextProperty, new Binding(attributeProperty.Name) { Source = connectionIdentifier });
                     ConnectionPropertiesPanel.Children.Add(textBoxControl);
                     break;
-                case ConnectionProperty.UiType.Password:
+                case ConnectionProperty.UiType.PasswordTextBox:
                     ConnectionPropertiesPanel.Children.Add(CreateLabel(attributeProperty));
                     var passwordBox = new PasswordBox();
                     if (!string.IsNullOrEmpty(storedValue) && string.IsNullOrEmpty(attributeProperty.Value))
                     {
-                        // ReadSetting already returns the decrypted value for encrypted
-                        // properties, and this decrypts it a second time.
-                        attributeProperty.Value = Cryptography.Decrypt(storedValue);
+                        // ReadSetting already returns the decrypted value for encrypted properties.
+                        attributeProperty.Value = storedValue;
                     }
 
                     passwordBox.Password = attributeProperty.Value;
@@ -301,7 +304,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
                     passwordBox.PasswordChanged += passwordBox_PasswordChanged;
                     ConnectionPropertiesPanel.Children.Add(passwordBox);
                     break;
-                case ConnectionProperty.UiType.FileBrowse:
+                case ConnectionProperty.UiType.OpenFileDialog:
                     ConnectionPropertiesPanel.Children.Add(CreateLabel(attributeProperty));
                     var fileBrowse = new SingleFileSelection();
                     fileBrowse.Mode = SingleFileSelection.SelectionMode.Open;
@@ -330,7 +333,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
                     }
                     ConnectionPropertiesPanel.Children.Add(fileBrowse);
                     break;
-                case ConnectionProperty.UiType.Boolean:
+                case ConnectionProperty.UiType.CheckBox:
                     var checkBoxControl = new CheckBox();
                     checkBoxControl.Margin = new Thickness(0, 11, 0, 0);
                     checkBoxControl.Content = attributeProperty.Attributes.Caption.Trim();
@@ -394,10 +397,10 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Connection
             diskSettings.Write(SettingsDiskThema, AuthenticationModeSettingKey, SettingsDependency, ConnectionIdentifier.AuthenticationMode);
             foreach (var attributeProperty in ConnectionIdentifier.GetConnectionProperties(ConnectionIdentifier.AuthenticationMode))
             {
-                // Only properties flagged User or Dba are saved, independent of the current
+                // Only properties flagged Connect or DbaConnect are saved, independent of the current
                 // DbaUsage, so values for both uses are kept.
-                if (attributeProperty.Attributes.PropertyUsage.HasFlag(ConnectionProperty.Usage.User)
-                    || attributeProperty.Attributes.PropertyUsage.HasFlag(ConnectionProperty.Usage.Dba))
+                if (attributeProperty.Attributes.PropertyUsage.HasFlag(ConnectionProperty.Usage.Connect)
+                    || attributeProperty.Attributes.PropertyUsage.HasFlag(ConnectionProperty.Usage.DbaConnect))
                 {
                     PersistSetting(attributeProperty);
                 }

@@ -13,6 +13,7 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
     {
         private static ImageSource error32;
         private static ImageSource warning32;
+        private static ImageSource information32;
 
         /// <summary>
         /// The 32 pixel error sign.
@@ -28,6 +29,25 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         public static ImageSource Warning32
         {
             get { return warning32 ?? (warning32 = FromIcon(SystemIcons.Warning)); }
+        }
+
+        /// <summary>
+        /// The 32 pixel information sign.
+        /// </summary>
+        public static ImageSource Information32
+        {
+            get { return information32 ?? (information32 = FromIcon(SystemIcons.Information)); }
+        }
+
+        /// <summary>
+        /// A window's title bar icon of the given name, as <see cref="Icons.GetWindowIcon(IconNames)"/> draws it.
+        /// </summary>
+        public static ImageSource GetWindowIcon(IconNames name)
+        {
+            using (Icon icon = Icons.GetWindowIcon(name))
+            {
+                return FromIcon(icon);
+            }
         }
 
         private static ImageSource FromIcon(Icon icon)

@@ -16,6 +16,9 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
 {
+    // The WPF button: without this, Button names the forms framework's (016) Autodesk.Map.IM.Forms.Button of the enclosing namespace.
+    using Button = System.Windows.Controls.Button;
+
     /// <summary>
     /// The controller is unusable until one of the CreateWizardControl or CreateWizardWindow
     /// methods has been called. Most members read the field directly and fail with a null reference

@@ -9,6 +9,9 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
 {
+    // The WPF button: without this, Button names the forms framework's (016) Autodesk.Map.IM.Forms.Button of the enclosing namespace.
+    using Button = System.Windows.Controls.Button;
+
     /// <summary>
     /// Represents a WPF wizard.
     /// </summary>

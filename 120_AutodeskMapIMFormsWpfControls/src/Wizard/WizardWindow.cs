@@ -118,9 +118,9 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
 
         private void SetApplicationSpecificIcon([CanBeNull] Application application)
         {
-            // When the running product is Map, the MapDesign icon is used. Any other product gets
+            // When the running product is Map (the desktop client, Product.Client), the MapDesign icon is used. Any other product gets
             // the FDO icon.
-            Icon = ProductInfo.CurrentlyRunning == Product.Map ? WPFIcons.GetWindowIcon(IconNames.MapDesign) : WPFIcons.GetWindowIcon(IconNames.FDO);
+            Icon = ProductInfo.CurrentlyRunning == Product.Client ? WPFIcons.GetWindowIcon(IconNames.MapDesign) : WPFIcons.GetWindowIcon(IconNames.FDO);
         }
         
         private void InitEventHandlers() 

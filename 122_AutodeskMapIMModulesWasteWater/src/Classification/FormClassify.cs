@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Map.IM.Data.FDO;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using JetBrains.Annotations;
 using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater.API;
@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification;
 public class FormClassify : Form
 {
     private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-    private readonly Forms.Dialog dialog;
+    private readonly Autodesk.Map.IM.Forms.Dialog dialog;
     private System.ComponentModel.IContainer components;
     private RichTextBox rtbOutput;
     private Button btnClose;
@@ -25,7 +25,7 @@ public class FormClassify : Form
     /// <summary>Initializes a new instance of the <see cref="FormClassify"/> class</summary>
     /// <param name="dialog">Dialog object</param>
     /// <param name="selectedFids">List of selected feature IDs</param>
-    public FormClassify([NotNull] List<long> selectedFids, [NotNull] Forms.Dialog dialog)
+    public FormClassify([NotNull] List<long> selectedFids, [NotNull] Autodesk.Map.IM.Forms.Dialog dialog)
     {
         if (selectedFids == null) throw new ArgumentNullException(nameof(selectedFids));
         if (dialog == null) throw new ArgumentNullException(nameof(dialog));
@@ -74,13 +74,13 @@ public class FormClassify : Form
                 ((ObjectContainer)finishedFlag).O = true;
             }
         }
-        catch (OperationCanceledException)
+        catch (System.OperationCanceledException)
         {
             // Rethrown so that a cancel from closing is never reported as an error. The task ends
             // cancelled.
             throw;
         }
-        catch (Exception e)
+        catch (System.Exception e)
         {
             // UI thread has to handle the exceptions raised here. Let's marshal them
             string title = null;
@@ -193,7 +193,7 @@ public class FormClassify : Form
         {
             Close();
         }
-        catch (Exception exception)
+        catch (System.Exception exception)
         {
             // Runs on the UI thread, so Text is read directly.
             string title = Text;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration;
-using Autodesk.Map.IM.Modules.WasteWater.Classification.ConfigurationTables;
 using Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching;
 using JetBrains.Annotations;
 using Attribute = Autodesk.Map.IM.Data.Attribute;

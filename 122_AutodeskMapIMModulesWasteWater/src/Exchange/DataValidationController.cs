@@ -12,7 +12,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.ExceptionHandling;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
@@ -68,7 +67,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
         [NotNull] private readonly Autodesk.Map.IM.Collections.Generic.HashSet<string> warningsOccurred = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
         [NotNull] private readonly Autodesk.Map.IM.Collections.Generic.HashSet<string> errorsOccurred = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
         [NotNull] private readonly HashMap<long, IFeatureToMatch> dataMatchingFeatureMap;
-        [NotNull] private readonly Action refreshDelegate;
+        [NotNull] private readonly System.Action refreshDelegate;
 
         private DataValidationCategoryNodeInformation errorNode;
         private DataValidationCategoryNodeInformation validNode;
@@ -80,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             [NotNull] Import import,
             [NotNull] Document document,
             [NotNull] FeatureExplorerUserControl featureExplorer,
-            [NotNull] Action refreshDelegate)
+            [NotNull] System.Action refreshDelegate)
 #pragma warning restore SA1202
             : base(document, featureExplorer)
         {
@@ -1893,7 +1892,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             /// </summary>
             [NotNull] private readonly SynchronizedQueue<WasteWater.API.Inspection> queue = new SynchronizedQueue<WasteWater.API.Inspection>(10);
             private Thread prefechThread;
-            private Exception innerException;
+            private System.Exception innerException;
 
             internal InspectionFeaturesPrefetcher([NotNull] WasteWater.API.InspectionData inspectionCollection, [NotNull] IDictionary<long, IFeatureToMatch> dataMatchingFeatureMap)
             {

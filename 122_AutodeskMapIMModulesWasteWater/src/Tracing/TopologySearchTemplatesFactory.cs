@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
         /// <summary>
         /// The topology used for the last requested template.
         /// </summary>
-        private static LogicalTopology logicalTopology;
+        private static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology logicalTopology;
 
         /// <summary>
         /// The stop conditions used for creating templates.
@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
         /// <summary>
         /// Gets the LogicalTopology object.
         /// </summary>
-        private static LogicalTopology LogicalTopology
+        private static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology LogicalTopology
         {
             get { return logicalTopology; }
         }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Update;
@@ -36,10 +36,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 		private const string WorkflowNameClassify = "WW CLASSIFICATION ClassifyImport"; //workflow contains a counter; rename (+nr) if changing workflow code
 
 		[WorkflowMethodDescription(
-				WorkflowNameClassify, "WorkflowNameClassifyImport", IconNames.DCR199_OrderTable,
+				WorkflowNameClassify, "WorkflowNameClassifyImport", "DCR199_OrderTable",
 				1,
 				ParentWorkflowName = WorkflowNameClassificationParentNode,
-				IsSystem = true, Target = ExecutionTarget.AllDatabaseTypes)]
+				IsSystem = true, Target = ExecutionTarget.All)]
 		public void Classify()
 		{
 			Classify workflow = new Classify(WorkflowSupport);

@@ -11,14 +11,12 @@ using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Classification;
-using Autodesk.Map.IM.UI;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App.FeatureExplorer;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;
 using JetBrains.Annotations;
 using log4net;
-using Application = Autodesk.Map.IM.UI.Windows.Forms.Application;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
 {
@@ -92,7 +90,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 }
 
                 // Return right after reporting so the import selection container is never shown.
-                OnPreWorkflowFinished( WorkflowResult.Error );
+                OnPreWorkflowFinished( WorkflowResult.Failed );
 
                 return;
             }
@@ -108,7 +106,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             List<ComboBoxData.DataItem> items = new List<ComboBoxData.DataItem>();
             FeatureClass importFeatureClass = Document.Connection.FeatureClasses.Get( "WW_IMPORT" );
             // Only imports whose STEPS_COMPLETED equals the fixed value are offered for selection.
-            foreach ( Feature import in importFeatureClass.GetFeatures( "STEPS_COMPLETED = :value", new DataParameter[] { new DataParameter( "value", DbDataType.Integer, 60, System.Data.ParameterDirection.Input ) } ) )
+            foreach ( Feature import in importFeatureClass.GetFeatures( "STEPS_COMPLETED = :value", new DataParameter[] { new DataParameter( "value", DbDataType.Int32, 60, System.Data.ParameterDirection.Input ) } ) )
             {
                 Import data1 = new Import( import );
                 items.Add( new ComboBoxData.DataItem( data1.Name, data1 ) );
@@ -127,7 +125,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             // Any close other than OK counts as an abort of the workflow.
             if ( container.DialogResult != DialogResult.OK )
             {
-                OnPreWorkflowFinished( WorkflowResult.Error );
+                OnPreWorkflowFinished( WorkflowResult.Failed );
 
                 return;
             }
@@ -147,7 +145,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 }
             }
 
-            OnPreWorkflowFinished( WorkflowResult.Ok, true );
+            OnPreWorkflowFinished( WorkflowResult.Succeeded, true );
         }
 
         public override void ExecuteWorkflow( FeatureUpdateCache featureUpdateCache, IStatusDisplay statusDisplay )
@@ -183,7 +181,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                     // Cancelling ends with Error, so no result tree is built from partial data.
                     if ( statusDisplay.IsCancelRequested() )
                     {
-                        OnWorkflowFinished( WorkflowResult.Error, true );
+                        OnWorkflowFinished( WorkflowResult.Failed, true );
 
                         return;
                     }
@@ -246,7 +244,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             {
                 if ( statusDisplay.IsCancelRequested() )
                 {
-                    OnWorkflowFinished( WorkflowResult.Error, true );
+                    OnWorkflowFinished( WorkflowResult.Failed, true );
 
                     return;
                 }
@@ -283,7 +281,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             {
                 if ( statusDisplay.IsCancelRequested() )
                 {
-                    OnWorkflowFinished( WorkflowResult.Error, true );
+                    OnWorkflowFinished( WorkflowResult.Failed, true );
 
                     return;
                 }
@@ -306,7 +304,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 }
                 statusDisplay.PerformStep();
             }
-            OnWorkflowFinished( WorkflowResult.Ok, true );
+            OnWorkflowFinished( WorkflowResult.Succeeded, true );
         }
 
         public override void PostWorkflow( WorkflowResult mainWorkflowResult )
@@ -415,7 +413,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
         /// A RegistryException raised during the run, such as a missing classifier model, is shown
         /// as a message and counted as handled. Every other exception is passed on.
         /// </summary>
-        public override bool HandleException( [NotNull] Exception ex )
+        public override bool HandleException( [NotNull] System.Exception ex )
         {
             if ( ex is RegistryException )
             {

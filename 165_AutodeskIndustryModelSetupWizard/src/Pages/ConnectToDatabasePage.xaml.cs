@@ -22,7 +22,6 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 
     using BadImageFormatException = System.BadImageFormatException;
     using Oracle = Autodesk.Map.IM.Data.Provider.ConnectionIdentifier.Oracle;
-    using SettingsManager = Autodesk.Map.IM.Settings.SettingsManager;
 
     /// <summary>
     /// Wizard step page of the MapSystemSetup wizard which checks the connection to the database.

@@ -155,13 +155,13 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 {
                     // With nothing to update, cancel is the only way out, so it is relabelled and
                     // focused as a close button.
-                    cancelButton.Content = Resources.ButtonClose;
+                    cancelButton.Content = Properties.Resources.ButtonClose;
                     cancelButton.Focus();
                 }
 
                 string topobaseUsername = (DataObject.SystemConnectionIdentifier!=null)
                                           ? DataObject.SystemConnectionIdentifier.ShortConnectionString
-                                          : Resources.TopobaseUserUnknown;
+                                          : Properties.Resources.TopobaseUserUnknown;
 
                 SemanticalErrorsAndWarningsImage = WPFIcons.Information32;
 
@@ -169,20 +169,20 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 if ((DataObject.SystemDocuments == null) ||
                     (DataObject.SystemDocuments.Count == 0))
                 {
-                    ValidationHeader = Resources.ValidationHeaderTitleNoIndustryModelFound;
+                    ValidationHeader = Properties.Resources.ValidationHeaderTitleNoIndustryModelFound;
 
                     SemanticalErrorsAndWarnings = new List<string>
                 {
-                    string.Format(Resources.InformationMap3DSystemUserContainsNoIndustryModel, topobaseUsername, ProductInfo.AdminProductName, ProductInfo.ServerAdminProductName)
+                    string.Format(Properties.Resources.InformationMap3DSystemUserContainsNoIndustryModel, topobaseUsername, ProductInfo.AdminProductName, ProductInfo.ServerAdminProductName)
                 };
                 }
                 else
                 {
-                    ValidationHeader = Resources.ValidationHeaderTitleNoIndustryModelToUpdate;
+                    ValidationHeader = Properties.Resources.ValidationHeaderTitleNoIndustryModelToUpdate;
 
                     SemanticalErrorsAndWarnings = new List<string>
                 {
-                    string.Format(Resources.InformationMap3DSystemUserContainsNoIndustryModelToUpdate, topobaseUsername, ProductInfo.ServerAdminProductName)
+                    string.Format(Properties.Resources.InformationMap3DSystemUserContainsNoIndustryModelToUpdate, topobaseUsername, ProductInfo.ServerAdminProductName)
                 };
                 }
             }
@@ -250,7 +250,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 
                 foreach (Document sysDocument in sysDocuments)
                 {
-                    status.Status = string.Format(Resources.ProcessingDocument0, sysDocument.Name);
+                    status.Status = string.Format(Properties.Resources.ProcessingDocument0, sysDocument.Name);
                     DocumentInfo searchDevelopmentDocumentInfo;
                     // Documents for which CreateDocumentInfo returns false are left out of the
                     // list, but they still advance the progress count.
@@ -290,14 +290,14 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 GetSystemDocuments(null, null);
             }
 
-            BackgroundJob<object> backgroundJob = new BackgroundJob<object>(GetSystemDocuments);
+            Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object> backgroundJob = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(GetSystemDocuments);
 
             StatusForm<object> backgroundTaskForm = new StatusForm<object>(backgroundJob)
             {
-                Text = string.Format(Resources.GettingTopobaseDocuments, DataObject.SystemConnectionIdentifier.SafeConnectionString)
+                Text = string.Format(Properties.Resources.GettingTopobaseDocuments, DataObject.SystemConnectionIdentifier.SafeConnectionString)
             };
             backgroundTaskForm.SetParameters(new object[] { DataObject });
-            backgroundTaskForm.Type = ProgressBarType.MarqueeProgressBar;
+            backgroundTaskForm.Type = ProgressBarType.ContinuousProgressBar;
             // The job runs on the GUI thread, so it can build the ObservableCollection that the
             // DataGrid binds to.
             backgroundTaskForm.DoJobInGuiThread = true;

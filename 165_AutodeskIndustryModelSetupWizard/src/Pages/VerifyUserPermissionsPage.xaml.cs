@@ -41,7 +41,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
         public override void InitUI()
         {
             // adjust button text
-            Controller.RenameButton("NextButton", Resources.ButtonUpdate);
+            Controller.RenameButton("NextButton", Properties.Resources.ButtonUpdate);
 
             // A remembered name replaces the bound value only when it is non-empty.
             string lastUsedTopobaseUser = new StandaloneSettingManager<User>().Get("LastUsedTopobaseUser").ToString();
@@ -56,7 +56,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
             {
                 validationErrors = new List<string>
             {
-                Resources.MessageLoginDeniedNoUserSpecified
+                Properties.Resources.MessageLoginDeniedNoUserSpecified
             };
 
                 return;
@@ -82,7 +82,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                     {
                         validationErrors = new List<string>
                     {
-                        string.Format(Resources.MessageLoginDeniedUserNotAdmin, DataObject.TopobaseUserName)
+                        string.Format(Properties.Resources.MessageLoginDeniedUserNotAdmin, DataObject.TopobaseUserName)
                     };
                     }
                     else
@@ -97,7 +97,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 {
                     validationErrors = new List<string>
                 {
-                    string.Format(Resources.MessageLoginDeniedUsername, DataObject.TopobaseUserName)
+                    string.Format(Properties.Resources.MessageLoginDeniedUsername, DataObject.TopobaseUserName)
                 };
                     return;
                 }
@@ -105,7 +105,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 {
                     validationErrors = new List<string>
                 {
-                    string.Format(Resources.MessageLoginDeniedPassword, DataObject.TopobaseUserName)
+                    string.Format(Properties.Resources.MessageLoginDeniedPassword, DataObject.TopobaseUserName)
                 };
                     return;
                 }
@@ -115,7 +115,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
         public override void CleanUpUI()
         {
             // reset button to default
-            Controller.RenameButton("NextButton", Resources.ButtonNext);
+            Controller.RenameButton("NextButton", Properties.Resources.ButtonNext);
         }
     }
 }

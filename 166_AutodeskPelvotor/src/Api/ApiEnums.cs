@@ -154,4 +154,18 @@ namespace Autodesk.Pelvotor.Api
   public enum MeasurementType
   {
   }
+
+  /// <summary>
+  /// The kind of a sheet of a document, as the native sheet keeps it; no file names a member.
+  /// </summary>
+  public enum SheetType
+  {
+  }
+
+  /// <summary>
+  /// How a viewpoint projects for stereo viewing, as the native viewer keeps it; no file names a member.
+  /// </summary>
+  public enum ViewpointStereoProjection
+  {
+  }
 }

@@ -29,6 +29,14 @@ namespace Autodesk.Pelvotor.Api
         }
 
         /// <summary>
+        /// The document the user works in: the host has one document, the main window's.
+        /// </summary>
+        public static Document ActiveDocument
+        {
+            get { return s_main_document; }
+        }
+
+        /// <summary>
         /// The GUI the host handed in, or null when there is none.
         /// </summary>
         public static IApplicationGui Gui

@@ -137,6 +137,22 @@ namespace Autodesk.Pelvotor.Api
   /// </summary>
   public partial class SavedViewpointAnimation
   {
+    /// <summary>
+    /// Wraps a native saved-viewpoint animation, or gives null for a null pointer.
+    /// </summary>
+    public static new unsafe SavedViewpointAnimation InternalCreator(IntPtr handleIn, NativeHandleOwnership ownership, NativeHandle parent)
+    {
+      if (handleIn == IntPtr.Zero)
+      {
+        return null;
+      }
+      NativeHandleInit init;
+      init.NativePtr = (void*)handleIn;
+      init.Ownership = ownership;
+      init.Source = parent;
+      return (SavedViewpointAnimation)InternalFactory(ref init);
+    }
+
     private unsafe SavedViewpointAnimationSmoothing GetSmoothing()
     {
       NativeHandleImpl.RuntimeChecks(this, true);

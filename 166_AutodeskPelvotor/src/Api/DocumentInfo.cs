@@ -1,3 +1,4 @@
+using static global::NativeMethods;
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
@@ -55,7 +56,7 @@ namespace Autodesk.Pelvotor.Api
 
         internal unsafe LcOpFileInfo* GetNativePtr()
         {
-            void* returnValue = GetHandle();
+            void* returnValue = (void*)GetHandle();
             GC.KeepAlive(this);
             return (LcOpFileInfo*)returnValue;
         }

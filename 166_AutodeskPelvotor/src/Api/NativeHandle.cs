@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api
     /// </summary>
     public abstract partial class NativeHandle : IDisposable
     {
-        private IntPtr m_handle;
+        protected internal IntPtr m_handle;
         private NativeHandleOwnership m_ownership;
         private unsafe void* m_weakRef;
 
@@ -45,6 +45,14 @@ namespace Autodesk.Pelvotor.Api
             NativeHandleImpl.InitDocumentObject(this, parent);
         }
 
+        /// <summary>
+        /// The same start, for wrappers that hold their new native object as an IntPtr.
+        /// </summary>
+        protected unsafe void InternalInit(IntPtr nativePtr, NativeHandleOwnership ownership, NativeHandle parent)
+        {
+            InternalInit((void*)nativePtr, ownership, parent);
+        }
+
         internal IntPtr Handle
         {
             get { return m_handle; }
@@ -56,7 +64,7 @@ namespace Autodesk.Pelvotor.Api
             get { return m_ownership; }
         }
 
-        protected IntPtr GetHandle()
+        protected internal IntPtr GetHandle()
         {
             return m_handle;
         }
@@ -146,6 +154,14 @@ namespace Autodesk.Pelvotor.Api
         protected virtual unsafe void* InternalWR()
         {
             return null;
+        }
+
+        /// <summary>
+        /// The read checks, in the form the wrappers that take no flag call.
+        /// </summary>
+        internal void RuntimeChecks()
+        {
+            RuntimeChecks(true);
         }
 
         internal void RuntimeChecks(bool qconst)

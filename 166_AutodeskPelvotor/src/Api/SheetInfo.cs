@@ -1,3 +1,4 @@
+using static global::NativeMethods;
 using System;
 using System.ComponentModel;
 using Autodesk.Pelvotor.Api.Interop;
@@ -220,7 +221,7 @@ namespace Autodesk.Pelvotor.Api
 
         internal unsafe LcOpSheetInfo* GetNativePtr()
         {
-            void* returnValue = GetHandle();
+            void* returnValue = (void*)GetHandle();
             GC.KeepAlive(this);
             return (LcOpSheetInfo*)returnValue;
         }

@@ -26,6 +26,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
         }
 
         /// <summary>
+        /// The name of the picture the web grid's image column shows for this feature (the modules set it
+        /// from the feature's state).
+        /// </summary>
+        public string FeatureImageName { get; set; }
+
+        /// <summary>
         /// The feature that carries the geometry; a utility item answers its geometry record.
         /// </summary>
         public virtual Feature GeomFeature

@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
     /// <summary>
     /// A user control that lets the user choose a list of features using indesign web.
     /// </summary>
-    public class FeatureChooserWeb: UserControl
+    public class FeatureChooserWeb : ContainerControl
     {
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
                 {
                     // A map that does not support DrawProperty is rejected with
                     // InvalidOperationException before DataChanged is subscribed.
-                    if (!_data.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.DrawProperty))
+                    if (!_data.Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.SelectFeatures))
                     {
                         throw new InvalidOperationException(Resources.ExceptionTextMapDoesNotSupportChooseFeature);
                     }
@@ -106,7 +106,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void btnChoose_Click(object sender, EventArgs e)
         {
-            var interaction = new Interaction();
+            var interaction = new Forms.Web.Interaction();
 
             if (interaction.IsAvailable())
             {
@@ -118,7 +118,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
                 interaction.Break(string.Empty);
             }
 
-            Application.Interaction(ChooseFeatures_Interaction);
+            Application.Active.Interaction(ChooseFeatures_Interaction);
         }
 
         /// <summary>
@@ -218,12 +218,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureChooser
             // No data counts as fulfilled, so the title is shown in black without a tooltip.
             if (_data == null || _data.RequirementsFulfilled == true)
             {
-                lblTitle.ForeColor = System.Drawing.Color.Black;
+                lblTitle.Desktop?.ForeColor = System.Drawing.Color.Black;
                 lblTitle.ToolTipText = string.Empty;
                 return;
             }
 
-            lblTitle.ForeColor = System.Drawing.Color.Red;
+            lblTitle.Desktop?.ForeColor = System.Drawing.Color.Red;
             lblTitle.ToolTipText = Resources.FeatureRequiredErrorText;
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.FeatureContainers;
-using Autodesk.Map.IM.Forms.UserControls.ContextMenuItems;
 using Autodesk.Map.IM.Forms.UserControls.DataBinding;
 using Autodesk.Map.IM.Forms.UserControls.GridView;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
@@ -14,13 +13,13 @@ using System.ComponentModel;
 
 namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
 {
-    using FeatureContainer = Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureContainer;
+    using DbFeatureContainer = Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureContainer;
 
     /// <summary>
     /// This user control is used to show a matrix with features and hold a container (History) where features can be added and removed as well.
     /// For each Feature class should be registered one feature container to be able to register MenuItems.
     /// </summary>
-    public class FeatureContainerWeb : UserControl, IFeatureContainer, IComparable, IComparable<IFeatureContainer>
+    public class FeatureContainerWeb : ContainerControl, IFeatureContainer, IComparable, IComparable<IFeatureContainer>
     {
         /// <exclude/>
         private static readonly ILog Log = LogManager.GetLogger(typeof(FeatureContainerWeb));
@@ -35,7 +34,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         private bool _historyMenuLocked;
         private int displayIndex;
         private bool _expanded;
-        private Extensions.CustomAction exceptionHandler;
+        private Forms.Extensions.CustomAction exceptionHandler;
         private readonly List<FeatureContainerHistoryClickedHandlerAttribute> historyClickAttributes = new List<FeatureContainerHistoryClickedHandlerAttribute>(5);
         #endregion
 
@@ -386,7 +385,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             }
             catch (System.Exception ex)
             {
-                if (!Extensions.HandleException(ex, this._document, null, this.exceptionHandler))
+                if (!Forms.Extensions.HandleException(ex, this._document, null, this.exceptionHandler))
                 {
                     ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                 }
@@ -475,7 +474,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             }
             catch (System.Exception ex)
             {
-                if (!Extensions.HandleException(ex, this._document, null, this.exceptionHandler))
+                if (!Forms.Extensions.HandleException(ex, this._document, null, this.exceptionHandler))
                 {
                     ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
                 }
@@ -937,7 +936,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             get { return this.gridView; }
         }
 
-        public Extensions.CustomAction ExceptionHandler
+        public Forms.Extensions.CustomAction ExceptionHandler
         {
             set
             {
@@ -955,9 +954,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         /// If it exists and updating is allowed, its caption and image are updated.
         /// </summary>
         /// <returns>Returns the registered FeatureContainer. Returns null if not registered.</returns>
-        private FeatureContainer RegisterContainer()
+        private DbFeatureContainer RegisterContainer()
         {
-            FeatureContainer featureContainer = null;
+            DbFeatureContainer featureContainer = null;
             
             if (this.Document != null && !string.IsNullOrEmpty(this.SecurityKey))
             {
@@ -966,10 +965,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 // Name share one metadata entry and its menu items.
                 if (!featureContainers.TryGetWithIndex("NAME", this.Name, out featureContainer))
                 {
-                    if (featureContainers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Create))
+                    if (featureContainers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert))
                     {
                         string caption = String.IsNullOrEmpty(this.Title) ? "Not Defined" : this.Title;
-                        featureContainer = new FeatureContainer(this.Name, caption, this.SecurityKey);
+                        featureContainer = new DbFeatureContainer(this.Name, caption, this.SecurityKey);
                         featureContainer.Image = IconPath;
 					    try {
 						    featureContainers.Add(featureContainer);
@@ -1066,7 +1065,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             List<MenuItemHandler> declinedMenyItHandlers;
 
             // FeatureContainerMoreMenuItemAttribute
-            IList<FeatureContainerMoreMenuItemAttribute> moreMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerMoreMenuItemAttribute>(component, true, null);
+            IList<FeatureContainerMoreMenuItemAttribute> moreMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerMoreMenuItemAttribute>(component, true);
             List<MenuItemAttribute> argumentList = new List<MenuItemAttribute>(moreMenuAttrValues.Count);
             foreach (FeatureContainerMoreMenuItemAttribute attr in moreMenuAttrValues)
             {
@@ -1078,7 +1077,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             declinedMenyItHandlers = this.AddMoreMenuItems(argumentList);
 
             // FeatureContainerNewMenuItemAttribute
-            IList<FeatureContainerNewMenuItemAttribute> newMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerNewMenuItemAttribute>(component, true, null);
+            IList<FeatureContainerNewMenuItemAttribute> newMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerNewMenuItemAttribute>(component, true);
             argumentList = new List<MenuItemAttribute>(newMenuAttrValues.Count);
             foreach (FeatureContainerNewMenuItemAttribute attr in newMenuAttrValues)
             {
@@ -1090,7 +1089,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             declinedMenyItHandlers.AddRange(this.AddNewMenuItems(argumentList));
 
             // FeatureContainerContextMenuItemAttribute
-            IList<FeatureContainerContextMenuItemAttribute> tbGridViewContextMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerContextMenuItemAttribute>(component, true, null);
+            IList<FeatureContainerContextMenuItemAttribute> tbGridViewContextMenuAttrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerContextMenuItemAttribute>(component, true);
             argumentList = new List<MenuItemAttribute>(tbGridViewContextMenuAttrValues.Count);
             foreach (FeatureContainerContextMenuItemAttribute attr in tbGridViewContextMenuAttrValues)
             {
@@ -1102,7 +1101,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             declinedMenyItHandlers.AddRange(this.AddContextMenuItem(argumentList));
 
             // FeatureContainerHistoryItemClickedHandlerAttribute
-            IList<FeatureContainerHistoryClickedHandlerAttribute> historyDclickedMenuattrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerHistoryClickedHandlerAttribute>(component, true, null);
+            IList<FeatureContainerHistoryClickedHandlerAttribute> historyDclickedMenuattrValues = MenuItemAttribute.GetMenuItemAttributes<FeatureContainerHistoryClickedHandlerAttribute>(component, true);
             List<FeatureContainerHistoryClickedHandlerAttribute> handlers = new List<FeatureContainerHistoryClickedHandlerAttribute>(historyDclickedMenuattrValues.Count);
             foreach (FeatureContainerHistoryClickedHandlerAttribute attr in historyDclickedMenuattrValues)
             {
@@ -1154,7 +1153,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 throw new InvalidOperationException("Menu item(s) can not be added, Document or SecurityKey is not set for this feature container.");
 
             // Register FeatureContainer
-            FeatureContainer featureContainer = this.RegisterContainer();
+            DbFeatureContainer featureContainer = this.RegisterContainer();
             if (featureContainer != null)
             {
                 // Register FeatureContainerMenuItem
@@ -1165,7 +1164,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                     // A menu item is created in the metadata only when the user has Create rights.
                     // Without those rights, an unregistered item is still kept and shown, because
                     // only registered items can be checked for restriction.
-                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Create) && menuItem == null)
+                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert) && menuItem == null)
                     {
                         Log.DebugFormat("Register the MenuItem \"{0}\"", fcMenuItem.Key);
 
@@ -1283,7 +1282,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 throw new InvalidOperationException("Menu can not be added, Document or SecurityKey is not set for this feature container.");
 
             // Register FeatureContainer
-            FeatureContainer featureContainer = this.RegisterContainer();
+            DbFeatureContainer featureContainer = this.RegisterContainer();
 
             if (featureContainer != null)
             {
@@ -1292,7 +1291,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 {
                     MenuItemAttribute fcMenuItem = itemAttrs[i];
                     FeatureContainerMenuItem menuItem = featureContainer.MenuItems[fcMenuItem.Key, "MORE"];
-                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Create) && menuItem == null)
+                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert) && menuItem == null)
                     {
                         Log.DebugFormat("Register the MenuItem \"{0}\"", fcMenuItem.Key);
 
@@ -1363,7 +1362,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 throw new InvalidOperationException("Menu item(s) can not be added, Document or SecurityKey is not set for this feature container.");
 
             // Register FeatureContainer
-            FeatureContainer featureContainer = this.RegisterContainer();
+            DbFeatureContainer featureContainer = this.RegisterContainer();
             if (featureContainer != null)
             {
                 // Register FeatureContainerMenuItem
@@ -1371,7 +1370,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
                 {
                     MenuItemAttribute fcMenuItem = itemAttrs[i];
                     FeatureContainerMenuItem menuItem = featureContainer.MenuItems[fcMenuItem.Key, "CONTEXT"];
-                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Create) && menuItem == null)
+                    if (this.Document.Connection.FeatureContainerBase.Containers.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Insert) && menuItem == null)
                     {
                         Log.DebugFormat("Register the MenuItem \"{0}\"", fcMenuItem.Key);
 
@@ -1637,8 +1636,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             this.switcherBox.Name = "switcherBox";
             this.switcherBox.Size = new System.Drawing.Size(16, 16);
             this.switcherBox.Text = "pictureBox1";
-            this.switcherBox.PictureOn = Autodesk.Map.IM.ImageResources.Web.ImageNames.Collapse.ToString();
-            this.switcherBox.PictureOff = Autodesk.Map.IM.ImageResources.Web.ImageNames.Expand.ToString();
+            this.switcherBox.PictureOn = "Collapse";
+            this.switcherBox.PictureOff = "Expand";
             this.switcherBox.Click += new EventHandler(this.SwitcherBox_Click);
             // 
             // titleLabel
@@ -1647,7 +1646,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             this.titleLabel.Name = "titleLabel";
             this.titleLabel.Size = new System.Drawing.Size(116, 16);
             this.titleLabel.Text = "label1";
-            this.titleLabel.TextAlignHorizontal = System.Windows.Forms.HorizontalAlignment.Left;
+            this.titleLabel.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
             // 
             // topMenu
             // 
@@ -1694,7 +1693,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             this.historyLable.Name = "historyLable";
             this.historyLable.Size = new System.Drawing.Size(48, 16);
             this.historyLable.Text = Resources.Label_LastUsedFeature;
-            this.historyLable.TextAlignHorizontal = System.Windows.Forms.HorizontalAlignment.Left;
+            this.historyLable.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
             // 
             // historyMenu
             // 
@@ -1709,8 +1708,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             this.historyLocker.Name = "historyLocker";
             this.historyLocker.Size = new System.Drawing.Size(16, 16);
             this.historyLocker.Text = "historyLocker";
-            this.historyLocker.PictureOn = Autodesk.Map.IM.ImageResources.Web.ImageNames.LockOpen.ToString();
-            this.historyLocker.PictureOff = Autodesk.Map.IM.ImageResources.Web.ImageNames.LockClosed.ToString();
+            this.historyLocker.PictureOn = "LockOpen";
+            this.historyLocker.PictureOff = "LockClosed";
             this.historyLocker.Click += new EventHandler(this.HistoryLocker_Click);
             // 
             // pnlFoot
@@ -1734,7 +1733,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
             this.Controls.Add(this.pnlFoot);
             this.Controls.Add(this.pnlHeader);
             this.Controls.Add(this.pnlBody);
-            this.Load += new EventHandler(this.FeatureContainerWeb_Load);
+            // Load: the web controls of this version raise no load event; the history names are reset whenever the grid's columns change (gridView_ColumnDisplayChanged).
             this.Size = new System.Drawing.Size(256, 156);
         }
         #endregion

@@ -15,6 +15,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
     {
         string Name { get; set; }
         int Width { get; set; }
+        int Height { get; set; }
         bool Visible { get; set; }
         string Title { get; set; }
         bool Expanded { get; set; }

@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer
 
     private void action_PropertyChange(object sender, PropertyChangeEventArgs e)
     {
-      Debug.Assert(sender is Action);
+      System.Diagnostics.Debug.Assert(sender is Action);
 
       Action action = sender as Action;
 

@@ -9,6 +9,9 @@ using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
 
 namespace Autodesk.Map.IM.Forms.UserControls.GridView
 {
+    // the grid's own cells, not 016's logical Forms.MatrixCell (COGO grid), which the enclosing namespace finds first
+    using MatrixCell = Autodesk.Map.IM.Forms.UserControls.GridView.Matrix.MatrixCell;
+
     public class TBGridViewWeb : Matrix.Matrix, ITBGridView
     {
         #region private
@@ -215,10 +218,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         /// </summary>
         public class RowsSelectEventArgs : EventArgs
         {
-            private Matrix.RowSelectType _selectType;
+            private Matrix.Matrix.RowSelectType _selectType;
             private List<KeyValuePair<DynamicPropertyItem, bool>> _selectChangeList;
 
-            public Matrix.RowSelectType SelectType
+            public Matrix.Matrix.RowSelectType SelectType
             {
                 get { return _selectType; }
             }
@@ -237,13 +240,13 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
 
             public RowsSelectEventArgs(
                 List<KeyValuePair<DynamicPropertyItem, bool>> changeList,
-                Matrix.RowSelectType type)
+                Matrix.Matrix.RowSelectType type)
             {
                 _selectType = type;
                 _selectChangeList = changeList;
             }
 
-            public RowsSelectEventArgs(Matrix.RowSelectType type)
+            public RowsSelectEventArgs(Matrix.Matrix.RowSelectType type)
             {
                 _selectType = type;
             }
@@ -277,7 +280,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             }
 
             Rows.Clear();
-            this.Columns.Clear();
+            base.Columns.Clear();
 
             MatrixColumnCollection columns = new MatrixColumnCollection();
 
@@ -293,7 +296,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     {
                         DynamicPropertyColumnAttribute columnAttr = null;
 
-                        foreach (Attribute attr in propertyDescriptor.Attributes)
+                        foreach (System.Attribute attr in propertyDescriptor.Attributes)
                         {
                             if (attr is DynamicPropertyColumnAttribute)
                             {
@@ -329,7 +332,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             columns.Add(this.PlaceHolderColumn);
             foreach (ITBGridColumn col in columns)
             {
-                this.Columns.Add(col);
+                base.Columns.Add(col);
             }
 
             // Setting the data source to null and back rebinds the existing list, so its rows are
@@ -443,7 +446,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
 
         private void OnDataError(object sender, DataErrorEventArgs e)
         {
-            this.Application.MessageBox(e.Message);
+            Forms.Application.Active.MessageBox(e.Message);
         }
 
         /// <summary>
@@ -454,7 +457,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         {
             try
             {
-                this.SuspendLayout();
+                this.Desktop?.SuspendLayout();
                 foreach (MatrixCell cell in row.Cells)
                 {
                     if (cell is MatrixComboBoxCell)
@@ -465,13 +468,13 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             }
             finally
             {
-                this.ResumeLayout();
+                this.Desktop?.ResumeLayout();
             }
         }
 
         private void OnDataSynchronized(object sender, DataSynchronizedEventArgs e)
         {
-            if (e.ChangedType == Matrix.ChangedType.WholeDataSet)
+            if (e.ChangedType == Matrix.Matrix.ChangedType.Reset)
             {
                 List<DynamicPropertyItem> oldSelected = new List<DynamicPropertyItem>();
                 List<DynamicPropertyItem> allItem = new List<DynamicPropertyItem>();
@@ -525,7 +528,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                 RowsEventArgs args = new RowsEventArgs(allItem);
                 RaiseReset(args);
             }
-            else if (e.ChangedType == Matrix.ChangedType.RowAdded)
+            else if (e.ChangedType == Matrix.Matrix.ChangedType.RowAdded)
             {
                 DynamicPropertyItem rowItem = e.Row.DataBoundItem as DynamicPropertyItem;
                 if (rowItem != null)
@@ -538,7 +541,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     RaiseRowAdded(args);
                 }
             }
-            else if (e.ChangedType == Matrix.ChangedType.RowDeleted)
+            else if (e.ChangedType == Matrix.Matrix.ChangedType.RowDeleted)
             {
                 // A deleted row's item is taken out of the selection so the selection never refers
                 // to a removed row.
@@ -553,7 +556,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     RaiseRowDeleted(args);
                 }
             }
-            else if (e.ChangedType == Matrix.ChangedType.RowChanged)
+            else if (e.ChangedType == Matrix.Matrix.ChangedType.RowChanged)
             {
                 DynamicPropertyItem rowItem = e.Row.DataBoundItem as DynamicPropertyItem;
 
@@ -620,7 +623,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         {
             try
             {
-                this.SuspendLayout();
+                this.Desktop?.SuspendLayout();
                 foreach (DynamicPropertyItem item in this.Items)
                 {
                     if (item.Selected)
@@ -631,7 +634,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             }
             finally
             {
-                this.ResumeLayout();
+                this.Desktop?.ResumeLayout();
             }
         }
 
@@ -643,7 +646,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         {
             try
             {
-                this.SuspendLayout();
+                this.Desktop?.SuspendLayout();
                 foreach (DynamicPropertyItem item in this.Items)
                 {
                     if (!item.Selected)
@@ -654,7 +657,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
             }
             finally
             {
-                this.ResumeLayout();
+                this.Desktop?.ResumeLayout();
             }
         }
 
@@ -733,7 +736,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
         {
             IList<TBGridViewContextMenuItemAttribute> menuItemAttrs =
                 MenuAttributes.MenuItemAttribute.GetMenuItemAttributes<TBGridViewContextMenuItemAttribute>(
-                component, true, null);
+                component, true);
 
             List<MenuAttributes.MenuItemAttribute> filterdMenuItemAttrs = new List<MenuAttributes.MenuItemAttribute>(100);
             foreach (TBGridViewContextMenuItemAttribute attr in menuItemAttrs)
@@ -897,7 +900,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView
                     menuItemAttr.MenuItemHandler(this, GetMenuItemArgs(menuItemAttr));
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (exceptionHandler != null)
                 {

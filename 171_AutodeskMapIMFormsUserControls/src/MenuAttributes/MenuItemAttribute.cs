@@ -88,6 +88,22 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
 
         public MenuItemHandler MenuItemHandler { get; set; }
 
+        private ToolStripWeb.ToolStripButton webToolStripItem;
+
+        /// <summary>
+        /// The item that shows this menu entry in a web container's menu: made once, so a handler that
+        /// fills its drop-down (a delegated More item) finds it again on later calls.
+        /// </summary>
+        [NotNull]
+        public ToolStripWeb.ToolStripItem GetWebToolStripItem()
+        {
+            if (webToolStripItem == null)
+            {
+                webToolStripItem = new ToolStripWeb.ToolStripButton { Text = Caption, Icon = IconName, TooltipText = ToolTip, Tag = this };
+            }
+            return webToolStripItem;
+        }
+
         /// <summary>
         /// The item's icon (IconName from the image resources); null without a name.
         /// </summary>

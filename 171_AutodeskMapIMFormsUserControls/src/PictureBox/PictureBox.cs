@@ -10,19 +10,19 @@ namespace Autodesk.Map.IM.Forms.UserControls.PictureBox
     /// This class represents a clickable Picturebox control.
     /// The main touch of this control, it is possible to set an other picture when the button is selected
     /// </summary>
-    internal class PictureBox: Ui.Base.Control
+    internal class PictureBox : Control
     {
         public event System.EventHandler Click;
         private bool enabled = true;
 
-        private IPictureBox iPicBox;
+        private PictureBoxWeb iPicBox;
 
         public PictureBox()
         {
             // The web control is created with this as owner, so it can read Enabled and Visible
             // and raise Click.
             iPicBox = new PictureBoxWeb(this);
-            this.Gui = (IControl)iPicBox;
+            this.Gui = iPicBox;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.PictureBox
     /// this class is the web class for a PictureBox
     /// the interface IPicturebox defines the Methods and variables which the webfactory need
     /// </summary>
-    internal class PictureBoxWeb : Autodesk.Map.IM.Forms.Ui.Web.Control, IPictureBox
+    internal class PictureBoxWeb : Autodesk.Map.IM.Forms.Ui.Web.Control
     {
 
         /// <summary>
@@ -264,8 +264,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.PictureBox
             }
             // Position is relative to the page offset, so the same control renders correctly
             // inside offset containers.
-            int x = this.Left + page.OffsetX;
-            int y = this.Top + page.OffsetY;
+            int x = owner.Left + page.OffsetX;
+            int y = owner.Top + page.OffsetY;
 
             page.Write(" style= 'cursor:hand; position:absolute; border:thin; Left:" + x.ToString()
                 + "px; Top:" + y.ToString() + "px;");
@@ -273,7 +273,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.PictureBox
             // dimensions.
             if (strench)
             {
-                page.Write(" Width:" + this.Width.ToString() + "px; height:" + this.Height.ToString() + "px;");
+                page.Write(" Width:" + owner.Width.ToString() + "px; height:" + owner.Height.ToString() + "px;");
             }
 
             // Hidden controls are still written to the page so the layout and event Guid stay in

@@ -10,7 +10,6 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
-using Autodesk.Takeoff.Common.Events.TakeoffObjects;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
@@ -18,12 +17,8 @@ using Autodesk.Takeoff.Core.CCP;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Commands.Undoable.CCPCmd;
-using Autodesk.Takeoff.Core.Controllers;
-using Autodesk.Takeoff.Core.Documents;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Core.Properties;
-using Autodesk.Takeoff.Core.Rendering;
-using Autodesk.Takeoff.Core.TakeoffObjects;
 using Autodesk.Takeoff.Utilities.Controls;
 
 
@@ -117,10 +112,10 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
                     return;
                 }
 
-                PasteStyle style = PasteStyle.InsertNew;
-                if (docElement != null && docElement.SectionType != SectionType.Section)
+                PasteStyle style = PasteStyle.AsBrother;
+                if (docElement != null && docElement.SectionType == SectionType.Folder)
                 {
-                    style = PasteStyle.PastTo;
+                    style = PasteStyle.AsChild;
                 }
 
                 TakeoffInstance.TakeoffCore.DocumentEventManager.SectionNamesChanged += new EventHandler<SectionNamesChangedEventArgs>(DocumentEventManager_SectionNamesChanged);

@@ -19,6 +19,9 @@ using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
 {
+    // The WPF button: without this, Button names the forms framework's (016) Autodesk.Map.IM.Forms.Button of the enclosing namespace.
+    using Button = System.Windows.Controls.Button;
+
     /// <summary>
     /// Base class for wizard pages: runs control-level and semantic validation, shows errors or
     /// warnings in a shared region, writes a log file from a template and routes the task, log,

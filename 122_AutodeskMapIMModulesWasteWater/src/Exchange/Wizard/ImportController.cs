@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
         [CanBeNull] private ImportController.ImportThreadData importThreadData;
         private WasteWaterImportNavigationPanel navigationPanel;
 
-        private ImportController([NotNull] Forms.Application application, [NotNull] WasteWaterImportDataObject dataObject)
+        private ImportController([NotNull] Autodesk.Map.IM.Forms.Application application, [NotNull] WasteWaterImportDataObject dataObject)
             : base(application, dataObject)
         {
             if (dataObject == null)

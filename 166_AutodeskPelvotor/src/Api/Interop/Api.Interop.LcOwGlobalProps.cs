@@ -139,16 +139,16 @@ namespace Autodesk.Pelvotor.Api.Interop
       return (NativeFunctions.htk() != 0);
     }
 
-    public static Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize GetPresenterMaxImageTextureSize()
+    public static Autodesk.Pelvotor.Api.PresenterMaxImageTextureSize GetPresenterMaxImageTextureSize()
     {
-      return ((Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize)NativeFunctions.htj());
+      return ((Autodesk.Pelvotor.Api.PresenterMaxImageTextureSize)NativeFunctions.htj());
     }
 
     /// <summary>
     /// The managed enum is converted through int, so its numeric values must match the native
     /// EPresenterMITS values one for one.
     /// </summary>
-    public static void SetPresenterMaxImageTextureSize(Autodesk.Pelvotor.Api.Interop.PresenterMaxImageTextureSize mits)
+    public static void SetPresenterMaxImageTextureSize(Autodesk.Pelvotor.Api.PresenterMaxImageTextureSize mits)
     {
       NativeFunctions.hti((global::LcOwGlobalProps.EPresenterMITS)((int)mits));
     }

@@ -1,3 +1,4 @@
+using static global::NativeMethods;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -66,14 +66,14 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The native element is wrapped as eEXTERNAL, so this wrapper never deletes or releases it
       // during cleanup.
-      var result = LcOpElement.InternalCreator((IntPtr)global::LcOpCommentElement_Static_Create(), NativeHandleOwnership.eEXTERNAL, null);
+      var result = LcOpElement.InternalCreator((IntPtr)NativeFunctions.LcOpCommentElement_Static_Create(), NativeHandleOwnership.eEXTERNAL, null);
       return result;
     }
 
     public static unsafe LcOpElementClass GetClass(
       )
     {
-      var result = LcOpElementClass.InternalCreator((IntPtr)global::LcOpCommentElement_GetClassObj(), NativeHandleOwnership.eEXTERNAL, null);
+      var result = LcOpElementClass.InternalCreator((IntPtr)NativeFunctions.LcOpCommentElement_GetClassObj(), NativeHandleOwnership.eEXTERNAL, null);
       return result;
     }
 
@@ -81,7 +81,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // Reads the first pointer-sized field of the class object and marshals it as an ASCII
       // string.
-      var result = NativeHandleImpl.MarshalFromAscii(*( long* )global::LcOpCommentElement_GetClassObj());
+      var result = NativeHandleImpl.MarshalFromAscii(*( long* )NativeFunctions.LcOpCommentElement_GetClassObj());
       return result;
     }
     #endregion

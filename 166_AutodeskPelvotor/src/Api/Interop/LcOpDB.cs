@@ -48,7 +48,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 if( IntPtr.Zero != ( IntPtr )weakRef )
                 {
                   NativeHandleImpl.SetWeakRef( this, 0 );
-                  LcUWeakReferenceReleaseReference( weakRef);
+                  NativeFunctions.LcUWeakReferenceReleaseReference( weakRef);
                 }
               }
               else
@@ -66,13 +66,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               var comPtr = ( global::LcOpDB* )NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::LcOpDB_InternalRelease( comPtr);
+              NativeFunctions.LcOpDB_InternalRelease( comPtr);
             }
             else
             {
               var ownPtr = ( global::LcOpDB* )NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::delete(ownPtr, 1);
+              NativeFunctions.delete(ownPtr, 1);
             }
             break;
 
@@ -156,7 +156,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static int GetNumExchangePackages(
       )
     {
-      var result = global::LcOpDB_Static_GetNumExchangePackages();
+      var result = NativeFunctions.LcOpDB_Static_GetNumExchangePackages();
 
       return result;
     }
@@ -166,7 +166,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       )
     {
       var arg_index = index;
-      var result = global::LcOpDB_Static_GetExchangePackage(arg_index);
+      var result = NativeFunctions.LcOpDB_Static_GetExchangePackage(arg_index);
       GC.KeepAlive(index);
       // Packages are wrapped as eEXTERNAL, so disposing the wrapper leaves the database entry in
       // place; a null native result returns null.
@@ -176,7 +176,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static int GetNumPlugins(
       )
     {
-      var result = global::LcOpDB_Static_GetNumPlugins();
+      var result = NativeFunctions.LcOpDB_Static_GetNumPlugins();
 
       return result;
     }
@@ -186,7 +186,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       )
     {
       var arg_index = index;
-      var result = global::LcOpDB_Static_GetPlugin(arg_index);
+      var result = NativeFunctions.LcOpDB_Static_GetPlugin(arg_index);
       GC.KeepAlive(index);
       // Plugins are likewise external and are not freed by this wrapper.
       return LcOpPlugin.InternalCreator( ( IntPtr )result, NativeHandleOwnership.eEXTERNAL, null);
@@ -195,7 +195,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static LcOpDBEMode GetControlMode(
       )
     {
-      var result = ( LcOpDBEMode )global::LcOpDB_Static_GetControlMode();
+      var result = ( LcOpDBEMode )NativeFunctions.LcOpDB_Static_GetControlMode();
 
       return result;
     }
@@ -203,7 +203,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static void ActivateStateWatcherPlugins(
       )
     {
-      global::LcOpDB_Static_ActivateStateWatcherPlugins();
+      NativeFunctions.LcOpDB_Static_ActivateStateWatcherPlugins();
     }
 
     /// <summary>
@@ -213,19 +213,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static void AppInitialising(
       )
     {
-      global::LcOpDB_Static_AppInitialising();
+      NativeFunctions.LcOpDB_Static_AppInitialising();
     }
 
     public static void AppTerminating(
       )
     {
-      global::LcOpDB_Static_AppTerminating();
+      NativeFunctions.LcOpDB_Static_AppTerminating();
     }
 
     public static void DeactivateStateWatcherPlugins(
       )
     {
-      global::LcOpDB_Static_DeactivateStateWatcherPlugins();
+      NativeFunctions.LcOpDB_Static_DeactivateStateWatcherPlugins();
     }
     #endregion
   }

@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         #region Constructor
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected LcOpElementList(NativeHandleInit init)
-            : base(ref init)
+            : base(init)
         {
         }
 

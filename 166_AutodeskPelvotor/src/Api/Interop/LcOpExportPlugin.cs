@@ -75,7 +75,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       { if( null != state && state.IsDisposed ) { throw new ArgumentException("Argument 'state' has been Disposed", "state"); } }
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
-      var result = global::ExportPluginResource_CanExport(arg_this, ( uint )reason, arg_state);
+      var result = NativeFunctions.ExportPluginResource_CanExport(arg_this, ( uint )reason, arg_state);
       // The arguments are kept alive until after the native call, because their raw pointers are
       // in use while it runs.
       GC.KeepAlive(reason);
@@ -96,7 +96,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       { if( null != state && state.IsDisposed ) { throw new ArgumentException("Argument 'state' has been Disposed", "state"); } }
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
-      var result = global::ExportPluginResource_Dialog(arg_this, ( uint )reason, arg_state);
+      var result = NativeFunctions.ExportPluginResource_Dialog(arg_this, ( uint )reason, arg_state);
       GC.KeepAlive(reason);
       GC.KeepAlive(state);
       GC.KeepAlive(this);
@@ -117,7 +117,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
       arg_cb = null;
-      var result = global::ExportPluginResource_Export(arg_this, ( uint )reason, arg_state, arg_cb, null);
+      var result = NativeFunctions.ExportPluginResource_Export(arg_this, ( uint )reason, arg_state, arg_cb, null);
       GC.KeepAlive(reason);
       GC.KeepAlive(state);
       GC.KeepAlive(this);
@@ -139,7 +139,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
       var arg_cb = ( global::LcOpProgress* )null;
       if( cb != null ) { arg_cb = ( global::LcOpProgress* )NativeHandleImpl.GetHandle(cb); }
-      var result = global::ExportPluginResource_Export(arg_this, ( uint )reason, arg_state, arg_cb, null);
+      var result = NativeFunctions.ExportPluginResource_Export(arg_this, ( uint )reason, arg_state, arg_cb, null);
       GC.KeepAlive(reason);
       GC.KeepAlive(state);
       // The callback must stay reachable for the whole export, since native code may call back
@@ -163,7 +163,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       { if( null != state && state.IsDisposed ) { throw new ArgumentException("Argument 'state' has been Disposed", "state"); } }
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
-      global::ExportPluginResource_BeginContext(arg_this, arg_state);
+      NativeFunctions.ExportPluginResource_BeginContext(arg_this, arg_state);
       GC.KeepAlive(state);
       GC.KeepAlive(this);
     }
@@ -178,7 +178,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       { if( null != state && state.IsDisposed ) { throw new ArgumentException("Argument 'state' has been Disposed", "state"); } }
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
-      var result = ( LcOpExportPluginContextState )global::ExportPluginResource_GetContextState(arg_this, arg_state);
+      var result = ( LcOpExportPluginContextState )NativeFunctions.ExportPluginResource_GetContextState(arg_this, arg_state);
       GC.KeepAlive(state);
       GC.KeepAlive(this);
       return result;
@@ -194,7 +194,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       { if( null != state && state.IsDisposed ) { throw new ArgumentException("Argument 'state' has been Disposed", "state"); } }
       var arg_state = ( global::LcOpState* )null;
       if( state != null ) { arg_state = ( global::LcOpState* )NativeHandleImpl.GetHandle(state); }
-      global::ExportPluginResource_EndContext(arg_this, arg_state);
+      NativeFunctions.ExportPluginResource_EndContext(arg_this, arg_state);
       GC.KeepAlive(state);
       GC.KeepAlive(this);
     }

@@ -1,3 +1,4 @@
+using static global::NativeMethods;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
@@ -45,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
         internal unsafe global::LcOpFileInfoElement* GetNativePtr()
         {
-            void* returnValue = GetHandle();
+            void* returnValue = (void*)GetHandle();
             GC.KeepAlive(this);
             return (global::LcOpFileInfoElement*)returnValue;
         }

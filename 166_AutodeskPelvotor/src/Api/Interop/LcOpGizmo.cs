@@ -4,7 +4,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Wrapper for a manipulation gizmo. It has no cleanup override, so freeing the native gizmo
 	/// follows NativeHandle.
 	/// </summary>
-	public class LcOpGizmo : NativeHandle
+	public partial class LcOpGizmo : NativeHandle
 	{
 		[System.ComponentModel.EditorBrowsable( System.ComponentModel.EditorBrowsableState.Never )]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage( "Microsoft.Design", "CA1045:DoNotPassTypesByReference" )]  // init is passed as reference intentionally
@@ -34,7 +34,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			return (global::LcOpGizmo*)nativeHandle;
 		}
 
-		public unsafe Autodesk.Pelvotor.Api.Interop.Transform3D GetTransform()
+		public unsafe Autodesk.Pelvotor.Api.Transform3D GetTransform()
 		{
 			// Runs before the handle is read. The true flag is passed by both getters here and
 			// false by every setter.
@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			return LcOpTargetHandler.InternalCreator( new System.IntPtr( NativeMethods.__nF_Autodesk_Pelvotor_Api_Interop_LcOpGizmo_getTargetHandler( (global::LcOpGizmo*)nativeHandle ) ), Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this );
 		}
 
-		public unsafe void SetTransform( Autodesk.Pelvotor.Api.Interop.Transform3D transform )
+		public unsafe void SetTransform( Autodesk.Pelvotor.Api.Transform3D transform )
 		{
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks( this, false );
 			void* nativeHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle( this ).ToPointer();
@@ -115,7 +115,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			System.GC.KeepAlive( this );
 		}
 
-		public unsafe void SetOrigin( Autodesk.Pelvotor.Api.Interop.Point3D origin )
+		public unsafe void SetOrigin( Autodesk.Pelvotor.Api.Point3D origin )
 		{
 			Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks( this, false );
 			void* nativeHandle = Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle( this ).ToPointer();

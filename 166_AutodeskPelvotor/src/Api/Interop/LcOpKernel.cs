@@ -52,7 +52,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_Undo((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_Undo((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_Rollback((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_Rollback((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -72,7 +72,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_Redo((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_Redo((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -85,7 +85,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      Marshal.MarshalLcOpKernel_AcquireLockUndoRedo((global::LcOpKernel*)handle.ToPointer());
+      NativeMethods.MarshalLcOpKernel_AcquireLockUndoRedo((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
     }
 
@@ -94,7 +94,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      Marshal.MarshalLcOpKernel_ReleaseLockUndoRedo((global::LcOpKernel*)handle.ToPointer());
+      NativeMethods.MarshalLcOpKernel_ReleaseLockUndoRedo((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
     }
 
@@ -103,7 +103,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(true);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_UndoRedoLocked((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_UndoRedoLocked((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -113,7 +113,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(true);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_IsEmpty((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_IsEmpty((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -123,7 +123,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(true);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_IsRevokeOk((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_IsRevokeOk((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -133,7 +133,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(true);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      bool result = Marshal.MarshalLcOpKernel_IsModified((global::LcOpKernel*)handle.ToPointer());
+      bool result = NativeMethods.MarshalLcOpKernel_IsModified((global::LcOpKernel*)handle.ToPointer());
       GC.KeepAlive(this);
       return result;
     }
@@ -144,7 +144,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
       // Without a progress object a null pointer is passed, so no progress is reported.
-      bool result = Marshal.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(), null);
+      bool result = NativeMethods.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(), null);
       GC.KeepAlive(this);
       return result;
     }
@@ -164,7 +164,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         param0 = (LcOpProgress*)((IntPtr)(progress.GetHandle())).ToPointer();
       }
-      bool result = Marshal.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(),param0);
+      bool result = NativeMethods.MarshalLcOpKernel_CloseFileHandles((global::LcOpKernel*)handle.ToPointer(),param0);
       // Keeps the progress object alive until the native call that uses its handle returns.
       GC.KeepAlive(progress);
       GC.KeepAlive(this);
@@ -180,7 +180,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       this.RuntimeChecks(false);
       IntPtr handle = this.GetHandle();
       GC.KeepAlive(this);
-      ulong result = Marshal.MarshalLcOpKernel_GetNextCommentId((global::LcOpKernel*)handle.ToPointer(),increment);
+      ulong result = NativeMethods.MarshalLcOpKernel_GetNextCommentId((global::LcOpKernel*)handle.ToPointer(),increment);
       GC.KeepAlive(increment);
       GC.KeepAlive(this);
       return result;
@@ -201,11 +201,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         param0 = (global::LcUInt32Vector*)((IntPtr)(index_path.GetHandle())).ToPointer();
       }
-      LcOaPathLink* res = Marshal.MarshalLcOpKernel_ResolveIndexPath((global::LcOpKernel*)handle.ToPointer(),param0);
+      LcOaPathLink* res = NativeMethods.MarshalLcOpKernel_ResolveIndexPath((global::LcOpKernel*)handle.ToPointer(),param0);
       GC.KeepAlive(index_path);
       // The resolved item is created with this kernel as parent, tying its lifetime to the kernel
       // wrapper.
-      return ModelItem.InternalCustomCreator((IntPtr)(Marshal.MarshalLcOaPathLink_P_Get(res)), (NativeHandle)this);
+      return ModelItem.InternalCustomCreator((IntPtr)(NativeMethods.MarshalLcOaPathLink_P_Get(res)), (NativeHandle)this);
     }
   }
 }

@@ -44,20 +44,20 @@ namespace Autodesk.Pelvotor.Api.Interop
       return __result0;
     }
     
-    public unsafe Autodesk.Pelvotor.Api.Interop.SavedItem GetCurrentSavedView() {
+    public unsafe Autodesk.Pelvotor.Api.SavedItem GetCurrentSavedView() {
       // This is the only call in the class that passes true to RuntimeChecks; every other member
       // passes false.
       NativeHandleImpl.RuntimeChecks(this, true);
-      Autodesk.Pelvotor.Api.Interop.SavedItem  __result0;
+      Autodesk.Pelvotor.Api.SavedItem  __result0;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The returned saved item is wrapped with external ownership and this kernel as its parent,
       // so disposing the wrapper does not free the native saved item.
-      __result0 = Autodesk.Pelvotor.Api.Interop.SavedItem.InternalCreator((System.IntPtr)(NativeFunctions.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
+      __result0 = Autodesk.Pelvotor.Api.SavedItem.InternalCreator((System.IntPtr)(NativeFunctions.uqt((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eEXTERNAL, this); }
       return __result0;
     }
     
-    public unsafe void SetCurrentSavedView(Autodesk.Pelvotor.Api.Interop.SavedItem view) {
+    public unsafe void SetCurrentSavedView(Autodesk.Pelvotor.Api.SavedItem view) {
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
@@ -1130,14 +1130,14 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this); }
     }
     
-    public unsafe Autodesk.Pelvotor.Api.Interop.SavedViewpoint CreateViewRuntimeExAttributes() {
+    public unsafe Autodesk.Pelvotor.Api.SavedViewpoint CreateViewRuntimeExAttributes() {
       NativeHandleImpl.RuntimeChecks(this, false);
-      Autodesk.Pelvotor.Api.Interop.SavedViewpoint  __result0;
+      Autodesk.Pelvotor.Api.SavedViewpoint  __result0;
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       // The new viewpoint is wrapped with wrapper ownership, so the returned object owns the
       // native viewpoint and is responsible for releasing it.
-      __result0 = Autodesk.Pelvotor.Api.Interop.SavedViewpoint.InternalCreator((System.IntPtr)(NativeFunctions.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
+      __result0 = Autodesk.Pelvotor.Api.SavedViewpoint.InternalCreator((System.IntPtr)(NativeFunctions.uor((global::LcOpKernelEx*)intPtr)), NativeHandleOwnership.eWRAPPER, this); }
       return __result0;
     }
     
@@ -1145,7 +1145,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Native code writes the hidden items stored in the view into the selection, so the selection
     /// acts as output.
     /// </summary>
-    public unsafe void GetViewSavedAttibuteHidden(Autodesk.Pelvotor.Api.Interop.SavedViewpoint view, Autodesk.Pelvotor.Api.ModelItemCollection selection) {
+    public unsafe void GetViewSavedAttibuteHidden(Autodesk.Pelvotor.Api.SavedViewpoint view, Autodesk.Pelvotor.Api.ModelItemCollection selection) {
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
@@ -1175,7 +1175,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Fills the override vector with the material overrides saved in the view.
     /// </summary>
-    public unsafe void GetViewSavedAttibuteMaterial(Autodesk.Pelvotor.Api.Interop.SavedViewpoint view, LcOpMaterialOverrideVec results) {
+    public unsafe void GetViewSavedAttibuteMaterial(Autodesk.Pelvotor.Api.SavedViewpoint view, LcOpMaterialOverrideVec results) {
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
@@ -1203,7 +1203,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this); }
     }
     
-    public unsafe void SetViewSavedAttributeStatus(Autodesk.Pelvotor.Api.Interop.SavedViewpoint p_view, [MarshalAs(UnmanagedType.U1)]bool save_hide, [MarshalAs(UnmanagedType.U1)]bool save_material, SaveAttributeSource source) {
+    public unsafe void SetViewSavedAttributeStatus(Autodesk.Pelvotor.Api.SavedViewpoint p_view, [MarshalAs(UnmanagedType.U1)]bool save_hide, [MarshalAs(UnmanagedType.U1)]bool save_material, SaveAttributeSource source) {
       NativeHandleImpl.RuntimeChecks(this, false);
       {void *intPtr = (void*)(System.IntPtr) NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);

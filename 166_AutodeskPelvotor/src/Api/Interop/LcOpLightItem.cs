@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// The basic parameters for a light are Position, Target, Intensity, Color, 
   /// and Faloff Type.
   /// </summary>
-  public class LcOpLightItem : SavedItem
+  public partial class LcOpLightItem : SavedItem
   {
     /// <summary>
     /// This is the constructor used by InternalFactory().
@@ -107,7 +107,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("color", "Argument 'color' is null");
       if (null!=(object)color && color.IsDisposed)
         throw new System.ArgumentException("Argument 'color' has been Disposed", "color");
-      Autodesk.Pelvotor.Api.Interop.LcLColor3f* _color=(Autodesk.Pelvotor.Api.Interop.LcLColor3f*)color.GetHandle().ToPointer();
+      global::LcLColor3f* _color=(global::LcLColor3f*)color.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItem_SetFilterColor( thisPtr, _color );
       System.GC.KeepAlive(color);
@@ -309,7 +309,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpLightItem* thisPtr=(global::LcOpLightItem*)this.GetHandle().ToPointer();
       System.GC.KeepAlive(this);
 
-      LcOpLightItemLightDecayType __retval= UnsafeNativeMethods.LcOpLightItem_GetDecayType( thisPtr );
+      LcOpLightItemLightDecayType __retval= (LcOpLightItemLightDecayType)UnsafeNativeMethods.LcOpLightItem_GetDecayType( thisPtr );
       System.GC.KeepAlive(this);
       
       return __retval;
@@ -375,7 +375,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpLightItem* thisPtr=(global::LcOpLightItem*)this.GetHandle().ToPointer();
       System.GC.KeepAlive(this);
 
-      LcOpLightItemLightColorUnits __retval= UnsafeNativeMethods.LcOpLightItem_GetColorUnits( thisPtr );
+      LcOpLightItemLightColorUnits __retval= (LcOpLightItemLightColorUnits)UnsafeNativeMethods.LcOpLightItem_GetColorUnits( thisPtr );
       System.GC.KeepAlive(this);
       
       return __retval;
@@ -408,7 +408,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpLightItem* thisPtr=(global::LcOpLightItem*)this.GetHandle().ToPointer();
       System.GC.KeepAlive(this);
 
-      LcOpLightItemLightIntensityUnits __retval= UnsafeNativeMethods.LcOpLightItem_GetIntensityUnits( thisPtr );
+      LcOpLightItemLightIntensityUnits __retval= (LcOpLightItemLightIntensityUnits)UnsafeNativeMethods.LcOpLightItem_GetIntensityUnits( thisPtr );
       System.GC.KeepAlive(this);
       
       return __retval;
@@ -429,7 +429,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("offset", "Argument 'offset' is null");
       if (null!=(object)offset && offset.IsDisposed)
         throw new System.ArgumentException("Argument 'offset' has been Disposed", "offset");
-      Autodesk.Pelvotor.Api.Interop.LcLPos3f* _offset=(Autodesk.Pelvotor.Api.Interop.LcLPos3f*)offset.GetHandle().ToPointer();
+      global::LcLPos3f* _offset=(global::LcLPos3f*)offset.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItem_SetWebOffsets( thisPtr, _offset );
       System.GC.KeepAlive(offset);
@@ -529,7 +529,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpLightItem* thisPtr=(global::LcOpLightItem*)this.GetHandle().ToPointer();
       System.GC.KeepAlive(this);
 
-      LcOpLightItemLightTempPresets __retval= UnsafeNativeMethods.LcOpLightItem_GetTempPresets( thisPtr );
+      LcOpLightItemLightTempPresets __retval= (LcOpLightItemLightTempPresets)UnsafeNativeMethods.LcOpLightItem_GetTempPresets( thisPtr );
       System.GC.KeepAlive(this);
       
       return __retval;
@@ -583,7 +583,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("color", "Argument 'color' is null");
       if (null!=(object)color && color.IsDisposed)
         throw new System.ArgumentException("Argument 'color' has been Disposed", "color");
-      Autodesk.Pelvotor.Api.Interop.LcLColor3f* _color=(Autodesk.Pelvotor.Api.Interop.LcLColor3f*)color.GetHandle().ToPointer();
+      global::LcLColor3f* _color=(global::LcLColor3f*)color.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItem_SetLightRGBColor( thisPtr, _color );
       System.GC.KeepAlive(color);
@@ -617,7 +617,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       global::LcOpLightItem* thisPtr=(global::LcOpLightItem*)this.GetHandle().ToPointer();
       System.GC.KeepAlive(this);
 
-      LcOpLightItemLightDistribution __retval= UnsafeNativeMethods.LcOpLightItem_GetDistribution( thisPtr );
+      LcOpLightItemLightDistribution __retval= (LcOpLightItemLightDistribution)UnsafeNativeMethods.LcOpLightItem_GetDistribution( thisPtr );
       System.GC.KeepAlive(this);
       
       return __retval;
@@ -712,7 +712,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("pos", "Argument 'pos' is null");
       if (null!=(object)pos && pos.IsDisposed)
         throw new System.ArgumentException("Argument 'pos' has been Disposed", "pos");
-      Autodesk.Pelvotor.Api.Interop.LcLPos3f* _pos=(Autodesk.Pelvotor.Api.Interop.LcLPos3f*)pos.GetHandle().ToPointer();
+      global::LcLPos3f* _pos=(global::LcLPos3f*)pos.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItem_SetPosition( thisPtr, _pos );
       System.GC.KeepAlive(pos);
@@ -734,7 +734,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("target", "Argument 'target' is null");
       if (null!=(object)target && target.IsDisposed)
         throw new System.ArgumentException("Argument 'target' has been Disposed", "target");
-      Autodesk.Pelvotor.Api.Interop.LcLPos3f* _target=(Autodesk.Pelvotor.Api.Interop.LcLPos3f*)target.GetHandle().ToPointer();
+      global::LcLPos3f* _target=(global::LcLPos3f*)target.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItem_SetTarget( thisPtr, _target );
       System.GC.KeepAlive(target);

@@ -71,7 +71,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         throw new System.ArgumentNullException("direction", "Argument 'direction' is null");
       if (null!=(object)direction && direction.IsDisposed)
         throw new System.ArgumentException("Argument 'direction' has been Disposed", "direction");
-      Autodesk.Pelvotor.Api.Interop.LcLVec3f* _direction=(Autodesk.Pelvotor.Api.Interop.LcLVec3f*)direction.GetHandle().ToPointer();
+      global::LcLVec3f* _direction=(global::LcLVec3f*)direction.GetHandle().ToPointer();
 
       UnsafeNativeMethods.LcOpLightItemDistant_SetDirection( thisPtr, _direction );
       System.GC.KeepAlive(direction);

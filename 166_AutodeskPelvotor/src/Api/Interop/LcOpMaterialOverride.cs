@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Wraps a native material override, ref-counted or weak, exposing its item and colour state.
     /// </summary>
-    public class LcOpMaterialOverride: NativeHandle
+    public partial class LcOpMaterialOverride: NativeHandle
     {
         #region Internal functions
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -2,7 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop;
 
-public class LcOpMaterialOverrideVec : NativeHandle
+public partial class LcOpMaterialOverrideVec : NativeHandle
 {
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     protected unsafe override void InternalCleanup([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool queue)

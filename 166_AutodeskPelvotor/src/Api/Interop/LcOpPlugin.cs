@@ -6,7 +6,7 @@ using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpPlugin : global::Autodesk.Pelvotor.Api.NativeHandle
+  public partial class LcOpPlugin : global::Autodesk.Pelvotor.Api.NativeHandle
   {
     /// <summary>
     /// Constructed only through the factory. It has no cleanup override of its own.

@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                   // The stored weak reference is cleared before it is released, so a later cleanup
                   // cannot release it again.
                   NativeHandleImpl.SetWeakRef( this, 0 );
-                  LcUWeakReferenceReleaseReference( weakRef);
+                  NativeFunctions.LcUWeakReferenceReleaseReference( weakRef);
                 }
               }
               else
@@ -63,13 +63,13 @@ namespace Autodesk.Pelvotor.Api.Interop
             {
               var comPtr = ( global::LcOpRegistry* )NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::LcOpRegistry_InternalRelease( comPtr);
+              NativeFunctions.LcOpRegistry_InternalRelease( comPtr);
             }
             else
             {
               var ownPtr = ( global::LcOpRegistry* )NativeHandleImpl.GetHandle(this);
               GC.KeepAlive(this);
-              global::delete(ownPtr, 1);
+              NativeFunctions.delete(ownPtr, 1);
             }
             break;
 
@@ -152,19 +152,19 @@ namespace Autodesk.Pelvotor.Api.Interop
     public static void LoadGlobalOptions(
       )
     {
-      global::LcOpRegistry_Static_LoadGlobalOptions();
+      NativeFunctions.LcOpRegistry_Static_LoadGlobalOptions();
     }
 
     public static void SaveGlobalOptions(
       )
     {
-      global::LcOpRegistry_Static_SaveGlobalOptions();
+      NativeFunctions.LcOpRegistry_Static_SaveGlobalOptions();
     }
 
     public static void InitApplyGlobalOptions(
       )
     {
-      global::LcOpRegistry_Static_InitApplyGlobalOptions();
+      NativeFunctions.LcOpRegistry_Static_InitApplyGlobalOptions();
     }
     #endregion
   }

@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// rejected before any native call.
 		/// </summary>
 		public unsafe void SetAnimation(
-			Autodesk.Pelvotor.Api.Interop.SavedViewpointAnimation anim,
+			Autodesk.Pelvotor.Api.SavedViewpointAnimation anim,
 			Autodesk.Pelvotor.Api.Interop.LcOpState state)
 		{
 			// The false flag marks this as a modifying call, unlike the getters, which pass true.

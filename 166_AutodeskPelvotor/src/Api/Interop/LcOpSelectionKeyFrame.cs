@@ -1,3 +1,4 @@
+using static global::NativeMethods;
 namespace Autodesk.Pelvotor.Api.Interop
 {
 	unsafe public partial class LcOpSelectionKeyFrame : global::Autodesk.Pelvotor.Api.Interop.LcOpKeyFrame
@@ -39,7 +40,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// passed to native code as a null pointer. RuntimeChecks gets true here, unlike the
 		/// setters, which pass false.
 		/// </summary>
-		public unsafe void GetTransform(global::Autodesk.Pelvotor.Api.Interop.Transform3D transform)
+		public unsafe void GetTransform(global::Autodesk.Pelvotor.Api.Transform3D transform)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, true);
 			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
@@ -69,7 +70,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// Sets rotation about the given center. Both arguments are required and must not be
 		/// disposed. Null throws ArgumentNullException, and disposed throws ArgumentException.
 		/// </summary>
-		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Interop.Rotation3D rotation, global::Autodesk.Pelvotor.Api.Interop.Vector3D center)
+		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Rotation3D rotation, global::Autodesk.Pelvotor.Api.Vector3D center)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
 			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
@@ -107,7 +108,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// <summary>
 		/// Overload without a center. Only the rotation is passed to native code.
 		/// </summary>
-		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Interop.Rotation3D rotation)
+		public unsafe void SetRotation(global::Autodesk.Pelvotor.Api.Rotation3D rotation)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
 			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
@@ -134,7 +135,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// Sets scale along the given orientation. Both arguments are required and must not be
 		/// disposed.
 		/// </summary>
-		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Interop.Vector3D scale, global::Autodesk.Pelvotor.Api.Interop.Rotation3D scale_orientation)
+		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Vector3D scale, global::Autodesk.Pelvotor.Api.Rotation3D scale_orientation)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
 			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));
@@ -172,7 +173,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 		/// <summary>
 		/// Overload without an orientation. Only the scale vector is passed to native code.
 		/// </summary>
-		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Interop.Vector3D scale)
+		public unsafe void SetScale(global::Autodesk.Pelvotor.Api.Vector3D scale)
 		{
 			global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks((global::Autodesk.Pelvotor.Api.NativeHandle) this, false);
 			global::System.IntPtr wrapped__ = (global::System.IntPtr) (global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle((global::Autodesk.Pelvotor.Api.NativeHandle) this));

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Base wrapper for native target handlers. It has no cleanup override, so freeing follows
     /// NativeHandle.
     /// </summary>
-    public class LcOpTargetHandler : NativeHandle
+    public partial class LcOpTargetHandler : NativeHandle
     {
 	    [EditorBrowsable(EditorBrowsableState.Never), SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
 	    protected LcOpTargetHandler(ref NativeHandleInit init)

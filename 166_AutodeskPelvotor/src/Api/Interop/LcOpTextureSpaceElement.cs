@@ -5,12 +5,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   using System.Diagnostics.CodeAnalysis;
   using System.Drawing;
   using System.Windows;
-  using Autodesk.Internal;
-  using Autodesk.Pelvotor.Api.Application.Ribbon;
-  using Autodesk.Pelvotor.Api.ComApi;
-  using Autodesk.Pelvotor.Api.Controls;
   using Autodesk.Pelvotor.Api.DocumentParts;
-  using Autodesk.Pelvotor.Api.Exchange.Elements;
   using Autodesk.Pelvotor.Api.Interop.ComApi;
   using Autodesk.Pelvotor.Api.Plugins;
   using Autodesk.Pelvotor.Internal.ApiImplementation;

@@ -5,7 +5,6 @@ namespace Autodesk.Pelvotor.Api.Interop
   using System.Diagnostics.CodeAnalysis;
   using System.Runtime.InteropServices;
   using Autodesk.Pelvotor.Internal.ApiImplementation;
-  using Autodesk.Pelvotor.Api.Internal;
 
   public class LcOwWebServices : NativeHandle
   {
@@ -54,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 
             if (null != weakRef)
             {
-              NativeHandleImpl.SetWeakRef(this, Int64.Zero);
+              NativeHandleImpl.SetWeakRef(this, 0L);
               weakRef->release();
             }
           }

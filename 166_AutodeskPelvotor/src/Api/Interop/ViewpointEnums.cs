@@ -30,4 +30,35 @@ namespace Autodesk.Pelvotor.Api.Interop
     eSTATUS_ITEM_HAS_PARENT,
     eSTATUS_MOVE_PARENT_TO_CHILD,
   }
+
+  /// <summary>
+  /// The parts of a saved item, one bit each (LcOpLightItem.GetSavedItemPart gives the part of a light's part); no built file names a member.
+  /// </summary>
+  [System.Flags]
+  public enum SavedItemParts
+  {
+  }
+
+  /// <summary>
+  /// Where a saved view's hide and material attributes come from (LcOpKernelEx.SetViewSavedAttributeStatus); no file names a member.
+  /// </summary>
+  public enum SaveAttributeSource
+  {
+  }
+
+  /// <summary>
+  /// What an export plug-in's Export answers (LcOpExportPlugin casts the native value); the members the files name.
+  /// </summary>
+  public enum LcOpPluginExportStatus
+  {
+    eEXPORT_OK,
+    eEXPORT_FAIL,
+    eEXPORT_CANCELED,
+    eEXPORT_NA,
+    eEXPORT_UNIMPLEMENTED,
+    eEXPORT_CANT_OPEN,
+    eEXPORT_NO_ROOM,
+    eEXPORT_OUTPUT_TOO_LARGE,
+    eEXPORT_RESAVE_DISALLOWED,
+  }
 }

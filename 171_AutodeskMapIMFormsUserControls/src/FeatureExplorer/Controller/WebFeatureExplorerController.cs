@@ -403,7 +403,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller
         {
             Map.MapFeatureClassFIDs map = new Map.MapFeatureClassFIDs();
             map.Add(features);
-            Document.Map.HighlightFeatures(map, Map.MapLogic.HighlightModes.Features, false);
+            Document.Map.HighlightFeatures(map, Map.MapLogic.HighlightModes.Highlight, false);
         }
 
         public void Unhighlight()

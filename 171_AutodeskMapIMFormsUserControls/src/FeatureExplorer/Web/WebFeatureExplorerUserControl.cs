@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 	/// <summary>
 	/// User control that communicates with the FeatureExplorerController
 	/// </summary>
-	public class WebFeatureExplorerUserControl : UserControl
+	public class WebFeatureExplorerUserControl : ContainerControl
     {
 		#region private member
 
@@ -742,7 +742,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 			this.Controls.Add(this.toolBarFeatureExplorer);
 			this.Controls.Add(this.panelZoomOnClick);
 			resources.ApplyResources(this, "$this");
-            this.Load += new System.EventHandler(this.WebFeatureExplorerUserControl_Load);
+            // Load: the web controls of this version raise no load event; setting Controller builds the tree (InitUIFromController), and the control stays disabled until then.
 
 		}
 		#endregion

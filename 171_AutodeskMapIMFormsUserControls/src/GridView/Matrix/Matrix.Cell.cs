@@ -173,10 +173,10 @@ namespace Autodesk.Map.IM.Forms.UserControls.GridView.Matrix
             // Only exceptions whose resolution includes Suppress become DataError events. All
             // others are rethrown unchanged.
             var resolveResult = ex.CanHandleException();
-            if (resolveResult.Response.Test(Response.Suppress))
+            if (resolveResult.Response.Test(Response.ShowMessageBox))
             {
                 var exceptionArg = new Matrix.DataErrorEventArgs(Matrix.DataErrorEnum.Exception,
-                  resolveResult.GetMessageFor(Response.Suppress));
+                  resolveResult.GetMessageFor(Response.ShowMessageBox));
                 OwningMatrix.RaiseDataError(exceptionArg);
             }
             else

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.WpfControls;
-using Autodesk.Map.IM.Forms.WpfControls.UserControls;
 using Autodesk.Map.IM.Forms.WpfControls.Converters;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater.API;
@@ -1117,7 +1116,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
     /// Displays the exception dialog.
     /// </summary>
     /// <param name="ex">Exception that has to be displayed</param>
-    private void HandleException( Exception ex )
+    private void HandleException( System.Exception ex )
     {     
       string hlpTitle = Title;
     

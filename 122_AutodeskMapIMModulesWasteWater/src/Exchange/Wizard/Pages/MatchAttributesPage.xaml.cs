@@ -9,7 +9,6 @@ using JetBrains.Annotations;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.ValueTypes;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.ExceptionDialog;
