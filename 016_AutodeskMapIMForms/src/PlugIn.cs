@@ -76,6 +76,17 @@ namespace Autodesk.Map.IM.Forms
             get { return mDefinition.Priority; }
         }
 
+        /// <summary>The Company and DocumentKey attributes of the tbp entry, or null where it has none.</summary>
+        public string Company
+        {
+            get { return mDefinition.GetAttribute("Company"); }
+        }
+
+        public string DocumentKey
+        {
+            get { return mDefinition.GetAttribute("DocumentKey"); }
+        }
+
         /// <summary>
         /// The started instance of the plug-in class, or null while it is not started.
         /// </summary>

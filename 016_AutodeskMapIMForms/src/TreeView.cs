@@ -87,8 +87,9 @@ namespace Autodesk.Map.IM.Forms
                 if (mSelectedNode != null)
                 {
                     mSelectedNode.IsSelected = true;
+                    // raised for a node only: its handlers read the selected node
+                    RaiseEv(SelectedNodeSet, this, EventArgs.Empty);
                 }
-                RaiseEv(SelectedNodeSet, this, EventArgs.Empty);
             }
         }
 

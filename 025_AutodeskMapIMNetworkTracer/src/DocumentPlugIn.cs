@@ -177,7 +177,7 @@ namespace Autodesk.Map.IM.NetworkTracer
 #if WEB_CONTROLS
         TracingFormWeb webForm = networkTracingForm as TracingFormWeb;
 #else
-        // the web form is out with 171's web controls (the web control set is held by no part)
+        // 171's tracing web halves (TracingFormWeb, DefaultTracingControllerWeb) wait for Tracing.WebControls, Autodesk.MisaLor.UI and Data.QueryFilters, which no part holds
         object webForm = null;
 #endif
         if (webForm == null)

@@ -34,8 +34,7 @@ namespace Autodesk.Map.IM.Administrator
         #region IndustryModel members
 
         /// <summary>
-        /// These constants are not read anywhere in this class; the tolerances the dialog shows
-        /// come from the topology passed in.
+        /// The defaults of a new topology; an existing topology's dialog shows its own values.
         /// </summary>
         private const double _arcLinearize = 0.08;
         private const double _areaModificationTolerance = 1;
@@ -45,6 +44,15 @@ namespace Autodesk.Map.IM.Administrator
         private readonly List<FeatureClass> availableLineStringFeatureClasses = new List<FeatureClass>();
         private DynamicValidationBaseNotifyWrapper<AreaTopologyValidator> _areaTopologyValidatorWrapper;
 
+        /// <summary>
+        /// Opens the dialog for a new topology, with the default arc linearization and area
+        /// modification tolerance.
+        /// </summary>
+        public AreaTopologyForm(TBConnection conn)
+            : this(conn, new AreaTopology(conn) { ArcLinearize = _arcLinearize, AreaModificationTolerance = _areaModificationTolerance }, true)
+        {
+        }
+
         public AreaTopologyForm(TBConnection conn,
                                 AreaTopology topology)
             : this(conn, topology, false)
@@ -53,8 +61,8 @@ namespace Autodesk.Map.IM.Administrator
 
         /// <summary>
         /// isNew decides whether the name, classes, arc linearize and filters can be edited, and
-        /// whether the name must be unique. The public constructor always passes false, so it opens
-        /// an existing topology.
+        /// whether the name must be unique. The constructor with a topology passes false and opens
+        /// an existing topology; the one without passes true.
         /// </summary>
         private AreaTopologyForm(TBConnection conn, AreaTopology topology, bool isNew)
         {

@@ -19,6 +19,9 @@ using Autodesk.Map.IM.Util.Help;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
+using Button = System.Windows.Forms.Button;
+using TextBox = System.Windows.Forms.TextBox;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Administrator {
     /// <summary>
@@ -84,7 +87,7 @@ namespace Autodesk.Map.IM.Administrator {
                 if (browsableAttribute != null && !browsableAttribute.Browsable) continue;
                 var item = new cbxItemDataType(dataType.ToString(), dataType);
                 cbxAttributeType.Items.Add(item);
-                if (item.DataType == DataType.Decimal)
+                if (item.DataType == DataType.Number)
                     defaultItem = item;
             }
             // Setting the selection raises SelectedIndexChanged, so the length, scale, unit and
@@ -217,7 +220,7 @@ namespace Autodesk.Map.IM.Administrator {
             // UnitSettingsControl
             // 
             resources.ApplyResources(UnitSettingsControl, "UnitSettingsControl");
-            UnitSettingsControl.AttributeUnitType = MeasuringUnitType.None;
+            UnitSettingsControl.AttributeUnitType = MeasuringUnitType.Unknown;
             UnitSettingsControl.EnableUnitComboBox = true;
             UnitSettingsControl.EnableUnitTypeComboBox = true;
             UnitSettingsControl.IsSystemAttribute = false;
@@ -360,13 +363,13 @@ namespace Autodesk.Map.IM.Administrator {
                     case DataType.Boolean:
                     case DataType.SmallInt:
                     case DataType.Int:
-                    case DataType.BigInt:
+                    case DataType.Integer64:
                     case DataType.Blob:
                         lblLengthAndPrecision.Visible = tbxLengthOrPrecision.Visible = tbxScale.Visible = relationsGridControl.Enabled = false;
                         relationsGridControl.SelectNoneRelation = true;
                         UnitSettingsControl.Enable();
                         break;
-                    case DataType.Fractional:
+                    case DataType.Double:
                         // Fractional takes only a precision, default 6. Scale is hidden and
                         // therefore reads 0.
                         lblLengthAndPrecision.Visible = tbxLengthOrPrecision.Visible = relationsGridControl.Enabled = true;
@@ -391,14 +394,14 @@ namespace Autodesk.Map.IM.Administrator {
                         lblLengthAndPrecision.Text = Properties.Resources.Length;
                         UnitSettingsControl.Enable();
                         break;
-                    case DataType.Extent:
+                    case DataType.Varchar2:
                         lblLengthAndPrecision.Visible = tbxLengthOrPrecision.Visible = true;
                         relationsGridControl.Enabled = tbxScale.Visible = false;
                         relationsGridControl.SelectNoneRelation = true;
                         lblLengthAndPrecision.Text = Properties.Resources.Length;
                         UnitSettingsControl.Enable();
                         break;
-                    case DataType.Decimal:
+                    case DataType.Number:
                         // Decimal is the only type that shows both precision and scale.
                         lblLengthAndPrecision.Visible = tbxLengthOrPrecision.Visible = relationsGridControl.Enabled = tbxScale.Visible = true;
                         lblLengthAndPrecision.Text = Properties.Resources.PrecisionAndScale;
@@ -423,7 +426,7 @@ namespace Autodesk.Map.IM.Administrator {
                 if (!_attributeValidator.NotifyInvalidProperties()) {
                     TaskDialog.Show(this, string.Format(Properties.Resources.ErrorCouldNotAddAttribute0toFeatureClass1,
                             _attributeValidator.NameProperty, _featureClass.Caption),
-                        ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconError, _attributeValidator.Error, false);
+                        ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error, _attributeValidator.Error, false);
                 }
                 DialogResult = System.Windows.Forms.DialogResult.None;
                 return;
@@ -452,7 +455,7 @@ namespace Autodesk.Map.IM.Administrator {
             if(LengthOrPrecision == 0) {
                 if(AttributeType == DataType.String ||
                     AttributeType == DataType.Geometry ||
-                    AttributeType == DataType.Extent) {
+                    AttributeType == DataType.Varchar2) {
                     var error = Properties.Resources.DataTypeLengthGreaterThenZero;
                     MessageBox.Show(this, error, Properties.Resources.AddAttributes,
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -478,7 +481,7 @@ namespace Autodesk.Map.IM.Administrator {
             // A decimal default is parsed with the current culture and NumberStyles.Number, so in
             // an en-US culture "1,234.5" becomes 1234.5. Defaults for every other type are passed
             // on as the trimmed string.
-            if(AttributeType == DataType.Decimal && defaultValue != null) {
+            if(AttributeType == DataType.Number && defaultValue != null) {
                 decimal result;
                 if(!decimal.TryParse(defaultValue as string, NumberStyles.Number,
                     CultureInfo.CurrentCulture, out result)) {

@@ -16,6 +16,7 @@ using Autodesk.Map.IM.Administrator.Properties;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Util.Help;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Administrator
 {

@@ -41,9 +41,12 @@ using TabControl = System.Windows.Forms.TabControl;
 using TabPage = System.Windows.Forms.TabPage;
 using TextBox = System.Windows.Forms.TextBox;
 using Attribute=Autodesk.Map.IM.Data.Attribute;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Administrator
 {
+  using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
+  using Utility = Autodesk.Map.IM.Data.Utility;
 	internal class FeatureClassForm : System.Windows.Forms.Form
 	{
       private TBConnection tbConnection;
@@ -442,10 +445,10 @@ namespace Autodesk.Map.IM.Administrator
                         attr.Value = DateTime.Now;
                         break;
 
-                    case DataType.Characters:
+                    case DataType.Char:
                     case DataType.Text:
-                    case DataType.VariableAsciiCharacters:
-                    case DataType.VariableText:
+                    case DataType.Varchar2:
+                    case DataType.NVarchar2:
                     case DataType.Blob:
                         string classValue = GetStringForDummyValue(featureClass.Caption);
                         string attrValue = GetStringForDummyValue(attr.Caption);
@@ -460,7 +463,7 @@ namespace Autodesk.Map.IM.Administrator
                         attr.Value = attributeValue;
                         break;
 
-                    case DataType.LongInt:
+                    case DataType.Number:
                         bool flag = false;
                         // A long attribute that points to a domain gets the first domain entry's
                         // ID, or null when the domain has no entries. Any other long attribute
@@ -906,10 +909,10 @@ namespace Autodesk.Map.IM.Administrator
 			if(this.FeatureClassType != FeatureClassType.Attribute)
             {
                 Database db = new Database(tbConnection, Guid.Empty.ToString());
-                db.Write("TOPOBASE", "LAST_DIMENSION", Dependency.NonCad, gsControl.Dimensions.ToString());
-                db.Write("TOPOBASE", "LAST_TOLERANCE", Dependency.NonCad, gsControl.Tolerance);
+                db.Write("TOPOBASE", "LAST_DIMENSION", Dependency.AllUsers, gsControl.Dimensions.ToString());
+                db.Write("TOPOBASE", "LAST_TOLERANCE", Dependency.AllUsers, gsControl.Tolerance);
                 // SRID is stored as 0 when no coordinate system is chosen.
-                db.Write("TOPOBASE", "LAST_SRID", Dependency.NonCad, gsControl.CoordinateSystem == null ? 0.ToString() : gsControl.CoordinateSystem.Id.ToString());
+                db.Write("TOPOBASE", "LAST_SRID", Dependency.AllUsers, gsControl.CoordinateSystem == null ? 0.ToString() : gsControl.CoordinateSystem.Id.ToString());
 			}
     }
 
@@ -1357,7 +1360,7 @@ namespace Autodesk.Map.IM.Administrator
                     var attrs = new List<Attribute>();
                     foreach (var attr in featureClass.Attributes)
                     {
-                        if (attr.Type != DataType.Word)
+                        if (attr.Type != DataType.Geometry)
                         {
                             attrs.Add(attr);
                         }
@@ -1441,7 +1444,7 @@ namespace Autodesk.Map.IM.Administrator
                     var units = new List<UnitTypeDefinition>();
                     foreach (UnitTypeDefinition unit in UnitTypeDefinitions.UnitTypeDefs())
                     {
-                        if (unit.UnitType != MeasuringUnitType.None)
+                        if (unit.UnitType != MeasuringUnitType.Unknown)
                         {
                             units.Add(unit);
                         }
@@ -1926,7 +1929,7 @@ namespace Autodesk.Map.IM.Administrator
             attr.Precision = template.Precision;
             attr.Scale = template.Scale;
             //unit-workaround (strange behavior needs further investigation)
-            if (attr.Unit.Unit != MeasuringUnit.None)
+            if (attr.Unit.Unit != MeasuringUnit.Unknown)
             {
                 attr.UnitID = (long)template.Unit.Unit;
             }

@@ -588,7 +588,7 @@ namespace Autodesk.Map.IM.Administrator
                     }
                 }
             }
-            catch (BusinessObjectStateException ex)
+            catch (InvalidOperationException ex)
             {
                 MessageBox.Show(ex.Message, ProductInfo.CurrentProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }

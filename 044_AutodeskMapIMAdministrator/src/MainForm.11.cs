@@ -43,7 +43,7 @@ namespace Autodesk.Map.IM.Administrator
       // Only line feature classes that are not views may be chosen as the linear feature of a
       // definition. Each is listed under its parent feature class, or under its topic when it has
       // none, and the list is sorted by display text.
-      var allowedLinearFeatures = FeatureClassCollection.Cast<FeatureClass>().Where(fc => fc.Type == FeatureClassType.LineString && !Autodesk.Map.IM.LRS.DataModel.Extensions.IsView(fc))
+      var allowedLinearFeatures = Connection.FeatureClasses.Cast<FeatureClass>().Where(fc => fc.Type == FeatureClassType.LineString && !Autodesk.Map.IM.LRS.DataModel.Extensions.IsView(fc))
                                                         .Select(fc => new Autodesk.Map.IM.LRS.DataModel.Forms.FeatureClass(fc.ParentFeatureClass ?? (object)fc.ParentTopic, fc, x => false)).OrderBy(fc => fc.DisplayText).ToList();
       try
       {
@@ -418,6 +418,33 @@ namespace Autodesk.Map.IM.Administrator
       miDeleteTopology.Enabled = true;
       miDropTology.Enabled = true;
       miPropertiesTopology.Enabled = true;
+      StateReady();
+    }
+
+    /// <summary>
+    /// A change of the asset configuration changes the LRS branch of the tree: the tree is rebuilt
+    /// and the LRS that was selected is selected again.
+    /// </summary>
+    private void updateTreeAfterAssetsChanged()
+    {
+      object selected = TbtTreeView.SelectedNode == null ? null : TbtTreeView.SelectedNode.Tag;
+      UpdateTBTree(true);
+      if (selected != null)
+        FindObject(LrsNode, selected);
+    }
+
+    private void cmFeatureClass_Popup(object sender, EventArgs e)
+    {
+      // Lengths are updated only in line classes, areas only in polygon classes, and the spatial
+      // entries need a class with geometry.
+      FeatureClass featureClass = TbtTreeView.SelectedNode == null ? null : TbtTreeView.SelectedNode.Tag as FeatureClass;
+      if (featureClass == null)
+        return;
+      StateWorking();
+      FeatureClassType type = featureClass.Type;
+      miUpdateLengthInFeatureClass.Enabled = type == FeatureClassType.LineString || type == FeatureClassType.CompoundLineString;
+      miUpdateAreaInFeatureClass.Enabled = type == FeatureClassType.Polygon || type == FeatureClassType.CompoundPolygon;
+      miSpatialInFeatureClass.Enabled = !featureClass.IsAttributeTable;
       StateReady();
     }
 

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Administrator
             // Feature class captions are checked against the CAPTION attribute of TB_DICTIONARY,
             // while the other branches look the attribute up by type and property name. The check
             // runs on the untrimmed label, but the trimmed label is what gets stored.
-            Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
+            Autodesk.Map.IM.Data.Attribute attrCaption = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
             if (valRes != AttributeValidationResult.Succeed)
             {
@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Administrator
           if (selectedT.Caption != e.Label)
           {
             // Check for valid attribute values
-            Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Topic), ReflectionUtilities.GetPropertyName<Topic, string>(valTopic => valTopic.Caption));
+            Autodesk.Map.IM.Data.Attribute attrCaption = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Connection, typeof(Topic), ReflectionUtilities.GetPropertyName<Topic, string>(valTopic => valTopic.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
             if (valRes != AttributeValidationResult.Succeed)
             {
@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.Administrator
 
           if (selectedDomain.Caption != e.Label)
           {
-            Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Domain), ReflectionUtilities.GetPropertyName<Domain, string>(valDomain => valDomain.Caption));
+            Autodesk.Map.IM.Data.Attribute attrCaption = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Connection, typeof(Domain), ReflectionUtilities.GetPropertyName<Domain, string>(valDomain => valDomain.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
             if (valRes != AttributeValidationResult.Succeed)
             {
@@ -192,7 +192,7 @@ namespace Autodesk.Map.IM.Administrator
           Lrs selectedFc = (Lrs)TbtTreeView.SelectedNode.Tag;
           if (selectedFc.Caption != e.Label)
           {
-            Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, typeof(Lrs), ReflectionUtilities.GetPropertyName<Lrs, string>(lrs => lrs.Caption));
+            Autodesk.Map.IM.Data.Attribute attrCaption = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Connection, typeof(Lrs), ReflectionUtilities.GetPropertyName<Lrs, string>(lrs => lrs.Caption));
             AttributeValidationResult valRes = attrCaption.IsValid(e.Label);
             if (valRes != AttributeValidationResult.Succeed)
             {

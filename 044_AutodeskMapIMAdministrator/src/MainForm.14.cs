@@ -164,7 +164,8 @@ namespace Autodesk.Map.IM.Administrator
                                                                         Resources
                                                                             .
                                                                             MainInstructionTextErrorOccurredDuringBackgroundProcess,
-                                                                        ProductInfo.CurrentProductName, message);
+                                                                        ProductInfo.CurrentProductName, message,
+                                                                        TaskDialogButtons.OK, TaskDialogIcons.Error, null);
 
                         // The job may run off the UI thread, and the dialog has to be shown on the
                         // form's thread. Control.Invoke is synchronous, so the job thread waits

@@ -415,8 +415,8 @@ namespace Autodesk.Map.IM.Administrator
 				if (tableExists)
 				{
 					strTip = Administrator.Properties.Resources.MainFormTopic + featureClass.ParentTopic.Caption;
-					// Array and StringSet classes get no geometry details in their tooltip.
-					if (featureClass.Type != FeatureClassType.Array && featureClass.Type != FeatureClassType.StringSet)
+					// Attribute tables get no geometry details in their tooltip.
+					if (featureClass.Type != FeatureClassType.Attribute)
 					{
 						strTip += "\n" +
 							Administrator.Properties.Resources.MainFormDimension + featureClass.Dimensions + "\n" +
@@ -547,7 +547,7 @@ namespace Autodesk.Map.IM.Administrator
 			foreach (Attribute attribute in featureClass.Attributes)
 			{
 				// Geometry attributes get no row.
-				if (attribute.Type == DataType.Shape_GEOMETRY)
+				if (attribute.Type == DataType.Geometry)
 				{
 					continue;
 				}
@@ -583,10 +583,10 @@ namespace Autodesk.Map.IM.Administrator
 
 				strTip += Administrator.Properties.Resources.MainFormAttributeDataType + attribute.Type + "\n";
 				strTip += Administrator.Properties.Resources.MainFormAttributeLengthPrecision;
-				// For Real attributes the precision is shown, for all other types the length. The
-				// tooltip always shows the value, while the cell shows a non-Real length only when
+				// For Number attributes the precision is shown, for all other types the length. The
+				// tooltip always shows the value, while the cell shows a non-Number length only when
 				// it is greater than 0.
-				if (attribute.Type == DataType.Real)
+				if (attribute.Type == DataType.Number)
 				{
 					strTip += attribute.Precision;
 				}
@@ -642,7 +642,7 @@ namespace Autodesk.Map.IM.Administrator
 				}
 
 				row.Cells[GRID_COL_FC_DATA_TYPE].Value = attribute.Type.ToString();
-				if (attribute.Type == DataType.Real)
+				if (attribute.Type == DataType.Number)
 				{
 					row.Cells[GRID_COL_FC_LENGTH_PRECISION].Value = attribute.Precision.ToString();
 				}

@@ -16,6 +16,7 @@ using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 
 namespace Autodesk.Map.IM.Administrator
 {
+  using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
 	public partial class MainForm : TBTreeForm
 	{
 		/// <summary>
@@ -52,7 +53,7 @@ namespace Autodesk.Map.IM.Administrator
 
 					// This test runs after the drop on purpose. An excluded class that had an
 					// index loses it and does not get it back.
-					if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference && !errorClassList.Contains(aFeatureClass.ID) && !aFeatureClass.TableDoesNotExist)
+					if (aFeatureClass.Type != FeatureClassType.Attribute && !errorClassList.Contains(aFeatureClass.ID) && !aFeatureClass.TableDoesNotExist)
 					{
 						aFeatureClass.CreateSpatialIndex();
 					}
@@ -503,9 +504,9 @@ namespace Autodesk.Map.IM.Administrator
 				form.Status = String.Format(Resources.CheckingFeatureClass, aFeatureClass.Caption);
 				try
 				{
-					// Tables and block references get no spatial metadata, which matches the types
+					// Tables get no spatial metadata, which matches the types
 					// skipped when indexes are created.
-					if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference)
+					if (aFeatureClass.Type != FeatureClassType.Attribute)
 					{
 						aFeatureClass.InsertOrUpdateSpatialMetaData();
 					}
@@ -579,7 +580,7 @@ namespace Autodesk.Map.IM.Administrator
 				}
 			}
 
-			if (aFeatureClass.Type != FeatureClassType.Attribute && aFeatureClass.Type != FeatureClassType.BlockReference && !aFeatureClass.TableDoesNotExist)
+			if (aFeatureClass.Type != FeatureClassType.Attribute && !aFeatureClass.TableDoesNotExist)
 			{
 				aFeatureClass.CreateSpatialIndex();
 			}

@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Administrator
   using Autodesk.Map.IM.Data.MetaData;
   using Autodesk.Map.IM.Data.Util;
   using Autodesk.Map.IM.Data;
-  using Schematics = Autodesk.Map.IM.Schematics.Core.BusinessObjects;
+  using SchematicsBO = Autodesk.Map.IM.Schematics.Core.BusinessObjects;
   using Autodesk.Map.IM.Config;
   using Autodesk.Map.IM.Forms.Desktop;
   using Autodesk.Map.IM.LogicalTopology.FeatureRules;
@@ -287,7 +287,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
       StateWorking();
       try
       {
-        var job = GenericBackgroundJob.Create(Connection.OptimizeDatabaseForImportantSystemTables, this);
+        var job = GenericBackgroundJob.Create((Action<IStatusDisplay>)Connection.OptimizeDatabaseForImportantSystemTables, this);
 
         using (StatusForm<object> statusForm = new StatusForm<object>(job))
           statusForm.ShowDialog(this);
@@ -338,7 +338,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
       try
       {
         StateWorking();
-        using (var statusForm = StatusForm<object>.CreateContinuousForm(GenericBackgroundJob.Create(Connection.Empty, this)))
+        using (var statusForm = StatusForm<object>.CreateContinuousForm(GenericBackgroundJob.Create((Action<IStatusDisplay>)Connection.Empty, this)))
         {
           statusForm.Status = Properties.Resources.MainFormEmptyingTopobase;
           statusForm.ShowDialog();
@@ -380,8 +380,8 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
             }
           }
 
-          var tSchemas = new Schematics.SchemaPlanList<Schematics.SchemaPlan>(topology.Connection);
-          foreach (Schematics.SchemaPlan tSchema in tSchemas)
+          var tSchemas = new SchematicsBO.SchemaPlanList<SchematicsBO.SchemaPlan>(topology.Connection);
+          foreach (SchematicsBO.SchemaPlan tSchema in tSchemas)
           {
             if (tSchema.Topology.Equals(topology))
             {
@@ -400,7 +400,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
           try
           {
             var statusForm = new StatusForm<object>(PerformTopologyJob);
-            statusForm.Type = ProgressBarType.Continuous;
+            statusForm.Type = ProgressBarType.ProgressBar;
             statusForm.CancelButtonEnabled = true;
             // The parameters must stay in the order topology, job, additional parameter, because
             // PerformTopologyJob reads them by index 0, 1 and 2.
@@ -459,7 +459,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
           try
           {
             var statusForm = new StatusForm<object>(PerformTopologyJob);
-            statusForm.Type = ProgressBarType.Marquee;
+            statusForm.Type = ProgressBarType.ContinuousProgressBar;
             statusForm.SetParameters(topology, TopologyJob.Clear, null);
             statusForm.ShowDialog();
           }
@@ -521,7 +521,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
             try
             {
               var statusForm = new StatusForm<object>(PerformTopologyJob);
-              statusForm.Type = ProgressBarType.Continuous;
+              statusForm.Type = ProgressBarType.ProgressBar;
               statusForm.SetParameters(topology, TopologyJob.Init, additionalParameter);
               statusForm.CancelButtonEnabled = false; // We don't want the initialization to be aborted!
               // Cancel is disabled, so an Abort result should only come from the status form
@@ -620,7 +620,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
                 string logFileName = topology.Name + ".log";
                 string file = Path.Combine(Application.LogDirectory, logFileName);
                 file = Path.GetFullPath(file);
-                errorLog.LogToFile(file);
+                File.WriteAllText(file, errorLog.ToString());
                 var psi = new ProcessStartInfo(file);
                 // UseShellExecute must be true so that a .log path opens in its associated
                 // program. With false, .NET would try to run the file as an executable.

@@ -277,8 +277,8 @@ namespace Autodesk.Map.IM.Administrator
                             UpdateTBTree(true);
                             FindObject(TopologiesNode, topology);
                             break;
-                        case TopologyType.Network:
-                            // Network topologies open their own dialog. Any changes are not
+                        case TopologyType.Logical:
+                            // Logical topologies open their own dialog. Any changes are not
                             // written back here and the tree is not refreshed.
                             var ltf = new LogicalTopologyForm(Connection, topology as Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology);
                             ltf.ShowDialog();
@@ -768,9 +768,9 @@ namespace Autodesk.Map.IM.Administrator
 
 
             AbstractConverter converter = ConverterFactory.Factory.CreateConverter(oraIdentifier.ServiceName, oraIdentifier.UserName, oraIdentifier.Password, SysConnection);
-            // The form is shown only when the converter is starting or running. The tree is
+            // The form is shown only when a conversion has started and is not complete. The tree is
             // reloaded after the form closes, since conversion can change the metadata.
-            if (converter.State == ConverterState.STARTING || converter.State == ConverterState.RUNNING)
+            if (converter.State == ConverterState.OpenedSchema || converter.State == ConverterState.IncompleteConversion)
             {
                 ConverterForm converterForm = new ConverterForm(converter);
                 converterForm.ShowDialog(this);

@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.Administrator
                                 
                                 // Unit ID 0 marks "no unit"; any other unit stores the ID the
                                 // dialog chose.
-                                if (ecF.AttributeUnit == MeasuringUnit.None)
+                                if (ecF.AttributeUnit == MeasuringUnit.Unknown)
                                 {
                                     attribute.UnitID = 0L;
                                 }

@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Administrator {
                         // The error feature class caption is always derived from the intersection
                         // feature class caption, so it is rebuilt whenever that caption changes.
                         string captionErrorIsnFc = string.Format("{0} {1}", captionIsnFcForm, Resources.Error);
-                        Autodesk.Map.IM.Data.Attribute attrCaption = DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
+                        Autodesk.Map.IM.Data.Attribute attrCaption = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(Connection, "TB_DICTIONARY", "CAPTION");
                         AttributeValidationResult validationResult = attrCaption.IsValid(captionErrorIsnFc);
                         if (validationResult == AttributeValidationResult.LengthError) {
                             // A missing length limit maps to -1, which leaves the untrimmed error

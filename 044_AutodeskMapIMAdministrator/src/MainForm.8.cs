@@ -244,7 +244,7 @@ namespace Autodesk.Map.IM.Administrator
                                     Invoke(del);
                                 }
                             }
-                            if (featureClass.Type == FeatureClassType.PointFeatureClass)
+                            if (featureClass.Type == FeatureClassType.Point)
                             {
                                 // Check if the checkbox 'PointNumberAttribute' has been enabled or disabled.
                                 if (form.pointFeatureClassSettingsControl.PointnumberAttribute && !featureClass.DefaultPointNumberAttributeDefined)
@@ -362,9 +362,9 @@ namespace Autodesk.Map.IM.Administrator
                                 {
                                     Connection.Jobs.RemoveOldPerimeters();
                                 }
-                                // Attribute tables and physical connectivity classes get no
+                                // Attribute tables get no
                                 // spatial metadata row.
-                                if (!featureClass.IsAttributeTable && featureClass.Type != FeatureClassType.PhysicalConnectivity)
+                                if (!featureClass.IsAttributeTable)
                                 {
                                     featureClass.InsertOrUpdateSpatialMetaData();
                                 }

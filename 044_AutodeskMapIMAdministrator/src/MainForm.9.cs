@@ -63,17 +63,17 @@ namespace Autodesk.Map.IM.Administrator
                     Data.Jobs3.Jobs.PurgedJob purgedJob = (Data.Jobs3.Jobs.PurgedJob)data;
                     // This is a marquee bar, so Maximum and Value are set but do not show
                     // step-by-step progress.
-                    this._purgeJobProgressForm.Type = ProgressBarType.MarqueeProgressBar;
+                    this._purgeJobProgressForm.Type = ProgressBarType.ContinuousProgressBar;
                     this._purgeJobProgressForm.Maximum = totalSteps;
                     this._purgeJobProgressForm.Value = step;
                     this._purgeJobProgressForm.Status = String.Format(Properties.Resources.MainFormProcessingJob, purgedJob.Name);
                     break;
                 case Data.Jobs3.Jobs.JobPurgeTask.DBCommit:
-                    this._purgeJobProgressForm.Type = ProgressBarType.AnimatedProgressBar;
+                    this._purgeJobProgressForm.Type = ProgressBarType.ContinuousProgressBar;
                     this._purgeJobProgressForm.Status = Properties.Resources.MainFormExecutingDatabaseCommit;
                     break;
                 case Data.Jobs3.Jobs.JobPurgeTask.DBRollback:
-                    this._purgeJobProgressForm.Type = ProgressBarType.AnimatedProgressBar;
+                    this._purgeJobProgressForm.Type = ProgressBarType.ContinuousProgressBar;
                     this._purgeJobProgressForm.Status = Properties.Resources.MainFormExecutingDatabaseRollback;
                     break;
             }

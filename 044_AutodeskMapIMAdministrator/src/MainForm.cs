@@ -512,15 +512,15 @@ namespace Autodesk.Map.IM.Administrator
 
                     try
                     {
-                        LrsDef lrsDef;
+                        Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition lrsDef;
 
                         // When no definition exists for the prefix, nothing is added and the right
                         // side stays empty until another node is selected.
-                        if (LrsFactory.GetInstance(Connection).TryGet(
+                        if (Autodesk.Map.IM.Update.DataModels.LRS.LrsDefinition.TryGet(Connection,
                             (TbtTreeView.SelectedNode.Tag as Autodesk.Map.IM.Data.Doc.Lrs.Lrs).Prefix, out lrsDef))
                         {
                             // The filter keeps only feature classes that are not views and whose
-                            // type is Normal or RouteRouteStation. It keeps topics that still
+                            // type is Polygon or Point, the asset classes of the LRS asset editor. It keeps topics that still
                             // contain at least one feature class or subtopic after filtering, and
                             // it accepts every other object.
                             Func<object, bool> filter = (o) =>
@@ -529,8 +529,8 @@ namespace Autodesk.Map.IM.Administrator
                                     {
                                         var fc = (FeatureClass)o;
                                         return !fc.IsView() &&
-                                               (fc.Type == FeatureClassType.RouteRouteStation ||
-                                                fc.Type == FeatureClassType.Normal);
+                                               (fc.Type == FeatureClassType.Polygon ||
+                                                fc.Type == FeatureClassType.Point);
                                     }
                                     if (o is Autodesk.Map.IM.LRS.DataModel.Forms.Topic)
                                     {
@@ -547,7 +547,7 @@ namespace Autodesk.Map.IM.Administrator
                             var topics =
                                 Connection.Topics.OfType<Autodesk.Map.IM.Data.Topic>()
                                           .Where(t => !t.HasParentTopic)
-                                          .Select(t => new Autodesk.Map.IM.LRS.DataModel.Forms.Topic(t, false, filter, "Lrs Data Tables"))
+                                          .Select(t => new Autodesk.Map.IM.LRS.DataModel.Forms.Topic(null, t, filter))
                                           .Where(t => t != null)
                                           .Where(t => t.FeatureClasses.Count > 0 || t.Topics.Count > 0)
                                           .ToList();

@@ -361,7 +361,7 @@ public class ApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
             {
                 // Administrators see the same MenuItem objects in the Administrator menu as well,
                 // so visibility and text set in RefreshRecentList apply to both places.
-                Menu menu = e.Menus.Item(ApplicationMenuType.Administrator);
+                Menu menu = e.Menus.Item(ApplicationMenuType.WorkspaceAdmin);
                 foreach (MenuItem recentWorkspaceMenuItem in recentWorkspaceMenuItems)
                 {
                     menu.MenuItems.Add(recentWorkspaceMenuItem);

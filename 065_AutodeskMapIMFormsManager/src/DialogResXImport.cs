@@ -140,9 +140,9 @@ namespace Autodesk.Map.IM.Forms.Manager
                     long y = Conversions.ToLong(t[1]);
                     // Top snaps to rows 28 apart, starting at 5. For example, y=40 becomes
                     // round(35/28)=1, so 1*28+5=33.
-                    y = (long)Math.Round((y - 5) / 28d) * 28 + 5;
+                    y = (long)System.Math.Round((y - 5) / 28d) * 28 + 5;
                     // Left snaps to the nearest multiple of 10, so x=47 becomes 50.
-                    x = (long)(Math.Round(x / 10d) * 10);
+                    x = (long)(System.Math.Round(x / 10d) * 10);
                     vPropertyTable.Add("Left", x);
                     vPropertyTable.Add("Top", y);
                     break;
@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                     {
                       w = 10;
                     }
-                    w = (long)(Math.Round(w / 10d) * 10);
+                    w = (long)(System.Math.Round(w / 10d) * 10);
                     vPropertyTable.Add("Width", w);
                     vPropertyTable.Add("Height", h);
                     break;

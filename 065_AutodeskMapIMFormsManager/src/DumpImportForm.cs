@@ -652,8 +652,8 @@ namespace Autodesk.Map.IM.Forms.Manager
 			ListDefaultTS.Items.Add((Connection)(object)base.Application.Connection, "select TABLESPACE_NAME from user_tablespaces where CONTENTS='PERMANENT' order by TABLESPACE_NAME");
 			ListIndexTS.Items.Add((Connection)(object)base.Application.Connection, "select TABLESPACE_NAME from user_tablespaces where CONTENTS='PERMANENT' order by TABLESPACE_NAME");
 			ListTempTS.Items.Add((Connection)(object)base.Application.Connection, "select TABLESPACE_NAME from user_tablespaces where CONTENTS='TEMPORARY' order by TABLESPACE_NAME");
-			TextExecutable.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.Automatic);
-			TextArguments.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.Automatic);
+			TextExecutable.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.CurrentUser);
+			TextArguments.Text = base.Application.Settings.ReadString("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.CurrentUser);
 			// The last argument is the fallback used when no value has been saved yet.
 			ListDefaultTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_DEFAULT_TS", Dependency.CurrentUser, "USER_DATA");
 			ListTempTS.Items.SelectedKey = base.Application.Settings.ReadString("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.CurrentUser, "TEMPORAY_DATA");
@@ -713,8 +713,8 @@ namespace Autodesk.Map.IM.Forms.Manager
 		/// </summary>
 		private void DumpImportForm_Closing(object sender, CancelEventArgs e)
 		{
-			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.Automatic, TextExecutable.Text);
-			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.Automatic, TextArguments.Text);
+			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_EXECUTABLE", Dependency.CurrentUser, TextExecutable.Text);
+			base.Application.Settings.Write("MANAGEMENT", "LAST_IMPORT_ARGUMENTS", Dependency.CurrentUser, TextArguments.Text);
 			base.Application.Settings.Write("TOPOBASE", "LAST_DEFAULT_TS", Dependency.CurrentUser, ListDefaultTS.Items.SelectedKey);
 			base.Application.Settings.Write("TOPOBASE", "LAST_TEMPORARY_TS", Dependency.CurrentUser, ListTempTS.Items.SelectedKey);
 			base.Application.Settings.Write("TOPOBASE", "LAST_INDEX_TS", Dependency.CurrentUser, ListIndexTS.Items.SelectedKey);
@@ -753,7 +753,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			ConnectionIdentifier.Oracle oracle = (ConnectionIdentifier.Oracle)((Connection)connection).Identifier.Clone();
 			oracle.UserName = text;
 			oracle.Password = null;
-			if (!ValidationFactory.Instance.Validate(text, (ValidationTarget)32, ref item))
+			if (!ValidationFactory.Instance.Validate(text, (ValidationTarget)32, out item))
 			{
 				ErrorProvider.SetError((Control)(object)TextUsername, My.Resources.Resources.NameMustStartWith);
 			}

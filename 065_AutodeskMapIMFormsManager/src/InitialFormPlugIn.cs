@@ -177,7 +177,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			{
 				// Converts a fraction from 0 to 1 into the 0–100 range set above. Example: 0.37
 				// becomes 37. The checked cast throws if the product exceeds Int32.
-				status.Value = checked((int)Math.Round(percentage * 100.0));
+				status.Value = checked((int)System.Math.Round(percentage * 100.0));
 			}
 		}
 

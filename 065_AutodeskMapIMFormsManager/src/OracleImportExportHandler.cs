@@ -279,7 +279,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             bool functionReturnValue = false;
             Application application = workspaceAdminPage.Application;
             // The DBA login only gates access to the dialog; the returned connection is not kept.
-            if (this.OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.Guest) is not null)
+            if (this.OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.Administrator) is not null)
             {
                 var oOracleCheckInForm = new OracleCheckInForm(workspaceAdminPage.Application);
                 if (oOracleCheckInForm.ShowDialog() == DialogResult.OK)
@@ -640,7 +640,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 if (parent.Application.ConnectionTools.LngValue("select count(*) from USER_ROLE_PRIVS where GRANTED_ROLE='IMP_FULL_DATABASE'") == 0L)
                 {
                     Application application = parent.Application;
-                    Autodesk.Map.IM.Data.Provider.Connection connection = this.OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.Guest);
+                    Autodesk.Map.IM.Data.Provider.Connection connection = this.OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.Administrator);
                     if (connection is null)
                     {
                         isCheckInSuccessful = false;
@@ -792,7 +792,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                             {
                                 if (topology.Type == TopologyType.Area)
                                 {
-                                    var areaTopology = (AreaTopology)topology;
+                                    var areaTopology = (Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology)topology;
                                     systemFeatureClasses.Add(areaTopology.ErrorPolygonClass.ID);
                                 }
                             }
@@ -809,8 +809,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                                 // class properties are read even when the first test already
                                 // fails.
                                 if (featureClass.ExistsValidSpatialIndex == false
-                                    & featureClass.Type != FeatureClassType.RepresentationStyle          // dont create for symbols
-                                    & featureClass.Type != FeatureClassType.Grid                         // dont create for grids
+                                    // (symbol and grid feature classes, skipped here in other versions, are no feature class types in this one)
                                     & systemFeatureClasses.Contains(featureClass.ID) == false            // dont create for system feature classes (TB_ERROR_POLYGON,   TB_ERROR_INTERSECTION, TB_OVERLAP_ERROR)
                                     & featureClass.TableDoesNotExist == false)                   // as the dump is a schema dump from other environment the owner could also be different or the table might not even exist
                                 {
@@ -831,7 +830,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                             if (tablesToSpatialIndex.Count > 0)
                             {
                                 string tables = "-  " + String.Join("\r\n-  ", tablesToSpatialIndex.ToArray());
-                                TaskDialog.Show(parent, Resources.CreateSpatialIndexFailed, Resources.DocumentImportTitle, string.Format(Resources.RecommendedToRunOneClickMaintenance, PlugInInfo.DBMaintenanceName), TaskDialogButtons.OK, TaskDialogIcons.WarningUACNoSecurity, tables, false);
+                                TaskDialog.Show(parent, Resources.CreateSpatialIndexFailed, Resources.DocumentImportTitle, string.Format(Resources.RecommendedToRunOneClickMaintenance, PlugInInfo.DBMaintenanceName), TaskDialogButtons.OK, TaskDialogIcons.Warning, tables, false);
                             }
 
                             try
@@ -840,7 +839,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                             }
                             catch (DatabaseException dex)
                             {
-                                TaskDialog.Show(parent, Resources.CreateSpatialIndexFailedForSystemTables, Resources.DocumentImportTitle, string.Format(Resources.RecommendedToRunOneClickMaintenance, PlugInInfo.DBMaintenanceName), TaskDialogButtons.OK, TaskDialogIcons.WarningUACNoSecurity, "TB_JOB_PERIMETER, TB_PERIMETER, TB_TMP_PERIMETER", false);
+                                TaskDialog.Show(parent, Resources.CreateSpatialIndexFailedForSystemTables, Resources.DocumentImportTitle, string.Format(Resources.RecommendedToRunOneClickMaintenance, PlugInInfo.DBMaintenanceName), TaskDialogButtons.OK, TaskDialogIcons.Warning, "TB_JOB_PERIMETER, TB_PERIMETER, TB_TMP_PERIMETER", false);
                             }
 
                             if (OptimizeDatabase)

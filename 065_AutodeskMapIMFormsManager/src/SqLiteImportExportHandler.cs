@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms.Manager
             return result;
         }
 
-        public Autodesk.Map.IM.Data.Provider.Connection OpenSysDbaConnection(ref Application application, AdminUserPrivilegeTo privilege)
+        public override Autodesk.Map.IM.Data.Provider.Connection OpenSysDbaConnection(ref Application application, AdminUserPrivilegeTo privilege)
         {
             Autodesk.Map.IM.Data.Provider.Connection explicitConnection = application.Connection;
             return explicitConnection;

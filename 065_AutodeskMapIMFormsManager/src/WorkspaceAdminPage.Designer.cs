@@ -562,7 +562,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 			{
 				this.mValidator.WorkspaceNameProperty = mApplication.Workspace.Name;
 			}
-			int? maxLength = mApplication.Connection.GetAttribute("TB_WORKSPACE", "Name").GetMaxLength();
+			int? maxLength = Autodesk.Map.IM.Data.DataValidation.AttributeCache.GetAttribute(mApplication.Connection, "TB_WORKSPACE", "Name").GetMaxLength();
 			if (!maxLength.HasValue)
 			{
 				this.TextBoxWorkspacename.MaxLength = 0;
@@ -615,7 +615,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 && this.Application.Workspace.EditSetDrawingTemplate != null
                 && !string.IsNullOrEmpty(this.Application.Workspace.EditSetFileName)) 
             {
-				returnValue = TaskDialog.Show(My.Resources.Resources.EditSetAndOfflineEditingAddAnotherIndustryModel, Autodesk.Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.YesNo);
+				returnValue = TaskDialog.Show(My.Resources.Resources.EditSetAndOfflineEditingAddAnotherIndustryModel, Autodesk.Map.IM.Config.ProductInfo.CurrentProductName, TaskDialogButtons.YesNo, TaskDialogIcons.None);
 			}
 			else
 			{
@@ -633,7 +633,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 		private void SwapItems(int index1, int index2)
 		{
 			ArrayList objects = new ArrayList();
-			objects.AddRange(Application.Workspace.WorkspaceDocuments);
+			objects.AddRange(new System.Collections.Generic.List<WorkspaceDocument>(Application.Workspace.WorkspaceDocuments));
 			WorkspaceDocument objectToMove = (WorkspaceDocument)objects[index1];
 			objects[index1] = objects[index2];
 			objects[index2] = objectToMove;

@@ -160,13 +160,13 @@ namespace Autodesk.Map.IM.Forms.Manager
                 var databaseInformation = DataModelFactory.GetInstance((Connection)document.Connection).CreateDatabaseInformation();
                 string errorMessage = null;
                 // -- check privileges of current user
-                if (!databaseInformation.HasRequiredPrivilegesTo((Connection)document.Connection, document.ConnectionIdentifier, AdminUserPrivilegeTo.ManageDocuments, ref errorMessage))
+                if (!databaseInformation.HasRequiredPrivilegesTo((Connection)document.Connection, document.ConnectionIdentifier, AdminUserPrivilegeTo.ManageDatabase, out errorMessage))
                 {
                     // -- privilege check failed -> try as SysDBA
                     if (mSysDbaConnection is null)
                     {
                         var application = Application;
-                        mSysDbaConnection = DbSpecificsImportExportHandler.Create(Application.Connection).OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.ManageDocuments);
+                        mSysDbaConnection = DbSpecificsImportExportHandler.Create(Application.Connection).OpenSysDbaConnection(ref application, AdminUserPrivilegeTo.ManageDatabase);
                         if (mSysDbaConnection is null)
                             return;
                     }
@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                         }
                         catch (IncompatibleDataModelException ex)
                         {
-                            TaskDialog.Show(Application.Desktop.MainWindowHandle, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ErrorMessageVersionConflictFoundDuringAdd, ProductInfo.CurrentProductName, ex.Message, TaskDialogButtons.Close, TaskDialogIcons.NtSecurityError, ex.AdditionalInfo, false);
+                            TaskDialog.Show(Application.Desktop.MainWindowHandle, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ErrorMessageVersionConflictFoundDuringAdd, ProductInfo.CurrentProductName, ex.Message, TaskDialogButtons.Close, TaskDialogIcons.Error, ex.AdditionalInfo, false);
                             return false;
                         }
                         catch (OpenTBConnectionFailedException opConnEx)
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                             }
                             else if (opConnEx.InnerException is Autodesk.Map.IM.Exception.DbException.InvalidUsernamePasswordException)
                             {
-                                if (Product.TopobaseClient == ProductInfo.CurrentlyRunning)
+                                if (Product.Client == ProductInfo.CurrentlyRunning)
                                 {
                                     Application.MessageBox(Resources.LoginDeniedUsernamePassword, Resources.Information);
                                     return false;
@@ -372,7 +372,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 }
                 else
                 {
-                    if (Privileges.HasPrivileges(document.TBConnection.Privileges["TB_EXPLORER_GROUP_VIEW"], PrivilegeType.Select))
+                    if (Privileges.HasPrivileges(document.TBConnection.Privileges["TB_EXPLORER_GROUP_VIEW"], new PrivilegeType[] { PrivilegeType.Select }))
                     {
                         // Only the first group gets a view created with true and has its explorer
                         // items built. Every later group gets a view created with false and no
@@ -514,9 +514,9 @@ namespace Autodesk.Map.IM.Forms.Manager
                     }
                     else
                     {
-                        datatype = DbDataType.Integer;
+                        datatype = DbDataType.Int64;
                     }
-                    command.Parameters.Add(new DataParameter("id", datatype, parentKey));
+                    command.Parameters.Add(new DataParameter("id", datatype, parentKey, System.Data.ParameterDirection.Input));
                 }
                 if (statement.Category is object)
                 {
@@ -590,7 +590,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                                     // A node type name that the explorer does not know ends the
                                     // whole tree build with an exception instead of skipping the
                                     // row.
-                                    throw new IMException(IMExceptionType.DataAdapterInternal_1400, statement.ID.ToString(), nodeType);
+                                    throw new IMException(IMExceptionType.ExplorerNotRegisteredNodeType, statement.ID.ToString(), nodeType);
                                 }
                             }
 
@@ -664,7 +664,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 
             try
             {
-                if (converter.State == ConverterState.NoTopobaseStructure)
+                if (converter.State == ConverterState.OpenedSchema)
                 {
                     if (Interaction.MsgBox(string.Format(Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ConvertUserMessageNoStructure, userName), MsgBoxStyle.YesNo | MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ConvertSchema) == MsgBoxResult.Yes)
                     {
@@ -703,7 +703,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                     else
                         converter.CleanupConverterObjects();
                 }
-                else if (converter.State == ConverterState.ConverterRequired)
+                else if (converter.State == ConverterState.IncompleteConversion)
                 {
                     if (Interaction.MsgBox(string.Format(Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ConvertUserMessageOpenConverter, userName), MsgBoxStyle.YesNo | MsgBoxStyle.Information, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.ConvertSchema) == MsgBoxResult.Yes)
                     {
@@ -848,7 +848,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                     {
                         // --- Is not a topobase document
                         log4net.LogManager.GetLogger(this.GetType()).Error("Unable to open a database connection to the selected database schema or something is wrong with its industry model meta data.", indexEx);
-                        TaskDialog.Show((IWin32Window)null, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.NotATopobaseDocument, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.DocumentImportTitle, TaskDialogButtons.Close, TaskDialogIcons.NtSecurityError, indexEx.Message, false);
+                        TaskDialog.Show((IWin32Window)null, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.NotATopobaseDocument, Autodesk.Map.IM.Forms.Manager.My.Resources.Resources.DocumentImportTitle, TaskDialogButtons.Close, TaskDialogIcons.Error, indexEx.Message, false);
                         return null;
                     }
                     if (tbConnection.IsOpen)

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 	/// Exposes open, open-by-name and close workspace actions; in enterprise mode they also become
 	/// named commands for the plug-in's lifetime.
 	/// </summary>
-	public class WorkspaceOpenCloseApplicationPlugIn : ApplicationPlugIn
+	public class WorkspaceOpenCloseApplicationPlugIn : Autodesk.Map.IM.Forms.ApplicationPlugIn
 	{
 		[AccessedThroughProperty("mApplication")]
 		private Application _mApplication;

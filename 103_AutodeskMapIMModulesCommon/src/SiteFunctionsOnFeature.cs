@@ -175,15 +175,11 @@ namespace Autodesk.Map.IM.Modules.Common
 				// Webworkbench
 				if (ProductInfo.CurrentlyRunning == Product.Web)
 				{
-#if WEB_CONTROLS // the web explorer and form are out with 171's web controls
 					UtilityWebFeatureExplorerController featureExplorerController = new UtilityWebFeatureExplorerController(dialog.Document, utilityFeatureExplorerData);
 					RemoveSiteSectionsPointsFormWeb siteSectionPointsForm = new RemoveSiteSectionsPointsFormWeb(dialog.Document, featureExplorerController);
 					// In the web product the form is shown without blocking, while on the desktop
 					// ShowDialog waits until the user closes it.
 					siteSectionPointsForm.Show();
-#else
-					throw new System.NotSupportedException("The web feature explorer is not part of this build.");
-#endif
 				}
 				else
 				{

@@ -278,7 +278,7 @@ public class BasisApplication : ApplicationPlugIn
 
     private void BasisApplication_InitMenus(object sender, MenusEventArgs e)
     {
-        _ = e.Menus[ApplicationMenuType.Edit];
+        _ = e.Menus[ApplicationMenuType.Workspace];
         if (Product.Web == ProductInfo.CurrentlyRunning)
         {
             mnuQuit.Web.OnClickCode = "parent.parent.logoutAppl();";
@@ -299,14 +299,14 @@ public class BasisApplication : ApplicationPlugIn
         item0.MenuItems.Add(mnuSeparator2, "-");
         item0.MenuItems.Add(mnuOptions, Resources.MenuApplicationOptions);
         e.Menus[ApplicationMenuType.Help].MenuItems.Add(mnuHelpClient, Resources.ClientHelp);
-        e.Menus[ApplicationMenuType.Admin_Help].MenuItems.Add(mnuHelpAdminHelp, Resources.sHelp);
+        e.Menus[ApplicationMenuType.HelpAdmin].MenuItems.Add(mnuHelpAdminHelp, Resources.sHelp);
     }
 
     private void BasisApplication_InitToolBars(object sender, ToolBarsEventArgs e)
     {
         if (UseAdmin())
         {
-            e.ToolBars[ApplicationToolbarType.Standard].Buttons.Add(tbbAdmin, "TopobaseAdmin", Resources.OpenAdministrator);
+            e.ToolBars.Item(ApplicationToolbarType.Main).Buttons.Add(tbbAdmin, "TopobaseAdmin", Resources.OpenAdministrator);
         }
     }
 
@@ -445,7 +445,7 @@ public class BasisApplication : ApplicationPlugIn
                 sAdminConnection = sAdminConnection + "TbSysDatabaseType=" + connection.Identifier.DatabaseType + ";TbSysDatabaseIsEnterprise=" + Conversions.ToString(connection.Identifier.EnterpriseMode) + ";TbSysIdentifier={" + connection.Identifier.FullConnectionString + "};";
                 try
                 {
-                    Interaction.Shell(sAdminExe + sAdminConnection, AppWinStyle.NormalFocus);
+                    Microsoft.VisualBasic.Interaction.Shell(sAdminExe + sAdminConnection, AppWinStyle.NormalFocus);
                 }
                 catch (System.Exception sAdminStartException)
                 {

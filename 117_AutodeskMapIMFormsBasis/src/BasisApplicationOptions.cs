@@ -16,6 +16,13 @@ using Autodesk.Map.IM.Forms.Events;
 
 namespace Autodesk.Map.IM.Forms.Basis;
 
+// The designer's controls are the WinForms ones, which Forms.Button/CheckBox/GroupBox/Label/TextBox hide here.
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
+
 /// <summary>
 /// Options page for the report, data, log and temp directories and the two enterprise-mode reopen
 /// options. Values are read on Load and written on Unload.

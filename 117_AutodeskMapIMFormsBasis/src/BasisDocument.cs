@@ -154,7 +154,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void BasisDocument_InitMenus(object sender, Autodesk.Map.IM.Forms.Events.MenusEventArgs e)
 		{
-			e.Menus.Item(Autodesk.Map.IM.Forms.DocumentContextMenuType.Forms_Explorer).MenuItems.Add(this.mnuProperies, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.DocumentOptions);
+			e.Menus.Item(Autodesk.Map.IM.Forms.DocumentContextMenuType.Document).MenuItems.Add(this.mnuProperies, Autodesk.Map.IM.Forms.Basis.My.Resources.Resources.DocumentOptions);
 		}
 
 		private void BasisDocument_InitComplete(object sender, System.EventArgs e)
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void BasisDocument_InitToolBars(object sender, Autodesk.Map.IM.Forms.Events.ToolBarsEventArgs e)
 		{
-			e.ToolBars.Item(Autodesk.Map.IM.Forms.DocumentToolbarType.Tools);
+			e.ToolBars.Item(Autodesk.Map.IM.Forms.DocumentToolbarType.Main);
 		}
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822")]
@@ -247,7 +247,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 							// Character values are quoted with embedded apostrophes doubled, so
 							// "O'Neil" becomes 'O''Neil'. Other types are inserted unquoted.
 							Autodesk.Map.IM.Data.DataType fieldType = reader.DataType(0);
-							if (fieldType != Autodesk.Map.IM.Data.DataType.adChar)
+							if (fieldType != Autodesk.Map.IM.Data.DataType.Char)
 							{
 								str = str + "," + reader.StrValue(0);
 							}

@@ -12,7 +12,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Autodesk.Map.IM.Forms.Basis
 {
-	public class BasisDocumentOptions : Autodesk.Map.IM.Forms.Desktop.DocumentOptionPage
+	public class BasisDocumentOptions : Autodesk.Map.IM.Forms.OptionPages.DocumentOptionPage
 	{
 		[System.Runtime.CompilerServices.AccessedThroughProperty("ListKeys")]
 		private ListBox _ListKeys;
@@ -237,6 +237,13 @@ namespace Autodesk.Map.IM.Forms.Basis
 				this._TextTBSysVersion = value;
 			}
 		}
+
+        // The page's constructor, which the file lacked: the document's options dialog makes the page through it.
+        public BasisDocumentOptions()
+        {
+            base.Load += BasisDocumentOptions_Load;
+            InitializeComponent();
+        }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId="disposing")]
         private void InitializeComponent()

@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			// Guest users get neither menu entry.
 			if (!base.Document.Connection.IsGuestUser)
 			{
-				Menu menu = e.Menus.Item(DocumentContextMenuType.DocumentPlot);
+				Menu menu = e.Menus.Item(DocumentContextMenuType.Document);
 				menu.MenuItems.Add(this.mnuReportDesigner, Resources.MenuEntryReportDesigner);
 				// The database type is compared case-insensitively. Any other type gets no
 				// SqlSheet entry.
@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
 		private void Document_InitToolBars(object sender, ToolBarsEventArgs e)
 		{
-			e.ToolBars.Item(DocumentToolbarType.Window).Buttons.Add(this.tbbReportDesigner, "ReportDesigner", Resources.ReportDesigner);
+			e.ToolBars.Item(DocumentToolbarType.Main).Buttons.Add(this.tbbReportDesigner, "ReportDesigner", Resources.ReportDesigner);
 		}
 
 		private void tbbReportDesigner_Click(object sender, EventArgs e)
@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 			// BinDirectory is joined without a separator, so it must end in one. Wait is false, so
 			// the handler returns without waiting for the tool.
-			Interaction.Shell(base.Application.BinDirectory + "SqlSheet.exe " + builder.ToString(), AppWinStyle.NormalFocus, false, -1);
+			Microsoft.VisualBasic.Interaction.Shell(base.Application.BinDirectory + "SqlSheet.exe " + builder.ToString(), AppWinStyle.NormalFocus, false, -1);
 		}
 	}
 }

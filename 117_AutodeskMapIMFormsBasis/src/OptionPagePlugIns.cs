@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 	/// Options page that shows every loaded add-in as a tree: application add-ins first, then per
 	/// open model its own add-ins and a node per form with that form's add-ins.
 	/// </summary>
-	public class OptionPagePlugIns : ApplicationOptionPage
+	public class OptionPagePlugIns : OptionPages.ApplicationOptionPage
 	{
 		
 		[AccessedThroughProperty("LabelDescription")]
@@ -64,11 +64,19 @@ namespace Autodesk.Map.IM.Forms.Basis
 			}
 		}
 		
-		private TreeNode rootNode;
+		private TreeNode rootNode = new TreeNode();
 		
 		private TreeNode mPlugInListNode;
 		
 		private bool mInited;
+		
+		// The page's constructor, which the file lacked: the options dialog makes the page through it.
+		public OptionPagePlugIns()
+		{
+			base.Load += OptionPagePlugIns_Load;
+			base.ActivatedFirstTime += OptionPagePlugIns_ActivatedFirstTime;
+			InitializeComponent();
+		}
 		
 		private void InitializeComponent()
 		{
@@ -139,8 +147,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				return;
 			}
 			this.TreePlugIns.Nodes.Clear();
-			// rootNode is added and filled here but never assigned in this class, so it must be
-			// set before this page is first activated.
+			// The one root node, made with the page, is added and filled here.
 			this.TreePlugIns.Nodes.Add(this.rootNode);
 			this.rootNode.Text = Basis.My.Resources.Resources.NodeTextPlugIns;
 			TreeNode ApplicationNode = new TreeNode();

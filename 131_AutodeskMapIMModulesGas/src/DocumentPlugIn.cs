@@ -421,7 +421,7 @@ namespace Autodesk.Map.IM.Modules.Gas
                 // false here.
                 if (Autodesk.Map.IM.Config.Product.ProjectServer == Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning && prepareForExternalWebCall)
                 {
-#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn belongs to the web control set, out of the build
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn stays out: written against another version of 016/097/136, and it hosts 123's web OnlineFlyIn, which is out
                     // Prepare for external workflow call to initialize in web workflows
                     WorkflowExplorerWebFlyIn webFlyIn = WorkflowExplorerWebFlyIn.GetInstance(_workflowSupport.Document);
                     webFlyIn.PrepareForExternalWorkflowCall(Document);

@@ -431,7 +431,7 @@ namespace Autodesk.Map.IM.Modules.Water
                 {
                     // Only the web viewer needs its manual tasks table cleaned up before an
                     // external workflow call, so its data is refreshed.
-#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn belongs to the web control set, out of the build
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn stays out: written against another version of 016/097/136, and it hosts 123's web OnlineFlyIn, which is out
                     WorkflowExplorerWebFlyIn.GetInstance(_workflow.Document).PrepareForExternalWorkflowCall(Document);
 #endif
                 }

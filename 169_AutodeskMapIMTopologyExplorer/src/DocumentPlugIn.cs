@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
         List<LogicalErrorFinder> logicalErrorFinders;
 
         TopologyCheckerFlyIn flyInDesktop;
-#if WEB_FEATURE_EXPLORER
+#if WEB_FEATURE_EXPLORER // the web fly-in TopologyCheckerFlyInWeb stays out with the checker fly-ins (see the csproj)
         TopologyCheckerFlyInWeb flyInWeb;
 #endif
 

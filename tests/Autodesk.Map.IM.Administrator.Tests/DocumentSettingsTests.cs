@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Administrator.Tests
         public void TheShippedTbpGivesTheDocumentSettingsPageUnderTheNameTheAdministrationLooksFor()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Administrator.tbp")));
-            var definition = file.GetPlugInDefinitions(PlugInType.DocumentAdminPage, true).Single();
+            var definition = file.GetPlugInDefinitions(PlugInType.DocumentAdminPage, true).Single(d => d.ClassName == "DocumentSettingsAdminPageControl");
 
             // ApplicationAdministratorControl puts the page on the document node by this namespace and class.
             // (The page itself is not made here: its connected-users panel binds a list box with selection

@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
         public void TheShippedTbpGivesTheDocumentTheReportPlugInWithItsMenuEntry()
         {
             var tbp = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Forms.Basis.tbp"));
-            var definition = new TbpFile(tbp).GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single();
+            var definition = new TbpFile(tbp).GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single(d => d.ClassName == nameof(DocumentReportPlugin));
 
             // as the application makes a document's plug-ins
             var plugIn = Assert.IsType<DocumentReportPlugin>((DocumentPlugIn)new PlugIn(definition).CreateInstance());

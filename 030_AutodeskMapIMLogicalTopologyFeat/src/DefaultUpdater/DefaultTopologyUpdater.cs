@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
       }
     }
 
-#if WEB_CONTROLS // the web fly-in is out with 171's web control set
+#if WEB_CONTROLS // the web fly-in (ConnectivityFlyInWeb) builds on WebDocumentFeatureExplorerController and Data.Doc.DocumentDataProvider, which no part holds
     private ConnectivityFlyInWeb FlyInWeb
     {
       get

@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				return;
 			}
 		}
-#if WEB_CONTROLS // the web fly-in is out with 171's web control set
+#if WEB_CONTROLS // the web fly-in (ConnectivityFlyInWeb) builds on WebDocumentFeatureExplorerController and Data.Doc.DocumentDataProvider, which no part holds
 		else
 		{
 			if (FlyInWeb == null || !FlyInWeb.IsBaseAvailable) {

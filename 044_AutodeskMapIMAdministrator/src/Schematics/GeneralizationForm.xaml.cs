@@ -676,7 +676,7 @@ namespace Autodesk.Map.IM.Administrator.Schematics
             DynamicValidationBaseNotifyWrapper<LocationDef> dvwLocationDef = new DynamicValidationBaseNotifyWrapper<LocationDef>(locationDef, connection);
             if (!dvwLocationDef.IsValid)
             {
-                TaskDialog.Show(null, Properties.Resources.InputValidationError, Properties.Resources.CreateGeneralizationTitle, TaskDialogButtons.btnOK, TaskDialogIcons.Error, dvwLocationDef.Error);
+                TaskDialog.Show(null, Properties.Resources.InputValidationError, Properties.Resources.CreateGeneralizationTitle, TaskDialogButtons.OK, TaskDialogIcons.Error, dvwLocationDef.Error);
                 // Assigning DialogResult on a modal window closes it, so a validation failure ends
                 // the dialog rather than letting the user correct input.
                 DialogResult = false;

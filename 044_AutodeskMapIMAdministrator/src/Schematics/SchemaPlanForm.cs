@@ -94,11 +94,11 @@ namespace Autodesk.Map.IM.Administrator.Schematics
       // property sorts its default view by Caption before any control binds to it.
       this.Settings = new Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaSettingList<Autodesk.Map.IM.Schematics.Core.BusinessObjects.SchemaSetting>(SchemaPlan);
 
-      // Only schema topologies are offered. The topology combo box binds to this collection by
+      // Only logical topologies, on which schema plans are built, are offered. The topology combo box binds to this collection by
       // element name, so it has to be filled before InitializeComponent creates the bindings.
       foreach (Autodesk.Map.IM.Data.Doc.Topologies.Topology topology in Connection.Topologies)
       {
-        if (topology.Type == Autodesk.Map.IM.Data.TopologyType.SchemaTopology)
+        if (topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical)
         {
           filteredTopologyCollection.Add(topology);
         }
@@ -196,9 +196,9 @@ namespace Autodesk.Map.IM.Administrator.Schematics
       this.nameTBox.Focus();
 
       IList<KeyValuePair<Enum, string>> typesList = EnumLocalize.GetList(typeof(SchemaTypes));
-      // Remove compares the whole key/value pair. The Unknown entry only drops out if its
+      // Remove compares the whole key/value pair. The Undef entry only drops out if its
       // localized text is exactly empty.
-      typesList.Remove(new KeyValuePair<Enum, string>(SchemaTypes.Unknown, string.Empty));
+      typesList.Remove(new KeyValuePair<Enum, string>(SchemaTypes.Undef, string.Empty));
       this.typesCBox.ItemsSource = typesList;
 
       // Sorting by Value orders the types by their localized display text, not by enum order.

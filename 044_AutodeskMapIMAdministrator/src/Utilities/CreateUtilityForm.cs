@@ -931,7 +931,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
 
       foreach (Topology t in _tbConnection.Topologies)
       {
-        if (t.Type == TopologyType.LogicalTopology)
+        if (t.Type == TopologyType.Logical)
         {
           LogicalTopology lt = (LogicalTopology) t;
           if (Utility.IsCompatibleTopology(lt, PointFeatureClass, LineFeatureClass)

@@ -559,7 +559,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
         {
             // Highlighting is skipped unless the map reports highlighted geometry as valid and the
             // explorer is connected to a map.
-            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.HighlightedGeomFeaturesValid))
+            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
@@ -579,7 +579,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
         /// </summary>
         private void Unhighlight()
         {
-            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.HighlightedGeomFeatures))
+            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.UnhighlightFeatures))
             {
                 return;
             }
@@ -597,7 +597,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
         private void ZoomTo(TreeNode treeNode)
         {
             // Zooming is skipped unless the current map rectangle is valid and a map is connected.
-            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.CurrentMapRectangle))
+            if (!Document.Map.IsValid(Autodesk.Map.IM.Map.MapLogic.Members.ZoomGoTo))
             {
                 return;
             }

@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 #if WEB_CONTROLS
     [WorkflowUserControl(typeof(AssembleStopConditionControlDesktop), typeof(AssembleStopConditionControlWeb))]
 #else
-    // the web half is out with 171's web controls (the web control set is held by no part)
+    // the web half waits for 171's tracing web halves, which build on Tracing.WebControls, Autodesk.MisaLor.UI and Data.QueryFilters (no part holds them)
     [WorkflowUserControl(typeof(AssembleStopConditionControlDesktop), null)]
 #endif
     public class AssembleStopConditionData : WorkflowData

@@ -10,12 +10,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 	/// Data class for <see cref="T:Autodesk.Map.IM.Workflows.Forms.ChooseFeatureControlDesktop" />
 	/// and <see cref="T:Autodesk.Map.IM.Workflows.Forms.ChooseFeatureControlWeb" />.
 	/// </summary>
-#if WEB_CONTROLS
 	[WorkflowUserControl(typeof(ChooseFeatureControlDesktop), typeof(ChooseFeatureControlWeb))]
-#else
-	// the web half is out with 171's web controls (the web control set is held by no part)
-	[WorkflowUserControl(typeof(ChooseFeatureControlDesktop), null)]
-#endif
 	public sealed class ChooseFeatureData : WorkflowData, IFeatureChooserData
 	{
 		private bool _multipleFeatures = false;

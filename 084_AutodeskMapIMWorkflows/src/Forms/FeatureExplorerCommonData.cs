@@ -10,12 +10,7 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 	/// To give outside classes an access to these members and methods, their accessbility can easily 
 	/// be raised by modifying the keyword 'internal' to 'public'.
 	/// </remarks>
-#if WEB_CONTROLS
 	[WorkflowUserControl(typeof(FeatureExplorerControlDesktop), typeof(FeatureExplorerControlWeb))]
-#else
-	// the web half is out with 171's web controls (the web control set is held by no part)
-	[WorkflowUserControl(typeof(FeatureExplorerControlDesktop), null)]
-#endif
 	public abstract class FeatureExplorerCommonData : WorkflowData {
 		/// <summary>
 		/// Feature explorer steps pass no settings thema or key, so these steps keep no settings.

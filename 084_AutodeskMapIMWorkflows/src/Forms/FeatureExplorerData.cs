@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
-#if WEB_CONTROLS // the web explorer is out with 171's web controls
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
 
 namespace Autodesk.Map.IM.Workflows.Forms {
 	/// <summary>
@@ -72,11 +70,7 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 						_controller = new DefaultFeatureExplorerController(Document, Data);
 					}
 					else {
-#if WEB_CONTROLS
 						_controller = new DefaultWebFeatureExplorerController(Document, Data);
-#else
-						throw new System.NotSupportedException("The web feature explorer is not part of this build.");
-#endif
 					}
 				}
 

@@ -97,11 +97,7 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 						_controller = new UtilityFeatureExplorerController(Document, Data);
 					}
 					else {
-#if WEB_CONTROLS
 						_controller = new UtilityWebFeatureExplorerController(Document, Data);
-#else
-						throw new System.NotSupportedException("The web feature explorer is not part of this build.");
-#endif
 					}
 				}
 

@@ -9,9 +9,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
     using Autodesk.Map.IM.Data;
     using Autodesk.Map.IM.Data.Util;
     using Autodesk.Map.IM.Forms;
-#if WEB_CONTROLS // the web explorer is out with 171's web controls
     using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
     using Autodesk.Map.IM.Workflows.Properties;
 
 
@@ -64,7 +62,6 @@ namespace Autodesk.Map.IM.Workflows.Forms
             this.reviewModifySelectionData.DataChanged += new WorkflowData.DataChangedDelegate(ReviewModifySelectionData_DataChanged);
         }
 
-#if WEB_CONTROLS
         /// <summary>
         /// Initializes a new instance of this class for the Web feature explorer user control.
         /// </summary>
@@ -90,7 +87,6 @@ namespace Autodesk.Map.IM.Workflows.Forms
             //update tree on data changes
             this.reviewModifySelectionData.DataChanged += new WorkflowData.DataChangedDelegate(ReviewModifySelectionData_DataChanged);
         }
-#endif
 
 
         void ReviewModifySelectionData_DataChanged(WorkflowData data, EventArgs e)

@@ -12,9 +12,7 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
-#if WEB_FEATURE_EXPLORER
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.TopologyExplorer.Properties;
 
@@ -57,7 +55,6 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             this.rescan = rescan;
         }
 
-#if WEB_FEATURE_EXPLORER
         /// <summary>
         /// Constructor.
         /// </summary>
@@ -71,7 +68,6 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             isDesktop = false;
             this.rescan = rescan;
         }
-#endif
 
         #endregion
 

@@ -4,9 +4,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-#if WEB_FEATURE_EXPLORER // the web feature explorer: 171 keeps it out with the web control set no part holds
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
 
 namespace Autodesk.Map.IM.TopologyExplorer.Logical {
     using Exception = System.Exception;
@@ -31,14 +29,12 @@ namespace Autodesk.Map.IM.TopologyExplorer.Logical {
             this.rescan = rescan;
         }
 
-#if WEB_FEATURE_EXPLORER
         public LogicalTopologyCheckerController(Document document,
             RescanDelegate rescan,
             WebFeatureExplorerUserControl control)
             : base(document, control) {
             this.rescan = rescan;
         }
-#endif
 
         public override IList<UniversalAction> CreateActions() {
             IList<UniversalAction> result = CreateDefaultActions();

@@ -88,11 +88,7 @@ namespace Autodesk.Map.IM.Workflows.Forms.Builder
 						}
 						else
 						{
-#if WEB_CONTROLS
 							controller = new TracingControllerWeb(Document, featuresToShow, featuresToHighlight);
-#else
-							throw new System.NotSupportedException("The web tracing result is not part of this build.");
-#endif
 						}
 					}
 					return controller;

@@ -11,9 +11,7 @@ using Autodesk.Map.IM.Forms.UserControls.Properties;
 
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-#if WEB_CONTROLS // the web explorer is out with the web control set (no part holds Forms.Ui.Web)
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Forms.Web;
 
@@ -61,7 +59,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.ReviewSelection
             InitializeConstructor(featureSelectionLayer);
         }
 
-#if WEB_CONTROLS
         /// <summary>
         /// Initializes a new instance of the <see cref="ExplorerUniversalController"/> class.
         /// </summary>
@@ -72,7 +69,6 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureSelection.ReviewSelection
         {
             InitializeConstructor(featureSelectionLayer);
         }
-#endif
 
         /// <summary>
         /// Shared by both constructors. Nodes[0] is the main node, and every later change is driven

@@ -5,10 +5,11 @@ using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
 using Autodesk.Map.IM.Collections.Generic;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 
 namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
 {
@@ -373,7 +374,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tracing.Result
             FeatureList fl = GetHighlightFeaturesForTreeNode(treeNode, true);
             if (fl.Count > 0)
             {
-                Document.Map.HighlightFeatures(fl, HighlightModes.DemandObjectsWithoutSymbol, true);
+                Document.Map.HighlightFeatures(fl, HighlightModes.Highlight, true);
             }
         }
 
