@@ -84,6 +84,9 @@ namespace Autodesk.Takeoff.Common
 			SetLable = 4,
 			SetHideAll = 5,
 			SetAllVisible = 6,
+			// What the select tool sends its rapid toolbar toggle and the single-click tool its transfer button
+			OTHERS = 7,
+			Utility = 8,
 		}
 	}
 }

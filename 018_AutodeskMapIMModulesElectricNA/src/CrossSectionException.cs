@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// <summary>
         /// Keeps the underlying failure as InnerException.
         /// </summary>
-        public CrossSectionException(string message,Exception innerException)
+        public CrossSectionException(string message,System.Exception innerException)
             : base(message,innerException)
         {}
     }

@@ -7,7 +7,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
     /// Table and column names used in queries; each value must match the database schema exactly,
     /// so renaming a constant's value breaks every lookup that uses it.
     /// </summary>
-    internal static class DMConst
+    internal static partial class DMConst
     {
         /// <summary>
         /// Model catalog for transformers; a feature can reference a row here by its FID.

@@ -48,11 +48,11 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
     ///   <see cref="Tower" />s.
     /// </summary>
     [FeatureContainerMoreMenuItem("SelectInferior", "FunctionNameSelectInferior", null,
-      TBGridViewContextMenuItemState.EnabledHiddenIfMapNotAvailable, DisplayIndex = 200, GroupName = "10Select",
-      IconNameEnum = IconNames.ImagesFindNext16)]
+      TBGridViewContextMenuItemState.EnableWhenItemsSelected, DisplayIndex = 200, GroupName = "10Select",
+      IconName = "ImagesFindNext16")]
     [FeatureContainerContextMenuItem("SelectInferior", "FunctionNameSelectInferior", null,
-      TBGridViewContextMenuItemState.EnabledHiddenIfMapNotAvailable, DisplayIndex = 200, GroupName = "10Select",
-      IconNameEnum = IconNames.ImagesFindNext16)]
+      TBGridViewContextMenuItemState.EnableWhenItemsSelected, DisplayIndex = 200, GroupName = "10Select",
+      IconName = "ImagesFindNext16")]
     [TargetKey("Pole")]
     [TargetKey("Tower")]
     protected override void SelectInferior_PoleTower(object sender, MenuItemEventArgs args)
@@ -130,11 +130,11 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
     #region Create New Conductor - Transmission
     [UsedImplicitly] // Called by reflection.
     [FeatureContainerHistoryClickedHandler("CreateNewTransmission", "FunctionNameNewConductorTransmission",
-    "Conductor", GroupName = "10New", IconNameEnum = IconNames.EditorAddLine16,
+    "Conductor", GroupName = "10New", IconName = "EditorAddLine16",
     HideIfMapNotAvailable = true)]
     [FeatureContainerNewMenuItem("CreateNewTransmission", "FunctionNameNewConductorTransmission",
-      "Conductor", TBGridViewContextMenuItemState.EnabledTargetClassOnlyAvailableRowInListAndMapAvailable, GroupName = "10New",
-      IconNameEnum = IconNames.EditorAddLine16, HideIfMapNotAvailable = true)]
+      "Conductor", TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "10New",
+      IconName = "EditorAddLine16", HideIfMapNotAvailable = true)]
     internal void CreateNew_Conductor_Transmission(object sender, MenuItemEventArgs args)
     {
       var e = new ElectricMenuEventArgs(args);
@@ -325,11 +325,11 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
     /// Extends the <see cref="CrossSection"/> of the given <see cref="Pole"/>s / <see cref="Tower"/>s with the tamplate <see cref="Autodesk.Map.IM.Data.Doc.Templates.ExtendedTemplate"/>.
     /// </summary>
     [FeatureContainerMoreMenuItem("AddExtendedCrossSection", "FunctionNameAddExtendedCrossSection", null,
-      TBGridViewContextMenuItemState.EnabledHiddenIfMapNotAvailable, GroupName = "20CrossSection",
-      IconNameEnum = IconNames.ELCrossSection, HideIfMapNotAvailable = true)]
+      TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "20CrossSection",
+      IconName = "ELCrossSection", HideIfMapNotAvailable = true)]
     [FeatureContainerContextMenuItem("AddExtendedCrossSection", "FunctionNameAddExtendedCrossSection", null,
-      TBGridViewContextMenuItemState.EnabledHiddenIfMapNotAvailable, GroupName = "20CrossSection",
-      IconNameEnum = IconNames.ELCrossSection, HideIfMapNotAvailable = true)]
+      TBGridViewContextMenuItemState.EnableWhenItemsSelected, GroupName = "20CrossSection",
+      IconName = "ELCrossSection", HideIfMapNotAvailable = true)]
     [TargetKey("Pole")]
     [TargetKey("Tower")]
     protected override void AddExtendedCrossSection_PoleTower(object sender, MenuItemEventArgs args)

@@ -50,7 +50,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// tower's current template.
         /// </summary>
         [BeforeDeleteFeatureRuleDef(70, "EL_DeleteSegmentCrossSection_BD", "FeatureRuleDescrDeleteCrossSection", "1.00.00")]
-        [RuleFeatureClassType(FeatureClassType.User)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         public void DeleteCrossSection_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
             foreach (var fidArgs in eventArgs)
@@ -201,10 +201,10 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// Runs before FID_TEMPLATE of a pole or tower is updated. It validates the new template
         /// and passes a marker on to CreatePoleTowerCrossSection_AU.
         /// </summary>
-        [BeforeInsertUpdateFeatureRuleDef(70, "EL_CreatePoleTowerCrossSection_BU", "FeatureRuleDescrCreatePoleTowerCrossSection", RuleTriggerEvent.FeatureUpdate,
+        [BeforeInsertUpdateFeatureRuleDef(70, "EL_CreatePoleTowerCrossSection_BU", "FeatureRuleDescrCreatePoleTowerCrossSection", RuleTriggerEvent.BeforeUpdate,
          "1.00.00",
          Group = "EL_CreatePoleTowerCrossSection", Column = "FID_TEMPLATE")]
-        [RuleFeatureClassType(FeatureClassType.User)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         [RuleParameter(1, "Template is mandatory", DefaultValue = "YES")]
         public void CreatePoleTowerCrossSection_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
@@ -273,10 +273,10 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// marker, it replaces all existing cross sections with a new one built from the current
         /// template.
         /// </summary>
-        [AfterInsertUpdateFeatureRuleDef(135, "EL_CreatePoleTowerCrossSection_AU", "FeatureRuleDescrCreatePoleTowerCrossSection", RuleTriggerEvent.FeatureUpdate | RuleTriggerEvent.FeatureInsert,
+        [AfterInsertUpdateFeatureRuleDef(135, "EL_CreatePoleTowerCrossSection_AU", "FeatureRuleDescrCreatePoleTowerCrossSection", RuleTriggerEvent.AfterUpdate | RuleTriggerEvent.AfterInsert,
             "1.00.00",
             Group = "EL_CreatePoleTowerCrossSection")]
-        [RuleFeatureClassType(FeatureClassType.User)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         public void CreatePoleTowerCrossSection_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
         {
             foreach (var featureArgs in eventArgs)
@@ -375,7 +375,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// </summary>
         [BeforeDeleteFeatureRuleDef(70, "EL_DeletePoleTower_BD", "FeatureRuleDescrDeletePoleTower", "1.00.00",
          Group = "EL_DeletePoleTower")]
-        [RuleFeatureClassType(FeatureClassType.User)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         public void DeletePoleTower_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
         {
             foreach (var fidArgs in eventArgs)
@@ -417,7 +417,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// </summary>
         [AfterDeleteFeatureRuleDef(135, "EL_DeletePoleTower_AD", "FeatureRuleDescrDeletePoleTower", "1.00.00",
          Group = "EL_DeletePoleTower")]
-        [RuleFeatureClassType(FeatureClassType.User)]
+        [RuleFeatureClassType(FeatureClassType.Point)]
         public void DeletePoleTower_AD(FidEventArgs[] eventArgs, params string[] parameters)
         {
             foreach (var fidArgs in eventArgs)

@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         }
 
         [UsedImplicitly]
-        [TBCommand(MapCommandELCreateTransmissionConductor, @"MapCommandELCreateTransmissionConductor", TBCommandFlags.Optional, @"{73B25E3E-82A2-4223-A655-C51DE2254AE8}", MapCommandFlags.ZoomToSelected, false)]
+        [TBCommand(MapCommandELCreateTransmissionConductor, @"MapCommandELCreateTransmissionConductor", TBCommandFlags.CMD_DOCLEVEL, @"{73B25E3E-82A2-4223-A655-C51DE2254AE8}", MapCommandFlags.Modal, false)]
         public void ELCreateTransmissionConductor([CanBeNull] params object[] args)
         {
             // The same start check is run before each command; when it fails, nothing is opened or
@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         }
 
         [UsedImplicitly]
-        [TBCommand(MapCommandELAddExtendedCrossSection, @"MapCommandELAddExtendedCrossSection", TBCommandFlags.Optional, @"{1C0400AE-22AD-4e02-A7E7-39FBC5499C57}", MapCommandFlags.SelectableAcrossWires | MapCommandFlags.ZoomToSelected, false)]
+        [TBCommand(MapCommandELAddExtendedCrossSection, @"MapCommandELAddExtendedCrossSection", TBCommandFlags.CMD_DOCLEVEL, @"{1C0400AE-22AD-4e02-A7E7-39FBC5499C57}", MapCommandFlags.Modal, false)]
         public void ELAddExtendedCrossSection([CanBeNull] params object[] args)
         {
             if (!this.ElectricHelper.CheckActionStartConditions(true))

@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             : base(message)
         {}
 
-        public SegmentException(string message,Exception innerException)
+        public SegmentException(string message,System.Exception innerException)
             : base(message,innerException)
         {}
     }

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Forms.Reporter;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Plot.Components

@@ -12,6 +12,10 @@ using Autodesk.Map.IM.Plot.Forms;
 
 using Autodesk.Map.IM.Forms.UserControls.ExpandablePanel;
 using Autodesk.Map.IM.Plot.Components.Properties;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using ComboBox = System.Windows.Forms.ComboBox;
+using Button = System.Windows.Forms.Button;
 
 namespace Autodesk.Map.IM.Plot.Components {
 	/// <summary>

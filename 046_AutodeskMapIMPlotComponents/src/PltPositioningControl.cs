@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Plot.Components
 {

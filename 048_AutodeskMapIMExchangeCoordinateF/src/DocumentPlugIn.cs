@@ -46,6 +46,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles
             // These command names must match the ones unregistered in OnUnload.
             commandRegistry.Register("TBCOORDINATEIMPORT", Document.Name, ImportWizard);
             commandRegistry.Register("TBCOORDINATEEXPORT", Document.Name, Export);
+            // The part's own GSI exporter is offered to every export; other plug-ins add theirs.
+            RegisterExporter(new Export.Gsi.GsiExporter());
             base.OnLoad(sender, e);
         }
 
@@ -67,17 +69,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles
         {
             base.OnInitMenus(sender, e);
 
-            // CoteKit gets no menu entries. The commands registered in OnLoad still exist.
-            if (ProductInfo.CurrentlyRunning == Product.CoteKit)
-            {
-                return;
-            }
-
-            var file = e.Menus.Item(DocumentContextMenuType.TopLevel);
-            var transfer = file.MenuItems.Item(NamedMenuItemType.Transfer);
+            var file = e.Menus.Item(DocumentContextMenuType.Document);
+            var transfer = file.MenuItems.Item(NamedMenuItemType.Exports);
             transfer.MenuItems.Add(miExport, Properties.Resources.MenuNameExport);
             miExport.Click += miExport_Click;
-            var exchange = file.MenuItems.Item(NamedMenuItemType.Exchange);
+            var exchange = file.MenuItems.Item(NamedMenuItemType.Imports);
             exchange.MenuItems.Add(miImport, Properties.Resources.MenuNameImport);
             miImport.Click += miImport_Click;
         }
@@ -157,8 +153,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles
             importWizard.Closing += (dummy, args1) =>
             {
                 if (importDataObject.Importer.IsTaskRunning &&
-                    TaskDialog.Show(Properties.Resources.TaskRunning, Properties.Resources.Title,
-                                    TaskDialogButtons.YesNo) != TaskDialogResult.Yes)
+                    TaskDialog.Show((System.Windows.Forms.IWin32Window)null, Properties.Resources.TaskRunning,
+                                    TaskDialogButtons.YesNo, TaskDialogIcons.Warning) != TaskDialogResult.Yes)
                 {
                     args1.Cancel = true;
                     return;
@@ -166,7 +162,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles
 
                 // Only reached when the window really closes, so the import data is disposed
                 // exactly once per wizard.
-                importDataObject?.Dispose();
+                ((IDisposable)importDataObject)?.Dispose();
                 GC.Collect();
             };
 

@@ -65,6 +65,6 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles
         /// SettingsIgnore keeps this out of the stored values. Settings are kept per client.
         /// </summary>
         [SettingsIgnore]
-        public static Autodesk.Map.IM.Settings.Dependency DefaultDependency => Autodesk.Map.IM.Settings.Dependency.Client;
+        public static Autodesk.Map.IM.Settings.Dependency DefaultDependency => Autodesk.Map.IM.Settings.Dependency.CurrentMachine;
     }
 }

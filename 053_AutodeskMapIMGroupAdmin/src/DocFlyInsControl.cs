@@ -246,22 +246,15 @@ namespace Autodesk.Map.IM.GroupAdmin
 
         private void RefreshData()
         {
-            // For other products the load runs under a marquee status form without cancel. For
-            // this one it runs directly with no status display.
-            if (Config.Product.AutodeskGeomediaCommand != Config.ProductInfo.CurrentlyRunning)
-            {
-                var statusForm = new StatusForm<ObjectContainer>(RefreshDataBackgroundJob);
-                statusForm.Type = ProgressBarType.Marquee;
-                statusForm.CancelButtonEnabled = false;
-                statusForm.CancelButtonVisible = false;
-                // The job fills ListFlyIns, so it has to run on the GUI thread.
-                statusForm.DoJobInGuiThread = true;
-                statusForm.ShowAndStartJobInGuiThread();
-            }
-            else
-            {
-                this.DoRefreshData(null);
-            }
+            // The load runs under an endless-bar status form without cancel (this version has no
+            // GeoMedia command product, whose direct load is dropped).
+            var statusForm = new StatusForm<ObjectContainer>(RefreshDataBackgroundJob);
+            statusForm.Type = ProgressBarType.ContinuousProgressBar;
+            statusForm.CancelButtonEnabled = false;
+            statusForm.CancelButtonVisible = false;
+            // The job fills ListFlyIns, so it has to run on the GUI thread.
+            statusForm.DoJobInGuiThread = true;
+            statusForm.ShowAndStartJobInGuiThread();
         }
 
         private void RefreshDataBackgroundJob(IStatusDisplay status, params ObjectContainer[] parameters)

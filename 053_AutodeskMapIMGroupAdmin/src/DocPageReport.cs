@@ -266,23 +266,16 @@ namespace Autodesk.Map.IM.GroupAdmin
 
 		private void LoadTree()
 		{
-			// Outside Workstation the load runs inside a status form that shows a spinner and
-			// cannot be cancelled. The job still runs on the GUI thread because it touches
-			// TreeShow.
-			if (ProductInfo.CurrentlyRunning != global::Autodesk.Map.IM.Config.Product.Workstation)
+			// The load runs inside a status form that shows an endless bar and cannot be cancelled
+			// (this version has no Workstation product, whose direct load is dropped). The job
+			// still runs on the GUI thread because it touches TreeShow.
+			new Autodesk.Map.IM.Forms.Desktop.StatusForm<ObjectContainer>(LoadTreeBackgroundJob)
 			{
-				new Autodesk.Map.IM.Forms.Desktop.StatusForm<ObjectContainer>(LoadTreeBackgroundJob)
-				{
-					Type = ProgressBarType.CircleOnly,
-					CancelButtonEnabled = false,
-					CancelButtonVisible = false,
-					DoJobInGuiThread = true
-				}.ShowAndStartJobInGuiThread();
-			}
-			else
-			{
-				DoLoadTree();
-			}
+				Type = ProgressBarType.ContinuousProgressBar,
+				CancelButtonEnabled = false,
+				CancelButtonVisible = false,
+				DoJobInGuiThread = true
+			}.ShowAndStartJobInGuiThread();
 		}
 
 		private void LoadTreeBackgroundJob(IStatusDisplay status, params ObjectContainer[] parameters)

@@ -142,5 +142,10 @@ namespace Autodesk.Map.IM.Config
         // The products for which the templates (064) add no menu (Smart) and delete a whole template instance without asking (Vaultdotnet):
         TopobaseSmart = 82,
         Vaultdotnet = 83,
+        // The products under which electric common (076) takes its own paths: survey (Svy: segment updates asked in the dialog, internal documents left open), Plant (the map follows the explorer's selection), MilSoft (phase reconfiguration without interaction) and CableMaintenance (template names validated):
+        Svy = 84,
+        Plant = 85,
+        MilSoft = 86,
+        CableMaintenance = 87,
     }
 }

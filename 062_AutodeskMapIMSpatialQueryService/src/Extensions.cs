@@ -106,7 +106,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     {
                         // Touches and overlaps with a hole ring are allowed; only a crossing
                         // rejects the line.
-                        if (i2.Type == Interaction3D.Crossing)
+                        if (i2.Type == Interaction3D.Intersect)
                         {
                             return false;
                         }
@@ -179,14 +179,14 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 {
                     return false;
                 }
-                else if (i.Type == Interaction3D.Crossing)
+                else if (i.Type == Interaction3D.Intersect)
                 {
                     return false;
                 }
 
                 // For an overlap the segment's far end and the neighbouring segment's start must
                 // both lie inside, so the line cannot leave the polygon via the shared edge.
-                if (i.Type == Interaction3D.Overlap)
+                if (i.Type == Interaction3D.SuperPose)
                 {
                     int indexOverlapSeg = 0;
                     line.CalculateClosestPoint(i.Location, out indexOverlapSeg);

@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             int sharedCount = 0;
             foreach (LineSegment3DInteraction interaction in interactions)
             {
-                if (interaction.Type == Interaction3D.Shared)
+                if (interaction.Type == Interaction3D.SuperPose)
                 {
                     sharedCount++;
                 }

@@ -798,12 +798,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 int record_index = 0;
                 try
                 {
-                    // it is possible that the "cache feature attribute" selected on map options is found to be false
-                    // when care it has to be set explicitly. Refer to TFS 195696 for details 
-                    if (!fc.CachedAttributes)
-                    {
-                        fc.CachedAttributes = true;
-                    }
+                    // This version's feature class has no "cache feature attribute" switch to set here.
                     // GetOrdinal throws IndexOutOfRangeException when the query does not select
                     // the primary key column, and the catch below turns that into
                     // PrimaryKeyNotInQueryException. If the primary key attribute is null, a.Name

@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             // 直接返回；
             if (polygon.IsInPolygon(point, tolerance))
             {
-                return SpatialRelation.IncludedBy;
+                return SpatialRelation.Inside;
             }
 
             Line3D outer = polygon.OuterRing;
@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 if (segment == null) continue;
                 if (segment.CalculateClosestPoint(point).Equals(point, tolerance))
                 {
-                    return SpatialRelation.ConnectedTo;
+                    return SpatialRelation.Touch;
                 }
             }
             for (int i = 0; i < polygon.InnerRingCount; i++)
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     if (segment == null) continue;
                     if (segment.CalculateClosestPoint(point).Equals(point, tolerance))
                     {
-                        return SpatialRelation.ConnectedTo;
+                        return SpatialRelation.Touch;
                     }
                 }
             }
@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 // on the outer or any inner ring is reported as connected rather than contained.
                 if (polygon.OuterRing.CalculateClosestPoint(point).Equals(point, tolerance))
                 {
-                    return SpatialRelation.ConnectedTo;
+                    return SpatialRelation.Touch;
                 }
                 else
                 {
@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                         Line3D innerRing = polygon.GetInnerRing(i);
                         if (innerRing.CalculateClosestPoint(point).Equals(point, tolerance))
                         {
-                            return SpatialRelation.ConnectedTo;
+                            return SpatialRelation.Touch;
                         }
                     }
                     return SpatialRelation.Contains;
@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
         {
             if (pointOne.Equals(pointTwo, tolerance))
             {
-                return SpatialRelation.Equals;
+                return SpatialRelation.Equal;
             }
             else
             {
@@ -154,7 +154,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             // other case is disjoint.
             if (Relate(lineString, point, tolerance) == SpatialRelation.Contains)
             {
-                return SpatialRelation.IncludedBy;
+                return SpatialRelation.Inside;
             }
             else
             {
@@ -182,9 +182,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
         /// <summary>
         /// 线和面的空间位置关系的处理
         /// 通过包围盒和内外环是否与该线相交可以确定大多数空间关系
-        /// 剩余的有<see cref="SpatialRelation.Extends"/>和<see cref="SpatialRelation.ConnectedTo"/>
+        /// 剩余的有<see cref="SpatialRelation.Coveredby"/>和<see cref="SpatialRelation.Touch"/>
         /// 需要进一步判断
-        /// <paramref name="line"/>的点是否全部在面内确定是<see cref="SpatialRelation.Extends"/>还是<see cref="SpatialRelation.ConnectedTo"/>
+        /// <paramref name="line"/>的点是否全部在面内确定是<see cref="SpatialRelation.Coveredby"/>还是<see cref="SpatialRelation.Touch"/>
         /// </summary>
         /// <param name="line">判断的参照线</param>
         /// <param name="polygon">判断的多边形</param>
@@ -199,12 +199,12 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 bool isSame = true;
                 foreach (LineSegment3DInteraction interaction in outerRingInteractions)
                 {
-                    if (interaction.Type == Interaction3D.Crosses)
+                    if (interaction.Type == Interaction3D.Intersect)
                     {
                         isSame = false;
                         break;
                     }
-                    else if (interaction.Type == Interaction3D.Overlaps)
+                    else if (interaction.Type == Interaction3D.SuperPose)
                     {
                         // An overlapping interaction counts as lying on the boundary only when all
                         // four end points of both segments sit on the outer ring within tolerance;
@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 }
                 if (!isSame)
                 {
-                    return SpatialRelation.IncludedBy;
+                    return SpatialRelation.Inside;
                 }
                 else
                 {
@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                 return SpatialRelation.Inside;
                             }
                         }
-                        return SpatialRelation.IncludedBy;
+                        return SpatialRelation.Inside;
                     }
                     else
                     {
@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     bool isContains = true;
                     foreach (LineSegment3DInteraction interaction in outerRingInteractions)
                     {
-                        if (interaction.Type == Interaction3D.Crosses)
+                        if (interaction.Type == Interaction3D.Intersect)
                         {
                             isContains = false;
                             break;
@@ -283,16 +283,16 @@ namespace Autodesk.Map.IM.SpatialQueryService
                         // ConnectedTo.
                         if (polygon.IsInOuterRing(line, true, tolerance))
                         {
-                            return SpatialRelation.Extends;
+                            return SpatialRelation.Coveredby;
                         }
                         else
                         {
-                            return SpatialRelation.ConnectedTo;
+                            return SpatialRelation.Touch;
                         }
                     }
                     else
                     {
-                        return SpatialRelation.Extends;
+                        return SpatialRelation.Coveredby;
                     }
                 }
                 else
@@ -305,12 +305,12 @@ namespace Autodesk.Map.IM.SpatialQueryService
                         Line3D inerRing = polygon.GetInnerRing(i);
                         Polygon3D polygonInner = new Polygon3D(inerRing);
                         SpatialRelation relation = Relate(line, polygonInner, tolerance);
-                        if (relation == SpatialRelation.IncludedBy)
+                        if (relation == SpatialRelation.Inside)
                         {
                             List<LineSegment3DInteraction> innerInteractions = inerRing.FindInteractions(line, tolerance);
                             if (innerInteractions.Count > 0)
                             {
-                                return SpatialRelation.ConnectedTo;
+                                return SpatialRelation.Touch;
                             }
                         }
                         if (relation != SpatialRelation.Disjoint)
@@ -337,10 +337,10 @@ namespace Autodesk.Map.IM.SpatialQueryService
             SpatialRelation result = Relate(line, polygon, tolerance);
             switch (result)
             {
-                case SpatialRelation.Inside:
+                case SpatialRelation.Coveredby:
                     result = SpatialRelation.Covers;
                     break;
-                case SpatialRelation.IncludedBy:
+                case SpatialRelation.Inside:
                     result = SpatialRelation.Contains;
                     break;
                 default:
@@ -368,13 +368,13 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 // that never meet are always Disjoint.
                 if (lineOne.Equals(lineTwo, tolerance))
                 {
-                    return SpatialRelation.Equals;
+                    return SpatialRelation.Equal;
                 }
                 foreach (LineSegment3DInteraction interaction in interactions)
                 {
-                    if (interaction.Type == Interaction3D.Crosses)
+                    if (interaction.Type == Interaction3D.Intersect)
                     {
-                        return SpatialRelation.Crosses;
+                        return SpatialRelation.OverlapBdyDisjoint;
                     }
                 }
                 bool container = true;
@@ -395,7 +395,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 }
                 if (container)
                 {
-                    return SpatialRelation.IncludedBy;
+                    return SpatialRelation.Inside;
                 }
                 bool included = true;
                 foreach (LineSegment3D segment in lineTwo)
@@ -422,9 +422,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     lineOne.CalculateClosestPoint(lineTwo.Start).Equals(lineTwo.Start, tolerance) ||
                     lineOne.CalculateClosestPoint(lineTwo.End).Equals(lineTwo.End, tolerance))
                 {
-                    return SpatialRelation.ConnectedTo;
+                    return SpatialRelation.Touch;
                 }
-                return SpatialRelation.Crosses;
+                return SpatialRelation.OverlapBdyDisjoint;
             }
             else
             {
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                         // polygonTwo.
                         result = GetInnerRingContiansRelation(polygonOne, polygonTwo, tolerance);
                         break;
-                    case SpatialRelation.CoveredBy:
+                    case SpatialRelation.Coveredby:
                         for (int i = 0; i < polygonTwo.InnerRingCount; i++)
                         {
                             Line3D innerRing = polygonTwo.GetInnerRing(i);
@@ -465,15 +465,15 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                     // Any interaction of a hole with the other outer ring other
                                     // than touching or overlapping means the hole cuts that
                                     // boundary, which is reported as crossing.
-                                    if (interaction.Type != Interaction3D.Touches && interaction.Type != Interaction3D.Overlaps)
+                                    if (interaction.Type != Interaction3D.Touch && interaction.Type != Interaction3D.SuperPose)
                                     {
-                                        return SpatialRelation.Crosses;
+                                        return SpatialRelation.OverlapBdyDisjoint;
                                     }
                                 }
                             }
                             if (polygonOne.IsInPolygon(innerRing, tolerance))
                             {
-                                return SpatialRelation.Crosses;
+                                return SpatialRelation.OverlapBdyDisjoint;
                             }
                             for (int j = 0; j < polygonOne.InnerRingCount; j++)
                             {
@@ -482,9 +482,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                 {
                                     foreach (LineSegment3DInteraction interaction in innerInteractions)
                                     {
-                                        if (interaction.Type != Interaction3D.Touches && interaction.Type != Interaction3D.Overlaps)
+                                        if (interaction.Type != Interaction3D.Touch && interaction.Type != Interaction3D.SuperPose)
                                         {
-                                            return SpatialRelation.Crosses;
+                                            return SpatialRelation.OverlapBdyDisjoint;
                                         }
                                     }
                                 }
@@ -500,15 +500,15 @@ namespace Autodesk.Map.IM.SpatialQueryService
                             {
                                 foreach (LineSegment3DInteraction interaction in outerInteractions)
                                 {
-                                    if (interaction.Type != Interaction3D.Touches && interaction.Type != Interaction3D.Overlaps)
+                                    if (interaction.Type != Interaction3D.Touch && interaction.Type != Interaction3D.SuperPose)
                                     {
-                                        return SpatialRelation.Crosses;
+                                        return SpatialRelation.OverlapBdyDisjoint;
                                     }
                                 }
                             }
                             if (polygonTwo.IsInPolygon(innerRing, tolerance))
                             {
-                                return SpatialRelation.Crosses;
+                                return SpatialRelation.OverlapBdyDisjoint;
                             }
                             for (int j = 0; j < polygonTwo.InnerRingCount; j++)
                             {
@@ -517,16 +517,16 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                 {
                                     foreach (LineSegment3DInteraction interaction in innerInteractions)
                                     {
-                                        if (interaction.Type != Interaction3D.Touches && interaction.Type != Interaction3D.Overlaps)
+                                        if (interaction.Type != Interaction3D.Touch && interaction.Type != Interaction3D.SuperPose)
                                         {
-                                            return SpatialRelation.Crosses;
+                                            return SpatialRelation.OverlapBdyDisjoint;
                                         }
                                     }
                                 }
                             }
                         }
                         break;
-                    case SpatialRelation.Equals:
+                    case SpatialRelation.Equal:
                         // For equal outer rings, any hole of polygonOne lying inside polygonTwo,
                         // or meeting any hole of polygonTwo, is reported as crossing; otherwise
                         // Equals stands.
@@ -535,25 +535,25 @@ namespace Autodesk.Map.IM.SpatialQueryService
                             Line3D innerRing = polygonOne.GetInnerRing(i);
                             if (polygonTwo.IsInPolygon(innerRing, tolerance))
                             {
-                                return SpatialRelation.Crosses;
+                                return SpatialRelation.OverlapBdyDisjoint;
                             }
                             for (int j = 0; j < polygonTwo.InnerRingCount; j++)
                             {
                                 if (innerRing.FindInteractions(polygonTwo.GetInnerRing(j), tolerance).Count > 0)
                                 {
-                                    return SpatialRelation.Crosses;
+                                    return SpatialRelation.OverlapBdyDisjoint;
                                 }
                             }
                         }
                         break;
-                    case SpatialRelation.IncludedBy:
+                    case SpatialRelation.Inside:
                         // Same hole check with the roles swapped; only a Contains answer is turned
                         // back into IncludedBy, so other results from the helper pass through as
                         // they are.
                         result = GetInnerRingContiansRelation(polygonTwo, polygonOne, tolerance);
                         if (result == SpatialRelation.Contains)
                         {
-                            result = SpatialRelation.IncludedBy;
+                            result = SpatialRelation.Inside;
                         }
                         break;
                     default:
@@ -589,7 +589,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 {
                     foreach (LineSegment3DInteraction interaction in outerInteractions)
                     {
-                        if (interaction.Type == Interaction3D.Crosses)
+                        if (interaction.Type == Interaction3D.Intersect)
                         {
                             isCopy = false;
                             break;
@@ -597,17 +597,17 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     }
                     if (isCopy)
                     {
-                        relations.Add(SpatialRelation.ConnectedTo);
+                        relations.Add(SpatialRelation.Touch);
                     }
                     else
                     {
-                        relations.Add(SpatialRelation.Overlaps);
+                        relations.Add(SpatialRelation.OverlapBdyIntersect);
                     }
                     continue;
                 }
                 if (other.IsInPolygon(inerRing, tolerance))
                 {
-                    relations.Add(SpatialRelation.Crosses);
+                    relations.Add(SpatialRelation.OverlapBdyDisjoint);
                 }
                 else
                 {
@@ -615,7 +615,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     {
                         if (inerRing.FindInteractions(other.GetInnerRing(j), tolerance).Count > 0)
                         {
-                            relations.Add(SpatialRelation.Crosses);
+                            relations.Add(SpatialRelation.OverlapBdyDisjoint);
                         }
                     }
                 }
@@ -640,9 +640,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
             {
                 switch (relation)
                 {
-                    case SpatialRelation.Overlaps:
+                    case SpatialRelation.OverlapBdyIntersect:
                         return relation;
-                    case SpatialRelation.Crosses:
+                    case SpatialRelation.OverlapBdyDisjoint:
                         isCopy = false;
                         break;
                     default:
@@ -651,9 +651,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
             }
             if (isCopy)
             {
-                return SpatialRelation.ConnectedTo;
+                return SpatialRelation.Touch;
             }
-            return SpatialRelation.Crosses;
+            return SpatialRelation.OverlapBdyDisjoint;
 
         }
         /// <summary>
@@ -670,7 +670,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             // covering.
             if (one.OuterRing.Equals(other.OuterRing, tol))
             {
-                return SpatialRelation.Equals;
+                return SpatialRelation.Equal;
             }
             if (one.IsInOuterRing(other.OuterRing, true, tol))
             {
@@ -680,13 +680,13 @@ namespace Autodesk.Map.IM.SpatialQueryService
             if (other.IsInOuterRing(one.OuterRing, true, tol))
             {
                 List<LineSegment3DInteraction> outerInteractions = other.OuterRing.FindInteractions(one.OuterRing, tol);
-                return outerInteractions.Count > 0 ? SpatialRelation.CoveredBy : SpatialRelation.IncludedBy;
+                return outerInteractions.Count > 0 ? SpatialRelation.Coveredby : SpatialRelation.Inside;
             }
             List<LineSegment3DInteraction> interactions = one.OuterRing.FindInteractions(other.OuterRing, tol);
             bool extended = true;
             foreach (LineSegment3DInteraction interaction in interactions)
             {
-                if (interaction.Type == Interaction3D.Crosses)
+                if (interaction.Type == Interaction3D.Intersect)
                 {
                     extended = false;
                     break;
@@ -700,7 +700,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             }
             if (extended)
             {
-                return SpatialRelation.ConnectedTo;
+                return SpatialRelation.Touch;
             }
             else
             {
@@ -714,7 +714,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 {
                     if (interactions.Count > 0)
                     {
-                        return SpatialRelation.Overlaps;
+                        return SpatialRelation.OverlapBdyIntersect;
                     }
                     return SpatialRelation.Disjoint;
                 }
@@ -722,7 +722,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 {
                     if (interactions.Count > 0)
                     {
-                        return SpatialRelation.ConnectedTo;
+                        return SpatialRelation.Touch;
                     }
                     foreach (LineSegment3D segment in other.OuterRing)
                     {
@@ -744,13 +744,13 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                 if (one.IsInPolygon(segment.Start, tol) &&
                                     one.IsInPolygon(segment.End, tol))
                                 {
-                                    return SpatialRelation.ConnectedTo;
+                                    return SpatialRelation.Touch;
                                 }
                                 continue;
                             }
                             if (one.IsInPolygon(point, tol))
                             {
-                                return SpatialRelation.Crosses;
+                                return SpatialRelation.OverlapBdyDisjoint;
                             }
                         }
                     }

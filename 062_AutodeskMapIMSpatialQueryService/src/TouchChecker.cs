@@ -219,12 +219,12 @@ namespace Autodesk.Map.IM.SpatialQueryService
                     {
                         // A crossing means part of the segment passes through the ring, so it
                         // counts as inside and ends the search.
-                        if (item.Type == Interaction3D.Crossing)
+                        if (item.Type == Interaction3D.Intersect)
                         {
                             isSegPointInsideRing = true;
                             return false;
                         }
-                        else if (item.Type == Interaction3D.Overlapping)
+                        else if (item.Type == Interaction3D.SuperPose)
                         {
                             // For an overlap, the segment end away from the contact point decides
                             // which side of the ring the rest of the segment lies on; when the
@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
 
                             isSegPointOutSide = true;
                         }
-                        else if (item.Type == Interaction3D.TouchingP1)
+                        else if (item.Type == Interaction3D.Touch)
                         {
                             // Only end contacts where the tested segment is not the second segment
                             // count; the others are ignored.
@@ -287,7 +287,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                                 isSegPointOutSide = true;
                             }
                         }
-                        else if (item.Type == Interaction3D.TouchingP2)
+                        else if (item.Type == Interaction3D.Touch)
                         {
                             if (item.FirstSegment != seg)
                             {

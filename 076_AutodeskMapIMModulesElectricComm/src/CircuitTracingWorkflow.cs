@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // Escape is read from the status; the returned list is never null and omits
             // cross-sections without a conductor.
-            escPressed = notThroughPromptResult.Status == MapPromptStatus.EscapeKeyPressed;
+            escPressed = notThroughPromptResult.Status == MapPromptStatus.Cancel;
 
             FeatureList ntfl = new FeatureList();
 
@@ -102,9 +102,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         internal override LogicalTracing PrepareTracing()
         {
             NetworkSearchTemplate st = new NetworkSearchTemplate();
-            st.Direction = NetworkSearchTemplate.TraceDirection.BothDirections;
+            st.Direction = NetworkSearchTemplate.TraceDirection.Both;
             // A circuit trace runs from the start feature alone, with no end feature.
-            st.Type = NetworkSearchTemplate.TraceType.Circuit;
+            st.Type = NetworkSearchTemplate.TraceType.Reachability;
             // This must be set here, because Execute reads RequiresEndFeature right after
             // PrepareTracing returns and then passes an empty end array.
             this.RequiresEndFeature = false;

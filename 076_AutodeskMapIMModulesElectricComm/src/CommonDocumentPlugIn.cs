@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             foreach (PlugIn plugIn in document.PlugIns)
             {
-                CommonDocumentPlugIn commonDocumentPlugIn = plugIn.PlugIn as CommonDocumentPlugIn;
+                CommonDocumentPlugIn commonDocumentPlugIn = plugIn.PlugInObject as CommonDocumentPlugIn;
                 
                 // Returns the first matching plug-in in document order, which also matches
                 // subclasses of this type.
@@ -163,8 +163,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // Without a feature rules plug-in on the connection, no rules are attached and loading
             // still goes on.
             FeatureRulePlugInHandler frePlugIn = this.Document.Connection.GetFeatureRulesPlugInHandler();
+#if ASSIGN_LOGIC // CommonAssignLogic stays out: it builds on 144's DefaultFeatureAssignLogic, which 144 keeps out
             if (frePlugIn != null)
                 CommonAssignLogic.AttachRules(frePlugIn.Engine);
+#endif
         }
 
         /// <summary>
@@ -178,11 +180,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // These exceptions already carry a message fit for the user, so their own text is
             // passed on with Cancel.
             if ((ex is MissingLabelTextException) || (ex is InvalidParameterCountException) || (ex is Autodesk.Map.IM.Exception.OperationCanceledException)
-                || (ex is ModuleException) || (ex is PlaneGeometryException) || (ex is UserDefinedServerException) || (ex is BulkStatementFailedException) || (ex is InvalidTopologyDefinitionException)
+                || (ex is ModuleException) || (ex is PlaneGeometryException) || (ex is UserDefinedServerException) || (ex is BulkStatementFailedException) || (ex is Autodesk.Map.IM.Data.InvalidTopologyDefinitionException)
                 || (ex is NegativeCostsNotSupportedException) || (ex is InvalidTracingArgumentException)
                 || (ex is UninitializedTopologyException))
             {
-                result.MergeWith(Response.Cancel, ex.Message);
+                result.MergeWith(Response.AbortAction, ex.Message);
             }
             else if (ex is DatabaseException)
             {
@@ -191,31 +193,31 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 DatabaseException dbEx = (ex as DatabaseException);
                 if (dbEx is TableViewNotExistsException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextFeatureClassDoesNotExist);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextFeatureClassDoesNotExist);
                 }
                 else if (dbEx is NotNullException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextInsertFeatureWithAttributeNotNull);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextInsertFeatureWithAttributeNotNull);
                 }
                 else if (dbEx is HistoricalViewIsReadOnlyException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextNotPossibleToModifyInHistoricalView);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextNotPossibleToModifyInHistoricalView);
                 }
                 else if (dbEx is FeatureClassNotModifiableInJobException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextJobTopicOfJobNotEditable);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextJobTopicOfJobNotEditable);
                 }
                 else if (dbEx is FeatureIsInvalidException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextInvalidGeometryOfFeature);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextInvalidGeometryOfFeature);
                 }
                 else if (dbEx is ArcsNotSupportedInGeodeticCsException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextArcsNotSupportedInGeodeticCS);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextArcsNotSupportedInGeodeticCS);
                 }
                 else if (dbEx is SpatialObjectConstructionException)
                 {
-                    result.MergeWith(Response.Cancel, Resources.ExceptionTextCantConstructSpatialObject);
+                    result.MergeWith(Response.AbortAction, Resources.ExceptionTextCantConstructSpatialObject);
                 }
             }
         }

@@ -595,7 +595,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         existingStructure = electricFeature.ExternalStructure as StructuralNode;
       }
 
-      var settings = StructureInternalSettings.GetInstance(Connection, Dependency.Session);
+      var settings = StructureInternalSettings.GetInstance(Connection, Dependency.CurrentUser);
 
       // The feature lies outside every structure. It is rejected if it sits in the buffer around
       // the active cell, which holds internals, or if it used to belong to a structure, since
@@ -645,7 +645,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       {
         foreach (Point vertex in vertexes)
         {
-            if (!activeStructureBounds.LiesWithin(vertex.X, vertex.Y))
+            if (!(activeStructureBounds.MinX <= vertex.X && vertex.X <= activeStructureBounds.MaxX && activeStructureBounds.MinY <= vertex.Y && vertex.Y <= activeStructureBounds.MaxY))
             {
                 message = BuildErrorMsgNotInActiveCell(activeStructure, settings);
                 return false;
@@ -685,7 +685,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       var b = new BoundingCube(h - w, v - w, h + (w * 2), v + (w * 2));
       foreach (Point vertex in vertexes)
       {
-        if (b.LiesWithin(vertex.X, vertex.Y))
+        if ((b.MinX <= vertex.X && vertex.X <= b.MaxX && b.MinY <= vertex.Y && vertex.Y <= b.MaxY))
         {
           return true;
         }
@@ -1019,7 +1019,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             crossSection.TemplateInstance.Scale(newScale, null);
             var insideCsDucts = crossSection.GetCrossSectionDucts();
-            foreach (var csDuct in insideCsDucts)
+            foreach (CrossSectionDuct csDuct in insideCsDucts)
             {
               // Each inner duct scale is multiplied by the same factor; a duct with no scale gets
               // the factor itself, as if its old scale were 1.
@@ -1148,7 +1148,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
               templateInstance.Scale(newScale, null);
 
               var insideDucts = duct.GetInnerCrossSectionDucts();
-              foreach (var csDuct in insideDucts)
+              foreach (CrossSectionDuct csDuct in insideDucts)
               {
                   if (!csDuct.Scale.HasValue)
                   {
@@ -2441,7 +2441,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                       }
 
                       var segs = originalCond.GetSegments(true);
-                      if (segs.Count > 0 && segs.Count(x=>splitPoint.Equals(x.Start)|| splitPoint.Equals(x.End))!=2)
+                      if (segs.Count > 0 && segs.Count<ISegment>(x=>splitPoint.Equals(x.Start)|| splitPoint.Equals(x.End))!=2)
                       {
                           fidArgs.Cancel = true;    
                       }
@@ -2464,10 +2464,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                   {
                     var modifiedObjects = fidArgs.JoinEventArgs.OldFeatures.GetFeatureItems<IDuct>(FeatureItemFetcher);
                     var segments = new List<ISegment>();
-                    foreach (var duct in modifiedObjects)
+                    foreach (IDuct duct in modifiedObjects)
                     {
                       var seg = duct.GetSegments(true, false);
-                      foreach (var v in seg)
+                      foreach (ISegment v in seg)
                       {
                         // A segment found twice means two ducts of the join lie in the same
                         // segment.
@@ -2479,9 +2479,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                       }
                     }
 
-                    foreach (var modifiedDuct in modifiedObjects)
+                    foreach (IDuct modifiedDuct in modifiedObjects)
                     {
-                      foreach (var innerDuct in modifiedDuct.GetOuterDucts(false))
+                      foreach (IDuct innerDuct in modifiedDuct.GetOuterDucts(false))
                       {
                         if (modifiedObjects.Contains(innerDuct))
                         {

@@ -344,7 +344,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 MapPromptStringResult result = this.Document.Map.GetString(new MapPromptStringOptions(Properties.Resources.CLI_Prompt_EnterFIDS, true));
 
-                if (result == null || result.Status == MapPromptResultStatus.Cancel || result.Status == MapPromptResultStatus.CancelDefault || string.IsNullOrEmpty(result.StringResult))
+                if (result == null || result.Status == MapPromptStatus.Cancel || string.IsNullOrEmpty(result.StringResult))
                 {
                     return;
                 }
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                          where container.Visible
                                          orderby container.DisplayIndex
                                          select new { container.Title, container.Name };
-                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer);
+                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer, null);
 
                 options.KeyWordList.Add(CLI_Global_KeyWord_AllContainer, Properties.Resources.CLI_KeyWord_AllContainer);
 
@@ -555,7 +555,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                          where container.Visible && supportedContainers.Contains(container.Name)
                                          orderby container.DisplayIndex
                                          select new { container.Title, container.Name };
-                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer);
+                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer, null);
                 
                 options.KeyWordList.Add(CLI_Global_KeyWord_AllContainer, Properties.Resources.CLI_KeyWord_AllContainer);
                 
@@ -645,7 +645,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                      orderby container.DisplayIndex
                                      select new { container.Title, container.Name };
 
-            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer);
+            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_FeatureContainer, null);
 
             options.KeyWordList.Add(CLI_Global_KeyWord_AllContainer, Properties.Resources.CLI_KeyWord_AllContainer);
 
@@ -680,7 +680,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         }
                         else
                         {
-                            container.Clear();
+                            container.Items.Clear();
                         }
                     }
 
@@ -697,7 +697,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
                     else
                     {
-                        this.ElectricHelper.ElectricExplorer.Containers[containerName].Clear();
+                        this.ElectricHelper.ElectricExplorer.Containers[containerName].Items.Clear();
                     }
                 }
             }
@@ -715,7 +715,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // of the current state, and pressing Enter toggles it.
             bool currentValue = !this.ElectricHelper.ElectricExplorer.AutoZoom;
 
-            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_DefineTheState);
+            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_DefineTheState, null);
             options.KeyWordList.Add(CLI_Global_KeyWord_ON, Properties.Resources.CLI_KeyWord_On);
             options.KeyWordList.Add(CLI_Global_KeyWord_OFF, Properties.Resources.CLI_KeyWord_Off);
             options.DefaultKeyword = currentValue ? 0 : 1;
@@ -744,7 +744,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // flag.
             bool currentValue = !this.ElectricHelper.ElectricExplorer.AutoHighlight;
 
-            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_DefineTheState);
+            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_DefineTheState, null);
 
             options.KeyWordList.Add(CLI_Global_KeyWord_ON, Properties.Resources.CLI_KeyWord_On);
             options.KeyWordList.Add(CLI_Global_KeyWord_OFF, Properties.Resources.CLI_KeyWord_Off);
@@ -779,7 +779,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // Unlike the delete command, CancelDefault also aborts here, and an empty feature list
             // is passed on.
-            if (result.Status == MapPromptResultStatus.Cancel || result.Status == MapPromptResultStatus.CancelDefault)
+            if (result.Status == MapPromptStatus.Cancel)
             {
                 return;
             }            
@@ -805,7 +805,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // Only Cancel aborts here. An empty selection is checked separately so that nothing is
             // deleted.
-            if (result.Status == MapPromptResultStatus.Cancel)
+            if (result.Status == MapPromptStatus.Cancel)
             {
                 return;
             }
@@ -833,7 +833,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             
             FeatureList preSelectedFeatures = this.Document.Map.GetUserPickSetFeatures(false);
 
-            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_CrossSection);
+            var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_CrossSection, null);
             options.KeyWordList.Add(CLI_Global_KeyWord_Crosssection_New, Properties.Resources.CLI_KeyWord_New);
             options.KeyWordList.Add(CLI_Global_KeyWord_Crosssection_Delete, Properties.Resources.CLI_KeyWord_Delete);
             options.KeyWordList.Add(CLI_Global_KeyWord_Crosssection_Mirror, Properties.Resources.CLI_KeyWord_Mirror);
@@ -867,7 +867,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     selectableFCs.AddRange(Segment.GetMapSelectableChildFeatureClasses(this.Document.Connection));
                     MapPromptFeatureResult result = this.ElectricHelper.SelectFeatureFromMap(selectableFCs, preSelectedFeatures, string.Format(Properties.Resources.SelectPrompt, segmentClass.Caption));
 
-                    if (result == null || result.Status != MapPromptResultStatus.OK || result.Feature == null)
+                    if (result == null || result.Status != MapPromptStatus.OK || result.Feature == null)
                     {
                         break;
                     }
@@ -929,7 +929,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 IList<FeatureClass> selectableFCs = CrossSection.GetMapSelectableFeatureClasses(this.Document.Connection);
                 MapPromptFeatureResult result = this.ElectricHelper.SelectFeatureFromMap(selectableFCs, preSelectedFeatures, promptForSegmentToChange);
 
-                if (result == null || result.Status != MapPromptResultStatus.OK || result.Feature == null)
+                if (result == null || result.Status != MapPromptStatus.OK || result.Feature == null)
                 {
                     break;
                 }
@@ -969,7 +969,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         // Converts the picked azimuth to a radian math orientation with Math.PI /
                         // 2 passed as the offset. For example, an azimuth of 0 would come out as
                         // π/2 if the offset is applied directly.
-                        double radAzimuth = ((Double)Conversion.FromAzimuth(azimuth, MeasuringUnit.NorthBearingRad, Math.PI / 2));
+                        double radAzimuth = ((Double)Conversion.FromAzimuth(azimuth, MeasuringUnit.RadianClockwise, Math.PI / 2));
                         this.Functions.RotateCrossSection(crossSection, new MathOrientation(radAzimuth));
                         continue;
                     }
@@ -982,7 +982,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         optionsScale.DefaultValue = crossSection.Scale;
 
                         MapPromptDoubleResult resultScale = this.Document.Map.GetNumber(optionsScale);
-                        if (resultScale.Status != MapPromptResultStatus.OK || !resultScale.Value.HasValue)
+                        if (resultScale.Status != MapPromptStatus.OK || !resultScale.Value.HasValue)
                         {
                             break;
                         }
@@ -1200,7 +1200,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             MapPromptFeatureResult result = this.ElectricHelper.SelectFeatureFromMap(selectionFeatureClasses, null, Properties.Resources.CLIMapStandard_SelectObject);
 
-            if (result == null || result.Status == MapPromptResultStatus.Cancel || result.Feature == null)
+            if (result == null || result.Status == MapPromptStatus.Cancel || result.Feature == null)
             {
                 return;
             }
@@ -1462,7 +1462,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             if (selectedChoice == -1)
             {
-                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_WhichFeatureTypeWouldYouLikeToSplit);
+                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_WhichFeatureTypeWouldYouLikeToSplit, null);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Segment, Properties.Resources.CLI_KeyWord_SplitJoinSegment);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Duct, Properties.Resources.CLI_KeyWord_SplitJoinDuct);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Conductor, Properties.Resources.CLI_KeyWord_SplitJoinConductor);
@@ -1512,7 +1512,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             MapPromptFeatureResult result = this.ElectricHelper.SelectFeatureFromMap(selectionFeatureClasses, preSelectedFeatures, promptMessage);
 
-            if (result == null || result.Status == MapPromptResultStatus.Cancel || result.Feature == null)
+            if (result == null || result.Status == MapPromptStatus.Cancel || result.Feature == null)
             {
                 //Aborted by user (esc)
                 return;
@@ -1582,7 +1582,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             if (selectedChoice == -1)
             {
-                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_WhichFeatureTypeWouldYouLikeToJoin);
+                var options = new MapPromptKeywordOptions(Properties.Resources.CLI_Prompt_WhichFeatureTypeWouldYouLikeToJoin, null);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Segment, Properties.Resources.CLI_KeyWord_SplitJoinSegment);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Duct, Properties.Resources.CLI_KeyWord_SplitJoinDuct);
                 options.KeyWordList.Add(CLI_Global_KeyWord_JoinSplit_Conductor, Properties.Resources.CLI_KeyWord_SplitJoinConductor);
@@ -1640,7 +1640,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             if (preSelectedFeatures != null && preSelectedFeatures.Count == 0)
             {
                 MapPromptFeatureResult featureResult = this.ElectricHelper.SelectFeatureFromMap(selectionFeatureClasses, null, promptFirstFeature);
-                if (featureResult == null || featureResult.Status != MapPromptResultStatus.OK || featureResult.Feature == null)
+                if (featureResult == null || featureResult.Status != MapPromptStatus.OK || featureResult.Feature == null)
                 {
                     return;
                 }
@@ -1652,7 +1652,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             MapPromptFeatureListResult result = this.ElectricHelper.SelectFeaturesFromMap(selectionFeatureClasses, preSelectedFeatures, promptMessage);
             FeatureList selectedFatures = result.FeatureList;
 
-            if (result == null || result.Status == MapPromptResultStatus.Cancel || selectedFatures == null || selectedFatures.Count == 0)
+            if (result == null || result.Status == MapPromptStatus.Cancel || selectedFatures == null || selectedFatures.Count == 0)
             {
                 //Aborted by user (esc)
                 return;
@@ -1723,7 +1723,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
 
                 result = this.ElectricHelper.SelectFeaturesFromMap(selectionFeatureClasses, null, promptMessage);
-                if (result == null || result.Status == MapPromptResultStatus.Cancel || selectedFatures == null || selectedFatures.Count == 0)
+                if (result == null || result.Status == MapPromptStatus.Cancel || selectedFatures == null || selectedFatures.Count == 0)
                 {
                     return;
                 }
@@ -1765,7 +1765,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // create. The new value is saved as a user setting.
             bool currentValue = !electricSettings.ContinuousCreate;
 
-            var options = new MapPromptKeywordOptions("Enable continuous create");
+            var options = new MapPromptKeywordOptions("Enable continuous create", null);
             options.KeyWordList.Add(CLI_Global_KeyWord_ON, Properties.Resources.CLI_KeyWord_On);
             options.KeyWordList.Add(CLI_Global_KeyWord_OFF, Properties.Resources.CLI_KeyWord_Off);
             options.DefaultKeyword = currentValue ? 0 : 1;
@@ -1779,7 +1779,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             electricSettings.ContinuousCreate = result == 0;
-            electricSettings.Save(Autodesk.Map.IM.Settings.Dependency.UserSetting);
+            electricSettings.Save(Autodesk.Map.IM.Settings.Dependency.CurrentUser);
         }
 
 

@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         public ConductorAIUProcessWorkflow(ConductorAIUProcessWorkflowData data)
         {
             this.data = data;
-            electricHelper = data.Document.Connection.GetElectricHelper();
+            electricHelper = (ElectricHelper)data.Document.Connection.GetElectricHelper();
             CancelLinkGeomFeatures = new List<Data.Feature>();
         }
 
@@ -322,7 +322,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             var invalidDevices = new FeatureItemCollection<IDevice>(data.Document.Connection);
 
-            foreach (var device in devices)
+            foreach (IDevice device in devices)
             {
                 var d = device as Device;
                 if (d == null)
@@ -339,7 +339,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // Removal happens in a second loop because removing while enumerating devices would
             // break the foreach.
-            foreach (var device in invalidDevices)
+            foreach (IDevice device in invalidDevices)
             {
                 devices.Remove(device);
             }

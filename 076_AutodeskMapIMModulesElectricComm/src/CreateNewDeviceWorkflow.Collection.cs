@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Modules.Common.API;
 using System.Globalization;
 using Autodesk.Map.IM.Modules.Electric.Common.Topology;
 using Autodesk.Map.IM.Forms.UserControls.FeatureContainer;
+using Autodesk.Map.IM.Forms;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
 {

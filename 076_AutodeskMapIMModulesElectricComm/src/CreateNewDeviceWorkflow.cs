@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.DynamicProperties;
 using Autodesk.Map.IM.Modules.Electric.Common.Topology;
 using Autodesk.Map.IM.Settings;
 

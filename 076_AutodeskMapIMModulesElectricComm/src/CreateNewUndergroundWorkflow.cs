@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 // statuses such as cancel, and null is returned in both cases.
                 if( res.Feature == null)
                 {
-                    enterPressed = res.Status == MapPromptStatus.Enter;
+                    enterPressed = res.Status == MapPromptStatus.None;
                     return null;
                 }
 
@@ -643,7 +643,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             else if (workflowData.SelectedSegments.Count == 0 && workflowData.TreatedSegments.Count > 0)
             {
                 lastSegmentSelected = true;
-                foreach (var treatedSegment in workflowData.TreatedSegments)
+                foreach (ISegment treatedSegment in workflowData.TreatedSegments)
                      workflowData.VisitedSegments.Add(treatedSegment);
 
                 // Using the last element as one end of the run depends on the Sort call above.

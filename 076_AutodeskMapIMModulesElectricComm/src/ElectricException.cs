@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 		/// A non-null fixed response replaces any response chosen at run time for this whole
 		/// hierarchy.
 		/// </summary>
-		protected override Response? FixedResponse => Response.Exit;
+		protected override Response? FixedResponse => Response.AbortAction;
 
 		protected ElectricException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
 		{

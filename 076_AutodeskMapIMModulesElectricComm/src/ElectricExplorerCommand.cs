@@ -114,11 +114,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 // message pump is not used there.
                 if (Product.Web == ProductInfo.CurrentlyRunning)
                 {
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
                     var webElectricExplorer = ElectricExplorer as WebElectricExplorerDocumentFlyIn;
                     if (webElectricExplorer != null)
                     {
                         webElectricExplorer.SuppressRefresh = true;
                     }
+#endif
                 }
                 else // Desktop
                 {
@@ -139,11 +141,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 ElectricExplorer.Enabled = true;
                 if (Product.Web == ProductInfo.CurrentlyRunning)
                 {
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
                     var webElectricExplorer = ElectricExplorer as WebElectricExplorerDocumentFlyIn;
                     if (webElectricExplorer != null)
                     {
                         webElectricExplorer.SuppressRefresh = false;
                     }
+#endif
                 }
                 else // Desktop
                 {

@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // its input and its output, so the list may grow past the selection count.
                     List<IFeatureItem> circuitsInvolved = new List<IFeatureItem>(selectedFeatures.Count);
 
-                    foreach (var device in selectedFeatures.GetFeatureItems<IDevice>(FeatureItemFetcher))
+                    foreach (IDevice device in selectedFeatures.GetFeatureItems<IDevice>(FeatureItemFetcher))
                     {
                         // Conductors are appended without a duplicate check, so a conductor shared
                         // by two selected devices appears twice in this list.
@@ -106,14 +106,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // looked up by key. The keys must match the names the containers were
                     // registered under.
                     var containerIn = this.electricHelper.ElectricExplorer.Containers["Conductor"];
-                    this.electricHelper.AddFeaturesToContainer(containerIn, cInList);
-                    this.electricHelper.AddFeaturesToContainer(containerIn, cOutList);
+                    this.electricHelper.AddFeaturesToContainer(containerIn, cInList, false);
+                    this.electricHelper.AddFeaturesToContainer(containerIn, cOutList, false);
 
                     var containerStructural = this.electricHelper.ElectricExplorer.Containers["Structural"];
-                    this.electricHelper.AddFeaturesToContainer(containerStructural, externalStructureList);
+                    this.electricHelper.AddFeaturesToContainer(containerStructural, externalStructureList, false);
 
                     var containerCircuit = this.electricHelper.ElectricExplorer.Containers["Circuit"];
-                    this.electricHelper.AddFeaturesToContainer(containerCircuit, circuitsInvolved);
+                    this.electricHelper.AddFeaturesToContainer(containerCircuit, circuitsInvolved, false);
                 }
                 catch (ElectricException e)
                 {
@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // GetFeatureItems with IStructuralNode keeps only the selected features that
                     // resolve to a structural node, so other features in the selection are
                     // ignored.
-                    foreach (var structure in selectedFeatures.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
+                    foreach (IStructuralNode structure in selectedFeatures.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
                     {
 
                         // Segments are appended without a duplicate check, so a segment touching
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
 
                     var container = this.electricHelper.ElectricExplorer.Containers["Segment"];
-                    this.electricHelper.AddFeaturesToContainer(container, cList);
+                    this.electricHelper.AddFeaturesToContainer(container, cList, false);
                 }
                 catch (ElectricException e)
                 {
@@ -210,14 +210,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // This handler is bound to the Pole and Tower containers through TargetKey
                     // rather than a container name, yet it reads them through the same
                     // structural-node interface as the Structural handler.
-                    foreach (var structure in selectedFeatures.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
+                    foreach (IStructuralNode structure in selectedFeatures.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
                     {
 
                         cList.AddRange(structure.GetConnectedSegments());
                     }
 
                     var container = this.electricHelper.ElectricExplorer.Containers["Segment"];
-                    this.electricHelper.AddFeaturesToContainer(container, cList);
+                    this.electricHelper.AddFeaturesToContainer(container, cList, false);
                 }
                 catch (ElectricException e)
                 {
@@ -258,7 +258,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // bound on this list's size.
                     List<IFeatureItem> cList = new List<IFeatureItem>(selectedFeatures.Count);
 
-                    foreach (var fiber in selectedFeatures.GetFeatureItems<IFiber>(FeatureItemFetcher))
+                    foreach (IFiber fiber in selectedFeatures.GetFeatureItems<IFiber>(FeatureItemFetcher))
                     {
                         var conductor = fiber.GetConductor();
                         // Several fibers can share a conductor. The Contains check adds it once,
@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
 
                     var container = this.electricHelper.ElectricExplorer.Containers["Conductor"];
-                    this.electricHelper.AddFeaturesToContainer(container, cList);
+                    this.electricHelper.AddFeaturesToContainer(container, cList, false);
                 }
                 catch (ElectricException e)
                 {
@@ -391,7 +391,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                 // Only BOTH counts as fully connected. A conductor connected at one end falls into
                 // the topology icon branch, the same as one with no connections.
-                if (conductor.HasConnections() == LogicalTopology.Flow.BOTH)
+                if (conductor.HasConnections() == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Both)
                 {
                     // A non-null external structure FID picks the structure variant of each icon.
                     if (conductor.ExternalStructureFID != null)
@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             bool hasTopology = false;
             // Unlike the conductor rule, any flow other than NONE counts as connected, so a device
             // connected on one side already gets the connected icon.
-            if (device.HasConnections() != LogicalTopology.Flow.NONE)
+            if (device.HasConnections() != Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.None)
             {
                 hasTopology = true;
             }
@@ -577,7 +577,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // The null check is evaluated first, so a null node is never dereferenced.
             var hasInternals = featureSn != null && featureSn.CanHaveInternals() && featureSn.HasInternalCell();
 
-            if (structNode.HasConnections() != LogicalTopology.Flow.NONE)
+            if (structNode.HasConnections() != Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.None)
             {
                 // A structure with internals gets the same icon whether or not it is connected, so
                 // connection state only matters for structures without internals.

@@ -167,7 +167,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var ctsi = ProductInfo.CurrentlyRunning;
             // The command only runs in SiteMaster or Desktop. Every other product gets an error
             // and nothing is opened.
-            if (Product.SiteMaster != ctsi && Product.Desktop != ctsi)
+            if (Product.Client != ctsi && Product.Desktop != ctsi)
             {
                 electricHelper.ShowExceptionMessageBox(Resources.exception_availableOnlyEmbeded);
                 return;
@@ -188,7 +188,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 MapPromptFeatureListResult results = electricHelper.SelectFeaturesFromMap(structureClasses, null, Resources.CLI_SelectTheStructures);
                 // Only Cancel ends the command. Any other status uses results.FeatureList, which
                 // may be empty; OpenStructureInternal returns early on an empty list.
-                if (results.Status == PromptResultStatus.Cancel)
+                if (results.Status == MapPromptStatus.Cancel)
                 {
                     return;
                 }
@@ -262,7 +262,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             var ctsi = ProductInfo.CurrentlyRunning;
-            if (Product.SiteMaster != ctsi && Product.Desktop != ctsi)
+            if (Product.Client != ctsi && Product.Desktop != ctsi)
             {
                 electricHelper.ShowExceptionMessageBox(Resources.exception_availableOnlyEmbeded);
                 return;
@@ -285,7 +285,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // SiteMaster also allows a single structure only. Desktop in enterprise mode is the
             // only case where several structures can be opened together.
-            if (Product.SiteMaster == ctsi && structures.Count > 1)
+            if (Product.Client == ctsi && structures.Count > 1)
             {
                 throw new InvalidOperationElectricException(Resources.ExceptionMessage_MoreThanOneStructureSelectedPleaseSelectOnlyOneStructure);
             }
@@ -346,7 +346,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                     var structureClasses = StructuralNode.GetStructuralFeatureClasses(document.Connection);
                     MapPromptFeatureListResult results = electricHelper.SelectFeaturesFromMap(structureClasses, null, Resources.CLI_SelectTheStructures);
-                    if (results.Status == PromptResultStatus.Cancel)
+                    if (results.Status == MapPromptStatus.Cancel)
                     {
                         return;
                     }
@@ -531,7 +531,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             // Split is an edit action, so it stops here when the edit start conditions are not
             // met.
-            if (!electricHelper.CheckActionStartConditions(isEdit: true))
+            if (!electricHelper.CheckActionStartConditions(false))
             {
                 return;
             }
@@ -612,7 +612,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                     // the user.
                                     segment.Split(document.Connection, structural, out newSegment1, out newSegment2);
                                 }
-                                catch (Exception)
+                                catch (System.Exception)
                                 {
                                     transaction.Rollback();
                                     var fc = electricHelper.ElectricExplorer.Containers["Segment"];
@@ -649,7 +649,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             GroupName = "15JoinSplit", IconName = "elsplitentity", HideIfMapNotAvailable = true)]
         protected void Split_Duct(object sender, MenuItemEventArgs args)
         {
-            if (!electricHelper.CheckActionStartConditions(isEdit: true))
+            if (!electricHelper.CheckActionStartConditions(false))
             {
                 return;
             }

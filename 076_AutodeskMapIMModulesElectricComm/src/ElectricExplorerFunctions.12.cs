@@ -23,6 +23,7 @@ using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Tools.Extensions;
 using JetBrains.Annotations;
+using Autodesk.Map.IM.CommandRegistry.API.Util;
 using Exception = System.Exception;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
@@ -196,7 +197,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                             {
                                 try
                                 {
-                                    conductor.Split(device, out conductor1, out conductor2);
+                                    ((Conductor)conductor).Split(device, out conductor1, out conductor2);
                                 }
                                 catch (System.Exception)
                                 {
@@ -256,7 +257,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 // GetAndRemove takes out the stored index for this FID and reports whether one
                 // existed. The Add that follows then records the current, lower index for that
                 // FID.
-                if (fids.GetAndRemove(fid, ref removedIndex)) {
+                if (fids.GetAndRemove(fid, out removedIndex)) {
                     container.Items.RemoveAt(removedIndex);
                 }
                 fids.Add(fid, i);
@@ -271,14 +272,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // removed, so it ends up at the same index. The stored indexes were taken
                     // before these inserts and removes, so they assume the list has not shifted
                     // since.
-                    container.Items.Insert(index + 1, feature);
+                    container.Items.Insert(index + 1, new FeaturePropertyItem(feature));
                     container.Items.RemoveAt(index);
                 }
                 else {
                     // Appending at Count makes index the position of the feature just added, which
                     // the Selected line below relies on.
                     index = container.Items.Count;
-                    container.Items.Insert(index, feature);
+                    container.Items.Insert(index, new FeaturePropertyItem(feature));
                 }
                 container.Items[index].Selected = true;
             }
@@ -367,7 +368,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         ElectricMenuEventArgs newSelectionArgs = new ElectricMenuEventArgs(args);
                         // Assumes the joined feature is in the container; IndexOf returning -1
                         // would make the indexer throw.
-                        int featureIndex=newSelectionArgs.FeatureContainer.Items.IndexOf(resultingSegment.Feature);
+                        int featureIndex=newSelectionArgs.FeatureContainer.Items.IndexOf(new FeaturePropertyItem(resultingSegment.Feature));
                         newSelectionArgs.FeatureContainer.Items[featureIndex].Selected = true;
                     }
                 }
@@ -517,7 +518,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
                     if (resultingConductor!=null) {
                         ElectricMenuEventArgs newSelectionArgs = new ElectricMenuEventArgs(args);
-                        int featureIndex = newSelectionArgs.FeatureContainer.Items.IndexOf(resultingConductor.Feature);
+                        int featureIndex = newSelectionArgs.FeatureContainer.Items.IndexOf(new FeaturePropertyItem(resultingConductor.Feature));
                         newSelectionArgs.FeatureContainer.Items[featureIndex].Selected = true;
                     }
                 }

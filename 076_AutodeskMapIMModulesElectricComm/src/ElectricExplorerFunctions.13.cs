@@ -120,7 +120,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         ElectricMenuEventArgs electric = new ElectricMenuEventArgs(args);
 
                         // Find the index of the modified feature in the container
-                        int itemIndex = electric.FeatureContainer.Items.IndexOf(newDuct.Feature);
+                        int itemIndex = electric.FeatureContainer.Items.IndexOf(new FeaturePropertyItem(newDuct.Feature));
 
                         // Select the duct feature 
                         electric.FeatureContainer.Items[itemIndex].Selected = true;
@@ -255,12 +255,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // In the web component, the explorer state must be written to the database before the
             // workflow starts, because the web workflow loads it from there. The call is
             // synchronous, so the data is in place when the workflow begins.
-            if (Product.WebComponent == ProductInfo.CurrentlyRunning)
+            if (Product.Web == ProductInfo.CurrentlyRunning)
             {
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
                 WorkflowExplorerWebFlyIn workflowWeb = (WorkflowExplorerWebFlyIn)workflowFlyin;
                 WebElectricExplorerDocumentFlyIn electricExplorerWeb = (WebElectricExplorerDocumentFlyIn)electricHelper.ElectricExplorer;
                 // Write the data to the DB so that the new web component can load the info (It is not an async process, so we wait until it reaches this method).
                 workflowWeb.PrepareForExternalWorkflowCall(document, electricExplorerWeb, electricExplorerWeb.MainPage);
+#endif
             }
         }
 
@@ -272,15 +274,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             // On desktop, the workflow user controls are hidden when the workflow ends. Otherwise
             // they would reappear after the explorer is closed.
-            if (Product.WebComponent != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 // Hide windows as this would otherwise appear after closing the Explorer
                 workflowFlyin.HideUserControls();
             }
             else
             {
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
                 WorkflowExplorerWebFlyIn workflowWeb = (WorkflowExplorerWebFlyIn)workflowFlyin;
                 workflowWeb.EndExternalWorkflowCall();
+#endif
             }
         }
 
@@ -357,7 +361,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         /// <param name="e">The <see cref="WorkflowEventArgs" /> instance containing the event data.</param>
         private void workflows_PreFinished(object sender, WorkflowEventArgs e)
         {
-            if (e.Result == WorkflowResult.Cancel)
+            if (e.Result == WorkflowResult.Failed)
             {
                 EndExternalWorklfowCall(workflowSupport.WorkflowExplorerFlyIn);
             }
@@ -401,7 +405,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             if (args.DeclareEnableStatus && enableTemplateMenu)
             {
                 // Call from desktop
-                if (Product.WebComponent != ProductInfo.CurrentlyRunning)
+                if (Product.Web != ProductInfo.CurrentlyRunning)
                 {
                     ToolStripMenuItem toolStripMenuItem = args.MenuItemAttribute.GetToolStripMenuItem();
                     toolStripMenuItem.DropDownItems.Clear();
@@ -490,12 +494,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
                 }
             }
-            else if (Product.WebComponent == ProductInfo.CurrentlyRunning
+            else if (Product.Web == ProductInfo.CurrentlyRunning
                 && enableTemplateMenu && !args.DeclareEnableStatus)
             {
+#if WEB_CONTROLS // 064 keeps SelectTemplateFormWeb out
                 SelectTemplateFormWeb selectTemplateForm = new SelectTemplateFormWeb(document, container.FeatureClasses);
                 selectTemplateForm.Confirmed += selectTemplateForm_Confirmed;
                 selectTemplateForm.Show();
+#endif
             }
         }
 
@@ -564,12 +570,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             if (e.Result == DialogResult.OK)
             {
+#if WEB_CONTROLS // 064 keeps SelectTemplateFormWeb out
                 SelectTemplateFormWeb frm = (SelectTemplateFormWeb)sender;
                 Template template = frm.Template;
                 if (template != null)
                 {
                     document.ApplicationObject.Interaction(InteractionInstanciateTemplate, template);
                 }
+#endif
             }
         }
 
@@ -694,7 +702,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // the same circuit.
             wf.Finished += delegate (object innerSender, WorkflowEventArgs innerE)
             {
-                if (innerE.Result == WorkflowResult.OK)
+                if (innerE.Result == WorkflowResult.Succeeded)
                 {
                     electricDashboard.RemoveItemFromInvalidCircuits(circuit);
                 }
@@ -719,7 +727,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 MaintenanceWorkflows wf = new MaintenanceWorkflows();
                 wf.Finished += delegate (object innerSender, WorkflowEventArgs innerE)
                 {
-                    if (innerE.Result == WorkflowResult.OK)
+                    if (innerE.Result == WorkflowResult.Succeeded)
                     {
                         // The captured outer sender, which is the dashboard item, identifies the
                         // entry to remove once the workflow finishes with OK.

@@ -29,9 +29,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 		/// </summary>
 		private void ReconfigureAllCircuit( ToolStripButton button, int count )
 		{
-			if( ProductInfo.CurrentlyRunning == Product.WebMap ) // Original implementation for InfrastructureManager
+			if( ProductInfo.CurrentlyRunning == Product.Web ) // Original implementation for InfrastructureManager
 			{
 				//get first
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
 				if( electricHelper.ElectricExplorer is WebElectricExplorerDocumentFlyIn electricExplorer )
 				{
 					var currentDashboardItems = electricExplorer.GetDashboardItemsFromToolStrip( button );
@@ -57,7 +58,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 						// time.
 						tempWorkflow.Finished += ( innerSender, innerE ) =>
 							{
-								if( innerE.Result == WorkflowResult.Success )
+								if( innerE.Result == WorkflowResult.Succeeded )
 									electricDashboard.RemoveItemFromInvalidCircuits( item.FeatureItem );
 								// The counter must go down before the recursive call. If it did
 								// not, a call that returns with count unchanged would loop
@@ -86,6 +87,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 						}
 					}
 				}
+#endif
 			}
 			else
 			{
@@ -109,9 +111,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 		/// <param name="count">Number of dashboard items already gone through</param>		
 		private void ReconfigureAllPhase( ToolStripButton button, int count )
 		{
-			if( ProductInfo.CurrentlyRunning == Product.WebMap ) // Original implementation for InfrastructureManager
+			if( ProductInfo.CurrentlyRunning == Product.Web ) // Original implementation for InfrastructureManager
 			{
 				//get first
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
 				if( electricHelper.ElectricExplorer is WebElectricExplorerDocumentFlyIn electricExplorer )
 				{
 					var currentDashboardItems = electricExplorer.GetDashboardItemsFromToolStrip( button );
@@ -129,7 +132,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
 						tempWorkflow.Finished += ( innerSender, innerE ) =>
 							{
-								if( innerE.Result == WorkflowResult.Success )
+								if( innerE.Result == WorkflowResult.Succeeded )
 									electricDashboard.RemoveItemFromInvalidPhases( item );
 								count--; // decrease the counter before initialize to prevent possible infinity loops
 								if( count == 0 ) // all dashboard items reconfigured
@@ -150,6 +153,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 						}
 					}
 				}
+#endif
 			}
 			else
 			{
@@ -202,12 +206,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			{
 				// The explorer is prepared and ended here only for standalone calls. Batch callers
 				// pass false and manage this around the whole sequence.
-				if( ProductInfo.CurrentlyRunning == Product.WebMap && autoTransferExplorer ) // only InfrastructureManager can use the WorkflowExplorerFlyIn, but this can also cause problems in legacy mode with a second workflow window
+				if( ProductInfo.CurrentlyRunning == Product.Web && autoTransferExplorer ) // only InfrastructureManager can use the WorkflowExplorerFlyIn, but this can also cause problems in legacy mode with a second workflow window
 				{
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
 					WebElectricExplorerDocumentFlyIn.GetInstance( document ).PrepareForExternalWorkflowCall();
 					// The explorer is ended on Finished and not on return, because the workflow
 					// runs asynchronously.
 					workflows.Finished += ( a, b ) => WebElectricExplorerDocumentFlyIn.GetInstance( document ).EndWorkflowCall();
+#endif
 				}
 				callee( circuit );
 			}
@@ -215,8 +221,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			{
 				// On failure the explorer state is undone before rethrowing, so a workflow that
 				// never started does not leave the explorer stuck in workflow mode.
-				if( ProductInfo.CurrentlyRunning == Product.WebMap )
+				if( ProductInfo.CurrentlyRunning == Product.Web )
+#if WEB_CONTROLS // the web explorer and workflow fly-ins stay out (084 keeps WorkflowExplorerWebFlyIn out)
                     WebElectricExplorerDocumentFlyIn.GetInstance( document ).EndWorkflowCall();
+#else
+                    { }
+#endif
                 else if( workflowSupport.WorkflowExplorerFlyIn != null )
                     workflowSupport.WorkflowExplorerFlyIn.HideUserControls();
                 throw;
@@ -241,7 +251,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
 			try
 			{
-				if( ProductInfo.CurrentlyRunning == Product.WebMap )
+				if( ProductInfo.CurrentlyRunning == Product.Web )
 				{
 					// only InfrastructureManager can use the WorkflowExplorerFlyIn, but this can also cause problems in legacy mode with a second workflow window
 					PrepareForExternalWorkflowCall( workflowSupport.WorkflowExplorerFlyIn );

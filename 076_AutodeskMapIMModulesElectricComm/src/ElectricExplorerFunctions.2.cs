@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         using (document.Map.InitiateDrawBurst(true))
         {
           // segs1 is enough here because the check above made it equal to segs2 as a set.
-          foreach (var segment in segs1)
+          foreach (ISegment segment in segs1)
           {
             var csec = segment.GetLogicalCrossSection();
             csec.SwapCsDucts(ductOne, ductTwo);
@@ -164,7 +164,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
           // Only the segments shared with the outer duct are updated. Segments that carry ductTwo
           // alone keep it as a segment duct.
-          foreach (var segment in segmentsNotToSwap)
+          foreach (ISegment segment in segmentsNotToSwap)
           {
             // The segment-level record that pointed at ductTwo is redirected to ductOne, mirroring
             // the inner-duct change above, before the cross-section graphics are swapped.
@@ -214,7 +214,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       {
         document.Map.ChooseFeature(
           string.Format(Resources.selectfeature_first0CSDuct, csDuctFC.Name),
-          ref scdFeature, ref scdFeatureClass, ref subObjId, ref featureId);
+          out scdFeature, out scdFeatureClass, out subObjId, out featureId);
         // A null feature means the user cancelled the pick.
         if (scdFeature == null)
         {
@@ -270,8 +270,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       // non-duct is ignored silently.
       while (true)
       {
-        document.Map.ChooseFeature(string.Format(Resources.selectfeature_Second0CSDuct, csDuctFC.Name), ref scdFeature,
-          ref scdFeatureClass, ref subObjId, ref featureId);
+        document.Map.ChooseFeature(string.Format(Resources.selectfeature_Second0CSDuct, csDuctFC.Name), out scdFeature,
+          out scdFeatureClass, out subObjId, out featureId);
         if (scdFeature == null)
         {
           csDuct2 = null;
@@ -347,7 +347,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
       var message = String.Format(Resources.SwapDuct01SegmentUpdateMsg, duct1.FID, duct2.FID);
       // Desktop products show a modal dialog. MisaLor cannot, so it asks through a keyword prompt
       // on the map.
-      if (ProductInfo.CurrentlyRunning != Product.MisaLor)
+      if (ProductInfo.CurrentlyRunning != Product.Web)
       {
         var so = new SegmentUpdateOptionsForm(document);
         so.Message = message;
@@ -456,7 +456,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     protected void CreateNew_Duct(object sender, MenuItemEventArgs args)
     {
       // Start conditions are checked before any command is sent or any workflow is started.
-      if (!electricHelper.CheckActionStartConditions(showMessageBox: true))
+      if (!electricHelper.CheckActionStartConditions(false))
       {
         return;
       }
@@ -604,7 +604,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
     {
       // Start conditions are checked here rather than in the handler, because other callers may
       // reach this method directly.
-      if (!electricHelper.CheckActionStartConditions(showMessageBox: true))
+      if (!electricHelper.CheckActionStartConditions(false))
       {
         return;
       }

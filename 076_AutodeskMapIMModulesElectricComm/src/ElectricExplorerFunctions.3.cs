@@ -64,10 +64,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         // new conductor. Geometry is never copied because the conductor was just digitized.
         if (historyFeatureOrNull != null && historyFeatureOrNull.FeatureClass == conductor.FeatureClass)
         {
-          electricHelper.ApplyHistoryFeature(conductor, historyFeatureOrNull, applyAlsoGeometry: false);
+          electricHelper.ApplyHistoryFeature(conductor, historyFeatureOrNull, true);
         }
 
-        electricHelper.AddFeaturesToContainer(electricExplorerContainer, new IConductor[] { conductor });
+        electricHelper.AddFeaturesToContainer(electricExplorerContainer, new IConductor[] { conductor }, false);
         newConductorIDs.Add(conductor.FID);
       }
       while (continuousCreate);
@@ -115,7 +115,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
     environment.SelectedSegments.Sort();
     if (environment.SelectedSegments.Consecutive == false)
     {
-      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorSegmentsNotConsecutive);
+      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorSegmentsNotConsecutive, false);
       return null;
     }
 
@@ -147,7 +147,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
       if (duct.Template == null)
       {
         string msg = string.Format(Properties.Resources.ErrorMessage_AttributeShouldHaveValue, duct.FeatureClass.Caption, duct.FID, ((Feature)duct.Feature).Attributes.Get("FID_TEMPLATE").Caption);
-        electricHelper.ShowMessageToUser(msg);
+        electricHelper.ShowMessageToUser(msg, false);
         return null;
       }
 
@@ -155,7 +155,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
       if (duct.GetUnassignedSnappoint(true).Length == 0)
       {
         string msg = string.Format(Properties.Resources.ErrorMessage_NoUnassignedSnappointsAvailableInDuct, duct.FID);
-        electricHelper.ShowMessageToUser(msg);
+        electricHelper.ShowMessageToUser(msg, false);
         return null;
       }
 
@@ -167,7 +167,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
         // twice, so that selection is rejected.
         if (allSegments.Contains(segment))
         {
-          electricHelper.ShowMessageToUser(Properties.Resources.CantAddConductorToSameSegment);
+          electricHelper.ShowMessageToUser(Properties.Resources.CantAddConductorToSameSegment, false);
           return null;
         }
 
@@ -180,14 +180,14 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
     allSegments.Sort();
     if (allSegments.Consecutive == false)
     {
-      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorDuctsNotConsecutive);
+      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorDuctsNotConsecutive, false);
       return null;
     }
 
     selectedDucts.Sort();
     if (selectedDucts.Consecutive == false)
     {
-      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorDuctsNotConsecutive);
+      electricHelper.ShowMessageToUser(Properties.Resources.ErrorMessage_CantCreateConductorDuctsNotConsecutive, false);
       return null;
     }
 
@@ -211,10 +211,10 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
     {
       if (historyFeatureOrNull != null)
       {
-        electricHelper.ApplyHistoryFeature(conductor, historyFeatureOrNull, applyAlsoGeometry: true);
+        electricHelper.ApplyHistoryFeature(conductor, historyFeatureOrNull, true);
       }
 
-      electricHelper.AddFeaturesToContainer(conductorContainer, newFeatures);
+      electricHelper.AddFeaturesToContainer(conductorContainer, newFeatures, false);
     }
 
     return newFeatures;
@@ -449,12 +449,12 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
     {
       if (args is FeatureContainer.FeatureContainerHistoryMenuItemEventArgs historyArgs)
       {
-        if (document.ApplicationObject.SendTBCommand(true, "_ELCreateDevice", "_" + historyArgs.FeatureClass.Name, historyArgs.HistoryItem.Feature.FID.ToString()))
+        if (document.ApplicationObject.SendTBCommand(true, "_ELCreateDevice", "_" + historyArgs.HistoryItem.Feature.FeatureClass.Name, historyArgs.HistoryItem.Feature.FID.ToString()))
         {
           return;
         }
 
-        DigitizeNew_Device(historyArgs.FeatureClass, historyArgs.FeatureContainer, historyArgs.HistoryItem.Feature, electricHelper.DisplayFormForNewFeatures, continuousCreate);
+        DigitizeNew_Device(historyArgs.HistoryItem.Feature.FeatureClass, historyArgs.FeatureContainer, historyArgs.HistoryItem.Feature, electricHelper.DisplayFormForNewFeatures, continuousCreate);
       }
       else if (args is FeatureContainer.FeatureContainerNewMenuItemEventArgs newArgs)
       {
@@ -558,12 +558,12 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
 
       if (historyFeature != null)
       {
-        electricHelper.ApplyHistoryFeature(newDevice, historyFeature, applyAlsoGeometry: true);
+        electricHelper.ApplyHistoryFeature(newDevice, historyFeature, true);
       }
 
       if (featureContainer != null)
       {
-        electricHelper.AddFeaturesToContainer(featureContainer, new[] { newDevice });
+        electricHelper.AddFeaturesToContainer(featureContainer, new[] { newDevice }, false);
       }
 
       outNewFeatures.Add(newDevice);

@@ -58,7 +58,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 {
                     // The rotation prompt works in the connection's rotation unit, with a default
                     // of 0 in that unit.
-                    MeasuringUnit visualUnits = document.Connection.GetUnit(MeasuringUnitType.Rotation);
+                    MeasuringUnit visualUnits = document.Connection.GetUnit(MeasuringUnitType.Angle);
 
                     Map.MeasuringUnitOptions.MeasuringUnitDoubleOption orientationOptions =
                         new Map.MeasuringUnitOptions.MeasuringUnitDoubleOption(visualUnits, 0);
@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         DefaultValue = locationPoint.Z
                     };
                     var promptResult = document.Map.GetNumber(promptOptions);
-                    if (promptResult.Status == MapPromptResult.PromptStatus.Cancel)
+                    if (promptResult.Status == MapPromptStatus.Cancel)
                     {
                         throw new Exception.OperationCanceledException(Properties.Resources.Exception_DefiningZAborted);
                     }
@@ -106,7 +106,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var structureOrNull = API.StructuralNode.GetExternalStructure(document.Connection, locationPoint);
                 if (structureOrNull != null)
                 {
-                    if (!structureOrNull.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Modify))
+                    if (!structureOrNull.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Update))
                     {
                         string promptText = string.Format(Properties.Resources.exception_ExternalStructure01NotModifiable,
                             structureOrNull.FeatureClass.Caption, structureOrNull.FID);
@@ -130,7 +130,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var perimeter = jobs.GetJobPerimeter(jobDictionaryEntry.PerimeterFeatureClass);
                 // A missing perimeter accepts the point. Otherwise the test is containment in the
                 // perimeter's bounding box, not in its exact shape, and it also passes Z.
-                if (perimeter == null || perimeter.Geometry.Bounds.LiesWithin(locationPoint.X, locationPoint.Y, locationPoint.Z))
+                if (perimeter == null || (perimeter.Geometry.Bounds.MinX <= locationPoint.X && locationPoint.X <= perimeter.Geometry.Bounds.MaxX && perimeter.Geometry.Bounds.MinY <= locationPoint.Y && locationPoint.Y <= perimeter.Geometry.Bounds.MaxY && perimeter.Geometry.Bounds.MinZ <= locationPoint.Z && locationPoint.Z <= perimeter.Geometry.Bounds.MaxZ))
                 {
                     break;
                 }
@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             // Menu handler for new structures. It either repeats the type and feature of a history
             // item, or takes the feature class of the container's "new" item.
-            if (!electricHelper.CheckActionStartConditions())
+            if (!electricHelper.CheckActionStartConditions(false))
             {
                 return;
             }
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         // history feature's FID is passed so the command can copy it.
                         if (
                             document.ApplicationObject.SendTBCommand(true, "_ELCreateStructure",
-                                "_" + newStructureFromHistory.FeatureClass.Name,
+                                "_" + newStructureFromHistory.HistoryItem.Feature.FeatureClass.Name,
                                 newStructureFromHistory.HistoryItem.Feature.FID.ToString()))
                         {
                             return;
@@ -253,12 +253,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                         if (historyFeatureOrNull != null)
                         {
-                            electricHelper.ApplyHistoryFeature(fe, historyFeatureOrNull);
+                            electricHelper.ApplyHistoryFeature(fe, historyFeatureOrNull, true);
                         }
 
                         if (featureContainer != null)
                         {
-                            electricHelper.AddFeaturesToContainer(featureContainer, new[] { fe });
+                            electricHelper.AddFeaturesToContainer(featureContainer, new[] { fe }, false);
                         }
 
                         result.Add(fe);
@@ -321,7 +321,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             try
             {
-                if (!electricHelper.CheckActionStartConditions())
+                if (!electricHelper.CheckActionStartConditions(false))
                 {
                     return;
                 }
@@ -339,7 +339,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     var promptOptions = new MapPromptDoubleOptions(Properties.Resources.NumberOfFibersToCreate, electricSettings.LastNumberOfFibers);
                     var promptResult = document.Map.GetNumber(promptOptions);
 
-                    if (promptResult.Status != MapPromptResult.PromptStatus.OK)
+                    if (promptResult.Status != MapPromptStatus.OK)
                     {
                         return;
                     }
@@ -464,7 +464,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         // its FID is recorded, so the form gets the FIDs of inserted rows.
                         newFiber.Insert();
 
-                        electricHelper.AddFeaturesToContainer(fiberContainer, new [] { newFiber });
+                        electricHelper.AddFeaturesToContainer(fiberContainer, new [] { newFiber }, false);
 
                         createdFIDs.Add(newFiber.FID);
                     }
@@ -528,7 +528,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             try
             {
-                if (!electricHelper.CheckActionStartConditions())
+                if (!electricHelper.CheckActionStartConditions(false))
                 {
                     return;
                 }
@@ -595,7 +595,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                         // Only Cancel ends the command. An empty selection still reaches
                         // AddItemsToCircuit with an empty list.
-                        if (promptResult.Status == MapPromptResult.PromptStatus.Cancel)
+                        if (promptResult.Status == MapPromptStatus.Cancel)
                         {
                             return;
                         }
@@ -644,11 +644,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
 
                     var circuitContainer = electricHelper.ElectricExplorer.Containers["Circuit"];
-                    electricHelper.AddFeaturesToContainer(circuitContainer, new[] { newCircuit });
+                    electricHelper.AddFeaturesToContainer(circuitContainer, new[] { newCircuit }, false);
                     if (electricHelper.DisplayFormForNewFeatures)
                     {
                         var activeForm = document.Dialogs.Item(newCircuit.FeatureClass);
-                        activeForm.Show(newCircuit.Feature);
+                        activeForm.Show(new[] { newCircuit.Feature.FID });
                     }
                 }
             }

@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             try
             {
-                if (!this.electricHelper.CheckActionStartConditions(mustHaveMap: true))
+                if (!this.electricHelper.CheckActionStartConditions(true))
                 {
                     return;
                 }
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                     var electricFeaturesOfInternalCircuit =
                         tracedFeatures.GetFeatureItems<ElectricFeature>(this.FeatureItemFetcher);
-                    foreach (var item in electricFeaturesOfInternalCircuit)
+                    foreach (ElectricFeature item in electricFeaturesOfInternalCircuit)
                     {
                         fidsOfSelectedCircuit.Add(item);
                     }
@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     if (this.electricHelper.DisplayFormForNewFeatures)
                     {
                         Dialog dialog = this.document.Dialogs.Item(newCircuit.FeatureClass);
-                        dialog.Show(newCircuit.Feature);
+                        dialog.Show(new[] { newCircuit.Feature.FID });
                     }
                 }
             }
@@ -117,7 +117,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 try
                 {
-                    if (!this.electricHelper.CheckActionStartConditions(mustHaveMap: true))
+                    if (!this.electricHelper.CheckActionStartConditions(true))
                     {
                         return;
                     }
@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         string caption = Resources.SelectConductorsDevicesForNewCircuit;
                         MapPromptFeatureListResult promptResult =
                             this.electricHelper.SelectFeaturesFromMap(theClasses, null, caption);
-                        if (promptResult.Status == PromptResultStatus.Cancel)
+                        if (promptResult.Status == MapPromptStatus.Cancel)
                         {
                             return;
                         }
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                             string.Format(
                                                 Resources.errorMsg_InvalidCsConductor,
                                                 item.FID),
-                                            showLocked: true);
+                                            false);
                                         continue;
                                     }
                                 }
@@ -284,7 +284,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 throw new InvalidOperationException("TopologyUpdater not found");
             }
 
-            using (propagater.suspended.GetController(value: true))
+            using (propagater.suspended.GetController(setValue: true))
             {
                 // Every feature's CircuitFID is written while the updater is suspended, so value
                 // propagation runs once per feature in the next loop rather than on each Update
@@ -361,7 +361,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 return;
             }
 
-            if (!this.electricHelper.CheckActionStartConditions(mustHaveMap: true))
+            if (!this.electricHelper.CheckActionStartConditions(true))
             {
                 return;
             }
@@ -380,7 +380,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                             // finishes right away or later.
                             workflow.Finished += (innerSender, innerE) =>
                             {
-                                if (innerE.Result == WorkflowResult.Ok)
+                                if (innerE.Result == WorkflowResult.Succeeded)
                                 {
                                     this.electricDashboard.RemoveItemFromInvalidCircuits(circuit);
                                 }
@@ -427,7 +427,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 return;
             }
 
-            if (!this.electricHelper.CheckActionStartConditions(mustHaveMap: true))
+            if (!this.electricHelper.CheckActionStartConditions(true))
             {
                 return;
             }
@@ -462,7 +462,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                 selectableFeatureClasses,
                                 null,
                                 Resources.CLI_Msg_SelectFeederDevice);
-                            if (result.Status == PromptResultStatus.Cancel || result.Feature == null)
+                            if (result.Status == MapPromptStatus.Cancel || result.Feature == null)
                             {
                                 // cancel action because the user was asked to select a feeder device
                                 return;
@@ -477,7 +477,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                 if (!structure.CanHaveInternals())
                                 {
                                     this.electricHelper.ShowMessageToUser(
-                                        Resources.CLI_Msg_SelectedStructureCannotHaveInternalFeatures);
+                                        Resources.CLI_Msg_SelectedStructureCannotHaveInternalFeatures, false);
                                     continue;
                                 }
 
@@ -500,7 +500,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                 if (selectableDevices.Count <= 0)
                                 {
                                     this.electricHelper.ShowMessageToUser(
-                                        Resources.CLI_Msg_StructureHasNoFeederDevice);
+                                        Resources.CLI_Msg_StructureHasNoFeederDevice, false);
                                     continue;
                                 }
 
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                         selectableDevices.Sort((x, y) => (int)(x.FID - y.FID));
                                         var keywordOptions = new MapPromptKeywordOptions(
                                             Resources
-                                                .CLI_Msg_SelectTheFeederDevice);
+                                                .CLI_Msg_SelectTheFeederDevice, null);
                                         foreach (IDevice selectableDevice in selectableDevices)
                                         {
                                             keywordOptions.KeyWordList.Add(
@@ -579,7 +579,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                         string.Format(
                                             Resources
                                                 .CLI_Msg_SelectedFeature0IsNotADevice,
-                                            result.Feature.FeatureClass.Caption));
+                                            result.Feature.FeatureClass.Caption), false);
                                     continue;
                                 }
 
@@ -591,7 +591,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                                 .CLI_Msg_TheSelectedFeature01IsNotAValidFeederDevice2,
                                             selectedFeederDevice.FeatureClass.Caption,
                                             selectedFeederDevice.FID,
-                                            selectedFeederDevice.GetDeviceType()));
+                                            selectedFeederDevice.GetDeviceType()), false);
                                     continue;
                                 }
                             }
@@ -675,7 +675,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 return;
             }
 
-            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer))
+            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer, null, true))
             {
                 this.ClearSelected(elArgs.FeatureContainer);
             }
@@ -737,7 +737,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     return;
                 }
 
-                elArgs.FeatureContainer.Clear();
+                elArgs.FeatureContainer.Items.Clear();
             }
             catch (ElectricException elex)
             {

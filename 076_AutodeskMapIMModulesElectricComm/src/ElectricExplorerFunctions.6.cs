@@ -42,7 +42,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
 
         // The explorer command scope wraps the whole toggle and map update. It is disposed even
         // when an ElectricException is caught and shown.
-        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer))
+        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
         {
             try
             {
@@ -183,7 +183,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        var eventArgs = (FeatureContainerMenuItemEventArgs)args;
+        var eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
         // When the host accepts the command, the pick runs through that command instead, and this
         // handler does nothing more. The local pick with no preselection runs only when the
         // command is not handled.
@@ -206,7 +206,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer))
+        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
         {
             try
             {
@@ -236,7 +236,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
                     }
                 }
          
-                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected);
+                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected, null);
                 // A cancelled pick (null) and an empty pick both leave the grid unchanged.
                 if (mpfr == null || mpfr.FeatureList.Count == 0)
                 {
@@ -309,7 +309,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        var eventArgs = (FeatureContainerMenuItemEventArgs)args;
+        var eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
         if (document.ApplicationObject.SendTBCommand(true, "_ELAddFromMap", "_" + eventArgs.FeatureContainer.Name))
         {
             return;
@@ -329,7 +329,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer))
+        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
         {
             try
             {
@@ -341,7 +341,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
 
                 var featureClassess = new List<FeatureClass> { crossSectionClass, conductorClass, geometryClass };
 
-                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected);
+                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected, null);
                 if (mpfr == null || mpfr.FeatureList.Count == 0)
                 {
                     return;
@@ -413,7 +413,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        var eventArgs = (FeatureContainerMenuItemEventArgs)args;
+        var eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
         if (document.ApplicationObject.SendTBCommand(true, "_ELAddFromMap", "_" + eventArgs.FeatureContainer.Name))
         {
             return;
@@ -433,7 +433,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer))
+        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
         {
             try
             {
@@ -445,7 +445,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
                 var featureClasses = new List<FeatureClass>(container.FeatureClasses);
                 featureClasses.AddRange(Segment.GetMapSelectableFeatureClasses(document.Connection));
 
-                var mpfr = electricHelper.SelectFeaturesFromMap(featureClasses, preSelected);
+                var mpfr = electricHelper.SelectFeaturesFromMap(featureClasses, preSelected, null);
                 if (mpfr == null || mpfr.FeatureList.Count == 0)
                 {
                     return;
@@ -484,7 +484,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        var eventArgs = (FeatureContainerMenuItemEventArgs)args;
+        var eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
         if (document.ApplicationObject.SendTBCommand(true, "_ELAddFromMap", "_" + eventArgs.FeatureContainer.Name))
         {
             return;
@@ -504,7 +504,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer))
+        using (new ElectricExplorerCommand(electricHelper.ElectricExplorer, null, true))
         {
             try
             {
@@ -516,7 +516,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
 
                 var featureClassess = new List<FeatureClass> { crossSectionClass, conductorClass, geometryClass };
 
-                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected);
+                var mpfr = electricHelper.SelectFeaturesFromMap(featureClassess, preSelected, null);
                 if (mpfr == null || mpfr.FeatureList.Count == 0)
                 {
                     return;
@@ -572,7 +572,7 @@ public abstract partial class ElectricExplorerFunctions : IElectricExplorerFunct
             return;
         }
 
-        var eventArgs = (FeatureContainerMenuItemEventArgs)args;
+        var eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
         if (document.ApplicationObject.SendTBCommand(true, "_ELAddFromMap", "_" + eventArgs.FeatureContainer.Name))
         {
             return;

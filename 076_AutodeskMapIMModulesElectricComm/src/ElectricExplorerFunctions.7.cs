@@ -31,13 +31,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         internal void SelectFromMap_Circuit(FeatureList preSelected) {
             // Each entry point checks the start conditions itself, so it still applies when this
             // is called directly rather than from a menu item.
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
             // The command scope wraps the whole pick-and-add, and it is disposed even when an
             // exception other than ElectricException escapes the catch below.
-            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer)) {
+            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer, null, true)) {
                 try {
                     IFeatureContainer destination = this.electricHelper.ElectricExplorer.Containers["Circuit"];
 
@@ -178,7 +178,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                             if (o is StructuralNode structuralNode) {
                                 if (structuralNode.CanHaveInternals()) {
                                     // Add the internals of the structural nodes to the circuits
-                                    IGeometryFeatureItem[] internals = structuralNode.GetInternalElectricFeatures();
+                                    var internals = structuralNode.GetInternalElectricFeatures();
 
                                     foreach (IGeometryFeatureItem internalFeature in internals) {
                                         // An internal feature that does not resolve to an electric
@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
 
                     // The HashSet holds each circuit once, so a circuit reached from several
                     // features is added only once.
-                    this.electricHelper.AddFeaturesToContainer(destination, circuits);
+                    this.electricHelper.AddFeaturesToContainer(destination, circuits, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);
@@ -241,13 +241,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         [TargetKey("Tower")]
         [TargetKey("Pole")]
         protected void SelectFromMap_GenericPoint(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            // The cast assumes the menu framework always passes FeatureContainerMenuItemEventArgs.
+            // The cast assumes the menu framework always passes FeatureContainerMoreMenuItemEventArgs.
             // Any other args type throws InvalidCastException.
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             // When the command is handed off successfully, the in-process selection is skipped so
             // it does not run twice. The container name, prefixed with an underscore, is passed as
@@ -272,11 +272,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 throw new ArgumentNullException(nameof(featureContainer));
             }
 
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer)) {
+            using (new ElectricExplorerCommand(this.electricHelper.ElectricExplorer, null, true)) {
                 try {
                     // The container's own feature classes define what may be picked, so only
                     // features that fit this list can be added to it.
@@ -290,7 +290,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
 
                     // Unlike the circuit path, the picked features are added as they are, without
                     // any translation.
-                    this.electricHelper.AddFeaturesToContainer(featureContainer, result.FeatureList);
+                    this.electricHelper.AddFeaturesToContainer(featureContainer, result.FeatureList, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);
@@ -308,11 +308,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Segment(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             // This follows the same hand-off pattern as the map selection. The in-process trace
             // runs only when the command is not handled.
@@ -328,7 +328,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         ///     Selects the from trace segment.
         /// </summary>
         public void SelectFromTrace_Segment() {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -361,7 +361,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
 
                     // Highlighting happens before the add, so the traced features stay visible
                     // even if the add fails with an ElectricException.
-                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures);
+                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);
@@ -379,11 +379,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Structures(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             if (this.document.ApplicationObject.SendTBCommand(true, "_ELAddFromTrace", "_" + eventArgs.FeatureContainer.Name)) {
                 return;
@@ -397,7 +397,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         ///     Selects the from trace structures.
         /// </summary>
         public void SelectFromTrace_Structures() {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -428,7 +428,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                     // HighlightFeatures
                     this.electricHelper.HighlightFeatures(transformerFeatures);
 
-                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures);
+                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);
@@ -448,11 +448,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         [TargetKey("Tower")]
         [TargetKey("Pole")]
         protected void SelectFromTrace_PoleTower(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             if (this.document.ApplicationObject.SendTBCommand(true, "_ELAddFromTrace", "_" + eventArgs.FeatureContainer.Name)) {
                 return;
@@ -466,7 +466,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         ///     Selects from trace_ pole tower.
         /// </summary>
         public void SelectFromTrace_PoleTower() {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -508,14 +508,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                     // Here each container may be missing, and a missing one is skipped. The other
                     // trace methods use their container without a null check.
                     if (destination != null) {
-                        this.electricHelper.AddFeaturesToContainer(destination, pole);
+                        this.electricHelper.AddFeaturesToContainer(destination, pole, false);
                     }
 
                     // Tower Container
                     destination = this.electricHelper.ElectricExplorer.Containers["Tower"];
 
                     if (destination != null) {
-                        this.electricHelper.AddFeaturesToContainer(destination, tower);
+                        this.electricHelper.AddFeaturesToContainer(destination, tower, false);
                     }
                 }
                 catch (ElectricException exception) {
@@ -534,11 +534,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Conductor(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             if (this.document.ApplicationObject.SendTBCommand(true, "_ELAddFromTrace", "_" + eventArgs.FeatureContainer.Name)) {
                 return;
@@ -552,7 +552,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         ///     Selects from trace conductor.
         /// </summary>
         public void SelectFromTrace_Conductor() {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -582,7 +582,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                     // HighlightFeatures
                     this.electricHelper.HighlightFeatures(transformerFeatures);
 
-                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures);
+                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);
@@ -600,11 +600,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             DisplayIndex = 20, GroupName = "10Select", IconName = "TraceTopology",
             HideIfMapNotAvailable = true)]
         protected void SelectFromTrace_Devices(object sender, MenuItemEventArgs args) {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
-            FeatureContainerMenuItemEventArgs eventArgs = (FeatureContainerMenuItemEventArgs)args;
+            FeatureContainerMoreMenuItemEventArgs eventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
 
             if (this.document.ApplicationObject.SendTBCommand(true, "_ELAddFromTrace", "_" + eventArgs.FeatureContainer.Name)) {
                 return;
@@ -618,7 +618,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         ///     Selects the from trace_ devices.
         /// </summary>
         public void SelectFromTrace_Devices() {
-            if (!this.electricHelper.CheckActionStartConditions()) {
+            if (!this.electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -649,7 +649,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
 
                     // Devices are added to the Devices container after they are highlighted,
                     // matching the order used by the other trace commands.
-                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures);
+                    this.electricHelper.AddFeaturesToContainer(destination, transformerFeatures, false);
                 }
                 catch (ElectricException exception) {
                     this.ShowException(exception);

@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         protected void SelectFromTrace_Fiber(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true)) return;
-            var menuEventArgs = (FeatureContainerMenuItemEventArgs)args;
+            var menuEventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
             // If the command is handed to the toolbar command line as "_ELAddFromTrace" plus the
             // container name, the command line runs the workflow and this handler stops. The
             // direct call below runs only when SendTBCommand returns false.
@@ -62,10 +62,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // Only traced features that resolve to conductors are used; other traced
                     // features are skipped. The conductors are highlighted, while their fibers
                     // fill the "Fiber" container.
-                    foreach (var conductor in featureList.GetFeatureItems<IConductor>(FeatureItemFetcher))
+                    foreach (IConductor conductor in featureList.GetFeatureItems<IConductor>(FeatureItemFetcher))
                     {
                         conductorCollection.Add(conductor);
-                        IFeatureItemCollection<IFiber> fiberCollection = conductor.GetFibers();
+                        FeatureItemCollection<IFiber> fiberCollection = conductor.GetFibers();
                         if (fiberCollection != null)
                             fiberList.AddRange(fiberCollection);
                     }
@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         protected void SelectFromTrace_Circuit(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true)) return;
-            var menuEventArgs = (FeatureContainerMenuItemEventArgs)args;
+            var menuEventArgs = (FeatureContainerMoreMenuItemEventArgs)args;
             // Unlike the fiber handler, this passes the container Title, not its Name, to the
             // command.
             if (document.ApplicationObject.SendTBCommand(true,
@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     // Every traced electric feature is highlighted. Its circuit is added only when
                     // not null, so features without a circuit add nothing to the list. The same
                     // circuit can be added once per feature that references it.
-                    foreach (var elecFeature in featureList.GetFeatureItems<IElectricFeature>(FeatureItemFetcher))
+                    foreach (IElectricFeature elecFeature in featureList.GetFeatureItems<IElectricFeature>(FeatureItemFetcher))
                     {
                         elecCollection.Add(elecFeature);
                         ICircuit circuit = elecFeature.Circuit;
@@ -199,7 +199,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 var segmentList = new List<IGeometryFeatureItem>(
                     selectedFeaturesList.GetFeatureItems<ISegment>(FeatureItemFetcher).Count);
-                foreach (var segment in selectedFeaturesList.GetFeatureItems<ISegment>(FeatureItemFetcher))
+                foreach (ISegment segment in selectedFeaturesList.GetFeatureItems<ISegment>(FeatureItemFetcher))
                     segmentList.Add(segment);
                 electricHelper.ZoomToFeatures(segmentList);
             }
@@ -235,7 +235,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 var deviceList = new List<IGeometryFeatureItem>(
                     selectedFeaturesList.GetFeatureItems<IDevice>(FeatureItemFetcher).Count);
-                foreach (var gf in selectedFeaturesList.GetFeatureItems<IDevice>(FeatureItemFetcher))
+                foreach (IDevice gf in selectedFeaturesList.GetFeatureItems<IDevice>(FeatureItemFetcher))
                     deviceList.Add(gf);
                 electricHelper.ZoomToFeatures(deviceList);
             }
@@ -243,7 +243,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 var poleList = new List<IGeometryFeatureItem>(
                     selectedFeaturesList.GetFeatureItems<IPole>(FeatureItemFetcher).Count);
-                foreach (var gf in selectedFeaturesList.GetFeatureItems<IPole>(FeatureItemFetcher))
+                foreach (IPole gf in selectedFeaturesList.GetFeatureItems<IPole>(FeatureItemFetcher))
                     poleList.Add(gf);
                 electricHelper.ZoomToFeatures(poleList);
             }
@@ -251,7 +251,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 var towerList = new List<IGeometryFeatureItem>(
                     selectedFeaturesList.GetFeatureItems<ITower>(FeatureItemFetcher).Count);
-                foreach (var gf in selectedFeaturesList.GetFeatureItems<ITower>(FeatureItemFetcher))
+                foreach (ITower gf in selectedFeaturesList.GetFeatureItems<ITower>(FeatureItemFetcher))
                     towerList.Add(gf);
                 electricHelper.ZoomToFeatures(towerList);
             }
@@ -260,13 +260,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 var nodeList = new List<IGeometryFeatureItem>(
                     selectedFeaturesList.GetFeatureItems<IStructuralNode>(FeatureItemFetcher).Count);
-                foreach (var gf in selectedFeaturesList.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
+                foreach (IStructuralNode gf in selectedFeaturesList.GetFeatureItems<IStructuralNode>(FeatureItemFetcher))
                     nodeList.Add(gf);
                 electricHelper.ZoomToFeatures(nodeList);
             }
             else if (featureContainer == electricExplorer.Containers["Fiber"])
             {
-                IFeatureItemCollection<IFiber> fibers =
+                FeatureItemCollection<IFiber> fibers =
                     selectedFeaturesList.GetFeatureItems<IFiber>(FeatureItemFetcher);
                 var conductors = new List<IGeometryFeatureItem>();
                 // Several fibers can share one conductor; the Contains check keeps each conductor
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
             else if (featureContainer == electricExplorer.Containers["Circuit"])
             {
-                IFeatureItemCollection<ICircuit> Circuits = selectedFeaturesList.GetFeatureItems<ICircuit>(FeatureItemFetcher);
+                FeatureItemCollection<ICircuit> Circuits = selectedFeaturesList.GetFeatureItems<ICircuit>(FeatureItemFetcher);
                 // A set is used because one feature can be related to more than one selected
                 // circuit; Put keeps each feature once.
                 Autodesk.Map.IM.Collections.Generic.HashSet<IGeometryFeatureItem> hash = new Autodesk.Map.IM.Collections.Generic.HashSet<IGeometryFeatureItem>();

@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     List<Feature> containedFeatures = new List<Feature>();
 
                     var circuits = selectedFeatures.GetFeatureItems<ICircuit>(FeatureItemFetcher);
-                    foreach (var circuit in circuits)
+                    foreach (ICircuit circuit in circuits)
                     {
                         // Every related item of each circuit is passed on, whatever its class.
                         // AddFeaturesToElectricExplorer takes the mixed list and places the items

@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
         [FeatureContainerMoreMenuItem("AddNewCrossSection", "FunctionNameAddNewCrossSection", "Segment",
             TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_03A5", HideIfMapNotAvailable = true)]
         public void AddNewCrossSection_Segment(object sender, MenuItemEventArgs args) {
-            if (!electricHelper.CheckActionStartConditions()) {
+            if (!electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
             try {
@@ -214,7 +214,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                                                                               segmentFeatureClass.Caption));
 
                         // Cancelling or picking nothing ends the loop without an error.
-                        if (selectFeature?.Status != MapPromptStatus.Ok || selectFeature.Feature == null) {
+                        if (selectFeature?.Status != MapPromptStatus.OK || selectFeature.Feature == null) {
                             break;
                         }
 
@@ -257,7 +257,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0481",
             HideIfMapNotAvailable = true)]
         public void RotateCrossSection(object sender, MenuItemEventArgs args) {
-            if (!electricHelper.CheckActionStartConditions()) {
+            if (!electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -271,7 +271,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             string prompt = string.Format(Resources.SelectPrompt, document.Connection.FeatureClasses.Get("EL_CS_ORIGIN").Caption);
             MapPromptFeatureResult selectResult = electricHelper.SelectFeatureFromMap(crossSectionFcs, null, prompt);
 
-            if (selectResult == null || selectResult.Status != MapPromptStatus.Ok) {
+            if (selectResult == null || selectResult.Status != MapPromptStatus.OK) {
                 return;
             }
 
@@ -279,7 +279,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(selectResult.Feature);
+            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
             if (list.Count == 0) {
                 return;
             }
@@ -292,7 +292,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
 
             // The map prompt returns an azimuth. It is turned into a mathematical angle before it
             // is wrapped, because MathOrientation expects the math convention.
-            double orthographicOrientationRadians = Conversion.FromAzimuth(originalCsOrientationRadians, MeasuringUnit.DefDegrees);
+            double orthographicOrientationRadians = Conversion.FromAzimuth(originalCsOrientationRadians, MeasuringUnit.DegreeClockwise, 0);
             var orientation = new MathOrientation(orthographicOrientationRadians);
 
             RotateCrossSection(selectedCrossSection, orientation);
@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             // When the range check fails, nothing is updated. The user sees the allowed limit in
             // the connection's angle unit instead.
             if (selectedCrossSection.CanBeRotatedTo(orientation)) {
-                selectedCrossSection.DocumentOrientation = orientation.ToDocumentOrientation(document.Connection);
+                selectedCrossSection.DocumentOrientation = DocumentOrientation.FromMathOrientation(document.Connection, orientation);
                 selectedCrossSection.Update();
             } else {
                 //absolute rotation is not allowed to rotate more than 90 degrees up or down
@@ -333,7 +333,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0374",
             HideIfMapNotAvailable = true)]
         public void MirrorCrossSection(object sender, MenuItemEventArgs args) {
-            if (!electricHelper.CheckActionStartConditions()) {
+            if (!electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -345,7 +345,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             string prompt = string.Format(Resources.SelectPrompt, document.Connection.FeatureClasses.Get("EL_CS_ORIGIN").Caption);
             MapPromptFeatureResult selectResult = electricHelper.SelectFeatureFromMap(crossSectionFcs, null, prompt);
 
-            if (selectResult == null || selectResult.Status != MapPromptStatus.Ok) {
+            if (selectResult == null || selectResult.Status != MapPromptStatus.OK) {
                 return;
             }
 
@@ -353,7 +353,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(selectResult.Feature);
+            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
             if (list.Count == 0) {
                 return;
             }
@@ -369,7 +369,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_0489",
             HideIfMapNotAvailable = true)]
         public void ScaleCrossSection(object sender, MenuItemEventArgs args) {
-            if (!electricHelper.CheckActionStartConditions()) {
+            if (!electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 
@@ -381,7 +381,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             string prompt = string.Format(Resources.SelectPrompt, document.Connection.FeatureClasses.Get("EL_CS_ORIGIN").Caption);
             MapPromptFeatureResult selectResult = electricHelper.SelectFeatureFromMap(crossSectionFcs, null, prompt);
 
-            if (selectResult == null || selectResult.Status != MapPromptStatus.Ok) {
+            if (selectResult == null || selectResult.Status != MapPromptStatus.OK) {
                 return;
             }
 
@@ -389,7 +389,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 return;
             }
 
-            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(selectResult.Feature);
+            IList<CrossSection> list = CrossSection.GetCrossSectionsFromSelectableFeatureClasses(new[] { selectResult.Feature });
             if (list.Count == 0) {
                 return;
             }
@@ -400,7 +400,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             // on that scale. Accepting the default of 2 therefore gives 4.
             var doubleNumber = document.Map.GetNumber(new MapPromptDoubleOptions(Resources.PromptScaleCrossSectionFactor) { DefaultValue = selectedCrossSection.Scale });
             // A cancelled prompt or an empty value leaves the cross-section unchanged.
-            if (doubleNumber.Status != MapPromptStatus.Ok || doubleNumber.Value == null)
+            if (doubleNumber.Status != MapPromptStatus.OK || doubleNumber.Value == null)
                 return;
 
             ScaleCrossSection(selectedCrossSection, doubleNumber.Value.Value);
@@ -432,13 +432,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 }
 
                 LogicalCrossSection lcs = segment.GetLogicalCrossSection();
-                Point origin = document.Map.GetPoint(Resources.DigitizeOriginCrossSection, ref status);
+                Point origin = document.Map.GetPoint(Resources.DigitizeOriginCrossSection, out status);
                 var mirror = electricHelper.ExplorerSettings.AutoMirrorCrossSection;
                 // No point was picked. Accepting with nothing picked creates a default
                 // cross-section from the explorer settings. Any other status, such as a cancel,
                 // leaves the segment unchanged.
                 if (origin == null) {
-                    if (status == MapPromptStatus.Ok || status == MapPromptStatus.None) {
+                    if (status == MapPromptStatus.OK || status == MapPromptStatus.None) {
                         // Automatically creates a cross-section according to specified settings
                         using (document.Map.InitiateDrawBurst()) {
                             CrossSection createdCrossSection = lcs.CreateDefaultCrossSection(mirror,
@@ -465,10 +465,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                 // replaces the segment orientation and turns off auto-mirroring. Cancelling that
                 // prompt aborts the command with an exception.
                 if (originFc.UserDefinedOrientation) {
-                    DocumentOrientation csDefOrientation = orientation.ToDocumentOrientation(originFc.Connection);
+                    DocumentOrientation csDefOrientation = DocumentOrientation.FromMathOrientation(originFc.Connection, orientation);
 
                     MeasuringUnit orientationUnit = document.Connection.GetUnit(MeasuringUnitType.Angle);
-                    var promptOptions = new MeasuringUnitDoubleOption(csDefOrientation.MeasuringUnit, csDefOrientation.Value);
+                    var promptOptions = new MeasuringUnitDoubleOption(csDefOrientation.Unit, csDefOrientation.Value);
 
                     double documentOrientation;
                     if (document.Map.GetOrientation(Resources.Exception_SpecifyRotationAngle, 
@@ -477,7 +477,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
                             out documentOrientation)) 
                     {
                         // The direction has to be the same as the definition value to have the same absolute orientation
-                        var docOrientation = new DocumentOrientation(orientationUnit, DocumentOrientation.DefaultDirection, documentOrientation);
+                        var docOrientation = new DocumentOrientation(documentOrientation, orientationUnit);
                         orientation = docOrientation.ToMathOrientation();
                         mirror = false;
                     } else {
@@ -550,7 +550,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common {
             TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "20CrossSection", IconName = "Icon_04FA",
             HideIfMapNotAvailable = true)]
         public void SwapDuct_Segment(object sender, MenuItemEventArgs args) {
-            if (!electricHelper.CheckActionStartConditions()) {
+            if (!electricHelper.CheckActionStartConditions(false)) {
                 return;
             }
 

@@ -304,7 +304,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             get
             {
-                return GetElectricSettings(Dependency.User);
+                return GetElectricSettings(Dependency.CurrentUser);
             }
         }
 
@@ -380,7 +380,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 if (generalAdminTabPageSettings == null)
                 {
                     // Server-level settings, read once and then cached.
-                    generalAdminTabPageSettings = FormsSettings.GeneralAdminTabPageSettings.GetInstance(connection, Dependency.Server);
+                    generalAdminTabPageSettings = FormsSettings.GeneralAdminTabPageSettings.GetInstance(connection, Dependency.AllUsers);
                 }
 
                 return generalAdminTabPageSettings;
@@ -452,7 +452,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 // The desktop command line is used only when the map is connected and has an
                 // active edit data source. Otherwise the code falls back to a message box.
                 if (ProductInfo.CurrentlyRunning != Product.Web
-                    && this.Map != null && this.Map.IsConnected(false) && this.Map.IsValid(MapLogic.Members.ActiveEditDataSource))
+                    && this.Map != null && this.Map.IsConnected(false) && this.Map.IsValid(MapLogic.Members.WriteMessage))
                 {
                     Log.Debug("Show message in Client commandline");
                     this.Map.WriteMessage(message);
@@ -981,7 +981,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 Map.UnhighlightFeatures();
             }
 
-            Map.HighlightFeatures(features, MapLogic.HighlightModes.Active, zoomTo);
+            Map.HighlightFeatures(features, MapLogic.HighlightModes.Highlight, zoomTo);
         }
 
 
@@ -1065,7 +1065,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             {
                 ShowMessageToUser(ex.Message, false, false);
             }
-            else if (action.Test(Response.CustomMessageBox))
+            else if (action.Test(Response.ShowMessageBox))
             {
                 ShowExceptionMessageBox(ex);
             }
@@ -1180,7 +1180,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
 
                 // The command-line yes/no prompt is the only path that can set aborted to true.
-                if (Map != null && Map.IsConnected(false) && Map.IsValid(MapLogic.Members.ActiveEditDataSource))
+                if (Map != null && Map.IsConnected(false) && Map.IsValid(MapLogic.Members.GetYesNo))
                 {
                     Log.Debug("Show message in Client commandline");
                     return Map.GetYesNo(message, out aborted);
@@ -1338,13 +1338,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     {
                         // A feature that is already listed is only selected, not added a second
                         // time. The history entry is still written for it.
-                        if (!featureContainer.Items.Contains(item.Feature))
+                        if (!featureContainer.Items.Contains(new FeaturePropertyItem(item.Feature)))
                         {
                             toAdd.Add(item.Feature);
                         }
                         else
                         {
-                            int index = featureContainer.Items.IndexOf(item.Feature);
+                            int index = featureContainer.Items.IndexOf(new FeaturePropertyItem(item.Feature));
                             DynamicPropertyItem dpi = featureContainer.Items[index];
                             dpi.Selected = true;
                         }
@@ -1492,13 +1492,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                             }
                         }
 
-                        if (!featureContainer.Items.Contains(featureOrAttrFeature))
+                        if (!featureContainer.Items.Contains(new FeaturePropertyItem(featureOrAttrFeature)))
                         {
                             toAdd.Add(featureOrAttrFeature);
                         }
                         else
                         {
-                            int index = featureContainer.Items.IndexOf(featureOrAttrFeature);
+                            int index = featureContainer.Items.IndexOf(new FeaturePropertyItem(featureOrAttrFeature));
                             DynamicPropertyItem dpi = featureContainer.Items[index];
                             dpi.Selected = true;
                         }
@@ -2412,7 +2412,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // A point has zero extent. A box of the configured zoom-point size is centred on it,
             // for example width 40 gives X from p.X-20 to p.X+20.
-            if (bounds.Width == 0 && bounds.Height == 0)
+            if ((bounds.MaxX - bounds.MinX) == 0 && (bounds.MaxY - bounds.MinY) == 0)
             {
                 // use zoom point width and height from map settings
                 int width = ((MapSettings)mapLogic.DocumentSettings).ZoomPointWidth;
@@ -2461,7 +2461,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             // An infinite extent means no feature contributed bounds, so no zoom happens.
-            if (!double.IsInfinity(extent.Width) && !double.IsInfinity(extent.Height))
+            if (!double.IsInfinity((extent.MaxX - extent.MinX)) && !double.IsInfinity((extent.MaxY - extent.MinY)))
             {
                 Map.ZoomGoTo(new Graphic.Point(extent.MinX, extent.MinY), new Graphic.Point(extent.MaxX, extent.MaxY));
             }
@@ -2497,7 +2497,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
             }
 
-            if (!double.IsInfinity(extent.Width) && !double.IsInfinity(extent.Height))
+            if (!double.IsInfinity((extent.MaxX - extent.MinX)) && !double.IsInfinity((extent.MaxY - extent.MinY)))
             {
                 Map.ZoomGoTo(new Graphic.Point(extent.MinX, extent.MinY), new Graphic.Point(extent.MaxX, extent.MaxY));
             }
@@ -2708,7 +2708,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             foreach (FeatureClass featureClass in geomEntityFC)
             {
-                if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.MultiPoint)
+                if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Collection)
                 {
                     GeometryFeatureItemCollection<IDevice> devices = GetInteractingFeatures<IDevice>(featureClass, geometry);
                     foreach (IDevice dev in devices)
@@ -2743,7 +2743,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             foreach (FeatureClass featureClass in geomEntityFC)
             {
-                if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.MultiPoint)
+                if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Collection)
                 {
                     GeometryFeatureItemCollection<IStructuralNode> infs = GetInteractingFeatures<IStructuralNode>(featureClass, geometry);
                     foreach (IStructuralNode infsn in infs)

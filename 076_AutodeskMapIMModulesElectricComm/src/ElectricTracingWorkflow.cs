@@ -92,7 +92,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // Escape is read from the status. A list is still built and returned; Execute checks
             // the flag first.
-            escPressed = notThroughPromptResult.Status == MapPromptStatus.EscapeKeyPressed;
+            escPressed = notThroughPromptResult.Status == MapPromptStatus.Cancel;
             
             // The returned list is never null. Selected cross-sections without a conductor are
             // dropped, so a selection made only of those counts as empty and ends the loop.
@@ -119,8 +119,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         internal override LogicalTracing PrepareTracing()
         {
             NetworkSearchTemplate st = new NetworkSearchTemplate();
-            st.Direction = NetworkSearchTemplate.TraceDirection.BothDirections;
-            st.Type = NetworkSearchTemplate.TraceType.NetworkBranch;
+            st.Direction = NetworkSearchTemplate.TraceDirection.Both;
+            st.Type = NetworkSearchTemplate.TraceType.Reachability;
             LogicalTracing lt = new LogicalTracing(topologyToTrace, st);
             // Stop features stay in the result, so blocking features are highlighted too.
             lt.IncludeStopFeatures = true;

@@ -268,7 +268,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var outerDuctDucts = duct.GetOuterDuctDucts();
             if (outerDuctDucts.Count > 0)
             {
-                foreach (var outerDuctDuct in outerDuctDucts)
+                foreach (DuctDuct outerDuctDuct in outerDuctDucts)
                 {
                     var ownerDuct = outerDuctDuct.GetOuterDuct();
                     if (ownerDuct == null)
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             var ductConductors = conductor.GetDuctConductors();
-            foreach (var ductConductor in ductConductors)
+            foreach (DuctConductor ductConductor in ductConductors)
             {
                 var ownerDuct = ductConductor.GetDuct();
                 if (ownerDuct == null)
@@ -399,7 +399,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var segList = new FeatureItemCollection<SegmentDuct>(connection, desSegments.Count);
             var ductDucts = new FeatureItemCollection<DuctDuct>(connection, desSegments.Count);
             var crossSectionDucts = new List<CrossSectionDuct>();
-            foreach (var segment in desSegments)
+            foreach (ISegment segment in desSegments)
             {
                 var segmentDuct = duct.GetSegmentDuct(segment, false);
                 // The duct lies directly on this segment. Otherwise it sits inside another duct
@@ -412,7 +412,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 else
                 {
                     var ductducts = duct.GetOuterDuctDucts();
-                    foreach (var ductduct in ductducts)
+                    foreach (DuctDuct ductduct in ductducts)
                     {
                         // Each outer DuctDuct is collected once, even when the same outer duct
                         // covers several of desDuct's segments.
@@ -463,10 +463,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             newDuctDuct.OffsetHor = 0;
             newDuctDuct.Insert();
 
-            foreach (var segment in desSegments)
+            foreach (ISegment segment in desSegments)
             {
                 segment.GetLogicalCrossSection().AddDuct(newDuctDuct);
-                segment.GetLogicalCrossSection().RefreshCrossSections();
+                segment.GetLogicalCrossSection().RefreshCrossSections(true);
             }
         }
 
@@ -502,7 +502,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var ductConductor = ductList[i];
                 var ownerDuct = ductConductor.GetDuct();
                 bool needRemove = false;
-                foreach (var segment in desSegments)
+                foreach (ISegment segment in desSegments)
                 {
                     var segmentDuct = ownerDuct.GetSegmentDuct(segment, false);
                     if (segmentDuct != null)
@@ -536,10 +536,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             newDuctConductor.OffsetHor = 0;
             newDuctConductor.Insert();
 
-            foreach (var segment in desSegments)
+            foreach (ISegment segment in desSegments)
             {
                 segment.GetLogicalCrossSection().AddConductor(newDuctConductor);
-                segment.GetLogicalCrossSection().RefreshCrossSections();
+                segment.GetLogicalCrossSection().RefreshCrossSections(true);
             }
         }
 
@@ -557,7 +557,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 segmentDuct.OffsetHor = 0;
                 segmentDuct.OffsetVer = 0;
                 segmentDuct.Update();
-                foreach (var crossSection in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection crossSection in segment.GetLogicalCrossSection().CrossSections)
                 {
                     var crossSectionDuct = crossSection.FindCrossSectionDuct(segmentDuct);
                     // PositionNumber was just assigned from a non-null long, so .Value cannot fail
@@ -580,7 +580,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 segmentConductor.OffsetHor = 0;
                 segmentConductor.OffsetVer = 0;
                 segmentConductor.Update();
-                foreach (var crossSection in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection crossSection in segment.GetLogicalCrossSection().CrossSections)
                 {
                     var crossSectionConductor = crossSection.FindCrossSectionConductor(segmentConductor);
                     var snappoint = crossSection.GetSnappoint(segmentConductor.PositionNumber.Value);
@@ -601,7 +601,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             DuctDuct relatedDuctDuct = null;
             var ductDucts = srcDuct.GetDuctDucts();
-            foreach (var ductDuct in ductDucts)
+            foreach (DuctDuct ductDuct in ductDucts)
             {
                 if (ductDuct.DuctFID == duct.FID)
                 {
@@ -616,7 +616,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             bool baseSuspendDeleteConductorState = SuspendDeleteConductor();
             try
             {
-                foreach (var duct1 in ductList)
+                foreach (CrossSectionDuct duct1 in ductList)
                 {
                     duct1.Delete(true, true);
                 }
@@ -629,7 +629,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             relatedDuctDuct.Delete();
             var segments = srcDuct.GetSegments(false, false);
-            foreach (var segment in segments)
+            foreach (ISegment segment in segments)
             {
                 // This runs before the new SegmentDuct is added, so the remaining elements in
                 // srcDuct are adjusted without the duct that left.
@@ -653,7 +653,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             DuctConductor relatedDuctConductor = null;
             var conductList = srcDuct.GetDuctConductors();
-            foreach (var duct in conductList)
+            foreach (DuctConductor duct in conductList)
             {
                 if (duct.ConductorFID == conductor.FID)
                 {
@@ -664,7 +664,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             relatedDuctConductor.Delete();
             var segments = srcDuct.GetSegments(false, false);
-            foreach (var segment in segments)
+            foreach (ISegment segment in segments)
             {
                 segment.GetLogicalCrossSection().AdjustElementsInDuct(srcDuct, false);
                 var segmentConductor = SegmentConductor.CreateNew(segment.FeatureClass.Connection);
@@ -708,7 +708,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var sD = csDuct.GetSegmentDuct();
                 sD.SetOffset(offset.X, offset.Y);
                 sD.Update();
-                foreach (var cs in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection cs in segment.GetLogicalCrossSection().CrossSections)
                 {
                     cs.MoveDuct(sD);
                 }
@@ -718,7 +718,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var dD = csDuct.GetDuctDuct();
                 dD.SetOffset(offset.X, offset.Y);
                 dD.Update();
-                foreach (var cs in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection cs in segment.GetLogicalCrossSection().CrossSections)
                 {
                     cs.MoveDuct(dD);
                 }
@@ -751,7 +751,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var sC = csConductor.GetSegmentConductor();
                 sC.SetOffset(offset.X, offset.Y);
                 sC.Update();
-                foreach (var cs in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection cs in segment.GetLogicalCrossSection().CrossSections)
                 {
                     cs.MoveConductor(sC);
                 }
@@ -761,7 +761,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var dC = csConductor.GetDuctConductor();
                 dC.SetOffset(offset.X, offset.Y);
                 dC.Update();
-                foreach (var cs in segment.GetLogicalCrossSection().CrossSections)
+                foreach (CrossSection cs in segment.GetLogicalCrossSection().CrossSections)
                 {
                     cs.MoveConductor(dC);
                 }
@@ -1211,7 +1211,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // Transforming the origin yields the new insertion point, because the transformation
             // holds the full placement.
             cs.Geometry = geometryTransformation.Transform(new Point(0, 0));
-            cs.DocumentOrientation = newCsOrientationAngle.ToDocumentOrientation(connection);
+            cs.DocumentOrientation = DocumentOrientation.FromMathOrientation(connection, newCsOrientationAngle);
             cs.Update();
         }
       
@@ -1692,7 +1692,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 var types = new[] { csDuctType, csConductorType };
                 string where = string.Format("{0}=:fidSnappoint",
                     "FID_SNAPPOINT");
-                var param = new DataParameter("fidSnappoint", DbDataType.Int, snappoint.FID, System.Data.ParameterDirection.Input);
+                var param = new DataParameter("fidSnappoint", DbDataType.Int64, snappoint.FID, System.Data.ParameterDirection.Input);
                 foreach (var type in types)
                 {
                     var features = type.GetFeatures(where, new[] { param });
@@ -1830,7 +1830,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // Otherwise the list stays empty and the cross sections are not repositioned.
             if (oldSegment.Geometry != null && oldSegment.Geometry.ValidateGeometry(oldSegment.Tolerance))
             {
-                foreach (var cs in crossSections)
+                foreach (CrossSection cs in crossSections)
                 {
                     var closestPtOnSeg = oldSegment.GetClosestPoint(cs.Geometry);
                     var segOrientation = oldSegment.GetOrientationAtPoint(closestPtOnSeg);
@@ -1856,7 +1856,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                 if ((bool)ValidateDiscontinuous && !(bool)AllowDiscontinuous)
                 {
-                    foreach (var conductor in conductors)
+                    foreach (IConductor conductor in conductors)
                     {
                         var segs = conductor.GetSegments(false, false);
                         // The stale copy of the segment is removed and the new one added, so the
@@ -1885,7 +1885,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                 if ((bool)ValidateDiscontinuous && !(bool)AllowDiscontinuous)
                 {
-                    foreach (var duct in ducts)
+                    foreach (IDuct duct in ducts)
                     {
                         var segs = duct.GetSegments(true);
                         segs.Remove(newSegment);
@@ -1933,7 +1933,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             if (moveSegmentHelper.Conductors != null)
             {
-                foreach (var conductor in moveSegmentHelper.Conductors)
+                foreach (IConductor conductor in moveSegmentHelper.Conductors)
                 {
                     var segments = conductor.GetSegments(true, false);
                     // Elements with gaps are left unchanged unless discontinuity is allowed.
@@ -1966,7 +1966,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             if (moveSegmentHelper.Ducts != null)
             {
-                foreach (var duct in moveSegmentHelper.Ducts)
+                foreach (IDuct duct in moveSegmentHelper.Ducts)
                 {
                     var segments = duct.GetSegments(true);
                     if (segments.Consecutive || (bool)AllowDiscontinuous)
@@ -2049,7 +2049,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             var conductors = segment.GetConductors(false);
-            foreach (var conductor in conductors)
+            foreach (IConductor conductor in conductors)
             {
                 if (conductor.GetSegments(false, false).Count > 1)
                 {
@@ -2060,7 +2060,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             var ducts = segment.GetDucts(false);
-            foreach (var duct in ducts)
+            foreach (IDuct duct in ducts)
             {
                 if (duct.GetSegments(false).Count > 1)
                 {
@@ -2125,7 +2125,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     return;
                 }
 
-                foreach (var cs in helper.CrossSections)
+                foreach (CrossSection cs in helper.CrossSections)
                 {
                     cs.Delete(true);
                 }
@@ -2218,7 +2218,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
 
             var segments = duct.GetSegments(false, false);
-            foreach (var segment in segments)
+            foreach (ISegment segment in segments)
             {
                 // For example, a duct holding 2 inner ducts and 1 conductor needs 3 unassigned
                 // positions on each of its segments.
@@ -2253,7 +2253,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var featureGroups = new List<FeatureGroup>(csDucts.Count);
             if (csDucts.Count > 0)
             {
-                foreach (var csDuct in csDucts)
+                foreach (CrossSectionDuct csDuct in csDucts)
                 {
                     if (csDuct.FeatureGroup != null)
                     {
@@ -2364,7 +2364,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             fcGeomConductor.UpdateFeatures(conductors, true);
             foreach (ISegment segment in helper.Segments)
             {
-                segment.GetLogicalCrossSection().RefreshCrossSections();
+                segment.GetLogicalCrossSection().RefreshCrossSections(true);
             }
             deleteDuctHelpers.Remove(fidDuct);
         }
@@ -2433,9 +2433,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             if (helper.Segments != null && helper.Segments.Count > 0)
             {
-                foreach (var segment in helper.Segments)
+                foreach (ISegment segment in helper.Segments)
                 {
-                    segment.GetLogicalCrossSection().RefreshCrossSections();
+                    segment.GetLogicalCrossSection().RefreshCrossSections(true);
                 }
             }
             deleteConductorHelpers.Remove(fidConductor);
@@ -2516,11 +2516,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         private void GetInnerCsDuctsRecursively(IDuct duct, FeatureItemCollection<CrossSectionDuct> returnValue)
         {
             var ducts = duct.GetDuctDucts();
-            foreach (var tmpDuct in ducts)
+            foreach (DuctDuct tmpDuct in ducts)
             {
                 var childDuct = tmpDuct.GetDuct();
                 var csDucts = childDuct.GetCrossSectionDucts();
-                foreach (var csDuct in csDucts)
+                foreach (CrossSectionDuct csDuct in csDucts)
                 {
                     returnValue.Add(csDuct);
                 }
@@ -2535,16 +2535,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         private void GetInnerCsConductorRecursively(IDuct duct, FeatureItemCollection<CrossSectionConductor> returnValue)
         {
             var cons = duct.GetDuctConductors();
-            foreach (var con in cons)
+            foreach (DuctConductor con in cons)
             {
                 var csCons = con.GetCsConductors();
-                foreach (var csCon in csCons)
+                foreach (CrossSectionConductor csCon in csCons)
                 {
                     returnValue.Add(csCon);
                 }
             }
             var ducts = duct.GetDuctDucts();
-            foreach (var tmpDuct in ducts)
+            foreach (DuctDuct tmpDuct in ducts)
             {
                 var childDuct = tmpDuct.GetDuct();
                 GetInnerCsConductorRecursively(childDuct, returnValue);
@@ -2615,7 +2615,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     var csConductorFc = connection.FeatureClasses.Get("EL_CS_CONDUCTOR");
                     csConductorFc.DeleteFeatures(csConductors2.GetFIDs());
                     var plugin = connection.GetTemplatePlugIn();
-                    foreach (var csDuct in csDucts)
+                    foreach (CrossSectionDuct csDuct in csDucts)
                     {
                         DeleteExistingFeatureGroup(csDuct, plugin);
                     }
@@ -2628,7 +2628,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             }
             if (ductTemplate != null)
             {
-                foreach (var csDuct in csDucts)
+                foreach (CrossSectionDuct csDuct in csDucts)
                 {
                     csDuct.InstantiateTemplate(ductTemplate);
                     csDuct.InitSubItems();
@@ -2760,7 +2760,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var csList = segment.GetCrossSections();
             if (segment.Template == null)
             {
-                foreach (var cs in csList)
+                foreach (CrossSection cs in csList)
                 {
                     cs.Delete(true);
                 }
@@ -2770,7 +2770,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             var csDuctFeatures = CreateDuctFromTemplate(segment);
             if (csList.Count > 0)
             {
-                foreach (var cs in csList)
+                foreach (CrossSection cs in csList)
                 {
                     var geom = cs.Geometry;
                     // A scale stored on the old cross section takes precedence over scaleFactor.
@@ -2793,7 +2793,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     }
                     var orientation = cs.DocumentOrientation.ToMathOrientation();
                     if (cs.FeatureGroup != null)
-                        orientation = connection.FromDocumentOrientation(cs.FeatureGroup.Orientation.Value, false);
+                        orientation = new DocumentOrientation(cs.FeatureGroup.Orientation.Value, connection.GetUnit(MeasuringUnitType.Angle)).ToMathOrientation();
                     var newCs = segment.GetLogicalCrossSection().CreateNewCrossSection(geom, orientation, autoMirror, scale, considerSegment);
                     if (cs.CsLegend != null)
                     {
@@ -2807,7 +2807,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     FeatureItemCollection<CrossSectionLabel> coLabels = cs.GetCsOriginLabels();
                     if (coLabels.Count > 0)
                     {
-                        foreach (var coLabel in coLabels)
+                        foreach (CrossSectionLabel coLabel in coLabels)
                         {
                             coLabel.CrossSectionFID = newCs.FID;
                             if (cs.Geometry != null && coLabel.Geometry != null && newCs.Geometry != null)

@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 {
                     // Each selected feature's FID becomes a temporary stop, so the trace does not
                     // pass through it.
-                    lt.TemporaryStopIdStates.Add(notThroughFeature.FID, TemporaryStopType.TemporaryStop);
+                    lt.TemporaryStopIdStates.Add(notThroughFeature.FID, TemporaryStopType.IsStopItem);
                 }
             }
             #endregion
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                     {
                         foreach (Feature notThroughFeature in notThroughFeatures)
                         {
-                            lt.TemporaryStopIdStates.Add(notThroughFeature.FID, TemporaryStopType.TemporaryStop);
+                            lt.TemporaryStopIdStates.Add(notThroughFeature.FID, TemporaryStopType.IsStopItem);
                         }
                     }
                 }

@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // highlight from being shown while the user picks again.
             if (doc != null && doc.ApplicationObject != null)
             {
-                if (ProductInfo.CurrentlyRunning == Product.ArcMap)
+                if (ProductInfo.CurrentlyRunning == Product.ArcGIS)
                 {
                     ElectricHelper.GetInstance(this.connection).UnhighlightFeatures();
                 }
@@ -81,15 +81,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 prompt);
 
             // The list may be null or empty; Execute treats both as no blocking features.
-            escPressed = notThroughPromptResult.Status == MapPromptStatus.EscapeKeyPressed;
+            escPressed = notThroughPromptResult.Status == MapPromptStatus.Cancel;
             return notThroughPromptResult.FeatureList;
         }
 
         internal override LogicalTracing PrepareTracing()
         {
             NetworkSearchTemplate st = new NetworkSearchTemplate();
-            st.Direction = NetworkSearchTemplate.TraceDirection.BothDirections;
-            st.Type = NetworkSearchTemplate.TraceType.NetworkBranch;
+            st.Direction = NetworkSearchTemplate.TraceDirection.Both;
+            st.Type = NetworkSearchTemplate.TraceType.Reachability;
             LogicalTracing lt = new LogicalTracing(topologyToTrace, st);
             // Stop features are kept in the trace result, so blocking features show among the
             // highlighted ones.

@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         public override ICollection<IGeometryFeatureItem> GetHighlightFeatures()
         {
             List<IGeometryFeatureItem> returnObject = new List<IGeometryFeatureItem>();
-            List<CrossSectionDuct> crossSectionDucts = Duct.GetCrossSectionDucts();
+            var crossSectionDucts = Duct.GetCrossSectionDucts();
             foreach (CrossSectionDuct sp in crossSectionDucts)
             {
                 returnObject.Add(sp);

@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
@@ -29,7 +30,7 @@ namespace Autodesk.Map.IM.Security
       if (Application.Connection.Identifier is  Data.Provider.ConnectionIdentifier.Oracle   )
       {
         Menu menu;
-        menu = e.Menus[ApplicationMenuType.Cad];
+        menu = e.Menus[ApplicationMenuType.ToolsAdmin];
         menu.MenuItems.Add(menuItemSecurityAdmin, Resources.MenuItemSecurityAdmin);
         // The handler is attached each time menus are initialised, so repeated initialisation on
         // the same item would add it more than once.
@@ -113,7 +114,7 @@ namespace Autodesk.Map.IM.Security
           {
             // When the handler answers Continue, the exception is rethrown; any other answer only
             // shows the message.
-            if (ex.CanHandleException(guestConnection).Response != Exception.Response.Continue)
+            if (ex.CanHandleException(guestConnection).Response != Exception.Response.None)
             {
               Autodesk.Map.IM.Forms.Desktop.TaskDialog.Show(Resources.ErrorOccurredDuringOperation, Config.ProductInfo.CurrentProductName, Autodesk.Map.IM.Forms.Desktop.TaskDialogButtons.OK, Autodesk.Map.IM.Forms.Desktop.TaskDialogIcons.Error, ex.Message);
             }

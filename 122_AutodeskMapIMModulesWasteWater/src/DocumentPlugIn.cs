@@ -12,7 +12,9 @@ using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater;
 using Autodesk.Map.IM.Modules.WasteWater.API;
+#if IMPORT_WIZARD
 using Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard;
+#endif
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Modules.WasteWater.Workflows;
 using Autodesk.Map.IM.Services;
@@ -248,10 +250,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             if (IsMainDocument)
             {
                 // Data-capture context menus are added only in the main document and only in the
-                // Lite and Lite tablet products. Other products get just the document-level import
+                // desktop client and the web product. Other products get just the document-level import
                 // and export entries.
-                if (ProductInfo.CurrentlyRunning == Product.PowerGeoIMLite ||
-                    ProductInfo.CurrentlyRunning == Product.PowerGeoIMLiteTablet)
+                if (ProductInfo.CurrentlyRunning == Product.Client ||
+                    ProductInfo.CurrentlyRunning == Product.Web)
                 {
                     MenuItems miItems;
                     //context menu for point networkfeatures
@@ -265,17 +267,17 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     foreach (FeatureClass lFeatureClass in
                         lUtility.Dictionary.GetFeatureClasses(FeatureClassType.Point))
                     {
-                        miItems = e.Menus.Item(lFeatureClass.Name, FeatureClassType.Network_Line).MenuItems;
+                        miItems = e.Menus.Item(lFeatureClass.Name, FeatureClassType.QuadState).MenuItems;
                         miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                         miItems.Add(miCreateNetworkPoint, Resources.WorkflowLabelNetworkPointCreation);
                     }
 
                     //context menu Manhole
-                    miItems = e.Menus.Item("WW_MANHOLE", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_MANHOLE", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(miCreateManhole, Resources.WorkflowLabelManholeCreation);
 
                     //context menu Section
-                    miItems = e.Menus.Item("WW_SECTION", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_SECTION", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateSection, Resources.WorkflowLabelSectionCreation);
                     miItems.Add(miRemoveSection, Resources.WorkflowLabelSectionRemove);
@@ -291,7 +293,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     miItems.Add(miCreateDrainArea, Resources.WorkflowLabelCreateSubDrainArea);
 
                     //context menu for any Site fc
-                    miItems = e.Menus.Item("WW_SITE", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_SITE", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateSite, Resources.WorkflowLabelSiteCreation);
 
@@ -299,7 +301,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateSite, Resources.WorkflowLabelSiteCreation);
 
-                    miItems = e.Menus.Item("WW_SITE_LINE", FeatureClassType.Line).MenuItems;
+                    miItems = e.Menus.Item("WW_SITE_LINE", FeatureClassType.LineString).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateSite, Resources.WorkflowLabelSiteCreation);
 
@@ -335,19 +337,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                         Resources.WorkflowLabelCreateAdministrativeInformation);
 
                     //context menu for contact
-                    miItems = e.Menus.Item("WW_CONTACT", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_CONTACT", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateAdministrativeInformation,
                         Resources.WorkflowLabelCreateAdministrativeInformation);
 
                     //context menu for location
-                    miItems = e.Menus.Item("WW_LOCATION", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_LOCATION", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateAdministrativeInformation,
                         Resources.WorkflowLabelCreateAdministrativeInformation);
 
                     //context menu for manufacturer
-                    miItems = e.Menus.Item("WW_MANUFACTURER", FeatureClassType.Network_Line).MenuItems;
+                    miItems = e.Menus.Item("WW_MANUFACTURER", FeatureClassType.QuadState).MenuItems;
                     miItems.Add(mi1stSeparator, MenuItemSeparatorString);
                     miItems.Add(miCreateAdministrativeInformation,
                         Resources.WorkflowLabelCreateAdministrativeInformation);
@@ -365,9 +367,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 }
             }
 
-            // The tablet product gets no import or export entries. Other products get import under
+            // The web product gets no import or export entries. Other products get import under
             // Open in non-main documents and export under Save in the main document.
-            if (Product.PowerGeoIMLiteTablet != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 Menu lDocLevelMenu = e.Menus.Item(DocumentContextMenuType.Document);
 
@@ -482,11 +484,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             lWorkflowPlugin.WorkflowSupport = WorkflowSupport;
             try
             {
-                // Only on the tablet is the web fly-in prepared before the workflow runs. Callers
+                // Only on the web product is the web fly-in prepared before the workflow runs. Callers
                 // pass false to skip this step, for example for attribute tables.
-                if (Product.PowerGeoIMLiteTablet == ProductInfo.CurrentlyRunning && prepareForExternalWebCall)
+                if (Product.Web == ProductInfo.CurrentlyRunning && prepareForExternalWebCall)
                 {
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn stays out: written against another version of 016/097/136, and it hosts 123's web OnlineFlyIn, which is out
                     WorkflowExplorerWebFlyIn.GetInstance(Document).PrepareForExternalWorkflowCall(Document);
+#endif
                 }
                 // this one calls the e.g. CreateWorkflow
                 callee.Invoke(fcNameOrNull);
@@ -589,7 +593,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 
             AcquisitionWorkflows lAcquisition = new AcquisitionWorkflows();
             var fc = (FeatureClass)Document.SelectedTreeItem;
-            // Web fly-in preparation on the tablet is skipped for attribute tables. Only feature
+            // Web fly-in preparation on the web product is skipped for attribute tables. Only feature
             // classes that are not attribute tables get it.
             CallWorkflow(lAcquisition.AdministrativeInformationCreation, fc.Name, (!fc.IsAttributeTable));
         }
@@ -645,6 +649,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // the front instead of opening a second one.
             if (importWindow == null || !importWindow.IsVisible)
             {
+#if IMPORT_WIZARD // the import wizard (Exchange/Wizard) stays out: written against another version of 172's import steps and matching states
                 string errorMessage;
                 ImportController controller = ImportController.CreateController(Document, out errorMessage);
                 if (controller == null)
@@ -671,6 +676,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 // Windows Forms application.
                 ElementHost.EnableModelessKeyboardInterop(importWindow);
                 importWindow.Show();
+#endif
             }
             else
             {
@@ -718,9 +724,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
         {
             // Every call builds a new export workflow and a new executer, but both share the
             // cached workflow support.
+#if FILE_EXPORT_WORKFLOW // FileExportWorkflow stays out: it needs SelectScopeData, SelectDirectoryData and SelectFromTraceControlDesktop, in no part
             var workflow = new FileExportWorkflow(WorkflowSupport);
             AdvancedWorkflowExecuter executer = new AdvancedWorkflowExecuter(workflow);
             executer.ExecuteWorkflow();
+#endif
         }
         #endregion
     }

@@ -8,7 +8,6 @@ using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Utilities;
-using Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Data.SpatialQueryService;

@@ -21,6 +21,8 @@ using Autodesk.Map.IM.Data.Util;
 
 namespace Autodesk.Map.IM.TopologyExplorer
 {
+    using Exception = System.Exception;
+    using Menu = Autodesk.Map.IM.Forms.Menu;
     using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
     using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 
@@ -34,9 +36,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
         List<LogicalErrorFinder> logicalErrorFinders;
 
         TopologyCheckerFlyIn flyInDesktop;
-#if WEB_FEATURE_EXPLORER // the web fly-in TopologyCheckerFlyInWeb stays out with the checker fly-ins (see the csproj)
         TopologyCheckerFlyInWeb flyInWeb;
-#endif
 
         public MenuItem miAreaTopology = new MenuItem();
         public MenuItem miLogicalTopology = new MenuItem();
@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
                     string msg;
                     // For non-guest users, and for guests allowed to view, the not-found message
                     // is used. Otherwise msg keeps the text set by IsDatabaseOperationAllowed.
-                    if (!fc.Connection.IsGuestUser || fc.IsDatabaseOperationAllowed(PrivilegeType.View, out msg))
+                    if (!fc.Connection.IsGuestUser || fc.IsDatabaseOperationAllowed(PrivilegeType.Select, out msg))
                     {
                         msg = new FeatureClassNotFoundException(fc).Message;
                     }
@@ -201,7 +201,6 @@ namespace Autodesk.Map.IM.TopologyExplorer
         void DocumentPlugIn_InitComplete(object sender, EventArgs e)
         {
             // Look up TopologyCheckerFlyIn
-#if WEB_FEATURE_EXPLORER
             if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
             {
                 if (!TopologyCheckerFlyInWeb.TryGetFlyIn(Document, out flyInWeb))
@@ -213,7 +212,6 @@ namespace Autodesk.Map.IM.TopologyExplorer
                 }
             }
             else
-#endif
             {
                 if (!TopologyCheckerFlyIn.TryGetFlyIn(Document, out flyInDesktop))
                 {
@@ -308,7 +306,6 @@ namespace Autodesk.Map.IM.TopologyExplorer
 
         void ShowTopologyChecker(Topology topology)
         {
-#if WEB_FEATURE_EXPLORER
             if (Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
             {
                 if (flyInWeb != null)
@@ -318,7 +315,6 @@ namespace Autodesk.Map.IM.TopologyExplorer
                 }
             }
             else
-#endif
             {
                 if (flyInDesktop != null)
                 {

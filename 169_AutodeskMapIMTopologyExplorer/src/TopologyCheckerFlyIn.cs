@@ -21,6 +21,8 @@ using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 
 namespace Autodesk.Map.IM.TopologyExplorer
 {
+	using Exception = System.Exception;
+	using ComboBox = System.Windows.Forms.ComboBox;
 	using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
 	using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 	using Label = System.Windows.Forms.Label;
@@ -235,7 +237,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 				bool result = false;
 				foreach (Topology topology in Document.Connection.Topologies)
 				{
-					if (topology.Type == TopologyType.AreaTopology || topology.Type == TopologyType.LogicalTopology)
+					if (topology.Type == TopologyType.Area || topology.Type == TopologyType.Logical)
 					{
 						result = true;
 						break;
@@ -246,7 +248,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 		}
 		public override DocumentFlyInCategory Category()
 		{
-			return DocumentFlyInCategory.StandardPlugIns;
+			return DocumentFlyInCategory.AddOn;
 		}
 
 		public override string PictureFile()
@@ -281,7 +283,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 			cbxTopologies.Items.Clear();
 			foreach (Topology topology in Document.Connection.Topologies)
 			{
-				if (topology.Type == TopologyType.AreaTopology || topology.Type == TopologyType.LogicalTopology)
+				if (topology.Type == TopologyType.Area || topology.Type == TopologyType.Logical)
 				{
 					cbxTopologies.Items.Add(topology);
 				}
@@ -405,9 +407,9 @@ namespace Autodesk.Map.IM.TopologyExplorer
 
 				switch (topology.Type)
 				{
-					case TopologyType.AreaTopology:
+					case TopologyType.Area:
 						return Autodesk.Map.IM.AreaTopology.Analysis.PerimeterErrorFinder.GetPerimeter((AreaTopology)topology, Document.Connection.Jobs.Selected);
-					case TopologyType.LogicalTopology:
+					case TopologyType.Logical:
 						return Autodesk.Map.IM.LogicalTopology.Analysis.InsidePolygonErrorFinder.GetPerimeter((LogicalTopology)topology, Document.Connection.Jobs.Selected);
 					default:
 						return null;
@@ -445,7 +447,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 		////////////////////////////////////////////////////////////
 		public void SetTopologyAndFindErrors(Topology topology)
 		{
-			if (topology.Type != TopologyType.AreaTopology && topology.Type != TopologyType.LogicalTopology)
+			if (topology.Type != TopologyType.Area && topology.Type != TopologyType.Logical)
 				throw new NotSupportedException(Properties.Resources.TopologyTypeNotSupported);
 
 			// The topology must already be in the combo box; selecting it starts the rescan
@@ -468,7 +470,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 			{
 				switch (topology.Type)
 				{
-					case TopologyType.AreaTopology:
+					case TopologyType.Area:
 						AreaTopology areaTopo = (AreaTopology)topology;
 						// The current controller is reused only if it matches the topology type;
 						// otherwise a new feature explorer and controller are created, and
@@ -486,7 +488,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 						ActivateFeatureExplorer();
 						this.controller = areaController;
 						break;
-					case TopologyType.LogicalTopology:
+					case TopologyType.Logical:
 						LogicalTopology logicalTopo = (LogicalTopology)topology;
 						Logical.LogicalTopologyCheckerController logicalController = this.controller as Logical.LogicalTopologyCheckerController;
 						if (logicalController == null)
@@ -648,7 +650,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
 				burst = this.Document.Map.InitiateDrawBurst();
 				searchingForErrors = true;
 				Forms.Desktop.StatusForm<object> form = new StatusForm<object>(RescanLogicalTopologyBackground);
-				form.Type = ProgressBarType.Marquee;
+				form.Type = ProgressBarType.ContinuousProgressBar;
 				form.Minimum = 0;
 				form.Maximum = 1;
 				form.CancelButtonEnabled = true;

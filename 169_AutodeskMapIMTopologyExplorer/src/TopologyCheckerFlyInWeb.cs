@@ -15,10 +15,12 @@ using Autodesk.Map.IM.TopologyExplorer.Logical;
 using Autodesk.Map.IM.TopologyExplorer.Properties;
 using Map = Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Config;
-using Autodesk.Map.IM.Forms.Controls;
 
 namespace Autodesk.Map.IM.TopologyExplorer
 {
+    using AreaTopology = Autodesk.Map.IM.Data.Doc.Topologies.AreaTopology;
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     #region Topology Explorer Fly In - Web
     /// <summary>
     /// <see cref="DocumentFlyIn"/> that has all controls to find the <see cref="JobPerimeter"/> and fill the feature explorer
@@ -63,7 +65,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            label.TextAlignHorizontal = System.Windows.Forms.HorizontalAlignment.Center;
+            label.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             label.Text = Autodesk.Map.IM.TopologyExplorer.Properties.Resources.SelectTopologyDescription;
             label.Dock = System.Windows.Forms.DockStyle.Fill;
             Text = Autodesk.Map.IM.TopologyExplorer.Properties.Resources.TopologyCheckerName;
@@ -88,13 +90,13 @@ namespace Autodesk.Map.IM.TopologyExplorer
         /// </summary>
         private void Document_InitToolBars(object sender, ToolBarsEventArgs e)
         {
-            ToolBar toolbar = e.ToolBars.Item(DocumentToolbarType.MainToolbar);
+            ToolBar toolbar = e.ToolBars.Item(DocumentToolbarType.Main);
             toolbar.Buttons.Add(MainToolbarButton, PictureFile(), Autodesk.Map.IM.TopologyExplorer.Properties.Resources.TopologyChecker);
             // The button is also added to the web viewer menu, but only when running as
             // TopologyChecker with the AjaxMap viewer.
-            if ((ProductInfo.CurrentlyRunning == Product.TopologyChecker) && (Application.Web.WebViewerType == WebViewerType.AjaxMap))
+            if ((ProductInfo.CurrentlyRunning == Product.Web) && (Application.Web.WebViewerType == WebViewerType.Fusion))
             {
-                ToolBar webviewermenu = e.ToolBars.Item(DocumentToolbarType.WebViewerMenu);
+                ToolBar webviewermenu = e.ToolBars.Item(DocumentToolbarType.FusionCommon);
                 webviewermenu.Buttons.Add(MainToolbarButton, PictureFile(), Autodesk.Map.IM.TopologyExplorer.Properties.Resources.TopologyChecker);
             }
             MainToolbarButton.Click += new EventHandler(this.MainToolbarButton_Click);    
@@ -296,12 +298,12 @@ namespace Autodesk.Map.IM.TopologyExplorer
         #region description of  method
         /// <inheritdoc/>
         /// <remarks>
-        /// <para> <see cref="Category()"/> returns <see cref="DocumentFlyInCategory.ToolkitOrMapInsightWeb"/> for web</para>
+        /// <para> <see cref="Category()"/> returns <see cref="DocumentFlyInCategory.AddOn"/> for web</para>
         /// </remarks>
         #endregion
         public override DocumentFlyInCategory Category()
         {
-            return DocumentFlyInCategory.ToolkitOrMapInsightWeb;
+            return DocumentFlyInCategory.AddOn;
         }
 
         /// <summary>
@@ -441,7 +443,7 @@ namespace Autodesk.Map.IM.TopologyExplorer
                         else
                         {
                             //override existing perimeter, if perimeter is map or if the existing perimeter is not map and the new one is job
-                            if ((job_perimeter.JobPerimeterType.Type == PerimeterType.Map) || ((job_perimeter.JobPerimeterType.Type == PerimeterType.Job) && returnValue.JobPerimeterType.Type != PerimeterType.Map))
+                            if ((job_perimeter.JobPerimeterType.Type == PerimeterType.Default) || ((job_perimeter.JobPerimeterType.Type == PerimeterType.Buffered) && returnValue.JobPerimeterType.Type != PerimeterType.Default))
                             {
                                 returnValue = job_perimeter;
                             }

@@ -14,7 +14,10 @@ namespace AcMapThemeUtilMgd
         public static Color DataGridViewHeaderForeColor { get { return SystemColors.ControlText; } }
         public static Color DataGridViewGridColor { get { return SystemColors.ControlDark; } }
         public static Color ApplyButtonForeColor { get { return SystemColors.ControlText; } }
+        public static Color ApplyButtonBackColor { get { return SystemColors.Control; } }
         public static Color ApplyButtonHoverBackColor { get { return SystemColors.ControlLight; } }
+        public static Color ApplyButtonDisabledBackColor { get { return SystemColors.Control; } }
+        public static Color ApplyButtonDisabledForeColor { get { return SystemColors.GrayText; } }
         public static Color HelpLinkerTextColor { get { return SystemColors.HotTrack; } }
     }
 }

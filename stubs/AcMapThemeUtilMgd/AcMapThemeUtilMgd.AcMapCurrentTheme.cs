@@ -20,5 +20,8 @@ namespace AcMapThemeUtilMgd
         public static Color SquareButtonToggledBackgroundColor { get { return SystemColors.ControlLight; } }
         public static Color SquareButtonToggledBorderColor { get { return SystemColors.ControlDark; } }
         public static Color ControlTextColor { get { return SystemColors.ControlText; } }
+        public static Color TreeControlLineColor { get { return SystemColors.ControlDark; } }
+        public static Color TreeControlSelectActiveBackgroundColor { get { return SystemColors.Highlight; } }
+        public static Color TreeControlSelectInactiveBackgroundColor { get { return SystemColors.InactiveCaption; } }
     }
 }

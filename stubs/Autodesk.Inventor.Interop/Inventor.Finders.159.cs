@@ -130,7 +130,7 @@ namespace Inventor
     public partial interface DrawingStylesManager
     {
         IEnumerable Layers { get; }
-        IEnumerable DimensionStyles { get; }
+        DimensionStylesEnumerator DimensionStyles { get; }
         DrawingStandardStyle ActiveStandardStyle { get; }
     }
 
@@ -154,7 +154,7 @@ namespace Inventor
     {
         double Width { get; }
         double Height { get; }
-        double Scale { get; }
+        double Scale { get; set; }
         Point2d SheetToDrawingViewSpace(Point2d SheetPoint);
         Point2d DrawingViewToSheetSpace(Point2d DrawingViewPoint);
     }
@@ -192,12 +192,15 @@ namespace Inventor
         kCenterlineTwoPoint = 49153,
         kCenterlineTwoLine = 49154,
         kCenterlineOffset = 49155,
+        kBisectorCenterline,
     }
 
     public enum CentermarkTypeEnum
     {
         kDrawingCurveCentermark = 49409,
         kGenericCentermark = 49410,
+        kCentermarkAtCenterOfGravity,
+        kCentermarkAtPunch,
     }
 
     public partial interface Centerline

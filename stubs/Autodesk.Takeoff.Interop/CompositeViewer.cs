@@ -34,6 +34,13 @@ namespace Autodesk.Takeoff.Interop
             cmdTakeoffRedline_StandardViewBack
         }
 
+        private readonly AutoTakeoffMediator mAutoTakeoffMediator = new AutoTakeoffMediator();
+
+        public AutoTakeoffMediator AutoTakeoffMediator
+        {
+            get { return mAutoTakeoffMediator; }
+        }
+
         public bool IsInternalSave { get; set; }
 
         public bool TakeoffLabelsVisible { get; set; }
@@ -88,6 +95,11 @@ namespace Autodesk.Takeoff.Interop
 
         // The viewer redraws the labels of the given markups; here nothing is drawn.
         public void UpdateLabel(System.Collections.IEnumerable markups)
+        {
+        }
+
+        // The viewer places the given markups' labels and writes their label data back; here the labels keep their data.
+        public void GetLabelInfo(System.Collections.IEnumerable markups)
         {
         }
 

@@ -21,6 +21,11 @@ namespace Autodesk.Gis
             return index >= 0 && index < bands.Count ? bands[index] : null;
         }
 
+        public MgdGisBand GetBand(uint index)
+        {
+            return index < bands.Count ? bands[(int)index] : null;
+        }
+
         /// <summary>The band of that name, or null when the grid has none.</summary>
         public MgdGisBand GetBand(string name)
         {

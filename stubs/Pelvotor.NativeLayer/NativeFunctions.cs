@@ -193,7 +193,6 @@ public static unsafe partial class NativeFunctions
     public static void rxw(LcUStringBuffer* a0, sbyte* a1) { }
     public static void tnc(LcUFileProtocol* a0) { }
     public static void psi(LcOpBoolRefCountedBase* a0) { }
-    public static void uhd(LcUOptionSet* a0) { }
     public static void C_Vec3f_CleanupWrapper(LcLVec3f* a0) { }
     public static void C_Vec3f_cleanup(LcLVec3f* a0, int a1) { }
     public static void C_WR_Cleanup(LcUWeakReferenceHandle* a0) { }
@@ -255,8 +254,6 @@ public static unsafe partial class NativeFunctions
     public static void HyperlinkCollection_RAW_Destroy(LcOaURLDefList* a0) { }
     public static void HyperlinkCollection_UNREF(LcOaURLDefList* a0, uint a1) { }
     public static void HyperlinkCollection_removeAt(LcOaURLDefList* a0, int a1) { }
-    public static void ucw(LcOpAnimBase* a0) { }
-    public static void ucf(LcOpAnimation* a0, LcOpKeyFrame* a1) { }
     public static LcUString* ufj() { return default; }
     public static LcUString* uig() { return default; }
     public static LcUString* uik() { return default; }
@@ -625,7 +622,7 @@ public static unsafe partial class NativeFunctions
     public static void Smart_LcLFrustum3f_del(LcLFrustum3f* a0) { }
     public static void LcLFrustum3f_delete(LcLFrustum3f* a0, int a1) { }
     public static global::LcUOptionSet.MergeStatus vou(LcUOptionSet* a0, LcUOptionSet* a1, uint a2) { return default; }
-    public static void* vot(LcUOptionSet* a0, uint a1) { return default; }
+    public static LcUExOptionSet* vot(LcUOptionSet* a0, uint a1) { return default; }
     public static void hfu(LcLMatrix3f* a0) { }
     public static void sux(LcNvViewer* a0) { }
     public static void suw(LcNvViewer* a0, uint a1) { }
@@ -825,8 +822,8 @@ public static unsafe partial class NativeFunctions
     public static void rgd(LcOaClipPlaneSet* a0, LcLBox3f* a1) { }
     public static void LcLTransform3f_factor_perspective(LcLTransform3f* a0, LcLMatrix4f* a1) { }
     public static void rgc(LcOaClipPlaneSet* a0, LcLBox3f* a1) { }
-    public static void trd(__Internal* a0) { }
-    public static void trc(__Internal* a0, uint a1) { }
+    public static void trd(void* a0) { }
+    public static void trc(void* a0, uint a1) { }
     public static void wcl(LcVwGraphics* a0, LcVwData2f* a1, double a2, bool a3) { }
     public static void wck(LcVwGraphics* a0, LcVwData2f* a1) { }
     public static void LcLTransform3f_mult_right_by_nontranslate1(LcLTransform3f* a0, LcLMatrix3f* a1, uint a2) { }
@@ -841,8 +838,8 @@ public static unsafe partial class NativeFunctions
     public static void LcLTransform3f_mult_left_by_nontranslate2(LcLTransform3f* a0, LcLAffine3f* a1, uint a2) { }
     public static void LcLTransform3f_mult_left(LcLTransform3f* a0, LcLMatrix4f* a1) { }
     public static void LcLTransform3f_mult_left(LcLTransform3f* a0, LcLTransform3f* a1) { }
-    public static void tri(__Internal* a0) { }
-    public static void trh(__Internal* a0, uint a1) { }
+    public static void tri(void* a0) { }
+    public static void trh(void* a0, uint a1) { }
     public static void trk(LcOpDiffInfo* a0) { }
     public static void trj(LcOpDiffInfo* a0, uint a1) { }
     public static void fvz() { }
@@ -905,10 +902,10 @@ public static unsafe partial class NativeFunctions
     public static void wbu(LcVwGraphics* a0, bool a1) { }
     public static void uqq(LcOpKernelEx* a0, LcOpSelection* a1, LcLColor3f* a2) { }
     public static void uqp(LcOpKernelEx* a0, LcOpSelection* a1, double a2) { }
-    public static int wlt(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wlr(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wlt(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wlr(LcVwDocument* a0, LcOpSelection* a1) { return default; }
     public static void uqo(LcOpKernelEx* a0, LcOpSelection* a1, LcLColor3f* a2) { }
-    public static int wlq(LcVwDocument* a0) { return default; }
+    public static bool wlq(LcVwDocument* a0) { return default; }
     public static void uoe(LcOpKernelProgressImpl* a0) { }
     public static void tmn(LcOpIsolateTool* a0, bool a1, LcLColor3f* a2, double a3, bool a4) { }
     public static void tmm(LcOpIsolateTool* a0, LcOpKernelViewer* a1, bool a2, bool a3, bool a4, bool a5) { }
@@ -919,18 +916,18 @@ public static unsafe partial class NativeFunctions
     public static void uql(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void ucr(io* a0) { }
     public static void ucq(io* a0, uint a1) { }
-    public static int wlp(LcVwDocument* a0) { return default; }
-    public static int wln(LcVwDocument* a0, LcOpSelection* a1, LcLColor3f* a2) { return default; }
-    public static int wll(LcVwDocument* a0, LcOpSelection* a1, double a2) { return default; }
-    public static int wlj(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wlp(LcVwDocument* a0) { return default; }
+    public static bool wln(LcVwDocument* a0, LcOpSelection* a1, LcLColor3f* a2) { return default; }
+    public static bool wll(LcVwDocument* a0, LcOpSelection* a1, double a2) { return default; }
+    public static bool wlj(LcVwDocument* a0, LcOpSelection* a1) { return default; }
     public static void uqk(LcOpKernelEx* a0, LcOpSelection* a1, LcOglJsonProteinAsset* a2) { }
     public static void uqj(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static System.IntPtr toz() { return default; }
-    public static int wlh(LcVwDocument* a0, LcOpSelection* a1, int a2) { return default; }
-    public static int wle(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wlc(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wla(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wky(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wlh(LcVwDocument* a0, LcOpSelection* a1, int a2) { return default; }
+    public static bool wle(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wlc(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wla(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wky(LcVwDocument* a0, LcOpSelection* a1) { return default; }
     public static void uqi(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void uqh(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void uqg(LcOpKernelEx* a0, LcOpSelection* a1) { }
@@ -944,12 +941,12 @@ public static unsafe partial class NativeFunctions
     public static void uqf(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void uqe(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void uqd(LcOpKernelEx* a0, LcOpSelection* a1) { }
-    public static int wkw(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wku(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wkt(LcVwDocument* a0) { return default; }
-    public static int wks(LcVwDocument* a0) { return default; }
-    public static int wkr(LcVwDocument* a0) { return default; }
-    public static int wkq(LcVwDocument* a0) { return default; }
+    public static bool wkw(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wku(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wkt(LcVwDocument* a0) { return default; }
+    public static bool wks(LcVwDocument* a0) { return default; }
+    public static bool wkr(LcVwDocument* a0) { return default; }
+    public static bool wkq(LcVwDocument* a0) { return default; }
     public static global::LcOpMeasureTool.ValueType tmy(LcOpMeasureTool* a0) { return default; }
     public static bool tmx(LcOpMeasureTool* a0) { return default; }
     public static bool tmw(LcOpMeasureTool* a0) { return default; }
@@ -961,32 +958,32 @@ public static unsafe partial class NativeFunctions
     public static void upz(LcOpKernelEx* a0, LcOpSelection* a1, LcLColor3f* a2) { }
     public static void upy(LcOpKernelEx* a0, LcOpSelection* a1, double a2) { }
     public static void upx(LcOpKernelEx* a0, LcOpSelection* a1, LcLTransform3f* a2, bool a3) { }
-    public static int wkp(LcVwDocument* a0) { return default; }
-    public static int wko(LcVwDocument* a0) { return default; }
-    public static int wkn(LcVwDocument* a0) { return default; }
-    public static int wkm(LcVwDocument* a0) { return default; }
+    public static bool wkp(LcVwDocument* a0) { return default; }
+    public static bool wko(LcVwDocument* a0) { return default; }
+    public static bool wkn(LcVwDocument* a0) { return default; }
+    public static bool wkm(LcVwDocument* a0) { return default; }
     public static void uzv(LcOpPlugin* a0) { }
-    public static int wkl(LcVwDocument* a0) { return default; }
+    public static bool wkl(LcVwDocument* a0) { return default; }
     public static void upw(LcOpKernelEx* a0, LcOpSelection* a1) { }
-    public static int wkk(LcVwDocument* a0) { return default; }
+    public static bool wkk(LcVwDocument* a0) { return default; }
     public static void upv(LcOpKernelEx* a0) { }
-    public static int wkj(LcVwDocument* a0) { return default; }
-    public static int wki(LcVwDocument* a0) { return default; }
+    public static bool wkj(LcVwDocument* a0) { return default; }
+    public static bool wki(LcVwDocument* a0) { return default; }
     public static bool upu(LcOpKernelEx* a0, LcOpSelection* a1) { return default; }
     public static void uzu(LcOpPlugin* a0) { }
-    public static void trm(__Internal* a0) { }
-    public static void trl(__Internal* a0, uint a1) { }
+    public static void trm(void* a0) { }
+    public static void trl(void* a0, uint a1) { }
     public static void upt(LcOpKernelEx* a0, LcOpSelection* a1, bool a2) { }
     public static void ups(LcOpKernelEx* a0) { }
     public static void upr(LcOpKernelEx* a0, LcOpSelection* a1) { }
     public static void upq(LcOpKernel* a0) { }
-    public static int wka(LcVwDocument* a0, LcOpSelection* a1, bool a2, LcLBox3f* a3) { return default; }
-    public static int wjy(LcVwDocument* a0, bool a1, LcLBox3f* a2) { return default; }
+    public static bool wka(LcVwDocument* a0, LcOpSelection* a1, bool a2, LcLBox3f* a3) { return default; }
+    public static bool wjy(LcVwDocument* a0, bool a1, LcLBox3f* a2) { return default; }
     public static System.IntPtr ukc() { return default; }
-    public static int wjr(LcVwDocument* a0, int a1) { return default; }
-    public static int wjq(LcVwDocument* a0, int a1) { return default; }
-    public static int wjp(LcVwDocument* a0) { return default; }
-    public static int wjo(LcVwDocument* a0) { return default; }
+    public static bool wjr(LcVwDocument* a0, int a1) { return default; }
+    public static bool wjq(LcVwDocument* a0, int a1) { return default; }
+    public static bool wjp(LcVwDocument* a0) { return default; }
+    public static bool wjo(LcVwDocument* a0) { return default; }
     public static void upp(LcOpKernel* a0, LcOpSelection* a1) { }
     public static bool upo(LcOpKernelEx* a0, LcOpSelection* a1) { return default; }
     public static void upn(LcOpKernelEx* a0, LcOpSelection* a1, bool a2) { }
@@ -995,11 +992,11 @@ public static unsafe partial class NativeFunctions
     public static void upk(LcOpKernelEx* a0, LcOpSelection* a1, bool a2) { }
     public static void upj(LcOpKernelEx* a0) { }
     public static uint upa(LcOpKernelEx* a0, int a1, ulong a2, LcOpSelection* a3) { return default; }
-    public static int wje(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wjc(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wiy(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wix(LcVwDocument* a0) { return default; }
-    public static int wiw(LcVwDocument* a0) { return default; }
+    public static bool wje(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wjc(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wiy(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wix(LcVwDocument* a0) { return default; }
+    public static bool wiw(LcVwDocument* a0) { return default; }
     public static System.IntPtr LcOpRenderSettingElement_Constructor_LcOpElement() { return default; }
     public static System.IntPtr LcOpRenderSettingElement_GetClass_LcOpElementClass() { return default; }
     public static System.IntPtr LcOpRenderSettingElement_GetSettings_LcOpRenderSetting(LcOpRenderSettingElement* a0) { return default; }
@@ -1010,12 +1007,12 @@ public static unsafe partial class NativeFunctions
     public static void uox(LcOpKernelEx* a0) { }
     public static bool uow(LcOpKernelEx* a0, LcOpSelection* a1) { return default; }
     public static void uov(LcOpKernelEx* a0) { }
-    public static int wis(LcVwDocument* a0, int a1, LcOpTransform3fR* a2) { return default; }
-    public static int wiq(LcVwDocument* a0, int a1, int a2, LcOpTransform3fR* a3) { return default; }
-    public static int wim(LcVwDocument* a0, LcOpSelection* a1) { return default; }
-    public static int wil(LcVwDocument* a0) { return default; }
-    public static int wih(LcVwDocument* a0, int a1, bool a2, bool a3) { return default; }
-    public static int wig(LcVwDocument* a0, int a1) { return default; }
+    public static bool wis(LcVwDocument* a0, int a1, LcOpTransform3fR* a2) { return default; }
+    public static bool wiq(LcVwDocument* a0, int a1, int a2, LcOpTransform3fR* a3) { return default; }
+    public static bool wim(LcVwDocument* a0, LcOpSelection* a1) { return default; }
+    public static bool wil(LcVwDocument* a0) { return default; }
+    public static bool wih(LcVwDocument* a0, int a1, bool a2, bool a3) { return default; }
+    public static bool wig(LcVwDocument* a0, int a1) { return default; }
     public static global::LcOpRenderSetting.RenderQuality LcOpRenderSetting_GetQualityPreset(LcOpRenderSetting* a0) { return default; }
     public static global::LcOpRenderSetting.LightingMode LcOpRenderSetting_GetLightingMode(LcOpRenderSetting* a0) { return default; }
     public static void LcOpRenderSetting_SetRenderlevelCondition(LcOpRenderSetting* a0, int a1) { }
@@ -1025,14 +1022,14 @@ public static unsafe partial class NativeFunctions
     public static void uou(LcOpKernelEx* a0) { }
     public static bool uot(LcOpKernelEx* a0, LcOpSelection* a1) { return default; }
     public static void uos(LcOpKernelEx* a0, LcOpSelection* a1) { }
-    public static int wif(LcVwDocument* a0, int a1) { return default; }
-    public static int wic(LcVwDocument* a0) { return default; }
-    public static int wib(LcVwDocument* a0) { return default; }
-    public static int wht(LcVwDocument* a0, int a1, LcLUnitVec3f* a2) { return default; }
-    public static int whq(LcVwDocument* a0, int a1) { return default; }
-    public static int whp(LcVwDocument* a0, int a1) { return default; }
-    public static int whi(LcVwDocument* a0, double a1) { return default; }
-    public static int whh(LcVwDocument* a0, double a1) { return default; }
+    public static bool wif(LcVwDocument* a0, int a1) { return default; }
+    public static bool wic(LcVwDocument* a0) { return default; }
+    public static bool wib(LcVwDocument* a0) { return default; }
+    public static bool wht(LcVwDocument* a0, int a1, LcLUnitVec3f* a2) { return default; }
+    public static bool whq(LcVwDocument* a0, int a1) { return default; }
+    public static bool whp(LcVwDocument* a0, int a1) { return default; }
+    public static bool whi(LcVwDocument* a0, double a1) { return default; }
+    public static bool whh(LcVwDocument* a0, double a1) { return default; }
     public static void LcOpRenderSetting_SetRenderTimeCondition(LcOpRenderSetting* a0, int a1) { }
     public static int LcOpRenderSetting_GetRenderTimeCondition(LcOpRenderSetting* a0) { return default; }
     public static global::LcOpRenderSetting.RenderCondition LcOpRenderSetting_GetRenderCondition(LcOpRenderSetting* a0) { return default; }
@@ -1041,14 +1038,14 @@ public static unsafe partial class NativeFunctions
     public static void uop(LcOpKernelEx* a0, LcOpView* a1, LcOpSelection* a2) { }
     public static void uoo(LcOpKernelEx* a0, LcOpView* a1, ii* a2) { }
     public static void uze(LcOpSceneConstants* a0) { }
-    public static int wgz(LcVwDocument* a0, LcOpFindSpec* a1, LcOpSelection* a2) { return default; }
-    public static int wgt(LcVwDocument* a0, LcOpSelection* a1, bool a2) { return default; }
-    public static int wgh(LcVwDocument* a0) { return default; }
-    public static int wfz(LcVwDocument* a0) { return default; }
-    public static int wfy(LcVwDocument* a0, double a1) { return default; }
-    public static int wfx(LcVwDocument* a0, double a1, double a2) { return default; }
-    public static int wfs(LcVwDocument* a0) { return default; }
-    public static int wfr(LcVwDocument* a0) { return default; }
+    public static bool wgz(LcVwDocument* a0, LcOpFindSpec* a1, LcOpSelection* a2) { return default; }
+    public static bool wgt(LcVwDocument* a0, LcOpSelection* a1, bool a2) { return default; }
+    public static bool wgh(LcVwDocument* a0) { return default; }
+    public static bool wfz(LcVwDocument* a0) { return default; }
+    public static bool wfy(LcVwDocument* a0, double a1) { return default; }
+    public static bool wfx(LcVwDocument* a0, double a1, double a2) { return default; }
+    public static bool wfs(LcVwDocument* a0) { return default; }
+    public static bool wfr(LcVwDocument* a0) { return default; }
     public static void wbh(LcVwClashHighlighter* a0) { }
     public static void wbi(LcVwClashHighlighter* a0, uint a1) { }
     public static void uys(LcOpSelectPathIt* a0) { }
@@ -1623,7 +1620,7 @@ public static unsafe partial class __Internal
     public static void ReleaseBoolRefCountedBase(LcOpBoolRefCountedBase* a0) { }
     public static void OptionSetInitialise() { }
     public static void OptionSetTerminate() { }
-    public static int OptionSetIsInitialised() { return default; }
+    public static bool OptionSetIsInitialised() { return default; }
     public static int OptionSetGetFindSelection(LcOpOptionSet* a0, int a1) { return default; }
     public static int OptionSetEditFindSelection(LcOpOptionSet* a0, int a1) { return default; }
     public static void OptionSetSetFindSelection(LcOpOptionSet* a0, int a1, LcOpFindSelection* a2) { }

@@ -1862,7 +1862,7 @@ public unsafe partial struct LcUOptionLock
 }
 public unsafe partial struct LcUOptionSet
 {
-    public unsafe partial struct MergeStatus
+    public enum MergeStatus
     {
     }
     public unsafe partial struct Profile
@@ -2132,13 +2132,11 @@ public unsafe partial struct LcUWideStringBuffer
 public unsafe partial struct LcVwClashHighlighter
 {
 }
-public enum LcVwData2f
+public unsafe partial struct LcVwData2f
 {
-    IsDisposed,
 }
-public enum LcVwData3f
+public unsafe partial struct LcVwData3f
 {
-    IsDisposed,
 }
 public unsafe partial struct LcVwDocument
 {

@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
     public class PlugInTbpTests
     {
         [Fact]
-        public void TheShippedTbpStartsTheUserGroupsAndUsersPagesTheWorkspacePagesAndTheDocumentPlugIn()
+        public void TheShippedTbpStartsTheUserGroupsAndUsersPagesTheWorkspacePagesTheReportsPageAndTheDocumentPlugIn()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.GroupAdmin.tbp")));
 
@@ -35,6 +35,12 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
             }
 
             Assert.IsType<MyDocument>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single()).CreateInstance());
+
+            using (var reports = Assert.IsType<DocPageReport>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentOptionPage).Single()).CreateInstance()))
+            {
+                // the page shows no report tree until a user group is chosen
+                Assert.Empty(reports.TreeShow.Nodes);
+            }
         }
     }
 

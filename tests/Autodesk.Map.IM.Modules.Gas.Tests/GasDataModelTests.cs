@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Data.Doc.Topologies;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -136,12 +137,29 @@ namespace Autodesk.Map.IM.Modules.Gas.Tests
 
             var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(GasUpdatePlugIn)
                 .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
-            Assert.Equal(new[] { "1.0.6", "1.0.7", "1.0.9", "1.0.10", "1.0.16", "2.0.1", "3.0.2" }, steps.Select(v => v.Version.ToString()));
+            Assert.Equal(new[] { "1.0.6", "1.0.7", "1.0.9", "1.0.10", "1.0.16", "2.0.1", "3.0.1", "3.0.2" }, steps.Select(v => v.Version.ToString()));
             var step = steps.OfType<Version10016>().Single();
             // Init(plugIn) would read the caption prefix from GasDataModel.genx.gz, which no part ships
             step.Init(plugIn.TBConnection, null, null);
             step.UpdateStructure();
             Assert.Equal(GasQuery, connection.LabelDefs[400L].GeomSelectStatement);
+        }
+
+        [Fact]
+        public void TheSearchTemplateStep_OnADocumentWithoutTheGasTopology_Stops()
+        {
+            var plugIn = Assert.IsType<GasUpdatePlugIn>(UpdatePlugInHandler.GetUpdatePlugIns(connection, Guid.Empty, null, p => p is GasUpdatePlugIn, e => true).Single());
+            var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(GasUpdatePlugIn)
+                .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
+            var step = steps.OfType<Version30001>().Single();
+            step.Init(plugIn.TBConnection, null, null);
+            // the document's topology list, with no topology in it, which a full open of the connection loads (this one is opened simply)
+            Execute("create table TB_TOPOLOGY (ID integer primary key, NAME varchar(255), CAPTION varchar(255), TYPE integer, POINT_SNAP integer, SPATIAL_TOLERANCE real, ARC_LINEARIZE real, AREA_MODIFICATION_TOLERANCE real, POLY_LINEARIZE real, INITIALIZED integer, DEFAULT_FLOW integer)");
+            typeof(TBConnection).GetField("_topologies", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, new TopologyList(connection));
+
+            // the find-connected and shortest-path templates are made on the GA logical topology
+            var error = Assert.Throws<InvalidOperationException>(() => step.UpdateStructure());
+            Assert.Equal("The GA topology is not found.", error.Message);
         }
     }
 }

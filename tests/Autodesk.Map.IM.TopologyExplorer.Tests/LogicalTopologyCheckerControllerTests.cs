@@ -91,5 +91,23 @@ namespace Autodesk.Map.IM.TopologyExplorer.Tests
                 Assert.Contains(actions.Skip(2), a => a.Key == UniversalAction.Delete);
             }
         }
+
+        [Fact]
+        public void ThePlugInFilesDefaultErrorFinderPutsItselfOnTheCheckersDocumentPlugIn()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.TopologyExplorer.tbp")));
+            foreach (var definition in tbp.GetPlugInDefinitions(PlugInType.DocumentPlugIn))
+                document.PlugIns.Add(new Forms.PlugIn(definition));
+            document.PlugIns.Init();
+
+            Assert.True(DocumentPlugIn.TryGetPlugIn(document, out DocumentPlugIn plugIn));
+            var finder = (DefaultLogicalErrorFinder)document.PlugIns.Item(typeof(DefaultLogicalErrorFinder)).PlugInObject;
+            finder.OnPreLoad(document, EventArgs.Empty);
+
+            // put once: a second put is refused, and removing finds it
+            Assert.False(plugIn.PutLogicalErrorFinder(finder));
+            Assert.True(plugIn.RemoveLogicalErrorFinder(finder));
+            Assert.Equal(new[] { DefaultLogicalErrorFinder.HasNoConnectionsCategory }, finder.GetAvailableCategories(null, null, null));
+        }
     }
 }

@@ -1,4 +1,7 @@
+using System.Drawing;
+using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
 using Xunit;
 
@@ -38,6 +41,29 @@ namespace Autodesk.Spatial.Studio.UI.Tests
 
             Assert.Equal("", style.ColorRules[0].Color.ExplicitColor);
             Assert.Equal("", style.ColorRules[1].Color.ExplicitColor);
+        }
+
+        [Fact]
+        public void TheBandColourDialogBlendsTheBandsFromTheChosenEndColoursOnOk()
+        {
+            var style = new GridColorStylization();
+            style.ColorRules.Add(Rule("FF000000"));
+            style.ColorRules.Add(Rule("FF000000"));
+            style.ColorRules.Add(Rule("FFFFFFFF"));
+
+            using (var editor = new GridThemeColorEditor())
+            {
+                editor.SetRules(style);
+                editor.Show();
+                ((ColorComboBox)editor.Controls.Find("fromColorComboBox", true)[0]).Color = Color.FromArgb(255, 0, 0, 255);
+                ((Button)editor.Controls.Find("okButton", true)[0]).PerformClick();
+
+                Assert.Equal(DialogResult.OK, editor.DialogResult);
+            }
+
+            Assert.Equal("FF0000FF", style.ColorRules[0].Color.ExplicitColor);
+            Assert.Equal("FF7F7FFF", style.ColorRules[1].Color.ExplicitColor);
+            Assert.Equal("FFFFFFFF", style.ColorRules[2].Color.ExplicitColor);
         }
     }
 }

@@ -48,6 +48,94 @@ namespace Autodesk.iLogic.Core.Tests
             });
         }
 
+        /// <summary>
+        /// The desktop host with what the automation API's rule run asks of it: transient name-value
+        /// maps, and client operations that raise OnClientOperation before and after.
+        /// </summary>
+        private static Application HostRunningClientOperations(HostEvents events)
+        {
+            Application inner = Host.NewDesktopApplication(events);
+            ClientOperationEventsSink_OnClientOperationEventHandler handlers = null;
+            ClientOperationEvents operations = HostObject.Create<ClientOperationEvents>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "add_OnClientOperation": handlers += (ClientOperationEventsSink_OnClientOperationEventHandler)args[0]; return null;
+                    case "remove_OnClientOperation": handlers -= (ClientOperationEventsSink_OnClientOperationEventHandler)args[0]; return null;
+                    case "RunClientOperation":
+                        foreach (EventTimingEnum timing in new[] { EventTimingEnum.kBefore, EventTimingEnum.kAfter })
+                            handlers?.Invoke((string)args[0], (string)args[1], timing, (NameValueMap)args[2], out HandlingCodeEnum _);
+                        return null;
+                    default: throw new NotSupportedException(name);
+                }
+            });
+            TransientObjects transients = HostObject.Create<TransientObjects>((name, args) =>
+                name == "CreateNameValueMap" ? NewNameValueMap() : throw new NotSupportedException(name));
+            return HostObject.Create<Application>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_ClientOperationEvents": return operations;
+                    case "get_TransientObjects": return transients;
+                    default: return typeof(Application).GetInterfaces().Concat(new[] { typeof(Application) })
+                        .Select(t => t.GetMethod(name)).First(m => m != null).Invoke(inner, args);
+                }
+            });
+        }
+
+        private static NameValueMap NewNameValueMap()
+        {
+            var values = new Dictionary<string, object>();
+            NameValueMapValues byName = HostObject.Create<NameValueMapValues>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "get_Item": return values.TryGetValue((string)args[0], out object v) ? v : null;
+                    case "set_Item": values[(string)args[0]] = args[1]; return null;
+                    default: throw new NotSupportedException(name);
+                }
+            });
+            return HostObject.Create<NameValueMap>((name, args) =>
+            {
+                switch (name)
+                {
+                    case "Add": values.Add((string)args[0], args[1]); return null;
+                    case "get_Count": return values.Count;
+                    case "get_Value": return byName;
+                    default: throw new NotSupportedException(name);
+                }
+            });
+        }
+
+        [Fact]
+        public void RuleRunsThroughTheAutomationApiOfTheStartedAddIn()
+        {
+            var events = new HostEvents();
+            var store = new Dictionary<string, object>();
+            PartDocument part = Host.NewPart("/parts/Plate.ipt", events, Host.WithReferenceKey(RuleParameterTests.NewParameter("Width", "ul", 3.0, store)));
+            Application app = HostRunningClientOperations(events);
+            var site = HostObject.Create<ApplicationAddInSite>((name, args) => name == "get_Application" ? app : throw new NotSupportedException(name));
+            var addIn = (ApplicationAddInServer)Activator.CreateInstance(Type.GetType("Autodesk.iLogic.Core.iLogicAddIn, Autodesk.iLogic.Core", true));
+            addIn.Activate(site, true);
+            try
+            {
+                var api = Assert.IsType<iLogicExternalApi>(addIn.Automation);
+                api.AddRuleWithoutRunning(part, "Size", "Width = Width * 4\r\n");
+
+                Assert.Equal(0, api.RunRule(part, "Size"));
+                Assert.Equal("12 ul", store["Width.Expression"]);
+                Assert.Equal(-1, api.DeleteRule(part, "NoSuchRule"));
+
+                using (IStandardObjectProvider objects = StandardObjectFactory.Create(part))
+                    objects.Parameter["Width"] = 5.0;
+                Assert.Equal("5 ul", store["Width.Expression"]);
+            }
+            finally
+            {
+                addIn.Deactivate();
+            }
+        }
+
         [Fact]
         public void DeletingAllRulesEmptiesTheDocumentAndItsVaultStatus()
         {

@@ -245,10 +245,10 @@ namespace Autodesk.iLogic.Core.Tests
                     case "get_Id": return id;
                     case "get_DisplayName": return displayName;
                     case "get_HasParentTransaction": return false;
+                    case "get_ChildTransactions": return HostObject.Create<Transactions>((n, a) => n == "get_Count" ? (object)0 : throw new NotSupportedException(n));
                     case "End":
                     case "Abort":
-                    case "get_ParentTransaction":
-                    case "get_ChildTransactions": return null;
+                    case "get_ParentTransaction": return null;
                     default: throw new NotSupportedException(name);
                 }
             });

@@ -1,3 +1,4 @@
+using Autodesk.iLogic.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +104,22 @@ namespace Autodesk.iLogic.Core.Tests
             sets = Host.NewAttributeSets(entity);
             _entities.Add(entity);
             return entity;
+        }
+
+        [Fact]
+        public void NamedEntitiesOfTheAutomationApiNameFindAndUnnameAFace()
+        {
+            Face face = NewEntity<Face>();
+            NamedEntities names = ((iLogicExternalApi)_addIn.Automation).GetNamedEntities(_part);
+
+            names.SetName(face, "Top");
+
+            Assert.Same(face, names.FindEntity("Top"));
+            Assert.Equal("Top", names.GetName(face));
+            Assert.True(names.NameExists("Top"));
+            names.DeleteName(face);
+            Assert.Null(names.TryGetEntity("Top"));
+            Assert.Throws<ArgumentException>(() => names.FindEntity("Top"));
         }
 
         [Fact]

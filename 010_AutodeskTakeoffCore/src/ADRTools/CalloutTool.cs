@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Events;
-using Autodesk.Takeoff.Interfaces;
 using Autodesk.Takeoff.DataModel;
-using Autodesk.Takeoff.DataModel.Enums;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Core.UI;
 using DevExpress.XtraEditors;
-using Autodesk.Takeoff.Core.Measurement3D;
 using Autodesk.Takeoff.Core.CommandHandlers;
 
 namespace Autodesk.Takeoff.Core.ADRTools
@@ -56,7 +53,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             base.init();
             List<ToolbarFormat> controls = new List<ToolbarFormat>();
            
-            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.bbiCloud, true);
+            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.bbiCloud, true);
             controls.Add(enable);
 
             mToolsManager.FireUpdateUI(controls);
@@ -94,7 +91,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
         internal override void ADRSetEnable(ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, controlIdentify, enabled);
+            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(enable);
         }
 
@@ -104,7 +101,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.Checked, controlIdentify, value);
+            ToolbarFormat enable = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetCheck, controlIdentify, value);
             mToolsManager.FireUpdateUI(enable);
         }
 

@@ -27,10 +27,10 @@ namespace Autodesk.Takeoff.Core.ADRTools
             
             List<ToolbarFormat> formatList = new List<ToolbarFormat>();
 
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, ContextualToolbarControlIdentify.NSegments, true);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.NSegments, true);
             formatList.Add(format);
 
-            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, ContextualToolbarControlIdentify.NSegments, 0);
+            format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.NSegments, 0);
             formatList.Add(format);
 
             // Both formats go in one update so the segment control is enabled and reset to 0
@@ -63,12 +63,12 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
         internal override void ADRSetEnable(Common.Interfaces.ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatEnabled, controlIdentify, enabled);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
             mToolsManager.FireUpdateUI(format);
         }
         internal override void ADRSetValue(Common.Interfaces.ContextualToolbarControlIdentify controlIdentify, Object value)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.FormatValue, controlIdentify, value);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
             mToolsManager.FireUpdateUI(format);
         }
         public class Factory : Tool.Factory

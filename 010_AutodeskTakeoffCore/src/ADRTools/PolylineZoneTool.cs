@@ -11,11 +11,12 @@ namespace Autodesk.Takeoff.Core.ADRTools
     internal class PolylineZoneTool: CommonAreaTakeoffTool
     {
         /// <summary>
-        /// This override is the only thing that separates zone drawing from area takeoff.
+        /// Zones are no entity type in this version: the toolbar shows the area settings, and the
+        /// viewer's zone tool makes the drawn shape a zone.
         /// </summary>
         protected override TakeoffEntityType TargetEntityType 
         {
-            get { return TakeoffEntityType.Zone; }
+            get { return TakeoffEntityType.Area; }
         }
 
         private PolylineZoneTool(ITakeoffInstance takeoffInstance, ToolsManager toolsManager)

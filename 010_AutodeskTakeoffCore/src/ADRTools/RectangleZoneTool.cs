@@ -1,42 +1,17 @@
-using DevExpress.XtraTreeList;
-using System.Windows.Forms;
-using Autodesk.Takeoff.Core.Navigation;
-using Autodesk.Takeoff.Core.Utils;
-using Autodesk.Takeoff.Core.Dialogs.ToolDialogs;
-using Autodesk.Takeoff.Core.Visualization;
-using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Common;
-using Autodesk.Takeoff.Common.Helpers;
-using Autodesk.Takeoff.Common.General;
-using Autodesk.Takeoff.Common.Enums;
-using Autodesk.Takeoff.Common.Commands;
 using Autodesk.Takeoff.Common.Data;
-using Autodesk.Takeoff.Common.Styles;
 using Autodesk.Takeoff.Common.Interfaces;
-
-using Autodesk.Takeoff.Common.Dialogs;
-using Autodesk.Takeoff.Calculate;
-using Autodesk.Takeoff.Core.Calculate;
-
-
-
-using Autodesk.Takeoff.Plugin;
-using Autodesk.Takeoff.Core.DataModel;
-using Autodesk.Takeoff.Core.BackupAndRestore;
-using Autodesk.Takeoff.Core.Database;
-using Autodesk.Takeoff.Core.Database.ADODB;
-using Autodesk.Takeoff.Formula;
-using Autodesk.Takeoff.Branding;
 namespace Autodesk.Takeoff.Core.ADRTools
 {
     class RectangleZoneTool : CommonAreaTakeoffTool
     {
         /// <summary>
-        /// Zones drawn with this tool are stored as ADRRectangle entities.
+        /// Zones are no entity type in this version: the toolbar shows the area settings, and the
+        /// viewer's zone tool makes the drawn shape a zone.
         /// </summary>
         protected override TakeoffEntityType TargetEntityType
         {
-            get { return TakeoffEntityType.ADRRectangle; }
+            get { return TakeoffEntityType.Area; }
         }
         /// <summary>
         /// The constructor is private so that instances come only from Factory.GetTool.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.Types;
@@ -59,8 +60,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// <summary>
         /// This always returns true. mNoProperties is reset here and then decides whether later
         /// ADRSetEnable and ADRSetValue calls reach the toolbar at all. The rapid toggle button
-        /// update is fired before any early return, so it goes out even for an invalid or
-        /// mixed-form selection.
+        /// update is fired before any early return, so it goes out even for a
+        /// mixed selection.
         /// </summary>
         public bool SynchronizeToSelection(ITakeoffEntity focusedEntity)
         {
@@ -70,9 +71,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
             
             mNoProperties = false;
             SelectionType selectionType = this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideSelectionType(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable);
-            // For a mixed-form or invalid selection, the contextual controls are left as they are
+            // For a mixed selection, the contextual controls are left as they are
             // and later updates are blocked.
-            if (SelectionType.MULTI_FORM == selectionType || SelectionType.INVALID == selectionType)
+            if (SelectionType.Type_Mixed == selectionType)
             {
                 mNoProperties = true;
                 return true;
@@ -136,10 +137,10 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
             switch (identify)
             {
-                case ContextualToolbarControlIdentify.LabelPositionCB:
+                case ContextualToolbarControlIdentify.LabelPosition:
                 case ContextualToolbarControlIdentify.LabelFillColorPV:
                 case ContextualToolbarControlIdentify.LabelFontSize:
-                case ContextualToolbarControlIdentify.LabelStyleCB:
+                case ContextualToolbarControlIdentify.LabelStyle:
                     ITakeoffCommandsManager commandManager = this.mTakeoffInstance.TakeoffCore.TakeoffCommandsManager;
                     if (commandManager != null)
                     {
@@ -157,12 +158,12 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
         internal override void ADRSetEnable(ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            UpdateToolbarControl(controlIdentify, ToolbarFormat.FormatIdentify.VISIBLESTATE, enabled);
+            UpdateToolbarControl(controlIdentify, ToolbarFormat.FormatIdentify.SetVisible, enabled);
         }
 
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            UpdateToolbarControl(controlIdentify, ToolbarFormat.FormatIdentify.VALUE, value);
+            UpdateToolbarControl(controlIdentify, ToolbarFormat.FormatIdentify.SetValue, value);
         }
 
         private SelectTool(ITakeoffInstance takeoffInstance, ToolsManager toolsManager)
@@ -176,8 +177,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// <summary>
         /// The selection type decides which single-control updates reach the UI. With no selection
         /// or a multi-takeoff selection, every control is passed on. With a single takeoff, only
-        /// label font size, opacity and fill colour are passed on. Invalid, single-other and
-        /// mixed-form selections pass nothing.
+        /// label font size, opacity and fill colour are passed on. Drawing objects, markups, legends,
+        /// zones and mixed selections pass nothing.
         /// </summary>
         private void UpdateToolbarControl(ContextualToolbarControlIdentify control, ToolbarFormat.FormatIdentify formatId, object value)
         {
@@ -190,16 +191,24 @@ namespace Autodesk.Takeoff.Core.ADRTools
             SelectionType selectionType = this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideSelectionType(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable);
             switch (selectionType)
             {
-                case SelectionType.NO_SELECTION:
+                case SelectionType.Type_None:
                     needToUpdateUI = true;
                     break;
 
-                case SelectionType.INVALID:
-                case SelectionType.SINGLE_OTHER:               
-                case SelectionType.MULTI_FORM:                
+                case SelectionType.Type_NativeObject:
+                case SelectionType.Type_ADRmarkup:
+                case SelectionType.Type_Legend:
+                case SelectionType.Type_Zone:
+                case SelectionType.Type_Mixed:
                     return;
 
-                case SelectionType.SINGLE_TAKEOFF:
+                // This version has one takeoff selection type; a single takeoff is one selected entity.
+                case SelectionType.Type_Takeoff:
+                    if (this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable.Count > 1)
+                    {
+                        needToUpdateUI = true;
+                        break;
+                    }
                     switch (control)
                     {
                         case ContextualToolbarControlIdentify.LabelFontSize:
@@ -211,9 +220,6 @@ namespace Autodesk.Takeoff.Core.ADRTools
                         default:
                             break;
                     }
-                    break;
-                case SelectionType.MULTI_TAKEOFF:
-                    needToUpdateUI = true;
                     break;
                 default:
                     break;
@@ -268,13 +274,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private bool TypeConflict()
         {
             IList<ITakeoffGroup> takeoffGroupList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffGroup(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffGroupList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffGroup(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffGroupList);
             //Group should not be mixed with other things
             IList<ITakeoffItem> takeoffItemList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffItem(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffItemList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffItem(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffItemList);
 
             IList<ITakeoffObject> takeoffObjectList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffObject(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffObjectList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffObject(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffObjectList);
 
             if (takeoffGroupList.Count > 0 || (takeoffItemList.Count > 0 && takeoffObjectList.Count > 0))
             {
@@ -300,35 +306,35 @@ namespace Autodesk.Takeoff.Core.ADRTools
                 // Mixed colours are shown as fully transparent white (alpha 0). The control reads
                 // that as having no common value.
                 Color newFill = ColorUnified(itemList) ? fillColor: Color.FromArgb(0, Color.White);
-                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.FillColorRB, (object)newFill);
+                ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, (object)newFill);
                 formatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.FillColorRB, (object)true);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, (object)true);
                 formatList.Add(toolbarFormat);
               
 
                 // Mixed opacities are sent as -1 instead of a real value.
                 long opacity = OpacityUnified(itemList) ? (long)itemList[0].Opacity : INVALID;
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.OpacityTB, (object)opacity);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (object)opacity);
                 formatList.Add(toolbarFormat);
-                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.OpacityTB, (object)true);
+                toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.Opacity, (object)true);
                 formatList.Add(toolbarFormat);
                 TakeoffEntityType entityType = itemList[0].Type;
 
-                if (entityType == TakeoffEntityType.UNDEFINED)
+                if (entityType == TakeoffEntityType.Undefined)
                 {
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.FillColorRB, false);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, false);
                     formatList.Add(toolbarFormat);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.OpacityTB, false);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, false);
                     formatList.Add(toolbarFormat);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchPatternCB, false);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchPattern, false);
                     formatList.Add(toolbarFormat);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchAngleKeyIn, false);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchAngle, false);
                     formatList.Add(toolbarFormat);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchScaleKeyIn, false);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchScale, false);
                     formatList.Add(toolbarFormat);
                 }
                 else
@@ -337,64 +343,64 @@ namespace Autodesk.Takeoff.Core.ADRTools
                     // single locked item disables every editable control below.
                     bool takeoffItemLocked = !ContainLockedItem(itemList);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.FillColorRB, takeoffItemLocked);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, takeoffItemLocked);
                     formatList.Add(toolbarFormat);
 
-                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.OpacityTB, takeoffItemLocked);
+                    toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, takeoffItemLocked);
                     formatList.Add(toolbarFormat);
 
 
-                    if (entityType == TakeoffEntityType.AREA)
+                    if (entityType == TakeoffEntityType.Area)
                     {
                         IList<IAreaTakeoffItem> areaList = this.GetAreaItems(itemList);
 
                         // A null hatch value means the patterns differ, or that at least one area
                         // has no hatch data.
                         ITakeoffHatchData hatchData = this.HatchUnified(areaList) ? areaList[0].Hatch.Data : null;
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.HatchPatternCB, (object)hatchData);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchPattern, (object)hatchData);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.HatchPatternCB, (object)true);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchPattern, (object)true);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchPatternCB, (object)takeoffItemLocked);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchPattern, (object)takeoffItemLocked);
                         formatList.Add(toolbarFormat);
 
                         // double.MinValue marks an angle that differs between the selected areas.
                         double angle = this.HatchAngleUnified(areaList) ? areaList[0].Hatch.Angle : double.MinValue;
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.HatchAngleKeyIn, angle);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchAngle, angle);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.HatchAngleKeyIn, (object)true);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchAngle, (object)true);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchAngleKeyIn, (object)takeoffItemLocked);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchAngle, (object)takeoffItemLocked);
                         formatList.Add(toolbarFormat);
 
 
                         // The scale is shown as a percentage: a stored 1.5 appears as 150.
                         // double.MinValue marks scales that differ.
                         double scale = this.HatchScaleUnified(areaList) ? areaList[0].Hatch.Scale * 100 : double.MinValue;
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.HatchScaleKeyIn, scale);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchScale, scale);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.HatchScaleKeyIn, (object)true);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchScale, (object)true);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.HatchScaleKeyIn, (object)takeoffItemLocked);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchScale, (object)takeoffItemLocked);
                         formatList.Add(toolbarFormat);
                     }
-                    else if (entityType == TakeoffEntityType.CALCOUNT_OBJECT)
+                    else if (entityType == TakeoffEntityType.Count)
                     {
                         // INVALID (-1) marks a symbol or symbol size that differs between items.
                         int symbolIdentify = this.SymbolUnified(itemList) ? itemList[0].Symbol : INVALID;
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.Symbol, symbolIdentify);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbol, symbolIdentify);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.Symbol, (object)true);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbol, (object)true);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.Symbol, (object)takeoffItemLocked);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbol, (object)takeoffItemLocked);
                         formatList.Add(toolbarFormat);
 
                         int symbolSize = this.SymbolSizeUnified(itemList) ? itemList[0].SymbolSize : INVALID;
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, ContextualToolbarControlIdentify.SymbolSize, symbolSize);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbolSize, symbolSize);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, ContextualToolbarControlIdentify.SymbolSize, (object)true);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbolSize, (object)true);
                         formatList.Add(toolbarFormat);
-                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, ContextualToolbarControlIdentify.SymbolSize, (object)takeoffItemLocked);
+                        toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbolSize, (object)takeoffItemLocked);
                         formatList.Add(toolbarFormat);
                     }
                 }
@@ -408,13 +414,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private void SetToolbarFormat(ContextualToolbarControlIdentify identify, object val, bool bVisible, bool bEnable, ref List<ToolbarFormat> formatList)
         {
             //value
-            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VALUE, identify, val);
+            ToolbarFormat toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, identify, val);
             formatList.Add(toolbarFormat);
             //visible
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.VISIBLESTATE, identify, (object)bVisible);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, identify, (object)bVisible);
             formatList.Add(toolbarFormat);
             //enable
-            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.ENABLE_STATE, identify, (object)bEnable);
+            toolbarFormat = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, identify, (object)bEnable);
             formatList.Add(toolbarFormat);
         }
 
@@ -469,9 +475,9 @@ namespace Autodesk.Takeoff.Core.ADRTools
                             }
                             else
                             {
-                                // Only auto-takeoff labels at position TT are gathered, to be
+                                // Only auto-takeoff labels placed automatically are gathered, to be
                                 // refreshed by the viewer before their properties are read.
-                                if (markup.LabelData.Position == MarkupData.LabelPosition.TT)
+                                if (markup.LabelData.Position == eLabelPositionType.LabelPosition_Auto)
                                 {
                                     autoLabelIMarkupList.Add(markup);
                                 }
@@ -565,8 +571,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
             this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelFillColorPV, fillColor, true, !existLabelLocked, ref formatList);
             this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelFontSize, fontSize, true, !existLabelLocked, ref formatList);
-            this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelPositionCB, position, true, isManualTakeoff && !existLabelLocked, ref formatList);
-            this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelStyleCB, style, true, !existLabelLocked, ref formatList);
+            this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelPosition, position, true, isManualTakeoff && !existLabelLocked, ref formatList);
+            this.SetToolbarFormat(ContextualToolbarControlIdentify.LabelStyle, style, true, !existLabelLocked, ref formatList);
         }
 
         /// <summary>
@@ -676,7 +682,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private bool HiddenTakeoffLabel()
         {
             IList<ITakeoffEntity> takeoffEntityList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffEntityList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffEntityList);
 
             if (takeoffEntityList.Count > 0)
             {
@@ -701,7 +707,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private bool ContainCountTakeoff()
         {
             IList<ITakeoffEntity> takeoffEntityList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffEntityList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffEntityList);
 
             if (takeoffEntityList.Count > 0)
             {
@@ -719,7 +725,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private bool ContainLockedTakeoff()
         {
             IList<ITakeoffEntity> takeoffEntityList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffEntityList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffEntityList);
 
             if (takeoffEntityList.Count > 0)
             {
@@ -749,7 +755,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         private bool ContainManualTakeoff()
         {
             IList<ITakeoffEntity> takeoffEntityList = null;
-            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, out takeoffEntityList);
+            this.mTakeoffInstance.TakeoffCore.SelectionSet.Provider.ProvideTakeoffEntity(this.mTakeoffInstance.TakeoffCore.SelectionSet.SelectedObservable, ref takeoffEntityList);
 
             if (takeoffEntityList.Count > 0)
             {
@@ -851,7 +857,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             {
                 foreach (ITakeoffItem takeoffItem in itemList)
                 {
-                    if (((ITakeoffEntity)takeoffItem).Type == TakeoffEntityType.UNDEFINED)
+                    if (((ITakeoffEntity)takeoffItem).Type == TakeoffEntityType.Undefined)
                     {
                         return true;
                     }

@@ -7,14 +7,7 @@ using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Collections.ObjectModel;
 using Autodesk.Takeoff.Core.Properties;
-using Autodesk.Takeoff.Common.Interfaces.TakeoffGeometry;
-using Autodesk.Takeoff.Core.TakeoffGeometry.UndoableAction;
-using Autodesk.Takeoff.Common.Interfaces.Undoable;
 using System.Windows.Forms;
-using Autodesk.Takeoff.DataModel.Interfaces;
-using Autodesk.Takeoff.Core.UIManger;
-using Autodesk.Takeoff.Common.Interfaces.UndoRedo;
-using Autodesk.Takeoff.Core.UIManger.AutoTakeoffDialog;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Interop;
 
@@ -87,13 +80,13 @@ namespace Autodesk.Takeoff.Core.ADRTools
             BindingEntityChangeEvents();
 
             List<ToolbarFormat> formatList = new List<ToolbarFormat>();
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.SingleClickAutoTakeoffTool_ContextualToolbarControlIdentify_Group, true));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.SingleClickAutoTakeoffTool_ContextualToolbarControlIdentify_Group, mTakeoffInstance.TakeoffCore.AutoTakeoffProcessor.GroupSingleClickObjectsBy));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchAngle, true));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchPattern, true));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchScale, true));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbol, true));
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbolSize, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.GroupSingleClickAutoObjectsBy, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.GroupSingleClickAutoObjectsBy, mTakeoffInstance.TakeoffCore.AutoTakeoffProcessor.GroupSingleClickObjectsBy));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchAngle, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchPattern, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchScale, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbol, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbolSize, true));
             mToolsManager.FireUpdateUI(formatList);
 
             // Must follow FireUpdateUI so the selection-specific formats override the defaults set
@@ -108,7 +101,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
         {
             // Changing the grouping option refreshes the toolbar, because which controls apply
             // depends on it.
-            if (identify == ContextualToolbarControlIdentify.SingleClickAutoTakeoffTool_ContextualToolbarControlIdentify_Group)
+            if (identify == ContextualToolbarControlIdentify.GroupSingleClickAutoObjectsBy)
             {
                 mTakeoffInstance.TakeoffCore.AutoTakeoffProcessor.GroupSingleClickObjectsBy = (SingleClickAutoTakeoffOption)value;
                 SynchronizeToSelection(mTakeoffInstance.TakeoffCore.SelectionSet.FocusedEntity);
@@ -143,7 +136,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
             if (focusedEntity == null)
                 return true;
 
-            bool isGroupByNone = mTakeoffInstance.TakeoffCore.AutoTakeoffProcessor.GroupSingleClickObjectsBy == SingleClickAutoTakeoffOption.None;
+            // Grouping by family name makes items of its own, so the selected item's settings do not apply.
+            bool isGroupByNone = mTakeoffInstance.TakeoffCore.AutoTakeoffProcessor.GroupSingleClickObjectsBy == SingleClickAutoTakeoffOption.GroupByFamilyName;
             ReadOnlyCollection<ITakeoffEntity> entities = mTakeoffInstance.TakeoffCore.SelectionSet.SelectedEntity;
             // A multi-selection or an empty selection gets no item-specific controls.
             bool isValidItems = (entities.Count > 1) || (entities.Count == 0);
@@ -165,53 +159,53 @@ namespace Autodesk.Takeoff.Core.ADRTools
                 return false;
 
             IList<ToolbarFormat> formats = new List<ToolbarFormat>();
-            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_ColorModification, true));
+            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.ItemColor, true));
             // Alpha is forced to 255 because opacity has its own control.
-            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_ColorModification, Color.FromArgb(255, takeoffItem.Color)));
+            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.ItemColor, Color.FromArgb(255, takeoffItem.Color)));
 
-            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_OpacityModification, true));
-            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_OpacityModification, (long)takeoffItem.Opacity));
+            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.Opacity, true));
+            formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.Opacity, (long)takeoffItem.Opacity));
 
             // Undefined items show colour and opacity but cannot edit them.
             if (takeoffItem is IUndefinedTakeoffItem)
             {
-                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_ColorModification, false));
-                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_OpacityModification, false));
+                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, false));
+                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, false));
             }
             else
             {
                 // Locked items show their values with the controls disabled.
                 bool hasPermission = !takeoffItem.Locked;
-                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_ColorModification, hasPermission));
-                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_OpacityModification, hasPermission));
+                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.ItemColor, hasPermission));
+                formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.Opacity, hasPermission));
 
                 if (takeoffItem is IAreaTakeoffItem)
                 {
                     IAreaTakeoffItem areaItem = takeoffItem as IAreaTakeoffItem;
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchAngle, true));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchAngle, areaItem.Hatch.Angle));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchAngle, hasPermission));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchAngle, true));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchAngle, areaItem.Hatch.Angle));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchAngle, hasPermission));
 
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchPattern, true));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchPattern, areaItem.Hatch.Data));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchPattern, hasPermission));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchPattern, true));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchPattern, areaItem.Hatch.Data));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchPattern, hasPermission));
 
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchScale, true));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.HatchScale, true));
                     // Scale is shown as a percentage, for example 1.5 becomes 150.
                     double sizePercent = areaItem.Hatch.Scale * 100;
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchScale, sizePercent));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_HatchScale, hasPermission));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchScale, sizePercent));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.HatchScale, hasPermission));
                 }
                 else if (takeoffItem is ICountTakeoffItem)
                 {
                     ICountTakeoffItem countItem = takeoffItem as ICountTakeoffItem;
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbol, true));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbol, countItem.Symbol));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbol, hasPermission));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbol, true));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbol, countItem.Symbol));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbol, hasPermission));
 
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbolSize, true));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbolSize, countItem.SymbolSize));
-                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_GeometrySymbolSize, hasPermission));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.CountSymbolSize, true));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.CountSymbolSize, countItem.SymbolSize));
+                    formats.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, ContextualToolbarControlIdentify.CountSymbolSize, hasPermission));
                 }
             }
             mToolsManager.FireUpdateUI(formats);
@@ -238,7 +232,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
             // Clears any pending transfer utility before rebuilding the toolbar state.
             mToolsManager.FireUpdateUI(new ToolbarFormat(ToolbarFormat.FormatIdentify.Utility, ContextualToolbarControlIdentify.ContextualToolbarControlIdentify_Transfer, null));
             List<ToolbarFormat> formatList = new List<ToolbarFormat>();
-            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.Visible, ContextualToolbarControlIdentify.SingleClickAutoTakeoffTool_ContextualToolbarControlIdentify_Group, true));
+            formatList.Add(new ToolbarFormat(ToolbarFormat.FormatIdentify.SetVisible, ContextualToolbarControlIdentify.GroupSingleClickAutoObjectsBy, true));
             mToolsManager.FireUpdateUI(formatList);
         }
 

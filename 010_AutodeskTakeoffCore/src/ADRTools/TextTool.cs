@@ -66,14 +66,14 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// </summary>
         internal override void ADRSetEnable(ContextualToolbarControlIdentify controlIdentify, bool enabled)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Enable, controlIdentify, enabled);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetEnable, controlIdentify, enabled);
 
             mToolsManager.FireUpdateUI(format);
         }
 
         internal override void ADRSetValue(ContextualToolbarControlIdentify controlIdentify, object value)
         {
-            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.Value, controlIdentify, value);
+            ToolbarFormat format = new ToolbarFormat(ToolbarFormat.FormatIdentify.SetValue, controlIdentify, value);
 
             mToolsManager.FireUpdateUI(format);
         }

@@ -12,7 +12,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
     internal class ToolFactory
     {
         /// <summary>
-        /// Every key here must also be a case in GetTool for the token to yield a tool; the two
+        /// The tokens are those the commands hand to ChangeActiveTool, and the viewer tools those of
+        /// ToolCommandConverter. Every key here must also be a case in GetTool for the token to yield a tool; the two
         /// lists are kept in step by hand.
         /// </summary>
         static Dictionary<string, ViewerTool> mToolTokenToToolMap ;
@@ -24,72 +25,72 @@ namespace Autodesk.Takeoff.Core.ADRTools
         static ToolFactory()
         {
             mToolTokenToToolMap = new Dictionary<string, ViewerTool>();
-            mToolTokenToToolMap.Add("SELECT", ViewerTool.VTOOL_SELECT);
-            mToolTokenToToolMap.Add("PAN", ViewerTool.VTOOL_PAN);
-            mToolTokenToToolMap.Add("ZOOM", ViewerTool.VTOOL_ZOOM);
-            mToolTokenToToolMap.Add("ZOOMRECT", ViewerTool.VTOOL_ZOOM_RECT);
-            mToolTokenToToolMap.Add("ORBIT", ViewerTool.VTOOL_ORBIT);
-            mToolTokenToToolMap.Add("TURNTABLE", ViewerTool.VTOOL_TURNTABLE);
+            mToolTokenToToolMap.Add("SELECT", ViewerTool.Select);
+            mToolTokenToToolMap.Add("PAN", ViewerTool.Pan);
+            mToolTokenToToolMap.Add("ZOOM", ViewerTool.Zoom);
+            mToolTokenToToolMap.Add("ZOOMRECT", ViewerTool.ZoomWindow);
+            mToolTokenToToolMap.Add("ORBIT", ViewerTool.Orbit);
+            mToolTokenToToolMap.Add("TURNTABLE", ViewerTool.Turntable);
             //Models TakeOff Tool
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINELINEAR", ViewerTool.VTOOL_TAKEOFFPOLYLINELINEAR);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFONECLICKLINEAR", ViewerTool.VTOOL_TAKEOFFONECLICKLINEAR);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINEAREA", ViewerTool.VTOOL_TAKEOFFPOLYLINEAREA);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINEBACKOUT", ViewerTool.VTOOL_TAKEOFFPOLYLINEBACKOUT);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLELINEAR", ViewerTool.VTOOL_TAKEOFFRECTANGLELINEAR);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLEAREA", ViewerTool.VTOOL_TAKEOFFRECTANGLEAREA);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLEBACKOUT", ViewerTool.VTOOL_TAKEOFFRECTANGLEBACKOUT);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFARCBACKOUT", ViewerTool.VTOOL_TAKEOFFARCBACKOUT);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLELINEAR", ViewerTool.VTOOL_TAKEOFFCIRCLELINEAR);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLEAREA", ViewerTool.VTOOL_TAKEOFFCIRCLEAREA);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLEBACKOUT", ViewerTool.VTOOL_TAKEOFFCIRCLEBACKOUT);
-            mToolTokenToToolMap.Add("TAKEOFFCOUNT", ViewerTool.VTOOL_TAKEOFFCOUNT);
-            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCOUNTBACKOUT", ViewerTool.VTOOL_TAKEOFFCOUNTBACKOUT);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINELINEAR", ViewerTool.TakeoffPolyLineLinear);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFONECLICKLINEAR", ViewerTool.TakeoffOneClickLinear);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINEAREA", ViewerTool.TakeoffPolyLineArea);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFPOLYLINEBACKOUT", ViewerTool.TakeoffPolylineBackOut);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLELINEAR", ViewerTool.TakeoffRectangleLinear);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLEAREA", ViewerTool.TakeoffRectangleArea);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFRECTANGLEBACKOUT", ViewerTool.TakeoffRectangleBackOut);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFARCBACKOUT", ViewerTool.TakeoffArcBackOut);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLELINEAR", ViewerTool.TakeoffCircleLinear);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLEAREA", ViewerTool.TakeoffCircleArea);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCIRCLEBACKOUT", ViewerTool.TakeoffCircleBackOut);
+            mToolTokenToToolMap.Add("TAKEOFFCOUNT", ViewerTool.TakeoffCount);
+            mToolTokenToToolMap.Add("TOKEN_TAKEOFFCOUNTBACKOUT", ViewerTool.TakeoffCountBackOut);
 
             //Shape Tool
-            mToolTokenToToolMap.Add("SHAPETOOLS_LINE", ViewerTool.VTOOL_LINE);
-            mToolTokenToToolMap.Add("SHAPETOOLS_POLYLINE", ViewerTool.VTOOL_POLYLINE);
-            mToolTokenToToolMap.Add("SHAPETOOLS_RECTANGLE", ViewerTool.VTOOL_RECTANGLE);
-            mToolTokenToToolMap.Add("SHAPETOOLS_ELLIPSE", ViewerTool.VTOOL_ELLIPSE);
-            mToolTokenToToolMap.Add("SHAPETOOLS_FREEHAND", ViewerTool.VTOOL_FREEHAND);
+            mToolTokenToToolMap.Add("SHAPELINE", ViewerTool.ShapeLine);
+            mToolTokenToToolMap.Add("SHAPEPOLYLINE", ViewerTool.ShapePolyLine);
+            mToolTokenToToolMap.Add("SHAPERECTANGLE", ViewerTool.ShapeRectangle);
+            mToolTokenToToolMap.Add("SHAPEELLIPSE", ViewerTool.ShapeEllipse);
+            mToolTokenToToolMap.Add("SHAPEFREEHAND", ViewerTool.ShapeFreehand);
             //Text Tool
-            mToolTokenToToolMap.Add("TEXTTOOL", ViewerTool.VTOOL_TEXT);
+            mToolTokenToToolMap.Add("TEXTTOOL", ViewerTool.TextTool);
 
-            mToolTokenToToolMap.Add("MARKUPTOOLS_RECT", ViewerTool.VTOOL_MARKUPTOOLS_RECT);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_CIRCLE", ViewerTool.VTOOL_MARKUPTOOLS_CIRCLE);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_TRI", ViewerTool.VTOOL_MARKUPTOOLS_TRI);
+            mToolTokenToToolMap.Add("CALLOUT1", ViewerTool.ShapeCallOut1);
+            mToolTokenToToolMap.Add("CALLOUT2", ViewerTool.ShapeCallOut2);
+            mToolTokenToToolMap.Add("CALLOUT3", ViewerTool.ShapeCallOut3);
 
-            mToolTokenToToolMap.Add("MARKUPTOOLS_RECT_CLOUD", ViewerTool.VTOOL_MARKUPTOOLS_RECT_CLOUD);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_CIRCLE_CLOUD", ViewerTool.VTOOL_MARKUPTOOLS_CIRCLE_CLOUD);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_TRI_CLOUD", ViewerTool.VTOOL_MARKUPTOOLS_TRI_CLOUD);
+            mToolTokenToToolMap.Add("CALLOUT4", ViewerTool.ShapeCallOut4);
+            mToolTokenToToolMap.Add("CALLOUT5", ViewerTool.ShapeCallOut5);
+            mToolTokenToToolMap.Add("CALLOUT6", ViewerTool.ShapeCallOut6);
 
 
-            mToolTokenToToolMap.Add("MARKUPTOOLS_RECT_POLYCLOUD", ViewerTool.VTOOL_MARKUPTOOLS_RECT_POLYCLOUD);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_CIRCLE_POLYCLOUD", ViewerTool.VTOOL_MARKUPTOOLS_CIRCLE_POLYCLOUD);
-            mToolTokenToToolMap.Add("MARKUPTOOLS_TRI_POLYCLOUD", ViewerTool.VTOOL_MARKUPTOOLS_TRI_POLYCLOUD);
+            mToolTokenToToolMap.Add("CALLOUT7", ViewerTool.ShapeCallOut7);
+            mToolTokenToToolMap.Add("CALLOUT8", ViewerTool.ShapeCallOut8);
+            mToolTokenToToolMap.Add("CALLOUT9", ViewerTool.ShapeCallOut9);
 
             //Stamp Tool
-            mToolTokenToToolMap.Add("STAMPTOOLS_APPROVED", ViewerTool.VTOOL_STAMPTOOLS_APPROVED);
-            mToolTokenToToolMap.Add("STAMPTOOLS_FINAL", ViewerTool.VTOOL_STAMPTOOLS_FINAL);
-            mToolTokenToToolMap.Add("STAMPTOOLS_FORREVIEW", ViewerTool.VTOOL_STAMPTOOLS_FORREVIEW);
-            mToolTokenToToolMap.Add("STAMPTOOLS_NOTFORCONSTRUCTION", ViewerTool.VTOOL_STAMPTOOLS_NOTFORCONSTRUCTION);
-            mToolTokenToToolMap.Add("STAMPTOOLS_NOTTOSCALE", ViewerTool.VTOOL_STAMPTOOLS_NOTTOSCALE);
-            mToolTokenToToolMap.Add("STAMPTOOLS_PRELIMINARY", ViewerTool.VTOOL_STAMPTOOLS_PRELIMINARY);
-            mToolTokenToToolMap.Add("STAMPTOOLS_REJECTED", ViewerTool.VTOOL_STAMPTOOLS_REJECTED);
+            mToolTokenToToolMap.Add("STAMP1", ViewerTool.ShapeStamp1);
+            mToolTokenToToolMap.Add("STAMP2", ViewerTool.ShapeStamp2);
+            mToolTokenToToolMap.Add("STAMP3", ViewerTool.ShapeStamp3);
+            mToolTokenToToolMap.Add("STAMP4", ViewerTool.ShapeStamp4);
+            mToolTokenToToolMap.Add("STAMP5", ViewerTool.ShapeStamp5);
+            mToolTokenToToolMap.Add("STAMP6", ViewerTool.ShapeStamp6);
+            mToolTokenToToolMap.Add("STAMP7", ViewerTool.ShapeStamp7);
 
             //Auto takeoff
-            mToolTokenToToolMap.Add("TOKEN_SEARCHTAKEOFF", ViewerTool.VTOOL_SEARCHTAKEOFF);
-            mToolTokenToToolMap.Add("TOKEN_SINGLECLICKAUTOTAKEOFF", ViewerTool.VTOOL_SINGLECLICKAUTOTAKEOFF);
+            mToolTokenToToolMap.Add("TOKEN_SEARCHTAKEOFF", ViewerTool.SearchTakeoff);
+            mToolTokenToToolMap.Add("TOKEN_SINGLECLICKAUTOTAKEOFF", ViewerTool.SingleClickAutoTakeoff);
 
             //New ModelTakeoffTool;
-            mToolTokenToToolMap.Add("MODELTAKEOFFTOOL", ViewerTool.VTOOL_MODELTAKEOFFTOOL);
+            mToolTokenToToolMap.Add("MODELTAKEOFFTOOL", ViewerTool.ModelTakeoffTool);
 
 
-            mToolTokenToToolMap.Add("CUSTOMSCALETOOL", ViewerTool.VTOOL_CUSTOMSCALE);
+            mToolTokenToToolMap.Add("CUSTOMSCALE", ViewerTool.CustomScale);
 
 
             //Zone tool
-            mToolTokenToToolMap.Add("TOKEN_POLYLINEZONE", ViewerTool.VTOOL_POLYLINEZONE);
-            mToolTokenToToolMap.Add("TOKEN_RECTANGLEZONE", ViewerTool.VTOOL_RECTANGLEZONE);
+            mToolTokenToToolMap.Add("TOKEN_POLYLINEZONE", ViewerTool.ZoneTakeOffPolylineArea);
+            mToolTokenToToolMap.Add("TOKEN_RECTANGLEZONE", ViewerTool.ZoneTakeOffRectangleArea);
 
         }
 
@@ -129,25 +130,25 @@ namespace Autodesk.Takeoff.Core.ADRTools
                     return ModelTakeoffTool.Factory.GetTool(takeoffInstance, toolsManager);
 
                 //Stamp Tool
-                case "STAMPTOOLS_APPROVED":
-                case "STAMPTOOLS_FINAL":
-                case "STAMPTOOLS_FORREVIEW":
-                case "STAMPTOOLS_NOTFORCONSTRUCTION":
-                case "STAMPTOOLS_NOTTOSCALE":
-                case "STAMPTOOLS_PRELIMINARY":
-                case "STAMPTOOLS_REJECTED":
+                case "STAMP1":
+                case "STAMP2":
+                case "STAMP3":
+                case "STAMP4":
+                case "STAMP5":
+                case "STAMP6":
+                case "STAMP7":
                     return StampTool.Factory.GetTool(takeoffInstance, toolsManager);
 
                 //Markup Tool;
-                case "MARKUPTOOLS_RECT":
-                case "MARKUPTOOLS_CIRCLE":
-                case "MARKUPTOOLS_TRI":
-                case "MARKUPTOOLS_RECT_CLOUD":
-                case "MARKUPTOOLS_CIRCLE_CLOUD":
-                case "MARKUPTOOLS_TRI_CLOUD":
-                case "MARKUPTOOLS_RECT_POLYCLOUD":
-                case "MARKUPTOOLS_CIRCLE_POLYCLOUD":
-                case "MARKUPTOOLS_TRI_POLYCLOUD":
+                case "CALLOUT1":
+                case "CALLOUT2":
+                case "CALLOUT3":
+                case "CALLOUT4":
+                case "CALLOUT5":
+                case "CALLOUT6":
+                case "CALLOUT7":
+                case "CALLOUT8":
+                case "CALLOUT9":
                     return CalloutTool.Factory.GetTool(takeoffInstance, toolsManager);
 
                 case "TEXTTOOL":
@@ -162,15 +163,15 @@ namespace Autodesk.Takeoff.Core.ADRTools
                     return OrbitTool.Factory.GetTool(takeoffInstance, toolsManager);
 
                 // The five shape tokens share a single LineShapeTool instance.
-                case "SHAPETOOLS_ELLIPSE":
+                case "SHAPEELLIPSE":
                     return LineShapeTool.Factory.GetTool(takeoffInstance, toolsManager);
-                case "SHAPETOOLS_FREEHAND":
+                case "SHAPEFREEHAND":
                     return LineShapeTool.Factory.GetTool(takeoffInstance, toolsManager);
-                case "SHAPETOOLS_LINE":
+                case "SHAPELINE":
                     return LineShapeTool.Factory.GetTool(takeoffInstance, toolsManager);
-                case "SHAPETOOLS_POLYLINE":
+                case "SHAPEPOLYLINE":
                     return LineShapeTool.Factory.GetTool(takeoffInstance, toolsManager);
-                case "SHAPETOOLS_RECTANGLE":
+                case "SHAPERECTANGLE":
                     return LineShapeTool.Factory.GetTool(takeoffInstance, toolsManager);
 
                 //Models TakeOff Tool
@@ -211,7 +212,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
 
                 // The custom scale token maps to a ViewerTool but has no Tool object, so callers
                 // get null with viewerTool still set.
-                case "CUSTOMSCALETOOL":
+                case "CUSTOMSCALE":
                     return null;
 
                 case "TOKEN_POLYLINEZONE":

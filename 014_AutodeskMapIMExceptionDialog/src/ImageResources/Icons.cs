@@ -39,7 +39,17 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The name the administrator (044) shows its job chooser with.
         IMOpenMapViewIconName,
         // The names the wizard window (120) shows its icon with.
-        MapDesign, FDO
+        MapDesign, FDO,
+        // The names the electric explorer (076) shows its tool buttons, containers and cross-section items with.
+        ClearAllFeatureContainer, AutoZoomSelectedGraphicalObject, HighlightSelectedGraphicalObject, SelectFromMap,
+        SelectFromTrace, Preferences, ReconfigureLogicalElectricCircuit_, ReconfigureLogicalElectricCircuit_Alert_,
+        ConfigurePhaseForLogicalCircuit_, RepairInvalidPhases_Alert_, Icon_IconForNotExistsingProperty,
+        Segment_Conductor_Connected, Segment_Conductor_Connected_Structure, Segment_Conductor_Connected_Structure_Topology,
+        Segment_Conductor_Connected_Topology, Segment_Connected_Structure_Internals, Segment_Device, Segment_Device_Connected,
+        Segment_Device_Connected_Structure, Segment_Device_Structure, Segment_Structure, Segment_Structure_Connected,
+        csdecoration, csdecoration_polygon, csdecoration_polyline,
+        // and its workflows (076) with.
+        PaintRole_Base, DrawShapeFitInside_Base, Cs02, Cs0201
     }
 
     /// <summary>

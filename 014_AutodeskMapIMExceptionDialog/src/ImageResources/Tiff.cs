@@ -51,7 +51,16 @@ namespace Autodesk.Map.IM.ImageResources.Tiff
         CmDynamicSegmentationRasterProperties, CmFeatureClass, CmIntersection, CmLabel, CmLabelFC, CmLabelStyle,
         CmLineFC, CmMasterViews, CmMeasure, CmNetworkTopology, CmNetworkTopologyUninitialized, CmNodeRule, CmObjectView,
         CmPlanarTopology, CmPlanarTopologyUninitialized, CmPointFC, CmRasterFC, CmTabularSchemaPlan, CmTopicFolder,
-        CmTopologyClass, CmUtilityFolder
+        CmTopologyClass, CmUtilityFolder,
+        // The electric explorer's (076) tool, container and cross-section filter images.
+        electiceexplorer, elec_segment, elec_duct, moted_phase, emodel_oh_switch, estructure_pole_ohos_exhi,
+        mss_fiber_splice, modhv_circuit_sec, Plan_19_Highlight_Selection, Plan_20_zoom_to_selection,
+        Plan_25_Clear_Selection, Plan_35_Source_Data, Plan_87_ReconfigureCircuit_Enabled,
+        Plan_108_ReconfigurePhase_Enabled, Generic_57_Trace, Generic_78_Settings, NormalFeature,
+        NormalFeatureNoColors, ConductorFilter, DuctFilter, DuctInDuct, DuctWithConductors, FiberFilter, PoleFilter,
+        PoleWithConductors, SegmentDuctFilter, SegmentDuctWithConductors, TowerFilter, TowerWithConductors,
+        // The cross-section template maintenance's (076) option step: tools, warning and segment icons.
+        Choose, Remove, Highlight, Zoomtosite, tiffWarningYellow16x16, itemPending, itemDucts, itemDuct, itemDuctinduct, line
     }
 
     /// <summary>

@@ -12,7 +12,6 @@ using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using JetBrains.Annotations;
 using log4net;
-using Selection = Autodesk.Map.IM.Map.Selection;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
 {

@@ -202,7 +202,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
 
         [NotNull]
         public override List<NetworkSearchCondition> CreateGeneralConditionsWithORStatementForAllFcs([NotNull] LogicalTopology topology, [NotNull] string templateName,
-                                                                                                     [CanBeNull] HashSet<FeatureClass> featureClasses, [NotNull] IDictionary<string, string> attributeNamesToConditions,
+                                                                                                     [CanBeNull] System.Collections.Generic.HashSet<FeatureClass> featureClasses, [NotNull] IDictionary<string, string> attributeNamesToConditions,
                                                                                                      [NotNull] IDictionary<string, string> fcToSpecialStopCondition)
         {
             const string andOrCondition = " AND ({0})";

@@ -1,6 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows;
@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         /// <summary>
         /// Execute a trace to find devices and features connected to selected reference (start) features.
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameFindConnected, @"WorkflowCaptionFindConnected", IconNames.LinearMeasureSingleSegment, 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameFindConnected, @"WorkflowCaptionFindConnected", "LinearMeasureSingleSegment", 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void FindConnected()
         {
             // true shows the result in Feature Explorer; the external call passes false.
@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         /// <summary>
         /// Execute a trace to find open devices.
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameFindOpenDevices, @"WorkflowCaptionFindOpenDevices", @"FindOpenDevices", 2, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameFindOpenDevices, @"WorkflowCaptionFindOpenDevices", @"FindOpenDevices", 2, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void FindOpenDevices()
         {
             /*
@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
             base.FindOpenDevices();
         }
 
-        [WorkflowMethodDescription(WorkflowNameComputeLoad, @"WorkflowCaptionComputeLoad", IconNames.CustomLoad, 3, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameComputeLoad, @"WorkflowCaptionComputeLoad", "CustomLoad", 3, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void ComputeLoad()
         {
             ComputeLoad workflow = new ComputeLoad(WorkflowSupport);
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         /// <summary>
         /// Execute a trace to find fed devices.
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameFindFedDevices, "WorkflowCaptionFindFedDevices", @"FindFedDevices", 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameFindFedDevices, "WorkflowCaptionFindFedDevices", @"FindFedDevices", 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void FindFedDevices()
         {
             /*
@@ -118,7 +118,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         /// <summary>
         /// Execute a trace to find feeders.
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameFindFeeders, "WorkflowCaptionFindFeeders", @"FindFeeders", 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameFindFeeders, "WorkflowCaptionFindFeeders", @"FindFeeders", 1, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void FindFeeders()
         {
             /*
@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         /// <summary>
         /// Execute a trace to find alternative supply
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameFindAlternativeSupply, "WorkflowCaptionFindAlternativeSupply", @"FindAlternateSupply", 2, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.MapEditor)]
+        [WorkflowMethodDescription(WorkflowNameFindAlternativeSupply, "WorkflowCaptionFindAlternativeSupply", @"FindAlternateSupply", 2, ParentWorkflowName = WorkflowNameParentNode, IsSystem = true, Target = ExecutionTarget.Client)]
         public void FindAlternativeSupply()
         {
             /*

@@ -10,7 +10,7 @@ using Autodesk.Map.IM.Modules.ElectricNA;
 using Autodesk.Map.IM.Modules.ElectricNA.Tracing;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms;
-using Autodesk.Map.IM.Modules.Electric.Common.Workflows.AdvancedAnalysisWorkflow;
+using static Autodesk.Map.IM.Modules.Electric.Common.Workflows.AdvancedAnalysisWorkflow;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;

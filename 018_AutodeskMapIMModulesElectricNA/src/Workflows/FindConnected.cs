@@ -8,7 +8,7 @@ using Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Tracing;
-using Autodesk.Map.IM.Modules.Electric.Common.Workflows.AdvancedAnalysisWorkflow;
+using static Autodesk.Map.IM.Modules.Electric.Common.Workflows.AdvancedAnalysisWorkflow;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;

@@ -1,5 +1,5 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows;
@@ -17,11 +17,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         const string LoadTransfer_WorkflowName = @"LoadTransfer";
 
         [WorkflowMethodDescription(LoadTransfer_WorkflowName, @"WorkflowCaptionLoadTransfer",
-       ImageResources.Desktop.IconNames.Toolbar_EditingWorkflowLoadTransfer,
+       "Toolbar_EditingWorkflowLoadTransfer",
        2,
        ParentWorkflowName = @"Maintenance",
        IsSystem = true,
-       Target = ExecutionTarget.DesktopWebMobile)]
+       Target = ExecutionTarget.All)]
         public void LoadTransfer()
         {
             if (CheckWorkflowStartConditions(true, new Data.Util.GenericDelegate(LoadTransfer)) == false)

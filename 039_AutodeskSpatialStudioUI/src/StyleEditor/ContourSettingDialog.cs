@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
-using Utils = Autodesk.Gis.UI.StyleEditor.StyleUIUtil;
+using Utils = Autodesk.Spatial.Studio.UI.StyleEditor.StyleUIUtil;
 using IOUtil = System.IO;
 using Autodesk.AutoCAD.ApplicationServices;
 

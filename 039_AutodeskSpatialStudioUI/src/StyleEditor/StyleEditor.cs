@@ -16,18 +16,6 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
-    //Event data when the scale has changed
-    public class ScaleChangedEventArgs : EventArgs
-    {
-        public double dScale;
-        public double dOldScale;
-
-        public ScaleChangedEventArgs(double dScale, double dOldScale)
-        {
-            this.dScale = dScale;
-            this.dOldScale = dOldScale;
-        }
-    }
     // The main style editor user control, in which sub style editors are embedded.
     public class StyleEditor : UserControl, ICommandHandlerSource, IdleInterface
     {

@@ -3,8 +3,6 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.Framework.Command.Commands;
-using Autodesk.Spatial.Studio.UI.Command;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -24,6 +22,18 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     /// </summary>
     public delegate string GetTransparentColorFromGisGrid(string oldColor);
 
+    //Event data when the scale has changed
+    public class ScaleChangedEventArgs : EventArgs
+    {
+        public double dScale;
+        public double dOldScale;
+
+        public ScaleChangedEventArgs(double dScale, double dOldScale)
+        {
+            this.dScale = dScale;
+            this.dOldScale = dOldScale;
+        }
+    }
     public delegate void ScaleChangeEventHandler(object sender, ScaleChangedEventArgs sce);
 
     public interface IStyleEditorContextCreator

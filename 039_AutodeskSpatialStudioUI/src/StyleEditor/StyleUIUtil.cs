@@ -22,7 +22,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     /// <summary>
     /// Class to contains the static util functions for Style Editor and Enhanced Style Editor
     /// </summary>
-    public class StyleUIUtil
+    public partial class StyleUIUtil
     {
         /// <summary>
         /// Used to make the owner window stop taking input while the enhanced style editor is open;
@@ -201,20 +201,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             block.SizeY = "1.5";
 
             return block;
-        }
-
-        /// <summary>
-        /// Shows only the exception message; the stack trace is not displayed.
-        /// </summary>
-        public static void HandleError(Exception e)
-        {
-            HandleError(e.Message);
-        }
-
-        public static void HandleError(String errorMessage)
-        {
-            MessageBox.Show(errorMessage,
-                            LocalizedStringsS.GetString("GridLayer.ErrorMessageCaption"));
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Plot.Components.PlotLibrary.ContextMenu;
 using Autodesk.Map.IM.Plot.Components.Properties;
 using System;
 using System.Collections.Generic;
@@ -193,7 +192,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary
                     }
                 case WM_NOTIFY:
                     //if it isn't a custom draw notification, process normally
-                    var targetHDR = (Forms.UserControls.AcMapThemedControls.NMHDR)m.GetLParam(typeof(Forms.UserControls.AcMapThemedControls.NMHDR));
+                    var targetHDR = (IM.Forms.UserControls.AcMapThemedControls.NMHDR)m.GetLParam(typeof(IM.Forms.UserControls.AcMapThemedControls.NMHDR));
                     // A code of -12 marks a custom draw notification; every other notification is
                     // passed on unchanged.
                     if (targetHDR.code != -12)

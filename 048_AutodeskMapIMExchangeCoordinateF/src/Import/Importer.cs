@@ -299,7 +299,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                 // CoordinateFileImportPlugin.
                 if (pluginHandler == null)
                 {
-                    pluginHandler = new Handler(Application.Connection, Application.Workspace.ID);
+                    pluginHandler = new Handler(connection, Application.Workspace.ID);
                     pluginHandler.LoadPlugIns(new[] { "CoordinateFileImportPlugin" });
                 }
                 return pluginHandler.LoadedPlugIns;
@@ -345,7 +345,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                     FileParser parser = new GenericFileParser(file, definition);
                     var status = string.Format(CultureInfo.CurrentCulture, Resources.ParsingCoordinateFile, file.Name);
                     display.Status = status;
-                    AddLogMessage(status, LogMessageType.Information);
+                    AddLogMessage(status, LogMessageType.Log);
                     points.AddRange(parser.Parse());
 
                     // One progress step per file, not per point.
@@ -355,7 +355,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                 AddLogMessage(string.Format(CultureInfo.CurrentCulture,
                                             Resources.LogTextNPointsParsedFromFile,
                                             points.Count),
-                              LogMessageType.Information);
+                              LogMessageType.Log);
             }
             catch (ParseException pe)
             {
@@ -444,11 +444,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                 {
                     AddLogMessage(string.Format(CultureInfo.CurrentCulture,
                         Resources.LogTextNFeaturesInsertedInTotal,
-                        distributed), LogMessageType.Information);
+                        distributed), LogMessageType.Log);
                 }
                 else
                 {
-                    AddLogMessage(string.Format(CultureInfo.CurrentCulture, Resources.LogTextNoFeaturesInserted), LogMessageType.Information);
+                    AddLogMessage(string.Format(CultureInfo.CurrentCulture, Resources.LogTextNoFeaturesInserted), LogMessageType.Log);
                 }
 
                 // True means at least one point is still undistributed, including points never
@@ -487,23 +487,20 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
 
             if (DistributeWithFC && FeatureClass != null)
             {
-                var fClassType = FeatureClass.Type;
-
-                // Only normal and utility network classes are supported; any other type yields
-                // false.
-                switch (fClassType)
+                // This version tells a utility network class by the utility class the factory finds
+                // for it; a point class outside any network is a normal class. Any other class
+                // yields false.
+                var utilityFC = UtilityFeatureClassFactory.GetInstance(FeatureClass);
+                if (utilityFC != null)
                 {
-                    case FeatureClassType.Normal:
-                        {
-                            Writer = new StandardDBWriter(Application, points, FeatureClass);
-                            return true;
-                        }
-                    case FeatureClassType.UtilityNetwork:
-                        {
-                            var utilityFC = UtilityFeatureClassFactory.GetInstance(FeatureClass);
-                            Writer = new UtilityDBWriter(Application, points, utilityFC);
-                            return true;
-                        }
+                    Writer = new UtilityDBWriter(Application, points, utilityFC);
+                    return true;
+                }
+
+                if (FeatureClass.Type == FeatureClassType.Point)
+                {
+                    Writer = new StandardDBWriter(Application, points, FeatureClass);
+                    return true;
                 }
             }
 

@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Exchange.CoordinateFiles.Properties;
 using IndustryModelException = Autodesk.Map.IM.Exception.IndustryModelException;
+using Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages;
 
 namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
 {
@@ -50,7 +51,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                                            Points.Count,
                                            fClass.Caption);
 
-            using (var bulkInserter = BulkInserter.Create(fClass.Connection, BulkInserter.InsertMethod.BulkInsert))
+            using (var bulkInserter = BulkInserter.Create(fClass.Connection, BulkInserter.InsertMethod.API))
             {
                 // Only database errors become per-point failures; any other exception is left
                 // unhandled. A failed feature that is not in the map is also left unhandled.
@@ -117,7 +118,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
 
             if (distributed.Count > 0)
             {
-                logMessage(string.Format(CultureInfo.CurrentCulture, Resources.LogTextNFeaturesInsertedIntoFeatureClass, distributed.Count, fClass.Caption), LogMessageType.Information);
+                logMessage(string.Format(CultureInfo.CurrentCulture, Resources.LogTextNFeaturesInsertedIntoFeatureClass, distributed.Count, fClass.Caption), LogMessageType.Log);
             }
 
             if (notDistributed > 0)

@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
+using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Exchange.CoordinateFiles.Common;
 using Autodesk.Map.IM.Exchange.CoordinateFiles.Properties;
 using Autodesk.Map.IM.Forms;
@@ -110,7 +111,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                         logMessage(
                             string.Format(CultureInfo.CurrentCulture,
                                 Resources.LogTextNPointsCouldNotBeDistributedCheckFieldCode, pointsNotInserted),
-                            LogMessageType.Failure);
+                            LogMessageType.Error);
 
                         continue;
                     }
@@ -218,7 +219,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                             string.Format(CultureInfo.CurrentCulture,
                                 Resources.LogTextNFeaturesInsertedIntoFeatureClassWithFC, pointsInserted,
                                 field.FieldCode, field.Document, field.FeatureClass.Caption),
-                            LogMessageType.Success);
+                            LogMessageType.Log);
                     }
 
                     if (pointsNotInserted > 0)
@@ -227,7 +228,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                             string.Format(CultureInfo.CurrentCulture,
                                 Resources.LogTextNPointsWithFieldCodeCouldNotBeDistributed, pointsNotInserted,
                                 field.FieldCode, field.Document, field.FeatureClass.Caption),
-                            LogMessageType.Failure);
+                            LogMessageType.Error);
                     }
                 }
                 // This is also reached after a cancel, because cancelling only breaks out of the

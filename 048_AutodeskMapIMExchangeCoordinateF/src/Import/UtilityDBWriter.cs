@@ -5,6 +5,7 @@ using System.Globalization;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
+using Autodesk.Map.IM.Exception.DbException;
 using Autodesk.Map.IM.Exchange.CoordinateFiles.Common;
 using Autodesk.Map.IM.Exchange.CoordinateFiles.Properties;
 using Autodesk.Map.IM.Forms;
@@ -111,14 +112,14 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
             {
                 logMessage(
                     string.Format(CultureInfo.CurrentCulture, Resources.LogTextNFeaturesInsertedIntoFeatureClass,
-                        insertCount, utilFClass.AttrFeatureClass.Caption), LogMessageType.Success);
+                        insertCount, utilFClass.AttrFeatureClass.Caption), LogMessageType.Log);
             }
 
             if (notInsertedCount > 0)
             {
                 logMessage(
                     string.Format(CultureInfo.CurrentCulture, Resources.LogTextNPointsCouldNotBeDistributed,
-                        notInsertedCount), LogMessageType.Failure);
+                        notInsertedCount), LogMessageType.Error);
             }
 
             return insertCount;

@@ -8,14 +8,23 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
     /// </summary>
     internal static class WindowUtilities
     {
-        public static Size ScaleSize(Size size)
+        /// <summary>The display's dots per inch over 96 (1 at 96 DPI).</summary>
+        public static double GetDpiScale()
         {
-            float scale;
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
             {
-                scale = g.DpiX / 96f;
+                return g.DpiX / 96.0;
             }
-            return new Size((int)Math.Round(size.Width * scale), (int)Math.Round(size.Height * scale));
+        }
+
+        public static int ScaleLength(int length)
+        {
+            return (int)Math.Round(length * GetDpiScale());
+        }
+
+        public static Size ScaleSize(Size size)
+        {
+            return new Size(ScaleLength(size.Width), ScaleLength(size.Height));
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             {
                 if (featureClass.Active && !IsTBSystemFeature(featureClass) && featureClass.Attributes.Contains("FID_PROFILE"))
                 {
-                    if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Line)
+                    if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.LineString)
                     {
                         list.Add(featureClass.Name, featureClass);
                     }
@@ -120,7 +120,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                     // that case is skipped.
                     if (null != featureClass && featureClass.Active)
                     {
-                        if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Line)
+                        if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.LineString)
                         {
                             list.Add(featureClass.Name, featureClass);
                         }
@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                     // Tables are accepted without needing FID_PROFILE; points and lines still need
                     // it.
                     if ((featureClass.Attributes.Contains("FID_PROFILE")
-                        && (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Line)) || featureClass.Type == FeatureClassType.Table)
+                        && (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.LineString)) || featureClass.Type == FeatureClassType.Attribute)
                     {
                         list.Add(featureClass.Name, featureClass);
                     }
@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             {
                 if (featureClass.Active)
                 {
-                    if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.Line)
+                    if (featureClass.Type == FeatureClassType.Point || featureClass.Type == FeatureClassType.LineString)
                     {
                         if (!IsProfileFeature(featureClass) && !IsTBSystemFeature(featureClass))
                         {
@@ -213,7 +213,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             foreach (FeatureClass featureClass in connection.FeatureClasses)
             {
                 // Inactive classes are still listed here, unlike in GetMainFCList.
-                if (featureClass.Type == FeatureClassType.Line && !IsTBSystemFeature(featureClass))
+                if (featureClass.Type == FeatureClassType.LineString && !IsTBSystemFeature(featureClass))
                 {
                     list.Add(featureClass.Name);
                 }
@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             List<String> list = new List<String>();
             foreach (FeatureClass featureClass in connection.FeatureClasses)
             {
-                if (featureClass.Type == FeatureClassType.Line && featureClass.Attributes.Contains("FID_PROFILE") && !IsTBSystemFeature(featureClass))
+                if (featureClass.Type == FeatureClassType.LineString && featureClass.Attributes.Contains("FID_PROFILE") && !IsTBSystemFeature(featureClass))
                 {
                     list.Add(featureClass.Name);
                 }

@@ -286,7 +286,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             {
                 using (StatusForm<Definition> status = new StatusForm<Definition>(DeleteProfileDefinitionBackgroundJob))
                 {
-                    status.Type = ProgressBarType.Instance;
+                    status.Type = ProgressBarType.ProgressBar;
                     status.Parameters = new Definition[]
                     {
                         definition,

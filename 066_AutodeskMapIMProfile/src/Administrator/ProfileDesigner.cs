@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                         AllowDialogCancellation = false,
                         WindowTitle = Autodesk.Map.IM.Profile.Properties.Resources.ProfileDesignerTitle,
                         MainInstruction = this.contextData.ValidateMessage,
-                        CommonButtons = TaskDialogCommonButtons.OK,
+                        CommonButtons = TaskDialogCommonButtons.Ok,
                         MainIcon = TaskDialogIcon.Warning
                     };
 
@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                 using (StatusForm<UiContextData> statusForm = new StatusForm<UiContextData>
                     (SaveProfileDefinitionBackgroundJob))
                 {
-                    statusForm.Type = ProgressBarType.BlocksWithText;
+                    statusForm.Type = ProgressBarType.ProgressBarWithText;
                     statusForm.Parameters = new UiContextData[] { this.contextData };
                     statusForm.CancelButtonVisible = false;
 

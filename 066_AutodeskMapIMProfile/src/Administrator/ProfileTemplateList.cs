@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             Autodesk.Map.IM.Data.Attribute titleAttri = AttributeCache.GetAttribute(contextData.Document.Connection, "TB_PROFILE_DEFINITION", "DEFINITION_TITLE");
             AttributeValidationResult result = titleAttri.IsValid(name);
 
-            if (result != AttributeValidationResult.Success)
+            if (result != AttributeValidationResult.Succeed)
             {
                 TaskDialog.Show(this.GetWin32Window(), Autodesk.Map.IM.Profile.Properties.Resources.AdminTemplateNameInvalidWarnMessage,
                     Autodesk.Map.IM.Profile.Properties.Resources.ProfileDesignerTitle, null, TaskDialogButtons.OK, TaskDialogIcons.Warning, null, false);

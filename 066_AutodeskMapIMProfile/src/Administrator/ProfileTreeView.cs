@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             featureTreeView.BeginUpdate();
             featureTreeView.Nodes.Clear();
 
-            int rootImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Network);
+            int rootImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmDatabase);
 
             // A null or closed connection yields a single root node with the "no data source"
             // caption and no children.
@@ -175,7 +175,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
         {
             // Builds the profile topic node, one child node per stored definition, and under each
             // definition the root feature classes of the topic.
-            int topicImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Btn64x64);
+            int topicImageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmTopicFolder);
 
             TreeNode node = new TreeNode(profileTopic.Caption, topicImageIndex, topicImageIndex);
             node.Tag = profileTopic;
@@ -185,7 +185,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
             node.ContextMenuStrip = this.profileContextMenu;
 
             // Profiles get different context menu
-            int imageIndex = TiffImageListProvider.GetImageIndex(IconNames.Report.ToString());
+            int imageIndex = TiffImageListProvider.GetImageIndex(IconNames.Report_DesignWindow.ToString());
 
             DefinitionDao<Definition> helper = new DefinitionDao<Definition>(Connection);
             foreach (Definition def in helper.LoadAll())
@@ -231,11 +231,11 @@ namespace Autodesk.Map.IM.Profile.Administrator
 
             // Only label point classes list their label definitions, and these come before any
             // child feature class.
-            if (featureClass.Type.Equals(FeatureClassType.LabelPoint))
+            if (featureClass.Type.Equals(FeatureClassType.Label))
             {
                 foreach (LabelDef labelDef in featureClass.LabelDefinitions)
                 {
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Tag3d);
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLabelStyle);
                     TreeNode nodeLabelDef = new TreeNode(labelDef.Name, imageIndex, imageIndex);
                     nodeLabelDef.Tag = labelDef;
                     node.Nodes.Add(nodeLabelDef);
@@ -270,48 +270,48 @@ namespace Autodesk.Map.IM.Profile.Administrator
         private static int GetImageIndex (FeatureClassType type)
         {
             // Types without a case below keep this default image.
-            int imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Tab64x64);
+            int imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmFeatureClass);
 
             switch (type)
             {
-                case FeatureClassType.Unspecified:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Tab64x64);
+                case FeatureClassType.Attribute:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmFeatureClass);
                     break;
 
-                case FeatureClassType.Annotation:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.TextRed);
+                case FeatureClassType.Dimension:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAnnotationFC);
                     break;
 
-                case FeatureClassType.Line:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Route);
+                case FeatureClassType.LineString:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLineFC);
                     break;
 
-                case FeatureClassType.LineSDO:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.RoutePos);
+                case FeatureClassType.CompoundLineString:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLineFC);
                     break;
 
-                case FeatureClassType.LabelPoint:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Align);
+                case FeatureClassType.Label:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmLabelFC);
                     break;
 
-                case FeatureClassType.Map:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Earth);
+                case FeatureClassType.Collection:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAllLayers);
                     break;
 
                 case FeatureClassType.Polygon:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Polygon);
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAreaFC);
                     break;
 
-                case FeatureClassType.Profile:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.ParentChild);
+                case FeatureClassType.CompoundPolygon:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmAreaFC);
                     break;
 
-                case FeatureClassType.Table:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.Table);
+                case FeatureClassType.View:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmObjectView);
                     break;
 
-                case FeatureClassType.PointSDO3D:
-                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.TableSelect);
+                case FeatureClassType.PointCloud:
+                    imageIndex = TiffImageListProvider.GetImageIndex(TiffNames.CmPointFC);
                     break;
             }
 
@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                 foreach (Autodesk.Map.IM.Data.Attribute attribute in table.Attributes)
                 {
                     // VectorArray attributes get no row at all.
-                    if (attribute.Type.Equals(DataType.VectorArray))
+                    if (attribute.Type.Equals(DataType.Array))
                         continue;
 
                     int rowInx = dataGridView.Rows.Add();
@@ -489,7 +489,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                         // Decimal shows precision, every other type shows length. The tooltip
                         // always prints the length, so a length of 0 shows "0" there while the
                         // cell below stays empty (it is filled only when the length is above 0).
-                        if (attribute.Type == DataType.Decimal)
+                        if (attribute.Type == DataType.Number)
                         {
                             tooltipText += attribute.Precision.ToString();
                         }
@@ -545,7 +545,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
 
                     row.Cells[GRID_COL_FC_DATA_TYPE].Value = attribute.Type.ToString();
 
-                    if (attribute.Type == DataType.Decimal)
+                    if (attribute.Type == DataType.Number)
                     {
                         row.Cells[GRID_COL_FC_LENGTH_PRECISION].Value = attribute.Precision.ToString();
                     }
@@ -725,7 +725,7 @@ namespace Autodesk.Map.IM.Profile.Administrator
                                   Resources.MainFormNumberOfFeatures + nrOfFeatures.Value.ToString(CultureInfo.CurrentCulture);
                     // Unspecified and PointSDO3D feature classes show only topic and feature
                     // count, without dimension, coordinate system or tolerance.
-                    if (FeatureClass.Type != FeatureClassType.Unspecified && FeatureClass.Type != FeatureClassType.PointSDO3D)
+                    if (FeatureClass.Type != FeatureClassType.Attribute && FeatureClass.Type != FeatureClassType.PointCloud)
                     {
                         tooltipText += "\n" + Resources.MainFormDimension + FeatureClass.Dimensions + "\n" +
                                               Resources.MainFormReferenceID + (FeatureClass.CoordinateSystem == null ? "Null" : FeatureClass.CoordinateSystem.Id.ToString()) + "\n" +

@@ -149,6 +149,114 @@ namespace Autodesk.Map.IM.Profile.Properties {
             }
         }
         
+        internal static string AdminDataGridHeaderDestinationTipMessage {
+            get {
+                return ResourceManager.GetString("AdminDataGridHeaderDestinationTipMessage", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDataGridHeaderPositionsTipMessage {
+            get {
+                return ResourceManager.GetString("AdminDataGridHeaderPositionsTipMessage", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationDistanceAttribute {
+            get {
+                return ResourceManager.GetString("AdminDecorationDistanceAttribute", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationElevationSettingTipMessage {
+            get {
+                return ResourceManager.GetString("AdminDecorationElevationSettingTipMessage", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationEndPositionEastingTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationEndPositionEastingTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationEndPositionHeightTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationEndPositionHeightTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationEndPositionNorthingTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationEndPositionNorthingTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationEndPositionText {
+            get {
+                return ResourceManager.GetString("AdminDecorationEndPositionText", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationEndPositionWidthTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationEndPositionWidthTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationIntervalText {
+            get {
+                return ResourceManager.GetString("AdminDecorationIntervalText", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationStartPositionEastingTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationStartPositionEastingTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationStartPositionHeightTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationStartPositionHeightTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationStartPositionNorthingTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationStartPositionNorthingTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationStartPositionText {
+            get {
+                return ResourceManager.GetString("AdminDecorationStartPositionText", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationStartPositionWidthTooltip {
+            get {
+                return ResourceManager.GetString("AdminDecorationStartPositionWidthTooltip", resourceCulture);
+            }
+        }
+        
+        internal static string AdminDecorationTypeText {
+            get {
+                return ResourceManager.GetString("AdminDecorationTypeText", resourceCulture);
+            }
+        }
+        
+        internal static string AdminProfileDesignerDecoration {
+            get {
+                return ResourceManager.GetString("AdminProfileDesignerDecoration", resourceCulture);
+            }
+        }
+        
+        internal static string AdminProfileDesignerDecorationDescription {
+            get {
+                return ResourceManager.GetString("AdminProfileDesignerDecorationDescription", resourceCulture);
+            }
+        }
+        
         internal static string AdminDeleteTemplateConfirmMessage {
             get {
                 return ResourceManager.GetString("AdminDeleteTemplateConfirmMessage", resourceCulture);

@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
             {
                 throw new ArgumentNullException("startGeomFeature");
             }
-            if (startGeomFeature.FeatureClass.Type != Data.FeatureClassType.UFC_POINT && Data.FeatureClassType.UFC_LINE != startGeomFeature.FeatureClass.Type)
+            if (startGeomFeature.FeatureClass.Type != Data.FeatureClassType.Point && Data.FeatureClassType.LineString != startGeomFeature.FeatureClass.Type)
             {
                 throw new ArgumentException("The feature class type is wrong.", "startGeomFeature");
             }
@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
 
             Autodesk.Map.IM.Tracing.TracingAlgorithm.IsCancelRequested sic = new Autodesk.Map.IM.Tracing.TracingAlgorithm.IsCancelRequested(base.IsStopTracing);
 
-            using (LogicalTopology.Tracing.LogicalTracing logicalTracing = new LogicalTopology.Tracing.LogicalTracing(Utility.Topology, Autodesk.Map.IM.Tracing.TraceType.TraceConnected, _traceDirection, null, stopConditions, _returnClosingElements, sic))
+            using (LogicalTopology.Tracing.LogicalTracing logicalTracing = new LogicalTopology.Tracing.LogicalTracing(Utility.Topology, Autodesk.Map.IM.Tracing.TraceType.Reachability, (Autodesk.Map.IM.Tracing.Direction)_traceDirection, null, stopConditions, _returnClosingElements, sic))
             {
                 if (logicalTracing.Trace(new Data.Feature[] { _startGeomFeature }, null, out Autodesk.Map.IM.Tracing.TracingResult result))
                 {
@@ -195,10 +195,10 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
             {
                 switch (stopFeature.FeatureClass.Type)
                 {
-                    case Data.FeatureClassType.UFC_POINT:
+                    case Data.FeatureClassType.Point:
                         nodeFids.Put(stopFeature.FID);
                         break;
-                    case Data.FeatureClassType.UFC_LINE:
+                    case Data.FeatureClassType.LineString:
                         edgeFids.Put(stopFeature.FID);
                         break;
                 }
@@ -207,19 +207,19 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
             List<Data.FeatureClass> stopFCs = new List<Data.FeatureClass>();
             List<string> stopSqlTemplates = new List<string>();
             Data.DAL.ISqlBuilder sqlBuilder = Data.DAL.Factory.GetInstance(this.Document.Connection).CreateSqlBuilder(this.Document.Connection);
-            Data.DAL.LazyAttribute fidAttr = this.Document.Connection.GetSchemaInfo().GetLazyAttribute("TB_UFID", "FID");
+            Autodesk.Map.IM.Tools.Delegates.Lazy<Autodesk.Map.IM.Data.DAL.Schema.IAttribute> fidAttr = this.Document.Connection.GetSchemaInfo().GetLazyAttribute("TB_UFID", "FID");
 
             if (nodeFids.Count > 0)
             {
                 stopFCs.Add(this.Utility.PointFeatureClass);
                 // {0} is left in the template and filled with the skeleton's ID alias below, so
                 // each IN condition refers to the traced element.
-                stopSqlTemplates.Add("select 1 from dual where " + sqlBuilder.BuildInCondition("{0}", Data.Provider.DbDataType.Integer, nodeFids, fidAttr));
+                stopSqlTemplates.Add("select 1 from dual where " + sqlBuilder.BuildInCondition("{0}", Data.Provider.DbDataType.Int64, nodeFids, fidAttr));
             }
             if (edgeFids.Count > 0)
             {
                 stopFCs.Add(this.Utility.LineFeatureClass);
-                stopSqlTemplates.Add("select 1 from dual where " + sqlBuilder.BuildInCondition("{0}", Data.Provider.DbDataType.Integer, edgeFids, fidAttr));
+                stopSqlTemplates.Add("select 1 from dual where " + sqlBuilder.BuildInCondition("{0}", Data.Provider.DbDataType.Int64, edgeFids, fidAttr));
             }
 
             if (stopFCs.Count > 0)
@@ -242,7 +242,7 @@ namespace Autodesk.Map.IM.Utilities.App.Tracing
         {
             foreach (Data.Doc.Topologies.NetworkSearchCondition condition in stopConditions)
             {
-                if (condition.IsCost && condition.Type == Data.Doc.Topologies.NetworkSearchCondition.ConditionType.TAKE_OBJECT)
+                if (condition.IsCost && condition.Type == Data.Doc.Topologies.NetworkSearchCondition.ConditionType.EdgeCondition)
                 {
                     return false;
                 }

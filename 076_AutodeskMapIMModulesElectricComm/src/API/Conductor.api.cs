@@ -211,38 +211,38 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
       DBTable segmentConductorTable = new DBTable(this.Connection, SegmentConductor.FEATURE_CLASS_NAME);
       // This reads the FIDs of the segment-conductor link rows, not the segment FIDs.
       // Cross-section rows refer to those link rows.
-      IEnumerable<long> segmentFIDs = segmentConductorTable.GetRecords(SegmentConductor.ATTRIBUTE_CONDUCTOR_FID, new[] {
+      IEnumerable<long> segmentFIDs = segmentConductorTable.GetRecords(SegmentConductor.ATTRIBUTE_FID_CONDUCTOR, new[] {
         FID
       }, new[] {
         "FID"
-      }).Select(r => r.GetInt64(0));
+      }).Select(r => r.GetInt64(0).Value);
 
       // The queries are lazy. No query runs until CrossSectionConductor.Get enumerates the
       // combined sequence.
-      IEnumerable<long> cscFIDs = table.GetRecords(CrossSectionConductor.ATTRIBUTE_SEGMENT_CONDUCTOR_FID, segmentFIDs, new[] {
+      IEnumerable<long> cscFIDs = table.GetRecords(CrossSectionConductor.ATTRIBUTE_FID_SEGMENT_CONDUCTOR, segmentFIDs, new[] {
         "FID"
-      }).Select(r => r.GetInt64(0));
+      }).Select(r => r.GetInt64(0).Value);
 
       // Hole die alten einträge um die DuctConductoren auch mit abzufrühstücken
       DBTable ductConductorTable = new DBTable(this.Connection, DuctConductor.FEATURE_CLASS_NAME);
 
       // Duct links are keyed on this conductor's FID. The cross-section rows then match on the FID
       // of the duct-conductor link row.
-      IEnumerable<long> ductFIDs = ductConductorTable.GetRecords(DuctConductor.ATTRIBUTE_CONDUCTOR_FID, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0));
+      IEnumerable<long> ductFIDs = ductConductorTable.GetRecords(DuctConductor.ATTRIBUTE_FID_CONDUCTOR, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0).Value);
 
-      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_DUCT_CONDUCTOR_FID, ductFIDs, new[] { "FID" }).Select(r => r.GetInt64(0)));
+      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_FID_DUCT_CONDUCTOR, ductFIDs, new[] { "FID" }).Select(r => r.GetInt64(0).Value));
 
       DBTable poleConductorTable = new DBTable(this.Connection, PoleConductor.FEATURE_CLASS_NAME);
 
-      IEnumerable<long> poleFIDs = poleConductorTable.GetRecords(PoleConductor.ATTRIBUTE_CONDUCTOR_FID, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0));
+      IEnumerable<long> poleFIDs = poleConductorTable.GetRecords(PoleConductor.ATTRIBUTE_FID_CONDUCTOR, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0).Value);
 
-      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_POLE_CONDUCTOR_FID, poleFIDs, new string[] { "FID" }).Select(r => r.GetInt64(0)));
+      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_FID_POLE_CONDUCTOR, poleFIDs, new string[] { "FID" }).Select(r => r.GetInt64(0).Value));
 
       DBTable towerConductorTable = new DBTable(this.Connection, TowerConductor.FEATURE_CLASS_NAME);
 
-      IEnumerable<long> towerFIDs = towerConductorTable.GetRecords(TowerConductor.ATTRIBUTE_CONDUCTOR_FID, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0));
+      IEnumerable<long> towerFIDs = towerConductorTable.GetRecords(TowerConductor.ATTRIBUTE_FID_CONDUCTOR, new[] { this.FID }, new string[] { "FID" }).Select(r => r.GetInt64(0).Value);
 
-      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_TOWER_CONDUCTOR_FID, towerFIDs, new string[] { "FID" }).Select(r => r.GetInt64(0)));
+      cscFIDs = cscFIDs.Concat(table.GetRecords(CrossSectionConductor.ATTRIBUTE_FID_TOWER_CONDUCTOR, towerFIDs, new string[] { "FID" }).Select(r => r.GetInt64(0).Value));
 
       // One Get call over the concatenated FIDs loads cross sections from all four link kinds
       // together.
@@ -271,7 +271,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
 
       DBTable table = new DBTable(this.Connection, SegmentConductor.FEATURE_CLASS_NAME);
 
-      IEnumerable<long> subElementIds = table.GetRecords(SegmentConductor.ATTRIBUTE_CONDUCTOR_FID, new long[] { this.FID }, new string[] { SegmentConductor.ATTRIBUTE_SEGMENT_FID }).Select(r => r.GetInt64(0));
+      IEnumerable<long> subElementIds = table.GetRecords(SegmentConductor.ATTRIBUTE_FID_CONDUCTOR, new long[] { this.FID }, new string[] { SegmentConductor.ATTRIBUTE_FID_SEGMENT }).Select(r => r.GetInt64(0).Value);
 
       if (!onlyImmediateSegments) {
         // Passing false includes every outer duct level. A segment that holds only an outer duct
@@ -280,7 +280,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
 
         DBTable segmentDuctTable = new DBTable(this.Connection, SegmentDuct.FEATURE_CLASS_NAME);
 
-        subElementIds = segmentDuctTable.GetRecords(SegmentDuct.ATTRIBUTE_DUCT_FID, ductIds, new string[] { SegmentDuct.ATTRIBUTE_SEGMENT_FID }).Select(r => r.GetInt64(0)).Concat(subElementIds);
+        subElementIds = segmentDuctTable.GetRecords(SegmentDuct.ATTRIBUTE_FID_DUCT, ductIds, new string[] { SegmentDuct.ATTRIBUTE_FID_SEGMENT }).Select(r => r.GetInt64(0).Value).Concat(subElementIds);
       }
 
       foreach (ISegment segment in Segment.Get(this.Connection, subElementIds)) {
@@ -329,11 +329,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     private IEnumerable<long> GetDuctsFID(bool onlyImmediateDucts) {
       DBTable table = new DBTable(this.Connection, DuctConductor.FEATURE_CLASS_NAME);
 
-      IEnumerable<long> subElementIds = table.GetRecords(DuctConductor.ATTRIBUTE_CONDUCTOR_FID, new[] {
+      IEnumerable<long> subElementIds = table.GetRecords(DuctConductor.ATTRIBUTE_FID_CONDUCTOR, new[] {
         this.FID
       }, new[] {
-        DuctConductor.ATTRIBUTE_DUCT_FID
-      }).Select(r => r.GetInt64(0));
+        DuctConductor.ATTRIBUTE_FID_DUCT
+      }).Select(r => r.GetInt64(0).Value);
 
       if (!onlyImmediateDucts) {
         DBTable ductDuctTable = new DBTable(this.Connection, DuctDuct.FEATURE_CLASS_NAME);
@@ -344,7 +344,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
         // the first level that has no outer duct. Example: conductor in A, A in B, B in nothing
         // gives A, B.
         while (ductIds.Any()) {
-          ductIds = ductDuctTable.GetRecords(DuctDuct.ATTRIBUTE_DUCT_FID, ductIds, new[] { DuctDuct.ATTRIBUTE_OUTER_DUCT_FID }).Select(r => r.GetInt64(0));
+          ductIds = ductDuctTable.GetRecords(DuctDuct.ATTRIBUTE_FID_DUCT, ductIds, new[] { DuctDuct.ATTRIBUTE_FID_OUTER_DUCT }).Select(r => r.GetInt64(0).Value);
 
           // The walk does not remove duplicates. A duct reached through two inner ducts appears
           // once for each path.
@@ -359,7 +359,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     public int GetDuctsCount() {
         // Counts related ducts through the duct-conductor link table. The empty array passes no
         // extra FIDs.
-        return Connection.GetRelatedTableCount(FeatureClass.Name, DuctConductor.ATTRIBUTE_CONDUCTOR_FID, DuctConductor.FEATURE_CLASS_NAME, DuctConductor.ATTRIBUTE_DUCT_FID, Duct.FEATURE_CLASS_NAME, FID, new long[] { });
+        return Connection.GetRelatedTableCount(FeatureClass.Name, DuctConductor.ATTRIBUTE_FID_CONDUCTOR, DuctConductor.FEATURE_CLASS_NAME, DuctConductor.ATTRIBUTE_FID_DUCT, Duct.FEATURE_CLASS_NAME, FID, new long[] { });
     }
 
     /// <summary>
@@ -796,14 +796,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
           throw new FeatureItemHasNoGeometryException(this);
         }
         if (!conductorUtilityLine.Line.ValidateGeometry(Tolerance)) {
-          throw new InvalidGeometryException(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionText_Conductor0HasAnInvalidGeometryDuplicateVertexesOrLinear, FID));
+          throw new Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionText_Conductor0HasAnInvalidGeometryDuplicateVertexesOrLinear, FID));
         }
       } else {
         if (Geometry == null) {
           throw new FeatureItemHasNoGeometryException(this);
         }
         if (!Geometry.ValidateGeometry(Tolerance)) {
-          throw new InvalidGeometryException(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionText_Conductor0HasAnInvalidGeometryDuplicateVertexesOrLinear, FID));
+          throw new Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException(String.Format(CultureInfo.CurrentCulture, Properties.Resources.ExceptionText_Conductor0HasAnInvalidGeometryDuplicateVertexesOrLinear, FID));
         }
       }
 
@@ -1434,7 +1434,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
         return new FeatureItemCollection<PoleConductor>(Connection, 0);
       }
 
-      FeatureItemCollection<PoleConductor> ret = FeatureItem.Get<PoleConductor, PoleConductor, FeatureItemCollection<PoleConductor>>(Connection, PoleConductor.FEATURE_CLASS_NAME, PoleConductor.ATTRIBUTE_CONDUCTOR_FID, FID);
+      FeatureItemCollection<PoleConductor> ret = FeatureItem.Get<PoleConductor, PoleConductor, FeatureItemCollection<PoleConductor>>(Connection, PoleConductor.FEATURE_CLASS_NAME, PoleConductor.ATTRIBUTE_FID_CONDUCTOR, FID);
       // Expiration watching is turned off for the returned collection.
       ret.WatchExpiration = false;
 
@@ -1451,7 +1451,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
         return new FeatureItemCollection<TowerConductor>(Connection, 0);
       }
 
-      FeatureItemCollection<TowerConductor> ret = FeatureItem.Get<TowerConductor, TowerConductor, FeatureItemCollection<TowerConductor>>(Connection, TowerConductor.FEATURE_CLASS_NAME, TowerConductor.ATTRIBUTE_CONDUCTOR_FID, FID);
+      FeatureItemCollection<TowerConductor> ret = FeatureItem.Get<TowerConductor, TowerConductor, FeatureItemCollection<TowerConductor>>(Connection, TowerConductor.FEATURE_CLASS_NAME, TowerConductor.ATTRIBUTE_FID_CONDUCTOR, FID);
       ret.WatchExpiration = false;
 
       return ret;
@@ -2637,7 +2637,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     /// <returns>A collection of items. This may be empty but may not be null.</returns>
     [NotNull]
     public FeatureItemCollection<DuctConductor> GetDuctConductors() {
-      FeatureItemCollection<DuctConductor> ret = FeatureItem.Get<DuctConductor, DuctConductor, FeatureItemCollection<DuctConductor>>(Connection, DuctConductor.FEATURE_CLASS_NAME, DuctConductor.ATTRIBUTE_CONDUCTOR_FID, FID);
+      FeatureItemCollection<DuctConductor> ret = FeatureItem.Get<DuctConductor, DuctConductor, FeatureItemCollection<DuctConductor>>(Connection, DuctConductor.FEATURE_CLASS_NAME, DuctConductor.ATTRIBUTE_FID_CONDUCTOR, FID);
       return ret;
     }
 
@@ -2649,7 +2649,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
       DBTable table = new DBTable(Connection, DuctConductor.FEATURE_CLASS_NAME);
 
       // Counts the link rows directly in the table, without loading any features.
-      return table.GetRowCount(DuctConductor.ATTRIBUTE_CONDUCTOR_FID, new long[] { FID });
+      return table.GetRowCount(DuctConductor.ATTRIBUTE_FID_CONDUCTOR, new long[] { FID });
     }
 
     /// <summary>
@@ -2658,7 +2658,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     /// <returns>A collection of items. This may be empty but may not be null.</returns>
     [NotNull]
     public FeatureItemCollection<IFiber> GetFibers() {
-      FeatureItemCollection<IFiber> ret = FeatureItem.Get<IFiber, Fiber, FeatureItemCollection<IFiber>>(Connection, Fiber.FEATURE_CLASS_NAME, Fiber.ATTRIBUTE_CONDUCTOR_FID, FID);
+      FeatureItemCollection<IFiber> ret = FeatureItem.Get<IFiber, Fiber, FeatureItemCollection<IFiber>>(Connection, Fiber.FEATURE_CLASS_NAME, Fiber.ATTRIBUTE_FID_CONDUCTOR, FID);
       return ret;
     }
 
@@ -2669,7 +2669,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     public Int64 GetFibersCount() {
       FeatureClass fiberFeatureClass = Connection.FeatureClasses.Get(Fiber.FEATURE_CLASS_NAME);
       // The filter quotes the column name and inlines the numeric FID.
-      return fiberFeatureClass.GetFeatureCount(String.Format("\"{0}\" = {1}", Fiber.ATTRIBUTE_CONDUCTOR_FID, FID));
+      return fiberFeatureClass.GetFeatureCount(String.Format("\"{0}\" = {1}", Fiber.ATTRIBUTE_FID_CONDUCTOR, FID));
     }
 
     /// <summary>
@@ -2678,7 +2678,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     /// <returns>A collection of items. This may be empty but may not be null.</returns>
     [NotNull]
     public FeatureItemCollection<SegmentConductor> GetSegmentConductors() {
-      FeatureItemCollection<SegmentConductor> ret = FeatureItem.Get<SegmentConductor, SegmentConductor, FeatureItemCollection<SegmentConductor>>(Connection, SegmentConductor.FEATURE_CLASS_NAME, SegmentConductor.ATTRIBUTE_CONDUCTOR_FID, FID);
+      FeatureItemCollection<SegmentConductor> ret = FeatureItem.Get<SegmentConductor, SegmentConductor, FeatureItemCollection<SegmentConductor>>(Connection, SegmentConductor.FEATURE_CLASS_NAME, SegmentConductor.ATTRIBUTE_FID_CONDUCTOR, FID);
       return ret;
     }
 
@@ -2689,7 +2689,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
     public Int64 GetSegmentConductorsCount() {
       FeatureClass segmentConductorFeatureClass = Connection.FeatureClasses.Get(SegmentConductor.FEATURE_CLASS_NAME);
       // Counts without loading features. IsStandaloneConductor relies on this count being zero.
-      return segmentConductorFeatureClass.GetFeatureCount(String.Format("\"{0}\" = {1}", SegmentConductor.ATTRIBUTE_CONDUCTOR_FID, FID));
+      return segmentConductorFeatureClass.GetFeatureCount(String.Format("\"{0}\" = {1}", SegmentConductor.ATTRIBUTE_FID_CONDUCTOR, FID));
     }
 
     #endregion

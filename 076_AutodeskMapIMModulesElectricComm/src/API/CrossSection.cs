@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         if (FeatureGroup == null) throw new FeatureGroupNotFoundException();
         // The false argument is passed as is. The orientation is read from the feature group and
         // converted for the connection.
-        return Connection.FromDocumentOrientation(FeatureGroup.Orientation.Value, false);
+        return new DocumentOrientation(FeatureGroup.Orientation.Value, Connection.GetUnit(MeasuringUnitType.Angle)).ToMathOrientation();
       }
     }
 

@@ -37,7 +37,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 		/// <returns>Collection of conductor feature ids</returns>
 		/// <exception cref="ArgumentNullException">connection is required</exception>
 		/// <exception cref="ArgumentNullException">csConductorFIDs is required</exception>
-		public static IEnumerable<long> GetConductorsFID([NotNull] TBConnection connection, [NotNull] IEnumerable<long> csConductorFIDs)
+		public static IEnumerable<long> GetConductorsFID([NotNull] this TBConnection connection, [NotNull] IEnumerable<long> csConductorFIDs)
 		{
 			if (connection == null) { throw new ArgumentNullException("connection"); }
 

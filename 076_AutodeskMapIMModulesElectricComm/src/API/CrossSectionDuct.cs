@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 if (FeatureGroup == null)
                     throw new FeatureGroupNotFoundException();
 
-                return Connection.FromDocumentOrientation(FeatureGroup.Orientation.Value, false);
+                return new DocumentOrientation(FeatureGroup.Orientation.Value, Connection.GetUnit(MeasuringUnitType.Angle)).ToMathOrientation();
             }
         }
 
@@ -208,7 +208,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             if (includingChildren)
             {
                 var innerDucts = GetInnerCrossSectionDucts();
-                foreach (var innerDuct in innerDucts)
+                foreach (CrossSectionDuct innerDuct in innerDucts)
                 {
                     innerDuct.Delete(quiet, includingChildren);
                 }
@@ -290,7 +290,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
             // Adding the duct's own feature to the template's group is what lets the FeatureGroup
             // property find the group by this duct's FID later.
-            var fgf = new FeatureGroupFeature(Feature);
+            var fgf = new FeatureGroupFeature(Feature, null);
             featureGroup.Features.Add(fgf);
             featureGroup.Update();
         }
@@ -335,7 +335,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             templateInstance.MirrorAt(Geometry, new Point(Geometry.X + DirectingVector.X, Geometry.Y + DirectingVector.Y), new Collections.Generic.HashSet<long> { FID });
 
             var innerDucts = GetInnerCrossSectionDucts();
-            foreach (var duct in innerDucts)
+            foreach (CrossSectionDuct duct in innerDucts)
             {
                 duct.MirrorAtLongitudinal();
             }

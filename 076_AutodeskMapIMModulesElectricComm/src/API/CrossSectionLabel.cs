@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command segmentsCommand = connection.CreateCommand())
             {
                 segmentsCommand.CommandText = sqlSegments;
-                segmentsCommand.Parameters.Add(new DataParameter(":fid_origin_in", DbDataType.Number, fidOrigin, System.Data.ParameterDirection.Input));
+                segmentsCommand.Parameters.Add(new DataParameter(":fid_origin_in", DbDataType.Int64, fidOrigin, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = segmentsCommand.ExecuteReader())
                 {
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                         using (Command ductSegmentCommand = connection.CreateCommand())
                         {
                             ductSegmentCommand.CommandText = "SELECT s.fid_duct FROM el_segment_duct s WHERE s.fid = :fidSegmentDuct";
-                            ductSegmentCommand.Parameters.Add(new DataParameter(":fidSegmentDuct", DbDataType.Number, fidSegmentDuct, System.Data.ParameterDirection.Input));
+                            ductSegmentCommand.Parameters.Add(new DataParameter(":fidSegmentDuct", DbDataType.Int64, fidSegmentDuct, System.Data.ParameterDirection.Input));
                             using (DataReader reader2 = ductSegmentCommand.ExecuteReader())
                             {
                                 // A segment duct with no matching el_segment_duct row is skipped
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command junctionsCommand = connection.CreateCommand())
             {
                 junctionsCommand.CommandText = sqlJunctions;
-                junctionsCommand.Parameters.Add(new DataParameter(":fid_origin_in", DbDataType.Number, fidOrigin, System.Data.ParameterDirection.Input));
+                junctionsCommand.Parameters.Add(new DataParameter(":fid_origin_in", DbDataType.Int64, fidOrigin, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = junctionsCommand.ExecuteReader())
                 {
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command ductCommand = connection.CreateCommand())
             {
                 ductCommand.CommandText = sqlDucts;
-                ductCommand.Parameters.Add(new DataParameter(":fid_segment_in", DbDataType.Number, fidSegment, System.Data.ParameterDirection.Input));
+                ductCommand.Parameters.Add(new DataParameter(":fid_segment_in", DbDataType.Int64, fidSegment, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = ductCommand.ExecuteReader())
                 {
@@ -306,7 +306,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command conductorCommand = connection.CreateCommand())
             {
                 conductorCommand.CommandText = sqlConductors;
-                conductorCommand.Parameters.Add(new DataParameter(":fid_segment_in", DbDataType.Number, fidSegment, System.Data.ParameterDirection.Input));
+                conductorCommand.Parameters.Add(new DataParameter(":fid_segment_in", DbDataType.Int64, fidSegment, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = conductorCommand.ExecuteReader())
                 {
@@ -366,7 +366,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     command.CommandText = sqlLabelText;
                     // The fid is bound to a parameter named "1", so every configured label query
                     // must use that placeholder and return the text in column 0.
-                    command.Parameters.Add(new DataParameter("1", DbDataType.Number, fid, System.Data.ParameterDirection.Input));
+                    command.Parameters.Add(new DataParameter("1", DbDataType.Int64, fid, System.Data.ParameterDirection.Input));
                     using (DataReader reader = command.ExecuteReader())
                     {
                         if (reader.Read())
@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command conductorCommand = connection.CreateCommand())
             {
                 conductorCommand.CommandText = sqlConductors;
-                conductorCommand.Parameters.Add(new DataParameter("fid_duct_in", DbDataType.Number, fidDuct, System.Data.ParameterDirection.Input));
+                conductorCommand.Parameters.Add(new DataParameter("fid_duct_in", DbDataType.Int64, fidDuct, System.Data.ParameterDirection.Input));
                 using (DataReader reader = conductorCommand.ExecuteReader())
                 {
                     while (reader.Read())
@@ -530,7 +530,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             using (Command innerCommand = connection.CreateCommand())
             {
                 innerCommand.CommandText = sqlInnerDuct;
-                innerCommand.Parameters.Add(new DataParameter("fid_outer_duct_in", DbDataType.Number, fidDuct, System.Data.ParameterDirection.Input));
+                innerCommand.Parameters.Add(new DataParameter("fid_outer_duct_in", DbDataType.Int64, fidDuct, System.Data.ParameterDirection.Input));
                 using (DataReader reader = innerCommand.ExecuteReader())
                 {
                     while (reader.Read())

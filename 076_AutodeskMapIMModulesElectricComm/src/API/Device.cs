@@ -82,23 +82,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
 
         /// <summary> Provides access to the Orientation of this Device as a <see cref="DocumentOrientation" />. </summary>
         public DocumentOrientation DocumentOrientation {
-            // The stored number is wrapped with the document's angle unit and default direction;
-            // it is always treated as an absolute angle, never a delta.
+            // The stored number is wrapped with the document's angle unit.
             get {
                 MeasuringUnit measuringUnit = Connection.GetUnit(MeasuringUnitType.Angle);
-                MathOrientation defaultOrientation = DocumentOrientation.DefaultDirection;
 
-                return new DocumentOrientation(measuringUnit, defaultOrientation, Orientation, false);
+                return new DocumentOrientation(Orientation, measuringUnit);
             }
-            // Only an absolute angle in the document's own angle unit is accepted, because the raw
+            // Only an angle in the document's own angle unit is accepted, because the raw
             // value is stored without any unit conversion.
             set {
-                if (value.IsEmpty)
-                    throw new ArgumentNullException("value", "DocumentOrientation is Empty.");
-                if (value.IsDelta)
-                    throw new ArgumentException("Orientation is a delta value");
                 MeasuringUnit measuringUnit = Connection.GetUnit(MeasuringUnitType.Angle);
-                if (value.MeasuringUnit != measuringUnit)
+                if (value.Unit != measuringUnit)
                     throw new ArgumentException("DocumentOrientation.MeasuringUnit does not match the Document MeasuringUnit.");
                 Orientation = value.Value;
             }

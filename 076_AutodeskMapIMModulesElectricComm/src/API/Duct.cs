@@ -1777,7 +1777,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 throw new FeatureItemHasNoGeometryException(this);
 
             if (!Geometry.ValidateGeometry(this.Tolerance))
-                throw new InvalidGeometryException(string.Format(Resources.ExceptionText_Duct0HasAnInvalidGeometryDuplicateVertexesOrLinearArcs, this.FID));
+                throw new Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException(string.Format(Resources.ExceptionText_Duct0HasAnInvalidGeometryDuplicateVertexesOrLinearArcs, this.FID));
 
             //has to be on the duct
             if (!ElectricHelper.IsPointOnLine(structuralPoint, Geometry, Tolerance, false))
@@ -1790,7 +1790,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // Counts the segments that start or end at the node, using each segment's tolerance.
             // Exactly two means the node already sits on a segment joint, so no segment needs
             // splitting.
-            int count = innerSegments.Count(x =>
+            int count = innerSegments.Count<ISegment>(x =>
                 x.Start.Tolerance3DEquals(structuralPoint, x.Tolerance) ||
                 x.End.Tolerance3DEquals(structuralPoint, x.Tolerance));
 
@@ -1801,7 +1801,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 
                 //besides the start/end option
                 //search the segment where the device coordinates are
-                ISegment foundSegment = innerSegments.FirstOrDefault(x => 
+                ISegment foundSegment = innerSegments.FirstOrDefault<ISegment>(x => 
                     x.IsPointOnLine(structuralNode, false));
                 
                 
@@ -2847,7 +2847,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // refresh cs ducts and conductors on the old containing segments
             foreach (ISegment originalSegment in originalContainingSegments)
             {
-                ILogicalCrossSection originalLogCs = originalSegment.GetLogicalCrossSection();
+                LogicalCrossSection originalLogCs = originalSegment.GetLogicalCrossSection();
                 originalLogCs.RefreshCrossSections(true);
             }
 

@@ -188,7 +188,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
         /// <summary>
         /// Gets all conductors (actually all types of the feature class EL_CONDUCTOR), which are
-        /// connected with this feature (all <see cref="Flow.Back">backward</see> and
+        /// connected with this feature (all <see cref="Flow.Backward">backward</see> and
         /// <see cref="Flow.Forward">forward</see> connections except SEGMENT and REFERENCE_LINE).
         /// </summary>
         /// <returns>
@@ -197,13 +197,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         [NotNull]
         public LineStringFeatureItemCollection<IConductor> GetConnectedConductors()
         {
-            return GetConnectedConductors(Flow.Symmetric);
+            return GetConnectedConductors(Flow.Both);
         }
 
         /// <summary>
         /// Gets all conductors (actually all types of the feature class EL_CONDUCTOR), which are 
         /// connected with this feature with the flow explicitly specified by the
-        /// <paramref name="flowFilter"/> parameter (all <see cref="Flow.Back">backward</see> and
+        /// <paramref name="flowFilter"/> parameter (all <see cref="Flow.Backward">backward</see> and
         /// <see cref="Flow.Forward">forward</see> connections except SEGMENT and REFERENCE_LINE).
         /// </summary>
         /// <param name="flowFilter">The link's flow to consider for connected link retrieval</param>
@@ -241,7 +241,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
         /// <summary>
         /// Gets all devices (actually all feature classes except EL_CONDUCTOR), which are linked
-        /// with this feature (all <see cref="Flow.Back">backward</see> and
+        /// with this feature (all <see cref="Flow.Backward">backward</see> and
         /// <see cref="Flow.Forward">forward</see> connections except SEGMENT and REFERENCE_LINE).
         /// </summary>
         /// <returns>
@@ -936,7 +936,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 bool doesNotFit = false;
                 switch (flow)
                 {
-                    case Flow.Back:
+                    case Flow.Backward:
                         // Back tests this phase against the interacting one and Forward tests the
                         // reverse; PhaseOperations.IsPhaseCompatible is directional, so Symmetric
                         // needs both calls to pass.
@@ -945,7 +945,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     case Flow.Forward:
                         doesNotFit = !PhaseOperations.IsPhaseCompatible(interacting.Phase.Value, Phase.Value);
                         break;
-                    case Flow.Symmetric:
+                    case Flow.Both:
                         doesNotFit = !(PhaseOperations.IsPhaseCompatible(Phase.Value, interacting.Phase.Value) &&
                             PhaseOperations.IsPhaseCompatible(interacting.Phase.Value, Phase.Value));
                         break;
@@ -1113,7 +1113,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 // Back means the transformer's secondary feeds the interacting feature, so the
                 // secondary is compared with the other side's primary.
-                case Flow.Back: // from secondary to primary downstream
+                case Flow.Backward: // from secondary to primary downstream
                     result = CheckVoltageSecondaryToPrimary(electricFeature, interacting, ref undefinedToDefinedLink,
                         voltageDomain,
                         out checkedAttributeName,
@@ -1139,7 +1139,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                           out checkedAttributeName, out fromVoltage);
                     }
                     break;
-                case Flow.Symmetric:
+                case Flow.Both:
                 default:
                     // test all possible combinations. Use an "OR" logic for them.
                     bool first = false;
@@ -1387,7 +1387,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 // equal, unlike the phase and voltage checks.
                 undefinedToDefinedLink = interacting.OutputCircuitFID != null || CircuitFID != null;
             }
-            else if (HasOutputCircuit && flow == Flow.Back)
+            else if (HasOutputCircuit && flow == Flow.Backward)
             {
                 checkedAttributeName = ATTRIBUTE_FID_OUTPUT_CIRCUIT;
                 if (OutputCircuitFID != null && interacting.CircuitFID != null && !OutputCircuitFID.Equals(interacting.CircuitFID))
@@ -1488,7 +1488,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 {
                     return FeatureItemFetcher.GetFeatureItem<IConductor>(item.Value);
                 }
-                else if (item.Key == Flow.Symmetric)
+                else if (item.Key == Flow.Both)
                 {
                     bothFlows.Add(item.Value);
                 }
@@ -2129,11 +2129,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 // The flow is taken from the conductor's relation to the structure, not to the
                 // device, because the device lies inside the structure and shares its position.
                 Flow connection = GetConnection(externalConductor, externalStructure);
-                if (connection == Flow.Inactive)
+                if (connection == Flow.None)
                 {
                     // Inactive means no existing link and no start or end match was found;
                     // Symmetric is used so the new link still carries flow in both directions.
-                    connection = Flow.Symmetric; // important default value
+                    connection = Flow.Both; // important default value
                 }
 
                 // already have an connection between a device AND a structure AND a conductor
@@ -2305,7 +2305,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {// Connections, already added in the topology.
                 foreach (var s in segments)
                 {
-                    using (ElementFinder ef = new ElementFinder(s.Topology))
+                    using (Autodesk.Map.IM.LogicalTopology.Analysis.ElementFinder ef = new Autodesk.Map.IM.LogicalTopology.Analysis.ElementFinder(s.Topology))
                     {
                         foreach (KeyValuePair<Flow, Feature> kv in ef.Connections(s.GeomFeature)) // potential connections ..
                         {
@@ -2321,7 +2321,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 if (!structure.HasGeometry || !conductor.HasGeometry)
                 {
-                    return Flow.Inactive;
+                    return Flow.None;
                 }
                 Point p = structure.Geometry;
                 LineString l = conductor.Geometry;
@@ -2335,11 +2335,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 }
                 else if (p.Tolerance2DEquals(l.EndPoint, tolerance))
                 {
-                    return Flow.Back;
+                    return Flow.Backward;
                 }
             }
             // Also reached when segments exist but none of them connects to the structure.
-            return Flow.Inactive;
+            return Flow.None;
         }
         #endregion
 

@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 throw new ArgumentNullException("duct");
 
             var sectionDucts = duct.GetSegmentDucts();
-            foreach (var sectionDuct in sectionDucts)
+            foreach (SegmentDuct sectionDuct in sectionDucts)
             {
                 var segFID = sectionDuct.SegmentFID;
                 var segfid = Segment.FID;
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public SegmentConductor GetSegmentConductor(IConductor conductor)
         {
             var sectionConductors = conductor.GetSegmentConductors();
-            foreach (var sectionConductor in sectionConductors)
+            foreach (SegmentConductor sectionConductor in sectionConductors)
             {
                 var segFID = sectionConductor.SegmentFID;
                 var segfid = Segment.FID;
@@ -280,7 +280,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         {
             // This returns the first nesting link whose outer duct runs through this segment.
             var ductDucts = duct.GetOuterDuctDucts();
-            foreach (var ductDuct in ductDucts)
+            foreach (DuctDuct ductDuct in ductDucts)
             {
                 var outerDuct = ductDuct.GetOuterDuct();
                 if (GetSegmentDuct(outerDuct) != null)
@@ -292,7 +292,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public DuctConductor GetDuctConductor(IConductor conductor)
         {
             var ductConductors = conductor.GetDuctConductors();
-            foreach (var ductConductor in ductConductors)
+            foreach (DuctConductor ductConductor in ductConductors)
             {
                 var duct = ductConductor.GetDuct();
                 if (GetSegmentDuct(duct) != null)
@@ -303,7 +303,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
         public void SwapCsDucts(IDuct duct1, IDuct duct2)
         {
-            foreach (var crossSection in CrossSections)
+            foreach (CrossSection crossSection in CrossSections)
             {
                 CrossSectionDuct csDuct1 = crossSection.FindCrossSectionDuct(duct1);
                 CrossSectionDuct csDuct2 = crossSection.FindCrossSectionDuct(duct2);
@@ -378,7 +378,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public void AdjustElementsInAllDucts()
         {
             FeatureItemCollection<SegmentDuct> sectionDucts = Segment.GetSegmentDucts();
-            foreach (var sectionDuct in sectionDucts)
+            foreach (SegmentDuct sectionDuct in sectionDucts)
             {
                 var duct = sectionDuct.GetDuct();
                 AdjustElementsInDuct(duct, true);
@@ -410,7 +410,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             if (!recusively)
                 return;
             FeatureItemCollection<DuctDuct> ductDucts = duct.GetDuctDucts();
-            foreach (var ductDuct in ductDucts)
+            foreach (DuctDuct ductDuct in ductDucts)
             {
                 AdjustElementsInDuct(ductDuct.GetDuct(), true);
             }
@@ -429,7 +429,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             SegmentDuct segmentDuct = GetSegmentDuctOnPositionNumber(oldPosition);
             if (segmentDuct != null)
             {
-                foreach (var crosssection in CrossSections)
+                foreach (CrossSection crosssection in CrossSections)
                 {
                     var newSnapPoint = crosssection.GetSnappoint(newPosition);
                     var csDuct = crosssection.FindCrossSectionDuct(segmentDuct);
@@ -449,7 +449,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             SegmentConductor segmentConductor = GetSegmentConductorOnPositionNumber(oldPosition);
             if (segmentConductor != null)
             {
-                foreach (var crosssection in CrossSections)
+                foreach (CrossSection crosssection in CrossSections)
                 {
                     var newSnapPoint = crosssection.GetSnappoint(newPosition);
                     var csConductor = crosssection.FindCrossSectionConductor(segmentConductor);
@@ -476,10 +476,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             if (ductConductor != null)
             {
                 LineStringFeatureItemCollection<ISegment> segments = duct.GetSegments(false, false);
-                foreach (var segment in segments)
+                foreach (ISegment segment in segments)
                 {
                     var logicalCs = segment.GetLogicalCrossSection();
-                    foreach (var crosssection in logicalCs.CrossSections)
+                    foreach (CrossSection crosssection in logicalCs.CrossSections)
                     {
                         CrossSectionDuct outerCsDuct = crosssection.FindCrossSectionDuct(duct);
                         // Drawings that do not show the outer duct or the conductor are skipped.
@@ -507,10 +507,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
            
                 LineStringFeatureItemCollection<ISegment> segments = duct.GetSegments(false, false);
-                foreach (var segment in segments)
+                foreach (ISegment segment in segments)
                 {
                     var logicalCs = segment.GetLogicalCrossSection();
-                    foreach (var crosssection in logicalCs.CrossSections)
+                    foreach (CrossSection crosssection in logicalCs.CrossSections)
                     {
                         CrossSectionDuct csDuct = crosssection.FindCrossSectionDuct(duct);
                         var newSnapPoint = csDuct.GetSnappoint(newPosition);                        
@@ -586,7 +586,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         private DuctConductor GetDuctConductorOnPositionNumber(IDuct duct, long positionNumber)
         {
             var ductConductors = duct.GetDuctConductors();
-            foreach (var ductConductor in ductConductors)
+            foreach (DuctConductor ductConductor in ductConductors)
             {
                 if (ductConductor.PositionNumber != null)
                     if (ductConductor.PositionNumber.Value == positionNumber)
@@ -603,7 +603,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         private DuctDuct GetDuctDuctOnPositionNumber(IDuct duct, long positionNumber)
         {
             var ductDucts = duct.GetDuctDucts();
-            foreach (var ductDuct in ductDucts)
+            foreach (DuctDuct ductDuct in ductDucts)
             {
                 if (ductDuct.PositionNumber != null)
                     if (ductDuct.PositionNumber.Value == positionNumber) 
@@ -724,7 +724,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         private SegmentDuct GetSegmentDuctOnPositionNumber(long positionNumber)
         {
             var sectionDucts = Segment.GetSegmentDucts();
-            foreach (var sectionDuct in sectionDucts)
+            foreach (SegmentDuct sectionDuct in sectionDucts)
             {
                 // The comparison uses nullable equality, so features without a position number
                 // never match.
@@ -764,7 +764,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         private SegmentConductor GetSegmentConductorOnPositionNumber(long positionNumber)
         {
             var sectionConductors = Segment.GetSegmentConductors();
-            foreach (var sectionConductor in sectionConductors)
+            foreach (SegmentConductor sectionConductor in sectionConductors)
             {
                 if (sectionConductor.PositionNumber == positionNumber)
                     return sectionConductor;
@@ -775,7 +775,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public ICollection<Snappoint> GetSnappoints(long positionNumber, bool onlyEmptyOnes)
         {
             var snappoints = new List<Snappoint>();
-            foreach (var crosssection in CrossSections)
+            foreach (CrossSection crosssection in CrossSections)
             {
                 var snapPoint = crosssection.GetSnappoint(positionNumber);
                 if (snapPoint != null)
@@ -801,7 +801,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         /// </summary>
         public void UpdatePositionNumberText()
         {
-            foreach (var crosssection in CrossSections)
+            foreach (CrossSection crosssection in CrossSections)
             {
                 crosssection.UpdatePositionNumberText();
             }
@@ -829,7 +829,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             if (duct == null) throw new ArgumentNullException("duct");
 
             LineStringFeatureItemCollection<ISegment> segments = duct.GetSegments(false);
-            foreach (var segment in segments)
+            foreach (ISegment segment in segments)
             {
                 // Every segment of the duct needs a model, otherwise this throws. The method
                 // returns true as soon as one segment has the duct on a template duct position.

@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         /// <param name="phase"></param>
         /// <param name="connection"></param>
         /// <returns></returns>
-        public static string GetDomainValueString(Phase phase, TBConnection connection)
+        public static string GetDomainValueString(this Phase phase, TBConnection connection)
         {
             // The enum is validated before the connection null check, so an invalid phase with a
             // null connection fails inside GetSupportedValueStrings instead.
@@ -187,7 +187,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         /// <param name="sourcePhaseID"></param>
         /// <returns>List of phases included in the combined phase ID</returns>
         [NotNull]
-        public static System.Collections.Generic.ICollection<Phase> GetSinglePhases(long sourcePhaseID)
+        public static System.Collections.Generic.ICollection<Phase> GetSinglePhases(this long sourcePhaseID)
         {
             // The cast does not validate, so an undefined id reaches the default path and throws
             // ArgumentOutOfRangeException. Example: AB gives {A, B}.

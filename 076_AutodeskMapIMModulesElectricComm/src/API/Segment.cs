@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // from appearing twice.
             var segmentDuctFids =
                 tableSegmentDucts.GetRecords("FID_SEGMENT", new[] { this.FID }, new[] { "FID_DUCT" })
-                    .Select(record => record.GetInt64(0))
+                    .Select(record => record.GetInt64(0).Value)
                     .Distinct()
                     .ToList();
 
@@ -218,7 +218,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
                         var innerDuctFids =
                             tableDuctDucts.GetRecords("FID_OUTER_DUCT", new[] { fidCurrentDuct }, new[] { "FID_DUCT" })
-                                .Select(record => record.GetInt64(0));
+                                .Select(record => record.GetInt64(0).Value);
 
                         foreach (long fidDuct in innerDuctFids)
                         {
@@ -435,7 +435,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
             IEnumerable<long> conductorsCollection =
                 tableSegmentConductors.GetRecords("FID_SEGMENT", new[] { this.FID }, new[] { "FID_CONDUCTOR" })
-                    .Select(record => record.GetInt64(0));
+                    .Select(record => record.GetInt64(0).Value);
 
             if (!onlyImmediateConductors)
             {
@@ -447,7 +447,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
                 IEnumerable<long> innerConductorCollection =
                     tableDuctDucts.GetRecords("FID_DUCT", ductsCollection, new[] { "FID_CONDUCTOR" })
-                        .Select(record => record.GetInt64(0));
+                        .Select(record => record.GetInt64(0).Value);
 
                 // Conductors in the segment and conductors in its ducts are concatenated. Distinct
                 // below lists a conductor found both ways only once.
@@ -536,12 +536,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             }
 
             // Convert the azimuth to a mathematical orientation.
-            double mathOrientation = Conversion.FromAzimuth(
-                azimuth: orientation,
-                sourceUnit: MeasuringUnit.Radian,
-                destinationUnit: Conversion.DefaultMathOrientationUnit);
+            double mathOrientation = Conversion.FromAzimuth(orientation, MeasuringUnit.RadianClockwise, 0);
 
-            return new MathOrientation(mathOrientation, preRotate: false);
+            return new MathOrientation(mathOrientation);
         }
 
         public bool IsPointOnSegment(Point pt, out Point closestPtOnSegment)
@@ -819,14 +816,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 }
                 if (!utilityFeature.Line.ValidateGeometry(this.Tolerance))
                 {
-                    throw new InvalidGeometryException(string.Format(
+                    throw new Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException(string.Format(
                         Resources.ExceptionText_Segment0HasAnInvalidGeometryDuplicateVertexesOrLinear
                         , this.FID));
                 }
             }
             else if (!this.Geometry.ValidateGeometry(this.Tolerance))
             {
-                throw new InvalidGeometryException(string.Format(
+                throw new Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException(string.Format(
                     Resources.ExceptionText_Segment0HasAnInvalidGeometryDuplicateVertexesOrLinear
                     , this.FID));
             }
@@ -860,7 +857,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     // as segments. hardSplit is passed on unchanged; the public overload always
                     // uses true.
                     if (utilityFeature.Split(
-                        Extensions.GetDocument(connection), structuralNode.Geometry, out utilityLine1, out utilityLine2, hardSplit))
+                        Autodesk.Map.IM.Forms.Extensions.GetDocument(connection), structuralNode.Geometry, out utilityLine1, out utilityLine2, hardSplit))
                     {
                         segment1 = Get(utilityLine1);
                         segment2 = Get(utilityLine2);
@@ -1332,7 +1329,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 return new ISegment[0];
             }
-            IFeatureItemFetcher fetcher = FeatureItemFetcher.GetInstance(features[0].FeatureClass.Connection,
+            IFeatureItemFetcher fetcher = Autodesk.Map.IM.Modules.Common.API.FeatureItemFetcher.GetInstance(features[0].FeatureClass.Connection,
                                                                          "ElectricFeatureFetcher", true);
             if (fetcher == null)
             {
@@ -1504,7 +1501,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             var queue = new Queue<IFeatureItem>(features.Count);
             var fidHash = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(features.Count);
 
-            IFeatureItemFetcher fetcher = FeatureItemFetcher.GetInstance(features[0].FeatureClass.Connection,
+            IFeatureItemFetcher fetcher = Autodesk.Map.IM.Modules.Common.API.FeatureItemFetcher.GetInstance(features[0].FeatureClass.Connection,
                                                                          "ElectricFeatureFetcher", true);
             if (fetcher == null)
             {
@@ -1545,7 +1542,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                         var duct = (IDuct)currentItem;
                         // Ducts and conductors are mapped to every segment they run through,
                         // including the segments reached through outer ducts.
-                        foreach (ILineStringFeatureItem currentSegment in duct.GetSegments(onlyImmediateSegments: false))
+                        foreach (ILineStringFeatureItem currentSegment in duct.GetSegments(false, false))
                         {
                             queue.Enqueue(currentSegment);
                         }

@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
       }
 
       DBTable segmentDuct = new DBTable(connection, "EL_SEGMENT_DUCT");
-      IEnumerable<long> ductsFID = segmentDuct.GetRecords("FID_SEGMENT", segmentsFID, "FID_DUCT").Select(record => record.GetInt64(0));
+      IEnumerable<long> ductsFID = segmentDuct.GetRecords("FID_SEGMENT", segmentsFID, "FID_DUCT").Select(record => record.GetInt64(0).Value);
 
       if(!onlyImmediateDucts)
       {
@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         // each Any and each later enumeration re-runs the lookups.
         while(subDuctsColl.Any())
         {
-          subDuctsColl = ductSubDuct.GetRecords("FID_OUTER_DUCT", subDuctsColl, "FID_DUCT").Select(record => record.GetInt64(0));
+          subDuctsColl = ductSubDuct.GetRecords("FID_OUTER_DUCT", subDuctsColl, "FID_DUCT").Select(record => record.GetInt64(0).Value);
           ductsFID = ductsFID.Concat(subDuctsColl);
         }
       }
@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
     public static IEnumerable<long> GetConductorsFID(TBConnection connection, IEnumerable<long> segmentsFID, bool onlyImmediateConductors)
     {
       DBTable segmentConductor = new DBTable(connection, SegmentConductor.FEATURE_CLASS_NAME);
-      IEnumerable<long> conductorsFID = segmentConductor.GetRecords(SegmentConductor.ATTRIBUTE_FID_SEGMENT, segmentsFID, SegmentConductor.ATTRIBUTE_FID_CONDUCTOR).Select(record => record.GetInt64(0));
+      IEnumerable<long> conductorsFID = segmentConductor.GetRecords(SegmentConductor.ATTRIBUTE_FID_SEGMENT, segmentsFID, SegmentConductor.ATTRIBUTE_FID_CONDUCTOR).Select(record => record.GetInt64(0).Value);
 
       if(!onlyImmediateConductors)
       {
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         // directly in the segment.
         IEnumerable<long> ductsFID = GetDuctsFID(connection, segmentsFID, false);
         DBTable ductConductor = new DBTable(connection, "EL_DUCT_CONDUCTOR");
-        IEnumerable<long> secondaryConductorsFID = ductConductor.GetRecords("FID_DUCT", ductsFID, "FID_CONDUCTOR").Select(record => record.GetInt64(0));
+        IEnumerable<long> secondaryConductorsFID = ductConductor.GetRecords("FID_DUCT", ductsFID, "FID_CONDUCTOR").Select(record => record.GetInt64(0).Value);
         conductorsFID = conductorsFID.Concat(secondaryConductorsFID);
       }
       // A conductor lying both directly in a segment and in one of its ducts is returned once.

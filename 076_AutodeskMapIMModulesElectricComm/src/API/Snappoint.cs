@@ -101,9 +101,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 // A relation is skipped unless this snappoint is its parent, its child is not a
                 // logging class, and this feature has a non-null value in the parent column.
-                // Logging rows never count as occupants.
+                // (This version has no logging feature classes.)
                 if (!relation.ParentTableName.Equals(FEATURE_CLASS_NAME, StringComparison.InvariantCultureIgnoreCase) ||
-                    relation.ChildFeatureClass.Type == FeatureClassType.Logging ||
                     !Feature.Attributes.Contains(relation.ParentColumnName) ||
                     Feature.Attributes.Get(relation.ParentColumnName).IsDBNull)
                 {
@@ -239,8 +238,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 // These filters repeat those already applied in GetRelatedFeatureClasses. They
                 // keep the subscribed set identical if that list ever holds other relations.
-                if (relation.ChildFeatureClass.Type == FeatureClassType.Logging
-                    || !relation.ParentColumnName.Equals("FID", StringComparison.InvariantCultureIgnoreCase))
+                if (!relation.ParentColumnName.Equals("FID", StringComparison.InvariantCultureIgnoreCase))
                 {
                     continue;
                 }
@@ -491,8 +489,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             {
                 // Only non-logging children whose relation hangs off this class's FID column are
                 // kept. These are the rows whose foreign key holds a snappoint FID.
-                if (relation.ChildFeatureClass.Type == FeatureClassType.Logging ||
-                    !relation.ParentColumnName.Equals("FID", StringComparison.InvariantCultureIgnoreCase))
+                if (!relation.ParentColumnName.Equals("FID", StringComparison.InvariantCultureIgnoreCase))
                 {
                     continue;
                 }

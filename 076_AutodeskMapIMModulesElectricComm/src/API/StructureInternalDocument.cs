@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         return;
       }
 
-      var settings = StructureInternalSettings.GetInstance(this.Structure.Connection, Settings.Dependency.Company);
+      var settings = StructureInternalSettings.GetInstance(this.Structure.Connection, Settings.Dependency.AllUsers);
       // Without the CloseMapOnDelete setting and without force, the document stays open and Closed
       // is unchanged.
       if (settings.CloseMapOnDelete |

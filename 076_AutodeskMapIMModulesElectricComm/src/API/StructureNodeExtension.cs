@@ -29,7 +29,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
       var job = connection.Jobs.Selected;
       return
         null != (object)job &&
-        null != (object)job.GetJobPerimeter(Data.Jobs3.PerimeterType.FieldSketchOnly) &&
+        null != (object)job.GetJobPerimeter(Data.Jobs3.PerimeterType.Default) &&
         null != (object)geomFeatureClass.PerimeterFeatureClass;
     }
   }

@@ -201,7 +201,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // logged and the first one is returned.
             var items = GetAllCrossSection();
             var csList = new FeatureItemCollection<CrossSection>(Connection, items.Count);
-            foreach (var item in items)
+            foreach (CrossSection item in items)
             {
                 if (item.Template != null)
                 {
@@ -225,7 +225,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         {
             var items = GetAllCrossSection();
             var csList = new FeatureItemCollection<CrossSection>(Connection, items.Count);
-            foreach (var item in items)
+            foreach (CrossSection item in items)
             {
                 // Items are matched only when both templates are known. An empty result is logged
                 // as an error but still returned.
@@ -255,10 +255,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             // Conductors are collected across all cross-sections and deduplicated with Contains,
             // so one shared by several snappoints appears once. The cast throws if the fetched
             // conductor is not a Conductor.
-            foreach (var cs in csList)
+            foreach (CrossSection cs in csList)
             {
                 var csConductorFeatureItems = cs.GetCrossSectionConductors();
-                foreach (var csConductorItem in csConductorFeatureItems)
+                foreach (CrossSectionConductor csConductorItem in csConductorFeatureItems)
                 {
                     var conductor = (Conductor?) csConductorItem.GetConductor();
                     if (conductor != null && !conductorList.Contains(conductor))

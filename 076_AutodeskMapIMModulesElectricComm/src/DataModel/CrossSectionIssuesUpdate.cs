@@ -52,8 +52,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
             // to.
             var orientation = new MathOrientation(Math.PI / 2, false);
             GeometryTransformation geometryTransformation = GeometryTransformation.ToRelativeGeometry(new Point(0, 0), orientation);
-            DocumentOrientation docOrientation = orientation.ToDocumentOrientation(Connection);
-            double relativeOrientation = geometryTransformation.TransformOrientation(docOrientation.Value, docOrientation.MeasuringUnit);
+            DocumentOrientation docOrientation = DocumentOrientation.FromMathOrientation(Connection, orientation);
+            double relativeOrientation = geometryTransformation.TransformOrientation(docOrientation.Value, docOrientation.Unit);
             FeatureClass csOriginFc = Connection.FeatureClasses.Get("EL_CS_ORIGIN");
             Autodesk.Map.IM.Data.Attribute orientationAttr = csOriginFc.Attributes.Get("ORIENTATION");
             // Rounds to the scale of the ORIENTATION attribute, so the value compared later
@@ -302,11 +302,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
                 // Template orientation is in "relative deription", ToDocumentOrientation works only with "document description"
                 // IS_MIRRORED == true -> use "+180"
                 MathOrientation mValue = new MathOrientation(cs.TemplateOrientation.Value + Math.PI, false);
-                correctOrientation = mValue.ToDocumentOrientation(Connection).Value;
+                correctOrientation = DocumentOrientation.FromMathOrientation(Connection, mValue).Value;
             }
             else
             {
-                correctOrientation = cs.TemplateOrientation.ToDocumentOrientation(Connection).Value;
+                correctOrientation = DocumentOrientation.FromMathOrientation(Connection, cs.TemplateOrientation).Value;
             }
 
             // A difference of 1 or less counts as correct, and the whole cross section is then
@@ -449,11 +449,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
                 foreach (CrossSectionLabel label in labels)
                 {
                     //Totally ignore the orientation on snippet moving, fix the invalid value created in version 2015,16,17
-                    double newOrientation = label.Orientation - tangent.ToDocumentOrientation(Connection).Value;
+                    double newOrientation = label.Orientation - DocumentOrientation.FromMathOrientation(Connection, tangent).Value;
                     // Wraps a negative result back into the positive range by adding one full
                     // turn.
                     if (newOrientation < 0)
-                        newOrientation += fullAngle.ToDocumentOrientation(Connection).Value;
+                        newOrientation += DocumentOrientation.FromMathOrientation(Connection, fullAngle).Value;
                     label.Orientation = newOrientation;
                     if (label.Geometry != null)
                     {

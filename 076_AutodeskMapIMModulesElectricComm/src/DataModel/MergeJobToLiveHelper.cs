@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 
 			// An edge is added only when both ends are graph nodes, so transitions that touch a
 			// delete state are skipped.
-			foreach (var transition in graph.Nodes.SelectMany(node => node.Payload.GetJobStateTransitions(JobState.ReturnTransitionTypes.Forward)))
+			foreach (var transition in graph.Nodes.SelectMany(node => node.Payload.GetJobStateTransitions(JobState.ReturnTransitionTypes.Starting)))
 			{
 				// setup the directed edges based on the rows in Tb_Job_State_Transition
 				Node<JobState, JobStateTransition> from, to;
@@ -108,13 +108,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 
 			// a breadth first tracing of the graph. 
 			TracingAlgorithms tas = new TracingAlgorithms();
-			tas.RegisterDefaultAlgorithm(TraceType.TraceBreadthFirst);
-			TracingAlgorithm tracingAlgorithm = tas.GetAlgorithm(TraceType.TraceBreadthFirst);
+			tas.RegisterDefaultAlgorithm(TraceType.Reachability);
+			TracingAlgorithm tracingAlgorithm = tas.GetAlgorithm(TraceType.Reachability);
 
 			TracingResult tr;
 			// The trace starts from the initial state. If no state is marked initial, source stays
 			// null, and the failure message below would also dereference it.
-			if (!tracingAlgorithm.Trace(new[] { source }, targets, Direction.Any, true, out tr))
+			if (!tracingAlgorithm.Trace(new[] { source }, targets, Direction.Both, true, out tr))
 			{
 				throw new StructureUpdateException(string.Format(Resources.ExceptionTextNoPathFromOpenToLiveJobStateFound, source.Payload.Name, targets[0].Payload.Name));
 			}
@@ -166,7 +166,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
 				KeyValuePair<JobStateTransition, string> t = default;
 				// This is a linear match on ID. The key set is the same short path list that the
 				// query was restricted to.
-				if (transitionKeys.TryGetFirst(ref t, p => p.Key.ID == id.Value))
+				if (transitionKeys.TryGetFirst(out t, p => p.Key.ID == id.Value))
 				{
 					transitionKeys[t.Key] = Cryptography.Decrypt(encrypted); 
 				}

@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 					// Features already on this circuit are not updated. Updates run one by one
 					// with no shared transaction, so a failure partway leaves earlier features
 					// reassigned.
-					foreach (var feature in fetures)
+					foreach (IElectricFeature feature in fetures)
 					{
 						if (circuit.FID != feature.CircuitFID)
 						{

@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                                 // Each dragged duct is moved once for every target duct, in
                                 // collection order, so with several targets the last MoveTo call
                                 // is the one that stays.
-                                foreach (var duct in collection)
+                                foreach (IDuct duct in collection)
                                 {
                                     foreach (var dragFeature in e.DragFeatures)
                                     {

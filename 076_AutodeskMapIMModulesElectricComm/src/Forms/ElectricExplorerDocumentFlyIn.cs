@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 
         public override DocumentFlyInCategory Category()
         {
-            return DocumentFlyInCategory.Favorite;
+            return DocumentFlyInCategory.AddOn;
         }
 
         [NotNull]
@@ -288,7 +288,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 {
                     // A failure while applying settings is passed to the module's exception
                     // handler. It is rethrown only if that handler does not take it.
-                    Settings.ApplySettings(Dependency.UserSettings);
+                    Settings.ApplySettings(Dependency.CurrentUser);
                 }
                 catch (Exception ex)
                 {
@@ -319,7 +319,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 
             // The state is saved before hiding and releasing resources, so the containers can
             // still be read.
-            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.UserSettings);
+            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.CurrentUser);
 
             Visible = false;
             this.UnregisterMapCommands();
@@ -471,7 +471,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 return;
             }
 
-            ComboBox cmbInit = sender as ComboBox;
+            System.Windows.Forms.ComboBox cmbInit = sender as System.Windows.Forms.ComboBox;
             if (cmbInit == null)
             {
                 return;
@@ -517,7 +517,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 
             foreach (IFeatureContainer container in Containers.Values)
             {
-                container.Clear();
+                container.Items.Clear();
             }
         }
 
@@ -743,7 +743,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             try
             {
-                var controlContainer = container as Control;
+                var controlContainer = container as System.Windows.Forms.Control;
 
                 // The container must be a Control so it can be hosted in the panel.
                 if (controlContainer == null)
@@ -809,17 +809,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 return;
             }
             var containerNames = new List<string>(containers.Count);
-            var newProfile = new FeatureContainerProfile(profileName);
+            var newProfile = new FeatureContainerProfile { Name = profileName };
             // The profile is stored only when the user may persist profiles. The restrictions
             // below are still added to the in-memory profile.
-            if (containerBase.Profiles.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Persist))
+            if (containerBase.Profiles.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Update))
             {
                 containerBase.Profiles.Add(newProfile);
             }
             foreach (string containerName in containers)
             {
                 Data.Doc.FeatureContainers.FeatureContainer featureContainer = containerBase.Containers[containerName];
-                if (featureContainer != null && containerBase.Containers.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Persist))
+                if (featureContainer != null && containerBase.Containers.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Update))
                 {
                     containerNames.Add(featureContainer.Name);
                 }
@@ -830,7 +830,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             foreach (Data.Doc.FeatureContainers.FeatureContainer featureContainer in containerBase.Containers)
             {
                 if (containerNames.Contains(featureContainer.Name) == false
-                    && newProfile.ContainerRestrictions.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Persist))
+                    && newProfile.ContainerRestrictions.IsDatabaseOperationAllowed(Data.Provider.PrivilegeType.Update))
                 {
                     newProfile.ContainerRestrictions.AddRestriction(featureContainer.ID.Value);
                 }
@@ -992,10 +992,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             {
                 string menuName = "New" + fc.Caption;
 
-                var newMenuItem = new FeatureContainerNewMenuItemAttribute(
-                    menuName);
-
-                newMenuItem.Caption = fc.Caption;
+                var newMenuItem = new FeatureContainerNewMenuItemAttribute(menuName, fc.Caption, null, Autodesk.Map.IM.Forms.UserControls.GridView.TBGridViewContextMenuItemState.AlwaysEnabled);
                 newMenuItem.FeatureClassName = fc.Name;
                 newMenuItem.GroupName = "20New";
                 newMenuItem.MenuItemHandler = this.EEFunctions.CreateNew_Devices;
@@ -1029,10 +1026,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             {
                 string menuName = "New" + fc.Caption;
 
-                var newMenuItem = new FeatureContainerNewMenuItemAttribute(
-                    menuName);
-
-                newMenuItem.Caption = fc.Caption;
+                var newMenuItem = new FeatureContainerNewMenuItemAttribute(menuName, fc.Caption, null, Autodesk.Map.IM.Forms.UserControls.GridView.TBGridViewContextMenuItemState.AlwaysEnabled);
                 newMenuItem.FeatureClassName = fc.Name;
                 newMenuItem.GroupName = "20New";
                 newMenuItem.MenuItemHandler = this.EEFunctions.CreateNew_Structures;
@@ -1389,21 +1383,21 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             FeatureContainer ctlSegment = (FeatureContainer)Containers["Segment"];
             ctlSegment.Document = Document;
             FeatureClass segmentFc = Document.Connection.FeatureClasses.Get("EL_SEGMENT");
-            FeaturePropertyItem itemForSegment = FeaturePropertyItem.GetDefinitionInstance(segmentFc);
+            FeaturePropertyItem itemForSegment = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(segmentFc, -1L));
             ctlSegment.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { itemForSegment };
             this.SetColumnsVisible(ctlSegment, "FeatureImage", "FID", "NAME_NUMBER", "MODELFC_SELECTOR", "FID_TEMPLATE");
             
             FeatureContainer ctlDuct = (FeatureContainer)Containers["Duct"];
             ctlDuct.Document = Document;
             FeatureClass ductFc = Document.Connection.FeatureClasses.Get("EL_DUCT");
-            FeaturePropertyItem itemForDuct = FeaturePropertyItem.GetDefinitionInstance(ductFc);
+            FeaturePropertyItem itemForDuct = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(ductFc, -1L));
             ctlDuct.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { itemForDuct };
             this.SetColumnsVisible(ctlDuct, "FeatureImage", "FID", "NAME_NUMBER", "MODELFC_SELECTOR", "FID_TEMPLATE");
 
             FeatureContainer ctlConductor = (FeatureContainer)Containers["Conductor"];
             ctlConductor.Document = Document;
             FeatureClass conductorFc = Document.Connection.FeatureClasses.Get("EL_CONDUCTOR");
-            FeaturePropertyItem itemForConductor = FeaturePropertyItem.GetDefinitionInstance(conductorFc);
+            FeaturePropertyItem itemForConductor = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(conductorFc, -1L));
             ctlConductor.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { itemForConductor };
             this.SetColumnsVisible(ctlConductor, "FeatureImage", "FID", "NAME_NUMBER", "MODELFC_SELECTOR", "FID_Template");
 
@@ -1412,7 +1406,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             List<DynamicPropertyItem> supportedDevices = new List<DynamicPropertyItem>();
             foreach (FeatureClass deviceFeatureClass in Device.GetDeviceFeatureClasses(Document.Connection))
             {
-                FeaturePropertyItem deviceItem = FeaturePropertyItem.GetDefinitionInstance(deviceFeatureClass);
+                FeaturePropertyItem deviceItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(deviceFeatureClass, -1L));
                 // Feature classes without a definition item are skipped, so that container cannot
                 // hold them.
                 if (deviceItem == null)
@@ -1442,7 +1436,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 {
                     continue;
                 }
-                FeaturePropertyItem itemForStructural = FeaturePropertyItem.GetDefinitionInstance(structuralFeatureClass);
+                FeaturePropertyItem itemForStructural = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(structuralFeatureClass, -1L));
                 if (itemForStructural == null)
                 {
                     continue;
@@ -1455,14 +1449,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             FeatureContainer ctlFiber = (FeatureContainer)Containers["Fiber"];
             ctlFiber.Document = Document;
             FeatureClass fiberFc = Document.Connection.FeatureClasses.Get("EL_FIBER");
-            FeaturePropertyItem itemForFiber = FeaturePropertyItem.GetDefinitionInstance(fiberFc);
+            FeaturePropertyItem itemForFiber = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(fiberFc, -1L));
             ctlFiber.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { itemForFiber };
             this.SetColumnsVisible(ctlFiber, "FeatureImage", "FID", "NAME_NUMBER", "MODELFC_SELECTOR", "FID_Template");
 
             FeatureContainer ctlCircuit = (FeatureContainer)Containers["Circuit"];
             ctlCircuit.Document = Document;
             FeatureClass circuitFc = Document.Connection.FeatureClasses.Get("EL_CIRCUIT");
-            FeaturePropertyItem itemForCircuit = FeaturePropertyItem.GetDefinitionInstance(circuitFc);
+            FeaturePropertyItem itemForCircuit = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(circuitFc, -1L));
             ctlCircuit.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { itemForCircuit };
             this.SetColumnsVisible(ctlCircuit, "FeatureImage", "FID", "NAME_NUMBER");
         }
@@ -1705,7 +1699,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             // The panel state is written out first, so the options dialog shows the current
             // layout.
-            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.UserSettings);
+            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.CurrentUser);
 
             Document.ShowOptionDialog();
         }
@@ -1792,7 +1786,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             this.ArrangeContainers();
 
             // apply settings already changed by settings-dialog
-            this.Settings.ApplySettings(Dependency.UserSettings);
+            this.Settings.ApplySettings(Dependency.CurrentUser);
         }
 
         #region Generated events

@@ -414,7 +414,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 es = new ElectricExplorerSettings(electricExplorer.Document.Settings, electricExplorer);
                 // Loaded at user level once, when the instance is created; later calls do not
                 // reload.
-                es.LoadSettings(Settings.Dependency.User);
+                es.LoadSettings(Autodesk.Map.IM.Settings.Dependency.CurrentUser);
 
                 c.UserTags.Add(key, es, true);
             }
@@ -435,7 +435,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             {
                 // No explorer is attached, so the instance only suits reading and saving values.
                 es = new ElectricExplorerSettings(connection.GetSettings());
-                es.LoadSettings(Settings.Dependency.User);
+                es.LoadSettings(Autodesk.Map.IM.Settings.Dependency.CurrentUser);
 
                 connection.UserTags.Add(key, es, true);
             }

@@ -10,8 +10,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
     /// <summary>
     /// Represents the general electric settings
     /// </summary>
-	[Autodesk.Map.IM.Tracing.Trace]
-	[Autodesk.Map.IM.Exception.ExceptionHandling]
 	public abstract class ElectricSettings : SaveRestoreSettings, IElectricSettings
     {
         #region Ctors

@@ -10,8 +10,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
     /// <summary>
     /// General admin tab page
     /// </summary>
-	[Autodesk.Map.IM.Tracing.Trace]
-	[Autodesk.Map.IM.Exception.ExceptionHandling]
 	internal partial class GeneralAdminTabPage : TabPage, IElectricExplorerAdminTabPage
     {
         /// <summary>

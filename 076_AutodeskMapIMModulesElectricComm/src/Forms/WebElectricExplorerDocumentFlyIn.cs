@@ -202,9 +202,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             // The first plug-in of this type wins. Null is returned when the document has none.
             foreach (Autodesk.Map.IM.Forms.PlugIn plugIn in document.PlugIns)
             {
-                if (plugIn.PlugIn is WebElectricExplorerDocumentFlyIn)
+                if (plugIn.PlugInObject is WebElectricExplorerDocumentFlyIn)
                 {
-                    return plugIn.PlugIn as WebElectricExplorerDocumentFlyIn;
+                    return plugIn.PlugInObject as WebElectricExplorerDocumentFlyIn;
                 }
             }
 
@@ -734,7 +734,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             returnWorldMap.Click += EEFunctions.ReturnWorldMap;
 
             //Re-apply the settings because they were not applied in the document load.
-            ElectricExplorerSettings.ApplySettings(this, Document.Settings, Dependency.Group);
+            ElectricExplorerSettings.ApplySettings(this, Document.Settings, Dependency.AllUsers);
 
             //this needs to be run after the filter combo box has been initialized, 
             RegisterMapCommands();
@@ -750,7 +750,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             // Both the explorer-specific settings and the general state are saved before the map
             // commands are unregistered.
             StoreElectricSettings();
-            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.Group);
+            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.AllUsers);
             UnregisterMapCommands();
 
         }
@@ -764,7 +764,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             foreach (IFeatureContainer container in Containers.Values)
             {
-                container.Clear();
+                container.Items.Clear();
             }
             this.Refresh();
         }
@@ -778,7 +778,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             autoZoom.Toggled = !autoZoom.Toggled;
             // The toggle is persisted at once, so the next session starts with the same state.
-            Document.Settings.Write(SettingsTargetName, "Auto_Zoom", Dependency.Group, autoZoom.Toggled);
+            Document.Settings.Write(SettingsTargetName, "Auto_Zoom", Dependency.AllUsers, autoZoom.Toggled);
         }
 
         /// <summary>
@@ -790,7 +790,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             autoHighLight.Toggled = !autoHighLight.Toggled;
             // The toggle is persisted at once, so the next session starts with the same state.
-            Document.Settings.Write(SettingsTargetName, "Auto_Highlight", Dependency.Group, autoHighLight.Toggled);
+            Document.Settings.Write(SettingsTargetName, "Auto_Highlight", Dependency.AllUsers, autoHighLight.Toggled);
         }
 
         /// <summary>
@@ -817,7 +817,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         {
             // The current state is saved first, so the option dialog shows what is on screen.
             StoreElectricSettings();
-            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.Group);
+            ElectricExplorerSettings.SaveStateToSettings(this, Document.Settings, Dependency.AllUsers);
             Document.ShowOptionDialog();
         }
 
@@ -946,7 +946,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             CurrentProfileName = currentProfileName;
             SetContainersLocation();
 
-            ElectricExplorerSettings.ApplySettings(this, Document.Settings, Dependency.Group);
+            ElectricExplorerSettings.ApplySettings(this, Document.Settings, Dependency.AllUsers);
             this.Refresh();
         }
 
@@ -1369,8 +1369,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             foreach (FeatureClass fc in fcList)
             {
                 string menuItemName = "New" + fc.Caption;
-                var item = new FeatureContainerNewMenuItemAttribute(menuItemName);
-                item.Caption = fc.Caption;
+                var item = new FeatureContainerNewMenuItemAttribute(menuItemName, fc.Caption, null, TBGridViewContextMenuItemState.AlwaysEnabled);
                 item.FeatureClassName = fc.Name;
                 // The group name sets the position of these entries among the "New" menu items.
                 item.GroupName = "20New";   //At position 20 among all new menu items in Devices FeatureContainer
@@ -1393,8 +1392,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             foreach (FeatureClass fc in structuralFeatureClasses)
             {
                 string menuItemName = "New" + fc.Caption;
-                var item = new FeatureContainerNewMenuItemAttribute(menuItemName);
-                item.Caption = fc.Caption;
+                var item = new FeatureContainerNewMenuItemAttribute(menuItemName, fc.Caption, null, TBGridViewContextMenuItemState.AlwaysEnabled);
                 item.FeatureClassName = fc.Name;
                 item.GroupName = "20New";   //At position 20 among all new menu items in Structures FeatureContainer
                 item.MenuItemHandler = EEFunctions.CreateNew_Structures;
@@ -1650,21 +1648,21 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             var segmentContainer = (FeatureContainerWeb)Containers["Segment"];
             segmentContainer.Document = Document;
             FeatureClass segmentFeatureClass = Document.Connection.FeatureClasses["EL_SEGMENT"];
-            FeaturePropertyItem segmentPropertyItem = FeaturePropertyItem.GetDefinitionInstance(segmentFeatureClass);
+            FeaturePropertyItem segmentPropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(segmentFeatureClass, -1L));
             segmentContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { segmentPropertyItem };
             SetColumnsVisible(segmentContainer, "FID", "NAME_NUMBER", "FID_TEMPLATE");
 
             var ductContainer = (FeatureContainerWeb)Containers["Duct"];
             ductContainer.Document = Document;
             FeatureClass ductFeatureClass = Document.Connection.FeatureClasses["EL_DUCT"];
-            FeaturePropertyItem ductPropertyItem = FeaturePropertyItem.GetDefinitionInstance(ductFeatureClass);
+            FeaturePropertyItem ductPropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(ductFeatureClass, -1L));
             ductContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { ductPropertyItem };
             SetColumnsVisible(ductContainer, "FID", "NAME_NUMBER", "FID_TEMPLATE");
 
             var conductorContainer = (FeatureContainerWeb)Containers["Conductor"];
             conductorContainer.Document = Document;
             FeatureClass conductorFeatureClass = Document.Connection.FeatureClasses["EL_CONDUCTOR"];
-            FeaturePropertyItem conductorPropertyItem = FeaturePropertyItem.GetDefinitionInstance(conductorFeatureClass);
+            FeaturePropertyItem conductorPropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(conductorFeatureClass, -1L));
             conductorContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { conductorPropertyItem };
             SetColumnsVisible(conductorContainer, "FID", "NAME_NUMBER");
 
@@ -1674,7 +1672,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             var deviceDynamicPropertyItems = new List<DynamicPropertyItem>();
             foreach (FeatureClass fc in deviceFeatureClasses)
             {
-                DynamicPropertyItem dpi = FeaturePropertyItem.GetDefinitionInstance(fc);
+                DynamicPropertyItem dpi = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(fc, -1L));
                 // Feature classes with no definition instance are skipped instead of being added
                 // as null.
                 if (dpi != null)
@@ -1702,7 +1700,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             {
                 if (!excludedStructures.Contains(fc.Name))
                 {
-                    FeaturePropertyItem structuralNodeFeaturePropertyItem = FeaturePropertyItem.GetDefinitionInstance(fc);
+                    FeaturePropertyItem structuralNodeFeaturePropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(fc, -1L));
                     if (structuralNodeFeaturePropertyItem != null)
                     {
                         structuralNodeDynamicPropertyItems.Add(structuralNodeFeaturePropertyItem);
@@ -1715,14 +1713,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
             var fiberCotainer = (FeatureContainerWeb)Containers["Fiber"];
             fiberCotainer.Document = Document;
             FeatureClass fiberFeatureClass = Document.Connection.FeatureClasses["EL_FIBER"];
-            FeaturePropertyItem fiberPropertyItem = FeaturePropertyItem.GetDefinitionInstance(fiberFeatureClass);
+            FeaturePropertyItem fiberPropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(fiberFeatureClass, -1L));
             fiberCotainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { fiberPropertyItem };
             SetColumnsVisible(fiberCotainer, "FID", "NAME_NUMBER", "FID_CONDUCTOR");
 
             var circuitContainer = (FeatureContainerWeb)Containers["Circuit"];
             circuitContainer.Document = Document;
             FeatureClass circuitFeatureClass = Document.Connection.FeatureClasses["EL_CIRCUIT"];
-            FeaturePropertyItem circuitPropertyItem = FeaturePropertyItem.GetDefinitionInstance(circuitFeatureClass);
+            FeaturePropertyItem circuitPropertyItem = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(circuitFeatureClass, -1L));
             circuitContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { circuitPropertyItem };
             SetColumnsVisible(circuitContainer, "FID", "NAME_NUMBER");
         }

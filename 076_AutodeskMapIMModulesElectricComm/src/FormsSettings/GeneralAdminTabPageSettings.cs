@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.FormsSettings
             if (propertyChanged != null)
             {
                // Always saves at user level, whatever dependency was passed to GetInstance.
-               Save(Settings.Dependency.User);
+               Save(Autodesk.Map.IM.Settings.Dependency.CurrentUser);
             }
         }
         

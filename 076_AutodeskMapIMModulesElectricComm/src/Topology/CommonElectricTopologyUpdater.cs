@@ -342,7 +342,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                                 trans.GetSpatialFeature(featureToTest);
 
                             if (newSpatialFeature.InteractsWith(
-                                spatialCand, trans.Tolerance, ref flow))
+                                spatialCand, trans.Tolerance, out flow))
                             {
                                 interactingFeaturesToFlow.Add(
                                     new KeyValuePair<Feature, Data.Doc.Topologies.LogicalTopology.Flow>(
@@ -436,7 +436,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                             // A candidate that still touches and already had a link keeps that
                             // link, which is checked again. Only candidates with no link are
                             // treated as new connections.
-                            if (spatialFeature.InteractsWith(candSpatial, trans.Tolerance, ref flow))
+                            if (spatialFeature.InteractsWith(candSpatial, trans.Tolerance, out flow))
                             {
                                 // Found again means the old link to this candidate is kept when
                                 // the unmatched old links are removed below.
@@ -833,7 +833,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             CreateLinks(trans, feature, interactingFeaturesToFlow);
 
             ElectricValuesPropagator propagator = new ElectricValuesPropagator(Connection,
-                electricHelper.ElectricalTopology,
+                (Data.Doc.Topologies.LogicalTopology)electricHelper.ElectricalTopology,
                 new KeyValuePair<Feature, List<KeyValuePair<Feature, Data.Doc.Topologies.LogicalTopology.Flow>>>(
                     feature, oldLinks), attributesToIgnore);
 
@@ -883,7 +883,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
 
                 // If any existing link carries two-way flow, every unresolved new link is later
                 // set to Forward.
-                if (flow == Data.Doc.Topologies.LogicalTopology.Flow.TwoWay)
+                if (flow == Data.Doc.Topologies.LogicalTopology.Flow.Both)
                 {
                     keepOldLinks = true;
                     break;
@@ -919,7 +919,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                                 case Data.Doc.Topologies.LogicalTopology.Flow.Forward:
                                     fromComesBefore = true;
                                     break;
-                                case Data.Doc.Topologies.LogicalTopology.Flow.TwoWay:
+                                case Data.Doc.Topologies.LogicalTopology.Flow.Both:
                                     foundTo = true;
                                     break;
                                 default:
@@ -934,7 +934,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                         if (foundTo)
                         {
                             interactingFeaturesToFlow[i] = new KeyValuePair<Feature, Data.Doc.Topologies.LogicalTopology.Flow>
-                                (other.Key, Data.Doc.Topologies.LogicalTopology.Flow.TwoWay);
+                                (other.Key, Data.Doc.Topologies.LogicalTopology.Flow.Both);
                             finalizedLinks.Add(i);
 
                             keepOldLinks = true;
@@ -1084,7 +1084,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             CommonElectricTopologyUpdater updater = null;
             // Null when no updater has been registered under this connection object, or when the
             // weak entry has been collected.
-            connectionToTopologyUpdaters.TryGetValue(connection, ref updater);
+            connectionToTopologyUpdaters.TryGetValue(connection, out updater);
             return updater;
         }
 

@@ -280,7 +280,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                         // Looking upstream, the start feature is fed from the neighbour's output
                         // side, so the neighbour's output circuit applies. In every other case its
                         // ordinary circuit applies.
-                        if (candidate.HasOutputCircuit && flow == LogicalTopology.Flow.Upstream)
+                        if (candidate.HasOutputCircuit && flow == LogicalTopology.Flow.Backward)
                         {
                             // Circuits are de-duplicated by FID rather than by reference, so two
                             // objects for the same circuit count once.
@@ -319,7 +319,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                             // its primary voltage.
                             if (candidate.HasTwoVoltageAttributes)
                             {
-                                if (flow == LogicalTopology.Flow.Upstream)
+                                if (flow == LogicalTopology.Flow.Backward)
                                 {
                                     if (candidate.SecondaryVoltageId.HasValue)
                                     {
@@ -405,7 +405,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                 {
                     // An empty output circuit is filled only when the value came from downstream.
                     // Otherwise the value goes to the ordinary circuit, and only if that is empty.
-                    if (elFeature.HasOutputCircuit && (elFeature.OutputCircuitFID == null) && (circuit.Value.Value == LogicalTopology.Flow.Downstream))
+                    if (elFeature.HasOutputCircuit && (elFeature.OutputCircuitFID == null) && (circuit.Value.Value == LogicalTopology.Flow.Forward))
                     {
                         elFeature.OutputCircuit = circuit.Value.Key;
                         isFeatureDirty = true;
@@ -564,7 +564,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                 // Going downstream from a feature with an output circuit, the target receives that
                 // output circuit. Otherwise it receives the source's ordinary circuit. Either way,
                 // a target circuit that is already set is kept.
-                if (sourceFeature.HasOutputCircuit && flow == LogicalTopology.Flow.Downstream)
+                if (sourceFeature.HasOutputCircuit && flow == LogicalTopology.Flow.Forward)
                 {
                     if (sourceFeature.OutputCircuitFID != null)
                     {
@@ -603,7 +603,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                 // Going downstream through a two-voltage feature, the target's primary voltage
                 // comes from the source's secondary voltage. In every other case it is the
                 // source's primary voltage.
-                if (sourceFeature.HasTwoVoltageAttributes && flow == LogicalTopology.Flow.Downstream)
+                if (sourceFeature.HasTwoVoltageAttributes && flow == LogicalTopology.Flow.Forward)
                 {
                     if (sourceFeature.SecondaryVoltageId != null)
                     {
@@ -638,7 +638,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
         {
             var traceAlgorithms = new TracingAlgorithms();
             traceAlgorithms.RegisterDefaultAlgorithms();
-            var traceAlgorithm = traceAlgorithms.GetAlgorithm(TraceType.Many);
+            var traceAlgorithm = traceAlgorithms.GetAlgorithm(TraceType.Reachability);
             // Traces in both directions from the start node only. The flow on each link tells the
             // later steps which side of a device was crossed.
             return traceAlgorithm.Trace(new ITopologyItem[] { startNode }, null, Direction.Both, true,

@@ -236,11 +236,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
                             // stay correct from that side; any other flow value is kept as is.
                             switch (flow)
                             {
-                                case LogicalTopology.Flow.FromFirstToSecond:
-                                    flow = LogicalTopology.Flow.FromSecondToFirst;
+                                case LogicalTopology.Flow.Forward:
+                                    flow = LogicalTopology.Flow.Backward;
                                     break;
-                                case LogicalTopology.Flow.FromSecondToFirst:
-                                    flow = LogicalTopology.Flow.FromFirstToSecond; break;
+                                case LogicalTopology.Flow.Backward:
+                                    flow = LogicalTopology.Flow.Forward; break;
                             }
                             interactingFeaturesToFlow.Add(new KeyValuePair<Feature, LogicalTopology.Flow>(featureFrom, flow));
                             propagator = new ElectricValuesPropagator(Connection, electricalTopology, new KeyValuePair<Feature, List<KeyValuePair<Feature, LogicalTopology.Flow>>>(featureTo, interactingFeaturesToFlow));
@@ -360,7 +360,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Topology
             // Trim removes the blank line appended after the last message.
             if (!resuit)
             {
-                ShowMessage(errorMessages.ToString().Trim(), LogLevel.ERROR);
+                ShowMessage(errorMessages.ToString().Trim(), LogLevel.Error);
             }
 
             return resuit;

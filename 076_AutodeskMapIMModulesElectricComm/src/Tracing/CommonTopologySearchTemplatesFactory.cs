@@ -212,7 +212,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       // An existing template with the same name is reused, so each preset is created at most once
       // per topology. The match ignores case under the current culture, so a template that differs
       // only in case also counts as a match.
-      foreach (NetworkSearchTemplate existingTemplate in (MetaDataList<NetworkSearchTemplate>)((Topology)topology).NetworkSearchTemplates)
+      foreach (NetworkSearchTemplate existingTemplate in (MetaDataList<NetworkSearchTemplate>)((Autodesk.Map.IM.Data.Doc.Topologies.Topology)topology).NetworkSearchTemplates)
       {
         if (string.Equals(existingTemplate.Name, templateName, StringComparison.CurrentCultureIgnoreCase))
         {
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       // The SQL builder is taken from the connection's provider, so the generated syntax follows
       // the database in use. The attribute type is taken from EL_CONDUCTOR even when the condition
       // is applied to other feature classes.
-      return Factory.GetInstance(connection).CreateSqlBuilder(connection).BuildInCondition("ID_STATE", DbDataType.Int, conditions, connection.GetSchemaInfo().GetLazyAttribute("EL_CONDUCTOR", "ID_STATE"));
+      return Factory.GetInstance(connection).CreateSqlBuilder(connection).BuildInCondition("ID_STATE", DbDataType.Int32, conditions, connection.GetSchemaInfo().GetLazyAttribute("EL_CONDUCTOR", "ID_STATE"));
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       }
 
       // Note that the column in the condition is ID_DEVICE_TYPE, read from EL_DEVICE_CLASS.
-      return Factory.GetInstance(connection).CreateSqlBuilder(connection).BuildInCondition("ID_DEVICE_TYPE", DbDataType.Int, conditions, connection.GetSchemaInfo().GetLazyAttribute("EL_DEVICE_CLASS", "ID_DEVICE_TYPE"));
+      return Factory.GetInstance(connection).CreateSqlBuilder(connection).BuildInCondition("ID_DEVICE_TYPE", DbDataType.Int32, conditions, connection.GetSchemaInfo().GetLazyAttribute("EL_DEVICE_CLASS", "ID_DEVICE_TYPE"));
     }
 
     ///  <summary>
@@ -355,8 +355,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       // Bidirectional and active: the result is every member reachable in both directions up to
       // the stop states.
       var template = CreateTracingTemplate(active: true, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Bidirectional,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Both,
                                             topology: topology, conditions: generalConditions);
 
       return template;
@@ -378,8 +378,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       var template = CreateTracingTemplate(
         active: true,
         templateName: templateName, templateComment: templateComment,
-        tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-        traceDirection: NetworkSearchTemplate.TraceDirection.Downstream,
+        tracingType: NetworkSearchTemplate.TraceType.Reachability,
+        traceDirection: NetworkSearchTemplate.TraceDirection.Forward,
         topology: topology,
         conditions: new List<NetworkSearchCondition>());
 
@@ -401,11 +401,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       var generalConditions = CreateGeneralConditionsWithORStatementForAllFcs(topology, templateName, fixedConditions);
       // Created inactive; its action is set after creation, so Update must follow to persist it.
       var template = CreateTracingTemplate( active: false, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Downstream,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Forward,
                                             topology: topology , conditions: generalConditions);
       // The result of this trace is selected rather than only reported.
-      template.Action = NetworkSearchTemplate.TraceAction.SelectFeatures;
+      template.Action = NetworkSearchTemplate.TraceAction.Highlight;
       // Update is needed because Action is changed after the template was created.
       template.Update();
       return template;
@@ -440,8 +440,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       fcToSpecialStopCondition.Add("EL_TRANSFORMER", endNodeCondition);
       var generalConditions = CreateGeneralConditionsWithORStatementForAllFcs(topology, templateName, fixedConditions, fcToSpecialStopCondition);
       var template = CreateTracingTemplate(active: false, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Downstream,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Forward,
                                             topology: topology, conditions: generalConditions);
       return template;
     }
@@ -462,8 +462,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       // Phase reconfiguration uses the same stop states as circuit reconfiguration but traces in
       // both directions and has no transformer stop.
       var template = CreateTracingTemplate(active: false, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Bidirectional,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Both,
                                             topology: topology, conditions: generalConditions);
       return template;
     }
@@ -482,8 +482,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       fixedConditions.Add("ID_STATE", BuildIdStateCondition(this.connection, Electric.Common.API.ElectricFeature.STOP_STATES));
       var generalConditions = CreateGeneralConditionsWithORStatementForAllFcs(topology, templateName, fixedConditions);
       var template = CreateTracingTemplate(active: false, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Bidirectional,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Both,
                                             topology: topology, conditions: generalConditions);
       return template;
     }
@@ -504,12 +504,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       // Upstream from the start point, so the trace runs toward the supply and stops at the stop
       // states.
       var template = CreateTracingTemplate(active: false, templateName: templateName, templateComment: templateComment,
-                                            tracingType: NetworkSearchTemplate.TraceType.AllMembers,
-                                            traceDirection: NetworkSearchTemplate.TraceDirection.Upstream,
+                                            tracingType: NetworkSearchTemplate.TraceType.Reachability,
+                                            traceDirection: NetworkSearchTemplate.TraceDirection.Backward,
                                             topology: topology, conditions: generalConditions);
       // As with find open devices, the action is set after creation and needs the following
       // Update.
-      template.Action = NetworkSearchTemplate.TraceAction.SelectFeatures;
+      template.Action = NetworkSearchTemplate.TraceAction.Highlight;
       template.Update();
       return template;
     }
@@ -563,14 +563,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing
       {
         condition.Active = true; //we don't want deactivated conditions in verified tracing, but resultchannels will be selectable!
         //add directly to the underlying lists to avoid side effects on the topology
-        ((MetaDataList<NetworkSearchCondition>)((Topology)topology).NetworkSearchConditions).Add(condition);
+        ((MetaDataList<NetworkSearchCondition>)((Autodesk.Map.IM.Data.Doc.Topologies.Topology)topology).NetworkSearchConditions).Add(condition);
 
         // One template condition per topology condition; the template does not share the condition
         // object directly.
         var templateCondition = new NetworkSearchTemplateCondition(condition);
         ((MetaDataList<NetworkSearchTemplateCondition>)template.Conditions).Add(templateCondition);
       }
-      ((MetaDataList<NetworkSearchTemplate>)((Topology)topology).NetworkSearchTemplates).Add(template);
+      ((MetaDataList<NetworkSearchTemplate>)((Autodesk.Map.IM.Data.Doc.Topologies.Topology)topology).NetworkSearchTemplates).Add(template);
       return template;
     }
 

@@ -160,17 +160,17 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 				// non-stopping, so a loop through a start device is still found. Its result is
 				// thrown away; only the returned flag is kept.
 				if (DetectLoops) {
-					tracing.TraceType = TraceType.PhaseLoops;
+					tracing.TraceType = TraceType.CycleDetection;
 					tracing.IncludeStopFeatures = true;
 					foreach (var feature in StartFeatures) {
-						tracing.TemporaryStopIdStates.Put(feature.FID, TemporaryStopType.NonStop);
+						tracing.TemporaryStopIdStates.Put(feature.FID, TemporaryStopType.NoStopItem);
 					}
 					statusDisplaySequence.NextTask();
 					statusDisplay.Status = Resources.TracingStatusFormTextDetectingLoops;
 					loopsFound = tracing.Trace(StartFeatures, EndFeatures, out result);
 					// Restores the template's trace type and the settings below before the real
 					// trace, because the loop pass changed them on the same tracer.
-					tracing.TraceType = searchTemplate.Type;
+					tracing.TraceType = (TraceType)searchTemplate.Type;
 				}
 
 				tracing.IncludeStopFeatures = IncludeStopFeatures;
@@ -179,13 +179,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 				tracing.TemporaryStopIdStates.Clear();
 				if (TreatStartFeaturesAsNonStopping) {
 					foreach (var feature in StartFeatures) {
-						tracing.TemporaryStopIdStates.Put(feature.FID, TemporaryStopType.NonStop);
+						tracing.TemporaryStopIdStates.Put(feature.FID, TemporaryStopType.NoStopItem);
 					}
 				}
 				// Added after the start entries, so a FID that is both a start feature and in
 				// StopFIDs ends up as Stop.
 				foreach (var stopFID in StopFIDs) {
-					tracing.TemporaryStopIdStates.Put(stopFID, TemporaryStopType.Stop);
+					tracing.TemporaryStopIdStates.Put(stopFID, TemporaryStopType.IsStopItem);
 				}
 				statusDisplaySequence.NextTask();
 				statusDisplaySequence.Status = Resources.TracingStatusFormTextExecuteTracing;
@@ -270,7 +270,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 								if (circuitConfig.Count > 0) {
 
 									List<ICircuit> circuits = new List<ICircuit>();
-									foreach (var circuit in Circuit.Get(Connection, fidsDistinct.ToArray())) {
+									foreach (ICircuit circuit in Circuit.Get(Connection, fidsDistinct.ToArray())) {
 										circuits.Add(circuit);
 									}
 
@@ -534,7 +534,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 				return true;
 			}
 
-			if (action.Test(Response.Show)) {
+			if (action.Test(Response.ShowMessageBox)) {
 				ShowExceptionMessageBox(ex.Message);
 				return true;
 			}

@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.ViewModel
         public GeneralAdminPageViewModel([NotNull] TBConnection conn)
         {
             connection = conn;
-            generalAdminTabPageSettings = GeneralAdminTabPageSettings.GetInstance(connection, Dependency.Document);
+            generalAdminTabPageSettings = GeneralAdminTabPageSettings.GetInstance(connection, Dependency.AllUsers);
         }
 
         public bool KeepVertexOnLine

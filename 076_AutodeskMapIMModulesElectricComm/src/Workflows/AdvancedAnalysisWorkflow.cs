@@ -243,7 +243,7 @@ public abstract class AdvancedAnalysisWorkflow : NetworkTraceContainerBuilder
             {
             // This is only a default and is not read by SetDefaultValuesToDataObject, which takes
             // the direction from the selected template.
-            return NetworkSearchTemplate.TraceDirection.ValveToHydrant;
+            return NetworkSearchTemplate.TraceDirection.Forward;
             }
         }
 

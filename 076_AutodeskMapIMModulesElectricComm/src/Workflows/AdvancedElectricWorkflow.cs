@@ -208,7 +208,7 @@ public abstract class AdvancedElectricWorkflow : IAdvancedWorkflow, IDisposable
         {
         // The default has no pre-step and reports success right away, so the container can move on
         // to ExecuteWorkflow.
-        OnPreWorkflowFinished(WorkflowResult.Success);
+        OnPreWorkflowFinished(WorkflowResult.Succeeded);
         }
 
     /// <summary>

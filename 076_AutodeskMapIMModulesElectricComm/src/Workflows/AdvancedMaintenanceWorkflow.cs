@@ -96,7 +96,7 @@ public abstract class AdvancedMaintenanceWorkflow : AdvancedElectricWorkflow
 
         //Create the WorkflowContainer instance.
         IWorkflowContainer workflowContainer = WorkflowContainerFactory.Create(WorkflowSupport,
-                                                                               ContainerButtons.Cancel,
+                                                                               ContainerButtons.Close,
                                                                                Resources.ModuleName,
                                                                                false);
 

@@ -13,7 +13,6 @@ using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Behaviors;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
@@ -75,7 +74,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             var feature = e.FeatureClass.GetFeature(e.FID);
             var duct = this.ElectricHelper.FeatureItemFetcher.GetFeatureItem<IDuct>(feature);
             var ctCrossSectionDucts = duct.GetCrossSectionDucts();
-            foreach (var item in ctCrossSectionDucts)
+            foreach (CrossSectionDuct item in ctCrossSectionDucts)
             {
                 item.Orientation = this.InitialOrientation.Value;
                 item.Update();
@@ -339,7 +338,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                         statusDisplaySequence.PerformStep();
                     }
 
-                    this.OnWorkflowFinished(WorkflowResult.OK, true);
+                    this.OnWorkflowFinished(WorkflowResult.Succeeded, true);
                 }
             }
             catch (System.Exception e)
@@ -354,7 +353,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             }
             finally
             {
-                this.OnWorkflowFinished(WorkflowResult.Cancel, true);
+                this.OnWorkflowFinished(WorkflowResult.Failed, true);
             }
         }
 
@@ -378,7 +377,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 }
             }
 
-            var container = WorkflowContainerFactory.Create(this.WorkflowSupport, ContainerButtons.None,
+            var container = WorkflowContainerFactory.Create(this.WorkflowSupport, ContainerButtons.Close,
                 Properties.Resources.ModuleName, false);
 
             this.InitStep1UI(container);
@@ -389,7 +388,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         public override void PostWorkflow(WorkflowResult mainWorkflowResult)
         {
             this.ClearCrossSectionFeatures();
-            if (mainWorkflowResult == WorkflowResult.OK)
+            if (mainWorkflowResult == WorkflowResult.Succeeded)
             {
                 this.OnPostWorkflowFinished();
             }
@@ -573,7 +572,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         private bool VerifyTemplateNameInWeb()
         {
             var result = true;
-            if (Product.Mapping == ProductInfo.CurrentlyRunning)
+            if (Product.Client == ProductInfo.CurrentlyRunning)
             {
                 if (!this.templateNameData.Readonly)
                 {
@@ -726,7 +725,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 {
                     var duct = this.ElectricHelper.FeatureItemFetcher.GetFeatureItem<IDuct>(feature);
                     var ctCrossSectionDucts = duct.GetCrossSectionDucts();
-                    foreach (var ctCrossSectionDuct in ctCrossSectionDucts)
+                    foreach (CrossSectionDuct ctCrossSectionDuct in ctCrossSectionDucts)
                     {
                         if (ctCrossSectionDuct.Feature.Modified)
                         {
@@ -810,7 +809,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             IList<long> kk = new List<long>(this.GetContainingCSDucts().FIDs);
             var csDucts = CrossSectionDuct.Get(this.Connection, kk.ToArray());
 
-            foreach (var csDuct in csDucts)
+            foreach (CrossSectionDuct csDuct in csDucts)
             {
                 if (csDuct.SnappointFID == null)
                 {
@@ -1179,7 +1178,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     Forms.MaintainOptionData.GetFeatureName(this.optionData.SelectedModel);
             }
 
-            var container = WorkflowContainerFactory.Create(this.WorkflowSupport, ContainerButtons.None,
+            var container = WorkflowContainerFactory.Create(this.WorkflowSupport, ContainerButtons.Close,
                 Properties.Resources.ModuleName, false);
             var instructionLabelControl = WorkflowUserControlFactory.Create(this.instructionLabelData);
             var templateNameControl = WorkflowUserControlFactory.Create(this.templateNameData);
@@ -1215,7 +1214,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
                 // An empty bounding cube has infinite size, so no zoom happens when nothing with
                 // geometry was loaded.
-                if (!double.IsInfinity(boundingCube.Width) && !double.IsInfinity(boundingCube.Height))
+                if (!double.IsInfinity((boundingCube.MaxX - boundingCube.MinX)) && !double.IsInfinity((boundingCube.MaxY - boundingCube.MinY)))
                 {
                     this.WorkflowSupport.Document.Map.ZoomGoTo(new Point(boundingCube.MinX, boundingCube.MinY),
                         new Point(boundingCube.MaxX, boundingCube.MaxY));
@@ -1280,7 +1279,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                                 return point;
                             }
                             
-                            if (jobPerimeter.Geometry.Bounds.LiesWithin(point.X, point.Y, point.Z))
+                            if ((jobPerimeter.Geometry.Bounds.MinX <= point.X && point.X <= jobPerimeter.Geometry.Bounds.MaxX && jobPerimeter.Geometry.Bounds.MinY <= point.Y && point.Y <= jobPerimeter.Geometry.Bounds.MaxY && jobPerimeter.Geometry.Bounds.MinZ <= point.Z && point.Z <= jobPerimeter.Geometry.Bounds.MaxZ))
                             {
                                 return point;
                             }
@@ -1482,7 +1481,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             }
             else
             {
-                this.OnPreWorkflowFinished(WorkflowResult.Cancel, true);
+                this.OnPreWorkflowFinished(WorkflowResult.Failed, true);
             }
         }
 
@@ -1513,14 +1512,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 this.UpdatePropertiesAfterStep1(this.optionData);
                 // On the desktop, template features are loaded under a progress bar, and step 2
                 // opens from its Finished event. Otherwise they load inline before step 2.
-                if (Product.Mapping != ProductInfo.CurrentlyRunning)
+                if (Product.Client != ProductInfo.CurrentlyRunning)
                 {
-                    var progressBar = new ProgressBar<long?>(Product.Mapping != ProductInfo.CurrentlyRunning,
+                    var progressBar = new ProgressBar<long?>(Product.Client != ProductInfo.CurrentlyRunning,
                         this.LoadTemplateFeaturesMethod);
                     progressBar.Data = this.PreviousTemplateFid;
                     progressBar.ExecuteInGuiThreadOnDesktop = this.ExecuteInGuiThread;
                     progressBar.Finished += this.progressbar_Finished;
-                    if (this.ShowProgressBarOverWorkflowControl && Product.Mapping != ProductInfo.CurrentlyRunning)
+                    if (this.ShowProgressBarOverWorkflowControl && Product.Client != ProductInfo.CurrentlyRunning)
                     {
                         // The location is only computed when the progress bar is shown over the
                         // workflow control.
@@ -1573,7 +1572,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     // and can correct the layout.
                     if (this.VerifySnappoints(this.snappointItem.GetSnappoints(null)))
                     {
-                        this.OnPreWorkflowFinished(WorkflowResult.OK, true);
+                        this.OnPreWorkflowFinished(WorkflowResult.Succeeded, true);
                     }
                 }
             }
@@ -1582,7 +1581,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 // Cancelling removes every feature placed or loaded in step 2, so no partial
                 // template remains in the drawing.
                 this.ClearCrossSectionFeatures();
-                this.OnPreWorkflowFinished(WorkflowResult.Cancel, true);
+                this.OnPreWorkflowFinished(WorkflowResult.Failed, true);
             }
         }
 

@@ -96,7 +96,7 @@ public class CommonAnalysisWorkflows : ElectricWorkflowPlugIn
 
         if (!allConditionsAreTrue)
             {
-            OnFinished(WorkflowResult.Aborted);
+            OnFinished(WorkflowResult.Failed);
             return;
             }
 
@@ -151,7 +151,7 @@ public class CommonAnalysisWorkflows : ElectricWorkflowPlugIn
 
         if (!allConditionsAreTrue)
             {
-            OnFinished(WorkflowResult.Aborted);
+            OnFinished(WorkflowResult.Failed);
             return false;
             }
 
@@ -205,7 +205,7 @@ public class CommonAnalysisWorkflows : ElectricWorkflowPlugIn
 
         if (!allConditionsAreTrue)
             {
-            OnFinished(WorkflowResult.Aborted);
+            OnFinished(WorkflowResult.Failed);
             return false;
             }
 
@@ -262,7 +262,7 @@ public class CommonAnalysisWorkflows : ElectricWorkflowPlugIn
 
         if (!allConditionsAreTrue)
             {
-            OnFinished(WorkflowResult.Aborted);
+            OnFinished(WorkflowResult.Failed);
             return false;
             }
 
@@ -315,7 +315,7 @@ public class CommonAnalysisWorkflows : ElectricWorkflowPlugIn
 
         if (!allConditionsAreTrue)
             {
-            OnFinished(WorkflowResult.Aborted);
+            OnFinished(WorkflowResult.Failed);
             return false;
             }
 

@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows {
 		}
 
 		public void ExecuteWorkflow() {
-			workflowContainer = WorkflowContainerFactory.Create(workflowSupport, ContainerButtons.None, Common.Properties.Resources.ModuleName,false);
+			workflowContainer = WorkflowContainerFactory.Create(workflowSupport, ContainerButtons.Close, Common.Properties.Resources.ModuleName,false);
 
 			IWorkflowUserControl labelControl = WorkflowUserControlFactory.Create(labelData);
 			workflowContainer.AddUserControl(labelControl);
@@ -216,8 +216,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows {
 				ductModel.Attributes.Get("MODEL_NAME").Value = templateNameData.TemplateName;
 				ductModel.FeatureClass.UpdateFeature(ref ductModel);
 			}
-			catch (Exception handleEx) {
-				if (Extensions.HandleException(handleEx, workflowSupport.Document, Common.Properties.Resources.ModuleName,
+			catch (System.Exception handleEx) {
+				if (Autodesk.Map.IM.Forms.Extensions.HandleException(handleEx, workflowSupport.Document, Common.Properties.Resources.ModuleName,
 						IElectricHelper.CustomExceptionHandler)) {
 					// A handled exception returns false so the workflow stays open; an unhandled
 					// one is rethrown.
@@ -303,8 +303,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows {
 					}
 				}
 			}
-			catch (Exception handleEx) {
-				if (!Extensions.HandleException(handleEx, workflowSupport.Document, Common.Properties.Resources.ModuleName,
+			catch (System.Exception handleEx) {
+				if (!Autodesk.Map.IM.Forms.Extensions.HandleException(handleEx, workflowSupport.Document, Common.Properties.Resources.ModuleName,
 					IElectricHelper.CustomExceptionHandler)) {
 					throw;
 				}
@@ -349,12 +349,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows {
 				ClearTemporaryFeatures(true);
 
 				workflowSupport.WorkflowExplorerFlyIn.HideUserControls();
-				OnFinished(WorkflowResult.OK);
+				OnFinished(WorkflowResult.Succeeded);
 			} else {
 				EnableFeatureRuleHandler(false);
 				ClearTemporaryFeatures(false);
 				workflowSupport.WorkflowExplorerFlyIn.HideUserControls();
-				OnFinished(WorkflowResult.Cancel);
+				OnFinished(WorkflowResult.Failed);
 			}
 		}
 

@@ -24,6 +24,32 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows{
             this.WorkflowDefinitionsValidityChecked=true;
         }
 
+        /// <summary>
+        /// Checks whether a workflow can start: the electric helper can start an action on the map, every
+        /// feature class the workflow needs is in the data model, and, for a workflow bound to the editing
+        /// workspace, an alternative location is selected only where the workflow's
+        /// <see cref="WorkflowAlternativeLocationAttribute"/> allows it.
+        /// </summary>
+        protected bool CheckWorkflowStartConditions(bool allowEditingWorkspaceOnly, Delegate workflow, params Autodesk.Map.IM.Data.FeatureClass[] requiredFeatureClasses){
+            IElectricHelper electricHelper = Document.Connection.GetElectricHelper();
+            if (electricHelper == null || !electricHelper.CheckActionStartConditions(true)) {
+                return false;
+            }
+            foreach (Autodesk.Map.IM.Data.FeatureClass featureClass in requiredFeatureClasses) {
+                if (featureClass == null) {
+                    return false;
+                }
+            }
+            if (allowEditingWorkspaceOnly && workflow != null
+                && Document.Connection.LocationDefs.Selected != Document.Connection.LocationDefs.DefaultLocationDef) {
+                var attribute = (WorkflowAlternativeLocationAttribute)Attribute.GetCustomAttribute(workflow.Method, typeof(WorkflowAlternativeLocationAttribute));
+                if (attribute == null || !attribute.IsEnabledForAlternativeLocation) {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         public event EventHandler<WorkflowEventArgs> Finished;
         protected virtual void OnFinished(WorkflowResult result){
             if (Finished != null) {

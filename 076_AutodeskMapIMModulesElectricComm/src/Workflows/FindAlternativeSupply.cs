@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         private const String RESULT_DATA_KEY = "FindAlternativeSupplyResult";
 
         public FindAlternativeSupply(WorkflowSupport workflowSupport)
-            : base(workflowSupport, ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, includeStopFeatures, true, new TracingSettingsData("ElectricExplorer"))
+            : base(workflowSupport, Autodesk.Map.IM.Modules.Electric.Common.ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, includeStopFeatures, true, new TracingSettingsData("ElectricExplorer"))
         { }
 
         public override String Name => Resources.WorkflowCaptionFindAlternativeSupply;
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
         /// <summary>
         /// Returns true only if the link touches the start feature and the start feature's
-        /// connection to the other end has Flow.From. A link that does not touch the start feature
+        /// connection to the other end has Flow.Backward (its flow comes from the other end). A link that does not touch the start feature
         /// returns false with connectedFeature set to null.
         /// </summary>
         private Boolean IsUpstreamFromStartFeature(ITracingLink tracingLink, Feature startFeature, Dictionary<Int64, ElectricFeature> electricFeatures, out ElectricFeature connectedFeature)
@@ -304,7 +304,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     connectedFeature = endElectricFeature;
                     // The first connection to the end feature decides the result; any later
                     // connections to the same feature are not looked at.
-                    return connection.Key == LogicalTopology.Flow.From;
+                    return connection.Key == LogicalTopology.Flow.Backward;
                 }
             }
 

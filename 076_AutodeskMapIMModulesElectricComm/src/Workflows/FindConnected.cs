@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Forms.UserControls.Tracing;
 using Autodesk.Map.IM.Forms.UserControls.Tracing.DefaultControls;
-using Autodesk.Map.IM.Forms.UserControls.Tracing.Forest;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
@@ -34,7 +33,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         /// The constructor.
         /// </summary>
         public FindConnected(WorkflowSupport workflowSupport, bool displayResultInFeatureExplorer)
-            : base(workflowSupport, ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, displayResultInFeatureExplorer, true, new TracingSettingsData("ElectricExplorer"))
+            : base(workflowSupport, Autodesk.Map.IM.Modules.Electric.Common.ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, displayResultInFeatureExplorer, true, new TracingSettingsData("ElectricExplorer"))
         {
         }
 

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.ExceptionHandling;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Tracing;
@@ -52,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         }
        
         public FindFeeders( WorkflowSupport workflowSupport, bool displayResultInFeatureExplorer )
-            : base( workflowSupport, ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, displayResultInFeatureExplorer, false, 
+            : base( workflowSupport, Autodesk.Map.IM.Modules.Electric.Common.ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, displayResultInFeatureExplorer, false, 
             new Autodesk.Map.IM.Forms.UserControls.Tracing.TracingSettingsData("ElectricExplorer") )
         {
         }
@@ -182,7 +181,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             NetworkTraceContainerBuilder.NetworkTraceResultFeatureExplorerData resultWorkflowData = new NetworkTraceContainerBuilder.NetworkTraceResultFeatureExplorerData(WorkflowSupport, "NetworkTraceFeatureExplorerData", geomFeatures, attributeFeatures);
 
-            IWorkflowContainer resultFeatureExplorerContainer = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.CloseWorkflow, Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ModuleName, false);
+            IWorkflowContainer resultFeatureExplorerContainer = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.Close, Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ModuleName, false);
             // Closing the result container runs the same handler as the post-workflow container.
             resultFeatureExplorerContainer.Closed += new EventHandler(PostWorkflowContainer_Closed);
             resultFeatureExplorerContainer.AddUserControl(WorkflowUserControlFactory.Create(resultWorkflowData));
@@ -340,7 +339,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 if (conn.Value.Equals(connectedElectricFeature.FeatureInTopology))
                 {
                     connectedFeature = connectedElectricFeature;
-                    return conn.Key == global::Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Downstream;
+                    return conn.Key == global::Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Forward;
                 }
             }
             connectedFeature = null;

@@ -12,7 +12,6 @@ using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Tracing;
-using Autodesk.Map.IM.Utilities.Extensions;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;
 using Autodesk.Map.IM.Workflows.Forms.Builder;
@@ -29,8 +28,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         /// </summary>
         /// <param name="workflowSupport">The workflow support.</param>
         public FindOpenDevices(WorkflowSupport workflowSupport)
-            : base(workflowSupport, ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, queryTheStartFeatureInDatabase: true, queryTheEndFeatureInDatabase: true,
-                settingsData: new TracingSettingsData("ElectricExplorer"))
+            : base(workflowSupport, Autodesk.Map.IM.Modules.Electric.Common.ElectricHelper.GetInstance(workflowSupport.Document.Connection).ElectricalTopology, true, true,
+                new TracingSettingsData("ElectricExplorer"))
         {
         }
 
@@ -122,7 +121,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             var container = WorkflowContainerFactory.Create(
                 WorkflowSupport,
-                ContainerButtons.OkButton,
+                ContainerButtons.OkCancel,
                 Resources.ModuleName,
                 false);
 
@@ -214,7 +213,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     connectedFeature = potentiallyUpstreamLinkedFeature;
                     // The first connection to that exact feature decides the result; any later
                     // ones are not checked.
-                    return potentialUpstreamConnection.Key == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Downstream;
+                    return potentialUpstreamConnection.Key == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Forward;
                 }
             }
 
@@ -441,7 +440,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 if (featureItem is Duct duct1)
                 {
                     feature = null;
-                    var conductorsOfDuct = duct1.GetConductors();
+                    var conductorsOfDuct = duct1.GetConductors(true);
 
                     if (conductorsOfDuct == null || conductorsOfDuct.Count == 0)
                     {

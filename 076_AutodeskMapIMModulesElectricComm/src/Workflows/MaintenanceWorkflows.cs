@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Brokers;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows;
@@ -75,7 +74,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             // Check environment conditions before starting the workflow.
             if (!CheckWorkflowStartConditions(allowEditingWorkspaceOnly: true, workflow: this.ReconfigureCircuitAndFlow))
             {
-                this.OnFinished(WorkflowResult.Canceled);
+                this.OnFinished(WorkflowResult.Failed);
                 return;
             }
 
@@ -127,7 +126,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 if (!feederDevice.Phase.HasValue)
                 {
                     workflowSupport.ShowMessageBox(Resources.UnableToConfigureCircuitDueToFeederDeviceWithoutPhase, MessageBoxIcon.Warning, circuit.FID);
-                    OnFinished(WorkflowResult.Canceled);
+                    OnFinished(WorkflowResult.Failed);
                     return;
                 }
             }
@@ -142,7 +141,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             // Check environment conditions before starting the workflow.
             if (!CheckWorkflowStartConditions(allowEditingWorkspaceOnly: true, workflow: this.ReconfigurePhase))
             {
-                this.OnFinished(WorkflowResult.Canceled);
+                this.OnFinished(WorkflowResult.Failed);
                 return;
             }
 
@@ -189,7 +188,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             }
             else
             {
-                if (result == WorkflowResult.OK)
+                if (result == WorkflowResult.Succeeded)
                 {
                     workflowMusntRun = true;
                 }
@@ -213,7 +212,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             if (!circuit.ReGetFeatureFromDatabase())
             {
                 workflowSupport.ShowMessageBox(Resources.UnableToConfigureCircuitSinceNotFoundInDatabase, MessageBoxIcon.Warning, circuit.FID);
-                result = WorkflowResult.Canceled;
+                result = WorkflowResult.Failed;
                 return false;
             }
 
@@ -229,20 +228,20 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     {
                         var amountOfFeaturesInCircuit = featureClass.GetFeatureCount(
                             "FID_CIRCUIT = :CircuitFid",
-                            new DataParameter[] { new DataParameter("CircuitFid", DbDataType.Integer, circuit.FID, ParameterDirection.Input) });
+                            new DataParameter[] { new DataParameter("CircuitFid", DbDataType.Int64, circuit.FID, ParameterDirection.Input) });
 
                         // One assigned feature is enough to refuse the run, because a circuit with
                         // members must have a feeder device.
                         if (amountOfFeaturesInCircuit > 0)
                         {
                             workflowSupport.ShowMessageBox(Resources.UnableToConfigureCircuitWithoutFeederDevice, MessageBoxIcon.Warning, circuit.FID);
-                            result = WorkflowResult.Canceled;
+                            result = WorkflowResult.Failed;
                             return false;
                         }
                     }
                 }
 
-                result = WorkflowResult.OK;
+                result = WorkflowResult.Succeeded;
                 return false;
             }
             else
@@ -252,12 +251,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 if (deviceInCircuit.CircuitFID == null || deviceInCircuit.CircuitFID != circuit.FID)
                 {
                     workflowSupport.ShowMessageBox(Resources.MisconfigurationBetweenCircuitAndFeederDevice, MessageBoxIcon.Warning, circuit.FID, deviceInCircuit.FID);
-                    result = WorkflowResult.Canceled;
+                    result = WorkflowResult.Failed;
                     return false;
                 }
             }
 
-            result = WorkflowResult.OK;
+            result = WorkflowResult.Succeeded;
             return true;
         }
     }

@@ -1,4 +1,6 @@
 using System;
+using static Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Forms.Extensions;
 using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
@@ -6,24 +8,17 @@ using static Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.Init;
 using Autodesk.Map.IM.Modules.Common.Properties;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Logging;
 using Autodesk.Map.IM.Modules.Electric.Common.Tracing;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows.API;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Tools.Extensions;
-using Autodesk.Map.IM.Forms.Extensions;
 using CultureInfo = System.Globalization.CultureInfo;
-using ResourcesCommon = Autodesk.Map.IM.Modules.Common.Properties.Resources;
 using ResourcesElectricCommon = Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources;
-using Autodesk.Map.IM.Forms.Dialogs.AdvancedMaintenance;
-using Autodesk.Map.IM.Workflows.Planning.FeatureChanges;
 using Autodesk.Map.IM.Workflows.Forms;
-using Autodesk.Map.IM.Map.MapLogic;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 {
@@ -160,12 +155,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             if (device != null)
             {
                 WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(ResourcesElectricCommon.WaitWhileWorkflowRuns);
-                OnPreWorkflowFinished(WorkflowResult.Completed);
+                OnPreWorkflowFinished(WorkflowResult.Succeeded);
             }
             else
             {
-                Application.Interaction += PreWorkflow_Interaction;
-                Application.Continue += PreWorkflow_Continue;
+                // The interaction runs the map pick, then continues with the chosen feeder.
+                Application.Interaction((sender, e) => { PreWorkflow_Interaction(sender, e); PreWorkflow_Continue(sender, e); });
             }
         }
 
@@ -230,7 +225,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     Autodesk.Map.IM.Forms.Dialog dialog = this.Document.Dialogs[result.FeatureClass];
                     if (dialog != null)
                     {
-                        dialog.Show(result.Feature);
+                        dialog.Show(new[] { result.Feature.FID });
                     }
                     return;
                 }
@@ -244,7 +239,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     Autodesk.Map.IM.Forms.Dialog dialog = this.Document.Dialogs[result.FeatureClass];
                     if (dialog != null)
                     {
-                        dialog.Show(result.Feature);
+                        dialog.Show(new[] { result.Feature.FID });
                     }
                     return;
                 }
@@ -260,11 +255,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             // A null device means no valid feeder was chosen, so the workflow ends as cancelled.
             if (device != null)
             {
-                OnPreWorkflowFinished(WorkflowResult.Completed);
+                OnPreWorkflowFinished(WorkflowResult.Succeeded);
             }
             else
             {
-                OnPreWorkflowFinished(WorkflowResult.Cancelled);
+                OnPreWorkflowFinished(WorkflowResult.Failed);
             }
         }
 
@@ -317,10 +312,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 {
                     var otherSources = args.OtherCircuits.Select(c =>
                     {
-                        Attribute nameAttr = c.Feature.Attributes.Get("NAME_NUMBER");
+                        Data.Attribute nameAttr = c.Feature.Attributes.Get("NAME_NUMBER");
                         return nameAttr.IsDBNull ? c.FID.ToString() : nameAttr.ValueString;
                     }).JoinToString(", ");
-                    Attribute attr = args.CurrentCircuit.Feature.Attributes.Get("NAME_NUMBER");
+                    Data.Attribute attr = args.CurrentCircuit.Feature.Attributes.Get("NAME_NUMBER");
                     string currentSource = attr.IsDBNull ? args.CurrentCircuit.FID.ToString() : attr.ValueString;
 
                     string message = ResourcesElectricCommon.ReconfigureCircuitAndFlow_DifferentCircuits_Message;
@@ -346,15 +341,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                         LoopFeatureList = plan.LoopFeatureList;
                     }
 
-                    OnWorkflowFinished(WorkflowResult.Cancelled);
+                    OnWorkflowFinished(WorkflowResult.Failed);
                     return;
                 }
                 // TracingResult is assigned only through this setter, which throws on null, so the
                 // plan must supply a tracing result on both paths.
                 TracingResult = plan.TracingResult;
-                OnWorkflowFinished(WorkflowResult.Completed);
+                OnWorkflowFinished(WorkflowResult.Succeeded);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The plan's tracing handler gets the first chance to handle the exception;
                 // anything it does not handle is rethrown with its original stack.
@@ -363,7 +358,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     throw;
                 }
 
-                OnWorkflowFinished(WorkflowResult.Cancelled);
+                OnWorkflowFinished(WorkflowResult.Failed);
             }
         }
 
@@ -399,9 +394,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     IWorkflowContainer container = BuildFeatureExplorerForLoops(ResourcesElectricCommon.ErrorTextMaintenanceWorkflowCircuitAndFlowLoopsFound);
                     container.Closed += LoopsFeatureExplorerContainer_Closed;
                     WorkflowSupport.WorkflowExplorerFlyIn.ShowWorkflowContainer(container);
-                    Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), HighlightModes.FindFeatureAnduseActiveColor, true);
+                    Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), HighlightModes.Highlight, true);
                 }
-                else if (mainWorkflowResult == WorkflowResult.Completed)
+                else if (mainWorkflowResult == WorkflowResult.Succeeded)
                 {
                     // The completion message shows the feeder's CircuitFID.Value, which throws if
                     // the feeder has no circuit assigned.

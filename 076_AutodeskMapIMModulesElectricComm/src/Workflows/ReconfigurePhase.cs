@@ -1,4 +1,5 @@
 using System;
+using static Autodesk.Map.IM.Forms.Extensions;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.InteropServices;
@@ -14,14 +15,12 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.LogicalTopology;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Metadata;
 using Autodesk.Map.IM.Modules.Electric.Common.Tracing;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Workflows;
@@ -127,13 +126,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             }
             else
             {
-                OnPreWorkflowFinished(WorkflowResult.Success);
+                OnPreWorkflowFinished(WorkflowResult.Succeeded);
             }
         }
 
         IWorkflowContainer CreateSelectStartFeatureContainer()
         {
-            IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.OkAndCancel, Properties.Resources.ModuleName, false);
+            IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.OkCancel, Properties.Resources.ModuleName, false);
 
             IList<FeatureClass> baseClasses = ElectricTopology.BaseClasses;
 
@@ -250,7 +249,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             if (container.DialogResult != System.Windows.Forms.DialogResult.OK)
             {
-                OnPreWorkflowFinished(WorkflowResult.Cancelled);
+                OnPreWorkflowFinished(WorkflowResult.Failed);
                 return;
             }
 
@@ -262,7 +261,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             newStartPhase = (Phase)phaseSelection.SelectedItem.Tag;
 
-            OnPreWorkflowFinished(WorkflowResult.Success);
+            OnPreWorkflowFinished(WorkflowResult.Succeeded);
         }
 
         public override void ExecuteWorkflow(FeatureUpdateCache theFeatureUpdateCache, IStatusDisplay statusDisplay)
@@ -315,7 +314,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 // Trace returning false means the user cancelled it.
                 if (tracing.Trace(statusDisplaySeq) == false)
                 {
-                    OnWorkflowFinished(WorkflowResult.Cancelled);
+                    OnWorkflowFinished(WorkflowResult.Failed);
                     return;
                 }
             }
@@ -323,10 +322,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
             {
                 // Exceptions the document handles end the workflow as cancelled; any others
                 // propagate.
-                if (!Document.HandleException(ex, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
+                if (!ex.HandleException(Document, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
                     throw;
                 else
-                    OnWorkflowFinished(WorkflowResult.Cancelled);
+                    OnWorkflowFinished(WorkflowResult.Failed);
 
                 return;
             }
@@ -419,10 +418,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     }
                 }
 
-                OnWorkflowFinished(WorkflowResult.Success);
+                OnWorkflowFinished(WorkflowResult.Succeeded);
             }
             else
-                OnWorkflowFinished(WorkflowResult.Cancelled);
+                OnWorkflowFinished(WorkflowResult.Failed);
         }
 
         void ProcessIncompatibleFeature()
@@ -433,7 +432,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
             if (GetNextFeatureWithIncompatiblePhase(out incompatibleFeature, out compatiblePhases, out errorMessage))
             {
-                Document.Map.HighlightFeatures(new FeatureList(incompatibleFeature.Feature), Autodesk.Map.IM.Map.MapLogic.HighlightModes.Select, true);
+                Document.Map.HighlightFeatures(new FeatureList(incompatibleFeature.Feature), Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
 
                 IWorkflowContainer selectCompatiblePhaseContainer = BuildSelectCompatiblePhaseContainer(incompatibleFeature, compatiblePhases);
 
@@ -527,7 +526,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
                     // A loop flow means upstream and downstream are not well defined, so the scan
                     // stops with an error instead of asking for phases.
-                    if (link.Flow == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.LoopFlow)
+                    if (link.Flow == Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow.Both)
                     {
                         errorMessage = String.Format(CultureInfo.CurrentCulture,
                                                      Properties.Resources.FlowOfCircuitIsntWellDefinedRunOtherWorkflowForCircuit,
@@ -678,7 +677,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
         IWorkflowContainer BuildSelectCompatiblePhaseContainer(IElectricFeature electricFeature, Phase[] compatiblePhases)
         {
-            IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.OkAndCancel, Properties.Resources.ModuleName, false);
+            IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.OkCancel, Properties.Resources.ModuleName, false);
 
             ComboBoxData phaseSelection = new ComboBoxData(WorkflowSupport, "SelectPhaseData",
                                                            String.Format(CultureInfo.CurrentCulture,
@@ -776,11 +775,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
 
                     WorkflowSupport.WorkflowExplorerFlyIn.ShowWorkflowContainer(loopsFeatureExplorerContainer);
 
-                    Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), Autodesk.Map.IM.Map.MapLogic.HighlightModes.Select, true);
+                    Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
 
                     return;
                 }
-                else if (mainWorkflowResult == WorkflowResult.Success)
+                else if (mainWorkflowResult == WorkflowResult.Succeeded)
                 {
                     WorkflowSupport.ShowMessageBox(Properties.Resources.PhaseReconfigurationWorkflowFinished, MessageBoxIcon.Information);
                 }

@@ -1,6 +1,5 @@
 using System.Globalization;
-using Autodesk.Map.IM.Data.Workflow;
-using Autodesk.Map.IM.Exceptions;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows;
@@ -47,7 +46,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         /// <summary>
         /// Opens the workflow for maintenance of cross sections
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameCrossSectionTemplateMaintenance, "WorkflowCaptionCrossSectionTemplateMaintenance", IconNames.Cs02, 1, ParentWorkflowName = WorkflowNameTemplateParentNode, IsSystem = true, Target = ExecutionTarget.Both)]
+        [WorkflowMethodDescription(WorkflowNameCrossSectionTemplateMaintenance, "WorkflowCaptionCrossSectionTemplateMaintenance", IconNames.Cs02, 1, ParentWorkflowName = WorkflowNameTemplateParentNode, IsSystem = true, Target = ExecutionTarget.All)]
         public void CrossSectionTemplateMaintenance()
         {
             CrossSectionTemplateMaintenance_ExternalCall();
@@ -117,7 +116,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
         /// <summary>
         /// Opens the workflow for creation of a new duct template using user selected segments.
         /// </summary>
-        [WorkflowMethodDescription(WorkflowNameCreateDuctTemplate, "WorkflowCaptionCreateDuctTemplate", IconNames.Cs0201, 1, ParentWorkflowName = WorkflowNameTemplateParentNode, IsSystem = true, Target = ExecutionTarget.Both)]
+        [WorkflowMethodDescription(WorkflowNameCreateDuctTemplate, "WorkflowCaptionCreateDuctTemplate", IconNames.Cs0201, 1, ParentWorkflowName = WorkflowNameTemplateParentNode, IsSystem = true, Target = ExecutionTarget.All)]
         public void CreateCrossSectionDuctTemplate()
         {
             // check all preconditions

@@ -383,34 +383,34 @@ namespace Autodesk.Map.IM.Workflows.Forms
 			{
 				switch (featureClass.Type)
 				{
-					case Data.FeatureClassType.Attribute:
+					case Autodesk.Map.IM.Data.FeatureClassType.Attribute:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Attribute");
 						break;
-					case Data.FeatureClassType.Point:
+					case Autodesk.Map.IM.Data.FeatureClassType.Point:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Point");
 						break;
-					case Data.FeatureClassType.LineString:
+					case Autodesk.Map.IM.Data.FeatureClassType.LineString:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"LineString");
 						break;
-					case Data.FeatureClassType.Polygon:
+					case Autodesk.Map.IM.Data.FeatureClassType.Polygon:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Polygon");
 						break;
-					case Data.FeatureClassType.Label:
+					case Autodesk.Map.IM.Data.FeatureClassType.Label:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Label");
 						break;
-					case Data.FeatureClassType.GeometryCollection:
+					case Autodesk.Map.IM.Data.FeatureClassType.Collection:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Collection");
 						break;
-					case Data.FeatureClassType.CompoundPolygonCollection:
+					case Autodesk.Map.IM.Data.FeatureClassType.CompoundPolygon:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"CompoundPolygon");
 						break;
-					case Data.FeatureClassType.CompoundLineStringCollection:
+					case Autodesk.Map.IM.Data.FeatureClassType.CompoundLineString:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"CompoundLineString");
 						break;
-					case Data.FeatureClassType.Centroid:
+					case Autodesk.Map.IM.Data.FeatureClassType.Centroid:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Centroid");
 						break;
-					case Data.FeatureClassType.Dimension:
+					case Autodesk.Map.IM.Data.FeatureClassType.Dimension:
 						indexToReturn = ImageResources.ImageListProvider.GetImageIndex(@"Dimension");
 						break;
 				}

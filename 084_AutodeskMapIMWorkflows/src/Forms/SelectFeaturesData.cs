@@ -229,15 +229,14 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     }
 
                     TracingAlgorithms algorithms = new LogicalTracingAlgorithms(topology);
-                    TracingAlgorithm templateAlgorithm = algorithms.GetAlgorithm(template.Type);
+                    TracingAlgorithm templateAlgorithm = algorithms.GetAlgorithm((Autodesk.Map.IM.Tracing.TraceType)template.Type);
 
-                    // Algorithms without start/end edge support accept only point or path-node
+                    // Algorithms without start/end edge support accept only point
                     // start features.
                     if (templateAlgorithm.SupportsStartEndEdges == false)
                     {
                         Feature startFeature = parent.TraceStartStopFeatureData.StartFeature;
-                        if (startFeature != null && startFeature.FeatureClass.Type != FeatureClassType.Point &&
-                            startFeature.FeatureClass.Type != FeatureClassType.PathNode)
+                        if (startFeature != null && startFeature.FeatureClass.Type != FeatureClassType.Point)
                         {
                             if (FeatureIdEqualityComparer.Instance.Equals(lastSelectedStartFeature, startFeature) == false)
                             {
@@ -286,7 +285,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 var topology = TraceOptionsData.Topology;
                 LogicalTracingAlgorithms algorithms = new LogicalTracingAlgorithms(topology);
 
-                TracingAlgorithm algorithm = algorithms.GetAlgorithm(selectedTemplate.Type);
+                TracingAlgorithm algorithm = algorithms.GetAlgorithm((Autodesk.Map.IM.Tracing.TraceType)selectedTemplate.Type);
                 // An end feature is required exactly when the algorithm needs at least one end
                 // item.
                 TraceStartStopFeatureData.EndFeatureRequired = (algorithm.MinEndItems > 0);
@@ -324,7 +323,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 tracing.IncludeStopFeatures = traceOptionsData.IncludeStopFeatures;
 
             if (TraceOptionsData.ComboBoxFlowDirectionEnabled)
-                tracing.Direction = traceOptionsData.TraceDirection;
+                tracing.Direction = (Autodesk.Map.IM.Tracing.Direction)traceOptionsData.TraceDirection;
 
             progressBar.Data = tracing;
 
@@ -341,7 +340,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             foreach (var stopFeature in traceStartStopFeatureData.GetStopFeatures())
             {
                 // Every stop feature becomes a full temporary stop for this run only.
-                tracing.TemporaryStopIdStates.Put(stopFeature.FID, TemporaryStopType.Full);
+                tracing.TemporaryStopIdStates.Put(stopFeature.FID, TemporaryStopType.IsStopItem);
             }
 
             // Stays null when no end feature was chosen.
@@ -460,7 +459,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             foreach (JobConflictFeature jobConflictFeature in jobConflictFeatures)
             {
                 JobOperation jobOp = jobConflictFeature.JobOperation;
-                if (jobOp == JobOperation.Insert || jobOp == JobOperation.Update)
+                if (jobOp == JobOperation.Inserted || jobOp == JobOperation.Updated)
                 {
                     if(!topoFeatureClasses.Contains(jobConflictFeature.FeatureClass))
                     {

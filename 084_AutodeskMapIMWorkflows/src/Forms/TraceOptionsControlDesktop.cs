@@ -195,10 +195,9 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate t = template as
                 Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
 
-                // Allow Downstream, Upstream, and Bi-Directional tracing.
-                if (t.Type == Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceType.Upstream
-                    | t.Type == Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceType.Downstream
-                    | t.Type == Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceType.Bidirectional)
+                // Allow Downstream, Upstream, and Bi-Directional tracing: reachability traces, whose
+                // direction is Forward, Backward or Both.
+                if (t.Type == Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate.TraceType.Reachability)
                 {
                     cbxTracingTemplate.Items.Add(t);
                 }

@@ -20,9 +20,9 @@ namespace Autodesk.Map.IM.Workflows.Forms
         private Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology topology;
         private NetworkSearchTemplate selectedTraceTemplate;
         /// <summary>
-        /// Downstream is the direction used until settings or a template set another.
+        /// Forward (downstream) is the direction used until settings or a template set another.
         /// </summary>
-        private NetworkSearchTemplate.TraceDirection selectedTraceDirection = NetworkSearchTemplate.TraceDirection.Downstream;
+        private NetworkSearchTemplate.TraceDirection selectedTraceDirection = NetworkSearchTemplate.TraceDirection.Forward;
         private bool comboBoxFlowDirectionEnabled = true;
         private bool checkboxIncludeStopFeatureEnabled = true;
         private bool includeStopFeatures;
@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 // A new algorithms object is created on every read; the answer depends on the
                 // current template type.
                 LogicalTracingAlgorithms algorithms = new LogicalTracingAlgorithms(this.Topology);
-                TracingAlgorithm algorithm = algorithms.GetAlgorithm(SelectedTraceTemplate.Type);
+                TracingAlgorithm algorithm = algorithms.GetAlgorithm((Autodesk.Map.IM.Tracing.TraceType)SelectedTraceTemplate.Type);
 
                 if (!algorithm.SupportsDirections)
                 {

@@ -125,6 +125,45 @@ namespace Autodesk.Map.IM.Modules.Common.API
             return result;
         }
 
+        /// <summary>
+        /// The features connected to <see cref="FeatureInTopology"/> by a link of the given flow,
+        /// by FID, limited to the given feature classes; an empty set limits nothing.
+        /// </summary>
+        [NotNull]
+        protected HashMap<long, Feature> GetLinkedFeatures([NotNull] Collections.Generic.HashSet<long> featureClassIds, Topology.Flow flowFilter)
+        {
+            var result = new HashMap<long, Feature>();
+            foreach (KeyValuePair<Topology.Flow, Feature> connection in GetConnections(featureClassIds))
+            {
+                if (connection.Key == flowFilter)
+                {
+                    result.Put(connection.Value.FID, connection.Value);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The connections of <see cref="FeatureInTopology"/> with their flows, limited to the given
+        /// feature classes; an empty set or none limits nothing.
+        /// </summary>
+        [NotNull]
+        public List<KeyValuePair<Topology.Flow, Feature>> GetConnections([CanBeNull] Collections.Generic.HashSet<long> featureClassIds = null)
+        {
+            var result = new List<KeyValuePair<Topology.Flow, Feature>>();
+            using (ElementFinder finder = new ElementFinder(Topology))
+            {
+                foreach (KeyValuePair<Topology.Flow, Feature> connection in finder.Connections(FeatureInTopology))
+                {
+                    if (featureClassIds == null || featureClassIds.Count == 0 || featureClassIds.Contains(connection.Value.FeatureClass.ID))
+                    {
+                        result.Add(connection);
+                    }
+                }
+            }
+            return result;
+        }
+
         #endregion
 
         #region IGeometryFeatureItem Members

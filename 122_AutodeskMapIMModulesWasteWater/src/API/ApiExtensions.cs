@@ -139,7 +139,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         ObservationType? abortType = classifier==null ? null : insp.GetInspectionAbortObservationType(classifier);
                         if (abortType.HasValue)
                         {
-                            if (abortType.Value == ObservationType.TheLineIsBlocked)
+                            if (abortType.Value == ObservationType.InspectionStop)
                             {
                                 result.Add(insp);
                             }
@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                             abortType = classifier == null ? null : groupInspection.GetInspectionAbortObservationType(classifier);
                             // Comparing a nullable to a value is false for null, so an unknown
                             // partner abort keeps the current inspection.
-                            if (abortType == ObservationType.TheLineIsBlocked)
+                            if (abortType == ObservationType.InspectionStop)
                             {
                                 result.Add(groupInspection);
                             }
@@ -195,7 +195,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
         /// </summary>
         /// <param name="inspection">The SectionInspection to get aborted type.</param>
         /// <param name="classifier">The classifier to use.</param>
-        /// <returns>The observation type if contains an abort type or ObservationType.Invalid if it is not. Null if unknown.</returns>
+        /// <returns>The observation type if contains an abort type or ObservationType.Unknown if it is not. Null if unknown.</returns>
         public static ObservationType? GetInspectionAbortObservationType([NotNull] this SectionInspection inspection, [NotNull] IClassifier classifier)
         {
             if (inspection == null)
@@ -216,11 +216,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 {
                     ObservationType observationType = classifier.GetObservationType(observation);
 
-                    // Only these three observation types count as an abort, and the first one
-                    // found in observation order wins.
-                    if (observationType == ObservationType.TheLineIsBlocked
-                        || observationType == ObservationType.LengthOfProbeWasNotSufficient
-                        || observationType == ObservationType.UseAlternativeInspectionTechnique)
+                    // Only these two observation types count as an abort (the line blocked, the
+                    // probe not reaching the other side), and the first one found in observation
+                    // order wins.
+                    if (observationType == ObservationType.InspectionStop
+                        || observationType == ObservationType.OppositeSideNotReached)
                     {
                         inspection.InspectionAbortObservationType = observationType;
                         break;
@@ -229,13 +229,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
                 if (!inspection.InspectionAbortObservationType.HasValue)
                 {
-                    // Invalid stands for "scanned, no abort found" so a missing abort is cached as
+                    // Unknown stands for "scanned, no abort found" so a missing abort is cached as
                     // well; it is mapped back to null for callers.
-                    inspection.InspectionAbortObservationType = ObservationType.Invalid;
+                    inspection.InspectionAbortObservationType = ObservationType.Unknown;
                 }
             }
 
-            if (inspection.InspectionAbortObservationType.Value == ObservationType.Invalid)
+            if (inspection.InspectionAbortObservationType.Value == ObservationType.Unknown)
             {
                 return null;
             }
@@ -259,14 +259,15 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
 
             foreach (SectionObservation observation in inspection.SectionObservations)
             {
-                if (classifier.GetObservationType(observation) == ObservationType.ConnectionLocated)
+                if (classifier.GetObservationType(observation) == ObservationType.Connection)
                 {
                     if (!observation.FittingFID.HasValue)
                     {
                         observationsToCreateConnectionPoints.Add(observation);
                         if (observation.Geometry is Autodesk.Map.IM.Graphic.Point)
                         {
-                            bounds.UpdateBounds((Autodesk.Map.IM.Graphic.Point)observation.Geometry);
+                            var point = (Autodesk.Map.IM.Graphic.Point)observation.Geometry;
+                            bounds.UpdateBounds(point.X, point.Y, point.Z);
                         }
                     }
                 }
@@ -331,7 +332,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
             {
                 // A fitting is created when no existing fitting lies within tolerance, or when the
                 // conflicts are resolved (different orientation, or the user confirms).
-                if (!observation.GetConflictFittingsWithinTolerance(fittingsToObservations.Keys, tolerance, ref conflictFittings)
+                if (!observation.GetConflictFittingsWithinTolerance(fittingsToObservations.Keys, tolerance, out conflictFittings)
                     || observation.CheckConflictFittings(fittingsToObservations, conflictFittings, classifier))
                 {
                     // CreateFitting also registers the new fitting in the dictionary, so later
@@ -369,9 +370,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 return classifier.GetObservationType(observation);
             }
 
-            // With no classifier every observation is treated as Invalid, so it matches no
+            // With no classifier every observation is treated as Unknown, so it matches no
             // specific type.
-            return ObservationType.Invalid;
+            return ObservationType.Unknown;
         }
 
         /// <summary>
@@ -408,7 +409,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                         
                         if (orientation.HasValue && orientation2.HasValue)
                         {
-                            if (Math.Round(orientation.Value, 6).Equals(Math.Round(orientation2.Value, 6)))
+                            if (System.Math.Round(orientation.Value, 6).Equals(System.Math.Round(orientation2.Value, 6)))
                             {
                                 return false;
                             }
@@ -574,7 +575,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.API
                 // Stops appending once the attribute would reject the value, for example by
                 // length, so the stored list may hold fewer files than given; the first file is
                 // never checked.
-                if (fileNameAttribute.IsValid(newFileName + appendStr) != DAL.Schema.AttributeValidationResult.Valid)
+                if (fileNameAttribute.IsValid(newFileName + appendStr) != Autodesk.Map.IM.Data.DAL.Schema.AttributeValidationResult.Succeed)
                 {
                     break;
                 }

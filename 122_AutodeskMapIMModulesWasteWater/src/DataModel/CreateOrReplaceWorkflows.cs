@@ -32,10 +32,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // The four parent nodes are registered before the workflows that belong under them;
             // the fourth argument gives their order 0 to 3, and all share the same picture name
             // and run on both client and database server.
-            updater.AddOrUpdateWorkflow("WW ACQUISITION ParentNode", Resources.WorkflowNameAcquisition, NodeWorkflowPictureName, 0, null, true, Workflow.ExecutionTarget.BothClientAndDatabaseServer);
-            updater.AddOrUpdateWorkflow("WW ANALYSIS ParentNode", Resources.WorkflowNameAnalysis, NodeWorkflowPictureName, 1, null, true, Workflow.ExecutionTarget.BothClientAndDatabaseServer);
-            updater.AddOrUpdateWorkflow("WW REPORT ParentNode", Resources.WorkflowNameReport, NodeWorkflowPictureName, 2, null, true, Workflow.ExecutionTarget.BothClientAndDatabaseServer);
-            updater.AddOrUpdateWorkflow("WW CLASSIFICATION ParentNode", Resources.WorkflowNameClassification, NodeWorkflowPictureName, 3, null, true, Workflow.ExecutionTarget.BothClientAndDatabaseServer);
+            updater.AddOrUpdateWorkflow("WW ACQUISITION ParentNode", Resources.WorkflowNameAcquisition, NodeWorkflowPictureName, 0, null, true, Workflow.ExecutionTarget.All);
+            updater.AddOrUpdateWorkflow("WW ANALYSIS ParentNode", Resources.WorkflowNameAnalysis, NodeWorkflowPictureName, 1, null, true, Workflow.ExecutionTarget.All);
+            updater.AddOrUpdateWorkflow("WW REPORT ParentNode", Resources.WorkflowNameReport, NodeWorkflowPictureName, 2, null, true, Workflow.ExecutionTarget.All);
+            updater.AddOrUpdateWorkflow("WW CLASSIFICATION ParentNode", Resources.WorkflowNameClassification, NodeWorkflowPictureName, 3, null, true, Workflow.ExecutionTarget.All);
             // Each workflow is added or updated by its definition, with captions looked up through
             // the module's resource manager.
             AcquisitionWorkflows acquisitionWorkflows = new AcquisitionWorkflows();

@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 return;
             }
 
-            GeneralWorkflowContainerData data = new GeneralWorkflowContainerData( WorkflowSupport, ContainerButtons.None );
+            GeneralWorkflowContainerData data = new GeneralWorkflowContainerData( WorkflowSupport, ContainerButtons.Close );
 
             IWorkflowContainer container = WorkflowContainerFactory.Create( data );
             // The pre-workflow is finished only from this handler, after the user has closed the

@@ -74,9 +74,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
 #endif
                     new Version10016(),
                     new Version20001(),
-#if TOPOLOGY_SEARCH_TEMPLATES // Version30001 creates the search templates of TopologySearchTemplatesFactory.cs (out: another version of 068's tracing)
                     new Version30001(),
-#endif
                     new Version30002()
                 };
             return versionList;

@@ -5,11 +5,16 @@ using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Map.MapLogic;
+using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Modules.Gas.Properties;
 
 namespace Autodesk.Map.IM.Modules.Gas.Forms
 {
+  using Button = System.Windows.Forms.Button;
+  using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
+  using Label = System.Windows.Forms.Label;
+  using ListBox = System.Windows.Forms.ListBox;
+
   /// <summary>
   /// Class to present Features of an Array and get the users selection in this list.
   /// </summary>

@@ -15,6 +15,8 @@ using Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
 
 namespace Autodesk.Map.IM.Modules.Gas.Tracing
 {
+  using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
   /// <summary>
   /// This factory creates tracing templates (NetworkSearchTemplates) that will be cached in the open diagram.
   /// </summary>
@@ -137,14 +139,14 @@ namespace Autodesk.Map.IM.Modules.Gas.Tracing
 
     private static NetworkSearchTemplate CreateFindConnectedTemplate(string templateName, string templateComment)
     {
-      NetworkSearchTemplate template = CreateTracingTemplate(templateName, templateComment, NetworkSearchTemplate.TraceType.Connected, NetworkSearchTemplate.TraceDirection.BothUpAndDown);
+      NetworkSearchTemplate template = CreateTracingTemplate(templateName, templateComment, NetworkSearchTemplate.TraceType.Reachability, NetworkSearchTemplate.TraceDirection.Both);
 
       return template;
     }
 
     private static NetworkSearchTemplate CreateFindShortestPathTemplate(string templateName, string templateComment)
     {
-      NetworkSearchTemplate template = CreateTracingTemplate(templateName, templateComment, NetworkSearchTemplate.TraceType.NetworkSearch, NetworkSearchTemplate.TraceDirection.BothUpAndDown);
+      NetworkSearchTemplate template = CreateTracingTemplate(templateName, templateComment, NetworkSearchTemplate.TraceType.ShortestPath, NetworkSearchTemplate.TraceDirection.Both);
 
       return template;
     }
@@ -160,7 +162,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Tracing
       ISqlBuilder sqlBuilder = Factory.GetInstance(connection).CreateSqlBuilder(connection);
       // The column definition is taken from GA_VALVE but the condition is applied to every class
       // that has ID_STATE, so the same type is assumed there.
-      return sqlBuilder.BuildInCondition("ID_STATE", Data.Provider.DbDataType.DataTypeInteger, possibleStopStateIds, connection.GetSchemaInfo().GetLazyAttribute("GA_VALVE", "ID_STATE"));
+      return sqlBuilder.BuildInCondition("ID_STATE", Data.Provider.DbDataType.Int32, possibleStopStateIds, connection.GetSchemaInfo().GetLazyAttribute("GA_VALVE", "ID_STATE"));
     }
 
     private static string BuildDispositionStateIdCondition(Connection connection, params DispositionStateId[] possibleStopStates)
@@ -171,7 +173,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Tracing
         possibleStopStateIds[i] = (int)possibleStopStates[i];
       }
       ISqlBuilder sqlBuilder = Factory.GetInstance(connection).CreateSqlBuilder(connection);
-      return sqlBuilder.BuildInCondition("ID_DISPOSITION_STATE", Data.Provider.DbDataType.DataTypeInteger, possibleStopStateIds, connection.GetSchemaInfo().GetLazyAttribute("GA_VALVE", "ID_DISPOSITION_STATE"));
+      return sqlBuilder.BuildInCondition("ID_DISPOSITION_STATE", Data.Provider.DbDataType.Int32, possibleStopStateIds, connection.GetSchemaInfo().GetLazyAttribute("GA_VALVE", "ID_DISPOSITION_STATE"));
     }
 
     /// <summary>
@@ -432,7 +434,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Tracing
           cdoStopCondition = new NetworkSearchCondition()
           {
             IsCost = false,
-            Type = NetworkSearchCondition.ConditionType.StopNetworkSearch,
+            Type = NetworkSearchCondition.ConditionType.NodeCondition,
             Active = true,
             Name = stopConditionNameAndIndex,
             SqlStatement = sqlsToUse[i]

@@ -24,26 +24,26 @@ namespace Autodesk.Map.IM.AreaTopology.Analysis
 		/// Each clause's {0} is filled with a table name and refers to the outer feature alias "f",
 		/// which every query below uses for its QTable.
 		/// </summary>
-		private const string CENTROIDS_WITHOUT_POLYGON_CLAUSE = "exists (select 1 from {0} where FID_CENTROID = f.FID and FID_TSUR is null)";
+		internal const string CENTROIDS_WITHOUT_POLYGON_CLAUSE = "exists (select 1 from {0} where FID_CENTROID = f.FID and FID_TSUR is null)";
 
-		private const string CENTROIDS_WITHOUT_TCEN_CLAUSE = "not exists (select 1 from {0} where FID_CENTROID = f.FID)";
+		internal const string CENTROIDS_WITHOUT_TCEN_CLAUSE = "not exists (select 1 from {0} where FID_CENTROID = f.FID)";
 
-		private const string LINES_WITHOUT_TEDG_CLAUSE = "not exists (select 1 from {0} where FID_EDGE = f.FID)";
+		internal const string LINES_WITHOUT_TEDG_CLAUSE = "not exists (select 1 from {0} where FID_EDGE = f.FID)";
 
 		/// <summary>
 		/// An edge whose SAREA and EAREA are both null has no polygon on either side.
 		/// </summary>
-		private const string HANGING_LINES_CLAUSE = "exists (select 1 from {0} where FID_EDGE = f.FID and SAREA is null and EAREA is null)";
+		internal const string HANGING_LINES_CLAUSE = "exists (select 1 from {0} where FID_EDGE = f.FID and SAREA is null and EAREA is null)";
 
-		private const string ERROR_SURFACES_CLAUSE = "exists (select 1 from {0} where FID_TSUR = f.FID)";
+		internal const string ERROR_SURFACES_CLAUSE = "exists (select 1 from {0} where FID_TSUR = f.FID)";
 
-		private const string SURFACES_WITHOUT_CENTROID_CLAUSE = "not exists (select 1 from {0} where FID_TSUR = f.FID)";
+		internal const string SURFACES_WITHOUT_CENTROID_CLAUSE = "not exists (select 1 from {0} where FID_TSUR = f.FID)";
 
 		/// <summary>
 		/// More than one mapping row with the same FID_TSUR means the polygon has several
 		/// centroids.
 		/// </summary>
-		private const string SURFACES_WITH_MULTIPLE_CENTROIDS_CLAUSE = "(select count(*) from {0} where FID_TSUR = f.FID) > 1";
+		internal const string SURFACES_WITH_MULTIPLE_CENTROIDS_CLAUSE = "(select count(*) from {0} where FID_TSUR = f.FID) > 1";
 
 		private readonly Geometry graphPolygon;
 

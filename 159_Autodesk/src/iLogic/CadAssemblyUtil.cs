@@ -228,6 +228,51 @@ namespace iLogic
             return proxy;
         }
 
+        /// <summary>
+        /// The component a rule names (by name or path) in the root assembly; throws, naming the
+        /// calling function, when there is none.
+        /// </summary>
+        internal static ComponentOccurrence FindComponent(Document rootDoc, Autodesk.iLogic.Types.ComponentArgument component, string callerName)
+        {
+            ComponentOccurrence found = component == null ? null : FindComponentOccurrence(rootDoc, component.Value);
+            if (found == null)
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
+                    Autodesk.iLogic.Core.Resources.ExceptionMsgs.ComponentNotFound, callerName, Autodesk.iLogic.Types.ComponentArgument.GetDisplayName(component)));
+            return found;
+        }
+
+        /// <summary>
+        /// The component that holds the named entity (an iMate, a face); null when the rule names
+        /// none that exists, so that the caller can skip it.
+        /// </summary>
+        internal static ComponentOccurrence FindComponent(Document rootDoc, Autodesk.iLogic.Types.ComponentArgument component, string callerName, string entityName)
+        {
+            return component == null ? null : FindComponentOccurrence(rootDoc, component.Value);
+        }
+
+        /// <summary>
+        /// A component of the root assembly by name; null when there is none.
+        /// </summary>
+        internal static ComponentOccurrence FindComponent(Document rootDoc, string name)
+        {
+            return FindComponentOccurrence(rootDoc, name);
+        }
+
+        /// <summary>
+        /// A component pattern of the assembly by name: the exact name when the name is strict,
+        /// else ignoring case; null when there is none.
+        /// </summary>
+        internal static OccurrencePattern FindComponentPattern(AssemblyDocument rootDoc, string patternName, bool isNameStrict = true)
+        {
+            StringComparison comparison = isNameStrict ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            foreach (OccurrencePattern pattern in rootDoc.ComponentDefinition.OccurrencePatterns)
+            {
+                if (string.Equals(pattern.Name, patternName, comparison))
+                    return pattern;
+            }
+            return null;
+        }
+
         internal static string ComponentNameToString(object componentName)
         {
             var path = componentName as string[];

@@ -4,8 +4,17 @@ namespace iLogic
     /// The Measure object of a rule. Holds the lookup of a model entity named in a rule, which the
     /// work plane and sketch objects share.
     /// </summary>
-    public class CadMeasure
+    public class CadMeasure : Autodesk.iLogic.Interfaces.ICadMeasure
     {
+        private readonly Inventor.Document _document;
+        private readonly Inventor.InventorServerObject _server;
+
+        public CadMeasure(Inventor.Document document, Inventor.InventorServerObject server)
+        {
+            _document = document;
+            _server = server;
+        }
+
         /// <summary>
         /// A work plane, axis or point of the definition by its name (the origin features also by
         /// their canonical names), else, in a part, the face, edge or vertex given that name; null

@@ -29,12 +29,12 @@ namespace iLogic
         #region Constructors
 
         protected internal ComponentAspects(InventorServerObject inventorServer, UnitsOfMeasure unitsOfMeasure,
-                                            DocumentUnitsMatrix matrix, bool grounded, Asset appearance,
+                                            DocumentUnitsMatrix transform, bool grounded, Asset appearance,
                                             bool visibility)
         {
             m_server = inventorServer;
             m_unitsOfMeasure = unitsOfMeasure;
-            Transform = matrix;
+            Transform = transform;
             Grounded = grounded;
             Appearance = appearance;
             Visibility = visibility;

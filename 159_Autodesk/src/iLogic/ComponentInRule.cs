@@ -1,3 +1,6 @@
+using Autodesk.iLogic.Interfaces;
+using Inventor;
+
 namespace iLogic
 {
     /// <summary>
@@ -5,8 +8,17 @@ namespace iLogic
     /// are given in English (StylesInEnglishHandler sets it when iProperties.StylesInEnglish is
     /// set).
     /// </summary>
-    public class ComponentInRule
+    public class ComponentInRule : ICadComponent
     {
+        private readonly Document _document;
+        private readonly InventorServerObject _server;
+
+        public ComponentInRule(Document document, InventorServerObject server)
+        {
+            _document = document;
+            _server = server;
+        }
+
         public bool StylesInEnglish { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using Autodesk.iLogic.Automation;
-using Autodesk.iLogic.Core.Handlers;
 using Autodesk.iLogic.Core.ManagedAssembly;
 using Autodesk.iLogic.Core.Resources;
 using Autodesk.iLogic.Core.Utility;

@@ -235,7 +235,7 @@ namespace iLogic
         /// When doubleForEqualsDisabled is true, numeric values are returned as plain double
         /// instead of DoubleForEquals.
         /// </summary>
-        internal ParamDynamic(Inventor.Document rootDoc, bool doubleForEqualsDisabled)
+        internal ParamDynamic(Inventor.Document rootDoc, bool doubleForEqualsDisabled = false)
         {
             m_doubleForEqualsDisabled = doubleForEqualsDisabled;
             m_finder = new ParamDynamicFinder(rootDoc);

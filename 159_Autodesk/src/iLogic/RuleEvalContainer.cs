@@ -38,7 +38,7 @@ namespace iLogic
         private static readonly string[] DefaultImports =
         {
             "System", "System.Math", "System.Collections", "System.Collections.Generic",
-            "Microsoft.VisualBasic", "Inventor", "Autodesk.iLogic.Interfaces",
+            "Microsoft.VisualBasic", "Inventor", "Autodesk.iLogic.Interfaces", "Autodesk.iLogic.Runtime",
         };
 
         /// <summary>
@@ -200,15 +200,21 @@ namespace iLogic
             var changer = new RuleParamChanger(m_rootDoc);
             changer.SetParamLists(m_params);
             changer.RuntimeSetInitialParamValues();
+            bool ruleSucceeded = false;
             try
             {
                 ruleType.GetMethod("InitRule", flags).Invoke(ruleObject, new object[] { this, changer });
                 ruleType.GetMethod("Main", flags, null, Type.EmptyTypes, null).Invoke(ruleObject, null);
                 ruleType.GetMethod("OutputParams", flags).Invoke(ruleObject, null);
+                ruleSucceeded = true;
             }
             catch (TargetInvocationException ex) when (ex.InnerException != null)
             {
                 ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
+            finally
+            {
+                FinishRuleObjects(ruleSucceeded);
             }
             changer.OutputToCadModel();
             changer.Detach();

@@ -573,7 +573,7 @@ namespace Autodesk.iLogic.Core
     {
         enum CCComparisonStatus
         {
-            NotCCPart, DifferentFamily, DifferentRow,
+            NotCCPart, NotPartFamily, DifferentFamily, DifferentRow,
             DifferentCustomValues, DifferentCustomValuesIncludingBoolean, AllTheSame
         }
     }

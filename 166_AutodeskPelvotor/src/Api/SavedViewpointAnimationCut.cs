@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Internal;
 namespace Autodesk.Pelvotor.Api
 {
     public partial class SavedViewpointAnimationCut : SavedItem

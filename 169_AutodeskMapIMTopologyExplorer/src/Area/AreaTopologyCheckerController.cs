@@ -18,6 +18,7 @@ using Autodesk.Map.IM.TopologyExplorer.Properties;
 
 namespace Autodesk.Map.IM.TopologyExplorer.Area
 {
+    using Exception = System.Exception;
     /// <summary>
     /// This class should be used together with a FeatureExplorerUserControl or
     /// a WebFeatureExplorerUserControl. It takes the information needed to fill
@@ -223,7 +224,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
         {
             // Zoom needs a valid map element and an active connection; otherwise it is disabled
             // even when a box exists.
-            if (!Document.Map.IsValid(Map.MapLogic.Members.ElementDatasetConnectionHandle) || !Document.Map.IsConnected(false))
+            if (!Document.Map.IsValid(Map.MapLogic.Members.ZoomGoTo) || !Document.Map.IsConnected(false))
             {
                 action.Enabled = false;
                 return;
@@ -398,7 +399,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             {
                 // On desktop the search runs behind a status dialog that can be cancelled.
                 // Anything other than OK, including cancel, leaves the tree unchanged.
-                BackgroundJob<object> job = FindInteractingLines;
+                Forms.Desktop.BackgroundJob<object> job = FindInteractingLines;
                 StatusForm<object> form = StatusForm<object>.CreateContinuousForm(job);
                 form.Parameters = new object[] { result };
                 form.CancelButtonEnabled = true;

@@ -276,7 +276,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                     if (!fc.Exists())
                     {
                         String message;
-                        if (!fc.Connection.IsGuestUser || fc.IsDatabaseOperationAllowed(PrivilegeType.READ, out message))
+                        if (!fc.Connection.IsGuestUser || fc.IsDatabaseOperationAllowed(PrivilegeType.Select, out message))
                         {
                             message = new FeatureClassNotFoundException(fc).Message;
                         }
@@ -347,7 +347,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             protected virtual void FindNullCentroids()
             {
                 FeatureList flist = this.Topology.CentroidClass.GetFeatures(
-                    Q._<IGeometricField>(this.Topology.CentroidClass.Attributes.Geometry).IsNull).ToFeatureList();
+                    Condition.IsNull(new QField(this.Topology.CentroidClass.Attributes.Geometry))).ToFeatureList();
 
                 if (flist.Count > 0)
                 {
@@ -375,7 +375,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
 
             protected virtual void FindNullLines()
             {
-                FeatureList flist = this.Topology.LineClass.GetFeatures(Q._<IGeometricField>(this.Topology.LineClass.Attributes.Geometry).IsNull).ToFeatureList();
+                FeatureList flist = this.Topology.LineClass.GetFeatures(Condition.IsNull(new QField(this.Topology.LineClass.Attributes.Geometry))).ToFeatureList();
 
                 if (flist.Count > 0)
                 {
@@ -485,8 +485,8 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                             // When a pair has both kinds of interaction, a Touches entry replaces
                             // a stored Intersects entry; the other way round leaves the existing
                             // entry in place.
-                            if ((interactionLine.Type == Interaction.Touches) &&
-                                (interaction.Type == Interaction.Intersects))
+                            if ((interactionLine.Type == Interaction.Touch) &&
+                                (interaction.Type == Interaction.Intersect))
                             {
                                 featurePairs[pair] = interactionLine;
                             }
@@ -925,7 +925,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                     {
                         LineSegmentInteraction lineSegmentInteraction = interactions[i];
 
-                        if (lineSegmentInteraction.Type == Interaction.Touches)
+                        if (lineSegmentInteraction.Type == Interaction.Touch)
                         {
                             Point2D location = lineSegmentInteraction.Location;
                             // A Touches result where an endpoint of this line meets an endpoint of
@@ -996,7 +996,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                     {
                         LineSegment3DInteraction lineSegmentInteraction = interactions[i];
 
-                        if (lineSegmentInteraction.Type == Interaction3D.Touches)
+                        if (lineSegmentInteraction.Type == Interaction3D.Touch)
                         {
                             Point3D location = lineSegmentInteraction.Location;
                             // 3D counterpart of the endpoint exclusion; the locations are compared
@@ -1345,7 +1345,7 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
                     {
                         LineSegmentInteraction lineSegmentInteraction = interactions[i];
 
-                        if (lineSegmentInteraction.Type == Interaction.Touches)
+                        if (lineSegmentInteraction.Type == Interaction.Touch)
                         {
                             Point2D location = lineSegmentInteraction.Location;
                             // Same endpoint-to-endpoint exclusion as in the hanging-line check;
@@ -1388,8 +1388,8 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             private void FindRingsTouch()
             {
                 FeatureList flist = this.Topology.PolygonClass.GetFeatures(
-                    (Q.Field("STATE").In(new PolygonState[] { PolygonState.CLOSED_MAX, PolygonState.FORCE_CLOSED }) &
-                    Q.Field("FID") == this.fidPolygon)).ToFeatureList();
+                    (Condition.In(new QField("STATE"), new long[] { (long)PolygonState.RingsTouch, (long)PolygonState.RingsOverlap }) &
+                    new QField("FID") == this.fidPolygon)).ToFeatureList();
 
                 if (flist.Count > 0)
                 {
@@ -1400,8 +1400,8 @@ namespace Autodesk.Map.IM.TopologyExplorer.Area
             private void FindOutOfExtents()
             {
                 FeatureList flist = this.Topology.PolygonClass.GetFeatures(
-                    (Q.Field("STATE") == PolygonState.OUT_OF_EXTENTS &
-                    Q.Field("FID") == this.fidPolygon)).ToFeatureList();
+                    (new QField("STATE") == (long)PolygonState.CoordinatesOutOfBounds &
+                    new QField("FID") == this.fidPolygon)).ToFeatureList();
 
                 if (flist.Count > 0)
                 {

@@ -38,6 +38,16 @@ public class AcMapThemedTextBox : System.Windows.Forms.TextBox
     public bool IsThemeSupportable { get; }
 
     /// <summary>
+    /// Gets or sets whether the text is valid; a step that checks its input marks the box (076's template name)
+    /// </summary>
+    public bool ValidText { get; set; } = true;
+
+    /// <summary>
+    /// Gets or sets the colour a step gives the box's border to show focus or an error
+    /// </summary>
+    public System.Drawing.Color BorderColor { get; set; }
+
+    /// <summary>
     /// Set Theme color
     /// </summary>
     public virtual void SetThemeColor()

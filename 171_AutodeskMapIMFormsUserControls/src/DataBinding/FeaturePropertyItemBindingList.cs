@@ -32,6 +32,23 @@ namespace Autodesk.Map.IM.Forms.UserControls.DataBinding
             }
         }
 
+        /// <summary>
+        /// Removes the row of the feature with the given FID; false when no row shows it.
+        /// </summary>
+        public bool Remove(long fid)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                var item = this[i] as FeaturePropertyItem;
+                if (item != null && item.Feature != null && item.Feature.FID == fid)
+                {
+                    RemoveAt(i);
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public DynamicPropertyItem[] ToArray()
         {
             var result = new DynamicPropertyItem[Count];

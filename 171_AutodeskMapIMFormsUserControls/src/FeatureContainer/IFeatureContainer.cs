@@ -19,6 +19,8 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         bool Visible { get; set; }
         string Title { get; set; }
         bool Expanded { get; set; }
+        bool Enabled { get; set; }
+        bool IconVisible { get; set; }
         int DisplayIndex { get; set; }
         int HistoryMaxCount { get; set; }
         string SecurityKey { get; set; }
@@ -30,9 +32,11 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         ITBGridView TBGridView { get; }
 
         event EventHandler SelectionChanged;
+        event EventHandler ShowOptionDialog;
         event HistoryFeatureContainerFunction HistoryClicked;
 
         FeatureList GetSelectedFeatures();
+        void ShowSelectedFeaturesInDialog();
         void AddHistory(Feature feature);
         void ExtendMenu(object component, string featureContainerKey);
     }

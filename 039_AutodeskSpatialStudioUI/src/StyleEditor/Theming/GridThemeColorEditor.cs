@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Autodesk.Spatial.Studio.UI.Forms;
 
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.Gis.UI.Localization;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {

@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
         /// <param name="exporters">List of Coordinate Exporters.</param>
         /// <param name="reportParamName">Name of the parameter which has to be contained in the report in order to show it in the list of available reports.</param>
         public CoordinateExportData(WorkflowSupport support, string key, ICollection<CoordinateExporter> exporters, string reportParamName)
-            : base(support, key)
+            : base(support, key, null, null)
         {
             if (exporters == null)
             {

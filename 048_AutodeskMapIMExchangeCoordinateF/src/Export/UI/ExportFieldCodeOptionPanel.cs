@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Exchange.CoordinateFiles.Properties;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 using Autodesk.Map.IM.Modules.Survey.Client;
-using Autodesk.Map.IM.Modules.Survey.Client.Utils.BusinessLayer;
 using Autodesk.Map.IM.Modules.Survey.API.DataLayer;
 using Autodesk.Map.IM.Data;
 using System;

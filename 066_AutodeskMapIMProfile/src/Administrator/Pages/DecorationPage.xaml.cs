@@ -950,7 +950,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                     else
                         return DecoType.PointSingle;
                 }
-                else if (featureClass.Type == FeatureClassType.Line)
+                else if (featureClass.Type == FeatureClassType.LineString)
                 {
                     if (detail.RepeatedElevation != null)
                         return DecoType.LineRepeatedHorizontal;

@@ -109,7 +109,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                     if (UiContextData.Document.Connection.FeatureClasses.Contains(detail.ProfileFeatureClassName))
                     {
                         Autodesk.Map.IM.Data.FeatureClass fc = UiContextData.Document.Connection.FeatureClasses.Get(detail.ProfileFeatureClassName);
-                        if (fc.Type==FeatureClassType.Planar)
+                        if (fc.Type==FeatureClassType.Polygon)
                         {
                             int rowIndex = gridView.Rows.Add();
                             WinForms.DataGridViewRow newRow = gridView.Rows[rowIndex];

@@ -1,6 +1,5 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DataValidation;
-using Autodesk.Map.IM.Data.DataValidation.Attributes;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms.Desktop;
@@ -400,7 +399,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                 // create steps.
                 using (StatusForm<UiContextData> frm = new StatusForm<UiContextData>(SaveProfileDefinitionBackgroundJob))
                 {
-                    frm.Type = ProgressBarType.Marquee;
+                    frm.Type = ProgressBarType.ContinuousProgressBar;
 
                     frm.Parameters = new UiContextData[] { this.UiContextData };
 
@@ -429,7 +428,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
             {
                 using (StatusForm<DefinitionTemplate> frm = new StatusForm<DefinitionTemplate>(DeleteProfileDefinitionBackgroundJob))
                 {
-                    frm.Type = ProgressBarType.Marquee;
+                    frm.Type = ProgressBarType.ContinuousProgressBar;
 
                     frm.Parameters = new DefinitionTemplate[] { definition };
 
@@ -527,7 +526,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 
                 // Even when the attribute check fails, the duplicate check below still runs. The
                 // result stays false either way.
-                if (attrResult != AttributeValidationResult.Valid)
+                if (attrResult != AttributeValidationResult.Succeed)
                 {
                     isValid = false;
                 }

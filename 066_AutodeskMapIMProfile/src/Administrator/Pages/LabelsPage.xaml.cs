@@ -116,12 +116,12 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 				if (profileFC == null) {
 					result = false;
 					UiContextData.ValidateMessage = string.Format(Autodesk.Map.IM.Profile.Properties.Resources.AdminProfileDesignerWarnMessageEmptyProfileFeatureClassName);
-				} else if (profileFC.Type == FeatureClassType.FCTLine || profileFC.Type == FeatureClassType.FCTPoint) {
+				} else if (profileFC.Type == FeatureClassType.LineString || profileFC.Type == FeatureClassType.Point) {
 					if (subDetail.StartEasting == null && subDetail.StartNorthing == null) {
 						result = false;
 						UiContextData.ValidateMessage = string.Format(Autodesk.Map.IM.Profile.Properties.Resources.AdminProfileDesignerWarnMessageEmptyStartEastNorth);
 					}
-				} else if (profileFC.Type == FeatureClassType.FCTRegion) {
+				} else if (profileFC.Type == FeatureClassType.Polygon) {
 					if (subDetail.EndEasting == null && subDetail.EndNorthing == null) {
 						result = false;
 						UiContextData.ValidateMessage = string.Format(Autodesk.Map.IM.Profile.Properties.Resources.AdminProfileDesignerWarnMessageEmptyEndEastNorth);
@@ -441,7 +441,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 			if (!string.IsNullOrEmpty(subDetail.ProfileFeatureClassName) && UiContextData.Document.Connection.FeatureClasses.Contains(subDetail.ProfileFeatureClassName))
 			{
 				var featureClass = UiContextData.Document.Connection.FeatureClasses.Get(subDetail.ProfileFeatureClassName);
-				UpdateLastCoordControls(featureClass.Type == FeatureClassType.FCTPoint);
+				UpdateLastCoordControls(featureClass.Type == FeatureClassType.Point);
 			}
 		}
 

@@ -361,7 +361,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
     /// </summary>
     internal static void InitilComboBoxWithFeatureClassAttributes(ComboBox combo, FeatureClass featureClass, string selectedItem)
     {
-      if (featureClass.Type == FeatureClassType.UserDefined)
+      if (featureClass.Type == FeatureClassType.Attribute)
       {
         combo.ItemsSource = AdminUtility.GetFeatureClassAttributes(featureClass.Connection, featureClass.Name);
         combo.SelectedItem = selectedItem;
@@ -448,7 +448,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
     /// </summary>
     internal static void ChangeDistanceAttributeState(FeatureClass fc, ComboBox cb)
     {
-      if (fc.Type == FeatureClassType.UserDefined)
+      if (fc.Type == FeatureClassType.Attribute)
       {
         cb.IsEnabled = true;
       }

@@ -1,4 +1,5 @@
 using System;
+using static Autodesk.Map.IM.Tracing.TracingAlgorithm;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
@@ -13,7 +14,6 @@ using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.LogicalTopology;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules;
-using Autodesk.Map.IM.LogicalTopology.FeatureRules.TopologyProject;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
@@ -22,10 +22,8 @@ using Autodesk.Map.IM.Modules.Electric.Common.Tracing;
 using Autodesk.Map.IM.Modules.Electric.Common.Topology;
 using Autodesk.Map.IM.Tools;
 using Autodesk.Map.IM.Tools.Extensions;
-using Autodesk.Map.IM.Tracing.TracingAlgorithm;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Workflows.LogicalTopology;
 using log4net;
 using Flow = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow;
 using JetBrains.Annotations;
@@ -212,7 +210,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
         /// <value>The electric topology.</value>
         private Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology ElectricTopology
         {
-            get { return ElectricHelper.GetInstance(Feeder.FeatureClass.Connection).ElectricalTopology; }
+            get { return (Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)ElectricHelper.GetInstance(Feeder.FeatureClass.Connection).ElectricalTopology; }
         }
 
         /// <summary>
@@ -303,7 +301,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
             {
                 foreach (var pair in backward)
                 {
-                    if (pair.Key == Flow.Back)
+                    if (pair.Key == Flow.Backward)
                     {
                         Tracing.StopFIDs.Put(pair.Value.FID);
                         this.backwardConnectedFID.Put(pair.Value.FID);
@@ -347,6 +345,26 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
         }
 
         /// <summary>
+        /// Reconfigures the feeder's circuit: traces from the feeder (<see cref="ValidateNetwork"/>) and, when the
+        /// trace stops (loops found or cancelled), changes nothing and returns false. Otherwise the features that
+        /// left the circuit lose it, the traced features get it, and the traced links take the trace's flow.
+        /// </summary>
+        /// <returns><c>false</c> when the trace stopped or the steps were cancelled.</returns>
+        public bool Execute()
+        {
+            if (!ValidateNetwork())
+            {
+                return false;
+            }
+            IsCancelRequested cancelChecker = () => Tracing.Aborted;
+            ICircuit circuit = Circuit;
+            ClearCircuitOfFeaturesNotInCircuit(circuit, TracingResult.ResultFeatures, FeatureUpdateCache, cancelChecker);
+            SetCircuitOfFeaturesInCircuit(circuit, TracingResult, FeatureUpdateCache, cancelChecker);
+            UpdateFlowOfFeaturesInCircuit(TracingResult, cancelChecker);
+            return !cancelChecker();
+        }
+
+        /// <summary>
         /// Clears the circuit (i.e. sets to <code>DBNull</code>) of features, that are not part of the new circuit.
         /// </summary>
         /// <param name="circuit">The original (old) circuit for the feeder.</param>
@@ -377,7 +395,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
                     }
                     var parameters = new DataParameter[]
                     {
-                        new DataParameter(ElectricConstants.ParameterNameCircuitFID, circuit.FID)
+                        new DataParameter(ElectricConstants.ParameterNameCircuitFID, DbDataType.Int64, circuit.FID, ParameterDirection.Input)
                     };
                     var where = String.Format("{0} = :{1}", ElectricConstants.AttributeNameCircuit, ElectricConstants.ParameterNameCircuitFID);
                     // Every feature still marked with the old circuit FID, for example FIDs 10, 11
@@ -581,7 +599,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
                                 continue;
                             }
                             if (link.FidFrom == item.Fid && link.Flow == Flow.Forward || 
-                                link.FidFrom == item.Parent.Fid && link.Flow == Flow.Back)
+                                link.FidFrom == item.Parent.Fid && link.Flow == Flow.Backward)
                             {
                                 // the item is the last link in the chain
                                 // or the parent is just in front of the item, and the item is not connected to a source feeder
@@ -629,7 +647,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
                             if (link != null)
                             {
                                 if (link.FidFrom == parentElectricFeature.FID && link.Flow == Flow.Forward ||
-                                    link.FidFrom == electricFeature.FID && link.Flow == Flow.Back)
+                                    link.FidFrom == electricFeature.FID && link.Flow == Flow.Backward)
                                 {
                                     parentElectricFeature.OutputCircuit = circuit;
                                 }
@@ -716,7 +734,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.API
                         if (link == null) continue;
                         // Flow is stored relative to the link's from end: Forward when the parent
                         // is the from feature, Back when the link was stored from child to parent.
-                        link.Flow = link.FidFrom == item.Fid ? Flow.Forward : Flow.Back;
+                        link.Flow = link.FidFrom == item.Fid ? Flow.Forward : Flow.Backward;
                     }
                 }
 

@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private const string COLUMN_KEY_DEVICE_CLASS = "DeviceClass";
         private IContainer components;
         private AcmapThemedCheckBox _cbSelectAll;
-        private Label _lblInstruction;
+        private System.Windows.Forms.Label _lblInstruction;
         /// <summary>
         /// Set while this control writes the selection back, so the resulting DataChanged does not
         /// rebuild the list.
@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         {
             this.components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ChooseDeviceFeatureClassControlDesktop));
-            this._lblInstruction = new Label();
+            this._lblInstruction = new System.Windows.Forms.Label();
             this._cbSelectAll = new AcmapThemedCheckBox();
             this._grdFeatureClasses = new AcMapThemedListView();
             this.SuspendLayout();

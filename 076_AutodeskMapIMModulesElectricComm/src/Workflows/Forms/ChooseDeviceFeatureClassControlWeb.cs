@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private bool _onListBoxUpdating;
         private ChooseDeviceFeatureClassData _data;
         private IContainer components;
-        private Label _lblInstruction;
+        private Autodesk.Map.IM.Forms.Label _lblInstruction;
         private CheckBox _cbSelectAll;
         private TBGridViewWeb _grdFeatureClasses;
 
@@ -231,7 +231,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ChooseDeviceFeatureClassControlWeb));
-            this._lblInstruction = new Label();
+            this._lblInstruction = new Autodesk.Map.IM.Forms.Label();
             this._cbSelectAll = new CheckBox();
             this._grdFeatureClasses = new TBGridViewWeb();
             // 

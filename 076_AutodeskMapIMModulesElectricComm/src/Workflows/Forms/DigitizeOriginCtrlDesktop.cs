@@ -107,11 +107,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 							// The feature is updated in place, so OriginPoint is not reassigned
 							// and no DataChanged is raised; the label is refreshed directly
 							// instead.
-							feature.FeatureClass.UpdateFeature(feature);
+							feature.FeatureClass.UpdateFeature(ref feature);
 							// Update Origin Point.
 							UpdateOriginPointLocation();
 						}
-						catch (Exception ex)
+						catch (System.Exception ex)
 						{
 
 							// Exceptions not handled by the module's custom handler are rethrown

@@ -102,7 +102,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 						{
 							feature.FeatureClass.UpdateFeature(feature);
 						}
-						catch (Exception ex)
+						catch (System.Exception ex)
 						{
 
 							if (!ex.HandleException(contextData.Document, Resources.ModuleName, ElectricHelper.CustomExceptionHandler))
@@ -142,8 +142,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DigitizeOriginCtrlWeb));
-			this.labelTitle = new Label();
-			this.labelCoord = new Label();
+			this.labelTitle = new Autodesk.Map.IM.Forms.Label();
+			this.labelCoord = new Autodesk.Map.IM.Forms.Label();
 			this.buttonDigitize = new Button();
 			// 
 			// labelTitle
@@ -168,8 +168,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 			resources.ApplyResources(this, "$this");
 		}
 
-		private Label labelTitle;
-		private Label labelCoord;
+		private Autodesk.Map.IM.Forms.Label labelTitle;
+		private Autodesk.Map.IM.Forms.Label labelCoord;
 		private Button buttonDigitize;
 		#endregion
 	}

@@ -9,7 +9,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 	/// <summary>
 	/// Context object created to digitize origin point.
 	/// </summary>
+#if WEB_CONTROLS
 	[WorkflowDataControl(typeof(DigitizeOriginCtrlDesktop), typeof(DigitizeOriginCtrlWeb))]
+#else
+	// the web half stays out: it names web-label and image members of another version (ImageNames, Label.TextAlignHorizontal)
+	[WorkflowDataControl(typeof(DigitizeOriginCtrlDesktop), null)]
+#endif
 	public class DigitizeOriginData : WorkflowData
 	{
 		/// <summary>

@@ -24,9 +24,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         public const String MENU_KEY_NEW_DUCT = "NEW_DUCT";
         public const String FEATURE_CONTAINER_DUCT = "Duct";
         public const String DUCT_ICON_NAME = "Conduit";
-        private static readonly String[] displayColumns = new[] { FEATURE_IMAGE_COLUMN, FID_COLUMN, 
+        private static readonly String[] displayColumns = new[] { COLUMN_IMAGE, "FID", 
                                                                   "MODELFC_SELECTOR",  "FID_TEMPLATE",
-                                                                  PLACE_HOLDER_COLUMN };
+                                                                  COLUMN_PLACE_HODLER };
         #endregion
 
         #region Events
@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             do
             {
                 result = ElectricHelper.SelectFeatureFromMap(new[] { snappointClass }, null, Resources.PromptChooseSnapPoint);
-                if (result.Status != MapPromptResultStatus.Feature || result.Feature == null)
+                if (result.Status != MapPromptStatus.OK || result.Feature == null)
                 {
                     return null;
                 }
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         #endregion
         protected void CreateNew_Duct(Object sender, MenuItemEventArgs args)
         {
-            if (ProductInfo.CurrentlyRunning != Product.WebAsset &&
+            if (ProductInfo.CurrentlyRunning != Product.Web &&
                 IsThereActiveCommand())
             {
                 return;

@@ -108,8 +108,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 							continue;
 						}
 						object[] customAttributes = propertyInfo.GetCustomAttributes(true);
-						List<Attribute> attributes = new List<Attribute>(customAttributes.Length);
-						foreach (Attribute attribute in customAttributes)
+						List<System.Attribute> attributes = new List<System.Attribute>(customAttributes.Length);
+						foreach (System.Attribute attribute in customAttributes)
 						{
 							attributes.Add(attribute);
 						}

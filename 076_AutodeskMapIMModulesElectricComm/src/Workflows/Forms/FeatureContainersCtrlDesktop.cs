@@ -111,7 +111,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                 FeatureClasses = item.FeatureClasses,
                 SecurityKey = Data.Key,
                 SupportedDynamicPropertyItems =
-                    new[] {FeaturePropertyItem.GetDefinitionInstance(item.FeatureClasses[0])}
+                    new[] {new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(item.FeatureClasses[0], -1L))}
             };
 
             SetDisplayColumns(featureContainer.TBGridView.Columns, item.DisplayColumns);

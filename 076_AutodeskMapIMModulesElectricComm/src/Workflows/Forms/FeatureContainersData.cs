@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             foreach (var item in featureContainerItems)
             {
                 // Layout settings are stored per user under the workflow's theme and key.
-                item.RetrieveSettings(SettingsThema, SettingsKey, Dependency.User);
+                item.RetrieveSettings(SettingsThema, SettingsKey, Dependency.CurrentUser);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         {
             foreach (var item in featureContainerItems)
             {
-                item.SaveSettings(SettingsThema, SettingsKey, Dependency.User);
+                item.SaveSettings(SettingsThema, SettingsKey, Dependency.CurrentUser);
             }
         }
 

@@ -16,14 +16,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private AcMapThemedGroupBox groupBoxMain;
         private AcMapThemedButton buttonChooseFromExisting;
-        private ComboBox comboBoxModelFromExisting;
+        private System.Windows.Forms.ComboBox comboBoxModelFromExisting;
         private AcMapThemedRadioButton radioButtonFromExisting;
         private AcMapThemedLabel labelFromScratch;
         private AcMapThemedRadioButton radioButtonFromScratch;
         private AcMapThemedLabel labelFromExisting;
-        private ComboBox comboBoxModelRedefine;
+        private System.Windows.Forms.ComboBox comboBoxModelRedefine;
         private AcMapThemedRadioButton radioButtonRedefine;
-        private Label labelWarnMessage;
+        private System.Windows.Forms.Label labelWarnMessage;
         private AcMapThemedLabel labelRedefine;
         private AcMapThemedGroupBox groupBoxSelectSegments;
         private AcMapDisabledListView listViewSegments;
@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private ColumnHeader columnHeaderTitle;
         private ColumnHeader columnHeaderFid;
         private ColumnHeader columnHeaderModel;
-        private Label labelWarnIcon;
+        private System.Windows.Forms.Label labelWarnIcon;
 
         /// <summary>
         /// Clean up any resources being used.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Map.IM.API;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Events;
@@ -67,7 +66,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private void radioButton_Click(object sender, EventArgs e)
         {
-            RadioButton rb = sender as RadioButton;
+            System.Windows.Forms.RadioButton rb = sender as System.Windows.Forms.RadioButton;
             if (rb.Checked)
             {
                 // The Tag was set to the option type in InitControls. Only the newly checked
@@ -80,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private void comboBoxModel_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ComboBox comboBox = sender as ComboBox;
+            System.Windows.Forms.ComboBox comboBox = sender as System.Windows.Forms.ComboBox;
             if (comboBox != null && comboBox.SelectedItem != null)
             {
                 KeyValuePair<Feature, string> pair = (KeyValuePair<Feature, string>)comboBox.SelectedItem;
@@ -112,7 +111,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
         private void comboBoxModel_DrawItem(object sender, DrawItemEventArgs e)
         {
-            ComboBox comboBox = sender as ComboBox;
+            System.Windows.Forms.ComboBox comboBox = sender as System.Windows.Forms.ComboBox;
             if (comboBox == null)
             {
                 return;
@@ -581,7 +580,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             this.UpdateControls(contextData.UserOption);
         }
 
-        private void InitComboboxItems(ComboBox target)
+        private void InitComboboxItems(System.Windows.Forms.ComboBox target)
         {
             // For dynamic update
             target.DataSource = new List<KeyValuePair<Feature, string>>();
@@ -601,7 +600,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             target.Enabled = false;
         }
 
-        private void AddComboBoxItem(Feature feature, ComboBox target)
+        private void AddComboBoxItem(Feature feature, System.Windows.Forms.ComboBox target)
         {
             // Null arguments are ignored, so a null entry in Models adds nothing.
             if (feature == null || target == null)
@@ -672,7 +671,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             toolStripLeft.Enabled = (option == MaintainOptionData.OptionType.FromExisting && contextData.SelectedModel != null);
         }
 
-        private Feature GetSelectedModelFromComboBox(ComboBox target)
+        private Feature GetSelectedModelFromComboBox(System.Windows.Forms.ComboBox target)
         {
             Feature model = null;
             if (target.SelectedItem != null)
@@ -726,7 +725,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                         {
                             isInvalidDefinition = true;
                             this.labelWarnMessage.Text = string.Format(Resources.errorMsg_InvalidSegment, seg.FID, msg);
-                            contextData.Document.Map.HighlightFeatures(new long[] { seg.GeomFeature.FID }, MapLogic.HighlightModes.acHighlightLocates, true);
+                            contextData.Document.Map.HighlightFeatures(new long[] { seg.GeomFeature.FID }, MapLogic.HighlightModes.Highlight, true);
                             // The scan stops at the first invalid segment, so only one error text
                             // and one highlighted geometry are shown.
                             break;
@@ -779,8 +778,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                                         var segmentItem = (ISegment)this.FeatureItemFetcher.GetFeatureItem<ISegment>(segment);
                                         // Both end points must fall inside the perimeter's
                                         // bounding box, not the perimeter shape itself.
-                                        if (!(jobPerimeter.Geometry.Bounds.LiesWithin(segmentItem.Start.X, segmentItem.Start.Y) &&
-                                            jobPerimeter.Geometry.Bounds.LiesWithin(segmentItem.End.X, segmentItem.End.Y)))
+                                        if (!((jobPerimeter.Geometry.Bounds.MinX <= segmentItem.Start.X && segmentItem.Start.X <= jobPerimeter.Geometry.Bounds.MaxX && jobPerimeter.Geometry.Bounds.MinY <= segmentItem.Start.Y && segmentItem.Start.Y <= jobPerimeter.Geometry.Bounds.MaxY) &&
+                                            (jobPerimeter.Geometry.Bounds.MinX <= segmentItem.End.X && segmentItem.End.X <= jobPerimeter.Geometry.Bounds.MaxX && jobPerimeter.Geometry.Bounds.MinY <= segmentItem.End.Y && segmentItem.End.Y <= jobPerimeter.Geometry.Bounds.MaxY)))
                                         {
                                             exceedPerimeter = true;
                                             break;

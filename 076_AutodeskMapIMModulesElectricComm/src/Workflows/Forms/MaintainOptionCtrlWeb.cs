@@ -33,11 +33,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private RadioButton radioButtonFromScratch;
         private RadioButton radioButtonFromExisting;
         private RadioButton radioButtonRedefine;
-        private Label labelFromScratch;
-        private Label labelFromExisting;
-        private Label labelRedefine;
-        private Label labelWarnMessage;
-        private Label labelWarnIcon;
+        private Autodesk.Map.IM.Forms.Label labelFromScratch;
+        private Autodesk.Map.IM.Forms.Label labelFromExisting;
+        private Autodesk.Map.IM.Forms.Label labelRedefine;
+        private Autodesk.Map.IM.Forms.Label labelWarnMessage;
+        private Autodesk.Map.IM.Forms.Label labelWarnIcon;
         private GroupBox groupBoxSelectSegments;
         private Button buttonChooseFromExisting;
         private ComboBox comboBoxModelFromExisting;
@@ -406,7 +406,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         /// A selected segment whose FID_TEMPLATE is edited away from the model's template is
         /// removed, keeping the invariant that every listed segment shares the model's template.
         /// </summary>
-        private void segmentFc_Updated(object sender, Map.IM.Events.FeatureEventArgs e)
+        private void segmentFc_Updated(object sender, Autodesk.Map.IM.Events.FeatureEventArgs e)
         {
             if (contextData.SelectedSegments.Contains(e.Feature))
             {
@@ -428,7 +428,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             }
         }
 
-        private void segmentFc_Deleted(object sender, Map.IM.Events.FidEventArgs e)
+        private void segmentFc_Deleted(object sender, Autodesk.Map.IM.Events.FidEventArgs e)
         {
             //remove from the selected segments
             if (contextData.SelectedSegments.Contains(e.FID))
@@ -444,15 +444,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             this.WorkflowContainer.Closed += WorkflowContainer_Closed;
 
             FeatureClass segementFc = contextData.Document.Connection.FeatureClasses.Get("EL_SEGMENT");
-            segementFc.Deleted += new Map.IM.Events.FidEventHandler(segmentFc_Deleted);
-            segementFc.Updated += new Map.IM.Events.FeatureEventHandler(segmentFc_Updated);
+            segementFc.Deleted += new Autodesk.Map.IM.Events.FidEventHandler(segmentFc_Deleted);
+            segementFc.Updated += new Autodesk.Map.IM.Events.FeatureEventHandler(segmentFc_Updated);
         }
 
         private void WorkflowContainer_Closed(object sender, EventArgs e)
         {
             FeatureClass segementFc = contextData.Document.Connection.FeatureClasses.Get("EL_SEGMENT");
-            segementFc.Deleted -= new Map.IM.Events.FidEventHandler(segmentFc_Deleted);
-            segementFc.Updated -= new Map.IM.Events.FeatureEventHandler(segmentFc_Updated);
+            segementFc.Deleted -= new Autodesk.Map.IM.Events.FidEventHandler(segmentFc_Deleted);
+            segementFc.Updated -= new Autodesk.Map.IM.Events.FeatureEventHandler(segmentFc_Updated);
 
             // The handler unsubscribes itself so a second Closed event does not run this cleanup
             // twice.
@@ -489,7 +489,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         private void InitGridViewColumns(TBGridViewWeb gridView)
         {
             var moduleFeatureClassSegment = WorkflowSupport.Document.Connection.FeatureClasses.Get("EL_SEGMENT");
-            FeaturePropertyItem fpItem = Autodesk.Map.IM.Forms.UserControls.DataBinding.FeaturePropertyItem.GetDefinitionInstance(moduleFeatureClassSegment);
+            FeaturePropertyItem fpItem = new Autodesk.Map.IM.Forms.UserControls.DataBinding.FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(moduleFeatureClassSegment, -1L));
             gridView.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { fpItem };
 
             string[] visibleColumn = { "PlaceHolder", "FID", "FID_TEMPLATE" };
@@ -787,11 +787,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             this.radioButtonFromScratch = new RadioButton();
             this.radioButtonFromExisting = new RadioButton();
             this.radioButtonRedefine = new RadioButton();
-            this.labelFromScratch = new Label();
-            this.labelFromExisting = new Label();
-            this.labelRedefine = new Label();
-            this.labelWarnMessage = new Label();
-            this.labelWarnIcon = new Label();
+            this.labelFromScratch = new Autodesk.Map.IM.Forms.Label();
+            this.labelFromExisting = new Autodesk.Map.IM.Forms.Label();
+            this.labelRedefine = new Autodesk.Map.IM.Forms.Label();
+            this.labelWarnMessage = new Autodesk.Map.IM.Forms.Label();
+            this.labelWarnIcon = new Autodesk.Map.IM.Forms.Label();
             this.groupBoxSelectSegments = new GroupBox();
             this.listViewSegments = new TBGridViewWeb();
             this.buttonChooseFromExisting = new Button();

@@ -9,7 +9,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
     /// <summary>
     /// Workflow Data Control For Maintain Option
     /// </summary>
+#if WEB_CONTROLS
     [WorkflowDataControl(typeof(MaintainOptionCtrlDesktop), typeof(MaintainOptionCtrlWeb))]
+#else
+    // the web half stays out: it names web-label and image members of another version (ImageNames, Label.TextAlignHorizontal)
+    [WorkflowDataControl(typeof(MaintainOptionCtrlDesktop), null)]
+#endif
     internal class MaintainOptionData : WorkflowData
     {
         #region enum OptionType
@@ -17,7 +22,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         {
             FromScratch,
             FromExisting,
-            Redefine
+            Redefine,
+            // no template option: the maintenance workflow then updates no segment and needs no origin
+            None
         };
         #endregion
        

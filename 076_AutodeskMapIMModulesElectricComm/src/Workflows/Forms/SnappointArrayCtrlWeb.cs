@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Windows.Forms.Automation;
 using System.Globalization;
 using Autodesk.Map.IM.ImageResources.Web;
 using Autodesk.Map.IM.Map;

@@ -220,7 +220,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Exceptions that the handler does not report as handled are rethrown with their
                 // original stack.
@@ -246,7 +246,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             }
 
             // then get the distance from the base point.
-            return Document.Map.GetDistance(promptMsg, basePoint, ref distance);
+            return Document.Map.GetDistance(promptMsg, basePoint, out distance);
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                         curSnappointItem.PositionOrder = curSnappointItem.PositionNumber;
 
                         // Sync to new snappoint
-                        curSnappointItem.DocumentOrientation = DocumentOrientation.DefaultDirection.ToDocumentOrientation(Document.Connection);
+                        curSnappointItem.DocumentOrientation = DocumentOrientation.FromMathOrientation(Document.Connection, MathOrientation.ReferenceDirection);
                         curSnappointItem.Insert();
                         snappoints.Add(curSnappointItem);
 
@@ -404,7 +404,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                     curSnappointItem.PositionOrder = curSnappointItem.PositionNumber;
 
                     // Sync to new snappoint.
-                    curSnappointItem.DocumentOrientation = DocumentOrientation.DefaultDirection.ToDocumentOrientation(Document.Connection);
+                    curSnappointItem.DocumentOrientation = DocumentOrientation.FromMathOrientation(Document.Connection, MathOrientation.ReferenceDirection);
                     curSnappointItem.Insert();
                     snappoints.Add(curSnappointItem);
                 }

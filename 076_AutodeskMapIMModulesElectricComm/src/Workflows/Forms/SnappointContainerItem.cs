@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         public const string FEATURE_CONTAINER_SNAPPOINT = "FEATURE_CONTAINER_SNAPPOINT";
         public const string ASSIGNED_SNAPOINT_ICON_NAME = "SnappointAssigned";
         public const string UNASSIGNED_SNAPPOINT_ICON_NAME = "SnappointUnassigned";
-        private static readonly String[] defaultDisplayColumns = new[] { FEATURE_IMAGE_COLUMN, FID_COLUMN, Snappoint.IS_ASSIGNED, Snappoint.POSITION_NUMBER, PLACE_HOLDER_COLUMN };
+        private static readonly String[] defaultDisplayColumns = new[] { COLUMN_IMAGE, "FID", Snappoint.ATTRIBUTE_IS_ASSIGNED, Snappoint.ATTRIBUTE_POSITION_NUMBER, COLUMN_PLACE_HODLER };
         private readonly SnappointArrayData snappontArrayData;
         private String[] displayColumns;
 
@@ -253,14 +253,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
         protected override Feature CreateNew(IFeatureContainer featureContainer, Feature historyFeature)
         {
             // Only the first digitized point is used, even if several are returned.
-            FeatureList selectedFeatures = Document.Map.DigitizeFeatures(FeatureClasses[0], FeatureClassType.IS_POINT, Resources.DigitizeSnappoint, null, true);
+            FeatureList selectedFeatures = Document.Map.DigitizeFeatures(FeatureClasses[0], FeatureClassType.Point, Resources.DigitizeSnappoint, null, true);
             if (selectedFeatures == null || selectedFeatures.Count <= 0)
                 return null;
             Snappoint snappoint = new Snappoint(selectedFeatures[0]);
             snappoint.IsAssigned = false;
             snappoint.PositionNumber = CurUnAssignedNumber;
             snappoint.PositionOrder = snappoint.PositionNumber;
-            snappoint.DocumentOrientation = MathOrientationExtensionMethods.ToDocumentOrientation(DocumentOrientation.DefaultDirection, Document.Connection);
+            snappoint.DocumentOrientation = DocumentOrientation.FromMathOrientation(Document.Connection, MathOrientation.ReferenceDirection);
             snappoint.Update();
             AddNewCreatedFeature(featureContainer, snappoint.Feature, historyFeature);
             return snappoint.Feature;
@@ -295,7 +295,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             try
             {
                 // The active command check is skipped on the web product.
-                if (ProductInfo.CurrentlyRunning != Product.WebAsset &&
+                if (ProductInfo.CurrentlyRunning != Product.Web &&
                     IsThereActiveCommand())
                 {
                     return;
@@ -324,7 +324,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                         snappontArrayData.CurAssignedRow = CurAssignedRow;
                         snappontArrayData.CurUnassignedNumber = CurUnAssignedNumber;
 
-                        if (ProductInfo.CurrentlyRunning != Product.WebAsset)
+#if SNAPPOINT_ARRAY_CONTROLS // the array controls stay out: SnappointArrayCtrlDesktop is in no part, and the web half names ImageNames and Label.TextAlignHorizontal of another version
+                        if (ProductInfo.CurrentlyRunning != Product.Web)
                         {
                             SnappointArrayCtrlDesktop snappointArrayCtrl = new SnappointArrayCtrlDesktop(snappontArrayData);
                             WorkflowSupport.WorkflowExplorerFlyIn.ShowControl(snappointArrayCtrl, true);
@@ -339,6 +340,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                             WorkflowSupport.WorkflowExplorerFlyIn.ShowControl(snappointArrayCtrl, true);
                             snappointArrayCtrl.Closed += SnappointArrayCtrl_Closed;
                         }
+#endif
                         break;
                 }
             }

@@ -1,8 +1,8 @@
 using System;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data.Doc.Templates;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 using Autodesk.Map.IM.Workflows.Forms;
 
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
             get
             {
                 // Under MisaLor the step always counts as complete; validation is not run here.
-                if (isReadonly || ProductInfo.CurrentlyRunning == Product.Misalor)
+                if (isReadonly || ProductInfo.CurrentlyRunning == Product.Web)
                 {
                     return true;
                 }
@@ -94,7 +94,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                 return;
             }
 
-            var templateName = Document.Settings.ReadString(SettingsThema, SettingsKey, Settings.Dependency.User);
+            var templateName = Document.Settings.ReadString(SettingsThema, SettingsKey, Autodesk.Map.IM.Settings.Dependency.CurrentUser);
             if (!string.IsNullOrEmpty(templateName))
             {
                 TemplateName = templateName;
@@ -109,7 +109,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
                 return;
             }
 
-            Document.Settings.Write(SettingsThema, SettingsKey, Settings.Dependency.User, tempName);
+            Document.Settings.Write(SettingsThema, SettingsKey, Autodesk.Map.IM.Settings.Dependency.CurrentUser, tempName);
         }
 
         #endregion Overrides
@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 
             // Under MisaLor the name is pulled from the web control first, bypassing the setter
             // so no DataChanged fires.
-            if (ProductInfo.CurrentlyRunning == Product.Misalor)
+            if (ProductInfo.CurrentlyRunning == Product.Web)
             {
                 if (WebControl != null)
                 {

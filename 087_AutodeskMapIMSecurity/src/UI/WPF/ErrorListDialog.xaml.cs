@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.Security.UI.WPF
         {
             InitializeComponent();
 
-            this.Icon = WPFIcons.GetWindowIcon(IconNames.ApplicationIcon);
+            this.Icon = WPFIcons.GetWindowIcon(IconNames.Applicationicon);
         }
 
         /// <summary>

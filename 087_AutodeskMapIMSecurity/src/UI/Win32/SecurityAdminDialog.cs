@@ -136,7 +136,7 @@ internal class SecurityAdminDialog : Form
     private void Security_UpdateStatus(object sender, StatusEventArgs e)
     {
         statusLabel.Text = e.Message;
-        statusProgress.Maximum = Math.Max(e.MaximumValue, 0);
-        statusProgress.Value = Math.Max(0, Math.Min(e.CurrentValue, statusProgress.Maximum));
+        statusProgress.Maximum = System.Math.Max(e.MaximumValue, 0);
+        statusProgress.Value = System.Math.Max(0, System.Math.Min(e.CurrentValue, statusProgress.Maximum));
     }
 }

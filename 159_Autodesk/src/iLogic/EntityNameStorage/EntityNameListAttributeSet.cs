@@ -116,6 +116,15 @@ namespace iLogic.EntityNameStorage
             return UpdateStatus.Changed;
         }
 
+        /// <summary>
+        /// Purges the name sets that the host left behind when their entities were deleted.
+        /// </summary>
+        public void PurgeAllLeakedNames()
+        {
+            object context;
+            m_doc.AttributeManager.PurgeAttributeSets(EntitySetName, false, out context);
+        }
+
         private IEnumerable<AttributeSet> NameSets()
         {
             foreach (AttributeSet set in m_doc.AttributeManager.FindAttributeSets(EntitySetName, EntityNameAttribute))

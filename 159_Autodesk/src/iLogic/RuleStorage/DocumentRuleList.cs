@@ -164,6 +164,25 @@ namespace iLogic.RuleStorage
     static class DocumentRuleListUtil
     {
         /// <summary>
+        /// The language (culture name, "en-US") that the document's rules name content center
+        /// families and columns in: the language of the application the rules are written with.
+        /// The document keeps no language of its own, so nothing is stored whatever
+        /// storeIfMissing says.
+        /// </summary>
+        internal static string RuleLanguage(Inventor.Document doc, Inventor.InventorServerObject app, bool storeIfMissing)
+        {
+            return Autodesk.iLogic.Core.Utility.LanguageUtil.SystemLanguageName;
+        }
+
+        /// <summary>
+        /// The three-letter language (all capitals, "ENG") that the document's rules name assets in.
+        /// </summary>
+        internal static string RuleThreeLetterLanguage(Inventor.Document doc, Inventor.InventorServerObject app, bool storeIfMissing)
+        {
+            return Autodesk.iLogic.Core.Utility.LanguageUtil.SystemLanguage.ToUpperInvariant();
+        }
+
+        /// <summary>
         /// Adds a rule without running it. Returns null when the name is taken or the rule cannot
         /// be stored.
         /// </summary>

@@ -46,7 +46,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                {
                   global::LcOpAnimBase* cleanUpObject = (global::LcOpAnimBase*)NativeHandleImpl.GetHandle(this);
                   System.GC.KeepAlive(this);
-                  Autodesk.Pelvotor.Api.Interop.Module1.ucw(cleanUpObject);
+                  global::Module1.ucw(cleanUpObject);
                }
             }
             else if (ownership == NativeHandleOwnership.eWEAK_REFERENCE)

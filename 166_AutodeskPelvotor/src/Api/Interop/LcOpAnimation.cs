@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
    /// Animation wrapper; native release is inherited from LcOpAnimBase. Every member runs
    /// RuntimeChecks first, passing true for reads and false for calls that change state.
    /// </summary>
-   public class LcOpAnimation : LcOpAnimBase
+   public partial class LcOpAnimation : LcOpAnimBase
    {
       [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
       [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -206,7 +206,7 @@ namespace Autodesk.Pelvotor.Api.Interop
          {
             frame_0 = (global::LcOpKeyFrame*)NativeHandleImpl.GetHandle(frame);
          }
-         Autodesk.Pelvotor.Api.Interop.Module1.ucf(nativePtr, frame_0);
+         global::Module1.ucf(nativePtr, frame_0);
          // Keeps the frame wrapper alive until the native call returns, so its handle cannot be
          // released by finalization partway through.
          System.GC.KeepAlive(frame);

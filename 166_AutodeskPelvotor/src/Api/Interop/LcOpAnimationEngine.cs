@@ -137,7 +137,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			{
 				throw new ArgumentException("Argument 'source' has been Disposed", "source");
 			}
-			LcOpElementItemPath* handle2 = (LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)source);
+			global::LcOpElementItemPath* handle2 = (global::LcOpElementItemPath*)(void*)(IntPtr)NativeHandleImpl.GetHandle((NativeHandle)source);
 			global::LcOpAnimation* intPtr = NativeFunctions.uao((global::LcOpAnimationEngine*)handle, handle2);
 			GC.KeepAlive((object)source);
 			return LcOpAnimation.InternalCreator((IntPtr)(void*)intPtr, NativeHandleOwnership.eEXTERNAL, (NativeHandle)(object)this);

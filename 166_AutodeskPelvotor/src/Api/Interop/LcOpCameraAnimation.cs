@@ -62,7 +62,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// Both pointers are cast to their base types for the shared add call, and both
 			// wrappers are kept alive after it.
-			Autodesk.Pelvotor.Api.Interop.Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
+			global::Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
 			System.GC.KeepAlive(frame);
 			System.GC.KeepAlive(this);
 		}

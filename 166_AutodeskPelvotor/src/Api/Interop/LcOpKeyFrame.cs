@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
    /// Wrapper for a native key frame. It has no InternalCleanup override of its own, so release
    /// follows whatever the NativeHandle base does.
    /// </summary>
-   public class LcOpKeyFrame : NativeHandle
+   public partial class LcOpKeyFrame : NativeHandle
    {
       [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
       [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -6,7 +6,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Saved-view animation; it can set a viewpoint animation with a state and append saved-view
 	/// keyframes.
 	/// </summary>
-	public class LcOpSavedViewAnimation : Autodesk.Pelvotor.Api.Interop.LcOpViewAnimation
+	public partial class LcOpSavedViewAnimation : Autodesk.Pelvotor.Api.Interop.LcOpViewAnimation
 	{
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
@@ -64,11 +64,11 @@ namespace Autodesk.Pelvotor.Api.Interop
 					"Argument 'state' has been Disposed",
 				   "state");
 			}
-			LcOpAnimView* animPtr = null;
+			global::LcOpAnimView* animPtr = null;
 			if (((Autodesk.Pelvotor.Api.NativeHandle)anim) != null)
 			{
 				void* animHandle = (void*)(System.IntPtr) Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(anim);
-				animPtr = (LcOpAnimView*)animHandle;
+				animPtr = (global::LcOpAnimView*)animHandle;
 			}
 			global::LcOpState* statePtr = null;
 			if (((Autodesk.Pelvotor.Api.NativeHandle)state) != null)
@@ -108,7 +108,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// This uses the same native add as the camera and section animations, with both
 			// pointers cast to their base types.
-			Autodesk.Pelvotor.Api.Interop.Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
+			global::Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
 			System.GC.KeepAlive(frame);
 			System.GC.KeepAlive(this);
 		}

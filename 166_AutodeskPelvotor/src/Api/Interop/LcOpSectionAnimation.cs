@@ -63,7 +63,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 			}
 			// The shared add call takes base-typed pointers; keeping the wrappers alive after it
 			// protects both native objects during the call.
-			Autodesk.Pelvotor.Api.Interop.Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
+			global::Module1.ucf(((global::LcOpAnimation*)nativeHandleImpl), ((global::LcOpKeyFrame*)framePtr));
 			System.GC.KeepAlive(frame);
 			System.GC.KeepAlive(this);
 		}

@@ -470,7 +470,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Editable setting collection; its add and insert methods take copies, so the caller keeps
   /// ownership of the data passed in.
   /// </summary>
-  public class LcUExOptionSet : LcUOptionSet
+  public partial class LcUExOptionSet : LcUOptionSet
   {
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]

@@ -2,8 +2,8 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation {
 					using System.Runtime.InteropServices;
 
 					public partial class NativeHandleImpl {
-						public static void RuntimeChecks (Autodesk.Pelvotor.Api.NativeHandle obj, [MarshalAs (UnmanagedType.U1)] bool qconst) {
-							obj.RuntimeChecks (qconst);
+						public static void RuntimeChecks (Autodesk.Pelvotor.Api.NativeHandle obj, [MarshalAs (UnmanagedType.U1)] bool check_read) {
+							obj.RuntimeChecks (check_read);
 						}
 						public static System.IntPtr GetHandle (Autodesk.Pelvotor.Api.NativeHandle obj) {
 							return obj.Handle;

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Text;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
-using Autodesk.Gis.ObjectModels.SymbolDefinition.PolygonSymbolization;
 using Autodesk.Gis;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
 using System.Windows.Forms;

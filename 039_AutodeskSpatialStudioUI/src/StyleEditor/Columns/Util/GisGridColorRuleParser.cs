@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using System.Threading;
 
-using Autodesk.Gis.Map.ResourceData;
 using Autodesk.Gis.Map.Utilities;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.StylePreview;

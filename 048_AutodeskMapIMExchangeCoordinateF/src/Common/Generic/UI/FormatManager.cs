@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Common.Generic.UI
             ControlHiPPIHelper.StandardDPIX);
             AutoScaleMode = AutoScaleMode.Dpi;
             this.PerformLayout();
-            Icon = DesktopIcons.GetWindowIcon(DesktopIconNames.CoordinateFilesDesktop);
+            Icon = DesktopIcons.GetWindowIcon("CoordinateFilesDesktop");
             this.document = document;
             FormatDefinition = formatDefinition;
             CoordinateFile = coordinateFile;

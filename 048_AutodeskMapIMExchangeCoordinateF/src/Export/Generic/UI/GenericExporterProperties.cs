@@ -301,7 +301,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Generic.UI
             {
                 // The editor is opened on the current definition. If it ends with a definition,
                 // that path replaces the text, which also updates the UI through TextChanged.
-                FormatManager formatManager = new FormatManager(data.Document, fd);
+                FormatManager formatManager = new FormatManager(data.Document, fd, null);
                 formatManager.ShowDialog();
                 if (formatManager.FormatDefinition != null)
                 {

@@ -10,6 +10,7 @@ using Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages;
 
 namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
 {
+    using Exception = System.Exception;
   /// <summary>
   /// Interaction logic for ImportingPage.xaml
   /// </summary>
@@ -78,7 +79,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
       ImportDataObject importDataObject = dataContext as ImportDataObject;
       if (importDataObject == null)
       {
-        return TaskResult.Error;
+        return TaskResult.Failed;
       }
 
       status.Value = status.Minimum;
@@ -155,16 +156,16 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
           if (importDataObject.Importer.NotDistributedPoints.Count > 0)
           {
             status.Status = Properties.Resources.ProgressTextImportingFilesStepFinishedWithErrors;
-            AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepFinishedWithErrors, LogMessageType.Information);
-            return TaskResult.Error;
+            AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepFinishedWithErrors, LogMessageType.Log);
+            return TaskResult.Failed;
           }
           status.Status = Properties.Resources.ProgressTextImportingFilesStepFinished;
-          AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepFinished, LogMessageType.Information);
+          AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepFinished, LogMessageType.Log);
           return TaskResult.Success;
         }
         status.Status = Properties.Resources.ProgressTextImportingFilesStepCancelled;
-        AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepCancelled, LogMessageType.Information);
-        return TaskResult.Cancel;
+        AddLogMessage(Properties.Resources.ProgressTextImportingFilesStepCancelled, LogMessageType.Log);
+        return TaskResult.Cancelled;
       }
       finally
       {

@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Exchange.CoordinateFiles.Common.Generic;
 
 namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
 {
+    using Exception = System.Exception;
   /// <summary>
   /// Interaction logic for ParsingPage.xaml
   /// </summary>
@@ -79,7 +80,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
 
       if (importDataObject == null)
       {
-        return TaskResult.Error;
+        return TaskResult.Failed;
       }
 
       status.Value = status.Minimum;
@@ -102,8 +103,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
         // list keeps showing the previous points.
         if (!importDataObject.Importer.CheckDistribution(status))
         {
-          AddLogMessage(Properties.Resources.LogTextDistributionConfigurationError, LogMessageType.Exception);
-          return TaskResult.Error;
+          AddLogMessage(Properties.Resources.LogTextDistributionConfigurationError, LogMessageType.Error);
+          return TaskResult.Failed;
         }
 
         // Output line with number of points that have been added
@@ -112,7 +113,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
           AddLogMessage(string.Format(System.Globalization.CultureInfo.CurrentCulture,
             Properties.Resources.LogTextNPointsHaveBeenAdded,
             importDataObject.Importer.Writer.Points.Count - nrParsedPoints),
-            LogMessageType.Success);
+            LogMessageType.Log);
         }
       }
       catch (Exception ex)
@@ -123,7 +124,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
         {
           throw;
         }
-        return TaskResult.Error;
+        return TaskResult.Failed;
       }
       finally
       {
@@ -141,12 +142,12 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
           string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.LogTextNPointsCanNotBeDistributed,
           importDataObject.Importer.NotDistributablePoints.Count),
           LogMessageType.Warning);
-        return TaskResult.Incomplete;
+        return TaskResult.SucceedWithWarning;
       }
       else
       {
         status.Status = Properties.Resources.ProgressTextParsingFilesStepFinished;
-        AddLogMessage(Properties.Resources.ProgressTextParsingFilesStepFinished, LogMessageType.Information);
+        AddLogMessage(Properties.Resources.ProgressTextParsingFilesStepFinished, LogMessageType.Log);
         return TaskResult.Success;
       }
     }
@@ -170,12 +171,12 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
       if (ex is ParseException)
       {
         var pe = ex as ParseException;
-        AddLogMessage(Properties.Resources.ProgressTextParsingFilesStepFailed, LogMessageType.Exception);
-        AddLogMessage(pe.Message, LogMessageType.Exception);
+        AddLogMessage(Properties.Resources.ProgressTextParsingFilesStepFailed, LogMessageType.Error);
+        AddLogMessage(pe.Message, LogMessageType.Error);
       }
       else if (ex is FormatDefinitionException)
       {
-        AddLogMessage(Properties.Resources.ProgressTextParsingDefinitionStepFailed, LogMessageType.Exception);
+        AddLogMessage(Properties.Resources.ProgressTextParsingDefinitionStepFailed, LogMessageType.Error);
       }
       else
       {

@@ -196,7 +196,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
                     TaskDialog.Show(Properties.Resources.ErrMessageInvalidDefinitionFile,
                                     Properties.Resources.Title,
                                     TaskDialogButtons.OK,
-                                    TaskDialogIcons.CrossCircle,
+                                    TaskDialogIcons.Error,
                                     errorMessage,
                                     false);
                     return;
@@ -310,7 +310,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
                                                                                 fileInfo.FullName),
                                                                   Properties.Resources.Title,
                                                                   TaskDialogButtons.OK | TaskDialogButtons.Cancel,
-                                                                  TaskDialogIcons.CrossCircle,
+                                                                  TaskDialogIcons.Error,
                                                                   null,
                                                                   false);
 
@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
                                                           fileInfo.Extension),
                                             Properties.Resources.Title,
                                             TaskDialogButtons.OK,
-                                            TaskDialogIcons.CrossCircle,
+                                            TaskDialogIcons.Error,
                                             null,
                                             false);
                         }
@@ -466,7 +466,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
                             TaskDialog.Show(Properties.Resources.ErrMessageInvalidDefinitionFile,
                                     Properties.Resources.Title,
                                     TaskDialogButtons.OK,
-                                    TaskDialogIcons.CrossCircle,
+                                    TaskDialogIcons.Error,
                                     ex.Message,
                                     false);
                         } else {
@@ -488,7 +488,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages {
             try {
                 // A null result means the user cancelled the picker, and the current source system
                 // is left unchanged.
-                var definition = CoordinateSystemLibrary.SelectLibraryEntity<DefinitionBase>(DefinitionType.GeographicCS, false);
+                var definition = CoordinateSystemLibrary.SelectLibraryEntity<Autodesk.Infrastructure.SpatialReferenceMgd.DefinitionBase>(DefinitionType.Geographic, false, Window.GetWindow(this), null);
 
                 if (definition == null) {
                     return;

@@ -25,6 +25,8 @@ namespace Autodesk.iLogic.Core
                 AddinPath = Path.GetDirectoryName(typeof(iLogicAddIn).Assembly.Location),
             };
             m_central = new iLogicCentral(addInSiteObject.Application, settings, string.Empty) { Addin = this };
+            m_central.ExternalApi = new iLogicExternalApi(m_central);
+            ForRuleCode.StandardObjectProvider.InitializeExternalFactory();
 
             m_handlers.Add(m_central.TransactionEventsManager);
             m_handlers.Add(new ModelStateEventsWrapper(m_central.InventorServerObject));

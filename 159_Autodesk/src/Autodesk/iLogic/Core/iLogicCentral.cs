@@ -162,5 +162,10 @@ namespace Autodesk.iLogic.Core
         {
             get { return _ruleParamsCache ?? (_ruleParamsCache = new RuleParamsCache()); }
         }
+    
+        /// <summary>
+        /// The spreadsheets that the GoExcel objects of rules have read, kept while the add-in runs.
+        /// </summary>
+        internal global::iLogic.GoExcelCache MyExcelCache { get; } = new global::iLogic.GoExcelCache();
     }
 }

@@ -13,5 +13,6 @@ namespace Autodesk.iLogic.Interfaces
     public interface IManagedGeneralNotes
     {
         bool TryGetItem(string name, out IManagedGeneralNote generalNote);
+        IManagedGeneralNote ManagedItem(Inventor.GeneralNote nativeItem);
     }
 }

@@ -24,6 +24,13 @@ namespace Autodesk.iLogic.Interfaces
         ICadBom GetCadBom();
         IAssemConstraint GetAssemConstraint();
         IAssemJoint GetAssemJoint();
+        ICadComponent GetCadComponent();
+        ICadMeasure GetMeasure();
+        IGoExcel GetGoExcel();
+        ILowLevelSupport GetLowLevelSupport();
+        IiLogicForm GetiLogicForm();
+        IManagedAssembly GetManagedAssembly();
+        IManagedDrawing GetManagedDrawing();
 
         /// <summary>
         /// The file name the compiled code of a rule is known by: the main rule when ruleName and

@@ -20,5 +20,30 @@ namespace Autodesk.iLogic.Common.Utility
                 current = Path.GetDirectoryName(current);
             }
         }
+
+        /// <summary>
+        /// True when the two paths name the same file or folder (full paths compared ignoring case
+        /// and a closing separator).
+        /// </summary>
+        public static bool PathsAreEqual(string path1, string path2)
+        {
+            return string.Equals(Normalize(path1), Normalize(path2), System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// True when the folder lies inside the other one (or is that folder).
+        /// </summary>
+        public static bool IsSubdirectoryOf(string folder, string possibleParent)
+        {
+            string child = Normalize(folder);
+            string parent = Normalize(possibleParent);
+            return string.Equals(child, parent, System.StringComparison.OrdinalIgnoreCase)
+                || child.StartsWith(parent + Path.DirectorySeparatorChar, System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static string Normalize(string path)
+        {
+            return Path.GetFullPath(path).TrimEnd('\\', '/');
+        }
     }
 }

@@ -294,7 +294,7 @@ namespace Autodesk.iLogic.Core.ForRuleCode
             // using the rule's asset language.
             if (!string.IsNullOrWhiteSpace(appearance?.Name))
             {
-                asset = AssetFinder.GetAppearanceAsset(ThisApp, RootDoc, appearance.Name, library: null, localeId: m_managedAssembly.AssetNameLanguage).Asset;
+                asset = AssetFinder.GetAppearanceAsset(ThisApp, RootDoc, appearance.Name, libraryName: null, languageName: m_managedAssembly.AssetNameLanguage).Asset;
             }
             else
             {

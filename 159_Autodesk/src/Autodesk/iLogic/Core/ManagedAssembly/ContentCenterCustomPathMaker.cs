@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Autodesk.iLogic.Core.ForRuleCode.ContentCenterProvider;
+using static Autodesk.iLogic.Core.ForRuleCode.ContentCenterProvider;
 using Autodesk.iLogic.Core.Resources;
 using Inventor;
 using Path = System.IO.Path;

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Autodesk.iLogic.Core.ForRuleCode.ContentCenterProvider;
+using static Autodesk.iLogic.Core.ForRuleCode.ContentCenterProvider;
 using Autodesk.iLogic.Core.Resources;
 using Inventor;
 using iLogic;
@@ -237,17 +237,17 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
                 if (destFeature != null)
                 {
                     ThreadInfo sourceInfo = sourceFeature.ThreadInfo;
-                    ThreadTypeEnum sourceInfoType = sourceFeature.ThreadInfoType;
+                    ThreadInfoTypeEnum sourceInfoType = sourceFeature.ThreadInfoType;
 
                     ThreadInfo destInfo = destFeature.ThreadInfo;
-                    ThreadTypeEnum destInfoType = destFeature.ThreadInfoType;
+                    ThreadInfoTypeEnum destInfoType = destFeature.ThreadInfoType;
 
                     // A thread feature cannot be switched between standard and tapered here, so a
                     // mismatch stops the whole change with an error.
                     if (sourceInfoType != destInfoType)
                         throw new InvalidOperationException(String.Format(ExceptionMsgs.ThreadTypeDoesNotMatch, destFeature.Name, CadDocUtil.DisplayNameExt(destDef.Document as Document)));
 
-                    if (sourceInfoType == ThreadTypeEnum.kStandardThread)
+                    if (sourceInfoType == ThreadInfoTypeEnum.kStandardThreadInfo)
                     {
                         EnsureEqualThreadInfo(sourceInfo as StandardThreadInfo, destFeature, destInfo as StandardThreadInfo, destDef.Features.ThreadFeatures);
                     }
@@ -418,10 +418,10 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
             {
                 // You can't ask column.GetValueString(row) here because this method
                 // will crash if a module is suppressed.
-                if (!column.IsInvProperty && column.DataType == ValueDataTypeEnum.kStringDataType)
+                if (!column.IsInvProperty && column.DataType == PartitionColumnDataTypeEnum.kStringDataType)
                     return true;
 
-                if (column.DataType == ValueDataTypeEnum.kBooleanDataType)
+                if (column.DataType == PartitionColumnDataTypeEnum.kBooleanDataType)
                     return true;
             }
 

@@ -14,6 +14,12 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
     internal class ContentCenterPartOperations
     {
         private readonly InventorServer _server;
+        /// <summary>
+        /// The property set of a content center member that holds its content center values, by
+        /// the name this class reads it by.
+        /// </summary>
+        internal const string CCPropSetGuid = "ContentCenter";
+
         private readonly ContentCenterProvider _ccProvider;
 
         internal ContentCenterPartOperations(InventorServer server)
@@ -383,7 +389,7 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
             else if (column.DataType == PartitionColumnDataTypeEnum.kParameterColumn)
             {
                 //--- Handle parameters
-                Parameters paramCollection = (doc as PartDocument).ComponentDefinition.Parameters;
+                Inventor.Parameters paramCollection = (doc as PartDocument).ComponentDefinition.Parameters;
                 Parameter param = null;
 
                 try

@@ -15,5 +15,13 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
             generalNote = null;
             return false;
         }
+
+        /// <summary>
+        /// Like TryGetItem, no general note is known by a name here.
+        /// </summary>
+        public IManagedGeneralNote ManagedItem(GeneralNote nativeItem)
+        {
+            return null;
+        }
     }
 }

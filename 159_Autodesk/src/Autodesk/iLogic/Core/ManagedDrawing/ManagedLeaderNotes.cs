@@ -89,7 +89,7 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
 
             var txn = TransactionUtil.StartTxn(drawingMgd.Document as Inventor.Document,
                 TransactionUtil.MethodTransactionName(this, MethodBase.GetCurrentMethod().Name),
-                non_undoable: false);
+                iLogicDataEdit: false);
             LeaderNote nativeLeaderNote = null;
 
             try

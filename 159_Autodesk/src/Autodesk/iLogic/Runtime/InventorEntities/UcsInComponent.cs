@@ -152,6 +152,29 @@ namespace Autodesk.iLogic.Runtime.InventorEntities
         }
 
         /// <summary>
+        /// The user coordinate system of that name in the component a rule names, or in the
+        /// assembly itself for an empty component name; throws, naming the calling function, when
+        /// there is none.
+        /// </summary>
+        public static UcsInComponent GetUcs(AssemblyDocument assemblyDocument, Autodesk.iLogic.Types.ComponentArgument component, string ucsName, string callerName)
+        {
+            ComponentOccurrence occurrence = null;
+            UserCoordinateSystem ucs;
+            if (Autodesk.iLogic.Types.ComponentArgument.IsContainingAssembly(component))
+            {
+                ucs = GetUcs(assemblyDocument.ComponentDefinition.UserCoordinateSystems, ucsName);
+            }
+            else
+            {
+                occurrence = global::iLogic.CadAssemblyUtil.FindComponent((Document)assemblyDocument, component, callerName);
+                ucs = GetUcsInComponent(occurrence, ucsName);
+            }
+            if (ucs == null)
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}: {1}", callerName, ucsName));
+            return new UcsInComponent(occurrence, new UcsOrOrigin(ucs));
+        }
+
+        /// <summary>
         /// A user coordinate system of the component's part or assembly; null when none has the
         /// name.
         /// </summary>

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Autodesk.Map.IM.ImageResources.Desktop
+{
+    public static partial class IconAsImage
+    {
+        public static Image SelectEnd => GetIconAsImage("SelectEnd");
+    }
+}

@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Autodesk.DataManagement.Client.Framework.Forms.Controls;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
+{
+    /// <summary>
+    /// The vault tree control (in no part; written from its callers: the folder/file view
+    /// synchronization, the select-folder dialog and the copy-design views): shows the nodes of
+    /// an <see cref="IVaultTreeModel"/> in a tree list, loads a node's children from the model
+    /// when it is first expanded, follows the model's added and removed nodes, and selects
+    /// entity paths.
+    /// </summary>
+    public class VaultTreeControl : XtraUserControl
+    {
+        /// <summary>Raised around a batch of model changes, with the tree list being changed.</summary>
+        public delegate void TreeUpdatesEventHandler(CustomTreeList treeList);
+
+        /// <summary>Raised when the focused node changes; the answer is not used by the control.</summary>
+        public delegate bool FocusedNodeChangedEventHandler(object sender, EventArgs e);
+
+        private readonly CustomTreeList m_treeList = new CustomTreeList();
+        private readonly HashSet<TreeListNode> m_unloaded = new HashSet<TreeListNode>();
+        private IVaultTreeModel m_model;
+
+        public VaultTreeControl()
+        {
+            m_treeList.Dock = DockStyle.Fill;
+            m_treeList.BeforeExpand += (s, e) => loadChildren((TreeListNode)e.Node);
+            m_treeList.AfterSelect += (s, e) => onFocusChanged();
+            Controls.Add(m_treeList);
+        }
+
+        public event EventHandler SelectedNodesChanged;
+        public event EventHandler BeginLoadData;
+        public event EventHandler EndLoadData;
+        public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+        public event TreeUpdatesEventHandler BeginUpdates;
+        public event TreeUpdatesEventHandler EndUpdates;
+
+        /// <summary>The node data of the focused node, or null.</summary>
+        public IVaultTreeNodeData FocusedTreeNode
+        {
+            get { return m_treeList.FocusedNode == null ? null : m_treeList.FocusedNode.Tag as IVaultTreeNodeData; }
+        }
+
+        /// <summary>The entity of the focused node, or null.</summary>
+        public IEntity FocusedEntity
+        {
+            get { return FocusedTreeNode == null ? null : FocusedTreeNode.Entity; }
+        }
+
+        /// <summary>
+        /// Shows the model's root nodes (replacing what was shown) and follows its changes from now on.
+        /// (The callers' overload that also takes the column configuration, VaultTreeControl.Configuration
+        /// on DynamicColumnConfiguration, comes with Library.cs, whose column settings that class reads.)
+        /// </summary>
+        public void SetDataSource(IVaultTreeModel model)
+        {
+            if (m_model != null)
+            {
+                m_model.NodesAdded -= model_NodesAdded;
+                m_model.EntitiesRemoved -= model_EntitiesRemoved;
+                m_model.BeginUpdates -= model_BeginUpdates;
+                m_model.EndUpdates -= model_EndUpdates;
+            }
+            m_model = model;
+            Roots.Clear();
+            m_unloaded.Clear();
+            if (model == null)
+            {
+                return;
+            }
+            model.NodesAdded += model_NodesAdded;
+            model.EntitiesRemoved += model_EntitiesRemoved;
+            model.BeginUpdates += model_BeginUpdates;
+            model.EndUpdates += model_EndUpdates;
+            BeginLoadData?.Invoke(this, EventArgs.Empty);
+            addChildren(Roots, null);
+            EndLoadData?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Expands the tree along the path (its first entity a root) and focuses the deepest node
+        /// found; entities compare by master id.
+        /// </summary>
+        public void SelectPath(IEnumerable<IEntity> entities)
+        {
+            TreeNodeCollection level = Roots;
+            TreeListNode found = null;
+            foreach (IEntity entity in entities)
+            {
+                TreeListNode node = level.OfType<TreeListNode>().FirstOrDefault(
+                    n => ((IVaultTreeNodeData)n.Tag).Entity.EntityMasterId == entity.EntityMasterId);
+                if (node == null)
+                {
+                    break;
+                }
+                found = node;
+                loadChildren(node);
+                level = ((TreeNode)node).Nodes;
+            }
+            if (found != null)
+            {
+                for (TreeNode parent = found.Parent; parent != null; parent = parent.Parent)
+                {
+                    parent.Expand();
+                }
+                m_treeList.FocusedNode = found;
+            }
+        }
+
+        /// <summary>The node data of every node that shows the entity.</summary>
+        public IEnumerable<IVaultTreeNodeData> GetEntityNodes(IEntity entity)
+        {
+            return allNodes(Roots).Select(n => (IVaultTreeNodeData)n.Tag)
+                .Where(d => d.Entity.EntityMasterId == entity.EntityMasterId).ToList();
+        }
+
+        private TreeNodeCollection Roots
+        {
+            get { return ((TreeView)m_treeList).Nodes; }
+        }
+
+        private void onFocusChanged()
+        {
+            FocusedNodeChanged?.Invoke(this, EventArgs.Empty);
+            SelectedNodesChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Adds the children the model reports for parent (null: the roots) as unloaded nodes.</summary>
+        private void addChildren(TreeNodeCollection target, IVaultTreeNodeData parent)
+        {
+            IVaultTreeNodeRelationshipReporter reporter =
+                m_model.GetChildrenAsync(parent, 1, CancellationToken.None).GetAwaiter().GetResult();
+            foreach (IVaultTreeNodeData child in reporter.GetChildren(parent) ?? Enumerable.Empty<IVaultTreeNodeData>())
+            {
+                target.Add(newNode(child));
+            }
+        }
+
+        private TreeListNode newNode(IVaultTreeNodeData data)
+        {
+            var node = new TreeListNode { Text = data.Entity.EntityName, Tag = data };
+            // Until it is expanded a node holds a placeholder, so that it shows an expander,
+            // unless the model says that it has no children.
+            if (m_model.CanExpand(data) != false)
+            {
+                m_unloaded.Add(node);
+                ((TreeNode)node).Nodes.Add(new TreeNode());
+            }
+            return node;
+        }
+
+        private void loadChildren(TreeListNode node)
+        {
+            if (!m_unloaded.Remove(node))
+            {
+                return;
+            }
+            ((TreeNode)node).Nodes.Clear();
+            addChildren(((TreeNode)node).Nodes, (IVaultTreeNodeData)node.Tag);
+        }
+
+        private static IEnumerable<TreeListNode> allNodes(TreeNodeCollection nodes)
+        {
+            foreach (TreeListNode node in nodes.OfType<TreeListNode>())
+            {
+                yield return node;
+                foreach (TreeListNode child in allNodes(((TreeNode)node).Nodes))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        private void model_NodesAdded(object sender, TreeRelationshipEventArgs e)
+        {
+            foreach (Tuple<IVaultTreeNodeData, IVaultTreeNodeData> relationship in e.Relationships)
+            {
+                TreeListNode parent = allNodes(Roots).FirstOrDefault(n => n.Tag == relationship.Item1);
+                if (parent == null)
+                {
+                    continue;
+                }
+                // An unloaded parent gets the child with the rest of its children when it is expanded.
+                if (!m_unloaded.Contains(parent))
+                {
+                    ((TreeNode)parent).Nodes.Add(newNode(relationship.Item2));
+                }
+            }
+        }
+
+        private void model_EntitiesRemoved(object sender, EntitiesEventArgs e)
+        {
+            var ids = new HashSet<long>(e.Entities.Select(entity => entity.EntityMasterId));
+            foreach (TreeListNode node in allNodes(Roots).ToList())
+            {
+                if (ids.Contains(((IVaultTreeNodeData)node.Tag).Entity.EntityMasterId))
+                {
+                    m_unloaded.Remove(node);
+                    node.Remove();
+                }
+            }
+        }
+
+        private void model_BeginUpdates(object sender, EventArgs e)
+        {
+            BeginUpdates?.Invoke(m_treeList);
+        }
+
+        private void model_EndUpdates(object sender, EventArgs e)
+        {
+            EndUpdates?.Invoke(m_treeList);
+        }
+    }
+}
