@@ -87,6 +87,12 @@ namespace Autodesk.Map.IM.Forms
             get { return mDefinition.GetAttribute("DocumentKey"); }
         }
 
+        /// <summary>The Author attribute of the tbp entry, or null where it has none.</summary>
+        public string Author
+        {
+            get { return mDefinition.GetAttribute("Author"); }
+        }
+
         /// <summary>
         /// The started instance of the plug-in class, or null while it is not started.
         /// </summary>

@@ -62,6 +62,32 @@ namespace Autodesk.Map.IM.Forms
             get { return mRoot.Nodes; }
         }
 
+        /// <summary>
+        /// The checked nodes of the whole tree, each parent before its children.
+        /// </summary>
+        [Browsable(false)]
+        public System.Collections.Generic.List<TreeNode> CheckedNodes
+        {
+            get
+            {
+                var checkedNodes = new System.Collections.Generic.List<TreeNode>();
+                AddCheckedNodes(mRoot.Nodes, checkedNodes);
+                return checkedNodes;
+            }
+        }
+
+        private static void AddCheckedNodes(TreeNodes nodes, System.Collections.Generic.List<TreeNode> checkedNodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Checked)
+                {
+                    checkedNodes.Add(node);
+                }
+                AddCheckedNodes(node.Nodes, checkedNodes);
+            }
+        }
+
         public bool CheckBoxes
         {
             get { return mGui.CheckBoxes; }

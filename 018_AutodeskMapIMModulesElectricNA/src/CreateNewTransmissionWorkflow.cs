@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                 {
                     // enterPressed separates finishing with Enter from other ways the prompt ends
                     // without a feature.
-                    enterPressed = (mapResult.Status == MapPromptStatus.Enter);
+                    enterPressed = (mapResult.Status == MapPromptStatus.None);
                     return null;
                 }
 
@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             Pole selectedPole;
             Tower selectedTower;
-            if ((selectedPole = selectedCrossSection.GetPole()) != null)
+            if ((selectedPole = (Pole)selectedCrossSection.GetPole()) != null)
             {
                 // Snap points on the structure's extended cross section are refused; those on its
                 // own cross section, or one without a template, are accepted.
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                 
             }
 
-            if ((selectedTower = selectedCrossSection.GetTower()) != null)
+            if ((selectedTower = (Tower)selectedCrossSection.GetTower()) != null)
             {
                 if (selectedCrossSection.Template == null || selectedTower.ExtendedTemplateFID != selectedCrossSection.Template.ID)
                 {
@@ -349,10 +349,10 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
                 // After a feeder pick, only the structure at the far end of the segment leading
                 // away is highlighted, with no snap point walk.
-                if (transmissionWorkflowData.LastSelectionType != SelectionType.Snapping)
+                if (transmissionWorkflowData.LastSelectionType != SelectionType.AssignedSnappoint)
                 {
                     ISegment oppositeSegment = null;
-                    SegmentCollection lastConnectedSegments = workflowData.LastSelectedStructuralNode.GetConnectedSegments();
+                    LineStringFeatureItemCollection<ISegment> lastConnectedSegments = transmissionWorkflowData.LastSelectedStructuralNode.GetConnectedSegments();
 
                     if (workflowData.SelectedSegments.Count > 0)
                     {
@@ -377,8 +377,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                             StructuralNode otherNode = node as StructuralNode;
                             if (otherNode != null && !transmissionWorkflowData.LastSelectedStructuralNode.Equals(otherNode))
                             {
-                                electricHelper.HighlightFeatures(otherNode);
-                                electricHelper.ZoomToFeatures(otherNode);
+                                electricHelper.HighlightFeatures(new IGeometryFeatureItem[] { otherNode });
+                                electricHelper.ZoomToFeatures(new IGeometryFeatureItem[] { otherNode });
                                 break;
                             }
                         }
@@ -437,7 +437,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
                     // Visited segments are passed in so neighbours already treated are excluded;
                     // the reverse loop lets items be removed while iterating without skipping any.
-                    SegmentCollection connectedSegments = segment.GetConnectedSegments(transmissionWorkflowData.VisitedSegments);
+                    LineStringFeatureItemCollection<ISegment> connectedSegments = segment.GetConnectedSegments(transmissionWorkflowData.VisitedSegments);
                     for (int i = connectedSegments.Count - 1; i >= 0; i--)
                     {
                         ISegment boolSegmento = connectedSegments[i];

@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             List<string> complexTopicNames = new List<string>
             {
-                ConstDbTableTopic.Administration.ToString()
+                "Administration"
             };
             foreach (string topicName in complexTopicNames)
             {
@@ -66,64 +66,64 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             // Named administrative and catalogue tables are refused whatever topic they sit in.
             // Names are compared case-insensitively, so a stored name such as "el_pole_model"
             // still matches.
-            if (e.FeatureClass.Name.Equals(ConstDbTable.EL_CONTACT.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CONTRACT.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ADMIN_AREA.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CUSTOMER_INFO.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LOCATION.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_MANUFACTURER.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_OBSERVATION.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ACCESS_POINT_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_BREAKER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_BUS_BAR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CAPACITOR_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CAPACITOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CONDUCTOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CONNECTION_BOX_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CONNECTOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_CRT_REGULATOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ELBOW_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ELBOW_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ENCLOSURE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_FAULT_THROWER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_FEEDER_PILLAR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_FUSE_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_FUSE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_GENERATOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_HANDHOLE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_HD_BOLT_OUTLET_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_ISOLATOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_JUNCTION_CAB_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LIGHT_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LIGHTNING_ARRE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LINK_BOX_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LOAD_TAP_CHAN_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_LV_BOARD_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_MANHOLE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_MARKER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_METER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_MOTOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_PAD_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_PEDESTAL_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_POLE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_RECLOSER_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_REGULATOR_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_REGULATOR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_RISER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SECT_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SECTIONALIZER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SEGMENT_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SLEEVE_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SUBSTATION_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SWITCH_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SWITCH_BOARD_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SWITCH_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_SWITCHGEAR_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_TERMINATION_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_TOWER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_TRANSFORMER_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_TS_BANK_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
-                || e.FeatureClass.Name.Equals(ConstDbTable.EL_VAULT_MODEL.ToString(), StringComparison.InvariantCultureIgnoreCase)
+            if (e.FeatureClass.Name.Equals(DMConst.EL_CONTACT._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CONTRACT._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ADMIN_AREA._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CUSTOMER_INFO._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LOCATION._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_MANUFACTURER._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_OBSERVATION._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ACCESS_POINT_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_BREAKER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_BUS_BAR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CAPACITOR_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CAPACITOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CONDUCTOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CONNECTION_BOX_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CONNECTOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_CRT_REGULATOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ELBOW_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ELBOW_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ENCLOSURE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_FAULT_THROWER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_FEEDER_PILLAR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_FUSE_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_FUSE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_GENERATOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_HANDHOLE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_HD_BOLT_OUTLET_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_ISOLATOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_JUNCTION_CAB_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LIGHT_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LIGHTNING_ARRE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LINK_BOX_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LOAD_TAP_CHAN_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_LV_BOARD_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_MANHOLE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_MARKER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_METER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_MOTOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_PAD_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_PEDESTAL_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_POLE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_RECLOSER_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_REGULATOR_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_REGULATOR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_RISER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SECT_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SECTIONALIZER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SEGMENT_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SLEEVE_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SUBSTATION_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SWITCH_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SWITCH_BOARD_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SWITCH_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_SWITCHGEAR_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_TERMINATION_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_TOWER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_TRANSFORMER_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_TS_BANK_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
+                || e.FeatureClass.Name.Equals(DMConst.EL_VAULT_MODEL._Name, StringComparison.InvariantCultureIgnoreCase)
                 )
             {
                 e.Allowed = false;
@@ -149,9 +149,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             List<string> complexTopicNames = new List<string>
             {
                 //Common topics
-                ConstDbTableTopic.Complex.ToString(),
-                ConstDbTableTopic.Administration.ToString(),
-                ConstDbTableTopic.Event.ToString(),
+                "Complex",
+                "Administration",
+                "Event",
             };
             foreach (string topicName in complexTopicNames)
             {
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                 helper.ModuleName = Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.ModuleName;
                 // These calls use GetInstance to create or fetch the per-connection instances
                 // alongside the helper.
-                NAFeatureItemFetcher fetcher = NAFeatureItemFetcher.GetInstance(Document.Connection);
+                var fetcher = NAFeatureItemFetcher.GetInstance(Document.Connection);
                 TopologySearchTemplatesFactory.GetInstance(Document.Connection);
                 // Build the helper again each time metadata loads, since it depends on the
                 // connection's meta tables.
@@ -207,14 +207,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             // Subscribe now to cover metadata that was already loaded when the plug-in started. A
             // topology that is missing is skipped.
-            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies[ConstTopology.Electric.ToString()];
+            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies["Electric"];
             if (topology != null)
             {
                 topology.TopologyDefs.AfterAdd += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
                 topology.TopologyDefs.AfterRemove += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterRemove);
             }
 
-            topology = Document.Connection.Topologies[ConstTopology.Structural.ToString()];
+            topology = Document.Connection.Topologies["Structural"];
             if (topology != null)
             {
                 topology.TopologyDefs.AfterAdd += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
@@ -229,11 +229,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             FeatureClass fc = Document.Connection.FeatureClasses[e.Entry.FeatureClassID];
             // The topology is identified by its name, compared case-insensitively, not by which
             // list raised the event. Both lists share this handler.
-            if (e.Entry.DefType == TopologyDef.DefTypeEnum.FeatureClass && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals(ConstTopology.Electric.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (e.Entry.DefType == TopologyDef.DefTypeEnum.Feature && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals("Electric", StringComparison.InvariantCultureIgnoreCase))
             {
                 RemoveDefaultRulesFromFcInElectricTopology(fc, fc.Type);
             }
-            else if (e.Entry.DefType == TopologyDef.DefTypeEnum.FeatureClass && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals(ConstTopology.Structural.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (e.Entry.DefType == TopologyDef.DefTypeEnum.Feature && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals("Structural", StringComparison.InvariantCultureIgnoreCase))
             {
                 RemoveDefaultRulesFromFcInStructuralTopology(fc, fc.Type);
             }
@@ -244,11 +244,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             // The feature class is looked up by the ID stored in the new definition. Only
             // FeatureClass entries in the electric or structural topology get default rules.
             FeatureClass fc = Document.Connection.FeatureClasses[e.Entry.FeatureClassID];
-            if (e.Entry.DefType == TopologyDef.DefTypeEnum.FeatureClass && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals(ConstTopology.Electric.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (e.Entry.DefType == TopologyDef.DefTypeEnum.Feature && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals("Electric", StringComparison.InvariantCultureIgnoreCase))
             {
                 AddDefaultRulesToFcInElectricTopology(fc, fc.Type);
             }
-            else if (e.Entry.DefType == TopologyDef.DefTypeEnum.FeatureClass && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals(ConstTopology.Structural.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (e.Entry.DefType == TopologyDef.DefTypeEnum.Feature && Document.Connection.Topologies[e.Entry.TopologyID].Name.Equals("Structural", StringComparison.InvariantCultureIgnoreCase))
             {
                 AddDefaultRulesToFcInStructuralTopology(fc, fc.Type);
             }
@@ -259,13 +259,13 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// </summary>
         private void Connection_MetaTablesLoaded(object sender, EventArgs e)
         {
-            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies[ConstTopology.Electric.ToString()];
+            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies["Electric"];
             if (topology != null)
             {
                 topology.TopologyDefs.AfterAdd += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
                 topology.TopologyDefs.AfterRemove += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterRemove);
             }
-            topology = Document.Connection.Topologies[ConstTopology.Structural.ToString()];
+            topology = Document.Connection.Topologies["Structural"];
             if (topology != null)
             {
                 topology.TopologyDefs.AfterAdd += new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
@@ -287,7 +287,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// </summary>
         private void Connection_MetaTablesCleared(object sender, EventArgs e)
         {
-            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies[ConstTopology.Electric.ToString()];
+            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies["Electric"];
             if (topology != null)
             {
                 // Removing a newly created delegate works because delegates compare equal by
@@ -295,7 +295,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                 topology.TopologyDefs.AfterAdd -= new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
                 topology.TopologyDefs.AfterRemove -= new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterRemove);
             }
-            topology = Document.Connection.Topologies[ConstTopology.Structural.ToString()];
+            topology = Document.Connection.Topologies["Structural"];
             if (topology != null)
             {
                 topology.TopologyDefs.AfterAdd -= new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterAdd);
@@ -321,7 +321,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             //NON-GENERIC Check for specific features
 
-            FeatureClass specialFc = allFcs[ConstDbTableEl.EL_POLE_MODEL.ToString()];
+            FeatureClass specialFc = allFcs[DMConst.EL_POLE_MODEL._Name];
             // A missing table is skipped, so a data model without poles or towers still lets the
             // template be deleted.
             if (specialFc != null)
@@ -329,37 +329,37 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                 // Model tables are matched only on FID_TEMPLATE. For example, with templateOid 42
                 // the filter becomes "FID_TEMPLATE=42", and any count above zero reports the
                 // class.
-                long fcount = specialFc.GetFeatureCount(String.Format("{0}={1}", ConstFieldElectric.FID_TEMPLATE, templateOid));
+                long fcount = specialFc.GetFeatureCount(String.Format("{0}={1}", DMConst.EL_POLE.FID_TEMPLATE, templateOid));
                 if (fcount > 0 && !fcs.Contains(specialFc))
                 {
                     fcs.Add(specialFc);
                 }
             }
-            specialFc = allFcs[ConstDbTableEl.EL_POLE.ToString()];
+            specialFc = allFcs[DMConst.EL_POLE._Name];
             if (specialFc != null)
             {
                 // Pole and tower tables also count rows that use the template as their extended
                 // template. The filter repeats argument {2} for both fields, so templateOid 42
                 // gives "FID_TEMPLATE=42 or FID_EXTENDED_TEMPLATE=42".
-                long fcount = specialFc.GetFeatureCount(String.Format("{0}={2} or {1}={2}", ConstFieldElectric.FID_TEMPLATE, ConstFieldElectric.FID_EXTENDED_TEMPLATE, templateOid));
+                long fcount = specialFc.GetFeatureCount(String.Format("{0}={2} or {1}={2}", DMConst.EL_POLE.FID_TEMPLATE, DMConst.EL_POLE.FID_EXTENDED_TEMPLATE, templateOid));
                 if (fcount > 0 && !fcs.Contains(specialFc))
                 {
                     fcs.Add(specialFc);
                 }
             }
-            specialFc = allFcs[ConstDbTableEl.EL_TOWER_MODEL.ToString()];
+            specialFc = allFcs[DMConst.EL_TOWER_MODEL._Name];
             if (specialFc != null)
             {
-                long fcount = specialFc.GetFeatureCount(String.Format("{0}={1}", ConstFieldElectric.FID_TEMPLATE, templateOid));
+                long fcount = specialFc.GetFeatureCount(String.Format("{0}={1}", DMConst.EL_POLE.FID_TEMPLATE, templateOid));
                 if (fcount > 0 && !fcs.Contains(specialFc))
                 {
                     fcs.Add(specialFc);
                 }
             }
-            specialFc = allFcs[ConstDbTableEl.EL_TOWER.ToString()];
+            specialFc = allFcs[DMConst.EL_TOWER._Name];
             if (specialFc != null)
             {
-                long fcount = specialFc.GetFeatureCount(String.Format("{0}={2} or {1}={2}", ConstFieldElectric.FID_TEMPLATE, ConstFieldElectric.FID_EXTENDED_TEMPLATE, templateOid));
+                long fcount = specialFc.GetFeatureCount(String.Format("{0}={2} or {1}={2}", DMConst.EL_POLE.FID_TEMPLATE, DMConst.EL_POLE.FID_EXTENDED_TEMPLATE, templateOid));
                 if (fcount > 0 && !fcs.Contains(specialFc))
                 {
                     fcs.Add(specialFc);
@@ -386,7 +386,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             Document.Connection.ExtractBackwardAllowed -= new EventHandler<FeatureClassModelEnablerAllowedEventArgs>(Connection_ExtractBackwardAllowed);
             Document.Connection.CloningAllowed -= new EventHandler<FeatureClassModelEnablerAllowedEventArgs>(Connection_CloningAllowed);
 
-            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies[ConstTopology.Electric.ToString()];
+            Autodesk.Map.IM.Data.Doc.Topologies.Topology topology = Document.Connection.Topologies["Electric"];
             if (topology != null)
             {
                 // Check TopologyDefs before detaching, because at unload the metadata may already
@@ -397,7 +397,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                     topology.TopologyDefs.AfterRemove -= new EventHandler<MetaDataList<TopologyDef>.MetaTableEventArgs>(Topology_AfterRemove);
                 }
             }
-            topology = Document.Connection.Topologies[ConstTopology.Structural.ToString()];
+            topology = Document.Connection.Topologies["Structural"];
             if (topology != null)
             {
                 if (topology.TopologyDefs != null)
@@ -420,11 +420,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             //Structure specific rules
             //Simple containment relationships
-            if (fcType == FeatureClassType.BaseClass)
+            if (fcType == FeatureClassType.Point)
             {
                 // Check that points are not outside the structure
-                AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_StructurePoint_BD, fc);
-                AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_StructurePoint_AD, fc);
+                AddFeatureRuleToFeatureClass(ruleContainer, "EL_StructurePoint_BD", fc);
+                AddFeatureRuleToFeatureClass(ruleContainer, "EL_StructurePoint_AD", fc);
             }
         }
 
@@ -439,16 +439,16 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             // duplicate rules come from the ElectricNA container. Each rule name must be paired
             // with the container that defines it.
             System.Type ruleContainer = typeof(Autodesk.Map.IM.Modules.Electric.Common.Topology.FeatureRules);
-            AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.PropagateElectricValues_AI.ToString(), fc);
-            AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.PropagateElectricValues_AU.ToString(), fc);
+            AddFeatureRuleToFeatureClass(ruleContainer, "PropagateElectricValues_AI", fc);
+            AddFeatureRuleToFeatureClass(ruleContainer, "PropagateElectricValues_AU", fc);
 
             ruleContainer = typeof(Autodesk.Map.IM.Modules.ElectricNA.FeatureRules);
-            AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_CreateStructureInternal_BIU, fc);
-            AddFeatureRuleToFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_CreateStructureInternal_AIU, fc);
+            AddFeatureRuleToFeatureClass(ruleContainer, "EL_CreateStructureInternal_BIU", fc);
+            AddFeatureRuleToFeatureClass(ruleContainer, "EL_CreateStructureInternal_AIU", fc);
 
             // The duplicate-device check is attached only to base classes. Other feature class
             // types get just the propagate and structure rules.
-            if (fcType == FeatureClassType.BaseClass)
+            if (fcType == FeatureClassType.Point)
             {
                 AddFeatureRuleToFeatureClass(ruleContainer, "EL_ForbidDuplicateDevice_BIU", fc);
             }
@@ -466,11 +466,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
 
             //Structure specific rules
             //Simple containment relationships
-            if (fcType == FeatureClassType.BaseClass)
+            if (fcType == FeatureClassType.Point)
             {
                 // Check that points are not outside the structure
-                RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_StructurePoint_BD, fc);
-                RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_StructurePoint_AD, fc);
+                RemoveFeatureRuleFromFeatureClass(ruleContainer, "EL_StructurePoint_BD", fc);
+                RemoveFeatureRuleFromFeatureClass(ruleContainer, "EL_StructurePoint_AD", fc);
             }
         }
 
@@ -485,16 +485,16 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
             // same container for each rule, so that adding and then removing a class leaves no
             // rules behind.
             System.Type ruleContainer = typeof(Autodesk.Map.IM.Modules.Electric.Common.Topology.FeatureRules);
-            RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.PropagateElectricValues_AI.ToString(), fc);
-            RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.PropagateElectricValues_AU.ToString(), fc);
+            RemoveFeatureRuleFromFeatureClass(ruleContainer, "PropagateElectricValues_AI", fc);
+            RemoveFeatureRuleFromFeatureClass(ruleContainer, "PropagateElectricValues_AU", fc);
 
             ruleContainer = typeof(Autodesk.Map.IM.Modules.ElectricNA.FeatureRules);
-            RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_CreateStructureInternal_BIU, fc);
-            RemoveFeatureRuleFromFeatureClass(ruleContainer, ConstFeatureRuleElectric.EL_CreateStructureInternal_AIU, fc);
+            RemoveFeatureRuleFromFeatureClass(ruleContainer, "EL_CreateStructureInternal_BIU", fc);
+            RemoveFeatureRuleFromFeatureClass(ruleContainer, "EL_CreateStructureInternal_AIU", fc);
 
             // This condition must match the one on the add side, or the duplicate-device rule
             // would be left on the class or removed from a class that never had it.
-            if (fcType == FeatureClassType.BaseClass)
+            if (fcType == FeatureClassType.Point)
             {
                 RemoveFeatureRuleFromFeatureClass(ruleContainer, "EL_ForbidDuplicateDevice_BIU", fc);
             }

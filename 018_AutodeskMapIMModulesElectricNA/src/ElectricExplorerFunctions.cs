@@ -208,7 +208,7 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
 
       if (newConductors != null && newConductors.Count > 0 && electricHelper.DisplayFormForNewFeatures)
       {
-        var fc = document.Connection.FeatureClasses.Get(Electric.Common.ElectricFeatureClass.EL_CONDUCTOR);
+        var fc = document.Connection.FeatureClasses.Get(DMConst.EL_CONDUCTOR._Name);
         var d = document.Dialogs.Item(fc);
         d.Show(newConductors.GetFIDs().ToArray());
       }
@@ -433,7 +433,7 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
       }
 
       bool match = false;
-      var fc = document.Connection.FeatureClasses.Get(Electric.Common.ElectricFeatureClass.EL_CS_ORIGIN);
+      var fc = document.Connection.FeatureClasses.Get(DMConst.EL_CS_ORIGIN._Name);
 
       // The extended template must contain a feature of the cross-section origin class; otherwise
       // there is nothing to place at the digitized point.
@@ -507,7 +507,7 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
     private void Workflow_Finished(object sender, WorkflowEventArgs e)
     {
       // Workflow back. See if it is successful
-      if (e.Result == Autodesk.Map.IM.Workflows.WorkflowResult.Cancel)
+      if (e.Result == Autodesk.Map.IM.Workflows.WorkflowResult.Failed)
       {
         return;
       }

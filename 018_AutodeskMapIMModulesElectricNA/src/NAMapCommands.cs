@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
                     MapPromptFeatureListResult res = this.ElectricHelper.SelectFeaturesFromMap(new[] { poleFc, towerFc }, null, Resources.MapStandard_SelectObject);
                     // A cancelled prompt and an empty selection both end the command without
                     // calling AddExtendedCrossSection.
-                    if (res.Status == AutomationMapPromptStatus.eCancel || res.FeatureList.Count == 0)
+                    if (res.Status == MapPromptStatus.Cancel || res.FeatureList.Count == 0)
                     {
                         return;
                     }

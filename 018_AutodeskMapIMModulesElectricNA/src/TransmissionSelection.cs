@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// FeederSelection never holds a non-feeder device.
         /// </summary>
         public FeederSelection(IDevice feeder, IStructuralNode station)
-            : base(station, SelectionType.OpenFeeder)
+            : base(station, SelectionType.Feeder)
         {
             // This check is necessary to prevent the following scenario:
             // An existing model has an unexpected structural feature at the feeder input using the feeder device class.
@@ -82,7 +82,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// PoleOrTower, so both properties refer to the same object.
         /// </summary>
         public SnappointSelection(Snappoint snappoint, TransmissionFeatureItem poleTower)
-            : base(poleTower, SelectionType.AttachmentPointOrPoleTop)
+            : base(poleTower, SelectionType.AssignedSnappoint)
         {
             this.Snappoint = snappoint;
             this.PoleOrTower = poleTower;

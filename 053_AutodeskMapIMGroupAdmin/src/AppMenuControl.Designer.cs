@@ -3,6 +3,7 @@ using Label = System.Windows.Forms.Label;
 using Panel = System.Windows.Forms.Panel;
 using TreeNode = System.Windows.Forms.TreeNode;
 using TreeView = System.Windows.Forms.TreeView;
+using MenuItem = Autodesk.Map.IM.Data.Sys.Forms.MenuItem;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
@@ -376,17 +377,14 @@ namespace Autodesk.Map.IM.GroupAdmin
 
 		private void LoadTree()
 		{
-            if (ProductInfo.CurrentlyRunning != Product.PlugIn)
-            {
-                StatusForm<Data.Util.ObjectContainer> statusForm = new StatusForm<Data.Util.ObjectContainer>(LoadTreeBackgroundJob);
-                statusForm.Type = ProgressBarType.Undefined;
-                statusForm.CancelButtonEnabled = false;
-                statusForm.CancelButtonVisible = false;
-                statusForm.DoJobInGuiThread = true;
-                statusForm.ShowAndStartJobInGuiThread();
-            }
-            else
-			    DoLoadTree(null);
+            // The load runs under an endless-bar status form in the GUI thread (this version has no
+            // PlugIn product, whose direct load is dropped).
+            StatusForm<Data.Util.ObjectContainer> statusForm = new StatusForm<Data.Util.ObjectContainer>(LoadTreeBackgroundJob);
+            statusForm.Type = ProgressBarType.ContinuousProgressBar;
+            statusForm.CancelButtonEnabled = false;
+            statusForm.CancelButtonVisible = false;
+            statusForm.DoJobInGuiThread = true;
+            statusForm.ShowAndStartJobInGuiThread();
 		}
 
 		private void LoadTreeBackgroundJob(IStatusDisplay display, params Data.Util.ObjectContainer[] parameters)
@@ -489,7 +487,7 @@ namespace Autodesk.Map.IM.GroupAdmin
 						break;
 					}
 				}
-				Interaction.MsgBox(Resources.InfoForCurrentItem + "\r\n\r\n" + Resources.Title + "\r\n  " + selectedNode.Text + "\r\n\r\n" + Resources.InternalName + "\r\n  " + text + "|\r\n  " + text2 + "/\r\n  " + text3 + "\r\n\r\n" + text4, MsgBoxStyle.Information, Resources.Information);
+				Microsoft.VisualBasic.Interaction.MsgBox(Resources.InfoForCurrentItem + "\r\n\r\n" + Resources.Title + "\r\n  " + selectedNode.Text + "\r\n\r\n" + Resources.InternalName + "\r\n  " + text + "|\r\n  " + text2 + "/\r\n  " + text3 + "\r\n\r\n" + text4, MsgBoxStyle.Information, Resources.Information);
 			}
 		}
 

@@ -1,4 +1,4 @@
-using Document = Autodesk.Map.IM.Data.Sys.Document;
+using Document = Autodesk.Map.IM.Forms.Document;
 using TreeNode = System.Windows.Forms.TreeNode;
 using System;
 using System.Collections;
@@ -86,30 +86,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             // assignment during loading would otherwise cascade to children and call Save, writing
             // a half-built filter back to the database.
             TreeMenus.AfterCheck -= new TreeViewEventHandler(TreeMenus_AfterCheck);
-            // Outside the LocationServer product the load runs through a marquee status form in
-            // the GUI thread, since it touches TreeView nodes; the LocationServer path loads
-            // directly with no progress display.
-            if (Product.LocationServer != ProductInfo.CurrentlyRunning)
+            // The load runs through an endless-bar status form in the GUI thread, since it touches
+            // TreeView nodes (this version has no LocationServer product, whose direct load is dropped).
+            StatusForm<ObjectContainer> status = new StatusForm<ObjectContainer>(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(RefreshDataBackgroundJob))
             {
-
-                StatusForm<ObjectContainer> status = new StatusForm<ObjectContainer>(new BackgroundJob<ObjectContainer>(RefreshDataBackgroundJob))
-                {
-                    Type = ProgressBarType.Marque,
-                    CancelButtonEnabled = false,
-                    CancelButtonVisible = false,
-                    DoJobInGuiThread = true
-                };
-                status.ShowAndStartJobInGuiThread();
-
-            }
-            else
-            {
-
-                LoadTree();
-                mFilterUtil.LoadTreeMenuFilterDocument(Document.Connection, mActualFilter, mUserGroup.ID.ToString());
-                LoadFilter(TreeMenus.Nodes);
-
-            }
+                Type = ProgressBarType.ContinuousProgressBar,
+                CancelButtonEnabled = false,
+                CancelButtonVisible = false,
+                DoJobInGuiThread = true
+            };
+            status.ShowAndStartJobInGuiThread();
             // Reattached only after LoadFilter has applied the stored filter, so from here on each
             // check change is saved at once.
             TreeMenus.AfterCheck += new TreeViewEventHandler(TreeMenus_AfterCheck);
@@ -296,7 +282,7 @@ namespace Autodesk.Map.IM.GroupAdmin
                         break;
                     }
                 }
-                Interaction.MsgBox(My.Resources.Resources.InfoForCurrentItem + "\r\n" + "\r\n" +
+                Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.InfoForCurrentItem + "\r\n" + "\r\n" +
                 My.Resources.Resources.Title + "\r\n" +
                 "  " + sel.Text + "\r\n" +
                 "\r\n" +

@@ -1,5 +1,5 @@
 using Button = System.Windows.Forms.Button;
-using Document = Autodesk.Map.IM.Data.Sys.Document;
+using Document = Autodesk.Map.IM.Forms.Document;
 using Label = System.Windows.Forms.Label;
 using Panel = System.Windows.Forms.Panel;
 using TreeNode = System.Windows.Forms.TreeNode;
@@ -275,24 +275,16 @@ namespace Autodesk.Map.IM.GroupAdmin
             // The cascade handler is removed while the tree is filled, so loading the saved check
             // states neither cascades to children nor saves.
             TreeShow.AfterCheck -= TreeMenus_AfterCheck;
-            // Outside MapCentral the load runs behind a marquee status form without a cancel
-            // button, but the job still runs on the GUI thread.
-            if (Product.MapCentral != ProductInfo.CurrentlyRunning)
+            // The load runs behind an endless-bar status form without a cancel button, but the job
+            // still runs on the GUI thread (this version has no MapCentral product, whose direct load is dropped).
+            var statusForm = new StatusForm<ObjectContainer>(new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(RefreshDataBackgroundJob))
             {
-                var statusForm = new StatusForm<ObjectContainer>(new BackgroundJob<ObjectContainer>(RefreshDataBackgroundJob))
-                {
-                    Type = ProgressBarType.Marquee,
-                    CancelButtonEnabled = false,
-                    CancelButtonVisible = false,
-                    DoJobInGuiThread = true
-                };
-                statusForm.ShowAndStartJobInGuiThread();
-            }
-            else
-            {
-                mFilterUtil.LoadFilter(Document.Connection, mActualFilters, UserGroup.ID.ToString());
-                LoadTree();
-            }
+                Type = ProgressBarType.ContinuousProgressBar,
+                CancelButtonEnabled = false,
+                CancelButtonVisible = false,
+                DoJobInGuiThread = true
+            };
+            statusForm.ShowAndStartJobInGuiThread();
 
             // Re-added after loading, so only check changes made by the user cascade and save.
             TreeShow.AfterCheck += TreeMenus_AfterCheck;
@@ -424,7 +416,7 @@ namespace Autodesk.Map.IM.GroupAdmin
                     }
                 }
 
-                Interaction.MsgBox(GroupAdmin.My.Resources.Resources.InfoForCurrentItem + "\r\n\r\n" + GroupAdmin.My.Resources.Resources.Title + "\r\n" + "  " + TreeShow.SelectedNode.Text + "\r\n\r\n" + Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.InternalName + "\r\n" + "  " + value + "/" + "\r\n" + "  " + internalName + "\r\n" + "\r\n" + assemblyInformation, MsgBoxStyle.Information, GroupAdmin.My.Resources.Resources.Information);
+                Microsoft.VisualBasic.Interaction.MsgBox(GroupAdmin.My.Resources.Resources.InfoForCurrentItem + "\r\n\r\n" + GroupAdmin.My.Resources.Resources.Title + "\r\n" + "  " + TreeShow.SelectedNode.Text + "\r\n\r\n" + Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.InternalName + "\r\n" + "  " + value + "/" + "\r\n" + "  " + internalName + "\r\n" + "\r\n" + assemblyInformation, MsgBoxStyle.Information, GroupAdmin.My.Resources.Resources.Information);
             }
         }
 

@@ -147,5 +147,7 @@ namespace Autodesk.Map.IM.Config
         Plant = 85,
         MilSoft = 86,
         CableMaintenance = 87,
+        // The product that the electric CE explorer (101's ElectricExplorerFunctions) tells apart:
+        IEU = 88,
     }
 }

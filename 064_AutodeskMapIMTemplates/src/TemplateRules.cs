@@ -260,13 +260,10 @@ namespace Autodesk.Map.IM.Templates
                     Geometry beforeGeometry = before.Geometry;
                     Geometry afterGeometry = after.Geometry;
                     // maybe ApplyRoundings rules was processed. We use the original geometry to determine correct transformation
-                    // waits for 144's RoundGeometry, which 144 keeps out
-#if ROUND_GEOMETRY
                     if (!RoundGeometry.TryGetOriginalGeometry(args, out afterGeometry))
                     {
                         afterGeometry = after.Geometry;
                     }
-#endif
                     Autodesk.Map.IM.Data.Attribute beforeOrientation = before.Attributes[AttributeNames.ATTR_ORIENTATION];
                     Autodesk.Map.IM.Data.Attribute afterOrientation = after.Attributes[AttributeNames.ATTR_ORIENTATION];
                     Double? fromAzimuth = null;

@@ -54,6 +54,23 @@ namespace Autodesk.Map.IM.Data
             this.connection = connection;
         }
 
+        /// <summary>
+        /// A check read from a data check file (092's admin page): its ID is the file's, and a parent ID
+        /// below 0 marks a root check.
+        /// </summary>
+        public DataCheck([NotNull] TBConnection connection, long id, string name, string description, string dataCheckSqlStatement,
+            long parentDataCheckID, bool withoutRLS, string moduleName, bool active) : this(connection)
+        {
+            Name = name;
+            SetReadOnlyValue(ATTR_ID, id);
+            Description = description;
+            DataCheckSqlStatement = dataCheckSqlStatement;
+            ParentDataCheckID = parentDataCheckID < 0 ? (long?)null : parentDataCheckID;
+            WithoutRLS = withoutRLS;
+            ModuleName = moduleName;
+            Active = active;
+        }
+
         public long ID
         {
             get { return GetValueType(ATTR_ID, -1L); }

@@ -53,7 +53,6 @@ namespace Autodesk.Map.IM.Utilities.App
 
                 try
                 {
-#if UTILITY_FEATURE_RULES // the rule sets live in FeatureRules/UtilityPoint/LineFeatureRules.cs, still out (see the csproj); until they come in no rule reads them
                     // SuppressMode is a flag set, so each suppression is tested on its own and
                     // several can apply at once.
                     if ((SuppressMode.NoAutoSplit & suppressMode) == SuppressMode.NoAutoSplit)
@@ -95,7 +94,6 @@ namespace Autodesk.Map.IM.Utilities.App
                             }
                         }
                     }
-#endif
 
                     // The sets are locked while they change because the rule instances come from
                     // GetInstance per connection, which other code may share.

@@ -160,7 +160,7 @@ abstract class AdvancedSchematicsWorkflow : IAdvancedWorkflow
     /// <summary>
     /// Returning false leaves the exception unhandled by this workflow.
     /// </summary>
-    public virtual Boolean HandleException(Exception ex)
+    public virtual Boolean HandleException(System.Exception ex)
     {
         return false;
     }

@@ -188,7 +188,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
     /// <param name="document">The document reference.</param>
     /// <param name="topology">The topology.</param>
     /// <returns>A list of all FCs belonging to the topology.</returns>
-    private IList<FeatureClass> GetAllFCsFromTopology(Document document, LogicalTopology topology)
+    private IList<FeatureClass> GetAllFCsFromTopology(Document document, Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology topology)
     {
         var allFCs = new List<FeatureClass>();
 

@@ -1,6 +1,5 @@
 using Autodesk.Map.IM.Schematics.Core.BusinessObjects;
 using Autodesk.Map.IM.Schematics.UI.Forms;
-using Autodesk.Map.IM.Schematics.UI.Graph;
 using Autodesk.Map.IM.Schematics.UI.Utils;
 using Autodesk.Map.IM.Workflows;
 

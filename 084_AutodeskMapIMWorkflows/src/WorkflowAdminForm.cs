@@ -14,8 +14,6 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Explorer;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.MetaData.TombStone;
-using Autodesk.Map.IM.Data.Validation;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
@@ -26,7 +24,13 @@ using Autodesk.Map.IM.Genuine;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.ImageResources.Tiff;
 using JetBrains.Annotations;
-using KeyEventArgs = Autodesk.Map.IM.Forms.Events.KeyEventArgs;
+using Panel = System.Windows.Forms.Panel;
+using Button = System.Windows.Forms.Button;
+using Label = System.Windows.Forms.Label;
+using TextBox = System.Windows.Forms.TextBox;
+using GroupBox = System.Windows.Forms.GroupBox;
+using RadioButton = System.Windows.Forms.RadioButton;
+using TreeNode = System.Windows.Forms.TreeNode;
 using CancelEventArgs = Autodesk.Map.IM.Forms.Events.CancelEventArgs;
 
 #endregion
@@ -206,7 +210,7 @@ namespace Autodesk.Map.IM.Workflows
             {
                 TaskDialog.Show(this, Properties.Resources.ErrorProviderTextWorkflowName,
                                 ProductInfo.CurrentProductName,
-                                TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconShield);
+                                TaskDialogButtons.OK, TaskDialogIcons.Shield);
             }
         }
 
@@ -324,7 +328,7 @@ namespace Autodesk.Map.IM.Workflows
                 // If no execution target radio button is checked, Target keeps its previous value.
                 if (RadioButtonAll.Checked)
                 {
-                    mSelectedWorkflow.Target = Workflow.ExecutionTarget.Both;
+                    mSelectedWorkflow.Target = Workflow.ExecutionTarget.All;
                 }
                 else if (RadioButtonClient.Checked)
                 {
@@ -352,7 +356,7 @@ namespace Autodesk.Map.IM.Workflows
                 mSelectedWorkflow.Name = oldName;
                 TaskDialog.Show(this, Properties.Resources.ErrorProviderTextWorkflowName,
                                 ProductInfo.CurrentProductName,
-                                TaskDialogButtons.OK, TaskDialogIcons.TaskDialogIconShield);
+                                TaskDialogButtons.OK, TaskDialogIcons.Shield);
             }
         }
 
@@ -468,7 +472,7 @@ namespace Autodesk.Map.IM.Workflows
                 {
                     result.AppendLine(s);
                 }
-                Document.ApplicationObject.MessageBox(result.ToString(), Properties.Resources.Information, markupEnabled: true);
+                Document.ApplicationObject.MessageBox(result.ToString(), Properties.Resources.Information);
             }
             else
             {
@@ -584,7 +588,7 @@ namespace Autodesk.Map.IM.Workflows
                         case Workflow.ExecutionTarget.Web:
                             RadioButtonWeb.Checked = true;
                             break;
-                        case Workflow.ExecutionTarget.Both:
+                        case Workflow.ExecutionTarget.All:
                             RadioButtonAll.Checked = true;
                             break;
                     }

@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Data.Explorer;
 using WorkflowResources = Autodesk.Map.IM.Workflows.Properties.Resources;
 using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
 using Document = Autodesk.Map.IM.Forms.Document;
+using Menu = Autodesk.Map.IM.Forms.Menu;
 
 namespace Autodesk.Map.IM.Workflows
 {
@@ -48,7 +49,7 @@ namespace Autodesk.Map.IM.Workflows
 
         public override DocumentFlyInCategory Category()
         {
-            return DocumentFlyInCategory.WORKFLOW;
+            return DocumentFlyInCategory.Switch;
         }
 
         public override string PictureFile()
@@ -181,7 +182,7 @@ namespace Autodesk.Map.IM.Workflows
                     this.inVisibleChangingLock = false;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Errors are shown to the user and not rethrown, because this runs as a UI event
                 // handler.
@@ -263,11 +264,11 @@ namespace Autodesk.Map.IM.Workflows
 
         public void ExecuteWorkflowCommand(params object[] args)
         {
-            // Get all workflows with the target "Global" and "Document"
+            // Get all workflows with the target "Client" and "All"
             Dictionary<string, string> dictWorkflows = new Dictionary<string, string>();
             foreach (Workflow workflow in Document.Connection.Workflows)
             {
-                if (workflow.Target == Workflow.ExecutionTarget.Global || workflow.Target == Workflow.ExecutionTarget.Document)
+                if (workflow.Target == Workflow.ExecutionTarget.Client || workflow.Target == Workflow.ExecutionTarget.All)
                 {
                     if (IsWorkflowExecutable(workflow))
                     {
@@ -315,7 +316,7 @@ namespace Autodesk.Map.IM.Workflows
             {
                 Document.Connection.LoadMetaTables(false);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
@@ -342,9 +343,9 @@ namespace Autodesk.Map.IM.Workflows
             // The first matching plug-in is returned.
             foreach (PlugIn plugIn in document.PlugIns)
             {
-                if (plugIn.PlugIn is WorkflowExplorerDesktopFlyIn)
+                if (plugIn.PlugInObject is WorkflowExplorerDesktopFlyIn)
                 {
-                    return (WorkflowExplorerDesktopFlyIn)plugIn.PlugIn;
+                    return (WorkflowExplorerDesktopFlyIn)plugIn.PlugInObject;
                 }
             }
             // not found
@@ -405,7 +406,7 @@ namespace Autodesk.Map.IM.Workflows
             // Only a hidden fly-in is set to focused, so a visible one keeps its current mode.
             if (this.FlyInMode == FlyInMode.Hidden)
             {
-                this.FlyInMode = FlyInMode.Focused;
+                this.FlyInMode = FlyInMode.FlyIn;
             }
         }
 
@@ -442,7 +443,7 @@ namespace Autodesk.Map.IM.Workflows
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }

@@ -88,13 +88,13 @@ public class WorkflowSupport
       if (this.mWorkflowFlyIn is WorkflowSupport.DummyWorkflowExplorerFlyIn)
       {
         IWorkflowExplorerFlyIn workflowExplorerFlyIn;
-#if WORKFLOW_EXPLORER_FLYINS // the explorer fly-ins are written against another version of 016/097 and stay out of the build
         if (Product.Web != ProductInfo.CurrentlyRunning)
           workflowExplorerFlyIn = (IWorkflowExplorerFlyIn) WorkflowExplorerDesktopFlyIn.GetInstance(this.Document);
         else
+#if WEB_CONTROLS // the web fly-in is written against another version of 016's web controls and stays out of the build
           workflowExplorerFlyIn = (IWorkflowExplorerFlyIn) WorkflowExplorerWebFlyIn.GetInstance(this.Document);
 #else
-        workflowExplorerFlyIn = null;
+          workflowExplorerFlyIn = null;
 #endif
         if (workflowExplorerFlyIn != null)
           this.mWorkflowFlyIn = workflowExplorerFlyIn;

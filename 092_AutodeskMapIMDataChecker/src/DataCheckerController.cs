@@ -11,9 +11,7 @@ using Autodesk.Map.IM.DataChecker.Properties;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-#if WEB_FEATURE_EXPLORER // the web feature explorer: 171 keeps it out with the web control set no part holds
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-#endif
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
@@ -81,7 +79,6 @@ namespace Autodesk.Map.IM.DataChecker
             Nodes.Add(RootNode);
         }
 
-#if WEB_FEATURE_EXPLORER
         /// <summary>
         /// Initializes a new instance of the <see cref="DataCheckerController" /> class.
         /// </summary>
@@ -121,7 +118,6 @@ namespace Autodesk.Map.IM.DataChecker
             RootNode = new CategoryNodeInformation(rootNodeCaption);
             Nodes.Add(RootNode);
         }
-#endif
 
         /// <summary>
         /// Key for the menu entry "Create Report".

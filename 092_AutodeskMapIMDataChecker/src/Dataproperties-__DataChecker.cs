@@ -6,9 +6,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DataChecker.Desktop;
-#if WEB_FEATURE_EXPLORER // the web checker (Web/DataCheckerWeb.cs) waits for 171's web feature explorer and 016's web TreeView.CheckedNodes
 using Autodesk.Map.IM.DataChecker.Web;
-#endif
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
@@ -83,11 +81,7 @@ namespace Autodesk.Map.IM.DataChecker
             }
             else
             {
-#if WEB_FEATURE_EXPLORER
                 return new DataCheckerWeb(document);
-#else
-                throw new NotSupportedException("The web data checker is not built.");
-#endif
             }
         }
 

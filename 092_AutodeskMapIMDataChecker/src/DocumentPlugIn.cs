@@ -8,9 +8,7 @@ using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Forms.Base;
-#if WEB_FEATURE_EXPLORER // the web checker waits for 171's web feature explorer
 using Autodesk.Map.IM.DataChecker.Web;
-#endif
 using wfm = System.Windows.Forms;
 
 namespace Autodesk.Map.IM.DataChecker

@@ -443,12 +443,12 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 		/// </summary>
 		public static bool GetTopologyChecksDisabled(Document doc)
 		{
-			return doc.Settings.ReadBoolean(SETTINGS_THEMA, SETTINGS_KEY_DISABLED, Dependency.EnvDependent, false);
+			return doc.Settings.ReadBoolean(SETTINGS_THEMA, SETTINGS_KEY_DISABLED, Dependency.AllUsers, false);
 		}
 
 		public static void SetTopologyChecksDisabled(Document doc, bool disabled)
 		{
-			doc.Settings.Write(SETTINGS_THEMA, SETTINGS_KEY_DISABLED, Dependency.EnvDependent, disabled);
+			doc.Settings.Write(SETTINGS_THEMA, SETTINGS_KEY_DISABLED, Dependency.AllUsers, disabled);
 		}
 
 		public static ICollection<JobStateTransition> GetJobStateChangesToCheck(Document doc, Topology topology)
@@ -458,7 +458,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 			// The stored value is a comma-separated list of transition IDs, keyed by topology ID
 			// in invariant culture, for example "3,7,12". A null or empty value means no
 			// transitions are checked.
-			string instruction = doc.Settings.ReadString(SETTINGS_THEMA_CHANGES, topology.ID.ToString(CultureInfo.InvariantCulture), Dependency.EnvDependent);
+			string instruction = doc.Settings.ReadString(SETTINGS_THEMA_CHANGES, topology.ID.ToString(CultureInfo.InvariantCulture), Dependency.AllUsers);
 
 			if (instruction == null || string.Empty.Equals(instruction))
 				return result;
@@ -480,7 +480,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 				// Entries that do not parse or name no existing transition are skipped silently.
 				// NumberStyles.Number also accepts surrounding whitespace, as in "3, 7".
 				if (long.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out id) &&
-				    availableTransitions.TryGetValue(id, ref value))
+				    availableTransitions.TryGetValue(id, out value))
 				{
 					result.Add(value);
 				}
@@ -503,7 +503,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 			if (sb.Length > 0)
 				sb.Length--; //remove last comma
 
-			doc.Settings.Write(SETTINGS_THEMA_CHANGES, topology.ID.ToString(CultureInfo.InvariantCulture), Dependency.EnvDependent, sb.ToString());
+			doc.Settings.Write(SETTINGS_THEMA_CHANGES, topology.ID.ToString(CultureInfo.InvariantCulture), Dependency.AllUsers, sb.ToString());
 		}
 
 		/// <summary>
@@ -512,13 +512,13 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 		public static bool GetJobStateChangeAllowedOnError(Document doc, Topology topology)
 		{
 			return doc.Settings.ReadBoolean(SETTINGS_THEMA_CHANGE_ALLOWED, topology.ID.ToString(CultureInfo.InvariantCulture),
-			                                Dependency.EnvDependent, false);
+			                                Dependency.AllUsers, false);
 		}
 
 		public static void SetJobStateChangeAllowedOnError(Document doc, Topology topology, bool allowed)
 		{
 			doc.Settings.Write(SETTINGS_THEMA_CHANGE_ALLOWED, topology.ID.ToString(CultureInfo.InvariantCulture),
-			                   Dependency.EnvDependent, allowed);
+			                   Dependency.AllUsers, allowed);
 		}
 
 		/// <summary>
@@ -574,7 +574,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
                 // from the transitions passed to the row that created it.
                 if (document.Connection.UserTags.ContainsKey(VIRTUAL_TRANSITION_USER_TAG_KEY))
 				{
-					document.Connection.UserTags.TryGetValue(VIRTUAL_TRANSITION_USER_TAG_KEY, ref virtualPropertyDescriptors);
+					document.Connection.UserTags.TryGetValue(VIRTUAL_TRANSITION_USER_TAG_KEY, out virtualPropertyDescriptors);
 				}
 				else
 				{
@@ -582,7 +582,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 					{
 						if (document.Connection.UserTags.ContainsKey(VIRTUAL_TRANSITION_USER_TAG_KEY))
 						{
-							document.Connection.UserTags.TryGetValue(VIRTUAL_TRANSITION_USER_TAG_KEY, ref virtualPropertyDescriptors);
+							document.Connection.UserTags.TryGetValue(VIRTUAL_TRANSITION_USER_TAG_KEY, out virtualPropertyDescriptors);
 						}
 
 						virtualPropertyDescriptors = GenerateVirtualProperties();

@@ -253,7 +253,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
                     // In the web API product there is no modal question. The user is only told
                     // that the state changes anyway, and the change goes ahead without showing the
                     // checker panel.
-                    if (ProductInfo.CurrentlyRunning == Product.WebApi)
+                    if (ProductInfo.CurrentlyRunning == Product.Web)
                     {
                         showTopologyChecker = false;
                         message = string.Format(Resources.msgChangeStateAnyway, message);
@@ -290,7 +290,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
                     // Without the allow-on-error setting, a topology with errors always cancels
                     // the change; the user only gets an error notice.
                     message = string.Format(Resources.msgCantChangeState, message);
-                    if (ProductInfo.CurrentlyRunning == Product.WebApi)
+                    if (ProductInfo.CurrentlyRunning == Product.Web)
                     {
                         Application.Interaction(delegate (object sender, Forms.Events.InteractionEventArgs ee)
                         {
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 
         private void ShowTopologyExplorer(AreaTopologyCheckerData data, bool hasPerimeter)
         {
-            if (ProductInfo.CurrentlyRunning != Product.WebApi)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 // BeginInvoke does not wait, so the panel opens after the state-change event has
                 // been cancelled and handled.
@@ -371,7 +371,7 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
 
         private void ShowTopologyExplorer(LogicalTopologyCheckerData data, bool hasPerimeter)
         {
-            if (ProductInfo.CurrentlyRunning != Product.WebApi)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 _formControl.BeginInvoke(new GenericDelegate(() =>
                 {

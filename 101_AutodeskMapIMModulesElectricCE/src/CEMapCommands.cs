@@ -36,8 +36,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
            MapCommandELCreateDuctArea,
            @"MapCommandELCreateDuctArea",
-           TBCommandFlags.Mandatory,
-           @"{572DC2BC-2F71-41d5-84B3-511957B3CDEC}", MapCommandFlags.MustStartEditing)]
+           TBCommandFlags.CMD_DOCLEVEL,
+           @"{572DC2BC-2F71-41d5-84B3-511957B3CDEC}", MapCommandFlags.Modal, false)]
         public void ElCreateDuctArea(params object[] parameters)
         {
             // Stops here if the start conditions fail, so no prompt appears.
@@ -59,8 +59,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
            MapCommandELDigitizeDuctArea,
            @"MapCommandELDigitizeDuctArea",
-           TBCommandFlags.Mandatory,
-           @"{862F84AC-4AC6-4ade-8C12-01E99EFB70FA}", MapCommandFlags.MustStartEditing)]
+           TBCommandFlags.CMD_DOCLEVEL,
+           @"{862F84AC-4AC6-4ade-8C12-01E99EFB70FA}", MapCommandFlags.Modal, false)]
         public void ELDigitizeDuctArea(params object[] parameters)
         {
             if (!ElectricHelper.CheckActionStartConditions(true))
@@ -81,8 +81,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
            MapCommandELOffsetConductor,
            @"MapCommandELOffsetConductor",
-           TBCommandFlags.Mandatory,
-           @"{E669E0BF-B617-4CBD-A7D8-00B49E1D6B02}", MapCommandFlags.WorksInSITE | MapCommandFlags.MustStartEditing)]
+           TBCommandFlags.CMD_DOCLEVEL,
+           @"{E669E0BF-B617-4CBD-A7D8-00B49E1D6B02}", MapCommandFlags.Modal, false)]
         public void ELOffsetConductor([CanBeNull] params object[] args)
         {
             if (!ElectricHelper.CheckActionStartConditions(true))
@@ -103,8 +103,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [UsedImplicitly]
         [TBCommand(
            MapCommandELCreateMultiConductor, @"MapCommandELCreateMultiConductor",
-           TBCommandFlags.Mandatory,
-           @"{BB0AD1EE-B41C-432A-B79A-87E8E968985B}", MapCommandFlags.MustStartEditing)]
+           TBCommandFlags.CMD_DOCLEVEL,
+           @"{BB0AD1EE-B41C-432A-B79A-87E8E968985B}", MapCommandFlags.Modal, false)]
         public void ELCreateMultiConductor([CanBeNull] params object[] args)
         {
             if (!ElectricHelper.CheckActionStartConditions(true))
@@ -123,9 +123,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
           MapCommandELCreateConductorLabel,
           @"MapCommandELCreateConductorLabel",
-          TBCommandFlags.Mandatory,
+          TBCommandFlags.CMD_DOCLEVEL,
           @"{082DDE74-846F-4307-968A-DA3D451FA174}",
-          MapCommandFlags.MustStartEditing)]
+          MapCommandFlags.Modal, false)]
         public void ELCreateConductorLabel([CanBeNull] params object[] args)
         {
             // No start-condition check here or in merge and extend; any such check must happen
@@ -138,9 +138,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
           MapCommandELMergeConductor,
           @"MapCommandELMergeConductor",
-          TBCommandFlags.Mandatory,
+          TBCommandFlags.CMD_DOCLEVEL,
           @"{361E051C-8064-4EB3-A123-15F41EEB6CE4}",
-          MapCommandFlags.MustStartEditing)]
+          MapCommandFlags.Modal, false)]
         public void ELMergeConductor([CanBeNull] params object[] args)
         {
            CEFunctions.MergeConductors();
@@ -151,9 +151,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         [TBCommand(
            MapCommandELExtendConductor,
            @"MapCommandELExtendConductor",
-           TBCommandFlags.Mandatory,
+           TBCommandFlags.CMD_DOCLEVEL,
            @"{ADD2714B-A391-412E-8B14-9FC30E2508A8}",
-           MapCommandFlags.MustStartEditing)]
+           MapCommandFlags.Modal, false)]
         public void ELExtendConductor([CanBeNull] params object[] args)
         {
            CEFunctions.ExtendConductors();

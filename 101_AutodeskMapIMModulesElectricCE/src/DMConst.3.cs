@@ -1,14 +1,8 @@
 namespace Autodesk.Map.IM.Modules.ElectricCE
 {
-    using Autodesk.Map.IM.Data.Connections;
     using Autodesk.Map.IM.Data;
-    using Autodesk.Map.IM.Data.SqlEngine;
-    using Autodesk.Map.IM.FeatureRules.QaQc;
     using Autodesk.Map.IM.Data.UnitSupport;
-    using Autodesk.Map.IM.Data.ModelDescriptionDictionary;
     using Autodesk.Map.IM.Utilities;
-    using Autodesk.Map.IM.Utilities.EventLog;
-    using Autodesk.Map.IM.Utilities.Resources;
 
     /// <summary>
     /// Logical model constants.

@@ -14,7 +14,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
     /// </summary>
     public class DocumentPlugIn : CommonDocumentPlugIn
     {
+#if ASSIGN_LOGIC // CEFallbackFeatureAssignLogic stays out: it builds on 144's DefaultFeatureAssignLogic, which 144 keeps out
         private CEFallbackFeatureAssignLogic ceFallbackFeatureAssignLogic;
+#endif
 
         public DocumentPlugIn()
         {
@@ -187,7 +189,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         {
             // Soft and hard split are disabled for both the segment and conductor line menus; the
             // keys are compared exactly, so the case must match.
-            Autodesk.Map.IM.Forms.MenuItems menuItemsLine = e.Menus.Item("EL_SEGMENT", Data.FeatureClassType.Line).MenuItems;
+            Autodesk.Map.IM.Forms.MenuItems menuItemsLine = e.Menus.Item("EL_SEGMENT", Data.FeatureClassType.LineString).MenuItems;
             foreach (Autodesk.Map.IM.Forms.MenuItem menuItem in menuItemsLine)
             {
                 if (string.Equals(menuItem.Key, "UTILITIES.LINE_SOFT_SPLIT") || string.Equals(menuItem.Key, "UTILITIES.LINE_HARD_SPLIT"))
@@ -197,7 +199,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
             }
 
             // Same pair of split commands as above, now for the conductor line class.
-            menuItemsLine = e.Menus.Item("EL_CONDUCTOR", Data.FeatureClassType.Line).MenuItems;
+            menuItemsLine = e.Menus.Item("EL_CONDUCTOR", Data.FeatureClassType.LineString).MenuItems;
             foreach (Autodesk.Map.IM.Forms.MenuItem menuItem in menuItemsLine)
             {
                 if (string.Equals(menuItem.Key, "UTILITIES.LINE_SOFT_SPLIT") || string.Equals(menuItem.Key, "UTILITIES.LINE_HARD_SPLIT"))
@@ -269,6 +271,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                 }
             }
 
+#if ASSIGN_LOGIC
             FeatureRulePlugInHandler plugInHandler = this.Document.Connection.GetFeatureRulesPlugInHandler();
             if (plugInHandler != null)
             {
@@ -277,6 +280,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                 // checks for that.
                 this.ceFallbackFeatureAssignLogic = CEFallbackFeatureAssignLogic.AttachLogic(plugInHandler.Engine, electricHelperInstance);
             }
+#endif
         }
 
         /// <summary>
@@ -298,11 +302,13 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
             this.Document.Connection.ExtractBackwardAllowed -= Connection_ExtractBackwardAllowed;
             this.Document.Connection.CloningAllowed -= Connection_CloningAllowed;
 
+#if ASSIGN_LOGIC
             // Null when no rule handler or helper was found during load.
             if (this.ceFallbackFeatureAssignLogic != null)
             {
                 this.ceFallbackFeatureAssignLogic.DetachLogic();
             }
+#endif
         }
 
         /// <summary>

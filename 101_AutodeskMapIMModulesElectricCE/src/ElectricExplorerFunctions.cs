@@ -11,7 +11,7 @@ using Autodesk.Map.IM.Forms.UserControls.GridView;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.ImageResources.Desktop;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common;
@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
             : base(document)
         {
             // The electric settings are loaded once per document and read by every command here.
-            ceSettings = ElectricCESettings.GetInstance(document.Connection, Dependency.Module);
+            ceSettings = ElectricCESettings.GetInstance(document.Connection, Dependency.AllUsers);
         }
 
         /// <summary>
@@ -66,8 +66,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The sender of the event.</param>
         /// <param name="args">The event argumtents.</param>
         [FeatureContainerContextMenuItem("DigitizeDuctArea", "FunctionNameDigitizeDuctArea", "Duct",
-            TBGridViewContextMenuItemState.SingleRowSelected, GroupName = "21Modify",
-            IconNameEnum = IconNames.commands_2d_region, ToolTipResourceName = "FunctionToolTipDigitizeDuctArea",
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "21Modify",
+            IconName = "commands_2d_region", ToolTip = "FunctionToolTipDigitizeDuctArea",
             HideIfMapNotAvailable = true)]
         protected override void Digitize_DuctAreaContextMenu(object sender, MenuItemEventArgs args)
         {
@@ -96,8 +96,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The sender of the event.</param>
         /// <param name="args">The event argumtents.</param>
         [FeatureContainerContextMenuItem("CreateDuctArea", "FunctionNameCreateDuctAreaAutomated", "Duct",
-            TBGridViewContextMenuItemState.SingleRowSelected, GroupName = "21Modify",
-            IconNameEnum = IconNames.commands_blockplace, ToolTipResourceName = "FunctionToolTipCreateDuctAreaAuto",
+            TBGridViewContextMenuItemState.EnableWhenOneItemIsSelected, GroupName = "21Modify",
+            IconName = "commands_blockplace", ToolTip = "FunctionToolTipCreateDuctAreaAuto",
             HideIfMapNotAvailable = true)]
         protected override void Create_DuctAreaContextMenu(object sender, MenuItemEventArgs args)
         {
@@ -126,12 +126,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The sender of the event.</param>
         /// <param name="args">The event argumtents.</param>
         [FeatureContainerHistoryClickedHandler("DigitizeDuctArea", "FunctionNameDigitizeDuctArea", "Duct",
-            GroupName = "11New", IconNameEnum = IconNames.commands_2d_region,
+            GroupName = "11New", IconName = "commands_2d_region",
             HideIfMapNotAvailable = true)]
         [FeatureContainerNewMenuItem("DigitizeDuctArea", "FunctionNameDigitizeDuctArea", "Duct",
             default(TBGridViewContextMenuItemState),
-            GroupName = "11New", IconNameEnum = IconNames.commands_2d_region,
-            ToolTipResourceName = "FunctionToolTipDigitizeDuctArea", HideIfMapNotAvailable = true)]
+            GroupName = "11New", IconName = "commands_2d_region",
+            ToolTip = "FunctionToolTipDigitizeDuctArea", HideIfMapNotAvailable = true)]
         protected override void Digitize_DuctArea(object sender, MenuItemEventArgs args)
         {
             if (args is FeatureContainerHistoryMenuItemEventArgs e1)
@@ -314,12 +314,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The sender of the event.</param>
         /// <param name="args">The event argumtents.</param>
         [FeatureContainerHistoryClickedHandler("CreateDuctAreaAutomated", "FunctionNameCreateDuctAreaAutomated",
-            "Duct", IconNameEnum = IconNames.commands_blockplace, GroupName = "11New",
+            "Duct", IconName = "commands_blockplace", GroupName = "11New",
             HideIfMapNotAvailable = true)]
         [FeatureContainerNewMenuItem("CreateDuctAreaAutomated", "FunctionNameCreateDuctAreaAutomated", "Duct",
             default(TBGridViewContextMenuItemState),
-            GroupName = "11New", IconNameEnum = IconNames.commands_blockplace,
-            ToolTipResourceName = "FunctionToolTipCreateDuctAreaAuto", HideIfMapNotAvailable = true)]
+            GroupName = "11New", IconName = "commands_blockplace",
+            ToolTip = "FunctionToolTipCreateDuctAreaAuto", HideIfMapNotAvailable = true)]
         protected override void Create_DuctArea(object sender, MenuItemEventArgs args)
         {
             if (args is FeatureContainerHistoryMenuItemEventArgs e1)
@@ -599,14 +599,14 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
             MapPromptStatus cancelStatus = default;
 
             //Ask for the pick position
-            Point firstConductorEndClick = document.Map.GetPoint(Resources.CommandLineMessage_StartPoint, ref cancelStatus);
+            Point firstConductorEndClick = document.Map.GetPoint(Resources.CommandLineMessage_StartPoint, out cancelStatus);
             if (cancelStatus != MapPromptStatus.OK)
             {
                 throw new InvalidOperationElectricException(Resources.ExceptionMessage_CommandAborted);
             }
 
 
-            Point lastConductorEndClick = document.Map.GetPoint(Resources.CommandLineMessage_EndPoint, ref cancelStatus);
+            Point lastConductorEndClick = document.Map.GetPoint(Resources.CommandLineMessage_EndPoint, out cancelStatus);
             if (cancelStatus != MapPromptStatus.OK)
             {
                 throw new InvalidOperationElectricException(Resources.ExceptionMessage_CommandAborted);
@@ -792,8 +792,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// </summary>
         [FeatureContainerMoreMenuItem("1LabelConductors", "FunctionNameLabelConductors", "Conductor",
             default(TBGridViewContextMenuItemState),
-            GroupName = "21Modify", ToolTipResourceName = "FunctionToolTipLabelConductors",
-            IconNameEnum = IconNames.maptasksandanalysis_LabelConductors, HideIfMapNotAvailable = true)]
+            GroupName = "21Modify", ToolTip = "FunctionToolTipLabelConductors",
+            IconName = "maptasksandanalysis_LabelConductors", HideIfMapNotAvailable = true)]
         protected override void CreateNew_LabelConductors(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true))
@@ -915,7 +915,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                         Point point;
                         do
                         {
-                            point = document.Map.GetPoint(Resources.PromptLabelSInsertPoint, ref mapPromptStatus);
+                            point = document.Map.GetPoint(Resources.PromptLabelSInsertPoint, out mapPromptStatus);
                             // Cancel at the insert point ends the whole command, not only this
                             // round.
                             if (mapPromptStatus == MapPromptStatus.Cancel)
@@ -993,7 +993,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                     {
                         electricHelper.ShowMessageToUser(ex.Message, true, false);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // Errors of the electric kind wrapped in another exception are shown to
                         // the user; all others are rethrown.
@@ -1053,12 +1053,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The object which sent the call.</param>
         /// <param name="args">The menu item event arguments from this call.</param>
         [FeatureContainerHistoryClickedHandler("2OffsetConductor", "FunctionNameOffsetConductor", "Conductor",
-            GroupName = "11New", IconNameEnum = IconNames.elements_hypertextlink,
+            GroupName = "11New", IconName = "elements_hypertextlink",
             HideIfMapNotAvailable = true)]
         [FeatureContainerNewMenuItem("2OffsetConductor", "FunctionNameOffsetConductor", "Conductor",
             default(TBGridViewContextMenuItemState),
-            GroupName = "11New", ToolTipResourceName = "FunctionToolTipOffsetConductor",
-            IconNameEnum = IconNames.elements_hypertextlink, HideIfMapNotAvailable = true)]
+            GroupName = "11New", ToolTip = "FunctionToolTipOffsetConductor",
+            IconName = "elements_hypertextlink", HideIfMapNotAvailable = true)]
         protected override void CloneNew_Conductor(object sender, MenuItemEventArgs args)
         {
             // Offsetting works on 2D line geometry only, so 3D connections stop here with a
@@ -1202,7 +1202,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                             //Out1: pick point
                             pickedPoint =
                                 document.Map.GetPoint(
-                                    Resources.PromptSpecifyPointOnSideToOffset, ref promptStatus);
+                                    Resources.PromptSpecifyPointOnSideToOffset, out promptStatus);
                         } while (promptStatus != MapPromptStatus.Cancel && pickedPoint == null);
 
                         if (pickedPoint == null)
@@ -1217,10 +1217,10 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                         // The foot point and its segment index on the conductor give the tangent
                         // at the position closest to the pick.
                         Autodesk.Map.IM.PlaneGeometry.Point2D foot = line.CalculateClosestPoint(
-                            pickedPoint.ToPoint2D(), ref selectedSegmentIndex);
+                            pickedPoint.ToPoint2D(), out selectedSegmentIndex);
                         double abscissa = line.AbscissaOf(foot,
                             Autodesk.Map.IM.PlaneGeometry.Tolerance.Create(conductor.Tolerance),
-                            ref selectedSegmentIndex);
+                            out selectedSegmentIndex);
                         Autodesk.Map.IM.PlaneGeometry.Vector2D tangent = line.VectorAt(abscissa);
 
                         Autodesk.Map.IM.PlaneGeometry.Vector2D normal =
@@ -1293,8 +1293,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="args">The menu item event arguments from this call.</param>
         [FeatureContainerMoreMenuItem("MergeConductor", "FunctionNameMergeConductors", "Conductor",
             default(TBGridViewContextMenuItemState),
-            GroupName = "21Modify", ToolTipResourceName = "FunctionToolTipMergeTwoConductorsToOneConductor",
-            IconNameEnum = IconNames.measuring_measuredimensions_aligned, HideIfMapNotAvailable = true)]
+            GroupName = "21Modify", ToolTip = "FunctionToolTipMergeTwoConductorsToOneConductor",
+            IconName = "measuring_measuredimensions_aligned", HideIfMapNotAvailable = true)]
         protected override void Merge_Conductors(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true))
@@ -1454,8 +1454,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="args">The menu item event arguments from this call.</param>
         [FeatureContainerMoreMenuItem("ExtendConductor", "FunctionNameExtendConductors", "Conductor",
             default(TBGridViewContextMenuItemState),
-            GroupName = "21Modify", ToolTipResourceName = "FunctionToolTipExtendConductors",
-            IconNameEnum = IconNames.externalref_VertexNodePath, HideIfMapNotAvailable = true)]
+            GroupName = "21Modify", ToolTip = "FunctionToolTipExtendConductors",
+            IconName = "externalref_VertexNodePath", HideIfMapNotAvailable = true)]
         protected override void Extend_Conductors(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true))
@@ -1607,22 +1607,22 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                             {
                                 MapPromptKeywordOptions keywordDistribution =
                                     new MapPromptKeywordOptions(
-                                        Resources.DefineDistributionLayout);
+                                        Resources.DefineDistributionLayout, null);
                                 keywordDistribution.KeyWordList.Add(
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.AroundReferenceLine.ToString(),
+                                        .MultilineDistribution.Symmetric.ToString(),
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.AroundReferenceLine.GetEnumDescription());
+                                        .MultilineDistribution.Symmetric.GetEnumDescription());
                                 keywordDistribution.KeyWordList.Add(
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.ReferenceLineLeft.ToString(),
+                                        .MultilineDistribution.Left.ToString(),
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.ReferenceLineLeft.GetEnumDescription());
+                                        .MultilineDistribution.Left.GetEnumDescription());
                                 keywordDistribution.KeyWordList.Add(
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.ReferenceLineRight.ToString(),
+                                        .MultilineDistribution.Right.ToString(),
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting
-                                        .MultilineDistribution.ReferenceLineRight.GetEnumDescription());
+                                        .MultilineDistribution.Right.GetEnumDescription());
                                 int distributionResult = document.Map.GetKeyword(keywordDistribution);
                                 // -1 means no keyword was chosen; the whole command ends, not only
                                 // this round.
@@ -1641,7 +1641,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                             {
                                 distribution =
                                     Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                        .AroundReferenceLine;
+                                        .Symmetric;
                             }
 
                             //Ask for the extended axis of conductors
@@ -2018,8 +2018,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                     cpy = extension.GetCleanedUp(tolerance).GetStartMovedTo(common);
                 
                     // The source runs first, then the extension continues from the common point.
-                    Autodesk.Map.IM.PlaneGeometry.Line2D result = farpart.GetAppended(cpy);
-                    return result;
+                    return farpart.GetAppended(cpy);
                 }
                 
                 var startSegment = source.StartSegment;
@@ -2367,12 +2366,11 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         /// <param name="sender">The object which sent the call.</param>
         /// <param name="args">The menu item event arguments from this call.</param>
         [FeatureContainerHistoryClickedHandler("2CreateNewMultiConductor", "FunctionNameNewMultiConductor", "Conductor",
-            GroupName = "12New", HideIfMapNotAvailable = true,
-            IconNameEnum = (IconNames)290)]
+            GroupName = "12New", HideIfMapNotAvailable = true)]
         [FeatureContainerNewMenuItem("2CreateNewMultiConductor", "FunctionNameNewMultiConductor", "Conductor",
             default(TBGridViewContextMenuItemState),
-            GroupName = "12New", ToolTipResourceName = "FunctionToolTipNewMultiConductor",
-            HideIfMapNotAvailable = true, IconNameEnum = (IconNames)290)]
+            GroupName = "12New", ToolTip = "FunctionToolTipNewMultiConductor",
+            HideIfMapNotAvailable = true)]
         protected override void CreateNew_MultiConductor(object sender, MenuItemEventArgs args)
         {
             if (!electricHelper.CheckActionStartConditions(true))
@@ -2479,22 +2477,22 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                     if (conductorCount > 1)
                     {
                         MapPromptKeywordOptions keywordDistribution = new MapPromptKeywordOptions(
-                            Resources.DefineDistributionLayout);
+                            Resources.DefineDistributionLayout, null);
                         keywordDistribution.KeyWordList.Add(
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .AroundReferenceLine.ToString(),
+                                .Symmetric.ToString(),
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .AroundReferenceLine.GetEnumDescription());
+                                .Symmetric.GetEnumDescription());
                         keywordDistribution.KeyWordList.Add(
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .ReferenceLineLeft.ToString(),
+                                .Left.ToString(),
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .ReferenceLineLeft.GetEnumDescription());
+                                .Left.GetEnumDescription());
                         keywordDistribution.KeyWordList.Add(
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .ReferenceLineRight.ToString(),
+                                .Right.ToString(),
                             Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                                .ReferenceLineRight.GetEnumDescription());
+                                .Right.GetEnumDescription());
                         int distributionResult = document.Map.GetKeyword(keywordDistribution);
                         if (distributionResult == -1)
                         {
@@ -2510,7 +2508,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                     else
                     {
                         distribution = Autodesk.Map.IM.Schematics.Core.WorkflowSteps.Layouting.MultilineDistribution
-                            .AroundReferenceLine;
+                            .Symmetric;
                     }
 
                     FeatureClass conductorFC = document.Connection.FeatureClasses.Get("EL_CONDUCTOR");
@@ -2839,7 +2837,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         private void Workflow_Finished(object sender, WorkflowEventArgs e)
         {
             //If the operation is canceled do nothing.
-            if (e.Result == WorkflowResult.Cancel)
+            if (e.Result == WorkflowResult.Failed)
             {
                 return;
             }

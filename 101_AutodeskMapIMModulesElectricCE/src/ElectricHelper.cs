@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 
 		/// <inheritdoc cref="Autodesk.Map.IM.Modules.Electric.Common.ElectricHelper.GetAllRepresentingFeatureItems" />
 		protected override List<IFeatureItem> GetAllRepresentingFeatureItems([NotNull]IElectricExplorer electricExplorer,
-			[NotNull]Feature feature, out FeatureContainer.IFeatureContainer container)
+			[NotNull]Feature feature, out Autodesk.Map.IM.Forms.UserControls.FeatureContainer.IFeatureContainer container)
 		{
 			// A duct area is represented in the explorer by its owning duct, so it is answered
 			// here before the base lookup.

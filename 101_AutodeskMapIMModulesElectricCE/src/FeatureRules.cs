@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 		/// <include file="Autodesk.Map.IM.Modules.ElectricCE.Code.Doc.xml"      path='Classes/Class[@name="FeatureRules"]/Methods/Method[@name="DeleteStructureLine_BD"]/*' />
 		[BeforeDeleteFeatureRuleDef(70, "EL_DeleteStructureLine_BD", "FeatureRuleDescrDeleteStructureLine", "1.00.00",
 			Group = "EL_DeleteStructureLine")]
-		[RuleFeatureClassType(FeatureClassType.Simple)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		public void DeleteStructureLine_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
 		{
 			//If the Suspend property is enabled, don't start delete event.
@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 		/// <include file="Autodesk.Map.IM.Modules.ElectricCE.Code.Doc.xml"      path='Classes/Class[@name="FeatureRules"]/Methods/Method[@name="DeleteElLine_BD"]/*' />
 		[BeforeDeleteFeatureRuleDef(70, "EL_DeleteElLine_BD", "FeatureRuleDescrDeleteElLine", "1.00.00",
 			Group = "EL_DeleteElLine")]
-		[RuleFeatureClassType(FeatureClassType.Simple)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		public void DeleteElLine_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
 		{
 			//If the Suspend property is enabled, don't start delete event.
@@ -174,7 +174,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 		/// <include file="Autodesk.Map.IM.Modules.ElectricCE.Code.Doc.xml"      path='Classes/Class[@name="FeatureRules"]/Methods/Method[@name="DeleteDuctAreat_BD"]/*' />
 		[BeforeDeleteFeatureRuleDef(70, "EL_DeleteDuctArea_BD", "FeatureRuleDescrDeleteDuctArea", "1.00.00",
 			Group = "EL_DeleteDuctArea")]
-		[RuleFeatureClassType(FeatureClassType.Line)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		public void DeleteDuctAreat_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
 		{
 			foreach (FidCancelEventArgs args in eventArgs)
@@ -220,7 +220,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 		/// <include file="Autodesk.Map.IM.Modules.ElectricCE.Code.Doc.xml"      path='Classes/Class[@name="FeatureRules"]/Methods/Method[@name="DeleteDuctAreat_AD"]/*' />
 		[AfterDeleteFeatureRuleDef(135, "EL_DeleteDuctArea_AD", "FeatureRuleDescrDeleteDuctArea", "1.00.00",
 			Group = "EL_DeleteDuctArea")]
-		[RuleFeatureClassType(FeatureClassType.Line)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		public void DeleteDuctAreat_AD(FidEventArgs[] eventArgs, params string[] parameters)
 		{
 			foreach (FidEventArgs args in eventArgs)
@@ -266,7 +266,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 			"1.00.00",
 			Column = "GEOM"
 		)]
-		[RuleFeatureClassType(FeatureClassType.Simple)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		public void UpdateSegmentBorders_StrLine_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
 		{
 			foreach (FeatureCancelEventArgs args in eventArgs)
@@ -487,7 +487,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 					2,
 					ref layoutingProfile,
 					segment.Width.Value,
-					MultilineDistribution.PolylineCentered
+					MultilineDistribution.Symmetric
 				);
 
 				for (int index = 0; index < 2; index++)
@@ -508,7 +508,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 					2,
 					ref layoutingProfile,
 					segment.Width.Value,
-					MultilineDistribution.PolylineCentered
+					MultilineDistribution.Symmetric
 				);
 
 				//creating new segment borders

@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
 		private void FidModelCorrectionDialogPlugIn_Load(object sender, EventArgs e)
 		{
 			Autodesk.Map.IM.Forms.DialogControls.Control control = Dialog.Controls.Item(FID_TEMPLATE);
-			if(control is ComboBox comboBox)
+			if(control is Autodesk.Map.IM.Forms.DialogControls.ComboBox comboBox)
 			{
 				// Forces the template picker to store the template ID.
 				if(!comboBox.DetailFieldName.Equals("ID", StringComparison.InvariantCultureIgnoreCase))

@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Forms.Designer
         private void cmdOpenFormDesigner_Execute(object sender, CommandEventArgs e)
         {
             Dialog d = (Dialog)e.Value;
-            if (Product.Mobile != ProductInfo.CurrentlyRunning)
+            if (Product.Web != ProductInfo.CurrentlyRunning)
             {
                 var doc = d.Document;
                 var dialog = d.Name;
@@ -81,7 +81,9 @@ namespace Autodesk.Map.IM.Forms.Designer
             }
             else
             {
+#if WEB_DESIGNER // the web designer (zWebDesigner) is written against another version of 016's web forms and stays out of the build
                 new zWebDesigner(d).Show();
+#endif
             }
         }
     }

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Forms.Designer
 
         private void mnuDesigner_Click(object sender, MenuItemClickEventArgs e)
         {
-            if (Autodesk.Map.IM.Config.Product.Mobile != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
+            if (Autodesk.Map.IM.Config.Product.Web != Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning)
             {
                 var x = new Designer();
                 x.Init(Dialog);
@@ -52,14 +52,16 @@ namespace Autodesk.Map.IM.Forms.Designer
             }
             else
             {
+#if WEB_DESIGNER // the web designer (zWebDesigner) is written against another version of 016's web forms and stays out of the build
                 new zWebDesigner(Dialog).Show();
+#endif
             }
         }
 
         private void MyDialog_ModeChanged(object sender, EventArgs e)
         {
             var dialogMode = Dialog.Mode;
-            if (dialogMode == DialogMode.DataEntry || dialogMode == DialogMode.NewRecord)
+            if (dialogMode == DialogMode.Edit || dialogMode == DialogMode.AddNew)
             {
                 mnuDesigner.Enabled = true;
             }

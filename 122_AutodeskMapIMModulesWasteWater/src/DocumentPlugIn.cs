@@ -12,9 +12,7 @@ using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater;
 using Autodesk.Map.IM.Modules.WasteWater.API;
-#if IMPORT_WIZARD
 using Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard;
-#endif
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Modules.WasteWater.Workflows;
 using Autodesk.Map.IM.Services;
@@ -649,7 +647,6 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // the front instead of opening a second one.
             if (importWindow == null || !importWindow.IsVisible)
             {
-#if IMPORT_WIZARD // the import wizard (Exchange/Wizard) stays out: written against another version of 172's import steps and matching states
                 string errorMessage;
                 ImportController controller = ImportController.CreateController(Document, out errorMessage);
                 if (controller == null)
@@ -676,7 +673,6 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 // Windows Forms application.
                 ElementHost.EnableModelessKeyboardInterop(importWindow);
                 importWindow.Show();
-#endif
             }
             else
             {

@@ -22,6 +22,7 @@ using System.Windows.Forms;
 
 using RuleDef = Autodesk.Map.IM.Data.RuleDef;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Modules.Gas
 {
@@ -61,7 +62,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             rules[0].AddParameter(new Autodesk.Map.IM.Data.FeatureRules.ParameterDef(Autodesk.Map.IM.Modules.Gas.Properties.Resources.FeatureRuleParameterRadius, defaultRadius.ToString(System.Globalization.CultureInfo.CurrentCulture)));
             rules[0].AddParameter(new Autodesk.Map.IM.Data.FeatureRules.ParameterDef(Autodesk.Map.IM.Modules.Gas.Properties.Resources.FeatureRuleParameterOtherUtilityFeatureClasses, ""));
             rules[0].AddParameter(new Autodesk.Map.IM.Data.FeatureRules.ParameterDef(Autodesk.Map.IM.Modules.Gas.Properties.Resources.FeatureRuleParameterShowError, DEFAULT_YES_NO_ANSWER));
-            rules[0].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.PointEdit));
+            rules[0].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
 
             //GA_SetPressureZone_BI
             rules[1] = new Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef(75, NAME_OF_SET_PRESSURE_ZONE_BI, Modules.Gas.Properties.Resources.FeatureRuleDescription_SetPressureZone_BI,
@@ -72,14 +73,14 @@ namespace Autodesk.Map.IM.Modules.Gas
             //GA_SetPressureZone_BIU
             rules[2] = new Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef(75, "GA_SetPressureZone_BIU", Modules.Gas.Properties.Resources.FeatureRuleDescription_SetPressureZone_BIU,
                 RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "GEOM", new BeforeInsertUpdateFeatureRuleDelegate(this.SetPressureZone_BIU), "SetPressureZone", new Autodesk.Map.IM.Data.VersionNumber("1.00.00"));
-            rules[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.PointEdit));
-            rules[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineEdit));
+            rules[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
+            rules[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 
             //GA_SetPressureZone_AIU
             rules[3] = new Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef(155, "GA_SetPressureZone_AIU", Modules.Gas.Properties.Resources.FeatureRuleDescription_SetPressureZone_AIU,
                 RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, new AfterInsertUpdateFeatureRuleDelegate(this.SetPressureZone_AIU), "SetPressureZone", new Autodesk.Map.IM.Data.VersionNumber("1.00.00"));
-            rules[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.PointEdit));
-            rules[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineEdit));
+            rules[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
+            rules[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
             rules[3].AddParameter(new Autodesk.Map.IM.Data.FeatureRules.ParameterDef(Autodesk.Map.IM.Modules.Gas.Properties.Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
             //GA_SetSupplyZone_BI
@@ -91,12 +92,12 @@ namespace Autodesk.Map.IM.Modules.Gas
             //GA_SetSupplyZone_BIU
             rules[5] = new Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef(76, "GA_SetSupplyZone_BIU", Modules.Gas.Properties.Resources.FeatureRuleDescription_SetSupplyZone_BIU,
                 RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate, "GEOM", new BeforeInsertUpdateFeatureRuleDelegate(this.SetSupplyZone_BIU), "SetSupplyZone", new Autodesk.Map.IM.Data.VersionNumber("1.00.00"));
-            rules[5].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineEdit));
+            rules[5].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 
             //GA_SetSupplyZone_AIU
             rules[6] = new Autodesk.Map.IM.Data.FeatureRules.FeatureRuleDef(156, "GA_SetSupplyZone_AIU", Modules.Gas.Properties.Resources.FeatureRuleDescription_SetSupplyZone_AIU,
                 RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, new AfterInsertUpdateFeatureRuleDelegate(this.SetSupplyZone_AIU), "SetSupplyZone", new Autodesk.Map.IM.Data.VersionNumber("1.00.00"));
-            rules[6].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineEdit));
+            rules[6].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
             rules[6].AddParameter(new Autodesk.Map.IM.Data.FeatureRules.ParameterDef(Autodesk.Map.IM.Modules.Gas.Properties.Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
             //GA_ComputeNextMaintDate_BIU
@@ -176,11 +177,11 @@ namespace Autodesk.Map.IM.Modules.Gas
                         {
                             // The feature is skipped when compared with itself, so an update that
                             // leaves a point in place is not rejected.
-                            if (utilFeature.GeomFeature.FID != geomFeature.FID && geomFCsToUtilityFCs.Contains(geomFC, utilFeature.UtilityFeatureClass))
+                            if (utilFeature.GeomFeature.FID != geomFeature.FID && new ArrayList(geomFCsToUtilityFCs[geomFC]).Contains(utilFeature.UtilityFeatureClass))
                             {
                                 if (ConvertYesNoToBool(parameters[2], true))
                                 {
-                                    this.ShowMessage(Autodesk.Map.IM.Modules.Gas.Properties.Resources.msgFeatureRuleRejectsInsertingOrRemoving, LogLevel.Warn);
+                                    this.ShowMessage(Autodesk.Map.IM.Modules.Gas.Properties.Resources.msgFeatureRuleRejectsInsertingOrRemoving, LogLevel.Warning);
                                 }
 
                                 // One duplicate is enough to cancel. Both loops stop early, so the
@@ -468,7 +469,7 @@ namespace Autodesk.Map.IM.Modules.Gas
 
         private static UtilityFeature GetUtilityFeatureFromGeometryFeature(Autodesk.Map.IM.Data.Feature geomFeature)
         {
-            if (geomFeature.FeatureClass.Type != FeatureClassType.PointEdit && geomFeature.FeatureClass.Type != FeatureClassType.LineEdit)
+            if (geomFeature.FeatureClass.Type != FeatureClassType.Point && geomFeature.FeatureClass.Type != FeatureClassType.LineString)
             {
                 return null;
             }
@@ -559,7 +560,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             //cannot be queried like this. Therefore we need to do it the "old" way - loop through all features and do feature level querying.
             if (this.Connection.DefaultDimension == 2)
             {
-                Condition geomFidCondition = Condition.In(new QField(geomFC.Attributes.PrimaryKey), geomFids);
+                SplittableCondition geomFidCondition = Condition.In(new QField(geomFC.Attributes.PrimaryKey), geomFids);
                 // Splitting the IN condition keeps each query within the connection's limit on
                 // list size, and the results from every chunk are merged into one set.
                 foreach (Condition geomFidCondition2 in geomFidCondition.Split(this.Connection))
@@ -582,7 +583,7 @@ namespace Autodesk.Map.IM.Modules.Gas
             {
                 FeatureList geomFFEnumerator = geomFC.GetFeatures(true, geomFids);
                 ISpatialQueryService iSpatialQueryService = ServiceRegistry.GlobalServices.GetService(typeof(ISpatialQueryService)) as ISpatialQueryService;
-                Struct queryMask = new Struct();
+                Spatial_Mask.Struct queryMask = new Spatial_Mask.Struct();
                 queryMask.AnyInteract = true;
                 SdoRelateParameter parameters = new SdoRelateParameter(queryMask, double.NaN, double.NaN, "window");
 
@@ -608,7 +609,7 @@ namespace Autodesk.Map.IM.Modules.Gas
                     polygonFeature = polygonFC.GetFeature(polygonFid);
                 }
             }
-            else if (showZoneSelector && foundPolyFIDs.Count > 1 && this.Connection.GetDocument() != null && ProductInfo.Box != ProductInfo.CurrentlyRunning)
+            else if (showZoneSelector && foundPolyFIDs.Count > 1 && this.Connection.GetDocument() != null && Product.Web != ProductInfo.CurrentlyRunning)
             {
                 long[] fids = new long[foundPolyFIDs.Count];
                 foundPolyFIDs.CopyTo(fids, 0);

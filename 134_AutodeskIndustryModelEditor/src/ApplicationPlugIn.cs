@@ -39,7 +39,7 @@ namespace Autodesk.IndustryModelEditor
 
             // The editor entry goes only into the system tools menu, and only in the desktop
             // process, as checked above.
-            Map.IM.Forms.Menu systemToolsMenu = e.Menus.Item(ApplicationMenuType.SystemTools);
+            Map.IM.Forms.Menu systemToolsMenu = e.Menus.Item(ApplicationMenuType.ToolsAdmin);
 
             // Each call adds the same item instance and another Click handler, so it should run
             // once per plug-in instance; a second call would fire the handler twice.

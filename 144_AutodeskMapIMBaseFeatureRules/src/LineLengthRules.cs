@@ -15,6 +15,7 @@ using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Tools;
 using log4net;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using InvalidGeometryException = Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException;
 
 namespace Autodesk.Map.IM.BaseFeatureRules
 {
@@ -295,7 +296,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                 MultiPoint newVertices = new MultiPoint();
                 foreach (LinePoint tmpPoint in newLine)
                 {
-                    if (tmpPoint.Interpretation != Interpretations.Pad)
+                    if (tmpPoint.Interpretation != Interpretations.ArcMidpoint)
                     {
                         newVertices.Add(tmpPoint);
                         if (!is3D)
@@ -472,7 +473,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                         {
                             // create a new feature for each segment based on the original line
                             Feature createdFeature = featureClass.CreateFeature(existingFeature);
-                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line2D>(splitParts[pos]);
+                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[pos]);
                             // Store the created segment
                             tmpPair.SplitSegmentFeatureCollection.Add(createdFeature);
                         }
@@ -504,12 +505,12 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                         // remaining pieces become new features, so the pair has no FeatureToSplit.
                         featureSplitPair = new SplitPair(null);
                         // the first piece is the new geometry of the new feature
-                        feature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line2D>(splitParts[0]);
+                        feature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[0]);
                         // the rest of the pieces are build as new geometries of new features
                         for (int pos = 1; pos < splitParts.Count; pos++)
                         {
                             Feature createdFeature = featureClass.CreateFeature(feature);
-                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line2D>(splitParts[pos]);
+                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[pos]);
                             featureSplitPair.SplitSegmentFeatureCollection.Add(createdFeature);
                         }
                     }
@@ -619,7 +620,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                         {
                             // create a new feature for each segment based on the original line
                             Feature createdFeature = featureClass.CreateFeature(existingFeature);
-                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line3D>(splitParts[pos]);
+                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[pos]);
                             // Store the created segment
                             tmpPair.SplitSegmentFeatureCollection.Add(createdFeature);
                         }
@@ -646,12 +647,12 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                     {
                         featureSplitPair = new SplitPair(null);
                         // the first piece is the new geometry of the new feature
-                        feature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line3D>(splitParts[0]);
+                        feature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[0]);
                         // the rest of the pieces are build as new geometries of new features
                         for (int pos = 1; pos < splitParts.Count; pos++)
                         {
                             Feature createdFeature = featureClass.CreateFeature(feature);
-                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry<LineString, Line3D>(splitParts[pos]);
+                            createdFeature.Geometry = GeomFactory.Default.BuildGeometry(splitParts[pos]);
                             featureSplitPair.SplitSegmentFeatureCollection.Add(createdFeature);
                         }
                     }

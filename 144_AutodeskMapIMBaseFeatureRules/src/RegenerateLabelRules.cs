@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                     // continues with the next class. Every other exception is rethrown and stops
                     // the regeneration.
                     CanHandleExceptionResult result = e.CanHandleException(Connection);
-                    if (!result.Response.Test(Response.HandleUi))
+                    if (!result.Response.Test(Response.ShowMessageBox))
                     {
                         throw;
                     }

@@ -32,13 +32,11 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             IsDefaultRule = true, FixedRuleDefId = 25)]
         [RuleParameter(1, "number of decimals to round", DefaultValue = "3")]
         [RuleFeatureClassType(FeatureClassType.Point)]
-        [RuleFeatureClassType(FeatureClassType.Multilinestring)]
-        [RuleFeatureClassType(FeatureClassType.Area)]
-        [RuleFeatureClassType(FeatureClassType.Basic3D)]
-        [RuleFeatureClassType(FeatureClassType.Text)]
-        [RuleFeatureClassType(FeatureClassType.Multilinestring3D)]
-        [RuleFeatureClassType(FeatureClassType.Symbol)]
-        [RuleFeatureClassType(FeatureClassType.Multipoint)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
+        [RuleFeatureClassType(FeatureClassType.Polygon)]
+        [RuleFeatureClassType(FeatureClassType.Basic)]
+        [RuleFeatureClassType(FeatureClassType.Label)]
+        [RuleFeatureClassType(FeatureClassType.CompoundLineString)]
         private void RoundGeometry_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
         {
             // Extract parameters out of input array and validate them.

@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		#region Insert/Update
 
 		[BeforeInsertUpdateFeatureRuleDef(35, "SetSystemCreated_BI", DESCRIPTION_RESOURCE, RuleTriggerEvent.Insert, VERSION, Group = GROUP_NAME, IsDefaultRule = true)]
-		[RuleFeatureClassType(FeatureClassType.Composite)]
+		[RuleFeatureClassType(FeatureClassType.CompoundLineString)]
 		private void SetSystemCreated_BI(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			Feature parentFeature;
 			foreach (FeatureCancelEventArgs args in eventArgs) {
@@ -39,8 +39,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 								// already had.
 								string sql = "select 1 from TB_JOB_VERSION where FID=:fid and JOB_ID=:jobid and JOB_OPERATION_ID=1";
 								using (Provider.Command command = new Provider.Command(sql, (Provider.Connection)Connection)) {
-									command.Parameters.Add(new Provider.DataParameter("fid", Provider.DbDataType.Number, parentFeature.FID));
-									command.Parameters.Add(new Provider.DataParameter("jobid", Provider.DbDataType.Number, parentFeature.FeatureClass.Connection.Jobs.Selected.ID));
+									command.Parameters.Add(new Provider.DataParameter("fid", Provider.DbDataType.Int64, parentFeature.FID, System.Data.ParameterDirection.Input));
+									command.Parameters.Add(new Provider.DataParameter("jobid", Provider.DbDataType.Int64, parentFeature.FeatureClass.Connection.Jobs.Selected.ID, System.Data.ParameterDirection.Input));
 									using (Provider.DataReader reader = command.ExecuteReader()) {
 										if (reader.Read()) {
 											continue;
@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 								oldFeaturesMap.Add(oldFeature.FID, oldFeature);
 							}
 							using (Provider.Command command = new Provider.Command("select FID from TB_JOB_VERSION where JOB_ID=:jobid and JOB_OPERATION_ID=1", (Provider.Connection)Connection)) {
-								command.Parameters.Add(new Provider.DataParameter("jobid", Provider.DbDataType.Number, args.Feature.FeatureClass.Connection.Jobs.Selected.ID));
+								command.Parameters.Add(new Provider.DataParameter("jobid", Provider.DbDataType.Int64, args.Feature.FeatureClass.Connection.Jobs.Selected.ID, System.Data.ParameterDirection.Input));
 								using (Provider.DataReader reader = command.ExecuteReader()) {
 									bool systemCreatedFound = false;
 									while (reader.Read()) {
@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		}
 
 		[BeforeInsertUpdateFeatureRuleDef(39, "SetSystemCreated_BU", DESCRIPTION_RESOURCE, RuleTriggerEvent.Update, VERSION, Column = "GEOM", Group = GROUP_NAME, IsDefaultRule = true)]
-		[RuleFeatureClassType(FeatureClassType.Composite)]
+		[RuleFeatureClassType(FeatureClassType.CompoundLineString)]
 		private void SetSystemCreated_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			foreach (FeatureCancelEventArgs args in eventArgs) {
 				Attribute systemCreated = args.Feature.Attributes[DEFAULT_ATTRIBUTE_NAME];
@@ -113,7 +113,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		#region Delete
 
 		[BeforeDeleteFeatureRuleDef(99, "SetSystemCreated_BD", DESCRIPTION_RESOURCE, VERSION, Group = GROUP_NAME, IsDefaultRule = true)]
-		[RuleFeatureClassType(FeatureClassType.Composite)]
+		[RuleFeatureClassType(FeatureClassType.CompoundLineString)]
 		private void SetSystemCreated_BD(FidCancelEventArgs[] eventArgs, params string[] parameters) {
 			// Both maps are created lazily, so a batch with no qualifying deletes costs nothing.
 			// Despite the names, split and join deletes go to splittedFidsMap and the rest to

@@ -18,13 +18,10 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 		[BeforeInsertUpdateFeatureRuleDef(10, "Validate geometry", "descrValidateGeometry", RuleTriggerEvent.Insert | RuleTriggerEvent.Update, RuleVersion,Column="GEOM", FixedRuleDefId = validateGeomRuleDefID)]
 		[RuleParameter(1, "feature class name")]
 		[RuleFeatureClassType(FeatureClassType.Point)]
-		[RuleFeatureClassType(FeatureClassType.Composite)]
+		[RuleFeatureClassType(FeatureClassType.CompoundLineString)]
 		[RuleFeatureClassType(FeatureClassType.Polygon)]
-		[RuleFeatureClassType(FeatureClassType.ThreeDPoint)]
-		[RuleFeatureClassType(FeatureClassType.MultiPolygon)]
-		[RuleFeatureClassType(FeatureClassType.Line)]
-		[RuleFeatureClassType(FeatureClassType.ThreeDLine)]
-		[RuleFeatureClassType(FeatureClassType.MultiLine)]
+		[RuleFeatureClassType(FeatureClassType.CompoundPolygon)]
+		[RuleFeatureClassType(FeatureClassType.LineString)]
 		private void ValidateGeometry_BIU(FeatureCancelEventArgs[] eventArgs, params string[] parameters) {
 			// The extents and tolerance come from the class named in the parameter, not from the
 			// class of the feature. An unknown name turns the rule off.

@@ -7,7 +7,6 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.PlaneGeometry;
 using System;
 using System.Collections.Generic;
-using Utilities;
 
 namespace Autodesk.Map.IM.BaseFeatureRules
 {
@@ -364,7 +363,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
         [RuleParameter(1, "error feature class name", DefaultValue = "_TSER")]
         [RuleParameter(2, "name of the intersection")]
         [RuleParameter(3, "number of decimals to round", DefaultValue = "3")]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         private void ValidateIntersectioLine_BI(FeatureCancelEventArgs[] eventArgs,
             params string[] parameters)
         {
@@ -479,7 +478,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                                                                    RuleVersion,
                                                                    Group = LINE_RULE_GROUP,
                                                                    FixedRuleDefId = RULE_DEF_ID_LINE_BD)]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         private void ValidateIntersectionLine_BD(FidCancelEventArgs[] eventArgs,
             params string[] parameters)
         {
@@ -515,7 +514,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                                                                    Group = LINE_RULE_GROUP,
                                                                    FixedRuleDefId = RULE_DEF_ID_LINE_AD)]
         [RuleParameter(1, "error feature class name", DefaultValue = "_TSER")]
-        [RuleFeatureClassType(FeatureClassType.Line)]
+        [RuleFeatureClassType(FeatureClassType.LineString)]
         private void ValidateIntersectionLine_AD(FidEventArgs[] eventArgs,
             params string[] parameters)
         {

@@ -83,6 +83,32 @@ namespace Autodesk.Map.IM.Update
         }
 
         /// <summary>
+        /// Runs the open updates in dependency order on <paramref name="status"/>, telling
+        /// <paramref name="beforePlugInUpdateStarted"/> of each plug-in (its name) before it starts and
+        /// <paramref name="beforeVersionUpdating"/> of each version step.
+        /// </summary>
+        public void PerformUpdate([NotNull] IStatusDisplay status,
+            [CanBeNull] EventHandler<DocumentStructureUpdatePlugIn.UpdateVersionEventArgs> beforeVersionUpdating,
+            [CanBeNull] EventHandler<BeforePlugInUpdateStartedEventArgs> beforePlugInUpdateStarted)
+        {
+            foreach (var plugIn in CleanPlugIns(GetOpenPlugIns()))
+            {
+                beforePlugInUpdateStarted?.Invoke(plugIn, new BeforePlugInUpdateStartedEventArgs(plugIn.ToString()));
+                if (beforeVersionUpdating != null)
+                    plugIn.BeforeVersionUpdating += beforeVersionUpdating;
+                try
+                {
+                    plugIn.UpdateDocumentStructure(status);
+                }
+                finally
+                {
+                    if (beforeVersionUpdating != null)
+                        plugIn.BeforeVersionUpdating -= beforeVersionUpdating;
+                }
+            }
+        }
+
+        /// <summary>
         /// Applies the versions of an XML data model to the document.
         /// </summary>
         public void RunUpdates([NotNull] VersionGraph versionGraph)

@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.Validators
 
         public ValidationResult[] validate(TBConnection conn, params ValidatorType[] args)
         {
-            BackgroundJob<ObjectContainer> backgroundJob = new BackgroundJob<ObjectContainer>(ValidateFeatureClassesBackgroundJob);
+            Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> backgroundJob = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(ValidateFeatureClassesBackgroundJob);
             StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(backgroundJob);
             // Cancel is hidden and disabled, so the modal dialog stays open until the background
             // job has finished every class.
@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Validators
         /// </summary>
         public ValidationResult[] validate(FeatureClass fc, params ValidatorType[] args)
         {
-            BackgroundJob<ObjectContainer> backgroundJob = new BackgroundJob<ObjectContainer>(ValidateFeatureClassBackgroundJob);
+            Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> backgroundJob = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(ValidateFeatureClassBackgroundJob);
             StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(backgroundJob);
             statusForm.CancelButtonVisible = false;
             statusForm.CancelButtonEnabled = false;
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Validators
 
         public ValidationResult[] validate(Topic tc, params ValidatorType[] args)
         {
-            BackgroundJob<ObjectContainer> backgroundJob = new BackgroundJob<ObjectContainer>(ValidateFeatureClassesBackgroundJob);
+            Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> backgroundJob = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer>(ValidateFeatureClassesBackgroundJob);
             StatusForm<ObjectContainer> statusForm = StatusForm<ObjectContainer>.CreateContinuousForm(backgroundJob);
             statusForm.CancelButtonVisible = false;
             statusForm.CancelButtonEnabled = false;
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Validators
             FeatureClass fc = (FeatureClass)(objContainerForClasses.O);
             // Classes that cannot be read, or whose table is missing without a synonym owner,
             // yield no results but still count as validated so the progress numbers advance.
-            if (!fc.IsDatabaseOperationAllowed(PrivilegeType.Read) || (fc.TableDoesNotExist && string.IsNullOrEmpty(fc.SynonymOwner)))
+            if (!fc.IsDatabaseOperationAllowed(PrivilegeType.Select) || (fc.TableDoesNotExist && string.IsNullOrEmpty(fc.SynonymOwner)))
             {
                 objContainerForClasses.O = results.ToArray();
                 Validated++;

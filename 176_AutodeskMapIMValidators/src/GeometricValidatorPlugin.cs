@@ -15,6 +15,7 @@ using static Autodesk.Map.IM.Data.Provider.ConnectionIdentifier;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+using Menu = Autodesk.Map.IM.Forms.Menu;
 using Autodesk.Map.IM.Settings;
 
 using Autodesk.Map.IM.Validators.GeometricValidationExplorer;
@@ -102,7 +103,7 @@ namespace Autodesk.Map.IM.Validators
             m = e.Menus.Item(DocumentContextMenuType.Topic);
             m.MenuItems.Add(miValidateGeometryTopcic, Properties.Resources.menuItemTopic);
           
-            m = e.Menus.Item(DocumentContextMenuType.FeatureClass);
+            m = e.Menus.Item(DocumentContextMenuType.AllFeatureTypesWithGeometry);
             m.MenuItems.Add(miValidateGeometryFeature, Properties.Resources.menuItemFeatureClass);
 
             miValidateGeometryDocument.Click += ValidateDocument;
@@ -221,7 +222,7 @@ namespace Autodesk.Map.IM.Validators
                     {
                         validationResult = geometricValidationProcessor.validate(geometricValidationForm.SelectedObject, validatorTypes.ToArray());   
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         MessageBox.Show(Properties.Resources.ErrorWhenGeomValidation, Properties.Resources.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
@@ -293,7 +294,7 @@ namespace Autodesk.Map.IM.Validators
             FeatureClass featureClass = Document.SelectedTreeItem as FeatureClass;
             // Topology classes are skipped without a message; classes that support a topology are
             // refused with a notice.
-            if (featureClass != null && featureClass.Type != FeatureClassType.Topology)
+            if (featureClass != null)
             {
                 foreach (Topology topology in Document.Connection.Topologies)
                 {
@@ -338,37 +339,37 @@ namespace Autodesk.Map.IM.Validators
         private List<ValidatorType> LoadSettings(out double tolerance, out long nbrOfVertices, out bool defaultTolerance, out bool defaultTreshold)
         {
             List<ValidatorType> validatorTypeList = new List<ValidatorType>();
-            bool checkValue = Document.Settings.ReadBoolean(thema, keyCheckSpatialErrors, Dependency.User,true);
+            bool checkValue = Document.Settings.ReadBoolean(thema, keyCheckSpatialErrors, Dependency.CurrentUser,true);
             if (checkValue)
             {
                 validatorTypeList.Add(ValidatorType.SpatialErrors);
             }
-            checkValue = Document.Settings.ReadBoolean(thema, keyCheckRedundancy, Dependency.User,true);
+            checkValue = Document.Settings.ReadBoolean(thema, keyCheckRedundancy, Dependency.CurrentUser,true);
             if (checkValue)
             {
                 validatorTypeList.Add(ValidatorType.RedundantGeometries);
             }
-            checkValue = Document.Settings.ReadBoolean(thema, keyCheckShortLine, Dependency.User, true);
+            checkValue = Document.Settings.ReadBoolean(thema, keyCheckShortLine, Dependency.CurrentUser, true);
             if (checkValue)
             {
                 validatorTypeList.Add(ValidatorType.ShortLineSections);
             }
-            checkValue = Document.Settings.ReadBoolean(thema, keyCheckTooManyVertices, Dependency.User, true);
+            checkValue = Document.Settings.ReadBoolean(thema, keyCheckTooManyVertices, Dependency.CurrentUser, true);
             if (checkValue)
             {
                 validatorTypeList.Add(ValidatorType.TooManyVertices);
             }
-            checkValue = Document.Settings.ReadBoolean(thema, keyCheckNullGeom, Dependency.User,true);
+            checkValue = Document.Settings.ReadBoolean(thema, keyCheckNullGeom, Dependency.CurrentUser,true);
             if (checkValue)
             {
                 validatorTypeList.Add(ValidatorType.NullGeometry);
             }
-            tolerance = Document.Settings.ReadDouble(thema, keyTolerance, Dependency.User, 0.005);
+            tolerance = Document.Settings.ReadDouble(thema, keyTolerance, Dependency.CurrentUser, 0.005);
             tolerance = tolerance > 0 ? tolerance : 0.005;
-            nbrOfVertices = Document.Settings.ReadInt64(thema, keyNumberOfVertices, Dependency.User, 4000);
+            nbrOfVertices = Document.Settings.ReadInt64(thema, keyNumberOfVertices, Dependency.CurrentUser, 4000);
             nbrOfVertices = nbrOfVertices > 0 ? nbrOfVertices : 4000;
-            defaultTolerance = Document.Settings.ReadBoolean(thema, keyDefaultToreance, Dependency.User, true);
-            defaultTreshold = Document.Settings.ReadBoolean(thema, keyDefaultTreshold, Dependency.User, true);
+            defaultTolerance = Document.Settings.ReadBoolean(thema, keyDefaultToreance, Dependency.CurrentUser, true);
+            defaultTreshold = Document.Settings.ReadBoolean(thema, keyDefaultTreshold, Dependency.CurrentUser, true);
 
             return validatorTypeList;
         }
@@ -378,42 +379,42 @@ namespace Autodesk.Map.IM.Validators
         private void SaveSettings(IEnumerable<ValidatorType> arguments, double tolerance,long nbrOfVertices, bool defaultTolerance, bool defaultTreshold)
         {
             if(tolerance>0)
-            Document.Settings.Write(thema, keyTolerance, Dependency.User, tolerance);
+            Document.Settings.Write(thema, keyTolerance, Dependency.CurrentUser, tolerance);
             if(nbrOfVertices>0)
-            Document.Settings.Write(thema, keyNumberOfVertices, Dependency.User, nbrOfVertices);
-            Document.Settings.Write(thema, keyDefaultToreance, Dependency.User, defaultTolerance);
-            Document.Settings.Write(thema, keyDefaultTreshold, Dependency.User, defaultTreshold);
+            Document.Settings.Write(thema, keyNumberOfVertices, Dependency.CurrentUser, nbrOfVertices);
+            Document.Settings.Write(thema, keyDefaultToreance, Dependency.CurrentUser, defaultTolerance);
+            Document.Settings.Write(thema, keyDefaultTreshold, Dependency.CurrentUser, defaultTreshold);
 
             // All flags are reset to false first so that a check absent from the list ends up off;
             // only listed types are set back to true.
-            Document.Settings.Write(thema, keyCheckNullGeom, Dependency.User, false);
-            Document.Settings.Write(thema, keyCheckSpatialErrors, Dependency.User, false);
-            Document.Settings.Write(thema, keyCheckRedundancy, Dependency.User, false);
-            Document.Settings.Write(thema, keyCheckShortLine, Dependency.User, false);
-            Document.Settings.Write(thema, keyCheckTooManyVertices, Dependency.User, false);
+            Document.Settings.Write(thema, keyCheckNullGeom, Dependency.CurrentUser, false);
+            Document.Settings.Write(thema, keyCheckSpatialErrors, Dependency.CurrentUser, false);
+            Document.Settings.Write(thema, keyCheckRedundancy, Dependency.CurrentUser, false);
+            Document.Settings.Write(thema, keyCheckShortLine, Dependency.CurrentUser, false);
+            Document.Settings.Write(thema, keyCheckTooManyVertices, Dependency.CurrentUser, false);
 
             // Types without their own key are not stored; this includes GeometryType.
             foreach (ValidatorType v in arguments)
             {
                 if (v == ValidatorType.NullGeometry) // Geometria ist null
                 {
-                    Document.Settings.Write(thema, keyCheckNullGeom, Dependency.User, true);
+                    Document.Settings.Write(thema, keyCheckNullGeom, Dependency.CurrentUser, true);
                 }
                 else if (v == ValidatorType.SpatialErrors) //Geometrie enthält fehler im Support Kontext
                 {
-                    Document.Settings.Write(thema, keyCheckSpatialErrors, Dependency.User, true);
+                    Document.Settings.Write(thema, keyCheckSpatialErrors, Dependency.CurrentUser, true);
                 }
                 else if (v == ValidatorType.RedundantGeometries) //Geometrie enthält doppelte Punkte
                 {
-                    Document.Settings.Write(thema, keyCheckRedundancy, Dependency.User, true);
+                    Document.Settings.Write(thema, keyCheckRedundancy, Dependency.CurrentUser, true);
                 }
                 else if (v == ValidatorType.ShortLineSections) //Geometrie enthält kleine Abschnitte
                 {
-                    Document.Settings.Write(thema, keyCheckShortLine, Dependency.User, true);
+                    Document.Settings.Write(thema, keyCheckShortLine, Dependency.CurrentUser, true);
                 }
                 else if (v == ValidatorType.TooManyVertices) //Geometrie enthält zu viele Stützpunkte
                 {
-                    Document.Settings.Write(thema, keyCheckTooManyVertices, Dependency.User, true);
+                    Document.Settings.Write(thema, keyCheckTooManyVertices, Dependency.CurrentUser, true);
                 }
             }
         }

@@ -32,13 +32,12 @@ namespace Autodesk.Map.IM.Validators
 
 
         /// <summary>
-        /// Topology, table, multipoint and collection classes are never checked; for them an empty
+        /// Attribute and collection classes are never checked; for them an empty
         /// result is returned.
         /// </summary>
         private bool PerformGeometryTypeValidator(FeatureClass featureClass)
         {
-            return featureClass.Type != FeatureClassType.Topology && featureClass.Type != FeatureClassType.Table
-                && featureClass.Type != FeatureClassType.MultiPoint && featureClass.Type != FeatureClassType.Collection;
+            return featureClass.Type != FeatureClassType.Attribute && featureClass.Type != FeatureClassType.Collection;
         }
     }
 }

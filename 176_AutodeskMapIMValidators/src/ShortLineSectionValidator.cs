@@ -50,15 +50,13 @@ namespace Autodesk.Map.IM.Validators
             if (fc == null) throw new ArgumentNullException("fc");
 
             ArrayList results = new ArrayList();
-            // Compound tracks, maps and classes whose names end in the listed suffixes are never
+            // Classes whose names end in the listed suffixes are never
             // checked, so they give an empty array.
-            if ((fc.Type != FeatureClassType.FEAT_COMP_TRACK) &&
-                (fc.Type != FeatureClassType.MAP) &&
-                (!fc.Name.EndsWith("_TSER", StringComparison.Ordinal)) &&
+            if ((!fc.Name.EndsWith("_TSER", StringComparison.Ordinal)) &&
                 (!fc.Name.EndsWith("_XTRA", StringComparison.Ordinal)) &&
                 (!fc.Name.EndsWith("_TSUR", StringComparison.Ordinal)))
             {
-                if ((fc.Type == FeatureClassType.FEAT_LINEAR) || (fc.Type == FeatureClassType.LINK_LINEAR))
+                if ((fc.Type == FeatureClassType.LineString) || (fc.Type == FeatureClassType.CompoundLineString))
                 {
                     // evaluate the tolerance once and use it for validation
                     if (tolerance < 0)
@@ -78,7 +76,7 @@ namespace Autodesk.Map.IM.Validators
                     List<long> ids = new List<long>();
                     // The IDs are sorted only to find the lowest and highest FID, which bound the
                     // batched queries below.
-                    ids.AddRange(fc.GetFeatureIDs());
+                    ids.AddRange(fc.GetFeatureIDs(null));
                     ids.Sort();
                     if (ids.Count > 0)
                     {
@@ -89,8 +87,9 @@ namespace Autodesk.Map.IM.Validators
                         {
                             FeatureList fl = fc.GetFeatures(true,
                                 "FID >= :lower and FID < :upper",
-                                new DataParameter("lower", DbDataType.Int64, lower),
-                                new DataParameter("upper", DbDataType.Int64, lower + CONTINGENT_SIZE));
+                                new[] {
+                                    new DataParameter("lower", DbDataType.Int64, lower, System.Data.ParameterDirection.Input),
+                                    new DataParameter("upper", DbDataType.Int64, lower + CONTINGENT_SIZE, System.Data.ParameterDirection.Input) });
                             for (int i = 0; i < fl.Count; i++)
                             {
                                 Feature f = fl[i];

@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Validators
             // which excludes it from spatial validation.
             foreach (Topology topology in featureClass.Connection.Topologies)
             {
-                if (topology.Type == TopologyType.AREA)
+                if (topology.Type == TopologyType.Area)
                 {
                     AreaTopology areaTopology = (AreaTopology)topology;
                     if (featureClass.Equals(areaTopology.PolygonClass) ||
@@ -90,11 +90,7 @@ namespace Autodesk.Map.IM.Validators
             }
             // The _XTRA suffix is matched ignoring case here, while the other validators match it
             // by ordinal.
-            return featureClass.Type != FeatureClassType.FEAT_COMP_TRACK &&
-                featureClass.Type != FeatureClassType.LINK_AREA &&
-                featureClass.Type != FeatureClassType.LINK_SEGMENT &&
-                featureClass.Type != FeatureClassType.MAP &&
-                !featureClass.Name.EndsWith("_XTRA", StringComparison.InvariantCultureIgnoreCase) &&
+            return !featureClass.Name.EndsWith("_XTRA", StringComparison.InvariantCultureIgnoreCase) &&
                 !inArea;
         }
 
@@ -114,7 +110,7 @@ namespace Autodesk.Map.IM.Validators
             List<ValidationResult> results = new List<ValidationResult>();
             using (Command command = new Command(sql, fc.Connection))
             {
-                command.Parameters.Add(new DataParameter(":fcId", DbDataType.Int64, fc.ID));
+                command.Parameters.Add(new DataParameter(":fcId", DbDataType.Int64, fc.ID, System.Data.ParameterDirection.Input));
 
                 using (DataReader reader = command.ExecuteReader())
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Validators.DAL;
 using Autodesk.Map.IM.Validators.Properties;
@@ -44,13 +45,11 @@ namespace Autodesk.Map.IM.Validators
 
             // Uses the same exclusions and linear-only rule as the short line section check. Any
             // other class gives an empty array.
-            if (fc.Type != FeatureClassType.MAP &&
-                fc.Type != FeatureClassType.FEAT_COMP_TRACK &&
-                !fc.Name.EndsWith("_TSER", StringComparison.Ordinal) &&
+            if (!fc.Name.EndsWith("_TSER", StringComparison.Ordinal) &&
                 !fc.Name.EndsWith("_XTRA", StringComparison.Ordinal) &&
                 !fc.Name.EndsWith("_TSUR", StringComparison.Ordinal))
             {
-                if ((fc.Type == FeatureClassType.FEAT_LINEAR) || (fc.Type == FeatureClassType.LINK_LINEAR))
+                if ((fc.Type == FeatureClassType.LineString) || (fc.Type == FeatureClassType.CompoundLineString))
                 {
                     IValidators validatorsDAL = ValidatorsFactory.Create(fc.Connection);
                     results = validatorsDAL.ValidateTooManyVertices(fc, amountOfVertices).ToArray();

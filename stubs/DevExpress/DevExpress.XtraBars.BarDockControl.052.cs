@@ -1,7 +1,8 @@
 // Stands in for the DevExpress WinForms suite: DevExpress.XtraBars pieces a dialog with a drop-down
 // menu uses (BarDockControl, the manager's dock controls and item ids, BarButtonItem made without a
 // manager, PopupMenu made in a container with its persisted links and shown as a context menu,
-// item names and clicks), built on WinForms (only the members the parts call).
+// item names, clicks and menu appearances, a controller made in a container), built on WinForms (only
+// the members the parts call).
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -41,6 +42,15 @@ namespace DevExpress.XtraBars
     {
         private readonly BarPropertiesBar m_propertiesBar = new BarPropertiesBar();
 
+        public BarAndDockingController(IContainer container)
+            : this()
+        {
+            if (container != null)
+            {
+                container.Add(this);
+            }
+        }
+
         public BarPropertiesBar PropertiesBar { get { return m_propertiesBar; } }
 
         public void BeginInit()
@@ -74,9 +84,34 @@ namespace DevExpress.XtraBars
 
     public partial class BarButtonItem
     {
+        private readonly BarItemAppearances m_itemInMenuAppearance = new BarItemAppearances();
+
         public BarButtonItem()
             : base(null, null)
         {
+        }
+
+        /// <summary>How the item looks in a drop-down menu, in its normal and disabled states.</summary>
+        public BarItemAppearances ItemInMenuAppearance { get { return m_itemInMenuAppearance; } }
+    }
+
+    public class BarItemAppearances
+    {
+        private readonly DevExpress.Utils.AppearanceObject m_normal = new DevExpress.Utils.AppearanceObject();
+        private readonly DevExpress.Utils.AppearanceObject m_disabled = new DevExpress.Utils.AppearanceObject();
+
+        public DevExpress.Utils.AppearanceObject Normal { get { return m_normal; } }
+        public DevExpress.Utils.AppearanceObject Disabled { get { return m_disabled; } }
+    }
+
+    public partial class BarManagerItems
+    {
+        public void AddRange(BarItem[] items)
+        {
+            foreach (BarItem item in items)
+            {
+                Add(item);
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 // Stands in for the DevExpress WinForms suite: the table view of DevExpress.XtraGrid (GridView with
-// its options, sorting, selection, cell editing events, hit test and view info; GridControl's data
+// its options, sorting, selection, focused cell, cell editing events (a check editor's value events
+// among them), its empty-area drawing, hit test and view info; GridControl's repository items and data
 // binding through its main view; GridColumn's sort and size settings), built on the WinForms
 // DataGridView (only the members the parts call). Rows are shown in the view's sort order, one
 // grid row a data row; group rows are not drawn.
@@ -48,6 +49,46 @@ namespace DevExpress.XtraEditors.Repository
         private bool m_enabled = true;
 
         public bool Enabled { get { return m_enabled; } set { m_enabled = value; } }
+        public string Name { get; set; }
+    }
+
+    /// <summary>A check editor's settings; a cell edited through it raises its value events.</summary>
+    public partial class RepositoryItemCheckEdit
+    {
+        public event DevExpress.XtraEditors.Controls.ChangingEventHandler EditValueChanging;
+        public event EventHandler EditValueChanged;
+
+        /// <summary>Asks EditValueChanging; false when a handler cancels the change.</summary>
+        internal bool RaiseEditValueChanging(object editor, object oldValue, object newValue)
+        {
+            var args = new DevExpress.XtraEditors.Controls.ChangingEventArgs(oldValue, newValue);
+            DevExpress.XtraEditors.Controls.ChangingEventHandler handler = EditValueChanging;
+            if (handler != null)
+            {
+                handler(editor, args);
+            }
+            return !args.Cancel;
+        }
+
+        internal void RaiseEditValueChanged(object editor)
+        {
+            EventHandler handler = EditValueChanged;
+            if (handler != null)
+            {
+                handler(editor, EventArgs.Empty);
+            }
+        }
+    }
+
+    public class RepositoryItemCollection : System.Collections.ObjectModel.Collection<RepositoryItem>
+    {
+        public void AddRange(RepositoryItem[] items)
+        {
+            foreach (RepositoryItem item in items)
+            {
+                Add(item);
+            }
+        }
     }
 
     public partial class RepositoryItemTextEdit
@@ -62,6 +103,24 @@ namespace DevExpress.XtraEditors.Repository
         public Image Image { get; set; }
         public DevExpress.XtraEditors.ContextImageAlignment Alignment { get; set; }
     }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+    /// <summary>An editor's value about to change; setting Cancel keeps the old value.</summary>
+    public class ChangingEventArgs : CancelEventArgs
+    {
+        public ChangingEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public object OldValue { get; private set; }
+        public object NewValue { get; set; }
+    }
+
+    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 }
 
 namespace DevExpress.XtraEditors
@@ -153,10 +212,12 @@ namespace DevExpress.XtraGrid
     public partial class GridControl
     {
         private readonly ViewCollection m_viewCollection = new ViewCollection();
+        private readonly DevExpress.XtraEditors.Repository.RepositoryItemCollection m_repositoryItems = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
         private object m_dataSource;
         private int m_updateCount;
 
         public ViewCollection ViewCollection { get { return m_viewCollection; } }
+        public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get { return m_repositoryItems; } }
 
         public DevExpress.Utils.ToolTipController ToolTipController { get; set; }
 
@@ -241,7 +302,32 @@ namespace DevExpress.XtraGrid.Columns
         private readonly AppearanceObject m_appearanceHeader = new AppearanceObject();
         private int m_width = 75;
 
+        private bool m_visible = true;
+
         public string Name { get; set; }
+        public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
+
+        /// <summary>The grid column that shows this column once the view is bound.</summary>
+        internal DataGridViewColumn GridViewColumn { get; set; }
+
+        public bool Visible
+        {
+            get { return m_visible; }
+            set
+            {
+                m_visible = value;
+                if (GridViewColumn != null)
+                {
+                    GridViewColumn.Visible = value;
+                }
+            }
+        }
+
+        /// <summary>Takes the column out of the grouping; the view draws no group rows, so its rows stay as they are.</summary>
+        public void UnGroup()
+        {
+        }
+
         public string FieldNameSortGroup { get; set; }
         public ColumnSortMode SortMode { get; set; }
         public AppearanceObject AppearanceHeader { get { return m_appearanceHeader; } }
@@ -265,6 +351,7 @@ namespace DevExpress.XtraGrid.Columns
         private bool m_allowSize = true;
 
         public bool FixedWidth { get; set; }
+        public bool AllowFocus { get; set; } = true;
         public bool AllowSize { get { return m_allowSize; } set { m_allowSize = value; } }
     }
 
@@ -366,6 +453,22 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     public delegate void RowObjectCustomDrawEventHandler(object sender, RowObjectCustomDrawEventArgs e);
+
+    /// <summary>What a view draws on its own: the graphics and the bounds to draw in.</summary>
+    public class CustomDrawEventArgs : EventArgs
+    {
+        public CustomDrawEventArgs(Graphics graphics, Rectangle bounds)
+        {
+            Graphics = graphics;
+            Bounds = bounds;
+        }
+
+        public Graphics Graphics { get; private set; }
+        public Rectangle Bounds { get; private set; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void CustomDrawEventHandler(object sender, CustomDrawEventArgs e);
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
@@ -538,6 +641,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         public GridMultiSelectMode MultiSelectMode { get; set; }
+        public bool EnableAppearanceFocusedCell { get; set; }
         public int CheckBoxSelectorColumnWidth { get; set; }
         public DefaultBoolean ShowCheckBoxSelectorInGroupRow { get; set; }
     }
@@ -610,6 +714,34 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event DevExpress.Data.SelectionChangedEventHandler SelectionChanged;
         public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;
         public event CustomColumnSortEventHandler CustomColumnSort;
+        public event DevExpress.XtraGrid.Views.Base.CustomDrawEventHandler CustomDrawEmptyForeground;
+        public event CancelEventHandler ShowingEditor;
+
+        /// <summary>The column of the grid's current cell, or null.</summary>
+        public GridColumn FocusedColumn
+        {
+            get { return GridControl == null || GridControl.CurrentCell == null ? null : FindColumn(GridControl.CurrentCell.ColumnIndex); }
+        }
+
+        /// <summary>The row handle of the grid's current cell, or -1.</summary>
+        public int FocusedRowHandle
+        {
+            get { return GridControl == null || GridControl.CurrentCell == null ? -1 : GridControl.CurrentCell.RowIndex; }
+        }
+
+        /// <summary>Shows the rows' values again (the grid reads them from the bound rows).</summary>
+        public void RefreshData()
+        {
+            if (GridControl != null)
+            {
+                GridControl.Refresh();
+            }
+        }
+
+        /// <summary>Group rows are not drawn: every data row is shown already.</summary>
+        public void ExpandAllGroups()
+        {
+        }
 
         public void BeginInit()
         {
@@ -759,6 +891,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                     gridColumn.MinimumWidth = Math.Max(2, column.MinWidth);
                     gridColumn.Resizable = column.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False;
                     gridColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    gridColumn.Visible = column.Visible;
+                    column.GridViewColumn = gridColumn;
                     m_gridColumns[column] = gridColumn;
                     grid.Columns.Add(gridColumn);
                 }
@@ -821,6 +955,17 @@ namespace DevExpress.XtraGrid.Views.Grid
                 {
                     return;
                 }
+                var showing = new CancelEventArgs();
+                CancelEventHandler showingHandler = ShowingEditor;
+                if (showingHandler != null)
+                {
+                    showingHandler(this, showing);
+                }
+                if (showing.Cancel)
+                {
+                    e.Cancel = true;
+                    return;
+                }
                 var args = new CustomRowCellEditEventArgs(e.RowIndex, column, null);
                 CustomRowCellEditEventHandler handler = CustomRowCellEdit;
                 if (handler != null)
@@ -833,9 +978,21 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
             };
             // A cell's new value is reported once an edit makes the cell dirty, or else when the
-            // edit is committed.
+            // edit is committed. A column edited through a check editor asks its EditValueChanging
+            // first (a cancelled change keeps the value the edit began with) and raises its
+            // EditValueChanged once the row holds the new value.
             bool reported = false;
-            grid.CellBeginEdit += (s, e) => reported = false;
+            object beginValue = null;
+            grid.CellBeginEdit += (s, e) =>
+            {
+                reported = false;
+                beginValue = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            };
+            Func<DataGridViewCell, DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit> checkEditOf = cell =>
+            {
+                GridColumn column = FindColumn(cell.ColumnIndex);
+                return column == null ? null : column.ColumnEdit as DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit;
+            };
             grid.CurrentCellDirtyStateChanged += (s, e) =>
             {
                 if (!grid.IsCurrentCellDirty || reported)
@@ -844,8 +1001,20 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
                 reported = true;
                 DataGridViewCell cell = grid.CurrentCell;
+                var checkEdit = checkEditOf(cell);
+                if (checkEdit != null && !checkEdit.RaiseEditValueChanging(grid, beginValue, cell.EditedFormattedValue))
+                {
+                    grid.CancelEdit();
+                    grid.EndEdit();
+                    cell.Value = beginValue;
+                    return;
+                }
                 raiseCellValueChanging(cell.RowIndex, cell.ColumnIndex, cell.EditedFormattedValue);
                 grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                if (checkEdit != null)
+                {
+                    checkEdit.RaiseEditValueChanged(grid);
+                }
             };
             grid.CellValueChanged += (s, e) =>
             {
@@ -854,7 +1023,30 @@ namespace DevExpress.XtraGrid.Views.Grid
                     return;
                 }
                 reported = true;
-                raiseCellValueChanging(e.RowIndex, e.ColumnIndex, grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
+                DataGridViewCell cell = grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                var checkEdit = checkEditOf(cell);
+                if (checkEdit != null && !checkEdit.RaiseEditValueChanging(grid, beginValue, cell.Value))
+                {
+                    cell.Value = beginValue;
+                    return;
+                }
+                raiseCellValueChanging(e.RowIndex, e.ColumnIndex, cell.Value);
+                if (checkEdit != null)
+                {
+                    checkEdit.RaiseEditValueChanged(grid);
+                }
+            };
+            // With no rows, the view lets its handlers draw on the empty area below the headers.
+            grid.Paint += (s, e) =>
+            {
+                DevExpress.XtraGrid.Views.Base.CustomDrawEventHandler handler = CustomDrawEmptyForeground;
+                if (handler == null || m_rows.Count > 0)
+                {
+                    return;
+                }
+                int top = grid.ColumnHeadersVisible ? grid.ColumnHeadersHeight : 0;
+                var bounds = new Rectangle(0, top, grid.ClientSize.Width, Math.Max(0, grid.ClientSize.Height - top));
+                handler(this, new DevExpress.XtraGrid.Views.Base.CustomDrawEventArgs(e.Graphics, bounds));
             };
             grid.SelectionChanged += (s, e) =>
             {

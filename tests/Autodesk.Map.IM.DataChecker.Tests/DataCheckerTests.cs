@@ -12,6 +12,7 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
+using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
 using Autodesk.Map.IM.TbpReader;
 using Xunit;
 using WinTreeNode = System.Windows.Forms.TreeNode;
@@ -138,6 +139,63 @@ namespace Autodesk.Map.IM.DataChecker.Tests
                 WinTreeNode root = Assert.Single(control.Controller.TreeView.Nodes.Cast<WinTreeNode>());
                 Assert.Equal("Results", root.Text);
                 Assert.Equal(2, controller.RootNode.GetSubnodes().Count);
+            }
+        }
+
+        [Fact]
+        public void TheWebCheckTreeRunsTheActiveChecksTheUserTicked()
+        {
+            // the web checker's selection tree: checks preselected on a trigger come ticked, an inactive one is left out
+            Type treeType = typeof(DataChecker).Assembly.GetType("Autodesk.Map.IM.DataChecker.Web.WebDataChecksTreeView");
+            var tree = (Forms.TreeView)Activator.CreateInstance(treeType, true);
+            // the document's stored checks (none): the children of each shown check are looked up there
+            ISchemaInfo schema = connection.GetSchemaInfo();
+            var id = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+            var columns = new List<IAttribute> { id };
+            columns.AddRange(new[] { "NAME", "CAPTION", "DESCRIPTION", "MODULE_NAME", "SQL_STATEMENT" }.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 900, null)));
+            columns.AddRange(new[] { "PARENT_ID", "ACTIVE", "WITHOUT_RLS", "SELECTED_ON_TRIGGERED" }.Select(c => schema.CreateAttribute(c, true, DataType.Number, 10, 0, null, null)));
+            schema.CreateTable("TB_DATACHECK", columns, "TB_DATACHECK_PK", new[] { id }, null);
+            typeof(TBConnection).GetField("_dataChecks", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(connection, Activator.CreateInstance(typeof(DataChecks), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { connection }, null));
+            DataCheck ticked = Check("Ticked", "select 1");
+            ticked.SelectedOnTriggered = true;
+            DataCheck unticked = Check("Unticked", "select 1");
+            DataCheck inactive = Check("Inactive", "select 1");
+            inactive.SelectedOnTriggered = true;
+            inactive.Active = false;
+
+            treeType.GetMethod("InitTreeView", new[] { typeof(IEnumerable<DataCheck>), typeof(bool), typeof(bool) })
+                .Invoke(tree, new object[] { new List<DataCheck> { ticked, unticked, inactive }, true, false });
+            var selected = (List<DataCheck>)treeType.GetProperty("SelectedChecks").GetValue(tree);
+
+            Assert.Same(ticked, Assert.Single(selected));
+            tree.Dispose();
+        }
+
+        [Fact]
+        public void TheAdminPageExportsChecksToAFileWithTheirHierarchy()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.DataChecker.tbp")));
+            var page = Assert.IsType<Admin.DocumentAdminPage>(new Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single()).CreateInstance());
+            string path = Path.GetTempFileName();
+            try
+            {
+                var roads = new DataCheck(connection, 7, "Roads", "all roads", "select 1", -1, false, "", true);
+                var brokenRoads = new DataCheck(connection, 8, "BrokenRoads", "", "select 2", 7, true, "", false);
+
+                page.Serialize(path, new[] { roads, brokenRoads });
+
+                // a root check is written with the parent ID -1 that the import reads as "under the target"
+                var checks = System.Xml.Linq.XDocument.Load(path).Root.Elements("DataCheck").ToList();
+                Assert.Equal(new[] { "7", "8" }, checks.Select(c => (string)c.Attribute("ID")));
+                Assert.Equal(new[] { "-1", "7" }, checks.Select(c => (string)c.Attribute("ParentDataCheckID")));
+                Assert.Equal("select 2", (string)checks[1].Attribute("DataCheckSqlStatement"));
+                Assert.Equal("false", (string)checks[1].Attribute("Active"));
+            }
+            finally
+            {
+                page.Dispose();
+                File.Delete(path);
             }
         }
     }

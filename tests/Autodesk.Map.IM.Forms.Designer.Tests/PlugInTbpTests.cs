@@ -7,7 +7,7 @@ using Xunit;
 namespace Autodesk.Map.IM.Forms.Designer.Tests
 {
     /// <summary>
-    /// The forms designer joins the administrator through its plug-in file: the forms page of a workspace is created from it.
+    /// The forms designer joins the administrator through its plug-in file: the forms page of a workspace, the application plug-in and the dialog plug-in are created from it.
     /// </summary>
     public class PlugInTbpTests
     {
@@ -20,6 +20,18 @@ namespace Autodesk.Map.IM.Forms.Designer.Tests
             {
                 Assert.NotNull(page);
             }
+        }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheMenuAndDialogPlugInsThatOpenTheDesigner()
+        {
+            var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Forms.Designer.tbp")));
+
+            var application = Assert.IsType<MyApplication>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.ApplicationPlugIn).Single()).CreateInstance());
+            Assert.NotNull(application.cmdOpenFormDesigner);
+
+            var dialog = Assert.IsType<MyDialog>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single()).CreateInstance());
+            Assert.NotNull(dialog.mnuDesigner);
         }
     }
 }

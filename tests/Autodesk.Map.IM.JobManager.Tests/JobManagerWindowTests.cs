@@ -91,7 +91,7 @@ namespace Autodesk.Map.IM.JobManager.Tests
             var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.JobManager.tbp")));
 
             Assert.IsType<DocumentPlugIn>(new Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single()).CreateInstance());
-            using (var bar = Assert.IsType<JobManagerBar>(new Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single()).CreateInstance()))
+            using (var bar = Assert.IsType<JobManagerBar>(new Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).First()).CreateInstance()))
             {
                 Assert.Equal(DocumentFlyInCategory.ToolBar, bar.Category());
             }

@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Modules.Common.DataModel;
 using Autodesk.Map.IM.Modules.ElectricCE.DataModel;
 using Autodesk.Map.IM.Modules.ElectricCE.DataModel.DAL;
 using Autodesk.Map.IM.Modules.ElectricCE.DataModel.DAL.Common;
+using Autodesk.Map.IM.Modules.ElectricCE.DataModel.DAL.Oracle;
 using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
@@ -49,6 +50,17 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
             Assert.IsType<CommonVersion10014>(factory.GetVersion10014());
             Assert.IsType<CommonVersion20002>(factory.GetVersion20002());
             Assert.IsType<CommonVersion20010>(factory.GetVersion20010());
+        }
+
+        [Fact]
+        public void AnOracleDocumentGetsTheOracleFactory_WhoseStepsInstallThePackageFirst()
+        {
+            var factory = ModulesDataModelFactory.GetInstance<ElectricCEDataModelFactory>("Oracle", "ElectricCE");
+            Assert.IsType<OracleElectricCEDataModelFactory>(factory);
+            // 1.0.14 and 2.0.2 replace the common structure update; 2.0.10 stands on its own.
+            Assert.NotEqual(typeof(CommonVersion10014), Assert.IsAssignableFrom<CommonVersion10014>(factory.GetVersion10014()).GetType());
+            Assert.NotEqual(typeof(CommonVersion20002), Assert.IsAssignableFrom<CommonVersion20002>(factory.GetVersion20002()).GetType());
+            Assert.IsNotType<CommonVersion20010>(factory.GetVersion20010());
         }
 
         [Fact]

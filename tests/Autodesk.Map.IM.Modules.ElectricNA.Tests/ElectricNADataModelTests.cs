@@ -53,6 +53,16 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
         }
 
         [Fact]
+        public void AnOracleDocumentGetsTheOracleStepsThroughThePlugInFile()
+        {
+            var factory = ModulesDataModelFactory.GetInstance<ElectricNADataModelFactory>("Oracle", "ElectricNA");
+            Assert.IsType<Autodesk.Map.IM.Modules.ElectricNA.DataModel.DAL.Oracle.OracleElectricNADataModelFactory>(factory);
+            // The Oracle steps replace the common ones that write the PL/SQL packages and views.
+            Assert.IsNotType<CommonVersion30004>(factory.GetVersion30004());
+            Assert.IsNotType<CommonVersion30010>(factory.GetVersion30010());
+        }
+
+        [Fact]
         public void TheStepTakenFromTheFactoryRunsOnTheDocument()
         {
             var step = new Version30010();

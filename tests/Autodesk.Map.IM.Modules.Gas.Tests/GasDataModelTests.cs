@@ -137,7 +137,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Tests
 
             var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(GasUpdatePlugIn)
                 .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
-            Assert.Equal(new[] { "1.0.6", "1.0.7", "1.0.9", "1.0.10", "1.0.16", "2.0.1", "3.0.1", "3.0.2" }, steps.Select(v => v.Version.ToString()));
+            Assert.Equal(new[] { "1.0.2", "1.0.6", "1.0.7", "1.0.9", "1.0.10", "1.0.12", "1.0.16", "2.0.1", "3.0.1", "3.0.2" }, steps.Select(v => v.Version.ToString()));
             var step = steps.OfType<Version10016>().Single();
             // Init(plugIn) would read the caption prefix from GasDataModel.genx.gz, which no part ships
             step.Init(plugIn.TBConnection, null, null);

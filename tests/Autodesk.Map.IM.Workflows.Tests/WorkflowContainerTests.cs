@@ -58,6 +58,37 @@ public class WorkflowContainerTests : IDisposable
     }
 
     [Fact]
+    public void WorkflowsFindTheExplorerFlyInTheTbpRegistersAmongTheDocumentsPlugIns()
+    {
+        var tbp = new Autodesk.Map.IM.TbpReader.TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Workflows.tbp")));
+        var plugIn = new PlugIn(System.Linq.Enumerable.Single(tbp.GetPlugInDefinitions(Autodesk.Map.IM.TbpReader.PlugInType.DocumentFlyIn)));
+        var flyIn = Assert.IsType<WorkflowExplorerDesktopFlyIn>(plugIn.CreateInstance());
+        // the document starts its plug-ins and keeps each instance on its entry
+        typeof(PlugIn).GetProperty("PlugInObject").SetValue(plugIn, flyIn);
+        var support = new WorkflowSupport(document, "Test");
+        Assert.False(support.WorkflowExplorerFlyIn is WorkflowExplorerDesktopFlyIn);
+
+        document.PlugIns.Add(plugIn);
+
+        Assert.Same(flyIn, support.WorkflowExplorerFlyIn);
+        // a switch fly-in: the document hides the other switch fly-ins when a workflow activates it
+        Assert.Equal(DocumentFlyInCategory.Switch, flyIn.Category());
+        flyIn.Dispose();
+    }
+
+    [Fact]
+    public void TheTbpRegistersTheWorkflowAdministrationAsADocumentAdminPage()
+    {
+        var tbp = new Autodesk.Map.IM.TbpReader.TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Workflows.tbp")));
+        var definition = System.Linq.Enumerable.Single(tbp.GetPlugInDefinitions(Autodesk.Map.IM.TbpReader.PlugInType.DocumentAdminPage));
+
+        using (var page = Assert.IsType<WorkflowAdminForm>(new PlugIn(definition).CreateInstance()))
+        {
+            Assert.NotNull(page.Controls.Find("ButtonSave", true));
+        }
+    }
+
+    [Fact]
     public void TheFactoryBuildsTheDesktopContainerWithOkAndCancel()
     {
         var support = new WorkflowSupport(document, "Test");

@@ -1,15 +1,11 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Core.Services;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Core.PropertiesPalette;
 using Autodesk.Takeoff.Core.PropertiesPalette.Common;
 
-using Autodesk.Takeoff.Plugin.UI;
 using Autodesk.Takeoff.Plugin.Abstracts;
-using Autodesk.Takeoff.Plugin.Interfaces.Serives;
-using Autodesk.Takeoff.Plugin.Interfaces;
 namespace Autodesk.Takeoff.Core.Commands
 {
     /// <summary>

@@ -49,7 +49,11 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         Segment_Device_Connected_Structure, Segment_Device_Structure, Segment_Structure, Segment_Structure_Connected,
         csdecoration, csdecoration_polygon, csdecoration_polyline,
         // and its workflows (076) with.
-        PaintRole_Base, DrawShapeFitInside_Base, Cs02, Cs0201
+        PaintRole_Base, DrawShapeFitInside_Base, Cs02, Cs0201,
+        // The names the electric CE workflows (101) show their report and house-connection workflows with.
+        ReportingReports, GeodatabaseHouseConnectionTool,
+        // The names the job explorer (108) shows its lock, unlock, conflict-check and posting actions with.
+        LockEdit, LockOpenEdit, Merge, Checked
     }
 
     /// <summary>

@@ -60,7 +60,13 @@ namespace Autodesk.Map.IM.ImageResources.Tiff
         NormalFeatureNoColors, ConductorFilter, DuctFilter, DuctInDuct, DuctWithConductors, FiberFilter, PoleFilter,
         PoleWithConductors, SegmentDuctFilter, SegmentDuctWithConductors, TowerFilter, TowerWithConductors,
         // The cross-section template maintenance's (076) option step: tools, warning and segment icons.
-        Choose, Remove, Highlight, Zoomtosite, tiffWarningYellow16x16, itemPending, itemDucts, itemDuct, itemDuctinduct, line
+        Choose, Remove, Highlight, Zoomtosite, tiffWarningYellow16x16, itemPending, itemDucts, itemDuct, itemDuctinduct, line,
+        // The workflow administration's (084) priority buttons.
+        LONG_ARROW_UP_medium, LONG_ARROW_DOWN_medium,
+        // The connectivity explorer's (030) flow direction node.
+        SymXY,
+        // The group administration's (053) menu and tool-bar trees: a form node, the empty button and a folder.
+        form, btn_empty, folder_create
     }
 
     /// <summary>

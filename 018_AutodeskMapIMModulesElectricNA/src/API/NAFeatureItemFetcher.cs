@@ -11,6 +11,8 @@ using Autodesk.Map.IM.Data.Doc.Topologies;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.API
 {
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
+
     public class NAFeatureItemFetcher : FeatureItemFetcher
     {
 
@@ -108,13 +110,13 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.API
             FeatureClassType digitizeType = featureClass.Type;
 
             // Attribute tables are rejected before any map interaction starts.
-            if (digitizeType == FeatureClassType.Table)
+            if (digitizeType == FeatureClassType.Attribute)
             {
                 throw new InvalidOperationElectricException("FeatureClass is a Attribute Table");
             }
             // A compound class has no single geometry type, so the shape to draw is taken from T.
             // The line-string check comes first, and both polygon interfaces map to Polygon.
-            if (digitizeType == FeatureClassType.Compound)
+            if (digitizeType == FeatureClassType.Collection)
             {
                 if (typeof(ILineStringFeatureItem).IsAssignableFrom(typeof(T)))
                 {
@@ -313,7 +315,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.API
             if (topology.FeatureClasses.Contains(fc))
             {
                 if (fc.Type == FeatureClassType.Point
-                    || fc.Type == FeatureClassType.Compound)
+                    || fc.Type == FeatureClassType.Collection)
                 {
                     return typeof(Device.UnknownDevice);
                 }
@@ -327,7 +329,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.API
             if (topology.FeatureClasses.Contains(fc))
             {
                 if (fc.Type == FeatureClassType.Point ||
-                    fc.Type == FeatureClassType.Compound)
+                    fc.Type == FeatureClassType.Collection)
                 {
                     return typeof(StructuralNode.UnknownStructuralNode);
                 }

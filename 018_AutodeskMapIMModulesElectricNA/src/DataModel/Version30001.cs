@@ -115,7 +115,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 					MigrateCrossSections();
 				}
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				WriteToLogfile(e.Message);
 				throw;
@@ -134,8 +134,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 		public void UpdateDataModel ()
 		{
 			// Feature Classes
-			AddFeatureClass("Structural", "EL_POLE_CONDUCTOR", GetString("fcEL_POLE_CONDUCTOR"), FeatureClassType.Line, "EL_POLE");
-			AddFeatureClass("Structural", "EL_TOWER_CONDUCTOR", GetString("fcEL_TOWER_CONDUCTOR"), FeatureClassType.Line, "EL_TOWER");
+			AddFeatureClass("Structural", "EL_POLE_CONDUCTOR", GetString("fcEL_POLE_CONDUCTOR"), FeatureClassType.LineString, "EL_POLE");
+			AddFeatureClass("Structural", "EL_TOWER_CONDUCTOR", GetString("fcEL_TOWER_CONDUCTOR"), FeatureClassType.LineString, "EL_TOWER");
 			Autodesk.Map.IM.Data.Attribute attribute;
 
 			// Attributes
@@ -469,7 +469,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
 				MergeJobToLiveHelper.MergeOpenJobToLive(job);
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				// On failure the temporary job is moved to a delete state, so its edits are not
 				// merged. The original exception is then rethrown.

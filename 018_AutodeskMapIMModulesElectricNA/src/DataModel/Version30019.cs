@@ -3,6 +3,7 @@ using System.Resources;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.LogicalTopology;
+using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
@@ -83,7 +84,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 "Device",
                 "EL_FEEDER",
                 GetString("fcEL_FEEDER"),
-                FeatureClassType.Simple
+                FeatureClassType.Point
                 );
 
             // The feeder class is added to the topology before connections are allowed, since a
@@ -140,7 +141,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrFID_CIRCUITCaption"),
                                     GetString("attrFID_CIRCUITDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "FID_EXTERNAL_STRUCTURE",
@@ -148,7 +149,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrFID_EXTERNAL_STRUCTURECaption"),
                                     GetString("attrFID_EXTERNAL_STRUCTUREDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "FID_MANUFACTURER",
@@ -156,7 +157,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrFID_MANUFACTURERCaption"),
                                     GetString("attrFID_MANUFACTURERDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "FID_STRUCTURE",
@@ -164,7 +165,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrFID_STRUCTURECaption"),
                                     GetString("attrFID_STRUCTUREDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_CURRENT",
@@ -172,7 +173,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_CURRENTCaption"),
                                     GetString("attrID_CURRENTDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_MATERIAL",
@@ -180,7 +181,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_MATERIALCaption"),
                                     GetString("attrID_MATERIALDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_NOMINAL_VOLTAGE",
@@ -188,7 +189,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_NOMINAL_VOLTAGECaption"),
                                     GetString("attrID_NOMINAL_VOLTAGEDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_NORMAL_STATE",
@@ -196,7 +197,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_NORMAL_STATECaption"),
                                     GetString("attrID_NORMAL_STATEDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_PHASE",
@@ -204,7 +205,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_PHASECaption"),
                                     GetString("attrID_PHASEDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_STATE",
@@ -212,7 +213,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_STATECaption"),
                                     GetString("attrID_STATEDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER",
                                     "ID_VOLTAGE",
@@ -220,7 +221,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_VOLTAGECaption"),
                                     GetString("attrID_VOLTAGEDescription"),
-                                    MeasuringUnit.None);
+                                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeVarchar2("EL_FEEDER",
                                   "NAME_NUMBER",
@@ -286,7 +287,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 "Device",
                 "EL_FEEDER_MODEL",
                 GetString("fcEL_FEEDER_MODEL"),
-                FeatureClassType.Model,
+                FeatureClassType.Attribute,
                 "EL_FEEDER"
                 );
 
@@ -304,7 +305,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrFID_MANUFACTURERCaption"),
                                     GetString("attrFID_MANUFACTURERDescription"),
-                    MeasuringUnit.None);
+                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeNumber("EL_FEEDER_MODEL",
                                     "ID_MATERIAL",
@@ -312,7 +313,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                                     0,
                                     GetString("attrID_MATERIALCaption"),
                                     GetString("attrID_MATERIALDescription"),
-                    MeasuringUnit.None);
+                    MeasuringUnit.Unknown);
 
             AddFeatureClassAttributeVarchar2("EL_FEEDER_MODEL",
                                   "MODEL_GROUP",

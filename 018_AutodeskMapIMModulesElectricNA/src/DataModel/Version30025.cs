@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
         public override void UpdateStructure()
         {
             FeatureRules rules = new FeatureRules();
-            Topology electric = TBConnection.Topologies["Electric"];
+            Autodesk.Map.IM.Data.Doc.Topologies.Topology electric = TBConnection.Topologies["Electric"];
             // Documents without an "Electric" topology are left unchanged.
             if (electric == null)
             {

@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 				// it; the update goes on.
 				if (!electricalClass.Attributes.Contains(ElectricFeature.ATTRIBUTE_FID_EXTERNAL_STRUCTURE))
 				{
-					SendUpdateInfoMessage(UpdateMessageType.WarningMessage, Resources.exception_ElectricFeature0NoAttribute1, new object[]
+					SendUpdateInfoMessage(UpdateMessageType.UserAndLog, Resources.exception_ElectricFeature0NoAttribute1, new object[]
 					{
 						electricalClass.Caption,
 						ElectricFeature.ATTRIBUTE_FID_EXTERNAL_STRUCTURE
@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 						// still added for it.
 						if (!structuralNodeClass.Attributes.Contains(StructuralNode.ATTRIBUTE_VER) || !structuralNodeClass.Attributes.Contains(StructuralNode.ATTRIBUTE_HOR))
 						{
-							SendUpdateInfoMessage(UpdateMessageType.WarningMessage, Resources.exception_StructureNode0NoAttributes12, new object[]
+							SendUpdateInfoMessage(UpdateMessageType.UserAndLog, Resources.exception_StructureNode0NoAttributes12, new object[]
 							{
 								structuralNodeClass.Caption,
 								StructuralNode.ATTRIBUTE_VER,
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 				}
 				if (!electricalClass.Attributes.Contains("FID_STRUCTURE"))
 				{
-					SendUpdateInfoMessage(UpdateMessageType.WarningMessage, Resources.exception_ElectricFeature0NoAttribute1, new object[]
+					SendUpdateInfoMessage(UpdateMessageType.UserAndLog, Resources.exception_ElectricFeature0NoAttribute1, new object[]
 					{
 						electricalClass.Caption,
 						"FID_STRUCTURE"

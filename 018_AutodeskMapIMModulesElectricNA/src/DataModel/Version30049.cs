@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
 			// Every device feature class gets the rule that rejects duplicate devices on insert
 			// and update.
-			IList<FeatureClass> deviceFeatureClasses = API.Device.GetDeviceFeatureClasses(this.TBConnection);
+			IList<FeatureClass> deviceFeatureClasses = Autodesk.Map.IM.Modules.Electric.Common.API.Device.GetDeviceFeatureClasses(this.TBConnection);
 			foreach (FeatureClass fc in deviceFeatureClasses)
 			{
 				this.AddFeatureRule((BeforeInsertUpdateFeatureRuleDelegate)rules.ForbidDuplicateDevice_BIU, fc);

@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 				IList<FeatureClass> structuralFeatureClasses = structuralTopology.FeatureClasses;
 				foreach(FeatureClass fc in structuralFeatureClasses)
 				{
-					if(fc.Type == FeatureClassType.Node)
+					if(fc.Type == FeatureClassType.Point)
 					{
 						// Node classes get the before and after rules that move dependent
 						// structure points.

@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       var poleContainer = (FeatureContainer)Containers["Pole"];
       poleContainer.Document = Document;
       var poleFClass = Document.Connection.FeatureClasses.Get("EL_POLE");
-      var featurePropertyItemPole = FeaturePropertyItem.GetDefinitionInstance(poleFClass);
+      var featurePropertyItemPole = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(poleFClass, -1L));
       // ReSharper disable once CoVariantArrayConversion
       poleContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { featurePropertyItemPole };
 
@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       var towerContainer = (FeatureContainer)Containers["Tower"];
       towerContainer.Document = Document;
       var towerFClass = Document.Connection.FeatureClasses.Get("EL_TOWER");
-      var featurePropertyItemTower = FeaturePropertyItem.GetDefinitionInstance(towerFClass);
+      var featurePropertyItemTower = new FeaturePropertyItem(new Autodesk.Map.IM.Data.Feature(towerFClass, -1L));
       // ReSharper disable once CoVariantArrayConversion
       towerContainer.SupportedDynamicPropertyItems = new DynamicPropertyItem[] { featurePropertyItemTower };
 
@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       // InitContainerSupportedDynamicPropertyItems, PoleImageUpdater_FeatureClass and the profile
       // list in InitProfiles.
       FeatureContainer container = AddNewContainer("Pole", caption);
-     container.IconPath = IconNames.Numbering.ToString();
+     container.IconPath = "Numbering";
     }
 
     private void initTowerContainer()
@@ -131,7 +131,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       // no image configured
       string caption = Document.Connection.FeatureClasses.Get("EL_TOWER").Caption;
       FeatureContainer container = AddNewContainer("Tower", caption);
-      container.IconPath = IconNames.Outage_Transmission_Feeder_Tower.ToString();
+      container.IconPath = "Outage_Transmission_Feeder_Tower";
     }
 
     /// <summary>
@@ -254,7 +254,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       {
         // The Highlighing is located in the class SelectFromTrace
         // where the tracer sets the Flag IsSegmentTrace in Tracer.cs
-        MethodInvoker del = delegate { ElectricHelper.GetInstance(this.Document.Connection).SelectFromTrace(); };
+        MethodInvoker del = delegate { EEFunctions.SelectFromTrace(this); };
         // BeginInvoke needs a created handle; otherwise the selection request is only logged and
         // dropped.
         this.BeginInvoke(del);

@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             // Compute load traces upstream and forwards only, whereas load transfer uses
             // downstream in both directions.
             var template = CommonTopologySearchTemplatesFactory.CreateTracingTemplate(false, templateName, templateComment,
-                                                                                      NetworkSearchTemplate.TraceType.Upstream, NetworkSearchTemplate.TraceDirection.Forwards,
+                                                                                      NetworkSearchTemplate.TraceType.Reachability, NetworkSearchTemplate.TraceDirection.Forward,
                                                                                       topology, stopConditionList);
             return template;
         }
@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             attributeNamesToConditions.Add("ID_STATE", CommonTopologySearchTemplatesFactory.BuildIdStateCondition(connection, ElectricFeature.STOP_STATES));
             List<NetworkSearchCondition> stopConditionList = CreateGeneralConditionsWithORStatementForAllFcs(topology, templateName, attributeNamesToConditions);
             var template = CommonTopologySearchTemplatesFactory.CreateTracingTemplate(false, templateName, templateComment,
-                                                                                      NetworkSearchTemplate.TraceType.Downstream, NetworkSearchTemplate.TraceDirection.Both,
+                                                                                      NetworkSearchTemplate.TraceType.Reachability, NetworkSearchTemplate.TraceDirection.Both,
                                                                                       topology, stopConditionList);
             return template;
         }
@@ -158,7 +158,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
                                                                                      [NotNull] string templateName, [NotNull] string templateComment)
         {
             string oppositeDeviceClassCondition =
-                BuildDeviceClassCondition(connection, DeviceType.Supply);
+                BuildDeviceClassCondition(connection, DeviceType.Feeder);
             var stopConditionList = new List<NetworkSearchCondition>();
 
             // &f_class_id is left for the tracer to fill in, so the condition applies to whichever
@@ -167,7 +167,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             string andOppositeDeviceClassCondition = string.Format(conditionTemplate, "EL_DEVICE_CLASS", oppositeDeviceClassCondition);
             var stopConditionOppositeDevice = new NetworkSearchCondition();
             stopConditionOppositeDevice.IsCost = false;
-            stopConditionOppositeDevice.Type = NetworkSearchCondition.ConditionType.Feature;
+            stopConditionOppositeDevice.Type = NetworkSearchCondition.ConditionType.NodeCondition;
             // Created inactive, so this stop condition has no effect until it is switched on.
             stopConditionOppositeDevice.Active = false;
             // Fixed index 1, because this template has only this one condition.
@@ -176,12 +176,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             stopConditionList.Add(stopConditionOppositeDevice);
 
             NetworkSearchTemplate template = TopologySearchTemplatesFactory.CreateTracingTemplate(false, templateName, templateComment,
-                                                                                                  NetworkSearchTemplate.TraceType.Upstream,
+                                                                                                  NetworkSearchTemplate.TraceType.Reachability,
                                                                                                   NetworkSearchTemplate.TraceDirection.Both,
                                                                                                   topology, stopConditionList);
             // Loop is set after creation and then saved with Update; CreateTracingTemplate does
             // not take the action as an argument.
-            template.Action = NetworkSearchTemplate.TraceAction.Loop;
+            template.Action = NetworkSearchTemplate.TraceAction.Highlight;
             template.Update();
             return template;
         }
@@ -288,7 +288,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             string stopCondition;
             // The skeleton for a single feature class is returned as it is, with no attribute
             // condition added.
-            LogicalTracing.CreateStopConditionSkeleton(featureClass, out stopCondition);
+            Autodesk.Map.IM.LogicalTopology.Tracing.LogicalTracing.CreateStopConditionSkeleton(featureClass, out stopCondition);
             return stopCondition;
         }
 
@@ -322,7 +322,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
 
                 // fidPlaceholder is set by this call, and must be set before the per-class SQL
                 // below is formatted with it.
-                string conditionSkeleton = LogicalTracing.CreateStopConditionSkeleton(range, ref fidPlaceholder);
+                string conditionSkeleton = Autodesk.Map.IM.LogicalTopology.Tracing.LogicalTracing.CreateStopConditionSkeleton(range, out fidPlaceholder);
                 // Set fid placeholder, e.g. generate for each fc a cond. in form fc.fid = &fidFor<featureclassname>
                 for (int i = 0; i < conditionRange.Count; i++)
                 {
@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tracing
             {
                 var stopCondition = new NetworkSearchCondition();
                 stopCondition.IsCost = false;
-                stopCondition.Type = NetworkSearchCondition.ConditionType.Feature;
+                stopCondition.Type = NetworkSearchCondition.ConditionType.NodeCondition;
                 stopCondition.Active = true;
                 stopCondition.Name = string.Format(CultureInfo.CurrentCulture,
                                                    Resources.StopConditionNameFormat,

@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Event;
 using Autodesk.Map.IM.Forms.UserControls.Tracing;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
@@ -7,7 +6,6 @@ using Autodesk.Map.IM.Modules.ElectricNA.Tracing;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Workflows.Forms;
-using Autodesk.Map.IM.Workflows.Forms.DesktopWorkflowContainer;
 using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.ComponentModel;

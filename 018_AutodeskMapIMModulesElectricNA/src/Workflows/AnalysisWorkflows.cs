@@ -4,7 +4,6 @@ using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Workflows.ResultPresenter;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using JetBrains.Annotations;
 
@@ -90,7 +89,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         {
             if (!this.CheckWorkflowStartConditions(true, ComputeLoad))
             {
-                OnFinished(WorkflowResult.Cancel);
+                OnFinished(WorkflowResult.Failed);
                 return false;
             }
 

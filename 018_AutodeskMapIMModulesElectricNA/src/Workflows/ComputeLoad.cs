@@ -17,6 +17,8 @@ using Autodesk.Map.IM.Workflows.Forms;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     /// <summary>
     /// Class which implements the LoadFlow workflow
     /// </summary>
@@ -45,7 +47,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
         {
             // Seeds the trace options from the tracing container, so the form opens showing the
             // container's current settings.
-            var defaultTraceDataObject = ((TraceData)base.PreWorkflowContainer.DataList[base.TraceDataKey]);
+            var defaultTraceDataObject = ((TraceData)base.PreWorkflowContainer.DataList[TraceDataKey]);
             defaultTraceDataObject.TraceDirection = TracingContainerData.TraceDirection;
             defaultTraceDataObject.IncludeStopFeatures = TracingContainerData.IncludeStopFeatures;
             defaultTraceDataObject.ComboBoxFlowDirectionEnabled = TracingContainerData.SupportsDirections;
@@ -401,7 +403,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
             {
                 // The fetcher is looked up once for each filtered feature, using that feature's
                 // own connection.
-                var featureItemFetcher = FeatureItemFetcher.GetInstance(currentFeature.FeatureClass.Connection, "ElectricFeatureFetcher", true);
+                var featureItemFetcher = Autodesk.Map.IM.Modules.Common.API.FeatureItemFetcher.GetInstance(currentFeature.FeatureClass.Connection, "ElectricFeatureFetcher", true);
                 var electricFeature = featureItemFetcher.GetFeatureItem<ElectricFeature>(currentFeature);
                 if (electricFeature.Phase != null)
                 {

@@ -15,6 +15,8 @@ using Autodesk.Map.IM.Workflows.Forms;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
 	internal class FindConnected : AdvancedAnalysisWorkflow
 	{
 		/// <summary>
@@ -54,14 +56,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 		{
 			get
 			{
-				// The electric topology gets the Electric search template and every other topology
-				// gets ElectricSewer. This depends on LogicalTopology being evaluated first.
+				// The electric topology gets the connected-electric search template and every other topology
+				// gets the structural one. This depends on LogicalTopology being evaluated first.
 				if (ElectricTopology == LogicalTopology)
 				{
-					return ((CommonTopologySearchTemplatesFactory)TopologySearchTemplatesFactory).GetOrCreateTemplate(CommonSearchTemplateType.Electric, Document.Connection);
+					return ((CommonTopologySearchTemplatesFactory)TopologySearchTemplatesFactory).GetOrCreateTemplate(CommonSearchTemplateType.FindAllConnectedElectric, Document.Connection);
 				}
 
-				return ((CommonTopologySearchTemplatesFactory)TopologySearchTemplatesFactory).GetOrCreateTemplate(CommonSearchTemplateType.ElectricSewer, Document.Connection);
+				return ((CommonTopologySearchTemplatesFactory)TopologySearchTemplatesFactory).GetOrCreateTemplate(CommonSearchTemplateType.FindAllConnectedStructural, Document.Connection);
 			}
 		}
 

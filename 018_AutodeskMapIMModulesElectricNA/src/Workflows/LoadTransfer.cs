@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Forms;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
@@ -227,7 +228,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			// upadate settings of TopologySearchTemplateFactory & CommonTopologySearchTemplateFactory
 			//
 			TopologySearchTemplatesFactory.GetOrCreateTemplate(NASearchTemplateType.LoadTransfer, Document.Connection);
-			CommonTopologySearchTemplatesFactory.GetOrCreateTemplate(CommonSearchTemplateType.LoadTransferFindFeedersInCircuit, Document.Connection);
+			CommonTopologySearchTemplatesFactory.GetOrCreateTemplate(CommonSearchTemplateType.FindFeeders, Document.Connection);
 
 			IWorkflowContainer loadTransferContainer = BuildSelectFeatureToOpenAndCloseContainer(null, null);
 			loadTransferContainer.Closed += SelectStartFeaturesContainer_Closed;
@@ -271,7 +272,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 					electricBaseClassesButNotConductors.Add(baseClass);
 				}
 			}
-			IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.None, Properties.Resources.ModuleName, false);
+			IWorkflowContainer container = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.Close, Properties.Resources.ModuleName, false);
 
 			// open device
 			IWorkflowUserControl workflowUserControl;
@@ -395,7 +396,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			var container = (IWorkflowContainer) sender;
 			if (container.DialogResult != DialogResult.OK)
 			{
-				OnPreWorkflowFinished(WorkflowResult.Cancelled);
+				OnPreWorkflowFinished(WorkflowResult.Failed);
 				return;
 			}
 
@@ -407,10 +408,10 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			WorkflowSupport.WorkflowExplorerFlyIn.ShowMessage(Properties.Resources.PreCheckOfSelectedFeaturesRuns);
 			// The first argument is false when running as the plugin product. The same condition
 			// keeps the desktop bar location from being set below.
-			var progressBar = new ProgressBar<CheckingSelectedFeaturesData>(!(Product.Plugin == ProductInfo.CurrentlyRunning), CheckingSelectedFeaturesConnectivityWorkerMethod);
+			var progressBar = new ProgressBar<CheckingSelectedFeaturesData>(!(Product.AutoCAD == ProductInfo.CurrentlyRunning), CheckingSelectedFeaturesConnectivityWorkerMethod);
 			progressBar.Finished += CheckingSelectedFeaturesConnectivityProgressBar_Finished;
 			progressBar.Data = new CheckingSelectedFeaturesData();
-			if (ShowProgressBarOverWorkflowControl && Product.Plugin != ProductInfo.CurrentlyRunning)
+			if (ShowProgressBarOverWorkflowControl && Product.AutoCAD != ProductInfo.CurrentlyRunning)
 			{
 				progressBar.PreferredDesktopLocation = WorkflowSupport.CalculateDesktopProgressBarLocationNearWorkflowFlyIn();
 			}
@@ -452,7 +453,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			tracing.DetectLoops = false;
 			tracing.IncludeStopFeatures = true;
 			tracing.TreatStartFeaturesAsNonStopping = true;
-			tracing.ResultParseMethod = LogicalTracing.TreeParseMethod.UpstreamFromBottom;
+			tracing.ResultParseMethod = LogicalTracing.TreeParseMethod.DeepSearch;
 			try
 			{
 				bool tracingResult = tracing.Trace(statusDisplay);
@@ -465,9 +466,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 				errorMessage = Properties.Resources.TwoSelectedFeaturesNotElectricallyConnected;
 				return false;
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
-				if (!HandleException(ex, Document, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
+				if (!ex.HandleException(Document, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
 				{
 					throw;
 				}
@@ -481,7 +482,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 
 		private bool FindStartingFeeders(IStatusDisplay statusDisplay, CheckingSelectedFeaturesData data)
 		{
-			NetworkSearchTemplate searchTemplate = CommonTopologySearchTemplatesFactory.GetOrCreateTemplate(CommonSearchTemplateType.LoadTransferFindFeedersInCircuit, Document.Connection);
+			NetworkSearchTemplate searchTemplate = CommonTopologySearchTemplatesFactory.GetOrCreateTemplate(CommonSearchTemplateType.FindFeeders, Document.Connection);
 			// This trace starts from the device to close and reaches both circuits, so both
 			// feeders show up in one result. Loop detection is on because the rebuilds need
 			// loop-free circuits.
@@ -489,7 +490,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			tracing.DetectLoops = true;
 			tracing.IncludeStopFeatures = true;
 			tracing.TreatStartFeaturesAsNonStopping = true;
-			tracing.ResultParseMethod = LogicalTracing.TreeParseMethod.UpstreamFromBottom;
+			tracing.ResultParseMethod = LogicalTracing.TreeParseMethod.DeepSearch;
 			try
 			{
 				if (!tracing.Trace(statusDisplay))
@@ -498,9 +499,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 					return false;
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
-				if (!HandleException(ex, Document, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
+				if (!ex.HandleException(Document, Properties.Resources.ModuleName, tracing.CustomExceptionHandler))
 				{
 					throw;
 				}
@@ -562,7 +563,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			DeviceClasses deviceClasses = DeviceClassAttributesExtension.GetDeviceClassAttributes(this.Document.Connection);
 			var deviceFeatureClassIds = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(deviceClasses.Count);
 			// Only feature classes registered as DeviceType.Device can be feeders.
-			foreach (DeviceClass deviceClass in deviceClasses[DeviceType.Device])
+			foreach (DeviceClass deviceClass in deviceClasses[DeviceType.Switchable])
 			{
 				deviceFeatureClassIds.Put(deviceClass.FeatureClassId);
 			}
@@ -641,12 +642,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 			if (e.Exception != null)
 			{
 				WorkflowSupport.HandleException(e.Exception);
-				OnPreWorkflowFinished(WorkflowResult.Cancelled);
+				OnPreWorkflowFinished(WorkflowResult.Failed);
 				return;
 			}
 			if (!e.Succeeded)
 			{
-				OnPreWorkflowFinished(WorkflowResult.Cancelled);
+				OnPreWorkflowFinished(WorkflowResult.Failed);
 				return;
 			}
 
@@ -667,7 +668,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 				IWorkflowContainer batchResultContainer = BuildFeatureExplorerForLoops(Properties.Resources.ErrorTextMaintenanceWorkflowLoadTransferLoopsFound);
 				batchResultContainer.Closed += this.LoopsFeatureExplorerContainer_Closed;
 				WorkflowSupport.WorkflowExplorerFlyIn.ShowWorkflowContainer(batchResultContainer);
-				Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), HighlightModes.Normal, true);
+				Document.Map.HighlightFeatures(new FeatureList(LoopFeatureList), HighlightModes.Highlight, true);
 				return;
 			}
 
@@ -709,12 +710,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
 				reconfigCircuitsStatusSequence.Status = Properties.Resources.UpdatingSelectedDevices;
 				reconfigCircuitsStatusSequence.Maximum = 2;
 
-				deviceToOpen.State = State.StateOpen;
+				deviceToOpen.State = State.Open;
 				// The opened device is cut loose from its circuit and phase so that the rebuilds
 				// below can assign it again from whichever feeder now reaches it.
 				deviceToOpen.Circuit = null; // detaches also from circuit
 				deviceToOpen.Phase = null; // detaches also from circuit
-				deviceToClose.State = State.StateClosed;
+				deviceToClose.State = State.Close;
 
 				deviceToOpen.Update();
 				reconfigCircuitsStatusSequence.PerformStep();

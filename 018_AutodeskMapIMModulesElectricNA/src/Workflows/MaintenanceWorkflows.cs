@@ -27,7 +27,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows
             if (CheckWorkflowStartConditions(true, new Data.Util.GenericDelegate(LoadTransfer)) == false)
             {
                 // empty but valid, dont throw Exception, set the outcome of the progress
-                OnFinished(WorkflowResult.Cancelled);
+                OnFinished(WorkflowResult.Failed);
                 return;
             }
 

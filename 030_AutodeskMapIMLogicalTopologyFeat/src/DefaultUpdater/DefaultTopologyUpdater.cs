@@ -141,16 +141,16 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
         // appear under the root.
         if (deleted && desktop.RootFeature != null && desktop.RootFeature.FID == feature.Fid)
         {
-          if (desktop.FlyInMode != FlyInMode.NotVisible)
+          if (desktop.FlyInMode != FlyInMode.Hidden)
           {
             desktop.ShowNoFeatureSelected();
           }
         }
         else
         {
-          if (desktop.FlyInMode != FlyInMode.NotVisible)
+          if (desktop.FlyInMode != FlyInMode.Hidden)
           {
-            desktop.ReloadTree(trans.Topology);
+            desktop.ReloadTree(new List<Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology> { trans.Topology });
           }
         }
       }

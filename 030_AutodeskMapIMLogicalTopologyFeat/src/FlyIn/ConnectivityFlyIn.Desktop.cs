@@ -24,6 +24,8 @@ using AcMapThemeUtilMgd;
 namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
     using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
     using TabControl = System.Windows.Forms.TabControl;
+    using TabPage = System.Windows.Forms.TabPage;
+    using Control = System.Windows.Forms.Control;
 
     public class ConnectivityFlyInDesktop : DocumentFlyIn {
         public ConnectivityFlyInDesktop() {
@@ -43,7 +45,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
                 Document.Connection.JobSelected += Connection_JobSelected;
                 Document.Connection.MetaTablesLoaded += Connection_MetaTablesLoaded;
 
-                imageList = TiffImageListProvider.Imagelist;
+                imageList = TiffImageListProvider.GetImageList(false);
                 imageIndexes = new HashMap<FeatureClassType, Int32>();
                 // The table holds type and image name in pairs, so it is walked two entries at a
                 // time; its length must stay even or the cast at i + 1 reads past the end.
@@ -51,7 +53,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
                     FeatureClassType type = (FeatureClassType)typesAndImageNames[i];
                     String imageName = (String)typesAndImageNames[i + 1];
                     if(!String.IsNullOrEmpty(imageName)) {
-                        if(TiffFactory.ImageExists(imageName)) {
+                        if(TiffFactory.GetImage(imageName, false, false) != null) {
                             imageIndexes.Add(type, TiffImageListProvider.GetImageIndex(imageName));
                         } else {
                             // A type whose image is missing falls back to image index 1 rather
@@ -91,7 +93,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
         /// otherwise every current tab is reloaded.
         /// </summary>
         private void Connection_JobSelected(Object sender, JobEventArgs e) {
-            if(FlyInMode != FlyInMode.None) {
+            if(FlyInMode != FlyInMode.Hidden) {
                 Feature rootFeature = RootFeature;
                 if(rootFeature != null) {
                     // Looks the feature up again through the current connection, since the cached
@@ -191,7 +193,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
         }
 
         public override DocumentFlyInCategory Category() {
-            return DocumentFlyInCategory.Analysis;
+            return DocumentFlyInCategory.AddOn;
         }
 
         public override String PictureFile() {
@@ -210,10 +212,10 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             set {
                 FlyInMode cur = FlyInMode;
                 if(value != cur) {
-                    if(cur == FlyInMode.None) {
+                    if(cur == FlyInMode.Hidden) {
                         Feature lastFeature = lastRootFeature;
                         if(lastFeature == null) {
-                            if(Document.Map.IsValid(MapLogic.Members.Selection)
+                            if(Document.Map.IsValid(MapLogic.Members.SelectFeature)
                                 && Document.Map.IsConnected(false)) {
                                 if(!SelectFeatureToExplore(out lastFeature)) {
                                     HideFlyIn();
@@ -232,7 +234,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
                             HideFlyIn();
                         }
-                    } else if(value == FlyInMode.None) {
+                    } else if(value == FlyInMode.Hidden) {
                         HideFlyIn();
                     } else {
                         SetFlyInMode(value);
@@ -247,7 +249,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
         /// </summary>
         public Feature RootFeature {
             get {
-                if(FlyInMode == FlyInMode.None || controllers.Count == 0) {
+                if(FlyInMode == FlyInMode.Hidden || controllers.Count == 0) {
                     return null;
                 }
                 return controllers[0].RootFeature;
@@ -270,11 +272,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             controllers.Add(controller);
             controller.InitTree(Resources.SelectFeatureExploreConnectivity);
             switch(FlyInMode) {
-                case FlyInMode.None:
-                    SetFlyInMode(LastFlyInMode == FlyInMode.Expansion
-                            ? FlyInMode.Expansion : FlyInMode.Normal);
+                case FlyInMode.Hidden:
+                    SetFlyInMode(LastFlyInMode == FlyInMode.Window
+                            ? FlyInMode.Window : FlyInMode.FlyIn);
                     break;
-                case FlyInMode.Expansion:
+                case FlyInMode.Window:
                     AllwaysOnTop = true;
                     break;
             }
@@ -292,11 +294,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             controllers.Add(controller);
             controller.InitTree();
             switch(FlyInMode) {
-                case FlyInMode.None:
-                    SetFlyInMode(LastFlyInMode == FlyInMode.Expansion
-                            ? FlyInMode.Expansion : FlyInMode.Normal);
+                case FlyInMode.Hidden:
+                    SetFlyInMode(LastFlyInMode == FlyInMode.Window
+                            ? FlyInMode.Window : FlyInMode.FlyIn);
                     break;
-                case FlyInMode.Expansion:
+                case FlyInMode.Window:
                     AllwaysOnTop = true;
                     break;
             }
@@ -349,11 +351,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
                 }
             }
             switch(FlyInMode) {
-                case FlyInMode.None:
-                    SetFlyInMode(LastFlyInMode == FlyInMode.Expansion
-                            ? FlyInMode.Expansion : FlyInMode.Normal);
+                case FlyInMode.Hidden:
+                    SetFlyInMode(LastFlyInMode == FlyInMode.Window
+                            ? FlyInMode.Window : FlyInMode.FlyIn);
                     break;
-                case FlyInMode.Expansion:
+                case FlyInMode.Window:
                     AllwaysOnTop = true;
                     break;
             }
@@ -367,7 +369,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
         }
 
         public Boolean IsInTree(Feature feature) {
-            if(FlyInMode != FlyInMode.None) {
+            if(FlyInMode != FlyInMode.Hidden) {
                 foreach(FeatureExplorerControllerDesktop controller in controllers) {
                     if(controller.IsInTree(feature)) {
                         return true;
@@ -394,8 +396,8 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             if(InvokeRequired) {
                 throw new InvalidOperationException();
             }
-            if(FlyInMode != FlyInMode.None) {
-                SetFlyInMode(FlyInMode.None);
+            if(FlyInMode != FlyInMode.Hidden) {
+                SetFlyInMode(FlyInMode.Hidden);
             }
         }
 
@@ -411,7 +413,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             ShowSelectOne();
             MapPromptFeatureResult result = Document.Map
                 .SelectFeature(Resources.SelectFeatureExploreConnectivity);
-            if(result.Status == MapPromptStatus.CancelByUser) {
+            if(result.Status == MapPromptStatus.Cancel) {
                 selected = null;
                 return false;
             }
@@ -427,7 +429,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
             if(InvokeRequired) {
                 throw new InvalidOperationException();
             }
-            if(FlyInMode != FlyInMode.None) {
+            if(FlyInMode != FlyInMode.Hidden) {
                 Autodesk.Map.IM.Collections.Generic.HashSet<Int64> ids = new Autodesk.Map.IM.Collections.Generic.HashSet<Int64>(topologies.Count);
                 foreach(LogicalTopology topology in topologies) {
                     ids.Put(topology.ID);
@@ -448,19 +450,19 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn {
         private void SetFlyInMode(FlyInMode value) {
             base.FlyInMode = value;
             switch(value) {
-                case FlyInMode.Normal:
-                    if(FlyInMode == FlyInMode.Expansion) {
+                case FlyInMode.FlyIn:
+                    if(FlyInMode == FlyInMode.Window) {
                         pnlTop.Visible = true;
                     }
                     break;
-                case FlyInMode.Expansion:
-                    if(FlyInMode == FlyInMode.Normal) {
+                case FlyInMode.Window:
+                    if(FlyInMode == FlyInMode.FlyIn) {
                         Parent.Text = lblTitle.Text;
                         pnlTop.Visible = false;
                     }
                     AllwaysOnTop = true;
                     break;
-                case FlyInMode.None:
+                case FlyInMode.Hidden:
                     // The root is saved before the controllers are cleared so reopening the panel
                     // can return to the same feature.
                     lastRootFeature = RootFeature;

@@ -34,7 +34,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
     public DialogPlugIn()
     {
       buttonsToTopology = new HashMap<Button, LogicalTopology>();
-      this.InitToolBar += DialogPlugIn_InitToolBar;
+      this.InitToolbar += DialogPlugIn_InitToolBar;
       this.InitMenu += DialogPlugIn_InitMenu;
     }
     
@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 		}
 		// On desktop the fly-in's own availability is checked; in the cloud the base availability
 		// is checked, because the web fly-in's IsAvailable stays false until a feature is shown.
-		if (Config.ProductInfo.CurrentlyRunning != Config.Product.Cloud)
+		if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
 		{
 			if (FlyInDesktop == null || !FlyInDesktop.IsAvailable) {
 				return;
@@ -138,7 +138,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       	if (f == null) {
        		return;
       	}
-		if (Config.ProductInfo.CurrentlyRunning != Config.Product.Cloud)
+		if (Config.ProductInfo.CurrentlyRunning != Config.Product.Web)
 		{
 			ConnectivityFlyInDesktop flyIn = FlyInDesktop;
 			if (flyIn != null) {

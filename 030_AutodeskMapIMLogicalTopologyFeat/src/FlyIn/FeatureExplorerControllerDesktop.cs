@@ -24,6 +24,9 @@ using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Exception;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
+using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
+using Comparers = Autodesk.Map.IM.Collections.Generic.Comparers;
 using Flow = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow;
 
 namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
@@ -154,11 +157,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             Action exploreAction = new Action(exploreId);
             exploreAction.Execute += new EventHandler<SelectionEventArgs>(exploreAction_Execute);
             exploreAction.AdaptActionToSelection += new EventHandler<SelectionEventArgs>(exploreAction_AdaptActionToSelection);
-            exploreAction.ImagePath = (IconNames.Flowchart_16x16_colorful).ToString();
+            exploreAction.ImagePath = (IconNames.Network).ToString();
             exploreAction.Caption = Resources.SelectFeatureToExplore;
             exploreAction.Tooltip = Resources.SelectFeatureToExploreTooltip;
             exploreAction.Allowed = true;
-            exploreAction.Enabled = Document.Map.IsValid(MapLogic.Members.MousePositionInWorld);
+            exploreAction.Enabled = Document.Map.IsValid(MapLogic.Members.SelectFeature);
             exploreAction.VisibleInContextMenu = true;
             exploreAction.VisibleInToolbar = true;
             actions.Add(exploreAction);
@@ -166,7 +169,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             Action connectAction = new Action(connectId);
             connectAction.Execute += new EventHandler<SelectionEventArgs>(connectAction_Execute);
             connectAction.AdaptActionToSelection += new EventHandler<SelectionEventArgs>(connectAction_AdaptActionToSelection);
-            connectAction.ImagePath = (IconNames.EditNew_16x16_colorful).ToString();
+            connectAction.ImagePath = (IconNames.Core_New).ToString();
             connectAction.Caption = Resources.ActionCreateNewConnection;
             connectAction.Tooltip = Resources.ActionCreateNewConnectionTooltip;
             connectAction.Allowed = true;
@@ -178,7 +181,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             Action disconnectAction = new Action(disconnectId);
             disconnectAction.Execute += new EventHandler<SelectionEventArgs>(disconnectAction_Execute);
             disconnectAction.AdaptActionToSelection += new EventHandler<SelectionEventArgs>(action_AdaptLinkActionToSelection);
-            disconnectAction.ImagePath = (IconNames.ObjectToolsDelete_16x16_colorful).ToString();
+            disconnectAction.ImagePath = (IconNames.DeleteJob).ToString();
             disconnectAction.Caption = Resources.ActionDisconnect;
             disconnectAction.Tooltip = Resources.ActionDisconnectTooltip;
             disconnectAction.Allowed = true;
@@ -190,7 +193,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             Action setFlowAction = new Action(setFlowId);
             setFlowAction.Execute += new EventHandler<SelectionEventArgs>(setFlowAction_Execute);
             setFlowAction.AdaptActionToSelection += new EventHandler<SelectionEventArgs>(action_AdaptLinkActionToSelection);
-            setFlowAction.ImagePath = (IconNames.EditFlip_16x16_colorful).ToString();
+            setFlowAction.ImagePath = (IconNames.ArrowBlueS).ToString();
             setFlowAction.Caption = Resources.ActionSetFlow;
             setFlowAction.Tooltip = Resources.ActionSetFlowTooltip;
             setFlowAction.Allowed = true;
@@ -449,7 +452,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 
         public void HighlightAll()
         {
-            if (!Document.Map.IsValid(MapLogic.Members.Highlight))
+            if (!Document.Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
@@ -472,7 +475,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                     queue.Enqueue(child);
             }
 
-            Document.Map.HighlightFeatures(allFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.ByDefaultProperties, false);
+            Document.Map.HighlightFeatures(allFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, false);
         }
 
         #endregion
@@ -494,11 +497,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             // More than one feature switches to a different highlight icon.
             if (featureCount > 1)
             {
-                action.ImagePath = (IconNames.HighlightSelect_16x16_colorful).ToString();
+                action.ImagePath = (IconNames.HighlightSelectedGraphicalObject).ToString();
             }
             else
             {
-                action.ImagePath = (IconNames.HighlightAll_16x16_colorful).ToString();
+                action.ImagePath = (IconNames.Hightlight).ToString();
             }
 
             action.Enabled = featureCount > 0;
@@ -634,14 +637,14 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             if (feature == null || (rootFeature != null && rootFeature.FID == feature.FID))
             {
                 //no selection or selection is root -> show "Select new"
-                action.ImagePath = (IconNames.Flowchart_16x16_colorful).ToString();
+                action.ImagePath = (IconNames.Network).ToString();
                 action.Caption = Resources.SelectFeatureToExplore;
                 action.Tooltip = Resources.SelectFeatureToExploreTooltip;
-                action.Enabled = Document.Map.IsValid(MapLogic.Members.MousePositionInWorld);
+                action.Enabled = Document.Map.IsValid(MapLogic.Members.SelectFeature);
             }
             else
             {
-                action.ImagePath = (IconNames.Document_OpenAndExplore_16x16_colorful).ToString();
+                action.ImagePath = (IconNames.Core_OpenFolder).ToString();
                 action.Caption = Resources.ExploreConnectivity;
                 action.Tooltip = Resources.ExploreConnectivityTooltip;
                 action.Enabled = true;
@@ -664,7 +667,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 
                 // When the pick fails or is cancelled, the panel falls back to the current root,
                 // or to the empty message.
-                if (Document.Map.IsValid(MapLogic.Members.MousePositionInWorld) && flyIn.SelectFeatureToExplore(out feature) && feature != null)
+                if (Document.Map.IsValid(MapLogic.Members.SelectFeature) && flyIn.SelectFeatureToExplore(out feature) && feature != null)
                     flyIn.ShowFlyIn(feature);
                 else if (root != null)
                     flyIn.ShowFlyIn(root);
@@ -687,7 +690,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 
         void highlightAction_Execute(object sender, SelectionEventArgs e)
         {
-            if (!Document.Map.IsValid(MapLogic.Members.Highlight))
+            if (!Document.Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
@@ -696,7 +699,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             FeatureList features = GetFeatures(node);
             if (features.Count > 0)
             {
-                Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.ByDefaultProperties, false);
+                Document.Map.HighlightFeatures(features, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, false);
             }
         }
 
@@ -833,13 +836,13 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             catch (System.Exception exception)
             {
                 CanHandleExceptionResult result = exception.CanHandleException(Document.Connection);
-                if (!result.Response.Test(Response.Repeat))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
                 else
                 {
-                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionCreateNewConnection, result.GetMessageFor(Response.Repeat));
+                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionCreateNewConnection, result.GetMessageFor(Response.RetryAllow));
                 }
             }
 
@@ -912,13 +915,13 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             catch (System.Exception exception)
             {
                 CanHandleExceptionResult result = exception.CanHandleException(Document.Connection);
-                if (!result.Response.Test(Response.Repeat))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
                 else
                 {
-                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionDisconnect, result.GetMessageFor(Response.Repeat));
+                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionDisconnect, result.GetMessageFor(Response.RetryAllow));
                 }
             }
 
@@ -1027,13 +1030,13 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             catch (System.Exception exception)
             {
                 CanHandleExceptionResult result = exception.CanHandleException(Document.Connection);
-                if (!result.Response.Test(Response.Repeat))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
                 else
                 {
-                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionSetFlow, result.GetMessageFor(Response.Repeat));
+                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionSetFlow, result.GetMessageFor(Response.RetryAllow));
                 }
             }
 
@@ -1203,13 +1206,13 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             catch (System.Exception exception)
             {
                 CanHandleExceptionResult result = exception.CanHandleException(Document.Connection);
-                if (!result.Response.Test(Response.Repeat))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
                 else
                 {
-                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionSetFlow, result.GetMessageFor(Response.Repeat));
+                    Document.ApplicationObject.ShowErrorMessage(exception, Resources.ActionSetFlow, result.GetMessageFor(Response.RetryAllow));
                 }
             }
 
@@ -1416,7 +1419,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                 // logged and shown, and the caller carries on. Anything else is rethrown.
                 do
                 {
-                    if (ex.IsDatabaseOperationException() || ex is LinksLockedException)
+                    if (IndustryModelException.IsDatabaseOperationException(ex) || ex is LinksLockedException)
                     {
                         found = true;
                         break;

@@ -45,9 +45,9 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       {
         // When the panel is hidden, the command only shows it in multi mode. A later call chooses
         // what the panel displays.
-        if (flyInPlugIn.FlyInMode == FlyInMode.NotVisible)
+        if (flyInPlugIn.FlyInMode == FlyInMode.Hidden)
         {
-          flyInPlugIn.FlyInMode = FlyInMode.Multi;
+          flyInPlugIn.FlyInMode = FlyInMode.FlyIn;
           return;
         }
 
@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
         Feature lastSelectedFeature;
         // The last selected feature is preferred, then the current root. With neither, the panel
         // shows that no feature is selected.
-        if (Document.Map.IsValid(Members.TopologyLastSelectedFeature) && flyInPlugIn.SelectFeatureToExplore(out lastSelectedFeature) && lastSelectedFeature != null)
+        if (Document.Map.IsValid(Members.SelectFeature) && flyInPlugIn.SelectFeatureToExplore(out lastSelectedFeature) && lastSelectedFeature != null)
         {
           flyInPlugIn.ShowFlyIn(lastSelectedFeature);
         }

@@ -32,7 +32,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		private Autodesk.Gis.ObjectModels.LayerDefinition.VectorLayerDefinition layer;
 		private Autodesk.Gis.ObjectModels.LayerDefinition.VectorScaleRange scaleRange;
 		private Forms.InfinityComboBox rasterToComboBox;
-        private Command.CommandHandler commandHandler;
+        private Autodesk.MisaLor.Studio.UI.Command.CommandHandler commandHandler;
 		private const string PROP_MINSCALE="MinScale";
 		private const string PROP_MAXSCALE="MaxScale";
 		private const string PROP_FOREGROUND="ForegroundColor";
@@ -54,7 +54,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 // be placed inside a host that provides one.
                 if (commandHandler == null)
                 {
-                    commandHandler = Command.CommandHandler.FindCommandHandler(this);
+                    commandHandler = Autodesk.MisaLor.Studio.UI.Command.CommandHandler.FindCommandHandler(this);
                 }
 				// The old scale range is unhooked before the layer is replaced. Otherwise the old
 				// model would keep updating this panel and would stay registered with the command
@@ -74,8 +74,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				{
 					scaleRange.ModelChanged+=new EventHandler(ModelChanged);
                     commandHandler.RegisterTextBoxControl(rasterFromTextBox,
-                            new Command.SetPropertyCommand(scaleRange, PROP_MINSCALE, LocalizedStrings.GetString("RasterStyleEditor.MinScaleRangeChange")),
-                            new Command.CommandHandler.TextBoxConverter(ParseDouble));
+                            new Autodesk.MisaLor.Studio.UI.Command.SetPropertyCommand(scaleRange, PROP_MINSCALE, LocalizedStrings.GetString("RasterStyleEditor.MinScaleRangeChange")),
+                            new Autodesk.MisaLor.Studio.UI.Command.CommandHandler.TextBoxConverter(ParseDouble));
                 }
 				ModelChanged(this,null);
 			}

@@ -17,7 +17,7 @@ using AcMapThemeUtilMgd;
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
     // The main style editor user control, in which sub style editors are embedded.
-    public class StyleEditor : UserControl, ICommandHandlerSource, IdleInterface
+    public partial class StyleEditor : UserControl, ICommandHandlerSource, IdleInterface
     {
         // BUG# 174103
         [DllImport("user32.dll")]
@@ -43,7 +43,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private const string FEATURE_CLASS_STRING = "FeatureClass";
 
         private CommandHandler commandHandler;
-        private static IStyleEditorContextCreator contextCreator;
         private int m_iPriority;
 
         private Panel outerEditorPanel;
@@ -300,11 +299,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             }
         }
 
-        public static IStyleEditorContextCreator ContextCreator
-        {
-            get { return contextCreator; }
-            set { contextCreator = value; }
-        }
 
         #endregion // Properties
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Autodesk.Gis.ObjectModels.Common;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.UI.StyleEditor;

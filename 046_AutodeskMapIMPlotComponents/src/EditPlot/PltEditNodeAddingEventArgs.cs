@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-using Autodesk.Map.IM.Plot.Api;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Plot.Components.EditPlot

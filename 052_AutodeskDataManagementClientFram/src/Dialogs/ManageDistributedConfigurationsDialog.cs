@@ -213,7 +213,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
             // Cancel leaves the dialog out of reset mode.
             if (m_hasUnsavedChanges)
             {
-                var result = Library.ShowWarning(Resource.DCUnsavedChangesMessage, Resource.DCUnsavedChangesTitle, Autodesk.DataManagement.Client.Framework.Forms.Currency.ButtonConfiguration.YesNoCancel);
+                var result = Library.ShowMessage(Resource.DCUnsavedChangesMessage, Resource.DCUnsavedChangesTitle, Autodesk.DataManagement.Client.Framework.Forms.Currency.ButtonConfiguration.YesNoCancel);
                 if (result == DialogResult.Yes)
                 {
                     // The Apply handler is called directly. It ignores its arguments.
@@ -297,7 +297,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                                 // distributed before. A partly distributed group is not logged.
                                 if(!((DistributedConfigurationGroupDisplayData)group).ConfigurationItems.Any(x => initialDistributedConfigurationCollection.ContainsKey(x.DistributedConfigurationItemId)))
                                 {
-                                    MADPValues.Add(((DistributedConfigurationGroupDisplayData)group).AdpName);
+                                    MADPValues.Add(((DistributedConfigurationGroupDisplayData)group).DisplayName);
                                 }
 
                                 foreach (var subItem in ((DistributedConfigurationGroupDisplayData)group).ConfigurationItems)
@@ -315,7 +315,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                                 // before.
                                 if (((DistributedConfigurationGroupDisplayData)group).ConfigurationItems.Any(x => initialDistributedConfigurationCollection.ContainsKey(x.DistributedConfigurationItemId)))
                                 {
-                                    RADPValues.Add(((DistributedConfigurationGroupDisplayData)group).AdpName);
+                                    RADPValues.Add(((DistributedConfigurationGroupDisplayData)group).DisplayName);
                                 }
                             }                            
                         }
@@ -332,7 +332,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                                     //if it didnt exist before
                                     if (!initialDistributedConfigurationCollection.ContainsKey(distributedConfigurationItem.DistributedConfigurationItemId))
                                     {
-                                        MADPValues.Add(distributedConfigurationItem.AdpName);
+                                        MADPValues.Add(distributedConfigurationItem.DisplayName);
                                     }
                                 }
                                 else
@@ -340,7 +340,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                                     //check if previously was distributed and now is removed
                                     if (initialDistributedConfigurationCollection.ContainsKey(distributedConfigurationItem.DistributedConfigurationItemId))
                                     {
-                                        RADPValues.Add(distributedConfigurationItem.AdpName);
+                                        RADPValues.Add(distributedConfigurationItem.DisplayName);
                                     }
                                 }
                             }
@@ -365,7 +365,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                     // Nothing is recorded when every name is blank or none changed. The logger is
                     // optional.
                     if(Temp.Any())
-                        Library.ApplicationConfiguration.CustomLogger?.RecordWaypoint(connector.AdpWaypoint, Temp, "", false);
+                        Library.ApplicationConfiguration.CustomLogger?.RecordWaypoint(connector.Id, Temp, "");
 
                     // valuesDictionary holds only the items now marked distributed, so unmarked
                     // items are left out of what is passed. A blank-named addition or removal
@@ -432,7 +432,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                         // Values are reset through the connector, not the grid. This is why
                         // OnResetDistributedValues is raised afterwards.
                         connector.ResetDistributedConfigurationGroupToDefaultValues(keysToResetDefault);
-                        Library.ApplicationConfiguration.CustomLogger?.RecordSimpleWaypoint(connector.GetDistributedConfigurationGroup().AdpWaypoint, "", "DistributedSetting.ResetToDefaultSettings", "1", false);
+                        Library.ApplicationConfiguration.CustomLogger?.RecordWaypoint(connector.GetDistributedConfigurationGroup().Id, new Dictionary<string, string> { { "DistributedSetting.ResetToDefaultSettings", "1" } }, "");
                     }
                 }
             }
@@ -477,7 +477,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                     if (keysToResetDistributed.Any())
                     {
                         connector.ResetDistributedConfigurationGroupToDistributedValues(m_distributedConfigurationManager, keysToResetDistributed);
-                        Library.ApplicationConfiguration.CustomLogger?.RecordSimpleWaypoint(connector.GetDistributedConfigurationGroup().AdpWaypoint, "", "DistributedSetting.ResetToDistributedSettings", "1", false);
+                        Library.ApplicationConfiguration.CustomLogger?.RecordWaypoint(connector.GetDistributedConfigurationGroup().Id, new Dictionary<string, string> { { "DistributedSetting.ResetToDistributedSettings", "1" } }, "");
                     }
                 }
             }

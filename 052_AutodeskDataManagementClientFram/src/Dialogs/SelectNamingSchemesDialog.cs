@@ -132,7 +132,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 			foreach (Autodesk.DataManagement.Client.Framework.Vault.Currency.NumberingScheme item in schemes)
 			{
 				DataBoundNumberingScheme dataBoundNumberingScheme = new DataBoundNumberingScheme(item);
-				dataBoundNumberingScheme.IsCopyDesignDefault = m_model.IsDefaultScheme(item, true);
+				dataBoundNumberingScheme.IsCopyDesignDefault = m_model.IsDefaultScheme(item);
 				dataBoundNumberingScheme.IsSelected = m_model.IsSchemeSelected(item);
 				list.Add(dataBoundNumberingScheme);
 			}
@@ -241,7 +241,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 		{
 			if (ApplicationConfiguration.CustomHelpProvider != null)
 			{
-				ApplicationConfiguration.CustomHelpProvider.ShowHelp(m_model.HelpId, m_model.HelpContext);
+				ApplicationConfiguration.CustomHelpProvider.ShowHelp(m_model.HelpId, m_model.HelpContext as string);
 			}
 		}
 

@@ -57,6 +57,28 @@ namespace Autodesk.Map.IM.Data.Jobs3
             return Conflicts(jobTopic, connection, filter);
         }
 
+        /// <summary>
+        /// The change the job made to one feature (as the job explorer's tooltip reads it), or null when the job
+        /// is null or did not change it.
+        /// </summary>
+        [CanBeNull]
+        public static JobConflictFeature CheckModifiedFeature([CanBeNull] Job job, long fid, [NotNull] FeatureClass featureClass)
+        {
+            if (job == null)
+                return null;
+            foreach (JobTopic jobTopic in job.JobTopics)
+            {
+                if (!jobTopic.ContainsFeatureClass(featureClass))
+                    continue;
+                foreach (JobConflictFeature feature in jobTopic.GetModifiedFeatures(featureClass))
+                {
+                    if (feature.FID == fid)
+                        return feature;
+                }
+            }
+            return null;
+        }
+
         public static ReadOnlyCollection<JobConflictFeature> CheckForwardConflicts([NotNull] JobTopic jobTopic, [NotNull] TBConnection connection, [CanBeNull] string filter)
         {
             return Conflicts(jobTopic, connection, (filter ?? string.Empty) + ForwardCondition);

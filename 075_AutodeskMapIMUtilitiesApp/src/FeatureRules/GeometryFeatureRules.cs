@@ -102,8 +102,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         BeforeDeleteFeatureRuleDef(
         75, "DeleteAttribute_BD", "GeometryFeatureRule_DeleteAttribute_BD",
         VERSION, Group = GROUP_DELETE_ATTRIBUTE),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void DeleteAttribute_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
     {
         // Map each affected feature class to its multiple FID.
@@ -225,8 +225,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         AfterDeleteFeatureRuleDef(
         135, "DeleteAttribute_AD", "GeometryFeatureRule_DeleteAttribute_AD",
         VERSION, Group = GROUP_DELETE_ATTRIBUTE),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void DeleteAttribute_AD(FidEventArgs[] eventArgs, params string[] parameters)
     {
         // Map each utility feature class to its multiple FID.
@@ -287,8 +287,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         75, "DeleteAttribute_BU", 
         "GeometryFeatureRule_DeleteAttribute_BU", 
         RuleTriggerEvent.BeforeUpdate, VERSION, Column = "FID_ATTR", Group = GROUP_DELETE_ATTRIBUTE),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void DeleteAttribute_BU(
         FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -397,8 +397,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         AfterInsertUpdateFeatureRuleDef(
         135, "DeleteAttribute_AU", "GeometryFeatureRule_DeleteAttribute_AU",
         RuleTriggerEvent.AfterUpdate, VERSION, Group = GROUP_DELETE_ATTRIBUTE),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void DeleteAttribute_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
     {
         // Map each utility feature class to its multiple FID.
@@ -584,8 +584,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         "GeometryFeatureRule_UpdateAttributeLabel_BU",
         RuleTriggerEvent.BeforeUpdate, VERSION, Column = "GEOM",
         Group = GROUP_UPDATE_ATTRIBUTE_LABEL),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void UpdateAttributeLabel_BU(
         FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
@@ -616,8 +616,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
       190, "UpdateAttributeLabel_AU",
       "GeometryFeatureRule_UpdateAttributeLabel_AU",
       RuleTriggerEvent.AfterUpdate, VERSION, Group = GROUP_UPDATE_ATTRIBUTE_LABEL),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void UpdateAttributeLabel_AU(FeatureEventArgs[] eventArgs, params string[] parameters)
     {
         foreach (FeatureEventArgs eventArg in eventArgs)
@@ -648,8 +648,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
         75, "UpdateAttributeLabel_BD",
         "GeometryFeatureRule_UpdateAttributeLabel_BD",
         VERSION, Group = GROUP_UPDATE_ATTRIBUTE_LABEL),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void UpdateAttributeLabel_BD(FidCancelEventArgs[] eventArgs, params string[] parameters)
     {
         // Map each affected feature class to its multiple FID.
@@ -705,8 +705,8 @@ public class GeometryFeatureRules : FeatureRulePlugIn
       190, "UpdateAttributeLabel_AD",
       "GeometryFeatureRule_UpdateAttributeLabel_AD",
       VERSION, Group = GROUP_UPDATE_ATTRIBUTE_LABEL),
-        RuleFeatureClassType(FeatureClassType.Simple),
-        RuleFeatureClassType(FeatureClassType.Utility)]
+        RuleFeatureClassType(FeatureClassType.Point),
+        RuleFeatureClassType(FeatureClassType.LineString)]
     private void UpdateAttributeLabel_AD(FidEventArgs[] eventArgs, params string[] parameters)
     {
         foreach (FidEventArgs eventArg in eventArgs)

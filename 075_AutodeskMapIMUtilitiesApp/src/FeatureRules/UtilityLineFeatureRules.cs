@@ -39,67 +39,67 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 			var rules = new FeatureRuleDef[6];
 			
 			rules[0] = new FeatureRuleDef(
-				id:												55,
+				priority:												55,
 				name:											"CheckStartEndNode",
-				caption:										Resources.LineFeatureRules_CheckStartEndNode,
-				triggerEvents:									RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate,
-				thirdPartyLicenseAddOnName:						"GEOM",
-				beforeInsertUpdate:								CheckStartEndNode,
-				needsTopologyBurst:								false,
-				earliestSupportedProgramVersion:				new VersionNumber("3.03.00"));
+				description:										Resources.LineFeatureRules_CheckStartEndNode,
+				events:									RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate,
+				column:						"GEOM",
+				beforeInsertUpdateMethod:								CheckStartEndNode,
+				handlesUndo:								false,
+				version:				new VersionNumber("3.03.00"));
 			rules[1] = new FeatureRuleDef(
-				id:												175,
+				priority:												175,
 				name:											"CreateStartEndNode",
-				caption:										Resources.LineFeatureRules_CreateStartEndNode,
-				triggerEvents:									RuleTriggerEvent.AfterInsert,
-				afterInsertUpdate:								CreateStartEndNode,
-				needsTopologyBurst:								false,
-				earliestSupportedProgramVersion:				new VersionNumber("3.03.00"));
+				description:										Resources.LineFeatureRules_CreateStartEndNode,
+				events:									RuleTriggerEvent.AfterInsert,
+				afterInsertUpdateMethod:								CreateStartEndNode,
+				handlesUndo:								false,
+				version:				new VersionNumber("3.03.00"));
 			rules[1].AddParameter(
 				new ParameterDef("AttributeFClass", string.Empty));
 			rules[2] = new FeatureRuleDef(
-				id:                                             75,
+				priority:                                             75,
 				name:                                           "DeleteUnneededNodes_BD",
-				caption:										Resources.LineFeatureRules_DeleteUnneededNodes_BD,
-				triggerEvents:                                  RuleTriggerEvent.BeforeDelete,
-				beforeDelete:                                   DeleteUnneededNodes_BD,
-				needsTopologyBurst:                             false,
-				implementationName:                             "DeleteUnneededNodes",
-				earliestSupportedProgramVersion:                new VersionNumber("3.03.00"));
+				description:										Resources.LineFeatureRules_DeleteUnneededNodes_BD,
+				events:                                  RuleTriggerEvent.BeforeDelete,
+				beforeDeleteMethod:                                   DeleteUnneededNodes_BD,
+				handlesUndo:                             false,
+				group:                             "DeleteUnneededNodes",
+				version:                new VersionNumber("3.03.00"));
 			rules[3] = new FeatureRuleDef(
-				id:                                             135,
+				priority:                                             135,
 				name:                                           "DeleteUnneededNodes_AD",
-				caption:										Resources.LineFeatureRules_DeleteUnneededNodes_AD,
-				triggerEvents:                                  RuleTriggerEvent.AfterDelete,
-				afterDelete:                                    DeleteUnneededNodes_AD,
-				needsTopologyBurst:                             false,
-				implementationName:                             "DeleteUnneededNodes",
-				earliestSupportedProgramVersion:                new VersionNumber("3.03.00"));
+				description:										Resources.LineFeatureRules_DeleteUnneededNodes_AD,
+				events:                                  RuleTriggerEvent.AfterDelete,
+				afterDeleteMethod:                                    DeleteUnneededNodes_AD,
+				handlesUndo:                             false,
+				group:                             "DeleteUnneededNodes",
+				version:                new VersionNumber("3.03.00"));
 			rules[3].AddParameter(
 				new ParameterDef("DeleteSoftSplitters", "NO"));
 			rules[3].AddParameter(
 				new ParameterDef("AskUser", "YES"));
 			rules[4] = new FeatureRuleDef(
-				id:                                             55,
+				priority:                                             55,
 				name:                                           "AutoSoftSplitAtVertex_BIU",
-				caption:										Resources.LineFeatureRules_AutoSoftSplitAtVertex_BIU,
-				triggerEvents:                                  RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate,
-				thirdPartyLicenseAddOnName:						"GEOM",
-				beforeInsertUpdate:                             AutoSoftSplitAtVertex_BIU,
-				needsTopologyBurst:                             false,
-				implementationName:                             "AutoSoftSplitAtVertex",
-				earliestSupportedProgramVersion:                new VersionNumber("3.03.00"));
+				description:										Resources.LineFeatureRules_AutoSoftSplitAtVertex_BIU,
+				events:                                  RuleTriggerEvent.BeforeInsert | RuleTriggerEvent.BeforeUpdate,
+				column:						"GEOM",
+				beforeInsertUpdateMethod:                             AutoSoftSplitAtVertex_BIU,
+				handlesUndo:                             false,
+				group:                             "AutoSoftSplitAtVertex",
+				version:                new VersionNumber("3.03.00"));
 			rules[5] = new FeatureRuleDef(
-				id:                                             176,
+				priority:                                             176,
 				name:                                           "AutoSoftSplitAtVertex_AIU",
-				caption:										Resources.LineFeatureRules_AutoSoftSplitAtVertex_AIU,
-				triggerEvents:                                  RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate,
-				afterInsertUpdate:                              AutoSoftSplitAtVertex_AIU,
-				needsTopologyBurst:                             false,
-				implementationName:                             "AutoSoftSplitAtVertex",
-				earliestSupportedProgramVersion:                new VersionNumber("3.03.01"));
+				description:										Resources.LineFeatureRules_AutoSoftSplitAtVertex_AIU,
+				events:                                  RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate,
+				afterInsertUpdateMethod:                              AutoSoftSplitAtVertex_AIU,
+				handlesUndo:                             false,
+				group:                             "AutoSoftSplitAtVertex",
+				version:                new VersionNumber("3.03.01"));
 
-			var featureClassTypeDef = new FeatureClassTypeDef(FeatureClassType.Graphic);
+			var featureClassTypeDef = new FeatureClassTypeDef(FeatureClassType.LineString);
 			foreach (var ruleDef in rules)
 				ruleDef.AddFeatureClassType(featureClassTypeDef);
 
@@ -263,7 +263,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
                         utilityLine.Line.StartPoint.Y != utilityLine.Line.EndPoint.Y;
 
                     // the overriden function determines the existing start and end point for the utility object
-                    utilityLine.GetStartEndPoints(ref startPoint, ref endPoint);
+                    utilityLine.GetStartEndPoints(out startPoint, out endPoint);
 
                     if (startPoint == null)
                     {
@@ -308,7 +308,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 							continue;
 
 				// we want only graphic feature classes here
-				if (geomFeatureClass.Type != FeatureClassType.Graphic)
+				if (geomFeatureClass.Type != FeatureClassType.LineString)
 					continue;
 
 				// get Utility features
@@ -378,7 +378,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 							continue;
 
 				// we want only graphic feature classes here
-				if (geomFeatureClass.Type != FeatureClassType.Graphic)
+				if (geomFeatureClass.Type != FeatureClassType.LineString)
 					continue;
 
 				// get previously collected points
@@ -593,8 +593,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 					foreach (UtilityPoint point in attachedPoints)
 					{
 						var linePoint = utilityLine.Line[i];
-                        //ignore bezier control points
-						if (linePoint.Interpretation != Interpretations.ControlPoint)
+                        // (bezier control points were ignored here; this version's lines hold none, 063's Interpretations has no such point)
 						{
 							// The comparison uses 2D or 3D tolerance, following the connection's
 							// default dimension. Points without geometry are excluded.
@@ -1029,7 +1028,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 		private UtilityLine GetUtilityLineFromGeometryFeature(Feature feature)
 		{
 			// we want only graphic feature classes here
-			if (feature.FeatureClass.Type != FeatureClassType.Graphic)
+			if (feature.FeatureClass.Type != FeatureClassType.LineString)
 				return null;
 
 			// search for feature type
@@ -1062,7 +1061,7 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureRules
 		private UtilityLine[] GetUtilityLinesFromFID(FeatureClass fc, long fid)
 		{
 			// graphic part given
-			if (fc.Type == FeatureClassType.Graphic)
+			if (fc.Type == FeatureClassType.LineString)
 			{
 				var geomFeature = fc.GetFeature(fid);
 

@@ -75,32 +75,32 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		_defaultRadius = 5E-4;
 		FeatureRuleDef[] array = new FeatureRuleDef[13]
 		{
-			new FeatureRuleDef(38, "MoveConnectedLines_BU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_BU, RuleTriggerEvent.BeforeFeatureUpdate, "GEOM", MoveConnectedLines_BU, batchMode: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(155, "MoveConnectedLines_AU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_AU, RuleTriggerEvent.AfterFeatureUpdate, MoveConnectedLines_AU, batchMode: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(75, "DeleteConnectedLines_BD", Utilities.App.Properties.Resources.PointFeatureRule_DeleteConnectedLines_BD, RuleTriggerEvent.BeforeFeatureDelete, DeleteConnectedLines_BD, batchMode: false, "DeleteConnectedLines", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(135, "DeleteConnectedLines_AD", Utilities.App.Properties.Resources.PointFeatureRule_DeleteConnectedLines_AD, RuleTriggerEvent.AfterFeatureDelete, DeleteConnectedLines_AD, batchMode: false, "DeleteConnectedLines", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(12, "CancelDeleteUtilityPoint", Utilities.App.Properties.Resources.PointFeatureRule_CancelDeleteUtilityPoint, RuleTriggerEvent.BeforeFeatureDelete, CancelDelete, batchMode: false, new VersionNumber("3.03.00")),
-			new FeatureRuleDef(39, "AutoSoftSplitLines_BIU", Utilities.App.Properties.Resources.PointFeatureRule_AutoSoftSplitLines_BIU, RuleTriggerEvent.BeforeFeatureUpdate | RuleTriggerEvent.BeforeFeatureInsert, "GEOM", AutoSoftSplitLines_BIU, batchMode: false, "AutoSoftSplitLines", new VersionNumber("3.03.02")),
-			new FeatureRuleDef(136, "AutoSoftSplitLines_AIU", Utilities.App.Properties.Resources.PointFeatureRule_AutoSoftSplitLines_AIU, RuleTriggerEvent.AfterFeatureInsert | RuleTriggerEvent.AfterFeatureUpdate, AutoSoftSplitLines_AIU, batchMode: false, "AutoSoftSplitLines", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(75, "AutoExtractSoftSplit_BD", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_BD, RuleTriggerEvent.BeforeFeatureDelete, AutoExtractSoftSplit_BD, batchMode: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(134, "AutoExtractSoftSplit_AD", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_AD, RuleTriggerEvent.AfterFeatureDelete, AutoExtractSoftSplit_AD, batchMode: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(75, "AutoExtractSoftSplit_BU", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_BU, RuleTriggerEvent.BeforeFeatureUpdate, "GEOM", AutoExtractSoftSplit_BU, batchMode: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(134, "AutoExtractSoftSplit_AU", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_AU, RuleTriggerEvent.AfterFeatureUpdate, AutoExtractSoftSplit_AU, batchMode: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(40, "SetPointOrientation_BI", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BI, RuleTriggerEvent.BeforeFeatureInsert, SetPointOrientation_BIU, batchMode: false, "SetPointOrientation", new VersionNumber("3.03.00")),
-			new FeatureRuleDef(40, "SetPointOrientation_BU", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BU, RuleTriggerEvent.BeforeFeatureUpdate, "GEOM", SetPointOrientation_BIU, batchMode: false, "SetPointOrientation", new VersionNumber("3.03.00"))
+			new FeatureRuleDef(38, "MoveConnectedLines_BU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_BU, RuleTriggerEvent.BeforeUpdate, "GEOM", MoveConnectedLines_BU, handlesUndo: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(155, "MoveConnectedLines_AU", Utilities.App.Properties.Resources.PointFeatureRule_MoveConnectedLines_AU, RuleTriggerEvent.AfterUpdate, MoveConnectedLines_AU, handlesUndo: false, "MoveConnectedLines", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(75, "DeleteConnectedLines_BD", Utilities.App.Properties.Resources.PointFeatureRule_DeleteConnectedLines_BD, RuleTriggerEvent.BeforeDelete, DeleteConnectedLines_BD, handlesUndo: false, "DeleteConnectedLines", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(135, "DeleteConnectedLines_AD", Utilities.App.Properties.Resources.PointFeatureRule_DeleteConnectedLines_AD, RuleTriggerEvent.AfterDelete, DeleteConnectedLines_AD, handlesUndo: false, "DeleteConnectedLines", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(12, "CancelDeleteUtilityPoint", Utilities.App.Properties.Resources.PointFeatureRule_CancelDeleteUtilityPoint, RuleTriggerEvent.BeforeDelete, CancelDelete, handlesUndo: false, new VersionNumber("3.03.00")),
+			new FeatureRuleDef(39, "AutoSoftSplitLines_BIU", Utilities.App.Properties.Resources.PointFeatureRule_AutoSoftSplitLines_BIU, RuleTriggerEvent.BeforeUpdate | RuleTriggerEvent.BeforeInsert, "GEOM", AutoSoftSplitLines_BIU, handlesUndo: false, "AutoSoftSplitLines", new VersionNumber("3.03.02")),
+			new FeatureRuleDef(136, "AutoSoftSplitLines_AIU", Utilities.App.Properties.Resources.PointFeatureRule_AutoSoftSplitLines_AIU, RuleTriggerEvent.AfterInsert | RuleTriggerEvent.AfterUpdate, AutoSoftSplitLines_AIU, handlesUndo: false, "AutoSoftSplitLines", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(75, "AutoExtractSoftSplit_BD", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_BD, RuleTriggerEvent.BeforeDelete, AutoExtractSoftSplit_BD, handlesUndo: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(134, "AutoExtractSoftSplit_AD", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_AD, RuleTriggerEvent.AfterDelete, AutoExtractSoftSplit_AD, handlesUndo: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(75, "AutoExtractSoftSplit_BU", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_BU, RuleTriggerEvent.BeforeUpdate, "GEOM", AutoExtractSoftSplit_BU, handlesUndo: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(134, "AutoExtractSoftSplit_AU", Utilities.App.Properties.Resources.PointFeatureRule_AutoExtractSoftSplit_AU, RuleTriggerEvent.AfterUpdate, AutoExtractSoftSplit_AU, handlesUndo: false, "AutoExtractSoftSplit", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(40, "SetPointOrientation_BI", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BI, RuleTriggerEvent.BeforeInsert, SetPointOrientation_BIU, handlesUndo: false, "SetPointOrientation", new VersionNumber("3.03.00")),
+			new FeatureRuleDef(40, "SetPointOrientation_BU", Utilities.App.Properties.Resources.PointFeatureRule_SetPointOrientation_BU, RuleTriggerEvent.BeforeUpdate, "GEOM", SetPointOrientation_BIU, handlesUndo: false, "SetPointOrientation", new VersionNumber("3.03.00"))
 		};
 		// Indexes refer to positions in the array above: 3 is DeleteConnectedLines_AD, 4 is
 		// CancelDeleteUtilityPoint, and 5 is AutoSoftSplitLines_BIU. Reordering the array silently
 		// moves these parameters to other rules.
 		array[3].AddParameter(new ParameterDef("AskUser", "YES"));
 		array[4].AddParameter(new ParameterDef("ShowMessage", "YES"));
-		array[4].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.UtilityPointFeatureClass));
+		// (CancelDeleteUtilityPoint's own utility-point class type is this version's Point, which the loop below gives every rule)
 		// The parameter order defines the indexes the handler reads: parameters[0] is the
 		// tolerance, [1] is the move mode, and [2] is the list of attribute classes.
 		array[5].AddParameter(new ParameterDef("SnapTolerance", _defaultRadius.ToString(CultureInfo.InvariantCulture)));
 		array[5].AddParameter(new ParameterDef("MoveFeature", "POINT"));
 		array[5].AddParameter(new ParameterDef("AttributeFCs", string.Empty));
-		FeatureClassTypeDef item = new FeatureClassTypeDef(FeatureClassType.GeometryFeatureClass);
+		FeatureClassTypeDef item = new FeatureClassTypeDef(FeatureClassType.Point);
 		FeatureRuleDef[] array2 = array;
 		foreach (FeatureRuleDef featureRuleDef in array2)
 		{
@@ -234,8 +234,8 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		}
 		foreach (FidCancelEventArgs e in eventArgs)
 		{
-			long fid = ((FidEventArgs)e).FID;
-			FeatureClass featureClass = ((FidEventArgs)e).FeatureClass;
+			long fid = e.FID;
+			FeatureClass featureClass = e.FeatureClass;
 			lock (TemplateInProgress)
 			{
 				if (TemplateInProgress.Contains(fid))
@@ -243,7 +243,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					continue;
 				}
 			}
-			if (featureClass.Type != FeatureClassType.GeometryFeatureClass)
+			if (featureClass.Type != FeatureClassType.Point)
 			{
 				continue;
 			}
@@ -282,7 +282,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					continue;
 				}
 			}
-			if (featureClass.Type != FeatureClassType.GeometryFeatureClass)
+			if (featureClass.Type != FeatureClassType.Point)
 			{
 				continue;
 			}
@@ -339,8 +339,8 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		}
 		foreach (FidCancelEventArgs e in eventArgs)
 		{
-			long fid = ((FidEventArgs)e).FID;
-			FeatureClass featureClass = ((FidEventArgs)e).FeatureClass;
+			long fid = e.FID;
+			FeatureClass featureClass = e.FeatureClass;
 			if (GetUtilityPoints(e, featureClass, fid) != null)
 			{
 				((CancelEventArgs)e).Cancel = true;
@@ -889,7 +889,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			{
 				candidateLine = candidate.Line.ToLine2D();
 			}
-			catch (InvalidGeometryException)
+			catch (Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException)
 			{
 				// Lines that cannot be converted to Line2D are left out of the candidates and do
 				// not cause an error.
@@ -968,8 +968,8 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	{
 		foreach (FidCancelEventArgs e in eventArgs)
 		{
-			long fid = ((FidEventArgs)e).FID;
-			FeatureClass featureClass = ((FidEventArgs)e).FeatureClass;
+			long fid = e.FID;
+			FeatureClass featureClass = e.FeatureClass;
 			lock (TemplateInProgress)
 			{
 				if (TemplateInProgress.Contains(fid))
@@ -977,7 +977,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 					continue;
 				}
 			}
-			if (featureClass.Type != FeatureClassType.GeometryFeatureClass)
+			if (featureClass.Type != FeatureClassType.Point)
 			{
 				continue;
 			}
@@ -1013,7 +1013,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 				return;
 			}
 		}
-		if (fc.Type != FeatureClassType.GeometryFeatureClass)
+		if (fc.Type != FeatureClassType.Point)
 		{
 			return;
 		}
@@ -1031,11 +1031,11 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		MultiHash multiHash = new MultiHash();
 		foreach (UtilityLine item4 in connectedLines)
 		{
-			multiHash.Put((object)((UtilityFeature)item4).AttrFeature.FID, (object)item4);
+			multiHash.Add((object)((UtilityFeature)item4).AttrFeature.FID, (object)item4);
 		}
 		// Keys must equal values minus 1. For example, three lines on two attribute FIDs pass as 2
 		// + 1, while four lines on two keys fail.
-		if (multiHash.Count != multiHash.ValueCount - 1)
+		if (multiHash.Count != multiHash.Values.Count - 1)
 		{
 			return;
 		}
@@ -1459,7 +1459,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 		connectedFids.CopyTo((Array)array, 0);
 		FeatureList features = lineFeatureClass.GetFeatures(true, (IEnumerable<long>)array);
 		MultiHash multiHash = new MultiHash();
-		MultiHash multiHash2 = new MultiHash(array.Length);
+		Autodesk.Map.IM.Collections.HashSet multiHash2 = new Autodesk.Map.IM.Collections.HashSet(array.Length);
 		long[] array2 = array;
 		foreach (long item in array2)
 		{
@@ -1543,7 +1543,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	/// </summary>
 	private UtilityPoint GetUtilityPointFromGeometryFeature(Feature feature)
 	{
-		if (feature.FeatureClass.Type != FeatureClassType.GeometryFeatureClass)
+		if (feature.FeatureClass.Type != FeatureClassType.Point)
 		{
 			return null;
 		}
@@ -1571,7 +1571,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 	/// </summary>
 	private UtilityPoint[] GetUtilityPointsFromFID(FeatureClass fc, long fid)
 	{
-		if (fc.Type == FeatureClassType.GeometryFeatureClass)
+		if (fc.Type == FeatureClassType.Point)
 		{
 			Feature feature = fc.GetFeature(fid);
 			if (feature == null)
@@ -1585,7 +1585,7 @@ public sealed class UtilityPointFeatureRules : FeatureRulePlugIn
 			}
 			return new UtilityPoint[1] { utilityPointFromGeometryFeature };
 		}
-		if (fc.Type != FeatureClassType.UtilityPointFeatureClass)
+		if (fc.Type != FeatureClassType.Point)
 		{
 			return null;
 		}

@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Schematics.UI.Forms
         /// <param name="key">key</param>
         /// <param name="schemaSetting">BoolSchemaSetting instance</param>
         public BoolSchemaSettingData(WorkflowSupport workflowSupport, string key, BoolSchemaSetting schemaSetting)
-            : base(workflowSupport, key, key)
+            : base(workflowSupport, key, key, null, null)
         {
             // The setting is required; both overrides use it.
             if (schemaSetting == null)

@@ -31,7 +31,7 @@ namespace Autodesk.Map.IM.Schematics.UI.Forms
         /// <param name="key">key</param>
         /// <param name="schemaSetting">schemaSetting</param>
         public EnumSchemaSettingData(WorkflowSupport workflowSupport, string key, EnumSchemaSetting schemaSetting)
-            : base(workflowSupport, key, key)
+            : base(workflowSupport, key, key, null, null)
         {
             if (schemaSetting == null)
             {

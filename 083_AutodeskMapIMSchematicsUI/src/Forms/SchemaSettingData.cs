@@ -8,7 +8,12 @@ namespace Autodesk.Map.IM.Schematics.UI.Forms
     /// <summary>
     /// SchemaSetting data
     /// </summary>
+#if WEB_CONTROLS
     [WorkflowUserControl(typeof(TextBoxControlDesktop), typeof(TextBoxControlWeb))]
+#else
+    // the web half is out with 084's TextBoxControlWeb (WorkflowData.UnitSupport, which no part holds)
+    [WorkflowUserControl(typeof(TextBoxControlDesktop), null)]
+#endif
     public class SchemaSettingData : TextBoxData
     {
 
@@ -23,7 +28,7 @@ namespace Autodesk.Map.IM.Schematics.UI.Forms
         /// <param name="workflowSupport">WorkflowSupport value</param>
         /// <param name="key">Key of this schemaSettingData instance</param>
         /// <param name="schemaSetting">schemaSetting value</param>
-        public SchemaSettingData(WorkflowSupport workflowSupport, string key, SchemaSetting schemaSetting) : base(workflowSupport, key, key)
+        public SchemaSettingData(WorkflowSupport workflowSupport, string key, SchemaSetting schemaSetting) : base(workflowSupport, key, key, null, null)
         {
             // The setting is required; every override reads or writes it.
             if (schemaSetting == null)

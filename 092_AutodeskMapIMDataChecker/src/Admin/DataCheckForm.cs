@@ -30,9 +30,9 @@ namespace Autodesk.Map.IM.DataChecker.Admin
         public DataCheckForm()
         {
             InitializeComponent();
-            this.Icon = Icons.GetWindowIcon(IconNames.CheckDataRelationship16);
-            pnlAdvancedOptions.ExpandImage = Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.GetIconAsImage(IconNames.ExpanderSwitch15);           
-            pnlAdvancedOptions.CollapseImage = Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.GetIconAsImage(IconNames.ExpanderSwitch7);            
+            this.Icon = Icons.GetWindowIcon("CheckDataRelationship16");
+            pnlAdvancedOptions.ExpandImage = Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.GetIconAsImage("ExpanderSwitch15");           
+            pnlAdvancedOptions.CollapseImage = Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.GetIconAsImage("ExpanderSwitch7");            
             sctbCheckStmt.Text = DEFAULT_STATEMENT_HINT;
             sctbCheckStmt.ForeColor = SystemColors.GrayText;
         }
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.DataChecker.Admin
         /// <param name="connection">Represents a connection to a database</param>
         /// <param name="dataCheck">The datacheck to edit</param>
         public DataCheckForm(TBConnection connection, DataCheck dataCheck)
-            : this(connection, dataCheck.ParentDataCheckID)
+            : this(connection, dataCheck.ParentDataCheckID ?? -1L)
         {
             this.dataCheck = dataCheck;
             tbxName.Text = dataCheck.Name;
@@ -224,7 +224,7 @@ namespace Autodesk.Map.IM.DataChecker.Admin
                 datacheckname = "temporary datacheck";
             }
 
-            DataCheck check = new DataCheck(connection, datacheckname);
+            DataCheck check = new DataCheck(connection) { Name = datacheckname };
             check.Description = Description;
             // CheckStmt turns the hint into an empty string.
             check.DataCheckSqlStatement = CheckStmt;

@@ -301,7 +301,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
                 DataCheck parent = form.ParentDataCheck;
                 if (parent == null)
                 {
-                    newDataCheck.ParentDataCheckID = -1L;
+                    newDataCheck.ParentDataCheckID = null;
                 }
                 else
                 {
@@ -529,7 +529,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         writer.WriteStartAttribute(PARENT_DATA_CHECK_ID_ATTR);
         // Top-level checks carry -1 here. On import, a -1 that is not found in the file attaches
         // the check under the import target.
-        writer.WriteValue(dataCheck.ParentDataCheckID);
+        writer.WriteValue(dataCheck.ParentDataCheckID ?? -1L);
         writer.WriteEndAttribute();
 
         writer.WriteStartAttribute(NAME_ATTR);
@@ -700,22 +700,22 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
                     }
                     else
                     {
-                        TaskDialog.Show(Resources.FileDoesNotContainDataChecks, Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.warning);
+                        TaskDialog.Show(Resources.FileDoesNotContainDataChecks, Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.Warning);
                     }
                 }
             }
             catch (XmlException xmlException)
             {
-                TaskDialog.Show(string.Format(Resources.InvalidDataCheckImportFile, xmlException.Message), Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.warning);
+                TaskDialog.Show(string.Format(Resources.InvalidDataCheckImportFile, xmlException.Message), Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.Warning);
             }
             catch (InvalidAttributeValueException invalidAttributeValueException)
             {
-                TaskDialog.Show(string.Format(Resources.InvalidDataCheckImportFile, invalidAttributeValueException.Message), Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.warning);
+                TaskDialog.Show(string.Format(Resources.InvalidDataCheckImportFile, invalidAttributeValueException.Message), Resources.MessageBoxTitle, TaskDialogButtons.OK, TaskDialogIcons.Warning);
             }
             catch (ValidationException dataCheckValidationException)
             {
                 TaskDialog.Show(this, string.Format(Resources.ErrorValidatingImportFile, queryText), Resources.MessageBoxTitle,
-                    TaskDialogButtons.OK, TaskDialogIcons.warning, dataCheckValidationException.Message, false);
+                    TaskDialogButtons.OK, TaskDialogIcons.Warning, dataCheckValidationException.Message, false);
             }
         }
     }
@@ -739,9 +739,9 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         // If the parent is in the same file, it is inserted first so its new database ID can
         // replace the old file ID. A parent ID that is not in the file, including -1, moves the
         // check under the node the import started from.
-        if (idToDataCheck.ContainsKey(dataCheck.ParentDataCheckID))
+        if (idToDataCheck.ContainsKey(dataCheck.ParentDataCheckID ?? -1L))
         {
-            DataCheck newParentDataCheck = idToDataCheck[dataCheck.ParentDataCheckID];
+            DataCheck newParentDataCheck = idToDataCheck[dataCheck.ParentDataCheckID.Value];
             newParentDataCheck = InsertDataCheck(absoluteParentDataCheckID, newParentDataCheck, idToDataCheck, alreadyAddedDataCheckIDs);
             if (newParentDataCheck == null)
             {
@@ -754,7 +754,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         }
         else
         {
-            dataCheck.ParentDataCheckID = absoluteParentDataCheckID;
+            dataCheck.ParentDataCheckID = absoluteParentDataCheckID < 0 ? (long?)null : absoluteParentDataCheckID;
         }
 
         string newName = dataCheck.Name;
@@ -773,11 +773,11 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
 
             // check the new name, if it not null and not too long
             Attribute dataCheckNameAttribute = AttributeCache.GetAttribute(Document.Connection, "TB_DATACHECK", "NAME");
-            AttributeValidationResult validationResult = AttributeValidationResult.Success;
+            AttributeValidationResult validationResult = AttributeValidationResult.Succeed;
             // The assignment inside the condition keeps the last failure reason for the error
             // message. An empty name skips IsValid, so the message then shows Success as its
             // reason.
-            while (string.IsNullOrEmpty(newName) || ((validationResult = dataCheckNameAttribute.IsValid(newName)) != AttributeValidationResult.Success))
+            while (string.IsNullOrEmpty(newName) || ((validationResult = dataCheckNameAttribute.IsValid(newName)) != AttributeValidationResult.Succeed))
             {
                 string errorMessage = string.Format(Resources.NewDataCheckNameFormMessageNameTooLong, newName, dataCheckNameAttribute.GetValidationErrorMessage(validationResult, true, true));
                 newDataCheckNameForm = new NewDataCheckNameForm(errorMessage, newName);
@@ -790,7 +790,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
             }
         }
 
-        DataCheck newDataCheck = new DataCheck(Document.Connection, newName);
+        DataCheck newDataCheck = new DataCheck(Document.Connection) { Name = newName };
         newDataCheck.ParentDataCheckID = dataCheck.ParentDataCheckID;
         newDataCheck.Description = dataCheck.Description;
         newDataCheck.WithoutRLS = dataCheck.WithoutRLS;
@@ -815,7 +815,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
                 DataCheck parent = form.ParentDataCheck;
                 if (parent == null)
                 {
-                    selectedCheck.ParentDataCheckID = -1L;
+                    selectedCheck.ParentDataCheckID = null;
                 }
                 else
                 {
@@ -915,7 +915,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         contextMenuGeneral.SuspendLayout();
         toolStripGeneral.SuspendLayout();
         tabPageScheduled.SuspendLayout();
-        taskListScheduled.BeginInit();
+        ((ISupportInitialize)taskListScheduled).BeginInit();
         toolStripScheduled.SuspendLayout();
         SuspendLayout();
         //
@@ -1137,7 +1137,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         toolStripGeneral.PerformLayout();
         tabPageScheduled.ResumeLayout(false);
         tabPageScheduled.PerformLayout();
-        taskListScheduled.EndInit();
+        ((ISupportInitialize)taskListScheduled).EndInit();
         toolStripScheduled.ResumeLayout(false);
         toolStripScheduled.PerformLayout();
         ResumeLayout(false);

@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.DataChecker.Admin
         public ScheduledTaskForm()
         {
             this.InitializeComponent();
-            this.Icon = Icons.GetWindowIcon(IconNames.SETTINGS);
+            this.Icon = Icons.GetWindowIcon(IconNames.SettingsIcon);
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     smtpHost = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_SMTP_HOST,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
                 }
                 return smtpHost;
             }
@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_SMTP_HOST,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     smtpHost);
             }
         }
@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     smtpPort = settings.ReadInt32(
                         ScheduledTaskManager.SETTINGS_THEMA, 
                         KEY_SMTP_PORT, 
-                        Dependency.MAP3D_Industry_DataChecker,
+                        Dependency.CurrentUser,
                         0);
                 }
                 return smtpPort;
@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_SMTP_PORT,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     smtpPort);
             }
         }
@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     smtpUsername = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA, 
                         KEY_SMTP_USERNAME, 
-                        Dependency.MAP3D_Industry_DataChecker, 
+                        Dependency.CurrentUser, 
                         "");
                 }
                 return smtpUsername;
@@ -151,7 +151,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_SMTP_USERNAME,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     smtpUsername);
             }
         }
@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     string dbPassword = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_SMTP_PASSWORD,
-                        Dependency.MAP3D_Industry_DataChecker,
+                        Dependency.CurrentUser,
                         "");
 
                     smtpPassword = DecryptPassword(dbPassword);
@@ -185,7 +185,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_SMTP_PASSWORD,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     encryptedPassword);
             }
         }
@@ -202,7 +202,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     reportEmailAddress = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_REPORT_ADDRESS,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
                 }
                 return reportEmailAddress;
             }
@@ -212,7 +212,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_REPORT_ADDRESS,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     reportEmailAddress);
             }
         }
@@ -229,7 +229,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     originatorEmailAddress = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_ORIGINATOR_ADDRESS,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
                 }
                 return originatorEmailAddress;
             }
@@ -239,7 +239,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                 settings.Write(
                     ScheduledTaskManager.SETTINGS_THEMA,
                     KEY_ORIGINATOR_ADDRESS,
-                    Dependency.MAP3D_Industry_DataChecker,
+                    Dependency.CurrentUser,
                     originatorEmailAddress);
             }
         }
@@ -259,7 +259,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     string taskChecksFromDb = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_TASK_CHECKS,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
 
                     string[] dataCheckIdsFromDb = taskChecksFromDb.Split(',');
 
@@ -298,7 +298,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     }
                 }
 
-                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_CHECKS, Dependency.MAP3D_Industry_DataChecker, dataChecksString.ToString());
+                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_CHECKS, Dependency.CurrentUser, dataChecksString.ToString());
             }
         }
 
@@ -329,7 +329,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     string weekdaysString = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_TASK_WEEKDAYS,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
 
                     weekdays = DBStringToWeekdays(weekdaysString);
                 }
@@ -339,7 +339,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
             {
                 weekdays = value;
                 string weekdaysString = WeekdaysToDBString(value);
-                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_WEEKDAYS, Dependency.MAP3D_Industry_DataChecker, weekdaysString);
+                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_WEEKDAYS, Dependency.CurrentUser, weekdaysString);
             }
         }
 
@@ -378,7 +378,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     string startTimeString = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_TASK_STARTTIME,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
 
                     if (string.IsNullOrEmpty(startTimeString))
                     {
@@ -395,7 +395,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
             {
                 startTime = value;
                 string startTimeString = startTime.Value.ToString("t", System.Globalization.CultureInfo.InvariantCulture);
-                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_STARTTIME, Dependency.MAP3D_Industry_DataChecker, startTimeString);
+                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_STARTTIME, Dependency.CurrentUser, startTimeString);
             }
         }
 
@@ -411,14 +411,14 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
                     taskName = settings.ReadString(
                         ScheduledTaskManager.SETTINGS_THEMA,
                         KEY_TASK_NAME,
-                        Dependency.MAP3D_Industry_DataChecker);
+                        Dependency.CurrentUser);
                 }
                 return taskName;
             }
             internal set
             {
                 taskName = value;
-                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_NAME, Dependency.MAP3D_Industry_DataChecker, taskName);
+                settings.Write(ScheduledTaskManager.SETTINGS_THEMA, KEY_TASK_NAME, Dependency.CurrentUser, taskName);
             }
         }
 
@@ -587,7 +587,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
             settings.Delete(
                 thema, 
                 key, 
-                Dependency.MAP3D_Industry_DataChecker);
+                Dependency.CurrentUser);
         }
 
         #endregion Методы работы с БД

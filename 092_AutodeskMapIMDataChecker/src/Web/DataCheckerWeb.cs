@@ -8,6 +8,7 @@ using Autodesk.Map.IM.Forms.Base;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Events;
 using Document=Autodesk.Map.IM.Forms.Document;
+using Label=Autodesk.Map.IM.Forms.Label;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
 
 namespace Autodesk.Map.IM.DataChecker.Web

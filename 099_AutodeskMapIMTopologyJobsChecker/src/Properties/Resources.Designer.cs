@@ -256,5 +256,34 @@ namespace Autodesk.Map.IM.TopologyJobsChecker.Properties {
                 return ResourceManager.GetString("TransitionRepresentation", resourceCulture);
             }
         }
+            internal static string adminPwdOld {
+            get {
+                return ResourceManager.GetString("adminPwdOld", resourceCulture);
+            }
+        }
+
+        internal static string adminPwdNew {
+            get {
+                return ResourceManager.GetString("adminPwdNew", resourceCulture);
+            }
+        }
+
+        internal static string adminPwdConfirm {
+            get {
+                return ResourceManager.GetString("adminPwdConfirm", resourceCulture);
+            }
+        }
+
+        internal static string adminPwdSet {
+            get {
+                return ResourceManager.GetString("adminPwdSet", resourceCulture);
+            }
+        }
+
+        internal static string adminPwdClose {
+            get {
+                return ResourceManager.GetString("adminPwdClose", resourceCulture);
+            }
+        }
     }
 }

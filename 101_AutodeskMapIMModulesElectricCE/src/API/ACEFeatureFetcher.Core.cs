@@ -6,13 +6,14 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.API.Device;
+using static Autodesk.Map.IM.Modules.Electric.Common.API.Device;
 using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Utilities.App;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.API
 {
+	using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
 	/// <summary>
 	/// Electric fetcher that maps item interfaces to the concrete electric types and to the EL and
 	/// EL_STR topologies.
@@ -145,7 +146,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 				} else {
 					// A geometry class is always digitized as a line, since every supported class
 					// is a linear item.
-					objs = document.Map.DigitizeFeatures(fc, FeatureClassType.Line, prompt, null, onlyOne);
+					objs = document.Map.DigitizeFeatures(fc, FeatureClassType.LineString, prompt, null, onlyOne);
 				}
 				
 				// An empty pick returns an empty collection, never null.
@@ -205,7 +206,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 			// Attribute tables count only when their geometry class defines that topology.
 			if (topology.FeatureClasses.Contains(fc)) {
 				if (fc.Type == FeatureClassType.Point) { return typeof (UnknownDevice); }
-				if (fc.Type == FeatureClassType.Line) {
+				if (fc.Type == FeatureClassType.LineString) {
                     return typeof(Conductor);
                 }
 					
@@ -216,7 +217,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 				if (ft != null) {
 					if (topology.DefiningFeatureClasses.Contains(ft.GeomFeatureClass)) {
 						if (ft.GeometryType == FeatureClassType.Point) { return typeof (UnknownDevice); } 
-						if (ft.GeometryType == FeatureClassType.Line) {
+						if (ft.GeometryType == FeatureClassType.LineString) {
                             return typeof(Conductor);
                         }
 					}
@@ -229,7 +230,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 
 			if (topology.FeatureClasses.Contains(fc)) {
 				if (fc.Type == FeatureClassType.Point) { return typeof (StructuralNode.UnknownStructuralNode); }
-				if (fc.Type == FeatureClassType.Line) { return typeof (Segment); }
+				if (fc.Type == FeatureClassType.LineString) { return typeof (Segment); }
 			}
 
 			if (fc.IsAttributeTable) {
@@ -237,7 +238,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 				if (ft != null) {
 					if (topology.DefiningFeatureClasses.Contains(ft.GeomFeatureClass)) {
 						if (ft.GeometryType == FeatureClassType.Point) { return typeof (StructuralNode.UnknownStructuralNode); }
-						if (ft.GeometryType == FeatureClassType.Line) { return typeof (Segment); }
+						if (ft.GeometryType == FeatureClassType.LineString) { return typeof (Segment); }
 					}
 				}
 			}

@@ -69,9 +69,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                 try
                 {
                     c.ExecuteNonQuery();
-                    updater.SendUpdateInfoMessage(UpdateMessageType.Update, String.Format(Properties.Resources.UpdateMessageViewCreated, viewName));              
+                    updater.SendUpdateInfoMessage(UpdateMessageType.Information, String.Format(Properties.Resources.UpdateMessageViewCreated, viewName));              
                 }
-                catch (Exception exc)
+                catch (System.Exception exc)
                 {
                     // Already-wrapped update errors are rethrown unchanged, so the message is not
                     // nested twice.
@@ -99,7 +99,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                     // Update is called only when ReadOnly actually changed, which avoids needless
                     // writes and messages.
                     fc.Update();
-                    updater.SendUpdateInfoMessage(UpdateMessageType.Update, String.Format(Properties.Resources.UpdateMessageTBDictionaryEntryUpdated, viewName));
+                    updater.SendUpdateInfoMessage(UpdateMessageType.Information, String.Format(Properties.Resources.UpdateMessageTBDictionaryEntryUpdated, viewName));
                 }
 
                 return;
@@ -131,9 +131,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                 // The entry's caption is derived from the template's caption through the "view"
                 // format resource. The name comes from viewName, not from the template.
                 fc.Create(true);
-                updater.SendUpdateInfoMessage(UpdateMessageType.Update, String.Format(Properties.Resources.UpdateMessageTBDictionaryEntryCreated, viewName));
+                updater.SendUpdateInfoMessage(UpdateMessageType.Information, String.Format(Properties.Resources.UpdateMessageTBDictionaryEntryCreated, viewName));
             }
-            catch (Exception exc)
+            catch (System.Exception exc)
             {
                 if (exc is StructureUpdateException)
                 {

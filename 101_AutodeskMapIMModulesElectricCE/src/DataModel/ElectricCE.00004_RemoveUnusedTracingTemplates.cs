@@ -13,6 +13,8 @@ using System.Resources;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     /// <summary>
     /// Update to version 2.00.022
     /// </summary>

@@ -11,6 +11,7 @@ using Autodesk.Map.IM.Modules.ElectricCE.Tracing;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
+    using Topology = Autodesk.Map.IM.Data.Doc.Topologies.Topology;
     /// <summary>
     /// DateTime: 27.12.2013
     /// 

@@ -9,6 +9,8 @@ using System.Globalization;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     /// <summary>
     /// Update to version 2.00.027
     /// 

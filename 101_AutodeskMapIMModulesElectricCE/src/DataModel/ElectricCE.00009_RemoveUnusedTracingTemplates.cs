@@ -12,6 +12,8 @@ using Autodesk.Map.IM.Modules.ElectricCE.Tracing;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     /// <summary>
     /// Update to version 2.00.031
     /// 

@@ -13,6 +13,7 @@ using Autodesk.Map.IM.Modules.ElectricCE.Workflows;
 using Autodesk.Map.IM.Modules.ElectricCE.API;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Modules.ElectricCE.Tracing;
+using Version = System.Version;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {

@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             FeatureRules rules = new FeatureRules();
             // Only feature classes registered in the EL_STR utility are considered; the utility is
             // looked up by that key.
-            Utility structureUtility = TBConnection.Utilities["EL_STR"];
+            Data.Utility structureUtility = TBConnection.Utilities["EL_STR"];
             // Only point feature classes of that utility get the rule; line and area classes in
             // the same utility are left without it.
             System.Collections.Generic.IList<FeatureClass> featureList = structureUtility.Dictionary.GetFeatureClasses(FeatureClassType.Point);

@@ -42,9 +42,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                     string sql = "update TB_RELATIONS set parent_column_name = :newcolumn where parent_table_name = :origtable and parent_column_name = :oldcolumn";
                     using (Command command = new Command(sql, this.TBConnection))
                     {
-                        DataParameter parameter = new DataParameter("origtable", DbDataType.Text, "EL_TRANSFORMER", System.Data.ParameterDirection.Input);
-                        DataParameter parameter1 = new DataParameter("newcolumn", DbDataType.Text, "ID_VOLTAGE", System.Data.ParameterDirection.Input);
-                        DataParameter parameter2 = new DataParameter("oldcolumn", DbDataType.Text, "ID_VOLTAGE_1", System.Data.ParameterDirection.Input);
+                        DataParameter parameter = new DataParameter("origtable", DbDataType.String, "EL_TRANSFORMER", System.Data.ParameterDirection.Input);
+                        DataParameter parameter1 = new DataParameter("newcolumn", DbDataType.String, "ID_VOLTAGE", System.Data.ParameterDirection.Input);
+                        DataParameter parameter2 = new DataParameter("oldcolumn", DbDataType.String, "ID_VOLTAGE_1", System.Data.ParameterDirection.Input);
                         command.Parameters.Add(parameter);
                         command.Parameters.Add(parameter1);
                         command.Parameters.Add(parameter2);
@@ -54,9 +54,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                     sql = "update TB_RELATIONS set child_column_name = :newcolumn where child_table_name = :origtable and child_column_name = :oldcolumn";
                     using (Command command = new Command(sql, this.TBConnection))
                     {
-                        DataParameter parameter = new DataParameter("origtable", DbDataType.Text, "EL_TRANSFORMER", System.Data.ParameterDirection.Input);
-                        DataParameter parameter1 = new DataParameter("newcolumn", DbDataType.Text, "ID_VOLTAGE", System.Data.ParameterDirection.Input);
-                        DataParameter parameter2 = new DataParameter("oldcolumn", DbDataType.Text, "ID_VOLTAGE_1", System.Data.ParameterDirection.Input);
+                        DataParameter parameter = new DataParameter("origtable", DbDataType.String, "EL_TRANSFORMER", System.Data.ParameterDirection.Input);
+                        DataParameter parameter1 = new DataParameter("newcolumn", DbDataType.String, "ID_VOLTAGE", System.Data.ParameterDirection.Input);
+                        DataParameter parameter2 = new DataParameter("oldcolumn", DbDataType.String, "ID_VOLTAGE_1", System.Data.ParameterDirection.Input);
                         
                         command.Parameters.Add(parameter);
                         command.Parameters.Add(parameter1);

@@ -10,9 +10,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
     /// </summary>
     public class Version20009 : DocumentStructureUpdateVersionBase
     {
-        public override Map.IM.Data.VersionNumber Version
+        public override Data.VersionNumber Version
         {
-            get { return new Map.IM.Data.VersionNumber(2, 0, 9); }
+            get { return new Data.VersionNumber(2, 0, 9); }
         }
 
         public override string Commentary

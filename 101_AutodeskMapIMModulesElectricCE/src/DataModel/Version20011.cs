@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data;
@@ -48,7 +49,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             {
                 this.TryCreateVoltageAttribute(voltageAttributes, currentFc);
             }
-            foreach (FeatureClass currentFc in elUtility.Dictionary.GetFeatureClasses(FeatureClassType.Line))
+            foreach (FeatureClass currentFc in elUtility.Dictionary.GetFeatureClasses(FeatureClassType.LineString))
             {
                 this.TryCreateVoltageAttribute(voltageAttributes, currentFc);
             }

@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
                 this.AddFeatureRule(Rules.PropagateElectricValues_AI, fc);
                 this.AddFeatureRule(Rules.PropagateElectricValues_AU, fc);
             }
-            foreach (Data.FeatureClass fc in utility.Dictionary.GetFeatureClasses(FeatureClassType.Line))
+            foreach (Data.FeatureClass fc in utility.Dictionary.GetFeatureClasses(FeatureClassType.LineString))
             {
                 this.AddFeatureRule(Rules.PropagateElectricValues_BU, fc);
                 this.AddFeatureRule(Rules.PropagateElectricValues_AI, fc);

@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             AddFeatureClass("Structural",
                             "EL_INTERMEDIATE_STRUCTURE",
                             GetString("fcEL_INTERMEDIATE_STRUCTURE"),
-                            FeatureClassType.Spatial);
+                            FeatureClassType.Point);
 
             // add EL_STR spatial utility
             string [] pointFcNames = new string [] {"EL_INTERMEDIATE_STRUCTURE"};
@@ -344,7 +344,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
         /// </summary>
         private void RemoveTopologyLinks(string firstFeatureClassName, string [] secondFeatureClassNames)
         {
-            LogicalTopology elStrTopology = (LogicalTopology) TBConnection.Topologies.Get("EL_STR");
+            Data.Doc.Topologies.LogicalTopology elStrTopology = (Data.Doc.Topologies.LogicalTopology) TBConnection.Topologies.Get("EL_STR");
             FeatureClass firstFeatureClass = TBConnection.FeatureClasses.Get(firstFeatureClassName);
             // Split attribute values are compared as invariant-culture ID strings. A
             // culture-formatted ID could fail to match.
@@ -364,7 +364,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             {
                 // Only definitions split by feature class hold class IDs in AttributeValue. Other
                 // kinds of definitions are skipped.
-                if (topologyDef.DefType == TopologyDef.DefTypeEnum.ByFeatureClass)
+                if (topologyDef.DefType == TopologyDef.DefTypeEnum.Feature)
                 {
                     foreach (var fcSplit in topologyDef.TopologyFcSplitList)
                     {

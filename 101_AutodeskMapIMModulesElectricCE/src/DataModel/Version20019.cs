@@ -2,6 +2,7 @@ using System;
 using System.Resources;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.UnitSupport;
+using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Update;
 
@@ -68,7 +69,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
         /// </summary>
         public override void UpdateStructure()
         {
-            Utility elUtility = TBConnection.Utilities["EL"];
+            Data.Utility elUtility = TBConnection.Utilities["EL"];
             // Every later step registers into the EL utility, so the update stops here if that
             // utility is missing.
             if (elUtility == null)
@@ -78,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 
             #region EL_FEEDER
 
-            FeatureClass elFeederFeatureClass = AddFeatureClass("Device", "EL_FEEDER", GetString("fcEL_FEEDER"), FeatureClassType.Spatial);
+            FeatureClass elFeederFeatureClass = AddFeatureClass("Device", "EL_FEEDER", GetString("fcEL_FEEDER"), FeatureClassType.Point);
             // The feeder is registered in the EL utility dictionary only once, so a rerun does not
             // add it twice.
             if (!elUtility.Dictionary.Contains(elFeederFeatureClass))
@@ -92,17 +93,17 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             this.AddFeatureClassAttributeDate("EL_FEEDER", "DATE_CREATION", this.GetString("attrDATE_CREATIONCaption"), this.GetString("attrDATE_CREATIONDescription"));
             this.AddFeatureClassAttributeDate("EL_FEEDER", "DATE_INSTALLATION", this.GetString("attrDATE_INSTALLATIONCaption"), this.GetString("attrDATE_INSTALLATIONDescription"));
             this.AddFeatureClassAttributeDate("EL_FEEDER", "DATE_STARTUP", this.GetString("attrDATE_STARTUPCaption"), this.GetString("attrDATE_STARTUPDescription"));
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_CIRCUIT", 10, 0, this.GetString("attrFID_CIRCUITCaption"), this.GetString("attrFID_CIRCUITDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_EXTERNAL_STRUCTURE", 10, 0, this.GetString("attrFID_EXTERNAL_STRUCTURECaption"), this.GetString("attrFID_EXTERNAL_STRUCTUREDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_MANUFACTURER", 10, 0, this.GetString("attrFID_MANUFACTURERCaption"), this.GetString("attrFID_MANUFACTURERDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_STRUCTURE", 10, 0, this.GetString("attrFID_STRUCTURECaption"), this.GetString("attrFID_STRUCTUREDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_CURRENT", 10, 0, this.GetString("attrID_CURRENTCaption"), this.GetString("attrID_CURRENTDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_MATERIAL", 10, 0, this.GetString("attrID_MATERIALCaption"), this.GetString("attrID_MATERIALDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_NOMINAL_VOLTAGE", 10, 0, this.GetString("attrID_NOMINAL_VOLTAGECaption"), this.GetString("attrID_NOMINAL_VOLTAGEDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_NORMAL_STATE", 10, 0, this.GetString("attrID_NORMAL_STATECaption"), this.GetString("attrID_NORMAL_STATEDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_PHASE", 10, 0, this.GetString("attrID_PHASECaption"), this.GetString("attrID_PHASEDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_STATE", 10, 0, this.GetString("attrID_STATECaption"), this.GetString("attrID_STATEDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_VOLTAGE", 10, 0, this.GetString("attrID_VOLTAGECaption"), this.GetString("attrID_VOLTAGEDescription"), MeasuringUnit.None);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_CIRCUIT", 10, 0, this.GetString("attrFID_CIRCUITCaption"), this.GetString("attrFID_CIRCUITDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_EXTERNAL_STRUCTURE", 10, 0, this.GetString("attrFID_EXTERNAL_STRUCTURECaption"), this.GetString("attrFID_EXTERNAL_STRUCTUREDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_MANUFACTURER", 10, 0, this.GetString("attrFID_MANUFACTURERCaption"), this.GetString("attrFID_MANUFACTURERDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "FID_STRUCTURE", 10, 0, this.GetString("attrFID_STRUCTURECaption"), this.GetString("attrFID_STRUCTUREDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_CURRENT", 10, 0, this.GetString("attrID_CURRENTCaption"), this.GetString("attrID_CURRENTDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_MATERIAL", 10, 0, this.GetString("attrID_MATERIALCaption"), this.GetString("attrID_MATERIALDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_NOMINAL_VOLTAGE", 10, 0, this.GetString("attrID_NOMINAL_VOLTAGECaption"), this.GetString("attrID_NOMINAL_VOLTAGEDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_NORMAL_STATE", 10, 0, this.GetString("attrID_NORMAL_STATECaption"), this.GetString("attrID_NORMAL_STATEDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_PHASE", 10, 0, this.GetString("attrID_PHASECaption"), this.GetString("attrID_PHASEDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_STATE", 10, 0, this.GetString("attrID_STATECaption"), this.GetString("attrID_STATEDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER", "ID_VOLTAGE", 10, 0, this.GetString("attrID_VOLTAGECaption"), this.GetString("attrID_VOLTAGEDescription"), MeasuringUnit.Unknown);
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER", "NAME_NUMBER", 255, this.GetString("attrNAME_NUMBERCaption"), this.GetString("attrNAME_NUMBERDescription"));
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER", "NARRATIVE", 2000, this.GetString("attrNARRATIVECaption"), this.GetString("attrNARRATIVEDescription"));
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER", "SERIAL_NUMBER", 255, this.GetString("attrSERIAL_NUMBERCaption"), this.GetString("attrSERIAL_NUMBERDescription"));
@@ -133,10 +134,10 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 
             // The extra "EL_FEEDER" argument ties the model class to the feeder class created
             // above, so it must run after that class exists.
-            FeatureClass elFeederModelFeatureClass = AddFeatureClass("Device", "EL_FEEDER_MODEL", GetString("fcEL_FEEDER_MODEL"), FeatureClassType.Spatial, "EL_FEEDER");
+            FeatureClass elFeederModelFeatureClass = AddFeatureClass("Device", "EL_FEEDER_MODEL", GetString("fcEL_FEEDER_MODEL"), FeatureClassType.Point, "EL_FEEDER");
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER_MODEL", "CHARACTERISTIC", 255, this.GetString("attrCHARACTERISTICCaption"), this.GetString("attrCHARACTERISTICDescription"));
-            this.AddFeatureClassAttributeNumber("EL_FEEDER_MODEL", "FID_MANUFACTURER", 10, 0, this.GetString("attrFID_MANUFACTURERCaption"), this.GetString("attrFID_MANUFACTURERDescription"), MeasuringUnit.None);
-            this.AddFeatureClassAttributeNumber("EL_FEEDER_MODEL", "ID_MATERIAL", 10, 0, this.GetString("attrID_MATERIALCaption"), this.GetString("attrID_MATERIALDescription"), MeasuringUnit.None);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER_MODEL", "FID_MANUFACTURER", 10, 0, this.GetString("attrFID_MANUFACTURERCaption"), this.GetString("attrFID_MANUFACTURERDescription"), MeasuringUnit.Unknown);
+            this.AddFeatureClassAttributeNumber("EL_FEEDER_MODEL", "ID_MATERIAL", 10, 0, this.GetString("attrID_MATERIALCaption"), this.GetString("attrID_MATERIALDescription"), MeasuringUnit.Unknown);
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER_MODEL", "MODEL_GROUP", 255, this.GetString("attrMODEL_GROUPCaption"), this.GetString("attrMODEL_GROUPDescription"));
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER_MODEL", "MODEL_NAME", 255, this.GetString("attrMODEL_NAMECaption"), this.GetString("attrMODEL_NAMEDescription"));
             this.AddFeatureClassAttributeVarchar2("EL_FEEDER_MODEL", "VALUE", 255, this.GetString("attrVALUECaption"), this.GetString("attrVALUEDescription"));

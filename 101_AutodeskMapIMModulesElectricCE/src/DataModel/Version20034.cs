@@ -1,7 +1,5 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Doc.Catalog;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.LocalizationHelper.Framework.Extensions;
 using Autodesk.Map.IM.Update;
 using System.Collections.Generic;
 

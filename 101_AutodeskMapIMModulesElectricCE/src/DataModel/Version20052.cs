@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.AccessTreeView;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Update;
 using System;

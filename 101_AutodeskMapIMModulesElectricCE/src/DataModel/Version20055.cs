@@ -1,7 +1,7 @@
 using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
-using Autodesk.Map.IM.Settings.Extensions;
+using static Autodesk.Map.IM.Settings.Extensions;
 using Autodesk.Map.IM.Update;
 
 using Autodesk.Map.IM.Modules.Electric.Common.API;

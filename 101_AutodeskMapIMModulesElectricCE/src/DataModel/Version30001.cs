@@ -5,8 +5,6 @@ using Autodesk.Map.IM.Modules.ElectricCE.Tracing;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data.MetaData;
 using System;
-using Autodesk.Map.IM.Data.Security;
-using Autodesk.Map.IM.LocalizationHelper.Framework.Extensions;
 using Autodesk.Map.IM.Utilities;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel

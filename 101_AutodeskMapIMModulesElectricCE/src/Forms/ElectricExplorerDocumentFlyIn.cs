@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms
             {
                 System.Windows.Forms.MethodInvoker method = (System.Windows.Forms.MethodInvoker)delegate
                 {
-                    EEFunctions.SelectFromTrace();
+                    EEFunctions.SelectFromTrace(this);
                 };
                 BeginInvoke(method);
             }
@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms
         protected override void ElectricExplorerDocumentFlyIn_Unload(object sender, EventArgs e)
         {
             // Per-document settings are saved before the base unload runs.
-            ElectricCESettings.GetInstance(Document.Connection, Dependency.Document).Save(Dependency.Document);
+            ElectricCESettings.GetInstance(Document.Connection, Dependency.AllUsers).Save(Dependency.AllUsers);
             base.ElectricExplorerDocumentFlyIn_Unload(sender, e);
         }
     }

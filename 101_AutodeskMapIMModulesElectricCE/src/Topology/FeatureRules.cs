@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Topology
       RuleTriggerEvent.Update,
       "1.00.00",
       Group = "PropagateElectricValues")]
-    [RuleFeatureClassType(FeatureClassType.COMPLEX_EDGE)]
+    [RuleFeatureClassType(FeatureClassType.LineString)]
     public void PropagateElectricValues_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
       // This guard stops re-entry. Updates made while values are propagating would trigger this

@@ -17,6 +17,7 @@ using NetworkSearchTemplate = Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchT
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
 {
+  using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
   #region TopologySearchTemplatesFactory
 
   /// <summary>
@@ -131,13 +132,13 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
     }
 
     private static MultiHashMap<FeatureClass, FeatureClass, List<FeatureClass>> GetGeomToAttributFcFromTopology(
-      [NotNull] LogicalTopology topology, [CanBeNull] HashSet<FeatureClass> featureClasses)
+      [NotNull] LogicalTopology topology, [CanBeNull] System.Collections.Generic.HashSet<FeatureClass> featureClasses)
     {
       // get the util having the same name as the topology
-      Utility util = null;
+      Data.Utility util = null;
       // The first utility whose topology ID matches is used. If none matches, the result is an
       // empty map.
-      foreach (Utility utility in topology.Connection.Utilities)
+      foreach (Data.Utility utility in topology.Connection.Utilities)
       {
         if (utility.Topology.ID == topology.ID)
         {
@@ -177,7 +178,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
     }
 
     public override List<NetworkSearchCondition> CreateGeneralConditionsWithORStatementForAllFcs(
-      LogicalTopology topology, string templateName, HashSet<FeatureClass> featureClasses,
+      LogicalTopology topology, string templateName, System.Collections.Generic.HashSet<FeatureClass> featureClasses,
       IDictionary<string, string> attributeNamesToConditions, 
       IDictionary<string, string> fcToSpecialStopCondition)
     {
@@ -199,8 +200,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
       }
 
       string where = string.Empty;
-      Utility util = null;
-      foreach (Utility utility in topology.Connection.Utilities)
+      Data.Utility util = null;
+      foreach (Data.Utility utility in topology.Connection.Utilities)
       {
         if (utility.Topology.ID == topology.ID)
         {
@@ -214,7 +215,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
       if (util != null && util.Dictionary.Contains(featureClass))
       {
         UtilityEntity entity = util.Dictionary[featureClass];
-        ElementFinder.CreateStopConditionSkeleton(entity.GeomFeatureClass, new[] { featureClass }, ref where);
+        ElementFinder.CreateStopConditionSkeleton(entity.GeomFeatureClass, new[] { featureClass }, out where);
       }
 
       if (String.IsNullOrEmpty(where))
@@ -339,7 +340,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
         // The skeleton builder fills fidHolder through the ref parameter. Each chunk's SQL still
         // holds a literal "{0}" where the fid goes, and the next loop substitutes fidHolder into
         // it.
-        var skeleton = ElementFinder.CreateStopConditionSkeleton(geomFc, attrFcsReal, ref fidHolder);
+        var skeleton = ElementFinder.CreateStopConditionSkeleton(geomFc, attrFcsReal, out fidHolder);
         for (int j = 0; j < conditionSqlsRange.Count; j++)
         {
           conditionSqlsRange[j] = String.Format(CultureInfo.InvariantCulture, conditionSqlsRange[j], fidHolder);
@@ -353,7 +354,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
       {
         var cond = new NetworkSearchCondition();
         cond.IsCost = false;
-        cond.Type = NetworkSearchCondition.ConditionType.CTYPE_SQL;
+        cond.Type = NetworkSearchCondition.ConditionType.NodeCondition;
         cond.Active = true;
         // Names are numbered from nameIndexOffset + 1. The caller passes conditions.Count, so
         // numbering continues across geometry classes. If the first class yields two conditions (1
@@ -372,7 +373,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
     {
 
       string classCondition = 
-          CommonTopologySearchTemplatesFactory.BuildDeviceClassCondition(this.connection, DeviceType.DEVICE_TYPE_SWITCH);
+          CommonTopologySearchTemplatesFactory.BuildDeviceClassCondition(this.connection, DeviceType.Switchable);
   
       var stopConditions = new List<NetworkSearchCondition>();
 
@@ -383,7 +384,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
       // construct stop condition
       var condition = new NetworkSearchCondition();
       condition.IsCost = false;
-      condition.Type = NetworkSearchCondition.ConditionType.CTYPE_SQL;
+      condition.Type = NetworkSearchCondition.ConditionType.NodeCondition;
       // This stop condition is created inactive, unlike those from CreateStopConditions.
       condition.Active = false;
       condition.Name = String.Format(CultureInfo.CurrentCulture,
@@ -396,12 +397,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tracing
         false, 
         templateName,  
         templateComment,
-        NetworkSearchTemplate.TraceType.TRACE_DEVICE, 
-        NetworkSearchTemplate.TraceDirection.TRACE_AS_SPECIFIED, 
+        NetworkSearchTemplate.TraceType.Reachability, 
+        NetworkSearchTemplate.TraceDirection.Both, 
         topology, 
         stopConditions);
       // Update is called after Action is set, so the stop-on-device action is included in it.
-      template.Action = NetworkSearchTemplate.TraceAction.ACTION_STOP_ON_DEVICE;
+      template.Action = NetworkSearchTemplate.TraceAction.Highlight;
       template.Update();
       return template;
     }

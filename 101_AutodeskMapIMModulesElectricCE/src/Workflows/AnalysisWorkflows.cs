@@ -2,7 +2,7 @@ using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.Electric.Common.Workflows;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Workflows.Forms;
 using Autodesk.Map.IM.Workflows;
@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// </summary>
         [WorkflowMethodDescription(WorkflowNameFindOpenDevices, "WorkflowCaptionFindOpenDevices",
             "FindOpenDevices", 2, IsSystem = true, ParentWorkflowName = WorkflowNameParentNode,
-            Target = ExecutionTarget.Local)]
+            Target = ExecutionTarget.Client)]
         public void FindOpenDevices()
         {
             // Each method only re-exposes the common implementation so the CE-specific name,
@@ -57,7 +57,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// Find connected devices
         /// </summary>
         [WorkflowMethodDescription(WorkflowNameFindConnected, "WorkflowCaptionFindConnected", "FindConnected", 1,
-            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Local)]
+            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Client)]
         public void FindConnected()
         {
             base.FindConnected();
@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// Find fed devices for a set of specific devices
         /// </summary>
         [WorkflowMethodDescription(WorkflowNameFindFedDevices, "WorkflowCaptionFindFedDevices", "FindFedDevices", 1,
-            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Local)]
+            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Client)]
         public void FindFedDevices()
         {
             base.FindFedDevices();
@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// Find feeders for devices
         /// </summary>
         [WorkflowMethodDescription(WorkflowNameFindFeeders, "WorkflowCaptionFindFeeders", "FindFeeders", 1,
-            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Local)]
+            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Client)]
         public void FindFeeders()
         {
             base.FindFeeders();
@@ -100,7 +100,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// find alternative supply devices for devices
         /// </summary>
         [WorkflowMethodDescription(WorkflowNameFindAlternativeSupply, "WorkflowCaptionFindAlternativeSupply", "FindAlternateSupply", 2,
-            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Local)]
+            IsSystem = true, ParentWorkflowName = WorkflowNameParentNode, Target = ExecutionTarget.Client)]
         public void FindAlternativeSupply()
         {
             // Runs locally, as set by Target, like the other analysis entries.

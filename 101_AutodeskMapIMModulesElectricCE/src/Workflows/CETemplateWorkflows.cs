@@ -7,7 +7,7 @@ using Autodesk.Map.IM.Modules.ElectricCE.Properties;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Workflows.Forms;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Data.Workflow;
+using static Autodesk.Map.IM.Data.Workflow;
 using Autodesk.Map.IM.ImageResources.Desktop;
 using Autodesk.Map.IM.Data.Util;
 using System.Windows.Forms;
@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         /// </summary>
         [Autodesk.Map.IM.Update.WorkflowMethodDescription(WorkflowNameGenerateReport, "WorkflowCaptionReportGeneration",
             IconNames.ReportingReports, 1, IsSystem = true, ParentWorkflowName = WorkflowNameReportParentNode,
-            Target = ExecutionTarget.Local)]
+            Target = ExecutionTarget.Client)]
         [WorkflowAlternativeLocation(true)]
         public void ReportGeneration()
         {
@@ -133,15 +133,17 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows
         [WorkflowMethodDescriptionAttribute(WorkflowNameHouseConnection,
             "WorkflowCaptionHouseConnection", IconNames.GeodatabaseHouseConnectionTool, 1,
             IsSystem = true, ParentWorkflowName = WorkflowNameAcquisitionParentNode,
-            Target = ExecutionTarget.Local)]
+            Target = ExecutionTarget.Client)]
         public void HouseConnection()
         {
             if (CheckWorkflowStartConditions(true, HouseConnection))
             {
                 // Runs only when the start conditions pass; otherwise the workflow ends without
                 // any message from here.
+#if HOUSE_CONNECTION // the house-connection workflow stays out (its HouseConnectionData and forms are of another version)
                 HouseConnectionWorkflow x = new HouseConnectionWorkflow(WorkflowSupport);
                 x.Execute();
+#endif
             }
         }
         #endregion

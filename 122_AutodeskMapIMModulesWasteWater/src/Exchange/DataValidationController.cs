@@ -798,7 +798,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             // This is the relative deviation from the section length. For example, an inspection
             // of 47.5 m on a 50 m section gives |1 - 0.95| = 0.05, which is not an error at 5
             // percent because the comparison below is strictly greater.
-            double deviation = Math.Abs(1d - (inspectionLength.Value / sectionLength.Value));
+            double deviation = System.Math.Abs(1d - (inspectionLength.Value / sectionLength.Value));
             if (errorTolerance.HasValue && deviation > errorTolerance.Value)
             {
                 // Sections shorter than the configured minimum never produce a tolerance error,
@@ -1928,9 +1928,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 // does not throw it a second time.
                 if (this.innerException != null)
                 {
-                    Exception exception = this.innerException;
+                    System.Exception exception = this.innerException;
                     this.innerException = null;
-                    throw new Map.IM.Exception.BackgroundThreadException(exception);
+                    throw new Autodesk.Map.IM.Exception.BackgroundThreadException(exception);
                 }
             }
 
@@ -1946,9 +1946,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                     // queued.
                     if (this.innerException != null)
                     {
-                        Exception exception = this.innerException;
+                        System.Exception exception = this.innerException;
                         this.innerException = null;
-                        throw new Map.IM.Exception.BackgroundThreadException(exception);
+                        throw new Autodesk.Map.IM.Exception.BackgroundThreadException(exception);
                     }
 
                     // Null means the worker has finished and the queue is drained, because
@@ -1973,7 +1973,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 {
                     throw;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // The exception is kept rather than thrown here, because nothing would observe
                     // it on this thread. GetInspections or Dispose rethrows it on the consumer's
@@ -2065,12 +2065,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                     // matching, so the map is checked before the database.
                     Condition condition = (sectionInspectionIdField == sectionInspection.FID) & (sectionImportedFeatureIdField == sectionIdField);
 
-                    Query query = new Query()
+                    var query = new Query()
                         .Select(sectionIdField)
                         .From(fcWwySection, fcImportedFeature)
                         .Where(condition);
 
-                    foreach (Record record in query.Execute(connection))
+                    foreach (Autodesk.Map.IM.Data.DAL.Queries.Record record in query.Execute(connection))
                     {
                         // This may be "originalFid" from the datamatching, as well
                         long? sectionFidNullable = record.GetInt64(0);

@@ -498,7 +498,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             {
                 throw new InvalidOperationException();
             }
-            if (ProductInfo.CurrentlyRunning == Product.Manager)
+            if (ProductInfo.CurrentlyRunning == Product.ClientStandalone)
             {
                 throw new NotSupportedException();
             }
@@ -514,7 +514,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 matchingFeature = promptResult.Feature;
                 if (matchingFeature == null)
                 {
-                    if (promptResult.Status != PromptStatus.PromptAborted)
+                    if (promptResult.Status != MapPromptStatus.Cancel)
                     {
                         if (KeepInFront)
                         {
@@ -659,8 +659,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 }
                 // A status display is always present and disposed. A DummyStatusDisplay takes the
                 // place of a missing factory or a null result.
-                using (IStatusDisplay status = (this.createStatusDisplay != null ? createStatusDisplay() : null)
-                    ?? new DummyStatusDisplay())
+                IStatusDisplay status = (this.createStatusDisplay != null ? createStatusDisplay() : null)
+                    ?? new DummyStatusDisplay();
+                using (status as System.IDisposable)
                 {
                     status.Minimum = 0;
                     status.Maximum = featuresToMatch.Count;
@@ -716,7 +717,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             TracingResult result;
             // Tracing fails only when the graph cannot be ordered, for example when the parent
             // links form a cycle.
-            if (!sorter.Trace(nodes, null, Direction.Inputs, false, out result))
+            if (!sorter.Trace(nodes, null, Direction.Backward, false, out result))
             {
                 throw new InvalidOperationException();
             }

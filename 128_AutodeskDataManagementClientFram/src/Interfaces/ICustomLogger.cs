@@ -6,5 +6,11 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Interfaces
     public interface ICustomLogger
     {
         void RecordCommand(string commandName);
+
+        /// <summary>
+        /// Records a waypoint of a workflow with its details (name and value pairs), under the
+        /// given name for the details.
+        /// </summary>
+        void RecordWaypoint(string waypointName, System.Collections.Generic.IDictionary<string, string> details, string detailName);
     }
 }

@@ -176,7 +176,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
             return whiteSpace;
         }
 
-        protected void syncAppearanceFonts(BaseAppearanceCollection appearances)
+        protected static void syncAppearanceFonts(BaseAppearanceCollection appearances)
         {
             foreach (AppearanceObject appearance in appearances)
             {
@@ -190,7 +190,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
             }
         }
 
-        private Font createDerivativeFont(Font baseFont, FontStyle style)
+        private static Font createDerivativeFont(Font baseFont, FontStyle style)
         {
             Font derivedFont = null;
             try

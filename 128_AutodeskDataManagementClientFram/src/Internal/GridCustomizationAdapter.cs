@@ -40,6 +40,25 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
         }
 
         /// <summary>
+        /// Gives a view that no adapter customizes the application's main font.
+        /// </summary>
+        public static void SetCommonLookAndFeel(DevExpress.XtraGrid.Views.Grid.GridView view)
+        {
+            syncAppearanceFonts(view.Appearance);
+        }
+
+        /// <summary>
+        /// Draws a grid's empty-state message, centred in the empty area, in the grey of
+        /// disabled text.
+        /// </summary>
+        public static void DrawEmptyBackground(GridControl gridControl, DevExpress.XtraGrid.Views.Base.CustomDrawEventArgs e, string message)
+        {
+            TextRenderer.DrawText(e.Graphics, message ?? string.Empty, gridControl.Font, e.Bounds, SystemColors.GrayText,
+                                  TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+            e.Handled = true;
+        }
+
+        /// <summary>
         /// Gives the grid's appearances the application's main font.
         /// </summary>
         protected virtual void SetCommonLookAndFeel()

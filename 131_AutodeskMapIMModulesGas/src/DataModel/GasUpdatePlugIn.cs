@@ -62,16 +62,12 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
             // These are the code-defined update steps. Each one reports its own VersionNumber.
             var versionList = new List<DocumentStructureUpdateVersionBase>
                 {
-#if MODULE_FEATURE_RULES // Version10002/10012 register the rules of FeatureRules.cs (out: another version of 068)
                     new Version10002(),
-#endif
                     new Version10006(),
                     new Version10007(),
                     new Version10009(),
                     new Version10010(),
-#if MODULE_FEATURE_RULES
                     new Version10012(),
-#endif
                     new Version10016(),
                     new Version20001(),
                     new Version30001(),

@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
 
             // This list includes GA_LINE and GA_C_LINE themselves, whatever else the dictionary
             // returns.
-            IList<FeatureClass> cableLineFeatureClassList = TBConnection.Utilities["GA"].Dictionary.GetFeatureClasses(FeatureClassType.Line);
+            IList<FeatureClass> cableLineFeatureClassList = TBConnection.Utilities["GA"].Dictionary.GetFeatureClasses(FeatureClassType.LineString);
             foreach (FeatureClass cableLineFC in cableLineFeatureClassList)
             {
                 ruleBase = TBConnection.RuleBases.Add(ruleDef, cableLineFC);
@@ -160,7 +160,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
                 }
             }
 
-            IList<FeatureClass> cablePointFeatureClassList = TBConnection.Utilities["GA"].Dictionary.GetFeatureClasses(FeatureClassType.Dot);
+            IList<FeatureClass> cablePointFeatureClassList = TBConnection.Utilities["GA"].Dictionary.GetFeatureClasses(FeatureClassType.Point);
             foreach (FeatureClass cablePointFC in cablePointFeatureClassList)
             {
                 ruleBase = TBConnection.RuleBases.Add(ruleDef, cablePointFC);

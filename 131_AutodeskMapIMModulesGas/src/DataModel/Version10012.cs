@@ -26,12 +26,12 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
         // list.
         for (int index = ruleBases.Count - 1; index >= 0; --index)
         {
-          if (ruleBases[index].FeatureClass.Type == FeatureClassType.Polyline)
+          if (ruleBases[index].FeatureClass.Type == FeatureClassType.LineString)
             this.TBConnection.RuleBases.Remove(ruleBases[index]);
         }
         // Polyline is also removed from the allowed feature class types, so the rule cannot be
         // attached to lines again.
-        ruleDef.FeatureClassTypes.Remove(FeatureClassType.Polyline);
+        ruleDef.FeatureClassTypes.Remove(FeatureClassType.LineString);
         this.TBConnection.RuleDefs.Update(ruleDef);
       }
       // The after insert/update rule gets the same treatment as the before rule above.
@@ -41,10 +41,10 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel
         RuleBaseList ruleBases = this.TBConnection.RuleBases[ruleDef1];
         for (int index = ruleBases.Count - 1; index >= 0; --index)
         {
-          if (ruleBases[index].FeatureClass.Type == FeatureClassType.Polyline)
+          if (ruleBases[index].FeatureClass.Type == FeatureClassType.LineString)
             this.TBConnection.RuleBases.Remove(ruleBases[index]);
         }
-        ruleDef1.FeatureClassTypes.Remove(FeatureClassType.Polyline);
+        ruleDef1.FeatureClassTypes.Remove(FeatureClassType.LineString);
         this.TBConnection.RuleDefs.Update(ruleDef1);
       }
     }

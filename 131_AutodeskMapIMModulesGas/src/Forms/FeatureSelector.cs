@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Modules.Gas.Forms
       {
         Feature feature = (this._lbFeatures.SelectedItem as FeatureView).Feature;
         // Only the chosen feature is drawn. Clearing the selection removes the highlights.
-        base.Document.Map.HighlightFeatures(new FeatureList(feature), HighlightModes.Draw, false);
+        base.Document.Map.HighlightFeatures(new FeatureList(feature), MapLogic.HighlightModes.Highlight, false);
       }
       else
       {

@@ -54,13 +54,10 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
 				statusDisplay.Status = string.Format(Resources.GeometryValidationStatusAnalyzing, fc);
 				statusDisplay.PerformStep();
 
-				// Annotation, geo-dictionary and classes without a table are skipped, since they
+				// Attribute classes and classes without a table are skipped, since they
 				// have no geometry to validate here.
 				if (fc.IsValidOnDb()
-					&& (fc.Type != FeatureClassType.Annotation)
-					&& (fc.Type != FeatureClassType.GeoDictionary)
-					&& (fc.Type != FeatureClassType.TextAnnotation)
-					&& (fc.Type != FeatureClassType.RasterAnnotation)
+					&& (fc.Type != FeatureClassType.Attribute)
 					&& (fc.TableDoesNotExist == false))
 				{
 					// Error polygon classes of area topologies are excluded, so topology error
@@ -71,7 +68,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
 					{
 						if (topology.Type == TopologyType.Area)
 						{
-							AreaTopology areaTopology = (AreaTopology)topology;
+							Data.Doc.Topologies.AreaTopology areaTopology = (Data.Doc.Topologies.AreaTopology)topology;
 
 							if ((areaTopology.ErrorPolygonClass != null) && (areaTopology.ErrorPolygonClass.ID == fc.ID))
 							{

@@ -18,7 +18,7 @@ using Autodesk.Map.IM.Forms.WpfControls.Wizard;
 using Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages;
 using Autodesk.Map.IM.Tools.Logging;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructureUpdatePlugIn;
+using static Autodesk.Map.IM.Update.DocumentStructureUpdatePlugIn;
 using JetBrains.Annotations;
 using Convert = System.Convert;
 
@@ -62,8 +62,8 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 		{
 
 			// Modify the title
-			Title = Resources.UpdateSuccessfullyCompleted;
-			Description = Resources.SelectedDocumentsUpdated;
+			Title = IndustryModelSetup.Properties.Resources.UpdateSuccessfullyCompleted;
+			Description = IndustryModelSetup.Properties.Resources.SelectedDocumentsUpdated;
 
 			// Uncheck all successfully updated databases to avoid accidently repeated updates
 			DataObject.ResetSystemDocuments();
@@ -80,9 +80,9 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 		/// </summary>
 		private static void StatusDisplay_ConfirmCancel(object sender, CancelEventArgs e)
 		{
-			if (TaskDialog.Show(Resources.DoYouReallyWantToAbortTheUpdateProcess, Resources.AbortUpdate,
-						TaskDialogButtons.YesNo, TaskDialogIcons.TaskIconWarning,
-						Resources.TheUpdateOfTheCurrentDocumentWillGetFinishedAndThenTheUpdateProcessWillBeAborted, false) == TaskDialogResult.Yes)
+			if (TaskDialog.Show(IndustryModelSetup.Properties.Resources.DoYouReallyWantToAbortTheUpdateProcess, IndustryModelSetup.Properties.Resources.AbortUpdate,
+						TaskDialogButtons.YesNo, TaskDialogIcons.Warning,
+						IndustryModelSetup.Properties.Resources.TheUpdateOfTheCurrentDocumentWillGetFinishedAndThenTheUpdateProcessWillBeAborted, false) == TaskDialogResult.Yes)
 			{
 				e.Cancel = true;
 				return;
@@ -98,7 +98,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 
 		private void observableLogger_InfoOccurred(object sender, LogEventArgs e)
 		{
-			AddLogMessage(e.Message, LogMessageType.Info);
+			AddLogMessage(e.Message, LogMessageType.Log);
 		}
 
 		/// <summary>
@@ -113,13 +113,13 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 			IsCancelSupported = true;
 			// cancel should always be confirmed
 			StatusDisplay.ConfirmCancel += StatusDisplay_ConfirmCancel;
-			Controller.RenameButton("CancelButton", Resources.ButtonClose);
+			Controller.RenameButton("CancelButton", IndustryModelSetup.Properties.Resources.ButtonClose);
 		}
 
 		public override void CleanUpUI()
 		{
 			// reset Cancel button text for other users
-			Controller.RenameButton("CancelButton", Resources.ButtonCancel);
+			Controller.RenameButton("CancelButton", IndustryModelSetup.Properties.Resources.ButtonCancel);
 			StatusDisplay.ConfirmCancel -= StatusDisplay_ConfirmCancel;
 			base.CleanUpUI();
 		}
@@ -175,7 +175,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 				// finished first.
 				if (statusSequence.CancelRequested)
 				{
-					AddLogMessage(Resources.UpdateCancelled, LogMessageType.Plain);
+					AddLogMessage(IndustryModelSetup.Properties.Resources.UpdateCancelled, LogMessageType.Log);
 					abortUpdate = true;
 					break;
 				}
@@ -203,7 +203,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 				{
 					try
 					{
-						AddLogMessage(string.Format(Resources.StartedUpdatingDocument0Version1, document.DocumentName, document.LatestVersionString), LogMessageType.Plain);
+						AddLogMessage(string.Format(IndustryModelSetup.Properties.Resources.StartedUpdatingDocument0Version1, document.Name, document.LatestVersion), LogMessageType.Log);
 
                         List<KeyValuePair<string, Action<Connection, IStatusDisplay>>> preUpdateTasks;
 
@@ -236,7 +236,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 						{
 							// The rethrown message contains only the SafeConnectionString of the
 							// connection.
-							throw new StructureUpdateException(string.Format(Resources.UnableToOpenTBConnection, document.TbConnection.Identifier.SafeConnectionString), ex);
+							throw new StructureUpdateException(string.Format(IndustryModelSetup.Properties.Resources.UnableToOpenTBConnection, document.TbConnection.Identifier.SafeConnectionString), ex);
 						}
                         statusSequence.NextTask();
                         // The metadata is loaded again on the reopened connection before feature
@@ -260,7 +260,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 							break;
 						}
 
-						AddLogMessage(Resources.Done, LogMessageType.Plain);
+						AddLogMessage(IndustryModelSetup.Properties.Resources.Done, LogMessageType.Log);
 						successfulUpdatedCount++;
 					} // inner try
 					catch (IndustryModelException ex)
@@ -294,11 +294,11 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 			// RecoverableError.
 			if (errors.Length > 0)
 			{
-				return TaskResult.RecoverableError;
+				return TaskResult.Failed;
 			}
 			if(abortUpdate)
 			{
-				return TaskResult.Cancel;
+				return TaskResult.Cancelled;
 			}
 				return TaskResult.Success;
 
@@ -313,31 +313,31 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 				return;
 			}
 
-			AddLogMessage(m.Message, LogMessageType.Info);
+			AddLogMessage(m.Message, LogMessageType.Log);
 		}
 
 		private void PlugIn_BeforeVersionUpdating(object sender, UpdateVersionEventArgs e)
 		{
 			string title = string.Format(System.Globalization.CultureInfo.CurrentCulture, Autodesk.Map.IM.Update.Properties.Resources.msgTo2, e.OldVersion, e.NewVersion);
 
-			AddLogMessage(title, LogMessageType.Plain);
+			AddLogMessage(title, LogMessageType.Log);
 		}
 		
 		private void PlugIn_BeforePlugInUpdateStarted(object sender, BeforePlugInUpdateStartedEventArgs args)
 		{
-			AddLogMessage(args.Message, LogMessageType.Plain);
+			AddLogMessage(args.Message, LogMessageType.Log);
 		}
 
 		[NotNull]
 		public override string LogFileName
 		{
-			get { return Resources.DocumentUpdateLogFileName; }
+			get { return IndustryModelSetup.Properties.Resources.DocumentUpdateLogFileName; }
 		}
 
 		[NotNull]
 		public override string LogFileTemplate
 		{
-			get { return Resources.DocumentUpdateLogTemplate; }
+			get { return IndustryModelSetup.Properties.Resources.DocumentUpdateLogTemplate; }
 		}
 
 		/// <summary>
@@ -357,7 +357,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 		/// </summary>
 		private void AddErrorLogMessage(string text)
 		{
-			var preFix = Resources.ErrorLinePrefix;
+			var preFix = IndustryModelSetup.Properties.Resources.ErrorLinePrefix;
 
 			base.AddLogMessage(text, LogMessageType.Error);
 

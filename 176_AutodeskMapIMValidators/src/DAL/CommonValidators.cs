@@ -32,9 +32,8 @@ namespace Autodesk.Map.IM.Validators.DAL {
 			if(arguments == null)
 				return new List<ValidationResult>();
 			List<ValidationResult> res = new List<ValidationResult>();
-			// Physical and annotation feature classes are not checked and give an empty list.
-			if(featureClass.Type == FeatureClassType.Physical ||
-				featureClass.Type == FeatureClassType.Annotation)
+			// Attribute (geometry-less) feature classes are not checked and give an empty list.
+			if(featureClass.Type == FeatureClassType.Attribute)
 				return res;
 			foreach(NullGeomValidator.nullvalidate nul in arguments) {
 				if(nul == NullGeomValidator.nullvalidate.geom) {
@@ -65,8 +64,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 			if(featureClass == null)
 				throw new ArgumentNullException("featureClass");
 			var res = new List<ValidationResult>();
-			if(featureClass.Type == FeatureClassType.Physical ||
-				featureClass.Type == FeatureClassType.Annotation)
+			if(featureClass.Type == FeatureClassType.Attribute)
 				return res;
 
 			ITable ts = featureClass.Connection.GetSchemaInfo().GetTable(featureClass.Name);
@@ -78,7 +76,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.PrimaryKey.Name), typeof(long)),
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.Geometry.Name), typeof(Geometry))
 					},
-					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name))) {
+					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name), null)) {
 				var geom = (Geometry)data[1];
 				// Only the first problem found in a geometry is returned, so each record gives at
 				// most one result.
@@ -106,8 +104,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 			if(featureClass == null)
 				throw new ArgumentNullException("featureClass");
 			var res = new List<ValidationResult>();
-			if(featureClass.Type == FeatureClassType.Physical ||
-				featureClass.Type == FeatureClassType.Annotation)
+			if(featureClass.Type == FeatureClassType.Attribute)
 				return res;
 
 			ITable ts = featureClass.Connection.GetSchemaInfo().GetTable(featureClass.Name);
@@ -117,7 +114,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.PrimaryKey.Name), typeof(long)),
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.Geometry.Name), typeof(Geometry))
 					},
-					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name))) {
+					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name), null)) {
 				var geom = (Geometry)data[1];
 				var fid = (long)data[0];
 
@@ -139,19 +136,16 @@ namespace Autodesk.Map.IM.Validators.DAL {
 			switch (fcType) {
 				case FeatureClassType.Point:
 					return geom is Point;
-				case FeatureClassType.Plot:
+				case FeatureClassType.Collection:
 					// A Plot class accepts any point, line or polygon kind, simple or multi, as
 					// well as a Collection. A BoundingCube is not accepted.
 					return (geom is Point || geom is LineString || geom is Polygon || geom is Collection || geom is MultiPoint || geom is MultiLineString || geom is MultiPolygon);
-				case FeatureClassType.SpatialIndex:
-					return geom is LineString;
 				case FeatureClassType.Polygon:
-				case FeatureClassType.Block:
 					return (geom is Polygon || geom is MultiPolygon);
-				case FeatureClassType.Line:
+				case FeatureClassType.LineString:
 					return geom is LineString;
-				case FeatureClassType.Node:
-				case FeatureClassType.Grid:
+				case FeatureClassType.Centroid:
+				case FeatureClassType.Label:
 					return geom is Point;
 			}
 
@@ -230,7 +224,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 				// A loop rather than an if, because an arc may end on an ArcStart that opens the
 				// next arc at once. For example, points 0..4 as Start, Mid, Start, Mid, End give
 				// two chained arcs, and i moves from 0 to 2 to 4.
-				while(curr.Interpretation == Interpretations.ArcStart) { // check that it is a valid arc, i.e.  a circle arc
+				while(curr.Interpretation == Interpretations.ArcBegin) { // check that it is a valid arc, i.e.  a circle arc
 					//all arc at least 3 points : mid, end must be defined
 					if(i + 2 >= end)
 						return Resources.LinePointInterpretationsNotConsistent;
@@ -238,22 +232,22 @@ namespace Autodesk.Map.IM.Validators.DAL {
 					curr_msg = ValidatePoint(mid, tolerance, dimensions);
 					if(!string.IsNullOrEmpty(curr_msg))
 						return curr_msg;
-					if(mid.Interpretation != Interpretations.ArcMid)
+					if(mid.Interpretation != Interpretations.ArcMidpoint)
 						return Resources.LinePointInterpretationsNotConsistent;
 					LinePoint end2 = line[i + 2];
 					curr_msg = ValidatePoint(end2, tolerance, dimensions);
 					if(!string.IsNullOrEmpty(curr_msg))
 						return curr_msg;
-					if(end2.Interpretation != Interpretations.ArcEnd && end2.Interpretation != Interpretations.ArcStart)
+					if(end2.Interpretation != Interpretations.ArcEnd && end2.Interpretation != Interpretations.ArcBegin)
 						return Resources.LinePointInterpretationsNotConsistent;
 					// In 3D the arc shape is not checked; only the point interpretations and
 					// coordinates are.
 					if(dimensions == 2) {
 							// We only attempt to construct an arc with three points is 2D since we don't have ArcSegment3D yet.
-						ArcSegment2D arc = new ArcSegment2D();
+						ArcSegment2D arc;
 						// TryCreate fails when the three points give no circle, for example when
 						// they are collinear, and such an arc is reported as linear.
-						if(!ArcSegment2D.TryCreate(((Point) curr).ToPoint2D(), ((Point) mid).ToPoint2D(), ((Point) end2).ToPoint2D(), ref arc))
+						if(!ArcSegment2D.TryCreate(((Point) curr).ToPoint2D(), ((Point) mid).ToPoint2D(), ((Point) end2).ToPoint2D(), out arc))
 							return Resources.ArcLinear;
 						Straight2D line2D = new Straight2D(arc.Start, arc.End);
 						// An arc is also treated as linear when its mid point lies on the chord
@@ -269,7 +263,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 				// Reached after any arc chain, so curr is a vertex or the last arc end. An ArcEnd
 				// is accepted as a plain point only when it does not stand at index 0; an ArcMid
 				// or stray ArcEnd anywhere else makes the line inconsistent.
-				if(curr.Interpretation != Interpretations.Vertex && (curr.Interpretation != Interpretations.ArcEnd || i == 0))
+				if(curr.Interpretation != Interpretations.Straight && (curr.Interpretation != Interpretations.ArcEnd || i == 0))
 					return Resources.LinePointInterpretationsNotConsistent;
 			}
 			return null;
@@ -417,8 +411,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 			if(featureClass == null)
 				throw new ArgumentNullException("featureClass");
 			var res = new List<ValidationResult>();
-			if(featureClass.Type == FeatureClassType.Physical ||
-				featureClass.Type == FeatureClassType.Annotation)
+			if(featureClass.Type == FeatureClassType.Attribute)
 				return res;
 
 			ITable ts = featureClass.Connection.GetSchemaInfo().GetTable(featureClass.Name);
@@ -428,7 +421,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.PrimaryKey.Name), typeof(long)),
 						new KeyValuePair(ts.GetAttribute(featureClass.Attributes.Geometry.Name), typeof(Geometry))
 					},
-					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name))) {
+					String.Format("not {0} is null", featureClass.Attributes.Geometry.Name), null)) {
 				var geom = (Geometry)data[1];
 				int vertices = CountVertices(geom);
 				// vertices is an int and amountOfVertices is a double, so the comparison is done
@@ -534,7 +527,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 				throw new ArgumentNullException("featureClass");
 			var res = new List<ValidationResult>();
 
-			if(featureClass.Type == FeatureClassType.Physical || featureClass.Type == FeatureClassType.Annotation)
+			if(featureClass.Type == FeatureClassType.Attribute)
 				return res;
 			// Only 2D feature classes are handled; any other dimension count throws.
 			if(featureClass.Dimensions == 2) {
@@ -554,7 +547,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 
 				// Find all geoms with equal geometry and geoms that overlaps within tolerance
 				foreach(object[] data in
-					ts.Select(kvpairs.ToArray(), String.Format("not {0} is null", featureClass.Attributes.Geometry.Name))) {
+					ts.Select(kvpairs.ToArray(), String.Format("not {0} is null", featureClass.Attributes.Geometry.Name), null)) {
 					long fid = (long)data[0];
 					Geometry geom = (Geometry)data[1];
 					// The sequence column is read only when the feature class has one. A null or
@@ -586,7 +579,7 @@ namespace Autodesk.Map.IM.Validators.DAL {
 							if(zeroPredicate(entry.BoundedObject.Geometry)) {
 								offenders.Put(geomItem.Fid, geomItem.Sequence);
 							}
-						} catch(InvalidGeometryException) { // This exception is thrown when we try to interact a simplegeometry or some collection with something else
+						} catch(Graphic.Exceptions.InvalidGeometryException) { // This exception is thrown when we try to interact a simplegeometry or some collection with something else
 							
 						}
 					}

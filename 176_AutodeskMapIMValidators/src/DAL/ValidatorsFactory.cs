@@ -22,12 +22,12 @@ namespace Autodesk.Map.IM.Validators.DAL
                     // CommonValidators.
                     case "Oracle":
                         {
-                            connection.RegisterDbSpecificType<IValidators, Oracle.OracleValidators>();
+                            connection.RegisterDbSpecificType<IValidators, Oracle.OracleValidators>(false);
                             break;
                         }
                     default:
                         {
-                            connection.RegisterDbSpecificType<IValidators, CommonValidators>();
+                            connection.RegisterDbSpecificType<IValidators, CommonValidators>(false);
                             break;
                         }
                 }

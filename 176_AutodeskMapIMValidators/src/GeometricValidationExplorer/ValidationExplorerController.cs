@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
             // reused.
             Action deleteAction = new Action(
                 cDeleteAction, // Name of button in a toolbar
-                IconNames.TB_DEL_32x.ToString(), // the icon of the Action
+                IconNames.DeleteJob.ToString(), // the icon of the Action
                 Properties.Resources.DeleteButton,
                 Properties.Resources.DeleteButtonToolTip,
                 true,
@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
 
             Action correctShortLineSections = new Action(
                 cCorrectAction, // Name of button in a toolbar
-                IconNames.TB_CORRECT_SHORT_LINE_IMAGE.ToString(), // the icon of the Action
+                IconNames.Layout_Line.ToString(), // the icon of the Action
                 Properties.Resources.correctShortLineSection,
                 Properties.Resources.correctShortLineSectionToolTip,
                 true,
@@ -265,11 +265,11 @@ namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
                 }
                 if (this.HasMoreThanOneFeatures(treeNode, true))
                 {
-                    action.ImagePath = IconNames.TB_HIGHLIGHT_16x.ToString();
+                    action.ImagePath = IconNames.Hightlight.ToString();
                 }
                 else
                 {
-                    action.ImagePath = IconNames.TB_HIGHLIGHT_16x_SINGLE.ToString();
+                    action.ImagePath = IconNames.HighlightSelectedGraphicalObject.ToString();
                 }
             }
         }
@@ -446,7 +446,7 @@ namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
             FeatureList list = GetFeaturesForTreeNode(treeNode, true);
             if (list.Count > 0)
             {
-                Document.Map.HighlightFeatures(list, Autodesk.Map.IM.Map.MapLogic.HighlightModes.FlashingSingleFeature, true);
+                Document.Map.HighlightFeatures(list, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Flash, true);
             }
         }
 
@@ -628,6 +628,89 @@ namespace Autodesk.Map.IM.Validators.GeometricValidationExplorer
                      ShowUncorrectedShortLineSectionErrors(uncorrectedList);
                  }
              }
+        }
+
+        /// <summary>
+        /// The background job behind CorrectShortLineSections. Its parameters are the short line section
+        /// results, the list that gets each corrected result and the list that gets each result that could not
+        /// be corrected, with the reason. A line is corrected by dropping every inner vertex that ends a section
+        /// shorter than the result's tolerance; the end point always stays, and lines with arcs are left alone.
+        /// </summary>
+        private void CorrectShortLineSectionsBackground(Autodesk.Map.IM.Data.Util.IStatusDisplay status, params object[] parameters)
+        {
+            List<ValidationResult> resultList = (List<ValidationResult>)parameters[0];
+            List<ValidationResult> feasibilityList = (List<ValidationResult>)parameters[1];
+            List<UncorrectedShortLineSection> uncorrectedList = (List<UncorrectedShortLineSection>)parameters[2];
+            status.Minimum = 0;
+            status.Maximum = resultList.Count;
+            for (int i = 0; i < resultList.Count; i++)
+            {
+                status.Value = i;
+                ValidationResult result = resultList[i];
+                FeatureClass featureClass = result.FeatureClass;
+                UncorrectedShortLineSection.ErrorType? error = null;
+                if (featureClass.ReadOnly)
+                {
+                    error = UncorrectedShortLineSection.ErrorType.FeatureClassReadOnly;
+                }
+                else if (!featureClass.IsDatabaseOperationAllowed(PrivilegeType.Update))
+                {
+                    error = UncorrectedShortLineSection.ErrorType.FeatureClassInsufficientPrivileges;
+                }
+                else if (featureClass.IsJobEnabled && !featureClass.ModifiableInSelectedJob)
+                {
+                    error = UncorrectedShortLineSection.ErrorType.FeatureClassNotModifiable;
+                }
+                else
+                {
+                    Feature feature = result.Feature;
+                    LineString line = feature == null ? null : feature.Geometry as LineString;
+                    LineString corrected = line == null ? null : WithoutShortSections(line, result.Tolerance);
+                    if (corrected == null)
+                    {
+                        error = UncorrectedShortLineSection.ErrorType.GeomCanNotBeCorrectedAutomatically;
+                    }
+                    else
+                    {
+                        feature.Geometry = corrected;
+                        if (!featureClass.UpdateFeature(ref feature))
+                        {
+                            error = UncorrectedShortLineSection.ErrorType.FeatureUpdateFailed;
+                        }
+                    }
+                }
+                if (error.HasValue)
+                {
+                    uncorrectedList.Add(new UncorrectedShortLineSection(result, error.Value));
+                }
+                else
+                {
+                    feasibilityList.Add(result);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The line without the inner vertices that end a section shorter than the tolerance, measured from the
+        /// last vertex kept; null for a line with arcs or one that keeps fewer than two vertices.
+        /// </summary>
+        private static LineString WithoutShortSections(LineString line, double tolerance)
+        {
+            List<LinePoint> kept = new List<LinePoint>();
+            for (int i = 0; i < line.Count; i++)
+            {
+                LinePoint point = line[i];
+                if (point.Interpretation != Interpretations.Straight)
+                {
+                    return null;
+                }
+                bool inner = i > 0 && i < line.Count - 1;
+                if (!inner || kept[kept.Count - 1].Distance2D(point) >= tolerance)
+                {
+                    kept.Add(point);
+                }
+            }
+            return kept.Count < 2 ? null : new LineString(kept);
         }
 
         #endregion Actions

@@ -82,7 +82,7 @@ namespace Autodesk.Takeoff.Core.Compare.UI
             }
 
             mLocalSettings.SheetCompareDeletionColor = Color.FromArgb(Alpha, mClbDeletions.Color);
-            mChangedColors.Add(DifferenceType.Deleted, Color.FromArgb(Alpha, mClbDeletions.Color).ToArgb());
+            mChangedColors.Add(DifferenceType.Deletion, Color.FromArgb(Alpha, mClbDeletions.Color).ToArgb());
 
             return true;
         }
@@ -94,7 +94,7 @@ namespace Autodesk.Takeoff.Core.Compare.UI
                 return false;
             }
             mLocalSettings.SheetCompareAdditionColor = Color.FromArgb(Alpha, mClbAdditions.Color);
-            mChangedColors.Add(DifferenceType.Added, Color.FromArgb(Alpha, mClbAdditions.Color).ToArgb());
+            mChangedColors.Add(DifferenceType.Addition, Color.FromArgb(Alpha, mClbAdditions.Color).ToArgb());
 
             return true;
         }

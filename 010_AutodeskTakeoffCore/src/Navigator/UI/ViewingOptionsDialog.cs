@@ -17,7 +17,7 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
         private System.Windows.Forms.Panel mMarqueeColorPanel;
         private System.Windows.Forms.Button mOKButton;
         private System.Windows.Forms.Button mCancelButton;
-        private Autodesk.Takeoff.Core.CommonComboBox mComboBox;
+        private CommonComboBox mComboBox;
         #endregion
 
         #region Member attributes
@@ -67,7 +67,7 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ViewingOptionsDialog));
             this.mMarqueeColorGroupBox = new System.Windows.Forms.GroupBox();
-            this.mComboBox = new Autodesk.Takeoff.Core.CommonComboBox();
+            this.mComboBox = new CommonComboBox();
             this.mMarqueeColorPanel = new System.Windows.Forms.Panel();
             this.mOKButton = new System.Windows.Forms.Button();
             this.mCancelButton = new System.Windows.Forms.Button();

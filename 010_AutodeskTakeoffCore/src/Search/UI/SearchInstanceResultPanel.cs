@@ -8,12 +8,9 @@ using System.ComponentModel;
 using Autodesk.Takeoff.Common.Interfaces;
 using DevExpress.XtraTreeList;
 using System.Drawing;
-using DevExpress.XtraTreeList.Menu;
 using Autodesk.Takeoff.Core.Search;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.DataModel;
-using Autodesk.Takeoff.Common.CsvFile.Common;
-using Autodesk.Takeoff.Core.Utility;
 
 namespace Autodesk.Takeoff.Core.Search.UI
 {    

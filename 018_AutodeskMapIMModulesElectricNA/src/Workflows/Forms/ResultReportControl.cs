@@ -5,11 +5,9 @@ using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Modules.Electric.Common.Data.Meta;
 using Autodesk.Map.IM.Forms.Report;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Tools;
-using Autodesk.Map.IM.Forms.Controls;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 using Autodesk.Map.IM.Data.UnitSupport;
@@ -200,7 +198,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
             labelText += Environment.NewLine;
 
             // The unit symbol comes from the connection's active-power-used unit.
-            MeasuringUnit measuringUnit = Document.Connection.GetUnit(MeasuringUnitType.ActivePowerUsed);
+            MeasuringUnit measuringUnit = Document.Connection.GetUnit(MeasuringUnitType.Power);
             UnitDefinition ud = UnitDefinitions.UnitDef(measuringUnit);
             labelText += String.Format(" - Compute load: {0} [{1}]", CalculateLoad(), ud.DefaultSymbol);
 

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Workflows.Forms;
-using Autodesk.Map.IM.Modules.Electric.Common.Data;
 using Autodesk.Map.IM.Workflows;
-using Autodesk.Map.IM.Forms.Controls;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Data.Doc.Topologies;
@@ -17,14 +15,19 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
     /// Holds the trace options for the trace controls. Include-stop-features and trace direction
     /// are stored in user settings when a settings theme is given.
     /// </summary>
+#if WEB_CONTROLS
     [WorkflowDataControl(typeof(TraceDesktop), typeof(TraceWeb))]
+#else
+    // the web half stays out: it builds on 084's web workflow controls of another version
+    [WorkflowDataControl(typeof(TraceDesktop), null)]
+#endif
     public class TraceData : WorkflowData {
 
         #region private member
         private bool includeStopFeatures;
         private ArrayList availablePhaseItems = new ArrayList();
         private Autodesk.Map.IM.Workflows.Forms.ComboBoxData.DataItem selectedPhase;
-        private NetworkSearchTemplate.TraceDirection selectedTraceDirection = NetworkSearchTemplate.TraceDirection.None;
+        private NetworkSearchTemplate.TraceDirection selectedTraceDirection = NetworkSearchTemplate.TraceDirection.Both;
 
         private bool comboBoxPhaseToTraceEnabled;
         private bool comboBoxFlowDirectionEnabled;
@@ -162,7 +165,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms {
             var includeStopFeature = Document.Settings.ReadBoolean(SettingsThema, SettingsKey, SettingsDependency, false);
             IncludeStopFeatures = includeStopFeature && CheckboxIncludeStopFeatureEnabled;
 
-            var flowDirection = (NetworkSearchTemplate.TraceDirection)Document.Settings.ReadInt32(SettingsThema, SettingsKey, SettingsDependency, (Int32)NetworkSearchTemplate.TraceDirection.Any);
+            var flowDirection = (NetworkSearchTemplate.TraceDirection)Document.Settings.ReadInt32(SettingsThema, SettingsKey, SettingsDependency, (Int32)NetworkSearchTemplate.TraceDirection.Both);
             TraceDirection = flowDirection;
         }
 

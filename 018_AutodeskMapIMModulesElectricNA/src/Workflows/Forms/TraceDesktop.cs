@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
+using static Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
 using Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Workflows.Forms;
-using Autodesk.Map.IM.Workflows.Forms.ComboBoxData;
+using static Autodesk.Map.IM.Workflows.Forms.ComboBoxData;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Workflows.Forms
 {

@@ -7,10 +7,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 	using System.Drawing.Design;
 	using System.Globalization;
 
-	using Autodesk.Gis.Map.Localization;
 	using Autodesk.Gis.UI.StyleEditor;
     using Autodesk.Spatial.Studio.UI;
-	using Ex = Autodesk.Gis.UI.ExceptionHandling.ExceptionHandler;
     using Autodesk.Gis.Utility;
 	using Autodesk.Spatial.Studio.UI.Forms;
     

@@ -6,10 +6,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 	using System.Drawing;
 	using System.Drawing.Design;
 
-	using Autodesk.Gis.Map.Localization;
 	using Autodesk.Gis.UI.StyleEditor;
     using Autodesk.Spatial.Studio.UI;
-	using Ex = Autodesk.Gis.UI.ExceptionHandling.ExceptionHandler;
     using Autodesk.Gis.Utility;
 	using Autodesk.Spatial.Studio.UI.Forms;
     

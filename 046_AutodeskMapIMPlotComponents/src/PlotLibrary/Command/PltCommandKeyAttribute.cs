@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Map.IM.Plot.Api;
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
 {

@@ -31,6 +31,7 @@ using Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.JobManager.Properties;
 using Autodesk.Map.IM.Config;
 using System.Linq;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 
 namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 {
@@ -198,13 +199,13 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       // Add the new actions
       actions.Add(new UniversalAction(
         CreateJob, Resources.JECreateJob, Resources.JECreateJob,
-        IconNames.Wind.ToString(), false,
+        IconNames.CreateJob.ToString(), false,
         AdaptCreateJob, ExecuteCreateJob));
 
-      // Lock and unlock exist only for manual feature locking, and the same test later adds
-      // partial posting. Automatic locking gets conflict checking instead. With any other locking
+      // Lock and unlock exist only for manual (pessimistic) feature locking, and the same test later adds
+      // partial posting. Automatic (optimistic) locking gets conflict checking instead. With any other locking
       // type, none of these actions appear.
-      if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.Manual)
+      if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.PessimisticLocking)
       {
         // Lock/Unlock Features
 
@@ -229,12 +230,12 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
       UniversalAction transitionAction = new UniversalAction(
           ChangeState, Resources.JEChangeJobState, Resources.JEChangeJobState,
-          IconNames.ItemEdit.ToString(), false,
+          IconNames.ApplyState.ToString(), false,
           this.AdaptChangeJobState, this.ExecuteChangeJobState);
       transitionAction.Group = changeStateGroup;
       actions.Add(transitionAction);
 
-      if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.Automatic)
+      if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.OptimisticLocking)
       {
         UniversalAction checkConflictsAction = new UniversalAction(
           CheckConflicts, Resources.JECheckJobConflicts, Resources.JECheckJobConflicts,
@@ -243,7 +244,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         checkConflictsAction.Group = changeStateGroup;
         actions.Add(checkConflictsAction);
       }
-      else if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.Manual)
+      else if (this.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.PessimisticLocking)
       {
         // Partial Posting
         UniversalAction partialPostingAction = new UniversalAction(
@@ -261,14 +262,14 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
         UniversalAction partialRollbackAction = new UniversalAction(
           PartialRollback, Resources.JEUndoModification, Resources.JEUndoModificationToolTip,
-          IconNames.UndoEdit.ToString(), false,
+          IconNames.Undo.ToString(), false,
           this.AdaptPartialRollback, this.ExecutePartialRollback);
         partialRollbackAction.Group = group;
         actions.Add(partialRollbackAction);
 
         UniversalAction fullRollbackAction = new UniversalAction(
           FullRollback, Resources.JEUndoAllModification, Resources.JEUndoAllModificationToolTip,
-          IconNames.UndoEditAll.ToString(), false,
+          IconNames.UnDo_Icon.ToString(), false,
           this.AdaptFullRollback, this.ExecuteFullRollback);
         fullRollbackAction.Group = group;
         actions.Add(fullRollbackAction);
@@ -286,19 +287,17 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
     {
       string errorMsg;
 
-      // The ProductEarthNoFlex product shows messages through the application object and uses the
+      // The web product shows messages through the application object and uses the
       // web job functions. Every other product uses Windows Forms dialogs. The same split repeats
       // in each action below.
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
         {
           this.Document.ApplicationObject.MessageBox(errorMsg, ProductInfo.CurrentProductName);
           return;
         }
-        CommonJobFunctionsWeb jobCommon = new CommonJobFunctionsWeb(this.Document);
-
-        jobCommon.CreateJob();
+        this.CreateJobWeb();
       }
       else
       {
@@ -395,7 +394,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       }
 
       string errorMsg;
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
         {
@@ -599,7 +598,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       }
 
       string errorMsg;
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
         {
@@ -609,9 +608,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
         this.Document.ApplicationObject.Interaction(delegate
         {
-          CommonJobFunctionsWeb jobCommon = new CommonJobFunctionsWeb(this.Document);
-
-          jobCommon.ChangeState(job);
+          this.ChangeStateWeb(job);
         });
       }
       else
@@ -642,7 +639,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       }
 
       string errorMsg;
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
         {
@@ -652,9 +649,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
         this.Document.ApplicationObject.Interaction(delegate
         {
-          CommonJobFunctionsWeb jobCommon = new CommonJobFunctionsWeb(this.Document);
-
-          jobCommon.CheckJobConflicts(job);
+          this.CheckJobConflictsWeb(job);
         });
       }
       else
@@ -720,7 +715,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       string errorMsg;
       if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
       {
-        if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+        if (Product.Web == ProductInfo.CurrentlyRunning)
         {
           this.Document.ApplicationObject.MessageBox(errorMsg, ProductInfo.CurrentProductName);
         }
@@ -785,11 +780,9 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         }
       }
 
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
-        CommonJobFunctionsWeb jobCommon = new CommonJobFunctionsWeb(this.Document);
-
-        jobCommon.PartialPost(job, conflictFeatures);
+        this.PartialPostWeb(job, conflictFeatures);
       }
       else
       {
@@ -858,7 +851,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       string errorMsg;
       if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
       {
-        if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+        if (Product.Web == ProductInfo.CurrentlyRunning)
         {
           this.Document.ApplicationObject.MessageBox(errorMsg, ProductInfo.CurrentProductName);
         }
@@ -920,7 +913,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         }
       }
 
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         this.Document.ApplicationObject.Interaction(delegate
         {
@@ -1015,6 +1008,13 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         }
       }
     }
+
+    // The web product runs these through the web job functions (JobExplorerController.Web.cs, built with the web half).
+    partial void CreateJobWeb();
+    partial void ChangeStateWeb(Job job);
+    partial void CheckJobConflictsWeb(Job job);
+    partial void PartialPostWeb(Job job, ICollection<JobConflictFeature> conflictFeatures);
+    partial void DeleteAllModificationsWeb(Job job);
 
     /// <summary>
     /// This follows PartialRollbackDesktop step for step, with the application object's confirm and
@@ -1137,7 +1137,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       }
 
       string errorMsg;
-      if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+      if (Product.Web == ProductInfo.CurrentlyRunning)
       {
         if (!this.Document.Connection.Jobs.HasSufficientPrivilegesToBeExecuted(out errorMsg))
         {
@@ -1145,8 +1145,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
           return;
         }
 
-        CommonJobFunctionsWeb jobCommon = new CommonJobFunctionsWeb(this.Document);
-        jobCommon.DeleteAllModifications(job);
+        this.DeleteAllModificationsWeb(job);
       }
       else
       {
@@ -1264,11 +1263,11 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
       HashMap<JobOperation, JobExplorerCategoryNodeInformation> opNodeMap = new HashMap<JobOperation, JobExplorerCategoryNodeInformation>();
 
-      // A category node is added for every JobOperation except None, even if it ends up with no
+      // A category node is added for every JobOperation except Unchanged, even if it ends up with no
       // feature classes.
       foreach (JobOperation op in Enum.GetValues(typeof(JobOperation)))
       {
-        if (op == JobOperation.None)
+        if (op == JobOperation.Unchanged)
         {
           continue;
         }
@@ -1276,7 +1275,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         string opName = EnumLocalize.GetEnumDescription(op);
 
         JobExplorerCategoryNodeInformation opNode = new JobExplorerCategoryNodeInformation(opName);
-        opNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.ParentheticNumbers;
+        opNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.FcFidPairs;
 
         opNodeMap.Add(op, opNode);
 
@@ -1291,7 +1290,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         JobOperation op = item.Key;
         JobExplorerCategoryNodeInformation opNode;
 
-        // Operations that have no category node, which means None, are skipped.
+        // Operations that have no category node, which means Unchanged, are skipped.
         if (!opNodeMap.TryGetValue(op, out opNode))
         {
           continue;
@@ -1302,7 +1301,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         List<FeatureClass> fcList = new List<FeatureClass>(fcFids.Keys);
 
         // Feature classes are listed by caption, case-insensitively in the current culture.
-        fcList.Sort(delegate(FeatureClass x, FeatureClass y) { return StringComparer.CurrentCultureIgnoreCase.Compare(x.Caption, y.Caption); });
+        fcList.Sort(delegate(FeatureClass x, FeatureClass y) { return System.StringComparer.CurrentCultureIgnoreCase.Compare(x.Caption, y.Caption); });
 
         foreach (FeatureClass fc in fcList)
         {
@@ -1316,7 +1315,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
           ModifiedFcFidsNodeInformation fcNode = new ModifiedFcFidsNodeInformation(
                         fc, fids);
 
-          fcNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.ParentheticNumbers;
+          fcNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.FcFidPairs;
 
           opNode.GetSubnodes().Add(fcNode);
         }
@@ -1327,7 +1326,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 
 
         JobExplorerCategoryNodeInformation lockCategoryNode = new JobExplorerCategoryNodeInformation(Resources.JELockedFeaturesNodeText);
-        lockCategoryNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.ParentheticNumbers;
+        lockCategoryNode.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.FcFidPairs;
 
         AVLTree<FeatureClass, BTreeSet<long>> featureClassLockMap = new AVLTree<FeatureClass, BTreeSet<long>>(
           FeatureClass.FeatureClassByCaptionComparer.Instance);
@@ -1336,7 +1335,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         // no locked features.
         foreach (JobDictionaryEntry dictEntry in this.Document.Connection.JobDictionary)
         {
-          if (dictEntry.FeatureLockingType == FeatureLockingType.Manual)
+          if (dictEntry.FeatureLockingType == FeatureLockingType.PessimisticLocking)
           {
             FeatureClass fc = dictEntry.FeatureClass;
             if (fc != null)
@@ -1362,7 +1361,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
         {
           // Additionally locked features of classes outside the dictionary get their own entry.
           // The AVL tree keeps all entries ordered by caption.
-          if (!featureClassLockMap.TryGetValue(fcFid.FeatureClass, ref fids))
+          if (!featureClassLockMap.TryGetValue(fcFid.FeatureClass, out fids))
           {
             fids = new BTreeSet<long>(Int64Comparer.Instance);
             featureClassLockMap.Add(fcFid.FeatureClass, fids);
@@ -1383,7 +1382,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
           ICollection<long> lockedFids = kv.Value;
 
           var lockedFcFidsNodeInformation = new LockedFcFidsNodeInformation(fc, lockedFids);
-          { lockedFcFidsNodeInformation.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.ParentheticNumbers; }
+          { lockedFcFidsNodeInformation.CountDisplay = JobExplorerCategoryNodeInformation.CountDisplayType.FcFidPairs; }
           lockCategoryNode.GetSubnodes().Add(lockedFcFidsNodeInformation);
         }
 
@@ -1557,9 +1556,9 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
       foreach (Topology topology in this.Document.Connection.Topologies)
       {
         TopologyType t = topology.Type;
-        if (t == TopologyType.Map)
+        if (t == TopologyType.Area)
         {
-          // Support feature classes of Map topologies are kept out of the tree and out of locking.
+          // Support feature classes of area topologies are kept out of the tree and out of locking.
           ignoredFeatureClasses.AddRange(topology.SupportFeatureClasses);
         }
       }
@@ -1682,7 +1681,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
           // product starts the one-shot timer. The timer starts at the first change of a burst,
           // and later changes find the bit already set. The tree is therefore rebuilt about 1000
           // ms after the first change and covers every change made in that window.
-          if (ProductInfo.ProductEarthNoFlex == ProductInfo.CurrentlyRunning)
+          if (Product.Web == ProductInfo.CurrentlyRunning)
           {
             this.RefreshTreeIfNecessary();
             return;
@@ -1720,7 +1719,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
     /// </summary>
     private void control_MouseMove(object sender, MouseEventArgs e)
     {
-      TreeView treeView = (TreeView)sender;
+      System.Windows.Forms.TreeView treeView = (System.Windows.Forms.TreeView)sender;
       System.Windows.Forms.TreeNode node = treeView.GetNodeAt(e.Location);
       if (node == null)
       {

@@ -46,10 +46,10 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 				{
 					switch (feature.JobOperation)
 					{
-						case JobOperation.Insert:
+						case JobOperation.Inserted:
 							tooltipText = string.Format(CultureInfo.CurrentCulture, Resources.JEToolTipFeatureInserted, feature.Feature.GetStringForUser(), job.Name);
 							break;
-						case JobOperation.Update:
+						case JobOperation.Updated:
 							string changedAttributes = null;
                             // Without an old feature, the update tooltip carries no change list.
                             Feature oldFeature = feature.GetOldFeature();
@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 							tooltipText = text;
 
 							break;
-						case JobOperation.Delete:
+						case JobOperation.Deleted:
 							tooltipText = string.Format(CultureInfo.CurrentCulture, Resources.JEToolTipFeatureDeleted, feature.Feature.GetStringForUser(), job.Name);
 							break;
 						default:
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
 				// Geometry is compared through Feature.Geometry, not through the attribute value.
 				// A geometry that is added or removed counts as a change; null on both sides does
 				// not.
-				if (attribute.Type == DataType.DbtAttribute)
+				if (attribute.Type == DataType.Geometry)
 				{
 					bool flag = false;
 					if (newFeature.Geometry != null)

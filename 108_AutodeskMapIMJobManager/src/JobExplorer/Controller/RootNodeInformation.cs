@@ -11,6 +11,11 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Controller
     internal class RootNodeInformation : CategoryNodeInformation, IJobExplorerNode
     {
 
+        public RootNodeInformation(string text)
+			: base(text)
+		{
+        }
+
         public RootNodeInformation(string text, string imageName)
 			: base(text, imageName)
 		{

@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Desktop
 		/// <returns>Return Category</returns>
 		public override DocumentFlyInCategory Category()
 		{
-			return DocumentFlyInCategory.Feature;
+			return DocumentFlyInCategory.AddOn;
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Desktop
 					base.FlyInMode = value;
 					if (value != FlyInMode.Hidden)
 					{
-						if (value == FlyInMode.AutoClose || value == FlyInMode.Persistent)
+						if (value == FlyInMode.FlyIn || value == FlyInMode.Window)
 						{
 							// The controller is null until Document_FlyInInit runs, and it is
 							// never created when jobs are disabled. Mode changes before then only
@@ -130,7 +130,7 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Desktop
 
 		private void Document_FlyInInit(object sender, EventArgs e)
 		{
-			if (Product.IMOnly != ProductInfo.CurrentlyRunning)
+			if (Product.ClientStandalone != ProductInfo.CurrentlyRunning)
 			{
 				featureExplorerUserControl.ShowZoomOnClickButton = false;
 			}
@@ -141,8 +141,8 @@ namespace Autodesk.Map.IM.JobManager.JobExplorer.Desktop
 			case FlyInMode.Hidden:
 				controller.Suspended = true;
 				break;
-			case FlyInMode.AutoClose:
-			case FlyInMode.Persistent:
+			case FlyInMode.FlyIn:
+			case FlyInMode.Window:
 				controller.Suspended = false;
 				break;
 			}

@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 										// Later it becomes a dummy feature.
 										if (geometryWithoutSeg.Geometry == null)
 										{
-											impFeatureItem.DataMatchingState = DataMatchingState.NoGeometry;
+											impFeatureItem.DataMatchingState = DataMatchingState.Dummy;
 										}
 										importedFeatures.Add(geometryWithoutSeg.FID, impFeatureItem);
 									}
@@ -302,7 +302,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 							if (feature.FID == -1L)
 							{
 								featureToMatch.GlobalConflictResolution = AttributeComparison.None;
-								if ((feature.DataMatchingState & DataMatchingState.NoGeometry) != DataMatchingState.NoGeometry)
+								if ((feature.DataMatchingState & DataMatchingState.Dummy) != DataMatchingState.Dummy)
 								{
 									break;
 								}
@@ -550,7 +550,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 					else if (entity.AttrFeatureClassID == fc.ID)
 					{
 						//Pipe
-						utilityForManholeMatching = entity.GeometryType == FeatureClassType.Line ? wasteWaterUtility : null;
+						utilityForManholeMatching = entity.GeometryType == FeatureClassType.LineString ? wasteWaterUtility : null;
 						return feature.Attributes["NAME_NUMBER"];
 					}
 				}
@@ -678,7 +678,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			IFeatureToMatch parentFeature = GetFeatureToMatch(parentFeatureClass, fid_attr.ValueLong, featureCache, featuresToMatchCache, importedFeatures);
 
 			//Check if geometry isn't soft splitted
-			if (feature.FeatureClass.Type != FeatureClassType.Line)
+			if (feature.FeatureClass.Type != FeatureClassType.LineString)
 			{
 				return new UtilityGeomFeatureToMatch(feature, importedFeature, parentFeature, options);
 			}
@@ -688,7 +688,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			string whereClause = "FID_ATTR = :value";
 			// All line geometries that share this parent attribute feature are its siblings. More
 			// than one means the line is soft split.
-			long[] fids = feature.FeatureClass.GetFeatureIDs(whereClause, new[] { new DataParameter("value", DbDataType.BigInt, parent.FID, System.Data.ParameterDirection.Input) });
+			long[] fids = feature.FeatureClass.GetFeatureIDs(whereClause, new[] { new DataParameter("value", DbDataType.Int64, parent.FID, System.Data.ParameterDirection.Input) });
 			Feature[] siblingFeatures = GetFeatures(feature.FeatureClass, fids, featureCache);
 			int myIndex = -1;
 			for (int i = 0; i < siblingFeatures.Length; i++)
@@ -795,31 +795,31 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 								// The three outcomes exclude each other. Setting one flag clears
 								// the other two, so a feature is never both Excluded and
 								// ManuallyNew.
-								importedFeature.DataMatchingState = (importedFeature.DataMatchingState | DataMatchingState.Excluded) & (~(DataMatchingState.ManuallyNew | DataMatchingState.IsMatchedToExistingFeature));
+								importedFeature.DataMatchingState = (importedFeature.DataMatchingState | DataMatchingState.Excluding) & (~(DataMatchingState.New | DataMatchingState.Existing));
 							}
 							else if (featureToMatch.IsNewFeature)
 							{
-								importedFeature.DataMatchingState = (importedFeature.DataMatchingState | DataMatchingState.ManuallyNew) & (~(DataMatchingState.Excluded | DataMatchingState.IsMatchedToExistingFeature));
+								importedFeature.DataMatchingState = (importedFeature.DataMatchingState | DataMatchingState.New) & (~(DataMatchingState.Excluding | DataMatchingState.Existing));
 							}
 							else
 							{
-								importedFeature.DataMatchingState &= (~(DataMatchingState.Excluded | DataMatchingState.ManuallyNew));
+								importedFeature.DataMatchingState &= (~(DataMatchingState.Excluding | DataMatchingState.New));
 								// The automatic flag is added unless both ManuallyNew and
 								// IsMatchedToExistingFeatureManually are set.
-								if ((importedFeature.DataMatchingState & (DataMatchingState.ManuallyNew | DataMatchingState.IsMatchedToExistingFeatureManually)) != (DataMatchingState.ManuallyNew | DataMatchingState.IsMatchedToExistingFeatureManually))
+								if ((importedFeature.DataMatchingState & (DataMatchingState.New | DataMatchingState.Existing)) != (DataMatchingState.New | DataMatchingState.Existing))
 								{
 									//Prevent that a feature that was manually matched to an existing feature is marked as an existin feature by the automatic matching!
-									importedFeature.DataMatchingState |= DataMatchingState.IsMatchedToExistingFeature;
+									importedFeature.DataMatchingState |= DataMatchingState.Existing;
 								}
 								importedFeature.MatchedFID = featureToMatch.MatchingFeature.FID;
 							}
 							if (featureToMatch.IsDummyFeature)
 							{
-								importedFeature.DataMatchingState |= DataMatchingState.NoGeometry;
+								importedFeature.DataMatchingState |= DataMatchingState.Dummy;
 							}
 							else
 							{
-								importedFeature.DataMatchingState &= ~DataMatchingState.NoGeometry;
+								importedFeature.DataMatchingState &= ~DataMatchingState.Dummy;
 							}
 							if (featureToMatch.Parent != null)
 							{
@@ -856,10 +856,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 					Application.DoEvents();
 				}
 				//Save changes
-				if (controller.DataObject.Import.StepsCompleted < ImportSteps.StateSaved)
+				if (controller.DataObject.Import.StepsCompleted < ImportSteps.MatchedFeatures)
 				{
 					parentFeatureMatchHelper.SaveParentFeatures(controller.DataObject.ImportDocument.Connection, statusDisplay);
-					controller.DataObject.Import.StepsCompleted = ImportSteps.StateSaved;
+					controller.DataObject.Import.StepsCompleted = ImportSteps.MatchedFeatures;
 					controller.DataObject.Import.Update();
 				}
 			}
@@ -875,7 +875,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 		{
 			Import import = controller.DataObject.Import;
 			// State can be loaded only after it was saved at least once.
-			if (import.StepsCompleted < ImportSteps.StateSaved)
+			if (import.StepsCompleted < ImportSteps.MatchedFeatures)
 			{
 				throw new InvalidOperationException();
 			}
@@ -889,7 +889,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			// Parent FIDs of the imported features
 			Collections.Generic.HashSet<long> parentFids = new Collections.Generic.HashSet<long>(EqualityComparers.Int64EqualityComparer.Instance);
 			FeatureItemCollection<ReportImportConflict> reportImportConflicts = FeatureItem.Get<ReportImportConflict, FeatureItemCollection<ReportImportConflict>>(importConnection, "WW_REPORT_IMPORT_CONFLICT", "FID_IMPORTED_FEATURE", import.ImportedFeatures.GetFIDs());
-			IEnumerable<IGrouping<long, ReportImportConflict>> parentedConflict = from f in reportImportConflicts group f by f.ImportedFeatureFID;
+			IEnumerable<IGrouping<long, ReportImportConflict>> parentedConflict = from ReportImportConflict f in reportImportConflicts group f by f.ImportedFeatureFID;
 			Dictionary<long, List<ReportImportConflict>> importedConflicts = parentedConflict.ToDictionary(g => g.Key, g => new List<ReportImportConflict>(g));
 			// Convert to HashMap for faster lookup
 			foreach (ImportedFeature importedFeature in import.ImportedFeatures)
@@ -931,7 +931,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			{
 				// tb_ufid maps each FID to its feature class, so parents of any class can be
 				// loaded by FID alone.
-				foreach (KeyValuePair<string, IList<DataParameter>> inCondition in importConnection.BuildMultipleInConditionsEnumerable(DbDataType.BigInt, parentFids, "TB_UFID", "FID"))
+				foreach (KeyValuePair<string, IList<DataParameter>> inCondition in importConnection.BuildMultipleInConditionsEnumerable(DbDataType.Int64, parentFids, "TB_UFID", "FID"))
 				{
 					using (Command command = new Command(string.Format(CultureInfo.InvariantCulture, "SELECT fid, f_class_id FROM tb_ufid WHERE {0}", inCondition.Key), importConnection))
 					{
@@ -1003,7 +1003,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			{
 				// Matched FIDs refer to the main database. The command therefore runs on
 				// mainConnection, and classes are resolved there.
-				foreach (KeyValuePair<string, IList<DataParameter>> inCondition in importConnection.BuildMultipleInConditionsEnumerable(DbDataType.BigInt, matchedFids, "TB_UFID", "FID"))
+				foreach (KeyValuePair<string, IList<DataParameter>> inCondition in importConnection.BuildMultipleInConditionsEnumerable(DbDataType.Int64, matchedFids, "TB_UFID", "FID"))
 				{
 					using (Command command = new Command(string.Format(CultureInfo.InvariantCulture, "SELECT fid, f_class_id FROM tb_ufid WHERE {0}", inCondition.Key), mainConnection))
 					{
@@ -1100,7 +1100,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 				// A feature that cannot be loaded, or a match that cannot be loaded, is restored
 				// as excluded, so it is never imported.
 				unmatchable.IsExcluded = true;
-				if ((imported.GetDataMatchingState() & DataMatchingState.NoGeometry) == DataMatchingState.NoGeometry)
+				if ((imported.GetDataMatchingState() & DataMatchingState.Dummy) == DataMatchingState.Dummy)
 				{
 					unmatchable.IsDummyFeature = true;
 				}
@@ -1112,14 +1112,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			//Get main feature
 			//and check if we need to match...
 			Feature matchedFeature;
-			if ((imported.GetDataMatchingState() & DataMatchingState.IsMatchedToExistingFeature) == DataMatchingState.IsMatchedToExistingFeature ||
-				(imported.GetDataMatchingState() & DataMatchingState.IsMatchedToExistingFeatureManually) == DataMatchingState.IsMatchedToExistingFeatureManually)
+			if ((imported.GetDataMatchingState() & DataMatchingState.Existing) == DataMatchingState.Existing ||
+				(imported.GetDataMatchingState() & DataMatchingState.Existing) == DataMatchingState.Existing)
 			{
 				if (!matchedFeatures.TryGetValue(imported.GetMatchedFID().Value, out matchedFeature))
 				{
 					UnmatchableFeatureToMatch unmatchable = new UnmatchableFeatureToMatch(feature, imported, (Feature)null, DataMatchingError.CanNotLoadMainFeature(imported.GetMatchedFID().Value));
 					unmatchable.IsExcluded = true;
-					if ((imported.GetDataMatchingState() & DataMatchingState.NoGeometry) == DataMatchingState.NoGeometry)
+					if ((imported.GetDataMatchingState() & DataMatchingState.Dummy) == DataMatchingState.Dummy)
 					{
 						unmatchable.IsDummyFeature = true;
 					}
@@ -1159,8 +1159,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 				{
 					featureToMatch = new SegmentFeatureToMatch(feature, imported.GetMatchingAttribute(), imported, matchedFeature, wasteWaterUtilityForManholeMatching, resolvedConflicts, options);
 				}
-				featureToMatch.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluded) == DataMatchingState.Excluded;
-				if ((imported.GetDataMatchingState() & DataMatchingState.NoGeometry) == DataMatchingState.NoGeometry)
+				featureToMatch.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluding) == DataMatchingState.Excluding;
+				if ((imported.GetDataMatchingState() & DataMatchingState.Dummy) == DataMatchingState.Dummy)
 				{
 					featureToMatch.IsDummyFeature = true;
 				}
@@ -1222,7 +1222,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 				{
 					//Check if the line feature really is soft split
 					Feature parentFeature = parent.Feature;
-					long[] geoms = feature.FeatureClass.GetFeatureIDs("FID_ATTR = :value", new[] { new DataParameter("value", DbDataType.BigInt, parentFeature.FID, System.Data.ParameterDirection.Input) });
+					long[] geoms = feature.FeatureClass.GetFeatureIDs("FID_ATTR = :value", new[] { new DataParameter("value", DbDataType.Int64, parentFeature.FID, System.Data.ParameterDirection.Input) });
 					Feature[] splitGeomFeatures = GetFeatures(feature.FeatureClass, geoms, features);
 					int myIndex = -1;
 					for (int i = 0; i < splitGeomFeatures.Length; i++)
@@ -1237,8 +1237,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 					{
 						// Shouldn't ever happen!
 						UnmatchableFeatureToMatch unmatchable = new UnmatchableFeatureToMatch(feature, imported, matchedFeature, DataMatchingError.InternalError());
-						unmatchable.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluded) == DataMatchingState.Excluded;
-						if ((imported.GetDataMatchingState() & DataMatchingState.NoGeometry) == DataMatchingState.NoGeometry)
+						unmatchable.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluding) == DataMatchingState.Excluding;
+						if ((imported.GetDataMatchingState() & DataMatchingState.Dummy) == DataMatchingState.Dummy)
 						{
 							unmatchable.IsDummyFeature = true;
 						}
@@ -1296,8 +1296,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 				    options
 				);
 			}
-			result.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluded) == DataMatchingState.Excluded;
-			if ((imported.GetDataMatchingState() & DataMatchingState.NoGeometry) == DataMatchingState.NoGeometry)
+			result.IsExcluded = (imported.GetDataMatchingState() & DataMatchingState.Excluding) == DataMatchingState.Excluding;
+			if ((imported.GetDataMatchingState() & DataMatchingState.Dummy) == DataMatchingState.Dummy)
 			{
 				result.IsDummyFeature = true;
 			}
@@ -1564,7 +1564,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 						using (Transaction transactionImport = controller.DataObject.ImportDocument.Connection.BeginTransaction())
 						{
 							// Import features
-							using (BulkInserter inserter = BulkInserter.Create(controller.DataObject.MainDocument.Connection, BulkInserter.InsertMethod.WhenNewInForEach).KeepOrder(true))
+							using (BulkInserter inserter = BulkInserter.Create(controller.DataObject.MainDocument.Connection, BulkInserter.InsertMethod.API).KeepOrder(true))
 							{
 								Collections.Generic.HashSet<long> importedFeatureFids = new Collections.Generic.HashSet<long>(EqualityComparers.Int64EqualityComparer.Instance);
 								foreach (IFeatureToMatch featureToMatch in orderedFeaturesToImport)
@@ -1606,21 +1606,21 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 												// At this step an excluded feature is also flagged
 												// Imported, so the import state records that it was
 												// processed.
-												importedFeature.DataMatchingState |= DataMatchingState.Excluded | DataMatchingState.Imported;
+												importedFeature.DataMatchingState |= DataMatchingState.Excluding | DataMatchingState.Done;
 											}
 											else if (featureToMatch.IsNewFeature)
 											{
-												importedFeature.DataMatchingState &= ~DataMatchingState.Excluded;
-												importedFeature.DataMatchingState |= DataMatchingState.ManuallyNew | DataMatchingState.Imported;
+												importedFeature.DataMatchingState &= ~DataMatchingState.Excluding;
+												importedFeature.DataMatchingState |= DataMatchingState.New | DataMatchingState.Done;
 												importedFeature.MatchedFID = featureToMatch.MatchingFeature.FID;
 											}
 											else
 											{
-												importedFeature.DataMatchingState &= ~DataMatchingState.Excluded;
-												if ((importedFeature.DataMatchingState & (DataMatchingState.ManuallyNew | DataMatchingState.IsMatchedToExistingFeatureManually)) != (DataMatchingState.ManuallyNew | DataMatchingState.IsMatchedToExistingFeatureManually))
+												importedFeature.DataMatchingState &= ~DataMatchingState.Excluding;
+												if ((importedFeature.DataMatchingState & (DataMatchingState.New | DataMatchingState.Existing)) != (DataMatchingState.New | DataMatchingState.Existing))
 												{
 													//Prevent that a feature that was manually matched to an existing feature is marked as an existin feature by the automatic matching!
-													importedFeature.DataMatchingState |= DataMatchingState.IsMatchedToExistingFeature | DataMatchingState.Imported;
+													importedFeature.DataMatchingState |= DataMatchingState.Existing | DataMatchingState.Done;
 												}
 												importedFeature.MatchedFID = featureToMatch.MatchingFeature.FID;
 											}
@@ -1641,9 +1641,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 								}
 								// StepsCompleted only moves forward. Running this step again never
 								// lowers a later step.
-								if (controller.DataObject.Import.StepsCompleted < ImportSteps.FeaturesIntoDestProcessed)
+								if (controller.DataObject.Import.StepsCompleted < ImportSteps.ImportedInMainDocument)
 								{
-									controller.DataObject.Import.StepsCompleted = ImportSteps.FeaturesIntoDestProcessed;
+									controller.DataObject.Import.StepsCompleted = ImportSteps.ImportedInMainDocument;
 									controller.DataObject.Import.Update();
 								}
 
@@ -1813,7 +1813,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			}
 			foreach (FeatureClass blockedFC in connectionImport.FeatureClasses)
 			{
-				if (blockedFC.Type == FeatureClassType.Surface)
+				if (blockedFC.Type == FeatureClassType.Polygon)
 				{
 					additionalBlockedFCs.Put(blockedFC);
 				}

@@ -316,7 +316,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching {
 
             //This part finds all the feature classes in the utility that are not sections
             foreach(UtilityEntity utilityEntState in utility.Dictionary) {
-                if (utilityEntState.GeometryType != FeatureClassType.Section) {
+                if (utilityEntState.GeometryType != FeatureClassType.LineString) {
                     classes.Add(utilityEntState.AttrFeatureClass);
                 }
             }

@@ -24,6 +24,7 @@ using System.Windows;
 using Autodesk.Windows;
 using Dispatcher = System.Windows.Threading.Dispatcher;
 
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
 {
     public class ImportController : DefaultWizardController
@@ -272,35 +273,35 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
             ImportSteps stepsCompleted = this.DataObject.Import.StepsCompleted;
             // These branches depend on the ImportSteps values growing in wizard order. Each
             // finished step leads to the page of the next step.
-            if (stepsCompleted <= ImportSteps.Started)
+            if (stepsCompleted <= ImportSteps.None)
             {
                 link = NavigationPanel.LnkImportDataSpecifyImportFilePage;
             }
-            else if (stepsCompleted <= ImportSteps.DataRead)
+            else if (stepsCompleted <= ImportSteps.FilesImported)
             {
                 link = NavigationPanel.LnkMatchFeaturesPage;
             }
-            else if (stepsCompleted <= ImportSteps.FeaturesMatched)
+            else if (stepsCompleted <= ImportSteps.MatchedFeatures)
             {
                 link = NavigationPanel.LnkMatchAttributesPage;
             }
-            else if (stepsCompleted <= ImportSteps.AttributesMatched)
+            else if (stepsCompleted <= ImportSteps.MatchedAttributes)
             {
                 link = NavigationPanel.LnkValidateDataPage;
             }
-            else if (stepsCompleted <= ImportSteps.Validated)
+            else if (stepsCompleted <= ImportSteps.DataValidated)
             {
                 link = NavigationPanel.LnkCreateGeometryPage;
             }
-            else if (stepsCompleted <= ImportSteps.GeometryCreated)
+            else if (stepsCompleted <= ImportSteps.ObservationGeometriesCreated)
             {
                 link = NavigationPanel.LnkCommitImportPage;
             }
-            else if (stepsCompleted <= ImportSteps.Committed)
+            else if (stepsCompleted <= ImportSteps.CopiedMediaFiles)
             {
                 link = NavigationPanel.LnkCommitImportUpdateFinalDocumentPage;
             }
-            else if (stepsCompleted <= ImportSteps.FinalDocumentUpdated)
+            else if (stepsCompleted <= ImportSteps.ImportedInMainDocument)
             {
                 // After the final document update there is no later page to go to.
                 link = null;
@@ -319,7 +320,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
             var settings = DataObject.ImportDocument.Settings;
 
             var lastUsedImporterName = settings.ReadString(settingsThema,
-                settingsKeyLastUsedImporterName, Settings.Dependency.User);
+                settingsKeyLastUsedImporterName, Settings.Dependency.CurrentUser);
             // A saved importer name is used only if that importer is still registered. Otherwise
             // the first registered importer is chosen, and none when the list is empty.
             if (!String.IsNullOrEmpty(lastUsedImporterName) && ExchangeRegistry.RegisteredImporters.Contains(lastUsedImporterName))
@@ -338,7 +339,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
         private void SaveLastUsedSettings()
         {
             Settings.Database settings = DataObject.ImportDocument.Settings;
-            settings.Write(settingsThema, settingsKeyLastUsedImporterName, Settings.Dependency.User,
+            settings.Write(settingsThema, settingsKeyLastUsedImporterName, Settings.Dependency.CurrentUser,
                 DataObject.SelectedImporter.Name);
         }
 
@@ -379,25 +380,25 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
                 CreateLinkStatePair(NavigationPanel.LnkSelectImportPage, true),
 
                 // Step #1 - read import file
-                CreateLinkStatePair(NavigationPanel.LnkImportDataSpecifyImportFilePage, (completedSteps<ImportSteps.DataRead) && !isCurrentItemInDb),
-                CreateLinkStatePair(NavigationPanel.LnkImportDataImportFilesPage, completedSteps<ImportSteps.DataRead && this.DataObject.SelectedFilesValid && !isCurrentItemInDb),
-                CreateLinkStatePair(NavigationPanel.LnkMatchFeaturesPage, completedSteps, ImportSteps.DataRead, ImportSteps.FinalDocumentUpdated),
+                CreateLinkStatePair(NavigationPanel.LnkImportDataSpecifyImportFilePage, (completedSteps<ImportSteps.FilesImported) && !isCurrentItemInDb),
+                CreateLinkStatePair(NavigationPanel.LnkImportDataImportFilesPage, completedSteps<ImportSteps.FilesImported && this.DataObject.SelectedFilesValid && !isCurrentItemInDb),
+                CreateLinkStatePair(NavigationPanel.LnkMatchFeaturesPage, completedSteps, ImportSteps.FilesImported, ImportSteps.ImportedInMainDocument),
 
                 // Step #2 - match attributes
-                CreateLinkStatePair(NavigationPanel.LnkMatchAttributesPage, completedSteps, ImportSteps.FeaturesMatched, ImportSteps.FinalDocumentUpdated),
+                CreateLinkStatePair(NavigationPanel.LnkMatchAttributesPage, completedSteps, ImportSteps.MatchedFeatures, ImportSteps.ImportedInMainDocument),
 
                 // Step #3 - validate
-                CreateLinkStatePair(NavigationPanel.LnkValidateDataPage, completedSteps, ImportSteps.AttributesMatched, ImportSteps.FinalDocumentUpdated),
+                CreateLinkStatePair(NavigationPanel.LnkValidateDataPage, completedSteps, ImportSteps.MatchedAttributes, ImportSteps.ImportedInMainDocument),
 
                 // Step #4 - create geometry
-                CreateLinkStatePair(NavigationPanel.LnkCreateGeometryPage, completedSteps, ImportSteps.Validated, ImportSteps.FinalDocumentUpdated),
+                CreateLinkStatePair(NavigationPanel.LnkCreateGeometryPage, completedSteps, ImportSteps.DataValidated, ImportSteps.ImportedInMainDocument),
 
                 // Step #5 - commit
-                CreateLinkStatePair(NavigationPanel.LnkCommitImportPage, completedSteps, ImportSteps.GeometryCreated, ImportSteps.FinalDocumentUpdated),
-                CreateLinkStatePair(NavigationPanel.LnkCommitImportCopyMediaFilesPage, completedSteps, ImportSteps.GeometryCreated, ImportSteps.FinalDocumentUpdated),
+                CreateLinkStatePair(NavigationPanel.LnkCommitImportPage, completedSteps, ImportSteps.ObservationGeometriesCreated, ImportSteps.ImportedInMainDocument),
+                CreateLinkStatePair(NavigationPanel.LnkCommitImportCopyMediaFilesPage, completedSteps, ImportSteps.ObservationGeometriesCreated, ImportSteps.ImportedInMainDocument),
 
                 // Step #6 - update final document
-                CreateLinkStatePair(NavigationPanel.LnkCommitImportUpdateFinalDocumentPage, completedSteps, ImportSteps.GeometryCreated, ImportSteps.FinalDocumentUpdated)
+                CreateLinkStatePair(NavigationPanel.LnkCommitImportUpdateFinalDocumentPage, completedSteps, ImportSteps.ObservationGeometriesCreated, ImportSteps.ImportedInMainDocument)
             };
 
             this.SetEnabledStateOfLinks(linkStates);
@@ -690,9 +691,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
             }
 
             // save current state of import document
-            if (DataObject.Import.StepsCompleted < ImportSteps.DataRead)
+            if (DataObject.Import.StepsCompleted < ImportSteps.FilesImported)
             {
-                DataObject.Import.StepsCompleted = ImportSteps.DataRead;
+                DataObject.Import.StepsCompleted = ImportSteps.FilesImported;
                 DataObject.Import.Update();
             }
 
@@ -791,7 +792,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
         {
             var productInfo = Config.ProductInfo.CurrentlyRunning;
             // For the product checked here, pumping messages is skipped and the wait only sleeps.
-            if (productInfo != Config.Product._3DManager)
+            if (productInfo != Config.Product.Standalone)
             {
                 Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, (ThreadStart)(() => { }));
                 System.Windows.Forms.Application.DoEvents();
@@ -851,7 +852,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
 
                     // The loop also stops on cancel. Features already taken from the queue but not
                     // yet inserted are then dropped.
-                    while (callback.Consume(ref featureItem) && !threadData.ParentData.CurrentStatusDisplay.IsCancelRequested())
+                    while (callback.Consume(out featureItem) && !threadData.ParentData.CurrentStatusDisplay.IsCancelRequested())
                     {
                         threadData.InsertedFeatureCount++;
 

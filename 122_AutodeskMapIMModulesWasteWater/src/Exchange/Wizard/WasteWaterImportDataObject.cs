@@ -134,7 +134,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
                 var result = new List<Import>();
                 // A committed import is no longer open. The import being edited is listed first
                 // and its FID is remembered, so the database loop below can skip it.
-                if (Import != null && Import.StepsCompleted != ImportSteps.Committed)
+                if (Import != null && Import.StepsCompleted != ImportSteps.Last)
                 {
                     result.Add(Import);
                     importId = Import.FID;
@@ -144,7 +144,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
                 // the step is passed as an integer parameter. Each one found is wrapped in a new
                 // Import instance on every call.
                 foreach (Feature feature in featureClass.GetFeatures("not STEPS_COMPLETED = :value",
-                                                                     new[] { new DataParameter("value", DbDataType.Integer, (int)ImportSteps.Committed) }))
+                                                                     new[] { new DataParameter("value", DbDataType.Int32, (int)ImportSteps.Last, System.Data.ParameterDirection.Input) }))
                 {
                     // A null importId never equals an FID, but the explicit check keeps the intent
                     // clear when no import is being edited.

@@ -54,9 +54,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL
         ///   Creates new <see cref = "IGeometryValidation" />.
         /// </summary>
         /// <returns>New IGeometryValidation.</returns>
-#if GEOMETRYVALIDATION // waits for GeometryValidation, which waits for 176_AutodeskMapIMValidators
         public abstract IGeometryValidation CreateGeometryValidation();
-#endif
 
         /// <summary>
         ///   Creates instance specific for given <paramref name = "connection" />.

@@ -209,6 +209,12 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web
 		}
 
 		/// <summary>
+		/// Whether the web control scrolls its content (as the web forms' designers set it).
+		/// </summary>
+		[Browsable(true), DefaultValue(false)]
+		public bool AutoScroll { get; set; }
+
+		/// <summary>
 		/// shows/hides the context menu
 		/// </summary>
 		private bool _contextMenuVisible = true;

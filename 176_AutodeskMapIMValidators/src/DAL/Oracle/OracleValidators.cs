@@ -29,8 +29,8 @@ namespace Autodesk.Map.IM.Validators.DAL.Oracle
                 throw new ArgumentNullException("featureClass");
             }
 
-            // Relation and Join classes are skipped and yield an empty collection.
-            if (featureClass.Type != FeatureClassType.Relation && featureClass.Type != FeatureClassType.Join)
+            // Relationship and view classes are skipped and yield an empty collection.
+            if (featureClass.Type != FeatureClassType.Relationship && featureClass.Type != FeatureClassType.View)
             {
                 StringBuilder queryString = new StringBuilder();
                 string validatorText = string.Empty;
@@ -198,22 +198,18 @@ namespace Autodesk.Map.IM.Validators.DAL.Oracle
                 case (FeatureClassType.Polygon):
                     expTypes = "2";//polygon
                     break;
-                case (FeatureClassType.MultiPolygon):
+                case (FeatureClassType.CompoundPolygon):
                 // Allows both code 3 and code 7, so single and multi polygons pass.
-                case (FeatureClassType.PolyAll):
                     expTypes = "3,7";//multipolygon, polygon
                     break;
-                case (FeatureClassType.MultiPoint):
-                    expTypes = "1";//multipoint
-                    break;
-                case (FeatureClassType.Polyline):
+                case (FeatureClassType.LineString):
                     expTypes = "2";//line
                     break;
                 case (FeatureClassType.Centroid):
                     expTypes = "1";//centroid
                     break;
-                case (FeatureClassType.Relation):
-                case (FeatureClassType.Join):
+                case (FeatureClassType.Relationship):
+                case (FeatureClassType.View):
                     expTypes = ""; // relation, join
                     break;
             }
@@ -296,7 +292,7 @@ namespace Autodesk.Map.IM.Validators.DAL.Oracle
                     (sequenceAttribute.DbDataType == DbDataType.Int64 ||
                     sequenceAttribute.DbDataType == DbDataType.Int32 ||
                     sequenceAttribute.DbDataType == DbDataType.Int16 ||
-                    sequenceAttribute.DbDataType == DbDataType.Decimal);
+                    sequenceAttribute.DbDataType == DbDataType.Double);
                 query = string.Format(CultureInfo.InvariantCulture, query,
                                             featureClass.Name,
                                             isSequenceNumberExists ? "f.SEQUENCE_NUMBER" : "null");
@@ -322,7 +318,7 @@ namespace Autodesk.Map.IM.Validators.DAL.Oracle
                     (sequenceAttribute.DbDataType == DbDataType.Int64 ||
                     sequenceAttribute.DbDataType == DbDataType.Int32 ||
                     sequenceAttribute.DbDataType == DbDataType.Int16 ||
-                    sequenceAttribute.DbDataType == DbDataType.Decimal);
+                    sequenceAttribute.DbDataType == DbDataType.Double);
                 query = string.Format(CultureInfo.InvariantCulture, query,
                                             featureClass.Name,
                                             isSequenceNumberExists ? "f.SEQUENCE_NUMBER" : "null");

@@ -37,19 +37,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 
 			if (Controller.ImportFiles(status))
 			{
-				status.Status = Resources.ProgressTextFileImportStepFinished;
+				status.Status = Properties.Resources.ProgressTextFileImportStepFinished;
 				// Any recorded warning turns a successful import into FinishedWithWarnings.
-				result = dataObject.ImportWarnings.Count == 0 ? TaskResult.Finished : TaskResult.FinishedWithWarnings;
+				result = dataObject.ImportWarnings.Count == 0 ? TaskResult.Success : TaskResult.SucceedWithWarning;
 			}
 			else
 			{
 				// Resets the progress bar so a failed or cancelled import does not look partly
 				// complete.
 				status.Value = status.Minimum;
-				status.Status = Resources.ProgressTextFileImportStepFailed;
+				status.Status = Properties.Resources.ProgressTextFileImportStepFailed;
 				// A false return counts as Canceled only if the user asked to cancel; otherwise it
 				// is Failed.
-				result = status.CancelRequested ? TaskResult.Canceled : TaskResult.Failed;
+				result = status.CancelRequested ? TaskResult.Cancelled : TaskResult.Failed;
 			}
 
 			// Placeholders are filled for every outcome, so the log is written on failure and
@@ -60,12 +60,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 
 		public override string LogFileName
 		{
-			get { return Resources.ImportLogFileName; }
+			get { return Properties.Resources.ImportLogFileName; }
 		}
 
 		public override string LogFileTemplate
 		{
-			get { return Resources.ImportLogTemplate; }
+			get { return Properties.Resources.ImportLogTemplate; }
 		}
 
 

@@ -37,8 +37,11 @@ using System.IO;
 using Autodesk.Map.IM.ExceptionDialog;
 using Autodesk.Map.IM.Tools;
 
+using ComboBox = System.Windows.Controls.ComboBox;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 {
+    using Exception = System.Exception;
   /// <summary>
   /// Interaction logic for ImportDataSpecifyImportFilePage.xaml
   /// </summary>
@@ -348,7 +351,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 
         SetLogFilePlaceholders( DataObject );
 
-        InitializeLogFile();
+        InitializeLogFile(null);
 
         BasePage.ViewLogCommand.Execute( null, this );
       }
@@ -482,15 +485,15 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
       TaskResult validationResult;
       if ( result.ContainsErrors )
       {
-        validationResult = TaskResult.ResultFail;
+        validationResult = TaskResult.Failed;
       }
       else if( result.ContainsWarnings )
       {
-        validationResult = TaskResult.ResultPartiallySucceeded;
+        validationResult = TaskResult.SucceedWithWarning;
       }
       else
       {
-        validationResult = TaskResult.ResultSucceeded;
+        validationResult = TaskResult.Success;
       }
       SetLogFilePlaceholderValue( "FILE_VALIDATION_RESULT",
                                   EnumLocalize.GetEnumDescription( validationResult ) );
@@ -765,9 +768,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                                Path = new PropertyPath( string.Format( CultureInfo.CurrentCulture, "Import.Feature.Attributes[{0}].Value", attrName ) )
                              };
       if( attr.Type == DataType.Text
-          || attr.Type == DataType.MemoField
-          || attr.Type == DataType.HyperLink
-          || attr.Type == DataType.BlobToFile )
+          || attr.Type == DataType.Clob
+          || attr.Type == DataType.CLObLink
+          || attr.Type == DataType.Blob )
       {
         // Text-like types are limited to the attribute's stored length.
         valueTb.MaxLength = attr.Length;
@@ -929,7 +932,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
       Run run = new Run( text + Environment.NewLine );
       switch( type )
       {
-        case LogMessageType.Information:
+        case LogMessageType.Log:
           run.FontWeight = FontWeights.Bold;
           break;
         case LogMessageType.Warning:
@@ -1123,7 +1126,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
       // The page title, if any, is appended to the module import title for the dialog caption.
       hlpTitle = string.IsNullOrEmpty(hlpTitle) ? WasteWater.Properties.Resources.WasteWaterImportTitle : WasteWater.Properties.Resources.WasteWaterImportTitle + " - " + hlpTitle;
 
-      bool success = Extensions.HandleException(ex, Controller.DataObject.ImportDocument, hlpTitle);
+      bool success = ex.HandleException(Controller.DataObject.ImportDocument, hlpTitle);
     
       if( !success )
       {

@@ -21,6 +21,9 @@ using Autodesk.Map.IM.Modules.WasteWater.API;
 using ImportResources = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 using Autodesk.Map.IM.Util;
 
+using RadioButton = System.Windows.Controls.RadioButton;
+using TextBox = System.Windows.Controls.TextBox;
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 {
     /// <summary>
@@ -141,7 +144,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             {
                 foreach (var pair in featureToMatchController.GetErrorFeaturesGroupedByErrorType())
                 {
-                    if (pair.Key.ErrorCode == DataMatchingError.Errors.AttributeValuesConflicting)
+                    if (pair.Key.ErrorCode == DataMatchingErrorCode.AttributeValuesConflicting)
                         isReadyToSaveState = false;
                 }
             }
@@ -293,8 +296,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                 }
 
                 // Save the step back, if it has changed.
-                if (DataObject.Import.StepsCompleted< ImportSteps.AttributeMatching) {
-                    DataObject.Import.StepsCompleted = ImportSteps.AttributeMatching;
+                if (DataObject.Import.StepsCompleted< ImportSteps.MatchedAttributes) {
+                    DataObject.Import.StepsCompleted = ImportSteps.MatchedAttributes;
                     DataObject.Import.Update();
                 }
             }

@@ -205,7 +205,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages {
 			// feature matching result
 			{
 				// The result is Success only when the error count is zero.
-				string importCheckResult = featureToMatchController.GetErrorCount() == 0 ? TaskResult.Success.GetEnumDescription() : TaskResult.Error.GetEnumDescription();
+				string importCheckResult = featureToMatchController.GetErrorCount() == 0 ? TaskResult.Success.GetEnumDescription() : TaskResult.Failed.GetEnumDescription();
 				SetLogFilePlaceholderValue("FEATURE_MATCHING_RESULT", importCheckResult);
 			}
 
@@ -355,7 +355,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages {
 					// An import that has not yet reached the match step is matched from scratch;
 					// otherwise the previously saved state of the features is reloaded, so
 					// reopening the page does not redo the matching.
-					if (import.StepsCompleted < Step.MatchFeaturesState) {
+					if (import.StepsCompleted < ImportSteps.MatchedFeatures) {
 						dataMatching = Controller.MatchImportFeaturesToMainFeatures(statusDisplay);
 					} else {
 						dataMatching = Controller.LoadStateOfFeatures(statusDisplay);

@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
       if (DataObject.Import == null)
       {
         // The page is complete only once an import has been created or chosen.
-        validationErrors = new[] { Resources.WizardErrorTextSelectOrCreateImport };
+        validationErrors = new[] { Properties.Resources.WizardErrorTextSelectOrCreateImport };
       }
       else
       {
@@ -104,7 +104,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
       // Create a new import
       Import newImport = FeatureItem.CreateNew<Import>(DataObject.ImportDocument.Connection, "WW_IMPORT");
       // The name embeds the FID, so the feature must be created before it is named.
-      newImport.Name = string.Format(CultureInfo.CurrentCulture, Resources.NewImportNameTemplate, newImport.FID);
+      newImport.Name = string.Format(CultureInfo.CurrentCulture, Properties.Resources.NewImportNameTemplate, newImport.FID);
       DataObject.Import = newImport;
     }
 

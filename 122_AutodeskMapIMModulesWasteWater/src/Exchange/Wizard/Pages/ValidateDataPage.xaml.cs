@@ -18,6 +18,7 @@ using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.Tracing;
 using JetBrains.Annotations;
 
+using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
 namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 {
     /// <summary>
@@ -33,7 +34,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 
         /// <summary>
         /// Classification Model not found indicates, that the error text
-        /// <see cref="Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound"/> needs to be displayed
+        /// <see cref="Properties.Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound"/> needs to be displayed
         /// </summary>
         private bool classificationModelNotFound;
          
@@ -60,7 +61,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
         [NotNull]
         public override string LogFileName
         {
-            get { return Resources.ObservationVsImportTypeLogFileName; }
+            get { return Properties.Resources.ObservationVsImportTypeLogFileName; }
         }
 
         /// <summary>
@@ -72,7 +73,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
         [NotNull]
         public override string LogFileTemplate
         {
-            get { return Resources.ObservationVsImportTypeLogTemplate; }
+            get { return Properties.Resources.ObservationVsImportTypeLogTemplate; }
         }
 
         /// <summary>
@@ -109,8 +110,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             // The log reports Error as soon as one feature still has errors; ignored features with
             // errors do not count here.
             String featureValidationResult = dataValidationController.GetErrorCount() > 0
-                                             ? TaskResult.Error.GetEnumDescription()
-                                             : TaskResult.Ok.GetEnumDescription();
+                                             ? TaskResult.Failed.GetEnumDescription()
+                                             : TaskResult.Success.GetEnumDescription();
             SetLogFilePlaceholderValue(@"FEATURE_VALIDATION_RESULT", featureValidationResult);
             
             var validFeatures = dataValidationController.GetValidFeatures();
@@ -158,7 +159,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                     firstIteration = false;
                 else
                     errorsDetails += Environment.NewLine;
-                errorsDetails += String.Format(Resources.ErrorTypeFormat, errorKindFeatures.Key);
+                errorsDetails += String.Format(Properties.Resources.ErrorTypeFormat, errorKindFeatures.Key);
                 foreach (var feature in errorKindFeatures.Value)
                 {
                     errorsDetails += String.Format(@"{0}  - {1}", Environment.NewLine, feature.GetStringForUser());
@@ -213,13 +214,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                 // the latest validation state.
                 InitializeLogFileTemplate();
                 SetLogFilePlaceholders(DataObject);
-                InitializeLogFile();
+                InitializeLogFile(null);
                 ViewLogCommand.Execute(null, this);
             }
             catch (System.Exception exception)
             {
                 string title = Title;
-                title = string.IsNullOrEmpty(title) ? Resources.WasteWaterImportTitle : Resources.WasteWaterImportTitle + @" - " + title;
+                title = string.IsNullOrEmpty(title) ? Properties.Resources.WasteWaterImportTitle : Properties.Resources.WasteWaterImportTitle + @" - " + title;
                 // The error dialog is shown and the exception rethrown only when HandleException
                 // does not deal with it.
                 if (!exception.HandleException(Controller.DataObject.ImportDocument, title))
@@ -243,7 +244,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             {
                 // Disposing the status display calls DisposeStatusDisplay, which unlocks the UI
                 // and shows the results, whether validation succeeded or failed.
-                using (statusDisplay)
+                using (statusDisplay as System.IDisposable)
                 {
                     // The two validation tasks share the progress range between 0.1 and 0.7.
                     StatusDisplaySequence statusDisplaySequence = new StatusDisplaySequence(statusDisplay, 0.1, 0.7);
@@ -278,7 +279,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                                   {
                                     // UI calls must run on the dispatcher thread, since this code
                                     // runs on the background thread.
-                                    SetValidationResults(new[] { Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound }, null);
+                                    SetValidationResults(new[] { Properties.Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound }, null);
                                     Controller.DisableFollowingNavigationLinks();
                                   });
             }
@@ -289,11 +290,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                 Dispatcher.Invoke(() => { title = Title; });
                 if (string.IsNullOrEmpty(title))
                 {
-                    title = Resources.WasteWaterImportTitle;
+                    title = Properties.Resources.WasteWaterImportTitle;
                 }
                 else
                 {
-                    title = Resources.WasteWaterImportTitle + @" - " + title;
+                    title = Properties.Resources.WasteWaterImportTitle + @" - " + title;
                 }
                 if (!exception.HandleException(Controller.DataObject.ImportDocument, title))
                 {
@@ -424,7 +425,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             {
                 // A missing classification model replaces every other error, so the counts below
                 // are never reported in that case.
-                validationErrors = new []{ Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound }; 
+                validationErrors = new []{ Properties.Resources.ErrorTextRequiredClassificationModelOrDefaultNotFound }; 
                 return;
             }
 
@@ -438,14 +439,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
 
             if (foundErrors > 0)
             {
-                string errorText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.ErrorTextNumofRemainingObservationErrors, foundErrors);
+                string errorText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.ErrorTextNumofRemainingObservationErrors, foundErrors);
                 // A capacity of 2 fits the observation error text plus the possible length-check
                 // error text.
                 validationErrors = new List<string>(2){errorText};
             }
             if (foundLengthErrors > 0)
             {
-                string errorText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.ErrorTextNumofRemainingLengthCheckErrors, foundLengthErrors);
+                string errorText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.ErrorTextNumofRemainingLengthCheckErrors, foundLengthErrors);
                 if (validationErrors == null)
                     validationErrors = new[] { errorText };
                 else
@@ -487,13 +488,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
                 statusDisplay = new DummyStatusDisplay();
 
             StatusDisplaySequence statusDisplaySequence = new StatusDisplaySequence(statusDisplay, new double[] { 3, 1 });
-            statusDisplaySequence.Status = Resources.SavingStateOfImportFeatures;
+            statusDisplaySequence.Status = Properties.Resources.SavingStateOfImportFeatures;
             statusDisplaySequence.NextTask();
             // StepsCompleted only ever moves forward, so coming back to this page never rolls back
             // a later step.
-            if (DataObject.Import.StepsCompleted < ImportSteps.FEATURE_IDENTIFICATION_FINISHED)
+            if (DataObject.Import.StepsCompleted < ImportSteps.DataValidated)
             {
-                DataObject.Import.StepsCompleted = ImportSteps.FEATURE_IDENTIFICATION_FINISHED;
+                DataObject.Import.StepsCompleted = ImportSteps.DataValidated;
                 DataObject.Import.Update();
             }
             statusDisplaySequence.NextTask();

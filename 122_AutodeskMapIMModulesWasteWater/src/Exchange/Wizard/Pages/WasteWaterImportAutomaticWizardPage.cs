@@ -149,12 +149,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             if (dataObject.IsEditingImportDocument)
             {
                 // lock the selected job
-                jobSelectionLockImportDocument = JobLock.LockSelectedJob(dataObject.ImportDocument.Connection, true, Resources.JobLockMessageDuringImport);
+                jobSelectionLockImportDocument = JobLock.LockSelectedJob(dataObject.ImportDocument.Connection, true, Properties.Resources.JobLockMessageDuringImport);
             }
             if (dataObject.IsEditingMainDocument)
             {
                 // lock the selected job
-                jobSelectionLockMainDocument = JobLock.LockSelectedJob(dataObject.MainDocument.Connection, true, Resources.JobLockMessageDuringImport);
+                jobSelectionLockMainDocument = JobLock.LockSelectedJob(dataObject.MainDocument.Connection, true, Properties.Resources.JobLockMessageDuringImport);
             }
         }
 

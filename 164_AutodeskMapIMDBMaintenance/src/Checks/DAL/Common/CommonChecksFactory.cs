@@ -35,10 +35,8 @@ public class CommonChecksFactory : ChecksFactory
         return new CommonTBUfid();
     }
 
-#if GEOMETRYVALIDATION // waits for GeometryValidation, which waits for 176_AutodeskMapIMValidators
     public override IGeometryValidation CreateGeometryValidation()
     {
         return new CommonGeometryValidation();
     }
-#endif
 }

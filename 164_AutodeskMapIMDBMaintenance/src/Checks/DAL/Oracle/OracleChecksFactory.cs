@@ -27,23 +27,19 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Oracle
       return new OracleSequences();
     }
 
-#if SPATIAL_PROVIDERS // waits for OracleSpatial/SqlServerSpatial, which are of another version (FeatureClassType.Raster/Link/Object, BoundingCube.Width)
     public override ISpatial CreateSpatial()
     {
       return new OracleSpatial();
     }
-#endif
 
     public override ITBUfid CreateTBUfid()
     {
       return new OracleTBUfid();
     }
 
-#if GEOMETRYVALIDATION // waits for GeometryValidation, which waits for 176_AutodeskMapIMValidators
     public override IGeometryValidation CreateGeometryValidation()
     {
         return new OracleGeometryValidation();
     }
-#endif
   }
 }

@@ -42,10 +42,8 @@ public class OracleSpatial : CommonSpatial
             statusDisplay.Status = string.Format(Properties.Resources.SpatialStatusAnalyzing, fc);
             statusDisplay.PerformStep();
 
-            // Raster and link classes, and classes without a table, have no geometry to check.
-            if (fc.Type == FeatureClassType.Raster ||
-                fc.Type == FeatureClassType.Link ||
-                fc.TableDoesNotExist)
+            // Classes without a table have no geometry to check.
+            if (fc.TableDoesNotExist)
             {
                 continue;
             }

@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.SqlServer
         ///   Creates new <see cref = "ISpatial" />.
         /// </summary>
         /// <returns>New ISpatial.</returns>
-#if SPATIAL_PROVIDERS // waits for OracleSpatial/SqlServerSpatial, which are of another version (FeatureClassType.Raster/Link/Object, BoundingCube.Width)
+#if SPATIAL_PROVIDERS // waits for SqlServerSpatial, which is of another version (FeatureClassType.Object/AttributeTable, BoundingCube.Width/Height)
         public override ISpatial CreateSpatial()
         {
             return new SqlServerSpatial();

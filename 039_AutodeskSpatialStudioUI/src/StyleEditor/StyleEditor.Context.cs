@@ -1,0 +1,17 @@
+namespace Autodesk.Spatial.Studio.UI.StyleEditor
+{
+    /// <summary>
+    /// The context creator the host hands to the style editor (the rest of StyleEditor, in
+    /// StyleEditor.cs, needs the CAD host's map and window API).
+    /// </summary>
+    public partial class StyleEditor
+    {
+        private static IStyleEditorContextCreator contextCreator;
+
+        public static IStyleEditorContextCreator ContextCreator
+        {
+            get { return contextCreator; }
+            set { contextCreator = value; }
+        }
+    }
+}

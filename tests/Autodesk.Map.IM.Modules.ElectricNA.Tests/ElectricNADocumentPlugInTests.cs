@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
+{
+    /// <summary>
+    /// The electric NA module joins a document through its plug-in file: the file names its document
+    /// plug-in, which builds on the electric common document plug-in.
+    /// </summary>
+    public class ElectricNADocumentPlugInTests
+    {
+        [Fact]
+        public void ThePlugInFileCreatesTheNADocumentPlugIn()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single();
+            var plugIn = Assert.IsType<DocumentPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
+            Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.CommonDocumentPlugIn>(plugIn);
+        }
+    }
+}
