@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
     public class ElectricCEDocumentPlugInTests
     {
         [Fact]
-        public void ThePlugInFileCreatesTheCEDocumentAndDialogPlugIns()
+        public void ThePlugInFileCreatesTheCEDocumentDialogAndFlyInPlugIns()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricCE.tbp")));
@@ -24,6 +24,10 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
             // the same file names the dialog plug-in that corrects the template list of a form
             var dialog = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single();
             Assert.IsType<FidModelCorrectionDialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(dialog).CreateInstance());
+
+            // and the module's explorer fly-in
+            var flyIn = tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single();
+            Assert.IsType<Forms.ElectricExplorerDocumentFlyIn>(new Autodesk.Map.IM.Forms.PlugIn(flyIn).CreateInstance());
         }
     }
 }

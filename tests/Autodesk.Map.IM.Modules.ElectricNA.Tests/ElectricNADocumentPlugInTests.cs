@@ -21,5 +21,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             var plugIn = Assert.IsType<DocumentPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
             Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.CommonDocumentPlugIn>(plugIn);
         }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheNAExplorerFlyIn()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single();
+            Assert.IsType<Forms.ElectricExplorerDocumentFlyIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
+        }
     }
 }
