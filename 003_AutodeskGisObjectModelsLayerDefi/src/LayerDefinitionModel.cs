@@ -577,6 +577,14 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
             get { return Get<SymbolInstanceCollection>(); }
             set { Set(value); }
         }
+
+        /// <summary>
+        /// The symbolization's XML text; the style editor's commands compare two of them.
+        /// </summary>
+        public string ToXml()
+        {
+            return XmlModel.Save(ToElement(), false);
+        }
     }
 
     public class PointSymbolization2D : LayerDefinitionObject

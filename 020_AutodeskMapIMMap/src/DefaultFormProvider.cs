@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Map
         {
             // Checked on each call. Under web login the web variant of the label-definition
             // chooser is returned, and every other product gets the desktop form.
-            if (Product.WebLogin == ProductInfo.CurrentlyRunning)
+            if (Product.Web == ProductInfo.CurrentlyRunning)
             {
                 return new ChooseLabelDefWebForm(application, selectionProvider);
             }

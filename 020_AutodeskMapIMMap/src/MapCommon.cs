@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Map
         {
             // Focus is moved to the map only when the interface supports it, before the user is
             // prompted.
-            if (mapInterface.IsImplemented(MapInterface.ImplementedMask.mapFocus))
+            if (mapInterface.IsImplemented(MapInterface.ImplementedMask.SetFocus))
             {
                 mapInterface.SetFocus();
             }
@@ -92,7 +92,7 @@ namespace Autodesk.Map.IM.Map
             }
 
             // make sure method is avail
-            if (!mapInterface.IsImplemented(MapInterface.ImplementedMask.getConnectionHandle))
+            if (!mapInterface.IsImplemented(MapInterface.ImplementedMask.GetConnectionHandle))
             {
                 throw new MapException("MapInterface does not implement the necessary GetConnectionHandle member");
             }
@@ -519,7 +519,7 @@ namespace Autodesk.Map.IM.Map
         {
             return Autodesk.Map.IM.Data.FeatureClassType.Network == featureClassType
                    || Autodesk.Map.IM.Data.FeatureClassType.Dimension == featureClassType
-                   || Autodesk.Map.IM.Data.FeatureClassType.Line == featureClassType;
+                   || Autodesk.Map.IM.Data.FeatureClassType.LineString == featureClassType;
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace Autodesk.Map.IM.Map
             if (!featureClass.IsDatabaseOperationAllowed(
                 new Data.Provider.PrivilegeType[]
                             {
-                                Data.Provider.PrivilegeType.Read,
+                                Data.Provider.PrivilegeType.Select,
                                 Data.Provider.PrivilegeType.Update
                             }, out errorReason))
             {
@@ -715,7 +715,7 @@ namespace Autodesk.Map.IM.Map
                 // The web product uses ProgressBarTask, whose Execute handler does the work and
                 // must call Done in its finally block. The desktop product uses a modal StatusForm
                 // instead.
-                if (Product.WebInteraction == ProductInfo.CurrentlyRunning)
+                if (Product.Web == ProductInfo.CurrentlyRunning)
                 {
                     ProgressBarTask webIntersectProgressBar = new ProgressBarTask();
                     webIntersectProgressBar.Execute +=
@@ -799,7 +799,7 @@ namespace Autodesk.Map.IM.Map
                         {
                             localWorkingForm.ShowDialog();
                         }
-                        catch (StatusFormException cvxEx)
+                        catch (Autodesk.Map.IM.Forms.Desktop.StatusFormException cvxEx)
                         {
                             // Unboxing
                             BackgroundTaskInterruptedException<long> i =
@@ -881,7 +881,7 @@ namespace Autodesk.Map.IM.Map
             {
                 // Reverse the amount of features, not the nodes - i.e. exactly what is present
                 Data.FeatureClass fc = toReverse[0].FeatureClass;
-                bool fcIsLineFC = (Data.FeatureClassType.Line == fc.Type);
+                bool fcIsLineFC = (Data.FeatureClassType.LineString == fc.Type);
 
                 for (int i = 0; i < count; i++)
                 {
@@ -1065,7 +1065,7 @@ namespace Autodesk.Map.IM.Map
         /// <summary>
         /// Provides generic feature failure messages which are presented to the user
         /// </summary>
-        internal static bool HandleFeatureClassGeneric([NotNull] Autodesk.Map.IM.Forms.Application application, [NotNull] System.Exception sysEx, [CanBeNull] Autodesk.Map.IM.Data.FeatureClass featureClass, long fid, [CanBeNull] IErrorMessagesForm errorMessages)
+        internal static bool HandleFeatureClassGeneric([NotNull] Autodesk.Map.IM.Forms.Application application, [NotNull] System.Exception sysEx, [CanBeNull] Autodesk.Map.IM.Data.FeatureClass featureClass, long fid = long.MinValue, [CanBeNull] IErrorMessagesForm errorMessages = null)
         {
             // Turns a known exception into a user message. It returns true when the exception was
             // reported and false when the caller should handle or rethrow it. Messages go to
@@ -1273,7 +1273,7 @@ namespace Autodesk.Map.IM.Map
             }
             // A dimension help line is a line class whose great-grandparent class is a dimension
             // text class. Any missing ancestor means it is not one.
-            if (featureClass.Type != Data.FeatureClassType.Line)
+            if (featureClass.Type != Data.FeatureClassType.LineString)
             {
                 return false;
             }
@@ -1286,7 +1286,7 @@ namespace Autodesk.Map.IM.Map
             }
 
             Data.FeatureClass textFC = featureClass.ParentFeatureClass.ParentFeatureClass.ParentFeatureClass;
-            if (textFC.Type != Data.FeatureClassType.DimensionText)
+            if (textFC.Type != Data.FeatureClassType.Dimension)
             {
                 return false;
             }
@@ -1379,7 +1379,7 @@ namespace Autodesk.Map.IM.Map
 
         internal static Map.MeasuringUnitOptions.MeasuringUnitDoubleOption GetOrthogonalAngle(Data.TBConnection connection)
         {
-            Data.UnitSupport.MeasuringUnit degreesUnit = connection.GetUnit(Data.UnitSupport.MeasuringUnitType.Angular);
+            Data.UnitSupport.MeasuringUnit degreesUnit = connection.GetUnit(Data.UnitSupport.MeasuringUnitType.Angle);
             // -π/2 in internal units is converted into the connection's angular unit; for a
             // connection using degrees this is -90.
             return new MeasuringUnitOptions.MeasuringUnitDoubleOption(degreesUnit, Data.UnitSupport.Conversion.FromInternalUnit(-System.Math.PI / 2, degreesUnit));

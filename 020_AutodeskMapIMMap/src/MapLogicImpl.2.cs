@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Map
 		/// <returns>The new label feature or null if nothing was created.</returns>
 		public override Feature CreateLabel (string promptForPosition, string promptForOrientation, MeasuringUnitOptions.MeasuringUnitDoubleOption defaultValueForOrientation, Feature parentFeature, LabelDef labelDef)
 		{
-			CheckMemberValidity (Members.Locked);
+			CheckMemberValidity (Members.CreateLabel);
 			if (parentFeature == null)
 				throw new ArgumentNullException ("parentFeature");
 			if (labelDef == null)
@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Map
         {
           FeatureClass parentFeatureClass = parentFeature.FeatureClass;
           // User has to select position in graphic window
-          if (labelDef.UserSelectsPosition && IsValid (Members.MapInterface))
+          if (labelDef.UserSelectsPosition && IsValid (Members.GetPoint))
           {
             // A worker thread that is not STA and has no open form to marshal to cannot show the
             // position and orientation prompts, so nothing is created and null is returned instead
@@ -69,15 +69,15 @@ namespace Autodesk.Map.IM.Map
             // The delegate writes its results into the captured locals because Invoke cannot
             // return them. A cancelled point or orientation sets isCanceled so no label is
             // created.
-            Action action = delegate
+            System.Action action = delegate
             {
               // highlight features and zoom to it
-              if (IsValid (Members.MapLogic))
+              if (IsValid (Members.HighlightFeatures))
               {
                 // Utility features are highlighted through their first feature that has geometry,
                 // because the parent itself may have none to show. If there is no such feature,
                 // nothing is added.
-                if (parentFeatureClass.Type != FeatureClassType.Utility)
+                if (parentFeatureClass.Type != FeatureClassType.Attribute)
                 {
                   featuresToBeHighlighted.Add (parentFeature);
                 }
@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Map
                   }
                 }
 
-                HighlightFeatures (featuresToBeHighlighted, HighlightModes.Zoom, false);
+                HighlightFeatures (featuresToBeHighlighted, HighlightModes.Highlight, true);
               }
 
               // get a point from the map
@@ -101,7 +101,7 @@ namespace Autodesk.Map.IM.Map
                 return;
               }
               // get the orientation from the user
-              if (!IsValid (Members.MeasuringUnitOptions))
+              if (!IsValid (Members.GetOrientation))
                 return;
               if (!GetOrientation (promptForOrientation, position, defaultValueForOrientation, out orientation))
               {
@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.Map
           if (labelFeature != null)
           {
             // The newly created feature should be own referenced, so that no highlighting is needed
-            if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.HighlightObjects))
+            if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.HighlightFeatures))
             {
               // A successful label keeps its own highlight on maps that support highlighting, so
               // the list is emptied to stop the finally block from resetting it.
@@ -148,10 +148,10 @@ namespace Autodesk.Map.IM.Map
         {
           // Needed in case of exception
           if (featuresToBeHighlighted.Count > 0
-            && IsValid (Members.MapLogic)
+            && IsValid (Members.HighlightFeatures)
             && System.Threading.Thread.CurrentThread.GetApartmentState () == ApartmentState.STA)
           {
-            HighlightFeatures (featuresToBeHighlighted, HighlightModes.Reset, false);
+            HighlightFeatures (featuresToBeHighlighted, HighlightModes.Unhighlight, false);
           }
         }
       }
@@ -176,7 +176,7 @@ namespace Autodesk.Map.IM.Map
 			Feature created = null;
 			FeatureList labeledFeatures = new FeatureList();
 
-			CheckMemberValidity (Members.Locked);
+			CheckMemberValidity (Members.CreateLabel);
 			if (!IsConnected (false))
 				return created;
 
@@ -218,14 +218,14 @@ namespace Autodesk.Map.IM.Map
 				if (labelDef == null)
 					return created;
 
-				if (labelDef.UserSelectsPosition && IsValid (Members.MapInterface))
+				if (labelDef.UserSelectsPosition && IsValid (Members.GetPoint))
 				{
 					// Highlightning of the parent
-					if (parentFeatureClass.Type != FeatureClassType.Utility &&
-						IsValid (Members.MapLogic))
+					if (parentFeatureClass.Type != FeatureClassType.Attribute &&
+						IsValid (Members.HighlightFeatures))
 					{
 						labeledFeatures.Add (parentFeature);
-						HighlightFeatures (labeledFeatures, HighlightModes.Zoom, false);
+						HighlightFeatures (labeledFeatures, HighlightModes.Highlight, true);
 					}
 
 					Point position = GetPoint (promptForPosition);
@@ -233,14 +233,14 @@ namespace Autodesk.Map.IM.Map
 						return created;
 
 					double orientation = _deleteTimerInterval;
-					if (IsValid (Members.MeasuringUnitOptions) &&
+					if (IsValid (Members.GetOrientation) &&
 						!GetOrientation (promptForOrientation, position, out
 						orientation))
 						return created;
 
 					// The user's azimuth is converted with a quarter-turn offset (PI/2) before
 					// being stored as the label's orientation.
-					orientation = Conversion.FromAzimuth (orientation, MeasuringUnit.Radian,
+					orientation = Conversion.FromAzimuth (orientation, MeasuringUnit.RadianCounterClockwise,
 																		 Math.PI/2.0);
 					created = parentFeatureClass.InsertLabelFeature (
 						parentFeature.FID, labelDef, position.X, position.Y, orientation);
@@ -253,7 +253,7 @@ namespace Autodesk.Map.IM.Map
 				if (created != null)
 				{
 					// The newly created feature should be own referenced, so that no highlighting is needed
-					if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.HighlightObjects))
+					if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.HighlightFeatures))
 						labeledFeatures.Clear ();
 				}
 			}
@@ -269,11 +269,11 @@ namespace Autodesk.Map.IM.Map
 			finally
 			{
 				// Needed in case of exception
-				if (labeledFeatures.Count > 0 && IsValid (Members.MapLogic))
+				if (labeledFeatures.Count > 0 && IsValid (Members.HighlightFeatures))
 				{
 					// The zoom highlight on a non-utility parent is always cleared here, including
 					// after an error, unless a created label made the list empty above.
-					HighlightFeatures (labeledFeatures, HighlightModes.Reset, false);
+					HighlightFeatures (labeledFeatures, HighlightModes.Unhighlight, false);
 				}
 			}
 
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Map
 			bool zoomToObject = false;
 			FeatureList createdLabels = new FeatureList ();
 
-			CheckMemberValidity (Members.Locked);
+			CheckMemberValidity (Members.CreateLabel);
 			if (!IsConnected (false))
 				return createdLabels;
 
@@ -361,7 +361,7 @@ namespace Autodesk.Map.IM.Map
 			string message;
 			// Both no privilege and create privilege are accepted. Otherwise the user sees the
 			// reason and an empty list is returned.
-			if (!labelFeatureClass.IsDatabaseOperationAllowed(new PrivilegeType[] { PrivilegeType.None, PrivilegeType.Create }, out message))
+			if (!labelFeatureClass.IsDatabaseOperationAllowed(new PrivilegeType[] { PrivilegeType.Insert }, out message))
 			{
 				_application.MessageBox(message);
 				return createdLabels;
@@ -410,7 +410,7 @@ namespace Autodesk.Map.IM.Map
 					= (false == labelDef.UserSelectsPosition) && (selectionProvider.Count >= 10);
         // The background thread can't be used here because "selectionProvider" can't be
         // transferred to another thread; otherwise duplicated fixed labels would be created
-        handleAsBackGroundTask &= !(ProductInfo.CurrentlyRunning == Product.Misalor);
+        handleAsBackGroundTask &= !(ProductInfo.CurrentlyRunning == Product.Web);
 
 				long lastCreatedLabel, parentIdInCaseOfException;
 				#region create label line/area
@@ -438,15 +438,15 @@ namespace Autodesk.Map.IM.Map
 					if (handleAsBackGroundTask)
 					{
 						#region task is in background
-					if (ProductInfo.CurrentlyRunning != Product.Misalor)
+					if (ProductInfo.CurrentlyRunning != Product.Web)
 					{
 						#region forms task
 
 						StatusForm<ObjectContainer> updateDlg =
-							new StatusForm<ObjectContainer> (new BackgroundJob<ObjectContainer> (CreateLabels));
+							new StatusForm<ObjectContainer> (new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<ObjectContainer> (CreateLabels));
 
 						// define all the parameters of a statusform before passing control to it
-						updateDlg.Type = ProgressBarType.Continuous;
+						updateDlg.Type = ProgressBarType.ContinuousProgressBar;
 						updateDlg.Status = string.Format (Resources.sCreatingLabels, labelDef.Name,
 						selectionProvider.FeatureClass.Caption);
 
@@ -466,7 +466,7 @@ namespace Autodesk.Map.IM.Map
 						{
 							updateDlg.ShowDialog ();
 						}
-						catch (StatusFormException ex)
+						catch (Autodesk.Map.IM.Forms.Desktop.StatusFormException ex)
 						{
 							// Get the Exception for the function call (-> function error).
 							if (ex.InnerException is BackgroundTaskInterruptedException<long>)
@@ -565,8 +565,8 @@ namespace Autodesk.Map.IM.Map
 		/// </summary>
 		private bool HandleMissingLabelGeometry (Feature parentFeature, ref Feature labelFeature)
 		{
-			if (!IsValid (Members.MapLogic) || !IsValid (Members.ZoomGoTo) ||
-				!IsValid (Members.MapInterface))
+			if (!IsValid (Members.HighlightFeatures) || !IsValid (Members.ZoomGoTo) ||
+				!IsValid (Members.GetPoint))
 				return false;
 
 			// Highlight parent geometry and ask user for position
@@ -581,7 +581,7 @@ namespace Autodesk.Map.IM.Map
 				labeledFeatures.Add (parentFeature);
 				// A parent with no geometry cannot be shown, so the prompt names its FID instead
 				// of zooming to it.
-				HighlightFeatures (labeledFeatures, HighlightModes.Zoom, true);
+				HighlightFeatures (labeledFeatures, HighlightModes.Highlight, true);
 
 				promptForPosition = Resources.msgSelectLabelPosition;
 			}
@@ -595,7 +595,7 @@ namespace Autodesk.Map.IM.Map
 			if (position != null)
 			{
 				// Ask for orientation
-				if (!IsValid (Members.MeasuringUnitOptions) ||
+				if (!IsValid (Members.GetOrientation) ||
 					GetOrientation (promptForOrientation, position, defaultValue, out orientation))
 				{
 					// The orientation arrives in radians and is converted to the unit of the
@@ -603,7 +603,7 @@ namespace Autodesk.Map.IM.Map
 					Attribute orientationAttribute = labelFeature.Attributes[NAME_POINT_ORIENTATION];
 					MeasuringUnit labelUnit = orientationAttribute.Unit.Unit;
 					double orientationInLabelUnit = Conversion.FromUnitToUnit (
-						orientation, MeasuringUnit.Radian, labelUnit);
+						orientation, MeasuringUnit.RadianCounterClockwise, labelUnit);
 					labelFeature.Geometry = position;
 					orientationAttribute.Value = orientationInLabelUnit;
 					try
@@ -802,7 +802,7 @@ namespace Autodesk.Map.IM.Map
 		public override FeatureList GetFeatures (bool withGeometry)
 		{
 			FeatureList featureList = null;
-			CheckMemberValidity (Members.LockedMap);
+			CheckMemberValidity (Members.GetLinkInfo);
 			if (!IsConnected (false))
 				return featureList;
 
@@ -863,7 +863,7 @@ namespace Autodesk.Map.IM.Map
 		public override FeatureList GetUserPickSetFeatures (bool withGeometry)
 		{
 			FeatureList featureList = null;
-			CheckMemberValidity (Members.LockedMap);
+			CheckMemberValidity (Members.GetLinkInfo);
 			if (!IsConnected (false))
 				return featureList;
 
@@ -931,7 +931,7 @@ namespace Autodesk.Map.IM.Map
 		/// <returns>the selected feature's link info or null.</returns>
 		public override FidTidArray GetLinkInfo (string prompt)
 		{
-			CheckMemberValidity (Members.LockedMap);
+			CheckMemberValidity (Members.GetLinkInfo);
 			if (!IsConnected (false))
 				return null;
 
@@ -970,7 +970,7 @@ namespace Autodesk.Map.IM.Map
 		/// </summary>
 		public override void SetFocus()
 		{
-			if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.MapSetFocus) &&
+			if (_mapInterface.IsImplemented (MapInterface.ImplementedMask.SetFocus) &&
 				IsConnected (false))
 				_mapInterface.SetFocus();
 		}
@@ -1031,7 +1031,7 @@ namespace Autodesk.Map.IM.Map
 		public override void HighlightFeatures (
 			MapFeatureClassFIDs fids, HighlightModes highlightMode, bool zoomGoTo)
 		{
-			CheckMemberValidity (Members.MapLogic);
+			CheckMemberValidity (Members.HighlightFeatures);
 			if (!IsConnected (false))
 				return;
 
@@ -1059,7 +1059,7 @@ namespace Autodesk.Map.IM.Map
 			// The highlighted features also become the selection set when the document settings
 			// ask for it and the map supports it.
 			if (_documentMapSettings.DefineSelectionOnHighlight &&
-				_mapInterface.IsImplemented (MapInterface.ImplementedMask.MapCreateSelectionSet))
+				_mapInterface.IsImplemented (MapInterface.ImplementedMask.DefineSelectionSet))
 				DefineSelectionSet (highlightedFeatureClassFIDs);
 		}
 

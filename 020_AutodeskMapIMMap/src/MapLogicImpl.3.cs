@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Map
         {
             // Each public entry checks first that this member is allowed in the current state,
             // before any argument or connection checks.
-            CheckMemberValidity(Members.MarkPointsFeatureList);
+            CheckMemberValidity(Members.MarkPoints);
 
             if (points == null)
             {
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Map
                 // partly marked.
                 switch (fc.Type)
                 {
-                    case FeatureClassType.PointGeometry:
+                    case FeatureClassType.Point:
                     case FeatureClassType.PointGeometryWithCoordinates:
                     // Vertices of polygons are stored as points, so they can be marked the same
                     // way.
@@ -155,7 +155,7 @@ namespace Autodesk.Map.IM.Map
         {
             // This is checked against the IsConnect member rather than a drawing-specific one, and
             // it does not test the connection before drawing.
-            CheckMemberValidity(Members.IsConnect);
+            CheckMemberValidity(Members.DrawNativeEntityPolygon);
             return _mapInterface.DrawNativeEntityPolygon(docCoordSys, polygon, color, patternName, patternScale, patternSpace);
         }
 
@@ -294,7 +294,7 @@ namespace Autodesk.Map.IM.Map
         /// <param name="message">The message to write</param>
         public override void WriteMessage(string message)
         {
-            CheckMemberValidity(Members.WriteMsg);
+            CheckMemberValidity(Members.WriteMessage);
 
             if (_mapInterface != null)
             {
@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Map
 
             // When keyword prompts are available, yes/no is asked through them so that an abort
             // can be detected. Keyword index 0 is Yes. A negative response means the user aborted.
-            if (IsValid(Members.GetKeywordOptions))
+            if (IsValid(Members.GetYesNo))
             {
                 var mapPromptKeywordOptions = new MapPromptKeywordOptions(question, null);
 
@@ -388,7 +388,7 @@ namespace Autodesk.Map.IM.Map
         /// keywordList that the user chose</returns>
         public override int GetKeyword(MapPromptKeywordOptions options)
         {
-            CheckMemberValidity(Members.GetKeywordOptions);
+            CheckMemberValidity(Members.GetKeyword);
             SetFocus();                 // req by Raster10 bug fix
 
             // Returning -1 with no interface matches the documented abort value, so callers need
@@ -640,7 +640,7 @@ namespace Autodesk.Map.IM.Map
                 return;                     // nothing to do
             }
 
-            bool deleted = _mapInterface.Delete(_graphicsConnection, Autodesk.Map.IM.Map.Properties.Resources.PleaseSelectFeaturesToDelete, ref FIDs, ref TIDs);
+            bool deleted = _mapInterface.Delete(_graphicsConnection, Autodesk.Map.IM.Map.Properties.Resources.PleaseSelectFeaturesToDelete, out FIDs, out TIDs);
 
             // Only a confirmed, non-empty selection is removed from the database. Cancelling
             // removes nothing.
@@ -688,7 +688,7 @@ namespace Autodesk.Map.IM.Map
             FeatureList updatedFeatures = new FeatureList();
             FeatureList regenList = new FeatureList();
 
-            bool accepted = _mapInterface.Update(_graphicsConnection, prompt, ref FIDs, ref TIDs);
+            bool accepted = _mapInterface.Update(_graphicsConnection, prompt, out FIDs, out TIDs);
 
             // A cancelled or empty selection returns an empty list, not null, even though the
             // summary says null on abort.

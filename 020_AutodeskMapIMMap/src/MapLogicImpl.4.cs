@@ -74,8 +74,8 @@ namespace Autodesk.Map.IM.Map
 			#endregion
 			string questionForCompoundsDefault = Properties.Resources.WouldYouLikeToDigitizeAnotherChildFeature;
 			FeatureList res = new FeatureList();
-			CheckMemberValidity(Members.Digitize);
-			if (!IsConnected())
+			CheckMemberValidity(Members.DigitizeFeatures);
+			if (!IsConnected(false))
 				return res;
 			long fidParent = -1;
 			bool addFeature = false;
@@ -84,7 +84,7 @@ namespace Autodesk.Map.IM.Map
 
 			// checks if the feature class is compound and prepares intermediary local variable accordingly
 			// we want to digitize compounds sequentially i.e. first parent and then child features
-			if (fcType == FeatureClassType.CompoundLine || fcType == FeatureClassType.CompoundArea)
+			if (fcType == FeatureClassType.CompoundLineString || fcType == FeatureClassType.CompoundPolygon)
 			{
 				// compound feature class requested
 				if (compoundParent == null)
@@ -161,11 +161,11 @@ namespace Autodesk.Map.IM.Map
 					{
 						// Choosing an existing parent needs spatial selection on the map. Without
 						// it the user is told which member is missing, and nothing is digitized.
-						if (!IsValid(Members.Spatial2D))
+						if (!IsValid(Members.ChooseFeature))
 						{
 							string format = Properties.Resources.YouAreAboutToDigitizeAFeature;
 							string name = featureClass.Caption;
-							Members member = Members.Spatial2D;
+							Members member = Members.ChooseFeature;
 							string msg = string.Format(format, name, member.ToString());
 							_application.MessageBox(msg, ProductInfo.CurrentProductName);
 							return res;
@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.Map
 								return res;
 							long pFID = -1;
 							FeatureClassType fcsType = fcs.Type;
-							if (fcsType == FeatureClassType.CompoundLine || fcsType == FeatureClassType.CompoundArea)
+							if (fcsType == FeatureClassType.CompoundLineString || fcsType == FeatureClassType.CompoundPolygon)
 							{
 								// A compound parent was picked directly, so its own class ID is
 								// the one compared with feaClass.ID.
@@ -256,7 +256,7 @@ namespace Autodesk.Map.IM.Map
 						break;
 					}
 					#region Additional point handling
-					if (digiType == FeatureClassType.Point || digiType == FeatureClassType.LabelPoint)
+					if (digiType == FeatureClassType.Point || digiType == FeatureClassType.Label)
 					{
 						// An explicit true or false from the caller wins. Only null falls back to
 						// the feature class setting. The same rule applies to elevation below.
@@ -269,7 +269,7 @@ namespace Autodesk.Map.IM.Map
 							// default in azimuth units is used.
 							if (!_tbConnection.UserTags.TryGetValue(key, out MeasuringUnitDoubleOption option))
 							{
-								option = new MeasuringUnitDoubleOption(_tbConnection.GetUnit(MeasuringUnitType.Azimuth), _tbConnection.DefaultOrientation);
+								option = new MeasuringUnitDoubleOption(_tbConnection.GetUnit(MeasuringUnitType.Angle), _tbConnection.DefaultOrientation);
 							}
 							string prompt2 = Properties.Resources.PleaseSelectOrientationForThisPoint;
 							double orientationRad;
@@ -277,11 +277,11 @@ namespace Autodesk.Map.IM.Map
 								break;
 							// convert azimuth to default unit as indicated by tools options
 							// assume that GetOrientation() returns values always in radians
-							double defaultOrientation = Autodesk.Map.IM.Data.UnitSupport.Conversion.BetweenAzimuths(orientationRad, MeasuringUnit.Radian, Math.PI / 2, _tbConnection.GetUnit(MeasuringUnitType.Azimuth), Math.PI / 2);
+							double defaultOrientation = Autodesk.Map.IM.Data.UnitSupport.Conversion.BetweenAzimuths(orientationRad, MeasuringUnit.RadianCounterClockwise, Math.PI / 2, _tbConnection.GetUnit(MeasuringUnitType.Angle), Math.PI / 2);
 							// set it in the attributes so one can insert it into the FeaClass later
 							feature.Attributes[NAME_POINT_ORIENTATION].Value = defaultOrientation;
 							// store it into users tags
-							option = new MeasuringUnitDoubleOption(_tbConnection.GetUnit(MeasuringUnitType.Azimuth), defaultOrientation);
+							option = new MeasuringUnitDoubleOption(_tbConnection.GetUnit(MeasuringUnitType.Angle), defaultOrientation);
 							// The old tag is removed before the new one is added, so the tag store
 							// holds one entry per key. This relies on Add not replacing an
 							// existing key.
@@ -321,7 +321,7 @@ namespace Autodesk.Map.IM.Map
 						}
 						SearchNeighbourPoints(feature, (Point)feature.Geometry);
 					}
-					else if (digiType == FeatureClassType.Line && ProductInfo.CurrentlyRunning == Product.MapTacWebEditor)
+					else if (digiType == FeatureClassType.LineString && ProductInfo.CurrentlyRunning == Product.Web)
 					{
 						SearchNeighbourPoints(feature, (LineString)feature.Geometry);
 					}
@@ -374,7 +374,7 @@ namespace Autodesk.Map.IM.Map
 					res.Clear();
 				}
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				// cleanup compound parent if it is created during the process but exception occured, but no features digitized
 				if (addFeature && res.Count == 1)
@@ -509,7 +509,7 @@ namespace Autodesk.Map.IM.Map
 		/// <returns>feature with changed geometry</returns>
 		public override Feature DigitizeInnerRing(Feature feature, string prompt)
 		{
-			CheckMemberValidity(Members.ModifyFeatureRing);
+			CheckMemberValidity(Members.DigitizeInnerRing);
 			return DigitizeOrInsertInnerRing(feature, prompt, true);
 		}
 		/// <summary>
@@ -521,7 +521,7 @@ namespace Autodesk.Map.IM.Map
 		/// <returns>feature with changed geometry</returns>
 		public override Feature InsertInnerRing(Feature feature, string prompt)
 		{
-			CheckMemberValidity(Members.Modify);
+			CheckMemberValidity(Members.DigitizeInnerRing);
 			return DigitizeOrInsertInnerRing(feature, prompt, false);
 		}
 		/// <summary>
@@ -562,7 +562,7 @@ namespace Autodesk.Map.IM.Map
 			string prompt, bool onlyOne, Feature compoundParent, Autodesk.Map.IM.Collections.Generic.HashSet<long> featuresToProtect)
 		{
 			InsertFeatureDelegate insert;
-			if (!featureClass.IsCompoundChildFeatureClass && (featureClass.Type == FeatureClassType.CompoundArea || featureClass.Type == FeatureClassType.CompoundLine))
+			if (!featureClass.IsCompoundChildFeatureClass && (featureClass.Type == FeatureClassType.CompoundPolygon || featureClass.Type == FeatureClassType.CompoundLineString))
 			{
 				// For a compound parent class the delegate inserts into the child class. The
 				// called method switches featureClass to the child as well.
@@ -620,18 +620,18 @@ namespace Autodesk.Map.IM.Map
 				}
 			}
 
-			CheckMemberValidity(Members.Modify);
-			if (!IsConnected())
+			CheckMemberValidity(Members.InsertEntitiesFromGraphics);
+			if (!IsConnected(false))
 				return features;
 			bool spatialSelectInRegen = _spatialSelectInRegen;
 			ArrayList entitiesToDelete = new ArrayList();
 			ArrayList EIDs = new ArrayList();
 			int dimension = featureClass.Dimensions;
-			IErrorMessageForm errorMessages = formProvider.CreateErrorMessageForm(_tbConnection, new MessageDelegate(Message));
+			IErrorMessagesForm errorMessages = formProvider.CreateErrorMessageForm(_tbConnection, new MessageDelegate(Message));
 			long fidParent = -1;
 			FeatureClassType classType = featureClass.Type;
 			FeatureClass parentFeatureClass = null;
-			if (classType == FeatureClassType.CompoundLine || classType == FeatureClassType.CompoundArea)
+			if (classType == FeatureClassType.CompoundLineString || classType == FeatureClassType.CompoundPolygon)
 			{
 				// Compound classes cannot pick a parent here. The parent must be passed in, unlike
 				// in DigitizeFeatures.
@@ -680,11 +680,11 @@ namespace Autodesk.Map.IM.Map
 					}
 					else if (featureClass.IsCompoundChildFeatureClass)
 					{
-						if (!IsValid(Members.Spatial2D))
+						if (!IsValid(Members.ChooseFeature))
 						{
 							string format = Properties.Resources.YouAreAboutToInsertAFeature;
 							string name = featureClass.Caption;
-							Members member = Members.Spatial2D;
+							Members member = Members.ChooseFeature;
 							string msg = string.Format(format, name, member.ToString());
 							_application.MessageBox(msg, ProductInfo.CurrentProductName);
 							return features;
@@ -697,7 +697,7 @@ namespace Autodesk.Map.IM.Map
 							if (!ChooseFeature(promptSelectFeature, out Feature fea, out FeatureClass fcs, out int _, out int _))
 								return features;
 							FeatureClassType fcsType = fcs.Type;
-							if (fcsType == FeatureClassType.CompoundLine || fcsType == FeatureClassType.CompoundArea)
+							if (fcsType == FeatureClassType.CompoundLineString || fcsType == FeatureClassType.CompoundPolygon)
 							{
 								pFID = fcs.ID;
 								fidParent = fea.FID;
@@ -742,7 +742,7 @@ namespace Autodesk.Map.IM.Map
 						CreateFeaturesFromNativeEntities(nativeEntities, featureClass, classType, parentFeatureClass, fidParent, insertDelegate,
 							featuresToProtect, action, features, entitiesToDelete, EIDs, errorMessages, ref burst);
 					};
-					using (ProgressBar pb = new ProgressBar(!(ProductInfo.CurrentlyRunning == Product.MapTacWebEditor), createNewFeature))
+					using (ProgressBar pb = new ProgressBar(!(ProductInfo.CurrentlyRunning == Product.Web), createNewFeature))
 					{
 						// The burst is passed by ref into the worker, which may replace it. The
 						// Finished handler and the finally block both dispose whichever one is
@@ -754,7 +754,7 @@ namespace Autodesk.Map.IM.Map
 						// features are built.
 						if (entitiesToDelete.Count > 0)
 							DeleteConflictingFeatures(entitiesToDelete, _application.Documents, errorMessages);
-						if (EIDs.Count > 0 && _mapInterface.IsImplemented(MapInterface.ImplementedMask.DeleteNativeEntities))
+						if (EIDs.Count > 0 && _mapInterface.IsImplemented(MapInterface.ImplementedMask.EraseNativeEntities))
 						{
 							_mapInterface.EraseNativeEntities((long[])EIDs.ToArray(typeof(long)));
 						}
@@ -818,9 +818,9 @@ namespace Autodesk.Map.IM.Map
 			if (featureClass == null)
 				throw new ArgumentNullException("featureClass");
 			#endregion
-			CheckMemberValidity(Members.SpatialSelect);
+			CheckMemberValidity(Members.GetPoint);
 			FeatureList res = new FeatureList();
-			if (!IsConnected())
+			if (!IsConnected(false))
 				return res;
 			ArrayList boundaryEIDs = new ArrayList();
 			try
@@ -848,17 +848,17 @@ namespace Autodesk.Map.IM.Map
 						Polygon aPoly = feature.Geometry as Polygon;
 						if (aPoly != null)
 						{
-							if (IsValid(Members.CreateGeometryNativeEntities))
+							if (IsValid(Members.DrawNativeEntityPolygon))
 							{
 								boundaryEIDs.AddRange(DrawNativeEntityPolygon(aPoly, color, patternName, patternScale, patternSpace));
 							}
-							else if (IsValid(Members.Highlight))
+							else if (IsValid(Members.HighlightFeatures))
 							{
-								HighlightFeatures(features, HighlightModes.Blink, false);
+								HighlightFeatures(features, HighlightModes.Flash, false);
 							}
 						}
 					}
-					if (ProductInfo.CurrentlyRunning == Product.MapTacWebEditor)
+					if (ProductInfo.CurrentlyRunning == Product.Web)
 					{
 						point = GetPoint(Properties.Resources.SelectPerimeterToCompleteWeb);
 					}
@@ -870,7 +870,7 @@ namespace Autodesk.Map.IM.Map
 				// Cancelling discards every area picked so far, while ending the selection
 				// normally keeps them. The web editor prompt gives no status, so it is never
 				// cleared this way.
-				if (ProductInfo.CurrentlyRunning != Product.MapTacWebEditor && promptStatus == MapPromptStatus.Cancel)
+				if (ProductInfo.CurrentlyRunning != Product.Web && promptStatus == MapPromptStatus.Cancel)
 				{
 					res = new FeatureList();
 				}
@@ -883,7 +883,7 @@ namespace Autodesk.Map.IM.Map
 			{
 				// The temporary boundary entities are erased even when selection fails, so no
 				// hatch remains on the map.
-				if (IsValid(Members.DeleteNativeEntities))
+				if (IsValid(Members.EraseNativeEntities))
 				{
 					EraseNativeEntities((long[])boundaryEIDs.ToArray(typeof(long)));
 				}

@@ -35,6 +35,7 @@ namespace Autodesk.Map.IM.Map
 
     using Captions = Autodesk.Map.IM.Map.Properties.Resources;
     using CoordinateSystem = Autodesk.Map.IM.CoordinateSystem.API;
+    using ISettings = Autodesk.Map.IM.Display.Settings.ISettings;
 
     using log4net;
 
@@ -290,7 +291,7 @@ namespace Autodesk.Map.IM.Map
 
             int atLineIndex;
             int subContourIndex;
-            MapPromptStatus status = MapPromptStatus.eFailed;
+            MapPromptStatus status = MapPromptStatus.Error;
 
             this.CheckMemberValidity(MapLogic.Members.SelectFeature);
             if (!this.IsConnected(false))
@@ -302,11 +303,11 @@ namespace Autodesk.Map.IM.Map
             long featureID;
             long connID;
             status = this._mapInterface.ChooseFeature(this._graphicsConnection, prompt, out featureID, out connID, out atLineIndex, out subContourIndex);
-            if (MapPromptStatus.eCancel == status)
+            if (MapPromptStatus.Cancel == status)
             {
                 this.WriteMessage(Captions.msgNoFeatureSelected);
             }
-            else if (MapPromptStatus.eOK == status)
+            else if (MapPromptStatus.OK == status)
             {
                 // A connection ID of zero or below means the picked entity is not linked to a
                 // feature class of this document, so no feature is returned.
@@ -362,7 +363,7 @@ namespace Autodesk.Map.IM.Map
 
             if (!this.IsConnected(false))
             {
-                return new MapPromptFeatureListResult(MapPromptStatus.eFailed, retFeatures);
+                return new MapPromptFeatureListResult(MapPromptStatus.Error, retFeatures);
             }
 
             MapCommon.MapPromptConnFidTidArrayResult mapPromptConnFidTidArrayResult = MapCommon.GetLinkInfoSorted(
@@ -370,7 +371,7 @@ namespace Autodesk.Map.IM.Map
                 prompt,
                 false
             );
-            if ((mapPromptConnFidTidArrayResult.Status != MapPromptStatus.eOK)
+            if ((mapPromptConnFidTidArrayResult.Status != MapPromptStatus.OK)
                 || (null == mapPromptConnFidTidArrayResult.Features)
                 )
             {
@@ -393,7 +394,7 @@ namespace Autodesk.Map.IM.Map
             }
 
             //merge different objects from meta views
-            var fidsPerTidsPerFc = new MultiHashMap<long, long, HashSet<long>>( //TIDs, container with FIDS
+            var fidsPerTidsPerFc = new MultiHashMap<long, long, Autodesk.Map.IM.Collections.Generic.HashSet<long>>( //TIDs, container with FIDS
                 EqualityComparers.Int64EqualityComparer.Instance, //TIDs
                 ContainerManipulators.HashSetManipulator<long>.Instance, //container manipulator
                 EqualityComparers.Int64EqualityComparer.Instance //FIDs
@@ -417,7 +418,7 @@ namespace Autodesk.Map.IM.Map
 
             // The result order follows the grouping by class, not the order in which the user
             // picked.
-            return new MapPromptFeatureListResult(MapPromptStatus.eOK, retFeatures);
+            return new MapPromptFeatureListResult(MapPromptStatus.OK, retFeatures);
         }
 
         /// <summary>
@@ -434,7 +435,7 @@ namespace Autodesk.Map.IM.Map
 
             if (service == null)
             {
-                return new MapPromptDoubleResult(MapPromptStatus.eFailed, null);
+                return new MapPromptDoubleResult(MapPromptStatus.Error, null);
             }
             return service.GetNumber(options);
         }
@@ -449,7 +450,7 @@ namespace Autodesk.Map.IM.Map
 
             if (service == null)
             {
-                return new MapPromptStringResult(MapPromptStatus.eFailed, null);
+                return new MapPromptStringResult(MapPromptStatus.Error, null);
             }
             return service.GetString(options); 
         }
@@ -458,7 +459,7 @@ namespace Autodesk.Map.IM.Map
         {
             // Returns null when the editor has no marked command support, so callers must check
             // for null before disposing.
-            if (MapInterface.ImplementedMask.StartMarkedDrawingEditorCommand == (_mapInterface.ImplementedMembers & MapInterface.ImplementedMask.StartMarkedDrawingEditorCommand))
+            if (MapInterface.ImplementedMask.DrawingEditorInteraction == (_mapInterface.ImplementedMembers & MapInterface.ImplementedMask.DrawingEditorInteraction))
             {
                 return this._mapInterface.StartDrawingEditorInteraction(sourceControl);
             }
@@ -550,11 +551,11 @@ namespace Autodesk.Map.IM.Map
         {
             get
             {
-                CheckMemberValidity(MapLogic.Members.DrawingExtrems);
+                CheckMemberValidity(MapLogic.Members.GetDrawingExtrems);
                 Polygon polygon = null;
                 // When the editor cannot report extents, the last stored array is reused and may
                 // still be null.
-                if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.DrawingExtrems))
+                if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.GetDrawingExtrems))
                 {
                     this._drawingExtrems = _mapInterface.GetDrawingExtrems(this._graphicsConnection);
                 }
@@ -730,12 +731,12 @@ namespace Autodesk.Map.IM.Map
                 return; //geometry column, but value null
             }
 
-            if (!this.IsValid(MapLogic.Members.GenerateLabel))
+            if (!this.IsValid(MapLogic.Members.CreateLabel))
             {
                 return;
             }
             FeatureClass featureClass = parentFeature.FeatureClass;
-            if (featureClass.Type == FeatureClassType.DocumentRelationClass)
+            if (featureClass.Type == FeatureClassType.Document)
             {
                 return;
             }
@@ -863,13 +864,11 @@ namespace Autodesk.Map.IM.Map
         /// <returns>True, if connected. Otherwise false.</returns>
         private bool ConnectedToServer()
         {
-            // Editors that report neither connection capability are treated as always connected.
+            // Editors that cannot connect to a server are treated as always connected.
             bool result = true;
             MapInterface.ImplementedMask implMask = this._mapInterface.ImplementedMembers;
 
-            if (MapInterface.ImplementedMask.ConnectedToServer == (implMask & MapInterface.ImplementedMask.ConnectedToServer)
-                || MapInterface.ImplementedMask.ConnectToServer == (implMask & MapInterface.ImplementedMask.ConnectToServer)
-            )
+            if (MapInterface.ImplementedMask.ConnectToServer == (implMask & MapInterface.ImplementedMask.ConnectToServer))
             {
                 result = this._mapInterface.ConnectedToServer;
             }
@@ -898,155 +897,150 @@ namespace Autodesk.Map.IM.Map
         private void DefineMembers()
         {
             // Turns the editor's implemented-capability mask into the members this window allows.
-            // Some members need two capabilities, for example AutoRegenerate needs both Regenerate
-            // and AutoRegenerate.
+            // Most members follow the capability of their name; some need two capabilities, for
+            // example SpatialMask needs both GetSpatialMask and SetSpatialMask.
             MapInterface.ImplementedMask implMask = this._mapInterface.ImplementedMembers;
 
             this._validMembers = MapLogic.Members.None;
-            if ((implMask & MapInterface.ImplementedMask.Highlight) != 0)
+            if ((implMask & MapInterface.ImplementedMask.Draw) != 0)
             {
-                this._validMembers |= Members.Highlight;
+                this._validMembers |= Members.Draw;
             }
-            if ((implMask & MapInterface.ImplementedMask.ZoomToFeature) != 0)
+            if ((implMask & MapInterface.ImplementedMask.DrawEx) != 0)
             {
-                this._validMembers |= Members.ZoomToFeature;
+                this._validMembers |= Members.DrawEx;
             }
-            if ((implMask & MapInterface.ImplementedMask.Regenerate) != 0
-                && (implMask & MapInterface.ImplementedMask.AutoRegenerate) != 0
-            )
+            if ((implMask & MapInterface.ImplementedMask.Regenerate) != 0)
             {
-                this._validMembers |= Members.AutoRegenerate;
+                this._validMembers |= Members.RegenerateFeatures;
             }
             if ((implMask & MapInterface.ImplementedMask.GetLinkInfo) != 0)
             {
                 this._validMembers |= Members.GetLinkInfo;
             }
-            if ((implMask & MapInterface.ImplementedMask.InsertMarker) != 0
-                || (implMask & MapInterface.ImplementedMask.InsertText) != 0
-            )
+            if ((implMask & MapInterface.ImplementedMask.HighlightFeatures) != 0)
             {
-                this._validMembers |= Members.InsertMarkerOrText;
+                this._validMembers |= Members.HighlightFeatures;
             }
-            if ((implMask & MapInterface.ImplementedMask.CreateMarker) != 0)
+            if ((implMask & MapInterface.ImplementedMask.UnhighlightFeatures) != 0)
             {
-                this._validMembers |= Members.DefineMarker;
+                this._validMembers |= Members.UnhighlightFeatures;
             }
-            if ((implMask & MapInterface.ImplementedMask.FromToDistance) != 0)
+            if ((implMask & MapInterface.ImplementedMask.GetRectangle) != 0)
             {
-                this._validMembers |= Members.FromToDistance;
+                this._validMembers |= Members.GetRectangle;
             }
-            if ((implMask & MapInterface.ImplementedMask.RemoveMarker) != 0)
+            if ((implMask & MapInterface.ImplementedMask.GetPolygon) != 0)
             {
-                this._validMembers |= Members.RemoveMarker;
+                this._validMembers |= Members.GetPolygon;
             }
-            if ((implMask & MapInterface.ImplementedMask.ZoomToExtents) != 0)
+            if ((implMask & MapInterface.ImplementedMask.GetPoint) != 0)
             {
-                this._validMembers |= Members.ZoomToExtents;
+                this._validMembers |= Members.GetPoint;
             }
-            if ((implMask & MapInterface.ImplementedMask.DrawingExtrems) != 0)
+            if ((implMask & MapInterface.ImplementedMask.GetDrawingExtrems) != 0)
             {
-                this._validMembers |= Members.DrawingExtrems;
+                this._validMembers |= Members.GetDrawingExtrems;
             }
             if ((implMask & MapInterface.ImplementedMask.WriteMessage) != 0)
             {
                 this._validMembers |= Members.WriteMessage;
             }
+            if ((implMask & MapInterface.ImplementedMask.DigitizePoint) != 0)
+            {
+                this._validMembers |= Members.DigitizePoint;
+            }
+            if ((implMask & MapInterface.ImplementedMask.DigitizeLineString) != 0)
+            {
+                this._validMembers |= Members.DigitizeLineString;
+            }
+            if ((implMask & MapInterface.ImplementedMask.DigitizePolygon) != 0)
+            {
+                this._validMembers |= Members.DigitizePolygon | Members.DigitizeInnerRing;
+            }
+            if ((implMask & MapInterface.ImplementedMask.Delete) != 0)
+            {
+                this._validMembers |= Members.DeleteFeatures;
+            }
+            if ((implMask & MapInterface.ImplementedMask.Update) != 0)
+            {
+                this._validMembers |= Members.UpdateFeatures;
+            }
+            if ((implMask & MapInterface.ImplementedMask.GetNativeEntities) != 0)
+            {
+                this._validMembers |= Members.InsertEntitiesFromGraphics;
+            }
+            if ((implMask & MapInterface.ImplementedMask.ChooseFeature) != 0)
+            {
+                this._validMembers |= Members.ChooseFeature | Members.SelectFeature;
+            }
+            if ((implMask & MapInterface.ImplementedMask.GetOrientation) != 0)
+            {
+                this._validMembers |= Members.GetOrientation;
+            }
+            if ((implMask & MapInterface.ImplementedMask.GetDistance) != 0)
+            {
+                this._validMembers |= Members.GetDistance;
+            }
+            if ((implMask & MapInterface.ImplementedMask.GetYesNo) != 0)
+            {
+                this._validMembers |= Members.GetYesNo;
+            }
+            if ((implMask & MapInterface.ImplementedMask.GetKeyword) != 0)
+            {
+                this._validMembers |= Members.GetKeyword;
+            }
+            if ((implMask & MapInterface.ImplementedMask.ZoomGoTo) != 0)
+            {
+                this._validMembers |= Members.ZoomGoTo;
+            }
+            if ((implMask & MapInterface.ImplementedMask.ExecuteNativeCommand) != 0)
+            {
+                this._validMembers |= Members.ExecuteNativeCommand;
+            }
+            if ((implMask & MapInterface.ImplementedMask.DefineSelectionSet) != 0)
+            {
+                this._validMembers |= Members.DefineSelectionSet;
+            }
+            if ((implMask & MapInterface.ImplementedMask.ZoomToBoundary) != 0)
+            {
+                this._validMembers |= Members.ZoomToBoundary;
+            }
+            if ((implMask & MapInterface.ImplementedMask.MarkPoints) != 0)
+            {
+                this._validMembers |= Members.MarkPoints;
+            }
+            if ((implMask & MapInterface.ImplementedMask.UnmarkPoints) != 0)
+            {
+                this._validMembers |= Members.UnmarkPoints;
+            }
+            if ((implMask & MapInterface.ImplementedMask.EraseNativeEntities) != 0)
+            {
+                this._validMembers |= Members.EraseNativeEntities;
+            }
+            if ((implMask & MapInterface.ImplementedMask.DrawNativeEntityPolygon) != 0)
+            {
+                this._validMembers |= Members.DrawNativeEntityPolygon;
+            }
             if ((implMask & MapInterface.ImplementedMask.SetFocus) != 0)
             {
                 this._validMembers |= Members.SetFocus;
             }
-            if ((implMask & MapInterface.ImplementedMask.ChoosePoint) != 0)
+            if ((implMask & MapInterface.ImplementedMask.GetLSGeometry) != 0)
             {
-                this._validMembers |= Members.ChoosePoint;
-                this._validMembers |= Members.SetPromptVariable;
-            }
-            if ((implMask & MapInterface.ImplementedMask.ChoosePoints) != 0)
-            {
-                this._validMembers |= (Members.ChoosePoints | Members.NewPolyline);
-            }
-            if ((implMask & MapInterface.ImplementedMask.ChooseCurve) != 0)
-            {
-                this._validMembers |= Members.ChooseCurve;
-            }
-            if ((implMask & MapInterface.ImplementedMask.ChooseEntities) != 0)
-            {
-                this._validMembers |= Members.ChooseEntities;
+                this._validMembers |= Members.GetLineString;
             }
             if ((implMask & MapInterface.ImplementedMask.GetSpatialMask) != 0
                 && (implMask & MapInterface.ImplementedMask.SetSpatialMask) != 0)
             {
                 this._validMembers |= Members.SpatialMask;
             }
-            if ((implMask & MapInterface.ImplementedMask.GetCommand) != 0)
-            {
-                this._validMembers |= Members.GetCommand;
-            }
-            if ((implMask & MapInterface.ImplementedMask.ChooseFeature) != 0)
-            {
-                this._validMembers |= Members.ChooseFeature;
-            }
-            // Label generation needs feature picking for the parent and regeneration to show the
+            // Label creation needs feature picking for the parent and regeneration to show the
             // result.
             if ((implMask & MapInterface.ImplementedMask.ChooseFeature) != 0
                 && (implMask & MapInterface.ImplementedMask.Regenerate) != 0)
             {
-                this._validMembers |= Members.GenerateLabel;
-            }
-            if ((implMask & MapInterface.ImplementedMask.SetCursorPosition) != 0)
-            {
-                this._validMembers |= Members.InsertVertex;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddLine) != 0)
-            {
-                this._validMembers |= Members.AddLine;
-            }
-            if ((implMask & MapInterface.ImplementedMask.FromToAngle) != 0)
-            {
-                this._validMembers |= Members.FromToAngle;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddLocationMarker) != 0)
-            {
-                this._validMembers |= Members.AddLocationMarker;
-            }
-            if ((implMask & MapInterface.ImplementedMask.SelectPoint) != 0)
-            {
-                this._validMembers |= Members.SelectPoint;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddCircleOrArcMarker) != 0)
-            {
-                this._validMembers |= Members.AddCircleOrArcMarker;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddPolylineMarker) != 0)
-            {
-                this._validMembers |= Members.AddPolylineMarker;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddPolygonMarker) != 0)
-            {
-                this._validMembers |= Members.AddPolygonMarker;
-            }
-            if ((implMask & MapInterface.ImplementedMask.AddTextMarker) != 0)
-            {
-                this._validMembers |= Members.AddTextMarker;
-            }
-            if ((implMask & MapInterface.ImplementedMask.GetNumber) != 0)
-            {
-                this._validMembers |= Members.GetNumber;
-            }
-            if ((implMask & MapInterface.ImplementedMask.ActiveAMFile) != 0)
-            {
-                this._validMembers |= Members.ActiveAMFile;
-            }
-            if ((implMask & MapInterface.ImplementedMask.GetString) != 0)
-            {
-                this._validMembers |= Members.GetString;
-            }
-            if ((implMask & MapInterface.ImplementedMask.InsertMessageToMapTipText) != 0)
-            {
-                this._validMembers |= Members.InfoToMapDrag;
-            }
-            if ((implMask & MapInterface.ImplementedMask.ChooseFeature) != 0)
-            {
-                this._validMembers |= Members.SelectFeature;
+                this._validMembers |= Members.CreateLabel;
             }
             if ((implMask & MapInterface.ImplementedMask.GetLinkInfo) != 0)
             {

@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Map
                     int connection = -1;
                     if ((_mapInterface.ImplementedMembers & MapInterface.ImplementedMask.GetConnectionHandle)
                         != (MapInterface.ImplementedMask)0
-                        && (_mapInterface.ImplementedMembers & MapInterface.ImplementedMask.Highlight)
+                        && (_mapInterface.ImplementedMembers & MapInterface.ImplementedMask.HighlightFeatures)
                         != (MapInterface.ImplementedMask)0)
                     {
                         connection = _mapInterface.GetConnectionHandle(deleteErase.TBC);
@@ -200,7 +200,7 @@ namespace Autodesk.Map.IM.Map
         /// </summary>
         private void SetJobHistoricalView(string historicalDate)
         {
-            if (!_mapInterface.IsImplemented(MapInterface.ImplementedMask.SetDBHistWorkspaceDateTime))
+            if (!_mapInterface.IsImplemented(MapInterface.ImplementedMask.SetJobHistoricalView))
             {
                 return;
             }
@@ -334,11 +334,11 @@ namespace Autodesk.Map.IM.Map
 
             switch (_documentMapSettings.VicinitySearchType)
             {
-                case DocumentMapSettings.VicinitySearch.CurrentLayer:
+                case DocumentMapSettings.VicinitySearch.CurrentClassOnly:
                     classesToSearch = new List<Autodesk.Map.IM.Data.FeatureClass>();
                     classesToSearch.Add(feature.FeatureClass);
                     break;
-                case DocumentMapSettings.VicinitySearch.Custom:
+                case DocumentMapSettings.VicinitySearch.ClassesInList:
                     classesToSearch = new List<Autodesk.Map.IM.Data.FeatureClass>();
                     Autodesk.Map.IM.Data.FeatureClass fc;
                     for (int i = 0; i < _documentMapSettings.VicinitySearchClassesLength; i++)
@@ -410,11 +410,11 @@ namespace Autodesk.Map.IM.Map
             double searchVicinity = _documentMapSettings.NeighbourPointsVicinity;
             switch (_documentMapSettings.VicinitySearchType)
             {
-                case DocumentMapSettings.VicinitySearch.CurrentLayer:
+                case DocumentMapSettings.VicinitySearch.CurrentClassOnly:
                     classesToSearch = new List<Autodesk.Map.IM.Data.FeatureClass>();
                     classesToSearch.Add(feature.FeatureClass);
                     break;
-                case DocumentMapSettings.VicinitySearch.Custom:
+                case DocumentMapSettings.VicinitySearch.ClassesInList:
                     classesToSearch = new List<Autodesk.Map.IM.Data.FeatureClass>();
                     Autodesk.Map.IM.Data.FeatureClass fc;
                     for (int i = 0; i < _documentMapSettings.VicinitySearchClassesLength; i++)
@@ -523,11 +523,11 @@ namespace Autodesk.Map.IM.Map
                 // (10,5) and vicinity 2 the points are (8,5), (10,3), (12,5), (10,7), (8,5).
                 LinePoint[] linPoints = new LinePoint[5];
 
-                linPoints[0] = new LinePoint(x - vicinity, y, Interpretations.Segment);
-                linPoints[1] = new LinePoint(x, y - vicinity, Interpretations.Arc);
-                linPoints[2] = new LinePoint(x + vicinity, y, Interpretations.Segment);
-                linPoints[3] = new LinePoint(x, y + vicinity, Interpretations.Arc);
-                linPoints[4] = new LinePoint(x - vicinity, y, Interpretations.End);
+                linPoints[0] = new LinePoint(x - vicinity, y, Interpretations.ArcBegin);
+                linPoints[1] = new LinePoint(x, y - vicinity, Interpretations.ArcMidpoint);
+                linPoints[2] = new LinePoint(x + vicinity, y, Interpretations.ArcBegin);
+                linPoints[3] = new LinePoint(x, y + vicinity, Interpretations.ArcMidpoint);
+                linPoints[4] = new LinePoint(x - vicinity, y, Interpretations.ArcEnd);
 
                 center = new Polygon(linPoints);
             }
@@ -548,7 +548,7 @@ namespace Autodesk.Map.IM.Map
                 // Only point-like classes are searched; line and polygon classes are skipped.
                 if (Autodesk.Map.IM.Data.FeatureClassType.Point == currentFeatureClassType
                     || Autodesk.Map.IM.Data.FeatureClassType.EndPoint == currentFeatureClassType
-                    || Autodesk.Map.IM.Data.FeatureClassType.Complex == currentFeatureClassType)
+                    || Autodesk.Map.IM.Data.FeatureClassType.Collection == currentFeatureClassType)
                 {
                     // 2D classes are queried spatially with the circle. 3D classes are scanned in
                     // full with a plain 2D distance test against the spot.
@@ -633,7 +633,7 @@ namespace Autodesk.Map.IM.Map
             QField fieldFid = new QField(tableToFrom, "FID");
             Query query = new Query();
             query.Select(fieldFid).From(tableToFrom).Where(condition);
-            foreach (Record rec in query.Execute(pointFC.Connection as Autodesk.Map.IM.Data.Provider.Connection))
+            foreach (Autodesk.Map.IM.Data.DAL.Queries.Record rec in query.Execute(pointFC.Connection as Autodesk.Map.IM.Data.Provider.Connection))
             {
                 // Rows with a null FID are skipped.
                 long? nullableFid = rec.GetInt64(0);
@@ -768,7 +768,7 @@ namespace Autodesk.Map.IM.Map
 
                             if (IsValid(MapLogic.Members.HighlightFeatures))
                             {
-                                HighlightFeatures(new Autodesk.Map.IM.Data.FeatureList(feature), HighlightModes.Edit);
+                                HighlightFeatures(new Autodesk.Map.IM.Data.FeatureList(feature), HighlightModes.Highlight, false);
                             }
                         }
 
@@ -817,7 +817,7 @@ namespace Autodesk.Map.IM.Map
                     }
                     else
                     {
-                        if (IsValid(MapLogic.Members.SetQuestionHandler))
+                        if (IsValid(MapLogic.Members.GetYesNo))
                         {
                             deleteInner = this.GetYesNo(msg);
                         }
@@ -951,11 +951,11 @@ namespace Autodesk.Map.IM.Map
             dimension = 3;
             switch (action.GeomType)
             {
-                case MapInterface.EditorAction.GeometryType.None:
+                case MapInterface.EditorAction.GeometryType.Unknown:
                     return;
                 case MapInterface.EditorAction.GeometryType.Point:
                     if ((fcType != Autodesk.Map.IM.Data.FeatureClassType.Point)
-                    && (fcType != Autodesk.Map.IM.Data.FeatureClassType.EndPoint) && (Autodesk.Map.IM.Data.FeatureClassType.Complex != fcType))
+                    && (fcType != Autodesk.Map.IM.Data.FeatureClassType.EndPoint) && (Autodesk.Map.IM.Data.FeatureClassType.Collection != fcType))
                     {
                         return;
                     }
@@ -966,9 +966,9 @@ namespace Autodesk.Map.IM.Map
                     this.SearchNeighbourPoints(feature, (Point)geometry);
                     break;
                 case MapInterface.EditorAction.GeometryType.LineString:
-                    if ((fcType != Autodesk.Map.IM.Data.FeatureClassType.Line)
+                    if ((fcType != Autodesk.Map.IM.Data.FeatureClassType.LineString)
                     && (fcType != Autodesk.Map.IM.Data.FeatureClassType.Polygon)
-                    && (Autodesk.Map.IM.Data.FeatureClassType.Complex != fcType))
+                    && (Autodesk.Map.IM.Data.FeatureClassType.Collection != fcType))
                     {
                         return;
                     }
@@ -996,8 +996,7 @@ namespace Autodesk.Map.IM.Map
                         geometry = null;
                     }
                     break;
-                // Complex geometry leaves geometry null, so it is never inserted.
-                case MapInterface.EditorAction.GeometryType.Complex:
+                // Any other geometry leaves geometry null, so it is never inserted.
                 default:
                     break;
             }
@@ -1028,7 +1027,7 @@ namespace Autodesk.Map.IM.Map
 
                     //In case a line point was modified the highlight compares FID,TID and finds null. 
                     //Highlightx_editor() works properly if passing the FID,TID pair before erase.
-                    if ((action.GeomType == MapInterface.EditorAction.GeometryType.Point) && (_mapInterface.IsImplemented(MapInterface.ImplementedMask.Highlight)))
+                    if ((action.GeomType == MapInterface.EditorAction.GeometryType.Point) && (_mapInterface.IsImplemented(MapInterface.ImplementedMask.HighlightFeatures)))
                     {
                         // After a point entity is erased, its data-model feature is redrawn by its
                         // FID and TID.

@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.Map
 						}
 
 						var isFeatureUpdater = FeatureUpdaterFactory.GetFeatureUpdater(action.GeomType, _application);
-						bool quickUpdate = isFeatureUpdater.UpdateFeature(this, action);
+						bool quickUpdate = isFeatureUpdater.UpdateFeature(Message, action);
 						// default, no special handling necessary
 						if (quickUpdate) // feature updater could handle it
 						{
@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Map
 							return;
 						}
 					}
-					else if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.Input))
+					else if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.GetYesNo))
 					{
 						// Without a confirm dialog, the question is asked through the map
 						// interface only if that interface implements input. Otherwise the
@@ -584,19 +584,19 @@ namespace Autodesk.Map.IM.Map
 
 				switch (action.Action)
 				{
-					case MapInterface.EditorAction.ActionType.Create:
+					case MapInterface.EditorAction.ActionType.Added:
 					{
 						OnGeometryAdded(action);
 						break;
 					}
 
-					case MapInterface.EditorAction.ActionType.Delete:
+					case MapInterface.EditorAction.ActionType.Deleted:
 					{
 						OnGeometryDeleted(action);
 						break;
 					}
 
-					case MapInterface.EditorAction.ActionType.Modify:
+					case MapInterface.EditorAction.ActionType.Modified:
 					{
 						OnGeometryModified(action);
 						break;
@@ -650,7 +650,7 @@ namespace Autodesk.Map.IM.Map
 						for (int i = 0; i < count; i++)
 						{
 							var action = _deleteActions[i] as MapInterface.EditorAction;
-							if (action != null && action.Action == MapInterface.EditorAction.ActionType.Delete)
+							if (action != null && action.Action == MapInterface.EditorAction.ActionType.Deleted)
 							{
 								fta.Add(new FidTidPair(action.FID, action.TID));
 							}

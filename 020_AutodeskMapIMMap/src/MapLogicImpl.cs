@@ -212,13 +212,13 @@ namespace Autodesk.Map.IM.Map
       // There are three ways to get the graphics handle. For this product the map interface
       // registers the connection itself. When neither graphics-server connection kind is
       // implemented, handle 0 is used. Otherwise EstablishConnection provides it.
-      if ((int)Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == (int)Autodesk.Map.IM.Config.Product.MisaLor)
+      if ((int)Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning == (int)Autodesk.Map.IM.Config.Product.Web)
       {
         _graphicsConnection = _mapInterface.AddConnection(tbConnection);
       }
       else if (
-        !_mapInterface.IsImplemented(MapInterface.ImplementedMask.ConnectionGraphicsServer) &&
-        !_mapInterface.IsImplemented(MapInterface.ImplementedMask.ConnectionGraphicsServerView)
+        !_mapInterface.IsImplemented(MapInterface.ImplementedMask.AddConnection) &&
+        !_mapInterface.IsImplemented(MapInterface.ImplementedMask.AddConnection2)
         )
       {
         _graphicsConnection = 0;
@@ -250,13 +250,13 @@ namespace Autodesk.Map.IM.Map
       _tbConnection.LabelFeatureInserted += OnFeatureUpdated;
       _tbConnection.JobAfterRollback += OnJobAfterRollback;
 
-      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.GraphicsServerConfiguration))
+      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.ReloadMetaTables))
       {
         // Each subscription is made only when the map interface reports the matching capability.
         _tbConnection.MetaTablesLoaded += new System.EventHandler(OnMetaTablesLoaded);
       }
 
-      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.JobSelection))
+      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.SetDBWorkspaceID))
       {
         _tbConnection.JobSelected += new Autodesk.Map.IM.Events.JobEventHandler(OnSelectedJobChanged);
       }
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Map
       _tbConnection.JobStateChanged += new Autodesk.Map.IM.Events.JobStateEventHandler(OnJobStateChanged);
       _tbConnection.Jobs.JobTopicStateChanged += OnJobTopicStateChanged;
 
-      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.DoesJobContainEntity))
+      if (mapInterface.IsImplemented(MapInterface.ImplementedMask.SetJobHistoricalView))
       {
         _tbConnection.JobHistoricalViewChanged += OnJobHistoricalViewChanged;
       }
@@ -282,11 +282,11 @@ namespace Autodesk.Map.IM.Map
       Autodesk.Map.IM.Graphic.ICsDescription docCs = tbConnection.DefaultCoordinateSystem;
       // The coordinate system is validated only when the connection has a default one, the running
       // product is not Bridge, and the map interface reports the
-      // ConnectionCoordinateSystemAvoidance bit.
+      // ValidateCsConversion bit.
       if (
         docCs != null && 
         Autodesk.Map.IM.Config.ProductInfo.CurrentlyRunning != Autodesk.Map.IM.Config.Product.Bridge &&
-        ((MapInterface.ImplementedMask)mapInterface.ImplementedMembers & MapInterface.ImplementedMask.ConnectionCoordinateSystemAvoidance) > 0)
+        ((MapInterface.ImplementedMask)mapInterface.ImplementedMembers & MapInterface.ImplementedMask.ValidateCsConversion) > 0)
       {
         Autodesk.Map.IM.CoordinateSystem.API.ICoordinateSystems cs = mapInterface.CoordinateSystems;
         ValidateDocumentCs(tbConnection, docCs, cs);
@@ -652,7 +652,7 @@ namespace Autodesk.Map.IM.Map
     public override void GenerateGraphics(IMapLogicContext application, string[] geomTablesAndClauses, Autodesk.Map.IM.Graphic.Polygon insideOfPolygon)
     {
       // Unlike Draw, validity is checked here before the application argument.
-      CheckMemberValidity(Members.GenerateGraphics);
+      CheckMemberValidity(Members.Draw);
 
       if ((_application = application as Autodesk.Map.IM.Forms.Application) == null)
       {
@@ -660,7 +660,7 @@ namespace Autodesk.Map.IM.Map
       }
 
       // Connect the DWG if not already done.
-      if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.ServerConnection))
+      if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.ConnectToServer))
       {
         // Connects only when not already connected. A failed connection throws rather than drawing
         // into nothing.
@@ -677,11 +677,11 @@ namespace Autodesk.Map.IM.Map
       // PrepareDrawing means failure.
       int documentHandle = 0;
 
-      if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.DocumentTemplateAccess))
+      if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.PrepareDrawing2))
       {
         _mapInterface.PrepareDrawing2(_application.Workspace.DrawingTemplate);
       }
-      else if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.DocumentManagement))
+      else if (_mapInterface.IsImplemented(MapInterface.ImplementedMask.PrepareDrawing))
       {
         // Create a new document.
         bool previewOnly = false;
@@ -732,7 +732,7 @@ namespace Autodesk.Map.IM.Map
         return;
       }
 
-      CheckMemberValidity(Members.RegenerateEntities);
+      CheckMemberValidity(Members.RegenerateFeatures);
 
       if (!IsConnected(false))
       {
@@ -752,7 +752,7 @@ namespace Autodesk.Map.IM.Map
     /// <param name="FIDs">The ids of the features. Can be null</param>
     public override void RegenerateFeaturesByFID(bool eraseExisting, long[] FIDs)
     {
-      CheckMemberValidity(Members.RegenerateEntities);
+      CheckMemberValidity(Members.RegenerateFeatures);
 
       if (IsConnected(false))
       {
@@ -773,7 +773,7 @@ namespace Autodesk.Map.IM.Map
     /// <param name="prompt">If the user selects entities, prompt is the prompt of entity selection.</param>
     public override void RegenerateEntities(string prompt)
     {
-      CheckMemberValidity(Members.RegenerateEntities);
+      CheckMemberValidity(Members.RegenerateFeatures);
 
       if (!IsConnected(false))
       {
@@ -982,7 +982,7 @@ namespace Autodesk.Map.IM.Map
 
       // Add the features modified since the last access.
       FidTidArray modifiedFidTids;
-      if (_tbConnection.IsJobEnabled && _tbConnection.DefaultFeatureLockingType == Autodesk.Map.IM.Data.Jobs3.FeatureLockingType.Pessimistic)
+      if (_tbConnection.IsJobEnabled && _tbConnection.DefaultFeatureLockingType == Autodesk.Map.IM.Data.Jobs3.FeatureLockingType.PessimisticLocking)
       {
         // _lastAccess is passed by reference, so the call can move the baseline forward and the
         // next log query starts from there. With jobs enabled and pessimistic locking, only the
@@ -1069,7 +1069,7 @@ namespace Autodesk.Map.IM.Map
       long fid;
       long tid;
 
-      if ((int)_mapInterface.ChooseFeature(_graphicsConnection, prompt, out fid, out tid, out firstPointIndex, out secondPointIndex) != (int)MapInterfaceResult.Succeeded)
+      if (_mapInterface.ChooseFeature(_graphicsConnection, prompt, out fid, out tid, out firstPointIndex, out secondPointIndex) != Autodesk.Map.IM.Map.PromptResults.MapPromptStatus.OK)
       {
         WriteMessage(Autodesk.Map.IM.Map.Properties.Resources.msgNoFeatureSelected);
         return false;
@@ -1150,7 +1150,7 @@ namespace Autodesk.Map.IM.Map
 
       // from is dereferenced only after the connection check, so a null point throws only when
       // connected. orientationGon stays 0 on cancel.
-      return (_mapInterface.GetOrientation(_graphicsConnection, prompt, from.X, from.Y, defaultValue, ref orientationGon));
+      return (_mapInterface.GetOrientation(_graphicsConnection, prompt, from.X, from.Y, defaultValue, out orientationGon));
     }
 
     /// <summary> 
@@ -1186,7 +1186,7 @@ namespace Autodesk.Map.IM.Map
       }
 
       // distance stays 0.0 when the user cancels or when not connected.
-      return (_mapInterface.GetDistance(_graphicsConnection, prompt, from.X, from.Y, defaultValue, ref distance));
+      return (_mapInterface.GetDistance(_graphicsConnection, prompt, from.X, from.Y, defaultValue, out distance));
     }
 
     /// <summary>
@@ -1229,7 +1229,7 @@ namespace Autodesk.Map.IM.Map
 
 		// A parent that is itself a label class never has a valid label definition here. Count is
 		// forced to 0, so such a call always ends in the MissingMetaData exception below.
-		if (FeatureClassType.LabelClass == parentFeatureClass.Type)
+		if (FeatureClassType.Label == parentFeatureClass.Type)
 		{
 			count = 0;
 		}
@@ -1266,7 +1266,7 @@ namespace Autodesk.Map.IM.Map
                  
           // The orientation is taken as an azimuth in gon and converted with a quarter-turn
           // reference before insertion.
-          orientation = Conversion.FromAzimuth(orientation, MeasuringUnit.Gon, Math.PI / 2);
+          orientation = Conversion.FromAzimuth(orientation, MeasuringUnit.GonClockwise, Math.PI / 2);
 
           // Two-dimensional classes get no Z value. Any other dimension count passes position.Z.
           if (parentFeatureClass.Dimensions == 2)

@@ -16,7 +16,7 @@ namespace Autodesk.Spatial.Studio.UI
         [DllImport("USER32.dll")]
         private static extern int EnableWindow(IntPtr hWnd, int enable);
 
-        private static Autodesk.Spatial.Studio.UI.Command.CommandHandler cmdHandler = new();
+        private static Autodesk.MisaLor.Studio.UI.Command.CommandHandler cmdHandler = new();
         public static System.EventHandler? ApplyButtonPressed = null;
         /// <summary>
         /// Chooses which rule to edit. It prefers the label rule when called from the label panel

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using log4net;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Plot.Data;
+using Button = System.Windows.Forms.Button;
+using Control = System.Windows.Forms.Control;
 
 namespace Autodesk.Map.IM.Plot.Components
 {

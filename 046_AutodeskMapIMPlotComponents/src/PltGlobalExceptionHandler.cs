@@ -7,6 +7,8 @@ using Autodesk.Map.IM.ImportExport.Exceptions;
 using JetBrains.Annotations;
 
 namespace Autodesk.Map.IM.Plot.Components {
+	using Exception = System.Exception;
+
 	/// <summary>
 	/// Shared handler for exceptions that are thrown by Autodesk method calls.
 	/// </summary>

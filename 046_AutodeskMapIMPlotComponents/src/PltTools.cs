@@ -25,6 +25,8 @@ using Autodesk.Map.IM.Plot.Data;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+  using Exception = System.Exception;
+
   /// <summary>
   /// Helper and utility methods, exclusively static.
   /// </summary>
@@ -591,7 +593,7 @@ namespace Autodesk.Map.IM.Plot.Components
       {
         // Stops at the first feature class that lacks the privileges and shows the message it
         // reports.
-        if (!fc.IsDatabaseOperationAllowed(requiredPrivileges, ref errorString))
+        if (!fc.IsDatabaseOperationAllowed(requiredPrivileges, out errorString))
         {
           if (showErrorMessages)
           {
@@ -625,7 +627,7 @@ namespace Autodesk.Map.IM.Plot.Components
       {
         // A new table object is made for each domain, and privileges are checked against it.
         animationOptionsDomain = new Autodesk.Map.IM.Data.DBTable(plotConnection.Connection, dm.Name);
-        if (false == animationOptionsDomain.IsDatabaseOperationAllowed(requiredPrivileges, ref errorString))
+        if (false == animationOptionsDomain.IsDatabaseOperationAllowed(requiredPrivileges, out errorString))
         {
           if (showErrorMessages)
           {

@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Profile
             // The last chosen definition ID is read and written under this section, key and
             // dependency, so the same choice is preselected next time.
             this.settingsKey = "DefinitionListSelectedID";
-            this.settingsDependency = Dependency.Environment;
+            this.settingsDependency = Dependency.CurrentUser;
 
             this.InitializeComponent();
             InitDefinitionList();
@@ -113,12 +113,12 @@ namespace Autodesk.Map.IM.Profile
         private bool ValidateAndSetErrorProvider()
         {
             bool isValid = true;
-            var attribute = this.connection.GetAttribute("TB_PROFILE_DEFINITION", "DEFINITION_TITLE");
+            var attribute = AttributeCache.GetAttribute(this.connection, "TB_PROFILE_DEFINITION", "DEFINITION_TITLE");
             AttributeValidationResult titleValidationResult = attribute.IsValid(this.profileTitleTextBox.Text);
 
             // The blank-title check runs only when the attribute rules pass, so only one error
             // message is shown at a time.
-            if (titleValidationResult != AttributeValidationResult.Ok)
+            if (titleValidationResult != AttributeValidationResult.Succeed)
             {
                 this.errorProvider.SetError(this.profileTitleTextBox, attribute.GetValidationErrorMessage(titleValidationResult, true, true));
                 this.profileTitleTextBox.Focus();

@@ -7,7 +7,8 @@ using Autodesk.Map.IM.Graphic;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Util.Help;
 using Autodesk.Map.IM.ImageResources.Desktop;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
+using TreeNode = System.Windows.Forms.TreeNode;
 
 namespace Autodesk.Map.IM.Profile
 {
@@ -127,7 +128,7 @@ namespace Autodesk.Map.IM.Profile
             {
                 var feature = GetSelectedFeature(node);
                 // The highlight is temporary and zooms only when the zoom-to toggle is on.
-                plugin.Document.Map.HighlightFeatures((new FeatureList(feature)), HighlightModes.Temporary, zoomOnHighlight);
+                plugin.Document.Map.HighlightFeatures((new FeatureList(feature)), HighlightModes.Highlight, zoomOnHighlight);
             }
         }
 

@@ -177,7 +177,7 @@ namespace Autodesk.Map.IM.Profile
 
         private void ProfilePlugin_InitMenus(object sender, MenusEventArgs e)
         {
-            Menu menu = e.Menus.Item(DocumentContextMenuType.OpenInformationMenu);
+            Menu menu = e.Menus.Item(DocumentContextMenuType.Document);
 
             menu.MenuItems.Add(this.launchProfileManagerMenuItem, Resources.ProfileManagerMenuText);
             // A new Click handler is attached each time InitMenus fires.

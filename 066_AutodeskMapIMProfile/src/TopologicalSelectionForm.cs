@@ -14,6 +14,7 @@ namespace Autodesk.Map.IM.Profile
     using Autodesk.Map.IM.ImageResources.Desktop;
     using Autodesk.Map.IM.LogicalTopology.Tracing;
     using Autodesk.Map.IM.Map;
+    using Autodesk.Map.IM.Profile.BackEnd;
     using Autodesk.Map.IM.Profile.Exceptions;
     using Autodesk.Map.IM.Profile.Properties;
     using Autodesk.Map.IM.Settings;
@@ -23,6 +24,7 @@ namespace Autodesk.Map.IM.Profile
     using log4net;
     using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
     using Color = System.Drawing.Color;
+    using TreeNode = System.Windows.Forms.TreeNode;
 
     /// <summary>
     /// TopologicalSelectionForm form
@@ -106,7 +108,7 @@ namespace Autodesk.Map.IM.Profile
             // "Autodesk.Map.IM.Profile" section.
             this.settingsKey = "TopologicalSelectionSelectedTopologyID";
             // The stored topology is remembered per database.
-            this.settingsDependency = Dependency.Database;           
+            this.settingsDependency = Dependency.AllUsers;           
             this.lastSelectedTopology = null;
 
             this.InitializeComponent();
@@ -356,7 +358,7 @@ namespace Autodesk.Map.IM.Profile
                 while (!featureInSupportedTracingFeatureClass)
                 {
                     if (mapLogic.ChooseFeature(
-                        prompt, ref selectedFeature, ref selectedFeatureClass, ref fid, ref polyItemID))
+                        prompt, out selectedFeature, out selectedFeatureClass, out fid, out polyItemID))
                     {
                         if (selectedFeature.FeatureClass == this.SupportedTracingFeatureClass)
                         {
@@ -366,7 +368,7 @@ namespace Autodesk.Map.IM.Profile
                             // The chosen line is highlighted on the map as the current selection.
                             mapLogic.HighlightFeatures(
                                 new FeatureList(selectedFeature),
-                                MapLogic.HighlightModes.SelectHighlight,
+                                MapLogic.HighlightModes.Highlight,
                                 false);
 
                             featureInSupportedTracingFeatureClass = true;
@@ -412,7 +414,7 @@ namespace Autodesk.Map.IM.Profile
                     IList<FeatureClass> baseClasses = this.SelectedTopology.BaseClasses;
                     foreach (FeatureClass tempFC in baseClasses)
                     {
-                        if (tempFC.Type == FeatureClassType.Line)
+                        if (tempFC.Type == FeatureClassType.LineString)
                         {
                             featureClass = tempFC;
                             break;
@@ -578,9 +580,9 @@ namespace Autodesk.Map.IM.Profile
                 using (LogicalTracing logicalTracing
                     = new LogicalTracing(
                         topology,
-                        TraceType.ChainTrace,
-                        Direction.Upstream |
-                        Direction.Downstream,
+                        TraceType.ShortestPath,
+                        Direction.Forward |
+                        Direction.Backward,
                         null,
                         null,
                         false,
@@ -604,7 +606,7 @@ namespace Autodesk.Map.IM.Profile
                             logicalTracing.Trace(
                                 new Feature[] { startFeatureOne },
                                 new Feature[] { startFeatureTwo },
-                                ref tracingResult);
+                                out tracingResult);
                         }
                         catch (InvalidNumberOfStartItemsException)
                         {

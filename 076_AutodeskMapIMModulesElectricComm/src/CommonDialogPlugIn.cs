@@ -3,11 +3,10 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Events;
-using Autodesk.Map.IM.Forms.Extensions;
+using static Autodesk.Map.IM.Forms.Extensions;
 using Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature;
 using Autodesk.Map.IM.Modules.Common;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.APIExtension;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.Forms;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
@@ -23,6 +22,8 @@ using System.Windows.Forms;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common
 {
+    using MenuItem = Autodesk.Map.IM.Forms.MenuItem;
+    using ToolBarButton = Autodesk.Map.IM.Forms.ToolBarButton;
     public abstract class CommonDialogPlugIn : DialogPlugIn
     {
         #region Fields

@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
-using Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Data.SpatialQueryService;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;

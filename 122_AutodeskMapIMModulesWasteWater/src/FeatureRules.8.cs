@@ -5,7 +5,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.SpatialQueryService;
-using Autodesk.Map.IM.Data.Support;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Modules.WasteWater.API;

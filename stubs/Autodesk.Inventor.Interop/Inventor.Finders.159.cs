@@ -49,6 +49,7 @@ namespace Inventor
         SurfaceTypeEnum SurfaceType { get; }
         object Geometry { get; }
         EdgeLoops EdgeLoops { get; }
+        SurfaceBody Parent { get; }
     }
 
     public partial interface SurfaceBody
@@ -193,6 +194,7 @@ namespace Inventor
         kCenterlineTwoLine = 49154,
         kCenterlineOffset = 49155,
         kBisectorCenterline,
+        kWorkFeatureCenterlineType,
     }
 
     public enum CentermarkTypeEnum
@@ -201,6 +203,7 @@ namespace Inventor
         kGenericCentermark = 49410,
         kCentermarkAtCenterOfGravity,
         kCentermarkAtPunch,
+        kWorkFeatureCentermarkType,
     }
 
     public partial interface Centerline
@@ -211,6 +214,7 @@ namespace Inventor
         Point2d StartPoint { get; }
         Point2d EndPoint { get; }
         Sheet Parent { get; }
+        object ModelWorkFeature { get; }
     }
 
     public partial interface Centermark
@@ -218,7 +222,8 @@ namespace Inventor
         CentermarkTypeEnum CentermarkType { get; }
         object AttachedEntity { get; }
         Point2d Position { get; }
-        object Parent { get; }
+        Sheet Parent { get; }
+        object ModelWorkFeature { get; }
     }
 
     public partial interface ConstraintLimits

@@ -18,6 +18,18 @@ namespace Inventor
         ExpressionList ExpressionList { get; }
         ObjectCollection DrivenBy { get; }
         void GetReferenceKey(ref byte[] ReferenceKey, int KeyContext = 0);
+        string Comment { get; set; }
+        string ToleranceInfo { get; set; }
+    }
+
+    public partial interface UserParameter : Parameter
+    {
+    }
+
+    public partial interface UserParameters
+    {
+        UserParameter AddByExpression(string Name, string Expression, object UnitsSpecifier);
+        UserParameter AddByValue(string Name, object Value, object UnitsSpecifier);
     }
 
     public partial interface ComponentOccurrence
@@ -48,6 +60,7 @@ namespace Inventor
         kOutOfDateHealth,
         kInErrorHealth,
         kUnknownHealth,
+        kNoFormulaPresent,
     }
 
     public enum ParameterTypeEnum
@@ -66,6 +79,7 @@ namespace Inventor
         void ClearAll();
         void SetExpressionList(ref string[] ExpressionList, bool ChangeExpression = true, int DefaultIndex = 1);
         string[] GetExpressionList();
+        int Count { get; }
     }
 
     public partial interface ParameterTable
@@ -77,6 +91,7 @@ namespace Inventor
     public partial interface Parameters
     {
         object GetValueFromExpression(string Expression, object UnitsSpecifier);
+        UserParameters UserParameters { get; }
     }
 
     public partial interface UnitsOfMeasure

@@ -55,6 +55,7 @@ namespace Inventor
         MassProperties MassProperties { get; }
         ComponentDefinition Definition { get; }
         ComponentOccurrencesEnumerator SubOccurrences { get; }
+        ComponentOccurrencesEnumerator OccurrencePath { get; }
     }
 
     public partial interface PartFeatures : IEnumerable

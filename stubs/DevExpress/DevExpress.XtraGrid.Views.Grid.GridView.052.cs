@@ -1,5 +1,6 @@
 // Stands in for the DevExpress WinForms suite: the table view of DevExpress.XtraGrid (GridView with
-// its options, sorting, selection, focused cell, cell editing events (a check editor's value events
+// its options, sorting, selection, focused cell and row (settable, with its change event, moves, row
+// deletes and data updates that keep the focus), cell editing events (a check editor's value events
 // among them), its empty-area drawing, hit test and view info; GridControl's repository items and data
 // binding through its main view; GridColumn's sort and size settings), built on the WinForms
 // DataGridView (only the members the parts call). Rows are shown in the view's sort order, one
@@ -351,6 +352,7 @@ namespace DevExpress.XtraGrid.Columns
         private bool m_allowSize = true;
 
         public bool FixedWidth { get; set; }
+        public DefaultBoolean AllowSort { get; set; }
         public bool AllowFocus { get; set; } = true;
         public bool AllowSize { get { return m_allowSize; } set { m_allowSize = value; } }
     }
@@ -469,6 +471,21 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     public delegate void CustomDrawEventHandler(object sender, CustomDrawEventArgs e);
+
+    /// <summary>The row that had the focus and the row that has it now (-1 for none).</summary>
+    public class FocusedRowChangedEventArgs : EventArgs
+    {
+        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+        {
+            PrevFocusedRowHandle = prevFocusedRowHandle;
+            FocusedRowHandle = focusedRowHandle;
+        }
+
+        public int PrevFocusedRowHandle { get; private set; }
+        public int FocusedRowHandle { get; private set; }
+    }
+
+    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
@@ -486,6 +503,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridHitTest HitTest { get; set; }
         public GridColumn Column { get; set; }
         public int RowHandle { get; set; }
+
+        public bool InRow { get { return HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell; } }
     }
 
     public class GridGroupRowInfo
@@ -602,6 +621,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean AllowFixedGroups { get; set; }
         public DefaultBoolean AllowGroupExpandAnimation { get; set; }
         public bool AutoExpandAllGroups { get; set; }
+        public bool Editable { get; set; } = true;
     }
 
     public class GridOptionsCustomization
@@ -612,6 +632,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AllowGroup { get; set; }
         public DefaultBoolean AllowMergedGrouping { get; set; }
         public bool AllowQuickHideColumns { get; set; }
+        public bool AllowSort { get; set; } = true;
     }
 
     public class GridOptionsMenu
@@ -643,6 +664,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; }
         public int CheckBoxSelectorColumnWidth { get; set; }
+        public bool InvertSelection { get; set; }
         public DefaultBoolean ShowCheckBoxSelectorInGroupRow { get; set; }
     }
 
@@ -661,6 +683,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GroupFooterShowMode GroupFooterShowMode { get; set; }
         public bool ShowChildrenInGroupPanel { get; set; }
         public bool ShowGroupPanel { get; set; }
+        public bool ShowDetailButtons { get; set; }
 
         public bool ShowColumnHeaders
         {
@@ -672,6 +695,44 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             get { return m_showIndicator; }
             set { m_showIndicator = value; m_view.ApplyOptions(); }
+        }
+    }
+
+    /// <summary>Master-detail, filter and find settings: the view shows no detail views, filter menus or find panel.</summary>
+    public class GridOptionsDetail
+    {
+        public bool EnableMasterViewMode { get; set; }
+    }
+
+    public class GridOptionsFilter
+    {
+        public bool AllowColumnMRUFilterList { get; set; }
+        public bool AllowFilterEditor { get; set; }
+        public bool AllowFilterIncrementalSearch { get; set; }
+        public bool AllowMRUFilterList { get; set; }
+        public bool AllowMultiSelectInCheckedFilterPopup { get; set; }
+    }
+
+    public class GridOptionsFind
+    {
+        public bool AllowFindPanel { get; set; }
+    }
+
+    public class GridOptionsNavigation
+    {
+        private readonly GridView m_view;
+        private bool m_useTabKey = true;
+
+        internal GridOptionsNavigation(GridView view)
+        {
+            m_view = view;
+        }
+
+        /// <summary>False: the Tab key leaves the grid rather than moving between cells.</summary>
+        public bool UseTabKey
+        {
+            get { return m_useTabKey; }
+            set { m_useTabKey = value; m_view.ApplyOptions(); }
         }
     }
 
@@ -708,7 +769,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsView OptionsView { get; private set; }
         public GridColumnSortInfoCollection SortInfo { get; private set; }
         public GridViewAppearances PaintAppearance { get; private set; }
+        public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
+        public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
+        public GridOptionsFind OptionsFind { get; } = new GridOptionsFind();
+        private GridOptionsNavigation m_optionsNavigation;
+        public GridOptionsNavigation OptionsNavigation { get { return m_optionsNavigation ?? (m_optionsNavigation = new GridOptionsNavigation(this)); } }
 
+        public event FocusedRowChangedEventHandler FocusedRowChanged;
+        public event EventHandler DoubleClick;
         public event CellValueChangedEventHandler CellValueChanging;
         public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event DevExpress.Data.SelectionChangedEventHandler SelectionChanged;
@@ -723,10 +791,98 @@ namespace DevExpress.XtraGrid.Views.Grid
             get { return GridControl == null || GridControl.CurrentCell == null ? null : FindColumn(GridControl.CurrentCell.ColumnIndex); }
         }
 
-        /// <summary>The row handle of the grid's current cell, or -1.</summary>
+        /// <summary>The row handle of the grid's current cell, or -1; set, it moves the current cell to that row (a handle past the rows is ignored).</summary>
         public int FocusedRowHandle
         {
             get { return GridControl == null || GridControl.CurrentCell == null ? -1 : GridControl.CurrentCell.RowIndex; }
+            set
+            {
+                if (GridControl == null || value < 0 || value >= GridControl.Rows.Count || value == FocusedRowHandle)
+                {
+                    return;
+                }
+                DataGridViewCell cell = GridControl.Rows[value].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
+                if (cell != null)
+                {
+                    GridControl.CurrentCell = cell;
+                }
+            }
+        }
+
+        /// <summary>The number of data rows.</summary>
+        public int DataRowCount
+        {
+            get { return m_rows.Count; }
+        }
+
+        public void MoveNext()
+        {
+            FocusedRowHandle = FocusedRowHandle + 1;
+        }
+
+        public void MovePrev()
+        {
+            FocusedRowHandle = Math.Max(0, FocusedRowHandle - 1);
+        }
+
+        /// <summary>Removes the selected rows from the grid's data source list and shows the rest.</summary>
+        public void DeleteSelectedRows()
+        {
+            IList source = GridControl == null ? null : GridControl.DataSource as IList;
+            if (source == null)
+            {
+                return;
+            }
+            foreach (object row in GetSelectedRows().Select(GetRow).Where(r => r != null).ToList())
+            {
+                source.Remove(row);
+            }
+            GridControl.RefreshDataSource();
+        }
+
+        /// <summary>A data reload between this and EndDataUpdate keeps the focused row handle and reports no focus changes.</summary>
+        public void BeginDataUpdate()
+        {
+            if (m_dataUpdateCount++ == 0)
+            {
+                m_dataUpdateFocus = FocusedRowHandle;
+            }
+        }
+
+        /// <summary>Puts the focus back on the handle it had (or the last row), reporting it when the row changed.</summary>
+        public void EndDataUpdate()
+        {
+            if (m_dataUpdateCount == 0 || --m_dataUpdateCount > 0 || GridControl == null)
+            {
+                return;
+            }
+            int focus = Math.Min(m_dataUpdateFocus, GridControl.Rows.Count - 1);
+            if (focus >= 0)
+            {
+                m_focusedRow = -2;
+                FocusedRowHandle = focus;
+            }
+            raiseFocusedRowChanged();
+        }
+
+        private int m_dataUpdateCount;
+        private int m_dataUpdateFocus = -1;
+        private int m_focusedRow = -1;
+
+        private void raiseFocusedRowChanged()
+        {
+            int focused = FocusedRowHandle;
+            if (m_dataUpdateCount > 0 || focused == m_focusedRow)
+            {
+                return;
+            }
+            int previous = m_focusedRow;
+            m_focusedRow = focused;
+            FocusedRowChangedEventHandler handler = FocusedRowChanged;
+            if (handler != null)
+            {
+                handler(this, new FocusedRowChangedEventArgs(previous, focused));
+            }
         }
 
         /// <summary>Shows the rows' values again (the grid reads them from the bound rows).</summary>
@@ -831,6 +987,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             GridControl.RowHeadersVisible = OptionsView.ShowIndicator;
             GridControl.MultiSelect = OptionsSelection.MultiSelect;
             GridControl.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            GridControl.StandardTab = !OptionsNavigation.UseTabKey;
         }
 
         /// <summary>
@@ -901,7 +1058,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             ((DataGridView)grid).DataSource = new BindingList<object>(m_rows.ToList());
             foreach (KeyValuePair<GridColumn, DataGridViewColumn> pair in m_gridColumns)
             {
-                pair.Value.ReadOnly = !pair.Key.OptionsColumn.AllowEdit;
+                pair.Value.ReadOnly = !pair.Key.OptionsColumn.AllowEdit || !OptionsBehavior.Editable;
             }
         }
 
@@ -1047,6 +1204,15 @@ namespace DevExpress.XtraGrid.Views.Grid
                 int top = grid.ColumnHeadersVisible ? grid.ColumnHeadersHeight : 0;
                 var bounds = new Rectangle(0, top, grid.ClientSize.Width, Math.Max(0, grid.ClientSize.Height - top));
                 handler(this, new DevExpress.XtraGrid.Views.Base.CustomDrawEventArgs(e.Graphics, bounds));
+            };
+            grid.CurrentCellChanged += (s, e) => raiseFocusedRowChanged();
+            grid.DoubleClick += (s, e) =>
+            {
+                EventHandler handler = DoubleClick;
+                if (handler != null)
+                {
+                    handler(this, e);
+                }
             };
             grid.SelectionChanged += (s, e) =>
             {

@@ -106,5 +106,48 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
             Assert.False(string.IsNullOrEmpty(ceHelper.ModuleName));
             Assert.Same(connection, ceHelper.Connection);
         }
+
+        [Fact]
+        public void TheAdminAndCommonOptionPagesOfThePlugInFile_LoadOnTheDocument()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Modules.ElectricCE.tbp")));
+            document.PlugIns.Add(new Autodesk.Map.IM.Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single()));
+            document.PlugIns.Init();
+            typeof(DocumentImplementation).GetMethod("OnLoad", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(document, null);
+
+            // the electric admin page (076), started on the document and loaded as the admin dialog does it
+            var adminPlugIns = (PlugIns)typeof(DocumentImplementation).GetProperty("AdminPagePlugIns", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(document);
+            adminPlugIns.Add(new Autodesk.Map.IM.Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single()));
+            adminPlugIns.Init();
+            var adminPage = Assert.IsType<Electric.Common.Forms.ElectricExplorerDocumentAdminPage>(adminPlugIns.Cast<Autodesk.Map.IM.Forms.PlugIn>().Single().PlugInObject);
+            adminPage.OnLoad(adminPage, EventArgs.Empty);
+            Assert.Equal("Electric", adminPage.Text);
+
+            // the option pages: the common explorer page (076) first, which registers itself on the
+            // connection when it loads, so that the CE page, second, can retitle it
+            foreach (var definition in tbp.GetPlugInDefinitions(PlugInType.DocumentOptionPage))
+                document.OptionPlugIns.Add(new Autodesk.Map.IM.Forms.PlugIn(definition));
+            document.OptionPlugIns.Init();
+            var pages = document.OptionPlugIns.Cast<Autodesk.Map.IM.Forms.PlugIn>().Select(p => p.PlugInObject).ToList();
+            var commonPage = Assert.IsType<Electric.Common.Forms.OptionsPage.ElectricExplorerDocumentOptionPage>(pages[0]);
+            Assert.IsType<Forms.OptionsPage.ElectricExplorerDocumentOptionPage>(pages[1]);
+            // no explorer fly-in is open on the document yet: the options dialog does not offer the page
+            Assert.False(commonPage.LicenseAvailable());
+            Assert.Throws<InvalidOperationException>(() => Electric.Common.Forms.OptionsPage.ElectricExplorerDocumentOptionPage.GetOptionPageInstance(connection));
+
+            // the explorer fly-in of the plug-in file on this document, set on the helper as its load does;
+            // the page's general tab reads the explorer settings from the document's settings table
+            ISchemaInfo schema = connection.GetSchemaInfo();
+            Table(schema, "TB_SETTINGS", new[] { "ITEMKEY", "ITEMTHEMA", "ITEMVALUE", "MACHINE_ID", "USER_ID" }, new string[0]);
+            Factory.GetInstance(connection).CreateStructureSupport(connection).CreateSequence("TB_SETTINGS_S1", 1);
+            Set("mSettings", new Settings.Database((Data.Provider.Connection)connection, "user"));
+            var flyIn = (Forms.ElectricExplorerDocumentFlyIn)new Autodesk.Map.IM.Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single()).CreateInstance();
+            typeof(Autodesk.Map.IM.Forms.Desktop.DocumentFlyIn).GetField("mDocument", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(flyIn, document);
+            ElectricHelper.GetInstance(connection).ElectricExplorer = flyIn;
+            Assert.True(commonPage.LicenseAvailable());
+            commonPage.OnLoad(commonPage, EventArgs.Empty);
+            Assert.Equal("Electric Explorer", commonPage.Text);
+            Assert.Same(commonPage, Electric.Common.Forms.OptionsPage.ElectricExplorerDocumentOptionPage.GetOptionPageInstance(connection));
+        }
     }
 }

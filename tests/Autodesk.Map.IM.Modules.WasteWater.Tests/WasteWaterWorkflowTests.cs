@@ -101,6 +101,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tests
         }
 
         [Fact]
+        public void The20002Step_RecreatesTheModulesWorkflowsUnderTheirFourNodes()
+        {
+            var step = new Version20002();
+            step.Init(connection, null, null);
+            step.UpdateStructure();
+
+            foreach (string node in new[] { "WW ACQUISITION", "WW ANALYSIS", "WW REPORT", "WW CLASSIFICATION" })
+                Assert.True(connection.Workflows.Contains(node + " ParentNode"), node);
+            Assert.Equal("WW ACQUISITION ParentNode", connection.Workflows["WW ACQUISITION HouseConnectionRemove"].ParentWorkflow.Name);
+            Assert.Equal("WW CLASSIFICATION ParentNode", connection.Workflows["WW CLASSIFICATION ClassifyImport"].ParentWorkflow.Name);
+        }
+
+        [Fact]
         public void The20003Step_WithoutTheOldWorkflow_AddsNone()
         {
             var step = new Version20003();

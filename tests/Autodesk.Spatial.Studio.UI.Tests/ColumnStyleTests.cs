@@ -1,8 +1,11 @@
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Spatial.Studio.UI.Forms;
+using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles;
+using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 using Xunit;
 
 namespace Autodesk.Spatial.Studio.UI.Tests
@@ -62,6 +65,54 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 style.EndEditing();
 
                 Assert.Equal("Main roads", table.Rows[0]["Legend"]);
+                Assert.False(box.Visible);
+            }
+        }
+
+        [Fact]
+        public void TheBandColourColumnEditsTheRuleColourThroughItsColourBoxAndWritesItBack()
+        {
+            var gridRule = new GridColorRule { Filter = "(Height(Band 1) >= 100 And Height(Band 1) < 200)", LegendLabel = "", Color = new GridColor { ExplicitColor = "FFFF0000" } };
+            var rule = (GisGridColorRule)new GisGridColorRuleParser().Parse(gridRule).Items[0];
+            var table = new DataTable("Rules");
+            table.Columns.Add("Color", typeof(object));
+            table.Rows.Add(rule);
+            var style = new GisGridBandDetailColorColumnStyle { MappingName = "Color" };
+            using (var form = new Form())
+            {
+                DataGrid grid = ShowGrid(form, table, style);
+                grid.BeginEdit(style, 0);
+                ColorComboBox box = grid.Controls.OfType<ColorComboBox>().Single();
+                Assert.True(box.Visible);
+                Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), box.Color.ToArgb());
+
+                box.Color = Color.FromArgb(0, 0, 255);
+                style.EndEditing();
+
+                Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), rule.ForegroundColor.ToArgb());
+                Assert.Equal("FF0000FF", gridRule.Color.ExplicitColor);
+                Assert.False(box.Visible);
+            }
+        }
+
+        [Fact]
+        public void TheGridFilterColumnEditsTheFilterTextAndWritesItBack()
+        {
+            var table = new DataTable("Rules");
+            table.Columns.Add("Filter", typeof(string));
+            table.Rows.Add("(Height(Band 1) < 200)");
+            var style = new GisGridFilterColumnStyle { MappingName = "Filter" };
+            using (var form = new Form())
+            {
+                DataGrid grid = ShowGrid(form, table, style);
+                grid.BeginEdit(style, 0);
+                TextBox box = grid.Controls.OfType<TextBox>().Single(t => t.Visible);
+                Assert.Equal("(Height(Band 1) < 200)", box.Text);
+
+                box.Text = "(Height(Band 1) < 300)";
+                style.EndEditing();
+
+                Assert.Equal("(Height(Band 1) < 300)", table.Rows[0]["Filter"]);
                 Assert.False(box.Visible);
             }
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Search;
@@ -16,7 +17,8 @@ using Xunit;
 namespace Autodesk.Takeoff.Core.Tests
 {
     // The search command runs the search palette's control: the project's entities whose name holds the
-    // text are listed under the result, and picking one shows its group, object or instance panel.
+    // text are listed under the result, then the documents whose title holds it, and picking an entity shows its
+    // group, object or instance panel.
     public class SearchTests
     {
         private class ViewSearchCommand : ACommand
@@ -55,6 +57,11 @@ namespace Autodesk.Takeoff.Core.Tests
             ITakeoffProject project = Fake<ITakeoffProject>.Of(new Dictionary<string, object>
             {
                 { "EntityProcessor", Fake<ITakeoffEntityProcessor>.Of(new Dictionary<string, object> { { "RootEntity", root } }) },
+                { "DocumentManager", Fake<IDocumentManager>.Of(new Dictionary<string, object> { { "Elements", new List<IDocumentElement>
+                    {
+                        Fake<IFolder>.Of(new Dictionary<string, object> { { "Title", "Plans" }, { "Children", new[] { Fake<IDocumentElement>.Of(new Dictionary<string, object> { { "Title", "North wall elevation" } }) } } }),
+                        Fake<IDocumentElement>.Of(new Dictionary<string, object> { { "Title", "Roof" } }),
+                    } } }) },
             });
             ITakeoffInstance instance = Fake<ITakeoffInstance>.Of(new Dictionary<string, object> { { "TakeoffCore", core }, { "ActiveProject", project } });
 
@@ -71,7 +78,7 @@ namespace Autodesk.Takeoff.Core.Tests
                 command.Execute();
 
                 TreeNode result = All<TreeView>(search).Single().Nodes.Cast<TreeNode>().Single();
-                Assert.Equal(new[] { "Walls north", "Wall paint", "Paint WALL 1" }, result.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+                Assert.Equal(new[] { "Walls north", "Wall paint", "Paint WALL 1", "North wall elevation" }, result.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
                 Assert.Equal(1, viewSearch.Runs);
 
                 SearchGroupResultPanel groupPanel = All<SearchGroupResultPanel>(search).Single();

@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Inventor;
 using iLogic;
+using iLogic.CaptureCurrentState;
 using iLogic.EntityNameStorage;
 using iLogic.RuleStorage;
+using Autodesk.iLogic.Core.ManagedDrawing;
 using Autodesk.iLogic.Core.RuleProcessing;
 using Xunit;
 
@@ -22,6 +24,7 @@ namespace Autodesk.iLogic.Core.Tests
         private readonly List<object> _entities = new List<object>();
         private readonly List<string> _calls = new List<string>();
         private readonly PartDocument _part;
+        private readonly SurfaceBody _body;
         private readonly ApplicationAddInServer _addIn;
 
         public NamedEntityTests()
@@ -61,10 +64,12 @@ namespace Autodesk.iLogic.Core.Tests
                     case "get_Document": return _part;
                     case "get_Parameters": return parameters;
                     case "get_ModelStates": return null;
+                    case "get_IsModelStateMember": return false;
                     default: throw new NotSupportedException(name);
                 }
             });
             Document doc = Host.NewDocument("/parts/Block.ipt", DocumentTypeEnum.kPartDocumentObject);
+            _body = HostObject.Create<SurfaceBody>((name, args) => name == "get_ComponentDefinition" ? definition : throw new NotSupportedException(name));
             _part = HostObject.Create<PartDocument>((name, args) =>
                 name == "get_ComponentDefinition" ? definition : name == "get_AttributeManager" ? (object)attributes
                 : typeof(Document).GetInterfaces().Concat(new[] { typeof(Document) }).Select(t => t.GetMethod(name)).First(m => m != null).Invoke(doc, args));
@@ -100,7 +105,8 @@ namespace Autodesk.iLogic.Core.Tests
         private T NewEntity<T>() where T : class
         {
             AttributeSets sets = null;
-            T entity = HostObject.Create<T>((name, args) => name == "get_AttributeSets" ? sets : throw new NotSupportedException(name));
+            T entity = HostObject.Create<T>((name, args) =>
+                name == "get_AttributeSets" ? sets : name == "get_Parent" ? (object)_body : throw new NotSupportedException(name));
             sets = Host.NewAttributeSets(entity);
             _entities.Add(entity);
             return entity;
@@ -192,6 +198,60 @@ namespace Autodesk.iLogic.Core.Tests
 
             Assert.Equal("Face0", new EntityNaming(names, named).AutoName());
             Assert.Equal("Face1", new EntityNaming(names, other).AutoName());
+        }
+
+        [Fact]
+        public void CapturingGivesAnUnnamedFaceTheNextFreeNameAndKeepsAFacesName()
+        {
+            Face named = NewEntity<Face>();
+            Face unnamed = NewEntity<Face>();
+            new EntityNameListAttributeSet(_part, null, null).Update("Face0", named);
+
+            Assert.Equal("Face0", CaptureDrawingCurveState.AddDefaultNameToEntity(named));
+            Assert.Equal("Face1", CaptureDrawingCurveState.AddDefaultNameToEntity(unnamed));
+            Assert.Equal("Face1", EntityNameUtil.GetEntityName(unnamed));
+            Assert.Same(unnamed, new EntityNameUtil(_part).FindEntity("Face1"));
+        }
+
+        [Fact]
+        public void CapturedOccurrencePathsQuoteEachOccurrenceFromTheTopAssembly()
+        {
+            var path = new[] { Named<ComponentOccurrence>("Frame:1"), Named<ComponentOccurrence>("Plate \"A\":2") };
+            var occurrence = HostObject.Create<ComponentOccurrence>((name, args) =>
+                name == "get_OccurrencePath" ? HostObject.Create<ComponentOccurrencesEnumerator>((n, a) =>
+                    n == "GetEnumerator" ? path.GetEnumerator() : throw new NotSupportedException(n)) : throw new NotSupportedException(name));
+            var assembly = HostObject.Create<AssemblyDocument>((name, args) => throw new NotSupportedException(name));
+
+            string captured = new CaptureDrawingCurveState(assembly, 0).GetCompOccPath(occurrence);
+
+            Assert.Equal("\"Frame:1\", \"Plate \"\"A\"\":2\", ", captured);
+        }
+
+        [Fact]
+        public void CapturingADrawingCurveWritesTheLinesThatFindItsSheetViewAndNamedFace()
+        {
+            Face face = NewEntity<Face>();
+            new EntityNameUtil(_part).NameEntity(face, "Top");
+            var sheet = Named<Sheet>("Sheet:1");
+            var descriptor = HostObject.Create<DocumentDescriptor>((name, args) =>
+                name == "get_ReferencedDocument" ? _part : throw new NotSupportedException(name));
+            var view = HostObject.Create<DrawingView>((name, args) =>
+                name == "get_Name" ? "Front View" : name == "get_Parent" ? sheet
+                : name == "get_ReferencedDocumentDescriptor" ? (object)descriptor : throw new NotSupportedException(name));
+            var curve = HostObject.Create<DrawingCurve>((name, args) =>
+                name == "get_Parent" ? view : name == "get_ModelGeometry" ? (object)face : throw new NotSupportedException(name));
+            var segment = HostObject.Create<DrawingCurveSegment>((name, args) =>
+                name == "get_Parent" ? curve : throw new NotSupportedException(name));
+
+            var finder = new ModelEntityFinder(segment);
+            var (sheetLine, sheetVariable) = CaptureStateUtils.GetSheetStatement(finder.Sheet.Name);
+            var (viewLine, viewVariable) = CaptureStateUtils.GetDrawingViewStatement(finder.DrawingView.Name, sheetVariable);
+            var (intentLine, _) = CaptureStateUtils.GetIntentStatement(finder, viewVariable);
+
+            Assert.Same(face, finder.ModelNativeEntity);
+            Assert.Equal("Dim Sheet_1 = ThisDrawing.Sheets.ItemByName(\"Sheet:1\")", sheetLine);
+            Assert.Equal("Dim Front_View = Sheet_1.DrawingViews.ItemByName(\"Front View\")", viewLine);
+            Assert.Equal("Dim Top = Front_View.GetIntent(\"Top\")", intentLine);
         }
     }
 }

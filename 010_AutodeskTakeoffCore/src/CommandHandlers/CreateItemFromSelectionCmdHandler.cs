@@ -12,6 +12,7 @@ using Autodesk.Takeoff.Core.Properties;
 using Autodesk.Takeoff.Utilities.Color;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.Controls;
+using AlertDlgWithShowAgainOption = Autodesk.Takeoff.Core.Entities.UI.AlertDlgWithShowAgainOption;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {
@@ -53,12 +54,12 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 
                     // The dialog opens on the type of the first selected object whose type is
                     // defined; it stays undefined only if every object is undefined.
-                    TakeoffEntityType dlgType = TakeoffEntityType.TAKEOFF_UNDEFINED;
+                    TakeoffEntityType dlgType = TakeoffEntityType.Undefined;
                     bool allowTypeModify = false;
                     foreach (ITakeoffObject obj in mSelectedObjects)
                     {
-                        if(dlgType == TakeoffEntityType.TAKEOFF_UNDEFINED
-                            && TakeoffEntityType.TAKEOFF_UNDEFINED != obj.Type)
+                        if(dlgType == TakeoffEntityType.Undefined
+                            && TakeoffEntityType.Undefined != obj.Type)
                         {
                             dlgType = obj.Type;
                         }
@@ -167,7 +168,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 TakeoffItemPropertiesModifyCommand propModifyCmd =
                     new TakeoffItemPropertiesModifyCommand(TakeoffInstance, item, false);
 
-                propModifyCmd.AddParam(eEntityCommandData.ENTITY_CMD_DATA, dlg.Data);
+                propModifyCmd.AddParam(eEntityCommandData.CreateItemFromSelection_NewItem, dlg.Data);
 
                 if (propModifyCmd.AddCommandsByData(dlg.Data))
                 {

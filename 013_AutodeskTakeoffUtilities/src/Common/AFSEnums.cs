@@ -718,6 +718,11 @@ namespace Autodesk.Takeoff.Utilities.Common
         /// one click trade auto mapping value
         /// </summary>
         MappingValue = 41,
+
+        /// <summary>
+        /// item properties dialog: the dialog data applied to the item
+        /// </summary>
+        ITEM_SETTINGS = 42,
     }
 
     /// <summary>

@@ -53,7 +53,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The names the electric CE workflows (101) show their report and house-connection workflows with.
         ReportingReports, GeodatabaseHouseConnectionTool,
         // The names the job explorer (108) shows its lock, unlock, conflict-check and posting actions with.
-        LockEdit, LockOpenEdit, Merge, Checked
+        LockEdit, LockOpenEdit, Merge, Checked,
+        // The names the profile module (066) shows its forms and selection buttons with.
+        TB_PROFILE, InvalidForm, TB_PROFILE_SELECT_START, TB_PROFILE_SELECT_END, TB_PROFILE_SELECT_INTERMEDIATE
     }
 
     /// <summary>

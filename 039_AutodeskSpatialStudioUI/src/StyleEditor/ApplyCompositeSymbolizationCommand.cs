@@ -1,4 +1,4 @@
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
@@ -8,7 +8,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     /// cloned so later edits to the caller's objects or the rule do not alter what Execute and Undo
     /// apply.
     /// </summary>
-    public class ApplyCompositeSymbolizationCommand : Command.Command
+    public class ApplyCompositeSymbolizationCommand : Autodesk.MisaLor.Studio.UI.Command.Command
     {
         private CompositeRule rule;
 

@@ -2,7 +2,7 @@ using System.Globalization;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.Utility;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
 
@@ -736,7 +736,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             newFill.ForegroundColor = Conversion.ColorToString(color);
         }
 
-        public class ApplyAreaSymbolizationCommand : Autodesk.Spatial.Studio.UI.Command.Command
+        public class ApplyAreaSymbolizationCommand : Autodesk.MisaLor.Studio.UI.Command.Command
         {
             private AreaRule rule;
             private AreaSymbolizationFill original;

@@ -1,5 +1,5 @@
 using Autodesk.Spatial.Studio.UI;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
@@ -1154,7 +1154,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// so Undo reinserts that same object at the same index; the list must not be reordered
         /// between Execute and Undo.
         /// </summary>
-        public class RemoveRuleCommand : Command.Command
+        public class RemoveRuleCommand : Autodesk.MisaLor.Studio.UI.Command.Command
         {
             IList collection;
             GridColorRule rule;
@@ -1185,7 +1185,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// Undoable insertion of one rule at a fixed index. Undo removes whatever sits at that
         /// index, so it relies on the list being unchanged since Execute.
         /// </summary>
-        public class InsertRuleCommand : Command.Command
+        public class InsertRuleCommand : Autodesk.MisaLor.Studio.UI.Command.Command
         {
             IList collection;
             GridColorRule rule;

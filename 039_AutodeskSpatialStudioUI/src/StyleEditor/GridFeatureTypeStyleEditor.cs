@@ -16,7 +16,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     using Autodesk.Gis.Map.ResourceManager;
 
     using Autodesk.Spatial.Studio.UI.Forms;
-    using Autodesk.Spatial.Studio.UI.Command;
+    using Autodesk.MisaLor.Studio.UI.Command;
     using Autodesk.Spatial.Studio.UI.StyleEditor.Columns;
     using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
     using System.Collections.Specialized;
@@ -30,7 +30,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     public class GridFeatureTypeStyleEditor : System.Windows.Forms.UserControl, IdleInterface
     {
         #region Nested Types
-        public class InsertRuleCommand : Command.Command
+        public class InsertRuleCommand : Autodesk.MisaLor.Studio.UI.Command.Command
         {
             IList collection;
             GridColorRule rule;

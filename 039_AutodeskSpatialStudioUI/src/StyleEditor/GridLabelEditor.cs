@@ -3,7 +3,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     using Autodesk.AutoCAD.ApplicationServices;
     using Autodesk.Gis.ObjectModels.LayerDefinition;
     using Autodesk.Gis.UI.StyleEditor;
-    using Autodesk.Spatial.Studio.UI.Command;
+    using Autodesk.MisaLor.Studio.UI.Command;
     using Autodesk.Spatial.Studio.UI.Forms;
     using System;
     using System.Drawing;

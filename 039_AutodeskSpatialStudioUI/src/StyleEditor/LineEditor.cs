@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -21,7 +21,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		/// ones are cloned here, so later edits to either list cannot change what Execute or Undo
 		/// restores.
 		/// </summary>
-		public class ApplyLineSymbolizationsCommand : Command.Command
+		public class ApplyLineSymbolizationsCommand : Autodesk.MisaLor.Studio.UI.Command.Command
 		{
 			private LineRule rule;
 			private ArrayList originals;
@@ -102,7 +102,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		private bool hasChanged;
 
 
-		private Command.CommandHandler commandHandler;
+		private Autodesk.MisaLor.Studio.UI.Command.CommandHandler commandHandler;
 		private bool ignoreChanges;
 
 

@@ -2,7 +2,7 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Spatial.Studio.Fdo;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using System;
 using System.ComponentModel;
@@ -35,7 +35,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private Autodesk.Gis.ObjectModels.LayerDefinition.PointRule newRule;
         private Autodesk.Gis.ObjectModels.LayerDefinition.PointSymbolization2D newSymbolization;
 
-        private Autodesk.Spatial.Studio.UI.Command.CommandHandler commandHandler;
+        private Autodesk.MisaLor.Studio.UI.Command.CommandHandler commandHandler;
 
         private bool hasChanged;
 
@@ -43,7 +43,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// Constructor
         /// </summary>
         /// <param name="commandHandler">The command handler for the parent map.</param>
-        public PointEditor(Autodesk.Spatial.Studio.UI.Command.CommandHandler commandHandler)
+        public PointEditor(Autodesk.MisaLor.Studio.UI.Command.CommandHandler commandHandler)
         {
             InitializeComponent();
             this.AcceptButton = okButton;
@@ -555,7 +555,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// <summary>
         /// This is the command for point symbolization changes.
         /// </summary>
-        public class ApplyPointSymbolizationCommand : Command.Command
+        public class ApplyPointSymbolizationCommand : Autodesk.MisaLor.Studio.UI.Command.Command
         {
             PointRule rule = null;
             PointSymbolization2D original = null;

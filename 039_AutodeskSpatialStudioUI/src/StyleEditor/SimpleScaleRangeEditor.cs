@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using Autodesk.Gis.Map.Constants;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using DataType = Autodesk.Gis.Map.Constants.DataType;

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Gis.Map.Constants;
 using Autodesk.Gis.Map.UI;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using DataType = Autodesk.Gis.Map.Constants.DataType;

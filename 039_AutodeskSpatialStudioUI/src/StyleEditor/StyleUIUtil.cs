@@ -12,7 +12,7 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using System.Windows.Interop;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Gis.UI.EnhancedStyleEditor.View;
 using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
 using Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles;

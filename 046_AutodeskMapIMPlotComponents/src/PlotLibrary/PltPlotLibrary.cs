@@ -15,6 +15,8 @@ using Autodesk.Map.IM.Plot.Data.Model;
 using Autodesk.Map.IM.ImageResources.Tiff;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Collections.Generic;
+using TreeNode = System.Windows.Forms.TreeNode;
+using Application = System.Windows.Forms.Application;
 
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary

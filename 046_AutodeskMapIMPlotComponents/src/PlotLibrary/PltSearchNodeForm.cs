@@ -5,6 +5,8 @@ using Autodesk.Map.IM.Plot.Components.Properties;
 using Autodesk.Map.IM.Config;
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary {
+    using Exception = System.Exception;
+
     public partial class PltSearchNodeForm : Form
     {
         /// <summary>

@@ -5,6 +5,8 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Plot.Data.Filter;
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary {
+    using Exception = System.Exception;
+
     static class TreeNodeExtensions
     {
         /// <summary>
@@ -36,7 +38,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary {
         /// This is for reason the user can create new groups and templates
         /// right under under the parent node.
         /// </remarks>
-        public static void LazyLoadChildren(this TreeNode parentNode, PltPlotLibrary parentLibrary, Boolean forceReread)
+        public static void LazyLoadChildren(this TreeNode parentNode, PltPlotLibrary parentLibrary, Boolean forceReread = false)
         {
             PltTreeNodeTag parentNodeTag = (parentNode.Tag as PltTreeNodeTag);
             TreeNodeCollection parentChildNodes = parentNode.Nodes;
@@ -45,7 +47,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary {
             parentChildNodes.Clear();
             // Nodes are bucketed by kind so they can be added in the fixed order below, whatever
             // order the library returns them in.
-            MultiHashMap<Type, TreeNode, List<TreeNode>> sortedTreeNodeByType = new MultiHashMap<Type, TreeNode, List<TreeNode>>(ContainerManipulators<TreeNode>.ListManipulator.Instance);
+            MultiHashMap<Type, TreeNode, List<TreeNode>> sortedTreeNodeByType = new MultiHashMap<Type, TreeNode, List<TreeNode>>(ContainerManipulators.ListManipulator<TreeNode>.Instance);
             try
             {
                 IPlotLibraryItem libraryItem = parentNode.GetLibraryItem<IPlotLibraryItem>();

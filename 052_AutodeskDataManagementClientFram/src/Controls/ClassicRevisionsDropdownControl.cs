@@ -14,10 +14,8 @@ using System.Windows.Forms;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls.Designers;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.Validation;
 using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
 using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Properties;
 using static Autodesk.DataManagement.Client.Framework.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls

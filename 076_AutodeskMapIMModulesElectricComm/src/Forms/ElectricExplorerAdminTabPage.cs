@@ -14,6 +14,9 @@ using Autodesk.Map.IM.Modules.Electric.Common.Properties;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 {
+    using TabPage = System.Windows.Forms.TabPage;
+    using Document = Autodesk.Map.IM.Forms.Document;
+    using Exception = System.Exception;
   internal partial class ElectricExplorerAdminTabPage : TabPage, IElectricExplorerAdminTabPage
   {
     #region Fields (5) 
@@ -89,7 +92,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
           // holds no restriction for its ID, so a new profile with no restrictions shows every
           // container checked.
           bool isChecked = !profile.ContainerRestrictions.ContainsRestriction( container.ID.Value );
-          ListViewItem item = new ListViewItem( container.Caption, ImageListProvider.GetImageIndex( lstAvailableContainers.SmallImageList, ContainerNameToImageName( container.Name ) ) );
+          ListViewItem item = new ListViewItem( container.Caption, ImageListProvider.GetImageIndex( ContainerNameToImageName( container.Name ) ) );
           item.Checked = isChecked;
           item.Tag = container;
           lstAvailableContainers.Items.Add( item );
@@ -109,31 +112,31 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       switch( containerName )
       {
         case "Conductor":
-          imageName = IconNames.Conductor_ribbon.ToString();
+          imageName = "Conductor_ribbon";
           break;
         case "Devices":
-          imageName = IconNames.Microwave_tower_ribbon.ToString ();
+          imageName = "Microwave_tower_ribbon";
           break;
         case "Duct":
-          imageName = IconNames.Conduit_segment_ribbon.ToString ();
+          imageName = "Conduit_segment_ribbon";
           break;
         case "Fiber":
-          imageName = IconNames.Fiber_segment_ribbon.ToString ();
+          imageName = "Fiber_segment_ribbon";
           break;
         case "Circuit":
-          imageName = IconNames.Cable_Plant_ribbon.ToString ();
+          imageName = "Cable_Plant_ribbon";
           break;
         case "Segment":
-          imageName = IconNames.Utility_Network_ribbon.ToString ();
+          imageName = "Utility_Network_ribbon";
           break;
         case "Structural":
-          imageName = IconNames.Facility_ribbon.ToString ();
+          imageName = "Facility_ribbon";
           break;
         case "Tower":
-          imageName = IconNames.Tower_ribbon.ToString ();
+          imageName = "Tower_ribbon";
           break;
         case "Pole":
-          imageName = IconNames.Pole_ribbon.ToString ();
+          imageName = "Pole_ribbon";
           break;
       }
 
@@ -296,7 +299,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -320,7 +323,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         }
 
         profileName += postFix;
-        Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureContainerProfile profile = new FeatureContainerProfile( profileName );
+        Autodesk.Map.IM.Data.Doc.FeatureContainers.FeatureContainerProfile profile = new FeatureContainerProfile { Name = profileName };
 
         containerBase.Profiles.Add( profile );
 
@@ -342,7 +345,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -374,7 +377,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -394,7 +397,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -444,7 +447,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         // profile keep the same name.
         e.CancelEdit = true;
         profile.Name = oldProfileName;
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -471,7 +474,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -501,7 +504,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }
@@ -523,7 +526,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
       }
       catch ( Exception ex )
       {
-        if( ex.HandleException( Document ) )
+        if( ex.HandleException( Document, Resources.ModuleName ) )
           return;
         throw ;
       }

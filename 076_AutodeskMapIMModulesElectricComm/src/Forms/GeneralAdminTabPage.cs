@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Modules.Electric.Common.ViewModel;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 {
+    using TabPage = System.Windows.Forms.TabPage;
     /// <summary>
     /// General admin tab page
     /// </summary>

@@ -11,6 +11,7 @@ using System.Text;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 {
+    using TabPage = System.Windows.Forms.TabPage;
     /// <summary>
     /// Electric Meta Tables admin dataGridView and edit controls.
     /// </summary>
@@ -210,7 +211,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                 TaskDialog.Show(null, Electric.Common.Properties.Resources.ConfigureVoltageAttributesErrorMainInstruction,
                     Electric.Common.Properties.Resources.ConfigureVoltageAttributesErrorTitle,
                     Electric.Common.Properties.Resources.ConfigureVoltageAttributesErrorMessage, TaskDialogButtons.OK,
-                    TaskDialogIcons.Stop, invalidFCs.ToString(), false);
+                    TaskDialogIcons.Error, invalidFCs.ToString(), false);
             }
         }
 

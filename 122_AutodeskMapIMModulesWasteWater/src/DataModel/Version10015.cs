@@ -2,7 +2,6 @@ using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 {

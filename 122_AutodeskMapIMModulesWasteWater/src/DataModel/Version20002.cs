@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 using System;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel

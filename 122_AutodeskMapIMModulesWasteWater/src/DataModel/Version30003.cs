@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Modules.WasteWater.Workflows;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 using System;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 using Resources = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;

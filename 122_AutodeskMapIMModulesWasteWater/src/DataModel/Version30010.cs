@@ -1,6 +1,6 @@
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Utilities.Settings;
 using Autodesk.Map.IM.Update;
 using System.Resources;
 
@@ -169,7 +168,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Marks that the loop failed so an error from UpdateTriggers below does not hide
                 // the original exception.
@@ -184,7 +183,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     // deactivated take effect in the database.
                     TBConnection.RuleBases.UpdateTriggers();
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // A trigger error is rethrown only when the loop itself succeeded; otherwise
                     // the first exception wins.

@@ -2,7 +2,6 @@ using System;
 
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Utilities.Settings;
 using System.Resources;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
@@ -95,7 +94,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     }
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // Remembered so that a later trigger failure does not replace this exception.
                 hasException = true;
@@ -109,7 +108,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     // activated rules are enforced.
                     TBConnection.RuleBases.UpdateTriggers();
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // A trigger error surfaces only when no earlier exception is already
                     // propagating.

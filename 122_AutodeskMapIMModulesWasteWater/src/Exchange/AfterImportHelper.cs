@@ -213,7 +213,7 @@ and b.FID_IMPORT = a.FID_IMPORT
 
                 if (constraint.HasValue)
                 {
-                    if (constraint.Value == ObservationType.STOP)
+                    if (constraint.Value == ObservationType.InspectionStop)
                     {
                         // A second stop inspection makes the pair ambiguous, so the whole section
                         // is dropped instead of choosing one of them.
@@ -224,8 +224,7 @@ and b.FID_IMPORT = a.FID_IMPORT
                         }
                         stopInspection = inspection;
                     }
-                    else if (constraint.Value == ObservationType.INSP_IN_OPPOSITE_DIRECTION_NOT_POSSIBLE ||
-                        constraint.Value == ObservationType.INSP_IN_OPPOSITE_DIRECTION_NOT_POSSIBLE_BECAUSE_OF_OBSTACLE)
+                    else if (constraint.Value == ObservationType.OppositeSideNotReached)
                     {
                         // Same rule for the opposite-side inspection: two candidates stop the
                         // pairing for this section.
@@ -315,7 +314,7 @@ and b.FID_IMPORT = a.FID_IMPORT
 
                         // Only damage and end observations that are not yet linked are collected,
                         // so links that already exist are kept.
-                        if (observationType == ObservationType.END || observationType == ObservationType.MAJORDAMAGE)
+                        if (observationType == ObservationType.LongitudinalDamageEnd || observationType == ObservationType.LongitudinalDamageStart)
                         {
                             if (!observation.EndObservationFID.HasValue)
                             {
@@ -351,11 +350,11 @@ and b.FID_IMPORT = a.FID_IMPORT
                         // number that has only a start or only an end is left unlinked.
                         foreach (SectionObservation observation in observations)
                         {
-                            if (observation.GetObservationType(currentClassifier) == ObservationType.MAJORDAMAGE)
+                            if (observation.GetObservationType(currentClassifier) == ObservationType.LongitudinalDamageStart)
                             {
                                 observationStart = observation;
                             }
-                            else if (observation.GetObservationType(currentClassifier) == ObservationType.END)
+                            else if (observation.GetObservationType(currentClassifier) == ObservationType.LongitudinalDamageEnd)
                             {
                                 observationEnd = observation;
                             }

@@ -37,24 +37,24 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
         [NotNull] private const string actionIdRefresh = "WW_VALIDATE_DATA_ACT_REFRESH";
 
         [NotNull] [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Need static constructor chain to initialize image names.")]
-        private static readonly string imageNameForNodeValidFeatures = IconNames.PageYellowCheck.ToString();
+        private static readonly string imageNameForNodeValidFeatures = IconNames.Checked.ToString();
 
-        [NotNull] private static readonly string imageNameForNodeIgnoredErrors = IconNames.PageYellowWarning.ToString();
+        [NotNull] private static readonly string imageNameForNodeIgnoredErrors = IconNames.RepairInvalidPhases_Alert_.ToString();
 
         [NotNull] [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Need static constructor chain to initialize image names.")]
-        private static readonly string imageNameForNodeInvalidFeatures = IconNames.PageYellowCross.ToString();
+        private static readonly string imageNameForNodeInvalidFeatures = IconNames.DeleteJob.ToString();
 
         [NotNull]
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Need static constructor chain to initialize image names.")]
-        private static readonly string imageNameForActionIgnoreError = IconNames.PageWarning.ToString();
+        private static readonly string imageNameForActionIgnoreError = IconNames.RepairInvalidPhases_Alert_.ToString();
 
         [NotNull]
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Need static constructor chain to initialize image names.")]
-        private static readonly string imageNameForActionUnignoreError = IconNames.PageYellowCross.ToString();
+        private static readonly string imageNameForActionUnignoreError = IconNames.DeleteJob.ToString();
 
         [NotNull]
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Need static constructor chain to initialize image names.")]
-        private static readonly string imageNameForActionRefresh = IconNames.Refresh.ToString();
+        private static readonly string imageNameForActionRefresh = IconNames.ApplyState.ToString();
 
 #pragma warning disable SA1401
         [NotNull] private static readonly ILog logger = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
@@ -424,7 +424,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 false,
                 rootNode,
                 imageNameForNodeValidFeatures);
-            this.validNode.CountDisplay = CategoryNodeInformation.CountDisplayType.Subnodes;
+            this.validNode.CountDisplay = CategoryNodeInformation.CountDisplayType.Children;
             rootSubnodes.Add(this.validNode);
 
             this.ignoredErrorsNode = new DataValidationCategoryNodeInformation(

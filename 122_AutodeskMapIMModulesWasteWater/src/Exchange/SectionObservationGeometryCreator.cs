@@ -173,14 +173,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
 
             switch (observationType)
             {
-                case ObservationType.LongitudinalObservation:
+                case ObservationType.LongitudinalDamageStart:
                     newGeometry = this.CreateLongitudinalObservation(observation);
                     break;
-                // Summarized observations get no geometry, so an existing geometry on them is
-                // cleared below.
-                case ObservationType.MultipleSummarizedObservation:
-                    newGeometry = null;
-                    break;
+                // (172's observation types have no summarized observation, which got no geometry.)
                 default:
                     newGeometry = this.CreateObservationPoint(observation, observationType);
                     break;
@@ -397,15 +393,15 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
         {
             bool reverse = false;
 
-            InspecitonDirection expectedDirection = InspecitonDirection.Forwards;
+            InspecitonDirection expectedDirection = InspecitonDirection.Downstream;
             ObservationType? observationType = inspection.GetInspectionAbortObservationType(classifier);
             if (observationType != null)
             {
-                if ((observationType == ObservationType.InspectionRestartAndAbortUpstream) ||
-                    (observationType == ObservationType.TotalAbort))
+                if ((observationType == ObservationType.OppositeSideNotReached) ||
+                    (observationType == ObservationType.InspectionStop))
                 {
                     reverse = !reverse;
-                    expectedDirection = InspecitonDirection.Reverse;
+                    expectedDirection = InspecitonDirection.Upstream;
                 }
             }
 
@@ -504,16 +500,16 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
 
             switch (referencePointType)
             {
-                case InspectionReferencePointType.StartManholeCenter:
+                case InspectionReferencePointType.CenterOfStartingManhole:
                     this.CalculateInspectionValuesStartingAtManholeCenter();
                     break;
-                case InspectionReferencePointType.StartManholeInnerWall:
+                case InspectionReferencePointType.InsideOfStartPointAtWall:
                     this.CalculateInspectionValuesStartingAtWall();
                     break;
-                case InspectionReferencePointType.EndPipeSoffitElevation:
+                case InspectionReferencePointType.SoffitOfEndPipelineInsideStartingNode:
                     this.CalculateInspectionValuesStartingAtSoffitOfEndPipeline();
                     break;
-                case InspectionReferencePointType.StartManholeMidPoint:
+                case InspectionReferencePointType.MidPointBetweenIncomingAndOutgoing:
                     this.CalculateInspectionValuesStartingAtMidPointOfStartManhole();
                     break;
                 default:
@@ -547,7 +543,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             if (correctionObservationType != null)
             {
                 // in case of an abort, setting the position to higher positions doesn't make sense.
-                if (correctionObservationType.Value == ObservationType.TotalAbort)
+                if (correctionObservationType.Value == ObservationType.InspectionStop)
                 {
                     tmpLengthCorrectionAllowed = false;
                 }
@@ -578,7 +574,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                     if (correctionObservationType != null)
                     {
                         // in case of an abort on the previous inspection, setting the length to higher positions doesn't make sense.
-                        if (correctionObservationType.Value == ObservationType.TotalAbort)
+                        if (correctionObservationType.Value == ObservationType.InspectionStop)
                         {
                             tmpLengthCorrectionAllowed = false;
                         }
@@ -690,7 +686,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
 
                 // On stage one the end position comes from the stage-one stop observation, or the
                 // first stopping observation if that comes earlier.
-                SectionObservation stopInspectionOnStage1Observation = this.GetObservation(ObservationType.StopInspectionOnStage1, true);
+                SectionObservation stopInspectionOnStage1Observation = this.GetObservation(ObservationType.InspectionStop, true);
                 if (stopInspectionOnStage1Observation != null)
                 {
                     if (stopInspectionOnStage1Observation.Position != null)
@@ -701,10 +697,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             }
             else
             {
-                SectionObservation pipelineBeginObservation = this.GetObservation(ObservationType.PipelineBegin);
+                SectionObservation pipelineBeginObservation = this.GetObservation(ObservationType.PipeStart);
                 // With returnOnInspectionStops the first stopping observation may be returned
                 // instead of TotalInspectionEnded; its position is then used as the end.
-                SectionObservation endObservation = this.GetObservation(ObservationType.TotalInspectionEnded, true);
+                SectionObservation endObservation = this.GetObservation(ObservationType.InspectionEnd, true);
 
                 if (pipelineBeginObservation != null)
                 {
@@ -824,9 +820,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                 {
                     switch (foundObservationType)
                     {
-                        case ObservationType.NeedToStopTheInspection:
-                        case ObservationType.InspectionRestartAndAbortUpstream:
-                        case ObservationType.TotalAbort:
+                        case ObservationType.InspectionStop:
+                        case ObservationType.OppositeSideNotReached:
                             return sectionObservation;
                     }
                 }
@@ -892,15 +887,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             double sectionOrientation = 0.0;
             switch (observationType)
             {
-                case ObservationType.ObservationNotPossible:
-                case ObservationType.ManholeOffsetOrRoute:
-                    if (observation.PositionFrom != null)
-                    {
-                        sectionOrientation = GetAngleFromClockPosition(observation.PositionFrom.Value);
-                    }
-
-                    break;
-                case ObservationType.PipelineChange:
+                // (172's observation types have no "observation not possible" and no manhole offset,
+                // which took their side from the start clock position.)
+                case ObservationType.PipeProfileChanged:
+                case ObservationType.PipeDiameterChanged:
+                case ObservationType.PipeMaterialChange:
                     if (observation.PositionFrom != null)
                     {
                         if (observation.PositionTo != null)

@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             if (parentFeature.FeatureClass != null)
             {
                 featureClass = parentFeature.FeatureClass;
-                var values = featureClass.GetStringForUser(featureClass.GetFeatureIDs());
+                var values = featureClass.GetStringForUser(featureClass.GetFeatureIDs(null));
                 foreach (var value in values)
                 {
                     // Each item stores the feature ID as its key and parentFeature as its tag, and
@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                     //commit or rollback
                     transaction.Commit();
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     transaction.Rollback();
                     throw;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Map.IM.ImageResources;
 using System.Drawing;
+using UserControl = System.Windows.Forms.UserControl;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 {

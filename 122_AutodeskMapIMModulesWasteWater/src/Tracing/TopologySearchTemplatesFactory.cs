@@ -157,7 +157,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
             // These are static fields shared by the helper methods, so calls from several threads
             // could overwrite each other's connection and topology.
             connection = tbConnection;
-            logicalTopology = (LogicalTopology)TBConnection.Topologies[templateSettingKey.Value];
+            logicalTopology = (Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)TBConnection.Topologies[templateSettingKey.Value];
             if (LogicalTopology == null)
             {
                 throw new InvalidOperationException("The WW topology is not found.");
@@ -207,7 +207,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
         private static NetworkSearchTemplate CreateFindConnectedTemplate(string templateName, string templateComment)
         {
             NetworkSearchTemplate template = CreateTracingTemplate(templateName, templateComment,
-                NetworkSearchTemplate.TraceType.FindConnected,
+                NetworkSearchTemplate.TraceType.Reachability,
                 NetworkSearchTemplate.TraceDirection.Forward);
             return template;
         }
@@ -615,10 +615,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
                 List<string> conditionsForTrace = new List<string>(conditionSqls.GetRange(i, numOfFcs));
                 i += numOfFcs;
 
-                // geomParameter is passed by ref, so whatever value the skeleton builder sets is
-                // reused for every later batch of this geometry class.
+                // The skeleton builder sets geomParameter for each batch of this geometry class.
                 string unformatedStopCondition = ElementFinder.CreateStopConditionSkeleton(geomFc,
-                    fcsForTrace, ref geomParameter);
+                    fcsForTrace, out geomParameter);
 
                 //parametrize with geometry
                 for (int j = 0; j < conditionsForTrace.Count; j++)
@@ -663,7 +662,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tracing
                     networkSearchCondition = new NetworkSearchCondition
                     {
                         IsCost = false,
-                        Type = NetworkSearchCondition.ConditionType.Condition,
+                        Type = NetworkSearchCondition.ConditionType.NodeCondition,
                         Active = true,
                         Name = stopConditionNameFormated,
                         SqlStatement = sqlConditions[k]

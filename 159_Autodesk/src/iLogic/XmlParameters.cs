@@ -141,7 +141,7 @@ namespace iLogic
         {
             // Parameters with no formula are left out of the export, matching
             // SetMultiValueStringList, which refuses to give them value lists on import.
-            if (param.HealthStatus == ParameterHealthStatusEnum.kNoFormulaPresent)
+            if (param.HealthStatus == HealthStatusEnum.kNoFormulaPresent)
                 return;
 
             bool isKeyV = param.IsKey;
@@ -456,7 +456,7 @@ namespace iLogic
 
             // Checked after building the list but before assigning; the list is just dropped for
             // parameters without a formula.
-            if (param.HealthStatus == ParameterHealthStatusEnum.kNoFormulaPresent)
+            if (param.HealthStatus == HealthStatusEnum.kNoFormulaPresent)
                 return;     // Param without formula; assigning value lists to it causes exception.
 
             CadExpressionList.SetExpressionList(param, valueList, false, -1);

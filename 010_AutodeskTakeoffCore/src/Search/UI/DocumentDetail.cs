@@ -1,5 +1,4 @@
 using Autodesk.Takeoff.Common.Interfaces.Documents;
-using Autodesk.Takeoff.DataModel.Documents;
 
 namespace Autodesk.Takeoff.Core.Search.UI
 {

@@ -60,8 +60,9 @@ namespace Autodesk.Takeoff.Core.Search.UI
 
         /// <summary>
         /// Searches the active project's entity tree (the root left out) for names holding the
-        /// text, case aside, and lists them: groups, then items, then takeoff objects. Without an
-        /// open project nothing is searched and false is returned.
+        /// text, case aside, and lists them: groups, then items, then takeoff objects, then the
+        /// documents whose title holds it. Without an open project nothing is searched and false
+        /// is returned.
         /// </summary>
         public bool Search(string field)
         {
@@ -72,8 +73,14 @@ namespace Autodesk.Takeoff.Core.Search.UI
 
             List<ITakeoffEntity> found = new List<ITakeoffEntity>();
             CollectMatches(mTakeoffInstance.ActiveProject.EntityProcessor.RootEntity, field, found);
+            List<IDocumentElement> documents = new List<IDocumentElement>();
+            IDocumentManager documentManager = mTakeoffInstance.ActiveProject.DocumentManager;
+            if (documentManager != null)
+            {
+                CollectDocuments(documentManager.Elements, field, documents);
+            }
 
-            SearchResult result = SearchResult.Create(field, found, new List<IDocumentElement>(), new List<IComparisonResult>(), mRootNodeExpanded);
+            SearchResult result = SearchResult.Create(field, found, documents, new List<IComparisonResult>(), mRootNodeExpanded);
             ShowResult(result);
             return true;
         }
@@ -94,6 +101,30 @@ namespace Autodesk.Takeoff.Core.Search.UI
             }
         }
 
+        /// <summary>
+        /// The project's documents (sheets, models, reports, folders and what folders hold) whose
+        /// title holds the text, case aside.
+        /// </summary>
+        private static void CollectDocuments(IEnumerable<IDocumentElement> elements, string field, IList<IDocumentElement> found)
+        {
+            if (elements == null)
+            {
+                return;
+            }
+            foreach (IDocumentElement element in elements)
+            {
+                if (element.Title != null && element.Title.IndexOf(field, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                {
+                    found.Add(element);
+                }
+                IFolder folder = element as IFolder;
+                if (folder != null)
+                {
+                    CollectDocuments(folder.Children, field, found);
+                }
+            }
+        }
+
         private void ShowResult(SearchResult result)
         {
             mGroupPanel.Visible = false;
@@ -107,6 +138,11 @@ namespace Autodesk.Takeoff.Core.Search.UI
             AddEntityNodes(resultNode, result.SearchGroups, result.SearchField);
             AddEntityNodes(resultNode, result.SearchObjects, result.SearchField);
             AddEntityNodes(resultNode, result.SearchInstances, result.SearchField);
+            foreach (IDocumentElement document in result.SearchDocuments)
+            {
+                DocumentDetail detail = new DocumentDetail(document, result.SearchField);
+                resultNode.Nodes.Add(detail.Name).Tag = detail;
+            }
             resultNode.Expand();
             mResultTree.EndUpdate();
         }

@@ -20,18 +20,18 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms.OptionsPage
 	{
 		#region Fields
 
-		private Map.IM.Forms.TabPage crossSectionTab;
+		private Autodesk.Map.IM.Forms.TabPage crossSectionTab;
 		private IElectricExplorer electricExplorer;
 		private ElectricNASettings settings;
-		private Map.IM.Forms.Label label2;
-		private Map.IM.Forms.GroupBox groupBox1;
-		private Map.IM.Forms.TabControl tabControl;
+		private Autodesk.Map.IM.Forms.Label label2;
+		private Autodesk.Map.IM.Forms.GroupBox groupBox1;
+		private Autodesk.Map.IM.Forms.TabControl tabControl;
 
 		#endregion
 
 		#region Properties
 
-		internal Map.IM.Forms.TabPage CrossSectionTab
+		internal Autodesk.Map.IM.Forms.TabPage CrossSectionTab
 		{
 			get
 			{
@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms.OptionsPage
 				// Cached per page so Save and LoadSettings act on the same settings instance.
 				if (this.settings == null)
 				{
-					this.settings = ElectricNASettings.GetInstance(Document.Connection, Dependency.Document);
+					this.settings = ElectricNASettings.GetInstance(Document.Connection, Dependency.AllUsers);
 				}
 				return this.settings;
 			}
@@ -116,12 +116,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms.OptionsPage
 		{
 			// Unload saves the settings with document dependency; Reset reloads them from the same
 			// source.
-			this.Settings.Save(Dependency.Document);
+			this.Settings.Save(Dependency.AllUsers);
 		}
 
 		private void ElectricExplorerDocumentOptionPage_Reset(object sender, EventArgs e)
 		{
-			this.Settings.LoadSettings(Dependency.Document);
+			this.Settings.LoadSettings(Dependency.AllUsers);
 		}
 		#endregion
 
@@ -130,9 +130,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms.OptionsPage
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ElectricExplorerDocumentOptionPage));
-			this.tabControl = new Map.IM.Forms.TabControl();
-			this.label2 = new Map.IM.Forms.Label();
-			this.groupBox1 = new Map.IM.Forms.GroupBox();
+			this.tabControl = new Autodesk.Map.IM.Forms.TabControl();
+			this.label2 = new Autodesk.Map.IM.Forms.Label();
+			this.groupBox1 = new Autodesk.Map.IM.Forms.GroupBox();
 			// 
 			// tabControl
 			// 

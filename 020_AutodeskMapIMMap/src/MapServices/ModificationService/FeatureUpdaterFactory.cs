@@ -10,15 +10,14 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
     internal class FeatureUpdaterFactory
     {
         /// <summary>
-        /// Picks the updater for the edited geometry type; LineString and CurveString share one
-        /// updater.
+        /// Picks the updater for the edited geometry type. This version's editor actions name no
+        /// curve string and no null geometry, so <see cref="NullUpdater"/> gets no geometry type.
         /// </summary>
         public static IFeatureUpdater GetFeatureUpdater(MapInterface.EditorAction.GeometryType geomType, Application application)
         {
             switch(geomType)
             {
                 case MapInterface.EditorAction.GeometryType.LineString:
-                case MapInterface.EditorAction.GeometryType.CurveString:
                     return new LineStringUpdater();
                 case MapInterface.EditorAction.GeometryType.MultiLineString:
                     return new MultiLineStringUpdater(application);
@@ -26,11 +25,6 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
                     return new MultiPolygonUpdater();
                 case MapInterface.EditorAction.GeometryType.Point:
                     return new PointUpdater();
-                // A Null geometry gets an updater that leaves the feature untouched, so only
-                // related point data is changed.
-                case MapInterface.EditorAction.GeometryType.Null:
-                    //needed to update point orientation only
-                    return new NullUpdater();
                 default:
                     // Any other geometry type fails immediately instead of silently skipping the
                     // update.

@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
             
             // Persists the change; the returned result of the feature class update is passed
             // straight back as success or failure.
-            return feature.FeatureClass.UpdateFeature(ref feature, updateRAdF: false, updateSRtF: true);
+            return feature.FeatureClass.UpdateFeature(ref feature, readGeometryAfterUpdate: false, updateGeometry: true);
 
         }
         }

@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        public bool UpdateFeature(MapLogicImpl maplogic, MapInterface.EditorAction action)
+        public bool UpdateFeature(MessageDelegate message, MapInterface.EditorAction action)
         {
             FeatureClassType type = action.Feature.FeatureClass.Type;
             // Multi-line geometry is only allowed in Collection classes; both a wrong class and a
@@ -52,7 +52,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
             {
                 if (part.RemoveDuplicateAdjacentVertices(feature.FeatureClass.Tolerance))
                 {
-                    maplogic.Message(Resources.DuplicateAdjacentVerticesRemovedNewLine);
+                    message(Resources.DuplicateAdjacentVerticesRemovedNewLine);
                 }
             }               
             // Unlike the single line string path, no geometry validation runs before saving.

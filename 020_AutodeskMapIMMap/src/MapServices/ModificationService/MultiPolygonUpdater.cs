@@ -9,17 +9,17 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
 
     /// <summary>
     /// Updates Feature with abstract Geometry MultiPolygon
-    /// Is used for FeatureClassTypes LinearPolygon, Collection only!
+    /// Is used for FeatureClassTypes Polygon, Collection only!
     /// </summary>
     internal class MultiPolygonUpdater : GeometryUpdater, IFeatureUpdater
     {
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        public bool UpdateFeature(MapLogicImpl maplogic, MapInterface.EditorAction action)
+        public bool UpdateFeature(MessageDelegate message, MapInterface.EditorAction action)
         {
             var type = action.Feature.FeatureClass.Type;
             // The && binds tighter than ||, so this rejects when the class is neither
-            // LinearPolygon nor Collection, or when the geometry is not a MultiPolygon.
-            if (type != FeatureClassType.LinearPolygon && type != FeatureClassType.Collection || !(action.Geometry is MultiPolygon))
+            // Polygon nor Collection, or when the geometry is not a MultiPolygon.
+            if (type != FeatureClassType.Polygon && type != FeatureClassType.Collection || !(action.Geometry is MultiPolygon))
 	        {
                 return false; 
 	        }
@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
             {
                 if (part.RemoveDuplicateAdjacentVertices(feature.FeatureClass.Tolerance))
                 {
-                    maplogic.Message(Resources.DuplicateAdjacentVerticesRemovedNewLine);
+                    message(Resources.DuplicateAdjacentVerticesRemovedNewLine);
                 }
             }
             return UpdateGeometry(feature, geometry);            

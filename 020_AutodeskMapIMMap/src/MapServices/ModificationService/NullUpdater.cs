@@ -10,7 +10,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
         /// <summary>
         /// Returning false tells the caller the feature itself was not changed.
         /// </summary>
-        public bool UpdateFeature(MapLogicImpl maplogic, MapInterface.EditorAction action)
+        public bool UpdateFeature(MessageDelegate message, MapInterface.EditorAction action)
         {
             return false;
         }

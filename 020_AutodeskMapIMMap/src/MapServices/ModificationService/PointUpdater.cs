@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
     /// </summary>
     internal class PointUpdater : GeometryUpdater, IFeatureUpdater
     {
-        public bool UpdateFeature(MapLogicImpl maplogic, MapInterface.EditorAction action)
+        public bool UpdateFeature(MessageDelegate message, MapInterface.EditorAction action)
         {
             var type = action.Feature.FeatureClass.Type;
             if (type != FeatureClassType.Basic && 
@@ -35,10 +35,10 @@ namespace Autodesk.Map.IM.Map.MapServices.ModificationService
                 var orientAtt = attrs.Get("ORIENTATION");
                 // Converts from degrees with a zero reference into the connection's angular unit
                 // with a reference of pi over two.
-                double _orientation = Conversion.BetweenAzimuths(action.Orientation, MeasuringUnit.Degree, 0, feature.FeatureClass.Connection.GetUnit(MeasuringUnitType.Angular), Math.PI/2);
+                double _orientation = Conversion.BetweenAzimuths(action.Orientation, MeasuringUnit.DegreeCounterClockwise, 0, feature.FeatureClass.Connection.GetUnit(MeasuringUnitType.Angle), Math.PI/2);
                 
                 //Check if feature attribute ORIENTATION needs an update
-                if (orientAtt.IsDBNull == true || Conversion.AreInTolerance(orientAtt.ValueDouble, _orientation, feature.FeatureClass.Tolerance, feature.FeatureClass.Connection.GetUnit(MeasuringUnitType.Angular)) == false)
+                if (orientAtt.IsDBNull == true || Conversion.AreInTolerance(orientAtt.ValueDouble, _orientation, feature.FeatureClass.Tolerance, feature.FeatureClass.Connection.GetUnit(MeasuringUnitType.Angle)) == false)
                 {
                     // Written only when the stored value is null or lies outside the class
                     // tolerance, so small differences do not force a save.

@@ -3,7 +3,7 @@ using Autodesk.Gis.StylePreview;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Gis.UI.EnhancedStyleEditor.View;
 using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns;
 using Autodesk.Gis.UI.ExpressionEditor;

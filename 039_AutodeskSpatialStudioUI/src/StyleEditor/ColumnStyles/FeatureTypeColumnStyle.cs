@@ -4,7 +4,7 @@ using System.Drawing;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;

@@ -9,7 +9,7 @@ using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using System.Reflection;
 
@@ -79,7 +79,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 
          // This column makes its own editor context instead of sharing one, so the expression
          // options set in Edit do not affect other editors.
-         this.context = ContextCreator.GetNewContext(false);
+         this.context = StyleEditor.ContextCreator.GetNewContext(false);
 
          this.layer = layer;
 
@@ -153,10 +153,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 
                // Provide alternate information to the property editor, so it operates differently than
                //  it typically does when invoked from the layer details dialog.
-               context.ExpressionEditorContext.UIOptions = OptionsInterfaceType.JunctionOriented;
+               context.ExpressionEditorContext.UIOptions = OptionsInterfaceType.None;
                // The filter must evaluate to a boolean constant, because it decides whether each
                // feature matches the rule.
-               context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.BooleanConstantOnly;
+               context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Filter;
 
                this.expressionEditor = new ExpressionEditorUI(context.ExpressionEditorContext);
 
@@ -169,17 +169,17 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             {
                // A reused editor may have had its options changed elsewhere. If so, they are set
                // again and the UI is rebuilt to match them.
-               if (this.expressionEditor.EvaluatorContext.UIOptions != OptionsInterfaceType.JunctionOriented)
+               if (this.expressionEditor.EvaluatorContext.UIOptions != OptionsInterfaceType.None)
                {
-                  this.expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.JunctionOriented;
-                  this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.BooleanConstantOnly;
+                  this.expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.None;
+                  this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
 
                   this.expressionEditor.ForceRebuildUserInterface();
 
                }
                else
                {
-                  this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.BooleanConstantOnly;
+                  this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
                }
             }
 

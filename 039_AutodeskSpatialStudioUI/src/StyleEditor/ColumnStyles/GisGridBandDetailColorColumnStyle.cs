@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Gis.Map.HiPPI;
 
 using Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles;
+using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 {

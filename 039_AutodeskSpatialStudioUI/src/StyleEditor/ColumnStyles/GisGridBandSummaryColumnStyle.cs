@@ -6,7 +6,7 @@ using System.Drawing;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Gis.UI.ExpressionParser;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.StylePreview;
@@ -170,7 +170,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                     {
                         BandStyleHelper NewStyle = new BandStyleHelper(currentSelectedValue, StyleTemp.ColorStyle, StyleTemp.GisGrid);
                         SetColumnValueAtRow(source, rowNum, NewStyle);
-                        CommandHandler m_cmdHandler = Autodesk.Spatial.Studio.UI.Command.CommandHandler.FindCommandHandler(this.DataGridTableStyle.DataGrid);
+                        CommandHandler m_cmdHandler = Autodesk.MisaLor.Studio.UI.Command.CommandHandler.FindCommandHandler(this.DataGridTableStyle.DataGrid);
                     }
                 }
               
@@ -218,7 +218,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                     //show busy cursor
                     WaitCursorHandler.SetCursor(this.DataGridTableStyle.DataGrid, Cursors.WaitCursor);
                     waitCursorSet = true;
-                    Autodesk.Spatial.Studio.UI.Command.CommandHandler commandHandler = Autodesk.Spatial.Studio.UI.Command.CommandHandler.FindCommandHandler(this.DataGridTableStyle.DataGrid);
+                    Autodesk.MisaLor.Studio.UI.Command.CommandHandler commandHandler = Autodesk.MisaLor.Studio.UI.Command.CommandHandler.FindCommandHandler(this.DataGridTableStyle.DataGrid);
                     // Requesting idle makes Application_Idle run after the dialog is built, which
                     // puts back the arrow cursor set above.
                     this.m_bIdleRequested = true;

@@ -14,7 +14,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 	using Autodesk.Spatial.Studio.UI;
 	using Autodesk.Spatial.Studio.SelectionSets;
 	using Ex = Autodesk.Gis.UI.ExceptionHandling.ExceptionHandler;
-	using Autodesk.Spatial.Studio.UI.Command;
+	using Autodesk.MisaLor.Studio.UI.Command;
 	using Autodesk.Spatial.Studio.UI.Forms;
     using Autodesk.Gis.Utility;
     

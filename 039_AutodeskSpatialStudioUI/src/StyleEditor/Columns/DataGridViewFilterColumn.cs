@@ -1,7 +1,7 @@
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using System;
 using System.Text;
@@ -35,7 +35,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             : base()
         {
             // Each cell gets its own context, not a shared one.
-            this.context = ContextCreator.GetNewContext(false);
+            this.context = StyleEditor.ContextCreator.GetNewContext(false);
         }
 
         public override Type ValueType
@@ -70,8 +70,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             {
                 WaitCursorHandler.SetCursor(DataGridView, Cursors.WaitCursor);
                 waitCursorSet = true;
-                context.ExpressionEditorContext.UIOptions = OptionsInterfaceType.Simple;
-                context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Boolean;
+                context.ExpressionEditorContext.UIOptions = OptionsInterfaceType.None;
+                context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Filter;
                 this.expressionEditor = new ExpressionEditorUI(context.ExpressionEditorContext);
                 IdleRequested = true;
             }
@@ -80,15 +80,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                 // A reused editor may have been switched to another mode, so it is forced back to
                 // simple with a boolean result. The interface is rebuilt only when the mode
                 // actually changed.
-                if (this.expressionEditor.EvaluatorContext.UIOptions != OptionsInterfaceType.Simple)
+                if (this.expressionEditor.EvaluatorContext.UIOptions != OptionsInterfaceType.None)
                 {
-                    expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.Simple;
-                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Boolean;
+                    expressionEditor.EvaluatorContext.UIOptions = OptionsInterfaceType.None;
+                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
                     expressionEditor.ForceRebuildUserInterface();
                 }
                 else
                 {
-                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Boolean;
+                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Filter;
                 }
             }
             Type contextType = context.ExpressionEditorContext.GetType();

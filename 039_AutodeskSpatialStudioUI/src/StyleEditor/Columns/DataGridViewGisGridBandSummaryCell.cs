@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.EnhancedStyleEditor;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Spatial.Studio.StylePreview;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.Utility;

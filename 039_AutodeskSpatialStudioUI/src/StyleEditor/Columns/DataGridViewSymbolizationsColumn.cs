@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns

@@ -4,7 +4,7 @@ using Autodesk.Gis.Map.Styling.Models.Extensions;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.Spatial.Studio.Framework.Command;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.StyleEditor.BandMapper;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Commands;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;

@@ -14,7 +14,7 @@ using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.Utility;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.Fdo;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using FDO = Autodesk.MisaLor.Studio.Feature;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming

@@ -9,7 +9,7 @@ using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 using Autodesk.Spatial.Studio.UI.StyleEditor.FeatureTypeStyleEditor;
-using Autodesk.Spatial.Studio.UI.Command;
+using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming.Helper;
 using ProgressBar = Autodesk.Spatial.Studio.Fdo.ProgressBar;

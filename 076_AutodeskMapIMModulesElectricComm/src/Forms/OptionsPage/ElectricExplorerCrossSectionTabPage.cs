@@ -60,8 +60,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
                 groupReadability.Height = 100;
                 groupPositionNumber.Location = new System.Drawing.Point(8, 390);
             }
-            pictureBoxReadability.PictureFile = IconNames.Poles.ToString();
-            pictureBoxLayout.PictureFile = IconNames.RotateLeft.ToString();
+            pictureBoxReadability.PictureFile = "Poles";
+            pictureBoxLayout.PictureFile = "RotateLeft";
         }
 
         private void ElectricExplorerCrossSectionTabPage_Load(object sender, EventArgs e)
@@ -149,7 +149,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
                 }
                 else
                 {
-                    Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidValueLength, textBoxMeter.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
+                    OptionPage.Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidValueLength, textBoxMeter.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
                 }
             }
             double scaleFactor;
@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             }
             else
             {
-                Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidValueDefaultScaleFactor,textBoxDefaultScaleFactor.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
+                OptionPage.Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidValueDefaultScaleFactor,textBoxDefaultScaleFactor.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
             }
             double offset;
             // The offset may be zero, unlike the scale factor and threshold. The upper bound is
@@ -176,7 +176,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             }
             else
             {
-                Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidOffsetValue, textBoxOffset.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
+                OptionPage.Application.MessageBox(string.Format(Modules.Electric.Common.Properties.Resources.Exception_InvalidOffsetValue, textBoxOffset.Text), Modules.Electric.Common.Properties.Resources.ModuleName);
             }
             foreach (Control crlControl in groupPositionNumber.Controls)
             {
@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
                     }
                 }
             }
-            Settings.Save(Autodesk.Map.IM.Settings.Dependency.Document);
+            Settings.Save(Autodesk.Map.IM.Settings.Dependency.AllUsers);
         }
 
         private void UpdateLabelWithUnitSetting()
@@ -267,7 +267,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             this.radioButtonNotAutomaticallyCreate.AllowCheckedChangedEvent = null;
             this.radioButtonNotAutomaticallyCreate.AllowClickEvent = null;
             resources.ApplyResources(this.radioButtonNotAutomaticallyCreate, "radioButtonNotAutomaticallyCreate");
-            this.checkBoxAskSegmentShorter.AllowClickEvent = null;
+            this.checkBoxAskSegmentShorter.AllowClickEvent = false;
             resources.ApplyResources(this.checkBoxAskSegmentShorter, "checkBoxAskSegmentShorter");
             this.textBoxMeter.AllowDoubleClickEvent = null;
             this.textBoxMeter.AllowEnterKeyPressedEvent = null;

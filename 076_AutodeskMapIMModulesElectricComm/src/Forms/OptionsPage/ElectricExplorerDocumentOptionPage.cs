@@ -2,7 +2,6 @@ using System;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Forms;
-using Autodesk.Map.IM.Forms.Classes;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.OptionPages;
 using Autodesk.Map.IM.Modules.Electric.Common.Properties;
@@ -13,11 +12,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
     {
         private Autodesk.Map.IM.Forms.TabPage _generalTab;
         private Autodesk.Map.IM.Forms.TabPage _containerTab;
+#if STRUCTURE_INTERNAL_TAB
         private StructureInternalTabPage structureInternalTab;
+#endif
         private IElectricExplorer electricExplorer;
         private ElectricExplorerSettings settings;
 
-        private Label label2;
+        private Autodesk.Map.IM.Forms.Label label2;
         private GroupBox groupBox1;
         private TabControl tabControl;
         /// <summary>
@@ -36,6 +37,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             }
         }
 
+#if FEATURE_CONTAINERS_PROFILE
         internal TabPage ContainerTab
         {
             get
@@ -48,12 +50,15 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
 
             }
         }
+#endif
 
+#if STRUCTURE_INTERNAL_TAB
         internal StructureInternalTabPage StructureInternalTab
         {
             get { return structureInternalTab ?? (structureInternalTab = new StructureInternalTabPage(this)); }
 
         }
+#endif
 
         internal IElectricExplorer ElectricExplorer
         {
@@ -61,7 +66,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             {
                 if (electricExplorer == null)
                 {
-                    IElectricHelper helper = Data.ElectricHelper.GetInstance(Document.Connection);
+                    IElectricHelper helper = Common.ElectricHelper.GetInstance(Document.Connection);
                     electricExplorer = helper.ElectricExplorer;
                 }
                 return electricExplorer;
@@ -76,6 +81,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
                 return settings ?? (settings = ElectricExplorerSettings.GetInstance(ElectricExplorer));
             }
         }
+        public ElectricExplorerDocumentOptionPage()
+        {
+            InitializeComponent();
+            tabControl.TabPages.Add(GeneralTab);
+            Load += ElectricExplorerDocumentOptionPage_Load;
+            Unload += ElectricExplorerDocumentOptionPage_Unload;
+        }
+
         public override bool LicenseAvailable()
         {
             // The page is offered only when an electric explorer exists for the document's
@@ -99,7 +112,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             HelpContext = Modules.Electric.Common.Properties.Resources.help_ElectricOptions;
             HelpUrl = Modules.Electric.Common.Properties.Resources.help_ElectricOptions;
 
+#if STRUCTURE_INTERNAL_TAB
             StructureInternalTab.UnenableDisplayModelSetting();
+#endif
         }
 
         private void ElectricExplorerDocumentOptionPage_Unload(object sender, CancelEventArgs e)
@@ -108,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             // Otherwise pending edits stay unsaved.
             if (!e.Cancel)
             {
-                Settings.Save(Autodesk.Map.IM.Settings.Dependency.Document);
+                Settings.Save(Autodesk.Map.IM.Settings.Dependency.AllUsers);
                 // Notifying after the save lets listeners read the values just persisted.
                 ElectricExplorer.OnSettingsChanged();
             }

@@ -66,11 +66,21 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms.OptionsPage
             {
                 if (settings == null)
                 {
-                    settings = ElectricCESettings.GetInstance(Document.Connection, Dependency.Document);
+                    settings = ElectricCESettings.GetInstance(Document.Connection, Dependency.AllUsers);
                 }
 
                 return settings;
             }
+        }
+
+        public ElectricExplorerDocumentOptionPage()
+        {
+            InitializeComponent();
+            tabControl.TabPages.Add(MultiConductorTab);
+            tabControl.TabPages.Add(CrossSectionTab);
+            Load += ElectricExplorerDocumentOptionPage_Load;
+            Reset += ElectricExplorerDocumentOptionPage_Reset;
+            Unload += ElectricExplorerDocumentOptionPage_Unload;
         }
 
         public override bool LicenseAvailable()
@@ -95,12 +105,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms.OptionsPage
 
         private void ElectricExplorerDocumentOptionPage_Unload(object sender, CancelEventArgs e)
         {
-            Settings.Save(Dependency.Document);
+            Settings.Save(Dependency.AllUsers);
         }
 
         private void ElectricExplorerDocumentOptionPage_Reset(object sender, EventArgs e)
         {
-            Settings.LoadSettings(Dependency.Document);
+            Settings.LoadSettings(Dependency.AllUsers);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms.OptionsPage
         /// Initializes a new instance of the <see cref="ElectricExplorerMultiConductorTabPage"/> class.
         /// </summary>
         /// <param name="optionPage">The option page.</param>
-        public ElectricExplorerMultiConductorTabPage(OptionPages.DocumentOptionPage optionPage)
+        public ElectricExplorerMultiConductorTabPage(Autodesk.Map.IM.Forms.OptionPages.DocumentOptionPage optionPage)
             : base(optionPage)
         {
             InitializeComponent();
@@ -142,7 +142,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Forms.OptionsPage
                 cmbLabelDefinition.Items.SelectedKey = CESettings.MultiConductorLabelDefinition.ToString();
 
             //update units
-            Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit modDistance = OptionPage.Document.Connection.GetUnit(MeasuringUnitType.LinearDimension);
+            Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit modDistance = OptionPage.Document.Connection.GetUnit(MeasuringUnitType.Length);
             Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDef = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(modDistance);
 
             // All four distance fields share the connection's linear unit. With metres as the

@@ -19,15 +19,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
             ImportNameTextBlock.SetBinding(TextBlock.TextProperty, new Binding("Import.Name"));
             Children.Add(ImportNameTextBlock);
 
-            // The validation page is out of the build and the pages of the last steps are in no file of this
-            // version: their links stay without a target.
+            // The pages of the last steps are in no file of this version: their links stay without a target.
             LnkSelectImportPage = AddLink("SelectImportPage", "Select import", false, false);
             LnkImportDataSpecifyImportFilePage = AddLink("ImportDataSpecifyImportFilePage", "Specify import files", false, false);
             LnkImportDataImportFilesPage = AddLink("ImportDataImportFilesPage", "Import files", true, false);
             LnkMatchFeaturesPage = AddLink("MatchFeaturesPage", "Match features", true, true);
             LnkMatchAttributesPage = AddLink("MatchAttributesPage", "Match attributes", true, true);
-            LnkValidateDataPage = AddLink(null, "Validate data", true, false);
-                        LnkCreateGeometryPage = AddLink(null, "Create geometry", true, false);
+            LnkValidateDataPage = AddLink("ValidateDataPage", "Validate data", true, false);
+            LnkCreateGeometryPage = AddLink(null, "Create geometry", true, false);
             LnkCommitImportPage = AddLink(null, "Commit import", true, true);
             LnkCommitImportCopyMediaFilesPage = AddLink(null, "Copy media files", true, true);
             LnkCommitImportUpdateFinalDocumentPage = AddLink(null, "Update final document", true, true);

@@ -147,7 +147,7 @@ namespace Autodesk.iLogic.Core.ExcelInterface
         {
             // using global range would find the lowest ranges too (like on a specific sheet)
             // but we can only ask about sheet-level, so the versions behave equally.
-            if (scope == NamedRangeScope.SheetLevel)
+            if (scope == NamedRangeScope.Worksheet)
             {
                 int startRow = 0, endRow = 0, startCol = 0, endCol = 0;
                 // The returned coordinates are zero-based, which is what the LibXLRange
