@@ -39,9 +39,9 @@ namespace Autodesk.Map.IM.Utilities.App
            {
                switch (reason)
                {
-                   case DatabaseOperationNotAllowedReason.DatabaseDoesntAllowWriting:
+                   case DatabaseOperationNotAllowedReason.TableReadOnly:
                            throw new FeatureClassIsReadOnlyException(featureClass);
-                   case DatabaseOperationNotAllowedReason.UserProviledgesAreInsufficient:
+                   case DatabaseOperationNotAllowedReason.InsufficientPrivileges:
                                throw new FeatureClassInsufficientPrivilegesException(featureClass, operations);
                    default:
                            // Any refusal reason not listed above still aborts the operation
@@ -340,7 +340,7 @@ namespace Autodesk.Map.IM.Utilities.App
         }
     }
 
-    public static class UtilityPointExtensions
+    public static partial class UtilityPointExtensions
     {
         /// <summary>
         /// The first line keeps its attributes and the second line is merged into it. The point is

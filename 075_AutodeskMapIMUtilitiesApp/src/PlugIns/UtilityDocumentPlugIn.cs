@@ -23,7 +23,7 @@ using Autodesk.Map.IM.Utilities.App.FeatureRules;
 
 using Autodesk.Map.IM.Utilities.App.Properties;
 using Autodesk.Map.IM.Utilities.App.Forms;
-using Autodesk.Map.IM.Exceptions;
+// using Autodesk.Map.IM.Exceptions; (no part holds it: InvalidFeatureClassTypeException is 162's, in Autodesk.Map.IM.Utilities)
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Utilities.App.PlugIns
@@ -103,21 +103,21 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     switch (ue.GeometryType)
                     {
                         case FeatureClassType.Point:
-                            if (Document.Map.IsValid(Map.MapLogic.Members.DigitizeMultipleFeatures))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.DigitizeFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeDigitize, @"-");
                                 mis.Add(this.miDigitize, DigitizeDesc);
                                 mis.Add(this.miDigitizeWithMask, DigitizeWithForm);
                             }
-                            if (Document.Map.IsValid(Map.MapLogic.Members.ConvertMultipleFeatures))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.SelectFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeConvert, @"-");
                                 mis.Add(this.miConvert, CreateFeaturesFromGeometryDesc);
                                 mis.Add(this.miConvertWithMask, CreateFeaturesWithForm);
                             }
-                            if (Document.Map.IsValid(Map.MapLogic.Members.ExtractPointFromLine))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.ChooseFeature))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeExtractPoint, @"-");
@@ -125,22 +125,22 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                             }
                             break;
 
-                        case FeatureClassType.Line:
-                            if (Document.Map.IsValid(Map.MapLogic.Members.DigitizeMultipleLines))
+                        case FeatureClassType.LineString:
+                            if (Document.Map.IsValid(Map.MapLogic.Members.DigitizeFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeDigitize, @"-");
                                 mis.Add(this.miDigitize, DigitizeDesc);
                                 mis.Add(this.miDigitizeWithMask, DigitizeWithForm);
                             }
-                            if (Document.Map.IsValid(Map.MapLogic.Members.ConvertMultipleFeatures))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.SelectFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeConvert, @"-");
                                 mis.Add(this.miConvert, CreateFeaturesFromGeometryDesc);
                                 mis.Add(this.miConvertWithMask, CreateFeaturesWithForm);
                             }
-                            if (Document.Map.IsValid(Map.MapLogic.Members.ReverseLine))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.SelectFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeLineReverse, @"-");
@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                             }
                             // Split items need both reverse-line and multi-feature digitizing to
                             // be valid.
-                            if (Document.Map.IsValid(Map.MapLogic.Members.ReverseLine) && Document.Map.IsValid(Map.MapLogic.Members.DigitizeMultipleFeatures))
+                            if (Document.Map.IsValid(Map.MapLogic.Members.SelectFeatures) && Document.Map.IsValid(Map.MapLogic.Members.DigitizeFeatures))
                             {
                                 // add separator
                                 mis.Add(this.miSeparatorBeforeLineSplit, @"-");
@@ -199,6 +199,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             }
 
             FeatureRulePlugInHandler pluginForFeatureRules = this.Document.Connection.GetFeatureRulesPlugInHandler();
+#if ASSIGN_LOGIC // UtilityFeatureAssignLogic is in no part: it would build on 144's DefaultFeatureAssignLogic, which 144 keeps out
             if (pluginForFeatureRules != null)
             {
                 RuleEngine ruleEngine = pluginForFeatureRules.Engine;
@@ -206,6 +207,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                 // is not kept.
                 var initLogic = new UtilityFeatureAssignLogic(ruleEngine);
             }
+#endif
 
             // Loading fails if the host offers no command registry.
             ICommandRegistry registry = Document.ApplicationObject.Services.GetService(typeof(ICommandRegistry)) as ICommandRegistry;
@@ -396,7 +398,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     catch (System.Exception ex)
                     {
                         // Exceptions the shared handler does not consume are rethrown to the host.
-                        if (!ex.HandleException(this.Document))
+                        if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                             throw;
                     }
                 }
@@ -435,7 +437,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     }
                     catch (System.Exception ex)
                     {
-                        if (!ex.HandleException(this.Document))
+                        if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                             throw;
                     }
                 }
@@ -485,7 +487,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             }
             catch (System.Exception ex)
             {
-                if (!ex.HandleException(this.Document))
+                if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                     throw;
             }
         }
@@ -522,7 +524,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     }
                     catch (System.Exception ex)
                     {
-                        if (!ex.HandleException(this.Document))
+                        if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                             throw;
                     }
                 }
@@ -666,7 +668,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                 {
                     TaskDialog.Show(new AutoCadWindowWrapper(), Resources.OperationOnlyValidInRealWorld,
                     string.Format(Resources.OperationOnlyValidInRealWorldTitle, fClass.Caption),
-                    TaskDialogButtons.OK, TaskDialogIcons.NoIcon, null, false);
+                    TaskDialogButtons.OK, TaskDialogIcons.None, null, false);
 
                     return;
                 }
@@ -740,11 +742,11 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                 UtilityFeatureClass uFClass = UtilityFeatureClassFactory.GetInstance(fClass);
                 // The point is digitized and stored first; it is deleted again below if it touches
                 // a different line.
-                uPoint = uFClass.Digitize(this.Document, SuppressMode.ShowGeometryOnly) as UtilityPoint;
+                uPoint = uFClass.Digitize(this.Document, SuppressMode.NoAutoSplit) as UtilityPoint;
             }
             catch (System.Exception ex)
             {
-                if (!ex.HandleException(this.Document))
+                if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                     throw;
             }
 
@@ -765,7 +767,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     }
                     catch (System.Exception ex)
                     {
-                        if (!ex.HandleException(this.Document))
+                        if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                             throw;
                     }
 
@@ -786,7 +788,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             }
             catch (System.Exception ex)
             {
-                if (!ex.HandleException(this.Document))
+                if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                     throw;
             }
         }
@@ -831,7 +833,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                     }
                     catch (System.Exception ex)
                     {
-                        if (!ex.HandleException(this.Document))
+                        if (!ex.HandleException(this.Document, ProductInfo.CurrentProductName))
                             throw;
                     }
                 }
@@ -894,7 +896,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             }
             catch (System.Exception ex)
             {
-                if (!ex.HandleException(Document))
+                if (!ex.HandleException(Document, ProductInfo.CurrentProductName))
                     throw;
             }
         }
@@ -914,7 +916,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                 if (u.MainUtility != null) continue;
 
                 // FIX ALIS04-3474; external cad users have limited featureclass privileges
-                if (Product.EngDictionary !=
+                if (Product.Web !=
                     ProductInfo.CurrentlyRunning)
                 {
                     if (addEventHandlers)
@@ -972,7 +974,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             {
                 // A utility is listed once when its geometry classes do not have the expected line
                 // and point types; its attribute classes are then not checked.
-                if (ut.LineFeatureClass.Type != FeatureClassType.Line ||
+                if (ut.LineFeatureClass.Type != FeatureClassType.LineString ||
                     ut.PointFeatureClass.Type != FeatureClassType.Point)
                 {
                     problemUtilties.Add(ut.Name);
@@ -1069,7 +1071,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             {
                 // A missing topology or one that is not logical is reported by utility name;
                 // configuration faults are reported by topology name.
-                LogicalTopology topo = this.Document.Connection.Topologies[u.TopologyID] as LogicalTopology;
+                Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology topo = this.Document.Connection.Topologies[u.TopologyID] as Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
                 if (topo == null)
                 {
                     topoProblems.Add(u.Name);
@@ -1256,7 +1258,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
                 
                 switch (feature.FeatureClass.Type)
                 {
-                    case FeatureClassType.Line:
+                    case FeatureClassType.LineString:
                     case FeatureClassType.Point:
                         foreach (Utility utility in document.Connection.Utilities)
                         {

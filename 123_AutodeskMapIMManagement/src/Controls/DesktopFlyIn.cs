@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Management.Controls {
         }
 
         public override Autodesk.Map.IM.Forms.DocumentFlyInCategory Category() {
-            return Forms.DocumentFlyInCategory.DocumentExplorer;
+            return Forms.DocumentFlyInCategory.Switch;
         }
 
         public override string PictureFile() {
@@ -95,14 +95,14 @@ namespace Autodesk.Map.IM.Management.Controls {
             // Pinning happens only after every manager has finished initializing, and only if the
             // fly-in is available.
             if (this.IsAvailable) {
-                this.FlyInMode = Forms.Desktop.FlyInMode.PermanentlyPinned;
+                this.FlyInMode = Forms.Desktop.FlyInMode.FlyIn;
             }    
         }
         
         private void DesktopFlyIn_InitMenus(object sender, Autodesk.Map.IM.Forms.Events.MenusEventArgs e) {
             // Both items go into the fly-in context menu in order, so the refresh item sits above
             // the separator.
-            Forms.Menu contextMenu = e.Menus.Item(Forms.DocumentContextMenuType.FlyInMenu);
+            Forms.Menu contextMenu = e.Menus.Item(Forms.DocumentContextMenuType.Document);
 
             this.miRefresh.Text = Properties.Resources.miRefreshTree;
             // Click is wired each time InitMenus is raised; a repeated raise would add another

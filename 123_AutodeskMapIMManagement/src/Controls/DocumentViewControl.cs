@@ -30,15 +30,15 @@ namespace Autodesk.Map.IM.Management.Controls
     public partial class DocumentViewControl : UserControl, IThemeChange
     {
         private bool isInternal;
-        private Document document;
+        private Autodesk.Map.IM.Forms.Document document;
         private bool disposed = false;
         private bool userRelevant = true;
         private IContainer components;
         private Autodesk.Map.IM.Forms.Desktop.Controls.ComboBox cbxExplorerProfiles;
         private SqlTreeView sqlTV;
         private Autodesk.Map.IM.Forms.UserControls.AcMapThemedControls.AcMapThemedButton btnEditExplorerProfile;
-        private Label lblTreeItemInfo;
-        private Panel panelTop;
+        private System.Windows.Forms.Label lblTreeItemInfo;
+        private System.Windows.Forms.Panel panelTop;
         private ToolTip tip = new ToolTip();
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Management.Controls
             }
             catch (System.Exception ex)
             {
-                Dialog.ShowExceptionDialog(ex, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
         }
 
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.Management.Controls
             }
             catch (System.Exception ex)
             {
-                Dialog.ShowExceptionDialog(ex, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
         }
 
@@ -366,7 +366,7 @@ namespace Autodesk.Map.IM.Management.Controls
             }
             catch (System.Exception ex)
             {
-                Dialog.ShowExceptionDialog(ex, true, false);
+                Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
             }
         }
 
@@ -566,7 +566,7 @@ namespace Autodesk.Map.IM.Management.Controls
                 DocumentView view = null;
                 if (this.Document != null)
                 {
-                    Document doc = this.Document;
+                    Autodesk.Map.IM.Forms.Document doc = this.Document;
                     // Builds a new view on each read from the document's Id, which must parse as a
                     // Guid. The setter ignores its value.
                     view = new DocumentView(doc.Connection.TBSysConnection,new Guid(doc.Id));

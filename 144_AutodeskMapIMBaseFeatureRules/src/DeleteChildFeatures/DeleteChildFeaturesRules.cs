@@ -40,7 +40,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 DeleteSplitMergeList<FidCancelEventArgs> splitList = null;
                 // One bucket per feature class, so each relation is queried once per class and not
                 // once per feature.
-                if (!list.TryGetValue(args.FeatureClass, ref splitList))
+                if (!list.TryGetValue(args.FeatureClass, out splitList))
                 {
                     splitList = new DeleteSplitMergeList<FidCancelEventArgs>();
                     list.Add(args.FeatureClass, splitList);
@@ -78,9 +78,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         // Operations that the relation does not handle in its own mode are treated
                         // as plain deletes. For example, with NoSplit and a merge mode set, split
                         // events are added to the delete list.
-                        if (relation.SplitMode == RelationSplitMode.NoSplit)
+                        if (relation.SplitMode == RelationSplitMode.None)
                         {
-                            if (relation.MergeMode == RelationMergeMode.NoMerge)
+                            if (relation.MergeMode == RelationMergeMode.None)
                             {
                                 l = CollectLists(splitList.Delete, splitList.Split, splitList.Merge);
                             }
@@ -95,7 +95,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         {
                             HandleChildRelationBeforeSplit(relation, splitList.Split);
 
-                            if (relation.MergeMode == RelationMergeMode.NoMerge)
+                            if (relation.MergeMode == RelationMergeMode.None)
                             {
                                 l = CollectLists(splitList.Delete, splitList.Merge);
                             }
@@ -122,9 +122,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         }
 
                         List<FidCancelEventArgs> l;
-                        if (relation.SplitMode == RelationSplitMode.NoSplit)
+                        if (relation.SplitMode == RelationSplitMode.None)
                         {
-                            if (relation.MergeMode == RelationMergeMode.NoMerge)
+                            if (relation.MergeMode == RelationMergeMode.None)
                             {
                                 l = CollectLists(splitList.Delete, splitList.Split, splitList.Merge);
                             }
@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         }
                         else
                         {
-                        	if (relation.MergeMode == RelationMergeMode.NoMerge)
+                        	if (relation.MergeMode == RelationMergeMode.None)
                         	{
                         		l = CollectLists(splitList.Delete, splitList.Merge);
                         	}
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
             {
                 var args = eventArgs[i];
                 DeleteSplitMergeList<FidEventArgs> splitList = null;
-                if (!list.TryGetValue(args.FeatureClass, ref splitList))
+                if (!list.TryGetValue(args.FeatureClass, out splitList))
                 {
                     splitList = new DeleteSplitMergeList<FidEventArgs>();
                     list.Add(args.FeatureClass, splitList);
@@ -199,9 +199,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                     {
                         ValidateRelation(relation);
                         List<FidEventArgs> l;
-                        if (relation.SplitMode == RelationSplitMode.NoSplit)
+                        if (relation.SplitMode == RelationSplitMode.None)
                         {
-                            if (relation.MergeMode == RelationMergeMode.NoMerge)
+                            if (relation.MergeMode == RelationMergeMode.None)
                             {
                                 l = CollectLists(splitList.Delete, splitList.Split, splitList.Merge);
                             }
@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         {
                             HandleChildRelationAfterSplit(relation, splitList.Split);
 
-                            if (relation.MergeMode == RelationMergeMode.NoMerge)
+                            if (relation.MergeMode == RelationMergeMode.None)
                             {
                                 l = CollectLists(splitList.Delete, splitList.Merge);
                             }
@@ -428,15 +428,15 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
 
             switch (relation.SplitMode)
             {
-                case RelationSplitMode.NoSplit:
+                case RelationSplitMode.None:
                     break;
-                case RelationSplitMode.KeepRemaining:
+                case RelationSplitMode.Assign:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
                         SaveChildFeatureIds(eventArgs, relation, childFeatureIds);
                     }
                     break;
-                case RelationSplitMode.DuplicateRemaining:
+                case RelationSplitMode.Split:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
                         SaveChildFeatureIds(eventArgs, relation, childFeatureIds);
@@ -460,9 +460,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
 
             switch (relation.MergeMode)
             {
-                case RelationMergeMode.NoMerge:
+                case RelationMergeMode.None:
                     break;
-                case RelationMergeMode.KeepRest:
+                case RelationMergeMode.Keep:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
 
@@ -496,7 +496,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         SaveChildFeatureIds(eventArgs, relation, childFeatureIds);
                     }
                     break;
-                case RelationMergeMode.IdenticalAttributes:
+                case RelationMergeMode.Identical:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
                         FeatureClass childFeatureClass = relation.ChildFeatureClass;
@@ -532,13 +532,13 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         SaveChildFeatureIds(eventArgs, relation, childFeatureIds);
                     }
                     break;
-                case RelationMergeMode.RemoveAttribute:
+                case RelationMergeMode.FirstWins:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
                         SaveChildFeatureIds(eventArgs, relation, childFeatureIds);
                     }
                     break;
-                case RelationMergeMode.RemoveAndReassignAttribute:
+                case RelationMergeMode.MergeIdenticalKeepOthers:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = FetchChildFeatureIds(eventArgs.Select(e => e.FID), relation);
                         FeatureClass childFeatureClass = relation.ChildFeatureClass;
@@ -666,7 +666,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 if (ignoreRelations.Put(relation.ID) && relation.Active && relation.RelationBetweenFeatureClasses)
                 {
                     ValidateRelation(relation);
-                    if (relation.SplitMode == RelationSplitMode.NoSplit &&
+                    if (relation.SplitMode == RelationSplitMode.None &&
                         string.Equals("C", relation.RelationType, StringComparison.OrdinalIgnoreCase))
                     {
                         IList<long> childFeatureIds = getChildFeatureIds();
@@ -689,12 +689,12 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 {
                     switch (inverseRelation.SplitMode)
                     {
-                        case RelationSplitMode.KeepRemaining:
+                        case RelationSplitMode.Assign:
                             break;
-                        case RelationSplitMode.NoSplit:
+                        case RelationSplitMode.None:
                             RecursivelyAssertDeletePossible(ignoreRelations, inverseRelation, LazyGetChildFeatureIds(getChildFeatureIds, inverseRelation));
                             break;
-                        case RelationSplitMode.DuplicateRemaining:
+                        case RelationSplitMode.Split:
                             RecursivelyAssertSplitPossible(ignoreRelations, inverseRelation, LazyGetChildFeatureIds(getChildFeatureIds, inverseRelation));
                             break;
                     }
@@ -714,7 +714,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                 if (ignoreRelations.Put(relation.ID) && relation.Active && relation.RelationBetweenFeatureClasses)
                 {
                     ValidateRelation(relation);
-                    if (relation.MergeMode == RelationMergeMode.NoMerge &&
+                    if (relation.MergeMode == RelationMergeMode.None &&
                         string.Equals("C", relation.RelationType, StringComparison.OrdinalIgnoreCase))
                     {
                         IList<long> childFeatureIds = getChildFeatureIds();
@@ -738,7 +738,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                     RelationMergeMode mode = inverseRelation.MergeMode;
                     switch (mode)
                     {
-                        case RelationMergeMode.KeepRest:
+                        case RelationMergeMode.Keep:
                             {
                                 IList<long> childFeatureIds = getChildFeatureIds();
                                 IDictionary<long, ICollection<long>> child2ParentIds = FetchChildFeatureIds(childFeatureIds, inverseRelation);
@@ -760,7 +760,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                                 RecursivelyAssertDeletePossible(ignoreRelations, inverseRelation, new Lazy<IList<long>>(() => toDelete));
                             }
                             break;
-                        case RelationMergeMode.IdenticalAttributes:
+                        case RelationMergeMode.Identical:
                             {
                                 IList<Feature> childFeatures = getChildFeatures();
                                 if (childFeatures.Count != 0)
@@ -790,12 +790,12 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                                 }
                             }
                             break;
-                        case RelationMergeMode.NoMerge:
+                        case RelationMergeMode.None:
                             RecursivelyAssertDeletePossible(ignoreRelations, inverseRelation, LazyGetChildFeatureIds(getChildFeatureIds, inverseRelation));
                             break;
-                        case RelationMergeMode.RemoveAttribute:
+                        case RelationMergeMode.FirstWins:
                             break;
-                        case RelationMergeMode.RemoveAndReassignAttribute:
+                        case RelationMergeMode.MergeIdenticalKeepOthers:
                             IList<Feature> childFeatures3 = getChildFeatures();
                             if (childFeatures3.Count != 0)
                             {
@@ -911,9 +911,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
 
             switch (relation.SplitMode)
             {
-                case RelationSplitMode.NoSplit:
+                case RelationSplitMode.None:
                     break;
-                case RelationSplitMode.KeepRemaining:
+                case RelationSplitMode.Assign:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         IDictionary<long, Feature> childFeatures = FetchChildFeatures(CollectValues(childFeatureIds), relation);
@@ -938,7 +938,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         relation.ChildFeatureClass.UpdateFeatures(childFeatures.Values, true);
                     }
                     break;
-                case RelationSplitMode.DuplicateRemaining:
+                case RelationSplitMode.Split:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         IDictionary<long, Feature> childFeatures = FetchChildFeatures(CollectValues(childFeatureIds), relation);
@@ -980,9 +980,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
 
             switch (relation.MergeMode)
             {
-                case RelationMergeMode.NoMerge:
+                case RelationMergeMode.None:
                     break;
-                case RelationMergeMode.KeepRest:
+                case RelationMergeMode.Keep:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         HashMap<long, long> idsToChange = new HashMap<long, long>(EqualityComparers.Int64EqualityComparer.Instance);
@@ -1036,7 +1036,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         }
                     }
                     break;
-                case RelationMergeMode.IdenticalAttributes:
+                case RelationMergeMode.Identical:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         IDictionary<long, Feature> childFeatures = FetchChildFeatures(CollectValues(childFeatureIds), relation);
@@ -1093,7 +1093,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         }
                     }
                     break;
-                case RelationMergeMode.RemoveAttribute:
+                case RelationMergeMode.FirstWins:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         IDictionary<long, Feature> childFeatures = FetchChildFeatures(CollectValues(childFeatureIds), relation);
@@ -1119,7 +1119,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                         relation.ChildFeatureClass.UpdateFeatures(childFeatures.Values, true);
                     }
                     break;
-                case RelationMergeMode.RemoveAndReassignAttribute:
+                case RelationMergeMode.MergeIdenticalKeepOthers:
                     {
                         IDictionary<long, ICollection<long>> childFeatureIds = LoadChildFeatureIds(eventArgs, relation);
                         IDictionary<long, Feature> childFeatures = FetchChildFeatures(CollectValues(childFeatureIds), relation);
@@ -1243,16 +1243,16 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
 
             switch (relation.SplitMode)
             {
-                case RelationSplitMode.NoSplit:
-                case RelationSplitMode.KeepRemaining:
-                case RelationSplitMode.DuplicateRemaining:
+                case RelationSplitMode.None:
+                case RelationSplitMode.Assign:
+                case RelationSplitMode.Split:
                     switch (relation.MergeMode)
                     {
-                        case RelationMergeMode.NoMerge:
-                        case RelationMergeMode.KeepRest:
-                        case RelationMergeMode.IdenticalAttributes:
-                        case RelationMergeMode.RemoveAttribute:
-                        case RelationMergeMode.RemoveAndReassignAttribute:
+                        case RelationMergeMode.None:
+                        case RelationMergeMode.Keep:
+                        case RelationMergeMode.Identical:
+                        case RelationMergeMode.FirstWins:
+                        case RelationMergeMode.MergeIdenticalKeepOthers:
                             break;
                         default:
                             throw new InvalidRelationException();
@@ -1593,7 +1593,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
         private bool AnalyzeMergeIdentical(Relation relation, IList<Feature> parentFeatures, IDictionary<long, ICollection<long>> childFeatureIds, IDictionary<long, Feature> childFeatures, out List<List<long>> mergeLists)
         {
             List<KeyValuePair<Feature, List<Feature>>> parentId2ChildFeatures = new List<KeyValuePair<Feature, List<Feature>>>();
-            bool identical = relation.MergeMode == RelationMergeMode.IdenticalAttributes;
+            bool identical = relation.MergeMode == RelationMergeMode.Identical;
             int? commonCount = null;
             foreach (Feature parentFeature in parentFeatures)
             {
