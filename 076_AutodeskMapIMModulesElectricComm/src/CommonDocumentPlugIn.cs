@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // Without a feature rules plug-in on the connection, no rules are attached and loading
             // still goes on.
             FeatureRulePlugInHandler frePlugIn = this.Document.Connection.GetFeatureRulesPlugInHandler();
-#if ASSIGN_LOGIC // CommonAssignLogic stays out: it builds on 144's DefaultFeatureAssignLogic, which 144 keeps out
+#if ASSIGN_LOGIC // CommonAssignLogic stays out: it is written against another version of the item API (see the csproj)
             if (frePlugIn != null)
                 CommonAssignLogic.AttachRules(frePlugIn.Engine);
 #endif

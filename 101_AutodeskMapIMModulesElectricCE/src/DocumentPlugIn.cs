@@ -14,9 +14,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
     /// </summary>
     public class DocumentPlugIn : CommonDocumentPlugIn
     {
-#if ASSIGN_LOGIC // CEFallbackFeatureAssignLogic stays out: it builds on 144's DefaultFeatureAssignLogic, which 144 keeps out
         private CEFallbackFeatureAssignLogic ceFallbackFeatureAssignLogic;
-#endif
 
         public DocumentPlugIn()
         {
@@ -271,7 +269,6 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                 }
             }
 
-#if ASSIGN_LOGIC
             FeatureRulePlugInHandler plugInHandler = this.Document.Connection.GetFeatureRulesPlugInHandler();
             if (plugInHandler != null)
             {
@@ -280,7 +277,6 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                 // checks for that.
                 this.ceFallbackFeatureAssignLogic = CEFallbackFeatureAssignLogic.AttachLogic(plugInHandler.Engine, electricHelperInstance);
             }
-#endif
         }
 
         /// <summary>
@@ -302,13 +298,11 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
             this.Document.Connection.ExtractBackwardAllowed -= Connection_ExtractBackwardAllowed;
             this.Document.Connection.CloningAllowed -= Connection_CloningAllowed;
 
-#if ASSIGN_LOGIC
             // Null when no rule handler or helper was found during load.
             if (this.ceFallbackFeatureAssignLogic != null)
             {
                 this.ceFallbackFeatureAssignLogic.DetachLogic();
             }
-#endif
         }
 
         /// <summary>

@@ -199,7 +199,7 @@ namespace Autodesk.Map.IM.Utilities.App.PlugIns
             }
 
             FeatureRulePlugInHandler pluginForFeatureRules = this.Document.Connection.GetFeatureRulesPlugInHandler();
-#if ASSIGN_LOGIC // UtilityFeatureAssignLogic is in no part: it would build on 144's DefaultFeatureAssignLogic, which 144 keeps out
+#if ASSIGN_LOGIC // UtilityFeatureAssignLogic is in no part (it would derive from 144's DefaultFeatureAssignLogic), and its one caller says too little to write it
             if (pluginForFeatureRules != null)
             {
                 RuleEngine ruleEngine = pluginForFeatureRules.Engine;
