@@ -11,7 +11,6 @@ using Autodesk.Map.IM.Modules.Electric.Common;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows;
 using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Forms.UserControls.FunctionOnFeature;
-using Autodesk.Map.IM.Modules.ElectricNA.Dialogs;
 
 using Resources = Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources;
 
@@ -89,7 +88,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         protected override bool IsInElectricTopology(FeatureClass featureClass)
         {
             // Normal feature class in electric topology OR conductor
-            LogicalTopology electricTopology = (LogicalTopology)this.Document.Connection.Topologies["Electric"];
+            Data.Doc.Topologies.LogicalTopology electricTopology = (Data.Doc.Topologies.LogicalTopology)this.Document.Connection.Topologies["Electric"];
             // A class must be in the Electric topology and either be a Normal class or be named
             // EL_CONDUCTOR. Other non-Normal classes are excluded. The cast throws if the
             // "Electric" topology is not a LogicalTopology.
@@ -103,7 +102,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         protected override bool IsInStructuralTopology(FeatureClass featureClass)
         {
             // Normal feature class in structural topology OR segment
-            LogicalTopology structuralTopology = (LogicalTopology)this.Document.Connection.Topologies["Structural"];
+            Data.Doc.Topologies.LogicalTopology structuralTopology = (Data.Doc.Topologies.LogicalTopology)this.Document.Connection.Topologies["Structural"];
             // Same rule as the electric check, except against the Structural topology, with
             // EL_SEGMENT as the extra allowed class.
             return structuralTopology.DefiningFeatureClasses.Contains(featureClass) && (featureClass.Type == FeatureClassType.Normal || featureClass.Name.Equals("EL_SEGMENT"));

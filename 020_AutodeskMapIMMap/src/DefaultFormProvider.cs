@@ -31,16 +31,9 @@ namespace Autodesk.Map.IM.Map
         #region CreateChooseLabelDefForm
         public IChooseLabelDefForm CreateChooseLabelDefForm(Application application, IDynamicSelectionProvider selectionProvider)
         {
-            // Checked on each call. Under web login the web variant of the label-definition
-            // chooser is returned, and every other product gets the desktop form.
-            if (Product.Web == ProductInfo.CurrentlyRunning)
-            {
-                return new ChooseLabelDefWebForm(application, selectionProvider);
-            }
-            else
-            {
-                return new ChooseLabelDefForm(application, selectionProvider);
-            }
+            // The web variant of the label-definition chooser is not built, so every product,
+            // the web one too, gets the desktop form.
+            return new ChooseLabelDefForm(application, selectionProvider);
         }
         #endregion // CreateChooseLabelDefForm
 

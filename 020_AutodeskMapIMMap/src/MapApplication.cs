@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Map
             if (base.Application == null)
                 return;
 
-            Autodesk.Map.IM.Data.TBConnection connection = base.Application.Connection;
+            Autodesk.Map.IM.Data.Sys.SysConnection connection = base.Application.Connection;
 
         }
         private void Unloading(object sender, EventArgs e)
@@ -81,12 +81,12 @@ namespace Autodesk.Map.IM.Map
             if (implementedMembers == 0)
                 return;
 
-            if (Product.WebLogin == ProductInfo.CurrentlyRunning)
-                TBInfo.Web.ExecutionMode = WebExecutionMode.Server;
+            if (Product.Web == ProductInfo.CurrentlyRunning)
+                TBInfo.Web.ExecutionMode = WebExecutionMode.InDirect;
 
             TBInfo.Click += new EventHandler(this.ShowLinkInfoHandler);
 
-            ToolBar barApp = e.ToolBars.Item(ApplicationToolbarType.Application);
+            ToolBar barApp = e.ToolBars.Item(ApplicationToolbarType.Main);
         }
 
         private void ShowLinkInfoHandler(object sender, EventArgs e)
@@ -169,9 +169,9 @@ namespace Autodesk.Map.IM.Map
             MapInterface mapInterface = this.Application.MapInterface;
             if (mapInterface != null)
             {
-                // A map interface that does not implement Connect needs no server connection. One
+                // A map interface that does not implement ConnectToServer needs no server connection. One
                 // that does must be connected. A null interface always fails.
-                if (!mapInterface.IsImplemented(MapInterface.ImplementedMask.Connect))
+                if (!mapInterface.IsImplemented(MapInterface.ImplementedMask.ConnectToServer))
                     return true;
                 if (mapInterface.ConnectedToServer)
                     return true;
@@ -194,7 +194,7 @@ namespace Autodesk.Map.IM.Map
         {
             // Desktop products get an ownerless Windows Forms warning box. Web login routes the
             // message through the application instead.
-            if(Product.WebLogin != ProductInfo.CurrentlyRunning)
+            if(Product.Web != ProductInfo.CurrentlyRunning)
                 System.Windows.Forms.MessageBox.Show(null, message, title, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             else
                 this.Application.MessageBox(message, title);

@@ -512,13 +512,12 @@ namespace Autodesk.Map.IM.Map
         }
 
         /// <summary>
-        /// Only network, dimension and line class types are candidates for reversing; all other
+        /// Only dimension and line class types are candidates for reversing; all other
         /// types return false.
         /// </summary>
         internal static bool NativeFeatureClassAllowsReverse(Autodesk.Map.IM.Data.FeatureClassType featureClassType)
         {
-            return Autodesk.Map.IM.Data.FeatureClassType.Network == featureClassType
-                   || Autodesk.Map.IM.Data.FeatureClassType.Dimension == featureClassType
+            return Autodesk.Map.IM.Data.FeatureClassType.Dimension == featureClassType
                    || Autodesk.Map.IM.Data.FeatureClassType.LineString == featureClassType;
         }
 
@@ -783,7 +782,7 @@ namespace Autodesk.Map.IM.Map
                             statusUpdateInterval = (int)DefaultMaxStepping;
                         }
 
-                        localWorkingForm.Type = Forms.Desktop.ProgressBarType.CancelableProgressBar;
+                        localWorkingForm.Type = Forms.Desktop.ProgressBarType.ProgressBar;
                         localWorkingForm.Minimum = 0;
                         localWorkingForm.Maximum = count;
                         localWorkingForm.UpdateInterval = statusUpdateInterval;
@@ -1171,7 +1170,7 @@ namespace Autodesk.Map.IM.Map
             {
                 IErrorMessagesForm spatialMessage;
                 Autodesk.Map.IM.Exception.IMException exception = (Autodesk.Map.IM.Exception.IMException)sysEx;
-                if (exception.Type == Autodesk.Map.IM.Exception.IMErrorCodes.IM_SQL_ERROR)
+                if (exception.Type == Autodesk.Map.IM.Exception.IMExceptionType.CstrctUncorrectSQLStatement)
                 {
                     WriteMessage(exception.Message, errorMessages, application);
                     return true;

@@ -199,7 +199,7 @@ namespace Autodesk.Map.IM.Map
 				switch (labelCount)
 				{
 					case 0:
-						throw new IMException (IMExceptionType.ATTRIBUTE_NO_LABEL_ON_UTILITY_LAYER, parentFeatureClass.Caption);
+						throw new IMException (IMExceptionType.ParentHasNoLabelsDefined, parentFeatureClass.Caption);
 					case 1:
 						labelDef = labelDefinitions.FirstOrDefault ();
 						break;

@@ -81,10 +81,6 @@ namespace Autodesk.Map.IM.Map
                 switch (fc.Type)
                 {
                     case FeatureClassType.Point:
-                    case FeatureClassType.PointGeometryWithCoordinates:
-                    // Vertices of polygons are stored as points, so they can be marked the same
-                    // way.
-                    case FeatureClassType.PolyVertices: // ok too
                         break;
 
                     default:
@@ -279,11 +275,10 @@ namespace Autodesk.Map.IM.Map
             }
 
             SetFocus();
-            // When the dimension is 2, duplicate points are allowed. Any other dimension rejects
-            // duplicate points. Zero-length input is accepted in both cases.
+            // The map interface's digitizing takes the dimension only; zero-length input and
+            // duplicate points are left to it.
             LineString ls = _mapInterface.DigitizeLineString(_graphicsConnection, options.PromptMessage, null,
-                                                             dimension: options.Dimension, zeroAllowed: true,
-                                                             noDupes: options.Dimension != 2);
+                                                             noDimensions: options.Dimension, onlyOne: false);
             // A null line string from digitizing is treated as a cancel by the user.
             return new MapPromptLineStringResult(ls == null ? MapPromptStatus.Cancel : MapPromptStatus.OK, ls);
         }
@@ -838,24 +833,9 @@ namespace Autodesk.Map.IM.Map
         {
             MapLogic.InsertFeatureDelegate insertDelegate;
             
-            // Stand-alone inner and outer polygons with coordinates are inserted through their
-            // compound child class. All other classes insert into themselves.
-            if (!featureClass.IsCompoundChildFeatureClass)
-            {
-                if (featureClass.Type == FeatureClassType.InnerPolygonWithCoordinates ||
-                    featureClass.Type == FeatureClassType.OuterPolygonWithCoordinates)
-                {
-                    insertDelegate = featureClass.CompoundChildFeatureClass.InsertFeature;
-                }
-                else
-                {
-                    insertDelegate = featureClass.InsertFeature;
-                }
-            }
-            else
-            {
-                insertDelegate = featureClass.InsertFeature;
-            }
+            // This version has no stand-alone inner or outer polygon class types (the other version's
+            // ones were inserted through their compound child class), so every class inserts into itself.
+            insertDelegate = featureClass.InsertFeature;
             
             return DigitizeFeatures(featureClass, digiType, prompt, questionForCompounds, onlyOne, compoundParent,
                                     insertDelegate, null);
@@ -929,6 +909,16 @@ namespace Autodesk.Map.IM.Map
         {
             return DigitizeFeatures(featureClass, digiType, prompt, questionForCompounds, onlyOne, compoundParent,
                                     insertDelegate, userDefinedOrientation, null);
+        }
+
+        /// <summary>
+        /// Tells whether the database refuses the given operations on the class (a read-only table or
+        /// missing privileges); no operations (null) asks for updating, as UpdateFeatures does.
+        /// </summary>
+        private static bool IsReadOnly([NotNull] FeatureClass featureClass, [CanBeNull] Autodesk.Map.IM.Data.Provider.PrivilegeType[] operations)
+        {
+            string message;
+            return !featureClass.IsDatabaseOperationAllowed(operations ?? new[] { Autodesk.Map.IM.Data.Provider.PrivilegeType.Update }, out message);
         }
     }
 }

@@ -6,11 +6,13 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Map.FeatureHandling;
+using Autodesk.Map.IM.Map.NativeEntityChecker;
 using Autodesk.Map.IM.Map.MeasuringUnitOptions;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Util;
 using JetBrains.Annotations;
 using System;
+using System.Linq;
 using System.Collections;
 using Autodesk.Map.IM.Forms.UserControls.Utils;
 using Autodesk.Map.IM.Config;
@@ -431,22 +433,22 @@ namespace Autodesk.Map.IM.Map
 			// the parent ends up with exactly one such feature, the new one.
 			InsertFeatureDelegate insert = delegate (ref Feature feature, bool applyContraints)
 			{
-				// remove all other objects from feature, based on the owner attribute
-				IList<Feature> features = attributeName.Equals(SpecialFields.Parentfid) ?
-					parentFeature.GetCompoundChildFeatures(feature.FeatureClass.Name) : parentFeature.GetFeatures(attributeName);
+				// remove all other objects from feature, based on the owner attribute: the compound
+				// children, or the parent's related children of the new feature's class
+				long childClassId = feature.FeatureClass.ID;
+				IList<Feature> features = attributeName.Equals(NAME_FID_PARENT) ?
+					parentFeature.CompoundChildFeatures : parentFeature.ChildFeatures.Where(child => child.FeatureClass.ID == childClassId).ToList();
 
 				foreach (Feature childFeature in features)
 					childFeature.FeatureClass.DeleteFeature(childFeature.FID);
 				// set the current feature owner
 				if (feature.FeatureClass.Dimensions == parentFeature.FeatureClass.Dimensions)
 				{
-					if (attributeName.Equals(SpecialFields.Parentfid))
+					if (attributeName.Equals(NAME_FID_PARENT))
 					{
-						long parentField = parentFeature.FeatureClass.CompoundChildFeatureClass.ID;
-						// For a compound link, both the parent class ID and the parent FID are
-						// written. Any other attribute gets only the parent FID.
-						feature.Attributes[$"{SpecialFields.Parentfc}"].Value = parentField;
-						feature.Attributes[SpecialFields.Parentfid].Value = parentFeature.FID;
+						// A compound child holds the parent FID only; the parent class is the
+						// compound link of its class.
+						feature.Attributes[NAME_FID_PARENT].Value = parentFeature.FID;
 						return feature.FeatureClass.InsertFeature(ref feature, applyContraints);
 					}
 					else
@@ -773,6 +775,52 @@ namespace Autodesk.Map.IM.Map
 			}
 			return features;
 		}
+		/// <summary>
+		/// Creates one feature of the class for each selected drawing entity whose type fits the class
+		/// (the native entity checkers say why one does not), linked to the compound parent when there
+		/// is one, and inserted through the delegate. The entity of a stored, unprotected feature is
+		/// kept for deletion when the user chose to erase the existing features; any other entity of a
+		/// new feature is erased from the drawing, which shows the feature instead.
+		/// </summary>
+		private void CreateFeaturesFromNativeEntities(MapInterface.NativeEntity[] nativeEntities, FeatureClass featureClass,
+			FeatureClassType classType, FeatureClass parentFeatureClass, long fidParent, InsertFeatureDelegate insertDelegate,
+			Autodesk.Map.IM.Collections.Generic.HashSet<long> featuresToProtect, Action action, FeatureList features,
+			ArrayList entitiesToDelete, ArrayList EIDs, IErrorMessagesForm errorMessages, ref MapDrawBurst burst)
+		{
+			foreach (MapInterface.NativeEntity entity in nativeEntities)
+			{
+				INativeEntityChecker checker = NativeEntityFactory.Create(entity.NativeType);
+				if (checker == null || !checker.CheckFeatureClassType(entity, classType, ref errorMessages))
+					continue;
+				try
+				{
+					Feature feature = featureClass.CreateFeature();
+					feature.Geometry = entity.Geometry;
+					if (parentFeatureClass != null && fidParent > -1)
+						feature.Attributes[NAME_FID_PARENT].Value = fidParent;
+					if (!insertDelegate(ref feature, true))
+						continue;
+					features.Add(feature);
+					if (burst != null)
+						burst.RegenerateAfterDisposal = true;
+					if (entity.PartOfTB && !featuresToProtect.Contains(entity.FID))
+					{
+						if (action == Action.EraseExisting)
+							entitiesToDelete.Add(entity);
+					}
+					else if (!entity.PartOfTB)
+					{
+						EIDs.Add(entity.EID);
+					}
+				}
+				catch (System.Exception e)
+				{
+					if (!MapCommon.HandleFeatureClassGeneric(_application, e, featureClass, long.MinValue, errorMessages))
+						throw;
+				}
+			}
+		}
+
 		/// <summary>
 		/// Uses a modeless dialog to search for features that are close to a selected point to
 		/// update an selected geoemtric attribute of the digitized feature

@@ -666,7 +666,6 @@ namespace Autodesk.Map.IM.Map
                         this._tbConnection.Jobs.JobTopicStateChanged -= OnJobTopicStateChanged;
                         this._tbConnection.JobHistoricalViewChanged -= OnJobHistoricalViewChanged;
                         MapOptionsForm.MapSettingsChanged -= OnMapSettingsChanged;
-                        MapOptionFormWeb.MapSettingsChanged -= OnMapSettingsChanged;
                         DocumentMapOptionsForm.MapSettingsChanged -= OnMapSettingsChanged;
                         this._tbConnection = null;
                     }

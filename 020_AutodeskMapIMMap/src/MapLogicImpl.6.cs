@@ -547,7 +547,6 @@ namespace Autodesk.Map.IM.Map
 
                 // Only point-like classes are searched; line and polygon classes are skipped.
                 if (Autodesk.Map.IM.Data.FeatureClassType.Point == currentFeatureClassType
-                    || Autodesk.Map.IM.Data.FeatureClassType.EndPoint == currentFeatureClassType
                     || Autodesk.Map.IM.Data.FeatureClassType.Collection == currentFeatureClassType)
                 {
                     // 2D classes are queried spatially with the circle. 3D classes are scanned in
@@ -713,8 +712,8 @@ namespace Autodesk.Map.IM.Map
 
                         switch (entity.NativeType)
                         {
-                            case MapInterface.NativeEntity.NativeGeometryType.ClosedLinearEntity:
-                            case MapInterface.NativeEntity.NativeGeometryType.ClosedComplexArcEntity:
+                            case MapInterface.NativeEntity.NativeGeometryType.LWPolyline:
+                            case MapInterface.NativeEntity.NativeGeometryType.Circle:
                                 // OK.
                                 break;
                             default:
@@ -955,7 +954,7 @@ namespace Autodesk.Map.IM.Map
                     return;
                 case MapInterface.EditorAction.GeometryType.Point:
                     if ((fcType != Autodesk.Map.IM.Data.FeatureClassType.Point)
-                    && (fcType != Autodesk.Map.IM.Data.FeatureClassType.EndPoint) && (Autodesk.Map.IM.Data.FeatureClassType.Collection != fcType))
+                    && (Autodesk.Map.IM.Data.FeatureClassType.Collection != fcType))
                     {
                         return;
                     }

@@ -269,7 +269,8 @@ namespace Autodesk.Map.IM.Map
 
 						try
 						{
-							var confirm = new DeleteConfirmDialog(doc, aFidToRegenerate);
+							var confirm = new DeleteConfirmDialog(doc, aFidToRegenerate.ToArray()
+								.Select(pair => new FcFidPair(_tbConnection.FeatureClasses[pair.TID], pair.FID)).ToList());
 							if (DialogResult.Yes != confirm.ShowDialog())
 							{
 								return;
@@ -526,7 +527,6 @@ namespace Autodesk.Map.IM.Map
 			// Handlers are removed while the settings are reloaded and added again at the end, so
 			// a change raised during the reload does not re-enter this method.
 			MapOptionsForm.MapSettingsChanged -= OnMapSettingsChanged;
-			MapOptionFormWeb.MapSettingsChanged -= OnMapSettingsChanged;
 			DocumentMapOptionsForm.MapSettingsChanged -= OnMapSettingsChanged;
 
 			var applicationSettings = _application.Settings;
@@ -548,7 +548,6 @@ namespace Autodesk.Map.IM.Map
 			}
 
 			MapOptionsForm.MapSettingsChanged += OnMapSettingsChanged;
-			MapOptionFormWeb.MapSettingsChanged += OnMapSettingsChanged;
 			DocumentMapOptionsForm.MapSettingsChanged += OnMapSettingsChanged;
 		}
 

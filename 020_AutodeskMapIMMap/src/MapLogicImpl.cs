@@ -1250,7 +1250,7 @@ namespace Autodesk.Map.IM.Map
         // The label definition must belong to the feature class.
         if (!labelDefIsValid)
         {
-          throw new Autodesk.Map.IM.Exception.IMException(IMExceptionType.MissingMetaData);
+          throw new Autodesk.Map.IM.Exception.IMException(IMExceptionType.LabelDefDoesNotBelongToLabel);
         }
 
         // Now check if the position and orientaiton should have been

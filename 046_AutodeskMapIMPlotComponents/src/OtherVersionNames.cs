@@ -27,6 +27,38 @@ namespace Autodesk.Map.IM.Plot.Components
             internal static DialogZones NONE => DialogZones.Unknown;
         }
 
+        extension(DialogZones layout)
+        {
+            internal bool IsLayout() => DialogZonesHelper.IsLayout(layout);
+        }
+
+        extension(MeasuringUnit)
+        {
+            internal static MeasuringUnit mm => MeasuringUnit.Millimeter;
+        }
+
+        extension(Autodesk.Map.IM.Plot.Data.CaptureDefinitions)
+        {
+            // The capture window alone (scale, insertion point, rotation), and the display model alone.
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions CaptureOnly =>
+                Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Scale | Autodesk.Map.IM.Plot.Data.CaptureDefinitions.WorldInsertionPoint | Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Rotation;
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions DisplayModelOnly => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.DisplayModel;
+        }
+
+        extension(Autodesk.Map.IM.ImportExport.ConflictHandling)
+        {
+            // The import form's answers: no answer yet fails the item, import replaces the existing one,
+            // do-not-import skips it.
+            internal static Autodesk.Map.IM.ImportExport.ConflictHandling NotSelected => Autodesk.Map.IM.ImportExport.ConflictHandling.Fail;
+            internal static Autodesk.Map.IM.ImportExport.ConflictHandling Import => Autodesk.Map.IM.ImportExport.ConflictHandling.Overwrite;
+            internal static Autodesk.Map.IM.ImportExport.ConflictHandling DoNotImport => Autodesk.Map.IM.ImportExport.ConflictHandling.Skip;
+        }
+
+        extension(double value)
+        {
+            internal double FromUnitToUnit(MeasuringUnit oldUnit, MeasuringUnit newUnit) => Conversion.FromUnitToUnit(value, oldUnit, newUnit);
+        }
+
         extension(BoundingCube cube)
         {
             /// <summary>The extent along the x axis.</summary>

@@ -282,7 +282,7 @@ namespace Autodesk.Map.IM.Plot.Components
 
 					// The position is unknown or all its texts were already taken by earlier
 					// fields.
-					if ((null == position) || (!texts.TryGetValue(position, ref plotTextCol)))
+					if ((null == position) || (!texts.TryGetValue(position, out plotTextCol)))
 					{
 						continue;
 					}

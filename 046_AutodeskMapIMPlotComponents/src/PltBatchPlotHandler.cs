@@ -18,6 +18,8 @@ using Autodesk.Map.IM.Plot.Forms;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     #region Class Declaration
 
     /// <summary>

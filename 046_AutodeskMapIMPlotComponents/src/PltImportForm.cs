@@ -16,6 +16,8 @@ using Autodesk.Map.IM.Plot.Components.Properties;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// A dialog for plot importing
     /// </summary>
@@ -756,7 +758,7 @@ namespace Autodesk.Map.IM.Plot.Components
                 conflictDialog.AddButton(DoNotImportButtonId, string.Format(Properties.Resources.NamingConflictPlotDoNotImport, args.Name));
                 conflictDialog.AddButton(ImportKeepButtonId, string.Format(Properties.Resources.NamingConflictPlotImportKeep, args.NewName));
 
-                TaskDialogResult result;
+                Autodesk.Windows.TaskDialogResult result;
 
                 // Any answer other than OK asks whether to cancel. Yes returns DoNotImport for
                 // this item only and stores nothing, while No reopens the conflict dialog.
@@ -766,13 +768,13 @@ namespace Autodesk.Map.IM.Plot.Components
                     result = conflictDialog.ShowDialog(this.parent == null ? Autodesk.AutoCAD.ApplicationServices.Core.Application.MainWindow.Handle : this.parent.Handle);
 
                     // Ask for confimration for canceling the import
-                    if (TaskDialogResult.OK != result && TaskDialogResult.Yes == TaskDialog.Show(new AutoCadWindowWrapper(Autodesk.AutoCAD.ApplicationServices.Core.Application.MainWindow.Handle),
+                    if (Autodesk.Windows.TaskDialogResult.OK != result && TaskDialogResult.Yes == TaskDialog.Show(new AutoCadWindowWrapper(Autodesk.AutoCAD.ApplicationServices.Core.Application.MainWindow.Handle),
                         Resources.txt_NamingConflictCancleImport, TaskDialogButtons.YesNo, TaskDialogIcons.Information))
                     {
                         return ConflictHandling.DoNotImport;
                     }
                 }
-                while (result != TaskDialogResult.OK);
+                while (result != Autodesk.Windows.TaskDialogResult.OK);
 
                 // The answer is stored only when "apply to all" is ticked.
                 if (conflictDialog.ApplyToAll)

@@ -9,6 +9,12 @@ using Autodesk.Map.IM.Plot.Data;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+    using ComboBox = System.Windows.Forms.ComboBox;
+    using Label = System.Windows.Forms.Label;
+    using RadioButton = System.Windows.Forms.RadioButton;
+    using Panel = System.Windows.Forms.Panel;
+
 	/// <summary>
 	/// Hosts the printer, paper, plot style sheet and orientation choices. Changes the user makes
 	/// raise events and set IsDirty; changes made in code run with updatingUi set, so they raise

@@ -8,6 +8,8 @@ using Autodesk.Map.IM.Plot.Data;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
   /// <summary>
   /// Controller class for a <see cref="PltSettingsControl"/> derived user control.
   /// Implements the <see cref="IPltUserControlController"/> interface.

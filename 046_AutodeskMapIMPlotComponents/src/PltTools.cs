@@ -26,6 +26,7 @@ using Autodesk.Map.IM.Plot.Data;
 namespace Autodesk.Map.IM.Plot.Components
 {
   using Exception = System.Exception;
+  using Transaction = Autodesk.AutoCAD.DatabaseServices.Transaction;
 
   /// <summary>
   /// Helper and utility methods, exclusively static.

@@ -31,14 +31,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         /// Each service is created on first use and then shared for the process; Lazy's default
         /// mode makes first creation thread-safe.
         /// </summary>
-        static readonly Lazy<IColumnSettingsService> m_colSettingsService =
-            new Lazy<IColumnSettingsService>(() => new ColumnSettingsService());
-
         static readonly Lazy<IEntityStyleService> m_entityStyleService =
             new Lazy<IEntityStyleService>(() => new EntityStyleService());
-
-        static readonly Lazy<IGridPreferencesService> m_gridPreferencesService =
-            new Lazy<IGridPreferencesService>(() => new GridPreferencesService());
 
         static readonly Lazy<IVaultApplicationConfigurationManager> m_appConfigService =
             new Lazy<IVaultApplicationConfigurationManager>(() => new VaultApplicationConfigurationManager());
@@ -71,11 +65,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         }
 
         /// <summary>
-        /// Gets the singleton ColumnSettingsService implementation.
-        /// </summary>
-        public static IColumnSettingsService ColumnSettings { get { return m_colSettingsService.Value; } }
-
-        /// <summary>
         /// Gets the singleton EntityStyleService implementation.
         /// </summary>
         public static IEntityStyleService EntityStyleService { get { return m_entityStyleService.Value; } }
@@ -89,8 +78,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         /// Gets the singleton DistributedConfigurationService implementation.
         /// </summary>
         public static IDistributedConfigurationService DistributedConfigService { get { return m_distributedConfigurationService.Value; } }
-
-        internal static IGridPreferencesService GridPreferences { get { return m_gridPreferencesService.Value; } }
 
         /// <summary>
         /// Sent whenever the Logout Dialog is closed.

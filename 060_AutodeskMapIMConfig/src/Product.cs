@@ -149,5 +149,11 @@ namespace Autodesk.Map.IM.Config
         CableMaintenance = 87,
         // The product that the electric CE explorer (101's ElectricExplorerFunctions) tells apart:
         IEU = 88,
+        // The products under which the map logic (020's MapLogicImpl) takes its own paths: no dialogs (BasicViewer), no
+        // delete form (FieldMaintenanceProduct), no coordinate system check (Bridge), no wait cursor (MapBasicAddIn):
+        BasicViewer = 89,
+        FieldMaintenanceProduct = 90,
+        Bridge = 91,
+        MapBasicAddIn = 92,
     }
 }

@@ -25,9 +25,7 @@ using Autodesk.Map.IM.Templates.Properties;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Utilities;
-#if UTILITY_DOCUMENT_PLUGIN
 using Autodesk.Map.IM.Utilities.App.PlugIns;
-#endif
 using Autodesk.Map.IM.Forms;
 using System.Windows.Forms;
 using log4net;
@@ -834,13 +832,10 @@ namespace Autodesk.Map.IM.Templates
 		/// </summary>
 		internal void OnGetFeaturesForTemplate(ICollection<Feature> features, ICollection<long> fidsToIgnore)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			foreach (Feature utilityFeature in UtilityDocumentPlugIn.GetUtilityFeaturesForTemplate(Document, features, fidsToIgnore))
 			{
 				features.Add(utilityFeature);
 			}
-#endif
 			if (GetFeaturesForTemplate != null)
 			{
 				FeaturesForTemplateEventArgs e = new FeaturesForTemplateEventArgs(features, fidsToIgnore);
@@ -868,10 +863,7 @@ namespace Autodesk.Map.IM.Templates
 		/// </summary>
 		internal void OnTemplateInstantiating(TemplateInstantiationEventArgs args)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantiating(Document, args.NewInstances.Values);
-#endif
 			if (TemplateInstantiating != null)
 			{
 				this.TemplateInstantiating(this, args);
@@ -882,10 +874,7 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstantiated(TemplateInstantiationEventArgs args)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantingDone(Document, args.NewInstances.Values);
-#endif
 			if (TemplateInstantiated != null)
 			{
 				this.TemplateInstantiated(this, args);
@@ -896,10 +885,7 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstantiationFailed(TemplateInstantiationEventArgs args)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstantingDone(Document, args.NewInstances.Values);
-#endif
 			if (TemplateInstantiationFailed != null)
 			{
 				this.TemplateInstantiationFailed(this, args);
@@ -911,10 +897,7 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstanceModifying(TemplateInstanceModificationEventArgs args)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstanceModifying(Document, args.Features);
-#endif
 			if (TemplateInstanceModifying != null)
 			{
 				this.TemplateInstanceModifying(this, args);
@@ -925,10 +908,7 @@ namespace Autodesk.Map.IM.Templates
 
 		internal void OnTemplateInstanceModified(TemplateInstanceModificationEventArgs args)
 		{
-		// waits for 075's UtilityDocumentPlugIn, which 075 keeps out
-#if UTILITY_DOCUMENT_PLUGIN
 			UtilityDocumentPlugIn.TemplateInstanceModified(Document, args.Features);
-#endif
 			if (TemplateInstanceModified != null)
 			{
 				this.TemplateInstanceModified(this, args);

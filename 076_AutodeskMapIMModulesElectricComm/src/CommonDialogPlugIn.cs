@@ -76,7 +76,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             Load += new EventHandler(PlugIn_Load);
             InitMenu += new MenuEventHandler(PlugIn_InitMenu);
-            InitToolBar += new Autodesk.Map.IM.Forms.Events.ToolBarEventHandler(PlugIn_InitToolBar);
+            InitToolbar += new Autodesk.Map.IM.Forms.Events.ToolBarEventHandler(PlugIn_InitToolBar);
         }
 
         protected virtual void PlugIn_InitToolBar(object sender, ToolBarEventArgs e)
@@ -90,9 +90,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
             // The add-to-explorer button is offered only on the desktop product and only for
             // feature classes related to the explorer.
-            if (ProductInfo.CurrentlyRunning != Product.MapOnDemand && IsRelatedToElectricExplorer(Dialog))
+            if (ProductInfo.CurrentlyRunning != Product.Web && IsRelatedToElectricExplorer(Dialog))
             {
-                e.ToolBar.Buttons.Add(toolbarButtonAddToElectricExplorer, IconNames.ElectricAddToExplorerMediumSes.ToString(), Resources.toolTip_AddToElectricExplorer);
+                e.ToolBar.Buttons.Add(toolbarButtonAddToElectricExplorer, "ElectricAddToExplorerMediumSes", Resources.toolTip_AddToElectricExplorer);
                 // The click handler is attached each time the toolbar is initialised. A repeated
                 // InitToolBar on the same instance adds it again.
                 toolbarButtonAddToElectricExplorer.Click += new EventHandler(toolbarButtonAddToElectricExplorer_Click);
@@ -122,11 +122,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 FunctionOnFeatureHelper.AddButtonControl(Dialog, "$FindOpenDevices", Resources.DialogButtonFindOpenDevices,
                     new EventHandler(DialogButtonFindOpenDevices_Click), true);
 
-                // Fed devices are offered only for switchable, protective or remote-controlled
-                // devices here.
+                // Fed devices are offered only for switchable or protective devices here (another
+                // version also had remote-controlled devices; this version's DeviceType has none).
                 DeviceType deviceType = featureClass.GetDeviceType();
                 if (deviceType == DeviceType.Switchable ||
-                    deviceType == DeviceType.Protective || deviceType == DeviceType.RemoteControlled)
+                    deviceType == DeviceType.Protective)
                 {
                     FunctionOnFeatureHelper.AddButtonControl(Dialog, "$FindFedDevices", Resources.DialogButtonFindFedDevices,
                         new EventHandler(DialogButtonFindFedDevices_Click), true);
@@ -169,9 +169,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
                 DeviceType deviceType = featureClass.GetDeviceType();
 
-                // The menu also includes the regulator type in the fed-device check.
-                if (deviceType == DeviceType.Switchable || deviceType == DeviceType.Regulator ||
-                    deviceType == DeviceType.Protective || deviceType == DeviceType.RemoteControlled)
+                // Another version also offered regulators and remote-controlled devices here; this
+                // version's DeviceType has neither.
+                if (deviceType == DeviceType.Switchable ||
+                    deviceType == DeviceType.Protective)
                 {
                     menuItemFunctionMain.MenuItems.Add(menuItemFunctionFindFedDevices, Resources.MenuItemFunctionFindFedDevices);
                     menuItemFunctionFindFedDevices.Click += new MenuItemClickEventHandler(MenuItemFunctionFindFedDevices_Click);
@@ -275,7 +276,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 analysisWorkflows.Finished += delegate { EndExternalWorklfowCall(analysisWorkflows.WorkflowSupport.WorkflowExplorerFlyIn); };
 
                 // The fly-in is prepared before the workflow is started. It only does anything
-                // under MapOnDemand.
+                // under the web product.
                 PrepareForExternalWorkflowCall(analysisWorkflows.WorkflowSupport.WorkflowExplorerFlyIn);
 
                 FindFeeders findFeedersWorkflow = analysisWorkflows.FindFeeders_ExternalCall(true);
@@ -537,27 +538,31 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 
         protected void PrepareForExternalWorkflowCall(IWorkflowExplorerFlyIn workflowFlyin)
         {
-            if (ProductInfo.CurrentlyRunning == Product.MapOnDemand)
+            if (ProductInfo.CurrentlyRunning == Product.Web)
             {
-                // The cast holds only under MapOnDemand, where the fly-in is the web variant.
+#if WEB_CONTROLS // 084's WorkflowExplorerWebFlyIn stays out (another version of 016/097/136)
+                // The cast holds only under the web product, where the fly-in is the web variant.
                 WorkflowExplorerWebFlyIn webFlyin = (WorkflowExplorerWebFlyIn)workflowFlyin;
                 webFlyin.PrepareForExternalWorkflowCall(Document, Document.Web.CurrentExclusiveFlyIn, "WorkflowExplorer.aspx");
+#endif
             }
         }
 
         protected void EndExternalWorklfowCall(IWorkflowExplorerFlyIn workflowFlyin)
         {
             // On the desktop, the user controls of the fly-in are hidden when the workflow ends.
-            if (ProductInfo.CurrentlyRunning != Product.MapOnDemand)
+            if (ProductInfo.CurrentlyRunning != Product.Web)
             {
                 workflowFlyin.HideUserControls();
                 return;
             }
 
-            // Under MapOnDemand, the web fly-in must take back the exclusive fly-in state that was
+            // Under the web product, the web fly-in must take back the exclusive fly-in state that was
             // set up in PrepareForExternalWorkflowCall.
+#if WEB_CONTROLS
             WorkflowExplorerWebFlyIn webFlyin = (WorkflowExplorerWebFlyIn)workflowFlyin;
             webFlyin.EndExternalWorkflowCall();
+#endif
         }
 
         #endregion Methods

@@ -20,7 +20,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         {
             // Electric topology means the feature class is registered in the "EL" utility
             // dictionary; an unknown utility key is not handled here.
-            Utility elUtility = Document.Connection.Utilities["EL"];
+            Data.Utility elUtility = Document.Connection.Utilities["EL"];
             UtilityDictionary utilityFeatureClasses = elUtility.Dictionary;
 
             if (utilityFeatureClasses.Contains(featureClass))
@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
         {
             // Structural topology uses the separate "EL_STR" utility, so one class can belong to
             // both, either or neither topology.
-            Utility strUtility = Document.Connection.Utilities["EL_STR"];
+            Data.Utility strUtility = Document.Connection.Utilities["EL_STR"];
             UtilityDictionary utilityFeatureClasses = strUtility.Dictionary;
             if (utilityFeatureClasses.Contains(featureClass))
             {

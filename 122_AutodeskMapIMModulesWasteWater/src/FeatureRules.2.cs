@@ -362,7 +362,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 UtilityPoint startPoint, endPoint;
                 // The exterior points of the soft-split line are used, so the manholes recorded
                 // are the outer ends of the whole line rather than the ends of one split segment.
-                UtilityLine sul = ul.GetSoftSplitUtilityLine();
+                SoftSplitUtilityLine sul = ul.GetSoftSplitUtilityLine();
                 sul.GetExteriorPointsOfLine(out startPoint, out endPoint);
                 if (startPoint != null && startPoint.AttrFeature != null)
                 {

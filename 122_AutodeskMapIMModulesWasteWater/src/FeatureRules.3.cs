@@ -24,7 +24,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             if (string.Equals(featureClass.Name, "WW_SECTION", StringComparison.Ordinal))
             {
                var ufc = UtilityFeatureClassFactory.GetInstance(featureClass);
-               if (ufc != null && ufc.GeometryType == FeatureClassType.Line)
+               if (ufc != null && ufc.GeometryType == FeatureClassType.LineString)
                {
                   // Line features are grouped by the attribute feature's FID, so a section made of
                   // several geometry parts is handled once, with the washing areas of all its

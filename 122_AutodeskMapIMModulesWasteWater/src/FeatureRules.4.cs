@@ -564,7 +564,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             "FID_SECTION_REHABILITATION",
                             "WW_SECTION_OBSERVE",
                             "FID");
-                        command.Parameters.Add(new DataParameter("fidSection", DbDataType.LONG, key, System.Data.ParameterDirection.Input));
+                        command.Parameters.Add(new DataParameter("fidSection", DbDataType.Int64, key, System.Data.ParameterDirection.Input));
                         object obj = command.ExecuteScalar();
                         // A null or DBNull result means no rehabilitation is linked, so nothing is
                         // kept and the after-delete rule does nothing.

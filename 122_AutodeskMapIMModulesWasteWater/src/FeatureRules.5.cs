@@ -375,7 +375,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 {
                     var utilityManager = UtilityFeatureClassFactory.GetInstance(featureClass);
 
-                    if (utilityManager != null && utilityManager.GeometryType == FeatureClassType.Line)
+                    if (utilityManager != null && utilityManager.GeometryType == FeatureClassType.LineString)
                     {
                         // Grouping by attribute FID gathers all line pieces of one section.
                         // Passing that group to CalculatePipeLength avoids a second lookup,
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 
                     UtilityPoint utilityPoint = null;
                     UtilityPoint end = null;
-                    utilityLine.GetStartEndPoints(ref utilityPoint, ref end);
+                    utilityLine.GetStartEndPoints(out utilityPoint, out end);
 
                     // The start and end points of each visited line are cached by geometry FID, so
                     // the backward pass can skip GetStartEndPoints for lines the forward pass has
@@ -506,7 +506,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     {
                         UtilityPoint startPoint = null;
                         UtilityPoint endPoint = null;
-                        utilityLine.GetStartEndPoints(ref startPoint, ref endPoint);
+                        utilityLine.GetStartEndPoints(out startPoint, out endPoint);
                         lineEnds = new KeyValuePair<UtilityPoint, UtilityPoint>(startPoint, endPoint);
 
                         pipeStartUtilityLines.Add(utilityLine.GeomFeature.FID, lineEnds);

@@ -1,6 +1,7 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Data.SpatialQueryService;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Graphic;
@@ -309,7 +310,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 // A line lying along an area boundary touches the area without being covered by
                 // it, so Touch is added for lines to still find that area. Points and nodes use
                 // only contains and covers.
-                if (geomFeature.FeatureClass.Type == FeatureClassType.Line)// Point don't need touch
+                if (geomFeature.FeatureClass.Type == FeatureClassType.LineString)// Point don't need touch
                 {
                     queryType.Touch = true;
                 }
@@ -336,7 +337,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                 queryType.Contains = true;
                 queryType.Covers = true;
 
-                if (geomFeature.FeatureClass.Type == FeatureClassType.Line)// Point don't need touch
+                if (geomFeature.FeatureClass.Type == FeatureClassType.LineString)// Point don't need touch
                 {
                     queryType.Touch = true;
                 }

@@ -44,9 +44,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeInsertUpdateFeatureRuleDelegate(ComputeNextMaintenanceDate_BIU),
                             new VersionNumber("1.00.00"));// since R29.0
             // This rule fires on both insert and update with no "GEOM" argument, so every
-            // attribute edit on a standard class recomputes the next maintenance date.
+            // attribute edit on an attribute class recomputes the next maintenance date.
             rules[0].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 2
             rules[1] = new FeatureRuleDef(115,
@@ -55,7 +55,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterInsertUpdateFeatureRuleDelegate(CompNbrOfSectionsManhole_AI),
                             new VersionNumber("1.00.00"));// since R29.0
             rules[1].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 3
             rules[2] = new FeatureRuleDef(160,
@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             RuleTriggerEvent.AfterUpdate, new
                             AfterInsertUpdateFeatureRuleDelegate(CompNbrOfSectionsManhole_AU),
                             new VersionNumber("1.00.00"));// since R29.0
-            // The after-insert half in rule 2 is attached to standard classes, while this
+            // The after-insert half in rule 2 is attached to attribute classes, while this
             // after-update half is attached to point classes. The two manhole count rules
             // therefore fire for different feature class types.
             rules[2].AddFeatureClassType
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // delete and after delete on line classes. Renaming the name on one of them separates
             // it from the other three.
             rules[3].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
 
             // Feature rule 5
@@ -93,7 +93,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // argument, unlike its before half in rule 4. It is registered for every line class
             // change and not only for geometry changes.
             rules[4].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
             // Feature rule 6
             rules[5] = new FeatureRuleDef(35,
@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // sees the feature that is about to go, and the after handler runs once it has been
             // removed.
             rules[5].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
             // Feature rule 7
             rules[6] = new FeatureRuleDef(155,
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterDeleteFeatureRuleDelegate(ComputeNbrOfSections_AD), "ComputeNbrOfSections",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[6].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
           
 
             // Feature rule 8
@@ -155,7 +155,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             (ConnSectionWashingArea_BI),
                             new VersionNumber("1.00.00"));// since R29.0
             rules[10].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 12
             rules[11] = new FeatureRuleDef(35,
@@ -164,10 +164,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             (ConnSectionWashingArea_BU),
                             new VersionNumber("1.00.00"));// since R29.0
             // The washing area link from the section side is split by event. Insert goes through
-            // rule 11 on standard classes, while update goes through this rule on line classes and
+            // rule 11 on attribute classes, while update goes through this rule on line classes and
             // only with "GEOM".
             rules[11].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
             // Feature rule 13
             rules[12] = new FeatureRuleDef(35,
@@ -209,7 +209,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // Section elevation is attached to both standard and point classes. A change on the
             // section row or on its point feature both recompute it.
             rules[15].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
             // Removing this second class type would stop point edits from updating section
             // elevations.
             rules[15].AddFeatureClassType
@@ -231,7 +231,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             RuleTriggerEvent.BeforeInsert, new BeforeInsertUpdateFeatureRuleDelegate
                             (ConnSectionSubDrainArea_BI), new VersionNumber("1.00.00"));// since R29.0
             rules[17].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 19
             rules[18] = new FeatureRuleDef(36,
@@ -243,7 +243,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             rules[18].AddFeatureClassType
                 (new FeatureClassTypeDef(FeatureClassType.Polygon));
             rules[18].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
                      
             // Feature rule 20
             rules[19] = new FeatureRuleDef(37,
@@ -263,7 +263,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeInsertUpdateFeatureRuleDelegate(ConnManholeSubDrainArea_BIU),
                             new VersionNumber("1.00.00"));// since R29.0
             rules[20].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));  
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));  
 
             // Feature rule 22
             rules[21] = new FeatureRuleDef(70,
@@ -272,11 +272,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeDeleteFeatureRuleDelegate(WW_DeleteSectionObservation_BD), "WW_DeleteSectionObservation",
                             new VersionNumber("1.00.00"));// since 29.0
             // Rules 22 to 27 are three before-delete and after-delete pairs. Each pair shares a
-            // group name, and all of them are attached only to complex-edge classes. Section,
+            // group name, and all of them are attached only to collection classes. Section,
             // manhole and site observations are removed through this feature class type even
             // though the manhole and site names suggest point data.
             rules[21].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 23
             rules[22] = new FeatureRuleDef(135,
@@ -285,7 +285,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterDeleteFeatureRuleDelegate(WW_DeleteSectionObservation_AD), "WW_DeleteSectionObservation",
                             new VersionNumber("1.00.00"));// since 29.0
             rules[22].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 24
             rules[23] = new FeatureRuleDef(70,
@@ -293,10 +293,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             RuleTriggerEvent.BeforeDelete, new
                             BeforeDeleteFeatureRuleDelegate(WW_DeleteManholeObservation_BD), "WW_DeleteManholeObservation",
                             new VersionNumber("1.00.00"));// since R29.0
-            // The manhole observation pair is registered on ComplexEdge, the same as the section
+            // The manhole observation pair is registered on Collection, the same as the section
             // pair above. Changing it to Point would change which deletes trigger the cleanup.
             rules[23].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 25
             rules[24] = new FeatureRuleDef(135,
@@ -305,7 +305,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterDeleteFeatureRuleDelegate(WW_DeleteManholeObservation_AD), "WW_DeleteManholeObservation",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[24].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 26
             rules[25] = new FeatureRuleDef(70,
@@ -314,7 +314,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeDeleteFeatureRuleDelegate(WW_DeleteSiteObservation_BD), "WW_DeleteSiteObservation",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[25].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 27
             rules[26] = new FeatureRuleDef(135,
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterDeleteFeatureRuleDelegate(WW_DeleteSiteObservation_AD), "WW_DeleteSiteObservation",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[26].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.ComplexEdge));
+                (new FeatureClassTypeDef(FeatureClassType.Collection));
 
             // Feature rule 28
             rules[27] = new FeatureRuleDef(34,
@@ -333,7 +333,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // Length is copied on insert of the standard section row. Later changes come from the
             // line through rule 29 after update.
             rules[27].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 29
             rules[28] = new FeatureRuleDef(134,
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // This rule runs after the line row is updated, so it sees the final geometry of the
             // edit.
             rules[28].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
             // Feature rule 30
             rules[29] = new FeatureRuleDef(33,
@@ -353,7 +353,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // The Z copy uses after insert, while rule 31 uses before update, both on standard
             // classes. On update the values are set before the row is written.
             rules[29].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 31 
             rules[30] = new FeatureRuleDef(33,
@@ -361,7 +361,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             RuleTriggerEvent.BeforeUpdate, new
                             BeforeInsertUpdateFeatureRuleDelegate(CopyInputOutputZ_BU), new VersionNumber("1.00.00"));// since R29.0
             rules[30].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
             
             // Feature rule 32
             rules[31] = new FeatureRuleDef(137,
@@ -372,7 +372,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             // Pipe length is fed from three rules: line updates (this one), point inserts (rule
             // 33) and section inserts (rule 34).
             rules[31].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Line));
+                (new FeatureClassTypeDef(FeatureClassType.LineString));
 
             // Feature rule 33
             rules[32] = new FeatureRuleDef(137,
@@ -381,7 +381,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterInsertUpdateFeatureRuleDelegate(CalculatePipeLengthPoint_AI),
                             new VersionNumber("1.00.00"));// since R29.0
             rules[32].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 34
             rules[33] = new FeatureRuleDef(37,
@@ -390,7 +390,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeInsertUpdateFeatureRuleDelegate(CalculatePipeLengthSection_BI),
                             new VersionNumber("1.00.00"));// since R29.0            
             rules[33].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 35
             rules[34] = new FeatureRuleDef(155,
@@ -409,10 +409,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             BeforeInsertUpdateFeatureRuleDelegate(CalculateSectionTopoChange_BU), "CalculateSectionTopoChange",
                             new VersionNumber("1.00.00"));// since R29.0
             // Rules 36 to 38 share the "CalculateSectionTopoChange" name and cover before update,
-            // after update and after insert on standard classes. They reuse the section elevation
+            // after update and after insert on attribute classes. They reuse the section elevation
             // description.
             rules[35].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 37
             rules[36] = new FeatureRuleDef(70,
@@ -421,7 +421,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             CalculateSectionTopoChange_AU), "CalculateSectionTopoChange",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[36].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));            
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));            
 
             // Feature rule 38
             rules[37] = new FeatureRuleDef(70,
@@ -429,7 +429,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             RuleTriggerEvent.AfterInsert, new AfterInsertUpdateFeatureRuleDelegate(
             CalculateSectionTopoChange_AI), "CalculateSectionTopoChange", new VersionNumber("1.00.00"));// since R29.0
             rules[37].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));            
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));            
 
             // Feature rule 39
             rules[38] = new FeatureRuleDef(70,
@@ -437,10 +437,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             RuleTriggerEvent.BeforeDelete, new
                             BeforeDeleteFeatureRuleDelegate(ComputeNbrOfSectionsTopoChange_BD), "ComputeNbrOfSectionsTopoChange",
                             new VersionNumber("1.00.00"));// since R29.0
-            // Rules 39 and 40 share "ComputeNbrOfSectionsTopoChange". They are the standard-class
+            // Rules 39 and 40 share "ComputeNbrOfSectionsTopoChange". They are the attribute-class
             // delete counterpart to the line-class section count rules 6 and 7.
             rules[38].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
 
             // Feature rule 40
             rules[39] = new FeatureRuleDef(70,
@@ -449,7 +449,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             AfterDeleteFeatureRuleDelegate(ComputeNbrOfSectionsTopoChange_AD), "ComputeNbrOfSectionsTopoChange",
                             new VersionNumber("1.00.00"));// since R29.0
             rules[39].AddFeatureClassType
-                (new FeatureClassTypeDef(FeatureClassType.Standard));
+                (new FeatureClassTypeDef(FeatureClassType.Attribute));
             // Every slot from 0 to 39 must be assigned before this return, because an unassigned
             // slot would be handed back as null. Adding or removing a rule therefore means
             // changing the array size of 40 and the indexes together.

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Modules.WasteWater.API;
+using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Modules.WasteWater;
 
@@ -75,12 +76,6 @@ public class ValidationDialogPlugIn : DialogPlugIn
             return;
         }
 
-        // Deleted records are not validated.
-        if (Dialog.Mode == DialogMode.Delete)
-        {
-            return;
-        }
-
         Control factorCovAreaControl = Dialog.Controls.Item("FACTOR_COV_AREA");
         Control factorNotCovAreaControl = Dialog.Controls.Item("FACTOR_NOT_COV_AREA");
         Control factorRoofAreaControl = Dialog.Controls.Item("FACTOR_ROOF_AREA");
@@ -103,7 +98,7 @@ public class ValidationDialogPlugIn : DialogPlugIn
 
             // The tolerance absorbs floating-point rounding. For example, 0.1+0.2+0.3+0.4 is not
             // exactly 1 in double but passes, while a sum of 0.99 warns on all four fields.
-            if (Math.Abs(factorCovArea + factorNotCovArea + factorRoofArea + factorFlatRoofArea - 1) > 1e-9)
+            if (System.Math.Abs(factorCovArea + factorNotCovArea + factorRoofArea + factorFlatRoofArea - 1) > 1e-9)
             {
                 e.AddWarning(factorCovAreaControl, Properties.Resources.ValidationMessageSubDrainAreaModel);
                 e.AddWarning(factorNotCovAreaControl, Properties.Resources.ValidationMessageSubDrainAreaModel);
@@ -121,11 +116,6 @@ public class ValidationDialogPlugIn : DialogPlugIn
     private void ValidateManhole_RecordChecking(object sender, RecordCheckingEventArgs e)
     {
         if (!Dialog.Record.Available)
-        {
-            return;
-        }
-
-        if (Dialog.Mode == DialogMode.Delete)
         {
             return;
         }
@@ -209,11 +199,6 @@ public class ValidationDialogPlugIn : DialogPlugIn
     private void ValidateSection_RecordChecking(object sender, RecordCheckingEventArgs e)
     {
         if (!Dialog.Record.Available)
-        {
-            return;
-        }
-
-        if (Dialog.Mode == DialogMode.Delete)
         {
             return;
         }

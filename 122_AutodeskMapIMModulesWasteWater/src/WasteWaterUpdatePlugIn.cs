@@ -6,6 +6,8 @@ using Autodesk.Map.IM.Modules.WasteWater.DataModel;
 using Autodesk.Map.IM.Update;
 using System;
 using JetBrains.Annotations;
+using Autodesk.Map.IM.Data.Provider;
+using Version = System.Version;
 using Resources = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 
 namespace Autodesk.Map.IM.Modules.WasteWater

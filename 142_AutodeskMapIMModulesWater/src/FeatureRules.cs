@@ -9,7 +9,7 @@ using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.SpatialQueryService;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Forms;
@@ -22,6 +22,9 @@ using Autodesk.Map.IM.Utilities;
 using Autodesk.Map.IM.Services;
 using Autodesk.Map.IM.Collections.Generic;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
+// the zone chooser is gas's (131 lets 142 see it), as no part holds a water copy
+using FeatureSelector = Autodesk.Map.IM.Modules.Gas.Forms.FeatureSelector;
 
 namespace Autodesk.Map.IM.Modules.Water
 {
@@ -70,7 +73,7 @@ namespace Autodesk.Map.IM.Modules.Water
 			defs[0].AddParameter(new ParameterDef(Resources.FeatureRuleParameterRadius, defaultRadius.ToString(CultureInfo.CurrentCulture)));
 			defs[0].AddParameter(new ParameterDef(Resources.FeatureRuleParameterOtherUtilityFeatureClasses, ""));
 			defs[0].AddParameter(new ParameterDef(Resources.FeatureRuleParameterShowError, DEFAULT_YES_NO_ANSWER));
-			defs[0].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Geom));
+			defs[0].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
 
 			// SetPressureZone_XXX
 			defs[1] = new FeatureRuleDef(75,
@@ -79,7 +82,7 @@ namespace Autodesk.Map.IM.Modules.Water
 																		RuleTriggerEvent.BeforeInsert,
 																		SetPressureZone_BI,
 																		new VersionNumber("1.00.00"));
-			defs[1].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Utility));
+			defs[1].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Attribute));
 			defs[1].AddParameter(new ParameterDef(Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
 			// This rule and the AfterInsertUpdate rule below share the "SetPressureZone" key. The
@@ -92,8 +95,8 @@ namespace Autodesk.Map.IM.Modules.Water
 																		SetPressureZone_BIU,
 																		"SetPressureZone",
 																		new VersionNumber("1.00.00"));
-			defs[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Geom));
-			defs[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.UtilityNetwork));
+			defs[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
+			defs[2].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 
 			defs[3] = new FeatureRuleDef(155,
 																		"SetPressureZone_AIU",
@@ -102,8 +105,8 @@ namespace Autodesk.Map.IM.Modules.Water
 																		SetPressureZone_AIU,
 																		"SetPressureZone",
 																		new VersionNumber("1.00.00"));
-			defs[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Geom));
-			defs[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.UtilityNetwork));
+			defs[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Point));
+			defs[3].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 			defs[3].AddParameter(new ParameterDef(Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
 			// SetSupplyZone_XXX
@@ -113,7 +116,7 @@ namespace Autodesk.Map.IM.Modules.Water
 																		RuleTriggerEvent.BeforeInsert,
 																		SetSupplyZone_BI,
 																		new VersionNumber("1.00.00"));
-			defs[4].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Utility));
+			defs[4].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.Attribute));
 			defs[4].AddParameter(new ParameterDef(Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
 			defs[5] = new FeatureRuleDef(76,
@@ -124,7 +127,7 @@ namespace Autodesk.Map.IM.Modules.Water
 																		SetSupplyZone_BIU,
 																		"SetSupplyZone",
 																		new VersionNumber("1.00.00"));
-			defs[5].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.UtilityNetwork));
+			defs[5].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 
 			defs[6] = new FeatureRuleDef(156,
 																		"SetSupplyZone_AIU",
@@ -133,7 +136,7 @@ namespace Autodesk.Map.IM.Modules.Water
 																		SetSupplyZone_AIU,
 																		"SetSupplyZone",
 																		new VersionNumber("1.00.00"));
-			defs[6].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.UtilityNetwork));
+			defs[6].AddFeatureClassType(new FeatureClassTypeDef(FeatureClassType.LineString));
 			defs[6].AddParameter(new ParameterDef(Resources.FeatureRuleParameterShowZoneSelector, DEFAULT_YES_NO_ANSWER));
 
 			return defs;
@@ -216,7 +219,7 @@ namespace Autodesk.Map.IM.Modules.Water
 						foreach (UtilityFeature uFeature in uFeatures)
 						{
 							// Ignore edited point.
-							if ((uFeature.GeomFeature.FID != feature.FID) && fcClassHash.Contains(fc, uFeature.UtilityFeatureClass))
+							if ((uFeature.GeomFeature.FID != feature.FID) && new ArrayList(fcClassHash[fc]).Contains(uFeature.UtilityFeatureClass))
 							{
 								if (ConvertYesNoToBool(parameters[2], true))
 								{
@@ -504,7 +507,7 @@ namespace Autodesk.Map.IM.Modules.Water
 
 		private static UtilityFeature[] GetUtilityFeatureFromAttributeFeature(Feature attrFeature)
 		{
-			if (attrFeature.FeatureClass.Type != FeatureClassType.Utility)
+			if (attrFeature.FeatureClass.Type != FeatureClassType.Attribute)
 			{
 				return null;
 			}
@@ -518,8 +521,8 @@ namespace Autodesk.Map.IM.Modules.Water
 
 		private static UtilityFeature GetUtilityFeatureFromGeometryFeature(Feature geomFeature)
 		{
-			if (geomFeature.FeatureClass.Type != FeatureClassType.Geom &&
-					geomFeature.FeatureClass.Type != FeatureClassType.UtilityNetwork)
+			if (geomFeature.FeatureClass.Type != FeatureClassType.Point &&
+					geomFeature.FeatureClass.Type != FeatureClassType.LineString)
 			{
 				return null;
 			}
@@ -624,7 +627,7 @@ namespace Autodesk.Map.IM.Modules.Water
 			{
 				// The IN list is split into several conditions, and each part is queried
 				// separately.
-				Condition[] geomIdCondition_arr = Condition.In(new QField(geomFC.Attributes.PrimaryKey), geomFids).Split(Connection);
+				var geomIdCondition_arr = Condition.In(new QField(geomFC.Attributes.PrimaryKey), geomFids).Split(Connection);
 
 				foreach (Condition geomIdCondition in geomIdCondition_arr)
 				{
@@ -671,7 +674,7 @@ namespace Autodesk.Map.IM.Modules.Water
 				}
 			}
 			else if (showZoneSelector && polygonFids.Count > 1 && Connection.GetDocument() != null &&
-							 (Autodesk.Map.IM.Config.Product.AppServer != ProductInfo.CurrentlyRunning))
+							 (Autodesk.Map.IM.Config.Product.Web != ProductInfo.CurrentlyRunning))
 			{
 				long[] ids = new long[polygonFids.Count];
 				polygonFids.CopyTo(ids, 0);

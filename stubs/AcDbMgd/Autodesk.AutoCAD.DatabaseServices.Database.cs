@@ -2,6 +2,7 @@
 // drawing database that holds a block table by name. Reading a drawing file only checks that the
 // file is there (the drawing format is the host's); inserting a database as a block defines the
 // block once and hands out its id, and inserting under the same name again redefines that block.
+// Also transactions (they record commit or abort; no undo is kept) and a view record (size and UCS).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,64 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return id;
         }
+
+        public void Dispose()
+        {
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    /// <summary>Hands out transactions; the stand-in database keeps no undo, so a transaction only records
+    /// whether it was committed or aborted.</summary>
+    public class TransactionManager
+    {
+        public Transaction StartTransaction()
+        {
+            return new Transaction();
+        }
+    }
+
+    public class Transaction : IDisposable
+    {
+        public bool IsCommitted { get; private set; }
+
+        public bool IsAborted { get; private set; }
+
+        public void Commit()
+        {
+            IsCommitted = true;
+        }
+
+        public void Abort()
+        {
+            IsAborted = true;
+        }
+
+        public void Dispose()
+        {
+            if (!IsCommitted)
+                IsAborted = true;
+        }
+    }
+
+    /// <summary>A view of the drawing: its size and its coordinate system (world axes unless set).</summary>
+    public class ViewTableRecord : IDisposable
+    {
+        public ViewTableRecord()
+        {
+            Ucs = new Autodesk.AutoCAD.Geometry.CoordinateSystem3d(
+                new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 0),
+                new Autodesk.AutoCAD.Geometry.Vector3d(1, 0, 0),
+                new Autodesk.AutoCAD.Geometry.Vector3d(0, 1, 0));
+        }
+
+        public double Width { get; set; }
+
+        public double Height { get; set; }
+
+        public Autodesk.AutoCAD.Geometry.CoordinateSystem3d Ucs { get; set; }
 
         public void Dispose()
         {

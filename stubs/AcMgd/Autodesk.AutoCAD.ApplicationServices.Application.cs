@@ -8,5 +8,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static void InvokeHelp(string helpFile, string helpTopic)
         {
         }
+
+        /// <summary>Shows a form modally over the host's main window (none here) and returns its result.</summary>
+        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form formToShow)
+        {
+            return formToShow.ShowDialog();
+        }
     }
 }

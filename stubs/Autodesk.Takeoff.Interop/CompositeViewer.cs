@@ -41,6 +41,13 @@ namespace Autodesk.Takeoff.Interop
             get { return mAutoTakeoffMediator; }
         }
 
+        private readonly TakeoffCCPMediator mTakeoffCCPMediator = new TakeoffCCPMediator();
+
+        public TakeoffCCPMediator TakeoffCCPMediator
+        {
+            get { return mTakeoffCCPMediator; }
+        }
+
         public bool IsInternalSave { get; set; }
 
         public bool TakeoffLabelsVisible { get; set; }

@@ -15,6 +15,13 @@ namespace OSGeo.MisaLor
         }
     }
 
+    public partial class MgUnclassifiedException : MgException
+    {
+        public MgUnclassifiedException(string message) : base(message)
+        {
+        }
+    }
+
     public partial class MgApplicationException : MgException
     {
         public MgApplicationException(string message) : base(message)

@@ -146,7 +146,6 @@ public static unsafe partial class NativeFunctions
     public static void LcOaClipPlaneSet_SetEnabled(LcOaClipPlaneSet* a0, bool a1) { }
     public static bool nnr(LcLVec2f* a0) { return default; }
     public static bool znz(LcLVec2f* a0, LcLVec2f* a1, double a2) { return default; }
-    public static void stn(LcNvNavBase* a0, bool a1) { }
     public static System.IntPtr LcOaClipPlaneSet_GetBox(LcOaClipPlaneSet* a0) { return default; }
     public static void suv(long a0) { }
     public static void nrc(LcNvCamera* a0, LcNvCamera* a1) { }
@@ -244,16 +243,8 @@ public static unsafe partial class NativeFunctions
     public static int C_Dot(LcLVec3f* a0, LcLVec3f* a1) { return default; }
     public static int C_HashCode(LcLBaseVec3f* a0) { return default; }
     public static LcUString* tuc() { return default; }
-    public static void Hyperlink_RAW_Destroy(LcOaURLDef* a0) { }
-    public static void Hyperlink_UNREF(LcOaURLDef* a0, uint a1) { }
     public static void WeakReferenceHandle_Destroy(LcUWeakReferenceHandle* a0) { }
-    public static LcOaURLDef* OverloadedNew(int a0, bool a1) { return default; }
-    public static LcOaURLDef* Hyperlink_CopyConstruct(LcOaURLDef* a0, LcOaURLDef* a1) { return default; }
     public static LcUString* tyh() { return default; }
-    public static bool Hyperlink_Equals(LcOaURLDef* a0, LcOaURLDef* a1) { return default; }
-    public static void HyperlinkCollection_RAW_Destroy(LcOaURLDefList* a0) { }
-    public static void HyperlinkCollection_UNREF(LcOaURLDefList* a0, uint a1) { }
-    public static void HyperlinkCollection_removeAt(LcOaURLDefList* a0, int a1) { }
     public static LcUString* ufj() { return default; }
     public static LcUString* uig() { return default; }
     public static LcUString* uik() { return default; }
@@ -406,12 +397,7 @@ public static unsafe partial class NativeFunctions
     public static System.IntPtr LcOpFileInfoElement_getProxyInfo() { return default; }
     public static void delete(void* a0, uint a1) { }
     public static void LcUDestroyWeakReferenceHandle(LcUWeakReferenceHandle* a0) { }
-    public static void Destroy_Api_Interop_LcOwRendererManager_Native(LcOwRendererManager* a0) { }
     public static void Destroy_Api_Interop_LcOwDocumentPtrVecBase_Native(LcOwDocumentPtrVecBase* a0) { }
-    public static bool Api_Interop_LcOwRendererManager_GetPreferHardwareAcceleration() { return default; }
-    public static void Api_Interop_LcOwRendererManager_SetPreferHardwareAcceleration(bool a0) { }
-    public static bool Api_Interop_LcOwRendererManager_IsHardwareAccelerationActive() { return default; }
-    public static bool Api_Interop_LcOwRendererManager_IsHardwareAccelerationAvailable() { return default; }
     public static void Destroy_Api_Interop_LcOwDocumentPtrVec_Native(LcOwDocumentPtrVec* a0) { }
     public static void LcOwDocumentPtrVecBase_PushBack_LcOwDocumentRef(LcUVoidPtrVector* a0, LcOwDocument* a1) { }
     public static int Find_LcOwDocumentRef(LcUVoidPtrVector* a0, LcOwDocument* a1) { return default; }
@@ -515,8 +501,6 @@ public static unsafe partial class NativeFunctions
     public static void ukt(LcOpBackgroundElement* a0, LcLColor3f* a1) { }
     public static LcOpBackground* uks(LcOpBackgroundElement* a0) { return default; }
     public static void tbr(LcOaUnitConversion* a0) { }
-    public static void HyperlinkCollection_at(oa* a0, long a1, LcOaURLDef* a2) { }
-    public static void HyperlinkCollection_append(oa* a0, LcOaURLDef* a1) { }
     public static LcOpBackground* ukr(LcOpBackgroundElement* a0) { return default; }
     public static LcOpElement* ukz() { return default; }
     public static LcOpViewpoint* ulc() { return default; }
@@ -524,9 +508,6 @@ public static unsafe partial class NativeFunctions
     public static void hii(LcUWeakReferenceHandle* a0) { }
     public static void hlz(an* a0) { }
     public static void hma(an* a0, int a1) { }
-    public static void HyperlinkCollection_insertAt(oa* a0, long a1, LcOaURLDef* a2) { }
-    public static int HyperlinkCollection_indexOf(oa* a0, LcOaURLDef* a1) { return default; }
-    public static void HyperlinkCollection_clear(oa* a0) { }
     public static LcOpElement* ull() { return default; }
     public static bool ulj(int a0) { return default; }
     public static void hsu(LcOmWin32DragDropBuiltinEnum* a0) { }
@@ -1151,6 +1132,11 @@ public static unsafe partial class NativeFunctions
     public static int jba(int a0, int a1) { return default; }
     public static int jaz() { return default; }
     public static bool vww() { return default; }
+    public static int vxy() { return default; }
+    public static int vwv() { return default; }
+    public static int vws() { return default; }
+    public static int vwp() { return default; }
+    public static int vwm() { return default; }
     public static int vwu() { return default; }
     public static bool vwt() { return default; }
     public static int vwr() { return default; }
@@ -1172,7 +1158,6 @@ public static unsafe partial class NativeFunctions
     public static int vwd() { return default; }
     public static void vvp(LcRmAutoCAM* a0) { }
     public static void vke(LcUOptCompositeValidator* a0, LcUOptionValidator* a1) { }
-    public static void LcUDestroy(hw* a0) { }
     public static void vlc(LcUOptionData* a0) { }
     public static void ueh(LcUOptionData* a0, uint a1) { }
     public static void rkd(LcUExOptionSet* a0, LcUOptionData* a1) { }
@@ -1497,7 +1482,6 @@ public static unsafe partial class NativeMethods
     public static int __nF_Autodesk_Pelvotor_Api_Interop_LcOpGizmo_getTargetHandler(LcOpGizmo* a0) { return default; }
     public static int CreateHyperlinksOverrideElement() { return default; }
     public static int GetHyperlinksOverrideElementClass() { return default; }
-    public static int GetHyperlinksOverrideElementEmptyList() { return default; }
     public static void* LcOpKernelToolGetToolElementClass() { return default; }
     public static void LcOpKernelViewerPickBoxIntersectingWC(LcOpKernelViewer* a0, int a1, int a2, int a3, int a4, bool a5, bool a6, LcOpSelection* a7) { }
     public static void __nF_Autodesk_Pelvotor_Api_Interop_LcOpGizmo_setOrigin(LcOpGizmo* a0, LcLPos3f* a1) { }
@@ -1602,14 +1586,6 @@ public static unsafe partial class StaticsBlock
     public static bool Api_Interop_LcUError_isInitialised() { return default; }
     public static void Api_Interop_LcUError_disableMessageBox() { }
     public static void Api_Interop_LcUError_requireEnvironmentErrorMessageBoxes(bool a0) { }
-}
-public static unsafe partial class __AllocHelper
-{
-    public static int __Alloc;
-}
-public static unsafe partial class __DeleteHelper
-{
-    public static int __Delete;
 }
 public static unsafe partial class __Internal
 {

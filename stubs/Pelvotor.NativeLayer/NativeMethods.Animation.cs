@@ -29,3 +29,10 @@ public static unsafe partial class Module1
 {
     public static void uhd(LcUOptionSet* optionSet) { }
 }
+
+// Ends the editing of a navigation (LcNvNavBase.EndEditing). The host's navigation cannot be had:
+// nothing is being edited, so there is nothing to end.
+public static unsafe partial class Module1
+{
+    public static void stn(LcNvNavBase* navigation, bool jumpCut) { }
+}

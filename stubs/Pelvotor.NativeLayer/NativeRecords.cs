@@ -112,10 +112,11 @@ public unsafe partial struct LcLRotation3f
 }
 public unsafe partial struct LcLTransform3f
 {
-    public static void QueueRelease(LcLTransform3f* a0) { }
-    public static void Delete(void* a0, ulong a1) { }
-    public static LcLTransform3f* Allocate(ulong a0) { return default; }
-    public static void Copy(LcLTransform3f* a0, LcLTransform3f* a1) { }
+    public static void QueueRelease(LcLTransform3f* a0) { NativeMethods.Free3(a0); }
+    public static void Delete(void* a0, ulong a1) { NativeMethods.Free3(a0); }
+    /// <summary>Zeroed storage for a transform: its type flags, then a 4x4 matrix (136 bytes).</summary>
+    public static LcLTransform3f* Allocate(ulong a0) { return (LcLTransform3f*)Module1.sse(a0, false).ToPointer(); }
+    public static void Copy(LcLTransform3f* a0, LcLTransform3f* a1) { System.Buffer.MemoryCopy(a1, a0, 136, 136); }
     public static bool OpEquals(LcLTransform3f* a0, LcLTransform3f* a1) { return default; }
     public static bool TolerantEquals(LcLTransform3f* a0, LcLTransform3f* a1, double a2) { return default; }
     public static uint MakeHash(LcLTransform3f* a0) { return default; }
@@ -1884,22 +1885,7 @@ public unsafe partial struct LcURegistry
 public unsafe partial struct LcURegistryOptionSet
 {
 }
-public unsafe partial struct LcURegistry_ApiWrapperHandle_GetInstallRoot
-{
-}
-public unsafe partial struct LcURegistry_ApiWrapperHandle_GetUserRoot
-{
-}
 public unsafe partial struct LcUResourceSectionHandle
-{
-}
-public unsafe partial struct LcUResourceSection_ApiWrapperHandle_GetCurrentSearchDir
-{
-}
-public unsafe partial struct LcUResourceSection_ApiWrapperHandle_IsValid
-{
-}
-public unsafe partial struct LcUResourceSection_ApiWrapperHandle_Next
 {
 }
 public unsafe partial struct LcUSQLite

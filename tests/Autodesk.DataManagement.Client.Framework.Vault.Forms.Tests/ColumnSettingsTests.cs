@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
+using System.Collections.Generic;
 using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Xunit;
-using PropertyDefinition = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.PropertyDefinition;
 using DataType = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.PropertyDefinition.PropertyDataType;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
@@ -82,6 +85,43 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
             list.CleanUp();
             WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
             Assert.Equal(2, calls);
+        }
+    
+
+        [Fact]
+        public void AColumnConfiguration_TakesItsConnectionsStoredSettingsOnceAndIgnoresUnknownColumns()
+        {
+            var conn = new Connection(null, "Vault", 1, "designer", "server", AuthenticationFlags.Standard);
+            var name = new PropertyDefinition(1, new List<Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.PropertyDefinitionToEntityClassAssociation>(), "Name", "Name", DataType.String);
+            var size = new PropertyDefinition(2, new List<Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities.PropertyDefinitionToEntityClassAssociation>(), "Size", "Size", DataType.Numeric);
+            var defs = new PropertyDefinitionDictionary { name, size };
+            Library.ColumnSettings.SetColumnSettings(conn, "Name", new ColumnSettings(name) { Caption = "Stored name" });
+            try
+            {
+                // built as the select-folder dialog and the copy-design views build the tree's configuration
+                var config = new VaultTreeControl.Configuration(conn, "key", defs);
+                config.AddInitialColumn("Missing");
+                config.AddInitialColumn("Name");
+                config.AddInitialSortCriteria("Missing", true);
+                Assert.Equal(new[] { "Name" }, config.InitialColumns);
+                Assert.Empty(config.InitialSortCriteria);
+                Assert.Same(name, config.NameProperty);
+                Assert.Null(config.ThumbnailProperty);
+
+                ColumnSettings stored = config.GetColumnSettings("Name");
+                Assert.Equal("Stored name", stored.Caption);
+                stored.Caption = "Changed here";
+                Assert.Same(stored, config.GetColumnSettings("Name"));
+                Assert.Equal("Stored name", Library.ColumnSettings.GetColumnSettings(conn, "Name").Caption);
+
+                // a column with nothing stored gets its definition's defaults; an unknown one gets none
+                Assert.NotNull(config.GetColumnSettings("Size"));
+                Assert.Null(config.GetColumnSettings("Missing"));
+            }
+            finally
+            {
+                Library.ColumnSettings.SetColumnSettings(conn, "Name", null);
+            }
         }
     }
 }

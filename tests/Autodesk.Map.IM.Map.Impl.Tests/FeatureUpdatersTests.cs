@@ -74,7 +74,7 @@ public class FeatureUpdatersTests : IDisposable
         typeof(TBConnection).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, value);
     }
 
-    private static void Table(ISchemaInfo schema, string name, string[] textColumns, string[] numberColumns, string key = "ID")
+    internal static void Table(ISchemaInfo schema, string name, string[] textColumns, string[] numberColumns, string key = "ID")
     {
         var id = schema.CreateAttribute(key, false, DataType.Number, 10, 0, null, null);
         var attributes = new List<IAttribute> { id };

@@ -18,9 +18,10 @@ using WinForms = System.Windows.Forms;
 /// <summary>
 /// The map option pages, as the part's tbp registers them, on a document of an SQLite file: the document page shows
 /// the vicinity search from the stored settings and writes it back when it is left; the application page stores the
-/// user's map options and hands forced highlighting to the display settings.
+/// user's map options and hands forced highlighting to the display settings. The map logic's tests (MapLogicTests.cs)
+/// share this document.
 /// </summary>
-public class MapOptionPagesTests : IDisposable
+public partial class MapOptionPagesTests : IDisposable
 {
     private sealed class TestApplication : ApplicationImpl
     {
@@ -28,6 +29,8 @@ public class MapOptionPagesTests : IDisposable
         public override Autodesk.Map.IM.Settings.Database Settings => AppSettings;
         public SysConnection Login;
         public override SysConnection Connection => Login;
+        public Autodesk.Map.IM.Data.Sys.User LoggedIn;
+        public override Autodesk.Map.IM.Data.Sys.User User => LoggedIn;
         protected override void LogOutSysConnection(bool ignoreErrors)
         {
         }
@@ -40,6 +43,15 @@ public class MapOptionPagesTests : IDisposable
         public override ImplementedMask ImplementedMembers => Members;
         public override string DisplayName => "drawing";
         public override bool CanWrite => false;
+        public readonly List<int> Highlighted = new List<int>();
+        public NativeEntity[] Selected;
+        public readonly List<long> Erased = new List<long>();
+        public override NativeEntity[] GetNativeEntities(Autodesk.Map.IM.CoordinateSystem.API.ICoordinateSystem coordinateSystem, int noDimensions, bool onlyOne) => Selected;
+        public override void EraseNativeEntities(long[] entityIds) => Erased.AddRange(entityIds);
+        public override void HighlightFeaturesEx(int connectionHandle, MapFeatureClassFIDs FIDs, int highlightMode, ZoomInformation zoomInfo)
+        {
+            Highlighted.Add(highlightMode);
+        }
     }
 
     private readonly SqliteFile file = SqliteFile.CreateNew();
@@ -61,6 +73,7 @@ public class MapOptionPagesTests : IDisposable
     {
         sysConnection = new SysConnection(sysFile);
         application.Login = sysConnection;
+        application.LoggedIn = new Autodesk.Map.IM.Data.Sys.User(sysConnection, Guid.NewGuid(), "EDITOR", null, true, null);
         connection = new TBConnection(file, sysConnection);
         connection.OpenSimple();
         ISchemaInfo schema = connection.GetSchemaInfo();

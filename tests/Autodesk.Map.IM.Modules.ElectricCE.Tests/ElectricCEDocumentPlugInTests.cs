@@ -21,9 +21,12 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
             var plugIn = Assert.IsType<DocumentPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
             Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.CommonDocumentPlugIn>(plugIn);
 
-            // the same file names the dialog plug-in that corrects the template list of a form
-            var dialog = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single();
-            Assert.IsType<FidModelCorrectionDialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(dialog).CreateInstance());
+            // the same file names the dialog plug-in that corrects the template list of a form, and the one that
+            // adds the electric functions to the forms (on 076's common dialog plug-in)
+            var dialogs = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Select(d => new Autodesk.Map.IM.Forms.PlugIn(d).CreateInstance()).ToList();
+            Assert.Equal(2, dialogs.Count);
+            Assert.Contains(dialogs, d => d is FidModelCorrectionDialogPlugIn);
+            Assert.Contains(dialogs, d => d is Autodesk.Map.IM.Modules.Electric.Common.CommonDialogPlugIn);
 
             // and the module's explorer fly-in
             var flyIn = tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single();

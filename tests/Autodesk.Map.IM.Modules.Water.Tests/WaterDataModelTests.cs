@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Sys;
@@ -102,7 +103,7 @@ namespace Autodesk.Map.IM.Modules.Water.Tests
             Assert.Equal(CategoryType.Module, plugIn.Category());
             var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(WaterUpdatePlugIn)
                 .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
-            Assert.Equal(14, steps.Count);
+            Assert.Equal(17, steps.Count);
             Assert.Contains(steps, v => v is Version20002);
 
             Assert.Equal("select round(l.LENGTH3D) from WA_LINE l where l.FID = ?", RunThe50000Step(plugIn));
@@ -115,6 +116,23 @@ namespace Autodesk.Map.IM.Modules.Water.Tests
             Assert.Equal("select round(l.LENGTH) from WA_LINE l where l.FID = ?", RunThe50000Step(new WaterUpdatePlugIn { TBConnection = connection }));
             Assert.IsType<OracleWaterDataModelFactory>(ModulesDataModelFactory.GetInstance("Oracle", "Water"));
             Assert.IsType<Autodesk.Map.IM.Modules.Water.DataModel.DAL.SqlServer.SqlServerWaterDataModelFactory>(ModulesDataModelFactory.GetInstance("SQL Server", "Water"));
+        }
+
+        [Fact]
+        public void TheSearchTemplateStep_OnADocumentWithoutTheWaterTopology_Stops()
+        {
+            var plugIn = Assert.IsType<WaterUpdatePlugIn>(UpdatePlugInHandler.GetUpdatePlugIns(connection, Guid.Empty, null, p => p is WaterUpdatePlugIn, e => true).Single());
+            var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(WaterUpdatePlugIn)
+                .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
+            var step = steps.OfType<Version40001>().Single();
+            step.Init(plugIn.TBConnection, null, null);
+            // the document's topology list, with no topology in it, which a full open of the connection loads (this one is opened simply)
+            Execute("create table TB_TOPOLOGY (ID integer primary key, NAME varchar(255), CAPTION varchar(255), TYPE integer, POINT_SNAP integer, SPATIAL_TOLERANCE real, ARC_LINEARIZE real, AREA_MODIFICATION_TOLERANCE real, POLY_LINEARIZE real, INITIALIZED integer, DEFAULT_FLOW integer)");
+            typeof(TBConnection).GetField("_topologies", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(connection, new TopologyList(connection));
+
+            // the find-connected and shortest-path templates are made on the WA logical topology
+            var error = Assert.Throws<InvalidOperationException>(() => step.UpdateStructure());
+            Assert.Equal("The WA topology is not found.", error.Message);
         }
     }
 }

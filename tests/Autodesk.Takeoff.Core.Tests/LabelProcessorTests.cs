@@ -6,6 +6,10 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
+using System.Collections.ObjectModel;
+using System.Drawing;
+using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Events;
 using Autodesk.Takeoff.DataModel.Entities;
@@ -69,6 +73,32 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal(LabelStyle.WBSAndQuantity2, elsewhere.LabelData.Style);
             Assert.True(mDirty);
             Assert.Equal(new IMarkup[] { here }, mRegeometried);
+        }
+
+        [Fact]
+        public void ToolbarLabelColourAndSizeGoToTheSelectedObjectsLabelsAsUndoableSteps()
+        {
+            Markup here = new Markup(mLine, "sheet-1", 1, 1);
+            mLine.MarkupInstanceBrokerList.Add(here);
+            List<UndoableCommandBlock> pushed = new List<UndoableCommandBlock>();
+            mCore["SelectionSet"] = Fake<ITakeoffSelectionSet>.Of(new Dictionary<string, object>
+                { { "SelectedEntity", new ReadOnlyCollection<ITakeoffEntity>(new ITakeoffEntity[] { mLine }) } });
+            mCore["OnCommandEvent"] = (Func<object[], object>)(a => { pushed.Add((UndoableCommandBlock)a[0]); return null; });
+            LabelCmdHandler handler = new LabelCmdHandler(mInstance);
+
+            // The tool bar gives the colour as red, green, blue, alpha; the label keeps it as ARGB.
+            handler.OnCommand(new ContextualToolbarADRCmdContext(ContextualToolbarControlIdentify.LabelFillColorPV, unchecked((int)0xFF000080)));
+            handler.OnCommand(new ContextualToolbarADRCmdContext(ContextualToolbarControlIdentify.LabelFontSize, 14));
+            // The position is not one of the label properties this handler sets.
+            handler.OnCommand(new ContextualToolbarADRCmdContext(ContextualToolbarControlIdentify.LabelPosition, 1));
+
+            Assert.Equal(2, pushed.Count);
+            foreach (UndoableCommandBlock block in pushed)
+            {
+                block.CommandList[0].Execute();
+            }
+            Assert.Equal(Color.FromArgb(128, 255, 0, 0).ToArgb(), here.LabelData.Color);
+            Assert.Equal(14, here.LabelData.FontSize);
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.Tests
         // Mono's clipboard keeps a copy of serializable data only, so the copying project goes there as a
         // serializable project that equals the one it was copied from.
         [Serializable]
-        private sealed class Project : ITakeoffProject
+        internal sealed class Project : ITakeoffProject
         {
             [field: NonSerialized] public IDbConnection ActiveDbConnection { get; set; }
             [field: NonSerialized] public IDocumentManager DocumentManager { get; set; }

@@ -181,8 +181,9 @@ namespace Autodesk.Takeoff.Common.Data
         {
             mDateTime = (DateTime)info.GetValue(IdentifyDateTime,typeof(DateTime));
             mDataCulture = (string)info.GetValue(IdentifyDataCulture,typeof(string));
-            mDataCultureFormat = (IFormatProvider)info.GetValue(IdentifyDataCultureFormat,typeof(IFormatProvider));
-            mUICulture = (CultureInfo)info.GetValue(IdentifyUICulture,typeof(CultureInfo));
+            // Mono cannot format with a culture read back from a stream, so each culture is made again from the name it was stored with.
+            mDataCultureFormat = new CultureInfo(((CultureInfo)info.GetValue(IdentifyDataCultureFormat,typeof(IFormatProvider))).Name);
+            mUICulture = new CultureInfo(((CultureInfo)info.GetValue(IdentifyUICulture,typeof(CultureInfo))).Name);
             mDayFormat = (string)info.GetValue(IdentifyDayFormat,typeof(string));
             mDateFormat = (string)info.GetValue(IdentifyDateFormat,typeof(string));
             mTimeFormat = (string)info.GetValue(IdentifyTimeFormat,typeof(string));

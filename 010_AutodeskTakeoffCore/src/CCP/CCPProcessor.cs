@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Interop;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common.Interfaces.DesignReview;
 using Autodesk.Takeoff.Interop.ADRAdapter;
-using Autodesk.Takeoff.Common.Interfaces.Database;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Data;
 using System.Data;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Formula;
-using Autodesk.Takeoff.Common.Interfaces.Formula;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.UOM;
 
@@ -238,7 +235,7 @@ namespace Autodesk.Takeoff.Core.CCP
             }
             else
             {
-                return UnitOfMeasurement.English;
+                return UnitOfMeasurement.Undefined;
             }
         }
     }

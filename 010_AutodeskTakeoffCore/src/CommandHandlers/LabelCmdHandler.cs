@@ -2,19 +2,15 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common.Components.RibbonBar;
-using Autodesk.Takeoff.Common.Interfaces.Controls;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Properties;
 using System.Collections;
-using Autodesk.Takeoff.Common.Interfaces.Objects;
 using System.Drawing;
-using Autodesk.Takeoff.Common.Interfaces.Takeoffs;
 
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {
     /// <summary>
-    /// Applies a contextual toolbar change (color, font, size or show-name) to the label of every
+    /// Applies a contextual toolbar change (color, font size or style) to the label of every
     /// selected entity in one undoable command.
     /// </summary>
     class LabelCmdHandler : CmdHandler
@@ -35,12 +31,12 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             if (entities == null)
                 return ;
             ContextualToolbarControlIdentify contextualControl = controlCmdContext.Identify;
-            LabelPropertyType labelPropertyType = LabelPropertyType.None;
+            LabelPropertyType? labelPropertyType = null;
 
             object val = controlCmdContext.Value;
             switch (contextualControl)
             {
-                case ContextualToolbarControlIdentify.ContextLineColor:
+                case ContextualToolbarControlIdentify.LabelFillColorPV:
                     // The toolbar packs color as RGBA, red in the top byte and alpha in the
                     // lowest; 0xFF000080 gives red 255, alpha 128.
                     int argb = (int)controlCmdContext.Value;
@@ -50,26 +46,23 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                     long alpha = argb & 0x000000FF;
                     // The result is reordered to the standard ARGB int that Color.ToArgb uses.
                     val = Color.FromArgb((int)alpha, (int)red, (int)green, (int)blue).ToArgb();
-                    labelPropertyType = LabelPropertyType.Color;
+                    labelPropertyType = LabelPropertyType.LabelColor;
                     break;
-                case ContextualToolbarControlIdentify.ContextLabelFont:
-                    labelPropertyType = LabelPropertyType.Font;
+                case ContextualToolbarControlIdentify.LabelFontSize:
+                    labelPropertyType = LabelPropertyType.LabelFontSize;
                     break;
-                case ContextualToolbarControlIdentify.ContextLabelSize:
-                    labelPropertyType = LabelPropertyType.Size;
+                case ContextualToolbarControlIdentify.LabelStyle:
+                    labelPropertyType = LabelPropertyType.LabelStyle;
                     break;
-                case ContextualToolbarControlIdentify.ContextLabelShowName:
-                    labelPropertyType = LabelPropertyType.ShowName;
-                    break;
-                // Other controls leave the type as None, so nothing is pushed.
+                // Other controls leave the type unset, so nothing is pushed.
                 default:
                     break;
             }
 
             // An empty selection pushes no command, which keeps an empty step off the undo stack.
-            if (entities != null && entities.Count > 0 && labelPropertyType != LabelPropertyType.None)
+            if (entities != null && entities.Count > 0 && labelPropertyType != null)
             {
-                ModifyLabelPropertyCommand cmd = new ModifyLabelPropertyCommand(TakeoffInstance, entities, val, labelPropertyType);
+                ModifyLabelPropertyCommand cmd = new ModifyLabelPropertyCommand(TakeoffInstance, entities, val, labelPropertyType.Value);
                 this.PushCommand(cmd);
             }
         }

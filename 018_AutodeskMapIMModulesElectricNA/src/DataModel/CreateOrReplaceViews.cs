@@ -4,13 +4,8 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.Doc.Topologies;
-using Autodesk.Map.IM.Data.Extensions;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
-using Autodesk.Map.IM.Modules.Electric.Common.Graphics;
-using Autodesk.Map.IM.Modules.Electric.Common.Graphics.Symbology;
-using Autodesk.Map.IM.Modules.Electric.Common.Update;
-using Autodesk.Map.IM.Modules.Electric.Common.Update.CrossSection;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Modules.ElectricNA.Tracing;
 using Autodesk.Map.IM.Update;
@@ -61,7 +56,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 // Duct, conductor and snap-point entries need at least Version20011, so documents
                 // between 20011 and 40002 get all eight entries and older ones only the two
                 // decoration entries and the four element views.
-                var version20011 = new Version20011();
+                var version20011 = new VersionNumber(2, 0, 11);
                 if (DocumentHasMinimumVersion(updater, version20011))
                 {
                     fc = updater.TBConnection.FeatureClasses.Get("EL_CS_DUCT");
@@ -85,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     updater.TBConnection,
                     "FOO",
                     Resources.ElectricElementsView,
-                    FeatureClassType.SimpleComplex,
+                    FeatureClassType.Collection,
                     updater.TBConnection.Topics["COMPLEX"],
                     updater.TBConnection.DefaultDimension,
                     updater.TBConnection.DefaultSpatialTolerance,
@@ -113,7 +108,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     updater.TBConnection,
                     "FOO",
                     Resources.ElectricElementsCircuitView,
-                    FeatureClassType.SimpleComplex,
+                    FeatureClassType.Collection,
                     updater.TBConnection.Topics["COMPLEX"],
                     updater.TBConnection.DefaultDimension,
                     updater.TBConnection.DefaultSpatialTolerance,
@@ -138,7 +133,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     updater.TBConnection,
                     "FOO",
                     Resources.ElectricElementsVoltageView,
-                    FeatureClassType.SimpleComplex,
+                    FeatureClassType.Collection,
                     updater.TBConnection.Topics["COMPLEX"],
                     updater.TBConnection.DefaultDimension,
                     updater.TBConnection.DefaultSpatialTolerance,
@@ -163,7 +158,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     updater.TBConnection,
                     "FOO",
                     Resources.ElectricElementsNonConnView,
-                    FeatureClassType.SimpleComplex,
+                    FeatureClassType.Collection,
                     updater.TBConnection.Topics["COMPLEX"],
                     updater.TBConnection.DefaultDimension,
                     updater.TBConnection.DefaultSpatialTolerance,
@@ -199,6 +194,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             return currentVersion.CompareTo(minimumVersion) >= 0;
         }
 
+        private static bool DocumentHasMinimumVersion(DocumentStructureUpdateVersionBase currentVersion,
+                                                      VersionNumber minimumVersion)
+        {
+            return currentVersion.Version.CompareTo(minimumVersion) >= 0;
+        }
+
         /// <summary>
         ///     Try to create the view using CreateOrReplace
         ///     Theoretically, this should never fail because we use CreateOrReplace
@@ -217,9 +218,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 try
                 {
                     command.ExecuteNonQuery();
-                    updater.SendUpdateInfoMessage(UpdateMessageType.Info, string.Format(Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.UpdateMessageViewCreated, viewName));
+                    updater.SendUpdateInfoMessage(UpdateMessageType.Information, string.Format(Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.UpdateMessageViewCreated, viewName));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // A StructureUpdateException is rethrown as is so it is not wrapped twice; any
                     // other error is wrapped with the view name for the update log.
@@ -264,7 +265,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             using (var command = new Data.Provider.Command(insertString, updater.TBConnection))
             {
-                command.Parameters.Add("primaryKey", Data.Provider.DbDataType.Integer, primaryKey, System.Data.ParameterDirection.Input);
+                command.Parameters.Add("primaryKey", Data.Provider.DbDataType.Int32, primaryKey, System.Data.ParameterDirection.Input);
                 command.Parameters.Add("fClassName", Data.Provider.DbDataType.String, viewName, System.Data.ParameterDirection.Input);
                 // The caption is formatted with the current culture from the parent class caption,
                 // so it follows the locale of the machine running the update.
@@ -278,9 +279,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 command.Parameters.Add("readonly", Data.Provider.DbDataType.Boolean, true, System.Data.ParameterDirection.Input);
                 command.Parameters.Add("active", Data.Provider.DbDataType.Boolean, true, System.Data.ParameterDirection.Input);
                 command.Parameters.Add("tableDoesNotExist", Data.Provider.DbDataType.Boolean, true, System.Data.ParameterDirection.Input);
-                command.Parameters.Add("topicId", Data.Provider.DbDataType.Integer, parentFc.ParentTopicID, System.Data.ParameterDirection.Input);
+                command.Parameters.Add("topicId", Data.Provider.DbDataType.Int32, parentFc.ParentTopicID, System.Data.ParameterDirection.Input);
 
-                var parentFClassIdParameter = new DataParameter("parentFClassId", Data.Provider.DbDataType.Integer, System.Data.ParameterDirection.Input);
+                var parentFClassIdParameter = new DataParameter("parentFClassId", Data.Provider.DbDataType.Int32, System.Data.ParameterDirection.Input);
                 // Only a class registered on its connection has a dictionary id to point to; the
                 // in-memory view templates get a null parent id.
                 if (parentFc.Connection.FeatureClasses.Contains(parentFc))
@@ -303,9 +304,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 command.Parameters.Add("minZ", Data.Provider.DbDataType.Double, parentFc.MinZ, System.Data.ParameterDirection.Input);
                 command.Parameters.Add("maxZ", Data.Provider.DbDataType.Double, parentFc.MaxZ, System.Data.ParameterDirection.Input);
                 command.Parameters.Add("tolerance", Data.Provider.DbDataType.Double, parentFc.Tolerance, System.Data.ParameterDirection.Input);
-                command.Parameters.Add("dimension", Data.Provider.DbDataType.Short, parentFc.Dimensions, System.Data.ParameterDirection.Input);
+                command.Parameters.Add("dimension", Data.Provider.DbDataType.Int16, parentFc.Dimensions, System.Data.ParameterDirection.Input);
 
-                var sridParameter = new DataParameter("srid", Data.Provider.DbDataType.Integer, System.Data.ParameterDirection.Input);
+                var sridParameter = new DataParameter("srid", Data.Provider.DbDataType.Int32, System.Data.ParameterDirection.Input);
                 // A class without a coordinate system is stored with SRID 0.
                 if (parentFc.CoordinateSystem == null)
                 {
@@ -319,7 +320,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 command.Parameters.Add(sridParameter);
 
                 // The orientation flag is stored as a short, 1 or 0, not as a boolean.
-                var userDefinedOrientationParameter = new DataParameter("userDefinedOrientation", Data.Provider.DbDataType.Short, System.Data.ParameterDirection.Input);
+                var userDefinedOrientationParameter = new DataParameter("userDefinedOrientation", Data.Provider.DbDataType.Int16, System.Data.ParameterDirection.Input);
                 if (parentFc.UserDefinedOrientation)
                 {
                     userDefinedOrientationParameter.Value = 1;
@@ -334,9 +335,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 try
                 {
                     command.ExecuteNonQuery();
-                    updater.SendUpdateInfoMessage(UpdateMessageType.Info, string.Format(Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.UpdateMessageTBDictionaryEntryCreated, viewName));
+                    updater.SendUpdateInfoMessage(UpdateMessageType.Information, string.Format(Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.UpdateMessageTBDictionaryEntryCreated, viewName));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (ex is StructureUpdateException)
                     {
@@ -361,7 +362,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
 
             // Only a logical topology exposes BaseClasses; any other topology type is rejected.
-            var electric = topologyElectric as LogicalTopology;
+            var electric = topologyElectric as Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
             if (electric == null)
             {
                 throw new StructureUpdateException(string.Format(Autodesk.Map.IM.Modules.ElectricNA.Properties.Resources.exception_Topology0IsNotALogicalTopology, "Electric"));

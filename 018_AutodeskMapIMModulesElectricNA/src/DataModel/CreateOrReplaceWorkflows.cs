@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Modules.Electric.Common.Update;
 using Autodesk.Map.IM.Modules.ElectricNA.Workflows;
 using Autodesk.Map.IM.Update;
 using JetBrains.Annotations;
@@ -47,28 +46,28 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 }
             }
 
-            // root
+            // root: this version's AddOrUpdateWorkflow takes a priority where another version took
+            // an access mask (read for analysis and template, write for maintenance); the roots get
+            // 2, as 101's do.
             updater.AddOrUpdateWorkflow(
                 "EL NA ANALYSIS ParentNode",
                 Resources.WorkflowCaptionAnalysis,
                 NodeWorkflowPictureName,
-                (int)DocumentStructure.WorkflowAccessMask.Read,
+                2L,
                 null,
                 true);
-            // Maintenance is the only root given write access; analysis and template nodes are
-            // read-only.
             updater.AddOrUpdateWorkflow(
                 "Maintenance",
                 Resources.WorkflowCaptionMaintenance,
                 NodeWorkflowPictureName,
-                (int)DocumentStructure.WorkflowAccessMask.Write,
+                2L,
                 null,
                 true);
             updater.AddOrUpdateWorkflow(
                 "Template",
                 Resources.WorkflowCaptionUndergroundTemplate,
                 NodeWorkflowPictureName,
-                (int)DocumentStructure.WorkflowAccessMask.Read,
+                2L,
                 null,
                 true);
 

@@ -18,6 +18,9 @@ using Autodesk.Map.IM.Modules.ElectricNA.API;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Modules.ElectricNA.Tracing;
 using Autodesk.Map.IM.Update;
+using Version = System.Version;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
+using UserTagKey = Autodesk.Map.IM.Data.Doc.UserTagKey;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 {
@@ -84,9 +87,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 				new List<DocumentStructureUpdateVersionBase>()
 				{
 					new Version10001(),
+#if NA_STEPS_OF_ANOTHER_VERSION // steps left out of the build (csproj): namespaces of another version, or tracing templates this version lacks (30038)
 					new Version10002(),
 					new Version10004(),
 					new Version10009(),
+#endif
 					new Version10011(),
 					new Version10012(),
 					new Version10013(),
@@ -94,7 +99,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 					new Version20002(),
 					new Version20003(),
 					new Version20004(),
+#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version20006(),
+#endif
 					new Version20008(),
 					new Version20009(),
 					new Version20010(),
@@ -107,19 +114,27 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 					new Version20022(),
 					new Version20027(),
 					new Version30002(),
+#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30006(),
 					new Version30007(),
 					new Version30009(),
+#endif
 					new Version30010(),
+#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30014(),
 					new Version30015(),
+#endif
 					new Version30022(),
 					new Version30025(),
+#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30026(),
+#endif
 					new Version30031(),
 					new Version30032(),
 					new Version30034(),
+#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30038(),
+#endif
 					new Version30039(),
 					new Version30040(),
 					new Version30042(),
@@ -144,20 +159,28 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 		/// </summary>
 		protected override void AttachVersionEvents(IDictionary<Version, XmlBasedStructureVersionEvents> versionEvents)
 		{
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion100 = new Version(1, 0, 0);
 			versionEvents[targetVersion100].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V10000_AfterStructureUpdate);
+#endif
 
 			var targetVersion103 = new Version(1, 0, 3);
 			versionEvents[targetVersion103].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V10003_BeforeStructureUpdate);
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion205 = new Version(2, 0, 5);
 			versionEvents[targetVersion205].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20005_BeforeStructureUpdate);
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion211 = new Version(2, 0, 11);
 			versionEvents[targetVersion211].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20011_BeforeStructureUpdate);
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion217 = new Version(2, 0, 17);
 			versionEvents[targetVersion217].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20017_AfterStructureUpdate);
+#endif
 
 			var targetVersion225 = new Version(2, 0, 25);
 			versionEvents[targetVersion225].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20025_AfterStructureUpdate);
@@ -165,17 +188,23 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			var targetVersion301 = new Version(3, 0, 1);
 			versionEvents[targetVersion301].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30001_BeforeStructureUpdate);
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion303 = new Version(3, 0, 3);
 			versionEvents[targetVersion303].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30003_AfterStructureUpdate);
+#endif
 
 			var targetVersion304 = new Version(3, 0, 4);
 			versionEvents[targetVersion304].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30004_AfterStructureUpdate);
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion311 = new Version(3, 0, 11);
 			versionEvents[targetVersion311].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30011_AfterStructureUpdate);
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion316 = new Version(3, 0, 16);
 			versionEvents[targetVersion316].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30016_BeforeStructureUpdate);
+#endif
 
 			var targetVersion319 = new Version(3, 0, 19);
 			versionEvents[targetVersion319].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30019_BeforeStructureUpdate);
@@ -250,19 +279,23 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30016_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version30016 version = new Version30016();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30011_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version30011 version = new Version30011();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
 		private void V30004_AfterStructureUpdate(object sender, EventArgs e)
 		{
@@ -271,12 +304,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30003_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version30003 version = new Version30003();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
 		private void V30001_BeforeStructureUpdate(object sender, EventArgs e)
 		{
@@ -292,26 +327,32 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20017_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version20017 version = new Version20017();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20011_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version20011 version = new Version20011();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20005_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version20005 version = new Version20005();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
 		/// <summary>
 		/// This is the only handler typed with the XML event args; the others take plain EventArgs.
@@ -325,12 +366,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
+#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V10000_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version10000 version = new Version10000();
 			version.Init(this);
 			version.UpdateStructure();
 		}
+#endif
 
 		/// <summary>
 		/// Runs whenever the connection reloads its meta tables and builds a new electric helper

@@ -70,9 +70,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             // can be rerun.
             if (conduitFC != null && conduitFC.Attributes.Contains("FID_MODEL"))
             {
-                // ContinueOnError lets the update carry on to the view rebuild even if dropping
-                // the column fails.
-                DropColumn(StructureUpdateExceptionHandling.ContinueOnError, conduitFC.Name, "FID_MODEL");
+                // Skip lets the update carry on to the view rebuild even if dropping the column
+                // fails (another version named it ContinueOnError).
+                DropColumn(StructureUpdateExceptionHandling.Skip, conduitFC.Name, "FID_MODEL");
             }
             // The views are rebuilt after the drop so none of them still selects the removed
             // column.

@@ -1502,6 +1502,12 @@ namespace Autodesk.Map.IM.Map.Properties {
             }
         }
         
+        internal static string FeaturesHaveDifferentDimensions {
+            get {
+                return ResourceManager.GetString("FeaturesHaveDifferentDimensions", resourceCulture);
+            }
+        }
+        
         internal static string TheFeatureClassIsReadOnlyNotAllowed {
             get {
                 return ResourceManager.GetString("TheFeatureClassIsReadOnlyNotAllowed", resourceCulture);

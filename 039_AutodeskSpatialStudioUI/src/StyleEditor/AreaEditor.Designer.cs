@@ -2,9 +2,11 @@ using System.Globalization;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.Utility;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -182,16 +184,16 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.trackBarTransparency = new System.Windows.Forms.TrackBar();
             this.textBoxTransparency = new System.Windows.Forms.TextBox();
             this.labelTransparency = new System.Windows.Forms.Label();
-            this.fillPatternComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.FillPatternComboBox();
+            this.fillPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.FillPatternComboBox();
             this.fillPatternLabel = new System.Windows.Forms.Label();
             this.fillForegroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
             this.fillForegroundLabel = new System.Windows.Forms.Label();
             this.captionBarFill = new Autodesk.Gis.Forms.CaptionBar();
             this.unitsLabel = new System.Windows.Forms.Label();
-            this.borderThicknessComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
-            this.unitComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
+            this.borderThicknessComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
+            this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
             this.borderColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-            this.borderPatternComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
+            this.borderPatternComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.panelBorder = new System.Windows.Forms.Panel();
             this.captionBarBorder = new Autodesk.Gis.Forms.CaptionBar();
@@ -323,7 +325,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.fillPatternComboBox.Name = "fillPatternComboBox";
             this.fillPatternComboBox.Pattern = "";
             this.helpProvider.SetShowHelp(this.fillPatternComboBox, ((bool)(resources.GetObject("fillPatternComboBox.ShowHelp"))));
-            this.fillPatternComboBox.Tooltip = "";
             this.fillPatternComboBox.SelectedIndexChanged += new System.EventHandler(this.fillPatternComboBox_SelectedIndexChanged);
             // 
             // fillPatternLabel
@@ -385,7 +386,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.unitComboBox.Name = "unitComboBox";
             this.unitComboBox.SelectedItem = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Inches;
             this.helpProvider.SetShowHelp(this.unitComboBox, ((bool)(resources.GetObject("unitComboBox.ShowHelp"))));
-            this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceDependantScaleContext;
+            this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.MapUnits;
             this.unitComboBox.Tooltip = "";
             this.unitComboBox.SelectedIndexChanged += new System.EventHandler(this.unitComboBox_SelectedIndexChanged);
             // 
@@ -407,7 +408,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.borderPatternComboBox.Name = "borderPatternComboBox";
             this.helpProvider.SetShowHelp(this.borderPatternComboBox, ((bool)(resources.GetObject("borderPatternComboBox.ShowHelp"))));
             this.borderPatternComboBox.Style = "";
-            this.borderPatternComboBox.Tooltip = "";
             this.borderPatternComboBox.SelectedIndexChanged += new System.EventHandler(this.borderPatternComboBox_SelectedIndexChanged);
             // 
             // panelBorder

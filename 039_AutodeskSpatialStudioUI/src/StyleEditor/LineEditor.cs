@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 using Autodesk.MisaLor.Studio.UI.Command;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
@@ -76,11 +77,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		private SymbolizationCollectionEditor symbolizationCollectionEditor;
 		private System.Windows.Forms.Panel stylePanel;
 		private System.Windows.Forms.GroupBox horizontalLine2;
-		private UI.StyleEditor.Dialogs.UnitComboBox unitComboBox;
+		private Autodesk.Gis.UI.StyleEditor.UnitComboBox unitComboBox;
 		private System.Windows.Forms.Label unitsLabel;
-		private UI.StyleEditor.Dialogs.LineStyleComboBox styleComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox styleComboBox;
 		private Forms.ColorComboBox colorComboBox;
-		private UI.StyleEditor.Dialogs.LineWeightComboBox lineWeightComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox lineWeightComboBox;
 		private System.Windows.Forms.Label thicknessLabel;
 		private System.Windows.Forms.Label colorLabel;
 		private System.Windows.Forms.Label styleLabel;
@@ -152,7 +153,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				if( newRule.LineSymbolization2Ds.Count == 0 )
 				{
 					//add a default symbolization into our new rule
-					newRule.LineSymbolization2Ds.Add( DefaultSymbolizations.DefaultLineSymbolization() );
+					newRule.LineSymbolization2Ds.Add( DefaultSymbolizations.DefaultStroke() );
 					// An empty rule is given a default stroke, and that counts as a change so OK
 					// still applies it.
 					hasChanged = true;
@@ -245,14 +246,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			this.linkLabelComposite = new System.Windows.Forms.LinkLabel();
 			this.stylePanel = new System.Windows.Forms.Panel();
 			this.horizontalLine2 = new System.Windows.Forms.GroupBox();
-			this.unitComboBox = new Dialogs.UnitComboBox();
+			this.unitComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
 			this.unitsLabel = new System.Windows.Forms.Label();
 			this.colorLabel = new System.Windows.Forms.Label();
 			this.styleLabel = new System.Windows.Forms.Label();
 			this.thicknessLabel = new System.Windows.Forms.Label();
-			this.lineWeightComboBox = new Dialogs.LineWeightComboBox();
+			this.lineWeightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineWeightComboBox();
 			this.colorComboBox = new Forms.ColorComboBox();
-			this.styleComboBox = new Dialogs.LineStyleComboBox();
+			this.styleComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.LineStyleComboBox();
 			this.previewPanel = new System.Windows.Forms.Panel();
 			this.symbolizationPreview = new SymbolizationPreview();
 			this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
@@ -469,7 +470,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			this.unitComboBox.SelectedItem = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Meters;
 			this.helpProvider.SetShowHelp(this.unitComboBox, ((bool)(resources.GetObject("unitComboBox.ShowHelp"))));
 			this.unitComboBox.Size = ((System.Drawing.Size)(resources.GetObject("unitComboBox.Size")));
-			this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.PaperSpace;
+			this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits;
 			this.unitComboBox.TabIndex = ((int)(resources.GetObject("unitComboBox.TabIndex")));
 			this.unitComboBox.Tooltip = "";
 			this.unitComboBox.Visible = ((bool)(resources.GetObject("unitComboBox.Visible")));
@@ -524,7 +525,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			this.styleComboBox.Size = ((System.Drawing.Size)(resources.GetObject("styleComboBox.Size")));
 			this.styleComboBox.Style = "";
 			this.styleComboBox.TabIndex = ((int)(resources.GetObject("styleComboBox.TabIndex")));
-			this.styleComboBox.Tooltip = "";
 			this.styleComboBox.Visible = ((bool)(resources.GetObject("styleComboBox.Visible")));
 			this.styleComboBox.SelectedIndexChanged += new System.EventHandler(this.styleComboBox_SelectedIndexChanged);
 			// 
@@ -1042,7 +1042,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			{
 				// The default stroke replaces every stroke. It also becomes the only entry
 				// restored by a later re-check.
-				Stroke stroke = DefaultSymbolizations.DefaultLineSymbolization() as Stroke;
+				Stroke stroke = DefaultSymbolizations.DefaultStroke() as Stroke;
 				newRule.LineSymbolization2Ds.Clear();
 				newRule.LineSymbolization2Ds.Add(stroke);
 

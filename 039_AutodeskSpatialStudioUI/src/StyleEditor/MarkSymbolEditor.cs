@@ -5,11 +5,11 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using EnumLocalizer = Autodesk.MisaLor.Studio.UI.StyleEditor.EnumLocalizer;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.Utility;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
-using Autodesk.Spatial.Studio.UI.Utilities;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -106,11 +106,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         {
             InitializeComponent();
 
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
             this.contextComboBox.Items.AddRange(new object[] {
-                        EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                        EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                         EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)});
 
             // The preview gets its own rule and symbolization so that changes to the preview
@@ -119,7 +119,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             MarkSymbol markSymb = new MarkSymbol();
             markSymb.Shape = Shape.Circle;
             this.displaySymbolization.Symbol = markSymb;
-            this.displaySymbolization.Symbol.SizeContext = SizeContext.MappingUnits;
+            this.displaySymbolization.Symbol.SizeContext = SizeContext.MapUnits;
             this.displayRule = new PointRule();
             this.displayRule.PointSymbolization2D = this.displaySymbolization;
                                                         
@@ -140,9 +140,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             set
             {
                 this.context = value;
-                this.rotationComboBox.StyleEditorContext = this.context;
-                this.heightComboBox.StyleEditorContext = this.context;
-                this.widthComboBox.StyleEditorContext = this.context;
+                // 056's rotation and size boxes make their expression context from Layer.
             }
         }
 
@@ -242,7 +240,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
                 // Index 0 is mapping units and index 1 is device units, matching the order the
                 // items were added in the constructor.
-                contextComboBox.SelectedIndex = (currentSymbolization.Symbol.SizeContext == SizeContext.MappingUnits) ? 0 : 1;
+                contextComboBox.SelectedIndex = (currentSymbolization.Symbol.SizeContext == SizeContext.MapUnits) ? 0 : 1;
                 unitsComboBox.SizeContext = currentSymbolization.Symbol.SizeContext;
                 unitsComboBox.SelectedItem = currentSymbolization.Symbol.Unit;
                 widthComboBox.Value = currentSymbolization.Symbol.SizeX;
@@ -981,7 +979,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         {
             if (reactToChanges)
             {
-                SizeContext context = (contextComboBox.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+                SizeContext context = (contextComboBox.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits;
 
                 // The units list is only told about a new size context when it actually changes.
                 if (currentSymbolization.Symbol.SizeContext != context)

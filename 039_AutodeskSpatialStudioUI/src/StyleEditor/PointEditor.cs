@@ -1,4 +1,5 @@
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Spatial.Studio.Fdo;
@@ -106,7 +107,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 // newRule. It is attached only when the caption checkbox is checked.
                 if (pSym == null)
                 {
-                    newSymbolization = DefaultSymbolizations.DefaultPointSymbolization();
+                    newSymbolization = DefaultSymbolizations.DefaultPointSymbolization2D();
                     newSymbolization.Symbol = new MarkSymbol();
                     (newSymbolization.Symbol as MarkSymbol).Shape = Autodesk.Gis.ObjectModels.LayerDefinition.Shape.Square; // default assignment for PreviewWidth/Height calculation
                 }
@@ -514,7 +515,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             // Unsubscribe from the old instance before replacing it, or its later events would
             // still mark the dialog as changed.
             newSymbolization.ModelChanged -= new System.EventHandler(OnSymbolChanged);
-            newSymbolization = DefaultSymbolizations.DefaultPointSymbolization();
+            newSymbolization = DefaultSymbolizations.DefaultPointSymbolization2D();
 
             if (null != newRule)
                 newRule.PointSymbolization2D = newSymbolization;

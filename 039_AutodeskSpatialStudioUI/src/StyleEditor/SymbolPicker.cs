@@ -53,7 +53,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             listView1.DoubleClick += new System.EventHandler(listView1_DoubleClick);
 
             // One style-editor context is created per dialog and is used for all previews.
-            context = Autodesk.Spatial.Studio.UI.StyleEditor.ContextCreator.GetNewContext(true);
+            context = StyleEditor.ContextCreator.GetNewContext(true);
         }
 
         private void captionBar_HelpButtonClick(object sender, EventArgs e)
@@ -87,32 +87,32 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             stylePreview.ScaleToFit(true);
             g.Dispose();
 
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.Circle);
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.Circle);
             // Each preview is a 60 by 60 bitmap on white, drawn with the point style that shares
             // pr. Only pr's symbol is swapped between calls.
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.Circle"), 0);
             // Every mark tag starts with "MarkSymbol", which IsMarkSymbol and IsBlockSymbol test
             // for. MarkSymbolShape matches the full tags, so the two must stay in step.
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolCircle";
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.Cross);
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.Cross);
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.Cross"), 1);
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolCross";
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.Square);
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.Square);
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.Square"), 2);
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolSquare";
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.Star);
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.Star);
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.Star"), 3);
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolStar";
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.Triangle);
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.Triangle);
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.Triangle"), 4);
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolTriangle";
-            pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultMarkSymbol(Shape.X);
-            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+            pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultMarkSymbol(Shape.X);
+            imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
             this.listView1.Items.Add(res.GetString("Shape.X"), 5);
             this.listView1.Items[this.listView1.Items.Count - 1].Tag = "MarkSymbolX";
 
@@ -125,8 +125,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 int i = 6;
                 foreach (string name in dwgsymbols)
                 {
-                    pr.PointSymbolization2D.Symbol = Autodesk.Gis.UI.StyleEditor.StyleUIUtil.CreateDefaultBlockSymbol(this.DrawingName, name);
-                    imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Point));
+                    pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultBlockSymbol(this.DrawingName, name);
+                    imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
                     this.listView1.Items.Add(name, i++);
                     // A block item's tag is its block name, which BlockSymbolName returns.
                     this.listView1.Items[this.listView1.Items.Count - 1].Tag = name;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.StylePreview;
 
@@ -50,7 +51,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         {
             // The toolbar images are loaded from ScaleRangeCollectionEditor's resources, not from
             // this control's own.
-            System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(ScaleRangeCollectionEditor));
+            System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(Autodesk.MisaLor.Studio.UI.StyleEditor.ScaleRangeCollectionEditor));
             System.Drawing.Bitmap imageStrip = (Bitmap)resources.GetObject("scaleRangeImageList");
             if (imageStrip != null)
             {
@@ -278,7 +279,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// </summary>
         private void AddSymbolization()
         {
-            Autodesk.Gis.ObjectModels.LayerDefinition.Stroke ls = DefaultSymbolizations.DefaultLineSymbolization();
+            Autodesk.Gis.ObjectModels.LayerDefinition.Stroke ls = DefaultSymbolizations.DefaultStroke();
             if ( this.listBox.SelectedIndex > -1 )
             {
                 Autodesk.Gis.ObjectModels.LayerDefinition.Stroke selectedStroke = this.listBox.SelectedItem as Autodesk.Gis.ObjectModels.LayerDefinition.Stroke;

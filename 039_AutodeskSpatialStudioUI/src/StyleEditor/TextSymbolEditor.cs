@@ -4,12 +4,15 @@ using System.Windows.Forms;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using EnumLocalizer = Autodesk.MisaLor.Studio.UI.StyleEditor.EnumLocalizer;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
 using UtilityMgd = Autodesk.Gis.Utility;
 using HorizontalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment;
+using DividerComboBox = Autodesk.Gis.Forms.DividerComboBox;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -27,8 +30,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 	        set
 	        {
 	            context = value;
-                rotationComboBox.StyleEditorContext = context;
-                sizeComboBox.StyleEditorContext = context;
+                // 056's rotation and size boxes make their expression context from Layer.
 	        }
 	    }
 
@@ -57,8 +59,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 verticalComboBox.Items.AddRange(new object[]{
                                                                 EnumLocalizer.GetDisplayValue(VerticalAlignment.Baseline),
                                                                 EnumLocalizer.GetDisplayValue(VerticalAlignment.Bottom),
-                                                                EnumLocalizer.GetDisplayValue(VerticalAlignment.CapLine),
-                                                                EnumLocalizer.GetDisplayValue(VerticalAlignment.HalfLine),
+                                                                EnumLocalizer.GetDisplayValue(VerticalAlignment.Capline),
+                                                                EnumLocalizer.GetDisplayValue(VerticalAlignment.Halfline),
                                                                 EnumLocalizer.GetDisplayValue(VerticalAlignment.Top),
                                                                 LocalizedStrings.GetString("TextSymbolEditor.ComboItemExpressions"),
                                                                 ""}); //Extra for divider
@@ -71,7 +73,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 if (layer.ResourceId.Length > 0)
                 {
                     System.Collections.ArrayList schemaSet = new System.Collections.ArrayList();
-                    FdoUtil.ReadSchema(schemaSet);
+                    new Autodesk.MisaLor.Studio.UI.StyleEditor.FdoHelper(layer).ReadSchema(schemaSet);
                     foreach( FeatureClass featureClass in schemaSet)
                     {
                         foreach( Autodesk.MisaLor.Studio.Feature.FeatureProperty property in featureClass.FeatureProperties)
@@ -200,7 +202,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 
                 // Index 0 is MappingUnits and index 1 is DeviceUnits, matching the constructor's
                 // order. Any other value maps to 1.
-                contextComboBox.SelectedIndex = (currentSymbol.SizeContext == SizeContext.MappingUnits) ? 0 : 1;
+                contextComboBox.SelectedIndex = (currentSymbol.SizeContext == SizeContext.MapUnits) ? 0 : 1;
                 
                 unitsComboBox.SelectedItem = currentSymbol.Unit;
 				
@@ -269,26 +271,26 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		{
 			get
 			{
-				OptionsInterfaceType editorUIOptions = OptionsInterfaceType.NormalAndIdentifiersMode;;
+				OptionsInterfaceType editorUIOptions = OptionsInterfaceType.None;;
 				if (this.expressionEditor == null)
 				{
 					// TopLevelControl must be non-null here, so the control has to be hosted
 					// before the first expression edit.
 					base.TopLevelControl.Cursor = Cursors.WaitCursor;
                     context.ExpressionEditorContext.UIOptions = editorUIOptions;
-                    context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.AnyLineStyleExpr;
+                    context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Text;
 					this.expressionEditor = new ExpressionEditorUI(context.ExpressionEditorContext);
 					base.TopLevelControl.Cursor = Cursors.Arrow;
 				}
 				else if (this.expressionEditor.EvaluatorContext.UIOptions != editorUIOptions)
 				{
 					this.expressionEditor.EvaluatorContext.UIOptions = editorUIOptions;
-                    this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.AnyLineStyleExpr;
+                    this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
 					this.expressionEditor.ForceRebuildUserInterface();
 				}
 				else
 				{
-					this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.AnyLineStyleExpr;
+					this.expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
 				}
 				return this.expressionEditor;
 			}
@@ -376,11 +378,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
 			EnumLocalizer.SetDisplayValue( VerticalAlignment.Baseline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Baseline"));
 			EnumLocalizer.SetDisplayValue( VerticalAlignment.Bottom, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Bottom"));
-			EnumLocalizer.SetDisplayValue( VerticalAlignment.CapLine, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Capline"));
-			EnumLocalizer.SetDisplayValue( VerticalAlignment.HalfLine, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Halfline"));
+			EnumLocalizer.SetDisplayValue( VerticalAlignment.Capline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Capline"));
+			EnumLocalizer.SetDisplayValue( VerticalAlignment.Halfline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Halfline"));
 			EnumLocalizer.SetDisplayValue( VerticalAlignment.Top, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Top"));
 
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));            
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));            
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
             
 			backgroundStyleComboBox.Items.AddRange(new object[] {EnumLocalizer.GetDisplayValue(BackgroundStyle.Ghosted),
@@ -400,15 +402,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			verticalComboBox.Items.AddRange(new object[]{
                                                             EnumLocalizer.GetDisplayValue(VerticalAlignment.Baseline),
                                                             EnumLocalizer.GetDisplayValue(VerticalAlignment.Bottom),
-                                                            EnumLocalizer.GetDisplayValue(VerticalAlignment.CapLine),
-                                                            EnumLocalizer.GetDisplayValue(VerticalAlignment.HalfLine),
+                                                            EnumLocalizer.GetDisplayValue(VerticalAlignment.Capline),
+                                                            EnumLocalizer.GetDisplayValue(VerticalAlignment.Halfline),
                                                             EnumLocalizer.GetDisplayValue(VerticalAlignment.Top),
 															LocalizedStrings.GetString("TextSymbolEditor.ComboItemExpressions"),
 															""}); //Extra for divider
 							
 			// Order matters: index 0 is MappingUnits and index 1 is DeviceUnits, as both the
 			// Symbol setter and the context handler assume.
-			contextComboBox.Items.AddRange(new object[]{ EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+			contextComboBox.Items.AddRange(new object[]{ EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                                                         EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)
                                                         });
 
@@ -455,14 +457,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.sizeLabel = new System.Windows.Forms.Label();
             this.radioButtonStandard = new System.Windows.Forms.RadioButton();
             this.radioButtonAdvanced = new System.Windows.Forms.RadioButton();
-            this.comboBoxProperty = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
-            this.rotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+            this.comboBoxProperty = new Autodesk.Gis.Forms.DividerComboBox();
+            this.rotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
             this.backgroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-            this.verticalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
-            this.horizontalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
+            this.verticalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
+            this.horizontalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
             this.textColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-            this.unitsComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
-            this.sizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+            this.unitsComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
+            this.sizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.SuspendLayout();
             // 
@@ -632,7 +634,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             resources.ApplyResources(this.rotationComboBox, "rotationComboBox");
             this.rotationComboBox.Name = "rotationComboBox";
             this.rotationComboBox.Rotation = "";
-            this.rotationComboBox.StyleEditorContext = null;
             this.rotationComboBox.Tooltip = "";
             this.rotationComboBox.RotationChanged += new System.EventHandler(this.rotationComboBox_RotationChanged);
             // 
@@ -688,7 +689,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             resources.ApplyResources(this.sizeComboBox, "sizeComboBox");
             this.sizeComboBox.Name = "sizeComboBox";
             this.sizeComboBox.ShowPoints = false;
-            this.sizeComboBox.StyleEditorContext = null;
             this.sizeComboBox.Tooltip = "";
             this.sizeComboBox.Value = "";
             this.sizeComboBox.ValueChanged += new System.EventHandler(this.sizeComboBox_ValueChanged);
@@ -788,7 +788,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
 			// The reverse of the mapping in the Symbol setter, where index 0 stands for
 			// MappingUnits.
-			SizeContext context = ((contextComboBox.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits);
+			SizeContext context = ((contextComboBox.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits);
 			if (currentSymbol.SizeContext != context)
 			{
 				currentSymbol.SizeContext = context;
@@ -917,10 +917,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			if (horizontalComboBox.SelectedIndex > horizontalComboBox.Items.Count - 3)
 			{
                 // Read the property once into a local. Every access of ExpressionEditor resets
-                // ExpectedResultType to AnyLineStyleExpr, so a second access would undo the
+                // ExpectedResultType to Text, so a second access would undo the
                 // alignment type set on the next line.
                 ExpressionEditorUI editor = ExpressionEditor;
-                editor.EvaluatorContext.ExpectedResultType = ExpectedResultType.AnyAlignmentExpr;
+                editor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
 				
 				if(horizontalComboBox.SelectedIndex == horizontalComboBox.Items.Count - 2)
                     editor.ExpressionValue = "";
@@ -967,7 +967,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 ExpressionEditorUI editor = ExpressionEditor;
                 // Set after the property has been read into the local, because each access of
                 // ExpressionEditor resets the result type.
-                editor.EvaluatorContext.ExpectedResultType = ExpectedResultType.AnyAlignmentExpr;
+                editor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
 				
 				if(verticalComboBox.SelectedIndex == verticalComboBox.Items.Count - 2)
                     editor.ExpressionValue = "";

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using DevExpress.XtraEditors;
@@ -26,6 +28,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
         /// <summary>Raised when the focused node changes; the answer is not used by the control.</summary>
         public delegate bool FocusedNodeChangedEventHandler(object sender, EventArgs e);
+
+        /// <summary>
+        /// The tree's column configuration (in no part; written from its callers, the select-folder
+        /// dialog and the copy-design views, which build it as they build the browser's).
+        /// </summary>
+        public class Configuration : DynamicColumnConfiguration
+        {
+            public Configuration(Connection conn, string persistenceKey, PropertyDefinitionDictionary availablePropDefs)
+                : base(conn, persistenceKey, availablePropDefs)
+            {
+            }
+        }
 
         private readonly CustomTreeList m_treeList = new CustomTreeList();
         private readonly HashSet<TreeListNode> m_unloaded = new HashSet<TreeListNode>();
@@ -60,8 +74,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
         /// <summary>
         /// Shows the model's root nodes (replacing what was shown) and follows its changes from now on.
-        /// (The callers' overload that also takes the column configuration, VaultTreeControl.Configuration
-        /// on DynamicColumnConfiguration, comes with Library.cs, whose column settings that class reads.)
+        /// (The callers' overload that also takes the column configuration comes with the tree's
+        /// customization adapter, 128's TreeCustomizationAdapter, in no part.)
         /// </summary>
         public void SetDataSource(IVaultTreeModel model)
         {

@@ -94,5 +94,19 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             // Null when the type is unregistered or no value matches the text.
             return result;
         }
+
+        /// <summary>
+        /// Retrieves the enum value whose name is the specified key (case is ignored), or null
+        /// when the enum type has no such member
+        /// </summary>
+        public static Enum GetEnumValueMatchingKey(Type enumType, string key)
+        {
+            foreach (string name in Enum.GetNames(enumType))
+            {
+                if (string.Equals(name, key, StringComparison.OrdinalIgnoreCase))
+                    return (Enum)Enum.Parse(enumType, name);
+            }
+            return null;
+        }
 	}
 }

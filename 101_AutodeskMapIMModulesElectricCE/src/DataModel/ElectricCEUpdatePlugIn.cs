@@ -14,6 +14,7 @@ using Autodesk.Map.IM.Modules.ElectricCE.API;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Modules.ElectricCE.Tracing;
 using Version = System.Version;
+using Record = Autodesk.Map.IM.Data.DAL.Queries.Record;
 
 namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
 {
@@ -103,7 +104,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             List<DocumentStructureUpdateVersionBase> conventionalList = new List<DocumentStructureUpdateVersionBase>();
             conventionalList.Add(new Version10001());
             conventionalList.Add(new Version10005());
+#if CE_STEPS_OF_ANOTHER_VERSION // Version10006/20038/20055 (out, csproj): tracing templates and device types this version lacks
             conventionalList.Add(new Version10006());
+#endif
             conventionalList.Add(new Version10008());
             conventionalList.Add(new Version10009());
             conventionalList.Add(new Version10010());
@@ -129,7 +132,9 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             conventionalList.Add(new Version20031());
             conventionalList.Add(new Version20032());
             conventionalList.Add(new Version20034());
+#if CE_STEPS_OF_ANOTHER_VERSION
             conventionalList.Add(new Version20038());
+#endif
             conventionalList.Add(new Version20039());
             conventionalList.Add(new Version20040());
             conventionalList.Add(new Version20042());
@@ -191,8 +196,10 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             version = new Version(2, 0, 24);
             versionEvents[version].AfterStructureUpdate += V20024_AfterStructureUpdate;
 
+#if CE_STEPS_OF_ANOTHER_VERSION
             version = new Version(2, 0, 55);
             versionEvents[version].AfterStructureUpdate += V20055_AfterStructureUpdate;
+#endif
         }
 
         /// <summary>
@@ -217,6 +224,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             }
         }
 
+#if CE_STEPS_OF_ANOTHER_VERSION
         /// <summary>
         /// Removes duplicates on Electric Helper after DM update
         /// </summary>
@@ -229,6 +237,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.DataModel
             structureVersion.Init(this);
             structureVersion.UpdateStructure();
         }
+#endif
 
         /// <summary>
         /// Add the ElCE datamodel specific tools and menu structures into the document

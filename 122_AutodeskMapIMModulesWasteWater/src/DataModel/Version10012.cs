@@ -2,7 +2,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 {
@@ -45,7 +44,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 
 		public override void UpdateStructure()
 		{
-			RelationList relations;
+			System.Collections.Generic.List<Relation> relations;
 			Domain domain;
 			DomainEntry domainEntry;
 			domain = TBConnection.Domains["WW_MARKER_TYPE_TBD"];

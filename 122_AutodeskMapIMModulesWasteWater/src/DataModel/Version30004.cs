@@ -6,7 +6,6 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Modules.WasteWater.Forms;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Update.DocumentStructure;
 using System;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
@@ -53,7 +52,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 			}
 			if (currentDialog == null)
 			{
-				currentDialog = dialogList.AddNewDefaultDialog("WW_SECTION");
+				currentDialog = dialogList.CreateDialog("WW_SECTION", null);
 			}
 			// The check by name makes the step safe to run again, because the control is not added
 			// a second time.

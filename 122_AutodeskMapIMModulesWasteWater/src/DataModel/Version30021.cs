@@ -85,7 +85,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                 attrDepth.Scale = 8;
                 // The unit comes from the connection's height unit, so depth is shown in the same
                 // unit as other heights.
-                attrDepth.UnitID = TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Height);
+                attrDepth.UnitID = (long)TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length);
                 attrDepth.Caption = GetString("attrDEPTHCaption");
                 attrDepth.Description = GetString("attrDEPTHDescription");
                 modelFC.Attributes.Add(attrDepth);
@@ -94,7 +94,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             {
                 // Ensure that IMproper dri-files have correct column creation
                 Attribute attrHeight = modelFC.Attributes["DEPTH"];
-                attrHeight.UnitID = TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Height);
+                attrHeight.UnitID = (long)TBConnection.GetUnit(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Length);
                 attrHeight.Caption = GetString("attrDEPTHCaption");
                 attrHeight.Description = GetString("attrDEPTHDescription");
                 attrHeight.Update();

@@ -296,7 +296,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                 // The FID_ and ID_ columns use Numeric(10,0), which holds whole numbers up to
                 // 9,999,999,999 and matches the key columns they are related to at the end of this
                 // method.
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_MANHOLE", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_MANHOLE", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrFID_MANHOLECaption");
@@ -316,7 +316,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_STRUCTURAL_PART"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_STRUCTURAL_PART", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_STRUCTURAL_PART", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_STRUCTURAL_PARTCaption");
@@ -325,7 +325,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_MATERIAL"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_MATERIAL", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_MATERIAL", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_MATERIALCaption");
@@ -334,7 +334,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("NR_STRUCTURAL_PARTS"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "NR_STRUCTURAL_PARTS", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "NR_STRUCTURAL_PARTS", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrNR_STRUCTURAL_PARTSCaption");
@@ -343,7 +343,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("HEIGHT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "HEIGHT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "HEIGHT", DataType.Number);
                 // Numeric(20,8) leaves 12 digits before the decimal point and 8 after. For
                 // example, 123456789012.12345678 fits, but 13 integer digits do not.
                 attribute.Precision = 20;
@@ -354,7 +354,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("WIDTH"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "WIDTH", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "WIDTH", DataType.Number);
                 attribute.Precision = 20;
                 attribute.Scale = 8;
                 attribute.Caption = GetString("attrWIDTHCaption");
@@ -363,7 +363,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("LENGTH"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "LENGTH", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "LENGTH", DataType.Number);
                 attribute.Precision = 20;
                 attribute.Scale = 8;
                 attribute.Caption = GetString("attrLENGTHCaption");
@@ -372,7 +372,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_CONSTRUCTION_SHAPE"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_CONSTRUCTION_SHAPE", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_CONSTRUCTION_SHAPE", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_CONSTRUCTION_SHAPECaption");
@@ -435,7 +435,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             {
                 // Numeric(1,0) flags hold a single digit, 0 to 9. Every IS_ column in this method
                 // uses this size.
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_RUN_OFF_CAP_ON", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_RUN_OFF_CAP_ON", DataType.Number);
                 attribute.Precision = 1;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrIS_RUN_OFF_CAP_ONCaption");
@@ -444,7 +444,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("WATER_LEVEL"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "WATER_LEVEL", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "WATER_LEVEL", DataType.Number);
                 attribute.Precision = 20;
                 attribute.Scale = 8;
                 attribute.Caption = GetString("attrWATER_LEVELCaption");
@@ -453,7 +453,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_PHOTOSTORAGEMEDIUM"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PHOTOSTORAGEMEDIUM", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PHOTOSTORAGEMEDIUM", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_PHOTOSTORAGEMEDIUMCaption");
@@ -462,7 +462,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_AMBIENT_AIR"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_AMBIENT_AIR", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_AMBIENT_AIR", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_AMBIENT_AIRCaption");
@@ -474,7 +474,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // exist.
             if (!fc.Attributes.Contains("ID_VER_REF_POINT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_VER_REF_POINT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_VER_REF_POINT", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_VER_REF_POINTCaption");
@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_HOR_REF_POINT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_HOR_REF_POINT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_HOR_REF_POINT", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_HOR_REF_POINTCaption");
@@ -507,7 +507,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // exist as well.
             if (!fc.Attributes.Contains("FID_TREATMENT_PLANT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrFID_TREATMENT_PLANTCaption");
@@ -516,7 +516,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("NR_STEP_IRONS"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "NR_STEP_IRONS", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "NR_STEP_IRONS", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrNR_STEP_IRONSCaption");
@@ -525,7 +525,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_WATER_PROTECTION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_WATER_PROTECTION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_WATER_PROTECTION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_WATER_PROTECTIONCaption");
@@ -534,7 +534,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_GROUNDWATER"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_GROUNDWATER", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_GROUNDWATER", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_GROUNDWATERCaption");
@@ -543,7 +543,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_FLOODPLAIN"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_FLOODPLAIN", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_FLOODPLAIN", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_FLOODPLAINCaption");
@@ -552,7 +552,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_DATA_ORIGIN"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_DATA_ORIGIN", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_DATA_ORIGIN", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_DATA_ORIGINCaption");
@@ -563,7 +563,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // WW_COATING_TBD.
             if (!fc.Attributes.Contains("ID_COATING_MATERIAL"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_COATING_MATERIAL", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_COATING_MATERIAL", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_COATING_MATERIALCaption");
@@ -573,7 +573,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // This column is linked to WW_ACCURACY_TBD, which is not created in this step.
             if (!fc.Attributes.Contains("ID_BOTTOM_ACCURACY"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_BOTTOM_ACCURACY", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_BOTTOM_ACCURACY", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_BOTTOM_ACCURACYCaption");
@@ -582,7 +582,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("IS_MEASUREMENT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_MEASUREMENT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_MEASUREMENT", DataType.Number);
                 attribute.Precision = 1;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrIS_MEASUREMENTCaption");
@@ -598,7 +598,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // date and a text. Only the code is linked to WW_PREEVALUATION_TBD.
             if (!fc.Attributes.Contains("ID_PREEVALUATION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_PREEVALUATIONCaption");
@@ -623,7 +623,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("IS_CONE_OK"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_CONE_OK", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_CONE_OK", DataType.Number);
                 attribute.Precision = 1;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrIS_CONE_OKCaption");
@@ -632,7 +632,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("IS_SAFE_TO_OPERATE"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_SAFE_TO_OPERATE", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_SAFE_TO_OPERATE", DataType.Number);
                 attribute.Precision = 1;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrIS_SAFE_TO_OPERATECaption");
@@ -663,7 +663,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_STRUCTURAL_PART"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_STRUCTURAL_PART", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_STRUCTURAL_PART", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_STRUCTURAL_PARTCaption");
@@ -672,7 +672,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_PREEVALUATION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_PREEVALUATIONCaption");
@@ -700,7 +700,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             fc = this.TBConnection.FeatureClasses["WW_SECTION"];
             if (!fc.Attributes.Contains("FID_TREATMENT_PLANT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrFID_TREATMENT_PLANTCaption");
@@ -709,7 +709,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("AVG_DEPTH"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AVG_DEPTH", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AVG_DEPTH", DataType.Number);
                 attribute.Precision = 20;
                 attribute.Scale = 8;
                 attribute.Caption = GetString("attrAVG_DEPTHCaption");
@@ -718,7 +718,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_WATER_PROTECTION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_WATER_PROTECTION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_WATER_PROTECTION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_WATER_PROTECTIONCaption");
@@ -727,7 +727,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_TRAFFIC_SITUATION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_TRAFFIC_SITUATION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_TRAFFIC_SITUATION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_TRAFFIC_SITUATIONCaption");
@@ -736,7 +736,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_GROUNDWATER"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_GROUNDWATER", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_GROUNDWATER", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_GROUNDWATERCaption");
@@ -745,7 +745,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_FLOODPLAIN"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_FLOODPLAIN", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_FLOODPLAIN", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_FLOODPLAINCaption");
@@ -754,7 +754,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_DATA_ORIGIN"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_DATA_ORIGIN", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_DATA_ORIGIN", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_DATA_ORIGINCaption");
@@ -767,7 +767,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             fc = this.TBConnection.FeatureClasses["WW_SECTION_CLASSIFICATION"];
             if (!fc.Attributes.Contains("ID_PREEVALUATION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_PREEVALUATIONCaption");
@@ -811,7 +811,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("IS_COATING"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_COATING", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "IS_COATING", DataType.Number);
                 attribute.Precision = 1;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrIS_COATINGCaption");
@@ -820,7 +820,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_PREEVALUATION"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_PREEVALUATION", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_PREEVALUATIONCaption");
@@ -848,7 +848,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             fc = this.TBConnection.FeatureClasses["WW_SITE"];
             if (!fc.Attributes.Contains("FID_TREATMENT_PLANT"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "FID_TREATMENT_PLANT", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrFID_TREATMENT_PLANTCaption");
@@ -857,7 +857,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_MATERIAL"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_MATERIAL", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_MATERIAL", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_MATERIALCaption");
@@ -872,7 +872,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // stay spelled exactly as written, because the name is matched as-is on a rerun.
             if (!fc.Attributes.Contains("AINFALL_HEAD_OF_WATER_FREQU"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AINFALL_HEAD_OF_WATER_FREQU", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AINFALL_HEAD_OF_WATER_FREQU", DataType.Number);
                 attribute.Precision = 4;
                 attribute.Scale = 2;
                 attribute.Caption = GetString("attrAINFALL_HEAD_OF_WATER_FREQUCaption");
@@ -885,7 +885,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             fc = this.TBConnection.FeatureClasses["WW_FITTING"];
             if (!fc.Attributes.Contains("ID_ACCURACY"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_ACCURACY", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_ACCURACY", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_ACCURACYCaption");
@@ -894,7 +894,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ID_HEIGHT_ACCURACY"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_HEIGHT_ACCURACY", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_HEIGHT_ACCURACY", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_HEIGHT_ACCURACYCaption");
@@ -907,7 +907,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             fc = this.TBConnection.FeatureClasses["WW_SECTION_COMPUTATION"];
             if (!fc.Attributes.Contains("AT_CAPACITY_SPEED"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AT_CAPACITY_SPEED", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "AT_CAPACITY_SPEED", DataType.Number);
                 // Numeric(5,2) holds values up to 999.99. Larger speeds will not fit.
                 attribute.Precision = 5;
                 attribute.Scale = 2;
@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             }
             if (!fc.Attributes.Contains("ROUGHNESS"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ROUGHNESS", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ROUGHNESS", DataType.Number);
                 attribute.Precision = 20;
                 attribute.Scale = 8;
                 attribute.Caption = GetString("attrROUGHNESSCaption");
@@ -990,7 +990,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             // step.
             if (!fc.Attributes.Contains("ID_RESPONSIBILITY_TYPE"))
             {
-                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_RESPONSIBILITY_TYPE", DataType.Numeric);
+                attribute = new Autodesk.Map.IM.Data.Attribute(fc, "ID_RESPONSIBILITY_TYPE", DataType.Number);
                 attribute.Precision = 10;
                 attribute.Scale = 0;
                 attribute.Caption = GetString("attrID_RESPONSIBILITY_TYPECaption");

@@ -3,7 +3,7 @@ using System.Text;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Doc.Forms;
-using Autodesk.Map.IM.Graphic.Geometry;
+using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Update;
 using Version40005Resx = Autodesk.Map.IM.Modules.WasteWater.Properties.Resources;
 using System.Linq;
@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                 // dialogs stay as they are.
                 if (dialogList["WW_MANHOLE"] == null)
                 {
-                    Autodesk.Map.IM.Data.Doc.Forms.Dialog newDialog = dialogList.AddNewDefaultDialog("WW_MANHOLE");
+                    Autodesk.Map.IM.Data.Doc.Forms.Dialog newDialog = dialogList.CreateDialog("WW_MANHOLE", null);
                     StringBuilder sb = new StringBuilder();
                     // The detail key is the parent class and the child class joined by '#', which
                     // links the observation list as a tab of the dialog.
@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                 DialogList dialogList = TBConnection.DialogList;
                 if (dialogList["WW_SECTION"] == null)
                 {
-                    Autodesk.Map.IM.Data.Doc.Forms.Dialog newDialog = dialogList.AddNewDefaultDialog("WW_SECTION");
+                    Autodesk.Map.IM.Data.Doc.Forms.Dialog newDialog = dialogList.CreateDialog("WW_SECTION", null);
                     StringBuilder sb = new StringBuilder();
                     sb.Append("WW_SECTION");
                     sb.Append("#");

@@ -84,8 +84,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     
                     // Parameters are bound by name, so the same placeholder can stand for the new
                     // value and the lower bound.
-                    command.Parameters.Add("MatchedFeatures", DbDataType.INTEGER, (int) ImportSteps.MatchedFeatures, ParameterDirection.Input);
-                    command.Parameters.Add("OldConflictsResolved", DbDataType.INTEGER, oldValueOfConflictsResolvedStep, ParameterDirection.Input);
+                    command.Parameters.Add("MatchedFeatures", DbDataType.Int32, (int) ImportSteps.MatchedFeatures, ParameterDirection.Input);
+                    command.Parameters.Add("OldConflictsResolved", DbDataType.Int32, oldValueOfConflictsResolvedStep, ParameterDirection.Input);
 
                     int rowsAffected = command.ExecuteNonQuery();
                     // Zero affected rows is normal for documents that had nothing in those steps.

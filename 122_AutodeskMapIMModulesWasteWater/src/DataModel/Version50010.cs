@@ -154,7 +154,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                         jobTemplateMigration.Name = string.Format(Resources.UniquenessNamesFormatter, templateStr, ++i);
                     }
 
-                    TBConnection.JobTemplates.AddJobTemplate(jobTemplateMigration);
+                    TBConnection.JobTemplates.Insert(jobTemplateMigration);
 
                     jobMigration = new Job(TBConnection, jobTemplateMigration);
                     jobMigration.Name = string.Format(Resources.MigrationJobName, subDrainAreaFC.Caption);
@@ -326,18 +326,18 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     {
                         if (!TBConnection.IsJobEnabled)
                         {
-                            SendUpdateInfoMessage(UpdateMessageType.Warning, string.Format(Resources.WarningMigrationError,
+                            SendUpdateInfoMessage(UpdateMessageType.UserAndLog, string.Format(Resources.WarningMigrationError,
                                 DataModelCodeText, subDrainAreaFC.Caption, drainAreaFC.Caption, dryWeatherFC.Caption));
                         }
                         else
                         {
-                            SendUpdateInfoMessage(UpdateMessageType.Warning, string.Format(Resources.WarningMigrationErrorJobEnabledDocument,
+                            SendUpdateInfoMessage(UpdateMessageType.UserAndLog, string.Format(Resources.WarningMigrationErrorJobEnabledDocument,
                                  DataModelCodeText, subDrainAreaFC.Caption, drainAreaFC.Caption, dryWeatherFC.Caption, jobMigration.Name));
                         }
                     }
                     else if (TBConnection.IsJobEnabled)
                     {
-                        SendUpdateInfoMessage(UpdateMessageType.Warning, string.Format(Resources.WarningMigrationJobEnabledDocument,
+                        SendUpdateInfoMessage(UpdateMessageType.UserAndLog, string.Format(Resources.WarningMigrationJobEnabledDocument,
                             DataModelCodeText, jobMigration.Name, subDrainAreaFC.Caption, drainAreaFC.Caption, dryWeatherFC.Caption));
                     }
                 }
@@ -349,7 +349,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                     }
                     if (jobTemplateMigration != null)
                     {
-                        TBConnection.JobTemplates.DeleteJobTemplate(jobTemplateMigration);
+                        TBConnection.JobTemplates.Delete(jobTemplateMigration);
                     }
                 }
             }

@@ -16,7 +16,6 @@ using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Tools.Delegates;
-using Autodesk.Map.IM.Tools.Exceptions;
 using Autodesk.Map.IM.Tools.Threading;
 using Autodesk.Map.IM.Update;
 using JetBrains.Annotations;
@@ -82,7 +81,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
 
     internal void UpdateStructure([CanBeNull] IStatusDisplay status) {
       status = status ?? new DummyStatusDisplay();
-      this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Info, Resources.Version60006_GeneralDescription);
+      this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Information, Resources.Version60006_GeneralDescription);
 
       Connection connection;
       if (this.tbConnection.IsJobEnabled) {
@@ -97,7 +96,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
         try {
           // At most 200 pending updates are buffered between producer and consumer.
           using (ProducerConsumer<ProducerConsumerExchangeData> producerConsumer = new ProducerConsumer<ProducerConsumerExchangeData>(200)) {
-            producerConsumer.RunConsumerInBackgroundThread(this.ConsumerThread, null);
+            producerConsumer.RunConsumerInBackgroundThread(ConsumerThread, null);
 
             // Disposing the callback ends production, which lets the consumer loop finish once the
             // queue is drained.
@@ -133,12 +132,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
           throw new StructureUpdateException(Resources.Version60006_MessageTextOfBackgroundThreadExceptionOccurred, ex);
         }
 
-        this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Info, Resources.Version60006_CommitChangesToDatabase);
+        this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Information, Resources.Version60006_CommitChangesToDatabase);
         transaction.Commit();
       }
 
       // Some data has been modified, so let's reload this connection
-      this.tbConnection.LoadMetaTables(new DummyStatusDisplay(), loadCustomData: false);
+      this.tbConnection.LoadMetaTables(new DummyStatusDisplay());
     }
 
     private void UpdateObservationFeatureClasses([NotNull] ProducerData producerData) {
@@ -150,7 +149,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
 
         string observationFCName = this.observationFcNames[i];
         string caption = this.tbConnection.FeatureClasses.Get(observationFCName).Caption;
-        this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Info, Resources.Version60006_AssignPicturesToFeatureClass, caption);
+        this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Information, Resources.Version60006_AssignPicturesToFeatureClass, caption);
         this.GetObservationPicturesForFeatureClass(producerData, observationFCName);
       }
     }
@@ -242,7 +241,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
           string fileName = record.GetString(fieldIndex++);
 
           if (!this.IsPicture(fileName)) {
-            this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Info, Resources.Version60006_SkippedMigratingDocumentManagerFileDueNoPictureType, fileName);
+            this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Information, Resources.Version60006_SkippedMigratingDocumentManagerFileDueNoPictureType, fileName);
           } else {
             if (documentManagerAttachmentID != null) {
               // Marked as migrated in advance; SetPictureNamesToAttributes unmarks the ID when no
@@ -312,7 +311,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
 
           if (index == -1) {
             // No picture available for assignment
-            this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.SoftError, Resources.Version60006_CannotMigrateFileBecauseNotEnoughAttributesAvailable, newPicture);
+            this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Error, Resources.Version60006_CannotMigrateFileBecauseNotEnoughAttributesAvailable, newPicture);
             if (newDocumentManagerPictureId != null) {
               // The attachment row is kept, so a file that found no free slot is not lost when the
               // table is cleaned up.
@@ -331,7 +330,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
 
       ISqlBuilder sqlBuilder = producerData.Connection.CreateSqlBuilder();
 
-      string whereClause = sqlBuilder.BuildSingleCondition(primaryKeyName, DbDataType.DbNumeric, primaryKeyValue, "pk", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => observationFcTable.GetAttribute(primaryKeyName)), out DataParameter whereClauseParameter);
+      string whereClause = sqlBuilder.BuildSingleCondition(primaryKeyName, DbDataType.Int64, primaryKeyValue, "pk", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => observationFcTable.GetAttribute(primaryKeyName)), out DataParameter whereClauseParameter);
 
       // Writes every picture attribute, including the unchanged ones, with the merged values for
       // this single key.
@@ -382,7 +381,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
     /// </summary>
     private static void ConsumerThread([NotNull] ConsumerCallback<ProducerConsumerExchangeData> callback, [CanBeNull] object state) {
       ProducerConsumerExchangeData callData = null;
-      while (callback.Consume(ref callData)) {
+      while (callback.Consume(out callData)) {
         callData.Table.Update(callData.Attributes, callData.Values, callData.Condition, callData.Parameters);
       }
     }
@@ -391,7 +390,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
     /// Updates the document manager table to remove old entries that aren't used anymore.
     /// </summary>
     private void CleanUpDocumentManagerTable([NotNull] Connection connection) {
-      this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Info, Resources.Version60006_CleanUpDocumentManagerTable);
+      this.structureVersion.SendUpdateInfoMessage(UpdateMessageType.Information, Resources.Version60006_CleanUpDocumentManagerTable);
 
       ITable docManagerTable = connection.GetSchemaInfo().GetTable(documentManagerTableName);
 
@@ -399,14 +398,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
 
       // The ID list is split into several IN conditions, presumably to keep each statement within
       // size limits; an empty set issues no delete.
-      foreach (KeyValuePair<string, IList<DataParameter>> condition in sqlBuilder.BuildMultipleInConditionsEnumerable("ID", DbDataType.DbNumeric, this.migratedDocManagerIds, "id", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => docManagerTable.GetAttribute("ID")))) {
+      foreach (KeyValuePair<string, IList<DataParameter>> condition in sqlBuilder.BuildMultipleInConditionsEnumerable("ID", DbDataType.Int64, this.migratedDocManagerIds, "id", new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => docManagerTable.GetAttribute("ID")))) {
         docManagerTable.Delete(condition.Key, condition.Value);
       }
 
       var observationFeatureClassIDs = this.observationFcNames.Select(fcName => this.tbConnection.FeatureClasses.Get(fcName).ID);
       // Also removes attachment rows with no file name whose parent belongs to one of the
       // observation feature classes.
-      string sql = string.Format(CultureInfo.InvariantCulture, "FILENAME is null\r\nand FID_PARENT in (select u.FID from TB_UFID u where {0})", sqlBuilder.BuildInCondition("u.F_CLASS_ID", DbDataType.DbNumeric, observationFeatureClassIDs, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => docManagerTable.GetAttribute("F_CLASS_ID"))));
+      string sql = string.Format(CultureInfo.InvariantCulture, "FILENAME is null\r\nand FID_PARENT in (select u.FID from TB_UFID u where {0})", sqlBuilder.BuildInCondition("u.F_CLASS_ID", DbDataType.Int64, observationFeatureClassIDs, new Autodesk.Map.IM.Tools.Delegates.Lazy<IAttribute>(() => docManagerTable.GetAttribute("F_CLASS_ID"))));
 
       docManagerTable.Delete(sql, null);
     }

@@ -32,20 +32,20 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
       }
 
       foreach (JobTemplate jobTemplate in this.TBConnection.JobTemplates) {
-        bool containedInJobTemplate = jobTemplate.FeatureClassIDs.Any(t => t == importedFeaturesFC.ID);
-        bool containsLogEntries = jobTemplate.FeatureClassIDs.Any(t => t == reportImportConflictFC.ID);
+        bool containedInJobTemplate = jobTemplate.FeatureClasses.Any(t => t.ID == importedFeaturesFC.ID);
+        bool containsLogEntries = jobTemplate.FeatureClasses.Any(t => t.ID == reportImportConflictFC.ID);
 
         if (containedInJobTemplate && !containsLogEntries) {
           // Template not yet updated
           jobTemplate.AddFeatureClass(reportImportConflictFC);
 
           // Each template is saved individually, only when it was changed.
-          this.TBConnection.JobTemplates.UpdateJobTemplate(jobTemplate);
+          this.TBConnection.JobTemplates.Update(jobTemplate);
         }
       }
 
       // Reload connection (for enclosed job module)
-      this.TBConnection.LoadMetaTables(new DummyStatusDisplay(), loadCustomData: false);
+      this.TBConnection.LoadMetaTables(new DummyStatusDisplay());
     }
 
     public override VersionNumber Version {

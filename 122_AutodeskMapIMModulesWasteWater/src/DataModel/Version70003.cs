@@ -2,8 +2,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.Doc.Forms;
-using Autodesk.Map.IM.Data.Enterprise;
-using Autodesk.Map.IM.Data.Graphic;
 using Autodesk.Map.IM.Data.Jobs3;
 using Autodesk.Map.IM.Data.MetaData;
 using Autodesk.Map.IM.Data.Provider;
@@ -18,7 +16,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
-using TBAttribute = Autodesk.Map.IM.Data.Doc.Forms.Attribute;
+using TBAttribute = Autodesk.Map.IM.Data.Attribute;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data.DAL.Queries;
@@ -196,9 +194,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 
             // Missing columns are reported and the method returns before a transaction is opened,
             // so nothing is changed.
-            if (fInspectionFid == null || fFidInspection == null || fFidFeature == null || fFClassId == null || importedFeatureFc == null)
+            if (fInspectionFid is null || fFidInspection is null || fFidFeature is null || fFClassId is null || importedFeatureFc == null)
             {
-                structureVersion.SendUpdateInfoMessage(UpdateMessageType.ErrorCritical, Resources.MissingTableColumn);
+                structureVersion.SendUpdateInfoMessage(UpdateMessageType.Error, Resources.MissingTableColumn);
                 return;
             }
 
@@ -218,7 +216,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                         // factory but no feature class in this document is skipped as well.
                         if ((factory == null) || (observationFc == null))
                         {
-                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.ErrorCritical,
+                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.Error,
                                                                    Resources.MissingObservationFeatureClass,
                                                                    observationFcName);
                             continue;
@@ -228,7 +226,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                         // skipped.
                         if (!factory.VerifyColumnExist())
                         {
-                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.ErrorCritical,
+                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.Error,
                                                                    string.Format(Resources.ErrorColumnIS_LATESTNotExist, observationFcName));
                             continue;
                         }
@@ -304,7 +302,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                                     // The first usable topic decides for its job. Editable topics
                                     // go to the end of the list and read-only ones to the front,
                                     // so read-only jobs are handled first.
-                                    if (jobTopic.IsInEditableState(ref editableStateMessage))
+                                    if (jobTopic.IsInEditableState(out editableStateMessage))
                                     {
                                         jobTopicAndJob.Add(new KeyValuePair<Job, JobTopic>(job, jobTopic));
                                         break;
@@ -365,10 +363,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                                             // fields are set. Modified features count only when
                                             // FID_FEATURE is set and one of the two link fields
                                             // changed.
-                                            if (((modifiedFeature.JobOperation == JobOperation.New || modifiedFeature.JobOperation == JobOperation.NewVersion)
+                                            if ((modifiedFeature.JobOperation == JobOperation.Inserted
                                                 && (!modifiedFeature.Feature.Attributes["FID_INSPECTION"].IsDBNull
                                                     && !modifiedFeature.Feature.Attributes["FID_FEATURE"].IsDBNull))
-                                                || (modifiedFeature.JobOperation == JobOperation.Modified
+                                                || (modifiedFeature.JobOperation == JobOperation.Updated
                                                 && !modifiedFeature.Feature.Attributes["FID_FEATURE"].IsDBNull
                                                 &&
                                                 (modifiedFeature.Feature.Attributes["FID_INSPECTION"].Modified
@@ -419,7 +417,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
                         {
                             // Sent only after a successful commit, to point at observations that
                             // need to be checked by hand.
-                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.ErrorCritical, 
+                            structureVersion.SendUpdateInfoMessage(UpdateMessageType.Error, 
                                 string.Format(Resources.Version7003_AttentionWarning));
                         }
                     }

@@ -4,7 +4,6 @@ using System.Text;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Utilities.App.Update;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.Water.Properties;
 using Autodesk.Map.IM.FeatureRules;

@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.Search;
 using Autodesk.Map.IM.Modules.Water.Properties;
 using Autodesk.Map.IM.Modules.Water.Tracing;
 using Autodesk.Map.IM.Update;

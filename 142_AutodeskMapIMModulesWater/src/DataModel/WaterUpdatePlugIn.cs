@@ -41,9 +41,7 @@ namespace Autodesk.Map.IM.Modules.Water.DataModel
                 new Version10002(),
                 new Version10007(),
                 new Version10008(),
-#if MODULE_FEATURE_RULES // Version10010/20004 register the rules of FeatureRules.cs (out: another version of 068)
                 new Version10010(),
-#endif
                 new Version10012(),
                 new Version10014(),
                 new Version10017(),
@@ -52,14 +50,10 @@ namespace Autodesk.Map.IM.Modules.Water.DataModel
                 new Version10022(),
                 new Version20001(),
                 new Version20002(),
-#if MODULE_FEATURE_RULES
                 new Version20004(),
-#endif
                 new Version30001(),
                 new Version30004(),
-#if TOPOLOGY_SEARCH_TEMPLATES // Version40001 names a water TopologySearchTemplatesFactory that no part holds
                 new Version40001(),
-#endif
                 new Version40002()
             };
             return documentStructureUpdateVersions;

@@ -9,6 +9,7 @@ using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer;
 using Autodesk.Map.IM.Data.Doc.PointNumbering;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.PNAutomaticSetting;
+using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering
 {
@@ -38,8 +39,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering
     /// </summary>
     /// <param name="eventArgs">The event args</param>
     /// <param name="parameters">The parameters</param>
-    [BeforeInsertUpdateFeatureRuleDef(90, "AutomaticPointNumber_BI", "FeatureRuleDescrAutomaticPointNumberInsert", RuleTriggerEvent.after_Insert, "1.00.00", Group = GROUPAUTOPOINTNUMBER)]
-    [RuleFeatureClassType(FeatureClassType.PointFeatureClass)]
+    [BeforeInsertUpdateFeatureRuleDef(90, "AutomaticPointNumber_BI", "FeatureRuleDescrAutomaticPointNumberInsert", RuleTriggerEvent.BeforeInsert, "1.00.00", Group = GROUPAUTOPOINTNUMBER)]
+    [RuleFeatureClassType(FeatureClassType.Point)]
     public void AutomaticPointNumber_BI(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
       // Insert mode: a point number is only generated here, when the attribute arrives empty.
@@ -51,8 +52,8 @@ namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering
     /// </summary>
     /// <param name="eventArgs">The event args</param>
     /// <param name="parameters">The parameters</param>
-    [BeforeInsertUpdateFeatureRuleDef(90, "AutomaticPointNumber_BU", "FeatureRuleDescrAutomaticPointNumberUpdate", RuleTriggerEvent.after_Update, "1.00.00", Group = GROUPAUTOPOINTNUMBER, Column = PointNumberFeatureRules.SYSTEMATTRIBUTEPOINTNUMBER)]
-    [RuleFeatureClassType(FeatureClassType.PointFeatureClass)]
+    [BeforeInsertUpdateFeatureRuleDef(90, "AutomaticPointNumber_BU", "FeatureRuleDescrAutomaticPointNumberUpdate", RuleTriggerEvent.BeforeUpdate, "1.00.00", Group = GROUPAUTOPOINTNUMBER, Column = PointNumberFeatureRules.SYSTEMATTRIBUTEPOINTNUMBER)]
+    [RuleFeatureClassType(FeatureClassType.Point)]
     public void AutomaticPointNumber_BU(FeatureCancelEventArgs[] eventArgs, params string[] parameters)
     {
       // Update mode: no number is generated; a manually changed number only advances the stored

@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 

@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Internal.ApiImplementation;

@@ -184,6 +184,8 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.CCPHandler
                   }
                   else if (entityStream != null)
                   {
+                     // Paste reads the stream as the clipboard hands it on, so it is handed on from its start.
+                     entityStream.Position = 0;
                      obj.SetData("TAKEOFFENTITIES", entityStream);
                      obj.SetData("ENTITIESCONTAINS", true);
                   }

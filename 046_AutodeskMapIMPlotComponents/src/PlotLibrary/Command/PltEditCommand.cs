@@ -11,6 +11,8 @@ using Autodesk.Map.IM.Config;
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
 {
+    using Exception = System.Exception;
+
     [PltSuppressRegeneration]
     [PltPrerequisiteQuiescent]
     [PltRequireNewPlotOperation]

@@ -16,6 +16,8 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Abstract superclass of all plot commands that handle opening and closing
     /// a plot dialog.
@@ -203,16 +205,16 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             {
                 switch (btnId)
                 {
-                    case (int)LayoutButton.CreateTemplate:
-                    case (int)LayoutButton.CreateTemplateAndClose:
-                    case (int)LayoutButton.CreatePlot:
-                    case (int)LayoutButton.CreatePlotAndClose:
+                    case (int)LayoutButton.DrawLayoutNewPlotTemplate:
+                    case (int)LayoutButton.SaveNewPlotTemplateOnly:
+                    case (int)LayoutButton.DrawLayout:
+                    case (int)LayoutButton.SaveNewPlotOnly:
                         return CreateNewPlot(mainController);
-                    case (int)PltTemplateCaptureController.LayoutButton.PlotTemplateCapture:
+                    case (int)LayoutButton.PlotTemplateCapture:
                         return PlotTemplateCapture(mainController);
-                    case (int)PltTemplateCaptureController.LayoutButton.SaveAndPlotTemplateCapture:
+                    case (int)LayoutButton.SaveAndPlotCapture:
                         return SaveAndPlotTemplateCapture(mainController, true);
-                    case (int)PltTemplateCaptureController.LayoutButton.SaveTemplateCapture:
+                    case (int)LayoutButton.SaveTemplateCapture:
                         return SaveAndPlotTemplateCapture(mainController, false);
                 }
             }
@@ -280,13 +282,13 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             }
             switch(e.BtnId)
             {
-                case (int)LayoutButton.CreateTemplate:
-                case (int)LayoutButton.CreateTemplateAndClose:
-                case (int)LayoutButton.CreatePlot:
-                case (int)LayoutButton.CreatePlotAndClose:
-                case (int)PltTemplateCaptureController.LayoutButton.PlotTemplateCapture:
-                case (int)PltTemplateCaptureController.LayoutButton.SaveAndPlotTemplateCapture:
-                case (int)PltTemplateCaptureController.LayoutButton.SaveTemplateCapture:
+                case (int)LayoutButton.DrawLayoutNewPlotTemplate:
+                case (int)LayoutButton.SaveNewPlotTemplateOnly:
+                case (int)LayoutButton.DrawLayout:
+                case (int)LayoutButton.SaveNewPlotOnly:
+                case (int)LayoutButton.PlotTemplateCapture:
+                case (int)LayoutButton.SaveAndPlotCapture:
+                case (int)LayoutButton.SaveTemplateCapture:
                     // Close the dialog unless validation fails
                     e.SetHandled();
                     validateState = true;
@@ -327,14 +329,14 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             // otherwise the reverse, so exactly one of each pair is shown.
             if (savingSettings.PlottingRequired.Value)
             {
-                existingButton = usePlot ? LayoutButton.CreatePlotAndClose : LayoutButton.CreateTemplateAndClose;
-                newButton = usePlot ? LayoutButton.CreatePlot : LayoutButton.CreateTemplate;
+                existingButton = usePlot ? LayoutButton.SaveNewPlotOnly : LayoutButton.SaveNewPlotTemplateOnly;
+                newButton = usePlot ? LayoutButton.DrawLayout : LayoutButton.DrawLayoutNewPlotTemplate;
                 drawMessage = Resources.txt_btnDrawLayout;
             }
             else
             {
-                existingButton = usePlot ? LayoutButton.CreatePlot : LayoutButton.CreateTemplate;
-                newButton = usePlot ? LayoutButton.CreatePlotAndClose : LayoutButton.CreateTemplateAndClose;
+                existingButton = usePlot ? LayoutButton.DrawLayout : LayoutButton.DrawLayoutNewPlotTemplate;
+                newButton = usePlot ? LayoutButton.SaveNewPlotOnly : LayoutButton.SaveNewPlotTemplateOnly;
                 drawMessage = Resources.txt_SavePlot;
             }
 
@@ -572,11 +574,11 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
                 // Add specific CreatePlot buttons
                 if (saveSettings.PlottingRequired.Value)
                 {
-                    e.AddFooterButton((int)LayoutButton.CreatePlot, Resources.txt_btnDrawLayout);
+                    e.AddFooterButton((int)LayoutButton.DrawLayout, Resources.txt_btnDrawLayout);
                 }
                 else
                 {
-                    e.AddFooterButton((int)LayoutButton.CreatePlotAndClose, Resources.txt_SavePlot);
+                    e.AddFooterButton((int)LayoutButton.SaveNewPlotOnly, Resources.txt_SavePlot);
                 }
                 footerController.HelpContextId = Resources.help_PltCreateNewPlotForm;
 
@@ -591,11 +593,11 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
                 // Add specific CreateTemplate buttons
                 if (saveSettings.PlottingRequired.Value)
                 {
-                    e.AddFooterButton((int)LayoutButton.CreateTemplate, Resources.txt_btnDrawLayout);
+                    e.AddFooterButton((int)LayoutButton.DrawLayoutNewPlotTemplate, Resources.txt_btnDrawLayout);
                 }
                 else
                 {
-                    e.AddFooterButton((int)LayoutButton.CreateTemplateAndClose, Resources.txt_SavePlot);
+                    e.AddFooterButton((int)LayoutButton.SaveNewPlotTemplateOnly, Resources.txt_SavePlot);
                 }
                 footerController.HelpContextId = Resources.Help_PlotNew;
 

@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
                 {
                     // Picks the first template that has at least one map; a null entry also ends
                     // the search and is selected as is.
-                    if (template == null || template.GetMaps().GetEnumerator().MoveNext())
+                    if (template == null || template.Maps.GetEnumerator().MoveNext())
                     {
                         plotTemplate = template;
                         break;

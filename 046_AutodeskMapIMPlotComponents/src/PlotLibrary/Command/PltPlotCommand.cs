@@ -147,7 +147,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             // plot.
             var con = plotBase.Connection;
             var plotFc = con.GetPlotFeatureClass("PLT_PLOT");
-            var canEdit = plotFc.IsDatabaseOperationAllowed(PrivilegeType.Edit);
+            var canEdit = plotFc.IsDatabaseOperationAllowed(PrivilegeType.Update);
             sendToPlotter = false;
             var taskDialog = new TaskDialog
             {

@@ -9,6 +9,8 @@ using Autodesk.Map.IM.Plot.Data;
 
 namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// The preview command tries to open a new Preview so changes to plots can be seen in AutoCAD.
     /// </summary>

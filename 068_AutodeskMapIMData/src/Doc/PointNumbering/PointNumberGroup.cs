@@ -65,6 +65,18 @@ namespace Autodesk.Map.IM.Data.Doc.PointNumbering
             set { this[ATTR_RANGE_MAX] = value; }
         }
 
+        /// <summary>The text of a further column of the group's row, such as the prefix of a group (LMCHGROUP).</summary>
+        public string GetGenericFieldValue([NotNull] string fieldName)
+        {
+            return GetObject<string>(fieldName);
+        }
+
+        /// <summary>Sets a further column of the group's row; <see cref="MetaDataEntry.Update"/> writes it.</summary>
+        public void SetGenericFieldValue([NotNull] string fieldName, string value)
+        {
+            this[fieldName] = value;
+        }
+
         /// <summary>
         /// The next increment for <paramref name="prefix"/>, counted in the database.
         /// </summary>
@@ -110,6 +122,20 @@ namespace Autodesk.Map.IM.Data.Doc.PointNumbering
                 return TryGetWithIndex(PointNumberGroup.ATTR_ID, id, out result) ? result : null;
             }
         }
+
+        /// <summary>
+        /// The group that numbers the points of <paramref name="featureClass"/> (TB_POINTNUMBER_GROUP_DICT), or null when
+        /// the class belongs to no group.
+        /// </summary>
+        public PointNumberGroup GetRelatedPointNumberGroup([NotNull] FeatureClass featureClass)
+        {
+            if (groupsToFeatureClasses == null)
+                groupsToFeatureClasses = new PointNumberGroupToFeatureClassList(connection);
+            PointNumberGroupToFeatureClass item = groupsToFeatureClasses.GetFeatureClassRelatedItem(featureClass);
+            return item == null ? null : this[item.PointNumberGroupID];
+        }
+
+        private PointNumberGroupToFeatureClassList groupsToFeatureClasses;
 
         protected override Table Table
         {

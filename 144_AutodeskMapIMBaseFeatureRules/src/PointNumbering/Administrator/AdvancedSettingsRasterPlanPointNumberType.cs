@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer;
 using Autodesk.Map.IM.Forms;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Administrator
 {

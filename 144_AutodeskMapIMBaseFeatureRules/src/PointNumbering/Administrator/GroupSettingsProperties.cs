@@ -7,6 +7,9 @@ using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Util;
 using Autodesk.Map.IM.Data.Doc.PointNumbering;
 using Autodesk.Map.IM.Forms;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Administrator
 {

@@ -7,13 +7,13 @@ using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.PointNumbering;
-using Autodesk.Map.IM.Data.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls.PointNumbering;
 using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.BaseFeatureRules.Properties;
 using Autodesk.Map.IM.Forms.UserControls.CollapsibleGroupBox;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Administrator {
   public partial class PointNumberAdminPage : DocumentAdminPage {

@@ -6,7 +6,7 @@ using System.IO;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.PNAutomaticSetting;
 using System.Globalization;
 using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer;
-using Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer.PNRasterPlanLayer;
+using static Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer.PNRasterPlanLayer;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Util
 {

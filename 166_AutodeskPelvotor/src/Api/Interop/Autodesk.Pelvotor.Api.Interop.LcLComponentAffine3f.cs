@@ -371,7 +371,7 @@ namespace Autodesk.Pelvotor.Api.Interop
       GC.KeepAlive(this);
     }
 
-    public unsafe void Combine(LcLTransform3f transform)
+    public unsafe void Combine(Transform3D transform)
     {
       // Unlike the other mutators this passes true to the runtime checks even though it changes
       // the transform.

@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 							LcUWeakReferenceHandle* handle = (LcUWeakReferenceHandle*)WeakRef;
 							if (null != handle)
 						    {
-								WeakRef = 0; module1.InternalDeleteWeakRefHandle(handle);
+								WeakRef = null; module1.InternalDeleteWeakRefHandle(handle);
 						    }
 						}
 						else CleanupAnyWeakRef();

@@ -37,7 +37,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        LcUConstWCharPtrVector.InternalDelete(handle);
+                        global::LcUConstWCharPtrVector.InternalDelete(handle);
                     }
                     else
                     {
@@ -47,7 +47,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         GC.KeepAlive(this);
                         if (pObj != null)
                         {
-                            LcUConstWCharPtrVector.global__op_delete(pObj, 1);
+                            global::LcUConstWCharPtrVector.global__op_delete(pObj, 1);
                         }
                     }
                 }

@@ -45,7 +45,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     if (queue)
                     {
-                        LcUMessageCenter.InternalDelete(handle);
+                        global::LcUMessageCenter.InternalDelete(handle);
                     }
                     else
                     {
@@ -53,7 +53,7 @@ namespace Autodesk.Pelvotor.Api.Interop
                         // the vector wrappers, this path has no null check before the raw delete.
                         void* pObj = Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer();
                         GC.KeepAlive(this);
-                        LcUMessageCenter.global__op_delete(pObj, 1);
+                        global::LcUMessageCenter.global__op_delete(pObj, 1);
                     }
                 }
                 else if (ownership == Internal.ApiImplementation.NativeHandleOwnership.eWEAK_REFERENCE)

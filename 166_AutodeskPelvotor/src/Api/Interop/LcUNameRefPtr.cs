@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

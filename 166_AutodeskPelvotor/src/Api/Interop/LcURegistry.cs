@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
@@ -139,7 +140,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             // Static, so it needs no wrapper instance or RuntimeChecks. A new managed string is
             // built from the returned native characters.
-            return new string(global::LcURegistry_ApiWrapperHandle_GetInstallRoot());
+            return new string(NativeFunctions.LcURegistry_ApiWrapperHandle_GetInstallRoot());
         }
         /// <summary>
         /// Returns the root directory under which registry-derived user resource files are read.
@@ -147,7 +148,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         public static unsafe string GetUserRoot()
         {
             // Same as GetInstallRoot, but for the per-user root.
-            return new string(global::LcURegistry_ApiWrapperHandle_GetUserRoot());
+            return new string(NativeFunctions.LcURegistry_ApiWrapperHandle_GetUserRoot());
         }
     }; // class LcURegistry
 }; // namespace Autodesk.Pelvotor.Api.Interop

@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
@@ -155,7 +156,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // (true) and Next, which changes state (false).
             NativeHandleImpl.RuntimeChecks(this, true);
             System.Boolean local_ret;
-            local_ret = global::LcUResourceSection_ApiWrapperHandle_IsValid(GetNativePtr());
+            local_ret = NativeFunctions.LcUResourceSection_ApiWrapperHandle_IsValid(GetNativePtr());
             GC.KeepAlive(this);
             return local_ret;
         }
@@ -166,7 +167,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             NativeHandleImpl.RuntimeChecks(this, true);
             global::LcUResource.SearchDir tmpRet;
-            tmpRet = global::LcUResourceSection_ApiWrapperHandle_GetCurrentSearchDir(GetNativePtr());
+            tmpRet = NativeFunctions.LcUResourceSection_ApiWrapperHandle_GetCurrentSearchDir(GetNativePtr());
             GC.KeepAlive(this);
             // A straight numeric cast. The managed enum must keep the same underlying values as
             // the native SearchDir.
@@ -181,7 +182,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Next advances the native section in place. That is why it passes false to
             // RuntimeChecks, where the read calls pass true.
             NativeHandleImpl.RuntimeChecks(this, false);
-            global::LcUResourceSection_ApiWrapperHandle_Next(GetNativePtr());
+            NativeFunctions.LcUResourceSection_ApiWrapperHandle_Next(GetNativePtr());
             GC.KeepAlive(this);
         }
 #endregion
