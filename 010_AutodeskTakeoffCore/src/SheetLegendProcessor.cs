@@ -232,9 +232,9 @@ namespace Autodesk.Takeoff.Core
         #region private method used above
         private void GetItemPath(ITakeoffItem item, ref string entityName, ref string entityAndPrName, ref string entityAndRtName)
         {
-            entityName = item.ToString(EntityNameStyle.EntityOnly);
-            entityAndPrName = item.ToString(EntityNameStyle.ParentPathName);
-            entityAndRtName = item.ToString(EntityNameStyle.RootPathName);
+            entityName = item.ToString(EntityNameStyle.EntityName);
+            entityAndPrName = item.ToString(EntityNameStyle.EntityNameWithParentName);
+            entityAndRtName = item.ToString(EntityNameStyle.EntityNameWithRootEntityName);
         }
 
         private string FormatQuantity(double qty, string uom)
@@ -360,7 +360,7 @@ namespace Autodesk.Takeoff.Core
             {
                 ITakeoffItem item = obj.Parent as ITakeoffItem;
 
-                if (item != null && item.Type != TakeoffEntityType.UndefinedItem)
+                if (item != null && item.Type != TakeoffEntityType.Undefined)
                 {
                     IEnumerable<Markup> markups = obj.MarkupInstanceBrokerList;
 
@@ -540,7 +540,7 @@ namespace Autodesk.Takeoff.Core
                         }
                     }
                 }
-                else if (ele.SectionType == SectionType.Sheet || ele.SectionType == SectionType.ImportedSheet)
+                else if (ele.SectionType == SectionType.Sheet)
                 {
                     sheetElements.Add(ele);
                 }
@@ -593,12 +593,12 @@ namespace Autodesk.Takeoff.Core
             ITakeoffItem parentItem = entity as ITakeoffItem;
 
             //in favor of assign & unassign
-            if (item != null && item.Parent.Type == TakeoffEntityType.UndefinedItem)
+            if (item != null && item.Parent.Type == TakeoffEntityType.Undefined)
             {
                 return false;
             }
 
-            if (parentItem != null && parentItem.Type == TakeoffEntityType.UndefinedItem)
+            if (parentItem != null && parentItem.Type == TakeoffEntityType.Undefined)
             {
                 return false;
             }
@@ -786,24 +786,24 @@ namespace Autodesk.Takeoff.Core
                     // section.
                     isScaleValueChanged = false;
                     // scale state will be changed,so will update layout.
-                    if (!isScaleValueChanged && item.Type == TakeoffDocumentProperties.ScaleUnit)
+                    if (!isScaleValueChanged && item.Type == TakeoffDocumentProperties.DrawingUnits)
                     {
                         UnitOfMeasurement unit = (UnitOfMeasurement)item.OldValue;
                         // A change away from a defined scale unit counts. The first assignment
-                        // from UNDEFINED does not.
-                        if (unit != UnitOfMeasurement.UNDEFINED)
+                        // from Undefined does not.
+                        if (unit != UnitOfMeasurement.Undefined)
                         {
                             isScaleValueChanged = true;
                         }
                     }
                     //when dynamic scale in Pixel is changed from "has-value" to "nil" ,which means that change from show to dismiss.
                     //and to show the "Weight/Scale" row in LegendPane.
-                    if (!isScaleValueChanged && item.Type == TakeoffDocumentProperties.VirtualScale)
+                    if (!isScaleValueChanged && item.Type == TakeoffDocumentProperties.Scale)
                     {
                         SectionScaleProperties vScall = item.OldValue as SectionScaleProperties;
                         // The virtual scale counts when it had no previous value or an old
-                        // proportion of -1.
-                        if (vScall == null || vScall.ProportionScale == -1)
+                        // scale of NaN (no scale known yet).
+                        if (vScall == null || vScall.Equals(SectionScaleProperties.NaN))
                         {
                             isScaleValueChanged = true;
                         }

@@ -138,8 +138,7 @@ namespace Autodesk.Map.IM.Map
 			}
 
 			_classType = _featureClass.Type;
-			_isCompoundParent = _classType == FeatureClassType.IM_NT_COMPOUND_POINT
-				|| _classType == FeatureClassType.IM_NT_COMPOUND_LINE;
+			_isCompoundParent = _classType == FeatureClassType.CompoundLineString;
 
 			Relations relations = Dialog.Connection.Relations;
 			// The relations are read once here and are not reloaded when the meta tables change.
@@ -169,15 +168,15 @@ namespace Autodesk.Map.IM.Map
 			ToolBarButtons buttons = e.ToolBar.Buttons;
 
 			// Show/hide buttons according to the valid members
-			if (mapLogic.IsValid(MapLogic.Members.FocusFeature)
+			if (mapLogic.IsValid(MapLogic.Members.ZoomGoTo)
 				&& !_featureClass.IsAttributeTable)
 			{
 				buttons.Add(TBZoomGoTo, "ZoomInSelected", Resources.ButtonZoomGoTo);
 			}
-			if (mapLogic.IsValid(MapLogic.Members.HighlightFeature))
+			if (mapLogic.IsValid(MapLogic.Members.HighlightFeatures))
 			{
-				TBAutoZoomTo.Style = ToolBarButtonStyle.ToggleButton;
-				TBAutoZoomTo.Pushed = Document.Settings.ReadBoolean(AutoZoomSettings, AutoZoomKey, Dependency.Computer, false);
+				TBAutoZoomTo.Style = Autodesk.Map.IM.Forms.ToolBarButtonStyle.ToggleButton;
+				TBAutoZoomTo.Pushed = Document.Settings.ReadBoolean(AutoZoomSettings, AutoZoomKey, Dependency.CurrentMachine, false);
 
 				// The toggle and the related-highlight button are added only when the count is
 				// exactly zero; the read failing in NoDefinedHighlightRelationships also yields
@@ -199,9 +198,9 @@ namespace Autodesk.Map.IM.Map
                     BasisDialog bd = null;
                     foreach (PlugIn pl in Dialog.PlugIns)
                     {
-                        if (pl.PlugIn is BasisDialog)
+                        if (pl.PlugInObject is BasisDialog)
                         {
-                            bd = pl.PlugIn as BasisDialog;
+                            bd = pl.PlugInObject as BasisDialog;
                             break;
                         }
                     }
@@ -216,7 +215,7 @@ namespace Autodesk.Map.IM.Map
 					buttons.Add(TBHighlight, "HighlightFeature", Resources.ButtonHighlight);
 					buttons.Add(TBHighlightAll, "HighlightAll", Resources.ButtonHighlightAll);
 				}
-				if (mapLogic.IsValid(MapLogic.Members.UnhighlightFeature))
+				if (mapLogic.IsValid(MapLogic.Members.UnhighlightFeatures))
 				{
 					// When unhighlighting is available, UnhighlightAll clears the whole map
 					// instead of only the dialog's records.
@@ -227,21 +226,21 @@ namespace Autodesk.Map.IM.Map
 
 			if (!_featureClass.IsAttributeTable)
 			{
-				if (mapLogic.IsValid(MapLogic.Members.PanToFeature))
+				if (mapLogic.IsValid(MapLogic.Members.GetLinkInfo))
 				{
 					buttons.Add(TBInfo, "Attributes", Resources.ButtonInfo);
 				}
 
 				if ((_isCompoundParent
-					&& mapLogic.IsValid(MapLogic.Members.DigitizeCompoundFeature))
-					|| (_classType == FeatureClassType.IM_NT_COMPOUND_AREA
-					&& mapLogic.IsValid(MapLogic.Members.DigitizeCompoundFeature))
-					|| (_classType == FeatureClassType.IM_NT_POINT
-					&& mapLogic.IsValid(MapLogic.Members.DigitizeFeature))
-					|| (_classType == FeatureClassType.IM_NT_LINE
-					&& mapLogic.IsValid(MapLogic.Members.DigitizeFeature))
-					|| (_classType == FeatureClassType.IM_NT_MULTI_AREA
-					&& mapLogic.IsValid(MapLogic.Members.DigitizeLabel)))
+					&& mapLogic.IsValid(MapLogic.Members.DigitizeFeatures))
+					|| (_classType == FeatureClassType.CompoundPolygon
+					&& mapLogic.IsValid(MapLogic.Members.DigitizeFeatures))
+					|| (_classType == FeatureClassType.Point
+					&& mapLogic.IsValid(MapLogic.Members.DigitizePoint))
+					|| (_classType == FeatureClassType.LineString
+					&& mapLogic.IsValid(MapLogic.Members.DigitizeLineString))
+					|| (_classType == FeatureClassType.Polygon
+					&& mapLogic.IsValid(MapLogic.Members.DigitizePolygon)))
 				{
 					buttons.Add(TBDigitize, "Digitize", Resources.ButtonDigitize);
 					if (_isCompoundParent)
@@ -255,7 +254,7 @@ namespace Autodesk.Map.IM.Map
 				}
 
 				if (mapLogic.IsValid(MapLogic.Members.InsertEntitiesFromGraphics)
-					&& _classType != FeatureClassType.IM_NT_TEXT)
+					&& _classType != FeatureClassType.Label)
 				{
 					if (!_isCompoundParent)
 					{
@@ -267,7 +266,7 @@ namespace Autodesk.Map.IM.Map
 					}
 				}
 
-				if (_classType == FeatureClassType.IM_NT_MULTI_AREA)
+				if (_classType == FeatureClassType.Polygon)
 				{
 					if (mapLogic.IsValid(MapLogic.Members.DigitizeInnerRing))
 					{
@@ -287,14 +286,14 @@ namespace Autodesk.Map.IM.Map
 				}
 			}
 
-			if (mapLogic.IsValid(MapLogic.Members.InsertLabelFeature))
+			if (mapLogic.IsValid(MapLogic.Members.CreateLabel))
 			{
 				ICollection<LabelDef> labelDefinitions = _featureClass.LabelDefinitions;
 				int labelDefinitionCount = labelDefinitions == null ? 0 : labelDefinitions.Count;
 				// Text classes are labels already, so a label button is never offered for them
 				// even when label definitions exist.
 				if (
-					_classType == FeatureClassType.IM_NT_TEXT
+					_classType == FeatureClassType.Label
 					)
 				{
 					labelDefinitionCount = 0;
@@ -340,8 +339,8 @@ namespace Autodesk.Map.IM.Map
 				if (fc.ModifiableInSelectedJob)
 				{
 					dialogClassEditableInJob = true;
-					geometryTableAllowsUpdate = fc.IsDatabaseOperationAllowed(PrivilegeType.None, PrivilegeType.UpdateRow);
-					geometryTableAllowsInsert = fc.IsDatabaseOperationAllowed(PrivilegeType.None, PrivilegeType.InsertRow);
+					geometryTableAllowsUpdate = fc.IsDatabaseOperationAllowed(PrivilegeType.Update);
+					geometryTableAllowsInsert = fc.IsDatabaseOperationAllowed(PrivilegeType.Insert);
 
 					#region check fid locked
 					long currentFid = Dialog.Record.Fid();
@@ -423,7 +422,7 @@ namespace Autodesk.Map.IM.Map
 			TBAutoZoomTo.Pushed = !(TBAutoZoomTo.Pushed);
 
 			if (Document != null)
-				Document.Settings.Write(AutoZoomSettings, AutoZoomKey, Dependency.Computer, TBAutoZoomTo.Pushed);
+				Document.Settings.Write(AutoZoomSettings, AutoZoomKey, Dependency.CurrentMachine, TBAutoZoomTo.Pushed);
 		}
 
 		/// <summary>
@@ -449,12 +448,12 @@ namespace Autodesk.Map.IM.Map
 
             if (buttonAutoZoom != null && buttonAutoZoom.Pushed)
             { // before zooming the features must be visible?
-                Document.Map.HighlightFeatures(fids, MapLogic.HighlightModes.HighlightFeature, true);
+                Document.Map.HighlightFeatures(fids, MapLogic.HighlightModes.Highlight, true);
                 Document.Map.ZoomGoTo(fids);
             }
             else
             {
-                Document.Map.HighlightFeatures(fids, MapLogic.HighlightModes.HighlightFeature, true);
+                Document.Map.HighlightFeatures(fids, MapLogic.HighlightModes.Highlight, true);
             }
 		}
 
@@ -485,12 +484,12 @@ namespace Autodesk.Map.IM.Map
 
             if (buttonAutoZoom != null && buttonAutoZoom.Pushed)
             { // before zooming the features must be visible?
-                Document.Map.HighlightFeatures(featureClassFids, MapLogic.HighlightModes.HighlightFeature, true);
+                Document.Map.HighlightFeatures(featureClassFids, MapLogic.HighlightModes.Highlight, true);
                 Document.Map.ZoomGoTo(featureClassFids);
             }
             else
             {
-                Document.Map.HighlightFeatures(featureClassFids, MapLogic.HighlightModes.HighlightFeature, true);
+                Document.Map.HighlightFeatures(featureClassFids, MapLogic.HighlightModes.Highlight, true);
             }
 		}
 
@@ -511,7 +510,7 @@ namespace Autodesk.Map.IM.Map
 				ShowMessageBox(Resources.msgSelectExistingFeature, ProductInfo.CurrentProductName);
 				return;
 			}
-			Document.Map.HighlightFeatures(Dialog.Record.Fids, MapLogic.HighlightModes.UnhighlightFeature, false);
+			Document.Map.HighlightFeatures(Dialog.Record.Fids, MapLogic.HighlightModes.Unhighlight, false);
 		}
 
 		/// <summary>
@@ -537,7 +536,7 @@ namespace Autodesk.Map.IM.Map
 					ShowMessageBox(Resources.msgSelectExistingFeature, ProductInfo.CurrentProductName);
 					return;
 				}
-				Document.Map.HighlightFeatures(Dialog.Record.Fids, MapLogic.HighlightModes.UnhighlightFeature, true);
+				Document.Map.HighlightFeatures(Dialog.Record.Fids, MapLogic.HighlightModes.Unhighlight, true);
 			}
 		}
 
@@ -603,12 +602,12 @@ namespace Autodesk.Map.IM.Map
 				return;
 			}
 
-			MapLogic.HighlightModes mode = MapLogic.HighlightModes.HighlightFeature;
+			MapLogic.HighlightModes mode = MapLogic.HighlightModes.Highlight;
 			// Highlighting adds to what is already highlighted; unhighlighting passes false.
 			bool append = true;
 			if (!doHighlight)
 			{
-				mode = MapLogic.HighlightModes.UnhighlightFeature;
+				mode = MapLogic.HighlightModes.Unhighlight;
 				append = false;
 			}
 
@@ -678,7 +677,7 @@ namespace Autodesk.Map.IM.Map
 
 			if (!MapLogicImpl.IsConnected(mapLogic, Application)
 				|| !MapLogicImpl.IsUiEditable(_featureClass, Application,
-				PrivilegeType.None, PrivilegeType.UpdateRow))
+				PrivilegeType.Update))
 			{
 				return;
 			}
@@ -782,7 +781,7 @@ namespace Autodesk.Map.IM.Map
 				                dlg.Record.ActivateGhostAddNew();
 			                }
 			                dlg.TabPages.SelectedIndex = dlg.TabPages.Count - 1;
-			                dlg.Mode = DialogMode.Modify;
+			                dlg.Mode = DialogMode.Edit;
 		                }
 					}
 				}
@@ -853,7 +852,7 @@ namespace Autodesk.Map.IM.Map
 									dlg.Record.ActivateGhostAddNew();
 								}
 								dlg.TabPages.SelectedIndex = dlg.TabPages.Count - 1;
-								dlg.Mode = DialogMode.Modify;
+								dlg.Mode = DialogMode.Edit;
 							}
 						}
 					}
@@ -885,7 +884,7 @@ namespace Autodesk.Map.IM.Map
 
 			// The map receives focus first so that picking entities in it does not need an extra
 			// click.
-			if (mapLogic.IsValid(MapLogic.Members.FocusMap))
+			if (mapLogic.IsValid(MapLogic.Members.SetFocus))
 			{
 				mapLogic.SetFocus();
 			}
@@ -919,7 +918,7 @@ namespace Autodesk.Map.IM.Map
 									dlg.Record.ActivateGhostAddNew();
 								}
 								dlg.TabPages.SelectedIndex = dlg.TabPages.Count - 1;
-								dlg.Mode = DialogMode.Modify;
+								dlg.Mode = DialogMode.Edit;
 							}
 						}
 					}
@@ -1011,7 +1010,7 @@ namespace Autodesk.Map.IM.Map
 
 			if (!MapLogicImpl.IsConnected(mapLogic, Application)
 				|| !MapLogicImpl.IsUiEditable(featureClass, Application,
-				PrivilegeType.None, PrivilegeType.InsertRow))
+				PrivilegeType.Insert))
 			{
 				return;
 			}
@@ -1104,10 +1103,10 @@ namespace Autodesk.Map.IM.Map
 				// The feature is highlighted only while the confirmation is shown and
 				// unhighlighted afterwards whatever the answer, so the map is left as it was.
 				FeatureList tempHighlightFeature = new FeatureList();
-				if (mapLogic.IsValid(MapLogic.Members.HighlightFeature))
+				if (mapLogic.IsValid(MapLogic.Members.HighlightFeatures))
 				{
 					tempHighlightFeature.Add(featureAttr);
-					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.HighlightFeature, false);
+					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.Highlight, false);
 				}
 
 				string appendedText = "\n" + Resources.qReplaceIt;
@@ -1115,9 +1114,9 @@ namespace Autodesk.Map.IM.Map
 
                 bool result = Application.ConfirmBox(warningText, dialogTitle);
 
-				if (mapLogic.IsValid(MapLogic.Members.HighlightFeature))
+				if (mapLogic.IsValid(MapLogic.Members.HighlightFeatures))
 				{
-					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.UnhighlightFeature, false);
+					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.Unhighlight, false);
 				}
 
 				if (!result)
@@ -1128,7 +1127,7 @@ namespace Autodesk.Map.IM.Map
 
 			string dialogTitleDigitize = string.Format(Resources.msgDigitizeGeometryOfFeature1, featureClass.Caption);
 
-			FeatureList featureListGeometry = mapLogic.DigitizeFeatures(featureClass, _classType, dialogTitleDigitize, null, true, null, DontInsertTemporaryFeatureDelegate);
+			FeatureList featureListGeometry = mapLogic.DigitizeFeatures(featureClass, _classType, dialogTitleDigitize, null, true, null, DontInsertTemporaryFeatureDelegate, null);
 
 			if (featureListGeometry == null || featureListGeometry.Count < 1)
 			{
@@ -1144,8 +1143,8 @@ namespace Autodesk.Map.IM.Map
 					featureAttr.Geometry = geom.Geometry;
 					// Only point and line classes carry ORIENTATION here; other types would fail
 					// on a missing attribute.
-					if (featureClass.Type == FeatureClassType.IM_NT_POINT
-						|| featureClass.Type == FeatureClassType.IM_NT_LINE)
+					if (featureClass.Type == FeatureClassType.Point
+						|| featureClass.Type == FeatureClassType.LineString)
 					{
 						featureAttr.Attributes["ORIENTATION"].Value = geom.Attributes["ORIENTATION"].Value;
 					}
@@ -1201,7 +1200,7 @@ namespace Autodesk.Map.IM.Map
 
 			if (!MapLogicImpl.IsConnected(mapLogic, Application)
 				|| !MapLogicImpl.IsUiEditable(_featureClass, Application,
-				PrivilegeType.None, PrivilegeType.InsertRow))
+				PrivilegeType.Insert))
 			{
 				return;
 			}
@@ -1230,17 +1229,17 @@ namespace Autodesk.Map.IM.Map
 
 				// The web client is not asked; it gets only the notice, since the question uses a
 				// Windows Forms MessageBox.
-				if (_isCompoundParent || Product.WebBasis == ProductInfo.CurrentlyRunning)
+				if (_isCompoundParent || Product.Web == ProductInfo.CurrentlyRunning)
 				{
 					Application.MessageBox(warningText, dialogTitle);
 					return;
 				}
 
 				FeatureList tempHighlightFeature = new FeatureList();
-				if (mapLogic.IsValid(MapLogic.Members.HighlightFeature))
+				if (mapLogic.IsValid(MapLogic.Members.HighlightFeatures))
 				{
 					tempHighlightFeature.Add(feature);
-					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.HighlightFeature, false);
+					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.Highlight, false);
 				}
 
 				string appendedText = "\n" + Resources.qReplaceIt;
@@ -1249,9 +1248,9 @@ namespace Autodesk.Map.IM.Map
 				DialogResult result = MessageBox.Show(warningText, dialogTitle,
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
-				if (mapLogic.IsValid(MapLogic.Members.HighlightFeature))
+				if (mapLogic.IsValid(MapLogic.Members.HighlightFeatures))
 				{
-					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.UnhighlightFeature, false);
+					mapLogic.HighlightFeatures(tempHighlightFeature, MapLogic.HighlightModes.Unhighlight, false);
 				}
 
 				if (result != DialogResult.Yes)
@@ -1288,8 +1287,8 @@ namespace Autodesk.Map.IM.Map
 			Feature geom = insertedFeatures[0];
 			feature.Geometry = geom.Geometry;
 
-			if (_featureClass.Type == FeatureClassType.IM_NT_POINT
-				|| _featureClass.Type == FeatureClassType.IM_NT_LINE)
+			if (_featureClass.Type == FeatureClassType.Point
+				|| _featureClass.Type == FeatureClassType.LineString)
 			{
 				Autodesk.Map.IM.Data.Attribute orientation = feature.Attributes.Get("ORIENTATION");
 				Autodesk.Map.IM.Data.Attribute newOrientation = geom.Attributes.Get("ORIENTATION");
@@ -1438,12 +1437,12 @@ namespace Autodesk.Map.IM.Map
 
 			// The last chosen option is restored from the per-computer settings, falling back to
 			// the active record.
-			itemsForPlacingLabel.Filter = Document.Settings.ReadInt64(DialogSelectionProvider.ItemThemaDefaultFilter, DialogSelectionProvider.ItemKeyDefaultFilter, Dependency.Computer, itemsForPlacingLabel.Filter);
+			itemsForPlacingLabel.Filter = Document.Settings.ReadInt64(DialogSelectionProvider.ItemThemaDefaultFilter, DialogSelectionProvider.ItemKeyDefaultFilter, Dependency.CurrentMachine, itemsForPlacingLabel.Filter);
 
 			FeatureList createdLabels = mapLogic.CreateLabel(null, Resources.PleaseSelectTheLabelPosition, Resources.PleaseSelectTheOrientation, MapCommon.GetOrthogonalAngle(Document.Connection), itemsForPlacingLabel);
 
 			// The option is stored after labelling so the user's choice is offered next time.
-			Document.Settings.Write(DialogSelectionProvider.ItemThemaDefaultFilter, DialogSelectionProvider.ItemKeyDefaultFilter, Dependency.Computer, itemsForPlacingLabel.Filter);
+			Document.Settings.Write(DialogSelectionProvider.ItemThemaDefaultFilter, DialogSelectionProvider.ItemKeyDefaultFilter, Dependency.CurrentMachine, itemsForPlacingLabel.Filter);
 
 			mapLogic.WriteMessage(string.Format(Resources.LabelsCreated, createdLabels == null ? 0 : createdLabels.Count));
 		}
@@ -1482,7 +1481,7 @@ namespace Autodesk.Map.IM.Map
 
 			if (!MapLogicImpl.IsConnected(mapLogic, Application)
 				|| !MapLogicImpl.IsUiEditable(_featureClass, Application,
-				PrivilegeType.None, PrivilegeType.InsertRow))
+				PrivilegeType.Insert))
 			{
 				return;
 			}
@@ -1581,7 +1580,7 @@ namespace Autodesk.Map.IM.Map
 		{
 			// The web client shows the message through the application; desktop uses a Windows
 			// Forms warning box.
-			if (Product.WebBasis == ProductInfo.CurrentlyRunning)
+			if (Product.Web == ProductInfo.CurrentlyRunning)
 			{
 				Application.MessageBox(message, title);
 			}
@@ -1650,8 +1649,8 @@ namespace Autodesk.Map.IM.Map
 								case DataType.Text:
 								case DataType.Char:
 								case DataType.NChar:
-								case DataType.NText:
-								case DataType.NVarChar:
+								case DataType.NClob:
+								case DataType.NVarchar2:
 								case DataType.Time:
 								case DataType.Date:
 								case DataType.DateTime:
@@ -1660,7 +1659,7 @@ namespace Autodesk.Map.IM.Map
 									referenceValue = value;
 									return true;
 								case DataType.Integer:
-								case DataType.LongInteger:
+								case DataType.Integer64:
 									try
 									{
 										long valueLong = Convert.ToInt64(value);

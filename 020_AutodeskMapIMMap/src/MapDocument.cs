@@ -224,21 +224,15 @@ public class MapDocument : DocumentPlugIn
         TBDelete.Click += Delete;
         TBCreateLabel.Click += CreateLabel;
 
-        var editorToolbar = e.ToolBars.Item(DocumentToolbarType.Editor);
-        // This stays null except when running under AutoCAD with the Ajax web viewer. In that case
-        // every button is mirrored onto the Ajax editor toolbar.
+        var editorToolbar = e.ToolBars.Item(DocumentToolbarType.Main);
+        // This version has no Ajax editor toolbar, so the buttons are not mirrored and this stays null.
         ToolBar ajaxedtorToolbar = null;
-        // Add the qedit ajax buttons also to the ajaxedit toolbar
-        if (Product.AutoCAD == ProductInfo.CurrentlyRunning && Application.Web.WebViewerType == WebViewerType.Ajax)
-        {
-            ajaxedtorToolbar = e.ToolBars.Item(DocumentToolbarType.AjaxEditor);
-        }
         if (editorToolbar is null)
         {
             return;
         }
 
-        if (ml.IsValid(MapLogic.Members.Entities))
+        if (ml.IsValid(MapLogic.Members.GetLinkInfo))
         {
             editorToolbar.Buttons.Add(TBInfo, "Attributes", Resources.sFeatureInformation);
             if (ajaxedtorToolbar is not null)
@@ -246,7 +240,7 @@ public class MapDocument : DocumentPlugIn
                 ajaxedtorToolbar.Buttons.Add(TBInfo, "Attributes", Resources.sFeatureInformation);
             }
         }
-        if (ml.IsValid(MapLogic.Members.DeleteEntity))
+        if (ml.IsValid(MapLogic.Members.DeleteFeatures))
         {
             editorToolbar.Buttons.Add(TBDelete, "DeleteFeature", Resources.sDeleteFeature);
             if (ajaxedtorToolbar is not null)
@@ -297,7 +291,7 @@ public class MapDocument : DocumentPlugIn
     {
         try
         {
-            if (!Document.Map.IsConnected(Application))
+            if (!Document.Map.IsConnected(true))
             {
                 return;
             }
@@ -332,7 +326,7 @@ public class MapDocument : DocumentPlugIn
                 // The connection handle stays 0 when the map interface cannot supply handles. The
                 // array is then filtered with handle 0 for every document.
                 int mapConnHandle = 0;
-                if (mi.IsImplemented(MapInterface.ImplementedMask.ConnectionHandle))
+                if (mi.IsImplemented(MapInterface.ImplementedMask.GetConnectionHandle))
                 {
                     mapConnHandle = mi.GetConnectionHandle(conn);
                 }
@@ -374,11 +368,11 @@ public class MapDocument : DocumentPlugIn
             return;
         }
 
-        // The delete, label and separator items go on the layer context menu even when the map
+        // The delete, label and separator items go on the menu of every class with geometry even when the map
         // supports no members. Their clicks still check admin preview.
         MiDeleteFeature.Click += MiDeleteFeature_Click;
         MiCreateLabelFeature.Click += MiCreateLabelFeature_Click;
-        Menu layerContextMenu = e.Menus.Item(DocumentContextMenuType.Layer);
+        Menu layerContextMenu = e.Menus.Item(DocumentContextMenuType.AllFeatureTypesWithGeometry);
 
         layerContextMenu.MenuItems.Add(MiDeleteFeature, Resources.menuItemDeleteFeatureText);
         layerContextMenu.MenuItems.Add(MiCreateLabelFeature, Resources.menuItemCreateLabelFeatureText);
@@ -409,7 +403,7 @@ public class MapDocument : DocumentPlugIn
         MiInsertImagesWithMask.Click += InsertEntitiesWithMask;
         MiReverseLineString.Click += ReverseLineString;
 
-        var classLayerContextMenu = e.Menus.Item(FeatureClassType.Layer);
+        var classLayerContextMenu = e.Menus.Item(FeatureClassType.Collection);
         var separator = "-";
         var digitize = Resources.Digitize;
         var digitizePoint = Resources.DigitizePoint;
@@ -418,21 +412,21 @@ public class MapDocument : DocumentPlugIn
         var digitizeWithForm = Resources.DigitizeWithForm;
         var insertEntity = Resources.CreateNewFeatureFromGeometry;
         var insertWithMask = Resources.CreateFeaturesWithForm;
-        // A leading separator is added to the layer class menu once, when any kind of digitizing
+        // A leading separator is added to the collection class menu once, when any kind of digitizing
         // is available.
-        if (map.IsValid(MapLogic.Members.DigitizePoints) ||
-            map.IsValid(MapLogic.Members.DigitizeLines) ||
-            map.IsValid(MapLogic.Members.DigitizePolygons))
+        if (map.IsValid(MapLogic.Members.DigitizePoint) ||
+            map.IsValid(MapLogic.Members.DigitizeLineString) ||
+            map.IsValid(MapLogic.Members.DigitizePolygon))
         {
             classLayerContextMenu.MenuItems.Add(MiSeparator, separator);
         }
 
-        if (map.IsValid(MapLogic.Members.DigitizePoints))
+        if (map.IsValid(MapLogic.Members.DigitizePoint))
         {
             Menu[] menus = new Menu[]
             {
-                e.Menus.Item(FeatureClassType.PointCategory),
-                e.Menus.Item(FeatureClassType.TextCategory)
+                e.Menus.Item(FeatureClassType.Point),
+                e.Menus.Item(FeatureClassType.Label)
             };
 
             foreach (Menu menu in menus)
@@ -445,13 +439,11 @@ public class MapDocument : DocumentPlugIn
             classLayerContextMenu.MenuItems.Add(MiDigitizeCollPoint, digitizePoint);
         }
 
-        if (map.IsValid(MapLogic.Members.DigitizeLines))
+        if (map.IsValid(MapLogic.Members.DigitizeLineString))
         {
             Menu[] menus = new Menu[]
             {
-                e.Menus.Item(FeatureClassType.LineCategory),
-                e.Menus.Item(FeatureClassType.CorridorsCategory),
-                e.Menus.Item(FeatureClassType.Network)
+                e.Menus.Item(FeatureClassType.LineString)
             };
 
             foreach (Menu menu in menus)
@@ -464,11 +456,11 @@ public class MapDocument : DocumentPlugIn
             classLayerContextMenu.MenuItems.Add(MiDigitizeCollLineString, digitizeLineString);
         }
 
-        if (map.IsValid(MapLogic.Members.DigitizePolygons))
+        if (map.IsValid(MapLogic.Members.DigitizePolygon))
         {
             Menu[] menus = new Menu[]
             {
-                e.Menus.Item(FeatureClassType.PolygonCategory),
+                e.Menus.Item(FeatureClassType.Polygon),
             };
 
             foreach (Menu menu in menus)
@@ -481,15 +473,15 @@ public class MapDocument : DocumentPlugIn
             classLayerContextMenu.MenuItems.Add(MiDigitizeCollPolygon, digitizePolygon);
         }
 
-        if (map.IsValid(MapLogic.Members.InsertEntity))
+        if (map.IsValid(MapLogic.Members.InsertEntitiesFromGraphics))
         {
             Menu[] menus = new Menu[]
             {
-                e.Menus.Item(FeatureClassType.TextCategory),
-                e.Menus.Item(FeatureClassType.Layer),
-                e.Menus.Item(FeatureClassType.LineCategory),
-                e.Menus.Item(FeatureClassType.PointCategory),
-                e.Menus.Item(FeatureClassType.PolygonCategory)
+                e.Menus.Item(FeatureClassType.Label),
+                e.Menus.Item(FeatureClassType.Collection),
+                e.Menus.Item(FeatureClassType.LineString),
+                e.Menus.Item(FeatureClassType.Point),
+                e.Menus.Item(FeatureClassType.Polygon)
             };
 
             foreach (Menu menu in menus)
@@ -500,13 +492,12 @@ public class MapDocument : DocumentPlugIn
             }
         }
 
-        if (map.IsValid(MapLogic.Members.ReverseLineString))
+        if (map.IsValid(MapLogic.Members.UpdateFeatures))
         {
             Menu[] menus = new Menu[]
             {
-                e.Menus.Item(FeatureClassType.Layer),
-                e.Menus.Item(FeatureClassType.LineCategory),
-                e.Menus.Item(FeatureClassType.CorridorsCategory)
+                e.Menus.Item(FeatureClassType.Collection),
+                e.Menus.Item(FeatureClassType.LineString)
             };
 
             foreach (Menu menu in menus)
@@ -527,7 +518,7 @@ public class MapDocument : DocumentPlugIn
     /// <param name="e">EventArgs</param>
     private void Regenerate(object sender, EventArgs e)
     {
-        if (!Document.Map.IsConnected(Application))
+        if (!Document.Map.IsConnected(true))
         {
             return;
         }
@@ -557,7 +548,7 @@ public class MapDocument : DocumentPlugIn
     private void Delete_Interaction(object sender, InteractionEventArgs e)
     {
         MapLogic map = Document.Map;
-        if (!map.IsConnected(Document.ApplicationObject))
+        if (!map.IsConnected(true))
         {
             return;
         }
@@ -595,7 +586,7 @@ public class MapDocument : DocumentPlugIn
     private void CreateLabel_Interaction(object sender, InteractionEventArgs e)
     {
         MapLogic map = Document.Map;
-        if (!map.IsConnected(Application))
+        if (!map.IsConnected(true))
         {
             return;
         }
@@ -629,9 +620,9 @@ public class MapDocument : DocumentPlugIn
         }
 
         // The collective point, line and polygon entries pass their geometry type explicitly. The
-        // single-class entries pass PointCategory, which is overridden for any class that is not a
-        // layer.
-        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.PointCategory), e);
+        // single-class entries pass Point, which is overridden for any class that is not a
+        // collection.
+        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.Point), e);
     }
 
     private void DigitizeCollLineString(object sender, MenuItemClickEventArgs e)
@@ -642,7 +633,7 @@ public class MapDocument : DocumentPlugIn
             return;
         }
 
-        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.LineCategory), e);
+        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.LineString), e);
     }
 
     private void DigitizeCollPolygon(object sender, MenuItemClickEventArgs e)
@@ -653,7 +644,7 @@ public class MapDocument : DocumentPlugIn
             return;
         }
 
-        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.PolygonCategory), e);
+        Application.Interaction((_, __) => DoDigiOrInsert(true, false, FeatureClassType.Polygon), e);
     }
 
     private void Digitize(object sender, MenuItemClickEventArgs e)
@@ -669,7 +660,7 @@ public class MapDocument : DocumentPlugIn
 
     private void Digitize_Interaction(object sender, InteractionEventArgs e)
     {
-        DoDigiOrInsert(true, false, FeatureClassType.PointCategory);
+        DoDigiOrInsert(true, false, FeatureClassType.Point);
     }
 
     private void DigitizeWithMask(object sender, MenuItemClickEventArgs e)
@@ -685,7 +676,7 @@ public class MapDocument : DocumentPlugIn
 
     private void DigitizeWithMask_Interaction(object sender, InteractionEventArgs e)
     {
-        DoDigiOrInsert(true, true, FeatureClassType.PointCategory);
+        DoDigiOrInsert(true, true, FeatureClassType.Point);
     }
 
     private void InsertEntities(object sender, MenuItemClickEventArgs e)
@@ -697,7 +688,7 @@ public class MapDocument : DocumentPlugIn
         }
 
         // Inserting runs directly and not through Application.Interaction.
-        DoDigiOrInsert(false, false, FeatureClassType.PointCategory);
+        DoDigiOrInsert(false, false, FeatureClassType.Point);
     }
 
     private void InsertEntitiesWithMask(object sender, MenuItemClickEventArgs e)
@@ -708,7 +699,7 @@ public class MapDocument : DocumentPlugIn
             return;
         }
 
-        DoDigiOrInsert(false, true, FeatureClassType.PointCategory);
+        DoDigiOrInsert(false, true, FeatureClassType.Point);
     }
 
     /// <summary>
@@ -786,18 +777,18 @@ public class MapDocument : DocumentPlugIn
 
     private void HandleDigitizationRequest([NotNull] FeatureClass featureClass, FeatureClassType featureClassType)
     {
-        // Typed digitizing is honored only for layer classes, and only for point, line and polygon
+        // Typed digitizing is honored only for collection classes, and only for point, line and polygon
         // types. Every other request is ignored.
-        if (FeatureClassType.Layer != featureClass.Type)
+        if (FeatureClassType.Collection != featureClass.Type)
         {
             return;
         }
 
         switch (featureClassType)
         {
-            case FeatureClassType.PointCategory:
-            case FeatureClassType.LineCategory:
-            case FeatureClassType.PolygonCategory:
+            case FeatureClassType.Point:
+            case FeatureClassType.LineString:
+            case FeatureClassType.Polygon:
                 Application.Interaction(delegate
                 {
                     // Unlike DigitizeFeature_Interaction, this assumes DocumentSettings is not
@@ -833,7 +824,7 @@ public class MapDocument : DocumentPlugIn
             withMask = Document.Map.DocumentSettings.OpenMaskInEditModus;
         }
 
-        DoDigiOrInsert(true, withMask, FeatureClassType.PointCategory, fc);
+        DoDigiOrInsert(true, withMask, FeatureClassType.Point, fc);
     }
 
     /// <summary>
@@ -847,7 +838,7 @@ public class MapDocument : DocumentPlugIn
     /// <param name="fc"></param>
     public void DoDigiOrInsert(bool doDigi, bool withMask, FeatureClassType digiType, FeatureClass fc)
     {
-        if (!Document.Map.IsConnected(Application))
+        if (!Document.Map.IsConnected(true))
         {
             return;
         }
@@ -857,27 +848,17 @@ public class MapDocument : DocumentPlugIn
             return;
         }
 
-        // Inserting also accepts CreateUpdateProhibited, but digitizing does not. As a result, a
-        // class that only allows that privilege can be filled from graphics but cannot be
-        // digitized.
-        PrivilegeType[] checkedPrivileges;
-        if (doDigi)
-        {
-            checkedPrivileges = new PrivilegeType[] { PrivilegeType.None, PrivilegeType.Create };
-        }
-        else
-        {
-            checkedPrivileges = new PrivilegeType[] { PrivilegeType.None, PrivilegeType.Create, PrivilegeType.CreateUpdateProhibited };
-        }
+        // Digitizing and inserting from graphics both create rows, so the class must allow Insert.
+        PrivilegeType[] checkedPrivileges = new PrivilegeType[] { PrivilegeType.Insert };
 
         if (!MapLogicImpl.IsUiEditable(fc, Application, checkedPrivileges))
         {
             return;
         }
 
-        // digiType only matters when fc is a layer. A class of any other type always digitizes as
+        // digiType only matters when fc is a collection. A class of any other type always digitizes as
         // its own type, whatever the caller passed in.
-        if (fc.Type != FeatureClassType.Layer)
+        if (fc.Type != FeatureClassType.Collection)
         {
             digiType = fc.Type;
         }
@@ -1003,7 +984,7 @@ public class MapDocument : DocumentPlugIn
                             dialog.Record.ActivateGhostAddNew();
                         }
 
-                        dialog.Mode = DialogMode.AddDialog;
+                        dialog.Mode = DialogMode.AddNew;
                     }
                 }
             }

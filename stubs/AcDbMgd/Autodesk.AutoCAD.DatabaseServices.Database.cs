@@ -1,7 +1,8 @@
 // Stands in for the CAD host's database API (Autodesk.AutoCAD.DatabaseServices.Database): a
 // drawing database that holds a block table by name. Reading a drawing file only checks that the
 // file is there (the drawing format is the host's); inserting a database as a block defines the
-// block once and hands out its id, and inserting under the same name again redefines that block.
+// block once and hands out its id, and inserting under the same name again redefines that block;
+// the block table lists the blocks so defined, and a transaction opens them by id.
 // Also transactions (they record commit or abort; no undo is kept) and a view record (size and UCS).
 using System;
 using System.Collections.Generic;
@@ -38,8 +39,33 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 id = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
                 blocks.Add(blockName, id);
+                objects.Add(id, new BlockTableRecord(id, blockName));
             }
             return id;
+        }
+
+        // The objects of every open database by id (ids are unique across databases), read by Transaction.GetObject.
+        internal static readonly Dictionary<ObjectId, DBObject> objects = new Dictionary<ObjectId, DBObject>();
+        private ObjectId blockTableId;
+        private readonly TransactionManager transactionManager = new TransactionManager();
+
+        /// <summary>The id of the drawing's block table, which enumerates the ids of its block definitions.</summary>
+        public ObjectId BlockTableId
+        {
+            get
+            {
+                if (blockTableId.IsNull)
+                {
+                    blockTableId = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
+                    objects.Add(blockTableId, new BlockTable(blockTableId, blocks.Values));
+                }
+                return blockTableId;
+            }
+        }
+
+        public TransactionManager TransactionManager
+        {
+            get { return transactionManager; }
         }
 
         public void Dispose()
@@ -76,11 +102,70 @@ namespace Autodesk.AutoCAD.DatabaseServices
             IsAborted = true;
         }
 
+        /// <summary>Opens an object of a database by its id.</summary>
+        public DBObject GetObject(ObjectId id, OpenMode mode)
+        {
+            DBObject obj;
+            if (!Database.objects.TryGetValue(id, out obj))
+                throw new InvalidOperationException("The object id is not in an open database.");
+            return obj;
+        }
+
         public void Dispose()
         {
             if (!IsCommitted)
                 IsAborted = true;
         }
+    }
+
+    public enum OpenMode
+    {
+        ForRead,
+        ForWrite,
+        ForNotify
+    }
+
+    /// <summary>An object of a drawing database, known by its id.</summary>
+    public abstract class DBObject
+    {
+        protected DBObject(ObjectId id)
+        {
+            ObjectId = id;
+        }
+
+        public ObjectId ObjectId { get; private set; }
+    }
+
+    /// <summary>A drawing's block table: the ids of its block definitions.</summary>
+    public class BlockTable : DBObject, IEnumerable<ObjectId>
+    {
+        private readonly IEnumerable<ObjectId> records;
+
+        internal BlockTable(ObjectId id, IEnumerable<ObjectId> records) : base(id)
+        {
+            this.records = records;
+        }
+
+        public IEnumerator<ObjectId> GetEnumerator()
+        {
+            return records.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>A block definition of a drawing, by name (the stand-in keeps no entities in it).</summary>
+    public class BlockTableRecord : DBObject
+    {
+        internal BlockTableRecord(ObjectId id, string name) : base(id)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
     }
 
     /// <summary>A view of the drawing: its size and its coordinate system (world axes unless set).</summary>

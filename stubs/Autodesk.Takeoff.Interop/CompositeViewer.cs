@@ -1,6 +1,6 @@
 // Stand-in for the takeoff program's drawing viewer (Autodesk.Takeoff.Interop's CompositeViewer),
 // the control that wraps the native DWF viewer and renderer. There is no viewer here: the control
-// shows nothing, keeps the settings it is given and ignores the commands sent to it.
+// shows nothing, keeps the settings and legend rows it is given and ignores the commands sent to it.
 using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities.Common;
 
@@ -85,7 +85,13 @@ namespace Autodesk.Takeoff.Interop
 
         public void SetLegendVisibility(bool visible)
         {
+            LegendVisible = visible;
         }
+
+        // Whether the sheet's legend is shown, and its rows (nothing is drawn here).
+        public bool LegendVisible { get; private set; }
+
+        public System.Collections.Generic.List<LegendItemData> LegendItems { get; } = new System.Collections.Generic.List<LegendItemData>();
 
         public void SetLegendLabelStyle(int style)
         {
@@ -110,9 +116,21 @@ namespace Autodesk.Takeoff.Interop
         {
         }
 
-        // The viewer draws the legend; here the command only names what it would do with the items.
+        // The viewer draws the legend; here the rows are kept: created rows are added, modified ones replace the
+        // row of their id, deleted ones are taken out (id -1 takes out all).
         public void UpdateLegend(string command, System.Collections.Generic.IList<LegendItemData> items)
         {
+            foreach (LegendItemData item in items)
+            {
+                if (command != "CREATELEGENDITEM")
+                {
+                    LegendItems.RemoveAll(row => row.Id == item.Id || (command == "DELETELEGENDITEM" && item.Id == -1));
+                }
+                if (command != "DELETELEGENDITEM")
+                {
+                    LegendItems.Add(item);
+                }
+            }
         }
     }
 }

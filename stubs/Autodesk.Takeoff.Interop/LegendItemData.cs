@@ -7,6 +7,15 @@ namespace Autodesk.Takeoff.Interop
         public LegendItemData(int id, int color, string name, string wbs, string quantity1, string quantity2,
                               string quantity1Unit, string quantity2Unit, string pattern, float rotation, float scale, int symbol)
         {
+            Id = id;
+            Name = name;
+            Quantity1 = quantity1;
+            Quantity1Unit = quantity1Unit;
         }
+
+        public int Id { get; private set; }
+        public string Name { get; private set; }
+        public string Quantity1 { get; private set; }
+        public string Quantity1Unit { get; private set; }
     }
 }

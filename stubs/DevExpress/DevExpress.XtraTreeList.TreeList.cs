@@ -211,4 +211,19 @@ namespace DevExpress.XtraTreeList
         public DevExpress.XtraTreeList.Nodes.TreeListNode Node { get; private set; }
         public int VisibleIndex { get; private set; }
     }
+
+    /// <summary>A cell's new value: its column, its node and the value.</summary>
+    public class CellValueChangedEventArgs : EventArgs
+    {
+        public CellValueChangedEventArgs(DevExpress.XtraTreeList.Columns.TreeListColumn column, DevExpress.XtraTreeList.Nodes.TreeListNode node, object value)
+        {
+            Column = column;
+            Node = node;
+            Value = value;
+        }
+
+        public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; private set; }
+        public DevExpress.XtraTreeList.Nodes.TreeListNode Node { get; private set; }
+        public object Value { get; private set; }
+    }
 }

@@ -73,10 +73,9 @@ public partial class MapOptionPagesTests
         }
     }
 
-    [Fact]
-    public void DrawnEntitiesInsertedFromTheDrawingBecomeFeaturesOfTheClassAndLeaveTheDrawing()
+    /// <summary>A line class PIPE, as the updaters' tests make it.</summary>
+    private void CreatePipeClass()
     {
-        // a line class PIPE, as the updaters' tests make it
         ISchemaInfo schema = connection.GetSchemaInfo();
         FeatureUpdatersTests.Table(schema, "TB_DICTIONARY", new[] { "F_CLASS_NAME", "CAPTION", "F_CLASS_TYPE", "SPATIAL_RELATE", "FEATURE_REPRESENTATION" },
             new[] { "READ_ONLY", "ACTIVE", "TABLE_DOES_NOT_EXIST", "TOPIC_ID", "PARENT_F_CLASS_ID", "MIN_X", "MIN_Y", "MIN_Z", "MAX_X", "MAX_Y", "MAX_Z",
@@ -91,6 +90,22 @@ public partial class MapOptionPagesTests
             using (var command = new Autodesk.Map.IM.Data.Provider.Command(sql, connection))
                 command.ExecuteNonQuery();
         }
+    }
+
+    /// <summary>What loading the meta tables gives the connection: its feature classes and topics.</summary>
+    private void LoadFeatureClasses()
+    {
+        foreach (var (field, type) in new[] { ("_featureClasses", typeof(FeatureClasses)), ("_topics", typeof(Topics)) })
+        {
+            object value = Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { connection }, null);
+            typeof(TBConnection).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, value);
+        }
+    }
+
+    [Fact]
+    public void DrawnEntitiesInsertedFromTheDrawingBecomeFeaturesOfTheClassAndLeaveTheDrawing()
+    {
+        CreatePipeClass();
         map.Members = MapInterface.ImplementedMask.Select | MapInterface.ImplementedMask.GetNativeEntities | MapInterface.ImplementedMask.EraseNativeEntities;
         var line = new LineString(new[] { new LinePoint(0, 0), new LinePoint(3, 4) });
         map.Selected = new[]
@@ -100,11 +115,7 @@ public partial class MapOptionPagesTests
 
         using (MapLogic logic = CreateMapLogic())
         {
-            foreach (var (field, type) in new[] { ("_featureClasses", typeof(FeatureClasses)), ("_topics", typeof(Topics)) })
-            {
-                object value = Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { connection }, null);
-                typeof(TBConnection).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, value);
-            }
+            LoadFeatureClasses();
             FeatureList inserted = logic.InsertEntitiesFromGraphics(connection.FeatureClasses["PIPE"], "Select the lines", false);
 
             Feature pipe = Assert.Single(inserted);

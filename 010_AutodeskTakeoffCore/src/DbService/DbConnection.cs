@@ -22,7 +22,9 @@ namespace Autodesk.Takeoff.DbService
             "CREATE TABLE IF NOT EXISTS CrystalReportTemplate (Id INTEGER PRIMARY KEY AUTOINCREMENT, ReportName TEXT, HeaderImageFile TEXT, FooterImageFile TEXT, ReportStyle INTEGER, HeaderStyle INTEGER, FooterStyle INTEGER, Level INTEGER, LabelStyle INTEGER, ShowGrid INTEGER, PageBreak INTEGER, NumberPages INTEGER, Landscape INTEGER, SelectColumns TEXT, SelectEntities TEXT);" +
             "CREATE TABLE IF NOT EXISTS SheetComparison (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, SourceSectionHref TEXT, TargetPath TEXT, TargetSectionName TEXT, CompareTime INTEGER, ProjectInternal INTEGER);" +
             "CREATE TABLE IF NOT EXISTS SheetDifference (Id INTEGER PRIMARY KEY AUTOINCREMENT, ComparisonId INTEGER, Type INTEGER, MarkupInstanceId INTEGER, DifferenceNumber INTEGER, Visible INTEGER);" +
-            "CREATE TABLE IF NOT EXISTS SectionObjectProperty (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, NodeId INTEGER, Name TEXT, Value TEXT, Deleted INTEGER NOT NULL DEFAULT 0);";
+            "CREATE TABLE IF NOT EXISTS SectionObjectProperty (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, NodeId INTEGER, Name TEXT, Value TEXT, Deleted INTEGER NOT NULL DEFAULT 0);" +
+            "CREATE TABLE IF NOT EXISTS LegendVisibility (SectionHref TEXT PRIMARY KEY, Visible INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS SheetLegendItem (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, ItemId INTEGER, CommandType TEXT);";
 
         private static readonly System.Collections.Generic.Dictionary<IntPtr, DbConnection> sOpened = new System.Collections.Generic.Dictionary<IntPtr, DbConnection>();
 

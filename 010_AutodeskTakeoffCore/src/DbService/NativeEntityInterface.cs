@@ -110,6 +110,100 @@ namespace Autodesk.Takeoff.DbService
             return children;
         }
 
+        /// <summary>
+        /// Fills in the legend visibility of every sheet the project stores markups on (hidden
+        /// unless stored as shown) and of every sheet whose visibility was stored.
+        /// </summary>
+        public static bool GetHrefLegendVisibility(IDbConnection connection, Dictionary<string, bool> visibilities)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero || visibilities == null)
+            {
+                return false;
+            }
+            using (SqliteCommand command = db.CreateCommand("SELECT DISTINCT SectionHref FROM InstanceMarkup WHERE SectionHref IS NOT NULL"))
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    visibilities[reader.GetString(0)] = false;
+                }
+            }
+            using (SqliteCommand command = db.CreateCommand("SELECT SectionHref, Visible FROM LegendVisibility"))
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    visibilities[reader.GetString(0)] = reader.GetInt32(1) != 0;
+                }
+            }
+            return true;
+        }
+
+        public static bool StoreLegendVisibility(IDbConnection connection, Dictionary<string, bool> visibilities)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero || visibilities == null)
+            {
+                return false;
+            }
+            foreach (KeyValuePair<string, bool> visibility in visibilities)
+            {
+                using (SqliteCommand command = db.CreateCommand("INSERT OR REPLACE INTO LegendVisibility (SectionHref, Visible) VALUES (@p0, @p1)",
+                    visibility.Key, visibility.Value ? 1 : 0))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The legend entries still to be worked through, as they were last stored.
+        /// </summary>
+        public static bool GetSheetLegendItems(IDbConnection connection, List<Autodesk.Takeoff.Utilities.Common.SheetLegendField> items)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero || items == null)
+            {
+                return false;
+            }
+            using (SqliteCommand command = db.CreateCommand("SELECT SectionHref, ItemId, CommandType FROM SheetLegendItem ORDER BY Id"))
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    items.Add(new Autodesk.Takeoff.Utilities.Common.SheetLegendField(reader.GetString(0), reader.GetInt32(1), reader.GetString(2)));
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Replaces the stored legend entries with these.
+        /// </summary>
+        public static bool StoreSheetLegendItems(IDbConnection connection, List<Autodesk.Takeoff.Utilities.Common.SheetLegendField> items)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero || items == null)
+            {
+                return false;
+            }
+            using (SqliteCommand command = db.CreateCommand("DELETE FROM SheetLegendItem"))
+            {
+                command.ExecuteNonQuery();
+            }
+            foreach (Autodesk.Takeoff.Utilities.Common.SheetLegendField item in items)
+            {
+                using (SqliteCommand command = db.CreateCommand("INSERT INTO SheetLegendItem (SectionHref, ItemId, CommandType) VALUES (@p0, @p1, @p2)",
+                    item.SectionHref, item.ItemDatabaseId, item.CommandType))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+            return true;
+        }
+
         public static TakeoffEntityType GetEntityTypeFromEntityID(IDbConnection connection, int databaseID)
         {
             DbConnection db = connection as DbConnection;

@@ -127,9 +127,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 {
                     pr.PointSymbolization2D.Symbol = StyleUIUtil.CreateDefaultBlockSymbol(this.DrawingName, name);
                     imageList1.Images.Add(stylePreview.CreateBitmap(fts, 60, 60, Color.White, 60, ShowSymbolsFor.Features));
-                    this.listView1.Items.Add(name, i++);
-                    // A block item's tag is its block name, which BlockSymbolName returns.
-                    this.listView1.Items[this.listView1.Items.Count - 1].Tag = name;
+                    // A block item's tag is its block name, which BlockSymbolName returns. The
+                    // item added is tagged: the sorted list places it by its name, not last.
+                    this.listView1.Items.Add(name, i++).Tag = name;
                 }
             }
 

@@ -59,6 +59,22 @@ namespace Autodesk.Takeoff.Calculate.Calculator
             entity.TotalCost = entity.LaborTotalCost + entity.MaterialTotalCost + entity.SubcontractorTotalCost + entity.EquipmentTotalCost;
         }
 
+        /// <summary>
+        /// The item's two quantities summed over its objects that the engine counts.
+        /// </summary>
+        public void CalculateSectionQuantity(ITakeoffEntity item, ref double quantity1, ref double quantity2)
+        {
+            foreach (ITakeoffEntity child in item.Children)
+            {
+                ITakeoffObject takeoffObject = child as ITakeoffObject;
+                if (takeoffObject != null && (mEngine == null || mEngine.Counts(takeoffObject)))
+                {
+                    quantity1 += child.Quantity1 == null ? 0.0 : child.Quantity1.Value;
+                    quantity2 += child.Quantity2 == null ? 0.0 : child.Quantity2.Value;
+                }
+            }
+        }
+
         private static bool HasObjects(ITakeoffItem item)
         {
             foreach (ITakeoffEntity child in item.Children)

@@ -9,6 +9,7 @@ using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
 using System.Text;
+using ThemingDialog = Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ThemingDialog;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 {
@@ -195,7 +196,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                CompositeRule cr = (fts as CompositeTypeStyle).CompositeRules[0];
                // The composite editor is filled again on each edit. Its result is applied only on
                // OK, as one undoable command.
-               compositeEditor.SetContents(context, layer, cr, SymbolizationType.All);
+               compositeEditor.SetContents(context, layer, cr, SymbolizationType.Style);
                if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
                {
                   ch.AddCommand(new ApplyCompositeSymbolizationCommand(cr, compositeEditor.GetSymbolization()));
@@ -211,7 +212,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                   themingDialog = new ThemingDialog(ch);
                   // The theming dialog is filled only when it is first created, so later edits
                   // show the layer and style it was first given.
-                  themingDialog.SetContents(layer, fts, context);
+                  themingDialog.SetContents(layer, fts);
                }
                FormsUtilities.SetupDialog(themingDialog);
             }
@@ -302,7 +303,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
          // The bitmap is sized to the cell and drawn with the same background color, so it blends
          // with the selection highlight.
          Bitmap bm = stylePreview.CreateBitmap(fts, bounds.Width, bounds.Height, 
-            bg, bounds.Height, ShowSymbolsFor.Both);
+            bg, bounds.Height, ShowSymbolsFor.Style);
 
          g.DrawImage(bm, bounds.Left, bounds.Top);
       }

@@ -25,7 +25,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
     public class DataGridViewFeatureTypeCell : DataGridViewCell, IdleInterface
     {
 
-        private StylePreview stylePreview;
+        private Autodesk.Gis.StylePreview.StylePreview stylePreview;
         private bool waitCursorSet;
 
         public Gis.UI.StyleEditor.IStyleEditorContext Context { get; set; }
@@ -65,7 +65,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             // graphics. It needs Context to be set before then.
             if (stylePreview == null)
             {
-                stylePreview = new StylePreview(
+                stylePreview = new Autodesk.Gis.StylePreview.StylePreview(
                     Context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)g.DpiX);
             }
 

@@ -2,8 +2,6 @@ using DevExpress.XtraTreeList.Columns;
 
 namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Control
 {
-    using Autodesk.Takeoff.Core.Common;
-
     /// <summary>
     /// Holds a TreeList column's caption, field, width, visibility and edit, size and sort options,
     /// so they can be stored and applied again later.
