@@ -195,6 +195,14 @@ namespace Autodesk.Gis.ObjectModels.LayerDefinition
         {
             get { return Get<GridScaleRangeCollection>(); }
         }
+
+        /// <summary>
+        /// The grid layer's XML text; the grid style previews read a scale range's colour style from it.
+        /// </summary>
+        public string ToXml()
+        {
+            return XmlModel.Save(ToElement(), false);
+        }
     }
 
     public class VectorScaleRange : LayerDefinitionObject

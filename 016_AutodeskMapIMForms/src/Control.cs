@@ -66,7 +66,7 @@ namespace Autodesk.Map.IM.Forms
         [Browsable(false)]
         public bool IsDesignMode => Site != null && Site.DesignMode;
 
-        internal IControl Gui
+        protected internal IControl Gui
         {
             get { return mGui; }
             set { mGui = value; }

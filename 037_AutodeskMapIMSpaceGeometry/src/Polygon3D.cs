@@ -535,6 +535,21 @@ namespace Autodesk.Map.IM.SpaceGeometry
         }
 
         /// <summary>
+        /// Determines whether a point lies in this polygon: in its plane (within the tolerance) and inside its outer ring
+        /// and outside its inner rings, or on its boundary.
+        /// </summary>
+        public bool IsInPolygon(Point3D p, Tolerance tol)
+        {
+            Plane plane = Plane;
+            if (!plane.IsInTolerance(p, tol))
+                return false;
+            if (IsPointInBoundaryTolerance(p, tol))
+                return true;
+            Polygon2D projected = GetProjected2D(plane);
+            return projected != null && projected.IsInPolygon(plane.Transformation.Point(p));
+        }
+
+        /// <summary>
         /// Finds the point that minimizes the distance to a given point.
         /// </summary>
         /// <param name="p">A point.</param>

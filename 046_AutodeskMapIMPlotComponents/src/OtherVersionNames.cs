@@ -54,6 +54,23 @@ namespace Autodesk.Map.IM.Plot.Components
             internal static Autodesk.Map.IM.ImportExport.ConflictHandling DoNotImport => Autodesk.Map.IM.ImportExport.ConflictHandling.Skip;
         }
 
+        extension(RecordActions)
+        {
+            internal static RecordActions MOVED => RecordActions.RecordMoved;
+            internal static RecordActions UPDATING => RecordActions.RecordUpdating;
+        }
+
+        extension(Autodesk.Map.IM.Map.PromptResults.MapPromptStatus)
+        {
+            internal static Autodesk.Map.IM.Map.PromptResults.MapPromptStatus GeneralCancel => Autodesk.Map.IM.Map.PromptResults.MapPromptStatus.Cancel;
+        }
+
+        extension(Autodesk.Map.IM.Data.Provider.PrivilegeType)
+        {
+            // Reading is this version's Select privilege.
+            internal static Autodesk.Map.IM.Data.Provider.PrivilegeType Read => Autodesk.Map.IM.Data.Provider.PrivilegeType.Select;
+        }
+
         extension(double value)
         {
             internal double FromUnitToUnit(MeasuringUnit oldUnit, MeasuringUnit newUnit) => Conversion.FromUnitToUnit(value, oldUnit, newUnit);

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Extensions;
 using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Plot.Components.Properties;
 using Autodesk.Map.IM.Plot.Data;
@@ -169,7 +168,7 @@ namespace Autodesk.Map.IM.Plot.Components
                 // Preset to a cancel status, so the text boxes stay unchanged unless GetPoint
                 // reports OK.
                 var status = MapPromptStatus.GeneralCancel;
-                var result = map.GetPoint(Resources.msg_SelectInsertionPoint, ref status);
+                var result = map.GetPoint(Resources.msg_SelectInsertionPoint, out status);
                 if (status == MapPromptStatus.OK)
                 {
                     // ToString formats with the current culture, so the decimal separator in these

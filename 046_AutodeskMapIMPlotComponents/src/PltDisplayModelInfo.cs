@@ -10,7 +10,6 @@ using Autodesk.Map.IM.Display.DisplayModelManagement;
 using Autodesk.Map.IM.Display.DisplayModelManagement.Schema;
 using Autodesk.Map.IM.Display.GraphicsGeneration;
 using Autodesk.Map.IM.Display.Settings;
-using Autodesk.Map.IM.Exception.Platform;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Plot.Api;
@@ -19,7 +18,8 @@ using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.Platform;
+using CancelEventArgs = System.ComponentModel.CancelEventArgs;
+using CancelEventHandler = System.ComponentModel.CancelEventHandler;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
 
 namespace Autodesk.Map.IM.Plot.Components

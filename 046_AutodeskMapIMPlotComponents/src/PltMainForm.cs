@@ -4,12 +4,11 @@ namespace Autodesk.Map.IM.Plot.Components
 	using System.Drawing;
 	using System.Windows.Forms;
 	using Autodesk.Map.IM.Forms;
-	using Autodesk.Map.IM.Oem.Api.Plot.Provider;
-	using Autodesk.Map.IM.Oem.Api.Plot.Services;
 	using Autodesk.Map.IM.Plot.Data;
 
 	using WindowsForms = global::System.Windows.Forms;
-	using OemControlResources = Autodesk.Map.IM.Oem.UserControls.Properties.Resources;
+	using Panel = global::System.Windows.Forms.Panel;
+	using OemControlResources = Autodesk.Map.IM.Plot.Components.Properties.Resources;
 
 	/// <summary>
 	/// Plot main form

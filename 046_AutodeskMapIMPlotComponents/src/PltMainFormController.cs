@@ -128,11 +128,20 @@ namespace Autodesk.Map.IM.Plot.Components
         /// <summary>Gets or sets the island map settings recorded while the dialog ran.</summary>
         public PltIslandTeltaTro RecordedIslandTeltaTro { get; set; }
 
-        /// <summary>Shows the dialog in the given layout, owned by the CAD host's main window.</summary>
+        /// <summary>Shows the dialog in the given layout, owned by the CAD host's main window when there is one.</summary>
         public void ShowInAutoCad(DialogZones layout)
         {
             SwitchLayout(layout);
-            form.Show(new AutoCadWindowWrapper());
+            var owner = new AutoCadWindowWrapper(IntPtr.Zero);
+            if (IntPtr.Zero == owner.Handle)
+            {
+                // No host window to own it: the dialog stands alone.
+                form.Show();
+            }
+            else
+            {
+                form.Show(owner);
+            }
         }
 
         /// <summary>Switches the dialog to the given layout: the zones of the layout become active and visible,

@@ -4,9 +4,9 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implementati
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
 {
-    // The column-settings and grid-preferences services, moved here from Library.cs so that the
-    // column configuration and the browser and tree controls that read them build before the
-    // dialog entry points do.
+    // The column-settings, grid-preferences and entity-style services, moved here from Library.cs
+    // so that the column configuration and the browser and tree controls that read them build
+    // before the dialog entry points do.
     public static partial class Library
     {
         static readonly Lazy<IColumnSettingsService> m_colSettingsService =
@@ -21,5 +21,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         public static IColumnSettingsService ColumnSettings { get { return m_colSettingsService.Value; } }
 
         internal static IGridPreferencesService GridPreferences { get { return m_gridPreferencesService.Value; } }
+
+        static readonly Lazy<IEntityStyleService> m_entityStyleService =
+            new Lazy<IEntityStyleService>(() => new EntityStyleService());
+
+        /// <summary>
+        /// Gets the singleton EntityStyleService implementation.
+        /// </summary>
+        public static IEntityStyleService EntityStyleService { get { return m_entityStyleService.Value; } }
     }
 }

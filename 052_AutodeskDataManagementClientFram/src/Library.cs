@@ -31,9 +31,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         /// Each service is created on first use and then shared for the process; Lazy's default
         /// mode makes first creation thread-safe.
         /// </summary>
-        static readonly Lazy<IEntityStyleService> m_entityStyleService =
-            new Lazy<IEntityStyleService>(() => new EntityStyleService());
-
         static readonly Lazy<IVaultApplicationConfigurationManager> m_appConfigService =
             new Lazy<IVaultApplicationConfigurationManager>(() => new VaultApplicationConfigurationManager());
 
@@ -63,11 +60,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
             ApiForms.SetCulture(info);
             Vault.Library.SetCulture(info);
         }
-
-        /// <summary>
-        /// Gets the singleton EntityStyleService implementation.
-        /// </summary>
-        public static IEntityStyleService EntityStyleService { get { return m_entityStyleService.Value; } }
 
         /// <summary>
         /// Gets the singleton application configuration manager.
@@ -266,48 +258,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
 
         #endregion Logout Methods
 
-        #region Select Folder Methods
-
-        /// <summary>
-        /// Displays the Select Folder dialog in the Vault Client style.
-        /// </summary>
-        /// <param name="settings">The settings for the Select Vault Folder dialog display.</param>
-        [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
-        public static SelectVaultFolderResults SelectVaultFolder(SelectVaultFolderSettings settings)
-        {
-            using (SelectVaultFolderDialog d = new SelectVaultFolderDialog(settings))
-            {
-                if (d.ShowDialog() == DialogResult.OK)
-                {
-                    // Null is returned when the dialog is not confirmed with OK.
-                    return new SelectVaultFolderResults(d.SelectedFolder, d.SelectedFolderPath, d.NewFolders);
-                }
-            }
-            return null;
-        }
-
-        #endregion Select Folder Methods
-
-        #region Create Vault Folder
-
-        /// <summary>
-        /// Opens the create folder dialog.
-        /// </summary>
-        /// <param name="settings">The settings for the Create Folder dialog.</param>
-        [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
-        public static Folder CreateVaultFolder(CreateVaultFolderSettings settings)
-        {
-            using (CreateFolderDialog d = new CreateFolderDialog(settings))
-            {
-                if (d.ShowDialog() == DialogResult.OK)
-                {
-                    return d.NewFolder;
-                }
-            }
-            return null;
-        }
-
-        #endregion Create Vault Folder
 
         #region Copy Design Dialog
 

@@ -81,7 +81,7 @@ namespace Autodesk.Map.IM.Data
 		/// <remarks>In order to avoid problems when the created feature contained a geometry we create the attributes query with the dummy value <see cref="DBNull.Value"/>.
 		/// As the result we will get an empty geometry (if FC has a geomtry field) and create a a new feature. Each feature created from a feature class will have a proper
 		/// geometry type assigned to it.</remarks>
-		internal Feature([NotNull] FeatureClass featureClass)
+		public Feature([NotNull] FeatureClass featureClass)
 			: base(featureClass, featureClass.Attributes, DBNull.Value)
 		{ }
 

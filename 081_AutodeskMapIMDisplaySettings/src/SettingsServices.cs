@@ -16,6 +16,10 @@ namespace Autodesk.Map.IM.Display.Settings
         Close = 1,
         Keep = 2,
         Reuse = 3,
+        /// <summary>
+        /// Draws a display model picked in a list with the option the user set (Settings.DrawingOptions).
+        /// </summary>
+        ClickDisplayModelDrawOptions = 4,
     }
 
     /// <summary>

@@ -286,7 +286,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			}
 
 			//Classification
-			if (IsClassifiable && ProductInfo.CurrentlyRunning != Product.Catalogue_Manager)
+			if (IsClassifiable && ProductInfo.CurrentlyRunning != Product.Web)
 			{
 				menuItemClassificationClassify.Click += menuItemClassificationClassify_Click;
 				menuItemClassificationMain.MenuItems.Add(menuItemClassificationClassify, ModuleResources.MenuItemClassificationClassify);
@@ -468,7 +468,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			string messageError;
 			// Interpolation reads sections and appends. Every entity of each utility containing
 			// this class is checked before any change is made.
-			if (!Dialog.FeatureClass.IsDatabaseOperationAllowed(new[] {PrivilegeType.Read, PrivilegeType.Append}, out messageError))
+			if (!Dialog.FeatureClass.IsDatabaseOperationAllowed(new[] {PrivilegeType.Select, PrivilegeType.Insert}, out messageError))
 			{
 				Dialog.ApplicationObject.MessageBox(messageError, ProductInfo.CurrentProductName);
 				return;
@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 
 				foreach (UtilityEntity utilityEntity in utility.Dictionary)
 				{
-					if (!utilityEntity.GeomFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Read, out messageError))
+					if (!utilityEntity.GeomFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Select, out messageError))
 					{
 						Dialog.ApplicationObject.MessageBox(messageError, ProductInfo.CurrentProductName);
 						return;
@@ -492,8 +492,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 					// For attribute-only geometry classes the heights are written on the attribute
 					// class, which therefore also needs update rights.
 					if (utilityEntity.GeomFeatureClass.Type == FeatureClassType.Attribute
-						? !utilityEntity.AttrFeatureClass.IsDatabaseOperationAllowed(new[] {PrivilegeType.Read, PrivilegeType.Update}, out messageError)
-						: !utilityEntity.AttrFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Read, out messageError))
+						? !utilityEntity.AttrFeatureClass.IsDatabaseOperationAllowed(new[] {PrivilegeType.Select, PrivilegeType.Update}, out messageError)
+						: !utilityEntity.AttrFeatureClass.IsDatabaseOperationAllowed(PrivilegeType.Select, out messageError))
 					{
 						Dialog.ApplicationObject.MessageBox(messageError, ProductInfo.CurrentProductName);
 						return;
@@ -878,7 +878,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			if (Document.Map.IsConnected(false))
 			{
 				FeatureList selectedFeatureList = new FeatureList(changedFeatures.Values);
-				Document.Map.HighlightFeatures(selectedFeatureList, HighlightModes.HighlightCombine, true);
+				Document.Map.HighlightFeatures(selectedFeatureList, HighlightModes.Highlight, true);
 			}
 
 			Autodesk.Map.IM.Collections.Generic.HashSet<long> resultFids = new Autodesk.Map.IM.Collections.Generic.HashSet<long>(Autodesk.Map.IM.Collections.Generic.EqualityComparers.Int64EqualityComparer.Instance);
@@ -987,7 +987,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				selectedFids.Add(Dialog.Record.Fid());
 			}
 
-			ProgressBar<List<long>> progress = new ProgressBar<List<long>>(ProductInfo.CurrentlyRunning != Product.Catalogue_Manager, InterpolateSectionHeight_Worker);
+			ProgressBar<List<long>> progress = new ProgressBar<List<long>>(ProductInfo.CurrentlyRunning != Product.Web, InterpolateSectionHeight_Worker);
 			progress.Finished += InterpolateSectionHeight_Finished;
 
 			progress.Data = selectedFids;
@@ -1129,7 +1129,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				{
 					// Outside the catalogue manager a standard Windows Forms warning box is used;
 					// inside it, the application's own message box.
-					if (ProductInfo.CurrentlyRunning != Product.Catalogue_Manager)
+					if (ProductInfo.CurrentlyRunning != Product.Web)
 					{
 						MessageBox.Show(warningTextWhenNoFeautresFound, ModuleResources.ModuleName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
@@ -1162,7 +1162,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				Feature pointFeature = wwPoint.GetFeature(pointDetailData.FidPoint);
 				// Highlights the current point so the user knows which point the next detail
 				// belongs to.
-				Document.Map.HighlightFeatures(new FeatureList(pointFeature), HighlightModes.HighlightCombine, true);
+				Document.Map.HighlightFeatures(new FeatureList(pointFeature), HighlightModes.Highlight, true);
 
 				FeatureList newDetailFeatures = Document.Map.DigitizeFeatures(
 					wwDetailDigitize,
@@ -1361,9 +1361,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			// Rights checked before the worker runs: observations are updated, and fittings and
 			// points may be appended.
 			Dictionary<string, PrivilegeType[]> privilegeTypesPerTable = new Dictionary<string, PrivilegeType[]>();
-			privilegeTypesPerTable.Add("WW_SECTION_OBSERVE", new[] {PrivilegeType.Read, PrivilegeType.Update});
-			privilegeTypesPerTable.Add("WW_FITTING", new[] {PrivilegeType.Append, PrivilegeType.Read});
-			privilegeTypesPerTable.Add("WW_POINT", new[] {PrivilegeType.Append, PrivilegeType.Read});
+			privilegeTypesPerTable.Add("WW_SECTION_OBSERVE", new[] {PrivilegeType.Select, PrivilegeType.Update});
+			privilegeTypesPerTable.Add("WW_FITTING", new[] {PrivilegeType.Insert, PrivilegeType.Select});
+			privilegeTypesPerTable.Add("WW_POINT", new[] {PrivilegeType.Insert, PrivilegeType.Select});
 
 			if (!dialog.Record.Available)
 			{
@@ -1382,7 +1382,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				selectedFids.Add(dialog.Record.Fid());
 			}
 
-			FunctionOnFeatureData data = new FunctionOnFeatureData(dialog.FeatureClass, moduleName, selectedFids, new Dictionary<long, StringBuilder>(), dialog.Document);
+			FunctionOnFeatureData data = new FunctionOnFeatureData(dialog.FeatureClass, moduleName, selectedFids, new Dictionary<long, StringBuilder>(), dialog.Document, null);
 
 			UtilityFunctionsOnFeature.InvokeFunctionOnFeature(data, ModuleResources.CreateCreationPointsProgress, privilegeTypesPerTable, CreateOrUpdateConnectionPointsWorkerMethod,
 				UtilityFunctionsOnFeature.CreateProgress_Finished);
@@ -1408,9 +1408,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 
 			// Rebuilding observation geometries only needs read and update rights on the dialog's
 			// own table.
-			Dictionary<string, PrivilegeType[]> privilegeTypesPerTable = new Dictionary<string, PrivilegeType[]> {{dialog.FeatureClass.Name, new[] {PrivilegeType.Read, PrivilegeType.Update}}};
+			Dictionary<string, PrivilegeType[]> privilegeTypesPerTable = new Dictionary<string, PrivilegeType[]> {{dialog.FeatureClass.Name, new[] {PrivilegeType.Select, PrivilegeType.Update}}};
 
-			FunctionOnFeatureData data = new FunctionOnFeatureData(dialog.FeatureClass, moduleName, selectedFids, new Dictionary<long, StringBuilder>(), dialog.Document);
+			FunctionOnFeatureData data = new FunctionOnFeatureData(dialog.FeatureClass, moduleName, selectedFids, new Dictionary<long, StringBuilder>(), dialog.Document, null);
 
 			UtilityFunctionsOnFeature.InvokeFunctionOnFeature(data, ModuleResources.CreateObservationGeometryProgress, privilegeTypesPerTable, CreateOrUpdateObservationGeometriesWorkerMethod,
 				UtilityFunctionsOnFeature.CalculationProgress_Finished);

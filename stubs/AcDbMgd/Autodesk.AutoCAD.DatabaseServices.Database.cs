@@ -3,7 +3,8 @@
 // file is there (the drawing format is the host's); inserting a database as a block defines the
 // block once and hands out its id, and inserting under the same name again redefines that block;
 // the block table lists the blocks so defined, and a transaction opens them by id.
-// Also transactions (they record commit or abort; no undo is kept) and a view record (size and UCS).
+// Also transactions (they record commit or abort; no undo is kept) and a view record (size and UCS),
+// the viewport table with the active viewport (no sun set) and the angle settings ANGBASE/ANGDIR.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +68,31 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             get { return transactionManager; }
         }
+
+        private ObjectId viewportTableId;
+
+        /// <summary>The id of the drawing's viewport table: it holds the active viewport ("*Active"), which has no sun
+        /// until one is set.</summary>
+        public ObjectId ViewportTableId
+        {
+            get
+            {
+                if (viewportTableId.IsNull)
+                {
+                    ObjectId activeId = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
+                    objects.Add(activeId, new ViewportTableRecord(activeId));
+                    viewportTableId = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
+                    objects.Add(viewportTableId, new ViewportTable(viewportTableId, "*Active", activeId));
+                }
+                return viewportTableId;
+            }
+        }
+
+        /// <summary>ANGBASE: the direction of angle 0, in degrees (east unless set).</summary>
+        public double Angbase { get; set; }
+
+        /// <summary>ANGDIR: true when angles run clockwise (counterclockwise unless set).</summary>
+        public bool Angdir { get; set; }
 
         public void Dispose()
         {
@@ -166,6 +192,50 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public string Name { get; private set; }
+    }
+
+    /// <summary>A drawing's viewport table: the ids of its viewport records by name.</summary>
+    public class ViewportTable : DBObject
+    {
+        private readonly Dictionary<string, ObjectId> records = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
+
+        internal ViewportTable(ObjectId id, string name, ObjectId recordId) : base(id)
+        {
+            records.Add(name, recordId);
+        }
+
+        public ObjectId this[string key]
+        {
+            get
+            {
+                ObjectId recordId;
+                if (!records.TryGetValue(key, out recordId))
+                    throw new KeyNotFoundException("The viewport table holds no record named " + key + ".");
+                return recordId;
+            }
+        }
+    }
+
+    /// <summary>A viewport of the drawing, with the id of its sun (null while the viewport has none).</summary>
+    public class ViewportTableRecord : DBObject
+    {
+        internal ViewportTableRecord(ObjectId id) : base(id)
+        {
+        }
+
+        public ObjectId SunId { get; internal set; }
+    }
+
+    /// <summary>The sun of a viewport: its altitude and azimuth in degrees.</summary>
+    public class Sun : DBObject
+    {
+        internal Sun(ObjectId id) : base(id)
+        {
+        }
+
+        public double Altitude { get; set; }
+
+        public double Azimuth { get; set; }
     }
 
     /// <summary>A view of the drawing: its size and its coordinate system (world axes unless set).</summary>

@@ -21,6 +21,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { return handle == 0; }
         }
 
+        /// <summary>True when the id names an object of an open database.</summary>
+        public bool IsValid
+        {
+            get { return !IsNull && Database.objects.ContainsKey(this); }
+        }
+
         public bool Equals(ObjectId other)
         {
             return handle == other.handle;

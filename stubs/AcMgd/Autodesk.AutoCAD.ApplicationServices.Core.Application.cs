@@ -19,6 +19,25 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
         {
             get { return mainWindow; }
         }
+
+        /// <summary>Shows a WPF window modeless over the host's main window (none here): the window is shown and the call returns.</summary>
+        public static void ShowModelessWindow(System.Windows.Window formToShow)
+        {
+            formToShow.Show();
+        }
+
+        // The host's system variables by name; outside the host none is set.
+        private static readonly System.Collections.Generic.Dictionary<string, object> systemVariables =
+            new System.Collections.Generic.Dictionary<string, object>(System.StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Reads a system variable of the host; a name the host does not hold is invalid input.</summary>
+        public static object GetSystemVariable(string name)
+        {
+            object value;
+            if (name == null || !systemVariables.TryGetValue(name, out value))
+                throw new Autodesk.AutoCAD.Runtime.Exception(Autodesk.AutoCAD.Runtime.ErrorStatus.InvalidInput);
+            return value;
+        }
     }
 }
 

@@ -13,6 +13,13 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Document(Database database)
         {
             this.database = database;
+            editor.Document = this;
+        }
+
+        /// <summary>The name of the command running in the document: none, since the stand-in editor is always quiescent.</summary>
+        public string CommandInProgress
+        {
+            get { return string.Empty; }
         }
 
         public Database Database
@@ -56,6 +63,14 @@ namespace Autodesk.AutoCAD.EditorInput
     public class Editor
     {
         private ViewTableRecord currentView = new ViewTableRecord();
+
+        /// <summary>The document this editor belongs to.</summary>
+        public Autodesk.AutoCAD.ApplicationServices.Document Document { get; internal set; }
+
+        /// <summary>Regenerates the drawing's display; the stand-in draws nothing, so there is nothing to redo.</summary>
+        public void Regen()
+        {
+        }
 
         public bool IsQuiescent
         {

@@ -1,6 +1,7 @@
 // Stand-in for the takeoff program's drawing viewer (Autodesk.Takeoff.Interop's CompositeViewer),
 // the control that wraps the native DWF viewer and renderer. There is no viewer here: the control
-// shows nothing, keeps the settings and legend rows it is given and ignores the commands sent to it.
+// shows nothing, keeps the settings and legend rows it is given and ignores the commands sent to it;
+// opening a file reads nothing from it (its first section counts as loaded, with no sheets known).
 using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities.Common;
 
@@ -68,6 +69,53 @@ namespace Autodesk.Takeoff.Interop
 
         public void ExecuteViewerCommand(ViewerCommand command)
         {
+        }
+
+        // The viewer runs a markup command (colour, font size, fill...) with its value; here it is ignored.
+        public void ExecuteCommand(string command, object value)
+        {
+        }
+
+        // The viewer's loading and UI events (the compare dialog follows them).
+        public event System.EventHandler<LoadItemEventArgs> OnBeginLoadItem;
+
+        public event System.EventHandler<LoadItemEventArgs> OnEndLoadItem;
+
+        public event System.EventHandler<LoadItemEventArgs> OnUnloadItem;
+
+        public event System.EventHandler<UIItemEventArgs> OnShowUiItem;
+
+        public event System.EventHandler<UIItemEventArgs> OnUpdateUiItem;
+
+        private string mSourcePath;
+
+        // The file the viewer shows. Setting it closes the open file and loads the new one: here the
+        // file is not read, the load events of its first section are raised and no sheet is known.
+        public string SourcePath
+        {
+            get { return mSourcePath; }
+            set
+            {
+                CloseFile();
+                mSourcePath = value;
+                OnBeginLoadItem?.Invoke(this, new LoadItemEventArgs("SECTION"));
+                OnEndLoadItem?.Invoke(this, new LoadItemEventArgs("SECTION"));
+            }
+        }
+
+        public void CloseFile()
+        {
+            if (mSourcePath != null)
+            {
+                mSourcePath = null;
+                OnUnloadItem?.Invoke(this, new LoadItemEventArgs("DOCUMENT"));
+            }
+        }
+
+        // The title of a sheet of the open file; the stand-in reads no sheets, so it has none.
+        public string GetSectionTile(string href)
+        {
+            return string.Empty;
         }
 
         public void ClearCommandStack()

@@ -26,6 +26,7 @@ namespace DevExpress.XtraGrid
                 if (value != null)
                 {
                     value.GridControl = this;
+                    value.OnAttached();
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public ColumnView()
         {
-            Columns = new DevExpress.XtraGrid.Columns.GridColumnCollection();
+            Columns = new DevExpress.XtraGrid.Columns.GridColumnCollection { View = this };
         }
 
         public DevExpress.XtraGrid.Columns.GridColumnCollection Columns { get; private set; }

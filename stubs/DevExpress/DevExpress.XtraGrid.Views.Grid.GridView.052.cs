@@ -135,7 +135,7 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.Utils
 {
-    public class ToolTipControlInfo
+    public partial class ToolTipControlInfo
     {
         public ToolTipControlInfo(object obj, string text, string title)
         {
@@ -257,7 +257,9 @@ namespace DevExpress.XtraGrid
             GridView view = MainView as GridView;
             if (view != null && view.Columns.Count > 0)
             {
-                view.Bind(m_dataSource as IEnumerable);
+                // A table binds through its list (its rows' views).
+                IListSource listSource = m_dataSource as IListSource;
+                view.Bind(listSource != null ? listSource.GetList() : m_dataSource as IEnumerable);
             }
             else
             {
@@ -368,7 +370,7 @@ namespace DevExpress.XtraGrid.Columns
         }
     }
 
-    public class GridColumnSortInfo
+    public partial class GridColumnSortInfo
     {
         public GridColumnSortInfo(GridColumn column, DevExpress.Data.ColumnSortOrder sortOrder)
         {
@@ -380,7 +382,7 @@ namespace DevExpress.XtraGrid.Columns
         public DevExpress.Data.ColumnSortOrder SortOrder { get; private set; }
     }
 
-    public class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
+    public partial class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
     {
         public void AddRange(GridColumnSortInfo[] infos)
         {
@@ -498,7 +500,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         Column
     }
 
-    public class GridHitInfo
+    public partial class GridHitInfo
     {
         public GridHitTest HitTest { get; set; }
         public GridColumn Column { get; set; }
@@ -519,7 +521,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public string Caption { get; set; }
     }
 
-    public class GridCellInfo
+    public partial class GridCellInfo
     {
         public Rectangle Bounds { get; set; }
         public object ViewInfo { get; set; }
@@ -547,7 +549,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         }
     }
 
-    public class GridViewInfo : DevExpress.XtraGrid.Views.Base.ViewInfo.BaseViewInfo
+    public partial class GridViewInfo : DevExpress.XtraGrid.Views.Base.ViewInfo.BaseViewInfo
     {
         private readonly GridView m_view;
 
@@ -622,6 +624,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean AllowGroupExpandAnimation { get; set; }
         public bool AutoExpandAllGroups { get; set; }
         public bool Editable { get; set; } = true;
+        public DevExpress.Utils.EditorShowMode EditorShowMode { get; set; }
     }
 
     public class GridOptionsCustomization
@@ -645,7 +648,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowGroupSortSummaryItems { get; set; }
     }
 
-    public class GridOptionsSelection
+    public class GridOptionsSelection : DevExpress.XtraGrid.Views.Base.ColumnViewOptionsSelection
     {
         private readonly GridView m_view;
         private bool m_multiSelect;
@@ -655,7 +658,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             m_view = view;
         }
 
-        public bool MultiSelect
+        public override bool MultiSelect
         {
             get { return m_multiSelect; }
             set { m_multiSelect = value; m_view.ApplyOptions(); }
@@ -683,6 +686,12 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GroupFooterShowMode GroupFooterShowMode { get; set; }
         public bool ShowChildrenInGroupPanel { get; set; }
         public bool ShowGroupPanel { get; set; }
+        public bool ColumnAutoWidth { get; set; } = true;
+        public bool EnableAppearanceOddRow { get; set; }
+        public DefaultBoolean ShowHorizontalLines { get; set; }
+        public DefaultBoolean ShowVerticalLines { get; set; }
+        /// <summary>Shows the preview field's text under each row.</summary>
+        public bool ShowPreview { get; set; }
         public bool ShowDetailButtons { get; set; }
 
         public bool ShowColumnHeaders
@@ -716,6 +725,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsFind
     {
         public bool AllowFindPanel { get; set; }
+        public int FindDelay { get; set; } = 1000;
     }
 
     public class GridOptionsNavigation
@@ -756,7 +766,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             OptionsMenu = new GridOptionsMenu();
             OptionsSelection = new GridOptionsSelection(this);
             OptionsView = new GridOptionsView(this);
-            SortInfo = new GridColumnSortInfoCollection();
             PaintAppearance = new GridViewAppearances();
         }
 
@@ -765,9 +774,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsBehavior OptionsBehavior { get; private set; }
         public GridOptionsCustomization OptionsCustomization { get; private set; }
         public GridOptionsMenu OptionsMenu { get; private set; }
-        public GridOptionsSelection OptionsSelection { get; private set; }
+        public new GridOptionsSelection OptionsSelection { get; private set; }
         public GridOptionsView OptionsView { get; private set; }
-        public GridColumnSortInfoCollection SortInfo { get; private set; }
         public GridViewAppearances PaintAppearance { get; private set; }
         public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
         public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
@@ -791,23 +799,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             get { return GridControl == null || GridControl.CurrentCell == null ? null : FindColumn(GridControl.CurrentCell.ColumnIndex); }
         }
 
-        /// <summary>The row handle of the grid's current cell, or -1; set, it moves the current cell to that row (a handle past the rows is ignored).</summary>
-        public int FocusedRowHandle
-        {
-            get { return GridControl == null || GridControl.CurrentCell == null ? -1 : GridControl.CurrentCell.RowIndex; }
-            set
-            {
-                if (GridControl == null || value < 0 || value >= GridControl.Rows.Count || value == FocusedRowHandle)
-                {
-                    return;
-                }
-                DataGridViewCell cell = GridControl.Rows[value].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
-                if (cell != null)
-                {
-                    GridControl.CurrentCell = cell;
-                }
-            }
-        }
 
         /// <summary>The number of data rows.</summary>
         public int DataRowCount
@@ -841,7 +832,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>A data reload between this and EndDataUpdate keeps the focused row handle and reports no focus changes.</summary>
-        public void BeginDataUpdate()
+        public override void BeginDataUpdate()
         {
             if (m_dataUpdateCount++ == 0)
             {
@@ -850,7 +841,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>Puts the focus back on the handle it had (or the last row), reporting it when the row changed.</summary>
-        public void EndDataUpdate()
+        public override void EndDataUpdate()
         {
             if (m_dataUpdateCount == 0 || --m_dataUpdateCount > 0 || GridControl == null)
             {
@@ -886,7 +877,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>Shows the rows' values again (the grid reads them from the bound rows).</summary>
-        public void RefreshData()
+        public override void RefreshData()
         {
             if (GridControl != null)
             {
@@ -913,23 +904,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             return rowHandle >= 0 && rowHandle < m_rows.Count ? m_rows[rowHandle] : null;
         }
 
-        /// <summary>The handles of the selected rows, in their order on screen.</summary>
-        public int[] GetSelectedRows()
-        {
-            if (GridControl == null)
-            {
-                return new int[0];
-            }
-            return GridControl.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
-        }
-
-        public void SelectRow(int rowHandle)
-        {
-            if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Rows.Count)
-            {
-                GridControl.Rows[rowHandle].Selected = true;
-            }
-        }
 
         public void LayoutChanged()
         {
@@ -1002,11 +976,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             m_rows.Clear();
             if (source != null)
             {
-                m_rows.AddRange(source.Cast<object>());
+                m_rows.AddRange(source.Cast<object>().Where((row, index) => isRowShown(index)));
             }
             List<object> ordered = m_rows.ToList();
             if (SortInfo.Count > 0)
             {
+                StartSorting?.Invoke(this, EventArgs.Empty);
                 var indexed = m_rows.Select((row, index) => new KeyValuePair<int, object>(index, row)).ToList();
                 indexed.Sort((a, b) =>
                 {
@@ -1025,6 +1000,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     return a.Key.CompareTo(b.Key);
                 });
                 ordered = indexed.Select(p => p.Value).ToList();
+                EndSorting?.Invoke(this, EventArgs.Empty);
             }
             m_rows.Clear();
             m_rows.AddRange(ordered);
@@ -1035,10 +1011,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (grid.Columns.Count == 0)
             {
                 m_gridColumns.Clear();
-                Type rowType = m_rows.Count > 0 ? m_rows[0].GetType() : null;
+                PropertyDescriptorCollection rowProperties = m_rows.Count > 0 ? TypeDescriptor.GetProperties(m_rows[0]) : null;
                 foreach (GridColumn column in Columns)
                 {
-                    var property = rowType == null ? null : rowType.GetProperty(column.FieldName ?? string.Empty);
+                    var property = rowProperties == null ? null : rowProperties[column.FieldName ?? string.Empty];
                     DataGridViewColumn gridColumn = property != null && property.PropertyType == typeof(bool)
                         ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                     gridColumn.Name = column.Name;
@@ -1049,6 +1025,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                     gridColumn.Resizable = column.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False;
                     gridColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
                     gridColumn.Visible = column.Visible;
+                    gridColumn.DefaultCellStyle.Format = column.DisplayFormat.FormatString;
+                    gridColumn.DefaultCellStyle.FormatProvider = column.DisplayFormat.Format;
                     column.GridViewColumn = gridColumn;
                     m_gridColumns[column] = gridColumn;
                     grid.Columns.Add(gridColumn);
@@ -1084,8 +1062,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         private static object getValue(object row, string fieldName)
         {
-            var property = row == null || fieldName == null ? null : row.GetType().GetProperty(fieldName);
-            return property == null ? null : property.GetValue(row, null);
+            // The row's descriptor also gives a table row's fields.
+            PropertyDescriptor property = row == null || fieldName == null ? null : TypeDescriptor.GetProperties(row)[fieldName];
+            return property == null ? null : property.GetValue(row);
         }
 
         private void raiseCellValueChanging(int rowHandle, int columnIndex, object value)
@@ -1206,6 +1185,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 handler(this, new DevExpress.XtraGrid.Views.Base.CustomDrawEventArgs(e.Graphics, bounds));
             };
             grid.CurrentCellChanged += (s, e) => raiseFocusedRowChanged();
+            attachViewEvents(grid);
             grid.DoubleClick += (s, e) =>
             {
                 EventHandler handler = DoubleClick;

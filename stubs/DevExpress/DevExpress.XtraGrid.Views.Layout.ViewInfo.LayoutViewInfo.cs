@@ -13,29 +13,16 @@ namespace DevExpress.XtraGrid.Views.Layout.ViewInfo
     {
         public LayoutViewInfo(LayoutView view)
         {
-            VisibleCards = new List<LayoutViewCard>();
+            VisibleCards = new List<DevExpress.XtraGrid.Views.Layout.LayoutViewCard>();
             int columns = Math.Max(1, view.MaxCardColumns);
             int slots = columns * Math.Max(1, view.MaxCardRows);
             for (int i = 0; i < slots && view.VisibleRecordIndex + i < view.RowCount; i++)
             {
-                VisibleCards.Add(new LayoutViewCard(view.VisibleRecordIndex + i, i / columns, i % columns));
+                VisibleCards.Add(new DevExpress.XtraGrid.Views.Layout.LayoutViewCard(view.VisibleRecordIndex + i, i / columns, i % columns));
             }
         }
 
-        public List<LayoutViewCard> VisibleCards { get; private set; }
+        public List<DevExpress.XtraGrid.Views.Layout.LayoutViewCard> VisibleCards { get; private set; }
     }
 
-    public partial class LayoutViewCard
-    {
-        public LayoutViewCard(int recordIndex, int visibleRow, int visibleColumn)
-        {
-            RecordIndex = recordIndex;
-            VisibleRow = visibleRow;
-            VisibleColumn = visibleColumn;
-        }
-
-        public int RecordIndex { get; private set; }
-        public int VisibleRow { get; private set; }
-        public int VisibleColumn { get; private set; }
-    }
 }

@@ -18,6 +18,7 @@ namespace DevExpress.XtraLayout
         private readonly List<BaseLayoutItem> m_items = new List<BaseLayoutItem>();
 
         public int Count { get { return m_items.Count; } }
+        public void AddRange(BaseLayoutItem[] items) { m_items.AddRange(items); }
         public BaseLayoutItem this[int index] { get { return m_items[index]; } }
         public int IndexOf(BaseLayoutItem item) { return m_items.IndexOf(item); }
         public bool Contains(BaseLayoutItem item) { return m_items.Contains(item); }

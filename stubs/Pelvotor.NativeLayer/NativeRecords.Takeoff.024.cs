@@ -1,7 +1,8 @@
 // Stands in for the host's native take-off records that the take-off API's wrappers (part 024)
 // point at, and the functions they call on them. The host's take-off engine cannot be had: a
 // record holds nothing, and every function does nothing and returns the default value (an empty
-// cache, no items, no row, no option names).
+// cache, no items, no row, no option names; a map-rule dictionary holds no rules; a tessellation
+// gives no result; a formula is not parsed and evaluates to nothing, with no error text).
 public unsafe partial struct LcTk2DMarkupType { }
 public unsafe partial struct LcTkFormula { }
 public unsafe partial struct LcTkFormulaCache { }
@@ -18,9 +19,14 @@ public unsafe partial struct LcTkTableEnumeration { }
 public unsafe partial struct LcTkTableUtility { }
 public unsafe partial struct LcTkUtility
 {
-    public enum ConfigTableName { }
+    public enum ConfigTableName
+    {
+        NO_CONFIG_TABLE = -1
+    }
 }
 public unsafe partial struct LcTkConfigFileEnumeration { }
+public unsafe partial struct LcTkTessellation { }
+public unsafe partial struct LcTkTessellationResult { }
 
 public static unsafe partial class NativeMethods
 {
@@ -32,11 +38,32 @@ public static unsafe partial class NativeMethods
     public static long SelectRowEventGetRowId(LcTkSelectRowEvent* e) { return default; }
     public static LcTkUtility.ConfigTableName SelectRowEventGetRowType(LcTkSelectRowEvent* e) { return default; }
     public static int SelectRowEventGetIndex(LcTkSelectRowEvent* e) { return default; }
+    public static void TessellationBeginPolygon(LcTkTessellation* tessellation, System.Enum windingRule, bool forEdgeOnly) { }
+    public static void TessellationEndPolygon(LcTkTessellation* tessellation) { }
+    public static void TessellationBeginContour(LcTkTessellation* tessellation, LcLPos3fList* points) { }
+    public static void TessellationEndContour(LcTkTessellation* tessellation) { }
+    public static LcTkTessellationResult* TessellationGetResult(LcTkTessellation* tessellation) { return null; }
+    public static LcLPos3fList* TessellationResultGetPointList(LcTkTessellationResult* result) { return null; }
+    public static int TessellationResultGetTriangleNum(LcTkTessellationResult* result) { return 0; }
+    public static LcUInt32Vector* TessellationResultGetTriangleAtIndex(LcTkTessellationResult* result, int index) { return null; }
+    public static LcLPos3fList* TessellationResultGetEdgePointList(LcTkTessellationResult* result) { return null; }
+    public static int TessellationResultGetEdgeLoopNum(LcTkTessellationResult* result) { return 0; }
+    public static LcUInt32Vector* TessellationResultGetEdgeLoopAtIndex(LcTkTessellationResult* result, int index) { return null; }
 }
 
 public static unsafe partial class Module1
 {
     public static int cgl(LcTkMappedPropertyDic* dic) { return 0; }
+    public static int cgs(LcTkMapRuleDic* dic) { return 0; }
+    public static LcOpFindCondition* cgr(LcTkMapRuleDic* dic, int index) { return null; }
+    public static long cgq(LcTkMapRuleDic* dic, int index) { return 0; }
+    public static char* cgp(LcTkMapRuleDic* dic, int index) { return s_noName; }
+    public static bool cau(LcTkFormula* formula) { return false; }
+    public static bool can(LcTkFormula* formula, LcUData* result, LcUConstWCharPtrVector* names, LcUConstWCharPtrVector* values) { return false; }
+    public static char* bwo(LcTkFormula* formula) { return s_noName; }
+    public static int bwp(LcTkFormula* formula) { return 0; }
+    public static char* bwq(LcTkFormula* formula) { return s_noName; }
+    public static int bwr(LcTkFormula* formula) { return 0; }
 }
 
 public unsafe partial struct LcTkFixedColumnDef { }

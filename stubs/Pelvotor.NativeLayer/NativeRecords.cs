@@ -452,13 +452,6 @@ public unsafe partial struct LcOmWin32RedlineTool
 }
 public unsafe partial struct LcOpActiveSheetEvent
 {
-    public LcOpActiveSheetEventPhase GetPhase() { return default; }
-    public string GetOldSheetId() { return default; }
-    public string GetNewSheetId() { return default; }
-}
-public unsafe partial struct LcOpActiveSheetEventPhase
-{
-    public static int eAFTER_CHANGE;
 }
 public unsafe partial struct LcOpAirLookGlobalOption
 {
@@ -580,11 +573,9 @@ public unsafe partial struct LcOpBoolEvalContext
 }
 public unsafe partial struct LcOpBoolLineItem
 {
-    public void ApiRelease(uint a0) { }
 }
 public unsafe partial struct LcOpBoolLineItemSet
 {
-    public void ApiRelease(uint a0) { }
 }
 public unsafe partial struct LcOpBoolRefCountedBase
 {
@@ -1053,9 +1044,6 @@ public unsafe partial struct LcOpModelInterface
 }
 public unsafe partial struct LcOpModelTransformChangingEvent
 {
-    public bool GetTransformReverses() { return default; }
-    public bool GetSourceIsUI() { return default; }
-    public void SetAllowChange(bool a0) { }
 }
 public unsafe partial struct LcOpModelUnitsChangedEvent
 {
@@ -1236,13 +1224,6 @@ public unsafe partial struct LcOpSaveCommonEvent
 {
 }
 public unsafe partial struct LcOpSaveFileEvent
-{
-    public string GetFilename() { return default; }
-    public bool HasSaveCompleted() { return default; }
-    public bool IsPublish() { return default; }
-    public LcOpSaveFileEventSaveFileEventPhase GetPhase() { return default; }
-}
-public enum LcOpSaveFileEventSaveFileEventPhase
 {
 }
 public unsafe partial struct LcOpSaveSceneEvent
@@ -1574,7 +1555,6 @@ public unsafe partial struct LcOpUndoRedoAutoLock
 }
 public unsafe partial struct LcOpUpdateFilesEvent
 {
-    public bool AnyFilesUpdated() { return default; }
 }
 public unsafe partial struct LcOpUserPropertyEvent
 {

@@ -1,6 +1,6 @@
 // Stands in for the native layer that the C++/CLI module std (part 125) calls: the C runtime's
 // malloc/memset, the Win32 locale query GetLocaleInfoA, and the std copy helpers of its empty
-// copier structs.
+// copier structs, and those of the coordinate-system module's (part 002) empty copy structs.
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -77,6 +77,20 @@ namespace Autodesk.MisaLor.Studio.Locale
         /// Copies one std::BlockCopier into another; the struct holds no fields, so nothing moves.
         /// </summary>
         public static void vl<T>(T* s, T* t) where T : unmanaged
+        {
+        }
+
+        /// <summary>
+        /// Copies one std::NativeCopyBuffer (part 002) into another; the struct holds no fields, so nothing moves.
+        /// </summary>
+        public static void acy<T>(T* p, T* s) where T : unmanaged
+        {
+        }
+
+        /// <summary>
+        /// Copies one std::NativeCopyState (part 002) into another; the struct holds no fields, so nothing moves.
+        /// </summary>
+        public static void abt<T>(T* p, T* s) where T : unmanaged
         {
         }
     }

@@ -229,5 +229,21 @@ namespace Autodesk.Map.IM.DBMaintenance.Tests
             Assert.Empty(controller.SelectedChecks.Single().Results);
             Assert.Empty(updates);
         }
+
+        [Fact]
+        public void TBDictionary_ReportsAFeatureClassWhoseTableIsMissing()
+        {
+            Execute("insert into TB_DICTIONARY (F_CLASS_ID, F_CLASS_NAME, CAPTION, F_CLASS_TYPE, ACTIVE, READ_ONLY, TABLE_DOES_NOT_EXIST) values (7, 'VALVE', 'Valve', 'P', 1, 0, 0)");
+            // the document's list read again, now holding the class
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(TBConnection).GetField("_featureClasses", flags).SetValue(connection, Activator.CreateInstance(typeof(FeatureClasses), flags, null, new object[] { connection }, null));
+            var controller = ControllerFor<TBDictionary>();
+            var check = controller.SelectedChecks.Single();
+
+            controller.Analyze(new DummyStatusDisplay());
+
+            var result = Assert.Single(check.Results);
+            Assert.Equal(TBDictionary.Issue.InvalidTableOrView, result.Issue);
+        }
     }
 }

@@ -30,5 +30,15 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentFlyIn).Single();
             Assert.IsType<Forms.ElectricExplorerDocumentFlyIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
         }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheNAValidationDialogPlugIn()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single();
+            var plugIn = Assert.IsType<Validation.ValidationDialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
+            Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.Validation.ValidationDialogPlugIn>(plugIn);
+        }
     }
 }

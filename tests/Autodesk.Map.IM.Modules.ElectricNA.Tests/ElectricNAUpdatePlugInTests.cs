@@ -96,5 +96,49 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             using (var command = new Command("select count(*) from TB_DICTIONARY", connection))
                 Assert.Equal(14L, Convert.ToInt64(command.ExecuteScalar()));
         }
+
+        [Fact]
+        public void TheListedParentStepGivesEachStructureModelClassItsStructureClassAsParent()
+        {
+            Execute("create table TB_VERSION (ID integer primary key, DATA_MODEL_CODE varchar(20))");
+            Execute("create table spatial_ref_sys (srid integer primary key, sr_name varchar(100), srtext varchar(2000))");
+            Execute("create table TB_INFO (ID integer primary key, PARAM varchar(100), VALUE_CHAR varchar(2000), VALUE_NUMBER real, COMMENTARY varchar(2000))");
+            Execute("create table TB_TOPIC (ID integer primary key, NAME varchar(100), CAPTION varchar(100), TOPIC_ID integer)");
+            Execute("insert into TB_TOPIC (ID, NAME, CAPTION) values (1, 'STRUCTURE', 'Structure')");
+            Execute("create table TB_DICTIONARY (F_CLASS_ID integer primary key, F_CLASS_NAME varchar(100), CAPTION varchar(100), F_CLASS_TYPE varchar(100), SPATIAL_RELATE varchar(100), FEATURE_REPRESENTATION varchar(100), READ_ONLY integer, ACTIVE integer, TABLE_DOES_NOT_EXIST integer, TOPIC_ID integer, PARENT_F_CLASS_ID integer, MIN_X real, MIN_Y real, MIN_Z real, MAX_X real, MAX_Y real, MAX_Z real, TOLERANCE real, DIMENSION integer, SRID integer, USER_DEFINED_ORIENTATION integer, USER_DEFINED_ELEVATION integer, MODEL_F_CLASS_ID integer)");
+            string[,] pairs =
+            {
+                { "EL_ACCESS_POINT", "EL_ACCESS_POINT_MODEL" }, { "EL_CAPACITOR_BANK", "EL_CAPACITOR_BANK_MODEL" }, { "EL_CONNECTION_BOX", "EL_CONNECTION_BOX_MODEL" },
+                { "EL_CONNECTOR", "EL_CONNECTOR_MODEL" }, { "EL_ELBOW_BANK", "EL_ELBOW_BANK_MODEL" }, { "EL_ENCLOSURE", "EL_ENCLOSURE_MODEL" },
+                { "EL_FEEDER_PILLAR", "EL_FEEDER_PILLAR_MODEL" }, { "EL_FUSE_BANK", "EL_FUSE_BANK_MODEL" }, { "EL_HANDHOLE", "EL_HANDHOLE_MODEL" },
+                { "EL_JUNCTION_CABINET", "EL_JUNCTION_CAB_MODEL" }, { "EL_LINK_BOX", "EL_LINK_BOX_MODEL" }, { "EL_LV_BOARD", "EL_LV_BOARD_MODEL" },
+                { "EL_MANHOLE", "EL_MANHOLE_MODEL" }, { "EL_PAD", "EL_PAD_MODEL" }, { "EL_PEDESTAL", "EL_PEDESTAL_MODEL" },
+                { "EL_POLE", "EL_POLE_MODEL" }, { "EL_RECLOSER_BANK", "EL_RECLOSER_BANK_MODEL" }, { "EL_REGULATOR_BANK", "EL_REGULATOR_BANK_MODEL" },
+                { "EL_SECTIONALIZER_BANK", "EL_SECT_BANK_MODEL" }, { "EL_SUBSTATION", "EL_SUBSTATION_MODEL" }, { "EL_SWITCH_BANK", "EL_SWITCH_BANK_MODEL" },
+                { "EL_SWITCH_BOARD", "EL_SWITCH_BOARD_MODEL" }, { "EL_SWITCHGEAR", "EL_SWITCHGEAR_MODEL" }, { "EL_TOWER", "EL_TOWER_MODEL" },
+                { "EL_TRANSFORMER_BANK", "EL_TS_BANK_MODEL" }, { "EL_TS_STATION", "EL_TS_STATION_MODEL" }, { "EL_VAULT", "EL_VAULT_MODEL" }
+            };
+            // each model class at 2i+2 sits under its structure class at 2i+1, except the access point model, which hangs under the vault
+            for (int i = 0; i < pairs.GetLength(0); i++)
+            {
+                Execute(string.Format("insert into TB_DICTIONARY (F_CLASS_ID, F_CLASS_NAME, CAPTION, F_CLASS_TYPE, ACTIVE, READ_ONLY, TABLE_DOES_NOT_EXIST, TOPIC_ID, DIMENSION, MIN_X, MIN_Y, MIN_Z, MAX_X, MAX_Y, MAX_Z, TOLERANCE) values ({0}, '{1}', '{1}', 'P', 1, 0, 1, 1, 2, 0, 0, 0, 100, 100, 0, 0.001)", 2 * i + 1, pairs[i, 0]));
+                Execute(string.Format("insert into TB_DICTIONARY (F_CLASS_ID, F_CLASS_NAME, CAPTION, F_CLASS_TYPE, ACTIVE, READ_ONLY, TABLE_DOES_NOT_EXIST, TOPIC_ID, PARENT_F_CLASS_ID, DIMENSION, MIN_X, MIN_Y, MIN_Z, MAX_X, MAX_Y, MAX_Z, TOLERANCE) values ({0}, '{1}', '{1}', 'A', 1, 0, 1, 1, {2}, 2, 0, 0, 0, 100, 100, 0, 0.001)", 2 * i + 2, pairs[i, 1], i == 0 ? 2 * pairs.GetLength(0) - 1 : 2 * i + 1));
+            }
+            foreach (var list in new[] { "_topics", "_featureClasses" })
+            {
+                FieldInfo field = typeof(TBConnection).GetField(list, BindingFlags.NonPublic | BindingFlags.Instance);
+                field.SetValue(connection, Activator.CreateInstance(field.FieldType, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { connection }, null));
+            }
+
+            var plugIn = new ElectricNAUpdatePlugIn();
+            var steps = (ICollection<DocumentStructureUpdateVersionBase>)typeof(ElectricNAUpdatePlugIn)
+                .GetMethod("GetConventionalStructureVersions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugIn, null);
+            var step = steps.OfType<Version10009>().Single();
+            step.Init(connection, null, null);
+            step.UpdateStructure();
+
+            using (var command = new Command("select count(*) from TB_DICTIONARY where F_CLASS_ID % 2 = 0 and PARENT_F_CLASS_ID = F_CLASS_ID - 1", connection))
+                Assert.Equal((long)pairs.GetLength(0), Convert.ToInt64(command.ExecuteScalar()));
+        }
     }
 }

@@ -16,6 +16,7 @@ using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Exchange;
+using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Tests
@@ -38,6 +39,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tests
         private readonly TBConnection connection;
         private readonly SysConnection sysConnection;
         private readonly DocumentImplementation document;
+
+        static DataValidationTests()
+        {
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
 
         public DataValidationTests()
         {

@@ -65,5 +65,16 @@ namespace Autodesk.Map.IM.SpaceGeometry.Tests
             Assert.True(cleaned.End.Equals(P(5, 5, 0)));
             Assert.Null(Line(P(0, 0, 0), P(0, 0, 0.0001)).GetCleanedUp(Tol));
         }
+
+        [Fact]
+        public void SphereMeetsPolygonInsideOrAtItsEdge()
+        {
+            var polygon = new Polygon3D(Tol, Line(P(0, 0, 0), P(4, 0, 0), P(4, 4, 0), P(0, 4, 0), P(0, 0, 0)));
+            // Above the inside, within and beyond the radius; beside the polygon, reaching its edge or not.
+            Assert.True(new Sphere(P(2, 2, 1), 1.5).IsInteractedWith(polygon, Tol));
+            Assert.False(new Sphere(P(2, 2, 3), 1.5).IsInteractedWith(polygon, Tol));
+            Assert.True(new Sphere(P(5, 2, 0.5), 1.5).IsInteractedWith(polygon, Tol));
+            Assert.False(new Sphere(P(7, 2, 0), 1.5).IsInteractedWith(polygon, Tol));
+        }
     }
 }

@@ -1,6 +1,5 @@
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
-using Autodesk.Takeoff.Interop;
 namespace Autodesk.Takeoff.Core.CommandHandlers
 {
     /// <summary>

@@ -7,7 +7,6 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Entities;
-using Autodesk.Takeoff.Core.Interop;
 using Autodesk.Takeoff.Core.Properties;
 using Autodesk.Takeoff.Core.Utilities;
 using Autodesk.Takeoff.DataModel.Entities;
@@ -17,7 +16,6 @@ using Autodesk.Takeoff.Geometry2D;
 using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.Controls;
-using Autodesk.Takeoff.Utilities.Interfaces;
 using Autodesk.Takeoff.Utilities.Types;
 using Autodesk.Takeoff.Utilities.UOM;
 
@@ -82,15 +80,16 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             
             bool deleteByDrawing = false;
             
-            // Parameters are handled in order, and state carries between them. A DeleteByDrawing
-            // leaves the removed entity, its parent and its label in the locals below, and the
-            // next CreateByDrawing uses them so the new object replaces the old one. Plain Delete
+            // Parameters are handled in order, and state carries between them. A backout's first
+            // step (BackoutCommand_1, the delete-by-drawing) leaves the removed entity, its parent and
+            // its label in the locals below, and its second step (BackoutCommand_2, the
+            // create-by-drawing) uses them so the new object replaces the old one. Plain Delete
             // and CreateByDrawing clear this state so it never reaches an unrelated later create.
             foreach (ACommandParam param in commandParamList)
             {
                 switch (param.commandtype)
                 {
-                    case TakeoffCommandType.Create:
+                    case TakeoffCommandType.CreateCommand:
                         // After a delete-by-drawing, a plain Create keeps the deleted object's
                         // parent. If there is none and nothing has focus, the last focused entity
                         // decides: its parent if it was an object, itself if it was an item.
@@ -120,17 +119,17 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         }
                         HandleCreateCommand(param, groupCommand, ref parentEntity, null, deletedLabelData, Id2Markup);
                         break;
-                    case TakeoffCommandType.Modify:
+                    case TakeoffCommandType.ModifyCommand:
                         HandleModifyCommand(param, groupCommand);
                         break;
-                    case TakeoffCommandType.Delete:
+                    case TakeoffCommandType.DeleteCommand:
                         HandleDeleteCommand(param, groupCommand, ref parentEntity, ref deletedEntity);
                         // A plain delete clears the carried parent and entity so the next create
                         // picks its own parent.
                         parentEntity = null;
                         deletedEntity = null;
                         break;
-                    case TakeoffCommandType.DeleteByDrawing:
+                    case TakeoffCommandType.BackoutCommand_1:
                         HandleDeleteCommand(param, groupCommand, ref parentEntity, ref deletedEntity);
                         deleteByDrawing = true;
                         string href = TakeoffInstance.TakeoffCore.TakeoffInstanceEditor.CurrentSectionHref;
@@ -138,7 +137,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         // so the replacement created next can copy it.
                         deletedLabelData = GetLabelData(deletedEntity, href);
                         break;
-                    case TakeoffCommandType.CreateByDrawing:
+                    case TakeoffCommandType.BackoutCommand_2:
                         HandleCreateCommand(param, groupCommand, ref parentEntity, deletedEntity, deletedLabelData, Id2Markup);
                         parentEntity = null;
                         deletedEntity = null;
@@ -152,7 +151,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 {
                     // A zone markup comes from the zone processor, not the entity database. If the
                     // zone is not found, the lookup falls back to the database path.
-                    bool isInZone = (param.ToolData.Type == TakeoffType.Zone);
+                    bool isInZone = (param.ToolData.Type == TakeoffType.ZoneType);
                     IZone zone = null;
                     if (isInZone)
                     {
@@ -165,7 +164,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
                     switch ((MarkupGeomCmdType)geoData.CommandType)
                     {
-                        case MarkupGeomCmdType.Create:
+                        case MarkupGeomCmdType.Create_Geom_Command:
 
                             // A geometry create is only queued when the quantity or zone handler
                             // above added a markup for this id earlier in the same batch. That is
@@ -178,7 +177,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                             }
                             
                             break;
-                        case MarkupGeomCmdType.Modify:
+                        case MarkupGeomCmdType.Modify_Geom_Command:
 
                             Markup modifyMarkup = null;
 
@@ -198,7 +197,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                             }
                             
                             break;
-                        case MarkupGeomCmdType.Delete:
+                        case MarkupGeomCmdType.Delete_Geom_Command:
 
                             Markup deleteMarkup = null;
 
@@ -218,7 +217,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                             }
                             
                             break;
-                        case MarkupGeomCmdType.Move:
+                        case MarkupGeomCmdType.Move_Geom_Command:
 
                             Markup moveMarkup = null;
 
@@ -281,36 +280,36 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
             ITakeoffObject newObject = null;
 
-            if (data.Type == TakeoffType.Line)
+            if (data.Type == TakeoffType.LinearType)
             {
-                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Linear, EntitySource.Canvas);
+                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Linear, EntitySource.Unknown);
                 if (newObject != null)
                 {
                     IOverridableValue measureValue = ValueFactory.CreateLinearValue(measurement, uom);
-                    newObject.SetValue(TakeoffValueType.TakeoffObjectMeasureQuantity, measureValue);
+                    newObject.SetValue(TakeoffValueType.Length, measureValue);
                 }
             }
-            else if (data.Type == TakeoffType.Plan)
+            else if (data.Type == TakeoffType.AreaType)
             {
-                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Area, EntitySource.Canvas);
+                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Area, EntitySource.Unknown);
                 if (newObject != null)
                 {
                     IOverridableValue areaValue = ValueFactory.CreateAreaValue(measurement, uom);
-                    newObject.SetValue(TakeoffValueType.TakeoffObjectAreaQuantity, areaValue);
+                    newObject.SetValue(TakeoffValueType.Area, areaValue);
                     IOverridableValue perimeterValue = ValueFactory.CreateLinearValue(perimeter, uom);
-                    newObject.SetValue(TakeoffValueType.TakeoffObjectPerimeterQuantity, perimeterValue);
+                    newObject.SetValue(TakeoffValueType.Perimeter, perimeterValue);
                 }
             }
-            else if (data.Type == TakeoffType.Count)
+            else if (data.Type == TakeoffType.CountType)
             {
-                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Count, EntitySource.Canvas);
+                newObject = TakeoffEntityBuilder.CreateTakeoffObject(TakeoffInstance, TakeoffEntityType.Count, EntitySource.Unknown);
                 if (newObject != null)
                 {
                     IOverridableValue countValue = ValueFactory.CreateCountValue(uom);
-                    newObject.SetValue(TakeoffValueType.TakeoffObjectCountQuantity, countValue);
+                    newObject.SetValue(TakeoffValueType.Count, countValue);
                 }
             }
-            else if (data.Type == TakeoffType.Zone)
+            else if (data.Type == TakeoffType.ZoneType)
             {
                 CreateZone(commandParam, groupCommand, Id2Markup);
                 return;
@@ -398,7 +397,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
             TakeoffToolData data = commandParam.ToolData;
             if (data != null)
             {
-                if (data.Type == TakeoffType.Line || data.Type == TakeoffType.Plan)
+                if (data.Type == TakeoffType.LinearType || data.Type == TakeoffType.AreaType)
                 {
                     string href = TakeoffInstance.TakeoffCore.TakeoffInstanceEditor.CurrentSectionHref;
                     int id = data.Id;
@@ -412,9 +411,9 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                     {
                         IDictionary<KeyValuePair<ITakeoffEntity, TakeoffValueType>, IOverridableValue> value2Modify = new Dictionary<KeyValuePair<ITakeoffEntity, TakeoffValueType>, IOverridableValue>();
 
-                        if (TakeoffType.Line == data.Type)
+                        if (TakeoffType.LinearType == data.Type)
                         {
-                            IOverridableValue oldMeasureValue = object2Modify.GetValue(TakeoffValueType.TakeoffObjectMeasureQuantity);
+                            IOverridableValue oldMeasureValue = object2Modify.GetValue(TakeoffValueType.Length);
                             if (oldMeasureValue != null)
                             {
                                 double measurement = data.Measurement;
@@ -428,12 +427,12 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                                 // Only values that actually changed are queued. If none changed,
                                 // the dictionary stays empty and no modify command is added.
                                 if (QuantityModifyHelper.IsDimensionValueChanged(oldMeasureValue, newMeasureValue))
-                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.TakeoffObjectMeasureQuantity), newMeasureValue);
+                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.Length), newMeasureValue);
                             }
                         }
-                        else if (TakeoffType.Plan == data.Type)
+                        else if (TakeoffType.AreaType == data.Type)
                         {
-                            IOverridableValue oldAreaValue = object2Modify.GetValue(TakeoffValueType.TakeoffObjectAreaQuantity);
+                            IOverridableValue oldAreaValue = object2Modify.GetValue(TakeoffValueType.Area);
 
                             if (oldAreaValue != null)
                             {
@@ -446,10 +445,10 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                                 newAreaValue.OriginalValue = measurement;
 
                                 if (QuantityModifyHelper.IsDimensionValueChanged(oldAreaValue, newAreaValue))
-                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.TakeoffObjectAreaQuantity), newAreaValue);
+                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.Area), newAreaValue);
                             }
 
-                            IOverridableValue oldPerimeterValue = object2Modify.GetValue(TakeoffValueType.TakeoffObjectPerimeterQuantity);
+                            IOverridableValue oldPerimeterValue = object2Modify.GetValue(TakeoffValueType.Perimeter);
                             if (oldPerimeterValue != null)
                             {
                                 IOverridableValue newPerimeterValue = (oldPerimeterValue.Clone() as IOverridableValue);
@@ -458,7 +457,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                                 perimeterMeasurement *= perimeterConvertRate;
                                 newPerimeterValue.OriginalValue = perimeterMeasurement;
                                 if (QuantityModifyHelper.IsDimensionValueChanged(oldPerimeterValue, newPerimeterValue))
-                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.TakeoffObjectPerimeterQuantity), newPerimeterValue);
+                                    value2Modify.Add(new KeyValuePair<ITakeoffEntity, TakeoffValueType>(object2Modify, TakeoffValueType.Perimeter), newPerimeterValue);
                             }
                         }
 
@@ -469,7 +468,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         }
                     }
                 }
-                else if (data.Type == TakeoffType.Zone)
+                else if (data.Type == TakeoffType.ZoneType)
                 {
                     ModifyZone(commandParam, groupCommand);
                     

@@ -47,22 +47,14 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
 
             switch (id)
             {
-                // These controls are accepted but do nothing here; they fall through to break.
-                case ContextualToolbarControlIdentify.FilterBtn:
-                case ContextualToolbarControlIdentify.MarkupNav:
-                case ContextualToolbarControlIdentify.AreaMeasureNav:
-                case ContextualToolbarControlIdentify.LengthMeasureNav:
-                case ContextualToolbarControlIdentify.CountMeasureNav:
-                case ContextualToolbarControlIdentify.VolumeMeasureNav:
-                case ContextualToolbarControlIdentify.PerimeterMeasureNav:
-                case ContextualToolbarControlIdentify.ZoneNav:
-                case ContextualToolbarControlIdentify.ZoneTakeoffNav:
-                case ContextualToolbarControlIdentify.Refresh:
-                case ContextualToolbarControlIdentify.LineWidthShown:
-                case ContextualToolbarControlIdentify.LineWidthHidden:
-                case ContextualToolbarControlIdentify.Pan:
-                    break;
-                case ContextualToolbarControlIdentify.StandardViewPopupCombobox:
+                // The tool-bar names are this version's: the standard-view combo box is Views, the stamp
+                // and callout pickers Stamp and Callout, the fill colour FillColorPV, the text tool's
+                // colours, frame colour and height Text_*, the legend controls LegendLabelStyle/
+                // LegendShowQuantities and the shape menu ShapeLine. The other version's navigator,
+                // filter, refresh, line-width and pan controls did nothing here, and its line colour
+                // (an int colour token) has no counterpart: the item colour here is a Color that the
+                // tools apply themselves.
+                case ContextualToolbarControlIdentify.Views:
                     {
                         string stdview = value as string;
                         // A null, empty or non-string value runs no view command.
@@ -116,7 +108,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         }
                     }
                     break;
-                case ContextualToolbarControlIdentify.StampPopupCombobox:
+                case ContextualToolbarControlIdentify.Stamp:
                     {
                         // The value is unboxed straight to int, so a non-int or null value throws
                         // instead of being ignored.
@@ -159,7 +151,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         }
                     }
                     break;
-                case ContextualToolbarControlIdentify.CalloutPopupCombobox:
+                case ContextualToolbarControlIdentify.Callout:
                     {
                         // Like stamps, the value must be a boxed int; the callout type picks
                         // CALLOUT1 to CALLOUT9 and is passed to the command.
@@ -204,28 +196,20 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         }
                     }
                     break;
-                case ContextualToolbarControlIdentify.FillColorPicker:
+                case ContextualToolbarControlIdentify.FillColorPV:
                     {
                         // Colour values are boxed ints passed straight to the viewer command.
                         int color = (int)value;
                         viewer.ExecuteCommand(CommandIdentifiers.FILLCOLOR, color);
                     }
                     break;
-                case ContextualToolbarControlIdentify.BorderColorPicker:
+                case ContextualToolbarControlIdentify.Text_FrameColor:
                     {
                         int color = (int)value;
                         viewer.ExecuteCommand(CommandIdentifiers.LINECOLOR, color); 
                     }
                     break;
-                case ContextualToolbarControlIdentify.LineColor:
-                    {
-                        int lineColor = (int)value;
-                        // The viewer command name comes from the colour value itself through the
-                        // helper, so each line colour maps to its own token.
-                        viewer.ExecuteCommand(viewer.Helper.GetTokenNameByID((uint)lineColor), lineColor);
-                    }
-                    break;
-                case ContextualToolbarControlIdentify.TextColorPicker:
+                case ContextualToolbarControlIdentify.Text_BackColor:
                     {
                         int color = (int)value;
                         // Text colour is sent as FILLCOLOR, the same viewer command as the fill
@@ -233,13 +217,13 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         viewer.ExecuteCommand(CommandIdentifiers.FILLCOLOR, color);
                     }
                     break;
-                case ContextualToolbarControlIdentify.FontColorPicker:
+                case ContextualToolbarControlIdentify.Text_ForeColor:
                     {
                         int color = (int)value;
                         viewer.ExecuteCommand(CommandIdentifiers.TEXTCOLOR, color);
                     }
                     break;
-                case ContextualToolbarControlIdentify.FontSize:
+                case ContextualToolbarControlIdentify.Text_Height:
                     {
                         int fontsize = (int)value;
                         viewer.ExecuteCommand(CommandIdentifiers.FONTSIZE, fontsize);
@@ -258,7 +242,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         viewer.ExecuteCommand(CommandIdentifiers.NOBORDER, noBorder);
                     }
                     break;
-                case ContextualToolbarControlIdentify.LegendLegibilty:
+                case ContextualToolbarControlIdentify.LegendLabelStyle:
                     {
                         // Legend style and quantity values go to viewer setters instead of
                         // commands.
@@ -266,13 +250,13 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                         viewer.SetLegendLabelStyle(style);
                     }
                     break;
-                case ContextualToolbarControlIdentify.LegendQuantity:
+                case ContextualToolbarControlIdentify.LegendShowQuantities:
                     {
                         int quantity = (int)value;
                         viewer.SetLegendShowQuantities(quantity);
                     }
                     break;
-                case ContextualToolbarControlIdentify.ShapeMenu:
+                case ContextualToolbarControlIdentify.ShapeLine:
                     {
                         int shapeType = (int)value;
 

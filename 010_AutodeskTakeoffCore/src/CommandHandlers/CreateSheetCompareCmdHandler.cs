@@ -4,8 +4,6 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common.Calculate;
-using Autodesk.Takeoff.Utilities.Log;
 using System.IO;
 using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Common.Interfaces.Documents;

@@ -52,7 +52,9 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 Commands.DesignReviewCommand designReveiwCommand = new DesignReviewCommand(this.TakeoffInstance, false, true, false);
 
                 Common.Interfaces.Documents.IDocumentElement targetElement = null;
-                Autodesk.Takeoff.Common.Interfaces.Documents.PasteStyle addStyle = Common.Interfaces.Documents.PasteStyle.Link;
+                // No target: the files are appended to the document tree (AsChild, this version's name
+                // for adding under the target, the root when there is none).
+                Autodesk.Takeoff.Common.Interfaces.Documents.PasteStyle addStyle = Common.Interfaces.Documents.PasteStyle.AsChild;
                 bool inFolder = true;
 
                 if (importFilecontext != null)

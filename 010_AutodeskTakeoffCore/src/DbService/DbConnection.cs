@@ -24,7 +24,8 @@ namespace Autodesk.Takeoff.DbService
             "CREATE TABLE IF NOT EXISTS SheetDifference (Id INTEGER PRIMARY KEY AUTOINCREMENT, ComparisonId INTEGER, Type INTEGER, MarkupInstanceId INTEGER, DifferenceNumber INTEGER, Visible INTEGER);" +
             "CREATE TABLE IF NOT EXISTS SectionObjectProperty (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, NodeId INTEGER, Name TEXT, Value TEXT, Deleted INTEGER NOT NULL DEFAULT 0);" +
             "CREATE TABLE IF NOT EXISTS LegendVisibility (SectionHref TEXT PRIMARY KEY, Visible INTEGER);" +
-            "CREATE TABLE IF NOT EXISTS SheetLegendItem (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, ItemId INTEGER, CommandType TEXT);";
+            "CREATE TABLE IF NOT EXISTS SheetLegendItem (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, ItemId INTEGER, CommandType TEXT);" +
+            "CREATE TABLE IF NOT EXISTS MarkupGeometry (SectionHref TEXT, MarkupId INTEGER, Type INTEGER, Points TEXT, PRIMARY KEY (SectionHref, MarkupId));";
 
         private static readonly System.Collections.Generic.Dictionary<IntPtr, DbConnection> sOpened = new System.Collections.Generic.Dictionary<IntPtr, DbConnection>();
 

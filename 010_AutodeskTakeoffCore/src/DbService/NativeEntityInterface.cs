@@ -219,6 +219,30 @@ namespace Autodesk.Takeoff.DbService
         }
 
         /// <summary>
+        /// The id of the takeoff object whose markup has the given node id on the sheet; 0 when no
+        /// stored markup has it.
+        /// </summary>
+        public static bool GetInstanceID(IDbConnection connection, string markupId, string href, out int instanceId)
+        {
+            instanceId = 0;
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero)
+            {
+                return false;
+            }
+            using (SqliteCommand command = db.CreateCommand("SELECT EntityId FROM InstanceMarkup WHERE SectionHref = @p0 AND NodeId = @p1", href, Convert.ToInt32(markupId)))
+            {
+                object id = command.ExecuteScalar();
+                if (id == null || id is DBNull)
+                {
+                    return false;
+                }
+                instanceId = Convert.ToInt32(id);
+                return true;
+            }
+        }
+
+        /// <summary>
         /// Deletes an entity with everything stored under it and their markups.
         /// </summary>
         public static bool DeleteEntity(IDbConnection connection, int databaseID)

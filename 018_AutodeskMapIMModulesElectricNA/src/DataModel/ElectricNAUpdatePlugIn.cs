@@ -87,11 +87,9 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 				new List<DocumentStructureUpdateVersionBase>()
 				{
 					new Version10001(),
-#if NA_STEPS_OF_ANOTHER_VERSION // steps left out of the build (csproj): namespaces of another version, or tracing templates this version lacks (30038)
 					new Version10002(),
 					new Version10004(),
 					new Version10009(),
-#endif
 					new Version10011(),
 					new Version10012(),
 					new Version10013(),
@@ -99,9 +97,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 					new Version20002(),
 					new Version20003(),
 					new Version20004(),
-#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version20006(),
-#endif
 					new Version20008(),
 					new Version20009(),
 					new Version20010(),
@@ -114,25 +110,19 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 					new Version20022(),
 					new Version20027(),
 					new Version30002(),
-#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30006(),
 					new Version30007(),
 					new Version30009(),
-#endif
 					new Version30010(),
-#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30014(),
 					new Version30015(),
-#endif
 					new Version30022(),
 					new Version30025(),
-#if NA_STEPS_OF_ANOTHER_VERSION
 					new Version30026(),
-#endif
 					new Version30031(),
 					new Version30032(),
 					new Version30034(),
-#if NA_STEPS_OF_ANOTHER_VERSION
+#if NA_STEPS_OF_ANOTHER_VERSION // left out of the build (csproj): tracing templates this version lacks
 					new Version30038(),
 #endif
 					new Version30039(),
@@ -159,28 +149,22 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 		/// </summary>
 		protected override void AttachVersionEvents(IDictionary<Version, XmlBasedStructureVersionEvents> versionEvents)
 		{
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion100 = new Version(1, 0, 0);
 			versionEvents[targetVersion100].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V10000_AfterStructureUpdate);
-#endif
 
 			var targetVersion103 = new Version(1, 0, 3);
 			versionEvents[targetVersion103].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V10003_BeforeStructureUpdate);
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion205 = new Version(2, 0, 5);
 			versionEvents[targetVersion205].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20005_BeforeStructureUpdate);
-#endif
 
-#if NA_STEPS_OF_ANOTHER_VERSION
+#if NA_STEPS_OF_ANOTHER_VERSION // 2.0.11 is left out of the build (csproj): feature-class types and a template call of another version
 			var targetVersion211 = new Version(2, 0, 11);
 			versionEvents[targetVersion211].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20011_BeforeStructureUpdate);
 #endif
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion217 = new Version(2, 0, 17);
 			versionEvents[targetVersion217].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20017_AfterStructureUpdate);
-#endif
 
 			var targetVersion225 = new Version(2, 0, 25);
 			versionEvents[targetVersion225].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20025_AfterStructureUpdate);
@@ -188,23 +172,17 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			var targetVersion301 = new Version(3, 0, 1);
 			versionEvents[targetVersion301].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30001_BeforeStructureUpdate);
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion303 = new Version(3, 0, 3);
 			versionEvents[targetVersion303].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30003_AfterStructureUpdate);
-#endif
 
 			var targetVersion304 = new Version(3, 0, 4);
 			versionEvents[targetVersion304].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30004_AfterStructureUpdate);
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion311 = new Version(3, 0, 11);
 			versionEvents[targetVersion311].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30011_AfterStructureUpdate);
-#endif
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 			var targetVersion316 = new Version(3, 0, 16);
 			versionEvents[targetVersion316].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30016_BeforeStructureUpdate);
-#endif
 
 			var targetVersion319 = new Version(3, 0, 19);
 			versionEvents[targetVersion319].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V30019_BeforeStructureUpdate);
@@ -279,23 +257,19 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30016_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version30016 version = new Version30016();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30011_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version30011 version = new Version30011();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 		private void V30004_AfterStructureUpdate(object sender, EventArgs e)
 		{
@@ -304,14 +278,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V30003_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version30003 version = new Version30003();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 		private void V30001_BeforeStructureUpdate(object sender, EventArgs e)
 		{
@@ -327,14 +299,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20017_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version20017 version = new Version20017();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 #if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20011_BeforeStructureUpdate(object sender, EventArgs e)
@@ -345,14 +315,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 		}
 #endif
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20005_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version20005 version = new Version20005();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 		/// <summary>
 		/// This is the only handler typed with the XML event args; the others take plain EventArgs.
@@ -366,14 +334,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V10000_AfterStructureUpdate(object sender, EventArgs e)
 		{
 			Version10000 version = new Version10000();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 		/// <summary>
 		/// Runs whenever the connection reloads its meta tables and builds a new electric helper

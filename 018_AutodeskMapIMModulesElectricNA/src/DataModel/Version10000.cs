@@ -16,6 +16,8 @@ using Autodesk.Map.IM.Update;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 {
+    using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
+
     public class Version10000 : DocumentStructureUpdateVersionBase
     {
         #region IDocumentStructureUpdateVersion Members
@@ -117,7 +119,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             };
             // The connection pairs must use only names from the electric node list. The returned
             // topology is not used again in this step.
-            LogicalTopology electricTopology = CreateLogicalTopology("Electric", 0.001, LogicalTopology.Flow.AsDefined, electricNodes, connections);
+            LogicalTopology electricTopology = CreateLogicalTopology("Electric", 0.001, LogicalTopology.Flow.Forward, electricNodes, connections);
 
             // create the structural topology
             string[] structuralNodes = new string[]
@@ -186,7 +188,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             };
             // EL_SEGMENT is the last entry in the node list, and every pair in the structural
             // connections uses it, so no two structures connect to each other directly.
-            LogicalTopology structuralTopology = CreateLogicalTopology("Structural", 0.001, LogicalTopology.Flow.AsDefined, structuralNodes, structuralConnections);
+            LogicalTopology structuralTopology = CreateLogicalTopology("Structural", 0.001, LogicalTopology.Flow.Forward, structuralNodes, structuralConnections);
         }
         #endregion IDocumentStructureUpdateVersion Members
     }

@@ -5,10 +5,7 @@ using Autodesk.Map.IM.Workflows;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Config;
 using System;
-using Autodesk.Map.IM.Data.Doc.Workflows;
 using System.Windows.Forms;
-using Autodesk.Map.IM.Data.Map;
-using Autodesk.Map.IM.Graphic.GDI;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Modules.Common;
 

@@ -1,6 +1,5 @@
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
-using Autodesk.Map.IM.Modules.Electric.Common.Data;
 using Autodesk.Map.IM.Data;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel

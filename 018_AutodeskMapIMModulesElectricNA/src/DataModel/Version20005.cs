@@ -3,7 +3,6 @@ using System.Text;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
-using Autodesk.Map.IM.Data.OfflineDatabase;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 {

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
-using Autodesk.Map.IM.Data.OfflineDatabase;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 {

@@ -1,7 +1,6 @@
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Data.MetaData;
-using Autodesk.Map.IM.Data.Oda.Doc.Tables.Feature;
 using Autodesk.Map.IM.Modules.ElectricNA.Properties;
 using Autodesk.Map.IM.Update;
 using System.Collections.Generic;
@@ -70,7 +69,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             FeatureRules featureRules = new FeatureRules();
             // Every point class in the Structural topology gets the delete rules, so a point class
             // added to that topology later is only covered when this step runs.
-            Topology structuralTopology = TBConnection.Topologies["Structural"];
+            Data.Doc.Topologies.Topology structuralTopology = TBConnection.Topologies["Structural"];
             ICollection<FeatureClass> FCs = structuralTopology.FeatureClasses;
             foreach (FeatureClass pointFC in FCs)
             {

@@ -1,17 +1,12 @@
 using System;
 
-using Autodesk.Map.IM.CommandRegistry.Routing;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.Filter;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.SqlClient;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Modules.Common.Update;
-using Autodesk.Map.IM.Data.VectorData;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Modules.Electric.Common.Topology;

@@ -3,18 +3,13 @@ using System.Data;
 using System.Resources;
 using System.Collections.Generic;
 
-using Autodesk.Map.IM.CommandRegistry.Routing;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.Filter;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Provider.SqlClient;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Update;
-using Autodesk.Map.IM.Modules.Common.Update;
-using Autodesk.Map.IM.Data.VectorData;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.LogicalTopology;
@@ -136,7 +131,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     {
                         // HOR and VER are integer attributes with precision 10 and scale 0, the
                         // same settings used for the intermediate structure class below.
-                        attr = new Attribute(fc, "HOR", DataType.dtInteger);
+                        attr = new Attribute(fc, "HOR", DataType.Number);
                         attr.Precision = 10;
                         attr.Scale = 0;
                         attr.Caption = GetString("attrHORCaption");
@@ -146,7 +141,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
                     if (!fc.Attributes.Contains("VER"))
                     {
-                        attr = new Attribute(fc, "VER", DataType.dtInteger);
+                        attr = new Attribute(fc, "VER", DataType.Number);
                         attr.Precision = 10;
                         attr.Scale = 0;
                         attr.Caption = GetString("attrVERCaption");
@@ -168,7 +163,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             {
                 if (!fc.Attributes.Contains("FID_EXTERNAL_STRUCTURE"))
                 {
-                    attr = new Attribute(fc, "FID_EXTERNAL_STRUCTURE", DataType.dtInteger);
+                    attr = new Attribute(fc, "FID_EXTERNAL_STRUCTURE", DataType.Number);
                     attr.Precision = 10;
                     attr.Scale = 0;
                     attr.Caption = GetString("attrFID_EXTERNAL_STRUCTURECaption");
@@ -177,7 +172,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 }
                 if (!fc.Attributes.Contains("FID_STRUCTURE"))
                 {
-                    attr = new Attribute(fc, "FID_STRUCTURE", DataType.dtInteger);
+                    attr = new Attribute(fc, "FID_STRUCTURE", DataType.Number);
                     attr.Precision = 10;
                     attr.Scale = 0;
                     attr.Caption = GetString("attrFID_STRUCTURECaption");
@@ -188,7 +183,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             //OPSTWR FC
             this.AddFeatureClass("Structural", "EL_INTERMEDIATE_STRUCTURE",
-                    GetString("fcEL_INTERMEDIATE_STRUCTURE"), FeatureClassType.fctPhysical);
+                    GetString("fcEL_INTERMEDIATE_STRUCTURE"), FeatureClassType.Point);
 
             // The class is read back by name right after AddFeatureClass, so the code below relies
             // on that call having created or found it.
@@ -196,7 +191,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             //Add Attributes
             if (!intermediateStructureFC.Attributes.Contains("CADASTRAL_INFO"))
             {
-                attr = new Attribute(intermediateStructureFC, "CADASTRAL_INFO", DataType.dtString);
+                attr = new Attribute(intermediateStructureFC, "CADASTRAL_INFO", DataType.Varchar2);
                 attr.Length = 255;
                 attr.Caption = GetString("attrCADASTRAL_INFOCaption");
                 attr.Description = GetString("attrCADASTRAL_INFODescription");
@@ -206,21 +201,21 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             {
                 // Date attributes are given no length or precision; only integer and string
                 // attributes set those.
-                attr = new Attribute(intermediateStructureFC, "DATE_ACQUIRED", DataType.dtDate);
+                attr = new Attribute(intermediateStructureFC, "DATE_ACQUIRED", DataType.Date);
                 attr.Caption = GetString("attrDATE_ACQUIREDCaption");
                 attr.Description = GetString("attrDATE_ACQUIREDDescription");
                 intermediateStructureFC.Attributes.Add(attr);
             }
             if (!intermediateStructureFC.Attributes.Contains("DATE_CREATION"))
             {
-                attr = new Attribute(intermediateStructureFC, "DATE_CREATION", DataType.dtDate);
+                attr = new Attribute(intermediateStructureFC, "DATE_CREATION", DataType.Date);
                 attr.Caption = GetString("attrDATE_CREATIONCaption");
                 attr.Description = GetString("attrDATE_CREATIONDescription");
                 intermediateStructureFC.Attributes.Add(attr);
             }
             if (!intermediateStructureFC.Attributes.Contains("DATE_INSTALLATION"))
             {
-                attr = new Attribute(intermediateStructureFC, "DATE_INSTALLATION", DataType.dtDate);
+                attr = new Attribute(intermediateStructureFC, "DATE_INSTALLATION", DataType.Date);
                 attr.Caption = GetString("attrDATE_INSTALLATIONCaption");
                 attr.Description = GetString("attrDATE_INSTALLATIONDescription");
                 intermediateStructureFC.Attributes.Add(attr);
@@ -228,14 +223,14 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (!intermediateStructureFC.Attributes.Contains("DATE_STARTUP"))
             {
-                attr = new Attribute(intermediateStructureFC, "DATE_STARTUP", DataType.dtDate);
+                attr = new Attribute(intermediateStructureFC, "DATE_STARTUP", DataType.Date);
                 attr.Caption = GetString("attrDATE_STARTUPCaption");
                 attr.Description = GetString("attrDATE_STARTUPDescription");
                 intermediateStructureFC.Attributes.Add(attr);
             }
             if (!intermediateStructureFC.Attributes.Contains("FID_LOCATION"))
             {
-                attr = new Attribute(intermediateStructureFC, "FID_LOCATION", DataType.dtInteger);
+                attr = new Attribute(intermediateStructureFC, "FID_LOCATION", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = GetString("attrFID_LOCATIONCaption");
@@ -244,7 +239,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (!intermediateStructureFC.Attributes.Contains("FID_STRUCTURE"))
             {
-                attr = new Attribute(intermediateStructureFC, "FID_STRUCTURE", DataType.dtInteger);
+                attr = new Attribute(intermediateStructureFC, "FID_STRUCTURE", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = GetString("attrFID_STRUCTURECaption");
@@ -253,7 +248,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (!intermediateStructureFC.Attributes.Contains("ID_ACCURACY"))
             {
-                attr = new Attribute(intermediateStructureFC, "ID_ACCURACY", DataType.dtInteger);
+                attr = new Attribute(intermediateStructureFC, "ID_ACCURACY", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = GetString("attrID_ACCURACYCaption");
@@ -262,7 +257,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (!intermediateStructureFC.Attributes.Contains("NAME_NUMBER"))
             {
-                attr = new Attribute(intermediateStructureFC, "NAME_NUMBER", DataType.dtString);
+                attr = new Attribute(intermediateStructureFC, "NAME_NUMBER", DataType.Varchar2);
                 attr.Length = 255;
                 attr.Caption = GetString("attrNAME_NUMBERCaption");
                 attr.Description = GetString("attrNAME_NUMBERDescription");
@@ -270,7 +265,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (!intermediateStructureFC.Attributes.Contains("NARRATIVE"))
             {
-                attr = new Attribute(intermediateStructureFC, "NARRATIVE", DataType.dtString);
+                attr = new Attribute(intermediateStructureFC, "NARRATIVE", DataType.Varchar2);
                 // NARRATIVE allows up to 2000 characters, while the other string attributes allow
                 // 255.
                 attr.Length = 2000;
@@ -280,7 +275,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (!intermediateStructureFC.Attributes.Contains("USER_FLAG"))
             {
-                attr = new Attribute(intermediateStructureFC, "USER_FLAG", DataType.dtString);
+                attr = new Attribute(intermediateStructureFC, "USER_FLAG", DataType.Varchar2);
                 attr.Length = 255;
                 attr.Caption = GetString("attrUSER_FLAGCaption");
                 attr.Description = GetString("attrUSER_FLAGDescription");
@@ -289,7 +284,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (!intermediateStructureFC.Attributes.Contains("HOR"))
             {
-                attr = new Attribute(intermediateStructureFC, "HOR", DataType.dtInteger);
+                attr = new Attribute(intermediateStructureFC, "HOR", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = GetString("attrHORCaption");
@@ -299,7 +294,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (!intermediateStructureFC.Attributes.Contains("VER"))
             {
-                attr = new Attribute(intermediateStructureFC, "VER", DataType.dtInteger);
+                attr = new Attribute(intermediateStructureFC, "VER", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = GetString("attrVERCaption");
@@ -329,7 +324,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             {
                 // Only physical structural node classes get a relation from the intermediate
                 // structure's FID_STRUCTURE.
-                if (fc.Type == FeatureClassType.fctPhysical)
+                if (fc.Type == FeatureClassType.Point)
                 {
                     this.AddAttributeRelation("EL_INTERMEDIATE_STRUCTURE", "FID_STRUCTURE", fc.Name, "FID", "N");
                 }

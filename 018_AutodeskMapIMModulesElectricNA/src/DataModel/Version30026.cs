@@ -1,3 +1,4 @@
+using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.FeatureContainers;
 using Autodesk.Map.IM.Update;
 

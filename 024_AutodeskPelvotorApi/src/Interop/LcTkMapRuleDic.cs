@@ -58,9 +58,9 @@ namespace Autodesk.Pelvotor.Api.Interop
             NativeHandleImpl.RuntimeChecks(this, true);
             var __ret = global::Module1.cgr(GetNativePtr(), index);
             GC.KeepAlive(index);
-            // The condition is wrapped as Copied with this dictionary as parent, linking its
+            // The condition, a copy, is wrapped as owned by its wrapper with this dictionary as parent, linking its
             // lifetime to the dictionary.
-            return SearchCondition.InternalCreator(new IntPtr(__ret), NativeHandleOwnership.Copied, this);
+            return SearchCondition.InternalCreator(new IntPtr(__ret), NativeHandleOwnership.eWRAPPER, this);
         }
         public unsafe long GetId(int index)
         {

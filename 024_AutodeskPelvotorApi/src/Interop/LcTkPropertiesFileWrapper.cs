@@ -103,7 +103,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, false);
-                return LcTkPropertyGroup.InternalCreator(new IntPtr(global::NativeMethods.PropertiesFileGetPropertyGroup(GetNativePtr(), index)), NativeHandleOwnership.NativeHandleOwned, this);
+                return LcTkPropertyGroup.InternalCreator(new IntPtr(global::NativeMethods.PropertiesFileGetPropertyGroup(GetNativePtr(), index)), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
     }

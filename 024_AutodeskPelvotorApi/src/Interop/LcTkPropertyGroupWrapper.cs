@@ -90,7 +90,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return LcTkProperty.InternalCreator(new IntPtr(global::NativeMethods.PropertyGroupGetProperty(GetNativePtr(), index)), NativeHandleOwnership.NativeHandleOwned, this);
+                return LcTkProperty.InternalCreator(new IntPtr(global::NativeMethods.PropertyGroupGetProperty(GetNativePtr(), index)), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
     }

@@ -120,7 +120,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return TessellationResult.InternalCreator(new IntPtr(global::NativeMethods.TessellationGetResult(GetNativePtr())), NativeHandleOwnership.NativeHandleOwned, this);
+                return TessellationResult.InternalCreator(new IntPtr(global::NativeMethods.TessellationGetResult(GetNativePtr())), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
     }

@@ -56,7 +56,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return Point3DList.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetPointList(GetNativePtr())), NativeHandleOwnership.NativeHandleOwned, this);
+                return Point3DList.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetPointList(GetNativePtr())), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
 
@@ -87,7 +87,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return Autodesk.Pelvotor.Api.Interop.LcUInt32Vector.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetTriangleAtIndex(GetNativePtr(), index)), NativeHandleOwnership.NativeHandleOwned, this);
+                return Autodesk.Pelvotor.Api.Interop.LcUInt32Vector.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetTriangleAtIndex(GetNativePtr(), index)), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return Point3DList.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetEdgePointList(GetNativePtr())), NativeHandleOwnership.NativeHandleOwned, this);
+                return Point3DList.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetEdgePointList(GetNativePtr())), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Autodesk.Pelvotor.Api.Takeoff
             unsafe
             {
                 NativeHandleImpl.RuntimeChecks(this, true);
-                return Autodesk.Pelvotor.Api.Interop.LcUInt32Vector.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetEdgeLoopAtIndex(GetNativePtr(), index)), NativeHandleOwnership.NativeHandleOwned, this);
+                return Autodesk.Pelvotor.Api.Interop.LcUInt32Vector.InternalCreator(new IntPtr(global::NativeMethods.TessellationResultGetEdgeLoopAtIndex(GetNativePtr(), index)), NativeHandleOwnership.eEXTERNAL, this);
             }
         }
     }

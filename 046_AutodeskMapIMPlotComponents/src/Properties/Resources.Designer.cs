@@ -3008,5 +3008,69 @@ namespace Autodesk.Map.IM.Plot.Components.Properties {
                 return ResourceManager.GetString("Warn_TbsysNotMatchInImport", resourceCulture);
             }
         }
+    
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The value Unknown is not expected here.
+        /// </summary>
+        internal static string STR_UNEXPECTED_VALUE_UNKNOWN {
+            get {
+                return ResourceManager.GetString("STR_UNEXPECTED_VALUE_UNKNOWN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name:
+        /// </summary>
+        internal static string lbl_Name {
+            get {
+                return ResourceManager.GetString("lbl_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Plotter:
+        /// </summary>
+        internal static string lbl_Plotter {
+            get {
+                return ResourceManager.GetString("lbl_Plotter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Plot margin offset (X, Y):
+        /// </summary>
+        internal static string lbl_PlotMarginOffset {
+            get {
+                return ResourceManager.GetString("lbl_PlotMarginOffset", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to (plotter of each plot)
+        /// </summary>
+        internal static string txt_PlotterOfPlot {
+            get {
+                return ResourceManager.GetString("txt_PlotterOfPlot", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK
+        /// </summary>
+        internal static string btn_Ok {
+            get {
+                return ResourceManager.GetString("btn_Ok", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel
+        /// </summary>
+        internal static string btn_Cancel {
+            get {
+                return ResourceManager.GetString("btn_Cancel", resourceCulture);
+            }
+        }
     }
 }

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Connectivity.WebServices;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
-using Autodesk.DataManagement.Client.Framework.Forms.Helpers;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
@@ -18,10 +17,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Policies;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.UI.Controls;
-using Autodesk.DataManagement.Client.Framework.Vault.ServiceWrappers;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
@@ -31,7 +27,6 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.Methods;
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {
 	public partial class VaultBrowserControl : XtraUserControl, IGridCustomizationProvider, ICopyDesignMainViewHandler

@@ -28,10 +28,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Results;
 #pragma warning disable 1591
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {
-    public partial class ClassicVaultBrowserControl
-         : UserControl
-         , IGridCustomizationProvider
-         , ICopyDesignMainViewHandler
+    public partial class VaultBrowserControl
     {
         /// <summary>
         /// The entry with a null entity class is placed first and only when at least one

@@ -11,19 +11,14 @@ using Autodesk.Connectivity.WebServices;
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
-using Autodesk.DataManagement.Client.Framework.Forms.Controls.PropertyEditing;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal.ExtensionMethods;
 using static Autodesk.DataManagement.Client.Framework.Forms.Library;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Explorer;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Packaging;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.PropertyMappings;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.PropertyEditing;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 using static Autodesk.DataManagement.Client.Framework.Vault.Library;
 using DevExpress.Utils;
@@ -40,7 +35,7 @@ using DevExpress.XtraLayout.ViewInfo;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {
-	public partial class ClassicVaultBrowserControl : UserControl, IGridCustomizationProvider, ICopyDesignMainViewHandler
+	public partial class VaultBrowserControl
 	{
 		#region Gui Events
 
@@ -58,32 +53,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			if (m_drawingCardField)
 				return;
 
-			// Selection colours take priority over the override highlight, which in turn takes
-			// priority over the plain window colours.
-			if (view.IsRowSelected(e.RowHandle))
-			{
-				// If focused, draw the image on highlighted.
-				if (view.GridControl.Focused)
-				{
-					e.Appearance.BackColor = SystemColors.Highlight;
-					e.Appearance.ForeColor = SystemColors.HighlightText;
-				}
-				else // If not focused, draw the image with the inactive colors
-				{
-					e.Appearance.BackColor = SystemColors.InactiveCaption;
-					e.Appearance.ForeColor = SystemColors.InactiveCaptionText;
-				}
-			}
-			else if (e.RowHandle != int.MinValue && e.RowHandle == m_overrideRowHandle)
-			{
-				e.Appearance.BackColor = Color.LightGray;
-				e.Appearance.ForeColor = SystemColors.HighlightText;
-			}
-			else
-			{
-				e.Appearance.BackColor = WindowBackgroundColor;
-				e.Appearance.ForeColor = SystemColors.WindowText;
-			}
+			SetBackColors(view, e);
 
 			if (e.Column.FieldName.Equals(m_config.IconPropertyId)
 				|| e.Column.FieldName.Equals(m_config.ThumbnailPropertyId))
@@ -177,6 +147,39 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			}
 		}
 
+		/// <summary>
+		/// The colours of a card field: the selection's, the override highlight's, or the window's.
+		/// </summary>
+		protected virtual void SetBackColors(LayoutView view, RowCellCustomDrawEventArgs e)
+		{
+			// Selection colours take priority over the override highlight, which in turn takes
+			// priority over the plain window colours.
+			if (view.IsRowSelected(e.RowHandle))
+			{
+				// If focused, draw the image on highlighted.
+				if (view.GridControl.Focused)
+				{
+					e.Appearance.BackColor = SystemColors.Highlight;
+					e.Appearance.ForeColor = SystemColors.HighlightText;
+				}
+				else // If not focused, draw the image with the inactive colors
+				{
+					e.Appearance.BackColor = SystemColors.InactiveCaption;
+					e.Appearance.ForeColor = SystemColors.InactiveCaptionText;
+				}
+			}
+			else if (e.RowHandle != int.MinValue && e.RowHandle == m_overrideRowHandle)
+			{
+				e.Appearance.BackColor = Color.LightGray;
+				e.Appearance.ForeColor = SystemColors.HighlightText;
+			}
+			else
+			{
+				e.Appearance.BackColor = WindowBackgroundColor;
+				e.Appearance.ForeColor = SystemColors.WindowText;
+			}
+		}
+
 		#endregion Card View
 
 		#region Detail View
@@ -230,7 +233,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			{
 				// When a column becomes visible reload the property value for each entity in the view.
 				// This fills in the cache values before the mouse hover takes place,
-				ClassicVaultBrowserControl.ColumnTagData tag = column.Tag as ClassicVaultBrowserControl.ColumnTagData;
+				VaultBrowserControl.ColumnTagData tag = column.Tag as VaultBrowserControl.ColumnTagData;
 				// The thumbnail column is skipped here because its values come through
 				// loadVisibleThumbnails, not through property fetches.
 				if (tag != null && tag.PropDef != null && !tag.PropDef.Equals(m_config.ThumbnailProperty))
@@ -263,7 +266,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				{
 					m_propertySettings.SetPropertyIconSize(e.Column.FieldName, newSize);
 					// Reload the column data from the Vault to get the desired thumbnail size.
-					ClassicVaultBrowserControl.ColumnTagData colTag = e.Column.Tag as ClassicVaultBrowserControl.ColumnTagData;
+					VaultBrowserControl.ColumnTagData colTag = e.Column.Tag as VaultBrowserControl.ColumnTagData;
 					if (colTag != null && colTag.PropDef != null)
 					{
 						List<PropertyDefinition> collectColumn = new List<PropertyDefinition>();
@@ -301,7 +304,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					if (m_propertySettings.GetPropertyIconSize(column.FieldName) != newSize)
 					{
 						m_propertySettings.SetPropertyIconSize(column.FieldName, newSize);
-						ClassicVaultBrowserControl.ColumnTagData colTag = column.Tag as ClassicVaultBrowserControl.ColumnTagData;
+						VaultBrowserControl.ColumnTagData colTag = column.Tag as VaultBrowserControl.ColumnTagData;
 						// Only the first picture column is resized. The loop stops after it in
 						// every case.
 						if (colTag == null || colTag.PropDef == null)
@@ -333,7 +336,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				// first, then the customisation handler, so the customisation has the last word.
 				Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.Style style = new Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.Style(e.Appearance.ForeColor, e.Appearance.BackColor, e.Appearance.Font);
 
-				var additionalStyleHandlers = Autodesk.DataManagement.Client.Framework.Vault.Library.EntityStyleService.GetEntityStyleHandlers();
+				var additionalStyleHandlers = Autodesk.DataManagement.Client.Framework.Vault.Forms.Library.EntityStyleService.GetEntityStyleHandlers();
 				foreach (Action<Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.Style, IEntity> currHandler in additionalStyleHandlers)
 				{
 					currHandler(style, ent);
@@ -396,7 +399,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				&& m_rowToEntities.TryGetValue(row, out ent))
 			{
 				Style style = new Style(e.Appearance.ForeColor, e.Appearance.BackColor, e.Appearance.Font);
-				var additionalStyleHandlers = Autodesk.DataManagement.Client.Framework.Vault.Library.EntityStyleService.GetColumnStyleHandlers(propDef.SystemName);
+				var additionalStyleHandlers = Autodesk.DataManagement.Client.Framework.Vault.Forms.Library.EntityStyleService.GetColumnStyleHandlers(propDef.SystemName);
 				foreach (Action<Style, IEntity, PropertyDefinition, object> currHandler in additionalStyleHandlers)
 				{
 					currHandler(style, ent, propDef, e.CellValue);
@@ -436,7 +439,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			if (e.Column == null)
 				return;
 
-			ClassicVaultBrowserControl.ColumnTagData colTag = e.Column.Tag as ClassicVaultBrowserControl.ColumnTagData;
+			VaultBrowserControl.ColumnTagData colTag = e.Column.Tag as VaultBrowserControl.ColumnTagData;
 			if (colTag == null)
 				return;
 

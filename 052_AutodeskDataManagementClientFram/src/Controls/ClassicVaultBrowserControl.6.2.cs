@@ -27,7 +27,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 	using PROPERTY = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 	using CONNECTION = Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 
-	public partial class ClassicVaultBrowserControl : UserControl, VDF.Forms.Controls.IGridCustomizationProvider, ICopyDesignMainViewHandler
+	public partial class VaultBrowserControl
 	{
 		private void detailGridView_MouseDown(object sender, MouseEventArgs e)
 		{
@@ -137,7 +137,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				return;
 
 			// Fold DefaultSort into the configured ordering
-			GridColumn defaultSortColumn = columnView.Columns.ColumnByFieldName(ClassicVaultBrowserControl.DefaultSortFieldName);
+			GridColumn defaultSortColumn = columnView.Columns.ColumnByFieldName(VaultBrowserControl.DefaultSortFieldName);
 			// The default sort is kept last, so it only breaks ties left by every other sort.
 			if (defaultSortColumn != null)
 			{
@@ -158,7 +158,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
 			// EntityWeight is kept directly after the group columns, so rows are ordered by weight
 			// before any user sort inside each group.
-			GridColumn entityWeightColumn = columnView.Columns.ColumnByFieldName(ClassicVaultBrowserControl.EntityWeightFieldName);
+			GridColumn entityWeightColumn = columnView.Columns.ColumnByFieldName(VaultBrowserControl.EntityWeightFieldName);
 			if (entityWeightColumn != null)
 			{
 				int groupCount = columnView.SortInfo.GroupCount;
@@ -492,7 +492,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
 		protected override bool ProcessCmdKey(ref Message m, Keys keyData)
 		{
-			if (m.Msg == ClassicVaultBrowserControl.m_maxThumbnailSize && keyData == Keys.Return)
+			if (m.Msg == VaultBrowserControl.m_maxThumbnailSize && keyData == Keys.Return)
 			{
 				if (this.m_delayedUnlockSelection != null)
 				{
@@ -739,7 +739,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				{
 					// The layout's Tag must hold a ViewStyle value; the cast fails for any other
 					// tag. A null value is ignored.
-					this.OptionsBehavior.View = (ClassicVaultBrowserControl.BehaviorOptions.ViewStyle)value.Tag;
+					this.OptionsBehavior.View = (VaultBrowserControl.BehaviorOptions.ViewStyle)value.Tag;
 				}
 			}
 		}

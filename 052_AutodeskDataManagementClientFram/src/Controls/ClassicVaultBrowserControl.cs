@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.DataManagement.Client.Framework.Currency;
-using Autodesk.DataManagement.Client.Framework.Currency.LinkEntities;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
@@ -15,12 +14,10 @@ using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Extensions;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
-using Autodesk.DataManagement.Client.Framework.Vault.ServiceAccess;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -31,16 +28,15 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraLayout;
-using Resource = Autodesk.DataManagement.Client.Framework.Vault.Forms.Properties.Resources;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {
-    public partial class ClassicVaultBrowserControl : UserControl, IGridCustomizationProvider, ICopyDesignMainViewHandler
+    public partial class VaultBrowserControl
     {
         #region Member Variables
         private GridCustomizationAdapter m_customizationAdapter;
         private GridExportAdapter m_ExportAdapter;
-        private Connection m_vltConn;
+        protected Connection m_vltConn;
         private DataTable m_dataTable = new DataTable();
         private HashSet<string> m_visibleColumns = new HashSet<string>();
         private PropertyValueSettings m_propertySettings = new PropertyValueSettings();
@@ -64,7 +60,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         /// The percentage of scroll travel at which more content is requested.
         /// </summary>
         private const int LoadMoreContentScrollPercentage = 70;
-        private Configuration m_config;
+        protected Configuration m_config;
         private IVaultNavigationModel m_navModel;
         private const int MaxRowHeight = 150;
         private DateTime m_searchLastUpdated;
@@ -99,7 +95,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         private int m_pendingFocusChange = GridControl.InvalidRowHandle;
         private HashSet<GridColumn> m_availableColumns = new HashSet<GridColumn>();
 
-        private System.ComponentModel.IContainer components;
         private GridControl gridControl;
         private GridView detailGridView;
         private ToolTipController toolTipController;
@@ -124,7 +119,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         #endregion
 
         #region Constructors
-        public ClassicVaultBrowserControl()
+        public VaultBrowserControl()
         {
             // The option objects are created before InitializeComponent, so they already exist
             // when the designer-generated code runs.
@@ -329,14 +324,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 // note: always build out columns, even if the VBC is disposed, since the customization adapter may still be querying them.
                 configureDataSource(initialConfiguration);
 
-                // Preferences are resolved per connection.
-                IApplicationPreferencesService appPreferencesService = Forms.Library.GridPreferences.GetGridPreferences(m_vltConn);
-                m_customizationAdapter = new GridCustomizationAdapter(this.gridControl,
-                                                                      this,
-                                                                      appPreferencesService,
-                                                                      m_config.PersistenceKey,
-                                                                      m_config.InitalQuickListColumns,
-                                                                      this);
+                m_customizationAdapter = InitCustomizationAdapter(this.gridControl);
                 m_customizationAdapter.AddCustomFilters(getPropertyGridCustomizationFilters());
                 // The adapter shares this set, so columns added to it later are visible to the
                 // adapter too.

@@ -1,5 +1,4 @@
 using Autodesk.Connectivity.WebServices;
-using Autodesk.DataManagement.Client.Framework.Currency.Forms;
 using Autodesk.DataManagement.Client.Framework.Forms;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
@@ -21,7 +20,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Base.ViewInfo;
-using DevExpress.XtraGrid.Views.BaseEditor.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Layout;
@@ -638,7 +636,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
       }
     }
 
-    private void navModel_SelectedContentChanged(Object sender, SelectionChangedEventArgs e)
+    private void navModel_SelectedContentChanged(Object sender, Currency.SelectionChangedEventArgs e)
     {
       //Don't respond to our own events.
       if (e.OriginatingControl == this)

@@ -11,29 +11,20 @@ using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
-using Autodesk.DataManagement.Client.Framework.Forms.Primitives.Events;
-using Autodesk.DataManagement.Client.Framework.Forms.Properties;
 using Autodesk.DataManagement.Client.Framework.Forms.Settings;
-using Autodesk.DataManagement.Client.Framework.Forms.Themes;
 using Autodesk.DataManagement.Client.Framework.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Extensibility.Services;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.Navigation;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.ExplorerBar;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Models;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Properties;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Drawing;
-using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
@@ -41,6 +32,7 @@ using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraLayout;
 using Grid = DevExpress.XtraGrid;
 
+using ImageUtils = Autodesk.DataManagement.Client.Framework.Internal.ImageUtils;
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 {
 	public partial class VaultBrowserControl : XtraUserControl, IGridCustomizationProvider, ICopyDesignMainViewHandler
@@ -101,11 +93,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 									Func<Image> func = imageInfo.CustomImageReceiver ?? imageInfo.ImageReceiver;
 									if (func != null)
 									{
-										columnSettings.ImageList.AssignImage(func, imageInfo.Tag, imageInfo.Description, addIfMissing: false);
+										columnSettings.ImageList.AssignImage(func, imageInfo.Tag, imageInfo.Description, overwriteIfExisting: false);
 									}
 									else if (image != null)
 									{
-										columnSettings.ImageList.AssignImage(image, imageInfo.Tag, imageInfo.Description, addIfMissing: false);
+										columnSettings.ImageList.AssignImage(image, imageInfo.Tag, imageInfo.Description, overwriteIfExisting: false);
 									}
 								}
 								// When the column has an image list, the cell stores the image
@@ -214,7 +206,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					DataRow dataRow = m_entitiesToRow[key];
 					foreach (PropertyDefinition propDef in propDefs)
 					{
-						if ((ThumbnailInfo.ThumbnailType)dataRow[propDef.SystemName + "ImageType"] == ThumbnailInfo.ThumbnailType.Standard)
+						if ((ThumbnailInfo.ThumbnailType)dataRow[propDef.SystemName + "ImageType"] == ThumbnailInfo.ThumbnailType.Thumbnail)
 						{
 							list2.Add(key);
 							break;
@@ -323,17 +315,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			// more give ExtraLarge.
 			if (width <= 16)
 			{
-				return ShellIconSize.SmallSize;
+				return ShellIconSize.Small_16;
 			}
 			if (width < 32)
 			{
-				return ShellIconSize.MediumSize;
+				return ShellIconSize.Medium_32;
 			}
 			if (width <= 48)
 			{
-				return ShellIconSize.LargeSize;
+				return ShellIconSize.Large_48;
 			}
-			return ShellIconSize.ExtraLargeSize;
+			return ShellIconSize.ExtraLarge_256;
 		}
 
 		private void setRowHeight(float factor = -1f)

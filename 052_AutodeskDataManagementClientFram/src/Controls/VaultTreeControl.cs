@@ -42,14 +42,65 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         }
 
         private readonly CustomTreeList m_treeList = new CustomTreeList();
+
+        /// <summary>The colour of the text the tree shows when it has no nodes.</summary>
+        protected System.Drawing.Color emptyForColor = System.Drawing.SystemColors.GrayText;
+
+        /// <summary>
+        /// Creates the tree's customization adapter for a configuration, with the grid preferences
+        /// of its connection; a themed tree creates its own.
+        /// </summary>
+        private protected virtual Autodesk.DataManagement.Client.Framework.Forms.Internal.TreeCustomizationAdapter InitCustomizationAdapter(Configuration initialConfiguration, CustomTreeList treeList)
+        {
+            return new Autodesk.DataManagement.Client.Framework.Forms.Internal.TreeCustomizationAdapter(treeList,
+                Library.GridPreferences.GetGridPreferences(initialConfiguration.Connection), initialConfiguration.PersistenceKey,
+                initialConfiguration.InitalQuickListColumns, this);
+        }
         private readonly HashSet<TreeListNode> m_unloaded = new HashSet<TreeListNode>();
         private IVaultTreeModel m_model;
+        private Autodesk.DataManagement.Client.Framework.Forms.Internal.TreeCustomizationAdapter m_customizationAdapter;
+
+        /// <summary>How the tree opens: the levels expanded and the folder path selected after loading.</summary>
+        public class BehaviorOptions
+        {
+            public uint InitialLevelsToExpand { get; set; }
+            public string InitialSelectedPath { get; set; }
+        }
+
+        /// <summary>The callers' handlers that style the nodes.</summary>
+        public class CustomizationOptions
+        {
+            public Action<Style, IEntity> GetRowStyleHandler { get; set; }
+        }
+
+        public BehaviorOptions OptionsBehavior { get; } = new BehaviorOptions();
+        public CustomizationOptions OptionsCustomizations { get; } = new CustomizationOptions();
+
+        /// <summary>Raised when a node is double-clicked, with its entity.</summary>
+        public event EventHandler<EntityEventArgs> EntityDoubleClick;
+
+        /// <summary>Raised when the model fails to give children; unless a handler handles it, the error is shown.</summary>
+        public event EventHandler<ExceptionEventArgs> Exception;
+
+        public System.Drawing.Color TreeListBackColor
+        {
+            get { return m_treeList.BackColor; }
+            set { m_treeList.BackColor = value; }
+        }
 
         public VaultTreeControl()
         {
             m_treeList.Dock = DockStyle.Fill;
             m_treeList.BeforeExpand += (s, e) => loadChildren((TreeListNode)e.Node);
             m_treeList.AfterSelect += (s, e) => onFocusChanged();
+            m_treeList.NodeMouseDoubleClick += (s, e) =>
+            {
+                var data = e.Node.Tag as IVaultTreeNodeData;
+                if (data != null)
+                {
+                    EntityDoubleClick?.Invoke(this, new EntityEventArgs(data.Entity));
+                }
+            };
             Controls.Add(m_treeList);
         }
 
@@ -74,8 +125,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
         /// <summary>
         /// Shows the model's root nodes (replacing what was shown) and follows its changes from now on.
-        /// (The callers' overload that also takes the column configuration comes with the tree's
-        /// customization adapter, 128's TreeCustomizationAdapter, in no part.)
         /// </summary>
         public void SetDataSource(IVaultTreeModel model)
         {
@@ -100,6 +149,70 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             BeginLoadData?.Invoke(this, EventArgs.Empty);
             addChildren(Roots, null);
             EndLoadData?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Sets the column configuration (the tree's customization adapter is created for it) and
+        /// shows the model, then expands the initial levels and selects the initial path.
+        /// </summary>
+        public void SetDataSource(Configuration configuration, IVaultTreeModel model)
+        {
+            m_customizationAdapter = InitCustomizationAdapter(configuration, m_treeList);
+            SetDataSource(model);
+            expandLevels(Roots, OptionsBehavior.InitialLevelsToExpand);
+            if (!string.IsNullOrEmpty(OptionsBehavior.InitialSelectedPath))
+            {
+                SelectPath(OptionsBehavior.InitialSelectedPath);
+            }
+        }
+
+        private void expandLevels(TreeNodeCollection nodes, uint levels)
+        {
+            if (levels <= 0)
+            {
+                return;
+            }
+            foreach (TreeListNode node in nodes.OfType<TreeListNode>().ToList())
+            {
+                loadChildren(node);
+                ((TreeNode)node).Expand();
+                expandLevels(((TreeNode)node).Nodes, levels - 1);
+            }
+        }
+
+        /// <summary>
+        /// Expands the tree along a folder path such as "$/A/B" (its first name a root's) and
+        /// focuses the deepest node found; names compare without regard to case.
+        /// </summary>
+        public void SelectPath(string path)
+        {
+            var entities = new List<IEntity>();
+            TreeNodeCollection level = Roots;
+            foreach (string name in (path ?? string.Empty).Split('/'))
+            {
+                TreeListNode node = level.OfType<TreeListNode>().FirstOrDefault(
+                    n => string.Equals(((IVaultTreeNodeData)n.Tag).Entity.EntityName, name, StringComparison.OrdinalIgnoreCase));
+                if (node == null)
+                {
+                    break;
+                }
+                entities.Add(((IVaultTreeNodeData)node.Tag).Entity);
+                loadChildren(node);
+                level = ((TreeNode)node).Nodes;
+            }
+            SelectPath(entities);
+        }
+
+        /// <summary>The node data of the children shown under the node (null: the roots).</summary>
+        public IEnumerable<IVaultTreeNodeData> GetKnownChildren(IVaultTreeNodeData parent)
+        {
+            TreeNodeCollection nodes = parent == null ? Roots
+                : ((TreeNode)allNodes(Roots).FirstOrDefault(n => n.Tag == parent))?.Nodes;
+            if (nodes == null)
+            {
+                return Enumerable.Empty<IVaultTreeNodeData>();
+            }
+            return nodes.OfType<TreeListNode>().Select(n => (IVaultTreeNodeData)n.Tag).ToList();
         }
 
         /// <summary>
@@ -153,8 +266,21 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         /// <summary>Adds the children the model reports for parent (null: the roots) as unloaded nodes.</summary>
         private void addChildren(TreeNodeCollection target, IVaultTreeNodeData parent)
         {
-            IVaultTreeNodeRelationshipReporter reporter =
-                m_model.GetChildrenAsync(parent, 1, CancellationToken.None).GetAwaiter().GetResult();
+            IVaultTreeNodeRelationshipReporter reporter;
+            try
+            {
+                reporter = m_model.GetChildrenAsync(parent, 1, CancellationToken.None).GetAwaiter().GetResult();
+            }
+            catch (System.Exception ex)
+            {
+                var args = new ExceptionEventArgs(ex);
+                Exception?.Invoke(this, args);
+                if (!args.Handled)
+                {
+                    Autodesk.DataManagement.Client.Framework.Forms.Library.ShowError(ex);
+                }
+                return;
+            }
             foreach (IVaultTreeNodeData child in reporter.GetChildren(parent) ?? Enumerable.Empty<IVaultTreeNodeData>())
             {
                 target.Add(newNode(child));
@@ -164,6 +290,19 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         private TreeListNode newNode(IVaultTreeNodeData data)
         {
             var node = new TreeListNode { Text = data.Entity.EntityName, Tag = data };
+            if (OptionsCustomizations.GetRowStyleHandler != null)
+            {
+                var style = new Style();
+                OptionsCustomizations.GetRowStyleHandler(style, data.Entity);
+                if (!style.BackColor.IsEmpty)
+                {
+                    ((TreeNode)node).BackColor = style.BackColor;
+                }
+                if (!style.ForeColor.IsEmpty)
+                {
+                    ((TreeNode)node).ForeColor = style.ForeColor;
+                }
+            }
             // Until it is expanded a node holds a placeholder, so that it shows an expander,
             // unless the model says that it has no children.
             if (m_model.CanExpand(data) != false)

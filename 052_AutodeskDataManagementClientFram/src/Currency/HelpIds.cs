@@ -8,5 +8,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
         public const string ChangeVaultPasswordDialog = "ChangeVaultPasswordDialog";
         public const string LoginDialog = "LoginDialog";
         public const string ManageDistributedConfigurationsDialog = "ManageDistributedConfigurationsDialog";
+        public const string SelectVaultFolderDialog = "SelectVaultFolderDialog";
     }
 }

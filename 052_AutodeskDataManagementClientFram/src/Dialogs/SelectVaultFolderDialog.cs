@@ -1,5 +1,4 @@
 using Autodesk.DataManagement.Client.Framework.Currency;
-using Autodesk.DataManagement.Client.Framework.Currency.ViewModels;
 using Autodesk.DataManagement.Client.Framework.Forms;
 using Autodesk.DataManagement.Client.Framework.Forms.Controls;
 using Autodesk.DataManagement.Client.Framework.Forms.Dialogs;
@@ -8,7 +7,6 @@ using Autodesk.DataManagement.Client.Framework.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Extensibility;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls;
@@ -17,16 +15,14 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Models;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtensions;
-using Autodesk.DataManagement.Client.Framework.Vault.Internal.Services;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Windows.Forms;
-using ApplicationConfiguration = Autodesk.DataManagement.Client.Framework.Forms.Library.ApplicationConfiguration;
-using ApplicationPreferences = Autodesk.DataManagement.Client.Framework.Forms.Library.ApplicationPreferences;
-using ExceptionParser = Autodesk.DataManagement.Client.Framework.Library.ExceptionParser;
+using static Autodesk.DataManagement.Client.Framework.Forms.Library;
+using static Autodesk.DataManagement.Client.Framework.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 {

@@ -71,7 +71,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
                     // Default maps to a checkbox only for Boolean properties; other Default types
                     // fall through to the text box check.
                     if (editorToUse == Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.PropertyEditor.Checkbox ||
-                        propDef.DataType == PropertyDefinition.PropertyDataType.Boolean)
+                        propDef.DataType == PropertyDefinition.PropertyDataType.Bool)
                     {
                         if (repositoryItemCheckEdit == null)
                         {
@@ -185,7 +185,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
                     }
                     // A List constraint whose value is true hides free text, so only listed values
                     // can be chosen.
-                    PropertyConstraint constraint = propDef.Constraints.Find(null, PropertyConstraintType.List, true);
+                    PropertyConstraint constraint = propDef.Constraints.Find(null, PropertyConstraintType.EnforceListOfValues, true);
 
                     if ((constraint != null) && ((constraint.ConstraintValue as bool? == true)))
                     {

@@ -26,5 +26,18 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
         {
             return new Size(ScaleLength(size.Width), ScaleLength(size.Height));
         }
+
+        /// <summary>A copy of the image scaled to the display's resolution.</summary>
+        public static Image ScaleImage(Image image)
+        {
+            Size size = ScaleSize(image.Size);
+            var scaled = new Bitmap(size.Width, size.Height);
+            using (Graphics g = Graphics.FromImage(scaled))
+            {
+                g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                g.DrawImage(image, new Rectangle(Point.Empty, size));
+            }
+            return scaled;
+        }
     }
 }

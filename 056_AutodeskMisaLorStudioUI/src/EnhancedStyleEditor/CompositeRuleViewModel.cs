@@ -63,6 +63,9 @@ namespace Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel
         public CompositeRule Rule { get; private set; }
         public IStyleEditorContext Context { get; private set; }
 
+        /// <summary>Raised when an edit of the rule needs the drawing regenerated (the CAD host's style ribbon listens).</summary>
+        public event System.EventHandler RegenEvent;
+
         public List<SymbolInstanceViewModel> SymbolInstances
         {
             get { return symbolInstances; }

@@ -6,6 +6,9 @@ using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
 
 namespace Autodesk.Gis.UI.EnhancedStyleEditor.View
 {
+    /// <summary>Converts a text height between the editor and the CAD host.</summary>
+    public delegate double FontHeightConvertionHandler(double height, bool bToAcad);
+
     /// <summary>
     /// The enhanced (composite) style editor: a WPF dialog showing the symbols of a composite rule
     /// with Apply, Reset, Help and Close buttons, each running the command its host hands in
@@ -71,6 +74,12 @@ namespace Autodesk.Gis.UI.EnhancedStyleEditor.View
             get { return closeButton.Command; }
             set { closeButton.Command = value; }
         }
+
+        /// <summary>
+        /// Converts a text height between the editor and the CAD host (bToAcad: towards the host); the host
+        /// hands in its text height setting (StyleUIUtil.ShowEnhancedStyleEditor).
+        /// </summary>
+        public event FontHeightConvertionHandler FontHeightConvertionEvent;
 
         /// <summary>True when the studio (not the CAD host) shows the editor.</summary>
         public bool IsStudio { get; set; }

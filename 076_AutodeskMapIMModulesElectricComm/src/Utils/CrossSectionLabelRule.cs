@@ -3,18 +3,11 @@ using Autodesk.Map.IM.BaseFeatureRules;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.FeatureRules.Connectivity;
-using Autodesk.Map.IM.Jobs.Tasks;
-using Autodesk.Map.IM.Jobs.Tasks.Enums;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Modules.Common;
 using Autodesk.Map.IM.Modules.Common.API;
-using Autodesk.Map.IM.Modules.Common.Filters;
-using Autodesk.Map.IM.Modules.Common.Filters.Qualifiers;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
 using Autodesk.Map.IM.Modules.Electric.Common.DAL;
-using Autodesk.Map.IM.Modules.Electric.Common.Jobs;
-using Autodesk.Map.IM.Modules.Electric.Common.Plimus;
 using Autodesk.Map.IM.Utilities;
 
 using Autodesk.Map.IM.LogicalTopology.FeatureRules; //for old style event arguments

@@ -4,13 +4,13 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.Modules.Electric.Common.API;
-using Autodesk.Map.IM.Modules.Electric.Common.Jobs;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.LogicalTopology.Analysis;
 using System.Collections.Generic;
+using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Modules.Electric.Common.Validation
 {
@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Validation
                 IElectricHelper electricHelper = Document.Connection.GetElectricHelper();
                 electricTopology = (Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)electricHelper.ElectricalTopology;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 //Ignore any exceptions here and continue
             }
@@ -132,14 +132,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Validation
                 return;
             }
 
-            // Copy mode and a missing feature class are both skipped, so copying never produces
-            // these warnings.
-            if (Dialog.Mode == DialogMode.Copy)
-            {
-                //We do not have to do anything when we are copying a feature                
-                return;
-            }
-
+            // This version's dialog has no copy mode (a copied record is pasted in AddNew, with no
+            // stored feature yet, so the lookup by FID below finds nothing to check).
             if (Dialog.FeatureClass == null)
             {
                 //We cannot do anything if there is no featureclass assigned to the dialog

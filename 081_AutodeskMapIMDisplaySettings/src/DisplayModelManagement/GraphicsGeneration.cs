@@ -1,16 +1,40 @@
 // The graphics-generation interfaces of the program's display layer (Autodesk.Map.IM.Display.GraphicsGeneration),
-// which no part holds: only the members their callers (076's StructureInternalDocument) use. The hosting
-// application registers the generator as a service.
+// which no part holds: only the members their callers (076's StructureInternalDocument, 046's display-model
+// panel and plot commands) use. The hosting application registers the generator as a service.
 using System;
 using Autodesk.Map.IM.Display.DisplayModelManagement;
+using Autodesk.Map.IM.Display.Settings;
+using Autodesk.Map.IM.Services;
 
 namespace Autodesk.Map.IM.Display.GraphicsGeneration
 {
   /// <summary>
   /// Generates the graphics of display models into map documents.
   /// </summary>
-  public interface IGraphicsGenerator
+  public interface IGraphicsGenerator : IService
   {
+    /// <summary>
+    /// The display model whose graphics are generated.
+    /// </summary>
+    IDisplayModel DisplayModel { get; set; }
+
+    /// <summary>
+    /// The repository the display models are loaded from.
+    /// </summary>
+    IDisplayModelRepository DisplayModelRepository { get; }
+
+    /// <summary>
+    /// The display settings service the generator works with.
+    /// </summary>
+    ISettings Settings { get; }
+
+    bool ShowProgressBar { get; set; }
+
+    /// <summary>
+    /// Generates the graphics of the current display model.
+    /// </summary>
+    void Draw(DrawingOptionsTypes options);
+
     /// <summary>
     /// The manager of the map documents the generator opened.
     /// </summary>
@@ -57,8 +81,13 @@ namespace Autodesk.Map.IM.Display.GraphicsGeneration
   /// <summary>
   /// Tracks the map documents opened for display models.
   /// </summary>
-  public interface IMapDocumentManager
+  public interface IMapDocumentManager : IService
   {
+    /// <summary>
+    /// The map document shown in the given host drawing, or null.
+    /// </summary>
+    IMapDocument GetAssociatedMapDocument(object hostDocument);
+
     event EventHandler<DocumentManagerEventArgs> DocumentClosed;
   }
 

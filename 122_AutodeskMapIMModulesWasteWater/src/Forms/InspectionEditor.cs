@@ -24,6 +24,11 @@ using Autodesk.Map.IM.Tools;
 using log4net;
 using log4net.Util;
 using SharedResources = Autodesk.Map.IM.ImageResources.Desktop;
+using Autodesk.Map.IM.Modules.Common.API;
+using UserControl = System.Windows.Forms.UserControl;
+using TabPage = System.Windows.Forms.TabPage;
+using PictureBox = System.Windows.Forms.PictureBox;
+using Label = System.Windows.Forms.Label;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 {
@@ -93,14 +98,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             InitializeComponent();
 
-            // Every exported WMPLib interface GUID is mapped to ServerCall.None and handed to the
+            // Every exported WMPLib interface GUID is mapped to ServerCall.IsHandled and handed to the
             // COM message filter. Distinct is needed because ToDictionary throws on a duplicate
             // key.
             var playerGuids = typeof(WindowsMediaPlayer).Assembly.GetExportedTypes()
                 .Where(type => type.IsInterface && type.GUID != Guid.Empty)
                 .Select(type => type.GUID)
                 .Distinct()
-                .ToDictionary(guid => guid, guid => ServerCall.None);
+                .ToDictionary(guid => guid, guid => ServerCall.IsHandled);
             // The returned handle is the only way to remove the filter again; Dispose releases it.
             this.messageFilterDisposable = MessageFilter.AddComMessageFilter(playerGuids);
 
@@ -763,7 +768,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             if (inspection.Film != null && inspection.Film.FilmFrame != null)
             {
                 double time = helper.GetTimeByPosition(inspection, e.newPosition);
-                currentTimeCode = helper.EncodeTime(time, inspection.VideoReference ?? VideoReference.VideoReferenceTcAtStart, inspection.Film.FilmFrame.Fps ?? 0L);
+                currentTimeCode = helper.EncodeTime(time, inspection.VideoReference ?? VideoReference.TimeCode, inspection.Film.FilmFrame.Fps ?? 0L);
             }
             // Switching between the main and group inspection always reports the observations at
             // the new position and starts a new reference point.
@@ -861,7 +866,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                         fps = inspection.Film.FilmFrame.Fps ?? 25L;
                     }
 
-                    var time = helper.DecodeTime(e.observation, inspection.VideoReference ?? VideoReference.VideoReferenceMpegFrame, fps);
+                    var time = helper.DecodeTime(e.observation, inspection.VideoReference ?? VideoReference.Frame, fps);
                     axWMP.Ctlcontrols.currentPosition = time;
 
                     // As in OnSideViewArrowMoved, the timer reports positions while the video
@@ -1024,7 +1029,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 case 1:
                     ///Stopped
                     FireStopPlaying(this);
-                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
                     // After a stop the position goes back to the inspection's start frame, not to
                     // the start of the file.
                     axWMP.Ctlcontrols.currentPosition = startTime;
@@ -1032,20 +1037,20 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 case 2:
                     ///Paused
                     FireStopPlaying(this);
-                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
                     break;
                 case 3:
                     ///Playing
                     FireStartPlaying(this);
-                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorStop);
+                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ButtonClose);
                     break;
                 case 4:
                     ///ScanForward
                     FireStartPlaying(this);
-                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
                     break;
                 default:
-                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                    btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
                     break;
             }
         }
@@ -1087,11 +1092,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             if (axWMP.playState == WMPLib.WMPPlayState.wmppsPlaying)
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorStop);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ButtonClose);
             }
             else
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
             }
         }
 
@@ -1099,12 +1104,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             if (axWMP.playState == WMPLib.WMPPlayState.wmppsPlaying)
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorStopDown);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ButtonClose);
                 toolTipWMP.SetToolTip(btnPlay, Resources.TooltipStop);
             }
             else
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlayDown);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
                 toolTipWMP.SetToolTip(btnPlay, Resources.TooltipPlay);
             }
         }
@@ -1113,55 +1118,55 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             if (axWMP.playState == WMPLib.WMPPlayState.wmppsPlaying)
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorStop);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ButtonClose);
             }
             else
             {
-                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
+                btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
             }
         }
 
         private void btnNext_MouseEnter(object sender, EventArgs e)
         {
-            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorForwardDown);
+            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveNext);
             toolTipWMP.SetToolTip(btnNext, Resources.TooltipNext);
         }
 
         private void btnNext_MouseLeave(object sender, EventArgs e)
         {
-            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorForward);
+            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveNext);
         }
 
         private void btnForward_MouseLeave(object sender, EventArgs e)
         {
-            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorFastForward);
+            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveLast);
         }
 
         private void btnForward_MouseEnter(object sender, EventArgs e)
         {
-            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorFastForwardDown);
+            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveLast);
             toolTipWMP.SetToolTip(btnForward, Resources.TooltipForward);
         }
         private void btnPrevious_MouseEnter(object sender, EventArgs e)
         {
-            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorBackDown);
+            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MovePrevious);
             toolTipWMP.SetToolTip(btnPrevious, Resources.TooltipPrevious);
         }
 
         private void btnPrevious_MouseLeave(object sender, EventArgs e)
         {
-            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorBack);
+            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MovePrevious);
         }
 
         private void btnRewind_MouseEnter(object sender, EventArgs e)
         {
-            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorRewindDown);
+            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveFirst);
             toolTipWMP.SetToolTip(btnRewind, Resources.TooltipRewind);
         }
 
         private void btnRewind_MouseLeave(object sender, EventArgs e)
         {
-            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorRewind);
+            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveFirst);
         }
         #endregion
 
@@ -1184,7 +1189,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                     dockForm = new Form();
                     dockForm.Width = this.Width;
                     dockForm.Height = this.Height;
-                    dockForm.Icon = SharedResources.Icons.GetWindowIcon(SharedResources.IconNames.InspectionEditor);
+                    dockForm.Icon = SharedResources.Icons.GetWindowIcon(SharedResources.IconNames.Dialog);
                     dockForm.Text = Resources.InspectionEditorFormName;
                     dockForm.LocationChanged += OndockFormLocationChanged;
                     dockForm.FormClosing += OndockFormClosing;
@@ -1270,12 +1275,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             {
                 videoSpliter = splitContainerVideo.SplitterDistance;
                 bCollapsed = false;
-                panelInfo.panelHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorSectionCollapser);
+                panelInfo.panelHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ExpanderCollapse);
             }
             else
             {
                 bCollapsed = true;
-                panelInfo.panelHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorSectionExpander);
+                panelInfo.panelHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.ExpanderExpand);
             }
         }
 
@@ -1371,7 +1376,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             DialogResult result = form.ShowDialog(this);
             if (result == DialogResult.OK)
             {
-                helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.Longitudinal, currentPosition, 0L, 0L, form.Length);
+                helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.LongitudinalDamageStart, currentPosition, 0L, 0L, form.Length);
                 // The reload makes the new observation show up in the side view and the lists.
                 FireInspectionReloaded(this);
             }
@@ -1381,7 +1386,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             axWMP.Ctlcontrols.pause();
 
-            helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.Lateral, currentPosition, 0L, 0L);
+            helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.LateralDamage, currentPosition, 0L, 0L, 0.0);
             FireInspectionReloaded(this);
         }
 
@@ -1389,7 +1394,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         {
             axWMP.Ctlcontrols.pause();
 
-            helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.Point, currentPosition, 0L, 0L);
+            helper.CreateObservation(section.FID, currentTimeCode, currentInspection.FID, ObservationType.PointDamage, currentPosition, 0L, 0L, 0.0);
             FireInspectionReloaded(this);
         }
 
@@ -1453,11 +1458,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
         private void InitButtonImages()
         {
-            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorFastForward);
-            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorRewind);
-            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorForward);
-            btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorPlay);
-            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.Images.InspectionEditorBack);
+            btnForward.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveLast);
+            btnRewind.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveFirst);
+            btnNext.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MoveNext);
+            btnPlay.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.Right);
+            btnPrevious.BackgroundImage = ControlHiPPIHelper.ReSizeImageUnderHiPPI(SharedResources.IconAsImage.MovePrevious);
         }
 
         private void FillInspectionComboBox()
@@ -1602,7 +1607,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 return;
             }
 
-            var videoRef = inspection.VideoReference ?? VideoReference.VideoReferenceTcAtStart;
+            var videoRef = inspection.VideoReference ?? VideoReference.TimeCode;
 
             long fps = 25;
             if (inspection.Film != null && inspection.Film.FilmFrame != null)
@@ -1621,7 +1626,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             }
             else
             {
-                if (inspection.VideoReference == null || inspection.VideoReference.Value != VideoReference.VideoReferenceNoReference)
+                if (inspection.VideoReference == null || inspection.VideoReference.Value != VideoReference.NoVideoReference)
                 {
                     if (inspection.Film != null && inspection.Film.SortedFilmOffsets.Count > 1)
                     {
@@ -1795,7 +1800,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             Dialog sectionObservationDialog = dialog.Document.Dialogs.Item("WW_SECTION_OBSERVE");
             if (sectionObservationDialog != null)
             {
-                sectionObservationDialog.Show(observation.Feature);
+                sectionObservationDialog.Show($"FID = {observation.FID}");
             }
         }
 

@@ -164,7 +164,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         }
 
         [Browsable(false)]
-        public override System.Windows.Forms.Control Desktop
+        public new System.Windows.Forms.Control Desktop
         {
             get
             {

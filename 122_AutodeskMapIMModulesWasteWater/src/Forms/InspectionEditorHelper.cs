@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Autodesk.Map.IM.ClassStructure.API;
 using Autodesk.Map.IM.Collections.Generic;
 using Autodesk.Map.IM.Config;
 using Autodesk.Map.IM.Data;
@@ -15,7 +14,6 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Report;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Modules.BaseServices;
 using Autodesk.Map.IM.Modules.Common.API;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Classification;
@@ -120,7 +118,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                             videoOffset = (Convert.ToInt32(sectionObservation.Frame) / (double)fps);
                         }
                         break;
-                    case VideoReference.Counter:
+                    case VideoReference.VideoCounter:
                         videoOffset = DecodeVideoCounter(observation.TimeCode, fps);
                         break;
                     default:
@@ -170,7 +168,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             // The filter is built from the FIDs the factory assigned before the insert, so it
             // matches the records about to be written.
             strGet.AppendFormat("FID = {0}", observation.FID);
-            if (type == ObservationType.Longitudinal)
+            if (type == ObservationType.LongitudinalDamageStart)
             {
                 observationEnd = featureFactory.CreateSectionObservation();
                 observationEnd.SectionFID = sectionFid;
@@ -281,7 +279,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                     var posoffset = inspection.LengthOfInspection - howOften.Position;
                     // An inspection length within 1 mm of the last observation would make the
                     // divisor near zero, so the start time is used as it is.
-                    if (Math.Abs(posoffset ?? 0) > 0.001)
+                    if (System.Math.Abs(posoffset ?? 0) > 0.001)
                     {
                         var rUpposOffset = (position - howOften.Position);
                         var downposOffset = inspection.LengthOfInspection - howOften.Position;
@@ -365,7 +363,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 {
                     // Get endTime of Time Code
                     case VideoReference.TimeCode:
-                        var seconds = (long)Math.Floor(time);
+                        var seconds = (long)System.Math.Floor(time);
                         var hours = seconds / 3600;
                         var minutes = (seconds % 3600) / 60;
                         var second = seconds % 60;
@@ -373,7 +371,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                         endTime = $"{hours:00}{minutes:00}{second:00}{frame:00}";
                         break;
                     case VideoReference.Frame:
-                    case VideoReference.Counter:
+                    case VideoReference.VideoCounter:
                         break;
                     default:
                         break;
@@ -411,8 +409,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             }
 
             var theHighlightMode = isHighlight ?
-                MapLogic.HighlightModes.HighlightOn :
-                MapLogic.HighlightModes.HighlightOff;
+                MapLogic.HighlightModes.Highlight :
+                MapLogic.HighlightModes.Unhighlight;
             Dialog.Document.Map.HighlightFeatures(featureList, theHighlightMode, isZoom);
         }
 
@@ -435,8 +433,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             }
 
             var theHighlightMode = isHighlight ?
-                MapLogic.HighlightModes.HighlightOn :
-                MapLogic.HighlightModes.HighlightOff;
+                MapLogic.HighlightModes.Highlight :
+                MapLogic.HighlightModes.Unhighlight;
             Dialog.Document.Map.HighlightFeatures(fids, theHighlightMode, isZoom);
         }
 
@@ -706,7 +704,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 {
                     foreach (var observation in currentInspection.SortedSectionObservations)
                     {
-                        if (observation.GetObservationType(classifier) == ObservationType.Longitudinal)
+                        if (observation.GetObservationType(classifier) == ObservationType.LongitudinalDamageStart)
                         {
                             if ((observation.LongitudinalEndObservation != null) &&
                                 (observation.Position <= position) &&
@@ -717,7 +715,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                         }
                         else
                         {
-                            if (Math.Abs((observation.Position ?? 0) - position) <= tolerance)
+                            if (System.Math.Abs((observation.Position ?? 0) - position) <= tolerance)
                             {
                                 ret.Add(observation);
                             }
@@ -781,7 +779,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
                     var title = string.Format(Resources.MsgBoxTitleNoClassificationPlugInInstalled, Resources.InspectionEditorFormName);
 
-                    if (ProductInfo.CurrentlyRunning != Product.Geospatial)
+                    if (ProductInfo.CurrentlyRunning != Product.Web)
                     {
                         TaskDialog.Show(Dialog.Desktop.MainWindow, ex.Message, title,
                             TaskDialogButtons.OK, TaskDialogIcons.Error, null, false);

@@ -42,8 +42,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         #region Private methods
         private void InitMenuBarImages()
         {
-            this.ButtonPin.Image = IconAsImage.DockIn;
-            this.menuStrip.BackgroundImage = Images.InspectionEditorMenuBack;
+            this.ButtonPin.Image = IconAsImage.ButtonDock;
+            this.menuStrip.BackgroundImage = IconAsImage.Empty;
         }
         #endregion
   

@@ -16,7 +16,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         public LeftCollapsePanel()
         {
             InitializeComponent();
-            this.btnExpand.Image= Autodesk.Map.IM.Forms.ControlHiPPIHelper.ReSizeImageUnderHiPPI(Images.InspectionEditorPanelExpander);
+            this.btnExpand.Image= Autodesk.Map.IM.Forms.ControlHiPPIHelper.ReSizeImageUnderHiPPI(IconAsImage.ExpanderExpand);
         }
 
         private void LabelCaption_Paint(object sender, PaintEventArgs e)

@@ -7,6 +7,9 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.WasteWater.API;
 using Autodesk.Map.IM.Modules.WasteWater.Classification;
 using Autodesk.Map.IM.Modules.WasteWater.Forms.Events;
+using UserControl = System.Windows.Forms.UserControl;
+using Matrix = System.Drawing.Drawing2D.Matrix;
+using Control = System.Windows.Forms.Control;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Forms;
 
@@ -151,7 +154,7 @@ public partial class ObservationViewControl : UserControl
             int i = 0;
             for (; i < currentSectionObservations.Count; i++)
             {
-                if (currentSectionObservations[i].GetObservationType(classifier) == ObservationType.BBreachLongitudinal || !currentSectionObservations[i].Equals(lastSectionObservations[i]))
+                if (currentSectionObservations[i].GetObservationType(classifier) == ObservationType.LongitudinalDamageStart || !currentSectionObservations[i].Equals(lastSectionObservations[i]))
                 {
                     break;
                 }
@@ -311,17 +314,17 @@ public partial class ObservationViewControl : UserControl
         // Moves of one pixel or less from the last handled position are ignored. The stored
         // position is updated only at the end of this method, not when the same hour returns
         // early.
-        if (Math.Abs(lastMousePositionX - e.X) <= 1 && Math.Abs(lastMousePositionY - e.Y) <= 1)
+        if (System.Math.Abs(lastMousePositionX - e.X) <= 1 && System.Math.Abs(lastMousePositionY - e.Y) <= 1)
         {
             return;
         }
         double distance =
-            Math.Sqrt((length / 2 - e.X) * (length / 2 - e.X) + (length / 2 - e.Y) * (length / 2 - e.Y));
+            System.Math.Sqrt((length / 2 - e.X) * (length / 2 - e.X) + (length / 2 - e.Y) * (length / 2 - e.Y));
 
         // Angle of the pointer around the centre in degrees, measured from the left (0) through
         // the top (90) to the right (180). The next step turns it into 180..360 for points below
         // the centre. Example: a point straight above the centre gives acos(0) = 90.
-        double angle = Math.Acos((length / 2 - e.X) / distance) * 180.0 / Math.PI;
+        double angle = System.Math.Acos((length / 2 - e.X) / distance) * 180.0 / System.Math.PI;
         if (length / 2 - e.Y < 0)
         {
             angle = 360 - angle;
@@ -361,7 +364,7 @@ public partial class ObservationViewControl : UserControl
         // Only a pointer within 30 pixels of the outer circle's radius counts as on the ring. With
         // length 200 and margin 20 the radius is (200 - 80) / 2 = 60, so distances from 30 to 90
         // qualify.
-        if (Math.Abs(distance - (length - 4 * margin) / 2) <= 30)
+        if (System.Math.Abs(distance - (length - 4 * margin) / 2) <= 30)
         {
             DrawBackGroundToBuffer(graphics.Graphics);
             DrawObservation(currentSectionObservations, graphics.Graphics);
@@ -414,15 +417,15 @@ public partial class ObservationViewControl : UserControl
             {
                 // This code is used when the inspection has no film frame. Otherwise the time at
                 // currentPosition is encoded with the video reference (falling back to
-                // VideoReference.ID) and the frame rate (0 when missing).
+                // VideoReference.TimeCode) and the frame rate (0 when missing).
                 string code = "00000000";
                 if (currentInspection.Film != null && currentInspection.Film.FilmFrame != null)
                 {
                     double timecode = inspectionEditor.InspectionEditorHelper.GetTimeByPosition(currentInspection, currentPosition);
-                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.ID, currentInspection.Film.FilmFrame.Fps ?? 0);
+                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.TimeCode, currentInspection.Film.FilmFrame.Fps ?? 0);
                 }
                 inspectionEditor.InspectionEditorHelper.CreateObservation(inspectionEditor.Section.FID,
-                    code, currentInspection.FID, ObservationType.BBreach, currentPosition, pointObservationControlCreateStart.Clock, pointObservationControlCreateEnd.Clock, 0.0);
+                    code, currentInspection.FID, ObservationType.PointDamage, currentPosition, pointObservationControlCreateStart.Clock, pointObservationControlCreateEnd.Clock, 0.0);
                 // Fires the reload event this control also subscribes to. Its handler drops the
                 // cached lists and redraws with the new observation.
                 inspectionEditor.FireInspectionReloaded(this);
@@ -454,10 +457,10 @@ public partial class ObservationViewControl : UserControl
             // create handle while the centre is in this control's coordinates.
             Point mousePosition = PointToClient(Control.MousePosition);
             double distance =
-            Math.Sqrt((length / 2 - mousePosition.X) * (length / 2 - mousePosition.X) + (length / 2 - mousePosition.Y) * (length / 2 - mousePosition.Y));
+            System.Math.Sqrt((length / 2 - mousePosition.X) * (length / 2 - mousePosition.X) + (length / 2 - mousePosition.Y) * (length / 2 - mousePosition.Y));
             DrawBackGroundToBuffer(graphics.Graphics);
             DrawObservation(currentSectionObservations, graphics.Graphics);
-            double angle = Math.Acos((length / 2 - mousePosition.X) / distance) * 180.0 / Math.PI;
+            double angle = System.Math.Acos((length / 2 - mousePosition.X) / distance) * 180.0 / System.Math.PI;
             if (length / 2 - mousePosition.Y < 0)
             {
                 angle = 360 - angle;
@@ -542,12 +545,12 @@ public partial class ObservationViewControl : UserControl
                 if (currentInspection.Film != null && currentInspection.Film.FilmFrame != null)
                 {
                     double timecode = inspectionEditor.InspectionEditorHelper.GetTimeByPosition(currentInspection, currentPosition);
-                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.ID, currentInspection.Film.FilmFrame.Fps ?? 0);
+                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.TimeCode, currentInspection.Film.FilmFrame.Fps ?? 0);
                 }
                 // The longitudinal observation uses the hovered hour as its start clock and the
                 // length entered in the dialog.
                 inspectionEditor.InspectionEditorHelper.CreateObservation(inspectionEditor.Section.FID, code, currentInspection.FID,
-                    ObservationType.BBreachLongitudinal, currentPosition, longitudinalObservationControlCreate.Clock, 0, longitudinalObservationForm.Length);
+                    ObservationType.LongitudinalDamageStart, currentPosition, longitudinalObservationControlCreate.Clock, 0, longitudinalObservationForm.Length);
                 inspectionEditor.FireInspectionReloaded(this);
             }
         }
@@ -578,12 +581,12 @@ public partial class ObservationViewControl : UserControl
                 if (currentInspection.Film != null && currentInspection.Film.FilmFrame != null)
                 {
                     double timecode = inspectionEditor.InspectionEditorHelper.GetTimeByPosition(currentInspection, currentPosition);
-                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.ID, currentInspection.Film.FilmFrame.Fps ?? 0);
+                    code = inspectionEditor.InspectionEditorHelper.EncodeTime(timecode, currentInspection.VideoReference ?? VideoReference.TimeCode, currentInspection.Film.FilmFrame.Fps ?? 0);
                 }
                 // The point observation uses the hovered hour, 0 for the end clock and a length of
                 // 0.
                 inspectionEditor.InspectionEditorHelper.CreateObservation(inspectionEditor.Section.FID,
-                      code, currentInspection.FID, ObservationType.BBattachment, currentPosition, pointObservationControlCreateStart.Clock, 0, 0.0);
+                      code, currentInspection.FID, ObservationType.Connection, currentPosition, pointObservationControlCreateStart.Clock, 0, 0.0);
                 inspectionEditor.FireInspectionReloaded(this);
             }
         }
@@ -757,8 +760,8 @@ public partial class ObservationViewControl : UserControl
         {
             // Spokes are offset 15 degrees from the hour positions, so they mark the boundaries
             // between the hour sectors used by the hover rounding.
-            int x2 = margin + (int)((length / 2 - margin) * (1 - Math.Cos((i * 30 + 90 + 15) * Math.PI / 180)));
-            int y2 = margin + (int)((length / 2 - margin) * (1 - Math.Sin((i * 30 + 90 + 15) * Math.PI / 180)));
+            int x2 = margin + (int)((length / 2 - margin) * (1 - System.Math.Cos((i * 30 + 90 + 15) * System.Math.PI / 180)));
+            int y2 = margin + (int)((length / 2 - margin) * (1 - System.Math.Sin((i * 30 + 90 + 15) * System.Math.PI / 180)));
             g.DrawLine(dashPen, length / 2, length / 2, x2, y2);
         }
 
@@ -788,8 +791,8 @@ public partial class ObservationViewControl : UserControl
         {
             // Angle i * 30 + 90, with x = centre - r * cos and y = centre - r * sin, puts 12 (450
             // degrees) at the top and 3 (180 degrees) at the right.
-            int x3 = (int)(1.4 * margin + (int)(radius * (1 - Math.Cos((i * 30 + 90) * Math.PI / 180))));
-            int y3 = (int)(1.4 * margin + (int)(radius * (1 - Math.Sin((i * 30 + 90) * Math.PI / 180))));
+            int x3 = (int)(1.4 * margin + (int)(radius * (1 - System.Math.Cos((i * 30 + 90) * System.Math.PI / 180))));
+            int y3 = (int)(1.4 * margin + (int)(radius * (1 - System.Math.Sin((i * 30 + 90) * System.Math.PI / 180))));
             // Rough half-width of the label so it is centred on the point; two-digit numbers are
             // shifted by a full point size.
             int tempx = (int)(Font.SizeInPoints / 2f);
@@ -836,7 +839,7 @@ public partial class ObservationViewControl : UserControl
                                 : (360 + 30 * sectionObservation.PositionFrom.Value - 90);
 
                 ObservationType observationType = sectionObservation.GetObservationType(classifier);
-                if (observationType == ObservationType.BBattachment)
+                if (observationType == ObservationType.Connection)
                 {
                     // Controls are pooled by index. The n-th point observation reuses the n-th
                     // control, and a new one is created only when the pool is too short.
@@ -858,7 +861,7 @@ public partial class ObservationViewControl : UserControl
                     sectionObservation.ObservationCode, sectionObservation.Position.ToString(), Environment.NewLine));
                     damageClockList.Add(sectionObservation.PositionFrom.Value);
                 }
-                else if (observationType == ObservationType.BBreach)
+                else if (observationType == ObservationType.PointDamage)
                 {
                     numberOfLateral++;
                     if (numberOfLateral > lateralOVControlList.Count)
@@ -895,7 +898,7 @@ public partial class ObservationViewControl : UserControl
                         damageClockList.Add(j > 12 ? (j - 12) : j);
                     }
                 }
-                else if (observationType == ObservationType.BBreachLongitudinal && sectionObservation.LongitudinalEndObservation != null)
+                else if (observationType == ObservationType.LongitudinalDamageStart && sectionObservation.LongitudinalEndObservation != null)
                 {
                     // The end observation also needs Position and PositionFrom, or nothing is
                     // drawn for this observation.
@@ -931,12 +934,12 @@ public partial class ObservationViewControl : UserControl
                         // at 12 (270) and end at 3 (0): 0 < 270, so 0 + 360 - 270 = 90.
                         var endAngle = startAngle < angle ? (startAngle + 360 - angle) : (startAngle - angle);
 
-                        if (Math.Abs(currentPosition - sectionObservation.Position.Value) <= longitudinalLength)
+                        if (System.Math.Abs(currentPosition - sectionObservation.Position.Value) <= longitudinalLength)
                         {
                             longitudinalOVControlList[numberOfLongitudinal - 1].SetParams(new Point(2 * margin, 2 * margin), length - 4 * margin, (int)angle,
                                                                                           2 * margin - 10, LongitudinalObservationControl.LongitudinalObservationStyle.Start);
                         }
-                        else if (Math.Abs(currentPosition - sectionObservation.LongitudinalEndObservation.Position.Value) <= longitudinalLength)
+                        else if (System.Math.Abs(currentPosition - sectionObservation.LongitudinalEndObservation.Position.Value) <= longitudinalLength)
                         {
                             longitudinalOVControlList[numberOfLongitudinal - 1].SetParams(new Point(2 * margin, 2 * margin), length - 4 * margin, (int)startAngle,
                                                                                           2 * margin - 10, LongitudinalObservationControl.LongitudinalObservationStyle.End);

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             InitializeComponent();
             // Sections start expanded, so the header starts with the collapser icon. The image is
             // resized to the current DPI before it is assigned.
-            btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionCollapser);
+            btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderCollapse);
             // This runs after InitializeComponent. Child controls that set no font of their own
             // inherit this bold font.
             this.Font = new Font(DefaultFont, FontStyle.Bold);

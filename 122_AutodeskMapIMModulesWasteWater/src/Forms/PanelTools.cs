@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.ImageResources;
+using UserControl = System.Windows.Forms.UserControl;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 {
@@ -18,10 +19,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             sideviewHeader.btnCollpase.Click += OnSideViewBtnCollpaseClick;
             descriptionHeader.btnCollpase.Click += OnDescriptionBtnCollapseClick;
             observationViewHeader.btnCollpase.Click += OnObservationViewBtnCollapseClick;
-            header.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorPanelCollapse);
-            btnOpenReport.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.IconAsImage.OpenReport);
-            btnAutoHighlight.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.IconAsImage.AutoHighlight);
-            btnAutoZoom.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.IconAsImage.AutoZoom);
+            header.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderCollapse);
+            btnOpenReport.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.Print);
+            btnAutoHighlight.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.HighlightFeature);
+            btnAutoZoom.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ZoomInSelected);
 
             // Keeping panel1's minimum scroll size equal to the side view's size makes panel1 show
             // scroll bars when the side view is larger than the visible area.
@@ -44,11 +45,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             observationViewsplitter.Enabled = !descriptionCollapsed;
             if (descriptionCollapsed)
             {
-                descriptionHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionExpander);
+                descriptionHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderExpand);
             }
             else
             {
-                descriptionHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionCollapser);
+                descriptionHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderCollapse);
             }
         }
 
@@ -58,11 +59,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             observationViewControl.Visible = !observationViewControl.Visible;
             if (observationViewControl.Visible)
             {
-                observationViewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionCollapser);
+                observationViewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderCollapse);
             }
             else
             {
-                observationViewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionExpander);
+                observationViewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderExpand);
             }
         }
 
@@ -73,11 +74,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             sideViewSplitter.Enabled = !sideviewCollapsed;
             if (sideviewCollapsed)
             {
-                sideviewHeader.btnCollpase.Image =ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionExpander);
+                sideviewHeader.btnCollpase.Image =ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderExpand);
             }
             else
             {
-                sideviewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(Desktop.Images.InspectionEditorSectionCollapser);
+                sideviewHeader.btnCollpase.Image = ControlHiPPIHelper.ReSizeImageUnderHiPPI(ImageResources.Desktop.IconAsImage.ExpanderCollapse);
             }
         }
     }

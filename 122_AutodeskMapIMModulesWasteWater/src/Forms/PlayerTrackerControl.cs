@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
             // The track is inset by margin on each side, so its usable width is Width - 2 *
             // margin.
-            g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.InspectionEditorSlider,
+            g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.IconAsImage.ArrowHorizontal,
                                 new Rectangle(margin, 0, TrackerPanel.Width - margin * 2, TrackerPanel.Height)); // Draw TrackBar Background
 
             int positionX = margin;
@@ -155,19 +155,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 double ratio = player.Ctlcontrols.currentPosition / player.currentMedia.duration;
                 positionX = (int)(ratio * (TrackerPanel.Width - 2 * margin)) + margin;
                 curPosX = positionX;
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.InspectionEditorSliderCursor,
+                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(positionX - 4, -4));
             }
             else if (bMouseDown)
             {
                 // During a drag the cursor follows the mouse, not the player.
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.InspectionEditorSliderCursorDown,
+                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(curPosX - 4, 0));
             }
             else
             {
                 // Without media the cursor rests at the left end of the track.
-                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.InspectionEditorSliderCursor,
+                g2.DrawImage(global::Autodesk.Map.IM.ImageResources.Desktop.Images.ChevronDown,
                     new Point(positionX - 4, -4));
             }
 

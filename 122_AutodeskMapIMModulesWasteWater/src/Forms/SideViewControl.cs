@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             // handler reallocates the buffer and calls ReDrawView, so the actual drawing happens
             // in that second pass. The itemHeight tolerance keeps small differences from
             // triggering repeated resizes.
-            if (Math.Abs(this.Height - height) > itemHeight || Math.Abs(this.Width - width) > itemHeight)
+            if (System.Math.Abs(this.Height - height) > itemHeight || System.Math.Abs(this.Width - width) > itemHeight)
             {
                 this.Size = new Size(width, height);
                 return;
@@ -456,7 +456,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             int side = (type == InspectionNumber.First)? -1 : 1;
 
             g.DrawLine(SystemPens.WindowText, sx + sectionWidth * side, this.Height / 2 + 20, sx + sectionWidth * side, this.Height / 2 - 20);
-            if (inspection.InspectionDirection.GetValueOrDefault() == InspecitonDirection.UpToDown)
+            if (inspection.InspectionDirection.GetValueOrDefault() == InspecitonDirection.Downstream)
             {
                 Point[] points = { new Point(sx + 5 * side, this.Height / 2 + 10), new Point(sx + 15 * side, this.Height / 2 + 10), new Point(sx + sectionWidth * side, this.Height / 2 + 20) };
                 g.FillPolygon(SystemBrushes.WindowFrame, points);
@@ -680,7 +680,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 // Values strictly between 0 and 6 draw a marker left of the pipe, values strictly
                 // between 6 and 12 draw one on the right, and exactly 6 or 12 draw a circle. Any
                 // other value draws nothing.
-                if (type1 == ObservationType.PointObservation)
+                if (type1 == ObservationType.PointDamage)
                 {
                     if (observation.PositionFrom != null)
                     {
@@ -709,7 +709,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 // Draws a red bar from the start to the end position. It is drawn only when the
                 // end observation and its position exist. For the group band, both ends map from
                 // the bottom, so start and end swap to keep the top above the bottom.
-                if (type1 == ObservationType.LongitudinalObservation)
+                if (type1 == ObservationType.LongitudinalDamageStart)
                 {
                     if (observation.LongitudinalEndObservation != null)
                     {
@@ -1448,7 +1448,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
         private void InitializePictureButton(Button button)
         {
             button.Visible = false;
-            button.Image = ImageResources.Desktop.IconAsImage.DesignerPicture;
+            button.Image = ImageResources.Desktop.IconAsImage.GetIconAsImage("Report_Picture");
             button.ImageAlign = ContentAlignment.MiddleCenter;
             button.Click += PictureButton_Click;
         }

@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
     /// <summary>
     /// Class <c>ExportMetadataComboxData</c> is used to manage the error text and data settings for the export Metada combox data.
     /// </summary>
-    [WorkflowDataControl(typeof(ExportMetadataComboxControlDesktop))]
+    [WorkflowDataControl(typeof(ExportMetadataComboxControlDesktop), null)]
     internal class ExportMetadataComboxData : WorkflowData
     {
         private MetadataFeature selectedFeature;

@@ -5,8 +5,8 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Interfaces
     /// </summary>
     public interface ICustomHelpProvider
     {
-        bool CanShowHelp(string helpId, string helpContext);
+        bool CanShowHelp(string helpId, object helpContext);
 
-        void ShowHelp(string helpId, string helpContext);
+        void ShowHelp(string helpId, object helpContext);
     }
 }

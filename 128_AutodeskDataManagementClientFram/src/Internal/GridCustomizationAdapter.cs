@@ -14,7 +14,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Browsable(false)]
-    public class GridCustomizationAdapter : BaseCustomizationAdapter
+    public partial class GridCustomizationAdapter : BaseCustomizationAdapter
     {
         protected readonly GridControl m_gridControl;
         protected readonly Control m_containerControl;
@@ -37,6 +37,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
 
             reloadQuickList();
             SetCommonLookAndFeel();
+            connect();
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Autodesk.Map.IM.Tools.Localization;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Util;
@@ -171,7 +172,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
       }
       // LABEL_F_CLASS must reference an existing feature class of Type = LabelFeatureClass
       if (featureClass.LabelFeatureClass != null &&
-          featureClass.LabelFeatureClass.Type != FeatureClassType.LabelFeatureClass)
+          featureClass.LabelFeatureClass.Type != FeatureClassType.Label)
       {
         // The result holds the referenced label class, not the class that points to it, so Fix
         // changes the type of the referenced class.
@@ -250,7 +251,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
               }
               else if (issue == Issue.WrongLabelFClassDefinition)
               {
-                featureClass.Type = FeatureClassType.LabelFeatureClass;
+                featureClass.Type = FeatureClassType.Label;
               }
               // Field changes above only take effect in the database once Update succeeds; a false
               // return counts as not fixed.
@@ -284,9 +285,8 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks
         DropFeatureClass(child, statusDisplay);
       }
 
-      // Topology cleanup applies only to classes with a real table that are neither attribute nor
-      // style classes.
-      if (featureClass.Type != FeatureClassType.AttributeFeatureClass && featureClass.Type != FeatureClassType.StyleFeatureClass && featureClass.TableDoesNotExist == false)
+      // Topology cleanup applies only to classes with a real table that are not attribute classes.
+      if (featureClass.Type != FeatureClassType.Attribute && featureClass.TableDoesNotExist == false)
       {
         // Topology definitions that use the feature class are removed first
         foreach (Topology topology in Connection.Topologies)

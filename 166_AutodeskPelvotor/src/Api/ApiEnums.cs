@@ -34,6 +34,13 @@ namespace Autodesk.Pelvotor.Api
   }
 
   /// <summary>
+  /// How a tessellation tells the inside of overlapping contours, as the native layer numbers it; no file names a member.
+  /// </summary>
+  public enum TessellationWindingRule
+  {
+  }
+
+  /// <summary>
   /// Where a search looks from each item it starts at: the item, the items below it, or both.
   /// </summary>
   [Flags]

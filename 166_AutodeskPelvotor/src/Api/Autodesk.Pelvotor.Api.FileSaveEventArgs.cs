@@ -1,9 +1,9 @@
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 using System.Runtime.InteropServices;
 
 namespace Autodesk.Pelvotor.Api
 {
+    using Autodesk.Pelvotor.Api.Interop;
     /// <summary>
     /// Each property reads live from the wrapped save event rather than a stored copy.
     /// </summary>

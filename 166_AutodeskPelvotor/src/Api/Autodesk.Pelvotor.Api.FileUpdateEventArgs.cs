@@ -1,9 +1,9 @@
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 using System.Runtime.InteropServices;
 
 namespace Autodesk.Pelvotor.Api
 {
+    using Autodesk.Pelvotor.Api.Interop;
     public class FileUpdateEventArgs : EventArgs
     {
         private LcOpUpdateFilesEvent m_evnt;

@@ -42,7 +42,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
                 {
                     // Filtering from the graphic needs a map selection, so it is only offered when
                     // the running product is IMap.
-                    return ProductInfo.CurrentlyRunning == Product.IMap;
+                    return ProductInfo.CurrentlyRunning == Product.Client;
                 }
             }
 

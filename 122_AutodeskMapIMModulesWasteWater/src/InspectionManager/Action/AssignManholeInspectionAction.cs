@@ -11,13 +11,12 @@ using Autodesk.Map.IM.Modules.WasteWater.Forms.Events;
 using Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-using Autodesk.Map.IM.Settings.Forms;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
 using Autodesk.Map.IM.PlaneGeometry;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Map.PromptResults;
-using Autodesk.Map.IM.Utilities.ExtensionMethods;
+using static Autodesk.Map.IM.Utilities.ExtensionMethods;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 {
@@ -82,7 +81,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 
 			// Without a map connection there is nothing to pick from. A form chooses the target
 			// manhole instead, and the rest of the work moves to the form's events.
-			if (!controller.Document.Map.IsConnected())
+			if (!controller.Document.Map.IsConnected(false))
 			{
 				var chooseInspectionForFeatureForm = new ChooseInspectionForFeatureForm(manhole, inspectionFeature, controller.Document.ApplicationObject);
 				// These handlers are removed again in ChooseFeatureFormClosed, so the form does
@@ -182,7 +181,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 
 
 				// The rebuild needs read and write rights on manhole observations.
-				var privileges = new Dictionary<string, PrivilegeType[]> { { "WW_MANHOLE_OBSERVE", new[] { PrivilegeType.READ, PrivilegeType.WRITE } } };
+				var privileges = new Dictionary<string, PrivilegeType[]> { { "WW_MANHOLE_OBSERVE", new[] { PrivilegeType.Select, PrivilegeType.Update } } };
 
 				FunctionOnFeatureData functionOnFeatureData = new FunctionOnFeatureData(
 					parentFeature.FeatureClass,

@@ -11,12 +11,10 @@ using Autodesk.Map.IM.Modules.WasteWater.Forms.Events;
 using Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller;
 using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
-using Autodesk.Map.IM.Settings.Forms;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
-using Autodesk.Map.IM.Modules.WasteWater.Common;
 using PrivilegeType = Autodesk.Map.IM.Data.Provider.PrivilegeType;
-using Autodesk.Map.IM.Utilities.ExtensionMethods;
+using static Autodesk.Map.IM.Utilities.ExtensionMethods;
 
 namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 {
@@ -81,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 
 			// With no map connection, the target section is chosen in a form, and the form's
 			// events complete the work.
-			if (!controller.Document.Map.IsConnected())
+			if (!controller.Document.Map.IsConnected(false))
 			{
 				var chooseInspectionForFeatureForm = new ChooseInspectionForFeatureForm(section, inspectionFeature, controller.Document.ApplicationObject);
 				// Both handlers are detached in ChooseFeatureFormClosed once the form closes.
@@ -171,7 +169,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
 
 
             // The rebuild needs read and write rights on section observations.
-            var privileges = new Dictionary<string, PrivilegeType[]> { { "WW_SECTION_OBSERVE", new[] { PrivilegeType.READ, PrivilegeType.WRITE } } };
+            var privileges = new Dictionary<string, PrivilegeType[]> { { "WW_SECTION_OBSERVE", new[] { PrivilegeType.Select, PrivilegeType.Update } } };
 
             // Only the new parent section is passed to the geometry rebuild.
             var featureIDCollection = new List<long> { parentFeature.FID };

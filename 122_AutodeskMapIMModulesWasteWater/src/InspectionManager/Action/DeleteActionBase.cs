@@ -130,7 +130,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
                 }
 
                 var childFeatureClasses = new List<FcFidPair>();
-                var parameterList = new[] { new DataParameter("value", DbDataType.Int64, fcFidPair.Fid) };
+                var parameterList = new[] { new DataParameter("value", DbDataType.Int64, fcFidPair.Fid, System.Data.ParameterDirection.Input) };
                 long[] childFeatureIDs = fcRelation.ChildFeatureClass.GetFeatureIDs(
                     fcRelation.ChildColumnName + " = :value",
                     parameterList);

@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
                 // Only one Inspection Data is referred to the Import -> Delete the Import
                 var linkedCollectionDataCount = oldInspectionData.FeatureClass.GetFeatureCount(
                     "FID_IMPORT = :value",
-                    new[] { new DataParameter("value", DbDataType.Int64, oldInspectionData.ImportFID) });
+                    new[] { new DataParameter("value", DbDataType.Int64, oldInspectionData.ImportFID, System.Data.ParameterDirection.Input) });
                 // The import is deleted only when exactly one inspection data row refers to it, so
                 // an import shared with another contract stays.
                 if (linkedCollectionDataCount != 1 || oldInspectionData.Import == null)

@@ -87,7 +87,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Action
                     // Committed only after the refresh succeeds.
                     trans.Commit();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     trans.Rollback();
                     controller.ShowErrorMessage(Resources.ModuleName, ex.Message);

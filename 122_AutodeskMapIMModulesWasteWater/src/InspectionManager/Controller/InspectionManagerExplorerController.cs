@@ -5,7 +5,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.Queries;
 using Autodesk.Map.IM.Data.DAL.Queries.Support;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Spatial_Mask;
+using static Autodesk.Map.IM.Data.Spatial_Mask;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
@@ -152,7 +152,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller
             actions.Add(new ApplyFilterAction());
             // The map-rectangle filter is offered only in Desktop and NetworkAdmin, because it
             // needs a map to pick the rectangle.
-            if (ProductInfo.CurrentlyRunning == Product.Desktop || ProductInfo.CurrentlyRunning == Product.NetworkAdmin)
+            if (ProductInfo.CurrentlyRunning == Product.Desktop || ProductInfo.CurrentlyRunning == Product.ServerAdmin)
             {
                 actions.Add(new ApplyFilterFromGraphicAction());
             }
@@ -190,7 +190,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller
             // Getting the permissions for create or update a simple calculations object.
             Dictionary<string, PrivilegeType[]> featureClassPrivileges = new Dictionary<string, PrivilegeType[]>
             {
-                {parentFeature.FeatureClass.Name, new[] {PrivilegeType.SELECT, PrivilegeType.UPDATE}}
+                {parentFeature.FeatureClass.Name, new[] {PrivilegeType.Select, PrivilegeType.Update}}
             };
             // Getting the selected feature
             List<long> features = new List<long> {parentFeature.FID};
@@ -326,7 +326,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller
             HashSet<long> inspectionFiDs = new HashSet<long>();
             // FIDs of 0 or less are dropped from the section results; the manhole loop below has
             // no such check.
-            foreach (long fid in from Record record in sectionInspectionQuery.Execute(Document.Connection) select record.GetInt64(0) into fid where fid > 0 select fid)
+            foreach (long fid in from Autodesk.Map.IM.Data.DAL.Queries.Record record in sectionInspectionQuery.Execute(Document.Connection) select record.GetInt64(0) into fid where fid > 0 select fid)
             {
                 inspectionFiDs.Add(fid);
             }
@@ -340,7 +340,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.InspectionManager.Controller
                 Where(spatialCondition);
             
             //Get the distinction of inspection fids from manhole obser and section observation.
-            foreach (long fid in from Record record in manholeObserveQuery.Execute(Document.Connection) select record.GetInt64(0) into fid where !inspectionFiDs.Contains(fid) select fid)
+            foreach (long fid in from Autodesk.Map.IM.Data.DAL.Queries.Record record in manholeObserveQuery.Execute(Document.Connection) select (long)record.GetInt64(0) into fid where !inspectionFiDs.Contains(fid) select fid)
             {
                 inspectionFiDs.Add(fid);
             }

@@ -4,8 +4,6 @@ using Autodesk.Map.IM.Modules.WasteWater.Properties;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Controller;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Settings;
-using Autodesk.Map.IM.Settings.Forms;
-using Autodesk.Map.IM.Settings.Topics;
 using Autodesk.Map.IM.Utilities;
 using JetBrains.Annotations;
 

@@ -1,9 +1,9 @@
-using Autodesk.Pelvotor.Api.Interop;
 using System;
 using System.Runtime.InteropServices;
 
 #nullable disable
 namespace Autodesk.Pelvotor.Api.Data;
+using Autodesk.Pelvotor.Api.Interop;
 
 /// <summary>
 /// Exposes a pending model transform to listeners. Every getter reads from the native event on each

@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// <summary>
     /// Represents the event for changing the active sheet view.
     /// </summary>
-    public class LcOpActiveSheetEvent : LcOpStateEvent
+    public partial class LcOpActiveSheetEvent : LcOpStateEvent
     {
         /// <summary>
         /// CERTIFIED FOR INTERNAL USE ONLY.

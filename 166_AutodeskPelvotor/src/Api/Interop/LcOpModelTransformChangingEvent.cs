@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper for the native event raised while a model transform is changing. It carries
     /// no extra state of its own.
     /// </summary>
-    public class LcOpModelTransformChangingEvent : LcOpStateEvent
+    public partial class LcOpModelTransformChangingEvent : LcOpStateEvent
     {
         /// <summary>
         /// CERTIFIED FOR INTERNAL USE ONLY.

@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// <summary>
 	/// This class wraps a native Api::Interop::LcOpSaveFileEvent.
 	/// </summary>
-	public class LcOpSaveFileEvent : LcOpKernelFileEvent
+	public partial class LcOpSaveFileEvent : LcOpKernelFileEvent
 	{
 		/// <summary>
 		/// Derives from LcOpKernelFileEvent, so it can be used wherever a file event is expected.

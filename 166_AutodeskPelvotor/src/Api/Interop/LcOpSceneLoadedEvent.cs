@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper for the native event raised when a scene has loaded. It has no members of
     /// its own beyond the common ones.
     /// </summary>
-    public class LcOpSceneLoadedEvent : LcOpStateEvent
+    public partial class LcOpSceneLoadedEvent : LcOpStateEvent
     {
         /// <summary>
         /// CERTIFIED FOR INTERNAL USE ONLY.

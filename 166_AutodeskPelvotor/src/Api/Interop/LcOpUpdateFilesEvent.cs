@@ -13,7 +13,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper for the native update-files state event. It adds no members beyond the
     /// factory, the read-only flag and pointer access.
     /// </summary>
-    public class LcOpUpdateFilesEvent : LcOpStateEvent
+    public partial class LcOpUpdateFilesEvent : LcOpStateEvent
     {
         /// <summary>
         /// CERTIFIED FOR INTERNAL USE ONLY.

@@ -15,12 +15,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	using System.Diagnostics.CodeAnalysis;
 	using System.Runtime.InteropServices;
 	using Autodesk.Pelvotor.Internal.ApiImplementation;
-	using Autodesk.Pelvotor.Internal.Utils;
 	using Autodesk.Pelvotor.Api.Interop.ComApi;
-	using Autodesk.Pelvotor.Api.Automation;
-	using Autodesk.Pelvotor.Api.Automation.Internal;
-	using Autodesk.Pelvotor.Api.Utils;
-	using ComApiBridge = Autodesk.Pelvotor.Api.Interop.ComApi.ComApiBridge;
 
 
 

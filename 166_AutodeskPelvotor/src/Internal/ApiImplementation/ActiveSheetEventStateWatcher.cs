@@ -1,8 +1,8 @@
 using System;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation;
+using Autodesk.Pelvotor.Api.Interop;
 
 /// <summary>
 /// Forwards native active-sheet events of one phase to managed handlers, sharing one instance

@@ -1,8 +1,8 @@
 using System;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation;
+using Autodesk.Pelvotor.Api.Interop;
 
 /// <summary>
 /// Forwards native save-file events of one phase to managed handlers; one instance is shared by all
@@ -12,7 +12,7 @@ public class SaveCommonEventStateWatcher : LcOpSwigStateWatcher
 {
     private global::Autodesk.Pelvotor.Api.Document m_doc;
 
-    private LcOpSaveFileEventSaveFileEventPhase m_phase;
+    private LcOpSaveCommonEventSaveCommonEventPhase m_phase;
 
     private EventHandler<global::Autodesk.Pelvotor.Api.FileSaveEventArgs> m_event;
 
@@ -20,7 +20,7 @@ public class SaveCommonEventStateWatcher : LcOpSwigStateWatcher
     /// Creates the watcher lazily on the first handler, so native watching starts only when someone
     /// subscribes.
     /// </summary>
-    public static void Add(ref SaveCommonEventStateWatcher watcher, EventHandler<global::Autodesk.Pelvotor.Api.FileSaveEventArgs> handler, global::Autodesk.Pelvotor.Api.Document doc, LcOpSaveFileEventSaveFileEventPhase phase)
+    public static void Add(ref SaveCommonEventStateWatcher watcher, EventHandler<global::Autodesk.Pelvotor.Api.FileSaveEventArgs> handler, global::Autodesk.Pelvotor.Api.Document doc, LcOpSaveCommonEventSaveCommonEventPhase phase)
     {
 		if (watcher == null)
 		{
@@ -61,7 +61,7 @@ public class SaveCommonEventStateWatcher : LcOpSwigStateWatcher
 		global::System.GC.KeepAlive(this);
 	}
 
-    private SaveCommonEventStateWatcher(global::Autodesk.Pelvotor.Api.Document doc, LcOpSaveFileEventSaveFileEventPhase phase)
+    private SaveCommonEventStateWatcher(global::Autodesk.Pelvotor.Api.Document doc, LcOpSaveCommonEventSaveCommonEventPhase phase)
     {
 		m_doc = doc;
 		m_phase = phase;

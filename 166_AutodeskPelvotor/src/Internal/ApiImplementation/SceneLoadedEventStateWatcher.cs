@@ -1,9 +1,9 @@
 using System;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+   using Autodesk.Pelvotor.Api.Interop;
    /// <summary>
    /// This class is intended to be used to register for managed events
    /// when there is the LcOpState for native events.

@@ -1,9 +1,9 @@
 using System;
 using Autodesk.Pelvotor.Api;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+    using Autodesk.Pelvotor.Api.Interop;
     public class UpdateFilesEventStateWatcher : LcOpSwigStateWatcher
     {
         /// <summary>

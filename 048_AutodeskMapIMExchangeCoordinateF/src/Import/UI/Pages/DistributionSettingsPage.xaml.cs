@@ -20,6 +20,8 @@ using Autodesk.Map.IM.Modules.Survey.Client;
 
 namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
 {
+    using Exception = System.Exception;
+    using Dialog = Autodesk.Map.IM.ExceptionDialog.Dialog;
     /// <summary>
     /// Used to define the settings for the Feature distribution.
     /// </summary>
@@ -80,7 +82,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
             {
                 // Validity is decided by the importer from the target set through the handlers
                 // above. It is not decided from the controls.
-                validationErrors.Add(Resources.NoSurveyProjectOrFCSelected);
+                validationErrors.Add(Properties.Resources.NoSurveyProjectOrFCSelected);
             }
 
         }
@@ -126,7 +128,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
                 if (doc != null)
                 {
                     txtSurveyInfo.Visibility = Visibility.Visible;
-                    txtSurveyInfo.Text = string.Format(Resources.SurveyDocumentFoundInWorkspace, doc.Name);
+                    txtSurveyInfo.Text = string.Format(Properties.Resources.SurveyDocumentFoundInWorkspace, doc.Name);
                 }
             }
 
@@ -310,9 +312,9 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
             {
                 // Only feature classes of type Table are offered, and only if they are not
                 // read-only and the user has both Select and Update privileges.
-                if (featureClass.Type != FeatureClassType.Table ||
+                if (featureClass.Type != FeatureClassType.Attribute ||
                     featureClass.ReadOnly ||
-                    !featureClass.IsDatabaseOperationAllowed(Provider.PrivilegeType.Select, Provider.PrivilegeType.Update))
+                    !featureClass.IsDatabaseOperationAllowed(Autodesk.Map.IM.Data.Provider.PrivilegeType.Select, Autodesk.Map.IM.Data.Provider.PrivilegeType.Update))
                 {
                     continue;
                 }
@@ -320,11 +322,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
                 cbxFeatureClasses.Items.Add(featureClass);
             }
 
-            foreach (Utility utility in ImportDataObject.Importer.Document.Connection.Utilities)
+            foreach (Autodesk.Map.IM.Data.Utility utility in ImportDataObject.Importer.Document.Connection.Utilities)
             {
                 foreach (UtilityEntity utEntity in utility.Dictionary)
                 {
-                    if (utEntity.GeomFeatureClass.Type != FeatureClassType.Table)
+                    if (utEntity.GeomFeatureClass.Type != FeatureClassType.Attribute)
                     {
                         continue;
                     }
@@ -435,7 +437,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
                         }
                         else
                         {
-                            document = Resources.DocumentNotAccessible;
+                            document = Properties.Resources.DocumentNotAccessible;
                         }
 
                     }
@@ -517,7 +519,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
             try
             {
                 //Open Survey in edit mode with groupbox selected
-                foreach (var doc in ImportDataObject.Importer.Document.PlugIns)
+                foreach (PlugIn doc in ImportDataObject.Importer.Document.PlugIns)
                 {
                     // The type comparison is exact, so subclasses of SurveyPlugIn are not matched.
                     if (doc.PlugInObject.GetType() == typeof(SurveyPlugIn))
