@@ -87,12 +87,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// <param name="featureClass">to check</param>
         protected override bool IsInElectricTopology(FeatureClass featureClass)
         {
-            // Normal feature class in electric topology OR conductor
+            // Point feature class in electric topology OR conductor
             Data.Doc.Topologies.LogicalTopology electricTopology = (Data.Doc.Topologies.LogicalTopology)this.Document.Connection.Topologies["Electric"];
-            // A class must be in the Electric topology and either be a Normal class or be named
-            // EL_CONDUCTOR. Other non-Normal classes are excluded. The cast throws if the
+            // A class must be in the Electric topology and either be a point (device) class or be
+            // named EL_CONDUCTOR. Other classes are excluded. The cast throws if the
             // "Electric" topology is not a LogicalTopology.
-            return electricTopology.DefiningFeatureClasses.Contains(featureClass) && (featureClass.Type == FeatureClassType.Normal || featureClass.Name.Equals("EL_CONDUCTOR"));
+            return electricTopology.DefiningFeatureClasses.Contains(featureClass) && (featureClass.Type == FeatureClassType.Point || featureClass.Name.Equals("EL_CONDUCTOR"));
         }
 
         /// <summary>
@@ -101,11 +101,11 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         /// <param name="featureClass">to check</param>
         protected override bool IsInStructuralTopology(FeatureClass featureClass)
         {
-            // Normal feature class in structural topology OR segment
+            // Point feature class in structural topology OR segment
             Data.Doc.Topologies.LogicalTopology structuralTopology = (Data.Doc.Topologies.LogicalTopology)this.Document.Connection.Topologies["Structural"];
             // Same rule as the electric check, except against the Structural topology, with
             // EL_SEGMENT as the extra allowed class.
-            return structuralTopology.DefiningFeatureClasses.Contains(featureClass) && (featureClass.Type == FeatureClassType.Normal || featureClass.Name.Equals("EL_SEGMENT"));
+            return structuralTopology.DefiningFeatureClasses.Contains(featureClass) && (featureClass.Type == FeatureClassType.Point || featureClass.Name.Equals("EL_SEGMENT"));
         }
 
         #region Menu/Button event handlers

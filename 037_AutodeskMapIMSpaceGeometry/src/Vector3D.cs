@@ -110,6 +110,20 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
         public static Vector3D operator *(double factor, Vector3D v) => new Vector3D(v.X * factor, v.Y * factor, v.Z * factor);
 
+        public static Vector3D operator /(Vector3D v, double divisor) => new Vector3D(v.X / divisor, v.Y / divisor, v.Z / divisor);
+
+        /// <summary>
+        /// The coordinate of an axis: 0 is X, 1 is Y and 2 is Z (a quaternion reads a rotation
+        /// matrix's columns this way).
+        /// </summary>
+        public double this[int index] => index switch
+        {
+            0 => X,
+            1 => Y,
+            2 => Z,
+            _ => throw new ArgumentOutOfRangeException(nameof(index))
+        };
+
         public bool Equals(Vector3D v) => v.X == X && v.Y == Y && v.Z == Z;
 
         public override bool Equals(object obj) => obj is Vector3D && Equals((Vector3D)obj);

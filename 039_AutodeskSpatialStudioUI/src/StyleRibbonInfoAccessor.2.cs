@@ -1,10 +1,8 @@
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Gis.Map;
-using Autodesk.Gis.Map.ThematicMap;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.EnhancedStyleEditor.ViewModel;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.Extensibility;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles;
 using System;
@@ -244,7 +242,7 @@ namespace Autodesk.Spatial.Studio.UI
             }
             for (int i = 0; i < vecLayerDef.VectorScaleRanges.Count; i++)
             {
-                VecScaleRange scale = vecLayerDef.VectorScaleRanges[i];
+                VectorScaleRange scale = vecLayerDef.VectorScaleRanges[i];
                 if (scale.MinScale <= currentMapScale && currentMapScale <= scale.MaxScale)
                 {
                     return i;

@@ -45,11 +45,11 @@ namespace Autodesk.Spatial.Studio.UI
             
             // Returns without opening the editor when the rule, its context or its symbolization
             // is missing.
-            if (selectedRuleVM == null || selectedRuleVM.CompositeRule == null || selectedRuleVM.StyleEditorContext == null || selectedRuleVM.CompositeRule.CompositeSymbolization == null) return;
+            if (selectedRuleVM == null || selectedRuleVM.Rule == null || selectedRuleVM.Context == null || selectedRuleVM.Rule.CompositeSymbolization == null) return;
 
             // An annotation symbolization is opened in symbol mode even when the call comes from
             // the label panel.
-            if (isFromLabelPanel && StandardSymbols.SymbolizationIsAnnotation(selectedRuleVM.StyleEditorContext.UtilityContext, selectedRuleVM.CompositeRule.CompositeSymbolization))
+            if (isFromLabelPanel && StandardSymbols.SymbolizationIsAnnotation(selectedRuleVM.Context.UtilityContext, selectedRuleVM.Rule.CompositeSymbolization))
                     isFromLabelPanel = false;
 
             // Both indexes are reset to -1 first, so they stay -1 when the rule is not found in
@@ -72,7 +72,7 @@ namespace Autodesk.Spatial.Studio.UI
                     foreach (CompositeRule rule in cts!.CompositeRules)
                     {
                         // Matches by reference, so an equal copy of the rule is not found.
-                        if (rule == selectedRuleVM.CompositeRule)
+                        if (rule == selectedRuleVM.Rule)
                         {
                             StyleRibbonInfoAccessor.EditingRuleFeatureTypeStyleIndex = fIndex;
                             StyleRibbonInfoAccessor.EditingRuleCompositeRulesIndex = rIndex;
@@ -85,9 +85,9 @@ namespace Autodesk.Spatial.Studio.UI
                     fIndex++;
                 }
             }
-            StyleRibbonInfoAccessor.EditingRuleInEnhancedStyleEditor = selectedRuleVM.CompositeRule;
+            StyleRibbonInfoAccessor.EditingRuleInEnhancedStyleEditor = selectedRuleVM.Rule;
 
-            StyleUIUtil.ShowEnhancedStyleEditor(selectedRuleVM.CompositeRule, isFromLabelPanel, selectedRuleVM.StyleEditorContext, cmdHandler, ApplyButtonPressed, StyleRibbonInfoAccessor.CurrentVectorLayerDef, true);
+            StyleUIUtil.ShowEnhancedStyleEditor(selectedRuleVM.Rule, isFromLabelPanel, selectedRuleVM.Context, cmdHandler, ApplyButtonPressed, StyleRibbonInfoAccessor.CurrentVectorLayerDef, true);
         }
     }
 

@@ -131,7 +131,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
                     {
                         // The first area topology that supports the class decides the locking
                         // type, and the scan stops there.
-                        e.LockingType = FeatureLockingType.AreATopology;
+                        e.LockingType = FeatureLockingType.PessimisticLocking;
                         return;
                     }
                 }

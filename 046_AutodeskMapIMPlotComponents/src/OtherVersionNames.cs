@@ -71,6 +71,33 @@ namespace Autodesk.Map.IM.Plot.Components
             internal static Autodesk.Map.IM.Data.Provider.PrivilegeType Read => Autodesk.Map.IM.Data.Provider.PrivilegeType.Select;
         }
 
+        extension(MeasuringUnit)
+        {
+            internal static MeasuringUnit UnknownUnit => MeasuringUnit.Unknown;
+            // GeomUtils.Rotate, which takes these radians, turns counterclockwise.
+            internal static MeasuringUnit Angle_RAD => MeasuringUnit.RadianCounterClockwise;
+        }
+
+        extension(Autodesk.Map.IM.Plot.Data.MissingDataModelPart)
+        {
+            internal static Autodesk.Map.IM.Plot.Data.MissingDataModelPart AttributeMissing => Autodesk.Map.IM.Plot.Data.MissingDataModelPart.Attribute;
+        }
+
+        extension(Autodesk.Map.IM.Forms.DialogMode)
+        {
+            // A changed record is this version's Edit mode (the plot dialog plug-in sets Edit for the same change), a
+            // record being created its AddNew mode.
+            internal static Autodesk.Map.IM.Forms.DialogMode Update => Autodesk.Map.IM.Forms.DialogMode.Edit;
+            internal static Autodesk.Map.IM.Forms.DialogMode Create => Autodesk.Map.IM.Forms.DialogMode.AddNew;
+        }
+
+        extension(PltSettingsControl.ModificationOptions)
+        {
+            // The plotter (with its paper, as PrinterPaper includes it) and the paper alone.
+            internal static PltSettingsControl.ModificationOptions Device => PltSettingsControl.ModificationOptions.PrinterPaper;
+            internal static PltSettingsControl.ModificationOptions PaperSize => PltSettingsControl.ModificationOptions.Paper;
+        }
+
         extension(double value)
         {
             internal double FromUnitToUnit(MeasuringUnit oldUnit, MeasuringUnit newUnit) => Conversion.FromUnitToUnit(value, oldUnit, newUnit);

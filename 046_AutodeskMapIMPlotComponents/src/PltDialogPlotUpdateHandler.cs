@@ -3,7 +3,6 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.DialogControls;
 using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Plot.Forms;
-using Autodesk.Map.MessageService;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
@@ -20,6 +19,8 @@ using TaskDialogResult = Autodesk.Map.IM.Forms.Desktop.TaskDialogResult;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Determines and initiates updates of plot instances when saving the plot record within
     /// a <see cref="PltFeatureClassDialogPlugin"/>.

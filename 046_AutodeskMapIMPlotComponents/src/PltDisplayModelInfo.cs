@@ -107,10 +107,10 @@ namespace Autodesk.Map.IM.Plot.Components
     #region internal types
 
     [AttributeUsage(AttributeTargets.Class)]
-    private class UnselectableItemAttribute : System.Attribute
+    internal class UnselectableItemAttribute : System.Attribute
     {}
 
-    internal abstract class ComboBoxItem : IEquatable<ComboBoxItem>
+    public abstract class ComboBoxItem : IEquatable<ComboBoxItem>
     {
       private string text;
       private string tooltip;
@@ -134,6 +134,11 @@ namespace Autodesk.Map.IM.Plot.Components
       {
         get { return tooltip; }
       }
+
+      /// <summary>
+      /// The object the item stands for (read by DefaultTextComboBoxItem.Tag).
+      /// </summary>
+      internal object ItemTag { get; set; }
 
       public override string ToString()
       {

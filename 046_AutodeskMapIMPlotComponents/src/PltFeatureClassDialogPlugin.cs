@@ -9,6 +9,7 @@ using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Plot.Data.Model;
 using Attribute = Autodesk.Map.IM.Data.Attribute;
+using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Plot.Components {
 	/// <summary>

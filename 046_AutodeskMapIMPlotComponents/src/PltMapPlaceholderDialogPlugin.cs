@@ -35,7 +35,7 @@ namespace Autodesk.Map.IM.Plot.Components
                 displayModelInfo.AllowDisplayModelUnset     = true;
                 displayModelInfo.AllowRemoveDisplayModel    = true;
                 displayModelInfo.DisplayModelCaption = global::Autodesk.Map.IM.Plot.Components.Properties.Resources.txt_MapDisplayModel;
-                displayModelInfo.LoadValues(PlotConnection);
+                displayModelInfo.LoadValues(PlotConnection, false);
                 displayModelInfo.RegisterDialogRecordEvents(Dialog, RecordActions.RecordMoved | RecordActions.RecordUpdating);
                 // Picking a display model switches the dialog to update mode, so the change is
                 // written on the next update.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Autodesk.Map.IM.Api;
-using Autodesk.Map.IM.Api.AcMap;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Display.DisplayModelManagement;
 using Autodesk.Map.IM.Forms;
@@ -17,6 +16,8 @@ using Control = Autodesk.Map.IM.Forms.DialogControls.Control;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Dialog plugin for plot edit dialogs.
     /// </summary>

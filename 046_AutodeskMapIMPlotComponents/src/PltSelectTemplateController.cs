@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Plot.Data;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Plot.Components.Properties;
 using Autodesk.Map.IM.Plot.Data.Filter;
+using ComboBoxItem = Autodesk.Map.IM.Plot.Components.PltDisplayModelInfo.ComboBoxItem;
 
 namespace Autodesk.Map.IM.Plot.Components
 {

@@ -1,4 +1,5 @@
 using System;
+using ComboBoxItem = Autodesk.Map.IM.Plot.Components.PltDisplayModelInfo.ComboBoxItem;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
@@ -18,7 +19,7 @@ namespace Autodesk.Map.IM.Plot.Components
     /// <summary>
     /// Represents a speparator item for a PlotComboBox
     /// </summary>
-    [UnselectableItem]
+    [PltDisplayModelInfo.UnselectableItem]
     public class SeparatorComboBoxItem : ComboBoxItem
     {
         /// <summary>
@@ -31,7 +32,7 @@ namespace Autodesk.Map.IM.Plot.Components
     /// <summary>
     /// Represents a special action item for a PlotComboBox
     /// </summary>
-    [UnselectableItem]
+    [PltDisplayModelInfo.UnselectableItem]
     public class SpecialActionComboBoxItem : ComboBoxItem
     {
         internal SpecialActionComboBoxItem(string actionName) : base ( actionName, null ) { }

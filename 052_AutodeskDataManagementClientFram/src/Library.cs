@@ -259,129 +259,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
         #endregion Logout Methods
 
 
-        #region Copy Design Dialog
 
-        /// <summary>
-        /// Displays the Copy Design dialog, or passes the entities to the
-        /// Copy Design dialog that is already open.
-        /// </summary>
-        /// <param name="settings">The settings for the Copy Design dialog.</param>
-        /// <param name="entities">Optional. If passed a preselected entity list.</param>
-        /// <param name="showInTaskBar">
-        /// Optional. True (default) makes the dialog appear in the Windows
-        /// taskbar.
-        /// </param>
-        /// <param name="isModal">Optional. When true, the dialog will be modal and block.</param>
-        [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
-        public static void CopyDesign(CopyDesignSettings settings, List<IEntity> entities = null,
-                                      bool showInTaskBar = true, bool isModal = false)
-        {
-            // Only one Copy Design dialog is meant to exist; a second call feeds the open one
-            // instead of creating another.
-            Dialogs.CopyDesignDialog existingDlg = CopyDesignDialog.Instance;
-            if (existingDlg != null)
-            {
-                // The open dialog works on historical versions; no entities can be added.
-                if (existingDlg.IsHistoricalMode)
-                {
-                    FormForms.Library.ShowError(Resource.CopyDesignHistoricalVersionWarningMessage,
-                                           Resource.CopyDesignHistoricalVersionWarningTitle);
-                    return;
-                }
-
-                // Revision settings can't be applied to a dialog that already holds added
-                // entities, so the call is refused with the historical version warning.
-                if (settings != null && settings.RevisionSettings != null &&
-                    existingDlg.HasAddedEntity())
-                {
-                    FormForms.Library.ShowError(Resource.CopyDesignHistoricalVersionWarningMessage,
-                                           Resource.CopyDesignHistoricalVersionWarningTitle);
-                    return;
-                }
-
-                if (settings != null)
-                {
-                    // Null revision settings are passed through too, clearing any the open dialog
-                    // held.
-                    existingDlg.SetRevisionSettings(settings.RevisionSettings);
-                }
-
-                existingDlg.AddEntities(entities);
-                existingDlg.Focus();
-            }
-            else
-            {
-                Dialogs.CopyDesignDialog d = new Dialogs.CopyDesignDialog(settings, entities, showInTaskBar);
-                if (isModal)
-                {
-                    // The flag is set before the modal call because ShowDialog blocks; the Closed
-                    // handler clears it and raises the event.
-                    m_copyDesignDialogExists = true;
-                    d.FormClosed += CopyDesignDlgClosed;
-                    d.ShowDialog();
-                    d.Dispose();
-                }
-                // Preselected entities are shown in a non-modal dialog.
-                else if (entities != null)
-                {
-                    // A non-modal dialog outlives this call and is not disposed here; the Closed
-                    // handler tracks when it goes away.
-                    d.Show();
-                    m_copyDesignDialogExists = true;
-                    d.FormClosed += CopyDesignDlgClosed;
-                }
-                else
-                {
-                    // With neither a modal request nor entities the dialog is still shown modally,
-                    // but the exists flag is never set and no close event is raised.
-                    d.ShowDialog();
-                    d.Dispose();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Brings the Copy Design dialog to the front.
-        /// </summary>
-        public static void FocusCopyDesignDialog()
-        {
-            // Throws if no Copy Design dialog is open.
-            Form form = Application.OpenForms.OfType<Dialogs.CopyDesignDialog>().First();
-            // Activating a minimized form does not restore it, so the window state is reset first.
-            if (form.WindowState == FormWindowState.Minimized)
-            {
-                form.WindowState = FormWindowState.Normal;
-            }
-
-            form.Activate();
-            form.BringToFront();
-        }
-
-        #endregion Copy Design Dialog
-
-        #region Select Item Dialog
-
-        /// <summary>
-        /// Displays the Select Item(s) from Vault in a folder and search view
-        /// </summary>
-        /// <param name="conn">A valid Vault conection e.g. from the Login2 method.</param>
-        /// <param name="settings">The settings for the select entity dialog.</param>
-        public static SelectEntityResults SelectEntity(Connection conn, SelectEntitySettings settings)
-        {
-            using (SelectEntityFromVaultDialog d = new SelectEntityFromVaultDialog(conn, settings))
-            {
-                Control c = null;
-                if (settings != null && settings.OptionsWindow.ParentAlgorithm
-                        == FormForms.Settings.WindowSettings.ParentType.WindowsFormsControl)
-                {
-                    c = Control.FromHandle(settings.OptionsWindow.ParentWindowHandle);
-                }
-                // A cancelled or closed dialog returns null rather than partial results.
-                return (d.ShowDialog(c) == DialogResult.OK) ? d.Results : null;
-            }
-        }
-
-        #endregion Select Item Dialog
 
         #region File Acquisition Methods
 
@@ -560,16 +438,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
                 }
             }
             return downloadFilesTask;
-        }
-
-        static void CopyDesignDlgClosed(object sender, FormClosedEventArgs e)
-        {
-            // The flag clears and the event fires only when no Copy Design dialog is left open.
-            if (Application.OpenForms.OfType<Dialogs.CopyDesignDialog>().Count() == 0)
-            {
-                m_copyDesignDialogExists = false;
-                CopyDesignDialogClosed(sender, e);
-            }
         }
 
         #endregion File Acquisition Methods

@@ -33,6 +33,8 @@ namespace Autodesk.Connectivity.WebServices
 
     IDocumentServiceWebServiceInternal CreateDocumentService(VaultWebServiceCreationSettings settings);
 
+    IExternalSyncServiceWebServiceInternal CreateExternalSyncService(VaultWebServiceCreationSettings settings);
+
     /// <summary>
     /// This is separate from CreateFilestoreVaultService; the two return different interfaces.
     /// </summary>

@@ -155,5 +155,7 @@ namespace Autodesk.Map.IM.Config
         FieldMaintenanceProduct = 90,
         Bridge = 91,
         MapBasicAddIn = 92,
+        // The product under which electric common's structure-internal option tab (076) offers no display-model switch:
+        ACE = 93,
     }
 }

@@ -18,9 +18,7 @@ using Autodesk.Map.IM.Map.PromptResults;
 using Autodesk.Map.IM.Templates.Data;
 using Autodesk.Map.IM.Templates.DataModel;
 using Autodesk.Map.IM.Templates.Forms;
-#if TEMPLATE_WEB_FORMS
 using Autodesk.Map.IM.Templates.Forms.Web;
-#endif
 using Autodesk.Map.IM.Templates.Properties;
 using Autodesk.Map.IM.Update;
 using Autodesk.Map.IM.Data.UnitSupport;
@@ -789,8 +787,6 @@ namespace Autodesk.Map.IM.Templates
 		private void miTemplateFormWeb_Click(object sender, MenuItemClickEventArgs e)
 		{
 			FeatureClass fc = this.Document.SelectedTreeItem as FeatureClass;
-		// waits for the web forms, which 064 keeps out (see the csproj)
-#if TEMPLATE_WEB_FORMS
 			if (fc != null)
 			{
 				SelectTemplateFormWeb form = new SelectTemplateFormWeb(this.Document, fc);
@@ -798,10 +794,8 @@ namespace Autodesk.Map.IM.Templates
 
 				form.Show();
 			}
-#endif
 		}
 
-#if TEMPLATE_WEB_FORMS
 		private void selectTemplateForm_Confirmed(object sender, ConfirmedEventArgs e)
 		{
 			if (e.Result == DialogResult.OK)
@@ -814,7 +808,6 @@ namespace Autodesk.Map.IM.Templates
 				}
 			}
 		}
-#endif
 
 		private void InteractionInstanciateTemplate(object sender, InteractionEventArgs e)
 		{

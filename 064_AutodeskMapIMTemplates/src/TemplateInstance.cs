@@ -115,24 +115,97 @@ namespace Autodesk.Map.IM.Templates
             {
                 if (!templateFeature.Instantiate)
                     continue;
-                FeatureClass featureClass = connection.FeatureClasses[templateFeature.FeatureClassID];
-                if (featureClass == null)
-                    throw new FeatureClassInTemplateNotFoundException(template);
-
-                Feature feature = featureClass.CreateFeature();
-                if (templateFeature.ReferenceRecordID.HasValue)
-                    FindReferenceRow(template, featureClass, templateFeature.ReferenceRecordID.Value).SetReferenceAttributes(feature);
-                if (templateFeature.RelativeGeometry != null)
-                    feature.Geometry = transformation.Transform(templateFeature.RelativeGeometry);
-                Autodesk.Map.IM.Data.Attribute orientation = feature.Attributes[AttributeNames.ATTR_ORIENTATION];
-                if (templateFeature.RelativeOrientation.HasValue && orientation != null)
-                    orientation.Value = transformation.TransformOrientation(templateFeature.RelativeOrientation.Value, angleUnit);
-
-                featureClass.InsertFeature(ref feature);
+                Feature feature = CreateFeature(template, templateFeature, transformation, angleUnit);
                 byTemplateFeature[templateFeature.ID] = feature;
                 newCreatedFeatures.Add(feature);
             }
 
+            SetRelations(template, byTemplateFeature);
+
+            if (template.EnableFeatureTracking)
+            {
+                var group = new FeatureGroup();
+                group.TemplateID = templateId;
+                transformation.RecalculateFeatureGroupValues(new GeometryTransformation(new PlaneGeometry.AffineTransformation()), group, angleUnit);
+                foreach (KeyValuePair<long, Feature> created in byTemplateFeature)
+                    group.Features.Add(new FeatureGroupFeature(created.Value, created.Key));
+                GetFeatureGroupList().Add(group);
+                featureGroup = group;
+            }
+        }
+
+        /// <summary>
+        /// Makes the feature of one template feature that the placement left out (not to be
+        /// instantiated then) at the group's placement, sets the template's relations between it
+        /// and the group's features, and adds it to the group.
+        /// </summary>
+        public void InstantiateFeature(TemplateFeature templateFeature)
+        {
+            if (templateFeature == null)
+                throw new ArgumentNullException("templateFeature");
+            if (featureGroup == null)
+                throw new InvalidOperationException();
+            Template template = Template;
+            if (template == null)
+                throw new TemplateNotFoundException(templateId);
+            MeasuringUnit angleUnit = connection.GetUnit(MeasuringUnitType.Angle);
+            GeometryTransformation placement = GeometryTransformation.FromFeatureGroup(featureGroup, angleUnit);
+            if (placement == null)
+                throw new InvalidOperationException();
+
+            Feature feature = CreateFeature(template, templateFeature, placement, angleUnit);
+            var byTemplateFeature = new Dictionary<long, Feature>();
+            byTemplateFeature[templateFeature.ID] = feature;
+            var related = new HashSet<long>();
+            foreach (TemplateRelation templateRelation in template.Relations)
+            {
+                if (templateRelation.ParentFeatureID == templateFeature.ID)
+                    related.Add(templateRelation.ChildFeatureID);
+                else if (templateRelation.ChildFeatureID == templateFeature.ID)
+                    related.Add(templateRelation.ParentFeatureID);
+            }
+            foreach (FeatureGroupFeature member in featureGroup.Features)
+            {
+                if (!member.TemplateFeatureId.HasValue || !related.Contains(member.TemplateFeatureId.Value))
+                    continue;
+                FeatureClass featureClass = connection.FeatureClasses[member.FeatureClassId];
+                Feature memberFeature = featureClass == null ? null : featureClass.GetFeature(member.FeatureFid);
+                if (memberFeature != null)
+                    byTemplateFeature[member.TemplateFeatureId.Value] = memberFeature;
+            }
+            SetRelations(template, byTemplateFeature);
+
+            featureGroup.Features.Add(new FeatureGroupFeature(feature, templateFeature.ID));
+        }
+
+        /// <summary>
+        /// Inserts the feature of a template feature: its reference row's values, its relative
+        /// geometry and orientation carried by the transformation.
+        /// </summary>
+        private Feature CreateFeature(Template template, TemplateFeature templateFeature, GeometryTransformation transformation, MeasuringUnit angleUnit)
+        {
+            FeatureClass featureClass = connection.FeatureClasses[templateFeature.FeatureClassID];
+            if (featureClass == null)
+                throw new FeatureClassInTemplateNotFoundException(template);
+
+            Feature feature = featureClass.CreateFeature();
+            if (templateFeature.ReferenceRecordID.HasValue)
+                FindReferenceRow(template, featureClass, templateFeature.ReferenceRecordID.Value).SetReferenceAttributes(feature);
+            if (templateFeature.RelativeGeometry != null)
+                feature.Geometry = transformation.Transform(templateFeature.RelativeGeometry);
+            Autodesk.Map.IM.Data.Attribute orientation = feature.Attributes[AttributeNames.ATTR_ORIENTATION];
+            if (templateFeature.RelativeOrientation.HasValue && orientation != null)
+                orientation.Value = transformation.TransformOrientation(templateFeature.RelativeOrientation.Value, angleUnit);
+
+            featureClass.InsertFeature(ref feature);
+            return feature;
+        }
+
+        /// <summary>
+        /// Sets the template's relations between the features made from its template features.
+        /// </summary>
+        private void SetRelations(Template template, IDictionary<long, Feature> byTemplateFeature)
+        {
             foreach (TemplateRelation templateRelation in template.Relations)
             {
                 Feature parent, child;
@@ -145,17 +218,6 @@ namespace Autodesk.Map.IM.Templates
                 string parentColumn = string.IsNullOrEmpty(relation.ParentColumnName) ? "FID" : relation.ParentColumnName;
                 child.Attributes[relation.ChildColumnName].Value = parent.Attributes[parentColumn].Value;
                 child.FeatureClass.UpdateFeature(ref child);
-            }
-
-            if (template.EnableFeatureTracking)
-            {
-                var group = new FeatureGroup();
-                group.TemplateID = templateId;
-                transformation.RecalculateFeatureGroupValues(new GeometryTransformation(new PlaneGeometry.AffineTransformation()), group, angleUnit);
-                foreach (KeyValuePair<long, Feature> created in byTemplateFeature)
-                    group.Features.Add(new FeatureGroupFeature(created.Value, created.Key));
-                GetFeatureGroupList().Add(group);
-                featureGroup = group;
             }
         }
 

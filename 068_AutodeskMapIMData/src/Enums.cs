@@ -264,7 +264,10 @@ namespace Autodesk.Map.IM.Data
         ElectricalPoint,
 
         ///<summary> The menu of a feature class whatever its geometry (131's DocumentPlugIn adds its workflow entries there).</summary>
-        QuadState
+        QuadState,
+
+        ///<summary> A street feature class (the Oracle intersection (096) relates it to its query geometry made two-dimensional).</summary>
+        Street
     }
 
     /// <summary>

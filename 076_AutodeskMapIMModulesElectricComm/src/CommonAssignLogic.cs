@@ -170,7 +170,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			{
 				if (splitCrossSection.GetCrossSectionDecorationLinesCount() > 0)
 				{
-					foreach (var line in
+					foreach (CrossSectionDecorationLine line in
 						splitCrossSection.GetCrossSectionDecorationLines())
 					{
 						foreach (var point in new[] { line.Start, line.End })
@@ -279,7 +279,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			int idx = 0;
 			foreach (var duct in ducts)
 			{
-				foreach (var crossSectionDecorationLine in crossSection.GetCrossSectionDecorationLines())
+				foreach (CrossSectionDecorationLine crossSectionDecorationLine in crossSection.GetCrossSectionDecorationLines())
 				{
 					foreach (var point in new[] { crossSectionDecorationLine.Start, crossSectionDecorationLine.End })
 					{
@@ -297,7 +297,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 						// or 3D. This keeps the comparison consistent with IsPointOnLine.
 						int dimension = ((IGeometryFeatureItem) duct).Dimensions;
 
-						if (duct.IsPointOnLine(point, Tolerance.Create(duct.Tolerance), dimension))
+						if (duct.IsPointOnLine(point, Tolerance.Create(duct.Tolerance), dimension, true))
 						{
 							return idx;
 						}
@@ -323,7 +323,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 				}
 				// The cross section point is tested after the decoration lines, but it competes in
 				// the same minimum as the decoration line endpoints.
-				if (duct.IsPointOnLine(crossSection.Geometry, Tolerance.Create(duct.Tolerance), duct.Dimensions))
+				if (duct.IsPointOnLine(crossSection.Geometry, Tolerance.Create(duct.Tolerance), duct.Dimensions, true))
 				{
 					return idx;
 				}
@@ -398,7 +398,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			}
 			foreach (var conductor in conductors)
 			{
-				foreach (var duct in conductor.GetDucts(true))
+				foreach (IDuct duct in conductor.GetDucts(true))
 				{
 					if (duct.IsStandaloneDuct())
 					{
@@ -487,7 +487,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 				// This end-point test is always done in 2D, even for 3D items.
 				if (item.Start.Tolerance2DEquals(intersection, item.Tolerance) || item.End.Tolerance2DEquals(intersection, item.Tolerance))
 					isIntersectionOnParent = true;
-				else if (item.IsPointOnLine(intersection, t, item.Dimensions))
+				else if (item.IsPointOnLine(intersection, t, item.Dimensions, false))
 				{
 					if (item is ISegment)
 					{

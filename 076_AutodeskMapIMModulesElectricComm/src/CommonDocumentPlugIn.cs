@@ -163,10 +163,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             // Without a feature rules plug-in on the connection, no rules are attached and loading
             // still goes on.
             FeatureRulePlugInHandler frePlugIn = this.Document.Connection.GetFeatureRulesPlugInHandler();
-#if ASSIGN_LOGIC // CommonAssignLogic stays out: it is written against another version of the item API (see the csproj)
             if (frePlugIn != null)
                 CommonAssignLogic.AttachRules(frePlugIn.Engine);
-#endif
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ abstract class AdvancedSchematicsWorkflow : IAdvancedWorkflow
     /// </summary>
     public virtual void PreWorkflow()
     {
-        OnPreWorkflowFinished(WorkflowResult.OK);
+        OnPreWorkflowFinished(WorkflowResult.Succeeded);
     }
 
     /// <summary>

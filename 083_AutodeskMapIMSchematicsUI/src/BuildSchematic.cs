@@ -27,6 +27,7 @@ using AcMapThemeUtilMgd;
 
 namespace Autodesk.Map.IM.Schematics.UI
 {
+using Exception = System.Exception;
 /// <summary>
 /// Schematic workflow type to build a schematic for a set of objects
 /// </summary>
@@ -194,9 +195,9 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
 
         foreach (var fc in topology.BaseClasses)
         {
-            // Only Autocad and geometry feature classes of the topology are offered; other base
-            // class types are skipped.
-            if (fc.Type != FeatureClassType.AutocadFeatureClass && fc.Type != FeatureClassType.GeometryFeatureClass)
+            // Only CAD and geometry feature classes of the topology are offered; attribute and
+            // label classes are skipped.
+            if (fc.Type == FeatureClassType.Attribute || fc.Type == FeatureClassType.Label)
                 continue;
             allFCs.Add(fc);
         }
@@ -229,7 +230,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
             System.Windows.Forms.MessageBox.Show(Resources.NoSchemaPlanSelected,
                                           Resources.NoSchemaPlanSelectedTitle, System.Windows.Forms.MessageBoxButtons.OK,
                                           System.Windows.Forms.MessageBoxIcon.Warning);
-            OnPreWorkflowFinished(WorkflowResult.Cancel);
+            OnPreWorkflowFinished(WorkflowResult.Failed);
             return;
         }
 
@@ -296,25 +297,25 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
         var wfContainer = sender as IWorkflowContainer;
         if (wfContainer == null)
         {
-            OnPreWorkflowFinished(WorkflowResult.Cancel);
+            OnPreWorkflowFinished(WorkflowResult.Failed);
             return;
         }
 
         var wfcData = wfContainer.Data as GeneralWorkflowContainerData;
         if (wfcData == null)
         {
-            OnPreWorkflowFinished(WorkflowResult.Cancel);
+            OnPreWorkflowFinished(WorkflowResult.Failed);
             return;
         }
 
         //if OK hit the workflow that needs the input and the outcome has been successfully
         if (!String.Equals(wfcData.ClickedButton.Key, "OK", StringComparison.OrdinalIgnoreCase))
         {
-            OnPreWorkflowFinished(WorkflowResult.Cancel);
+            OnPreWorkflowFinished(WorkflowResult.Failed);
             return;
         }
 
-        OnPreWorkflowFinished(WorkflowResult.OK, false);
+        OnPreWorkflowFinished(WorkflowResult.Succeeded, false);
     }
 
     /// <summary>
@@ -349,7 +350,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
                 }
                 else
                 {
-                    OnWorkflowFinished(WorkflowResult.Cancel, false);
+                    OnWorkflowFinished(WorkflowResult.Failed, false);
                     return;
                 }
             }
@@ -358,7 +359,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
                 System.Windows.Forms.MessageBox.Show(String.Format(Resources.NoTopologyAssignedToSchemaPlan, selSchemaPlan.Name),
                                               Resources.NoTopologyAssignedToSchemaPlanTitle, System.Windows.Forms.MessageBoxButtons.OK,
                                               System.Windows.Forms.MessageBoxIcon.Warning);
-                OnWorkflowFinished(WorkflowResult.Cancel, false);
+                OnWorkflowFinished(WorkflowResult.Failed, false);
                 return;
             }
         }
@@ -371,7 +372,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
             var succeeded = BuildSchema(selectedFeatures, selSchemaPlan, statusDisplay);
             if (succeeded)
             {
-                OnWorkflowFinished(WorkflowResult.OK, true);
+                OnWorkflowFinished(WorkflowResult.Succeeded, true);
 
                 //perform regeneration if something has been changed.
                 Document.Map.RegenenerateFromModificationLog();
@@ -386,7 +387,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
             }
             else
             {
-                OnWorkflowFinished(WorkflowResult.Cancel, false);
+                OnWorkflowFinished(WorkflowResult.Failed, false);
                 return;
             }
         }
@@ -395,7 +396,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
             System.Windows.Forms.MessageBox.Show(Resources.NoFeaturesFoundToBuildSchema,
                                           Resources.NoFeaturesFoundToBuildSchemaTitle, System.Windows.Forms.MessageBoxButtons.OK,
                                           System.Windows.Forms.MessageBoxIcon.Warning);
-            OnWorkflowFinished(WorkflowResult.Cancel, false);
+            OnWorkflowFinished(WorkflowResult.Failed, false);
             return;
         }
     }
@@ -407,7 +408,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
     public override void PostWorkflow(WorkflowResult mainWorkflowResult)
     {
         //if workflow was cancelled, return to selection
-        if (mainWorkflowResult != WorkflowResult.OK)
+        if (mainWorkflowResult != WorkflowResult.Succeeded)
         {
             WorkflowSupport.WorkflowExplorerFlyIn.ShowWorkflowContainer(selectionWorkflowContainer);
             return;
@@ -427,7 +428,7 @@ internal class BuildSchematic : AdvancedSchematicsWorkflow, IReviewModifyFeature
             return;
         }
 
-        var wfContainer = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.Ok, Resources.ModuleName, false);
+        var wfContainer = WorkflowContainerFactory.Create(WorkflowSupport, ContainerButtons.Close, Resources.ModuleName, false);
         // Here PostWorkflowFinished waits until the user closes the list of features that were not
         // drawn.
         wfContainer.Closed += postWorkflowContainer_Closed;

@@ -53,6 +53,19 @@ namespace Autodesk.Map.IM.Workflows
         {
             get { return WorkflowSupport.Document; }
         }
+
+        /// <summary>
+        /// Whether a workflow may start on the document: with checkGraphic, only while the document's
+        /// map is connected (the start check of the electric helper).
+        /// </summary>
+        protected static bool CheckWorkflowStartConditions(Autodesk.Map.IM.Forms.Document document, bool checkGraphic)
+        {
+            if (document == null)
+            {
+                return false;
+            }
+            return !checkGraphic || document.Map.IsConnected(true);
+        }
         #endregion
     }
 }

@@ -68,6 +68,11 @@ namespace Autodesk.Connectivity.WebServices.WCF
             return new DocumentSvc.DocumentServiceClientWrapper(() => Setup(new DocumentSvc.DocumentServiceClient(CreateBinding(settings), CreateAddress(settings, "v31/DocumentService.svc")), settings));
         }
 
+        public IExternalSyncServiceWebServiceInternal CreateExternalSyncService(VaultWebServiceCreationSettings settings)
+        {
+            return Setup(new ExternalSyncSvc.ExternalSyncServiceClient(CreateBinding(settings), CreateAddress(settings, "v32/ExternalSyncService.svc")), settings);
+        }
+
         public IFilestoreServiceWebServiceInternal CreateFilestoreService(VaultWebServiceCreationSettings settings)
         {
             return new FilestoreSvc.FilestoreServiceClientWrapper(() => Setup(new FilestoreSvc.FilestoreServiceClient(CreateBinding(settings), CreateAddress(settings, "Filestore/v31/FilestoreService.svc")), settings));

@@ -90,6 +90,7 @@ namespace Autodesk.Connectivity.WebServices.Server
         public IContentServiceWebServiceInternal CreateContentService(VaultWebServiceCreationSettings settings) { return Connect<IContentServiceWebServiceInternal>(settings, "ContentService", null); }
         public ICustomEntityServiceWebServiceInternal CreateCustomEntityService(VaultWebServiceCreationSettings settings) { return Connect<ICustomEntityServiceWebServiceInternal>(settings, "CustomEntityService", null); }
         public IDocumentServiceWebServiceInternal CreateDocumentService(VaultWebServiceCreationSettings settings) { return Connect<IDocumentServiceWebServiceInternal>(settings, "DocumentService", null); }
+        public IExternalSyncServiceWebServiceInternal CreateExternalSyncService(VaultWebServiceCreationSettings settings) { return Connect<IExternalSyncServiceWebServiceInternal>(settings, "ExternalSyncService", null); }
         public IFilestoreServiceWebServiceInternal CreateFilestoreService(VaultWebServiceCreationSettings settings) { return Connect<IFilestoreServiceWebServiceInternal>(settings, "FilestoreService", null); }
         public IFilestoreVaultServiceWebServiceInternal CreateFilestoreVaultService(VaultWebServiceCreationSettings settings) { return Connect<IFilestoreVaultServiceWebServiceInternal>(settings, "FilestoreVaultService", null); }
         public IForumServiceWebServiceInternal CreateForumService(VaultWebServiceCreationSettings settings) { return Connect<IForumServiceWebServiceInternal>(settings, "ForumService", null); }

@@ -49,6 +49,13 @@ namespace Autodesk.Takeoff.Interop
             get { return mTakeoffCCPMediator; }
         }
 
+        private readonly SheetCompareMediator mSheetCompareMediator = new SheetCompareMediator();
+
+        public SheetCompareMediator SheetCompareMediator
+        {
+            get { return mSheetCompareMediator; }
+        }
+
         public bool IsInternalSave { get; set; }
 
         public bool TakeoffLabelsVisible { get; set; }

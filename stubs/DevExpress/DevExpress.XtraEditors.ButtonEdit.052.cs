@@ -93,6 +93,9 @@ namespace DevExpress.XtraEditors.Repository
         private readonly DevExpress.XtraEditors.Controls.EditorButtonCollection m_editorButtons = new DevExpress.XtraEditors.Controls.EditorButtonCollection();
 
         public DevExpress.XtraEditors.Controls.EditorButtonCollection Buttons { get { return m_editorButtons; } }
+        public bool AllowFocused { get; set; } = true;
+        public bool AutoHeight { get; set; } = true;
+        public DevExpress.XtraEditors.Controls.BorderStyles ButtonsStyle { get; set; }
     }
 }
 

@@ -102,6 +102,7 @@ namespace DevExpress.XtraEditors
         }
 
         public RepositoryItemPictureEdit Properties { get; private set; }
+        public object MenuManager { get; set; }
 
         public string ToolTip
         {
@@ -177,6 +178,7 @@ namespace DevExpress.XtraEditors
         public DropDownArrowStyle DropDownArrowStyle { get; set; }
         public SimpleButtonImageOptions ImageOptions { get; private set; }
         public object DropDownControl { get; set; }
+        public DevExpress.XtraEditors.Controls.BorderStyles ButtonStyle { get; set; }
 
         public event ShowDropDownControlEventHandler ShowDropDownControl;
 

@@ -26,6 +26,16 @@ namespace DevExpress.XtraTreeList.Nodes
             mCellValues[columnIndex] = value;
         }
 
+        /// <summary>Whether the node is in its tree list's selection.</summary>
+        public bool Selected
+        {
+            get
+            {
+                DevExpress.XtraTreeList.TreeList treeList = TreeView as DevExpress.XtraTreeList.TreeList;
+                return treeList != null && treeList.Selection.Contains(this);
+            }
+        }
+
         public string GetDisplayText(int columnIndex)
         {
             object value = GetValue(columnIndex);

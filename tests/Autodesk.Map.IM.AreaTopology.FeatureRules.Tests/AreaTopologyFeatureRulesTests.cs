@@ -47,8 +47,19 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules.Tests
             TbpFile file = TbpFile.GetTbpFiles().Single(f => f.File.Name == "Autodesk.Map.IM.AreaTopology.FeatureRules.tbp");
             var dialog = file.GetPlugInDefinitions(PlugInType.DialogPlugIn, true).Single();
             Assert.IsType<DialogPlugIn>(dialog.CreateInstance(dialog.GetOrLoadAssembly()));
-            var document = file.GetPlugInDefinitions(PlugInType.DocumentPlugIn, true).Single();
-            Assert.IsType<RegeneratingFeaturesDocumentPlugIn>(document.CreateInstance(document.GetOrLoadAssembly()));
+            var documents = file.GetPlugInDefinitions(PlugInType.DocumentPlugIn, true).Select(d => d.CreateInstance(d.GetOrLoadAssembly()).GetType()).ToArray();
+            Assert.Equal(new[] { typeof(RegeneratingFeaturesDocumentPlugIn), typeof(DocumentPlugIn) }, documents);
+        }
+
+        [Fact]
+        public void ThePlugInFileRegistersTheStructureUpdatePlugInThatKeepsTheJobLockingOfAreaTopologyClasses()
+        {
+            TbpFile file = TbpFile.GetTbpFiles().Single(f => f.File.Name == "Autodesk.Map.IM.AreaTopology.FeatureRules.tbp");
+            var update = file.GetPlugInDefinitions(PlugInType.DocumentStructureUpdatePlugIn, true).Single();
+            var plugIn = Assert.IsType<AreaTopologyStructureUpdatePlugIn>(update.CreateInstance(update.GetOrLoadAssembly()));
+            // it updates no data model of its own: it only sets up the helper while the update runs
+            Assert.Null(plugIn.DataModelCode);
+            Assert.Null(plugIn.DataModelCodeText);
         }
     }
 }

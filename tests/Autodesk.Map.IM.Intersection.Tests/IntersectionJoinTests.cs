@@ -7,6 +7,7 @@ using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Provider.Common;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Intersection.DAL;
+using Autodesk.Map.IM.Intersection.DAL.Oracle;
 using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
@@ -43,6 +44,15 @@ namespace Autodesk.Map.IM.Intersection.Tests
             Assert.Throws<ArgumentNullException>(() => service.Register(null, first));
             Assert.Throws<ArgumentNullException>(() => service.Register("x", null));
             Assert.Throws<ArgumentNullException>(() => service.GetFactory(null));
+        }
+
+        [Fact]
+        public void LoadingTheDatabasePlugInsPutsTheOracleIntersectionFactoryOnTheService()
+        {
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+            PlugInSupport.EnsurePlugInsLoaded(PlugInType.Type_Database);
+
+            Assert.IsType<OracleIntersectionFactory>(IntersectionFactoryService.Instance.GetFactory(new TestIdentifier("Oracle")));
         }
 
         private class TestIdentifier : ConnectionIdentifier.SQLite

@@ -36,9 +36,19 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
-            var definition = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single();
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single(d => d.ClassName == "ValidationDialogPlugIn");
             var plugIn = Assert.IsType<Validation.ValidationDialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
             Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.Validation.ValidationDialogPlugIn>(plugIn);
+        }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheNADialogPlugIn()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single(d => d.ClassName == "DialogPlugIn");
+            var plugIn = Assert.IsType<DialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
+            Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.CommonDialogPlugIn>(plugIn);
         }
     }
 }

@@ -140,5 +140,33 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             using (var command = new Command("select count(*) from TB_DICTIONARY where F_CLASS_ID % 2 = 0 and PARENT_F_CLASS_ID = F_CLASS_ID - 1", connection))
                 Assert.Equal((long)pairs.GetLength(0), Convert.ToInt64(command.ExecuteScalar()));
         }
+            /// <summary>The version events the structure update hands to the plug-in, one holder made for each version it names.</summary>
+        private class VersionEvents : Dictionary<System.Version, XmlBasedStructureVersionEvents>, IDictionary<System.Version, XmlBasedStructureVersionEvents>
+        {
+            XmlBasedStructureVersionEvents IDictionary<System.Version, XmlBasedStructureVersionEvents>.this[System.Version version]
+            {
+                get
+                {
+                    XmlBasedStructureVersionEvents events;
+                    if (!TryGetValue(version, out events))
+                        this[version] = events = (XmlBasedStructureVersionEvents)Activator.CreateInstance(typeof(XmlBasedStructureVersionEvents), true);
+                    return events;
+                }
+                set { this[version] = value; }
+            }
+        }
+
+        [Fact]
+        public void TheCrossSectionMigrationRunsBeforeThe2011StructureUpdate()
+        {
+            var versionEvents = new VersionEvents();
+            typeof(ElectricNAUpdatePlugIn).GetMethod("AttachVersionEvents", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(new ElectricNAUpdatePlugIn(), new object[] { versionEvents });
+
+            var before = (Delegate)typeof(XmlBasedStructureVersionEvents)
+                .GetProperty("BeforeStructureUpdateDelegate", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(versionEvents[new System.Version(2, 0, 11)]);
+            Assert.Equal("V20011_BeforeStructureUpdate", before.GetInvocationList().Single().Method.Name);
+        }
     }
 }

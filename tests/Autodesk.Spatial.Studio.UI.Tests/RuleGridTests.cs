@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
@@ -179,6 +180,60 @@ namespace Autodesk.Spatial.Studio.UI.Tests
             finally
             {
                 Editor.ContextCreator = null;
+            }
+        }
+
+        [Fact]
+        public void TheSymbolizationsCellOpensTheAreaEditorForAnAreaStyleAndItsOkIsUndoable()
+        {
+            var rule = new AreaRule
+            {
+                AreaSymbolization2D = new AreaSymbolizationFill
+                {
+                    Fill = new Fill { FillPattern = "Solid", ForegroundColor = "FF00FF00", BackgroundColor = "FFFFFFFF" },
+                    Stroke = new Stroke { Color = "FF0000FF", Thickness = "1", Unit = LengthUnit.Points }
+                }
+            };
+            IdleManager.Instance().RegisterIdle();
+            using (var host = new CommandHost())
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add(new DataGridViewSymbolizationsColumn(null, new VectorLayerDefinition(), new AreaTypeStyle()));
+                host.Controls.Add(grid);
+                grid.Rows.Add(rule);
+                DataGridViewCell cell = grid.Rows[0].Cells[0];
+                AreaEditor edited = null;
+                var timer = new Timer { Interval = 300 };
+                timer.Tick += (s, e) =>
+                {
+                    AreaEditor editor = Application.OpenForms.OfType<AreaEditor>().FirstOrDefault(f => f.Visible);
+                    if (editor == null || edited != null)
+                        return;
+                    edited = editor;
+                    ((Forms.ColorComboBox)editor.Controls.Find("borderColorComboBox", true)[0]).Color = System.Drawing.Color.FromArgb(255, 255, 0, 0);
+                    ((Button)editor.Controls.Find("okButton", true)[0]).PerformClick();
+                };
+                timer.Start();
+                string exc = null;
+                System.Threading.ThreadExceptionEventHandler failed = (s, e) => exc += e.Exception.ToString();
+                Application.ThreadException += failed;
+                typeof(DataGridViewCell).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(cell, new object[] { new DataGridViewCellEventArgs(0, 0) });
+                Application.ThreadException -= failed;
+                timer.Dispose();
+
+                Assert.True(exc == null, exc);
+                Assert.NotNull(edited);
+                Assert.Equal(Autodesk.MisaLor.Studio.UI.Conversion.ColorToString(System.Drawing.Color.FromArgb(255, 255, 0, 0)), rule.AreaSymbolization2D.Stroke.Color);
+                Assert.Equal(LocalizedStringsS.GetString("AreaEditor.ApplySymbolization"), host.Handler.UndoableDescription);
+                Application.RaiseIdle(EventArgs.Empty);
+                Assert.Same(Cursors.Arrow, grid.Cursor);
+
+                host.Handler.Undo();
+                Assert.Equal("FF0000FF", rule.AreaSymbolization2D.Stroke.Color);
+                // the cell keeps its editor for the next click: disposed here with the cell, so neither's idle work outlives this test
+                edited.Dispose();
+                cell.Dispose();
             }
         }
 

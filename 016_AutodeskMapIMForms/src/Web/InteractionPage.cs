@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Map.IM.Forms.Interaction;
-using Autodesk.Map.IM.Util.Collections;
 
 namespace Autodesk.Map.IM.Forms.Web
 {

@@ -158,10 +158,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			var targetVersion205 = new Version(2, 0, 5);
 			versionEvents[targetVersion205].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20005_BeforeStructureUpdate);
 
-#if NA_STEPS_OF_ANOTHER_VERSION // 2.0.11 is left out of the build (csproj): feature-class types and a template call of another version
 			var targetVersion211 = new Version(2, 0, 11);
 			versionEvents[targetVersion211].BeforeStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20011_BeforeStructureUpdate);
-#endif
 
 			var targetVersion217 = new Version(2, 0, 17);
 			versionEvents[targetVersion217].AfterStructureUpdate += new EventHandler<XmlBasedStructureVersionEventArgs>(V20017_AfterStructureUpdate);
@@ -306,14 +304,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			version.UpdateStructure();
 		}
 
-#if NA_STEPS_OF_ANOTHER_VERSION
 		private void V20011_BeforeStructureUpdate(object sender, EventArgs e)
 		{
 			Version20011 version = new Version20011();
 			version.Init(this);
 			version.UpdateStructure();
 		}
-#endif
 
 		private void V20005_BeforeStructureUpdate(object sender, EventArgs e)
 		{

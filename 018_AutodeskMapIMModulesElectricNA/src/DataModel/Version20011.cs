@@ -816,7 +816,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                     }
 
                     if ((!attribute.IsSystemAttribute) ||
-                        (snppointFeatureClass.Type == FeatureClassType.Symbol && attribute.Name == ATTR_LABEL_DEF_ID))
+                        // LABEL_DEF_ID is a column of label classes only in this version.
+                        (snppointFeatureClass.Type == FeatureClassType.Label && attribute.Name == ATTR_LABEL_DEF_ID))
                     {
                         attributes.Add(attribute);
                     }
@@ -1545,7 +1546,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             FeatureClass featureClass = this.TBConnection.FeatureClasses.Get("EL_SNAPPOINT");
             if (featureClass.Attributes.Contains("FID_CS_DUCT") == false)
             {
-                attr = new Attribute(featureClass, "FID_CS_DUCT", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_CS_DUCT", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_CS_DUCTCaption");
@@ -1554,7 +1555,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (featureClass.Attributes.Contains("IS_ASSIGNED") == false)
             {
-                attr = new Attribute(featureClass, "IS_ASSIGNED", DataType.LongInteger);
+                attr = new Attribute(featureClass, "IS_ASSIGNED", DataType.Number);
                 attr.Precision = 1;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrIS_ASSIGNEDCaption");
@@ -1568,7 +1569,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             featureClass = this.TBConnection.FeatureClasses.Get("EL_SEGMENT_DUCT");
             if (featureClass.Attributes.Contains("OFFSET_HOR") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_HORCaption");
@@ -1577,7 +1578,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (featureClass.Attributes.Contains("OFFSET_VER") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_VER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_VER", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_VERCaption");
@@ -1586,7 +1587,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             }
             if (featureClass.Attributes.Contains("POSITION_NUMBER") == false)
             {
-                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrPOSITION_NUMBERCaption");
@@ -1600,7 +1601,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             featureClass = this.TBConnection.FeatureClasses.Get("EL_SEGMENT_CONDUCTOR");
             if (featureClass.Attributes.Contains("OFFSET_HOR") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_HORCaption");
@@ -1610,7 +1611,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("OFFSET_VER") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_VER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_VER", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_VERCaption");
@@ -1620,7 +1621,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("POSITION_NUMBER") == false)
             {
-                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrPOSITION_NUMBERCaption");
@@ -1634,7 +1635,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             featureClass = this.TBConnection.FeatureClasses.Get("EL_DUCT_CONDUCTOR");
             if (featureClass.Attributes.Contains("OFFSET_HOR") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_HORCaption");
@@ -1644,7 +1645,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("OFFSET_VER") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_VER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_VER", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_VERCaption");
@@ -1652,11 +1653,12 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
                 featureClass.Attributes.Add(attr);
             }
             SendUpdateInfoMessage(Resources.AttributesForFeatureClassAdded, featureClass.Caption);
-            // The EL_DUCT_DUCT class has to exist before its attributes below are added.
+            // The EL_DUCT_DUCT class has to exist before its attributes below are added. It links
+            // a duct to its outer duct and has no geometry, like EL_SEGMENT_DUCT.
             this.AddFeatureClass("Structural",
                                  "EL_DUCT_DUCT",
                                  this.GetString("fcEL_DUCT_DUCT"),
-                                 FeatureClassType.Simple,
+                                 FeatureClassType.Attribute,
                                  "EL_DUCT");
             featureClass = this.TBConnection.FeatureClasses.Get("EL_DUCT_DUCT");
             if (featureClass.Attributes.Contains("DATE_CREATION") == false)
@@ -1669,7 +1671,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("FID_DUCT") == false)
             {
-                attr = new Attribute(featureClass, "FID_DUCT", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_DUCT", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_DUCTCaption");
@@ -1679,7 +1681,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("FID_OUTER_DUCT") == false)
             {
-                attr = new Attribute(featureClass, "FID_OUTER_DUCT", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_OUTER_DUCT", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_OUTER_DUCTCaption");
@@ -1689,7 +1691,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("OFFSET_HOR") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_HOR", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_HORCaption");
@@ -1699,7 +1701,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("OFFSET_VER") == false)
             {
-                attr = new Attribute(featureClass, "OFFSET_VER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "OFFSET_VER", DataType.Number);
                 attr.Precision = 20;
                 attr.Scale = 8;
                 attr.Caption = this.GetString("attrOFFSET_VERCaption");
@@ -1709,7 +1711,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("POSITION_NUMBER") == false)
             {
-                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.LongInteger);
+                attr = new Attribute(featureClass, "POSITION_NUMBER", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrPOSITION_NUMBERCaption");
@@ -1723,7 +1725,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             featureClass = this.TBConnection.FeatureClasses.Get("EL_CS_CONDUCTOR");
             if (featureClass.Attributes.Contains("FID_DUCT_CONDUCTOR") == false)
             {
-                attr = new Attribute(featureClass, "FID_DUCT_CONDUCTOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_DUCT_CONDUCTOR", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_DUCT_CONDUCTORCaption");
@@ -1733,7 +1735,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("FID_POLE_CONDUCTOR") == false)
             {
-                attr = new Attribute(featureClass, "FID_POLE_CONDUCTOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_POLE_CONDUCTOR", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_POLE_CONDUCTORCaption");
@@ -1743,7 +1745,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 
             if (featureClass.Attributes.Contains("FID_TOWER_CONDUCTOR") == false)
             {
-                attr = new Attribute(featureClass, "FID_TOWER_CONDUCTOR", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_TOWER_CONDUCTOR", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_TOWER_CONDUCTORCaption");
@@ -1756,7 +1758,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
             featureClass = this.TBConnection.FeatureClasses.Get("EL_CS_DUCT");
             if (featureClass.Attributes.Contains("FID_DUCT_DUCT") == false)
             {
-                attr = new Attribute(featureClass, "FID_DUCT_DUCT", DataType.LongInteger);
+                attr = new Attribute(featureClass, "FID_DUCT_DUCT", DataType.Number);
                 attr.Precision = 10;
                 attr.Scale = 0;
                 attr.Caption = this.GetString("attrFID_DUCT_DUCTCaption");

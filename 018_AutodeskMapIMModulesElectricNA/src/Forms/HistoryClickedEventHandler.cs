@@ -1,4 +1,3 @@
-using Autodesk.Map.IM.Models;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
 {

@@ -1,4 +1,3 @@
-using Autodesk.Map.Modules.Electric.Common.Forms.Controls;
 
 namespace Autodesk.Map.IM.Modules.ElectricNA.Utils
 {

@@ -110,7 +110,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
       }
     }
 
-#if WEB_CONTROLS // the web fly-in (ConnectivityFlyInWeb) builds on WebDocumentFeatureExplorerController and Data.Doc.DocumentDataProvider, which no part holds
     private ConnectivityFlyInWeb FlyInWeb
     {
       get
@@ -126,7 +125,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
         return null;
       }
     }
-#endif
 
     /// <summary>
     /// The desktop panel is touched only while visible. It is cleared if its root was deleted and
@@ -154,7 +152,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
           }
         }
       }
-#if WEB_CONTROLS
       var web = FlyInWeb;
       if (web != null)
       {
@@ -170,11 +167,10 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.DefaultUpdater
             // so the reload runs after the write finishes.
             trans.SaveToDb();
             trans.Writer.WaitForCompletion();
-            web.ReloadTree(trans.Topology);
+            web.ReloadTree(new List<Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology> { trans.Topology });
           }
         }
       }
-#endif
     }
   }
 }

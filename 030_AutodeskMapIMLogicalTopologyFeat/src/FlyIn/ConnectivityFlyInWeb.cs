@@ -46,9 +46,11 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 			InitializeComponent();
 			PreLoad += ConnectivityFlyIn_PreLoad;
 			Text = Resources.FlyInNameWeb;
+#if WEB_LAYER_OF_ANOTHER_VERSION // this version's web button has no indirect mode
 			if (btnClose.Web != null) {
 				btnClose.Web.IndirectMode = true;
 			}
+#endif
 		}
 		
 		private void ConnectivityFlyIn_PreLoad(object sender, EventArgs e)
@@ -106,12 +108,14 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       	{
 	        ToolBar toolBar = e.ToolBars.Item(DocumentToolbarType.Main);
 	        toolBar.Buttons.Add(MainToolbarButton, cConnectivityIconName, Resources.ConnectivityExplorer);
+#if WEB_LAYER_OF_ANOTHER_VERSION // this version has no cloud product, SVF viewer or miscellaneous toolbar
 			// In the cloud product with the SVF viewer the same button also goes on the
 			// miscellaneous toolbar, so it can appear twice.
 			if (Config.ProductInfo.CurrentlyRunning == Config.Product.Cloud && Application.Web.WebViewerType == WebViewerType.Svf) {
 				ToolBar topToolBar = e.ToolBars.Item(DocumentToolbarType.Miscellaneous);
 				topToolBar.Buttons.Add(MainToolbarButton, cConnectivityIconName, Resources.ConnectivityExplorer);
 			}
+#endif
         	MainToolbarButton.Click += MainToolbarButton_Click;
       	}
 			
@@ -557,7 +561,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 			            FeatureClassType.Centroid, "Centroid",
 			            FeatureClassType.Collection, "Collection",
 			            FeatureClassType.CompoundLineString, "CompoundLineString",
-			            FeatureClassType.CompoundSurface, "CompoundSurface",
+			            FeatureClassType.CompoundPolygon, "CompoundSurface",
 			            FeatureClassType.Dimension, "Dimension",
 			            FeatureClassType.Label, "Label",
 			            FeatureClassType.LineString, "LineString",
@@ -590,6 +594,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             this.Controls.Add(this.label1);
             resources.ApplyResources(this, "$this");
    		   		}
+#if OTHER_VERSION_CONTROLLER // another version of FeatureExplorerControllerWeb.cs (on WebDocumentFeatureExplorerController and Data.Doc.DocumentDataProvider, which no part holds); the fly-in builds on that file's controller
     	private class FeatureExplorerControllerWeb : WebDocumentFeatureExplorerController 
     	{
     		public FeatureExplorerControllerWeb(Autodesk.Map.IM.Data.Doc.DocumentDataProvider dataProvider, LogicalTopology topology, HashMap<FeatureClassType, string> pictureFiles, string defaultPictureFile)
@@ -650,5 +655,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 	    	private HashMap<FeatureClassType, string> pictureFiles;
     		private string defaultPictureFile;
     	}
+#endif
     }
 }

@@ -55,19 +55,12 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				return;
 			}
 		}
-#if WEB_CONTROLS // the web fly-in (ConnectivityFlyInWeb) builds on WebDocumentFeatureExplorerController and Data.Doc.DocumentDataProvider, which no part holds
 		else
 		{
 			if (FlyInWeb == null || !FlyInWeb.IsBaseAvailable) {
 				return;
 			}
 		}
-#else
-		else
-		{
-			return;
-		}
-#endif
 		long fcId = Dialog.FeatureClass.ID;
 		// The button is added only when the dialog's feature class is a base class of some logical
 		// topology.
@@ -150,7 +143,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				}));
 	      	}
 		}
-#if WEB_CONTROLS
 		else
 		{
 			ConnectivityFlyInWeb flyIn = FlyInWeb;
@@ -158,7 +150,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				flyIn.ShowFlyIn(f);
 	      	}
 		}
-#endif
     }
   
   	private ConnectivityFlyInDesktop FlyInDesktop
@@ -174,7 +165,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       	}
     }
     
-#if WEB_CONTROLS
   	private ConnectivityFlyInWeb FlyInWeb
   	{
   		get
@@ -187,7 +177,6 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
       		return plugIn.PlugInObject as ConnectivityFlyInWeb;
       	}
     }
-#endif
     
     private ICollection<LogicalTopology> GetTopologiesForFc(long fcId)
     {

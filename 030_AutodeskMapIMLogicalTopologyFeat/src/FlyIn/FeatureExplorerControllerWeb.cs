@@ -17,13 +17,14 @@ using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.LogicalTopology.Analysis;
 using Autodesk.Map.IM.LogicalTopology.OnlineMode;
 using Autodesk.Map.IM.Map;
-using Autodesk.Map.IM.Map.MapLogic;
+using static Autodesk.Map.IM.Map.MapLogic;
 using Autodesk.Map.IM.LogicalTopology.FeatureRules.Properties;
 using log4net;
 
 namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 {
     using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
+    using ContainerManipulators = Autodesk.Map.IM.Collections.Generic.ContainerManipulators;
     using Exception = System.Exception;
     using Flow = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology.Flow;
     using LogicalTopology = Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology;
@@ -288,7 +289,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                         case Flow.Backward:
                             text = Resources.TreeNodeBackward;
                             break;
-                        case Flow.TwoWay:
+                        case Flow.Both:
                             text = Resources.TreeNodeBoth;
                             break;
                         default:
@@ -525,7 +526,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 
             if(features.Count > 0)
             {
-                Document.Map.HighlightFeatures(features, HighlightModes.Replace, false);
+                Document.Map.HighlightFeatures(features, HighlightModes.Highlight, false);
             }
         }
 
@@ -678,12 +679,12 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                 // Anything else is rethrown, and then the tree is not rebuilt.
                 CanHandleExceptionResult result = exc.CanHandleException(Document.Connection);
 
-                if (!result.Response.Test(Response.Error))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
 
-                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionCreateNewConnection, result.GetMessageFor(Response.Error));
+                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionCreateNewConnection, result.GetMessageFor(Response.RetryAllow));
             }
             
             // The tree is rebuilt after a handled failure as well, so it shows what the
@@ -774,12 +775,12 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             {
                 CanHandleExceptionResult result = exc.CanHandleException(Document.Connection);
 
-                if (!result.Response.Test(Response.Error))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
 
-                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionDisconnect, result.GetMessageFor(Response.Error));
+                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionDisconnect, result.GetMessageFor(Response.RetryAllow));
             }
 
             InitTree();
@@ -891,12 +892,12 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
             {
                 CanHandleExceptionResult result = exc.CanHandleException(Document.Connection);
 
-                if (!result.Response.Test(Response.Error))
+                if (!result.Response.Test(Response.RetryAllow))
                 {
                     throw;
                 }
 
-                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionSetFlow, result.GetMessageFor(Response.Error));
+                Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionSetFlow, result.GetMessageFor(Response.RetryAllow));
             }
         }
 
@@ -983,12 +984,12 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                 {
                     CanHandleExceptionResult result = exc.CanHandleException(Document.Connection);
 
-                    if (!result.Response.Test(Response.Error))
+                    if (!result.Response.Test(Response.RetryAllow))
                     {
                         throw;
                     }
 
-                    Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionSetFlow, result.GetMessageFor(Response.Error));
+                    Document.ApplicationObject.ShowErrorMessage(exc, Resources.ActionSetFlow, result.GetMessageFor(Response.RetryAllow));
                 }
 
                 InitTree();
@@ -1088,7 +1089,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
                 }
             }
 
-            Document.Map.HighlightFeatures(features, HighlightModes.Replace, false);
+            Document.Map.HighlightFeatures(features, HighlightModes.Highlight, false);
         }
 
         private void ExpandAll()

@@ -22,5 +22,15 @@ namespace Autodesk.Spatial.Studio.Fdo
                 return dialog.Color;
             }
         }
+
+        /// <summary>
+        /// The folder of the style ramps (colour palette files, *.pf) that the theming editors offer: "StyleRamps"
+        /// beside the program. Null when there is none, and the editors then offer no palette.
+        /// </summary>
+        public static string GetStyleRampPath()
+        {
+            string path = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "StyleRamps");
+            return System.IO.Directory.Exists(path) ? path : null;
+        }
     }
 }

@@ -11,11 +11,13 @@ using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.Utility;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.Resources;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
-using Autodesk.Spatial.Studio.Fdo.LayerDefinition;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
+using EnumLocalizer = Autodesk.MisaLor.Studio.UI.StyleEditor.EnumLocalizer;
+using DividerComboBox = Autodesk.Gis.Forms.DividerComboBox;
 using Autodesk.MisaLor.Studio.Feature;
 using HorizontalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -33,8 +35,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private System.Windows.Forms.Label textColorLabel;
         private System.Windows.Forms.Label formatLabel;
         private System.Windows.Forms.ComboBox fontComboBox;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox unitsComboBox;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox sizeComboBox;
+        private Autodesk.Gis.UI.StyleEditor.UnitComboBox unitsComboBox;
+        private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox sizeComboBox;
         private System.Windows.Forms.ToolBar formatToolBar;
         private System.Windows.Forms.ToolBarButton boldButton;
         private System.Windows.Forms.ToolBarButton italicButton;
@@ -47,16 +49,16 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private System.Windows.Forms.Label backgroundStyleLabel;
         private System.Windows.Forms.GroupBox horizontalLine2;
         private System.Windows.Forms.ComboBox backgroundStyleComboBox;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox horizontalComboBox;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox verticalComboBox;
+        private Autodesk.Gis.Forms.DividerComboBox horizontalComboBox;
+        private Autodesk.Gis.Forms.DividerComboBox verticalComboBox;
         private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox backgroundColorComboBox;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
+        private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
         private System.Windows.Forms.Label unitsLabel;
         private System.Windows.Forms.Label contextLabel;
         private System.Windows.Forms.ComboBox contextComboBox;
         private System.Windows.Forms.Label sizeLabel;
         private System.Windows.Forms.Label labelProperty;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox comboBoxProperty;
+        private Autodesk.Gis.Forms.DividerComboBox comboBoxProperty;
         private IStyleEditorContext context = null;
 
         private GridLayerDefinition layer = null;
@@ -86,7 +88,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Capline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Capline"));
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Halfline, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Halfline"));
             EnumLocalizer.SetDisplayValue(VerticalAlignment.Top, LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Top"));
-            EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+            EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
             EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
             backgroundStyleComboBox.Items.AddRange(
@@ -107,7 +109,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                              EnumLocalizer.GetDisplayValue(VerticalAlignment.Top)});
 
             contextComboBox.Items.AddRange(
-                new object[] { EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+                new object[] { EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
                                EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)});
             // The font list is the names of the font families installed on the machine. The Symbol
             // setter selects an entry by the symbol's FontName.
@@ -133,8 +135,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             set
             {
                 context = value;
-                this.rotationComboBox.StyleEditorContext = context;
-                this.sizeComboBox.StyleEditorContext = context;
+                // 056's rotation and size boxes make their expression context from Layer.
             }
         }
 
@@ -169,15 +170,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 ArrayList properties = new ArrayList();
                 FeatureProperty heightProp = new FeatureProperty();
                 heightProp.Name = "Height";
-                heightProp.DataType = FeatureDataType.String;
+                heightProp.DataType = FeatureDataType.DataType_String;
 
                 FeatureProperty slopeProp = new FeatureProperty();
                 slopeProp.Name = "Slope";
-                slopeProp.DataType = FeatureDataType.String;
+                slopeProp.DataType = FeatureDataType.DataType_String;
 
                 FeatureProperty aspectProp = new FeatureProperty();
                 aspectProp.Name = "Aspect";
-                aspectProp.DataType = FeatureDataType.String;
+                aspectProp.DataType = FeatureDataType.DataType_String;
 
 
                 // The order here is fixed. The three fixed properties come first, then a divider,
@@ -239,7 +240,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 this.fontComboBox.SelectedItem = currentSymbol.FontName;
                 // Index 0 is MappingUnits and index 1 is DeviceUnits, the same order the
                 // constructor adds them.
-                this.contextComboBox.SelectedIndex = (currentSymbol.SizeContext == SizeContext.MappingUnits) ? 0 : 1;
+                this.contextComboBox.SelectedIndex = (currentSymbol.SizeContext == SizeContext.MapUnits) ? 0 : 1;
                 this.unitsComboBox.SelectedItem = currentSymbol.Unit;
                 this.sizeComboBox.Value = currentSymbol.SizeY;
                 // The comparison ignores case, so "TRUE" also counts as pushed. Any other value
@@ -301,15 +302,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         {
             get
             {
-                OptionsInterfaceType options = OptionsInterfaceType.None | // sans symbol
-                                                        OptionsInterfaceType.LabelSymbol;   // uses label symbol
+                OptionsInterfaceType options = OptionsInterfaceType.None; // sans symbol (this version's expression editor has no label symbol option)
                 if (expressionEditor == null)
                 {
                     // A wait cursor is shown while the editor is being built.
                     this.TopLevelControl.Cursor = Cursors.WaitCursor;
 
                     context.ExpressionEditorContext.UIOptions = options;
-                    context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.String;
+                    context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Text;
 
                     expressionEditor = new ExpressionEditorUI(context.ExpressionEditorContext);
                     this.TopLevelControl.Cursor = Cursors.Arrow;
@@ -317,11 +317,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 else if (expressionEditor.EvaluatorContext.UIOptions != options)
                 {
                     expressionEditor.EvaluatorContext.UIOptions = options;
-                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.String;
+                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
                     expressionEditor.ForceRebuildUserInterface();
                 }
                 else
-                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.String;
+                    expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
                 return expressionEditor;
             }
         }
@@ -372,8 +372,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.contextLabel = new System.Windows.Forms.Label();
             this.formatLabel = new System.Windows.Forms.Label();
             this.fontComboBox = new System.Windows.Forms.ComboBox();
-            this.unitsComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
-            this.sizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+            this.unitsComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
+            this.sizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
 			this.contextComboBox = new System.Windows.Forms.ComboBox();
             this.formatToolBar = new System.Windows.Forms.ToolBar();
             this.boldButton = new System.Windows.Forms.ToolBarButton();
@@ -383,12 +383,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             this.backgroundStyleLabel = new System.Windows.Forms.Label();
             this.horizontalLine2 = new System.Windows.Forms.GroupBox();
             this.backgroundStyleComboBox = new System.Windows.Forms.ComboBox();
-            this.horizontalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
-            this.verticalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
+            this.horizontalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
+            this.verticalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
             this.backgroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-            this.rotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+            this.rotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
             this.sizeLabel = new System.Windows.Forms.Label();
-            this.comboBoxProperty = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
+            this.comboBoxProperty = new Autodesk.Gis.Forms.DividerComboBox();
             this.SuspendLayout();
             // 
             // horizontalLabel
@@ -1130,7 +1130,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			{
 				// Index 0 means MappingUnits and any other index means DeviceUnits. The units
 				// combo is told about the change as well.
-				SizeContext newContext = (contextComboBox.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+				SizeContext newContext = (contextComboBox.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits;
 				if(currentSymbol.SizeContext != newContext)
 				{
 					currentSymbol.SizeContext = newContext;

@@ -7,7 +7,6 @@ using acApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using acDbObj = Autodesk.AutoCAD.DatabaseServices;
 using acLogPal = Autodesk.AutoCAD.EditorInput;
 using acGeom = Autodesk.AutoCAD.Geometry;
-using AcGi = Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.UI.StyleEditor;
@@ -22,7 +21,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     /// <summary>
     /// Class to contains the static util functions for Style Editor and Enhanced Style Editor
     /// </summary>
-    public partial class StyleUIUtil
+    public class StyleUIUtil
     {
         /// <summary>
         /// Used to make the owner window stop taking input while the enhanced style editor is open;
@@ -161,6 +160,60 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                     gsr.ColorStyle.HillShade.Azimuth = azimuth;
                 }
             }
+        }
+
+        /// <summary>
+        /// Builds a mark with the preferred fill and edge colours. The Edge and Fill objects must
+        /// exist before their colours are set.
+        /// </summary>
+        public static MarkSymbol CreateDefaultMarkSymbol(Shape shape)
+        {
+
+            MarkSymbol mark = new MarkSymbol();
+
+            mark.Shape = shape;
+            mark.Edge = new Stroke();
+            mark.Fill = new Fill();
+            mark.Fill.ForegroundColor = Preference.Symbols.DefaultFillColor.Value;
+            mark.Edge.Color = Preference.Symbols.DefaultEdgeColor.Value;
+
+            return mark;
+        }
+
+        /// <summary>
+        /// To create a default block symbol with specified attributes
+        /// </summary>
+        /// <param name="drawingName">drawing name</param>
+        /// <param name="name">block name</param>
+        public static BlockSymbol CreateDefaultBlockSymbol(String drawingName, 
+                                                           String name)
+        {
+            // Edge and fill preferences are reused here for the block colour and the layer colour,
+            // and the size is fixed at 1.5 on both axes.
+            BlockSymbol block = new BlockSymbol();
+
+            block.BlockColor = Preference.Symbols.DefaultEdgeColor.Value;
+            block.BlockName = name;
+            block.DrawingName = drawingName;
+            block.LayerColor = Preference.Symbols.DefaultFillColor.Value;
+            block.SizeX = "1.5";
+            block.SizeY = "1.5";
+
+            return block;
+        }
+
+        /// <summary>
+        /// Shows only the exception message; the stack trace is not displayed.
+        /// </summary>
+        public static void HandleError(Exception e)
+        {
+            HandleError(e.Message);
+        }
+
+        public static void HandleError(String errorMessage)
+        {
+            MessageBox.Show(errorMessage,
+                            LocalizedStringsS.GetString("GridLayer.ErrorMessageCaption"));
         }
 
         /// <summary>

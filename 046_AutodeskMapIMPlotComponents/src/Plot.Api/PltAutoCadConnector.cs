@@ -113,6 +113,12 @@ namespace Autodesk.Map.IM.Plot.Api
             return plotters;
         }
 
+        /// <summary>Forgets the plotters read so far; the next request reads the host's plotters again.</summary>
+        public void ResetPlotters()
+        {
+            plotters = null;
+        }
+
         /// <summary>Gets the plotter of the given name, or null.</summary>
         public PltPlotter GetPlotter(string plotterName, bool refresh)
         {

@@ -80,9 +80,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             }
             else
             {
-                dropDownButton4.ImageOptions.Image = ImageResources.GetImage(ImageResources.ImageIds48.Comment_48);
-                commentsButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.Comment_48);
-                dropDownButtonCheckout.Image = ImageResources.GetImage(ImageResources.ImageIds48.Checkout_48);
+                dropDownButton4.ImageOptions.Image = ImageResources.GetImage(ImageResources.ImageIds48.Comment);
+                commentsButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.Comment);
+                dropDownButtonCheckout.Image = ImageResources.GetImage(ImageResources.ImageIds48.Checkout);
             }
         }
 

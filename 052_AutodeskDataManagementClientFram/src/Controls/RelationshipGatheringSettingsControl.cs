@@ -5,9 +5,7 @@ using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.VdfExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.ExtensionMethods;
-using Autodesk.DataManagement.Client.Framework.Vault.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
@@ -81,7 +79,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             else
             {
                 childOptionsDropDownButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.IncludeChildren);
-                parentOptionsDropDownButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.IncludeParent);
+                parentOptionsDropDownButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.IncludeParents);
                 linkOptionsDropDownButton.Image = ImageResources.GetImage(ImageResources.ImageIds48.IncludeLinks);
             }
             
@@ -1196,7 +1194,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         Image getImage_( IEntity entity )
         {
             PropertyValueSettings pvs = new PropertyValueSettings();
-            pvs.SetPropertyIconSize( "Thumbnail", Autodesk.DataManagement.Client.Framework.Currency.ShellIconSize.Large );
+            pvs.SetPropertyIconSize( "Thumbnail", Autodesk.DataManagement.Client.Framework.Currency.ShellIconSize.Large_48 );
             PropertyDefinition pd = m_conn.PropertyManager.GetPropertyDefinitionBySystemName("Thumbnail");
             var thumbnailInfo = m_conn.PropertyManager.GetPropertyValue( entity, pd, pvs ) as ThumbnailInfo;
 

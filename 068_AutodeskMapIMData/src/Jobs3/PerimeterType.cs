@@ -13,5 +13,11 @@ public enum PerimeterType : long
     /// <summary>
     /// Buffered perimeter.
     /// </summary>
-    Buffered = 2L
+    Buffered = 2L,
+
+    /// <summary>
+    /// Perimeter written by an FME import (the Oracle intersection (096) takes one without a
+    /// topology before the default perimeter).
+    /// </summary>
+    Perimeter_FME = 3L
 }

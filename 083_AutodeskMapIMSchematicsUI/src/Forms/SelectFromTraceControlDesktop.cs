@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.Schematics.UI.Forms
             {
                 // The control is offered only when a controller has been set and the running
                 // product is IM; otherwise it reports false.
-                if (FeatureSelectionController != null && Config.ProductInfo.CurrentlyRunning == Config.Product.IM)
+                if (FeatureSelectionController != null && Config.ProductInfo.CurrentlyRunning == Config.Product.Client)
                 {
                     return true;
                 }

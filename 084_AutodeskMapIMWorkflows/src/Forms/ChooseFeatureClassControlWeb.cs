@@ -156,7 +156,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                         }
                         else
                         {
-                            _lbFeatureClasses.Web.ClearSelected();
+                            _lbFeatureClasses.Items.SelectedIndex = -1;
                         }
                     }
                     else

@@ -9,12 +9,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
     /// <summary>
     /// Links this data to its desktop and web views; the workflow picks one of the two.
     /// </summary>
-#if WEB_CONTROLS
     [WorkflowUserControl(typeof(ChooseFeatureClassControlDesktop), typeof(ChooseFeatureClassControlWeb))]
-#else
-    // the web half waits for a web ListBox view with ClearSelected in 016
-    [WorkflowUserControl(typeof(ChooseFeatureClassControlDesktop), null)]
-#endif
     public class ChooseFeatureClassData : WorkflowData
     {
         private string _instruction;

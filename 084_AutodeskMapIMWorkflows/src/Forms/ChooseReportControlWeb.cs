@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 				}
 				else
 				{
-					_lbReports.Web.ClearSelected();
+					_lbReports.Items.SelectedIndex = -1;
 				}
 			}
 			finally

@@ -5,12 +5,7 @@ using Autodesk.Map.IM.Forms.Report;
 
 namespace Autodesk.Map.IM.Workflows.Forms
 {
-#if WEB_CONTROLS
 	[WorkflowUserControl(typeof(ChooseReportControlDesktop), typeof(ChooseReportControlWeb))]
-#else
-	// the web half waits for a web ListBox view with ClearSelected in 016
-	[WorkflowUserControl(typeof(ChooseReportControlDesktop), null)]
-#endif
 	public class ChooseReportData : WorkflowData  
 	{
 		public ChooseReportData(WorkflowSupport workflowSupport, string key, Autodesk.Map.IM.Forms.Report.Reports reports, string settingsThema, string settingsKey)

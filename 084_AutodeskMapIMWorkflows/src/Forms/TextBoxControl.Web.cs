@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
 
         private void InitUnitLabel()
         {
-            if (_data.UnitType == Data.UnitSupport.MeasuringUnitType.None)
+            if (_data.UnitType == Autodesk.Map.IM.Data.UnitSupport.MeasuringUnitType.Unknown)
             {
                 lblUnit.Text = String.Empty;
                 // With no unit, the label is hidden instead of taking up space.
@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             }
             else
             {
-                Data.UnitSupport.UnitDefinition unit = Data.UnitSupport.UnitDefinitions.UnitDef(Document.Connection.GetUnit(_data.UnitType));
+                Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unit = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef(Document.Connection.GetUnit(_data.UnitType));
                 lblUnit.Text = String.Format(Workflows.Properties.Resources.UnitDefinitionFormat, unit.DefaultSymbol);
                 // The text box shrinks by the label's width so that both fit in the original
                 // width.

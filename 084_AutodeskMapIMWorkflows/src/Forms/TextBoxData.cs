@@ -7,12 +7,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
     /// <summary>
     /// Contains the general data for the TextBoxControl.
     /// </summary>
-#if WEB_CONTROLS
     [WorkflowUserControl(typeof(TextBoxControlDesktop), typeof(TextBoxControlWeb))]
-#else
-    // the web half is out with WorkflowData.UnitSupport, which no part holds
-    [WorkflowUserControl(typeof(TextBoxControlDesktop), null)]
-#endif
     public class TextBoxData : WorkflowData
     {
         /// <summary>

@@ -226,18 +226,18 @@ namespace Autodesk.Map.IM.JobManager.Administrator
                 // stack trace.
                 if (!ex.HandleException(Document, ProductInfo.CurrentProductName, (exception, result, action, title) =>
                 {
-                    if (action == Response.ShowFriendlyMessage)
+                    if (action == Response.ShowMessageBox)
                     {
                         // A unique-constraint violation is reported as a duplicate template name.
                         if (ex is UniqueConstraintViolatedException)
                         {
-                            TaskDialog.Show(this, Properties.Resources.ErrJobTemplateNameAlreadyExists, title);
+                            TaskDialog.Show(this, Properties.Resources.ErrJobTemplateNameAlreadyExists, title, TaskDialogButtons.Ok, TaskDialogIcons.None);
                         }
                         else
                         {
                             TaskDialog.Show(this,
                                 string.Format(Properties.Resources.ErrUnableToCreateJobTemplate, ex.Message),
-                                title);
+                                title, TaskDialogButtons.Ok, TaskDialogIcons.None);
                         }
 
                         return true;
@@ -318,17 +318,17 @@ namespace Autodesk.Map.IM.JobManager.Administrator
             {
                 if (!ex.HandleException(Document, ProductInfo.CurrentProductName, (exception, result, action, title) =>
                 {
-                    if (action == Response.ShowFriendlyMessage)
+                    if (action == Response.ShowMessageBox)
                     {
                         if (ex is UniqueConstraintViolatedException)
                         {
-                            TaskDialog.Show(this, Properties.Resources.ErrJobTemplateNameAlreadyExists, title);
+                            TaskDialog.Show(this, Properties.Resources.ErrJobTemplateNameAlreadyExists, title, TaskDialogButtons.Ok, TaskDialogIcons.None);
                         }
                         else
                         {
                             TaskDialog.Show(this,
                                 string.Format(Properties.Resources.ErrUnableToUpdateJobTemplate, ex.Message),
-                                title);
+                                title, TaskDialogButtons.Ok, TaskDialogIcons.None);
                         }
 
                         // The name is restored only on the friendly-message path. When the

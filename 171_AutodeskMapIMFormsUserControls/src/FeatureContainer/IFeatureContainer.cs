@@ -39,6 +39,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.FeatureContainer
         void ShowSelectedFeaturesInDialog();
         void AddHistory(Feature feature);
         void ExtendMenu(object component, string featureContainerKey);
+        void Clear();
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using Autodesk.Map.IM.Forms.Desktop.Scripting;
 namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 {
     /// <summary>
-    /// Modal editor for a Formula item's FormulaText. Check and Test also write the text back to
+    /// Modal editor for a Formula item's formula text (bh). Check and Test also write the text back to
     /// the item, so cancelling after either keeps what they wrote.
     /// </summary>
     internal class FormulaDialog : System.Windows.Forms.Form
@@ -583,7 +583,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
 
 
             // Get formula
-            if (Operators.CompareString(mCtrlItem.FormulaText, "", false) == 0)
+            if (Operators.CompareString(mCtrlItem.bh, "", false) == 0)
             {
                 // Operators.CompareString treats Nothing as "", so a null or empty formula both
                 // start from this one-line template.
@@ -591,7 +591,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             }
             else
             {
-                TextFormula.Text = mCtrlItem.FormulaText;
+                TextFormula.Text = mCtrlItem.bh;
             }
         }
         #endregion  Dialog control item initialization 
@@ -609,7 +609,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             // Setting DialogResult on a modal form ends it once the handler returns. The text is
             // copied back only on this path and by Check and Test.
             DialogResult = DialogResult.OK;
-            mCtrlItem.FormulaText = TextFormula.Text;
+            mCtrlItem.bh = TextFormula.Text;
             Close();
         }
 
@@ -621,7 +621,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         /// -----------------------------------------------------------------------------
         private void cmb_Cancel_Click(System.Object sender, System.EventArgs e)
         {
-            // FormulaText is left as it is, including anything Check or Test already stored.
+            // bh is left as it is, including anything Check or Test already stored.
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -648,7 +648,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         {
             // Regenerate scripting class
             // Showing error popup
-            mCtrlItem.FormulaText = TextFormula.Text;
+            mCtrlItem.bh = TextFormula.Text;
             // The generator receives only mCtrlItem, so the text must be stored on it first. Check
             // passes true where Test passes false.
             Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(mCtrlItem, true);
@@ -675,7 +675,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             if (Operators.CompareString(TextFormula.Text.Trim(), "", false) != 0)
             {
                 // Regenerate scripting class
-                mCtrlItem.FormulaText = TextFormula.Text;
+                mCtrlItem.bh = TextFormula.Text;
                 // The text is stored on the item before generation, as in Check, but with false as
                 // the second argument.
                 Autodesk.Map.IM.Forms.DialogControls.Tools.CreateFormulaScriptingClass(mCtrlItem, false);
@@ -710,7 +710,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         /// -----------------------------------------------------------------------------
         private void ButtonClear_Click(System.Object sender, System.EventArgs e)
         {
-            // Only the box is emptied. FormulaText keeps its value until OK, Check or Test writes
+            // Only the box is emptied. bh keeps its value until OK, Check or Test writes
             // it.
             TextFormula.Text = "";
         }

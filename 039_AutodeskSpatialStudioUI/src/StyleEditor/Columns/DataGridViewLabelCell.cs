@@ -7,6 +7,7 @@ using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.Utility;
+using LabelEditor = Autodesk.MisaLor.Studio.UI.StyleEditor.LabelEditor;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
 {
@@ -35,7 +36,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
     {
         public event EventHandler ApplyButtonPressed;
 
-        private StylePreview stylePreview;
+        private Autodesk.Gis.StylePreview.StylePreview stylePreview;
         private LabelEditor labelEditor;
         private CompositeRuleEditor compositeEditor;
         private Rule rule;
@@ -132,7 +133,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                     var compositeRule = Value as CompositeRule;
                     // Returns right after the enhanced editor, so the wait cursor and
                     // CompositeRuleEditor below are only used in the old-dialog mode.
-                    StyleUIUtil.ShowEnhancedStyleEditor(compositeRule, useEnhancedStyleEditor: true, Context, handler, ApplyButtonPressed, Layer, false);
+                    StyleUIUtil.ShowEnhancedStyleEditor(compositeRule, isForLabel: true, Context, handler, ApplyButtonPressed, Layer, false);
                     return;
                 }
                 if (compositeEditor == null)
@@ -149,7 +150,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                 var commandHandler = CommandHandler.FindCommandHandler(DataGridView);
                 if (Value is Rule compositeValue)
                 {
-                    compositeEditor.SetContents(Context, Layer, Value as CompositeRule, SymbolizationType.Label);
+                    compositeEditor.SetContents(Context, Layer, Value as CompositeRule, SymbolizationType.TextLabel);
 
                     if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
                     {
@@ -168,7 +169,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
 
                     var commandHandler = CommandHandler.FindCommandHandler(DataGridView);
 
-                    labelEditor = new LabelEditor(commandHandler) { Layer = Layer, FeatureTypeStyle = Fts, StyleEditorContext = Context };
+                    // 056's label editor makes its expression context from Layer.
+                    labelEditor = new LabelEditor(commandHandler) { Layer = Layer, FeatureTypeStyle = Fts };
                     // Requests an idle callback, presumably to restore the cursor once the editor
                     // has been shown.
                     IdleRequested = true;
@@ -193,7 +195,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             {
                 // Created lazily because the graphics DPI is only known at paint time. The first
                 // paint's DPI is kept for the life of the cell.
-                stylePreview = new StylePreview(Context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)g.DpiX);
+                stylePreview = new Autodesk.Gis.StylePreview.StylePreview(Context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)g.DpiX);
             }
 
             // While the last rule painted is a composite whose symbolization is an annotation, the
@@ -205,7 +207,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                 rule = value as Rule;
                 if (rule != null)
                 {
-                    Bitmap previewImage = stylePreview.CreateBitmap(rule, contentBounds.Width, contentBounds.Height, backColor, ShowSymbolsFor.Label);
+                    Bitmap previewImage = stylePreview.CreateBitmap(rule, contentBounds.Width, contentBounds.Height, backColor, ShowSymbolsFor.LabelsOnly);
                     g.DrawImage(previewImage, contentBounds.Left, contentBounds.Top);
                 }
             }

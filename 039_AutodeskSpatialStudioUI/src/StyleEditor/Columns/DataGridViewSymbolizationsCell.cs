@@ -176,7 +176,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
           CompositeRule symbol = Value as CompositeRule;
           if (symbol != null)
           {
-            compositeEditor.SetContents(Context, Layer, symbol, SymbolizationType.Composite);
+            compositeEditor.SetContents(Context, Layer, symbol, SymbolizationType.Style);
             DialogResult result = FormsUtilities.SetupDialog(compositeEditor);
 
             // The change goes through the command handler only on OK, so a cancelled dialog leaves
@@ -206,7 +206,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
       if (symbol != null)
       {
         // A fresh bitmap the size of the content area is drawn for each paint.
-        System.Drawing.Bitmap bitmap = stylePreview.CreateBitmap(symbol, contentBounds.Width, contentBounds.Height, backColor, ShowSymbolsFor.None);
+        System.Drawing.Bitmap bitmap = stylePreview.CreateBitmap(symbol, contentBounds.Width, contentBounds.Height, backColor, ShowSymbolsFor.Features);
         g.DrawImage(bitmap, contentBounds.Left, contentBounds.Top);
       }
     }

@@ -1,14 +1,7 @@
-using Autodesk.Gis.Map.ImportExport;
-using Autodesk.Gis.Map.Styling.Models;
-using Autodesk.Gis.Map.Styling.Models.Extensions;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Spatial.Studio.Fdo;
-using Autodesk.Spatial.Studio.Framework.Command;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.Spatial.Studio.UI.StyleEditor.BandMapper;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Commands;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
-using Autodesk.Spatial.Studio.UI.StyleEditor.ValueObjects;
 using DataGridViewComboBoxColumn = System.Windows.Forms.DataGridViewComboBoxColumn;
 using DataGridViewComboBoxEditingControl = System.Windows.Forms.DataGridViewComboBoxEditingControl;
 using DataGridViewTextBoxColumn = System.Windows.Forms.DataGridViewTextBoxColumn;

@@ -1,9 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Autodesk.Gis.Map.ImportExport;
-using Autodesk.Gis.Map.LayerTable;
-using Autodesk.Gis.Map.Styling.Models;
-using Autodesk.Spatial.Studio.Framework.Command.UICommands;
 using Autodesk.Gis.UI.StyleEditor;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs

@@ -8,7 +8,10 @@ using Autodesk.Gis.Utility;
 using System.Globalization;
 using System.Collections;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
+using RuleInterpolator = Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.RuleInterpolator;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -125,7 +128,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             LoadRamps();
 
             // the default length unit combo box behaves as width unit combo box
-            unitComboBox.SizeContext = SizeContext.FeatureWidth;
+            unitComboBox.SizeContext = SizeContext.DeviceUnits;
 
             // renew the AreaTypeStyle so each new tag dialog will have its own AreaTypeStyle rather than the one hold by the layer
             fts = new AreaTypeStyle();
@@ -597,7 +600,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             fillPatternComboBox.Name = "fillPatternComboBox";
             fillPatternComboBox.Pattern = "";
             helpProvider.SetShowHelp(fillPatternComboBox, ((bool)(resources.GetObject("fillPatternComboBox.ShowHelp"))));
-            fillPatternComboBox.Tooltip = "";
             fillPatternComboBox.SelectedIndexChanged += new System.EventHandler(fillPatternComboBox_SelectedIndexChanged);
             // 
             // lastFillForegroundColorComboBox
@@ -675,7 +677,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             unitComboBox.Name = "unitComboBox";
             unitComboBox.SelectedItem = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Millimeters;
             helpProvider.SetShowHelp(unitComboBox, ((bool)(resources.GetObject("unitComboBox.ShowHelp"))));
-            unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.FeatureWidth;
+            unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits;
             unitComboBox.Tooltip = "";
             unitComboBox.SelectedIndexChanged += new System.EventHandler(unitComboBox_SelectedIndexChanged);
             // 
@@ -686,7 +688,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             borderThicknessComboBox.Name = "borderThicknessComboBox";
             helpProvider.SetShowHelp(borderThicknessComboBox, ((bool)(resources.GetObject("borderThicknessComboBox.ShowHelp"))));
             borderThicknessComboBox.Tooltip = "";
-            borderThicknessComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Definition;
+            borderThicknessComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Points;
             borderThicknessComboBox.SelectedIndexChanged += new System.EventHandler(firstBorderThicknessComboBox_SelectedIndexChanged);
             // 
             // lastBorderThicknessComboBox
@@ -696,7 +698,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             lastBorderThicknessComboBox.Name = "lastBorderThicknessComboBox";
             helpProvider.SetShowHelp(lastBorderThicknessComboBox, ((bool)(resources.GetObject("lastBorderThicknessComboBox.ShowHelp"))));
             lastBorderThicknessComboBox.Tooltip = "";
-            lastBorderThicknessComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Definition;
+            lastBorderThicknessComboBox.Unit = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Points;
             lastBorderThicknessComboBox.SelectedIndexChanged += new System.EventHandler(lastBorderThicknessComboBox_SelectedIndexChanged);
             // 
             // borderColorComboBox
@@ -727,7 +729,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             borderPatternComboBox.Name = "borderPatternComboBox";
             helpProvider.SetShowHelp(borderPatternComboBox, ((bool)(resources.GetObject("borderPatternComboBox.ShowHelp"))));
             borderPatternComboBox.Style = "";
-            borderPatternComboBox.Tooltip = "";
             borderPatternComboBox.SelectedIndexChanged += new System.EventHandler(borderPatternComboBox_SelectedIndexChanged);
             // 
             // okButton

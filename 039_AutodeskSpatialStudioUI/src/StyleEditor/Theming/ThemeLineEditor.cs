@@ -10,7 +10,10 @@ using Autodesk.Gis.Utility;
 
 
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
+using RuleInterpolator = Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.RuleInterpolator;
 
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
@@ -108,7 +111,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
 			ruleCollectionEditor.SymbolizationSelectionChanged += OnSymbolizationSelection;
 
-			unitComboBox.SizeContext = SizeContext.DeviceCentric;
+			unitComboBox.SizeContext = SizeContext.DeviceUnits;
             
 			fts = new LineTypeStyle();
 		    styleCaptionBar.HelpButtonClick += captionBar_HelpButtonClick;
@@ -128,12 +131,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			get { return LastRule.LineSymbolization2Ds[currIndex]; }
 		}
 
-		StrokeCollection FirstSymbolizations
+		RuleCollection<Stroke> FirstSymbolizations
 		{
 			get { return FirstRule.LineSymbolization2Ds; }
 		}
 
-		StrokeCollection LastSymbolizations
+		RuleCollection<Stroke> LastSymbolizations
 		{
 			get { return LastRule.LineSymbolization2Ds; }
 		}
@@ -387,7 +390,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			this.unitComboBox.Name = "unitComboBox";
 			this.unitComboBox.SelectedItem = Autodesk.Gis.ObjectModels.LayerDefinition.LengthUnit.Meters;
 			this.helpProvider.SetShowHelp(this.unitComboBox, ((bool)(resources.GetObject("unitComboBox.ShowHelp"))));
-			this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceCentric;
+			this.unitComboBox.SizeContext = Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits;
 			this.unitComboBox.Tooltip = "";
 			this.unitComboBox.SelectedIndexChanged += unitComboBox_SelectedIndexChanged;
 			// 
@@ -450,7 +453,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			this.styleComboBox.Name = "styleComboBox";
 			this.helpProvider.SetShowHelp(this.styleComboBox, ((bool)(resources.GetObject("styleComboBox.ShowHelp"))));
 			this.styleComboBox.Style = "";
-			this.styleComboBox.Tooltip = "";
 			this.styleComboBox.SelectedIndexChanged += styleComboBox_SelectedIndexChanged;
 			// 
 			// firstColorComboBox
@@ -799,7 +801,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			foreach (LineRule rule in fts.LineRules)
 			{
 				rule.LineSymbolization2Ds.Clear();
-				rule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultLineSymbolization());
+				rule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultStroke());
 			}
 
 			UpdateUI();

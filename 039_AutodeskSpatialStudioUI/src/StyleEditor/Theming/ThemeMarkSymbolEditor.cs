@@ -4,7 +4,9 @@ using System.Drawing;
 using System.ComponentModel;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
+using EnumLocalizer = Autodesk.MisaLor.Studio.UI.StyleEditor.EnumLocalizer;
 using Autodesk.Gis.Utility;
 using Autodesk.Spatial.Studio.UI.Forms;
 
@@ -32,8 +34,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 		private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox lastFillColorComboBox;
 		private System.Windows.Forms.Label fillColorArrowLabel;
 		private System.Windows.Forms.Label edgeColorArrowLabel;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox lastRotationComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox lastRotationComboBox;
 		private System.Windows.Forms.Label rotationArrow;
 		private System.Windows.Forms.GroupBox horizontalLine2;
 		private System.Windows.Forms.GroupBox groupBox1;
@@ -41,11 +43,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 		private System.Windows.Forms.Label unitsLabel;
 		private System.Windows.Forms.Label widthLabel;
 		private System.Windows.Forms.Label heightLabel;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox unitsComboBox;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox widthComboBox;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastWidthComboBox;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox heightComboBox;
-		private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastHeightComboBox;
+		private Autodesk.Gis.UI.StyleEditor.UnitComboBox unitsComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox widthComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastWidthComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox heightComboBox;
+		private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastHeightComboBox;
 		private System.Windows.Forms.Label heightArrow;
 		private System.Windows.Forms.Label widthArrow;
 		private System.Windows.Forms.CheckBox aspectCheckBox;
@@ -83,13 +85,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          InitializeComponent();
 
          // Localize the context enumerations
-         EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
+         EnumLocalizer.SetDisplayValue(SizeContext.MapUnits, LocalizedStrings.GetString("SizeContext.MappingUnits"));
          EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits, LocalizedStrings.GetString("SizeContext.DeviceUnits"));
 
          // Fill the appropriate comboboxes with data
          this.contextComboBox.Items.AddRange(new object[]
          {
-            EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+            EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
             EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)
          });
 
@@ -101,7 +103,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          markSymbol.Fill = new Fill();
          markSymbol.Edge = new Stroke();
          displaySymbolization.Symbol = markSymbol;
-         displaySymbolization.Symbol.SizeContext = SizeContext.MappingUnits;
+         displaySymbolization.Symbol.SizeContext = SizeContext.MapUnits;
 
          displayRule = new PointRule();
          displayRule.PointSymbolization2D = displaySymbolization;
@@ -127,12 +129,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
        { 
          context = value; 
          // Every rotation and size box needs the context to resolve the values it offers.
-         rotationComboBox.StyleEditorContext = context;
-         lastRotationComboBox.StyleEditorContext = context;
-         widthComboBox.StyleEditorContext = context;
-         lastWidthComboBox.StyleEditorContext = context;
-         heightComboBox.StyleEditorContext = context;
-         lastHeightComboBox.StyleEditorContext = context;
+         // 056's rotation and size boxes make their expression context from Layer.
        }
      }
 
@@ -179,7 +176,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                && firstSymbolization.Symbol != null)
             {
                // Context
-               this.contextComboBox.SelectedIndex = (firstSymbolization.Symbol.SizeContext != SizeContext.MappingUnits)? 1 : 0;
+               this.contextComboBox.SelectedIndex = (firstSymbolization.Symbol.SizeContext != SizeContext.MapUnits)? 1 : 0;
                
                // Units and size
                unitsComboBox.SelectedItem = firstSymbolization.Symbol.Unit;
@@ -336,19 +333,19 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          this.edgeColorArrowLabel = new System.Windows.Forms.Label();
          this.toLabel = new System.Windows.Forms.Label();
          this.fromLabel = new System.Windows.Forms.Label();
-         this.rotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
-         this.lastRotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+         this.rotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+         this.lastRotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
          this.rotationArrow = new System.Windows.Forms.Label();
          this.horizontalLine2 = new System.Windows.Forms.GroupBox();
          this.groupBox1 = new System.Windows.Forms.GroupBox();
          this.unitsLabel = new System.Windows.Forms.Label();
          this.widthLabel = new System.Windows.Forms.Label();
          this.heightLabel = new System.Windows.Forms.Label();
-         this.unitsComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
-         this.widthComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-         this.lastWidthComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-         this.heightComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-         this.lastHeightComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.unitsComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
+         this.widthComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.lastWidthComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.heightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.lastHeightComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
          this.heightArrow = new System.Windows.Forms.Label();
          this.widthArrow = new System.Windows.Forms.Label();
          this.aspectCheckBox = new System.Windows.Forms.CheckBox();
@@ -710,7 +707,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          {
             // Index 0 is mapping units and index 1 is device units, the order the constructor adds
             // them in.
-            SizeContext sizeContext = (this.contextComboBox.SelectedIndex == 0)? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+            SizeContext sizeContext = (this.contextComboBox.SelectedIndex == 0)? SizeContext.MapUnits : SizeContext.DeviceUnits;
             // Context changes only when it differs, and it is always applied to both ends of the
             // range so they stay in step. The units box is told too, so it can offer units that
             // fit the context.

@@ -22,7 +22,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       this.helpProvider = new System.Windows.Forms.HelpProvider();
       this.previewPanel = new System.Windows.Forms.Panel();
       this.previewCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
-      this.ftsPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.Theming.SymbolizationPreview();
+      this.ftsPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
       this.lastPanel = new System.Windows.Forms.Panel();
       this.buttonReset = new System.Windows.Forms.Button();
       this.okButton = new System.Windows.Forms.Button();

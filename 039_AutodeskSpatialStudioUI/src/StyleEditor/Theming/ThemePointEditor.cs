@@ -1,5 +1,7 @@
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
+using RuleInterpolator = Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.RuleInterpolator;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -211,13 +213,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       // This keeps exactly one subscription on the live objects.
       this.FirstSymbolization.ModelChanged -= new System.EventHandler(this.OnSymbolChanged);
 
-      this.FirstRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization();
+      this.FirstRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization2D();
       this.markSymbolEditor.FirstSymbolization = FirstSymbolization;
 
       this.FirstSymbolization.ModelChanged += new System.EventHandler(this.OnSymbolChanged);
       this.LastSymbolization.ModelChanged -= new System.EventHandler(this.OnSymbolChanged);
 
-      this.LastRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization();
+      this.LastRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization2D();
       this.markSymbolEditor.LastSymbolization = LastSymbolization;
 
       this.LastSymbolization.ModelChanged += new System.EventHandler(this.OnSymbolChanged);
@@ -241,7 +243,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private int numRules;
         private System.Windows.Forms.Panel previewPanel;
         private Autodesk.Gis.Forms.CaptionBar previewCaptionBar;
-        private Autodesk.Spatial.Studio.UI.StyleEditor.Theming.SymbolizationPreview ftsPreview;
+        private Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview ftsPreview;
         private System.Windows.Forms.Panel lastPanel;
         private System.Windows.Forms.Button cancelButton;
         private System.Windows.Forms.Button buttonReset;

@@ -5,7 +5,7 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.StylePreview;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.StyleEditor.StyleComponent;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -80,7 +80,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         {
             foreach (var theme in fts.LineRules)
             {
-                Stroke stroke = DefaultSymbolizations.DefaultLineSymbolization();
+                Stroke stroke = DefaultSymbolizations.DefaultStroke();
                 if (listBox.SelectedIndex > -1)
                 {
                     var selectedStroke = listBox.SelectedItem as Stroke;
@@ -214,7 +214,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             if (stylePreview == null)
             {
                 var context = StyleEditor.ContextCreator.GetNewContext(true);
-                stylePreview = new StylePreview(context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)e.Graphics.DpiX);
+                stylePreview = new Autodesk.Gis.StylePreview.StylePreview(context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)e.Graphics.DpiX);
             }
 
             SolidBrush brush = new SolidBrush(Color.White);
@@ -319,7 +319,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         private bool redrawList;
         private bool rebuildDisplay;
         private int indexToSelect;
-        private StylePreview stylePreview = null;
+        private Autodesk.Gis.StylePreview.StylePreview stylePreview = null;
 
         private bool m_bIdleRequested = false;
         private int m_iPriority = 0;  // ensures sequence of idle handler calls

@@ -10,13 +10,16 @@ using Autodesk.Gis.Utility;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
 using Autodesk.Gis.UI.StyleEditor;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs;
+using Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs;
+using UnitComboBox = Autodesk.Gis.UI.StyleEditor.UnitComboBox;
+using EnumLocalizer = Autodesk.MisaLor.Studio.UI.StyleEditor.EnumLocalizer;
+using DividerComboBox = Autodesk.Gis.Forms.DividerComboBox;
 using Autodesk.Spatial.Studio.Fdo;
 using System.Linq;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 using HorizontalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment;
-using VerticalAlignment = Autodesk.Gis.ObjectModels.LayerDefinition.VerticalAlignment;
+using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -35,7 +38,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       private System.Windows.Forms.Label sizeLabel;
       private System.Windows.Forms.Label formatLabel;
       private System.Windows.Forms.ComboBox fontComboBox;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox sizeComboBox;
+      private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox sizeComboBox;
       private System.Windows.Forms.ToolStrip formatToolBar;
       private System.Windows.Forms.ToolStripButton boldButton;
       private System.Windows.Forms.ToolStripButton italicButton;
@@ -48,14 +51,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       private System.Windows.Forms.Label backgroundStyleLabel;
       private System.Windows.Forms.GroupBox horizontalLine2;
       private System.Windows.Forms.ComboBox backgroundStyleComboBox;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox horizontalComboBox;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox verticalComboBox;
+      private Autodesk.Gis.Forms.DividerComboBox horizontalComboBox;
+      private Autodesk.Gis.Forms.DividerComboBox verticalComboBox;
       private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox backgroundColorComboBox;
       private System.Windows.Forms.Label toLabel;
       private System.Windows.Forms.Label fromLabel;
       private System.Windows.Forms.ImageList imageList5x10;
       private System.Windows.Forms.ImageList imageList20x12;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastSizeComboBox;
+      private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox lastSizeComboBox;
       private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox lastTextColorComboBox;
       private Autodesk.Spatial.Studio.UI.Forms.ColorComboBox lastBackgroundColorComboBox;
       private System.Windows.Forms.Label sizeArrowLabel;
@@ -64,11 +67,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       private System.Windows.Forms.Label rotationArrowLabel;
       private System.Windows.Forms.ComboBox contextComboBox;
       private System.Windows.Forms.Label contextLabel;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox unitsComboBox;
+      private Autodesk.Gis.UI.StyleEditor.UnitComboBox unitsComboBox;
       private System.Windows.Forms.Label unitsLabel;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox lastRotationComboBox;
-      private Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox comboBoxProperty;
+      private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox rotationComboBox;
+      private Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox lastRotationComboBox;
+      private Autodesk.Gis.Forms.DividerComboBox comboBoxProperty;
       private System.Windows.Forms.RadioButton radioButtonStandard;
       private System.Windows.Forms.RadioButton radioButtonAdvanced;
       private System.Windows.Forms.ToolTip toolTip;
@@ -123,7 +126,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          EnumLocalizer.SetDisplayValue(VerticalAlignment.Top,
              LocalizedStrings.GetString("TextSymbol.VerticalAlignment.Top"));
          enumType = typeof(SizeContext);
-         EnumLocalizer.SetDisplayValue(SizeContext.MappingUnits,
+         EnumLocalizer.SetDisplayValue(SizeContext.MapUnits,
              LocalizedStrings.GetString("SizeContext.MappingUnits"));
          EnumLocalizer.SetDisplayValue(SizeContext.DeviceUnits,
              LocalizedStrings.GetString("SizeContext.DeviceUnits"));
@@ -164,7 +167,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          enumType = typeof(SizeContext);
          contextComboBox.Items.AddRange(new object[] 
          {
-            EnumLocalizer.GetDisplayValue(SizeContext.MappingUnits),
+            EnumLocalizer.GetDisplayValue(SizeContext.MapUnits),
             EnumLocalizer.GetDisplayValue(SizeContext.DeviceUnits)
          });
 
@@ -200,12 +203,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          set
          {
             context = value;
-            // The designer leaves these boxes' context null, and this setter hands them the editor
-            // context.
-            rotationComboBox.StyleEditorContext = context;
-            lastRotationComboBox.StyleEditorContext = context;
-            sizeComboBox.StyleEditorContext = context;
-            lastSizeComboBox.StyleEditorContext = context;
+            // 056's rotation and size boxes make their expression context from Layer.
 
          }
       }
@@ -259,20 +257,20 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                // The property list is filled only when the layer names a resource. Otherwise it
                // stays empty.
                ArrayList classList = new ArrayList();
-               FdoUtil.ReadSchema(classList);
+               new Autodesk.MisaLor.Studio.UI.StyleEditor.FdoHelper(layer).ReadSchema(classList);
                foreach (MgStudioInterface.FeatureClass theClass in classList)
                {
                   foreach (MgStudioInterface.FeatureProperty theFeatureProperty in theClass.FeatureProperties)
                   {
                      // support boolean, double, DateTime, Int16, Int32, Int64, Single, String
-                     if (theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Boolean || 
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Double ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DateTime ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Int16 ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Int32 ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Int64 ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.Single ||
-                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.String)
+                     if (theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Boolean || 
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Double ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_DateTime ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Int16 ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Int32 ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Int64 ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_Single ||
+                         theFeatureProperty.DataType == MgStudioInterface.FeatureDataType.DataType_String)
                      {// strip any quotes around the property
                          comboBoxProperty.Items.Add(StripQuotes(theFeatureProperty.Name));
                      }
@@ -393,7 +391,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             fontComboBox.SelectedItem = firstSymbol.FontName;
             // Index 0 is mapping units and 1 is device units, matching the order the constructor
             // adds them.
-            contextComboBox.SelectedIndex = (firstSymbol.SizeContext == SizeContext.MappingUnits) ? 0 : 1;
+            contextComboBox.SelectedIndex = (firstSymbol.SizeContext == SizeContext.MapUnits) ? 0 : 1;
             unitsComboBox.SelectedItem = firstSymbol.Unit;
 
             // sizeComboBox
@@ -538,14 +536,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             // no other options - text field off and no field references
             // (Force the editor to build a monochrome string expression only if the current data source
             // did not specify the attribute identifier allowed node, which in this case makes it invalid for us)
-            OptionsInterfaceType myUIOptions = OptionsInterfaceType.cMonochrome | OptionsInterfaceType.AttributeIdentifierAllowedNode;
+            OptionsInterfaceType myUIOptions = OptionsInterfaceType.None;
             // The editor is built once, on first use, with a wait cursor because building it can
             // take a while.
             if (expressionEditor == null)
             {
                TopLevelControl.Cursor = Cursors.WaitCursor;
                context.ExpressionEditorContext.UIOptions = myUIOptions;
-               context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.String;
+               context.ExpressionEditorContext.ExpectedResultType = ExpectedResultType.Text;
                expressionEditor = new ExpressionEditorUI(context.ExpressionEditorContext);
                TopLevelControl.Cursor = Cursors.Arrow;
             }
@@ -554,13 +552,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                // If the options were changed elsewhere, they are set back and the UI rebuilt so
                // only string expressions are offered.
                expressionEditor.EvaluatorContext.UIOptions = myUIOptions;
-               expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.String;
+               expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
                expressionEditor.ForceRebuildUserInterface();
             }
             else
             {
                // The result type is reset on every access, so the editor always asks for a string.
-               expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.String;
+               expressionEditor.EvaluatorContext.ExpectedResultType = ExpectedResultType.Text;
             }
             return expressionEditor;
          }
@@ -629,19 +627,19 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          this.unitsLabel = new System.Windows.Forms.Label();
          this.radioButtonStandard = new System.Windows.Forms.RadioButton();
          this.radioButtonAdvanced = new System.Windows.Forms.RadioButton();
-         this.comboBoxProperty = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
-         this.unitsComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.UnitComboBox();
+         this.comboBoxProperty = new Autodesk.Gis.Forms.DividerComboBox();
+         this.unitsComboBox = new Autodesk.Gis.UI.StyleEditor.UnitComboBox();
          this.lastBackgroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
          this.lastTextColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-         this.lastSizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.lastSizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
          this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
          this.textColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-         this.sizeComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
-         this.horizontalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
-         this.verticalComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.DividerComboBox();
+         this.sizeComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.SizeComboBox();
+         this.horizontalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
+         this.verticalComboBox = new Autodesk.Gis.Forms.DividerComboBox();
          this.backgroundColorComboBox = new Autodesk.Spatial.Studio.UI.Forms.ColorComboBox();
-         this.rotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
-         this.lastRotationComboBox = new Autodesk.Spatial.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+         this.rotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
+         this.lastRotationComboBox = new Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs.RotationComboBox();
          this.toolTip = new System.Windows.Forms.ToolTip(this.components);
          this.SuspendLayout();
 
@@ -925,7 +923,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          resources.ApplyResources(this.lastSizeComboBox, "lastSizeComboBox");
          this.lastSizeComboBox.Name = "lastSizeComboBox";
          this.lastSizeComboBox.ShowPoints = false;
-         this.lastSizeComboBox.StyleEditorContext = null;
          this.lastSizeComboBox.Tooltip = "";
          this.lastSizeComboBox.Value = "";
          this.lastSizeComboBox.ValueChanged += new System.EventHandler(this.sizeComboBox_ValueChanged);
@@ -958,7 +955,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          resources.ApplyResources(this.sizeComboBox, "sizeComboBox");
          this.sizeComboBox.Name = "sizeComboBox";
          this.sizeComboBox.ShowPoints = false;
-         this.sizeComboBox.StyleEditorContext = null;
          this.sizeComboBox.Tooltip = "";
          this.sizeComboBox.Value = "";
          this.sizeComboBox.ValueChanged += new System.EventHandler(this.sizeComboBox_ValueChanged);
@@ -999,7 +995,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          resources.ApplyResources(this.rotationComboBox, "rotationComboBox");
          this.rotationComboBox.Name = "rotationComboBox";
          this.rotationComboBox.Rotation = "";
-         this.rotationComboBox.StyleEditorContext = null;
          this.rotationComboBox.Tooltip = "";
          this.rotationComboBox.RotationChanged += new System.EventHandler(this.rotationComboBox_RotationChanged);
 
@@ -1009,7 +1004,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          resources.ApplyResources(this.lastRotationComboBox, "lastRotationComboBox");
          this.lastRotationComboBox.Name = "lastRotationComboBox";
          this.lastRotationComboBox.Rotation = "";
-         this.lastRotationComboBox.StyleEditorContext = null;
          this.lastRotationComboBox.Tooltip = "";
          this.lastRotationComboBox.RotationChanged += new System.EventHandler(this.rotationComboBox_RotationChanged);
 
@@ -1141,7 +1135,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
          if (reactToChanges)
          {
             // 0 = Mapping, 1 = Device
-            SizeContext newContext = (contextComboBox.SelectedIndex == 0) ? SizeContext.MappingUnits : SizeContext.DeviceUnits;
+            SizeContext newContext = (contextComboBox.SelectedIndex == 0) ? SizeContext.MapUnits : SizeContext.DeviceUnits;
             // Nothing is written when the context is unchanged, so setting the same index again
             // has no effect.
             if (firstSymbol.SizeContext != newContext)

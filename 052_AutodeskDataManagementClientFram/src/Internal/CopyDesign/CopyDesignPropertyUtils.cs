@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
+using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign
 {
@@ -35,6 +38,34 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         {
             return propDef.Mappings != null && propDef.Mappings.GetAllContentSourcePropertyMapping().Any(
                 m => m.IsWriteMapping && string.Equals(m.EntityClassId, FileClassId, System.StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The copy-design columns of files: the file class's property definitions of the vault.
+        /// Files take the default copy-design values, so no value is given here.
+        /// </summary>
+        internal class FileCopyDesignPropertyExtension : ICopyDesignPropertyExtension
+        {
+            public IEnumerable<PropertyDefinition> GetAvailablePropertyDefinitions(Connection vltConn, bool doNotCacheAnyProperty = false)
+            {
+                return GetAvailablePropertyDefinitions(vltConn, PropertyDefinitionFilter.IncludeAll, doNotCacheAnyProperty);
+            }
+
+            public IEnumerable<PropertyDefinition> GetAvailablePropertyDefinitions(Connection vltConn, PropertyDefinitionFilter propDefFilter, bool doNotCacheAnyProperty = false)
+            {
+                List<PropertyDefinition> propDefs = vltConn.PropertyManager.GetPropertyDefinitions(FileClassId, null, propDefFilter).Values.ToList();
+                if (doNotCacheAnyProperty)
+                {
+                    propDefs.ForEach(p => p.SetDoNotCache(true, FileClassId));
+                }
+                return propDefs;
+            }
+
+            public bool TryGetPropertyValue(CopyDesignReference copyDesignReference, string propDefSystemName, out object value)
+            {
+                value = null;
+                return false;
+            }
         }
     }
 }

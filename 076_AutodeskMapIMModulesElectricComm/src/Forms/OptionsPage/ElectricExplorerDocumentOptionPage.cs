@@ -12,9 +12,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
     {
         private Autodesk.Map.IM.Forms.TabPage _generalTab;
         private Autodesk.Map.IM.Forms.TabPage _containerTab;
-#if STRUCTURE_INTERNAL_TAB
         private StructureInternalTabPage structureInternalTab;
-#endif
         private IElectricExplorer electricExplorer;
         private ElectricExplorerSettings settings;
 
@@ -52,13 +50,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
         }
 #endif
 
-#if STRUCTURE_INTERNAL_TAB
         internal StructureInternalTabPage StructureInternalTab
         {
             get { return structureInternalTab ?? (structureInternalTab = new StructureInternalTabPage(this)); }
 
         }
-#endif
 
         internal IElectricExplorer ElectricExplorer
         {
@@ -112,9 +108,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             HelpContext = Modules.Electric.Common.Properties.Resources.help_ElectricOptions;
             HelpUrl = Modules.Electric.Common.Properties.Resources.help_ElectricOptions;
 
-#if STRUCTURE_INTERNAL_TAB
             StructureInternalTab.UnenableDisplayModelSetting();
-#endif
         }
 
         private void ElectricExplorerDocumentOptionPage_Unload(object sender, CancelEventArgs e)

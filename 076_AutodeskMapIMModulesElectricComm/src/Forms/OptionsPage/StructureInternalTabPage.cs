@@ -63,7 +63,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
         {
             // This page keeps no reference; the instance is fetched from the connection on every
             // access.
-            get { return StructureInternalSettings.GetInstance(OptionPage.Document.Connection); }
+            get { return StructureInternalSettings.GetInstance(OptionPage.Document.Connection, Autodesk.Map.IM.Settings.Dependency.AllUsers); }
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             // only when both return true.
             if (this.SaveCellWidth() && this.SaveModelFileName())
             {
-                this.StructureInternalSettings.Save();
+                this.StructureInternalSettings.Save(Autodesk.Map.IM.Settings.Dependency.AllUsers);
             }
         }
 
@@ -180,7 +180,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             {
                 OptionPage.Document.ApplicationObject.MessageBox(ex.Message, Resources.ModuleName);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // If HandleException reports the exception as handled, the method falls through
                 // and returns false. Otherwise the exception is rethrown with its original stack.
@@ -265,7 +265,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms.OptionsPage
             }
 
             // Get the configure directory of the application
-            var settins = ElectricExplorer.Document.ApplicationObject.Services.GetService<ISettings>();
+            var settins = ElectricExplorer.Document.ApplicationObject.Services.GetService<Autodesk.Map.IM.Display.Settings.ISettings>();
             if (settins != null
                 && !String.IsNullOrEmpty(settins.RepositoryPath)
                 && Directory.Exists(settins.RepositoryPath))

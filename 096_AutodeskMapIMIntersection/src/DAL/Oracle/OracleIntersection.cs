@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 				spatialClause = SDO_FILTER_CLAUSE;
 			}
 
-			var geomParam = new DataParameter("oGeom", DbDataType.DbGeometry, ParameterDirection.Input)
+			var geomParam = new DataParameter("oGeom", DbDataType.Geometry, ParameterDirection.Input)
 			{
 				Value = featureClass.Attributes.Geometry.GetParameterBindingValue(queryGeom)
 			};
@@ -109,10 +109,10 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 			{
 				cmd.CommandType = CommandType.StoredProcedure;
 				
-				var paramFcName = new DataParameter("fcName", DbDataType.VarChar, this.intersection.PrimaryFeatureClass.Name, ParameterDirection.Input);
+				var paramFcName = new DataParameter("fcName", DbDataType.String, this.intersection.PrimaryFeatureClass.Name, ParameterDirection.Input);
 				cmd.Parameters.Add(paramFcName);
 
-				var paramPerimeterID = new DataParameter("RESULT", DbDataType.BigInt, ParameterDirection.ReturnValue);
+				var paramPerimeterID = new DataParameter("RESULT", DbDataType.Int64, ParameterDirection.ReturnValue);
 				cmd.Parameters.Add(paramPerimeterID);
 				
 				cmd.ExecuteNonQuery();
@@ -131,7 +131,7 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 
 			if (perimeter == null)
 			{
-				perimeter = this.document.Connection.Jobs.Selected.GetJobPerimeter(PerimeterType.Perimeter);
+				perimeter = this.document.Connection.Jobs.Selected.GetJobPerimeter(PerimeterType.Default);
 			}
 
 			var jobPerimeter = perimeter?.Geometry;
@@ -165,7 +165,7 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 			DBTable tabproPerimeter = new DBTable(this.document.Connection, TB_TMP_PERIMETER);
 			// The job ID comes from the workspace setting and defaults to the current job's ID;
 			// only the first matching row is used.
-			Rows tabproPerimeterRows = tabproPerimeter.GetRows($"JOB_ID = {this.document.ApplicationObject.Settings.ReadString(SETTINGS_THEMA, SETTINGS_KEY, Dependency.Workspace, this.currentJob.ID.ToString())} AND INTERSECTION_ID = {this.intersection.ID}");
+			Rows tabproPerimeterRows = tabproPerimeter.GetRows($"JOB_ID = {this.document.ApplicationObject.Settings.ReadString(SETTINGS_THEMA, SETTINGS_KEY, Dependency.CurrentUser, this.currentJob.ID.ToString())} AND INTERSECTION_ID = {this.intersection.ID}");
 			if (tabproPerimeterRows.Count > 0)
 			{
 				var geomField = tabproPerimeterRows[0].Geometry;
@@ -244,7 +244,7 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 				var job = this.intersection.TBConnection.Jobs[jobID];
 				if (job != null)
 				{
-					if (!this.intersection.TBConnection.Jobs.SetSelectedJob(job, ref errorMessage))
+					if (!this.intersection.TBConnection.Jobs.SetSelectedJob(job, out errorMessage))
 					{
 						// Only the non-silent overload shows a message box; both overloads return
 						// false.

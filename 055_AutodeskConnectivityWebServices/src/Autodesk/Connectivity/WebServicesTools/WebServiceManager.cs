@@ -91,6 +91,7 @@ namespace Autodesk.Connectivity.WebServicesTools
         public CustomEntityService CustomEntityService { get { return Get(c => new CustomEntityService(c.CreateCustomEntityService(Settings))); } }
         public DocumentService DocumentService { get { return Get(c => new DocumentService(c.CreateDocumentService(Settings))); } }
         public DocumentServiceExtensions DocumentServiceExtensions { get { return Get(c => new DocumentServiceExtensions(c.CreateDocumentExService(Settings))); } }
+        public ExternalSyncService ExternalSyncService { get { return Get(c => new ExternalSyncService(c.CreateExternalSyncService(Settings))); } }
         public FilestoreService FilestoreService { get { return Get(c => new FilestoreService(c.CreateFilestoreService(Settings))); } }
         public FilestoreVaultService FilestoreVaultService { get { return Get(c => new FilestoreVaultService(c.CreateFilestoreVaultService(Settings))); } }
         public ForumService ForumService { get { return Get(c => new ForumService(c.CreateForumService(Settings))); } }
