@@ -42,8 +42,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA
         private void FidModelCorrectionDialogPlugIn_Load(object sender, EventArgs e)
         {
             // The control may be absent or not a combo box; then nothing is changed.
-            Control control = this.Dialog.Controls.Item(FID_TEMPLATE);
-            if (control is ComboBox comboBoxControl)
+            Autodesk.Map.IM.Forms.DialogControls.Control control = this.Dialog.Controls.Item(FID_TEMPLATE);
+            if (control is Autodesk.Map.IM.Forms.DialogControls.ComboBox comboBoxControl)
             {
                 // Set to use combo box from TB_TEMPLATE, as owner ID may not be valid in the export file.
                 if (!comboBoxControl.DetailFieldName.Equals(@"ID", StringComparison.InvariantCultureIgnoreCase))

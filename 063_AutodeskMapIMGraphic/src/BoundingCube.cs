@@ -59,6 +59,12 @@ namespace Autodesk.Map.IM.Graphic
         /// </summary>
         public bool IsValid2D => MinX <= MaxX && MinY <= MaxY;
 
+        /// <summary>The extent in x (MaxX - MinX).</summary>
+        public double Width => MaxX - MinX;
+
+        /// <summary>The extent in y (MaxY - MinY).</summary>
+        public double Height => MaxY - MinY;
+
         /// <summary>
         /// The point halfway between the minimum and the maximum corner.
         /// </summary>

@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Extension
 
             // Plug-ins must be loaded before the handler enumerates them, otherwise every code
             // would be reported as missing its plug-in.
-            PlugInSupport.EnsurePlugInsLoaded(PlugInType.UpdatePlugInHandler);
+            PlugInSupport.EnsurePlugInsLoaded(PlugInType.DocumentStructureUpdatePlugIn);
             using (UpdatePlugInHandler pluginHandler = new UpdatePlugInHandler(Document.Connection, Document.ApplicationObject.Workspace))
             {
                 var structureUpdatePlugins = pluginHandler.AllStructureUpdatePlugIns;

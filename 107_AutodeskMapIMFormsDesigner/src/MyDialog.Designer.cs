@@ -52,9 +52,7 @@ namespace Autodesk.Map.IM.Forms.Designer
             }
             else
             {
-#if WEB_DESIGNER // the web designer (zWebDesigner) is written against another version of 016's web forms and stays out of the build
                 new zWebDesigner(Dialog).Show();
-#endif
             }
         }
 

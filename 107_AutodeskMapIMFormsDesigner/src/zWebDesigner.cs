@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Forms.Designer
 			InitializeComponent();
 			// The PageLoad handler writes the designer page, so it is attached when the form is
 			// built.
-			Web.PageLoad += WebDesigner_PageLoad;
+			Dialog.PageLoad += WebDesigner_PageLoad;
 		}
 
 		public virtual MenuItem mnuDesigner

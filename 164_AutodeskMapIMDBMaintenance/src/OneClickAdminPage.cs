@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.DBMaintenance
             {
                 this.controller = new Controller(this.Document);
             }
-            catch (PlugInCreationFailedException ex)
+            catch (Update.PlugInCreationFailedException ex)
             {
                 Autodesk.Map.IM.Forms.Desktop.TaskDialog.Show(ex.Message, Properties.Resources.Title, TaskDialogButtons.OK, TaskDialogIcons.Error);
                 // Leaves controller null and the check list empty; the rest of the page is not set
@@ -73,7 +73,7 @@ namespace Autodesk.Map.IM.DBMaintenance
 
             // 325 is used when no splitter position has been saved yet.
             this.listContainer.SplitterDistance = this.Document.Settings.ReadInt32(Properties.Resources.SettingsThema,
-                "SplitterDistance", Autodesk.Map.IM.Settings.Dependency.Application, 325);// SplitterDistance
+                "SplitterDistance", Autodesk.Map.IM.Settings.Dependency.AllUsers, 325);// SplitterDistance
             // The output pane stays hidden until a check with messages or results is selected.
             this.listContainer.Panel2Collapsed = true;
         }
@@ -104,11 +104,11 @@ namespace Autodesk.Map.IM.DBMaintenance
                 if (check != null)
                 {
                     // Saves each check's tick state under the same key AddCheck reads it from.
-                    this.Document.Settings.Write(Properties.Resources.SettingsThema, check.GetType().ToString(), Autodesk.Map.IM.Settings.Dependency.Application, item.Checked);
+                    this.Document.Settings.Write(Properties.Resources.SettingsThema, check.GetType().ToString(), Autodesk.Map.IM.Settings.Dependency.AllUsers, item.Checked);
                 }
             }
 
-            this.Document.Settings.Write(Properties.Resources.SettingsThema, "SplitterDistance", Autodesk.Map.IM.Settings.Dependency.Application, this.listContainer.SplitterDistance);// SplitterDistance
+            this.Document.Settings.Write(Properties.Resources.SettingsThema, "SplitterDistance", Autodesk.Map.IM.Settings.Dependency.AllUsers, this.listContainer.SplitterDistance);// SplitterDistance
         }
 
 
@@ -116,7 +116,7 @@ namespace Autodesk.Map.IM.DBMaintenance
         {
             // Selections are stored under the check's type name and default to true, so a check
             // with no stored value starts ticked.
-            bool selected = this.Document.Settings.ReadBoolean(Properties.Resources.SettingsThema, check.GetType().ToString(), Autodesk.Map.IM.Settings.Dependency.Application, true);
+            bool selected = this.Document.Settings.ReadBoolean(Properties.Resources.SettingsThema, check.GetType().ToString(), Autodesk.Map.IM.Settings.Dependency.AllUsers, true);
             ListViewItem item = new ListViewItem() { Text = check.Title, ImageIndex = -1, Tag = check, Checked = selected, Group = group };
             item.SubItems.Add(check.Description);
             item.SubItems.Add(string.Empty);
@@ -126,7 +126,7 @@ namespace Autodesk.Map.IM.DBMaintenance
         private void btnExecuteChecks_Click(object sender, EventArgs e)
         {
             ResetChecks();
-            StartJob(new BackgroundJob<object>(controller.Analyze));
+            StartJob(new Forms.Desktop.BackgroundJob<object>(controller.Analyze));
             // Fixing is offered only after an analysis; a fix run clears this again, so each fix
             // needs a fresh analysis first.
             readyToFix = true;
@@ -136,7 +136,7 @@ namespace Autodesk.Map.IM.DBMaintenance
         private void btnFixIssues_Click(object sender, EventArgs e)
         {
             ResetChecks();
-            StartJob(new BackgroundJob<object>(controller.Fix));
+            StartJob(new Forms.Desktop.BackgroundJob<object>(controller.Fix));
             readyToFix = false;
             SetButtonState();
         }
@@ -385,7 +385,7 @@ namespace Autodesk.Map.IM.DBMaintenance
         /// </summary>
         private void NavButtonClicked(object sender, int currentPage)
         {
-            Button btn = sender as Button;
+            System.Windows.Forms.Button btn = sender as System.Windows.Forms.Button;
             if (btn.Tag == null) return;
             DatabaseCheck check = btn.Tag as DatabaseCheck;
             if (check == null) return;
@@ -413,10 +413,10 @@ namespace Autodesk.Map.IM.DBMaintenance
         {
             ImageList imgList = ImageListProvider.Imagelist;
             this.btnFirst.ImageList = this.btnNext.ImageList = this.btnPrev.ImageList = this.btnLast.ImageList = imgList;
-            this.btnFirst.ImageIndex = ImageListProvider.GetImageIndex(imgList, "MoveFirst");
-            this.btnNext.ImageIndex = ImageListProvider.GetImageIndex(imgList, "MoveNext");
-            this.btnPrev.ImageIndex = ImageListProvider.GetImageIndex(imgList, "MovePrevious");
-            this.btnLast.ImageIndex = ImageListProvider.GetImageIndex(imgList, "MoveLast");
+            this.btnFirst.ImageIndex = ImageListProvider.GetImageIndex("MoveFirst");
+            this.btnNext.ImageIndex = ImageListProvider.GetImageIndex("MoveNext");
+            this.btnPrev.ImageIndex = ImageListProvider.GetImageIndex("MovePrevious");
+            this.btnLast.ImageIndex = ImageListProvider.GetImageIndex("MoveLast");
 
             this.pnlNav.Visible = false;
             SetNavPanelState(false);

@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Extension.Tests
         }
 
         [Fact]
-        public void TheJobChecksAreFoundThroughTheirPlugInFile_AndLeftOutOfADocumentWithoutOracleJobs()
+        public void TheChecksAreFoundThroughTheirPlugInFile_AndTheJobChecksLeftOutOfADocumentWithoutOracleJobs()
         {
             var definitions = TbpFile.GetTbpFiles()
                 .SelectMany(f => f.GetPlugInDefinitions(PlugInType.DBMaintenanceCheck))
@@ -57,12 +57,15 @@ namespace Autodesk.Map.IM.DBMaintenance.Extension.Tests
                 .ToList();
             Assert.Contains(typeof(Jobs), definitions);
             Assert.Contains(typeof(JobVersion), definitions);
+            Assert.Contains(typeof(DataModel), definitions);
             // A document whose settings name no feature locking has no jobs.
             Execute("create table TB_INFO (ID integer primary key, PARAM varchar(50), VALUE_CHAR varchar(50), VALUE_NUMBER real, COMMENTARY varchar(50))");
 
             var controller = new Controller(connection);
 
             Assert.DoesNotContain(controller.Checks, c => c is Jobs || c is JobVersion);
+            // The data model check applies to every document.
+            Assert.Contains(controller.Checks, c => c is DataModel);
             Assert.NotEmpty(controller.Checks);
         }
 

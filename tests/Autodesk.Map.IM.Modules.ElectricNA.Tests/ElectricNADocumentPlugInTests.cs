@@ -50,5 +50,16 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             var plugIn = Assert.IsType<DialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
             Assert.IsAssignableFrom<Autodesk.Map.IM.Modules.Electric.Common.CommonDialogPlugIn>(plugIn);
         }
+
+        [Fact]
+        public void ThePlugInFileCreatesTheFidModelCorrectionDialogPlugIn()
+        {
+            // the dialog plug-in that points a form's FID_TEMPLATE list at the templates (its Load touches the
+            // dialog controls, whose type does not load under Mono)
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            var tbp = new TbpFile(new FileInfo(Path.Combine(dir.FullName, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
+            var definition = tbp.GetPlugInDefinitions(PlugInType.DialogPlugIn).Single(d => d.ClassName == "FidModelCorrectionDialogPlugIn");
+            Assert.IsType<FidModelCorrectionDialogPlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
+        }
     }
 }

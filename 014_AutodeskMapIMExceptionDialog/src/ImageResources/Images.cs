@@ -23,7 +23,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         /// <summary>The explorer administration's (115) picture dialog.</summary>
         Picture,
         /// <summary>The spatial settings control's (171) warning picture.</summary>
-        SmallInformation
+        SmallInformation,
+        /// <summary>The database maintenance page's (164) status of a check: running, successful, information, warning, error.</summary>
+        MiscellaneousProcessing, MiscellaneousSuccessful, MiscellaneousInfo, MiscellaneousWarning, MiscellaneousError
     }
 
     /// <summary>
@@ -43,10 +45,15 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
             switch (name)
             {
                 case ImageNames.Error:
+                case ImageNames.MiscellaneousError:
                     icon = SystemIcons.Error;
                     break;
                 case ImageNames.SmallInformation:
+                case ImageNames.MiscellaneousInfo:
                     icon = SystemIcons.Information;
+                    break;
+                case ImageNames.MiscellaneousWarning:
+                    icon = SystemIcons.Warning;
                     break;
                 case ImageNames.WindowGoto_down:
                 case ImageNames.WindowGoto_up:
@@ -60,6 +67,8 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
                 case ImageNames.Menu_Open:
                 case ImageNames.Menu_Save:
                 case ImageNames.Picture:
+                case ImageNames.MiscellaneousProcessing:
+                case ImageNames.MiscellaneousSuccessful:
                     icon = SystemIcons.Application;
                     break;
                 default:

@@ -15,12 +15,10 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.SqlServer
         ///   Creates new <see cref = "ISpatial" />.
         /// </summary>
         /// <returns>New ISpatial.</returns>
-#if SPATIAL_PROVIDERS // waits for SqlServerSpatial, which is of another version (FeatureClassType.Object/AttributeTable, BoundingCube.Width/Height)
         public override ISpatial CreateSpatial()
         {
             return new SqlServerSpatial();
         }
-#endif
 
         /// <summary>
         ///   Creates new <see cref = "IGatherStatistics" />.

@@ -5,6 +5,7 @@ using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.SqlServer.Schema;
 using Autodesk.Map.IM.Data.Doc;
 using Autodesk.Map.IM.Data.Doc.Topologies;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common;
 using Autodesk.Map.IM.Graphic;
@@ -37,8 +38,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.SqlServer
         statusDisplay.Status = string.Format(Resources.SpatialStatusAnalyzing, featureClass);
         statusDisplay.PerformStep();
 
-        if (featureClass.Type == FeatureClassType.AttributeTable || featureClass.Type == FeatureClassType.Object
-            || featureClass.TableDoesNotExist)
+        if (featureClass.Type == FeatureClassType.Attribute || featureClass.TableDoesNotExist)
           continue;
 
         // A feature class is reported when its table has no row in f_spatialcontextgeom for the
@@ -65,7 +65,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.SqlServer
             if (topology.Type != TopologyType.Area)
               continue;
 
-            FeatureClass errorFC = ((AreaTopology)topology).ErrorPolygonClass;
+            FeatureClass errorFC = ((Data.Doc.Topologies.AreaTopology)topology).ErrorPolygonClass;
             if (errorFC != null && errorFC.ID == featureClass.ID)
             {
               errorLayerFound = true;
