@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 		{
 			// Wenn die TABPRO-Perimeter-Tabelle vorhanden ist wird diese verwendet.
 			DBTable tabproPerimeter = new DBTable(this.document.Connection, TB_TMP_PERIMETER);
-			// The job ID comes from the workspace setting and defaults to the current job's ID;
+			// The job ID comes from the current user's setting (written by the plug-in helper) and defaults to the current job's ID;
 			// only the first matching row is used.
 			Rows tabproPerimeterRows = tabproPerimeter.GetRows($"JOB_ID = {this.document.ApplicationObject.Settings.ReadString(SETTINGS_THEMA, SETTINGS_KEY, Dependency.CurrentUser, this.currentJob.ID.ToString())} AND INTERSECTION_ID = {this.intersection.ID}");
 			if (tabproPerimeterRows.Count > 0)
