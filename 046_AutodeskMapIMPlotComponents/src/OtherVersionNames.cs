@@ -18,6 +18,7 @@ namespace Autodesk.Map.IM.Plot.Components
 
         extension(MeasuringUnitType)
         {
+            internal static MeasuringUnitType Undefined => MeasuringUnitType.Unknown;
             internal static MeasuringUnitType Linear => MeasuringUnitType.Length;
             internal static MeasuringUnitType Distance => MeasuringUnitType.Length;
         }
@@ -35,6 +36,8 @@ namespace Autodesk.Map.IM.Plot.Components
         extension(MeasuringUnit)
         {
             internal static MeasuringUnit mm => MeasuringUnit.Millimeter;
+            internal static MeasuringUnit Millimeters => MeasuringUnit.Millimeter;
+            internal static MeasuringUnit Unspecified => MeasuringUnit.Unknown;
         }
 
         extension(Autodesk.Map.IM.Plot.Data.CaptureDefinitions)
@@ -43,6 +46,9 @@ namespace Autodesk.Map.IM.Plot.Components
             internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions CaptureOnly =>
                 Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Scale | Autodesk.Map.IM.Plot.Data.CaptureDefinitions.WorldInsertionPoint | Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Rotation;
             internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions DisplayModelOnly => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.DisplayModel;
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions DisplayModelCaptureDefinition => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.DisplayModel;
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions WorldScale => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Scale;
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions WorldOrientation => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Rotation;
         }
 
         extension(Autodesk.Map.IM.ImportExport.ConflictHandling)
@@ -110,6 +116,18 @@ namespace Autodesk.Map.IM.Plot.Components
 
             /// <summary>The extent along the y axis.</summary>
             internal double Height => cube.MaxY - cube.MinY;
+        }
+    }
+
+    /// <summary>
+    /// Another version's name for no unit; it stands apart from <see cref="OtherVersionNames"/>, whose dialog zones
+    /// already have a NONE.
+    /// </summary>
+    internal static class OtherVersionUnitNames
+    {
+        extension(MeasuringUnit)
+        {
+            internal static MeasuringUnit NONE => MeasuringUnit.Unknown;
         }
     }
 }

@@ -8,6 +8,8 @@ using Autodesk.Map.IM.Plot.Data;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Extension methods for plot data interfaces.
     /// </summary>

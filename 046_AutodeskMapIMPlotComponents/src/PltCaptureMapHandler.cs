@@ -20,7 +20,6 @@ using Autodesk.Gis.Map;
 using Autodesk.Gis.Map.Project;
 using Autodesk.Map.IM.CoordinateSystem.Factory;
 using Autodesk.Map.IM.Graphic;
-using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 

@@ -50,6 +50,9 @@ namespace Autodesk.Connectivity.WebServices
         public int MaxLen { get; set; }
 
         public string DfltVal { get; set; }
+
+        /// <summary>The value entered in the free-text field.</summary>
+        public string FreeTxtVal { get; set; }
     }
 
     public partial class PredefListField

@@ -127,11 +127,24 @@ namespace Autodesk.MisaLor.Studio.UI
         /// </summary>
         public static string DefaultLabelText(VectorLayerDefinition layer)
         {
+            return DefaultLabelText(layer.ResourceId, layer.FeatureName);
+        }
+
+        /// <summary>
+        /// Gets the default label text for a grid layer, from its feature class as for a vector layer
+        /// </summary>
+        public static string DefaultLabelText(GridLayerDefinition layer)
+        {
+            return DefaultLabelText(layer.ResourceId, layer.FeatureName);
+        }
+
+        private static string DefaultLabelText(string resourceId, string featureName)
+        {
             //Use the first non-geometric, non-raster, non-blob property this layer as labels if possible
-            FeatureSourceHelper helper = new FeatureSourceHelper(layer.ResourceId, layer.FeatureName);
+            FeatureSourceHelper helper = new FeatureSourceHelper(resourceId, featureName);
             // Geometry, raster, BLOB and xml properties cannot serve as label text.
             FeatureDataType[] excludeTypes = new FeatureDataType[] { default(FeatureDataType), FeatureDataType.DataType_Raster, FeatureDataType.DataType_BLOB, FeatureDataType.DataType_Xml };
-            List<FeatureProperty> props = helper.GetPropertiesExclusive(layer.FeatureName, excludeTypes);
+            List<FeatureProperty> props = helper.GetPropertiesExclusive(featureName, excludeTypes);
             // The result stays empty when no property qualifies.
             string labelText = "";
             if (props.Count > 0)

@@ -1,16 +1,9 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.Commands;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
-using Autodesk.Map.IM.Data.FormatManager;
-using Autodesk.Map.IM.Data.FormatManager.Expression;
-using Autodesk.Map.IM.Data.FormatManager.Interfaces;
-using Autodesk.Map.IM.Data.FormatManager.QuickSet;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.Reader;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Data.UnitSupport;
-using Autodesk.Map.IM.Data.Value;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Desktop.Controls;
 using Autodesk.Map.IM.Graphic;
@@ -23,6 +16,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
+
 namespace Autodesk.Map.IM.OracleDataImport
 {
     partial class Configuration : DocumentForm
@@ -520,7 +515,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                 columnValue = SourceConnection.CreateSqlBuilder().BuildDecodeCondition(sourceItem.ColumnName, new Dictionary<string, string>() { { "null", "0" } }, sourceItem.ColumnName);
                                 break;
                             case Autodesk.Map.IM.Data.DataType.Text:
-                            case Autodesk.Map.IM.Data.DataType.MText:
+                            case Autodesk.Map.IM.Data.DataType.Varchar2:
                                 columnValue = SourceConnection.CreateSqlBuilder().BuildDecodeCondition(sourceItem.ColumnName, new Dictionary<string, string>() { { "null", "'?'" } }, sourceItem.ColumnName);
                                 break;
                         }
@@ -537,7 +532,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                         switch (sourceItem.DataType)
                         {
                             case Autodesk.Map.IM.Data.DataType.Text:
-                            case Autodesk.Map.IM.Data.DataType.MText:
+                            case Autodesk.Map.IM.Data.DataType.Varchar2:
                                 // For the same type, a target that is shorter or has less
                                 // precision or scale than the source would truncate values, so the
                                 // link is refused.
@@ -561,19 +556,19 @@ namespace Autodesk.Map.IM.OracleDataImport
                     {
                         switch (sourceItem.DataType)
                         {
-                            case Autodesk.Map.IM.Data.DataType.Shape:
+                            case Autodesk.Map.IM.Data.DataType.Geometry:
                                 s += string.Format(Resources.YouCanNotConvertTypeXToTypeY, "SDO_GEOMETRY", targetItem.DataType.ToString());
                                 iWarningLevel = 2;
                                 break;
                             case Autodesk.Map.IM.Data.DataType.Number:
                                 switch (targetItem.DataType)
                                 {
-                                    case Autodesk.Map.IM.Data.DataType.Shape:
+                                    case Autodesk.Map.IM.Data.DataType.Geometry:
                                         s += string.Format(Resources.YouCanNotConvertTypeXToTypeY, "NUMBER", "SDO_GEOMETRY");
                                         iWarningLevel = 2;
                                         break;
                                     case Autodesk.Map.IM.Data.DataType.Text:
-                                    case Autodesk.Map.IM.Data.DataType.MText:
+                                    case Autodesk.Map.IM.Data.DataType.Varchar2:
                                         // The number of digits must fit into the target text
                                         // length. For example, NUMBER(10) into VARCHAR2(8) is
                                         // refused, while into VARCHAR2(12) it only warns.
@@ -595,7 +590,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                 }
                                 break;
                             case Autodesk.Map.IM.Data.DataType.Text:
-                            case Autodesk.Map.IM.Data.DataType.MText:
+                            case Autodesk.Map.IM.Data.DataType.Varchar2:
                                 switch (targetItem.DataType)
                                 {
                                     case Autodesk.Map.IM.Data.DataType.Number:
@@ -613,7 +608,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                             s += Resources.TypesAreDifferentAndSizeIsToSmall;
                                         }
                                         break;
-                                    case Autodesk.Map.IM.Data.DataType.Shape:
+                                    case Autodesk.Map.IM.Data.DataType.Geometry:
                                         iWarningLevel = 2;
                                         s += string.Format(Resources.YouCanNotConvertTypeXToTypeY, "VARCHAR2", "SDO_GEOMETRY");
                                         break;
@@ -626,12 +621,12 @@ namespace Autodesk.Map.IM.OracleDataImport
                             case Autodesk.Map.IM.Data.DataType.Date:
                                 switch (targetItem.DataType)
                                 {
-                                    case Autodesk.Map.IM.Data.DataType.Shape:
+                                    case Autodesk.Map.IM.Data.DataType.Geometry:
                                         iWarningLevel = 2;
                                         s += string.Format(Resources.YouCanNotConvertTypeXToTypeY, "DATE", "SDO_GEOMETRY");
                                         break;
                                     case Autodesk.Map.IM.Data.DataType.Text:
-                                    case Autodesk.Map.IM.Data.DataType.MText:
+                                    case Autodesk.Map.IM.Data.DataType.Varchar2:
                                         iWarningLevel = 1;
                                         s += Resources.TypesAreDifferent;
                                         break;
@@ -826,7 +821,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 {
                     sSql = sSql + "0";
                     col = MigrationManager.UseColor(Color.Red);
-                    listLinkedTables.SelectedItems[0].ImageIndex = ImageListProvider.GetImageIndex(IconNames.TiError.ToString());
+                    listLinkedTables.SelectedItems[0].ImageIndex = ImageListProvider.GetImageIndex("TiError");
                 }
                 sSql = sSql + " where id=" + linkedTablesItem.Id;
                 TargetConnectionTools.Execute(sSql);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data.DAL.Oracle;
 using Autodesk.Map.IM.Data.Tools;
@@ -8,13 +9,12 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.ImageResources.Desktop;
-using Autodesk.Map.IM.UpdateService;
-using Autodesk.Map.IM.Collections.SpatialCollections;
 using Autodesk.Map.IM.Data.DAL.Schema;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.CoordinateSystem.API;
 using Autodesk.Map.IM.Data.DAL;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 
 namespace Autodesk.Map.IM.OracleDataImport
 {
@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.OracleDataImport
             coloredColumnListItem.Text = coloredColumnListItem.Value;
             coloredColumnListItem.ForeColor = coloredColumnListItem.Color;
             listControl.Items.Add(coloredColumnListItem);
-            IAttribute[] sortedAttributes = GetSortedAttributes(connection, tablename);
+            IAttribute[] sortedAttributes = GetSortedAttributes(connection, tablename).ToArray();
             foreach (IAttribute attribute in sortedAttributes)
             {
                 // Names are upper-cased here so that they match the upper-cased tokens in
@@ -57,7 +57,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     coloredColumnListItem2.Text = coloredColumnListItem2.Value;
                     // A numeric column with no precision takes its length as precision. For
                     // example, size 10 with precision 0 ends up with TypePrecision 10.
-                    if (coloredColumnListItem2.DataType == DataType.Numeric && coloredColumnListItem2.TypePrecision == 0)
+                    if (coloredColumnListItem2.DataType == DataType.Number && coloredColumnListItem2.TypePrecision == 0)
                     {
                         coloredColumnListItem2.TypePrecision = coloredColumnListItem2.TypeLength;
                     }
@@ -203,7 +203,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     {
                         coloredListItem.Color = MigrationManager.UseColor(System.Drawing.Color.Gray);
                     }
-                    coloredListItem.ImageIndex = ImageListProvider.GetImageIndex(IconNames.ObjectView.ToString());
+                    coloredListItem.ImageIndex = ImageListProvider.GetImageIndex("ObjectView");
                 }
             }
             recordReader.Close();
@@ -554,7 +554,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     recordWriter.Write("SOURCE_COLUMN_VALUE", columnPropertiesForm.textBoxSourceValue.Text);
                     KeyValueItem keyValueItem = (KeyValueItem)columnPropertiesForm.listDomainMapping.SelectedItem;
                     // The key string is stored as a number, so the "0" entry writes 0.
-                    recordWriter.WriteAs("DOMAIN_MAPPING_ID", keyValueItem.Key, RecordWriter.TargetDataType.Numeric);
+                    recordWriter.WriteAs("DOMAIN_MAPPING_ID", keyValueItem.Key, RecordWriter.TargetDataType.Long);
                     recordWriter.Write("ACTIVE", columnPropertiesForm.checkBoxActive.Checked);
                     recordWriter.Write("POST_SQL", columnPropertiesForm.textBoxPostSql.Text);
                     recordWriter.Write("TARGET_TMP_COLUMN_NAME", columnPropertiesForm.textBoxTargetTmpColumn.Text);
@@ -767,7 +767,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 listViewSourceColumn.SelectedItems.Clear();
                 ColoredColumnListItem coloredColumnListItem5 = (ColoredColumnListItem)item3.Value;
                 coloredColumnListItem5.Selected = true;
-                LinkColumns(close: false, linkDomanValues);
+                LinkColumns(interactive: false, linkDomanValues);
             }
             RefreshColumns();
         }
@@ -807,7 +807,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 listViewSourceColumn.SelectedItems.Clear();
                 ColoredColumnListItem coloredColumnListItem5 = (ColoredColumnListItem)item3.Value;
                 coloredColumnListItem5.Selected = true;
-                LinkColumns(false, linkDomanValues: false);
+                LinkColumns(false, linkDomainValues: false);
             }
             RefreshColumns();
         }
@@ -838,7 +838,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                 listViewSourceColumn.SelectedItems.Clear();
                 ColoredColumnListItem coloredColumnListItem4 = (ColoredColumnListItem)item2.Value;
                 coloredColumnListItem4.Selected = true;
-                LinkColumns(false, linkDomanValues: false);
+                LinkColumns(false, linkDomainValues: false);
             }
             RefreshColumns();
         }

@@ -16,6 +16,7 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.OracleDataImport.Config;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 
 namespace Autodesk.Map.IM.OracleDataImport
 {
@@ -33,7 +34,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 
             foreach (ColoredColumnListItem ColumnItem in listViewSourceColumn.Items)
             {
-                if ((ColumnItem.ColumnName != "NULL") && (ColumnItem.State != OBJECT_STATE.NotExisting))
+                if ((ColumnItem.ColumnName != "NULL") && (ColumnItem.Attribute != null))
                 {
                     Msg.AddRow(false, ColumnItem.ColumnName, ColumnItem.ColumnName, ColumnItem.TypeDefinition());
 
@@ -57,7 +58,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                         {
                             TargetConnectionTools.Execute(sqlItem);
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             Application.MessageBox(sqlItem + "\n" + Properties.Resources.Error + ":" + ex.Message);
                         }
@@ -181,7 +182,7 @@ namespace Autodesk.Map.IM.OracleDataImport
         private Hashtable GetAllTableColums(Data.Provider.Connection connection)
         {
             Hashtable collection = new Hashtable();
-            ICollection<Data.DAL.Schema.ITable> tables = connection.GetSchemaInfo().GetAllTables();
+            IEnumerable<Data.DAL.Schema.ITable> tables = connection.GetSchemaInfo().GetAllTables();
             foreach (Data.DAL.Schema.ITable tab in tables)
             {
                 foreach (Data.DAL.Schema.IAttribute attr in tab.Attributes)
@@ -567,7 +568,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                 // key.
                                 tt.Attributes.AddSimple(c, (attr.Name == pKey.Name));
                             }
-                            catch (Exception e)
+                            catch (System.Exception e)
                             {
                                 msg.AppendLine(e.Message);
                             }
@@ -577,7 +578,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     {
                         tt.Create();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         msg.AppendLine(ex.Message);
                     }
@@ -648,7 +649,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     {
                         wT.Insert();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // A failed row is logged with its ID when the source has one, and copying
                         // goes on with the next row.
@@ -784,7 +785,7 @@ namespace Autodesk.Map.IM.OracleDataImport
         {
             if (!contextMenuStripAdvancedSettings.Visible)
             {
-                contextMenuStripAdvancedSettings.Show(buttonAdvancedSettings, new Point(0, buttonAdvancedSettings.Height));
+                contextMenuStripAdvancedSettings.Show(buttonAdvancedSettings, new System.Drawing.Point(0, buttonAdvancedSettings.Height));
             }
             else
             {
@@ -826,15 +827,15 @@ namespace Autodesk.Map.IM.OracleDataImport
                         string.Format(Properties.Resources.InvalidXmlFile, OpenDialog.FileName), 
                         Properties.Resources.MsgboxImportXMLTitle,
                         TaskDialogButtons.Cancel,
-                        TaskDialogIcons.AUTOCAD_16);
+                        TaskDialogIcons.Information);
                     return;
                 }
                 
                 TaskDialogResult dResult = TaskDialog.Show(
                     Properties.Resources.MsgboxImportXMLText,
                     Properties.Resources.MsgboxImportXMLTitle,
-                    TaskDialogButtons.YesAndNo,
-                    TaskDialogIcons.AUTOCAD_16);
+                    TaskDialogButtons.YesNo,
+                    TaskDialogIcons.Information);
                 
                 if (dResult == TaskDialogResult.Yes)
                 {

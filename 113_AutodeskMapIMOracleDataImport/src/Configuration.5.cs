@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
-using Autodesk.Map.IM.Data.Interfaces;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Data.UnitSupport;
@@ -14,6 +13,9 @@ using Autodesk.Map.IM.OracleDataImport.Config;
 using Autodesk.Map.IM.OracleDataImport.Properties;
 using Autodesk.Map.IM.Update;
 using System.Linq;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
+
+using Control = System.Windows.Forms.Control;
 
 namespace Autodesk.Map.IM.OracleDataImport
 {
@@ -100,14 +102,14 @@ namespace Autodesk.Map.IM.OracleDataImport
             // never blocked by the one-link-per-source rule.
             if (sourceItem.Key == "")
                 sql += " and (1=0)";
-            else if (_SourceKeyType == DataType.Numeric)
+            else if (_SourceKeyType == DataType.Number)
                 sql += " and key_numeric_old=" + sourceItem.Key + "";
             else
-                sql += " and key_varchar_old='" + Tools.ToSQLValue(sourceItem.Key) + "'";
+                sql += " and key_varchar_old='" + Forms.Tools.ToSQLValue(sourceItem.Key) + "'";
             if (TargetConnectionTools.LngValue(sql) == 0)
             {
                 sql = "select count(*) from TB_MIG_MAPPING_DOMAIN_ENTRY where ";
-                if (_TargetKeyType == DataType.Numeric)
+                if (_TargetKeyType == DataType.Number)
                     sql += " key_numeric_new";
                 else
                     sql += " key_varchar_new";
@@ -115,20 +117,20 @@ namespace Autodesk.Map.IM.OracleDataImport
                 // used instead.
                 if (targetItem.Key == "")
                     sql += " is null";
-                else if (_TargetKeyType == DataType.Numeric)
+                else if (_TargetKeyType == DataType.Number)
                     sql += "=" + targetItem.Key + "";
                 else
-                    sql += "='" + Tools.ToSQLValue(targetItem.Key) + "'";
-                if (_SourceKeyType == DataType.Numeric)
+                    sql += "='" + Forms.Tools.ToSQLValue(targetItem.Key) + "'";
+                if (_SourceKeyType == DataType.Number)
                     sql += " and key_numeric_old";
                 else
                     sql += " and key_varchar_old";
                 if (sourceItem.Key == "")
                     sql += " is null";
-                else if (_SourceKeyType == DataType.Numeric)
+                else if (_SourceKeyType == DataType.Number)
                     sql += "=" + sourceItem.Key + "";
                 else
-                    sql += "='" + Tools.ToSQLValue(sourceItem.Key) + "'";
+                    sql += "='" + Forms.Tools.ToSQLValue(sourceItem.Key) + "'";
                 sql += " and table_id=" + tableId;
                 if (TargetConnectionTools.LngValue(sql) == 0)
                 {
@@ -142,11 +144,11 @@ namespace Autodesk.Map.IM.OracleDataImport
                     recordWriter.WriteNext("ID");
                     recordWriter.Write("TABLE_ID", tableId);
                     recordWriter.Write("SEQ", seq);
-                    if (_SourceKeyType == DataType.Numeric)
+                    if (_SourceKeyType == DataType.Number)
                         recordWriter.Write("key_numeric_old", sourceItem.Key);
                     else
                         recordWriter.Write("key_varchar_old", sourceItem.Key);
-                    if (_TargetKeyType == DataType.Numeric)
+                    if (_TargetKeyType == DataType.Number)
                         recordWriter.Write("key_numeric_new", targetItem.Key);
                     else
                         recordWriter.Write("key_varchar_new", targetItem.Key);
@@ -202,16 +204,16 @@ namespace Autodesk.Map.IM.OracleDataImport
             var sql = "delete from TB_MIG_MAPPING_DOMAIN_ENTRY where CONFIG_ID=" + _configItem.Id.ToString();
             if (sourceItem.Key == "")
                 sql += " and key_numeric_old is null";
-            else if (_SourceKeyType == DataType.Numeric)
+            else if (_SourceKeyType == DataType.Number)
                 sql += " and key_numeric_old=" + sourceItem.Key + "";
             else
-                sql += " and key_varchar_old='" + Tools.ToSQLValue(sourceItem.Key) + "'";
+                sql += " and key_varchar_old='" + Forms.Tools.ToSQLValue(sourceItem.Key) + "'";
             if (targetItem.Key == "")
                 sql += " and key_numeric_new is null";
-            else if (_TargetKeyType == DataType.Numeric)
+            else if (_TargetKeyType == DataType.Number)
                 sql += " and key_numeric_new=" + targetItem.Key + "";
             else
-                sql += " and key_varchar_new='" + Tools.ToSQLValue(targetItem.Key) + "'";
+                sql += " and key_varchar_new='" + Forms.Tools.ToSQLValue(targetItem.Key) + "'";
             TargetConnectionTools.Execute(sql);
             RefreshDomainValues();
         }
@@ -353,12 +355,12 @@ namespace Autodesk.Map.IM.OracleDataImport
                 var key = coloredKeyValueListItem.Key;
                 var sql = "select count(*) from " + _TargetTableName + " where " +
                     ((Control) _DomainSettingsForm.listTargetCaptionColumn).Text + "='" +
-                    Tools.ToSQLValue(caption) + "'";
+                    Forms.Tools.ToSQLValue(caption) + "'";
                 if (TargetConnectionTools.LngValue(sql) == 0)
                 {
                     var recordWriter = new RecordWriter(TargetConnectionTools.Connection, _TargetTableName);
                     recordWriter.Clear();
-                    if (_TargetKeyType == DataType.Numeric)
+                    if (_TargetKeyType == DataType.Number)
                     {
                         // The source key is not reused for numeric targets. 10001 is tried first;
                         // once it is taken, the writer's WriteNext supplies the key, so usually
@@ -374,7 +376,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                     else
                     {
                         sql = "select count(*) from " + _TargetTableName + " where " +
-                            ((Control) _DomainSettingsForm.listTargetKeyColumn).Text + "='" + Tools.ToSQLValue(key) +
+                            ((Control) _DomainSettingsForm.listTargetKeyColumn).Text + "='" + Forms.Tools.ToSQLValue(key) +
                             "'";
                         // A taken text key is replaced by the smallest free value among "1", "2",
                         // and so on. For example, with "1" and "2" already used, the entry gets
@@ -408,10 +410,10 @@ namespace Autodesk.Map.IM.OracleDataImport
                         var sqlSourceShortValue = "select " + sourceShortValue + " from " +
                                                   _SourceTableName + " where " +
                                                   ((Control) _DomainSettingsForm.listSourceKeyColumn).Text + "=";
-                        if (_SourceKeyType == DataType.Numeric)
+                        if (_SourceKeyType == DataType.Number)
                             sqlSourceShortValue += item.Key + "";
                         else
-                            sqlSourceShortValue += "'" + Tools.ToSQLValue(item.Key) + "'";
+                            sqlSourceShortValue += "'" + Forms.Tools.ToSQLValue(item.Key) + "'";
                         var shortValue = SourceConnectionTools.StrValue(sqlSourceShortValue);
                         if (TargetConnectionTools.ObjectExists(_TargetTableName, "SHORT_VALUE"))
                         {
@@ -442,7 +444,7 @@ namespace Autodesk.Map.IM.OracleDataImport
         #region Helpers
 
         /// <summary>
-        /// Returns the upper-cased enum name, e.g. Numeric becomes "NUMERIC". GetDataType parses it
+        /// Returns the upper-cased enum name, e.g. Number becomes "NUMBER". GetDataType parses it
         /// back case-insensitively.
         /// </summary>
         private string GetDataTypeName(DataType dataType)
@@ -454,13 +456,13 @@ namespace Autodesk.Map.IM.OracleDataImport
         }
 
         /// <summary>
-        /// An empty name means Numeric, the same default SaveChanges uses for an unset key column.
+        /// An empty name means Number, the same default SaveChanges uses for an unset key column.
         /// Any other name that is not a DataType member makes Enum.Parse throw.
         /// </summary>
         private DataType GetDataType(string dataTypeName)
         {
             if (dataTypeName.Length == 0)
-                return DataType.Numeric;
+                return DataType.Number;
             var d = (DataType) Enum.Parse(typeof(DataType), dataTypeName, true);
             return d;
         }
@@ -469,19 +471,19 @@ namespace Autodesk.Map.IM.OracleDataImport
         /// Stores the four column choices for the selected domain table. It also recomputes the key
         /// types that linking and unlinking use to choose between the numeric and varchar columns.
         /// Runs on every column change; with no table selected, nothing is saved. An empty key
-        /// column counts as Numeric.
+        /// column counts as Number.
         /// </summary>
         private void SaveChanges()
         {
             if (listLinkedDomainTables.SelectedItems.Count > 0)
             {
                 if (((Control) _DomainSettingsForm.listSourceKeyColumn).Text == "")
-                    _SourceKeyType = DataType.Numeric;
+                    _SourceKeyType = DataType.Number;
                 else
                     _SourceKeyType = SourceConnectionTools.GetDataType(_SourceTableName,
                         ((Control) _DomainSettingsForm.listSourceKeyColumn).Text);
                 if (((Control) _DomainSettingsForm.listTargetKeyColumn).Text == "")
-                    _TargetKeyType = DataType.Numeric;
+                    _TargetKeyType = DataType.Number;
                 else
                     _TargetKeyType = TargetConnectionTools.GetDataType(_TargetTableName,
                         ((Control) _DomainSettingsForm.listTargetKeyColumn).Text);

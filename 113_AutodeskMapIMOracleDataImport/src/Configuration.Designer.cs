@@ -4,10 +4,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Forms.Desktop;
-using Autodesk.Map.IM.Forms.Resources;
 using Autodesk.Map.IM.Forms.Desktop.Controls;
 using Autodesk.Map.IM.ImageResources;
 using Autodesk.Map.IM.Forms;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
 
 namespace Autodesk.Map.IM.OracleDataImport
 {

@@ -15,6 +15,14 @@ using Autodesk.Map.IM.Forms.Desktop;
 using Autodesk.Map.IM.Forms.Desktop.Controls;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.OracleDataImport.Properties;
+using DocumentForm = Autodesk.Map.IM.Forms.Desktop.DocumentForm;
+using Button = System.Windows.Forms.Button;
+using CheckBox = System.Windows.Forms.CheckBox;
+using Label = System.Windows.Forms.Label;
+using Panel = System.Windows.Forms.Panel;
+using TabControl = System.Windows.Forms.TabControl;
+using TabPage = System.Windows.Forms.TabPage;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace Autodesk.Map.IM.OracleDataImport
 {
@@ -521,7 +529,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 			}
 
 			// handle a ListBox copy
-			Point ptScreen = new Point(e.X, e.Y);
+			Point ptScreen = new System.Drawing.Point(e.X, e.Y);
 			// DragEventArgs gives screen coordinates, while GetItemAt expects client coordinates
 			// of the target list.
 			Point ptLB = targetLB.PointToClient(ptScreen);
@@ -592,7 +600,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 				ColoredListItem target = (ColoredListItem)listViewTargetTable.SelectedItems[0];
 				// Read on each click, so a change to the database setting takes effect without
 				// reopening the window. It defaults to false when the setting is absent.
-				Boolean useTbApiForAutoLink = Document.Settings.ReadBoolean("TB2TB", "AutoLinkMigrationMethodUseTBAPI", Autodesk.Map.IM.Settings.Dependency.Database, false);
+				Boolean useTbApiForAutoLink = Document.Settings.ReadBoolean("TB2TB", "AutoLinkMigrationMethodUseTBAPI", Autodesk.Map.IM.Settings.Dependency.AllUsers, false);
 				// With the third argument true, LinkTables returns false when the pair is refused
 				// as an existing entry. The user may then confirm and call it again with false to
 				// create a further entry for the same pair.

@@ -9,10 +9,8 @@ using Autodesk.Map.IM.Forms.Desktop.Controls;
 using Autodesk.Map.IM.Forms.UserControls;
 using Autodesk.Map.IM.Settings;
 using Autodesk.Map.IM.Data.Provider;
-using Autodesk.Map.IM.Data.SQL;
 using Autodesk.Map.IM.Data.Sys;
 using Autodesk.Map.IM.Data.Tools;
-using Autodesk.Map.IM.Data.Tools.UserTables;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Collections;
 using Autodesk.Map.IM.OracleDataImport.Events;
@@ -119,7 +117,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 			//---------------------- Dialog de selection de la source
 			DocumentSelectionDialog dlgSource = new DocumentSelectionDialog();
 
-            string sSourceDocumentName = Document.Settings.ReadString("TB2TB", "SourceDocumentName", Dependency.User, "");
+            string sSourceDocumentName = Document.Settings.ReadString("TB2TB", "SourceDocumentName", Dependency.CurrentUser, "");
 			Autodesk.Map.IM.Data.Sys.Document selectedSourceDocument=null;
 			
 			dlgSource.ListDocument.Items.Add("[" + OracleDataImport.Properties.Resources.SelectDocumentOrEnterUserPassword + "]");
@@ -145,8 +143,8 @@ namespace Autodesk.Map.IM.OracleDataImport
 			}
 			else 
 			{
-                dlgSource.textBoxUsername.Text = Document.Settings.ReadString("TB2TB", "SourceUsername", Dependency.User, "");
-                dlgSource.textBoxPassword.Text = Document.Settings.ReadString("TB2TB", "SourcePassword", Dependency.User, "");
+                dlgSource.textBoxUsername.Text = Document.Settings.ReadString("TB2TB", "SourceUsername", Dependency.CurrentUser, "");
+                dlgSource.textBoxPassword.Text = Document.Settings.ReadString("TB2TB", "SourcePassword", Dependency.CurrentUser, "");
 
 			}
 					
@@ -155,19 +153,19 @@ namespace Autodesk.Map.IM.OracleDataImport
 			bool connected = false;
 			while(dlgSource.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-                Document.Settings.Write("TB2TB", "SourceUsername", Dependency.User,dlgSource.textBoxUsername.Text);
-                Document.Settings.Write("TB2TB", "SourcePassword", Dependency.User, dlgSource.textBoxPassword.Text);
+                Document.Settings.Write("TB2TB", "SourceUsername", Dependency.CurrentUser,dlgSource.textBoxUsername.Text);
+                Document.Settings.Write("TB2TB", "SourcePassword", Dependency.CurrentUser, dlgSource.textBoxPassword.Text);
 
                 Autodesk.Map.IM.Data.Provider.ConnectionIdentifier ci;
 				if(dlgSource.ListDocument.SelectedItem is Autodesk.Map.IM.Data.Sys.Document)
 				{
 					Autodesk.Map.IM.Data.Sys.Document doc=(Autodesk.Map.IM.Data.Sys.Document)dlgSource.ListDocument.SelectedItem;
-                    Document.Settings.Write("TB2TB", "SourceDocumentName", Dependency.User, doc.Name);
+                    Document.Settings.Write("TB2TB", "SourceDocumentName", Dependency.CurrentUser, doc.Name);
 					ci=doc.TBConnection.Identifier.Clone();
 				}
 				else
 				{
-					Document.Settings.Write("TB2TB", "SourceDocumentName", Dependency.User, "");
+					Document.Settings.Write("TB2TB", "SourceDocumentName", Dependency.CurrentUser, "");
 					ConnectionIdentifier.Oracle ciOracle;
 					if(Application.Connection.Identifier.DatabaseType == "Oracle")
 					{
@@ -211,9 +209,9 @@ namespace Autodesk.Map.IM.OracleDataImport
 			//--------------- Creation du gestionnaire
 			_SourceConnectionTools = new ConnectionTools(_SourceConnection);
 			
-			string defaultPath = Application.Settings.ReadString("TB2TB", "TempDirectory", Dependency.User, Application.TempDirectory);
+			string defaultPath = Application.Settings.ReadString("TB2TB", "TempDirectory", Dependency.CurrentUser, Application.TempDirectory);
 
-			TempDirectoryTextBox.Text = Document.Settings.ReadString("TB2TB", "TempDirectory", Dependency.User, defaultPath);
+			TempDirectoryTextBox.Text = Document.Settings.ReadString("TB2TB", "TempDirectory", Dependency.CurrentUser, defaultPath);
 			
 			if(TempDirectoryTextBox.Text.Length>0)
 			{
@@ -345,7 +343,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 
 			ListInfo.Items.Clear();
 
-			Document.Settings.Write("TB2TB", "TempDirectory", Dependency.User,TempDirectoryTextBox.Text);            
+			Document.Settings.Write("TB2TB", "TempDirectory", Dependency.CurrentUser,TempDirectoryTextBox.Text);            
 
 			_Manager.TempDirectory = TempDirectoryTextBox.DirectoryName;
 			_Manager.GatherSchemaStatistics = checkBoxGatherSchemaStatistics.Checked;
@@ -434,7 +432,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 			{
 				ConfigItem Item = (ConfigItem)listConfiguration.SelectedItem;
 
-				if(TaskDialog.Show(Properties.Resources.MsgboxDeleteMappingDefinintionText, Properties.Resources.MsgboxDeleteMappingDefinintionTitle, Forms.Desktop.TaskDialogButtons.YesNo, Forms.Desktop.TaskDialogIcons.Blank) == Forms.Desktop.TaskDialogResult.Yes)
+				if(TaskDialog.Show(Properties.Resources.MsgboxDeleteMappingDefinintionText, Properties.Resources.MsgboxDeleteMappingDefinintionTitle, Forms.Desktop.TaskDialogButtons.YesNo, Forms.Desktop.TaskDialogIcons.None) == Forms.Desktop.TaskDialogResult.Yes)
 					_Manager.ConfigItems.Remove(Item);
 
 				RefreshConfigList();

@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				if (Dialog.FeatureClass != null)
 				{
 					FeatureClass fc = Dialog.FeatureClass;
-					if (fc.Type == FeatureClassType.ModelTable)
+					if (fc.Type == FeatureClassType.Attribute)
 					{
 						foreach (FeatureClass aFc in Dialog.Connection.FeatureClasses)
 						{
@@ -346,7 +346,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 					}
 					reader.Close();
 				}
-				catch (Exception ex)
+				catch (System.Exception ex)
 				{
 					Application.MessageBox(ex.Message);
 				}
@@ -371,9 +371,9 @@ namespace Autodesk.Map.IM.Forms.Basis
 					if (string.Compare(val, "", false) > 0)
 					{
 						val = Autodesk.Map.IM.Forms.Tools.ToSQLValue(val);
-						// Only MiChar values are quoted. Other values get a comma turned into a
+						// Only Varchar2 values are quoted. Other values get a comma turned into a
 						// period, so "1,5" is sent as 1.5.
-						if (ct.ColumnDefinition.Type == DataType.MiChar)
+						if (ct.ColumnDefinition.Type == DataType.Varchar2)
 						{
 							val = "'" + val + "'";
 						}
@@ -402,7 +402,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 				{
 					Dialog.Filter = filter;
 				}
-				catch (Exception ex)
+				catch (System.Exception ex)
 				{
 					Application.MessageBox(ex.Message);
 				}

@@ -2,13 +2,15 @@ using System;
 using System.Linq;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Plugins;
+using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace PelvotorAddInHost
 {
     /// <summary>
     /// Does the host program's part for the 3D-model API's plug-ins: loads a plug-in assembly the way
     /// the host finds plug-ins (every type with a [Plugin] attribute that derives from a plug-in kind
-    /// becomes a record whose id is "Name.DeveloperId"), lists the records and runs one add-in.
+    /// becomes a record whose id is "Name.DeveloperId"), lists the records and runs one add-in, with
+    /// the clash API started for the main document as the host starts it (Document.Clash).
     /// Usage: PelvotorAddInHost [plug-in assembly] [add-in id] [parameters...]; by default the
     /// add-in of this example, HelloAddIn.EXAMPLE.
     /// </summary>
@@ -32,9 +34,17 @@ namespace PelvotorAddInHost
                 Console.WriteLine("{0} cannot run now", id);
                 return 1;
             }
-            int result = Application.Plugins.ExecuteAddInPlugin(id, parameters);
-            Console.WriteLine("{0} returned {1}", id, result);
-            return result;
+            ClashImpl.InitialiseApi(Application.MainDocument);
+            try
+            {
+                int result = Application.Plugins.ExecuteAddInPlugin(id, parameters);
+                Console.WriteLine("{0} returned {1}", id, result);
+                return result;
+            }
+            finally
+            {
+                ClashImpl.TerminateApi(Application.MainDocument);
+            }
         }
     }
 }

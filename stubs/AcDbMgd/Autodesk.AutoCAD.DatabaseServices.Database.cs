@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public partial class Database : IDisposable
     {
-        private static long lastHandle;
+        internal static long lastHandle;
         private readonly Dictionary<string, ObjectId> blocks = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
 
         public Database(bool buildDefaultDrawing, bool noDocument)
@@ -59,6 +59,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 {
                     blockTableId = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
                     objects.Add(blockTableId, new BlockTable(blockTableId, blocks.Values));
+                    ObjectId modelSpaceId = new ObjectId(System.Threading.Interlocked.Increment(ref lastHandle));
+                    blocks.Add(BlockTableRecord.ModelSpace, modelSpaceId);
+                    objects.Add(modelSpaceId, new BlockTableRecord(modelSpaceId, BlockTableRecord.ModelSpace) { Database = this });
                 }
                 return blockTableId;
             }
@@ -94,9 +97,116 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>ANGDIR: true when angles run clockwise (counterclockwise unless set).</summary>
         public bool Angdir { get; set; }
 
+        /// <summary>Whether changes are recorded for undo (on unless switched off).</summary>
+        public bool UndoRecording { get; private set; } = true;
+
+        public void DisableUndoRecording(bool disable)
+        {
+            UndoRecording = !disable;
+        }
+
+        /// <summary>TILEMODE: true while the model space is the current space.</summary>
+        public bool TileMode { get; set; } = true;
+
+        public event ObjectEventHandler ObjectModified;
+        public event ObjectErasedEventHandler ObjectErased;
+        public event DatabaseIOEventHandler BeginSave;
+        public event DatabaseIOEventHandler SaveComplete;
+        public event System.EventHandler AbortSave;
+
+        /// <summary>Tells the listeners that an object of this database changed.</summary>
+        public void RaiseObjectModified(DBObject dbObject)
+        {
+            if (ObjectModified != null)
+                ObjectModified(this, new ObjectEventArgs(dbObject));
+        }
+
+        internal void RaiseObjectErased(DBObject dbObject, bool erased)
+        {
+            if (ObjectErased != null)
+                ObjectErased(this, new ObjectErasedEventArgs(dbObject, erased));
+        }
+
+        /// <summary>Saves the drawing under a name: the stand-in writes no drawing, it tells the listeners only.</summary>
+        public void SaveAs(string fileName)
+        {
+            if (BeginSave != null)
+                BeginSave(this, new DatabaseIOEventArgs(fileName));
+            Filename = fileName;
+            if (SaveComplete != null)
+                SaveComplete(this, new DatabaseIOEventArgs(fileName));
+        }
+
         public void Dispose()
         {
         }
+    }
+
+    public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
+    public delegate void LayoutEventHandler(object sender, LayoutEventArgs e);
+
+    public class LayoutEventArgs : EventArgs
+    {
+        public LayoutEventArgs(string layoutName)
+        {
+            Name = layoutName;
+        }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>Switches the current layout (the model space or a paper space layout) and tells its listeners.</summary>
+    public class LayoutManager
+    {
+        private static readonly LayoutManager current = new LayoutManager();
+
+        public static LayoutManager Current
+        {
+            get { return current; }
+        }
+
+        public string CurrentLayout { get; private set; } = "Model";
+
+        public event LayoutEventHandler LayoutSwitched;
+
+        public void SetCurrentLayout(string newName)
+        {
+            CurrentLayout = newName;
+            if (LayoutSwitched != null)
+                LayoutSwitched(this, new LayoutEventArgs(newName));
+        }
+    }
+    public delegate void ObjectErasedEventHandler(object sender, ObjectErasedEventArgs e);
+    public delegate void DatabaseIOEventHandler(object sender, DatabaseIOEventArgs e);
+
+    public class ObjectEventArgs : EventArgs
+    {
+        public ObjectEventArgs(DBObject dbObject)
+        {
+            DBObject = dbObject;
+        }
+
+        public DBObject DBObject { get; private set; }
+    }
+
+    public class ObjectErasedEventArgs : ObjectEventArgs
+    {
+        public ObjectErasedEventArgs(DBObject dbObject, bool erased) : base(dbObject)
+        {
+            Erased = erased;
+        }
+
+        public bool Erased { get; private set; }
+    }
+
+    public class DatabaseIOEventArgs : EventArgs
+    {
+        public DatabaseIOEventArgs(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        public string FileName { get; private set; }
     }
 }
 
@@ -106,9 +216,30 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// whether it was committed or aborted.</summary>
     public class TransactionManager
     {
+        private readonly List<Transaction> transactions = new List<Transaction>();
+
         public Transaction StartTransaction()
         {
-            return new Transaction();
+            Transaction transaction = new Transaction();
+            transactions.Add(transaction);
+            transaction.Ended = t => transactions.Remove(t);
+            return transaction;
+        }
+
+        /// <summary>The innermost transaction still open, or null.</summary>
+        public Transaction TopTransaction
+        {
+            get { return transactions.Count == 0 ? null : transactions[transactions.Count - 1]; }
+        }
+
+        public DBObject GetObject(ObjectId id, OpenMode mode)
+        {
+            return Transaction.Open(id, false);
+        }
+
+        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
+        {
+            return Transaction.Open(id, openErased);
         }
     }
 
@@ -118,29 +249,53 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public bool IsAborted { get; private set; }
 
+        internal Action<Transaction> Ended;
+
         public void Commit()
         {
             IsCommitted = true;
+            if (Ended != null)
+                Ended(this);
         }
 
         public void Abort()
         {
             IsAborted = true;
+            if (Ended != null)
+                Ended(this);
         }
 
         /// <summary>Opens an object of a database by its id.</summary>
         public DBObject GetObject(ObjectId id, OpenMode mode)
         {
+            return Open(id, false);
+        }
+
+        /// <summary>Opens an object by its id; an erased object only when asked to.</summary>
+        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased)
+        {
+            return Open(id, openErased);
+        }
+
+        internal static DBObject Open(ObjectId id, bool openErased)
+        {
             DBObject obj;
             if (!Database.objects.TryGetValue(id, out obj))
                 throw new InvalidOperationException("The object id is not in an open database.");
+            if (obj.IsErased && !openErased)
+                throw new InvalidOperationException("The object is erased.");
             return obj;
+        }
+
+        /// <summary>Takes a new object, appended to a database, into the transaction.</summary>
+        public void AddNewlyCreatedDBObject(DBObject obj, bool add)
+        {
         }
 
         public void Dispose()
         {
-            if (!IsCommitted)
-                IsAborted = true;
+            if (!IsCommitted && !IsAborted)
+                Abort();
         }
     }
 
@@ -154,12 +309,34 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>An object of a drawing database, known by its id.</summary>
     public abstract class DBObject
     {
+        protected DBObject()
+        {
+        }
+
         protected DBObject(ObjectId id)
         {
             ObjectId = id;
         }
 
-        public ObjectId ObjectId { get; private set; }
+        public ObjectId ObjectId { get; internal set; }
+
+        /// <summary>The database that holds the object; null until it is appended to one.</summary>
+        public Database Database { get; internal set; }
+
+        public bool IsErased { get; private set; }
+
+        public void Erase()
+        {
+            Erase(true);
+        }
+
+        /// <summary>Erases the object, or brings an erased one back; its database tells its listeners.</summary>
+        public void Erase(bool erasing)
+        {
+            IsErased = erasing;
+            if (Database != null)
+                Database.RaiseObjectErased(this, erasing);
+        }
     }
 
     /// <summary>A drawing's block table: the ids of its block definitions.</summary>
@@ -177,6 +354,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return records.GetEnumerator();
         }
 
+        /// <summary>The id of the block definition of the given name.</summary>
+        public ObjectId this[string key]
+        {
+            get
+            {
+                foreach (ObjectId recordId in records)
+                {
+                    if (string.Equals(((BlockTableRecord)Database.objects[recordId]).Name, key, StringComparison.OrdinalIgnoreCase))
+                        return recordId;
+                }
+                throw new KeyNotFoundException("The block table holds no record named " + key + ".");
+            }
+        }
+
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
@@ -186,12 +377,81 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>A block definition of a drawing, by name (the stand-in keeps no entities in it).</summary>
     public class BlockTableRecord : DBObject
     {
+        public const string ModelSpace = "*Model_Space";
+
+        private ObjectId drawOrderTableId;
+
         internal BlockTableRecord(ObjectId id, string name) : base(id)
         {
             Name = name;
         }
 
         public string Name { get; private set; }
+
+        /// <summary>Adds an entity to this block of its database, on top of the draw order, and hands out its new id.</summary>
+        public ObjectId AppendEntity(Entity entity)
+        {
+            entity.ObjectId = new ObjectId(System.Threading.Interlocked.Increment(ref Database.lastHandle));
+            entity.Database = Database;
+            Database.objects.Add(entity.ObjectId, entity);
+            DrawOrder.Add(entity.ObjectId);
+            return entity.ObjectId;
+        }
+
+        private DrawOrderTable DrawOrder
+        {
+            get
+            {
+                if (drawOrderTableId.IsNull)
+                {
+                    drawOrderTableId = new ObjectId(System.Threading.Interlocked.Increment(ref Database.lastHandle));
+                    Database.objects.Add(drawOrderTableId, new DrawOrderTable(drawOrderTableId));
+                }
+                return (DrawOrderTable)Database.objects[drawOrderTableId];
+            }
+        }
+
+        /// <summary>The id of the table that holds the order in which the block's entities are drawn.</summary>
+        public ObjectId DrawOrderTableId
+        {
+            get { return DrawOrder.ObjectId; }
+        }
+    }
+
+    /// <summary>The order in which a block's entities are drawn, the last one on top.</summary>
+    public class DrawOrderTable : DBObject
+    {
+        private readonly List<ObjectId> order = new List<ObjectId>();
+
+        internal DrawOrderTable(ObjectId id) : base(id)
+        {
+        }
+
+        internal void Add(ObjectId id)
+        {
+            order.Add(id);
+        }
+
+        /// <summary>The entities' ids from bottom to top.</summary>
+        public ObjectIdCollection GetFullDrawOrder(byte honorSortentsMask)
+        {
+            ObjectIdCollection ids = new ObjectIdCollection();
+            ids.AddRange(order);
+            return ids;
+        }
+
+        public void MoveToTop(ObjectIdCollection objectIds)
+        {
+            foreach (ObjectId id in objectIds)
+            {
+                order.Remove(id);
+                order.Add(id);
+            }
+        }
+    }
+
+    public class ObjectIdCollection : List<ObjectId>
+    {
     }
 
     /// <summary>A drawing's viewport table: the ids of its viewport records by name.</summary>
@@ -254,6 +514,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get; set; }
 
         public Autodesk.AutoCAD.Geometry.CoordinateSystem3d Ucs { get; set; }
+
+        /// <summary>The view's centre, in the view's own coordinates.</summary>
+        public Autodesk.AutoCAD.Geometry.Point2d CenterPoint { get; set; }
+
+        /// <summary>The direction from the target to the camera (top view unless set).</summary>
+        public Autodesk.AutoCAD.Geometry.Vector3d ViewDirection { get; set; } = new Autodesk.AutoCAD.Geometry.Vector3d(0, 0, 1);
+
+        public Autodesk.AutoCAD.Geometry.Point3d Target { get; set; }
+
+        /// <summary>The view's twist angle in radians.</summary>
+        public double ViewTwist { get; set; }
 
         public void Dispose()
         {

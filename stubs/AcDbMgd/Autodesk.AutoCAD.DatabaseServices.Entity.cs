@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public abstract partial class Entity : IDisposable
+    public abstract partial class Entity : DBObject, IDisposable
     {
         public void Dispose()
         {

@@ -10,4 +10,15 @@ namespace Autodesk.AutoCAD.Runtime
         FileAccessErr,
         InvalidLayer
     }
+
+    /// <summary>A host object that wraps a native one; it is disposed when the host lets the native object go.</summary>
+    public class DisposableWrapper : System.IDisposable
+    {
+        public bool IsDisposed { get; private set; }
+
+        public void Dispose()
+        {
+            IsDisposed = true;
+        }
+    }
 }

@@ -4,6 +4,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
 {
     public static partial class Application
     {
+        public static DocumentCollection DocumentManager
+        {
+            get { return Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager; }
+        }
+
         /// <summary>Asks the host to show a help topic; with no host there is no viewer to open.</summary>
         public static void InvokeHelp(string helpFile, string helpTopic)
         {

@@ -48,4 +48,36 @@ namespace Autodesk.AutoCAD.Windows
     {
         public System.IntPtr Handle { get; set; }
     }
+
+    /// <summary>A host palette set: a docking, rolling-up window that hosts the map's palettes.</summary>
+    public class PaletteSet : Window
+    {
+        public bool AutoRollUp { get; set; }
+        public bool RolledUp { get; set; }
+        /// <summary>Raised when the user asks for help (F1) inside the palette set.</summary>
+        public event System.EventHandler<PaletteSetHelpEventArgs> Help;
+    }
+
+    public class PaletteSetHelpEventArgs : System.EventArgs
+    {
+    }
+}
+
+namespace Autodesk.AutoCAD.Runtime
+{
+    /// <summary>The host's system objects; only the dynamic linker is named.</summary>
+    public static class SystemObjects
+    {
+        public static DynamicLinker DynamicLinker { get; } = new DynamicLinker();
+    }
+
+    /// <summary>The host's module linker; it tells the product's language.</summary>
+    public class DynamicLinker
+    {
+        /// <summary>The product's language (locale id); the stand-in answers this machine's UI language.</summary>
+        public int ProductLcid
+        {
+            get { return System.Globalization.CultureInfo.CurrentUICulture.LCID; }
+        }
+    }
 }

@@ -16,11 +16,30 @@ namespace Autodesk.AutoCAD.ApplicationServices
                 activeDocument = value;
                 if (value != null && !documents.Contains(value))
                     documents.Add(value);
+                if (value != null && DocumentActivated != null)
+                    DocumentActivated(this, new DocumentCollectionEventArgs(value));
             }
+        }
+
+        public event DocumentCollectionEventHandler DocumentActivated;
+        public event DocumentCollectionEventHandler DocumentToBeDestroyed;
+
+        /// <summary>True while code runs in the application context: outside the host there is no document context, so always.</summary>
+        public bool IsApplicationContext
+        {
+            get { return true; }
+        }
+
+        /// <summary>Runs a callback in the application context, where the stand-in always is: at once.</summary>
+        public void ExecuteInApplicationContext(ExecuteInApplicationContextCallback callback, object userData)
+        {
+            callback(userData);
         }
 
         internal void Close(Document document)
         {
+            if (DocumentToBeDestroyed != null)
+                DocumentToBeDestroyed(this, new DocumentCollectionEventArgs(document));
             documents.Remove(document);
             if (activeDocument == document)
                 activeDocument = null;
@@ -31,5 +50,18 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
             return documents.GetEnumerator();
         }
+    }
+
+    public delegate void ExecuteInApplicationContextCallback(object userData);
+    public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
+
+    public class DocumentCollectionEventArgs : System.EventArgs
+    {
+        public DocumentCollectionEventArgs(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; private set; }
     }
 }

@@ -1,4 +1,5 @@
 // Stands in for the DevExpress WinForms suite: DevExpress.Utils.ToolTipController, built on the WinForms tool tip (only the members the parts call).
+using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -8,6 +9,36 @@ namespace DevExpress.Utils
     public partial class ToolTipController : Component
     {
         private readonly ToolTip m_toolTip = new ToolTip();
+        private Control m_hintOwner;
+
+        public ToolTipController()
+        {
+        }
+
+        public ToolTipController(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        /// <summary>Shows the text at a screen point, over the active form.</summary>
+        public void ShowHint(string text, Point screenPoint)
+        {
+            HideHint();
+            m_hintOwner = Form.ActiveForm;
+            if (m_hintOwner != null)
+            {
+                m_toolTip.Show(text, m_hintOwner, m_hintOwner.PointToClient(screenPoint));
+            }
+        }
+
+        public void HideHint()
+        {
+            if (m_hintOwner != null)
+            {
+                m_toolTip.Hide(m_hintOwner);
+                m_hintOwner = null;
+            }
+        }
 
         public int InitialDelay
         {

@@ -87,6 +87,7 @@ namespace DevExpress.XtraEditors
         {
             if (!m_settingText)
             {
+                IsModified = true;
                 m_editValue = ParseText(base.Text);
                 OnEditValueChanged(EventArgs.Empty);
             }

@@ -1313,19 +1313,6 @@ namespace DevExpress.XtraEditors.Repository
     }
 }
 
-namespace DevExpress.XtraTreeList
-{
-    public partial class TreeList
-    {
-        /// <summary>Starts editing the focused node's text.</summary>
-        public void ShowEditor()
-        {
-            if (SelectedNode != null && LabelEdit)
-                SelectedNode.BeginEdit();
-        }
-    }
-}
-
 namespace DevExpress.Utils.Drawing
 {
     public enum ObjectState

@@ -83,6 +83,22 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemCollection : System.Collections.ObjectModel.Collection<RepositoryItem>
     {
+        /// <summary>The item of that name, or null.</summary>
+        public RepositoryItem this[string name]
+        {
+            get
+            {
+                foreach (RepositoryItem item in this)
+                {
+                    if (item.Name == name)
+                    {
+                        return item;
+                    }
+                }
+                return null;
+            }
+        }
+
         public void AddRange(RepositoryItem[] items)
         {
             foreach (RepositoryItem item in items)

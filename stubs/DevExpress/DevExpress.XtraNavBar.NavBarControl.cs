@@ -12,7 +12,7 @@ namespace DevExpress.XtraNavBar
     /// A navigation bar built on a WinForms panel: its groups are stacked top to bottom, each a
     /// caption button over its control container; the expanded group takes the space left.
     /// </summary>
-    public partial class NavBarControl : Panel, DevExpress.LookAndFeel.ISupportLookAndFeel
+    public partial class NavBarControl : Panel, DevExpress.LookAndFeel.ISupportLookAndFeel, ISupportInitialize
     {
         private readonly DevExpress.LookAndFeel.UserLookAndFeel m_lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel();
         private DevExpress.XtraNavBar.ViewInfo.NavigationPaneViewInfoRegistrator m_view;
@@ -29,6 +29,64 @@ namespace DevExpress.XtraNavBar
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return m_lookAndFeel; } }
 
         public NavBarGroupCollection Groups { get; private set; }
+        public NavBarViewKind PaintStyleKind { get; set; }
+        public NavPaneOptions OptionsNavPane { get; } = new NavPaneOptions();
+
+        /// <summary>The expanded group; setting it expands that group and raises ActiveGroupChanged.</summary>
+        public NavBarGroup ActiveGroup
+        {
+            get
+            {
+                foreach (NavBarGroup group in Groups)
+                {
+                    if (group.Expanded)
+                    {
+                        return group;
+                    }
+                }
+                return Groups.Count > 0 ? Groups[0] : null;
+            }
+            set
+            {
+                if (value == null || value == ActiveGroup && value.Expanded)
+                {
+                    return;
+                }
+                foreach (NavBarGroup group in Groups)
+                {
+                    group.Expanded = group == value;
+                }
+                value.Expanded = true;
+                LayoutGroups();
+                ActiveGroupChanged?.Invoke(this, new NavBarGroupEventArgs(value));
+            }
+        }
+
+        public event NavBarGroupEventHandler ActiveGroupChanged;
+
+        /// <summary>The group whose caption or container is at the point (client coordinates), if any.</summary>
+        public NavBarHitInfo CalcHitInfo(Point point)
+        {
+            var hitInfo = new NavBarHitInfo();
+            foreach (NavBarGroup group in Groups)
+            {
+                if (group.CaptionButton.Visible && group.CaptionButton.Bounds.Contains(point)
+                    || group.ControlContainer != null && group.ControlContainer.Visible && group.ControlContainer.Bounds.Contains(point))
+                {
+                    hitInfo.Group = group;
+                }
+            }
+            return hitInfo;
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
+            LayoutGroups();
+        }
         public DevExpress.Utils.BaseAppearanceCollection Appearance { get; private set; }
         public string PaintStyleName { get; set; }
 
@@ -99,6 +157,14 @@ namespace DevExpress.XtraNavBar
             m_navBar = navBar;
         }
 
+        public void AddRange(NavBarGroup[] groups)
+        {
+            foreach (NavBarGroup group in groups)
+            {
+                Add(group);
+            }
+        }
+
         protected override void InsertItem(int index, NavBarGroup item)
         {
             base.InsertItem(index, item);
@@ -129,6 +195,24 @@ namespace DevExpress.XtraNavBar
         public NavBarControl NavBar { get; private set; }
         public bool Expanded { get; set; }
         public int GroupClientHeight { get; set; }
+        public object Tag { get; set; }
+        public string Name { get; set; }
+        public NavBarGroupStyle GroupStyle { get; set; }
+        public NavBarImage GroupCaptionUseImage { get; set; }
+
+        /// <summary>The image shown beside the caption.</summary>
+        public Image SmallImage
+        {
+            get { return CaptionButton.Image; }
+            set
+            {
+                CaptionButton.Image = value;
+                CaptionButton.ImageAlign = ContentAlignment.MiddleLeft;
+                CaptionButton.TextImageRelation = TextImageRelation.ImageBeforeText;
+            }
+        }
+
+        public NavBarGroupImageOptions ImageOptions { get { return new NavBarGroupImageOptions(this); } }
 
         public string Caption
         {
@@ -173,11 +257,7 @@ namespace DevExpress.XtraNavBar
             {
                 return;
             }
-            foreach (NavBarGroup group in NavBar.Groups)
-            {
-                group.Expanded = group == this;
-            }
-            NavBar.LayoutGroups();
+            NavBar.ActiveGroup = this;
         }
     }
 
@@ -186,5 +266,53 @@ namespace DevExpress.XtraNavBar
     {
         public NavBarGroup OwnerGroup { get; internal set; }
         public NavBarControl NavBar { get { return OwnerGroup == null ? null : OwnerGroup.NavBar; } }
+    }
+
+    public enum NavBarViewKind { Default, ExplorerBar, SideBar, NavigationPane }
+
+    public enum NavBarImage { Default, Small, Large }
+
+    public enum NavBarGroupStyle { Default, SmallIconsText, SmallIconsList, LargeIconsText, LargeIconsList, ControlContainer }
+
+    /// <summary>The navigation pane's options.</summary>
+    public partial class NavPaneOptions
+    {
+        public int ExpandedWidth { get; set; }
+        public bool ShowExpandButton { get; set; } = true;
+    }
+
+    /// <summary>The images of a group.</summary>
+    public partial class NavBarGroupImageOptions
+    {
+        private readonly NavBarGroup m_group;
+
+        public NavBarGroupImageOptions(NavBarGroup group)
+        {
+            m_group = group;
+        }
+
+        public Image SmallImage
+        {
+            get { return m_group.SmallImage; }
+            set { m_group.SmallImage = value; }
+        }
+    }
+
+    /// <summary>What is at a point of a navigation bar.</summary>
+    public partial class NavBarHitInfo
+    {
+        public NavBarGroup Group { get; internal set; }
+    }
+
+    public delegate void NavBarGroupEventHandler(object sender, NavBarGroupEventArgs e);
+
+    public partial class NavBarGroupEventArgs : EventArgs
+    {
+        public NavBarGroupEventArgs(NavBarGroup group)
+        {
+            Group = group;
+        }
+
+        public NavBarGroup Group { get; private set; }
     }
 }

@@ -32,6 +32,10 @@ namespace DevExpress.XtraTreeList.Handler
             {
                 case DevExpress.XtraTreeList.TreeListState.NodePressed:
                     return new NodePressedState(this);
+                case DevExpress.XtraTreeList.TreeListState.ColumnPressed:
+                    return new ColumnPressedState(this);
+                case DevExpress.XtraTreeList.TreeListState.ColumnSizing:
+                    return new ColumnSizingState(this);
                 default:
                     return new TreeListControlState(this);
             }
@@ -39,9 +43,11 @@ namespace DevExpress.XtraTreeList.Handler
 
         internal void MouseDown(MouseEventArgs e)
         {
-            DevExpress.XtraTreeList.TreeListHitInfo hit = TreeList.CalcHitInfo(e.Location);
-            Data.DownHitTest = new DevExpress.XtraTreeList.ViewInfo.TreeListHitTest(new DevExpress.XtraTreeList.ViewInfo.RowInfo(hit.Node, hit.VisibleIndex));
-            m_state = CreateState(hit.Node != null ? DevExpress.XtraTreeList.TreeListState.NodePressed : DevExpress.XtraTreeList.TreeListState.Regular);
+            Data.DownHitTest = GetHitTest(e.Location);
+            DevExpress.XtraTreeList.HitInfoType hitType = Data.DownHitTest.HitInfoType;
+            m_state = CreateState(hitType == DevExpress.XtraTreeList.HitInfoType.Column ? DevExpress.XtraTreeList.TreeListState.ColumnPressed
+                : hitType == DevExpress.XtraTreeList.HitInfoType.ColumnEdge ? DevExpress.XtraTreeList.TreeListState.ColumnSizing
+                : Data.DownHitTest.RowInfo.Node != null ? DevExpress.XtraTreeList.TreeListState.NodePressed : DevExpress.XtraTreeList.TreeListState.Regular);
             m_state.MouseDown(e, Data.DownHitTest);
         }
 
@@ -51,9 +57,26 @@ namespace DevExpress.XtraTreeList.Handler
             {
                 return;
             }
-            DevExpress.XtraTreeList.TreeListHitInfo hit = TreeList.CalcHitInfo(e.Location);
-            m_state.MouseUp(e, new DevExpress.XtraTreeList.ViewInfo.TreeListHitTest(new DevExpress.XtraTreeList.ViewInfo.RowInfo(hit.Node, hit.VisibleIndex)));
+            m_state.MouseUp(e, GetHitTest(e.Location));
             m_state = null;
+        }
+
+        internal void DoubleClick(Point pt)
+        {
+            TreeListControlState state = m_state ?? CreateState(DevExpress.XtraTreeList.TreeListState.Regular);
+            state.DoubleClick(pt, GetHitTest(pt));
+        }
+
+        /// <summary>What lies under the point, as the handler's states see it.</summary>
+        public DevExpress.XtraTreeList.TreeListHitTest GetHitTest(Point pt)
+        {
+            DevExpress.XtraTreeList.TreeListHitInfo hit = TreeList.CalcHitInfo(pt);
+            return new DevExpress.XtraTreeList.TreeListHitTest(new DevExpress.XtraTreeList.ViewInfo.RowInfo(hit.Node, hit.VisibleIndex), hit.HitInfoType, hit.Column);
+        }
+
+        internal void SetState(DevExpress.XtraTreeList.TreeListState state)
+        {
+            m_state = state == DevExpress.XtraTreeList.TreeListState.Regular ? null : CreateState(state);
         }
 
         /// <summary>A state of the handler; the regular state does nothing.</summary>
@@ -68,12 +91,71 @@ namespace DevExpress.XtraTreeList.Handler
             protected DevExpress.XtraTreeList.TreeList TreeList { get { return Handler.TreeList; } }
             protected TreeListHandlerData Data { get { return Handler.Data; } }
 
-            public virtual void MouseDown(MouseEventArgs e, DevExpress.XtraTreeList.ViewInfo.TreeListHitTest ht)
+            public virtual void MouseDown(MouseEventArgs e, DevExpress.XtraTreeList.TreeListHitTest ht)
             {
             }
 
-            public virtual void MouseUp(MouseEventArgs e, DevExpress.XtraTreeList.ViewInfo.TreeListHitTest ht)
+            public virtual void MouseUp(MouseEventArgs e, DevExpress.XtraTreeList.TreeListHitTest ht)
             {
+            }
+
+            public virtual void DoubleClick(Point pt, DevExpress.XtraTreeList.TreeListHitTest ht)
+            {
+            }
+
+            protected const DevExpress.XtraTreeList.TreeListState Regular = DevExpress.XtraTreeList.TreeListState.Regular;
+
+            protected void SetState(DevExpress.XtraTreeList.TreeListState state)
+            {
+                Handler.SetState(state);
+            }
+        }
+
+        /// <summary>A column header was pressed: releasing it over the header sorts by the column.</summary>
+        public partial class ColumnPressedState : TreeListControlState
+        {
+            public ColumnPressedState(TreeListHandler handler)
+                : base(handler)
+            {
+            }
+
+            public override void MouseUp(MouseEventArgs e, DevExpress.XtraTreeList.TreeListHitTest ht)
+            {
+                if (ht != null && ht.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Column && ht.Column != null)
+                {
+                    SetSortOrder(ht.Column);
+                }
+                SetState(Regular);
+            }
+
+            /// <summary>Sorts by the column: ascending first, then the other way round on each press.</summary>
+            protected void SetSortOrder(DevExpress.XtraTreeList.Columns.TreeListColumn column)
+            {
+                if (column == null || !column.OptionsColumn.AllowSort)
+                {
+                    return;
+                }
+                SortOrder order = column.SortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+                TreeList.ClearSorting();
+                column.SortOrder = order;
+                TreeList.SortByColumn(column);
+            }
+        }
+
+        /// <summary>A column edge was pressed: a double click there fits the column to its content.</summary>
+        public partial class ColumnSizingState : TreeListControlState
+        {
+            public ColumnSizingState(TreeListHandler handler)
+                : base(handler)
+            {
+            }
+
+            public override void DoubleClick(Point pt, DevExpress.XtraTreeList.TreeListHitTest ht)
+            {
+                if (ht != null && ht.HitInfoType == DevExpress.XtraTreeList.HitInfoType.ColumnEdge && ht.Column != null && ht.Column.OptionsColumn.AllowSize)
+                {
+                    ht.Column.BestFit();
+                }
             }
         }
 
@@ -85,7 +167,7 @@ namespace DevExpress.XtraTreeList.Handler
             {
             }
 
-            public override void MouseDown(MouseEventArgs e, DevExpress.XtraTreeList.ViewInfo.TreeListHitTest ht)
+            public override void MouseDown(MouseEventArgs e, DevExpress.XtraTreeList.TreeListHitTest ht)
             {
                 if (ht != null && ht.RowInfo != null && ht.RowInfo.Node != null)
                 {
@@ -115,6 +197,6 @@ namespace DevExpress.XtraTreeList.Handler
     /// <summary>What the handler saw when the mouse went down.</summary>
     public partial class TreeListHandlerData
     {
-        public DevExpress.XtraTreeList.ViewInfo.TreeListHitTest DownHitTest { get; set; }
+        public DevExpress.XtraTreeList.TreeListHitTest DownHitTest { get; set; }
     }
 }

@@ -6,13 +6,36 @@ using System.Windows.Forms;
 namespace DevExpress.XtraTreeList.Nodes
 {
     /// <summary>The child nodes of a tree list or a node, over the tree view's own collection.</summary>
-    public partial class TreeListNodes : IEnumerable<TreeListNode>
+    public partial class TreeListNodes : IEnumerable<TreeListNode>, ICollection
     {
         private readonly TreeNodeCollection mNodes;
 
         public TreeListNodes(TreeNodeCollection nodes)
+            : this(nodes, null)
+        {
+        }
+
+        public TreeListNodes(TreeNodeCollection nodes, TreeListNode parentNode)
         {
             mNodes = nodes;
+            ParentNode = parentNode;
+        }
+
+        /// <summary>The node these nodes are children of; null for the tree list's top nodes.</summary>
+        public TreeListNode ParentNode { get; private set; }
+
+        public void Clear()
+        {
+            mNodes.Clear();
+        }
+
+        bool ICollection.IsSynchronized { get { return false; } }
+
+        object ICollection.SyncRoot { get { return mNodes; } }
+
+        void ICollection.CopyTo(System.Array array, int index)
+        {
+            ((ICollection)mNodes).CopyTo(array, index);
         }
 
         public int Count { get { return mNodes.Count; } }

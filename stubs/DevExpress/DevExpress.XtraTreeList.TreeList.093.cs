@@ -10,15 +10,6 @@ namespace DevExpress.XtraTreeList
         public DevExpress.XtraTreeList.Nodes.TreeListNode AppendNode(object nodeData, DevExpress.XtraTreeList.Nodes.TreeListNode parentNode)
         {
             var node = new DevExpress.XtraTreeList.Nodes.TreeListNode();
-            object[] values = nodeData as object[];
-            if (values != null)
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    node.SetValue(i, values[i]);
-                }
-                node.Text = values.Length > 0 && values[0] != null ? values[0].ToString() : string.Empty;
-            }
             if (parentNode == null)
             {
                 ((TreeView)this).Nodes.Add(node);
@@ -27,7 +18,19 @@ namespace DevExpress.XtraTreeList
             {
                 ((TreeNode)parentNode).Nodes.Add(node);
             }
+            object[] values = nodeData as object[];
+            if (values != null)
+            {
+                Data.SetValues(node.Id, values);
+            }
             return node;
+        }
+
+        /// <summary>Adds a node with the given cell values under the node of that id (at the top level for -1).</summary>
+        public DevExpress.XtraTreeList.Nodes.TreeListNode AppendNode(object nodeData, int parentNodeId)
+        {
+            DevExpress.XtraTreeList.Nodes.TreeListNode parent = parentNodeId < 0 ? null : new DevExpress.XtraTreeList.Data.TreeListDataHelper(this).FindNode(parentNodeId);
+            return AppendNode(nodeData, parent);
         }
 
         public void BeginUnboundLoad()
@@ -42,6 +45,7 @@ namespace DevExpress.XtraTreeList
 
         public void ClearNodes()
         {
+            HideEditor();
             ((TreeView)this).Nodes.Clear();
         }
 

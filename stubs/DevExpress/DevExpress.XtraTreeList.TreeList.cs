@@ -15,7 +15,7 @@ namespace DevExpress.XtraTreeList
     public partial class TreeList : TreeView, DevExpress.LookAndFeel.ISupportLookAndFeel
     {
         private readonly DevExpress.LookAndFeel.UserLookAndFeel m_lookAndFeel = new DevExpress.LookAndFeel.UserLookAndFeel();
-        private readonly List<DevExpress.XtraTreeList.Nodes.TreeListNode> m_selection = new List<DevExpress.XtraTreeList.Nodes.TreeListNode>();
+        private readonly TreeListMultiSelection m_selection;
         private DevExpress.XtraTreeList.Columns.TreeListColumnCollection m_columns;
         private DevExpress.XtraTreeList.Handler.TreeListHandler m_handler;
 
@@ -28,6 +28,8 @@ namespace DevExpress.XtraTreeList
         {
             OptionsDragAndDrop = new TreeListOptionsDragAndDrop();
             HideSelection = false;
+            m_selection = new TreeListMultiSelection(this);
+            DrawMode = TreeViewDrawMode.OwnerDrawText;
         }
 
         [Browsable(false)]
@@ -41,7 +43,7 @@ namespace DevExpress.XtraTreeList
         }
 
         /// <summary>The selected nodes, in the order they were selected.</summary>
-        public IList<DevExpress.XtraTreeList.Nodes.TreeListNode> Selection { get { return m_selection.AsReadOnly(); } }
+        public TreeListMultiSelection Selection { get { return m_selection; } }
 
         protected internal DevExpress.XtraTreeList.Handler.TreeListHandler Handler
         {
@@ -162,12 +164,6 @@ namespace DevExpress.XtraTreeList
             SelectedNode = node;
         }
 
-        public DevExpress.XtraTreeList.TreeListHitInfo CalcHitInfo(Point point)
-        {
-            var node = GetNodeAt(point) as DevExpress.XtraTreeList.Nodes.TreeListNode;
-            return new DevExpress.XtraTreeList.TreeListHitInfo(node, node == null ? -1 : VisibleNodes.IndexOf(node));
-        }
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
@@ -178,6 +174,12 @@ namespace DevExpress.XtraTreeList
         {
             base.OnMouseUp(e);
             Handler.MouseUp(e);
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            Handler.DoubleClick(e.Location);
         }
     }
 
@@ -196,20 +198,27 @@ namespace DevExpress.XtraTreeList
     public enum TreeListState
     {
         Regular,
-        NodePressed
+        NodePressed,
+        ColumnPressed,
+        ColumnSizing,
+        Editing
     }
 
-    /// <summary>What lies under a point of a tree list.</summary>
+    /// <summary>What lies under a point of a tree list: the kind of place, its node and column.</summary>
     public partial class TreeListHitInfo
     {
-        public TreeListHitInfo(DevExpress.XtraTreeList.Nodes.TreeListNode node, int visibleIndex)
+        public TreeListHitInfo(DevExpress.XtraTreeList.Nodes.TreeListNode node, int visibleIndex, HitInfoType hitInfoType, DevExpress.XtraTreeList.Columns.TreeListColumn column)
         {
             Node = node;
             VisibleIndex = visibleIndex;
+            HitInfoType = hitInfoType;
+            Column = column;
         }
 
         public DevExpress.XtraTreeList.Nodes.TreeListNode Node { get; private set; }
         public int VisibleIndex { get; private set; }
+        public HitInfoType HitInfoType { get; private set; }
+        public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; private set; }
     }
 
     /// <summary>A cell's new value: its column, its node and the value.</summary>

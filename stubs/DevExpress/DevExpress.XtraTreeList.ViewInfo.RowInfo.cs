@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WinForms suite: DevExpress.XtraTreeList.ViewInfo.RowInfo, built on WinForms (only the members the parts call).
+// Stands in for the DevExpress WinForms suite: DevExpress.XtraTreeList.ViewInfo.RowInfo and DevExpress.XtraTreeList.TreeListHitTest, built on WinForms (only the members the parts call).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,15 +29,29 @@ namespace DevExpress.XtraTreeList.ViewInfo
             }
         }
     }
+}
 
-    /// <summary>The rows a hit test found.</summary>
+namespace DevExpress.XtraTreeList
+{
+    /// <summary>What a hit test found: the row, the kind of place and the column.</summary>
     public partial class TreeListHitTest
     {
-        public TreeListHitTest(RowInfo rowInfo)
+        public TreeListHitTest(DevExpress.XtraTreeList.ViewInfo.RowInfo rowInfo, DevExpress.XtraTreeList.HitInfoType hitInfoType, DevExpress.XtraTreeList.Columns.TreeListColumn column)
         {
             RowInfo = rowInfo;
+            HitInfoType = hitInfoType;
+            Column = column;
         }
 
-        public RowInfo RowInfo { get; private set; }
+        public DevExpress.XtraTreeList.ViewInfo.RowInfo RowInfo { get; private set; }
+        public DevExpress.XtraTreeList.Nodes.TreeListNode Node { get { return RowInfo == null ? null : RowInfo.Node; } }
+
+        /// <summary>Whether the other hit test found the same kind of place, node and column.</summary>
+        public bool IsEqual(TreeListHitTest other)
+        {
+            return other != null && other.HitInfoType == HitInfoType && other.Node == Node && other.Column == Column;
+        }
+        public DevExpress.XtraTreeList.HitInfoType HitInfoType { get; private set; }
+        public DevExpress.XtraTreeList.Columns.TreeListColumn Column { get; private set; }
     }
 }

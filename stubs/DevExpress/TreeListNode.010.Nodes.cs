@@ -5,7 +5,7 @@ namespace DevExpress.XtraTreeList.Nodes
     {
         public new TreeListNodes Nodes
         {
-            get { return new TreeListNodes(base.Nodes); }
+            get { return new TreeListNodes(base.Nodes, this); }
         }
 
         public bool HasChildren { get { return base.Nodes.Count > 0; } }

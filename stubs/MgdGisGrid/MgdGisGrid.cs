@@ -15,6 +15,11 @@ namespace Autodesk.Gis
             get { return bands; }
         }
 
+        public int BandCount
+        {
+            get { return bands.Count; }
+        }
+
         /// <summary>The band at that position, or null past the last one.</summary>
         public MgdGisBand GetBand(int index)
         {
@@ -61,5 +66,68 @@ namespace Autodesk.Gis
         public MgdGisBand AspectBand { get; set; }
 
         public MgdGisBand SlopeBand { get; set; }
+
+        /// <summary>The band's cells by row and column; NaN marks a cell without a value.</summary>
+        public double[,] Values { get; set; } = new double[0, 0];
+
+        public uint XCount
+        {
+            get { return (uint)Values.GetLength(1); }
+        }
+
+        public uint YCount
+        {
+            get { return (uint)Values.GetLength(0); }
+        }
+
+        public double GetValueAsDouble(uint row, uint column)
+        {
+            return Values[row, column];
+        }
+
+        /// <summary>The cell values of the band, each once, in ascending order; cells without a value are left out.</summary>
+        public List<double> GetDistinctValues()
+        {
+            SortedSet<double> values = new SortedSet<double>();
+            foreach (double value in Values)
+            {
+                if (!double.IsNaN(value))
+                    values.Add(value);
+            }
+            return new List<double>(values);
+        }
+
+        /// <summary>The mean of the cells that have a value (NaN when none has).</summary>
+        public double GetMean()
+        {
+            double sum = 0;
+            int count = 0;
+            foreach (double value in Values)
+            {
+                if (!double.IsNaN(value))
+                {
+                    sum += value;
+                    count++;
+                }
+            }
+            return sum / count;
+        }
+
+        /// <summary>The (population) standard deviation of the cells that have a value.</summary>
+        public double GetDeviation()
+        {
+            double mean = GetMean();
+            double sum = 0;
+            int count = 0;
+            foreach (double value in Values)
+            {
+                if (!double.IsNaN(value))
+                {
+                    sum += (value - mean) * (value - mean);
+                    count++;
+                }
+            }
+            return Math.Sqrt(sum / count);
+        }
     }
 }

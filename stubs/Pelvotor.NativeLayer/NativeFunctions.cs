@@ -2,8 +2,10 @@
 // Module1 and the wrappers through `using static NativeFunctions;`, or through NativeMethods,
 // NativeModule, StaticsBlock and the C++ runtime, std). The host cannot be had: every function
 // does nothing and returns the default value, but for the item selections (LcOpSelection), whose
-// paths SelectionStore keeps (NativeMethods.Selection.cs), and the few functions at the end of
-// this file whose comments say what they give.
+// paths SelectionStore keeps (NativeMethods.Selection.cs), the test folder of a clash element,
+// whose children are the element's tests (GroupItemGetChild/GetNumChildren/FindChild, see
+// NativeMethods.ClashElement.008.cs), and the few functions at the end of this file whose comments
+// say what they give.
 #pragma warning disable 0649, 0169
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 public static unsafe partial class LcLVecInterop
@@ -1307,7 +1309,7 @@ public static unsafe partial class NativeMethods
     public static LcOpGridElementData* CopyGridElementData(LcOpGridElementData* a0) { return default; }
     public static LcOpGridSystem* GetGridActiveSystem(LcOpGridElementData* a0) { return default; }
     public static LcOpGroupItem* GroupItemCreateCopyWithoutChildren(LcOpGroupItem* a0) { return default; }
-    public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, int a1) { return default; }
+    public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, int a1) { var tests = NativeFunctions.ClashFolderTests(a0); return null == tests || a1 < 0 || a1 >= tests.Count ? default : (LcOpSavedItem*)tests[a1]; }
     public static void SetGridActiveSystem(LcOpGridElementData* a0, LcOpGridSystem* a1) { }
     public static void QueueGridSystemListRelease(LcOpGridSystemList* a0) { }
     public static void ReleaseGridSystemList(LcOpGridSystemList* a0, uint a1) { }
@@ -1318,8 +1320,8 @@ public static unsafe partial class NativeMethods
     public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, LcUInt32Vector* a1) { return default; }
     public static uint GroupItemGetCountOfType(LcOpGroupItem* a0, int a1, bool a2) { return default; }
     public static int GroupItemCountAllChildren(LcOpGroupItem* a0) { return default; }
-    public static int GroupItemGetNumChildren(LcOpGroupItem* a0) { return default; }
-    public static int GroupItemFindChild(LcOpGroupItem* a0, LcOpSavedItem* a1) { return default; }
+    public static int GroupItemGetNumChildren(LcOpGroupItem* a0) { var tests = NativeFunctions.ClashFolderTests(a0); return null == tests ? default : tests.Count; }
+    public static int GroupItemFindChild(LcOpGroupItem* a0, LcOpSavedItem* a1) { var tests = NativeFunctions.ClashFolderTests(a0); return null == tests ? default : tests.IndexOf((System.IntPtr)a1); }
     public static void GroupItemAddChild(LcOpGroupItem* a0, LcOpSavedItem* a1) { }
     public static void GroupItemInsertChild(LcOpGroupItem* a0, int a1, LcOpSavedItem* a2) { }
     public static void GroupItemDeleteChild(LcOpGroupItem* a0, int a1) { }

@@ -178,6 +178,7 @@ public static unsafe partial class NativeMethods
 
 public static unsafe partial class NativeFunctions
 {
+    public static LcOpAssignee* LcOpAssignee_New() { return (LcOpAssignee*)NativeRecordStore<NativeFlagRecord>.New(new NativeFlagRecord()); }
     public static void LcOpAssignee_SetInternalId(LcOpAssignee* a0, char* a1) { }
     public static char* LcOpAssignee_GetDisplayName(LcOpAssignee* a0) { return default; }
     public static void LcOpAssignee_SetDisplayName(LcOpAssignee* a0, char* a1) { }
@@ -190,6 +191,57 @@ public static unsafe partial class Module1
 }
 
 public unsafe partial struct LcClTestFolder { }
+
+/// <summary>A clash test folder made by the API (a new, empty one); it holds no tests of its own.</summary>
+internal sealed class ClashTestFolderRecord
+{
+}
+
+/// <summary>
+/// The per-state parts of the clash modules that the clash API starts for a document: the state's
+/// clash element (made by the element helper), its test runner and its result highlighter. The
+/// host's plug-ins register no custom tests, and no geometry is loaded, so no clearance is found.
+/// </summary>
+public static unsafe partial class NativeMethods
+{
+    private static readonly Dictionary<IntPtr, IntPtr> s_clashElements = new Dictionary<IntPtr, IntPtr>();
+    private static readonly Dictionary<IntPtr, IntPtr> s_clashTestRunners = new Dictionary<IntPtr, IntPtr>();
+    private static readonly Dictionary<IntPtr, IntPtr> s_clashHighlighters = new Dictionary<IntPtr, IntPtr>();
+
+    public static LcClTestFolder* ClashTestFolderNew() { return (LcClTestFolder*)NativeRecordStore<ClashTestFolderRecord>.New(new ClashTestFolderRecord()); }
+
+    private static void StartForState(Dictionary<IntPtr, IntPtr> parts, LcOpState* state, Func<IntPtr> make)
+    {
+        lock (parts) if (!parts.ContainsKey((IntPtr)state)) parts[(IntPtr)state] = make();
+    }
+
+    private static void EndForState(Dictionary<IntPtr, IntPtr> parts, LcOpState* state)
+    {
+        lock (parts) parts.Remove((IntPtr)state);
+    }
+
+    private static IntPtr PartOfState(Dictionary<IntPtr, IntPtr> parts, LcOpState* state)
+    {
+        IntPtr part;
+        lock (parts) return parts.TryGetValue((IntPtr)state, out part) ? part : IntPtr.Zero;
+    }
+
+    public static void ClashElementHelperInitialiseForState(LcOpState* state) { StartForState(s_clashElements, state, () => (IntPtr)NativeFunctions.LcOpClashElement_Create()); }
+    public static void ClashElementHelperTerminateForState(LcOpState* state) { EndForState(s_clashElements, state); }
+    public static LcOpClashElement* ClashElementOfState(LcOpState* state) { return (LcOpClashElement*)PartOfState(s_clashElements, state); }
+    public static void ClashTestRunnerInitialiseForState(LcOpState* state) { StartForState(s_clashTestRunners, state, () => (IntPtr)NativeRecordStore<NativeFlagRecord>.New(new NativeFlagRecord())); }
+    public static void ClashTestRunnerTerminateForState(LcOpState* state) { EndForState(s_clashTestRunners, state); }
+    public static LcClClashTestRunner* ClashTestRunnerOfState(LcOpState* state) { return (LcClClashTestRunner*)PartOfState(s_clashTestRunners, state); }
+    public static void ClashResultHighlighterInitialiseForState(LcOpState* state) { StartForState(s_clashHighlighters, state, () => (IntPtr)NativeRecordStore<NativeFlagRecord>.New(new NativeFlagRecord())); }
+    public static void ClashResultHighlighterTerminateForState(LcOpState* state) { EndForState(s_clashHighlighters, state); }
+    public static void ClashCurrentIssueInitialiseForState(LcOpState* state) { ClashCurrentIssueGetInstance(state); }
+    public static void ClashCurrentIssueTerminateForState(LcOpState* state) { lock (s_currentIssues) s_currentIssues.Remove((IntPtr)state); }
+    public static void ClashUtilsInitializeCustomTests(LcOpState* state) { }
+    /// <summary>A view of a result needs the host's viewer and an image its renderer: neither is here.</summary>
+    public static LcOpAnonView* ClashResultHighlighterMakeView(LcOpState* state, LcOpSavedItem* issue) { return null; }
+    public static LcOwDIB* ClashResultHighlighterMakeImage(LcOpState* state, LcOpSavedItem* issue, int width, int height, int purpose) { return null; }
+    public static bool ClashUtilsCalculateMinimumClearance(LcOpState* state, LcOpSelection* selection1, LcOpSelection* selection2, bool useCenterlines, LcLPos3f* closest1, LcLPos3f* closest2, bool* point1OnCenterline, bool* point2OnCenterline) { return false; }
+}
 public unsafe partial struct LcOclClashSelection { }
 
 public unsafe partial struct LcLPrimitiveTypes

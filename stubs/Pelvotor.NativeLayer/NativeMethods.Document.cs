@@ -55,3 +55,32 @@ public static unsafe partial class NativeMethods
 
     public static bool StateCreateCache(LcOpState* state, char* path) { return false; }
 }
+
+/// <summary>
+/// A document state's transactions (Document.BeginTransaction): each state keeps the names of those
+/// still open, innermost last. The host's undo stack cannot be had, so ending one, committed or
+/// not, only closes it.
+/// </summary>
+public static unsafe partial class NativeMethods
+{
+    private static readonly Dictionary<IntPtr, List<string>> s_openTransactions = new Dictionary<IntPtr, List<string>>();
+
+    public static void StateBeginTransaction(LcOpState* state, char* name)
+    {
+        lock (s_openTransactions)
+        {
+            List<string> open;
+            if (!s_openTransactions.TryGetValue((IntPtr)state, out open)) s_openTransactions[(IntPtr)state] = open = new List<string>();
+            open.Add(new string(name));
+        }
+    }
+
+    public static void StateEndTransaction(LcOpState* state, bool commit)
+    {
+        lock (s_openTransactions)
+        {
+            List<string> open;
+            if (s_openTransactions.TryGetValue((IntPtr)state, out open) && open.Count > 0) open.RemoveAt(open.Count - 1);
+        }
+    }
+}

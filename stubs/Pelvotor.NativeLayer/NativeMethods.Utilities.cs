@@ -78,3 +78,17 @@ public static unsafe partial class NativeFunctions
 
     public static void LcUResourceSection_ApiWrapperHandle_Next(LcUResourceSectionHandle* section) { NativeRecordStore<ResourceSectionRecord>.Of(section).Dir++; }
 }
+
+/// <summary>
+/// The clipboard formats the host registers for dragging and copying its objects, named after the
+/// native classes that hold them, and the origin of a text's extents: no text is laid out here,
+/// so it sits at the origin.
+/// </summary>
+public static unsafe partial class NativeMethods
+{
+    private static char* s_dragDropFormat, s_dataObjectFormat;
+
+    public static char* DragDropBuiltinFormatString() { return s_dragDropFormat != null ? s_dragDropFormat : (s_dragDropFormat = (char*)Marshal.StringToHGlobalUni("LcOmWin32DragDropBuiltin")); }
+    public static char* DataObjectBuiltInFormatString() { return s_dataObjectFormat != null ? s_dataObjectFormat : (s_dataObjectFormat = (char*)Marshal.StringToHGlobalUni("LcOmWin32DataObject")); }
+    public static LcLPos2f* TextExtentsGetOrigin(LcOglTextExtents* extents) { return Pos2fNew(0, 0); }
+}

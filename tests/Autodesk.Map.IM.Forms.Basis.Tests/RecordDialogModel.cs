@@ -58,7 +58,12 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
             TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
         }
 
-        public RecordDialogModel(params string[] tbpFiles)
+        public RecordDialogModel(params string[] tbpFiles) : this(new[] { PlugInType.DialogPlugIn, PlugInType.DialogFlyIn }, tbpFiles)
+        {
+        }
+
+        /// <summary>Only the given kinds of the tbp files' entries are loaded.</summary>
+        public RecordDialogModel(PlugInType[] types, params string[] tbpFiles)
         {
             sysConnection = new SysConnection(sysFile);
             application.Login = sysConnection;
@@ -66,6 +71,9 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
             typeof(ApplicationImpl).GetField("mMapInterfaceInstance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, new HostMap());
             Connection = new TBConnection(file, sysConnection);
             Connection.OpenSimple();
+            // the user's groups, which the fly-ins' group filter asks for (none here)
+            using (var command = new Command("create table TB_USER_USERGROUP (ID integer primary key, USER_ID varchar(100), USERGROUP_ID varchar(100), PRIORITY integer)", sysConnection))
+                command.ExecuteNonQuery();
             CreateTables();
             // what loading the meta tables gives the connection: the form list, the topics and feature classes (none: PIPE is a plain table)
             typeof(TBConnection).GetField("_dialogList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Connection, new Data.Doc.Forms.DialogList(Connection));
@@ -73,10 +81,12 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
             SetConnection("_featureClasses", typeof(FeatureClasses));
             Document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
             Set("mConnection", Connection);
+            Set("mConnectionTools", new Data.Tools.ConnectionTools(Connection));
             Set("mMap", MapLogicService.GetInstance().CreateMapLogic(null, Connection));
             Set("mSettings", new Settings.Database((Connection)Connection, "user"));
-            // the dialog plug-ins of the shipped tbp files, in the order the application sorts them (priority, then load order)
-            var definitions = tbpFiles.SelectMany(f => new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f))).GetPlugInDefinitions(PlugInType.DialogPlugIn));
+            // the dialog plug-ins and fly-ins of the shipped tbp files, in the order the application sorts them (priority, then load order)
+            var definitions = tbpFiles.Select(f => new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f))))
+                .SelectMany(t => types.SelectMany(type => t.GetPlugInDefinitions(type)));
             foreach (PlugInDefinition definition in definitions.OrderBy(d => d.Priority))
                 application.AllPlugIns.Add(new PlugIn(definition));
         }
@@ -98,11 +108,13 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
         /// touch them are left out. Its definition and record, then the application's dialog
         /// plug-ins, then the form's events in InitDialog's order.
         /// </summary>
-        public Dialog Open()
+        public Dialog Open() => Open("PIPE");
+
+        public Dialog Open(string name)
         {
             var dialog = new Dialog(Document.Dialogs);
-            SetDialog(dialog, "mName", "PIPE");
-            SetDialog(dialog, "mDefinition", Connection.DialogList["PIPE"].Single());
+            SetDialog(dialog, "mName", name);
+            SetDialog(dialog, "mDefinition", Connection.DialogList[name].Single());
             typeof(Record).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog.Record, null);
             foreach (PlugIn plugIn in application.AllPlugIns)
                 dialog.PlugIns.Add(plugIn.Clone());
@@ -152,6 +164,7 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
             Table(schema, "TB_GN_DIALOG_DETAIL", new[] { "DETAIL_DIALOG_NAME" }, new[] { "MASTER_DIALOG_ID", "TABORDER" });
             Table(schema, "TB_GN_DIALOG_USER", new[] { "COLWIDTHS", "ACTIVEREFRECORD", "USER_ID" }, new[] { "DIALOG_ID", "STARTMODE", "DEFAULTMODE", "ISDOCKED", "DETAILHEIGHT", "TABSVISIBLE", "ACTIVETAB" });
             Table(schema, "TB_GN_DIALOG_MACHINE_USER", new[] { "USER_ID", "CLIENT_IDENTITY" }, new[] { "DIALOG_ID", "WIDTH", "HEIGHT", "TOP", "LEFT" });
+            Table(schema, "TB_GN_FLYIN_FILTER", new[] { "NAME", "USERGROUP_ID" }, new string[0]);
             Table(schema, "PIPE", new[] { "NAME" }, new string[0]);
             var structure = Factory.GetInstance(Connection).CreateStructureSupport(Connection);
             structure.CreateSequence("TB_SETTINGS_S1", 1);
@@ -163,9 +176,11 @@ namespace Autodesk.Map.IM.Forms.Basis.Tests
             Execute("insert into PIPE (ID, NAME) values (3, 'service')");
         }
 
-        private static void Table(ISchemaInfo schema, string name, string[] textColumns, string[] numberColumns)
+        public void Table(string name, string[] textColumns, string[] numberColumns, string key) => Table(Connection.GetSchemaInfo(), name, textColumns, numberColumns, key);
+
+        private static void Table(ISchemaInfo schema, string name, string[] textColumns, string[] numberColumns, string key = "ID")
         {
-            var id = schema.CreateAttribute("ID", false, DataType.Number, 10, 0, null, null);
+            var id = schema.CreateAttribute(key, false, DataType.Number, 10, 0, null, null);
             var attributes = new List<IAttribute> { id };
             attributes.AddRange(textColumns.Select(c => schema.CreateAttribute(c, true, DataType.Varchar2, null, null, 200, null)));
             attributes.AddRange(numberColumns.Select(c => schema.CreateAttribute(c, true, DataType.Number, 10, 0, null, null)));

@@ -8,6 +8,7 @@ namespace Autodesk.Pelvotor.Api.Clash.Tests
     using ClashCurrentIssue = Autodesk.Pelvotor.Api.Interop.ClashCurrentIssue;
     using LcOpClashElement = Autodesk.Pelvotor.Api.Interop.LcOpClashElement;
 
+    [Collection("clash API state")]
     public unsafe class CurrentIssueTests
     {
         private static ClashTest TestHeldByAnElement(string name)

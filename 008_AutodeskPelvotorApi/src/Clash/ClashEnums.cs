@@ -39,4 +39,10 @@ namespace Autodesk.Pelvotor.Api.Clash
     public enum ClashSortDirection
     {
     }
+
+    /// <summary>The parts of a clash test that an edit copies from another (DocumentClashTests passes them all).</summary>
+    [System.Flags]
+    public enum ClashTestParts
+    {
+    }
 }

@@ -5,10 +5,11 @@ using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api.Clash
 {
+   using Autodesk.Pelvotor.Api.Interop;
+
    /// <summary>
    /// Class encapsulating all of the tests - usually as a result of a call to 
    /// Document.Clash.CreateTestsData.

@@ -9,6 +9,23 @@ namespace Autodesk.Pelvotor.Api.Clash
     public partial class ClashResult
     {
         /// <summary>
+        /// Sets the status the user moves this result to, with the user and time as its approver, and
+        /// gives the parts written, so that an edit copies them together.
+        /// </summary>
+        internal Autodesk.Pelvotor.Api.Interop.SavedItemParts UserTransitionStatus(ClashResultStatus status, Assignee current_user)
+        {
+            Status = status;
+            Autodesk.Pelvotor.Api.Interop.SavedItemParts parts = Autodesk.Pelvotor.Api.Interop.SavedItemParts.Status;
+            if (null != current_user)
+            {
+                ApprovedBy = current_user;
+                ApprovedTime = DateTime.Now;
+                parts |= Autodesk.Pelvotor.Api.Interop.SavedItemParts.ApprovedBy | Autodesk.Pelvotor.Api.Interop.SavedItemParts.ApprovedTime;
+            }
+            return parts;
+        }
+
+        /// <summary>
         /// A new, empty clash result, owned by this wrapper.
         /// </summary>
         public ClashResult() : this(ref NewRecord())

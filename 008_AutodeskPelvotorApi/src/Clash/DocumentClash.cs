@@ -3,11 +3,12 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using Autodesk.Pelvotor.Internal.ApiImplementation;
 
 namespace Autodesk.Pelvotor.Api.Clash
 {
+   using Autodesk.Pelvotor.Api.Interop;
+
    /// <summary>
    /// Class that represents the available Clash API.
    /// Only accessible from a Document instance, as all the data hangs off it.

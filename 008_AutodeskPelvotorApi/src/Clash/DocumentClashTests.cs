@@ -7,6 +7,7 @@ namespace Autodesk.Pelvotor.Api.Clash {
     using Autodesk.Pelvotor.Internal.ApiImplementation;
     using LcOpSavedItemsElementStatus = global::Autodesk.Pelvotor.Api.Interop.LcOpSavedItemsElementStatus;
     using DocumentClashTestsExceptions = Autodesk.Pelvotor.Api.Interop.DocumentClashTestsExceptions;
+    using SavedItemParts = global::Autodesk.Pelvotor.Api.Interop.SavedItemParts;
 
 
     /// <summary>
@@ -1227,25 +1228,25 @@ namespace Autodesk.Pelvotor.Api.Clash {
             String parentParamName, String childParamName, String indexParamName) {
 
             switch (status) {
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_NotInElement:
+                case LcOpSavedItemsElementStatus.eSTATUS_INVALID_PARENT:
                     throw new ArgumentException(DocumentClashTestsExceptions.NotInClashMessage, parentParamName);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_IndexOutOfRange:
+                case LcOpSavedItemsElementStatus.eSTATUS_INVALID_INDEX:
                     throw new ArgumentOutOfRangeException(indexParamName);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_LockFailed:
+                case LcOpSavedItemsElementStatus.eSTATUS_LOCK_FAILED:
                     throw new InvalidOperationException(DocumentClashTestsExceptions.LockFailedMessage);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_GuidInUse:
+                case LcOpSavedItemsElementStatus.eSTATUS_DUPLICATE_GUID:
                     throw new ArgumentException(DocumentClashTestsExceptions.DuplicateGuidMessage, childParamName);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_CannotAccessDeletedItem:
+                case LcOpSavedItemsElementStatus.eSTATUS_CANNOT_ACCESS_DELETED_ITEM:
                     throw new InvalidOperationException(DocumentClashTestsExceptions.InternalErrorMessage);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_ItemModifiedExternally:
+                case LcOpSavedItemsElementStatus.eSTATUS_ITEM_MODIFIED_EXTERNALLY:
                     throw new InvalidOperationException(DocumentClashTestsExceptions.InternalErrorMessage);
 
-                case LcOpSavedItemsElementStatus.kLcOpSavedItemsElementStatus_UnknownError:
+                case LcOpSavedItemsElementStatus.eSTATUS_UNKNOWN_ERROR:
                     throw new InvalidOperationException(DocumentClashTestsExceptions.InternalErrorMessage);
             }
         }

@@ -18,6 +18,29 @@ namespace Autodesk.Pelvotor.Api.Interop
       s_notify = new ClashCurrentIssueNotify();
       LcClCurrentIssue.GetInstance(Application.MainDocument.State).AddNotify(s_notify);
     }
+
+    /// <summary>
+    /// Starts the current-issue API (ClashImpl calls it once the clash API starts): the handler lists
+    /// and the notify on the main document's tracker.
+    /// </summary>
+    public static void Initialise()
+    {
+      Init();
+    }
+
+    /// <summary>
+    /// Ends it: the notify leaves the tracker and the handler lists go.
+    /// </summary>
+    public static void Terminate()
+    {
+      if (m_notify_instance == null)
+      {
+        return;
+      }
+      LcClCurrentIssue.GetInstance(Application.MainDocument.State).DelNotify(s_notify);
+      s_notify = null;
+      m_notify_instance = null;
+    }
   }
 
   /// <summary>

@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// <summary>
   /// Managed wrapper class for instances of class LcClClashElementHelper.
   /// </summary>
-  public class LcClClashElementHelper : LcOpStateWatcher
+  public partial class LcClClashElementHelper : LcOpStateWatcher
   {
     /// <summary>
     /// Protected so that instances come from InternalFactory, which also takes ownership of the

@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Managed wrapper over a native clash result highlighter; every member forwards to native code
   /// through the wrapped handle, so the handle must stay valid for each call.
   /// </summary>
-  public unsafe class LcClClashResultHighlighter : NativeHandle
+  public unsafe partial class LcClClashResultHighlighter : NativeHandle
   {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

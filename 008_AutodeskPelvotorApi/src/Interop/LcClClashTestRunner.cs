@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// Runs, checks and compacts clash tests through native code; each instance method checks the
   /// handle before use.
   /// </summary>
-  public class LcClClashTestRunner : NativeHandle
+  public partial class LcClClashTestRunner : NativeHandle
   {
     [EditorBrowsable(EditorBrowsableState.Never)]
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

@@ -145,10 +145,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       }
       // A null issue stays a null native pointer, so native code receives no issue rather than an
       // exception.
-      LcOpSavedItem* issue1 = (LcOpSavedItem*)null;
+      global::LcOpSavedItem* issue1 = (global::LcOpSavedItem*)null;
       if ((NativeHandle)issue != (NativeHandle)null)
       {
-        issue1 = (LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)issue);
+        issue1 = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)issue);
       }
       Module1.bqy(ptr, issue1, comment_index, force_take_comment_element, show_issue);
       // Each argument is kept alive until the native call returns so its handle is not finalized
@@ -279,10 +279,10 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         throw new ArgumentException("Argument 'Issue' has been Disposed", "Issue");
       }
-      LcOpSavedItem* issue = (LcOpSavedItem*)null;
+      global::LcOpSavedItem* issue = (global::LcOpSavedItem*)null;
       if ((NativeHandle)Issue != (NativeHandle)null)
       {
-        issue = (LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
+        issue = (global::LcOpSavedItem*)(void*)NativeHandleImpl.GetHandle((NativeHandle)Issue);
       }
       // The native enum is cast directly to the managed ValidateIssueResult, so both must keep the
       // same underlying values.

@@ -12,7 +12,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Managed wrapper over a native clash-utilities object; it holds only the native handle, and
     /// every instance reports itself writable.
     /// </summary>
-    public class LcOclClashUtils : NativeHandle
+    public partial class LcOclClashUtils : NativeHandle
     {
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -50,5 +50,31 @@ namespace Autodesk.Takeoff.Utilities.NativeAPI
             }
             return 0;
         }
+
+        /// <summary>
+        /// Fills 256 bytes, one a virtual key, with the key's state: 0x80 while it is down. The
+        /// modifier keys and the mouse buttons are reported. Returns true.
+        /// </summary>
+        public static bool GetKeyboardState(byte[] keyState)
+        {
+            System.Array.Clear(keyState, 0, keyState.Length);
+            System.Windows.Forms.Keys modifiers = System.Windows.Forms.Control.ModifierKeys;
+            System.Windows.Forms.MouseButtons buttons = System.Windows.Forms.Control.MouseButtons;
+            SetDown(keyState, System.Windows.Forms.Keys.ShiftKey, (modifiers & System.Windows.Forms.Keys.Shift) != 0);
+            SetDown(keyState, System.Windows.Forms.Keys.ControlKey, (modifiers & System.Windows.Forms.Keys.Control) != 0);
+            SetDown(keyState, System.Windows.Forms.Keys.Menu, (modifiers & System.Windows.Forms.Keys.Alt) != 0);
+            SetDown(keyState, System.Windows.Forms.Keys.LButton, (buttons & System.Windows.Forms.MouseButtons.Left) != 0);
+            SetDown(keyState, System.Windows.Forms.Keys.RButton, (buttons & System.Windows.Forms.MouseButtons.Right) != 0);
+            SetDown(keyState, System.Windows.Forms.Keys.MButton, (buttons & System.Windows.Forms.MouseButtons.Middle) != 0);
+            return true;
+        }
+
+        private static void SetDown(byte[] keyState, System.Windows.Forms.Keys key, bool down)
+        {
+            if (down && (int)key < keyState.Length)
+            {
+                keyState[(int)key] = 0x80;
+            }
+        }
     }
 }

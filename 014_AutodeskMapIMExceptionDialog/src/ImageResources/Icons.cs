@@ -55,7 +55,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The names the job explorer (108) shows its lock, unlock, conflict-check and posting actions with.
         LockEdit, LockOpenEdit, Merge, Checked,
         // The names the profile module (066) shows its forms and selection buttons with.
-        TB_PROFILE, InvalidForm, TB_PROFILE_SELECT_START, TB_PROFILE_SELECT_END, TB_PROFILE_SELECT_INTERMEDIATE
+        TB_PROFILE, InvalidForm, TB_PROFILE_SELECT_START, TB_PROFILE_SELECT_END, TB_PROFILE_SELECT_INTERMEDIATE,
+        // The names the plot capture rectangle (046) marks its scale, rotate and move grips with.
+        PlotCaptureScale, PlotCaptureRotate, PlotCaptureMove
     }
 
     /// <summary>
@@ -105,6 +107,11 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         public static Icon Up32 => GetIcon(IconNames.ArrowBlueN, 32);
         public static Icon Down16 => GetIcon(IconNames.ArrowBlueS, 16);
         public static Icon Down32 => GetIcon(IconNames.ArrowBlueS, 32);
+
+        /// <summary>The plot capture rectangle's grip icons in 32 pixels.</summary>
+        public static Icon PlotCaptureScale32 => GetIcon(IconNames.PlotCaptureScale, 32);
+        public static Icon PlotCaptureRotate32 => GetIcon(IconNames.PlotCaptureRotate, 32);
+        public static Icon PlotCaptureMove32 => GetIcon(IconNames.PlotCaptureMove, 32);
 
         /// <summary>Gets a new icon by its resource name, as GetWindowIcon(string).</summary>
         public static Icon GetIcon(string name) => GetWindowIcon(name);

@@ -48,6 +48,16 @@ namespace Autodesk.Map.IM.Forms.Base
         }
 
         /// <summary>
+        /// Whether the desktop panel scrolls to content beyond its size (false in the web client).
+        /// </summary>
+        [Browsable(false)]
+        public bool AutoScroll
+        {
+            get { return Desktop?.AutoScroll ?? false; }
+            set { if (Desktop != null) Desktop.AutoScroll = value; }
+        }
+
+        /// <summary>
         /// The desktop panel; null in the web client.
         /// </summary>
         [Browsable(false)]

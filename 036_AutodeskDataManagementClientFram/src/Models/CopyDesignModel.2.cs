@@ -38,6 +38,19 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             return targets;
         }
 
+        /// <summary>Copies each definition where it is used (the views' copy action).</summary>
+        public void CopyDefinitions(IEnumerable<CopyDesignEntityDefinition> definitions, string copyToFolder = null)
+        {
+            if (definitions == null)
+                throw new ArgumentNullException("definitions");
+            AssertDefinitionsAreReferenced(definitions, "CopyDefinitions");
+
+            using (var scopeGuard = BeginEndEventsScoper_(copyToFolder))
+            {
+                CopyDefinitions_(definitions, copyToFolder);
+            }
+        }
+
         public void CopyBranchDefinitions(IEnumerable<CopyDesignEntityDefinition> definitions, string copyToFolder = null)
         {
             if (definitions == null)

@@ -59,6 +59,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             return GetReferencesWithChildDefinition_(definition);
         }
 
+        /// <summary>The references whose original child is the definition (the where-used view's source side).</summary>
+        public IEnumerable<CopyDesignReference> GetReferencesWithOriginalChildDefinition(CopyDesignEntityDefinition definition)
+        {
+            return GetReferencesWithOriginalChildDefinition_(definition);
+        }
+
         /// <summary>
         /// A list of its own, so references can be repointed while it is walked.
         /// </summary>

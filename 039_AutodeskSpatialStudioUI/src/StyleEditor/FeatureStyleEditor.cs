@@ -9,7 +9,8 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using IOUtil = System.IO;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.UI.StyleEditor;
-using Utils = Autodesk.Gis.UI.StyleEditor.StyleUIUtil;
+using Utils = Autodesk.Spatial.Studio.UI.StyleEditor.StyleUIUtil;
+using ScaleRangeCollectionEditor = Autodesk.MisaLor.Studio.UI.StyleEditor.ScaleRangeCollectionEditor;
 
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
@@ -116,8 +117,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             set
             {
                 this.layer = value;
-                this.context = ContextCreator.GetNewContext(true);
-                scaleRangeCollectionEditor.Context = this.context;
+                this.context = StyleEditor.ContextCreator.GetNewContext(true);
+                scaleRangeCollectionEditor.Context = this.context as Autodesk.MisaLor.Studio.UIContext.StudioStyleEditorContext;
                 scaleRangeCollectionEditor.Layer = this.layer;
                 this.currentFeatureClass = this.layer.FeatureName;
                 this.currentGeometry = this.layer.Geometry;

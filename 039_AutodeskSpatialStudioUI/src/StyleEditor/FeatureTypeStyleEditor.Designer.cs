@@ -80,7 +80,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
          // toolBar
          // 
          resources.ApplyResources(this.toolBar, "toolBar");
-         this.toolBar.Renderer = new Autodesk.Spatial.Studio.UI.StyleEditor.AcMapToolStripNoBorderRenderer();
+         this.toolBar.Renderer = new Autodesk.Spatial.Studio.UI.AcMapToolStripNoBorderRenderer();
          this.toolBar.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
          this.toolBar.ImageList = this.imageList;
 		 this.toolBar.ImageScalingSize = new System.Drawing.Size(perferImageWidth, perferImageHeight);
@@ -320,10 +320,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
       private System.Windows.Forms.Panel resetPanel;
       private System.Windows.Forms.Button resetToBasicButton;
       private System.Windows.Forms.Label symbolLabel;
-      private StyleEditor.SymbolizationPreview symbolPreview;
+      private Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview symbolPreview;
       private System.Windows.Forms.Button editSymbolButton;
       private System.Windows.Forms.Label labelLabel;
-      private StyleEditor.SymbolizationPreview labelPreview;
+      private Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview labelPreview;
       private System.Windows.Forms.Button editLabelButton;
       private System.Windows.Forms.Button advancedButton;
       protected System.Windows.Forms.ImageList imageList;

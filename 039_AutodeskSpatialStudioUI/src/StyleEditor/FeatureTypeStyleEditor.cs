@@ -17,6 +17,10 @@ using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
+using LabelEditor = Autodesk.MisaLor.Studio.UI.StyleEditor.LabelEditor;
+using ThemingDialog = Autodesk.MisaLor.Studio.UI.StyleEditor.Theming.ThemingDialog;
+using Rule = Autodesk.Gis.ObjectModels.LayerDefinition.Rule;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
@@ -40,7 +44,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 		private CompositeTypeStyle compositeTypeStyle;
 		private DataTable ruleTable;
 		private int resetPanelHeight;
-		private Theming.ThemingDialog themingDialog;
+		private ThemingDialog themingDialog;
 		private Theming.CompositeThemingDialog compositeThemingDialog;
 		private bool rulesChanged = false;
 		private int indexToSelect = 0;
@@ -348,7 +352,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			{
 				// Theming is enabled for composite styles only when they are not annotation and
 				// the first rule is not single-geometry.
-				bool isMultiGeometry = (SymbolizationType.Single !=
+				bool isMultiGeometry = (GeometryContextType.Invalid ==
 					SymbolizationHelper.SymbolizationForSingleGeometry(compositeTypeStyle.CompositeRules[0].CompositeSymbolization));
 				themeButton.Enabled = !feature_is_annotation && isMultiGeometry;
 			}
@@ -368,11 +372,11 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				{
 					if (themingDialog.Visible)
 					{
-						themingDialog.SetContents(this.layer, featureTypeStyle, this.context);
+						themingDialog.SetContents(this.layer, featureTypeStyle);
 					}
 					else
 					{
-						themingDialog.SetFeatureTypeStyle(this.compositeTypeStyle);
+						themingDialog.FeatureTypeStyle = this.compositeTypeStyle;
 					}
 				}
 
@@ -1020,14 +1024,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			else if (featureTypeStyle is LineTypeStyle)
 			{
 				var lineRule = new LineRule();
-				lineRule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultLineSymbolization());
+				lineRule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultStroke());
 				return lineRule;
 			}
 			else if (featureTypeStyle is PointTypeStyle)
 			{
 
 				var pointRule = new PointRule();
-				pointRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization();
+				pointRule.PointSymbolization2D = DefaultSymbolizations.DefaultPointSymbolization2D();
 				var pts = featureTypeStyle as PointTypeStyle;
 				// Creating a point rule also writes the overpost checkbox state into the style,
 				// outside any command.
@@ -1156,7 +1160,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				}
 
 				CompositeRule rule = compositeTypeStyle.CompositeRules[0] as CompositeRule;
-				compositeEditor.SetContents(context, this.layer, rule, SymbolizationType.Single);
+				compositeEditor.SetContents(context, this.layer, rule, SymbolizationType.Style);
 				if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
 				{
 					commandHandler.AddCommand(
@@ -1179,7 +1183,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				}
 
 				CompositeRule rule = compositeTypeStyle.CompositeRules[0] as CompositeRule;
-				compositeEditor.SetContents(context, layer, rule, SymbolizationType.Text);
+				compositeEditor.SetContents(context, layer, rule, SymbolizationType.TextLabel);
 				if (DialogResult.OK == FormsUtilities.SetupDialog(compositeEditor))
 				{
 					commandHandler.AddCommand(new ApplyCompositeSymbolizationCommand(rule, compositeEditor.GetSymbolization()));
@@ -1195,7 +1199,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 					labelEditor = new LabelEditor(commandHandler);
 					labelEditor.Layer = layer;
 					labelEditor.FeatureTypeStyle = featureTypeStyle;
-					labelEditor.StyleEditorContext = context;
 					m_bIdleRequested = true;
 				}
 				var rule = GetRule(0);
@@ -1329,8 +1332,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				{
 					if (themingDialog == null)
 					{
-						themingDialog = new Theming.ThemingDialog(commandHandler);
-						themingDialog.SetContents(layer, featureTypeStyle, context);
+						themingDialog = new ThemingDialog(commandHandler);
+						themingDialog.SetContents(layer, featureTypeStyle);
 					}
 					else if (layerFilterChanged)
 					{
@@ -1674,7 +1677,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 			{
 				return GeometryContextType.Area;
 			}
-			GeometryContextType result = GeometryContextType.Undefined;
+			GeometryContextType result = GeometryContextType.Unspecified;
 
 			if (0 < (featureTypeStyle as CompositeTypeStyle).CompositeRules.Count)
 			{
@@ -1682,7 +1685,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				if (0 < compSymbol.SymbolInstances.Count)
 				{
 					result = compSymbol.SymbolInstances[0].GeometryContext;
-					if (GeometryContextType.Undefined == result)
+					if (GeometryContextType.Unspecified == result)
 					{
 						List<Autodesk.Gis.ObjectModels.SymbolDefinition.SimpleSymbolDefinition> symbols = SymbolizationHelper.GetSymbolsUsedByInstance(context.UtilityContext, compSymbol.SymbolInstances[0]);
 

@@ -15,6 +15,8 @@ using System.Windows.Forms;
 using AcMapThemeUtilMgd;
 using Autodesk.Gis.Map.HiPPI;
 
+using GridLayerStyleEditor = global::Autodesk.Spatial.Studio.UI.StyleEditor.StyleEditor;
+using Rule = Autodesk.Gis.ObjectModels.LayerDefinition.Rule;
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
     /// <summary>

@@ -14,6 +14,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     using Autodesk.Gis.ObjectModels.LayerDefinition;
 
     using Autodesk.Gis.Map.ResourceManager;
+    using GridLayerStyleEditor = global::Autodesk.Spatial.Studio.UI.StyleEditor.StyleEditor;
 
     using Autodesk.Spatial.Studio.UI.Forms;
     using Autodesk.MisaLor.Studio.UI.Command;
@@ -1174,7 +1175,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
         private void OnDataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            string errorMsg = StyleUIUtil.HandleError(e.Exception);
+            StyleUIUtil.HandleError(e.Exception);
         }
         #endregion
 

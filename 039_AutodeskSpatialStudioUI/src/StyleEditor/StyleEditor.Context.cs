@@ -1,8 +1,8 @@
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {
     /// <summary>
-    /// The context creator the host hands to the style editor (the rest of StyleEditor, in
-    /// StyleEditor.cs, needs the CAD host's map and window API).
+    /// The context creator the host hands to the style editor (the rest of StyleEditor is in
+    /// StyleEditor.cs).
     /// </summary>
     public partial class StyleEditor
     {

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Autodesk.Gis.Map.Constants;
-using Autodesk.Gis.Map.UI;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;

@@ -50,6 +50,18 @@ namespace Autodesk.Map.IM.Plot.Api
         public Document ActiveDocument
         {
             get { return AcadApplication.DocumentManager.MdiActiveDocument; }
+            set { AcadApplication.DocumentManager.MdiActiveDocument = value; }
+        }
+
+        /// <summary>Raised when the view of the active drawing changed (zoom, pan, twist).</summary>
+        public static event System.EventHandler ViewChanged;
+
+        /// <summary>Tells the listeners of <see cref="ViewChanged"/> that the active drawing's view changed.</summary>
+        public static void OnViewChanged()
+        {
+            System.EventHandler handler = ViewChanged;
+            if (handler != null)
+                handler(null, System.EventArgs.Empty);
         }
 
         /// <summary>Gets whether the model space (not a plot's paper space layout) is the current space.</summary>

@@ -136,6 +136,10 @@ namespace Autodesk.Map.IM.Plot.Api
 
         public Document AcadDocument { get; private set; }
 
+        /// <summary>Whether the drawing's view is turned to the plot's coordinate system (the captured map's
+        /// orientation), so that the captured area shows upright.</summary>
+        public bool PlotUcsView { get; set; }
+
         internal void CreatePlotLayout()
         {
             if (plotLayout == null)

@@ -61,6 +61,12 @@ namespace Autodesk.Map.IM.Plot.Api
     /// <summary>Holds a drawing for the plot components' changes; the host stand-in has no document lock to take.</summary>
     public class PltDocumentLocker : IDisposable
     {
+        /// <summary>Holds the drawing without checking that it is quiescent.</summary>
+        public PltDocumentLocker(Document document)
+            : this(document, false, false)
+        {
+        }
+
         public PltDocumentLocker(Document document, bool checkQuiescence, bool throwIfNotQuiescent)
         {
             if (document == null)
@@ -102,9 +108,57 @@ namespace Autodesk.Map.IM.Plot.Api
         }
     }
 
-    /// <summary>Checks made before plotting.</summary>
+    /// <summary>Checks made before plotting, and the display-model map of a plot map.</summary>
     public static class PltApiUtils
     {
+        /// <summary>Loads the display-model map that a plot map shows, from the display-model repository of the
+        /// graphics generator; null when the map names none, or no generator or model is there.</summary>
+        public static Autodesk.Map.IM.Display.DisplayModelManagement.IDisplayModelMap LoadDisplayModelMap(Autodesk.Map.IM.Plot.Data.IPlotMap plotMap)
+        {
+            if (plotMap == null)
+                throw new ArgumentNullException("plotMap");
+            Autodesk.Map.IM.Plot.Data.IPlotDisplayModelInfo info = plotMap.DisplayModel;
+            if (info == null || string.IsNullOrEmpty(info.DisplayModel) || string.IsNullOrEmpty(info.DisplayModelMap))
+                return null;
+            Autodesk.Map.IM.Display.GraphicsGeneration.IGraphicsGenerator generator =
+                ((Autodesk.Map.IM.Plot.Data.IPlotEntity)plotMap).Connection.Document.ApplicationObject.Services.GetService<Autodesk.Map.IM.Display.GraphicsGeneration.IGraphicsGenerator>();
+            if (generator == null || generator.DisplayModelRepository == null)
+                return null;
+            try
+            {
+                return generator.DisplayModelRepository.Load(info.DisplayModel)[info.DisplayModelMap];
+            }
+            catch (Autodesk.Map.IM.Display.DisplayModelManagement.DisplayModelException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Reads the coordinate system code of a display-model map; the unit stays as given. False when the
+        /// map names no coordinate system.</summary>
+        public static bool GetCsInfoFromDisplayModelMap(Autodesk.Map.IM.Display.DisplayModelManagement.IDisplayModelMap displayModelMap, ref string csCode, ref Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit lengthUnit)
+        {
+            if (displayModelMap == null)
+                throw new ArgumentNullException("displayModelMap");
+            Autodesk.Map.IM.Display.DisplayModelManagement.Schema.DisplayModelMapType definition =
+                displayModelMap.Definition as Autodesk.Map.IM.Display.DisplayModelManagement.Schema.DisplayModelMapType;
+            if (definition == null || string.IsNullOrEmpty(definition.CoordinateSystem))
+                return false;
+            csCode = definition.CoordinateSystem;
+            return true;
+        }
+
+        /// <summary>Reads the coordinate system code of a display-model map, as the three-argument form does, and gives
+        /// the length unit of its coordinates: the plot connection's default length unit.</summary>
+        public static bool GetCsInfoFromDisplayModelMap(Autodesk.Map.IM.Display.DisplayModelManagement.IDisplayModelMap displayModelMap, Autodesk.Map.IM.Plot.Data.IPlotConnection plotConnection, ref string csCode, ref Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit lengthUnit)
+        {
+            if (plotConnection == null)
+                throw new ArgumentNullException("plotConnection");
+            bool found = GetCsInfoFromDisplayModelMap(displayModelMap, ref csCode, ref lengthUnit);
+            lengthUnit = plotConnection.GetDefaultLengthUnit();
+            return found;
+        }
+
         /// <summary>Checks that a plot to file can write its file: the folder must exist, and an existing
         /// file may only be overwritten when the plot says so.</summary>
         public static void VerifyPlotFileBeforeSinglePlot(Autodesk.Map.IM.Plot.Data.IPlotInfo plotInfo)

@@ -39,6 +39,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 : base(conn, persistenceKey, availablePropDefs)
             {
             }
+
+            /// <summary>The columns that the user can't hide.</summary>
+            public IEnumerable<string> UnhiddenColumns { get; set; }
         }
 
         private readonly CustomTreeList m_treeList = new CustomTreeList();
@@ -65,12 +68,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         {
             public uint InitialLevelsToExpand { get; set; }
             public string InitialSelectedPath { get; set; }
+            /// <summary>The initial expansion stops once the tree holds this many nodes (0: no limit).</summary>
+            public int ExpandNodeThreshold { get; set; }
+            /// <summary>Whether the selected nodes can be dragged out (their data is the clipboard handler's).</summary>
+            public bool IsDragSource { get; set; }
         }
 
         /// <summary>The callers' handlers that style the nodes.</summary>
         public class CustomizationOptions
         {
             public Action<Style, IEntity> GetRowStyleHandler { get; set; }
+            /// <summary>Fills the data of dragged or copied entities; false: there is nothing to hand on.</summary>
+            public Func<IDataObject, IEnumerable<IEntity>, bool> CustomizeClipboardDataHandler { get; set; }
         }
 
         public BehaviorOptions OptionsBehavior { get; } = new BehaviorOptions();
@@ -78,6 +87,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
         /// <summary>Raised when a node is double-clicked, with its entity.</summary>
         public event EventHandler<EntityEventArgs> EntityDoubleClick;
+
+        /// <summary>Raised on a right-click; the items the handlers add to its MenuContents are shown as a context menu.</summary>
+        public event EventHandler<GetContextMenuArgs> GetContextMenu;
 
         /// <summary>Raised when the model fails to give children; unless a handler handles it, the error is shown.</summary>
         public event EventHandler<ExceptionEventArgs> Exception;
@@ -101,7 +113,64 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                     EntityDoubleClick?.Invoke(this, new EntityEventArgs(data.Entity));
                 }
             };
+            m_treeList.NodeMouseClick += (s, e) =>
+            {
+                if (e.Button == MouseButtons.Right)
+                {
+                    showContextMenu((TreeListNode)e.Node, e.Location);
+                }
+            };
+            m_treeList.ItemDrag += (s, e) => startDrag(e.Item as TreeListNode);
             Controls.Add(m_treeList);
+        }
+
+        private void showContextMenu(TreeListNode node, System.Drawing.Point location)
+        {
+            var data = node == null ? null : node.Tag as IVaultTreeNodeData;
+            if (GetContextMenu == null || data == null)
+            {
+                return;
+            }
+            m_treeList.FocusedNode = node;
+            var args = new GetContextMenuArgs(data.Entity, new[] { data.Entity }, null, location, false);
+            args.MenuContents = new List<Autodesk.DataManagement.Client.Framework.Forms.Currency.MenuItem>();
+            GetContextMenu(this, args);
+            if (args.MenuContents.Count == 0)
+            {
+                return;
+            }
+            var menu = new ContextMenuStrip();
+            foreach (var item in args.MenuContents)
+            {
+                var state = new Autodesk.DataManagement.Client.Framework.Forms.Currency.MenuItem.MenuItemState();
+                item.OnUpdate?.Invoke(item, state);
+                if (!state.IsVisible)
+                {
+                    continue;
+                }
+                if (item.BeginGroup && menu.Items.Count > 0)
+                {
+                    menu.Items.Add(new ToolStripSeparator());
+                }
+                var menuItem = item;
+                ToolStripItem stripItem = menu.Items.Add(item.Text, item.Image, (sender, e) => menuItem.OnExecute?.Invoke(menuItem, state));
+                stripItem.Enabled = state.IsEnabled;
+            }
+            menu.Show(m_treeList, location);
+        }
+
+        private void startDrag(TreeListNode node)
+        {
+            var data = node == null ? null : node.Tag as IVaultTreeNodeData;
+            if (!OptionsBehavior.IsDragSource || data == null || OptionsCustomizations.CustomizeClipboardDataHandler == null)
+            {
+                return;
+            }
+            var dataObject = new DataObject();
+            if (OptionsCustomizations.CustomizeClipboardDataHandler(dataObject, new[] { data.Entity }))
+            {
+                m_treeList.DoDragDrop(dataObject, DragDropEffects.Move | DragDropEffects.Copy);
+            }
         }
 
         public event EventHandler SelectedNodesChanged;
@@ -134,6 +203,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 m_model.EntitiesRemoved -= model_EntitiesRemoved;
                 m_model.BeginUpdates -= model_BeginUpdates;
                 m_model.EndUpdates -= model_EndUpdates;
+                m_model.RootContentLoaded -= model_RootContentLoaded;
             }
             m_model = model;
             Roots.Clear();
@@ -146,6 +216,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             model.EntitiesRemoved += model_EntitiesRemoved;
             model.BeginUpdates += model_BeginUpdates;
             model.EndUpdates += model_EndUpdates;
+            model.RootContentLoaded += model_RootContentLoaded;
             BeginLoadData?.Invoke(this, EventArgs.Empty);
             addChildren(Roots, null);
             EndLoadData?.Invoke(this, EventArgs.Empty);
@@ -166,9 +237,60 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             }
         }
 
+        /// <summary>
+        /// Sets the column configuration (none: the tree is cleared) and shows the model. When the
+        /// model reloads its root content the tree is built anew: with keepExpandedNodes the nodes
+        /// that were expanded (by their names' path) are expanded again, else the initial levels.
+        /// </summary>
+        public void SetDataSource(Configuration configuration, IVaultTreeModel model, bool keepExpandedNodes)
+        {
+            m_keepExpandedNodes = keepExpandedNodes;
+            if (configuration == null)
+            {
+                SetDataSource(model);
+                return;
+            }
+            SetDataSource(configuration, model);
+        }
+
+        private bool m_keepExpandedNodes;
+
+        private void model_RootContentLoaded(object sender, EventArgs e)
+        {
+            var expanded = m_keepExpandedNodes
+                ? new HashSet<string>(allNodes(Roots).Where(n => ((TreeNode)n).IsExpanded).Select(n => ((TreeNode)n).FullPath))
+                : null;
+            Roots.Clear();
+            m_unloaded.Clear();
+            BeginLoadData?.Invoke(this, EventArgs.Empty);
+            addChildren(Roots, null);
+            if (expanded == null)
+            {
+                expandLevels(Roots, OptionsBehavior.InitialLevelsToExpand);
+            }
+            else
+            {
+                expandPaths(Roots, expanded);
+            }
+            EndLoadData?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void expandPaths(TreeNodeCollection nodes, HashSet<string> paths)
+        {
+            foreach (TreeListNode node in nodes.OfType<TreeListNode>().ToList())
+            {
+                if (paths.Contains(((TreeNode)node).FullPath))
+                {
+                    loadChildren(node);
+                    ((TreeNode)node).Expand();
+                    expandPaths(((TreeNode)node).Nodes, paths);
+                }
+            }
+        }
+
         private void expandLevels(TreeNodeCollection nodes, uint levels)
         {
-            if (levels <= 0)
+            if (levels <= 0 || OptionsBehavior.ExpandNodeThreshold > 0 && allNodes(Roots).Count() >= OptionsBehavior.ExpandNodeThreshold)
             {
                 return;
             }

@@ -140,7 +140,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
                 return new Autodesk.Connectivity.WebServices.FreeTxtField
                 {
                     Name = fieldName,
-                    FieldTyp = Connectivity.WebServices.FieldType.Text,
+                    FieldTyp = Connectivity.WebServices.FieldType.FreeText,
                     DfltVal = string.Empty,
                     FreeTxtVal = string.Empty,
                     MinLen = minLen,

@@ -127,6 +127,17 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         }
 
         #region State
+        /// <summary>The size a hosting style editor gives this list when it lays out its editors.</summary>
+        public int PreferredHeight
+        {
+            get => this.Height;
+        }
+
+        public int PreferredWidth
+        {
+            get => this.Width;
+        }
+
         public Autodesk.Gis.ObjectModels.LayerDefinition.VectorScaleRange SelectedScaleRange
         {
             get => this.lastScaleRange;

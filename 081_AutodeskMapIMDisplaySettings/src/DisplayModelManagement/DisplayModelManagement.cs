@@ -58,6 +58,19 @@ namespace Autodesk.Map.IM.Display.DisplayModelManagement
     /// The display model this map belongs to.
     /// </summary>
     IDisplayModel DisplayModel { get; }
+
+    /// <summary>The map's layers that show the given feature class.</summary>
+    IList<IDisplayModelLayer> GetLayers(Autodesk.Map.IM.Data.FeatureClass featureClass);
+  }
+
+  /// <summary>A layer of a display-model map: the feature class it shows.</summary>
+  public interface IDisplayModelLayer
+  {
+    string Name { get; }
+
+    string FeatureClassName { get; }
+
+    IDisplayModelMap Map { get; }
   }
 
   /// <summary>

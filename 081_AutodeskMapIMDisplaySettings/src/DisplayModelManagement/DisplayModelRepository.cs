@@ -137,6 +137,33 @@ namespace Autodesk.Map.IM.Display.DisplayModelManagement
       public string ResourceId { get; private set; }
 
       public object Definition { get; private set; }
+
+      public IList<IDisplayModelLayer> GetLayers(Autodesk.Map.IM.Data.FeatureClass featureClass)
+      {
+        if (featureClass == null)
+          throw new ArgumentNullException("featureClass");
+        var definition = (DisplayModelMapType)Definition;
+        return (definition.Layers ?? new List<DisplayModelLayerType>())
+          .Where(layer => string.Equals(layer.FeatureClass, featureClass.Name, StringComparison.OrdinalIgnoreCase))
+          .Select(layer => (IDisplayModelLayer)new DisplayModelLayer(this, layer))
+          .ToList();
+      }
+    }
+
+    private sealed class DisplayModelLayer : IDisplayModelLayer
+    {
+      public DisplayModelLayer(IDisplayModelMap map, DisplayModelLayerType definition)
+      {
+        Map = map;
+        Name = definition.Name;
+        FeatureClassName = definition.FeatureClass;
+      }
+
+      public string Name { get; private set; }
+
+      public string FeatureClassName { get; private set; }
+
+      public IDisplayModelMap Map { get; private set; }
     }
   }
 
@@ -209,5 +236,21 @@ namespace Autodesk.Map.IM.Display.DisplayModelManagement.Schema
   public class DisplayModelMapType
   {
     public string Name { get; set; }
+
+    /// <summary>The code of the map's coordinate system, if it names one.</summary>
+    public string CoordinateSystem { get; set; }
+
+    [XmlArrayItem("Layer")]
+    public List<DisplayModelLayerType> Layers { get; set; }
+  }
+
+  /// <summary>
+  /// One layer of a display-model map: its name and the feature class it shows.
+  /// </summary>
+  public class DisplayModelLayerType
+  {
+    public string Name { get; set; }
+
+    public string FeatureClass { get; set; }
   }
 }

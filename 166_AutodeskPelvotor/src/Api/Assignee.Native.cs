@@ -8,6 +8,21 @@ namespace Autodesk.Pelvotor.Api
   /// </summary>
   public partial class Assignee
   {
+    /// <summary>
+    /// A new assignee, with no id or name yet.
+    /// </summary>
+    public Assignee() : this(ref NewRecord())
+    {
+    }
+
+    private static unsafe ref NativeHandleInit NewRecord()
+    {
+      var init = new NativeHandleInit[1];
+      init[0].NativePtr = NativeFunctions.LcOpAssignee_New();
+      init[0].Ownership = NativeHandleOwnership.eWRAPPER;
+      return ref init[0];
+    }
+
     private unsafe void SetInternalId(string value)
     {
       NativeHandleImpl.RuntimeChecks(this, false);

@@ -9,6 +9,15 @@ namespace Autodesk.Pelvotor.Api
     public partial class Document
     {
         private DocumentCurrentSelection m_current_selection;
+        private bool m_disposed;
+
+        /// <summary>
+        /// Whether the document has been destroyed.
+        /// </summary>
+        public bool IsDisposed
+        {
+            get { return m_disposed; }
+        }
 
         /// <summary>
         /// The host's state of this document, or null where the host has none.

@@ -9,6 +9,25 @@ namespace Autodesk.Pelvotor.Api
 	/// </summary>
 	public partial class SavedItemReference
 	{
+		/// <summary>
+		/// A reference to the item at a path under a document part's element.
+		/// </summary>
+		public SavedItemReference(string documentPartId, string path) : this(ref NewPath(documentPartId, path))
+		{
+		}
+
+		private static unsafe ref NativeHandleInit NewPath(string documentPartId, string path)
+		{
+			var init = new NativeHandleInit[1];
+			fixed (char* element = documentPartId ?? string.Empty)
+			fixed (char* text = path ?? string.Empty)
+			{
+				init[0].NativePtr = NativeMethods.ElementItemPathNew(element, text);
+			}
+			init[0].Ownership = NativeHandleOwnership.eWRAPPER;
+			return ref init[0];
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		private unsafe bool IsNullImpl()
 		{

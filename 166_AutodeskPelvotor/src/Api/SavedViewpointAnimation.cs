@@ -92,7 +92,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Editable element over saved items. IsReadOnly is always false, unlike the SavedItem
     /// wrappers, whose state comes from ownership.
     /// </summary>
-    public class LcOpSavedItemsElement : LcOpDeltaElement
+    public partial class LcOpSavedItemsElement : LcOpDeltaElement
     {
         [SuppressMessage("Microsoft.Design", ("CA1045:DoNotPassTypesByReference"))]
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -567,16 +567,16 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
                 switch (cell.DisplayField)
                 {                    
                     case PropertyField.Value:           
-                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, orgProp.Value);
-                        newDwfProp = new InstanceDwfProperty(orgProp.Name, pair.Value);
+                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, orgProp.Value, null, null, null, null, null);
+                        newDwfProp = new InstanceDwfProperty(orgProp.Name, pair.Value, null, null, null, null, null);
                         break;
                     case PropertyField.OverideNativeValue:  
-                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, orgProp.OverrideNativeValue);
-                        newDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, pair.Value);
+                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, orgProp.OverrideNativeValue, null, null, null);
+                        newDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, pair.Value, null, null, null);
                         break;
                     case PropertyField.NativeUnits:     
-                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, null, null, orgProp.DataType);
-                        newDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, null, null, pair.Value);
+                        orgDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, null, null, orgProp.DataType, null);
+                        newDwfProp = new InstanceDwfProperty(orgProp.Name, null, null, null, null, pair.Value, null);
                         break;
                 }
 
@@ -812,7 +812,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
                 (new List<string>(GetAllObjectPropertyNames(entity))).AsReadOnly();
 
             // Tokens allowed in the expression are the names of all takeoff value types except
-            // Invalid, plus the entity's object property names.
+            // Undefined, plus the entity's object property names.
             if (!f.SetExpression(formula, GetQTOValues().AsReadOnly(), objectProperties, ref errmessage))
             {
                 // Only the first parser error is shown.
@@ -824,14 +824,14 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
         }
 
         /// <summary>
-        /// Invalid is left out so it can never be used as a token in a formula.
+        /// Undefined is left out so it can never be used as a token in a formula.
         /// </summary>
         private static List<string> GetQTOValues()
         {
             List<string> list = new List<string>();
             foreach (TakeoffValueType type in System.Enum.GetValues(typeof(TakeoffValueType)))
             {
-                if (type == TakeoffValueType.Invalid)
+                if (type == TakeoffValueType.Undefined)
                 {
                     continue;
                 }

@@ -19,6 +19,19 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
         private const string VAULT_CONNECTION_CACHE_VALUE = "Vault Connection";
 
         /// <summary>
+        /// Keeps its entries in the framework's cache service and follows the connection manager:
+        /// an established connection counts towards its vault's entries, a released one evicts its
+        /// user's (and the vault's with the last connection).
+        /// </summary>
+        public VaultCacheService()
+        {
+            m_cacheLockObj = new object();
+            m_cacheSvc = new Lazy<Framework.Services.ICacheService>(() => Runtime.Instance.Services.Get<Framework.Services.ICacheService>(), true);
+            Library.ConnectionManager.ConnectionEstablished += connMgrSvc_ConnectionEstablished;
+            Library.ConnectionManager.ConnectionReleased += connMgrSvc_ConnectionReleased;
+        }
+
+        /// <summary>
         /// The setting is in minutes; for example 30 gives a 30-minute TimeSpan. Zero, negative or
         /// absent gives null.
         /// </summary>

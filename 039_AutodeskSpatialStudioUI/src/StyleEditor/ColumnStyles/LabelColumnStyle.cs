@@ -7,13 +7,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
     using System.Drawing.Design;
     using System.Runtime.InteropServices;
     using Autodesk.Gis.ObjectModels.LayerDefinition;
-    using Autodesk.Gis.ObjectModels.LayerDefinition.SymbolInstance;
-	using Autodesk.Gis.Map.Localization;
 	using Autodesk.Gis.UI.StyleEditor;
 	using Autodesk.Gis.StylePreview;
 	using Autodesk.Spatial.Studio.UI;
-	using Autodesk.Spatial.Studio.SelectionSets;
-	using Ex = Autodesk.Gis.UI.ExceptionHandling.ExceptionHandler;
+	using LabelEditor = Autodesk.MisaLor.Studio.UI.StyleEditor.LabelEditor;
 	using Autodesk.MisaLor.Studio.UI.Command;
 	using Autodesk.Spatial.Studio.UI.Forms;
     using Autodesk.Gis.Utility;
@@ -167,7 +164,6 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 						labelEditor = new LabelEditor(ch);
                         labelEditor.Layer = layer;
                         labelEditor.FeatureTypeStyle = fts;
-                        labelEditor.StyleEditorContext = context;
                         // Marks this column as wanting an idle call so Application_Idle can reset
                         // the wait cursor.
                         m_bIdleRequested = true;
@@ -258,7 +254,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             //get the bitmap of the carring contents 
             this.rule = (Rule)this.GetColumnValueAtRow(source, rowNum);
             // The preview bitmap is drawn but never disposed here.
-            Bitmap bmp = stylePreview.CreateBitmap(rule, drawingRect.Width, drawingRect.Height, back, ShowSymbolsFor.Polygons);
+            Bitmap bmp = stylePreview.CreateBitmap(rule, drawingRect.Width, drawingRect.Height, back, ShowSymbolsFor.AllSymbols);
             g.DrawImage(bmp, drawingRect.Left, drawingRect.Top);
     }
 

@@ -8,6 +8,7 @@ using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
+using GridLayerStyleEditor = global::Autodesk.Spatial.Studio.UI.StyleEditor.StyleEditor;
 
 // ReSharper disable once CheckNamespace
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using Autodesk.Gis.Map.UI;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.StylePreview;
@@ -16,6 +15,7 @@ using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.MisaLor.Studio.UI.Command;
 using FDO = Autodesk.MisaLor.Studio.Feature;
+using FdoHelper = Autodesk.MisaLor.Studio.UI.StyleEditor.FdoHelper;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -281,12 +281,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             if (featureLayer != null && featureLayer.ResourceId.Trim().Length > 0)
             {
                 ArrayList fsProperties = new ArrayList();
-                FdoUtil.ReadSchema(fsProperties);
+                new FdoHelper(featureLayer).ReadSchema(fsProperties);
                 foreach (FDO.FeatureClass fclass in fsProperties)
                 {
                     foreach (FDO.FeatureProperty property in fclass.FeatureProperties)
                     {
-                        if (property.DataType != FDO.FeatureDataType.DataType_Geometry 
+                        if (property.DataType != default(FDO.FeatureDataType) 
                             && property.DataType != FDO.FeatureDataType.DataType_Raster)
                         {
                             properties.Add(property);
@@ -346,7 +346,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             styleCaptionBar.CaptionText = LocalizedStringsS.GetString("ThemingDialog.ThemeTheComposite");
             stylePreview.Object = tempFts;
             labelPreview.Object = labelRule;
-            labelPreview.ShowSymbolsFor = ShowSymbolsFor.MapSymbols;
+            labelPreview.ShowSymbolsFor = ShowSymbolsFor.LabelsOnly;
         }
 
 		private bool SettingsChanged
@@ -514,12 +514,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			this.legendNameLabel = new System.Windows.Forms.Label();
 			this.legendLabelPanel = new System.Windows.Forms.Panel();
 			this.mapLabelPanel = new System.Windows.Forms.Panel();
-			this.labelPreview = new Autodesk.Gis.StylePreview.SymbolizationPreview();
+			this.labelPreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
 			this.editLabelButton = new System.Windows.Forms.Button();
 			this.featureLabelLabel = new System.Windows.Forms.Label();
 			this.symbolPanel = new System.Windows.Forms.Panel();
 			this.label1 = new System.Windows.Forms.Label();
-			this.stylePreview = new Autodesk.Gis.StylePreview.SymbolizationPreview();
+			this.stylePreview = new Autodesk.Spatial.Studio.UI.StyleEditor.SymbolizationPreview();
 			this.editSymbolButton = new System.Windows.Forms.Button();
 			this.cancelButton = new System.Windows.Forms.Button();
 			this.okButton = new System.Windows.Forms.Button();
@@ -916,7 +916,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                     // when every override resolved to exactly one parameter type above.
                     for (int i = 0; i < overrideTypes.Count; i++)
                     {
-                        if (((siStroke.GeometryContext == GeometryContextType.Line || siStroke.GeometryContext == GeometryContextType.LinePoint) && overrideTypes[i] == DataType.LineColor) || (siStroke.GeometryContext == GeometryContextType.Area && overrideTypes[i] == DataType.FillColor))
+                        if (((siStroke.GeometryContext == GeometryContextType.Line || siStroke.GeometryContext == GeometryContextType.Unspecified) && overrideTypes[i] == DataType.LineColor) || (siStroke.GeometryContext == GeometryContextType.Area && overrideTypes[i] == DataType.FillColor))
                         {
                             siStroke.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[12]);
                             siFill.ParameterOverrides.Overrides[i].ParameterValue = Conversion.ColorToString(ColorComboBox.colors[14]);
@@ -1002,7 +1002,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
 			try
 			{
-				double[] dataTable = FdoUtil.SelectAggregate(alias, alias2);
+				double[] dataTable = new FdoHelper(featureLayer).SelectAggregate(alias, alias2);
 				min = dataTable[0];
 				max = dataTable[1];
 			}
@@ -1023,7 +1023,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
             try
             {
-                FdoUtil.SelectDistinct(property, dataTable);
+                List<string> values = new List<string>();
+                new FdoHelper(featureLayer).SelectDistinct(property, values);
+                dataTable.AddRange(values);
             }
             catch (Exception ex)
 			{
@@ -1042,7 +1044,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 			Autodesk.Spatial.Studio.Fdo.ProgressBar progressBar = new Autodesk.Spatial.Studio.Fdo.ProgressBar(LocalizedStringsS.GetString("ThemingDialog.ProgressLoadingData"), LocalizedStringsS.GetString("ThemingDialog.ProgressLoading"), false);
             try
             {
-                FdoUtil.SelectAll(property, results);
+                new FdoHelper(featureLayer).SelectAll(property, results);
             }
             catch (Exception ex)
 			{
@@ -1262,7 +1264,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 editor = new CompositeThemingEditor();
                 editor.HelpButtonClickEventHandler += new OnHelpButtonClick(editor_HelpButtonClickEventHandler);
             }
-            editor.SetContents(context, featureLayer, tempFts, labelRule, SymbolizationType.Stroke, this.palettes);
+            editor.SetContents(context, featureLayer, tempFts, labelRule, SymbolizationType.Style, this.palettes);
 				FormsUtilities.SetupDialog(editor);
 
         }
@@ -1274,7 +1276,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 editor = new CompositeThemingEditor();
                 editor.HelpButtonClickEventHandler += new OnHelpButtonClick(editor_HelpButtonClickEventHandler);
             }
-            editor.SetContents(context, featureLayer, tempFts, labelRule, SymbolizationType.Text, this.palettes);
+            editor.SetContents(context, featureLayer, tempFts, labelRule, SymbolizationType.TextLabel, this.palettes);
             FormsUtilities.SetupDialog(editor);
         }
 

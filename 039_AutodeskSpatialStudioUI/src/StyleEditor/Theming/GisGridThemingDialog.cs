@@ -8,11 +8,10 @@ using Autodesk.Gis.ObjectModels.LayerDefinition; // GISFTS-41566
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util;
-using Autodesk.Spatial.Studio.UI.StyleEditor.FeatureTypeStyleEditor;
 using Autodesk.MisaLor.Studio.UI.Command;
 using Autodesk.Spatial.Studio.UI.Forms;
-using Autodesk.Spatial.Studio.UI.StyleEditor.Theming.Helper;
 using ProgressBar = Autodesk.Spatial.Studio.Fdo.ProgressBar;
+using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 {
@@ -201,13 +200,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
         {
             FeatureProperty p1 = new FeatureProperty();
             p1.Name = HEIGHT_CONDITION;
-            p1.DataType = FeatureDataType.FdoDataType_Double;
+            p1.DataType = FeatureDataType.DataType_Double;
             FeatureProperty p2 = new FeatureProperty();
             p2.Name = SLOPE_CONDITION;
-            p2.DataType = FeatureDataType.FdoDataType_Double;
+            p2.DataType = FeatureDataType.DataType_Double;
             FeatureProperty p3 = new FeatureProperty();
             p3.Name = ASPECT_CONDITION;
-            p3.DataType = FeatureDataType.FdoDataType_Double;
+            p3.DataType = FeatureDataType.DataType_Double;
 
             properties.Add(p1);
             conditionComboBox.Items.Add(this.AddQuotesIfNeeded(p1.Name));
@@ -852,13 +851,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
         bool IsNumericalProperty(FeatureProperty property)
         {
-            return property.DataType == FeatureDataType.FdoDataType_Byte
-                    || property.DataType == FeatureDataType.FdoDataType_Decimal
-                    || property.DataType == FeatureDataType.FdoDataType_Double
-                    || property.DataType == FeatureDataType.FdoDataType_Int16
-                    || property.DataType == FeatureDataType.FdoDataType_Int32
-                    || property.DataType == FeatureDataType.FdoDataType_Int64
-                    || property.DataType == FeatureDataType.FdoDataType_Single;
+            return property.DataType == FeatureDataType.DataType_Byte
+                    || property.DataType == FeatureDataType.DataType_Decimal
+                    || property.DataType == FeatureDataType.DataType_Double
+                    || property.DataType == FeatureDataType.DataType_Int16
+                    || property.DataType == FeatureDataType.DataType_Int32
+                    || property.DataType == FeatureDataType.DataType_Int64
+                    || property.DataType == FeatureDataType.DataType_Single;
         }
 
 
@@ -878,7 +877,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                             uniqueCount++;
                     }
                 }
-                else if (p.DataType == FeatureDataType.FdoDataType_String)
+                else if (p.DataType == FeatureDataType.DataType_String)
                 {
                     string[] values = (string[])propertyValues[conditionComboBox.SelectedIndex];
                     for (int i = 0; i < values.Length; i++)
@@ -1040,8 +1039,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         double localMin;
                         double localMax;
                         ExecuteQueryMinMax(conditionComboBox.SelectedItem as string, out localMin, out localMax);
-                        if (p.DataType == FeatureDataType.FdoDataType_Double
-                             || p.DataType == FeatureDataType.FdoDataType_Single)
+                        if (p.DataType == FeatureDataType.DataType_Double
+                             || p.DataType == FeatureDataType.DataType_Single)
                         {
                             MinProperyValue = localMin;
                             minValues[conditionComboBox.SelectedIndex] = localMin;
@@ -1491,7 +1490,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 if (settingsChanged)
                     Apply();
 
-                DialogResult = DialogResult.OK;
+                DialogResult = System.Windows.Forms.DialogResult.OK;
                 Close();
             }
             catch (System.Exception exp)
@@ -2196,7 +2195,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 for (int i = 0; i < count; i++)
                     if (this.parentDialog.IsNumericalProperty((FeatureProperty)this.parentDialog.properties[i]))
                         List.Add(new double[0]);
-                    else if (((FeatureProperty)this.parentDialog.properties[i]).DataType == FeatureDataType.FdoDataType_String)
+                    else if (((FeatureProperty)this.parentDialog.properties[i]).DataType == FeatureDataType.DataType_String)
                         List.Add(new string[0]);
                     else
                         List.Add(new object[0]);

@@ -739,7 +739,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             }
             else if (tag == ActionTags.ReuseTag)
             {
-                if (cdRef.Status == CopyDesignReference.StatusEnum.Valid && !cdRef.Child.IsEdited())
+                if (cdRef.Status == CopyDesignReference.StatusEnum.Original && !cdRef.Child.IsEdited())
                 {
                     return new DefinitionEntity(cdRef.Child);
                 }
@@ -748,7 +748,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             {
                 // ReplaceCandidate is kept out of Edit. The Replace group tests the separate
                 // ReplaceOrKeepCandidate status.
-                if (cdRef.Status != CopyDesignReference.StatusEnum.ReplaceCandidate && cdRef.Child.IsEdited() && !cdRef.Child.IsAutoCopied())
+                if (cdRef.Status != CopyDesignReference.StatusEnum.Replace && cdRef.Child.IsEdited() && !cdRef.Child.IsAutoCopied())
                 {
                     return new DefinitionEntity(cdRef.Child);
                 }
@@ -762,7 +762,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             }
             else if (tag == ActionTags.ReplaceTag)
             {
-                if (cdRef.Status == CopyDesignReference.StatusEnum.ReplaceOrKeepCandidate)
+                if (cdRef.Status == CopyDesignReference.StatusEnum.Replace)
                 {
                     return new ReplacedDefinitionEntity(cdRef.OriginalChild, cdRef.Child);
                 }
@@ -1169,13 +1169,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                             // Computed values are marked not to be cached, because renames and
                             // destination changes alter them between fetches.
                             prop.SetDoNotCache(true);
-                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.Other);
+                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                             m_actionPropDefs.Add(prop);
                             prop = new PropertyDefinition(0, null, DestPropDefSystemName,
                                 Vault.Forms.Resource.DestinationPropDefDisplayName,
                                 PropertyDefinition.PropertyDataType.String);
                             prop.SetDoNotCache(true);
-                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.Other);
+                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                             m_actionPropDefs.Add(prop);
                         }
                         break;
@@ -1210,13 +1210,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                                 Vault.Forms.Resource.CopyDesignToReplacePropDefDisplayName,
                                 PropertyDefinition.PropertyDataType.String);
                             prop.SetDoNotCache(true);
-                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.Other);
+                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                             m_actionPropDefs.Add(prop);
                             prop = new PropertyDefinition(0, null, ReplaceWithPropDefSystemName,
                                 Vault.Forms.Resource.CopyDesignReplaceWithPropDefDisplayName,
                                 PropertyDefinition.PropertyDataType.String);
                             prop.SetDoNotCache(true);
-                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.Other);
+                            prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                             m_actionPropDefs.Add(prop);
                         }
                         break;

@@ -91,9 +91,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             {
                 // Each retrieval stage is checked on its own, so a definition may be extended for
                 // some stages and not others.
-                copyRetrievalAlgorithm(propDef, PropertyDefinition.ERetrievalAlgorithm.PreGet);
-                copyRetrievalAlgorithm(propDef, PropertyDefinition.ERetrievalAlgorithm.PreGetLocal);
-                copyRetrievalAlgorithm(propDef, PropertyDefinition.ERetrievalAlgorithm.PostGet);
+                foreach (PropertyDefinition.ERetrievalAlgorithm alg in Enum.GetValues(typeof(PropertyDefinition.ERetrievalAlgorithm)))
+                {
+                    copyRetrievalAlgorithm(propDef, alg);
+                }
 
                 // Every definition is linked to the derived class, including ones whose retrieval
                 // algorithm was not copied.
@@ -107,10 +108,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             // unset.
             if (m_model == null)
                 return;
-            // The read lock spans the whole loop so references, action results and numbering stay
-            // consistent while values are read.
-            m_model.EnterReadLock();
-            try
+            // This version's model takes no read lock: its changes are made on the caller's thread.
             {
                 foreach (var kvpPropDef in propDefs)
                 {
@@ -153,10 +151,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
                             }
                     }
                 }
-            }
-            finally
-            {
-                m_model.ExitReadLock();
             }
         }
 
@@ -355,18 +349,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
                     if (propWriteBackRestriction != null)
                     {
                         // Treat written-back properties with rules as a warning
-                        imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.AttentionToDos);
+                        imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.Warning);
                         imageInfo.Tag = (propWriteBackRestriction).RestrictionReason;
                     }
                     else
                     {
-                        imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.Success);
+                        imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.Tick);
                         imageInfo.Tag = Resource.CopyDesignSuccessMessage;
                     }
                 }
                 else if((restriction = m_model.CurrentActionResults.Restrictions.FirstOrDefault(t => t.Definition == cdRef.Child)) != null)
                 {
-                    imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.Error);
+                    imageInfo.Image = FrameworkVaultImages.GetImage(FrameworkVaultImages.ImageIds16.Cross);
                     imageInfo.Tag = (restriction).RestrictionText;
                 }
             }

@@ -10,7 +10,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// <summary>
 	/// This class wraps a native Api::Interop::LcOpAutoLock.
 	/// </summary>
-	public class LcOpAutoLock : NativeHandle
+	public partial class LcOpAutoLock : NativeHandle
 	{
 		/// <summary>
 		/// No cleanup override here, so release follows the base class behaviour.

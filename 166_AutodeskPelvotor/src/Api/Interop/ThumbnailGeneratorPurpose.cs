@@ -4,6 +4,8 @@ namespace Autodesk.Pelvotor.Api.Interop {
     /// </summary>
     public enum ThumbnailGeneratorPurpose {
         ExportViewport,
-        Thumbnail
+        Thumbnail,
+        IMAGE,
+        ENHANCED
     }
 }

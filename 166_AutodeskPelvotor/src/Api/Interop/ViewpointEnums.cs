@@ -29,14 +29,32 @@ namespace Autodesk.Pelvotor.Api.Interop
     eSTATUS_INVALID_INDEX,
     eSTATUS_ITEM_HAS_PARENT,
     eSTATUS_MOVE_PARENT_TO_CHILD,
+    eSTATUS_LOCK_FAILED,
+    eSTATUS_CANNOT_ACCESS_DELETED_ITEM,
+    eSTATUS_ITEM_MODIFIED_EXTERNALLY,
+    eSTATUS_UNKNOWN_ERROR,
   }
 
   /// <summary>
-  /// The parts of a saved item, one bit each (LcOpLightItem.GetSavedItemPart gives the part of a light's part); no built file names a member.
+  /// The parts of a saved item, one bit each (LcOpLightItem.GetSavedItemPart gives the part of a light's part); the
+  /// members that 008's clash tests name: the name and comments of any item, and the fields of a clash result.
   /// </summary>
   [System.Flags]
   public enum SavedItemParts
   {
+    DisplayName = 0x1,
+    Comments = 0x2,
+    Status = 0x100,
+    Priority = 0x200,
+    Description = 0x400,
+    Distance = 0x800,
+    CreatedTime = 0x1000,
+    ApprovedTime = 0x2000,
+    ApprovedBy = 0x4000,
+    AssignedTo = 0x8000,
+    BoundingBox = 0x10000,
+    Center = 0x20000,
+    ExternalLink = 0x40000,
   }
 
   /// <summary>

@@ -713,7 +713,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Utils
                             }
                             else if(CellText == PropertiesPaletteResources.STR_PERIMETERCOLUMN)
                             {
-                                this.GetDimensionCell(tEntity, TakeoffValueType.Perimiter, ref dimensionEntities);                                
+                                this.GetDimensionCell(tEntity, TakeoffValueType.Perimeter, ref dimensionEntities);                                
                             }
                             else if(CellText == PropertiesPaletteResources.STR_COUNTCOLUMN)
                             {
@@ -729,11 +729,11 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Utils
                             }
                             else if(CellText == PropertiesPaletteResources.STR_QUANTITY1)
                             {
-                                this.GetQuantityCell(tEntity, TakeoffQuantityType.QuantityOne, ref quantityEntities);
+                                this.GetQuantityCell(tEntity, TakeoffQuantityType.Quantity1, ref quantityEntities);
                             }
                             else if(CellText == PropertiesPaletteResources.STR_QUANTITY2)
                             {
-                                this.GetQuantityCell(tEntity, TakeoffQuantityType.QuantityTwo, ref quantityEntities);
+                                this.GetQuantityCell(tEntity, TakeoffQuantityType.Quantity2, ref quantityEntities);
                             }
                         }
                     }

@@ -4,11 +4,12 @@ using System.Runtime.InteropServices;
 using Autodesk.Pelvotor.Api;
 using Autodesk.Pelvotor.Api.Clash;
 using Autodesk.Pelvotor.Api.DocumentParts;
-using Autodesk.Pelvotor.Api.Interop;
 using Debug = System.Diagnostics.Debug;
 
 namespace Autodesk.Pelvotor.Internal.ApiImplementation
 {
+  using Autodesk.Pelvotor.Api.Interop;
+
   /// <summary>
   /// Implementation of clash-related calls in *Navisworks.ApiImplementation* assembly.
   /// Must be called from the *NavisworksApplication* assembly.
