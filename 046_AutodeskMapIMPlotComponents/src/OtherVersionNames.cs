@@ -49,6 +49,11 @@ namespace Autodesk.Map.IM.Plot.Components
             internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions DisplayModelCaptureDefinition => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.DisplayModel;
             internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions WorldScale => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Scale;
             internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions WorldOrientation => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.Rotation;
+            // A map made from a reference drawing has its capture window fixed; its visual settings are its display model.
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions CreatedFromRefDwgFile => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.CaptureOnly;
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions VisualSettings => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.DisplayModel;
+            // The four captures (scale, insertion point, rotation, display model).
+            internal static Autodesk.Map.IM.Plot.Data.CaptureDefinitions MultipleCaptures1Thru4 => Autodesk.Map.IM.Plot.Data.CaptureDefinitions.All;
         }
 
         extension(Autodesk.Map.IM.ImportExport.ConflictHandling)
@@ -107,6 +112,12 @@ namespace Autodesk.Map.IM.Plot.Components
         extension(double value)
         {
             internal double FromUnitToUnit(MeasuringUnit oldUnit, MeasuringUnit newUnit) => Conversion.FromUnitToUnit(value, oldUnit, newUnit);
+        }
+
+        extension(Autodesk.Map.IM.Display.GraphicsGeneration.IMapDocument document)
+        {
+            /// <summary>The host drawing that shows the map document.</summary>
+            internal Autodesk.AutoCAD.ApplicationServices.Document AutoCadDocument => document.HostDocument as Autodesk.AutoCAD.ApplicationServices.Document;
         }
 
         extension(BoundingCube cube)

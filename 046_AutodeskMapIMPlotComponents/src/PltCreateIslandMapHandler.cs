@@ -30,6 +30,26 @@ namespace Autodesk.Map.IM.Plot.Components
             form.IslandMapSettingsControl.PropertyChanged += (sender, e) => PerformValidation();
         }
 
+        /// <summary>Runs an island map settings form of its own, with OK and Cancel, for the given map; OK makes
+        /// the map an island map.</summary>
+        public PltCreateIslandMapHandler(IPlotMap plotMap)
+            : this(CreateForm(plotMap), true)
+        {
+        }
+
+        private static PltIslandMapSettingsForm CreateForm(IPlotMap plotMap)
+        {
+            if (null == plotMap)
+                throw new ArgumentNullException("plotMap");
+            PltIslandMapSettingsForm form = new PltIslandMapSettingsForm(plotMap);
+            form.SavePanelVisible = false;
+            form.AddButton(1, Properties.Resources.btn_Ok);
+            form.AddButton(2, Properties.Resources.btn_Cancel);
+            form.SetAcceptButton(1);
+            form.SetCancelButton(2);
+            return form;
+        }
+
         /// <summary>Raised when the form is left: with the island settings when accepted, else with none.</summary>
         public event EventHandler<PltIslandMapEventArgs> SetIslandMapFinished;
 

@@ -27,10 +27,12 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace Autodesk.Map.IM.Plot.Components
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// A user control to edit the active plot
     /// </summary>
-    [PltOperationAction(PltOperation.CreateMap)]
+    [PltOperationAction(PltOperationModeType.Exclusive)]
     public class PltEditPlot : UserControl
     {
         private IPlotConnection connection;

@@ -97,6 +97,13 @@ namespace Autodesk.Map.IM.Plot.Components {
 				new AutoCadWindowWrapper(global::Autodesk.AutoCAD.ApplicationServices.Core.Application.MainWindow.Handle),
 			showCer,
 			newInstances) { }
+
+		/// <summary>
+		/// Creates the handler over the host's main window, sharing the handler instances.
+		/// </summary>
+		/// <param name="showCer">Whether the error report is offered.</param>
+		public PltGlobalExceptionHandler(bool showCer)
+			: this(showCer, false) { }
 		#endregion
 
 		#region Utilities

@@ -72,5 +72,6 @@ namespace Autodesk.Connectivity.WebServices
     public partial class CodeWord
     {
         public string Code { get; set; }
+        public string Descr { get; set; }
     }
 }

@@ -22,6 +22,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         public event DocumentCollectionEventHandler DocumentActivated;
+
+        /// <summary>Whether the host raises document activation; the stand-in always does.</summary>
+        public bool DocumentActivationEnabled
+        {
+            get { return true; }
+        }
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
 
         /// <summary>True while code runs in the application context: outside the host there is no document context, so always.</summary>

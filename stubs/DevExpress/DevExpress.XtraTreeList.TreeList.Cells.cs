@@ -499,6 +499,7 @@ namespace DevExpress.XtraTreeList
         /// <summary>Paints each shown column's cell side by side in the node's row, through CustomDrawNodeCell first.</summary>
         protected override void OnDrawNode(DrawTreeNodeEventArgs e)
         {
+            RaiseCustomDrawNodeParts(e);
             var node = e.Node as TreeListNode;
             List<TreeListColumn> columns = VisibleColumns;
             if (node == null || columns.Count == 0 || e.Bounds.IsEmpty)
@@ -565,6 +566,7 @@ namespace DevExpress.XtraTreeList
         public bool ImmediateEditor { get; set; } = true;
         public bool MoveOnEdit { get; set; } = true;
         public bool ShowToolTips { get; set; } = true;
+        public bool AllowExpandOnDblClick { get; set; } = true;
     }
 
     public partial class TreeListOptionsMenu
@@ -589,6 +591,15 @@ namespace DevExpress.XtraTreeList
             set { m_treeList.ShowRootLines = value; }
         }
 
+        /// <summary>Whether nodes with children show their expand buttons.</summary>
+        public bool ShowButtons
+        {
+            get { return m_treeList.ShowPlusMinus; }
+            set { m_treeList.ShowPlusMinus = value; }
+        }
+
+        /// <summary>Whether the column header panel shows; the tree view draws none.</summary>
+        public bool ShowColumns { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
         public bool ShowFocusedFrame { get; set; } = true;
         public bool ShowHorzLines { get; set; } = true;
@@ -640,6 +651,7 @@ namespace DevExpress.XtraTreeList
         Column,
         ColumnEdge,
         ColumnButton,
+        BehindColumn,
         ColumnRightBottom
     }
 

@@ -12,7 +12,7 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
     public class PlugInTbpTests
     {
         [Fact]
-        public void TheShippedTbpStartsTheUserGroupsAndUsersPagesTheWorkspacePagesTheReportsPageAndTheDocumentPlugIn()
+        public void TheShippedTbpStartsTheUserGroupsUsersAndUserInterfacePagesTheWorkspacePagesTheDocumentPagesAndTheDocumentPlugIn()
         {
             var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.GroupAdmin.tbp")));
 
@@ -20,6 +20,8 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
                 .Select(d => new Forms.PlugIn(d).CreateInstance()).ToArray();
             Assert.NotNull(Assert.Single(adminPages.OfType<PageUserGroups>()).ListUserGroups);
             Assert.Single(adminPages.OfType<PageUsers>());
+            // the user-interface page holds the menu, tool-bar and commands tabs
+            Assert.Equal(3, Assert.Single(adminPages.OfType<PageUserInterface>()).TabControl.TabPages.Count);
             foreach (IDisposable page in adminPages)
             {
                 page.Dispose();
@@ -40,6 +42,11 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
             {
                 // the page shows no report tree until a user group is chosen
                 Assert.Empty(reports.TreeShow.Nodes);
+            }
+
+            using (var userInterface = Assert.IsType<DocPageUserInterface>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single()).CreateInstance()))
+            {
+                Assert.Equal(7, userInterface.tabFeatureContainers.TabPages.Count);
             }
         }
     }

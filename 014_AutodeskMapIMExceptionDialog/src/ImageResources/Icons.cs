@@ -57,7 +57,9 @@ namespace Autodesk.Map.IM.ImageResources.Desktop
         // The names the profile module (066) shows its forms and selection buttons with.
         TB_PROFILE, InvalidForm, TB_PROFILE_SELECT_START, TB_PROFILE_SELECT_END, TB_PROFILE_SELECT_INTERMEDIATE,
         // The names the plot capture rectangle (046) marks its scale, rotate and move grips with.
-        PlotCaptureScale, PlotCaptureRotate, PlotCaptureMove
+        PlotCaptureScale, PlotCaptureRotate, PlotCaptureMove,
+        // The name the plot explorer (046) shows its remove-all-texts action with.
+        Edit_DeletePlotText
     }
 
     /// <summary>

@@ -51,6 +51,35 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             }
         }
 
+        /// <summary>
+        /// Copies each definition (a copy stays as it is) into the destination folder (the folder
+        /// view's copy-to and destination-path edit).
+        /// </summary>
+        public void CopyDefinitionsTo(IEnumerable<CopyDesignEntityDefinition> definitions, string destinationFolder)
+        {
+            CopyDefinitions(definitions, destinationFolder);
+        }
+
+        /// <summary>Copies each definition into its own destination folder, in one events scope.</summary>
+        public void CopyDefinitionsTo(IReadOnlyDictionary<CopyDesignEntityDefinition, string> definitionToDestinationFolder)
+        {
+            if (definitionToDestinationFolder == null)
+                throw new ArgumentNullException("definitionToDestinationFolder");
+            AssertDefinitionsAreReferenced(definitionToDestinationFolder.Keys, "CopyDefinitionsTo");
+
+            using (var scopeGuard = BeginEndEventsScoper_(null))
+            {
+                foreach (var pair in definitionToDestinationFolder)
+                    CopyDefinitions_(new[] { pair.Key }, pair.Value);
+            }
+        }
+
+        /// <summary>The scheme of copies named without a numbering scheme.</summary>
+        public NumberingScheme NoneNumberingScheme
+        {
+            get { return m_noneNumberingScheme; }
+        }
+
         public void CopyBranchDefinitions(IEnumerable<CopyDesignEntityDefinition> definitions, string copyToFolder = null)
         {
             if (definitions == null)

@@ -22,7 +22,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     [PltOperationAction(PltOperationModeType.Exclusive)]
     [PltEditActionNodeTypeEnabler(ValidNodeInformationType = typeof (PltPlotStaticTextCategoryNode))]
     [PltEditActionNodeTypeEnabler(Enabled = false, Visible = false, ValidNodeInformationType = null)]
-    [PltEditActionRequiredPrivilege(Privilege  = PrivilegeType.Write)]
+    [PltEditActionRequiredPrivilege(Privilege = PrivilegeType.Update)]
     public class PltEditAddTextAction : PltEditActionBase
     {
         /// <summary>

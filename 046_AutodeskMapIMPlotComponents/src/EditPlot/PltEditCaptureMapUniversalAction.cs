@@ -21,7 +21,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     [PltEditActionNodeTypeEnabler(ValidNodeInformationType = typeof (PltEditMapNodeInformation))]
     [PltEditActionNodeTypeEnabler(Visible = false, Enabled = false, ValidNodeInformationType = null)]
     [PltEditActionTemplatePlotEnablerAttrtibue(EnabledOnTemplateInstance = true)]
-    [PltEditActionRequiredPrivilege(Privilege = PrivilegeType.Layout)]
+    [PltEditActionRequiredPrivilege(Privilege = PrivilegeType.Update)]
     public class PltEditCaptureMapUniversalAction : PltEditActionBase
     {
         /// <summary>

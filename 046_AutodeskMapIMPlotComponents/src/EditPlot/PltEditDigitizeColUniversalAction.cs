@@ -17,7 +17,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     [PltOperationAction(PltOperationModeType.Exclusive)]
     [PltEditActionNodeTypeEnabler(ValidNodeInformationType = typeof (FeatureClassCategoryNodeInformation))]
     [PltEditActionNodeTypeEnabler(Enabled=false, Visible= false, ValidNodeInformationType = null)]
-    [PltEditActionRequiredPrivilege(Privilege = PrivilegeType.Write)]
+    [PltEditActionRequiredPrivilege(Privilege = PrivilegeType.Update)]
     public class PltEditDigitizeColUniversalAction : PltEditActionBase
     {
         /// <summary>

@@ -18,8 +18,8 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
     /// <summary>
     /// Plot editor action to digitize a plot addin feature into the map or into the plot.
     /// </summary>
-    [PltOperationAction(ActionType.Edit)]
-    [PltEditActionRequiredPrivilege(Privilege=PrivilegeType.Write)]
+    [PltOperationAction(PltOperationModeType.Exclusive)]
+    [PltEditActionRequiredPrivilege(Privilege=PrivilegeType.Update)]
     public class PltEditDigitizeUniversalAction : PltEditActionBase
     {
         #region Public members
@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
         /// <summary>
         /// Handles options for digitize action.
         /// </summary>
-        protected void OnDigitizeAction(Forms.UserControls.FeatureExplorer.Controller.UniversalController ctrl, Forms.UserControls.FeatureExplorer.Controller.UniversalAction action)
+        protected void OnDigitizeAction(UniversalController ctrl, UniversalAction action)
         {
             // The registrator brackets the whole digitize run as one named plot operation. When
             // InitiateOperation returns false, nothing is digitized.

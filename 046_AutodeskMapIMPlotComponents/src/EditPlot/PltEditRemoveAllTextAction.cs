@@ -8,11 +8,12 @@ using Autodesk.Map.IM.Plot.Components.Properties;
 using Autodesk.Map.IM.Plot.Components.Runtime;
 using Autodesk.Map.IM.Plot.Data;
 using Autodesk.Map.IM.Data.Util;
-using Autodesk.Map.IM.ExceptionHandling;
 using Autodesk.Map.IM.Config;
 
 namespace Autodesk.Map.IM.Plot.Components.EditPlot
 {
+  using Exception = System.Exception;
+
   /// <summary>
   /// Edit action for removing all plot text instances associated with a plot instance.
   /// </summary>
@@ -61,8 +62,8 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
           // the plot stays untouched.
           if (!pc.VerifyDwgPrerequisites(true, true, out plot))
             return;
-          // Null is passed as the argument to DeleteText.
-          plot.DeleteText(null);
+          // Null is passed as the text list to DeleteText, which then deletes all texts of the plot.
+          plot.DeleteText((System.Collections.Generic.IEnumerable<IPlotText>)null);
         }
         catch (Exception ex)
         {

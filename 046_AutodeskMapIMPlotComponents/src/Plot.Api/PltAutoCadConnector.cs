@@ -64,6 +64,17 @@ namespace Autodesk.Map.IM.Plot.Api
                 handler(null, System.EventArgs.Empty);
         }
 
+        /// <summary>Raised after a plot was rendered into its drawing.</summary>
+        public event System.EventHandler<PltPlotRenderedEventArgs> PlotRendered;
+
+        /// <summary>Tells the listeners of <see cref="PlotRendered"/> that the plot's drawing was rendered.</summary>
+        internal void OnPlotRendered(PltPlotDwg plotDwg)
+        {
+            System.EventHandler<PltPlotRenderedEventArgs> handler = PlotRendered;
+            if (handler != null)
+                handler(this, new PltPlotRenderedEventArgs(plotDwg));
+        }
+
         /// <summary>Gets whether the model space (not a plot's paper space layout) is the current space.</summary>
         public bool ModelSpaceActive { get; private set; }
 
@@ -94,6 +105,17 @@ namespace Autodesk.Map.IM.Plot.Api
             Document document = ActiveDocument;
             if (document != null)
                 document.SendStringToExecute("_PLOT\n", false, false, true);
+        }
+
+        /// <summary>Gets the drawing rendered for a plot that the given host drawing shows, or null.</summary>
+        public PltPlotDwg GetPlotDwg(Document document)
+        {
+            foreach (PltPlotDwg plotDwg in plotDwgs.Values)
+            {
+                if (plotDwg.AcadDocument == document)
+                    return plotDwg;
+            }
+            return null;
         }
 
         /// <summary>Gets the drawing rendered for the given plot, or null when none is open.</summary>

@@ -115,7 +115,19 @@ namespace Autodesk.Map.IM.Plot.Api
             if (MarkPlotRendered)
                 PlotBase.InUse = true;
             PlotDwg = plotDwg;
+            connector.OnPlotRendered(plotDwg);
         }
+    }
+
+    /// <summary>Names the drawing a plot was rendered into.</summary>
+    public class PltPlotRenderedEventArgs : EventArgs
+    {
+        public PltPlotRenderedEventArgs(PltPlotDwg plotDwg)
+        {
+            PlotDwg = plotDwg;
+        }
+
+        public PltPlotDwg PlotDwg { get; private set; }
     }
 
     /// <summary>The drawing a plot was rendered into.</summary>

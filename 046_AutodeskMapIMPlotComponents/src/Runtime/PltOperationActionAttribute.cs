@@ -63,6 +63,17 @@ namespace Autodesk.Map.IM.Plot.Components.Runtime
 
 
         /// <summary>
+        /// Sets the action's running operation count by its mode: an exclusive action runs only
+        /// when no other operation runs.
+        /// </summary>
+        /// <param name="mode">The mode of the action.</param>
+        public PltOperationActionAttribute(PltOperationModeType mode)
+            : this((int)mode)
+        {
+        }
+
+
+        /// <summary>
         /// Specifies a fixed number of running operations, allowed at any one time.
         /// If the running operations count exceeds this amount, the button will be disabled
         /// until it drops below this value.
@@ -79,5 +90,15 @@ namespace Autodesk.Map.IM.Plot.Components.Runtime
         /// </summary>
         /// <value><c>true</c> if [overrides base]; otherwise, <c>false</c>.</value>
         public bool OverridesBase { get; set; }
+    }
+
+    /// <summary>
+    /// How a plot operation action runs beside other running operations; the value is the
+    /// number of operations allowed to run already.
+    /// </summary>
+    public enum PltOperationModeType
+    {
+        /// <summary>No other operation may run.</summary>
+        Exclusive = 0
     }
 }

@@ -21,7 +21,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
     /// when it is first expanded, follows the model's added and removed nodes, and selects
     /// entity paths.
     /// </summary>
-    public class VaultTreeControl : XtraUserControl
+    public class VaultTreeControl : XtraUserControl, ICopyDesignMainViewHandler
     {
         /// <summary>Raised around a batch of model changes, with the tree list being changed.</summary>
         public delegate void TreeUpdatesEventHandler(CustomTreeList treeList);
@@ -72,6 +72,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             public int ExpandNodeThreshold { get; set; }
             /// <summary>Whether the selected nodes can be dragged out (their data is the clipboard handler's).</summary>
             public bool IsDragSource { get; set; }
+            /// <summary>Whether Ctrl+click adds nodes to the selection (else a click selects one node).</summary>
+            public bool MultiSelect { get; set; }
+            /// <summary>Whether the focused cell is drawn apart from its row.</summary>
+            public bool EnableAppearanceFocusedCell { get; set; }
         }
 
         /// <summary>The callers' handlers that style the nodes.</summary>
@@ -80,6 +84,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             public Action<Style, IEntity> GetRowStyleHandler { get; set; }
             /// <summary>Fills the data of dragged or copied entities; false: there is nothing to hand on.</summary>
             public Func<IDataObject, IEnumerable<IEntity>, bool> CustomizeClipboardDataHandler { get; set; }
+            /// <summary>Styles a cell of a column (the stand-in's tree shows the name column only).</summary>
+            public Action<Style, IEntity, PropertyDefinition, object> GetCellStyleHandler { get; set; }
+            /// <summary>Sets the effect of data dragged over a node (null: over no node).</summary>
+            public Action<IVaultTreeNodeData, DragEventArgs> DragOverHandler { get; set; }
+            /// <summary>Takes data dropped on a node (null: on no node).</summary>
+            public Action<IVaultTreeNodeData, DragEventArgs> DropHandler { get; set; }
         }
 
         public BehaviorOptions OptionsBehavior { get; } = new BehaviorOptions();
@@ -121,7 +131,175 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 }
             };
             m_treeList.ItemDrag += (s, e) => startDrag(e.Item as TreeListNode);
+            m_treeList.AllowDrop = true;
+            m_treeList.DragOver += (s, e) => onDrag(OptionsCustomizations.DragOverHandler, e);
+            m_treeList.DragDrop += (s, e) => onDrag(OptionsCustomizations.DropHandler, e);
             Controls.Add(m_treeList);
+        }
+
+        private void onDrag(Action<IVaultTreeNodeData, DragEventArgs> handler, DragEventArgs e)
+        {
+            if (handler == null)
+            {
+                e.Effect = DragDropEffects.None;
+                return;
+            }
+            TreeNode node = ((TreeView)m_treeList).GetNodeAt(m_treeList.PointToClient(new System.Drawing.Point(e.X, e.Y)));
+            handler(node == null ? null : node.Tag as IVaultTreeNodeData, e);
+        }
+
+        /// <summary>Raised when the focused column changes (the stand-in's tree has one column).</summary>
+        public event Action AllowFocusColumnChanged;
+
+        /// <summary>The entities of the selected nodes (with multi-select), else of the focused node.</summary>
+        public IEnumerable<IEntity> SelectedEntities
+        {
+            get
+            {
+                if (OptionsBehavior.MultiSelect && m_treeList.Selection.Count > 0)
+                {
+                    return m_treeList.Selection.Select(n => n.Tag).OfType<IVaultTreeNodeData>().Select(d => d.Entity).ToList();
+                }
+                return FocusedEntity == null ? Enumerable.Empty<IEntity>() : new[] { FocusedEntity };
+            }
+        }
+
+        /// <summary>A cell's editor opens only on a click of the focused cell, not on the first click.</summary>
+        public void SetImmediateEditorToFalse()
+        {
+            m_treeList.OptionsBehavior.ImmediateEditor = false;
+        }
+
+        public void HideEditor()
+        {
+            m_treeList.HideEditor();
+        }
+
+        /// <summary>The control an export reads: the tree list.</summary>
+        public Control GetExportView()
+        {
+            return m_treeList;
+        }
+
+        void ICopyDesignMainViewHandler.ToggleShowGridLines()
+        {
+            bool show = !((ICopyDesignMainViewHandler)this).GridLinesVisible();
+            m_treeList.OptionsView.ShowHorzLines = show;
+            m_treeList.OptionsView.ShowVertLines = show;
+        }
+
+        bool ICopyDesignMainViewHandler.GridLinesVisible()
+        {
+            return m_treeList.OptionsView.ShowHorzLines && m_treeList.OptionsView.ShowVertLines;
+        }
+
+        private bool m_banding;
+
+        void ICopyDesignMainViewHandler.ToggleShowBanding()
+        {
+            m_banding = !m_banding;
+        }
+
+        bool ICopyDesignMainViewHandler.BandingVisible()
+        {
+            return m_banding;
+        }
+
+        void ICopyDesignMainViewHandler.ToggleAutomaticColumnSizing()
+        {
+            m_treeList.OptionsView.AutoWidth = !m_treeList.OptionsView.AutoWidth;
+        }
+
+        bool ICopyDesignMainViewHandler.IsAtomaticColumnSizingSet()
+        {
+            return m_treeList.OptionsView.AutoWidth;
+        }
+
+        void ICopyDesignMainViewHandler.UpdateMenuItems(DevExpress.XtraBars.BarManager barManager, bool isRootClicked)
+        {
+            // The tree has no bar items of its own to update.
+        }
+
+        Autodesk.DataManagement.Client.Framework.Forms.Interfaces.IFindAndReplaceProvider ICopyDesignMainViewHandler.GetFindAndReplaceProvider()
+        {
+            return new TreeFindProvider(this);
+        }
+
+        /// <summary>
+        /// Finds nodes by their names (shown nodes, in tree order, from the focused one on);
+        /// the tree's names are not replaced here.
+        /// </summary>
+        private class TreeFindProvider : Autodesk.DataManagement.Client.Framework.Forms.Interfaces.IFindAndReplaceProvider
+        {
+            private readonly VaultTreeControl m_tree;
+
+            public TreeFindProvider(VaultTreeControl tree)
+            {
+                m_tree = tree;
+            }
+
+            public event EventHandler ReplaceAllStart;
+            public event EventHandler ReplaceAllEnd;
+
+            public bool IsReplaceSupported { get { return false; } }
+
+            public IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter> LookInOptions
+            {
+                get { return Enumerable.Empty<Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter>(); }
+            }
+
+            public IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option> Options
+            {
+                get { return Enumerable.Empty<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option>(); }
+            }
+
+            public void BeginFindAndReplace()
+            {
+            }
+
+            public void EndFindAndReplace()
+            {
+            }
+
+            public void Find(string searchTerm, IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option> selectedOptions,
+                Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter lookInOption)
+            {
+                focusNext(searchTerm, null);
+            }
+
+            public void FindNext(string searchTerm, IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option> selectedOptions,
+                Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter lookInOption)
+            {
+                focusNext(searchTerm, m_tree.m_treeList.FocusedNode);
+            }
+
+            private void focusNext(string searchTerm, TreeListNode after)
+            {
+                List<TreeListNode> nodes = allNodes(m_tree.Roots).ToList();
+                int start = after == null ? 0 : nodes.IndexOf(after) + 1;
+                TreeListNode found = nodes.Skip(start).FirstOrDefault(
+                    n => ((TreeNode)n).Text.IndexOf(searchTerm ?? string.Empty, StringComparison.CurrentCultureIgnoreCase) >= 0);
+                if (found != null)
+                {
+                    m_tree.m_treeList.FocusedNode = found;
+                }
+            }
+
+            public void ClearFind()
+            {
+            }
+
+            public void Replace(string searchTerm, string replaceWith, IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option> selectedOptions,
+                Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter lookInOption)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void ReplaceAll(string searchTerm, string replaceWith, IEnumerable<Autodesk.DataManagement.Client.Framework.Forms.Currency.Option> selectedOptions,
+                Autodesk.DataManagement.Client.Framework.Forms.Internal.ColumnAdapter lookInOption)
+            {
+                throw new NotSupportedException();
+            }
         }
 
         private void showContextMenu(TreeListNode node, System.Drawing.Point location)
@@ -224,10 +402,16 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
         /// <summary>
         /// Sets the column configuration (the tree's customization adapter is created for it) and
-        /// shows the model, then expands the initial levels and selects the initial path.
+        /// shows the model, then expands the initial levels and selects the initial path. With
+        /// no configuration the model alone is shown (none: the tree is cleared).
         /// </summary>
         public void SetDataSource(Configuration configuration, IVaultTreeModel model)
         {
+            if (configuration == null)
+            {
+                SetDataSource(model);
+                return;
+            }
             m_customizationAdapter = InitCustomizationAdapter(configuration, m_treeList);
             SetDataSource(model);
             expandLevels(Roots, OptionsBehavior.InitialLevelsToExpand);

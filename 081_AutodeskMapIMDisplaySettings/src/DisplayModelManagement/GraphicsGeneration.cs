@@ -76,6 +76,11 @@ namespace Autodesk.Map.IM.Display.GraphicsGeneration
     /// Closes the document, saving its changes when asked.
     /// </summary>
     void Close(bool save);
+
+    /// <summary>
+    /// The host drawing that shows this document.
+    /// </summary>
+    object HostDocument { get; }
   }
 
   /// <summary>
@@ -87,6 +92,11 @@ namespace Autodesk.Map.IM.Display.GraphicsGeneration
     /// The map document shown in the given host drawing, or null.
     /// </summary>
     IMapDocument GetAssociatedMapDocument(object hostDocument);
+
+    /// <summary>
+    /// The map documents that show any of the given display model maps (resource ids).
+    /// </summary>
+    System.Collections.Generic.IEnumerable<IMapDocument> GetAssociatedDocuments(System.Collections.Generic.IEnumerable<string> displayModelMaps);
 
     event EventHandler<DocumentManagerEventArgs> DocumentClosed;
   }

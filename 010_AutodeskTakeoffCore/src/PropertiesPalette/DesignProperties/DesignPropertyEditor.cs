@@ -216,7 +216,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.DesignProperties
                 TreeListColumn column = cell.Column;
                 if (column.Caption == PropertiesPaletteResources.STR_NAMECOLUMN)
                 {
-                    isValid = EntityNameValidator.CheckName(newValue, null, NameType.Normal);
+                    isValid = EntityNameValidator.CheckName(newValue, null, NameType.IsNone);
                     if (isValid)
                     {
                         //Check duplicated

@@ -13,7 +13,6 @@ using Autodesk.DataManagement.Client.Framework.Forms.Currency;
 using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Forms.Internal.ExtensionMethods;
-using Autodesk.DataManagement.Client.Framework.Forms.Internal.Subscribers.Command;
 using Autodesk.DataManagement.Client.Framework.Internal;
 using Autodesk.DataManagement.Client.Framework.Internal.ExtensionMethods;
 using Autodesk.DataManagement.Client.Framework.Internal.TaskExtensionMethods;
@@ -27,10 +26,8 @@ using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign;
 using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.TreeModelUtilities;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.MultiSelectionSearch;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Forms.Util;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal.CopyDesign;
 using Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionMethods;
@@ -42,10 +39,12 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 
 using ColumnSettings = Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.ColumnSettings;
+using DerivedEntityPropertyExtensions = Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign.DerivedEntityPropertyExtensions;
 using Connection = Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections.Connection;
 using Image = System.Drawing.Image;
 using MenuItem = Autodesk.DataManagement.Client.Framework.Forms.Currency.MenuItem;
-using Resource = Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.VaultFormsResources.CopyDesign;
+using PropertyEditor = Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.PropertyEditor;
+using Resource = Autodesk.DataManagement.Client.Framework.Vault.Forms.Resource;
 using Settings = Autodesk.DataManagement.Client.Framework.Vault.Forms.Settings;
 
 #endregion
@@ -999,7 +998,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             /// </summary>
             protected void FolderRenameOnExecute(MenuItem item, MenuItem.MenuItemState state)
             {
-                var settings = new CreateVaultFolderSettings(m_treeModel.VaultConnection);
+                var settings = new CreateVaultFolderSettings(m_treeModel.VaultConnection, null);
                 var futureFolder = GetSingleFolderFromSelectionSet() as FutureFolder;
                 if (futureFolder == null)
                 {
@@ -1635,7 +1634,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                         // level.
                         var pathsToRoot = folderContainerData.GetPathsToRoot();
 
-                        IVaultTreeNodeData currentNode = folderContainerData;
+                        IContainerNodeData currentNode = folderContainerData;
                         foreach (var dirtyFolderPath in pathsToRoot)
                         {
                             // Every ancestor path must already be in m_pathToFolderMap, because
@@ -1751,7 +1750,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             {
                 public UndefinedLocationNodeData() : base(new HeaderEntity(Resource.CopyDesignUndefinedLocationFolder,
                     new ImageInfo(Resource.CopyDesignUndefinedLocationFolder,
-                        () => Utils.FrameworkVaultImages.GetImage(Utils.FrameworkVaultImages.ImageIds16.Folder))))
+                        () => Utils.FrameworkVaultImages.GetImage(Utils.FrameworkVaultImages.ImageIds16.FolderClosed))))
                 {
                 }
 

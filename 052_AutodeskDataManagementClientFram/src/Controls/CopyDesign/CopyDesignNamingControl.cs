@@ -8,14 +8,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
     using System.Windows.Forms;
     using Autodesk.Connectivity.WebServices;
     using Autodesk.DataManagement.Client.Framework.Currency;
-    using Autodesk.DataManagement.Client.Framework.Currency.HelperClasses;
     using Autodesk.DataManagement.Client.Framework.Forms.Controls;
     using Autodesk.DataManagement.Client.Framework.Forms.Currency;
     using Autodesk.DataManagement.Client.Framework.Forms.Interfaces;
     using Autodesk.DataManagement.Client.Framework.Forms.Internal;
     using static Autodesk.DataManagement.Client.Framework.Forms.Library;
     using Autodesk.DataManagement.Client.Framework.Forms.SkinUtils;
-    using Autodesk.DataManagement.Client.Framework.Internal.CopyDesign;
+    using Autodesk.DataManagement.Client.Framework.Internal;
     using Autodesk.DataManagement.Client.Framework.Interfaces;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency;
     using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
@@ -25,8 +24,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
     using Autodesk.DataManagement.Client.Framework.Vault.Forms;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.CopyDesign;
-    using Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs.CopyDesignDialog;
-    using Autodesk.DataManagement.Client.Framework.Vault.Forms.Exceptions;
+    using static Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs.CopyDesignDialog;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Interfaces;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesign;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Models;
@@ -40,6 +38,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
     using FindAndReplaceSettings = Autodesk.DataManagement.Client.Framework.Forms.Settings.FindAndReplaceSettings;
 
     using PropertyDefinition = Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties.PropertyDefinition;
+    using PropertyEditor = Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.PropertyEditor;
 
     using CopiedDefinition = Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign.CopyDesignEntityDefinition;
     using DefinitionEntity = Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency.CopyDesign.DefinitionEntity;
@@ -48,7 +47,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
     using System.Threading;
     using Autodesk.DataManagement.Client.Framework.Internal.TaskExtensionMethods;
     using Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal;
-    using Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.Common;
 
     internal class CopyDesignNamingControl : DevExpress.XtraEditors.XtraUserControl, INavBarSkin
     {
@@ -623,7 +621,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                 m_browserControl.AllowFindPanel = false;
                 m_browserControl.GetContextMenu += new EventHandler<GetContextMenuArgs>(browserControl_GetContextMenu);
                 m_browserControl.Dock = System.Windows.Forms.DockStyle.Fill;
-                m_browserControl.OptionsBehavior.AvailableViews = new VaultBrowserControl.BehaviorOptions.ViewStyle[] { VaultBrowserControl.BehaviorOptions.ViewStyle.List };
+                m_browserControl.OptionsBehavior.AvailableViews = new VaultBrowserControl.BehaviorOptions.ViewStyle[] { VaultBrowserControl.BehaviorOptions.ViewStyle.ListView };
                 m_browserControl.KeyDown += m_browserControl_KeyDown;
 
                 m_browserControl.EnabledCopyPaste();
@@ -817,7 +815,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                 // No caching and no retrieval, so the values shown are the ones
                 // PreGetPropertyValues supplies.
                 prop.SetDoNotCache(true);
-                prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.None);
+                prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                 m_schemePropDefs.Add(prop);
 
                 prop = new PropertyDefinition(
@@ -827,7 +825,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                     Resource.NamingSchemeNewNamePropDefDisplayName,
                     PropertyDefinition.PropertyDataType.String);
                 prop.SetDoNotCache(true);
-                prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.None);
+                prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
                 m_schemePropDefs.Add(prop);
 
                 // Non-editable fields get no column.
@@ -847,7 +845,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                             propDisplayName,
                             PropertyDefinition.PropertyDataType.String);
                         prop.SetDoNotCache(true);
-                        prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.None);
+                        prop.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.ClientComputed);
 
                         var vals = getPredefinedListValues(field);
                         // For predefined-list fields, only the listed codes are accepted.
@@ -992,9 +990,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                         var nsf = serverField.NumSchmField;
                         // CharPull fields get a text box and predefined lists get a combo. Other
                         // fields fall through to the property editor check.
-                        if (nsf.FieldTyp == FieldType.CharPull)
+                        if (nsf.FieldTyp == FieldType.FreeText)
                             return PropertyEditor.TextBox;
-                        if (nsf.FieldTyp == FieldType.PredefList)
+                        if (nsf.FieldTyp == FieldType.PredefinedList)
                             return PropertyEditor.Combobox;
                     }
                 }

@@ -25,6 +25,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         internal static class MenuItemIds
         {
             public const string Copy = "CopyDesign.Copy";
+            public const string CopyTo = "CopyDesign.CopyTo";
             public const string CopyBranch = "CopyDesign.CopyBranch";
             public const string Reuse = "CopyDesign.Reuse";
             public const string ReuseBranch = "CopyDesign.ReuseBranch";
@@ -143,6 +144,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
                     m_model.RemoveDefinitions(m_definitions);
                 }
             });
+        }
+
+        /// <summary>
+        /// Copies the definitions into the folder (a drop on a folder of the folder view); with no
+        /// folder they are copied where they are used.
+        /// </summary>
+        public MenuItem CreateCopyToMenuItem(string destinationFolderPath)
+        {
+            return createItem(MenuItemIds.CopyTo, Resource.CopyToMenuText, () => m_model.CopyDefinitionsTo(m_definitions, destinationFolderPath));
         }
 
         private bool allExcluded()

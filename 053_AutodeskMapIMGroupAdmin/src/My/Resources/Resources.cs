@@ -299,6 +299,31 @@ namespace Autodesk.Map.IM.GroupAdmin.My.Resources
             get { return ResourceManager.GetString("help_DocPagePositionFinder", resourceCulture); }
         }
 
+        internal static string UserInterface
+        {
+            get { return ResourceManager.GetString("UserInterface", resourceCulture); }
+        }
+
+        internal static string MenuItemUserInterfaceDocument
+        {
+            get { return ResourceManager.GetString("MenuItemUserInterfaceDocument", resourceCulture); }
+        }
+
+        internal static string MenuItemUserInterfaceApplication
+        {
+            get { return ResourceManager.GetString("MenuItemUserInterfaceApplication", resourceCulture); }
+        }
+
+        internal static string help_DocPageUserInterface
+        {
+            get { return ResourceManager.GetString("help_DocPageUserInterface", resourceCulture); }
+        }
+
+        internal static string help_PageUserInterface
+        {
+            get { return ResourceManager.GetString("help_PageUserInterface", resourceCulture); }
+        }
+
         internal static string help_PageUserGroups
         {
             get { return ResourceManager.GetString("help_PageUserGroups", resourceCulture); }
