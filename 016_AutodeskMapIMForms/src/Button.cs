@@ -140,8 +140,22 @@ namespace Autodesk.Map.IM.Forms
             }
         }
 
+        /// <summary>
+        /// Whether a click first writes the data bindings of the form's controls back to their data
+        /// sources (the OK button of 108's web create-job form).
+        /// </summary>
+        [Browsable(false)]
+        public bool IsDataBindingsSubmitControl { get; set; }
+
         internal void PerformClick()
         {
+            if (IsDataBindingsSubmitControl && Parent != null)
+            {
+                foreach (Autodesk.Map.IM.Forms.Control control in Parent.Controls)
+                {
+                    (control as IBindable)?.SynchronizeDataSourceMembersWithControlMembers(SynchronizationDirection.ControlMemberToDataSourceMember);
+                }
+            }
             // Handlers receive null as EventArgs and must not dereference it.
             RaiseEv(ClickEvent, this, null);
         }

@@ -12,9 +12,11 @@ namespace Autodesk.Map.IM.Forms
     /// </summary>
     [ToolboxItem(true)]
     [DefaultEvent("EnterKeyPressed")]
-    public class TextBox : Control
+    public class TextBox : Control, IBindable
     {
         private readonly ITextBox mGui;
+
+        private readonly ControlBindingCollection mDataBindings = new ControlBindingCollection();
 
         private bool mMultiLine;
 
@@ -49,6 +51,35 @@ namespace Autodesk.Map.IM.Forms
 
         [Browsable(false)]
         public new Ui.Desktop.TextBox Desktop => (Ui.Desktop.TextBox)base.Desktop;
+
+        /// <summary>
+        /// Bindings of the box's properties to members of a data source (108's web create-job form);
+        /// the form's submit button writes them back (see Button.IsDataBindingsSubmitControl).
+        /// </summary>
+        [Browsable(false)]
+        public ControlBindingCollection DataBindings => mDataBindings;
+
+        [Browsable(false)]
+        public bool IsDataBindingsSubmitControl { get; set; }
+
+        /// <summary>
+        /// Copies each bound property (or only the named one) between the box and its data source
+        /// member, in the given direction.
+        /// </summary>
+        public void SynchronizeDataSourceMembersWithControlMembers(SynchronizationDirection synchronizationDirection, string propertyName = null)
+        {
+            foreach (ControlBinding binding in mDataBindings)
+            {
+                if (propertyName != null && binding.PropertyName != propertyName)
+                    continue;
+                PropertyDescriptor member = TypeDescriptor.GetProperties(binding.DataSource)[binding.DataMember];
+                PropertyDescriptor own = TypeDescriptor.GetProperties(this)[binding.PropertyName];
+                if (synchronizationDirection == SynchronizationDirection.ControlMemberToDataSourceMember)
+                    member.SetValue(binding.DataSource, own.GetValue(this));
+                else
+                    own.SetValue(this, member.GetValue(binding.DataSource));
+            }
+        }
 
         [DefaultValue(false)]
         public bool MultiLine

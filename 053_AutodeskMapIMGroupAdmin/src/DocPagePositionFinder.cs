@@ -15,6 +15,8 @@ using static Autodesk.Map.IM.GroupAdmin.My.Resources.Resources;
 
 namespace Autodesk.Map.IM.GroupAdmin
 {
+    using Interaction = Microsoft.VisualBasic.Interaction;
+
     /// <summary>
     /// Admin page for feature-search definitions. The upper panel picks a definition and shows its
     /// type and priority. The tab control below shows the editor(s) for the chosen definition's
@@ -470,9 +472,9 @@ namespace Autodesk.Map.IM.GroupAdmin
         {
             Text = FeatureSearch;
             MenuItemText = MenuItemFeatureSearch;
-            // The Create privilege is checked only here. Delete and Update are rechecked on every
+            // The Insert privilege is checked only here. Delete and Update are rechecked on every
             // list refresh.
-            ButtonCreate.Enabled = Document.Connection.PositionFinder.IsDatabaseOperationAllowed(PrivilegeType.Create);
+            ButtonCreate.Enabled = Document.Connection.PositionFinder.IsDatabaseOperationAllowed(PrivilegeType.Insert);
             Closing += new Autodesk.Map.IM.Forms.Events.CancelEventHandler(Any_Closing);
         }
         /// <summary>
@@ -646,7 +648,7 @@ namespace Autodesk.Map.IM.GroupAdmin
                             TabControlMain.TabPages.Clear();
                             var tTabPage = new TabPage();
                             TabControlMain.TabPages.Add(tTabPage);
-                            tTabPage.Text = Settings;
+                            tTabPage.Text = Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.Settings;
                             mFlatSearchEditor.Dock = DockStyle.Fill;
                             tTabPage.Controls.Add(mFlatSearchEditor);
                             mCurrentPositionFinderType = PositionFinderEntry.GUITypeEnum.Flat;
@@ -668,7 +670,7 @@ namespace Autodesk.Map.IM.GroupAdmin
                             TextBoxType.Text = PlugInSearch;
                             var tTabPage = new TabPage();
                             TabControlMain.TabPages.Add(tTabPage);
-                            tTabPage.Text = Settings;
+                            tTabPage.Text = Autodesk.Map.IM.GroupAdmin.My.Resources.Resources.Settings;
                             mPlugInSearchEditor.Dock = DockStyle.Fill;
                             tTabPage.Controls.Add(mPlugInSearchEditor);
                             mCurrentPositionFinderType = PositionFinderEntry.GUITypeEnum.PlugIn;
@@ -697,9 +699,9 @@ namespace Autodesk.Map.IM.GroupAdmin
                 // The name is checked against the Name attribute's validation before anything is
                 // created. An invalid name shows the attribute's message and creates nothing.
                 var tResult = tNameAttribute.IsValid(tDialog.TextBoxName.Text);
-                if (!tResult.Equals(AttributeValidationResult.Valid))
+                if (!tResult.Equals(AttributeValidationResult.Succeed))
                 {
-                    TaskDialog.Show(this, InputValidationError, CreateNewFeatureSearchDefinition, tNameAttribute.GetValidationErrorMessage(tResult), TaskDialogButtons.OK, TaskDialogIcons.BlueBall);
+                    TaskDialog.Show(this, InputValidationError, CreateNewFeatureSearchDefinition, tNameAttribute.GetValidationErrorMessage(tResult, true, true), TaskDialogButtons.OK, TaskDialogIcons.Information, null);
                     return;
                 }
 
@@ -714,7 +716,7 @@ namespace Autodesk.Map.IM.GroupAdmin
                 }
                 else if (tPositionFinderEntry.GuiType == PositionFinderEntry.GUITypeEnum.Sequential)
                 {
-                    tPositionFinderEntry.InputType1 = PositionFinderEntry.InputType.Textbox;
+                    tPositionFinderEntry.InputType1 = PositionFinderEntry.InputType.TextBox;
                     tPositionFinderEntry.SelectStatement1 = defaultSequentialTextboxStmt;
                 }
 

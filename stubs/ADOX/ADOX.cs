@@ -2,6 +2,8 @@
 // kept in memory; creating a catalog opens a connection of the ADODB stand-in.
 using System.Collections.Generic;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ThirdParty.craxddrt20")]
+
 namespace ADOX
 {
     public enum DataTypeEnum
@@ -25,8 +27,12 @@ namespace ADOX
 
         public object ActiveConnection { get; set; }
 
+        // The catalog created on each connection string: the database that the report engine's stand-in reads.
+        internal static readonly Dictionary<string, Catalog> Created = new Dictionary<string, Catalog>();
+
         public object Create(string connectionString)
         {
+            Created[connectionString] = this;
             ActiveConnection = new ADODB.Connection(connectionString);
             return ActiveConnection;
         }

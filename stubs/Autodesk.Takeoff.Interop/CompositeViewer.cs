@@ -56,6 +56,28 @@ namespace Autodesk.Takeoff.Interop
             get { return mSheetCompareMediator; }
         }
 
+        private readonly HierarchicalContentBrowserMediator mHierarchicalContentBrowserMediator = new HierarchicalContentBrowserMediator();
+
+        public HierarchicalContentBrowserMediator HierarchicalContentBrowserMediator
+        {
+            get { return mHierarchicalContentBrowserMediator; }
+        }
+
+        private readonly TakeoffNavigatorMediator mTakeoffNavigatorMediator = new TakeoffNavigatorMediator();
+
+        public TakeoffNavigatorMediator TakeoffNavigatorMediator
+        {
+            get { return mTakeoffNavigatorMediator; }
+        }
+
+        // The viewer shows the given part of the sheet; here the last view asked for is kept.
+        public double[] View { get; private set; }
+
+        public void SetView(double left, double bottom, double right, double top, double width, double height)
+        {
+            View = new[] { left, bottom, right, top, width, height };
+        }
+
         public bool IsInternalSave { get; set; }
 
         public bool TakeoffLabelsVisible { get; set; }

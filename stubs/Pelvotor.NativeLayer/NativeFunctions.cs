@@ -52,21 +52,25 @@ public static unsafe partial class LcUSQL
     public static int columnBlobSize(LcUSQLiteStatement* a0, int a1) { return default; }
     public static byte* columnBlob(LcUSQLiteStatement* a0, int a1) { return default; }
     public static void statementUnref(LcUSQLiteStatement* a0) { }
-    public static void statementDelete(LcUSQLiteStatement* a0, uint a1) { }
-    public static global::LcUSQLite.Status statementReset(LcUSQLiteStatement* a0) { return default; }
-    public static global::LcUSQLite.Status statementStep(LcUSQLiteStatement* a0) { return default; }
-    public static int columnCount(LcUSQLiteStatement* a0) { return default; }
-    public static global::LcUSQLite.DataType columnType(LcUSQLiteStatement* a0, int a1) { return default; }
-    public static double columnDouble(LcUSQLiteStatement* a0, int a1) { return default; }
-    public static long columnInt64(LcUSQLiteStatement* a0, int a1) { return default; }
-    public static int columnInt32(LcUSQLiteStatement* a0, int a1) { return default; }
+    public static void statementDelete(LcUSQLiteStatement* a0, uint a1) { NativeMethods.StatementDelete(a0); }
+    public static global::LcUSQLite.Status statementReset(LcUSQLiteStatement* a0) { return NativeMethods.StatementReset(a0); }
+    public static global::LcUSQLite.Status statementStep(LcUSQLiteStatement* a0) { return NativeMethods.StatementStep(a0); }
+    public static int columnCount(LcUSQLiteStatement* a0) { return NativeMethods.StatementReader(a0).FieldCount; }
+    public static global::LcUSQLite.DataType columnType(LcUSQLiteStatement* a0, int a1) { return NativeMethods.ColumnType(a0, a1); }
+    public static double columnDouble(LcUSQLiteStatement* a0, int a1) { return NativeMethods.StatementReader(a0).GetDouble(a1); }
+    public static long columnInt64(LcUSQLiteStatement* a0, int a1) { return NativeMethods.StatementReader(a0).GetInt64(a1); }
+    public static int columnInt32(LcUSQLiteStatement* a0, int a1) { return NativeMethods.StatementReader(a0).GetInt32(a1); }
     public static int columnStringLength(LcUSQLiteStatement* a0, int a1) { return default; }
+    public static string columnString(LcUSQLiteStatement* a0, int a1) { return NativeMethods.StatementReader(a0).GetString(a1); }
+    public static string columnName(LcUSQLiteStatement* a0, int a1) { return NativeMethods.StatementReader(a0).GetName(a1); }
+    public static LcUSQLiteStatement* statementNew() { return NativeMethods.StatementNew(); }
+    public static global::LcUSQLite.Status statementPrepare(LcUSQLiteStatement* a0, LcUSQLiteConnection* a1, string a2) { return NativeMethods.StatementPrepare(a0, a1, a2); }
     public static int bindParameterCount(LcUSQLiteStatement* a0) { return default; }
     public static global::LcUSQLite.Status bindDouble(LcUSQLiteStatement* a0, int a1, double a2) { return default; }
     public static global::LcUSQLite.Status bindInt(LcUSQLiteStatement* a0, int a1, int a2) { return default; }
     public static global::LcUSQLite.Status bindInt64(LcUSQLiteStatement* a0, int a1, long a2) { return default; }
     public static global::LcUSQLite.Status bindNull(LcUSQLiteStatement* a0, int a1) { return default; }
-    public static global::LcUSQLite.Status statementRelease(LcUSQLiteStatement* a0) { return default; }
+    public static global::LcUSQLite.Status statementRelease(LcUSQLiteStatement* a0) { return NativeMethods.StatementRelease(a0); }
 }
 public static unsafe partial class LcUUSQLiteReplicatorInterop
 {
@@ -75,6 +79,7 @@ public static unsafe partial class LcUUSQLiteReplicatorInterop
     public static global::LcUSQLite.Status changeQueryStep(LcUSQLiteChangeQuery* a0) { return default; }
     public static global::LcUSQLite.Status changeQueryReset(LcUSQLiteChangeQuery* a0) { return default; }
     public static long changeQueryGetRowId(LcUSQLiteChangeQuery* a0) { return default; }
+    public static string changeQueryGetTableName(LcUSQLiteChangeQuery* a0) { return string.Empty; }
     public static global::LcUSQLiteChangeQuery.ChangeType changeQueryGetChangeType(LcUSQLiteChangeQuery* a0) { return default; }
 }
 public static unsafe partial class LcUWeakReference
@@ -270,11 +275,11 @@ public static unsafe partial class NativeFunctions
     public static void mwb() { }
     public static void DCleanupQueue(LcUSQLiteConnection* a0) { }
     public static void DCleanupDeref(LcUSQLiteConnection* a0) { }
-    public static LcUSQLiteStatus DCloseImpl(LcUSQLiteConnection* a0) { return default; }
-    public static int DGetChangesImpl(LcUSQLiteConnection* a0) { return default; }
+    public static global::LcUSQLite.Status DCloseImpl(LcUSQLiteConnection* a0) { return default; }
+    public static int DGetChangesImpl(LcUSQLiteConnection* a0) { return NativeRecordStore<SQLiteConnectionRecord>.Of(a0).Changes; }
     public static void snk(LcUStringBuffer* a0) { }
-    public static int DGetErrorImpl(LcUSQLiteConnection* a0) { return default; }
-    public static char[] DGetErrorMsgImpl(LcUSQLiteConnection* a0) { return default; }
+    public static int DGetErrorImpl(LcUSQLiteConnection* a0) { return NativeRecordStore<SQLiteConnectionRecord>.Of(a0).Error; }
+    public static char[] DGetErrorMsgImpl(LcUSQLiteConnection* a0) { return NativeRecordStore<SQLiteConnectionRecord>.Of(a0).ErrorMessage.ToCharArray(); }
     public static int DGetUserErrorCodeImpl(LcUSQLiteConnection* a0) { return default; }
     public static char[] DGetUserErrorMsgImpl(LcUSQLiteConnection* a0) { return default; }
     public static void soa(LcLFrustum3f* a0, double a1, double a2, double a3, double a4, double a5, double a6) { }
@@ -315,14 +320,14 @@ public static unsafe partial class NativeFunctions
     public static bool nkw(LcLVec3f* a0) { return default; }
     public static void DCleanupQueue(LcUFileInfo* a0) { }
     public static void DCleanupDeref(LcUFileInfo* a0) { }
-    public static bool API_File_file_info_has_modification_time(LcUFileInfo* a0) { return default; }
-    public static bool API_File_file_info_has_revision_id(LcUFileInfo* a0) { return default; }
-    public static bool API_File_file_info_has_size(LcUFileInfo* a0) { return default; }
+    public static bool API_File_file_info_has_modification_time(LcUFileInfo* a0) { return FileInfoOf(a0).ModificationTime.HasValue; }
+    public static bool API_File_file_info_has_revision_id(LcUFileInfo* a0) { return FileInfoOf(a0).RevisionId != null; }
+    public static bool API_File_file_info_has_size(LcUFileInfo* a0) { return FileInfoOf(a0).Size.HasValue; }
     public static void LcUWeakReferenceHandle_weakCleanup(LcUWeakReferenceHandle* a0) { }
     public static void Managed_UnitVector3D_Cleanup_LcLUnitVec3f(LcLUnitVec3f* a0) { }
     public static void LcLUnitVec3f_Destructor(LcLUnitVec3f* a0, uint a1) { }
     public static void LcUWeakReferenceHandle_Destructor(LcUWeakReferenceHandle* a0) { }
-    public static long API_File_file_info_get_modification_time(LcUFileInfo* a0) { return default; }
+    public static long API_File_file_info_get_modification_time(LcUFileInfo* a0) { return FileInfoOf(a0).ModificationTime.GetValueOrDefault(); }
     public static LcLUnitVec3f* Managed_UnitVector3D_InternalFactory_LcLUnitVec3f(LcLUnitVec3f* a0, LcLUnitVec3f* a1) { return default; }
     public static bool Managed_UnitVector3D_Equals_LcLUnitVec3f(LcLUnitVec3f* a0, LcLUnitVec3f* a1) { return default; }
     public static int Managed_UnitVector3D_DefaultTolerance() { return default; }
@@ -332,10 +337,11 @@ public static unsafe partial class NativeFunctions
     public static double Managed_UnitVector3D_AngleWithReference_LcLUnitVec3f_LcLUnitVec3f_LcLUnitVec3f(LcLUnitVec3f* a0, LcLUnitVec3f* a1, LcLUnitVec3f* a2) { return default; }
     public static double Managed_UnitVector3D_Dot_LcLVec3f_LcLVec3f(LcLVec3f* a0, LcLVec3f* a1) { return default; }
     public static uint Managed_UnitVector3D_CalculateHashCode_LcLBaseVec3f(LcLBaseVec3f* a0) { return default; }
-    public static void API_File_file_info_set_modification_time(LcUFileInfo* a0, long a1) { }
-    public static char[] API_File_file_info_get_revision_id(LcUFileInfo* a0) { return default; }
-    public static ulong API_File_file_info_get_size(LcUFileInfo* a0) { return default; }
-    public static void API_File_file_info_set_size(LcUFileInfo* a0, ulong a1) { }
+    public static void API_File_file_info_set_modification_time(LcUFileInfo* a0, long a1) { FileInfoOf(a0).ModificationTime = a1; }
+    public static char[] API_File_file_info_get_revision_id(LcUFileInfo* a0) { string id = FileInfoOf(a0).RevisionId; return id == null ? null : id.ToCharArray(); }
+    public static void API_File_file_info_set_revision_id(LcUFileInfo* a0, string a1) { FileInfoOf(a0).RevisionId = a1; }
+    public static ulong API_File_file_info_get_size(LcUFileInfo* a0) { return FileInfoOf(a0).Size.GetValueOrDefault(); }
+    public static void API_File_file_info_set_size(LcUFileInfo* a0, ulong a1) { FileInfoOf(a0).Size = a1; }
     public static bool LcUSchemaBooleanField_defaultValue(LcUSchemaBooleanField* a0) { return default; }
     public static void LcUSchemaBooleanField_setDefaultValue(LcUSchemaBooleanField* a0, bool a1) { }
     public static double LcUSchemaDoubleField_defaultValue(LcUSchemaDoubleField* a0) { return default; }
@@ -1783,4 +1789,18 @@ public static unsafe partial class NativeFunctions
 public static unsafe partial class Module1
 {
     public static void ssl(void* block, ulong size) { }
+}
+
+// The metadata of a file that a file protocol plug-in fills in: each value is kept as set, and counts
+// as present once set.
+internal sealed class FileInfoRecord
+{
+    internal long? ModificationTime;
+    internal string RevisionId;
+    internal ulong? Size;
+}
+
+public static unsafe partial class NativeFunctions
+{
+    private static FileInfoRecord FileInfoOf(LcUFileInfo* info) { return NativeRecordStore<FileInfoRecord>.Of(info); }
 }

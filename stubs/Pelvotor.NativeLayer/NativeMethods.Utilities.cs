@@ -92,3 +92,14 @@ public static unsafe partial class NativeMethods
     public static char* DataObjectBuiltInFormatString() { return s_dataObjectFormat != null ? s_dataObjectFormat : (s_dataObjectFormat = (char*)Marshal.StringToHGlobalUni("LcOmWin32DataObject")); }
     public static LcLPos2f* TextExtentsGetOrigin(LcOglTextExtents* extents) { return Pos2fNew(0, 0); }
 }
+
+// A message-center handler written in managed code: the host's handler that would call it back
+// when a message is posted.
+internal sealed class MessageCenterHandlerRecord
+{
+}
+
+public static unsafe partial class NativeMethods
+{
+    public static LcUMessageCenterHandler* MessageCenterHandlerNew() { return (LcUMessageCenterHandler*)NativeRecordStore<MessageCenterHandlerRecord>.New(new MessageCenterHandlerRecord()); }
+}

@@ -773,20 +773,20 @@ public unsafe partial struct LcOpFileDatabaseElement
     public static int Create() { return default; }
     public static int GetClass() { return default; }
     public static sbyte* GetElementClassName() { return default; }
-    public static int GetConnection(LcOpFileDatabaseElement* a0) { return default; }
+    public static LcUSQLiteConnection* GetConnection(LcOpFileDatabaseElement* a0) { return NativeMethods.FileDatabaseConnection(a0); }
     public static bool EndTransaction(LcOpFileDatabaseElement* a0, bool a1, void* a2) { return default; }
     public static bool EndTransaction(LcOpFileDatabaseElement* a0, bool a1, LcOpState* a2) { return default; }
     public static int GetLastError(LcOpFileDatabaseElement* a0) { return default; }
     public static char[] GetLastErrorMessage(LcOpFileDatabaseElement* a0) { return default; }
     public static void ClearLastError(LcOpFileDatabaseElement* a0) { }
-    public static global::LcOpFileDatabaseElement.RequiredChangedAction GetRequiredAction(LcOpFileDatabaseElement* a0) { return default; }
+    public static global::LcOpFileDatabaseElement.RequiredChangedAction GetRequiredAction(LcOpFileDatabaseElement* a0) { return NativeRecordStore<FileDatabaseElementRecord>.Of(a0).RequiredAction; }
     public static int GetBeginningTransactionEvent() { return default; }
     public static int GetBegunTransactionEvent() { return default; }
     public static int GetCommittingTransactionEvent() { return default; }
     public static int GetRollbackingTransactionEvent() { return default; }
     public static int BeginTransaction(LcOpFileDatabaseElement* a0, LcOpFileDatabaseElement.RequiredChangedAction a1, void* a2) { return default; }
-    public static LcUSQLiteConnection* BeginTransaction(LcOpFileDatabaseElement* a0, LcOpFileDatabaseElement.RequiredChangedAction a1, LcOpState* a2) { return default; }
-    public unsafe partial struct RequiredChangedAction
+    public static LcUSQLiteConnection* BeginTransaction(LcOpFileDatabaseElement* a0, LcOpFileDatabaseElement.RequiredChangedAction a1, LcOpState* a2) { NativeRecordStore<FileDatabaseElementRecord>.Of(a0).RequiredAction = a1; return default; }
+    public enum RequiredChangedAction
     {
     }
 }
@@ -1870,16 +1870,16 @@ public unsafe partial struct LcUResourceSectionHandle
 }
 public unsafe partial struct LcUSQLite
 {
-    public unsafe partial struct DataType
+    public enum DataType
     {
     }
-    public unsafe partial struct Status
+    public enum Status
     {
     }
 }
 public unsafe partial struct LcUSQLiteChangeQuery
 {
-    public unsafe partial struct ChangeType
+    public enum ChangeType
     {
     }
 }

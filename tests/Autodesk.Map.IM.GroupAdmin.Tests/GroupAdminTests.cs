@@ -44,9 +44,15 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
                 Assert.Empty(reports.TreeShow.Nodes);
             }
 
-            using (var userInterface = Assert.IsType<DocPageUserInterface>(new Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single()).CreateInstance()))
+            var documentAdminPages = file.GetPlugInDefinitions(PlugInType.DocumentAdminPage)
+                .Select(d => new Forms.PlugIn(d).CreateInstance()).ToArray();
+            Assert.Equal(7, Assert.Single(documentAdminPages.OfType<DocPageUserInterface>()).tabFeatureContainers.TabPages.Count);
+            // the feature search page shows no definition until it is first activated
+            Assert.Empty(Assert.Single(documentAdminPages.OfType<DocPagePositionFinder>()).ListDefinitions.Items);
+            Assert.Equal(2, documentAdminPages.Length);
+            foreach (IDisposable page in documentAdminPages)
             {
-                Assert.Equal(7, userInterface.tabFeatureContainers.TabPages.Count);
+                page.Dispose();
             }
         }
     }

@@ -110,10 +110,10 @@ namespace Autodesk.Takeoff.Core.Document
 			}
 			IEnumerable<HierarchicalContentBrowserNode> movingNodes = GetMutexInteropNodes(reorderNodes, dropTargetNode);
 
-			// Only PasteStyle.Insert places the nodes before the target. Every other style adds
+			// Only PasteStyle.AsBrother places the nodes before the target. Every other style adds
 			// them after the target or into it.
 			bool addToFolder = true;
-			if (addStyle == PasteStyle.Insert)
+			if (addStyle == PasteStyle.AsBrother)
 			{
 				addToFolder = false;
 			}
@@ -220,7 +220,7 @@ namespace Autodesk.Takeoff.Core.Document
 			}
 			HierarchicalContentBrowserNode target = Builder.FindNode(targetNode);
 			bool addToFolder = true;
-			if (addStyle == PasteStyle.Insert)
+			if (addStyle == PasteStyle.AsBrother)
 			{
 				addToFolder = false;
 			}
@@ -249,7 +249,7 @@ namespace Autodesk.Takeoff.Core.Document
 			}
 			HierarchicalContentBrowserNode target = Builder.FindNode(targetNode);
             bool addToFolder = true;
-            if (addStyle == PasteStyle.Insert)
+            if (addStyle == PasteStyle.AsBrother)
             {
                 addToFolder = false;
             }
@@ -274,7 +274,7 @@ namespace Autodesk.Takeoff.Core.Document
             }
             HierarchicalContentBrowserNode target = Builder.FindNode(targetNode);
             bool addToFolder = true;
-            if (addStyle == PasteStyle.Insert)
+            if (addStyle == PasteStyle.AsBrother)
             {
                 addToFolder = false;
             }
@@ -334,7 +334,7 @@ namespace Autodesk.Takeoff.Core.Document
 			HierarchicalContentBrowserNode target = Builder.FindNode( targetNode ) ;
 
 			bool addToFolder = true;
-			if (addStyle == PasteStyle.Insert)
+			if (addStyle == PasteStyle.AsBrother)
 			{
 				addToFolder = false;
 			}
@@ -377,10 +377,10 @@ namespace Autodesk.Takeoff.Core.Document
 					case TakeoffDocumentProperties.DateCreated:
 						result = target.DateCreated;
 						break;
-					case TakeoffDocumentProperties.DimensionUnits:
+					case TakeoffDocumentProperties.DisplayUnits:
 						result = Root.GetDimUnits(target);
 						break;
-					case TakeoffDocumentProperties.Units:
+					case TakeoffDocumentProperties.DrawingUnits:
 						result = Root.GetUnits(target);
 						break;
 					case TakeoffDocumentProperties.DateModified:
@@ -401,7 +401,7 @@ namespace Autodesk.Takeoff.Core.Document
 					case TakeoffDocumentProperties.Description:
 						result = target.Description;
 						break;
-					case TakeoffDocumentProperties.PublishScaleRef:
+					case TakeoffDocumentProperties.IsPublishScale:
 						result = Root.IsPublishScale(target);
 						break;
 				}
@@ -428,7 +428,7 @@ namespace Autodesk.Takeoff.Core.Document
 						break;
 					case TakeoffDocumentProperties.DateCreated:
 						break;
-					case TakeoffDocumentProperties.DimensionUnits:
+					case TakeoffDocumentProperties.DisplayUnits:
 						// Only values that are defined members of UnitOfMeasurement are applied.
 						// Other values are ignored.
 						if (Enum.IsDefined(typeof(UnitOfMeasurement), setValue))
@@ -436,7 +436,7 @@ namespace Autodesk.Takeoff.Core.Document
 							result = Root.SetDimUnits(target, (UnitOfMeasurement)setValue, false);
 						}
 						break;
-					case TakeoffDocumentProperties.Units:
+					case TakeoffDocumentProperties.DrawingUnits:
 						if (Enum.IsDefined(typeof(UnitOfMeasurement), setValue))
 						{
 							result = Root.SetUnits(target, (UnitOfMeasurement)setValue, false);
@@ -458,7 +458,7 @@ namespace Autodesk.Takeoff.Core.Document
 							result = Root.SetScale(target, (double)setValue);
 						}
 						break;
-					case TakeoffDocumentProperties.PublishScale:
+					case TakeoffDocumentProperties.IsPublishScale:
 						if (setValue is bool)
 						{
 							// The result of SetPublishScale is not kept, so this case always
@@ -591,7 +591,7 @@ namespace Autodesk.Takeoff.Core.Document
 		private IEnumerable<string> GenerateHrefFromNodes(HierarchicalContentBrowserNode node)
 		{
 			if (!node.NodeSectionType.Equals(eNodeSectionType.eSection) &&
-				!node.NodeSectionType.Equals(eNodeSectionType.eFolder) &&
+				!node.NodeSectionType.Equals(eNodeSectionType.eNodeSectionType_Folder) &&
 				node.Href != null && node.Href.Length > 0)
 			{
 				return TranslateString(node.Href);

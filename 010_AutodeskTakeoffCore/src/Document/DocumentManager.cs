@@ -148,7 +148,7 @@ namespace Autodesk.Takeoff.Core.Document
 
         public void ImportFiles(IEnumerable<string> fileList, bool infolder)
         {
-            ImportFiles(fileList, null, PasteStyle.Append, infolder);
+            ImportFiles(fileList, null, PasteStyle.AsChild, infolder);
         }
 
         public void ImportFiles(IEnumerable<string> fileList, IDocumentElement targetElement, PasteStyle addStyle, bool inFolder)
@@ -185,9 +185,9 @@ namespace Autodesk.Takeoff.Core.Document
 
                         FileImportResult iValidity = fileImport.VerifyFileValidity(fileName, ref szReadPassword, false, false, out szMessage, out fVersion);
 
-                        // Wrong-password results are passed through so a password prompt can deal
-                        // with them later. Any other invalid file is skipped.
-                        if (iValidity != FileImportResult.PDF_WRONG_PASS && iValidity != FileImportResult.FileImportResult_VALID && iValidity != FileImportResult.PDF_WRONG_PASS_NO_PWD_ENTERED) //wrong pass should be caught later
+                        // This version's check has no wrong-password results: only valid files
+                        // are listed, any other file is skipped.
+                        if (iValidity != FileImportResult.OK)
                             continue;
                         if (!System.IO.File.Exists(szMessage))
                         {
@@ -842,13 +842,13 @@ namespace Autodesk.Takeoff.Core.Document
             // just viewing a sheet from marking the project as modified.
             var originalDirty = mTakeoffInstance.ActiveProject.IsDirty;
 
-            if (sheet.DisplayUnit == UnitOfMeasurement.NONE)
+            if (sheet.DisplayUnit == UnitOfMeasurement.Undefined)
             {
                 sheet.DisplayUnit = DisplayUnit;
             }
 
             DataProcessor.SetDimUnitsProperty(sheet, DisplayUnit);
-            DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DisplayUnit, DisplayUnit);
+            DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DisplayUnits, DisplayUnit);
 
             mTakeoffInstance.ActiveProject.IsDirty = originalDirty;
         }
@@ -860,27 +860,27 @@ namespace Autodesk.Takeoff.Core.Document
             var originalDirty = mTakeoffInstance.ActiveProject.IsDirty;
 
             UnitOfMeasurement units = DataProcessor.GetUnitsProperty(sheet);
-            UnitOfMeasurement drawingUnit = (UnitOfMeasurement)DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnit);
+            UnitOfMeasurement drawingUnit = (UnitOfMeasurement)DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnits);
 
             // If the sheet has no usable units, the value stored on the node is used. Otherwise
             // the sheet's units are written to the node and read back, and they are only adopted
             // if the node kept them.
-            if (units == UnitOfMeasurement.NONE || units == UnitOfMeasurement.UNKNOWN)
+            if (units == UnitOfMeasurement.Undefined || units == (UnitOfMeasurement)(-1))
             {
                 DataProcessor.SetUnitsProperty(sheet, drawingUnit);
-                DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnit, drawingUnit);
+                DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnits, drawingUnit);
             }
             else
             {
-                DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnit, units);
-                UnitOfMeasurement dataUnit = (UnitOfMeasurement)DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnit);
+                DataProcessor.SetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnits, units);
+                UnitOfMeasurement dataUnit = (UnitOfMeasurement)DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.DrawingUnits);
                 if (dataUnit == units)
                 {
                     drawingUnit = units;
                 }
             }
             // NONE never overwrites the sheet's drawing unit.
-            if (drawingUnit != UnitOfMeasurement.NONE)
+            if (drawingUnit != UnitOfMeasurement.Undefined)
             {
                 sheet.DrawingUnit = drawingUnit;
             }
@@ -898,7 +898,7 @@ namespace Autodesk.Takeoff.Core.Document
             // kept, even if the node data differs.
             if (sheet.Scale.Equals(SectionScaleProperties.NaN))
             {
-                object isPublished = DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.HasPDFScale);
+                object isPublished = DataProcessor.GetNodeValue(sheet, TakeoffDocumentProperties.IsPublishScale);
                 // Published mode
                 if (isPublished != null && (bool)isPublished)
                 {

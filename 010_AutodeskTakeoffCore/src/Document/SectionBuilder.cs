@@ -11,6 +11,7 @@ using System.Globalization;
 using System.Drawing;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Utilities.Parsers;
+using UOM = Autodesk.Takeoff.Utilities.UOM;
 
 namespace Autodesk.Takeoff.Core.Document {
     /// <summary>
@@ -230,7 +231,7 @@ namespace Autodesk.Takeoff.Core.Document {
                 // default option is checked, a default is set, and the two differ. The units
                 // property is then updated to match.
                 if (settings != null && settings.DrawingUnitsDefaultCheckBoxChecked) {
-                    if (settings.DefaultUnitOfDrawingUnit != UOM.UnitOfMeasurement.None) {
+                    if (settings.DefaultUnitOfDrawingUnit != UOM.UnitOfMeasurement.Undefined) {
                         if (sheetSection.DrawingUnit != settings.DefaultUnitOfDrawingUnit) {
                             ModifySectionUnitsCommand cmd = new ModifySectionUnitsCommand(manager.TakeOffInstance, sheetSection, settings.DefaultUnitOfDrawingUnit, false, true);
                             cmd.Execute();
@@ -256,8 +257,8 @@ namespace Autodesk.Takeoff.Core.Document {
             // A value of -1 or None means the units property is unset, so the value is read from
             // the node instead. A valid node value is also written back as the units property, so
             // the next read finds it.
-            if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.None) {
-                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DrawingUnit);
+            if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.Undefined) {
+                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DrawingUnits);
                 // Enum.IsDefined throws if obj is null or is not of the enum's type or its
                 // underlying type.
                 if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), obj)) {
@@ -265,7 +266,7 @@ namespace Autodesk.Takeoff.Core.Document {
                     DataProcessor.SetUnitsProperty(element, unit);
                 }
                 else {
-                    unit = UOM.UnitOfMeasurement.None;
+                    unit = UOM.UnitOfMeasurement.Undefined;
                 }
             }
             return unit;
@@ -280,13 +281,13 @@ namespace Autodesk.Takeoff.Core.Document {
             UOM.UnitOfMeasurement unit = DataProcessor.GetDimUnitsProperty(element);
             // Works like GetDrawingUnit, except that the value read from the node is not written
             // back.
-            if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.None) {
-                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DimUnit);
+            if (unit == (UOM.UnitOfMeasurement)(-1) || unit == UOM.UnitOfMeasurement.Undefined) {
+                object obj = DataProcessor.GetNodeValue(element, TakeoffDocumentProperties.DisplayUnits);
                 if (Enum.IsDefined(typeof(UOM.UnitOfMeasurement), obj)) {
                     unit = (UOM.UnitOfMeasurement)obj;
                 }
                 else {
-                    unit = UOM.UnitOfMeasurement.None;
+                    unit = UOM.UnitOfMeasurement.Undefined;
                 }
             }
             return unit;
@@ -383,16 +384,16 @@ namespace Autodesk.Takeoff.Core.Document {
             mElements.Add(element);
             mNodes.Add(node);
 
-            if (element.SectionType == SectionType.TakeoffModelSection) {
+            if (element.SectionType == SectionType.Model) {
                 BuildModelSection(element, node);
             }
-            else if (element.SectionType == SectionType.TakeoffSheetSection) {
+            else if (element.SectionType == SectionType.Sheet) {
                 BuildSheetSection(element, node);
             }
-            else if (element.SectionType == SectionType.TakeoffReportSection) {
+            else if (element.SectionType == SectionType.Report) {
                 BuildReportSection(element, node);
             }
-            else if (element.SectionType == SectionType.TakeoffFolders) {
+            else if (element.SectionType == SectionType.Folder) {
                 BuildFolder(element, node);
             }
 
@@ -561,7 +562,7 @@ namespace Autodesk.Takeoff.Core.Document {
             TakeoffSection sectionObject = section as TakeoffSection;
             // Report thumbnails come from their page orientation, not from the node, so they are
             // left alone here.
-            if (sectionObject != null && sectionObject.SectionType != SectionType.TakeoffReportSection) {
+            if (sectionObject != null && sectionObject.SectionType != SectionType.Report) {
                 HierarchicalContentBrowserNode node = this.FindNode(section);
                 if (node != null) {
                     // The node is told its thumbnail changed before it is read, so the section

@@ -56,7 +56,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         string old = mElementImpl.Title;
                         mElementImpl.Title = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionTitle, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Title, old, value));
                     }
                 }
             }
@@ -70,7 +70,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         string old = mElementImpl.Description;
                         mElementImpl.Description = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDescription, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Description, old, value));
                     }
                 }
             }
@@ -84,7 +84,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         DateTime old = mElementImpl.DateCreated;
                         mElementImpl.DateCreated = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDateCreated, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.DateCreated, old, value));
                     }
                 }
             }
@@ -97,7 +97,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         DateTime old = mElementImpl.DateModified;
                         mElementImpl.DateModified = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDateModified, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.DateModified, old, value));
                     }
                 }
             }
@@ -117,7 +117,7 @@ namespace Autodesk.Takeoff.Core.Document
             #region Common Members
             public SectionType SectionType
             {
-                get { return SectionType.FolderSection; }
+                get { return SectionType.Folder; }
             }
 
             public IDocumentElement Parent

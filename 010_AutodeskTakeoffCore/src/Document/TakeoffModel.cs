@@ -20,7 +20,7 @@ namespace Autodesk.Takeoff.Core.Document
 
             public override SectionType SectionType
             {
-                get { return SectionType.ModelSection; }
+                get { return SectionType.Model; }
             }
         }
         #endregion

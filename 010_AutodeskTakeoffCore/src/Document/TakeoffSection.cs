@@ -59,7 +59,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         SectionSizeProperties old = mSize;
                         mSize = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionSize, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Size, old, value));
                     }
                 }
             }
@@ -76,7 +76,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         string old = mAuthor;
                         mAuthor = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionAuthor, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Author, old, value));
                     }
                 }
             }
@@ -109,7 +109,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         Image old = mThumbnail;
                         mThumbnail = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionThumbnail, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Thumbnail, old, value));
                     }
                 }
             }
@@ -145,7 +145,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         int oldValue = mTakeoffCount;
                         mTakeoffCount = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.TakeoffCount, oldValue, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Takeoff, oldValue, value));
                     }
                 }
             }
@@ -178,7 +178,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         string old = mElementImpl.Title;
                         mElementImpl.Title = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionTitle, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Title, old, value));
                     }
                 }
             }
@@ -192,7 +192,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         string old = mElementImpl.Description;
                         mElementImpl.Description = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDescription, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.Description, old, value));
                     }
                 }
             }
@@ -206,7 +206,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         DateTime old = mElementImpl.DateCreated;
                         mElementImpl.DateCreated = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDateCreated, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.DateCreated, old, value));
                     }
                 }
             }
@@ -220,7 +220,7 @@ namespace Autodesk.Takeoff.Core.Document
                     {
                         DateTime old = mElementImpl.DateModified;
                         mElementImpl.DateModified = value;
-                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.SectionDateModified, old, value));
+                        EventNotifier.Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(this, TakeoffDocumentProperties.DateModified, old, value));
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Autodesk.Takeoff.Core.Document;
 using System.Threading;
 
 using Autodesk.Takeoff.Common.Events;
@@ -36,6 +37,7 @@ namespace Autodesk.Takeoff.Core.Projects
         private DbConnection mDbConnection;
         private TakeoffProjectSettings mProjectSettings;
         private TakeoffEntityProcessor mEntityProcessor;
+        private DocumentManager mDocumentManager;
         private TakeoffProjectState mState = TakeoffProjectState.Unknown;
 
         public TakeoffProject(ITakeoffInstance takeoffInstance, string filePath)
@@ -72,6 +74,11 @@ namespace Autodesk.Takeoff.Core.Projects
             mProjectSettings = new TakeoffProjectSettings(mTakeoffInstance);
             mEntityProcessor = new TakeoffEntityProcessor(mTakeoffInstance);
             TakeoffEntitiesLoader.Instance().Load(mTakeoffInstance);
+            if (mDocumentManager == null && mTakeoffInstance.TakeoffCore != null)
+            {
+                // the project's documents: the tree the viewer's content browser shows
+                mDocumentManager = new DocumentManager(mTakeoffInstance);
+            }
 
             mIsDirty = false;
             mState = TakeoffProjectState.Loaded;
@@ -90,6 +97,11 @@ namespace Autodesk.Takeoff.Core.Projects
 
             mState = TakeoffProjectState.Closing;
             CloseDatabase();
+            if (mDocumentManager != null)
+            {
+                mDocumentManager.Dispose();
+                mDocumentManager = null;
+            }
             mState = TakeoffProjectState.Closed;
             Notify("Closed", new ProjectEventArgs(this));
             return true;
@@ -272,11 +284,11 @@ namespace Autodesk.Takeoff.Core.Projects
         }
 
         /// <summary>
-        /// The documents of the project come with the viewer layer, which is not here.
+        /// The project's documents, made when the project loads.
         /// </summary>
         public IDocumentManager DocumentManager
         {
-            get { return null; }
+            get { return mDocumentManager; }
         }
 
         public ITakeoffEntityProcessor EntityProcessor

@@ -59,6 +59,29 @@ namespace Autodesk.Takeoff.Utilities.Parsers
 
         public UnitOfMeasurement RealUnit { get; private set; }
 
+        /// <summary>
+        /// The real length that one drawing length stands for, both in the drawing unit (48 for
+        /// 1/4" = 1'); the sheet's scale node stores it. 1 for the published scale, NaN when unknown.
+        /// </summary>
+        public double ProportionScale
+        {
+            get { return RealLength * UOMTranslator.ConversionRate(RealUnit, DrawingUnit) / DrawingLength; }
+        }
+
+        /// <summary>
+        /// 0 for an equal scale; otherwise the order of the proportions (a different scale of the same
+        /// proportion sorts after).
+        /// </summary>
+        public int CompareTo(SectionScaleProperties other)
+        {
+            if (Equals(other))
+            {
+                return 0;
+            }
+            int order = ReferenceEquals(other, null) ? 1 : ProportionScale.CompareTo(other.ProportionScale);
+            return order != 0 ? order : 1;
+        }
+
         public bool Equals(SectionScaleProperties other)
         {
             if (ReferenceEquals(other, null))

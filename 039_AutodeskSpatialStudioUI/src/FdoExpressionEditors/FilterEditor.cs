@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.MisaLor.Studio.Fdo;
+using FdoUtil = Autodesk.Spatial.Studio.Fdo.FdoUtil;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.MisaLor.Studio.Feature;
@@ -174,7 +175,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 			if (this.resourceId.Length > 0)
 			{
 				ArrayList schemaList = new ArrayList();
-				FdoUtil.ReadSchema(schemaList);
+				FdoUtil.ReadSchema(this.resourceId, this.featureClassName, schemaList);
 
 				foreach (FeatureClass featureClass in schemaList)
 				{
@@ -184,9 +185,9 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 						foreach (FeatureProperty property in featureClass.FeatureProperties)
 						{
 							// BLOB, CLOB and DATETIME properties are not offered in the builder.
-							if (property.DataType != FeatureDataType.BLOB && 
-								property.DataType != FeatureDataType.CLOB && 
-								property.DataType != FeatureDataType.DATETIME)
+							if (property.DataType != FeatureDataType.DataType_BLOB && 
+								property.DataType != FeatureDataType.DataType_Clob && 
+								property.DataType != FeatureDataType.DataType_DateTime)
 							{
 								properties.Add(property);
 								propertyNames.Add(property.Name);
@@ -958,13 +959,13 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 								if (prop.Name == condition.Property)
 								{
 									// establish property type
-									if (prop.DataType == FeatureDataType.STRING)
+									if (prop.DataType == FeatureDataType.DataType_String)
 										condition.PropertyType = FilterCondition.ConditionPropertyType.STRING;
 									else if (IsNumericalProperty(prop))
 										condition.PropertyType = FilterCondition.ConditionPropertyType.NUMBER;
-									else if (prop.DataType == FeatureDataType.DATETIME)
+									else if (prop.DataType == FeatureDataType.DataType_DateTime)
 										condition.PropertyType = FilterCondition.ConditionPropertyType.DATE;
-									else if (prop.DataType == FeatureDataType.BOOLEAN)
+									else if (prop.DataType == FeatureDataType.DataType_Boolean)
 										condition.PropertyType = FilterCondition.ConditionPropertyType.BOOLEAN;
 								}
 						}
@@ -1454,13 +1455,13 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 					{
 						FeatureProperty property = properties[propertyComboBox.SelectedIndex] as FeatureProperty;
 
-						if (property.DataType == FeatureDataType.STRING)
+						if (property.DataType == FeatureDataType.DataType_String)
 							condition.PropertyType = FilterCondition.ConditionPropertyType.STRING;
 						else if (IsNumericalProperty(property))
 							condition.PropertyType = FilterCondition.ConditionPropertyType.NUMBER;
-						else if (property.DataType == FeatureDataType.DATETIME)
+						else if (property.DataType == FeatureDataType.DataType_DateTime)
 							condition.PropertyType = FilterCondition.ConditionPropertyType.DATE;
-						else if (property.DataType ==  FeatureDataType.BOOLEAN)
+						else if (property.DataType ==  FeatureDataType.DataType_Boolean)
 							condition.PropertyType = FilterCondition.ConditionPropertyType.BOOLEAN;
 					
 						condition.Value = "";
@@ -1491,13 +1492,13 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 				{
 					FeatureProperty property = properties[propertyComboBox.SelectedIndex] as FeatureProperty;
 
-					if (property.DataType == FeatureDataType.STRING)
+					if (property.DataType == FeatureDataType.DataType_String)
 						condition.PropertyType = FilterCondition.ConditionPropertyType.STRING;
 					else if (IsNumericalProperty(property))
 						condition.PropertyType = FilterCondition.ConditionPropertyType.NUMBER;
-					else if (property.DataType == FeatureDataType.DATETIME)
+					else if (property.DataType == FeatureDataType.DataType_DateTime)
 						condition.PropertyType = FilterCondition.ConditionPropertyType.DATE;
-					else if (property.DataType ==  FeatureDataType.BOOLEAN)
+					else if (property.DataType ==  FeatureDataType.DataType_Boolean)
 						condition.PropertyType = FilterCondition.ConditionPropertyType.BOOLEAN;
 					
 					condition.Value = "";
@@ -1581,12 +1582,12 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
         {
             // True for BYTE, DOUBLE, DECIMAL, INT16, INT32, INT64 and SINGLE; any other type is
             // not numeric.
-            return !(property.DataType != FeatureDataType.BYTE &&
-                property.DataType != FeatureDataType.DOUBLE &&
-                property.DataType != FeatureDataType.DECIMAL &&
-                property.DataType != FeatureDataType.INT16 &&
-                property.DataType != FeatureDataType.INT32 &&
-                property.DataType != FeatureDataType.INT64) || property.DataType == FeatureDataType.SINGLE;
+            return !(property.DataType != FeatureDataType.DataType_Byte &&
+                property.DataType != FeatureDataType.DataType_Double &&
+                property.DataType != FeatureDataType.DataType_Decimal &&
+                property.DataType != FeatureDataType.DataType_Int16 &&
+                property.DataType != FeatureDataType.DataType_Int32 &&
+                property.DataType != FeatureDataType.DataType_Int64) || property.DataType == FeatureDataType.DataType_Single;
         }
 
 		private ArrayList ExecuteQueryDistinct(string property)
@@ -1597,7 +1598,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 
 			try
 			{
-				FdoUtil.SelectDistinct(property, values);
+				FdoUtil.SelectDistinct(resourceId, featureClassName, property, values);
 			}
 			catch (Exception ex)
 			{
@@ -1630,10 +1631,10 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 						double order = Convert.ToDouble(results[i]);
 						sorted.Add(order);
 					}
-					else if (property.DataType == FeatureDataType.BOOLEAN)
+					else if (property.DataType == FeatureDataType.DataType_Boolean)
 						sorted.Add(Convert.ToBoolean(results[i]));
-					else if (property.DataType == FeatureDataType.DATETIME || 
-							 property.DataType == FeatureDataType.STRING)
+					else if (property.DataType == FeatureDataType.DataType_DateTime || 
+							 property.DataType == FeatureDataType.DataType_String)
 						sorted.Add(results[i]);
 				}
 				sorted.Sort();

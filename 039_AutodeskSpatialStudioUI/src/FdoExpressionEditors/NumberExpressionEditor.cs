@@ -8,6 +8,7 @@ using System.Globalization;
 
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.MisaLor.Studio.Fdo;
+using FdoUtil = Autodesk.Spatial.Studio.Fdo.FdoUtil;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.MisaLor.Studio.Feature;
@@ -159,7 +160,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
             if (this.resourceId.Length > 0)
             {
                 ArrayList featureClasses = new ArrayList();
-                FdoUtil.ReadSchema(featureClasses);
+                FdoUtil.ReadSchema(this.resourceId, this.featureClassName, featureClasses);
                 
                 foreach (FeatureClass cl in featureClasses)
                 {
@@ -170,13 +171,13 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
                         {
                             // Only numeric data types are listed, since the editor builds
                             // arithmetic only. Every other type is skipped.
-                            if (property.DataType == FeatureDataType.Double ||
-                                property.DataType == FeatureDataType.Decimal ||
-                                property.DataType == FeatureDataType.Single ||
-                                property.DataType == FeatureDataType.Int64 ||
-                                property.DataType == FeatureDataType.Int32 ||
-                                property.DataType == FeatureDataType.Int16 ||
-                                property.DataType == FeatureDataType.Byte)
+                            if (property.DataType == FeatureDataType.DataType_Double ||
+                                property.DataType == FeatureDataType.DataType_Decimal ||
+                                property.DataType == FeatureDataType.DataType_Single ||
+                                property.DataType == FeatureDataType.DataType_Int64 ||
+                                property.DataType == FeatureDataType.DataType_Int32 ||
+                                property.DataType == FeatureDataType.DataType_Int16 ||
+                                property.DataType == FeatureDataType.DataType_Byte)
                             {
                                 properties.Add(property);
                                 propertyNames.Add(property.Name);
@@ -831,7 +832,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 				advancedEditing = true;
 				this.DisplayAdvancedEditor();
 			}
-			else if (result == FdoExpressionParser.ParsingResult.AdvancedElements)
+			else if (result == FdoExpressionParser.ParsingResult.AdvancedSyntax)
 			{
                 StringBuilder message = new StringBuilder();
 				message.Append(LocalizedStrings.GetString("ExpressionEditors.AdvancedElements") + "\n\n");
@@ -1081,7 +1082,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 				FormsUtilities.AssertDialogOwner(this);
 				MessageBox.Show(this, LocalizedStrings.GetString("ExpressionEditors.SyntaxError"));
 			}
-			else if (result == FdoExpressionParser.ParsingResult.InvalidElements)
+			else if (result == FdoExpressionParser.ParsingResult.InvalidProperties)
 			{
                 StringBuilder message = new StringBuilder();
 				foreach (FdoProblem problem in FdoExpressionParser.Problems)

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Autodesk.MisaLor.Studio.Feature;
 using Autodesk.Spatial.Studio.Fdo;
 using Autodesk.MisaLor.Studio.Fdo;
+using FdoUtil = Autodesk.Spatial.Studio.Fdo.FdoUtil;
 using Autodesk.Spatial.Studio.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 
@@ -199,7 +200,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 			if (this.resourceId.Length > 0)
 			{
 				ArrayList featureClassList = new ArrayList();
-				FdoUtil.ReadSchema(featureClassList);
+				FdoUtil.ReadSchema(this.resourceId, this.featureClassName, featureClassList);
 
 				foreach (FeatureClass fl in featureClassList)
 				{
@@ -209,7 +210,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 						foreach (FeatureProperty fp in fl.FeatureProperties)
 						{
 							// BLOB and CLOB properties are not offered for text labels.
-							if ((fp.DataType != FeatureDataType.DataType_BLOB) && (fp.DataType != FeatureDataType.DataType_CLOB))
+							if ((fp.DataType != FeatureDataType.DataType_BLOB) && (fp.DataType != FeatureDataType.DataType_Clob))
 							{
 								properties.Add(fp);
 								propertyNames.Add(fp.Name);
@@ -1129,8 +1130,8 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
                     ArrayList consts = new ArrayList();
                     FdoExpressionParser.ParsingResult parsingResult = FdoExpressionParser.ParseExpression(checkExpression, consts, numericalPropertyNames);
 					// The parenthesized text is checked against the numeric properties only; a
-					// CHECK result rejects it.
-					if (parsingResult == FdoExpressionParser.ParsingResult.CHECK)
+					// name that is none of them (InvalidProperties) rejects it.
+					if (parsingResult == FdoExpressionParser.ParsingResult.InvalidProperties)
 					{
 						errorMessage = LocalizedStrings.GetString("StringExpressionEditor.InvalidNumberExpression") + " '" + tmpExpression + "'";
 						ok = false;

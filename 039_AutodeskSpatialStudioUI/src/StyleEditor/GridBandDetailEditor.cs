@@ -660,8 +660,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 }
 
                 toolBar.ItemClicked -= this.toolBar_ButtonClick;
-                this.ruleTable.ColumnChanged -= this.OnCellContentsChanged;
-                this.ruleTable.ColumnChanging -= this.OnCellContentsChanging;
+                // the rule table is made when the editor first gets its contents
+                if (this.ruleTable != null)
+                {
+                    this.ruleTable.ColumnChanged -= this.OnCellContentsChanged;
+                    this.ruleTable.ColumnChanging -= this.OnCellContentsChanging;
+                }
                 // need to dispose template columns
                 for (int i = 0; i < ruleGrid.Columns.Count; i++)
                 {
@@ -678,9 +682,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                     column = null;
                 }
                 ruleGrid.Columns.Clear();
-                ruleTable.Columns.Clear();
-                ruleTable.Rows.Clear();
-                ruleTable.Dispose();
+                if (ruleTable != null)
+                {
+                    ruleTable.Columns.Clear();
+                    ruleTable.Rows.Clear();
+                    ruleTable.Dispose();
+                }
             }
 
             base.Dispose(disposing);

@@ -1,9 +1,7 @@
 using Autodesk.Gis;
 using Autodesk.Gis.Map;
-using Autodesk.Gis.Map.Project.ObjectModels;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.ObjectModels.SymbolDefinition;
-using Autodesk.Gis.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data;

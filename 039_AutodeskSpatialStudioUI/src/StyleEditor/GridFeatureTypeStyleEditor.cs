@@ -990,6 +990,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 }
                 ruleDataGrid.Columns.Clear();
 
+                // the band column is the table's primary key, which a column clear refuses to remove
+                ruleTable.PrimaryKey = null;
                 ruleTable.Columns.Clear();
                 ruleTable.Rows.Clear();
                 ruleTable.Dispose();

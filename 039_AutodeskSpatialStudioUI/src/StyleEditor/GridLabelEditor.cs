@@ -8,6 +8,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
     using System;
     using System.Drawing;
     using System.Windows.Forms;
+    using DefaultSymbolizations = Autodesk.MisaLor.Studio.UI.DefaultSymbolizations;
+    using VerticalAlignment = Autodesk.Gis.ObjectModels.SymbolDefinition.VerticalAlignment;
 
     /// <summary>
     /// This dialog edits the text label of one rule in a grid colour style. It works on a copy of
@@ -28,12 +30,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// <summary>
         /// Feature type style to add label to.
         /// </summary>
-        private FeatureTypeStyle featureTypeStyle;
+        private GridColorStylization featureTypeStyle;
 
         /// <summary>
         /// Rule that the new or edited label will belong to.
         /// </summary>
-        private Rule rule;
+        private GridColorRule rule;
 
         /// <summary>
         /// Area rule for symbol preview.
@@ -151,7 +153,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// <summary>
         /// Sets the rule.
         /// </summary>
-        public Rule Rule
+        public GridColorRule Rule
         {
             set
             {
@@ -176,7 +178,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
                     if (this.featureTypeStyle is AreaTypeStyle)
                     {
-                        this.newLabel.VerticalAlignment = VerticalAlignment.Base.ToString();
+                        this.newLabel.VerticalAlignment = VerticalAlignment.Baseline.ToString();
                     }
                 }
                 else
@@ -212,7 +214,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
         private void InitializeComponent()
         {
-            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(LabelEditor));
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(GridLabelEditor));
             this.helpProvider = new System.Windows.Forms.HelpProvider();
             this.styleCaptionBar = new Autodesk.Gis.Forms.CaptionBar();
             this.panelEdit = new System.Windows.Forms.Panel();
@@ -655,7 +657,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             /// <summary>
             /// Stores the rule.
             /// </summary>
-            private Rule rule;
+            private GridColorRule rule;
 
             /// <summary>
             /// Stores the original value.
@@ -672,7 +674,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             /// </summary>
             /// <param name="rule">Rule the label belongs to.</param>
             /// <param name="newLabel">The new label.</param>
-            public ApplyLabelCommand(Rule rule, TextSymbol newLabel)
+            public ApplyLabelCommand(GridColorRule rule, TextSymbol newLabel)
                 : base(LocalizedStrings.GetString("LabelEditor.ApplySymbol"))
             {
                 this.rule = rule;

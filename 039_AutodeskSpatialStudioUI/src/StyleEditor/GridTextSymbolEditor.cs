@@ -358,7 +358,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(TextSymbolEditor));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(GridTextSymbolEditor));
             this.horizontalLabel = new System.Windows.Forms.Label();
             this.backgroundColorLabel = new System.Windows.Forms.Label();
             this.horizontalLine1 = new System.Windows.Forms.GroupBox();

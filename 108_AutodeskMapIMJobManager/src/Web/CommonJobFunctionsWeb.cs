@@ -20,6 +20,7 @@ using Autodesk.Map.IM.JobManager.ConflictManager.Web;
 using Autodesk.Map.IM.Tools.Localization;
 using Resources=Autodesk.Map.IM.JobManager.Properties.Resources;
 using IMCollections = Autodesk.Map.IM.Collections.Generic;
+using EqualityComparers = Autodesk.Map.IM.Collections.Generic.EqualityComparers;
 using Application = Autodesk.Map.IM.Forms.Application;
 using OperationCanceledException = Autodesk.Map.IM.Exception.OperationCanceledException;
 
@@ -1223,7 +1224,7 @@ namespace Autodesk.Map.IM.JobManager.Web
 					// Only a direct transition from the current state to the next one is accepted.
 					// Zero matches, or more than one, ends the whole partial posting as failed.
 					JobStateTransition[] transitions =
-						data.ActiveJobTopic.CurrentJobState.GetJobStateTransitions(data.NextJobState, JobState.ReturnTransitionTypes.ImmediateOnly);
+						data.ActiveJobTopic.CurrentJobState.GetJobStateTransitions(data.NextJobState, JobState.ReturnTransitionTypes.Starting);
 					if (transitions.Length != 1)
 					{
 						this.MultiStateChangeFailed(data);
@@ -1510,17 +1511,17 @@ namespace Autodesk.Map.IM.JobManager.Web
 			string title = string.Empty;
 			switch (e.Direction)
 			{
-				case JobStateConflictException.StateChangeDirection.Backward:
+				case JobStateConflictException.StateChangeDirection.backward:
 					title = Resources.dependenFeatuers;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
                         Resources.backwardExceptionMessage, e.conflicts.Count, job.Name, "<br />", toState.Name);
 					break;
-				case JobStateConflictException.StateChangeDirection.Delete:
+				case JobStateConflictException.StateChangeDirection.delete:
 					title = Resources.dependenFeatuers;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
 						Resources.deleteExceptionMessage, e.conflicts.Count, job.Name, "<br />", toState.Name);
 					break;
-				case JobStateConflictException.StateChangeDirection.Forward:
+				case JobStateConflictException.StateChangeDirection.forward:
 					title = Resources.overatake;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
 						Resources.forwardExceptionMessage, e.conflicts.Count, job.Name, "<br />", toState.Name);
@@ -1617,17 +1618,17 @@ namespace Autodesk.Map.IM.JobManager.Web
 			string title = string.Empty;
 			switch (e.Direction)
 			{
-				case JobStateConflictException.StateChangeDirection.Backward:
+				case JobStateConflictException.StateChangeDirection.backward:
 					title = Resources.jobDependendFeatures;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
 						Resources.jobBackwardExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, "<br />", toState.Name);
 					break;
-				case JobStateConflictException.StateChangeDirection.Delete:
+				case JobStateConflictException.StateChangeDirection.delete:
 					title = Resources.jobDependendFeatures;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
 						Resources.jobDeleteExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, "<br />", toState.Name);
 					break;
-				case JobStateConflictException.StateChangeDirection.Forward:
+				case JobStateConflictException.StateChangeDirection.forward:
 					title = Resources.jobOvertake;
 					conflictMessage = string.Format(CultureInfo.CurrentCulture,
 						Resources.jobForwardExceptionMessage, e.conflicts.Count, jobtopic.Topic.Name, "<br />", toState.Name);

@@ -4,7 +4,7 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-using Autodesk.Map.IM.ImageResources.Web;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Utilities;
 using System;
 using System.Collections.Generic;
@@ -77,7 +77,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             ICollection<Action> actions = base.Actions;
 
             Action deleteModificationAction = new Action(cDeleteModificationAction, 
-                ImageNames.RES_IMAGE_JM8.ToString(), 
+                "Undo", 
                 Properties.Resources.undoTitle, 
                 Properties.Resources.undoTooltip, 
                 true, true, true);
@@ -157,13 +157,13 @@ namespace Autodesk.Map.IM.JobManager.Web
                                            // Every feature class is checked for Delete and Update
                                            // rights before any rollback. One refusal stops the
                                            // whole undo with nothing rolled back.
-                                           Data.Provider.PrivilegeType[] privileges = new Data.Provider.PrivilegeType[] { Data.Provider.PrivilegeType.Delete,
-                                                Data.Provider.PrivilegeType.Update };
+                                           PrivilegeType[] privileges = new PrivilegeType[] { PrivilegeType.Delete,
+                                                PrivilegeType.Update };
                                            foreach (JobConflictFeature jobFeature in featuresOnNode)
                                            {
                                                FeatureClass fc = jobFeature.FeatureClass;
 
-                                               if (!fc.IsDatabaseOperationAllowed(privileges, ref error))
+                                               if (!fc.IsDatabaseOperationAllowed(privileges, out error))
                                                {
                                                    Document.ApplicationObject.MessageBox(
                                                        string.Format(Properties.Resources.ErrRequestedActionFailed, error),
@@ -205,14 +205,14 @@ namespace Autodesk.Map.IM.JobManager.Web
 
         /// <summary>
         /// Depth-first walk over the node and all its descendants. With geometryFeaturesOnly set,
-        /// it keeps only features that have geometry and are not moves.
+        /// it keeps only features that have geometry and are not deletes (nothing of a deleted feature is on the map).
         /// </summary>
         private void FindFeaturesOnTreeNode(Forms.TreeNode node, bool geometryFeaturesOnly, List<JobConflictFeature> featureList)
         {
             JobContainer jobContainer = node.Tag as JobContainer;
             if (jobContainer != null)
             {
-                if (!geometryFeaturesOnly || (jobContainer.Feature.Geometry != null && jobContainer.JobConflictFeature.JobOperation != JobOperation.Move))
+                if (!geometryFeaturesOnly || (jobContainer.Feature.Geometry != null && jobContainer.JobConflictFeature.JobOperation != JobOperation.Deleted))
                 {
                     featureList.Add(jobContainer.JobConflictFeature);
                 }
@@ -282,11 +282,11 @@ namespace Autodesk.Map.IM.JobManager.Web
             // set even when the action has just been disabled.
             if (noOfFeatures > 1)
             {
-                action.ImagePath = ImageNames.RES_IMAGE_639.ToString();
+                action.ImagePath = "HighlightAll";
             }
             else
             {
-                action.ImagePath = ImageNames.RES_IMAGE_643.ToString();
+                action.ImagePath = "HighlightFeature";
             }
         }
 
@@ -330,7 +330,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             FeatureList highlightFeatures = GetFeaturesForHighlightAndZoom(treeNode);
             if (highlightFeatures.Count > 0)
             {
-                this.Document.Map.HighlightFeatures(highlightFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.ZoomDrawAfter, true);
+                this.Document.Map.HighlightFeatures(highlightFeatures, Autodesk.Map.IM.Map.MapLogic.HighlightModes.Highlight, true);
             }
         }
 
@@ -393,7 +393,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                 foreach (FeatureClass fc in newFeatures.Keys)
                 {
                     ICollection<Feature> af = null;
-                    if (newFeatures.TryGetValue(fc, ref af))
+                    if (newFeatures.TryGetValue(fc, out af))
                     {
                         UtilityFeatureClass utilityFc = UtilityFeatureClassFactory.GetInstance(fc);
                         if (utilityFc != null)

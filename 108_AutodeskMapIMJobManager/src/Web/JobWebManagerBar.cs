@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.JobManager.Web
         {
             this.InitializeComponent();
 
-            this.buttonJobManager.PictureFile = ImageNames.edit_jobs_16.ToString();
+            this.buttonJobManager.PictureFile = "JobManager";
             this.buttonJobManager.ToolTipText = Properties.Resources.tooltip_ButtonJobManager;
         }
         #endregion

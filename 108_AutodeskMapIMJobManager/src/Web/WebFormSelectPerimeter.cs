@@ -16,10 +16,9 @@ using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.JobManager.Properties;
-using static Autodesk.Map.IM.Map.MapLogic;
+using Autodesk.Map.IM.Map;
 using Autodesk.Map.IM.Settings;
 using JetBrains.Annotations;
-using Autodesk.Map.IM.ImageResources.Web;
 using Autodesk.Map.IM.Forms.UserControls;
 
 namespace Autodesk.Map.IM.JobManager.Web
@@ -60,7 +59,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             updateStatusLabel();
             // A synchronization perimeter that already exists makes CheckPerimeterModifyable ask
             // before it is replaced.
-            if (job.GetJobPerimeter(PerimeterType.Synchronization) != null)
+            if (job.GetJobPerimeter(PerimeterType.Default) != null)
             {
                 perimeterUpdate = true;
             }
@@ -158,12 +157,12 @@ namespace Autodesk.Map.IM.JobManager.Web
             }
 
             //editing not possible
-            if (!this.Document.Map.IsValid(MapLogic.Members.Graphic))
+            if (!this.Document.Map.IsValid(MapLogic.Members.HighlightFeatures))
             {
                 return;
             }
             //unhighlight previous highlighted features
-            if (this.Document.Map.IsValid(MapLogic.Members.HighlightID))
+            if (this.Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
             {
                 this.Document.Map.UnhighlightFeatures();
             }
@@ -180,7 +179,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             // With no perimeter features found, nothing new is highlighted after the clear.
             if (selectedFeatures.Count > 0)
             {
-                this.Document.Map.HighlightFeatures(selectedFeatures.ToArray(), MapLogic.HighlightModes.ShowOnly, true);
+                this.Document.Map.HighlightFeatures(selectedFeatures.ToArray(), MapLogic.HighlightModes.Highlight, true);
             }
         }
         void btnSelectPolygon_Click(object sender, EventArgs e)
@@ -203,7 +202,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             if (cbxPolygon.SelectedValue != null)
             {
                 //refresh of settings
-                this.Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Global, cbxPolygon.SelectedKey);
+                this.Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, cbxPolygon.SelectedKey);
             }
 
             // Disable the form while the map interaction runs so it cannot be re-entered. The
@@ -213,7 +212,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             try
             {
                 //unhighlight previous highlighted (colored) features
-                if (this.Document.Map.IsValid(MapLogic.Members.HighlightID))
+                if (this.Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
                 {
                     this.Document.Map.UnhighlightFeatures();
                 }
@@ -227,7 +226,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                     return;
                 }
 
-                if (selectedFeatures.Rows.Count == 0)
+                if (selectedFeatures.Count == 0)
                 {
                     // no features selected, do nothing
                     return;
@@ -273,7 +272,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             if (cbxTopologyPerimeter.SelectedKey != null)
             {
                 //refresh of settings
-                this.Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.Global, cbxTopologyPerimeter.SelectedKey);
+                this.Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, cbxTopologyPerimeter.SelectedKey);
             }
             // The form stays disabled for the interaction and is re-enabled in finally, as in the
             // polygon case.
@@ -282,7 +281,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             try
             {
                 //unhighlight previous highlighted (colored) features
-                if (this.Document.Map.IsValid(MapLogic.Members.HighlightID))
+                if (this.Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
                 {
                     this.Document.Map.UnhighlightFeatures();
                 }
@@ -295,7 +294,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                     return;
                 }
 
-                if (selectedFeatures.Rows.Count == 0)
+                if (selectedFeatures.Count == 0)
                 {
                     // no features selected, do nothing
                     return;
@@ -339,7 +338,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             //refresh of settings
             if (cbxPolygon.SelectedValue != null)
             {
-                Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Global, cbxPolygon.SelectedKey);
+                Document.Settings.Write(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, cbxPolygon.SelectedKey);
             }
             // The form stays disabled for the interaction and is re-enabled in finally, as in the
             // polygon case.
@@ -348,7 +347,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             try
             {
                 //unhighlight previous highlighted (colored) features
-                if (this.Document.Map.IsValid(MapLogic.Members.HighlightID))
+                if (this.Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
                 {
                     this.Document.Map.UnhighlightFeatures();
                 }
@@ -362,7 +361,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                     return;
                 }
 
-                if (selectedFeatures.Rows.Count == 0)
+                if (selectedFeatures.Count == 0)
                 {
                     // no features selected, do nothing
                     return;
@@ -387,7 +386,7 @@ namespace Autodesk.Map.IM.JobManager.Web
 
             updateListPolygon();
             updateStatusLabel();
-            Web.Refresh(); //Repaint 
+            Refresh(); //Repaint 
         }
 
         void btnDeletePerimeter_Click(object sender, EventArgs e)
@@ -406,7 +405,7 @@ namespace Autodesk.Map.IM.JobManager.Web
         {
             if (Application.ConfirmBox(Resources.DeletePerimeterConfirmation, Resources.Warning))
             {
-                if (Document.Map.IsValid(MapLogic.Members.HighlightID))
+                if (Document.Map.IsValid(MapLogic.Members.UnhighlightFeatures))
                 {
                     Document.Map.UnhighlightFeatures();
                 }
@@ -465,7 +464,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                 // -1 is the fallback when nothing is stored. If the stored ID is no longer among
                 // the listed classes, no item is preselected; the button stays enabled and the
                 // interaction asks the user to choose a class.
-                long selectedId = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.Global, -1);
+                long selectedId = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDTOPOLOGYPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, -1);
                 if (topologyPolygonClassIds.Contains(selectedId))
                 {
                     // Keys are fc.ID.ToString() from ConvertToKeyValueItem, so the stored ID is
@@ -507,7 +506,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             if (perimeterFeatureClassList.Count > 0)
             {
                 
-               long selectedId = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.Global, -1);
+               long selectedId = Document.Settings.ReadInt64(SETTINGTHEMA, SETTINGSELECTEDPOLYGONFEATURECLASSIDKEY, Dependency.AllUsers, -1);
                if (featureClassIds.Contains(selectedId))
                {
                    cbxPolygon.Items.SelectedKey = Convert.ToString(selectedId);
@@ -522,7 +521,7 @@ namespace Autodesk.Map.IM.JobManager.Web
         {
             // Refreshes the cached perimeter field that the delete button relies on, together with
             // the enabled state and images of the highlight and delete buttons.
-            perimeter = myJob.GetJobPerimeter(PerimeterType.Synchronization);
+            perimeter = myJob.GetJobPerimeter(PerimeterType.Default);
 
             string text = null;
 
@@ -530,17 +529,17 @@ namespace Autodesk.Map.IM.JobManager.Web
             {
                 text = string.Format(CultureInfo.CurrentCulture, Resources.perimeterId, perimeter.ID.ToString(CultureInfo.CurrentCulture));
                 btnHighlight.Enabled = true;
-                btnHighlight.PictureFile = ImageNames.btnJobHighlightTrue.ToString();
+                btnHighlight.PictureFile = "btnJobHighlightTrue";
                 btnDeletePerimeter.Enabled = true;
-                btnDeletePerimeter.PictureFile = ImageNames.btnDeleteJobPerimeter.ToString();
+                btnDeletePerimeter.PictureFile = "btnDeleteJobPerimeter";
             }
             else
             {
                 text = Resources.perimeterNoPerimeter;
                 btnHighlight.Enabled = false;
-                btnHighlight.PictureFile = ImageNames.btnJobHighlightFalse.ToString();
+                btnHighlight.PictureFile = "btnJobHighlightFalse";
                 btnDeletePerimeter.Enabled = false;
-                btnDeletePerimeter.PictureFile = ImageNames.btnDeleteJobPerimeterFalse.ToString();
+                btnDeletePerimeter.PictureFile = "btnDeleteJobPerimeterFalse";
             }
 
             lblJobPerimeter.Text = text;
@@ -571,9 +570,9 @@ namespace Autodesk.Map.IM.JobManager.Web
             {
                 // Digitizing requires polygon support on the map. Without it, a message is written
                 // and nothing is selected.
-                if (this.Document.Map.IsValid(MapLogic.Members.Polygon))
+                if (this.Document.Map.IsValid(MapLogic.Members.DigitizePolygon))
                 {
-                    result = this.Document.Map.DigitizeFeatures(perimeterFeatureClass, perimeterFeatureClass.Type, Resources.digitizePerimeter, null, true, null, DontInsertTemporaryFeatureDelegate);
+                    result = this.Document.Map.DigitizeFeatures(perimeterFeatureClass, perimeterFeatureClass.Type, Resources.digitizePerimeter, null, true, null, DontInsertTemporaryFeatureDelegate, null);
                 }
                 else
                 {
@@ -601,7 +600,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             try
             {
                 // An empty list saves nothing but still counts as success.
-                if (polygonFeatures.Rows.Count > 0)
+                if (polygonFeatures.Count > 0)
                 {
                     myJob.SetJobPerimeter(polygonFeatures);
                     Document.Map.RegenenerateFromModificationLog();
@@ -639,7 +638,7 @@ namespace Autodesk.Map.IM.JobManager.Web
                     {
                         // Collects the distinct current states of the job's topics in descending
                         // ID order. For example, topics in states 3, 5 and 3 give 5 then 3.
-                        BTreeSet<long> currentStateIDs = new BTreeSet<long>(Comparers.Int64ReverseComparer.Instance);
+                        BTreeSet<long> currentStateIDs = new BTreeSet<long>(Autodesk.Map.IM.Collections.Generic.Comparers.Int64ReverseComparer.Instance);
                         foreach(Autodesk.Map.IM.Data.Jobs3.JobTopic jobTopic in job.JobTopics)
                         {
                             currentStateIDs.Put(jobTopic.CurrentJobStateID);

@@ -68,16 +68,14 @@ namespace Autodesk.Map.IM.JobManager.Web
             TreeView.LazyLoadMode = true;
             TreeView.RefreshTree();
             // Menus are attached only to nodes that exist at this point. With lazy loading, deeper
-            // levels receive their menus when NodeLoading fires for their parent.
+            // levels receive their menus when the LazyLoad event of their parent node fires
+            // (AddContextMenu subscribes each node not loaded yet).
             AddContextMenu(TreeView.Nodes);
-            // This is subscribed after the first AddContextMenu pass, so that pass walks only the
-            // nodes RefreshTree produced. WebJobManager_Closed unsubscribes it.
-            TreeView.NodeLoading += TreeView_NodeLoading;
         }
 
-        void TreeView_NodeLoading(object sender, Autodesk.Map.IM.Forms.Events.TreeNodeEventArgs e)
+        void TreeView_NodeLoading(object sender, EventArgs e)
         {
-            Autodesk.Map.IM.Forms.TreeNode node = e.Node;
+            Autodesk.Map.IM.Forms.TreeNode node = (Autodesk.Map.IM.Forms.TreeNode)sender;
             // LazyLoad must fill node.Nodes before AddContextMenu runs on them. If the order were
             // reversed, the new children would be left without a menu.
             TreeView.LazyLoad(node);
@@ -86,9 +84,6 @@ namespace Autodesk.Map.IM.JobManager.Web
 
         private void WebJobManager_Closed(object sender, EventArgs e)
         {
-            // This pairs with the subscription made in WebJobManager_Load.
-            TreeView.NodeLoading -= TreeView_NodeLoading;
-
             // The handlers live on the shared connection. Without removing them, a closed form
             // would keep receiving job events and keep refreshing its tree.
             RemoveEventHandlers();
@@ -217,6 +212,9 @@ namespace Autodesk.Map.IM.JobManager.Web
         {
             foreach (Autodesk.Map.IM.Forms.TreeNode node in nodes)
             {
+                // A node asks for its children through LazyLoad only while they are not loaded.
+                node.LazyLoad -= TreeView_NodeLoading;
+                node.LazyLoad += TreeView_NodeLoading;
                 // Children are handled before the node itself. The recursion only reaches levels
                 // that are already loaded.
                 if (node.Nodes.Count > 0)
@@ -316,9 +314,9 @@ namespace Autodesk.Map.IM.JobManager.Web
                         menu.MenuItems.Add(this.miCtxDeleteSomeModifications);
                     }
 
-                    // The conflict check is offered only under OptimisticShort locking, and only
+                    // The conflict check is offered only under optimistic locking, and only
                     // on job nodes where the state can change.
-                    if (base.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.OptimisticShort)
+                    if (base.Document.Connection.DefaultFeatureLockingType == FeatureLockingType.OptimisticLocking)
                     {
                         if (canChangeState && GetJobOfTreeItem(treeItem) != null)
                         {
@@ -522,7 +520,7 @@ namespace Autodesk.Map.IM.JobManager.Web
 
         private void RefreshJobManagerBar()
         {
-            Document.Application.Documents.Refresh();
+            Document.ApplicationObject.Documents.Refresh();
         }
 
 
@@ -630,12 +628,12 @@ namespace Autodesk.Map.IM.JobManager.Web
                 }
                 else
                 {
-                    Document.Application.MessageBox(string.Format(System.Globalization.CultureInfo.CurrentCulture, Autodesk.Map.IM.JobManager.Properties.Resources.ChangingSelectedJobFailed, System.Environment.NewLine, message), this.Text);
+                    Document.ApplicationObject.MessageBox(string.Format(System.Globalization.CultureInfo.CurrentCulture, Autodesk.Map.IM.JobManager.Properties.Resources.ChangingSelectedJobFailed, System.Environment.NewLine, message), this.Text);
                 }
             }
             catch (Autodesk.Map.IM.Exception.DbException.NoSuchJobFoundException)
             {
-                Document.Application.MessageBox(Autodesk.Map.IM.JobManager.Properties.Resources.errJobNotInDB, this.Text);
+                Document.ApplicationObject.MessageBox(Autodesk.Map.IM.JobManager.Properties.Resources.errJobNotInDB, this.Text);
             }
             RefreshJobManagerBar();
         }
@@ -672,7 +670,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             if (System.TimeSpan.Zero < newLeaseTime)
             {
                 Autodesk.Map.IM.Data.Jobs3.Job job = form.Job;
-                JobSupport.LeaseJob(Document.Application, job, newLeaseTime);
+                JobSupport.LeaseJob(Document.ApplicationObject, job, newLeaseTime);
             }
             this.TreeView.RefreshTree();
             Refresh();
@@ -753,11 +751,11 @@ namespace Autodesk.Map.IM.JobManager.Web
 
             HashMap<Autodesk.Map.IM.Data.Jobs3.JobOperation, Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Category> catList = new HashMap<Autodesk.Map.IM.Data.Jobs3.JobOperation, Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Category>();
 
-            // One category is built per JobOperation except None, so features whose operation is
-            // None are dropped below.
+            // One category is built per JobOperation except Unchanged, so features whose operation is
+            // Unchanged are dropped below.
             foreach (Autodesk.Map.IM.Data.Jobs3.JobOperation jype in Enum.GetValues(typeof(Autodesk.Map.IM.Data.Jobs3.JobOperation)))
             {
-                if (jype != Autodesk.Map.IM.Data.Jobs3.JobOperation.None)
+                if (jype != Autodesk.Map.IM.Data.Jobs3.JobOperation.Unchanged)
                 {
                     String catName = Autodesk.Map.IM.Tools.Localization.EnumLocalize.GetEnumDescription(jype);
                     Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Category currentCat = new Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Category(catName);

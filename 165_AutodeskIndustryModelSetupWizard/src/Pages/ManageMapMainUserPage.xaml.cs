@@ -217,9 +217,9 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
                 ObjectContainer createOk = new ObjectContainer();
                 try
                 {
-                    var job = new BackgroundJob<object>(this.CreateTopobaseMainUserBackgroundJob);
+                    var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(this.CreateTopobaseMainUserBackgroundJob);
                     var statusform = new StatusForm<object>(job) { Text = Properties.Resources.TopobaseInstallationProcessStatus, Status = Properties.Resources.TopobaseInstallationProcessStatus };
-                    statusform.Type = ProgressBarType.UnlimitedProgress;
+                    statusform.Type = ProgressBarType.ContinuousProgressBar;
                     statusform.SetParameters(createUserWindow.SelectedConnectionIdentifier, createUserWindow.DatabaseSettings, this.DataObject.AdminConnection, this.DataObject.SystemConnectionIdentifier, createOk);
                     statusform.ShowDialog();
                 }
@@ -329,7 +329,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 
             try
             {
-                var job = new BackgroundJob<object>(this.UnlockMainUserBackgroundJob);
+                var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(this.UnlockMainUserBackgroundJob);
                 var statusform = new StatusForm<object>(job)
                 {
                     Text = Properties.Resources.SpatialUnlockProcessTitle,
@@ -504,7 +504,7 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 
             try
             {
-                var job = new BackgroundJob<object>(DropTopobaseMainUserBackgroundJob);
+                var job = new Autodesk.Map.IM.Forms.Desktop.BackgroundJob<object>(DropTopobaseMainUserBackgroundJob);
                 var statusForm = new StatusForm<object>(job)
                     {
                         Text = Properties.Resources.TopobaseDeleteTBMainProcessTitle,

@@ -19,7 +19,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
         /// </summary>
         public override SectionType SectionType
         {
-            get { return SectionType.TakeoffReport; }
+            get { return SectionType.Report; }
         }
     }
 }

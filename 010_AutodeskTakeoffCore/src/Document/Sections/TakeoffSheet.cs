@@ -69,10 +69,10 @@ namespace Autodesk.Takeoff.Core.Document.Sections
         {
             // The field changes before the document node, so the type this sheet reports and the
             // stored type agree once the call returns. No change event is raised here.
-            mSectionType = SectionType.SheetRaster;
+            mSectionType = SectionType.Raster;
 
             //change the type on the xml level
-            mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.SectionType, false);
+            mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.IsPublishScale, false);
         }
 
         #endregion
@@ -97,7 +97,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
                     // travels with the event so the change can be reversed.
                     EventNotifier.Notify("PropertiesChanged",
                         new SectionPropertyChangedEventArgs(this, 
-                            TakeoffDocumentProperties.DrawingUnit, oldValue, value));
+                            TakeoffDocumentProperties.DrawingUnits, oldValue, value));
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
                     // kept for reversal.
                     EventNotifier.Notify("PropertiesChanged",
                         new SectionPropertyChangedEventArgs(this,
-                            TakeoffDocumentProperties.DisplayUnit, oldValue, value));
+                            TakeoffDocumentProperties.DisplayUnits, oldValue, value));
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
                     mScale = value;
                     // This reads the property after the field is assigned, so the document
                     // receives the new proportion, not the old one.
-                    mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.SectionScale,
+                    mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.Scale,
                                                 Scale.ProportionScale);
 
                     //handle change of the IsPublished value
@@ -153,7 +153,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
 
                     // The section-type node is rewritten on every scale change, so moving away
                     // from Published clears the flag again.
-                    mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.SectionType, isPublish);
+                    mDataProcessor.SetNodeValue(this, TakeoffDocumentProperties.IsPublishScale, isPublish);
 
 
 
@@ -161,7 +161,7 @@ namespace Autodesk.Takeoff.Core.Document.Sections
                     // and section-type nodes already updated.
                     EventNotifier.Notify("PropertiesChanged",
                         new SectionPropertyChangedEventArgs(this, 
-                            TakeoffDocumentProperties.SectionScale, oldValue, value));
+                            TakeoffDocumentProperties.Scale, oldValue, value));
                 }
             }
         }

@@ -568,7 +568,7 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
 		void DocumentEventManager_SectionActivated(object sender, SectionEventArgs e)
 		{
 			// Only 2D sections replace the thumbnail and reset the frame to the home view.
-			if (e.Section.SectionType == Autodesk.Takeoff.Common.Interfaces.Documents.SectionType.TwoD)
+			if (e.Section.SectionType == Autodesk.Takeoff.Common.Interfaces.Documents.SectionType.Sheet)
 			{
 				ISection twoDSection = e.Section as ISection;
 				if (twoDSection != null)

@@ -6,6 +6,7 @@ using Autodesk.Takeoff.Core.Reports.Database;
 using Autodesk.Takeoff.Core.Reports.UI;
 using Autodesk.Takeoff.Common.Data;
 using ADOX;
+using ColumnInfo = Autodesk.Takeoff.Core.Reports.Database.ColumnInfo;
 
 namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
 {

@@ -53,17 +53,17 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
             if (mReportProperty.ReportStyle == ReportStyle.MaterialItemsOnly)
             {
                 mReport.RecordSelectionFormula = string.Format("{{{0}.{1}}} = {2} or {{{0}.{1}}} = {3}", "GeneralProperty", "TypeID", 
-                    (int)TakeoffModelType.TAKEOFF_MODEL_TYPE_DIRECTMATERIALITEM, 
-                    (int)TakeoffModelType.TAKEOFF_MODEL_TYPE_ASSEMBLYITEM);
+                    (int)EntityTypeID.Item, 
+                    (int)EntityTypeID.Assembly);
             }
             else
             {
                 // Objects style also selects complex items, which become the objects listed under
                 // the material items.
                 mReport.RecordSelectionFormula = string.Format("{{{0}.{1}}} = {2} or {{{0}.{1}}} = {3} or {{{0}.{1}}} = {4}", 
-                    "GeneralProperty", "TypeID", (int)TakeoffModelType.TAKEOFF_MODEL_TYPE_DIRECTMATERIALITEM,
-                    (int) TakeoffModelType.TAKEOFF_MODEL_TYPE_ASSEMBLYITEM, 
-                    (int)TakeoffModelType.TAKEOFF_MODEL_TYPE_COMPLEXITEM);
+                    "GeneralProperty", "TypeID", (int)EntityTypeID.Item,
+                    (int)EntityTypeID.Assembly, 
+                    (int)EntityTypeID.Object);
             }
 
             //Get database field definition
@@ -185,24 +185,24 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                     {
                         string sectionFieldName = String.Format("{{{0}.{1}}}", tableName, column.ColumnName);
                         //Add column header
-                        if (column.ColumnID == (int)PropertiesBuiltinDef.BI_CostUnitCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_MaterialUnitCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_LaborUnitCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_EquipmentUnitCost
+                        if (column.ColumnID == TakeoffReportColumnsID.kSubcontractorUnitColId
+                            || column.ColumnID == TakeoffReportColumnsID.kMaterialUnitColId
+                            || column.ColumnID == TakeoffReportColumnsID.kLaborUnitColId
+                            || column.ColumnID == TakeoffReportColumnsID.kEquipmentUnitColId
                             )
                         {
                             // Unit columns show a short caption on the second header line, under
                             // the title written by the total column beside them.
                             AddTextField(summarySection, ReportsUI.STR_COLUMN_UNITCOST, tempValue, fieldWidth, mFieldDepth, mFieldDepth);
                         }
-                        else if (column.ColumnID == (int)PropertiesBuiltinDef.BI_LaborUnitManHours)
+                        else if (column.ColumnID == TakeoffReportColumnsID.kTimeUnitColId)
                         {
                             AddTextField(summarySection, ReportsUI.STR_COLUMN_UNITLABORHOURS, tempValue, fieldWidth, mFieldDepth, mFieldDepth);
                         }
-                        else if (column.ColumnID == (int)PropertiesBuiltinDef.BI_CostTotalCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_MaterialTotalCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_LaborTotalCost
-                            || column.ColumnID == (int)PropertiesBuiltinDef.BI_EquipmentTotalCost)
+                        else if (column.ColumnID == TakeoffReportColumnsID.kSubcontractorColId
+                            || column.ColumnID == TakeoffReportColumnsID.kMaterialColId
+                            || column.ColumnID == TakeoffReportColumnsID.kLaborColId
+                            || column.ColumnID == TakeoffReportColumnsID.kEquipmentColId)
                         {
                             // Total columns write their name across two widths, starting one
                             // column to the left, so the title covers both the unit column and the
@@ -210,7 +210,7 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                             AddTextField(summarySection, column.ColumnName, tempValue - fieldWidth, 2 * fieldWidth, 0, mFieldDepth);
                             AddTextField(summarySection, ReportsUI.STR_COLUMN_TOTALCOST, tempValue, fieldWidth, mFieldDepth, mFieldDepth);
                         }
-                        else if (column.ColumnID == (int)PropertiesBuiltinDef.BI_LaborTotalManHours)
+                        else if (column.ColumnID == TakeoffReportColumnsID.kTimeColId)
                         {
                             AddTextField(summarySection, column.ColumnName, tempValue - fieldWidth, 2 * fieldWidth, 0, mFieldDepth);
                             AddTextField(summarySection, ReportsUI.STR_COLUMN_TOTAL, tempValue, fieldWidth, mFieldDepth, mFieldDepth);
@@ -220,7 +220,7 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                             // Other columns use a caption two lines high, since they have no
                             // shared title above.
                             TextObject tempTextObj = AddTextField(summarySection, column.ColumnName, tempValue, fieldWidth, 0, 2 * mFieldDepth);
-                            if (column.ColumnID == (int)PropertiesBuiltinDef.BI_WBSItemCode && tempTextObj != null)
+                            if (column.ColumnID == TakeoffReportColumnsID.kWBSColId && tempTextObj != null)
                                 tempTextObj.HorAlignment = CRAlignment.crLeftAlign;
                         }
 
@@ -231,15 +231,14 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                         }
                         else if (column.Type == ADOX.DataTypeEnum.adWChar)
                         {
-                            if (column.ColumnID == (int)PropertiesBuiltinDef.BI_WBSItemCode)
+                            if (column.ColumnID == TakeoffReportColumnsID.kWBSColId)
                             {
                                 FieldObject materialStrField = AddStringField(totalHeaderSection, sectionFieldName, tempValue, fieldWidth);
                                 if (materialStrField != null)
                                     materialStrField.HorAlignment = CRAlignment.crLeftAlign;
                             }
-                            else if (column.ColumnID == (int)PropertiesBuiltinDef.BI_CostVendor
-                                || column.ColumnID == (int)PropertiesBuiltinDef.BI_LaborEmployeeCategory
-                                || column.ColumnID == (int)PropertiesBuiltinDef.BI_EquipmentRentalCategory)
+                            else if (column.ColumnID == TakeoffReportColumnsID.kRemarksColId
+                                || column.ColumnID == TakeoffReportColumnsID.kLocationColId)
                             {
                                 AddStringField(totalHeaderSection, sectionFieldName, tempValue, fieldWidth);
                             }
@@ -247,7 +246,7 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                                 AddQantityField(totalHeaderSection, sectionFieldName, tempValue, fieldWidth);
                         }
                         //Add Total Cost
-                        if (column.ColumnID == (int) PropertiesBuiltinDef.BI_TotalResult)
+                        if (column.ColumnID == TakeoffReportColumnsID.kTotalColId)
                         {
                             // The summary label spans every column before this one. For example,
                             // if this is the fourth selected column and the width is 2500, the
@@ -259,12 +258,8 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
                                                                                             String.Format(
                                                                                                 "if({{{0}.{1}}} = {2} or {{{0}.{1}}} = {3}) then {4} else 0",
                                                                                                 "GeneralProperty", "TypeID",
-                                                                                                (int)
-                                                                                                TakeoffModelType.
-                                                                                                    TAKEOFF_MODEL_TYPE_DIRECTMATERIALITEM
-                                                                                        , (int)
-                                                                                          TakeoffModelType.
-                                                                                              TAKEOFF_MODEL_TYPE_ASSEMBLYITEM,
+                                                                                                (int)EntityTypeID.Item
+                                                                                        , (int)EntityTypeID.Assembly,
                                                                                                 sectionFieldName));
                             bool checkValid = false;
                             String errorMsg = String.Empty;

@@ -7,14 +7,12 @@ using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
 using Autodesk.Spatial.Studio.UI.Forms;
 using Autodesk.MisaLor.Studio.UI.Command;
-using Autodesk.Gis.UI.ExpressionParser;
 using Autodesk.Gis.UI.ExpressionEditor;
 using Autodesk.Gis.StylePreview;
-using Autodesk.Gis.UI.EnhancedStyleEditor.StylePreview;
-using Autodesk.Gis.UI.EnhancedStyleEditor.Utils;
 using Autodesk.Spatial.Studio.UI.StyleEditor.Theming;
 using System.Data;
 using Autodesk.Gis.Map.HiPPI;
+using GridLayerStyleEditor = global::Autodesk.Spatial.Studio.UI.StyleEditor.StyleEditor;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 {
@@ -27,7 +25,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
         #region Member Variables
         private string EMPTY_BAND = LocalizedStringsS.GetString("GridFeatureTypeStyleEditor.EmptyBandName");
         private string THEME_BAND = LocalizedStringsS.GetString("GridFeatureTypeStyleEditor.Theme");
-        private StylePreview stylePreview = null;
+        private Autodesk.Gis.StylePreview.StylePreview stylePreview = null;
         private CustomDataGridComboBox comboBox;
         private bool waitCursorSet = false;
         private DataTable parentTable=null;
@@ -366,7 +364,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             if (stylePreview == null)
             {                
                 Autodesk.Gis.UI.StyleEditor.IStyleEditorContext context = GridLayerStyleEditor.ContextCreator.GetNewContext(true);
-                stylePreview = new StylePreview(context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)g.DpiX);
+                stylePreview = new Autodesk.Gis.StylePreview.StylePreview(context.StylePreviewContext, LocalizedStringsS.GetString("StylePreview.NoneText"), LocalizedStringsS.GetString("StylePreview.ExpressionText"), (int)g.DpiX);
             }
             //set colors which correspond to the current style(whether it is current row or not)
             DataGridCell currentCell = this.DataGridTableStyle.DataGrid.CurrentCell;

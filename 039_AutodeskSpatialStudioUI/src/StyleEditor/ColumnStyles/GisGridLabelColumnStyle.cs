@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Gis.ObjectModels.LayerDefinition;
 using Autodesk.Gis.UI.StyleEditor;
+using GridLayerStyleEditor = global::Autodesk.Spatial.Studio.UI.StyleEditor.StyleEditor;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 {

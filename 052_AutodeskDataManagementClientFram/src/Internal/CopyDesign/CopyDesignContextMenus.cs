@@ -19,7 +19,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
     /// docked views): for the references or definitions that a right-click selects, the
     /// copy-design actions that the model offers, each run on the model.
     /// </summary>
-    internal class CopyDesignContextMenus
+    internal partial class CopyDesignContextMenus
     {
         /// <summary>The ids of the standard items, by which a view removes the ones it doesn't offer.</summary>
         internal static class MenuItemIds
@@ -59,7 +59,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         public static CopyDesignContextMenus CreateForDefinitionSelectionSets(CopyDesignSettings settings, Control owner, CopyDesignModel model,
             GetContextMenuArgs e, bool includeLibraries, IEnumerable<IEntity> content, CancellationTokenSource cts)
         {
-            return new CopyDesignContextMenus(model, null, selected(e).OfType<DefinitionEntity>().Select(d => d.Definition));
+            return new CopyDesignContextMenus(model, null, selected(e).OfType<DefinitionEntity>().Select(d => d.Definition))
+            {
+                m_owner = owner,
+                m_content = content?.OfType<DefinitionEntity>().Select(d => d.Definition).ToList()
+            };
         }
 
         private static IEnumerable<IEntity> selected(GetContextMenuArgs e)

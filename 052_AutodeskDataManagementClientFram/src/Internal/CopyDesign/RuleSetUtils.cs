@@ -113,6 +113,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             {
                 get { return m_nameTextBox.Text.Trim(); }
             }
+
+            /// <summary>The text as typed, spaces kept (a prefix may end in one).</summary>
+            public string InputText
+            {
+                get { return m_nameTextBox.Text; }
+            }
         }
     }
 }

@@ -423,5 +423,65 @@ namespace Autodesk.Map.IM.GroupAdmin.My.Resources
         {
             get { return ResourceManager.GetString("YouCanNotDropYourself", resourceCulture); }
         }
+
+        internal static string CreateNewFeatureSearchDefinition
+        {
+            get { return ResourceManager.GetString("CreateNewFeatureSearchDefinition", resourceCulture); }
+        }
+
+        internal static string DeleteFeatureSearch
+        {
+            get { return ResourceManager.GetString("DeleteFeatureSearch", resourceCulture); }
+        }
+
+        internal static string DeleteFeatureSearchTitle
+        {
+            get { return ResourceManager.GetString("DeleteFeatureSearchTitle", resourceCulture); }
+        }
+
+        internal static string ErrorMessageFeatureSearchDefinitionName
+        {
+            get { return ResourceManager.GetString("ErrorMessageFeatureSearchDefinitionName", resourceCulture); }
+        }
+
+        internal static string FeatureSearch
+        {
+            get { return ResourceManager.GetString("FeatureSearch", resourceCulture); }
+        }
+
+        internal static string InputValidationError
+        {
+            get { return ResourceManager.GetString("InputValidationError", resourceCulture); }
+        }
+
+        internal static string InvalidFormat
+        {
+            get { return ResourceManager.GetString("InvalidFormat", resourceCulture); }
+        }
+
+        internal static string MenuItemFeatureSearch
+        {
+            get { return ResourceManager.GetString("MenuItemFeatureSearch", resourceCulture); }
+        }
+
+        internal static string Rename
+        {
+            get { return ResourceManager.GetString("Rename", resourceCulture); }
+        }
+
+        internal static string Settings
+        {
+            get { return ResourceManager.GetString("Settings", resourceCulture); }
+        }
+
+        internal static string Statement
+        {
+            get { return ResourceManager.GetString("Statement", resourceCulture); }
+        }
+
+        internal static string Warning
+        {
+            get { return ResourceManager.GetString("Warning", resourceCulture); }
+        }
     }
 }

@@ -4,7 +4,6 @@ using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer;
 using Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Web;
-using Autodesk.Map.IM.ImageResources.Web;
 using Autodesk.Map.IM.JobManager.ConflictManager.Data;
 using Autodesk.Map.IM.Data.Jobs3;
 using Action = Autodesk.Map.IM.Forms.UserControls.FeatureExplorer.Action;
@@ -89,7 +88,7 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Web
             //Delete is not allowed, 
             RemoveAction("TB_ACT_DELETE");
             // after delete has been removed, we can add our own.
-            Action deleteModificationAction = new Action(cDeleteModificationAction, ImageNames.json_delete_local.ToString(), Properties.Resources.undoTitle, Properties.Resources.undoTooltip, true, true, true); 
+            Action deleteModificationAction = new Action(cDeleteModificationAction, "MenuMainRedo", Properties.Resources.undoTitle, Properties.Resources.undoTooltip, true, true, true); 
             deleteModificationAction.Execute += new EventHandler<SelectionEventArgs>(deleteModificationAction_Execute);
             deleteModificationAction.AdaptActionToSelection  += new EventHandler<SelectionEventArgs>(deleteModificationAction_AdaptActionToSelection);
             // ret holds the same collection as Actions, so adding here also makes the undo action
@@ -432,7 +431,7 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Web
             fids.Add(Data.JobConflictFeature.FID);
 
             // highlight features of all selected nodes
-            Document.Map.HighlightFeatures(fids.ToArray(), Map.MapLogic.HighlightModes.Selected, true);
+            Document.Map.HighlightFeatures(fids.ToArray(), Map.MapLogic.HighlightModes.Highlight, true);
         }
 
         /// <summary>

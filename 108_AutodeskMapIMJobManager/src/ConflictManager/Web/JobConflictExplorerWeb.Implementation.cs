@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Web {
       // The change type is worked out from the feature's own topic, so features in one dialog can
       // fall into different branches.
       switch (JobSupport.GetJobStateChangeType(conflictFeature.JobTopic, newJobState)) {
-        case StateChangeType.Release:
+        case StateChangeType.forward:
           {
 
             // Here the conflict feature itself belongs to this job, so the other side comes from
@@ -152,8 +152,8 @@ namespace Autodesk.Map.IM.JobManager.ConflictManager.Web {
 
           }
           break;
-        case StateChangeType.Complete:
-        case StateChangeType.AddNewFeatures:
+        case StateChangeType.backward:
+        case StateChangeType.delete:
           {
 
             // The other side is the child entries, with one category per entry. If there are no

@@ -37,7 +37,7 @@ public partial class JobExplorerFlyInWeb : Forms.FlyIns.DocumentFlyIn
 
     public override DocumentFlyInCategory Category()
     {
-        return DocumentFlyInCategory.Connectivity;
+        return DocumentFlyInCategory.AddOn;
     }
 
     public override string PictureFile()
@@ -69,12 +69,12 @@ public partial class JobExplorerFlyInWeb : Forms.FlyIns.DocumentFlyIn
         var mainToolbar = e.ToolBars.Item(DocumentToolbarType.Main);
         mainToolbar.Buttons.Add(MainToolbarButton, PictureFile(), Resources.JEFlyInButtonToolTip);
 
-        // Add the button to the 'WebSmallToolBar' as well in case of Web viewers
-        if (ProductInfo.CurrentlyRunning == Product.Web && Application.Web.WebViewerType == WebViewerType.Azure)
+        // Add the button to the Fusion common toolbar as well in case of the Fusion web viewer
+        if (ProductInfo.CurrentlyRunning == Product.Web && Application.Web.WebViewerType == WebViewerType.Fusion)
         {
-            // The Azure web viewer also shows the same button object in its small toolbar. One
+            // The Fusion web viewer also shows the same button object in its small toolbar. One
             // Click handler serves both.
-            var webSmallToolbar = e.ToolBars.Item(DocumentToolbarType.WebSmallToolBar);
+            var webSmallToolbar = e.ToolBars.Item(DocumentToolbarType.FusionCommon);
             webSmallToolbar.Buttons.Add(MainToolbarButton, PictureFile(), Resources.JEFlyInButtonToolTip);
         }
 

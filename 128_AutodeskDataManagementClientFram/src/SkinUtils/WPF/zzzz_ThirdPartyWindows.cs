@@ -165,6 +165,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Settings
             Default,
             Find,
             Replace,
+            NamingSchemeChange,
         }
 
         public FindAndReplaceSettings(

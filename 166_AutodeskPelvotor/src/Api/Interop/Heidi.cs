@@ -112,7 +112,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 					// reference is released, never the statement.
 					if(queue)
 					{
-						IntPtr ptr = NativeHandleImpl.GetWeakRef(this);
+						IntPtr ptr = (IntPtr)NativeHandleImpl.GetWeakRef(this);
 						LcUWeakReferenceHandle* weakref = (LcUWeakReferenceHandle*)ptr.ToPointer();
 						if(null != weakref)
 						{
@@ -366,7 +366,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Wraps a query over recorded row changes. It is walked with Step, and row id and change type
 	/// are read for the current change.
 	/// </summary>
-	public class LcUSQLiteChangeQuery : NativeHandle
+	public partial class LcUSQLiteChangeQuery : NativeHandle
 	{
 		#region Overriding InternalCleanup
 
@@ -395,7 +395,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if(queue)
 					{
-						IntPtr ptr = NativeHandleImpl.GetWeakRef(this);
+						IntPtr ptr = (IntPtr)NativeHandleImpl.GetWeakRef(this);
 						LcUWeakReferenceHandle* weakref = (LcUWeakReferenceHandle*)ptr.ToPointer();
 						if(null != weakref)
 						{
@@ -554,7 +554,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 				{
 					if(queue)
 					{
-						IntPtr ptr = NativeHandleImpl.GetWeakRef(this);
+						IntPtr ptr = (IntPtr)NativeHandleImpl.GetWeakRef(this);
 						LcUWeakReferenceHandle* weakref = (LcUWeakReferenceHandle*)ptr.ToPointer();
 						if(null != weakref)
 						{

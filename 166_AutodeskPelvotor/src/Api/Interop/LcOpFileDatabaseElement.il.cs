@@ -8,7 +8,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   using Autodesk.Pelvotor.Api.Data;
   using Autodesk.Pelvotor.Internal.ApiImplementation;
 
-  public class LcOpFileDatabaseElement : LcOpElement
+  public partial class LcOpFileDatabaseElement : LcOpElement
   {
     [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -15,7 +15,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     /// Unlike the other wrappers here, this class declares no cleanup override or InternalCreator
     /// and is not partial, so release follows the base NativeHandle behaviour.
     /// </summary>
-    public class LcUMessageCenterHandler : NativeHandle
+    public partial class LcUMessageCenterHandler : NativeHandle
     {
         
         [EditorBrowsable(EditorBrowsableState.Never)]

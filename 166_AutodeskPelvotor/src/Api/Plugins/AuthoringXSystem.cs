@@ -1,3 +1,4 @@
+using static NativeFunctions;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;

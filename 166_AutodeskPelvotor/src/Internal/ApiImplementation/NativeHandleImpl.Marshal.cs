@@ -46,6 +46,11 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
             return MarshalFromAscii((long)str);
         }
 
+        public static string MarshalFromAscii(IntPtr address)
+        {
+            return MarshalFromAscii((long)address);
+        }
+
         /// <summary>
         /// Reads the zero-terminated UTF-8 string at the given native address; zero gives null.
         /// </summary>

@@ -1,0 +1,4 @@
+// The namespace that SummaryReportBuilder imports. It uses none of its types, so it is only declared here.
+namespace Autodesk.Takeoff.Core.Identifiers
+{
+}
