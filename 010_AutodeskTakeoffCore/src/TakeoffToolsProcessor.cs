@@ -74,7 +74,7 @@ namespace Autodesk.Takeoff.Core
             }
             // A scale is reported twice: once as a plain measurement above, then again as a custom
             // scale.
-            if ((e.TakeoffToolData.Type == TakeoffType.Scale) && (this.CustomScaleCreated != null))
+            if ((e.TakeoffToolData.Type == TakeoffType.CustomScaleType) && (this.CustomScaleCreated != null))
             {
                 this.CustomScaleCreated(sender, e);
             }
@@ -86,7 +86,7 @@ namespace Autodesk.Takeoff.Core
             {
                 this.MeasurementModified(sender, e);
             }
-            if ((e.TakeoffToolData.Type == TakeoffType.Scale) && (this.CustomScaleModified != null))
+            if ((e.TakeoffToolData.Type == TakeoffType.CustomScaleType) && (this.CustomScaleModified != null))
             {
                 this.CustomScaleModified(sender, e);
             }
@@ -123,7 +123,7 @@ namespace Autodesk.Takeoff.Core
             {
                 return activatedSection.DrawingUnit;
             }
-            return UnitOfMeasurement.Default;
+            return UnitOfMeasurement.Undefined;
         }
 
         private AUndoableCommand HandleUnknownCommand(ACommandParam commandParam)
@@ -143,7 +143,7 @@ namespace Autodesk.Takeoff.Core
                 // Only area and length measurements are sent on as modify-object commands; other
                 // tool types are ignored here.
                 double measurement = (double) toolData.Measurement;
-                if ((toolData.Type == TakeoffType.Area) || (toolData.Type == TakeoffType.Length))
+                if ((toolData.Type == TakeoffType.AreaType) || (toolData.Type == TakeoffType.LinearType))
                 {
                     this.mTakeoffCore.TakeoffCommandsManager.ExcuteCommand(CommandIdentifiers.ModifyObjectCmd, new ModifyObjectContext(currentSectionHref, id, measurement, unit));
                 }

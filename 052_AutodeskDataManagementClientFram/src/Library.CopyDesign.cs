@@ -21,9 +21,8 @@ using ApiForms = Autodesk.DataManagement.Client.Framework.Forms.Library;
 
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms
 {
-    // The copy-design dialog entry points, moved here unchanged from Library.cs: they wait for the
-    // main part of CopyDesignDialog (its constructor, IsHistoricalMode, HasAddedEntity,
-    // SetRevisionSettings, AddEntities), which no part holds.
+    // The copy-design dialog entry points, moved here unchanged from Library.cs (the dialog's main
+    // part is CopyDesignDialog.Main.cs).
     public static partial class Library
     {
         #region Copy Design Dialog

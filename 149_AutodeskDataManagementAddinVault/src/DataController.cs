@@ -1,4 +1,5 @@
 using System;
+using Autodesk.DataManagement.Addin.Framework.Utilities;
 using Autodesk.DataManagement.Addin.Vault.Configuration;
 
 namespace Autodesk.DataManagement.Addin.Vault
@@ -16,6 +17,20 @@ namespace Autodesk.DataManagement.Addin.Vault
 		public Options VaultOptions { get; set; }
 
 		public Command.Manager CmdManager { get; private set; }
+
+		/// <summary>
+		/// The item handler of the signed-in login; none until a login sets it.
+		/// </summary>
+		public ItemHandler ItemHandler { get; set; }
+
+		/// <summary>
+		/// Whether the add-in works on items: the options support them and the login has an item
+		/// handler.
+		/// </summary>
+		public bool IsItemEnabled
+		{
+			get { return VaultOptions != null && VaultOptions.SupportItem && ItemHandler != null; }
+		}
 
 		/// <summary>
 		/// The local folder that the Vault's files are kept in.

@@ -63,11 +63,25 @@ namespace Autodesk.Takeoff.Interop
             get { return mHierarchicalContentBrowserMediator; }
         }
 
+        private readonly TakeoffToolsMediator mTakeoffToolsMediator = new TakeoffToolsMediator();
+
+        public TakeoffToolsMediator TakeoffToolsMediator
+        {
+            get { return mTakeoffToolsMediator; }
+        }
+
         private readonly TakeoffNavigatorMediator mTakeoffNavigatorMediator = new TakeoffNavigatorMediator();
 
         public TakeoffNavigatorMediator TakeoffNavigatorMediator
         {
             get { return mTakeoffNavigatorMediator; }
+        }
+
+        private readonly TakeoffEntityMediator mTakeoffEntityMediator = new TakeoffEntityMediator();
+
+        public TakeoffEntityMediator TakeoffEntityMediator
+        {
+            get { return mTakeoffEntityMediator; }
         }
 
         // The viewer shows the given part of the sheet; here the last view asked for is kept.

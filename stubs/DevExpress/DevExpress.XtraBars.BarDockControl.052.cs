@@ -143,8 +143,28 @@ namespace DevExpress.XtraBars
             BeginGroup = beginGroup;
         }
 
+        /// <summary>A link that overrides the item's paint style.</summary>
+        public LinkPersistInfo(BarLinkUserDefines userDefines, BarItem item, BarItemPaintStyle paintStyle)
+            : this(item)
+        {
+            UserDefines = userDefines;
+            PaintStyle = paintStyle;
+        }
+
+        /// <summary>A link that overrides the item's caption and paint style.</summary>
+        public LinkPersistInfo(BarLinkUserDefines userDefines, BarItem item, string caption, bool beginGroup, bool visible, bool userVisible, int width, object tag, BarItemPaintStyle paintStyle)
+            : this(item, beginGroup)
+        {
+            UserDefines = userDefines;
+            Caption = caption;
+            PaintStyle = paintStyle;
+        }
+
         public BarItem Item { get; private set; }
         public bool BeginGroup { get; private set; }
+        public BarLinkUserDefines UserDefines { get; private set; }
+        public string Caption { get; private set; }
+        public BarItemPaintStyle PaintStyle { get; private set; }
     }
 
     public enum BarItemPaintStyle
@@ -195,6 +215,12 @@ namespace DevExpress.XtraBars
     public class BarOptions
     {
         public bool AllowQuickCustomization { get; set; } = true;
+        public bool DisableClose { get; set; }
+        public bool DisableCustomization { get; set; }
+        public bool DrawDragBorder { get; set; } = true;
+        public bool Hidden { get; set; }
+        public bool MultiLine { get; set; }
+        public bool UseWholeRow { get; set; }
     }
 
     /// <summary>

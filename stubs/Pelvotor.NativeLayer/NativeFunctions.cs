@@ -4,8 +4,9 @@
 // does nothing and returns the default value, but for the item selections (LcOpSelection), whose
 // paths SelectionStore keeps (NativeMethods.Selection.cs), the test folder of a clash element,
 // whose children are the element's tests (GroupItemGetChild/GetNumChildren/FindChild, see
-// NativeMethods.ClashElement.008.cs), and the few functions at the end of this file whose comments
-// say what they give.
+// NativeMethods.ClashElement.008.cs), the grid functions, which keep what is set on their records
+// (GridRecord, at the end), and the few functions at the end of this file whose comments say what
+// they give.
 #pragma warning disable 0649, 0169
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
 public static unsafe partial class LcLVecInterop
@@ -486,9 +487,9 @@ public static unsafe partial class NativeFunctions
     public static void oyp(qg* a0, qg* a1) { }
     public static void tkn(LcOpGridSystem* a0) { }
     public static LcUWeakReferenceHandle* vzd(LcUWeakReferenceTarget* a0) { return default; }
-    public static char[] tkm(LcOpGridSystem* a0) { return default; }
-    public static System.IntPtr tkl(LcOpGridSystem* a0) { return default; }
-    public static void tkk(LcOpGridSystem* a0, LcOpGridLevel* a1) { }
+    public static char[] tkm(LcOpGridSystem* a0) { return GridRecord.Of(a0).Label.ToCharArray(); }
+    public static System.IntPtr tkl(LcOpGridSystem* a0) { return (System.IntPtr)GridRecord.Of(a0).LockedLevel; }
+    public static void tkk(LcOpGridSystem* a0, LcOpGridLevel* a1) { GridRecord.Of(a0).LockedLevel = a1; }
     public static LcOpGridIntersection* tkj(LcOpGridSystem* a0, LcLPos3f* a1) { return default; }
     public static void tkq(LcOpGridLineVector* a0) { }
     public static void tkp(LcOpGridLineVector* a0, uint a1) { }
@@ -1312,16 +1313,35 @@ public static unsafe partial class NativeMethods
     public static void ReleaseGridElementData(LcOpGridElementData* a0, uint a1) { }
     public static void QueueWeakReferenceRelease(LcUWeakReferenceHandle* a0) { }
     public static LcUWeakReferenceHandle* CreateWeakReference(LcUWeakReferenceTarget* a0) { return default; }
-    public static LcOpGridElementData* CopyGridElementData(LcOpGridElementData* a0) { return default; }
-    public static LcOpGridSystem* GetGridActiveSystem(LcOpGridElementData* a0) { return default; }
+    public static LcOpGridElementData* CopyGridElementData(LcOpGridElementData* a0) { var r = GridRecord.Of(a0); return (LcOpGridElementData*)GridRecord.New(new GridRecord { ActiveSystem = r.ActiveSystem, RenderMode = r.RenderMode, Systems = r.Systems }); }
+    public static LcOpGridSystem* GetGridActiveSystem(LcOpGridElementData* a0) { return (LcOpGridSystem*)GridRecord.Of(a0).ActiveSystem; }
     public static LcOpGroupItem* GroupItemCreateCopyWithoutChildren(LcOpGroupItem* a0) { return default; }
     public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, int a1) { var tests = NativeFunctions.ClashFolderTests(a0); return null == tests || a1 < 0 || a1 >= tests.Count ? default : (LcOpSavedItem*)tests[a1]; }
-    public static void SetGridActiveSystem(LcOpGridElementData* a0, LcOpGridSystem* a1) { }
+    public static void SetGridActiveSystem(LcOpGridElementData* a0, LcOpGridSystem* a1) { GridRecord.Of(a0).ActiveSystem = a1; }
     public static void QueueGridSystemListRelease(LcOpGridSystemList* a0) { }
     public static void ReleaseGridSystemList(LcOpGridSystemList* a0, uint a1) { }
-    public static LcOpGridElementData.RenderMode GetGridRenderMode(LcOpGridElementData* a0) { return default; }
-    public static LcOpGridSystemList* GetGridSystems(LcOpGridElementData* a0) { return default; }
-    public static int VoidPtrVectorIndexOf(LcUVoidPtrVector* a0, LcOpGridSystem* a1) { return default; }
+    public static LcOpGridElementData.RenderMode GetGridRenderMode(LcOpGridElementData* a0) { return (LcOpGridElementData.RenderMode)GridRecord.Of(a0).RenderMode; }
+    public static LcOpGridSystemList* GetGridSystems(LcOpGridElementData* a0) { return (LcOpGridSystemList*)GridRecord.VectorOf(ref GridRecord.Of(a0).Systems); }
+    public static int VoidPtrVectorIndexOf(LcUVoidPtrVector* a0, LcOpGridSystem* a1) { return GridRecord.Of(a0).Items.IndexOf((System.IntPtr)a1); }
+    // The grid members that the grid element, systems, intersections, lines and collections call.
+    public static LcOpGridElement* GridElementCreate() { return (LcOpGridElement*)GridRecord.New(new GridRecord()); }
+    public static LcOpElementClass* GridElementClass() { return GridRecord.ElementClass(); }
+    public static LcOpGridIntersection* GridElementClosestIntersection(LcOpGridElement* a0, LcLPos3f* a1) { return null; }
+    public static void GridElementSetActiveSystem(LcOpGridElement* a0, LcOpGridSystem* a1) { GridRecord.Of(a0).ActiveSystem = a1; }
+    public static void GridElementSetRenderMode(LcOpGridElement* a0, LcOpGridElementData.RenderMode a1) { GridRecord.Of(a0).RenderMode = (int)a1; }
+    public static LcOpGridLevelVector* GridSystemGetLevels(LcOpGridSystem* a0) { return (LcOpGridLevelVector*)GridRecord.VectorOf(ref GridRecord.Of(a0).Levels); }
+    public static LcOpGridLineVector* GridSystemGetLines(LcOpGridSystem* a0) { return (LcOpGridLineVector*)GridRecord.VectorOf(ref GridRecord.Of(a0).Lines); }
+    public static LcLPos3f* GridSystemGetOrigin(LcOpGridSystem* a0) { return (LcLPos3f*)GridRecord.Point(ref GridRecord.Of(a0).Position, 0); }
+    public static LcLUnitVec3f* GridSystemGetUpDirection(LcOpGridSystem* a0) { return (LcLUnitVec3f*)GridRecord.Point(ref GridRecord.Of(a0).Direction1, 1); }
+    public static LcLPos3f* GridIntersectionGetPosition(LcOpGridIntersection* a0) { return (LcLPos3f*)GridRecord.Point(ref GridRecord.Of(a0).Position, 0); }
+    public static LcLUnitVec3f* GridIntersectionGetLineDirection(LcOpGridIntersection* a0, int line) { var r = GridRecord.Of(a0); return (LcLUnitVec3f*)(line == 1 ? GridRecord.Point(ref r.Direction1, 1) : GridRecord.Point(ref r.Direction2, 1)); }
+    public static char[] GridIntersectionGetDisplayName(LcOpGridIntersection* a0) { return GridRecord.Of(a0).Label.ToCharArray(); }
+    public static int GridVectorSize(void* vector) { return GridRecord.Of(vector).Items.Count; }
+    public static void* GridVectorItem(void* vector, int index) { return (void*)GridRecord.Of(vector).Items[index]; }
+    public static char[] GetGridLineLabel(LcOpGridLine* a0) { return GridRecord.Of(a0).Label.ToCharArray(); }
+    public static void QueueGridLineRelease(LcOpGridLine* a0) { }
+    public static void QueueGridLevelVectorRelease(LcOpGridLevelVector* a0) { }
+    public static void ReleaseGridLevelVector(LcOpGridLevelVector* a0, uint a1) { }
     public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, LcOpElementItemPath* a1) { return default; }
     public static LcOpSavedItem* GroupItemGetChild(LcOpGroupItem* a0, LcUInt32Vector* a1) { return default; }
     public static uint GroupItemGetCountOfType(LcOpGroupItem* a0, int a1, bool a2) { return default; }
@@ -1535,7 +1555,7 @@ public static unsafe partial class NativeMethods
     public static void __nF_clearSmartTags() { }
     public static void LcOpUndoRedoAutoLockQueueRelease(LcOpUndoRedoAutoLock* a0) { }
     public static void LcOpUndoRedoAutoLockDecRefCount(LcOpUndoRedoAutoLock* a0, int a1) { }
-    public static void SetGridRenderMode(LcOpGridElementData* a0, LcOpGridElementData.RenderMode a1) { }
+    public static void SetGridRenderMode(LcOpGridElementData* a0, LcOpGridElementData.RenderMode a1) { GridRecord.Of(a0).RenderMode = (int)a1; }
     public static System.IntPtr GetPathPointer(int a0) { return SelectionStore.FromToken(a0); }
     public static void LcOpKernelToolSetTool(LcOpKernelTool* a0, LcNvTool.Tool a1, int a2, int a3) { }
     public static void LcOpKernelToolSetGizmoType(LcOpKernelTool* a0, LcOpKernelTool.GizmoType a1, int a2) { }
@@ -1803,4 +1823,64 @@ internal sealed class FileInfoRecord
 public static unsafe partial class NativeFunctions
 {
     private static FileInfoRecord FileInfoOf(LcUFileInfo* info) { return NativeRecordStore<FileInfoRecord>.Of(info); }
+}
+
+/// <summary>
+/// The stand-in's record of a grid element or its data, a grid system, level, line or intersection,
+/// and of a grid vector (its items). No model is loaded here, so nothing fills the vectors or names
+/// the grids: each record keeps what is set on it, and positions and directions are made on first
+/// read (the origin, and the Z axis).
+/// </summary>
+internal sealed unsafe class GridRecord
+{
+    internal readonly System.Collections.Generic.List<System.IntPtr> Items = new System.Collections.Generic.List<System.IntPtr>();
+    internal string Label = string.Empty;
+    internal char* LabelText;
+    internal double Elevation;
+    internal void* ActiveSystem, LockedLevel, Level, Levels, Lines, Systems;
+    internal int RenderMode;
+    internal double* Position, Direction1, Direction2;
+    private static void* s_elementClass;
+
+    internal static GridRecord Of(void* block) { return NativeRecordStore<GridRecord>.Of(block); }
+    internal static void* New(GridRecord record) { return NativeRecordStore<GridRecord>.New(record); }
+    internal static void* VectorOf(ref void* vector) { if (vector == null) vector = New(new GridRecord()); return vector; }
+    internal static double* Point(ref double* point, int axis) { if (point == null) point = NativeMethods.Allocate3(0, 0, axis); return point; }
+
+    /// <summary>The grid element's class record, whose first field points to its ASCII name.</summary>
+    internal static LcOpElementClass* ElementClass()
+    {
+        if (s_elementClass == null)
+        {
+            void** block = (void**)System.Runtime.InteropServices.Marshal.AllocHGlobal(System.IntPtr.Size);
+            *block = (void*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("LcOpGridElement");
+            s_elementClass = block;
+        }
+        return (LcOpElementClass*)s_elementClass;
+    }
+}
+
+public static unsafe partial class Globals
+{
+    public static void tla(LcOpGridLevel* a0) { }
+    public static void tkz(LcOpGridLevel* a0, uint a1) { }
+    public static void ssz(LcUWeakReferenceHandle* a0) { NativeFunctions.ssz(a0); }
+    public static LcUWeakReferenceHandle* vzd(LcUWeakReferenceTarget* a0) { return NativeFunctions.vzd(a0); }
+    public static char* tky(LcOpGridLevel* a0) { var r = GridRecord.Of(a0); if (r.LabelText == null) r.LabelText = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(r.Label); return r.LabelText; }
+    public static double tkx(LcOpGridLevel* a0) { return GridRecord.Of(a0).Elevation; }
+    public static LcOpGridIntersection* tkw(LcOpGridLevel* a0, LcLPos3f* a1) { return null; }
+    public static void tlr(LcOpFileUI* a0) { }
+    public static void delete(void* a0, ulong a1) { NativeMethods.Free3(a0); }
+    public static void tln() { }
+    public static void tlm(LcOpGridIntersection* a0) { }
+    public static void tll(LcOpGridIntersection* a0, uint a1) { }
+    public static LcOpGridLine* tlk(LcOpGridIntersection* a0) { return null; }
+    public static LcOpGridLine* tlj(LcOpGridIntersection* a0) { return null; }
+    public static LcOpGridLevel* tli(LcOpGridIntersection* a0) { return (LcOpGridLevel*)GridRecord.Of(a0).Level; }
+}
+
+public static unsafe partial class Module1
+{
+    /// <summary>The index of an item in a grid vector, -1 when it is not there.</summary>
+    public static int tdx(LcUVoidPtrVector* a0, void* a1) { return GridRecord.Of(a0).Items.IndexOf((System.IntPtr)a1); }
 }

@@ -872,14 +872,24 @@ public unsafe partial struct LcOpGraphicsSystemElement
 }
 public unsafe partial struct LcOpGridElement
 {
-    public static bool GetOptionEnabled() { return default; }
-    public static void SetOptionEnabled(bool a0) { }
-    public static bool GetOptionXRayMode() { return default; }
-    public static void SetOptionXRayMode(bool a0) { }
+    // The grid options are global to the grid feature: they are kept here, as set.
+    private static bool s_enabled, s_xRayMode;
+    private static int s_labelFontSize;
+    private static readonly double[][] s_colours = { new double[3], new double[3], new double[3] };
+    public const int AboveColour = 0, BelowColour = 1, OtherColour = 2;
+    public static bool GetOptionEnabled() { return s_enabled; }
+    public static void SetOptionEnabled(bool a0) { s_enabled = a0; }
+    public static bool GetOptionXRayMode() { return s_xRayMode; }
+    public static void SetOptionXRayMode(bool a0) { s_xRayMode = a0; }
+    public static int GetOptionLabelFontSize() { return s_labelFontSize; }
+    public static void SetOptionLabelFontSize(int a0) { s_labelFontSize = a0; }
+    /// <summary>A copy of one of the three grid colours, which the caller owns.</summary>
+    public static LcLColor3f* GetOptionColour(int which) { var c = s_colours[which]; return NativeMethods.ColorNew(c[0], c[1], c[2]); }
+    public static void SetOptionColour(int which, LcLColor3f* colour) { double* p = (double*)colour; var c = s_colours[which]; c[0] = p[0]; c[1] = p[1]; c[2] = p[2]; }
 }
 public unsafe partial struct LcOpGridElementData
 {
-    public unsafe partial struct RenderMode
+    public enum RenderMode
     {
     }
 }

@@ -4,6 +4,7 @@ using Autodesk.DataManagement.Addin.Vault;
 using Autodesk.DataManagement.Addin.Vault.Services;
 using Xunit;
 
+[Collection("Addin root")]
 public class EntryTests
 {
     [Fact]

@@ -110,6 +110,20 @@ namespace Autodesk.Takeoff.Core.Tests
         }
 
         [Fact]
+        public void LabourCostTypedOnTheItemDialogsCostPageBecomesTheItemsCostPerItsFirstQuantity()
+        {
+            ITakeoffItem item = ItemInGroup(TakeoffEntityType.Count, "Door");
+            mSelected.Add(item);
+
+            WithDialog<TakeoffObjectDlg>(dialog => dialog.Controls.OfType<TakeoffItemCostPropertyControl>().Single().TextBoxLaborCost.Text = 30.ToString(System.Globalization.CultureInfo.CurrentCulture),
+                () => new TakeoffEntityPropertiesCmdHandler(mInstance).OnCommand(null));
+
+            Assert.Equal(30, item.LaborCost.UnitCost);
+            Assert.Equal(TakeoffQuantityType.Quantity1, item.LaborCost.QuantityType);
+            Assert.Equal("Door", item.Name);
+        }
+
+        [Fact]
         public void ObjectNamedByTheContextGetsItsNewNameAndComplexity()
         {
             ITakeoffObject door = (ITakeoffObject)ItemInGroup(TakeoffEntityType.Count, "Door", "Door 1").Children.Single();

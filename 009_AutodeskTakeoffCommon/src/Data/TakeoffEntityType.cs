@@ -20,6 +20,12 @@ namespace Autodesk.Takeoff.Common.Data
         /// Volume exists here although the comment above says there are no volume items.
         /// </summary>
         Volume = 5,
-        Note = 6
+        Note = 6,
+        /// <summary>
+        /// Assembly and hole items, which the item cost page keeps without quantity and unit lists;
+        /// nothing in this version makes such items.
+        /// </summary>
+        Assembly = 7,
+        Hole = 8
     }
 }

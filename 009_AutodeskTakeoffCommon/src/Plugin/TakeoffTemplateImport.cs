@@ -61,6 +61,14 @@ namespace Autodesk.Takeoff.Plugin
         public string Value { get; private set; }
     }
 
+    /// <summary>
+    /// A catalog parameter of an imported item, as an assignment entity keeps it by name (its value,
+    /// units and type are read only by the template import, which is not built yet).
+    /// </summary>
+    public class TakeoffTemplateImportItemCatalogParameter
+    {
+    }
+
     public abstract class TakeoffTemplateImportItem : TakeoffTemplateImportEntity
     {
         private readonly Dictionary<string, TakeoffTemplateImportItemField> mUserFields = new Dictionary<string, TakeoffTemplateImportItemField>();

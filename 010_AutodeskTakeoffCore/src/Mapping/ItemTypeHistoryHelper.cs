@@ -87,11 +87,11 @@ namespace Autodesk.Takeoff.Core.Mapping
             mListDefaultMappingString.Add("Ñòèëü");
             mListDefaultMappingString.Add("Èìÿ òèïà");
 
-            mDicEntityType.Add(TakeoffEntityType.TakeoffLinearObject, "Linear");
-            mDicEntityType.Add(TakeoffEntityType.TakeoffAreaObject, "Area");
-            mDicEntityType.Add(TakeoffEntityType.TakeoffCountObject, "Count");
-            mDicEntityType.Add(TakeoffEntityType.TakeoffVolumeObject, "Volume");
-            mDicEntityType.Add(TakeoffEntityType.TakeoffUnDefObject, "Undefined");
+            mDicEntityType.Add(TakeoffEntityType.Linear, "Linear");
+            mDicEntityType.Add(TakeoffEntityType.Area, "Area");
+            mDicEntityType.Add(TakeoffEntityType.Count, "Count");
+            mDicEntityType.Add(TakeoffEntityType.Volume, "Volume");
+            mDicEntityType.Add(TakeoffEntityType.Undefined, "Undefined");
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace Autodesk.Takeoff.Core.Mapping
                     return item.Key;
                 }
             }
-            return TakeoffEntityType.TakeoffNone;
+            return TakeoffEntityType.None;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events.Markups;
 using Autodesk.Takeoff.Common.Events.Projects;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Core.Properties;
@@ -15,6 +16,9 @@ using Autodesk.Takeoff.Utilities.Common;
 
 namespace Autodesk.Takeoff.Core.Selection
 {
+    // Inside Autodesk.Takeoff.Core, 'Utilities' would name the core's own Utilities namespace.
+    using Utilities = Autodesk.Takeoff.Utilities;
+
     /// <summary>
     /// Keeps the selection in the drawing viewer and the selection set of the data browser in step,
     /// each side pushing its changes to the other.
@@ -149,28 +153,28 @@ namespace Autodesk.Takeoff.Core.Selection
                 {
                     mTakeoffSelectionSet.Provider.ProvideObservable<ITakeoffEntity>(takeoffObject, ref observable);
                 }
-                else if (markupInst.Type == Utilities.Types.SelectionType.Markup)
+                else if (markupInst.Type == Utilities.Types.SelectionType.Type_ADRmarkup)
                 {
                     IADRMarkup adrMarkup = new ADRMarkup();
                     adrMarkup.Href = markupInst.URI;
                     adrMarkup.MarkupID = markupInst.NodeID;
                     observable = adrMarkup as Observable;
                 }
-                else if (markupInst.Type == Utilities.Types.SelectionType.Legend)
+                else if (markupInst.Type == Utilities.Types.SelectionType.Type_Legend)
                 {
                     ILegend legend = new LegendObject();
                     legend.ID = markupInst.NodeID;
                     legend.Href = markupInst.URI;
                     observable = legend as Observable;
                 }
-                else if (markupInst.Type == Utilities.Types.SelectionType.NativeObject)
+                else if (markupInst.Type == Utilities.Types.SelectionType.Type_NativeObject)
                 {
                     var nativeObject = new NativeObject();
                     nativeObject.ID = markupInst.NodeID;
                     nativeObject.Href = markupInst.URI;
                     observable = nativeObject as Observable;
                 }
-                else if (markupInst.Type == Utilities.Types.SelectionType.Zone)
+                else if (markupInst.Type == Utilities.Types.SelectionType.Type_Zone)
                 {
                     // A zone that is not held here yields null and is left out of the selection.
                     IZone zone = mApplicationInstance.TakeoffCore.ZoneProcessor.GetZone(markupInst.URI, markupInst.NodeID);

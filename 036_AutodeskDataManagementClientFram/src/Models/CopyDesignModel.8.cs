@@ -94,7 +94,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 		/// </summary>
 		/// <param name="entities"> entities to evaluate.</param>
 		/// <param name="ct"> CancellationToken used to allow for task to be cancelled. </param>
-		private ICommittableResult AddEntities(IEnumerable<IEntity> entities, System.Threading.CancellationToken ct)
+		public ICommittableResult AddEntities(IEnumerable<IEntity> entities, System.Threading.CancellationToken ct)
 		{
 			// Matches on EntityMasterId against everything already added, so another iteration of
 			// an added entity is dropped too; duplicates within the input itself are not removed.

@@ -6,6 +6,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
     public static class HelpIds
     {
         public const string ChangeVaultPasswordDialog = "ChangeVaultPasswordDialog";
+        public const string CopyDesignDialog = "CopyDesignDialog";
         public const string LoginDialog = "LoginDialog";
         public const string ManageDistributedConfigurationsDialog = "ManageDistributedConfigurationsDialog";
         public const string SelectVaultFolderDialog = "SelectVaultFolderDialog";

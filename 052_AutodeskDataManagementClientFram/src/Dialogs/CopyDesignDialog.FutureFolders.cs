@@ -9,7 +9,7 @@ using Autodesk.DataManagement.Client.Framework.Vault.Models;
 namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 {
     // The two members of the copy-design dialog that the folder pickers call (the dialog's main
-    // part, its constructor and closing, is in no part; it sets Instance and the model).
+    // part, CopyDesignDialog.Main.cs, sets Instance and the model).
     internal partial class CopyDesignDialog : ThemedXtraForm
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace Autodesk.DataManagement.Addin.Vault.Model
     /// Encapsulates the buiness logic for the shortcuts control
     /// </summary>
     /// <remarks>Clients usually create a class that derives from this base class and then overload the virtual methods to adjust the class to their needs.</remarks>
-    public class ShortcutControlModel : Connectivity.Explorer.Document.ViewModel.ShortcutControlModel
+    public class ShortcutControlModel : global::Connectivity.Explorer.Document.ViewModel.ShortcutControlModel
     {
 
         #region Constructor
@@ -51,16 +51,16 @@ namespace Autodesk.DataManagement.Addin.Vault.Model
             FileWatcherProxy = new FileWatchProxy(this, ExplorerApp.ShortcutMgr.SavePath);
         }
 
-        protected override IEntity ConvertToVdf(Connectivity.Explorer.Framework.IExplorerObject obj)
+        protected override IEntity ConvertToVdf(global::Connectivity.Explorer.Framework.IExplorerObject obj)
         {
             //Folders and files are distinct by entity class so we can use a simple logic
             if (obj is DocFolder)
-                return Connectivity.ClientShared.Doc.Request.Util.VDFConverter.ToVDFFolder((obj as DocFolder).Folder, ExplorerApp.Application.GetVdfConnection());
+                return global::Connectivity.ClientShared.Doc.Request.Util.VDFConverter.ToVDFFolder((obj as DocFolder).Folder, ExplorerApp.Application.GetVdfConnection());
 
             // Files are checked after folders; the item branch is only reached for objects that
             // are neither.
             if (obj is FileExplorerObject)
-                return Connectivity.ClientShared.Doc.Request.Util.VDFConverter.ToVDFFileIteration((obj as FileExplorerObject).File.FileVersion, ExplorerApp.Application.GetVdfConnection());
+                return global::Connectivity.ClientShared.Doc.Request.Util.VDFConverter.ToVDFFileIteration((obj as FileExplorerObject).File.FileVersion, ExplorerApp.Application.GetVdfConnection());
 
             if (Entry.ActiveConnection.IsItemEnabled)
                 return Entry.ActiveConnection.ItemHandler.ToVdfItem(obj);
@@ -98,12 +98,12 @@ namespace Autodesk.DataManagement.Addin.Vault.Model
             // Folders and files are distinct by entity class so we can use a simple logic
             if (SelectedShortcutEnity.EntityClass.Id == "FILE")
             {
-                var file = Connectivity.ClientShared.Doc.Request.Util.CSDConverter.ToCSDFileVersion(SelectedShortcutEnity as FileIteration);
+                var file = global::Connectivity.ClientShared.Doc.Request.Util.CSDConverter.ToCSDFileVersion(SelectedShortcutEnity as FileIteration);
                 AddShortcut(file, isDistributed);
             }
             else if (SelectedShortcutEnity.EntityClass.Id == "FLDR")
             {
-                var folder = Connectivity.ClientShared.Doc.Request.Util.CSDConverter.ToCSDFolder(SelectedShortcutEnity as Folder);
+                var folder = global::Connectivity.ClientShared.Doc.Request.Util.CSDConverter.ToCSDFolder(SelectedShortcutEnity as Folder);
                 // The explicit null cast picks the folder overload of AddShortcut.
                 AddShortcut(folder, isDistributed, (FileExplorerObject)null);
             }

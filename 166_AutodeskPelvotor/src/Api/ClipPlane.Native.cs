@@ -76,12 +76,15 @@ namespace Autodesk.Pelvotor.Api
       return Transform3D.InternalCreator((IntPtr)transform, NativeHandleOwnership.eEXTERNAL, this);
     }
 
-    private unsafe LcLPlane3f GetPlane3f()
+    /// <summary>
+    /// The clip plane's own plane (its normal, then its distance), owned by the clip plane.
+    /// </summary>
+    private unsafe Autodesk.Pelvotor.Api.Interop.LcLPlane3f GetPlane3f()
     {
       NativeHandleImpl.RuntimeChecks(this, true);
-      LcLPlane3f plane = NativeMethods.ClipPlaneGetPlane(GetNativePtr());
+      LcLPlane3f* plane = NativeMethods.ClipPlaneGetPlane(GetNativePtr());
       GC.KeepAlive(this);
-      return plane;
+      return Autodesk.Pelvotor.Api.Interop.LcLPlane3f.InternalCreator((IntPtr)plane, NativeHandleOwnership.eEXTERNAL, this);
     }
   }
 

@@ -8,7 +8,6 @@ namespace Autodesk.Pelvotor.Api
   using System.Collections.Generic;
   using System.Diagnostics.CodeAnalysis;
   using Autodesk.Pelvotor.Internal.ApiImplementation;
-  using Autodesk.Pelvotor.Internal.ApiMarshal;
   using System.Diagnostics.CodeAnalysis;
   public partial class GridLevelCollection : NativeHandle, System.Collections.Generic.IList<GridLevel>, IList, System.Collections.Generic.ICollection<GridLevel>, ICollection, System.Collections.Generic.IEnumerable<GridLevel>, IEnumerable
   {
@@ -274,13 +273,13 @@ namespace Autodesk.Pelvotor.Api
           if (queue) {
         void *val = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
-            ApiImplementationRef.navis_Api_GridLevelCollection_Destroy((LcOpGridLevelVector*) val);
+            NativeMethods.QueueGridLevelVectorRelease((LcOpGridLevelVector*) val);
           } else {
             LcOpGridLevelVector* ptr = (LcOpGridLevelVector*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
             if(ptr != null)
             {
-              ApiImplementationRef.navis_Api_GridLevelCollection_ReleaseCnt(ptr, (uint)1);
+              NativeMethods.ReleaseGridLevelVector(ptr, (uint)1);
             }
           }
         } else if (NativeHandleOwnership.eWEAK_REFERENCE == ownership) {
@@ -290,7 +289,7 @@ namespace Autodesk.Pelvotor.Api
               // The stored weak reference is cleared before releasing it, so a second cleanup
               // finds null and does not release it twice.
               NativeHandleImpl.SetWeakRef(this, 0);
-              ApiImplementationRef.Lc2WeakReferenceHandle_Release(wr);
+              NativeFunctions.ssz(wr);
             }
           } else {
             NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -381,7 +380,7 @@ namespace Autodesk.Pelvotor.Api
       val1 = (LcOpGridLevel*)NativeHandleImpl.GetHandle(v);
       // The search compares native pointers, so it finds this exact native object, not an equal
       // one.
-      int result = ApiImplementationRef.navis_Api_UVoidPtrVector_indexOf((LcUVoidPtrVector*)arg0, (void*)val1);
+      int result = global::Module1.tdx((LcUVoidPtrVector*)arg0, (void*)val1);
       GC.KeepAlive(v);
       GC.KeepAlive(this);
       return result;

@@ -6,7 +6,6 @@ namespace Autodesk.Pelvotor.Api
   using System.Security;
   using System.Diagnostics.CodeAnalysis;
   using Autodesk.Pelvotor.Internal.ApiImplementation;
-  using Autodesk.Pelvotor.Internal.ApiMarshal;
   using System.Diagnostics.CodeAnalysis;
   public class GridLine : NativeHandle
   {
@@ -36,7 +35,7 @@ namespace Autodesk.Pelvotor.Api
           if (queue) {
         void *val = (void*)NativeHandleImpl.GetHandle(this);
             GC.KeepAlive(this);
-            ApiImplementationRef.navis_Api_GridLine_Destroy((LcOpGridLine*) val);
+            NativeMethods.QueueGridLineRelease((LcOpGridLine*) val);
           } else {
             System.IntPtr ptr=NativeHandleImpl.GetHandle(this);GC.KeepAlive(this); 
           }
@@ -45,7 +44,7 @@ namespace Autodesk.Pelvotor.Api
             LcUWeakReferenceHandle* wr = (LcUWeakReferenceHandle*)NativeHandleImpl.GetWeakRef(this);
             if(wr != null) {
               NativeHandleImpl.SetWeakRef(this, 0);
-              ApiImplementationRef.Lc2WeakReferenceHandle_Release(wr);
+              NativeFunctions.ssz(wr);
             }
           } else {
             NativeHandleImpl.CleanupAnyWeakRef(this);
@@ -62,7 +61,7 @@ namespace Autodesk.Pelvotor.Api
     [EditorBrowsable(EditorBrowsableState.Never)]
     protected override unsafe void* InternalWR()
     {
-      LcUWeakReferenceHandle* wr = ApiImplementationRef.Lc2WeakReferenceTargetToWRef((LcUWeakReferenceTarget*)GetNativePtr());
+      LcUWeakReferenceHandle* wr = NativeFunctions.vzd((LcUWeakReferenceTarget*)GetNativePtr());
       GC.KeepAlive(this);
       return wr;
     }
@@ -138,7 +137,7 @@ namespace Autodesk.Pelvotor.Api
       NativeHandleImpl.RuntimeChecks(this, true);
       void *arg0 = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
-      string result = new string(ApiImplementationRef.navis_Api_GridLine_Label((LcOpGridLine*)arg0));
+      string result = new string(NativeMethods.GetGridLineLabel((LcOpGridLine*)arg0));
       GC.KeepAlive(this);
       return result;
     }

@@ -1,8 +1,9 @@
 using System;
-using Autodesk.Pelvotor.Api.Interop;
 
 namespace Autodesk.Pelvotor.Api
 {
+    using Autodesk.Pelvotor.Api.Interop;
+
     /// <summary>
     /// Class allowing manipulation of the GridsOptions.
     /// </summary>

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Core.Entities.UIHelper;
 using Autodesk.Takeoff.Utilities.Controls;
 
 namespace Autodesk.Takeoff.Core.Entities.UI
@@ -12,8 +13,9 @@ namespace Autodesk.Takeoff.Core.Entities.UI
     /// The takeoff item dialog: name, code (WBS), remarks, type and the type's general page
     /// (the linear page for linear items, the undefined page for the others). Without an item it
     /// describes a new item of the chosen type. Apply raises OnApply and keeps the dialog open;
-    /// the caller sets ApplySucceed and may hand it the item it made. Quantities, time and costs
-    /// are handed on as the item (or a new item of the chosen type) has them.
+    /// the caller sets ApplySucceed and may hand it the item it made. A count, linear, area or
+    /// volume item's quantities, time and costs are edited on the cost page beside it; an undefined
+    /// item's are handed on as the item (or a new item of that type) has them.
     /// </summary>
     public class TakeoffObjectDlg : BaseDlg
     {
@@ -37,6 +39,8 @@ namespace Autodesk.Takeoff.Core.Entities.UI
         private ComboBox mComboBoxType = new ComboBox();
         private Panel mPanelGeneral = new Panel();
         private Control mGeneralPage;
+        private TakeoffItemCostPropertyControl mCostPage;
+        private TakeoffItemCostPropertyHelper mCostHelper;
         private Button mButtonApply = new Button();
 
         public event EventHandler OnApply;
@@ -57,7 +61,7 @@ namespace Autodesk.Takeoff.Core.Entities.UI
 
         private void InitializeComponent()
         {
-            ClientSize = new Size(420, 460);
+            ClientSize = new Size(850, 460);
             Text = Properties.Resources.STR_ITEM_DESCRIPTION;
             EntityPropertyRows.Add(this, "Name", mTextBoxName, 12);
             EntityPropertyRows.Add(this, "WBS", mTextBoxWBS, 40);
@@ -130,6 +134,23 @@ namespace Autodesk.Takeoff.Core.Entities.UI
                 mGeneralPage = new UndefinedTakeoffObjectPropertyControl(item);
             }
             mPanelGeneral.Controls.Add(mGeneralPage);
+
+            // The cost page knows the quantity of each measured type; an undefined item has none.
+            if (mCostPage != null)
+            {
+                Controls.Remove(mCostPage);
+                mCostPage.Dispose();
+                mCostPage = null;
+                mCostHelper = null;
+            }
+            if (type != TakeoffEntityType.Undefined)
+            {
+                mCostPage = new TakeoffItemCostPropertyControl { Location = new Point(420, 12) };
+                mCostHelper = new TakeoffItemCostPropertyHelper(type, mPrototype ?? item, mCostPage);
+                mCostHelper.PopulateDataToControl();
+                mCostHelper.DataChanged += DataChanged;
+                Controls.Add(mCostPage);
+            }
         }
 
         private void Apply()
@@ -213,26 +234,35 @@ namespace Autodesk.Takeoff.Core.Entities.UI
                 data.WBS = EntityPropertyRows.Edited(mTextBoxWBS.Text, item != null ? item.WBS : null);
                 data.Remarks = EntityPropertyRows.Edited(mTextBoxRemarks.Text, item != null ? item.Remarks : null);
                 data.ItemType = SelectedType;
-                data.QuantityInfo = new QuantityGroupBoxInfo(
-                    reference.Quantity1.DefaultFormula, reference.Quantity1.UomAbbreviation, string.Empty,
-                    reference.Quantity2.DefaultFormula, reference.Quantity2.UomAbbreviation, string.Empty);
-                data.TimeInfo = new TimeInfo
+                if (mCostHelper != null)
                 {
-                    UnitTime = reference.Time.UnitTime,
-                    UOM = reference.Time.UomAbbreviation,
-                    QuantityType = reference.Time.QuantityType
-                };
-                data.CostComputationInfo = new CostComputationInfo
+                    data.QuantityInfo = mCostHelper.QuantityInfo;
+                    data.TimeInfo = mCostHelper.TimeInfo;
+                    data.CostComputationInfo = mCostHelper.CostComputationInfo;
+                }
+                else
                 {
-                    MaterialUnitCost = reference.MaterialCost.UnitCost,
-                    MaterialCostQuantityType = reference.MaterialCost.QuantityType,
-                    LaborUnitCost = reference.LaborCost.UnitCost,
-                    LaborCostQuantityType = reference.LaborCost.QuantityType,
-                    SubcontractorUnitCost = reference.SubcontractorCost.UnitCost,
-                    SubcontractorCostQuantityType = reference.SubcontractorCost.QuantityType,
-                    EquipmentUnitCost = reference.EquipmentCost.UnitCost,
-                    EquipmentCostQuantityType = reference.EquipmentCost.QuantityType
-                };
+                    data.QuantityInfo = new QuantityGroupBoxInfo(
+                        reference.Quantity1.DefaultFormula, reference.Quantity1.UomAbbreviation, string.Empty,
+                        reference.Quantity2.DefaultFormula, reference.Quantity2.UomAbbreviation, string.Empty);
+                    data.TimeInfo = new TimeInfo
+                    {
+                        UnitTime = reference.Time.UnitTime,
+                        UOM = reference.Time.UomAbbreviation,
+                        QuantityType = reference.Time.QuantityType
+                    };
+                    data.CostComputationInfo = new CostComputationInfo
+                    {
+                        MaterialUnitCost = reference.MaterialCost.UnitCost,
+                        MaterialCostQuantityType = reference.MaterialCost.QuantityType,
+                        LaborUnitCost = reference.LaborCost.UnitCost,
+                        LaborCostQuantityType = reference.LaborCost.QuantityType,
+                        SubcontractorUnitCost = reference.SubcontractorCost.UnitCost,
+                        SubcontractorCostQuantityType = reference.SubcontractorCost.QuantityType,
+                        EquipmentUnitCost = reference.EquipmentCost.UnitCost,
+                        EquipmentCostQuantityType = reference.EquipmentCost.QuantityType
+                    };
+                }
                 data.AddComponents = new List<ComponentInfo>();
                 data.DeletedComponents = new List<ComponentInfo>();
                 data.ModifiedComponents = new List<ComponentInfo>();

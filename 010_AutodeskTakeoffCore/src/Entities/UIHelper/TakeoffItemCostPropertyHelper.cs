@@ -315,34 +315,34 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
                 QuantityComboBoxItem[] qTwoComboBoxItems = QuantityList.GetQuantityListItems();
                 string quantityOneName = null;
-                TakeoffValueType takenoffValueType = TakeoffValueType.DoubleValue;
-                UnitType unitType = UnitType.Other;
+                TakeoffValueType takenoffValueType = TakeoffValueType.Undefined;
+                UnitType unitType = UnitType.Underfinded;
                 switch (mItemType)
                 {
                     case TakeoffEntityType.Linear:
                         quantityOneName = EntityProperties.LENGTHQUANTITY;
-                        takenoffValueType = TakeoffValueType.LengthValue;
-                        unitType = UnitType.Length;
+                        takenoffValueType = TakeoffValueType.Length;
+                        unitType = UnitType.Linear;
                         break;
                     case TakeoffEntityType.Area:
                         quantityOneName = EntityProperties.AREAQUANTITY;
-                        takenoffValueType = TakeoffValueType.AreaValue;
+                        takenoffValueType = TakeoffValueType.Area;
                         unitType = UnitType.Area;
                         break;
                     case TakeoffEntityType.Volume:
                         quantityOneName = EntityProperties.VOLUMEQUANTITY;
-                        takenoffValueType = TakeoffValueType.VolumeValue;
+                        takenoffValueType = TakeoffValueType.Volume;
                         unitType = UnitType.Volume;
                         break;
                     case TakeoffEntityType.Count:
                         quantityOneName = EntityProperties.COUNTQUANTITY;
-                        takenoffValueType = TakeoffValueType.CountValue;
-                        unitType = UnitType.Count;
+                        takenoffValueType = TakeoffValueType.Count;
+                        unitType = UnitType.Each;
                         break;
                     default:
                         quantityOneName = string.Empty;
-                        takenoffValueType = TakeoffValueType.DoubleValue;
-                        unitType = UnitType.Other;
+                        takenoffValueType = TakeoffValueType.Undefined;
+                        unitType = UnitType.Underfinded;
                         break;
                 }
                 // The first quantity is fixed by the entity type and taken from the same list as
@@ -352,7 +352,7 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
                 mCostPropertyControl.ComboboxQuantityOne.Items.Add(quantityOneItem);
                 mCostPropertyControl.ComboboxQuantityOne.SelectedItem = GetQuantityItem(mCostPropertyControl.ComboboxQuantityOne, quantityOneItem.QuantityName);
-                mCostPropertyControl.ComboboxQuantityOneUOM.Text = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentUOM(takenoffValueType), unitType, Quantifier.None);
+                mCostPropertyControl.ComboboxQuantityOneUOM.Text = UOMStringConverter.ConvertUOMToString(ProjectUOMManager.GetCurrentUOM(takenoffValueType), unitType, Quantifier.Singular);
 
                 // All quantities are offered as the second quantity, and the previous choice is
                 // restored when it is still in the list.
@@ -378,9 +378,9 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
             string quantityOneName = this.GetCurrentQuantityName(mCostPropertyControl.ComboboxQuantityOne);
             // Material cost gets only the first quantity and "1"; labour, subcontractor and
             // equipment also get hours. Each combobox receives the same item instances.
-            QuantityTypeComboBoxItem[] quantityTypeArray = new[] { new QuantityTypeComboBoxItem(TakeoffQuantityType.QuantityOne, ProjectUOMManager.GetQuantityOneTypeName(quantityOneName)),
+            QuantityTypeComboBoxItem[] quantityTypeArray = new[] { new QuantityTypeComboBoxItem(TakeoffQuantityType.Quantity1, ProjectUOMManager.GetQuantityOneTypeName(quantityOneName)),
                                                                    new QuantityTypeComboBoxItem(TakeoffQuantityType.One, "1"),
-                                                                   new QuantityTypeComboBoxItem(TakeoffQuantityType.Hour, Resources.STR_QUANTITY_HOURS)};
+                                                                   new QuantityTypeComboBoxItem(TakeoffQuantityType.Hours, Resources.STR_QUANTITY_HOURS)};
 
             AddItemsToCombobox(mCostPropertyControl.ComboBoxMaterialCostQuantityType, new QuantityTypeComboBoxItem[] { quantityTypeArray[0], quantityTypeArray[1] });
             AddItemsToCombobox(mCostPropertyControl.ComboBoxLaborCostQuantityType, quantityTypeArray);
@@ -402,12 +402,12 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
             string quantityOneName = this.GetCurrentQuantityName(mCostPropertyControl.ComboboxQuantityOne);
             // The second-quantity entry is placed between the first quantity and "1" only when a
             // second quantity is selected, matching mQuantityTwoTypeItemIndex.
-            QuantityTypeComboBoxItem[] quantityTypeArray = new[] { new QuantityTypeComboBoxItem(TakeoffQuantityType.QuantityOne, ProjectUOMManager.GetQuantityOneTypeName(quantityOneName)), new QuantityTypeComboBoxItem(TakeoffQuantityType.One, "1")};
+            QuantityTypeComboBoxItem[] quantityTypeArray = new[] { new QuantityTypeComboBoxItem(TakeoffQuantityType.Quantity1, ProjectUOMManager.GetQuantityOneTypeName(quantityOneName)), new QuantityTypeComboBoxItem(TakeoffQuantityType.One, "1")};
             string quantityTwoName = this.GetCurrentQuantityName(mCostPropertyControl.ComboboxQuantityTwo);
             QuantityComboBoxItem quantityTwoItem = this.GetQuantityItem(mCostPropertyControl.ComboboxQuantityTwo, quantityTwoName);
             if (quantityTwoItem != null && !string.IsNullOrEmpty(quantityTwoName))
             {
-                quantityTypeArray = new[] { quantityTypeArray[0], new QuantityTypeComboBoxItem(TakeoffQuantityType.QuantityTwo, ProjectUOMManager.GetQuantityTwoTypeName(quantityTwoName)), quantityTypeArray[1]};
+                quantityTypeArray = new[] { quantityTypeArray[0], new QuantityTypeComboBoxItem(TakeoffQuantityType.Quantity2, ProjectUOMManager.GetQuantityTwoTypeName(quantityTwoName)), quantityTypeArray[1]};
             }
 
 
@@ -501,7 +501,7 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
             {
                 UnitType unitType = ProjectUOMManager.GetUnitType(quantityTypeName);
                 UnitOfMeasurement uom = ProjectUOMManager.GetDefaultUOM(unitType);
-                defaultUOM = UOMStringConverter.ConvertUOMToString(uom, unitType, Quantifier.None);
+                defaultUOM = UOMStringConverter.ConvertUOMToString(uom, unitType, Quantifier.Singular);
             }
 
             return defaultUOM;
@@ -545,21 +545,21 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
             TakeoffQuantityType originalQuantityType = this.GetCurrentQuantityType(comboboxQuantityType);
 
             // Since we can't change item name, when the quantity two change, we have to remove the old qty two and add new one
-            if (this.Contains(comboboxQuantityType, TakeoffQuantityType.QuantityTwo))
+            if (this.Contains(comboboxQuantityType, TakeoffQuantityType.Quantity2))
             {
-                comboboxQuantityType.Items.Remove(this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.QuantityTwo));
+                comboboxQuantityType.Items.Remove(this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.Quantity2));
             }
 
             // no need insert if there's no quantity name
             if (!string.IsNullOrEmpty(quantityName) && mQuantityTwoTypeItemIndex <= comboboxQuantityType.Items.Count)
             {
-                comboboxQuantityType.Items.Insert(mQuantityTwoTypeItemIndex, new QuantityTypeComboBoxItem(TakeoffQuantityType.QuantityTwo, Autodesk.Takeoff.Core.Utilities.ProjectUOMManager.GetQuantityTwoTypeName(quantityName)));
+                comboboxQuantityType.Items.Insert(mQuantityTwoTypeItemIndex, new QuantityTypeComboBoxItem(TakeoffQuantityType.Quantity2, Autodesk.Takeoff.Core.Utilities.ProjectUOMManager.GetQuantityTwoTypeName(quantityName)));
             }
 
             // A selection that was on the second quantity moves to the new entry, or to the
             // combobox default when the second quantity was removed; other selections are left as
             // they were.
-            if (originalQuantityType == TakeoffQuantityType.QuantityTwo)
+            if (originalQuantityType == TakeoffQuantityType.Quantity2)
             {
                 // If we don't have quantity name, it set to default value
                 // If yes, it set to qty2 value
@@ -569,7 +569,7 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
                 }
                 else
                 {
-                    comboboxQuantityType.SelectedItem = this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.QuantityTwo);
+                    comboboxQuantityType.SelectedItem = this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.Quantity2);
                 }
             }
         }
@@ -677,10 +677,10 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
             if (string.IsNullOrEmpty(timeValue))
             {
-                if (this.Contains(comboboxQuantityType, TakeoffQuantityType.Hour))
+                if (this.Contains(comboboxQuantityType, TakeoffQuantityType.Hours))
                 {
-                    comboboxQuantityType.Items.Remove(this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.Hour));
-                    if (originalQuantityType == TakeoffQuantityType.Hour)
+                    comboboxQuantityType.Items.Remove(this.GetQuantityTypeItem(comboboxQuantityType, TakeoffQuantityType.Hours));
+                    if (originalQuantityType == TakeoffQuantityType.Hours)
                     {
                         comboboxQuantityType.SelectedItem = this.GetQuantityTypeItem(comboboxQuantityType, GetComboboxQuantityTypeDefaultItemType(comboboxQuantityType));
                     }
@@ -688,20 +688,20 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
             }
             else
             {
-                if (!this.Contains(comboboxQuantityType, TakeoffQuantityType.Hour))
+                if (!this.Contains(comboboxQuantityType, TakeoffQuantityType.Hours))
                 {
-                    comboboxQuantityType.Items.Add(new QuantityTypeComboBoxItem(TakeoffQuantityType.Hour, Resources.STR_QUANTITY_HOURS));
+                    comboboxQuantityType.Items.Add(new QuantityTypeComboBoxItem(TakeoffQuantityType.Hours, Resources.STR_QUANTITY_HOURS));
                 }
             }
         }
 
         /// <summary>
-        /// An Unknown quantity type means no value is stored, so the text box is left empty rather
+        /// An Undefined quantity type means no value is stored, so the text box is left empty rather
         /// than showing 0.
         /// </summary>
         private void PopulateValueToControl(TextBox textBoxValue, ComboBox comboboxQuantityType, double value, TakeoffQuantityType quantityType)
         {
-            if (quantityType == TakeoffQuantityType.Unknown)
+            if (quantityType == TakeoffQuantityType.Undefined)
             {
                 textBoxValue.Text = string.Empty;
             }
@@ -719,16 +719,16 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
             // Every field of the struct must be assigned before it is passed by ref below.
             c.MaterialUnitCost = 0.0;
-            c.MaterialCostQuantityType = TakeoffQuantityType.Unknown;
+            c.MaterialCostQuantityType = TakeoffQuantityType.Undefined;
 
             c.LaborUnitCost = 0.0;
-            c.LaborCostQuantityType = TakeoffQuantityType.Unknown;
+            c.LaborCostQuantityType = TakeoffQuantityType.Undefined;
 
             c.SubcontractorUnitCost = 0.0;
-            c.SubcontractorCostQuantityType = TakeoffQuantityType.Unknown;
+            c.SubcontractorCostQuantityType = TakeoffQuantityType.Undefined;
 
             c.EquipmentUnitCost = 0.0;
-            c.EquipmentCostQuantityType = TakeoffQuantityType.Unknown;
+            c.EquipmentCostQuantityType = TakeoffQuantityType.Undefined;
 
             this.SetCostComputationInfo(ref c.MaterialUnitCost, ref c.MaterialCostQuantityType, mCostPropertyControl.TextBoxMaterialCost, mCostPropertyControl.ComboBoxMaterialCostQuantityType);
             this.SetCostComputationInfo(ref c.LaborUnitCost, ref c.LaborCostQuantityType, mCostPropertyControl.TextBoxLaborCost, mCostPropertyControl.ComboBoxLaborCostQuantityType);
@@ -740,7 +740,7 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
         /// <summary>
         /// An empty cost box yields 0; other text is parsed with the current culture and throws if
-        /// not numeric. The quantity type is Unknown when nothing is selected.
+        /// not numeric. The quantity type is Undefined when nothing is selected.
         /// </summary>
         private void SetCostComputationInfo(ref double unitCost, ref TakeoffQuantityType quantityType, DecimalTextBox textBoxCost, ComboBox comboboxQuantityType)
         {
@@ -766,16 +766,16 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
         /// <summary>
         /// Time, labour and material default to the first quantity; equipment and subcontractor
-        /// default to "1"; any other combobox gives Unknown.
+        /// default to "1"; any other combobox gives Undefined.
         /// </summary>
         private TakeoffQuantityType GetComboboxQuantityTypeDefaultItemType(ComboBox comboBox)
         {
-            TakeoffQuantityType quantityType = TakeoffQuantityType.Unknown;
+            TakeoffQuantityType quantityType = TakeoffQuantityType.Undefined;
             if (comboBox == mCostPropertyControl.ComboBoxTimeQuantityType
                 || comboBox == mCostPropertyControl.ComboBoxLaborCostQuantityType
                 || comboBox == mCostPropertyControl.ComboBoxMaterialCostQuantityType)
             {
-                quantityType = TakeoffQuantityType.QuantityOne;
+                quantityType = TakeoffQuantityType.Quantity1;
             }
             else if (comboBox == mCostPropertyControl.ComboBoxEquipmentCostQuantityType
                 || comboBox == mCostPropertyControl.ComboBoxSubcontractorCostQuantityType)
@@ -892,7 +892,7 @@ namespace Autodesk.Takeoff.Core.Entities.UIHelper
 
         private TakeoffQuantityType GetCurrentQuantityType(ComboBox quantityTypeComboBox)
         {
-            TakeoffQuantityType currentQuantityType = TakeoffQuantityType.Unknown;
+            TakeoffQuantityType currentQuantityType = TakeoffQuantityType.Undefined;
             if (quantityTypeComboBox != null)
             {
                 QuantityTypeComboBoxItem comboxItem = quantityTypeComboBox.SelectedItem as QuantityTypeComboBoxItem;

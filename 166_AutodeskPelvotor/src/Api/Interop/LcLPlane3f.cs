@@ -14,7 +14,7 @@ namespace Autodesk.Pelvotor.Api.Interop
   /// wraps the lower level native object to make it available, by inheriting
   /// from NativeHandle.
   /// </summary>
-  public class LcLPlane3f : NativeHandle
+  public partial class LcLPlane3f : NativeHandle
   {
     #region NativeHandle Overrides
 
@@ -226,7 +226,7 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       // The pointer is only valid while this wrapper is undisposed; callers must keep the wrapper
       // alive for as long as they use the pointer.
-      void* ptr = NativeHandleImpl.GetHandle(this);
+      void* ptr = (void*)NativeHandleImpl.GetHandle(this);
       GC.KeepAlive(this);
       return (global::LcLPlane3f*)ptr;
     }

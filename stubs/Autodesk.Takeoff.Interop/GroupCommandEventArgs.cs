@@ -1,3 +1,5 @@
+// Stand-in for the drawing viewer's canvas command batch (Autodesk.Takeoff.Interop): what the viewer hands the
+// core with its tools-commands event. Plain data, filled by whoever raises the event.
 using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Geometry2D;
