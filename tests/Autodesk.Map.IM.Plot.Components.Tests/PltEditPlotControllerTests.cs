@@ -34,6 +34,8 @@ namespace Autodesk.Map.IM.Plot.Components.Tests
         private readonly TBConnection connection;
         private readonly SysConnection sysConnection;
         private readonly DocumentImplementation document;
+        // the application's global exception handlers end the process; disposing it detaches them
+        private readonly TestApplication application = new TestApplication();
 
         static PltEditPlotControllerTests()
         {
@@ -47,7 +49,7 @@ namespace Autodesk.Map.IM.Plot.Components.Tests
             sysConnection = new SysConnection(sysFile);
             connection = new TBConnection(file, sysConnection);
             connection.OpenSimple();
-            document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new TestApplication().Documents }, null);
+            document = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
             Set("mConnection", connection);
             // the settings table the explorer reads its zoom-on-click option from
             ISchemaInfo schema = connection.GetSchemaInfo();
@@ -68,6 +70,7 @@ namespace Autodesk.Map.IM.Plot.Components.Tests
 
         public void Dispose()
         {
+            application.Dispose();
             connection.Dispose();
             sysConnection.Dispose();
             Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
