@@ -1,7 +1,7 @@
 namespace Autodesk.DataManagement.Addin.Vault
 {
 	/// <summary>
-	/// The add-in's strings.
+	/// The add-in's strings and command icons.
 	/// </summary>
 	internal class Resource
 	{
@@ -52,6 +52,96 @@ namespace Autodesk.DataManagement.Addin.Vault
 		internal static string PromptUpdateProperties
 		{
 			get { return ResourceManager.GetString("PromptUpdateProperties"); }
+		}
+
+		internal static string CmdCheckOutName
+		{
+			get { return ResourceManager.GetString("CmdCheckOutName"); }
+		}
+
+		internal static string CmdCheckOutTooltip
+		{
+			get { return ResourceManager.GetString("CmdCheckOutTooltip"); }
+		}
+
+		internal static string CmdCheckOutTooltipEx
+		{
+			get { return ResourceManager.GetString("CmdCheckOutTooltipEx"); }
+		}
+
+		internal static string StatusBarCheckOutMsg
+		{
+			get { return ResourceManager.GetString("StatusBarCheckOutMsg"); }
+		}
+
+		internal static string CmdRefreshName
+		{
+			get { return ResourceManager.GetString("CmdRefreshName"); }
+		}
+
+		internal static string CmdRefreshTooltip
+		{
+			get { return ResourceManager.GetString("CmdRefreshTooltip"); }
+		}
+
+		internal static string CmdRefreshTooltipEx
+		{
+			get { return ResourceManager.GetString("CmdRefreshTooltipEx"); }
+		}
+
+		internal static string CmdRefreshAlternativeName
+		{
+			get { return ResourceManager.GetString("CmdRefreshAlternativeName"); }
+		}
+
+		internal static string CmdGetRevisionName
+		{
+			get { return ResourceManager.GetString("CmdGetRevisionName"); }
+		}
+
+		internal static string CmdGetRevisionTooltip
+		{
+			get { return ResourceManager.GetString("CmdGetRevisionTooltip"); }
+		}
+
+		internal static string CmdGetRevisionTooltipEx
+		{
+			get { return ResourceManager.GetString("CmdGetRevisionTooltipEx"); }
+		}
+
+		internal static string CmdGetRevisionAlternativeName
+		{
+			get { return ResourceManager.GetString("CmdGetRevisionAlternativeName"); }
+		}
+
+		internal static global::System.Drawing.Icon CheckOut16
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("CheckOut16"); }
+		}
+
+		internal static global::System.Drawing.Icon CheckOut32
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("CheckOut32"); }
+		}
+
+		internal static global::System.Drawing.Icon RefreshFiles16
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("RefreshFiles16"); }
+		}
+
+		internal static global::System.Drawing.Icon RefreshFiles32
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("RefreshFiles32"); }
+		}
+
+		internal static global::System.Drawing.Icon GetRevision16
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("GetRevision16"); }
+		}
+
+		internal static global::System.Drawing.Icon GetRevision32
+		{
+			get { return (global::System.Drawing.Icon)ResourceManager.GetObject("GetRevision32"); }
 		}
 	}
 }

@@ -53,10 +53,37 @@ namespace Autodesk.DataManagement.Addin.Vault
 	/// <summary>
 	/// The status the add-in keeps for one local file: the file and what the server knows of it.
 	/// </summary>
-	public class FileInfo
+	public class FileInfo : Framework.Currency.IFileStatus
 	{
 		public Framework.Currency.IFile File { get; set; }
 
 		public VaultInfo Vault { get; set; }
+
+		public bool Exists
+		{
+			get { return Vault != null && Vault.Exists; }
+		}
+
+		/// <summary>
+		/// A file the server does not hold is added; one held is checked in by the user who has
+		/// it checked out.
+		/// </summary>
+		public bool CanParticipateCheckIn
+		{
+			get { return !Exists || Vault.CheckedOutByLoginUser; }
+		}
+
+		/// <summary>
+		/// A file that the user may see on the server and that nobody has checked out.
+		/// </summary>
+		public bool CanParticipateCheckOut
+		{
+			get { return Exists && Vault.Assessible && !Vault.CheckedOut; }
+		}
+
+		public bool CanParticipateUndoCheckOut
+		{
+			get { return Exists && Vault.CheckedOutByLoginUser; }
+		}
 	}
 }

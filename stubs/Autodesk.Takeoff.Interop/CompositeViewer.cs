@@ -2,6 +2,7 @@
 // the control that wraps the native DWF viewer and renderer. There is no viewer here: the control
 // shows nothing, keeps the settings and legend rows it is given and ignores the commands sent to it;
 // opening a file reads nothing from it (its first section counts as loaded, with no sheets known).
+// Model part colours set on it are kept, and each auto takeoff instance it is asked for gets the next id.
 using System.Windows.Forms;
 using Autodesk.Takeoff.Utilities.Common;
 
@@ -204,6 +205,45 @@ namespace Autodesk.Takeoff.Interop
 
         // The viewer places the given markups' labels and writes their label data back; here the labels keep their data.
         public void GetLabelInfo(System.Collections.IEnumerable markups)
+        {
+        }
+
+        private long mLastInstanceId;
+        private readonly System.Collections.Generic.Dictionary<int, string> mSegmentColors = new System.Collections.Generic.Dictionary<int, string>();
+
+        // The viewer places an instance of a model object on the sheet for an auto takeoff markup and
+        // gives its id; here nothing is drawn and each instance gets the next id.
+        public bool CreateAutoTakeoffInstance(string sectionName, long nodeID, long color, bool visible, bool locked, string strLabel, string tempFileName, ref long instanceID)
+        {
+            instanceID = ++mLastInstanceId;
+            return true;
+        }
+
+        // The viewer writes the measurements into the auto takeoff markups' labels; here nothing is drawn.
+        public void UpdateTakeoffObjMeasurement(System.Collections.Generic.Dictionary<int, string> nodeIdText)
+        {
+        }
+
+        // The colour of a model part (its segment); here the colours set are kept, and a part never set
+        // has none.
+        public string GetColorBySegmentID(int segmentID)
+        {
+            string color;
+            return mSegmentColors.TryGetValue(segmentID, out color) ? color : string.Empty;
+        }
+
+        public void SetColorBySegmentID(int segmentID, string color, bool tint)
+        {
+            mSegmentColors[segmentID] = color;
+        }
+
+        public void SetColorBySegmentID(int segmentID, System.Drawing.Color color, bool tint)
+        {
+            mSegmentColors[segmentID] = System.Drawing.ColorTranslator.ToHtml(color);
+        }
+
+        // The viewer redraws the model; here nothing is drawn.
+        public void UpdateView()
         {
         }
 

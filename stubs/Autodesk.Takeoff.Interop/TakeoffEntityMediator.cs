@@ -1,7 +1,8 @@
 // Stand-in for the drawing viewer's entity mediator (Autodesk.Takeoff.Interop's TakeoffEntityMediator and
 // MTakeoffMarkupInstance): the viewer tells the core which markups the user picked on the canvas and which
-// one the user asked to see the properties of. There is no drawing here, so the events are raised only
-// through Select and ShowProperty.
+// one the user asked to see the properties of, and hands over the canvas's geometry editor when a project
+// begins loading. There is no drawing here, so the events are raised only through Select, ShowProperty and
+// BeginProjectLoad.
 using System;
 using System.Collections.Generic;
 using Autodesk.Takeoff.Utilities.Types;
@@ -22,6 +23,15 @@ namespace Autodesk.Takeoff.Interop
         public void ShowProperty(MTakeoffMarkupInstance instance)
         {
             OnShowProperty?.Invoke(this, new TakeoffInstanceShowPropertyEventArgs(instance));
+        }
+
+        // Raised when a project begins loading, with the geometry editor of the canvas; here only through
+        // BeginProjectLoad.
+        public event EventHandler<TakeoffGeometryEditorEventArgs> OnProjectBeginLoad;
+
+        public void BeginProjectLoad(TakeoffGeometryEditor editor)
+        {
+            OnProjectBeginLoad?.Invoke(this, new TakeoffGeometryEditorEventArgs(editor));
         }
     }
 

@@ -652,7 +652,8 @@ namespace DevExpress.XtraTreeList
         ColumnEdge,
         ColumnButton,
         BehindColumn,
-        ColumnRightBottom
+        ColumnRightBottom,
+        Prefix
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);

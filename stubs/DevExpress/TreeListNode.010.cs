@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WinForms suite: DevExpress.XtraTreeList.Nodes.TreeListNode, its cells and its place among the shown nodes (members part 010 calls).
+// Stands in for the DevExpress WinForms suite: DevExpress.XtraTreeList.Nodes.TreeListNode, its cells, its selection and its place among the shown nodes (members part 010 calls).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -103,6 +103,23 @@ namespace DevExpress.XtraTreeList.Nodes
             {
                 DevExpress.XtraTreeList.TreeList treeList = TreeView as DevExpress.XtraTreeList.TreeList;
                 return treeList != null && treeList.Selection.Contains(this);
+            }
+            set
+            {
+                DevExpress.XtraTreeList.TreeList treeList = TreeView as DevExpress.XtraTreeList.TreeList;
+                if (treeList == null || value == treeList.Selection.Contains(this))
+                {
+                    return;
+                }
+                if (value)
+                {
+                    treeList.Selection.Add(this);
+                }
+                else
+                {
+                    treeList.Selection.Remove(this);
+                }
+                treeList.Invalidate();
             }
         }
 

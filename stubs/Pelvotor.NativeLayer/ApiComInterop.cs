@@ -83,6 +83,17 @@ public static unsafe class ApiComInterop
 
     public static char* SessionReleaseNameW() { return (char*)Marshal.StringToHGlobalUni(Program.GetName().Version.ToString(2)); }
 
+    /// <summary>The session's text under a key: its release name and product line; no other key is set here.</summary>
+    public static char* SessionGetWideString(string key)
+    {
+        switch (key)
+        {
+            case "session.release_name": return SessionReleaseNameW();
+            case "session.registry.product": return SessionProductLineW();
+            default: return null;
+        }
+    }
+
     /// <summary>The session's own folder, made on first use.</summary>
     public static char* SessionGetSessionDirectory()
     {

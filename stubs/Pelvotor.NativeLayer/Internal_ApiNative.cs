@@ -4,9 +4,9 @@
 // components as the wrapper lays them out (scale at 0, scale orientation at 24, rotation at 56,
 // centre at 88, translation at 112). The host's factoring of a transform into its components
 // cannot be had: a centre or a transform applied changes nothing.
-public static unsafe class Internal_ApiNative
+public static unsafe partial class Internal_ApiNative
 {
-    public static class NativeCalls
+    public static partial class NativeCalls
     {
         public static void DeleteURLDef(LcOaURLDef* link) { NativeFunctions.Hyperlink_RAW_Destroy(link); }
 

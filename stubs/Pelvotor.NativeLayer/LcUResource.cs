@@ -37,6 +37,13 @@ public unsafe partial struct LcUResource
         return true;
     }
 
+    /// <summary>The running program's language: no language folders are there, so every resource is in it.</summary>
+    public static bool impl_DetermineLocaleTag(string resourceName, char** tag)
+    {
+        *tag = Pin(System.Globalization.CultureInfo.CurrentUICulture.Name);
+        return true;
+    }
+
     public static void InternalDelete(LcUResource* obj) { }
 
     public static void global__op_delete(LcUResource* obj, int flags) { }

@@ -5,7 +5,8 @@
 // paths SelectionStore keeps (NativeMethods.Selection.cs), the test folder of a clash element,
 // whose children are the element's tests (GroupItemGetChild/GetNumChildren/FindChild, see
 // NativeMethods.ClashElement.008.cs), the grid functions, which keep what is set on their records
-// (GridRecord, at the end), and the few functions at the end of this file whose comments say what
+// (GridRecord, at the end), the file resolver and the registering of its resolve callbacks (see
+// NativeMethods.FileResolve.cs), and the few functions at the end of this file whose comments say what
 // they give.
 #pragma warning disable 0649, 0169
 using Autodesk.Pelvotor.Internal.ApiImplementation.Schema;
@@ -479,8 +480,8 @@ public static unsafe partial class NativeFunctions
     public static void qwi(ry* a0, long a1, LcOpComment* a2) { }
     public static int qwg(ry* a0, LcOpComment* a1) { return default; }
     public static void qxb(ry* a0) { }
-    public static void LcOpFileResolver_Delete(LcOpFileResolver* a0) { }
-    public static void LcOpFileResolver_Unref(LcOpFileResolver* a0, uint a1) { }
+    public static void LcOpFileResolver_Delete(LcOpFileResolver* a0) { NativeMethods.FileResolverDelete(a0); }
+    public static void LcOpFileResolver_Unref(LcOpFileResolver* a0, uint a1) { NativeMethods.FileResolverDelete(a0); }
     public static void oyr(qg* a0) { }
     public static int oxx(qg* a0, LcOaPropOverrideCategory* a1) { return default; }
     public static void LcOpFileResolver_ClearStaticCache() { }
@@ -1052,10 +1053,10 @@ public static unsafe partial class NativeFunctions
     public static bool ukd(LcOpSelectionSetsElement* a0, LcUInt32Vector* a1, LcOpFindSelectionPath* a2) { return default; }
     public static void ukh(LcOpSelectionElement* a0, LcOpFindSelection* a1) { }
     public static double LcOpSimpleProgress_EndProgress(LcOpSimpleProgress* a0) { return default; }
-    public static void LcOpSwigFileResolveCB_RegisterAsResolveInteractiveCB(LcOpSwigFileResolveCB* a0) { }
-    public static void LcOpSwigFileResolveCB_UnregisterAsResolveInteractiveCB(LcOpSwigFileResolveCB* a0) { }
-    public static void LcOpSwigFileResolveCB_RegisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { }
-    public static void LcOpSwigFileResolveCB_UnregisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { }
+    public static void LcOpSwigFileResolveCB_RegisterAsResolveInteractiveCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_interactiveCBs, a0, true); }
+    public static void LcOpSwigFileResolveCB_UnregisterAsResolveInteractiveCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_interactiveCBs, a0, false); }
+    public static void LcOpSwigFileResolveCB_RegisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_externalCBs, a0, true); }
+    public static void LcOpSwigFileResolveCB_UnregisterAsResolveExternalCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_externalCBs, a0, false); }
     public static void vbg(LcOpState* a0) { }
     /// <summary>The host's active state: one, empty (no model loaded), for as long as the host runs.</summary>
     public static void* vbf() { return s_activeState; }
@@ -1067,8 +1068,8 @@ public static unsafe partial class NativeFunctions
     public static void tnz(LcOpTextureSpacePlane* a0, LcLVec3f* a1, LcLVec3f* a2) { }
     public static void tny(LcOpTextureSpacePlane* a0, LcLVec3f* a1, LcLVec3f* a2) { }
     public static void tnw(LcOpTextureSpaceBox* a0, LcLVec3f* a1, LcLVec3f* a2) { }
-    public static void LcOpSwigFileResolveCB_RegisterAsResolveMonitorCB(LcOpSwigFileResolveCB* a0) { }
-    public static void LcOpSwigFileResolveCB_UnregisterAsResolveMonitorCB(LcOpSwigFileResolveCB* a0) { }
+    public static void LcOpSwigFileResolveCB_RegisterAsResolveMonitorCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_monitorCBs, a0, true); }
+    public static void LcOpSwigFileResolveCB_UnregisterAsResolveMonitorCB(LcOpSwigFileResolveCB* a0) { NativeMethods.FileResolveCBRegister(NativeMethods.s_monitorCBs, a0, false); }
     public static void tnv(LcOpTextureSpaceBox* a0, LcLVec3f* a1, LcLVec3f* a2) { }
     public static void LcOpToneMapping_delete(LcOpToneMapping* a0) { }
     public static void ubv(ir* a0) { }

@@ -375,8 +375,7 @@ public unsafe partial struct LcOglFontMetrics
 }
 public unsafe partial struct LcOglGraphics
 {
-    public void SetPolygonTessellationWindingRule(LcOglGraphics.TessellationWindingRule a0) { }
-    public unsafe partial struct TessellationWindingRule
+    public enum TessellationWindingRule
     {
     }
 }

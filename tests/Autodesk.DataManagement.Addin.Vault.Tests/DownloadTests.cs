@@ -8,7 +8,7 @@ using FormsLibrary = Autodesk.DataManagement.Client.Framework.Forms.Library;
 
 public class DownloadTests
 {
-    class LocalFile : IFile { public string Name { get; set; } }
+    class LocalFile : IFile { public string Name { get; set; } public string FullName => Name; }
 
     [Fact]
     public void RevisionDownloadListsEachFileAndKeepsSavedOptionsOut()

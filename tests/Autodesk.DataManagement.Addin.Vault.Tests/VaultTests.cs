@@ -10,7 +10,7 @@ using WsFile = Autodesk.Connectivity.WebServices.File;
 
 public class VaultTests
 {
-    class LocalFile : IFile { public string Name => "a.dwg"; }
+    class LocalFile : IFile { public string Name => "a.dwg"; public string FullName => Name; }
 
     static WsFile Version(long id, int verNum, int maxCkIn, FileRev rev) =>
         new WsFile { Id = id, MasterId = 7, Name = "a.dwg", VerNum = verNum, MaxCkInVerNum = maxCkIn, FileRev = rev,

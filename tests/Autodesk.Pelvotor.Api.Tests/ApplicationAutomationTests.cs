@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Autodesk.Pelvotor.Api.Tests
 {
+    [Collection("application GUI")]
     public class ApplicationAutomationTests : IDisposable
     {
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "automation-" + Guid.NewGuid().ToString("N"));
@@ -38,6 +39,7 @@ namespace Autodesk.Pelvotor.Api.Tests
             public void Print(string printer, string driver, string port) { Calls.Add("Print " + (printer ?? "-") + " " + (driver ?? "-") + " " + (port ?? "-")); }
             public void EnableProgressWhenAutomated() { Calls.Add("Enable"); }
             public void DisableProgressWhenAutomated() { Calls.Add("Disable"); }
+            public FileResolutionResponse ResolveInteractive(FileReferenceResolver resolver, string file, out string resolved_to_open) { Calls.Add("Resolve " + file); resolved_to_open = null; return FileResolutionResponse.Cancel; }
         }
 
         [Fact]
@@ -101,6 +103,16 @@ namespace Autodesk.Pelvotor.Api.Tests
             {
                 Assert.Equal(new Size(64, 32), image.Size);
             }
+        }
+
+        [Fact]
+        public void TheVersionIsReadFromTheApisAssemblyAndTheRuntimesSession()
+        {
+            ApplicationVersion version = Autodesk.Pelvotor.Api.Interop.VersionAccessor.Version;
+            Version assembly = typeof(Application).Assembly.GetName().Version;
+            Assert.Equal(assembly.Build * 100 + assembly.Revision, version.Build);
+            Assert.Equal(Autodesk.Pelvotor.Api.Interop.LcUSession.ReleaseNameW(), version.RuntimeProductName);
+            Assert.False(version.IsRuntimeBeta);
         }
     }
 }

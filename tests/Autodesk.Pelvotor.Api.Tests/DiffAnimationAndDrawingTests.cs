@@ -65,5 +65,15 @@ namespace Autodesk.Pelvotor.Api.Tests
 
             Assert.Throws<ArgumentNullException>(() => options.SetElementItemPath(0, null));
         }
+
+        [Fact]
+        public void GraphicsOutsideARenderIsReadOnlyAndRefusesItsWindingRule()
+        {
+            NativeHandleInit init = Init();
+            var graphics = (Graphics)Graphics.InternalFactory(ref init);
+            Assert.True(graphics.IsReadOnly);
+            Assert.Throws<InvalidOperationException>(() => graphics.PolygonTessellationWindingRule);
+            Assert.Throws<InvalidOperationException>(() => graphics.PolygonTessellationWindingRule = default(TessellationWindingRule));
+        }
     }
 }

@@ -25,7 +25,9 @@ namespace Autodesk.Takeoff.DbService
             "CREATE TABLE IF NOT EXISTS SectionObjectProperty (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, NodeId INTEGER, Name TEXT, Value TEXT, Deleted INTEGER NOT NULL DEFAULT 0);" +
             "CREATE TABLE IF NOT EXISTS LegendVisibility (SectionHref TEXT PRIMARY KEY, Visible INTEGER);" +
             "CREATE TABLE IF NOT EXISTS SheetLegendItem (Id INTEGER PRIMARY KEY AUTOINCREMENT, SectionHref TEXT, ItemId INTEGER, CommandType TEXT);" +
-            "CREATE TABLE IF NOT EXISTS MarkupGeometry (SectionHref TEXT, MarkupId INTEGER, Type INTEGER, Points TEXT, PRIMARY KEY (SectionHref, MarkupId));";
+            "CREATE TABLE IF NOT EXISTS MarkupGeometry (SectionHref TEXT, MarkupId INTEGER, Type INTEGER, Points TEXT, PRIMARY KEY (SectionHref, MarkupId));" +
+            "CREATE TABLE IF NOT EXISTS LazyAction (MarkupId INTEGER, MarkupType INTEGER, Action INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS SectionProvider (SectionHref TEXT PRIMARY KEY, Provider TEXT);";
 
         private static readonly System.Collections.Generic.Dictionary<IntPtr, DbConnection> sOpened = new System.Collections.Generic.Dictionary<IntPtr, DbConnection>();
 

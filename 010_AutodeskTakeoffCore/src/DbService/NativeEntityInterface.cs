@@ -204,6 +204,23 @@ namespace Autodesk.Takeoff.DbService
             return true;
         }
 
+        /// <summary>
+        /// The program that published the section's drawing, as stored for the section (table
+        /// SectionProvider); null when none is stored.
+        /// </summary>
+        public static string GetProviderByHref(IDbConnection connection, string href)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero)
+            {
+                return null;
+            }
+            using (SqliteCommand command = db.CreateCommand("SELECT Provider FROM SectionProvider WHERE SectionHref = @p0", href))
+            {
+                return command.ExecuteScalar() as string;
+            }
+        }
+
         public static TakeoffEntityType GetEntityTypeFromEntityID(IDbConnection connection, int databaseID)
         {
             DbConnection db = connection as DbConnection;

@@ -34,6 +34,23 @@ namespace Autodesk.Takeoff.DbService
         }
 
         /// <summary>
+        /// Drops the rows of deleted sections for good (their delete can no longer be undone).
+        /// </summary>
+        public static bool DeleteObjectPropertiesTable(IDbConnection connection)
+        {
+            DbConnection db = connection as DbConnection;
+            if (db == null || db.NativeConnection == IntPtr.Zero)
+            {
+                return false;
+            }
+            using (SqliteCommand command = db.CreateCommand("DELETE FROM SectionObjectProperty WHERE Deleted = 1"))
+            {
+                command.ExecuteNonQuery();
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Copies the live property rows of each source section (key) to its pasted section (value).
         /// </summary>
         public static bool CopyPasteObjectProperties(IDbConnection connection, IDictionary<string, string> sectionMap)

@@ -8,11 +8,12 @@ using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Core.Framework.UI;
-using Autodesk.Takeoff.Common.Events.UI;
-using Autodesk.Takeoff.Common.UI;
 
 namespace Autodesk.Takeoff.Core.ProjectFunctors
 {
+    // Inside Autodesk.Takeoff.Core, 'Utilities' would name the core's own Utilities namespace.
+    using Utilities = Autodesk.Takeoff.Utilities;
+
     /// <summary>
     /// Blocks measuring tools on sheets whose drawing units are unset, and picks a tool that suits
     /// the type of each section as it is activated.
@@ -58,7 +59,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
                     {
                         if (mTakeoffCore.TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection != null)
                         {
-                            mTakeoffCore.TakeoffInstance.TakeoffForm.HContentBrowser.ShowProperties(mTakeoffCore.TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection, (int)ResourceType.RESOURCE_DOCUMENT);
+                            mTakeoffCore.TakeoffInstance.TakeoffForm.HContentBrowser.ShowProperties(mTakeoffCore.TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection, 1);
                         }
 
                         // The properties view may not have set units, so the flag is read again;
@@ -104,7 +105,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
 
             // Rich DWF and rich 2.5D sections are treated as the same kind; other section types
             // leave the tool as it is.
-            bool is3DSection = section.SectionType == SectionType.SheetSectionPerspective;
+            bool is3DSection = section.SectionType == SectionType.Model;
             bool is2DSection = section.SectionType == SectionType.Sheet;
             bool is2d5Section = section.SectionType == SectionType.RichDwf || section.SectionType == SectionType.SheetSectionRich2d5;
 

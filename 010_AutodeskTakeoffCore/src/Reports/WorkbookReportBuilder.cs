@@ -117,7 +117,7 @@ namespace Autodesk.Takeoff.Core.Reports
 
         private bool IsVisible(ITakeoffEntity entity)
         {
-            if (entity == null || !entity.Visible || entity.Type == TakeoffEntityType.Project)
+            if (entity == null || !entity.Visible || entity is ITakeoffRoot)
             {
                 return false;
             }

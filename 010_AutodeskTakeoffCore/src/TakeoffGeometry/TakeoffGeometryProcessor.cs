@@ -467,7 +467,7 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
                 // Manual area markups are collected whether or not they are on the current
                 // section, so their stored draw properties are updated even while their canvas
                 // change is queued.
-                if ((node.MarkupType == MarkupType.Area) && !node.IsAutoTakeoff)
+                if (IsAreaMarkup(node) && !node.IsAutoTakeoff)
                 {
                     visibleChangedList.Add(node);
                 }
@@ -550,7 +550,7 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
 
             // Reads the markup's stored geometry from the database so it can be pasted elsewhere.
             // Returns null for a null node.
-            TakeoffGeomData geomData = GeometryFactory.Build(mApplicationInstance.ActiveProject.ActiveDbConnection, node.NodeID, node.URI, eMarkupType.None);
+            TakeoffGeomData geomData = GeometryFactory.Build(mApplicationInstance.ActiveProject.ActiveDbConnection, node.NodeID, node.URI, eMarkupType.Unknown);
             return geomData;
             
         }
@@ -1220,7 +1220,7 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
 
                 if (item.Value.Equals(SyncParam.Create))
                 {
-                    if (item.Key.MarkupType == MarkupType.Compare)
+                    if (item.Key.MarkupType == MarkupType.SheetCompare)
                     {
                         createCompareDatas.Add(item.Key);
                     }
@@ -1250,7 +1250,7 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
                 }
                 else if (item.Value.Equals(SyncParam.Modify))
                 {
-                    if (item.Key.MarkupType == MarkupType.Compare)
+                    if (item.Key.MarkupType == MarkupType.SheetCompare)
                     {
                         // Modify replays for compare markups never change visibility.
                         item.Key.Property.IsVisibleChanged = false;
@@ -1267,7 +1267,7 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
                            modifyModelColorDatas.Add(item.Key);
                        }
                     }
-                    if ((item.Key.MarkupType == MarkupType.Area) && !item.Key.IsAutoTakeoff)
+                    if (IsAreaMarkup(item.Key) && !item.Key.IsAutoTakeoff)
                     {
                         Autodesk.Takeoff.Common.Data.Markup tempMarkup = item.Key as Autodesk.Takeoff.Common.Data.Markup;
                         modifyData.Add(tempMarkup);
@@ -1472,6 +1472,15 @@ namespace Autodesk.Takeoff.Core.TakeoffGeometry
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// Whether the markup is an area object's: this version's markups name no area kind.
+        /// </summary>
+        private static bool IsAreaMarkup(IMarkup node)
+        {
+            Autodesk.Takeoff.Common.Data.Markup markup = node as Autodesk.Takeoff.Common.Data.Markup;
+            return (markup != null) && (markup.TakeoffObject is IAreaTakeoffObject);
         }
 
         private bool IsSectionFirstLoaded(string sectionStr)

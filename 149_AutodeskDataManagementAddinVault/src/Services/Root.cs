@@ -5,7 +5,7 @@ namespace Autodesk.DataManagement.Addin.Vault.Services
 	/// <summary>
 	/// The add-in's root: one shared instance that the host drives through Entry. Init takes the
 	/// host system's names and options, Startup makes the state of the connection (the
-	/// DataController) and Shutdown drops it.
+	/// DataController) with its commands, and Shutdown drops it.
 	/// </summary>
 	public class Root
 	{
@@ -45,6 +45,9 @@ namespace Autodesk.DataManagement.Addin.Vault.Services
 				return false;
 			}
 			DataController = new DataController { VaultOptions = new Options { SystemOptions = SystemOptions } };
+			DataController.CmdManager.Add(new Command.GetLatest(DataController.VaultOptions), DataController);
+			DataController.CmdManager.Add(new Command.GetRevision(DataController.VaultOptions), DataController);
+			DataController.CmdManager.Add(new Command.CheckOut(DataController.VaultOptions), DataController);
 			return true;
 		}
 

@@ -21,6 +21,11 @@ namespace Autodesk.DataManagement.Addin.Vault.Workflow
 	public class DownloadOptions
 	{
 		public Operations DefaultAction { get; set; }
+
+		/// <summary>
+		/// The comment the files are checked out with.
+		/// </summary>
+		public string Comment { get; set; }
 	}
 
 	/// <summary>
@@ -28,6 +33,26 @@ namespace Autodesk.DataManagement.Addin.Vault.Workflow
 	/// </summary>
 	public class DownloadConfiguration
 	{
+		/// <summary>
+		/// Which files besides the selected ones are downloaded.
+		/// </summary>
+		public Criteria.AssociationOptions IncludeAssociatedFiles { get; set; }
+	}
+
+	/// <summary>
+	/// A version of a file on the server, with the folder it is in.
+	/// </summary>
+	public class RemoteFileVersion
+	{
+		public RemoteFileVersion(Autodesk.Connectivity.WebServices.File file, Autodesk.Connectivity.WebServices.Folder folder)
+		{
+			File = file;
+			Folder = folder;
+		}
+
+		public Autodesk.Connectivity.WebServices.File File { get; private set; }
+
+		public Autodesk.Connectivity.WebServices.Folder Folder { get; private set; }
 	}
 
 	/// <summary>
@@ -38,6 +63,11 @@ namespace Autodesk.DataManagement.Addin.Vault.Workflow
 		public IFile File { get; set; }
 
 		public Operations Action { get; set; }
+
+		/// <summary>
+		/// The version to get; null for the latest.
+		/// </summary>
+		public RemoteFileVersion Version { get; set; }
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ namespace Autodesk.Pelvotor.Api
       this.SetDownloadFile((global::System.Boolean)true);
       global::Autodesk.Pelvotor.Api.FileReferenceResolveResult ret = global::Autodesk.Pelvotor.
       Api.Interop.AbortOnException.CallFunc<System.String, System.Boolean, global::Autodesk.
-      Navisworks.Api.FileReferenceResolveResult>((global::Autodesk.Pelvotor.Api.Interop.AbortOnException.
+      Pelvotor.Api.FileReferenceResolveResult>((global::Autodesk.Pelvotor.Api.Interop.AbortOnException.
       Func2<System.String, System.Boolean, global::Autodesk.Pelvotor.Api.FileReferenceResolveResult>)ResolveImpl, fileReference, (global::System.Boolean)true);
       global::System.GC.KeepAlive((object)(this));
       return ret;

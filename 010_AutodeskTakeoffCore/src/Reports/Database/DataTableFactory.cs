@@ -32,13 +32,14 @@ namespace Autodesk.Takeoff.Core.Reports.Database
         private const int COLUMN_ID_EQUIPMENT_COST_PER_UNIT = 12;
         private const int COLUMN_ID_EQUIPMENT_COST = 13;
         private const int COLUMN_ID_TOTAL_COST = 14;
-        private const int COLUMN_ID_LENGTH = 15;
-        private const int COLUMN_ID_HEIGHT = 16;
-        private const int COLUMN_ID_NUMBER_OF_PIECES = 17;
-        private const int COLUMN_ID_VOLUME = 18;
-        private const int COLUMN_ID_MATERIAL_DENSITY = 19;
-        private const int COLUMN_ID_WIDTH = 20;
-        private const int COLUMN_ID_SURFACE_DENSITY = 21;
+        // The standard dimension columns that TakeoffReportColumnsID offers.
+        private const int COLUMN_ID_LENGTH = TakeoffReportColumnsID.kLengthColId;
+        private const int COLUMN_ID_AREA = TakeoffReportColumnsID.kAreaColId;
+        private const int COLUMN_ID_VOLUME = TakeoffReportColumnsID.kVolumeColId;
+        private const int COLUMN_ID_PERIMETER = TakeoffReportColumnsID.kPerimeterColId;
+        private const int COLUMN_ID_HEIGHT = TakeoffReportColumnsID.kHeightColId;
+        private const int COLUMN_ID_COUNT = TakeoffReportColumnsID.kCountColId;
+        private const int COLUMN_ID_THICKNESS = TakeoffReportColumnsID.kThicknessColId;
         private const int COLUMN_ID_UNIT_TIME = 24;
         private const int COLUMN_ID_TIME = 25;
         private const int COLUMN_ID_OBJECT_COMPLEXITY = 26;
@@ -493,13 +494,13 @@ namespace Autodesk.Takeoff.Core.Reports.Database
         /// </summary>
         private bool NeedInsertNullToDB(ITakeoffItem item, ITakeoffComponent component, Autodesk.Takeoff.Common.Interfaces.ICost cost)
         {
-            if (cost.QuantityType == TakeoffQuantityType.Undefined || cost.QuantityType == TakeoffQuantityType.UnitTime || (cost.QuantityType == TakeoffQuantityType.ByTime && item.Time.QuantityType == TakeoffQuantityType.UnitTime))
+            if (cost.QuantityType == TakeoffQuantityType.Undefined || cost.QuantityType == TakeoffQuantityType.One || (cost.QuantityType == TakeoffQuantityType.Hours && item.Time.QuantityType == TakeoffQuantityType.One))
             {
                 return true;
             }
             else if (component != null)
             {
-                if (cost.QuantityType == TakeoffQuantityType.ByQuantity)
+                if (cost.QuantityType == TakeoffQuantityType.Quantity1)
                 {
                     double result;
                     if (double.TryParse(component.Quantity1.Formula, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out result))
@@ -507,7 +508,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                         return true;
                     }
                 }
-                else if (cost.QuantityType == TakeoffQuantityType.ByQuantity2)
+                else if (cost.QuantityType == TakeoffQuantityType.Quantity2)
                 {
                     double result;
                     if (double.TryParse(component.Quantity2.Formula, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out result))
@@ -720,7 +721,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                         // Time is null when the referenced item's time is per unit time or
                         // undefined. Otherwise the calculator total is written with the item's
                         // time unit.
-                        if (extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.UnitTime || extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.Undefined)
+                        if (extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.One || extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.Undefined)
                         {
                             builder.InsertProperties(columnInfo.ColumnName, null);
                         }
@@ -731,7 +732,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
 
                         break;
                     case COLUMN_ID_UNIT_TIME:
-                        if (extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.UnitTime || extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.Undefined)
+                        if (extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.One || extractedComponent.Reference.Time.QuantityType == TakeoffQuantityType.Undefined)
                         {
                             builder.InsertProperties(columnInfo.ColumnName, null);
                         }
@@ -826,7 +827,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
 
             builder.InsertProperties("ParentEntityID", parentID);
             // Groups get only a description. All other general columns stay unset.
-            if (entity.Type == TakeoffEntityType.Group)
+            if (entity is ITakeoffGroup)
             {
                 builder.InsertProperties(ReportsUI.STR_COLUMN_DESCRIPTION, GetEntityName(entity));
             }
@@ -991,7 +992,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                                 // For objects, time is null when the item's time is per unit time
                                 // or undefined. Items and components always get their total with
                                 // two decimals.
-                                if (entity is ITakeoffObject && (refItem.Time.QuantityType.Equals(TakeoffQuantityType.UnitTime) || refItem.Time.QuantityType.Equals(TakeoffQuantityType.Undefined)))
+                                if (entity is ITakeoffObject && (refItem.Time.QuantityType.Equals(TakeoffQuantityType.One) || refItem.Time.QuantityType.Equals(TakeoffQuantityType.Undefined)))
                                 {
                                     builder.InsertProperties(columnInfo.ColumnName, null);
                                 }
@@ -1005,7 +1006,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                         case COLUMN_ID_UNIT_TIME:
                             if (bRefItemNotNull)
                             {
-                                if (refItem.Time.QuantityType == TakeoffQuantityType.Undefined || (entity is ITakeoffObject && refItem.Time.QuantityType.Equals(TakeoffQuantityType.UnitTime)))
+                                if (refItem.Time.QuantityType == TakeoffQuantityType.Undefined || (entity is ITakeoffObject && refItem.Time.QuantityType.Equals(TakeoffQuantityType.One)))
                                 {
                                     builder.InsertProperties(columnInfo.ColumnName, null);
                                 }
@@ -1081,10 +1082,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                 }
                 else if (columnInfo.ColumnID == COLUMN_ID_OBJECT_COMPLEXITY)
                 {
-                    if (takeoffObject.Type != TakeoffEntityType.Group)
-                    {
-                        builder.InsertProperties(columnInfo.ColumnName, takeoffObject.Complexity);
-                    }
+                    builder.InsertProperties(columnInfo.ColumnName, takeoffObject.Complexity);
                 }
                 else if (columnInfo.GroupID == COLUMN_GROUP_ID_EXTENDED_DATA)
                 {
@@ -1151,23 +1149,23 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                     case COLUMN_ID_HEIGHT:
                         val = entity.GetValue(TakeoffValueType.Height);
                         break;
-                    case COLUMN_ID_MATERIAL_DENSITY:
-                        val = entity.GetValue(TakeoffValueType.MaterialDensity);
+                    case COLUMN_ID_AREA:
+                        val = entity.GetValue(TakeoffValueType.Area);
                         break;
                     case COLUMN_ID_LENGTH:
                         val = entity.GetValue(TakeoffValueType.Length);
                         break;
-                    case COLUMN_ID_NUMBER_OF_PIECES:
-                        val = entity.GetValue(TakeoffValueType.NumberOfPieces);
+                    case COLUMN_ID_COUNT:
+                        val = entity.GetValue(TakeoffValueType.Count);
                         break;
-                    case COLUMN_ID_SURFACE_DENSITY:
-                        val = entity.GetValue(TakeoffValueType.SurfaceDensity);
+                    case COLUMN_ID_PERIMETER:
+                        val = entity.GetValue(TakeoffValueType.Perimeter);
                         break;
                     case COLUMN_ID_VOLUME:
                         val = entity.GetValue(TakeoffValueType.Volume);
                         break;
-                    case COLUMN_ID_WIDTH:
-                        val = entity.GetValue(TakeoffValueType.Width);
+                    case COLUMN_ID_THICKNESS:
+                        val = entity.GetValue(TakeoffValueType.Thickness);
                         break;
                     default:
                         break;
@@ -1269,11 +1267,11 @@ namespace Autodesk.Takeoff.Core.Reports.Database
                 // abbreviation only when it is not.
                 if (IncludeParentGroup)
                 {
-                    name = entity.ToString(EntityNameStyle.WBS);
+                    name = entity.ToString(EntityNameStyle.EntityNameWithWholePath);
                 }
                 else
                 {
-                    name = entity.ToString(EntityNameStyle.AbbrOnly);
+                    name = entity.ToString(EntityNameStyle.EntityName);
                 }
             }
             else if (entity is ITakeoffObject)

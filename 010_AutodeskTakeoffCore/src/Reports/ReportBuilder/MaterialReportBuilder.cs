@@ -2,6 +2,7 @@ using System;
 using Autodesk.Takeoff.Core.Reports.Database;
 using Autodesk.Takeoff.Core.Reports.UI;
 using ThirdParty.craxddrt20;
+using Report = ThirdParty.craxddrt20.Report;
 
 namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
 {

@@ -5,6 +5,7 @@ using Autodesk.Takeoff.Core.Reports.Database;
 using Autodesk.Takeoff.Core.Reports.UI;
 using Autodesk.Takeoff.Formula;
 using ThirdParty.craxddrt20;
+using Report = ThirdParty.craxddrt20.Report;
 
 namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
 {

@@ -24,5 +24,10 @@ namespace Autodesk.Pelvotor.Api.ApplicationParts
         /// Hides progress while the application is driven by automation.
         /// </summary>
         void DisableProgressWhenAutomated();
+
+        /// <summary>
+        /// Asks the user for a file reference that was not found: the response and the file chosen.
+        /// </summary>
+        FileResolutionResponse ResolveInteractive(FileReferenceResolver resolver, string file, out string resolved_to_open);
     }
 }

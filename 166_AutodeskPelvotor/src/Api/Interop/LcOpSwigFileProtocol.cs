@@ -9,7 +9,7 @@ namespace Autodesk.Pelvotor.Api.Interop
 	/// Wraps a native file protocol. It adds no cleanup of its own, so release follows the base
 	/// file protocol type.
 	/// </summary>
-	public class LcOpSwigFileProtocol : LcUFileProtocol
+	public partial class LcOpSwigFileProtocol : LcUFileProtocol
 	{
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

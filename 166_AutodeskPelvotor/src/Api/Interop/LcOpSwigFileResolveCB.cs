@@ -2,7 +2,7 @@
 
 namespace Autodesk.Pelvotor.Api.Interop
 {
-  public class LcOpSwigFileResolveCB : NativeHandle
+  public partial class LcOpSwigFileResolveCB : NativeHandle
   {
     [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference")]

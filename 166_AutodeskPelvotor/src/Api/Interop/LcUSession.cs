@@ -23,7 +23,7 @@ namespace Autodesk.Pelvotor.Api.Interop {
 	/// Wraps the native session object. All members but the cleanup, factories and GetNativePtr are
 	/// static and read session-wide values, so no instance is needed to call them.
 	/// </summary>
-	public unsafe class LcUSession : global::Autodesk.Pelvotor.Api.NativeHandle {
+	public unsafe partial class LcUSession : global::Autodesk.Pelvotor.Api.NativeHandle {
 
 
 		#region INativeClass implementation

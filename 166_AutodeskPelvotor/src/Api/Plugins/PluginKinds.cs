@@ -22,6 +22,78 @@ namespace Autodesk.Pelvotor.Api.Plugins
     /// </summary>
     public abstract class FileProtocolPlugin : Plugin
     {
+        /// <summary>Whether the protocol copies whole files in and out (GetFile, PutFile).</summary>
+        public virtual bool SupportsGetPut { get { return false; } }
+
+        /// <summary>Whether the host may open the protocol's files directly (OpenFile).</summary>
+        public virtual bool SupportsDirectOpen { get { return false; } }
+
+        /// <summary>Whether the protocol keeps its own cache (GetFileToCache).</summary>
+        public virtual bool SupportsOwnCache { get { return false; } }
+
+        /// <summary>Whether the protocol's files are remote.</summary>
+        public virtual bool IsRemote { get { return false; } }
+
+        /// <summary>Fills in the metadata of the file at the uri; false when there is none.</summary>
+        public abstract bool GetFileInfo(Uri uri, FileMetadata info);
+
+        /// <summary>Copies the file at the uri to a local path; false when it could not.</summary>
+        public virtual bool GetFile(Uri uri, string localPath, Progress progress) { return false; }
+
+        /// <summary>Copies the file at the uri into the protocol's cache; false when it could not.</summary>
+        public virtual bool GetFileToCache(Uri uri, Progress progress, out string cachePath)
+        {
+            cachePath = null;
+            return false;
+        }
+
+        /// <summary>Copies a local file to the uri; false when it could not.</summary>
+        public virtual bool PutFile(string localPath, Uri uri, Progress progress) { return false; }
+
+        /// <summary>Opens the file at the uri; the handle is read or written, then closed.</summary>
+        public abstract FileProtocolHandle OpenFile(Uri uri, FileProtocolOpenMode mode);
+
+        /// <summary>Where a child, stored beside its parent, is once the parent has moved; false leaves it to the host.</summary>
+        public virtual bool TryResolveAbsolute(string originalParent, string originalChild, string resolvedParent, out string resolvedChild)
+        {
+            resolvedChild = null;
+            return false;
+        }
+
+        /// <summary>Where a child stored relative to its resolved parent is; false leaves it to the host.</summary>
+        public virtual bool TryResolveRelative(string resolvedParent, string relativeChild, out string resolvedChild)
+        {
+            resolvedChild = null;
+            return false;
+        }
+
+        /// <summary>The name shown for the uri; false leaves it to the host.</summary>
+        public virtual bool TryGetDisplayName(Uri uri, out string displayName)
+        {
+            displayName = null;
+            return false;
+        }
+
+        /// <summary>The full name shown for the uri; false shows the uri itself.</summary>
+        public virtual bool TryGetVerboseDisplayName(Uri uri, out string displayName)
+        {
+            displayName = null;
+            return false;
+        }
+
+        /// <summary>The physical path behind a logical uri; false keeps the uri.</summary>
+        public virtual bool TryGetPhysicalPath(Uri logicalUri, out string physicalPath)
+        {
+            physicalPath = null;
+            return false;
+        }
+
+        /// <summary>The path the recently-used list keeps for the uri; false keeps the uri.</summary>
+        public virtual bool TryGetMRUPath(Uri logicalUri, out string mruPath)
+        {
+            mruPath = null;
+            return false;
+        }
     }
 
     /// <summary>

@@ -18,5 +18,11 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         {
             s_gui = gui;
         }
+
+        /// <summary>
+        /// The viewer's own interactive resolver of file references, asked before the GUI; null when
+        /// the host sets none.
+        /// </summary>
+        public static ResolveInteractiveImpl RoamerResolveImpl { get; set; }
     }
 }

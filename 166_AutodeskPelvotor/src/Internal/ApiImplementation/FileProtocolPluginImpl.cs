@@ -11,7 +11,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
     /// <summary>
     /// Adapter the native host calls into; every member forwards to the wrapped managed plugin.
     /// </summary>
-    class FileProtocolPluginImpl : LcOpSwigFileProtocol
+    class FileProtocolPluginImpl : Api.Interop.LcOpSwigFileProtocol
     {
         private FileProtocolPlugin m_plugin;
 
