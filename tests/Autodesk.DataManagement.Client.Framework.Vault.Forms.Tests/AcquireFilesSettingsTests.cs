@@ -28,6 +28,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
             }
         }
 
+        /// <summary>As a program touches Library on its UI thread first, the thread this test runs on is the main thread.</summary>
+        public AcquireFilesSettingsTests()
+        {
+            Framework.Library.MainThreadDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+        }
+
         sealed class Settings : InteractiveAcquireFileSettings
         {
             public Settings() : base(null, IntPtr.Zero, "Get", false) { }

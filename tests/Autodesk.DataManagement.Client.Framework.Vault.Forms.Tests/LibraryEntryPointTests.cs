@@ -23,8 +23,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
             FormsLibrary.ApplicationConfiguration.ApplicationFolderPath = new FolderPathAbsolute(folder + Path.DirectorySeparatorChar);
         }
 
+        /// <summary>As a program touches Library on its UI thread first, the thread this test runs on is the main thread.</summary>
         public LibraryEntryPointTests()
         {
+            Framework.Library.MainThreadDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             WebServiceManager.VaultServices = new InProcessVaultServer("TestServer");
         }
 
