@@ -535,7 +535,7 @@ namespace Autodesk.Map.IM.Forms.Report
             // PreViewControl
             // 
             AutoScaleDimensions = new SizeF(Convert.ToSingle(HiDpi.GetMonitorStandardDpiX()), Convert.ToSingle(HiDpi.GetMonitorStandardDpiY()));
-            AutoScaleMode = AutoScaleMode.Font;
+            AutoScaleMode = AutoScaleMode.Dpi;
             PanelOutter.ResumeLayout(false);
             PanelPreViewTop.ResumeLayout(false);
             PanelButtons.ResumeLayout(false);
