@@ -207,7 +207,7 @@ namespace Autodesk.Map.IM.Forms
             databaseGroupBox.ResumeLayout(false);
             databaseGroupBox.PerformLayout();
             AutoScaleDimensions = new System.Drawing.SizeF(ControlHiPPIHelper.StandardDPIX, ControlHiPPIHelper.StandardDPIY);
-            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             ResumeLayout(false);
             PerformLayout();
         }
