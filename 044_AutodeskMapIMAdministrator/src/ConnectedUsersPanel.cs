@@ -109,9 +109,11 @@ namespace Autodesk.Map.IM.Administrator
             // list re-evaluates visibility.
             pictureBox.Image = IconAsImage.Warning;
 
-            listBoxUsers.DataSource = connectedUsers;
-            // Subscribed after binding and before the first SetVisibility, so every later add or
-            // remove updates Visible.
+            // The list shows connectedUsers through ListChanged rather than as its DataSource:
+            // Mono's ListBox selects the bound list's current row, which a list with
+            // SelectionMode.None refuses (ArgumentException), so the page could not be made.
+            // Subscribed before the first SetVisibility, so every later add or remove updates
+            // the list and Visible.
             connectedUsers.ListChanged += new ListChangedEventHandler(connectedUsers_ListChanged);
             this.BackColorChanged += new EventHandler(ConnectedUsersPanel_BackColorChanged);
             SetVisibility();
@@ -125,6 +127,11 @@ namespace Autodesk.Map.IM.Administrator
 
         void connectedUsers_ListChanged(object sender, ListChangedEventArgs e)
         {
+            listBoxUsers.Items.Clear();
+            foreach (string user in connectedUsers)
+            {
+                listBoxUsers.Items.Add(user);
+            }
             SetVisibility();
         }
 
