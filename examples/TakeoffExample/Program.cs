@@ -20,7 +20,7 @@ namespace TakeoffExample
 {
     /// <summary>
     /// Runs the jobs of the takeoff libraries (013 Utilities, 009 Common, 011 DataModel, 010 Core,
-    /// 012 Plugin.GAEB) without the program's application and main window, which are not here:
+    /// 012 Plugin.GAEB) that the takeoff program (AutodeskTakeoff) does not show:
     /// reads a unit and converts a value, checks and evaluates a quantity formula, works out a
     /// takeoff object's quantity and its item's costs, then exports the item to a GAEB file in a
     /// temp folder and imports it back. Usage: TakeoffExample (no arguments).

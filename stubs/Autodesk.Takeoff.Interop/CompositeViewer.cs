@@ -59,6 +59,12 @@ namespace Autodesk.Takeoff.Interop
 
         private readonly HierarchicalContentBrowserMediator mHierarchicalContentBrowserMediator = new HierarchicalContentBrowserMediator();
 
+        // A sheet activated in the content browser is the one shown.
+        public CompositeViewer()
+        {
+            mHierarchicalContentBrowserMediator.OnHierarchicalContentActivated += (sender, e) => CurrentSectionHref = e.HierarchicalContentBrowserNode.Href ?? string.Empty;
+        }
+
         public HierarchicalContentBrowserMediator HierarchicalContentBrowserMediator
         {
             get { return mHierarchicalContentBrowserMediator; }
@@ -101,7 +107,8 @@ namespace Autodesk.Takeoff.Interop
 
         public ViewerTool CurrentViewerTool { get; set; }
 
-        public string CurrentSectionHref { get; set; }
+        // The href of the sheet shown; none (empty) until one is activated.
+        public string CurrentSectionHref { get; set; } = string.Empty;
 
         public ViewerTool DefaultViewerTool { get; set; }
 
@@ -145,6 +152,14 @@ namespace Autodesk.Takeoff.Interop
                 OnBeginLoadItem?.Invoke(this, new LoadItemEventArgs("SECTION"));
                 OnEndLoadItem?.Invoke(this, new LoadItemEventArgs("SECTION"));
             }
+        }
+
+        // The viewer opens a project's file: a project load begins with a new geometry editor, then the
+        // file is shown.
+        public void OpenProject(string projectPath)
+        {
+            mTakeoffEntityMediator.BeginProjectLoad(new TakeoffGeometryEditor());
+            SourcePath = projectPath;
         }
 
         public void CloseFile()

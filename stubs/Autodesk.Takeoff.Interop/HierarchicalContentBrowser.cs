@@ -187,6 +187,8 @@ namespace Autodesk.Takeoff.Interop
         {
             HierarchicalContentBrowserNode sheet = new HierarchicalContentBrowserNode(eNodeSectionType.eNodeSectionType_VectorSheetTab, Path.GetFileNameWithoutExtension(file));
             sheet.Href = file;
+            // nothing is drawn: the sheet's thumbnail is blank
+            sheet.Thumbnail = new Bitmap(64, 64);
             return sheet;
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the drawing viewer's takeoff tools mediator (Autodesk.Takeoff.Interop): the viewer tells
 // the core when a measuring tool creates, changes or deletes a measurement, when a tool is entered,
-// when canvas text editing starts and ends, and hands over each batch of canvas tool commands. There is
-// no canvas here, so the events are raised only through the methods below.
+// when canvas text editing starts and ends, when a data operation on the canvas starts and completes,
+// and hands over each batch of canvas tool commands. There is no canvas here, so the events are raised
+// only through the methods below.
 using System;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Utilities.Common;
@@ -24,6 +25,15 @@ namespace Autodesk.Takeoff.Interop
         public event EventHandler TextStartEdit;
 
         public event EventHandler TextEndEdit;
+
+        public event EventHandler OnDataOperationCommand;
+
+        public event EventHandler OnDataOperationCompleteCommand;
+
+        public void DataOperation(bool complete)
+        {
+            (complete ? OnDataOperationCompleteCommand : OnDataOperationCommand)?.Invoke(this, EventArgs.Empty);
+        }
 
         public void CreateMeasurement(TakeoffToolData data)
         {

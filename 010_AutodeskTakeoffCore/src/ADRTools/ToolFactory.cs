@@ -104,6 +104,21 @@ namespace Autodesk.Takeoff.Core.ADRTools
         /// <param name="toolsManager"></param>
         /// <param name="viewerTool"></param>
         /// <returns></returns>
+        /// <summary>
+        /// The token of a viewer tool (the first one that maps to it), or null.
+        /// </summary>
+        internal static string GetIdentify(ViewerTool viewerTool)
+        {
+            foreach (KeyValuePair<string, ViewerTool> pair in mToolTokenToToolMap)
+            {
+                if (pair.Value == viewerTool)
+                {
+                    return pair.Key;
+                }
+            }
+            return null;
+        }
+
         internal static Tool GetTool(string identify, int index, ITakeoffInstance takeoffInstance, ToolsManager toolsManager, out ViewerTool viewerTool)
         {
             // The TryGetValue result is ignored: an unknown token leaves viewerTool at its default

@@ -13,7 +13,6 @@ using Autodesk.Takeoff.Utilities.Diagnostics;
 
 using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Core.Commands.UI;
-using Autodesk.Takeoff.Common.Commands;
 
 namespace Autodesk.Takeoff.Core.ProjectFunctors
 {

@@ -94,4 +94,20 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
             return "Info";
         }
     }
+
+    /// <summary>
+    /// A fault in a context, with the call stack it was thrown from.
+    /// </summary>
+    public class MonitorItemCallStack : MonitorItemInfo
+    {
+        public MonitorItemCallStack(string context, System.Exception fault)
+            : base(context, fault.ToString())
+        {
+        }
+
+        public override string Name()
+        {
+            return "CallStack";
+        }
+    }
 }

@@ -16,7 +16,7 @@ using Autodesk.Takeoff.Utilities.Controls;
 
 namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
 {
-    public class TakeoffPropertiesControl : PropertiesTreeList
+    public class TakeoffPropertiesControl : PropertiesTreeList, IPropertiesControl
     {
         /// <summary>
         /// Required designer variable.
@@ -185,6 +185,27 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.TakeoffProperties
         public override string Title
         {
             get { return PropertiesPaletteResources.STR_TAKEOFFTABNAME; }
+        }
+
+        /// <summary>
+        /// The properties palette's view: this control shows the takeoff view.
+        /// </summary>
+        public PropertiesViewType CurrentDocumentViewType { get; set; } = PropertiesViewType.Takeoff;
+
+        public bool IsHide
+        {
+            get { return !Visible; }
+        }
+
+        /// <summary>
+        /// The rows are asked for again from the palette's data vendor.
+        /// </summary>
+        public void RefreshUI()
+        {
+            if (DataVendor != null)
+            {
+                DataVendor.RequestProperties();
+            }
         }
 
         protected TakeoffTreeListColumn LastClickedColumn
