@@ -240,7 +240,8 @@ namespace Autodesk.IndustryModelEditor
       this.mnuShowLog.Checked = new StandaloneSettingManager<User>().Get("MenuShowLogCheckState").ToBoolean();
       this.mnuShowProperties.Checked = new StandaloneSettingManager<User>().Get("MenuShowPropertiesCheckState").ToBoolean();
 
-      this.cmbTextFilter.Items.AddRange(new StandaloneSettingManager<User>().Get("FilterHistory").ToList().ToArray());
+      // the history as texts, as the search and the closing form read it
+      this.cmbTextFilter.Items.AddRange(new StandaloneSettingManager<User>().Get("FilterHistory").ToList().Select(entry => (object)entry.ToString()).ToArray());
 
       // Title
       this.UpdateTitle();

@@ -28,7 +28,7 @@ namespace Autodesk.IndustryModelEditor.Tests
             if (ProductInfo.CurrentlyRunning != Product.Desktop)
                 ProductInfo.SetCurrentlyRunningProduct(Product.Desktop);
             var application = new TestApplication();
-            var file = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.IndustryModelEditor.tbp")));
+            var file = new TbpFile(new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(ApplicationPlugIn).Assembly.Location), "Autodesk.IndustryModelEditor.tbp")));
             var plugIn = Assert.IsType<ApplicationPlugIn>(new Map.IM.Forms.PlugIn(file.GetPlugInDefinitions(PlugInType.ApplicationPlugIn).Single()).CreateInstance());
             plugIn.PlugInInit(application, nameof(ApplicationPlugIn), null);
             var menus = application.AppMenus;

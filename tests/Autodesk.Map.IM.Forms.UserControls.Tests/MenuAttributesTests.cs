@@ -37,7 +37,17 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tests
             [TreeNodeMenuItem("Delete", "MenuItem_Delete", MenuItemGroup.Delete)]
             public void Delete(object sender, MenuItemEventArgs args)
             {
-                throw new InvalidOperationException("locked");
+                if (args.DeclareEnableStatus)
+                {
+                    throw new InvalidOperationException("locked");
+                }
+            }
+
+            [TreeNodeMenuItem("Cut", "MenuItem_Cut", MenuItemGroup.Edit1)]
+            public void Cut(object sender, MenuItemEventArgs args)
+            {
+                // refuses the action without asking for the status query, as a version node's Cut
+                throw new InvalidOperationException();
             }
         }
 
@@ -62,15 +72,17 @@ namespace Autodesk.Map.IM.Forms.UserControls.Tests
 
             MenuItemAttribute.FillMenu<TreeNodeMenuItemAttribute>(menu, (sender, ex) => { handled = ex; return true; }, node);
 
-            // Rename hides itself, Delete fails and is left out, Paste is shown but disabled.
-            ToolStripMenuItem paste = menu.Items.OfType<ToolStripMenuItem>().Single();
-            Assert.Equal("Paste", paste.Name);
+            // Rename hides itself, Delete fails its query and is left out, Paste is shown but
+            // disabled, and so is Cut, which refuses its action without answering the query.
+            ToolStripMenuItem paste = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Name == "Paste");
             Assert.False(paste.Enabled);
+            Assert.False(menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Name == "Cut").Enabled);
+            Assert.Equal(2, menu.Items.OfType<ToolStripMenuItem>().Count());
             Assert.Equal("locked", handled.Message);
 
             node.CanPaste = true;
             MenuItemAttribute.FillMenu<TreeNodeMenuItemAttribute>(menu, (sender, ex) => true, node);
-            paste = menu.Items.OfType<ToolStripMenuItem>().Single();
+            paste = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Name == "Paste");
             Assert.True(paste.Enabled);
             paste.PerformClick();
             Assert.Equal(1, node.Pasted);

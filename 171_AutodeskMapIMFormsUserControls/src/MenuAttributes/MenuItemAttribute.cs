@@ -169,7 +169,9 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
         {
             foreach (T attribute in (T[])declaringMethod.GetCustomAttributes(typeof(T), inherit))
             {
-                if (result.Exists(found => found.Key == attribute.Key && found.MenuItemHandler.Method == targetMethod))
+                // one item per key and method: an override or an interface method that a node's own
+                // attribute already gives is left out
+                if (result.Exists(found => found.Key == attribute.Key && found.MenuItemHandler.Method.GetBaseDefinition().MethodHandle == targetMethod.GetBaseDefinition().MethodHandle))
                 {
                     continue;
                 }
@@ -240,7 +242,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
                 foreach (T attribute in GetMenuItemAttributes<T>(component, true))
                 {
                     var declareArgs = new MenuItemEventArgs(attribute, true, parameters);
-                    if (!Call(attribute, declareArgs, exceptionHandler) || !declareArgs.VisibleMenuItem)
+                    if (!Call(attribute, declareArgs, exceptionHandler, true) || !declareArgs.VisibleMenuItem)
                     {
                         continue;
                     }
@@ -258,7 +260,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
             }
         }
 
-        private static bool Call(MenuItemAttribute attribute, MenuItemEventArgs args, Func<object, System.Exception, bool> exceptionHandler)
+        private static bool Call(MenuItemAttribute attribute, MenuItemEventArgs args, Func<object, System.Exception, bool> exceptionHandler, bool declaring = false)
         {
             try
             {
@@ -267,6 +269,13 @@ namespace Autodesk.Map.IM.Forms.UserControls.MenuAttributes
             }
             catch (System.Exception ex)
             {
+                // A handler that throws during the status query without having asked for it
+                // refuses its action (as a node's Cut that it cannot do): its item is disabled.
+                if (declaring && !args.HasDeclareEnableStatusBeenCalled)
+                {
+                    args.EnableMenuItem = false;
+                    return true;
+                }
                 if (exceptionHandler != null && exceptionHandler(attribute, ex))
                 {
                     return false;

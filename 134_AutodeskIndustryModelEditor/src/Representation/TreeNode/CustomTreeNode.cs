@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Autodesk.Map.IM.Forms.UserControls.MenuAttributes;
 using JetBrains.Annotations;
 
@@ -10,7 +13,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
     /// decides which of the object's children get nodes, follows the object's property changes,
     /// builds its children on demand, and offers cut, copy and paste as tree menu items.
     /// </summary>
-    public abstract class CustomTreeNode : System.Windows.Forms.TreeNode, ICopy, IPaste, IDisposable
+    public abstract class CustomTreeNode : System.Windows.Forms.TreeNode, ICopy, IPaste, IMatch, IDisposable
     {
         [NotNull]
         private readonly object item;
@@ -135,6 +138,47 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
         {
             if (args.DeclareEnableStatus)
                 args.EnableMenuItem = false;
+        }
+
+        /// <summary>
+        /// Without named groups the node's text matches the expression. Each named group names a
+        /// property of the object whose value must match that group: all of them with the and
+        /// filter, one of them without.
+        /// </summary>
+        public virtual bool Matches([NotNull] Regex regEx, bool hasGroups, bool andFilter)
+        {
+            if (!hasGroups)
+                return regEx.IsMatch(this.Text);
+
+            bool any = false;
+            foreach (string name in regEx.GetGroupNames())
+            {
+                if (regEx.GroupNumberFromName(name).ToString() == name)
+                    continue;
+
+                PropertyInfo property = this.item.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
+                object value = property != null && property.GetIndexParameters().Length == 0 ? property.GetValue(this.item, null) : null;
+                bool match = value != null && regEx.Match(value.ToString()).Groups[name].Success;
+                if (andFilter && !match)
+                    return false;
+                any |= match;
+            }
+
+            return any;
+        }
+
+        /// <summary>Adds the nodes below this one that match, at every depth.</summary>
+        public virtual void GetMatches([NotNull] Regex regEx, bool hasGroups, bool andFilter, [NotNull] ICollection<object> items)
+        {
+            foreach (System.Windows.Forms.TreeNode node in this.Nodes)
+            {
+                if (!(node is CustomTreeNode custom))
+                    continue;
+
+                if (custom.Matches(regEx, hasGroups, andFilter))
+                    items.Add(custom);
+                custom.GetMatches(regEx, hasGroups, andFilter, items);
+            }
         }
 
         /// <summary>Called when a property of the object has changed.</summary>

@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Forms.UserControls.Representation.TreeNode
             return false;
         }
 
-        [TreeNodeMenuItem("Copy", "MenuItem_Copy", MenuItemGroup.Edit1, ShortCutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)]
+        [TreeNodeMenuItem("Copy", "MenuItemCopy", MenuItemGroup.Edit1, ShortCutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)]
         public override void Copy(object sender, MenuItemEventArgs args)
         {
             if (args.DeclareEnableStatus)
