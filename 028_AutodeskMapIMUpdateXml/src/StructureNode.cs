@@ -1058,7 +1058,9 @@ namespace Autodesk.Map.IM.Update.Xml
         }
 
         IList enumerableDiff;
-        if (typeof(IList).IsAssignableFrom(propertyInfo.PropertyType))
+        // A property typed as the framework's ObservableCollection<T> takes this part's collection, which its setter casts to.
+        if (typeof(IList).IsAssignableFrom(propertyInfo.PropertyType)
+            && propertyInfo.PropertyType.GetGenericTypeDefinition() != typeof(System.Collections.ObjectModel.ObservableCollection<>))
         {
             enumerableDiff = (IList)Activator.CreateInstance(propertyInfo.PropertyType);
         }
