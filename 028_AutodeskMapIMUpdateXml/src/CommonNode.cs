@@ -150,6 +150,20 @@ namespace Autodesk.Map.IM.Update.Xml
 		{
 			return ValidateNotNull(Name, NAME_ATTRIBUTE_NAME);
 		}
+
+		/// <summary>
+		/// A new common class or table gets a placeholder name, as a new topic or table does, so that it validates.
+		/// </summary>
+		public override void InitWithValidatingValues()
+		{
+			base.InitWithValidatingValues();
+			if (Operation == StructureOperation.Delete)
+			{
+				return;
+			}
+
+			Name = "COMMON_" + randomGeneratorForDefaultValues.Next(1, 999999);
+		}
 	}
 
 	/// <summary>

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Autodesk.Map.IM.Update.Xml.Tests
 {
-    public class StructureNodeDiffTests
+    public class StructureNodeTests
     {
         [Fact]
         public void AnAttributeAddedToAFeatureClassIsInTheDiff()
@@ -14,6 +14,16 @@ namespace Autodesk.Map.IM.Update.Xml.Tests
             var diff = (FeatureClassNode)before.Diff(after);
 
             Assert.Equal("OWNER", Assert.Single(diff.Attributes).Name);
+        }
+
+        [Fact]
+        public void ANewCommonClassIsNamedSoThatItValidates()
+        {
+            var common = new CommonClassNode();
+            common.InitWithValidatingValues();
+
+            Assert.StartsWith("COMMON_", common.Name);
+            Assert.False(common.ValidateNode(null).ValidationFailed);
         }
     }
 }
