@@ -42,6 +42,8 @@ namespace Autodesk.Map.IM.JobManager.Tests
         {
             if (ProductInfo.CurrentlyRunning == Product.Unknown)
                 ProductInfo.SetCurrentlyRunningProduct(Product.IMEditor);
+            // The database plug-ins are looked up once per process; from the test's own folder, as the other classes do.
+            Autodesk.Map.IM.TbpReader.TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
         }
 
         public WebJobManagerTests()
