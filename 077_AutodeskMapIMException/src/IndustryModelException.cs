@@ -79,6 +79,21 @@ namespace Autodesk.Map.IM.Exception
         }
 
         /// <summary>
+        /// Creates a new instance whose message is <paramref name="message"/> formatted with the parameters
+        /// </summary>
+        /// <param name="message">The message pattern (e.g. the text of a resource property with placeholders)</param>
+        /// <param name="innerException">The exeption which caused this exception</param>
+        /// <param name="parameters">The values for the placeholders of the message</param>
+        protected IndustryModelException(
+            [NotNull] string message,
+            [CanBeNull] System.Exception innerException,
+            [NotNull] params object[] parameters
+           )
+            : base(string.Format(message, parameters), innerException)
+        {
+        }
+
+        /// <summary>
         /// Creates a new instance
         /// </summary>
         /// <param name="info">For internal use by the serialization framework</param>
