@@ -46,7 +46,7 @@ namespace Autodesk.Map.IM.SqlSheet
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            Icon = Icons.GetWindowIcon((Autodesk.Map.IM.ImageResources.Desktop.IconNames)1317);
+            Icon = Icons.GetWindowIcon(IconNames.SqlSheet);
             new FormLocatorDisk(this, true);
 
             sqlSheetControl1.ConnectionChanged += new EventHandler(sqlSheetControl1_ConnectionChanged);

@@ -2288,7 +2288,8 @@ namespace Autodesk.Map.IM.Forms.Manager
 
 		private void FileSqlSheet()
 		{
-			Interaction.Shell(BinDirectory + "SqlSheet.exe", AppWinStyle.NormalFocus, false, -1);
+			// BinDirectory ends in a backslash, which is no separator under Mono: the sheet would start without its folder.
+			Interaction.Shell((BinDirectory + "SqlSheet.exe").Replace('\\', Path.DirectorySeparatorChar), AppWinStyle.NormalFocus, false, -1);
 		}
 
 		private bool IsFileModified()

@@ -50,9 +50,10 @@ namespace Autodesk.Map.IM.Excel.Tests
             var columns = new ArrayList { new KeyValueItem("ID", "Id"), new KeyValueItem("NAME", "Name") };
             try
             {
-                // the export ends by showing the file on the desktop, whose window channel (user32) Mono lacks
+                // the export ends by showing the file on the desktop: 016's Server moves to the drive root of the current
+                // directory (a path with no backslash here gives "", which Mono refuses) and calls shell32, which Mono lacks
                 System.Exception shown = Xunit.Record.Exception(() => export.GetType().GetMethod("RunExport").Invoke(export, new object[] { file, columns, false, ",", ";" }))?.InnerException;
-                Assert.True(shown == null || shown is EntryPointNotFoundException, shown?.ToString());
+                Assert.True(shown == null || shown is EntryPointNotFoundException || shown is ArgumentException, shown?.ToString());
 
                 Assert.Equal(new[] { "ID;NAME", "1;main, north", "2;branch", "3;service" }, File.ReadAllLines(file));
             }
