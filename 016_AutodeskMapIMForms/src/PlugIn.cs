@@ -5,7 +5,8 @@ namespace Autodesk.Map.IM.Forms
 {
     /// <summary>
     /// A plug-in that a tbp file declares, and the instance of its class once its host has started
-    /// it (see <see cref="PlugIns.Init"/>).
+    /// it (see <see cref="PlugIns.Init"/>). The desktop's own toolbar fly-ins are plug-ins without
+    /// a definition, named by their class name alone.
     /// </summary>
     public class PlugIn
     {
@@ -16,13 +17,9 @@ namespace Autodesk.Map.IM.Forms
 
         public PlugIn(PlugInDefinition definition)
         {
-            if (definition == null)
-            {
-                throw new ArgumentNullException("definition");
-            }
             mDefinition = definition;
-            mName = definition.GetAttribute("Name") ?? definition.ClassName;
-            mClassName = definition.ClassName;
+            mName = definition?.GetAttribute("Name") ?? definition?.ClassName;
+            mClassName = definition?.ClassName;
         }
 
         public PlugInDefinition PlugInDefinition
@@ -50,7 +47,7 @@ namespace Autodesk.Map.IM.Forms
 
         public string ClassNamespace
         {
-            get { return mDefinition.Namespace; }
+            get { return mDefinition?.Namespace ?? string.Empty; }
         }
 
         public string ClassName

@@ -98,7 +98,7 @@ namespace Autodesk.Map.IM.Forms
                 {
                     plugIn.PlugInObject = plugIn.CreateInstance();
                 }
-                catch (InvalidTbpFileException ex)
+                catch (System.Exception ex) when (ex is InvalidTbpFileException || ex is TypeLoadException)
                 {
                     logger.Error(string.Format("The plug-in '{0}' could not be created.", plugIn), ex);
                     continue;

@@ -1540,7 +1540,9 @@ namespace Autodesk.Map.IM.Update.Xml
         IList enumerableMerge;
         if (typeof (IList).IsAssignableFrom(propertyInfo.PropertyType))
         {
-            enumerableMerge = (IList) Activator.CreateInstance(propertyInfo.PropertyType);
+            // The list keeps its own concrete type, as in a clone: a collection property declared with the
+            // framework's type (FeatureClassNode.Attributes) holds this part's collection and its setter takes only that.
+            enumerableMerge = (IList) Activator.CreateInstance((thisVal ?? otherVal)?.GetType() ?? propertyInfo.PropertyType);
         }
         else
         {

@@ -377,7 +377,10 @@ namespace Autodesk.Map.IM.TbpReader
                     else
                     {
                         var fileList = new List<TbpFile>();
-                        foreach (var file in directory.GetFiles("*.tbp", SearchOption.TopDirectoryOnly))
+                        // Files are taken in the order of their names, as the Windows file system
+                        // lists them: plug-ins of equal priority load in this order (the command
+                        // registry's before the plug-ins that register commands in it).
+                        foreach (var file in directory.GetFiles("*.tbp", SearchOption.TopDirectoryOnly).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase))
                         {
                             // The "*.tbp" pattern can also match longer extensions that merely
                             // start with ".tbp", so the extension is checked exactly here.

@@ -1,8 +1,9 @@
-// Stand-in for the DWG host library's reader of files embedded in a drawing (RealDWG). There is no
-// DWG engine here: no drawing holds embedded data, so the schema reads as absent.
-using System;
+// Stand-in for the DWG host library's reader of files embedded in a drawing (RealDWG): it reads the
+// embedded files and their schema back from the container that RealDWGFileWriter writes (see Container).
+// A drawing without embedded data has no schema (null) and no keys.
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using Autodesk.IDM.Embedded;
 using Autodesk.IDM.Embedded.Schema;
 
@@ -10,46 +11,56 @@ namespace Autodesk.IDM.RealDWGEmbedded
 {
     public partial class RealDWGFileReader : IEmbeddedFileReader
     {
+        private readonly ZipArchive archive;
+
         public RealDWGFileReader(string drawingFileName, FileAccess access)
         {
             if (!File.Exists(drawingFileName))
             {
                 throw new FileNotFoundException(drawingFileName);
             }
+            archive = Container.OpenRead(drawingFileName);
         }
 
         public EmbeddedDrawingFiles ReadEmbeddedSchema()
         {
-            return null;
+            return Container.ReadSchema(archive);
         }
 
         public ReadStatus Read(string key, string filename)
         {
-            return ReadStatus.NoIDMData;
+            using (var stream = new FileStream(filename, FileMode.Create, FileAccess.Write))
+            {
+                return Read(key, stream);
+            }
         }
 
         public ReadStatus Read(string key, Stream stream)
         {
-            return ReadStatus.NoIDMData;
+            if (archive == null)
+            {
+                return ReadStatus.NoIDMData;
+            }
+            ZipArchiveEntry entry = Container.GetFile(archive, key);
+            if (entry == null)
+            {
+                return ReadStatus.KeyNotFound;
+            }
+            using (Stream data = entry.Open())
+            {
+                data.CopyTo(stream);
+            }
+            return ReadStatus.Ok;
         }
 
         public ICollection<string> ReadAllKeys()
         {
-            return new List<string>();
-        }
-
-        public void ReadAndDecompressSqLiteDatabase(string key, string fileName)
-        {
-            throw new NotSupportedException("No DWG engine: drawings cannot be read.");
-        }
-
-        public string GetNewKeyFor(string key)
-        {
-            return key;
+            return Container.Keys(archive);
         }
 
         public void Dispose()
         {
+            archive?.Dispose();
         }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the DWG host library's writer of files embedded in a drawing (RealDWG). There is no
-// DWG engine here: every write is refused.
-using System;
+// Stand-in for the DWG host library's writer of files embedded in a drawing (RealDWG): it stores the
+// embedded files and their schema in the container that is the drawing file (see Container), created
+// empty when the file does not exist. The changes are written when the writer is disposed.
 using System.IO;
+using System.IO.Compression;
 using Autodesk.IDM.Embedded;
 using Autodesk.IDM.Embedded.Schema;
 
@@ -9,42 +10,44 @@ namespace Autodesk.IDM.RealDWGEmbedded
 {
     public partial class RealDWGFileWriter : IEmbeddedFileWriter
     {
+        private readonly ZipArchive archive;
+
         public RealDWGFileWriter(string drawingFileName)
         {
+            archive = Container.OpenWrite(drawingFileName);
         }
 
         public void Write(string key, string filename)
         {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
+            using (var stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                Write(key, stream);
+            }
         }
 
         public void Write(string key, Stream stream)
         {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
-        }
-
-        public void CompressAndWriteSqLiteDatabase(string key, string fileName)
-        {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
+            Container.WriteFile(archive, key, stream);
         }
 
         public void Delete(string key)
         {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
+            Container.DeleteFile(archive, key);
         }
 
         public void Drop()
         {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
+            Container.Drop(archive);
         }
 
         public void WriteEmbeddedSchema(EmbeddedDrawingFiles metadata)
         {
-            throw new NotSupportedException("No DWG engine: drawings cannot be written.");
+            Container.WriteSchema(archive, metadata);
         }
 
         public void Dispose()
         {
+            archive.Dispose();
         }
     }
 }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Data.Sqlite;
+using SQLitePCL;
 using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.DataStore;
 using OSGeo.FDO.Commands.SQL;
@@ -40,7 +41,9 @@ namespace OSGeo.FDO.Providers.SQLite
 
             public bool SupportsTransactions() => true;
 
-            public bool SupportsSavePoint() => false;
+            // 086 opens a transaction inside another (a feature class and its spatial meta data); 132 lets the inner
+            // one share the outer native transaction when save points are offered.
+            public bool SupportsSavePoint() => true;
 
             public bool SupportsParameters() => true;
 
@@ -75,12 +78,15 @@ namespace OSGeo.FDO.Providers.SQLite
             string file = GetProperty(ConnectionString, "File");
             if (string.IsNullOrEmpty(file))
                 throw new Common.Exception("The connection string names no 'File'.");
-            if (!File.Exists(file))
+            // ":memory:" names a database that lives in memory for as long as the connection is open.
+            bool inMemory = file == ":memory:";
+            if (!inMemory && !File.Exists(file))
                 throw new Common.Exception("The SQLite file '" + file + "' does not exist.");
-            var native = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file, Mode = SqliteOpenMode.ReadWrite, Pooling = false }.ToString());
+            var native = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file, Mode = inMemory ? SqliteOpenMode.ReadWriteCreate : SqliteOpenMode.ReadWrite, Pooling = false }.ToString());
             try
             {
                 native.Open();
+                native.CreateFunction<string, string, long, long, long, long>("nextValue", NextValue);
             }
             catch (SqliteException e)
             {
@@ -89,6 +95,23 @@ namespace OSGeo.FDO.Providers.SQLite
             }
             connection = native;
             return ConnectionState;
+        }
+
+        /// <summary>
+        /// The provider's SQL function nextValue(table, column, value, increment, rowid): stores value +
+        /// increment in that column of the row and returns value, within the connection's transaction.
+        /// </summary>
+        private long NextValue(string table, string column, long value, long increment, long rowid)
+        {
+            using (SqliteCommand update = connection.CreateCommand())
+            {
+                update.Transaction = CurrentTransaction?.Native;
+                update.CommandText = "update \"" + table.Replace("\"", "\"\"") + "\" set \"" + column.Replace("\"", "\"\"") + "\" = $value where rowid = $rowid";
+                update.Parameters.AddWithValue("$value", value + increment);
+                update.Parameters.AddWithValue("$rowid", rowid);
+                update.ExecuteNonQuery();
+            }
+            return value;
         }
 
         public void Close()
@@ -296,16 +319,29 @@ namespace OSGeo.FDO.Providers.SQLite
             }
         }
 
+        private string[] declaredTypes;
+
+        /// <summary>
+        /// The type a column of the statement is declared with; none for an expression or a pragma's
+        /// column. (The reader's own type name gives the current value's storage class for those, which
+        /// changes from row to row.)
+        /// </summary>
         private string DeclaredType(int index)
         {
-            try
+            if (declaredTypes == null)
             {
-                return (reader.GetDataTypeName(index) ?? string.Empty).ToUpperInvariant();
+                var types = new string[reader.FieldCount];
+                if (raw.sqlite3_prepare_v2(command.Connection.Handle, command.CommandText, out sqlite3_stmt statement) == raw.SQLITE_OK)
+                {
+                    using (statement)
+                    {
+                        for (int i = 0; i < types.Length && i < raw.sqlite3_column_count(statement); i++)
+                            types[i] = raw.sqlite3_column_decltype(statement, i).utf8_to_string();
+                    }
+                }
+                declaredTypes = types;
             }
-            catch (InvalidOperationException)
-            {
-                return string.Empty;
-            }
+            return (index < declaredTypes.Length ? declaredTypes[index] ?? string.Empty : string.Empty).ToUpperInvariant();
         }
 
         public PropertyType GetPropertyType(string columnName) => GetPropertyType(GetColumnIndex(columnName));

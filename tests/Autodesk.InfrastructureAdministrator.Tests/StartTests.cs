@@ -14,7 +14,8 @@ namespace Autodesk.InfrastructureAdministrator.Tests
         // Main's first step; the product is set once a process.
         static StartTests()
         {
-            ProductInfo.SetCurrentlyRunningProduct(Product.Admin);
+            if (ProductInfo.CurrentlyRunning == Product.Unknown)
+                ProductInfo.SetCurrentlyRunningProduct(Product.Admin);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Schema;
@@ -91,8 +92,36 @@ public class FdoProviderTests : IDisposable
     }
 
     [Fact]
-    public void ABadStatementFailsWithTheDatabaseError()
+    public void ATableThatSqlCreatedIsReadWithItsColumnsOverTheFdoConnection()
     {
-        Assert.ThrowsAny<Exception>(() => connection.ExecuteNonQuery("INSERT INTO NOWHERE VALUES (1)"));
+        // the columns come from the provider's table information, whose default values are null for columns without one
+        ITable pipes = connection.GetSchemaInfo().GetTable("PIPES");
+
+        Assert.Equal(new[] { "FID", "MATERIAL", "LENGTH" }, pipes.Attributes.Select(a => a.Name));
+        Assert.Equal(new[] { "FID" }, pipes.PrimaryKey.Select(a => a.Name));
+    }
+
+    [Fact]
+    public void AMissingTableOrColumnIsClassifiedByTheSqliteFactory()
+    {
+        // the callers' fallbacks catch these types (a system table that an older database lacks)
+        Assert.Throws<Autodesk.Map.IM.Exception.DbException.TableViewNotExistsException>(() => connection.ExecuteNonQuery("INSERT INTO NOWHERE VALUES (1)"));
+        Assert.Throws<Autodesk.Map.IM.Exception.DbException.MissingOrInvalidColumnNameException>(() => connection.ExecuteNonQuery("UPDATE PIPES SET COLOUR = 'red'"));
+    }
+
+    [Fact]
+    public void ASequenceHandsOutItsValuesOverTheFdoConnection_ARolledBackValueComesAgain()
+    {
+        var structure = Factory.GetInstance(connection).CreateStructureSupport(connection);
+        structure.CreateSequence("pipe_s", 10);
+        Assert.Equal(10, structure.GetSequenceValueAndIncrement("pipe_s"));
+
+        using (Transaction transaction = connection.BeginTransaction())
+        {
+            Assert.Equal(11, structure.GetSequenceValueAndIncrement("pipe_s"));
+            transaction.Rollback();
+        }
+        Assert.Equal(11, structure.GetSequenceValueAndIncrement("pipe_s"));
+        Assert.Equal(12, structure.GetSequenceValueAndIncrement("pipe_s"));
     }
 }

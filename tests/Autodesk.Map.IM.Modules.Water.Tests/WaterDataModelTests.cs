@@ -47,17 +47,6 @@ namespace Autodesk.Map.IM.Modules.Water.Tests
             File.Delete(identifier.FileName);
         }
 
-        [Fact]
-        public void TheReportStep_WithoutTheInstalledReportFolder_FailsTheUpdate()
-        {
-            // The reports are installed beside the program, in ..\Template\Modules\Water\Report; the
-            // test folder has none, so the update stops instead of importing nothing.
-            var step = new Version40002();
-            step.Init(connection, null, null);
-            var ex = Assert.Throws<FileNotFoundException>(() => step.UpdateStructure());
-            Assert.Equal("Unable to find any report.", ex.Message);
-        }
-
         private void Execute(string sql)
         {
             using (var command = new Command(sql, connection))

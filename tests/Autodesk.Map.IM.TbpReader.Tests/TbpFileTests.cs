@@ -55,11 +55,15 @@ namespace Autodesk.Map.IM.TbpReader.Tests
         }
 
         [Fact]
-        public void DirectoryListsOnlyTbpFiles()
+        public void DirectoryListsOnlyTbpFiles_InTheOrderOfTheirNames()
         {
-            var file = Write("<PlugIn />", "a.tbp");
+            var file = Write("<PlugIn />", "z.tbp");
+            foreach (string name in new[] { "y", "x", "Forms.Basis", "CommandRegistry.API", "b", "a" })
+                File.WriteAllText(Path.Combine(file.DirectoryName, name + ".tbp"), "<PlugIn />");
             File.WriteAllText(Path.Combine(file.DirectoryName, "b.tbpx"), "");
-            Assert.Equal(new[] { "a.tbp" }, TbpFile.GetTbpFiles(file.Directory).Select(f => f.File.Name));
+            // plug-ins of equal priority load in this order: the command registry before those that register commands in it
+            Assert.Equal(new[] { "a.tbp", "b.tbp", "CommandRegistry.API.tbp", "Forms.Basis.tbp", "x.tbp", "y.tbp", "z.tbp" },
+                         TbpFile.GetTbpFiles(file.Directory).Select(f => f.File.Name));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Autodesk.Map.IM.Data.Doc.Lrs;
 using Autodesk.Map.IM.Update.Xml.DataModels.LRS;
 using Xunit;
@@ -11,37 +12,39 @@ namespace Autodesk.Map.IM.Update.Xml.Tests
             Path.GetDirectoryName(typeof(LrsDataModel).Assembly.Location), LrsDataModel.DataModelFileName);
 
         [Fact]
-        public void GetVersionGraph_ReadsTheLrsDataModelWithThePlaceholdersOfThisLrs()
+        public void GetVersionGraph_ReadsTheShippedLrsDataModelWithTheNamesOfThisLrs()
         {
-            File.WriteAllText(file,
-                "<StructureVersioning><Version>2.6.0.0</Version><UpdateVersions>" +
-                "<UpdateVersionNode Version=\"1.0.0.0\"><Description>{CAPTION} ({OFFSETSYSTEM})</Description>" +
-                "<Topics><TopicNode Name=\"LRS_{PREFIX}\" /></Topics></UpdateVersionNode>" +
-                "</UpdateVersions></StructureVersioning>");
-            try
-            {
-                var model = new LrsDataModel("Roads", "R1", "Road network", OffsetSystem.Measured);
-                StructureEventArgs raised = null;
-                model.BeforeCreateStructure += (s, e) => raised = e;
+            var model = new LrsDataModel("Roads", "R1", "Road network", OffsetSystem.Measured);
+            StructureEventArgs raised = null;
+            model.BeforeCreateStructure += (s, e) => raised = e;
 
-                VersionGraph graph = model.GetVersionGraph();
+            VersionGraph graph = model.GetVersionGraph();
 
-                Assert.Same(graph, raised.VersionGraph);
-                UpdateVersionNode version = Assert.Single(graph.UpdateVersions);
-                Assert.Equal("Road network (Measured)", version.Description.Text);
-                Assert.Equal("LRS_R1", Assert.Single(version.Topics).Name);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            Assert.Same(graph, raised.VersionGraph);
+            Assert.Equal("Road network (Measured)", graph.Description.Text);
+            // the full version the editor merges into the version it edits: one topic of this LRS with the classes
+            // that 068's Lrs names after its prefix
+            UpdateVersionNode full = graph.GetFullVersion(false, true, false);
+            TopicNode lrs = Assert.Single(Assert.Single(full.Topics).Topics);
+            Assert.Equal("LRS_R1", lrs.Name);
+            Assert.Equal(new[] { "LRS_R1_AXIS", "LRS_R1_AXIS_SEGMENT", "LRS_R1_AXIS_ASSET", "LRS_R1_ROUTE", "LRS_R1_ROUTE_SEGMENT" },
+                lrs.FeatureClasses.Select(f => f.Name));
+            Assert.Contains(full.DomainTables, d => d.Name == "LRS_BEHAVIOR_TBD");
         }
 
         [Fact]
         public void GetVersionGraph_FailsWithoutTheLrsDataModel()
         {
             var model = new LrsDataModel("Roads", "R1", null, OffsetSystem.Measured);
-            Assert.Equal(file, Assert.Throws<FileNotFoundException>(() => model.GetVersionGraph()).FileName);
+            File.Move(file, file + ".away");
+            try
+            {
+                Assert.Equal(file, Assert.Throws<FileNotFoundException>(() => model.GetVersionGraph()).FileName);
+            }
+            finally
+            {
+                File.Move(file + ".away", file);
+            }
         }
 
         [Fact]

@@ -110,9 +110,10 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Common
                 set { command.UpdatedRowSource = value; }
             }
 
+            // A data adapter fills through its command's connection (and opens it only when it is closed).
             protected override AdoDbConnection DbConnection
             {
-                get { return null; }
+                get { return command.Connection == null ? null : new ConnectionWrapper(command.Connection); }
                 set { }
             }
 
@@ -143,6 +144,33 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Common
                     command.Dispose();
                 base.Dispose(disposing);
             }
+        }
+
+        /// <summary>An ADO.NET connection that hands its state, opening and closing to a connection of the wrapper.</summary>
+        private sealed class ConnectionWrapper : AdoDbConnection
+        {
+            private readonly System.Data.IDbConnection connection;
+
+            public ConnectionWrapper(System.Data.IDbConnection connection)
+            {
+                this.connection = connection;
+            }
+
+            public override string ConnectionString
+            {
+                get { return connection.ConnectionString; }
+                set { connection.ConnectionString = value; }
+            }
+
+            public override string Database => connection.Database;
+            public override string DataSource => connection.Database;
+            public override string ServerVersion => string.Empty;
+            public override ConnectionState State => connection.State;
+            public override void ChangeDatabase(string databaseName) => connection.ChangeDatabase(databaseName);
+            public override void Open() => connection.Open();
+            public override void Close() => connection.Close();
+            protected override AdoDbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => throw new NotSupportedException();
+            protected override DbCommand CreateDbCommand() => throw new NotSupportedException();
         }
 
         /// <summary>An ADO.NET data reader over a reader of the wrapper.</summary>

@@ -5,7 +5,8 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
 {
     /// <summary>
     /// A feature service or FDO command failed: the provider's native error code (0 when the
-    /// failure carried none), the provider and the provider's own message.
+    /// failure carried none), the command that failed, the provider and the provider's own
+    /// message, which is the exception's message that the provider specifics classify.
     /// </summary>
     [Serializable]
     public partial class FeatureServiceWrapperException : System.Exception
@@ -14,12 +15,10 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper
         private readonly string providerName;
         private readonly string detailedMessage;
 
-        public FeatureServiceWrapperException(long nativeErrorCode, string message, string providerName, string detailedMessage, System.Exception innerException)
-            : base(message, innerException)
+        public FeatureServiceWrapperException(long nativeErrorCode, string commandText, string providerName, string message, System.Exception innerException)
+            : this(commandText, providerName, message, innerException)
         {
             this.nativeErrorCode = nativeErrorCode;
-            this.providerName = providerName;
-            this.detailedMessage = detailedMessage;
         }
 
         public long? NativeErrorCode

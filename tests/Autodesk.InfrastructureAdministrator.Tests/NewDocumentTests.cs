@@ -1,0 +1,129 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.Map.IM;
+using Autodesk.Map.IM.Administrator;
+using Autodesk.Map.IM.Config;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.Provider;
+using Autodesk.Map.IM.Data.UnitSupport;
+using Autodesk.Map.IM.DataModel;
+using Autodesk.Map.IM.DataModel.DocumentUser;
+using Autodesk.Map.IM.DataModel.SystemUser;
+using Autodesk.Map.IM.Forms.Manager;
+using Xunit;
+
+namespace Autodesk.InfrastructureAdministrator.Tests
+{
+    /// <summary>
+    /// File > New on the administrator's own local document: FileNew's first step logs the administrator in on the
+    /// local system database, written from 175's resource and brought up by 118's system model; the new document's
+    /// tables come from the document model. Under Mono the create dialog (its login control validates through 054's
+    /// WPF-typed ValidationBaseProvider) and the data model editor (an ElementHost) cannot be made, so the tests run
+    /// what their OK buttons run: the data model handler's CreateDocumentUser, and the topic, feature class and column
+    /// calls of CreateTopicForm, FeatureClassForm and CreateColumnForm; the page's tree (TBTreeForm) lists the class.
+    /// </summary>
+    public class NewDocumentTests : IDisposable
+    {
+        private readonly string model = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".idm");
+        private readonly string drawing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dwt");
+
+        static NewDocumentTests()
+        {
+            if (ProductInfo.CurrentlyRunning == Product.Unknown)
+                ProductInfo.SetCurrentlyRunningProduct(Product.Admin);
+        }
+
+        public void Dispose()
+        {
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(model);
+            File.Delete(drawing);
+        }
+
+        /// <summary>FileNew's steps up to a new document with a feature class made on its data model page.</summary>
+        private EmbeddedApplication NewDocumentWithAFeatureClass(out ConnectionIdentifier identifier)
+        {
+            var application = new EmbeddedApplication("New document.dwt");
+            identifier = ConnectionIdentifier.Create<ConnectionIdentifier.SQLite>();
+            ((ConnectionIdentifier.SQLite)identifier).FileName = model;
+            Assert.True(DataModelFactory.GetInstance(identifier).CreateDataModelHandler().CreateDocumentUser(
+                application.Connection, identifier, Autodesk.Map.IM.Data.DAL.Factory.GetInstance(identifier).CreateDocumentSettings(null), null, null));
+            using (var connection = new TBConnection(identifier, application.Connection))
+            {
+                connection.Open();
+                Topic topic = connection.Topics.Add("WATER", "Water");
+                var pipe = new FeatureClass(connection, "WA_PIPE", "Pipe", FeatureClassType.LineString, topic);
+                pipe.Create(false);
+                pipe.Attributes.Add("DIAMETER", "Diameter", null, MeasuringUnitType.Length, DataType.Number, 10, 2, true);
+            }
+            return application;
+        }
+
+        [Fact]
+        public void FileNewGivesTheSystemAndTheDocumentTheModelsTables_TheDataModelTreeListsAClassMadeOnIt()
+        {
+            EmbeddedApplication application = NewDocumentWithAFeatureClass(out ConnectionIdentifier identifier);
+
+            // the local system database: the model's administrator, at the model's latest version
+            Assert.Equal("Topobase", application.User.Name);
+            Assert.True(application.User.IsAdmin);
+            Assert.Equal((VersionNumber)SystemUserDataModel.GetLatestDataModelVersion(), application.Connection.GetCurrentDataModelVersion(out _));
+            Assert.True(application.Connection.Workspaces.Contains("New document.dwt"));
+
+            using (var connection = new TBConnection(identifier, application.Connection))
+            using (var tree = new TBTreeForm())
+            {
+                connection.Open();
+                Assert.Equal((VersionNumber)DocumentUserDataModel.GetLatestDataModelVersion(), connection.GetCurrentDataModelVersion(out _));
+                FeatureClass pipe = connection.FeatureClasses["WA_PIPE"];
+                Assert.Equal(DataType.Number, pipe.Attributes["DIAMETER"].Type);
+
+                tree.Connection = connection;
+                tree.UpdateTBTree(false);
+                Assert.True(tree.FindObject(tree.TopicsNode, pipe));
+                Assert.Equal("Pipe", tree.TBTreeView.SelectedNode.Text);
+            }
+        }
+
+        [Fact]
+        public void TheSavedDrawingOpensAgainWithTheFeatureClass()
+        {
+            EmbeddedApplication application = NewDocumentWithAFeatureClass(out _);
+
+            // Save as embeds the model in the drawing; File > Open extracts it again (065's own steps)
+            var plugIn = new InitialFormPlugIn();
+            Type fileInfo = typeof(InitialFormPlugIn).GetNestedType("EmbeddedFileInfo", BindingFlags.NonPublic);
+            IList files = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(fileInfo));
+            files.Add(Activator.CreateInstance(fileInfo, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { model }, null));
+            Call(plugIn, "SaveDwgFile", drawing, files, true, true);
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(model);
+
+            IList opened = (IList)Activator.CreateInstance(files.GetType());
+            Call(plugIn, "GetSqliteFilesFromDwg", drawing, opened, null);
+            string extracted = (string)fileInfo.GetProperty("SqliteFile").GetValue(Assert.Single(opened.Cast<object>()));
+            try
+            {
+                var identifier = ConnectionIdentifier.Create<ConnectionIdentifier.SQLite>();
+                identifier.FileName = extracted;
+                using (var connection = new TBConnection(identifier, application.Connection))
+                {
+                    connection.Open();
+                    Assert.Equal("Pipe", connection.FeatureClasses["WA_PIPE"].Caption);
+                    Assert.NotNull(connection.FeatureClasses["WA_PIPE"].Attributes["DIAMETER"]);
+                }
+            }
+            finally
+            {
+                Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+                File.Delete(extracted);
+            }
+        }
+
+        private static void Call(object target, string method, params object[] arguments) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using Autodesk.Map.IM.Data;
+using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.Profile.DataModel;
+using Autodesk.Map.IM.TbpReader;
+using Xunit;
+
+namespace Autodesk.Map.IM.Profile.Tests
+{
+    /// <summary>
+    /// The profiles' data model, which the New dialog offers on Oracle only, installed into a new document by the
+    /// structure update, and the profile list read from the profile class it makes.
+    /// </summary>
+    public class ProfileDataModelTests : IDisposable
+    {
+        private readonly NewDocument document;
+
+        static ProfileDataModelTests()
+        {
+            TbpFile.DefaultDirectories = new[] { new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory) };
+        }
+
+        public ProfileDataModelTests()
+        {
+            document = new NewDocument();
+        }
+
+        public void Dispose() => document.Dispose();
+
+        [Fact]
+        public void TheModelInstallsAndTheProfileListReadsItsProfileClass()
+        {
+            var plugIn = document.Install<ProfileUpdatePlugIn>();
+            Assert.False(plugIn.IsModuleAvailable(document.Connection.Identifier));
+            TBConnection connection = document.Connection;
+
+            FeatureClass profiles = connection.FeatureClasses["TB_PROFILE"];
+            Feature feature = profiles.CreateFeature();
+            feature.Attributes["PROFILE_TITLE"].Value = "Main street";
+            profiles.InsertFeature(ref feature);
+
+            API.Profile profile = Assert.Single(API.Profile.GetAllProfiles(connection));
+            Assert.Equal("Main street", profile.Title);
+            Assert.NotNull(connection.FeatureClasses["TB_PROFILE_AXIS"].Attributes["FID_PROFILE"]);
+        }
+    }
+}
