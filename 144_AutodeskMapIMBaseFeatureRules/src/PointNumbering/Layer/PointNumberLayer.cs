@@ -44,15 +44,13 @@ namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Layer
       set { settings.Write(KEY_ACTIVETYPE, (int)value); }
     }
 
-    /// <summary>The layer of <see cref="ActiveType"/>; null for <see cref="PointNumberType.None"/>.</summary>
+    /// <summary>The layer of <see cref="ActiveType"/> (the admin page reads its description for every type but Document).</summary>
     public PointNumberLayerBase ActiveLayer
     {
       get
       {
         switch (ActiveType)
         {
-          case PointNumberType.None:
-            return null;
           case PointNumberType.Document:
             return new PNDocumentLayer(settings);
           case PointNumberType.RasterPlan:
