@@ -80,6 +80,8 @@ namespace Autodesk.InfrastructureAdministrator.Tests
                 Assert.Equal((VersionNumber)DocumentUserDataModel.GetLatestDataModelVersion(), connection.GetCurrentDataModelVersion(out _));
                 FeatureClass pipe = connection.FeatureClasses["WA_PIPE"];
                 Assert.Equal(DataType.Number, pipe.Attributes["DIAMETER"].Type);
+                // the feature search page lists the document's searches with all their fields
+                Assert.Empty(connection.PositionFinder);
 
                 tree.Connection = connection;
                 tree.UpdateTBTree(false);

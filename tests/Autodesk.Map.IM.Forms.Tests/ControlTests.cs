@@ -72,5 +72,29 @@ namespace Autodesk.Map.IM.Forms.Tests
                 Assert.True(box.Checked);
             }
         }
-    }
+
+        /// <summary>
+        /// The administrator places a document's admin toolbar by the width of its strip's last item (AdjustToolBarWidth,
+        /// run on File > Open for every document), also when no plug-in has put a button on it.
+        /// </summary>
+        [Fact]
+        public void TheAdministratorSizesADocumentToolbarWithOrWithoutButtons()
+        {
+            MethodInfo adjust = typeof(ApplicationAdministratorControl).GetMethod("AdjustToolBarWidth", BindingFlags.Instance | BindingFlags.NonPublic);
+            object administrator = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ApplicationAdministratorControl));
+            using (var empty = new ToolBarControl(false) { Toolbar = new ToolBar() })
+            using (var full = new ToolBarControl(false) { Toolbar = new ToolBar() })
+            {
+                var first = new ToolBarButton();
+                full.Toolbar.Buttons.Add(first, "", "First");
+                full.Toolbar.Buttons.Add(new ToolBarButton(), "", "Second");
+                empty.Refresh();
+                full.Refresh();
+
+                adjust.Invoke(administrator, new object[] { empty.Desktop });
+                adjust.Invoke(administrator, new object[] { full.Desktop });
+                Assert.True(full.Desktop.Width > first.Desktop.Width);
+            }
+        }
+}
 }

@@ -6,14 +6,17 @@ using Autodesk.Map.IM.Forms.Ui.Interfaces;
 namespace Autodesk.Map.IM.Forms.Ui.Desktop
 {
     /// <summary>
-    /// Desktop view of a <see cref="Autodesk.Map.IM.Forms.ToolBarControl"/>: a tool strip with one
-    /// item a button of the owner's toolbar. Each item is linked to its button (ToolBarButton.SetDesktop)
-    /// and a click fires the button's event through Server.FireEvent, as a menu item's does.
+    /// Desktop view of a <see cref="Autodesk.Map.IM.Forms.ToolBarControl"/>: a tool strip whose one
+    /// item hosts the strip of the buttons, so the item is as wide as all buttons together, and is
+    /// there when the toolbar has none (the administrator sizes a document's toolbar by its last item).
+    /// Each button's item is linked to its button (ToolBarButton.SetDesktop) and a click fires the
+    /// button's event through Server.FireEvent, as a menu item's does.
     /// </summary>
     [ToolboxItem(false)]
     public class ToolBarControl : ToolStrip, IControl, IToolBarControl
     {
         private readonly Autodesk.Map.IM.Forms.ToolBarControl mOwner;
+        private readonly ToolStrip mButtons = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.None };
         private bool mThemeSupportable;
 
         internal ToolBarControl(Autodesk.Map.IM.Forms.ToolBarControl owner, bool alignDock)
@@ -21,6 +24,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             mOwner = owner;
             Dock = alignDock ? DockStyle.Top : DockStyle.None;
             GripStyle = ToolStripGripStyle.Hidden;
+            Items.Add(new ToolStripControlHost(mButtons) { Margin = Padding.Empty });
         }
 
         Autodesk.Map.IM.Forms.Control IControl.Owner
@@ -42,17 +46,18 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
             SuspendLayout();
             try
             {
-                Items.Clear();
+                mButtons.Items.Clear();
                 if (mOwner.Toolbar != null)
                 {
                     foreach (ToolBarButton button in mOwner.Toolbar.Buttons)
                     {
-                        Items.Add(CreateItem(button));
+                        mButtons.Items.Add(CreateItem(button));
                     }
                 }
             }
             finally
             {
+                mButtons.Size = mButtons.PreferredSize;
                 ResumeLayout();
             }
         }
