@@ -970,7 +970,7 @@ namespace Autodesk.Map.IM.Data
 
     public void AddDefaultPointNumberAttribute()
     {
-      if (Type != FeatureClassType.PointCloud)
+      if (Type != FeatureClassType.Point)
       {
         throw new WrongFeatureClassTypeException();
       }
@@ -989,7 +989,7 @@ namespace Autodesk.Map.IM.Data
 
     public void RemoveDefaultPointNumberAttribute()
     {
-      if (Type != FeatureClassType.PointCloud)
+      if (Type != FeatureClassType.Point)
       {
         throw new WrongFeatureClassTypeException();
       }
@@ -1004,7 +1004,7 @@ namespace Autodesk.Map.IM.Data
 
     public void AddDefaultReliabilityAndAccuracyAttributes()
     {
-      if (Type != FeatureClassType.PointCloud)
+      if (Type != FeatureClassType.Point)
       {
         throw new WrongFeatureClassTypeException();
       }
@@ -1057,7 +1057,7 @@ namespace Autodesk.Map.IM.Data
 
     public void RemoveDefaultReliabilityAndAccuracyAttributes()
     {
-      if (Type != FeatureClassType.PointCloud)
+      if (Type != FeatureClassType.Point)
       {
         throw new WrongFeatureClassTypeException();
       }

@@ -58,6 +58,10 @@ namespace Autodesk.InfrastructureAdministrator.Tests
                 var pipe = new FeatureClass(connection, "WA_PIPE", "Pipe", FeatureClassType.LineString, topic);
                 pipe.Create(false);
                 pipe.Attributes.Add("DIAMETER", "Diameter", null, MeasuringUnitType.Length, DataType.Number, 10, 2, true);
+                // a point class with the point number attribute, as FeatureClassForm makes one
+                var valve = new FeatureClass(connection, "WA_VALVE", "Valve", FeatureClassType.Point, topic);
+                valve.Create(false);
+                valve.AddDefaultPointNumberAttribute();
             }
             return application;
         }
@@ -80,8 +84,11 @@ namespace Autodesk.InfrastructureAdministrator.Tests
                 Assert.Equal((VersionNumber)DocumentUserDataModel.GetLatestDataModelVersion(), connection.GetCurrentDataModelVersion(out _));
                 FeatureClass pipe = connection.FeatureClasses["WA_PIPE"];
                 Assert.Equal(DataType.Number, pipe.Attributes["DIAMETER"].Type);
+                Assert.NotNull(connection.FeatureClasses["WA_VALVE"].Attributes["TB_POINTNUMBER"]);
                 // the feature search page lists the document's searches with all their fields
                 Assert.Empty(connection.PositionFinder);
+                // the document's units: the model's unit rows, the chosen unit the major one of its type
+                Assert.NotEqual(MeasuringUnit.Unknown, connection.GetUnit(MeasuringUnitType.Length));
 
                 tree.Connection = connection;
                 tree.UpdateTBTree(false);
