@@ -747,10 +747,10 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 if (xmlReader.NodeType == XmlNodeType.Element)
                 {
-                    if (NodeComparer.Equals(xmlReader.LocalName, "UpdateVersion"))
+                    if (NodeComparer.Equals(xmlReader.LocalName, "UpdateVersionNode"))
                     {
                         KeyValuePair<Version, ResourceElement>? pair;
-                        // Empty UpdateVersion elements are dropped. Duplicate versions are kept in
+                        // Empty UpdateVersionNode elements are dropped. Duplicate versions are kept in
                         // the order they appear in the document.
                         if (TryReadSingleUpdateVersion(xmlReader, out pair))
                         {
@@ -795,7 +795,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 {
                     if (NodeComparer.Equals(xmlReader.LocalName, "Version"))
                     {
-                        versionAttributeValue = ConvertStringToVersion(xmlReader, xmlReader.Value, "UpdateVersion");
+                        versionAttributeValue = ConvertStringToVersion(xmlReader, xmlReader.Value, "UpdateVersionNode");
                     }
                 }
 
@@ -807,11 +807,11 @@ namespace Autodesk.Map.IM.Update.Xml
             // fails with XmlException.
             if (versionAttributeValue == null)
             {
-                throw CreateXmlException(xmlReader, @"<{0}> does not contain a version attribute", "UpdateVersion");
+                throw CreateXmlException(xmlReader, @"<{0}> does not contain a version attribute", "UpdateVersionNode");
             }
 
             // first action: read start element
-            xmlReader.ReadStartElement("UpdateVersion");
+            xmlReader.ReadStartElement("UpdateVersionNode");
             xmlReader.MoveToContent();
 
             // loop over sub nodes/elements

@@ -151,8 +151,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
                             }
                         }
                         break;
-                    // Filter values are bound exactly like strings.
+                    // Filter and CLOB values are bound exactly like strings.
                     case DbDataType.Filter:
+                    case DbDataType.CLOB:
                     case DbDataType.String:
                         //we will convert everything else into a string.
                         if (value != null)

@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Update
             {
                 if (allStructureUpdatePlugIns == null)
                 {
-                    allStructureUpdatePlugIns = GetUpdatePlugIns(connection, workspace?.ID ?? Guid.Empty, null, null, null).ToList();
+                    allStructureUpdatePlugIns = GetUpdatePlugIns(connection, workspace?.ID ?? Guid.Empty, new CommonNodeHelper(), null, null).ToList();
                 }
                 return allStructureUpdatePlugIns;
             }

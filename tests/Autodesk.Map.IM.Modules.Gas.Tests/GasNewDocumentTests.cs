@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
+using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Modules.Gas.DataModel;
 using Autodesk.Map.IM.TbpReader;
 using Autodesk.Map.IM.Update;
@@ -12,10 +13,8 @@ using Xunit;
 namespace Autodesk.Map.IM.Modules.Gas.Tests
 {
     /// <summary>
-    /// The gas data model on a new document, as the structure update reads it there: its versions, with the events
-    /// the plug-in hangs on them, join the conventional steps into one ordered list, the base model first; and the
-    /// report step imports the report that the installation's Template folder holds.
-    /// (Installing the whole model stops outside the module, in the document model; see the README.)
+    /// The gas data model installed into a new document, with the feature rules started for the administrator as
+    /// for an opened document, and one of the gas rules that the model attaches run on a class that it made.
     /// </summary>
     public class GasNewDocumentTests : IDisposable
     {
@@ -29,28 +28,38 @@ namespace Autodesk.Map.IM.Modules.Gas.Tests
         public void Dispose() => document.Dispose();
 
         [Fact]
-        public void TheModelsVersionsJoinTheConventionalSteps()
+        public void TheModelInstalls_AndTheMaintenanceRuleComputesTheNextDate()
         {
-            var plugIn = (GasUpdatePlugIn)UpdatePlugInHandler.GetUpdatePlugIns(document.Connection, Guid.Empty, null, p => p is GasUpdatePlugIn, e => true).Single();
-            Assert.Equal(new DMCodeNumber(2, 8, 0), plugIn.DataModelCode);
+            document.System.SetSelectedUser("Topobase", null);
+            new FeatureRulePlugInHandler(document.Connection, null).LoadAndStartFeatureRules();
+            var plugIn = document.Install<GasUpdatePlugIn>();
+            Assert.Equal(new VersionNumber(3, 0, 2), plugIn.GetCurrentVersion());
+            // the 3.0.2 step imported the report that the installation's Template folder holds
+            using (var command = new Command("select CAPTION from TB_RPT_REPORT where NAME = 'Gas Network Statistics'", document.Connection))
+                Assert.Equal("Gas network statistics", command.ExecuteScalar());
 
-            // the events on 1.0.11 and 2.0.3 are attached here: a version missing from the model throws
-            var steps = plugIn.GetVersionSteps().Select(s => s.Version.ToString()).ToList();
-            Assert.Equal(new VersionNumber(1, 0, 0).ToString(), steps[0]);
-            Assert.Equal(new VersionNumber(1, 0, 2).ToString(), steps[1]);
-            Assert.Contains(new VersionNumber(1, 0, 11).ToString(), steps);
-            Assert.Equal(new VersionNumber(3, 0, 2), plugIn.GetLatestVersion());
+            // fresh meta tables, as the update dialog loads them after its updates: the handler attaches the model's rules
+            document.Connection.LoadMetaTables();
+            // a maintenance with its date and period: the rule the model attaches computes the next date
+            FeatureClass maintenances = document.Connection.FeatureClasses["GA_MAINTENANCE"];
+            Feature maintenance = maintenances.CreateFeature();
+            maintenance.Attributes["MAINTENANCE_DATE"].Value = new DateTime(2020, 3, 1);
+            maintenance.Attributes["MAINTENANCE_PERIOD"].Value = 30.5;
+            maintenances.InsertFeature(ref maintenance);
+            Assert.Equal(new DateTime(2020, 3, 31, 12, 0, 0), maintenances.GetFeature(maintenance.FID).Attributes["MAINTENANCE_NEXT_DATE"].ValueDateTime);
         }
 
         [Fact]
-        public void TheReportStepImportsTheInstalledReport()
+        public void OnOpeningTheDocument_TheModuleChosenInTheNewDialogIsInstalled()
         {
-            var plugIn = (GasUpdatePlugIn)UpdatePlugInHandler.GetUpdatePlugIns(document.Connection, Guid.Empty, null, p => p is GasUpdatePlugIn, e => true).Single();
-            var step = new Version30002();
-            step.Init(plugIn);
-            step.UpdateStructure();
-            using (var command = new Command("select CAPTION from TB_RPT_REPORT where NAME = 'Gas Network Statistics'", document.Connection))
-                Assert.Equal("Gas network statistics", command.ExecuteScalar());
+            document.System.SetSelectedUser("Topobase", null);
+            new FeatureRulePlugInHandler(document.Connection, null).LoadAndStartFeatureRules();
+            // registered at 0.0.0 as the New dialog's CreateModules does, then updated as the document's load does
+            var plugIn = UpdatePlugInHandler.GetUpdatePlugIns(document.Connection, Guid.Empty, null, p => p is GasUpdatePlugIn, e => true).Single();
+            plugIn.AddDataModelCodeInformation(new VersionNumber(0, 0, 0), (string)null);
+            using (var handler = new UpdatePlugInHandler(document.Connection, null))
+                handler.PerformUpdateSilently();
+            Assert.Equal(new VersionNumber(3, 0, 2), plugIn.GetCurrentVersion());
         }
     }
 }
