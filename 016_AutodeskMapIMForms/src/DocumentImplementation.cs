@@ -237,6 +237,8 @@ namespace Autodesk.Map.IM.Forms
             if (!Connect(name))
                 return false;
 
+            // the feature rules are loaded and attached before the document's plug-ins work with the connection
+            new Autodesk.Map.IM.FeatureRules.FeatureRulePlugInHandler(mConnection, mMap, ApplicationObject.Workspace).LoadAndStartFeatureRules();
             LoadPlugIns();
             mPlugIns.Init();
             OnPreLoad();

@@ -98,7 +98,9 @@ namespace Autodesk.Map.IM.Data
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.Dimension, 'M'),
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.Centroid, 'E'),
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.CompoundLineString, 'I'),
-            new KeyValuePair<FeatureClassType, char>(FeatureClassType.CompoundPolygon, 'S')
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.CompoundPolygon, 'S'),
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.Basic, 'B'),
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.View, 'V')
         };
 
         #region View

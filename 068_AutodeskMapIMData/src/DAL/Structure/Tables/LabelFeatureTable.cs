@@ -1,5 +1,6 @@
 using Autodesk.Map.IM.Data.Properties;
 using Autodesk.Map.IM.Data.UnitSupport;
+using Autodesk.Map.IM.Events;
 
 namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
 {
@@ -30,6 +31,19 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Tables
             this.Attributes.Add(DEFAULT_VERTICAL_ALIGNMENT_COLUMN,
                 StructureResources.ColumnVerAliCaption, StructureResources.ColumnVerAliDescription,
                 MeasuringUnitType.Unknown, DataType.Varchar2, 1, true, null);
+        }
+
+        /// <summary>
+        /// Registers the new label class with its parent class in TB_LABEL, where the labels meta list
+        /// (<see cref="FeatureClass.LabelFeatureClass"/>, the label definitions' LABEL_ID) finds it.
+        /// </summary>
+        protected override void OnFeatureTableCreated(object sender, TidEventArgs e)
+        {
+            DBTable labelTable = new DBTable(this.TBConnection, Labels.TABLE_NAME);
+            Row row = labelTable.CreateRow(this.TBConnection.GetNextID(Labels.TABLE_NAME, Label.ATTR_ID));
+            row.Attributes.Get(Label.ATTR_TBL_F_CLASS_ID).Value = e.TID;
+            row.Attributes.Get(Label.ATTR_PARENT_F_CLASS_ID).Value = this.FeatureClass.ParentFeatureClassID;
+            labelTable.InsertRow(ref row);
         }
 
         public static readonly string DEFAULT_PARENT_FID_COLUMN = "FID_PARENT";
