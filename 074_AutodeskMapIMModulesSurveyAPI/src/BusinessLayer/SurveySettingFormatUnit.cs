@@ -128,9 +128,10 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 
         /// <summary>
         /// Shared with SurveySettingFormatUnits, which uses it to pick the format settings from all
-        /// settings.
+        /// settings, and with the 1.0.20 update step, which writes the default format settings (a
+        /// constant, so that the step does not load this class, whose validation base is WPF's).
         /// </summary>
-        internal static string KeyPrefix = "UNIT_DISPLAYFORMAT_";
+        internal const string KeyPrefix = "UNIT_DISPLAYFORMAT_";
 
         private SurveySetting surSetting;
         private System.Nullable<MeasuringUnit> measuringUnit;

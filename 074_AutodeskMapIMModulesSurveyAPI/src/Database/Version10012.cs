@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 			// Looked up before the database check so that non-Oracle connections still bind the
 			// rule base to the stored definition. If none exists there, a null definition is
 			// passed on.
-			RuleDef ruleDef = tbConnection.RuleDefs[1221];
+			RuleDef ruleDef = tbConnection.RuleDefs[1221L];
 			if (string.Equals(tbConnection.Identifier.DatabaseType, "Oracle", StringComparison.OrdinalIgnoreCase))
 			{
 				if (ruleDef != null)
@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 				throw new ArgumentNullException("tbConnection");
 			}
 
-			RuleDef ruleDef = tbConnection.RuleDefs[1222];
+			RuleDef ruleDef = tbConnection.RuleDefs[1222L];
 			if (string.Equals(tbConnection.Identifier.DatabaseType, "Oracle", StringComparison.OrdinalIgnoreCase))
 			{
 				if (ruleDef != null)
@@ -112,10 +112,10 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 			tbConnection.RuleBases.Add(ruleBase, true);
 
 			//RuleDef 1223 = Row, 1224 = Stm
-			RuleDef ruleDefRow = tbConnection.RuleDefs[1223];
+			RuleDef ruleDefRow = tbConnection.RuleDefs[1223L];
 			// Both file-cleanup rules go into group 1223. The row part collects file ids and the
 			// statement part processes them after the whole delete.
-			RuleGroup ruleGroup = tbConnection.RuleGroups[1223];
+			RuleGroup ruleGroup = tbConnection.RuleGroups[1223L];
 
 			// The group is created only when missing, so repeated runs keep a single group.
 			if (ruleGroup == null)
@@ -163,7 +163,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 
 			tbConnection.RuleBases.Add(ruleBaseRow, true);
 
-			RuleDef ruleDefStm = tbConnection.RuleDefs[1224];
+			RuleDef ruleDefStm = tbConnection.RuleDefs[1224L];
 			if (string.Equals(tbConnection.Identifier.DatabaseType, "Oracle", StringComparison.OrdinalIgnoreCase))
 			{
 				if (ruleDefStm != null)
@@ -228,7 +228,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 		internal static void addFeatureRuleFCTB_SUR_FIELD_POINT(TBConnection tbConnection, FeatureClass fc)
 		{
 			//RuleDef 1225 = Row, 1226 = Stm
-			RuleGroup ruleGroup = tbConnection.RuleGroups[1225];
+			RuleGroup ruleGroup = tbConnection.RuleGroups[1225L];
 
 			if (ruleGroup == null)
 			{
@@ -236,7 +236,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 				tbConnection.RuleGroups.Add(ruleGroup);
 			}
 
-			RuleDef ruleDef = tbConnection.RuleDefs[1225];
+			RuleDef ruleDef = tbConnection.RuleDefs[1225L];
 			if (string.Equals(tbConnection.Identifier.DatabaseType, "Oracle", StringComparison.OrdinalIgnoreCase))
 			{
 				if (ruleDef != null)
@@ -274,7 +274,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 
 			tbConnection.RuleBases.Add(ruleBase, true);
 
-			RuleDef ruleDef1226 = tbConnection.RuleDefs[1226];
+			RuleDef ruleDef1226 = tbConnection.RuleDefs[1226L];
 			if (string.Equals(tbConnection.Identifier.DatabaseType, "Oracle", StringComparison.OrdinalIgnoreCase))
 			{
 				if (ruleDef1226 != null)

@@ -464,7 +464,7 @@ FROM TB_SUR_NETPLAN_LINE_L a, TB_SUR_NETPLAN_LINE b, TB_SUR_CALC_PROJECT p
 WHERE a.FID_PARENT = b.FID AND b.FID_CALCPROJECT = p.FID";
             // AddOrUpdateView both creates the view and replaces its query, so it runs on every
             // upgrade. TB_SUR_NETPLAN_LINE_L is passed as the class that supplies the geometry.
-            AddOrUpdateView("TB SURVEY", "TB_SUR_V_NETPLAN_LINE", GetString("fcTB_SUR_V_NETPLAN_LINE"), query, Autodesk.Map.IM.Data.FeatureClassType.View, "TB_SUR_NETPLAN_LINE_L");
+            AddOrUpdateView("TB SURVEY", "TB_SUR_V_NETPLAN_LINE", GetString("fcTB_SUR_V_NETPLAN_LINE"), query, Autodesk.Map.IM.Data.FeatureClassType.LineString, "TB_SUR_NETPLAN_LINE_L");
         }
 
         private void AddRelations()
