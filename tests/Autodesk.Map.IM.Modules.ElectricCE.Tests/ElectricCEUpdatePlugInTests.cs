@@ -51,7 +51,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
         [Fact]
         public void ThePlugInFileNamesTheCEUpdatePlugIn_WithItsStepsInVersionOrder()
         {
-            // the plug-in file names the update plug-in (its Init reads the data model code from the genx resource, which no part ships)
+            // the plug-in file names the update plug-in (its Init reads the data model code from the genx resource)
             var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Modules.ElectricCE.tbp")));
             var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentStructureUpdatePlugIn).Single();
             var plugIn = Assert.IsType<ElectricCEUpdatePlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());

@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
                 field.SetValue(connection, Activator.CreateInstance(field.FieldType, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, new object[] { connection }, null));
             }
 
-            // the plug-in file names the update plug-in (its Init reads the data model code from the genx resource, which no part ships)
+            // the plug-in file names the update plug-in (its Init reads the data model code from the genx resource)
             var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.Modules.ElectricNA.tbp")));
             var definition = tbp.GetPlugInDefinitions(PlugInType.DocumentStructureUpdatePlugIn).Single();
             var plugIn = Assert.IsType<ElectricNAUpdatePlugIn>(new Autodesk.Map.IM.Forms.PlugIn(definition).CreateInstance());
