@@ -194,6 +194,10 @@ namespace Autodesk.Map.IM.Forms
 			mPlugIns.Clear();
 			foreach (PlugIn plugIn in ApplicationObject.AllPlugIns)
 			{
+				// as on the document: a module's plug-in is for the documents that hold the module's data model
+				string dataModelCode = plugIn.PlugInDefinition?.GetAttribute("DataModelCode");
+				if (!string.IsNullOrEmpty(dataModelCode) && !Document.DataModeCodeExists(dataModelCode))
+					continue;
 				if (plugIn.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.DialogPlugIn || plugIn.PlugInType == Autodesk.Map.IM.TbpReader.PlugInType.DialogFlyIn)
 				{
 					mPlugIns.Add(plugIn.Clone());

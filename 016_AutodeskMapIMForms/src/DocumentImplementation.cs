@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Forms
         public override DocumentManager DocumentManager => mDocumentManager ??= new DocumentManager(this);
 
         /// <summary>
-        /// The data model codes of the document's connection, as strings.
+        /// The data model codes of the document's connection, as their numbers' text (as 044's module list compares them).
         /// </summary>
         public override ArrayList DMCodes
         {
@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Forms
                     mDMCodes = new ArrayList();
                     if (mConnection != null)
                         foreach (DMCode code in mConnection.DataModelCodes)
-                            mDMCodes.Add(code.ToString());
+                            mDMCodes.Add(code.Code.ToString());
                 }
                 return mDMCodes;
             }
@@ -309,6 +309,10 @@ namespace Autodesk.Map.IM.Forms
             mAdminPagePlugIns.Clear();
             foreach (PlugIn plugIn in ApplicationObject.AllPlugIns)
             {
+                // a module's plug-in (its tbp entry names the module's data model code) is for the documents that hold that model
+                string dataModelCode = plugIn.PlugInDefinition?.GetAttribute("DataModelCode");
+                if (!string.IsNullOrEmpty(dataModelCode) && !DataModeCodeExists(dataModelCode))
+                    continue;
                 switch (plugIn.PlugInType)
                 {
                     case PlugInType.DocumentPlugIn:

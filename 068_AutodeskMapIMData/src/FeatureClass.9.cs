@@ -100,7 +100,9 @@ namespace Autodesk.Map.IM.Data
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.CompoundLineString, 'I'),
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.CompoundPolygon, 'S'),
             new KeyValuePair<FeatureClassType, char>(FeatureClassType.Basic, 'B'),
-            new KeyValuePair<FeatureClassType, char>(FeatureClassType.View, 'V')
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.View, 'V'),
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.Relationship, 'R'),
+            new KeyValuePair<FeatureClassType, char>(FeatureClassType.TextLine, 'X')
         };
 
         #region View

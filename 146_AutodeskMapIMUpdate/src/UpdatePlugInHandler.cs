@@ -135,7 +135,7 @@ namespace Autodesk.Map.IM.Update
         {
             return AllStructureUpdatePlugIns.Where(p =>
                 p.DataModelCode != null
-                && (connection.DataModelCodes.ContainsKey(p.DataModelCode) || p.IsAppliedByDefault)
+                && connection.DataModelCodes.ContainsKey(p.DataModelCode)
                 && p.IsModuleAvailable(connection.Identifier)
                 && p.GetLatestVersion() is VersionNumber latest
                 && latest > p.GetCurrentVersion());

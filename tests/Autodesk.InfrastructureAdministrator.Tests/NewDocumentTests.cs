@@ -132,6 +132,45 @@ namespace Autodesk.InfrastructureAdministrator.Tests
             }
         }
 
+        private sealed class Administrator : Autodesk.Map.IM.Forms.ApplicationImpl
+        {
+            protected override void LogOutSysConnection(bool ignoreErrors)
+            {
+            }
+        }
+
+        /// <summary>The document plug-ins that an opened document takes from those beside the program.</summary>
+        private static string[] DocumentPlugInsOf(TBConnection connection)
+        {
+            var application = new Administrator();
+            foreach (var definition in Autodesk.Map.IM.TbpReader.TbpFile.GetTbpFiles().SelectMany(f => f.GetPlugInDefinitions(Autodesk.Map.IM.TbpReader.PlugInType.DocumentPlugIn, true)))
+                application.AllPlugIns.Add(new Autodesk.Map.IM.Forms.PlugIn(definition));
+            var document = Activator.CreateInstance(typeof(Autodesk.Map.IM.Forms.DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { application.Documents }, null);
+            document.GetType().GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(document, connection);
+            Call(document, "LoadPlugIns");
+            return ((Autodesk.Map.IM.Forms.Document)document).PlugIns.Cast<Autodesk.Map.IM.Forms.PlugIn>().Select(p => p.ClassNamespace).ToArray();
+        }
+
+        [Fact]
+        public void AnOpenedDocumentTakesAModulesPlugInsOnlyWhenItHoldsTheModule()
+        {
+            EmbeddedApplication application = NewDocumentWithAFeatureClass(out ConnectionIdentifier identifier);
+            using (var connection = new TBConnection(identifier, application.Connection))
+            {
+                connection.Open();
+                // both electric modules are beside the program; each would make the document's electric helper its own
+                string[] plugIns = DocumentPlugInsOf(connection);
+                Assert.Contains("Autodesk.Map.IM.Templates", plugIns);
+                Assert.DoesNotContain("Autodesk.Map.IM.Modules.ElectricNA", plugIns);
+                Assert.DoesNotContain("Autodesk.Map.IM.Modules.ElectricCE", plugIns);
+
+                connection.DataModelCodes.Add(new DMCode(new DMCodeNumber(2, 11, 0)));
+                plugIns = DocumentPlugInsOf(connection);
+                Assert.Contains("Autodesk.Map.IM.Modules.ElectricNA", plugIns);
+                Assert.DoesNotContain("Autodesk.Map.IM.Modules.ElectricCE", plugIns);
+            }
+        }
+
         private static void Call(object target, string method, params object[] arguments) =>
             target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
     }

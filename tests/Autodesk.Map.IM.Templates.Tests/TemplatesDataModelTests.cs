@@ -48,6 +48,17 @@ namespace Autodesk.Map.IM.Templates.Tests
         }
 
         [Fact]
+        public void ADocumentWithoutTheModule_HasNoOpenUpdate()
+        {
+            // the templates are applied by default, that is, chosen in the New dialog's module list; a document that
+            // was made without them opens without an update (the update forms' document plug-in runs the open ones)
+            var handler = new Autodesk.Map.IM.Update.UpdatePlugInHandler(document.Connection, null);
+            Assert.True(new TemplateUpdatePlugin().IsAppliedByDefault);
+            Assert.False(handler.HasOpenUpdates);
+            handler.PerformUpdateSilently();
+        }
+
+        [Fact]
         public void TheModelInstallsAndTheTemplateRulesDeleteAnInstanceWithItsMember()
         {
             var plugIn = document.Install<TemplateUpdatePlugin>();
