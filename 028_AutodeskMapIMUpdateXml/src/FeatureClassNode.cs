@@ -15,6 +15,7 @@ namespace Autodesk.Map.IM.Update.Xml
 	/// classes and views below it.
 	/// </summary>
 	[Serializable]
+	[XmlInclude(typeof(FeatureClassViewNode))]
 	[DebuggerDisplay("FeatureClass: Name={" + nameof(Name) + "}; Op={" + nameof(Operation) + ",nq}")]
 	public partial class FeatureClassNode : StructureNode, IWithParent, IWithParent<TopicNode>, IWithChildren, IWithChildren<TableAttributeNode>, IEquatable<string>
 	{

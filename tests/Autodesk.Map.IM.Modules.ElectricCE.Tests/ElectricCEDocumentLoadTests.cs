@@ -23,7 +23,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
     /// </summary>
     public class ElectricCEDocumentLoadTests : IDisposable
     {
-        private sealed class TestApplication : ApplicationImpl
+        internal sealed class TestApplication : ApplicationImpl
         {
             protected override void LogOutSysConnection(bool ignoreErrors)
             {

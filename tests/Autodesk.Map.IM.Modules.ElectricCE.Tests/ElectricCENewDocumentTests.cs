@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.FeatureRules;
+using Autodesk.Map.IM.Forms;
 using Autodesk.Map.IM.Modules.ElectricCE.DataModel;
 using Autodesk.Map.IM.TbpReader;
 using Autodesk.Map.IM.Update;
@@ -17,8 +19,8 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
 {
     /// <summary>
     /// The electric CE data model on a new document: its versions, with the events the plug-in hangs on them, join the
-    /// conventional steps, the base model first; the base model installs, and a CE feature rule runs on the classes it made.
-    /// (The whole install stops in the steps after the base model, outside the module; see the README.)
+    /// conventional steps, the base model first; the base model installs, and a CE feature rule runs on the classes it made;
+    /// the whole model installs when the document is opened.
     /// </summary>
     public class ElectricCENewDocumentTests : IDisposable
     {
@@ -76,6 +78,27 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Tests
 
             using (var command = new Command("select count(*) from EL_DUCT", connection))
                 Assert.Equal(0L, Convert.ToInt64(command.ExecuteScalar()));
+        }
+
+        [Fact]
+        public void OnOpeningTheDocument_TheWholeModelInstalls()
+        {
+            document.System.SetSelectedUser("Topobase", null);
+            new FeatureRulePlugInHandler(document.Connection, null).LoadAndStartFeatureRules();
+            // registered at 0.0.0 as the New dialog's CreateModules does
+            var plugIn = UpdatePlugInHandler.GetUpdatePlugIns(document.Connection, Guid.Empty, null, p => p is ElectricCEUpdatePlugIn, e => true).Single();
+            plugIn.AddDataModelCodeInformation(new VersionNumber(0, 0, 0), (string)null);
+
+            // then opened: the document plug-ins load in the order of their tbp files, the module's (which makes the
+            // electric helper that the 2.0.16 step and later ones read) before the structure update's (which updates)
+            var opened = (DocumentImplementation)Activator.CreateInstance(typeof(DocumentImplementation), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new ElectricCEDocumentLoadTests.TestApplication().Documents }, null);
+            typeof(DocumentImplementation).GetField("mConnection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(opened, document.Connection);
+            typeof(DocumentImplementation).GetField("mMap", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(opened, Map.MapLogicService.GetInstance().CreateMapLogic(null, document.Connection));
+            foreach (string file in new[] { "Autodesk.Map.IM.Modules.ElectricCE.tbp", "Autodesk.Map.IM.Update.Forms.tbp" })
+                opened.PlugIns.Add(new Autodesk.Map.IM.Forms.PlugIn(new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file))).GetPlugInDefinitions(PlugInType.DocumentPlugIn).Single()));
+            opened.PlugIns.Init();
+            typeof(DocumentImplementation).GetMethod("OnLoad", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(opened, null);
+            Assert.Equal(new VersionNumber(5, 0, 1), plugIn.GetCurrentVersion());
         }
     }
 }
