@@ -171,6 +171,28 @@ namespace Autodesk.InfrastructureAdministrator.Tests
             }
         }
 
+        [Fact]
+        public void AnOpenedDocumentStartsEveryFeatureRuleBesideTheProgram()
+        {
+            EmbeddedApplication application = NewDocumentWithAFeatureClass(out ConnectionIdentifier identifier);
+            using (var connection = new TBConnection(identifier, application.Connection))
+            {
+                connection.Open();
+                // as 016's document Init starts them: each rule plug-in of every module's tbp is loaded once and its
+                // rules written (the plot rules name the Relationship and TextLine class types)
+                var handler = new Autodesk.Map.IM.FeatureRules.FeatureRulePlugInHandler(connection, null);
+                var errors = new System.Collections.Generic.List<string>();
+                handler.MessageOccurred += (sender, e) =>
+                {
+                    errors.Add(e.Message);
+                    ((Autodesk.Map.IM.Logging.AnomalyLogEventArgs)e).Handled = true;
+                };
+                handler.LoadAndStartFeatureRules();
+                Assert.Empty(errors);
+                Assert.NotNull(connection.RuleDefs["PLT_PreventInsertOnTemlateInstances_BI", "Autodesk.Map.IM.Plot.Data.dll", "Autodesk.Map.IM.Plot.Data.FeatureRules.FeatureRules"]);
+            }
+        }
+
         private static void Call(object target, string method, params object[] arguments) =>
             target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
     }

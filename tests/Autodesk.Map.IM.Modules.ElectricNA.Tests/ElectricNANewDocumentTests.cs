@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Events;
 using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.Util;
+using Autodesk.Map.IM.FeatureRules;
 using Autodesk.Map.IM.Modules.ElectricNA.DataModel;
 using Autodesk.Map.IM.TbpReader;
 using Autodesk.Map.IM.Update;
@@ -18,7 +19,8 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
     /// The electric NA data model on a new document made as File > New makes it: its base
     /// version makes the classes that the conventional steps and the module's rules work on (the maintenance rule
     /// computes the next date on the maintenance class), its versions join the conventional steps; the report step
-    /// imports the report that the installation's Template folder holds.
+    /// imports the report that the installation's Template folder holds; the whole model installs as a document's load
+    /// installs it.
     /// </summary>
     public class ElectricNANewDocumentTests : IDisposable
     {
@@ -51,6 +53,19 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Tests
             maintenance.Attributes["MAINTENANCE_PERIOD"].Value = 30.5;
             new FeatureRules().ComputeNextMaintenanceDate_BIU(new[] { new FeatureCancelEventArgs(maintenance) });
             Assert.Equal(new DateTime(2026, 3, 31, 12, 0, 0), maintenance.Attributes["MAINTENANCE_NEXT_DATE"].ValueDateTime);
+        }
+
+        [Fact]
+        public void TheWholeModelInstalls()
+        {
+            document.System.SetSelectedUser("Topobase", null);
+            new FeatureRulePlugInHandler(document.Connection, null).LoadAndStartFeatureRules();
+            // registered at 0.0.0 as the New dialog's CreateModules does, then updated as the document's load does: the
+            // plug-ins made then find the module registered and make the electric helper that the steps use
+            PlugIn().AddDataModelCodeInformation(new VersionNumber(0, 0, 0), (string)null);
+            using (var handler = new UpdatePlugInHandler(document.Connection, null))
+                handler.PerformUpdateSilently();
+            Assert.Equal(new VersionNumber(6, 0, 1), PlugIn().GetCurrentVersion());
         }
 
         [Fact]

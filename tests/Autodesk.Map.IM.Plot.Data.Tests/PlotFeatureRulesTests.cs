@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
 using Autodesk.Map.IM.Data.FeatureRules;
 using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.PlugInHandler;
 using Autodesk.Map.IM.TbpReader;
 using Xunit;
@@ -46,26 +43,6 @@ namespace Autodesk.Map.IM.Plot.Data.Tests
             // the library groups are validated before they are stored
             FeatureRuleDef validateGroup = defs.Single(d => d.Name == "PLT_ValidatePlotGroup_BIU");
             Assert.Equal(FeatureClassType.Collection, validateGroup.FeatureClassTypeDefs.Single().Type);
-        }
-
-        [Fact]
-        public void TheAdministratorsRuleLoadOnANewDocument_WritesThePlotRules()
-        {
-            using (var document = new NewDocument())
-            {
-                document.System.SetSelectedUser("Topobase", null);
-                var handler = new FeatureRulePlugInHandler(document.Connection, null);
-                // as a document opens in the administrator; a rule that cannot be written is reported here
-                var errors = new List<string>();
-                handler.MessageOccurred += (sender, e) =>
-                {
-                    errors.Add(e.Message);
-                    ((AnomalyLogEventArgs)e).Handled = true;
-                };
-                handler.LoadAndStartFeatureRules();
-                Assert.Empty(errors);
-                Assert.NotNull(document.Connection.RuleDefs["PLT_PreventInsertOnTemlateInstances_BI", typeof(FeatureRules.FeatureRules).Module.Name, typeof(FeatureRules.FeatureRules).FullName]);
-            }
         }
 
         [Fact]

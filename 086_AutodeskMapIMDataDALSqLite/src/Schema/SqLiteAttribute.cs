@@ -277,6 +277,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
             switch (dataType)
             {
                 case Data.DataType.Number:
+                case Data.DataType.Int32:
                 case Data.DataType.IntegerSixBytes:
                     if (precision.HasValue && precision.Value > 0)
                     {

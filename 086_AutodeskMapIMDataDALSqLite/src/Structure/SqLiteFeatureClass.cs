@@ -464,6 +464,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
             switch (attribute.Type)
             {
                 case DataType.Boolean: return 0;
+                case DataType.Date:
                 case DataType.DateTime: return 2;
                 case DataType.Number:
                     // Double mapping: a scale greater than zero gives 3, precision above 8 with
@@ -487,6 +488,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Structure
                     {
                          return 4;
                     }
+                case DataType.Int32: return 6;
                 case DataType.Integer64: return 7;
                 case DataType.IntegerSixBytes: return 7;
                 case DataType.Null:
