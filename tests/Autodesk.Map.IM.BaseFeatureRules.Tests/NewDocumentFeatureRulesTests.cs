@@ -1,18 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.DAL.SqLite.Tests;
-using Autodesk.Map.IM.FeatureRules;
-using Autodesk.Map.IM.Logging;
 using Autodesk.Map.IM.TbpReader;
 using Xunit;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.Tests
 {
     /// <summary>
-    /// The feature rules started for the administrator on a new document, as an opened document starts them: every
-    /// plug-in that the tbp files of the bin register is loaded and its rules are written to the document.
+    /// A label class made on a new document (the administrator's starting of every rule plug-in is tested with the
+    /// administrator, over the plug-ins beside it).
     /// </summary>
     public class NewDocumentFeatureRulesTests : IDisposable
     {
@@ -24,22 +21,6 @@ namespace Autodesk.Map.IM.BaseFeatureRules.Tests
         }
 
         public void Dispose() => document.Dispose();
-
-        [Fact]
-        public void TheAdministratorsHandler_LoadsEveryPlugIn()
-        {
-            document.System.SetSelectedUser("Topobase", null);
-            var handler = new FeatureRulePlugInHandler(document.Connection, null);
-            // a plug-in that fails to load is reported here (else the exception dialog ends the process)
-            var errors = new List<string>();
-            handler.MessageOccurred += (sender, e) =>
-            {
-                errors.Add(e.Message);
-                ((AnomalyLogEventArgs)e).Handled = true;
-            };
-            handler.LoadAndStartFeatureRules();
-            Assert.Empty(errors);
-        }
 
         [Fact]
         public void ALabelClassMadeForAClass_IsItsLabelFeatureClass()
