@@ -410,10 +410,12 @@ namespace Autodesk.Map.IM.SqlSheet
 		/// <summary>
 		/// dataDirectory must end with a path separator because file names are appended to it
 		/// directly. Options are loaded before the F4 check that reads them. The layout defaults
-		/// are the DPI-scaled sizes from the constructor.
+		/// are the DPI-scaled sizes from the constructor. A relative dataDirectory is made absolute,
+		/// so that its folders are made under Mono's MONO_IOMAP too.
 		/// </summary>
 		public void Init(string dataDirectory)
 		{
+			dataDirectory = Path.GetFullPath(dataDirectory);
 			if (!Directory.Exists(dataDirectory))
 			{
 				Directory.CreateDirectory(dataDirectory);

@@ -65,9 +65,12 @@ namespace SqlSheet.Tests
             Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SqlSheet.Tests.exe");
-            // Under MONO_IOMAP, Mono maps backslashes in the paths of files it opens but not of folders it creates, so the
-            // sheet's data and scripts folder (relative to the working folder) is made here.
-            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(exe), "Data", "SqlSheet", "Scripts"));
+            // As on a new installation: the sheet makes its own data folder.
+            string data = Path.Combine(Path.GetDirectoryName(exe), "Data");
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" \"DatabaseType=SQLite;FileName=" + file + ";\"")
             {
                 UseShellExecute = false,
@@ -88,6 +91,7 @@ namespace SqlSheet.Tests
 
             Assert.Contains("SQLite - " + file, printed);
             Assert.Matches(@"main\s+branch", printed);
+            Assert.True(File.Exists(Path.Combine(data, "SqlSheet", "SqlSheet.dat")));
         }
     }
 }
