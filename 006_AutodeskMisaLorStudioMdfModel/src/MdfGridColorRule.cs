@@ -28,8 +28,8 @@ namespace Autodesk.MisaLor.Studio.MdfModel
         }
 
         /// <summary>
-        /// Legend label and filter are copied natively; the colour is assigned through GridColor,
-        /// which passes the same wrapper instance rather than a clone.
+        /// Legend label and filter are copied natively; the colour is cloned, when there is one,
+        /// and assigned through GridColor.
         /// </summary>
         public override unsafe Object Clone()
         {
@@ -40,7 +40,8 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             // copy structures
             MdfModel.UnmanagedDataManager.CopyLegendLabel((MdfModel.Rule*)pNewRule, MdfModel.UnmanagedDataManager.GetLegendLabel((MdfModel.Rule*)pOldRule));
             MdfModel.UnmanagedDataManager.CopyFilter((MdfModel.Rule*)pNewRule, MdfModel.UnmanagedDataManager.GetFilter((MdfModel.Rule*)pOldRule));
-            mR.GridColor = GridColor;
+            if (null != GridColor)
+                mR.GridColor = (MdfGridColor)GridColor.Clone();
             return mR;
         }
 
