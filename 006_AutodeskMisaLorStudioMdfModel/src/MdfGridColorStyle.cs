@@ -29,8 +29,8 @@ namespace Autodesk.MisaLor.Studio.MdfModel
         }
 
         /// <summary>
-        /// Contrast, brightness and transparency are copied natively, hill shade is assigned as the
-        /// same instance, and each rule is cloned in the original order.
+        /// Contrast, brightness and transparency are copied natively, hill shade is cloned when
+        /// there is one, and each rule is cloned in the original order.
         /// </summary>
         public override unsafe Object Clone()
         {
@@ -45,7 +45,8 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             MdfModel.UnmanagedDataManager.CopyTransparencyColor(pNewGrid, MdfModel.UnmanagedDataManager.GetTransparencyColor(pOldGrid));
 
             // set HillShade
-            mgc.HillShade = HillShade;
+            if (null != HillShade)
+                mgc.HillShade = (MdfHillShade)HillShade.Clone();
 
             // set Rules
             for (int i = 0; i < m_pcollRules.Count; i++)
