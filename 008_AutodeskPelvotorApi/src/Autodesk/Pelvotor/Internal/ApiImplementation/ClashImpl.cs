@@ -76,7 +76,7 @@ namespace Autodesk.Pelvotor.Internal.ApiImplementation
         {
           // The per-state teardown needs the real document; with a null argument here it would
           // fail on document.State.
-          TerminateApi_Doc(document);
+          TerminateApi_Doc(m_document);
         }
 
         LcClClashUtils.Terminate();
