@@ -59,7 +59,7 @@ namespace Autodesk.Pelvotor.Api.Interop
             global::LcClReportField* fieldPtr = LcClClashReport_GetReportField(index);
             GC.KeepAlive(index);
             // The field has no parent, so its lifetime is independent of any report.
-            return LcClReportField.InternalCreator((IntPtr) fieldPtr, NativeHandleOwnership.Managed, null);
+            return LcClReportField.InternalCreator((IntPtr) fieldPtr, NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static int NumStatusFlags()
@@ -74,7 +74,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         {
             global::LcClStatusFlag* flagPtr = LcClClashReport_GetStatusFlag(index);
             GC.KeepAlive(index);
-            return LcClStatusFlag.InternalCreator((IntPtr) flagPtr, NativeHandleOwnership.Managed, null);
+            return LcClStatusFlag.InternalCreator((IntPtr) flagPtr, NativeHandleOwnership.eEXTERNAL, null);
         }
 
         public static int NumGroupModes()
