@@ -195,10 +195,11 @@ namespace Autodesk.Pelvotor.Api.Interop
       {
         ptr1 = (global::LcOpSavedItem*)(void*)(IntPtr)NativeHandleImpl.GetHandle(item);
       }
-      // Only the item is kept alive here; the native result is a byte converted to bool by the U1
-      // marshalling on the return.
+      // The item and this wrapper are kept alive here; the native result is a byte converted to
+      // bool by the U1 marshalling on the return.
       var ret = Module1.axi(ptr0, ptr1);
       GC.KeepAlive(item);
+      GC.KeepAlive(this);
       return ret;
     }
 
