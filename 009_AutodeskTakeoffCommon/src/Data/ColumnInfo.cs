@@ -37,7 +37,7 @@ namespace Autodesk.Takeoff.Common.Data
         /// <param name="visibleIndex">The visible index of column</param>
         /// <param name="width">The width of column</param>
         public ColumnInfo(string name, int visibleIndex, int width)
-            : this(name, -1, -1, width)
+            : this(name, -1, visibleIndex, width)
         { }
 
         public ColumnInfo(int index, int entityID, int visibleIndex, int width)
@@ -158,11 +158,11 @@ namespace Autodesk.Takeoff.Common.Data
         {
             ColumnInfo colInfo = obj as ColumnInfo;
 
-            // Two columns count as equal when their EntityID matches and either the Index or the
-            // Name matches. Otherwise the check falls back to reference equality.
+            // Two columns count as equal when their EntityID matches and both the Index and the
+            // Name match. Otherwise the check falls back to reference equality.
             if (colInfo != null && colInfo.EntityID == this.EntityID)
             {
-                if (colInfo.Index == this.Index || colInfo.Name == this.Name)
+                if (colInfo.Index == this.Index && colInfo.Name == this.Name)
                     return true;
             }
             return base.Equals(obj);
@@ -170,7 +170,7 @@ namespace Autodesk.Takeoff.Common.Data
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return mEntityID ^ mIndex ^ (mName == null ? 0 : mName.GetHashCode());
         }
     }
 }
