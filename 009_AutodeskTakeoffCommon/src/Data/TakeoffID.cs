@@ -11,9 +11,9 @@ namespace Autodesk.Takeoff.Common.Data
     {
         public static TakeoffID CreateTakeoffID()
         {
-            // The value is the current UTC time formatted with the current culture's default
-            // pattern, so two calls within the same second yield equal IDs.
-            return new TakeoffID(DateTime.UtcNow.ToString());
+            // The value is a newly generated GUID, so each call yields a distinct ID
+            // independent of the current culture.
+            return new TakeoffID(Guid.NewGuid().ToString());
         }
 
         protected TakeoffID()
