@@ -39,12 +39,18 @@ namespace Autodesk.Takeoff.Core.ADRTools
                 // An area selection supplies the fill; line settings are reset to defaults below.
                 mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetFillColorWithAlpha(areaItem.Color);
 
-                // When the item has no hatch data, the editor keeps whatever hatch was set before.
+                // When the item has no hatch data, the hatch is cleared with angle 0 and scale 1.
                 if (areaItem != null && areaItem.Hatch != null && areaItem.Hatch.Data != null)
                 {
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchData(areaItem.Hatch.Data.ToADRString());
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchAngle(areaItem.Hatch.Angle);
                     mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchScale(areaItem.Hatch.Scale);
+                }
+                else
+                {
+                    mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchData(String.Empty);
+                    mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchAngle(0);
+                    mTakeoffInstance.TakeoffCore.TakeoffInstanceEditor.SetHatchScale(1);
                 }
                 SetToolPropertiesForDefaultLine();
             }
