@@ -109,8 +109,8 @@ namespace Autodesk.Takeoff.Core.ADRTools
             else
             {
                 ReadOnlyCollection<ITakeoffEntity> entities = mTakeoffInstance.TakeoffCore.SelectionSet.SelectedEntity;
-                // Indexing before the count check throws when nothing is selected.
-                ITakeoffEntity focusedEntity = entities[0];
+                // The first selected entity, or null when nothing is selected.
+                ITakeoffEntity focusedEntity = entities.Count > 0 ? entities[0] : null;
                 if (focusedEntity == null)
                     return;
 
