@@ -322,7 +322,7 @@ namespace Autodesk.Takeoff.Core.ADRTools
                         IAreaTakeoffItem atItem2 = item as IAreaTakeoffItem;
                         if ((atItem2 != null) && (atItem2.Hatch != null))
                         {
-                            double newScale = (double)value;
+                            double newScale = (double)value / 100;
                             if (newScale != atItem2.Hatch.Scale)
                             {
                                 ModifyAreaItemHatchCommand cmd = new ModifyAreaItemHatchCommand(mTakeoffInstance, atItem2, atItem2.Hatch.Data, newScale, atItem2.Hatch.Angle);
