@@ -92,7 +92,8 @@ namespace Autodesk.Takeoff.Core.Assign
                             {
                                 XmlNode nodeFormula = child.Attributes.GetNamedItem("Formula");
                                 if(nodeFormula != null)
-                                    nodeFormula.Value = parameterList[index++].Value;
+                                    nodeFormula.Value = parameterList[index].Value;
+                                index++;
                             }
                         }
                     }
