@@ -47,7 +47,10 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.CCPHandler
                 return;
             }
             // Cut the selected entities
-            DoCutADRMarkup(TakeoffInstance, dataObj);
+            if (isCanvasCopy)
+            {
+                DoCutADRMarkup(TakeoffInstance, dataObj);
+            }
 
             // The clipboard is set only when there is markup or entity data, so an empty cut
             // leaves it unchanged.
