@@ -44,8 +44,12 @@ namespace Autodesk.Takeoff.Core.CommandHandlers
                 mSelectedObjects = new List<ITakeoffObject>();
                 foreach (ITakeoffEntity entity in entityList)
                 { 
-                    // Entities that are not ITakeoffObject end up as null entries here.
-                    mSelectedObjects.Add(entity as ITakeoffObject);
+                    // Entities that are not ITakeoffObject are skipped here.
+                    ITakeoffObject takeoffObject = entity as ITakeoffObject;
+                    if (takeoffObject != null)
+                    {
+                        mSelectedObjects.Add(takeoffObject);
+                    }
                 }
 
                 using (TakeoffObjectDlg dlg = new TakeoffObjectDlg(TakeoffInstance, null))
