@@ -46,6 +46,11 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
             DataObject clippedData = new DataObject();
              // Copy to clipboard
              CopySectionCmdHandler.DoCopySection( TakeoffInstance, selectedSections, clippedData);
+            // Nothing was copied, so keep the sections rather than delete them.
+            if (clippedData.GetFormats().Length == 0)
+            {
+                return;
+            }
 
             // Process the delete...
             UndoableCommandBlock compositeCommand = new UndoableCommandBlock();
