@@ -95,7 +95,8 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
             }
 
             // Diff the takeoff instance
-            if (!((ITakeoffProject)data.GetData("TAKEOFFINSTANCEIDENTIFIER")).Equals(TakeoffInstance.ActiveProject))
+            ITakeoffProject sourceProject = data.GetData("TAKEOFFINSTANCEIDENTIFIER") as ITakeoffProject;
+            if (sourceProject == null || !sourceProject.Equals(TakeoffInstance.ActiveProject))
             {
                 return;
             }
@@ -238,7 +239,7 @@ namespace Autodesk.Takeoff.Core.CommandHandlers.SectionHandler
                     {
                         ITakeoffObject takeoffObject = eData.Entity as ITakeoffObject;
                         //Omit the invalid markup(new added section url is invalid)
-                        if (takeoffObject != null && takeoffObject.MarkupInstanceBrokerList.Count == 1 && !string.IsNullOrEmpty(mSectionHrefMap[takeoffObject.MarkupInstanceBrokerList[0].URI]))
+                        if (takeoffObject != null && takeoffObject.MarkupInstanceBrokerList.Count == 1 && mSectionHrefMap.ContainsKey(takeoffObject.MarkupInstanceBrokerList[0].URI) && !string.IsNullOrEmpty(mSectionHrefMap[takeoffObject.MarkupInstanceBrokerList[0].URI]))
                         {
                             takeoffObject.MarkupInstanceBrokerList[0].URI = mSectionHrefMap[takeoffObject.MarkupInstanceBrokerList[0].URI];
                             manualEntities.Add(eData);
