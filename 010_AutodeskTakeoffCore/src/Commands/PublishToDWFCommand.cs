@@ -114,7 +114,7 @@ namespace Autodesk.Takeoff.Core.Commands
                                 this.mTakeoffInstance.ActiveProject.IsDirty = false;
                             }
                         }
-                        else //Do it directly
+                        else if (lHContentBrowser != null) //Do it directly
                         {
                             lHContentBrowser.PublishToDWF(base.TakeoffInstance, fileName);
                         }
