@@ -124,10 +124,10 @@ namespace Autodesk.Takeoff.Core.Commands
                 // move the old objects back
                 foreach (ITakeoffEntity entity in mRedefinedObjectHistory.Keys)
                 {
-                    // The entity's own Parent is used; this assumes removal left Parent set, since
-                    // the recorded parent values are not read here.
-                    this.EntityProcessor.AddEntity((ITakeoffEntity)entity.Parent, entity);
-                    this.TakeoffInstance.TakeoffCore.GeometryProcessor.UpdateGeometryDrawProperties(((ITakeoffEntity)entity.Parent) as ITakeoffItem);                   
+                    // The parent recorded at construction is used, since removal can change what
+                    // the entity's own Parent returns.
+                    this.EntityProcessor.AddEntity(mRedefinedObjectHistory[entity], entity);
+                    this.TakeoffInstance.TakeoffCore.GeometryProcessor.UpdateGeometryDrawProperties(mRedefinedObjectHistory[entity] as ITakeoffItem);                   
                     entity.StoreInDatabase();
                 }
 
