@@ -96,10 +96,13 @@ namespace Autodesk.Takeoff.Core.Commands
             mTakeoffInstance.TakeoffCore.PropertiesControl.BeginUpdate();
             string strWBS;
             // Looks up each current child in the saved map; a child added since execute has no
-            // entry and the indexer throws.
+            // entry and keeps its current WBS.
             foreach (ITakeoffEntity item in mTakeoffItem.Children)
             {
-                strWBS = mOldWBSDic[item];
+                if (!mOldWBSDic.TryGetValue(item, out strWBS))
+                {
+                    continue;
+                }
                 item.WBS = strWBS;
                 item.ModifyInDatabase();
                 IList<ITakeoffEntity> lsOut = new List<ITakeoffEntity>();
