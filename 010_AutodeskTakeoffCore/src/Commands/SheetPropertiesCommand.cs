@@ -35,7 +35,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 if (null != contentBrowser)
                 {
                     // When nothing is focused, falls back to the activated section.
-                    IDocumentElement e = TakeoffInstance.ActiveProject.DocumentManager.FocusedElement;
+                    IDocumentElement e = element ?? TakeoffInstance.ActiveProject.DocumentManager.FocusedElement;
                     if (null== e)
                         e = TakeoffInstance.ActiveProject.DocumentManager.ActivatedSection;
 
