@@ -171,16 +171,9 @@ namespace Autodesk.Takeoff.Core.Commands
 				foreach (ITakeoffComponent component in item.Assembly.Components)
 				{
 					EntityProcessor.FillTakeoffComponentMap(component);
-					// On redo the components already have database rows from the first run, so
-					// they are modified instead of stored again.
-					if (isRedo)
-					{
-						component.ModifyInDatabase();
-					}
-					else
-					{
-						component.StoreInDatabase();
-					}
+					// On redo the components' database rows were removed by undo, so they are
+					// stored again.
+					component.StoreInDatabase();
 				}
 			}
 		}
