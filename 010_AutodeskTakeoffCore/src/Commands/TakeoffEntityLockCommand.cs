@@ -26,6 +26,7 @@ namespace Autodesk.Takeoff.Core.Commands
         private IEnumerable<KeyValuePair<ITakeoffEntity, bool>> mLockChangedEntitiesKVP;
         private IList<ITakeoffEntity> mSourceEntities;
         private IList<ITakeoffEntity> mLockChangedEntities;
+        private Dictionary<ITakeoffEntity, bool> mOriginalLocked = new Dictionary<ITakeoffEntity, bool>();
         #endregion
         #region CONSTRUCTION
         public TakeoffEntityLockCommand(ITakeoffInstance takeoffInstance,
@@ -47,6 +48,7 @@ namespace Autodesk.Takeoff.Core.Commands
         public override void DoExecute()
         {
             MetricMonitor.Instance.Push(new MonitorItemTimer("LockEntities: "));
+            mOriginalLocked.Clear();
             List<int> ids = new List<int>();
             // One lock value is written to the database for all ids, taken from the first non-null
             // pair; mixed values in the pairs are stored as that first value.
@@ -59,6 +61,10 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 if (kvp.Key != null)
                 {
+                    if (!mOriginalLocked.ContainsKey(kvp.Key))
+                    {
+                        mOriginalLocked.Add(kvp.Key, kvp.Key.Locked);
+                    }
                     kvp.Key.Locked = kvp.Value;
                     if (!checkIsLocked)
                     {
@@ -128,9 +134,8 @@ namespace Autodesk.Takeoff.Core.Commands
 
         public override void Undo()
         {
-            List<int> ids = new List<int>();
-            bool isLocked = false;
-            bool checkIsLocked = false;
+            List<int> unlockedIds = new List<int>();
+            List<int> lockedIds = new List<int>();
             Dictionary<Markup, bool> groups = new Dictionary<Markup, bool>();
             IList<IMarkup> markups = new List<IMarkup>();
             // In below loop, do not use "Execute" command for each entity
@@ -138,17 +143,10 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 if (kvp.Key != null)
                 {
-                    // Undo flips each entity's current state instead of restoring a stored value,
-                    // so it assumes the state the execute step left behind.
-                    kvp.Key.Locked = !kvp.Key.Locked;
-                    if (!checkIsLocked)
-                    {
-                        // After the flip, the negation gives the pre-undo value, so the database
-                        // receives the state that execute wrote rather than the restored one.
-                        isLocked = !kvp.Key.Locked;
-                        checkIsLocked = true;
-                    }
-                    ids.Add(kvp.Key.DatabaseID);
+                    // Undo restores each entity's lock state as it was before DoExecute changed it,
+                    // and the database receives each restored state.
+                    kvp.Key.Locked = mOriginalLocked[kvp.Key];
+                    (kvp.Key.Locked ? lockedIds : unlockedIds).Add(kvp.Key.DatabaseID);
 
                     ITakeoffObject tkObj = kvp.Key as ITakeoffObject;
                     if (tkObj != null)
@@ -168,7 +166,8 @@ namespace Autodesk.Takeoff.Core.Commands
                 }
             }
             // Update DB using data array
-            Autodesk.Takeoff.DbService.InteropTakeoffEntity.SetLocked(mTakeoffInstance.ActiveProject.ActiveDbConnection.NativeConnection, ids, isLocked);
+            Autodesk.Takeoff.DbService.InteropTakeoffEntity.SetLocked(mTakeoffInstance.ActiveProject.ActiveDbConnection.NativeConnection, unlockedIds, false);
+            Autodesk.Takeoff.DbService.InteropTakeoffEntity.SetLocked(mTakeoffInstance.ActiveProject.ActiveDbConnection.NativeConnection, lockedIds, true);
 
             //update Lock Change Event
             if (markups.Count > 0)
