@@ -28,6 +28,7 @@ namespace Autodesk.Takeoff.Core.Commands
         private IEnumerable<KeyValuePair<ITakeoffEntity, bool>> mVisibbilityChangedEntitiesKVP = null;
         private IList<ITakeoffEntity> mSourceEntities = null;
         private IList<ITakeoffEntity> mVisibilityChangedEntities = null;
+        private Dictionary<ITakeoffEntity, bool> mOriginalVisibility = new Dictionary<ITakeoffEntity, bool>();
 
         #endregion
 
@@ -60,6 +61,7 @@ namespace Autodesk.Takeoff.Core.Commands
             // Every Push has a matching Pop at the end of this method, so an exception in between
             // leaves the timer on the stack.
             MetricMonitor.Instance.Push(new MonitorItemTimer("ChangeVisibilityOfEntities: "));
+            mOriginalVisibility.Clear();
 
             List<int> dbIdList = new List<int>();
             // All ids are written with one flag taken from the first non-null pair, so mixed
@@ -75,6 +77,10 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 if (kvp.Key != null)
                 {
+                    if (!mOriginalVisibility.ContainsKey(kvp.Key))
+                    {
+                        mOriginalVisibility.Add(kvp.Key, kvp.Key.Visible);
+                    }
                     kvp.Key.Visible = kvp.Value;
                     ITakeoffObject takeoffObj = kvp.Key as ITakeoffObject;
                     if (takeoffObj != null)
@@ -161,9 +167,8 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 if (kvp.Key != null)
                 {
-                    // Undo flips each entity's current flag rather than restoring a stored value,
-                    // so it is correct only while the state still matches what DoExecute set.
-                    kvp.Key.Visible = !kvp.Key.Visible;
+                    // Undo restores each entity's flag as it was before DoExecute changed it.
+                    kvp.Key.Visible = mOriginalVisibility[kvp.Key];
                     ITakeoffObject takeoffObj = kvp.Key as ITakeoffObject;
                     if (takeoffObj != null)
                     {
@@ -182,9 +187,8 @@ namespace Autodesk.Takeoff.Core.Commands
                     }
                     if (!hasFirstFlag)
                     {
-                        // The database flag is the inverse of the first entity's flag after the
-                        // flip, which equals the value DoExecute wrote.
-                        visibility = !kvp.Key.Visible;
+                        // The database flag is the first entity's restored flag.
+                        visibility = kvp.Key.Visible;
                         hasFirstFlag = true;
                     }
                     dbIdList.Add(kvp.Key.DatabaseID);
