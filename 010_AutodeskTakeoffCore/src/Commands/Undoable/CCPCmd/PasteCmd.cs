@@ -149,10 +149,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable.CCPCmd
                     }
                     else if (mTargetEntity is ITakeoffObject)
                     {
-                        // A group or item dropped on an object goes up to the level of the
-                        // object's item's parent. Because this test already covers items, the next
-                        // else-if branch is never reached.
-                        if (entity is ITakeoffGroup || entity is ITakeoffItem)
+                        // A group dropped on an object goes up to the level of the
+                        // object's item's parent. An item goes beside the object's item.
+                        if (entity is ITakeoffGroup)
                         {
                             if (mTargetEntity.Parent.Parent is ITakeoffRoot)
                             {
@@ -488,17 +487,17 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable.CCPCmd
                 if (!obj.IsAutoTakeoff)
                 {
                     UnitOfMeasurement dataUOM = mTakeoffInstance.TakeoffCore.MarkupCCPProcessor.GetDrawingUnitData(obj);
-                    // The first manual object with an undefined unit or no sheet section ends the
-                    // conversion for all remaining objects.
+                    // A manual object with an undefined unit or no sheet section is skipped; the
+                    // remaining objects are still converted.
                     if(dataUOM == UnitOfMeasurement.Undefined)
                     {
-                        return;
+                        continue;
                     }
                     // the source unit
                     ISheetSection section = mTakeoffInstance.ActiveProject.DocumentManager.FindSection(obj.MarkupInstanceBrokerList[0].URI) as ISheetSection;
                     if (section == null)
                     {
-                        return;
+                        continue;
                     }
                     UnitOfMeasurement uomInSection = section.DrawingUnit;
                     // linear takeoff
@@ -520,17 +519,16 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable.CCPCmd
                     if (areaObj != null)
                     {
                         IOverridableValue area = areaObj.GetValue(TakeoffValueType.Area);
-                        // area.UnitType is read before the null check, so a null area value throws
-                        // here.
-                        double multRate = UOMTranslator.ConversionRate(uomInSection, dataUOM, area.UnitType);
+                        double multRate;
                         if (area != null)
                         {
+                            multRate = UOMTranslator.ConversionRate(uomInSection, dataUOM, area.UnitType);
                             area.OriginalValue *= multRate;
                         }
                         area = areaObj.GetValue(TakeoffValueType.Perimeter);
-                        multRate = UOMTranslator.ConversionRate(uomInSection, dataUOM, area.UnitType);
                         if (area != null)
                         {
+                            multRate = UOMTranslator.ConversionRate(uomInSection, dataUOM, area.UnitType);
                             area.OriginalValue *= multRate;
                         }
                     }
