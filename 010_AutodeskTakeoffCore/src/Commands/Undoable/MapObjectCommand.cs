@@ -84,6 +84,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 mTeltaTroDictionary.Keys);
 
             List<ITakeoffObject> removedObjects = new List<ITakeoffObject>();
+            Dictionary<ITakeoffObject, IList<TeltaTro>> partialObjects = new Dictionary<ITakeoffObject, IList<TeltaTro>>();
             foreach (KeyValuePair<ITakeoffObject, IList<TeltaTro>> iter in mTeltaTroDictionary)
             {
                 ITakeoffObject takeoffObject = iter.Key;
@@ -93,6 +94,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 }
                 IOverridableValue defaultMeasurement = takeoffObject.DefaultDimensionValue;
                 IList<TeltaTro> oldTeltaTroList = new List<TeltaTro>();
+                List<TeltaTro> failedTeltaTroList = new List<TeltaTro>();
                 foreach (TeltaTro dimensionInfo in iter.Value)
                 {
                     bool applied = false;
@@ -128,9 +130,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                         }
                         else
                         { // try to mapping failed, remove it for mapping info dictionary
-                            // A failed dimension drops the whole object from the redo set, even if
+                            // A failed dimension is dropped from the redo set; the object stays if
                             // other dimensions on it were applied and recorded for undo.
-                            removedObjects.Add(takeoffObject);
+                            failedTeltaTroList.Add(dimensionInfo);
                         }
 
                         // whether the dimension type is default measurement and which's value has been changed
@@ -138,6 +140,19 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                         {
                             mDefaultMeasurementChangedObjects.Add(takeoffObject);
                         }
+                    }
+                }
+                if (failedTeltaTroList.Count > 0)
+                {
+                    List<TeltaTro> keptTeltaTroList = new List<TeltaTro>(iter.Value);
+                    keptTeltaTroList.RemoveAll(failedTeltaTroList.Contains);
+                    if (oldTeltaTroList.Count > 0)
+                    {
+                        partialObjects.Add(takeoffObject, keptTeltaTroList);
+                    }
+                    else
+                    {
+                        removedObjects.Add(takeoffObject);
                     }
                 }
                 if (oldTeltaTroList.Count > 0)
@@ -151,9 +166,12 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             foreach (ITakeoffObject takeoffObject in removedObjects)
             {
                 // Removed after the loop because a dictionary cannot change while it is being
-                // enumerated; an object may be added to removedObjects more than once, and Remove
-                // tolerates that.
+                // enumerated.
                 mTeltaTroDictionary.Remove(takeoffObject);
+            }
+            foreach (KeyValuePair<ITakeoffObject, IList<TeltaTro>> partial in partialObjects)
+            {
+                mTeltaTroDictionary[partial.Key] = partial.Value;
             }
             mTakeoffInstance.TakeoffCore.TakeoffItemTypeHistory.ClearPreObjectProperties();
             base.TakeoffInstance.TakeoffCore.TakeoffItemTypeHistory.SaveToXML(); //save the TakeoffItemType history
