@@ -16,8 +16,8 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
         private IList<ISheetSection> mSections;
 
         /// <summary>
-        /// Both maps stay null when the list is null or empty; DoExecute and Undo check only
-        /// mSections, so an empty list reaches a null map.
+        /// Both maps stay null only when the list is null; DoExecute and Undo check
+        /// mSections before reading them.
         /// </summary>
         private Dictionary<ISheetSection, UnitOfMeasurement> mOldSection2Units;
         private Dictionary<ISheetSection, UnitOfMeasurement> mNewSection2Units;
@@ -26,7 +26,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             : base(takeoffInstance, true, true)
         {
             mSections = sections;
-            if (mSections != null && mSections.Count > 0) {
+            if (mSections != null) {
                 mOldSection2Units = new Dictionary<ISheetSection, UnitOfMeasurement>();
                 mNewSection2Units = new Dictionary<ISheetSection, UnitOfMeasurement>();
                 foreach (ISheetSection section in mSections) {
