@@ -50,7 +50,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 ITakeoffObject takeoffObj = entity as ITakeoffObject;
                 if (takeoffObj == null)
                 {
-                    return;
+                    continue;
                 }
  
                 if (takeoffObj.MarkupInstanceBrokerList.Count > 0)
