@@ -51,9 +51,9 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
         {
             mSections = sections;
 
-            // For an empty list the maps stay null, and DoExecute would then fail when it
-            // enumerates them.
-            if (mSections != null && mSections.Count > 0)
+            // The maps are created for any non-null list, even an empty one, so DoExecute can
+            // enumerate them.
+            if (mSections != null)
             {
                 mOldSection2Units = new Dictionary<ISheetSection, UnitOfMeasurement>();
                 mNewSection2Units = new Dictionary<ISheetSection, UnitOfMeasurement>();
