@@ -36,6 +36,8 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
             {
                 foreach(ITakeoffComponent takeoffComponent in mComponents)
                 {
+                    if (takeoffComponent == null)
+                        continue;
                     EntityProcessor.RemoveComponent(mTakeoffItem, takeoffComponent);
                     takeoffComponent.DeleteFromDatabase();
                 }
@@ -56,8 +58,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 }
                 foreach (ITakeoffComponent takeoffComponent in mComponents)
                 {
-                    // Null entries are skipped while attaching, but the save loop below calls
-                    // StoreInDatabase on every entry.
+                    // Null entries are skipped while attaching and by the save loop below.
                     if (takeoffComponent != null)
                     {
                         mTakeoffItem.Assembly.AddComponent(takeoffComponent);
@@ -78,7 +79,10 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 // complete assembly.
                 foreach (ITakeoffComponent takeoffComponent in mComponents)
                 {
-                    takeoffComponent.StoreInDatabase();
+                    if (takeoffComponent != null)
+                    {
+                        takeoffComponent.StoreInDatabase();
+                    }
                 }
                 mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<AddComponentEventArgs>("AddComponent", new AddComponentEventArgs(mTakeoffItem, mComponents));
                 UpdateLastModifiedTime(mTakeoffItem, DateTime.Now);
@@ -86,8 +90,8 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
         }
 
         /// <summary>
-        /// Redo reattaches the components removed by Undo and saves them with ModifyInDatabase
-        /// rather than StoreInDatabase; formula object properties are not reapplied here.
+        /// Redo reattaches the components removed by Undo and stores them again, as Undo deleted
+        /// their rows; formula object properties are not reapplied here.
         /// </summary>
         public override void Redo()
         {
@@ -110,7 +114,10 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 }
                 foreach (ITakeoffComponent takeoffComponent in mComponents)
                 {
-                    takeoffComponent.ModifyInDatabase();
+                    if (takeoffComponent != null)
+                    {
+                        takeoffComponent.StoreInDatabase();
+                    }
                 }
                 mTakeoffInstance.TakeoffCore.TakeoffEventManager.Notify<AddComponentEventArgs>("AddComponent", new AddComponentEventArgs(mTakeoffItem, mComponents));
                 UpdateLastModifiedTime(mTakeoffItem, DateTime.Now);
