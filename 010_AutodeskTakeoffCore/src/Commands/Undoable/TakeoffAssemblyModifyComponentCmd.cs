@@ -113,11 +113,15 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
                 return;
             }
             if(component.Quantity1!=null)
+            {
                 UpdateQuantityFormula(component.Quantity1, componentInfo.QuantityOneFormula, componentInfo.IsQuantityOneOverridden);
-            component.Quantity1.UpdateUOM(componentInfo.QuantityOneUOM);
+                component.Quantity1.UpdateUOM(componentInfo.QuantityOneUOM);
+            }
             if(component.Quantity2!=null)
+            {
                 UpdateQuantityFormula(component.Quantity2, componentInfo.QuantityTwoFormula, componentInfo.IsQuantityTwoOverridden);
-            component.Quantity2.UpdateUOM(componentInfo.QuantityTwoUOM);
+                component.Quantity2.UpdateUOM(componentInfo.QuantityTwoUOM);
+            }
             if (component.EntityHelper != null)
             {
                 // Formula object properties take the raw formula strings whichever slot they went
