@@ -488,7 +488,7 @@ namespace Autodesk.Takeoff.Core.Commands.Undoable
 
             if (quantityInfo.CalculatedQuantityName != sourceItem.Quantity2.DefaultFormula || quantityInfo.CalculatedQuantityUOM != sourceItem.Quantity2.UomAbbreviation)
             {
-                IQuantity newCalculatedQuantity = sourceItem.Quantity1.Clone() as IQuantity;
+                IQuantity newCalculatedQuantity = sourceItem.Quantity2.Clone() as IQuantity;
                 newCalculatedQuantity.DefaultFormula = quantityInfo.CalculatedQuantityName;
 
                 // set uom type
