@@ -81,7 +81,10 @@ namespace Autodesk.Takeoff.Core.Compare.UI
                 return false;
             }
 
-            mLocalSettings.SheetCompareDeletionColor = Color.FromArgb(Alpha, mClbDeletions.Color);
+            if (mLocalSettings != null)
+            {
+                mLocalSettings.SheetCompareDeletionColor = Color.FromArgb(Alpha, mClbDeletions.Color);
+            }
             mChangedColors.Add(DifferenceType.Deletion, Color.FromArgb(Alpha, mClbDeletions.Color).ToArgb());
 
             return true;
@@ -93,7 +96,10 @@ namespace Autodesk.Takeoff.Core.Compare.UI
             {
                 return false;
             }
-            mLocalSettings.SheetCompareAdditionColor = Color.FromArgb(Alpha, mClbAdditions.Color);
+            if (mLocalSettings != null)
+            {
+                mLocalSettings.SheetCompareAdditionColor = Color.FromArgb(Alpha, mClbAdditions.Color);
+            }
             mChangedColors.Add(DifferenceType.Addition, Color.FromArgb(Alpha, mClbAdditions.Color).ToArgb());
 
             return true;
@@ -124,12 +130,12 @@ namespace Autodesk.Takeoff.Core.Compare.UI
         {
             // The compare includes alpha, so changing only the opacity counts as a change to both
             // colours.
-            return mOriginalAdditionColor != Color.FromArgb(Alpha, mClbAdditions.Color);
+            return Alpha < 0 || mOriginalAdditionColor != Color.FromArgb(Alpha, mClbAdditions.Color);
         }
 
         private bool DeletionColorChanged()
         {
-            return mOriginalDeletionColor != Color.FromArgb(Alpha, mClbDeletions.Color);
+            return Alpha < 0 || mOriginalDeletionColor != Color.FromArgb(Alpha, mClbDeletions.Color);
         }
 
         private void mBtnOK_Click(object sender, System.EventArgs e)
