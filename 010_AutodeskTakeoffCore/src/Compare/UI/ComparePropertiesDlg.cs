@@ -70,7 +70,7 @@ namespace Autodesk.Takeoff.Core.Compare.UI
         private void mBtnOK_Click(object sender, EventArgs e)
         {
             // If the name has not changed, the dialog just closes and no rename command is run.
-            if (mTxtName.Text == mResult.ComparisonName)
+            if (mResult == null || mTxtName.Text == mResult.ComparisonName)
             {
                 Close();
                 return;
