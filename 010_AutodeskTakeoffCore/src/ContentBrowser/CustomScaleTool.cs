@@ -103,6 +103,8 @@ namespace Autodesk.Takeoff.Core.ContentBrowser
 
                         // Forward the processor's events for as long as the tool is enabled; they
                         // are detached again on disable.
+                        mToolsProcessor.CustomScaleCreated -= new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleCreated);
+                        mToolsProcessor.CustomScaleModified -= new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleModified);
                         mToolsProcessor.CustomScaleCreated += new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleCreated);
                         mToolsProcessor.CustomScaleModified += new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleModified);
 
@@ -120,8 +122,8 @@ namespace Autodesk.Takeoff.Core.ContentBrowser
                 }
                 else if ((!value) && (!string.IsNullOrEmpty(mSavedActiveTool)))
                 {
-                    // Disabling acts only when a tool was saved by an earlier enable; a second
-                    // disable finds the string empty and just stores the flag.
+                    // Restoring the tool and width happens only when a tool was saved by an earlier
+                    // enable; otherwise disabling only detaches the forwarded events.
                     mTakeoffCore.ChangeActiveTool(mSavedActiveTool);
                     mSavedActiveTool = string.Empty;
 
@@ -135,6 +137,11 @@ namespace Autodesk.Takeoff.Core.ContentBrowser
 
                     // Customer scale changes the standart line width we must return exactly to the item settings
                     mIsStandardLineWidth = false;
+                }
+                else
+                {
+                    mToolsProcessor.CustomScaleCreated -= new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleCreated);
+                    mToolsProcessor.CustomScaleModified -= new EventHandler<TakeoffToolEventArgs>(mToolsProcessor_CustomScaleModified);
                 }
             }
 
