@@ -154,6 +154,7 @@ namespace Autodesk.Takeoff.Core.Document
 			if ( targetNode != null && targetNode.SectionType != SectionType.Folder )
 			{
 				IDocumentElement actualFolderNode = targetNode.Parent;
+				targetNode = actualFolderNode;
 			}
 
 			HierarchicalContentBrowserNode renameNode = Builder.FindNode( targetNode );
@@ -366,6 +367,10 @@ namespace Autodesk.Takeoff.Core.Document
 				return null ;
 			}
 			HierarchicalContentBrowserNode target = Builder.FindNode( getNode ) ;
+			if ( target == null )
+			{
+				return null ;
+			}
 			object result = null;
 			if (Root != null)
 			{
