@@ -107,7 +107,12 @@ namespace Autodesk.Takeoff.Core.Document
                 // IsReady stays false from here until the Activated handler has loaded the sheet's
                 // scale and units and raised SectionActivated.
                 mIsReady = false;
-                EventManager.Notify("SectionActivating", new SectionCancelEventArgs(section, this));
+                var args = new SectionCancelEventArgs(section, this);
+                EventManager.Notify("SectionActivating", args);
+                if (args.Cancel)
+                {
+                    mWaiting = false;
+                }
             }
             else
             {
@@ -131,11 +136,11 @@ namespace Autodesk.Takeoff.Core.Document
         /// <param name="element">DocumentElement to activate</param>
         public void ActivateAndWait(IDocumentElement element)
         {
-            mWaiting = true;
+            mWaiting = element is ISection;
             Activate(element);
             // Pumps Windows messages until mediator_OnHierarchicalContentActivated clears
-            // mWaiting. That handler is the only place the flag is reset, so the caller is blocked
-            // until a browser activation event arrives.
+            // mWaiting. Only a section waits, and a cancelled activation clears the flag, so
+            // otherwise the caller is blocked until a browser activation event arrives.
             while (mWaiting)
             {
                 Application.DoEvents();
@@ -189,15 +194,15 @@ namespace Autodesk.Takeoff.Core.Document
                         // are listed, any other file is skipped.
                         if (iValidity != FileImportResult.OK)
                             continue;
-                        if (!System.IO.File.Exists(szMessage))
-                        {
-                            yield break;
-                        }
-
                         // szMessage carries the resolved path from the validity check. The
                         // original name is used when it comes back empty.
                         if (string.IsNullOrEmpty(szMessage))
                             szMessage = fileName;
+
+                        if (!System.IO.File.Exists(szMessage))
+                        {
+                            continue;
+                        }
 
                         TakeoffFileInfo info = new TakeoffFileInfo(fileName, szMessage, szReadPassword);
                         yield return info;
