@@ -329,7 +329,7 @@ namespace Autodesk.Takeoff.Core.Document {
             // This is the exact format tried first. When it fails, the general parse below runs.
             // Any input that both parsers reject, including null, falls back to the current time,
             // so dates are never left unset.
-            if (DateTime.TryParseExact(innerDateStr, "yyyy-MM-ddT%hh:mm:ss.fff", CultureInfo.InvariantCulture,
+            if (DateTime.TryParseExact(innerDateStr, "yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture,
                                        DateTimeStyles.None, out dateTime)) {
                 return dateTime;
             }
