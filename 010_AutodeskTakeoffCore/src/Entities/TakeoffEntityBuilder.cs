@@ -202,8 +202,8 @@ namespace Autodesk.Takeoff.Core.Entities
             TakeoffEntityHelper takeoffEntityHelper = null;
             var unitOfMeasurement = UnitOfMeasurement.Undefined;
 
-            // Only Count leaves the unit as UnitOfMeasurement.Undefined, so Quantity1 of a count
-            // object gets no project unit here.
+            // Only Undefined leaves the unit as UnitOfMeasurement.Undefined, so Quantity1 of an
+            // undefined object gets no project unit here.
             switch (objType)
             {
                 case TakeoffEntityType.Area:
@@ -228,6 +228,7 @@ namespace Autodesk.Takeoff.Core.Entities
                 case TakeoffEntityType.Count:
                     takeoffObject = TakeoffEntityFactory.CreateCountObjectEntity(zDisplayName, zGUID);
                     takeoffEntityHelper = new TakeoffObjectCountHelper(takeoffInstance);
+                    unitOfMeasurement = ProjectUOMManager.GetCurrentCountUOM();
 
                     //Add values
                     AddCountObjectValues(takeoffInstance, takeoffObject);
