@@ -186,12 +186,11 @@ namespace Autodesk.Takeoff.Core.Export
 
             foreach (KeyValuePair<ITakeoffEntity, bool> entity in exportEntities)
             {
-                // A hidden group (when hidden items are excluded) or a refused scope stops the
-                // whole loop, not just that group, so later entries are never exported.
+                // A hidden group (when hidden items are excluded) is skipped; a refused scope
+                // stops the whole loop, not just that group, so later entries are never exported.
                 if (!entity.Key.Visible && !ExportUtilities.ShowHide)
                 {
-                    monitor.Pop();
-                    return;
+                    continue;
                 }
                 // The WBS is passed here where the single-group overload passes the name, and the
                 // dictionary value serves as the current-sheet flag.
@@ -664,16 +663,6 @@ namespace Autodesk.Takeoff.Core.Export
                         exporter.SendData(TakeoffExporterNodeDataItem.ItemHeightUomAbbreviation, "in");
                     }
                 }
-            }
-            else if (item.Type == TakeoffEntityType.Linear)
-            {
-                IOverridableValue dim = item.GetBaseDimensionValue(TakeoffValueType.Height);
-                if (dim != null)
-                {
-                    exporter.SendData(TakeoffExporterNodeDataItem.LinearItemHeight, dim.Value);
-                    exporter.SendData(TakeoffExporterNodeDataItem.LinearItemHeightUomAbbreviation,
-                        IsExporterUseSystemString(exporter) ? dim.UomAbbreviationForSys : dim.UomAbbreviation);
-                }
 
                 IAreaTakeoffItem areaTO = item as IAreaTakeoffItem;
                 if (areaTO != null && areaTO.Hatch != null)
@@ -686,6 +675,16 @@ namespace Autodesk.Takeoff.Core.Export
                     exporter.SendData(TakeoffExporterNodeDataItem.HatchName, hatchName);
                     exporter.SendData(TakeoffExporterNodeDataItem.HatchAngle, areaTO.Hatch.Angle);
                     exporter.SendData(TakeoffExporterNodeDataItem.HatchScale, areaTO.Hatch.Scale);
+                }
+            }
+            else if (item.Type == TakeoffEntityType.Linear)
+            {
+                IOverridableValue dim = item.GetBaseDimensionValue(TakeoffValueType.Height);
+                if (dim != null)
+                {
+                    exporter.SendData(TakeoffExporterNodeDataItem.LinearItemHeight, dim.Value);
+                    exporter.SendData(TakeoffExporterNodeDataItem.LinearItemHeightUomAbbreviation,
+                        IsExporterUseSystemString(exporter) ? dim.UomAbbreviationForSys : dim.UomAbbreviation);
                 }
             }
             else if (item.Type == TakeoffEntityType.Count)
@@ -786,10 +785,9 @@ namespace Autodesk.Takeoff.Core.Export
             exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity1UomAbbreviation, qty1Uom);
             exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity2,                    qty2);
             exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity2UomAbbreviation, qty2Uom);
-            // Formulas are read straight from Quantity1 and Quantity2 with no null check, unlike
-            // the values above, so a missing quantity throws here.
-            exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity1Formula,                     inst.Quantity1.Formula);
-            exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity2Formula,               inst.Quantity2.Formula);
+            // A missing quantity sends an empty formula.
+            exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity1Formula,                     inst.Quantity1 != null ? inst.Quantity1.Formula : string.Empty);
+            exporter.SendData(TakeoffExporterNodeDataItem.InstQuantity2Formula,               inst.Quantity2 != null ? inst.Quantity2.Formula : string.Empty);
             exporter.SendData(TakeoffExporterNodeDataItem.InstIsAutoTakeOff, inst.IsAutoTakeoff);
 
             ITakeoffItem item = inst.Parent as ITakeoffItem;
@@ -1427,14 +1425,13 @@ namespace Autodesk.Takeoff.Core.Export
                         // Description it sent for the component.
                         exporter.SendData(TakeoffExporterNodeDataItem.ConcatenatedWBS, com.WBS);
                         exporter.SendData(TakeoffExporterNodeDataItem.Description, com.Name);
-                        // Quantity1 and Quantity2 are read without null checks here, while the
-                        // instance component block below checks for null first.
-                        exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity1Formula, com.Quantity1.Formula);
+                        // A missing Quantity1 or Quantity2 sends an empty formula and unit.
+                        exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity1Formula, com.Quantity1 != null ? com.Quantity1.Formula : string.Empty);
                         exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity1UomAbbreviation,
-                            IsExporterUseSystemString(exporter) ? com.Quantity1.UomAbbreviationForSys : com.Quantity1.UomAbbreviation);
-                        exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity2Formula, com.Quantity2.Formula);
+                            com.Quantity1 == null ? string.Empty : IsExporterUseSystemString(exporter) ? com.Quantity1.UomAbbreviationForSys : com.Quantity1.UomAbbreviation);
+                        exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity2Formula, com.Quantity2 != null ? com.Quantity2.Formula : string.Empty);
                         exporter.SendData(TakeoffExporterNodeDataItem.ComponentQuantity2UomAbbreviation,
-                            IsExporterUseSystemString(exporter) ? com.Quantity2.UomAbbreviationForSys : com.Quantity2.UomAbbreviation);
+                            com.Quantity2 == null ? string.Empty : IsExporterUseSystemString(exporter) ? com.Quantity2.UomAbbreviationForSys : com.Quantity2.UomAbbreviation);
                         exporter.SendData(TakeoffExporterNodeDataItem.ComponentID, com.ID);
 
                         exporter.DataSendComplete();
@@ -1495,10 +1492,9 @@ namespace Autodesk.Takeoff.Core.Export
                             exporter.SendData(TakeoffExporterNodeDataItem.ComponentSubcontractorTotalCost, comp.SubcontractorTotalCost);
                             exporter.SendData(TakeoffExporterNodeDataItem.ComponentEquipmentTotalCost, comp.EquipmentTotalCost);
                             exporter.SendData(TakeoffExporterNodeDataItem.ComponentTotalCost, comp.TotalCost);
-                            // These read Quantity1 and Quantity2 directly, so the null handling a
-                            // few lines above does not protect them.
-                            exporter.SendData(TakeoffExporterNodeDataItem.InstFixedQuantity1Formula, comp.Quantity1.Formula);
-                            exporter.SendData(TakeoffExporterNodeDataItem.InstFixedQuantity2Formula, comp.Quantity2.Formula);
+                            // A missing quantity sends an empty formula.
+                            exporter.SendData(TakeoffExporterNodeDataItem.InstFixedQuantity1Formula, quantity1 != null ? quantity1.Formula : string.Empty);
+                            exporter.SendData(TakeoffExporterNodeDataItem.InstFixedQuantity2Formula, quantity2 != null ? quantity2.Formula : string.Empty);
 
                             exporter.DataSendComplete();
                             exporter.EndNode();
