@@ -157,8 +157,8 @@ namespace Autodesk.Takeoff.Core.ImportExport
         /// </summary>
         public void Clear()
         {
-            // The timer is dropped without being disposed.
-            mTimer = null;
+            // The timer is stopped but kept so tracking can be started again.
+            mTimer.Change(-1, -1);
             if (0 < msInfoDic.Count)
             {
                 foreach (KeyValuePair<TemplateFileInfo, FileSystemWatcher> pair in msInfoDic)
@@ -275,6 +275,12 @@ namespace Autodesk.Takeoff.Core.ImportExport
                 {
                     // very likely an access violation meaning the thread is no longer running
                     // we can just silently exit and wait for the next timeout to try again.
+                    try
+                    {
+                        mMainThread.Resume();
+                    }
+                    catch (SystemException)
+                    {}
                     return;
                 }
 
