@@ -138,7 +138,7 @@ namespace Autodesk.Takeoff.Core.ImportExport
             {
                 ITakeoffObject obj = objEntity as ITakeoffObject;
                 // Children that are not takeoff objects become null here, and
-                // NeedExported(ITakeoffObject) reads obj.Visible without a null check.
+                // NeedExported(ITakeoffObject) returns false for them.
                 if (!NeedExported(obj))
                 {
                     continue;
@@ -278,9 +278,13 @@ namespace Autodesk.Takeoff.Core.ImportExport
                     Utilities.UOM.UnitOfMeasurement UOM
                         = Utilities.UOM.UOMStringConverter.ConvertDWFStringToUOM(tmpProp.NativeDataType, ref uomType);
 
-                    // double.Parse throws on text that is not numeric, and it follows the current
-                    // culture.
-                    double value = double.Parse(tmpProp.NativeValue);
+                    // A value that is not numeric text is left out of the map. Parsing follows the
+                    // current culture.
+                    double value;
+                    if (!double.TryParse(tmpProp.NativeValue, out value))
+                    {
+                        continue;
+                    }
                     // The same unit is passed as both the source and the target of the conversion.
                     double rate = Utilities.UOM.UOMTranslator.ConversionRate(UOM, UOM, uomType);
                     value = value * rate;
@@ -353,7 +357,7 @@ namespace Autodesk.Takeoff.Core.ImportExport
         /// <returns>true if the object need to be exported</returns>
         private bool NeedExported(ITakeoffObject obj)
         {
-            if (obj.Visible || ExportUtilities.ShowHide)
+            if (obj != null && (obj.Visible || ExportUtilities.ShowHide))
             {
                 // In current-only mode, an object is exported only when one of its views has the
                 // current section's href as a key.
