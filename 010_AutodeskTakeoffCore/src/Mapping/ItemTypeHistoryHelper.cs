@@ -181,6 +181,10 @@ namespace Autodesk.Takeoff.Core.Mapping
                     {
                         lstObjProperties = mDicObjectProperties[takeoffObject];
                     }
+                    else
+                    {
+                        lstObjProperties = null;
+                    }
                 }
                 MetricMonitor.Instance.Pop();
                 if (lstObjProperties == null)
