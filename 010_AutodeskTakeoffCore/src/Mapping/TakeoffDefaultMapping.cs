@@ -244,7 +244,7 @@ namespace Autodesk.Takeoff.Core.Mapping
                     {
                         nodeElem = node as XmlElement;
 
-                        if (nodeElem.GetAttribute("type") != String.Empty)
+                        if (nodeElem != null && nodeElem.GetAttribute("type") != String.Empty)
                         {
                             settings.Add(nodeElem.GetAttribute("type"), nodeElem.InnerText);
                         }
@@ -339,7 +339,7 @@ namespace Autodesk.Takeoff.Core.Mapping
                 foreach (FileInfo fi in fis)
                 {
                     language = fi.Name;
-                    if (language != string.Empty)
+                    if (language != string.Empty && language.IndexOf(' ') >= 0)
                     {
                         // Takes the text between the first and last space. For example, "defaults
                         // en-us revit.xml" gives "en-us".
