@@ -144,6 +144,7 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            mComboBox.DropDown += new System.EventHandler(this.mComboBox_DropDown);
 
             //
             // Initialize Control
@@ -314,11 +315,14 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
                 this.DialogResult = DialogResult.Cancel;
             }
 
-            // Set color
-            mSelectedColor = mItemColors[mComboBox.SelectedIndex];
+            if (mComboBox.SelectedIndex >= 0)
+            {
+                // Set color
+                mSelectedColor = mItemColors[mComboBox.SelectedIndex];
 
-            // Set Panel color
-            mMarqueeColorPanel.BackColor = mItemColors[mComboBox.SelectedIndex];
+                // Set Panel color
+                mMarqueeColorPanel.BackColor = mItemColors[mComboBox.SelectedIndex];
+            }
         }
 
         /// <summary>
@@ -349,6 +353,17 @@ namespace Autodesk.Takeoff.Core.Navigator.UI
                 // Set Panel color
                 mMarqueeColorPanel.BackColor = mSelectedColor;
             }
+        }
+
+        /// <summary>
+        /// Drop Down opened
+        /// </summary>
+        /// <param name="sender">Sender</param>
+        /// <param name="e">Event Args</param>
+        private void mComboBox_DropDown(object sender, System.EventArgs e)
+        {
+            // A key choice only applies to the list opened after it
+            mKeyDown = false;
         }
         #endregion
     }
