@@ -110,7 +110,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
             bool is2d5Section = section.SectionType == SectionType.RichDwf || section.SectionType == SectionType.SheetSectionRich2d5;
 
             ViewerTool tool = viewer.CurrentViewerTool;
-            // This flag also counts common tools, so in a 2D sheet they are kept as well.
+            // This flag also counts common tools.
             bool currentToolIs3DOnly = ToolUtilities.Is3DOnlyTool(tool) || ToolUtilities.IsCommonTool(tool);
             bool currentToolIsNot3DOnly = !ToolUtilities.Is3DOnlyTool(tool);
             bool currentToolIsRichSection = ToolUtilities.IsRichSectionTool(tool);
@@ -122,7 +122,7 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
             }
             else if (is2DSection)
             {
-                if (currentToolIs3DOnly)
+                if (currentToolIsNot3DOnly)
                 {
                     mTakeoffCore.ChangeActiveTool(tool);
                 }
