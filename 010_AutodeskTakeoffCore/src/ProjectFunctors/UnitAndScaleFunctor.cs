@@ -122,6 +122,9 @@ namespace Autodesk.Takeoff.Core.ProjectFunctors
                 if (data != null)
                 {
                     UpdateObjectValue(obj, data.Measurement, data.Perimeter, data.Unit);
+                    // Converting between the same unit keeps the values set above, then stores the
+                    // object and raises its change and modified-time notices.
+                    UpdateObject(obj, data.Unit, data.Unit);
                 }
                 return;
             }
