@@ -440,6 +440,10 @@ namespace Autodesk.Takeoff.Core.ProjectSetup
                 // Cleared only after every selection change made above has raised its event.
                 bBrowseDialogShowing = false;
             }
+            else if (selectedItem.CompareTo(browse) != 0 && selectedItem.CompareTo(divider) != 0)
+            {
+                mlastSelectedItemIndex = cmbTemplate.SelectedIndex;
+            }
         }
 
 
