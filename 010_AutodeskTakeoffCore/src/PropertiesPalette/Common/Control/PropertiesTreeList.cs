@@ -126,6 +126,7 @@ namespace  Autodesk.Takeoff.Core.PropertiesPalette.Common.Control
         public PropertiesTreeList(IPropertiesEventVendor vendor)
         {
             InitializeMembers(null);
+            DataVendor = vendor;
         }
 
         /// <summary>
