@@ -272,9 +272,12 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Data
                 }
                 else if (tl != null)
                 {
-                    // Assumes ColumnsInfo has an entry for this column; a null entry throws here.
+                    // Uses the entry for this column in ColumnsInfo; with no entry, the result is Rectangle.Empty.
                     ColumnInfo info = tl.ViewInfo.ColumnsInfo[this];
-                    bounds = info.Bounds;
+                    if (info != null)
+                    {
+                        bounds = info.Bounds;
+                    }
                 }
 
                 return bounds;
