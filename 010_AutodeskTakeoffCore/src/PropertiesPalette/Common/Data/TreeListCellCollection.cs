@@ -58,7 +58,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.Common.Data
                     TreeListCell cell = this.GetValue(nodeID, this.DataHelper.Columns[i]) as TreeListCell;
                     if (null != cell)
                     {
-                        cell.SetValue(values[i].ToString());
+                        cell.SetValue(System.Convert.ToString(values[i]));
                     }
                     else
                     {
