@@ -182,7 +182,7 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.DesignProperties
                         if (item != null)
                         {
                             // takeoff items
-                            foreach (ITakeoffObject child in item.Children)
+                            foreach (ITakeoffEntity child in item.Children)
                             {
                                 // takeoff object
                                 this.mTakeoffProperties.Add((ITakeoffEntity)child);
@@ -304,8 +304,8 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.DesignProperties
                 // Takeoff entities win over design ids when both lists have entries.
                 if ((this.mTakeoffProperties != null) && (this.mTakeoffProperties.Count != 0))
                 {
-                    // A copy is passed as the thread argument, but AsyncFireProperties reads the
-                    // member lists, not this argument.
+                    // A copy is passed as the thread argument, and AsyncFireProperties reads this
+                    // argument, not the member lists.
                     Collection<ITakeoffEntity> properties = new Collection<ITakeoffEntity>(this.mTakeoffProperties);
                     this.mPropertiesThread.Start((Object)properties);
                 }
@@ -335,13 +335,13 @@ namespace Autodesk.Takeoff.Core.PropertiesPalette.DesignProperties
                 IEnumerable<PropertiesCollection> propMap = null;
                 // The same takeoff-before-design precedence as FireProperties picks which lookup
                 // runs on the worker.
-                if ((this.mTakeoffProperties != null) && (this.mTakeoffProperties.Count != 0))
+                if (param is IList<ITakeoffEntity>)
                 {
-                    propMap = this.GetTakeoffProperties(this.mTakeoffProperties);
+                    propMap = this.GetTakeoffProperties(param);
                 }
-                else if ((this.mDesignProperties != null) && (this.mDesignProperties.Count != 0))
+                else if (param is IList<int>)
                 {
-                    propMap = this.GetDesignProperties(this.mDesignProperties);
+                    propMap = this.GetDesignProperties(param);
                 }
 
                 // Raised on the worker thread, so subscribers that touch controls must marshal to
