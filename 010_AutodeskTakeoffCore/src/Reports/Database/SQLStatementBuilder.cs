@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Autodesk.Takeoff.Core.Reports.Database
@@ -342,7 +343,7 @@ namespace Autodesk.Takeoff.Core.Reports.Database
             if (value != null && !(value is char) &&
                 (value.GetType().IsPrimitive || value is decimal))
             {
-                return value.ToString();
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
             return FormatValue(value);
         }
