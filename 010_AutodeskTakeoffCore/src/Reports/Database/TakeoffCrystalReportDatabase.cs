@@ -71,16 +71,21 @@ namespace Autodesk.Takeoff.Core.Reports.Database
             mSelectedEntities = selectedEntities;
             mSelectedColumns = selectedColumns;
 
-            if(CreateDatabase())
+            bool created = CreateDatabase();
+            if(created)
             {
                 CreateTables(labelStyle, includeParentGroup, isMaterials);
+            }
+            else if(mDataTables != null)
+            {
+                mDataTables.Clear();
             }
 
             // This makes sure that we close the connection
             // so that the database can be deleted correctly later on.
             CloseConnection();
 
-            return true;
+            return created;
         }
 
         /// <summary>
