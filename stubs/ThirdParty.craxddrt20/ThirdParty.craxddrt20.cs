@@ -27,6 +27,7 @@ namespace ThirdParty.craxddrt20
     {
         crSectionAreaSuppressConditionFormulaType = 0,
         crSectionAreaSuppressConditionFormula = 0,
+        crSectionAreaNewPageBeforeConditionFormulaType = 1,
         crSectionAreaNewPageAfterConditionFormulaType = 2
     }
     public enum CRNumericFieldFormatConditionFormulaType { crNFFCurrencySymbolFixedString = 0 }

@@ -132,7 +132,7 @@ namespace Autodesk.Takeoff.Core.Reports.ReportBuilder
 							// new page.
 							string formula = string.Format("not(OnFirstRecord) and {{{0}.{1}}} = {2}", "GeneralProperty", 
 								"ParentEntityID", 0);
-							sectionItem.set_ConditionFormula(CRSectionAreaFormatConditionFormulaType.crSectionAreaNewPageAfterConditionFormulaType, formula);
+							sectionItem.set_ConditionFormula(CRSectionAreaFormatConditionFormulaType.crSectionAreaNewPageBeforeConditionFormulaType, formula);
 						}
 						
 						string conditionFormula = string.Format("{{{0}.{1}}} <> {2}", "GeneralProperty",
