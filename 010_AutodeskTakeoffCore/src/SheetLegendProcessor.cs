@@ -447,8 +447,8 @@ namespace Autodesk.Takeoff.Core
 
         /// <summary>
         /// Collapses a new action into the one already queued for the same item on the same sheet.
-        /// CREATE over a queued DELETE drops the DELETE and leaves nothing queued, because the
-        /// caller has already marked the pair as handled. DELETE over CREATE also leaves nothing
+        /// CREATE over a queued DELETE becomes a single MODIFY, so the existing row is refreshed.
+        /// DELETE over CREATE leaves nothing
         /// queued. DELETE over MODIFY becomes a single DELETE. In every other pair the queued entry
         /// stays as it is.
         /// </summary>
@@ -459,6 +459,7 @@ namespace Autodesk.Takeoff.Core
                 if (kvp.Value == "DELETELEGENDITEM")
                 {
                     mNeedUpdatedLegendItems.Remove(secHref, kvp);
+                    mNeedUpdatedLegendItems.Add(secHref, new KeyValuePair<int, string>(kvp.Key, "MODIFYLEGENDITEM"));
                 }
             }
             else if (curAction == "MODIFYLEGENDITEM")
@@ -624,9 +625,8 @@ namespace Autodesk.Takeoff.Core
                 {
                     ITakeoffObject item = entity as ITakeoffObject;
                     IList<Markup> secInfoList = item.MarkupInstanceBrokerList;
-                    // MarkupInstanceBrokerList is used without a null check here, unlike the other
-                    // places that read it.
-                    if (secInfoList.Count > 0)
+                    // MarkupInstanceBrokerList may be null here, as in the other places that read it.
+                    if (secInfoList != null && secInfoList.Count > 0)
                     {
                         foreach (Markup markup in secInfoList)
                         {
