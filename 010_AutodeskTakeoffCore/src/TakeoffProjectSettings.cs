@@ -68,8 +68,8 @@ namespace Autodesk.Takeoff.Core
         private bool mDrawingUnitCheckBoxBinding;
 
         /// <summary>
-        /// Only ever goes from true to false. Column layouts are therefore read from the database
-        /// at most once per instance, and are not read again after ClearProjectSettings.
+        /// Set back to true by ResetProjectSetting. Column layouts are therefore read from the
+        /// database once after each reset, including after ClearProjectSettings.
         /// </summary>
         private bool mIsLoading = true; 
 		public TakeoffProjectSettings(ITakeoffInstance takeoffinstance)
@@ -86,8 +86,7 @@ namespace Autodesk.Takeoff.Core
 		/// <summary>
 		/// The assistant setting table is cleared first; if that fails, nothing is written. The ||
 		/// chain stops at the first save that fails, so later settings are skipped. If there are no
-		/// custom filters at all, the filter getter yields null and the save returns false at that
-		/// step.
+		/// custom filters at all, the filter step writes nothing and succeeds.
 		/// </summary>
 		public bool SaveProjectSettings()
 		{
@@ -175,7 +174,7 @@ namespace Autodesk.Takeoff.Core
 		    {
 		        // Reset for each ID so that a failed read does not carry over the previous index.
 		        tabIndex = 0;
-                if (DbProjectSettingInterface.GetValueFromWbTabOrderTable(mITakeoffInstance.ActiveProject.ActiveDbConnection, key, ref tabIndex) && !mWbTabOrderDictionary.ContainsKey(tabIndex))
+                if (DbProjectSettingInterface.GetValueFromWbTabOrderTable(mITakeoffInstance.ActiveProject.ActiveDbConnection, key, ref tabIndex) && !mWbTabOrderDictionary.ContainsKey(key))
                     mWbTabOrderDictionary.Add(key, tabIndex);
             }
 			return mWbTabOrderDictionary;
@@ -368,8 +367,8 @@ namespace Autodesk.Takeoff.Core
             set { mTakeoffCrystalReportTemplate = value; }
         }
         /// <summary>
-        /// Cached values set to null are reloaded lazily on next access. The column lists are only
-        /// emptied; mIsLoading is left as it is. The drawing unit goes back to the enum value 0.
+        /// Cached values set to null are reloaded lazily on next access. The column lists are
+        /// emptied and mIsLoading is set so they are read again. The drawing unit goes back to the enum value 0.
         /// </summary>
         private void ResetProjectSetting()
         {
@@ -382,6 +381,7 @@ namespace Autodesk.Takeoff.Core
             this.mDrawingUnitsDefaultCheckBoxChecked = false;
             this.mDefaultUnitOfDrawingUnit = 0;
             this.mDrawingUnitCheckBoxBinding = false;
+            this.mIsLoading = true;
         }
         #region DB Interface, Save/Load project settings
 
@@ -392,7 +392,7 @@ namespace Autodesk.Takeoff.Core
 		private bool SaveFilter()
 		{
 			if (CustomFilterList == null)
-				return false;
+				return true;
 
 			_structCustomFilter customFilterData;
 			foreach (CustomFilter filter in CustomFilterList)
