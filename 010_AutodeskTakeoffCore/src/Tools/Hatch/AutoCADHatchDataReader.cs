@@ -61,7 +61,7 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
                             {
                                 // A new header closes the previous pattern, so its collected lines
                                 // are stored before the next one starts.
-                                if (autoHatchData != null)
+                                if (autoHatchData != null && lineCache != null)
                                 {
                                     autoHatchData.Lines = lineCache.ToArray();
                                     lineCache = null;
@@ -69,11 +69,11 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
                                 }
                                 autoHatchData = new AutoCADHatchData();
                                 string msg = readStr.Substring(1).Trim();
-                                // The name ends at the first comma; a header with no comma makes
-                                // IndexOf return -1 and Substring throws, which none of the
-                                // catches handle.
-                                string name = msg.Substring(0, msg.IndexOf(','));
-                                string description = msg.Substring(name.Length + 1).Trim();
+                                // The name ends at the first comma; a header with no comma is
+                                // all name and has an empty description.
+                                int comma = msg.IndexOf(',');
+                                string name = comma < 0 ? msg : msg.Substring(0, comma);
+                                string description = comma < 0 ? string.Empty : msg.Substring(name.Length + 1).Trim();
                                 autoHatchData.Name = name;
                                 autoHatchData.Description = description;
                             }
