@@ -79,11 +79,12 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
                         deltaX = (deltaY - line.DeltaY / Math.Cos(line.Angle)) / Math.Tan(line.Angle);
                     }
 
-                    // The end point lies width*cos(angle) and height*sin(angle) from the start.
+                    // The end point lies the larger clip side away from the start, along the angle.
                     // The segment only needs a direction and enough length to meet the clip,
                     // because RefineLine later stretches it across the whole clip.
+                    double span = Math.Max(width, height);
                     PointF s = new PointF((float)RefineWithPrecision(line.OriginalX + deltaX * offset), (float)RefineWithPrecision(line.OriginalY + deltaY * offset)),
-                        e = new PointF((float)RefineWithPrecision(line.OriginalX + width * Math.Cos(angle) + deltaX * offset), (float)RefineWithPrecision(line.OriginalY + height * Math.Sin(angle) + deltaY * offset));
+                        e = new PointF((float)RefineWithPrecision(line.OriginalX + span * Math.Cos(angle) + deltaX * offset), (float)RefineWithPrecision(line.OriginalY + span * Math.Sin(angle) + deltaY * offset));
                     // Pattern coordinates have Y growing upward while GDI+ grows downward, so both
                     // ends are flipped against the clip height.
                     s = TransformCoordinates(clip, s);
@@ -122,6 +123,9 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
                             // the walk forward.
                             double dashLen = 0.125;
                             PointF start = s;
+                            // The walk follows the drawn line from s to e, whose Y is already flipped.
+                            double length = Math.Sqrt(Distance(s, e));
+                            double cos = (e.X - s.X) / length, sin = (e.Y - s.Y) / length;
                             // Stops once the walk point is farther from s than e is. The
                             // comparison works on squared distances.
                             while (!ExtendLine(s, e, start))
@@ -133,10 +137,10 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
                                     {
                                         dash = line.Dashes[i];
                                     }
-                                    PointF d1 = new PointF((float)(start.X + dash * Math.Cos(line.Angle)), (float)(start.Y + dash * Math.Sin(line.Angle)));
+                                    PointF d1 = new PointF((float)(start.X + dash * cos), (float)(start.Y + dash * sin));
                                     // The gap value is multiplied by -1. A negative gap in the
                                     // pattern therefore becomes a step forward along the line.
-                                    PointF d2 = new PointF((float)(d1.X + -1 * line.Dashes[i + 1] * Math.Cos(line.Angle)), (float)(d1.Y + -1 * line.Dashes[i + 1] * Math.Sin(line.Angle)));
+                                    PointF d2 = new PointF((float)(d1.X + -1 * line.Dashes[i + 1] * cos), (float)(d1.Y + -1 * line.Dashes[i + 1] * sin));
                                     start = d2;
 
                                     // Gaps are made by painting white over the solid black line
@@ -158,19 +162,19 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
             {
                 return false;
             }
-            if (IntersectWith(new PointF(rec.Top, rec.Left), new PointF(rec.Top, rec.Right), p1, p2))
+            if (IntersectWith(new PointF(rec.Left, rec.Top), new PointF(rec.Right, rec.Top), p1, p2))
             {
                 return true;
             }
-            if (IntersectWith(new PointF(rec.Top, rec.Right), new PointF(rec.Bottom, rec.Right), p1, p2))
+            if (IntersectWith(new PointF(rec.Right, rec.Top), new PointF(rec.Right, rec.Bottom), p1, p2))
             {
                 return true;
             }
-            if (IntersectWith(new PointF(rec.Bottom, rec.Right), new PointF(rec.Bottom, rec.Left), p1, p2))
+            if (IntersectWith(new PointF(rec.Right, rec.Bottom), new PointF(rec.Left, rec.Bottom), p1, p2))
             {
                 return true;
             }
-            if (IntersectWith(new PointF(rec.Bottom, rec.Left), new PointF(rec.Top, rec.Left), p1, p2))
+            if (IntersectWith(new PointF(rec.Left, rec.Bottom), new PointF(rec.Left, rec.Top), p1, p2))
             {
                 return true;
             }
@@ -226,7 +230,7 @@ namespace Autodesk.Takeoff.Core.Tools.Hatch
         {
             // 2D cross product of (p2 - p1) and (q1 - q2). Its sign tells which side of a segment
             // a point lies on.
-            return (p2.X - p1.X) * (q1.Y - q2.Y) - (q2.X - q1.X) * (p2.Y - p1.Y);
+            return (p2.X - p1.X) * (q1.Y - q2.Y) - (q1.X - q2.X) * (p2.Y - p1.Y);
         }
 
         static int CompareDoubleWithPrecision(double num1, double num2)
