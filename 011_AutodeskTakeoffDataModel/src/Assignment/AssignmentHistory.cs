@@ -24,7 +24,7 @@ namespace Autodesk.Takeoff.DataModel.Assignment
 
         /// <summary>
         /// Null or empty input gives an empty history. Entries that are not integers are skipped,
-        /// including the empty entry after a trailing comma. Later entries end up on top, so "3,5,"
+        /// including the empty entry after a trailing comma. Earlier entries end up on top, so "5,3,"
         /// gives Peek() == 5.
         /// </summary>
         public AssignmentHistory(string inputHistory)
@@ -41,7 +41,7 @@ namespace Autodesk.Takeoff.DataModel.Assignment
                         strHistory.Push(criStr.Trim());
                     }
 
-                    foreach (string criStr in results)
+                    foreach (string criStr in strHistory)
                     {
                         int entityId = 0;
                         if (int.TryParse(criStr, out entityId))
