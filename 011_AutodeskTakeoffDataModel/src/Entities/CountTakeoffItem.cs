@@ -17,7 +17,6 @@ namespace Autodesk.Takeoff.DataModel.Entities
     {
         public CountTakeoffItem() : this(Resources.STR_NEW_COUNT_ITEM)
         {
-            InitializeDimensionTotalValues();
         }
 
         public CountTakeoffItem(string name) : base(name)
