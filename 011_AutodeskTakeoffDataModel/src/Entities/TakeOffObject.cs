@@ -134,10 +134,13 @@ namespace Autodesk.Takeoff.DataModel.Entities
                takeoffInstance.TakeoffCore.MarkupCCPProcessor.AddGeoData(mMarkupInstanceBrokerList[0], geoObject);
                
                // GetObjectData writes this entry only when the markup's section is a sheet
-               // section; when it is missing, GetValue throws.
-               UnitOfMeasurement uom = (UnitOfMeasurement)info.GetValue(IdentifySectionDrawingUnit, typeof(UnitOfMeasurement));
+               // section; when it is missing, no drawing unit is handed on.
+               if (HasEntry(info, IdentifySectionDrawingUnit))
+               {
+                  UnitOfMeasurement uom = (UnitOfMeasurement)info.GetValue(IdentifySectionDrawingUnit, typeof(UnitOfMeasurement));
                
-               takeoffInstance.TakeoffCore.MarkupCCPProcessor.AddDrawingUnitData(this, uom);
+                  takeoffInstance.TakeoffCore.MarkupCCPProcessor.AddDrawingUnitData(this, uom);
+               }
             }
          }
 
@@ -591,6 +594,18 @@ namespace Autodesk.Takeoff.DataModel.Entities
          }
 
          key = value;
+      }
+
+      private static bool HasEntry(SerializationInfo info, string name)
+      {
+         foreach (SerializationEntry entry in info)
+         {
+            if (entry.Name == name)
+            {
+               return true;
+            }
+         }
+         return false;
       }
 
       private string GetMapping(string key)
