@@ -1401,6 +1401,7 @@ namespace Autodesk.Takeoff.DataModel.Entities
             entity.mWBS = mWBS;
             entity.mDescription = mDescription;
             entity.mEquipmentTotalCost = mEquipmentTotalCost;
+            entity.mSubcontractorTotalCost = mSubcontractorTotalCost;
             entity.mExpand = mExpand;
             entity.mEntitySource = mEntitySource;
             entity.mLaborTotalCost = mLaborTotalCost;
