@@ -204,15 +204,18 @@ namespace Autodesk.Takeoff.DataModel.Quantity
             {
                 // Copies the override only when it counts, so an override equal to the original is
                 // cleared in the target.
+                quantity.DefaultFormula = mOriginalFormula;
                 if (IsOverridden)
                     quantity.OveriddenFormula = mOverriddenFormula;
                 else
                     quantity.ClearOverrideFormula();
 
-                quantity.DefaultFormula = mOriginalFormula;
                 quantity.UpdateUnitType(this.mUnitType);
+                TakeoffQuantity takeoffQuantity = value as TakeoffQuantity;
+                if (takeoffQuantity != null)
+                    takeoffQuantity.mOverrideValue = mOverrideValue;
             }
-            // Base copying runs last; mOverrideValue and mAllowEqualOverride are not copied here.
+            // Base copying runs last; mAllowEqualOverride is not copied here.
             base.AssignTo(value);
         }
 
@@ -227,6 +230,7 @@ namespace Autodesk.Takeoff.DataModel.Quantity
         public override object Clone()
         {
             TakeoffQuantity newObj = new TakeoffQuantity();
+            newObj.mAllowEqualOverride = mAllowEqualOverride;
             AssignTo(newObj);
             return newObj;
         }
