@@ -250,10 +250,11 @@ namespace Autodesk.Takeoff.Plugin.GAEB
             KeyValuePair<TakeoffExporterNodeType, GAEBExportedDataItem> item = mDataStack.Pop();
             switch (item.Key)
             {
-                // Only categories pushed a body in DataSendComplete, so only they pop one; popping
-                // for other types would unbalance mBodies.
+                // Only categories within eight levels pushed a body in DataSendComplete, so only they
+                // pop one; popping for other nodes would unbalance mBodies.
                 case TakeoffExporterNodeType.eNodeType_Category:
-                    mBodies.Pop();
+                    if (mDataStack.Count < 8)
+                        mBodies.Pop();
                     break;
             }
         }
