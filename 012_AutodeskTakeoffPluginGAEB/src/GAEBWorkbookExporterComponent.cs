@@ -102,8 +102,8 @@ namespace Autodesk.Takeoff.Plugin.GAEB
         {
             if (item != null)
             {                
-                // totalCost is reused for every component. A component that is missing or not a
-                // double repeats the value before it, starting from the total cost.
+                // totalCost is reused for every component and reset to zero before each one, so a
+                // component that is missing or not a double is written as zero.
                 Double totalCost =0.00;
                 // cost
                 object cost;
@@ -120,6 +120,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
  
                 // time
                 object compCost;
+                totalCost = 0.00;
                 if (gaebData.TryGetValue(TakeoffExporterNodeDataItem.UnitTime, out compCost) && (compCost is Double))
                 {
                     // TIME
@@ -129,6 +130,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
                 CreateElement(item, "UPComp1", compCost1);
 
                 // material
+                totalCost = 0.00;
                 if (gaebData.TryGetValue(TakeoffExporterNodeDataItem.UnitMaterial, out compCost) && (compCost is Double))
                 {
                     //MATERIAL
@@ -139,6 +141,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
 
 
                 // labor
+                totalCost = 0.00;
                 if (gaebData.TryGetValue(TakeoffExporterNodeDataItem.UnitLabor, out compCost) && (compCost is Double))
                 {
                     // LABOUR
@@ -148,6 +151,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
                 CreateElement(item, "UPComp3", compCost3);
 
                 // Sub
+                totalCost = 0.00;
                 if (gaebData.TryGetValue(TakeoffExporterNodeDataItem.UnitSubcontractor, out compCost) && (compCost is Double))
                 {
                     // UnitSub
@@ -157,6 +161,7 @@ namespace Autodesk.Takeoff.Plugin.GAEB
                 CreateElement(item, "UPComp4", compCost4);
 
                 // Equipment
+                totalCost = 0.00;
                 if (gaebData.TryGetValue(TakeoffExporterNodeDataItem.UnitEquipment, out compCost) && (compCost is Double))
                 {
                     // EQUIPMENT
