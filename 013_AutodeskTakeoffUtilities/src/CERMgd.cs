@@ -40,7 +40,7 @@ namespace Autodesk.Takeoff.Utilities
         /// Sequential layout matches the native MINIDUMP_EXCEPTION_INFORMATION that
         /// MiniDumpWriteDump reads.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential)]
+        [StructLayout(LayoutKind.Sequential, Pack = 4)]
         internal struct MINIDUMP_EXCEPTION_INFORMATION
         {
             public Int32 ThreadId;
