@@ -93,7 +93,7 @@ namespace Autodesk.Takeoff.Utilities.Color
 
             double aa = dVal * (1 - dSat);
             double bb = dVal * (1 - (dSat * f));
-            double cc = dVal * (1 * (dSat * (1 - f)));
+            double cc = dVal * (1 - (dSat * (1 - f)));
 
             double dR = 0.0, dG = 0.0, dB = 0.0;
             switch (hi)         // this finds the HUE sector and thus the RGB weights
