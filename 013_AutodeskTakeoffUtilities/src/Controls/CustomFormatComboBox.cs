@@ -69,12 +69,17 @@ namespace Autodesk.Takeoff.Utilities.Controls
                 //remove mSign
                 string strValue = string.Empty;
 
-                // The number is read only when the text ends in Sign and Sign occurs once; with
+                // With no Sign the whole text is read; otherwise the number is read only when the
+                // text ends in Sign and Sign occurs once; with
                 // Sign "%", "25%" gives 25. Any other text, or text that does not parse, gives 0.
                 if (!(string.IsNullOrEmpty(mSign)) && !(string.IsNullOrEmpty(mNewValue)) && mNewValue.EndsWith(mSign)
                     && (mNewValue.LastIndexOf(mSign) == mNewValue.IndexOf(mSign)))
                 {
                     strValue = mNewValue.Substring(0, mNewValue.Length - mSign.Length);
+                }
+                else if (string.IsNullOrEmpty(mSign))
+                {
+                    strValue = mNewValue;
                 }
 
                 if (!string.IsNullOrEmpty(strValue))
