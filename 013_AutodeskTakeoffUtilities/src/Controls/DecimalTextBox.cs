@@ -137,6 +137,8 @@ namespace Autodesk.Takeoff.Utilities.Controls
                  else
                  {
                      ShowErrMsg(Resources.STR_DTBFORMATERRMSG);
+                     e.Cancel = true;
+                     return;
                  }
              }
 
@@ -176,7 +178,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
                      {
                          double tryDouble = double.Parse(
                             tryTextValue,
-                            CultureInfo.InvariantCulture);
+                            CultureInfo.CurrentCulture);
 
                          // The Value setter keeps the old number and warns when the input lies
                          // outside MinValue..MaxValue. The comparison therefore shows whether the
