@@ -50,6 +50,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
 
        protected override void OnValidating(CancelEventArgs e)
        {
+           base.OnValidating(e);
            // While ErrMsgReporter.CanShowExcliamMsgBox is false, validation is skipped. The text
            // is not parsed, Value is not updated and focus is never held.
            if (!ErrMsgReporter.CanShowExcliamMsgBox)
