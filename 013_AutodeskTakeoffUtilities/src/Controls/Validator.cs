@@ -222,7 +222,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
             string validDataString;
 
             ParseStringToDecimalResult result = InputTextValidater.TryParseStringToDecimal(
-                control.Text, this.mDecimalPartLength, true, this.mMin, this.mMax, out validDataString);
+                control.Text, this.mDecimalPartLength, this.mOnlyPositive, this.mMin, this.mMax, out validDataString);
 
             switch(result)
             {
@@ -365,7 +365,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
             string validDataString;
 
             ParseStringToIntResult result = InputTextValidater.TryParseStringToInt(
-                control.Text, true, this.mMin, this.mMax, out validDataString);
+                control.Text, this.mOnlyPositive, this.mMin, this.mMax, out validDataString);
 
             switch (result)
             {
