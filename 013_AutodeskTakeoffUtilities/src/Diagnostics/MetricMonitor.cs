@@ -115,9 +115,15 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
         private XmlDocument xmlDoc;
 
         /// <summary>
-        /// Current point in the diagnostics XML file.
+        /// Root element of the diagnostics XML file; each thread's current point is kept in
+        /// xmlThreadEle.
         /// </summary>
         private XmlElement xmlCurrEle;
+
+        /// <summary>
+        /// Current point in the diagnostics XML file for each managed thread id.
+        /// </summary>
+        private Dictionary<int, XmlElement> xmlThreadEle;
 
         #endregion
 
@@ -131,6 +137,7 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
             // There is one stack per managed thread id, so nested Push/Pop pairs only match within
             // the same thread.
             monitorItems = new Dictionary<int, Stack<MonitorItem>>();
+            xmlThreadEle = new Dictionary<int, XmlElement>();
             initialized = false;
             loggingEnabled = false;
         }
@@ -169,7 +176,8 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
                 string[] tempArray = Value.Split('\0');
                 Value = tempArray[0];
                 // Only an exact value of 1 turns logging on; the default "0" keeps it off.
-                if (int.Parse(Value, CultureInfo.CurrentCulture) == 1)
+                int enabledValue;
+                if (int.TryParse(Value, NumberStyles.Integer, CultureInfo.CurrentCulture, out enabledValue) && enabledValue == 1)
                 {
                     string logPath = string.Empty;
                     // Fills logPath with either the configured Path or the temp-folder fallback.
@@ -222,7 +230,8 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
                 NativeMethods.GetPrivateProfileString("Logging", "debugout", "1", Value, 64, iniFile);
                 tempArray = Value.Split('\0'); Value = tempArray[0];
                 // The debugout value is parsed but the result is not stored.
-                int.Parse(Value, CultureInfo.CurrentCulture);
+                int debugOut;
+                int.TryParse(Value, NumberStyles.Integer, CultureInfo.CurrentCulture, out debugOut);
 
                 // Set even when logging stayed off, so a missing or disabled INI is not read
                 // again.
@@ -254,14 +263,18 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
 
             // Check if we're already tracking this thread.  If not, create 
             // a stack for it.
-            if (!monitorItems.ContainsKey(threadId))
+            Stack<MonitorItem> itemStack;
+            lock (monitorItems)
             {
-                // The first Push on a thread creates that thread's stack.
-                monitorItems.Add(threadId, new Stack<MonitorItem>());
-            }
+                if (!monitorItems.ContainsKey(threadId))
+                {
+                    // The first Push on a thread creates that thread's stack.
+                    monitorItems.Add(threadId, new Stack<MonitorItem>());
+                }
 
-            // Push the current item onto the stack and start monitoring
-            Stack<MonitorItem> itemStack = monitorItems[threadId];
+                // Push the current item onto the stack and start monitoring
+                itemStack = monitorItems[threadId];
+            }
             if (itemStack != null)
             {
                 itemStack.Push(item);
@@ -274,10 +287,18 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
             // this node will containing this item.
             if (loggingEnabled)
             {
-                XmlElement node = xmlDoc.CreateElement(item.Name());
-                // xmlCurrEle moves down to the new node, so the next Push nests inside it until
-                // the matching Pop.
-                xmlCurrEle = (XmlElement)xmlCurrEle.AppendChild(node);
+                lock (monitorItems)
+                {
+                    XmlElement parentEle;
+                    if (!xmlThreadEle.TryGetValue(threadId, out parentEle))
+                    {
+                        parentEle = xmlCurrEle;
+                    }
+                    XmlElement node = xmlDoc.CreateElement(item.Name());
+                    // The thread's current point moves down to the new node, so the next Push on
+                    // this thread nests inside it until the matching Pop.
+                    xmlThreadEle[threadId] = (XmlElement)parentEle.AppendChild(node);
+                }
             }
 
         }
@@ -289,15 +310,19 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
         {
             // Get the thread of the calling code.
             int threadId = Thread.CurrentThread.ManagedThreadId;
-            if (!monitorItems.ContainsKey(threadId))
+            Stack<MonitorItem> itemStack;
+            lock (monitorItems)
             {
-                // A Pop on a thread that never pushed does nothing, including no change to the XML
-                // position.
-                return;
-            }
+                if (!monitorItems.ContainsKey(threadId))
+                {
+                    // A Pop on a thread that never pushed does nothing, including no change to the XML
+                    // position.
+                    return;
+                }
 
-            // Get the thread stack and retrieve last item.
-            Stack<MonitorItem> itemStack = monitorItems[threadId];
+                // Get the thread stack and retrieve last item.
+                itemStack = monitorItems[threadId];
+            }
             MonitorItem item = null;
             if (itemStack != null && itemStack.Count > 0)
             {
@@ -313,20 +338,28 @@ namespace Autodesk.Takeoff.Utilities.Diagnostics
             // If logging, update the log file with this item's statistics.
             if (loggingEnabled)
             {
-                try
+                lock (monitorItems)
                 {
-                    item.OutputXml(xmlCurrEle, threadId, logFile);
+                    XmlElement threadEle;
+                    if (!xmlThreadEle.TryGetValue(threadId, out threadEle))
+                    {
+                        threadEle = xmlCurrEle;
+                    }
+                    try
+                    {
+                        item.OutputXml(threadEle, threadId, logFile);
+                    }
+                    catch (ArgumentException)
+                    {
+                        //I this case, I just do nothing for the log writing.
+                    }
+                    catch (SystemException)
+                    {
+                    }
+                    // Moves back up to the parent, which undoes the step down taken in the matching
+                    // Push.
+                    xmlThreadEle[threadId] = (XmlElement)threadEle.ParentNode;
                 }
-                catch (ArgumentException)
-                {
-                    //I this case, I just do nothing for the log writing.
-                }
-                catch (SystemException)
-                {
-                }
-                // Moves back up to the parent, which undoes the step down taken in the matching
-                // Push.
-                xmlCurrEle = (XmlElement)xmlCurrEle.ParentNode;
             }
 
         }
