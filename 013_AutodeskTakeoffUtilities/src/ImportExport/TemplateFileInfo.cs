@@ -93,9 +93,8 @@ namespace Autodesk.Takeoff.Utilities.ImportExport
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // This hash is per instance, not per path. Two equal objects can therefore hash
-            // differently, and a hashed collection may fail to treat them as duplicates.
-            return base.GetHashCode();
+            // The hash follows the path, compared the same way as in Equals, so equal objects hash alike.
+            return this.mPath == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.mPath);
         }
 	}
 }
