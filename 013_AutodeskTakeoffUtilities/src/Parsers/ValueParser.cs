@@ -67,6 +67,7 @@ namespace Autodesk.Takeoff.Utilities.Parsers
                 return;
             }
             
+            mValue = Double.NaN;
             if (inputString == null) { return; }
 
             //Handle background color unset
@@ -197,7 +198,7 @@ namespace Autodesk.Takeoff.Utilities.Parsers
                 mValueString = mValueString.Remove(mValueString.IndexOf(","),1);
             }
 
-            mValue = Double.Parse(mValueString);
+            mValue = Double.Parse(mValueString, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
