@@ -424,9 +424,9 @@ namespace Autodesk.Takeoff.Utilities.UOM
                 throw new ArgumentException();
 
             UOMStruct result=null;
-            // Returns the UI text of the row; the DWF code itself is not returned.
+            // Returns the DWF code of the row.
             if (msUomData.TryGetValue(KeyToMap(uom, type, quantifier), out result))
-                return result.UOMStringForUI;
+                return result.UOMStringForDWF;
 
             // An unregistered triple gives an empty string rather than an exception.
             return string.Empty;
