@@ -585,8 +585,7 @@ namespace Autodesk.Map.IM.ExceptionDialog
                         Assembly assembly;
                         if (assemblyNames.TryGetValue(name, out assembly) && assemblyTypeByAssembly[assembly] == AssemblyType.Unknown)
                         {
-                            queue.Enqueue(asm);
-                            break;
+                            queue.Enqueue(assembly);
                         }
                     }
                 }
