@@ -494,6 +494,9 @@ namespace Autodesk.Map.IM.Settings
         throw new ArgumentNullException("key");
       }
 
+      key = key.Trim().ToUpperInvariant();
+      theme = theme.Trim().ToUpperInvariant();
+
       string userId;
       string machineId;
 
