@@ -229,6 +229,13 @@ namespace Autodesk.Map.IM.Settings
       SoapFormatter formatter = new SoapFormatter();
       string filename = GetSettingsFileName(theme, dependency);
 
+      Hashtable cachedTable;
+      if (!themes.TryGetValue(filename, out cachedTable))
+      {
+        mLogger.Warn(string.Format(CultureInfo.CurrentCulture, Resources.LogWarnTextSettingsFileLocked, filename));
+        return;
+      }
+
       try
       {
         using (Stream fileStream = File.Create(filename))
@@ -465,8 +472,8 @@ namespace Autodesk.Map.IM.Settings
             string message = "Unable to open file '" + filename + "'";
             mLogger.Warn(message, ex);
 
-            // create a new file
-            hashtable = new Hashtable();
+            // use an empty table without caching it, so the file is read again later
+            return new Hashtable();
           }
         }
         else
