@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Forms
 			// Plug-ins are loaded first so that their Register calls have run before the table is
 			// read.
 			PlugInSupport.EnsurePlugInsLoaded(PlugInType.InitialFormPlugIn);
-			SortedList<int, AbstractInitialFormPlugIn> sortedList = new SortedList<int, AbstractInitialFormPlugIn>();
+			List<AbstractInitialFormPlugIn> sortedList = new List<AbstractInitialFormPlugIn>();
 			if (!object.ReferenceEquals(null, registeredInitialFormPlugIns))
 			{
 				IEnumerator enumerator = default(IEnumerator);
@@ -55,9 +55,9 @@ namespace Autodesk.Map.IM.Forms
 					while (enumerator.MoveNext())
 					{
 						AbstractInitialFormPlugIn abstractInitialFormPlugIn = (AbstractInitialFormPlugIn)enumerator.Current;
-						// Sorted by ascending priority. Two plug-ins with the same priority make
-						// Add throw ArgumentException.
-						sortedList.Add(abstractInitialFormPlugIn.priority, abstractInitialFormPlugIn);
+						// Sorted by ascending priority below. Plug-ins with the same priority are
+						// all kept.
+						sortedList.Add(abstractInitialFormPlugIn);
 					}
 				}
 				finally
@@ -68,8 +68,9 @@ namespace Autodesk.Map.IM.Forms
 					}
 				}
 			}
+			sortedList.Sort((a, b) => a.priority.CompareTo(b.priority));
 			// An empty list is returned when nothing registered.
-			return sortedList.Values;
+			return sortedList;
 		}
 	}
 }
