@@ -38,10 +38,11 @@ namespace Autodesk.Map.IM.Forms
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			e.Graphics.FillRectangle(new SolidBrush(BackColor), e.ClipRectangle);
+			base.OnPaint(e);
 			e.Graphics.DrawString(this.Text, Font, new SolidBrush(ForeColor), e.ClipRectangle.X, e.ClipRectangle.Y);
 			if (SizingGrip)
 			{
-				ControlPaint.DrawSizeGrip(e.Graphics, BackColor, e.ClipRectangle);
+				ControlPaint.DrawSizeGrip(e.Graphics, BackColor, ClientRectangle);
 			}
 		}
 	}
