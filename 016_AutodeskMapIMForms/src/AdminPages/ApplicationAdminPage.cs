@@ -10,6 +10,7 @@ namespace Autodesk.Map.IM.Forms.AdminPages
 
         public ApplicationAdminPage()
         {
+            InitializeComponent();
         }
 
         private void InitializeComponent()
