@@ -10,6 +10,7 @@ namespace Autodesk.Map.IM.Forms.AdminPages
 
         public DocumentAdminPage()
         {
+            InitializeComponent();
         }
 
         private void InitializeComponent()
