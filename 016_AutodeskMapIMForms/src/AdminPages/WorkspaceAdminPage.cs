@@ -10,6 +10,7 @@ namespace Autodesk.Map.IM.Forms.AdminPages
 
         public WorkspaceAdminPage()
         {
+            InitializeComponent();
         }
 
         private void InitializeComponent()
