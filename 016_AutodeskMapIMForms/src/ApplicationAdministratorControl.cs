@@ -491,13 +491,18 @@ namespace Autodesk.Map.IM.Forms
         }
 
         /// <summary>
-        /// The toolbar needs at least one item; with none, Items[-1] throws. The width becomes that
-        /// of the last item, so a last item 40 pixels wide gives a 40 pixel toolbar.
+        /// The width becomes the sum of the item widths, so two items 40 pixels wide give an 80
+        /// pixel toolbar.
         /// </summary>
         private void AdjustToolBarWidth(System.Windows.Forms.ToolStrip toolBar)
         {
-            int count = toolBar.Items.Count;
-            toolBar.Width = toolBar.Items[count - 1].Width;
+            int width = 0;
+            foreach (System.Windows.Forms.ToolStripItem item in toolBar.Items)
+            {
+                width += item.Width;
+            }
+
+            toolBar.Width = width;
         }
 
         private void RefreshMenus()
@@ -1213,16 +1218,17 @@ namespace Autodesk.Map.IM.Forms
 
         public void ActivateAdminElement(string elementParent, string elementName)
         {
-            FindNode(ThemaTree.Nodes, elementName);
+            FindNode(ThemaTree.Nodes, elementName, elementParent);
         }
 
-        private bool FindNode(global::Autodesk.Map.IM.Forms.TreeNodes nodes, string elementName)
+        private bool FindNode(global::Autodesk.Map.IM.Forms.TreeNodes nodes, string elementName, string elementParent)
         {
             var enumerator = default(System.Collections.IEnumerator);
             // The name is trimmed and upper-cased, and so is the full type name of each node's
             // page, so case and surrounding spaces are ignored. For example, " a.b.Page " matches
-            // a page of type A.B.Page. Only the nodes in the given collection are checked, and the
-            // first match wins.
+            // a page of type A.B.Page. The nodes in the given collection and their children are
+            // checked depth first, and the first match wins. A given parent limits the search to
+            // the document of that name.
             elementName = elementName.Trim().ToUpper();
             var success = false;
             try
@@ -1236,6 +1242,11 @@ namespace Autodesk.Map.IM.Forms
                         ThemaTree.SelectedNode = node;
                         ThemaTree.Desktop.SelectedNode = node.Desktop;
                         NodeClicked(node);
+                        success = true;
+                        break;
+                    }
+                    else if (!(node.Tag is Document document && !string.IsNullOrEmpty(elementParent) && document.Name != elementParent) && FindNode(node.Nodes, elementName, elementParent))
+                    {
                         success = true;
                         break;
                     }
