@@ -818,7 +818,7 @@ namespace Autodesk.Map.IM.Forms
 				return;
 			}
 
-			string msg = string.Format("Error:can not find toolbar for url{0}", page.RawUrl);
+			string msg = string.Format("Error:can not find toolbar for url{0}", HtmlEncode(page.RawUrl));
 			page.Write(msg);
 		}
 		#endregion
