@@ -338,7 +338,7 @@ namespace Autodesk.Map.IM.Forms
 
         public void MoveUp()
         {
-            if (Count != 0 && SelectedIndex != 0)
+            if (Count != 0 && SelectedIndex > 0)
             {
                 // InitMode covers only the swap, so replacing the two entries raises nothing. It
                 // is cleared before the selection moves, so that move can raise SelectionChanged.
@@ -353,7 +353,7 @@ namespace Autodesk.Map.IM.Forms
 
         public void MoveDown()
         {
-            if (Count != 0 && SelectedIndex != Count - 1)
+            if (Count != 0 && SelectedIndex >= 0 && SelectedIndex != Count - 1)
             {
                 // Same order as MoveUp. Selected index 1 swaps with 2, and then 2 is selected.
                 mInitMode = true;
