@@ -87,7 +87,7 @@ public class ControlHiPPIHelper
         foreach (object item in controlContainer.Controls)
         {
             Control control = (Control)item;
-            control.Position = ReCalcPositionUnderHiPPI(control.Position);
+            control.Location = ReCalcPositionUnderHiPPI(control.Location);
             control.Size = ReCalcSizeUnderHiPPI(control.Size);
             if (control is GroupBox)
             {
