@@ -92,7 +92,7 @@ internal class CreationMarker
 
                 // The old frame must be erased before mRect changes, or it stays on screen.
                 System.Windows.Forms.ControlPaint.DrawReversibleFrame(mRect, System.Drawing.Color.DarkGray, System.Windows.Forms.FrameStyle.Dashed);
-                mRect.Location = mControl.PointToScreen(new System.Drawing.Point(tmpX + mControl.Left, tmpY + mControl.Top));
+                mRect.Location = mControl.PointToScreen(new System.Drawing.Point(tmpX, tmpY));
                 mRect.Width = Math.Abs(mMouseX - e.X);
                 mRect.Height = Math.Abs(mMouseY - e.Y);
                 System.Windows.Forms.ControlPaint.DrawReversibleFrame(mRect, System.Drawing.Color.DarkGray, System.Windows.Forms.FrameStyle.Dashed);
