@@ -224,6 +224,7 @@ namespace Autodesk.Map.IM.Forms.DesignTime
             if ((ts == null) || (!ts.SetCursor()))
             {
                 Cursor = Cursors.Default;
+                m_toolboxItem = null;
                 mSelectionManager.IsActive = true;
                 mAddControlMarker.IsActive = false;
                 return;
@@ -306,7 +307,10 @@ namespace Autodesk.Map.IM.Forms.DesignTime
                         // Other created components are not added to any Controls collection here.
                         if (root is not null && (comp is Control))
                         {
-                            AddNewComp(comp, x, y, itemWidth, itemHeight);
+                            if (itemWidth == 0 && itemHeight == 0)
+                                AddNewComp(comp, loc.X, loc.Y, loc.Width, loc.Height);
+                            else
+                                AddNewComp(comp, x, y, itemWidth, itemHeight);
                         }
                     }
 
@@ -362,8 +366,7 @@ namespace Autodesk.Map.IM.Forms.DesignTime
             ctl.Name = comp.Site.Name;
             ctl.Text = ctl.Name;
 
-            // The size comes straight from the drag, so a click without dragging creates a 0 x 0
-            // control.
+            // The size comes straight from the arguments passed by the caller.
             ctl.Location = new Point(x, y);
             ctl.Size = new Size(w, h);
 
@@ -398,7 +401,7 @@ namespace Autodesk.Map.IM.Forms.DesignTime
                     y = (int)(y - (ctainer.Location.Y));
                     ctainer = ctainer.Parent;
                 }
-                while (ctainer is not null);
+                while (ctainer is not null && ctainer != root);
 
                 ctl.Location = new Point(x, y);
             }
