@@ -570,6 +570,9 @@ internal class SelectionItem: IDisposable
 
     public void Dispose()
     {
+      mControl.SizeChanged -= new EventHandler(mControl_SizeChanged);
+      mControl.Move -= new EventHandler(mControl_Move);
+
       mMarkerLeftTop.MouseDown -= new MouseEventHandler(mMarker_MouseDown);
       mMarkerRightTop.MouseDown -= new MouseEventHandler(mMarker_MouseDown);
 
