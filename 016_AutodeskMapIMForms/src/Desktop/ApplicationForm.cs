@@ -148,12 +148,21 @@ namespace  Autodesk.Map.IM.Forms.Desktop
 
         /// <summary>
         /// Hides Form.Close rather than overriding it. Closing through a Form reference or the
-        /// window's close button does not remove the entry from Forms.
+        /// window's close button removes the entry from Forms when that disposes the form.
         /// </summary>
         public new void Close()
         {
             this.Application.Forms.Remove(this.Guid);
             base.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.Application != null)
+            {
+                this.Application.Forms.Remove(this.Guid);
+            }
+            base.Dispose(disposing);
         }
 
         #endregion // Methods
