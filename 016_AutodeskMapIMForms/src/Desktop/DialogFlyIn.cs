@@ -457,10 +457,11 @@ namespace Autodesk.Map.IM.Forms.Desktop
         public virtual void UpdateData()
         {
             // This re-runs the filter for the current user's groups, matching the name column
-            // against ClassName as stored, with quotes doubled. It only updates the flag: existing
+            // against the same upper-cased namespace-qualified name as PlugInInit, with quotes
+            // doubled. It only updates the flag: existing
             // event subscriptions are not added or removed.
             if (string.Equals(ClassName, "UnKnown") == false)
-                mIsAvailable = Document.ConnectionTools.LngValue("select count(*) from TB_GN_FLYIN_FILTER where name='" + ClassName.Replace("'", "''") + "' and USERGROUP_ID  in (" + Application.User.UserGroups.GetIds() + ")") == 0;
+                mIsAvailable = Document.ConnectionTools.LngValue("select count(*) from TB_GN_FLYIN_FILTER where name='" + PlugIn.ClassNamespace.ToUpper().Replace("'", "''") + "." + PlugIn.ClassName.ToUpper().Replace("'", "''") + "' and USERGROUP_ID  in (" + Application.User.UserGroups.GetIds() + ")") == 0;
         }
 
         #region Component Designer generated code
