@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
         {
             // Passing null contentText explicitly sends this call to the overload that takes
             // content text, with no details and no footer.
-            return Show(null, mainInstruction, title, null, commandButtons, icon, additionalInfo: null, showAdditionalInfoInFooterArea: false);
+            return Show(null, mainInstruction, title, (string)null, commandButtons, icon, additionalInfo: null, showAdditionalInfoInFooterArea: false);
         }
 
         /// <summary>Shows IM Core Task dialog</summary>
