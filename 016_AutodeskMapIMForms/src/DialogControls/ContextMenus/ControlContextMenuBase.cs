@@ -587,14 +587,15 @@ namespace Autodesk.Map.IM.Forms.DialogControls.ContextMenus
         /// </summary>
         private string RemoveColumn(string orderText, string columnname)
         {
-            // The leading comma and trailing space make every entry, including the first and last,
-            // read as ",Col " or ",Col DESC". This lets a column that is only a prefix of another,
-            // such as "A" against "AB", stay unmatched.
-            orderText = "," + orderText + " ";
+            // The leading comma, a space before each inner comma and the trailing space make every
+            // entry, including the first and last, read as ",Col " or ",Col DESC ". This lets a
+            // column that is only a prefix of another, such as "A" against "AB", stay unmatched.
+            orderText = "," + orderText.Replace(",", " ,") + " ";
             // The DESC form must be removed before the bare form. Otherwise ",Col " would never
             // match a descending entry and the " DESC" would be left behind.
-            orderText = orderText.Replace("," + columnname + " DESC", "");
+            orderText = orderText.Replace("," + columnname + " DESC ", "");
             orderText = orderText.Replace("," + columnname + " ", "");
+            orderText = orderText.Replace(" ,", ",");
             orderText = orderText.Trim();
             if (orderText != "")
             {
