@@ -2337,7 +2337,7 @@ public class Control : GuidBase, ICustomTypeDescriptor, IDisposable, IValidatabl
                                             else if (string.CompareOrdinal(pi.PropertyType.BaseType.FullName,
                                                          "System.Enum") == 0)
                                             {
-                                                Versioned.CallByName(Value, pi.Name, CallType.Let,
+                                                Versioned.CallByName(this, pi.Name, CallType.Let,
                                                     t.GetValue(DataDocFormsControl, null));
                                             }
                                             else
