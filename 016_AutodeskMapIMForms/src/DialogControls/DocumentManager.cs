@@ -371,6 +371,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			switch (base.Dialog.Mode)
 			{
 			case DialogMode.NoRecord:
+				break;
+			default:
 			{
 				int width = Width;
 				// Offset of the control plus the render origin, e.g. Left 10 and e.x 5 give
