@@ -220,6 +220,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
       Box = (MasterBox)context.Instance;
       // Snapshot taken before the first Init so Cancel can restore the state from before any round
       // of the loop, even after earlier invalid OKs.
+      string PrevDetailControl = Box.DetailControl;
       string PrevDetailFieldName = Box.DetailFieldName;
       string PrevMasterList = Box.MasterList;
       string PrevMasterOrderBy = Box.MasterOrderBy;
@@ -252,8 +253,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
         }
         else
         {
-          // Restores only the six snapshotted properties; DetailControl is left as the dialog set
-          // it.
+          // Restores the seven snapshotted properties.
+          Box.DetailControl = PrevDetailControl;
           Box.DetailFieldName = PrevDetailFieldName;
           Box.MasterList = PrevMasterList;
           Box.MasterOrderBy = PrevMasterOrderBy;
