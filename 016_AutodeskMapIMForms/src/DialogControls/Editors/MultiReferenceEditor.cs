@@ -33,7 +33,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls.Editors
             mDialog.Document.LocateForm(this, false);
             // Quotes are doubled so the name stays inside the SQL literal, and a null name matches
             // as empty.
-            string tableName = (mDialog.TableName ?? "").Replace("'", "''");
+            string tableName = (mDialog.TableName ?? "").ToUpper().Replace("'", "''");
             //form up the list
             fillSql = "select PARENT_COLUMN_NAME||'->'||CHILD_TABLE_NAME||'.'||CHILD_COLUMN_NAME " + " from TB_RELATIONS " + " where UPPER(PARENT_TABLE_NAME)='" + tableName + "'";
             mDialog.Document.ConnectionTools.FillList(ListDetailTables, fillSql);
