@@ -238,8 +238,10 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             Stream stream = e.Stream;
             switch (Dialog.Mode)
             {
-                // The web button is written only while the dialog mode is NoRecord.
+                // Nothing is rendered while the dialog holds no record.
                 case DialogMode.NoRecord:
+                    break;
+                default:
                     {
                         if (!Dialog.GridMode)
                         {
