@@ -979,7 +979,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     // Using Sql hides the edit button as a side effect, except under
                     // AssetObserver. The geometry shown then belongs to another feature and is not
                     // edited through this dialog.
-                    if (ProductInfo.CurrentlyRunning != Product.AssetObserver)
+                    if (IsDesktop && ProductInfo.CurrentlyRunning != Product.AssetObserver)
                     {
                         PanelEdit.Visible = false;
                     }
