@@ -561,7 +561,20 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         if (string.Compare(sitem, My.Resources.Resources.HoleInPolygon, false) == 0)
                         {
                             if (lip2 is not null)
-                                ((Polygon) lip).AddHole(lip2);
+                            {
+                                try
+                                {
+                                    ((Polygon) lip).AddHole(lip2);
+                                }
+                                catch (System.Exception ex)
+                                {
+                                    ProjectData.SetProjectError(ex);
+                                    System.Exception ex2 = ex;
+                                    Microsoft.VisualBasic.Interaction.MsgBox(My.Resources.Resources.GeometryInvalid + "\r\n" + ex2.Message, MsgBoxStyle.Critical, My.Resources.Resources.ErrorOccured);
+                                    ProjectData.ClearProjectError();
+                                    return;
+                                }
+                            }
 
                             lip2 = new Polygon();
                         }
