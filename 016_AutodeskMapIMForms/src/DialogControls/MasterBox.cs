@@ -1072,7 +1072,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         }
                         else
                         {
-                            ST.Append("<option selected value='" + Selected + "'>" + Disp + "\r\n");
+                            ST.Append("<option selected value='" + Forms.Tools.ToHtml(Selected) + "'>" + Forms.Tools.ToHtml(Disp) + "\r\n");
                         }
                         var DataReader = new RecordReader(this.Dialog.Connection);
                         var SQL = "select " + MasterFieldName + " as XXXX1," + MasterList + " from " + MasterTable;
@@ -1102,7 +1102,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                                     Row = DataReader.StrValue(1);
                                     if (Selected.CompareTo(RowID) != 0)
                                     {
-                                        ST.Append("<option value='" + RowID + "'>" + Row + "\r\n");
+                                        ST.Append("<option value='" + Forms.Tools.ToHtml(RowID) + "'>" + Forms.Tools.ToHtml(Row) + "\r\n");
                                     }
                                 }
                                 DataReader.Close();
