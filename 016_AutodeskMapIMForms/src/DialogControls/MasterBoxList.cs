@@ -211,7 +211,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			mCombobox = combobox;
 			mDialog = combobox.Dialog;
-			mFilter = Key;
+			mFilter = Key?.ToUpper();
 			ctl_TextBox.Text = Key;
 			ctl_TextBox.SelectionStart = (int)Strings.Len(mFilter);
 			if (RequeryList())
@@ -333,13 +333,17 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						hasData = true;
 				}
 				// The 501st row stops the loop without being stored, so mCount is 501 here. The
-				// total then comes from a count query that applies MasterFilter only, and rows
+				// total then comes from a count query that applies the same filters, and rows
 				// past 500 are fetched later by ReadBlock.
 				if (mCount > 500L)
 				{
-					mSQL = "select count(*) from " + mCombobox.MasterTable;
+					mSQL = "select count(*) from " + mCombobox.MasterTable + " WHERE (0=0)";
 					if (Operators.CompareString(mCombobox.MasterFilter.Trim(), "", false) > 0)
-						mSQL = mSQL + " WHERE (" + mCombobox.MasterFilter + ")";
+						mSQL = mSQL + " AND (" + mCombobox.MasterFilter + ")";
+					if (Operators.CompareString(mFilter, "", false) > 0)
+						mSQL = mSQL + " AND upper(" + mCombobox.MasterList + ") like '" + mFilter.Replace("'", "''") + "%'";
+					if (Operators.CompareString(mCombobox.DetailFilter.Trim(), "", false) > 0)
+						mSQL = mSQL + " AND (" + mCombobox.DetailFilter + ")";
 					mCount = mDialog.ConnectionTools.LngValue(mSQL);
 				}
 			}
