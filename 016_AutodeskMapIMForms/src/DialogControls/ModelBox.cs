@@ -736,7 +736,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                    Conversions.ToString(Left + e.x + num2) + "px; top:" + Conversions.ToString(Top + e.y) +
                    "px; width:" + Conversions.ToString(30) + "px; height:" + Conversions.ToString(Height) + "px;";
             stream.Append("<input type    = 'button' \r\n");
-            stream.Append("     style   = '" + str1 + "\r\n");
+            stream.Append("     style   = '" + str1 + "'\r\n");
             stream.Append("       name    = '" + WebOpenModelTableButton.Guid + "'\r\n");
             stream.Append("       onclick = \"javascript:Fire('" + WebOpenModelTableButton.Guid + "')\"\r\n");
             stream.Append(">\r\n");
@@ -775,6 +775,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
             // Value holds the FID posted from the select. It is read first, then Value is cleared,
             // so the field does not keep the FID. The model is applied after that, and the page is
             // refreshed to show the result.
+            if (!Versioned.IsNumeric(Value))
+                return;
             long fidModel = Conversions.ToLong(Value);
             Value = "";
             SetSelectedModel(fidModel);
