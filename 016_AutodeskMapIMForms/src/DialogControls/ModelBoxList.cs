@@ -30,7 +30,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		private bool mDataError;
 		/// <summary>
 		/// Number of rows given to the grid, counting the blank row. When more than 500 records
-		/// match, it holds the table's count(*) instead.
+		/// match, it holds the count(*) of the matching records plus the blank row instead.
 		/// </summary>
 		private long mCount;
 		private string mFilter;
@@ -249,7 +249,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			mDialog = combobox.Dialog;
 			// Doubling quotes keeps the typed text inside the SQL literal. A null Key leaves
 			// mFilter null, so the query gets no WHERE clause.
-			mFilter = Key?.Replace("'", "''");
+			mFilter = Key?.ToUpper().Replace("'", "''");
 			ctl_TextBox.Text = Key;
 			ctl_TextBox.SelectionStart = Strings.Len(Key);
 
@@ -396,12 +396,16 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 						hasRows = true;
 				}
 
-				// mCount becomes the count(*) of the whole table, and the grid fetches rows past
+				// mCount becomes the count(*) of the matching records plus the blank row, and the grid fetches rows past
 				// 500 through ReadBlock. Example: with 600 matches, 499 are cached here.
 				if (mCount > 500)
 				{
 					qry = "select count(*) from " + mCombobox.ModelTableName;
-					mCount = ConnectionTools.LngValue(qry);
+					if (!string.IsNullOrEmpty(mFilter))
+					{
+						qry += (" WHERE upper(" + mCombobox.ModelDisplayColumnName + ") like '" + mFilter + "%'");
+					}
+					mCount = ConnectionTools.LngValue(qry) + 1L;
 				}
 			}
 			
@@ -467,7 +471,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			qry = qry + " ORDER BY " + mCombobox.ModelDisplayColumnName;
 		
 			var recNo = Row + 500L;
-			long i = 0L;
+			long i = 1L;
 
 			txt.Open(qry);
 			while (txt.Read())
