@@ -373,9 +373,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
         {
             base.OnTBPreRender(e);
             // The value posted back under this control's Guid is read into the control before
-            // rendering. A missing field becomes "". NoRecord and Filter modes keep their current
-            // value.
-            if((this.Dialog.Mode != DialogMode.NoRecord) && (this.Dialog.Mode != DialogMode.Filter))
+            // rendering. NoRecord and Filter modes keep their current value, and so does View mode
+            // outside grid mode, which renders only the image and no field.
+            if((this.Dialog.Mode != DialogMode.NoRecord) && (this.Dialog.Mode != DialogMode.Filter) && (this.Dialog.GridMode || this.Dialog.Mode != DialogMode.View))
             {
                 string str = e.Page.get_Form(this.Guid) ?? "";
                 this.Value = str;
@@ -518,7 +518,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     {
                         string text1 = "position:absolute; left:" + Conversions.ToString((int)((this.Left + e.x) + (this.Width - buttonWidth))) + "px; top:" + Conversions.ToString((int)(this.Top + e.y)) + "px; width:" + Conversions.ToString(buttonWidth) + "px; height:" + Conversions.ToString(this.Height) + "px;";
                         stream1.Append("<input type    = 'button' \r\n");
-                        stream1.Append("     style   = '" + text1 + "\r\n");
+                        stream1.Append("     style   = '" + text1 + "'\r\n");
                         stream1.Append("       name    = '" + this.WebSelectPictureButton.Guid + "'\r\n");
                         stream1.Append("       value   = 'F'\r\n");
                         stream1.Append("       onclick = \"javascript:Fire('" + this.WebSelectPictureButton.Guid + "')\"\r\n");
