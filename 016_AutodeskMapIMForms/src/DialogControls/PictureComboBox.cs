@@ -47,6 +47,11 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			protected override void OnDrawItem(DrawItemEventArgs e)
 			{
 				System.Drawing.Graphics graphics = e.Graphics;
+				if (e.Index < 0)
+				{
+					base.OnDrawItem(e);
+					return;
+				}
 				PictureItem pictureItem = (PictureItem)base.Items[e.Index];
 				System.Drawing.Color backColor = base.BackColor;
 				System.Drawing.Rectangle bounds2 = e.Bounds;
@@ -611,9 +616,9 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					icon = null;
 				}
 				PictureItem pictureItem2 = new PictureItem();
-				// A file is listed only if it produced an image and its name contains a dot. On
-				// the web, icon is always null here.
-				if (icon != null && fileInfo.Name.Contains("."))
+				// A file is listed only if its name contains a dot and, on the desktop, it
+				// produced an image. On the web, icon is always null here.
+				if ((icon != null || !IsDesktop) && fileInfo.Name.Contains("."))
 				{
 					// Item text is the file name up to its last dot. InStrRev gives the 1-based
 					// position of that dot, so for "pump.ico" it returns 5 and Substring(0, 4)
