@@ -363,7 +363,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			string tWebFileName = "";
 			// Trimmed and upper-cased so alias prefixes match regardless of case; the returned
 			// path is therefore upper case too.
-			filename = filename.Trim().ToUpper();
+			filename = (filename ?? "").Trim().ToUpper();
 
 			// if the control has a filename assigned: continue
 			if (filename.CompareTo("") > 0)
