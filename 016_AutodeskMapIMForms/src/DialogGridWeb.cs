@@ -143,7 +143,7 @@ namespace Autodesk.Map.IM.Forms
 			}
 			if (mRowIndex < mFirstVisibleRow)
 			{
-				mFirstVisibleRow = checked(mRowIndex - mMaxVisibleRows - 1);
+				mFirstVisibleRow = checked(mRowIndex - mMaxVisibleRows + 2);
 			}
 			else if (mRowIndex >= checked(mFirstVisibleRow + mMaxVisibleRows - 1))
 			{
