@@ -49,7 +49,7 @@ namespace Autodesk.Map.IM.Forms.Editors
                 }
             }
 
-            return null;
+            return value;
         }
     }
 }
