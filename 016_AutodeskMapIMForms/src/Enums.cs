@@ -307,7 +307,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
         YesNoCancel = Yes | No | Cancel,
         YesNo = Yes | No,
         RetryCancel = Retry | Cancel,
-        None = Ok | Cancel | Retry
+        None = 0
     }
 }
 
