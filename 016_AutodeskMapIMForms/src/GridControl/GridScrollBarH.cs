@@ -358,7 +358,10 @@ namespace Autodesk.Map.IM.Forms.GridControl
         /// </summary>
         private void cmb_Up_Click(object sender, EventArgs e)
         {
-            this.vmlo_Value += 1L;
+            if (this.vmlo_Value < this.vmlo_Count)
+            {
+                this.vmlo_Value += 1L;
+            }
             ScrolledEventHandler handler = this.ScrolledEvent;
             if (handler != null)
             {
