@@ -39,12 +39,12 @@ namespace Autodesk.Map.IM.Forms
 
         public bool Show()
         {
-            // Reset so a Cancel from an earlier call is not returned again.
-            mCancel = false;
+            // Treat the dialog as cancelled until OK is pressed, so any other close returns false.
+            mCancel = true;
             List.Items.SelectedIndex = 0;
             Desktop.ShowDialog();
-            // Any close other than Cancel, including the window's own close, leaves mCancel false
-            // and returns true.
+            // Only OK clears mCancel; any other close, including the window's own close,
+            // returns false.
             bool result = !mCancel;
             return result;
         }
