@@ -176,7 +176,7 @@ public class Menu : GuidBase, IDisposable
             }
             jsonCode.AppendLine("{");
             // Only leading '&' characters are stripped here. The HTML bar removes every '&'.
-            jsonCode.AppendFormat("\"Text\":\"{0}\"", menuItem.Text.TrimStart('&'));
+            jsonCode.AppendFormat("\"Text\":\"{0}\"", JsonEscape(menuItem.Text.TrimStart('&')));
 
             // An explicit OnClickCode replaces the generated Fire/FireDirect call, which passes
             // the item's Guid.
@@ -293,6 +293,11 @@ public class Menu : GuidBase, IDisposable
         }
 
         return htmlCode;
+    }
+
+    internal static string JsonEscape(string value)
+    {
+        return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
     }
 
     private void MainMenuItemClicked(object sender, EventArgs e)
