@@ -21,6 +21,7 @@ public class MenuItem : IDisposable
     private string mDescription;
     private readonly bool mIsDesktop;
     private string mKey;
+    private bool mSharesGuid;
 
     internal MenuItems? mMenuItems;
 
@@ -182,7 +183,9 @@ public class MenuItem : IDisposable
         item.mInternal = mInternal;
         item.mGui = mGui;
         item.mGui.Text = mGui.Text;
+        Server.RemoveEvent(item.mGuid);
         item.mGuid = mGuid;
+        item.mSharesGuid = true;
         item.mGui.Enabled = mGui.Enabled;
         item.mTag = mTag;
         return item;
@@ -205,8 +208,9 @@ public class MenuItem : IDisposable
                         Click -= (MenuItemClickEventHandler?)del;
                 }
             }
-            // Remove the event handle from the server.
-            Server.RemoveEvent(Guid);
+            // Remove the event handle from the server unless it belongs to the original item.
+            if (!mSharesGuid)
+                Server.RemoveEvent(Guid);
 
             mMenuItems?.Dispose();
         }
