@@ -393,7 +393,7 @@ public class MenuItems : IEnumerable, IDisposable
                     else
                     {
                         flag = false;
-                        stringBuilder.AppendFormat("\"Text\":\"{0}\"", menuItem.Text.ToString());
+                        stringBuilder.AppendFormat("\"Text\":\"{0}\"", Menu.JsonEscape(menuItem.Text.ToString()));
                         // An empty OnClickCode falls back to Fire or FireDirect with the item's
                         // Guid, chosen by ExecutionMode. A non-empty value is emitted as is.
                         if (Operators.CompareString(menuItem.Web.OnClickCode, "", false) == 0)
@@ -419,7 +419,7 @@ public class MenuItems : IEnumerable, IDisposable
                     }
                     if (menuItem.MenuItems.Count > 0)
                     {
-                        stringBuilder.AppendLine("\"ContextMenuItems\":");
+                        stringBuilder.AppendLine(",\"ContextMenuItems\":");
                         stringBuilder.Append(menuItem.MenuItems.GetJsonContextMenu(menuItem.Guid, menuName, menuFilter));
                     }
                     stringBuilder.AppendLine("}");
