@@ -310,6 +310,7 @@ namespace Autodesk.Map.IM.Forms
                 mOwner.Desktop.Items.Clear();
             }
             mItems.Clear();
+            mSelectedIndex = -1;
         }
 
         public int Count
