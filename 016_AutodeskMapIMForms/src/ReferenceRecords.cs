@@ -260,6 +260,7 @@ public class ReferenceRecords
                 var c = mDialog.Controls.Item(a.Name);
                 if (c != null && !c.IsLocked)
                 {
+                    a.Value = c.Value;
                     c.ValueReference = c.Value;
                 }
             }
