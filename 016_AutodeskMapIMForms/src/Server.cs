@@ -501,6 +501,7 @@ namespace Autodesk.Map.IM.Forms
 					ActiveInteractionRunning = false;
 					try
 					{
+						if ((ActiveInteractionThread.ThreadState & System.Threading.ThreadState.Suspended) != 0) NewLateBinding.LateCall(ActiveInteractionThread, null, "Resume", new object[0], null, null, null, true);
 						ActiveInteractionThread.Join();
 					}
 					catch (System.Exception exception11)
@@ -580,15 +581,17 @@ namespace Autodesk.Map.IM.Forms
 					{
 						// The field is cleared before the continuation runs, so a continuation
 						// that starts a new interaction sees no active thread. The continuation
-						// runs once and is then dropped.
+						// is dropped and then runs once.
 						ActiveInteractionThread = null;
 						if (ActiveInteractionContinueAddress == null)
 						{
 							break;
 						}
-						ActiveInteractionContinueAddress(null, ActiveInteractionContinueArgs);
+						InteractionEventHandler continueAddress = ActiveInteractionContinueAddress;
+						InteractionEventArgs continueArgs = ActiveInteractionContinueArgs;
 						ActiveInteractionContinueAddress = null;
 						ActiveInteractionContinueArgs = null;
+						continueAddress(null, continueArgs);
 						return;
 					}
 					// When this runs on the interaction thread itself it does not sleep.
@@ -613,6 +616,7 @@ namespace Autodesk.Map.IM.Forms
 			{
 				try
 				{
+					if ((ActiveInteractionThread.ThreadState & System.Threading.ThreadState.Suspended) != 0) NewLateBinding.LateCall(ActiveInteractionThread, null, "Resume", new object[0], null, null, null, true);
 					ActiveInteractionThread.Join();
 				}
 				catch (System.Exception exception)
