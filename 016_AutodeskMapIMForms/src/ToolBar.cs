@@ -67,9 +67,9 @@ public class ToolBar : GuidBase, IDisposable
 		Hashtable hashtable = (Hashtable)allBarItems[Name];
 		if (hashtable == null)
 		{
-			// A table created here is not stored in allBarItems, so its entries last only for this
-			// call.
+			// A table created here is stored in allBarItems, so later calls for this bar share it.
 			hashtable = new Hashtable();
+			allBarItems[Name] = hashtable;
 		}
 		Hashtable hashtable2;
 		if (allBarFilters.ContainsKey(Name))
@@ -88,6 +88,7 @@ public class ToolBar : GuidBase, IDisposable
 				toolBar.Name = Name;
 				toolBar.Caption = Text;
 				toolBarList.Add(toolBar);
+				num = toolBar.ID;
 			}
 		}
 		// A "ROOT" filter entry makes the whole bar unavailable.
@@ -106,7 +107,7 @@ public class ToolBar : GuidBase, IDisposable
 				hashtable.Add(button._Internal.Name, button.Text);
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem toolBarItem = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItem();
 				Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList toolBarItemList = new Autodesk.Map.IM.Data.Sys.Forms.ToolBarItemList(connectionTools.Connection);
-				// Uses the ID found above, which is 0 for a bar just added to toolBarList.
+				// Uses the ID found above, or the ID of a bar just added to toolBarList.
 				toolBarItem.BarId = num;
 				toolBarItem.Name = button._Internal.Name;
 				toolBarItem.Caption = button.Description;
@@ -133,6 +134,7 @@ public class ToolBar : GuidBase, IDisposable
 		if (hashtable == null)
 		{
 			hashtable = new Hashtable();
+			allBarItems[Name] = hashtable;
 		}
 		Hashtable hashtable2;
 		if (allBarFilters.ContainsKey(Name))
