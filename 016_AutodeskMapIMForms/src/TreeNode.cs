@@ -371,6 +371,10 @@ namespace Autodesk.Map.IM.Forms
                     {
                         mGuidContextMenu = value.Guid;
                     }
+                    else
+                    {
+                        mGuidContextMenu = "";
+                    }
                 }
             }
         }
