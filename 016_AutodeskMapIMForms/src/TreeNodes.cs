@@ -28,6 +28,7 @@ namespace Autodesk.Map.IM.Forms
         /// </summary>
         public void Clear()
         {
+            mParentNode.WinNode.Nodes.Clear();
             mItems.Clear();
         }
 
