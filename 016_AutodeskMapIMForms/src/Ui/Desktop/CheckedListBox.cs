@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Forms.Ui.Desktop
         {
             // A press within 20 pixels of the left edge toggles the selected row, but only when
             // SelectedIndex differs from the index recorded at the last SelectedIndexChanged.
-            if (Items.Count > 0 && e.X < 20 && mOldIndex != SelectedIndex)
+            if (Items.Count > 0 && e.X < 20 && SelectedIndex >= 0 && mOldIndex != SelectedIndex)
             {
                 SetItemChecked(SelectedIndex, !GetItemChecked(SelectedIndex));
             }
