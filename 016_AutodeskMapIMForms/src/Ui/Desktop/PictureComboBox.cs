@@ -266,6 +266,11 @@ public partial class PictureComboBox : System.Windows.Forms.UserControl, IContro
     protected override void OnDrawItem(DrawItemEventArgs e)
     {
       Graphics graphics = e.Graphics;
+      if (e.Index < 0)
+      {
+        base.OnDrawItem(e);
+        return;
+      }
       PictureComboBoxItem pictureComboBoxItem = (PictureComboBoxItem) this.Items[e.Index];
       Rectangle rect2 = e.Bounds;
       rect2.Width = this.mItemWidth;
