@@ -196,6 +196,7 @@ public class ToolBarControl : Control, IToolBarControl
         StringBuilder sb = new StringBuilder();
         ToolBarButton currBtn;
         int cnt = 0;
+        bool anyWritten = false;
         if (mOwner.Toolbar.Buttons.Count <= 0)
         {
             argvalue = "";
@@ -209,13 +210,14 @@ public class ToolBarControl : Control, IToolBarControl
             cnt += 1;
             if (currBtn.Visible)
             {
-                if (cnt > 1)
+                if (anyWritten)
                     sb.Append(",");
+                anyWritten = true;
                 sb.AppendFormat("\"button{0}\":", cnt.ToString());
                 sb.Append("{");
-                sb.AppendFormat("\"Text\":\"{0}\"", currBtn.Text);
-                sb.AppendFormat(",\"PicPath\":\"{0}\"", currBtn.Web.PictureFile);
-                sb.AppendFormat(",\"OnClickCode\":\"{0}\"", currBtn.Web.OnClickCode);
+                sb.AppendFormat("\"Text\":\"{0}\"", JsonEscape(currBtn.Text));
+                sb.AppendFormat(",\"PicPath\":\"{0}\"", JsonEscape(currBtn.Web.PictureFile));
+                sb.AppendFormat(",\"OnClickCode\":\"{0}\"", JsonEscape(currBtn.Web.OnClickCode));
                 // The Enabled key is only present for enabled buttons; its absence means disabled.
                 if (currBtn.Enabled)
                 {
@@ -244,6 +246,13 @@ public class ToolBarControl : Control, IToolBarControl
         sb.AppendLine("}");
         argvalue = sb.ToString();
         return argvalue;
+    }
+
+    private static string JsonEscape(string s)
+    {
+        if (s == null)
+            return "";
+        return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t");
     }
 
     /// <summary>
