@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.API
             using (document.Map.InitiateDrawBurst())
             {
                 FeatureClass featureClass = document.Connection.FeatureClasses.Get(featureClassName);
-                FeatureList featureList = document.Map.DigitizeFeatures(featureClass, FeatureClassType.LineString, prompt, null, onlyOne);
+                FeatureList featureList = document.Map.DigitizeFeatures(featureClass, featureClassName == "EL_TOWER" || featureClassName == "EL_POLE" ? FeatureClassType.Point : FeatureClassType.LineString, prompt, null, onlyOne);
 
                 if (featureList == null || featureList.Count == 0)
                 {
