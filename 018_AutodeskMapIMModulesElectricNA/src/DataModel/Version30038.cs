@@ -48,9 +48,13 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.DataModel
 			RemoveTracingTemplate(factory.GetTemplateName(CommonSearchTemplateType.PotentialFaulted));
 			// The Upstream template is also removed from the Structural topology; the cast throws
 			// if that topology is not logical.
-			RemoveTracingTemplate(
-				factory.GetTemplateName(CommonSearchTemplateType.Upstream),
-				(LogicalTopology)this.TBConnection.Topologies["Structural"]);
+			var structuralTopology = (LogicalTopology)this.TBConnection.Topologies["Structural"];
+			if (structuralTopology != null)
+			{
+				RemoveTracingTemplate(
+					factory.GetTemplateName(CommonSearchTemplateType.Upstream),
+					structuralTopology);
+			}
 
 			// remove unseeded search templates.
 			RemoveTracingTemplate(factory.GetTemplateName(NASearchTemplateType.ComputeLoad));
