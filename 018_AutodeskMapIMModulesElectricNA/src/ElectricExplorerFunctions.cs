@@ -360,6 +360,7 @@ public class ElectricExplorerFunctions : Electric.Common.ElectricExplorerFunctio
                             
               AddExtendedCrossSection(result.FeatureList); 
               
+            return;
           }
           else
           {
