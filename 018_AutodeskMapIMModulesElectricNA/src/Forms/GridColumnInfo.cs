@@ -70,6 +70,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
       this._orderIndex = index;
       this._featureClass = featureClass;
       this._attribute = attribute;
+      this._visible = visible;
     }
 
     #region IComparable<GridColumnInfo> Members
@@ -257,7 +258,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
           {
             if (cache != null)
             {
-              cache.Add(relation.ParentDomain, retVal);
+              cache.Add(relation.ParentTableName, retVal);
             }
             return retVal;
           }
