@@ -81,14 +81,15 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
             get { return dataSource; }
             set
             {
-                // Assigning null gives an empty list, not null. The containers are built only on
-                // the first assignment, because InitContainers returns early once they exist.
+                // Assigning null gives an empty list, not null. The containers are rebuilt on
+                // each assignment, so the rows and scrollbar follow the new list.
                 dataSource = value;
                 if (dataSource == null)
                 {
                     dataSource = new List<KeyValuePair<TKey, string>>(100);
                 }
                 // Initialize the representation containers
+                representationContainers = null;
                 InitContainers();
             }
         }
@@ -316,17 +317,16 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
         {
             // Lines per wheel step times the notch count, using integer division. For example, 3
             // lines with delta 120 gives 3 for a one-notch roll and -3 for a reversed one.
-            int lines = SystemInformation.MouseWheelScrollLines * (SystemInformation.MouseWheelScrollDelta / e.Delta);
+            int lines = SystemInformation.MouseWheelScrollLines * e.Delta / SystemInformation.MouseWheelScrollDelta;
 
             int targetPosition = vScrollBar.Value - lines;
             targetPosition = Math.Max(targetPosition, 0);
-            // The target is clamped to a valid index; ScrollToPosition then keeps the last page
-            // full.
-            targetPosition = Math.Min(targetPosition, DataSource.Count - 1);
+            // The target is clamped to the last top index that keeps the last page full.
+            targetPosition = Math.Min(targetPosition, Math.Max(DataSource.Count - representationContainers.Count, 0));
 
             if (vScrollBar.Value != targetPosition)
             {
-                ScrollToPosition(targetPosition);
+                vScrollBar.Value = targetPosition;
             }
         }
 
@@ -493,7 +493,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
             // Determine the screen dimensions
             int topping = ParentControl.PointToScreen(Point.Empty).Y;
             int bottom = loc.Y;
-            int screenBottom = Screen.GetWorkingArea(ParentControl).Height;
+            int screenBottom = Screen.GetWorkingArea(ParentControl).Bottom;
 
             // No more space downward, try upwards
             if ((bottom + Height) > screenBottom)
@@ -762,7 +762,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
                     // Entries with an empty text are matched on their key, as they show their key.
                     if (value != null && string.IsNullOrEmpty(item.Value))
                     {
-                        if (item.Key.ToString().IndexOf(value, StringComparison.InvariantCultureIgnoreCase) > -1)
+                        if (item.Key != null && item.Key.ToString().IndexOf(value, StringComparison.InvariantCultureIgnoreCase) > -1)
                         {
                             return i;
                         }
