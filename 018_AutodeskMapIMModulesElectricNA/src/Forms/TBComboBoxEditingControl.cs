@@ -267,8 +267,7 @@ namespace Autodesk.Map.IM.Modules.ElectricNA.Forms
 
 		public bool EditingControlValueChanged
 		{
-			// Always reports true, whatever was stored in the field.
-			get { return true; }
+			get { return this.editingControlValueChanged; }
 			set { this.editingControlValueChanged = value; }
 		}
 
