@@ -429,7 +429,6 @@ namespace Autodesk.Map.IM.Map
         /// <param name="e">EventArgs e</param>
         private void ChooseLabelDefWebForm_Closed(object sender, System.EventArgs e)
         {
-            labelDefChosen = null;
         }
         #endregion
 
