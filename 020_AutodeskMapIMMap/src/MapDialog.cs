@@ -703,7 +703,7 @@ namespace Autodesk.Map.IM.Map
 				}
                 // FireAfterDigitizingEvent runs only when something was digitized, and receives
                 // both the dialog class and the class actually written.
-                if (featureList.Count > 0)
+                if (featureList != null && featureList.Count > 0)
                 {
 				    featureList = mapLogic.FireAfterDigitizingEvent(_featureClass, targetFC, featureList);
                 }
@@ -1060,6 +1060,7 @@ namespace Autodesk.Map.IM.Map
 					FeatureList features = featureClassGeometry.GetFeatures(whereClause);
 					if (features != null && features.Count > 0)
 					{
+						featureAttr = features[0];
 						if (features[0].Geometry !=  null)
 						{
 							geometryExists = true;
@@ -1068,9 +1069,7 @@ namespace Autodesk.Map.IM.Map
 					}
 					else
 					{
-						// A row found with a null geometry keeps featureAttr on the attribute
-						// feature, so the update below writes to the attribute feature while
-						// featureClass already points to the geometry class.
+						// No linked row was found, so a new geometry row is inserted below.
 						featureAttr = null;
 					}
 
