@@ -791,9 +791,9 @@ public class MapDocument : DocumentPlugIn
             case FeatureClassType.Polygon:
                 Application.Interaction(delegate
                 {
-                    // Unlike DigitizeFeature_Interaction, this assumes DocumentSettings is not
-                    // null.
-                    bool withMask = Document.Map.DocumentSettings.OpenMaskInEditModus;
+                    // As in DigitizeFeature_Interaction, the mask defaults to off when
+                    // DocumentSettings is null.
+                    bool withMask = Document.Map.DocumentSettings?.OpenMaskInEditModus ?? false;
                     DoDigiOrInsert(true, withMask, featureClassType, featureClass);
                 }, null);
                 break;
@@ -804,7 +804,7 @@ public class MapDocument : DocumentPlugIn
     {
         Application.Interaction(delegate
         {
-            bool withMask = Document.Map.DocumentSettings.OpenMaskInEditModus;
+            bool withMask = Document.Map.DocumentSettings?.OpenMaskInEditModus ?? false;
             DoDigiOrInsert(false, withMask, featureClass.Type, featureClass);
         }, null);
     }
@@ -911,7 +911,7 @@ public class MapDocument : DocumentPlugIn
                 // The after-event receives both the requested class and the executed class, and it
                 // only runs when something was created. The list it returns replaces the original
                 // list.
-                if (list.Count > 0)
+                if (list is not null && list.Count > 0)
                 {
                     list = map.FireAfterDigitizingEvent(fc, executedFC, list);
                 }
@@ -937,7 +937,7 @@ public class MapDocument : DocumentPlugIn
                     return;
                 }
 
-                if (list.Count > 0)
+                if (list is not null && list.Count > 0)
                 {
                     list = map.FireAfterDigitizingEvent(fc, executedFC, list);
                 }
