@@ -99,6 +99,12 @@ namespace Autodesk.Map.IM.Map
                     // here before any regeneration runs.
                     autoRegenerate = regenerate;
                     regenerate = regenerate || burst.RegenerateAfterDisposal;
+                    if (null != _tbConnection && _tbConnection.IsJobEnabled)
+                    {
+                        // The topic-state handler is removed here to balance the
+                        // subscription added when the first burst started.
+                        _tbConnection.Jobs.JobTopicStateChanged -= new JobTopicStateEventHandler(Jobs_JobTopicStateChanged);
+                    }
                 }
                 else
                 {
@@ -120,9 +126,6 @@ namespace Autodesk.Map.IM.Map
                         {
                             if (_tbConnection.IsJobEnabled)
                             {
-                                // The topic-state handler is removed here to balance the
-                                // subscription added when the first burst started.
-                                _tbConnection.Jobs.JobTopicStateChanged -= new JobTopicStateEventHandler(Jobs_JobTopicStateChanged);
                                 if (null != _tbConnection.Jobs.Selected)
                                 {
                                     bool handled = false;
