@@ -477,12 +477,11 @@ namespace Autodesk.Map.IM.Map
                     // If we are not able to find the corresponding Z via an attribute,
                     // try to get it from the Z coordinate of the nearest feature
 
-                    ((feature.Geometry as Point) as Point).Z =
+                    pt.Z =
                         ((featureToCopyFrom.Geometry as Point) as Point).Z;
 
-                    // Only this branch stores the feature; the attribute copies above stay in
-                    // memory until the caller inserts it.
-                    feature.FeatureClass.UpdateFeature(ref feature);
+                    // The height goes into the digitized point, which becomes the feature's
+                    // geometry; everything stays in memory until the caller inserts the feature.
                 }
                 Message(Autodesk.Map.IM.Map.Properties.Resources.NeighbouringPoint);
             }
