@@ -118,6 +118,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
         public void RefreshTree()
         {
             _selectedNodeHash = GetNodeHashCode(SelectedNode);
+            _newSelectedNode = null;
             _parentCategories.Clear();
 
             if (this.Document != null)
