@@ -294,10 +294,9 @@ internal class ColorEditor : ToolStripComboBox, ValueEditor
     {
       // Close the list.
       this.DroppedDown = false;
-      // With the list open the selection event skips the picker, so the value change is reported
-      // here when Enter closes it.
-      if (this.ValueChanged != null)
-        this.ValueChanged(this);
+      // With the list open the selection event skips the picker, so it is run here when Enter
+      // closes the list.
+      ColorEditor_SelectedIndexChanged(this, EventArgs.Empty);
     }
   }
 
