@@ -81,6 +81,10 @@ namespace Autodesk.Gis.UI.StyleEditor
 
         private void ColorEditorSmall_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
+            // This button forwards the drop-down's own click; handle only the drop-down's one.
+            if (sender != toolStripDropDown)
+                return;
+
             if (e.ClickedItem == toolStripButtonDefault)
             {
                 // Set the color to be empty
