@@ -139,11 +139,14 @@ namespace Autodesk.Gis.UI.StyleEditor
                     {
                         switch (info.overrideType)
                         {
-                            // Integer, Real and Number pass the parse check above but have no case
-                            // here, so the default branch leaves those overrides unchanged.
+                            // A type with no case here falls to the default branch and keeps its
+                            // current value.
                             case DataType.Angle:
                             case DataType.AngularUnit:
                             case DataType.Bool:
+                            case DataType.Integer:
+                            case DataType.Real:
+                            case DataType.Number:
                             case DataType.Length:
                             case DataType.LineUnit:
                             case DataType.Positive:
