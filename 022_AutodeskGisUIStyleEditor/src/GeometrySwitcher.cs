@@ -82,9 +82,12 @@ namespace Autodesk.Gis.UI.StyleEditor
                 this.radioButtonPolygon.Enabled = true;
             }
 
-            // A button still checked from an earlier call is kept. Otherwise the first enabled one
-            // is picked, in point, line, polygon order. With none enabled, nothing is checked and
-            // the panel stays empty.
+            // A button still checked from an earlier call is kept if it is still enabled. Otherwise
+            // the first enabled one is picked, in point, line, polygon order. With none enabled,
+            // nothing is checked and the panel stays empty.
+            if (!this.radioButtonPoint.Enabled) this.radioButtonPoint.Checked = false;
+            if (!this.radioButtonLine.Enabled) this.radioButtonLine.Checked = false;
+            if (!this.radioButtonPolygon.Enabled) this.radioButtonPolygon.Checked = false;
             if (!this.radioButtonPoint.Checked && !this.radioButtonLine.Checked && !this.radioButtonPolygon.Checked)
             {
                 if (this.radioButtonPoint.Enabled)
