@@ -31,7 +31,7 @@ namespace Autodesk.MisaLor.Studio.MdfModel
 
         /// <summary>
         /// Min and max scale and the rebuild factor are copied; surface and colour style are
-        /// assigned as the same instances, not cloned.
+        /// cloned when present.
         /// </summary>
         public override Object Clone()
         {
@@ -39,8 +39,10 @@ namespace Autodesk.MisaLor.Studio.MdfModel
             g.MinScale = MinScale;
             g.MaxScale = MaxScale;
             g.RebuildFactor = RebuildFactor;
-            g.SurfaceStyle = SurfaceStyle;
-            g.ColorStyle = ColorStyle;
+            if (null != SurfaceStyle)
+                g.SurfaceStyle = (MdfGridSurfaceStyle)SurfaceStyle.Clone();
+            if (null != ColorStyle)
+                g.ColorStyle = (MdfGridColorStyle)ColorStyle.Clone();
             return g;
         }
 
