@@ -20,13 +20,8 @@ namespace Autodesk.Takeoff.DataModel.Entities
       
       private const string IdentifyTakeoffHatch = "TakeoffHatch";
 
-      /// <summary>
-      /// This calls the named constructor, which already runs InitializeDimensionTotalValues; the
-      /// second call adds THICKNESS again, and Dictionary.Add throws on a duplicate key.
-      /// </summary>
       public AreaTakeoffItem():this(Resources.STR_NEW_AREA_ITEM)
       {
-         InitializeDimensionTotalValues();
       }
 
       public AreaTakeoffItem(string name)
