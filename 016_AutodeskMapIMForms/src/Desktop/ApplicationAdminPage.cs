@@ -9,6 +9,7 @@ public class ApplicationAdminPage : ApplicationOptionPage
 {
 	public ApplicationAdminPage()
 	{
+		InitializeComponent();
 	}
 
 	private void InitializeComponent()

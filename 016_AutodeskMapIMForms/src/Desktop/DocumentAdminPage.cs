@@ -11,6 +11,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
     {
         public DocumentAdminPage()
         {
+            InitializeComponent();
         }
 
         private void InitializeComponent()

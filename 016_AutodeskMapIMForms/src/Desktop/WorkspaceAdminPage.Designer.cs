@@ -9,7 +9,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
         #region "Public Members"
         public WorkspaceAdminPage()
         {
-            
+            InitializeComponent();
         }
         #endregion
 
