@@ -2177,7 +2177,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     plc = "position:absolute; left:" + (Left + e.x + w) + "px; top:" + (Top + e.y) + "px; width:" + wb + "px; height:" + Height + "px;";
                     s.Append("<input type    = 'button' \r\n");
-                    s.Append("     style   = '" + plc + "\r\n");
+                    s.Append("     style   = '" + plc + "'\r\n");
                     s.Append("       name    = '" + WebHighlightButton.Guid + "'\r\n");
                     s.Append("       value   = 'H'\r\n");
                     s.Append("       onclick = \"javascript:Fire('" + WebHighlightButton.Guid + "')\"\r\n");
@@ -2196,7 +2196,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                     }
 
                     s.Append("<input type    = 'button' \r\n");
-                    s.Append("     style   = '" + plc + "\r\n");
+                    s.Append("     style   = '" + plc + "'\r\n");
                     s.Append("       name    = '" + WebFidButton.Guid + "'\r\n");
                     s.Append("       value   = 'F'\r\n");
                     s.Append("       onclick = \"javascript:Fire('" + WebFidButton.Guid + "')\"\r\n");
