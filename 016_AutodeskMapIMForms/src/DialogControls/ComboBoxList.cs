@@ -29,6 +29,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		private bool mDataError;
 		private long mCount;
 		private string mFilter;
+		private long mFixedRows;
 		private ComboBox mCombobox;
 
 		public ComboBoxList()
@@ -231,7 +232,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 		{
 			mCombobox = combobox;
 			mDialog = combobox.Dialog;
-			mFilter = Forms.Tools.ToSQLValue(Key);
+			mFilter = Forms.Tools.ToSQLValue(Key?.ToUpper());
 			ctl_TextBox.Text = Key;
 			ctl_TextBox.SelectionStart = Strings.Len(Key);
 			if (RequeryList()) {
@@ -348,8 +349,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			return SqlHelper.MangleOrderBy(orderbyCol);
 		}
 
-		// Builds the select statement for the list content
-		private string PrepareSelDataSql()
+		// Builds the select statement for the list content, or with count its number of rows
+		private string PrepareSelDataSql(bool count = false)
 		{
 			DbSpecificFormSqlHelper dbSqlHelper = DbSpecificFormSqlHelper.Create(mDialog.Connection);
 			if (dbSqlHelper == null) {
@@ -363,19 +364,19 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 
 			// The key column comes first and the display column second, because RequeryList and
 			// ReadBlock read them by index 0 and 1.
-			string sql = "select " + MangleKeyColumn(mCombobox.DetailFieldName) + "," + MangleDisplayColumn(mCombobox.DetailList) + " from " + mCombobox.DetailTableSql + " f ";
+			string sql = (count ? "select count(*)" : "select " + MangleKeyColumn(mCombobox.DetailFieldName) + "," + MangleDisplayColumn(mCombobox.DetailList)) + " from " + mCombobox.DetailTableSql + " f ";
 			// (1=1) lets every later condition be appended with AND.
 			sql += " WHERE (1=1)";
 			if (!string.IsNullOrEmpty(mCombobox.DetailFilter)) {
 				sql += " AND (" + MangleWhere(mCombobox.DetailFilter) + ")";
 			}
 			if (!string.IsNullOrEmpty(mFilter)) {
-				// This is a prefix match. The typed text is upper-cased in the KeyUp handler and
+				// This is a prefix match. The typed text is upper-cased in Init and KeyUp and
 				// compared with the upper-cased display column. With several display fields, only
 				// the first one returned by RemoveFields is compared.
 				sql += " AND " + dbSqlHelper.SqlHelperUpper(MangleDisplayColumn(filterColumn)) + " like '" + mFilter + "%'";
 			}
-			if (!string.IsNullOrEmpty(mCombobox.DetailOrderBy)) {
+			if (!count && !string.IsNullOrEmpty(mCombobox.DetailOrderBy)) {
 				sql += " ORDER BY " + MangleOrderBy(mCombobox.DetailOrderBy);
 			}
 			return sql;
@@ -420,6 +421,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					mData.Add(mCount, "Null");
 					break;
 			}
+			mFixedRows = mCount;
 
 			bool hasRows = false;
 			bool isOpen = false;
@@ -438,12 +440,8 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 					hasRows = true;
 				}
 				if (mCount > 500) {
-					// The count applies DetailFilter only, not the typed prefix.
-					sql = "select count(*) from " + mCombobox.DetailTableSql + " f";
-					if (!string.IsNullOrEmpty(mCombobox.DetailFilter.Trim())) {
-						sql += " WHERE (" + MangleWhere(mCombobox.DetailFilter) + ")";
-					}
-					mCount = connectionTools.LngValue(sql);
+					// The count applies the list's filters and adds the blank and null rows.
+					mCount = connectionTools.LngValue(PrepareSelDataSql(true)) + mFixedRows;
 				}
 			} catch (System.Exception ex) {
 				mDataError = true;
@@ -485,7 +483,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
 			// The query is re-run from its first row. Rows already held are kept, and reading
 			// stops 500 rows past the requested one: a request for row 600 loads up to row 1100.
 			long lastRow = Row + 500;
-			long currentRow = 0;
+			long currentRow = mFixedRows;
 			reader.Open(sql);
 			while (reader.Read()) {
 				currentRow += 1;
