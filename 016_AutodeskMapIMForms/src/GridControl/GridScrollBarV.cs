@@ -423,9 +423,11 @@ namespace Autodesk.Map.IM.Forms.GridControl
 
 		private void OneDown()
 		{
-			// Steps by one with no range limit. Checked arithmetic throws OverflowException at the
-			// long bounds.
-			vmlo_Value = checked(Value + 1);
+			// Steps by one up to Max.
+			if (vmlo_Value < vmlo_Count)
+			{
+				vmlo_Value = checked(Value + 1);
+			}
 			this.Scrolled?.Invoke(vmlo_Value);
 		}
 
