@@ -208,6 +208,7 @@ namespace Autodesk.Map.IM.Forms.SqlTreeView
                 // node is recreated below; BuildTree compares each new node against this hash to
                 // find newSelectedNode.
                 selectedNodeHash = GetNodeHashCode(SelectedNode);
+                newSelectedNode = null;
             }
 
             BeginUpdate();
