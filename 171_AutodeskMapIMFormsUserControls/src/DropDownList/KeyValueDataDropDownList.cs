@@ -82,14 +82,15 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
     public List<KeyValuePair<TKey, string>> DataSource
     {
       get { return dataSource; }
-      // A null list becomes an empty one, so DataSource is never null. Rows are built only if none
-      // exist yet, so a later, longer list keeps the old row count.
+      // A null list becomes an empty one, so DataSource is never null. The rows are built again for
+      // each list, so the rows and the scroll bar follow the new list.
       set
       {
         dataSource = value;
         if (dataSource == null)
           dataSource = new List<KeyValuePair<TKey, string>>(100);
 
+        representationContainers = null;
         InitContainers();
       }
     }
@@ -192,18 +193,17 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
 
     void box_MouseWheel(object sender, MouseEventArgs e)
     {
-      // Integer division: with the usual delta of 120 and 3 lines, one notch up (+120) gives 3 and
-      // scrolls up 3 rows; a delta larger than 120 gives 0 rows.
-      var scrollLines = SystemInformation.MouseWheelScrollLines *
-                        (SystemInformation.MouseWheelScrollDelta / e.Delta);
+      // With the usual delta of 120 and 3 lines, one notch up (+120) gives 3 and scrolls up 3 rows.
+      var scrollLines = SystemInformation.MouseWheelScrollLines * e.Delta /
+                        SystemInformation.MouseWheelScrollDelta;
 
       var newIndex = vScrollBar.Value + (-1 * scrollLines);
       newIndex = Math.Max(newIndex, 0);
-      // Clamped to 0..Count-1, the same range as the scroll bar.
-      newIndex = Math.Min(newIndex, DataSource.Count -1);
+      // Clamped to the last top index that keeps the last page full.
+      newIndex = Math.Min(newIndex, Math.Max(DataSource.Count - representationContainers.Count, 0));
 
       if (vScrollBar.Value != newIndex)
-        ScrollToPosition(newIndex);
+        vScrollBar.Value = newIndex;
     }
 
     void box_MouseEnter(object sender, EventArgs e)
@@ -315,11 +315,11 @@ namespace Autodesk.Map.IM.Forms.UserControls.DropDownList
       Location = pLoc;
       Width = ParentControl.Width;
 
-      // If the list does not fit below the parent within the working area height, it is placed
-      // above the parent instead.
+      // If the list does not fit below the parent within the working area, it is placed above the
+      // parent instead.
       int hScreen = ParentControl.PointToScreen(Point.Empty).Y;
       int hBox = pLoc.Y;
-      int hDesktop = Screen.GetWorkingArea(ParentControl).Height;
+      int hDesktop = Screen.GetWorkingArea(ParentControl).Bottom;
 
       if ((hBox + Height) > hDesktop)
       {
