@@ -67,6 +67,17 @@ namespace Autodesk.Gis.UI.StyleEditor.Tests
         }
 
         [Fact]
+        public void IntegerOverridesAreBlendedLikeAngles()
+        {
+            CompositeRuleCollection rules = Rules(("0", "0xFF000000"), ("7", "0xFF000000"), ("90", "0xFF000000"));
+            rules[0].CompositeSymbolization.SymbolInstances[0].SimpleSymbolDefinition.ParameterDefinition.Parameters[0].DataType = DataType.Integer;
+
+            CompositeRuleInterpolator.InterpolateAllInstances(rules, Context, new List<ColorPalette>());
+
+            Assert.Equal("45", Value(rules, 1, 0));
+        }
+
+        [Fact]
         public void AnActivePaletteColorsTheRulesInTurnUntilItIsDeactivated()
         {
             CompositeRuleCollection rules = Rules(("0", "0xFF000000"), ("0", ""), ("0", "0xFF0000FF"));

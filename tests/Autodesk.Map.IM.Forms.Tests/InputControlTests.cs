@@ -123,6 +123,22 @@ namespace Autodesk.Map.IM.Forms.Tests
         }
 
         [Fact]
+        public void MovingWithNoSelectionLeavesTheComboItemsAsTheyAre()
+        {
+            using (var combo = new ComboBox())
+            {
+                combo.Items.Add(new System.Collections.ArrayList { "a", "b", "c" });
+                combo.Items.SelectedIndex = -1;
+
+                combo.Items.MoveUp();
+                combo.Items.MoveDown();
+
+                Assert.Equal(new[] { "a", "b", "c" }, new[] { combo.Items.Value(0), combo.Items.Value(1), combo.Items.Value(2) });
+                Assert.Equal(-1, combo.Items.SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void CheckedListShowsAChangedValue()
         {
             using (var list = new CheckedListBox())

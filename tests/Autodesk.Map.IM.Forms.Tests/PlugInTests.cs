@@ -103,6 +103,26 @@ namespace Autodesk.Map.IM.Forms.Tests
             Assert.Equal(new[] { typeof(EarlyInitialForm), typeof(LateInitialForm) }, plugIns.Select(p => p.GetType()));
             Assert.Same(plugIns[0], AbstractInitialFormPlugIn.GetInitialPlugIns()[0]);
         }
+
+        [Fact]
+        public void InitialFormPlugInsOfOnePriorityAreAllReturned()
+        {
+            AbstractInitialFormPlugIn.GetInitialPlugIns();
+            var definition = new PlugInDefinition(TestTbpFolder.File, System.Xml.Linq.XElement.Parse("<F Type='InitialFormPlugIn' Class='SamePriorityInitialForm' Priority='20' />"), new Dictionary<string, string>());
+            var table = (System.Collections.Hashtable)typeof(AbstractInitialFormPlugIn).GetField("registeredInitialFormPlugIns", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            try
+            {
+                new SamePriorityInitialForm().RegisterAs(definition);
+                var plugIns = AbstractInitialFormPlugIn.GetInitialPlugIns();
+                Assert.Equal(3, plugIns.Count);
+                Assert.IsType<EarlyInitialForm>(plugIns[0]);
+            }
+            finally
+            {
+                // the other tests read the plug-ins of the tbp file alone
+                table.Remove(definition.ToString());
+            }
+        }
     }
 
     public class LicensedPlugIn : IPlugIn
@@ -139,5 +159,10 @@ namespace Autodesk.Map.IM.Forms.Tests
 
     public class LateInitialForm : EarlyInitialForm
     {
+    }
+
+    public class SamePriorityInitialForm : EarlyInitialForm
+    {
+        public void RegisterAs(PlugInDefinition definition) => Register(definition);
     }
 }

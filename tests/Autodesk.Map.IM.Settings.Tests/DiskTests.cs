@@ -96,6 +96,30 @@ namespace Autodesk.Map.IM.Settings.Tests
         }
 
         [Fact]
+        public void AThemeFileLockedAtFirstReadKeepsItsSettings()
+        {
+            string stored = NewTheme();
+            string theme = NewTheme();
+            disk.Write(stored, "Kept", Dependency.CurrentUser, "yes");
+            string file = disk.GetSettingsFileName(theme, Dependency.CurrentUser);
+            File.Copy(disk.GetSettingsFileName(stored, Dependency.CurrentUser), file);
+            try
+            {
+                using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Assert.Null(disk.ReadString(theme, "Kept", Dependency.CurrentUser, null));
+                }
+                disk.Write(theme, "Other", Dependency.CurrentUser, "x");
+                Assert.Equal("yes", disk.ReadString(theme, "Kept", Dependency.CurrentUser, null));
+            }
+            finally
+            {
+                File.Delete(file);
+                File.Delete(disk.GetSettingsFileName(stored, Dependency.CurrentUser));
+            }
+        }
+
+        [Fact]
         public void ComplexSettingsRoundTripThroughTheirFile()
         {
             string name = NewTheme() + ".xml";

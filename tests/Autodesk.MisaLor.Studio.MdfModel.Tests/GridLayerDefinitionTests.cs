@@ -48,6 +48,21 @@ namespace Autodesk.MisaLor.Studio.MdfModel.Tests
         }
 
         [Fact]
+        public void ACloneOwnsItsColorStyleHillShadeAndColor()
+        {
+            MdfGridScaleRange range = (MdfGridScaleRange)Elevation().ScaleRanges[0];
+            MdfGridColorStyle style = range.ColorStyle;
+            MdfGridColorStyle copy = (MdfGridColorStyle)style.Clone();
+
+            Assert.NotSame(style.HillShade, copy.HillShade);
+            Assert.NotSame(((MdfGridColorRule)style.Rules[0]).GridColor, ((MdfGridColorRule)copy.Rules[0]).GridColor);
+            Assert.NotSame(style, ((MdfGridScaleRange)range.Clone()).ColorStyle);
+            MdfGridColorStyle read = new MdfGridColorStyle((Native.GridColorStyle*)copy.GetInternalObject());
+            Assert.NotNull(read.HillShade);
+            Assert.IsType<MdfGridColorBands>(((MdfGridColorRule)read.Rules[0]).GridColor);
+        }
+
+        [Fact]
         public void ANewScaleRangeReachesToTheLargestMapScaleAndReportsAChange()
         {
             MdfGridScaleRange range = new MdfGridScaleRange();

@@ -42,6 +42,19 @@ namespace Autodesk.Pelvotor.Api.Clash.Tests
         }
 
         [Fact]
+        public void TheLastReleaseWithoutADocumentStillDetachesTheDocument()
+        {
+            var document = new Document();
+            ClashImpl.InitialiseApi(null);
+            ClashImpl.InitialiseApi(document);
+            ClashImpl.TerminateApi(document);
+            ClashImpl.TerminateApi(null);
+
+            Assert.Null(document.Clash);
+            Assert.Null(LcOpClashElement.Get(document.State));
+        }
+
+        [Fact]
         public void MinimumClearanceRefusesEmptySelections()
         {
             var document = new Document();

@@ -51,5 +51,33 @@ namespace Autodesk.Takeoff.Core.Tests
                 Assert.Equal(2, dialog.ChangedColors.Count);
             }
         }
+
+        [Fact]
+        public void OkWithTheOpacityClearedWarnsAndKeepsTheSettings()
+        {
+            int stored = 0;
+            ITakeoffSettings settings = Fake<ITakeoffSettings>.Of(new Dictionary<string, object>
+            {
+                { "SheetCompareAdditionColor", Color.FromArgb(255, Color.Green) },
+                { "SheetCompareDeletionColor", Color.FromArgb(255, Color.Red) },
+                { "set_SheetCompareAdditionColor", (Func<object[], object>)(a => { stored++; return null; }) },
+                { "set_SheetCompareDeletionColor", (Func<object[], object>)(a => { stored++; return null; }) },
+            });
+
+            using (CompareOptionsDlg dialog = new CompareOptionsDlg(settings))
+            using (Timer warning = new Timer { Interval = 100 })
+            {
+                dialog.Show();
+                dialog.Controls.OfType<GroupBox>().Single().Controls.OfType<PercentageComboBox>().Single().Text = string.Empty;
+                // The warning box is closed as a user would.
+                warning.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != dialog).ToList()) box.Close(); };
+                warning.Start();
+                dialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+
+                Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal(0, stored);
+                Assert.Empty(dialog.ChangedColors);
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
@@ -9,6 +10,7 @@ using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.ADRTools;
 using Autodesk.Takeoff.Core.CommandHandlers;
+using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.Core.Commands.Undoable.PropertyModifyCommands;
 using Autodesk.Takeoff.DataModel.Entities;
@@ -120,6 +122,41 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal("SetLineMode False", host.Editor.Last(e => e.StartsWith("SetLineMode")));
             Assert.Equal(ContextualToolbarControlIdentify.AreaArcMode, host.Formats.Last(f => f.Identify == ToolbarFormat.FormatIdentify.SetCheck).ControlIdentify);
             Assert.Empty(host.Pushed);
+        }
+
+        // The toolbar shows the hatch scale as a percentage, and a value typed there comes back as one.
+        [Fact]
+        public void AHatchScaleEditIsReadAsAPercentage()
+        {
+            IAreaTakeoffItem item = TakeoffEntityFactory.CreateAreaItemEntity("Floor");
+            item.Hatch = new Autodesk.Takeoff.Core.Tools.Hatch.TakeoffHatch(null, 0d, 1d);
+            Host host = new Host();
+            host.Focused = item;
+            // A tool of its own: the factory's tool is bound to the first test's host.
+            Tool tool = (Tool)Activator.CreateInstance(typeof(AreaTakeoffTool), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { host.Instance, host.Manager }, null);
+            tool.init();
+            Assert.Equal(100d, host.Last(ToolbarFormat.FormatIdentify.SetValue, ContextualToolbarControlIdentify.HatchScale));
+
+            tool.ContextualToolbarValueChanged(ContextualToolbarControlIdentify.HatchScale, 150d);
+
+            Assert.IsType<ModifyAreaItemHatchCommand>(Assert.Single(Assert.Single(host.Pushed).CommandList)).Execute();
+            Assert.Equal(1.5, item.Hatch.Scale);
+        }
+
+        // The backout follows the focused area item's hatch, and an item without one clears what an earlier item set.
+        [Fact]
+        public void BackoutToolClearsTheHatchForAnAreaItemWithoutOne()
+        {
+            IAreaTakeoffItem tiles = TakeoffEntityFactory.CreateAreaItemEntity("Tiles");
+            tiles.Hatch = new Autodesk.Takeoff.Core.Tools.Hatch.TakeoffHatch(Fake<ITakeoffHatchData>.Of(new Dictionary<string, object> { { "ToADRString", "ANSI31" } }), 45d, 2d);
+            Host host = new Host(TakeoffEntityFactory.CreateLinearItemEntity("Uncategorized"));
+            CommonBackoutTool tool = (CommonBackoutTool)Activator.CreateInstance(typeof(PolylineBackoutTool), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { host.Instance, host.Manager }, null);
+
+            tool.SynchronizeToSelection(tiles);
+            Assert.Equal("SetHatchData ANSI31", host.Editor.Last(e => e.StartsWith("SetHatchData")));
+            tool.SynchronizeToSelection(TakeoffEntityFactory.CreateAreaItemEntity("Slab"));
+
+            Assert.Equal("SetHatchData ", host.Editor.Last(e => e.StartsWith("SetHatchData")));
         }
 
         [Fact]

@@ -84,6 +84,30 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal(new[] { copy }, mSelected);
         }
 
+        // An item pasted on an object goes beside the object's item, inside that item's group.
+        [Fact]
+        public void ItemPastedOnAnObjectGoesBesideTheObjectsItem()
+        {
+            ITakeoffItem door = TakeoffEntityBuilder.CreateTakeoffItem(mInstance, TakeoffEntityType.Count, "Door");
+            Assert.True(mProcessor.AddEntity(null, door));
+            ITakeoffGroup walls = TakeoffEntityBuilder.CreateGroup(mInstance, "Walls");
+            Assert.True(mProcessor.AddEntity(null, walls));
+            ITakeoffItem wall = TakeoffEntityBuilder.CreateTakeoffItem(mInstance, TakeoffEntityType.Count, "Wall");
+            Assert.True(mProcessor.AddEntity(walls, wall));
+            ITakeoffObject post = TakeoffEntityBuilder.CreateTakeoffObject(mInstance, TakeoffEntityType.Count, EntitySource.Manual, "Post", Guid.NewGuid().ToString());
+            Assert.True(mProcessor.AddEntity(wall, post));
+            mSelected.Add(door);
+
+            new CopyCmdHandler(mInstance).OnCommand(new CopyPasteCmdContext(false));
+            mSelected.Clear();
+            mSelected.Add(post);
+            new PasteCmdHandler(mInstance).OnCommand(new CopyPasteCmdContext(false));
+
+            ITakeoffEntity copy = Assert.Single(mSelected);
+            Assert.Equal("Door", copy.Name);
+            Assert.Same(walls, copy.Parent);
+        }
+
         [Fact]
         public void EntitiesCopiedInAnotherProjectAreNotPasted()
         {

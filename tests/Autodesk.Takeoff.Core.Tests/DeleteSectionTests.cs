@@ -10,6 +10,7 @@ using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.CCP;
 using Autodesk.Takeoff.Core.CommandHandlers;
+using Autodesk.Takeoff.Core.CommandHandlers.SectionHandler;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Core.Commands.Undoable;
 using Autodesk.Takeoff.DataModel.Entities;
@@ -59,7 +60,12 @@ namespace Autodesk.Takeoff.Core.Tests
             {
                 { "OnCommandEvent", (Func<object[], object>)(a => { mPushed.Add((UndoableCommandBlock)a[0]); return null; }) },
             });
-            mInstance = Fake<ITakeoffInstance>.Of(new Dictionary<string, object> { { "TakeoffCore", core }, { "ActiveProject", project } });
+            mInstance = Fake<ITakeoffInstance>.Of(new Dictionary<string, object>
+            {
+                { "TakeoffCore", core },
+                { "ActiveProject", project },
+                { "TakeoffApplication", Fake<ITakeoffApplication>.Of(new Dictionary<string, object> { { "InstanceIdentifier", "sections" } }) },
+            });
         }
 
         public void Dispose()
@@ -151,6 +157,16 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Empty(mPushed);
             Assert.Empty(mDeletedNodes);
             Assert.Equal(3, LiveSections().Length);
+        }
+
+        // A cut whose copy of the sections fails keeps the sections: nothing would be left to paste.
+        [Fact]
+        public void ACutWhoseCopyFailsKeepsTheSections()
+        {
+            new CutSectionCmdHandler(mInstance).OnCommand(new CopyPasteCmdContext(new List<IDocumentElement> { Section("a.dwf") }));
+
+            Assert.Empty(mPushed);
+            Assert.Empty(mDeletedNodes);
         }
 
         // Pasting sections copies the source sections' live properties to the pasted ones; undo flags the copies.

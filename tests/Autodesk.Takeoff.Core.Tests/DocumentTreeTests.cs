@@ -96,6 +96,20 @@ namespace Autodesk.Takeoff.Core.Tests
         }
 
         [Fact]
+        public void SheetCreatedAtNoonKeepsItsNoonTime()
+        {
+            HierarchicalContentBrowserRoot root = new HierarchicalContentBrowserRoot();
+            root.Children.Add(new HierarchicalContentBrowserNode(eNodeSectionType.eNodeSectionType_VectorSheetTab, "Level 1")
+            {
+                Href = "plans.dwfx#1", DateCreated = "2026-01-02T12:30:00.000"
+            });
+
+            mViewer.HierarchicalContentBrowserMediator.Replace(root);
+
+            Assert.Equal(new DateTime(2026, 1, 2, 12, 30, 0), Assert.IsType<TakeoffSheet>(mProject.DocumentManager.Elements.Single()).DateCreated);
+        }
+
+        [Fact]
         public void ImportedFileBecomesASheetThatIsAnnouncedAndMarksTheProjectModified()
         {
             List<SectionsEventArgs> added = new List<SectionsEventArgs>();

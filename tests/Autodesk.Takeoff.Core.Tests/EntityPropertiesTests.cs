@@ -124,6 +124,23 @@ namespace Autodesk.Takeoff.Core.Tests
         }
 
         [Fact]
+        public void CalculatedQuantityPickedOnTheCostPageKeepsItsOwnSettingsNotTheMeasuredOnes()
+        {
+            ITakeoffItem item = ItemInGroup(TakeoffEntityType.Linear, "Wall");
+            item.Quantity1.OveriddenFormula = "12";
+            mSelected.Add(item);
+
+            WithDialog<TakeoffObjectDlg>(dialog =>
+            {
+                ComboBox quantityTwo = dialog.Controls.OfType<TakeoffItemCostPropertyControl>().Single().ComboboxQuantityTwo;
+                quantityTwo.SelectedIndex = quantityTwo.Items.Count - 1;
+            }, () => new TakeoffEntityPropertiesCmdHandler(mInstance).OnCommand(null));
+
+            Assert.True(item.Quantity1.IsOverridden);
+            Assert.False(item.Quantity2.IsOverridden);
+        }
+
+        [Fact]
         public void ObjectNamedByTheContextGetsItsNewNameAndComplexity()
         {
             ITakeoffObject door = (ITakeoffObject)ItemInGroup(TakeoffEntityType.Count, "Door", "Door 1").Children.Single();

@@ -56,5 +56,28 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Equal("2", wall[1].Value);
             Assert.Equal("9", doc.SelectSingleNode("//Item[@id='other']/Parameter/@Formula").Value);
         }
+
+        // Parameters pair with the item's child nodes by position, also past a node that has no formula.
+        [Fact]
+        public void AParameterNodeWithoutAFormulaKeepsTheNextFormulasInPlace()
+        {
+            File.WriteAllText(mTemplate + ".Options",
+                "<Options><Item id='wall-1'><Parameter Name='Note'/><Parameter Name='Width' Formula='0'/></Item></Options>");
+
+            IAreaTakeoffItem item = TakeoffEntityFactory.CreateAreaItemEntity("Wall");
+            item.ID = "wall-1";
+            item.TemplatePath = mTemplate;
+            item.CatalogParameters = new List<CatalogParameter>
+            {
+                new CatalogParameter(0, "Note", "Plaster", "", 0),
+                new CatalogParameter(0, "Width", "2", "ft", 0),
+            };
+
+            UpdateFormula(item);
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(mTemplate + ".Options");
+            Assert.Equal("2", doc.SelectSingleNode("//Item[@id='wall-1']/Parameter[@Name='Width']/@Formula").Value);
+        }
     }
 }

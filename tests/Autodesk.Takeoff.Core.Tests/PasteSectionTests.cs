@@ -144,5 +144,16 @@ namespace Autodesk.Takeoff.Core.Tests
             Assert.Empty(mStyles);
             Assert.Empty(mPushed);
         }
+
+        [Fact]
+        public void NothingIsPastedWhileTheClipboardHoldsOtherData()
+        {
+            Clipboard.SetText("not sections");
+
+            new PasteSectionCmdHandler(mInstance).OnCommand(new CopyPasteCmdContext(new List<IDocumentElement> { Node(SectionType.Folder) }));
+
+            Assert.Empty(mStyles);
+            Assert.Empty(mPushed);
+        }
     }
 }

@@ -47,6 +47,7 @@ namespace Autodesk.Takeoff.Core.Tests
             ITakeoffEntityProcessor processor = Fake<ITakeoffEntityProcessor>.Of(new Dictionary<string, object>
             {
                 { "GetTakeoffEntity", (Func<object[], object>)(a => (int)a[0] == 7 ? mItem : null) },
+                { "GetTakeoffObjects", (Func<object[], object>)(a => ((IList<ITakeoffEntity>)a[0]).OfType<ITakeoffObject>().ToList()) },
             });
             ITakeoffProject project = Fake<ITakeoffProject>.Of(new Dictionary<string, object> { { "ActiveDbConnection", mDb }, { "EntityProcessor", processor } });
             Dictionary<string, object> core = new Dictionary<string, object>
@@ -146,6 +147,29 @@ namespace Autodesk.Takeoff.Core.Tests
             alsoElsewhere.Visible = false;
             events.Notify("EntitiesVisibilityChanged", new StatesChangedEntitiesArgs(new Dictionary<ITakeoffEntity, bool>(), new List<ITakeoffEntity> { alsoElsewhere }));
             Assert.Empty(mViewer.LegendItems);
+        }
+
+        [Fact]
+        public void AnItemDrawnAgainOnASheetWhoseLegendIsHiddenHasItsRowRefreshedThere()
+        {
+            ITakeoffEntity both = mItem.Children.ElementAt(1);
+            ITakeoffEntity onlyThere = mItem.Children.ElementAt(2);
+            // An object not placed on any sheet yet has no markup list.
+            ILinearTakeoffObject unplaced = TakeoffEntityFactory.CreateLinearObjectEntity("Line", Guid.NewGuid().ToString());
+            unplaced.MarkupInstanceBrokerList = null;
+            ((TakeoffEntity)mItem).AppendChild(unplaced);
+            Execute("INSERT INTO LegendVisibility (SectionHref, Visible) VALUES ('sheet-2', 0)");
+            mProjectEvents.Notify("Loaded", new ProjectEventArgs(mInstance.ActiveProject));
+            ITakeoffEventManager events = mInstance.TakeoffCore.TakeoffEventManager;
+
+            // The item's last objects on sheet-2 go, then one comes back before that legend is shown.
+            both.Visible = onlyThere.Visible = unplaced.Visible = false;
+            events.Notify("EntitiesVisibilityChanged", new StatesChangedEntitiesArgs(new Dictionary<ITakeoffEntity, bool>(), new List<ITakeoffEntity> { both, onlyThere, unplaced }));
+            onlyThere.Visible = true;
+            events.Notify("EntitiesVisibilityChanged", new StatesChangedEntitiesArgs(new Dictionary<ITakeoffEntity, bool>(), new List<ITakeoffEntity> { onlyThere }));
+            mProjectEvents.Notify("Saving", new ProjectCancelEventArgs(mInstance.ActiveProject));
+
+            Assert.Equal(new[] { "sheet-2|7|MODIFYLEGENDITEM" }, Rows("SELECT SectionHref, ItemId, CommandType FROM SheetLegendItem WHERE SectionHref = 'sheet-2'"));
         }
     }
 }

@@ -117,5 +117,23 @@ namespace Autodesk.Takeoff.Core.Tests
             // The standard 1/4" line while the tool is on, the project's default weight after.
             Assert.Equal(new[] { -0.25, 0.5 }, widths);
         }
+
+        [Fact]
+        public void CustomScaleToolTurnedOnTwiceForwardsEachScaleOnceAndNoneOnceItIsOff()
+        {
+            mCore["TakeoffInstanceEditor"] = Fake<ITakeoffInstanceEditor>.Of();
+            ICustomScaleTool scaleTool = new CustomScaleTool(mTakeoffCore, new TakeoffToolsProcessor(mViewer, mTakeoffCore));
+            int scales = 0;
+            scaleTool.CustomScaleCreated += (s, e) => scales++;
+            TakeoffToolData scale = new TakeoffToolData { Id = 9, Type = TakeoffType.CustomScaleType, Measurement = 10 };
+
+            scaleTool.Enable = true;
+            scaleTool.Enable = true;
+            mViewer.TakeoffToolsMediator.CreateMeasurement(scale);
+            scaleTool.Enable = false;
+            mViewer.TakeoffToolsMediator.CreateMeasurement(scale);
+
+            Assert.Equal(1, scales);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
@@ -111,6 +112,18 @@ namespace Autodesk.Takeoff.Core.Tests
             // The grouping choice on the tool bar goes to the auto takeoff processor.
             single.ContextualToolbarValueChanged(ContextualToolbarControlIdentify.GroupSingleClickAutoObjectsBy, SingleClickAutoTakeoffOption.GroupByFamilyName);
             Assert.Equal(SingleClickAutoTakeoffOption.GroupByFamilyName, host.Grouping);
+        }
+
+        // Init enables the hatch and symbol controls, so they can be edited while nothing is selected.
+        [Fact]
+        public void SingleClickToolIgnoresAToolbarEditWithNothingSelected()
+        {
+            Host host = new Host();
+            Tool single = (Tool)Activator.CreateInstance(typeof(SingleClickAutoTakeoffTool), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { host.Instance, host.Manager }, null);
+
+            single.ContextualToolbarValueChanged(ContextualToolbarControlIdentify.HatchScale, 150d);
+
+            Assert.Empty(host.Calls);
         }
 
         [Fact]

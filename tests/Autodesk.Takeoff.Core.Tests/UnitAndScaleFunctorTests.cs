@@ -11,6 +11,7 @@ using Autodesk.Takeoff.Core.ProjectFunctors;
 using Autodesk.Takeoff.DataModel.Entities;
 using Autodesk.Takeoff.DataModel.Values;
 using Autodesk.Takeoff.Utilities.Common;
+using Autodesk.Takeoff.Utilities.Types;
 using Autodesk.Takeoff.Utilities.UOM;
 using Xunit;
 
@@ -51,6 +52,34 @@ namespace Autodesk.Takeoff.Core.Tests
             // 10 drawing units were feet and are now metres: 10 m is 32.81 ft.
             Assert.Equal(32.808, onSheet.GetValue(TakeoffValueType.Length).Value, 3);
             Assert.Equal(10, elsewhere.GetValue(TakeoffValueType.Length).Value, 3);
+            Assert.Equal(new[] { "DataChangeed", "SetLastModifiedTime", "UnitAndScaleChanged" }, notices);
+        }
+
+        [Fact]
+        public void ScaleChangeTakesTheSheetsMeasurementAndStoresTheObject()
+        {
+            ILinearTakeoffObject line = TakeoffEntityFactory.CreateLinearObjectEntity("Line 1", Guid.NewGuid().ToString());
+            line.SetValue(TakeoffValueType.Length, ValueFactory.CreateLinearValue(10, UnitOfMeasurement.Feet));
+            line.MarkupInstanceBrokerList.Add(new Markup(line, "sheet-1", 4, 4));
+            ITakeoffRoot root = Fake<ITakeoffRoot>.Of(new Dictionary<string, object> { { "Children", new ITakeoffEntity[] { line } } });
+            TakeoffToolData measured = new TakeoffToolData { Id = 4, Unit = UnitOfMeasurement.Feet, Measurement = 25 };
+
+            List<string> notices = new List<string>();
+            DocumentEventManager documentEvents = new DocumentEventManager();
+            ITakeoffEventManager events = Fake<ITakeoffEventManager>.Of(new Dictionary<string, object> { { "Notify", (Func<object[], object>)(a => { notices.Add((string)a[0]); return null; }) } });
+            ITakeoffEntityProcessor processor = Fake<ITakeoffEntityProcessor>.Of(new Dictionary<string, object> { { "RootEntity", root } });
+            ITakeoffProject project = Fake<ITakeoffProject>.Of(new Dictionary<string, object> { { "EntityProcessor", processor } });
+            ITakeoffInstanceEditor editor = Fake<ITakeoffInstanceEditor>.Of(new Dictionary<string, object> { { "GetMarkupsInCurrentSection", new[] { measured } } });
+            Dictionary<string, object> coreAnswers = new Dictionary<string, object> { { "DocumentEventManager", documentEvents }, { "TakeoffEventManager", events }, { "TakeoffInstanceEditor", editor } };
+            ITakeoffCore core = Fake<ITakeoffCore>.Of(coreAnswers);
+            coreAnswers["TakeoffInstance"] = Fake<ITakeoffInstance>.Of(new Dictionary<string, object> { { "ActiveProject", project }, { "TakeoffCore", core } });
+            ISheetSection sheet = Fake<ISheetSection>.Of(new Dictionary<string, object> { { "Href", "sheet-1" } });
+
+            new UnitAndScaleFunctor().ApplyTo(core);
+            ((IEventNotifier)documentEvents).Notify("PropertiesChanged", new SectionPropertyChangedEventArgs(sheet, TakeoffDocumentProperties.Scale, 1.0, 2.0));
+
+            // The new length is stored and announced like a unit change, not kept in memory only.
+            Assert.Equal(25, line.GetValue(TakeoffValueType.Length).Value, 3);
             Assert.Equal(new[] { "DataChangeed", "SetLastModifiedTime", "UnitAndScaleChanged" }, notices);
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.DataModel.Assignment;
 using Autodesk.Takeoff.DataModel.Entities;
 using Autodesk.Takeoff.DataModel.Processor;
 using Autodesk.Takeoff.DataModel.Values;
@@ -75,6 +76,33 @@ namespace Autodesk.Takeoff.DataModel.Tests
                 : type == UnitType.Volume ? ValueFactory.CreateVolumeValue(1, from)
                 : ValueFactory.CreateLinearValue(1, from);
             Assert.Equal(expected, value.GetValueAs(to), 6);
+        }
+
+        [Fact]
+        public void ACloneKeepsCostsAndOverriddenQuantities()
+        {
+            ITakeoffGroup group = TakeoffEntityFactory.CreateGroupEntity("Walls");
+            group.SubcontractorTotalCost = 250;
+            IAreaTakeoffItem item = TakeoffEntityFactory.CreateAreaItemEntity("Floor");
+            item.Quantity1.OverrideValue = 42;
+            item.Quantity1.OveriddenFormula = "Area * 2";
+
+            Assert.Equal(250, group.Clone(true).SubcontractorTotalCost);
+            Assert.Equal(42, item.Clone(true).Quantity1.Value);
+            Assert.Equal(42, ((IQuantity)item.Quantity1.Clone()).Value);
+        }
+
+        [Fact]
+        public void AssignmentHistoryReadsBackNewestFirst()
+        {
+            AssignmentHistory history = new AssignmentHistory();
+            history.Push(3);
+            history.Push(5);
+
+            AssignmentHistory restored = new AssignmentHistory(history.GetHistory());
+
+            Assert.Equal(5, restored.Pop());
+            Assert.Equal(3, restored.Pop());
         }
 
         [Fact]

@@ -106,6 +106,51 @@ namespace Autodesk.Takeoff.Plugin.GAEB.Tests
         }
 
         [Fact]
+        public void WorkbookExportWritesMissingUnitPriceComponentsAsZero()
+        {
+            Dictionary<TakeoffExporterNodeDataItem, double> costs = new Dictionary<TakeoffExporterNodeDataItem, double>
+            {
+                { TakeoffExporterNodeDataItem.Cost, 100 },
+                { TakeoffExporterNodeDataItem.UnitMaterial, 2 },
+            };
+            TakeoffTemplateImportRoot root = Export(Exporter("GAEB Workbook"), costs);
+
+            TakeoffTemplateImportItem item = (TakeoffTemplateImportItem)((TakeoffTemplateImportGroup)root.Children.Single()).Children[0];
+            Assert.Equal(new[] { 0, 2, 0, 0, 0.0 }, new[] { item.TimeCost, item.UnitCost, item.LaborCost, item.SubcontractorCost, item.EquipmentCost });
+        }
+
+        [Fact]
+        public void CategoriesNestedPastEightLevelsLeaveLaterCategoriesInPlace()
+        {
+            ITakeoffPluginExporter exporter = Exporter("GAEB Template");
+            exporter.Prepare(mFile, null);
+            exporter.BeginNode("Project", TakeoffExporterNodeType.eNodeType_Project);
+            exporter.DataSendComplete();
+            for (int level = 1; level <= 8; level++)
+            {
+                exporter.BeginNode("Level " + level, TakeoffExporterNodeType.eNodeType_Category);
+                exporter.DataSendComplete();
+            }
+            for (int level = 1; level <= 8; level++)
+            {
+                exporter.EndNode();
+            }
+            exporter.BeginNode("Doors", TakeoffExporterNodeType.eNodeType_Category);
+            exporter.DataSendComplete();
+            SendItem(exporter, "Frames", 4, "ea", new Dictionary<TakeoffExporterNodeDataItem, double>());
+            exporter.EndNode();
+            exporter.EndNode();
+            exporter.Close();
+
+            TakeoffTemplateImportRoot root = new TakeoffTemplateImportRoot();
+            ITakeoffPluginImporter importer = Importer();
+            importer.Prepare(mFile, true);
+            importer.Import(mFile, root);
+            importer.Close();
+            Assert.Equal(new[] { "1 - Level 1", "2 - Doors" }, root.Children.Select(c => c.Name).ToArray());
+        }
+
+        [Fact]
         public void ForeignXmlIsNotAcceptedAndEmptyExportFails()
         {
             File.WriteAllText(mFile, "<Other><Award><DP>81</DP></Award></Other>");

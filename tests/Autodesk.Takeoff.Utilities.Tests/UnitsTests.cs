@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.Parsers;
@@ -36,6 +37,25 @@ namespace Autodesk.Takeoff.Utilities.Tests
             ValueParser.Parse("12.5 ft");
             Assert.Equal(12.5, ValueParser.Value);
             Assert.Equal("ft", ValueParser.UOM);
+        }
+
+        [Fact]
+        public void ValueParserGivesNaNForBadInputAndReadsDotsAsDecimalInAnyCulture()
+        {
+            ValueParser.Parse("1;2 ft");
+            Assert.True(double.IsNaN(ValueParser.Value));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ValueParser.Parse("1.5 ft");
+                Assert.Equal(1.5, ValueParser.Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
