@@ -31,6 +31,11 @@ public sealed class ColorBox : ControlBaseDb
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			Graphics graphics = e.Graphics;
+			if (e.Index < 0)
+			{
+				base.OnDrawItem(e);
+				return;
+			}
 			ColorBox.RGBItem item = (ColorBox.RGBItem)base.Items[e.Index];
 			Color itemColor = base.BackColor;
 			// RGB_VALUE is stored without a leading '#', for example "ffffff".
