@@ -1124,7 +1124,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                 {
                     tempStyle = "position:absolute; left:" + Conversions.ToString(Left + e.x + ControlWidth) + "px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(ButtonWidth) + "px; height:" + Conversions.ToString(Height) + "px;";
                     ST.Append("<input type    = 'button' \r\n");
-                    ST.Append("     style   = '" + tempStyle + "\r\n");
+                    ST.Append("     style   = '" + tempStyle + "'\r\n");
                     ST.Append("       name    = '" + WebHighlightButton.Guid + "'\r\n");
                     ST.Append("       value   = 'H'\r\n");
                     ST.Append("       onclick = \"javascript:Fire('" + WebHighlightButton.Guid + "')\"\r\n");
@@ -1141,7 +1141,7 @@ namespace Autodesk.Map.IM.Forms.DialogControls
                         tempStyle = "position:absolute; left:" + Conversions.ToString(Left + e.x + ControlWidth) + "px; top:" + Conversions.ToString(Top + e.y) + "px; width:" + Conversions.ToString(ButtonWidth) + "px; height:" + Conversions.ToString(Height) + "px;";
                     }
                     ST.Append("<input type    = 'button' \r\n");
-                    ST.Append("     style   = '" + tempStyle + "\r\n");
+                    ST.Append("     style   = '" + tempStyle + "'\r\n");
                     ST.Append("       name    = '" + WebFidButton.Guid + "'\r\n");
                     ST.Append("       value   = 'F'\r\n");
                     ST.Append("       onclick = \"javascript:Fire('" + WebFidButton.Guid + "')\"\r\n");
