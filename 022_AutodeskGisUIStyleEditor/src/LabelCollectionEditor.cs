@@ -236,8 +236,8 @@ internal class LabelCollectionEditor : UserControl
       SymbolInstance? instance = null;
       // Only the selected item, or the first item when none is selected, gets a new image; the
       // others keep their cached bitmap.
-      if (this.listView.SelectedItems.Count > 0)
-        instance = (SymbolInstance?)this.listView.SelectedItems[0].Tag;
+      if (this.selectedInstance != null)
+        instance = this.selectedInstance;
       else if (this.listView.Items.Count > 0)
         instance = (SymbolInstance?)this.listView.Items[0].Tag;
 
