@@ -47,6 +47,8 @@ namespace Autodesk.Gis.UI.StyleEditor
             if (lineSpacing != null)
                 lineSpacing.Checked = false;
             lineSpacing = e.ClickedItem as ToolStripMenuItem;
+            if (lineSpacing == null)
+                return;
             lineSpacing.Checked = true;
             // Choosing a preset clears the typed text, so only one of the two ever supplies the
             // value.
@@ -114,6 +116,7 @@ namespace Autodesk.Gis.UI.StyleEditor
                 // Empty input clears the text box; any preset was already unchecked above.
                 if (value == "")
                 {
+                    lineSpacing = null;
                     toolStripTextBox.Text = "";
                 }
                 else
