@@ -50,7 +50,10 @@ namespace Autodesk.Gis.UI.StyleEditor
             string paletteName = CompositeRuleInterpolator.GetPaletteName(firstOverride);
             bool paletteStatus = CompositeRuleInterpolator.GetPaletteStatus(firstOverride);
 
+            rampFirst = firstOverride.ParameterValue;
+            rampLast = lastOverride.ParameterValue;
             radioButtonPalette.Checked = paletteStatus;
+            radioButtonRamp.Checked = !paletteStatus;
             panelPalettes.Visible = radioButtonPalette.Checked;
             themingParameterEditor.Visible = radioButtonRamp.Checked;
 
