@@ -452,6 +452,11 @@ namespace Autodesk.Gis.UI.StyleEditor
 
         private void OnOK()
         {
+            if (string.IsNullOrEmpty(this.txtResource.Text))
+            {
+                return;
+            }
+
             this.ResourceUrl = this.current.FullName;
             if (!this.ResourceUrl.EndsWith("/", StringComparison.Ordinal))
             {
