@@ -354,11 +354,13 @@ namespace Autodesk.Gis.UI.StyleEditor
                         this.workingFolderPath = parent;
                         this.RebuildContent();
                     }
+                    // This must run after RebuildContent, because RebuildContent sets resourceName to
+                    // null.
+                    int slash = value.LastIndexOf('/');
+                    int dot = value.LastIndexOf('.');
+                    this.resourceName = (dot > slash ? value.Remove(dot) : value).Substring(slash + 1);
+                    this.textBoxName.Text = this.resourceName;
                 }
-                // This must run after RebuildContent, because RebuildContent sets resourceName to
-                // null.
-                this.resourceName = value.Remove(value.LastIndexOf('.')).Substring(value.LastIndexOf('/') + 1);
-                this.textBoxName.Text = this.resourceName;
             }
         }
 
