@@ -251,6 +251,8 @@ namespace Autodesk.Gis.UI.StyleEditor
                 components.Dispose();
             }
 
+            Application.Idle -= new EventHandler(Application_Idle);
+
             // Drops the renderer reference, so this control no longer uses it after disposal.
             stylePreview = null;
 
