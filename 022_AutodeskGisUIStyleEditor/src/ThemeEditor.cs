@@ -65,6 +65,7 @@ namespace Autodesk.Gis.UI.StyleEditor
             resources.ApplyResources(this.checkBoxTheming, "checkBoxTheming");
             this.checkBoxTheming.Name = "checkBoxTheming";
             this.checkBoxTheming.UseVisualStyleBackColor = false;
+            this.checkBoxTheming.CheckedChanged += new System.EventHandler(this.checkBoxTheming_CheckedChanged);
             // 
             // labelDragons
             // 
@@ -74,6 +75,8 @@ namespace Autodesk.Gis.UI.StyleEditor
             // 
             // ThemeEditor
             // 
+            this.Controls.Add(this.labelDragons);
+            this.Controls.Add(this.checkBoxTheming);
             this.Name = "ThemeEditor";
             this.ResumeLayout(false);
 
