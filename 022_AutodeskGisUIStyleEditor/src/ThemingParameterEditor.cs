@@ -357,13 +357,13 @@ namespace Autodesk.Gis.UI.StyleEditor
                     this.transparencyEditor = new IntegerEditor();
 
                     //Convert alpha bytes (0-255) to percentile
-                    Color color = DataConversion.StringToColor(firstEditor.Value);
+                    Color color = DataConversion.StringToColor(FirstValue);
                     // The starting transparency is taken from the first value only.
                     int transparency;
                     if (color.IsEmpty)
                         transparency = 0;
                     else
-                        transparency = (int)((color.A / 255.0) * 100);
+                        transparency = (int)(((255 - color.A) / 255.0) * 100);
      
                     //Layout transparency panel
                     transparencyPanel.GripStyle = ToolStripGripStyle.Hidden;
@@ -687,6 +687,8 @@ namespace Autodesk.Gis.UI.StyleEditor
                     //Set to default value if accepted.
                     FirstValue = defaultValue;
                     SecondValue = defaultValue;
+                    this.firstEditor.Value = defaultValue;
+                    this.secondEditor.Value = defaultValue;
 
                     UpdateValue(true, true, false);
                 }
