@@ -99,8 +99,8 @@ namespace Autodesk.Gis.UI.StyleEditor
                 SymbolizationType labelType;
 
                 // When the requested tab is not Style, the text label tab wins whenever it has
-                // instances, even if SymbolLabel was the tab that was asked for.
-                if (this.textLabelSymbolization.SymbolInstances.Count > 0)
+                // instances, unless SymbolLabel was the tab that was asked for.
+                if ((this.textLabelSymbolization.SymbolInstances.Count > 0) && (tab != SymbolizationType.SymbolLabel))
                 {
                     // A composite symbol of mixed point and text context wouldn't live in just this
                     // category of symbolization as it doesn't meet the criteria. If they previously
