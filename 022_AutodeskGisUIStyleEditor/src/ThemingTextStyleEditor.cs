@@ -200,7 +200,7 @@ namespace Autodesk.Gis.UI.StyleEditor
 
                 sizeContext = value;
                 // Read before LoadComboBox, which clears the items and with them the selection.
-                string prevUnit = comboBox.SelectedItem.ToString();
+                string prevUnit = Convert.ToString(comboBox.SelectedItem);
                 LoadComboBox();
                 if (comboBox.Items.Contains(prevUnit))
                 {
