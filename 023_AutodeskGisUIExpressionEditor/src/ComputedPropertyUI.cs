@@ -448,9 +448,8 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                     }
                 }
 
-                // Only more than one dependent calculation triggers this prompt. A single one is
-                // renamed without asking.
-                if (aDependCalulations.Count > 1)
+                // Any dependent calculation triggers this prompt.
+                if (aDependCalulations.Count > 0)
                 {
                     string searchIn = String.Format(LocalizedStrings.GetString("MS_RenameCalculation"), HumanReadableEnumeration(aDependCalulations, "BulletList"));
                     string title = LocalizedStrings.GetString("MS_RenamePropertyTitle");
