@@ -534,10 +534,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor.Controls
                 if( dropDownRect.X + dropDownRect.Width > this.Width )
                     dropDownRect.Width = this.Width - dropDownRect.Left;
                 
-                // Converts from list view coordinates to the parent's coordinates. The list is
-                // added to the enclosing Form, so this is correct only when that Form is the
-                // direct parent.
-                dropDownRect.Offset( Left, Top );
+                // Converts from list view coordinates to screen coordinates; they are mapped to
+                // the drop-down's own parent once that parent is known.
+                dropDownRect.Location = PointToScreen( dropDownRect.Location );
                 string str = itemFound.SubItems[ clickedColumn ].Text;
                 SaveCurrentState();
                 
@@ -579,6 +578,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor.Controls
                     if(layersListBox.Parent == null)
                         Parent.Controls.Add( layersListBox );
                 }
+                rt.Location = layersListBox.Parent.PointToClient( rt.Location );
                 layersListBox.Bounds = rt;
                 layersListBox.Visible = true;
                 layersListBox.BringToFront();
