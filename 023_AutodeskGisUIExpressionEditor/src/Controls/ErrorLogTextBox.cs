@@ -21,7 +21,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor.Controls
         
         public ErrorLogTextBox()
         {
-            this.DetectUrls = false;
+            base.DetectUrls = false;
         }
 
         private Color errorColor = Color.Red;//paint color
