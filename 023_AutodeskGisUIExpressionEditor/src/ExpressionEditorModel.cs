@@ -462,7 +462,10 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                             else
                             {
                                 executionResult = _currRes;
-                                return !(_currRes.CommonItemsCount == _currRes.StartValidItems);
+                                if (_currRes.CommonItemsCount == _currRes.StartValidItems)
+                                {
+                                    return false;
+                                }
                             }
                         }
                     }
