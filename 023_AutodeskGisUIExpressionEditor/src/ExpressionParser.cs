@@ -2192,6 +2192,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                 Expression item = new Expression(stmt);
                 expressions.Add(item);
                 newExpression.AddExpressionItem(Expression.GenerateExpression(expressions));
+                expressions.Clear();
             }
 
             if (expressions.Count > 0)
