@@ -98,7 +98,7 @@ public class ExtendedFdoCapability : IDisposable
 			{
 			if(!this.disposed)
 				{
-				if(this.functionDefinitions != null && this.functionDefinitions.Count != 0)
+				if(disposing && this.functionDefinitions != null && this.functionDefinitions.Count != 0)
 					{
 					// Each item must be an FDO FunctionDefinition or the cast throws; each one is
 					// disposed and the list is then emptied.
