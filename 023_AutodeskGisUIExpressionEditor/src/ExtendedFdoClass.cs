@@ -54,9 +54,10 @@ namespace Autodesk.Gis.UI.ExpressionEditor
             {
                 // A using block with an empty body just disposes the field, and it skips a null
                 // field.
-                using (fdoClass) { }
+                if (disposing)
+                    using (fdoClass) { }
 
-                if (extendedCapabilities != null && extendedCapabilities.Count != 0)
+                if (disposing && extendedCapabilities != null && extendedCapabilities.Count != 0)
                 {
                     foreach (object obj in extendedCapabilities)
                     {
