@@ -282,9 +282,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                 }
             }
             Size listPreferSize = (flowDocumentList != null)? flowDocumentList.GetPreferedSize(proposedSize): Size.Empty;
-            // Paragraph heights and the list height are summed. Top and bottom padding are not
-            // included in the height, unlike the width.
-            return new Size(Math.Max(totalWidth, listPreferSize.Width) + 2 * pagePaddingField, maxHeight + listPreferSize.Height);
+            // Paragraph heights and the list height are summed. Top and bottom padding are
+            // included in the height, as in the width.
+            return new Size(Math.Max(totalWidth, listPreferSize.Width) + 2 * pagePaddingField, maxHeight + listPreferSize.Height + 2 * pagePaddingField);
         }
 
         /// <summary>
