@@ -156,9 +156,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 
             // Check errors
             long value = 0;
-            // The same slice as in ProcessEndStringValue, though here the last character is not a
-            // closing quote, so it is dropped from the checked value.
-            String strValue = Parser.CurrentWord.Substring(2, Parser.CurrentWordLength - 3);
+            // Unlike ProcessEndStringValue, here the last character is not a closing quote, so
+            // only the two-character prefix is dropped from the checked value.
+            String strValue = Parser.CurrentWord.Substring(2);
 
             // Ensure not empty
             if (strValue.Length == 0)
