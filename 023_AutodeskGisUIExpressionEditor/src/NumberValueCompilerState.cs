@@ -144,7 +144,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                     // Check for numbers
                     if (Char.IsNumber(ch))
                     {
-                        // A digit directly after the exponent marker is an error
+                        // A digit directly after the exponent marker starts the exponent digits
                         if (state == CompilerNumberState.None)
                         {
                             // Before this assignment a leading point kept the state at
@@ -153,10 +153,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                         }
                         else if (state == CompilerNumberState.Exponent)
                         {
-                            // A digit directly after 'e' is rejected, so "1e5" is an error and
-                            // only the signed form such as "1e+5" is accepted.
-                            errorPosition = Parser.CurrentRelativePosition;
-                            ProcessEndExpression();
+                            // A digit directly after 'e' is accepted, so "1e5" is valid as well
+                            // as the signed form such as "1e+5".
+                            state = CompilerNumberState.ExponentNumber;
                         }
                         else
                         {
