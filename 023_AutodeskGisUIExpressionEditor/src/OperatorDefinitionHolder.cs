@@ -105,7 +105,11 @@ namespace Autodesk.Gis.UI.ExpressionEditor
                     {
                         // The first concrete type replaces a Variant seen earlier. A later Variant
                         // leaves the concrete type as it is.
-                        lastArgTypeFound = (lastArgTypeFound == EvaluatedType.Variant) ? argType : lastArgTypeFound;
+                        if (lastArgTypeFound == EvaluatedType.Variant)
+                        {
+                            lastArgTypeFound = argType;
+                            result = found.ResultType;
+                        }
                         continue;
                     }
                     return EvaluatedType.None;
