@@ -547,6 +547,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 
                             // start another line
                             widthLinesList.Add(left);
+                            maxLineWidth = Math.Max(maxLineWidth, left);
 
                             left = this.padding.Left;
                             top += lineHeightProvider.Height;
@@ -569,6 +570,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 
                 // The last, partly filled line is recorded so LinesCount includes it.
                 widthLinesList.Add(left);
+                maxLineWidth = Math.Max(maxLineWidth, left);
 
                 newSize.Width = maxLineWidth;
                 newSize.Height = maxHeight;
