@@ -10,8 +10,8 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 {
     /// <summary>
     /// Root of a tooltip description read from XML. It holds the item stack and the help key, and
-    /// caches one layout that stays valid until the width, the default font or an item's visibility
-    /// changes.
+    /// caches one layout that stays valid until the width, the default font, the stack panel or an
+    /// item's visibility changes.
     /// </summary>
     [XmlType("ProgressivePanel")]
     public class ProgressivePanelDefinition
@@ -114,6 +114,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
             set
             {
                 stackPanelField = value;
+                layoutPrepared = false;
                 if (keyField != null && keyField.Length != 0 && stackPanelField != null)
                 {
                     //get hyperlinks from items
