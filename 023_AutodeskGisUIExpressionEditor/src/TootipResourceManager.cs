@@ -75,9 +75,8 @@ namespace Autodesk.Gis.UI.ExpressionEditor
             HyperlinksTable.Add("eb_operator_comparison", new HyperlinkType[] { HyperlinkType.eb_None_Item, HyperlinkType.eb_Update_Equal, HyperlinkType.eb_Update_Less, HyperlinkType.eb_Update_Greater, HyperlinkType.eb_Update_LessEqual,
                                                                                               HyperlinkType.eb_Update_GreaterEqual, HyperlinkType.eb_Update_NotEqual, HyperlinkType.eb_Update_Like
                                                                                             });
-            // There is no leading eb_None_Item here, so the first line of this panel becomes the
-            // Add link.
-            HyperlinksTable.Add("eb_operator_math", new HyperlinkType[] { HyperlinkType.eb_Update_Add, HyperlinkType.eb_Update_Subtract, HyperlinkType.eb_Update_Multiply, HyperlinkType.eb_Update_Divide });
+            // The leading eb_None_Item keeps the first line of this panel as plain text.
+            HyperlinksTable.Add("eb_operator_math", new HyperlinkType[] { HyperlinkType.eb_None_Item, HyperlinkType.eb_Update_Add, HyperlinkType.eb_Update_Subtract, HyperlinkType.eb_Update_Multiply, HyperlinkType.eb_Update_Divide });
             HyperlinksTable.Add("eb_operator_timestamp", new HyperlinkType[] { HyperlinkType.eb_None_Item, HyperlinkType.eb_None_Item, HyperlinkType.eb_None_Item, HyperlinkType.eb_None_Item, 
                                                                                               HyperlinkType.eb_Update_Date, HyperlinkType.eb_Update_Time, HyperlinkType.eb_Update_TimeStamp });
 
