@@ -56,10 +56,9 @@ namespace Autodesk.Gis.UI.ExpressionEditor
 				// here.
 				object obj = this.tootipDefinitions[name];
 
-				if (obj == null)
+				if (obj == null && this.customResourceProvider != null)
 				{
-					// Throws if the parameterless constructor was used, because no provider exists
-					// then.
+					// Only reached when a provider exists; otherwise the miss reads as null.
 					ProgressivePanelDefinition pd = this.customResourceProvider[name];
 
 					if (pd != null)
