@@ -58,6 +58,7 @@ internal class EvaluatorContextHolder : IEvaluatorContextBase, IDisposable
 			else
 				this.activeClass = null;
 
+			ClearCachedCapabilities();
 			OnRebuildUIItems(sender);
 			}
 
