@@ -240,12 +240,14 @@ namespace Autodesk.Map.IM.NetworkTracer
 #endif
       }
 
-      // The controller is attached before Initialize. On failure, the form stays in the field but
-      // is neither shown nor subscribed.
+      // The controller is attached before Initialize. On failure, the form is disposed and the
+      // field cleared.
       networkTracingForm.AbstractTracingController = abstractTracingController;
 
       if (!abstractTracingController.Initialize())
       {
+        ((IDisposable)networkTracingForm).Dispose();
+        networkTracingForm = null;
         return;
       } 
       #endregion MPE-98804
