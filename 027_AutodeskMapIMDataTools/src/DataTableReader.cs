@@ -53,17 +53,20 @@ public class DataTableReader : IRecordReader
 		{
 			mSql = Strings.Mid(query, checked(num + Strings.Len(" WHERE ")));
 		}
-		// ORDER BY is searched only inside the filter text, so a query with ORDER BY but no WHERE
-		// is not sorted.
-		num = Strings.InStr(mSql.ToUpper(), " ORDER BY ");
+		// ORDER BY is searched in the whole query, and is cut from the filter text when it appears there.
+		num = Strings.InStr(query.ToUpper(), " ORDER BY ");
 		if (num == 0)
 		{
 			mSort = "";
 		}
 		else
 		{
-			mSort = Strings.Mid(mSql, checked(num + Strings.Len(" ORDER BY ")));
-			mSql = Strings.Left(mSql, checked(num - 1));
+			mSort = Strings.Mid(query, checked(num + Strings.Len(" ORDER BY ")));
+			int num2 = Strings.InStr(mSql.ToUpper(), " ORDER BY ");
+			if (num2 > 0)
+			{
+				mSql = Strings.Left(mSql, checked(num2 - 1));
+			}
 		}
 		mDataView = new DataView(mDataTable);
 		mDataView.RowFilter = mSql;
@@ -120,7 +123,7 @@ public class DataTableReader : IRecordReader
 			"System.Int32" => Autodesk.Map.IM.Data.DataType.Number, 
 			"System.Int64" => Autodesk.Map.IM.Data.DataType.Number, 
 			"System.Int16" => Autodesk.Map.IM.Data.DataType.Number, 
-			"System.Date" => Autodesk.Map.IM.Data.DataType.DateTime, 
+			"System.DateTime" => Autodesk.Map.IM.Data.DataType.DateTime, 
 			"System.Double" => Autodesk.Map.IM.Data.DataType.Number, 
 			_ => Autodesk.Map.IM.Data.DataType.Varchar2, 
 		};
