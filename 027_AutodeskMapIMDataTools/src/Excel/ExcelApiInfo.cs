@@ -56,6 +56,7 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
             {
                 excelApp = Interaction.CreateObject("excel.application");
                 var excelVersionMajor = ExcelHelper.GetExcelMajorVersion(excelApp);
+                excelMajorVersion = excelVersionMajor;
                 // Major version 12 is the first that takes the larger grid; anything lower falls
                 // back to the legacy extension and limits.
                 if (excelVersionMajor < 12)
