@@ -116,6 +116,11 @@ namespace Autodesk.Map.IM.Data.Tools.Excel
 
         public void Write(int row, int col, int value)
         {
+            if (value < short.MinValue || value > short.MaxValue)
+            {
+                this.Write(row, col, (double)value);
+                return;
+            }
             mFile.Write((short)2);
             mFile.Write((short)9);
             mFile.Write(this.ToUShort(row));
