@@ -39,9 +39,9 @@ namespace Autodesk.Map.IM.Data.Tools
         /// </summary>
         internal void Clear()
         {
-            // Only the values are cleared; stored types stay, so a later Add of the same column
-            // throws on the type table.
+            // The values and their stored types are cleared together.
             mItems.Clear();
+            mItemTypes.Clear();
         }
 
         /// <summary>
