@@ -720,7 +720,7 @@ namespace Autodesk.Map.IM.Data.Tools
 
             for (i = 0; i <= mDataReader.FieldCount - 1; i++)
             {
-                buffer.Add(mDataReader.GetName(i), mDataReader.GetString(i) ?? "", this.DataType(i));
+                buffer.Add(mDataReader.GetName(i), this.StrValue(i), this.DataType(i));
             }
         }
 	
