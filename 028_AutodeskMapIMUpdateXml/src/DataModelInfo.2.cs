@@ -228,7 +228,7 @@ namespace Autodesk.Map.IM.Update.Xml {
 			}
 
 			ReadDataModelInfo(true);
-			return versions;
+			return versions ?? (versions = new List<KeyValuePair<Version, ResourceElement>>(0));
 		}
 
 		[NotNull]
