@@ -989,10 +989,10 @@ namespace Autodesk.Map.IM.Update.Xml
                 if (maxVersion == null)
                 {
                     // try to get the version information be iterating over all versions
-                    var keys = GetVersions().Select(pair => pair.Key);
+                    var keys = GetVersions()?.Select(pair => pair.Key);
                     // No update versions means MaxVersion stays null. Nothing is cached, so the
                     // check runs again on the next call.
-                    if (!keys.Any())
+                    if (keys == null || !keys.Any())
                     {
                         return null;
                     }
