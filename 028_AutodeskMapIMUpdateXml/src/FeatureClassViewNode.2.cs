@@ -19,7 +19,7 @@ namespace Autodesk.Map.IM.Update.Xml
     /// </summary>
     [Serializable]
     [DebuggerDisplay("View: Name={Name}, Type={Type}; Op={Operation,nq}")]
-    public class FeatureClassViewNode : FeatureClassNode, IWithParent
+    public partial class FeatureClassViewNode : FeatureClassNode, IWithParent
     {
         public FeatureClassViewNode()
         { }
