@@ -195,11 +195,11 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 ViewDefinitionSql = "SELECT 1 FROM dual";
             }
-            else if (!ViewDefinitionSql.StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase))
+            else if (!ViewDefinitionSql.Trim().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase))
             {
-                // A definition without a leading "SELECT " (with its trailing space) gets it
-                // prefixed, so "a FROM b" becomes "SELECT a FROM b"; a definition that starts with
-                // "select(" or has leading whitespace is also prefixed.
+                // A definition that does not start with "SELECT" (ignoring surrounding whitespace)
+                // gets it prefixed, so "a FROM b" becomes "SELECT a FROM b"; a definition that
+                // starts with "select(" or has leading whitespace is left as it is.
                 ViewDefinitionSql = "SELECT " + ViewDefinitionSql;
             }
         }
@@ -309,7 +309,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 return new ValidationResult(ValidationError.ValueIsNull, null, Name, VIEW_DEFINITION_SQL_ELEMENT_NAME);
             }
 
-            // Unlike the default filling, this check needs no space after SELECT, so "SELECT*"
+            // Like the default filling, this check needs no space after SELECT, so "SELECT*"
             // passes here.
             if (!sql.StartsWith("SELECT", StringComparison.OrdinalIgnoreCase))
             {
