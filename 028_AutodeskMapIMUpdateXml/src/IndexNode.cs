@@ -238,8 +238,8 @@ namespace Autodesk.Map.IM.Update.Xml
                 return -1;
             }
 
-            // Equality through CompareTo ignores case with invariant culture, while Equals(string)
-            // below is case-sensitive.
+            // Equality through CompareTo ignores case with invariant culture, as does Equals(string)
+            // below.
             return string.Compare(Name, other.Name, StringComparison.InvariantCultureIgnoreCase);
         }
 
@@ -253,9 +253,9 @@ namespace Autodesk.Map.IM.Update.Xml
         /// <param name="other">The <c>string</c> to compare with this instance.</param>
         public bool Equals([CanBeNull] string other)
         {
-            // A string compares with the stored upper-case name, so "idx_1" never equals an index
+            // A string compares with the stored upper-case name ignoring case, so "idx_1" equals an index
             // set as "idx_1".
-            return String.Equals(Name, other);
+            return String.Equals(Name, other, StringComparison.InvariantCultureIgnoreCase);
         }        
         #endregion IEquatable<string> Members        
 
