@@ -346,8 +346,8 @@ namespace Autodesk.Map.IM.Update.Xml
 			if (other == null)
 				return -1;
 
-			// The comparison ignores case, but GetHashCode below hashes the prefix with its case,
-			// so prefixes that differ only in case compare equal yet may hash differently.
+			// The comparison ignores case, and GetHashCode below hashes the prefix ignoring case
+			// as well.
 			return String.Compare(Prefix, other.Prefix, StringComparison.InvariantCultureIgnoreCase);
 		}
 
@@ -364,7 +364,7 @@ namespace Autodesk.Map.IM.Update.Xml
 			if (String.IsNullOrEmpty(Prefix))
 				return -1;
 
-			return Prefix.GetHashCode();
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode(Prefix);
 		}
 
 		/// <summary>
