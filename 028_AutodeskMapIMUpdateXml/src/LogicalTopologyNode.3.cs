@@ -25,7 +25,7 @@ namespace Autodesk.Map.IM.Update.Xml
     /// case-insensitively.
     /// </summary>
     [Serializable]
-    public class LogicalTopologyNode : TopologyNode
+    public partial class LogicalTopologyNode : TopologyNode
     {
     	/// <summary>
     	/// Only this constructor creates the two collections; the deserialization constructor
