@@ -126,7 +126,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
       // XOR with the role's hash keeps an asset node and a segment node with the same feature
       // class name from sharing a hash code. The enum is boxed only to call GetHashCode.
-      return FeatureClassName.GetHashCode() ^ ((object)Role.Asset).GetHashCode();
+      return StringComparer.InvariantCultureIgnoreCase.GetHashCode(FeatureClassName) ^ ((object)Role.Asset).GetHashCode();
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
       // Role.Segment here and Role.Asset in the asset node keep the two node kinds apart in hash
       // tables.
-      return FeatureClassName.GetHashCode() ^ ((object)Role.Segment).GetHashCode();
+      return StringComparer.InvariantCultureIgnoreCase.GetHashCode(FeatureClassName) ^ ((object)Role.Segment).GetHashCode();
     }
 
     /// <summary>
