@@ -30,8 +30,7 @@ namespace Autodesk.Map.IM.Update.Xml
         /// </returns>
         public ValidationResult Validate(string propertyName, object instance, object value)
         {
-            // Null is not a string here, so it falls to Convert.ToInt64, which yields 0 and fails
-            // for any Min above 0.
+            // Null carries no value to test, so it passes.
             if (value is string)
             {
                 // The minimum is in UTF-8 bytes, so one non-ASCII character can meet a minimum of
@@ -42,7 +41,7 @@ namespace Autodesk.Map.IM.Update.Xml
                                                 propertyName);
                 }
             }
-            else
+            else if (value != null)
             {
                 if (System.Convert.ToInt64(value) < (Int64) Min)
                 {
