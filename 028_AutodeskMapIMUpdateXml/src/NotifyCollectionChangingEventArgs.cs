@@ -154,9 +154,11 @@ namespace Autodesk.Map.IM.Update.Xml
 				throw new ArgumentOutOfRangeException(nameof(oldIndex));
 
 			Action = action;
-			// For this action only the two indexes are set by this constructor.
+			// For this action the two indexes are set, and both lists are empty.
 			NewStartingIndex = newIndex;
 			OldStartingIndex = oldIndex;
+			NewItems = new object[0];
+			OldItems = new object[0];
 		}
 
 		/// <summary>
