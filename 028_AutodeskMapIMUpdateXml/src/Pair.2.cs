@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Update.Xml
     [Serializable]
     [DefaultProperty("RepresentationText")]
     [DebuggerDisplay("Pair: {First}; {Second}")]
-    public class Pair<T> : ICloneable, IEquatable<Pair<T>>
+    public partial class Pair<T> : ICloneable, IEquatable<Pair<T>>
     {
         /// <summary>
         /// Holds the first value of the pair.
