@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Update.Xml
 
             // The whole object graph is walked before any callback runs, so a callback that
             // changes the graph does not disturb the enumeration.
-            var resList = EnumerateItemsOfType<T>(item);
+            var resList = new List<T>(EnumerateItemsOfType<T>(item));
 
             // Every callback gets the same parameters array, so changes one callback makes to it
             // are visible to the later ones.
