@@ -162,7 +162,7 @@ namespace Autodesk.Map.IM.Update.Xml
 		}
 
 		/// <summary>
-		/// Sorts by parent table and column, then by child table and column. When the parent tables
+		/// Sorts by child table and column, then by parent table and column. When the parent tables
 		/// differ, the result comes from the child names first, so this is not a plain ordering by
 		/// parent name. All comparisons are ordinal.
 		/// </summary>
@@ -172,7 +172,17 @@ namespace Autodesk.Map.IM.Update.Xml
 		
 			if (compareResult == 0)
 			{
-				compareResult = string.Compare(this.ParentColumn, other.ParentColumn, StringComparison.Ordinal);
+				compareResult = string.Compare(this.ChildTable, other.ChildTable, StringComparison.Ordinal);
+
+				if (compareResult == 0)
+				{
+					compareResult = string.Compare(this.ChildColumn, other.ChildColumn, StringComparison.Ordinal);
+				}
+
+				if (compareResult == 0)
+				{
+					compareResult = string.Compare(this.ParentColumn, other.ParentColumn, StringComparison.Ordinal);
+				}
 			}
 			else
 			{
