@@ -341,7 +341,7 @@ namespace Autodesk.Map.IM.Update.Xml
                 PropertyInfo property = properties[i];
 
                 // Ignore indexed properties and skip any properties decorated with DiffIgnore
-                if (!property.CanRead || property.IsDefinedCached(typeof(DiffIgnoreAttribute), false))
+                if (!property.CanRead || property.GetIndexParameters().Length > 0 || property.IsDefinedCached(typeof(DiffIgnoreAttribute), false))
                     continue;
 
                 object subMember = property.GetValue(item, null);
