@@ -408,8 +408,8 @@ namespace Autodesk.Map.IM.Update.Xml
     public override int GetHashCode()
     {
       int hash = !string.IsNullOrEmpty (this.Text) ? this.Text.GetHashCode() : 0;
-      if (this.UserDefinedKey && !string.IsNullOrEmpty (this.Key)) {
-        hash ^= this.Key.GetHashCode();
+      if (!string.IsNullOrEmpty (this.Comment)) {
+        hash ^= this.Comment.GetHashCode();
       } else {
         XmlUpdateNode.RotateHashCode (hash, 21);
       }
