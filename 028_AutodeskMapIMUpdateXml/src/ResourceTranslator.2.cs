@@ -18,7 +18,7 @@ namespace Autodesk.Map.IM.Update.Xml
     /// It takes as first translation a assembly manifest resource and on some error fall back to the given text <para/>
     /// It provides tries... methods that returns false if something happen.
     /// </remarks>
-    public class ResourceTranslator
+    public partial class ResourceTranslator
     {
         /// <summary>
         /// Holds the logger.
