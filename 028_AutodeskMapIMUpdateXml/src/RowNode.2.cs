@@ -898,7 +898,7 @@ namespace Autodesk.Map.IM.Update.Xml {
             throw new InvalidOperationException("Unable to get a geometry serializer for a non-element node.");
          }
 
-         // The serializer cache is static and unlocked, and it is keyed by element local name.
+         // The serializer cache is static and guarded by a lock, and it is keyed by element local name.
          // Names that cannot be resolved are cached as null, so they are looked up only once.
          if (geometryTypeCache == null) {
             geometryTypeCache = typeof(Geometry);
@@ -906,8 +906,10 @@ namespace Autodesk.Map.IM.Update.Xml {
 
          string name = reader.LocalName;
          XmlSerializer geomSerializer;
-         if (geomTypeToSerializer.TryGetValue(name, out geomSerializer)) {
-            return geomSerializer;
+         lock (geomTypeToSerializer) {
+            if (geomTypeToSerializer.TryGetValue(name, out geomSerializer)) {
+               return geomSerializer;
+            }
          }
 
          try {
@@ -918,7 +920,9 @@ namespace Autodesk.Map.IM.Update.Xml {
                   string.Format(CultureInfo.InvariantCulture, "{0}.{1}", geometryTypeCache.Namespace, name));
 
             if (geomType == null) {
-               geomTypeToSerializer.Add(name, null);
+               lock (geomTypeToSerializer) {
+                  geomTypeToSerializer[name] = null;
+               }
                return null;
             }
             // A type that exists but does not derive from Geometry is rejected. This way only
@@ -927,7 +931,9 @@ namespace Autodesk.Map.IM.Update.Xml {
                throw CreateXmlException("Invalid geometry type: '{0}'", name);
             }
             geomSerializer = new XmlSerializer(geomType, string.Empty);
-            geomTypeToSerializer.Add(name, geomSerializer);
+            lock (geomTypeToSerializer) {
+               geomTypeToSerializer[name] = geomSerializer;
+            }
             return geomSerializer;
          } catch (ArgumentNullException) {
             throw;
