@@ -1406,6 +1406,7 @@ namespace Autodesk.Map.IM.Update.Xml
                     var triggerUpdate =
                         (IMerge)CloneValue(otherValue, StructureOperation.Add);
                     propertyInfo.SetValue(this, triggerUpdate, null);
+                    result = true;
                 }
                 else if (otherValue != null)
                 {
