@@ -836,7 +836,7 @@ namespace Autodesk.Map.IM.Update.Xml {
           }
         }
 
-        if (hashSet2.Count > 0) {
+        if (hashSet2.Count > 0 || comparePrimitivesDirect) {
           // Items left in the second set mean the other version has entries with no partner here;
           // for plain value lists the whole other collection replaces the partial result rather
           // than being merged item by item.
@@ -969,6 +969,7 @@ namespace Autodesk.Map.IM.Update.Xml {
             // Implicit OperationStructure.Add, due to all Node types supports IOperation
             var newMerge = (IMerge)CloneValue(value2, StructureOperation.Add);
             mergeableProperty.SetValue(this, newMerge, null);
+            hasChanged = true;
           }
           else if (value2 != null) {
             // copy from the "other" will be done depending on the current objects state
