@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Update.Xml
 {
 	[Serializable]
 	[DebuggerDisplay("Topic: Name={Name}; Op={Operation,nq}")]
-	public class TopicNode : StructureNode, IWithParent, IWithChildren
+	public partial class TopicNode : StructureNode, IWithParent, IWithChildren
 	{
 		public TopicNode()
 		{
