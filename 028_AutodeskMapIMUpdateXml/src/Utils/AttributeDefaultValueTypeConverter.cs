@@ -26,7 +26,7 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
 
     public override Boolean CanConvertTo([CanBeNull] ITypeDescriptorContext context, [NotNull] Type destinationType)
     {
-        TypeCode typeCode = Convert.GetTypeCode(destinationType);
+        TypeCode typeCode = Type.GetTypeCode(destinationType);
         // Any destination with a TypeCode other than Object is reported convertible, which covers
         // String and the primitive types.
         return typeCode != TypeCode.Object;
@@ -122,9 +122,9 @@ public class AttributeDefaultValueTypeConverter : TypeConverter
                 convertedValue = Convert.ChangeType(value, typeCode.Value, culture);
                 return true;
             }
-            catch (InvalidCastException)
+            catch (System.Exception ex) when (ex is InvalidCastException || ex is FormatException)
             {
-                // Only InvalidCastException is caught here; any other conversion exception reaches
+                // Only InvalidCastException and FormatException are caught here; any other conversion exception reaches
                 // the caller. For a date type, a non-empty string is then parsed
                 // case-insensitively as a TimeStampType name.
                 if (typeCode.Value == TypeCode.DateTime)
