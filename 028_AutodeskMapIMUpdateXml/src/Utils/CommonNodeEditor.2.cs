@@ -88,9 +88,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 
                     if (reference.ReferencedNodeName != null && nodes.TryGetValue(reference.ReferencedNodeName, out tuple))
                     {
-                        // Edges point from a node to the nodes it refers to, so a forward trace
-                        // collects everything referring back to the selection's chain.
-                        graph.AddEdge(graphNode, tuple.Item2);
+                        // Edges point from a referenced node to the nodes referring to it, so a
+                        // forward trace collects everything deriving from the selection.
+                        graph.AddEdge(tuple.Item2, graphNode);
                     }
                 }
             }
