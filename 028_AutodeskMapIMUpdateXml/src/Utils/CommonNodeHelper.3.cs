@@ -409,7 +409,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                             nodeName, this.topoGraph.AddNode(Tuple.Create(nodeName, nodeNameToNodeCategory[nodeName])));
                     }
 
-                    // Edges point from the referring node to the referenced common node. Forward
+                    // Edges point from the referenced common node to the referring node. Forward
                     // tracing therefore reaches implementations and backward tracing reaches
                     // parents.
                     foreach (var kvp in this.xmlNodeNameToTopoNode)
@@ -444,7 +444,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                                 continue;
                             }
 
-                            this.topoGraph.AddEdge(topoNode, refTo);
+                            this.topoGraph.AddEdge(refTo, topoNode);
                         }
                     }
 
