@@ -64,9 +64,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.EditValue(context, provider, value);
             }
 
-            // context is dereferenced here, so a null context would throw while writing the log
+            // context may be null here, so it is read with null checks while writing the log
             // entry.
-            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return value;
         }
 
@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.GetPaintValueSupported(context);
             }
 
-            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetPaintValueSupported(context);
         }
 
@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return editor.GetEditStyle(context);
             }
 
-            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context.Instance.GetType());
+            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", context?.Instance?.GetType());
             return base.GetEditStyle(context);
         }
 
@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 return;
             }
 
-            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", e.Context.Instance.GetType());
+            LogManager.GetLogger(GetType()).ErrorFormat("No editor defined for {0}", e.Context?.Instance?.GetType());
             base.PaintValue(e);
         }
 
