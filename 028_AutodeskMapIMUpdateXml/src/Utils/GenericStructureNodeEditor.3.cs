@@ -281,10 +281,14 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                 PropertyInfo property;
                 if (!displayMemberInfo.TryGetValue(nodeType, out property))
                 {
-                    // A missing property is cached as null as well, so each later wrapper for that
-                    // type fails in the constructor without searching again.
+                    // A missing property is cached as null as well.
                     property = nodeType.GetProperty(displayMember, BindingFlags.Public | BindingFlags.Instance);
                     displayMemberInfo.Add(nodeType, property);
+                }
+                else if (null == property || property.Name != displayMember)
+                {
+                    // The cached entry may have been made for another display member of this type.
+                    property = nodeType.GetProperty(displayMember, BindingFlags.Public | BindingFlags.Instance);
                 }
                 return property;
             }
