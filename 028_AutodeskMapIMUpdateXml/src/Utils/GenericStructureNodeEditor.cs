@@ -91,13 +91,12 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             private PropertyInfo GetPropertyInfo([NotNull] string displayMember)
             {
                 Type type = Node.GetType();
-                if (!displayMemberInfo.TryGetValue(type, out PropertyInfo pInfo))
+                if (!displayMemberInfo.TryGetValue(type, out PropertyInfo pInfo) || pInfo == null || pInfo.Name != displayMember)
                 {
                     pInfo = type.GetProperty(displayMember, BindingFlags.Public | BindingFlags.Instance);
-                    // The cache key is only the type, not displayMember. A subclass that varies
-                    // DisplayMember per instance would get the first property looked up for that
-                    // type.
-                    displayMemberInfo.Add(type, pInfo);
+                    // The cache key is only the type, so an entry for a different DisplayMember
+                    // is looked up again and replaced.
+                    displayMemberInfo[type] = pInfo;
                 }
 
                 return pInfo;
