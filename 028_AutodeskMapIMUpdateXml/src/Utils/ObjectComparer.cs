@@ -101,12 +101,24 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             Type yType = y.GetType();
 
             // y is converted to the type of x first. For example, comparing 3 (int) with 3.0
-            // (double) turns 3.0 into 3 and returns 0. A fractional double such as 3.5 is rounded
-            // during that conversion.
+            // (double) returns 0. Two numeric values are compared by value, so a fractional double
+            // such as 3.5 is not rounded.
             if (x is IConvertible && y is IConvertible)
             {
                 try
                 {
+                    TypeCode xCode = Convert.GetTypeCode(x);
+                    TypeCode yCode = Convert.GetTypeCode(y);
+                    if (IsNumericTypeCode(xCode) && IsNumericTypeCode(yCode))
+                    {
+                        if (xCode == TypeCode.Single || xCode == TypeCode.Double || yCode == TypeCode.Single || yCode == TypeCode.Double)
+                        {
+                            return Convert.ToDouble(x, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(y, CultureInfo.InvariantCulture));
+                        }
+
+                        return Convert.ToDecimal(x, CultureInfo.InvariantCulture).CompareTo(Convert.ToDecimal(y, CultureInfo.InvariantCulture));
+                    }
+
                     // Try to convert the second value to the type of the
                     // first, and perform the comparison
                     object b = Convert.ChangeType(y, xType, CultureInfo.InvariantCulture);
@@ -119,11 +131,10 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                     {
                         // Try to convert the first value to the type of the
                         // second, and perform the comparison
-                        object a = Convert.ChangeType(x, yType, CultureInfo.InvariantCulture);
-                        // The reverse conversion is outside the inner try, so if it fails as well,
-                        // its exception is thrown to the caller.
+                        // If the reverse conversion fails as well, the values are placed at the end.
                         try
                         {
+                            object a = Convert.ChangeType(x, yType, CultureInfo.InvariantCulture);
                             return Comparer.Default.Compare(a, y);
                         }
                         catch (InvalidCastException)
@@ -162,6 +173,14 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
             // Equality means the comparison result is 0, so values of different numeric types can
             // count as equal. Note that this hides object.Equals and does not override it.
             return Compare(x, y) == 0;
+        }
+
+        /// <summary>
+        /// Determines whether a type code denotes a numeric type.
+        /// </summary>
+        private static bool IsNumericTypeCode(TypeCode code)
+        {
+            return code >= TypeCode.SByte && code <= TypeCode.Decimal;
         }
     }
 }
