@@ -108,9 +108,13 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 					// Try to split and convert elements
 					foreach (string rawValue in values)
 					{
-						// Empty entries are dropped before trimming, so "a; ;b" keeps a whitespace
-						// entry that reaches the conversion as an empty string.
+						// Entries that are empty after trimming, such as the blank one in "a; ;b",
+						// are skipped.
 						string elementValue = rawValue.Trim();
+						if (elementValue.Length == 0)
+						{
+							continue;
+						}
 						
 						object newElement;
 						// The IConvertible path is checked first and wins over a string
@@ -118,7 +122,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 						if (typeof(IConvertible).IsAssignableFrom(collectionElementType))
 						{
 							// use the convertible interface to convert the value
-							newElement = Convert.ChangeType(elementValue, collectionElementType, culture);
+							newElement = collectionElementType.IsEnum
+								? Enum.Parse(collectionElementType, elementValue)
+								: Convert.ChangeType(elementValue, collectionElementType, culture);
 						}
 						else
 						{
