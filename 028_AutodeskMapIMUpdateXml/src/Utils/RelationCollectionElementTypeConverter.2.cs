@@ -25,7 +25,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 			// A null collection is shown as "0".
 			if (value == null) return "0";
 
-			if (destinationType == typeof(ObservableCollection<RelationNode>))
+			if (destinationType == typeof(string))
 			{
 				ObservableCollection<RelationNode> outputCollection = (ObservableCollection<RelationNode>)value;
 				StringBuilder completeStr = new StringBuilder();
