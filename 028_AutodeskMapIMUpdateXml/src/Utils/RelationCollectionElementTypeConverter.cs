@@ -50,9 +50,9 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
 				return "0";
 			}
 
-			// Only the collection destination type is formatted here; string goes to the base
+			// Only the string destination type is formatted here; other types go to the base
 			// converter.
-			if (destinationType == typeof(ObservableCollection<RelationNode>))
+			if (destinationType == typeof(string) && value is ObservableCollection<RelationNode>)
 			{
 				ObservableCollection<RelationNode> pathValue = (ObservableCollection<RelationNode>) value;
 
