@@ -28,7 +28,7 @@ namespace Autodesk.Map.IM.Update.Xml.Utils
                     PropertyInfo propertyInfo = enumerator.GetType().GetProperty(context.PropertyDescriptor.Name);
                     API.ResourceElement resourceElement = (API.ResourceElement) propertyInfo.GetValue(enumerator,null);
 
-                    if (!String.IsNullOrEmpty(resourceElement.Text))
+                    if (resourceElement != null && !String.IsNullOrEmpty(resourceElement.Text))
                     {
                         originalResourceElement = resourceElement;
                         break;
