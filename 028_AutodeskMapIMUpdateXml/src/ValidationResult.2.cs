@@ -191,7 +191,7 @@ namespace Autodesk.Map.IM.Update.Xml
 							throw new ArgumentOutOfRangeException("value", value, "value is not the string which caused the validation error.");
 						}
 
-						fixedValue = value.Substring(0, maxLength);
+						fixedValue = value.Substring(0, Math.Min(maxLength, value.Length));
 						// Substring limits characters, but multi-byte UTF-8 characters can still
 						// exceed the byte limit, so characters are dropped one at a time. Example:
 						// maxLength 5 and "ääääää" gives "äää" after cutting to 5 characters (10
