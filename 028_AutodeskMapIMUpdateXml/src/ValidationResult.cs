@@ -195,17 +195,17 @@ namespace Autodesk.Map.IM.Update.Xml
 				}
 				case ValidationError.DomainNameMustEndWithTBD:
 				{
-					// The last four characters are dropped before the suffix is appended, so
-					// "ROAD_TBD" stays "ROAD_TBD" but "ROADS" becomes "R_TBD".
-					fixedValue = value == null ? string.Empty : (value.Length < "_TBD".Length ? value : value.Substring(0, value.Length - "_TBD".Length));
+					// An existing suffix is dropped before the suffix is appended, so
+					// "ROAD_TBD" stays "ROAD_TBD" and "ROADS" becomes "ROADS_TBD".
+					fixedValue = value == null ? string.Empty : (value.EndsWith("_TBD", StringComparison.OrdinalIgnoreCase) ? value.Substring(0, value.Length - "_TBD".Length) : value);
 
 					fixedValue = fixedValue + "_TBD";
 					return true;
 				}
 				case ValidationError.LabelFeatureClassNameMustEndWithTBL:
 				{
-					// Same rule with _TBL: the last four characters are replaced by the suffix.
-					fixedValue = value == null ? string.Empty : (value.Length < "_TBL".Length ? value : value.Substring(0, value.Length - "_TBL".Length));
+					// Same rule with _TBL: an existing suffix is replaced by the suffix.
+					fixedValue = value == null ? string.Empty : (value.EndsWith("_TBL", StringComparison.OrdinalIgnoreCase) ? value.Substring(0, value.Length - "_TBL".Length) : value);
 
 					fixedValue = fixedValue + "_TBL";
 					return true;
