@@ -528,7 +528,9 @@ namespace Autodesk.Map.IM.Update.Xml {
 			PropertyInfo property = currentNode.GetType().GetProperty( prop );
 			var nodeAttributes = (IList<TableAttributeNode>)property.GetValue( currentNode, null );
 			int index = 0;
-			var nodesByName = nodeAttributes.ToDictionary( attr => attr.Name, attr => new { Index = index++, Attr = attr } );
+			var nodesByName = nodeAttributes.Select( attr => new { Index = index++, Attr = attr } )
+				.GroupBy( e => e.Attr.Name, StringComparer.InvariantCultureIgnoreCase )
+				.ToDictionary( g => g.Key, g => g.First(), StringComparer.InvariantCultureIgnoreCase );
 			var createdNames = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
 
 			foreach ( var o in comAttrs ) {
