@@ -1111,7 +1111,15 @@ namespace Autodesk.Map.IM.Update.Xml
 
                     {
 
-                        return false;
+                        // The new full version equals the merge before the last step, so the last
+                        // step becomes an empty node that keeps its version and description.
+                        var lastStep = UpdateVersions[UpdateVersions.Count - 1];
+
+                        diffWithLastVersion = new UpdateVersionNode();
+
+                        diffWithLastVersion.Description = lastStep.Description.Clone();
+
+                        diffWithLastVersion.Version = (Version)lastStep.Version.Clone();
 
                     }
 
