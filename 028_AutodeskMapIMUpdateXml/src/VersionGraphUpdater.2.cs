@@ -85,7 +85,9 @@ namespace Autodesk.Map.IM.Update.Xml
       // A second reader is requested here because the one used to read the version has already
       // been advanced past the start of the document. Line info is kept so later errors can point
       // into the original file.
-      var doc = XDocument.Load(xmlReaderCreator(), LoadOptions.SetLineInfo);
+      XDocument doc;
+      using (XmlReader sourceReader = xmlReaderCreator())
+        doc = XDocument.Load(sourceReader, LoadOptions.SetLineInfo);
       rootNode = doc.Element("StructureVersioning");
 
       // Each step applies only to files older than its target, and the steps run oldest first, so
@@ -113,7 +115,7 @@ namespace Autodesk.Map.IM.Update.Xml
     {
       // Each call opens a new reader from the delegate, so the version can be read without loading
       // the whole document.
-      XmlReader xmlReader = xmlReaderCreator();
+      using (XmlReader xmlReader = xmlReaderCreator()) {
 
       // The file must start with a StructureVersioning root element, otherwise this throws an
       // XmlException.
@@ -131,6 +133,7 @@ namespace Autodesk.Map.IM.Update.Xml
       } catch (Exception exc) {
         throw new XmlException(string.Format("Invalid XML file. Cannot convert the <Version>{0}</Version> value to a version number.",
                                              xmlReader.Value), exc);
+      }
       }
     }
     
