@@ -409,7 +409,7 @@ namespace Autodesk.Map.IM.Update.Xml
             // comparison is by reference, and an equal but distinct instance still counts as a
             // change and raises events. Arguments typed as string bind to the non-generic
             // overload, which compares ordinally.
-            if (default(TField) != null)
+            if (typeof(TField).IsValueType)
             {
                 if (object.Equals(valueField, newValue))
                 {
