@@ -230,6 +230,16 @@ namespace Autodesk.Map.IM.Update.Xml
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
                     this.AfterRemovingItems(e);
                     break;
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
+                    // The replaced items are released first, so the new items do not clash with
+                    // the values of the nodes they replace.
+                    this.AfterRemovingItems(e);
+                    foreach (object item in e.NewItems)
+                    {
+                        this.ValidateAndAddNewNode((XmlUpdateNode)item, sender);
+                    }
+
+                    break;
                 default:
                     break;
             }
