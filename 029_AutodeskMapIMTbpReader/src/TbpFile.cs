@@ -373,6 +373,10 @@ namespace Autodesk.Map.IM.TbpReader
                         // Re-reading the cache here stops the compare-exchange from failing
                         // forever against a stale snapshot.
                         tempFiles = files;
+                        if (tempFiles != null && tempFiles.TryGetValue(key, out array))
+                        {
+                            break;
+                        }
                     }
                     else
                     {
