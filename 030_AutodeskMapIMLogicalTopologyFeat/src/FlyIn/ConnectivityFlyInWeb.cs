@@ -227,8 +227,8 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules.FlyIn
 				}
 				else if (!AreTabsMatching(topologies)) 
 				{
-					// newFeature may be null here, and ShowFlyIn then throws.
-					if (!ShowFlyIn(newFeature)) {
+					// A deleted feature (newFeature null) hides the fly-in, as ShowFlyIn rejects null.
+					if (newFeature == null || !ShowFlyIn(newFeature)) {
 						HideFlyIn();
 					}
 				}
