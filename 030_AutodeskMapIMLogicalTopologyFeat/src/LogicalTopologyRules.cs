@@ -301,12 +301,13 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules
 								{
 									foreach (FeatureCancelEventArgs args in matchingArgs)
 									{
+										SetValue(args, f);
 										// hack because FeatureAttributes don't always have the right values
 										foreach (string attribute in attributes)
 										{
-											// If any relevant attribute is null in either the
-											// event's feature or the database copy, the database
-											// copy is stored on the event. The after-update rule
+											// The database copy is stored on the event in every
+											// case, and stored again when a relevant attribute is
+											// null in either copy. The after-update rule
 											// only processes events that carry this value.
 											if (args.Feature.Attributes[attribute].IsDBNull || f.Attributes[attribute].IsDBNull)
 											{
