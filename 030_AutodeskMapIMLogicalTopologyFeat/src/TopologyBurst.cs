@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.LogicalTopology.FeatureRules
     protected virtual void Dispose(bool disposing)
     {
       var t = topologies;
-      if (t == null)
+      if (t == null || !disposing)
       {
         return;
       }
