@@ -63,6 +63,7 @@ namespace Autodesk.IDM.Embedded
                             {
                                 //we assume we have no possibility to create a sub directory so we use the temp directory itself
                                 sessionTempPath = Path.GetTempPath();
+                                deleteSessionTempPath = false;
                                 return sessionTempPath;
                             }
                         }
