@@ -266,7 +266,7 @@ namespace Autodesk.Map.IM.Tracing.Algorithms
 					return false;
 				}
 				// result is non-null here only when a start item was also an end item.
-				if (result != null && (forwardQueue.NextPriority >= resultCost ||
+				if (result != null && (forwardQueue.NextPriority >= resultCost &&
 				                       backwardQueue.NextPriority >= resultCost))
 				{
 					return true;
