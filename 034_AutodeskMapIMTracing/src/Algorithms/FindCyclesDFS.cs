@@ -104,10 +104,10 @@ namespace Autodesk.Map.IM.Tracing.Algorithms
 					switch (direction)
 					{
 						case Direction.Forward:
-							node = edge.EndNode;
+							node = edge.EndNode ?? edge.StartNode;
 							break;
 						case Direction.Backward:
-							node = edge.StartNode;
+							node = edge.StartNode ?? edge.EndNode;
 							break;
 						case Direction.Both:
 							node = edge.EndNode == null ? edge.StartNode : edge.EndNode;
