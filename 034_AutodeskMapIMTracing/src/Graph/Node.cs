@@ -164,18 +164,18 @@ namespace Autodesk.Map.IM.Tracing.Graph
 		}
 
 		/// <summary>
-		/// Compares the signed id, so toggling IsStopFeature changes both equality and the hash
-		/// code.
+		/// Compares the id magnitude, so toggling IsStopFeature changes neither equality nor the
+		/// hash code.
 		/// </summary>
 		public override bool Equals([CanBeNull] object obj)
 		{
 			var node = obj as Node<T>;
-			return node != null && node.id == id;
+			return node != null && node.Id == Id;
 		}
 
 		public override int GetHashCode()
 		{
-			return id.GetHashCode();
+			return Id.GetHashCode();
 		}
 
 		private static readonly Edge<T>[] empty = new Edge<T>[0];
