@@ -39,7 +39,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
             }
             command = selectCommand;
             dataAdapter = factory.CreateDataAdapter();
-            dataAdapter.SelectCommand = factory.CreateCommandWrapper((IDbCommand)command);
+            dataAdapter.SelectCommand = factory.CreateCommandWrapper(command.FdoAdoCommand);
         }
 
         internal FdoDataAdapter(String selectCommand , FdoConnection connection)
