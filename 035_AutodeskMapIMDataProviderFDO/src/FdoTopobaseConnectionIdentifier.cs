@@ -111,9 +111,9 @@ namespace Autodesk.Map.IM.Data.Provider.FDO
             if (dataStore != null)
             {
                 // Applied after the loop, so DataStore wins over Username whatever their order,
-                // and the password is emptied.
+                // and a missing password becomes empty.
                 UserName = dataStore;
-                Password = string.Empty;
+                if (Password == null) { Password = string.Empty; }
             }
         }
 
