@@ -109,9 +109,8 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.TB
             }
 
             var oraIdentifier = fdoConnection.Identifier as ConnectionIdentifier.Oracle;
-            // The name is upper-cased, so a user created with a mixed-case quoted name would not
-            // match here.
-            string queryText = string.Format(CultureInfo.CurrentCulture, "DROP USER \"{0}\" CASCADE", oraIdentifier.UserName.ToUpper(CultureInfo.CurrentCulture).Replace("\"", "\"\""));
+            // The name is quoted as given, matching the case-preserving name used by CreateUser.
+            string queryText = string.Format(CultureInfo.CurrentCulture, "DROP USER \"{0}\" CASCADE", oraIdentifier.UserName.Replace("\"", "\"\""));
 
             try
             {
