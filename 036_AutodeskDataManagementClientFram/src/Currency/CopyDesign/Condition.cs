@@ -17,8 +17,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
     public sealed class SearchCondition : PropertySerializationBase
     {
         /// <summary>
-        /// Unique per instance and used only for hashing, so two conditions that are equal by
-        /// Equals still hash differently.
+        /// Unique per instance.
         /// </summary>
         private readonly string m_systemName;
         private readonly string m_systemNamePrefix = "Condition";
@@ -133,7 +132,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 
         public override int GetHashCode()
         {
-            return m_systemName.GetHashCode();
+            return m_value == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(m_value);
         }
 
         /// <summary>
@@ -154,7 +153,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
                 return false;
             }
             
-            if ((String.Compare(comp.m_comparer.UserInterfaceName, m_comparer.UserInterfaceName) == 0) && (String.Compare(comp.m_value, m_value, true) == 0))
+            string compName = comp.m_comparer == null ? null : comp.m_comparer.UserInterfaceName;
+            string name = m_comparer == null ? null : m_comparer.UserInterfaceName;
+            bool sameComparer = (comp.m_comparer == null && m_comparer == null) ? comp.m_conditionType == m_conditionType : String.Compare(compName, name) == 0;
+            if (sameComparer && (String.Compare(comp.m_value, m_value, true) == 0))
             {
                 return true;
             }
