@@ -463,9 +463,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.CopyDesign
 
         public override int GetHashCode()
         {
-            // The hash comes from the definition object, while equality below compares system
-            // names. An unresolved definition makes this throw.
-            return this.PropertyDef.GetHashCode();
+            // The hash comes from the definition's system name, as equality below does. An
+            // unresolved definition hashes to zero.
+            return this.PropertyDef?.SystemName?.GetHashCode() ?? 0;
         }
 
         public override bool Equals(object obj)
