@@ -90,7 +90,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
 #region System.Object overrides
         public override int GetHashCode()
         {
-            return this.m_uniqueIdentifier.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.m_uniqueIdentifier);
         }
 
         public override bool Equals(object obj)
@@ -100,7 +100,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities
             {
                 return false;
             }
-            // Compares names ignoring case, but GetHashCode hashes the name case-sensitively.
+            // Compares names ignoring case, as GetHashCode hashes the name.
             return entity.m_uniqueIdentifier.Equals(this.m_uniqueIdentifier, StringComparison.InvariantCultureIgnoreCase);
         }
 #endregion
