@@ -45,7 +45,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency
 
             // The preview length follows the default code, not the longest code. A default "AB"
             // previews as "??".
-            int len = DefaultValue.Length;
+            int len = (DefaultValue ?? string.Empty).Length;
             return new string('?', len);
         }
 
