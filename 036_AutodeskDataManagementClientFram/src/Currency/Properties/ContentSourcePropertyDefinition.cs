@@ -129,8 +129,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
         #region Equal Methods
 
         /// <summary>
-        /// Equality ignores case on the moniker, but GetHashCode below is case-sensitive. Monikers
-        /// that differ only in case can compare equal yet hash apart in dictionaries.
+        /// Equality ignores case on the moniker, and GetHashCode below ignores case as well.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -142,7 +141,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
 
         public override int GetHashCode()
         {
-            return m_moniker.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(m_moniker);
         }
 
         #endregion
