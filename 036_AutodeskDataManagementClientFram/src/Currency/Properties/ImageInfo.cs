@@ -115,7 +115,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
 
                 if (updatedImage != null)
                 {
-                    if (m_image != null)
+                    if (m_image != null && !ReferenceEquals(m_image, updatedImage))
                         m_image.Dispose();
                     m_image = updatedImage;
                 }
