@@ -149,8 +149,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
             {
                 bool ret = true;
                 restricitonMessage = string.Empty;
-                // changedValue reports only the last constraint resolved; a change from an earlier
-                // constraint is not passed on to the next.
+                // changedValue reports only the last constraint that resolved with changes; a change
+                // from an earlier constraint is not passed on to the next.
                 changedValue = null;
 
                 Dictionary<PropertyConstraintType, PropertyConstraint> categoryConstraints = null;
@@ -171,7 +171,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
                     {
                         // Each constraint sees the original value, not any value changed by a
                         // previous constraint.
-                        PropertyConstraint.ResolveResult cr = c.Value.Resolve( value, out changedValue );
+                        object resolvedValue;
+                        PropertyConstraint.ResolveResult cr = c.Value.Resolve( value, out resolvedValue );
+                        if( cr == PropertyConstraint.ResolveResult.PassWithChanges )
+                            changedValue = resolvedValue;
 
                         // A pass that needs a change counts as a failure when changes are not
                         // allowed.
@@ -198,7 +201,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties
                         // already tested, so nothing runs twice.
                         if( !testedConstraints.Contains( ec.Key ) )
                         {
-                            PropertyConstraint.ResolveResult cr = ec.Value.Resolve( value, out changedValue );
+                            object resolvedValue;
+                            PropertyConstraint.ResolveResult cr = ec.Value.Resolve( value, out resolvedValue );
+                            if( cr == PropertyConstraint.ResolveResult.PassWithChanges )
+                                changedValue = resolvedValue;
 
                             if( cr == PropertyConstraint.ResolveResult.Failed ||
                                cr == PropertyConstraint.ResolveResult.PassWithChanges && allowChanges == false )
