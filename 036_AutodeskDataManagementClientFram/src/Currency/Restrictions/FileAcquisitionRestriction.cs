@@ -11,8 +11,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions
     public sealed class FileAcquisitionRestriction : EntityRestriction
     {
         /// <summary>
-        /// Bit flags. LocalFilePathTooLong and FileOutOfScope share 128, so the two cannot be told
-        /// apart by value.
+        /// Bit flags. Each code has its own value, so every code can be told apart from the others
+        /// by value.
         /// </summary>
         [FlagsAttribute]
         public enum RestrictionCode
@@ -29,7 +29,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency.Restrictions
 
             LocalFilePathTooLong = 128, // in case of checkout, the path to relocated file is too long, hence checkout would cause files to be downloaded in a folder totally different from original
 
-            FileOutOfScope = 128,
+            FileOutOfScope = 512,
 
             // not known yet: the file may still be acquired
             Undetermined = 256,
