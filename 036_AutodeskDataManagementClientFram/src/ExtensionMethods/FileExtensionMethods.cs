@@ -446,11 +446,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods
                             //transfer data to the local file - it may be compressed
                             //finalpart is a temporary convienence preventing the inability to tell if on last chunk until after
                             //full part is extracted.
+                            firstByte = lastByte + 1;
                             lastByte += chunkSize;   //move on to next piece
                             // A part shorter than the chunk size is taken as the last one.
                             finalPart = (contents.UncompressedSize < chunkSize);
                             aggregator.WritePart(contents, finalPart);
-                            firstByte = lastByte + 1;
                         }
                     }
                 }
@@ -461,6 +461,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods
                         System.GC.Collect();
                         oomAlreadyGCdOnce = true;
                         retry = aggregator.HandleException(ex);
+                        if (!retry)
+                            throw;
                     }
                     else
                         throw;
@@ -532,6 +534,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods
                         System.GC.Collect();
                         oomAlreadyGCdOnce = true;
                         retry = aggregator.HandleException(ex);
+                        if (!retry)
+                            throw;
                     }
                     else
                         throw;
@@ -608,6 +612,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.ExtensionMethods
                 if (m_numParts == 1 && finalPart)
                 {
                     FileSystemUtils.WriteFile(cleanerUpper, m_fullPathWithFileName);
+                    ResultFilePath = m_fullPathWithFileName;
                     // If the whole download was one chunk than there is no temp dir and therefore no cleanup required.
                     m_cleanup = false;
                 }
