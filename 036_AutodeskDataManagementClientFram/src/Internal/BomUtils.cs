@@ -109,12 +109,17 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
         /// <returns>The BoM index. -1 if not found</returns>
         public static int FindComponentIndex(BOM bom, long xRefId, long masterId, string name, Dictionary<long, long> iterationsToMasterIds)
         {
-            // Components are tested in array order, and the first component that passes any of the
-            // three tests wins, even if a later one matches the xref exactly.
+            // An exact xref match anywhere in the array is searched for first; otherwise components
+            // are tested in array order, and the first one that passes the remaining tests wins.
             int retVal = -1;
             //First chance: exact match of xrefs
             if (bom != null)
             {
+                for (int i = 0; i < bom.CompArray.Length; ++i)
+                {
+                    if (bom.CompArray[i].XRefId == xRefId)
+                        return i;
+                }
                 for (int i = 0; i < bom.CompArray.Length; ++i)
                 {
                     BOMComp comp = bom.CompArray[i];
@@ -320,8 +325,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal
             {
                 BOMComp comp = bom.CompArray[i];
                 rootCandidates.Add(i);
-                // Dictionary.Add throws if two components share an id.
-                compIdToIndexMap.Add(comp.Id, i);
+                // When two components share an id, the first one in array order is kept in the map.
+                if (!compIdToIndexMap.ContainsKey(comp.Id))
+                    compIdToIndexMap.Add(comp.Id, i);
             }
             if (bom.InstArray != null)
             {
