@@ -186,7 +186,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.ExtensionHandl
                     if (!SupportedExtensionIds.Any() || supportsAll || SupportedExtensionIds.Contains(extensionId))
                     {
                         // Do we exclude all that were not explicitly named.
-                        if (excludesAll == true && supportsAll == false)
+                        if (excludesAll == true && supportsAll == false && !SupportedExtensionIds.Contains(extensionId))
                         {
                             // No, we don't add it.
                             continue;
