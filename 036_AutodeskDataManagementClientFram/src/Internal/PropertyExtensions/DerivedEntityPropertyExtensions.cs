@@ -244,10 +244,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
             }
             // The first test is contained in the second and adds no case of its own. The third
             // test holds when every configured class id carries this algorithm. With no class ids
-            // configured, both counts are 0, so it holds for every algorithm checked.
+            // configured, the third test does not apply.
             if ((numAssociations == 1 && numAssociationsWithAlg == 1)
                 || (numAssociationsWithAlg == numAssociations)
-                || (numRelevantAssociations == m_entityClassIdsToDeriveFrom.Count))
+                || (m_entityClassIdsToDeriveFrom.Count > 0
+                    && numRelevantAssociations == m_entityClassIdsToDeriveFrom.Count))
             {
                 propDef.SetRetrievalAlgorithm(alg, DerivedEntity.DerivedEntityClass.Id);
             }
