@@ -82,7 +82,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
             if (existingPropDefs.ContainsKey("NumManualAttachments"))
             {
                 // create a new HasAttachments property to wrap the NumManualAttachments property
-                PropertyDefinition propDefAttachments = new PropertyDefinition(0, new List<PropertyDefinitionToEntityClassAssociation>(), "Entity!HasAttachments", Resource.propDefAttachmentsDisplayName, PropertyDefinition.PropertyDataType.Bool);
+                PropertyDefinition propDefNumAttach = existingPropDefs["NumManualAttachments"];
+                PropertyDefinition propDefAttachments = new PropertyDefinition(0, propDefNumAttach.AssociatedEntityClasses, "Entity!HasAttachments", Resource.propDefAttachmentsDisplayName, PropertyDefinition.PropertyDataType.Bool);
+                propDefAttachments.AddDependency(propDefNumAttach);
                 propDefAttachments.SetRetrievalAlgorithm(PropertyDefinition.ERetrievalAlgorithm.Standard, null);
                 propDefs.Add(propDefAttachments);
             }
@@ -471,9 +473,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                         if (val == true)
                             break;
                     }
-                    // Entity!HasAttachments is created with an empty entity-class list and no
-                    // dependency in GetCustomPropertyDefinitions. Any dependency it has must be
-                    // added elsewhere, otherwise this always sets false.
+                    // Entity!HasAttachments is created in GetCustomPropertyDefinitions with the
+                    // entity classes of NumManualAttachments and a dependency on it.
                     resultValues.SetValue(entity, propDefHasAttachments, val);
                 }
 
