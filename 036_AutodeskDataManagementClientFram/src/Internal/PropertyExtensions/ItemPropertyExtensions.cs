@@ -268,19 +268,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                         ImageInfo imageInfo = new ImageInfo("Item", ImageIds.Item_16.GetImage());
                         resultValues.SetValue(entity, entityIconPropDef, imageInfo);
                     }
-                    if (thumbnailPropDef != null)
+                    if (thumbnailPropDef != null && resultValues.GetValue(entity, thumbnailPropDef) == null)
                     {
                         // A thumbnail value already filled in earlier is kept as is; the item icon
                         // is only a fallback when none exists.
-                        object thumbnailValue = resultValues.GetValue(entity, thumbnailPropDef);
-                        if (thumbnailValue != null)
-                        {
-                            // An item whose thumbnail already has a value skips the rest of its
-                            // loop body, so its vault status image is never set either; only the
-                            // entity icon, set above, still applies.
-                            continue;
-                        }
-
                         byte[] generatedValue = null;
 
                         Framework.Currency.ShellIconSize iconSize = settings.GetPropertyIconSize(thumbnailPropDef.SystemName);
