@@ -77,6 +77,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault
             // When false, the web service layer must not show dialogs. This matters for services
             // and console hosts, where no window can be shown.
             Autodesk.Connectivity.WebServicesTools.WebServiceManager.AllowUI = uiApplication;
+            RegisterExceptionParserServices();
         }
 
         /// <summary>
