@@ -45,9 +45,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
             // still hang under a valid root.
             var smartClosureEntityReferences = referencesToSmartClosureCandidates.SelectMany(x => GetRelatedReferencesCollection(x.Key)).Except(validChildren).ToHashSet();
 
-            // Definitions are excluded only against the first-pass deletions, not against
+            // Definitions are excluded against the first-pass deletions and against
             // validDefinitions. Entities are excluded against validEntities.
-            var smartClosureDefinitions = (smartClosureEntityReferences.Select(x => x.Child).Concat(smartClosureEntityReferences.Select(x => x.OriginalChild)).Except(defsToDelete)).ToHashSet();
+            var smartClosureDefinitions = (smartClosureEntityReferences.Select(x => x.Child).Concat(smartClosureEntityReferences.Select(x => x.OriginalChild)).Except(defsToDelete).Except(validDefinitions)).ToHashSet();
             var smartClosureEntities = smartClosureEntityReferences.Select(x => x.Child.Entity).Concat(smartClosureEntityReferences.Select(x => x.OriginalChild.Entity)).Except(validEntities).ToHashSet();
 
             // These unions run after the queries above have been fully evaluated into sets, so
