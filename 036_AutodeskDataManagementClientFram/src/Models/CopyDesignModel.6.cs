@@ -272,6 +272,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 			CopyDesignGetRelationshipsResult gatheringResults)
 		{
 			IDisposable modifyingActionScoper = ModifyingActionScoper_();
+			try
+			{
 
 			AddOrUpdateReplacementTargetEntities(replacementEntity);
 
@@ -296,11 +298,18 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 // Setting it to null afterwards makes each later definition open its own step.
                 using (modifyingActionScoper ?? (modifyingActionScoper = ModifyingActionScoper_()))
                 {
+                    modifyingActionScoper = null;
                     var references = copiedListOfReferences[definitionBeingReplaced];
                     ReplaceReferencesInBulk(references.Except(deltaReferences), newDefinition);
                 }
 
                 modifyingActionScoper = null;
+			}
+			}
+			finally
+			{
+				if (modifyingActionScoper != null)
+					modifyingActionScoper.Dispose();
 			}
 		}
 
@@ -395,6 +404,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 			CopyDesignGetRelationshipsResult gatherRelationshipResults)
 		{
 			IDisposable modifyingActionScoper = ModifyingActionScoper_();
+			try
+			{
 
 			AddOrUpdateReplacementTargetEntities(replacementEntity);
 
@@ -408,11 +419,20 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 				// As above, the first reference shares the step that added the gathered
 				// relationships. Each later reference gets its own step.
 				using (modifyingActionScoper ?? (modifyingActionScoper = ModifyingActionScoper_()))
+				{
+					modifyingActionScoper = null;
 					ReplaceReference(
 						reference,
 						newDefinition);
+				}
 
 				modifyingActionScoper = null;
+			}
+			}
+			finally
+			{
+				if (modifyingActionScoper != null)
+					modifyingActionScoper.Dispose();
 			}
 		}
 
