@@ -283,10 +283,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
         private void OnReferenceRemoved(IEnumerable<CopyDesignReference> references)
         {
-            // Evaluated lazily, so it has to run before RemoveKeys below. Each reference must
+            // Evaluated once here, so it has to run before RemoveKeys below. Each reference must
             // still have an entry in m_referencesToIsDDMOnly, or the indexer throws
             // KeyNotFoundException.
-            var ddmOnly = references.Where(r => m_referencesToIsDDMOnly[r]);
+            var ddmOnly = references.Where(r => m_referencesToIsDDMOnly[r]).ToList();
             SetReferencesDDMOnlyStatus(ddmOnly, false);
 
             // This runs after the DDM-only flags are cleared above, so the removed-DDM-only events
