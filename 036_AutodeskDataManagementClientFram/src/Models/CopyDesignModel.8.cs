@@ -115,14 +115,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 				var combinedEntities = EntitiesToGatherFor.Concat(newlyAddedEntities);
 				var combinedFiles = GetLatestFiles(combinedEntities);
 				m_relationshipResult = EntityOperationManager_GetRelationships(combinedFiles, m_gatheringOptions, ct);
+				var regatheredResult = m_relationshipResult;
 
-				// The lambda reads m_relationshipResult when the commit runs, not when it is
-				// built, so a later AddEntities call before commit changes which result is
-				// committed.
-				return new ActionCommittableResult(() => CommitAddEntitiesWithRegatherAsync(m_relationshipResult, newlyAddedEntities));
+				// The lambda holds the result gathered by this call, so a later AddEntities call
+				// before commit does not change which result is committed.
+				return new ActionCommittableResult(() => CommitAddEntitiesWithRegatherAsync(regatheredResult, newlyAddedEntities));
 			}
 
-			return new ActionCommittableResult(() => CommitAddEntitiesAsync(m_relationshipResult, newlyAddedEntities));
+			var relationshipResult = m_relationshipResult;
+			return new ActionCommittableResult(() => CommitAddEntitiesAsync(relationshipResult, newlyAddedEntities));
 		}
 
 		private void CommitAddEntitiesAsync(CopyDesignGetRelationshipsResult result, List<IEntity> newlyAddedEntities)
