@@ -100,7 +100,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
             // A reference may appear twice here, once passed in and once through its deleted child
             // definition.
-            var allReferencesToRemove = deletedReferences.Concat(referencesToRemove);
+            var allReferencesToRemove = deletedReferences.Concat(referencesToRemove).ToList();
 
             //
             // Remove the references given
