@@ -152,10 +152,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
             // Didn't find it, so try reloading the cache.
             if (category == null)
             {
-                // The reload pass ignores entityClassId and matches only the name chosen by
-                // useDisplayName, so it can return a category of another entity class.
+                // The reload pass keeps the entity class filter and matches only the name chosen
+                // by useDisplayName.
                 foreach (EntityCategory cat in getCategoryCache(true).Values)
                 {
+                    if (entityClassId != null && !cat.AssociatedEntityClass.Id.Equals(entityClassId))
+                        continue;
                     if (useDisplayName && cat.Name == categoryName)
                     {
                         category = cat;
@@ -578,6 +580,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
             // that carry that property.
             Dictionary<long, Dictionary<string, List<EntityCategory>>> propCategories = new Dictionary<long, Dictionary<string, List<EntityCategory>>>();
 
+            lock (CategoriesCacheKey)
             lock (PropertyCategoriesCacheKey)
             {
                 if (Library.Cache.Contains(m_conn, PropertyCategoriesCacheKey, ECacheScope.PerVault))
