@@ -84,25 +84,25 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 			// may each load.
 			if (m_customObjectDefs == null)
 			{
-				m_customObjectDefs = new ConcurrentDictionary<long, CustomObjectDefinition>();
+				var cache = new ConcurrentDictionary<long, CustomObjectDefinition>();
 				var defs = WebServiceManager.CustomEntityService.GetAllCustomEntityDefinitions();
 				if (defs != null)
 				{
 					foreach (var d in defs)
 					{
 						var co = new CustomObjectDefinition(d.Id, d.Name, d.DispName, d.DispNamePlural);
-						m_customObjectDefs[co.Id] = co;
+						cache[co.Id] = co;
 					}
 
 					//We need to batch up our calls to the service so that the number of mime parts doesn't get exceeded
 					//due to large number of icons, which are returned as CData mime parts.
-					var count = m_customObjectDefs.Count;
+					var count = cache.Count;
 					var maxMimeParts = getMaxMimeParts();
 					// The +1 covers the remainder, e.g. 250 definitions with 99 parts per call
 					// give 3 loops of 99, 99 and 52; the Count check stops an extra empty loop
 					// when count divides evenly.
 					var maxLoops = (count / maxMimeParts) + 1;
-					var defIds = new List<long>(m_customObjectDefs.Keys);
+					var defIds = new List<long>(cache.Keys);
 					for (var i = 0; i < maxLoops && defIds.Count > 0; i++)
 					{
 						var querySet = Math.Min(defIds.Count, maxMimeParts);
@@ -124,21 +124,22 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 									try
 									{
 										var icon = new Icon(mem);
-										m_customObjectDefs[subset[j]].Icon = icon;
+										cache[subset[j]].Icon = icon;
 									}
 									catch
 									{
-										m_customObjectDefs[subset[j]].Icon = Resource.DefaultCustomEntityIcon;
+										cache[subset[j]].Icon = Resource.DefaultCustomEntityIcon;
 									}
 								}
 							}
 							else
 							{
-								m_customObjectDefs[subset[j]].Icon = Resource.DefaultCustomEntityIcon; //The bytes were null from the service, so use default.
+								cache[subset[j]].Icon = Resource.DefaultCustomEntityIcon; //The bytes were null from the service, so use default.
 							}
 						}
 					}
 				}
+				m_customObjectDefs = cache;
 			}
 			return m_customObjectDefs;
 		}
