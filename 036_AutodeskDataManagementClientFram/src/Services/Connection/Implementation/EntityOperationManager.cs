@@ -209,7 +209,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 			var isLatestIndicator = new List<bool>();
 
 			//   We have to key off each Id that we resolve, in case we get a null back from the web service
-			var orderedPersistIdentifierToFullPersistId = new Dictionary<string, string>();
+			var orderedPersistIdentifierToFullPersistId = new List<string>();
 
 			foreach (string persistentId in persistableIds)
 			{
@@ -230,9 +230,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 					noPrefixPersistId = persistentId.Substring(1);
 					orderedPersistIdentifiers.Add(noPrefixPersistId);
 					isLatestIndicator.Add(persistIdentifierType == m_persistableIdLatestPrefix);
-					// Dictionary.Add throws ArgumentException when two inputs share the same id
-					// after the prefix, such as "mX" and "vX".
-					orderedPersistIdentifierToFullPersistId.Add(noPrefixPersistId, persistentId);
+					// Each full id is kept at the same index as its stripped id, so inputs that
+					// share the same id after the prefix, such as "mX" and "vX", both resolve.
+					orderedPersistIdentifierToFullPersistId.Add(persistentId);
 				}
 			}
 
@@ -255,7 +255,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
 							true);
 
 						string persistId = persistIds[i];
-						string fullPersistableId = orderedPersistIdentifierToFullPersistId[persistId];
+						string fullPersistableId = orderedPersistIdentifierToFullPersistId[i];
 
 						result[fullPersistableId] = entInfo;
 					}
