@@ -63,12 +63,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
                 return resultSet;
             }
 
-            // Shared by every parent in the loop, so a parent id seen in an earlier group is not
-            // added to the later group's parent set.
+            // Emptied at the start of each parent's group, so every group is built only from its
+            // own reply.
             var apiFolderDictionary = new Dictionary<long, List<Folder>>();
             List<long> cloakedFolders;
             for (int i = 0; i < parentFolderIds.Count(); i++)
             {
+                apiFolderDictionary.Clear();
                 var areThereAnyLevelsBelowMe = new HashSet<long>();
                 var arrayOfFolderCollectionsFromAPI = apiFolders[i].Folders;
                 if (arrayOfFolderCollectionsFromAPI != null)
