@@ -282,8 +282,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
         {
             lock (m_workingFolders)
             {
-                // No reload first: clearing does not depend on file contents, and Save still skips
-                // if stale.
+                // Reload first so the cache is current and Save does not skip the write.
+                LoadWhenStale();
                 m_workingFolders.Clear();
                 Save();
             }
@@ -337,16 +337,16 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Connection.Imp
                         System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(WorkingFoldersSerializer));
                         //read it in and create a node
                         WorkingFoldersSerializer sericCont = serializer.Deserialize(oMemStream) as WorkingFoldersSerializer;
-                        // A duplicate VirtualPath in the file makes Add throw; the catch below
-                        // then leaves a partial dictionary and m_stale still true, so the next
-                        // call retries.
+                        // A duplicate VirtualPath in the file keeps its last entry; a read or
+                        // parse failure lands in the catch below with m_stale still true, so the
+                        // next call retries.
                         oMemStream.Close();
 
                         if (sericCont != null)
                         {
                             foreach (WorkingFoldersSerializer.WorkingFolder wf in sericCont.Folders)
                             {
-                                m_workingFolders.Add(wf.VirtualPath, wf.PhysicalPath);
+                                m_workingFolders[wf.VirtualPath] = wf.PhysicalPath;
                             }
                         }
                     }
