@@ -30,12 +30,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services
         }
 
         /// <summary>
-        /// Disposes but keeps the reference, so a later GetReferences reuses the disposed instance
-        /// instead of reloading.
+        /// Disposes and clears the reference, so a later GetReferences loads a new instance.
         /// </summary>
         public static void UnloadFileOperationsImpl()
         {
             if (_impl != null) _impl.Dispose();
+            _impl = null;
         }
 
         private static IFileOperationsService LoadFileOperationsImpl()
