@@ -125,7 +125,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
 
         /// <summary>
         /// Unlike GetFileIdentity, the path is not lower-cased, so a differently cased path adds a
-        /// second entry; no lock is taken.
+        /// second entry.
         /// </summary>
         public void UpdateFileIdentity(FilePathAbsolute filePath, int checksum)
         {
@@ -134,20 +134,29 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Services.Implementation
             FileIdentity.Identity realIdentity = new FileIdentity.Identity(localFile.CreationTime, localFile.LastWriteTime, checksum);
 
             // Update our latest info
-            m_FilePathToChecksumCache[filePath] = realIdentity;
+            lock (m_FilePathToChecksumCache)
+            {
+                m_FilePathToChecksumCache[filePath] = realIdentity;
+            }
         }
 
         public void DeleteFileIdentity(FilePathAbsolute filePath)
         {
             if (filePath != null)
             {
-                m_FilePathToChecksumCache.Remove(filePath);
+                lock (m_FilePathToChecksumCache)
+                {
+                    m_FilePathToChecksumCache.Remove(filePath);
+                }
             }
         }
 
         public void Clear()
         {
-            m_FilePathToChecksumCache.Clear();
+            lock (m_FilePathToChecksumCache)
+            {
+                m_FilePathToChecksumCache.Clear();
+            }
         }
 
         public void Save(FilePathAbsolute filePath)
