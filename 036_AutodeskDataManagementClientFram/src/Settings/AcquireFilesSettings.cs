@@ -426,10 +426,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
         private bool DefaultPreFileAcquireBehavior_ShouldSkipDownload(IFileAcquisitionOperation fileOp, FileAcquisitionInfo info)
         {
             // If the file on the disk is the same, or has the same checksum but a different date,
-            // the download is not skipped here.
+            // the download is skipped here.
             if ((info & (FileAcquisitionInfo.FileOnDiskIsTheSame | FileAcquisitionInfo.FileOnDiskHasSameChecksumButDifferentDate)) != 0)
             {
-                return false;
+                return true;
             }
 
             // Don't download a file if it needs sync with remote site and we always should validate
@@ -659,6 +659,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Settings
                     m_fileOps = fileOps;
                     m_restrictions = restrictions;
                     m_fileAssocsLookup = fileAssocsLookup;
+                    FileIdToAssociationsLookup = fileAssocsLookup;
                     m_defaultBehavior = defaultBehavior;
                 }
 
