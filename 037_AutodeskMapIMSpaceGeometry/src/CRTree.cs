@@ -1984,9 +1984,10 @@ namespace Autodesk.Map.IM.SpaceGeometry
 
                     if (parent == null) // i.e. leaf = root
                     {
-                        // If the root empties, the tree is empty. Only the root mean needs
+                        // If the root empties, the tree is empty. The root mean and box need
                         // resetting.
                         this.mean = Point3D.Origin;
+                        this.boundingBox = new MutableBoundingBox3D<Node>(this);
                         return true;
                     }
 
