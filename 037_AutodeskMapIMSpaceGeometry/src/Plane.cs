@@ -660,8 +660,8 @@ namespace Autodesk.Map.IM.SpaceGeometry
 				double normA = (-matrix[0][2] - normB * matrix[0][1]) / matrix[0][0];
 
 				// The candidate is accepted only if it satisfies the unreduced system. The
-				// tolerance is absolute and scaled by the candidate's length.
-				double tol = Math.Sqrt(normA * normA + normB * normB + 1) * 1e-9;
+				// tolerance is scaled by the candidate's length and by the spread of the points.
+				double tol = Math.Sqrt(normA * normA + normB * normB + 1) * 1e-9 * Math.Max(1.0, xxsum + yysum + zzsum);
 
 				if (Math.Abs(xxsum * normA + xysum * normB + xzsum - normA * lambda) < tol &&
 					Math.Abs(xysum * normA + yysum * normB + yzsum - normB * lambda) < tol &&
@@ -676,7 +676,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
 			if (matrix[0][0] != 0)
 			{
 				double loneB = matrix[0][1] / matrix[0][0];
-				double tol = Math.Sqrt(loneB * loneB + 1) * 1e-9;
+				double tol = Math.Sqrt(loneB * loneB + 1) * 1e-9 * Math.Max(1.0, xxsum + yysum + zzsum);
 
 				if (Math.Abs(xxsum * loneB - xysum - loneB * lambda) < tol &&
 					Math.Abs(xysum * loneB - yysum + lambda) < tol &&
