@@ -115,13 +115,13 @@ namespace Autodesk.Map.IM.SpaceGeometry
             double tzz = tz * Z;
 
             outRotVec1.X = 1 - (tyy + tzz);
-            outRotVec1.Y = txy - twz;
-            outRotVec1.Z = txz + twy;
-            outRotVec2.X = txy + twz;
+            outRotVec1.Y = txy + twz;
+            outRotVec1.Z = txz - twy;
+            outRotVec2.X = txy - twz;
             outRotVec2.Y = 1 - (txx + tzz);
-            outRotVec2.Z = tyz - twx;
-            outRotVec3.X = txz - twy;
-            outRotVec3.Y = tyz + twx;
+            outRotVec2.Z = tyz + twx;
+            outRotVec3.X = txz + twy;
+            outRotVec3.Y = tyz - twx;
             outRotVec3.Z = 1 - (txx + tyy);
         }
 
@@ -147,9 +147,9 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 s = Math.Sqrt(trace + 1.0);
                 outQuat.W = 0.5 * s;
                 s = 0.5 / s;
-                outQuat.X = (rot[2].Y - rot[1].Z) * s;
-                outQuat.Y = (rot[0].Z - rot[2].X) * s;
-                outQuat.Z = (rot[1].X - rot[0].Y) * s;
+                outQuat.X = (rot[1].Z - rot[2].Y) * s;
+                outQuat.Y = (rot[2].X - rot[0].Z) * s;
+                outQuat.Z = (rot[0].Y - rot[1].X) * s;
             }
             else
             {
@@ -171,7 +171,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 s = Math.Sqrt(rot[i][i] - rot[j][j] - rot[k][k] + 1.0);
                 outQuat[i] = 0.5 * s;
                 s = 0.5 / s;
-                outQuat.W = (rot[k][j] - rot[j][k]) * s;
+                outQuat.W = (rot[j][k] - rot[k][j]) * s;
                 outQuat[j] = (rot[j][i] + rot[i][j]) * s;
                 outQuat[k] = (rot[k][i] + rot[i][k]) * s;
             }
@@ -268,7 +268,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
             // undefined, so a half-turn about any axis perpendicular to rkV1 is built.
             if (rotation.W != 0.0)
             {
-                Vector3D cross = VectorOperations.Cross(bisector, rkV1);
+                Vector3D cross = VectorOperations.Cross(rkV1, bisector);
                 rotation.X = cross.X;
                 rotation.Y = cross.Y;
                 rotation.Z = cross.Z;
