@@ -495,7 +495,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
                 if (v1.Y < 0)
                     v1.Reverse();
                 Vector3D v2 = other.Vector;
-                if (v2.Y < 0)
+                if (v2.X < 0 || (v2.X == 0 && v2.Y < 0))
                     v2.Reverse();
                 int r1 = v1.CompareTo(v2);
                 if (r1 != 0)
@@ -507,7 +507,7 @@ namespace Autodesk.Map.IM.SpaceGeometry
             if (v1.Z < 0)
                 v1.Reverse();
             Vector3D v3 = other.Vector;
-            if (v3.Z < 0)
+            if (v3.X < 0 || (v3.X == 0 && (v3.Y < 0 || (v3.Y == 0 && v3.Z < 0))))
                 v3.Reverse();
             int r2 = v1.CompareTo(v3);
             if (r2 != 0)
