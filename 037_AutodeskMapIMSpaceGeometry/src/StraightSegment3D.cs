@@ -467,8 +467,10 @@ namespace Autodesk.Map.IM.SpaceGeometry
         /// <returns> The distance from start to the given point </returns>
         public override double AbscissaOf(Point3D p)
         {
-            // Subtracting the parameter of start makes the result zero at start.
-            return straight.CalculateTFor(p) - straight.CalculateTFor(start);
+            // Subtracting the parameter of start makes the result zero at start. The sign follows
+            // the segment's direction, which may oppose the shared straight's direction.
+            double t = straight.CalculateTFor(p) - straight.CalculateTFor(start);
+            return straight.CalculateTFor(end) < straight.CalculateTFor(start) ? -t : t;
         }
 
         /// <summary>
