@@ -112,7 +112,7 @@ namespace Autodesk.Map.IM.Chart
         /// <param name="filename"></param>
         public void LoadTemplateFile(string filename)
         {
-            StreamReader sr = new StreamReader(filename, System.Text.UTF8Encoding.Default);
+            StreamReader sr = new StreamReader(filename, System.Text.UTF8Encoding.UTF8);
             LoadTemplateXML(sr.ReadToEnd());
             sr.Close();
         }
