@@ -1121,13 +1121,16 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 		/// <summary>
 		/// A multi-selection can be grouped only when it is contiguous and its brackets balance, so
 		/// the new pair cannot cross an existing group. Only the last condition may end below zero,
-		/// and the running balance must not end positive. One or no selection returns true.
+		/// and the running balance must not end positive. One selection returns true; no selection
+		/// returns false.
 		/// </summary>
 		private bool CanGroup()
 		{
 			bool valid = true;
 
-			if (builderList.SelectedIndices.Count > 1)
+			if (builderList.SelectedIndices.Count == 0)
+				valid = false;
+			else if (builderList.SelectedIndices.Count > 1)
 			{
 				// ensure that the selection is continuous
 				if (!SelectionIsContinuous())
@@ -1751,7 +1754,12 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 					LocalizedStrings.GetString("ExpressionEditors.DiscardChanges"), MessageBoxButtons.YesNo))
                     e.Cancel = false;
 				else
+				{
 					e.Cancel = true;
+					// The builder list is refilled so it matches the conditions kept above.
+					if (!advancedEditing)
+						DisplayAppropriateEditor();
+				}
 			}
 		}
 
