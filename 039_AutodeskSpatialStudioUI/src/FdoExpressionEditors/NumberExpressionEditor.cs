@@ -954,7 +954,7 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 
 		private bool CanGroup()
 		{
-			bool canGroup = true;
+			bool canGroup = this.builderList.SelectedIndices.Count > 0;
 			
 			// Only two or more components can be grouped.
 			if (this.builderList.SelectedIndices.Count > 1) 
