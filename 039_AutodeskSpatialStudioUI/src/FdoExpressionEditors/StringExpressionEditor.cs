@@ -1220,6 +1220,17 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 				// change in the discard check.
 				HasNoIncompleteComponents(string.Empty, true);
 				RebuildExpression();
+
+				// keep the list box in step with the clause list in case the close is refused
+				if (componentList.Count == 0)
+					componentList.Add(new Clause());
+				builderList.Items.Clear();
+				foreach (Clause clause in componentList)
+					builderList.Items.Add(clause.ToString());
+				builderList.SelectedIndex = 0;
+				updateEditor = true;
+				EnableToolbarButtons();
+				m_bIdleRequested = true;
 			}
 
 			cancelRequest = true;
