@@ -57,6 +57,8 @@ namespace Autodesk.Spatial.Studio.UI.Forms
                 bool colorChanged = false;
                 if( ndx > -1 )
                 {
+                    if( ndx == comboBox.Items.Count-1 )
+                        customColor = value;
                     colorChanged = (comboBox.SelectedIndex != ndx);
                     comboBox.SelectedIndex = ndx;
                 }
