@@ -113,7 +113,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
 		{
 			// Move the newly selected page to the front; Remove does nothing if it is not in the
 			// list.
-			if (SelectedIndex < TabPages.Count)
+			if (SelectedIndex >= 0 && SelectedIndex < TabPages.Count)
 			{
 				recentPages.Remove(SelectedTab);
 				recentPages.Insert(0, SelectedTab);
