@@ -20,6 +20,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
         private CustomDataGridComboBox comboBox;
         private System.ComponentModel.Container components = null;
         private bool ignoreEvents;
+        private ToolTip toolTip = new ToolTip();
 
         /// <summary>
         /// Validated event. Chekc the value property for the current value.
@@ -105,12 +106,10 @@ namespace Autodesk.Spatial.Studio.UI.Forms
         {
             get 
             {
-                ToolTip toolTip = new ToolTip();
                 return toolTip.GetToolTip(this.comboBox);
             }
             set
             {
-                ToolTip toolTip = new ToolTip();
                 toolTip.SetToolTip(this.comboBox, value);
             }
         }
@@ -175,6 +174,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
                 {
                     components.Dispose();
                 }
+                toolTip.Dispose();
             }
             base.Dispose( disposing );
         }
