@@ -134,9 +134,13 @@ namespace Autodesk.Spatial.Studio.UI.PreferenceFramework
 
                 if (source is IntArrayProperty)
                 {
-                    // BoolArrayProperty counts as an array but has no branch here. Its key gets
-                    // Type only, with no Length or elements.
                     WriteRegArrayLengthAndValues(propKey, (source as IntArrayProperty).Value);
+                }
+                else if (source is BoolArrayProperty)
+                {
+                    // Bool elements are stored in their string form, which is why the restore
+                    // parses text.
+                    WriteRegArrayLengthAndValues(propKey, (source as BoolArrayProperty).Value);
                 }
                 else if (source is StringArrayProperty)
                 {
@@ -212,6 +216,14 @@ namespace Autodesk.Spatial.Studio.UI.PreferenceFramework
                                     // CopyTo throws if a stored element has the wrong registry
                                     // type. The catch below leaves the property unchanged.
                                     values.CopyTo(destValues);
+                                    dest.Value = destValues;
+                                }
+                                else if (destination is BoolArrayProperty)
+                                {
+                                    BoolArrayProperty dest = destination as BoolArrayProperty;
+                                    bool[] destValues = new bool[arrayLen];
+                                    for (int i = 0; i < arrayLen; i++)
+                                        destValues[i] = Boolean.Parse(values[i].ToString());
                                     dest.Value = destValues;
                                 }
                                 else if (destination is StringArrayProperty)
