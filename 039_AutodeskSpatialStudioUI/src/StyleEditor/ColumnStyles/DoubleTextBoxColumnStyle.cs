@@ -164,10 +164,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
       {
          if (textBox.Visible)
          {
-            // Unlike Commit, this uses Double.Parse, which throws on text that is not a number
-            // instead of dropping it.
-            if ((double)GetColumnValueAtRow(source, rowNum) != Double.Parse(textBox.Text, NumberFormatInfo.CurrentInfo))
-               SetColumnValueAtRow(source, rowNum, Double.Parse(textBox.Text, NumberFormatInfo.CurrentInfo));
+            // Like Commit, text that is not a number is dropped and the cell keeps its old value.
+            double newVal;
+            if (Double.TryParse(textBox.Text, NumberStyles.Float | NumberStyles.AllowThousands,
+                 NumberFormatInfo.CurrentInfo, out newVal)
+                && (double)GetColumnValueAtRow(source, rowNum) != newVal)
+               SetColumnValueAtRow(source, rowNum, newVal);
 
             textBox.Visible = false;
          }
