@@ -78,7 +78,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 
 						// Writes only when the value differs, so committing an unchanged cell
 						// raises no ColumnChanged event.
-						if ((double)this.GetColumnValueAtRow(source, rowNum) != (double)temp)
+						if (!object.Equals(this.GetColumnValueAtRow(source, rowNum), (double)temp))
 						{
 							this.SetColumnValueAtRow(source, rowNum, (double)temp);
 						}
@@ -92,7 +92,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 						bool parsed = System.Double.TryParse(this.textBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out temp);
 						if (parsed)
 						{
-							if ((double)this.GetColumnValueAtRow(source, rowNum) != temp)
+							if (!object.Equals(this.GetColumnValueAtRow(source, rowNum), temp))
 							{
 								this.SetColumnValueAtRow(source, rowNum, (double)temp);
 							}
@@ -177,18 +177,18 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 							temp = System.Convert.ToUInt64(this.textBox.Text);
 						}
 
-						if ((double)this.GetColumnValueAtRow(this.source, this.rowNum) != (double)temp)
+						if (!object.Equals(this.GetColumnValueAtRow(this.source, this.rowNum), (double)temp))
 						{
 							this.SetColumnValueAtRow(this.source, this.rowNum, temp);
 						}
 					}
-					catch (ArgumentException)
+					catch (Exception)
 					{
 						double temp;
 						bool parsed = System.Double.TryParse(textBox.Text, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.CurrentInfo, out temp);
 						if (parsed)
 						{
-							if ((double)this.GetColumnValueAtRow(this.source, this.rowNum) != temp)
+							if (!object.Equals(this.GetColumnValueAtRow(this.source, this.rowNum), temp))
 							{
 								SetColumnValueAtRow(this.source, this.rowNum, (double)temp);
 							}
