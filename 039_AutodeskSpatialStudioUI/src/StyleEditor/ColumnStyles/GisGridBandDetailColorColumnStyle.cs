@@ -131,7 +131,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 		protected override void Edit(System.Windows.Forms.CurrencyManager source,
 												int rowNum, System.Drawing.Rectangle bounds, bool readOnly, string instantText, bool cellIsVisible)
 		{
-			if (!this.DataGridTableStyle.DataGrid.ReadOnly)
+			if (!this.DataGridTableStyle.DataGrid.ReadOnly && !this.ReadOnly && !readOnly)
 			{
 				if (this.parentTable == null)
 				{
