@@ -194,9 +194,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             styleComboBoxItemChanged = true;
 
             string selectedStyleName = comboBox.SelectedItem as string;
-            // The band name comes from column 0 of the bound table. It falls back to "" when that
+            // The band name comes from column 0 of the row being edited. It falls back to "" when that
             // cell is not a string, which then makes GetBand below find no band.
-            string bandName = (parentTable.Rows[rowNum][0] != null && parentTable.Rows[rowNum][0] is string) ? parentTable.Rows[rowNum][0] as string : "";           
+            DataRowView rowView = source.List[rowNum] as DataRowView;
+            string bandName = (rowView != null && rowView[0] is string) ? rowView[0] as string : "";           
             BandStyleHelper StyleTemp = GetColumnValueAtRow(source, rowNum) as BandStyleHelper;
 
             if (selectedStyleName.Equals(THEME_BAND))
