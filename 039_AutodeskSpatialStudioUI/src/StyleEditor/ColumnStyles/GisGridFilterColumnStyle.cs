@@ -101,7 +101,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
                     // raises no column change.
                     string oldString = GetColumnValueAtRow(source, rowNum) as string;
 
-                    if (oldString != null)
+                    if (oldString != null || textBox.Text.Length > 0)
                     {
                         if (String.Compare(textBox.Text, oldString) != 0)
                         {
