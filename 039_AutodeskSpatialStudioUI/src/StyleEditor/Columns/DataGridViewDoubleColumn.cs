@@ -41,6 +41,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
         /// </summary>
         public bool EnhancedFormat{ get; set; }
 
+        public override object Clone()
+        {
+            DataGridViewDoubleCell cell = (DataGridViewDoubleCell)base.Clone();
+            cell.EnhancedFormat = EnhancedFormat;
+            return cell;
+        }
+
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle)
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
