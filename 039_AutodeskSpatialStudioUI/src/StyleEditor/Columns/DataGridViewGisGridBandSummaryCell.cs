@@ -128,6 +128,18 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             }
         }
         
+        public override void DetachEditingControl()
+        {
+            var control = DataGridView?.EditingControl as DataGridViewGisGridBandSummaryEditingControl;
+            if (control != null)
+            {
+                control.DropDown -= ComboboxDropDownHandler;
+                control.SelectedIndexChanged -= SelectedValueChanged;
+                control.DropDownClosed -= ComboboxDropDownCloseHandler;
+            }
+            base.DetachEditingControl();
+        }
+
         protected override void Paint(Graphics g, Rectangle clipBounds, Rectangle cellBounds, int rowIndex,
             DataGridViewElementStates elementState, object value, object formattedValue, string errorText,
             DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
