@@ -90,6 +90,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                 if (bitmap != null)
                 {
                     g.DrawImage(bitmap, cellBounds.Left + 1, cellBounds.Top);
+                    bitmap.Dispose();
                 }
             }
         }
