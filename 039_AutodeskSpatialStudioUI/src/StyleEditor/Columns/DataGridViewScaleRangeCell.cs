@@ -91,7 +91,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
             DataGridViewCell currentCell = base.DataGridView.CurrentCell;
             // The current cell is treated as selected too, so its text does not render on the
             // normal background while it has focus.
-            bool isSelected = DataGridViewHelper.IsRowSelected(DataGridView, rowIndex) || ((currentCell.RowIndex == rowIndex) && (currentCell.ColumnIndex == ColumnIndex));
+            bool isSelected = DataGridViewHelper.IsRowSelected(DataGridView, rowIndex) || ((currentCell != null) && (currentCell.RowIndex == rowIndex) && (currentCell.ColumnIndex == ColumnIndex));
             Color cellBackColor = isSelected ? cellStyle.SelectionBackColor : cellStyle.BackColor;
             Color cellForeColor = isSelected ? cellStyle.SelectionForeColor : cellStyle.ForeColor;
 
