@@ -62,9 +62,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns
                 // value must not be null, because ToString is called on it.
                 if (string.Compare(value.ToString(), LocalizedStringsS.GetString("InfinityText"), StringComparison.Ordinal) == 0)
                 {
-                    // Only value is replaced here. scaleValue stays 0, so infinity text goes to
-                    // the else branch below and selects the numeric item "0".
+                    // Both value and scaleValue are replaced here, so infinity text goes to the
+                    // max scale branch below and selects the infinity item.
                     value = MAX_SCALE;
+                    scaleValue = MAX_SCALE;
                 }
                 else
                 {
