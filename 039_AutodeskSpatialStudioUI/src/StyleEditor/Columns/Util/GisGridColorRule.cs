@@ -793,7 +793,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                                         rule.m_bEqualToEndValue = true;
                                         bIsOverlapped = m_parent.DetectConflict(rule, index);
                                     }
-                                    else
+                                    if (bIsOverlapped)
                                     {
                                         // Case 1
                                         rule.m_bEqualToStartValue = rule.m_bEqualToEndValue = true;
