@@ -169,8 +169,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                     start = FindOperator(ref op1, filter, start);
                     start = FindValue(ref value1, filter, start);
 
-                    // The "And" clause is optional. Any failure after the first comparison,
-                    // including a malformed second half, silently leaves a single-comparison rule.
+                    // The "And" clause is optional. Only an empty remainder leaves a
+                    // single-comparison rule; any other text after the first comparison must parse.
                     try
                     {
                         start = Find("And", filter, start);
@@ -182,6 +182,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
                     }
                     catch (Exception)
                     {
+                        if (hasAnd || filter.Substring(start).Trim().Length > 0)
+                        {
+                            throw;
+                        }
                         hasAnd = false;
                     }
 
@@ -966,13 +970,21 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Columns.Util
 
         /// <summary>
         /// Removes the rule and re-inserts it at its old position so that conflict detection runs
-        /// against its new range. An overlap throws and leaves the rule out of the collection.
+        /// against its new range. An overlap throws after the rule is put back at its old position.
         /// </summary>
         public void OnRuleModified(GisGridColorRule rule)
         {
             int index = GetIndexFromRule(rule);
             DeleteRule(rule);
-            AddRule(rule, index, IsDetectConflict);
+            try
+            {
+                AddRule(rule, index, IsDetectConflict);
+            }
+            catch (Exception)
+            {
+                AddRule(rule, index, false);
+                throw;
+            }
         }
 
         public ArrayList Items
