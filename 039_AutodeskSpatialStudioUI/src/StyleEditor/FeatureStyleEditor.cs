@@ -139,6 +139,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
                 //Import FeatureTypeStyles for the first ScaleRange
                 int i = 0;
+                int totalHeight = 0;
                 VectorScaleRange vsr = this.layer.VectorScaleRanges[0];
                 for (int j = 0; j < vsr.FeatureTypeStyles.Count; j++)
                 {
@@ -159,12 +160,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                         editor.Dock = DockStyle.Top;
                     }
                     this.featureStyleTypePanel.Controls.Add(editor);
-                    // Scrolling turns on when the second editor is added. For example, an editor
-                    // preferred height of 200 gives a minimum scroll size of 0 x 201.
-                    if (1 == i)
+                    totalHeight += editor.PreferredHeight;
+                    // Scrolling turns on when the second editor is added and covers all editors. For
+                    // example, two editors of preferred height 200 give a minimum scroll size of 0 x 401.
+                    if (1 <= i)
                     {
                         this.featureStyleTypePanel.AutoScroll = true;
-                        this.featureStyleTypePanel.AutoScrollMinSize = new System.Drawing.Size(0, editor.PreferredHeight + 1);
+                        this.featureStyleTypePanel.AutoScrollMinSize = new System.Drawing.Size(0, totalHeight + 1);
                     }
                     i++;
                 }
@@ -242,8 +244,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 {
                     FeatureTypeStyleEditor editor = this.featureStyleTypePanel.Controls[i++] as FeatureTypeStyleEditor;
                     editor.SetContents(this.context, this.layer, vsr, fts);
+                    editor.Visible = true;
                 }
                 
+            }
+            for (int k = i; k < this.featureStyleTypePanel.Controls.Count; k++)
+            {
+                this.featureStyleTypePanel.Controls[k].Visible = false;
             }
 
 
