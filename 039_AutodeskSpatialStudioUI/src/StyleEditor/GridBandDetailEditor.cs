@@ -181,6 +181,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 
             if (colorStyle == null)
             {
+                if (this.GridColorStylization != null)
+                {
+                    this.GridColorStylization.ColorRules.CollectionChanged -= this.RuleCollectionChanged;
+                }
                 this.GridColorStylization = colorStyle;
                 this.advancedPanel.Visible = false;
             }
@@ -290,10 +294,13 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
         /// </summary>
         void FillDataTable()
         {
+            // No table exists until a stylization has been shown.
+            if (ruleTable == null)
+                return;
             //Remove current cell changed event because in CTOR of DataGridView a cell is set and so the event will be raised.
             this.ruleGrid.CurrentCellChanged -= this.CurrentCellChanged;
             ruleTable.Rows.Clear();
-            IList rules = this.GridColorStylization.ColorRules;
+            IList rules = this.GridColorStylization != null ? this.GridColorStylization.ColorRules : null;
             if (rules != null)
             {
                 // Idle processing is skipped while rows are rebuilt.
@@ -1008,6 +1015,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 // command's index invalid.
                 if (index >= 0 && index < this.ruleTable.Rows.Count)
                 {
+                    GisGridColorRules.FixBoundaryBeforeDelete(index, gridrules, GridColorStylization.ColorRules);
                     commandHandler.AddCommand(new RemoveRuleCommand(GridColorStylization.ColorRules, index));
                 }
             }
