@@ -253,7 +253,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                         int closeIndex = featureName.LastIndexOf(')');
                         // The opening parenthesis must come after the whole base name, so a name
                         // such as "ter(2)" cannot match base "terrain".
-                        if (openIndex > 0 && closeIndex > openIndex && openIndex > baseName.Length)
+                        if (openIndex > 0 && closeIndex > openIndex && openIndex >= baseName.Length)
                         {
                             string suffix = featureName.Substring(openIndex + 1, closeIndex - openIndex - 1);
                             bool allDigits = true;
