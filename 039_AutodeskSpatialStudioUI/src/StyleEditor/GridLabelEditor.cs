@@ -575,6 +575,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
                 // relies on an uncheck having come first.
                 this.newLabel = this.backupLabel.Clone() as TextSymbol;
                 this.newLabel.ModelChanged += this.OnSymbolChanged;
+                this.previewRule.Label = this.newLabel;
+                this.textSymbolEditor.Symbol = this.newLabel;
             }
             else
             {
