@@ -1148,8 +1148,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             switch (symbolType)
             {
                 case SymbolType.Block:
-                    fillColor = (oldSymbol as BlockSymbol).BlockColor;
-                    edgeColor = (oldSymbol as BlockSymbol).LayerColor;
+                    fillColor = (oldSymbol as BlockSymbol).LayerColor;
+                    edgeColor = (oldSymbol as BlockSymbol).BlockColor;
                     break;
                 case SymbolType.Mark:
                     fillColor = (oldSymbol as MarkSymbol).Fill.ForegroundColor;
@@ -1179,10 +1179,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
             {
                 case SymbolType.Block:
                     currentSymbolization.Symbol = new BlockSymbol();
-                    (currentSymbolization.Symbol as BlockSymbol).BlockColor = fillColor;
+                    (currentSymbolization.Symbol as BlockSymbol).BlockColor = edgeColor;
                     (currentSymbolization.Symbol as BlockSymbol).BlockName = "";
                     (currentSymbolization.Symbol as BlockSymbol).DrawingName = "";
-                    (currentSymbolization.Symbol as BlockSymbol).LayerColor = edgeColor;
+                    (currentSymbolization.Symbol as BlockSymbol).LayerColor = fillColor;
                     symbolType = SymbolType.Block;
                     break;
                 case SymbolType.Mark:
