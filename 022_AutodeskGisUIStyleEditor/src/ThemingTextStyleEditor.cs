@@ -172,6 +172,7 @@ namespace Autodesk.Gis.UI.StyleEditor
         /// constructor throw.
         /// </summary>
         private Dictionary<string, LengthUnit> items = new Dictionary<string, LengthUnit>();
+        private ToolTip toolTip = new ToolTip();
 
         public event System.EventHandler SelectedIndexChanged;
 
@@ -251,13 +252,11 @@ namespace Autodesk.Gis.UI.StyleEditor
         {
             set
             {
-                ToolTip tip = new ToolTip();
-                tip.SetToolTip(comboBox, value);
+                toolTip.SetToolTip(comboBox, value);
             }
             get
             {
-                ToolTip tip = new ToolTip();
-                return tip.GetToolTip(comboBox);
+                return toolTip.GetToolTip(comboBox);
             }
         }
 

@@ -17,6 +17,8 @@ namespace Autodesk.Gis.UI.StyleEditor
             {
                 components.Dispose();
             }
+            if (disposing)
+                toolTip.Dispose();
             base.Dispose(disposing);
         }
 
