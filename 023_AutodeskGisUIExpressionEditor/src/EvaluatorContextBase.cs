@@ -82,7 +82,7 @@ public abstract class EvaluatorContextBase : IEvaluatorContextBase, IDisposable
 			{
 			if(!this.disposed)
 				{
-				if(this.extendedClasses != null && this.extendedClasses.Count != 0)
+				if(disposing && this.extendedClasses != null && this.extendedClasses.Count != 0)
 					{
 					// Disposes each owned class; the classes must not be used once this context is
 					// disposed.

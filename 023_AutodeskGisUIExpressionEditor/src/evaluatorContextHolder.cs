@@ -78,7 +78,8 @@ internal class EvaluatorContextHolder : IEvaluatorContextBase, IDisposable
 				this.activeClass = null;
 				// Disposes the source, so this holder owns it and the source must not be used once
 				// the holder is disposed.
-				using(this.source){}
+				if(disposing)
+					using(this.source){}
 				disposed = true;
 				// Only the explicit Dispose path suppresses finalization; the finalizer passes
 				// false.
