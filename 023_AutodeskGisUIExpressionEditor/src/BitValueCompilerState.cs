@@ -138,7 +138,7 @@ namespace Autodesk.Gis.UI.ExpressionEditor
             }
 
             // Check errors
-            String strValue = Parser.CurrentWord.Substring(2, Parser.CurrentWordLength - 3);
+            String strValue = Parser.CurrentWord.Substring(2);
 
             // Ensure not empty
             if (strValue.Length == 0)
