@@ -289,11 +289,11 @@ namespace Autodesk.Map.IM.Update.Xml
         /// <inheritdoc />
         public override Int32 GetHashCode()
         {
-            // Prefix.GetHashCode is case-sensitive while CompareTo ignores case, so nodes that
-            // compare equal can still hash differently. An empty or null prefix hashes to -1.
+            // The prefix is hashed ignoring case, as CompareTo compares it. An empty or null prefix
+            // hashes to -1.
             if (String.IsNullOrEmpty(Prefix))
                 return -1;
-            return Prefix.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(Prefix);
         }
         #endregion
 
