@@ -102,8 +102,7 @@ namespace Autodesk.Map.IM.Update.Xml
         /// <returns>The result which indicates whether the value was correct or not.</returns>
         public ValidationResult Validate(string propertyName, [NotNull] object instance, [CanBeNull] object value)
         {
-            // There is no null check here: a null value falls to the numeric branch, where
-            // Convert.ToInt64(null) yields 0, so null fails only when Min is above 0.
+            // Null carries no value to test, so it passes.
             if (value is string)
             {
                 // Minimum length is also counted in UTF-8 bytes.
@@ -112,7 +111,7 @@ namespace Autodesk.Map.IM.Update.Xml
                     return new ValidationResult(ValidationError.StringTooSmall, Min, instance.GetType().Name, propertyName);
                 }
             }
-            else
+            else if (value != null)
             {
                 if (Convert.ToInt64(value) < Min)
                 {
