@@ -75,9 +75,9 @@ namespace Autodesk.Map.IM.Update.Xml
                     {
                         foreach (var prop in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
                         {
-                            // Properties marked DiffIgnore, such as a RelationNode's Parent, are
-                            // skipped, which keeps the walk from climbing back up the tree.
-                            if (prop.CanRead && !prop.IsDefinedCached(typeof(DiffIgnoreAttribute), false))
+                            // Indexers and properties marked DiffIgnore, such as a RelationNode's
+                            // Parent, are skipped, which keeps the walk from climbing back up the tree.
+                            if (prop.CanRead && prop.GetIndexParameters().Length == 0 && !prop.IsDefinedCached(typeof(DiffIgnoreAttribute), false))
                             {
                                 var value = prop.GetValue(item, null);
 
