@@ -311,8 +311,8 @@ namespace Autodesk.Map.IM.Update.Xml
 		public override int GetHashCode()
 		{
 			int hashCode = !string.IsNullOrEmpty(Text) ? Text.GetHashCode() : 0;
-			if (UserDefinedKey && !string.IsNullOrEmpty(Key))
-				hashCode = hashCode ^ Key.GetHashCode();
+			if (!string.IsNullOrEmpty(Comment))
+				hashCode = hashCode ^ Comment.GetHashCode();
 			else
 				RotateHashCode(hashCode, 21);
 			return hashCode;
