@@ -1415,6 +1415,7 @@ namespace Autodesk.Map.IM.Update.Xml
             {
                 var copyValue = (IMerge)CloneValue(otherVal, StructureOperation.Add);
                 typeProperty.SetValue(this, copyValue, null);
+                retVal = true;
             }
             else if (otherVal != null)
             {
