@@ -1416,11 +1416,12 @@ namespace Autodesk.Map.IM.Update.Xml
 
             int index = 0;
 
-            // ToDictionary throws when two attributes of the node share a name or when a name is
-            // null. The index records the original position of each attribute.
-            var currentAttributesByName = currentAttributes.ToDictionary(attr => attr.Name,
-
-                                                                         attr => new { Index = index++, Attr = attr });
+            // Attributes sharing a name, ignoring case, give one entry for the first of them; a
+            // null name still makes ToDictionary throw. The index records the original position of
+            // each attribute.
+            var currentAttributesByName = currentAttributes.Select(attr => new { Index = index++, Attr = attr })
+                                                           .GroupBy(e => e.Attr.Name, StringComparer.InvariantCultureIgnoreCase)
+                                                           .ToDictionary(g => g.Key, g => g.First(), StringComparer.InvariantCultureIgnoreCase);
 
             var definedAttributes = new Autodesk.Map.IM.Collections.Generic.HashSet<string>(StringComparer.InvariantCultureIgnoreCase);
 
