@@ -81,14 +81,14 @@ public class Edge<T> : IEdge, ITopologyItem
   public bool IsIdenticalTo(ITopologyItem item) => item != null && item.Id == this.Id;
 
   /// <summary>
-  /// Compares the signed id, so toggling IsStopFeature changes equality and the hash code.
-  /// IsIdenticalTo ignores the flag.
+  /// Compares the id magnitude, so toggling IsStopFeature changes neither equality nor the hash
+  /// code.
   /// </summary>
   public override bool Equals([CanBeNullAttribute] object obj)
   {
     Edge<T> edge = obj as Edge<T>;
-    return edge != null && edge.id == this.id;
+    return edge != null && edge.Id == this.Id;
   }
 
-  public override int GetHashCode() => this.id.GetHashCode();
+  public override int GetHashCode() => this.Id.GetHashCode();
 }
