@@ -31,14 +31,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Currency
                 return false;
             }
 
-            // Equality ignores case but GetHashCode below does not, so IDs differing only in case
-            // are equal yet may hash apart in dictionaries.
+            // Equality ignores case, as GetHashCode below does.
             return PersistentID.Equals(otherScheme.PersistentID, StringComparison.InvariantCultureIgnoreCase);
         }
 
         public override int GetHashCode()
         {
-            return PersistentID.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(PersistentID);
         }
 
         public virtual string GetPreview(IDictionary<NumberingSchemeField, string> fieldToValues)
