@@ -258,16 +258,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Internal.PropertyExtens
                     }
 
                     //|PERFORMANCE improvement thumbnail ban for shell thumbnail property
-                    if (entityThumbnailPropDef != null)
+                    // A thumbnail already set keeps its value.
+                    if (entityThumbnailPropDef != null && resultValues.GetValue(entity, entityThumbnailPropDef) == null)
                     {
-                        // A thumbnail already set keeps its value, but continue also skips the
-                        // vault-status and description steps for this entity.
-                        if (resultValues.GetValue(entity, entityThumbnailPropDef) != null)
-                        {
-                            // already retrieved
-                            continue;
-                        }
-
                         // perf note - used cached thumbnail resources
                         byte[] iconImageBytes = null;
                         // Any size other than 16, 32 or 64 falls through to the 128 image.
