@@ -393,11 +393,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
                 var entitiesToGetRegatherFor = this.EntitiesToGatherFor.Concat(newlyAddedEntities);
                 var latestFiles = GetLatestFiles(entitiesToGetRegatherFor);
                 m_relationshipResult = this.EntityOperationManager_GetRelationships(latestFiles, m_gatheringOptions, ct);
-                // The lambda captures the field rather than a local copy, so the commit uses
-                // whatever m_relationshipResult holds when it runs.
-                return new ActionCommittableResult(() => CommitAddEntitiesWithRegatherAsync(m_relationshipResult, newlyAddedEntities));
+                // The lambda holds the result gathered by this call, so a later AddEntities call
+                // before commit does not change which result is committed.
+                var regatheredResult = m_relationshipResult;
+                return new ActionCommittableResult(() => CommitAddEntitiesWithRegatherAsync(regatheredResult, newlyAddedEntities));
             }
-            return new ActionCommittableResult(() => CommitAddEntitiesAsync(m_relationshipResult, newlyAddedEntities));
+            var relationshipResult = m_relationshipResult;
+            return new ActionCommittableResult(() => CommitAddEntitiesAsync(relationshipResult, newlyAddedEntities));
         }
 
         /// <summary>
