@@ -145,11 +145,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Models
 
         private void RemoveDeletedDefinitionsAndReferencesFromTheModel(IEnumerable<CopyDesignEntityDefinition> deletedDefinitions, IEnumerable<CopyDesignReference> deletedReferences)
         {
-            // This sequence is deferred. It is enumerated once for the removals and again below,
-            // after those removals have run. Each definition's child references and the root
-            // references are therefore read at the time of each enumeration.
+            // The references are collected once, before the removals below change the model, and
+            // the same list is used again after those removals have run.
             var deletedReferencesBecauseOfDeletedDefinitions = deletedDefinitions.SelectMany(GetReferencesToDeleteForDeletedDefinition);
-            var allDeletedReferences = deletedReferences.Concat(deletedReferencesBecauseOfDeletedDefinitions);
+            var allDeletedReferences = deletedReferences.Concat(deletedReferencesBecauseOfDeletedDefinitions).ToList();
 
             // References are removed before the definitions they belong to.
             RemoveDeletedDefinitionsAndReferencesFromTheModel_RemoveReferences(allDeletedReferences);
