@@ -273,7 +273,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
             // do return valid vaules for File when we access / copy from there.
             if ((assocEntityClassCount == 1 && retAlgCount == 1) ||
               (retAlgCount == assocEntityClassCount) ||
-              (retAlgMatches == m_entityClassIdsToDeriveFrom.Count))
+              (m_entityClassIdsToDeriveFrom.Count > 0 && retAlgMatches == m_entityClassIdsToDeriveFrom.Count))
           {
                 propDef.SetRetrievalAlgorithm(alg, DerivedEntity.DerivedEntityClass.Id);
           }
