@@ -1401,7 +1401,12 @@ namespace Autodesk.Spatial.Studio.UI.FdoExpressionEditors
 					MessageBoxButtons.YesNo)) 
 					e.Cancel = false;
 				else 
+				{
 					e.Cancel = true;
+					// The builder list is refilled so it matches the components kept by Cancel.
+					if (!advancedEditing)
+						TryToDisplayBasicEditor();
+				}
 			}
 		}
 
