@@ -157,6 +157,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
             if (bitmap != null)
             {
                 g.DrawImage(bitmap, bounds.Left, bounds.Top);
+                bitmap.Dispose();
             }
         }
 

@@ -136,6 +136,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 if (stylePreview != null)
                 {
                     e.Graphics.DrawImage(stylePreview, 2, 2);
+                    stylePreview.Dispose();
                 }
             }
         }
