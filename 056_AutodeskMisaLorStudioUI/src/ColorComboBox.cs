@@ -221,6 +221,7 @@ namespace Autodesk.MisaLor.Studio.UI
         /// dialog nor raises events a second time.
         /// </summary>
         private bool ignoreSelect;
+        private ToolTip toolTip = new ToolTip();
 
 		/// <summary>
 		/// Constructor for the control
@@ -322,6 +323,8 @@ namespace Autodesk.MisaLor.Studio.UI
                 bool fire;
                 if (index > -1)
                 {
+                    if (index == this.comboBox.Items.Count - 1)
+                        this.customColor = value;
                     // Fire only when the index actually moves. The setter never raises
                     // ColorChanged.
                     fire = (this.comboBox.SelectedIndex != index);
@@ -352,12 +355,10 @@ namespace Autodesk.MisaLor.Studio.UI
         {
             get
             {
-                ToolTip toolTip = new ToolTip();
                 return toolTip.GetToolTip(this.comboBox);
             }
             set
             {
-                ToolTip toolTip = new ToolTip();
                 toolTip.SetToolTip(this.comboBox, value);
             }
         }
@@ -548,6 +549,7 @@ namespace Autodesk.MisaLor.Studio.UI
                 {
                     components.Dispose();
                 }
+                toolTip.Dispose();
             }
             base.Dispose(disposing);
         }
