@@ -270,6 +270,10 @@ namespace Autodesk.MisaLor.Studio.UI.PreferenceFramework
                 {
                     this.WriteRegArrayLengthAndValues(propKey, ((IntArrayProperty)source).Value);
                 }
+                else if (source is BoolArrayProperty)
+                {
+                    this.WriteRegArrayLengthAndValues(propKey, ((BoolArrayProperty)source).Value);
+                }
                 else if (source is StringArrayProperty)
                 {
                     this.WriteRegArrayLengthAndValues(propKey, ((StringArrayProperty)source).Value);
@@ -398,6 +402,14 @@ namespace Autodesk.MisaLor.Studio.UI.PreferenceFramework
                                         valsRead.CopyTo(values);
                                         strArray.Value = values;
                                     }
+                                    else if (destination is BoolArrayProperty)
+                                    {
+                                        // Bool elements are stored in their string form.
+                                        bool[] values = new bool[arrayLength];
+                                        for (int i = 0; i < arrayLength; i++)
+                                            values[i] = bool.Parse(valsRead[i].ToString());
+                                        ((BoolArrayProperty)destination).Value = values;
+                                    }
                                     else if (pairArray != null)
                                     {
                                         string[] keys = new string[arrayLength];
@@ -410,8 +422,6 @@ namespace Autodesk.MisaLor.Studio.UI.PreferenceFramework
                                     }
                                     else
                                     {
-                                        // BoolArrayProperty counts as an array but has no branch,
-                                        // so a clean load of it reaches here without assigning.
                                         Debug.Assert(false);
                                     }
                                 }
