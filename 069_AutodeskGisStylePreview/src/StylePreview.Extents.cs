@@ -22,7 +22,11 @@ namespace Autodesk.Gis.StylePreview
                         geometries.Add(path.Geometry);
                 }
             }
-            return PreviewRenderer.GetPathExtents(geometries, ref extents);
+            if (!PreviewRenderer.GetPathExtents(geometries, ref extents))
+                return false;
+            // Symbol space has Y up: the style editors read Top as the high Y and Bottom as the low Y.
+            extents = RectangleF.FromLTRB(extents.Left, extents.Bottom, extents.Right, extents.Top);
+            return true;
         }
     }
 }
