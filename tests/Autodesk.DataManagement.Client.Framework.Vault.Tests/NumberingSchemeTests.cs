@@ -37,6 +37,22 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Tests
             Assert.Equal("pt-???###", Scheme(false).GetPreview(new Dictionary<NumberingSchemeField, string>()));
         }
 
+        [Fact]
+        public void APredefinedListWithoutADefaultPreviewsAsEmpty()
+        {
+            var scheme = new ServerNumberingScheme(new NumSchm
+            {
+                SchmID = 8, Name = "Codes",
+                FieldArray = new NumSchmField[]
+                {
+                    new FixedTxtField { FieldTyp = FieldType.FixedText, FixedTxtVal = "pt" },
+                    new PredefListField { FieldTyp = FieldType.PredefinedList, CodeArray = new[] { new CodeWord { Code = "a" } } },
+                },
+            }, null);
+
+            Assert.Equal("pt", scheme.GetPreview(new Dictionary<NumberingSchemeField, string>()));
+        }
+
         [Theory]
         [InlineData(2, "ab", true, "")]
         [InlineData(2, "a", false, "'a' must be at least 2 characters long.")]

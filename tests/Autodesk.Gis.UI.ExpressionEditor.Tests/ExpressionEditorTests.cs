@@ -59,6 +59,7 @@ public class ExpressionEditorTests
     [InlineData("CONCAT(NAME, 'x')", ExpectedResultType.Text)]
     [InlineData("NAME LIKE 'A%'", ExpectedResultType.Filter)]
     [InlineData("LOWER(NAME)", ExpectedResultType.Text)]
+    [InlineData("WIDTH * 1e5", ExpectedResultType.Number)]
     public void ValidExpressionIsCheckedByParserAndContext(string expression, ExpectedResultType expected)
     {
         var context = new Context(expected);
@@ -98,6 +99,27 @@ public class ExpressionEditorTests
             string errors;
             Assert.Equal(DialogResult.None, ClickOk(editor, out errors));
             Assert.Contains("rejected by provider", errors);
+        }
+    }
+
+    [Fact]
+    public void ClassReplacedByTheHostIsUsedAfterRefresh()
+    {
+        var context = new Context(ExpectedResultType.Number);
+        using (var editor = new ExpressionEditorUI(context, "WIDTH *"))
+        {
+            string errors;
+            Assert.Equal(DialogResult.None, ClickOk(editor, out errors));
+            var fdoClass = new ClassDefinition("Roads", "");
+            fdoClass.Properties.Add(new DataPropertyDefinition("LANES", "") { DataType = DataType.DataType_Double });
+            var xClass = new ExtendedFdoClass(fdoClass);
+            xClass.ExtendedCapabilities.Add(new ExtendedFdoCapability(1 | 2 | 16 | 32));
+            context.ExtendedFdoClasses.Clear();
+            context.ExtendedFdoClasses.Add(xClass);
+            context.RefreshCachedData();
+            editor.ExpressionValue = "LANES * 2";
+            Assert.Equal(DialogResult.OK, ClickOk(editor, out errors));
+            Assert.Equal("LANES * 2", context.Validated);
         }
     }
 

@@ -62,6 +62,13 @@ namespace Autodesk.Gis.UI.StyleEditor.Tests
             return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
+        /// <summary>Like All, and also the controls that tool strips host.</summary>
+        private static IEnumerable<Control> Hosted(Control root)
+        {
+            IEnumerable<Control> hosted = root is ToolStrip strip ? strip.Items.OfType<ToolStripControlHost>().Select(h => h.Control) : Enumerable.Empty<Control>();
+            return root.Controls.Cast<Control>().Concat(hosted).Distinct().SelectMany(c => new[] { c }.Concat(Hosted(c)));
+        }
+
         /// <summary>The radio button of the style tab, under the named editor.</summary>
         private static RadioButton MapUnits(Control dialog, string editor)
         {
@@ -116,6 +123,46 @@ namespace Autodesk.Gis.UI.StyleEditor.Tests
                 All(editor).OfType<Button>().First(b => b.Name == button).PerformClick();
 
                 Assert.All(style.CompositeRules, r => Assert.Equal(kept, r.CompositeSymbolization.SymbolInstances[0].SizeContext));
+            }
+        }
+
+        [Fact]
+        public void AThemedColourStartsWithItsStoredTransparency()
+        {
+            CompositeTypeStyle style = new CompositeTypeStyle();
+            for (int i = 0; i < 2; i++)
+            {
+                CompositeRule rule = PointRule();
+                rule.CompositeSymbolization.SymbolInstances[0].ParameterOverrides.Overrides.First(o => o.ParameterIdentifier == "FILL").ParameterValue = "0x400000FF";
+                style.CompositeRules.Add(rule);
+            }
+            using (CompositeThemingEditor editor = new CompositeThemingEditor())
+            {
+                editor.SetContents(Context(), Layer, style, new CompositeRule(), SymbolizationType.Style, new List<ColorPalette> { new ColorPalette("Warm") { "0xFFFF0000" } });
+                editor.Show();
+
+                Assert.Equal(74, Hosted(editor).OfType<TrackBar>().Single().Value);
+            }
+        }
+
+        [Fact]
+        public void AThemedSymbolShowsItsHeightFromItsExtent()
+        {
+            CompositeTypeStyle style = new CompositeTypeStyle();
+            for (int i = 0; i < 2; i++)
+            {
+                CompositeRule rule = PointRule();
+                rule.CompositeSymbolization.SymbolInstances[0].SimpleSymbolDefinition.Graphics.GraphicBases.Add(new Path { Geometry = "M 0,0 L 4,2" });
+                rule.CompositeSymbolization.SymbolInstances[0].ScaleY = "1";
+                style.CompositeRules.Add(rule);
+            }
+            using (CompositeThemingEditor editor = new CompositeThemingEditor())
+            {
+                editor.SetContents(Context(), Layer, style, new CompositeRule(), SymbolizationType.Style, new List<ColorPalette> { new ColorPalette("Warm") { "0xFFFF0000" } });
+                editor.Show();
+
+                ToolStrip height = All(editor).OfType<ToolStrip>().First(t => t.Name == "themingParameterEditorHeight");
+                Assert.Equal("2", height.Items.OfType<ToolStripTextBox>().Single().Text);
             }
         }
     }

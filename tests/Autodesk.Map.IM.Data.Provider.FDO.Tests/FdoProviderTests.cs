@@ -64,6 +64,16 @@ public class FdoProviderTests : IDisposable
     }
 
     [Fact]
+    public void ATopobaseLoginKeepsItsPasswordThroughTheFdoConnectionProperties()
+    {
+        var login = new FdoTopobaseConnectionIdentifier { UserName = "MAP", Password = "secret", ServiceName = "ORCL" };
+        var loaded = new FdoTopobaseConnectionIdentifier();
+        loaded.LoadFdoConnectionProperties(login.BuildFdoConnectionProperties());
+        Assert.Equal("MAP", loaded.UserName);
+        Assert.Equal("secret", loaded.Password);
+    }
+
+    [Fact]
     public void TheSqliteProviderSpecificsAreFoundThroughTheirPlugIn()
     {
         IFdoProviderSpecifics specifics = FdoProviderSpecificsFactory.GetInstance(connection);

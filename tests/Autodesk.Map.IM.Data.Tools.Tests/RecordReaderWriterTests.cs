@@ -82,6 +82,38 @@ namespace Autodesk.Map.IM.Data.Tools.Tests
         }
 
         [Fact]
+        public void ABufferIsRefilledWithTheNextRow()
+        {
+            var tools = new ConnectionTools(connection);
+            tools.Execute("insert into PIPE (ID, NAME, LENGTH) values (7, 'branch', 3.25)");
+            tools.Execute("insert into PIPE (ID) values (8)");
+            var buffer = new RecordBuffer();
+            tools.BufferValue("select * from PIPE where ID = 7", buffer);
+            tools.BufferValue("select * from PIPE where ID = 8", buffer);
+
+            var writer = new RecordWriter(connection, "PIPE_COPY");
+            writer.BufferValue(buffer);
+            writer.Insert();
+            Assert.Equal(8L, tools.LngValue("select ID from PIPE_COPY"));
+            Assert.Equal("", tools.StrValue("select NAME from PIPE_COPY where ID = 8"));
+        }
+
+        [Fact]
+        public void ATableReaderSortsWithoutWhereAndKnowsDateColumns()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("NAME", typeof(string));
+            table.Columns.Add("LAID", typeof(DateTime));
+            table.Rows.Add("b", new DateTime(2020, 1, 1));
+            table.Rows.Add("a", new DateTime(2021, 1, 1));
+            var reader = new DataTableReader(table);
+            reader.Open("select * from PIPES order by NAME");
+            Assert.True(reader.Read());
+            Assert.Equal("a", reader.StrValue("NAME"));
+            Assert.Equal(DataType.DateTime, reader.DataType("LAID"));
+        }
+
+        [Fact]
         public void InsertOfAnExistingKeyRaisesTheDatabaseError()
         {
             var tools = new ConnectionTools(connection);

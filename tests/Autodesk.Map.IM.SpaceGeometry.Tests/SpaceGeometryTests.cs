@@ -32,6 +32,35 @@ namespace Autodesk.Map.IM.SpaceGeometry.Tests
         }
 
         [Fact]
+        public void LeastSquaresPlaneFitsPointsSpreadOverASite()
+        {
+            // 200 points over about a kilometre on z = 0.5x + 0.3y, and on the vertical plane y = 2x + 1.
+            var tilted = Enumerable.Range(0, 200).Select(i => P(i * 37 % 1000, i * 53 % 800, 0)).Select(p => P(p.X, p.Y, 0.5 * p.X + 0.3 * p.Y)).ToList();
+            var wall = Enumerable.Range(0, 200).Select(i => P(i * 37 % 1000 * 10, 0, i * 53 % 800 * 10)).Select(p => P(p.X, 2 * p.X + 1, p.Z)).ToList();
+            Assert.Equal(0, Plane.LeastSquaresFit(tilted).DistanceTo(P(100, 200, 110)), 6);
+            Assert.Equal(0, Plane.LeastSquaresFit(wall).DistanceTo(P(100, 201, 7)), 6);
+        }
+
+        [Fact]
+        public void QuaternionTurnsCounterClockwiseAndAlignsTheFirstVectorOntoTheSecond()
+        {
+            var quarterTurn = new Quaternion(new Vector3D(0, 0, 1), System.Math.PI / 2);
+            Vector3D turned = quarterTurn.Rotate(new Vector3D(1, 0, 0));
+            Assert.Equal(0, turned.X, 9);
+            Assert.Equal(1, turned.Y, 9);
+            Quaternion aligned = new Quaternion().Align(new Vector3D(1, 0, 0), new Vector3D(0, 1, 0));
+            Assert.Equal(quarterTurn.Z, aligned.Z, 9);
+            Assert.Equal(quarterTurn.W, aligned.W, 9);
+        }
+
+        [Fact]
+        public void ReversedSegmentMeasuresFromItsOwnStart()
+        {
+            LineSegment3D reversed = new StraightSegment3D(P(0, 0, 0), P(10, 0, 0)).GetReversed();
+            Assert.Equal(6, reversed.AbscissaOf(P(4, 0, 0)), 9);
+        }
+
+        [Fact]
         public void LengthAndDistanceOfLines()
         {
             Assert.Equal(17, Line(P(0, 0, 0), P(3, 4, 0), P(3, 4, 12)).CalculateLength(), 9);

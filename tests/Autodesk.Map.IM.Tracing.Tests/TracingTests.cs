@@ -86,6 +86,35 @@ namespace Autodesk.Map.IM.Tracing.Tests
         }
 
         [Fact]
+        public void ShortestPathPrefersACheaperRouteToAStartItemThatIsAlsoAnEndItem()
+        {
+            // "a" is start and end at cost 10; f - g reaches end g at cost 5, f - h leads away at 20,
+            // and the end items e1 to e4 stand apart.
+            var own = new Graph<string>();
+            Node<string> a = own.AddNode("a"), f = own.AddNode("f"), g = own.AddNode("g"), h = own.AddNode("h");
+            a.Cost = 10; g.Cost = 5; h.Cost = 20;
+            own.AddEdge(f, g).Cost = 0;
+            own.AddEdge(f, h).Cost = 0;
+            var ends = new List<ITopologyItem> { a, g };
+            for (int i = 1; i <= 4; i++)
+                ends.Add(own.AddNode("e" + i));
+            Assert.True(Algorithm(TraceType.ShortestPath).Trace(new[] { a, f }, ends, Direction.Both, false, out TracingResult path));
+            Assert.Equal("fg", string.Concat(Graph<string>.GetNodesFor(path).Select(node => node.Payload).OrderBy(s => s)));
+        }
+
+        [Fact]
+        public void StopFlagsSetInTheGraphLeaveItsNodesAndEdgesRemovable()
+        {
+            Edge<string> ab = n["a"].Edges.Single(e => e.EndNode == n["b"]);
+            ab.IsStopFeature = true;
+            graph.RemoveEdge(ab);
+            n["e"].IsStopFeature = true;
+            graph.RemoveNodeWithEdges(n["e"]);
+            Assert.Equal(3, graph.Edges.Count);
+            Assert.Equal(4, graph.Nodes.Count);
+        }
+
+        [Fact]
         public void ShortestPathRejectsNegativeCostsAndMissingEndItems()
         {
             graph.Edges.First().Cost = -1;

@@ -116,5 +116,46 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 Assert.False(box.Visible);
             }
         }
+
+        [Fact]
+        public void TheNumberColumnKeepsTheCellWhenTheTypedTextIsNoNumber()
+        {
+            var table = new DataTable("Ranges");
+            table.Columns.Add("MinScale", typeof(double));
+            table.Rows.Add(500.0);
+            var style = new DoubleTextBoxColumnStyle { MappingName = "MinScale" };
+            using (var form = new Form())
+            {
+                DataGrid grid = ShowGrid(form, table, style);
+                grid.BeginEdit(style, 0);
+                TextBox box = grid.Controls.OfType<TextBox>().Single(t => t.Visible);
+
+                box.Text = "abc";
+                style.EndEditing();
+
+                Assert.Equal(500.0, (double)table.Rows[0]["MinScale"]);
+                Assert.False(box.Visible);
+            }
+        }
+
+        [Fact]
+        public void TheGridFilterColumnStoresTheFilterTypedIntoAnEmptyCellWhenTheGridCommits()
+        {
+            var table = new DataTable("Rules");
+            table.Columns.Add("Filter", typeof(string));
+            table.Rows.Add(System.DBNull.Value);
+            var style = new GisGridFilterColumnStyle { MappingName = "Filter" };
+            using (var form = new Form())
+            {
+                DataGrid grid = ShowGrid(form, table, style);
+                grid.BeginEdit(style, 0);
+                TextBox box = grid.Controls.OfType<TextBox>().Single(t => t.Visible);
+
+                box.Text = "(Height(Band 1) < 300)";
+                grid.EndEdit(style, 0, false);
+
+                Assert.Equal("(Height(Band 1) < 300)", table.Rows[0]["Filter"]);
+            }
+        }
     }
 }

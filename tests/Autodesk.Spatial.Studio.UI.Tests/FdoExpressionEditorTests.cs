@@ -63,6 +63,21 @@ namespace Autodesk.Spatial.Studio.UI.Tests
         }
 
         [Fact]
+        public void TheFilterEditorOffersNoGroupingWhenNoConditionIsSelected()
+        {
+            using (var editor = new FilterEditor())
+            {
+                editor.Filter = "POP > 1000 AND AREA < 5";
+                var list = Field<ListBox>(editor, "builderList");
+                Assert.True(Field<ToolBarButton>(editor, "groupButton").Enabled);
+
+                list.ClearSelected();
+
+                Assert.False(Field<ToolBarButton>(editor, "groupButton").Enabled);
+            }
+        }
+
+        [Fact]
         public void TheNumberEditorLaysTheExpressionOutInBracketedRowsAndRefusesAFunction()
         {
             using (var editor = new NumberExpressionEditor())

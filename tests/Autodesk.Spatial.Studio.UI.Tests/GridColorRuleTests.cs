@@ -54,6 +54,12 @@ namespace Autodesk.Spatial.Studio.UI.Tests
         }
 
         [Fact]
+        public void AFilterWithAMistypedAndClauseGivesNoRule()
+        {
+            Assert.Null(new GisGridColorRuleParser().Parse(Rule("(Height(b) >= 1 And Hieght(b) < 9)")));
+        }
+
+        [Fact]
         public void RulesOverDifferentBandsOrOverlappingRangesAreRefused()
         {
             Assert.Throws<Exception>(() => Parse("(Height(a) < 5)", "(Height(b) > 9)"));
@@ -79,6 +85,21 @@ namespace Autodesk.Spatial.Studio.UI.Tests
 
             first.Filter = GisGridColorRule.DEFAULT_STRING;
             Assert.Equal("", style.ColorRules[0].Filter);
+        }
+
+        [Fact]
+        public void ASingleValueRuleTakesATypedRangeThatTouchesTheNextRuleAndLeavesItTheSharedValue()
+        {
+            var style = new GridColorStylization();
+            style.ColorRules.Add(Rule("(Height(elev) = 5)"));
+            style.ColorRules.Add(Rule("(Height(elev) >= 10 And Height(elev) <= 20)"));
+            GisGridColorRules rules = new GisGridColorRuleParser().Parse(style.ColorRules);
+            var first = (GisGridColorRule)rules.Items[0];
+
+            first.Filter = "5 - 10";
+
+            Assert.Equal("(Height(elev)>=5 And Height(elev)<10)", style.ColorRules[0].Filter);
+            Assert.False(first.IsValueInBucket(10));
         }
 
         [Fact]
