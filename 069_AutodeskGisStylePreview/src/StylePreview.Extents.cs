@@ -22,11 +22,7 @@ namespace Autodesk.Gis.StylePreview
                         geometries.Add(path.Geometry);
                 }
             }
-            if (!PreviewRenderer.GetPathExtents(geometries, ref extents))
-                return false;
-            // Symbol space has Y up: the style editors read Top as the high Y and Bottom as the low Y.
-            extents = RectangleF.FromLTRB(extents.Left, extents.Bottom, extents.Right, extents.Top);
-            return true;
+            return PreviewRenderer.GetPathExtents(geometries, ref extents);
         }
     }
 }

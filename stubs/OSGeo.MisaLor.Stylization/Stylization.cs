@@ -57,7 +57,8 @@ namespace OSGeo.MisaLor.Stylization
     
         /// <summary>
         /// The bounds of symbol path geometries ("M x,y L x,y ..."); the points of the move and
-        /// line commands count. False when no path has a point.
+        /// line commands count. Symbol space has Y up, so Top is the high Y and Bottom the low Y.
+        /// False when no path has a point.
         /// </summary>
         public static bool GetPathExtents(System.Collections.Generic.IEnumerable<string> geometries, ref RectangleF extents)
         {
@@ -88,7 +89,7 @@ namespace OSGeo.MisaLor.Stylization
             }
             if (minX > maxX)
                 return false;
-            extents = RectangleF.FromLTRB(minX, minY, maxX, maxY);
+            extents = RectangleF.FromLTRB(minX, maxY, maxX, minY);
             return true;
         }
     }
