@@ -1488,11 +1488,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 					int k = 0;
                     for (int i = 0; i < dataTable.Length; i++)
                     {
-                        // Ordinal comparison is used here, while NumberOfUniquesInRange uses
-                        // OrdinalIgnoreCase. The generated rule count can therefore differ from
-                        // the preview count when the case differs.
-                        if (string.Compare(dataTable[i], minimumTextBox.Text, System.StringComparison.Ordinal) >= 0 &&
-                            string.Compare(dataTable[i], maximumTextBox.Text, System.StringComparison.Ordinal) <= 0)
+                        // OrdinalIgnoreCase comparison is used here, as in NumberOfUniquesInRange,
+                        // so the generated rule count matches the preview count.
+                        if (string.Compare(dataTable[i], minimumTextBox.Text, System.StringComparison.OrdinalIgnoreCase) >= 0 &&
+                            string.Compare(dataTable[i], maximumTextBox.Text, System.StringComparison.OrdinalIgnoreCase) <= 0)
                         {
                             Rule rule = null;
 							rule = CopyRuleSymbolizations(k);
