@@ -1264,16 +1264,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             }
         }
 
-        void CreateRemoveCommand()
+        void CreateRemoveCommand(int index)
         {
-            // The command is added before the composite command is opened, so the first command
-            // falls outside the group.
-            this.commandHandler.AddCommand(new Spatial.Studio.UI.StyleEditor.FeatureTypeStyleEditor.RemoveRuleCommand(this.colorStyle.ColorRules, 0));
+            // The command is added before the composite command is opened, which starts at the
+            // current command, so the first command falls inside the group.
+            this.commandHandler.AddCommand(new GridBandDetailEditor.RemoveRuleCommand(this.colorStyle.ColorRules, index));
             if (!compositeCommand)
             {
                 compositeCommand = true;
-                // The composite command is opened once per apply. Apply closes it only if at least
-                // one rule was inserted.
+                // The composite command is opened once per apply, and Apply closes it.
                 this.commandHandler.StartCompositeCommand(LocalizedStringsS.GetString("GisGridThemingDialog.ThemingApplied"));
             }
         }
@@ -1317,7 +1316,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 // A rule with any explicit colour, band list or band name counts as an existing
                 // colour theme.
                 if (colorStyle.ColorRules[0].Color.ExplicitColor != "" || colorStyle.ColorRules[0].Color.Bands != null  || colorStyle.ColorRules[0].Color.Band != "")
-                    colorStyle.ColorRules.Clear();
+                    while (colorStyle.ColorRules.Count > 0)
+                        CreateRemoveCommand(0);
             }
 
             int count;
@@ -1336,7 +1336,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         if (ColorStyle.ColorRules[j].Filter == string.Empty)
                             j++;
                         else
-                            ColorStyle.ColorRules.RemoveAt(j);
+                            CreateRemoveCommand(j);
                     }
                 }
             }
@@ -1406,10 +1406,10 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         {
                             gridBand = this.gisBand.AspectBand;
                         }
-                        // numRulesPlusOne is the number of breaks, not classes. The band mean and
-                        // deviation come from the chosen height, slope or aspect band, while the
-                        // clipping uses the user's min and max.
-                        categoryValues = this.CreateSTDevCategories(MinProperyValue, MaxPropertyValue, numRulesPlusOne, gridBand.GetMean(), gridBand.GetDeviation());
+                        // The class count is passed, and up to that count plus one breaks come
+                        // back. The band mean and deviation come from the chosen height, slope or
+                        // aspect band, while the clipping uses the user's min and max.
+                        categoryValues = this.CreateSTDevCategories(MinProperyValue, MaxPropertyValue, numRulesPlusOne - 1, gridBand.GetMean(), gridBand.GetDeviation());
                     }
                     EndWaitCursor();
                     break;
@@ -1458,19 +1458,20 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 GisGridColorRules.EliminateOverlappedBoundaries(count, categoryValues.Length - 1, newRules, tfts.ColorRules);
                 parser.Parse(tfts.ColorRules);
 
-                // The live rules are cleared and rebuilt from tfts through insert commands, so
-                // that the whole result can be undone as one composite step.
-                this.colorStyle.ColorRules.Clear();
+                // The live rules are removed and rebuilt from tfts through remove and insert
+                // commands, so that the whole result can be undone as one composite step.
+                while (this.colorStyle.ColorRules.Count > 0)
+                    CreateRemoveCommand(0);
 
                 for (int k = 0; k < tfts.ColorRules.Count; k++)
                 {
                     CreateInsertCommand(tfts.ColorRules[k].Clone() as GridColorRule, k);
                 }
+            }
 
-                if (compositeCommand)
-                {
-                    this.commandHandler.EndCompositeCommand();
-                }
+            if (compositeCommand)
+            {
+                this.commandHandler.EndCompositeCommand();
             }
         }
 
@@ -2000,8 +2001,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             if (rampPath == null)
                 return;
             // colorRamps has one slot for each file, while the combo box gets an entry only for
-            // files in the old format. Slots for other files stay null, and combo box indexes can
-            // shift away from ramp indexes.
+            // files in the old format. Each ramp is stored at its combo box index, so unused
+            // slots at the end stay null.
             string[] pfiles = System.IO.Directory.GetFiles(rampPath, "*.pf");
             colorRamps = new Color[pfiles.Length][];
             for (int i = 0; i < pfiles.Length; i++)
@@ -2044,12 +2045,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         al.Add(Color.FromArgb(A, R, G, B));
                         line = sr.ReadLine();
                     }
-                    colorRamps[i] = (Color[])al.ToArray(typeof(Color));
+                    colorRamps[paletteCombo.Items.Count - 1] = (Color[])al.ToArray(typeof(Color));
                 }
             }
-            // Setting index 0 on an empty combo box throws. This happens when the folder has no
+            // Setting index 0 on an empty combo box throws, so it is only set when the folder has
             // files in the old palette format.
-            if (paletteCombo.SelectedIndex < 0)
+            if (paletteCombo.SelectedIndex < 0 && paletteCombo.Items.Count > 0)
                 paletteCombo.SelectedIndex = 0;
         }
 
