@@ -1217,10 +1217,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 string rampPath = rampFiles[i];
                 StreamReader sr = File.OpenText(rampPath);
                 string pfType = sr.ReadLine();
-                if (pfType.Trim().Equals(";AECIPALETTEVER 1"))
+                if (pfType != null && pfType.Trim().Equals(";AECIPALETTEVER 1"))
                 {
                     string version = sr.ReadLine();
                     string title = sr.ReadLine();
+                    if (title == null)
+                    {
+                        sr.Close();
+                        continue;
+                    }
                     // The title line prefix is seven characters long and is removed before
                     // display.
                     if (title.StartsWith(";Title:", StringComparison.Ordinal))
@@ -1308,7 +1313,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             if (colorRamps != null && index >= 0 && index < colorRamps.Length)
             {
                 Color[] rampColors = colorRamps[index];
-                if (rampColors != null)
+                if (rampColors != null && LastFill != null)
                 {
                     for (int i = 0; i < numRules; i++)
                     {
@@ -1322,8 +1327,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         {
                             fillColor = Color.FromArgb((int)Math.Round((100.0 - transparency) * 255.0 / 100.0), fillColor);
                         }
-                        // Assumes every rule has a Fill; when the fill caption bar is unchecked
-                        // all fills are null.
+                        // Every rule has a Fill here; when the fill caption bar is unchecked
+                        // all fills are null and this loop is skipped.
                         fts.AreaRules[i].AreaSymbolization2D.Fill.ForegroundColor = Conversion.ColorToString(fillColor);
                     }
                     hasChanged = true;
