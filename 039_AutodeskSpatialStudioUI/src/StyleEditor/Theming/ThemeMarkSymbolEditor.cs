@@ -188,12 +188,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                {
                   // Copy the orignal settings so we don't trash data just by opening the
                   // property dialog and changing the symbol type
-                  firstOldFill = (firstSymbolization.Symbol as MarkSymbol).Fill.Clone() as Fill;
-                  firstOldStroke = (firstSymbolization.Symbol as MarkSymbol).Edge.Clone() as Stroke;
+                  firstOldFill = ((firstSymbolization.Symbol as MarkSymbol).Fill == null)? null : (firstSymbolization.Symbol as MarkSymbol).Fill.Clone() as Fill;
+                  firstOldStroke = ((firstSymbolization.Symbol as MarkSymbol).Edge == null)? null : (firstSymbolization.Symbol as MarkSymbol).Edge.Clone() as Stroke;
                   
                   // Color
-                  fillColorComboBox.Color = Conversion.StringToColor((firstSymbolization.Symbol as MarkSymbol).Fill.ForegroundColor);
-                  edgeColorComboBox.Color = Conversion.StringToColor((firstSymbolization.Symbol as MarkSymbol).Edge.Color);
+                  if((firstSymbolization.Symbol as MarkSymbol).Fill != null)
+                     fillColorComboBox.Color = Conversion.StringToColor((firstSymbolization.Symbol as MarkSymbol).Fill.ForegroundColor);
+                  if((firstSymbolization.Symbol as MarkSymbol).Edge != null)
+                     edgeColorComboBox.Color = Conversion.StringToColor((firstSymbolization.Symbol as MarkSymbol).Edge.Color);
 
                   MarkSymbol ms = firstSymbolization.Symbol as MarkSymbol;
                   // The preview shows a default symbol of the same shape or block, not the themed
@@ -241,12 +243,14 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                {
                   // Copy the orignal settings so we don't trash data just by opening the
                   // property dialog and changing the symbol type
-                  lastOldFill = (lastSymbolization.Symbol as MarkSymbol).Fill.Clone() as Fill;
-                  lastOldStroke = (lastSymbolization.Symbol as MarkSymbol).Edge.Clone() as Stroke;
+                  lastOldFill = ((lastSymbolization.Symbol as MarkSymbol).Fill == null)? null : (lastSymbolization.Symbol as MarkSymbol).Fill.Clone() as Fill;
+                  lastOldStroke = ((lastSymbolization.Symbol as MarkSymbol).Edge == null)? null : (lastSymbolization.Symbol as MarkSymbol).Edge.Clone() as Stroke;
                   
                   // Color
-                  lastFillColorComboBox.Color = Conversion.StringToColor((lastSymbolization.Symbol as MarkSymbol).Fill.ForegroundColor);
-                  lastEdgeColorComboBox.Color = Conversion.StringToColor((lastSymbolization.Symbol as MarkSymbol).Edge.Color);
+                  if((lastSymbolization.Symbol as MarkSymbol).Fill != null)
+                     lastFillColorComboBox.Color = Conversion.StringToColor((lastSymbolization.Symbol as MarkSymbol).Fill.ForegroundColor);
+                  if((lastSymbolization.Symbol as MarkSymbol).Edge != null)
+                     lastEdgeColorComboBox.Color = Conversion.StringToColor((lastSymbolization.Symbol as MarkSymbol).Edge.Color);
                }
                else if(lastSymbolization.Symbol is BlockSymbol)
                {
