@@ -75,8 +75,8 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
 
     /// <summary>
     /// Loads the working copy from tempFts. If numRules equals tempFts's rule count, every rule is
-    /// cloned. Otherwise only the first rule is cloned, so FirstRule and LastRule are the same
-    /// object; for example, numRules 5 with 1 existing rule gives a working style of 1 rule.
+    /// cloned. Otherwise the first rule is cloned numRules times; for example, numRules 5 with
+    /// 1 existing rule gives a working style of 5 rules.
     /// </summary>
     public void SetRules(PointTypeStyle tempFts, int numRules)
     {
@@ -115,12 +115,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
       }
       else
       {
-        PointRule rule = this.oldFts.PointRules[0].Clone() as PointRule;
-        if (null == rule.PointSymbolization2D)
+        for (int i = 0; i < this.numRules; ++i)
         {
-          rule.PointSymbolization2D = new PointSymbolization2D();
+          PointRule rule = this.oldFts.PointRules[0].Clone() as PointRule;
+          if (null == rule.PointSymbolization2D)
+          {
+            rule.PointSymbolization2D = new PointSymbolization2D();
+          }
+          this.fts.PointRules.Add(rule);
         }
-        this.fts.PointRules.Add(rule);
       }
 
       // Loading is not an edit. OK leaves the layer's style untouched until a symbol actually
