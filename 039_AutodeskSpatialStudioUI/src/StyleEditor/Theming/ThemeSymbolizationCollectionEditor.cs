@@ -44,7 +44,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 }
                 // The list rows come from the first rule, so the style needs at least one line
                 // rule.
-                rule = fts.LineRules[0];
+                rule = fts != null ? fts.LineRules[0] : null;
                 rebuildDisplay = true;
                 indexToSelect = 0;
                 m_bIdleRequested = true;
@@ -73,7 +73,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             duplicateButton.Enabled = listBox.SelectedIndex == -1 ? false : true;
             deleteButton.Enabled = listBox.SelectedIndex == -1 ? false : true;
             upButton.Enabled = listBox.SelectedIndex > 0 ? true : false;
-            downButton.Enabled = listBox.SelectedIndex < (listBox.Items.Count - 1) ? true : false;
+            downButton.Enabled = listBox.SelectedIndex > -1 && listBox.SelectedIndex < (listBox.Items.Count - 1) ? true : false;
         }
 
         private void AddSymbolization()
@@ -332,6 +332,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             if (rebuildDisplay)
             {
                 listBox.Items.Clear();
+                if (rule != null)
                 foreach (Stroke s in rule.LineSymbolization2Ds)
                 {
                     // Inserting at 0 reverses the collection into display order.
