@@ -39,7 +39,7 @@ namespace Autodesk.Spatial.Studio.UI
         /// <param name="changedLayer"></param>
         public static void NotifyCurrentLayerContentChangedByOthers(LayerDefinition changedLayer)
         {
-            // Unlike the other accessors, this path does not compare the entry's DocumentKey with
+            // Like the other accessors, this path compares the entry's DocumentKey with
             // the current document.
             if(DocUtils.CurrentDocHashCode == null)
                 return;
@@ -48,6 +48,11 @@ namespace Autodesk.Spatial.Studio.UI
                 return;
 
             if(ribbonInfoDic.ContainsKey(selectedLayerId.Value) == false)
+                return;
+
+            // check whether dbObjectId is same after switching about document
+            // Sometimes, object Ids are same in different document
+            if(ribbonInfoDic[selectedLayerId.Value].DocumentKey != DocUtils.CurrentDocHashCode)
                 return;
 
             // Clear cached style editor context.
