@@ -181,7 +181,13 @@ namespace Autodesk.Map.IM.Services
                     if (!enforce)
                         return RegisterStatus.WasAlreadyRegistered;
                     //Deregister any other service with this ServiceContext signature
-                    RegisterStatus status = DeregisterServiceDisposeContext(localCollection, serviceContext);
+                    RegisterStatus status;
+                    ServiceDisposeContext containedContext;
+                    // The same instance is only replaced, not disposed, since it stays registered.
+                    if (localCollection.TryGetItem(serviceContext, out containedContext) && ReferenceEquals(containedContext.Service, service))
+                        ((ICollection<ServiceDisposeContext>)localCollection).Remove(containedContext);
+                    else
+                        status = DeregisterServiceDisposeContext(localCollection, serviceContext);
                     //then register our service
                     ((ICollection<ServiceDisposeContext>)localCollection).Add(serviceContext);
                
