@@ -69,8 +69,8 @@ namespace Autodesk.Map.Catalog.Resource
     protected Resource(IResourceStorage storage, String path, String localPath, ResourceType type)
     {
       // Needs storage.RootResource already set; the identifier takes the root's protocol and host.
-      // This constructor does not subscribe to the Items events, so children added here get no
-      // Parent and raise no storage notifications.
+      // This constructor subscribes to the Items events, so children added here get their
+      // Parent and raise storage notifications.
       _identifer = new ResourceURI(storage.RootResource.Identifer.Protocol,
          storage.RootResource.Identifer.Host, path, localPath);
       _storage = storage;
@@ -78,6 +78,16 @@ namespace Autodesk.Map.Catalog.Resource
 
       // Initialize the children item collection
       _items = new GenericCollection<IComposite>();
+
+      // Add event handler for item operation
+      _items.ItemAdded +=
+         new GenericCollectionChangeEventHandler<IComposite>(OnResourceAdded);
+      _items.ItemAdding +=
+         new GenericCollectionChangeEventHandler<IComposite>(OnResourceAdding);
+      _items.ItemRemoved +=
+        new GenericCollectionChangeEventHandler<IComposite>(OnResourceRemoved);
+      _items.ItemRemoving +=
+        new GenericCollectionChangeEventHandler<IComposite>(OnResourceRemoving);
 
       // Add composite iterator
       _iterator = new DefaultCompositeIterator(this);
