@@ -85,12 +85,12 @@ namespace Autodesk.Map.Catalog.Resource
         }
 
         /// <summary>
-        /// The hash is case-sensitive while Equals is not, so two URIs that differ only in case are
-        /// equal but may hash differently in dictionaries.
+        /// The hash is case-insensitive, matching Equals, so two URIs that differ only in case are
+        /// equal and hash the same in dictionaries.
         /// </summary>
         public override int GetHashCode()
         {
-            return FullPath.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(FullPath);
         }
 
         public override string ToString()
