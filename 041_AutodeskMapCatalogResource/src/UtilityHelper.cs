@@ -134,7 +134,7 @@ namespace Autodesk.Map.Catalog.Resource
         string openPath = UNCToLocalPath(shortcut.TargetPath);
         if (string.IsNullOrEmpty(openPath))
           openPath = shortcut.TargetPath;
-        shell.Exec(openPath);
+        shell.Exec("\"" + openPath + "\"");
         return true;
       }
       catch (Exception)
@@ -201,6 +201,8 @@ namespace Autodesk.Map.Catalog.Resource
       }
 
       string remainingName = unc.Substring(iSlash + 1);
+      if (remainingName.IndexOf('\\') < 0)
+        remainingName += @"\";
       iSlash = remainingName.IndexOf('\\');
       string sharedName = remainingName.Substring(0, iSlash);
       if (string.IsNullOrEmpty(sharedName))
@@ -232,15 +234,15 @@ namespace Autodesk.Map.Catalog.Resource
       string[] drives = Environment.GetLogicalDrives();
       foreach (string drive in drives)
       {
-        IntPtr ptr = Marshal.AllocHGlobal(MAX_PATH);
+        IntPtr ptr = Marshal.AllocHGlobal(MAX_PATH * sizeof(char));
         try
         {
           if (ptr == IntPtr.Zero)
             throw new Exception("Failed to allocate unmanaged memory");
-          UInt32 bytes = UtilityHelper.QueryDosDevice(drive, ptr, MAX_PATH);
+          UInt32 bytes = UtilityHelper.QueryDosDevice(drive.TrimEnd('\\'), ptr, MAX_PATH);
           if (bytes != 0)
           {
-            string linkName = Marshal.PtrToStringAnsi(ptr, (int)bytes);
+            string linkName = Marshal.PtrToStringUni(ptr, (int)bytes).TrimEnd('\0');
             // For each mapped drive, we need to find the UNC slash.
             // e.g. \Device\LanmanRedirector\;X:0000000000000123\server\share
             // the UNC part is stored with all characters upper case for performance
@@ -276,7 +278,7 @@ namespace Autodesk.Map.Catalog.Resource
     /// </summary>
     protected static Dictionary<string, string> GetShareLocalMapping()
     {
-      Dictionary<string, string> localMapping = new Dictionary<string, string>();
+      Dictionary<string, string> localMapping = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       int res = 0;
       IntPtr outPtr = IntPtr.Zero;
       int readCount = 0;
