@@ -1246,18 +1246,11 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 						}
 						break;
 				}
-				// Text defaults of VARCHAR2 columns are wrapped in quotes. Every other type takes
-				// data_default as the dictionary stores it.
+				// Every type takes data_default as the dictionary stores it, since text defaults
+				// already carry their own quotes there.
 				if (reader.StrValue("data_default") != "")
 				{
-					if (reader.StrValue("data_type") == "VARCHAR2")
-					{
-						outtext.Append(" default '" + reader.StrValue("data_default") + "'");
-					}
-					else
-					{
-						outtext.Append(" default " + reader.StrValue("data_default"));
-					}
+					outtext.Append(" default " + reader.StrValue("data_default"));
 				}
 				if (reader.StrValue("NULLABLE") == "N")
 				{
