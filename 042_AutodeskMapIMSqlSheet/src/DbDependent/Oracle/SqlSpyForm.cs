@@ -101,6 +101,8 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
         private void buttonClear_Click(object sender, EventArgs e)
         {
             listViewSqls.Items.Clear();
+            _OldSqls.AddRange(_CurrentSqls);
+            _CurrentSqls.Clear();
         }
 
         void StartSpy()
@@ -405,8 +407,11 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.Oracle
 
         private void buttonAnalyse_Click(object sender, EventArgs e)
         {
-            // Sends the whole text box content, prefixed with EXPLAIN PLAN, to the engine's input.
-            _Engine.SendToInput("EXPLAIN PLAN " + textBoxSingleSql.Text);
+            // Sends the statement part of the text box content, prefixed with EXPLAIN PLAN FOR, to the engine's input.
+            String sql = textBoxSingleSql.Text;
+            String parameters = "";
+            StrSplit(ref sql, ref parameters, "\r\nParameters:");
+            _Engine.SendToInput("EXPLAIN PLAN FOR " + sql);
         }
 
         /// <summary>
