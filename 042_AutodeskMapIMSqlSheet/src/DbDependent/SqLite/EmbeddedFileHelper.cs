@@ -110,7 +110,7 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqLite
                     embeddedDrawingFiles = new EmbeddedDrawingFiles();
                 }
 
-                writer.CompressAndWriteSqLiteDatabase(embeddedFileInfo.EmbeddedDrawingFilesDatabase.Id,
+                writer.CompressAndWriteSqLiteDatabase(embeddedFilesDatabase.Id,
                     embeddedFileInfo.SqliteFile);
 
                 embeddedDrawingFiles.AddDatabase(embeddedFilesDatabase);
@@ -143,8 +143,8 @@ namespace Autodesk.Map.IM.SqlSheet.DbDependent.SqLite
             {
                 foreach (var embeddedFilesDatabase in embeddedDrawingFiles.Databases)
                 {
-                    // Entries whose Uri is null count as embedded here.
-                    if (embeddedFilesDatabase.Uri == null && embeddedFilesDatabase.Id == sqliteDatabaseId)
+                    // Entries without a Uri count as embedded here.
+                    if (string.IsNullOrEmpty(embeddedFilesDatabase.Uri) && embeddedFilesDatabase.Id == sqliteDatabaseId)
                     {
                         writer.Delete(sqliteDatabaseId);
                         embeddedDrawingFiles.RemoveDatabase(embeddedFilesDatabase);
