@@ -1929,7 +1929,7 @@ namespace Autodesk.Map.IM.SqlSheet
                 int startPos = value.IndexOf("{", pos, StringComparison.Ordinal);
                 if (startPos == -1) break;
 
-                int endPos = value.IndexOf("}", pos, StringComparison.Ordinal);
+                int endPos = value.IndexOf("}", startPos, StringComparison.Ordinal);
                 if (endPos == -1) break;
 
                 int length = endPos - startPos + 1;
