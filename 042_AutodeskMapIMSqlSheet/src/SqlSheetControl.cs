@@ -912,9 +912,9 @@ namespace Autodesk.Map.IM.SqlSheet
 			this.LoadScriptItems();
 			this.RefreshStructureView(false);
 
-			if (this.listTopic.Items.Count>0)
+			if (this.listTopic.Items.Count>1)
 			{
-				// Selects the second topic rather than the first when any topics exist.
+				// Selects the second topic rather than the first when at least two topics exist.
 				this.listTopic.SelectedIndex=1;
 			}
 			
@@ -1786,6 +1786,10 @@ namespace Autodesk.Map.IM.SqlSheet
 		/// </summary>
 		private void ShowAssistent ()
 		{
+			if (this.Connection==null)
+			{
+				return;
+			}
 			Data.Provider.Connection assistentConnection = new Data.Provider.Connection(this.Connection.Identifier,false);
 			assistentConnection.Open();
 			SqlAssistent sqlAssistent=new SqlAssistent(assistentConnection);
