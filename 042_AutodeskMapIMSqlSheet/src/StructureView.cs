@@ -231,12 +231,12 @@ namespace Autodesk.Map.IM.SqlSheet
 			_listTopic.Items.Clear();
 			if(Connection != null)
 			{
-				// These support checks run after RefreshMenus and replace the enabled state it set
-				// for the drop user, drop column and rename column items.
-				menuItemUserDrop.Enabled   = this.DbSpecific.IsSupported( DbDependent.SupportedType.DropUser   );
+				// These support checks run after RefreshMenus and are combined with the read-only
+				// state it uses for the drop user, drop column and rename column items.
+				menuItemUserDrop.Enabled   = !_sqlControl.ReadOnly && this.DbSpecific.IsSupported( DbDependent.SupportedType.DropUser   );
 				menuItemUserExport.Enabled = this.DbSpecific.IsSupported( DbDependent.SupportedType.ExportDump );
-				menuItemColumnDrop.Enabled = this.DbSpecific.IsSupported( DbDependent.SupportedType.DropColumn );
-				menuItemColumnRename.Enabled= this.DbSpecific.IsSupported( DbDependent.SupportedType.RenameColumn );
+				menuItemColumnDrop.Enabled = !_sqlControl.ReadOnly && this.DbSpecific.IsSupported( DbDependent.SupportedType.DropColumn );
+				menuItemColumnRename.Enabled= !_sqlControl.ReadOnly && this.DbSpecific.IsSupported( DbDependent.SupportedType.RenameColumn );
 				// Topics marked IsSystem read through SysConnection, so they are only offered when
 				// that connection exists. If present, Users is always the first topic, which
 				// shifts the index of every later topic.
