@@ -20,6 +20,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
         /// </summary>
         private readonly TBConnection connection;
         private int references;
+        private bool unset;
 
         #endregion
 
@@ -56,6 +57,15 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
                 {
                     this.UnSet();
                 }
+                else if (unset)
+                {
+                    unset = false;
+                    if (connection.FeatureClasses != null)
+                        connection.FeatureClasses.JobEnableStateChanging += FeatureClasses_JobEnableStateChanging;
+
+                    connection.MetaTablesCleared += Connection_MetaTablesCleared;
+                    connection.MetaTablesLoaded += Connection_MetaTablesLoaded;
+                }
             }
         }
 
@@ -72,7 +82,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
                 obj = new AreaTopologyPlugInsHelper(connection);
                 if (!connection.AttachData(obj.GetType(), obj, false))
                 {
-                    Release(connection);
+                    ((AreaTopologyPlugInsHelper)obj).UnSet();
                 }
 
                 // Attached by another loading plug-in.
@@ -100,6 +110,7 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 
         private void UnSet()
         {
+            unset = true;
             if (connection.FeatureClasses != null)
                 connection.FeatureClasses.JobEnableStateChanging -= FeatureClasses_JobEnableStateChanging;
 
