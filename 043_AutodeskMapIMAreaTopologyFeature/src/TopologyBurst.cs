@@ -35,8 +35,8 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
 
         ~TopologyBurst()
         {
-            // The finalizer takes the same path as Dispose(). Dispose(bool) ignores its flag, so
-            // transactions are saved from the finalizer too.
+            // The finalizer calls Dispose(false), which saves no transactions because managed
+            // objects may already be finalized.
             Dispose(false);
         }
 
@@ -97,6 +97,8 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules
         /// <param name="disposing">Indicates whether this method was called by user code, or by the CLR's runtime environment</param>
         protected virtual void Dispose(bool disposing)
         {
+            if (!disposing)
+                return;
             var topos = _topologies;
             if (topos != null)
             {
