@@ -31,6 +31,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
         public IList<ConnectionIdentifier> LoadDatabases(ConnectionIdentifier tbsysIdentifier)
         {
             databaseTypes.Clear();
+            cmbDatabases.Items.Clear();
 
             foreach (ConnectionIdentifier connectionIdentifier in ConnectionIdentifier.CreateConnectionIdentifiers())
             {
