@@ -66,6 +66,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
 			SuspendLayout();
 
 			contentTable.Controls.Clear();
+			contentTable.RowStyles.Clear();
 
 			contentTable.RowCount = 0;
 
