@@ -1101,6 +1101,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings {
 		private System.Windows.Forms.CheckBox cbxClearHistory;
 
 		protected override void Dispose(bool disposing) {
+			if (disposing && documentExists && Connection != null) { Connection.MetaTablesLoaded -= Connection_MetaTablesLoaded; }
 			if (disposing && components != null) {
 				components.Dispose();
 			}
