@@ -84,6 +84,7 @@ namespace Autodesk.Map.IM.Administrator.DocumentSettings
                 DynamicValidationBaseNotifyWrapper.Create(connectionIdentifier, connection);
 
             contentTable.Controls.Clear();
+            contentTable.RowStyles.Clear();
             contentTable.SuspendLayout();
             paddingTable.SuspendLayout();
             SuspendLayout();
