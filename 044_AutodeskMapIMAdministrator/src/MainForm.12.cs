@@ -56,10 +56,11 @@ namespace Autodesk.Map.IM.Administrator
               e.CancelEdit = true;
               return;
             }
+            // remember for error handling
+            string oldValue = selectedFC.Caption;
             try
             {
-              // Unlike the other branches, the caption is not restored when the update fails. The
-              // in-memory feature class keeps the new caption and the node keeps its old text.
+              // As in the other branches, the old caption is restored when the update fails.
               selectedFC.Caption = e.Label.Trim();
               selectedFC.Update();
               // Cancelling the edit stops the tree view from writing the typed text into the node
@@ -75,6 +76,9 @@ namespace Autodesk.Map.IM.Administrator
               {
                 Dialog.ShowExceptionDialog(this, ex);
               }
+
+              // Setting old value
+              selectedFC.Caption = oldValue;
             }
           }
         }
