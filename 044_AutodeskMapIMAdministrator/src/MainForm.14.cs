@@ -232,7 +232,7 @@ namespace Autodesk.Map.IM.Administrator
             [NotNull]
             internal void BackgroundJob([NotNull] IStatusDisplay statusDisplay, [NotNull] params T1[] parameters)
             {
-                RunBackgroundJob(statusDisplay, new object[]{parameters});
+                RunBackgroundJob(statusDisplay, Array.ConvertAll<T1, object>(parameters, p => p));
             }
 
             protected override void RunBackgroundJobInner(IStatusDisplay statusDisplay, object[] parameters)
