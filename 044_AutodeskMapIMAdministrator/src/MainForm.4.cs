@@ -56,8 +56,8 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
     }
 
     /// <summary>
-    /// Unlike the other actions, this handler has no catch block. An exception from emptying the
-    /// topic goes past this handler after StateReady has run.
+    /// Like the other actions, an exception from emptying the topic is reported by this handler,
+    /// and StateReady runs afterwards.
     /// </summary>
     private void miEmptyTopic_Click(object sender, EventArgs e)
     {
@@ -77,6 +77,11 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
           new GenericBackgroundJob(metaTopic.Empty, this).BackgroundJob);
         statusForm.Status = String.Format(Properties.Resources.MainFormEmptyingTopic, metaTopic.Caption);
         statusForm.ShowDialog();
+      }
+      catch (Exception ex)
+      {
+        if (!ex.HandleException(Application, miEmptyTopic.Text))
+          Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false, true);
       }
       finally
       {
@@ -443,8 +448,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
       try
       {
         // StateWorking is called here and again after confirmation. If the user declines, the
-        // method returns without calling StateReady, because that call sits only in the inner
-        // finally block.
+        // outer finally block still calls StateReady.
         StateWorking();
         var topology = (Topology)TbtTreeView.SelectedNode.Tag;
         if (topology != null)
@@ -477,6 +481,10 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
       {
         if (!ex.HandleException(Application, miDeleteTopology.Text))
           Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(this, ex, false, true);
+      }
+      finally
+      {
+        StateReady();
       }
     }
 
