@@ -424,6 +424,14 @@ namespace Autodesk.Map.IM.Administrator
                             FindObject(TopicsNode, fc);
                         }
                     }
+                    catch (System.Exception ex)
+                    {
+                        bool handled = ex.HandleException(Application, miCreateFeatureClass.Text);
+                        if (!handled)
+                        {
+                            Dialog.ShowExceptionDialog(this, ex, false, true);
+                        }
+                    }
                     finally
                     {
                         StateReady();
@@ -464,14 +472,12 @@ namespace Autodesk.Map.IM.Administrator
                         // The parent node's tag is taken before the drop because the selected node
                         // disappears after the tree rebuild.
                         object id = TbtTreeView.SelectedNode.Parent.Tag;
-                        // The handler is unhooked around the drop and re-hooked afterwards; if
-                        // ShowDialog throws it stays unhooked, because the catch does not restore
-                        // it.
+                        // The handler is unhooked around the drop and re-hooked in the finally,
+                        // so it is restored even if ShowDialog throws.
                         Connection.MetaTablesLoaded -= MetaTablesLoaded;
                         StatusForm<object> f = StatusForm<object>.CreateContinuousForm(new Forms.Desktop.BackgroundJob<object>(new GenericBackgroundJob(fc.Drop, this, null).BackgroundJob));
                         f.Status = string.Format(Resources.MainFormDroppingFeatureClass, fc.Caption);
                         f.ShowDialog();
-                        Connection.MetaTablesLoaded += MetaTablesLoaded;
                         metaTablesLoaded = true;
                         UpdateTBTree(true);
                         FindObject(TopicsNode, id);
@@ -487,6 +493,8 @@ namespace Autodesk.Map.IM.Administrator
                     }
                     finally
                     {
+                        Connection.MetaTablesLoaded -= MetaTablesLoaded;
+                        Connection.MetaTablesLoaded += MetaTablesLoaded;
                         StateReady();
                     }
                 }
