@@ -121,10 +121,9 @@ namespace Autodesk.Map.IM.Administrator {
                             if (maximumLength != -1) {
                                 // Trims the form caption by the overflow so caption plus the error
                                 // suffix fits the column. Example: max 30 and combined length 34
-                                // gives 30-(34-30)=26 characters kept. The result ends up short by
-                                // the overflow again, and the Substring throws if the overflow
-                                // exceeds the limit.
-                                string trimmedCaptionIsnFc = captionIsnFcForm.Substring(0, maximumLength - (captionErrorIsnFc.Length - maximumLength));
+                                // removes 34-30=4 characters from the caption. The Substring
+                                // throws if the overflow exceeds the caption length.
+                                string trimmedCaptionIsnFc = captionIsnFcForm.Substring(0, captionIsnFcForm.Length - (captionErrorIsnFc.Length - maximumLength));
                                 captionErrorIsnFc = string.Format("{0} {1}", trimmedCaptionIsnFc, Resources.Error);
                             }
                         }
