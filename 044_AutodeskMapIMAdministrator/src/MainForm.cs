@@ -442,7 +442,7 @@ namespace Autodesk.Map.IM.Administrator
 
             // A previous LRS selection replaced the grid with the asset panel, so the grid has to
             // be put back before it is refilled for the new selection.
-            if(_elementHost != null && pnlRightSide.Controls.Contains(_elementHost))
+            if(!pnlRightSide.Controls.Contains(dataGridView))
             {
                 pnlRightSide.Controls.Clear();
                 pnlRightSide.Controls.Add(dataGridView);
@@ -500,7 +500,7 @@ namespace Autodesk.Map.IM.Administrator
                 {
                     var nodeLrsAssetView = TbtTreeView.SelectedNode;
                     // Clearing the panel removes the grid as well; the next call to
-                    // UpdateDataGridView finds _elementHost among the panel's controls and puts
+                    // UpdateDataGridView finds the grid missing from the panel's controls and puts
                     // the grid back.
                     pnlRightSide.Controls.Clear();
 
