@@ -512,7 +512,13 @@ namespace Autodesk.Map.IM.Administrator
                     if (regenLabel.FClassID != regenDef.FeatureClassId)
                     {
                         _connection.RegenerateLabelList.Delete(regenLabel);
+                        FeatureClass oldFc = _connection.FeatureClasses[regenLabel.FClassID];
+                        if (_connection.RegenerateLabelList.GetLabels(oldFc).Count == 0)
+                        {
+                            RemoveRules(oldFc, _ruleDefs);
+                        }
                         _connection.RegenerateLabelList.Insert(regenDef.FeatureClassId, _labelDefId, regenDef.Query, BuildAttributeList(regenDef.CheckedAttributes), regenDef.Activated);
+                        AddRules(_connection.FeatureClasses[regenDef.FeatureClassId], _ruleDefs);
                     }
                     else
                     {
