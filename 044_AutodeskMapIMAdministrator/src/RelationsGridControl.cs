@@ -236,6 +236,8 @@ namespace Autodesk.Map.IM.Administrator
             this.rdbSelectFeatureClasses.Checked = true;
             this.FeatureClass = featureClass;
             this.originalRelations = new Hashtable();
+            this.domainRelation = null;
+            this.grdRelationSettings.DataSource = null;
 
             // リレーションの作成を許可されている属性、
             if (this.attribute == null || this.Attribute.Type == DataType.Varchar2 || this.Attribute.Type == DataType.Number)
@@ -438,6 +440,11 @@ namespace Autodesk.Map.IM.Administrator
                     // This runs on the early return as well.
                     gridView.ResumeLayout(false);
                 }
+            }
+
+            if (e.RowIndex != -1 && e.ColumnIndex != -1 && gridView.Columns[e.ColumnIndex] == this.grdColAvailable)
+            {
+                this.UpdateRowState(gridView.Rows[e.RowIndex]);
             }
 
             // Tag is cleared so that a later single-row edit does not spread to an old selection.
