@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.Administrator.RuleBaseAdmin
     {
       TextBox tb = sender as TextBox;
       // Ordinal match with the loaded text, so typing the original text back clears the highlight.
-      if (string.Compare(tb.Text, tb.Tag.ToString(), StringComparison.Ordinal) == 0)
+      if (string.Compare(tb.Text, Convert.ToString(tb.Tag), StringComparison.Ordinal) == 0)
       {
         tb.BackColor = System.Drawing.SystemColors.Window;
       }
