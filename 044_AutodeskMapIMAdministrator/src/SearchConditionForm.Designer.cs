@@ -148,7 +148,11 @@ namespace Autodesk.Map.IM.Administrator
 
             PropertyDescriptor property = conditionWrapper.GetProperties()[propertyname];
 
-            property.SetValue(conditionWrapper, GenerateSql());
+            String sql = GenerateSql();
+            if (sql != null)
+            {
+                property.SetValue(conditionWrapper, sql);
+            }
         }
 
         private void btnOK_Click(object sender, EventArgs e)
