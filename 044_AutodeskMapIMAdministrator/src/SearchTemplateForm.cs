@@ -148,7 +148,7 @@ namespace Autodesk.Map.IM.Administrator
 
             // Type
             bool containsTraceType = false;
-            foreach (var al in _topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical ? new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).GetAlgorithms() : null)
+            foreach (var al in _topology.Type == Autodesk.Map.IM.Data.TopologyType.Logical ? new LogicalTracingAlgorithms((Autodesk.Map.IM.Data.Doc.Topologies.LogicalTopology)_topology).GetAlgorithms() : new Autodesk.Map.IM.Tracing.TracingAlgorithm[0])
             {
                 var item = new ComboBoxContainer<NetworkSearchTemplate.TraceType>(al.TraceTypeName, (NetworkSearchTemplate.TraceType)al.TraceType);
                 cobType.Items.Add(item);
