@@ -107,7 +107,7 @@ using StatusFormException = Autodesk.Map.IM.Forms.Desktop.StatusFormException;
         proposedSchemaUtiliyName = CreateSchemaUtilityName(mainUtility);
 
       // UtilityId stays null here, so the schema utility is treated as a new utility.
-      tbxUtilityName.Text = proposedSchemaUtiliyName;
+      this.UtilityName = proposedSchemaUtiliyName;
     }
 
     [Obsolete("Please use overload constructor without the Application instead",true)]
