@@ -137,9 +137,9 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
                 return;
 
             FeatureClass fc = categoryInformationNode.FeatureClass;
-            // New features are linked to the active plot through its feature, written to
+            // New features are linked to the verified plot or template through its feature, written to
             // FID_PARENT_PLOT.
-            Feature plotFeature = controller.ActivePlot.Feature;
+            Feature plotFeature = plotBase.Feature;
 
             // Call the Digitize method
             controller.Document.Map.DigitizeFeatures(fc, type, string.Format(Resources.action_DigitizeFeature, fc.Caption), false, plotFeature, "FID_PARENT_PLOT");
