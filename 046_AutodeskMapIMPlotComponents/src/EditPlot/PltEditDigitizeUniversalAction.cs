@@ -293,10 +293,11 @@ namespace Autodesk.Map.IM.Plot.Components.EditPlot
                         {
                             double plotRotation = plotBase.Rotation;
                             // Plot rotation is converted from the connection angle unit to a
-                            // normalized azimuth in degrees before being added. The picked
+                            // normalized azimuth in gon, the unit GetOrientation returns and
+                            // CreateLabel takes, before being added. The picked
                             // orientation is thus made relative to the plot; for example, 30 plus
                             // a plot rotation of 90 gives 120.
-                            double plotRotationAzimuth = Conversion.NormalizeAzimuth(Conversion.FromUnitToUnit(plotRotation, measuringUnit, MeasuringUnit.Degree), MeasuringUnit.Degree);
+                            double plotRotationAzimuth = Conversion.NormalizeAzimuth(Conversion.FromUnitToUnit(plotRotation, measuringUnit, MeasuringUnit.GonClockwise), MeasuringUnit.GonClockwise);
                             relativeOrientation += plotRotationAzimuth;
                             Feature label = mapLogic.CreateLabel(parentFeature, labelDef, labelPosition, relativeOrientation);
                             if(label != null)
