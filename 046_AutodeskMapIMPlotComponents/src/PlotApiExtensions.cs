@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Plot.Components
             // determine the plot's and the maps' display model repository
             var repositoryDirectoryName = generator == null ? Environment.CurrentDirectory : generator.Settings.DefaultRepositoryPath;
             var repositoryDirectoryInfo = new DirectoryInfo(repositoryDirectoryName);
-            var defaultRepository = Display.DisplayModelManagement.DisplayModelsRepositoryFactory.Create(repositoryDirectoryInfo, generator.Settings);
+            var defaultRepository = Display.DisplayModelManagement.DisplayModelsRepositoryFactory.Create(repositoryDirectoryInfo, generator == null ? null : generator.Settings);
 
             // build a list of repositories that may ne used for display model lookup.
             var repositories = plotRenderer.DisplayModelLookupRepositories;
