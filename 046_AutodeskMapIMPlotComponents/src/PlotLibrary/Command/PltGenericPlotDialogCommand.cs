@@ -78,9 +78,8 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             // OpeningDialogCanceled runs instead.
             bool success = activeRegistrator.InitiateOperation();
 
-            // Holds the previous current controller only until Create replaces it; on the cancel
-            // path it is not used.
-            PltMainFormController results = PltMainFormController.Current;
+            // Holds the controller returned by Create; on the cancel path it is not used.
+            PltMainFormController results = null;
             if (!success || !ContinueOpenDialog())
             {
                 activeRegistrator.Dispose();
@@ -104,19 +103,18 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary.Command
             }
             catch
             {
-                // The registrator is disposed only when a controller exists; if Create itself
-                // throws, results is still the earlier Current value, which is then disposed.
-                if (results != null)
+                // The registrator is always disposed; the controller only when Create returned one.
+                try
                 {
-                    try
+                    if (results != null)
                     {
                         results.Dispose();
                     }
-                    finally
-                    {
-                        activeRegistrator.Dispose();
-                        activeRegistrator = null;
-                    }
+                }
+                finally
+                {
+                    activeRegistrator.Dispose();
+                    activeRegistrator = null;
                 }
                 // The original exception is rethrown after cleanup, so Succeeded stays false.
                 throw;
