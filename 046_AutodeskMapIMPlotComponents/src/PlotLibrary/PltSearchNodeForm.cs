@@ -157,6 +157,7 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary {
                     {
                         yield return childSiblingNode;
                     }
+                    yield break;
                 }
                 currentParent = currentParent.Parent;
             }
