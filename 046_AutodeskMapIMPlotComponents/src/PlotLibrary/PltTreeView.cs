@@ -435,17 +435,18 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary
                     bIsDropping = true;
                     TreeNode selectedNode = SelectedNode;
 
-                    // Nodes are reinserted into their own parent collection using the
-                    // destination's index. For Child, the node is appended to that same parent,
-                    // not to the destination.
+                    // Nodes are inserted into the destination's parent collection using the
+                    // destination's index. For Child, the node is appended to the destination.
                     foreach (PltTreeNode treeNode in args.SelectedTreeNodes)
                     {
                         TreeNode parentNode = treeNode.TreeNode.Parent;
+                        TreeNode insertNode = args.Action == PltTreeViewDragEventArgs.PltTreeViewDragAction.Move ? treeNode.TreeNode : (TreeNode)treeNode.TreeNode.Clone();
+                        TreeNodeCollection siblingNodes = null != destinationNode.Parent ? destinationNode.Parent.Nodes : Nodes;
 
                         if (null != parentNode)
                         {
-                            // For Copy or CopyLink the node is not removed first; inserting a node
-                            // that is still attached is left to TreeNodeCollection's own handling.
+                            // For Copy or CopyLink the node is not removed first; a clone of it is
+                            // inserted instead.
                             if (args.Action == PltTreeViewDragEventArgs.PltTreeViewDragAction.Move)
                             {
                                 parentNode.Nodes.Remove(treeNode.TreeNode);
@@ -458,20 +459,20 @@ namespace Autodesk.Map.IM.Plot.Components.PlotLibrary
                                     case PltTreeNodeTag.DragPosition.Next:
                                         // destinationNode.Index is read again for each node, so it
                                         // reflects any earlier removals from the same parent.
-                                        parentNode.Nodes.Insert(destinationNode.Index + 1, treeNode.TreeNode);
+                                        siblingNodes.Insert(destinationNode.Index + 1, insertNode);
                                         break;
 
                                     case PltTreeNodeTag.DragPosition.Previous:
-                                        parentNode.Nodes.Insert(destinationNode.Index, treeNode.TreeNode);
+                                        siblingNodes.Insert(destinationNode.Index, insertNode);
                                         break;
                                     case PltTreeNodeTag.DragPosition.Child:
-                                        parentNode.Nodes.Add(treeNode.TreeNode);
+                                        destinationNode.Nodes.Add(insertNode);
                                         break;
                                 }
                             }
                             else
                             {
-                                parentNode.Nodes.Add(treeNode.TreeNode);
+                                parentNode.Nodes.Add(insertNode);
                             }
                         }
                     }
