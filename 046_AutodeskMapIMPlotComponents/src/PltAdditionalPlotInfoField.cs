@@ -141,7 +141,7 @@ namespace Autodesk.Map.IM.Plot.Components
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return title.GetHashCode();
+			return key.GetHashCode();
 		}
 
 
