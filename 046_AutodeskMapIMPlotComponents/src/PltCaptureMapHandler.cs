@@ -322,6 +322,11 @@ namespace Autodesk.Map.IM.Plot.Components
         public void RunCapturing(bool attachToCurrentMainController)
         {
             DoCaptureInternal(attachToCurrentMainController);
+            if (null == mainController)
+            {
+                return;
+            }
+
             string formerError = string.Empty;
 
             // This dereferences mainController, which DoCaptureInternal sets.
