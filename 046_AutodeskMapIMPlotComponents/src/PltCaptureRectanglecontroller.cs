@@ -145,7 +145,15 @@ namespace Autodesk.Map.IM.Plot.Components
             // throws if the key is still present.
             if (null != current || doc.UserData.ContainsKey(IslandActiveKey))
             {
-                doc.UserData.Remove(IslandActiveKey);
+                try
+                {
+                    if (null != current)
+                        current.Dispose();
+                }
+                finally
+                {
+                    doc.UserData.Remove(IslandActiveKey);
+                }
             }
 
             PltCaptureRectangle newRect = new PltCaptureRectangle(doc, plotCaptureInfo,
