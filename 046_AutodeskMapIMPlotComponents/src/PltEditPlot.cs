@@ -464,11 +464,12 @@ namespace Autodesk.Map.IM.Plot.Components
                 var connector = PltAutoCadConnector.GetCurrent(connection);
                 connector.PlotRendered -= HandlePlotRendered;
 
-                foreach (string pltFeatureClassName in DMConst.LibraryFeatureClassNames)
+                foreach (string pltFeatureClassName in DMConst.EditFeatureClassNames)
                 {
                     connection.Connection.FeatureClasses[pltFeatureClassName].Updated -= OnAfterModified;
                     connection.Connection.FeatureClasses[pltFeatureClassName].Inserted -= OnAfterModified;
                     connection.Connection.FeatureClasses[pltFeatureClassName].Deleted -= OnAfterDelete;
+                    connection.Connection.FeatureClasses[pltFeatureClassName].LabelInserted -= OnAfterModified;
                 }
 
                 Topic thirdPartyTopic = connection.Connection.Topics["19B98053-1E6E-45e1-B2E5-6B80F072EE82"];
