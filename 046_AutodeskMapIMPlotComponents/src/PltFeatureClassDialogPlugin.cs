@@ -97,6 +97,9 @@ namespace Autodesk.Map.IM.Plot.Components {
 		/// The connection is rebuilt on every PreLoad for the dialog's current document connection.
 		/// </summary>
 		void DialogPlugIn_PreLoad(object sender, System.EventArgs e) {
+			if(activePlotConnection != null) {
+				activePlotConnection.Invalidated -= ConnectionInvalidated;
+			}
 			PlotConnectionFactory factory = PlotConnectionFactory.Instance;
 			IPlotConnection conn = factory.CreateConnection(Application, Document.Connection);
 			activePlotConnection = conn;
@@ -112,10 +115,12 @@ namespace Autodesk.Map.IM.Plot.Components {
 			activePlotConnection.Invalidated += ConnectionInvalidated;
 			// Reloading meta tables, for example after a purge, replaces the plot connection in
 			// HandleMetaTablesLoaded.
+			Document.Connection.MetaTablesLoaded -= HandleMetaTablesLoaded;
 			Document.Connection.MetaTablesLoaded += HandleMetaTablesLoaded;
 
 			// Hooked only here, after a connection exists, so the Load work below only runs for
 			// dialogs that have a plot connection.
+			Load -= DialogPlugIn_Load;
 			Load += DialogPlugIn_Load;
 		}
 
@@ -634,7 +639,9 @@ namespace Autodesk.Map.IM.Plot.Components {
 			PlotConnectionFactory factory = PlotConnectionFactory.Instance;
 			IPlotConnection conn = factory.CreateConnection(Application, Document.Connection);
 			activePlotConnection = conn;
-			activePlotConnection.Invalidated += ConnectionInvalidated;
+			if(conn != null) {
+				conn.Invalidated += ConnectionInvalidated;
+			}
 
 			// Subclasses are notified only after the new connection is in place and hooked.
 			OnMetaTablesLoaded();
