@@ -21,6 +21,7 @@ namespace Autodesk.Map.IM.Plot.Components
         private CheckBox chkCreateIslandMap;
         private PltSavePlotDefinitionControl savePlotDefControl;
         private PltSeparatorLine separatorLine;
+        private bool createIslandPanelVisible = false;
         private TableLayoutPanel tableLayoutPanel1;
 
         #endregion
@@ -77,9 +78,10 @@ namespace Autodesk.Map.IM.Plot.Components
         [DefaultValue(false)]
         public bool CreateIslandPanelVisible
         {
-            get => pnlCreateIslandMap.Visible;
+            get => createIslandPanelVisible;
             set
             {
+                createIslandPanelVisible = value;
                 // Hiding the panel also unchecks the box, so a hidden option never stays selected
                 // and reappears checked later.
                 if (value == false)
@@ -178,6 +180,7 @@ namespace Autodesk.Map.IM.Plot.Components
         public PltSavePlotControl()
         {
             InitializeComponent();
+            createIslandPanelVisible = pnlCreateIslandMap.Visible;
         }
         #endregion
 
