@@ -183,8 +183,8 @@ namespace Autodesk.Map.IM.Plot.Components
 			// if the [UserControl] is not visible we neither can nor need to validate it
 			if (!uiComponent.Visible)
 			{
-				// An invisible panel reports false, so callers treat it as not valid.
-				return false;
+				// An invisible panel reports true, so callers are not blocked by it.
+				return true;
 			}
 
 			// Valid unless the save section is shown and its definition is incomplete.
