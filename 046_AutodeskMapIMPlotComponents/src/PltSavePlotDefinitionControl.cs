@@ -193,8 +193,8 @@ namespace Autodesk.Map.IM.Plot.Components
 				}
 
 
-				// This setter raises no PropertyChanged of its own; the TextChanged handler is
-				// suppressed while the flag is set.
+				// This setter raises PropertyChanged itself once the flag is restored; the TextChanged
+				// handler is suppressed while the flag is set.
 				bool alreadyUpdatingUi = updatingUi;
 				try
 				{
@@ -212,6 +212,7 @@ namespace Autodesk.Map.IM.Plot.Components
 				finally
 				{
 					updatingUi = alreadyUpdatingUi;
+					OnPropertyChanged(new PropertyChangedEventArgs(PlotBaseNameProp));
 				}
 			}
 		}
@@ -366,8 +367,9 @@ namespace Autodesk.Map.IM.Plot.Components
 			}
 
 			toCopyValuesTo.pnlSavePlot.Expanded = pnlSavePlot.Expanded;
-			// Only the displayed location text is copied, not the Tag, so the target's
-			// LibraryGroup keeps its previous group.
+			// The Tag is copied before the displayed location text, so the target's
+			// LibraryGroup matches the copied path.
+			toCopyValuesTo.txtLibraryLocation.Tag = txtLibraryLocation.Tag;
 			toCopyValuesTo.txtLibraryLocation.Text = txtLibraryLocation.Text;
 			toCopyValuesTo.txtName.Text = txtName.Text;
 			toCopyValuesTo.chkPlotNow.Checked = chkPlotNow.Checked;
