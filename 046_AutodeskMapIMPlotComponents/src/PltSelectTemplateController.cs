@@ -372,6 +372,7 @@ public class PltSelectTemplateController : PltUserControlController<PltSelectTem
 
 	private DefaultTextComboBoxItem<IPlotTemplate> FindTemplateItem(IPlotTemplate plotTemplate, bool create)
 	{
+		bool wasUpdating = updatingTemplatesCollection;
 		try
 		{
 			updatingTemplatesCollection = true;
@@ -402,7 +403,7 @@ public class PltSelectTemplateController : PltUserControlController<PltSelectTem
 		}
 		finally
 		{
-			updatingTemplatesCollection = false;
+			updatingTemplatesCollection = wasUpdating;
 		}
 
 		return null;
