@@ -817,7 +817,15 @@ namespace Autodesk.Map.IM.Plot.Components
       }
 
       PltAutoCadConnector plotDwgInstance = PltAutoCadConnector.GetCurrent(activePlotConnection);
-      // GetCurrent is not checked for null here, unlike in VerifyApplicationQuiescent.
+      // Without a connected drawing the open document prerequisite cannot be met.
+      if (null == plotDwgInstance)
+      {
+        if (showErrorMessages)
+        {
+          ShowError(Resources.error_FunctionNotStartable);
+        }
+        return false;
+      }
       Document document = plotDwgInstance.ActiveDocument;
       if (null != document)
       {
