@@ -133,7 +133,9 @@ namespace Autodesk.Map.IM.Plot.Components.Runtime
                 {
                     // Returns a copy, so callers can enumerate it without holding the lock or
                     // seeing later pushes and pops.
-                    return new Stack<IPltOperation>(runningOperations);
+                    IPltOperation[] operations = runningOperations.ToArray();
+                    Array.Reverse(operations);
+                    return new Stack<IPltOperation>(operations);
                 }
             }
         }
