@@ -119,10 +119,11 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
             {
                 // Encodes as AGF; the buffer is sized from the reader's reported length so the
                 // whole stream is copied in one read.
-                MgAgfReaderWriter agfReader = new MgAgfReaderWriter();
-                MgByteReader byteReader = agfReader.Write(platformGeometry);
+                using MgAgfReaderWriter agfReader = new MgAgfReaderWriter();
+                using MgByteReader byteReader = agfReader.Write(platformGeometry);
                 byte[] agf = new byte[byteReader.GetLength()];
                 byteReader.Read(agf, (int) byteReader.GetLength());
+                platformGeometry.Dispose();
                 return agf;
             }
             // Destination types other than MgGeometry and byte[] are not supported.
