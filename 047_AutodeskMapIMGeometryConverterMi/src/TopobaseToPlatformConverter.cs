@@ -240,7 +240,7 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
                         col.Add(ls);
                     }
 
-                    mgCoords.Clear();
+                    mgCoords = new MgCoordinateCollection();
 
                     var mid = CoordinateToPlatform(point);
                     // The point after the off-curve point is the arc end; it is consumed here so
@@ -263,7 +263,6 @@ namespace Autodesk.Map.IM.GeometryConverter.MisaLorPlatform
             {
                 var ls = factory.CreateLinearSegment(mgCoords);
                 col.Add(ls);
-                mgCoords.Clear();
             }
 
             return col;
