@@ -183,7 +183,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Common.Generic.UI
         private void SaveDefFile()
         {
             // parsing by position is the only mode where you need not specify a separator
-            if ((!this.rbnParsingByPositions.Checked) && (string.IsNullOrEmpty(this.tbxSeparator.Text)))
+            if ((!this.rbnParsingByPositions.Checked) && (string.IsNullOrEmpty(this.tbxSeparator.Text) || this.tbxSeparator.Text.Length != 1))
             {
                 MessageBox.Show(this, Resources.PleaseDefineASeparatorInOrderToParseTheFile, Resources.Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -216,8 +216,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Common.Generic.UI
             }
             else
             {
-                // char.Parse needs exactly one character. The check above only rules out empty
-                // text, so longer text throws FormatException here.
+                // char.Parse needs exactly one character, which the check above ensures.
                 this.FormatDefinition.Separator = char.Parse(this.tbxSeparator.Text);
                 this.FormatDefinition.Identifier = this.svdIdentifier.ValueDefinition;
                 this.FormatDefinition.Easting = this.svdEasting.ValueDefinition;
