@@ -325,8 +325,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
 
         /// <summary>
         /// The point number is left-padded with '0' to the word width. A point number longer than
-        /// the width makes the count negative, and the string constructor then throws
-        /// ArgumentOutOfRangeException, which is not a ConvertException.
+        /// the width is reported as a ConvertException.
         /// </summary>
         private string CreatePointNumberBlock(int lineIdentification, string pointNumber)
         {
@@ -364,6 +363,10 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
             }
 
             // Example for a 16-character word: point number "29" becomes "0000000000000029".
+            if (pointNumber.Length > maxWordIndex)
+            {
+                throw new ConvertException(Resources.ErrGsiValueTooLarge);
+            }
             string paddingPointnumber = new string('0', maxWordIndex - pointNumber.Length);
             paddingPointnumber = paddingPointnumber.Insert(paddingPointnumber.Length, pointNumber);
 
@@ -377,7 +380,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
         }
 
         /// <summary>
-        /// Unlike the point number block, an overlong field code is reported as a ConvertException,
+        /// As in the point number block, an overlong field code is reported as a ConvertException,
         /// which becomes an error text for the caller.
         /// </summary>
         private string CreateCodeBlock(string fieldCode, int lineIdentification)
@@ -455,11 +458,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.Gsi
             value *= (int)Math.Pow(10, GetPrecisition(measurementUnit));
 
             //maximum 8*0 or 16*0
-            string valueString = value.ToString(DoubleFormatString, CultureInfo.InvariantCulture);
+            string valueString = Math.Abs(value).ToString(DoubleFormatString, CultureInfo.InvariantCulture);
 
-            // The "0" format string rounds to a whole number and writes the minus sign itself, so
-            // a negative value gets one character longer. Such a value, or any value that exceeds
-            // the word width, is rejected here. Example at 1/10 mm precision with 8 characters:
+            // The "0" format string rounds to a whole number. Only the magnitude is formatted, as
+            // the sign is written above. Any value that exceeds the word width is rejected here.
+            // Example at 1/10 mm precision with 8 characters:
             // 12345.6789 m becomes 123456789, which has nine digits and fails.
             if (valueString.Length != NumberOfChars)
             {
