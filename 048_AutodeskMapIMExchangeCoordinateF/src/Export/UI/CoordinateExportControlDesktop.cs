@@ -98,6 +98,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
         
         private void Parent_ClientSizeChanged(Object sender, EventArgs e)
         {
+            if (Parent != sender)
+            {
+                ((System.Windows.Forms.Control)sender).ClientSizeChanged -= Parent_ClientSizeChanged;
+                return;
+            }
             // Only the width follows the parent; the height stays as laid out.
             base.ClientSize = new Size(Parent.ClientSize.Width, ClientSize.Height);
         }
@@ -123,8 +128,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
             if (Parent != null && Parent.Width != preferredSize.Width)
             {
                 preferredSize.Width = Parent.ClientSize.Width;
-                // A new handler is added on every call that reaches here, so one resize can run
-                // the handler several times.
+                // Any earlier subscription is removed first, so the handler is attached once per parent.
+                Parent.ClientSizeChanged -= Parent_ClientSizeChanged;
                 Parent.ClientSizeChanged += Parent_ClientSizeChanged;
             }
 
