@@ -250,6 +250,15 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import
                     connectionCommited = false;
                 }
 
+                if (!connectionCommited)
+                {
+                    insertCount = 0;
+                    foreach (Point point in Points)
+                    {
+                        point.Distributed = false;
+                    }
+                }
+
                 try
                 {
                     foreach (var item in activeTransactions)
