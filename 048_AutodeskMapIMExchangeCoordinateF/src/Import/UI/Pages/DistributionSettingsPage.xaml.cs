@@ -28,6 +28,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
     public partial class DistributionSettingsPage : BasePage
     {
         private bool surveyAvailable;
+        private bool surveySubscribed;
 
         public DistributionSettingsPage()
         {
@@ -58,6 +59,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
                 LoadSettings();
             }
 
+            if (surveySubscribed)
+            {
+                SubscribeSurveyApp(TBSurveyApplication.Instance);
+            }
+
             // The distribution page never finishes the wizard, so the Finish button is hidden.
             Controller.HideButton("FinishButton");
         }
@@ -70,6 +76,11 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
             // Set the correct values to the settings object
 
             SaveSettings();
+
+            if (surveySubscribed)
+            {
+                UnsubscribeSurveyApp(TBSurveyApplication.Instance);
+            }
 
             // The settings are saved before the base cleanup, while the controls still hold the
             // user's choice.
@@ -551,12 +562,7 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
                             }
                             // The subscription lives only while the survey application is open.
                             // The Closed handler removes it again.
-                            surveyApp.ProjectsSelectionChanged += cache_PropertyChanged;
-
-                            surveyApp.Closed += delegate (object s, EventArgs c)
-                            {
-                                surveyApp.ProjectsSelectionChanged -= cache_PropertyChanged;
-                            };
+                            SubscribeSurveyApp(surveyApp);
                         }
                     }
                 }
@@ -567,6 +573,27 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
             }
         }
         
+        private void SubscribeSurveyApp(TBSurveyApplication surveyApp)
+        {
+            surveyApp.ProjectsSelectionChanged -= cache_PropertyChanged;
+            surveyApp.ProjectsSelectionChanged += cache_PropertyChanged;
+            surveyApp.Closed -= surveyApp_Closed;
+            surveyApp.Closed += surveyApp_Closed;
+            surveySubscribed = true;
+        }
+
+        private void UnsubscribeSurveyApp(TBSurveyApplication surveyApp)
+        {
+            surveyApp.ProjectsSelectionChanged -= cache_PropertyChanged;
+            surveyApp.Closed -= surveyApp_Closed;
+        }
+
+        private void surveyApp_Closed(object sender, EventArgs e)
+        {
+            UnsubscribeSurveyApp(TBSurveyApplication.Instance);
+            surveySubscribed = false;
+        }
+
         // Get the changes made in Survey selection
         private void cache_PropertyChanged(object sender, ProjectsSelectionChangedEventArgs e)
         {
