@@ -359,9 +359,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Import.UI.Pages
 
       firstFile = files[0];
 
-      // Replace swaps every occurrence of the extension text in the name, not just the suffix. An
-      // empty extension throws an ArgumentException.
-      string newFileName = firstFile.Name.Replace(firstFile.Extension, extension);
+      // Only the trailing extension of the name is swapped; a name without one gets the new extension.
+      string newFileName = System.IO.Path.ChangeExtension(firstFile.Name, extension);
       dialog.FileName = newFileName;
       if (firstFile.Directory != null)
       {
