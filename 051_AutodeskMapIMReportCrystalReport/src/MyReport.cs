@@ -81,8 +81,11 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                 sql.Append(" from ");
                 sql.Append(Dialog.TableName);
                 sql.Append(" a ");
-                sql.Append(" where ");
-                sql.Append(filter);
+                if (!string.IsNullOrWhiteSpace(filter))
+                {
+                    sql.Append(" where ");
+                    sql.Append(filter);
+                }
                 Dialog.ConnectionTools.Execute(sql.ToString());
 
                 if (ProductInfo.CurrentlyRunning == Autodesk.Map.IM.Config.Product.Web)
