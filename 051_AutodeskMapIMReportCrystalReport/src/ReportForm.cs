@@ -303,7 +303,7 @@ namespace Autodesk.Map.IM.Report.CrystalReports10
                     if (Operators.CompareString(mReportDocument.RecordSelectionFormula, "", false) > 0)
                     {
                         //レポート側の抽出条件定義を反映
-                        CrystalReportViewer1.SelectionFormula = mReportDocument.RecordSelectionFormula + " and {TB_CRYSTAL_REPORTS.USER_ID}='" + QuoteFormulaString(dialog.ApplicationObject.UserId) + "'";
+                        CrystalReportViewer1.SelectionFormula = "(" + mReportDocument.RecordSelectionFormula + ") and {TB_CRYSTAL_REPORTS.USER_ID}='" + QuoteFormulaString(dialog.ApplicationObject.UserId) + "'";
                     }
                     else
                     {
