@@ -83,7 +83,13 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
 			public IEntity GetEntityForDataRow(object dataRow)
 			{
-				return GetEntityVersionForDataRow(dataRow).Entity;
+				EntityVersion entityVersion = GetEntityVersionForDataRow(dataRow);
+				if (entityVersion == null)
+				{
+					return null;
+				}
+
+				return entityVersion.Entity;
 			}
 
 			public bool IsDataRowLatest(object dataRow)
