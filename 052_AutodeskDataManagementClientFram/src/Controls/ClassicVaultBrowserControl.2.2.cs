@@ -335,7 +335,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 // otherwise it falls back to string.
                 if (config.DefaultSortPropertyId != null
                     && config.PropertyDefinitions.TryGetValue(config.DefaultSortPropertyId, out defaultSortProperty)
-                    && defaultSortProperty.ManagedDataType is IComparable)
+                    && typeof(IComparable).IsAssignableFrom(defaultSortProperty.ManagedDataType))
                 {
                     defaultsortDCol = new DataColumn(DefaultSortFieldName, defaultSortProperty.ManagedDataType);
                 }
@@ -627,6 +627,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                         // the UI thread and the remaining inner exceptions are not reported.
                         fireExceptionEventHandler(ex);
                     }
+                }
+                else
+                {
+                    fireExceptionEventHandler(error);
                 }
                 // either way the job is done.
                 return false;
