@@ -708,7 +708,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                     {
                         foreach (int rowHandle in selectedRows)
                         {
-                            selectedEntities.Add(getEntityFromRowHandle(v, rowHandle));
+                            IEntity selectedEntity = getEntityFromRowHandle(v, rowHandle);
+                            if (selectedEntity != null)
+                            {
+                                selectedEntities.Add(selectedEntity);
+                            }
                         }
                     }
                 }
