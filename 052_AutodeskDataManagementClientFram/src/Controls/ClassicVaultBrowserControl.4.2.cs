@@ -462,9 +462,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 						m_overrideRowHandle = int.MinValue;
 					}
 					
-					// Throws if the column's field has no property definition in the config, for
+					// A null definition is passed if the column's field has no property definition in the config, for
 					// example a column shown without one.
-					var propDef = e.Column != null ? m_config.PropertyDefinitions[e.Column.FieldName] : null;
+					PropertyDefinition propDef = null;
+					if (e.Column != null)
+						m_config.PropertyDefinitions.TryGetValue(e.Column.FieldName, out propDef);
 					
 					args.PropDef = propDef;
 					args.ClickedEntity = clickedEntity;
