@@ -473,6 +473,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					// here, so a link overlay can still be added below.
 					ceViewInfo2.CheckInfo.State = DevExpress.Utils.Drawing.ObjectState.Disabled;
 					helper.DrawCellEdit(new DevExpress.XtraGrid.Views.Grid.Drawing.GridViewDrawArgs(e.Cache, viewInfo, e.Bounds), e.Column.RealColumnEdit, viewInfo2, viewInfo2.AppearanceDisabled, viewCell.CellValueRect.Location);
+					e.Handled = true;
 				}
 			}
 
