@@ -354,7 +354,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             }
 
             // Clear everything if there's nothing to display.
-            if (initialConfiguration == null && navModel == null)
+            if (initialConfiguration == null || navModel == null)
             {
                 // The data source is detached before clear so the grid does not bind to the table
                 // being rebuilt.
@@ -688,6 +688,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             // Usually when performing a search there will be lots of updates to unselected collapsed entities.
             m_dataTable.BeginLoadData();
             detailGridView.BeginDataUpdate();
+            try
+            {
             foreach (var entity in entities)
             {
                 DataRow dataRow;
@@ -709,12 +711,21 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 Guid threadId = Guid.NewGuid();
                 GetPropertyValuesResults results = new GetPropertyValuesResults(propertyValues, threadId, null);
                 m_activeThreads.Add(threadId);
-                getPropertyValuesResults(results, CancellationToken.None);
-                m_activeThreads.Remove(threadId);
+                try
+                {
+                    getPropertyValuesResults(results, CancellationToken.None);
+                }
+                finally
+                {
+                    m_activeThreads.Remove(threadId);
+                }
             }
-
-            detailGridView.EndDataUpdate();
-            m_dataTable.EndLoadData();
+            }
+            finally
+            {
+                detailGridView.EndDataUpdate();
+                m_dataTable.EndLoadData();
+            }
 
             // The asynchronous fetch starts only after EndLoadData and EndDataUpdate, so results
             // that come back later are applied outside the bulk-load scope.
