@@ -256,9 +256,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 SetEntityEqualityComparer(m_navModel.EqualityComparer);
             }
 
-            // With neither configuration nor model, the grid is detached and cleared. No model
+            // Without a configuration or a model, the grid is detached and cleared. No model
             // events are subscribed, and m_propertySettings keeps its previous value.
-            if ((initialConfiguration == null) && (navModel == null))
+            if ((initialConfiguration == null) || (navModel == null))
             {
                 gridControl.DataSource = null;
                 clear(true);
@@ -517,6 +517,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
             // must stay paired, with the data table bracket outermost.
             m_dataTable.BeginLoadData();
             detailGridView.BeginDataUpdate();
+            try
+            {
 
             // clear the cells in question
             foreach (IEntity entity in entities)
@@ -547,8 +549,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 m_activeThreads.Remove(threadId);
             }
 
-            detailGridView.EndDataUpdate();
-            m_dataTable.EndLoadData();
+            }
+            finally
+            {
+                detailGridView.EndDataUpdate();
+                m_dataTable.EndLoadData();
+            }
 
             // The background fetch starts only after both update brackets are closed, so the
             // cleared cells are already shown as empty when results begin to arrive.
