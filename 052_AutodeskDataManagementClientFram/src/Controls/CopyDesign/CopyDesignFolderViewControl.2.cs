@@ -1327,7 +1327,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                         .SelectMany(VaultFolderUtil.CalculatePathsToRoot), StringComparer.InvariantCultureIgnoreCase);
 
                     var newlyAddedItems = new List<IVaultTreeNodeData>();
-                    var paths2Nodes = new Dictionary<string, IContainerNodeData>();
+                    var paths2Nodes = new Dictionary<string, IContainerNodeData>(StringComparer.InvariantCultureIgnoreCase);
 
                     // With no folder paths at all, no web service request is made.
                     if (finalPathToCreate.Count != 0)
