@@ -1295,7 +1295,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             {
                 if (m_defsAdded.Any() || m_defsRemoved.Any())
                 {
-                    await updateDefinitionsAsync(m_defsAdded, m_defsRemoved).IgnoreFaultAndCancellation();
+                    await updateDefinitionsAsync(m_defsAdded.ToList(), m_defsRemoved.ToList()).IgnoreFaultAndCancellation();
                 }
 
                 processEndUpdates();
@@ -1559,7 +1559,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                     var pathsToCreate =
                         new HashSet<string>(folderPathToDef.Values.WhereNotNull().SelectMany(VaultFolderUtil.CalculatePathsToRoot), StringComparer.InvariantCultureIgnoreCase);
                     var changedNodes = new List<IVaultTreeNodeData>();
-                    var pathToFolderNodeDataDict = new Dictionary<string, IContainerNodeData>();
+                    var pathToFolderNodeDataDict = new Dictionary<string, IContainerNodeData>(StringComparer.InvariantCultureIgnoreCase);
                     if (pathsToCreate.Count > 0)
                     {
                         // folders[i] answers reversedPaths[i], so the array sent to the server and
