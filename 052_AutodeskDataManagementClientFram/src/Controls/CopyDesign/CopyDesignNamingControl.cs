@@ -391,8 +391,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             {
                 // New wrappers are created here, so matching them against the rows already shown
                 // goes through DefinitionEntity's equality.
-                if (defsToAdd.Except(m_viewModel.Content).Any())
-                    m_viewModel.AddContent(defsToAdd);
+                List<DefinitionEntity> defsMissing = defsToAdd.Where(d => !m_viewModel.Content.Contains(d)).ToList();
+                if (defsMissing.Any())
+                    m_viewModel.AddContent(defsMissing);
                 // Only the name and scheme-field columns are refreshed for these rows.
                 m_browserControl.UpdateDataSource(defsToAdd, m_namingPropertyProviderForActiveGroup.OrderedSchemePropertyDefinitions.Select(d => d.SystemName));
             }
@@ -405,7 +406,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
             List<DefinitionEntity> defsToAdd = new List<DefinitionEntity>();
             foreach (CopyDesignEntityDefinition copiedDef in e.Definitions)
             {
-                NumberingScheme scheme = navBarControl1.ActiveGroup.Tag as NumberingScheme;
+                NumberingScheme scheme = navBarControl1.ActiveGroup?.Tag as NumberingScheme;
                 if (copiedDef.CopyInfo != null && scheme != null)
                 {
                     DefinitionEntity ent = new DefinitionEntity(copiedDef);
@@ -605,7 +606,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
 
             foreach (CopiedDefinition cd in m_copyDesignModel.CopiedDefinitions)
             {
-                effectiveSchemes.Add(cd.CopyInfo.NumberingScheme);
+                if (cd.CopyInfo != null)
+                    effectiveSchemes.Add(cd.CopyInfo.NumberingScheme);
             }
 
             navBarControl1.SuspendLayout();
