@@ -196,7 +196,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         {
                 var hitInfo = m_configurationsGridView.CalcHitInfo(e.ControlMousePosition);
 
-                if (hitInfo.HitTest != GridHitTest.Row || hitInfo.Column != m_nameGridColumn) return;
+                if (hitInfo.HitTest != GridHitTest.RowCell || hitInfo.Column != m_nameGridColumn) return;
 
             var cellInfo = (m_configurationsGridView.GetViewInfo() as GridViewInfo)?.GetGridCellInfo(hitInfo);
 
