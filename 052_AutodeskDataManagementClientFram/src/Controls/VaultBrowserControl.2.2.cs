@@ -305,8 +305,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
         if (m_pendingFocusChange != int.MinValue)
         {
           //100732 - PLANT: This process will also fire updates to the selection model.
-          columnView_FocusedRowChanged(columnView, new FocusedRowChangedEventArgs(int.MinValue, m_pendingFocusChange));
+          var pendingFocusChange = m_pendingFocusChange;
           m_pendingFocusChange = int.MinValue;
+          columnView_FocusedRowChanged(columnView, new FocusedRowChangedEventArgs(int.MinValue, pendingFocusChange));
         }
 
         // EndSelection runs after the replay, so the single selection update that follows already
