@@ -121,6 +121,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Currency
             m_tagsToIndexes.Clear();
             m_indexesToTags.Clear();
             m_imageList.Images.Clear();
+            this.imageIndexToGettingImageFuctMap.Clear();
             m_repositoryItem.Items.Clear();
 
             foreach (RepositoryItemImageComboBox r in m_issuedRepositories)
