@@ -60,7 +60,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Dialogs
 			// If selecting the path already focused the first entity, no focus change follows, so
 			// the guard is released here. Otherwise SyncTreeWithFileView releases it once focus
 			// reaches the end of the path.
-			if (TreeControl.FocusedEntity == first)
+			if (TreeControl.FocusedEntity != null && TreeControl.FocusedEntity.EntityMasterId == first.EntityMasterId)
 			{
 				m_internalChange = false;
 			}
