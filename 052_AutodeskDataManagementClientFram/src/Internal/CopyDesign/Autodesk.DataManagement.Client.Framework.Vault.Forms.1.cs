@@ -117,11 +117,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
                     this.XmlValue = item.Value.ToString();
                     return;
                 }
-                // A double is formatted in the current culture, which is then read back by the
+                // A double is formatted culture-invariant, which is then read back by the
                 // XmlValue setter.
                 if ((value is double)) {
                     double valuex = ((double)(value));
-                    this.XmlValue = valuex.ToString();
+                    this.XmlValue = valuex.ToString(NumberFormatInfo.InvariantInfo);
                     return;
                 }
                 this.XmlValue = (value as string);
