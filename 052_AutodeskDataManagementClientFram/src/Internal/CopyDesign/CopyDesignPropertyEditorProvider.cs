@@ -87,8 +87,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         }
 
         /// <summary>
-        /// These status rules gate every edit in EditProperty. A destination path reported editable
-        /// by IsPropertyInstanceEditable is still ignored here unless the status qualifies.
+        /// These status rules gate name edits in EditProperty. Other edits reported editable
+        /// by IsPropertyInstanceEditable are applied whatever the status.
         /// </summary>
         bool IsEditable(ReferenceEntity refEntity)
         {
@@ -109,7 +109,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         public void EditProperty(IEntity entity, object entityData, PropertyDefinition propDef, object editValue)
         {
             ReferenceEntity referenceEntity = entity as ReferenceEntity;
-            if (!IsEditable(referenceEntity))
+            if (referenceEntity == null || referenceEntity.Reference == null ||
+                (propDef.SystemName == NamePropDefId && !IsEditable(referenceEntity)))
                 return;
 
             if (propDef.SystemName == "CopyDesign:DestinationPath" || propDef.SystemName == NamePropDefId)
