@@ -90,7 +90,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal
         {
             // We're on a background thread, so make sure we call invoke 
             // on our UI thread to do the actual work.
-            if (m_ctrl.InvokeRequired)
+            if (m_ctrl.InvokeRequired || !m_ctrl.IsHandleCreated)
             {
                 UIInvoke();
             }
