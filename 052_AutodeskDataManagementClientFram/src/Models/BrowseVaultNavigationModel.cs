@@ -452,6 +452,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             
             if (m_enableContentLoading)
             {
+                if (m_contentWorker != null)
+                {
+                    m_contentWorker.CancelAsync();
+                    m_contentWorker = null;
+                }
+
                 m_content = content;
 
                 if (ContentLoaded != null)
