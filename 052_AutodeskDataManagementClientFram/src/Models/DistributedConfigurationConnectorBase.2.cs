@@ -118,9 +118,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 foreach (string dcID in distributedConfigurationIdsToReset)
                 {
-                    // The default is stored through ToString, so a bool default true becomes
-                    // "True"; ApplyDistributedConfigurationItemsToLocal converts it back.
-                    m_group[dcID].Value = GetDefaultConfigurationValue(m_group[dcID]).ToString();
+                    // The default is stored as an invariant-culture string;
+                    // ApplyDistributedConfigurationItemsToLocal converts it back.
+                    m_group[dcID].Value = ConversionUtils.ConvertValueToInvariantString(GetDefaultConfigurationValue(m_group[dcID]));
                     updatedDCItems.Add(m_group[dcID]);
                 }
             }
@@ -129,8 +129,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 foreach (DistributedConfigurationItem item in m_group)
                 {     
-                    // A null default would throw here, because ToString is called without a check.
-                    item.Value = GetDefaultConfigurationValue(item).ToString();
+                    // A null default is passed on here without a check.
+                    item.Value = ConversionUtils.ConvertValueToInvariantString(GetDefaultConfigurationValue(item));
                     updatedDCItems.Add(item);
                 }
             }
