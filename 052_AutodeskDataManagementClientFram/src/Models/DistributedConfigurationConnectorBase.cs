@@ -97,10 +97,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 foreach (var id in distributedConfigurationIdsToReset)
                 {
-                    // The default is stored as its ToString text and is parsed back to its type
+                    // The default is stored as its invariant-culture text and is parsed back to its type
                     // when applied.
-                    m_group[id].Value = GetDefaultConfigurationValue(m_group[id])
-                        .ToString();
+                    m_group[id].Value = ConversionUtils.ConvertValueToInvariantString(
+                        GetDefaultConfigurationValue(m_group[id]));
                     itemsChanged.Add(m_group[id]);
                 }
             }
@@ -108,7 +108,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             {
                 foreach (var item in m_group)
                 {
-                    item.Value = GetDefaultConfigurationValue(item).ToString();
+                    item.Value = ConversionUtils.ConvertValueToInvariantString(GetDefaultConfigurationValue(item));
                     itemsChanged.Add(item);
                 }
             }
