@@ -177,7 +177,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
             var newSelected = new Dictionary<string, HashSet<NumberingScheme>>();
             foreach (var scheme in schemes)
             {
-                newSelected.Add(scheme.EntityClass.Id, scheme);
+                if (!newSelected.ContainsKey(scheme.EntityClass.Id))
+                    newSelected[scheme.EntityClass.Id] = new HashSet<NumberingScheme>();
+                newSelected[scheme.EntityClass.Id].Add(scheme);
             }
             m_selectedSchemes = newSelected;
             // With no subscribers the event is null. Handlers run on the calling thread.
