@@ -135,7 +135,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 			{
 				foreach (IVaultTreeNodeData current in this.m_treeNodeManager.GetRelatedObjects(parent.Entity))
 				{
-					VaultEntityTreeNodeData vaultEntityTreeNodeData2 = new VaultEntityTreeNodeData(child, parent);
+					VaultEntityTreeNodeData vaultEntityTreeNodeData2 = new VaultEntityTreeNodeData(child, current);
 					this.m_treeNodeManager.Add(child, vaultEntityTreeNodeData2);
 					treeRelationshipEventArgs.AddRelationship(current, vaultEntityTreeNodeData2);
 				}
