@@ -24,10 +24,14 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implemen
 
         private Connection m_connection;
         /// <summary>
-        /// Maps group id to version id; it is filled only in the constructor and changed only by
-        /// this instance's own saves.
+        /// Maps group id to version id; it is filled in the constructor, or at a save after a failed
+        /// load, and changed only by this instance's own saves.
         /// </summary>
         private Dictionary<string, string> m_DCGroupMasterList = new Dictionary<string, string>();
+        /// <summary>
+        /// True once the master list has been read from the server without error.
+        /// </summary>
+        private bool m_masterListLoaded;
         /// <summary>
         /// Groups already held in memory, whether read from disk, fetched from the server or just
         /// written.
@@ -154,12 +158,14 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implemen
                 string serializedGroup = KnowledgeVaultServiceMethods.GetSystemOption(m_connection, "DC" + KnowledgeOptionName);
                 if (string.IsNullOrEmpty(serializedGroup))
                 {
+                    m_masterListLoaded = true;
                     return;
                 }
                 List<DistributedConfigurationGroup> DCGroupList = FromXML<List<DistributedConfigurationGroup>>(serializedGroup, "DistributedConfigurationGroupList");
                 // ToDictionary throws on duplicate group ids; the catch then shows the error and
                 // leaves the list empty.
                 m_DCGroupMasterList = DCGroupList.ToDictionary(x => x.GroupId, y => y.VersionId);
+                m_masterListLoaded = true;
             }
             catch (Exception err)
             {
@@ -237,8 +243,15 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Services.Implemen
 
             SaveDCGroupToServer(group);
 
+            if (!m_masterListLoaded)
+            {
+                LoadDCGropMasterListFromServer();
+            }
             m_DCGroupMasterList[group.GroupId] = group.VersionId;
-            SaveDCGropMasterListToServer();
+            if (m_masterListLoaded)
+            {
+                SaveDCGropMasterListToServer();
+            }
 
             SaveDCGroupToLocal(group);
         }
