@@ -325,6 +325,11 @@ namespace Autodesk.Map.IM.GroupAdmin
 
 		private void RefreshData()
 		{
+			if (UserGroup is null)
+			{
+				TreeMenus.Nodes.Clear();
+				return;
+			}
 			LoadTree();
 			mFilterUtil.LoadTreeMenuFilterApplication(Application.Connection, mActualFilter, ((SysMetaTableRow)UserGroup).ID.ToString());
 			LoadFilter(TreeMenus.Nodes);
@@ -408,7 +413,12 @@ namespace Autodesk.Map.IM.GroupAdmin
 				string name;
 				if (Microsoft.VisualBasic.CompilerServices.Operators.CompareString(name = menuItem.Name, "AUTODESK.MAP.IM.FORMS.APPLICATIONMENUTYPE.WORKSPACEADMIN", false) != 0 && Microsoft.VisualBasic.CompilerServices.Operators.CompareString(name, "AUTODESK.MAP.IM.FORMS.APPLICATIONMENUTYPE.TOOLSADMIN", false) != 0 && Microsoft.VisualBasic.CompilerServices.Operators.CompareString(name, "AUTODESK.MAP.IM.FORMS.APPLICATIONMENUTYPE.HELPADMIN", false) != 0 && Microsoft.VisualBasic.CompilerServices.Operators.CompareString(menuItem.ParentName, "", false) == 0)
 				{
-					sortedList.Add(menuItem.Caption, menuItem);
+					string key = menuItem.Caption;
+					if (sortedList.ContainsKey(key))
+					{
+						key += "\u0001" + menuItem.Name;
+					}
+					sortedList.Add(key, menuItem);
 				}
 			}
 			foreach (KeyValuePair<string, MenuItem> keyValuePair in sortedList)
