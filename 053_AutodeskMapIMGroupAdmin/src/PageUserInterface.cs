@@ -325,9 +325,9 @@ namespace Autodesk.Map.IM.GroupAdmin
             foreach (UserGroup userGroup in Application.Connection.UserGroups)
                 ListUserGroup.Items.Add(userGroup);
             // Setting the index raises ListUserGroup_SelectedIndexChanged, which saves and loads
-            // the first group into the current tab. This assumes at least one user group; with an
-            // empty list, index 0 is out of range and throws.
-            ListUserGroup.SelectedIndex = 0;
+            // the first group into the current tab. With an empty list no group is selected.
+            if (ListUserGroup.Items.Count > 0)
+                ListUserGroup.SelectedIndex = 0;
         }
 
         /// <summary>
