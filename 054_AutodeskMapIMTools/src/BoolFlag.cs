@@ -38,7 +38,7 @@ namespace Autodesk.Map.IM.Tools
 
         public bool Equals([CanBeNull]BoolFlag other)
         {
-            return (object)other != null;
+            return (object)other != null && other.Value == Value;
         }
 
         public override bool Equals([CanBeNull]object obj)
