@@ -55,31 +55,24 @@ namespace Autodesk.Map.IM.Tools.DataValidation.Reflection
 		internal static TypeDescriptor GetType(RuntimeTypeHandle runtimeTypeHandle, object targetInstance)
 		{
 			TypeDescriptor typeDescriptor;
-			// This lookup takes no lock. The local reference pins the dictionary while it is used.
-			Dictionary<RuntimeTypeHandle, TypeDescriptor> typeDescriptorCache = (Dictionary<RuntimeTypeHandle, TypeDescriptor>)typeDescriptorDictionaryReference.Target;
-
-			if (typeDescriptorCache == null || !typeDescriptorCache.TryGetValue(runtimeTypeHandle, out typeDescriptor))
+			// The lookup and any Add both take the lock, so no thread reads the dictionary while
+			// another writes it. The local reference pins the dictionary while it is used.
+			lock (typeDescriptorDictionaryLock)
 			{
-				lock (typeDescriptorDictionaryLock)
+				Dictionary<RuntimeTypeHandle, TypeDescriptor> typeDescriptorCache = (Dictionary<RuntimeTypeHandle, TypeDescriptor>)typeDescriptorDictionaryReference.Target;
+
+				if (typeDescriptorCache == null || !typeDescriptorCache.TryGetValue(runtimeTypeHandle, out typeDescriptor))
 				{
-					// Re-read inside the lock. Another thread may have created the dictionary or
-					// added this type since the unlocked check, and a second Add with the same key
-					// would throw.
-					typeDescriptorCache = (Dictionary<RuntimeTypeHandle, TypeDescriptor>)typeDescriptorDictionaryReference.Target;
-
-					if (typeDescriptorCache == null || !typeDescriptorCache.TryGetValue(runtimeTypeHandle, out typeDescriptor))
+					if (typeDescriptorCache == null)
 					{
-						if (typeDescriptorCache == null)
-						{
-							typeDescriptorCache = new Dictionary<RuntimeTypeHandle, TypeDescriptor>(new RuntimeTypeHandleComparer());
-							typeDescriptorDictionaryReference.Target = typeDescriptorCache;
-						}
-
-						// The descriptor is built from the first instance seen. Later instances of
-						// the same type reuse it, so their own custom descriptors are never read.
-						typeDescriptor = new TypeDescriptor(runtimeTypeHandle, targetInstance);
-						typeDescriptorCache.Add(runtimeTypeHandle, typeDescriptor);
+						typeDescriptorCache = new Dictionary<RuntimeTypeHandle, TypeDescriptor>(new RuntimeTypeHandleComparer());
+						typeDescriptorDictionaryReference.Target = typeDescriptorCache;
 					}
+
+					// The descriptor is built from the first instance seen. Later instances of
+					// the same type reuse it, so their own custom descriptors are never read.
+					typeDescriptor = new TypeDescriptor(runtimeTypeHandle, targetInstance);
+					typeDescriptorCache.Add(runtimeTypeHandle, typeDescriptor);
 				}
 			}
 
@@ -95,28 +88,23 @@ namespace Autodesk.Map.IM.Tools.DataValidation.Reflection
 			Type type = Type.GetTypeFromHandle(runtimeTypeHandle);
 			Assembly typeAssembly = type.Assembly;
 			ResourceManager resourceManager;
-			Dictionary<Assembly, ResourceManager> resourceManagerCache = (Dictionary<Assembly, ResourceManager>)resourceManagerDictionaryReference.Target;
-
-			if (resourceManagerCache == null || !resourceManagerCache.TryGetValue(typeAssembly, out resourceManager))
+			lock (resourceManagerDictionaryLock)
 			{
-				lock (resourceManagerDictionaryLock)
+				Dictionary<Assembly, ResourceManager> resourceManagerCache = (Dictionary<Assembly, ResourceManager>)resourceManagerDictionaryReference.Target;
+
+				if (resourceManagerCache == null || !resourceManagerCache.TryGetValue(typeAssembly, out resourceManager))
 				{
-					resourceManagerCache = (Dictionary<Assembly, ResourceManager>)resourceManagerDictionaryReference.Target;
-
-					if (resourceManagerCache == null || !resourceManagerCache.TryGetValue(typeAssembly, out resourceManager))
+					if (resourceManagerCache == null)
 					{
-						if (resourceManagerCache == null)
-						{
-							resourceManagerCache = new Dictionary<Assembly, ResourceManager>();
-							resourceManagerDictionaryReference.Target = resourceManagerCache;
-						}
-
-						// Called under the lock, so each assembly is resolved at most once while
-						// the dictionary lives.
-						resourceManager = ResourceLocalized.GetDefaultResources(Type.GetTypeFromHandle(runtimeTypeHandle));
-
-						resourceManagerCache.Add(typeAssembly, resourceManager);
+						resourceManagerCache = new Dictionary<Assembly, ResourceManager>();
+						resourceManagerDictionaryReference.Target = resourceManagerCache;
 					}
+
+					// Called under the lock, so each assembly is resolved at most once while
+					// the dictionary lives.
+					resourceManager = ResourceLocalized.GetDefaultResources(Type.GetTypeFromHandle(runtimeTypeHandle));
+
+					resourceManagerCache.Add(typeAssembly, resourceManager);
 				}
 			}
 
