@@ -188,15 +188,19 @@ namespace Autodesk.Map.IM.Tools.DataValidation.Reflection
 			foreach (KeyValuePair<IClassValidationRuleAttribute, ResourceManager> classValidationRulesAttributePair in uncachedClassValidationRulesAttributes)
 			{
 				IClassValidationRuleWithTargetAttribute classValidationRuleAttributeWithTarget = classValidationRulesAttributePair.Key as IClassValidationRuleWithTargetAttribute;
+				ValidationRule[] validationRules;
 
-				if (classValidationRuleAttributeWithTarget != null)
+				lock (classValidationRulesAttributePair.Key)
 				{
-					// The attribute belongs to the cached descriptor and is shared by all
-					// instances of the type. Each call replaces the previous target.
-					classValidationRuleAttributeWithTarget.TargetInstance = new WeakReference(target);
-				}
+					if (classValidationRuleAttributeWithTarget != null)
+					{
+						// The attribute belongs to the cached descriptor and is shared by all
+						// instances of the type. Each call replaces the previous target.
+						classValidationRuleAttributeWithTarget.TargetInstance = new WeakReference(target);
+					}
 
-				ValidationRule[] validationRules = classValidationRulesAttributePair.Key.CreateClassValidationRule(classValidationRulesAttributePair.Value);
+					validationRules = classValidationRulesAttributePair.Key.CreateClassValidationRule(classValidationRulesAttributePair.Value);
+				}
 
 				foreach (ValidationRule validationRule in validationRules)
 				{
