@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Tools.DataValidation
 				List<ValidationError> valErrList = new List<ValidationError>(tempResults.Count);
 				if (tempResults.Count > 0)
 				{
-					foreach (ValidationResultInfo valRulInfo in ValidatorResultsInError)
+					foreach (ValidationResultInfo valRulInfo in tempResults)
 					{
 						ValidationError valErr = new ValidationError(valRulInfo.ValidationRule, String.Empty);
 						valErr.ErrorContent = valRulInfo.ErrorMessage;
