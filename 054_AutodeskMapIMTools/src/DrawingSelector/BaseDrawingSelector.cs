@@ -388,9 +388,11 @@ namespace Autodesk.Map.IM.Tools.DrawingSelector
                 }
                 catch (IOException)
                 {
-                    // If the shared folder cannot be created, the bare temp path is returned and
-                    // callers write there directly.
-                    return Path.GetTempPath();
+                    // If the shared folder cannot be created, a fresh folder directly under the
+                    // temp path is returned and callers write there.
+                    string fallbackFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                    Directory.CreateDirectory(fallbackFolder);
+                    return fallbackFolder;
                 }
             }
 
