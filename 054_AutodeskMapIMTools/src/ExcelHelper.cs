@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.Tools
                                 
                 // The index i is the key into columnFormat, so keys must be ints. A missing key
                 // yields null as the format.
-                for (int i = 1; i < cols; i++)
+                for (int i = 1; i <= cols; i++)
 					{
                     worksheet.Columns(i).Select();
                     excelApp.Selection.NumberFormat = columnFormat[i];
