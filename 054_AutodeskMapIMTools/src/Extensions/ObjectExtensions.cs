@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                             var comparable = x as IComparable;
                             if (comparable != null) { return comparable.CompareTo(y); }
                             var method = x.GetType().GetMethod("CompareTo");
-                            if (method != null) { return (int)method.Invoke(x, new[] { x, y }); }
+                            if (method != null) { return (int)method.Invoke(x, new[] { y }); }
                         }
                         else if (y != null)
                         {
@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                             // can compare.
                             if (comparable != null) { return comparable.CompareTo(x) * -1; }
                             var method = y.GetType().GetMethod("CompareTo");
-                            if (method != null) { return (int)method.Invoke(x, new[] { x, y }); }
+                            if (method != null) { return (int)method.Invoke(y, new[] { x }) * -1; }
                         }
 
                         return 0;
@@ -187,6 +187,12 @@ namespace Autodesk.Map.IM.Tools.Extensions
             foreach (var property in enumerableProperties)
             {
                 if (!filter(property, parentItems))
+                {
+                    continue;
+                }
+
+                // Indexers cannot be read without an index, so they are skipped.
+                if (property.GetIndexParameters().Length > 0)
                 {
                     continue;
                 }
