@@ -298,9 +298,8 @@ namespace Autodesk.Map.IM.Tools.Extensions
                     if (stringBuilder.Length + conversion.Length > maxStringSize)
                     {
                         // One item that is longer than the limit cannot be split. It is rejected
-                        // only when it would start a chunk. After a flush, a long item is appended
-                        // to the new chunk without a check.
-                        if (stringBuilder.Length == 0)
+                        // wherever it occurs in the sequence.
+                        if (stringBuilder.Length == 0 || conversion.Length > maxStringSize)
                         {
                             throw new ArgumentException($"Specified maxStringSize ({maxStringSize.Value}) is smaller than the string of the first valid item ({conversion.Length}) in the enumerable", nameof(maxStringSize));
                         }
