@@ -365,6 +365,11 @@ namespace Autodesk.Map.IM.Tools.Extensions
             private readonly int attributeTypeMetadataToken;
 
             /// <summary>
+            /// <see cref="Module.ModuleVersionId"/> of module attribute type belongs to.
+            /// </summary>
+            private readonly Guid attributeTypeModuleVersionId;
+
+            /// <summary>
             /// Signals if inherited attributes are searched for.
             /// </summary>
             private readonly bool inherit;
@@ -388,6 +393,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                 this.moduleVersionId = memberInfo.Module.ModuleVersionId;
                 this.memberInfoMetadataToken = memberInfo.MetadataToken;
                 this.attributeTypeMetadataToken = attributeType.MetadataToken;
+                this.attributeTypeModuleVersionId = attributeType.Module.ModuleVersionId;
                 this.inherit = inherit;
             }
 
@@ -425,6 +431,7 @@ namespace Autodesk.Map.IM.Tools.Extensions
                     this.memberInfoMetadataToken == key.memberInfoMetadataToken
                     && this.attributeTypeMetadataToken == key.attributeTypeMetadataToken
                     && this.moduleVersionId == key.moduleVersionId
+                    && this.attributeTypeModuleVersionId == key.attributeTypeModuleVersionId
                     && this.inherit == key.inherit;
             }
         }
