@@ -230,8 +230,12 @@ namespace Autodesk.Map.IM.Tools.Localization
             string localValue = null;
             Type type = enumValue.GetType();
             // For a value that matches no named member, for example a combined flags value, name
-            // is null and GetMember throws.
+            // is null and the value's string text is returned.
             string name = Enum.GetName(type, enumValue);
+            if (name == null)
+            {
+                return enumValue.ToString();
+            }
             System.Reflection.MemberInfo[] memInfo = type.GetMember(name);
 
             if (memInfo.Length > 0)
