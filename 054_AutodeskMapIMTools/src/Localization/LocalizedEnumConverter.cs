@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.Tools.Localization
                 // combination becomes a call to Enum.ToObject(type, number).
                 if (destinationType == typeof(InstanceDescriptor) && value != null)
                 {
-                    var invariantString = ConvertToInvariantString(context, value);
+                    var invariantString = Enum.ToObject(type, value).ToString();
                     if (type.IsDefined(typeof(FlagsAttribute), false) && invariantString.IndexOf(',') != -1)
                     {
                         var underlyingType = Enum.GetUnderlyingType(type);
