@@ -212,7 +212,7 @@ namespace Autodesk.Map.IM.Tools.Localization
                     {
                         if (resourceToManager.ContainsKey(resource))
                         {
-                            break;
+                            continue;
                         }
                         manager = new ResourceManager(Path.GetFileNameWithoutExtension(resource), assembly);
                         resourceToManager.Add(resource, manager);
@@ -240,9 +240,12 @@ namespace Autodesk.Map.IM.Tools.Localization
             }
             finally
             {
-                if (!AssemblyResourceManagers.ContainsKey(assembly))
+                lock (assemblyResourceManagersLock)
                 {
-                    AssemblyResourceManagers.Add(assembly, resourceToManager);
+                    if (!AssemblyResourceManagers.ContainsKey(assembly))
+                    {
+                        AssemblyResourceManagers.Add(assembly, resourceToManager);
+                    }
                 }
             }
         }
