@@ -119,7 +119,7 @@ namespace Autodesk.Map.IM.Tools
                 {
                     // Getters are run here. An exception thrown by any getter propagates and ends
                     // the enumeration.
-                    if (!propertyInfo.CanRead)
+                    if (!propertyInfo.CanRead || propertyInfo.GetIndexParameters().Length > 0)
                         continue;
 
                     object propertyItem = propertyInfo.GetValue(item, null);
