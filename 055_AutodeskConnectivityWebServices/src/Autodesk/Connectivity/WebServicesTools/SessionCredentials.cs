@@ -35,7 +35,7 @@ namespace Autodesk.Connectivity.WebServicesTools
 
         public override bool SupportsSignIn
         {
-            get { return false; }
+            get { return true; }
         }
 
         public override bool RequiresClientLicense
