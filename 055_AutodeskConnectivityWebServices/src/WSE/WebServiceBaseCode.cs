@@ -48,6 +48,7 @@ namespace Autodesk.Connectivity.WebServices.WSE
 /// </summary>
 	    protected SecurityHeader m_securityHeader;
 		protected SecurityHeader m_securityHeaderInvokeValue;
+		private readonly object m_invokeLock = new object();
 		public abstract SecurityHeader SecurityHeader { get; set; }
 		public abstract SecurityHeader CurrentlySetSecurityHeader { get; }
 		/// <summary>
@@ -55,6 +56,8 @@ namespace Autodesk.Connectivity.WebServices.WSE
 /// </summary>
 		protected object[] Invoke(string methodName, object[] parameters)
 		{
+		  // Calls on one proxy run one at a time, since the per-call header lives in an instance field.
+		  lock (m_invokeLock) {
 		    // The per-call header is saved and restored in the finally below. That way a nested
 		    // Invoke on the same proxy, such as one made from an event handler, gives back the
 		    // outer call's copy when it finishes.
@@ -134,6 +137,7 @@ namespace Autodesk.Connectivity.WebServices.WSE
                 throw eventArgs.Exception;
             }
             return eventArgs.ReturnValue;
+		  }
         }
 
         /// <summary>
