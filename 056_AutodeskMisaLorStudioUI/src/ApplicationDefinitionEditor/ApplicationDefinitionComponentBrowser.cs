@@ -173,6 +173,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             this.listControl.View = System.Windows.Forms.View.Details;
             this.listControl.WidgetSet = null;
             this.listControl.ItemActivated += new System.EventHandler(this.listControl_ItemActivated);
+            this.listControl.SelectionChanged += new System.EventHandler(this.listViewControls_SelectedIndexChanged);
             // 
             // ApplicationDefinitionComponentBrowser
             // 
