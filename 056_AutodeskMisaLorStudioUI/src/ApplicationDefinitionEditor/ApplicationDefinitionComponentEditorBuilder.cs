@@ -301,7 +301,13 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         private void ClearControls()
         {
+            Control[] oldControls = new Control[this.panelMain.Controls.Count];
+            this.panelMain.Controls.CopyTo(oldControls, 0);
             this.panelMain.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                oldControl.Dispose();
+            }
         }
 
         private ApplicationDefinitionComponentEditor GetEditor(string controlType)
