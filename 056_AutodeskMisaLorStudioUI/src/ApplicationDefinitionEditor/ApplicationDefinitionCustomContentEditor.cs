@@ -59,6 +59,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 if (widget != value)
                 {
                     widget = value;
+                    for (int i = Controls.Count - 1; i >= 0; i--)
+                    {
+                        Controls[i].Dispose();
+                    }
                     BuildUi();
                 }
             }
