@@ -128,9 +128,9 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 this.textBoxType.Text = component.Type;
             }
-            // This branch reads component.Name, so a non-null definition with a null component
-            // throws here.
-            if (this.applicationDefinition != null)
+            // This branch reads component.Name, so it runs only when both the definition and
+            // the component are set.
+            if (this.applicationDefinition != null && this.component != null)
             {
                 // The control info can be a container or a widget; each type keeps its own
                 // Description, so both casts are tried in turn.
