@@ -284,7 +284,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                             }
 
                             // A map can be listed under both conflicts.
-                            if (mapDefinition.BaseMapLayerGroups != null && mapDefinition.BaseMapLayerGroups.Count != 0)
+                            if (mapDefinition != null && mapDefinition.BaseMapLayerGroups != null && mapDefinition.BaseMapLayerGroups.Count != 0)
                             {
                                 mapGroupsToRemoveBaseMap.Maps.AddMap(map);
                             }
