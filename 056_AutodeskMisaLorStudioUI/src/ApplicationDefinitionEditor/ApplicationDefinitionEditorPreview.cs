@@ -19,11 +19,11 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
     public partial class ApplicationDefinitionEditorPreview : UserControl
     {
         /// <summary>
-        /// The filter is handled as an int. The call returns the filter that was installed before
-        /// it.
+        /// The filter is handled as a pointer-sized value. The call returns the filter that was
+        /// installed before it.
         /// </summary>
         [DllImport("kernel32.dll")]
-        private static extern int SetUnhandledExceptionFilter(int lpTopLevelExceptionFilter);
+        private static extern IntPtr SetUnhandledExceptionFilter(IntPtr lpTopLevelExceptionFilter);
 
         private ApplicationDefinitionInfo temporaryApplicationDefinitionResource;
 
@@ -49,7 +49,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         private double scriptReturnDouble = 0.0;
 
-        private int originalFilter = 0;
+        private IntPtr originalFilter = IntPtr.Zero;
 
         private static string CreateScript(string method, string defaultValue)
         {
@@ -110,7 +110,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
             // Installing 0 returns the current filter, and the next line puts that filter straight
             // back. This only captures its value.
-            originalFilter = SetUnhandledExceptionFilter(0);
+            originalFilter = SetUnhandledExceptionFilter(IntPtr.Zero);
             SetUnhandledExceptionFilter(originalFilter);
             // Page script reaches SetScriptReturnDouble through window.external, which is this
             // control.
@@ -272,6 +272,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 SiteConnection connection = MisaLorStudio.GetInstance().SiteConnection;
                 temporaryApplicationDefinitionResource = connection.NewSessionResourceInfo(ResourceType.ApplicationDefinition) as ApplicationDefinitionInfo;
+                applicationDefinitionModified = true;
             }
 
             // The flag is cleared only after a successful save. If the save fails, the error is
