@@ -92,7 +92,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 UpdateControls();
                 // Registration comes after UpdateControls, so loading the current script into the
                 // box happens before the box is bound to the new content.
-                RegisterControls();
+                if (this.customContent != null)
+                {
+                    RegisterControls();
+                }
             }
         }
 
