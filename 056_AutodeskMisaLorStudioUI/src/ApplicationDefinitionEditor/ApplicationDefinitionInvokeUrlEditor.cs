@@ -66,6 +66,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeregisterControls();
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
@@ -256,9 +260,12 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         //Updates the editor from the data
         private void UpdateControls()
         {
-            executeUrlTextbox.Text = customContent.Url;
-            checkBoxDisableWhenNoSelection.Checked = customContent.DisableIfSelectionEmpty;
-            UpdateLayerList();
+            if (null != customContent)
+            {
+                executeUrlTextbox.Text = customContent.Url;
+                checkBoxDisableWhenNoSelection.Checked = customContent.DisableIfSelectionEmpty;
+                UpdateLayerList();
+            }
             UpdateControlAvailability();
         }
 
