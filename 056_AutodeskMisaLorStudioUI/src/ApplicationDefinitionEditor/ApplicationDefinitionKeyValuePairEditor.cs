@@ -274,6 +274,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             _dataTable.Rows.Clear();
 
             int id = 0;
+            if (_keyValuePairs != null)
             foreach (ApplicationDefinitionParameterPair pair in _keyValuePairs)
             {
                 _dataTable.Rows.Add(new object[] {
