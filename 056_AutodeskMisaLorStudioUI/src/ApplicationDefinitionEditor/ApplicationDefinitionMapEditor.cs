@@ -1574,7 +1574,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 if (map.Type == providerType)
                 {
                     ApplicationDefinitionExternalMapCustomContent customContent = (ApplicationDefinitionExternalMapCustomContent)map.CustomContent;
-                    if ((string.IsNullOrEmpty(customContent.Type) && (mapType.Equals(GOOGLESTREET) || mapType.Equals(YAHOOSTREET) || mapType.Equals(BINGSTREET) || mapType.Equals(OSMMAPNIK))) || customContent.Type == mapType)
+                    if ((string.IsNullOrEmpty(customContent.Type) && (mapType.Equals(GOOGLESTREETTYPE) || mapType.Equals(YAHOOSTREETTYPE) || mapType.Equals(BINGSTREETTYPE) || mapType.Equals(OSMMAPNIKTYPE))) || customContent.Type == mapType)
                     {
                         externalMap = map;
                     }
