@@ -253,7 +253,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 string oldGroup = (widget.CustomContent as ApplicationDefinitionWidgetCustomContent).GetParameter(paramName);
                 // UpdateControls sets the text itself, which raises SelectedIndexChanged. This
                 // comparison keeps a reselection of the stored group from adding a command.
-                if (oldGroup != group)
+                if ((oldGroup ?? "") != group)
                 {
                     CommandHandler handler = CommandHandler.FindCommandHandler(this);
                     if (handler != null)
