@@ -216,7 +216,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             // Only changes to the property named after this parameter are shown.
             if (_parameterInfo != null && _parameterInfo.Name == e.Property)
             {
-                textBox.Text = (string) e.NewValue;
+                textBox.Text = this.ToLocalizedString((string) e.NewValue);
             }
         }
 
