@@ -169,8 +169,11 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         private void RegisterControls()
         {
-            this.applicationDefinition.PropertyChanged += new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
-            this.applicationDefinition.ChildCollectionChanged += new ApplicationDefinitionObjectCollectionChangeEventHandler(applicationDefinition_ChildCollectionChanged);
+            if (this.applicationDefinition != null)
+            {
+                this.applicationDefinition.PropertyChanged += new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
+                this.applicationDefinition.ChildCollectionChanged += new ApplicationDefinitionObjectCollectionChangeEventHandler(applicationDefinition_ChildCollectionChanged);
+            }
 
             ApplicationDefinitionComponentImageLoader.GetInstance().ImageLoaded += new EventHandler(ApplicationDefinitionPanelEditor_ImageLoaded);
         }
