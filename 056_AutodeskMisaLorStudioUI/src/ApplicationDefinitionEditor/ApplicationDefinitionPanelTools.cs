@@ -91,6 +91,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         {
             if (applicationDefinition != null)
             {
+                applicationDefinition.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
                 ApplicationDefinitionComponent currentControl = applicationDefinition.GetControlFromId(controlId);
                 if (currentControl != null)
                 {
