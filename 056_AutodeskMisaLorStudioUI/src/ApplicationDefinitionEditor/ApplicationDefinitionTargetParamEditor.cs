@@ -27,6 +27,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         private string description;
 
         private ApplicationDefinitionComponentBrowser menuBrowser;
+        private ApplicationDefinitionEditor registeredEditor;
 
         public ApplicationDefinitionTargetParamEditor()
         {
@@ -167,6 +168,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 // additions, removals and renames must refresh this editor.
                 editor.ApplicationDefinition.ChildCollectionChanged += new ApplicationDefinitionObjectCollectionChangeEventHandler(ApplicationDefinition_ChildCollectionChanged);
                 editor.ApplicationDefinition.PropertyChanged += new ApplicationDefinitionObjectPropertyChangeEventHandler(ApplicationDefinition_PropertyChanged);
+                registeredEditor = editor;
             }
         }   //  RegisterControls()
 
@@ -298,6 +300,17 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                if (widget != null)
+                    widget.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(widget_PropertyChanged);
+                if (registeredEditor != null && registeredEditor.ApplicationDefinition != null)
+                {
+                    registeredEditor.ApplicationDefinition.ChildCollectionChanged -= new ApplicationDefinitionObjectCollectionChangeEventHandler(ApplicationDefinition_ChildCollectionChanged);
+                    registeredEditor.ApplicationDefinition.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(ApplicationDefinition_PropertyChanged);
+                }
+                registeredEditor = null;
             }
             base.Dispose(disposing);
         }
