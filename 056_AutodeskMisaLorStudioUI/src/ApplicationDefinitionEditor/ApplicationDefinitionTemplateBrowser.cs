@@ -249,7 +249,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                     // Nothing is changed without a command handler. When the selection already
                     // equals the model, for example after SelectTemplate echoes a property change,
                     // no command is added, so the undo stack gets no duplicate entries.
-                    if (handler != null && templateInfo.LocationUrl != applicationDefinition.TemplateUrl)
+                    if (handler != null && applicationDefinition != null && templateInfo.LocationUrl != applicationDefinition.TemplateUrl)
                     {
                         SetPropertyCommand command = new SetPropertyCommand(applicationDefinition, ApplicationDefinition.PROP_TEMPLATEURL,
                             templateInfo.LocationUrl, LocalizedStrings.GetString("ApplicationDefinition.TemplateChange"));
