@@ -642,7 +642,8 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 this.widgets.CollectionChanged += new ApplicationDefinitionObjectCollectionChangeEventHandler(widgets_CollectionChanged);
                 this.widgets.ItemPropertyChanged += new ApplicationDefinitionObjectPropertyChangeEventHandler(widgets_ItemPropertyChanged);
             }
-            this.applicationDefinition.PropertyChanged +=new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
+            if (this.applicationDefinition != null)
+                this.applicationDefinition.PropertyChanged +=new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
         }
 
         private void applicationDefinition_PropertyChanged(object sender, ApplicationDefinitionObjectPropertyChangeEventArgs e)
@@ -667,7 +668,8 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 this.widgets.CollectionChanged -= new ApplicationDefinitionObjectCollectionChangeEventHandler(widgets_CollectionChanged);
                 this.widgets.ItemPropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(widgets_ItemPropertyChanged);
             }
-            this.applicationDefinition.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
+            if (this.applicationDefinition != null)
+                this.applicationDefinition.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(applicationDefinition_PropertyChanged);
         }
 
         /// <summary>
@@ -1195,10 +1197,13 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                     if (item is ApplicationDefinitionFlyoutItem)
                     {
                         // Moving up never nests a flyout; it swaps with its previous sibling.
-                        handler.AddCommand(new ApplicationDefinitionCommands.MoveItemCommand(
-                            item.ParentCollection,
-                            node.Index, node.Index - 1,
-                            LocalizedStrings.GetString("ApplicationDefinition.MoveUpMenuItemDescription")));
+                        if (node.Index > 0)
+                        {
+                            handler.AddCommand(new ApplicationDefinitionCommands.MoveItemCommand(
+                                item.ParentCollection,
+                                node.Index, node.Index - 1,
+                                LocalizedStrings.GetString("ApplicationDefinition.MoveUpMenuItemDescription")));
+                        }
                     }
                     else if (prevItem != null && prevItem is ApplicationDefinitionFlyoutItem)
                     {
@@ -1998,16 +2003,8 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 if (e.Property == ApplicationDefinitionWidget.PROP_NAME)
                 {
                     // When a widget is renamed, references that held the old name are rewritten.
-                    // This walks the top-level items of this collection.
-                    ApplicationDefinitionWidgetItem wItem;
-                    foreach (ApplicationDefinitionUiItem item in this.ItemCollection)
-                    {
-                        wItem = item as ApplicationDefinitionWidgetItem;
-                        if (wItem != null && wItem.Widget == (string)e.OldValue)
-                        {
-                            wItem.Widget = (string)e.NewValue;
-                        }
-                    }
+                    // This walks the items of this collection, including those inside flyouts.
+                    this.RenameWidgetReferences(this.ItemCollection, (string)e.OldValue, (string)e.NewValue);
                 }
 
                 // Rebuilt only when this container references the widget, so its labels and icons
@@ -2015,6 +2012,22 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 if (this.container.ReferencesWidget(widget.Name))
                 {
                     this.UpdateControls();
+                }
+            }
+        }
+
+        private void RenameWidgetReferences(ApplicationDefinitionUiItemCollection items, string oldName, string newName)
+        {
+            foreach (ApplicationDefinitionUiItem item in items)
+            {
+                ApplicationDefinitionWidgetItem wItem = item as ApplicationDefinitionWidgetItem;
+                if (wItem != null && wItem.Widget == oldName)
+                {
+                    wItem.Widget = newName;
+                }
+                else if (item is ApplicationDefinitionFlyoutItem)
+                {
+                    this.RenameWidgetReferences(((ApplicationDefinitionFlyoutItem)item).SubItems, oldName, newName);
                 }
             }
         }
