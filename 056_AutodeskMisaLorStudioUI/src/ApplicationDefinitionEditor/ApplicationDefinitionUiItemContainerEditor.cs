@@ -162,7 +162,9 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         private void comboBoxPosition_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // No selection (-1) and any other index fall back to top.
+            // No selection (-1) adds no command; any other unknown index falls back to top.
+            if (comboBoxPosition.SelectedIndex < 0)
+                return;
             string position = "top";
             switch (comboBoxPosition.SelectedIndex)
             {
