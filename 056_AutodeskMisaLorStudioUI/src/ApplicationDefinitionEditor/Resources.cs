@@ -113,6 +113,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         /// </summary>
         protected override void Abort(int rowNum)
         {
+            comboBox.Visible = false;
         }
 
         protected override void Paint(System.Drawing.Graphics g, System.Drawing.Rectangle bounds, CurrencyManager source, int rowNum)
