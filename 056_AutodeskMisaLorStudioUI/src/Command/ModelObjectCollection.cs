@@ -318,8 +318,12 @@ namespace Autodesk.MisaLor.Studio.UI.Command
 			// An empty list fires no Clear event.
 			if (this.Count > 0) 
 			{
-				// Items removed here are not deregistered, so their property and child collection
-				// events still reach this collection.
+				// Items removed here are deregistered first, so their property and child collection
+				// events no longer reach this collection.
+				foreach (object obj in this) 
+				{
+					DeregisterItem(obj);
+				}
 				base.Clear();
 				FireCollectionChangeEvent(null, CollectionChangeType.Clear, -1, -1);
 			}
