@@ -137,7 +137,7 @@ namespace Autodesk.MisaLor.Studio.UI
 
 		public static int LocaleSpecificStringToInteger(string stringVal)
 		{
-			return int.Parse(stringVal, NumberFormatInfo.CurrentInfo);
+			return int.Parse(stringVal, NumberStyles.Integer | NumberStyles.AllowThousands, NumberFormatInfo.CurrentInfo);
 		}
 		/// <summary>
 		/// The invariant forms are the ones to use for stored values, so they read back the same
