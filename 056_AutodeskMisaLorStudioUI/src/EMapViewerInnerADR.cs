@@ -32,7 +32,6 @@ namespace Autodesk.MisaLor.Studio.UI
         {
             // Reset the unhandled exception filter to a NULL value since VLIDE uses it
             int oldFilter = SetUnhandledExceptionFilter(0);
-            SetUnhandledExceptionFilter(oldFilter);
 
             // Initialize the standard Windows Forms Components
             this.InitializeComponent();
