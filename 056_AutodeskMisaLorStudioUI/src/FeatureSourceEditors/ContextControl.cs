@@ -58,15 +58,16 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         #region Properties
 
         /// <summary>
-        /// Any non-empty text counts as established, including the hint text PopulateControls
+        /// Any non-empty text counts as established, except the hint text PopulateControls
         /// writes when no data store is set.
         /// </summary>
         public bool DataStoreEstablished
         {
             get
             {
-                // If the datastore is not established (empty) return false
-                if (textBoxDataStore.Text.Length == 0)
+                // If the datastore is not established (empty or hint text) return false
+                if (textBoxDataStore.Text.Length == 0 ||
+                    textBoxDataStore.Text == LocalizedStrings.GetString("ContextControl.HintText"))
                     return false;
                 return true;
             }
