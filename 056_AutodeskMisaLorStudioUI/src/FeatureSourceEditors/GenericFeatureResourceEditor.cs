@@ -183,6 +183,15 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             else
                 return "IndustryModelUserId";
         }
+        private string GetParameterName(string showName)
+        {
+            foreach (NameValuePair p in FeatureSource.GetParameters())
+            {
+                if (GetShowPropertyName(p.Name) == showName)
+                    return p.Name;
+            }
+            return showName;
+        }
         protected virtual string GetShowLocalizeName(string localizeName)
         {
             if (!string.Equals(localizeName.Trim(), "TopobaseUserId", StringComparison.InvariantCulture))
@@ -608,12 +617,16 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             {
                 foreach (DataRow row in this.dataTableProperties.Rows)
                 {
-                    if ((row[COLUMN_PROPERTY].ToString() == name) &&
+                    if ((row[COLUMN_PROPERTY].ToString() == GetShowPropertyName(name)) &&
                         (row[COLUMN_VALUE].ToString() != newValue))
                     {
                         row[COLUMN_VALUE] = newValue;
                     }
                 }
+            }
+            else
+            {
+                PopulateConnectionProperties();
             }
         }
 
@@ -659,7 +672,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         protected bool IsEnumProperty(int row)
         {
             //Get the property being evaluated.  Make sure the object is a string, because that's what we require.
-            string propertyName = dataTableProperties.Rows[row][COLUMN_PROPERTY] as string;
+            string propertyName = GetParameterName(dataTableProperties.Rows[row][COLUMN_PROPERTY] as string);
 
             bool enumerable = false;
 
@@ -706,7 +719,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 int rowNumber = gridTxt.CurrentEditRow;
 
                 //This is the type of property.
-                string propertyName = dataTableProperties.Rows[rowNumber][COLUMN_PROPERTY] as string;
+                string propertyName = GetParameterName(dataTableProperties.Rows[rowNumber][COLUMN_PROPERTY] as string);
 
                 //The value can be null, in which case the list will be null.
                 string value = dataTableProperties.Rows[rowNumber][COLUMN_VALUE] as string;
@@ -733,7 +746,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 //This can generate an exception if the list is null, which for some reason can happen.  That's okay,
                 //We just won't set it.
-                SelectionListDialog dialog = new SelectionListDialog(propertyName, this.helpProvider.GetHelpKeyword(this));
+                SelectionListDialog dialog = new SelectionListDialog(GetShowPropertyName(propertyName), this.helpProvider.GetHelpKeyword(this));
                 dialog.SetItems(valueList, value);
 
                 if (dialog.ShowDialog() == DialogResult.OK)
@@ -1042,7 +1055,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 }
                 // A new command is registered for each edit, bound to the property in the row
                 // being edited. TextBox_Leave removes it again.
-                commandHandler.RegisterTextBoxControl(TextBox, new ConnectionPropertyChangeCommand(editor.FeatureSource, editor.dataTableProperties.Rows[rowNum][COLUMN_PROPERTY] as string, null, LocalizedStrings.GetString("GenericFeatureResourceEditor.ChangeProperty")));
+                commandHandler.RegisterTextBoxControl(TextBox, new ConnectionPropertyChangeCommand(editor.FeatureSource, editor.GetParameterName(editor.dataTableProperties.Rows[rowNum][COLUMN_PROPERTY] as string), null, LocalizedStrings.GetString("GenericFeatureResourceEditor.ChangeProperty")));
             }
 
             protected override bool Commit(CurrencyManager dataSource, int rowNum)
