@@ -677,9 +677,9 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             DataRowCollection rowCollection = this.dataTableProperties.Rows;
 
-            // With a null name, as sent for added or removed parameters, no row is touched. Rows
-            // are only rewritten when their value differs, which keeps the grid from refreshing
-            // needlessly.
+            // With a null name, as sent for added or removed parameters, the rows are rebuilt from
+            // the feature source. Otherwise rows are only rewritten when their value differs,
+            // which keeps the grid from refreshing needlessly.
             if (name != null)
             {
                 foreach (DataRow row in dataTableProperties.Rows)
@@ -690,6 +690,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                         row[COLUMN_VALUE] = newValue;
                     }
                 }
+            }
+            else
+            {
+                PopulateConnectionProperties();
             }
 
 
