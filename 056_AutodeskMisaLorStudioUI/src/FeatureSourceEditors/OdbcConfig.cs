@@ -933,10 +933,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     {
                         if (ofc.SpecifyGeometry)
                         {
-                            lowestMinX  = Math.Min(lowestMinX,  GetMinValue(fsi, ofc.Name, ofc.XColumn));
-                            lowestMinY  = Math.Min(lowestMinY,  GetMinValue(fsi, ofc.Name, ofc.YColumn));
-                            highestMaxX = Math.Max(highestMaxX, GetMaxValue(fsi, ofc.Name, ofc.XColumn));
-                            highestMaxY = Math.Max(highestMaxY, GetMaxValue(fsi, ofc.Name, ofc.YColumn));
+                            lowestMinX  = Math.Min(lowestMinX,  GetMinValue(fsi, ofc.Table, ofc.XColumn));
+                            lowestMinY  = Math.Min(lowestMinY,  GetMinValue(fsi, ofc.Table, ofc.YColumn));
+                            highestMaxX = Math.Max(highestMaxX, GetMaxValue(fsi, ofc.Table, ofc.XColumn));
+                            highestMaxY = Math.Max(highestMaxY, GetMaxValue(fsi, ofc.Table, ofc.YColumn));
                             setExtents = true;
                         }
                     }
