@@ -763,7 +763,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                         // AttributeClass is emptied before the ResourceId change so the next
                         // UpdateProperties takes the empty-class branch and selects the first
                         // class of the new source.
-                        Relate.AttributeClass = string.Empty;
+                        CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(Relate, "AttributeClass", string.Empty,
+                            LocalizedStrings.GetString("Join.RelateProperties.UndoSecondaryClassChange")));
 
                         ResourceInfo resourceInfo = MisaLorStudio.GetInstance().SiteConnection.NewResourceInfo(
                             openResourceDialog.ResourceName, ResourceType.FeatureSource);
@@ -880,6 +881,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             // Dropping the source already in use records nothing.
             if (resourceId != Relate.ResourceId)
             {
+                CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(Relate, "AttributeClass", string.Empty,
+                    LocalizedStrings.GetString("Join.RelateProperties.UndoSecondaryClassChange")));
                 CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(
                 Relate, "ResourceId", resourceId, "change secondary source"));
             }
