@@ -26,6 +26,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         private Boolean ignoreRefresh;
         private FeatureSourceEditor featureSourceEditor;
         private FeatureSourceInfo temporaryFeatureResource;
+        private Boolean temporaryIsScratchCopy;
         private Boolean featureSourceModified;
         private Boolean isValid;
         private SiteConnection connection;
@@ -145,12 +146,13 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 // Used when no session copy could be made, so the report shows the stored resource
                 // instead.
                 this.temporaryFeatureResource = this.featureSourceEditor.ResourceInfo as FeatureSourceInfo;
+                this.temporaryIsScratchCopy = false;
             }
+            // Cleared before the URL is set, so the prompt in featureBrowser_Navigating does not
+            // fire again for this same navigation.
+            this.featureSourceModified = false;
             this.SetBrowserUrl();
 
-            // Cleared only after the URL is set; clearing it earlier would let the prompt in
-            // featureBrowser_Navigating fire again for this same navigation.
-            this.featureSourceModified = false;
             this.UpdateControlAvailability();
         }
 
@@ -222,7 +224,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 {
                     // The previous scratch copy is deleted before a new one is made, so each
                     // control keeps at most one.
-                    if (this.temporaryFeatureResource != null)
+                    if (this.temporaryFeatureResource != null && this.temporaryIsScratchCopy)
                     {
                         this.temporaryFeatureResource.Delete();
                     }
@@ -232,6 +234,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     // TempVersion0.
                     String tempResId = "Session:" + conn.SessionId + "//FeatureSourceEditorsScratch/TempVersion" + uniqueTempID++;
                     this.temporaryFeatureResource = conn.NewFeatureSourceInfo(tempResId);
+                    this.temporaryIsScratchCopy = true;
 
                     if (this.featureSourceEditor.ResourceInfo != null)
                     {
@@ -318,7 +321,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
             if (disposing && (components != null))
                 components.Dispose();
             // Deletes the session scratch copy even when disposing is false.
-            if (this.temporaryFeatureResource != null)
+            if (this.temporaryFeatureResource != null && this.temporaryIsScratchCopy)
             {
                 this.temporaryFeatureResource.Delete();
             }
