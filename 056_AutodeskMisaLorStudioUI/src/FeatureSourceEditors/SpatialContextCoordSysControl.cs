@@ -271,6 +271,12 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                         // Restore only the previous helper spatial contexts which overlap the new one based on name
                         foreach (SpatialContext sc in helperScList)
                         {
+                            // When the provider reports no contexts, every override is kept.
+                            if (list.SpatialContext == null)
+                            {
+                                featureSource.AddSupplementalSpatialContextInfo(sc);
+                                continue;
+                            }
                             // Overrides for contexts the provider no longer reports are not added
                             // back, so this save drops them.
                             foreach (FdoSpatialContextListSpatialContext context in list.SpatialContext)
@@ -294,9 +300,19 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                     UpdateStatus();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // if anything goes wrong, bail out
+                    // if anything goes wrong, put back the saved overrides and bail out
+                    if (bChangedFS)
+                    {
+                        featureSource.RemoveAllSupplementalSpatialContextInfos();
+                        foreach (SpatialContext sc in helperScList)
+                        {
+                            featureSource.AddSupplementalSpatialContextInfo(sc);
+                        }
+                        fsi.Save(featureSource.WriteXml());
+                    }
+                    MessageBox.Show(this, ex.Message);
                     listViewSpatialContexts.Items.Clear();
                     // Any failure in the scan or parse leaves an empty, disabled table.
                     DisableCoordSysControl();
