@@ -508,7 +508,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 SpatialContextInfo sci = GetSpatialContextInfo(lvi);
                 if (sci == null)
                 {
-                    return;
+                    continue;
                 }
 
                 if (sci.Name == spatialContext)
