@@ -344,12 +344,16 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                     // The address is cut at the last version parameter, so
                     // "a?datastore=X&version=V" gives back "a?datastore=X".
-                    i= urlInFeatureSource.LastIndexOf("?version");
+                    i= urlInFeatureSource.LastIndexOf("?version", StringComparison.OrdinalIgnoreCase);
                     if (i < 0)
-                        i = urlInFeatureSource.LastIndexOf("&version");
+                        i = urlInFeatureSource.LastIndexOf("&version", StringComparison.OrdinalIgnoreCase);
                     if (i >= 0)
                     {
                         url = urlInFeatureSource.Substring(0, i);
+                    }
+                    else
+                    {
+                        url = urlInFeatureSource;
                     }
                 }
                 else
