@@ -165,9 +165,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 scWriter.WriteSpatialContext();
             }
             this.schemaField.WriteXml(writer);
-            // Requires AddClassAndMapping to have created the mapping at least once, since the
+            // The mapping is written only once AddClassAndMapping has created it, since the
             // field starts out null.
-            this.schemaMappingField.WriteXml(writer, new OSGeo.FDO.Xml.XmlFlags());
+            if (this.schemaMappingField != null)
+                this.schemaMappingField.WriteXml(writer, new OSGeo.FDO.Xml.XmlFlags());
             // Closing the writer completes the document before the stream is read back.
             writer.Close();
             // Rewinds so the whole stream is read, from its first byte to Length.
