@@ -295,13 +295,7 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 //coordinate system of a spatial context changed
                 case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
-                    // The EPSG code is the text after the first colon, so "EPSG:4326" gives
-                    // "4326". A name without a colon is passed whole, since IndexOf returns -1.
-                    int index = sci.Name.IndexOf(":");
-                    string epsgCodeStr = sci.Name.Substring(index + 1);
-                    string wktString = CoordSysUtils.EPSGCodeToWkt(epsgCodeStr);
-
-                    UpdateCooordSysTable(sci.Name, wktString);
+                    UpdateCooordSysTable(sci.Name, sci.CoordinateSystem);
                     return;
 
                 //refreshes schema listview
