@@ -346,6 +346,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     {
                         serviceUrl = fsServerUrl.Substring(0, nPos);
                     }
+                    else
+                    {
+                        serviceUrl = fsServerUrl;
+                    }
                 }
                 else
                 {
