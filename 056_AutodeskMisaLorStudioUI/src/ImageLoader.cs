@@ -218,18 +218,11 @@ namespace Autodesk.MisaLor.Studio.UI
                     if (cssUrl != null && cssUrl.Length > 0 &&
                         imageClass != null && imageClass.Length > 0)
                     {
-                        int offsetX, offsetY;
-
-                        // When the stylesheet cannot be fetched or has no matching rule, the whole
-                        // image is loaded by URL instead.
-                        if (this.GetOffsets(cssUrl, imageClass, out offsetX, out offsetY))
+                        // The stylesheet is read on a pool thread, outside this lock.
+                        ThreadPool.QueueUserWorkItem(delegate(object state)
                         {
-                            this.LoadImage(imageURL, imageId, offsetX, offsetY, true);
-                        }
-                        else // fallback
-                        {
-                            this.LoadImage(imageURL);
-                        }
+                            this.LoadSpriteImage(imageURL, imageId, cssUrl, imageClass);
+                        });
                     }
                     else
                     {
@@ -248,6 +241,34 @@ namespace Autodesk.MisaLor.Studio.UI
         public System.Drawing.Image GetImage(string imageURL)
         {
             return GetImage(imageURL, null, null);
+        }
+
+        /// <summary>
+        /// Reads the sprite offsets, then queues the fetch under the lock on this.
+        /// </summary>
+        private void LoadSpriteImage(string imageURL, string imageId, string cssUrl, string imageClass)
+        {
+            int offsetX, offsetY;
+            bool found = this.GetOffsets(cssUrl, imageClass, out offsetX, out offsetY);
+
+            Monitor.Enter(this);
+            try
+            {
+                // When the stylesheet cannot be fetched or has no matching rule, the whole
+                // image is loaded by URL instead.
+                if (found)
+                {
+                    this.LoadImage(imageURL, imageId, offsetX, offsetY, true);
+                }
+                else // fallback
+                {
+                    this.LoadImage(imageURL);
+                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
 
         /// <summary>
