@@ -211,7 +211,8 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 
             // Make sure the layer sheet is set correctly.  We must do this AFTER the call to RegisterControls()
             // so that the proper change command gets added to the command handler.
-            if (DrawingLayer != null && DrawingLayer.Sheet != drawingSections[sheet_comboBox.SelectedIndex].Name)
+            if (DrawingLayer != null && sheet_comboBox.SelectedIndex >= 0 &&
+                DrawingLayer.Sheet != drawingSections[sheet_comboBox.SelectedIndex].Name)
             {
                 DrawingLayer.Sheet = drawingSections[sheet_comboBox.SelectedIndex].Name;
             }
@@ -631,6 +632,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                 // Validation runs only when the layer's sheet equals the selected section.
                 // Otherwise the cached section and layer lists may belong to a different resource.
                 if (this.DrawingLayer.Sheet != string.Empty &&
+                    this.sheet_comboBox.SelectedIndex >= 0 &&
                     this.DrawingLayer.Sheet == this.drawingSections[this.sheet_comboBox.SelectedIndex].Name)
                 {
                     bool valid = false;
