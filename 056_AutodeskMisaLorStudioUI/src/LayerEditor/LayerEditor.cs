@@ -602,13 +602,16 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                                 int ctxPos = 0;
 
                                 // Default context: the first spatial context with a non-empty
-                                // coordinate system name. If every name is empty, ctxPos ends at
-                                // Length, which is only indexed when a named match below resets
-                                // it.
+                                // coordinate system name. If every name is empty, the first
+                                // context is used.
                                 while (ctxPos < scl.SpatialContext.Length &&
                                        scl.SpatialContext[ctxPos].CoordinateSystemName == "")
                                 {
                                     ++ctxPos;
+                                }
+                                if (ctxPos == scl.SpatialContext.Length)
+                                {
+                                    ctxPos = 0;
                                 }
 
                                 // A context whose name matches the geometry's spatial context
@@ -849,6 +852,10 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
                                        scl.SpatialContext[ctxPos].CoordinateSystemName == "")
                                 {
                                     ++ctxPos;
+                                }
+                                if (ctxPos == scl.SpatialContext.Length)
+                                {
+                                    ctxPos = 0;
                                 }
 
                                 if (spatialContextName != null)
