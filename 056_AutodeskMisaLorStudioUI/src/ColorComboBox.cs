@@ -394,6 +394,7 @@ namespace Autodesk.MisaLor.Studio.UI
         private void PopulateComboBox()
         {
             this.comboBox.Items.Clear();
+            this.previousIndex = -1;
             if (showEmpty)
                 this.comboBox.Items.Add(Color.Empty);
             if (showTransparent)
