@@ -528,6 +528,7 @@ namespace Autodesk.Spatial.Studio.UI.Forms
         {
             // clear old items from combo box list.
             comboBox.Items.Clear();
+            previousIndex = -1;
 
             // add "empty" choice if any.
             if( showEmpty )
