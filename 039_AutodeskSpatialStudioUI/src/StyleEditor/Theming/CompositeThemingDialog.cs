@@ -382,13 +382,15 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 string paletteVersion = page0File.ReadLine();
                 // Only palette files with this version header are read. Other .pf files are
                 // skipped whole.
-                if (paletteVersion.Trim().Equals(";AECIPALETTEVER 1"))
+                if (paletteVersion != null && paletteVersion.Trim().Equals(";AECIPALETTEVER 1"))
                 {
                     //read palette group
                     string line = page0File.ReadLine();
 
                     //read title
                     string paletteTitle = page0File.ReadLine();
+                    if (paletteTitle == null)
+                        continue;
                     if (paletteTitle.StartsWith(";Title:", StringComparison.Ordinal))
                         paletteTitle = paletteTitle.Substring(7).Trim();
 

@@ -2012,10 +2012,12 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                 string version = sr.ReadLine();
                 // Old format: a version line, an author line, a ";Title:" line, then one R,G,B[,A]
                 // line per colour until a blank line or the end of the file.
-                if (version.Trim().Equals(";AECIPALETTEVER 1")) // Old palette version.
+                if (version != null && version.Trim().Equals(";AECIPALETTEVER 1")) // Old palette version.
                 {
                     string author = sr.ReadLine();
                     string rampTitle = sr.ReadLine();
+                    if (rampTitle == null)
+                        continue;
                     if (rampTitle.StartsWith(";Title:", StringComparison.Ordinal))
                         rampTitle = rampTitle.Substring(7).Trim();
                     paletteCombo.Items.Add(rampTitle);

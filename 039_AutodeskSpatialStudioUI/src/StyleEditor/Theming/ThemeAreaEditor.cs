@@ -1207,9 +1207,9 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
             {
                 return;
             }
-            // Each .pf file gets a slot by file index, but only files whose first line matches the
-            // header add a combo item. A skipped file leaves a null slot and shifts the later
-            // combo indices off their ramps.
+            // Each .pf file gets a slot, but only files whose first line matches the header add a
+            // combo item. Each ramp is stored at its combo index, so unused slots at the end stay
+            // null.
             string[] rampFiles = Directory.GetFiles(styleRampPath, "*.pf");
             colorRamps = new Color[rampFiles.Length][];
             for (int i = 0; i < rampFiles.Length; i++)
@@ -1259,7 +1259,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.Theming
                         colors.Add(Color.FromArgb(a, r, g, b));
                         colorRange = sr.ReadLine();
                     }
-                    colorRamps[i] = (Color[])colors.ToArray(typeof(Color));
+                    colorRamps[paletteCombo.Items.Count - 1] = (Color[])colors.ToArray(typeof(Color));
                 }
                 sr.Close();
             }
