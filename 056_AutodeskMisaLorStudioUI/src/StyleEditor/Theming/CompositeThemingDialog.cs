@@ -1454,11 +1454,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
                     for (int i = 0; i < values.Length; ++i)
                     {
-                        // This comparison is case-sensitive, while NumberOfUniquesInRange compares
-                        // without case, so the two can count different numbers of values for the
-                        // same range.
-                        if (string.Compare(values[i], this.minimumTextBox.Text) >= 0
-                            && string.Compare(values[i], this.maximumTextBox.Text) <= 0)
+                        // This comparison ignores case, as NumberOfUniquesInRange does, so both
+                        // count the same values for the same range.
+                        if (string.Compare(values[i], this.minimumTextBox.Text, true) >= 0
+                            && string.Compare(values[i], this.maximumTextBox.Text, true) <= 0)
                         {
                             Rule newRule = null;
                             newRule = CopyRuleSymbolizations(j);

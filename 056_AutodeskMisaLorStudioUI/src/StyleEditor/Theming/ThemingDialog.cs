@@ -1401,11 +1401,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 					int counter = 0;
 					for (int i = 0; i < propertyCollection.Length; ++i)
 					{
-						// This comparison is case-sensitive, while NumberOfUniquesInRange compares
-						// case-insensitively, so the counted rule number and the rules created can
-						// differ for mixed-case text.
-						if (string.Compare(propertyCollection[i], this.minStringValue) >= 0 &&
-                            string.Compare(propertyCollection[i], this.maxStringValue) <= 0)
+						// This comparison ignores case, as NumberOfUniquesInRange does, so the
+						// counted rule number and the rules created agree for mixed-case text.
+						if (string.Compare(propertyCollection[i], this.minStringValue, true) >= 0 &&
+                            string.Compare(propertyCollection[i], this.maxStringValue, true) <= 0)
 						{
 							Rule aRule = CopyRuleSymbolizationsAndLabel(counter);
 
