@@ -47,6 +47,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 
         protected override void Abort(int rowNum)
         {
+            this.comboBox.Visible = false;
         }
 
         protected override void Paint(System.Drawing.Graphics g, System.Drawing.Rectangle bounds, CurrencyManager source, int rowNum)

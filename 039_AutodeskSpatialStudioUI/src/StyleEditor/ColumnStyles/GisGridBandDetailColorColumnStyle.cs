@@ -101,6 +101,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
 		#region overrides
 		protected override void Abort(int rowNum)
 		{
+			this.colorComboBox.Visible = false;
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor.ColumnStyles
         //---------------------------------------------------------------------
         protected override void Abort(int rowNum)
         {
+            comboBox.Visible = false;
         }
 
         //---------------------------------------------------------------------

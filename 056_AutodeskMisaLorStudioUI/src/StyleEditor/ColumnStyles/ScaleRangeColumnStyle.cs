@@ -47,6 +47,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
 
         protected override void Abort(int rowNum)
         {
+            comboBox.Visible = false;
         }
 
         protected override bool Commit(CurrencyManager source, int rowNum)
