@@ -111,5 +111,12 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             if (parameterInfo != null && parameterInfo.Name == e.Property)
                 UpdateControls();
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && widget != null)
+                widget.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(widget_PropertyChanged);
+            base.Dispose(disposing);
+        }
     }
 }

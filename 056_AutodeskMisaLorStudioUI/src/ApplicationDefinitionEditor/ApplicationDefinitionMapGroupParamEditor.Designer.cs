@@ -14,6 +14,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 components.Dispose();
             }
+            if (disposing && widget != null)
+            {
+                DeregisterControls();
+            }
             base.Dispose(disposing);
         }
 

@@ -205,6 +205,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                     components.Dispose();
                 }
             }
+            if (disposing && widget != null)
+            {
+                widget.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(this.widget_PropertyChanged);
+            }
 
             base.Dispose(disposing);
         }

@@ -244,6 +244,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
 				{
 					components.Dispose();
 				}
+				if(_widget != null)
+				{
+					((ApplicationDefinitionObject)_widget).PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(widget_PropertyChanged);
+				}
 			}
 			base.Dispose( disposing );
 		}

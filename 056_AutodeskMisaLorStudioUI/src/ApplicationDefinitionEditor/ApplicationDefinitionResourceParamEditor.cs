@@ -210,6 +210,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 components.Dispose();
             }
+            if (disposing && widget != null)
+            {
+                widget.PropertyChanged -= new ApplicationDefinitionObjectPropertyChangeEventHandler(widget_PropertyChanged);
+            }
             base.Dispose(disposing);
         }
 

@@ -17,6 +17,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             {
                 components.Dispose();
             }
+            if (disposing && widget != null)
+            {
+                widget.PropertyChanged -= widget_PropertyChanged;
+            }
             base.Dispose(disposing);
         }
 
