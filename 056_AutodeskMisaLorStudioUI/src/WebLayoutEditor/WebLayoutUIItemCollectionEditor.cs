@@ -1609,18 +1609,27 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                 if (e.Property == WebLayoutCommand.PROP_NAME)
                 {
                     // the name of a command changed, so update any command items that reference it by fixing up the
-                    // command item reference
-                    foreach (WebLayoutUIItem item in ItemCollection)
-                    {
-                        WebLayoutCommandItem commandItem = item as WebLayoutCommandItem;
-                        if (commandItem != null && commandItem.Command == (string)e.OldValue)
-                        {
-                            commandItem.Command = (string)e.NewValue;
-                        }
-                    }
+                    // command item reference, including those inside flyouts
+                    RenameCommandReferences(ItemCollection, (string)e.OldValue, (string)e.NewValue);
                 }
 
                 UpdateControls();
+            }
+        }
+
+        private void RenameCommandReferences(WebLayoutUIItemCollection items, string oldName, string newName)
+        {
+            foreach (WebLayoutUIItem item in items)
+            {
+                WebLayoutCommandItem commandItem = item as WebLayoutCommandItem;
+                if (commandItem != null && commandItem.Command == oldName)
+                {
+                    commandItem.Command = newName;
+                }
+                else if (item is WebLayoutFlyoutItem)
+                {
+                    RenameCommandReferences(((WebLayoutFlyoutItem)item).SubItems, oldName, newName);
+                }
             }
         }
 
