@@ -21,7 +21,7 @@ namespace Autodesk.MisaLor.Studio.UI
 
         #region SetUnhandledExceptionFilter
         [DllImport("kernel32.dll")]
-        static extern int SetUnhandledExceptionFilter(int lpTopLevelExceptionFilter);
+        static extern IntPtr SetUnhandledExceptionFilter(IntPtr lpTopLevelExceptionFilter);
         #endregion
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Autodesk.MisaLor.Studio.UI
         public EMapViewerInnerADR()
         {
             // Reset the unhandled exception filter to a NULL value since VLIDE uses it
-            int oldFilter = SetUnhandledExceptionFilter(0);
+            IntPtr oldFilter = SetUnhandledExceptionFilter(IntPtr.Zero);
 
             // Initialize the standard Windows Forms Components
             this.InitializeComponent();

@@ -36,7 +36,7 @@ namespace Autodesk.MisaLor.Studio.UI
         {
             //Clear any exisiting unmanaged C++ exception handler for safeguard
             //Set it to null
-            int dwfOcxPrvExcHandler = SetUnhandledExceptionFilter(0);
+            IntPtr dwfOcxPrvExcHandler = SetUnhandledExceptionFilter(IntPtr.Zero);
             //Set the same handler again
             SetUnhandledExceptionFilter(dwfOcxPrvExcHandler);
 
@@ -65,7 +65,7 @@ namespace Autodesk.MisaLor.Studio.UI
         }
 
         [DllImport("kernel32.dll")]
-        private static extern int SetUnhandledExceptionFilter(int lpTopLevelExceptionFilter);
+        private static extern IntPtr SetUnhandledExceptionFilter(IntPtr lpTopLevelExceptionFilter);
 
         private void InitializeComponent()
         {
