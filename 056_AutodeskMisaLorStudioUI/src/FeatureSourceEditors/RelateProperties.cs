@@ -809,10 +809,11 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     //invalid and unavaialble so clear and restart. Note the core attribute classes
                     //are unchanged.
                     comboBoxSecondaryClass.Items.Clear();
-                    // Cleared directly, before the ResourceId command, so that on the next
+                    // Cleared by its own command, before the ResourceId command, so that on the next
                     // UpdateProperties the class counts as unset and the first class of the new
                     // source is picked.
-                    Relate.AttributeClass = string.Empty;
+                    CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(this.Relate, "AttributeClass", string.Empty,
+                        LocalizedStrings.GetString("Join.RelateProperties.UndoSecondaryClassChange")));
 
                     ResourceInfo ri = app.SiteConnection.NewResourceInfo(open.ResourceName, ResourceType.FeatureSource);
                     CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(this.Relate,
@@ -974,6 +975,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                 string dataSource = ri.ToString();
                 if (dataSource != this.Relate.ResourceId)
                 {
+                    CommandHandler.FindCommandHandler(this).AddCommand(new SetPropertyCommand(this.Relate, "AttributeClass", string.Empty,
+                        LocalizedStrings.GetString("Join.RelateProperties.UndoSecondaryClassChange")));
                     CommandHandler.FindCommandHandler(this).AddCommand(
                         new SetPropertyCommand(this.Relate, "ResourceId", dataSource, "change secondary source"));
                 }

@@ -108,16 +108,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
 
                 case FeatureSourceEventArgs.ChangeTypeEnum.ClassAdded:
                 case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextAdded:
-                    UpdateCooordSysTable(spatialContext.Name, spatialContext.CoordinateSystem);
-                    break;
                 case FeatureSourceEventArgs.ChangeTypeEnum.SpatialContextUpdated:
-                    // The name is expected to carry an EPSG code after the colon, for example
-                    // "EPSG:4326" gives "4326". Without a colon, IndexOf returns -1 and the whole
-                    // name is used as the code.
-                    int index = spatialContext.Name.IndexOf(":");
-                    string epsg = spatialContext.Name.Substring(index + 1);
-                    string wkt = CoordSysUtils.EPSGCodeToWkt(epsg);
-                    UpdateCooordSysTable(spatialContext.Name, wkt);
+                    UpdateCooordSysTable(spatialContext.Name, spatialContext.CoordinateSystem);
                     break;
                 // Any other change clears and disables the list until the user refreshes it.
                 default: // A schema property in the listview has been changed so reset the control

@@ -337,10 +337,10 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
                     NameValueCollection queryDic = HttpUtility.ParseQueryString(queryString);
                     version = queryDic["version"];
 
-                    nPos = fsServerUrl.LastIndexOf("?version");
+                    nPos = fsServerUrl.LastIndexOf("?version", StringComparison.OrdinalIgnoreCase);
                     if (nPos < 0)
                     {
-                        nPos = fsServerUrl.LastIndexOf("&version");
+                        nPos = fsServerUrl.LastIndexOf("&version", StringComparison.OrdinalIgnoreCase);
                     }
                     if (nPos >= 0)
                     {
