@@ -127,11 +127,9 @@ namespace Autodesk.Gis.Utility
         // This method translates a locale specific string to an integer.
         public static int LocaleSpecificStringToInteger(string stringVal)
         {
-            // Integer style accepts no group separators, so "N0" output such as "1,234" comes back
-            // as int.MinValue.
             if (int.TryParse(
                 stringVal,
-                NumberStyles.Integer,
+                NumberStyles.Integer | NumberStyles.AllowThousands,
                 NumberFormatInfo.CurrentInfo,
                 out var val))
             {
