@@ -207,8 +207,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 				return true;
 			}
 			PropertyValues propertyValues = results.PropertyValues;
-			// With no values the request is finished. On an error, each inner exception of an
-			// AggregateException is raised through the Exception event.
+			// With no values the request is finished. On an error, the error (or each inner
+			// exception of an AggregateException) is raised through the Exception event.
 			if (propertyValues == null)
 			{
 				m_activePropertyRetrievalThread = Guid.Empty;
@@ -221,6 +221,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 						{
 							fireExceptionEventHandler(innerException);
 						}
+					}
+					else
+					{
+						fireExceptionEventHandler(error);
 					}
 					return false;
 				}

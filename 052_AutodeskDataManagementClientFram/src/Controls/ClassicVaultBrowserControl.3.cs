@@ -308,8 +308,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                     // The focus change deferred while locked is replayed once. int.MinValue stands
                     // for "no previous row" and also marks "nothing pending", because group row
                     // handles are negative and cannot serve as that marker.
-                    columnView_FocusedRowChanged(gridView, new FocusedRowChangedEventArgs(int.MinValue, m_pendingFocusChange));
+                    var pendingFocusChange = m_pendingFocusChange;
                     m_pendingFocusChange = int.MinValue;
+                    columnView_FocusedRowChanged(gridView, new FocusedRowChangedEventArgs(int.MinValue, pendingFocusChange));
                 }
 
                 // Update selection
@@ -537,9 +538,9 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                             gridView.RefreshRow(e.ClickedRowHandle);
                         }
                     }
-                    clickedPropDef = e.Column != null ?
-                        m_config.PropertyDefinitions[e.Column.FieldName] :
-                        null;
+                    clickedPropDef = null;
+                    if (e.Column != null)
+                        m_config.PropertyDefinitions.TryGetValue(e.Column.FieldName, out clickedPropDef);
 
                     contextArgs.PropDef = clickedPropDef;
                     contextArgs.ClickedEntity = clickedRow;

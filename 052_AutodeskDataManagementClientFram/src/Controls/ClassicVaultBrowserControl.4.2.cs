@@ -281,10 +281,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 					// Replays the focus change that was held back while selection was locked. The
 					// old handle is int.MinValue because the earlier focus is not known at this
 					// point.
-					columnView_FocusedRowChanged(columnView, new FocusedRowChangedEventArgs(int.MinValue, m_pendingFocusChange));
 					// int.MinValue marks "no pending focus change"; reset it so the same change is
 					// not replayed on the next unlock.
+					var pendingFocusChange = m_pendingFocusChange;
 					m_pendingFocusChange = int.MinValue;
+					columnView_FocusedRowChanged(columnView, new FocusedRowChangedEventArgs(int.MinValue, pendingFocusChange));
 				}
 				// EndSelection comes after the replay so the view finishes its batched selection
 				// with the replayed focus already applied to the model.

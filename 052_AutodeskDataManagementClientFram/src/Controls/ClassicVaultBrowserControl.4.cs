@@ -411,6 +411,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls {
                         // it is drawn.
                         checkEditViewInfo.CheckInfo.State = DevExpress.Utils.Drawing.ObjectState.Disabled;
                         containerHelper.DrawCellEdit(new GridViewDrawArgs(e.Cache, info, e.Bounds), e.Column.RealColumnEdit, viewInfo, viewInfo.AppearanceDisabled, cell.CellValueRect.Location);
+                        e.Handled = true;
                     }
                 }
 

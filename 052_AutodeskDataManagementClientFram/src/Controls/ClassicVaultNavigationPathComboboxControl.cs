@@ -197,8 +197,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
             PropertyValues propVals = results.PropertyValues;
 
-            // With no values, the token is cleared. Only the inner exceptions of an
-            // AggregateException go to the Exception event.
+            // With no values, the token is cleared. The error, or each inner exception of an
+            // AggregateException, goes to the Exception event.
             if (propVals == null)
             {
                 m_activePropertyRetrievalThread = Guid.Empty;
@@ -207,6 +207,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                     if (err is AggregateException aggrEx)
                     {
                         foreach (Exception ex in aggrEx.InnerExceptions) this.fireExceptionEventHandler(ex);
+                    }
+                    else
+                    {
+                        this.fireExceptionEventHandler(err);
                     }
                     return false;
                 }

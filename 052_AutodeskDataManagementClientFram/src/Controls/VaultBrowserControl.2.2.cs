@@ -519,9 +519,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
               columnView.RefreshRow(e.ClickedRowHandle);
             }
           }
-          // Every column reached here must have an entry in PropertyDefinitions, because the
-          // indexer throws for a missing key.
-          var clickedProp = (e.Column != null) ? m_config.PropertyDefinitions[e.Column.FieldName] : null;
+          // A column with no entry in PropertyDefinitions gives a null definition.
+          PropertyDefinition clickedProp = null;
+          if (e.Column != null)
+            m_config.PropertyDefinitions.TryGetValue(e.Column.FieldName, out clickedProp);
           args.PropDef = clickedProp;
           args.ClickedEntity = clicked;
           args.SelectedEntities = selectedEntities;

@@ -300,9 +300,10 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                 // the view raise its own selection events.
                 if (m_pendingFocusChange != Int32.MinValue)
                 {
-                    columnView_FocusedRowChanged(columnView,
-                        new FocusedRowChangedEventArgs(Int32.MinValue, m_pendingFocusChange));
+                    var pendingFocusChange = m_pendingFocusChange;
                     m_pendingFocusChange = Int32.MinValue;
+                    columnView_FocusedRowChanged(columnView,
+                        new FocusedRowChangedEventArgs(Int32.MinValue, pendingFocusChange));
                 }
 
                 columnView.EndSelection();
@@ -556,10 +557,11 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
                             columnView.RefreshRow(e.ClickedRowHandle);
                         }
                     }
-                    // The indexer requires that a clicked column's field name have a property
-                    // definition; clicks in whitespace have no column and give a null PropDef.
-                    PropertyDefinition propDef = e.Column == null ? null :
-                        m_config.PropertyDefinitions[e.Column.FieldName];
+                    // Clicks in whitespace, or on a column with no property definition, give a
+                    // null PropDef.
+                    PropertyDefinition propDef = null;
+                    if (e.Column != null)
+                        m_config.PropertyDefinitions.TryGetValue(e.Column.FieldName, out propDef);
 
                     getMenuEvtArgs.PropDef = propDef;
                     getMenuEvtArgs.ClickedEntity = clickedEntity;

@@ -487,7 +487,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 			{
 				foreach (IEntity selectedEntity in selectedEntities)
 				{
-					if (m_entitiesToRow.ContainsKey(selectedEntity))
+					if (selectedEntity != null && m_entitiesToRow.ContainsKey(selectedEntity))
 					{
 						int num2 = entityToRowHandle(selectedEntity);
 						if (num2 != int.MinValue)
