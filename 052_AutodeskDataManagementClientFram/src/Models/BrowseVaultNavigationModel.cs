@@ -468,6 +468,12 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Models
 
             if (m_enableNavigationPathLoading)
             {
+                if (m_navPathWorker != null)
+                {
+                    m_navPathWorker.CancelAsync();
+                    m_navPathWorker = null;
+                }
+
                 List<IEntity> path = new List<IEntity>();
                 // Only the parent is placed in the path. No ancestor lookup or worker runs in this
                 // overload.

@@ -935,7 +935,7 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls.CopyDesi
                     // Fetch the parent folders for the changed definitions to make
                     // sure the correct full path is provided to the tree nodes
                     // that will be created
-                    await updateDefinitionsAsync(m_defsAdded, m_defsRemoved)
+                    await updateDefinitionsAsync(m_defsAdded.ToList(), m_defsRemoved.ToList())
                         .IgnoreFaultAndCancellation();
                         
                 }

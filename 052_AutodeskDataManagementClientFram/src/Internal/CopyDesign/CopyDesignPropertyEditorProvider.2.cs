@@ -142,7 +142,8 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Internal.CopyDesi
         public void EditProperty(IEntity entity, object entityData, PropertyDefinition propDef, object editValue)
         {
             ReferenceEntity refEntity = entity as ReferenceEntity;
-            if (!IsEditable(refEntity))
+            if (refEntity == null || refEntity.Reference == null ||
+                (propDef.SystemName == NamePropDefId && !IsEditable(refEntity)))
                 return;
             
             // Leading whitespace is dropped but trailing whitespace is kept. A null edit value
