@@ -944,7 +944,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             DataGridView.HitTestInfo hit = GridControl.HitTest(point.X, point.Y);
             if (hit.Type == DataGridViewHitTestType.Cell)
             {
-                hitInfo.HitTest = GridHitTest.Row;
+                hitInfo.HitTest = GridHitTest.RowCell;
                 hitInfo.RowHandle = hit.RowIndex;
                 hitInfo.Column = FindColumn(hit.ColumnIndex);
             }
