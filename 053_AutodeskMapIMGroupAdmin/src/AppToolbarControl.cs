@@ -46,6 +46,11 @@ namespace Autodesk.Map.IM.GroupAdmin
 
         private void RefreshData()
         {
+            if (mUserGroup == null)
+            {
+                treeShow.Nodes.Clear();
+                return;
+            }
             mLoading = true;
             treeShow.Nodes.Clear();
             var hidden = new HashSet<string>();

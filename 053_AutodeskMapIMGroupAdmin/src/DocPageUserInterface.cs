@@ -70,9 +70,9 @@ public partial class DocPageUserInterface : DocumentAdminPage
         foreach (UserGroup oGroup in Application.Connection.UserGroups)
             ListUserGroup.Items.Add(oGroup);
         // Clearing the items resets the index to -1, so this always raises SelectedIndexChanged,
-        // which pushes the first group into the current tab. With no groups, setting index 0
-        // throws.
-        ListUserGroup.SelectedIndex = 0;
+        // which pushes the first group into the current tab. With no groups none is selected.
+        if (ListUserGroup.Items.Count > 0)
+            ListUserGroup.SelectedIndex = 0;
 
         // in normal Mode, user group can't be changed
         if (!Document.Connection.EnterpriseMode)
@@ -97,6 +97,8 @@ public partial class DocPageUserInterface : DocumentAdminPage
         // the previous group or tab are written first. Only the visible tab's control is handed
         // the group; the others keep their last one until selected.
         Save();
+        if (ListUserGroup.SelectedItem == null)
+            return;
         if (ReferenceEquals(tabFeatureContainers.SelectedTab, TabPageMenuBasis))
         {
             CtrlMenuBasis.UserGroup = (UserGroup)ListUserGroup.SelectedItem;
