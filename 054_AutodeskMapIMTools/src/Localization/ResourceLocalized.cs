@@ -68,8 +68,8 @@ namespace Autodesk.Map.IM.Tools.Localization
             Assembly assembly = type.Assembly;
 
             Dictionary<string, ResourceManager> resourceToManager;
-            // Reads and writes to the dictionary itself are not under the lock; only its creation
-            // is.
+            // Reads of the dictionary itself are not under the lock; only its creation and the
+            // add below are.
             if (AssemblyResourceManagers.ContainsKey(assembly))
             {
                 resourceToManager = AssemblyResourceManagers[assembly];
@@ -117,9 +117,12 @@ namespace Autodesk.Map.IM.Tools.Localization
             {
                 // Runs on every exit, so even an assembly without resources is cached with an
                 // empty map.
-                if (!AssemblyResourceManagers.ContainsKey(assembly))
+                lock (assemblyResourceManagersLock)
                 {
-                    AssemblyResourceManagers.Add(assembly, resourceToManager);
+                    if (!AssemblyResourceManagers.ContainsKey(assembly))
+                    {
+                        AssemblyResourceManagers.Add(assembly, resourceToManager);
+                    }
                 }
             }
         }

@@ -121,11 +121,16 @@ namespace Autodesk.Map.IM.Tools.DataValidation.Reflection
 		private ValidationRule[] CreateRules(IPropertyValidationRuleAttribute attribute, object target)
 		{
 			var withTarget = attribute as IPropertyValidationRuleWithTargetAttribute;
-			if (withTarget != null)
+			// The attribute is shared by all instances of the type, so setting its target and
+			// creating the rules must not interleave with another thread's call.
+			lock (attribute)
 			{
-				withTarget.TargetInstance = new WeakReference(target);
+				if (withTarget != null)
+				{
+					withTarget.TargetInstance = new WeakReference(target);
+				}
+				return attribute.CreatePropertyValidationRule(this, resourceManager);
 			}
-			return attribute.CreatePropertyValidationRule(this, resourceManager);
 		}
 	}
 }
