@@ -15,6 +15,8 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
         {
             if (disposing)
             {
+                // The survey application outlives the panel, so its handlers are removed here.
+                surveyApp_Closed(this, System.EventArgs.Empty);
                 if (IsThemeSupportable)
                 {
                     Unregister();

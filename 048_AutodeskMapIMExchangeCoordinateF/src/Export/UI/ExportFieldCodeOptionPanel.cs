@@ -356,19 +356,15 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
 
                             }
 
-                            //Register survey project selection changed
+                            //Register survey project selection changed, once however often the button is clicked
+                            surveyApp.ProjectsSelectionChanged -= new TBSurveyApplication.ProjectsSelectionChangedEventHandler(cache_PropertyChanged);
                             surveyApp.ProjectsSelectionChanged += new TBSurveyApplication.ProjectsSelectionChangedEventHandler(cache_PropertyChanged);
 
                             #region Handle 'data' and 'surveyProjectSelection' released
 
                             //Remove event handling when surveyApp closed
-                            surveyApp.Closed += (surveyAppSender, closedEvent) =>
-                            {
-                                // The handler added on each click is removed only when the survey
-                                // application closes; clicking again while it is open adds a
-                                // second subscription and reloads twice per change.
-                                surveyApp.ProjectsSelectionChanged -= new TBSurveyApplication.ProjectsSelectionChangedEventHandler(cache_PropertyChanged);
-                            };
+                            surveyApp.Closed -= surveyApp_Closed;
+                            surveyApp.Closed += surveyApp_Closed;
 
                             #endregion //Handle 'data' and 'surveyProjectSelection' released
 
@@ -378,6 +374,12 @@ namespace Autodesk.Map.IM.Exchange.CoordinateFiles.Export.UI
                 }
             }
         }        
+
+        private void surveyApp_Closed(object sender, EventArgs e)
+        {
+            TBSurveyApplication.Instance.ProjectsSelectionChanged -= new TBSurveyApplication.ProjectsSelectionChangedEventHandler(cache_PropertyChanged);
+            TBSurveyApplication.Instance.Closed -= surveyApp_Closed;
+        }
 
         private void cache_PropertyChanged(object sender, ProjectsSelectionChangedEventArgs e)
         {
