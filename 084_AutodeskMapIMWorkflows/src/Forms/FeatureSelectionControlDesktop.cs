@@ -48,6 +48,10 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 		}
 
 		private void Parent_ClientSizeChanged(object sender, System.EventArgs e) {
+			if (Parent != sender) {
+				((Control)sender).ClientSizeChanged -= this.Parent_ClientSizeChanged;
+				return;
+			}
 			ClientSize = new Size(Parent.ClientSize.Width, ClientSize.Height);
 		}
 
@@ -56,8 +60,8 @@ namespace Autodesk.Map.IM.Workflows.Forms {
 			// Stretches the width to the parent's client width and then follows its resizes.
 			if (Parent != null && Parent.Width != size.Width) {
 				size.Width = Parent.ClientSize.Width;
-				// Subscribes on every call where the widths differ, so the handler can be attached
-				// more than once.
+				// Any earlier subscription is removed first, so the handler is attached once per parent.
+				Parent.ClientSizeChanged -= this.Parent_ClientSizeChanged;
 				Parent.ClientSizeChanged += this.Parent_ClientSizeChanged;
 			}
 			return size;

@@ -90,6 +90,11 @@ namespace Autodesk.Map.IM.Workflows.Forms
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void Parent_ClientSizeChanged(object sender, EventArgs e)
         {
+            if (Parent != sender)
+            {
+                ((Control)sender).ClientSizeChanged -= Parent_ClientSizeChanged;
+                return;
+            }
             // Only the width follows the parent; the height keeps its current value.
             this.ClientSize = new Size(Parent.ClientSize.Width, this.ClientSize.Height);
         }
@@ -107,6 +112,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             if (this.Parent != null && Parent.Width != preferredSize.Width)
             {
                 preferredSize.Width = Parent.ClientSize.Width;
+                this.Parent.ClientSizeChanged -= Parent_ClientSizeChanged;
                 this.Parent.ClientSizeChanged += Parent_ClientSizeChanged;
             }
             return preferredSize;
