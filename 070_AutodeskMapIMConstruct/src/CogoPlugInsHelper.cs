@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Construct
                 data = new CogoPlugInsHelper( connection );
                 if ( !connection.AttachData( data.GetType(), data, false ) )
                 {
-                    Release( connection );
+                    ((CogoPlugInsHelper)data).UnSet();
                 }
                 if ( !connection.TryGetAttachedData( typeof(CogoPlugInsHelper), out data ) ) return;
             }
@@ -70,6 +70,15 @@ namespace Autodesk.Map.IM.Construct
                 {
                     UnSet();
                 }
+                else if ( unset )
+                {
+                    unset = false;
+                    connection.JobDeleted += Connection_JobDeleted;
+                    if ( connection.FeatureClasses != null )
+                    {
+                        connection.FeatureClasses.JobEnableStateChanging += FeatureClasses_JobEnableStateChanging;
+                    }
+                }
             }
         }
 
@@ -78,6 +87,7 @@ namespace Autodesk.Map.IM.Construct
         /// </summary>
         private void UnSet()
         {
+            unset = true;
             if ( connection.FeatureClasses != null )
             {
                 connection.FeatureClasses.JobEnableStateChanging -= FeatureClasses_JobEnableStateChanging;
@@ -111,5 +121,6 @@ namespace Autodesk.Map.IM.Construct
 
         private readonly TBConnection connection;
         private int references;
+        private bool unset;
     }
 }

@@ -14,6 +14,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
         private readonly TBConnection connection;
 
         private int references;
+        private bool reset;
         /// <summary>
         /// When the count falls to zero or below, the handlers are detached. The instance itself
         /// stays attached to the connection.
@@ -28,6 +29,15 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
                 if (references <= 0)
                 {
                     Reset();
+                }
+                else if (reset)
+                {
+                    reset = false;
+                    if (connection.FeatureClasses != null)
+                    {
+                        connection.FeatureClasses.JobEnableStateChanging += FeatureClasses_JobEnableStateChanging;
+                        connection.FeatureClasses.Emptying += FeatureClasses_Emptying;
+                    }
                 }
             }
         }
@@ -57,7 +67,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
                 // attached copy is looked up again before its count is raised.
                 if (!connection.AttachData(refObject.GetType(), refObject, false))
                 {
-                    Release(connection);
+                    ((SurveyStructurePlugInsHelper)refObject).Reset();
                 }
 
                 if (!connection.TryGetAttachedData(typeof(SurveyStructurePlugInsHelper), out refObject))
@@ -87,6 +97,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Database
 
         private void Reset()
         {
+            reset = true;
             if (connection.FeatureClasses != null)
             {
                 connection.FeatureClasses.JobEnableStateChanging -= FeatureClasses_JobEnableStateChanging;
