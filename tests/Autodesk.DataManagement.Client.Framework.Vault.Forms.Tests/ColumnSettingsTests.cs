@@ -86,6 +86,21 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
             WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
             Assert.Equal(2, calls);
         }
+
+        [Fact]
+        public void ImageList_ForgetsTheSourcesOfClearedImagesWhenTheThemeChanges()
+        {
+            var list = new ColumnImageList();
+            int calls = 0;
+            list.AssignImage(() => { calls++; return new Bitmap(16, 16); }, "old", "old", false);
+            list.Clear();
+            // the new image takes the cleared one's index; the old source must not overwrite it
+            list.AssignImage(new Bitmap(16, 16), "new", "new", false);
+
+            WinFormsTheme.Instance.ApplyThemeAddin(WinFormsTheme.Instance.CurrentTheme);
+            Assert.Equal(1, calls);
+            list.CleanUp();
+        }
     
 
         [Fact]

@@ -111,5 +111,24 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
             Assert.Equal("Brass", editor.XmlValue);
             Assert.Equal(SearchType.EQUALS, editor.GetSearchCondition(editor.PropertyDefinition).Comparer.Code);
         }
+
+        [Fact]
+        public void ListEditor_StoresANumberInvariantUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var values = new List<PropertyDefinition.EnumeratedValue> { new PropertyDefinition.EnumeratedValue(2.5) };
+                var editor = new ListOfValuesPropertyEditor(NewDefinition(DataType.Numeric, values));
+
+                editor.Value = 1.5;
+                Assert.Equal("1.5", editor.XmlValue);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

@@ -66,5 +66,30 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Tests
                 Assert.Null(control.GetSelectedEntity());
             }
         }
+
+        [Fact]
+        public void AFailedVersionLoad_LeavesNoSelectedEntity()
+        {
+            var conn = new Connection(null, "Vault", 1, "designer", "server", AuthenticationFlags.Standard);
+            var file = new FileIteration(conn, new File { Id = 7, Name = "a.ipt", VerNum = 7 });
+            using (var form = new Form())
+            using (var control = new ClassicRevisionsDropdownControl())
+            {
+                form.Controls.Add(control);
+                form.Show();
+
+                var load = control.LoadVersions(conn, file, true);
+                var watch = Stopwatch.StartNew();
+                while (!load.IsCompleted && watch.Elapsed < TimeSpan.FromSeconds(20))
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+
+                Assert.True(load.IsCompleted);
+                Assert.False(string.IsNullOrEmpty(control.ErrorMessage));
+                Assert.Null(control.GetSelectedEntity());
+            }
+        }
     }
 }

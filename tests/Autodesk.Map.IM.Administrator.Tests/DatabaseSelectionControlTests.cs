@@ -37,8 +37,11 @@ namespace Autodesk.Map.IM.Administrator.Tests
                 Assert.Same(offered[0], control.ConnectionIdentifier);
                 Assert.Same(offered[0], selected.Single());
 
-                // a second load offers the same list again
+                // a second load offers the same list again, and only once, and reports its choice anew
                 Assert.Equal(offered.Count, control.LoadDatabases(sys).Count);
+                var combo = (System.Windows.Forms.ComboBox)typeof(DatabaseSelectionControl).GetField("cmbDatabases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(control);
+                Assert.Equal(offered.Count, combo.Items.Count);
+                Assert.Equal(2, selected.Count);
             }
         }
     }

@@ -79,6 +79,20 @@ namespace Autodesk.Map.IM.AreaTopology.FeatureRules.Tests
             Assert.Equal(FeatureLockingType.OptimisticLocking, Enabling("PARCEL"));
         }
 
+        [Fact]
+        public void AnUpdateStartedAgainAfterTheLastOneEndedLocksPessimisticallyAgain()
+        {
+            var first = new AreaTopologyStructureUpdatePlugIn { TBConnection = connection };
+            first.Init();
+            first.Dispose();
+
+            using (var plugIn = new AreaTopologyStructureUpdatePlugIn { TBConnection = connection })
+            {
+                plugIn.Init();
+                Assert.Equal(FeatureLockingType.PessimisticLocking, Enabling("PARCEL"));
+            }
+        }
+
         private FeatureLockingType Enabling(string className)
         {
             var e = new FeatureClassJobEnableStateChangeEventArgs(connection.FeatureClasses[className], FeatureLockingType.OptimisticLocking, true);

@@ -164,6 +164,26 @@ namespace Autodesk.Map.IM.GroupAdmin.Tests
         }
     
         [Fact]
+        public void WithoutUserGroupsThePageOpensAndItsTabsShowNoTree()
+        {
+            Execute("insert into TB_GN_TOOLBAR (ID, NAME, CAPTION) values (1, 'MAIN', 'Main')");
+            Execute("insert into TB_GN_TOOLBAR_FILTER (ID, BAR_ID, NAME, USERGROUP_ID) values ('f', 1, 'Plot', '7')");
+            CreateTable(sysConnection.GetSchemaInfo(), "TB_GN_MENU_ITEM", Text("ID"), Text("CAPTION"), Text("NAME"), Text("PARENT"));
+
+            using (var page = new PageUserInterface())
+            {
+                page.PlugInInit(new TestApplication { Login = sysConnection }, null, null);
+                page.OnActivatedFirstTime(page, EventArgs.Empty);
+                // the tab control raises its index change once it has a window
+                Assert.NotEqual(IntPtr.Zero, page.TabControl.Handle);
+                page.TabControl.SelectedIndex = 1;
+                Assert.Empty(page.CtrlToolbars.TreeShow.Nodes);
+                page.TabControl.SelectedIndex = 0;
+                Assert.Empty(page.CtrlMenu.TreeMenus.Nodes);
+            }
+        }
+
+        [Fact]
         public void AFormLayoutChosenForAGroupIsAssignedToItAndShownAgain()
         {
             var editors = sysConnection.UserGroups.Add("Editors", null);

@@ -82,6 +82,19 @@ namespace Autodesk.Map.IM.Plot.Components.Tests
         }
 
         [Fact]
+        public void ActivatingTheCaptureAgainErasesTheRectangleItReplaces()
+        {
+            var document = new Document(new Database(true, false));
+            PltCaptureMapSettingsControl control = StartCapture(document, PltCaptureMapHandler.BlockedOperations.None);
+            PltMgCaptureRectangle first = SelectedRectangle(document);
+
+            control.ActivateCapturing(true);
+
+            Assert.True(first.MarkedForErasure);
+            Assert.False(SelectedRectangle(document).MarkedForErasure);
+        }
+
+        [Fact]
         public void TheZoomCommandCentresTheViewOnTheRectangleTwiceItsLargerSideInTheViewsAspect()
         {
             var document = new Document(new Database(true, false));

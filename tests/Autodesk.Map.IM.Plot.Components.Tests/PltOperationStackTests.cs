@@ -21,6 +21,8 @@ namespace Autodesk.Map.IM.Plot.Components.Tests
                 Assert.Same(first, stack.CurrentRunningOperation);
 
                 stack.PushRunningOperation(nested, false);
+                // The copy lists the operations from the top down, as the stack itself.
+                Assert.Equal(new[] { nested, first }, stack.RunningOperations.ToArray());
                 Assert.Same(nested, stack.PopRunningOperation());
                 Assert.Same(first, stack.PopRunningOperation());
                 Assert.Null(stack.PopRunningOperation());

@@ -90,6 +90,19 @@ namespace Autodesk.Map.IM.Services.Tests
         }
 
         [Fact]
+        public void EnforcedRegistrationOfTheSameInstanceKeepsItLiveUnderTheNewDisposeFlag()
+        {
+            var registry = new ServiceRegistry();
+            var editor = new EditorService();
+            registry.RegisterService(editor);
+            Assert.Equal(ServiceRegistry.RegisterStatus.RegisteredSuccessfully, registry.RegisterService(editor, false, true));
+            Assert.Equal(0, editor.Disposed);
+            Assert.Same(editor, registry.GetService<IEditorService>());
+            registry.Dispose();
+            Assert.Equal(0, editor.Disposed);
+        }
+
+        [Fact]
         public void ActiveRegistryIsTheOneTheGlobalRegistryServiceNames()
         {
             Assert.False(ServiceRegistry.TryGetActive(out _));

@@ -64,6 +64,17 @@ namespace Autodesk.Map.IM.SqlSheet.Tests
         }
 
         [Fact]
+        public void ParameterAfterAClosingBraceIsFilledIn()
+        {
+            using (var assistent = new SqlAssistent(connection))
+            {
+                assistent.Parameters.Add("{Id}", "1");
+                string output = Run(assistent, "select NAME from PIPE where NAME <> '}' and ID = {Id}");
+                Assert.Contains("main", output);
+            }
+        }
+
+        [Fact]
         public void AsciiFileCommandExportsTheQueryRows()
         {
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");

@@ -124,6 +124,40 @@ namespace Autodesk.Map.IM.Tools.Tests
             Assert.Equal(2, calls);
         }
 
+        private sealed class Ranked
+        {
+            public int Rank { get; set; }
+            public int CompareTo(object other) => Rank.CompareTo(((Ranked)other).Rank);
+        }
+
+        private sealed class Sheet
+        {
+            public List<Ranked> Rows { get; } = new List<Ranked>();
+            public string this[int column] => "cell";
+        }
+
+        private static string[] Export(object item)
+        {
+            var writer = new StringWriter();
+            item.ExportToStream(new Stack<object>(), writer, null, null, null);
+            return writer.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        [Fact]
+        public void ObjectGraphWalksSkipIndexersAndSortByAPublicCompareTo()
+        {
+            var sheet = new Sheet { Rows = { new Ranked { Rank = 2 }, new Ranked { Rank = 1 } } };
+            Assert.Equal(new[] { "Rows", "1", "2" }, Export(sheet));
+            Assert.Equal(new[] { "4|1" }, Export(new List<List<int>> { new List<int> { 3 } }));
+            Assert.Equal(sheet.Rows, sheet.EnumeratePropertiesOfType<Ranked>());
+        }
+
+        [Fact]
+        public void AnEnumValueWithoutANameIsDescribedByItsNumber()
+        {
+            Assert.Equal("99", ((Shade)99).GetEnumDescription(null));
+        }
+
         [Fact]
         public void ProducedItemsReachTheConsumers()
         {

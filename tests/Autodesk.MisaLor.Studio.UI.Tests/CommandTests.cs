@@ -67,5 +67,27 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
             Assert.Equal(new object[] { "a", "b", "c" }, list.ToArray());
             Assert.Contains(CollectionChangeType.Move, changes);
         }
+
+        public class Item : ModelObject
+        {
+            public void Rename() { FirePropertyChangeEvent("Name", "old", "new"); }
+        }
+
+        [Fact]
+        public void ClearItemsCommand_ClearedItemsStopReportingAndUndoneOnesReportOnce()
+        {
+            var item = new Item();
+            var list = new ModelObjectCollection { item };
+            int reported = 0;
+            list.ItemPropertyChanged += (s, e) => reported++;
+
+            var clear = new ModelObjectCollection.ClearItemsCommand(list, "clear");
+            clear.Execute();
+            item.Rename();
+            Assert.Equal(0, reported);
+            clear.Undo();
+            item.Rename();
+            Assert.Equal(1, reported);
+        }
     }
 }

@@ -180,5 +180,35 @@ namespace Autodesk.MisaLor.Studio.UI.Tests
             Assert.Equal("", CoordSysUtils.EPSGCodeToMentorCode("999999"));
             Assert.False(CoordSysUtils.IsValidMentorCS("NO-SUCH-CS"));
         }
+
+        [Fact]
+        public void TheColorBoxStillOpensItsDialogOnTheCustomEntryAfterItsListShrinks()
+        {
+            var box = new ColorComboBox { ShowDefault = true, ShowTransparent = true };
+            box.Color = Color.FromArgb(1, 2, 3);            // the custom entry, last of 19
+            box.ShowDefault = false;                         // 18 entries now
+            var combo = (ComboBox)box.Controls["comboBox"];
+            bool asked = false;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                // The user cancels the colour dialog.
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { asked = true; dialog.Close(); }
+            };
+            timer.Start();
+            combo.SelectedIndex = combo.Items.Count - 1;
+            timer.Stop();
+
+            Assert.True(asked);
+            Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        [Fact]
+        public void TheEditorsReadBackTheIntegersTheyShowWithGroupSeparators()
+        {
+            string shown = Conversion.IntegerToLocaleSpecificString(1234567);
+            Assert.Equal(1234567, Conversion.LocaleSpecificStringToInteger(shown));
+            Assert.Equal(-42, Conversion.LocaleSpecificStringToInteger("-42"));
+        }
 }
 }

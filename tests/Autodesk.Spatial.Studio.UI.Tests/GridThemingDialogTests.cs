@@ -42,5 +42,54 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 IdleManager.Instance().RemoveIdle(dialog);
             }
         }
+
+        [Fact]
+        public void ApplyingOverAnExistingColourThemeIsUndoneInOneStepBackToTheOldRule()
+        {
+            var band = new MgdGisBand { Name = "Height", MinZ = 0, MaxZ = 100 };
+            var grid = new MgdGisGrid();
+            grid.Bands.Add(band);
+            var style = new GridColorStylization();
+            var old = new GridColorRule { Filter = "(Height(Height) >= 0) AND (Height(Height) <= 100)", Color = new GridColor { ExplicitColor = "FF00FF00" } };
+            style.ColorRules.Add(old);
+            var handler = new CommandHandler();
+            using (var dialog = new GisGridThemingDialog(handler))
+            {
+                dialog.SetContents(new GridLayerDefinition { FeatureName = "Terrain" }, grid, band, style);
+                dialog.NumRules = 4;
+
+                typeof(GisGridThemingDialog).GetMethod("okButton_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(dialog, new object[] { null, EventArgs.Empty });
+                handler.ApplyPendingCommand();
+                Assert.Equal(4, style.ColorRules.Count);
+
+                handler.Undo();
+                Assert.Same(old, Assert.Single(style.ColorRules));
+                IdleManager.Instance().RemoveIdle(dialog);
+            }
+        }
+
+        [Fact]
+        public void TheStandardDeviationMethodMakesTheRequestedNumberOfRules()
+        {
+            // the range is wide enough that no break is clipped: the breaks lie a deviation apart around the mean
+            var band = new MgdGisBand { Name = "Height", MinZ = -1000, MaxZ = 1000, Values = new double[,] { { 0, 25, 50, 75, 100 } } };
+            var grid = new MgdGisGrid();
+            grid.Bands.Add(band);
+            var style = new GridColorStylization();
+            using (var dialog = new GisGridThemingDialog(new CommandHandler()))
+            {
+                dialog.SetContents(new GridLayerDefinition { FeatureName = "Terrain" }, grid, band, style);
+                dialog.NumRules = 4;
+                ((System.Windows.Forms.ComboBox)typeof(GisGridThemingDialog).GetField("distributionComboBox", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(dialog)).SelectedIndex = 1;
+
+                typeof(GisGridThemingDialog).GetMethod("Apply", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+
+                Assert.Equal(4, style.ColorRules.Count);
+                Assert.Equal("(Height(Height) >= 50) AND (Height(Height) < " + (50 + Math.Sqrt(1250)).ToString("R") + ")", style.ColorRules[2].Filter);
+                IdleManager.Instance().RemoveIdle(dialog);
+            }
+        }
     }
 }

@@ -70,5 +70,27 @@ namespace Autodesk.Spatial.Studio.UI.Tests
                 drawing.CloseAndDiscard();
             }
         }
+
+        [Fact]
+        public void AContentChangeInAnotherDrawingLeavesTheEntryOfTheSameIdAlone()
+        {
+            var definition = new LayerDefinition { BaseLayerDefinition = new VectorLayerDefinition() };
+            var drawing = new Document(new Database(true, false));
+            var otherDrawing = new Document(new Database(true, false));
+            HostApplication.DocumentManager.MdiActiveDocument = drawing;
+            try
+            {
+                StyleRibbonInfoAccessor.NotifySelectedLayerChanged("Roads", 4712, definition, new ContextCreator(), 500);
+                HostApplication.DocumentManager.MdiActiveDocument = otherDrawing;
+                StyleRibbonInfoAccessor.NotifyCurrentLayerContentChangedByOthers(new LayerDefinition { BaseLayerDefinition = new VectorLayerDefinition() });
+                HostApplication.DocumentManager.MdiActiveDocument = drawing;
+                Assert.Same(definition, StyleRibbonInfoAccessor.CurrentLayerDef);
+            }
+            finally
+            {
+                otherDrawing.CloseAndDiscard();
+                drawing.CloseAndDiscard();
+            }
+        }
     }
 }

@@ -117,5 +117,38 @@ namespace Autodesk.Spatial.Studio.UI.Tests
             Assert.InRange(middle.R, 1, 254);
             Assert.InRange(middle.B, 1, 254);
         }
+
+        [Fact]
+        public void TheThemePointEditorLoadsAMarkWithoutFillOrEdgeAndMakesTheRequestedRulesFromOneRule()
+        {
+            var bare = new PointTypeStyle();
+            bare.PointRules.Add(new PointRule { PointSymbolization2D = new PointSymbolization2D { Symbol = new MarkSymbol { Shape = Shape.Circle } } });
+            var style = new PointTypeStyle();
+            style.PointRules.Add(new PointRule
+            {
+                PointSymbolization2D = new PointSymbolization2D
+                {
+                    Symbol = new MarkSymbol { Shape = Shape.Circle, SizeX = "10", SizeY = "10", Rotation = "0", Fill = new Fill { FillPattern = "Solid", ForegroundColor = "FFFFFFFF" }, Edge = new Stroke { Color = "FF000000" } }
+                }
+            });
+            using (var editor = new ThemePointEditor())
+            {
+                editor.StyleEditorContext = new Autodesk.MisaLor.Studio.UIContext.StudioStyleEditorContext(null, null);
+                editor.Layer = new VectorLayerDefinition();
+                editor.SetRules(bare, 1);
+                // a new theme asks for more rules than the style holds
+                editor.SetRules(style, 3);
+                editor.Show();
+                ((Forms.ColorComboBox)editor.Controls.Find("fillColorComboBox", true)[0]).Color = Color.FromArgb(255, 255, 0, 0);
+                ((Forms.ColorComboBox)editor.Controls.Find("lastFillColorComboBox", true)[0]).Color = Color.FromArgb(255, 0, 0, 255);
+                ((Button)editor.Controls.Find("okButton", true)[0]).PerformClick();
+            }
+
+            Assert.Equal(3, style.PointRules.Count);
+            Color first = Autodesk.MisaLor.Studio.UI.Conversion.StringToColor(((MarkSymbol)style.PointRules[0].PointSymbolization2D.Symbol).Fill.ForegroundColor);
+            Color last = Autodesk.MisaLor.Studio.UI.Conversion.StringToColor(((MarkSymbol)style.PointRules[2].PointSymbolization2D.Symbol).Fill.ForegroundColor);
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0).ToArgb(), first.ToArgb());
+            Assert.Equal(Color.FromArgb(255, 0, 0, 255).ToArgb(), last.ToArgb());
+        }
     }
 }
