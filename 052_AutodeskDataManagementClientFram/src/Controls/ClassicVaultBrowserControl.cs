@@ -295,9 +295,6 @@ namespace Autodesk.DataManagement.Client.Framework.Vault.Forms.Controls
 
                 clear(true);
 
-                // When initialConfiguration is null, m_vltConn keeps the connection from the
-                // previous call, and the grid preferences below are looked up with that
-                // connection.
                 if (initialConfiguration != null)
                 {
                     m_vltConn = initialConfiguration.Connection;

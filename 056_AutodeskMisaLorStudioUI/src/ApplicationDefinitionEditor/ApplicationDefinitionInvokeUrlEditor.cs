@@ -356,8 +356,8 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
                 //Add a guard collection for clearing while exiting
                 //Using string.empty as an indicator for not triggering onrendercommand
                 CommandHandler ch = CommandHandler.FindCommandHandler(this);
-                // The clear is added before the composite opens, so it is recorded as its own
-                // command, separate from the grouped additions below. Every selected id is then
+                // The clear is added just before the composite opens, which starts at the current
+                // command, so it is grouped with the additions below. Every selected id is then
                 // added to an emptied list, so the dialog result replaces the whole set.
                 ch.AddCommand(new ApplicationDefinitionCommands.ClearItemsCommand(customContent.Layers, string.Empty));
                 try
