@@ -136,8 +136,9 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 
         private void SaveTempLayer()
         {
-            // This reads Layer without a null check, while IsPreviewAvailable does check it.
+            // This checks Layer for null, as IsPreviewAvailable does.
             if (this.layerEditor == null ||
+                this.layerEditor.Layer == null ||
                 this.layerEditor.Layer.BaseLayerDefinition.ResourceId == null ||
                 this.layerEditor.Layer.BaseLayerDefinition.ResourceId.Length <= 0)
             {
