@@ -219,7 +219,7 @@ namespace Autodesk.MisaLor.Studio.UI.LayerEditor
 									PointSymbolization2D p = ((PointTypeStyle)fts).PointRules[0].PointSymbolization2D;
 									// A symbol that is not a MarkSymbol gives null here and the
 									// style does not match.
-									MarkSymbol mp = p.Symbol as MarkSymbol;
+									MarkSymbol mp = p != null ? p.Symbol as MarkSymbol : null;
 									MarkSymbol tp = templatePoint.Symbol as MarkSymbol;
 									
 
