@@ -156,6 +156,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         {
             if( disposing )
             {
+                Application.Idle -= new EventHandler(Application_Idle);
                 if(components != null)
                 {
                     components.Dispose();
