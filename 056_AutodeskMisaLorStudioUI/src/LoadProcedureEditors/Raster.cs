@@ -1180,7 +1180,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         {
             long sizeKB = this.GetSourceFilesSize();
             // Take into account the filter for loading data
-            sizeKB = sizeKB / (long)(this.Model.SubsampleFactor * this.Model.SubsampleFactor);
+            sizeKB = (long)(sizeKB / (this.Model.SubsampleFactor * this.Model.SubsampleFactor));
 
             // The preference limit is multiplied by 1024 to compare it in the same unit as sizeKB.
             return sizeKB > Preference.UploadSizeWarningLimit.Value * 1024;
