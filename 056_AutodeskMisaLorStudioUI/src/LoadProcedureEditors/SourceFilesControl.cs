@@ -105,6 +105,7 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
         {
             if (disposing)
             {
+                Application.Idle -= new EventHandler(this.Application_Idle);
                 if (components != null) 
                 {
                     components.Dispose();
@@ -364,17 +365,20 @@ namespace Autodesk.MisaLor.Studio.UI.LoadProcedureEditors
             }
 
             /// <summary>
-            /// Reinserts in the order of filesToRemove, which pairs each file with the index stored
-            /// for it in Execute.
+            /// Reinserts in ascending order of the index stored for each file in Execute, keeping
+            /// each file paired with its index.
             /// </summary>
             public override void Undo()
             {
                 base.Undo();
+                int[] sortedIndices = (int[])indices.GetRange(0, filesToRemove.Count).ToArray(typeof(int));
+                string[] sortedFiles = (string[])filesToRemove.ToArray(typeof(string));
+                Array.Sort(sortedIndices, sortedFiles);
                 int j=0;
-                foreach (string file in filesToRemove)
+                foreach (string file in sortedFiles)
                 {
                     // Insert each file in its original place
-                    proxy.SourceFilesInsert((int) indices[j], file);
+                    proxy.SourceFilesInsert(sortedIndices[j], file);
                     j++;
                 }
             }
