@@ -571,8 +571,8 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         {
             string name = "";
             name = this.comboboxLayerGroup.Text;
-            // Assumes the layer is in a group; FindGroup returns null otherwise.
-            if (this.FindGroup().Name != name)
+            // Nothing is moved when the layer is in no group; FindGroup returns null then.
+            if (this.FindGroup() != null && this.FindGroup().Name != name)
             {
                 CommandHandler h = CommandHandler.FindCommandHandler(this);
                 h.AddCommand(new MoveToGroupCommand(this.Layer, 
