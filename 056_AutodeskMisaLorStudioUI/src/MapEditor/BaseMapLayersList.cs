@@ -1260,7 +1260,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 MdfBaseMapLayer origLayer = origLayerNode.Tag as MdfBaseMapLayer;
                 MdfBaseMapLayer layerCopy = origLayer.Clone() as MdfBaseMapLayer;
                 layerCopy.Name = this.MapDefInfo.GetUniqueLayerName(origLayer.Name);
-                commandHandler.AddCommand(new AddBaseLayerCommand(this.mapDefInfo.Map, groupCopy, layerCopy, 0, LocalizedStrings.GetString("BaseMapLayersList.UndoCopyBaseGroup")));
+                commandHandler.AddCommand(new AddBaseLayerCommand(this.mapDefInfo.Map, groupCopy, layerCopy, origLayerNode.Index, LocalizedStrings.GetString("BaseMapLayersList.UndoCopyBaseGroup")));
             }
 
             if (commandHandler.BuildingCompositeCommand)
