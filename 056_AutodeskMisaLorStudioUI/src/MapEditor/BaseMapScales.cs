@@ -270,6 +270,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     mapDefInfo.Map.BaseMapLayerGroups.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMapLayerGroups_CollectionChanged);
                     foreach (MdfBaseMapLayerGroup baseMapLayerGroup in mapDefInfo.Map.BaseMapLayerGroups)
                         baseMapLayerGroup.BaseMapLayers.CollectionChanged += new MDFCollectionChangedEventHandler(Layers_CollectionChanged);
+                    UpdateScaleRanges();
                 }
 
                 // properties have likely changed
@@ -636,11 +637,10 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             // this cannot be done with zero, negative, NaN or Infinity
             double startLog = (startScale == 0.0) ? Double.MinValue : Math.Log(startScale, 2.0);
             double endLog = (endScale == 0.0) ? Double.MinValue : Math.Log(endScale, 2.0);
-            // The step is an absolute value, so it is always added to startLog. With startScale
-            // above endScale, the inner values therefore climb above startScale and never land on
-            // endScale. A scaleCount of 1 divides by zero and gives NaN or Infinity, but the loop
+            // The step is signed, so adding it to startLog moves toward endLog whichever end is
+            // larger. A scaleCount of 1 divides by zero and gives NaN or Infinity, but the loop
             // below does not run in that case, so the step is never used.
-            double log2Factor = Math.Abs(startLog - endLog) / (scaleCount - 1);
+            double log2Factor = (endLog - startLog) / (scaleCount - 1);
 
             double[] scales = new double[scaleCount];
             double currScale = startLog;
