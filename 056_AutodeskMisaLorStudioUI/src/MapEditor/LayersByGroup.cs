@@ -1064,9 +1064,11 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 
             CommandHandler cmds = CommandHandler.FindCommandHandler(this);
             cmds.AddCommand(new AddGroupCommand(this.MapDefInfo, newGroup, CHANGE_COPYGROUP));
+            bool startedComposite = false;
             if (!cmds.BuildingCompositeCommand)
             {
                 cmds.StartCompositeCommand(CHANGE_COPYGROUP);
+                startedComposite = true;
             }
 
             foreach (TreeNode n in origGroupNode.Nodes)
@@ -1094,7 +1096,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 }
             }
 
-            if (cmds.BuildingCompositeCommand)
+            if (startedComposite)
             {
                 cmds.EndCompositeCommand();
             }
