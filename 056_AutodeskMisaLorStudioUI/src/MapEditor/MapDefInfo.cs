@@ -41,6 +41,10 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 		public MdfMapLayer GetLayer(string layerName)
 		{
 			MdfMapLayer layer = null;
+			if (this.Layers == null)
+			{
+				return layer;
+			}
 			foreach (MdfMapLayer tmpLayer in this.Layers)
 			{
 				if (String.Compare(tmpLayer.Name, layerName, true) == 0)
@@ -95,7 +99,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 		{
 			MdfMapLayerGroup group = null;
 
-			if (groupName != null)
+			if (groupName != null && this.LayerGroups != null)
 			{
 				foreach (MdfMapLayerGroup tmpGroup in this.LayerGroups)
 				{
