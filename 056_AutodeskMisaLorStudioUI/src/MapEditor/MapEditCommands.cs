@@ -617,7 +617,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
     }
 
     /// <summary>
-    /// OldValue is the text of the old parent node, and group.Group holds the parent's name.
+    /// OldValue is the name of the old parent group (empty for none), and group.Group holds the parent's name.
     /// </summary>
     public class MoveGroupCommand : DataCommand //NewValue = newParentGroupName
     {
@@ -632,7 +632,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
         #endregion Fields
 
         public MoveGroupCommand(MapDefInfo mapDefInfo, TreeNode node, string newParentGroupName, string description)
-            : base(newParentGroupName, node.Parent.Text, description)
+            : base(newParentGroupName, LayersByGroup.IsRoot(node.Parent) ? "" : node.Parent.Text, description)
         {
             this.mapDefInfo = mapDefInfo;
             group = this.mapDefInfo.GetGroup(node.Text);
@@ -731,7 +731,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                 if (newIndex > 0)
                     newIndex--;
             }
-            oldParent = node.Parent.Text;
+            oldParent = LayersByGroup.IsRoot(node.Parent) ? "" : node.Parent.Text;
             //Check for the empty string (no parent group)
             newParent = LayersByGroup.IsRoot(nodeTarget.Parent) ? "" : nodeTarget.Parent.Text; 
             childGroups = new ArrayList();
