@@ -791,6 +791,12 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             // This call assumes Open has run. map is dereferenced below without a null check.
             mapEditorPreview.Close();
 
+            if (openOnIdleRunning)
+            {
+                System.Windows.Forms.Application.Idle -= new EventHandler(OpenOnIdle);
+                openOnIdleRunning = false;
+            }
+
             watermarkInstanceCollectionEditor.Model = null;
 
             this.map.ModelChanged -= new MapDefinitionChangedEventHandler(ModelChanged);
