@@ -217,7 +217,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             {
                 MisaLorStudio.GetInstance().SiteConnection.SessionChanged += new EventHandler(SiteConnection_SessionChanged);
             }
-            // This is unhooked in Dispose. The SessionChanged handler is not unhooked there.
+            // This and the SessionChanged handler are unhooked in Dispose.
             Application.Idle += new EventHandler(Application_Idle);
         }
 
@@ -252,6 +252,10 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             if( disposing )
             {
                 Application.Idle -= new EventHandler(Application_Idle);
+                if (MisaLorStudio.GetInstance() != null)
+                {
+                    MisaLorStudio.GetInstance().SiteConnection.SessionChanged -= new EventHandler(SiteConnection_SessionChanged);
+                }
 
                 if ( components != null )
                 {
