@@ -76,12 +76,14 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
                     }
                 }
 
-                // With no match, the value goes into a new element appended at document level.
+                // With no match, the value goes into a new element appended under the root element,
+                // or at document level when the document has no root.
                 if (!found) 
                 {
                     XmlElement newElem = doc.CreateElement(elemName);
                     newElem.AppendChild(txtNode);
-                    doc.AppendChild(newElem);
+                    XmlNode parent = (doc.DocumentElement != null) ? (XmlNode)doc.DocumentElement : doc;
+                    parent.AppendChild(newElem);
                 }
             }
             return GetXML(doc);
