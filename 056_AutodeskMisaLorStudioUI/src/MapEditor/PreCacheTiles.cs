@@ -198,6 +198,7 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
             if (pSource is MdfBaseMapLayerGroupCollection && pArgs.Change == MdfCollectionChange.insert)
             {
                 MdfBaseMapLayerGroupCollection bmlgc = pSource as MdfBaseMapLayerGroupCollection;
+                bmlgc.CollectionChanged -= new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
                 bmlgc.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
                 (bmlgc[pArgs.Index] as MdfBaseMapLayerGroup).BaseMapLayers.CollectionChanged += new MDFCollectionChangedEventHandler(BaseMap_CollectionChanged);
             }
