@@ -550,6 +550,10 @@ namespace Autodesk.MisaLor.Studio.UI.MapEditor
 						enable = true;
 					}
 				}
+				else if (this.source is ProxyWatermarkDefinition)
+				{
+					enable = true;
+				}
 			}
 			// Disabling the control disables all of its child controls.
 			this.Enabled = enable;
