@@ -2400,7 +2400,8 @@ namespace Autodesk.MisaLor.Studio.UI
                 ResourceControl control = page.Controls[0] as ResourceControl;
                 if (control != null)
                 {
-                    if (control.ResourceInfo != null && control.ResourceInfo.FullName.StartsWith(folderPath))
+                    string folderFullName = folderPath.EndsWith("/") ? folderPath : folderPath + "/";
+                    if (control.ResourceInfo != null && control.ResourceInfo.FullName.StartsWith(folderFullName))
                     {
                         list.Add(control.ResourceInfo);
                     }
