@@ -839,12 +839,12 @@ namespace Autodesk.MisaLor.Studio.UI
         private void CommitValues()
         {
             //Editor Panel
-            Preference.FeatureSourceEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxFeatureSourceEditorDefaultLayout.SelectedItem.ToString()).ToString();
-            Preference.WatermarkEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxWatermarkEditorDefaultLayout.SelectedItem.ToString()).ToString();
-            Preference.LayerEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxLayerEditorDefaultLayout.SelectedItem.ToString()).ToString();
-            Preference.MapEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxMapEditorDefaultLayout.SelectedItem.ToString()).ToString();
-            Preference.WebLayoutEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxWebLayoutEditorDefaultLayout.SelectedItem.ToString()).ToString();
-            Preference.ApplicationDefinitionEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxFlexLayoutEditorDefaultLayout.SelectedItem.ToString()).ToString();
+            Preference.FeatureSourceEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxFeatureSourceEditorDefaultLayout.Text).ToString();
+            Preference.WatermarkEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxWatermarkEditorDefaultLayout.Text).ToString();
+            Preference.LayerEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxLayerEditorDefaultLayout.Text).ToString();
+            Preference.MapEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxMapEditorDefaultLayout.Text).ToString();
+            Preference.WebLayoutEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxWebLayoutEditorDefaultLayout.Text).ToString();
+            Preference.ApplicationDefinitionEditor.PanelViewMode.Value = GetPanelViewMode(this.comboBoxFlexLayoutEditorDefaultLayout.Text).ToString();
 
             // Site Explorer Options
             Preference.SiteExplorer.ConfirmResourceDelete.Value = this.checkBoxConfirmDelete.Checked;
