@@ -546,13 +546,13 @@ namespace Autodesk.MisaLor.Studio.UI.PreferenceFramework
             }
 
             // we want to find the previous versions of the product key available - starting with the newest version and moving backward in time
-            Version preferenceVersion = new Version("1.0.0.0");
+            Version preferenceVersion = null;
             Version thisVersion = new Version(Application.ProductVersion);
 
             foreach (var curVersionString in productKey.GetSubKeyNames())
             {
                 Version curVersion = new Version(curVersionString);
-                if (curVersion != thisVersion && curVersion > preferenceVersion)//select a matching version subkey if it represents the newest non-equal version
+                if (curVersion != thisVersion && (preferenceVersion == null || curVersion > preferenceVersion))//select a matching version subkey if it represents the newest non-equal version
                 {
                     RegistryKey versionKey = productKey.OpenSubKey(curVersionString);
                     if (versionKey != null)
