@@ -476,6 +476,8 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
             // Saved before the loop so every removed row is compared with the default's position
             // as it was before anything was removed.
             int oldPrimarySRSIndex = this.primarySRSIndex;
+            string oldPrimarySRS = this.primarySRS;
+            List<string> oldOtherSRS = new List<string>(this.otherSRS);
             foreach (Control cl in this.panelCRS.Controls)
             {
                 if (cl is CheckBox)
@@ -527,6 +529,12 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
                     serviceProperties.PrimarySrs = GetEPSGCodeStr(this.primarySRS);
                     serviceProperties.OtherSrs = GetEPSGCodeStr(this.otherSRS);
                     this.BuildSRSControls();
+                }
+                else
+                {
+                    this.primarySRS = oldPrimarySRS;
+                    this.otherSRS = oldOtherSRS;
+                    this.primarySRSIndex = oldPrimarySRSIndex;
                 }
             }
             else
@@ -624,6 +632,8 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
                 {
                     this.textBoxURL.Text = this.serviceProperties.Url;
                 }
+                this.prefix = this.serviceProperties.Prefix;
+                this.url = this.serviceProperties.Url;
                 this.buttonValid.Enabled = false;
                 this.buttonFinish.Enabled = true;
             }
