@@ -102,6 +102,10 @@ namespace Autodesk.MisaLor.Studio.UI.PublishService
             {
                 savedMapDef = parser.Map;
             }
+            else
+            {
+                return;
+            }
             mapDisplayName = mapResource.Name;
 
             // other wms related properties
