@@ -733,7 +733,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             {
                 this.rule = rule;
 
-                this.original = this.rule.AreaSymbolization2D.Clone() as AreaSymbolizationFill;
+                this.original = (null == this.rule.AreaSymbolization2D) ? null : this.rule.AreaSymbolization2D.Clone() as AreaSymbolizationFill;
                 this.changed = changed.Clone() as AreaSymbolizationFill;
             }
 
@@ -748,7 +748,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             {
                 base.Undo();
 
-                this.rule.AreaSymbolization2D = this.original.Clone() as AreaSymbolizationFill;
+                this.rule.AreaSymbolization2D = (null == this.original) ? null : this.original.Clone() as AreaSymbolizationFill;
             }
         }
     }
