@@ -184,10 +184,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.ColumnStyles
                     this.waitCursorSet = true;
 
                     themingDialog = new ThemingDialog(handler);
-                    // Contents are set only when the dialog is first created. Later edits reuse it
-                    // with the original layer and style.
-                    themingDialog.SetContents(layer, fts);
                 }
+
+                // The dialog is reused, so its contents are reassigned on every edit.
+                themingDialog.SetContents(layer, fts);
 
                 FormsUtilities.SetupDialog(themingDialog);
             }
