@@ -416,7 +416,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Dialogs {
 			// comboBox
 			// 
 			resources.ApplyResources(this.comboBox, "comboBox");
-			this.comboBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+			this.comboBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
 			this.comboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.comboBox.Name = "comboBox";
 			this.comboBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.OnDrawItem);
