@@ -311,19 +311,48 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
         #endregion
 
         /// <summary>
-        /// Reuses the existing editors by index, so the selected range must not have more feature
-        /// type styles than there are editors, or indexing throws.
+        /// Reuses the existing editors by index, adding or removing editors so there is one per
+        /// feature type style in the selected range.
         /// </summary>
         private void OnScaleRangeSelected(object sender, EventArgs e)
         {
             // Note: assumes order of editors corresponds to order of feature type styles in selected
             //       scale range.
             VectorScaleRange range = scaleRangeCollectionEditor.SelectedScaleRange;
+            if (range == null)
+                return;
             int editorsIdx = 0;
+            bool editorsChanged = false;
             foreach (FeatureTypeStyle fts in range.FeatureTypeStyles)
             {
-                FeatureTypeStyleEditor editor = editorPanel.Controls[editorsIdx++] as FeatureTypeStyleEditor;
-                editor.SetContents(context, layer, range, fts);
+                if (editorsIdx < editorPanel.Controls.Count)
+                {
+                    FeatureTypeStyleEditor editor = editorPanel.Controls[editorsIdx++] as FeatureTypeStyleEditor;
+                    editor.SetContents(context, layer, range, fts);
+                }
+                else
+                {
+                    FeatureTypeStyleEditor editor = new FeatureTypeStyleEditor();
+                    editor.Width = editorPanel.Width;
+                    editor.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
+                    editor.SetContents(context, layer, range, fts);
+                    editor.HeightChanged += new EventHandler(EditorHeightChanged);
+                    editorPanel.Controls.Add(editor);
+                    editorsIdx++;
+                    editorsChanged = true;
+                }
+            }
+            while (editorPanel.Controls.Count > editorsIdx)
+            {
+                FeatureTypeStyleEditor extra = editorPanel.Controls[editorsIdx] as FeatureTypeStyleEditor;
+                editorPanel.Controls.Remove(extra);
+                extra.HeightChanged -= new EventHandler(EditorHeightChanged);
+                extra.Dispose();
+                editorsChanged = true;
+            }
+            if (editorsChanged)
+            {
+                EditorHeightChanged(this, EventArgs.Empty);
             }
         }
 
