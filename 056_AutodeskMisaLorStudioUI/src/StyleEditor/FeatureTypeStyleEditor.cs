@@ -767,7 +767,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
             // This is noted only when a theming dialog exists. The flag makes the dialog refresh
             // its filter the next time it opens.
-            if (p != null && p.PropertyName == PROP_FILTER && themingDialog != null)
+            if (p != null && p.PropertyName == PROP_FILTER && (themingDialog != null || compositeThemingDialog != null))
                 layerFilterChanged = true;
         }
 
@@ -1414,11 +1414,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                     TopLevelControl.Cursor = Cursors.WaitCursor;
                     waitCursorSet = true;
                     labelEditor = new LabelEditor(commandHandler);
-                    labelEditor.Layer = layer;
-                    // The editor keeps this style; OnScaleRangeChanged pushes it again when
-                    // DisplayAsText changes.
-                    labelEditor.FeatureTypeStyle = (FeatureTypeStyle)featureTypeStyle;
                 }
+                labelEditor.Layer = layer;
+                // The editor keeps this style; OnScaleRangeChanged pushes it again when
+                // DisplayAsText changes.
+                labelEditor.FeatureTypeStyle = (FeatureTypeStyle)featureTypeStyle;
 
                 Rule rule = GetRule(0);
                 labelEditor.Rule = rule;
