@@ -291,10 +291,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                 //Iterate through each character in the sequence and add it to the listbox
                 //items.
-                for (ushort j = sequenceStart; j < (sequenceStart + sequenceCount); j++)
+                for (int j = sequenceStart; j < (sequenceStart + sequenceCount); j++)
                 {
                     //add the unicode value as an item to the listbox.
-                    Items.Add(j);
+                    Items.Add((ushort)j);
                 }
 
             }
