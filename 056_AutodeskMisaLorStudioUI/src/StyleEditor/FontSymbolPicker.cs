@@ -189,6 +189,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
         private void ok_button_Click(object sender, System.EventArgs e)
         {
+            if (fontGlyphListBox1.SelectedItem == null)
+            {
+                return;
+            }
             // Setting DialogResult before Close makes ShowDialog return OK.
             DialogResult = DialogResult.OK;
             Close();
