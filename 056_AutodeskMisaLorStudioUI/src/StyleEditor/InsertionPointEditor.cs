@@ -378,8 +378,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 		}
 
 		/// <summary>
-		/// Only zooms out, never in, to the smallest power of two that keeps the point inside the
-		/// panel. An X offset of 2.0 gives |1.5/0.5| = 3, which is rounded up to zoom 4.
+		/// Only zooms out, never in, to the smallest power of two, at most maxZoom, that keeps the
+		/// point inside the panel. An X offset of 2.0 gives |1.5/0.5| = 3, which is rounded up to zoom 4.
 		/// </summary>
 		private void ZoomOutIfNeeded()
 		{
@@ -396,7 +396,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 				x = 1;
 			}
 
-			x = Math.Pow( 2, Math.Ceiling( Math.Log( x, 2 ) ) );
+			x = Math.Min( Math.Pow( 2, Math.Ceiling( Math.Log( x, 2 ) ) ), InsertionPointEditor.maxZoom );
 
 			if( this.Zoom < x )
 			{
