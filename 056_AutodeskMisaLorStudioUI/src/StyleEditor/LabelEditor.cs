@@ -290,6 +290,9 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 			{
 				newLabel = (TextSymbol)backupLabel.Clone();
 				newLabel.ModelChanged += new System.EventHandler(OnSymbolChanged);
+				previewRule.Label = newLabel;
+				labelPreview.Object = previewRule;
+				textSymbolEditor.Symbol = newLabel;
 			}
 			else 
 			{
