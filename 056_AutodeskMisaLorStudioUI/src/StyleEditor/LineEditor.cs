@@ -542,6 +542,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             {
                 // Clearing raises CollectionChanged, which sets hasChanged and disables the style
                 // panel, so OK applies an empty stroke list.
+                this.newSymbolizations.Clear();
+                foreach (Stroke stroke in this.newRule.LineSymbolization2Ds)
+                {
+                    this.newSymbolizations.Add(stroke);
+                }
                 this.newRule.LineSymbolization2Ds.Clear();
             }
 
