@@ -443,7 +443,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
             // Rows are only painted when the table and the collection have the same count. Between
             // a collection change and the next idle rebuild they can differ, and indexing
             // scaleRanges by row would then be wrong.
-            if ((this.dataTable != null) && (this.dataTable.Rows.Count == this.scaleRanges.Count))
+            if ((this.dataTable != null) && (this.scaleRanges != null) && (this.dataTable.Rows.Count == this.scaleRanges.Count))
             {
                 for (int i = 0; i < this.dataTable.Rows.Count; i++)
                 {
