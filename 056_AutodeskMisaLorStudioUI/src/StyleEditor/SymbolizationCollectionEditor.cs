@@ -413,16 +413,6 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 e.Graphics.FillRectangle(brush, e.Bounds);
             }
 
-            if ((e.State & DrawItemState.Selected) > 0)
-            {
-                float penWidth = (listBox.Focused ? 2.0f : 1.0f);
-                using (Pen pen = new Pen(System.Drawing.Color.Blue, penWidth))
-                {
-                    Rectangle imageRect = e.Bounds;
-                    Rectangle rect = new Rectangle(imageRect.X+1, e.Bounds.Y+1, e.Bounds.Width-3,e.Bounds.Height-3);
-                    e.Graphics.DrawRectangle(pen, rect);
-                }
-            }
             if (e.Index >= 0)
             {
                 Stroke stroke = this.listBox.Items[e.Index] as Stroke;
@@ -440,10 +430,21 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                         grfx.Dispose();
                     }
 
-                    // Each call renders a new bitmap for the item bounds; the preview is drawn
-                    // over the white background and selection frame painted above.
+                    // The renderer keeps the bitmap in its cache per stroke, so it is not disposed
+                    // here; the preview is drawn over the white background painted above, and the
+                    // selection frame below.
                     Bitmap bitmap = stylePreview.CreateBitmap(stroke, e.Bounds.Width, e.Bounds.Height, Color.White);
                     e.Graphics.DrawImage(bitmap, e.Bounds.Left, e.Bounds.Top);
+                }
+            }
+            if ((e.State & DrawItemState.Selected) > 0)
+            {
+                float penWidth = (listBox.Focused ? 2.0f : 1.0f);
+                using (Pen pen = new Pen(System.Drawing.Color.Blue, penWidth))
+                {
+                    Rectangle imageRect = e.Bounds;
+                    Rectangle rect = new Rectangle(imageRect.X+1, e.Bounds.Y+1, e.Bounds.Width-3,e.Bounds.Height-3);
+                    e.Graphics.DrawRectangle(pen, rect);
                 }
             }
         }
