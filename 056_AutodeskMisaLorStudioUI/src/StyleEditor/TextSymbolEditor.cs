@@ -230,12 +230,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 }
 
                 string propName = StripQuotes(currentSymbol.Text);
-                if (!comboBoxProperty.Items.Contains( propName ))
+                if (comboBoxProperty.Items.Count > 0 && !comboBoxProperty.Items.Contains( propName ))
                 {
                     // A text value that matches no field is shown in the trailing custom slot,
                     // overwriting whatever was there. The slot only exists after Layer has been
-                    // set with a non-empty ResourceId; otherwise the list is empty and this
-                    // indexes at -1.
+                    // set with a non-empty ResourceId; otherwise the list is empty and is left so.
                     comboBoxProperty.Items[comboBoxProperty.Items.Count - 1] = propName;
                 }
                 comboBoxProperty.SelectedItem = propName;
@@ -252,9 +251,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                 textColorComboBox.Color = Conversion.StringToColor(currentSymbol.ForegroundColor);
 
-                // The enum name is used to select the item, so the selection works only where the
-                // localized display text equals that name.
-                backgroundStyleComboBox.SelectedItem = currentSymbol.BackgroundStyle.ToString();
+                // The combo holds localized display strings, so this selects by the display text.
+                backgroundStyleComboBox.SelectedItem = EnumLocalizer.GetDisplayValue(currentSymbol.BackgroundStyle);
                 // A transparent background has no colour, so the colour controls are disabled for
                 // it.
                 bool enabled = currentSymbol.BackgroundStyle != BackgroundStyle.Transparent;
@@ -267,8 +265,12 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 
                 alignment = StripQuotes(currentSymbol.HorizontalAlignment);
                 // StripQuotes makes both 'Left' and "Field" match their plain list entries. The
-                // list holds localized display text, so a constant matches only where the display
-                // text equals the enum name.
+                // list holds localized display text, so a constant is mapped to its display text
+                // before the lookup.
+                if (Enum.IsDefined(typeof(Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment), alignment))
+                {
+                    alignment = EnumLocalizer.GetDisplayValue((Enum)Enum.Parse(typeof(Autodesk.Gis.ObjectModels.LayerDefinition.HorizontalAlignment), alignment));
+                }
                 index = horizontalComboBox.Items.IndexOf(alignment);
                 if (index > -1)
                 {
@@ -288,6 +290,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
                 }
 
                 alignment = StripQuotes(currentSymbol.VerticalAlignment);
+                if (Enum.IsDefined(typeof(VerticalAlignment), alignment))
+                {
+                    alignment = EnumLocalizer.GetDisplayValue((Enum)Enum.Parse(typeof(VerticalAlignment), alignment));
+                }
                 index = verticalComboBox.Items.IndexOf(alignment);
                 if (index > -1)
                 {
