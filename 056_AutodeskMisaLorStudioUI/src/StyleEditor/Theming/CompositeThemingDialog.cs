@@ -1652,8 +1652,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             if (itemsPerCat * numCats > numVals) // "<=" only handles supraexact cases (double)numVals/numCats % 0.5 = 0
                 itemsPerCat--; // "fudge" for division inexactness
 
-            // numEqual categories take itemsPerCat + 1 values and numDiff categories take
-            // itemsPerCat values, so together they hold every value when itemsPerCat * numCats <=
+            // numEqual categories take itemsPerCat values and numDiff categories take
+            // itemsPerCat + 1 values, so together they hold every value when itemsPerCat * numCats <=
             // numVals.
             int numEqual = numCats - (numVals - itemsPerCat * numCats);
             int numDiff = numCats - numEqual;
@@ -1679,11 +1679,11 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             int pos = -1;
             for (int i = 1; i < numCats; i++)
             {
-                // While numDiff is larger than numEqual the smaller size is used; after that the
+                // While numDiff is larger than numEqual the larger size is used; after that the
                 // loop alternates, which spreads the larger categories instead of grouping them at
                 // one end.
                 bool hasMore = (numDiff > numEqual);
-                pos += (hasMore ? itemsPerCat : (itemsPerCat + 1));
+                pos += (hasMore ? (itemsPerCat + 1) : itemsPerCat);
                 // Each inner boundary is the midpoint between the last value of one category and
                 // the first value of the next, so no data value lies exactly on a boundary unless
                 // the two values are equal.
