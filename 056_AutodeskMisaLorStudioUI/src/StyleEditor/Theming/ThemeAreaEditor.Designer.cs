@@ -926,6 +926,12 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
             this.lastSymbolization = DefaultSymbolizations.DefaultAreaSymbolization();
             this.newLastRule.AreaSymbolization2D = lastSymbolization;
 
+            this.firstFill = (this.firstSymbolization.Fill != null) ? this.firstSymbolization.Fill : new Fill();
+            this.lastFill = (this.lastSymbolization.Fill != null) ? this.lastSymbolization.Fill : new Fill();
+            this.firstEdge = (this.firstSymbolization.Stroke != null) ? this.firstSymbolization.Stroke : new Stroke();
+            this.lastEdge = (this.lastSymbolization.Stroke != null) ? this.lastSymbolization.Stroke : new Stroke();
+            this.transparency = (int)Math.Round(((255 - Conversion.StringToColor(this.firstFill.ForegroundColor).A) * 100) / (double)255);
+
             RuleInterpolator.InterpolateAreaSymbolization(newFirstRule, newLastRule, fts);
             SymbolizationChanged();
             UpdateUI();
