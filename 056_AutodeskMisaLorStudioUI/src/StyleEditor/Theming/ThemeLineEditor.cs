@@ -772,6 +772,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 rule.LineSymbolization2Ds.Clear();
                 rule.LineSymbolization2Ds.Add(DefaultSymbolizations.DefaultStroke());
             }
+            this.firstSymbolization = this.newFirstRule.LineSymbolization2Ds[0];
+            this.lastSymbolization = this.newLastRule.LineSymbolization2Ds[0];
             this.UpdateUI();
             // A reset counts as a change, so OK overwrites the caller's strokes with the defaults.
             this.hasChanged = true;
