@@ -68,7 +68,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
         {
             base.OnLoad(e);
             // Difference between window height and client height, i.e. the border and title bar,
-            // used when sizing panels in SetUpForSymbol. It must be measured before SetUpForSymbol
+            // used when sizing the form in SetUpForSymbol. It must be measured before SetUpForSymbol
             // runs.
             this.frameHeight = this.Size.Height - this.ClientRectangle.Height;
             this.SetUpForSymbol();
@@ -172,9 +172,9 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 this.markSymbolEditor.Visible = true;
                 this.fontSymbolEditor.Visible = false;
                 this.w2DSymbolEditor.Visible = false;
-                // Middle panel height is the frame height plus the common symbol editor plus the
+                // Middle panel height is the style-type row height plus the common symbol editor plus the
                 // editor for this type.
-                this.panelMiddle.Height = this.frameHeight + this.symbolEditor.Height + this.markSymbolEditor.Height;
+                this.panelMiddle.Height = this.panelStyleType.Height + this.symbolEditor.Height + this.markSymbolEditor.Height;
             }
             else if (this.firstSymbolization.Symbol is FontSymbol)
             {
@@ -185,7 +185,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 this.markSymbolEditor.Visible = false;
                 this.fontSymbolEditor.Visible = true;
                 this.w2DSymbolEditor.Visible = false;
-                this.panelMiddle.Height = this.frameHeight + this.symbolEditor.Height + this.fontSymbolEditor.Height;
+                this.panelMiddle.Height = this.panelStyleType.Height + this.symbolEditor.Height + this.fontSymbolEditor.Height;
             }
             else if (this.firstSymbolization.Symbol is W2DSymbolX)
             {
@@ -196,7 +196,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 this.markSymbolEditor.Visible = false;
                 this.fontSymbolEditor.Visible = false;                
                 this.w2DSymbolEditor.Visible = true;
-                this.panelMiddle.Height = this.frameHeight + this.symbolEditor.Height + this.w2DSymbolEditor.Height;
+                this.panelMiddle.Height = this.panelStyleType.Height + this.symbolEditor.Height + this.w2DSymbolEditor.Height;
             }
             // Keep the bottom panel directly under the resized middle panel and fit the form
             // around it.
