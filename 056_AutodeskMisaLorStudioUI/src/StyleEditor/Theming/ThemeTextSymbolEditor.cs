@@ -292,7 +292,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 string text = StripQuotes(this.firstSymbol.Text);
                 // Text that is not a listed field, such as an expression, is put into the custom
                 // slot so it can be selected.
-                if (!this.comboBoxProperty.Items.Contains(text))
+                if (this.comboBoxProperty.Items.Count > 0 && !this.comboBoxProperty.Items.Contains(text))
                 {
                     this.comboBoxProperty.Items[this.comboBoxProperty.Items.Count - 1] = text;
                 }
@@ -316,8 +316,8 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 
                 this.textColorComboBox.Color = Conversion.StringToColor(this.firstSymbol.ForegroundColor);
 
-                // The combo holds localized display strings, but this selects by the enum's name.
-                this.backgroundStyleComboBox.SelectedItem = this.firstSymbol.BackgroundStyle.ToString();
+                // The combo holds localized display strings, so this selects by the display text.
+                this.backgroundStyleComboBox.SelectedItem = EnumLocalizer.GetDisplayValue(this.firstSymbol.BackgroundStyle);
 
                 bool isBackgroundColorEnabled = this.firstSymbol.BackgroundStyle != BackgroundStyle.Transparent;
                 this.backgroundColorComboBox.Enabled = isBackgroundColorEnabled;
