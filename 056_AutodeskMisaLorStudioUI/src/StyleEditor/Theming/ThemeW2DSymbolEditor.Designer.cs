@@ -227,7 +227,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 if ((newLineColor == "" && lastSymbol.LineColor != "") ||
                     (newLineColor != "" && lastSymbol.LineColor == ""))
                 {
-                    this.lastSymbol.LineColor = newLineColor;
+                    this.comboBoxLastLineColor.Color = this.comboBoxLineColor.Color;
                 }
             }
         }
@@ -241,7 +241,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                 if ((newLastLineColor == "" && firstSymbol.LineColor != "") ||
                     (newLastLineColor != "" && firstSymbol.LineColor == ""))
                 {
-                    this.firstSymbol.LineColor = newLastLineColor;
+                    this.comboBoxLineColor.Color = this.comboBoxLastLineColor.Color;
                 }
             }
         }
