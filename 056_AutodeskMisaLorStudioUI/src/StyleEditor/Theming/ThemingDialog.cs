@@ -1356,10 +1356,10 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
 			{ //"append rules at the end"
 				// Appended rules go before a trailing rule with an empty filter, keeping that
 				// catch-all last; otherwise they go after the last rule. An empty rule list would
-				// make lastRuleIndex -1 here.
+				// make lastRuleIndex -1 here, and they go at 0.
 				int lastRuleIndex = RuleInterpolator.RuleCount(this.featureTypeStyle) - 1;
                 //if the last rule isn't column-less, then append after the last rule
-				if (RuleInterpolator.GetRule(this.featureTypeStyle, lastRuleIndex).Filter == string.Empty)
+				if (lastRuleIndex >= 0 && RuleInterpolator.GetRule(this.featureTypeStyle, lastRuleIndex).Filter == string.Empty)
                 {
 					index = RuleInterpolator.RuleCount(this.featureTypeStyle) - 1;
                 }
