@@ -360,6 +360,7 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolDefinitionEditor
             if (index >= 0)
             {
                 int lineNumber = (int)lineNumbers[index];
+                if (lineNumber >= textBoxXML.Lines.Length) return;
 
                 // Converts the zero-based line index into a character offset by summing the
                 // earlier line lengths. Each line adds 2 for its CRLF break. Example: with lines
