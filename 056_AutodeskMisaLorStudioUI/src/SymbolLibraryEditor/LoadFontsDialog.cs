@@ -603,14 +603,6 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
             // draw the glyph
             if (e.Index >= 0)
             {
-                // The focused item gets only the focus rectangle and returns before the glyph is
-                // drawn.
-                if ((e.State & DrawItemState.Focus) == DrawItemState.Focus)
-                {
-                    e.DrawFocusRectangle();
-                    return;
-                }
-
                 Brush backgroundBrush;
                 Brush foregroundBrush;
 
@@ -652,6 +644,12 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
                 // at (0,0) draws into (0,5,35,35), centred horizontally.
                 Rectangle r = new Rectangle(e.Bounds.X, e.Bounds.Y + 5, e.Bounds.Width - 5, e.Bounds.Height - 5);
                 e.Graphics.DrawString(glyph, this.glyphFont, foregroundBrush, r, sf);
+
+                // The focused item gets the focus rectangle drawn over the glyph.
+                if ((e.State & DrawItemState.Focus) == DrawItemState.Focus)
+                {
+                    e.DrawFocusRectangle();
+                }
 
                 // The System brushes are shared and must not be disposed, so only brushes created
                 // in this call are freed.
@@ -725,15 +723,15 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
                 int index = Marshal.ReadInt32(buffer, 16 + i * 4);
 
                 // Each WCRANGE packs wcLow in the low word and cGlyphs in the high word. For
-                // example 0x005E0020 gives first 0x20 and range 94, and the inclusive loop below
-                // adds 0x20 through 0x7E, which is 95 values.
+                // example 0x005E0020 gives first 0x20 and range 94, and the loop below
+                // adds 0x20 through 0x7D, which is 94 values.
                 ushort range = (ushort)(index >> 16);
                 ushort first = (ushort)(index & 0xffff);
-                for (ushort unicode = first; unicode <= (first + range); ++unicode)
+                for (int unicode = first; unicode < (first + range); ++unicode)
                 {
                     // Codes are stored as boxed ushort values; OnDrawItem and the callers of
                     // GetSelectedGlyphs depend on that exact type.
-                    this.Items.Add(unicode);
+                    this.Items.Add((ushort)unicode);
                     
                 }
             }
