@@ -178,11 +178,15 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
             {
                 base.Undo();
                 
-                // Undo only removes the editor symbols; the drawing-format symbols added in
-                // Execute are left in dwfSymbolLibrary.
+                // Undo removes the editor symbols, then the drawing-format symbols added in
+                // Execute from dwfSymbolLibrary.
                 foreach (Symbol symbol in symbols)
                 {
                     symbolLibrary.Remove(symbol.Name);
+                }
+                foreach (DwfSymbol dwfSymbol in dwfSymbols)
+                {
+                    dwfSymbolLibrary.RemoveSymbol(dwfSymbol.Name);
                 }
 
                 if (symbolLibrary.LibraryChanged != null)
