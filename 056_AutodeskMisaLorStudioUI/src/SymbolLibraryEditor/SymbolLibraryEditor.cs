@@ -394,18 +394,18 @@ namespace Autodesk.MisaLor.Studio.UI.SymbolLibraryEditor
                     dwfResourceInfo.GetDwf(resourceFile);
                     resourceFile.Close();
 
-                    // Any failure while fetching or parsing the DWF is swallowed here, and the
-                    // editor falls back to an empty DWF library below.
+                    // Any failure while fetching or parsing the DWF is passed on to the caller,
+                    // so an existing library is never edited against an empty DWF.
                     m_dwfSymbolLibrary = new DwfSymbolLibrary(m_dwfFilename, resourceNames);
                 }
                 catch (Exception)
                 {
                     m_dwfSymbolLibrary = null;
+                    throw;
                 }
             }
 
-            // Covers both a new resource and a failed download, so that m_dwfSymbolLibrary is
-            // never null after Open.
+            // Covers a new resource, so that m_dwfSymbolLibrary is never null after Open.
             if (m_dwfSymbolLibrary == null)
             {
                 m_dwfSymbolLibrary = new DwfSymbolLibrary();
