@@ -101,6 +101,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
                         if (proxyInstance != null)
                         {
+                            mInstanceNames[mInstances.IndexOf(proxyInstance)] = instance.Name;
                             proxyInstance.Name = instance.Name;
                         }
                     }
