@@ -125,6 +125,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             // would treat two entries as one.
             string name = GetWatermarkInstanceName(info.Name);
             ProxyWatermarkInstance instance = new ProxyWatermarkInstance(info, name);
+            instance.PropertyChanged += proxy_PropertyChanged;
             mInstanceNames.Add(instance.Name);
             mInstances.Add(instance);
             // The source list is added to last. Its CollectionChanged fires here, and the flag
@@ -145,6 +146,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             isChangingCollection = true;
 
             ProxyWatermarkInstance instance = new ProxyWatermarkInstance(mSiteConnection, watermark);
+            instance.PropertyChanged += proxy_PropertyChanged;
             mInstanceNames.Add(instance.Name);
             mInstances.Add(instance);
 
@@ -167,6 +169,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             bool changing = isChangingCollection;
             isChangingCollection = true;
 
+            proxy.PropertyChanged += proxy_PropertyChanged;
             mInstanceNames.Add(proxy.Name);
             mInstances.Add(proxy);
             mActualInstances.Add(proxy.Watermark);
@@ -185,6 +188,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
             string name = GetWatermarkInstanceName(info.Name);
             ProxyWatermarkInstance instance = new ProxyWatermarkInstance(info, name);
+            instance.PropertyChanged += proxy_PropertyChanged;
             mInstanceNames.Insert(index, instance.Name);
             mInstances.Insert(index, instance);
             mActualInstances.Insert(index, instance.Watermark);
@@ -204,6 +208,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             bool changing = isChangingCollection;
             isChangingCollection = true;
 
+            proxy.PropertyChanged += proxy_PropertyChanged;
             mInstanceNames.Insert(index, proxy.Name);
             mInstances.Insert(index, proxy);
             mActualInstances.Insert(index, proxy.Watermark);
@@ -267,6 +272,16 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
 
             string name = GetWatermarkInstanceName(proxy.Name);
             return proxy.Clone(name);
+        }
+
+        private void proxy_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "Name")
+                return;
+            ProxyWatermarkInstance proxy = (ProxyWatermarkInstance)sender;
+            int index = mInstances.IndexOf(proxy);
+            if (index >= 0)
+                mInstanceNames[index] = proxy.Name;
         }
 
         /// <summary>
