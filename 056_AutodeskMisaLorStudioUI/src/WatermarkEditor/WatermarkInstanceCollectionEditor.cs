@@ -574,6 +574,11 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
                 mWatermark.PropertyChanged -= mWatermark_PropertyChanged;
             }
 
+            public void Detach()
+            {
+                mWatermark.PropertyChanged -= mWatermark_PropertyChanged;
+            }
+
             public IWatermarkInstanceEditable Model
             {
                 get { return mWatermark; }
@@ -1115,6 +1120,8 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
                             item => item.Model));
                 }
 
+                foreach (WatermarkListItem oldItem in watermarkListView.Items)
+                    oldItem.Detach();
                 watermarkListView.Items.Clear();
                 for (int index = 0; index < mModel.Count; index++)
                     watermarkListView.Items.Add(new WatermarkListItem(mModel.GetInstance(index)));
