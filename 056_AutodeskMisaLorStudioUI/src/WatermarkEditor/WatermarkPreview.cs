@@ -47,6 +47,7 @@ namespace Autodesk.MisaLor.Studio.UI.WatermarkEditor
             // A new session makes the old session resource unusable, so it is dropped and a save
             // is forced on the next reload.
             this.temporaryWatermarkResource = null;
+            this.Map = null;
             this.watermarkModified = true;
             base.SiteConnection_SessionChanged(sender, e);
         }
