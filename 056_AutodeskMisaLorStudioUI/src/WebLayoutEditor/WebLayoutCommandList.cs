@@ -322,7 +322,14 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
             if (selectedCommandName != null && commandListView.Items.Count > 0)
             {
-                SelectCommand(selectedCommandName);
+                foreach (ListViewItem item in commandListView.Items)
+                {
+                    if (item.SubItems[commandColumn.Index].Text == selectedCommandName)
+                    {
+                        SelectCommand(selectedCommandName);
+                        break;
+                    }
+                }
                 // SelectCommand finds no row when the old selection was removed or is hidden by
                 // the current filter, so the code falls back to a neighbour by position.
                 if (commandListView.SelectedItems.Count == 0)
@@ -330,9 +337,11 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                     // removed the selected command, so select a command at the same index if possible
                     if (selectedIndex > 0)
                         selectedIndex--;
-                    // Items is non-empty here, but selectedIndex may still be past the end of the
-                    // rebuilt list when more than one row disappeared. Also, Items[...].Text is
-                    // the first column, which matches the name only while commandColumn is first.
+                    if (selectedIndex >= commandListView.Items.Count)
+                        selectedIndex = commandListView.Items.Count - 1;
+                    // Items is non-empty here, and selectedIndex is kept within the rebuilt list.
+                    // Also, Items[...].Text is the first column, which matches the name only while
+                    // commandColumn is first.
                     SelectCommand(commandListView.Items[selectedIndex].Text);
                 }
             }
