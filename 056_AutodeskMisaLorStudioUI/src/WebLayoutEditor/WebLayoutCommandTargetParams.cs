@@ -23,6 +23,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                 // Controls refresh only when a different command is assigned.
                 if (command != value)
                 {
+                    DeregisterControls();
                     this.command = value;
                     UpdateControls();
                 }
@@ -177,10 +178,10 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
         private void WebLayoutCommandTargetParams_Resize(object sender, EventArgs e)
         {
             // The text box ends TextFieldRightMargin short of the panel's right edge, capped at
-            // MaxTextFieldWidth past the combo box's left edge. For example, with Right 600,
+            // MaxTextFieldWidth past the combo box's left edge. For example, with client width 600,
             // margin 10, max 300 and combo Left 100: 590 is capped to 400, and width is 400 minus
             // the text box's Left.
-            int rightSide = this.Right - MisaLorStudio.TextFieldRightMargin;
+            int rightSide = this.ClientSize.Width - MisaLorStudio.TextFieldRightMargin;
             if (rightSide - this.targetInterfaceComboBox.Left > MisaLorStudio.MaxTextFieldWidth)
             {
                 rightSide = this.targetInterfaceComboBox.Left + MisaLorStudio.MaxTextFieldWidth;
