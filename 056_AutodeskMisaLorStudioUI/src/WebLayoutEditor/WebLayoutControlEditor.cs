@@ -97,6 +97,12 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeregisterControls();
+                if (components != null)
+                    components.Dispose();
+            }
             base.Dispose(disposing);
         }
 
