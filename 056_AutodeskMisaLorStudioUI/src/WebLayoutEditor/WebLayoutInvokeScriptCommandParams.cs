@@ -154,12 +154,12 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         /// <summary>
         /// Stretches the textbox toward the right edge, less TextFieldRightMargin, then caps it at
-        /// MaxTextFieldWidth. For example, Right 400, Left 100 and a margin of 10 give 290 before
+        /// MaxTextFieldWidth. For example, client width 400, Left 100 and a margin of 10 give 290 before
         /// the cap.
         /// </summary>
         private void WebLayoutInvokeScriptCommandParams_Resize(object sender, EventArgs e)
         {
-            int width = this.Right - this.textBoxScript.Left - MisaLorStudio.TextFieldRightMargin;
+            int width = this.ClientSize.Width - this.textBoxScript.Left - MisaLorStudio.TextFieldRightMargin;
             if (width > MisaLorStudio.MaxTextFieldWidth)
                 width = MisaLorStudio.MaxTextFieldWidth;
             this.textBoxScript.Width = width;
