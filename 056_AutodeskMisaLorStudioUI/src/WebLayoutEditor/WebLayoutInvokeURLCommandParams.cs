@@ -389,10 +389,13 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         private void UpdateControls()
         {
-            this.executeUrlTextbox.Text = this.command.URL;
-            this.checkBoxDisableWhenNoSelection.Checked = this.command.DisableIfSelectionEmpty;
+            if (this.command != null)
+            {
+                this.executeUrlTextbox.Text = this.command.URL;
+                this.checkBoxDisableWhenNoSelection.Checked = this.command.DisableIfSelectionEmpty;
 
-            this.UpdateLayerList();
+                this.UpdateLayerList();
+            }
             this.UpdateControlAvailability();
         }
 
