@@ -570,6 +570,13 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
             CommandHandler commandHandler = CommandHandler.FindCommandHandler(this);
             if (commandHandler != null)
             {
+                commandHandler.DeregisterControl(this.textBoxViewerTitle);
+                commandHandler.DeregisterControl(this.textBoxInitialTaskURL);
+                commandHandler.DeregisterControl(this.textBoxCenterX);
+                commandHandler.DeregisterControl(this.textBoxCenterY);
+                commandHandler.DeregisterControl(this.textBoxScale);
+                commandHandler.DeregisterControl(this.textBoxLeftPaneWidth);
+                commandHandler.DeregisterControl(this.textBoxRightPaneWidth);
                 commandHandler.DeregisterControl(this.textBoxHyperlinkTargetFrame);
             }
             if (this.webLayout != null)
@@ -819,7 +826,7 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
             OpenResourceDialogForm openDialog = new OpenResourceDialogForm();
             openDialog.SiteExplorer = MisaLorStudio.GetInstance().SiteExplorer;
-            openDialog.ResourceType = ResourceType.LayerDefinition;
+            openDialog.ResourceType = ResourceType.MapDefinition;
             openDialog.Filter = filter;
             if (mapResourceTextbox.Text != "")
             {
