@@ -497,12 +497,15 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         private void UpdateControls()
         {
-            this.promptTextbox.Text = this.command.Prompt;
-            this.filterSyntaxTextbox.Text = this.command.Filter;
-            // MatchLimit is shown with the default integer formatting, while input is read back
-            // through the locale-specific parser.
-            this.resultCountTextBox.Text = this.command.MatchLimit.ToString();
-            this.textboxLayer.Text = this.command.Layer;
+            if (this.command != null)
+            {
+                this.promptTextbox.Text = this.command.Prompt;
+                this.filterSyntaxTextbox.Text = this.command.Filter;
+                // MatchLimit is shown with the default integer formatting, while input is read back
+                // through the locale-specific parser.
+                this.resultCountTextBox.Text = this.command.MatchLimit.ToString();
+                this.textboxLayer.Text = this.command.Layer;
+            }
 
             UpdateProperties();
             UpdateControlAvailability();            
@@ -714,8 +717,8 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
                 // Update textbox size - make textbox with browse button
                 // fill the grid column width
                 //
-                int width = this.Right - textboxLayer.Left - MisaLorStudio.TextFieldRightMargin;
-                // The width is capped at MaxTextFieldWidth. For example, with Right 500, textbox
+                int width = this.ClientSize.Width - textboxLayer.Left - MisaLorStudio.TextFieldRightMargin;
+                // The width is capped at MaxTextFieldWidth. For example, with client width 500, textbox
                 // Left 120 and margin 10, the width is 370 unless the cap is lower.
                 if (width > MisaLorStudio.MaxTextFieldWidth)
                     width = MisaLorStudio.MaxTextFieldWidth;
