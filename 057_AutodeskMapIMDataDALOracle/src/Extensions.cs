@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
     private static void MetaTablesCleared(object sender, EventArgs e)
     {
       TBConnection conn = (TBConnection)sender;
-      conn.RemoveAttachedData(typeof(IDatabaseSettings));
+      conn.RemoveAttachedData(typeof(IDocumentSettings));
       // The handler unsubscribes itself, so it runs once for each subscription.
       conn.MetaTablesCleared -= MetaTablesCleared;
     }
