@@ -294,7 +294,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Jobs
 				cmd.ExecuteNonQuery();
 
 				// may be null or "" if no historical version is set
-				if (dataParameter.Value == System.DBNull.Value) {
+				if (dataParameter.Value == null || dataParameter.Value == System.DBNull.Value) {
 					return "";
 				} else {
 					return dataParameter.Value.ToString();
