@@ -79,20 +79,20 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
                         }
                         if ((value is bool)) {
                             if (!((bool)(value))) {
-                                return "false";
+                                return "0";
                             }
-                            return "true";
+                            return "1";
                         }
                         // Numbers, enums and NaN are routed through PrepareNumericalValue. NaN
-                        // becomes null, and any non-zero number becomes true.
+                        // becomes null, and any non-zero number becomes 1.
                         value = PrepareNumericalValue(value);
                         if ((value == null)) {
                             return "null";
                         }
                         if (!Convert.ToBoolean(value)) {
-                            return "false";
+                            return "0";
                         }
-                        return "true";
+                        return "1";
                     }
                 case DbDataType.Byte:
                 case DbDataType.Single:
@@ -713,7 +713,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle {
             cmd.Append("SDO_DIM_ARRAY(");
             for (int i = 0; (i < dimInfo.Length); i++) {
                 int dimInfoIndex;
-                if ((i > 3)) {
+                if ((i > 2)) {
                     dimInfoIndex = 77;
                 }
                 else {
