@@ -75,7 +75,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 if (reader.Read())
                 {
                     defaultSchemaIdExists = true;
-                    _indexTableSpace = reader.GetString(0);
+                    _indexTableSpace = reader.IsDBNull(0) ? string.Empty : reader.GetString(0);
                 }
             }
 
