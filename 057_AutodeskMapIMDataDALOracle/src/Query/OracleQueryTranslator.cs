@@ -147,10 +147,10 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
 			long? recoveryLimit = null;
 			if (limit != null)
 			{
-				// With a client-side filter or sort, ROWNUM would cut rows before they are
-				// filtered or ordered, so the limit is handed on as recoveryLimit and not written
-				// into SQL.
-				if (filter != null || comparer != null)
+				// With a client-side filter or sort, or an order by, ROWNUM would cut rows before
+				// they are filtered or ordered, so the limit is handed on as recoveryLimit and not
+				// written into SQL.
+				if (filter != null || comparer != null || order is { Count: > 0 })
 				{
 					recoveryLimit = limit;
 				}
@@ -178,8 +178,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
 
 				if (limit != null && recoveryLimit == null)
 				{
-					// ROWNUM is applied before order by, so a limited sorted query returns the
-					// first N rows found, then sorts them.
+					// ROWNUM is applied before order by, so it is only written when the query
+					// has no order by.
 					sb.Append(") and ROWNUM <= ");
 					sb.Append(limit.Value.ToString(CultureInfo.InvariantCulture));
 				}
