@@ -377,7 +377,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         try
           {
           // The process is cleared and disposed only if KillSqlLoader has not already taken it.
-          process = Interlocked.CompareExchange (ref sqlLoaderProcess, null, process);
+          process = Interlocked.CompareExchange (ref sqlLoaderProcess, null, process) == process ? process : null;
 
           if (process != null)
             {
