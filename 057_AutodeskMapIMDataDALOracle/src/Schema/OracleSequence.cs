@@ -127,7 +127,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Schema
 		/// <returns>The next value of the sequence.</returns>
 		public long GetNextValueAndIncrement()
 		{
-			return GetNextValueAndIncrement(connection, name);
+			StringBuilder builder = new StringBuilder();
+			AppendFullName(builder);
+			return GetNextValueAndIncrement(connection, builder.ToString());
 		}
 
 		/// <summary>
