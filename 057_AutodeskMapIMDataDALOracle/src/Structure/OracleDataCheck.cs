@@ -36,7 +36,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
                 // Only the syntax flag is formatted into the text, as a literal 1 or 0; the
                 // statement itself goes as a bind parameter.
                 command.CommandText = string.Format("SELECT * FROM table(datacheck.evaluateDataCheckStmt(:dataCheckSqlStmt, {0}))", checkSyntax ? "1" : "0");
-                command.Parameters.Add(new DataParameter("dataCheckSqlStmt", DbDataType.String, DataCheck.DataCheckSqlStatement, System.Data.ParameterDirection.Input));
+                command.Parameters.Add(new DataParameter("dataCheckSqlStmt", DbDataType.String, statement, System.Data.ParameterDirection.Input));
 
                 using (var dataReader = command.ExecuteReader())
                 {
@@ -61,9 +61,9 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
         {
             var preparedStatement = new StringBuilder();
             preparedStatement.Append(statement);
-            // Case-sensitive: only lower-case where or group, surrounded by whitespace, are
+            // Case-insensitive: where or group in any case, surrounded by whitespace, are
             // recognized.
-            var regularExpression = new Regex(@"\s+(where|group)\s+");
+            var regularExpression = new Regex(@"\s+(where|group)\s+", RegexOptions.IgnoreCase);
             var match = regularExpression.Match(statement);
 
             if (!match.Success)
