@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
 
         /// <summary>
         /// The check is true when selecting SDO_VERSION returns a row and false when the query
-        /// returns no rows; any exception from the query is passed on to the caller.
+        /// returns no rows or fails because SDO_VERSION is not available.
         /// </summary>
         private bool IsSpatialInstalled()
         {
@@ -130,8 +130,15 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Structure
                 cmd.CommandText = "select SDO_VERSION from DUAL";
                 // The reader is not disposed here, so it stays open until the command or
                 // connection releases it.
-                DataReader reader = cmd.ExecuteReader();
-                return reader.Read();
+                try
+                {
+                    DataReader reader = cmd.ExecuteReader();
+                    return reader.Read();
+                }
+                catch (Exception.DbException.MissingOrInvalidColumnNameException)
+                {
+                    return false;
+                }
                 }
         }
     }
