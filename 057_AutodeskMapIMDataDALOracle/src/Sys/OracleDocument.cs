@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
                         using (var cmd1 = connection.CreateCommand())
                         {
                             cmd1.CommandText =
-                                string.Format("revoke all on {0} from {1}", reader.GetString(0), reader.GetString(1));
+                                string.Format("revoke all on {0}.{1} from {2}", QuoteIdentifier(userName), QuoteIdentifier(reader.GetString(0)), reader.GetString(1));
                             cmd1.ExecuteNonQuery();
                         }
                     }
