@@ -52,14 +52,14 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Sys
 
                     command.CommandText =
                             @"select case
-                                when exists (select * from USER_OBJECTS where OBJECT_NAME = 'STRUCTURE' and OBJECT_TYPE = 'PACKAGE')
-                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'STRUCTURE')
-                                and exists (select * from USER_OBJECTS where OBJECT_NAME = 'topobase/management/Structure' and OBJECT_TYPE = 'JAVA CLASS')
-                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'topobase/management/Structure')
-                                and exists (select * from USER_TABLES where TABLE_NAME = 'VERSION')
-                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'VERSION')
-                                and exists (select * from user_tab_columns where table_name = 'VERSION' and column_name = 'VERSION_NUMBER')
-                                or exists (select * from all_tab_columns where table_name = 'VERSION' and column_name = 'VERSION_NUMBER' and owner = (select table_owner from user_synonyms where TABLE_NAME = 'VERSION'))
+                                when (exists (select * from USER_OBJECTS where OBJECT_NAME = 'STRUCTURE' and OBJECT_TYPE = 'PACKAGE')
+                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'STRUCTURE'))
+                                and (exists (select * from USER_OBJECTS where OBJECT_NAME = 'topobase/management/Structure' and OBJECT_TYPE = 'JAVA CLASS')
+                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'topobase/management/Structure'))
+                                and (exists (select * from USER_TABLES where TABLE_NAME = 'VERSION')
+                                or exists (select * from USER_SYNONYMS where TABLE_NAME = 'VERSION'))
+                                and (exists (select * from user_tab_columns where table_name = 'VERSION' and column_name = 'VERSION_NUMBER')
+                                or exists (select * from all_tab_columns where table_name = 'VERSION' and column_name = 'VERSION_NUMBER' and owner = (select table_owner from user_synonyms where TABLE_NAME = 'VERSION')))
                                 then 1
                                 else 0 end
                                 from DUAL";
