@@ -350,8 +350,8 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
         {
             lock (sqlLoaderLockObject)
             {
-                if (sqlLoaderThread != null)
-                    sqlLoaderThread.Join();
+                while (sqlLoaderThread != null)
+                    Monitor.Wait(sqlLoaderLockObject);
             }
         }
 
