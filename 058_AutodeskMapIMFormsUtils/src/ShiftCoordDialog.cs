@@ -288,6 +288,7 @@ namespace Autodesk.Map.IM.Forms.Utils
             System.Collections.Generic.IEnumerator<Autodesk.Map.IM.Graphic.LinePoint> enumerator4 = null;
             long iproc;
 
+            ButtonOK.Enabled = false;
             try
             {
                 // alle Featureklassen durchlaufen
@@ -396,6 +397,7 @@ namespace Autodesk.Map.IM.Forms.Utils
             }
             finally
             {
+                ButtonOK.Enabled = true;
                 // A plain IEnumerator is not always disposable, so this checks first.
                 if (enumerator is IDisposable)
                     (enumerator as IDisposable).Dispose();
@@ -411,7 +413,7 @@ namespace Autodesk.Map.IM.Forms.Utils
         }
         /// <summary>
         /// DoEvents repaints the label during the long loop, but it also lets the user click the
-        /// buttons again while a shift is still running.
+        /// other buttons while a shift is still running.
         /// </summary>
         private void Status(string value)
         {
