@@ -78,10 +78,10 @@ namespace Autodesk.Map.IM.Forms.Utils
 				Application.MessageBox(Autodesk.Map.IM.Forms.Utils.My.Resources.Resources.NoRealFunctionForAdminPreview);
 				return;
 			}
-			// The selected tree item is cast straight to a feature class, so this handler assumes
-			// the menu fires only on layer items.
-			Autodesk.Map.IM.Data.FeatureClass featureClass = (Autodesk.Map.IM.Data.FeatureClass)Document.SelectedTreeItem;
-			if (featureClass.IsValidOnDb())
+			// The selected tree item may be a group rather than a feature class, so it is
+			// checked before use.
+			Autodesk.Map.IM.Data.FeatureClass featureClass = Document.SelectedTreeItem as Autodesk.Map.IM.Data.FeatureClass;
+			if (featureClass != null && featureClass.IsValidOnDb())
 			{
 				// One window per feature class name; the key is added with null first so the
 				// lookup below always finds an entry.
