@@ -152,7 +152,7 @@ internal sealed class ApplicationDefinition
             var widgetConfigType = widgetExtension["Type"];
 
             // Handle new-style(Fusion v9.5) apps
-            if (widgetModuleName != null || widgetConfigType != null)
+            if (widgetModuleName != null || widgetConfigType != null || widgetType.InnerText != "TBToolBar")
             {
                 var name = string.Empty;
                 // A widget whose extension has a ModuleName is handled only by module name. Every
@@ -194,7 +194,8 @@ internal sealed class ApplicationDefinition
                         // name is reused here for the configuration type. widgetConfigType is null
                         // when the extension has no Type element, which throws on a TBToolBar
                         // widget whose extension holds neither ModuleName nor Type. That case
-                        // never reaches here because the outer check requires one of the two.
+                        // never reaches here because the outer check requires one of the two
+                        // for a TBToolBar widget.
                         switch (name = widgetConfigType.InnerText)
                         {
                             case "COGO":
@@ -560,13 +561,15 @@ internal sealed class ApplicationDefinition
     }
 
     /// <summary>
-    /// Only direct children are searched, and each child is cast to XmlElement. A comment or text
-    /// node directly inside the container would throw an InvalidCastException.
+    /// Only direct children are searched, and children that are not elements (such as comments or
+    /// text nodes) are skipped.
     /// </summary>
     private XmlElement FindWidget(XmlNode parent, string widgetName)
     {
-        foreach (XmlElement child in parent.ChildNodes)
+        foreach (XmlNode childNode in parent.ChildNodes)
         {
+            var child = childNode as XmlElement;
+            if (child == null) continue;
             var widget = child["Widget"];
             if (widget != null && widgetName == widget.InnerText)
             {
