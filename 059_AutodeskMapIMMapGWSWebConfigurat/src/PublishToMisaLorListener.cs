@@ -252,6 +252,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration
                 var data = Encoding.UTF8.GetBytes(appDefXml);
                 result.Write(data, 0, data.Length);
                 result.Flush();
+                result.Position = 0;
 
                 return result;
             }
