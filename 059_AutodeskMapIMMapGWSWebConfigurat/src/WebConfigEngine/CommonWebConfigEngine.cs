@@ -298,7 +298,7 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration.WebConfigEngine
 
             // Get current document
             var document = application.Workspace.Documents[documentName];
-            if(document.TBConnection == null || !document.TBConnection.FeatureClasses.Contains(featureName))
+            if(document.TBConnection == null)
             {
                 return new Dictionary<string, string>();
             }
