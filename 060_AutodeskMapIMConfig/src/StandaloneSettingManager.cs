@@ -23,11 +23,11 @@ namespace Autodesk.Map.IM.Config
             // section.
             if (typeof(T) == typeof(User))
             {
-                this.classifiedSettings.Settings = settings!["userSettings"];
+                this.classifiedSettings.Settings = settings?["userSettings"];
             }
             else if (typeof(T) == typeof(App))
             {
-                this.classifiedSettings.Settings = settings!["applicationSettings"];
+                this.classifiedSettings.Settings = settings?["applicationSettings"];
             }
             else
             {
@@ -96,8 +96,20 @@ namespace Autodesk.Map.IM.Config
 
         private static void SaveSettings()
         {
-            // Writes the whole document, not only the section just changed.
-            string json = JsonSerializer.Serialize(settings, new JsonSerializerOptions { WriteIndented = true });
+            // Writes the whole document: the current file contents with this manager's section replaced.
+            JsonNode? document = settings;
+            string? section = typeof(T) == typeof(User) ? "userSettings" : typeof(T) == typeof(App) ? "applicationSettings" : null;
+            JsonNode? onDisk = section != null ? GetSettings() : null;
+            if (onDisk is JsonObject && settings != null)
+            {
+                JsonNode? current = settings[section!];
+                if (current != null)
+                {
+                    onDisk[section!] = JsonNode.Parse(current.ToJsonString());
+                }
+                document = onDisk;
+            }
+            string json = JsonSerializer.Serialize(document, new JsonSerializerOptions { WriteIndented = true });
             string path = GetAppSettingsFileFullPath(true);
             File.WriteAllText(path, json);
         }
