@@ -365,21 +365,21 @@ namespace Autodesk.Map.IM.SpatialQueryService
             else
             {
                 // For a 3D class, the feature is flattened with to2D and buffered, and the
-                // perimeter must lie inside that buffer. For a 2D class, the feature must lie
-                // inside the buffered perimeter, so the contains direction is reversed between the
-                // two branches.
+                // perimeter must contain that buffer. For a 2D class, the feature must lie inside
+                // the buffered perimeter, so that branch asks for the inside mask instead.
                 sqlText.Append(
                     "and sdo_relate(p.geom, feature.bufferFeature(feature.to2D(f.geom), (select min(SDO_TOLERANCE) ");
             }
             sqlText.Append("from table (select diminfo from user_sdo_geom_metadata m where m.TABLE_NAME = '{2}' ");
-            sqlText.Append("and m.COLUMN_NAME = 'GEOM')), {3}), 'mask=contains querytype=window') = 'TRUE' ");
+            sqlText.Append("and m.COLUMN_NAME = 'GEOM')), {3}), 'mask={5} querytype=window') = 'TRUE' ");
             sqlText.Append("and p.id = {4}");
             // The buffer is formatted with the invariant culture so the SQL always gets a dot
             // decimal separator. whereClause is inserted verbatim after "geom is not null", so it
             // must be empty or start with "and". The table name is upper-cased to match the
             // metadata view.
             string sqlTxt = string.Format(CultureInfo.CurrentCulture, sqlText.ToString(), fc.Name, whereClause,
-                fc.Name.ToUpper(), bufferValue.ToString(CultureInfo.InvariantCulture), jobPerimeterID);
+                fc.Name.ToUpper(), bufferValue.ToString(CultureInfo.InvariantCulture), jobPerimeterID,
+                fc.Dimensions == 2 ? "inside" : "contains");
             using (Command cmd = new Command(sqlTxt, fc.Connection))
             using (DataReader rdr = cmd.ExecuteReader())
             {
