@@ -30,9 +30,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 throw new ArgumentException(str, "fid");
             }
 
-            // The SQL text ends in an unmatched ')', so the parentheses in the statement do not
+            // The SQL text closes every parenthesis it opens, so the parentheses in the statement
             // balance.
-            String sqlCmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1,{1} f2 WHERE f1.fid={2} AND SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE')";
+            String sqlCmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1,{1} f2 WHERE f1.fid={2} AND SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE'";
             sqlCmdText = string.Format(sqlCmdText, fc1.Name, fc.Name, fid.ToString(CultureInfo.InvariantCulture));
 
             Command cmd = new Command(sqlCmdText, fc.Connection);
@@ -52,7 +52,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
             }
 
             // The geometry is bound as the :geom parameter, not written into the SQL text.
-            String cmdText = "SELECT f2.fid,f2.GEOM FROM {0} f2 WHERE SDO_FILTER(:geom,f2.GEOM,)='TRUE')";
+            String cmdText = "SELECT f2.fid,f2.GEOM FROM {0} f2 WHERE SDO_FILTER(f2.GEOM,:geom)='TRUE'";
             cmdText = string.Format(cmdText, fc.Name);
             // The bound value comes from fc's geometry attribute, so geom is encoded the way fc
             // stores it.
@@ -74,7 +74,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 throw new ArgumentException("geom", "geom is null!");
             }
 
-            String cmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1 WHERE SDO_FILTER(f1.GEOM,:geom)='TRUE')";
+            String cmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1 WHERE SDO_FILTER(f1.GEOM,:geom)='TRUE'";
             cmdText = string.Format(cmdText, fc.Name);
             DataParameter parGeom = new DataParameter("geom", DbDataType.Geometry, fc.Attributes.Geometry.GetParameterBindingValue(geom), ParameterDirection.Input);
             Command cmd = new Command(cmdText, fc.Connection);
@@ -96,7 +96,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 throw new ArgumentException(str, "fid");
             }
 
-            String sqlCmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1,{1} f2 WHERE f2.fid={2} AND SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE')";
+            String sqlCmdText = "SELECT f1.fid,f1.GEOM FROM {0} f1,{1} f2 WHERE f2.fid={2} AND SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE'";
             sqlCmdText = string.Format(sqlCmdText, fc.Name, fc2.Name, fid.ToString(CultureInfo.InvariantCulture));
 
             Command cmd = new Command(sqlCmdText, fc.Connection);
@@ -114,7 +114,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
                 throw new ArgumentNullException("fcOne or fcTwo", "fcOne or fcTwo is null");
             }
 
-            String cmdText = "SELECT f1.FID,f1.GEOM,f2.FID,f2.GEOM from {0} f1, {1} f2 where SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE')";
+            String cmdText = "SELECT f1.FID,f1.GEOM,f2.FID,f2.GEOM from {0} f1, {1} f2 where SDO_FILTER(f1.GEOM,f2.GEOM)='TRUE'";
             cmdText = string.Format(cmdText, fcOne.Name, fcTwo.Name);
             Command cmd = new Command(cmdText, fcOne.Connection);
             return cmd;
