@@ -58,9 +58,9 @@ namespace Autodesk.Map.IM.SpatialQueryService
             string sdoParaStr = GetParameterStr();
             if (null != sdoParaStr)
             {
-                // f1 is the fid's own table and f2 is fc, so the row returned is the given feature
-                // wherever it is among the neighbours of fc's geometries.
-                cmdStr = "SELECT f1.fid,f1.GEOM FROM {0} f1,{1} f2 WHERE f1.fid={2} AND SDO_NN(f1.GEOM,f2.GEOM,'" + sdoParaStr + "')='TRUE'";
+                // f1 is fc and f2 is the fid's own table, so the rows returned are the features
+                // of fc nearest to the given feature.
+                cmdStr = "SELECT f1.fid,f1.GEOM FROM {1} f1,{0} f2 WHERE f2.fid={2} AND SDO_NN(f1.GEOM,f2.GEOM,'" + sdoParaStr + "')='TRUE'";
             }
             // Table names are formatted straight into the SQL; only the fid is rendered
             // invariantly so digit grouping or culture cannot alter it.
