@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.SpatialQueryService
 			}
 			else
 			{
-				sb.AppendFormat(@"SELECT f.FID, f.GEOM FROM {0} f WHERE SDO_FILTER(:geom, f.GEOM)='TRUE'", fc.Name);
+				sb.AppendFormat(@"SELECT f.FID, f.GEOM FROM {0} f WHERE SDO_FILTER(f.GEOM, :geom)='TRUE'", fc.Name);
 			}
 
 			Command cmd = new Command(sb.ToString(), fc.Connection);
