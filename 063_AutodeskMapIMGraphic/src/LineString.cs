@@ -710,11 +710,11 @@ namespace Autodesk.Map.IM.Graphic
                             }
                             else
                             {
-                                // When no arc can be formed from the three points, only the begin
-                                // and midpoint are added here; the end is added when the loop
-                                // reaches it.
+                                // When no arc can be formed from the three points, the begin,
+                                // midpoint and end are added as plain points.
                                 boundingCube.UpdateBounds(point.X, point.Y, point.Z);
                                 boundingCube.UpdateBounds(nextPoint.X, nextPoint.Y, nextPoint.Z);
+                                boundingCube.UpdateBounds(nextToNextPoint.X, nextToNextPoint.Y, nextToNextPoint.Z);
                             }
                             break;
                         default:
