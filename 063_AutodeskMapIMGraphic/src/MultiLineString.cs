@@ -13,8 +13,8 @@ namespace Autodesk.Map.IM.Graphic
     public class MultiLineString : CompoundGeometry<LineString>, IXmlSerializable
     {
         /// <summary>
-        /// Element name that ReadXml expects for the wrapper start tag; ReadStartElement fails if
-        /// the current element has another name.
+        /// Default element name of the wrapper start tag; ReadXml accepts the wrapper under any
+        /// name.
         /// </summary>
         internal const string MultiLineStringElement = "MultiLineString";
 
@@ -72,7 +72,7 @@ namespace Autodesk.Map.IM.Graphic
 
             XmlSerializer serializer = new XmlSerializer(typeof(LineString));
 
-            reader.ReadStartElement(MultiLineStringElement);
+            reader.ReadStartElement();
             reader.MoveToContent();
 
             // None guards against running off the end of truncated input, which would otherwise
