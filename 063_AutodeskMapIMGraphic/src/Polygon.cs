@@ -786,7 +786,7 @@ namespace Autodesk.Map.IM.Graphic
             // The exterior ring is written through the LineString serializer, so it is written as
             // a LineString element.
             var lineSerializer = new XmlSerializer(typeof (LineString));
-            lineSerializer.Serialize(writer, this);
+            lineSerializer.Serialize(writer, new LineString(this));
 
             // The Holes element is written only when there is at least one hole; ReadXml treats
             // its absence as zero holes.
@@ -830,7 +830,7 @@ namespace Autodesk.Map.IM.Graphic
 
             bool exteriorRingDeserialized = false;
             var lineSerializer = new XmlSerializer(typeof (LineString));
-            reader.ReadStartElement(PolygonElementName);
+            reader.ReadStartElement();
             reader.MoveToContent();
             // Child elements may come in any order. Only a second LineString is rejected, and
             // unknown children are kept for WriteUnknownElements.
