@@ -1044,9 +1044,9 @@ namespace Autodesk.Map.IM.Templates
 					}
 
 					// Every feature class must match the feature group list in job enablement.
-					// This uses FeatureGroupList, which is null when the model is invalid, and is
-					// also reached for templates without feature tracking.
-					if (fc.IsJobEnabled != this.FeatureGroupList.IsJobEnabled)
+					// The check is skipped when FeatureGroupList is null, which happens when the
+					// model is invalid.
+					if (this.FeatureGroupList != null && fc.IsJobEnabled != this.FeatureGroupList.IsJobEnabled)
 					{
 						string message = fc.IsJobEnabled ? Resources.ErrorCreateInstanceFcJobEnabled : Resources.ErrorCreateInstanceFcJobDisabled;
 						Application.MessageBox(String.Format(System.Globalization.CultureInfo.CurrentCulture, message, fc.Caption));
