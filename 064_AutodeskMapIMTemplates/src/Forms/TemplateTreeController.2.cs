@@ -593,6 +593,7 @@ namespace Autodesk.Map.IM.Templates.Forms
                 if (parentFeatureClassNode != null && !parentFeatureClassNode.HasChildren)
                 {
                     parentFeatureClassNode.TreeViewNode.Remove();
+                    this.featureClassNodes.Remove(parentFeatureClassNode.FeatureClass.ID);
                 }
             }
             else
@@ -901,7 +902,7 @@ namespace Autodesk.Map.IM.Templates.Forms
 
             string newTemplateText = Resources.NodeTextNewTemplate;
 
-            e.DrawDefault = true;
+            e.DrawDefault = false;
 
             // Highlight the whole line (and not just the node display text).
             Rectangle highlightRectangle = e.Bounds;
