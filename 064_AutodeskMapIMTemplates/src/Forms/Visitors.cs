@@ -166,10 +166,11 @@ namespace Autodesk.Map.IM.Templates.Forms
             this.countAll = true;
             startAt.Accept(this);
 
-            // Index 0 is skipped because the traversal adds startAt first when it matches the type
-            // filter, so only the nodes below it change. With a type filter that startAt does not
-            // match, index 0 is a descendant and that descendant is left unchanged.
-            for (int i = 1; i < this.nodes.Count; i++)
+            // Index 0 is skipped only when it is startAt, which the traversal adds first when it
+            // matches the type filter, so only the nodes below it change.
+            int first = (this.nodes.Count > 0 &&
+                object.ReferenceEquals(this.nodes[0], startAt)) ? 1 : 0;
+            for (int i = first; i < this.nodes.Count; i++)
             {
                 this.nodes[i].Checked = setCheck;
             }
