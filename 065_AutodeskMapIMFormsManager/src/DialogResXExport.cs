@@ -2,6 +2,7 @@ using System;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.IO;
+using System.Security;
 using Autodesk.Map.IM.Batch;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Tools;
@@ -144,7 +145,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                 writer.WriteLine(" <data name=\"$this.Name\">");
                 // DialogName is written as the value here and is also used as the file name. The
                 // two always agree.
-                writer.WriteLine("   <value>" + DialogList.StrValue("DialogName") + "</value>");
+                writer.WriteLine("   <value>" + SecurityElement.Escape(DialogList.StrValue("DialogName")) + "</value>");
                 writer.WriteLine(" </data>");
                 writer.WriteLine(" <data name=\"$this.SnapToGrid\" type=\"System.Boolean, mscorlib, Version=1.0.5000.0, Culture=neutral, PublicKeyToken=b77a5c561934e089\">");
                 writer.WriteLine("   <value>True</value>");
@@ -208,13 +209,13 @@ namespace Autodesk.Map.IM.Forms.Manager
                 writer.WriteLine(" <data name=\"$this.Text\">");
                 // The dialog caption becomes the form text. This is the main string a translator
                 // would change.
-                writer.WriteLine("   <value>" + DialogList.StrValue("Caption") + "</value>");
+                writer.WriteLine("   <value>" + SecurityElement.Escape(DialogList.StrValue("Caption")) + "</value>");
                 writer.WriteLine(" </data>");
                 // "&gt;&gt;" is the escaped ">>" prefix. It marks designer metadata entries (Name,
                 // Type, Parent, ZOrder) and keeps them apart from the property entries of the same
                 // object.
                 writer.WriteLine(" <data name=\"&gt;&gt;$this.Name\">");
-                writer.WriteLine("   <value>" + DialogList.StrValue("DialogName") + "</value>");
+                writer.WriteLine("   <value>" + SecurityElement.Escape(DialogList.StrValue("DialogName")) + "</value>");
                 writer.WriteLine(" </data>");
                 writer.WriteLine(" <data name=\"&gt;&gt;$this.Type\">");
                 writer.WriteLine("   <value>System.Windows.Forms.Form, System.Windows.Forms, Version=1.0.5000.0, Culture=neutral, PublicKeyToken=b77a5c561934e089</value>");
@@ -402,11 +403,11 @@ namespace Autodesk.Map.IM.Forms.Manager
                     // tab 0 becomes an "All" page and tab n takes register name n-1. For example,
                     // "General;Details" with MaxTabID 2 gives All, General and Details.
                     if (MaxTabID == 0)
-                        writer.WriteLine("   <value>" + TabPageList[0] + "</value>");
+                        writer.WriteLine("   <value>" + SecurityElement.Escape(TabPageList[0]) + "</value>");
                     else if (TabID == 0)
                         writer.WriteLine("   <value>All</value>");
                     else
-                        writer.WriteLine("   <value>" + TabPageList[TabID - 1] + "</value>");
+                        writer.WriteLine("   <value>" + (TabID - 1 < TabPageList.Length ? SecurityElement.Escape(TabPageList[TabID - 1]) : "") + "</value>");
                     writer.WriteLine(" </data>");
                     writer.WriteLine(" <data name=\"TabPage" + Conversions.ToString(TabID) + ".ToolTipText\">");
                     writer.WriteLine("   <value />");
@@ -514,7 +515,7 @@ namespace Autodesk.Map.IM.Forms.Manager
                         writer.WriteLine(" <data name=\"" + ControlName + ".Caption\">");
                         // The stored caption becomes the control's Caption entry. This is the
                         // per-control string a translator would change.
-                        writer.WriteLine("   <value>" + ControlList.StrValue("caption") + "</value>");
+                        writer.WriteLine("   <value>" + SecurityElement.Escape(ControlList.StrValue("caption")) + "</value>");
                         writer.WriteLine(" </data>");
                         writer.WriteLine(" <data name=\"" + ControlName + ".Dock\" type=\"System.Windows.Forms.DockStyle, System.Windows.Forms, Version=1.0.5000.0, Culture=neutral, PublicKeyToken=b77a5c561934e089\">");
                         writer.WriteLine("   <value>None</value>");
