@@ -90,6 +90,10 @@ namespace Autodesk.Map.IM.Forms.Manager
               vNameAttribute = (XmlAttribute)vNode.Attributes.GetNamedItem("name");
               // A data name of "btnOk.Location" gives object "btnOk" and property "Location". The
               // ">" characters are dropped from the object part.
+              if (Strings.InStr(vNameAttribute.Value, ".", CompareMethod.Binary) == 0)
+              {
+                continue;
+              }
               vObjectName = Strings.Left(vNameAttribute.Value, Strings.InStr(vNameAttribute.Value, ".", CompareMethod.Binary) - 1);
               vObjectName = vObjectName.Replace(">", "");
               // A leading underscore in the object name is stored as "$". This lets "_this" match
