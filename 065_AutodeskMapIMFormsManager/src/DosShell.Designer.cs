@@ -122,8 +122,10 @@ namespace Autodesk.Map.IM.Forms.Manager
 			process.StartInfo.RedirectStandardInput = true;
 			process.StartInfo.CreateNoWindow = true;
 			process.OutputDataReceived += ShellProcOutputDataReceived;
+			process.ErrorDataReceived += (errSender, errArgs) => { };
 			process.Start();
 			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
 			process.WaitForExit();
 			mExitCode = process.ExitCode;
 			process.Close();
