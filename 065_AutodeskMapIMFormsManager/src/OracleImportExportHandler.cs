@@ -184,13 +184,13 @@ namespace Autodesk.Map.IM.Forms.Manager
             {
                 documentConnection.Jobs.MaintenanceJob.Lease(TimeSpan.Zero);
 
-                // A job selected before the export is restored on the open document; otherwise the
-                // connection taken from the system document is closed.
+                // A job selected before the export is restored on the open document; when no
+                // document is open, the connection taken from the system document is closed.
                 if (!(selectedJob is null))
                 {
                     doc.Connection.Jobs.Selected = selectedJob;
                 }
-                else
+                else if (doc is null)
                 {
                     documentConnection.Close();
                 }
