@@ -490,7 +490,7 @@ namespace Autodesk.Map.IM.Forms.Manager
 				WorkspaceDocument remove = null;
 				foreach (WorkspaceDocument workspaceDocument in Application.Workspace.WorkspaceDocuments)
 				{
-					if (workspaceDocument.Document.Equals(selectedDocument))
+					if (object.Equals(workspaceDocument.Document, selectedDocument))
 					{
 						remove = workspaceDocument;
 						break;
