@@ -1044,8 +1044,8 @@ namespace Autodesk.Map.IM.Profile.API
             {
                 // The list passed in is kept by reference, and the same list is later written back
                 // by CopyAllFieldsToRow. Only the first five entries reach the row. Slots past the
-                // list's count keep whatever values they already held, so a shorter list never
-                // clears the higher SET_ATTRIBUTE_n columns.
+                // list's count keep whatever values they already held here, until
+                // CopyAllFieldsToRow clears the higher SET_ATTRIBUTE_n columns.
                 attributesField = value;
 
                 // Assigning null clears the cache but writes nothing to the row. The next read of
@@ -1156,6 +1156,13 @@ namespace Autodesk.Map.IM.Profile.API
         /// </summary>
         protected override void CopyAllFieldsToRow()
         {
+            if (attributesField != null)
+            {
+                foreach (var columnName in new[] { FirstAttributeNameColumnName, FirstAttributeValueColumnName, SecondAttributeNameColumnName, SecondAttributeValueColumnName, ThirdAttributeNameColumnName, ThirdAttributeValueColumnName, FourthAttributeNameColumnName, FourthAttributeValueColumnName, FifthAttributeNameColumnName, FifthAttributeValueColumnName })
+                {
+                    dataRowField.Attributes[columnName].Value = null;
+                }
+            }
             // Slots are written in order and stop at the first entry whose name is null or empty.
             // For example, with names "A", "", "C", only slot 1 is written and "C" is not stored.
             if (attributesField != null && attributesField.Count > 0 && !string.IsNullOrEmpty(attributesField[0].Name))
