@@ -1036,7 +1036,7 @@ namespace Autodesk.Map.IM.Profile.API
 					string condition = string.Format("{0} = '{1}'", DetailFKColumnName, ID.Replace("'", "''"));
 					subDetailsField = definitionDao.LoadByCondition(condition);
 				}
-				return subDetailsField.AsReadOnly();
+				return (subDetailsField ?? new List<DefinitionSubDetailTemplate>()).AsReadOnly();
 			}
 		}
 
@@ -1071,11 +1071,24 @@ namespace Autodesk.Map.IM.Profile.API
 		/// <summary>
 		/// Writes the cached pairs back to the five column pairs in list order, and stops at the
 		/// first entry with a null or empty name. With entries named "a", "", "c", only the first
-		/// pair is written. Columns past the stopping point, and all columns when the list was
-		/// never built, are left as they are rather than cleared.
+		/// pair is written. Columns past the stopping point are cleared to DB null. When the list
+		/// was never built, all columns are left as they are.
 		/// </summary>
 		protected override void CopyAllFieldsToRow()
 		{
+			if (attributesField != null)
+			{
+				dataRowField.Attributes[FirstAttributeNameColumnName].Value = null;
+				dataRowField.Attributes[FirstAttributeValueColumnName].Value = null;
+				dataRowField.Attributes[SecondAttributeNameColumnName].Value = null;
+				dataRowField.Attributes[SecondAttributeValueColumnName].Value = null;
+				dataRowField.Attributes[ThirdAttributeNameColumnName].Value = null;
+				dataRowField.Attributes[ThirdAttributeValueColumnName].Value = null;
+				dataRowField.Attributes[FourthAttributeNameColumnName].Value = null;
+				dataRowField.Attributes[FourthAttributeValueColumnName].Value = null;
+				dataRowField.Attributes[FifthAttributeNameColumnName].Value = null;
+				dataRowField.Attributes[FifthAttributeValueColumnName].Value = null;
+			}
 			if (attributesField != null && attributesField.Count > 0 && !string.IsNullOrEmpty(attributesField[0].Name))
 			{
 				dataRowField.Attributes[FirstAttributeNameColumnName].Value = attributesField[0].Name;
