@@ -331,7 +331,7 @@ namespace Autodesk.Map.IM.Profile.API
 
                 // A read-only wrapper is returned so callers cannot add or remove entries in the
                 // cached list.
-                return detailsField.AsReadOnly();
+                return (detailsField ?? new List<DefinitionDetailTemplate>()).AsReadOnly();
             }
         }
 
