@@ -206,7 +206,17 @@ namespace Autodesk.Map.IM.Profile.API
 
                 foreach (KeyValuePair<FeatureClass, FeatureList> entry in localProfileFeatures)
                 {
-                    allProfileFeatures.Add(entry.Key, entry.Value);
+                    if (allProfileFeatures.ContainsKey(entry.Key))
+                    {
+                        FeatureList merged = new FeatureList();
+                        merged.AddRange(allProfileFeatures[entry.Key]);
+                        merged.AddRange(entry.Value);
+                        allProfileFeatures[entry.Key] = merged;
+                    }
+                    else
+                    {
+                        allProfileFeatures.Add(entry.Key, entry.Value);
+                    }
                 }
 
                 return allProfileFeatures;
@@ -393,9 +403,8 @@ namespace Autodesk.Map.IM.Profile.API
 
             FeatureList features = new FeatureList();
 
-            // A database profile with no stored features falls through to the generated
-            // collections.
-            if (fromDatabase && AllFeaturesWithoutSub.Count > 0)
+            // A database profile always reads its stored features, even when there are none.
+            if (fromDatabase)
             {
                 foreach (KeyValuePair<FeatureClass, FeatureList> entry in AllFeaturesWithoutSub)
                 {
@@ -1858,6 +1867,7 @@ namespace Autodesk.Map.IM.Profile.API
                                                 subFeatures.Add(subFeature);
                                                 // Echte Profile (mit seitenverkehrter schraffierung) will daver 2 mal gezeichnet werden
                                                 subFeature = subFeatureClass.CreateFeature();
+                                                subFeature.Attributes["FID_PARENT"].Value = profileFeature.FID;
                                                 lineString = new LineString();
                                                 lineString.StartPoint = new LinePoint(temp2, temp.EndPoint.Y);
                                                 lineString.EndPoint = new LinePoint(temp3, temp.EndPoint.Y);
@@ -2133,7 +2143,7 @@ namespace Autodesk.Map.IM.Profile.API
                             {
                                 easting = Convert.ToDouble(tempReader["EASTING"]);
                                 northing = Convert.ToDouble(tempReader["NORTHING"]);
-                                if (tempReader["HEIGHT"] != null)
+                                if (!tempReader.IsDBNull("HEIGHT"))
                                 {
                                     height = Convert.ToDouble(tempReader["HEIGHT"]);
                                 }
@@ -2472,8 +2482,8 @@ namespace Autodesk.Map.IM.Profile.API
                         throw new FeatureClassNotFoundException(subDetail.ProfileFeatureClassName);
                     }
                     FeatureList subFeatures;
-                    // When no profile features of the parent class exist, every feature of the sub
-                    // class is loaded, not only those linked through FID_PARENT.
+                    // When no profile features of the parent class exist, no sub-features are
+                    // loaded.
                     if (features.ContainsKey(featureClass))
                     {
                         subFeatures = new FeatureList();
@@ -2493,7 +2503,7 @@ namespace Autodesk.Map.IM.Profile.API
                     }
                     else
                     {
-                        subFeatures = subFeatureClass.GetFeatures(true);
+                        subFeatures = new FeatureList();
                     }
 
                     AddFeatureListIntoDictionary(subFeatureClass, subFeatures, subFeaturesField);
