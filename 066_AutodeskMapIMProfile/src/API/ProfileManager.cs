@@ -277,9 +277,13 @@ namespace Autodesk.Map.IM.Profile.API {
 		public void DeleteProfile(Profile profile, bool withStatusForm) {
 			if (profile.OriginPoint != null && profile.MainFeatures.Count > 0) {	//profile already exist -> delete all profile features
 				DeleteAllRelatedByProfile(profile, withStatusForm);
+				if (profile.AllFeaturesWithoutSub.Count > 0 || profile.SubFeatures.Count > 0) {
+					return;
+				}
 			}
 			// Generated features go first, then the axis, then the profile row. If a lock or role
-			// check stops an earlier step, the later deletes still run.
+			// check stops the generated feature deletion, nothing more is deleted; if it stops the
+			// axis deletion, the profile row is still deleted.
 			DeleteAxisFeatureByProfile(profile);
 			profile.Delete();
 		}
@@ -314,6 +318,9 @@ namespace Autodesk.Map.IM.Profile.API {
 		/// <param name="display">Status bar display which shows the current deleting process</param>
 		/// <param name="profile">Specified profile</param>
 		internal static void DeleteProfileFeaturesByProfile(Profile profile, IStatusDisplay display) {
+			// Sub features are found through the profile features, so they are loaded before
+			// those are cleared below.
+			_ = profile.SubFeatures;
 			// Main and sub feature collections are handled separately. Any check that fails shows
 			// a message and returns, leaving that class and all later ones undeleted and the
 			// collection not cleared.
