@@ -116,6 +116,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
             Loaded += PageLoaded;
             Unloaded += PageUnloaded;
             decorationFeatureList.SelectionChanged += gridViewSelectionChanged;
+            decorationFeatureList.CellMouseDown += gridViewCellMouseDown;
             decorationType.SelectionChanged += decorationTypeSelectionChanged;
             SizeChanged += DecorationPage_SizeChanged;
         }
@@ -234,11 +235,11 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                 SaveFieldsToDetail(container.DataContext as DefinitionDetail, false);
             }
 
-            // This assumes a row is selected; MultiSelect is off and full-row selection is used,
-            // so index 0 is the only selection.
-            DataGridViewRow row = decorationFeatureList.SelectedRows[0];
+            // MultiSelect is off and full-row selection is used, so index 0 is the only selection;
+            // with no selected row nothing is loaded and the controls stay disabled.
+            DataGridViewRow row = decorationFeatureList.SelectedRows.Count > 0 ? decorationFeatureList.SelectedRows[0] : null;
 
-            container.DataContext = row.Cells[0].Tag as DefinitionDetail;
+            container.DataContext = row?.Cells[0].Tag as DefinitionDetail;
 
             if (null != (container.DataContext as DefinitionDetail))
             {
@@ -282,6 +283,9 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
             ChangeUIControlsState(false, false);
 
             //create the DataGridView, and initial it with datasource
+            decorationFeatureList.SelectionChanged -= gridViewSelectionChanged;
+            decorationFeatureList.Columns.Clear();
+            decorationFeatureList.SelectionChanged += gridViewSelectionChanged;
             InitalGridView(decorationFeatureList, UiContextData.Document.Connection);
             AddDefinitionDetailIntoDataGrid(UiContextData.ProfileDetailsDecoration, decorationFeatureList, UiContextData.Document.Connection);
 
@@ -367,8 +371,27 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                                 decorationType.DisplayMemberPath = "Name";
 
                                 // The decoration type combo keeps the enabled state it already
-                                // has, while the other fields are disabled until a type is chosen.
+                                // has; the other fields are cleared, the filters get the new
+                                // attribute list and the positions follow the selected type.
                                 ChangeUIControlsState(false, true);
+                                for (int i = 1; i < 6; i++)
+                                {
+                                    System.Windows.Controls.ComboBox combo = GetComboxByIndex(i);
+                                    System.Windows.Controls.TextBox textBox = GetTextBoxByIndex(i);
+
+                                    if ((combo != null) && (textBox != null))
+                                    {
+                                        combo.ItemsSource = featureClass.Attributes;
+                                        combo.DisplayMemberPath = "Name";
+                                        combo.IsEnabled = true;
+                                        textBox.IsEnabled = true;
+                                    }
+                                }
+                                DecorationType selectedType = decorationType.SelectedItem as DecorationType;
+                                if (selectedType != null)
+                                {
+                                    UpdateControlState(selectedType);
+                                }
 
                                 distanceAttribute.ItemsSource = AdminUtility.GetFeatureClassAttributes(UiContextData.Document.Connection, detail.ProfileFeatureClassName);
                                 distanceAttribute.SelectedItem = null;
@@ -488,6 +511,15 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                     UiContextData.RemoveDecorationDetail(detail);
                     decorationFeatureList.Rows.Remove(decorationFeatureList.SelectedRows[0]);
                 }
+            }
+        }
+
+        private void gridViewCellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            // A right-click selects the clicked row, so the context menu acts on that row.
+            if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && !decorationFeatureList.Rows[e.RowIndex].Selected)
+            {
+                decorationFeatureList.Rows[e.RowIndex].Selected = true;
             }
         }
 
@@ -739,6 +771,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
                 // decorationTypeSelectionChanged would clear RepeatedDistance and
                 // RepeatedElevation before they are copied into Interval.
                 decorationType.SelectionChanged -= decorationTypeSelectionChanged;
+                decorationType.SelectedItem = decorationTypeObj;
 
                 // The stored detail keeps the interval in RepeatedElevation for horizontal kinds
                 // and in RepeatedDistance for vertical kinds; this copies it into Interval so the
@@ -754,7 +787,6 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 
                 UpdateControlState(decorationTypeObj);
 
-                decorationType.SelectedItem = decorationTypeObj;
                 decorationType.SelectionChanged += decorationTypeSelectionChanged;
             }
         }
