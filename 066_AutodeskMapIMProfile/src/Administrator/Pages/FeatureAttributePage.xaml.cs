@@ -48,13 +48,8 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages {
             }
 
             if(previousSelected != null) {
-                // Every slot shares one blank attribute instance; the list always has exactly five
-                // entries, matching the five rows.
-                var blankAttribute = new API.Definition.Attribute(string.Empty, string.Empty);
-                var definitionAttributes = new List<API.Definition.Attribute>(5);
-                for(var index = 0; index < 5; index++) {
-                    definitionAttributes.Add(blankAttribute);
-                }
+                // The selected detail keeps no attributes, matching the cleared rows.
+                var definitionAttributes = new List<API.Definition.Attribute>();
                 previousSelected.Attributes = definitionAttributes;
             }
             // Reset counts as a change even when nothing was selected.
@@ -238,6 +233,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages {
             previousSelected = null;
             ChangeUIControlsState(false);
 
+            profileFeatureList.Columns.Clear();
             FeatureLinePage.InitalReadOnlyGridView(profileFeatureList);
             AddDefinitionDetailIntoDataGrid(UiContextData.ProfileDetailsFeatures, profileFeatureList, UiContextData.Document.Connection);
 
@@ -257,11 +253,10 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages {
             }
             ChangeUIControlsState(false);
 
-            // Assumes a row is selected whenever the grid raises SelectionChanged; with no
-            // selected rows SelectedRows[0] throws. Column 0 is expected to be the DetailTitle
-            // cell whose Tag holds the DefinitionDetail.
-            var row = profileFeatureList.SelectedRows[0];
-            previousSelected = row.Cells[0].Tag as DefinitionDetail;
+            // With no selected rows nothing is loaded and the controls stay disabled. Column 0 is
+            // expected to be the DetailTitle cell whose Tag holds the DefinitionDetail.
+            var row = profileFeatureList.SelectedRows.Count > 0 ? profileFeatureList.SelectedRows[0] : null;
+            previousSelected = row?.Cells[0].Tag as DefinitionDetail;
             if (previousSelected != null) {
                 ChangeUIControlsState(true);
                 InitialFieldsWithDetail(previousSelected);
