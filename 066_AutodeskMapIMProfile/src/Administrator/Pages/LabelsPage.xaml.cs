@@ -34,6 +34,8 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 			base.Loaded += new RoutedEventHandler(PageLoaded);
 			base.Unloaded += new RoutedEventHandler(PageUnloaded);
 			labelFeatureList.SelectionChanged += new EventHandler(gridViewSelectionChanged);
+			labelFeatureList.CellMouseDown += new DataGridViewCellMouseEventHandler(gridViewCellMouseDown);
+			labelFeatureList.UserDeletedRow += new DataGridViewRowEventHandler(gridViewUserDeletedRow);
 			SizeChanged += new SizeChangedEventHandler(LabelsPage_SizeChanged);
 		}
 
@@ -115,7 +117,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 				FeatureClass profileFC = UiContextData.Document.Connection.FeatureClasses[subDetail.ProfileFeatureClassName];
 				if (profileFC == null) {
 					result = false;
-					UiContextData.ValidateMessage = string.Format(Autodesk.Map.IM.Profile.Properties.Resources.AdminProfileDesignerWarnMessageEmptyProfileFeatureClassName);
+					UiContextData.ValidateMessage = string.Format(Autodesk.Map.IM.Profile.Properties.Resources.AdminProfileDesignerWarnMessageEmptyProfileFeatureClassName, subDetail.Title);
 				} else if (profileFC.Type == FeatureClassType.LineString || profileFC.Type == FeatureClassType.Point) {
 					if (subDetail.StartEasting == null && subDetail.StartNorthing == null) {
 						result = false;
@@ -165,6 +167,8 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 		private void PageLoaded(object sender, RoutedEventArgs e)
 		{
 			ChangeUIControlsState(false);
+			labelFeatureList.Rows.Clear();
+			labelFeatureList.Columns.Clear();
 			InitalGridView(labelFeatureList, UiContextData.Document.Connection);
 			AddSubDetailsIntoDataGrid(UiContextData.ProfileSubDetails, labelFeatureList, UiContextData.Document.Connection);
 			SelectFirstRow(labelFeatureList);
@@ -184,6 +188,10 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 			// The controls stay disabled when the selected row is the empty new row, which has no
 			// detail in its tag.
 			this.ChangeUIControlsState(false);
+			if (labelFeatureList.SelectedRows.Count == 0)
+			{
+				return;
+			}
 			System.Windows.Forms.DataGridViewRow row = labelFeatureList.SelectedRows[0];
 			DefinitionSubDetail subDetail = row.Cells[0].Tag as DefinitionSubDetail;
 			this.container.DataContext = subDetail;
@@ -281,6 +289,23 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
 					UiContextData.RemoveProfileSubDetail(subDetail);
 					labelFeatureList.Rows.Remove(labelFeatureList.SelectedRows[0]);
 				}
+			}
+		}
+
+		private void gridViewCellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && !labelFeatureList.Rows[e.RowIndex].Selected)
+			{
+				labelFeatureList.Rows[e.RowIndex].Selected = true;
+			}
+		}
+
+		private void gridViewUserDeletedRow(object sender, DataGridViewRowEventArgs e)
+		{
+			DefinitionSubDetail subDetail = e.Row.Cells[GRID_COLUMN_SUBDETAILTITLE].Tag as DefinitionSubDetail;
+			if (subDetail != null)
+			{
+				UiContextData.RemoveProfileSubDetail(subDetail);
 			}
 		}
 
