@@ -45,6 +45,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
       Loaded += PageLoaded;
       Unloaded += PageUnloaded;
       profileFeatureList.SelectionChanged += dataGridViewSelectionChanged;
+      profileFeatureList.CellMouseDown += dataGridViewCellMouseDown;
       btnWhereAssistant.Click += btnWhereAssistant_Click;
       btnWhereValidate.Click += btnWhereValidate_Click;
       btnSelectAssistant.Click += btnSelectAssistant_Click;
@@ -145,6 +146,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
     private void PageLoaded(object sender, RoutedEventArgs e)
     {
       ChangeUIControlsState(false);
+      profileFeatureList.Columns.Clear();
       InitalGridView(profileFeatureList, UiContextData.Document.Connection);
       AddDefinitionDetailIntoDataGrid(UiContextData.ProfileDetailsFeatures, profileFeatureList);
       SelectFirstRow(profileFeatureList);
@@ -167,8 +169,8 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
       // The controls are disabled first and only re-enabled when the selected row has a detail.
       // Selecting the placeholder row therefore leaves the editors unusable.
       ChangeUIControlsState(false);
-      var row = profileFeatureList.SelectedRows[0];
-      container.DataContext = row.Cells[0].Tag as DefinitionDetail;
+      var row = profileFeatureList.SelectedRows.Count > 0 ? profileFeatureList.SelectedRows[0] : null;
+      container.DataContext = row != null ? row.Cells[0].Tag as DefinitionDetail : null;
       if (container.DataContext != null)
       {
         ChangeUIControlsState(true);
@@ -229,6 +231,13 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
             break;
         }
       }
+    }
+
+    private void dataGridViewCellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+    {
+      // A right-click makes the clicked row current, so the context menu acts on that row.
+      if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0)
+        profileFeatureList.CurrentCell = profileFeatureList.Rows[e.RowIndex].Cells[e.ColumnIndex];
     }
 
     private void btnSelectValidate_Click(object sender, RoutedEventArgs e)
