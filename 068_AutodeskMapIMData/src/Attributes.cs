@@ -812,20 +812,22 @@ namespace Autodesk.Map.IM.Data {
 		public override string ToString() {
 			System.Text.StringBuilder retVal = new System.Text.StringBuilder(this.list.Count * 8);
 			Attribute primaryKey = PrimaryKey;
-			retVal.Append(primaryKey.Name);
+			if (primaryKey != null) {
+				retVal.Append(primaryKey.Name);
+			}
 
 			//Don't add the geometry column for attribute table
 			if (!this.infos.Table.IsAttributeTable) {
 				foreach (Attribute attr in this.list) {
 					if (attr.Type == DataType.Geometry) {
-						retVal.Append(",");
+						if (retVal.Length > 0) retVal.Append(",");
 						retVal.Append(attr.Name);
 					}
 				}
 			}
 			foreach (Attribute attr in this.list) {
 				if (attr != primaryKey && attr.Type != DataType.Geometry && attr.Type != DataType.RowID) {
-					retVal.Append(",");
+					if (retVal.Length > 0) retVal.Append(",");
 					retVal.Append(attr.Name);
 				}
 			}
@@ -892,9 +894,9 @@ namespace Autodesk.Map.IM.Data {
 			if (index <= newInfos.GeometryIndex) {
 				if (index == newInfos.GeometryIndex) {
 					newInfos.GeometryIndex = -1;
-					for (int i = index; i < this.list.Count; i++) {
+					for (int i = index + 1; i < this.list.Count; i++) {
 						if (this.list[i].Type == DataType.Geometry) {
-							newInfos.GeometryIndex = i;
+							newInfos.GeometryIndex = i - 1;
 							break;
 						}
 					}
