@@ -187,9 +187,8 @@ namespace Autodesk.Map.IM.Data.DAL
             [DelegationMethod]
             public override void WaitForCompletion(FeatureClass featureClass)
             {
-                // The argument is ignored and waits on the pending class instead, which is null
-                // once that class has been finished.
-                inner.WaitForCompletion(lastUsedFc);
+                // Waits on the requested class in the inner inserter.
+                inner.WaitForCompletion(featureClass);
             }
 
 
