@@ -127,7 +127,7 @@ namespace Autodesk.Map.IM.Data.DAL.Doc.PointNumbering.Common {
 				long recordId = r.GetInt64(0).Value;
 				long nextVal = r.GetInt64(1).Value;
 				//Check if existing record value is less than new val, then check and update
-				if (value > nextVal) {
+				if (value >= nextVal) {
 					IncrementNextValue(tbConnection, value + 1L, recordId);
 				}
 			}
