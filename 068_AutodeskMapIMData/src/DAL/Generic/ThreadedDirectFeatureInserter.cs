@@ -234,7 +234,7 @@ namespace Autodesk.Map.IM.Data.DAL.Generic {
 		private void InsertFeatures(FeatureClass fc, List<Feature> features) {
 			//we need the name first so we can lookup the table that we want to insert to
 			AS::ITable table;
-			if (!Connection.GetSchemaInfo().TryGetTable(fc.ITable.Name, out table)) {
+			if (!connection.GetSchemaInfo().TryGetTable(fc.ITable.Name, out table)) {
 				throw new ArgumentOutOfRangeException(nameof(fc), fc.Name, "Unable to find table for feature class.");
 			}
 
@@ -297,7 +297,7 @@ namespace Autodesk.Map.IM.Data.DAL.Generic {
 				}
 			}
 			try {
-				var insertBuilder = Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
+				var insertBuilder = Factory.GetInstance(connection).CreateSqlBuilder(connection);
 
 				AP::DataParameter[] paramArr;
 				string insertCommand = insertBuilder.BuildInsertCommand(table, attrArr, null, out paramArr);
