@@ -41,7 +41,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
                     if (i_sub.Length > 1)
                     {
                         // i have subtick...
-                        double sub = double.Parse(i_sub, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
+                        decimal sub = decimal.Parse(i_sub, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
                         // The cast truncates, so digits beyond 100 ns precision are dropped.
                         tixSub += (long)(sub * 10000000);
                     }
@@ -69,7 +69,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
                     if (s_sub.Length > 1)
                     {
                         // i have subtick...
-                        double sub = double.Parse(s_sub, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
+                        decimal sub = decimal.Parse(s_sub, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
                         tixSub += (long)(sub * 10000000);
                     }
                 }
