@@ -48,13 +48,15 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
 
         #region Public Operations
         /// <summary>
-        /// A double Value from the token constructor would make the long cast throw. Negating
+        /// Value may be int, long or double. Negating
         /// int.MinValue wraps.
         /// </summary>
         public override void Negate()
         {
             if (Value is int)
                 Value = -(int)Value;
+            else if (Value is double)
+                Value = -(double)Value;
             else
                 Value = -(long)Value;
         }
@@ -83,6 +85,8 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Serialization
         {
             if (Value is int)
                 return ((int)Value).ToString(CultureInfo.InvariantCulture);
+            else if (Value is double)
+                return ((double)Value).ToString("R", CultureInfo.InvariantCulture);
             else
                 return ((long)Value).ToString(CultureInfo.InvariantCulture);
         }
