@@ -200,6 +200,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support
             {
                 // Order by undetermined items
                 this.compare = CompareComparable;
+                this.converter = delegate(object o) { return o; };
             }
         }
 
