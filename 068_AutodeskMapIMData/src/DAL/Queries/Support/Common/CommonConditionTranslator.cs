@@ -1199,7 +1199,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
 
 		protected Regex CreateRegexForLikeCondition(string pattern)
 		{
-			StringBuilder regexp = new StringBuilder();
+			StringBuilder regexp = new StringBuilder("\\A");
 			foreach (char ch in pattern)
 			{
 				switch (ch)
@@ -1221,7 +1221,7 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
 				}
 			}
 
-			return new Regex(regexp.ToString(), RegexOptions.CultureInvariant | RegexOptions.Singleline);
+			return new Regex(regexp.ToString() + "\\z", RegexOptions.CultureInvariant | RegexOptions.Singleline);
 		}
 		#endregion
 
