@@ -385,10 +385,10 @@ namespace Autodesk.Map.IM.Data.DAL.Queries.Support.Common
 
             if (hasOrderTransformation)
             {
-                // Each step wraps the previous comparer, so the last order item becomes the
-                // outermost stage. The earlier items are only consulted when the later ones
-                // compare equal.
-                for (int i = 0; i < order.Count; i++)
+                // Each step wraps the previous comparer, so walking from last to first makes the
+                // first order item the outermost stage. The later items are only consulted when
+                // the earlier ones compare equal.
+                for (int i = order.Count - 1; i >= 0; i--)
                 {
                     var expression = order[i].Key;
 
