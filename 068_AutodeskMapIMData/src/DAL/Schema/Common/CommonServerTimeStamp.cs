@@ -56,9 +56,11 @@ namespace Autodesk.Map.IM.Data.DAL.Schema.Common
                     if (localRunningTimeSpan.CompareTo(valueGuaranteedLiveTime) < 0)
                     {
                         // If no time has passed, the exact server value is returned as it was
-                        // read.
+                        // read, cut to midnight for date types.
                         if (localNow.Equals(paramsCached.LocalTimeStamp))
-                            return paramsCached.ServerTimeStamp;
+                            return (this.FunctionType == TimeStampType.ServerDate || this.FunctionType == TimeStampType.ClientDate)
+                                ? paramsCached.ServerTimeStamp.Date
+                                : paramsCached.ServerTimeStamp;
                         // Local ticks are kept but take the server value's Kind, so the added
                         // offset gives a time in the server's terms; e.g. offset +2 s and local
                         // 10:00:00 gives 10:00:02.
