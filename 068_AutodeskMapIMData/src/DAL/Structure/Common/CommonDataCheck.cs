@@ -76,9 +76,9 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
         {
             ICollection<long> invalidFIDs;
 
-            // The statement is always taken from the DataCheck definition, so the statement
-            // parameter is not used.
-            if (DataCheck.IsRepeatForStructure(dataCheck.DataCheckSqlStatement, out var checkStmt, out var dataStmt))
+            // The passed statement is evaluated, which may differ from the stored DataCheck
+            // definition.
+            if (DataCheck.IsRepeatForStructure(statement, out var checkStmt, out var dataStmt))
             {
                 // Both halves of a repeat statement go through syntax preparation, so neither runs
                 // unchanged during a syntax check.
@@ -91,7 +91,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
             }
             else
             {
-                string checkStmtSingle = dataCheck.DataCheckSqlStatement;
+                string checkStmtSingle = statement;
                 if (checkSyntax)
                 {
                     checkStmtSingle = PrepareSyntaxCheck(checkStmtSingle);
@@ -139,14 +139,20 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                         // Placeholders are therefore matched as "$" plus the upper-cased column
                         // name.
                         string dataCheckStmt = checkStmt.ToUpper();
-                        for (int i = 0; i < valCount; i++)
+                        int[] order = new int[valCount];
+                        for (int k = 0; k < valCount; k++)
                         {
-                            // Plain text replacement: with columns named A and AB, replacing "$A"
-                            // first also changes part of "$AB".
+                            order[k] = k;
+                        }
+                        Array.Sort(order, (a, b) => dataReader.GetName(b).Length.CompareTo(dataReader.GetName(a).Length));
+                        foreach (int i in order)
+                        {
+                            // Longer column names are replaced first, so "$A" does not change
+                            // part of "$AB".
                             dataCheckStmt = dataCheckStmt.Replace(
                                 string.Format("${0}",
                                 dataReader.GetName(i)),
-                                dataReader.GetValue(i).ToString().ToUpper()
+                                dataReader.GetValue(i).ToString().ToUpper().Replace("'", "''")
                                 );
                         }
 
