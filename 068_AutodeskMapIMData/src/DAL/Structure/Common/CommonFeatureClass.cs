@@ -791,7 +791,10 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                     transaction.Commit();
                 }
             }
-            catch {}
+            catch
+            {
+                throw;
+            }
 
             //Register the compound rules for the child feature class
             var ruleGroup = Connection.RuleGroups[ruleGroupId];
