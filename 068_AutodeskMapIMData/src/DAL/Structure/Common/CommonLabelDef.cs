@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.Data.DAL.Structure.Common
                 using (Command cmd = new Command(statement, tbConnection))
                 {
                     object o = cmd.ExecuteScalar();
-                    if (o != null)
+                    if (o != null && o != DBNull.Value)
                     {
                         // The stored value is divided by 1000; for example, 2500 becomes a factor
                         // of 2.5. The factor falls back to 1 when there is no statement or the
