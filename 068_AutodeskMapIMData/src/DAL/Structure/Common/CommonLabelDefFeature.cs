@@ -391,7 +391,7 @@ internal class CommonLabelDefFeature
 			// A copy is returned because TransformPosition moves the point in place.
 			return new Autodesk.Map.IM.Graphic.Point(point.X, point.Y, point.Z);
 		}
-		if (parentAnchorGeom is Autodesk.Map.IM.Graphic.LineString lineString)
+		if (parentAnchorGeom is Autodesk.Map.IM.Graphic.LineString lineString && !(parentAnchorGeom is Autodesk.Map.IM.Graphic.Polygon))
 		{
 			switch (labelDef.PositionAlongObject)
 			{
