@@ -105,7 +105,12 @@ internal class CommonLabelDirection
 			double textReadableOrientation = GetTextReadableOrientation(orientation, unit);
 			// When the text was turned half a revolution, the alignment is mirrored so the label
 			// stays on the same side of its anchor.
-			if (orientation != textReadableOrientation)
+			double gonOrientation = orientation;
+			if (unit != MeasuringUnit.GonClockwise)
+			{
+				gonOrientation = Conversion.NormalizeAzimuth(Conversion.FromUnitToUnit(orientation, unit, MeasuringUnit.GonClockwise), MeasuringUnit.GonClockwise);
+			}
+			if (gonOrientation > 200.0)
 			{
 				orientation = textReadableOrientation;
 				MirrorAlignment();
