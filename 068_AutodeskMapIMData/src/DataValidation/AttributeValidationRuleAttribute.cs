@@ -70,7 +70,7 @@ namespace Autodesk.Map.IM.Data.DataValidation
         protected override Action<object, CustomValidationEventArgs> CreateValidationDelegate(PropertyDescriptor propertyDescriptor, ResourceManager resourceManager)
         {
             // Get the instance and the connection to know what we should validate against...
-            object target = TargetInstance.Target;
+            object target = TargetInstance?.Target;
             // The target is held weakly; if it was collected, no delegate can be built.
             if (target == null)
             {
