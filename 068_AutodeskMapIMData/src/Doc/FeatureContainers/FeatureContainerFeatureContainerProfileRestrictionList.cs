@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Data.Doc.FeatureContainers {
     public class FeatureContainerFeatureContainerProfileRestrictionList : MetaDataList<FeatureContainerFeatureContainerProfileRestriction> {
         /// <summary>
         /// Set only by the public constructor. Lists built through the internal constructor leave
-        /// it null, and then GetFilterCondition throws on its first access.
+        /// it null, and then GetFilterCondition applies no profile filter.
         /// </summary>
         private readonly FeatureContainerProfile featureContainerProfile;
 
@@ -56,6 +56,9 @@ namespace Autodesk.Map.IM.Data.Doc.FeatureContainers {
         protected override Condition GetFilterCondition(QTable table, QTable[] joinTables) {
             // Rows are matched on their profile column, so each list instance sees only the
             // restrictions of one profile.
+            if (FeatureContainerProfile == null) {
+                return base.GetFilterCondition(table, joinTables);
+            }
             QField field = new QField(table, "FCONT_PROFILE_ID");
             // A profile with no ID has no rows of its own yet, so the filter matches rows whose
             // profile column is null instead of comparing with a missing value.
