@@ -259,14 +259,13 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 return false;
 
             // Equality rests only on the stored ID. When both controls carry an ID, the IDs
-            // decide. Otherwise the result is false, because other is already known to be non-null
-            // at this point.
+            // decide. Otherwise only the same instance compares equal.
             long? ii = GetNullable<long>(Control.ATTR_ID);
             long? oi = other.GetNullable<long>(Control.ATTR_ID);
             if (ii.HasValue && oi.HasValue)
                 return ii.Value == oi.Value;
             else
-                return other == null;
+                return ReferenceEquals(this, other);
         }
 
         public override bool Equals(object? obj)
