@@ -245,8 +245,8 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
                 return false;
             }
 
-            // Two dialogs are equal only when both have an ID and the IDs match. Dialogs without
-            // an ID never compare equal here.
+            // Two dialogs are equal when both have an ID and the IDs match. A dialog without an
+            // ID equals only itself.
             long? id1 = GetNullable<long>(ATTR_ID);
             long? id2 = other.GetNullable<long>(ATTR_ID);
 
@@ -257,7 +257,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
 
             }
 
-            return other == null;
+            return ReferenceEquals(this, other);
 
 
         }
@@ -999,7 +999,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
 			
 			// The first # is the separator for FeatureClass
 			if (dialogName.Contains("#")) {
-            	dataDialogRow.TableName = dialogName.Substring(dialogName.IndexOf('#'));
+            	dataDialogRow.TableName = dialogName.Substring(dialogName.IndexOf('#') + 1);
 			} else { 
 				dataDialogRow.TableName = dialogName;
 			}
