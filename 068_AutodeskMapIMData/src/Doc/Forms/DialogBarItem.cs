@@ -122,8 +122,9 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
 
     public override int GetHashCode()
     {
-      // The hash comes from the string ID, so ID must be set before the item is hashed.
-      return this.ID.GetHashCode();
+      // The hash comes from the string ID; an item without an ID hashes by reference identity.
+      string id = this.ID;
+      return id != null ? id.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
     }
 
   }
