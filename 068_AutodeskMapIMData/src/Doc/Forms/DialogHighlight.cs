@@ -53,7 +53,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
       if (id1.HasValue && id2.HasValue)
         return id1.Value == id2.Value;
       else
-        return other == null;
+        return ReferenceEquals(this, other);
     }
 
     public override bool Equals(object obj)
