@@ -62,7 +62,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
             if (thisID.HasValue && otherID.HasValue)
                 return thisID.Value == otherID.Value;
             else
-                return other == null;
+                return ReferenceEquals(this, other);
         }
 
         /// <summary>
