@@ -60,7 +60,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
             if (id != null && otherId != null)
                 return id.Value == otherId.Value;
 
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         public override bool Equals(object obj)
