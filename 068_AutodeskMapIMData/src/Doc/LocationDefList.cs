@@ -85,6 +85,10 @@ namespace Autodesk.Map.IM.Data.Doc
 
         // In that hash set are the names of the table that are not allowed to add to tb_relation.
         private readonly Autodesk.Map.IM.Collections.Generic.HashSet<string> featureClassNames = new Autodesk.Map.IM.Collections.Generic.HashSet<string>();
+
+        // In that hash set are the names of the feature classes whose exclusion by name was
+        // already resolved to an ID.
+        private readonly Autodesk.Map.IM.Collections.Generic.HashSet<string> resolvedFeatureClassNames = new Autodesk.Map.IM.Collections.Generic.HashSet<string>();
         #endregion
 
         #region Constructor
@@ -416,6 +420,7 @@ namespace Autodesk.Map.IM.Data.Doc
                     if (featureClass != null)
                     {
                         featureClassIDs.Put(featureClass.ID);
+                        resolvedFeatureClassNames.Put(featureClass.Name);
                         this.featureClassNames.Remove(name);
                     }
                     else
@@ -562,12 +567,11 @@ namespace Autodesk.Map.IM.Data.Doc
                 Connection.UtilityDictionary.Reset();
                 foreach (UtilityEntity utilityEntity in Connection.UtilityDictionary)
                 {
-                    if (utilityEntity.AttrFeatureClass != null &&
+                    if (utilityEntity.AttrFeatureClass != null && utilityEntity.GeomFeatureClass != null &&
                         !IsFeatureClassIDContained(utilityEntity.AttrFeatureClass))
                     {
                         // The view class is chosen from the geometry class's type, but the
-                        // relation is made for the attribute class. GeomFeatureClass is not
-                        // null-checked here.
+                        // relation is made for the attribute class.
                         FeatureClass locationFeatureClass = GetLocationFeatureClass(
                             utilityEntity.GeomFeatureClass.Type, locationDef);
                         if (locationFeatureClass != null)
@@ -691,9 +695,10 @@ namespace Autodesk.Map.IM.Data.Doc
                     }
                 }
                 // Clearing the ID lets a later entity that reuses this attribute class get
-                // relations again. An exclusion set by name or topic is re-applied on the next
-                // check.
-                if (utilityEntity.AttrFeatureClass != null)
+                // relations again. An exclusion set by topic is re-applied on the next check, and
+                // one set by class name keeps the ID.
+                if (utilityEntity.AttrFeatureClass != null &&
+                    !resolvedFeatureClassNames.Contains(utilityEntity.AttrFeatureClass.Name))
                 {
                     featureClassIDs.Remove(utilityEntity.AttrFeatureClass.ID);
                 }
