@@ -130,12 +130,12 @@ namespace Autodesk.Map.IM.Data.Doc.Lrs
     /// <param name="featureClassId">The id that specifies all LRS Feature Classes to remove.</param>
     public void Remove(long featureClassId)
     {
-      // Only the first entry with this id is removed. Any further entries with the same id stay in
-      // the list.
+      // Every entry with this id is removed, one at a time, until none is left in the list.
       int index = IndexOf(featureClassId);
-      if (index >= 0)
+      while (index >= 0)
       {
         RemoveAt(index);
+        index = IndexOf(featureClassId);
       }
     }
 
