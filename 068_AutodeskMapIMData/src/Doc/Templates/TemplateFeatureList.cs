@@ -26,9 +26,9 @@ namespace Autodesk.Map.IM.Data.Doc.Templates
         {
             get
             {
-                // A template that has not been saved has no table to read from; the cast below
+                // A template outside any collection has no table to read from; the cast below
                 // also needs the template to belong to a TemplateList.
-                if (template.ID == null)
+                if (template.Collection == null)
                 {
                     throw new InvalidOperationException();
                 }
