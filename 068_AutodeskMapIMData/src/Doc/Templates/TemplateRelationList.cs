@@ -38,8 +38,8 @@ namespace Autodesk.Map.IM.Data.Doc.Templates
         {
             get
             {
-                // Without a template id there is no saved table to read.
-                if (template.ID == null)
+                // Without a template collection there is no table to read.
+                if (template.Collection == null)
                 {
                     throw new InvalidOperationException();
                 }
