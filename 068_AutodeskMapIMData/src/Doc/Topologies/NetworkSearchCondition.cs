@@ -439,7 +439,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
                     return id == otheri && thisConnection.Equals(thatConnection);
                 }
             }
-            return other == null;
+            return ReferenceEquals(this, other);
         }
         #endregion
 
