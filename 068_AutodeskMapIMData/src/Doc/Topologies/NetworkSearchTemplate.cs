@@ -443,7 +443,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies {
 
 			long? thisID = GetNullable<long>(ATTR_ID);
 			long? otherID = other.GetNullable<long>(ATTR_ID);
-			// Only two templates that both have an ID and both belong to a list can be equal;
+			// Two distinct templates can be equal only if both have an ID and both belong to a list;
 			// identity is the ID plus the connection of the owning topology.
 			if (thisID != null && otherID != null && Collection != null) {
 				TBConnection thisCon = ((NetworkSearchTemplateList)Collection).Topology.Connection;
@@ -453,9 +453,8 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies {
 				}
 			}
 
-			// Here other is never null, so this always returns false: a template without an ID or
-			// without a list equals nothing, not even itself.
-			return other == null;
+			// A template without an ID or without a list equals only itself.
+			return ReferenceEquals(this, other);
 		}
 		#endregion
 
@@ -477,7 +476,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies {
 		/// <returns>A hash code for the current <see cref="NetworkSearchTemplate"/>.</returns>
 		public override int GetHashCode() {
 			// Unsaved templates all share the hash of Int64.MinValue; this is harmless because
-			// Equals never reports them equal.
+			// Equals reports them equal only to themselves.
 			return ID.GetHashCode();
 		}
 
