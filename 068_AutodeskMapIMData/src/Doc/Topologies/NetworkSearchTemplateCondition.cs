@@ -229,7 +229,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies {
 				}
 			}
 
-			return other == null;
+			return ReferenceEquals(this, other);
 		}
 		#endregion
 
