@@ -473,7 +473,7 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
                 // Every entry, including the empty one, appended a trailing separator. Dropping
                 // the last one keeps a lone empty entry as a single ",", so the value still
                 // differs from null.
-                if (sb.Length > 0)
+                if (sb.Length > 1)
                 {
                     // Remove separator after last entry
                     sb.Length--;
