@@ -177,8 +177,8 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
             }
 
             // Here other is known to be non-null, so any entry that is unstored or detached
-            // compares unequal, even to itself.
-            return other == null;
+            // compares equal only to itself.
+            return ReferenceEquals(this, other);
         }
 
         /// <inheritdoc />
