@@ -267,12 +267,12 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
         /// <returns>The topology instance of the matching type</returns>
         protected static Topology CreateEntry(TBConnection connection, MetaDataInformation info, Object[] row, int[] indexes)
         {
-            // If the TYPE column is not in the loaded field set, IndexOf's result is used as an
-            // index as is.
-            int typeIdx = info.IndexOf("TYPE");
-            // A TYPE value that is not a char, for example DBNull, becomes TopologyType.Unknown,
-            // and the entry is built as a plain Topology.
-            TopologyType type = (row[typeIdx] is char)?Topology.GetTopologyType((char)row[typeIdx]):TopologyType.Unknown;
+            // The TYPE field index is mapped to its position in the loaded row. If the TYPE column
+            // is not in the loaded field set, the position is -1.
+            int typeIdx = Array.IndexOf(indexes, info.IndexOf("TYPE"));
+            // A missing TYPE value or one that is not a char, for example DBNull, becomes
+            // TopologyType.Unknown, and the entry is built as a plain Topology.
+            TopologyType type = (typeIdx >= 0 && row[typeIdx] is char)?Topology.GetTopologyType((char)row[typeIdx]):TopologyType.Unknown;
 
             Topology top;
 
