@@ -234,9 +234,9 @@ namespace Autodesk.Map.IM.Data.Doc.Topologies
                 }
             }
 
-            // other is non-null at this point, so an unstored or detached entry is never equal to
-            // anything, not even to itself.
-            return other == null;
+            // other is non-null at this point, so an unstored or detached entry is equal only to
+            // itself.
+            return ReferenceEquals(this, other);
         }
 
         /// <inheritdoc />
