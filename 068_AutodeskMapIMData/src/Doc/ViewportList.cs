@@ -333,7 +333,7 @@ namespace Autodesk.Map.IM.Data.Doc
         public void ResetSelection()
         {
             // Iterate over the result:
-            foreach (ViewportView viewportView in ViewportViews)
+            foreach (ViewportView viewportView in ViewportViews.ToList())
             {
                 // Check the selection state of the current result:
                 if (viewportView.Selected)
