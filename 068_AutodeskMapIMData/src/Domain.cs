@@ -330,9 +330,9 @@ namespace Autodesk.Map.IM.Data
 
       if (domainName.EndsWith(DefaultSuffix, StringComparison.Ordinal))
       {
-        // Replace removes every occurrence, not only the trailing one. For example, "A_TBD_B_TBD"
-        // becomes "A_B".
-        return domainName.Replace(DefaultSuffix, String.Empty);
+        // Only the trailing occurrence is removed. For example, "A_TBD_B_TBD"
+        // becomes "A_TBD_B".
+        return domainName.Substring(0, domainName.Length - DefaultSuffix.Length);
       }
 
       return domainName;
