@@ -367,7 +367,7 @@ namespace Autodesk.Map.IM.Data
     }
 
     /// <summary>
-    /// An entry counts as valid when IsValid returns anything other than the default result. The
+    /// An entry counts as valid when IsValid returns the default result. The
     /// error message is always set, even when the entry is valid.
     /// </summary>
     private static void ValidateAttributeValue(CustomValidationEventArgs e, String attributeName)
@@ -380,7 +380,7 @@ namespace Autodesk.Map.IM.Data
       Attribute attribute = domainEntry._row.Attributes.Get(attributeName);
 
       AttributeValidationResult validationResult = attribute.IsValid();
-      e.IsValid = validationResult != default(AttributeValidationResult);
+      e.IsValid = validationResult == default(AttributeValidationResult);
       e.ErrorMessage = Extensions.GetValidationErrorMessage(attribute, validationResult, true, true);
     }
   }
