@@ -47,8 +47,7 @@ namespace Autodesk.Map.IM.Data.Explorer
         private const int RecursiveCount = 100;
         /// <summary>
         /// Once set, every further LoadExplorerItems call returns at once, so one cyclic statement
-        /// aborts the rest of the load. It is never reset here, so it stays set for later loads on
-        /// this instance.
+        /// aborts the rest of the load. CreateRootNode resets it at the start of every load.
         /// </summary>
         private bool recursiveError;
 
@@ -552,6 +551,7 @@ namespace Autodesk.Map.IM.Data.Explorer
         private ExplorerNode CreateRootNode()
         {
             parentCategories.Clear();
+            recursiveError = false;
             TreeItem root = new(this, 0)
             {
                 Name = "Root",
