@@ -1382,7 +1382,8 @@ namespace Autodesk.Map.IM.Data.Explorer {
 
 			if(AddTable.InsertRow(ref row)) {
 				// Hashtable.Add throws when the hash is already present. That happens after the
-				// row has been inserted. The item's ID property is not set to the new row id here.
+				// row has been inserted. The item's ID property is set to the new row id here.
+				item.ID = nextID;
 				_items.Add(item.GetHashCode(), item);
 
 				return		true;
