@@ -227,9 +227,13 @@ namespace Autodesk.Map.IM.Data.Explorer
 
         protected internal override void OnDeleting()
         {
-            // Clears only the fresh list that ChildGroups returns; child groups themselves are
-            // left untouched.
-            ChildGroups.Clear();
+            // Child groups are detached, so none keeps a GROUP_ID pointing at the deleted group.
+            // ToList copies them first, since the update moves them in the GROUP_ID index.
+            foreach (TreeGroup child in ChildGroups.ToList())
+            {
+                child[ATTR_GROUP_ID] = null;
+                child.Update();
+            }
             // Iterates backwards so RemoveAt does not shift entries still to be visited.
             for (int i = _explorer.GroupDefs.Count - 1; i >= 0; i--)
             {
