@@ -248,7 +248,7 @@ namespace Autodesk.Map.IM.Data.Explorer
             {
                 if (transaction != null)
                 {
-                    transaction.Commit();
+                    transaction.Rollback();
                     transaction.Dispose();
                 }
             }
