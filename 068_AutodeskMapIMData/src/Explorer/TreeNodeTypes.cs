@@ -345,7 +345,7 @@ namespace Autodesk.Map.IM.Data.Explorer
 
         public int IndexOf(string name)
         {
-            return _nodeTypesForName.IndexOfKey(name);
+            return _nodeTypesForID.IndexOfValue(_nodeTypesForName[name]);
         }
 
         public int IndexOf(long id)
