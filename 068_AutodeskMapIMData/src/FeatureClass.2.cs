@@ -699,15 +699,16 @@ namespace Autodesk.Map.IM.Data
                             List<FeatureEventArgs> successfulInsertedFeatureArgs = new List<FeatureEventArgs>();
                             for (int i = 0; i < cancelArgs.Count; i++)
                             {
-                                // Features whose rows were reported as failed get neither
-                                // OnInserted nor the after-insert rules. Canceled features were
-                                // never in cancelArgs.
+                                // Features whose rows were reported as failed, or that the
+                                // before-insert rules canceled, get neither OnInserted nor the
+                                // after-insert rules.
                                 if (failedInserts != null)
                                 {
                                     int failureIndex = cancelArgIndexToInsertingCanceledIndex[i];
                                     if (failedInserts.ContainsKey(failureIndex)) continue;
                                 }
                                 FeatureCancelEventArgs args = cancelArgs[i];
+                                if (args.Cancel) continue;
                                 FeatureEventArgs e = new FeatureEventArgs(args.Feature, args.DataDictionary, false, false);
                                 OnInserted(e);
                                 successfulInsertedFeatureArgs.Add(e);
@@ -809,8 +810,9 @@ namespace Autodesk.Map.IM.Data
 
                 object[][] retValues = null;
                 // Returned FIDs are applied in finally, so rows the database accepted before an
-                // exception still get their FIDs. retValues[i] belongs to features[i], and a null
-                // value leaves that feature's FID unchanged.
+                // exception still get their FIDs. Like values, retValues is column-major:
+                // retValues[0][i] belongs to features[i], and a null value leaves that feature's
+                // FID unchanged.
                 try
                 {
                     ITable.InsertBulkAndReturn(attributes, values, new[] { retColumn }, out retValues);
@@ -820,9 +822,9 @@ namespace Autodesk.Map.IM.Data
                     if (retValues != null)
                     {
                         var converter = ConverterFactory.GetConverter(typeof(long));
-                        for (int i = 0; i < retValues.Length; ++i)
+                        for (int i = 0; i < retValues[0].Length; ++i)
                         {
-                            var val = converter(retValues[i]);
+                            var val = converter(retValues[0][i]);
                             if (val != null)
                             {
                                 features[i].FID = (long)val;
