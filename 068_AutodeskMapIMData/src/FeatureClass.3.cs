@@ -190,8 +190,8 @@ namespace Autodesk.Map.IM.Data
 							}
 
 
-							// When every feature was cancelled, no statement runs, but the Updated
-							// loop and after-update rules still run over updatableList.
+							// When every feature was cancelled, no statement runs, but the
+							// after-update rules still run, with no features.
 							if (trueUpdatableList.Count != 0)
 							{
 								//
@@ -313,6 +313,10 @@ namespace Autodesk.Map.IM.Data
 
 							for (int i = 0; i < updatableList.Count; i++)
 							{
+								// Skip features cancelled by the before-update rules
+								if (updatableList[i].Cancel)
+									continue;
+
 								// Skip features whose update failed
 								if (errors != null)
 								{
@@ -322,8 +326,8 @@ namespace Autodesk.Map.IM.Data
 									int originalIndex = updatableIndexList[i];
 
 									// Failed features get no OnUpdated and are kept out of the
-									// after-update rules. Features cancelled by the rules are not
-									// filtered here.
+									// after-update rules. Features cancelled by the rules were
+									// skipped above.
 									if (errors.ContainsKey(originalIndex))
 										continue;
 								}
