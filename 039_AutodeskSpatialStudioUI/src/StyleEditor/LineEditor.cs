@@ -1024,6 +1024,7 @@ namespace Autodesk.Spatial.Studio.UI.StyleEditor
 				else
 				{
 					//clear all symbolizations from the rule
+					newSymbolizations = new ArrayList(newRule.LineSymbolization2Ds);
 					newRule.LineSymbolization2Ds.Clear();
 				}
 				linkLabelComposite.Enabled = captionBarApply.Checked;

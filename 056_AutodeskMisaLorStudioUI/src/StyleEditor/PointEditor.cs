@@ -169,7 +169,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
                 markSymbolEditor.Visible = true;
                 fontSymbolEditor.Visible = false;
                 w2DSymbolEditor.Visible = false;
-                panelMiddle.Height = frameHeight + symbolEditor.Height + markSymbolEditor.Height;
+                panelMiddle.Height = panelSymbolType.Height + symbolEditor.Height + markSymbolEditor.Height;
 
             } else if (newSymbolization.Symbol is FontSymbol) {
                 fontSymbolEditor.Symbol =
@@ -177,7 +177,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
                 markSymbolEditor.Visible = false;
                 fontSymbolEditor.Visible = true;
                 w2DSymbolEditor.Visible = false;
-                panelMiddle.Height = frameHeight + symbolEditor.Height + fontSymbolEditor.Height;
+                panelMiddle.Height = panelSymbolType.Height + symbolEditor.Height + fontSymbolEditor.Height;
 
             } else if (newSymbolization.Symbol is W2DSymbolX) {
                 w2DSymbolEditor.Symbol = 
@@ -187,7 +187,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor {
                 markSymbolEditor.Visible = false;
                 fontSymbolEditor.Visible = false;
                 w2DSymbolEditor.Visible = true;
-                panelMiddle.Height = frameHeight + symbolEditor.Height + w2DSymbolEditor.Height;
+                panelMiddle.Height = panelSymbolType.Height + symbolEditor.Height + w2DSymbolEditor.Height;
             }
 
             // The bottom panel is moved down under the resized middle panel before the form height
