@@ -19,6 +19,10 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
         {
             if( disposing )
             {
+                if (MisaLorStudio.GetInstance() != null)
+                {
+                    MisaLorStudio.GetInstance().SiteConnection.SessionChanged -= new EventHandler(SiteConnection_SessionChanged);
+                }
                 if (components != null) 
                 {
                     components.Dispose();

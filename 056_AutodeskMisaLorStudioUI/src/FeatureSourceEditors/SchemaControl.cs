@@ -320,6 +320,8 @@ namespace Autodesk.MisaLor.Studio.UI.FeatureSourceEditors
         {
             if (disposing && (components != null))
                 components.Dispose();
+            if (disposing && MisaLorStudio.GetInstance() != null)
+                MisaLorStudio.GetInstance().SiteConnection.SessionChanged -= new System.EventHandler(this.SiteConnection_SessionChanged);
             // Deletes the session scratch copy even when disposing is false.
             if (this.temporaryFeatureResource != null && this.temporaryIsScratchCopy)
             {
