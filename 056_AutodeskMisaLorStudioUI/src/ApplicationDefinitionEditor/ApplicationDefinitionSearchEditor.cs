@@ -544,7 +544,7 @@ namespace Autodesk.MisaLor.Studio.UI.ApplicationDefinitionEditor
             // Same width rule as the other panels, but the layer and filter boxes also leave room
             // for their buttons. Example: xPos 380, button 30, spacing 5 gives a box width of 345
             // with the button at its right edge plus 5.
-            int xPos = (this.Right - this.textboxLayer.Left - MisaLorStudio.TextFieldRightMargin);
+            int xPos = (this.ClientSize.Width - this.textboxLayer.Left - MisaLorStudio.TextFieldRightMargin);
             if (xPos > MisaLorStudio.MaxTextFieldWidth) xPos = MisaLorStudio.MaxTextFieldWidth;
 
             this.promptTextbox.Width = xPos;

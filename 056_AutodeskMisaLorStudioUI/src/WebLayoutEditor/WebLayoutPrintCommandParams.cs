@@ -231,9 +231,9 @@ namespace Autodesk.MisaLor.Studio.UI.WebLayoutEditor
 
         private void WebLayoutPrintCommandParams_Resize(object sender, EventArgs e)
         {
-            // For example, Right 400, tree Left 100 and margin 10 give a width of 290, which is
+            // For example, client width 400, tree Left 100 and margin 10 give a width of 290, which is
             // then capped at MaxTextFieldWidth.
-            int width = this.Right - treeViewPrintLayoutOptions.Left - MisaLorStudio.TextFieldRightMargin;
+            int width = this.ClientSize.Width - treeViewPrintLayoutOptions.Left - MisaLorStudio.TextFieldRightMargin;
             if (width > MisaLorStudio.MaxTextFieldWidth)
             {
                 width = MisaLorStudio.MaxTextFieldWidth;
