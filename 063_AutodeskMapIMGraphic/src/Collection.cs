@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Graphic
 
             var assembly = Assembly.GetAssembly(typeof(SimpleGeometry));
             var serializersMap = new Dictionary<String, XmlSerializer>(StringComparer.Ordinal);
-            reader.ReadStartElement(CollectionElement);
+            reader.ReadStartElement();
             reader.MoveToContent();
             // Stopping on None as well ends the loop at end of input instead of spinning on
             // truncated XML.

@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Graphic
     public class MultiPoint : CompoundGeometry<Point>, IXmlSerializable
     {
         /// <summary>
-        /// Element name that ReadXml expects for the wrapper start tag.
+        /// Default element name of the wrapper start tag; ReadXml accepts the wrapper under any name.
         /// </summary>
         internal const string MultiPointElement = "MultiPoint";
 
@@ -64,7 +64,7 @@ namespace Autodesk.Map.IM.Graphic
             }
 
             var serializer = new XmlSerializer(typeof(Point));
-            reader.ReadStartElement(MultiPointElement);
+            reader.ReadStartElement();
 
             reader.MoveToContent();
 

@@ -13,7 +13,7 @@ namespace Autodesk.Map.IM.Graphic
     public class MultiPolygon : CompoundGeometry<Polygon>, IXmlSerializable
     {
         /// <summary>
-        /// Element name that ReadXml expects for the wrapper start tag.
+        /// Default element name of the wrapper start tag; ReadXml accepts the wrapper under any name.
         /// </summary>
         internal const string MultiPolygonElement = "MultiPolygon";
 
@@ -67,7 +67,7 @@ namespace Autodesk.Map.IM.Graphic
 
             XmlSerializer serializer = new XmlSerializer(typeof(Polygon));
 
-            reader.ReadStartElement(MultiPolygonElement);
+            reader.ReadStartElement();
             reader.MoveToContent();
 
             // None ends the loop on truncated input so it cannot spin forever.

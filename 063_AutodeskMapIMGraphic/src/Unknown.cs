@@ -726,7 +726,7 @@ namespace Autodesk.Map.IM.Graphic
         return;
       }
 
-      reader.ReadStartElement(UnknownElementName);
+      reader.ReadStartElement();
 
       reader.MoveToContent();
 
