@@ -185,6 +185,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
         private void PageLoaded(object sender, RoutedEventArgs e)
         {
             ChangeUIControlsState(false);
+            profileFeatureList.Columns.Clear();
             InitalReadOnlyGridView(profileFeatureList);
             AddDefinitionDetailIntoDataGrid(UiContextData.ProfileDetailsFeatures, profileFeatureList, UiContextData.Document.Connection);
             InitialConnectorLineFC();

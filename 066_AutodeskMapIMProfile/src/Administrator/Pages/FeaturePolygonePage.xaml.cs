@@ -169,6 +169,7 @@ namespace Autodesk.Map.IM.Profile.Administrator.Pages
         private void PageLoaded(object sender, RoutedEventArgs e)
         {
             ChangeUIControlsState(false);
+            profileFeatureList.Columns.Clear();
             FeatureLinePage.InitalReadOnlyGridView(profileFeatureList);
             AddDefinitionDetailIntoDataGrid(UiContextData.ProfileDetailsFeatures, profileFeatureList, UiContextData.Document.Connection);
             InitialFeatureClassList();            
