@@ -70,10 +70,12 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
         protected static Control CreateEntry(Dialog dialog, MetaDataInformation info, object[] row, int[] indexes)
         {
             Control control;
-            int classNameIndex = info.IndexOf("CLASSNAME");
-            // A CLASSNAME that is not a string, such as a database null, maps to Unknown and
-            // produces a plain Control instead of failing.
-            var type = row[classNameIndex] is string ? Control.GetControlClassNameType((string)row[classNameIndex]) : ControlClassNameType.Unknown;
+            // The CLASSNAME field index is mapped to its position in the loaded row; -1 if it was
+            // not loaded.
+            int classNameIndex = Array.IndexOf(indexes, info.IndexOf("CLASSNAME"));
+            // A missing CLASSNAME or one that is not a string, such as a database null, maps to
+            // Unknown and produces a plain Control instead of failing.
+            var type = classNameIndex >= 0 && row[classNameIndex] is string ? Control.GetControlClassNameType((string)row[classNameIndex]) : ControlClassNameType.Unknown;
             switch (type)
             {
             case ControlClassNameType.SqlTextBox:
