@@ -115,14 +115,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
             if (other == null)
                 return false;
 
-            // Two entries are equal only when both have an ID and the IDs match. An entry without
-            // an ID never equals another entry.
+            // Two entries are equal when both have an ID and the IDs match. An entry without an
+            // ID equals only itself.
             long? thisId = GetNullable<long>(ATTR_ID);
             long? otherId = other.GetNullable<long>(ATTR_ID);
             if (thisId.HasValue && otherId.HasValue)
                 return thisId.Value == otherId.Value;
 
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         /// <summary>

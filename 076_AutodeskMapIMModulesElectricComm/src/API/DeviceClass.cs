@@ -117,13 +117,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
             if (other == null)
                 return false;
 
-            // Rows are equal only when both have an ID; if either ID is null the comparison yields
-            // false, because other is known to be non-null here.
+            // Rows are equal when both have an ID and the IDs match; if either ID is null only the
+            // same instance is equal.
             long? thisID = GetNullable<long>(ATTR_ID);
             long? otherID = other.GetNullable<long>(ATTR_ID);
             if (thisID != null && otherID != null)
                 return (long)thisID == (long)otherID;
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         #endregion

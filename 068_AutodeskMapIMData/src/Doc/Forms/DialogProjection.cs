@@ -36,8 +36,8 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
         }
 
         /// <summary>
-        /// Records without an ID, such as ones not yet stored, never compare equal, even to
-        /// themselves by this method.
+        /// Records without an ID, such as ones not yet stored, compare equal only to
+        /// themselves.
         /// </summary>
         public bool Equals(DialogProjection other)
         {
@@ -47,7 +47,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
             if (thisID.HasValue && otherID.HasValue)
                 return thisID.Value == otherID.Value;
             else
-                return other == null;
+                return ReferenceEquals(this, other);
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
         }
 
         /// <summary>
-        /// Equality needs IDs on both sides; a record without an ID never equals another record.
+        /// Equality needs IDs on both sides; a record without an ID equals only itself.
         /// </summary>
         public bool Equals(DialogUser other)
         {
@@ -58,7 +58,7 @@ namespace Autodesk.Map.IM.Data.Doc.Forms
             if (thisID.HasValue && otherID.HasValue)
                 return thisID.Value == otherID.Value;
             else
-                return other == null;
+                return ReferenceEquals(this, other);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
 
         /// <summary>
         /// Two items are equal when both ID values are non-null and match ordinally. When either ID
-        /// is null the result is false, because other is already known to be non-null.
+        /// is null only the same instance is equal.
         /// </summary>
         public bool Equals(MenuItem other)
         {
@@ -59,8 +59,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
             if (thisKey != null && otherKey != null)
                 return thisKey.Equals(otherKey);
 
-            // other is non-null at this point, so this line always returns false.
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         /// <summary>
@@ -94,8 +93,8 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         public override int GetHashCode()
         {
             // Hashing by ID keeps equal items in the same hash bucket; an item whose ID is null
-            // throws here.
-            return ID.GetHashCode();
+            // hashes by reference identity.
+            return ID != null ? ID.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
 #endregion ReSharper generated code

@@ -39,8 +39,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         }
 
         /// <summary>
-        /// Equality rests only on ID; it is false when either ID is null, even if the two
-        /// references are the same object.
+        /// Equality rests only on ID; when either ID is null, only the same object is equal.
         /// </summary>
         public bool Equals(MenuItemFilter other)
         {
@@ -54,8 +53,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
             if (thisKey != null && otherKey != null)
                 return thisKey.Equals(otherKey);
 
-            // other is non-null at this point, so this always yields false.
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         /// <summary>
@@ -88,8 +86,8 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         /// </returns>
         public override int GetHashCode()
         {
-            // Throws when ID is null; equal filters hash alike because both use ID.
-            return ID.GetHashCode();
+            // Equal filters hash alike because both use ID; without an ID, by reference identity.
+            return ID != null ? ID.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
 #endregion ReSharper generated code

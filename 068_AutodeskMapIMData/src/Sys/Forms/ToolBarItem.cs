@@ -56,7 +56,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         }
 
         /// <summary>
-        /// Matches on ID only. A null ID on either side gives false, even for the same instance.
+        /// Matches on ID only. With a null ID on either side, only the same instance matches.
         /// </summary>
         public bool Equals(ToolBarItem other)
         {
@@ -70,8 +70,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
             if (thisKey != null && otherKey != null)
                 return thisKey.Equals(otherKey);
 
-            // other is non-null at this point, so the result is always false.
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         /// <summary>
@@ -104,8 +103,8 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         /// </returns>
         public override int GetHashCode()
         {
-            // Hashes by ID to stay consistent with Equals; a null ID throws.
-            return ID.GetHashCode();
+            // Hashes by ID to stay consistent with Equals; a null ID hashes by reference identity.
+            return ID != null ? ID.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
 #endregion ReSharper generated code

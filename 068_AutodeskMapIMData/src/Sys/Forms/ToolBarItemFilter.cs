@@ -44,7 +44,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         }
 
         /// <summary>
-        /// Equality uses only the ID. It returns false when either ID is null.
+        /// Equality uses only the ID. When either ID is null, only the same instance is equal.
         /// </summary>
         public bool Equals(ToolBarItemFilter other)
         {
@@ -58,8 +58,7 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
             if (thisKey != null && otherKey != null)
                 return thisKey.Equals(otherKey);
 
-            // other is non-null at this point, so this always returns false.
-            return other == null;
+            return ReferenceEquals(this, other);
         }
 
         /// <summary>
@@ -92,8 +91,8 @@ namespace Autodesk.Map.IM.Data.Sys.Forms
         /// </returns>
         public override int GetHashCode()
         {
-            // Throws for a null ID; it agrees with Equals because both use ID.
-            return ID.GetHashCode();
+            // It agrees with Equals because both use ID; a null ID hashes by reference identity.
+            return ID != null ? ID.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
 #endregion ReSharper generated code
