@@ -91,13 +91,12 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
 
     /// <summary>
     /// Detaches cached settings when meta tables are cleared and unhooks itself so it fires once
-    /// per subscription. It removes the IDatabaseSettings entry, not the IDocumentSettings key
-    /// attached above.
+    /// per subscription.
     /// </summary>
     private static void MetaTablesCleared(object sender, EventArgs e)
     {
         var tb = (TBConnection)sender;
-        tb.RemoveAttachedData(typeof(IDatabaseSettings));
+        tb.RemoveAttachedData(typeof(IDocumentSettings));
         tb.MetaTablesCleared -= MetaTablesCleared;
     }
   }

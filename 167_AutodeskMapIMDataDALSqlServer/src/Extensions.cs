@@ -97,7 +97,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer
         private static void MetaTablesCleared([NotNull] object sender, [NotNull] EventArgs e)
         {
             TBConnection tbCon = (TBConnection) sender;
-            tbCon.RemoveAttachedData(typeof (Autodesk.Map.IM.Data.DAL.Sys.IDatabaseSettings));
+            tbCon.RemoveAttachedData(typeof (Autodesk.Map.IM.Data.DAL.Sys.IDocumentSettings));
             tbCon.MetaTablesCleared -= MetaTablesCleared;
         }
     }
