@@ -78,6 +78,11 @@ namespace Autodesk.Map.IM.Config.Tests
             string saved = File.ReadAllText(file);
             Assert.Contains("\"dlg_OpenFolder\": \"/data\"", saved);
             Assert.Contains("\"MenuShowLogCheckState\": false", saved);
+
+            // A later save through the App manager, loaded before this change, keeps the user's change.
+            user.Set("dlg_OpenFolder", "/other");
+            app.Set("ExtendedMenuItemsForDevelopers", false);
+            Assert.Contains("\"dlg_OpenFolder\": \"/other\"", File.ReadAllText(file));
         }
     }
 }

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Autodesk.Map.IM.Data.DAL;
 using Autodesk.Map.IM.Data.DAL.Oracle;
+using Autodesk.Map.IM.Data.DAL.Oracle.Schema;
 using Autodesk.Map.IM.Data.DAL.Oracle.Spatial;
+using Autodesk.Map.IM.Data.Provider;
 using Autodesk.Map.IM.Data.UnitSupport;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.Graphic.Exceptions;
@@ -71,6 +74,20 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Tests
                 OracleSpatialGeomFactory.Instance.CreateDatabaseValues(null, 4, new BoundingCube(0, 0, 1, 1)));
 
             Assert.Contains("dimensions", error.Message);
+        }
+
+        [Fact]
+        public void SqlTextTakesOracleNumbersForBooleansAndNamesTheFourthDimensionM()
+        {
+            // No Oracle server here: the builder is made without its connection, which these two calls do not use.
+            var builder = (OracleSqlBuilder)FormatterServices.GetUninitializedObject(typeof(OracleSqlBuilder));
+            Assert.Equal("1", builder.GetSqlLiteral(true, DbDataType.Boolean, null));
+            Assert.Equal("0", builder.GetSqlLiteral(0, DbDataType.Boolean, null));
+
+            var dims = new DimensionalInfo[4];
+            for (int i = 0; i < dims.Length; i++)
+                dims[i] = (DimensionalInfo)Activator.CreateInstance(typeof(DimensionalInfo), true);
+            Assert.EndsWith("SDO_DIM_ELEMENT('Z', 0, 0, 0), SDO_DIM_ELEMENT('M', 0, 0, 0))", OracleSqlBuilder.ConvertToString(dims));
         }
 
         [Theory]

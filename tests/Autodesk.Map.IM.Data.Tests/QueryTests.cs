@@ -30,6 +30,16 @@ namespace Autodesk.Map.IM.Data.Tests
         }
 
         [Fact]
+        public void SmallestLongAndMillisecondsSurviveParseAndSerialize()
+        {
+            string smallestLong = "SELECT \"r\".\"FID\" FROM \"ROADS\" \"r\" WHERE \"r\".\"FID\" = -9223372036854775808";
+            Assert.Equal(smallestLong, Query.Parse(smallestLong).Serialize());
+
+            string timestamp = "SELECT \"r\".\"FID\" FROM \"ROADS\" \"r\" WHERE \"r\".\"OPENED\" = TIMESTAMP '2020-01-02 10:00:00.570'";
+            Assert.Equal(timestamp, Query.Parse(timestamp).Serialize());
+        }
+
+        [Fact]
         public void OrInsideAndKeepsItsBrackets()
         {
             var lanes = new QField(Roads, "LANES");

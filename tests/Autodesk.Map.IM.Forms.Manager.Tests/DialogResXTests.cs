@@ -96,5 +96,25 @@ namespace Autodesk.Map.IM.Forms.Manager.Tests
             Assert.Equal(40L, Convert.ToInt64(Scalar("select WIDTH from TB_GN_CONTROL where ID = 10")));
             Assert.Equal(20L, Convert.ToInt64(Scalar("select HEIGHT from TB_GN_CONTROL where ID = 10")));
         }
+
+        [Fact]
+        public void CaptionsWithMarkupCharactersAndATabWithoutANameComeBackFromTheFile()
+        {
+            Execute("update TB_GN_DIALOG set CAPTION = 'Pipe & <Duct>' where ID = 5");
+            Execute("update TB_GN_CONTROL set CAPTION = 'Length & Width' where ID = 10");
+            // REGISTERNAMES names one tab, a control sits on the second
+            Execute("insert into TB_GN_CONTROL (ID, DIALOG_ID, NAME, CAPTION, CLASSNAMESPACE, CLASSNAME, TABID, BASEVISIBILITY, LEFT, TOP, WIDTH, HEIGHT) " +
+                    "values (11, 5, 'OWNER', 'Owner', 'Autodesk.Map.IM.Forms.DialogControls', 'TextBox', 2, 1, 50, 33, 40, 20)");
+            new DialogResXExport(connection) { OutputDirectory = folder }.Run();
+            // a translator's own entry without an object part
+            File.WriteAllText(folder + "PIPE.resx", File.ReadAllText(folder + "PIPE.resx").Replace("</root>", " <data name=\"Remark\"><value>x</value></data>\n</root>"));
+
+            Execute("update TB_GN_DIALOG set CAPTION = 'changed' where ID = 5");
+            Execute("update TB_GN_CONTROL set CAPTION = 'changed' where ID = 10");
+            new DialogResXImport(connection) { InputDirectory = folder }.Run();
+
+            Assert.Equal("Pipe & <Duct>", Scalar("select CAPTION from TB_GN_DIALOG where ID = 5"));
+            Assert.Equal("Length & Width", Scalar("select CAPTION from TB_GN_CONTROL where ID = 10"));
+        }
     }
 }

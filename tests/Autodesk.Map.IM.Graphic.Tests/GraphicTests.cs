@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml.Serialization;
 using Autodesk.Map.IM.Exception;
 using Autodesk.Map.IM.Graphic;
 using Autodesk.Map.IM.TbpReader;
@@ -55,6 +56,40 @@ namespace Autodesk.Map.IM.Graphic.Tests
         {
             var bounds = new LineString(new[] { new LinePoint(1, 5, 2), new LinePoint(-3, 4, 7), new LinePoint(2, -1, 0.0) }).Bounds;
             Assert.Equal(new BoundingCube(-3, -1, 0, 2, 5, 7), bounds);
+        }
+
+        [Fact]
+        public void BoundsTakeTheEndOfAnArcWhoseThreePointsLieOnALine()
+        {
+            var line = new LineString(new[]
+            {
+                new LinePoint(0, 0, Interpretations.ArcBegin), new LinePoint(1, 0, Interpretations.ArcMidpoint),
+                new LinePoint(5, 0, Interpretations.ArcEnd)
+            });
+            Assert.Equal(5, line.Bounds.MaxX);
+        }
+
+        public class GeometryHolder
+        {
+            public Polygon Area;
+            public MultiLineString Lines;
+        }
+
+        [Fact]
+        public void GeometriesRoundTripThroughXmlAsPropertiesOfAnotherClass()
+        {
+            var holder = new GeometryHolder
+            {
+                Area = SquareWithHole(),
+                Lines = new MultiLineString(new[] { new LineString(new[] { new LinePoint(0, 0), new LinePoint(3, 4) }) })
+            };
+            var serializer = new XmlSerializer(typeof(GeometryHolder));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, holder);
+
+            var read = (GeometryHolder)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(holder.Area, read.Area);
+            Assert.Equal(holder.Lines[0], read.Lines[0]);
         }
 
         [Fact]

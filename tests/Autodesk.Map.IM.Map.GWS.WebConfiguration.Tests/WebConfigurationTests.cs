@@ -29,6 +29,21 @@ namespace Autodesk.Map.IM.Map.GWS.WebConfiguration.Tests
         }
 
         [Fact]
+        public void ApplicationDefinition_FixPassesCommentsInContainersAndKeepsItsWidgetsOnASecondRun()
+        {
+            var definition = new ApplicationDefinition("<ApplicationDefinition><WidgetSet><Container><Name>Toolbar</Name><!-- tools -->" +
+                "<Item><Function>Widget</Function><Widget>Print</Widget></Item></Container></WidgetSet></ApplicationDefinition>");
+            definition.Fix();
+            var again = new ApplicationDefinition(definition.GetDefinition());
+            again.Fix();
+
+            var doc = new XmlDocument();
+            doc.LoadXml(again.GetDefinition());
+            foreach (string type in new[] { "TBAppMenus", "FeatureEditorAndSnap", "QuickPlot", "FeatureInspector" })
+                Assert.Equal(1, doc.SelectNodes("//Widget[Type='" + type + "']").Count);
+        }
+
+        [Fact]
         public void LayerDefinition_AddsMissingMappingsBeforeTheGeometry()
         {
             const string layer =

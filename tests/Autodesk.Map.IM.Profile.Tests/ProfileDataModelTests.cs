@@ -44,5 +44,26 @@ namespace Autodesk.Map.IM.Profile.Tests
             Assert.Equal("Main street", profile.Title);
             Assert.NotNull(connection.FeatureClasses["TB_PROFILE_AXIS"].Attributes["FID_PROFILE"]);
         }
+
+        [Fact]
+        public void AnAttributeRemovedFromADetailStaysRemovedAfterSaving()
+        {
+            document.Install<ProfileUpdatePlugIn>();
+            var dao = new API.DefinitionDao<API.DefinitionDetail>(document.Connection);
+            API.DefinitionDetail detail = dao.CreateOne();
+            detail.ID = dao.NextID().ToString();
+            string id = detail.ID;
+            detail.Attributes = new System.Collections.Generic.List<API.Definition.Attribute>
+            {
+                new API.Definition.Attribute("NAME", "a"), new API.Definition.Attribute("OWNER", "b")
+            };
+            dao.Save(detail);
+
+            detail = dao.LoadByID(id);
+            detail.Attributes = new System.Collections.Generic.List<API.Definition.Attribute> { new API.Definition.Attribute("NAME", "a") };
+            dao.Update(detail);
+
+            Assert.Equal("NAME", Assert.Single(dao.LoadByID(id).Attributes).Name);
+        }
     }
 }

@@ -172,6 +172,45 @@ namespace Autodesk.Map.IM.Templates.Tests
             return importer;
         }
 
+        /// <summary>The template management form's tree over the connection's templates.</summary>
+        private Autodesk.Map.IM.Templates.Forms.TemplateTreeController Tree(System.Windows.Forms.TreeView view)
+        {
+            var tree = (Autodesk.Map.IM.Templates.Forms.TemplateTreeController)Activator.CreateInstance(typeof(Autodesk.Map.IM.Templates.Forms.TemplateTreeController),
+                BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { connection, view }, null);
+            tree.LoadTemplates();
+            return tree;
+        }
+
+        [Fact]
+        public void ANewTemplateNodeMadeAgainAfterTheLastOneWasRemovedShowsInTheTree()
+        {
+            using (var view = new System.Windows.Forms.TreeView())
+            {
+                var tree = Tree(view);
+                tree.RemoveNode(tree.CreateTemporaryTemplateNode(Pole, true));
+
+                var again = tree.CreateTemporaryTemplateNode(Pole, true);
+
+                Assert.Same(view, again.TreeViewNode.TreeView);
+            }
+        }
+
+        [Fact]
+        public void CheckingTheChildrenOfTheRootForTemplatesChecksEveryTemplate()
+        {
+            Template pair = CreatePair();
+            using (var view = new System.Windows.Forms.TreeView())
+            {
+                var tree = Tree(view);
+
+                new Autodesk.Map.IM.Templates.Forms.CheckedVisitor(typeof(Autodesk.Map.IM.Templates.Forms.TemplateNode))
+                    .SetCheckChildren(tree.GetTreeNode(view.Nodes[0]), true);
+
+                Assert.All(tree.GetTemplateNodes(pair), node => Assert.True(node.Checked));
+                Assert.NotEmpty(tree.GetTemplateNodes(pair));
+            }
+        }
+
         [Fact]
         public void ADuplicatedTemplateIsExportedAndImportedBackUnderTheNextFreeName()
         {
