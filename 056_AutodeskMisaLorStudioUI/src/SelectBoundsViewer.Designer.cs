@@ -11,6 +11,10 @@ namespace Autodesk.MisaLor.Studio.UI
             {
                 components.Dispose();
             }
+            if (disposing && MisaLorStudio.GetInstance() != null)
+            {
+                MisaLorStudio.GetInstance().SiteConnection.SessionChanged -= new System.EventHandler(SiteConnection_SessionChanged);
+            }
             base.Dispose(disposing);
         }
 

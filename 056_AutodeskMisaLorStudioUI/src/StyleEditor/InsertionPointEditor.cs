@@ -188,6 +188,7 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 		{
 			if (disposing)
 			{
+				Application.Idle -= new EventHandler( Application_Idle );
 				if(components != null)
 				{
 					components.Dispose();

@@ -505,9 +505,18 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor
 			}
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				Application.Idle -= new EventHandler(Application_Idle);
+			}
+			base.Dispose(disposing);
+		}
+
 		/// <summary>
 		/// This handler is attached in the constructor to the static Application.Idle event and is
-		/// not detached in the code shown, so it keeps this control referenced.
+		/// detached in Dispose.
 		/// </summary>
 		void Application_Idle(object sender, EventArgs e)
 		{

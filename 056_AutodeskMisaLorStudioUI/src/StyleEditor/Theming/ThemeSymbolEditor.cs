@@ -95,8 +95,17 @@ namespace Autodesk.MisaLor.Studio.UI.StyleEditor.Theming
                                                                EnumLocalizer.GetDisplayValue(Autodesk.Gis.ObjectModels.LayerDefinition.SizeContext.DeviceUnits) });
 
             // This subscription is to a static event and keeps the control reachable until it is
-            // removed.
+            // removed in Dispose.
             Application.Idle += new EventHandler(Application_Idle);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Application.Idle -= new EventHandler(Application_Idle);
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>
