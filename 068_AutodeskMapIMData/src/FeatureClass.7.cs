@@ -113,12 +113,12 @@ namespace Autodesk.Map.IM.Data
 
         // A rounding rule only counts if its first parameter parses as an invariant-culture
         // integer; otherwise decimal places come from SDOTolerance. Multiply by 10 until the value
-        // reaches 1, counting steps, then subtract one. Example: tolerance 0.001 becomes 0.01,
-        // 0.1, 1.0 after three steps, giving 2 decimal places. A tolerance of 1 or more never
-        // enters the loop and yields -1.
+        // reaches 1, counting steps. Example: tolerance 0.001 becomes 0.01,
+        // 0.1, 1.0 after three steps, giving 3 decimal places. A tolerance of 1 or more never
+        // enters the loop and yields 0.
         if(-1 == decimalPlaces)
         {
-          decimalPlaces = 0;
+          decimalPlaces = 1;
           double sdoTolerance = SDOTolerance;
           while (sdoTolerance < 1)
           {
