@@ -301,7 +301,7 @@ namespace Autodesk.Map.IM.Data
         {
             // Wraps each base row in a Feature. The explicit IEnumerable<Feature> enumerator and
             // the Row enumerator below therefore yield the same wrapped features.
-            IEnumerator<Row> baseEnumerator = GetBaseEnumerator();
+            using (IEnumerator<Row> baseEnumerator = GetBaseEnumerator())
             while (baseEnumerator.MoveNext())
             {
                 yield return new Feature(baseEnumerator.Current);
@@ -311,7 +311,7 @@ namespace Autodesk.Map.IM.Data
         /// <inheritdoc />
         protected override IEnumerator<Row> GetRowEnumerator()
         {
-            IEnumerator<Row> baseEnumerator = GetBaseEnumerator();
+            using (IEnumerator<Row> baseEnumerator = GetBaseEnumerator())
             while (baseEnumerator.MoveNext())
             {
                 yield return new Feature(baseEnumerator.Current);
