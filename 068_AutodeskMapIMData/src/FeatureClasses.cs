@@ -726,9 +726,9 @@ namespace Autodesk.Map.IM.Data
         {
             lock (entries)
             {
-                // With the connection open, the existing objects are kept and only their caches
-                // are cleared. With it closed, the map is discarded and rebuilt on the next
-                // access.
+                // With the connection open, the existing objects are kept, their caches are
+                // cleared and the map is rebuilt from the entries. With it closed, the map is
+                // discarded and rebuilt on the next access.
                 if (Connection.IsOpen)
                 {
                     if (featureClasses != null)
@@ -737,6 +737,8 @@ namespace Autodesk.Map.IM.Data
                         {
                             fc.ResetCachedData();
                         }
+
+                        Load();
                     }
                 }
                 else
