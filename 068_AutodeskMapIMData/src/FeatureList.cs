@@ -289,11 +289,10 @@ namespace Autodesk.Map.IM.Data
                 return 1;
             }
 
-			// The differences are cut to int, so a gap beyond the int range can wrap and flip the
-			// sign, giving an order that is not consistent.
+			// The values are compared directly, so any gap between them keeps a consistent order.
 			return _sortByFIDs
-					? (int)(a.FID - b.FID)
-					: (int)(a.FeatureClass.ID - b.FeatureClass.ID);
+					? a.FID.CompareTo(b.FID)
+					: a.FeatureClass.ID.CompareTo(b.FeatureClass.ID);
 		}
 		#endregion
 
