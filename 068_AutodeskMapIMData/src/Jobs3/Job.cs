@@ -511,6 +511,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 					if (transactionOpenedInternally)
 					{
 						Connection.Jobs.CommitJobTransaction();
+						transactionOpenedInternally = false;
 					}
 
 					// OnAfterJobSwitch
@@ -781,7 +782,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
 				HashMap<long, JobTopicState> states = new HashMap<long, JobTopicState>();
 				foreach (JobTopicState state in topic.States)
 				{
-					states.Add(state.ID, state);
+					states.Add(state.JobStateID, state);
 				}
 				topicStates.Add(topic.Topic, states);
 
@@ -846,8 +847,8 @@ namespace Autodesk.Map.IM.Data.Jobs3
 			{
 				throw new ArgumentNullException("featuresToExtract");
 			}
-			// A negative ID means the target job has not been saved yet.
-			if (jobToExtractTo.ID < 0)
+			// A missing or negative ID means the target job has not been saved yet.
+			if (jobToExtractTo.GetNullable<long>(ATTR_ID) == null || jobToExtractTo.ID < 0)
 			{
 				throw new InvalidOperationException(Resources.JobMustBeInDb);
 			}
