@@ -45,10 +45,15 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
             {
                 throw new ArgumentNullException("job");
             }
-            // No transaction and no release of a previous lock here; the job is remembered even if
-            // it is global and got no row.
+            // No transaction here; a previously locked job is released first, and the job is
+            // remembered even if it is global and got no row.
             try
             {
+                if (this.lockedJob != null && this.lockedJob != job)
+                {
+                    ReleaseLock(this.lockedJob);
+                    this.lockedJob = null;
+                }
                 if (IsGlobalJob(job) == false)
                 {
                     this.jobLockingTable.InsertRow(job);
@@ -68,6 +73,7 @@ namespace Autodesk.Map.IM.Data.Jobs3.JobLocking
                 // The job locked here is released before control goes back to the permanent
                 // strategy.
                 ReleaseLock(this.lockedJob);
+                this.lockedJob = null;
             }
             catch (System.Exception e)
             {
