@@ -321,8 +321,8 @@ namespace Autodesk.Map.IM.Data.Jobs3
             if (this.IsInstanceDisposed(false))
                 return;
 
-            // On a closed or disposed connection no clearing is done and the instance is not
-            // removed from the list.
+            // On a closed or disposed connection no clearing is done; on a closed connection the
+            // instance is still removed from the list.
             if (this.Connection.IsOpen && !this.Connection.IsDisposed)
             {
                 // Locks the connection as well, so the clear and the removal happen as one step
@@ -330,6 +330,13 @@ namespace Autodesk.Map.IM.Data.Jobs3
                 lock (this.Connection)
                 {
                     this.ClearExclusion();
+                    GetInstances(this.Connection).Remove(this);
+                }
+            }
+            else if (!this.Connection.IsDisposed)
+            {
+                lock (lockObject)
+                {
                     GetInstances(this.Connection).Remove(this);
                 }
             }
