@@ -182,9 +182,9 @@ namespace Autodesk.Map.IM.Data.Jobs3 {
 			
 			// Both must be empty
 			if (string.IsNullOrEmpty (pw)) {
-				// With no stored password, only a null or empty input matches. string.Equals would
-				// see "" and null as different, so the stored value is compared as it is.
-				return string.Equals(pw, password);
+				// With no stored password, only a null or empty input matches. Empty input was
+				// already turned into null above, so only the input is checked.
+				return password == null;
 			}
 			
 			// If password not empty and stored pw is not empty we need to compare encrypted passwords
