@@ -618,7 +618,7 @@ namespace Autodesk.Map.IM.Data.Jobs3
         {
           if (transaction != null)
           {
-            transaction.Commit();
+            transaction.Rollback();
           }
         }
         catch
