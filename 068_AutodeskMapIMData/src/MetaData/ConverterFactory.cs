@@ -511,6 +511,11 @@ namespace Autodesk.Map.IM.Data.MetaData
                 return Guid.Empty;
             }
 
+            if (obj is Guid)
+            {
+                return obj;
+            }
+
             // Here we use cast to throw exception if not satisfied.
             return new Guid((string)obj);
         }
