@@ -347,8 +347,9 @@ namespace Autodesk.Map.IM.Data.MetaData
                 // The lock is taken on the array that data refers to when the call starts, and
                 // data is replaced further down. The finally block therefore releases oldData, the
                 // object actually locked, and not the new array.
-                Monitor.Enter(data);
-                oldData = data;
+                FieldValue[] lockedData = data;
+                Monitor.Enter(lockedData);
+                oldData = lockedData;
                 
                 // With an equal description, only the reference is swapped and the existing values
                 // are kept as they are.
