@@ -2029,6 +2029,7 @@ namespace Autodesk.Map.IM.Data.MetaData
             }
 
             IndexData indexData;
+            lock (this.dataLock)
             while (true)
             {
                 if (dataCopy is null)
@@ -2094,6 +2095,7 @@ namespace Autodesk.Map.IM.Data.MetaData
             }
 
             IndexData indexData;
+            lock (this.dataLock)
             while (true)
             {
                 if (dataCopy is null)
