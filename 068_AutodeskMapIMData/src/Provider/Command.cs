@@ -400,10 +400,10 @@ namespace Autodesk.Map.IM.Data.Provider
             set
             {
                 var transaction = value as Transaction;
-                // Through the interface, only this library's Transaction wrapper is accepted. Null
-                // and foreign IDbTransaction implementations are rejected here, so the interface
-                // setter cannot clear the transaction.
-                if (transaction == null)
+                // Through the interface, only this library's Transaction wrapper is accepted.
+                // Foreign IDbTransaction implementations are rejected here; null clears the
+                // transaction.
+                if (value != null && transaction == null)
                     throw new ArgumentException(Resources.ExceptionTextInvalidTransactionType, "value");
                 Transaction = transaction;
             }
