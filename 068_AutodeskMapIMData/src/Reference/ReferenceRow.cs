@@ -849,6 +849,7 @@ namespace Autodesk.Map.IM.Data.Reference
         internal void AddReferenceRow(ReferenceRow refRow)
         {
             System.Collections.Generic.List<ReferenceRow> refRows = GetReferenceRows(refRow.Table);
+            refRows.Remove(refRow);
             refRows.Add(refRow);
             // The list is re-sorted after each add to keep the name order used by lookups.
             refRows.Sort(NAME_COMPARER);
