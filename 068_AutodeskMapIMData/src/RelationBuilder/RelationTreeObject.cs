@@ -44,15 +44,17 @@ namespace Autodesk.Map.IM.Data.RelationBuilder
                 return addBranch;
 
             // find all tables to which this one has relations
+            if (!passedTables.Contains(tableName))
+                passedTables.Add(tableName);
             foreach (Relation relation in connection.Relations[tableName, false, true])
             {
-                // passedTables belongs to this node only, so it removes duplicate parent tables
-                // among siblings but does not stop a table from reappearing deeper down, and
-                // cycles are not detected.
+                // passedTables is shared by the whole tree, so each table appears only once
+                // and cycles are not followed again.
                 if (!passedTables.Contains(relation.ParentTableName))
                 {
                     passedTables.Add(relation.ParentTableName);
                     RelationTreeElement child = new RelationTreeElement(connection, this, relation.ParentTableName, relation, false);
+                    child.passedTables = passedTables;
                     AddChild(child);
                 }
             }
