@@ -336,7 +336,8 @@ namespace Autodesk.Map.IM.Data
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      // Equals compares by table and attribute values, so only what equal rows share is hashed.
+      return this.Attributes.Count;
     }
 
     public void CopyValuesTo( [CanBeNull]Row target )
