@@ -113,22 +113,24 @@ namespace Autodesk.Map.IM.Data.SpatialQueryService
             }
             StringBuilder queryString = new StringBuilder();
             queryString.Append(String.Format("SDO_NN({0},{1}", firstGeom, secondGeom));
-            // Example: batch 10 with unit KM and number 5 gives "SDO_NN(a,b'sdo_batch_size=10
+            StringBuilder parameters = new StringBuilder();
+            // Example: batch 10 with unit KM and number 5 gives "SDO_NN(a,b,'sdo_batch_size=10
             // unit=KM',5 )".
             if (SdoBatchSize > 0)
-                queryString.AppendFormat(global::System.Globalization.CultureInfo.InvariantCulture,
-                    "'sdo_batch_size={0} ", SdoBatchSize);
-            // The builder already holds the "SDO_NN(" prefix, so its length is never zero and
-            // sdo_num_res is never written.
-            if (queryString.Length == 0 && SdoResultCount > 0)
-                queryString.AppendFormat(global::System.Globalization.CultureInfo.InvariantCulture,
+                parameters.AppendFormat(global::System.Globalization.CultureInfo.InvariantCulture,
+                    "sdo_batch_size={0} ", SdoBatchSize);
+            // sdo_num_res is written only when no sdo_batch_size was written.
+            if (parameters.Length == 0 && SdoResultCount > 0)
+                parameters.AppendFormat(global::System.Globalization.CultureInfo.InvariantCulture,
                     "sdo_num_res={0} ", SdoResultCount);
             // A null Unit throws here, because the constructor stores the value unchecked.
             if (Unit.Length > 0)
-                queryString.AppendFormat("unit={0}", Unit);
+                parameters.AppendFormat("unit={0}", Unit);
+            if (parameters.Length > 0 || !double.IsNaN(number))
+                queryString.AppendFormat(",'{0}'", parameters.ToString().Trim());
             if (!double.IsNaN(number))
                 queryString.AppendFormat(global::System.Globalization.CultureInfo.InvariantCulture,
-                   "',{0} ", Number);
+                   ",{0} ", Number);
             queryString.Append(")");
             // Trim removes only the outer whitespace; the inner spaces stay.
             return queryString.ToString().Trim();
