@@ -561,9 +561,8 @@ namespace Autodesk.Map.IM.Data.Sys
                 // Iterates over a copy because entries are removed from the list inside the loop.
                 foreach (ViewportView dvvp in dvwvpList.ToList())
                 {
-                    // Private viewport views and every unselected view are removed; only selected
-                    // public views remain.
-                    if (dvvp.IsPrivate || !dvvp.Selected)
+                    // Private viewport views are removed; public views remain.
+                    if (dvvp.IsPrivate)
                     {
                         dvwvpList.Remove(dvvp);
                     }
