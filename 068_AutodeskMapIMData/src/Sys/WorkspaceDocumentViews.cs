@@ -474,9 +474,14 @@ namespace Autodesk.Map.IM.Data.Sys
             //INFO: add the new workspace document view
             if (Insert(this.Count, wdv))
             {
-                // Returns the count read after Insert, not the item's index; for a workspace-bound
-                // list this list's count does not change.
-                return this.Count;
+                // A workspace-bound list writes through the connection's list, so the item is
+                // appended here as well; the new item is then the last entry.
+                if (this.workspace != null)
+                {
+                    workspaceDocumentViews.Add(wdv);
+                }
+
+                return this.Count - 1;
             }
 
             return -1;
