@@ -2660,7 +2660,10 @@ namespace Autodesk.Map.IM.Data
 
                 IDisposable jobsToDispose = _jobs;
                 if(jobsToDispose != null)
+                {
                     jobsToDispose.Dispose();
+                    _jobs = null;
+                }
                 if(_jobs == null)
                     _jobs = new Jobs(this);
 
@@ -4450,6 +4453,12 @@ namespace Autodesk.Map.IM.Data
 	            logger.Transaction.Commited -= TransactionOnCommitedDisposed;
 	            logger.Transaction.Disposed -= TransactionOnCommitedDisposed;
 	            logger.Dispose();
+
+	            UserTags.Remove(key);
+	            if(logger.OuterLogger != null)
+	            {
+	                UserTags.Add(key, logger.OuterLogger);
+	            }
 
 	            if(!this.TryGetLogger(transaction, out logger))
 	            {
