@@ -1450,9 +1450,9 @@ namespace Autodesk.Map.IM.Data
 				idArray, Attributes.PrimaryKey))
 			{
 				// The caller's condition is joined to each chunk's IN condition with "and". The
-				// caller's condition is not parenthesized, so a top-level "or" in it binds
-				// differently.
-				string whereWithIds = whereClause + " and " + pair.Key;                
+				// caller's condition is parenthesized, so a top-level "or" in it stays inside the
+				// id restriction.
+				string whereWithIds = "(" + whereClause + ") and " + pair.Key;                
 
 				Rows rowsFromSet = GetRows(withGeometry, whereWithIds, pair.Value);
 
@@ -1779,7 +1779,7 @@ namespace Autodesk.Map.IM.Data
 					// selected.
 					if (pkIndex < 0)
 					{
-						newRow = CreateReadRow(null);
+						newRow = new Row(this, Attributes, DBNull.Value);
 					}
 					else
 					{
