@@ -103,8 +103,7 @@ namespace Autodesk.Map.IM.Data
             }
             set
             {
-                // The long is stored as a double; values above 2^53 lose precision.
-                SetNullable(Units.ATTR_ID_UNIT_TYPE, value == null ? (double?)null : (double)value.GetValueOrDefault());
+                SetNullable(Units.ATTR_ID_UNIT_TYPE, value);
             }
         }
 
