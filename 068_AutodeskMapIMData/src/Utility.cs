@@ -522,8 +522,8 @@ namespace Autodesk.Map.IM.Data
 
         /// <summary>
         /// A topology is compatible only if its base classes are exactly the given point and line
-        /// classes, and each split attribute is F_CLASS_ID_ATTR, compared case-insensitively. Any
-        /// other base class returns false.
+        /// classes, and each split attribute is unset or F_CLASS_ID_ATTR, compared case-insensitively.
+        /// Any other base class returns false.
         /// </summary>
         public static bool IsCompatibleTopology([NotNull]LogicalTopology topology, [CanBeNull]FeatureClass pointFeatureClass, [CanBeNull]FeatureClass lineFeatureClass)
         {
@@ -537,7 +537,7 @@ namespace Autodesk.Map.IM.Data
                 else return false;
                 // This indexer is used directly, with no null check on the result.
                 TopologyDef def = topology.TopologyDefs[baseClass];
-                if (def.SplitAttributeName == null) return true;
+                if (def.SplitAttributeName == null) continue;
                 else if (!String.Equals(def.SplitAttributeName, sGeomFeatureClass_FCIDAttr, StringComparison.InvariantCultureIgnoreCase)) return false;
             }
             // Both classes must have appeared. A topology whose only base class is the point class
