@@ -135,11 +135,19 @@ namespace Autodesk.Map.IM.Data
         /// </summary>
         public Variable GlobalVariable(string key)
         {
-            Variable foundItem;
-            // Unlike the key indexer, this takes whatever single item the KEY index lookup
-            // returns.
-            TryGetWithIndex("KEY", key, out foundItem);
-            return foundItem;
+            ICollection<Variable> results;
+            // Unlike the key indexer, this only considers global items of the KEY index lookup.
+            if (TryGetWithIndex("KEY", key, out results) && results != null)
+            {
+                foreach (var item in results)
+                {
+                    if (item.UserType == VariableUserType.Global)
+                    {
+                        return item;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>
