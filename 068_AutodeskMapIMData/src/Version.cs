@@ -93,14 +93,15 @@ public class Version : MetaDataEntry
 		{
 			return false;
 		}
-		// Two unsaved versions without ids compare equal; a saved and an unsaved one never do.
+		// An unsaved version without an id is equal only to itself; a saved and an unsaved one
+		// never are.
 		long? id1 = GetNullable<long>(ATTR_ID);
 		long? id2 = other.GetNullable<long>(ATTR_ID);
 		if (id1.HasValue && id2.HasValue)
 		{
 			return id1.Value == id2.Value;
 		}
-		return id1.HasValue == id2.HasValue;
+		return !id1.HasValue && !id2.HasValue && ReferenceEquals(this, other);
 	}
 
 	/// <inheritdoc />
@@ -112,7 +113,7 @@ public class Version : MetaDataEntry
 	/// <inheritdoc />
 	public override int GetHashCode()
 	{
-		// Unset ids all hash to long.MinValue, consistent with Equals treating them as equal.
+		// Unset ids all hash to long.MinValue; Equals then distinguishes them by instance.
 		return ID.GetHashCode();
 	}
 
