@@ -1000,8 +1000,9 @@ namespace Autodesk.Map.IM.Construct
     private void CreateDimension(int intersectionIndex)
     {
         FeatureClass m_datacontainer = this.Document.Connection.FeatureClasses[this._DimensionFeatureClassName];
-        // The requested index must exist in the current results. Index 0 needs at least one
-        // result, and index 1 needs at least two.
+        intersectionIndex += this._currentIntersection;
+        // The requested index, counted from the first shown result, must exist in the current
+        // results.
         if ((m_datacontainer != null) && this._intersections != null && this._intersections.Length - 1 >= intersectionIndex)
         {
             AlignedDimensioning m_dimensionRule = (AlignedDimensioning)Dimensioning.GetHandler("AA", this.Document, m_datacontainer);
