@@ -917,7 +917,7 @@ namespace Autodesk.Map.IM.Construct
 			CalculateAndDraw();
 			// In 3D no tangentials are calculated, so both result rows are blanked instead of
 			// being filled from stale results.
-			if (Connection.DefaultDimension == 3)
+			if (Connection.DefaultDimension == 3 && !_calculatePoints)
 			{
                 for (int i = 0; i < 2; ++i)
                 {
