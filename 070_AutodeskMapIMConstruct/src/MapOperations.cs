@@ -551,7 +551,7 @@ namespace Autodesk.Map.IM.Construct {
 				// The marker goes at half the length, turned by the angle in radians from the X
 				// axis to the local direction, with Z dropped from that direction. For example, a
 				// line from (0,0) to (10,0) gets its marker at (5,0) with angle 0.
-				if ( marker ) {
+				if ( marker && ls != null ) {
 					if ( LineFeatureClass.Dimensions == 2 ) {
 						Line2D l2 = ls.ToLine2D();
 						double length2 = l2.CalculateLength() * 0.5;
