@@ -578,6 +578,7 @@ namespace Autodesk.Map.IM.Construct
             if (this.IsDesktop && this.Desktop.InvokeRequired)
             {
                 this.Desktop.Invoke(new JobEventHandler(this.Connection_JobSelected), new object[] { sender, e });
+                return;
             }
             // The stored argument decides how the list is rebuilt after a job change. A class type
             // gives the full list for that type, and a feature gives the list fixed to its class.
