@@ -442,20 +442,20 @@ namespace Autodesk.Map.IM.Construct
 
             if (greatestDistancePoint != null)
             {
-                // The extension toward points past the end also starts at the baseline start, so
-                // it covers the whole abscissa and reaches the furthest foot beyond it.
+                // The extension toward points past the end starts at the baseline end and
+                // reaches the furthest foot beyond it.
                 LineString extentionLine = null;
                 if (this.LineFeatureClass.Dimensions == 2)
                 {
                     var line2D = new Line2D(new LineSegment2D[] { new StraightSegment2D(
-                        this.startPoint.ToPoint2D(),
+                        this.endPoint.ToPoint2D(),
                         greatestDistancePoint.ToPoint2D()) });
                     extentionLine = line2D.ToLineString();
                 }
                 else
                 {
                     var line3D = new Line3D(new LineSegment3D[] { new StraightSegment3D(
-                        this.startPoint.ToPoint3D(),
+                        this.endPoint.ToPoint3D(),
                         greatestDistancePoint.ToPoint3D()) });
                     extentionLine = line3D.ToLineString();
                 }
