@@ -216,7 +216,7 @@ namespace Autodesk.Map.IM.Construct
                                     // Execute the join with found line
                                     lineBeingBuilt = JoinGeometries(lineBeingBuilt, lineToJoin.Geometry as LineString, lineOrSurator.FeatureClass.Tolerance*2, lineOrSurator.FeatureClass.Dimensions);
                                     // localize and get index of new projected point
-                                    indexLineBeingBuilt = GetIndex(lineBeingBuilt, projectPoint, lineOrSurator.FeatureClass.Tolerance, lineOrSurator.FeatureClass.Dimensions);
+                                    indexLineBeingBuilt = GetIndex(lineBeingBuilt, projectPoint, lineOrSurator.FeatureClass.Tolerance * 2, lineOrSurator.FeatureClass.Dimensions);
                                 }
 
                                 if (indexLineBeingBuilt != -1)
