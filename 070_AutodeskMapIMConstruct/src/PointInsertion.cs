@@ -355,6 +355,7 @@ namespace Autodesk.Map.IM.Construct {
                                     Feature fNew = null;
                                     Feature newSecond = null;
                                     Feature oldSecond = null;
+                                    Feature originalLine = fLine;
                                     // Splitting creates two copies of the line with the two parts
                                     // as geometry. fLine then refers to the first part and
                                     // oldSecond to the second part, which the nudging loop
@@ -394,6 +395,7 @@ namespace Autodesk.Map.IM.Construct {
                                         }
 
                                         fLine.FeatureClass.SplitFeature(fLine, ref fNew, ref newSecond, false, false);
+                                        originalLine = fLine;
                                         fLine = fNew;
                                         oldSecond = newSecond;
                                     }
@@ -455,14 +457,16 @@ namespace Autodesk.Map.IM.Construct {
                                         }
                                     }
                                     // The point moves to the final vertex position, which includes
-                                    // any nudge. Only X and Y are given, so the point is built
-                                    // without Z.
-                                    fPoint.Geometry = new Point(newXy[indexBeforeInsert].X, newXy[indexBeforeInsert].Y);
+                                    // any nudge. For a 3D line class the Z of the vertex is kept
+                                    // as well.
+                                    fPoint.Geometry = fLine.FeatureClass.Dimensions == 3
+                                        ? new Point(newXy[indexBeforeInsert].X, newXy[indexBeforeInsert].Y, newXy[indexBeforeInsert].Z)
+                                        : new Point(newXy[indexBeforeInsert].X, newXy[indexBeforeInsert].Y);
                                     fPoint.FeatureClass.UpdateFeature(ref fPoint, false, true, false);
                                     if (SplitAfterInsert)
                                     {
                                         OperationLogger logger = new OperationLogger(_doc.Connection);
-                                        logger.LogSplit(fLine, fNew, newSecond, newXy[indexBeforeInsert].X, newXy[indexBeforeInsert].Y, newXy[indexBeforeInsert].Z);
+                                        logger.LogSplit(originalLine, fNew, newSecond, newXy[indexBeforeInsert].X, newXy[indexBeforeInsert].Y, newXy[indexBeforeInsert].Z);
                                     }
                                     // Clears the temporary features so the map shows no
                                     // highlighted selection after the command.
