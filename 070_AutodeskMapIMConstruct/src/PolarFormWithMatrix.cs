@@ -366,11 +366,12 @@ namespace Autodesk.Map.IM.Construct
 				GetFieldDouble(HT_KEY_CONSTRUCTED, HT_KEY_Y_COORDINATE),
 				0.0);
 
-			// The comparison uses exact equality, so any difference between the grid coordinates
-			// and _constructed counts as a moved point. In that case distance and angle are
-			// derived back from the grid point, and the distance and angle cells are ignored.
+			// The comparison uses the point class tolerance in XY, so only a difference beyond it
+			// between the grid coordinates and _constructed counts as a moved point. In that case
+			// distance and angle are derived back from the grid point, and the distance and angle
+			// cells are ignored.
 			if ((constructedPointOnScreen.IsDefined() || _constructed.IsDefined()) &&
-				!constructedPointOnScreen.Equals(_constructed))
+				!Tolerance2DEquals(constructedPointOnScreen, _constructed, calculateToleranceForNearEqualPoints))
 			{ // InMask predominates Screenspace!
 				// when the user does not like it, they can
 				// deactivate the lateral and longitudinal shift
