@@ -496,7 +496,7 @@ namespace Autodesk.Map.IM.Construct
 					if (element is Element.Circle circ)
 					{
 						// it is
-						double length = System.Math.Abs(circ.Radius) * System.Math.PI * 2;
+						double length = System.Math.Abs(circ.Radius) * System.Math.PI * 2 * _factor;
 						if ( _abscissaAtP1 < length / -2d )
 						{
 							_abscissaAtP1 = length + _abscissaAtP1;
