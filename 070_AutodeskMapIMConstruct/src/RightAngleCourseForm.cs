@@ -499,6 +499,10 @@ namespace Autodesk.Map.IM.Construct
 
       bool isCancel;
 
+      // Section row keys start at 1001 so they never collide with the fixed row keys 1 and 3 or
+      // the column keys 100 to 106.
+      _nextHashtableKey = 1001;
+
       if (_sectionBlocks.Count > 0)
       {
         matrix.Visible = false;
@@ -511,9 +515,6 @@ namespace Autodesk.Map.IM.Construct
 
         matrix.Visible = true;
       }
-      // Section row keys start at 1001 so they never collide with the fixed row keys 1 and 3 or
-      // the column keys 100 to 106.
-      _nextHashtableKey = 1001;
 
       UpdateMatrixFromMembers();
       SetInformationText(null);
@@ -1385,9 +1386,12 @@ namespace Autodesk.Map.IM.Construct
           {
             while (--i >= 0)
             {
-              previousPoint = ((SectionBlock) _outer._sectionBlocks[i]).CalculatedPoint;
-              if (previousPoint != null && previousPoint.IsDefined())
+              Point3D candidate = ((SectionBlock) _outer._sectionBlocks[i]).CalculatedPoint;
+              if (candidate != null && candidate.IsDefined())
+              {
+                previousPoint = candidate;
                 break;
+              }
             }
             break;
           }
