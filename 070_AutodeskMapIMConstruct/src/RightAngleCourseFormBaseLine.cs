@@ -457,9 +457,10 @@ namespace Autodesk.Map.IM.Construct
                         // calculated point is undefined.
                         while (--i >= 0)
                         {
-                            currentPoint = ((SectionBlock)_outer._sectionBlocks[i]).CalculatedPoint;
-                            if (currentPoint != null && currentPoint.IsDefined())
+                            Point3D candidate = ((SectionBlock)_outer._sectionBlocks[i]).CalculatedPoint;
+                            if (candidate != null && candidate.IsDefined())
                             {
+                                currentPoint = candidate;
                                 break;
                             }
                         }
@@ -1082,6 +1083,8 @@ namespace Autodesk.Map.IM.Construct
             _lineString = null;
             UpdateMatrixFromMembers();            
 
+            // Section row keys restart above 1000, far from the fixed row keys.
+            _nextHashtableKey = 1000 + 1;
             if (_sectionBlocks.Count > 0)
             {
                 matrix.Visible = false;
@@ -1091,8 +1094,6 @@ namespace Autodesk.Map.IM.Construct
                 }
                 matrix.Visible = true;
             }
-            // Section row keys restart above 1000, far from the fixed row keys.
-            _nextHashtableKey = 1000 + 1;
             UpdateMatrixFromMembers();
 
             SetInformationText(null);
