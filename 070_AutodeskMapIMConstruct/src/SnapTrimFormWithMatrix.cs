@@ -250,6 +250,7 @@ namespace Autodesk.Map.IM.Construct
         else
         {
           this._currentIntersection = -1;
+          this._intersections = new Point3D[0];
           if (messageManualEntry == null)
             messageManualEntry = Properties.Resources.LineStringNotDefined;
         }
@@ -388,6 +389,7 @@ namespace Autodesk.Map.IM.Construct
         }
         else
         {
+          this._modified = null;
           this.MapOperations.RemoveFeatures(VISUALS_KEY_MODIFIED_FEATURE);
         }
 
@@ -412,6 +414,7 @@ namespace Autodesk.Map.IM.Construct
       if (this._feature == null ||
         this._feature.FeatureClass.Type != FeatureClassType.LineString ||
         this._feature.Geometry == null ||
+        this._indexToMove < 0 ||
         ((LineString)this._feature.Geometry).Count <= this._indexToMove)
         this._indexToMove = -1;
     }
