@@ -148,7 +148,7 @@ namespace Autodesk.Connectivity.Explorer.Extensibility
 		
 		public override int GetHashCode ()
 		{
-			return base.GetHashCode ();
+			return (this.Name == null ? 0 : this.Name.GetHashCode ()) ^ (int) this.Type;
 		}
 
 		#endregion
