@@ -51,7 +51,14 @@ namespace Autodesk.Connectivity.Explorer.Extensibility
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = 17;
+				hash = hash * 31 + (EntityClassId == null ? 0 : EntityClassId.GetHashCode());
+				hash = hash * 31 + (EntityClassSubType == null ? 0 : EntityClassSubType.GetHashCode());
+				hash = hash * 31 + (SelectionContext == null ? 0 : SelectionContext.GetHashCode());
+				return hash;
+			}
 		}
 
 		/// <summary>Equality operator.</summary>
