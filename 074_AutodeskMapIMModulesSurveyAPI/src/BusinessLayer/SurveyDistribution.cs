@@ -227,11 +227,12 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                 // falls back to the setting's document name.
                 documentName = string.IsNullOrEmpty(value) ? null : value.ToUpperInvariant().Trim();
 
-            	// Reassigning Distribute runs the setters again against the new target and clears
+            	// Reassigning each flag runs the setters again against the new target and clears
             	// flags that are no longer allowed; if nothing was selected, nothing is changed.
             	if (Distribute)
             	{
-            		Distribute = Distribute;
+            		DistributePlani = DistributePlani;
+            		DistributeHeight = DistributeHeight;
             	}
             }
         }
@@ -265,7 +266,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 
             	if (Distribute)
             	{
-            		Distribute = Distribute;
+            		DistributePlani = DistributePlani;
+            		DistributeHeight = DistributeHeight;
             	}
             }
         }
