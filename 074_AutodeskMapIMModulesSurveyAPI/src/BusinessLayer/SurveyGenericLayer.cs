@@ -109,9 +109,14 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 
             try
             {
-                // This is a double-checked lookup. The first check runs without the lock, so after
-                // the first build, reads do not have to wait for the lock.
-                if (!typeDictionary.ContainsKey(uniqueRowType))
+                // This is a double-checked lookup. The first check holds the lock only briefly, so
+                // after the first build, reads do not have to compile anything.
+                bool isCached;
+                lock (typeDictionary)
+                {
+                    isCached = typeDictionary.ContainsKey(uniqueRowType);
+                }
+                if (!isCached)
                 {
                     lock (typeDictionary)
                     {
@@ -349,7 +354,11 @@ namespace " + ns + @"
                         }
                     }
                 }
-                Type layerType = typeDictionary[uniqueRowType];
+                Type layerType;
+                lock (typeDictionary)
+                {
+                    layerType = typeDictionary[uniqueRowType];
+                }
                 // This calls the generated two-argument constructor. It runs on every call, so
                 // each caller gets its own wrapper around the same cached type.
                 object layerInstance = Activator.CreateInstance(layerType, connection, referenceRow);
