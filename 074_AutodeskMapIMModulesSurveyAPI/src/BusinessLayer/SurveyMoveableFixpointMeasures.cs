@@ -145,18 +145,18 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
 					bool doCheckValue = !(altiData && planiData);
 					foreach (SurveyMeasure surMeasure in surSession.Measures)
 					{
+						SurveyMoveableFixpointMeasure surMeasureItem = new SurveyMoveableFixpointMeasure(connection, surMeasure);
 						if (doCheckValue)
 						{
 							if (planiData)
 							{
-								if (surMeasure.FieldPoint.PlaniType != PointCalcType.MoveableFixpoint) continue;
+								if (surMeasureItem.MainPoint.PlaniType != PointCalcType.MoveableFixpoint) continue;
 							}
 							else if (altiData)
 							{
-								if (surMeasure.FieldPoint.AltiType != PointCalcType.MoveableFixpoint) continue;
+								if (surMeasureItem.MainPoint.AltiType != PointCalcType.MoveableFixpoint) continue;
 							}
 						}
-						SurveyMoveableFixpointMeasure surMeasureItem = new SurveyMoveableFixpointMeasure(connection, surMeasure);
 						Add(surMeasureItem);
 					}
 				}
