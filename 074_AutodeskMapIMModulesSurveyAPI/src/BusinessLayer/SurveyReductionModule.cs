@@ -84,8 +84,11 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             SurveyReductionSystem resultSystem = null;
 
             IReductionSystem reductionSystem = this.reductionModule.GetReductionSystem(id);
-            // Wraps whatever the module returns; the code here does not check it for null before
-            // reading Name.
+            if (reductionSystem == null)
+            {
+                return null;
+            }
+            // Wraps the system the module returns before reading Name.
             resultSystem = new SurveyReductionSystem(reductionSystem);
             
             string systemName = resultSystem.Name;
