@@ -85,8 +85,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             set
             {
                 this.surSetting.Value = SurveySettingFormatUnit.SetIntValue(value);
-                // Raises the notification for "Value", not "DecimalFormat".
-                NotifyAndValidate("Value");
+                // Raises the notification for "DecimalFormat".
+                NotifyAndValidate("DecimalFormat");
             }
         }
 
