@@ -91,9 +91,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             base.OnRemoveComplete(index, value);
             // The unit entry is dropped so the indexer returns null afterwards.
             dictionary.Remove(value.Unit);
-            // The setting is taken out of the settings collection only when that collection no
-            // longer reports its key.
-            if (!this.surSettings.Contains(value.SettingObject.Key))
+            // The setting is taken out of the settings collection only when that collection still
+            // reports its key.
+            if (this.surSettings.Contains(value.SettingObject.Key))
             {
                 ((System.Collections.ObjectModel.Collection<SurveySetting>)this.surSettings).Remove(value.SettingObject);
             }
