@@ -1342,6 +1342,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
                         break;
                     case SurveyMeasureElementType.HorizontalDistance:
                     case SurveyMeasureElementType.SlopeDistance:
+                    case SurveyMeasureElementType.HorizontalDistanceAtTargetPointHeight:
                         this.surDistanceElement = element;
                         break;
                     case SurveyMeasureElementType.VerticalAngle:
