@@ -515,6 +515,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 				}
 
 				SetValue(DataColumnDefinition.FidMainPoint, value);
+				if (mainPoint != null && mainPoint.FID != value) mainPoint = null;
 				NotifyAndValidate("MainPointFID");
 				NotifyPropertyChanged("MainPoint");
 			}
@@ -532,8 +533,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 				// is loaded directly when no project points are loaded.
 				if (MainPointFID != long.MinValue)
 				{
-					// The cache is not checked against the FID. MainPointFID's setter does not
-					// clear it, so it can go stale if only the FID is changed.
+					// The cache is not checked against the FID here. MainPointFID's setter
+					// clears it when the FID changes to a different point.
 					if (mainPoint != null) return mainPoint;
 
 					if (surParentCalcProject != null && surParentCalcProject.IsFieldPointsLoaded == true)
@@ -646,7 +647,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 						Geometry = new Point(E, N);
 					}
 				}
-				else if (H != double.MinValue && EApprox != double.MinValue && NApprox != double.MinValue)
+				else if (EApprox != double.MinValue && NApprox != double.MinValue)
 				{
 					if (HApprox != double.MinValue && FeatureClass.Dimensions > 2)
 					{
