@@ -517,6 +517,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
           {
             if (!surFieldPoint.IsMainPoint)
             {
+              surFieldPoint.MainPointFID = long.MinValue;
               surFieldPointPerMain.AddValue(surFieldPoint.FID, surFieldPoint);
               break;
             }
@@ -548,9 +549,11 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
 
       if (surFieldPointPerIdentifier != null && surFieldPointToRemove.Identifier != null)
       {
-        // Remove drops the whole identifier entry, including any other points that share the
-        // identifier.
-        surFieldPointPerIdentifier.Remove(surFieldPointToRemove.Identifier);
+        // Only this point is dropped; other points that share the identifier stay in the entry.
+        if (surFieldPointPerIdentifier.ContainsValue(surFieldPointToRemove.Identifier, surFieldPointToRemove))
+        {
+          surFieldPointPerIdentifier.RemoveValue(surFieldPointToRemove.Identifier, surFieldPointToRemove);
+        }
       }
 
     }
