@@ -77,13 +77,14 @@ namespace Autodesk.Map.IM.Modules.Survey.API.DataLayer
                     if (groupDictionary != null)
                         return;
 
-                    groupDictionary = new Dictionary<SurveyObservationGroup.Key, SurveyObservationGroup>();
+                    var dictionary = new Dictionary<SurveyObservationGroup.Key, SurveyObservationGroup>();
                     foreach (var s in this)
                     {
                         // Add throws on a duplicate key, so two groups with the same instrument
                         // and type in one project make the build fail.
-                        groupDictionary.Add(s.GroupKey, s);
+                        dictionary.Add(s.GroupKey, s);
                     }
+                    groupDictionary = dictionary;
                 }
             }
         }
