@@ -245,14 +245,14 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
             throw new SearchPointsException(string.Format(Properties.Resources.TopobaseDocumentWithTheNameDefinedForUsedFieldCodeHasNoOpenConnection, surFieldCodeDocumentName, fieldCode));
          }
          // The coordinate system check only runs when the document uses a different connection
-         // from the project. It only throws when both systems are known and are different objects;
+         // from the project. It only throws when both systems are known and are not equal;
          // if either is null, the document is accepted.
          if (!ReferenceEquals(connection, document.Connection))
          {
             ICsDescription cmc1 = connection.DefaultCoordinateSystem;
             ICsDescription cmc2 = document.Connection.DefaultCoordinateSystem;
             // coordinates are only comparable if they are in the same coordinate system
-            if (!ReferenceEquals(cmc1, cmc2) && cmc1 != null && cmc2 != null)
+            if (!object.Equals(cmc1, cmc2) && cmc1 != null && cmc2 != null)
                throw new SearchPointsException(string.Format(Properties.Resources.TopobaseDocumentWithTheNameDefinedForUsedFieldCodeHasDifferentCoordinateSystem, surFieldCodeDocumentName, fieldCode));
          }
          FeatureClass featureClass = document.Connection.FeatureClasses[surFieldCodeFeatureClassName];
