@@ -478,9 +478,9 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                         // geometry is cleared instead of being set to a partial point.
                         if (surdistr.E != double.MinValue && surdistr.N != double.MinValue)
                         {
-                            // A 2D class gets only E and N; otherwise H is also converted, so a
-                            // missing H (MinValue) is passed through the conversion as well.
-                            if (featureClass.Dimensions == 2)
+                            // A 2D class, or a point with a missing H (MinValue), gets only E and
+                            // N; otherwise H is also converted.
+                            if (featureClass.Dimensions == 2 || surdistr.H == double.MinValue)
                             {
                                 feature.Geometry = new Point(Conversion.FromUnitToUnit(surdistr.E, surUnit, lengthUnit),
                                     Conversion.FromUnitToUnit(surdistr.N, surUnit, lengthUnit));
@@ -1091,13 +1091,13 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
                 foreach (KeyValuePair<TBConnection, Job> kvp in documentOriJob)
                 {
                     // Restores only connections whose selection differs from the remembered job;
-                    // the map keeps its entries, so a later call on this instance restores them
-                    // again.
+                    // the map is cleared afterwards, so a later call starts with no entries.
                     if (kvp.Key.Jobs.Selected != kvp.Value)
                     {
                         kvp.Key.Jobs.Selected = kvp.Value;
                     }
                 }
+                documentOriJob.Clear();
             }
             catch (System.Exception e)
             {
