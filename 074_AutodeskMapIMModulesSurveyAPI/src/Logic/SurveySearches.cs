@@ -534,7 +534,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
 
           string identifier;
           // A point without a field code cannot be assigned to a feature class. It is reported and
-          // left out of both lists, so the fallback search never sees it either.
+          // left out of the per field code list, but the fallback search still sees its identifier.
           if (string.IsNullOrEmpty(point.FieldCode))
           {
             SurveyMessage message = SurveyMessage.Create(this.connection);
@@ -546,7 +546,7 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Logic
             element.Type = SurveyMessageElement.SurveyMessageElementType.Coordinate;
             message.MessageElements.Add(element);
             this.surCalcProject.Messages.Add(message);
-            continue;
+            identifier = point.Identifier;
           }
           else
           {
