@@ -193,6 +193,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
                 // the comparer, end up first.
                 InnerList.Reverse();
             }
+
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>
