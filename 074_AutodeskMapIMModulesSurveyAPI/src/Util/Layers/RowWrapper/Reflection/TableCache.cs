@@ -44,9 +44,15 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util.Layers.RowWrapper.Reflection
         internal static TableDescriptor GetType(RuntimeTypeHandle runtimeTypeHandle)
         {
             TableDescriptor tableDescriptor;
-            // The first lookup is outside the lock. Dictionary does not support reading while
-            // another thread writes, so this relies on that rarely colliding.
-            if (!tableDescriptorDictionary.TryGetValue(runtimeTypeHandle, out tableDescriptor))
+            // The first lookup is taken under the lock, as Dictionary does not support reading
+            // while another thread writes.
+            bool found;
+            lock (rowDescriptorDictionaryLock)
+            {
+                found = tableDescriptorDictionary.TryGetValue(runtimeTypeHandle, out tableDescriptor);
+            }
+
+            if (!found)
             {
                 lock (rowDescriptorDictionaryLock)
                 {
