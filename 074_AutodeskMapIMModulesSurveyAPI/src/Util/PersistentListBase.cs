@@ -74,9 +74,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Util
         protected override void OnClearComplete()
         {
             base.OnClearComplete();
-            // With exactly one tracked deletion the list is left unchanged, so it survives a
-            // Clear; two or more are discarded.
-            if (RemovedItems.Count > 1)
+            // Any tracked deletions are discarded on Clear.
+            if (RemovedItems.Count > 0)
             {
                 RemovedItems.Clear();
             }
