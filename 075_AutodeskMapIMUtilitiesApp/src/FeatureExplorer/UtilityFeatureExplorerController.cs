@@ -587,8 +587,8 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
           // skipped.
           if (!onlyGeometryFeatures || (feature.GeomFeature != null && feature.GeomFeature.Geometry != null))
           {
-            // The key reads GeomFeature.FID even when the geometry filter is off.
-            resultHashMap.Put(feature.GeomFeature.FID, feature);
+            // The key is the geometry FID, or the attribute FID when there is no geometry feature.
+            resultHashMap.Put(feature.GeomFeature != null ? feature.GeomFeature.FID : feature.AttrFeature.FID, feature);
           }
         }
       }
