@@ -524,11 +524,12 @@ namespace Autodesk.Map.IM.Utilities.App.FeatureExplorer
                     if (!onlyGeometryFeatures || (feature.GeomFeature != null
                         && feature.GeomFeature.Geometry != null))
                     {
-                        // The key is always the geometry feature's FID, even when
-                        // onlyGeometryFeatures is false; two utility features sharing a FID
+                        // The key is the geometry feature's FID, or the attribute feature's FID
+                        // when there is no geometry feature; two utility features sharing a FID
                         // collapse into one entry, which is how the result stays free of
                         // duplicates.
-                        resultHashMap.Put(feature.GeomFeature.FID, feature);
+                        resultHashMap.Put(feature.GeomFeature != null
+                            ? feature.GeomFeature.FID : feature.AttrFeature.FID, feature);
                     }
                 }
             }
