@@ -211,7 +211,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             conductorLabel = NoTextPlaceholder;
                         }
 
-                        string sColor = FormatColor(reader.GetString(1));
+                        string sColor = FormatColor(reader.IsDBNull(1) ? null : reader.GetString(1));
                         string closeSColor;
                         // Colouring needs both the flag and a non-empty display_color. Otherwise
                         // no open or close code is written, so the text around it stays in the
@@ -319,7 +319,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             conductorLabel = NoTextPlaceholder;
                         }
 
-                        string sColor = FormatColor(reader.GetString(2));
+                        string sColor = FormatColor(reader.IsDBNull(2) ? null : reader.GetString(2));
                         string closeSColor;
                         if (usecolor && !string.IsNullOrEmpty(sColor))
                         { 
@@ -467,15 +467,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             }
                         }
 
-                        // Grouping styles only count here. Because TryGetValue succeeds after the
-                        // first insert, every label ends up with a count of 2, never increasing.
+                        // Grouping styles only count here. Each conductor adds one to the count
+                        // for its label.
                         if (style == 1 || style == 3)
                         {
                             int val = 1;
-                            if (!tubesInDuct.TryGetValue(conductorLabel, out val))
-                            {
-                                tubesInDuct[conductorLabel] = val + 1;
-                            }
+                            tubesInDuct[conductorLabel] = tubesInDuct.TryGetValue(conductorLabel, out val) ? val + 1 : 1;
                         }
                         else if (useColor && colors.ContainsKey(conductorLabel))
                         {
@@ -483,13 +480,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             closeColor = DefaultColorCode;
                         }
 
-                        // This append runs for every style, including the grouping ones, so styles
-                        // 1 and 3 also output each conductor before the grouped counts.
+                        // This append runs only for the ungrouped styles. Styles 1 and 3 output
+                        // the grouped counts below instead.
                         if (style == 2)
                         {
                             result = result + " / " + color + conductorLabel + closeColor;
                         }
-                        else
+                        else if (style != 1 && style != 3)
                         {
                             result = result + "\\P" + color + " - " + conductorLabel + closeColor;
                         }
