@@ -73,9 +73,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
         /// <summary> Provides access to the Orientation of this Device as a double. </summary>
         [FeatureAttribute(ATTRIBUTE_ORIENTATION)]
         public double Orientation {
-            // The value is read through ValueLong while the setter stores a double, so any
-            // fraction is lost on the way back: storing 45.7 reads back as a whole number.
-            get { return GeomFeature.Attributes.Get(ATTRIBUTE_ORIENTATION).ValueLong; }
+            // The value is read through ValueDouble, matching the double the setter stores, so
+            // any fraction is kept on the way back.
+            get { return GeomFeature.Attributes.Get(ATTRIBUTE_ORIENTATION).ValueDouble; }
             set { GeomFeature.Attributes.Get(ATTRIBUTE_ORIENTATION).Value = value; }
         }
 
@@ -252,8 +252,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API {
                     return false;
                 return true;
             }
-            else if (feature.FeatureClass.Type != FeatureClassType.Point
-                     && feature.FeatureClass.Type == FeatureClassType.Collection && feature.Geometry != null && !(feature.Geometry is Graphic.Point))
+            else if ((feature.FeatureClass.Type != FeatureClassType.Point && feature.FeatureClass.Type != FeatureClassType.Collection)
+                     || (feature.FeatureClass.Type == FeatureClassType.Collection && feature.Geometry != null && !(feature.Geometry is Graphic.Point)))
                 return false;
 
             Data.Doc.Topologies.Topology electricalTopology = ElectricFeature.GetTopology(feature.FeatureClass.Connection);
