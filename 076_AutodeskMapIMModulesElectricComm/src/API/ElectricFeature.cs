@@ -1172,6 +1172,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             fromVoltage = tmpFromVoltage;
                             toVoltage = tmpToVoltage;
                         }
+                        else
+                        {
+                            result = true;
+                        }
                     }
                     // Runs only if the earlier checks passed or the previous check met an
                     // undefined value; this covers two transformers linked back to back.
