@@ -483,7 +483,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     {
                         CrossSectionDuct outerCsDuct = crosssection.FindCrossSectionDuct(duct);
                         // Drawings that do not show the outer duct or the conductor are skipped.
-                        // The nested-duct branch below has no such guard.
+                        // The nested-duct branch below skips such drawings as well.
                         if (outerCsDuct == null)
                             continue;
                         var newSnapPoint = outerCsDuct.GetSnappoint(newPosition);
@@ -513,8 +513,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     foreach (CrossSection crosssection in logicalCs.CrossSections)
                     {
                         CrossSectionDuct csDuct = crosssection.FindCrossSectionDuct(duct);
+                        if (csDuct == null)
+                            continue;
                         var newSnapPoint = csDuct.GetSnappoint(newPosition);                        
                         CrossSectionDuct innerCsDuct = crosssection.FindCrossSectionDuct(ductduct);
+                        if (innerCsDuct == null)
+                            continue;
                         innerCsDuct.Geometry = newSnapPoint.Geometry;
                         innerCsDuct.SnappointFID = newSnapPoint.FID;
                         innerCsDuct.Update();
