@@ -352,11 +352,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             if (featureClass == null)
                 throw new ArgumentNullException(nameof(featureClass));
 
-            // Any attribute table returns true here, even when the factory returns null for it.
+            // An attribute table returns true only when the factory finds a utility feature class for it.
             if (featureClass.IsAttributeTable)
             {
                 utilityFeatureClass = UtilityFeatureClassFactory.GetInstance(featureClass);
-                return true;
+                return utilityFeatureClass != null;
             }
 
             // A geometry class may belong to several utility feature classes.
