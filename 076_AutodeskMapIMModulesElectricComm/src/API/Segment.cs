@@ -255,13 +255,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
         public long GetDuctDuctsCount()
         {
-            // The count is joined through EL_SEGMENT_DUCT to EL_DUCT_CONDUCTOR for this segment's
+            // The count is joined through EL_SEGMENT_DUCT to EL_DUCT_DUCT for this segment's
             // FID.
-            var sqlQuery = "select count(1) from el_segment s, el_segment_duct sd, el_duct_conductor dc\r\n" +
+            var sqlQuery = "select count(1) from el_segment s, el_segment_duct sd, el_duct_duct dd\r\n" +
                            "where\r\n" +
                            "s.fid=sd.fid_segment\r\n" +
                            "and\r\n" +
-                           "sd.fid_duct=dc.fid_duct\r\n" +
+                           "sd.fid_duct=dd.fid_outer_duct\r\n" +
                            "and\r\n" +
                            "s.fid = {0}";
 
@@ -725,10 +725,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
             FeatureClass inDuctFeatureClass = this.Connection.FeatureClasses.Get("EL_DUCT_DUCT");
 
-            string queryFilter = string.Format("{0}={1}", "FID_DUCT", this.FID);
+            string queryFilter = string.Format("{0}={1}", "FID_DUCT", fidDuct);
             FeatureList inDuctFeatureList = inDuctFeatureClass.GetFeatures(queryFilter);
 
-            FeatureClass ductFeatureClass = this.Connection.FeatureClasses.Get("EL_DUCT_DUCT");
+            FeatureClass ductFeatureClass = this.Connection.FeatureClasses.Get("EL_SEGMENT_DUCT");
 
             foreach (Feature inDuctFeature in inDuctFeatureList)
             {
@@ -1530,6 +1530,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     if (currentItem is ISegment)
                     {
                         var segment = (ISegment)currentItem;
+                        if (fidHash.Contains(segment.FID))
+                        {
+                            continue;
+                        }
                         segmentList.Add(segment);
                         fidHash.Put(segment.FID);
                         if (segment.FIDGeom.HasValue)
