@@ -71,7 +71,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                 if (positionNumberCache != null)
                     return positionNumberCache;
 
-                positionNumberCache = new Dictionary<long, TemplateFeature>(SnappointTemplateFeatures.Count);
+                Dictionary<long, TemplateFeature> cache = new Dictionary<long, TemplateFeature>(SnappointTemplateFeatures.Count);
                 foreach (TemplateFeature templateFeature in SnappointTemplateFeatures)
                 {
                     Autodesk.Map.IM.Data.Attribute positionNumberAttribute
@@ -82,15 +82,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                         throw new NoPositionNumberException(templateFeature.ID, templateFeature.TemplateID);
 
                     #region throw exception, if position number is not unique.
-                    // Field is assigned before the loop finishes, so if this throws, the partly
-                    // filled map stays cached and the next read returns it without the checks.
-                    if (positionNumberCache.ContainsKey(positionNumberAttribute.ValueLong))
+                    // Field is assigned only after the loop finishes, so if this throws, nothing
+                    // is cached and the next read runs the checks again.
+                    if (cache.ContainsKey(positionNumberAttribute.ValueLong))
                         throw new NotUniquePositionNumberException(positionNumberAttribute.ValueLong);
                     #endregion
 
-                    positionNumberCache.Add(positionNumberAttribute.ValueLong, templateFeature);
+                    cache.Add(positionNumberAttribute.ValueLong, templateFeature);
                 }
 
+                positionNumberCache = cache;
                 return positionNumberCache;
             }
         }
