@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Utilities;
@@ -53,7 +54,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
         public static IList<LogicalTopology> GetLoigcalTopologies([NotNull] this FeatureClass featureClass,
             bool throwException)
         {
-            // The throwException parameter is not read; an empty result always throws.
+            // An empty result throws only when throwException is true.
             if (featureClass == null)
                 throw new ArgumentNullException(nameof(featureClass));
 
@@ -70,8 +71,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
                 }
             }
-            // The result is never empty: no match throws TopologyNotFoundException.
-            if (topologyList.Count == 0)
+            // No match throws TopologyNotFoundException when throwException is true; otherwise the list is empty.
+            if (topologyList.Count == 0 && throwException)
                 throw new TopologyNotFoundException("logical topology");
 
             return topologyList;
@@ -103,11 +104,13 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                         if (utilityFeatureClass == null)
                         {
                             var ufcList = UtilityFeatureClassFactory.GetInstances(featureClass);
-                            // This assumes the instance list is not empty; an attribute table with
-                            // no utility class reaches here with a null out value.
-                            return ufcList[0].Utility.Topology;
+                            // The instance list may be empty; an attribute table with no utility
+                            // class reaches here with a null out value and falls through to the checks below.
+                            if (ufcList.Any())
+                                return ufcList[0].Utility.Topology;
                         }
-                        return utilityFeatureClass.Utility.Topology;
+                        else
+                            return utilityFeatureClass.Utility.Topology;
                     }
                     if (topo.DefiningFeatureClasses.Contains(featureClass))
                         return (LogicalTopology)topo;
