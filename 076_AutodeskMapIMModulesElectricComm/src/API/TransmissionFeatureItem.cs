@@ -29,8 +29,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 
 		/// <summary>
 		/// These caches are filled on the first read of Template or ExtendedTemplate. Setting
-		/// TemplateFID or ExtendedTemplateFID later does not clear them, so the earlier template
-		/// keeps being returned.
+		/// TemplateFID or ExtendedTemplateFID clears the matching cache, so the next read loads
+		/// the new template.
 		/// </summary>
 		private Template? template;
         private Template? extendedTemplate;
@@ -115,6 +115,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
 			}
 			set
 			{
+				template = null;
 				Attribute attr = this.Feature.Attributes.Get(ATTRIBUTE_FID_TEMPLATE);
 				if (value.HasValue)
 					attr.Value = value.Value;
@@ -138,6 +139,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
             }
             set
             {
+                extendedTemplate = null;
                 Attribute attr = this.Feature.Attributes.Get(ATTRIBUTE_FID_EXTENDED_TEMPLATE);
                 if (value.HasValue)
                     attr.Value = value.Value;
@@ -387,7 +389,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                     // tower conductor of standard snappoint 3, with its own snappoint,
                     // cross-section and geometry. Snappoints without a position number or without
                     // a match get no link.
-                    if (newSP.PositionNumber.HasValue)
+                    if (newSP.PositionNumber.HasValue && standardCs != null)
                     {
                         var existingSP = standardCs.GetSnappoint(newSP.PositionNumber.Value);
                         if (existingSP != null)
