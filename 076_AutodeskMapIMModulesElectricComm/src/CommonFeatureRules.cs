@@ -365,11 +365,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         if (!CrossSection.IsValidFeature(topologyFeature)) continue;
 
         Object before;
-        // With no stored state, this feature and every later feature in the batch are skipped, not
-        // only this one.
+        // With no stored state, this feature is skipped.
         if (!e.TryGetValue(topologyFeature.FID, out before) || !(before is Boolean))
         {
-          return;
+          continue;
         }
         Boolean beforeState = (Boolean) before;
         try
@@ -490,11 +489,10 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         settings.AutoCreateCrossSectionThreshold, settings.CrossSectionOffset, settings.AutoMirrorCrossSection,
                         settings.DefaultCSScaleFactor, settings.ConsiderSegmentWhenInsertingCrossSection, settings.InsertDefaultCsOnRightSide);
 
-                    // A null result ends the rule for the rest of the batch, not only this
-                    // segment.
+                    // A null result skips this segment only.
                     if (ducts == null)
                     {
-                        return;
+                        continue;
                     }
 
                     var geometry = tFeature.Geometry;
@@ -1916,16 +1914,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         // One query per batch of FIDs returns each snappoint with the cross section duct and cross
         // section origin it belongs to.
         sb.AppendLine(string.Format(
-          "SELECT s.{0}, d.{0} FID_CS, o.{0} FID_CSD FROM {1} s left join {2} o on s.{4} = o.{0} left join {3} d on s.{5} = d.{0} where ",
+          "SELECT s.{0}, o.{0} FID_CS, d.{0} FID_CSD FROM {1} s left join {2} o on s.{4} = o.{0} left join {3} d on s.{5} = d.{0} where ",
           "FID", "EL_SNAPPOINT", "EL_CS_ORIGIN", "EL_CS_DUCT", "FID_CS_ORIGIN", "FID_CS_DUCT"));
         Tools.Delegates.Lazy<IAttribute> lazyFid = Connection.GetSchemaInfo().GetLazyAttribute("EL_SNAPPOINT", "FID");
         ISqlBuilder sqlBuilder = Factory.GetInstance(Connection).CreateSqlBuilder(Connection);
         foreach (var sqlWhereParameters in sqlBuilder.BuildMultipleInConditionsEnumerable(string.Format("s.{0}", "FID"), DbDataType.Int64, idict.Keys, "FID", lazyFid))
         {
-          // The WHERE part is appended to the same builder on every pass, so each later pass's
-          // query text also holds the earlier conditions.
-          sb.AppendLine(sqlWhereParameters.Key);
-          using (var command = new Command(sb.ToString(), Connection))
+          // The WHERE part of this pass is joined to the shared SELECT text, so each query holds
+          // only its own conditions.
+          string sql = sb.ToString() + sqlWhereParameters.Key;
+          using (var command = new Command(sql, Connection))
           {
             command.Parameters.AddRange(sqlWhereParameters.Value);
             using (var dataReader = command.ExecuteReader())
