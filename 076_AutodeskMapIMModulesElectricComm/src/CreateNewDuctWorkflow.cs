@@ -485,16 +485,16 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         {
                             string msg = string.Format(Resources.ErrorMessage_CantCreateDuctSegmentHasNoCrossSectionTemplateAssigned, ((IFeatureItem)segment).FID);
                             electricHelper.ShowMessageToUser(msg, false);
-                            // Returning here skips the final RemoveAll. Segments already given a
-                            // position stay in RemainingSegments as well as in TreatedSegments.
-                            return;
+                            // Leaving the loop here still reaches the final RemoveAll, so segments
+                            // already given a position leave RemainingSegments.
+                            break;
                         }
                         long[] numbers = crossSection.GetAssignedPositionNumbers(true);
                         if (numbers.Length == 0)
                         {
                             string msg = string.Format(Resources.ErrorMessage_NoAssignedSnappointsAvailableInSegment, ((IFeatureItem)segment).FID);
                             electricHelper.ShowMessageToUser(msg, false);
-                            return;
+                            break;
                         }
                         // The first returned position number is used for every segment in this
                         // walk, and the last one written becomes LastPositionNumber.
@@ -514,14 +514,14 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         {
                             string msg = string.Format(Resources.ErrorMessage_CantCreateDuctSegmentHasNoCrossSectionTemplateAssigned, ((IFeatureItem)segment).FID);
                             electricHelper.ShowMessageToUser(msg, false);
-                            return;
+                            break;
                         }
                         long[] numbers = crossSection.GetAssignedPositionNumbers(true);
                         if (numbers.Length == 0)
                         {
                             string msg = string.Format(Resources.ErrorMessage_NoAssignedSnappointsAvailableInSegment, ((IFeatureItem)segment).FID);
                             electricHelper.ShowMessageToUser(msg, false);
-                            return;
+                            break;
                         }
                         long number = numbers[0];
                         segment.AddDuct(duct, number);
