@@ -247,7 +247,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.DataModel
             finally
             {
                 fr.ResumeMoveInCrossSection(previousMoveProtected);
-                fr.ResumeMoveInCrossSection(previousRotationProtected);
+                fr.ResumeRotateCrossSection(previousRotationProtected);
 
                 // enable labels regeneration
                 SetRegenerateLabelRules(new FeatureClass[] { csOriginFC, csConductorFC, csDuctFC, csSnappointFC }, true);
