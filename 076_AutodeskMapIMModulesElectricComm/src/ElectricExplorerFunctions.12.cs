@@ -262,6 +262,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 }
                 fids.Add(fid, i);
             }
+            // Records the final index of every remaining item, now that the duplicates are gone.
+            fids = new HashMap<long, int>(container.Items.Count);
+            for (int i = 0; i < container.Items.Count; i++) {
+                fids.Add(((FeaturePropertyItem)container.Items[i]).Feature.FID, i);
+            }
             // Each original feature is put back in place of its list entry, or appended when the
             // split or join left no entry for its FID. Then it is marked selected, so the user
             // still sees what was picked before the failed edit.
