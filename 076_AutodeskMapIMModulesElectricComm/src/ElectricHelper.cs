@@ -2088,7 +2088,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                 // Cross-section ducts are added in both cases.
                 if (ductItem.GeomFeature != null)
                 {
-                    result.Add(ductItem.Feature);
+                    result.Add(ductItem.GeomFeature);
                 }
                 else
                 {
