@@ -67,8 +67,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 			set
 			{
 				// Removes every attached history item before adding the new one, so at most one
-				// set by this property remains. The cached feature and flag are not updated, so a
-				// later get still returns the earlier value.
+				// set by this property remains. The cached feature and flag are updated to the new
+				// value.
 				if (HasHistoryFeature)
 				{
 					foreach (var item in menuItemEventArgs.GetData<HistoryItem>(true))
@@ -82,6 +82,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
 				{
 					this.MenuItemEventArgs.Items.Add(new HistoryItem(value));
 				}
+
+				this.historyFeature = value;
+				this.hasHistoryFeature = value != null;
 			}
 		}
 
