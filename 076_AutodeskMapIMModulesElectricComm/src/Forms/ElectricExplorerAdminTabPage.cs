@@ -189,7 +189,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
     /// <summary>
     /// Rebuilds both profile lists from containerBase.Profiles in one pass, so each profile appears
     /// once in each list and both items share the same profile object as Tag. With no user group
-    /// selected both lists stay empty.
+    /// selected the assigned list stays empty.
     /// </summary>
     private void RefreshProfiles()
     {
@@ -201,9 +201,6 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
         lstAssignedProfiles.BeginUpdate();
         lstAssignedProfiles.Items.Clear();
 
-        if( SelectedUserGroup == null )
-          return;
-
         var containerBase = Document.Connection.FeatureContainerBase;
         ListViewItem item;
         foreach( FeatureContainerProfile profile in containerBase.Profiles )
@@ -211,6 +208,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
           item = new ListViewItem( profile.Name );
           item.Tag = profile;
           lstAvailableProfiles.Items.Add( item );
+
+          if( SelectedUserGroup == null )
+            continue;
 
           item = new ListViewItem( profile.Name );
           // Same exclusion rule as for containers: a profile is checked for a group when it holds
@@ -265,8 +265,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
 
     /// <summary>
     /// Must run after Document is set, since every step reads Document.Connection. The user group
-    /// list is bound before the profiles are built because RefreshProfiles returns early while no
-    /// group is selected.
+    /// list is bound before the profiles are built because RefreshProfiles leaves the assigned list
+    /// empty while no group is selected.
     /// </summary>
     public void ActivateFirstTime()
     {
