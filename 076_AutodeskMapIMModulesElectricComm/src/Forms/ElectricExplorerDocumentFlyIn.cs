@@ -1538,6 +1538,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Forms
                     }
                 }
 
+                if (visibleExpandedContainers.Count == 0)
+                {
+                    return;
+                }
+
                 // The space left after collapsed containers is shared equally among expanded ones.
                 // Example: a 600 px panel with one collapsed container of 40 px and two expanded
                 // containers gives each expanded one 280 px. Hidden containers take no space.
