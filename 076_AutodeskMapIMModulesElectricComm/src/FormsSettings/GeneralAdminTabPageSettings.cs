@@ -72,8 +72,12 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.FormsSettings
                     return;
                 }
                 keepVertexOnLine = value;
-                // Passes null event arguments; the handler does not read them.
-                GeneralAdminTabPageSettings_PropertyChanged(this, null);
+                // Raises the change event; the subscribed handler saves the value.
+                var propertyChanged = PropertyChanged;
+                if (propertyChanged != null)
+                {
+                    propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("KeepVertexOnLine"));
+                }
             }
         }
         private bool keepVertexOnLine;
