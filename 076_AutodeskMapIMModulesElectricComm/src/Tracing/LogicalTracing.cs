@@ -134,6 +134,8 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tracing {
 				throw new ArgumentNullException("statusDisplay");
 
 			tracingResult.Clear();
+			Aborted = false;
+			loopFeatureList = null;
 			return TracingWorkerMethod(statusDisplay);
 		}
 
