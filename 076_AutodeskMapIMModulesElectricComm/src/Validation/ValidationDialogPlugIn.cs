@@ -113,6 +113,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Validation
             if (IsElectricFeatureClass(Dialog.FeatureClass))
             {
                 //consume the RecordChecking event
+                RecordChecking -= ValidationDialogPlugIn_RecordChecking;
                 RecordChecking += ValidationDialogPlugIn_RecordChecking;
             }
         }
