@@ -83,7 +83,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 			// Only the first digitized feature becomes the origin; an empty result leaves the
 			// origin unchanged.
 			FeatureList fl = Document.Map.DigitizeFeatures(fc, fc.Type, Resources.DigitizeOriginPoint, null, true);
-			if (fl.Count > 0)
+			if (fl != null && fl.Count > 0)
 			{
 				contextData.OriginPoint = fl[0];
 			}
