@@ -255,7 +255,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 				panelPolar.Visible = false;
 				panelRectangular.Visible = true;
 
-				RetrieveRectangleSettings();
+				if (contextData.DataComplete) { RetrieveRectangleSettings(); }
 			}
 			else
 			{
@@ -264,7 +264,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 				panelPolar.Visible = true;
 				panelRectangular.Visible = false;
 
-				RetrievePolarSettings();
+				if (contextData.DataComplete) { RetrievePolarSettings(); }
 			}
 		}
 
