@@ -398,11 +398,11 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                 }
                 else if (mainWorkflowResult == WorkflowResult.Succeeded)
                 {
-                    // The completion message shows the feeder's CircuitFID.Value, which throws if
-                    // the feeder has no circuit assigned.
+                    // The completion message shows the feeder's CircuitFID, or its OutputCircuitFID
+                    // when the feeder has no circuit assigned.
                     WorkflowSupport.ShowMessageBox(
                         ResourcesElectricCommon.CircuitAndFlowReconfigurationWorkflowFinished, MessageBoxIcon.Information,
-                        device.CircuitFID.Value);
+                        (object)device.CircuitFID ?? device.OutputCircuitFID);
                 }
             }
 
