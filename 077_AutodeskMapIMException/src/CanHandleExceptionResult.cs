@@ -81,11 +81,13 @@ namespace Autodesk.Map.IM.Exception
       if (flags != Response.None)
       {
         // Only runs when the other result adds a new flag; a result with flags but no messages
-        // would fail here, since the messages field is then null.
-        for (var i = 0; i < result.messages.Length; i++)
+        // has a null messages field, so only its flags are merged.
+        for (var i = 0; result.messages != null && i < result.messages.Length; i++)
         {
           this.InternalMerge(result.messages[i].Key & ~this.response, result.messages[i].Value);
         }
+
+        this.InternalMerge(flags & ~this.response, null);
       }
     }
 
