@@ -6,6 +6,7 @@ namespace Autodesk.Map.IM.Exception.DbException
     using System.Runtime.Serialization;
     using Autodesk.Map.IM.Exception.Properties;
 
+    [Serializable]
     public class DatabaseReadOnlyException : DatabaseException
     {
         public DatabaseReadOnlyException(string safeConnectionString, Exception innerException) : this(
