@@ -139,11 +139,9 @@ namespace Autodesk.Map.IM.Exception.DbException
     public sealed class ConnectionLostException : NotConnectedToDbException
     {
         /// <summary>
-        /// Passes a null message to the base. The null-or-empty fallback to the connection-lost
-        /// text applies only to the other overload, so this path falls back on the base message
-        /// handling.
+        /// Uses the localized connection-lost text, which contains no connection details.
         /// </summary>
-        public ConnectionLostException([CanBeNull] System.Exception innerException) : base((string)null, innerException, string.Empty) { }
+        public ConnectionLostException([CanBeNull] System.Exception innerException) : base(Resources.ConnectionLost, innerException, string.Empty) { }
 
         /// <summary>
         /// Uses the localized connection-lost text when the given message is null or empty;
