@@ -292,11 +292,13 @@ namespace Autodesk.DataManagement.Client.Framework.Currency
 
         public VaultFilePathAbsolute ToVaultFile(FilePathAbsolute localFile)
         {
-            // A plain prefix test, so root "C:\W" also matches "C:\Work\a.txt" and yields
-            // "ork/a.txt".
+            // The prefix must end at a folder boundary, so root "C:\W" does not match
+            // "C:\Work\a.txt".
             if (!localFile.FullPath.StartsWith(LocalRoot.FullPath, StringComparison.InvariantCultureIgnoreCase))
                 return null;
             string localRelative = localFile.FullPath.Substring(LocalRoot.FullPath.Length);
+            if (localRelative.Length > 0 && localRelative[0] != '\\' && !LocalRoot.FullPath.EndsWith("\\"))
+                return null;
             localRelative = localRelative.TrimStart('\\');
             localRelative = localRelative.Replace('\\', '/');
             // A vault root "$" gives "$/a/b"; a root ending in '/' would give a double slash.
@@ -308,6 +310,8 @@ namespace Autodesk.DataManagement.Client.Framework.Currency
             if (!vaultFile.FullPath.StartsWith(VaultRoot.FullPath, StringComparison.InvariantCultureIgnoreCase))
                 return null;
             string vaultRelative = vaultFile.FullPath.Substring(VaultRoot.FullPath.Length);
+            if (vaultRelative.Length > 0 && vaultRelative[0] != '/' && !VaultRoot.FullPath.EndsWith("/"))
+                return null;
             vaultRelative = vaultRelative.TrimStart('/');
             vaultRelative = vaultRelative.Replace('/', '\\');
             // Path.Combine returns the relative part alone if it is rooted, and the root alone if
@@ -320,6 +324,8 @@ namespace Autodesk.DataManagement.Client.Framework.Currency
             if (!vaultFolder.FullPath.StartsWith(VaultRoot.FullPath, StringComparison.InvariantCultureIgnoreCase))
                 return null;
             string vaultRelative = vaultFolder.FullPath.Substring(VaultRoot.FullPath.Length);
+            if (vaultRelative.Length > 0 && vaultRelative[0] != '/' && !VaultRoot.FullPath.EndsWith("/"))
+                return null;
             vaultRelative = vaultRelative.TrimStart('/');
             vaultRelative = vaultRelative.Replace('/', '\\');
             return new FolderPathAbsolute(Path.Combine(LocalRoot.FullPath, vaultRelative));
@@ -331,6 +337,8 @@ namespace Autodesk.DataManagement.Client.Framework.Currency
                 return null;
 
             string localRelative = localFolder.FullPath.Substring(LocalRoot.FullPath.Length);
+            if (localRelative.Length > 0 && localRelative[0] != '\\' && !LocalRoot.FullPath.EndsWith("\\"))
+                return null;
             localRelative = localRelative.TrimStart('\\');
             localRelative = localRelative.Replace('\\', '/');
             // A local folder equal to the root yields the root plus a trailing "/", such as
