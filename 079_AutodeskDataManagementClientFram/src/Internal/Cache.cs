@@ -133,12 +133,18 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
         {
           CacheItem dummy;
           CacheItem cacheItem = new CacheItem(current, expireTime, slidingTime);
-          // An existing entry under the same key is replaced by a fresh item, so its previous
-          // dependents list is lost.
+          // An existing entry under the same key is replaced by a fresh item, and its previous
+          // dependents are carried over to it.
           if (m_cacheDictionary.ContainsKey(key))
           {
             // Try to update first.
-            m_cacheDictionary.TryRemove(key, out dummy);
+            if (m_cacheDictionary.TryRemove(key, out dummy))
+            {
+              foreach (string dependentKey in dummy.Dependents)
+              {
+                cacheItem.AddDependent(dependentKey);
+              }
+            }
           }
           
           // Add it
