@@ -579,7 +579,13 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
 
             // A zero result means the lookup failed, e.g. the path does not exist, and the input
             // casing is kept.
-            if (KernelMethods.GetLongPathName(normalizedPath, buffer, buffer.Capacity) != 0)
+            int longPathLength = (int)KernelMethods.GetLongPathName(normalizedPath, buffer, buffer.Capacity);
+            if (longPathLength >= buffer.Capacity)
+            {
+                buffer.Capacity = longPathLength + 1;
+                longPathLength = (int)KernelMethods.GetLongPathName(normalizedPath, buffer, buffer.Capacity);
+            }
+            if (longPathLength != 0 && longPathLength < buffer.Capacity)
                 normalizedPath = buffer.ToString();
 
             if (!normalizedPath.StartsWith(@"\\"))
@@ -639,9 +645,12 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
                 normalizedPath = leftOver;
             }
 
-            // Paths of MAX_PATH length or longer get the "\\?\" prefix so Win32 calls accept them.
+            // Paths of MAX_PATH length or longer get the "\\?\" prefix ("\\?\UNC\" for network
+            // paths) so Win32 calls accept them.
             if (normalizedPath.Length < KernelMethods.MAX_PATH)
                 return normalizedPath;
+            else if (normalizedPath.StartsWith(@"\\"))
+                return @"\\?\UNC\" + normalizedPath.Substring(2);
             else
                 return @"\\?\" + normalizedPath;
         }
@@ -781,7 +790,16 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
             string ipAddress = hostIPAddress.ToString();
 
             //Get the host machine entry for the input IP Address
-            IPHostEntry hostentry = Dns.GetHostEntry(ipAddress);
+            IPHostEntry hostentry;
+            try
+            {
+                hostentry = Dns.GetHostEntry(ipAddress);
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                //No machine name could be found; return the IP address as is.
+                return ipAddress;
+            }
 
             // When reverse lookup returns the address text itself there is no name, so the IP is
             // kept.
