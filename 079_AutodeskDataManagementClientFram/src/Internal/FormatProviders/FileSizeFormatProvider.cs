@@ -34,11 +34,14 @@ namespace Autodesk.DataManagement.Client.Framework.Internal.FormatProviders
             decimal size;
             try {
                 // Convert.ToDecimal can also throw FormatException for non-numeric strings or
-                // OverflowException for huge doubles. Only InvalidCastException falls back to
-                // ToString.
+                // OverflowException for huge doubles. InvalidCastException and FormatException
+                // fall back to ToString.
                 size = Convert.ToDecimal(arg);
             }
             catch (InvalidCastException) {
+                return arg.ToString();
+            }
+            catch (FormatException) {
                 return arg.ToString();
             }
 
