@@ -31,7 +31,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
 
         public void AddToHash<T>(T arg)
         {
-            AddHashCode(arg.GetHashCode());
+            AddHashCode(arg == null ? 0 : arg.GetHashCode());
         }
 
         public void AddHashCode(int hashCode)
