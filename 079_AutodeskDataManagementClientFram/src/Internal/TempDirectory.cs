@@ -13,6 +13,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
     public class TempDirectory : IDisposable
     {
         private bool m_deleteOnDispose;
+        private string m_rootPath;
 
         /// <summary>
         ///  Create a unique temporary directory or a root directory where the temporary path will be created inside.
@@ -21,6 +22,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
         public TempDirectory(bool deleteOnDispose = true)
         {
             m_deleteOnDispose = deleteOnDispose;
+            m_rootPath = Path.GetTempPath();
             var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Info = Directory.CreateDirectory(dir);
         }
@@ -28,6 +30,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
         public TempDirectory(FolderPathAbsolute root, bool deleteOnDispose = true)
         {
             m_deleteOnDispose = deleteOnDispose;
+            m_rootPath = root.FullPath;
             var dir = Path.Combine(root.FullPath, Guid.NewGuid().ToString());
             Info = Directory.CreateDirectory(dir);
         }
@@ -56,10 +59,10 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
 
         private void deleteDirectory(string target_dir)
         {
-            //protect this from doing disaster if the path doesn't deep down in the temporary path
-            if (!target_dir.StartsWith(Path.GetTempPath()))
+            //protect this from doing disaster if the path doesn't deep down in the root path
+            if (!target_dir.StartsWith(m_rootPath))
             {
-                throw new Exception("We will only delete directories that are in the temp directories to avoid risk of unintended damage.");
+                throw new Exception("We will only delete directories that are in the root directory to avoid risk of unintended damage.");
             }
 
             string[] files = Directory.GetFiles(target_dir);
