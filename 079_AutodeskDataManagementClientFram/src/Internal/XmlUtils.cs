@@ -75,9 +75,9 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
             string ns = parent.NamespaceURI;
             if (string.IsNullOrEmpty(ns) && parent.OwnerDocument.DocumentElement != null)
             {
-                // This assumes the root element declares a default xmlns attribute. If it does
-                // not, the indexer returns null and .Value throws NullReferenceException.
-                ns = parent.OwnerDocument.DocumentElement.Attributes["xmlns"].Value;
+                // If the root element declares no default xmlns attribute, GetAttribute returns
+                // an empty string and the prefix is bound to no namespace.
+                ns = parent.OwnerDocument.DocumentElement.GetAttribute("xmlns");
             }
             // The manager must share the document's NameTable so that prefixes resolve against the
             // same atomized names.
@@ -100,7 +100,7 @@ namespace Autodesk.DataManagement.Client.Framework.Internal
             string ns = parent.NamespaceURI;
             if (string.IsNullOrEmpty(ns) && parent.OwnerDocument.DocumentElement != null)
             {
-                ns = parent.OwnerDocument.DocumentElement.Attributes["xmlns"].Value;
+                ns = parent.OwnerDocument.DocumentElement.GetAttribute("xmlns");
             }
             XmlNamespaceManager xnm = new XmlNamespaceManager(parent.OwnerDocument.NameTable);
             xnm.AddNamespace(NamespacePrefix, ns);
