@@ -121,8 +121,16 @@ namespace Autodesk.DataManagement.Client.Framework
                 return;
             }
 
+            // With no dispatcher, as after Initialize(false), the action runs inline.
+            var _mainThreadDispatcher = MainThreadDispatcher;
+            if (_mainThreadDispatcher == null)
+            {
+                action();
+                return;
+            }
+
             // Dispatcher.Invoke blocks until the action has run on the dispatcher's thread.
-            MainThreadDispatcher.Invoke(action);
+            _mainThreadDispatcher.Invoke(action);
         }
 
         /// <summary>
