@@ -69,8 +69,8 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
             IExceptionParserProvider parser = this.GetParser(ex);
             if (parser != null)
             {
-                // The parser receives the original exception, not the unwrapped inner one.
-                return parser.GetMessage(ex);
+                // The parser receives the same exception that GetParser used to choose it.
+                return parser.GetMessage(Unwrap(ex));
             }
 
             return string.Empty;
@@ -81,7 +81,7 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
             IExceptionParserProvider parser = this.GetParser(ex);
             if (parser != null)
             {
-                return parser.GetTitle(ex);
+                return parser.GetTitle(Unwrap(ex));
             }
 
             return string.Empty;
@@ -93,7 +93,7 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
 
             if (parser != null)
             {
-                return parser.GetErrorCode(ex);
+                return parser.GetErrorCode(Unwrap(ex));
             }
 
             return string.Empty;
@@ -105,7 +105,7 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
 
             if (parser != null)
             {
-                return parser.GetRestrictions(ex);
+                return parser.GetRestrictions(Unwrap(ex));
             }
 
             // A new list on each call, so callers may modify it.
@@ -116,8 +116,13 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
         {
             IExceptionParserProvider parser = GetParser(ex);
 
-            return parser != null && parser.IsExpected(ex);
+            return parser != null && parser.IsExpected(Unwrap(ex));
         }
         #endregion
+
+        private static Exception Unwrap(Exception ex)
+        {
+            return (ex is TargetInvocationException && ex.InnerException != null) ? ex.InnerException : ex;
+        }
     }
 }
