@@ -140,13 +140,20 @@ namespace Autodesk.DataManagement.Client.Framework.Services.Implementation
             var relatedServices = new List<TServiceType>();
             lock (m_serviceMap)
             {
-                foreach (var kvp in m_serviceMap)
+                foreach (var kvp in new List<KeyValuePair<Service, Service>>(m_serviceMap))
                 {
                     // Exact type match only, returning the instances for every key. Entries
                     // registered under derived or implementing types are not included.
                     if (kvp.Key.Type.Equals(typeof(TServiceType)))
                     {
-                        relatedServices.Add((TServiceType)kvp.Value.ServiceInstance);
+                        if (kvp.Value.ServiceInstance is DemandAddPlaceholder)
+                        {
+                            relatedServices.Add(Get<TServiceType, object>(kvp.Key.Key));
+                        }
+                        else
+                        {
+                            relatedServices.Add((TServiceType)kvp.Value.ServiceInstance);
+                        }
                     }
                 }
             }
