@@ -685,10 +685,11 @@ namespace Autodesk.Map.IM.Schematics.UI
                             {
                                 using (Command cmd = this.connection.CreateCommand())
                                 {
-                                    // Each row gives two IDs, the drawing feature's FID and its
-                                    // FID_GEOM, and both are added under singleFC. For example,
-                                    // the row (12, 40) adds 12 and 40 to the highlight set for
-                                    // that drawing class.
+                                    // Each row gives the drawing feature's FID and its FID_GEOM,
+                                    // and only the FID is added under singleFC, because FID_GEOM
+                                    // refers to another class and may be null. For example, the
+                                    // row (12, 40) adds 12 to the highlight set for that drawing
+                                    // class.
                                     cmd.CommandText = string.Format(CultureInfo.InvariantCulture, "SELECT FID, {0}\r\nFROM {1} GENERALIZATIONFC\r\nWHERE {2}\r\nOR {3}\r\nOR {4}{5}", "FID_GEOM", singleFC.Name, condition, conditionFidAttr, conditionFid, conditionFCUtilityJoin);
                                     // The same parameter objects are added to each command in the
                                     // loop and removed again with Parameters.Clear below, so a
@@ -701,9 +702,7 @@ namespace Autodesk.Map.IM.Schematics.UI
                                         while (dr.Read())
                                         {
                                             long fid = dr.GetInt64(0);
-                                            long fidGeomFID = dr.GetInt64(1);
                                             features.Add(fid);
-                                            features.Add(fidGeomFID);
                                         }
                                     }
 
@@ -897,8 +896,10 @@ namespace Autodesk.Map.IM.Schematics.UI
                 // select line or polygon as target
                 if (possibleRWFeatureClasses.Length == 1)
                 {
-                    // With exactly one candidate no dialog is shown, and that class is never
-                    // treated as a utility class, so the generalization links are written.
+                    // With exactly one candidate no dialog is shown, and that class is checked
+                    // for being a utility class just like a chosen one.
+                    selectedUtilityFC = UtilityFeatureClassFactory.GetInstance(possibleRWFeatureClasses[0]);
+                    utilityFeatureClassSelected = selectedUtilityFC != null;
                     featureToInsert = possibleRWFeatureClasses[0].CreateFeature();
                 }
                 else // let the user select the FC
