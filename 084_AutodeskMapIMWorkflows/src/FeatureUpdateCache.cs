@@ -226,9 +226,10 @@ namespace Autodesk.Map.IM.Workflows
             }
             else 
             {
-                statusDisplay.Maximum = cachedItems.Count;
+                var distinctItems = new System.Collections.Generic.HashSet<CachedItem>(cachedItems.Values);
+                statusDisplay.Maximum = distinctItems.Count;
 
-                foreach (CachedItem item in cachedItems.Values)
+                foreach (CachedItem item in distinctItems)
                 {
                     // Cancel is checked before each item. Items already written stay written, and
                     // the cache is not cleared here.
@@ -361,7 +362,7 @@ namespace Autodesk.Map.IM.Workflows
             }
 
             /// <summary>
-            /// Only for plain items. The FID must belong to a held half.
+            /// The FID must belong to a held half.
             /// </summary>
             public void GetFeature([NotNull] ref Feature feature)
             {
@@ -372,6 +373,16 @@ namespace Autodesk.Map.IM.Workflows
 
                 if (IsUtility)
                 {
+                    if (localUtilityFeature != null && localUtilityFeature.AttrFeature != null && feature.FID == localUtilityFeature.AttrFeature.FID)
+                    {
+                        feature = localUtilityFeature.AttrFeature;
+                        return;
+                    }
+                    if (localUtilityFeature != null && localUtilityFeature.GeomFeature != null && feature.FID == localUtilityFeature.GeomFeature.FID)
+                    {
+                        feature = localUtilityFeature.GeomFeature;
+                        return;
+                    }
                     throw new System.InvalidOperationException("Item is a utility feature. Use GetUtiliyFeature()");
                 }
 
