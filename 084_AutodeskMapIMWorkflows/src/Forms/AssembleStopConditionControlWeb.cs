@@ -84,11 +84,16 @@ namespace Autodesk.Map.IM.Workflows.Forms
 
         #region Event Handling
         /// <summary>
-        /// Unlike the desktop variant there is no null check here, so InitializeUI runs even when
-        /// the cast failed and stopConditionData is null.
+        /// As in the desktop variant, InitializeUI is skipped when the cast failed and
+        /// stopConditionData is null.
         /// </summary>
         private void Data_DataChanged(WorkflowData data, System.EventArgs e)
         {
+            if (this.StopConditionData == null)
+            {
+                return;
+            }
+
             this.InitializeUI();
         }
 
