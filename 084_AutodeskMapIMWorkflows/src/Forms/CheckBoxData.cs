@@ -121,8 +121,9 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     {
                         _description = value;
                         // An item that was never placed in AvailableItems has no owner set, and
-                        // this call cannot reach an owner.
-                        _checkBoxData.OnDataChanged();
+                        // no change is raised for it.
+                        if (_checkBoxData != null)
+                            _checkBoxData.OnDataChanged();
                     }
                 }
             }
@@ -158,7 +159,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     if (enabled != value)
                     {
                         enabled = value;
-                        _checkBoxData.OnDataChanged();
+                        if (_checkBoxData != null)
+                            _checkBoxData.OnDataChanged();
                     }
                 }
             }
@@ -176,7 +178,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                     // Setting this from an Indeterminate state loses that state; DataChanged is
                     // raised even when the value is unchanged.
                     _checkState = value ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
-                    _checkBoxData.OnDataChanged();
+                    if (_checkBoxData != null)
+                        _checkBoxData.OnDataChanged();
                 }
             }
             /// <summary>
@@ -188,7 +191,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 set
                 {
                     _checkState = value;
-                    _checkBoxData.OnDataChanged();
+                    if (_checkBoxData != null)
+                        _checkBoxData.OnDataChanged();
                 }
             }
             private CheckState _checkState;
