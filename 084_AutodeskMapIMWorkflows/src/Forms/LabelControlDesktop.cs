@@ -73,7 +73,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
             Size size = label.GetPreferredSize(new Size(label.Width, 0));
             // Keeps the padding around the label: new height = text height + (control height -
             // label height), e.g. 40 + (30 - 20) = 50.
-            Height = size.Height + Height - label.Height;
+            labelControlOriginalHeight = size.Height + Height - label.Height;
+            Height = labelControlOriginalHeight;
 
             // can't use AutoSize true because of Mono difference
             // forced the final size with the calculated one
