@@ -17,8 +17,9 @@ namespace Autodesk.Map.IM.Workflows.Forms
         {
             InitializeComponent();
 
-            // Anchored on all sides so the box stretches with the control.
-            radioButtonGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            // Anchored on the top and both sides so the box stretches with the control's width;
+            // its height grows with the buttons below.
+            radioButtonGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 
             _data = data;
             _data.RetrieveSettings();
@@ -51,6 +52,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             {
                 pos_x = radioButtonGroupBox.Left;
                 pos_y = radioButtonGroupBox.Top;
+                radioButtonGroupBox.Visible = false;
                 // Without the group box its height is given back; the buttons' total height is
                 // added again below.
                 Height -= radioButtonGroupBox.Height;
@@ -117,6 +119,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             {
                 dataChanging = false;
             }
+            Data_DataChanged(_data, EventArgs.Empty);
         }
 
         private void Data_EnabledChanged(WorkflowData data, EventArgs e)
