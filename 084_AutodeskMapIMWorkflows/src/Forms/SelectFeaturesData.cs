@@ -394,6 +394,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
             {
                 // if user cancelled or trace wasn't succeeded the selected features are cleared
                 selectedFeatures.Clear();
+                OnDataChanged();
             }
             WorkflowSupport.WorkflowExplorerFlyIn.HideUserControls(false);
         }
