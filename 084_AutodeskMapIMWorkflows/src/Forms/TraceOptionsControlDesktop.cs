@@ -69,9 +69,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 FillTracingTemplateComboBox();
 
                 // When no template was restored, the first listed template becomes the selection;
-                // if the list is empty the cast yields null and the setter throws
-                // ArgumentNullException.
-                if (this.data.SelectedTraceTemplate == null)
+                // if the list is empty there is nothing to select and data keeps no template.
+                if (this.data.SelectedTraceTemplate == null && cbxTracingTemplate.SelectedItem != null)
                 {
                     this.data.SelectedTraceTemplate = cbxTracingTemplate.SelectedItem as
                         Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate;
@@ -140,6 +139,12 @@ namespace Autodesk.Map.IM.Workflows.Forms
 
             //Fill the tracing template comboxbox according to the data
             FillTracingTemplateComboBox();
+            if (data.SelectedTraceTemplate == null && cbxTracingTemplate.SelectedItem != null)
+            {
+                data.SelectedTraceTemplate = (Autodesk.Map.IM.Data.Doc.Topologies.NetworkSearchTemplate)cbxTracingTemplate.SelectedItem;
+                data.TraceDirection = data.SelectedTraceTemplate.Direction;
+                SetEnabledState();
+            }
 
             //Fill the trace direction comobox with enum type
             cbxDirections.ValueMember = "Key";
