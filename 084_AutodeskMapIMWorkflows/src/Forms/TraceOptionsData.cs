@@ -235,7 +235,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                         {
                             long id = Convert.ToInt64(workflowSettings[0]);
                             NetworkSearchTemplate foundTemplate = Topology.NetworkSearchTemplates[id];
-                            if (foundTemplate.TopologyId == Topology.ID)
+                            if (foundTemplate != null && foundTemplate.TopologyId == Topology.ID)
                             {
                                 // Fields are assigned directly, skipping the setters, so restoring
                                 // raises no DataChanged and the null check is bypassed.
@@ -253,8 +253,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                             }
                         }
                         // Only InvalidCastException and FormatException are caught; other
-                        // failures, such as an ID missing from the collection or an overflowing
-                        // value, are not caught here.
+                        // failures, such as an overflowing value, are not caught here.
                         this.includeStopFeatures = Convert.ToBoolean(workflowSettings[2]).Equals(true);
                     }
                     catch (InvalidCastException)
