@@ -772,11 +772,9 @@ namespace Autodesk.Map.IM.Workflows
 
         private void ClearPrioCollectionForWorkflow(Workflow parentWorkflow)
         {
-            if (parentWorkflow == null)
-            {
-                return;
-            }
-            mPrioritizedCollections.Remove(parentWorkflow.ID);
+            // -1 stands for "no parent", the key shared by all top-level workflows.
+            long parentWfId = (parentWorkflow != null) ? parentWorkflow.ID : -1;
+            mPrioritizedCollections.Remove(parentWfId);
         }
 
         [CanBeNull]
