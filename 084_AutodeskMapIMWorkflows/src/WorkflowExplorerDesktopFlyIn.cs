@@ -213,7 +213,9 @@ namespace Autodesk.Map.IM.Workflows
                 // item, so the action uses this tree's selection. Its visibility and enabled state
                 // are copied from the shared entry. All other entries are passed through
                 // unchanged.
-                foreach (ToolStripMenuItem menuItem in contextMenuStrip.Items)
+                ToolStripItem[] sharedItems = new ToolStripItem[contextMenuStrip.Items.Count];
+                contextMenuStrip.Items.CopyTo(sharedItems, 0);
+                foreach (ToolStripItem menuItem in sharedItems)
                 {
                     if (string.Equals(menuItem.Text, WorkflowResources.ExecuteWorkflow, StringComparison.CurrentCultureIgnoreCase))
                     {
