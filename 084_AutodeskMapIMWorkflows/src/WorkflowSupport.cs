@@ -154,7 +154,9 @@ public class WorkflowSupport
     if (workflowExplorerFlyIn != null && workflowExplorerFlyIn.FlyInMode == FlyInMode.Hidden)
       workflowExplorerFlyIn.FlyInMode = FlyInMode.FlyIn;
 
-    Control control = (Control) this.WorkflowExplorerFlyIn;
+    Control control = this.WorkflowExplorerFlyIn as Control;
+    if (control == null)
+      return Point.Empty;
     Point location1 = control.PointToScreen(control.Location);
     // The continuous form is created only to read its width.
     StatusForm<object> instance = StatusForm<object>.CreateContinuousForm((BackgroundJob<object>) ((status, parameters) => { }));
