@@ -321,6 +321,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 if ( r <= differenceOfRadii - tol.Value )
                     return Point2D.EmptyPointArray;
                 distance.Length = _radius;
+                if ( _radius < c._radius )
+                    distance.Reverse();
                 return new Point2D[]{new Point2D( _center, distance )};
             }
             // Using the theorem "intersecting straights are proportional", build the proportion of
