@@ -1519,7 +1519,10 @@ namespace Autodesk.Map.IM.PlaneGeometry
             if (holeCounter.TryGetValue(childNode.Key, out Int32 cnt))
               holeCounter[childNode.Key] = cnt + 1;
             else
+            {
               holeCounter.Add(childNode.Key, 1);
+              queue.Enqueue(childNode);
+            }
           }
         }
         while (queue.Count > 0);
