@@ -798,11 +798,11 @@ namespace Autodesk.Map.IM.PlaneGeometry.Predicates
                     return true;
                 }
 
-                // With a tolerance, the line touches only the shrunk interior, so this branch
-                // returns true. That is what the code does as written.
+                // With a tolerance, the shrunk interior excludes the boundary band, so any overlap
+                // with it means shared interior.
                 if (this.tol.Value != 0)
                 {
-                    return true;
+                    return false;
                 }
 
                 // With zero tolerance, the pieces inside the box are allowed only if they all lie
