@@ -511,6 +511,14 @@ public class RStarTree<T> : ICollection<T>, IBoundingBoxable where T : IBounding
             return false;
         }
 
+        // Reinsertion during condensing can split the root, so Parent links are followed up to
+        // the new top.
+        var root = _root.Parent;
+        while (root != null) {
+            _root = root;
+            root = _root.Parent;
+        }
+
         // A root left with one child node is replaced by that child, which keeps the tree no
         // taller than needed. A leaf root holding one item stays as it is.
         if (_root.Count == 1) {
@@ -1503,7 +1511,7 @@ public class RStarTree<T> : ICollection<T>, IBoundingBoxable where T : IBounding
             CondenseTree(leaf, mLarge, mSmall);
             // When the root is left with one child node, that child's parent link is cleared here.
             // The tree's Remove then makes the child the new root.
-            if (_count == 1) {
+            if (_count == 1 && _parent == null) {
                 var root = _entries[0] as MutableBoundingBox<Node>;
                 if (root != null) {
                     root.BoundedObject._parent = null;
