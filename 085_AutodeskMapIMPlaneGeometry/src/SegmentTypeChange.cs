@@ -55,11 +55,11 @@ namespace Autodesk.Map.IM.PlaneGeometry
         /// </summary>
         public int CompareTo(SegmentTypeChange other)
         {
-            // Orders by segment type first and only then by point index, so sorting a list of
-            // changes groups them by type rather than by their position along the path.
-            int result = ((int)this.type).CompareTo((int)other.Type);
+            // Orders by point index first and only then by segment type, so sorting a list of
+            // changes keeps them in their position along the path.
+            int result = this.pointIndex.CompareTo(other.pointIndex);
             if (result == 0)
-                return (this.pointIndex.CompareTo(other.pointIndex));
+                return (((int)this.type).CompareTo((int)other.Type));
             else
                 return (result);
         }
