@@ -277,8 +277,8 @@ namespace Autodesk.Map.IM.PlaneGeometry
             // each direction from the projected center forms the resulting segment.
             Point2D center = box.Center;
             // If the foot of the center lies outside, the box corner on the side of that foot is
-            // projected instead. Only when that second foot is still outside does the straight
-            // count as missing the box.
+            // projected instead. When that second foot is still outside, the middle of the
+            // crossings with the box edges is tried before the straight counts as missing the box.
             Point2D projectedCenter = this.Projection(box.Center);
             if (!box.Includes(projectedCenter))
             {
@@ -286,6 +286,12 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 double x = projectedCenter.X > center.X ? box.MaxX : box.MinX;
                 double y = projectedCenter.Y > center.Y ? box.MaxY : box.MinY;
                 projectedCenter = this.Projection(new Point2D(x, y));
+            }
+
+            if (!box.Includes(projectedCenter))
+            {
+                // both feet may lie outside while the straight still crosses the box
+                projectedCenter = this.MiddleOfEdgeCrossings(box, projectedCenter);
             }
 
             if (!box.Includes(projectedCenter))
@@ -341,6 +347,43 @@ namespace Autodesk.Map.IM.PlaneGeometry
             // Both ends must differ, because the two-point constructor throws PointsEqualException
             // for equal points.
             return (new StraightSegment2D(pn, pp));
+        }
+
+        /// <summary>
+        /// Returns the middle of the outermost crossings of the straight with the box edges
+        /// that lie in the box, or the fallback if there is none.
+        /// </summary>
+        private Point2D MiddleOfEdgeCrossings(IBoundingBox box, Point2D fallback)
+        {
+            Point2D[] crossings =
+            {
+                new Point2D(box.MinX, this.CalculateY(box.MinX)),
+                new Point2D(this.CalculateX(box.MinY), box.MinY),
+                new Point2D(box.MaxX, this.CalculateY(box.MaxX)),
+                new Point2D(this.CalculateX(box.MaxY), box.MaxY),
+            };
+            Vector2D directing = this.DirectingVector;
+            Point2D low = fallback;
+            Point2D high = fallback;
+            double lowD = double.PositiveInfinity;
+            double highD = double.NegativeInfinity;
+            foreach (Point2D p in crossings)
+            {
+                if (!p.IsRegular || !box.Includes(p))
+                    continue;
+                double d = directing.DotProduct(new Vector2D(this._point, p));
+                if (d < lowD)
+                {
+                    lowD = d;
+                    low = p;
+                }
+                if (d > highD)
+                {
+                    highD = d;
+                    high = p;
+                }
+            }
+            return (new Point2D((low.X + high.X) / 2.0, (low.Y + high.Y) / 2.0));
         }
 
         /// <summary>
