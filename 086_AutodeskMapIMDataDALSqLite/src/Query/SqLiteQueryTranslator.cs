@@ -278,7 +278,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Query
             if (limit.HasValue)
             {
                 // server-side implementation
-                if ((filter == null) && (comparer == null))
+                if ((filter == null) && (comparer == null) && !clientSideDistinct)
                 {
                     sqlBuilder.Append(" limit ");
                     // Formatted with the invariant culture so the number never gets
