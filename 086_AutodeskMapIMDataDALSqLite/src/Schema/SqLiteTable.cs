@@ -625,10 +625,10 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Schema
                                     while (indexReader.Read())
                                     {
                                         String attrName = indexReader.GetString(2);
-                                        // Lookup is case-sensitive on the upper-cased attribute
-                                        // names, so a column name reported by index_info in
-                                        // another case throws KeyNotFoundException.
-                                        attributes.Add(nameMap[attrName]);
+                                        // The map keys are the upper-cased attribute names, so
+                                        // the column name reported by index_info is upper-cased
+                                        // the same way before the lookup.
+                                        attributes.Add(nameMap[attrName.ToUpperInvariant()]);
                                     }
                                 }
                             }
