@@ -522,7 +522,10 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
             }
             viewDefinition.Remove(viewDefinition.Length - 2, 2);
 
-            viewDefinition.Append(" WHERE ");
+            if (constraintAttributes.Count > 0)
+            {
+                viewDefinition.Append(" WHERE ");
+            }
             foreach (KeyValuePair<IAttribute, IAttribute> relationship in constraintAttributes)
             {
                 viewDefinition.Append(relationship.Key.Table.Name);
@@ -537,7 +540,10 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite
                 viewDefinition.Append(" AND ");
             }
             // Removes the trailing " AND " after the last condition.
-            viewDefinition.Remove(viewDefinition.Length - 5, 5);
+            if (constraintAttributes.Count > 0)
+            {
+                viewDefinition.Remove(viewDefinition.Length - 5, 5);
+            }
 
             return CreateView(name, viewDefinition.ToString(), replace);
         }
