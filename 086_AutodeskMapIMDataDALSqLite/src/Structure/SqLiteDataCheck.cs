@@ -30,10 +30,10 @@ public class SqLiteDataCheck : DAL.Structure.Common.CommonDataCheck
 		builder.Append(statement);
 
 		//Check are we using where or group start.
-		Regex regex = new Regex(@"\s+[where|group]\s+");
+		Regex regex = new Regex(@"\s+(where|group)\s+", RegexOptions.IgnoreCase);
 
-		// The pattern is a character class, so it matches any single letter from those words, or
-		// '|', surrounded by whitespace, not the whole keywords.
+		// The pattern matches either whole keyword, in any letter case, surrounded by
+		// whitespace.
 		System.Text.RegularExpressions.Match match = regex.Match(statement);
 
 		//If not limit to only return one result.
