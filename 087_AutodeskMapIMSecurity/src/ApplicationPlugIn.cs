@@ -123,9 +123,10 @@ namespace Autodesk.Map.IM.Security
               throw;
             }
           }
+          return;
         }
-        // This runs even after an open failure has been reported, so the document can be created
-        // for a connection that never opened.
+        // This runs only once the connection has opened, so no document is created for a
+        // connection that failed to open.
         workspManager.CreateDocument(e.GuestUsername, guestConnection);
       }
 		}
