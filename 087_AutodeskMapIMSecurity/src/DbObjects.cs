@@ -112,7 +112,10 @@ namespace Autodesk.Map.IM.Security
                 }
                 else
                 {
-                  dbObjectType = (DbObjectType)Enum.Parse(typeof(DbObjectType), objectType, true);
+                  if (!Enum.TryParse(objectType, true, out dbObjectType))
+                  {
+                    addObject = false;
+                  }
                 }
               }
 
