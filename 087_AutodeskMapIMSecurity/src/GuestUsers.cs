@@ -197,6 +197,7 @@ namespace Autodesk.Map.IM.Security
             // already exist at this point, but it is not added to the list.
             if (security.Errors.Count > 0)
             {
+                security.ExecuteAndLogg("REVOKE CREATE TRIGGER FROM " + guestUserName);
                 return null;
             }
 
@@ -216,6 +217,7 @@ namespace Autodesk.Map.IM.Security
                 {
                     TaskDialog.Show(Properties.Resources.ErrorOccurredDuringOperation, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.CriticalError, ex.Message);
 
+                    security.ExecuteAndLogg("REVOKE CREATE TRIGGER FROM " + guestUserName);
                     return null;
                 }
 
@@ -292,8 +294,8 @@ namespace Autodesk.Map.IM.Security
                 
             }
 
-            // This revoke runs only on paths that reach this line. An early return after a failed
-            // logon leaves CREATE TRIGGER in place.
+            // This revoke runs only on paths that reach this line. The early returns revoke
+            // CREATE TRIGGER themselves before leaving.
             sqlCreateUser = "REVOKE CREATE TRIGGER FROM " + guestUserName;
             security.ExecuteAndLogg(sqlCreateUser);
 
