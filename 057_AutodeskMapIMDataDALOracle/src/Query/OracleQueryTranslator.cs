@@ -147,10 +147,10 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle.Query
 			long? recoveryLimit = null;
 			if (limit != null)
 			{
-				// With a client-side filter or sort, or an order by, ROWNUM would cut rows before
-				// they are filtered or ordered, so the limit is handed on as recoveryLimit and not
-				// written into SQL.
-				if (filter != null || comparer != null || order is { Count: > 0 })
+				// With a client-side filter, sort or distinct, or an order by, ROWNUM would cut rows
+				// before they are filtered, made distinct or ordered, so the limit is handed on as
+				// recoveryLimit and not written into SQL.
+				if (filter != null || comparer != null || order is { Count: > 0 } || preventOrphanDistinctGuard)
 				{
 					recoveryLimit = limit;
 				}

@@ -78,7 +78,7 @@ namespace Autodesk.Map.IM.Data.DAL.SqlServer.Query
 				// TOP is only correct when the server returns rows in final order with no later
 				// filtering; otherwise the limit is applied on the client, counting rows after the
 				// filter and sort.
-				if ((filter == null) && (comparer == null)) {
+				if ((filter == null) && (comparer == null) && !clientSideDistinct) {
 					builder.Append(" top ");
 					builder.Append(limit.Value.ToString(CultureInfo.InvariantCulture));
 				} else {
