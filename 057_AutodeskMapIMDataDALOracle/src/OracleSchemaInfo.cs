@@ -658,7 +658,10 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
             sb.Remove(sb.Length - 2, 2);
 
             // Attach constraints.
-            sb.Append(" WHERE ");
+            if (constraintAttributes.Count > 0)
+            {
+                sb.Append(" WHERE ");
+            }
 
             foreach (KeyValuePair<IAttribute, IAttribute> at in constraintAttributes)
             {
@@ -674,9 +677,11 @@ namespace Autodesk.Map.IM.Data.DAL.Oracle
                 sb.Append(" AND ");
             }
 
-            // Removes the trailing " AND ". At least one constraint pair is required, because
-            // otherwise this would cut into " WHERE ".
-            sb.Remove(sb.Length - 5, 5);
+            // Removes the trailing " AND " after the last condition.
+            if (constraintAttributes.Count > 0)
+            {
+                sb.Remove(sb.Length - 5, 5);
+            }
 
             return this.CreateView(name, sb.ToString(), replace);
         }
