@@ -297,11 +297,9 @@ namespace Autodesk.Map.IM.Data
 			if(y == null){ return 1; }
 			if(_sortFIDs)
 			{
-				// The difference of two longs is cast to int, so the sign is only right while the
-				// difference fits in 32 bits. For example, 0 - 4294967296 casts to 0.
-				return (int)(xFTP.FID - yFTP.FID);
+				return xFTP.FID.CompareTo(yFTP.FID);
 			}
-			return (int)(xFTP.TID - yFTP.TID);
+			return xFTP.TID.CompareTo(yFTP.TID);
         }
 	}
 }

@@ -245,9 +245,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
         {
             structures.Sort(delegate(IStructuralNode x, IStructuralNode y)
             {
-                // The FID difference is cast to int and can overflow for FIDs far apart, giving a
-                // wrong sign.
-                return (int)(x.FID - y.FID);
+                return x.FID.CompareTo(y.FID);
             });
 
 

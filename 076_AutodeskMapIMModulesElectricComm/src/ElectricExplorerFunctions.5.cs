@@ -518,7 +518,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                                     if (selectableDevices.Count <= 10)
                                     {
                                         // show options if there are up to 10 feeder possibilities
-                                        selectableDevices.Sort((x, y) => (int)(x.FID - y.FID));
+                                        selectableDevices.Sort((x, y) => x.FID.CompareTo(y.FID));
                                         var keywordOptions = new MapPromptKeywordOptions(
                                             Resources
                                                 .CLI_Msg_SelectTheFeederDevice, null);
