@@ -473,7 +473,7 @@ namespace Autodesk.Map.IM.Construct
             // the last branch.
             if (constructed.IsDefined() || _constructed.IsDefined())
             {
-                if (!constructed.Equals(_constructed))
+                if (!Calculations.Tolerance2DEquals(constructed, _constructed, tolerance))
                 {
                     // This is the inverse of the projection in CalculateAndDraw: the distance
                     // along the geometry is scaled by the factor and shifted by the station of P1.
