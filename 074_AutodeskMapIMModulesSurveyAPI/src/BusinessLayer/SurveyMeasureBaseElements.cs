@@ -250,6 +250,8 @@ namespace Autodesk.Map.IM.Modules.Survey.API.BusinessLayer
             {
                 InnerList.Reverse();
             }
+
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>
