@@ -691,9 +691,9 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                             string message = string.Format(Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ErrorMessage_CantCreateConductorSegmentHasNoCrossSectionTemplateAssigned, remainingSegment.FID);
                             electricHelper.ShowMessageToUser(message, false);
                             // The loop stops at the first segment that cannot take the conductor.
-                            // Segments linked before that point stay linked, but RemainingSegments
-                            // is not pruned on this early return.
-                            return;
+                            // Segments linked before that point stay linked and leave RemainingSegments
+                            // through the RemoveAll after the loop.
+                            break;
                         }
 
                         long[] unassignedPositionNumbers = logicalCrossSection.GetUnassignedPositionNumbers(true);
@@ -701,7 +701,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         {
                             string message = string.Format(Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ErrorMessage_NoUnassignedSnappointsAvailableInSegment, remainingSegment.FID);
                             electricHelper.ShowMessageToUser(message, false);
-                            return;
+                            break;
                         }
 
                         // First free position, for example 2 when positions {2, 4} are unassigned.
@@ -721,7 +721,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         {
                             string message = string.Format(Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ErrorMessage_CantCreateConductorSegmentHasNoCrossSectionTemplateAssigned, remainingSegment.FID);
                             electricHelper.ShowMessageToUser(message, false);
-                            return;
+                            break;
                         }
 
                         long[] unassignedPositionNumbers = logicalCrossSection.GetUnassignedPositionNumbers(true);
@@ -729,7 +729,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common
                         {
                             string message = string.Format(Autodesk.Map.IM.Modules.Electric.Common.Properties.Resources.ErrorMessage_NoUnassignedSnappointsAvailableInSegment, remainingSegment.FID);
                             electricHelper.ShowMessageToUser(message, false);
-                            return;
+                            break;
                         }
 
                         remainingSegment.AddConductor(conductor, unassignedPositionNumbers[0]);

@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows.Forms
 			}
 			FeatureClass fc = contextData.FeatureClass;
 			FeatureList fl = Document.Map.DigitizeFeatures(fc, fc.Type, Resources.DigitizeOriginPoint, null, true);
-			if (fl.Count > 0)
+			if (fl != null && fl.Count > 0)
 			{
 				contextData.OriginPoint = fl[0];
 			}
