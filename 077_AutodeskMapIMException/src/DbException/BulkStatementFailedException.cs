@@ -11,6 +11,7 @@ namespace Autodesk.Map.IM.Exception.DbException
     /// <summary>
     /// This exception is created in cases when batch/bulk statement presumes executing several SQL operations at once.
     /// </summary>
+    [Serializable]
     public class BulkStatementFailedException : DatabaseException, IList<KeyValuePair<int, Exception>>
     {
         /// <summary>

@@ -4,6 +4,7 @@ namespace Autodesk.Map.IM.Exception.DbException
     using System.Runtime.Serialization;
     using Autodesk.Map.IM.Exception.Properties;
 
+    [Serializable]
     public class DatabaseBusyException : DatabaseException
     {
         public DatabaseBusyException(string safeConnectionString, Exception innerException)

@@ -8,6 +8,7 @@ namespace Autodesk.Map.IM.Exception.DbException
     /// Defines the error that a table name given to the database is not valid. Carries a
     /// caller-supplied message and optionally the SQL statement that caused it.
     /// </summary>
+    [Serializable]
     public class InvalidTableNameException : DatabaseException
     {
         /// <summary>
