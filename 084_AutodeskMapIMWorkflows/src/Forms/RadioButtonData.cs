@@ -51,8 +51,7 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 foreach (DataItem item in value)
                 {
                     // Every item gets its owner link here; Checked and Enabled raise DataChanged
-                    // through it, so an item not added through this setter fails when those are
-                    // set.
+                    // through it, so an item not added through this setter raises none.
                     item.RadioButtonData = this;
                     _availableItems.Add(item);
                 }
@@ -233,7 +232,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 set
                 {
                     _checked = value;
-                    _radioButtonData.OnDataChanged();
+                    if (_radioButtonData != null)
+                        _radioButtonData.OnDataChanged();
                 }
             }
 
@@ -246,7 +246,8 @@ namespace Autodesk.Map.IM.Workflows.Forms
                 set
                 {
                     _enabled = value;
-                    _radioButtonData.OnDataChanged(); 
+                    if (_radioButtonData != null)
+                        _radioButtonData.OnDataChanged(); 
                 }
             }
 
