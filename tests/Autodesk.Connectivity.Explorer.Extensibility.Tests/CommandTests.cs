@@ -37,5 +37,11 @@ namespace Autodesk.Connectivity.Explorer.Extensibility.Tests
             Assert.False(new SelectionTypeId("Pump") == new SelectionTypeId("Valve"));
             Assert.False(SelectionTypeId.File == SelectionTypeId.FileVersion);
         }
+
+        [Fact]
+        public void EqualCustomEntitySelectionTypesFindEachOtherAsHashKeys()
+        {
+            Assert.True(new HashSet<SelectionTypeId> { new SelectionTypeId("Pump") }.Contains(new SelectionTypeId("Pump")));
+        }
     }
 }

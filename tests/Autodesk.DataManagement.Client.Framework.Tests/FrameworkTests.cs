@@ -83,6 +83,59 @@ namespace Autodesk.DataManagement.Client.Framework.Tests
         }
 
         [Fact]
+        public void ExceptionParser_ReadsAWrappedErrorThroughItsInnerException()
+        {
+            var ex = new System.Reflection.TargetInvocationException(new ClientException("Not logged in."));
+
+            Assert.Equal("Not logged in.", Library.ExceptionParser.GetMessage(ex));
+        }
+
+        [Fact]
+        public void CacheService_ReplacingAKeyKeepsItsDependentsLinked()
+        {
+            ICacheService cache = Runtime.Instance.Services.Get<ICacheService>();
+            cache.Insert("t.count", 1, null, null, null);
+            cache.Insert("t.entry", 2, new[] { "t.count" }, null, null);
+            cache.Insert("t.count", 2, null, null, null);
+
+            cache.Remove("t.count");
+
+            Assert.False(cache.Contains("t.entry"));
+        }
+
+        public class DeferredService { }
+
+        [Fact]
+        public void Services_RelatedServicesCreateADeferredOne()
+        {
+            Runtime.Instance.Services.DemandCreateAdd<DeferredService>();
+
+            var related = Runtime.Instance.Services.GetRelatedServices<DeferredService>();
+
+            Assert.Same(Runtime.Instance.Services.Get<DeferredService>(), Assert.Single(related));
+        }
+
+        [Fact]
+        public void PathConverter_MapsOnlyPathsInsideTheRootFolders()
+        {
+            var converter = new PathConverter(new VaultFolderPathAbsolute("$/W"), new FolderPathAbsolute(@"C:\W"));
+
+            Assert.Equal("$/W/a.txt", converter.ToVaultFile(new FilePathAbsolute(@"C:\W\a.txt")).FullPath);
+            Assert.Null(converter.ToVaultFile(new FilePathAbsolute(@"C:\Work\a.txt")));
+            Assert.Null(converter.ToLocalFile(new VaultFilePathAbsolute("$/Work/a.txt")));
+        }
+
+        [Fact]
+        public void XmlUtils_ReadsPlainXmlWithoutANamespace()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<root><count>7</count></root>");
+
+            Assert.Equal(7, XmlUtils.GetNodeValue(doc.DocumentElement, "count", 0));
+            Assert.Equal("none", XmlUtils.GetNodeValue(doc.DocumentElement, "name", "none"));
+        }
+
+        [Fact]
         public void AsyncPump_RunsMainThreadWorkOnThePumpingThread()
         {
             int pumpThread = Thread.CurrentThread.ManagedThreadId;

@@ -293,6 +293,28 @@ namespace Autodesk.Map.IM.Construct.Tests
         }
 
         [Fact]
+        public void ANewCourseAfterAnEarlierOneTakesTheTypedDistancesInItsSectionRowsInOrder()
+        {
+            const int section1 = 1001, section2 = 1002, distance = 103;
+            var form = new RightAngleCourseForm(document);
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var clickNew = typeof(RightAngleCourseForm).GetMethod("ClickNew", flags, null, Type.EmptyTypes, null);
+            var addRow = typeof(RightAngleCourseForm).GetMethod("AddRow", flags, null, new[] { typeof(int) }, null);
+            // a first course of two sections, then a new course, again of two sections
+            clickNew.Invoke(form, null);
+            addRow.Invoke(form, new object[] { 1 });
+            clickNew.Invoke(form, null);
+            addRow.Invoke(form, new object[] { 1 });
+            Call(form, "SetFieldDouble", section1, distance, 10.0);
+            Call(form, "SetFieldDouble", section2, distance, 5.0);
+
+            form.UpdateMembersFromMatrix();
+
+            var blocks = ((System.Collections.IList)typeof(RightAngleCourseForm).GetField("_sectionBlocks", flags).GetValue(form)).Cast<object>();
+            Assert.Equal(new[] { 10.0, 5.0 }, blocks.Select(b => (double)b.GetType().GetField("_distance", flags).GetValue(b)));
+        }
+
+        [Fact]
         public void TheFreeStandpointFormLocatesTheStationFromTheDistancesToKnownPoints()
         {
             // the matrix keys of FreeStandPointFormWithMatrix: row station 1, measurement rows from 1000;

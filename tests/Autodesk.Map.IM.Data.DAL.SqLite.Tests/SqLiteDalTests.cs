@@ -225,6 +225,25 @@ namespace Autodesk.Map.IM.Data.DAL.SqLite.Tests
             Assert.Equal(new[] { "b", "c" }, names);
         }
         [Fact]
+        public void IndexOnALowerCaseColumnReadsBackWithItsColumn()
+        {
+            new Command("create table LOWER_T (id integer, name text)", connection).ExecuteNonQuery();
+            new Command("create unique index LOWER_IX on LOWER_T (name)", connection).ExecuteNonQuery();
+            var table = (SqLiteTable)new SqLiteSchemaInfo(connection).GetTable("LOWER_T");
+            Assert.Equal(new[] { "NAME" }, table.Indexes.Single(i => i.Name == "LOWER_IX").Attributes.Select(a => a.Name));
+        }
+
+        [Fact]
+        public void ViewOfOneTableNeedsNoConstraints()
+        {
+            var table = CreatePipes();
+            table.Insert(new[] { table.GetAttribute("NAME") }, new object[] { "a" });
+            var schema = (SqLiteSchemaInfo)connection.GetSchemaInfo();
+            schema.CreateView("PIPE_NAMES", new List<IAttribute> { table.GetAttribute("NAME") }, new List<KeyValuePair<IAttribute, IAttribute>>(), false);
+            Assert.Equal("a", Scalar("select NAME from PIPE_NAMES"));
+        }
+
+        [Fact]
         public void GeometriesAreStoredAsFgfAndReadBack()
         {
             var schema = connection.GetSchemaInfo();

@@ -38,6 +38,16 @@ namespace Autodesk.Map.IM.Data.Tests
         }
 
         [Fact]
+        public void UnsavedVersionsAreDistinct()
+        {
+            var first = new Version();
+            var second = new Version();
+
+            Assert.False(first.Equals(second));
+            Assert.Equal(2, new HashSet<Version> { first, second }.Count);
+        }
+
+        [Fact]
         public void TopologyTypeIsReadFromItsPositionInTheLoadedRow()
         {
             MetaDataInformation info = new Topology(null).Info;

@@ -81,6 +81,25 @@ namespace Autodesk.Map.IM.Exception.Tests
         }
 
         [Fact]
+        public void MergingAResultKeepsTheFlagsThatCarryNoMessage()
+        {
+            var flagsOnly = new CanHandleExceptionResult();
+            flagsOnly.MergeWith(Response.AbortAction, (string)null);
+            var mixed = new CanHandleExceptionResult();
+            mixed.MergeWith(Response.AbortAction, "abort");
+            mixed.MergeWith(Response.LogoutUser, (string)null);
+
+            var first = new CanHandleExceptionResult();
+            first.MergeWith(flagsOnly);
+            var second = new CanHandleExceptionResult();
+            second.MergeWith(mixed);
+
+            Assert.Equal(Response.AbortAction, first.Response);
+            Assert.Equal(Response.AbortAction | Response.LogoutUser, second.Response);
+            Assert.Equal("abort", second.GetMessageFor(Response.AbortAction));
+        }
+
+        [Fact]
         public void DatabaseOperationFailuresAreFoundBehindWrappers()
         {
             var bulk = new BulkStatementFailedException(Inner) { new KeyValuePair<int, System.Exception>(3, new FeatureHasChildrenException(Inner)) };

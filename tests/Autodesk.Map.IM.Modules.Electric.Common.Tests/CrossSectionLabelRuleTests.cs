@@ -101,5 +101,22 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Tests
             // style 0 without colour: the default colour code, then each conductor by its position
             Assert.Equal("\\c0;2: CU 4/0", label.Attributes["LABEL_TEXT"].ValueString);
         }
+
+        [Fact]
+        public void TheGroupedStyleListsTheConductorsOfADuctOnceWithTheirCount()
+        {
+            Table(connection.GetSchemaInfo(), "EL_DUCT_CONDUCTOR", new string[0], new[] { "FID_DUCT", "FID_CONDUCTOR" });
+            Table(connection.GetSchemaInfo(), "EL_DUCT_DUCT", new string[0], new[] { "FID_DUCT", "FID_OUTER_DUCT" });
+            Execute("insert into EL_SEGMENT_DUCT (FID, FID_DUCT, POSITION_NUMBER, FID_SEGMENT) values (1, 20, 1, 5)");
+            Execute("insert into EL_CONDUCTOR (FID, ID_MATERIAL, ID_SECTION) values (11, 1, 1)");
+            Execute("insert into EL_CONDUCTOR (FID, ID_MATERIAL, ID_SECTION) values (12, 1, 1)");
+            Execute("insert into EL_DUCT_CONDUCTOR (ID, FID_DUCT, FID_CONDUCTOR) values (1, 20, 11)");
+            Execute("insert into EL_DUCT_CONDUCTOR (ID, FID_DUCT, FID_CONDUCTOR) values (2, 20, 12)");
+
+            // style 1 (condensed): the duct's two unlabelled conductors as one grouped line, then the loose conductor
+            string text = Autodesk.Map.IM.Modules.Electric.Common.API.CrossSectionLabel.GetSegmentCsLabelText(connection, 5, null, null, true, 1);
+
+            Assert.Equal("\\c0;1: ?\\P - 2x ?\\P2: \\c1;?\\c0;", text);
+        }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Autodesk.Map.IM.Modules.Survey.API.Util;
 using Xunit;
 
@@ -90,6 +92,35 @@ namespace Autodesk.Map.IM.Modules.Survey.API.Tests
             Assert.Equal(2, points.RemovedCount);
 
             points.Save();
+            Assert.False(points.Removed);
+        }
+
+        [Fact]
+        public void ApplySort_TellsBoundControlsToRereadTheList()
+        {
+            Points points = MakePoints();
+            IBindingList list = points;
+            var changes = new List<ListChangedType>();
+            list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+
+            // the list raises ListChanged only on an STA thread, as a grid's UI thread is
+            var sort = new Thread(() => list.ApplySort(points.GetItemProperties(null).Find("Easting", false), ListSortDirection.Ascending));
+            sort.SetApartmentState(ApartmentState.STA);
+            sort.Start();
+            sort.Join();
+
+            Assert.Equal(ListChangedType.Reset, Assert.Single(changes));
+        }
+
+        [Fact]
+        public void Clear_DiscardsASingleTrackedDeletion()
+        {
+            Points points = MakePoints();
+            points.TrackRemovals = true;
+            points.RemoveAt(0);
+
+            points.Clear();
+
             Assert.False(points.Removed);
         }
 

@@ -93,6 +93,57 @@ namespace Autodesk.Map.IM.PlaneGeometry.Tests
         }
 
         [Fact]
+        public void SmallCircleTouchingInsideMeetsTheBigOneAtTheContactPoint()
+        {
+            var small = new Circle2D(P(0, 0), 1);
+            var big = new Circle2D(P(1, 0), 2);
+            Assert.True(small.CalculateIntersectionPoints(big, Tol).Single().Equals(P(-1, 0), Tol));
+            Assert.True(big.CalculateIntersectionPoints(small, Tol).Single().Equals(P(-1, 0), Tol));
+        }
+
+        [Fact]
+        public void StraightCrossingAWideLowBoxFarFromItsCentreIsClipped()
+        {
+            var box = new MutableBoundingBox<object>(0, 0, 100, 1, null);
+            var clipped = new Straight2D(P(90, 0), P(91, 1)).Clipped(box);
+            Assert.NotNull(clipped);
+            Assert.Equal(System.Math.Sqrt(2), clipped.CalculateLength(), 9);
+        }
+
+        [Fact]
+        public void LineRunningIntoABoxSharesItsInteriorAndDoesNotTouch()
+        {
+            var line = new Line2D(new LineSegment2D[] { new StraightSegment2D(P(-5, 5), P(5, 5)) });
+            var box = new MutableBoundingBox<object>(0, 0, 10, 10, null);
+            Assert.False(new Touch.Line(line, Tol).Matches(box));
+        }
+
+        [Fact]
+        public void NestedSquaresTraceIntoRingsWithOnlyTheirDirectHoles()
+        {
+            var partition = new PlanePartition<int>(Collections.Generic.EqualityComparers.Int32EqualityComparer.Instance);
+            partition.AddLoop(1, Square(0, 0, 30));
+            partition.AddLoop(1, Square(5, 5, 20));
+            partition.AddLoop(1, Square(10, 10, 10));
+            int key = 0;
+            var areas = partition.TraceAllPolygons(() => key++).Select(p => p.Value.CalculateArea()).OrderBy(a => a);
+            Assert.Equal(new double[] { 100, 300, 500 }, areas);
+        }
+
+        [Fact]
+        public void TreeStaysWholeWhileManyBoxesAreRemovedAndAdded()
+        {
+            // a removal here reinserts entries that split the root
+            var tree = new RStarTree<MutableBoundingBox<int>>(6, 3);
+            var boxes = Enumerable.Range(0, 168).Select(i => new MutableBoundingBox<int>(i * 7 % 101, i * 13 % 97, i * 7 % 101 + 1, i * 13 % 97 + 1, i)).ToList();
+            boxes.ForEach(tree.Insert);
+            var everyThird = boxes.Where((b, i) => i % 3 == 0).ToList();
+            everyThird.ForEach(b => Assert.True(tree.Remove(b)));
+            everyThird.ForEach(tree.Insert);
+            Assert.Equal(168, tree.OverlappingOrTouching(new MutableBoundingBox<object>(-1, -1, 200, 200, null)).Count);
+        }
+
+        [Fact]
         public void OpenLineIsNoPolygonRing()
         {
             var open = new Line2D(new LineSegment2D[] { new StraightSegment2D(P(0, 0), P(1, 0)) });

@@ -80,4 +80,24 @@ public class TraceOptionsDataTests : IDisposable
         Assert.Equal("Tracing template:", control.Controls.Find("lblTracingTemplate", true)[0].Text);
         form.Dispose();
     }
+
+    [Fact]
+    public void AChangeWithNoTemplateToListLeavesTheStepWithoutATemplate()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        var data = new TraceOptionsData(support, "WF_TraceOptionsData", null, null);
+        var container = (WorkflowContainerDesktop)WorkflowContainerFactory.Create(support, ContainerButtons.OkCancel, "Test");
+        var control = (System.Windows.Forms.Control)WorkflowUserControlFactory.Create(data);
+        container.AddUserControl((IWorkflowUserControl)control);
+        var form = new System.Windows.Forms.Form();
+        form.Controls.Add(container);
+        form.Show();
+
+        // no topology: the panel refills from the change and finds no template to choose
+        data.IncludeStopFeatures = true;
+
+        Assert.True(((System.Windows.Forms.CheckBox)control.Controls.Find("checkIncludeStopFeatures", true)[0]).Checked);
+        Assert.Null(data.SelectedTraceTemplate);
+        form.Dispose();
+    }
 }

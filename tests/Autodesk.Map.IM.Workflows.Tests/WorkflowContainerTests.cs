@@ -130,6 +130,22 @@ public class WorkflowContainerTests : IDisposable
     }
 
     [Fact]
+    public void TheLabelPanelGrowsWithALongerText()
+    {
+        var support = new WorkflowSupport(document, "Test");
+        var data = new LabelData(support, "NOTE", "One line");
+        var control = (LabelControlDesktop)WorkflowUserControlFactory.Create(data);
+        var label = control.Controls.Find("label", true)[0];
+        int oneLine = control.Height;
+
+        data.LabelText = "One line" + Environment.NewLine + "two" + Environment.NewLine + "three";
+
+        Assert.True(control.Height > oneLine);
+        Assert.Equal(control.Height, label.Height);
+        control.Dispose();
+    }
+
+    [Fact]
     public void DataNeedsAKeyAndAControlToShowIt()
     {
         var support = new WorkflowSupport(document, "Test");
