@@ -122,15 +122,15 @@ namespace Autodesk.DataManagement.Client.Framework
             }
 
             // With no dispatcher, as after Initialize(false), the action runs inline.
-            var _mainThreadDispatcher = MainThreadDispatcher;
-            if (_mainThreadDispatcher == null)
+            var dispatcher = MainThreadDispatcher;
+            if (dispatcher == null)
             {
                 action();
                 return;
             }
 
             // Dispatcher.Invoke blocks until the action has run on the dispatcher's thread.
-            _mainThreadDispatcher.Invoke(action);
+            dispatcher.Invoke(action);
         }
 
         /// <summary>

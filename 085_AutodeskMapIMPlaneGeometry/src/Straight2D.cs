@@ -277,7 +277,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             // each direction from the projected center forms the resulting segment.
             Point2D center = box.Center;
             // If the foot of the center lies outside, the box corner on the side of that foot is
-            // projected instead. When that second foot is still outside, the middle of the
+            // projected instead. When that second foot is still outside, the mean of the
             // crossings with the box edges is tried before the straight counts as missing the box.
             Point2D projectedCenter = this.Projection(box.Center);
             if (!box.Includes(projectedCenter))
@@ -291,7 +291,7 @@ namespace Autodesk.Map.IM.PlaneGeometry
             if (!box.Includes(projectedCenter))
             {
                 // both feet may lie outside while the straight still crosses the box
-                projectedCenter = this.MiddleOfEdgeCrossings(box, projectedCenter);
+                projectedCenter = this.MeanOfEdgeCrossings(box, projectedCenter);
             }
 
             if (!box.Includes(projectedCenter))
@@ -350,10 +350,10 @@ namespace Autodesk.Map.IM.PlaneGeometry
         }
 
         /// <summary>
-        /// Returns the middle of the outermost crossings of the straight with the box edges
-        /// that lie in the box, or the fallback if there is none.
+        /// Returns the mean of the crossings of the straight with the box edges that lie in the
+        /// box, a point of the straight inside the box, or the fallback if there is none.
         /// </summary>
-        private Point2D MiddleOfEdgeCrossings(IBoundingBox box, Point2D fallback)
+        private Point2D MeanOfEdgeCrossings(IBoundingBox box, Point2D fallback)
         {
             Point2D[] crossings =
             {
@@ -362,28 +362,19 @@ namespace Autodesk.Map.IM.PlaneGeometry
                 new Point2D(box.MaxX, this.CalculateY(box.MaxX)),
                 new Point2D(this.CalculateX(box.MaxY), box.MaxY),
             };
-            Vector2D directing = this.DirectingVector;
-            Point2D low = fallback;
-            Point2D high = fallback;
-            double lowD = double.PositiveInfinity;
-            double highD = double.NegativeInfinity;
+            double x = 0.0;
+            double y = 0.0;
+            int count = 0;
             foreach (Point2D p in crossings)
             {
-                if (!p.IsRegular || !box.Includes(p))
-                    continue;
-                double d = directing.DotProduct(new Vector2D(this._point, p));
-                if (d < lowD)
+                if (p.IsRegular && box.Includes(p))
                 {
-                    lowD = d;
-                    low = p;
-                }
-                if (d > highD)
-                {
-                    highD = d;
-                    high = p;
+                    x += p.X;
+                    y += p.Y;
+                    count++;
                 }
             }
-            return (new Point2D((low.X + high.X) / 2.0, (low.Y + high.Y) / 2.0));
+            return (count == 0 ? fallback : new Point2D(x / count, y / count));
         }
 
         /// <summary>

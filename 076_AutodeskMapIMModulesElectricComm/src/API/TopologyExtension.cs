@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Doc.Topologies;
 using Autodesk.Map.IM.Utilities;
@@ -106,7 +105,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.API
                             var ufcList = UtilityFeatureClassFactory.GetInstances(featureClass);
                             // The instance list may be empty; an attribute table with no utility
                             // class reaches here with a null out value and falls through to the checks below.
-                            if (ufcList.Any())
+                            if (ufcList.Length > 0)
                                 return ufcList[0].Utility.Topology;
                         }
                         else
