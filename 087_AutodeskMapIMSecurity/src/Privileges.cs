@@ -282,12 +282,15 @@ namespace Autodesk.Map.IM.Security
 					{
 						sec.ExecuteAndLogg("REVOKE " + privilegeType.ToString() + " ON " + dataUser.Name + "." + _DbObject.Name + " FROM " + guestUser.Name);
 					}
-					sec.ExecuteAndLogg("REVOKE ALL ON " + dataUser.Name + "." + _DbObject.Name + " FROM " + role.DirectGrantRoleName);
+					if (_Items.Count == 0 || !DirectGrant)
+					{
+						sec.ExecuteAndLogg("REVOKE ALL ON " + dataUser.Name + "." + _DbObject.Name + " FROM " + role.DirectGrantRoleName);
+					}
 				}
             }
 
             // Once no privileges remain, the guests' synonyms are removed.
-            if (_Items.Count == 0)
+            if (_Items.Count == 0 && _RemovedItems.Count > 0)
             {
                 foreach(GuestUser guestUser in role.GuestUsers)
                 {
