@@ -125,16 +125,18 @@ namespace Autodesk.Map.IM.Security
         public void Drop(Role role)
         {
             // Guests are dropped before the roles, so they are never left in place without the
-            // role. Errors from the two DROP ROLE statements are then cleared, so a missing
+            // role. Errors from the direct-grant DROP ROLE statement are then cleared, so a missing
             // direct-grant role does not show up as a failure.
             role.GuestUsers.DropAll();
             
             GetSecurity().ExecuteAndLogg("DROP ROLE " + role.DirectGrantRoleName);
+            GetSecurity().Errors.Clear();
             GetSecurity().ExecuteAndLogg("DROP ROLE " + role.Name);
 
-            GetSecurity().Errors.Clear();
-
-            _Items.Remove(role);
+            if (GetSecurity().Errors.Count == 0)
+            {
+                _Items.Remove(role);
+            }
         }
 
         /// <summary>
@@ -155,6 +157,10 @@ namespace Autodesk.Map.IM.Security
             }
 
             
+            if (_Items.Count == 0)
+            {
+                Refresh(false);
+            }
             if (GetSecurity().GetLongValue("select count(*) from dba_roles where upper(role)='" + roleName.Replace("'", "''") + "'") == 0)
             {
                 
