@@ -162,6 +162,10 @@ namespace Autodesk.Map.IM.Security.UI
                         string tempError = ex.Message;
                         TaskDialog.Show(tempError, ProductInfo.CurrentProductName, TaskDialogButtons.OK, TaskDialogIcons.Error);
                     }
+                    finally
+                    {
+                        conn.Dispose();
+                    }
                 }
             }
         }
