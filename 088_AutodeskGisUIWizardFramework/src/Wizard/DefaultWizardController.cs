@@ -124,8 +124,8 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
 
         private void AnalyzeLinks()
         {
-            // Index counts only links added the first time; links whose Name was seen before are
-            // kept in links but get no index, state or handlers.
+            // Every link gets its panel position as index, a state and handlers; only the first
+            // link with a given Name is reachable by name.
             var linkIndex = 0;
             var linkList = new List<NavigationLink>();
             foreach (var child in wizardControl.NavigationPanel.Children)
@@ -136,23 +136,29 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
                 {
                     linkList.Add(link);
 
-                    // ResetStatus clears the dictionaries first, so handlers are added again to
-                    // the same links on a reset.
-                    if (!linkNames.ContainsKey(link.Name))
+                    // ResetStatus clears the dictionaries first; handlers are removed before being
+                    // added so a reset doesn't attach them twice.
+                    if (!linkState.ContainsKey(link))
                     {
-                        linkNames.Add(link.Name, link);
+                        if (!linkNames.ContainsKey(link.Name))
+                        {
+                            linkNames.Add(link.Name, link);
+                        }
                         linkState.Add(link, false);
-                        this.linkIndex.Add(link, linkIndex++);
+                        this.linkIndex.Add(link, linkIndex);
 
+                        link.PreviewNavigated -= NavigationLink_PreviewNavigated;
+                        link.CanNavigate -= NavigationLink_CanNavigate;
+                        link.Navigated -= NavigationLink_Navigated;
                         link.PreviewNavigated += NavigationLink_PreviewNavigated;
                         link.CanNavigate += NavigationLink_CanNavigate;
                         link.Navigated += NavigationLink_Navigated;
                     }
+                    linkIndex++;
                 }
             }
 
-            // links keeps panel order, and its positions match linkIndex only while link names are
-            // unique.
+            // links keeps panel order, and its positions match linkIndex.
             links = linkList.ToArray();
         }
 
@@ -518,11 +524,12 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
         /// </summary>
         protected void ResetStatus()
         {
-            // All three maps are cleared together, since links are registered only when their name
-            // is missing from linkNames.
+            // All three maps are cleared together, since links are registered only when they are
+            // missing from linkState.
             linkNames.Clear();
             linkIndex.Clear();
             linkState.Clear();
+            CleanupNavigationEventHandlersAndCommands();
             InitNavigationEventHandlersAndCommands();
             ConfigureWizardControl();
             NavigateToFirstPage();
@@ -1079,6 +1086,7 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
 
         private void ExecuteBackgroundJob(object o)
         {
+            Exception failure = null;
             try
             {
                 ((BackgroundExecution)o).ExecuteBackgroundJob();
@@ -1089,7 +1097,7 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
             }
             catch (Exception exception)
             {
-                throw exception;
+                failure = exception;
             }
             finally
             {
@@ -1105,6 +1113,10 @@ namespace Autodesk.Gis.UI.WizardFramework.Wizard
             wizardControl.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new GenericDelegate(() =>
             {
                 EnableUiAfterBackgroundThread();
+                if (failure != null)
+                {
+                    MessageBox.Show(failure.ToString());
+                }
                 OnBackgroundExecutionFinished();
             }));
         }
