@@ -235,7 +235,7 @@ namespace Autodesk.Map.IM.Batch
         internal void LoadConfig(Client pItem, XmlDocument xmlDocument, bool batchMode)
         {
             // Item(0) returns null when there is no /Batch/Data node. GetNamedItem tolerates null,
-            // but the collection cases iterate node.ChildNodes directly.
+            // and the collection cases are then skipped.
             var node = xmlDocument.SelectNodes("/Batch/Data").Item(0);
             DataNodes dataNodes = null;
             PropertyInfo[] properties = pItem.GetType().GetProperties();
@@ -253,7 +253,7 @@ namespace Autodesk.Map.IM.Batch
                     else
                     {
                         string fullName = propertyInfo.PropertyType.FullName;
-                        switch (string.Copy(fullName))
+                        switch (node == null ? string.Empty : string.Copy(fullName))
                         {
                         case "Autodesk.Map.IM.Batch.DataNodes":
                         {
@@ -264,6 +264,11 @@ namespace Autodesk.Map.IM.Batch
                                 {
                                     foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
                                     {
+                                        if (xmlNode2.Attributes == null)
+                                        {
+                                            continue;
+                                        }
+
                                         var dataNode = new DataNode();
                                         dataNodes.Add(dataNode);
                                         foreach (XmlAttribute xmlAttribute in xmlNode2.Attributes)
@@ -316,6 +321,11 @@ namespace Autodesk.Map.IM.Batch
                                 {
                                     foreach (XmlNode xmlNode6 in xmlNode5.ChildNodes)
                                     {
+                                        if (xmlNode6.Attributes == null)
+                                        {
+                                            continue;
+                                        }
+
                                         // Keys and values alternate in one bar-joined string.
                                         // Example: (k1,v1),(k2,v2) gives "k1|v1|k2|v2". A missing
                                         // attribute becomes an empty entry, which keeps the pairs
@@ -414,7 +424,7 @@ namespace Autodesk.Map.IM.Batch
         /// </summary>
         private XmlNode GetNamedItem(XmlNode node, string name)
         {
-            if (node != null)
+            if (node != null && node.Attributes != null)
             {
                 var xmlNode = node.Attributes.GetNamedItem(name);
                 if (xmlNode == null)
