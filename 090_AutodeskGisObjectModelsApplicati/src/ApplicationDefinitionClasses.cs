@@ -497,10 +497,13 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 		/// </summary>
 		public override void Clear() 
 		{
-			// An empty list raises no event. The items are not deregistered, so cleared items keep
-			// forwarding their events to this collection.
+			// An empty list raises no event. The items are deregistered before the list is cleared.
 			if (this.Count > 0)
 			{
+				foreach (object item in this)
+				{
+					this.DeregisterItem(item);
+				}
 				base.Clear();
 				this.FireCollectionChangeEvent(null, CollectionChangeType.Clear, -1, -1);
 			}
@@ -572,7 +575,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 				// event suppressed, so listeners receive a single MoveMultiple. The indices are
 				// applied in forward order after all removals.
 				removeIndices = this.RemoveMultiple(items, reverseOrder, false);
-				this.InsertMultiple(indices, items, false);	
+				this.InsertMultiple(indices, items, false, false);	
 				this.FireCollectionChangeEvent(items, CollectionChangeType.MoveMultiple, -1, -1);
 			}
 			return removeIndices;					
