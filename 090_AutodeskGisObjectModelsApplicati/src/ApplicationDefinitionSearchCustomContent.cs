@@ -130,9 +130,10 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
 
 		protected override void ProcessCustomXmlElements(XmlElement[] elements)
 		{
-			// Only the pass-through list is reset. Result columns from an earlier load stay in
-			// place, so loading twice appends duplicate columns.
+			// The pass-through list and the result columns are reset, so loading twice does not
+			// append duplicate columns.
 			this.customElements.Clear();
+			this.resultColumns.Clear();
 			if (elements != null) 
 			{
 				foreach (XmlElement element in elements)
