@@ -30,7 +30,7 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
             this.widgetInfo = widgetInfo;
 
             // Pre-load some internal data structures to aid extension processing
-            if (this.widgetInfo.Parameter != null)
+            if (this.widgetInfo != null && this.widgetInfo.Parameter != null)
                 foreach (ApplicationDefinitionWidgetParameterType parameter in this.widgetInfo.Parameter)
                     ParamTypes[parameter.Name.ToLower()] = parameter.Type.ToLower();
         }
