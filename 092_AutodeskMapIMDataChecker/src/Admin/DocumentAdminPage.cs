@@ -495,7 +495,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
 
     public void Serialize(string filePath, DataCheck[] dataChecks)
     {
-        using (System.IO.Stream s = System.IO.File.OpenWrite(filePath))
+        using (System.IO.Stream s = System.IO.File.Create(filePath))
         {
             System.IO.StreamWriter sw = new System.IO.StreamWriter(s);
             XmlTextWriter writer = new XmlTextWriter(sw);
@@ -796,6 +796,7 @@ public class DocumentAdminPage : Forms.Desktop.DocumentAdminPage
         newDataCheck.WithoutRLS = dataCheck.WithoutRLS;
         newDataCheck.DataCheckSqlStatement = dataCheck.DataCheckSqlStatement;
         newDataCheck.Active = dataCheck.Active;
+        newDataCheck.ModuleName = dataCheck.ModuleName;
 
         Document.Connection.DataChecks.Add(newDataCheck);
         // Recorded only after Add succeeds, so a failed insert is not reused as a parent.
