@@ -69,6 +69,17 @@ namespace Autodesk.Map.IM.DataChecker
 			// The command is keyed by name and document name, so Unload must pass the same pair to
 			// remove it.
 			commandRegistry.Register("TBDATACHECK", Document.Name, new CommandExecute(DataCheckCommand));
+
+			if (Product.Web == ProductInfo.CurrentlyRunning)
+			{
+				Document.Connection.JobStateChanging += connection_JobStateChanging_Web;
+				Document.Connection.Jobs.JobTopicStateChanging += JobTopics_JobTopicStateChanging_Web;
+			}
+			else
+			{
+				Document.Connection.JobStateChanging += connection_JobStateChanging_Desktop;
+				Document.Connection.Jobs.JobTopicStateChanging += JobTopics_JobTopicStateChanging_Desktop;
+			}
 		}
 
 		private void DocumentPlugIn_Unload(object sender, EventArgs e)
@@ -77,6 +88,11 @@ namespace Autodesk.Map.IM.DataChecker
 			if (commandRegistry == null)
 				throw new InvalidOperationException("No CommandRegistry service found");
 			commandRegistry.Unregister("TBDATACHECK", Document.Name);
+
+			Document.Connection.JobStateChanging -= connection_JobStateChanging_Web;
+			Document.Connection.JobStateChanging -= connection_JobStateChanging_Desktop;
+			Document.Connection.Jobs.JobTopicStateChanging -= JobTopics_JobTopicStateChanging_Web;
+			Document.Connection.Jobs.JobTopicStateChanging -= JobTopics_JobTopicStateChanging_Desktop;
 
 			if (dataCheckerToolbarButton != null)
 			{
