@@ -437,44 +437,44 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
         public static DayOfWeek[] DBStringToWeekdays(string weekdaysString)
         {
             string[] weekdayStrings = weekdaysString.Split(',');
-            DayOfWeek[] weekdays = new DayOfWeek[weekdayStrings.Length];
+            List<DayOfWeek> weekdays = new List<DayOfWeek>();
             for (int i = 0; i < weekdayStrings.Length; i++)
             {
                 switch (weekdayStrings[i])
                 {
                     case "MON":
-                        weekdays[i] = DayOfWeek.Monday;
+                        weekdays.Add(DayOfWeek.Monday);
                         break;
 
                     case "TUE":
-                        weekdays[i] = DayOfWeek.Tuesday;
+                        weekdays.Add(DayOfWeek.Tuesday);
                         break;
 
                     case "WED":
-                        weekdays[i] = DayOfWeek.Wednesday;
+                        weekdays.Add(DayOfWeek.Wednesday);
                         break;
 
                     case "THU":
-                        weekdays[i] = DayOfWeek.Thursday;
+                        weekdays.Add(DayOfWeek.Thursday);
                         break;
 
                     case "FRI":
-                        weekdays[i] = DayOfWeek.Friday;
+                        weekdays.Add(DayOfWeek.Friday);
                         break;
 
                     case "SAT":
-                        weekdays[i] = DayOfWeek.Saturday;
+                        weekdays.Add(DayOfWeek.Saturday);
                         break;
 
                     case "SUN":
-                        weekdays[i] = DayOfWeek.Sunday;
+                        weekdays.Add(DayOfWeek.Sunday);
                         break;
 
                     default:
                         continue;
                 }
             }
-            return weekdays;
+            return weekdays.ToArray();
         }
 
         /// <summary>
