@@ -145,7 +145,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
         private void RemoveDataCheckerScheduledTask(ScheduledTask scheduledTask, bool deleteScheduledTaskConfig)
         {
             // 1. Удалить коллекцию
-            scheduledTasks.Remove(scheduledTask);
+            ((BindingList<ScheduledTask>)ScheduledTasks).Remove(scheduledTask);
 
             // 2. Дернем процедуру удаления из БД
             string allSql = string.Format("begin dbms_scheduler.drop_job('Datacheck_{0}', TRUE); end; ", (scheduledTask.TaskName ?? string.Empty).Replace("'", "''"));
@@ -169,7 +169,7 @@ namespace Autodesk.Map.IM.DataChecker.Scheduled
         /// <returns>Результат проверки</returns>
         private bool TaskNameContained(ScheduledTask scheduledTask)
         {
-            foreach (ScheduledTask task in scheduledTasks)
+            foreach (ScheduledTask task in ScheduledTasks)
             {
                 if (task.TaskName.Equals(scheduledTask.TaskName))
                 {
