@@ -121,9 +121,9 @@ namespace Autodesk.Map.IM.DataChecker.Web
 
 		private void WebDataCheckerForm_Load(object sender, EventArgs e)
 		{
-			// The one-argument overload excludes inactive checks and leaves checkboxes unset, so
-			// SelectedOnTriggered is not applied here.
-			tvwChecks.InitTreeView(Document.Connection.DataChecks.RootChecks);
+			// Inactive checks are excluded, and SelectedOnTriggered is applied only when
+			// preselection was requested.
+			tvwChecks.InitTreeView(Document.Connection.DataChecks.RootChecks, preselectChecks);
 			tvwChecks.SelectRootNode();
 		}
 
