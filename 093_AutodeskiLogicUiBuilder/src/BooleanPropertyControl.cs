@@ -61,9 +61,10 @@ namespace Autodesk.iLogic.UiBuilder
 
         private void EnsureCorrectMenuItems(bool needsOverride, object overrideValue, ComboBoxEdit comboBox)
         {
-            // Rebuilds the items only when the override state changes or the list is incomplete,
+            // Rebuilds the items only when the override state or value changes or the list is incomplete,
             // avoiding needless item churn on each refresh.
-            if (needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2)
+            if (needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2
+                || (needsOverride && !Equals(comboBox.Properties.Items[0], overrideValue.ToString())))
             {
                 comboBox.Properties.Items.Clear();
                 if (needsOverride) comboBox.Properties.Items.Add(overrideValue.ToString());
