@@ -251,6 +251,8 @@ namespace Autodesk.iLogic.UiBuilder
             if (layoutControl == null)
                 return;
 
+            if (SplitterLocations == null)
+                SplitterLocations = new List<SplitterLocation>();
             SplitterLocations.Clear();
             foreach (BaseLayoutItem item in layoutControl.Items)
             {
