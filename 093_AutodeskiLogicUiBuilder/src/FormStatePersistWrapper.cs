@@ -144,7 +144,7 @@ namespace Autodesk.iLogic.UiBuilder
             if (layoutControl == null)
                 return;
 
-            SplitterLocations.Clear();
+            (SplitterLocations ??= new List<SplitterLocation>()).Clear();
 
             foreach (var baseItem in layoutControl.Items)
                 if (baseItem is SplitterItem item)
@@ -161,7 +161,7 @@ namespace Autodesk.iLogic.UiBuilder
             if (layoutControl == null)
                 return;
 
-            GroupExpansionStateList.Clear();
+            (GroupExpansionStateList ??= new List<GroupExpansionState>()).Clear();
 
             foreach (var baseItem in layoutControl.Items)
             {
@@ -180,7 +180,7 @@ namespace Autodesk.iLogic.UiBuilder
             if(layoutControl == null)
                 return;
 
-            TabGroupSelectedPageList.Clear();
+            (TabGroupSelectedPageList ??= new List<TabGroupSelectedPage>()).Clear();
 
             foreach(var baseItem in layoutControl.Items)
                 if(baseItem is TabbedControlGroup tabbedGroup)
