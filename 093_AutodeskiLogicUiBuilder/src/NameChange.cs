@@ -79,11 +79,16 @@ namespace Autodesk.iLogic.UiBuilder
     /// </summary>
     public void ChangeFormNames(UiStorage storage)
     {
+      List<KeyValuePair<string, string>> pending = new List<KeyValuePair<string, string>>();
       foreach(KeyValuePair<string, string> kvp in nameMap)
         if (storage.FormSpecificationExists(kvp.Key))
         {
-          storage.Rename(kvp.Key, kvp.Value);
+          string tempName = System.Guid.NewGuid().ToString();
+          storage.Rename(kvp.Key, tempName);
+          pending.Add(new KeyValuePair<string, string>(tempName, kvp.Value));
         }
+      foreach (KeyValuePair<string, string> p in pending)
+        storage.Rename(p.Key, p.Value);
     }
 
     private Dictionary<string, string> nameMap = new Dictionary<string, string>();
