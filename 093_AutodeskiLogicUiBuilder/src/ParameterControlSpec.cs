@@ -644,7 +644,8 @@ namespace Autodesk.iLogic.UiBuilder
         private void EnsureCorrectMenuItems(bool needsOverride, string overrideValue, DevExpress.XtraEditors.ComboBoxEdit comboBox)
         {
             // test to see whether we need to override or not
-            if (needsOverride != this.hasOverrideInMenu || comboBox.Properties.Items.Count < 2)
+            if (needsOverride != this.hasOverrideInMenu || comboBox.Properties.Items.Count < 2
+                || (needsOverride && !object.Equals(comboBox.Properties.Items[0], overrideValue)))
             {
                 comboBox.Properties.Items.Clear();
                 if (needsOverride)
