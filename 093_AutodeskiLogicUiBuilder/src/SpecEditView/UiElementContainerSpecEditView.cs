@@ -24,10 +24,10 @@ internal class UiElementContainerSpecEditView : UiElementSpecEditViewWithEnabler
         set
         {
             // Read before the assignment, because afterwards the two fonts would match. Children
-            // are updated only when the font text changes or either side is null.
+            // are updated only for a non-null new font whose text changes or when the old font is null.
             bool flag = base.Font == null || value == null || base.Font.ToString() != value.ToString();
             base.Font = value;
-            if (flag)
+            if (flag && value != null)
             {
                 ContentsFont = value;
             }
