@@ -187,7 +187,7 @@ namespace Autodesk.iLogic.UiBuilder
 
                     // A maximum height below the minimum is raised to the minimum so the layout
                     // never gets a max smaller than its min.
-                    if (max[1].Height < min[0].Height)
+                    if (max[1].Height != 0 && max[1].Height < min[0].Height)
                     {
                         max[1].Height = min[0].Height;
                     }
