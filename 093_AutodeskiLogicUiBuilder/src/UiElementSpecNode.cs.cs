@@ -58,7 +58,7 @@ namespace Autodesk.iLogic.UiBuilder
                 control.TextLocation = attribs.TextLocation;
             }
             UiElementContainer container = specNode.UiElement as UiElementContainer;
-            if (container != null)
+            if (container != null && attribs.Font != null)
             {
                 container.ContentsFont.Font = attribs.Font;
             }
