@@ -62,11 +62,12 @@ namespace Autodesk.Gis.Utility
             {
                 try
                 {
-                    // The result replaces the list even when it is null; that case is then
-                    // reported as an invalid id.
+                    // The result replaces the list; a null result is reported as an invalid id
+                    // and leaves the list empty.
                     featureClasses = context.GetFeatureClasses(resourceId);
                     if (featureClasses == null)
                     {
+                        featureClasses = new List<FeatureClass>();
                         errorMessage = "Invalid resourceId";
                         if (DisplayError)
                         {
