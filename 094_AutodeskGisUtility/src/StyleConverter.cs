@@ -559,7 +559,7 @@ namespace Autodesk.Gis.Utility
             }
             else
             {
-                instance.ScaleX = String.Format("({0})*{1}", label.SizeX, labelUnitFactor);
+                instance.ScaleX = String.Format("({0})*{1}", label.SizeX, labelUnitFactor / DefaultLabelSizeX);
             }
 
             if (geometry == GeometryContextType.Line)
