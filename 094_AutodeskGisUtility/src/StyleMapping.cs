@@ -284,12 +284,12 @@ namespace Autodesk.Gis.Utility
                 standardPattern = values[0].Trim();
                 enhancedPattern = values[1].Trim();
                 // The invariant culture makes "2.50" parse as 2.5 whatever the current locale is.
-                // A row whose repeat is written as an expression like "1018.08/6.786" fails to
-                // parse and is skipped.
+                // A repeat Y written as a division like "1018.08/6.786" is evaluated as that
+                // quotient.
                 success = double.TryParse(values[2].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out standardRepeatX);
                 if (success && values.Length >= 4)
                 {
-                    success = double.TryParse(values[3].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out standardRepeatY);
+                    success = TryParseRepeat(values[3].Trim(), out standardRepeatY);
                     if (success && values.Length >= 5)
                     {
                         // Count fields are parsed with the current culture.
@@ -300,6 +300,24 @@ namespace Autodesk.Gis.Utility
                 }
             }
             return success;
+        }
+
+        private static bool TryParseRepeat(string text, out double value)
+        {
+            value = 0.0;
+            string[] parts = text.Split('/');
+            double numerator, denominator;
+            if (!double.TryParse(parts[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out numerator))
+                return false;
+            if (parts.Length == 1)
+            {
+                value = numerator;
+                return true;
+            }
+            if (parts.Length != 2 || !double.TryParse(parts[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out denominator))
+                return false;
+            value = numerator / denominator;
+            return true;
         }
 
         private class StyleMap
