@@ -273,10 +273,9 @@ namespace Autodesk.Gis.Utility
 
                 if (((SimpleSymbolDefinition)symbolDef).AreaUsage == null)
                 {
-                    // AddAfterSelf puts the new element right after PointUsage. If LineUsage was
-                    // added first, adding AreaUsage here places it between PointUsage and
-                    // LineUsage.
-                    doc.Root.Element("PointUsage").AddAfterSelf(new XElement("AreaUsage",
+                    // AddAfterSelf puts the new element right after LineUsage when present,
+                    // otherwise right after PointUsage, so AreaUsage follows LineUsage.
+                    (doc.Root.Element("LineUsage") ?? doc.Root.Element("PointUsage")).AddAfterSelf(new XElement("AreaUsage",
                         new XElement("RepeatX", "100.0"),
                         new XElement("RepeatY", "100.0")));
                 }
