@@ -112,6 +112,7 @@ namespace Autodesk.Map.IM.Intersection
 
             // SetCondition must be called before Execute. With an empty collection no FID filter
             // is added, so every primary that has intersection pieces is checked.
+            var conditions = new List<KeyValuePair<string, IList<DataParameter>>>();
             if (_primaryFeatures.Count > 0)
             {
                 foreach (var condition in mConn.BuildMultipleInConditionsEnumerable(
@@ -119,57 +120,66 @@ namespace Autodesk.Map.IM.Intersection
                         _primaryFeatures,
                         mIntersection.PrimaryFeatureClass.Attributes.PrimaryKey))
                 {
-                    sqlWhereCondition = "and " + condition.Key + " ";
-                    parameters = condition.Value;
+                    conditions.Add(new KeyValuePair<string, IList<DataParameter>>("and " + condition.Key + " ", condition.Value));
                 }
             }
-
-            var sqlBuilder = mConn.CreateSqlBuilder();
-            StringBuilder sqlStrBuilder = new StringBuilder();
-            sqlStrBuilder.Append("select k.fid_prim,");
-            // IfNull turns a null sum or a null nominal into a difference of 0, which never
-            // exceeds the tolerance.
-            sqlStrBuilder.Append(sqlBuilder.BuildIfNullCondition("l.AREA_NOMINAL - sum(k.AREA_NOMINAL)", "0"));
-            sqlStrBuilder.Append("as DiffNominal,");
-            sqlStrBuilder.Append(sqlBuilder.BuildIfNullCondition("l.AREA - sum(k.AREA)", "0"));
-            sqlStrBuilder.Append("as DiffGerechnet ");
-            
-            sqlStrBuilder.Append("from ");
-            sqlStrBuilder.Append(mIntersection.PrimaryFeatureClass.Name);
-            sqlStrBuilder.Append(" l, ");
-            sqlStrBuilder.Append(mIntersection.IntersectionFeatureClass.Name);
-            sqlStrBuilder.Append(" k ");
-
-            sqlStrBuilder.Append("where l.FID = k.FID_PRIM ");
-            sqlStrBuilder.Append(sqlWhereCondition);
-            // The primary's AREA_NOMINAL and AREA are grouped because they are selected alongside
-            // the aggregates.
-            sqlStrBuilder.Append("group by k.FID_PRIM, l.AREA_NOMINAL, l.AREA");
-
-            using (Command cmd = new Command(sqlStrBuilder.ToString(), mConn))
+            else
             {
-                if (parameters != null)
-                {
-                    cmd.Parameters.AddRange(parameters);
-                }
+                conditions.Add(new KeyValuePair<string, IList<DataParameter>>(sqlWhereCondition, parameters));
+            }
 
-                using (DataReader dr = cmd.ExecuteReader())
+            foreach (var chunk in conditions)
+            {
+                sqlWhereCondition = chunk.Key;
+                parameters = chunk.Value;
+
+                var sqlBuilder = mConn.CreateSqlBuilder();
+                StringBuilder sqlStrBuilder = new StringBuilder();
+                sqlStrBuilder.Append("select k.fid_prim,");
+                // IfNull turns a null sum or a null nominal into a difference of 0, which never
+                // exceeds the tolerance.
+                sqlStrBuilder.Append(sqlBuilder.BuildIfNullCondition("l.AREA_NOMINAL - sum(k.AREA_NOMINAL)", "0"));
+                sqlStrBuilder.Append("as DiffNominal,");
+                sqlStrBuilder.Append(sqlBuilder.BuildIfNullCondition("l.AREA - sum(k.AREA)", "0"));
+                sqlStrBuilder.Append("as DiffGerechnet ");
+            
+                sqlStrBuilder.Append("from ");
+                sqlStrBuilder.Append(mIntersection.PrimaryFeatureClass.Name);
+                sqlStrBuilder.Append(" l, ");
+                sqlStrBuilder.Append(mIntersection.IntersectionFeatureClass.Name);
+                sqlStrBuilder.Append(" k ");
+
+                sqlStrBuilder.Append("where l.FID = k.FID_PRIM ");
+                sqlStrBuilder.Append(sqlWhereCondition);
+                // The primary's AREA_NOMINAL and AREA are grouped because they are selected alongside
+                // the aggregates.
+                sqlStrBuilder.Append("group by k.FID_PRIM, l.AREA_NOMINAL, l.AREA");
+
+                using (Command cmd = new Command(sqlStrBuilder.ToString(), mConn))
                 {
-                    while (dr.Read())
+                    if (parameters != null)
                     {
-                        double diffNominal = 0;
-                        // A missing value is treated as no difference.
-                        if (dr["DiffNominal"] != null)
-                        {
-                            diffNominal = Convert.ToDouble(dr["DiffNominal"]);
-                        }
+                        cmd.Parameters.AddRange(parameters);
+                    }
 
-                        // A difference exactly equal to the tolerance is not adjusted. The
-                        // absolute value is used, so both surplus and shortfall count.
-                        if (Convert.ToDouble(Math.Abs(diffNominal)) > mIntersection.ToleranceAdjustAreaNominal)
+                    using (DataReader dr = cmd.ExecuteReader())
+                    {
+                        while (dr.Read())
                         {
-                            fids.Add(Convert.ToInt64(dr["fid_prim"]));
-                            nominals.Add(diffNominal);
+                            double diffNominal = 0;
+                            // A missing value is treated as no difference.
+                            if (dr["DiffNominal"] != null)
+                            {
+                                diffNominal = Convert.ToDouble(dr["DiffNominal"]);
+                            }
+
+                            // A difference exactly equal to the tolerance is not adjusted. The
+                            // absolute value is used, so both surplus and shortfall count.
+                            if (Convert.ToDouble(Math.Abs(diffNominal)) > mIntersection.ToleranceAdjustAreaNominal)
+                            {
+                                fids.Add(Convert.ToInt64(dr["fid_prim"]));
+                                nominals.Add(diffNominal);
+                            }
                         }
                     }
                 }
