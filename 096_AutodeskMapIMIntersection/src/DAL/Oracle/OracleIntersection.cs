@@ -61,12 +61,12 @@ namespace Autodesk.Map.IM.Intersection.DAL.Oracle
 			else if (this.intersection.TBConnection.DefaultDimension == 3 && featureClass.Dimensions == 2)
 			{
 				queryGeom = featureGeom; // QueryBuilder ist 3d
-				spatialClause = string.Format(CultureInfo.CurrentCulture, SDO_GEOM_RELATE_ANYINTERACT_MAKE2D_CLAUSE, featureClass.SDOCoordinateSystem == null ? "NULL" : featureClass.SDOCoordinateSystem.Id.ToString(CultureInfo.CurrentCulture), featureClass.SDOTolerance);
+				spatialClause = string.Format(CultureInfo.InvariantCulture, SDO_GEOM_RELATE_ANYINTERACT_MAKE2D_CLAUSE, featureClass.SDOCoordinateSystem == null ? "NULL" : featureClass.SDOCoordinateSystem.Id.ToString(CultureInfo.InvariantCulture), featureClass.SDOTolerance);
 			}
 			else if (featureClass.Type == FeatureClassType.Street)
 			{
 				queryGeom = featureGeom;
-				spatialClause = string.Format(CultureInfo.CurrentCulture, SDO_GEOM_RELATE_ANYINTERACT_MAKE2D_CLAUSE, featureClass.SDOCoordinateSystem == null ? "NULL" : featureClass.SDOCoordinateSystem.Id.ToString(CultureInfo.CurrentCulture), featureClass.SDOTolerance);
+				spatialClause = string.Format(CultureInfo.InvariantCulture, SDO_GEOM_RELATE_ANYINTERACT_MAKE2D_CLAUSE, featureClass.SDOCoordinateSystem == null ? "NULL" : featureClass.SDOCoordinateSystem.Id.ToString(CultureInfo.InvariantCulture), featureClass.SDOTolerance);
 			}
 			else
 			{
