@@ -525,9 +525,9 @@ namespace Autodesk.Map.IM.Intersection
 
 			        var featureList = new FeatureList(keys);
 
-			        // Each entry is one FID collection per check, and all of them are passed
+			        // Each entry is one FID, and the FIDs of all checks are passed
 			        // together to BuildInCondition.
-			        featureClassIdsPrimSec.Add(featureList.FIDs);
+			        featureClassIdsPrimSec.AddRange(featureList.FIDs);
 			      }
 			      intersectionFeatureClassIds.Add(intersection.IntersectionFeatureClass.ID);
 			    }
