@@ -134,7 +134,7 @@ internal class PolygonLine : BaseGeometryIntersection
                     }
                 }
             }
-            else if (ptIndex != 0 || !(absicssa < tolerance.Value))
+            else if (line != null && (ptIndex != 0 || !(absicssa < tolerance.Value)))
             {
                 // Between two hole crossings, a piece is kept only if its ends, probed one
                 // tolerance inward, lie outside both holes.
