@@ -37,7 +37,7 @@ internal class ResultSetFactory
             // The area is read back through invariant-culture text, so a value that is missing,
             // not a number, NaN or infinite drops the attribute.
             if (resultAttribute.Value == null
-                || !double.TryParse(resultAttribute.Value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture,
+                || !double.TryParse(System.Convert.ToString(resultAttribute.Value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture,
                                     out area)
                 || double.IsNaN(area) || double.IsInfinity(area))
             {
