@@ -433,7 +433,7 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 IDockable item = null;
                 if ((this.Count == 0))
                 {
-                    item = mItems[0];
+                    item = null;
                 }
                 else if ((mParent.ParentTabControl.SelectedTab == null))
                 {
