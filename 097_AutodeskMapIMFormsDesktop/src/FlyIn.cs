@@ -56,6 +56,12 @@ namespace Autodesk.Map.IM.Forms.Desktop
                 // components.
                 if (this.FlyInKnob != null) this.FlyInKnob.Dispose();
                 if (this.FlyInHeader != null) this.FlyInHeader.Dispose();
+                if (mnuContext != null)
+                {
+                    mnuContext.Click -= new EventHandler(mnuContext_Click);
+                    if (mFlyInContainer != null) mFlyInContainer.MenuItem.DropDownItems.Remove(mnuContext);
+                    mnuContext.Dispose();
+                }
                 // The container reference is dropped through the property, which never adds a menu
                 // entry for a null value.
                 this.FlyInContainer = null;
