@@ -358,12 +358,12 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
         //' returns a list of namspaces and class names that match the keyword
         public void FindNamespace(string keyWord, ListBox list)
         {
-            string word = keyWord.ToUpper() + ".*";
+            string word = keyWord.ToUpper() + ".";
             // get namespace names
             foreach (KeyValuePair<string, string> kvp in mNamespaces)
             {
 
-                if ((kvp.Key.Contains(word)))
+                if ((kvp.Key.StartsWith(word, StringComparison.Ordinal)))
                 {
                     // Drops the keyword and the dot after it. Mid is 1-based, so for "System"
                     // (length 6) it starts at position 8 and "System.Collections" becomes
@@ -375,7 +375,7 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
             // get class names from namespaces
             foreach (KeyValuePair<string, Type> kvp in mClassNamesList)
             {
-                if ((kvp.Key.Contains(word)))
+                if ((kvp.Key.StartsWith(word, StringComparison.Ordinal)))
                 {
                     Type t = kvp.Value;
                     string tm = Strings.Mid(t.FullName, keyWord.Length + 2);
