@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
             n = 1;
             // n is the 1-based position of the start of line i, advanced by the line length plus
             // one for the line break. Lines "ab" and "cde" give 1, then 4, then 8.
-            for (i = 0; i <= Information.UBound(mTextControl.Lines, 1) - 1; i++)
+            for (i = 0; i <= Information.UBound(mTextControl.Lines, 1); i++)
             {
                 ColorLine(i, n, false);
                 n = n + mTextControl.Lines[i].Length + 1;
@@ -140,6 +140,8 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
                 LockWindowUpdate(mTextControl.Handle.ToInt32());
             }
 
+            try
+            {
             string line = null; // The content of the line
             int n = 0;          // Count the chars
             int i = 0;
@@ -275,10 +277,14 @@ namespace Autodesk.Map.IM.Forms.Desktop.Scripting
             mTextControl.SelectionStart = selstart_old;
             mTextControl.SelectionLength = sellength_old;
 
-            // Releases the painting lock taken at the start of this method.
-            if (avoidRefresh)
+            }
+            finally
             {
-                LockWindowUpdate(0);
+                // Releases the painting lock taken at the start of this method.
+                if (avoidRefresh)
+                {
+                    LockWindowUpdate(0);
+                }
             }
            
         }
