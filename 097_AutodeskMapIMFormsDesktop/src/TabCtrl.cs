@@ -39,15 +39,15 @@ namespace Autodesk.Map.IM.Forms.Desktop
 
         private void Panel1_Paint(object sender, PaintEventArgs e)
         {
-            Graphics g = Panel1.CreateGraphics();
+            Graphics g = e.Graphics;
             Rectangle rc = Panel1.ClientRectangle;
 
             Point pt1 = new Point(rc.Left, rc.Top);
             Point pt2 = new Point(rc.Right - 1, rc.Top);
             Point pt3 = new Point(rc.Left, rc.Bottom - 1);
             Point pt4 = new Point(rc.Right - 1, rc.Bottom - 1);
-            Pen penLight = new Pen(Color.White);
-            Pen penDark = new Pen(Color.Black);
+            Pen penLight = Pens.White;
+            Pen penDark = Pens.Black;
             // With the header strip shown, the strip sits directly above Panel1, so the top border
             // line is drawn only when the strip is hidden.
             if (TabControl1.Visible == false)
