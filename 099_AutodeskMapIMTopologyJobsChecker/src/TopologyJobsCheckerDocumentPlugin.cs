@@ -167,9 +167,9 @@ namespace Autodesk.Map.IM.TopologyJobsChecker
                             {
                                 // Put returns false for a topology that is already in the set, so
                                 // each topology is tested at most once per event. This holds even
-                                // when several topics or feature classes map to it. The transition
-                                // check therefore uses the first topic that reaches that topology.
-                                if (addedTopologies.Put(topology) && TestThisChange(topology, jobTopic, newState))
+                                // when several topics or feature classes map to it. A topology is
+                                // put in the set only after a topic passes its transition check.
+                                if (TestThisChange(topology, jobTopic, newState) && addedTopologies.Put(topology))
                                 {
                                     returnValue.Add(topology);
                                 }
