@@ -217,6 +217,9 @@ namespace Autodesk.Map.IM.Display.Web
             }
             if (hasSaved)
             {
+                SitePosition = siteInfo;
+                Username = username;
+                Password = password;
                 //user config file may be changed, so flush up the cache
                 EmptyResourceCache();
             }
