@@ -142,7 +142,7 @@ namespace Autodesk.Map.IM.Display.Web
                return result;
             }
             List<String> mapDefinitions = GetMapDefinitionsForApplicationDefinition(webLayout);
-            if (mapDefinitions == null)
+            if (mapDefinitions == null || mapDefinitions.Count == 0)
                throw new MainMapDefinitionException(String.Format(Resources.Exception_CanNotGetMapDefinitionFromWebLayout, webLayout));
             return mapDefinitions[0];
          }
