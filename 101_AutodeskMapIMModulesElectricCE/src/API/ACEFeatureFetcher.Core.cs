@@ -150,7 +150,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.API
 				}
 				
 				// An empty pick returns an empty collection, never null.
-				if (objs.Count == 0) { return new FeatureItemCollection<T>(fc.Connection, 0); }
+				if (objs == null || objs.Count == 0) { return new FeatureItemCollection<T>(fc.Connection, 0); }
 
 				FeatureItemCollection<T> coll = new FeatureItemCollection<T>(fc.Connection, objs.Count);
 
