@@ -2685,7 +2685,7 @@ namespace Autodesk.Map.IM.Modules.ElectricCE
                             // The radius is the largest distance from the point to a line end plus
                             // half the smallest spacing measured between those ends. Ends at 3, 5
                             // and 7 with spacing 2 give 7 + 1 = 8.
-                            radius = (minimumDistance / 2) + radius;
+                            radius = (minimumDistance == double.MaxValue ? 0.0 : minimumDistance / 2) + radius;
                         }
                         else
                         {
