@@ -238,6 +238,10 @@ namespace Autodesk.Map.IM.Modules.ElectricCE.Workflows.Forms
             e.Graphics.DrawString(item.ToString(), e.Font, brush, e.Bounds.X, e.Bounds.Y);
           }
         }
+        else if (cb.Items[e.Index] is ReferenceRow)
+        {
+          e.Graphics.DrawString(cb.GetItemText(cb.Items[e.Index]), e.Font, brush, e.Bounds.X, e.Bounds.Y);
+        }
       }
 
       e.DrawFocusRectangle();
