@@ -113,9 +113,9 @@ namespace Autodesk.Map.IM.Excel
                 for (int field = 0; field < excelreader.FieldCount; field++)
                 {
                     string fieldname = excelreader.GetName(field);
-                    // Names are trimmed and upper-cased for matching. GetOrdinal later finds the
-                    // column from this upper-cased form because its lookup falls back to a
-                    // case-insensitive match.
+                    // Names are trimmed and upper-cased for matching. Every column is added to the
+                    // header in sheet order, so a name's position in the header is its column
+                    // ordinal.
                     fieldname = fieldname.Trim().ToUpper();
 
                     if (mDialog.TableDefinition.Attributes.Contains(fieldname))
@@ -173,7 +173,7 @@ namespace Autodesk.Map.IM.Excel
                     if (hasGeometry == true) { point = new Point(); point.X = 0; point.Y = 0; }
                     foreach (string attributename in header)
                     {
-                        int ordinal = excelreader.GetOrdinal(attributename);
+                        int ordinal = header.IndexOf(attributename);
                         value = excelreader.GetValue(ordinal).ToString();
                         if (string.IsNullOrEmpty(value) == false)
                         {
