@@ -417,12 +417,12 @@ internal class ExcelUpdate
                                     }
                                 }
                                 // The point is only replaced when both X and Y parse. Z is
-                                // optional. double.TryParse uses the current culture even after
-                                // the comma has been replaced.
-                                if (!string.IsNullOrEmpty(text7) && !string.IsNullOrEmpty(text8) && double.TryParse(text7, out var result3) && double.TryParse(text8, out var result4))
+                                // optional. The values are parsed with the invariant culture
+                                // after the comma has been replaced.
+                                if (!string.IsNullOrEmpty(text7) && !string.IsNullOrEmpty(text8) && double.TryParse(text7, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result3) && double.TryParse(text8, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result4))
                                 {
                                     Autodesk.Map.IM.Graphic.Point point = new Autodesk.Map.IM.Graphic.Point(result3, result4);
-                                    if (!string.IsNullOrEmpty(text9) && double.TryParse(text9, out var result5))
+                                    if (!string.IsNullOrEmpty(text9) && double.TryParse(text9, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var result5))
                                     {
                                         point.Z = result5;
                                     }
