@@ -255,8 +255,8 @@ namespace Autodesk.Map.IM.Excel
             mnuAsciiFileExport.Enabled = blnEnabled;
             // The whole Export and Filters submenus are toggled as well, not just the entries
             // added to them.
-            mnuExport.Enabled = blnEnabled;
-            mnuFilter.Enabled = blnEnabled;
+            if (mnuExport != null) mnuExport.Enabled = blnEnabled;
+            if (mnuFilter != null) mnuFilter.Enabled = blnEnabled;
         }
 
         private void mnuExcelUpdate_Click(object sender, Autodesk.Map.IM.Forms.Events.MenuItemClickEventArgs e)
