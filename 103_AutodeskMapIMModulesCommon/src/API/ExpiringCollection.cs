@@ -249,7 +249,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
         protected virtual void AttachContentObservingEventHandlers()
         {
             // #1 One-time activation.
-            if (!WatchExpiration || Count == 0 || commandExecuteHandler != null)
+            if (!WatchExpiration || Count == 0 || commandExecuteHandler != null || isExpired)
             {
                 return;
             }
