@@ -87,12 +87,12 @@ namespace Autodesk.Map.IM.Modules.Common.API {
         public virtual void LoadGeometry() { }
 
         /// <summary>
-        /// The geometry feature class is checked as well only when it equals the item's own class.
-        /// A separate geometry class is not checked here.
+        /// The geometry feature class is checked as well only when it differs from the item's own class.
+        /// A geometry class equal to the item's own class is already covered by the base check.
         /// </summary>
         public override bool IsDatabaseOperationAllowed(params PrivilegeType[] operations) {
             bool isOperationAllowed = base.IsDatabaseOperationAllowed(operations);
-            if (isOperationAllowed && FeatureClass.Equals(GeomFeatureClass)) {
+            if (isOperationAllowed && !FeatureClass.Equals(GeomFeatureClass)) {
                 isOperationAllowed &= GeomFeatureClass.IsDatabaseOperationAllowed(operations);
             }
             return isOperationAllowed;
