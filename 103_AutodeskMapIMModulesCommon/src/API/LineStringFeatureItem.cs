@@ -46,8 +46,8 @@ namespace Autodesk.Map.IM.Modules.Common.API
                 // A database NULL in the attribute becomes a null Length rather than zero.
                 DataAttribute da = Feature.Attributes.Get(ATTRIBUTE_LENGTH);
                 if (da.IsDBNull == true) return null;
-                // Read through ValueLong, so the returned double carries whole units only.
-                return (Double)da.ValueLong;
+                // Read as a double so any fractional part of the stored length is kept.
+                return da.ValueDouble;
             }
             set
             {
