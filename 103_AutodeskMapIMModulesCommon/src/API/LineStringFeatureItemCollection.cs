@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
 
         /// <summary>
         /// Cached joined geometries. They are only valid while the items are consecutive and are
-        /// dropped whenever Consecutive turns false or the collection is cleared.
+        /// dropped whenever items are added or removed, Consecutive turns false or the collection is cleared.
         /// </summary>
         private Line2D asLine2D;
         private Line3D asLine3D;
@@ -424,7 +424,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
                     {
                         result = cleanResult;
                     }
-                    // Cached until Consecutive turns false or Clear runs.
+                    // Cached until items are added or removed, Consecutive turns false or Clear runs.
                     asLine2D = result;
                 }
             }
@@ -705,8 +705,8 @@ namespace Autodesk.Map.IM.Modules.Common.API
                     {
                         // Only the chain's tail is considered; an item that would fit before the
                         // first item breaks the chain.
-                        bool b1 = comparer.Equals(last.End, item.Start);
-                        bool b2 = comparer.Equals(last.End, item.End);
+                        bool b1 = comparer.Equals(GetEnd(last), item.Start);
+                        bool b2 = comparer.Equals(GetEnd(last), item.End);
 
                         // The new item is shorter than the tolerance. The end nearer the chain end
                         // decides its orientation.
@@ -716,8 +716,8 @@ namespace Autodesk.Map.IM.Modules.Common.API
                             // This means that start and end point are too close.
                             // To resolve this we check the distance for the candidates
                             // at the actual start point ("start"). So the nearer one also is the candidate.
-                            double distEnd = GetDistance(item.Dimensions, last.End, item.Start);
-                            double distStart = GetDistance(item.Dimensions, last.End, item.End);
+                            double distEnd = GetDistance(item.Dimensions, GetEnd(last), item.Start);
+                            double distStart = GetDistance(item.Dimensions, GetEnd(last), item.End);
                             if (distEnd > distStart)
                             {
                                 item.UseReverse = true;
@@ -743,6 +743,8 @@ namespace Autodesk.Map.IM.Modules.Common.API
                         }
                     }
                 }
+                asLine2D = null;
+                asLine3D = null;
                 base.Add(item);
             }
         }
@@ -752,7 +754,7 @@ namespace Autodesk.Map.IM.Modules.Common.API
             if (item == null) throw new ArgumentNullException(nameof(item));
             lock (lockObject)
             {
-                if (Consecutive)
+                if (Consecutive && Count > 0)
                 {
                     // Dropping an inner item splits the chain; dropping either end keeps it
                     // intact.
@@ -767,6 +769,8 @@ namespace Autodesk.Map.IM.Modules.Common.API
                     }
                 }
                 bool result = base.Remove(item);
+                asLine2D = null;
+                asLine3D = null;
                 // Zero or one item is trivially consecutive, and a single item needs no reversal.
                 if (Count <= 1)
                 {
