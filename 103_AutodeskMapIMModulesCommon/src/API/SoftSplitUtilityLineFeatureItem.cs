@@ -486,9 +486,13 @@ namespace Autodesk.Map.IM.Modules.Common.API {
 			if (feature == null) {
 				return false;
 			}
-			// Create can return null when the feature no longer belongs to a utility line. That
-			// null is stored here, which breaks the non-null contract of SoftSplitUtilityLine.
-			this.SoftSplitUtilityLine = SoftSplitUtilityLine.Create(feature);
+			// Create can return null when the feature no longer belongs to a utility line. In that
+			// case the current wrapper is kept and false is returned.
+			var reloadedLine = SoftSplitUtilityLine.Create(feature);
+			if (reloadedLine == null) {
+				return false;
+			}
+			this.SoftSplitUtilityLine = reloadedLine;
 			return true;
 		}
 
