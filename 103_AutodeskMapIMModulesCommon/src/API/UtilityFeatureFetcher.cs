@@ -73,8 +73,9 @@ namespace Autodesk.Map.IM.Modules.Common.API
                 }
 
                 // The cast throws InvalidCastException if the type registered for the class name
-                // does not implement T.
-                return (T)CreateInstance(featureItemType, utilityFeature, throwException);
+                // does not implement T and throwException is true; otherwise null is returned.
+                object instance = CreateInstance(featureItemType, utilityFeature, throwException);
+                return throwException ? (T)instance : instance as T;
             }
         }
 
