@@ -771,14 +771,12 @@ namespace Autodesk.Map.IM.Modules.Common.API
             }
 
             BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-            // A static Get(UtilityFeatureItem) on the type takes priority over its constructor.
-            MethodInfo method = type.GetMethod("Get", flags, null, new[] { typeof(UtilityFeatureItem) }, null);
+            // A static Get(UtilityFeature) on the type takes priority over its constructor.
+            MethodInfo method = type.GetMethod("Get", flags, null, new[] { typeof(UtilityFeature) }, null);
 
             if (method != null)
             {
-                // The argument passed is a UtilityFeature, while the Get signature expects a
-                // UtilityFeatureItem, so Invoke throws ArgumentException unless the argument can
-                // be converted.
+                // The argument passed is the UtilityFeature that the Get signature expects.
                 return (UtilityFeatureItem)method.Invoke(null, new object[] { utilityFeature });
             }
 
