@@ -172,8 +172,8 @@ namespace Autodesk.Map.IM.Modules.Common.DataBinding
                 return Equals(utilityFeature, item);
             }
 
-            // Uses an exact type match, so subclasses never compare equal.
-            if (item.GetType() != typeof(UtilityFeaturePropertyItem))
+            // Uses an exact type match, so items of different classes never compare equal.
+            if (item.GetType() != GetType())
             {
                 return false;
             }
