@@ -78,10 +78,11 @@ namespace Autodesk.Map.IM.Modules.Common.FeatureExplorer
         }
 
         /// <summary>
-        /// Adds only items from descendant nodes; this node's own item is not added here.
+        /// Adds this node's own item and the items from descendant nodes.
         /// </summary>
         public void GetFeatureItems(IList<IFeatureItem> list)
         {
+            list.Add(featureItem);
             foreach (INodeInformation iNodeInformation in GetSubnodes())
             {
                 NodeInformation subNode = (NodeInformation) iNodeInformation;
