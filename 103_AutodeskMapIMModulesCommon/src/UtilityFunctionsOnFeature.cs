@@ -209,6 +209,9 @@ namespace Autodesk.Map.IM.Modules.Common
 			else
 				fids.Add(dialog.Record.Fid());
 
+			if (_utilityConstants.UtilityEntity == null)
+				return;
+
 			FeatureClass fc = _utilityConstants.UtilityEntity.GeomFeatureClass;
 			List<long> utilityFids = new List<long>();
 			// The dialog FIDs are turned into IN conditions on FID_ATTR, which maps dialog records
