@@ -1373,16 +1373,16 @@ namespace Autodesk.Map.IM.Math
 			Point3D pointOnArc = arc.PointOnArc(abscissa, true);
 			Vector3D vector = new Vector3D(arc.Center, pointOnArc);
 			vector.Normalise();
-			// Only ordinateVector builds the result: every ordinate is applied toward the center,
-			// whatever the arc direction.
+			// Only ordinateVector builds the result: on a clockwise arc a positive ordinate moves
+			// away from the center, on an anticlockwise arc it moves toward the center.
 			Vector3D ordinateVector = vector * (System.Math.Abs(arc.Radius) - ordinate);
-			if(arc.Clockwise && ordinate > 0) 
+			if(arc.Clockwise) 
 			{
-				vector *= (System.Math.Abs(arc.Radius) + ordinate);
+				ordinateVector = vector * (System.Math.Abs(arc.Radius) + ordinate);
 			} 
-			if (arc.Clockwise == false && ordinate < 0) 
+			if (arc.Clockwise == false) 
 			{
-				vector *= (System.Math.Abs(arc.Radius) + ordinate);
+				ordinateVector = vector * (System.Math.Abs(arc.Radius) - ordinate);
 			}
 			point = new Point3D(center + ordinateVector);
 		}
@@ -2120,10 +2120,11 @@ namespace Autodesk.Map.IM.Math
 
 			// normalisation
 			vectP11O1.Normalise();
-			// The radial direction is normalised, so the shift becomes a length toward the center.
-			Vector3D VectOrthP11O1 = vectP11O1 * shiftOfElement1;
+			// The radial direction is normalised, so the shift becomes a length toward the center,
+			// with its sign negated for right arcs.
+			Vector3D VectOrthP11O1 = vectP11O1 * (shiftOfElement1 * System.Math.Sign(radius1));
 			vectP12O1.Normalise();
-			Vector3D VectOrthP12O1 = vectP12O1 * shiftOfElement1;
+			Vector3D VectOrthP12O1 = vectP12O1 * (shiftOfElement1 * System.Math.Sign(radius1));
 
 			// create orthogonalen vector for define shift point
 			Vector3D vectorShiftP1 = vectP11 + VectOrthP11O1;
@@ -2690,8 +2691,8 @@ namespace Autodesk.Map.IM.Math
 						precision, clockwise, iterationStartOmega[i], out currentOmega, out currentIterations);
 				}
 				catch {}
-				// The run with the fewest iterations is kept.
-				if(currentIterations < smallestNumberOfIteration)
+				// The successful run with the fewest iterations is kept.
+				if(newResult != null && currentIterations < smallestNumberOfIteration)
 				{
 					smallestNumberOfIteration = currentIterations;
 					if(!Double.IsNaN(currentOmega)) 
