@@ -280,10 +280,9 @@ namespace Autodesk.Map.IM.Math
 		/// </summary>
 		public DiagonalMatrix UnderMatrix(int rowToBeDeleted, int columnToBeDeleted)
 		{
-			// Always drops two entries, so rowToBeDeleted and columnToBeDeleted must differ and
-			// lie in range; equal indices leave one slot past the copied values and overflow the
-			// array.
-			double[] newArray = new double[dim - 2];
+			// Drops one entry when rowToBeDeleted and columnToBeDeleted are equal, and two when
+			// they differ; both must lie in range.
+			double[] newArray = new double[rowToBeDeleted == columnToBeDeleted ? dim - 1 : dim - 2];
 			int j = 0;
 
 			for (int i = 0; i < dim; i ++)
