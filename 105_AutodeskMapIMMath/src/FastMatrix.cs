@@ -110,8 +110,7 @@ namespace Autodesk.Map.IM.Math
 		public FastMatrix Cholesky()
 		{
 			// Assumes a square, symmetric positive definite matrix; only the lower triangle of the
-			// result is filled. The indexer reads NaN for unset cells, so a sparse input with zero
-			// cells spreads NaN into the factor.
+			// result is filled. Unset cells of this matrix are read as zero.
 			int dim = nCol;
 			FastMatrix tmpMat =  new FastMatrix(dim,dim);
 
@@ -124,7 +123,9 @@ namespace Autodesk.Map.IM.Math
 					// columns.
 					dAccu = dAccu + tmpMat[j,ii] * tmpMat[j,ii];
 				}
-				tmpMat[j,j] = System.Math.Sqrt(this[j,j] - dAccu);
+				double dAjj = 0.0;
+				IsEle(j,j,ref dAjj);
+				tmpMat[j,j] = System.Math.Sqrt(dAjj - dAccu);
 				
 				for (int i = j+1; i < dim; i++)
 				{
@@ -135,7 +136,9 @@ namespace Autodesk.Map.IM.Math
 					}
 					// Column j below the diagonal needs tmpMat[j,j], so the diagonal must be set
 					// first.
-					tmpMat[i,j] = (this[i,j]-dTmp) / tmpMat[j,j];
+					double dAij = 0.0;
+					IsEle(i,j,ref dAij);
+					tmpMat[i,j] = (dAij-dTmp) / tmpMat[j,j];
 				}
 			}
 			return tmpMat;
