@@ -63,7 +63,7 @@ public class Matrix : IMatrix
             // cofactors are [[4,-3],[-2,1]].
             for (var row = 0; row < Rows; row++)
             for (var col = 0; col < Rows; col++)
-                res[row, col] = System.Math.Pow(-1, col + row) * UnderMatrix(row, col).Determinant();
+                res[row, col] = System.Math.Pow(-1, col + row) * (Rows == 1 ? 1 : UnderMatrix(row, col).Determinant());
 
             // The adjoint is the transposed cofactor matrix. Continuing the example, it is
             // [[4,-2],[-3,1]].
