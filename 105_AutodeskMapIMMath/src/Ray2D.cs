@@ -224,6 +224,13 @@ public class Ray2D
                 return double.PositiveInfinity;
             }
 
+            //neither end of the segment is on the ray, so they do not touch
+            if (!IsPointOnRay(segment.EndPoint))
+            {
+                intersectionPoint = null;
+                return 0;
+            }
+
             // The segment end becomes the representative. The result is 1 only when the end
             // coincides with the ray start and the segment start lies behind.
             intersectionPoint = segment.EndPoint;
