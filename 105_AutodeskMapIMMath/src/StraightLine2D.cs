@@ -92,12 +92,12 @@ namespace Autodesk.Map.IM.Math
             if (double.IsNaN(shift)) throw new IMException(IMExceptionType.MathUndefinedNumber);
             if (double.IsInfinity(shift)) throw new IMException(IMExceptionType.MathInfiniteNumber);
 
-            // For a vertical line a positive shift moves it toward +X.
+            // For a vertical line the shift moves it along the left orthogonal, as on the general path.
             if (System.Math.Abs(p2.X - p1.X) <= Calculations.Tolerance)
             {
                 this.slope = double.PositiveInfinity;
                 this.ordinateAtOrigin = double.NaN;
-                this.abscissaOnXAxis = p1.X + shift;
+                this.abscissaOnXAxis = p1.X + shift * new Vector3D(p1, p2).NormalisedOrthogonalVector().XComponent;
             }
             else
             {
@@ -163,9 +163,10 @@ namespace Autodesk.Map.IM.Math
             {
                 this.slope = double.PositiveInfinity;
                 this.ordinateAtOrigin = double.NaN;
-                this.abscissaOnXAxis = p1.X + shiftOfPoint1;
-                newp1 = new Point3D(p1.X + shiftOfPoint1, p1.Y, p1.Z);
-                newp2 = new Point3D(p2.X + shiftOfPoint2, p2.Y, p2.Z);
+                Vector3D orthogonalOfVertical = new Vector3D(p1, p2).NormalisedOrthogonalVector();
+                this.abscissaOnXAxis = p1.X + shiftOfPoint1 * orthogonalOfVertical.XComponent;
+                newp1 = new Point3D(p1.X + shiftOfPoint1 * orthogonalOfVertical.XComponent, p1.Y, p1.Z);
+                newp2 = new Point3D(p2.X + shiftOfPoint2 * orthogonalOfVertical.XComponent, p2.Y, p2.Z);
             }
             else
             {
@@ -236,7 +237,8 @@ namespace Autodesk.Map.IM.Math
             {
                 this.slope = double.PositiveInfinity;
                 this.ordinateAtOrigin = double.NaN;
-                this.abscissaOnXAxis = p1.X + shiftOfPoint1;
+                Vector3D orthogonalOfVertical = new Vector3D(p1, p2).NormalisedOrthogonalVector();
+                this.abscissaOnXAxis = p1.X + shiftOfPoint1 * orthogonalOfVertical.XComponent;
                 // Both shifted points share the new X, so the out values match the vertical line.
                 shiftedPoint1 = new Point3D(this.abscissaOnXAxis, p1.Y, p1.Z);
                 shiftedPoint2 = new Point3D(this.abscissaOnXAxis, p2.Y, p2.Z);
@@ -413,11 +415,12 @@ namespace Autodesk.Map.IM.Math
             {
                 this.slope = double.PositiveInfinity;
                 this.ordinateAtOrigin = double.NaN;
-                this.abscissaOnXAxis = point.X + shiftOfElement;
+                Vector3D tgVertical = new Vector3D(tgRef, 0, Calculations.UnitOfAngle.Radians);
+                this.abscissaOnXAxis = point.X + shiftOfElement * tgVertical.NormalisedOrthogonalVector().XComponent;
             }
             // If the computed tangent differs from the requested one, the direction is flipped to
-            // match the intended orientation. The comparison is exact.
-            if (this.Tangent(omega, unit) != tangent)
+            // match the intended orientation. The comparison uses the tolerance.
+            if (!Calculations.ToleranceEquals(this.Tangent(omega, unit), tangent))
             {
                 _directingVector = -1 * this.DirectingVector();
             }
@@ -741,13 +744,13 @@ namespace Autodesk.Map.IM.Math
             if (((object)line1 == null) && ((object)line2 == null)) return true;
             if (((object)line1 == null) && ((object)line2 != null)) return false;
             if (((object)line1 != null) && ((object)line2 == null)) return false;
-            // If either slope is infinite, only the abscissas are compared, so a vertical line can
-            // equal a non-vertical one that shares its X crossing.
-            if (line1.IsSlopeInfinite() || line2.IsSlopeInfinite())
+            // If both slopes are infinite, only the abscissas are compared; a vertical line never
+            // equals a non-vertical one.
+            if (line1.IsSlopeInfinite() && line2.IsSlopeInfinite())
             {
                 return (line1.AbscissaOnXAxis == line2.AbscissaOnXAxis);
             }
-            if (line1.IsSlopeInfinite() && line2.IsSlopeInfinite()) return false;
+            if (line1.IsSlopeInfinite() || line2.IsSlopeInfinite()) return false;
             return (line1.Slope == line2.Slope && line1.OrdinateAtOrigin == line2.OrdinateAtOrigin);
         }
 
