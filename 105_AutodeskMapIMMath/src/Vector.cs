@@ -129,8 +129,11 @@ namespace Autodesk.Map.IM.Math
 			}
 			else
 			{
-				// The dimensions are not checked here. A shorter v2 throws from the indexer, and
-				// the extra components of a longer v2 are ignored.
+				// Vectors of different dimension are never equal.
+				if (v1.Dimension != v2.Dimension)
+				{
+					return false;
+				}
 				for (int i = 0; i < v1.Dimension; i++)
 				{
 					if (System.Math.Abs(v1[i]-v2[i])>tolerance)
@@ -215,7 +218,15 @@ namespace Autodesk.Map.IM.Math
 		/// <returns>Returns true if the vectors are equal, otherwise false</returns>
 		public static bool operator ==(Vector vector1, Vector vector2)
 		{
-			// Both operands are dereferenced, so a null operand throws instead of comparing.
+			// Two null operands are equal; a single null operand is not equal to a vector.
+			if (ReferenceEquals(vector1, vector2))
+			{
+				return true;
+			}
+			if (ReferenceEquals(vector1, null) || ReferenceEquals(vector2, null))
+			{
+				return false;
+			}
 			if (vector1.Dimension != vector2.Dimension)
 			{
 				return false;
