@@ -297,6 +297,7 @@ public class Vector3D : Vector
             result = System.Math.Acos(cos);
         }
 
+        result = Calculations.Convert(result, Calculations.UnitOfAngle.Radians, unit);
         return result;
     }
 
@@ -343,10 +344,11 @@ public class Vector3D : Vector
     /// </returns>
     public Vector3D NormalisedOrthogonalVector(bool vectorPointingToTheLeft)
     {
-        // The orthogonal vector has the same length as this one, so dividing by Length yields unit
-        // length; a zero vector gives a division by zero.
-        double d = Length;
-        return OrthogonalVector(vectorPointingToTheLeft) / d;
+        // Dividing the orthogonal vector by its own length yields unit length; a vector with zero
+        // x and y gives a division by zero.
+        Vector3D orth = OrthogonalVector(vectorPointingToTheLeft);
+        double d = orth.Length;
+        return orth / d;
     }
 
     /// <summary>
