@@ -74,8 +74,11 @@ namespace Autodesk.Map.IM.Forms.Designer
             }
 
             ListControls.EndUpdate();
-            // This assumes the dialog has at least one control, because index 0 must exist.
-            ListControls.SelectedIndex = 0;
+            // The first item is selected when the dialog has at least one control.
+            if (ListControls.Items.Count > 0)
+            {
+                ListControls.SelectedIndex = 0;
+            }
             mInitList = false;
 
             InitButtonImage();
