@@ -103,7 +103,7 @@ namespace Autodesk.Map.IM.Forms.Designer
                 // the filter is taken from whatever the split leaves in right.
                 Tools.StrSplit(ref sqlStatement, ref right, " where ");
                 sqlAssistent.SqlStatement = sqlStatement;
-                mHighlightRelatedEditWrapper.WrappedObject.HighlightFilter = right;
+                TextBox1.Text = right;
             }
         }
 
