@@ -54,7 +54,7 @@ namespace Autodesk.Map.IM.Forms.Designer
                 set { mTitle = value; }
             }
 
-            [UnderlyingLayerValidationRule(typeof(Dialog), "HelpfileName")]
+            [UnderlyingLayerValidationRule(typeof(Dialog), "HelpFilename")]
             public string HelpfileName
             {
                 get { return mHelpfileName; }
@@ -161,6 +161,7 @@ namespace Autodesk.Map.IM.Forms.Designer
                     }
                 }
             }
+            rstTool.Close();
         }
 
         private void WriteValues()
@@ -170,9 +171,10 @@ namespace Autodesk.Map.IM.Forms.Designer
             mDialog.HelpContext = mOptionsValidatorWrapper.WrappedObject.HelpContext;
             mDialog.HelpUrl = mOptionsValidatorWrapper.WrappedObject.HelpUrl;
 
-            // This needs a selected toolbar. The key is the ID string read from TB_GN_DIALOG_BAR,
-            // converted back to a number.
-            mDialog.ToolBarId = Conversions.ToLong(((KeyValueItem) ListToolBar.SelectedItem).Key);
+            // Without a selected toolbar the stored ID is kept. The key is the ID string read from
+            // TB_GN_DIALOG_BAR, converted back to a number.
+            if (ListToolBar.SelectedItem != null)
+                mDialog.ToolBarId = Conversions.ToLong(((KeyValueItem) ListToolBar.SelectedItem).Key);
             mDialog.DefaultOrderBy = TxtDefaultSortOrder.Text;
             // Applies the new default order to the dialog's record too, not just to the stored
             // setting.
