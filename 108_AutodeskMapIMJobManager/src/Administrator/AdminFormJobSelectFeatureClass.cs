@@ -340,6 +340,7 @@ namespace Autodesk.Map.IM.JobManager.Administrator
                         // A topology member that is not job-enabled cannot be ticked, so the whole
                         // topology, with all child classes, is unticked instead.
                         Autodesk.Map.IM.Collections.Generic.HashSet<FeatureClass> topologyFcs = new Autodesk.Map.IM.Collections.Generic.HashSet<FeatureClass>();
+                        bool removedFromInput = false;
                         foreach (FeatureClass childFc in topology.FeatureClasses)
                         {
                           topologyFcs.Add(childFc);
@@ -347,14 +348,22 @@ namespace Autodesk.Map.IM.JobManager.Administrator
                           // This removes the class from the caller's set, not only from the local
                           // copy.
                           if (featureClassesToSearchFor.Contains(childFc))
+                          {
                             featureClassesToSearchFor.Remove(childFc);
+                            removedFromInput = true;
+                          }
                         }
                         this.ChangeTreeNodeState(topologyFcs, (TreeNode) null, false);
                         topologyFcs = this.GetDependantFeatureClasses(topologyFcs, false);
                         this.ChangeTreeNodeState(topologyFcs, (TreeNode) null, false);
-                        // The search restarts on the reduced set, and everything found so far in
-                        // this call is discarded.
-                        return this.GetDependantFeatureClasses(featureClassesToSearchFor, availableFcs);
+                        // If the set was reduced, the search restarts on it, and everything found so
+                        // far in this call is discarded. Otherwise the topology members are dropped
+                        // from what was found so far, and that is returned.
+                        if (removedFromInput)
+                          return this.GetDependantFeatureClasses(featureClassesToSearchFor, availableFcs);
+                        foreach (FeatureClass childFc in topology.FeatureClasses)
+                          dependant.Remove(childFc);
+                        return dependant;
                       }
                     }
                   }
