@@ -168,12 +168,12 @@ namespace Autodesk.Map.IM.JobManager.Administrator
 
         private bool IsEditJobTemplateValid
         {
-            get { return 402L == SelectedItem.StatementID; }
+            get { return SelectedItem != null && 402L == SelectedItem.StatementID; }
         }
 
         private bool IsDeleteJobTemplateValid
         {
-            get { return 402L == SelectedItem.StatementID; }
+            get { return SelectedItem != null && 402L == SelectedItem.StatementID; }
         }
 
         private bool IsSetPasswordValid
