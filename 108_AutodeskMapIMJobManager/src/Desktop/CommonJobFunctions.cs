@@ -108,7 +108,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
                 // Either the job is already selected, or it is made the selected job temporarily;
                 // if neither works the method ends with false.
-                if (Document.Connection.Jobs.Selected.Equals(job) || JobSupport.SetTemporaryJob(Document, job, out temporaryJob))
+                if (job.Equals(Document.Connection.Jobs.Selected) || JobSupport.SetTemporaryJob(Document, job, out temporaryJob))
                 {
                     try
                     {
@@ -1309,14 +1309,25 @@ namespace Autodesk.Map.IM.JobManager.Desktop
             // password leaves no new job behind.
             foreach (JobStateTransition transition in passwordTransitions)
             {
-                FormJobPassword formPassword = new FormJobPassword(this.Document,
-                    transition.PredecessorState,
-                    transition.SuccessorState);
-                formPassword.Owner = this.Owner;
-                DialogResult formResult = formPassword.ShowDialog();
+                DialogResult formResult = DialogResult.Cancel;
+                string password = null;
+                GenericDelegate showPasswordForm = new GenericDelegate(
+                    delegate
+                    {
+                        FormJobPassword formPassword = new FormJobPassword(this.Document,
+                            transition.PredecessorState,
+                            transition.SuccessorState);
+                        formPassword.Owner = this.Owner;
+                        formResult = formPassword.ShowDialog();
+                        password = formPassword.Password;
+                    });
+                if (synchronyzeObject.InvokeRequired)
+                    synchronyzeObject.Invoke(showPasswordForm, null);
+                else
+                    showPasswordForm();
                 if (formResult == DialogResult.OK)
                 {
-                    if (!transition.CheckPassword(formPassword.Password))
+                    if (!transition.CheckPassword(password))
                     {
                         MessageBox.Show(this.Owner,
                             String.Format(CultureInfo.CurrentCulture, Resources.errWrongPassword, newJob.Name),
@@ -1325,7 +1336,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
                             MessageBoxIcon.Error);
                         return;
                     }
-                    transitionsToPassword.Add(transition, formPassword.Password);
+                    transitionsToPassword.Add(transition, password);
                 }
                 else
                 {
