@@ -178,8 +178,19 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 			else
 			{
 				// The job no longer exists, so there is nothing left to edit.
-				DialogResult = DialogResult.Cancel;
-				Close();
+				if(InvokeRequired)
+				{
+					BeginInvoke(new SimpleDelegate(delegate
+					{
+						DialogResult = DialogResult.Cancel;
+						Close();
+					}));
+				}
+				else
+				{
+					DialogResult = DialogResult.Cancel;
+					Close();
+				}
 			}
 		}
 
