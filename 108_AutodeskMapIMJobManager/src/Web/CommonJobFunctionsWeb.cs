@@ -1351,6 +1351,11 @@ namespace Autodesk.Map.IM.JobManager.Web
 			string errorMessage = string.Format(CultureInfo.CurrentCulture,
 				Resources.MergeToFinalStateFailed, data.Job.Name);
 
+			if (data.JobLock != null)
+			{
+				data.JobLock.Dispose();
+			}
+
 			string errorMessageFurther;
 			// Restoring the old selection is attempted even after a failure. Its error text is
 			// appended to the main message, so one box is shown.
