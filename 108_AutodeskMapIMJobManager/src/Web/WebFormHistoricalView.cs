@@ -186,7 +186,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             this.btnClose = new Button();
             this.btnRemove = new Button();
             this.btnSet = new Button();
-            this.dateTimePicker1.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Time;
+            this.dateTimePicker1.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.DateAndTime;
             resources.ApplyResources(this.dateTimePicker1, "dateTimePicker1");
             this.dateTimePicker1.Value = new DateTime(2006, 5, 23, 14, 19, 35, 259);
             resources.ApplyResources(this.lblMessage, "lblMessage");
