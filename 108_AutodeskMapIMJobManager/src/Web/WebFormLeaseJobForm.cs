@@ -125,7 +125,7 @@ namespace Autodesk.Map.IM.JobManager.Web
             this.btnCancel = new Button();
             this.btNok = new Button();
             resources.ApplyResources(this.lblLease, "lblLease");
-            this.dateTimePicker.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.Time;
+            this.dateTimePicker.Format = Autodesk.Map.IM.Forms.DateTimePickerFormat.DateAndTime;
             resources.ApplyResources(this.dateTimePicker, "dateTimePicker");
             this.dateTimePicker.Value = new DateTime(2006, 3, 29, 13, 59, 5, 77);
             resources.ApplyResources(this.btnHelp, "btnHelp");
