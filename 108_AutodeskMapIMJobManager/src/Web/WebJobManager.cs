@@ -621,8 +621,8 @@ namespace Autodesk.Map.IM.JobManager.Web
             {
                 string message;
                 // If the job is already selected, SetSelectedJob is skipped and the last-selected
-                // id is just stored again. This assumes Jobs.Selected is non-null.
-                if (Document.Connection.Jobs.Selected.ID == job.ID || Document.Connection.Jobs.SetSelectedJob(job, out message))
+                // id is just stored again. When no job is selected, SetSelectedJob is called.
+                if ((Document.Connection.Jobs.Selected != null && Document.Connection.Jobs.Selected.ID == job.ID) || Document.Connection.Jobs.SetSelectedJob(job, out message))
                 {
                     JobSettings.SetLastSelectedJobId(Document, job.ID);
                 }
