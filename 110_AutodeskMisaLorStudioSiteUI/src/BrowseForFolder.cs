@@ -238,7 +238,9 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 			}
 
 			// Process the existing folders
-			foreach (TreeNode node in folderNode.Nodes)
+			TreeNode[] existingNodes = new TreeNode[folderNode.Nodes.Count];
+			folderNode.Nodes.CopyTo(existingNodes, 0);
+			foreach (TreeNode node in existingNodes)
 			{
 				// Existing children are checked against the server first, so deleted folders are
 				// dropped before new ones are added.
@@ -491,6 +493,11 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 				    // previous value.
 				    this.FolderPath = this.NodeToPath(selectedNode);
 					this.DialogResult = DialogResult.OK;
+				}
+				else
+				{
+					this.DialogResult = DialogResult.None;
+					return;
 				}
 				this.Close();
 			}
