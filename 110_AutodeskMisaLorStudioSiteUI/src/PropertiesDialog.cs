@@ -608,6 +608,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
             buttonChangeOwner.Enabled = (SiteExplorer.SiteConnection.UserName == "Administrator");
 
             dialogLoading = false;
+            tabControl1_SelectedIndexChanged(tabControl1, EventArgs.Empty);
 		}
 
         bool ShowServiceTabPage()
@@ -739,14 +740,17 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 				// must be done for referenced by tab
 				if (this.info is ResourceInfo)
 				{
-					// With no catch here, the cursor is restored in finally but any error leaves
-					// this handler.
+					// Errors are reported through HandleError and the cursor is restored in finally.
 					try
 					{
 						this.TopLevelControl.Cursor = Cursors.WaitCursor;
                         ResourceInfo ri = (ResourceInfo)info;
 						resourceListViewReferencedBy.Resources = ri.GetReferencingResources();
 						this.referencedByLoaded = true;
+					}
+					catch (Exception ex)
+					{
+						this.SiteExplorer.HandleError(this, ex);
 					}
 					finally
 					{
