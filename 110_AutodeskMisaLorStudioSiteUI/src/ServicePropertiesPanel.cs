@@ -263,6 +263,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
             set
             {
                 resourceInfo = value;
+                this.serviceProperties = null;
                 LayerInfo layerInfo = resourceInfo as LayerInfo;
                 if (layerInfo != null)
                     this.serviceProperties = layerInfo.GetServiceProperties();
@@ -270,6 +271,12 @@ namespace Autodesk.MisaLor.Studio.Site.UI
                 FeatureSourceInfo fsrcInfo = resourceInfo as FeatureSourceInfo;
                 if (fsrcInfo != null)
                     this.serviceProperties = fsrcInfo.GetServiceProperties();
+
+                if (this.serviceProperties == null)
+                {
+                    this.infoLoaded = false;
+                    return;
+                }
 
                 // Suppresses PropertyTouched while the stored values are copied in, so loading
                 // does not count as a user edit. It must be set before Checked is assigned,
@@ -310,7 +317,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
                     this.groupBoxAttributes.Visible = false;
                 }
                 this.initializing = false;
-                // This is set only after every control is filled, and nothing resets it.
+                // This is set only after every control is filled, and is cleared when the resource has no service properties.
                 this.infoLoaded = true;
             }
         }
