@@ -440,7 +440,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
         /// availability is then computed from the system clipboard alone.
         /// </summary>
         private void ResetLocalClipboard() {
-            if (activeCopyData != null) {
+            if (activeCopyData != null && treeViewRepository.Nodes.Count > 0) {
                 // Fonts are reset only when there was data, because only a cut grays nodes.
                 ResetNodeFonts(treeViewRepository.Nodes[0]);
             }
