@@ -363,6 +363,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 			else
 				this.buttonChangeOwner.Enabled = false;		
 			dialogLoading = false;
+			tabControl1_SelectedIndexChanged(this, EventArgs.Empty);
 		}
 
 		private void permissionsPanel1_PermissionsTouched(object sender, System.EventArgs e)
@@ -409,7 +410,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI
 		private void tabControl1_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// The permissions panel gets its folder once, the first time the Permissions tab is
-			// selected outside Load.
+			// selected outside Load or is left selected when Load ends.
 			if (tabControl1.SelectedIndex == 1 && !dialogLoading && !this.permissionsPanel1.ResourceOrFolderInfoLoaded)
 			{
 				this.permissionsPanel1.ResourceOrFolderInfo = this.SiteInfo;
