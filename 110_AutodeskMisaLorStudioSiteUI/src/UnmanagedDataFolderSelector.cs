@@ -210,7 +210,9 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
 
 			// first discard those child nodes that don't exist on the server anymore
 			//
-			foreach( TreeNode oldNode in folderNode.Nodes ) {
+			TreeNode[] oldNodes = new TreeNode[ folderNode.Nodes.Count ];
+			folderNode.Nodes.CopyTo( oldNodes, 0 );
+			foreach( TreeNode oldNode in oldNodes ) {
 				UnmanagedDataFolderInfo oldNodeFolderInfo = SiteExplorer.SiteConnection.NewUnmanagedDataFolderInfo( NodeToPath( oldNode ) );
 
 				if ( oldNodeFolderInfo.Exists == false ) {
@@ -228,7 +230,7 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
 				TreeNode curNode = FindNode( folderNode, subFolderInfo.Name, (ResourceType)(-1) );
 
 				if ( curNode == null ) {
-					TreeNode subFolderNode = new TreeNode( subFolderInfo.Name, 1, 1 );
+					TreeNode subFolderNode = NewTreeNode( subFolderInfo );
 					// New folders go in at the top. The Sort in RefreshTree restores the order
 					// afterwards.
 					folderNode.Nodes.Insert( 0, subFolderNode );
@@ -302,6 +304,8 @@ namespace Autodesk.MisaLor.Studio.Site.UI {
 
 							UnmanagedDataFolderInfo folderInfo = this.SiteExplorer.SiteConnection.NewUnmanagedDataFolderInfo( NodeToPath( curNode ) );
 							AddSubFolders( folderInfo, curNode );
+							treeView1.BeforeCollapse -= new System.Windows.Forms.TreeViewCancelEventHandler(this.treeView1_BeforeCollapse);
+							treeView1.BeforeExpand -= new System.Windows.Forms.TreeViewCancelEventHandler(this.treeView1_BeforeExpand);
 							break;
 						}
 					}
