@@ -133,7 +133,7 @@ internal class FeatureServiceDeleter : FeatureServiceCommand, IFeatureServiceDel
                     }
                 }
 
-                var actCondition = ResolveParameters(table, template, param);
+                var actCondition = param == null || param.Length == 0 ? condition : ResolveParameters(table, template, param);
 
                 OSGeo.MisaLor.MgFeatureCommandCollection mgCommands = null;
                 OSGeo.MisaLor.MgDeleteFeatures mgDelete = null;
