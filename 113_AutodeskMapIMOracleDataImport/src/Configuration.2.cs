@@ -112,7 +112,8 @@ namespace Autodesk.Map.IM.OracleDataImport
             // The non-short-circuit & still evaluates both counts, and it gives the same result as
             // &&.
             if (listViewSourceColumn.SelectedItems.Count > 0
-                        & listViewTargetColumn.SelectedItems.Count > 0)
+                        & listViewTargetColumn.SelectedItems.Count > 0
+                        & listLinkedTables.SelectedItems.Count > 0)
             {
 
                 LinkedTablesItem linkedTablesItem = SelectedLinkedTableItem;
@@ -130,7 +131,8 @@ namespace Autodesk.Map.IM.OracleDataImport
         private void LinkColumns(bool interactive, bool linkDomainValues)
         {
             if (listViewSourceColumn.SelectedItems.Count > 0
-                        && listViewTargetColumn.SelectedItems.Count > 0)
+                        && listViewTargetColumn.SelectedItems.Count > 0
+                        && listLinkedTables.SelectedItems.Count > 0)
             {
                 LinkedTablesItem linkedTablesItem = SelectedLinkedTableItem;
                 string sId = linkedTablesItem.Id.ToString();
