@@ -24,6 +24,7 @@ namespace Autodesk.Map.IM.OracleDataImport
     {
         private void buttonCloneColumn_Click(object sender, EventArgs e)
         {
+            if (listLinkedTables.SelectedItems.Count == 0) return;
             // Only real source columns are offered. The "NULL" placeholder entry and columns
             // marked NotExisting are left out, and each row starts unchecked with the same name on
             // both sides.
@@ -491,7 +492,7 @@ namespace Autodesk.Map.IM.OracleDataImport
             // Relations where this table is the child are cloned only when the parent is a source
             // domain. A missing parent domain is created and filled first, so the relation has a
             // target to point to.
-            if (SourceConnectionTools.ObjectExists("TB_RELATIONS") && SourceConnectionTools.ObjectExists("TB_DOMAIN"))
+            if (_SourceTBConnection != null && SourceConnectionTools.ObjectExists("TB_RELATIONS") && SourceConnectionTools.ObjectExists("TB_DOMAIN"))
             {
                 foreach (Autodesk.Map.IM.Data.Relation r in _SourceTBConnection.Relations)
                 {
