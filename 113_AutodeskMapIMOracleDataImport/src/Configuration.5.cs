@@ -203,13 +203,13 @@ namespace Autodesk.Map.IM.OracleDataImport
         {
             var sql = "delete from TB_MIG_MAPPING_DOMAIN_ENTRY where CONFIG_ID=" + _configItem.Id.ToString();
             if (sourceItem.Key == "")
-                sql += " and key_numeric_old is null";
+                sql += _SourceKeyType == DataType.Number ? " and key_numeric_old is null" : " and key_varchar_old is null";
             else if (_SourceKeyType == DataType.Number)
                 sql += " and key_numeric_old=" + sourceItem.Key + "";
             else
                 sql += " and key_varchar_old='" + Forms.Tools.ToSQLValue(sourceItem.Key) + "'";
             if (targetItem.Key == "")
-                sql += " and key_numeric_new is null";
+                sql += _TargetKeyType == DataType.Number ? " and key_numeric_new is null" : " and key_varchar_new is null";
             else if (_TargetKeyType == DataType.Number)
                 sql += " and key_numeric_new=" + targetItem.Key + "";
             else
