@@ -749,7 +749,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                                     attributeMigrationItem = new AttributeMigrationItem(sourceAttribute, targetAttribute, configItem.IsTransformGeometries);
                                                     dict.Add(csInfo, attributeMigrationItem.Transformation);
 
-                                                    if (attributeMigrationItem.Transformation == null)
+                                                    if (attributeMigrationItem.Transformation == null && sourceAttribute.CoordinateSystem != targetAttribute.CoordinateSystem)
                                                     {
                                                         AddError(string.Format(Resources.ErrorTheCoordinateSystemTransformationCannotBeApplied, targetTableName + "." + targetColumnName));
                                                     }
@@ -775,6 +775,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                                 if (useApi)
                                                 {
                                                     select = select + ",-1";
+                                                    attributeMigrationItems.Add(new AttributeMigrationItem(null, null));
                                                     insert = insert + ",-1 as " + primaryKeyColumn;
                                                     sikey = sikey + ",-1 as " + primaryKeyColumn;
                                                 }
@@ -1127,10 +1128,8 @@ namespace Autodesk.Map.IM.OracleDataImport
                         {
                             // The value index i doubles as the mapping-item index, so the select
                             // list must be built in the same order as attributeMigrationItems. A
-                            // mapping that adds extra select columns (the ",-1 as" key columns
-                            // when the API is used) shifts the positions, and a geometry in a
-                            // shifted or trailing column then gets the wrong item or an index
-                            // beyond the list.
+                            // mapping that adds extra select columns must add a placeholder item
+                            // for each, as the ",-1 as" key columns do when the API is used.
                             values[i] = GeometryTransformation(((DatabaseValues)values[i]).BuildGeometry(), attributeMigrationItems[i]);
                         }
                         catch (InvalidConversionException)
@@ -1246,8 +1245,7 @@ namespace Autodesk.Map.IM.OracleDataImport
                                             // attributeMigrationItems by the same position. This
                                             // only lines up while every select column has exactly
                                             // one item. The extra "-1" key columns added for API
-                                            // tables have no item of their own, so any column
-                                            // after them is off by one.
+                                            // tables get a placeholder item of their own.
                                             newFeature.Geometry = GeometryTransformation(rs.GeometryValue(k), attributeMigrationItems[k]);
                                             break;
 
