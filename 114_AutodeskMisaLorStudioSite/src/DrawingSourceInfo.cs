@@ -119,7 +119,7 @@ namespace Autodesk.MisaLor.Studio.Site
         /// </summary>
         public void GetDwfFile(string dwfId, string filePath)
         {
-            Stream dwfStream = File.OpenWrite(filePath);
+            Stream dwfStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
             this.GetDwf(dwfId, dwfStream);
             dwfStream.Close();
         }
