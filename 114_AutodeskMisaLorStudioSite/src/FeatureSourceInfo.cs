@@ -526,12 +526,16 @@ namespace Autodesk.MisaLor.Studio.Site
             try
             {
                 // config.xml is the fixed item name that GetResourceData looks for. Length
-                // requires a seekable stream; configStream is closed only when the upload
+                // requires a seekable stream; configStream is closed whether or not the upload
                 // succeeds.
                 RequestManager.SetResourceData(resourceId.AgentResourceIdentifier, "config.xml", ResourceDataType.Stream, configStream.Length, configStream);
                 configStream.Close();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                configStream.Close();
+                throw;
+            }
         }
 
         /// <summary>
