@@ -234,10 +234,10 @@ namespace Autodesk.MisaLor.Studio.Site
 			// Does nothing when the folder is already there.
 			if (Exists) return;
 			FolderInfo folder = Parent;
-			// Finds the nearest existing ancestor; the root always exists, so the loop stops there
-			// at the latest. That ancestor is the one refreshed, since any missing folders between
+			// Finds the nearest existing ancestor; the loop stops at the topmost folder at the
+			// latest. That ancestor is the one refreshed, since any missing folders between
 			// it and this one are new to its cached listing.
-			while (!folder.Exists)
+			while (folder.Parent != null && !folder.Exists)
 			{
 				folder = folder.Parent;
 			}
