@@ -16,8 +16,8 @@ namespace Autodesk.MisaLor.Studio.Site
         private Comm.RequestManager requestManager;
 
         /// <summary>
-        /// The package file is opened with OpenOrCreate, so an existing longer file is not
-        /// truncated and bytes past the new package's end may remain.
+        /// The package file is opened with Create, so an existing file is truncated before
+        /// the new package is written.
         /// </summary>
         public PackageWriter(string filePath, string description)
         {
@@ -29,7 +29,7 @@ namespace Autodesk.MisaLor.Studio.Site
             requestManager.SiteUrl = "http://Bogus";
             requestManager.PackageWriter = new global::Autodesk.MisaLor.Studio.Site.Comm.PackageWriter(
                 description,
-                new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write));
+                new FileStream(filePath, FileMode.Create, FileAccess.Write));
 
             // Every Add call writes into the open package, so Close must be called once after all
             // of them to end it.
