@@ -122,14 +122,19 @@ namespace Autodesk.MisaLor.Studio.Site
         {
             try
             {
-                // Every exception from the delete is swallowed, so a failed delete is silent here
-                // too; the folder is still refreshed afterwards.
+                // An exception from the delete is only swallowed when the resource is gone
+                // afterwards; the folder is then refreshed.
                 RequestManager.DeleteResource(resourceId.AgentResourceIdentifier);
             }
             catch (Exception)
             {
                 // DeleteResource will throw if the resource is deleted but there
                 // are no messages.
+                Folder.Refresh();
+                if (this.Exists)
+                {
+                    throw;
+                }
             }
             Folder.Refresh();
         }
