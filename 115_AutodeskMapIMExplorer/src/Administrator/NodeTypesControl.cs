@@ -383,6 +383,11 @@ namespace Autodesk.Map.IM.Explorer.Administrator
             {
                 if (this.SelectedNodeType != null)
                 {
+                    if (this.SelectedNodeType.IsTopobaseNodeType)
+                    {
+                        e.CancelEdit = true;
+                        return;
+                    }
                     string errorMessage = GetTreeNodeTypeNameValidationErrorMessage(e.Label);
                     if (!String.IsNullOrEmpty(errorMessage))
                     {
