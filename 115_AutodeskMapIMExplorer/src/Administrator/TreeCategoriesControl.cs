@@ -293,11 +293,17 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 						selectedCategory.Name = e.Label;
 						// Update raises AfterUpdate, and CategoryChanged would then rebuild the
 						// tree in the middle of the label edit; NotRefresh suppresses that
-						// rebuild. If Update throws, the flag stays set and later list changes no
-						// longer refresh the tree.
+						// rebuild. The flag is cleared even if Update throws, so later list
+						// changes still refresh the tree.
 						NotRefresh = true;
-						selectedCategory.Update( );
-						NotRefresh = false;
+						try
+						{
+							selectedCategory.Update( );
+						}
+						finally
+						{
+							NotRefresh = false;
+						}
 						OnAfterSelect( new AfterSelectEventArgs( selectedCategory ) );
 					}
 					catch( Autodesk.Map.IM.Exception.IMException Exp )
