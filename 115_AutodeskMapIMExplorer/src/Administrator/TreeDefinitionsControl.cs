@@ -219,7 +219,7 @@ namespace Autodesk.Map.IM.Explorer.Administrator
             this.tvDefinitions.EndUpdate();
             // Fill end
 
-            if (!SelectInTree() && tvDefinitions.SelectedNode == null && tvDefinitions.Nodes.Count > 0)
+            if (!SelectInTree() && tvDefinitions.SelectedNode == null && explorer.Definitions.Count > 0)
             {
                 this.SelectedObject = explorer.Definitions[0];
             }
