@@ -309,9 +309,9 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 
 			// when no statement is selected, select the first one
 			inRefresh = false;
-			// Nodes.Count includes the root node, which is always added above, so this count does
-			// not tell whether any statements exist.
-			if (selectFailed && tvStatements.SelectedNode == null && tvStatements.Nodes.Count > 0)
+			// Nodes.Count includes the root node, which is always added above, so the statement
+			// list is checked to tell whether any statements exist.
+			if (selectFailed && tvStatements.SelectedNode == null && explorer.Statements.Count > 0)
 			{
 				SelectInTree(explorer.Statements[0]);
 			}
@@ -412,8 +412,14 @@ namespace Autodesk.Map.IM.Explorer.Administrator
 					// NotRefresh keeps the AfterUpdate raised by Update from rebuilding the tree
 					// while the label edit is still finishing.
 					NotRefresh = true;
-					SelectedStatement.Update();
-					NotRefresh = false;
+					try
+					{
+						SelectedStatement.Update();
+					}
+					finally
+					{
+						NotRefresh = false;
+					}
 
 					// Raised so the host panel shows the new name.
 					OnAfterSelect(new AfterSelectEventArgs(SelectedStatement));
