@@ -266,8 +266,8 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 				{
 					pnlProfileSettings.Visible = true;
 					// Rebuilding the list boxes can raise selection events; this flag makes
-					// lbxGroups_SelectedIndexChanged ignore them. If a refresh throws, the flag
-					// stays set and later profile selections are ignored.
+					// lbxGroups_SelectedIndexChanged ignore them. The flag is cleared even if a
+					// refresh throws.
 					isInitializing = true;
 					RefreshSelected();
 					RefreshAvailable();
@@ -280,6 +280,10 @@ namespace Autodesk.Map.IM.Explorer.Configuration
 				catch (Autodesk.Map.IM.Exception.IMException ex)
 				{
 					MessageBox.Show(ex.Message, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+				finally
+				{
+					isInitializing = false;
 				}
 			}
 		}
