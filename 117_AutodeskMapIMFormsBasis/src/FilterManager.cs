@@ -273,7 +273,7 @@ namespace Autodesk.Map.IM.Forms.Basis
         private void ButtonRemove_Click(object sender, EventArgs e)
         {
             // With an empty list nothing is removed, but the list is still refreshed.
-            if (ListFilter.Items.Count > 0)
+            if (ListFilter.Items.Count > 0 && ListFilter.Items.SelectedTag != null)
             {
                 Autodesk.Map.IM.Data.Doc.Forms.DialogFilter dialogFilter = (Autodesk.Map.IM.Data.Doc.Forms.DialogFilter)ListFilter.Items.SelectedTag;
                 // Public filters of other users are listed, so ownership is checked here. The user
@@ -308,7 +308,7 @@ namespace Autodesk.Map.IM.Forms.Basis
 
         private void ButtonModify_Click(object sender, EventArgs e)
         {
-            if (ListFilter.Items.Count > 0)
+            if (ListFilter.Items.Count > 0 && ListFilter.Items.SelectedTag != null)
             {
                 // The permission check runs only when the dialog is created. An open modify dialog
                 // is shown again with the filter it was opened for, whatever is selected now.
