@@ -207,6 +207,7 @@ namespace Autodesk.Map.IM.DataModel
       StringBuilder currentPart = new StringBuilder();
       bool partEmptySoFar = true;
       StringBuilder currentLine = new StringBuilder();
+      bool lineEmptySoFar = true;
       for (int i = 0; i < sqlBatch.Length;)
       {
         char c = sqlBatch[i++];
@@ -226,11 +227,11 @@ namespace Autodesk.Map.IM.DataModel
         }
         else
         {
-          // A part counts as non-empty as soon as it holds any non-whitespace character, so a part
-          // with only blank lines is never returned.
-          if (partEmptySoFar && !char.IsWhiteSpace(c))
+          // A part counts as non-empty as soon as it holds a non-separator line with any non-whitespace
+          // character, so a part with only blank lines is never returned.
+          if (lineEmptySoFar && !char.IsWhiteSpace(c))
           {
-            partEmptySoFar = false;
+            lineEmptySoFar = false;
           }
           currentLine.Append(c);
           continue;
@@ -239,6 +240,8 @@ namespace Autodesk.Map.IM.DataModel
         // we're at the end of a line.
         string line = currentLine.ToString();
         currentLine.Length = 0;
+        bool lineHasText = !lineEmptySoFar;
+        lineEmptySoFar = true;
         if (string.Equals(partSeparator, line.Trim(), StringComparison.OrdinalIgnoreCase))
         {
           if (!partEmptySoFar)
@@ -252,6 +255,10 @@ namespace Autodesk.Map.IM.DataModel
         else
         {
           currentPart.AppendLine(line);
+          if (lineHasText)
+          {
+            partEmptySoFar = false;
+          }
         }
       }
 
@@ -260,6 +267,10 @@ namespace Autodesk.Map.IM.DataModel
       {
         // Appended without a newline, so the final part keeps the text exactly as it ended.
         currentPart.Append(currentLine);
+        if (!lineEmptySoFar)
+        {
+          partEmptySoFar = false;
+        }
       }
 
       if (!partEmptySoFar)
