@@ -20,7 +20,7 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Units
     static UnitDecorator()
     {
       ConnectionProperty = DependencyProperty.Register
-        ("Connection", typeof(TBConnection), typeof(UnitDecorator), new UIPropertyMetadata(null));
+        ("Connection", typeof(TBConnection), typeof(UnitDecorator), new UIPropertyMetadata(null, OnConnectionChanged));
       UnitTypeProperty = DependencyProperty.Register
         ("UnitType", typeof(MeasuringUnitType), typeof(UnitDecorator), new UIPropertyMetadata(MeasuringUnitType.Unknown, OnUnitTypeChanged));
       DocumentUnitProperty = DependencyProperty.Register
@@ -69,9 +69,23 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Units
         return;
       }
 
-      // Connection must be set before UnitType changes, because the unit is resolved through it
-      // here.
+      // The unit is resolved through Connection; if it is not set yet, resolution happens when it is.
+      if (null == ud.Connection)
+      {
+        return;
+      }
       ud.DocumentUnit = ud.Connection.GetUnit((MeasuringUnitType)args.NewValue);
+    }
+
+    private static void OnConnectionChanged(DependencyObject d, DependencyPropertyChangedEventArgs args)
+    {
+      UnitDecorator ud = d as UnitDecorator;
+      TBConnection connection = args.NewValue as TBConnection;
+      if (null == ud || null == connection || ud.UnitType == MeasuringUnitType.Unknown)
+      {
+        return;
+      }
+      ud.DocumentUnit = connection.GetUnit(ud.UnitType);
     }
 
     public MeasuringUnit DocumentUnit
