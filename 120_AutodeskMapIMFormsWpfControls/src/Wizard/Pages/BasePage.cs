@@ -609,9 +609,9 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard.Pages
 
             if (logFileTemplate != null)
             {
-                // Dictionary.Add throws when the same placeholder name is registered twice. The
+                // Registering the same placeholder name again replaces the earlier enumerator. The
                 // map is never cleared here, so entries persist across log initializations.
-                logFilePlaceholderEnumeratorMap.Add(placeholderName, enumerator);
+                logFilePlaceholderEnumeratorMap[placeholderName] = enumerator;
             }
         }
 
