@@ -21,8 +21,8 @@ namespace Autodesk.Map.Metadata.Common.UI
         }
 
         /// <summary>
-        /// Assigning Text raises TextChanged when the text differs. The handler then replaces the
-        /// stored value with one rebuilt from the text and marks the cell dirty.
+        /// Assigning Text raises TextChanged when the text differs. The handler is detached while
+        /// the value is assigned, so the stored value is kept and the cell is not marked dirty.
         /// </summary>
         public override DataGridViewCustomEditingValue CustomEditingValue
         {
@@ -33,10 +33,12 @@ namespace Autodesk.Map.Metadata.Common.UI
             set
             {
                 _customEditingValue = value;
+                _cmbEditingValue.TextChanged -= _cmbEditingValue_TextChanged;
                 if (_customEditingValue != null)
                     _cmbEditingValue.Text = _customEditingValue.DisplayValue;
                 else
                     _cmbEditingValue.Text = string.Empty;
+                _cmbEditingValue.TextChanged += _cmbEditingValue_TextChanged;
             }
         }
 
