@@ -241,7 +241,7 @@ namespace Autodesk.Map.Metadata.Common.UI
             if (e.KeyData == Keys.Right)
             {
                 // Right arrow acts as a press of the default button.
-                if (Handler != null && DefaultButton > 0)
+                if (Handler != null && DefaultButton >= 0)
                     Handler.StartEdit(this, _customEditingValue, DefaultButton);
             }
         }
@@ -417,7 +417,7 @@ namespace Autodesk.Map.Metadata.Common.UI
         private void _labDisplayValue_MouseClick(object sender, MouseEventArgs e)
         {
             // A click on the label acts as a click on the default button.
-            if (Handler != null && DefaultButton > 0)
+            if (Handler != null && DefaultButton >= 0)
             {
                 Handler.StartEdit(this, _customEditingValue, DefaultButton);
                 CustomButtons[DefaultButton].IsMouseOver = false;
