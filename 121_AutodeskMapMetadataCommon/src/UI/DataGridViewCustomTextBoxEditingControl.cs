@@ -21,15 +21,17 @@ namespace Autodesk.Map.Metadata.Common.UI
             {
                 return _customEditingValue;
             }
-            // Assigning Text raises TextChanged when the text differs. The handler then replaces
-            // the stored value with one rebuilt from the text and marks the cell dirty.
+            // Assigning Text raises TextChanged when the text differs, so the handler is detached
+            // while the text is loaded from the stored value.
             set
             {
+                _txtEditingValue.TextChanged -= new System.EventHandler(this._txtEditingValue_TextChanged);
                 _customEditingValue = value;
                 if (_customEditingValue != null)
                     _txtEditingValue.Text = _customEditingValue.DisplayValue;
                 else
                     _txtEditingValue.Text = string.Empty;
+                _txtEditingValue.TextChanged += new System.EventHandler(this._txtEditingValue_TextChanged);
             }
         }
 
