@@ -297,8 +297,8 @@ namespace Autodesk.Map.Metadata.Common.UI
 
                 int labelWidth = 0;
                 using (Brush brush = new SolidBrush(Color.White))
+                using (Font font = new Font(Font, FontStyle.Bold))
                 {
-                    Font font = new Font(Font, FontStyle.Bold);
                     e.Graphics.DrawString(Text, font, brush, _tabBounds.X + textOffsetX, _tabBounds.Y + textOffsetY + topRowGap, StringFormat.GenericDefault);
                     // Width is measured in the bold font, so buttons start textButtonGap after the
                     // text and step buttonOffset apart; e.g. unscaled label width 50 gives buttons
