@@ -62,9 +62,6 @@ namespace Autodesk.Map.Metadata.Common.UI
         {
             // boundary = 3 and titel bar = 19
             Location = new Point(newLocation.X-3, newLocation.Y-19);
-
-
-            Location = newLocation;
         }
 
         internal void ShowForm()
