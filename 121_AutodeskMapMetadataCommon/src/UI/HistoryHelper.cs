@@ -136,8 +136,8 @@ namespace Autodesk.Map.Metadata.Common.UI
 
 		private static bool BeginWithInput(string history)
 		{
-            // The entry is lower-cased, then compared ordinally, so "Road" matches input "ro".
-            return history.ToLower().StartsWith(m_input,StringComparison.Ordinal);
+            // The entry and the input are lower-cased, then compared ordinally, so "Road" matches input "ro".
+            return history.ToLower().StartsWith(m_input.ToLower(),StringComparison.Ordinal);
 		}
 
 		/// <summary>
