@@ -122,9 +122,9 @@ namespace Autodesk.Map.Metadata.Common.UI
 			// here, outside the try.
 			XmlSerializer serializer = new XmlSerializer(this.BindingDataSource.GetType());
 			MemoryStream stream = new MemoryStream();
-			// The file is created and emptied before serializing, so a failed serialization leaves
-			// it empty.
-			FileStream fileStream = new FileStream(file, System.IO.FileMode.Create);
+			// The file is created only after serializing succeeds, so a failed serialization leaves
+			// it untouched.
+			FileStream fileStream = null;
 			
 			try
 			{
@@ -132,17 +132,20 @@ namespace Autodesk.Map.Metadata.Common.UI
 				// partial XML.
 				serializer.Serialize(stream, this.BindingDataSource);
 
+				fileStream = new FileStream(file, System.IO.FileMode.Create);
 				stream.Position = 0;
 				fileStream.Write(stream.ToArray(), 0, (Int32)stream.Length);
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
+				throw;
 			}
 			finally
 			{
 				stream.Close();
-				fileStream.Close();
+				if (fileStream != null)
+					fileStream.Close();
 			}
 		}
 		
