@@ -828,7 +828,7 @@ namespace Autodesk.Map.Metadata.Common.UI
                     }
                     else
                     {
-                        rowIndex = Nodes[addedIndex + 1].RowIndex + 1;
+                        rowIndex = Nodes[addedIndex - 1].RowIndex + 1;
                     }
                     bool hasFoundInsertedRowIndex = false;
                     for (int i = rowIndex; i < PropertyTreeView.DataGridView.RowCount; i++)
