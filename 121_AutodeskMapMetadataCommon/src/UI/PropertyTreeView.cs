@@ -796,6 +796,11 @@ namespace Autodesk.Map.Metadata.Common.UI
 		/// </summary>
 		protected virtual void OnNodeCellMouseMove(object sender, DataGridViewCellMouseEventArgs e)
 		{			
+			if (_dragStart && (e.Button & MouseButtons.Left) == 0)
+			{
+				_dragStart = false;
+			}
+
 			if (_dragStart)
 			{				
 				if (!_dragBounds.Contains(e.Location))
