@@ -87,17 +87,19 @@ namespace Autodesk.Map.Metadata.Common.UI
             PropertyTreeViewInitializeEditingControlEventArgs args = new PropertyTreeViewInitializeEditingControlEventArgs(node, initialFormattedValue, dataGridViewCellStyle);
             node.PropertyTreeView.FireInitializeEditingControl(node.PropertyTreeView, args);
 
-            // Runs after the base setup and the handlers. It relies on EditType having chosen the
+            // Runs after the base setup and the handlers. It only applies when EditType chose the
             // matching control for Custom and Text nodes.
             if (node.DataType == PropertyTreeNodeDataType.Custom)
             {
                 DataGridViewCustomEditingControl editingControl = DataGridView.EditingControl as DataGridViewCustomEditingControl;
-                editingControl.CustomEditingValue = (DataGridViewCustomEditingValue)Value;
+                if (editingControl != null)
+                    editingControl.CustomEditingValue = (DataGridViewCustomEditingValue)Value;
             }
             else if (node.DataType == PropertyTreeNodeDataType.Text)
             {
                 DataGridViewPopupTextBoxEditingControl editingControl = DataGridView.EditingControl as DataGridViewPopupTextBoxEditingControl;
-                editingControl.EditingControlFormattedValue = Value as string;
+                if (editingControl != null)
+                    editingControl.EditingControlFormattedValue = Value as string;
             }
         }
     }
