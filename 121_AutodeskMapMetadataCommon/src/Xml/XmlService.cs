@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.Xml.Schema;
+using System.Xml.XPath;
 using System.Threading;
 using System.Collections.Generic;
 using System.Globalization;
@@ -122,7 +123,15 @@ namespace Autodesk.Map.Metadata.Common.Xml
         public static XmlElement FindXmlElementByXPath(string xpath, XmlElement rootElement)
         {
             // The path is tried as a real XPath first.
-            XmlElement element = rootElement.SelectSingleNode(xpath) as XmlElement;
+            XmlElement element = null;
+            try
+            {
+                element = rootElement.SelectSingleNode(xpath) as XmlElement;
+            }
+            catch (XPathException)
+            {
+                // Paths XPath cannot evaluate here are handled by the name walk below.
+            }
             if (element == null)
             {
                 // The fallback assumes a leading '/', so "/root/a/b" becomes [root, a, b]. Each
@@ -361,7 +370,7 @@ namespace Autodesk.Map.Metadata.Common.Xml
             _isValid = true;
             _errorMessage = new StringBuilder();
 
-            XmlQualifiedName qName = new XmlQualifiedName(node.Name, node.NamespaceURI);
+            XmlQualifiedName qName = new XmlQualifiedName(node.LocalName, node.NamespaceURI);
             // Only nodes whose name and namespace match a global element are validated. Any other
             // node returns true with no message.
             if (_schemaSet.GlobalElements.Contains(qName))
@@ -444,7 +453,7 @@ namespace Autodesk.Map.Metadata.Common.Xml
         {
             // A global declaration for the element's name wins. Otherwise the element's position
             // under the root, via GetUniquePath, is used.
-            XmlSchemaElement xsElement = FindSchemaElement(new XmlQualifiedName(element.Name, element.NamespaceURI));
+            XmlSchemaElement xsElement = FindSchemaElement(new XmlQualifiedName(element.LocalName, element.NamespaceURI));
             if (xsElement == null)
             {
                 xsElement = FindSchemaElement(XmlService.GetUniquePath(element));
@@ -469,7 +478,7 @@ namespace Autodesk.Map.Metadata.Common.Xml
             // Items are matched against the local names of schema declarations, and namespaces are
             // not compared.
             string[] pathItems = elementPath.Split('/');
-            if (!pathItems[0].Equals(rootElementSchema.QualifiedName.Name))
+            if (!pathItems[0].Substring(pathItems[0].IndexOf(':') + 1).Equals(rootElementSchema.QualifiedName.Name))
             {                
                 return null;
             }
@@ -486,7 +495,7 @@ namespace Autodesk.Map.Metadata.Common.Xml
                 element = null;
                 foreach (XmlSchemaElement child in elementSchemaList)
                 {
-                    if (elementName.Equals(child.QualifiedName.Name))
+                    if (elementName.Substring(elementName.IndexOf(':') + 1).Equals(child.QualifiedName.Name))
                     {
                         element = child;
                         break;
@@ -548,13 +557,15 @@ namespace Autodesk.Map.Metadata.Common.Xml
             {
                 string qName = elementSchema.QualifiedName.Name;
 
-                List<XmlNode> childElementList = GetChildrenByTagName(parentElement, qName);
+                string prefix = parentElement.GetPrefixOfNamespace(elementSchema.QualifiedName.Namespace);
+                string tagName = String.IsNullOrEmpty(prefix) ? qName : prefix + ":" + qName;
+                List<XmlNode> childElementList = GetChildrenByTagName(parentElement, tagName);
                 if (childElementList.Count > 0)
                 {
                     refElement = (XmlElement)childElementList[childElementList.Count - 1];
                 }
 
-                if (newElement.Name.Equals(qName))
+                if (newElement.LocalName.Equals(qName))
                 {
                     isMatch = true;
                     break;
