@@ -14,7 +14,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
     [PublicAPI]
     public abstract class WastewaterPlugInRegistry
     {
-        static readonly object plugInLoadLock = new object();
+        protected static readonly object plugInLoadLock = new object();
         static bool plugInsLoaded;
 
         protected WastewaterPlugInRegistry()

@@ -47,31 +47,24 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification
                  )]
             get
             {
-                // Read once so that the null check and the returned value refer to the same
-                // object.
-                ClassificationRegistry result = singletonInstance;
-                if (result == null)
+                // The plug-in load lock, so that this and the exchange registry take one lock.
+                lock (plugInLoadLock)
                 {
-                    result = new ClassificationRegistry();
-                    // Publishes the new instance only if no other thread has done so; the value
-                    // returned is the one that was stored before.
-                    ClassificationRegistry previous =
-                        Interlocked.CompareExchange(ref singletonInstance, result, null);
-                    if (previous == null)
+                    // Read once so that the null check and the returned value refer to the same
+                    // object.
+                    ClassificationRegistry result = singletonInstance;
+                    if (result == null)
                     {
-                        // Only the thread whose instance was stored loads the plug-ins, so
+                        result = new ClassificationRegistry();
+                        // Stored before loading so that registrations made while loading reach
+                        // this instance; other threads wait on the lock until loading ends, so
                         // plug-ins are loaded at most once.
+                        singletonInstance = result;
                         result.LoadWastewaterPlugIns();
                     }
-                    else
-                    {
-                        // Another thread won the race, so its instance is used and the one created
-                        // here is dropped without loading plug-ins.
-                        result = previous;
-                    }
-                }
 
-                return result;
+                    return result;
+                }
             }
         }
 
