@@ -40,9 +40,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
         /// <param name="classification">Assigned damage class.</param>
         public ClassificationRange(double minValue, double maxValue, int? classification)
         {
-            // Both bounds are passed as inclusive here, so a value equal to minValue also matches
-            // despite the parameter note.
-            range = new Range<double>(minValue, maxValue, true, true);
+            // The lower bound is exclusive and the upper bound inclusive, as in the parameter
+            // notes.
+            range = new Range<double>(minValue, maxValue, false, true);
             this.classification = classification;
         }
 
