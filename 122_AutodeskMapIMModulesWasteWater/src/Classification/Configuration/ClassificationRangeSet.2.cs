@@ -53,9 +53,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
       if (observation is ManholeObservation)
       {
         var manholeObservation = observation as ManholeObservation;
-        // The separator is added even when the area is null, so a manhole key always has three
-        // fields ("A;B;"), unlike IsValid, which adds the separator only with a known area.
-        compareString.Append(";");
+        // The separator is added only with a known area, as in IsValid.
         if (manholeObservation.ManholeAreaID != null)
         {
           string dictValue;
@@ -67,7 +65,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
             errorMessage = Properties.Resources.UnknownValueForManholeArea;
             return false;
           }
-          compareString.Append(dictValue);
+          compareString.Append(";").Append(dictValue);
         }
         // For observation types that are neither manhole nor section, number stays null and is
         // passed as null to the range sets.
