@@ -15,7 +15,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
         private readonly ReaderWriterLockSlim classificationRuleCacheLock;
         private ICollection<IClassificationRuleTable> classificationRuleCache;
         /// <summary>
-        /// Shared by every caller without a lock, unlike the rule table cache.
+        /// Shared by every caller; guarded by locking on the dictionary itself.
         /// </summary>
         private readonly Dictionary<string, IClassificationRuleTable> observationCodeToTableCache;
 
@@ -45,8 +45,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
             // A null code is looked up as the empty string, so it caches and matches like "".
             var observationCode = observation.ObservationCode ?? string.Empty;
             // Misses are cached as null, so a code that matched no table is never searched again.
-            if (observationCodeToTableCache.TryGetValue(observationCode, out table))
-                return table != null;
+            lock (observationCodeToTableCache)
+            {
+                if (observationCodeToTableCache.TryGetValue(observationCode, out table))
+                    return table != null;
+            }
             // Tables are tried in collection order and the first applicable one is kept, so order
             // decides overlaps.
             foreach (var rule in GetCachedClassificationRuleTables())
@@ -54,12 +57,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
                 if (rule.IsApplicableForObservation(observationCode))
                 {
                     table = rule;
-                    observationCodeToTableCache[observationCode] = table;
+                    lock (observationCodeToTableCache)
+                        observationCodeToTableCache[observationCode] = table;
                     return true;
                 }
             }
             table = null;
-            observationCodeToTableCache[observationCode] = table;
+            lock (observationCodeToTableCache)
+                observationCodeToTableCache[observationCode] = table;
             return false;
         }
 
