@@ -147,9 +147,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
         throw new System.ArgumentException("At least one row is needed.", "rows");
 
       // pattern needs to match whole input string
-      this.ObservationCodePattern = "^" + observationCodePattern + "$";
-      // Anchoring means a pattern "BA" matches only the code "BA" and not "BAB"; alternations
-      // passed in unbracketed bind to the anchors, so "A|B" becomes "^A|B$".
+      this.ObservationCodePattern = "^(?:" + observationCodePattern + ")$";
+      // Anchoring means a pattern "BA" matches only the code "BA" and not "BAB"; the pattern is
+      // grouped before anchoring, so "A|B" becomes "^(?:A|B)$".
       this.ObservationType = observationType;
       // The rows are copied into a new list, so later changes to the caller's array do not affect
       // the table.
