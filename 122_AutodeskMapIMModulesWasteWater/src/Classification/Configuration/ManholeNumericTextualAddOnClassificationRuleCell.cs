@@ -66,10 +66,20 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
             int textualInput;
             try
             {
-                // Text such as "abc" raises FormatException, which this catch does not handle.
+                // Text such as "abc" raises FormatException, which is reported as a conversion error.
                 textualInput = (int)Convert.ChangeType(observationValues.Quantification1Textual, TypeCode.Int32);
             }
             catch (InvalidCastException)
+            {
+                errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
+                return false;
+            }
+            catch (FormatException)
+            {
+                errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
+                return false;
+            }
+            catch (OverflowException)
             {
                 errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
                 return false;
