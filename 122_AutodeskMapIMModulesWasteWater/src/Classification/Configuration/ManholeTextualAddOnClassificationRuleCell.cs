@@ -60,11 +60,21 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
             T textualInput;
             try
             {
-                // Only InvalidCastException is caught; text that cannot be parsed for T throws
-                // FormatException out of this method.
+                // InvalidCastException, FormatException and OverflowException are caught; each returns
+                // false with a message.
                 textualInput = (T)Convert.ChangeType(observationValues.Quantification1Textual, typeof (T));
             }
             catch (InvalidCastException)
+            {
+                errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
+                return false;
+            }
+            catch (FormatException)
+            {
+                errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
+                return false;
+            }
+            catch (OverflowException)
             {
                 errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
                 return false;
