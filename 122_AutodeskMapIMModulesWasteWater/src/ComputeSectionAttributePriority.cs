@@ -574,12 +574,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			priSec += data.Priorities[ComputeSectionAttribute.SectionPipeSlope].Priority;
 			priSec += data.Priorities[ComputeSectionAttribute.SectionPipeLength].Priority;
 
-			// The manhole route's sum is built from the start manhole bottom elevation and the
-			// input step, although its inputs below are the fall height and the end manhole bottom
-			// elevation.
+			// The manhole route's sum is built from its inputs below, the fall height and the end
+			// manhole bottom elevation.
 			var priMh = 0L;
-			priMh += data.Priorities[ComputeSectionAttribute.ManholeStartBottomElevation].Priority;
-			priMh += data.Priorities[ComputeSectionAttribute.SectionInputStep].Priority;
+			priMh += data.Priorities[ComputeSectionAttribute.SectionFallHeight].Priority;
+			priMh += data.Priorities[ComputeSectionAttribute.ManholeEndBottomElevation].Priority;
 
 			var attrsCover = new[]
 			{
@@ -821,9 +820,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			var attrCsz = GetAttribute(ComputeSectionAttribute.CoverStartZ, data.StartCover);
 			var attrMist = GetAttribute(ComputeSectionAttribute.ManholeStartBottomElevation, data.StartManhole);
 
-			// Unlike the bottom elevation formulas, this reads ValueDouble even when the cover Z
-			// is a geometry.
-			var csz = attrCsz.ValueDouble;
+			// As in the bottom elevation formulas, a cover Z stored as a point geometry
+			// contributes its Z component.
+			var csz = attrCsz.Type == DataType.Geometry ? (attrCsz.Value as Graphic.Point).Z : attrCsz.ValueDouble;
 			var mist = attrMist.ValueDouble;
 
 			// Example: cover 102.5 minus bottom 100.0 gives a depth of 2.5.
@@ -835,7 +834,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			var attrCez = GetAttribute(ComputeSectionAttribute.CoverEndZ, data.EndCover);
 			var attrMeebe = GetAttribute(ComputeSectionAttribute.ManholeEndBottomElevation, data.EndManhole);
 
-			var cez = attrCez.ValueDouble;
+			var cez = attrCez.Type == DataType.Geometry ? (attrCez.Value as Graphic.Point).Z : attrCez.ValueDouble;
 			var meebe = attrMeebe.ValueDouble;
 
 			return cez - meebe;
@@ -887,7 +886,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			var attrCsz = GetAttribute(ComputeSectionAttribute.CoverStartZ, data.StartCover);
 			var attrSiz = GetAttribute(ComputeSectionAttribute.SectionInputZ, data.Section);
 
-			var csz = attrCsz.ValueDouble;
+			var csz = attrCsz.Type == DataType.Geometry ? (attrCsz.Value as Graphic.Point).Z : attrCsz.ValueDouble;
 			var siz = attrSiz.ValueDouble;
 
 			return csz - siz;
@@ -949,7 +948,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			var attrCez = GetAttribute(ComputeSectionAttribute.CoverEndZ, data.EndCover);
 			var attrSoz = GetAttribute(ComputeSectionAttribute.SectionOutputZ, data.Section);
 
-			var cez = attrCez.ValueDouble;
+			var cez = attrCez.Type == DataType.Geometry ? (attrCez.Value as Graphic.Point).Z : attrCez.ValueDouble;
 			var soz = attrSoz.ValueDouble;
 
 			return cez - soz;
@@ -1222,14 +1221,14 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 				case ComputeSectionAttribute.SectionStartZ:
 					return new[]
 					{
-												ComputeSectionAttribute.SectionTotalLength, ComputeSectionAttribute.SectionTotalLength,
+												ComputeSectionAttribute.SectionTotalSlope, ComputeSectionAttribute.SectionTotalLength,
 												ComputeSectionAttribute.SectionEndZ
 										};
 
 				case ComputeSectionAttribute.SectionEndZ:
 					return new[]
 					{
-												ComputeSectionAttribute.SectionTotalLength, ComputeSectionAttribute.SectionTotalLength,
+												ComputeSectionAttribute.SectionTotalSlope, ComputeSectionAttribute.SectionTotalLength,
 												ComputeSectionAttribute.SectionStartZ
 										};
 
@@ -1274,9 +1273,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 					return new[]
 					{
 												ComputeSectionAttribute.CoverEndZ, ComputeSectionAttribute.ManholeEndBottomElevation,
-												ComputeSectionAttribute.SectionOutputDepth, ComputeSectionAttribute.SectionInputStep,
+												ComputeSectionAttribute.SectionOutputDepth, ComputeSectionAttribute.SectionFallHeight,
 												ComputeSectionAttribute.SectionPipeLength, ComputeSectionAttribute.SectionPipeSlope,
-												ComputeSectionAttribute.SectionOutputZ
+												ComputeSectionAttribute.SectionInputZ
 										};
 
 				case ComputeSectionAttribute.SectionPipeLength:
