@@ -75,6 +75,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
 			foreach (long parentWorkflowID in wsToRemove)
 			{
 				Workflow workflow = TBConnection.Workflows[parentWorkflowID];
+				if (workflow == null)
+					continue;
 				foreach (Workflow childWorkflow in workflow.ChildWorkflows)
 				{
 					childWorkflow.ParentWorkflow = null;
