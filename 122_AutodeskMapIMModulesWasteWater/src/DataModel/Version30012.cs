@@ -65,9 +65,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel
             if (fmfAttr != null)
             {
                 string sqlStatement;
-                // The copy runs on the job connection, so it depends on a job connection being
-                // available here.
-                Autodesk.Map.IM.Data.Provider.Connection fmConnection = TBConnection.Jobs.JobConnection;
+                // The copy runs on the job connection when jobs are enabled, otherwise on the
+                // document connection.
+                Autodesk.Map.IM.Data.Provider.Connection fmConnection = TBConnection.IsJobEnabled ? TBConnection.Jobs.JobConnection : TBConnection;
                 // The statement has no WHERE clause, so every row of the table gets its
                 // IS_COVERPLATE overwritten from the old column.
                 sqlStatement = string.Format("UPDATE {0} set {1} = {2}", fmsFeatureClass.Name, "IS_COVERPLATE", fmfAttr.Name);
