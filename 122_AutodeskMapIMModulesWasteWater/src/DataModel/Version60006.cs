@@ -112,17 +112,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
               this.UpdateObservationFeatureClasses(producerData);
             }
 
-            // Runs only after every feature class has been read, so migratedDocManagerIds is
-            // complete. This can overlap with the consumer still writing updates.
-            this.CleanUpDocumentManagerTable(connection);
-
-            // Polls every 500 ms so a cancel request can stop the wait; after a cancel, the code
-            // still goes on to the commit below.
+            // Polls every 500 ms until the consumer has written every queued update, also after a
+            // cancel request, so no update is still running when the transaction ends.
             while (!producerConsumer.WaitForConsumers(TimeSpan.FromMilliseconds(500))) {
-              if (status.CancelRequested) {
-                break;
-              }
             }
+
+            if (status.CancelRequested) {
+              transaction.Rollback();
+              return;
+            }
+
+            // Runs only after every feature class has been read and every update has been written,
+            // so migratedDocManagerIds is complete.
+            this.CleanUpDocumentManagerTable(connection);
           }
         } catch (BackgroundThreadException ex) {
           // Only BackgroundThreadException rolls back here; any other exception leaves the using
