@@ -1430,6 +1430,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
 			foreach (Feature element in selectedFeatures)
 			{
 				Feature feature = element;
+				inspection = null;
 
 				if (sectionTable)
 				{
