@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
 			for (int i = 0; i < first.Count; i++)
 			{
 				// We don't have exceptions that are expected from LinePoints...
-				if (!object.Equals(first[i], second[i]))
+				if (tolerance == 0.0 ? !object.Equals(first[i], second[i]) : !Equals(first[i], second[i], tolerance))
 				{
 					return false;
 				}
