@@ -166,7 +166,11 @@ public class ParentFeatureMatchHelper
          foreach (var matchedParentFeature in parentMatchingFeatures.Values)
          {
              // Only the first matching FID is used, so with several candidates the order of
-             // MatchingFids decides the mapping. An entry with no match makes this index throw.
+             // MatchingFids decides the mapping. An entry with no match is not mapped.
+             if (!matchedParentFeature.HasMatchingFeature)
+             {
+                 continue;
+             }
              fidMapping.Put(matchedParentFeature.Feature.FID, matchedParentFeature.MatchingFids[0]);
          }
     }
