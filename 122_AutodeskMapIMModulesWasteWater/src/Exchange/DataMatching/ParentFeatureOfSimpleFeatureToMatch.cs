@@ -79,10 +79,11 @@ internal class ParentFeatureOfSimpleFeatureToMatch : UnmatchableFeatureToMatch
             {
                 // save the matching FID
                 MatchingFids = [matchingFeature.FID];
+                return [matchingFeature];
             }
-            // When there is no match, the array holds one null element, and MatchingFids keeps its
-            // previous value.
-            return [matchingFeature];
+            // When there is no match, the array is empty and MatchingFids is cleared.
+            MatchingFids = [];
+            return [];
         }
 
         Condition condition = null;
