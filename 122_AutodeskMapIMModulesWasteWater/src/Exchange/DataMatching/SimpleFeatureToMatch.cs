@@ -730,10 +730,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.DataMatching
                         AttributeComparison tmpResolvedConflict;
                         if (!IsConflictResolved(attributeName, out tmpResolvedConflict))
                         {
-                            CompareAttribute(feature, featureForUpdate, attributeName);
+                            tmpResolvedConflict = CompareAttribute(featureForUpdate, feature, attributeName);
                         }
-                        // Only attributes resolved as KeepNew are overwritten. KeepOld, unresolved
-                        // and Equal leave the stored value.
+                        // Only attributes resolved or compared as KeepNew are overwritten. KeepOld,
+                        // Conflict and Equal leave the stored value.
                         if (tmpResolvedConflict == AttributeComparison.KeepNew)
                         {
                             featureForUpdate.Attributes[attributeName].Value = ConvertAttributeValue(attributeName, fidMapping, featureForUpdate, foreignKeysFieldsCache);
