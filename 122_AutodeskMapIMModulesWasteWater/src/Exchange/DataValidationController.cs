@@ -1913,8 +1913,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
                     if (thread.IsAlive)
                     {
                         // Waits for the worker so that it cannot enqueue into a disposed queue. If
-                        // the consumer stopped early, this relies on the worker being able to
-                        // finish its enqueues.
+                        // the consumer stopped early, the remaining items are drained so that the
+                        // worker can finish its enqueues.
+                        while (this.queue.Dequeue() != null)
+                        {
+                        }
+
                         thread.Join();
                     }
                 }
