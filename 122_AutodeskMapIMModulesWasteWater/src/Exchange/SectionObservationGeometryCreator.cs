@@ -985,7 +985,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
             }
 
             double calculatedStartPosition = this.CalculateAbsolutePositionOfObservation(observation);
-            double calculatedEndPosition = this.CalculateAbsolutePositionOfObservation(endObservation);
+            double calculatedEndPosition = observation.EndObservationFID == null
+                ? Math.Min(this.maxAbsolutePosition.Value, this.MultiSectionHelper.ConcatLineLength)
+                : this.CalculateAbsolutePositionOfObservation(endObservation);
 
             // Zero-length or reversed lines get no geometry; the warning is only logged when a
             // real end observation exists.
