@@ -682,10 +682,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard
             }
             finally
             {
-                // Both parts are marked finished whatever the outcome, so a waiting
+                // Every part that was created is marked finished whatever the outcome, so a waiting
                 // CancelRunningImport loop can end.
-                importThreadData.ImportData.Finished = true;
-                importThreadData.WriteData.Finished = true;
+                if (importThreadData != null)
+                {
+                    if (importThreadData.ImportData != null)
+                    {
+                        importThreadData.ImportData.Finished = true;
+                    }
+                    if (importThreadData.WriteData != null)
+                    {
+                        importThreadData.WriteData.Finished = true;
+                    }
+                }
                 importThreadData = null;
                 DataObject.EndImportTime = DateTime.Now;
             }
