@@ -1256,12 +1256,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
     {
       try
       {
-        // A throwaway text box is passed in, so the chosen folder comes back only through
-        // lastPath. If the dialog is cancelled, lastPath keeps its earlier value, and a previously
-        // chosen folder is applied to all rows again.
-        ChoosePath( WasteWater.Properties.Resources.ImportSelectAllMediaPath, new TextBox() );
+        // A throwaway text box is passed in. It receives the chosen folder only when the dialog is
+        // confirmed, so after a cancel it stays empty and no row is changed.
+        TextBox allBox = new TextBox();
+        ChoosePath( WasteWater.Properties.Resources.ImportSelectAllMediaPath, allBox );
 
-        if( string.IsNullOrEmpty( lastPath ) )
+        if( string.IsNullOrEmpty( allBox.Text ) )
         {
           return;
         }
