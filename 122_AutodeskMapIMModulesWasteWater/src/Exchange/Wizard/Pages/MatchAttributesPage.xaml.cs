@@ -118,18 +118,19 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
         #region  Public Methods
 
         /// <summary>
-        /// Leaving the page stores all choices, with progress shown, and still reports the page as
-        /// complete when Store returns false on cancel.
+        /// Leaving the page stores all choices, with progress shown, and reports the page as
+        /// incomplete when Store returns false on cancel.
         /// </summary>
         public override bool IsPageComplete() {
             if (!base.IsPageComplete()) {
                 return false;
             }
+            bool stored;
             using (var status = CreateStatusDisplay()) {
-                Store(status);
+                stored = Store(status);
             }
 
-            return true;
+            return stored;
         }
         #endregion
 
@@ -399,7 +400,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages
             // The handler removes itself so that later background runs do not reselect or refresh.
             Controller.BackgroundExecutionFinished -= ControllerOnBackgroundExecutionFinished;
             featureToMatchController.RefreshExplorer();
-            SelectNextFeatureWithProblems();
+            if (dataMatching != null) {
+                SelectNextFeatureWithProblems();
+            }
 
             StackPanelFixProblem.Visibility = Visibility.Visible;
             if (!ignoreConflictEnabled)
