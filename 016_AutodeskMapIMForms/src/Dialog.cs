@@ -6,6 +6,7 @@ using Autodesk.Map.IM.Data;
 using Autodesk.Map.IM.Data.Tools;
 using Autodesk.Map.IM.Forms.Events;
 using Autodesk.Map.IM.Forms.Interfaces;
+using Autodesk.Map.IM.Tools.DataValidation;
 
 namespace Autodesk.Map.IM.Forms
 {
@@ -123,6 +124,7 @@ namespace Autodesk.Map.IM.Forms
 		/// <summary>
 		/// The form's title; the designer's options change it in the definition.
 		/// </summary>
+		[UnderlyingLayerValidationRule(typeof(Autodesk.Map.IM.Data.Doc.Forms.Dialog), "Caption")]
 		public string Caption
 		{
 			get => GetEmptyIfNothing(mDefinition?.Caption);
@@ -147,18 +149,21 @@ namespace Autodesk.Map.IM.Forms
 			set => mDefinition.ToolbarId = value;
 		}
 
+		[UnderlyingLayerValidationRule(typeof(Autodesk.Map.IM.Data.Doc.Forms.Dialog), "HelpfileName")]
 		public string HelpFilename
 		{
 			get => GetEmptyIfNothing(mDefinition?.HelpfileName);
 			set => mDefinition.HelpfileName = value;
 		}
 
+		[UnderlyingLayerValidationRule(typeof(Autodesk.Map.IM.Data.Doc.Forms.Dialog), "HelpContext")]
 		public string HelpContext
 		{
 			get => GetEmptyIfNothing(mDefinition?.HelpContext);
 			set => mDefinition.HelpContext = value;
 		}
 
+		[UnderlyingLayerValidationRule(typeof(Autodesk.Map.IM.Data.Doc.Forms.Dialog), "HelpUrl")]
 		public string HelpUrl
 		{
 			get => GetEmptyIfNothing(mDefinition?.HelpUrl);
