@@ -243,6 +243,7 @@ namespace Autodesk.Map.IM.Forms.Designer
                 // Add and check 
                 ListGroups.Items.Add(objDR.StrValue("name"), bChecked);
             }
+            objDR.Close();
 
             ShowDialog();
         }
