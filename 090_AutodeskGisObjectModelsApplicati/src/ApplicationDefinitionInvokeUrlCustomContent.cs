@@ -130,6 +130,8 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition
             // Any element not recognised below is kept in customElements; clearing first stops a
             // second read from piling up entries from an earlier document.
             customElements.Clear();
+            layers.Clear();
+            additionalParams.Clear();
             if (elements != null)
             {
                 foreach (XmlElement elem in elements)
