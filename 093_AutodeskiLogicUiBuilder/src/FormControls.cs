@@ -617,7 +617,8 @@ namespace Autodesk.iLogic.UiBuilder
         private void EnsureCorrectMenuItems(bool needsOverride, string overrideValue, ComboBoxEdit comboBox) {
 			// Items are also rebuilt when fewer than two exist, which covers the first refresh of
 			// a new, empty combo.
-			if(needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2) {
+			if(needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2
+				|| (needsOverride && !object.Equals(comboBox.Properties.Items[0], overrideValue))) {
 				comboBox.Properties.Items.Clear();
 				if(needsOverride) {
 					comboBox.Properties.Items.Add(overrideValue);

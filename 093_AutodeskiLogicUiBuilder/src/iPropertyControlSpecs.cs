@@ -260,9 +260,10 @@ namespace Autodesk.iLogic.UiBuilder
 
     private void EnsureCorrectMenuItems(bool needsOverride, object overrideValue, ComboBoxEdit comboBox)
     {
-      // Items are rebuilt only when the override state flips or the list is short, keeping the
-      // current selection stable otherwise.
-      if (needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2)  // Like nothing has been added yet.
+      // Items are rebuilt only when the override state or value changes or the list is short,
+      // keeping the current selection stable otherwise.
+      if (needsOverride != hasOverrideInMenu || comboBox.Properties.Items.Count < 2  // Like nothing has been added yet.
+        || (needsOverride && !Equals(comboBox.Properties.Items[0], overrideValue.ToString())))
       {
         comboBox.Properties.Items.Clear();
         if (needsOverride)
