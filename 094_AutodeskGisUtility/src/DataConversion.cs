@@ -24,9 +24,9 @@ namespace Autodesk.Gis.Utility
                 int retrievedBlueValue = (retrievedargbvalue & 0x000000FF);
 
                 Int32 alpha;
-                // Length is measured on the original text, prefix included; "FF0000" gets alpha
+                // Length is measured on the hex digits without any prefix; "FF0000" gets alpha
                 // 255, while "80FF0000" gets alpha 128.
-                if (str.Length<8)
+                if (str.ToUpper().Replace("0X","").Length<8)
                 {
                     //setting alpha to 255 as providing 
                     //255 as alpha was causing validation error
