@@ -105,7 +105,7 @@ namespace Autodesk.Map.IM.Math
 					// Both (i,j) and (j,i) map to the same packed cell, so each off-diagonal cell
 					// is written twice. The cofactors of a symmetric matrix are equal in both
 					// positions, so the second write stores the same value.
-					adjoint[i, j] = System.Math.Pow(-1, i + j) * this.UnderMatrix(i, j).Determinant();
+					adjoint[i, j] = System.Math.Pow(-1, i + j) * (this.dim == 1 ? 1 : this.UnderMatrix(i, j).Determinant());
 				}
 			}
 			return adjoint;
