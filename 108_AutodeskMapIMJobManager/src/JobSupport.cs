@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.JobManager
 
             // newJob is already selected: oldSelectedJob stays null so a later reset leaves the
             // selection alone.
-            if (document.Connection.Jobs.Selected.ID == newJob.ID)
+            if (document.Connection.Jobs.Selected != null && document.Connection.Jobs.Selected.ID == newJob.ID)
             {
                 oldSelectedJob = null;
                 return true;

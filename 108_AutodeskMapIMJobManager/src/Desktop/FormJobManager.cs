@@ -1223,7 +1223,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
         // SetSelectedJob is only called when the job differs from the currently selected one.
         // Either way, the last-selected-job setting is written and the form is raised. On failure,
         // the message shows the returned error and the setting is left unchanged.
-        if(base.Document.Connection.Jobs.Selected.ID != job.ID
+        if((base.Document.Connection.Jobs.Selected == null || base.Document.Connection.Jobs.Selected.ID != job.ID)
           && !base.Document.Connection.Jobs.SetSelectedJob(job, out error))
         {
           MessageBox.Show(

@@ -383,7 +383,7 @@ namespace Autodesk.Map.IM.JobManager.Desktop
 
             // This also ends the re-entrant SelectedIndexChanged raised when other handlers set
             // SelectedItem to the job the connection already has selected.
-            if (Document.Connection.Jobs.Selected.ID == selectedJob.ID)
+            if (Document.Connection.Jobs.Selected != null && Document.Connection.Jobs.Selected.ID == selectedJob.ID)
             {
                 return;
             }

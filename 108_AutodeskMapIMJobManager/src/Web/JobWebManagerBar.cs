@@ -204,7 +204,7 @@ namespace Autodesk.Map.IM.JobManager.Web
 
             // Picking the job that is already active is a no-op, so no selection change or
             // last-job setting is written.
-            if (this.Document.Connection.Jobs.Selected.ID == selectedJob.ID)
+            if (this.Document.Connection.Jobs.Selected != null && this.Document.Connection.Jobs.Selected.ID == selectedJob.ID)
             {
                 return;
             }
