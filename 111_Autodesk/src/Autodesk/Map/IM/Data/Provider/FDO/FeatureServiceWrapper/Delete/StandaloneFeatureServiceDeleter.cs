@@ -99,7 +99,7 @@ internal class StandaloneFeatureServiceDeleter : StandaloneFeatureServiceCommand
                     }
                 }
 
-                var actCondition = ResolveParameters(table, template, param);
+                var actCondition = param == null || param.Length == 0 ? condition : ResolveParameters(table, template, param);
 
                 try
                 {

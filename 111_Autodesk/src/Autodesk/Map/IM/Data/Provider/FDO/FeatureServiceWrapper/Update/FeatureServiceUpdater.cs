@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Update
                     }
                     // The template from the start is reused, so the condition is parsed once
                     // instead of per row.
-                    string filter = ResolveParameters((ITable)table, condTemplate, dparams);
+                    string filter = dparams == null || dparams.Length == 0 ? condition : ResolveParameters((ITable)table, condTemplate, dparams);
 
                     MgFeatureCommandCollection mgFeatCommands = null;
                     MgPropertyCollection mgProperties = null;

@@ -140,7 +140,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.FeatureServiceWrapper.Update
                             dparams[i].Value = values_params[i].GetValue(j);
                         }
                     }
-                    string filter = ResolveParameters((ITable)table, condTemplate, dparams);
+                    string filter = dparams == null || dparams.Length == 0 ? condition : ResolveParameters((ITable)table, condTemplate, dparams);
                     try
                     {
                         // A new command per row keeps property values from one row out of the
