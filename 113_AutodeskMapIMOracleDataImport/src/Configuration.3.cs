@@ -704,6 +704,7 @@ namespace Autodesk.Map.IM.OracleDataImport
 
         private void buttonAutoLinkColumns_Click(object sender, EventArgs e)
         {
+            if (listLinkedTables.SelectedItems.Count == 0) return;
             AutoLinkColumnForm autoLinkColumnForm = new AutoLinkColumnForm(base.Document);
             if (autoLinkColumnForm.ShowDialog() == DialogResult.OK)
             {
