@@ -129,9 +129,8 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
 
         private void AnalyzeLinks()
         {
-            // Indexes count only links with a new name. A name seen before is kept in links but
-            // gets no dictionary entries and no handlers.
-            int linkIndex = 0;
+            // Each link's index is its position in links; only the first link with a given name
+            // is reachable by name.
             var allLinks = new List<NavigationLink>();
             foreach (UIElement element in wizardControl.NavigationPanel.Children)
             {
@@ -143,13 +142,16 @@ namespace Autodesk.Map.IM.Forms.WpfControls.Wizard
                 allLinks.Add(link);
                 // Because the dictionaries survive unloading, a reload re-reads the panel without
                 // subscribing the handlers twice.
-                if (linkNames.ContainsKey(link.Name))
+                if (linkState.ContainsKey(link))
                 {
                     continue;
                 }
-                linkNames.Add(link.Name, link);
+                if (!linkNames.ContainsKey(link.Name))
+                {
+                    linkNames.Add(link.Name, link);
+                }
                 linkState.Add(link, false);
-                this.linkIndex.Add(link, linkIndex++);
+                linkIndex.Add(link, allLinks.Count - 1);
                 link.PreviewNavigated += NavigationLink_PreviewNavigated;
                 link.CanNavigate += NavigationLink_CanNavigate;
                 link.Navigated += NavigationLink_Navigated;
