@@ -197,19 +197,20 @@ namespace Autodesk.Map.Metadata.Common.UI
         }
 
         /// <summary>
-        /// The file is created or truncated before serializing. Errors in serializer construction
-        /// or opening the file propagate. A serialization error is shown in a message box, and the
-        /// file is left empty.
+        /// The file is created only after serializing succeeds. Errors in serializer construction
+        /// or opening the file propagate. A serialization error is shown in a message box and
+        /// rethrown, and the file is left untouched.
         /// </summary>
         public void SaveDataSourceToXml(string file)
         {
             XmlSerializer Serializer = new XmlSerializer(this.BindingDataSource.GetType());
             MemoryStream ms = new MemoryStream();
-            FileStream fs = new FileStream(file, FileMode.Create);
+            FileStream fs = null;
 
             try
             {
                 Serializer.Serialize(ms, this.BindingDataSource);
+                fs = new FileStream(file, FileMode.Create);
                 //Move to the head of the memory stream
                 ms.Position = 0;
                 fs.Write(ms.ToArray(), 0, (int)ms.Length);
@@ -217,11 +218,13 @@ namespace Autodesk.Map.Metadata.Common.UI
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                throw;
             }
             finally
             {
                 ms.Close();
-                fs.Close();
+                if (fs != null)
+                    fs.Close();
             }
         }
         /// <summary>
