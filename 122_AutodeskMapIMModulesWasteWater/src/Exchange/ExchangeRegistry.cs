@@ -41,31 +41,21 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange
         [NotNull]
         private static ExchangeRegistry EnsureInstanceAndReturn()
         {
-            // Fast path: once the instance is published, every caller returns here without
-            // allocating.
-            var val = singletonInstance;
-            if (val != null)
-                return val;
-
-            // Several threads may each build a candidate here; only the one that wins the exchange
-            // below is kept.
-            val = new ExchangeRegistry(); // new instance of object
-
-            // Publishes the candidate only if no other thread did first; the previous value comes
-            // back, so null means this thread won.
-            var exchanged = Interlocked.CompareExchange(ref singletonInstance,
-                                                val,              
-                                                null);            
-            if (exchanged == null)
+            // Other threads wait on the lock until the plug-ins are loaded.
+            lock (plugInLoadLock)
             {
-                // Plug-ins load only on the winning instance and after it is published, so a
-                // plug-in that registers itself through Instance reaches this same object instead
-                // of recursing into another construction.
+                var val = singletonInstance;
+                if (val != null)
+                    return val;
+
+                val = new ExchangeRegistry(); // new instance of object
+                // Plug-ins load after the instance is published, so a plug-in that registers
+                // itself through Instance reaches this same object instead of recursing into
+                // another construction.
+                singletonInstance = val;
                 val.LoadWastewaterPlugIns();
                 return val;
             }
-            else 
-                return (ExchangeRegistry)exchanged;
         }
 
         #endregion

@@ -43,10 +43,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
                 throw new System.ArgumentNullException("observationCodePattern");
             // Appending ".*" turns the pattern into a prefix match on the code.
             if (appendFillingCharacters)
-                observationCodePattern = observationCodePattern + ".*";
+                observationCodePattern = "(?:" + observationCodePattern + ").*";
             // Anchoring forces the whole code to match, so without ".*" the pattern must cover the
             // entire code.
-            ObservationCodePattern = "^" + observationCodePattern + "$";
+            ObservationCodePattern = "^(?:" + observationCodePattern + ")$";
         }
 
         /// <summary>

@@ -51,7 +51,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages {
 			// display is already visible, so this must not overlap the background matching.
 			using (ProgressBarStatusDisplay statusDisplay = CreateStatusDisplay()) {
 				try {
-					Store(statusDisplay);
+					if (!Store(statusDisplay)) {
+						return false;
+					}
 				} catch (System.Exception ex) {
 					if (!HandleException(ex))
 						throw;
@@ -406,7 +408,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Exchange.Wizard.Pages {
 			Controller.BackgroundExecutionFinished -= ControllerOnBackgroundExecutionFinished;
 
 			featureToMatchController.RefreshExplorer();
-			SelectNextFeatureWithProblems();
+			if (dataMatching != null) {
+				SelectNextFeatureWithProblems();
+			}
 			// The fix panel and the log button only become usable after matching has finished, so
 			// users cannot act on an incomplete node tree.
 			StackPanelFixProblem.Visibility = Visibility.Visible;
