@@ -190,9 +190,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 }
 
                 var attribute = GeomFeature.Attributes.Get(ATTRIBUTE_LENGTH);
-                // The stored value is read as a long, so a fractional length such as 12.7 comes
-                // back whole.
-                return attribute.IsDBNull ? (double?)null : (double)attribute.ValueLong;
+                return attribute.IsDBNull ? (double?)null : attribute.ValueDouble;
             }
 
             set
