@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition;
 using Autodesk.Gis.ObjectModels.ApplicationDefinition.Xml;
@@ -63,6 +65,37 @@ namespace Autodesk.Gis.ObjectModels.ApplicationDefinition.Tests
 
             Assert.Single(definition.WidgetSet.Containers);
             Assert.Empty(((WidgetSetType)definition.WidgetSet.GetAsXmlObject()).Widget);
+        }
+
+        [Fact]
+        public void AClearedItemStopsReportingAndAMoveIsReportedOnce()
+        {
+            ApplicationDefinitionParameterPairCollection pairs = new ApplicationDefinitionParameterPairCollection();
+            ApplicationDefinitionParameterPair first = new ApplicationDefinitionParameterPair("a", "1");
+            pairs.Add(first);
+            pairs.Add(new ApplicationDefinitionParameterPair("b", "2"));
+            List<CollectionChangeType> changes = new List<CollectionChangeType>();
+            pairs.CollectionChanged += (sender, e) => changes.Add(e.ChangeType);
+            int itemChanges = 0;
+            pairs.ItemPropertyChanged += (sender, e) => itemChanges++;
+
+            pairs.MoveMultiple(new object[] { first }, new[] { 1 }, false);
+            Assert.Equal(CollectionChangeType.MoveMultiple, Assert.Single(changes));
+            pairs.Clear();
+            first.Value = "3";
+            Assert.Equal(0, itemChanges);
+        }
+
+        [Fact]
+        public void ASearchReadTwiceKeepsOneSetOfResultColumns()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<ResultColumns><Column><Name>Id</Name><Property>ID</Property></Column></ResultColumns>");
+            CustomContentType xml = new CustomContentType { Any = new[] { doc.DocumentElement } };
+            ApplicationDefinitionSearchCustomContent search = new ApplicationDefinitionSearchCustomContent();
+            search.SetFromXmlObject(xml);
+            search.SetFromXmlObject(xml);
+            Assert.Single(search.ResultColumns);
         }
     }
 }

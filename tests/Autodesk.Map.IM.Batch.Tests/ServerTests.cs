@@ -33,6 +33,28 @@ namespace Autodesk.Map.IM.Batch.Tests
         }
 
         [Fact]
+        public void LoadConfig_SkipsCommentsInCollectionsAndAFileWithoutADataNode()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file,
+                "<Batch><Data><Items><!-- a --><I Value='a' /></Items>" +
+                "<Pairs><!-- b --><!-- c --><P Key='k1' Value='v1' /></Pairs>" +
+                "<Nodes><!-- d --><N Id='1' /></Nodes></Data></Batch>");
+            var job = new SampleJob(null);
+            job.LoadConfig(file);
+
+            Assert.Equal(new[] { "a" }, job.Items.Cast<string>());
+            Assert.Equal("v1", job.Pairs.Item("k1"));
+            Assert.Equal(1, job.Nodes.Count());
+
+            File.WriteAllText(file, "<Batch />");
+            job = new SampleJob(null);
+            job.LoadConfig(file);
+            Assert.Null(job.Items);
+            Assert.Equal("Unchanged", job.Untouched);
+        }
+
+        [Fact]
         public void Run_WithoutSettingsNamesEveryMissingOneAndTheUsage()
         {
             var output = new StringWriter();

@@ -198,5 +198,32 @@ namespace Autodesk.Map.IM.DataChecker.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void AnExportOverALongerFileLeavesOnlyTheNewChecks()
+        {
+            var tbp = new TbpFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Map.IM.DataChecker.tbp")));
+            var page = Assert.IsType<Admin.DocumentAdminPage>(new Forms.PlugIn(tbp.GetPlugInDefinitions(PlugInType.DocumentAdminPage).Single()).CreateInstance());
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, new string(' ', 5000) + "<old/>");
+
+                page.Serialize(path, new[] { new DataCheck(connection, 7, "Roads", "", "select 1", -1, false, "", true) });
+
+                Assert.Single(System.Xml.Linq.XDocument.Load(path).Root.Elements("DataCheck"));
+            }
+            finally
+            {
+                page.Dispose();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AScheduledTaskWithNoStoredWeekdaysRunsOnNoDay()
+        {
+            Assert.Empty(Scheduled.ScheduledTask.DBStringToWeekdays(""));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Map.IM.Forms.Desktop;
 using Xunit;
@@ -143,6 +144,36 @@ public class DesktopControlTests
             Assert.Equal(System.Drawing.Color.Black.ToArgb(), code.SelectionColor.ToArgb());
             code.Select(7, 4);
             Assert.Equal(System.Drawing.Color.Green.ToArgb(), code.SelectionColor.ToArgb());
+        }
+    }
+
+    [Fact]
+    public void VbCodeTextBoxColorsTheLastLineToo()
+    {
+        using (var host = new Form())
+        {
+            var box = new Autodesk.Map.IM.Forms.Desktop.Scripting.VbCodeTextBox();
+            host.Controls.Add(box);
+            host.Show();
+            box.Text = "x\nDim a";
+            box.CodeTextBox.Select(2, 3);
+            Assert.Equal(System.Drawing.Color.Blue.ToArgb(), box.CodeTextBox.SelectionColor.ToArgb());
+        }
+    }
+
+    [Fact]
+    public void ClassInspectorListsTheNamespacesAndClassesUnderATypedNamespace()
+    {
+        using (var box = new Autodesk.Map.IM.Forms.Desktop.Scripting.VbCodeTextBox())
+        using (var list = new ListBox())
+        {
+            box.AddReference(typeof(object).Assembly.Location);
+            Type inspectorType = box.GetType().Assembly.GetType("Autodesk.Map.IM.Forms.Desktop.Scripting.ClassInspector");
+            object inspector = Activator.CreateInstance(inspectorType, box);
+            inspectorType.GetMethod("Refresh").Invoke(inspector, null);
+            inspectorType.GetMethod("FindNamespace").Invoke(inspector, new object[] { "System", list });
+            Assert.Contains("Collections", list.Items.Cast<string>());
+            Assert.Contains("String", list.Items.Cast<string>());
         }
     }
 

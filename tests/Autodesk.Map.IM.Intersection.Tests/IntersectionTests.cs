@@ -72,5 +72,20 @@ namespace Autodesk.Map.IM.Intersection.Tests
             Assert.True(kept.CanBeStored());
             Assert.Same(geometry, kept.GetResultGeometry());
         }
+
+        [Fact]
+        public void AFractionalAreaIsKeptUnderADecimalCommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(ResultSetFactory.GetResultSet(new Point(1, 1), new AreaResultAttribute(2.5), null, 1.0).GetAttribute() is AreaResultAttribute);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

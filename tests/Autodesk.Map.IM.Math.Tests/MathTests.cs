@@ -101,5 +101,45 @@ namespace Autodesk.Map.IM.Math.Tests
             asym[0, 1] = 1;
             Assert.Equal(IMExceptionType.MathMatrixNotSymmetric, Assert.Throws<IMException>(() => asym.Cholesky()).Type);
         }
+
+        [Fact]
+        public void OneByOneMatrixInverseIsTheReciprocal()
+        {
+            var m = new Matrix(1, 1);
+            m[0, 0] = 4;
+            Assert.Equal(0.25, m.Inverse()[0, 0], 9);
+        }
+
+        [Fact]
+        public void CholeskyOfASparseMatrixReadsUnsetCellsAsZero()
+        {
+            var m = new FastMatrix(2, 2);
+            m[0, 0] = 4; m[1, 1] = 9;
+            var l = m.Cholesky();
+            Assert.Equal(0, l[1, 0], 9);
+            Assert.Equal(3, l[1, 1], 9);
+        }
+
+        [Fact]
+        public void ARayDoesNotMeetASegmentBehindItsStart()
+        {
+            Point3D hit;
+            Assert.Equal(0, new Ray2D(P(0, 0), P(1, 0)).Intersection(new Segment2D(P(-3, 0), P(-2, 0)), out hit));
+        }
+
+        [Fact]
+        public void AVerticalLineDoesNotEqualASlopedLineThroughTheSameXCrossing()
+        {
+            Assert.False(new StraightLine2D(P(1, 0), P(1, 5)) == new StraightLine2D(P(1, 0), P(2, 1)));
+        }
+
+        [Fact]
+        public void OrthogonalPointOnAClockwiseArcIsTheSameWithAndWithoutAZeroShift()
+        {
+            Point3D plain, shifted;
+            Calculations.OrthogonalPointArc(P(0, 0), P(2, 0), 1, 0.5, 2, true, out plain);
+            Calculations.OrthogonalPointArc(P(0, 0), P(2, 0), 1, 0.5, 2, 0, true, out shifted);
+            Assert.True(Calculations.Tolerance2DEquals(shifted, plain));
+        }
     }
 }

@@ -14,6 +14,17 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
     /// </summary>
     public class ExpiringCollectionTests : IDisposable
     {
+        private class CountingCollection : ExpiringCollection<string>
+        {
+            public int Checks;
+            public CountingCollection(TBConnection connection) : base(connection, new[] { "PIPE 1" }) { }
+            protected override void CommandExecuting(object sender, Autodesk.Map.IM.Events.CommandExecuteEventArgs e)
+            {
+                Checks++;
+                base.CommandExecuting(sender, e);
+            }
+        }
+
         private readonly SqliteFile identifier;
         private readonly TBConnection connection;
 
@@ -70,6 +81,20 @@ namespace Autodesk.Map.IM.Modules.Common.Tests
             items.Add("PIPE 1");
             Execute("delete from PIPE");
             Assert.True(items.IsExpired);
+        }
+
+        [Fact]
+        public void ExpiredCollection_StopsWatchingWhenItemsAreAdded()
+        {
+            var items = new CountingCollection(connection);
+            items.WatchExpiration = true;
+            Execute("insert into PIPE (ID, NAME) values (1, 'main')");
+            Assert.True(items.IsExpired);
+
+            items.Add("PIPE 2");
+            int checks = items.Checks;
+            Execute("delete from PIPE");
+            Assert.Equal(checks, items.Checks);
         }
 
         [Fact]

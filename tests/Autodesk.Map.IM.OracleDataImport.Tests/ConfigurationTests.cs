@@ -208,6 +208,34 @@ namespace Autodesk.Map.IM.OracleDataImport.Tests
         }
 
         [Fact]
+        public void UnlinkingTheNullEntryOfATextKeyedDomainKeepsItsOtherLinks()
+        {
+            sourceTools.Execute("create table FARBE (CODE varchar(10) primary key, VALUE varchar(50))");
+            sourceTools.Execute("insert into FARBE (CODE, VALUE) values ('S', 'STEEL')");
+            using (var window = Open(out var item))
+            {
+                foreach (var list in new[] { "listLinkedDomainTables", "listViewSourceDomainItem", "listViewTargetDomainItem" })
+                    Assert.NotEqual(IntPtr.Zero, Field<ListView>(window, list).Handle);
+                Select(Field<ListView>(window, "listViewSourceDomainTable"), "FARBE");
+                Select(Field<ListView>(window, "listViewTargetDomainTable"), "MATERIAL_TBD");
+                Click(window, "buttonLinkDomains_Click");
+                foreach (var source in new[] { "NULL", "S - STEEL" })
+                {
+                    Select(Field<ListView>(window, "listViewSourceDomainItem"), source);
+                    Select(Field<ListView>(window, "listViewTargetDomainItem"), "1 - Steel");
+                    Click(window, "buttonLinkDomainValues_Click");
+                }
+                Assert.Equal(2, targetTools.LngValue("select count(*) from TB_MIG_MAPPING_DOMAIN_ENTRY"));
+
+                Select(Field<ListView>(window, "listViewSourceDomainItem"), "NULL");
+                Select(Field<ListView>(window, "listViewTargetDomainItem"), "1 - Steel");
+                Click(window, "buttonUnlinkDomainValuesTop_Click");
+                Assert.Equal(new[] { "S" }, Column("select KEY_VARCHAR_OLD from TB_MIG_MAPPING_DOMAIN_ENTRY"));
+                window.Close();
+            }
+        }
+
+        [Fact]
         public void ThePreSqlWindowShowsTheStoredTextAndStoresTheEditedOneAnew()
         {
             targetTools.Execute("insert into TB_MIG_PRE_SQL (ID, SEQ, CONFIG_ID, SQL_TEXT) values (1, 2, 5, 'where 1=1')");

@@ -67,6 +67,18 @@ namespace Autodesk.Map.Metadata.Common.Tests
         }
 
         [Fact]
+        public void APrefixedDocumentIsCheckedAndFilledAgainstItsSchema()
+        {
+            string schemaText = Schema.Replace("<xs:schema ", "<xs:schema targetNamespace='urn:md' elementFormDefault='qualified' ");
+            XmlService service = new XmlService(XmlSchema.Read(new StringReader(schemaText), null), new XmlQualifiedName("metadata", "urn:md"));
+            XmlDocument doc = Document("<md:metadata xmlns:md='urn:md'><md:idinfo><md:scale>large</md:scale></md:idinfo></md:metadata>");
+
+            Assert.False(service.CheckValidity(doc.DocumentElement, new StringBuilder()));
+            Assert.True(service.InsertXmlElement(doc.CreateElement("md", "distinfo", "urn:md"), doc.DocumentElement));
+            Assert.Equal("md:distinfo", doc.DocumentElement.LastChild.Name);
+        }
+
+        [Fact]
         public void EmptyElementsAreCleanedAway()
         {
             XmlDocument doc = Document("<metadata><idinfo><title/><scale>1</scale></idinfo><distinfo/></metadata>");

@@ -60,6 +60,29 @@ namespace Autodesk.MisaLor.Studio.Site.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void APackageWrittenOverALongerFileEndsWithThePackage()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(file, new byte[1 << 20]);
+                PackageWriter writer = new PackageWriter(file, "Parcels");
+                writer.AddMap("Library://Samples/Town", Text("<MapDefinition/>"));
+                writer.Close();
+
+                Assert.True(new FileInfo(file).Length < 1 << 20);
+                using (ZipFile zip = new ZipFile(file))
+                {
+                    Assert.Contains("Parcels", Entry(zip, "MgResourcePackageManifest.xml"));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 
     public class SiteManagerTests

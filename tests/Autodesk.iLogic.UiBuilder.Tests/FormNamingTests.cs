@@ -63,4 +63,22 @@ public class FormNamingTests
     {
         Assert.Equal(error, new NameValidator().ValidateFormName(name, new List<string> { usedName }));
     }
+
+    [Fact]
+    public void SwappingTheNamesOfTwoFormsKeepsBothForms()
+    {
+        var storage = new MemoryUiStorage();
+        storage.SaveFormSpecification(new FormSpecification("Door"));
+        storage.SaveFormSpecification(new FormSpecification("Window"));
+        var changes = new NameChangeCollection();
+        changes.AddNameChange(new NameChange("Door", "Spare"));
+        changes.AddNameChange(new NameChange("Window", "Door"));
+        changes.AddNameChange(new NameChange("Spare", "Window"));
+
+        changes.ChangeFormNames(storage);
+
+        Assert.Equal(2, storage.FormNames.Count);
+        Assert.Equal("Window", storage.LoadFormSpecification("Door").Name);
+        Assert.Equal("Door", storage.LoadFormSpecification("Window").Name);
+    }
 }

@@ -40,6 +40,19 @@ public class FormStorageTests
     }
 
     [Fact]
+    public void BadStateBytesRestoreOntoAFormWithALayout()
+    {
+        var restored = new FormStatePersistWrapper(FormStatePersist.RestoreFromByteArray(new byte[] { 9, 9 }), new[] { 1.0, 1.0 });
+        using (var form = new System.Windows.Forms.Form())
+        using (var layout = new DevExpress.XtraLayout.LayoutControl())
+        {
+            restored.RestoreToForm(form, layout, false);
+        }
+        Assert.Empty(restored.SplitterLocations);
+        Assert.Empty(restored.GroupExpansionStateList);
+    }
+
+    [Fact]
     public void StoredSizesAreScaledToTheScreen()
     {
         var open = new FormStatePersistWrapper(SampleState(), new[] { 2.0, 1.5 });
