@@ -1380,10 +1380,6 @@ namespace Autodesk.Map.IM.Math
 			{
 				ordinateVector = vector * (System.Math.Abs(arc.Radius) + ordinate);
 			} 
-			if (arc.Clockwise == false) 
-			{
-				ordinateVector = vector * (System.Math.Abs(arc.Radius) - ordinate);
-			}
 			point = new Point3D(center + ordinateVector);
 		}
 

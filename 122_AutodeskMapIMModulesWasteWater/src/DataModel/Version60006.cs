@@ -112,10 +112,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.DataModel {
               this.UpdateObservationFeatureClasses(producerData);
             }
 
-            // Polls every 500 ms until the consumer has written every queued update, also after a
-            // cancel request, so no update is still running when the transaction ends.
-            while (!producerConsumer.WaitForConsumers(TimeSpan.FromMilliseconds(500))) {
-            }
+            // Waits until the consumer has written every queued update, also after a cancel
+            // request, so no update is still running when the transaction ends.
+            producerConsumer.WaitForConsumers();
 
             if (status.CancelRequested) {
               transaction.Rollback();

@@ -69,12 +69,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Classification.Configuration
                 errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
                 return false;
             }
-            catch (FormatException)
-            {
-                errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
-                return false;
-            }
-            catch (OverflowException)
+            catch (System.Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 errorMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ClassifyCantConvertValueToRequiredFormat, "QUANTIFICATION_1_TEXT");
                 return false;
