@@ -463,9 +463,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
             //Update relation attribute on WW_COVER, point to polygon...
             Attribute attributePoint2 = feature.Attributes["FID_FEATURE_1"];
             Attribute attributePoint1 = feature.Attributes["FID_FEATURE_2"];
-            if (attributePoint2.IsDBNull)
+            long pointFid = pointFeatures[0].AttrFeature.FID;
+            if (attributePoint2.IsDBNull && (attributePoint1.IsDBNull || Convert.ToInt64(attributePoint1.Value) != pointFid))
               attributePoint2.Value = pointFeatures[0].AttrFeature.FID;
-            else if (attributePoint1.IsDBNull)
+            else if (attributePoint1.IsDBNull && Convert.ToInt64(attributePoint2.Value) != pointFid)
               attributePoint1.Value = pointFeatures[0].AttrFeature.FID;
           }
         }
