@@ -76,6 +76,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     {
                         Feature sectionFeature = uf.AttrFeature;
                         Autodesk.Map.IM.Data.Attribute utilisationAttribute = sectionFeature.Attributes["ID_UTILISATION"];
+                        utilisationId = 0;
                         if (utilisationAttribute != null && (!utilisationAttribute.IsDBNull))
                         {
                             utilisationId = utilisationAttribute.ValueLong;
@@ -185,6 +186,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     foreach (Feature f in Connection.FeatureClasses.Get("WW_SUB_DRAIN_AREA").GetFeatures(false, intersectedAreaFids))
                     {
                         idSubDrainUtilisationAttribute = f.Attributes["ID_SUB_DRAIN_UTILISATION"];
+                        intersectedAreaUtilisationId = 0;
                         if(!idSubDrainUtilisationAttribute.IsDBNull)
                         {
                             intersectedAreaUtilisationId = idSubDrainUtilisationAttribute.ValueLong;
@@ -267,6 +269,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                             foreach (Feature f in Connection.FeatureClasses.Get("WW_SUB_DRAIN_AREA").GetFeatures(false, intersectedAreaFids))
                             {
                                 idSubDrainUtilisationAttribute = f.Attributes["ID_SUB_DRAIN_UTILISATION"];
+                                intersectedAreaUtilisationId = 0;
                                 if (!idSubDrainUtilisationAttribute.IsDBNull)
                                 {
                                     intersectedAreaUtilisationId = idSubDrainUtilisationAttribute.ValueLong;
@@ -292,9 +295,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                                 }
                                 Autodesk.Map.IM.Data.Attribute fidSectionAttribute = intersectedAreaFeature.Attributes["FID_SECTION"];
                                 fidSectionAttribute.Value = sectionFeature.FID;
-                                // The area is saved here because it is not the feature being
-                                // updated. The section's FID_DRAIN_AREA is only changed in memory.
+                                // The area and the section are saved here because neither is the
+                                // feature being updated.
                                 intersectedAreaFeature.FeatureClass.UpdateFeature(ref intersectedAreaFeature);
+                                sectionFeatureClass.UpdateFeature(ref sectionFeature);
                             }
                         }
                     }
@@ -340,6 +344,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     {
                         Feature sectionFeature = uf.AttrFeature;
                         Autodesk.Map.IM.Data.Attribute utilisationAttribute = sectionFeature.Attributes["ID_UTILISATION"];
+                        utilisationId = 0;
                         if (!utilisationAttribute.IsDBNull)
                         {
                             utilisationId = utilisationAttribute.ValueLong;
@@ -418,6 +423,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                     {
                         Feature sectionFeature = uf.AttrFeature;
                         utilisationAttribute = sectionFeature.Attributes["ID_UTILISATION"];
+                        utilisationId = 0;
                         if (utilisationAttribute != null && (!utilisationAttribute.IsDBNull))
                         {
                             utilisationId = utilisationAttribute.ValueLong;
@@ -504,6 +510,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                         foreach (Feature f in Connection.FeatureClasses.Get("WW_SUB_DRAIN_AREA").GetFeatures(false, intersectedAreaFids))
                         {
                             Autodesk.Map.IM.Data.Attribute idSubDrainUtilisationAttribute = f.Attributes["ID_SUB_DRAIN_UTILISATION"];
+                            intersectedAreaUtilisationId = 0;
                             if (idSubDrainUtilisationAttribute != null && (!idSubDrainUtilisationAttribute.IsDBNull))
                             {
                                 intersectedAreaUtilisationId = idSubDrainUtilisationAttribute.ValueLong;
