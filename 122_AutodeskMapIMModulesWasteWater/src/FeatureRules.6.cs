@@ -79,7 +79,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater
                         continue;
                     }
 
-                    if (!manholeFidsSet.Put(manholeFid))
+                    if (manholeFidsSet.Put(manholeFid))
                     {
                         lineGeomFidToManholeFidMap.Put(attrFeature.FID, manholeFid);
                     }
