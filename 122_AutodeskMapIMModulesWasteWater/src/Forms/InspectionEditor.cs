@@ -528,7 +528,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
                 if (inspectionList != null && inspectionList.Count > 0 && cbxMainInspection.SelectedIndex >= 0)
                 {
-                    eventArg.newSectionInspection = inspectionList[cbxMainInspection.SelectedIndex];
+                    eventArg.newSectionInspection = inspectionList.Where(item => item.DateInspection != null).ElementAt(cbxMainInspection.SelectedIndex);
                     // The FID is remembered so that FillInspectionComboBox reselects the same
                     // inspection after the list is rebuilt.
                     lastSelectedInspectionFid = ((FeatureItem) eventArg.newSectionInspection).FID;
@@ -557,8 +557,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 else
                 {
                     // Entry 0 is the "None" item that FillInspectionComboBox adds, so combo index
-                    // n refers to inspection n - 1.
-                    eventArg.newSectionInspection = section.Inspections[cbxSecondInspection.SelectedIndex - 1];
+                    // n refers to dated inspection n - 1.
+                    eventArg.newSectionInspection = inspectionList.Where(item => item.DateInspection != null).ElementAt(cbxSecondInspection.SelectedIndex - 1);
                     secondInspection = eventArg.newSectionInspection;
                 }
                 
