@@ -576,25 +576,28 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 var label = imageURL.Substring(@"CDROM:\\".Length);
                 Autodesk.Map.IM.Forms.Tools.StrSplit(ref label, ref imageURL, @"\");
                 var foundDrive = false;
-                foreach (var info in Environment.GetLogicalDrives().Select(drive => new DriveInfo(drive))
-                    .Where(info => info.DriveType == DriveType.CDRom || info.DriveType == DriveType.Removable))
-                {
-                    if (info.IsReady)
-                    {
-                        if (string.Compare(label, info.VolumeLabel, StringComparison.Ordinal) == 0)
-                        {
-                            // DriveInfo.ToString() gives the drive root, for example "E:\", so the
-                            // remaining relative path is appended to it.
-                            imageURL = info.ToString() + imageURL;
-                            foundDrive = true;
-                            break;
-                        }
-                    }
-                }
                 // Retry/Cancel loop: Retry checks again and Cancel returns false. With showWarning
                 // false, a missing disc or file returns false at once without prompting.
                 while (true)
                 {
+                    if (!foundDrive)
+                    {
+                        foreach (var info in Environment.GetLogicalDrives().Select(drive => new DriveInfo(drive))
+                            .Where(info => info.DriveType == DriveType.CDRom || info.DriveType == DriveType.Removable))
+                        {
+                            if (info.IsReady)
+                            {
+                                if (string.Compare(label, info.VolumeLabel, StringComparison.Ordinal) == 0)
+                                {
+                                    // DriveInfo.ToString() gives the drive root, for example "E:\", so the
+                                    // remaining relative path is appended to it.
+                                    imageURL = info.ToString() + imageURL;
+                                    foundDrive = true;
+                                    break;
+                                }
+                            }
+                        }
+                    }
                     if (foundDrive)
                     {
                         if (!File.Exists(imageURL))
