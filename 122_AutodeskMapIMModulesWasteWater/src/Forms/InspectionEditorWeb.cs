@@ -175,8 +175,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             this.fromSelect = false;
             if (this.section != null)
             {
-                // A null section leaves the previous inspection list in place.
                 this.inspectionList = section.GetInspectionsByGroup();
+            }
+            else
+            {
+                // A null section clears the previous inspection list.
+                this.inspectionList = null;
             }
         }
     }
