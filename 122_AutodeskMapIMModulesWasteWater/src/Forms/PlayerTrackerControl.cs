@@ -173,6 +173,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
             e.Graphics.DrawImage(offScreenBmp, 0, 0);
             g2.Dispose();
+            offScreenBmp.Dispose();
         }
 
         private void TrackerPanel_MouseMove(object sender, MouseEventArgs e)
