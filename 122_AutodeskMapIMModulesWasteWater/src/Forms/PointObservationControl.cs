@@ -80,7 +80,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
             // Angle 0 is 3 o'clock and angles run clockwise, with integer division truncating. For
             // example, 0 gives 3, 90 gives 6 and 300 gives 1.
-            clock = angle + 90 > 360 ? (angle - 270) / 30 : (angle + 90) / 30;
+            clock = angle + 90 >= 390 ? (angle - 270) / 30 : (angle + 90) / 30;
 
             this.Size = new Size(this.diameter + regionWidth, this.diameter + regionWidth);
             this.Region = new System.Drawing.Region(gPath);
