@@ -1049,7 +1049,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
 
             // The null check comes first because a null button selects the second mapping. A label
             // of the selected picture's pair stays bold after the hover ends.
-            if (currentObservationPicButton != null && mapping[currentObservationPicButton].Contains(label))
+            if (currentObservationPicButton != null && mapping.ContainsKey(currentObservationPicButton) && mapping[currentObservationPicButton].Contains(label))
             {
                 label.Font = fontArray[2];
             }
@@ -1166,9 +1166,13 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
                 mapping = secondButtonToLabels;
             }
 
-            // Precondition: currentObservationPicButton is a key in the mapping chosen above.
-            // Index 0 is the code label and index 1 the position label.
-            IList<Label> labels = mapping[currentObservationPicButton];
+            // After a reload currentObservationPicButton may be missing from the mapping chosen
+            // above, and then nothing changes. Index 0 is the code label and index 1 the position label.
+            IList<Label> labels;
+            if (!mapping.TryGetValue(currentObservationPicButton, out labels))
+            {
+                return;
+            }
             Label codeLabel = labels[0];
             Label positionLabel = labels[1];
             codeLabel.Font = positionLabel.Font = font;
