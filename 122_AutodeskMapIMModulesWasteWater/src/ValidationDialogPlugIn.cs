@@ -243,12 +243,12 @@ public class ValidationDialogPlugIn : DialogPlugIn
             }
         }
 
-        // OUTPUT_Z must be greater than or equal to END_Z.
+        // END_Z must be greater than or equal to OUTPUT_Z.
         if (outputZControl != null &&
             outputZ != null &&
             stopZ != null)
         {
-            if (outputZ < stopZ)
+            if (stopZ < outputZ)
             {
                 e.AddWarning(outputZControl, Properties.Resources.ValidationMessageSectionOutputZSectionEndZ);
             }
