@@ -139,8 +139,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 {
                     WorkflowSupport.ShowMessageBox( warningMessage, Properties.Resources.ModuleName, MessageBoxIcon.Error );
 
-                    // This path returns without calling OnPreWorkflowFinished, so the workflow is
-                    // neither continued nor reported as ended.
+                    // A job that cannot be edited ends the workflow as an abort.
+                    OnPreWorkflowFinished( WorkflowResult.Failed );
+
                     return;
                 }
             }
