@@ -109,6 +109,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             // Record handlers are attached on Load, not in the constructor, and are removed when
             // the hosting workflow closes.
             AttachRecordHandler();
+            if (exportFeatures == null)
+            {
+                LoadExportFeatures();
+            }
             if (WorkflowContainer != null)
                 WorkflowContainer.Closed += DetachRecordHandler;
         }
@@ -154,8 +158,9 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             labelPropNumber.Visible = false;
             comboBoxFeatureList.Visible = false;
 
-            // The export lists are loaded lazily on the first selection. This snapshot defines
-            // which records count as earlier exports for the rest of the control's life.
+            // The export lists are loaded when the control loads, or here if that has not run yet.
+            // This snapshot defines which records count as earlier exports for the rest of the
+            // control's life.
             if (exportFeatures == null)
             {
                 LoadExportFeatures();
@@ -253,8 +258,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 {
                     comboBoxMetadata.Items.RemoveAt(0);
                 }
-                // This assumes LoadExportFeatures has already run. That happens on the first
-                // selection in comboBoxMetadata, before "create new" can open the dialog.
+                // This assumes LoadExportFeatures has already run. That happens when the control
+                // loads, before any record event handler is attached.
                 newFeatures.Add(createdFeature);
                 exportFeatures.Add(createdFeature);
                 comboBoxMetadata.Items.Insert(0, createdFeature);
@@ -429,6 +434,12 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
                 if (exportFeaturesIndex != -1)
                 {
                     exportFeatures.RemoveAt(exportFeaturesIndex);
+                }
+
+                int newFeaturesIndex = GetIndex(newFeatures, deletingFeature.FID);
+                if (newFeaturesIndex != -1)
+                {
+                    newFeatures.RemoveAt(newFeaturesIndex);
                 }
 
                 // The selected record is read from whichever combo box is in use at the moment, so
