@@ -170,6 +170,10 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
         private void Exporter_ComboBoxDataChanged([NotNull] WorkflowData data, [NotNull] EventArgs e)
         {
             var cbData = (ComboBoxData)data;
+            if (!data.DataList.ContainsKey(DataKeyExportScope))
+            {
+                return;
+            }
             var scopeData = (SelectScopeData)data.DataList[DataKeyExportScope];
             var tag = (string)cbData.SelectedItem.Tag;
             var exporterInstance = ExchangeRegistry.CreateExporterInstance(tag);
@@ -228,7 +232,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             // Step 2 c: Select Export Score
             IExporter exporterInstance = null;
             // With a changeable exporter, SelectedItem may be null here, and then no scope control
-            // is created. ExportSetting_Closed later casts the scope entry without a null check.
+            // is created. ExportSetting_Closed then keeps the exporter's own scope.
             if (selectedExporterData.SelectedItem != null)
             {
                 var tag = (string)selectedExporterData.SelectedItem.Tag;
@@ -497,8 +501,11 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Workflows
             selectedExporter.FileName = selectDirectoryData.OutputFileName;
 
             // Scope
-            var selectExportScope = (SelectScopeData)step2Container.DataList[DataKeyExportScope];
-            selectedExporter.Scope = selectExportScope.SelectedScope;
+            if (step2Container.DataList.ContainsKey(DataKeyExportScope))
+            {
+                var selectExportScope = (SelectScopeData)step2Container.DataList[DataKeyExportScope];
+                selectedExporter.Scope = selectExportScope.SelectedScope;
+            }
 
             // Get selected features
             var featureSelectionData = (FeatureSelectionData)step2Container.DataList[DataKeyFeatureSelectionData];
