@@ -451,9 +451,9 @@ namespace Autodesk.Map.IM.Management.Controls
                     // failed load does not leave the control ignoring selection changes for good.
                     Init = true;
                     // Handlers are released first so that loading again never registers them
-                    // twice. Only the incoming document's connection is released here, and the
-                    // Dispose path releases the current document's connection.
-                    ReleaseEventHandler(document.Connection);
+                    // twice. The previous document's connection, where they were registered, is
+                    // released here, and the Dispose path releases the current document's connection.
+                    ReleaseEventHandler((this.document != null) ? this.document.Connection : null);
                     this.document = document;
 
                     this.Enabled = true;
