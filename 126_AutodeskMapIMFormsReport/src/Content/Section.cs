@@ -1151,7 +1151,7 @@ namespace Autodesk.Map.IM.Forms.Report.Content
                                         text8 = GetRecordValue(recordreader, text7, text7, "", sformat, sqlExpression);
                                         if (IsEnumDefined(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8))
                                         {
-                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition5 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8)));
+                                            Autodesk.Map.IM.Data.UnitSupport.UnitDefinition unitDefinition5 = Autodesk.Map.IM.Data.UnitSupport.UnitDefinitions.UnitDef((Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit)Conversions.ToInteger(Enum.Parse(typeof(Autodesk.Map.IM.Data.UnitSupport.MeasuringUnit), text8, true)));
                                             sql += unitDefinition5.DefaultSymbol;
                                         }
                                         else
