@@ -174,9 +174,8 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             // A subgroup is one level deeper than its parent. For example, a child of the page
             // group (level 0) gets level 1, and its own child gets level 2.
             mIntend = mParentGroup.Intend + 1;
-            // The page's maximum level is set to this group's level even if a deeper group was
-            // created earlier. After loading, it holds the level of the last group created, not
-            // necessarily the largest.
+            // The page's maximum level only grows (Page.MaxIntent), so after loading it holds the
+            // largest level of all groups created.
             page.MaxIntent = mIntend;
         }
 
@@ -897,6 +896,7 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
                 // find it in its parent's collection.
                 mItems.Add(group);
                 rrGroup.ReadProperties(group);
+                group.Sql = rrGroup.StrValue("SQL");
                 // A non-empty SQL_ID means the query was too long for the group row. The rest is
                 // stored in tb_rpt_sql_code, split into chunks kept in order_index sequence.
                 if (group.SqlId.Length > 0)
