@@ -55,9 +55,10 @@ namespace Autodesk.Map.IM.Forms.Report.Definition
             }
             else
             {
-                // The new function is not stored here; it only enters the list through the
-                // internal Add.
-                return new PlugInFunction(this) { Name = name };
+                // The new function enters the list through the internal Add.
+                PlugInFunction item = new PlugInFunction(this) { Name = name };
+                this.Add(item);
+                return item;
             }
         }
 
