@@ -183,8 +183,8 @@ public class Zone : PropertyItem, IExposeConnection
 
 	/// <summary>
 	/// Set in tenths of a millimetre. At design time it is held by the control in display units.
-	/// Otherwise mHeight keeps the converted display value, and the getter returns that stored
-	/// value.
+	/// Otherwise mHeight keeps the converted display value, and the getter converts it back to
+	/// tenths of a millimetre.
 	/// </summary>
 	[DbSerializable("Height")]
 	[AttributeValidationRule("TB_RPT_ZONE", "HEIGHT")]
@@ -196,7 +196,7 @@ public class Zone : PropertyItem, IExposeConnection
 			{
 				return checked((int)Math.Round(PrinterUnitConvert.Convert(Control.Height, PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter)));
 			}
-			return mHeight;
+			return PrinterUnitConvert.Convert(mHeight, PrinterUnit.Display, PrinterUnit.TenthsOfAMillimeter);
 		}
 		set
 		{
