@@ -526,10 +526,13 @@ internal partial class DesignerForm :Form {
             Thread.Sleep(100);
         // Preparation runs on this thread while the wait form is showing. mReport.Cancel is read
         // afterwards to tell a finished run from one the user stopped.
-        Prepa.Execute(mReport);
-        // The wait form closes before the preview is drawn, so its dialog doesn't cover the
-        // refreshed preview.
-        StopWait();
+        try {
+            Prepa.Execute(mReport);
+        } finally {
+            // The wait form closes before the preview is drawn, so its dialog doesn't cover the
+            // refreshed preview.
+            StopWait();
+        }
         // DoEvents is pumped before and after the refreshes so pending paint messages are handled
         // before the preview is initialized.
         Application.DoEvents();
