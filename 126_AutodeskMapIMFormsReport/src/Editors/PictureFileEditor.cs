@@ -86,6 +86,7 @@ namespace Autodesk.Map.IM.Forms.Report.Editors
 
 			// Cancel returns the file name held when the editor opened.
 			pictureFile = text2;
+			picture.PictureFile = text2;
 			return pictureFile;
 		}
 	}
