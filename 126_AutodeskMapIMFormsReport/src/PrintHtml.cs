@@ -479,11 +479,11 @@ namespace Autodesk.Map.IM.Forms.Report
                                     {
                                         try
                                         {
-                                            Image image = Image.FromFile(sRealFile);
+                                            Image image = Image.FromFile(sRealFile.StartsWith("file:///") ? sRealFile.Substring(8) : sRealFile);
                                             float widthCm = (float)(image.Width / image.HorizontalResolution * 2.54);
                                             float heightCm = (float)(image.Height / image.VerticalResolution * 2.54);
-                                            width = Conversions.ToString(widthCm * 10f);
-                                            height = Conversions.ToString(heightCm * 10f);
+                                            width = Conversions.ToString(widthCm * 10f).Replace(",", ".");
+                                            height = Conversions.ToString(heightCm * 10f).Replace(",", ".");
                                         }
                                         catch (System.Exception ex)
                                         {
