@@ -284,8 +284,14 @@ namespace Autodesk.Map.IM.Forms.Report
 					}
 					// Preparation runs on the calling thread while the wait dialog keeps its own
 					// message loop alive.
-					preparation.Execute(this.Definition);
-					StopWait();
+					try
+					{
+						preparation.Execute(this.Definition);
+					}
+					finally
+					{
+						StopWait();
+					}
 
 					System.Windows.Forms.Application.DoEvents();
 
@@ -415,7 +421,7 @@ namespace Autodesk.Map.IM.Forms.Report
 				{
 					file = files[i];
 					var fileinfo=new System.IO.FileInfo(file);
-					if (DateAndTime.DateDiff(DateInterval.Hour, DateAndTime.Now, fileinfo.CreationTime) > 1)
+					if (DateAndTime.DateDiff(DateInterval.Hour, fileinfo.CreationTime, DateAndTime.Now) > 1)
 					{
 						fileList.Add(file);
 					}
