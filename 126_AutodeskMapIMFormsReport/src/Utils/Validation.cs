@@ -11,7 +11,7 @@ namespace Autodesk.Map.IM.Forms.Report.Utils
     {
         public static bool IsWeb
         {
-            get { return Environment.UserInteractive; }
+            get { return !Environment.UserInteractive; }
         }
 
         public static int ValidateNonNegativeIntegerValue(TextBox textControl)
