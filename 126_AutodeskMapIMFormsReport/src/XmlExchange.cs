@@ -538,7 +538,7 @@ public class XmlExchange
                         // values are mapped, so 0 stays 0 for a top-level group.
                         foreach (DataRow row in table.Rows)
                         {
-                            if (Conversions.ToLong(row["PARENT_ID"]) > 0L)
+                            if (!Convert.IsDBNull(row["PARENT_ID"]) && Conversions.ToLong(row["PARENT_ID"]) > 0L)
                             {
                                 row["PARENT_ID"] = hashTableGroup[Conversions.ToLong(row["PARENT_ID"])];
                             }
@@ -727,6 +727,7 @@ public class XmlExchange
         var hashTableGroup = new HashMap<long, long>();
         var hashTableSection = new Hashtable();
         var hashTableZone = new Hashtable();
+        var hashTableControl = new Hashtable();
 
         foreach (DataTable table in newDataSet.Tables)
         {
@@ -782,6 +783,7 @@ public class XmlExchange
 
                 case "TB_RPT_PARAMETER":
                 case "TB_RPT_SQL":
+                case "TB_RPT_SQL_CODE":
                 case "TB_RPT_FUNCTION":
                 case "TB_RPT_PLUGIN":
                 case "TB_RPT_FUNCTION_CODE":
@@ -903,6 +905,7 @@ public class XmlExchange
                         {
                             long oldId = Conversions.ToLong(GetData(row, "ID"));
                             long newId = mConnectionTools.NextValue("TB_RPT_CONTROL", "ID");
+                            hashTableControl.Add(oldId, newId);
 
                             long zoneId = Conversions.ToLong(GetData(row, "ZONE_ID"));
                             zoneId = Conversions.ToLong(hashTableZone[zoneId]);
@@ -911,6 +914,27 @@ public class XmlExchange
                             recordWriter.Write(row);
                             recordWriter.Write("ID", newId);
                             recordWriter.Write("ZONE_ID", zoneId);
+                            recordWriter.Insert();
+                        }
+
+                        break;
+                    }
+
+                case "TB_RPT_CHART":
+                case "TB_RPT_CHART_CODE":
+                    {
+                        var recordWriter = new RecordWriter(mConnection, table.TableName.ToUpper());
+                        foreach (DataRow row in table.Rows)
+                        {
+                            long newId = mConnectionTools.NextValue(table.TableName.ToUpper(), "ID");
+
+                            long controlId = Conversions.ToLong(GetData(row, "CONTROL_ID"));
+                            controlId = Conversions.ToLong(hashTableControl[controlId]);
+
+                            recordWriter.Clear();
+                            recordWriter.Write(row);
+                            recordWriter.Write("ID", newId);
+                            recordWriter.Write("CONTROL_ID", controlId);
                             recordWriter.Insert();
                         }
 
@@ -1011,6 +1035,7 @@ public class XmlExchange
         sqlStatements.Add("TB_RPT_REPORT");
         sqlStatements.Add("TB_RPT_PARAMETER");
         sqlStatements.Add("TB_RPT_SQL");
+        sqlStatements.Add("TB_RPT_SQL_CODE");
         sqlStatements.Add("TB_RPT_FUNCTION");
         sqlStatements.Add("TB_RPT_FUNCTION_CODE");
         sqlStatements.Add("TB_RPT_PLUGIN");
