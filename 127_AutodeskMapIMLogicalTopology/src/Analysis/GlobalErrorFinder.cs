@@ -181,9 +181,9 @@ namespace Autodesk.Map.IM.LogicalTopology.Analysis
 			{
 				if ( resultFlows.Contains( LogicalTopology.Flow.Backward ) )
 				{
-					// Forward together with Backward matches every flow except 3, whichever end
-					// the feature is.
-					flowCondition = "not FLOW = 3";
+					// Forward together with Backward matches every flow except 3, or every flow
+					// when Both is given too, whichever end the feature is.
+					flowCondition = resultFlows.Contains( LogicalTopology.Flow.Both ) ? "1 = 1" : "not FLOW = 3";
 					flowConditionReversed = flowCondition;
 				}
 				else if ( resultFlows.Contains( LogicalTopology.Flow.Both ) )
