@@ -294,11 +294,16 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
                 throw new ArgumentException("wrong feature type");
             
             CRTree<PackedFeature> oldTree;
-            // An existing feature must already have a tree for its class, because this reuses that
-            // tree. Until a valid feature of the class has been added there is no tree, and this
-            // throws.
+            // A valid existing feature must already have a tree for its class, because this reuses
+            // that tree. Until a valid feature of the class has been added there is no tree, so one
+            // is created here.
             if (!fcIdToSpatialCache.TryGetValue(oldPackedFeature.Definition.FcId, out oldTree))
-                throw new InvalidInMemoryDbStateException();
+            {
+                if (oldPackedFeature.IsValid)
+                    throw new InvalidInMemoryDbStateException();
+                oldTree = new CRTree<PackedFeature>();
+                fcIdToSpatialCache.Add(oldPackedFeature.Definition.FcId, oldTree);
+            }
 
             if (oldPackedFeature.IsValid)
                 oldTree.Remove(oldPackedFeature);
