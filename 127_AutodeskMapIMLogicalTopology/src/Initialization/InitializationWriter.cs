@@ -348,6 +348,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Initialization
             public override void Perform(InitializationWriter writer)
             {
                 writer.direct.SetJob(writer.connection, this.jobId);
+                writer.JobId = this.jobId;
             }
 
 
