@@ -85,7 +85,8 @@ namespace Autodesk.Map.IM.LogicalTopology
 					try
 					{
 						tmp = DirectDbOperations.Create(connection);
-						tmp = Interlocked.CompareExchange(ref direct, tmp, null);
+						if (Interlocked.CompareExchange(ref direct, tmp, null) == null)
+							tmp = null;
 					}
 					finally
 					{
@@ -972,6 +973,7 @@ namespace Autodesk.Map.IM.LogicalTopology
 					{
 					}
 				}
+				throw;
 			}
 		}
 
@@ -1331,15 +1333,15 @@ namespace Autodesk.Map.IM.LogicalTopology
 
 			GetInitializationLogic glogic;
 			// This looks up the initialization-logic factory registered on the connection's user
-			// tags, keyed by the delegate type. If none is registered, only an error is logged
-			// before the call below.
+			// tags, keyed by the delegate type. If none is registered, an error is logged and the
+			// call below falls back to the default logic.
 			if (!connection.UserTags.TryGetValue(new UserTagKey(typeof(GetInitializationLogic)), out glogic))
 			{
 				var log = log4net.LogManager.GetLogger(GetType());
 				log.Error("No logical topology initialization logic is registered. Make sure that the plug-in Autodesk.Map.IM.LogicalTopology.FeatureRules.LogicalTopologyRules is loaded.");
 			}
 
-			return InitializeTopology(topology, glogic(topology), userFeedback);
+			return InitializeTopology(topology, glogic != null ? glogic(topology) : null, userFeedback);
 		}
 		
 		/// <summary>
