@@ -59,15 +59,14 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
                     }
                 }
 
-                // The primary key is stored upper-cased, but the flow attribute name is added as
-                // written, so the two can differ in case.
+                // The primary key and the flow attribute name are both stored upper-cased.
                 attributes.Add(fc.Attributes.PrimaryKey.Name.ToUpperInvariant());
 
                 Autodesk.Map.IM.Data.Doc.Topologies.TopologyDef def = topology.TopologyDefs[fc];
 
                 if (!string.IsNullOrEmpty(def.FlowAttributeName))
                 {
-                    attributes.Add(def.FlowAttributeName);
+                    attributes.Put(def.FlowAttributeName.ToUpperInvariant());
                 }
 
                 ICollection<string> collection;
