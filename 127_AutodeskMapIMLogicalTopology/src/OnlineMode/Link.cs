@@ -140,8 +140,8 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode
             }
             set
             {
-                // The check reads the current flow, not the value being assigned.
-                if (flow != flow.Forward && flow != flow.Backward && flow != flow.Both)
+                // The check reads the value being assigned.
+                if (value != flow.Forward && value != flow.Backward && value != flow.Both)
                 {
                     throw new ArgumentOutOfRangeException();
                 }
