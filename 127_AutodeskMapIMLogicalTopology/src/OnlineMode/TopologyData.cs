@@ -58,10 +58,11 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       if (featureCache.GetAndRemove(fid, out oldPair) && oldPair.Value != null) {
         // Then remove the spatial feature based on the old topology feature
         long fcSplitId = oldPair.Key.Definition.TopologyFcSplit.ID.Value;
-        // An indexed spatial feature implies its split tree exists, so the indexer lookup does not
-        // miss here.
-        CRTree<SpatialFeature> spatialCache = fcSplitIdToSpatialCache[fcSplitId];
-        spatialCache.Remove(oldPair.Value);
+        // Invalid spatial features are never indexed, so the split tree may not exist yet.
+        CRTree<SpatialFeature> spatialCache;
+        if (fcSplitIdToSpatialCache.TryGetValue(fcSplitId, out spatialCache)) {
+          spatialCache.Remove(oldPair.Value);
+        }
       }
 
       // A null feature is still cached as a null entry, which records the fid as known-absent and
@@ -106,8 +107,10 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
       if (oldPair.Value != null) {
         // Then remove the spatial feature based on the old topology feature
         long fcSplitId = oldPair.Key.Definition.TopologyFcSplit.ID.Value;
-        CRTree<SpatialFeature> spatialCache = fcSplitIdToSpatialCache[fcSplitId];
-        spatialCache.Remove(oldPair.Value);
+        CRTree<SpatialFeature> spatialCache;
+        if (fcSplitIdToSpatialCache.TryGetValue(fcSplitId, out spatialCache)) {
+          spatialCache.Remove(oldPair.Value);
+        }
       }
     }
 
