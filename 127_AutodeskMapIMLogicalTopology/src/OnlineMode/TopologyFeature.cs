@@ -121,7 +121,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
           return typeof(Geometry);
         case DataType.Number:
           // Integer-only numerics are narrowed by precision: over 9 to long, 3 to 9 to int, 1 to 2
-          // to byte; example precision 5, scale 0 gives int. Zero precision or non-zero scale
+          // to short; example precision 5, scale 0 gives int. Zero precision or non-zero scale
           // gives double.
           if (attr.Scale == 0 && attr.Precision != 0) {
             if (attr.Precision > 9) {
@@ -129,7 +129,7 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
             } else if (attr.Precision > 2) {
               return attr.Nullable ? typeof(int?) : typeof(int);
             } else {
-              return attr.Nullable ? typeof(byte?) : typeof(byte);
+              return attr.Nullable ? typeof(short?) : typeof(short);
             }
           }
           return attr.Nullable ? typeof(double?) : typeof(double);
@@ -167,8 +167,8 @@ namespace Autodesk.Map.IM.LogicalTopology.OnlineMode {
             } else if (attr.Precision > 2) {
               return attr.ValueInt;
             } else {
-              // Matches the byte type chosen in GetTypeFor for precision of 2 or less.
-              return (byte)attr.ValueInt;
+              // Matches the short type chosen in GetTypeFor for precision of 2 or less.
+              return (short)attr.ValueInt;
             }
           }
           return attr.ValueDouble;
