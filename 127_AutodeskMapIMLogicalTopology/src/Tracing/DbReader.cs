@@ -393,7 +393,15 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 
                 Monitor.Enter(this.commands);
 
-                mainCommand = this.GetCommand(setBaseFeatureFidsNeeded);
+                try
+                {
+                    mainCommand = this.GetCommand(setBaseFeatureFidsNeeded);
+                }
+                catch
+                {
+                    Monitor.Exit(this.commands);
+                    throw;
+                }
             }
             else
             {
