@@ -172,8 +172,8 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 
 				// Perform search including all possible connections
 				IBaseFeature feature = (IBaseFeature)activeItem.Item;
-				// A stop feature still joins the tree but no hops are queued from it, so the
-				// search never passes through it.
+				// A stop feature joins the tree only when stop features are included, and no
+				// hops are queued from it, so the search never passes through it.
 				if (!feature.IsStopFeature) {
 					foreach (IEdge edge in feature.Edges) {
 						IBaseFeature otherNode = (IBaseFeature)base.GetOtherNode(feature, edge);
@@ -196,7 +196,7 @@ namespace Autodesk.Map.IM.LogicalTopology.Tracing
 										// Already-joined points are skipped here only to keep the
 										// queue small; the Put check when dequeuing is what
 										// enforces it.
-										if (!foundItems.Contains(next.Id)) {
+										if (!foundItems.Contains(next.Id) && (includeStopFeatures || !next.IsStopFeature)) {
 											ITopologyItem[] nextPath = new ITopologyItem[] { edge, otherNode, nextEdge, next };
 											// Hop cost is edge plus line feature plus edge; the
 											// far point's own cost is not counted. Example: costs
