@@ -64,9 +64,9 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Controls
 
     private void setStyle()
     {
-      // An image with no text is placed MiddleLeft; every other combination is centered. This runs
+      // An image with text is placed MiddleLeft; every other combination is centered. This runs
       // on each Image or Text set.
-      if (Image == null || !string.IsNullOrEmpty(Text))
+      if (Image == null || string.IsNullOrEmpty(Text))
         m_btn.ImageLocation = ImageLocation.MiddleCenter;
       else
         m_btn.ImageLocation = ImageLocation.MiddleLeft;
