@@ -51,12 +51,13 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Internal
                     menuItem.OnUpdate.Invoke(menuItem, state);
                     if (!state.IsVisible)
                     {
-                        // A hidden item keeps its previous Enabled and Checked values, and nothing
-                        // here makes it visible again on a later update.
+                        // A hidden item keeps its previous Enabled and Checked values until a
+                        // later update reports it visible again.
                         item.Visibility = BarItemVisibility.Never;
                     }
                     else
                     {
+                        item.Visibility = BarItemVisibility.Always;
                         item.Enabled = state.IsEnabled;
                         if (barCheckItem != null)
                         {
