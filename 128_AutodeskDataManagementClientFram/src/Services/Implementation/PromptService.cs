@@ -194,6 +194,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Services.Implementation
                             config.ResetSession();
                         else
                             config.Reset();
+                        SetConfiguration(promptDef, config, !sessionOnly);
                     }
                 }
             }
