@@ -161,11 +161,14 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.SkinUtils
         }
       
         /// <summary>
-        /// Unlike the 32 and 48 overloads this one has no design-mode guard, so in design mode the
-        /// category check throws instead of returning null.
+        /// Like the 32 and 48 overloads this one returns null in design mode, where no category
+        /// was registered.
         /// </summary>
         public static System.Drawing.Image GetImage(ImageIds16 imageId)
         {
+            if (Library.DesignMode == true)
+                return null;
+
             // The enum value is the relative index; Convert.ToInt16 would overflow past 32767
             // members, which these enums do not approach.
             return WinFormsTheme.Instance.ImageResourceManager.GetImage("stock16x16", ImageCategory, Convert.ToInt16(imageId));
