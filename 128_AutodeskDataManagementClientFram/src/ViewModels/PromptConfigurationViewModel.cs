@@ -66,6 +66,7 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.ViewModels
     internal class PromptConfigurationViewModel
     {
         List<PromptDefAndConfig> m_promptDefAndConfigPairs = new List<PromptDefAndConfig>();
+        HashSet<PromptDefAndConfig> m_oncePerSessionPairs = new HashSet<PromptDefAndConfig>();
 
         public PromptConfigurationViewModel(object helpContext = null)
         {
@@ -83,13 +84,18 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.ViewModels
         public void Commit()
         {
             foreach (var pair in m_promptDefAndConfigPairs)
+            {
+                if (m_oncePerSessionPairs.Contains(pair) && pair.PromptConfiguration.PromptInstruction == PromptInstruction.PromptAlways)
+                    pair.PromptConfiguration.PromptInstruction = PromptInstruction.PromptOncePerSession;
                 Library.PromptService.SetConfiguration(pair.PromptDefinition, pair.PromptConfiguration, true);
+            }
         }
 
         private void LoadData()
         {
             // Cleared first so loading again never duplicates entries.
             m_promptDefAndConfigPairs.Clear();
+            m_oncePerSessionPairs.Clear();
 
             // load the data
             foreach (var pi in Library.PromptService.GetPromptDefinitions())
@@ -98,12 +104,16 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.ViewModels
                 // We only want to configure the PromptAlways and PromptNever.  PromptOncePerSession configurations ARE just the same as PromptAlways as far
                 // as the method PromptService.GetUserConfirmation is concerend, however, we do not want to save this configuration.  Rather we want the 
                 // prompt instruction to remain in its initial PromptOncePerSession state.
-                if (config.PromptInstruction == PromptInstruction.PromptOncePerSession)
+                bool oncePerSession = config.PromptInstruction == PromptInstruction.PromptOncePerSession;
+                if (oncePerSession)
                     config.PromptInstruction = PromptInstruction.PromptAlways;
                 // Drops any per-session state on the loaded configuration before it is shown and
                 // saved.
                 config.ResetSession();
-                m_promptDefAndConfigPairs.Add(new PromptDefAndConfig(pi, config));
+                var pair = new PromptDefAndConfig(pi, config);
+                if (oncePerSession)
+                    m_oncePerSessionPairs.Add(pair);
+                m_promptDefAndConfigPairs.Add(pair);
             }
         }
     }
