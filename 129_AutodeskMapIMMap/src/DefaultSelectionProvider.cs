@@ -169,7 +169,14 @@ namespace Autodesk.Map.IM.Map
 
 				// Puts back the filter that was active before the loop, so a call leaves Filter as
 				// it found it.
-				Filter = originalSelection;
+				if (NoFilter == originalSelection && !FilterOptions.ContainsKey(NoFilter))
+				{
+					defaultFilter = originalSelection;
+				}
+				else
+				{
+					Filter = originalSelection;
+				}
 			}
 		}
 		#endregion
