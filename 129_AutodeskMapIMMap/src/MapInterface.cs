@@ -866,7 +866,7 @@ namespace Autodesk.Map.IM.Map
 		public virtual void HighlightFeaturesEx(int connectionHandle, MapFeatureClassFIDs FIDs, int highlightMode, double zoomRatio)
 		{
 			// A ratio of exactly 0 means no zoom, so null zoom information is passed on.
-			ZoomInformation zoomInfo = ((0.0 != zoomRatio) ? new ZoomInformation(zoomRatio, int.MinValue, int.MinValue) : null);
+			ZoomInformation zoomInfo = ((0.0 != zoomRatio) ? new ZoomInformation(zoomRatio, 0, 0) : null);
 			HighlightFeaturesEx(connectionHandle, FIDs, highlightMode, zoomInfo);
 		}
 
