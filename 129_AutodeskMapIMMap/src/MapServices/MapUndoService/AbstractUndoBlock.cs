@@ -66,10 +66,10 @@ namespace Autodesk.Map.IM.Map.MapServices.MapUndoService
         /// </summary>
         public void Dispose()
         {
-            // Runs before the isDisposed check, so the thread check applies even to repeat calls.
-            VerifyIsOwningThread();
+            // Runs after the isDisposed check, so repeat calls are a no-op.
             if (this.isDisposed)
                 return;
+            VerifyIsOwningThread();
 
             Dispose(true);
             this.isDisposed = true;
@@ -83,8 +83,7 @@ namespace Autodesk.Map.IM.Map.MapServices.MapUndoService
         }
         #endregion
 
-        [ThreadStatic]
-        private static Thread owningThread;
+        private Thread owningThread;
         /// <summary>
         /// Verifies the is owning thread.
         /// </summary>
@@ -92,7 +91,7 @@ namespace Autodesk.Map.IM.Map.MapServices.MapUndoService
         /// <returns><c>true</c> if called from the owning thread; otherwise, <c>false</c>.</returns>
         protected bool VerifyIsOwningThread(bool throwIfItIsNot = true)
         {
-            if (owningThread != null)
+            if (owningThread == Thread.CurrentThread)
                 return true;
 
             // When throwIfItIsNot is false, the result is returned instead of thrown.
