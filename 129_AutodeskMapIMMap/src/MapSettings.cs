@@ -463,6 +463,10 @@ namespace Autodesk.Map.IM.Map
                 {
                     // Not a valid guid
                 }
+                catch (FormatException)
+                {
+                    // Not a valid guid
+                }
             }
 
             ignoreCultureInViewportDialog = databaseSettings.ReadBoolean(themes, IGNORE_CULTURE_IN_VIEWPORT_DIALOG,
@@ -510,8 +514,16 @@ namespace Autodesk.Map.IM.Map
 
             var dependency = Dependency.CurrentUser;
 
-            // Zoom point width and height have no branch in this method, so only WriteDifferences
-            // stores them.
+            if (!changedValuesOnly || Changed(ChangedMask.ZoomPointWidth))
+            {
+                databaseSettings.Write(THEMA, KEY_ZOOM_WIDTH, dependency, ZoomPointWidth.ToString());
+            }
+
+            if (!changedValuesOnly || Changed(ChangedMask.ZoomPointHeight))
+            {
+                databaseSettings.Write(THEMA, KEY_ZOOM_HEIGHT, dependency, ZoomPointHeight.ToString());
+            }
+
             if (!changedValuesOnly || Changed(ChangedMask.ZoomRatio))
             {
                 databaseSettings.Write(THEMA, KEY_ZOOM_FACTOR, dependency, _zoomRatio);
