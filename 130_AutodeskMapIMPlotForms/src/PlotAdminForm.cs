@@ -101,10 +101,14 @@ namespace Autodesk.Map.IM.Plot.Forms
 
             PlotConnectionFactory factory = PlotConnectionFactory.Instance;
             // Without a plot connection, settings stays null and the page is left unpopulated;
-            // every later handler that reads settings would then fail.
+            // Save and Reset are disabled so no handler reads settings.
             activePlotConnection = factory.CreateConnection(Application, Document.Connection);
             if (activePlotConnection == null)
+            {
+                buttonSave.Enabled = false;
+                buttonReset.Enabled = false;
                 return;
+            }
 
             settings = activePlotConnection.Settings;
             // Subscribed here rather than in the designer so that check events only fire once a
