@@ -407,9 +407,9 @@ namespace Autodesk.Map.IM.Modules.Gas
         selectedFClass = Document.Connection.FeatureClasses[fcNameOrNull];
       }
 
-      // A preset class of type ElectricalPoint takes this branch: the class is preselected, its
+      // A preset class of type Point takes this branch: the class is preselected, its
       // list control is not shown, and the reference data is bound to it.
-      if (selectedFClass != null && selectedFClass.Type == FeatureClassType.ElectricalPoint)
+      if (selectedFClass != null && selectedFClass.Type == FeatureClassType.Point)
       {
         var fClassData = new ChooseFeatureClassData(WorkflowSupport, "chooseFClassData", pointFClasses, false,
           "Autodesk.Map.IM.Modules.Gas", "LastFClassCreateNetPoint");
