@@ -212,7 +212,7 @@ namespace Autodesk.Map.IM.Modules.Gas.DataModel.GasProfile
             "      a.Z HEIGHT" +
             "     from GA_LINE f, GA_POINT a" +
             "        where SDO_RELATE(f.GEOM, a.GEOM, 'mask=anyinteract') = 'TRUE'" +
-            "                                  and a.geom.sdo_point.Z is not null" +
+            "                                  and a.Z is not null" +
             "      and f.fid = $FID"
           : "select f.fid FID," +
             "     a.geom.sdo_point.X EASTING," +
