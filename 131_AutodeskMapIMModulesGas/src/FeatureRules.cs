@@ -502,7 +502,7 @@ namespace Autodesk.Map.IM.Modules.Gas
                 {
                     polygonFid = polygonFeature.FID;
                 }
-                else
+                else if (!(value is DictEntries))
                 {
                     polygonFid = Convert.ToInt64(value, System.Globalization.CultureInfo.InvariantCulture);
                 }
