@@ -1,5 +1,6 @@
 using System.Data;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
 {
@@ -30,13 +31,13 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
                     if (parameter.Direction == ParameterDirection.Input || parameter.Direction == ParameterDirection.InputOutput)
                     {
                         assignment.Append(" IF (" + param + @" != 0) THEN " + boolVar + " := TRUE; ELSE " + boolVar + " :=FALSE; END IF; ");
-                        // Replace is plain text, so ":flag" also rewrites the start of ":flag2".
-                        ret = ret.Replace(param, boolVar);
+                        // Only whole placeholders are replaced, so ":flag" leaves ":flag2" alone.
+                        ret = Regex.Replace(ret, Regex.Escape(param) + @"(?![\w$#])", m => boolVar);
                     }
                     if (parameter.Direction == ParameterDirection.Output || parameter.Direction == ParameterDirection.ReturnValue || parameter.Direction == ParameterDirection.InputOutput)
                     {
                         postCall.Append(" IF(" + boolVar + ") THEN " + param + " := 1; ELSE " + param + " := 0; END IF; ");
-                        ret = ret.Replace(param, boolVar);
+                        ret = Regex.Replace(ret, Regex.Escape(param) + @"(?![\w$#])", m => boolVar);
                     }
                 }
             }
