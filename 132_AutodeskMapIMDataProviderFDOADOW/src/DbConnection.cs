@@ -279,6 +279,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
             lockObject = null;
             supportsSavePoint = null;
             supportsTransactions = null;
+            currentTransaction = null;
             if (null != featureSourceResourceId)
             {
                 featureSourceResourceId.Dispose();
@@ -627,8 +628,8 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
         #region private methods
 
         /// <summary>
-        /// Every ';'-separated part must contain exactly one '='. Otherwise the whole string is
-        /// rejected, so an empty part from a trailing ';' or a value containing '=' fails. The
+        /// Every non-empty ';'-separated part must contain an '='; it splits at the first one, so
+        /// a value may contain '='. Otherwise the whole string is rejected. The
         /// "Provider" key is case-sensitive. For example, "Provider=OSGeo.SQLite;File=a.sqlite"
         /// gives the provider "OSGeo.SQLite" and one parameter File=a.sqlite. A null string throws.
         /// </summary>
@@ -637,10 +638,10 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper
             connParams = new ArrayList();
             providerName = string.Empty;
 
-            string[] parts = connectionSting.Split(';');
+            string[] parts = connectionSting.Split(new Char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string part in parts)
             {
-                string[] pair = part.Split('=');
+                string[] pair = part.Split(new Char[] { '=' }, 2);
                 if (pair.Length == 2)
                 {
                     if (pair[0] == "Provider")
