@@ -909,7 +909,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
                         return this.dataReader.GetString(i);
 
                     case DataType.DataType_CLOB:
-                        break;
+                        return this.dataReader.GetString(i);
 
                     // The byte array is taken from the LOB before it is disposed and returned as
                     // byte[], matching GetFieldType.
