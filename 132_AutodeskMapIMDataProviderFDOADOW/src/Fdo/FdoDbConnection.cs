@@ -215,6 +215,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
             threadCapability = null;
             supportsSavePoint = null;
             supportsTransactions = null;
+            currentTransaction = null;
 
             if (fdoConnection != null)
             {
@@ -666,13 +667,12 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.Fdo
             connParams = new ArrayList();
             providerName = string.Empty;
 
-            // Splits on ';' and then '=', so a value that contains '=' fails the whole parse. A
-            // trailing ';' leaves an empty part that also fails, so "Provider=X;File=a;" returns
-            // false.
-            string[] nv = connectionSting.Split(new Char[] { ';' });
+            // Splits on ';' and then on the first '=', so a value may contain '='. Empty parts,
+            // such as the one left by a trailing ';', are skipped.
+            string[] nv = connectionSting.Split(new Char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string part in nv)
             {
-                string[] p = part.Split(new Char[] { '=' });
+                string[] p = part.Split(new Char[] { '=' }, 2);
                 if (p.Length == 2)
                 {
                     // The key match is case-sensitive; "provider=X" is passed on as an ordinary
