@@ -91,7 +91,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.SqlServer
                             // definition.
                             ProcessFdoDataParameter(command, parameter.ParameterName, parameter.DbDataType, parameter.DbType, parameter.Value, parameter.Direction, parameters);
                             sql.Append(':');
-                            sql.Append(parameter.ParameterName);
+                            sql.Append(!string.IsNullOrEmpty(parameter.ParameterName) && parameter.ParameterName[0] == ':' ? parameter.ParameterName.Substring(1) : parameter.ParameterName);
                             sql.Append(',');
                         }
                         // Drops the trailing comma. The list is known to be non-empty here, so the
@@ -197,7 +197,7 @@ namespace Autodesk.Map.IM.Data.Provider.FDO.ADOWrapper.SqlServer
                     // in the text.
                     ProcessMgDataParameter(command, parameter.ParameterName, parameter.DbDataType, parameter.DbType, parameter.Value, parameter.Direction, parameterCollection);
                     sql.Append(':');
-                    sql.Append(parameter.ParameterName);
+                    sql.Append(!string.IsNullOrEmpty(parameter.ParameterName) && parameter.ParameterName[0] == ':' ? parameter.ParameterName.Substring(1) : parameter.ParameterName);
                     sql.Append(',');
                 }
                 // The loop always ran at least once, so removing one character removes exactly the
