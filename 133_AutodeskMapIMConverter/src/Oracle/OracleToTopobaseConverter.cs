@@ -495,8 +495,8 @@ namespace Autodesk.Map.IM.Converter.Oracle
 					{
 						string table_name = dr.GetString(0);
 						string state = dr.GetString(1);
-						// A CONVERTED row with a NULL action makes GetString throw here.
-						string action = dr.GetString(2);
+						// A CONVERTED row may have a NULL action, which is read as null.
+						string action = dr.IsDBNull(2) ? null : dr.GetString(2);
 
 						AbstractTableConversionJob job;
 						TableConversionJobs.TryGetValue(table_name, out job);
