@@ -293,7 +293,7 @@ namespace Autodesk.Map.IM.Converter.Oracle
 					{
 						var columnName = reader.GetString( 0 );
 						var dataType = reader.GetString( 1 );
-						var dataTypeOwner = reader.GetString( 2 );
+						var dataTypeOwner = reader.IsDBNull( 2 ) ? null : reader.GetString( 2 );
 
 						// Only SDO_GEOMETRY columns count as geometry. Every other column goes
 						// into noGeomColumns for the reserved-name checks, keyed by name with its
