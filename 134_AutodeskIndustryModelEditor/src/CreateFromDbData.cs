@@ -341,6 +341,8 @@ namespace Autodesk.IndustryModelEditor
                                 newConnection = new Map.IM.Data.Provider.Connection(connectionIdentifier);
                                 newConnection.Open();
                                 connection = newConnection;
+                                newSysConnection.Dispose();
+                                newSysConnection = null;
                             }
                             catch
                             {
