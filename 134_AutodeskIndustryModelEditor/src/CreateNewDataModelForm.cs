@@ -275,7 +275,9 @@ namespace Autodesk.IndustryModelEditor
                                                this.Cursor = oldCursor;
 
                                                // Handle results
-                                               var loadResult = (LoadDataModelsResult)args.Result;
+                                               var loadResult = args.Error != null
+                                                                    ? new LoadDataModelsResult(new List<XmlBasedDocumentStructureUpdatePlugIn>(), args.Error.Message)
+                                                                    : (LoadDataModelsResult)args.Result;
                                                // The list is bound even if some plug-ins failed, so
                                                // the user can still choose from those that did
                                                // load.
