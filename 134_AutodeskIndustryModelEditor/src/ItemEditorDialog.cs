@@ -401,9 +401,9 @@ namespace Autodesk.IndustryModelEditor
                             selectedNode.NodeFont = new Font(selectedNode.NodeFont, FontStyle.Regular);
                         }
 
-                        // Uses Tag, so for a CustomTreeNode the label is computed from whatever
-                        // that node keeps in Tag, not from its Object.
-                        string text = GetTextForObject(selectedNode.Tag);
+                        // Custom tree nodes carry their model object in Object; plain nodes carry
+                        // it in Tag.
+                        string text = GetTextForObject(selectedNode is CustomTreeNode customTreeNode ? customTreeNode.Object : selectedNode.Tag);
                         if (selectedNode.Text != text)
                         {
                             selectedNode.Text = text;
