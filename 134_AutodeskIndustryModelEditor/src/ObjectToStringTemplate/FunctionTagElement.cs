@@ -135,10 +135,10 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
 
                 object value = element.GetValue();
                 values.Add(value);
-                // Overload lookup uses runtime types, so an argument that evaluates to null throws
-                // here.
-                types.Add(value.GetType());
-                typeFullNames.Add(value.GetType().FullName);
+                // Overload lookup uses runtime types; an argument that evaluates to null is looked
+                // up as object.
+                types.Add(value != null ? value.GetType() : typeof(object));
+                typeFullNames.Add(value != null ? value.GetType().FullName : "null");
             }
 
             // Call using reflection
@@ -147,6 +147,14 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
                 BindingFlags methodBindingFlag = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 // Public and non-public instance methods are searched; static methods are not.
                 methodInfo = Parent.CurrentComponent.GetType().GetMethod(MethodName, methodBindingFlag, null, types.ToArray(), null);
+                if (methodInfo == null && values.Contains(null))
+                {
+                    // A null argument fits any parameter that takes null.
+                    object[] args = values.ToArray();
+                    object state;
+                    MethodBase[] candidates = Array.FindAll(Parent.CurrentComponent.GetType().GetMethods(methodBindingFlag), m => m.Name == MethodName);
+                    methodInfo = candidates.Length > 0 ? (MethodInfo)Type.DefaultBinder.BindToMethod(methodBindingFlag, candidates, ref args, null, null, null, out state) : null;
+                }
                 if (methodInfo == null)
                 {
                     throw new MissingMethodException(Parent.CurrentComponent.GetType().FullName, string.Format("{0}({1})", MethodName, string.Join(", ", typeFullNames.ToArray())));
