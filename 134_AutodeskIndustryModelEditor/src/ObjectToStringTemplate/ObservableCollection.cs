@@ -237,6 +237,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
         protected override void RemoveItem(int index)
         {
             T item = this.Items[index];
+            IWithChildren oldParent = item.Parent;
             item.PropertyChanged -= new PropertyChangedEventHandler(ObservableCollection_PropertyChanged);
             item.Parent = null;
             CancelEventArgs evt = new CancelEventArgs();
@@ -245,6 +246,8 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
             // Remove notification is raised.
             if (evt.Cancel)
             {
+                item.PropertyChanged += new PropertyChangedEventHandler(ObservableCollection_PropertyChanged);
+                item.Parent = oldParent;
                 return;
             }
 
