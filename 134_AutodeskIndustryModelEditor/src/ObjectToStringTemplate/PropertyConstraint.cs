@@ -86,6 +86,8 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
                 if (!(this.isDefined = value))
                 {
                     this.pattern = null;
+                    this.template = null;
+                    this.hasTemplateTag = false;
                 }
 
                 this.OnPropertyChanged(new PropertyChangedEventArgs(System.Reflection.MethodBase.GetCurrentMethod().Name.Substring(4)));
