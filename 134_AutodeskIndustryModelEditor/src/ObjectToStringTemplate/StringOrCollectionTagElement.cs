@@ -56,6 +56,11 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
             else
             {
                 this.CurrentComponent = tagElements.Substring(1, endIndex - 1);
+                string remaining = tagElements.Substring(this.Length);
+                if (!string.IsNullOrEmpty(remaining) && remaining[0] == '.')
+                {
+                    this.Child = GetTemplateTagElement(remaining.Substring(1), startIndex + this.Length + 1, this);
+                }
             }
         }
 
@@ -100,8 +105,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
             try
             {
                 // First tries an indexer whose parameter type is the key's runtime type, then a
-                // string indexer. The key is cast to string for the latter, which gives null when
-                // the key isn't a string.
+                // string indexer. The key's text is passed to the latter.
                 PropertyInfo property = parentType.GetProperty("Item", null, new Type[] { keyValue.GetType() });
                 if (property != null)
                 {
@@ -111,7 +115,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
                     property = parentType.GetProperty("Item", null, new Type[] { typeof(String) });
                     if (property != null)
                     {
-                        return property.GetValue(parentComponent, new string[] { keyValue as string });
+                        return property.GetValue(parentComponent, new object[] { keyValue.ToString() });
                     }
                 }
             }
