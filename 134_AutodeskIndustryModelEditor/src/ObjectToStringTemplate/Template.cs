@@ -235,6 +235,10 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
     {
       get
       {
+        if (Parent == null)
+        {
+          return this;
+        }
         return ((IWithParent)Parent).TopMost;
       }
     }
