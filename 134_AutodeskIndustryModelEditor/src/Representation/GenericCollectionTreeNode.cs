@@ -238,6 +238,9 @@ namespace Autodesk.IndustryModelEditor.Representation
                     // order until the next full refresh.
                     foreach (TNode item in e.NewItems)
                     {
+                        if (!this.ItemFilter(item))
+                            continue;
+
                         var newNode = this.CreateNewTreeNode(item);
                         newNode.Refresh(this.ItemFilter);
                         this.AddSubNode(newNode);
