@@ -440,7 +440,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
             if (ClipboardHelper.ClipboardContainsData<FeatureClassNode>())
             {
                 var clipboard = ClipboardHelper.GetData<FeatureClassNode>();
-                return !(clipboard is LabelFeatureClassNode) || this.Item.LabelFeatureClass == null;
+                return clipboard is LabelFeatureClassNode ? this.Item.LabelFeatureClass == null : this.CheckAddFeatureClass();
             }
 
             return false;
@@ -453,6 +453,11 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
             if (args.DeclareEnableStatus)
             {
                 args.EnableMenuItem = this.CanPaste();
+                return;
+            }
+
+            if (!this.CanPaste())
+            {
                 return;
             }
 
