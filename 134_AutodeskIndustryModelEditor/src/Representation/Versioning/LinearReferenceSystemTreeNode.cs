@@ -166,9 +166,9 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
                     // the new caption's Text are caught by the Text branch below.
                     this.detachEventHandler( ( XmlUpdateNode ) values.Item1 );
                     this.attachEventHandler( ( XmlUpdateNode ) values.Item2 );
-                    // This cast fails with a NullReferenceException if the new caption is null;
-                    // the finally block still removes the pending entry.
-                    updateCaption( oldCaption, ( ( ResourceElement ) values.Item2 ).Text );
+                    // If the new caption object is missing, the name is shown, so the name is the
+                    // new text; the finally block still removes the pending entry.
+                    updateCaption( oldCaption, values.Item2 == null ? Item.Name : ( ( ResourceElement ) values.Item2 ).Text );
                 }
                 else if ( String.Equals( e.PropertyName, nameof( LinearReferenceSystemNode.Name ), StringComparison.OrdinalIgnoreCase ) && String.IsNullOrEmpty( Item.Caption.Text ) )
                 {
@@ -418,8 +418,8 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
                                    string oldText = rn.Text;
                                    string newText = rn.Text;
 
-                                   // Each pass rebuilds the text from the first match, keeping
-                                   // only group 1, the new caption and group 2. Text between a
+                                   // Each pass replaces the first match with group 1, the new
+                                   // caption and group 2, keeping the text around the match. Text between a
                                    // greedy ".* " group and the match is kept inside the group, so
                                    // one pass can still leave other occurrences behind. The loop
                                    // ends when nothing changes (compared ignoring case), when the
@@ -432,7 +432,7 @@ namespace Autodesk.IndustryModelEditor.Representation.Versioning
                                        // this point because every pass that does not break copies
                                        // newText into it.
                                        Match match = regex.Match( oldText );
-                                       newText = match.Groups[ 1 ].Value + newCaption + match.Groups[ 2 ].Value;
+                                       newText = oldText.Substring( 0, match.Index ) + match.Groups[ 1 ].Value + newCaption + match.Groups[ 2 ].Value + oldText.Substring( match.Index + match.Length );
                                        if ( String.Equals( oldText, newText, StringComparison.InvariantCultureIgnoreCase ) ||
                                             diff != newText.Length - oldText.Length )
                                        {
