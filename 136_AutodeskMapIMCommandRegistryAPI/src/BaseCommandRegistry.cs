@@ -202,8 +202,9 @@ namespace Autodesk.Map.IM.CommandRegistry.API
             {
                 var newKey = oldKey.Replace(oldDocumentPrefix, newDocumentPrefix);
                 // An existing entry under the new key is overwritten by the renamed one.
-                commandDelegateMap[newKey] = commandDelegateMap[oldKey];
+                var command = commandDelegateMap[oldKey];
                 commandDelegateMap.Remove(oldKey);
+                commandDelegateMap[newKey] = command;
             }
         }
 
