@@ -91,7 +91,7 @@ public partial class LcTlUserColumnHelper : LcOpStateWatcher
         // The native singleton is read through a pointer-to-pointer each time, so every call to
         // Instance builds a new wrapper over the current native object.
         global::LcTlUserColumnHelper* r = *(global::LcTlUserColumnHelper **) global::Module1.ss;
-        return (LcTlUserColumnHelper) InternalCreator((IntPtr) r , NativeHandleOwnership.Owned, null);
+        return (LcTlUserColumnHelper) InternalCreator((IntPtr) r , NativeHandleOwnership.Unowned, null);
     }
 
     /// Gets LcTlUserColumnHelper instance.
