@@ -79,6 +79,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
             // Keeps this wrapper reachable until the native call returns, so the collector cannot
             // release the native object while it is in use.
             System.GC.KeepAlive(this);
+            System.GC.KeepAlive(value);
         }
 
         private unsafe SimulationAppearanceMode GetAppearanceMode()
@@ -148,7 +149,10 @@ namespace Autodesk.Pelvotor.Api.Timeliner
             global::LcTlSimulationStatus* h5 = ((global::LcTlSimulationStatus*)NativeHandleImpl.GetHandle(other).ToPointer());
             // Compares through native code, so two distinct wrappers can be equal; a null or
             // disposed argument throws instead of returning false.
-            return global::Module1.aaz(input0, h5);
+            bool result = global::Module1.aaz(input0, h5);
+            System.GC.KeepAlive(this);
+            System.GC.KeepAlive(other);
+            return result;
         }
 
     }
