@@ -279,7 +279,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 
       // A negative index becomes a large unsigned value after the cast, so it takes the same range
       // test as an index above the top.
-      if ( LcTimelinerDataSourceItemMethods.IsUserFieldIndexValid( (UInt32)index ) )
+      if ( !LcTimelinerDataSourceItemMethods.IsUserFieldIndexValid( (UInt32)index ) )
       {
         throw new ArgumentOutOfRangeException( "index", "index not in the range 0 to 9" );
       }
@@ -301,7 +301,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 
       LcTlDataSourceItem* arg0 = GetNativePtr();
 
-      if ( LcTimelinerDataSourceItemMethods.IsUserFieldIndexValid( (UInt32)index ) )
+      if ( !LcTimelinerDataSourceItemMethods.IsUserFieldIndexValid( (UInt32)index ) )
       {
         throw new ArgumentOutOfRangeException( "index", "index not in the range 0 to 9" );
       }
@@ -336,7 +336,7 @@ namespace Autodesk.Pelvotor.Api.Timeliner
     //==========================================================================
     private unsafe int GetCsvNumRows()
     {
-      NativeHandleImpl.RuntimeChecks( this, false );
+      NativeHandleImpl.RuntimeChecks( this, true );
       // The native row count is unsigned; the cast to int turns counts above Int32.MaxValue into
       // negative numbers.
       return (int)LcTimelinerDataSourceItemMethods.GetCsvNumberOfRows1( GetNativePtr() );
