@@ -45,6 +45,7 @@ namespace Autodesk.Map.IM.Util.Wizard
         public WizardForm()
             : base()
         {
+            InitializeComponent();
         }
 
         /// <summary>
