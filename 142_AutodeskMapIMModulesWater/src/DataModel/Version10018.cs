@@ -29,6 +29,8 @@ namespace Autodesk.Map.IM.Modules.Water.DataModel
             var conn = TBConnection;
 
             FeatureClass wl = conn.FeatureClasses["WA_C_LINE"];
+            if (wl == null)
+                return;
             RuleBase rbAutoSoftSplit = null;
             RuleBase rbCreateStartEndNode = null;
             foreach (RuleBase rb in wl.RuleBases)
