@@ -53,7 +53,11 @@ namespace Autodesk.Map.IM.Modules.Water.DataModel
                 {
                     // Sometimes a user accidentaly added a domain named the new name (typo...), because the old name was totaly misleading
                     // e.g. domain environment is shared among domains and you don't try to find typos :-)
-                    // Nevermind. The old data was copied. We are OK.
+                    // Nevermind. The old rows whose ID is not yet taken are copied now.
+                    using (Command copyCmd = new Command("INSERT INTO WA_HYDRANT_MEASURE_TYPE_TBD SELECT * FROM WA_HYDRANT_MESURE_TYPE_TBD WHERE ID NOT IN (SELECT ID FROM WA_HYDRANT_MEASURE_TYPE_TBD)", TBConnection))
+                    {
+                        copyCmd.ExecuteNonQuery();
+                    }
                 }
             }
 
