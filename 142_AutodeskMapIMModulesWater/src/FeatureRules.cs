@@ -566,8 +566,8 @@ namespace Autodesk.Map.IM.Modules.Water
 				}
 
 				// A cached value that is not a Feature is either a boxed FID or the enum marker.
-				// Convert.ToInt64 on the marker yields the enum's numeric value, not -1.
-				polygonFid = Convert.ToInt64(o, CultureInfo.InvariantCulture);
+				// The marker stands for "no zone", so it gives -1.
+				polygonFid = (o is DictEntries) ? -1L : Convert.ToInt64(o, CultureInfo.InvariantCulture);
 				return true;
 			}
 
