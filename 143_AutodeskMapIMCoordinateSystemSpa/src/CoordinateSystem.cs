@@ -55,6 +55,7 @@ namespace Autodesk.Map.IM.CoordinateSystem.SpatialReferenceApi
 
       if (string.IsNullOrEmpty(this.codeName = codeName))
       {
+        this.codeName = null;
         if (string.IsNullOrEmpty(usedWkt = wkt))
         {
           throw new ArgumentException("Parameter codeName or wkt must neither be null nor empty");
