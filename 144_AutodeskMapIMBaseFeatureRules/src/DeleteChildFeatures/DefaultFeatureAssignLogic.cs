@@ -124,11 +124,9 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
         {
           // Convert the features to geometries.
           IEnumerable<Geometry> assignableGeometries = features
-            .Where(feature => !feature.FeatureClass.IsAttributeTable && feature.Geometry != null)
-            .Select(feature => feature.Geometry);
-          // The filtered array is shorter than the features list whenever a candidate is skipped,
-          // so the index returned here points into the filtered array and no longer lines up with
-          // the features list.
+            .Select(feature => feature.FeatureClass.IsAttributeTable ? null : feature.Geometry);
+          // Skipped candidates map to null rather than being removed, so the index returned here
+          // lines up with the features list.
           rs = FindClosestFeature(geometry, assignableGeometries.ToArray());
         }
       }
