@@ -486,9 +486,10 @@ namespace Autodesk.Map.IM.BaseFeatureRules.DeleteChildFeatures
                                     }
                                 }
 
-                                // This set starts empty, unlike in the other branches, so the
-                                // relation that was followed is not excluded from the walk.
+                                // As in the other branches, the relation that was followed starts
+                                // in the ignore set, so it is excluded from the walk.
                                 HashSet<long> ignoreRelations = new HashSet<long>(EqualityComparers.Int64EqualityComparer.Instance);
+                                ignoreRelations.Add(relation.ID);
                                 RecursivelyAssertDeletePossible(ignoreRelations, relation, new Lazy<IList<long>>(() => toDelete));
                             }
                         }
