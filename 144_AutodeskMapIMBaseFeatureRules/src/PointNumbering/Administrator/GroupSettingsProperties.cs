@@ -423,7 +423,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.PointNumbering.Administrator
         /// </summary>
         private void ValidatePrefixPerGroup()
         {
-            if(this.PanelGroupPropertiesEnabled)
+            if(this.PanelGroupPropertiesEnabled && this.PointNumberLayer.ActiveType == PointNumberType.Group)
             {
                 string errorMessage;
                 if (PointNumberHelper.IsStringValidationSucceeded(this.PrefixPerGroup, out errorMessage))
