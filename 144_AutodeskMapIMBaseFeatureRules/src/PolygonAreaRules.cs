@@ -215,7 +215,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
             // check if our Attribute is of type Decimal and don't return the Max as a discontinuing Jump.
             if (attribute.Type != DataType.Number)
             {
-                return Double.NegativeInfinity;
+                return Double.MaxValue;
             }
 
             // if the precision and scale are 0 the backend doesn't support decimal fields
