@@ -31,10 +31,10 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 				if (attrArea != null && attrAreaNominal != null) {
 					if (!attrArea.IsDBNull) {
 						double area = attrArea.ValueDouble;
-						// Math.Round uses banker's rounding, so it rounds rather than truncates.
-						// With 0 decimals, 12.5 gives 12, 13.5 gives 14 and 12.7 gives 13. A
-						// negative count makes Math.Round throw.
-						attrAreaNominal.Value = Math.Round(area, decimalNumber);
+						// The value is truncated toward zero at the given count of decimals.
+						// With 0 decimals, 12.5 gives 12, 13.5 gives 13 and 12.7 gives 12. A
+						// negative count is treated as 0.
+						attrAreaNominal.Value = TruncateToDecimals(area, decimalNumber);
 					}
 				}
 			}
@@ -57,10 +57,18 @@ namespace Autodesk.Map.IM.BaseFeatureRules {
 				if (attrArea != null && attrAreaNominal != null) {
 					if (!attrArea.IsDBNull) {
 						double area = attrArea.ValueDouble;
-						attrAreaNominal.Value = Math.Round(area, decimalNumber);
+						attrAreaNominal.Value = TruncateToDecimals(area, decimalNumber);
 					}
 				}
 			}
+		}
+
+		private static double TruncateToDecimals(double value, int decimals) {
+			decimal factor = 1m;
+			for (int i = 0; i < decimals; i++) {
+				factor *= 10m;
+			}
+			return (double)(Math.Truncate((decimal)value * factor) / factor);
 		}
 	}
 }
