@@ -438,7 +438,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules
                             }
                         }
                     }
-                    catch (Autodesk.Map.IM.Graphic.Exceptions.InvalidPolygonGeometryException)
+                    catch (Autodesk.Map.IM.Graphic.Exceptions.InvalidGeometryException)
                     {
                         // Failed to validate geometry
                     }
