@@ -26,7 +26,7 @@ namespace Autodesk.Map.IM.AreaTopology.ConflictResolution
 		                                               "from TB_JOB_VERSION jv " +
 		                                               "inner join TB_JOB_VERSION jvJob on (jv.JOB_VERSION = jvJob.JOB_OLD_VERSION) " +
 		                                               "inner join TB_UFID on (jvJob.FID = TB_UFID.FID) " +
-		                                               "where jvJob.JOB_ID = {0} ";
+		                                               "where jvJob.JOB_ID = {0} and F_CLASS_ID in ({1}) ";
 
 		/// <summary>
 		/// get graph of successors
