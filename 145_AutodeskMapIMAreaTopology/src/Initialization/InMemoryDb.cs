@@ -238,7 +238,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
 
             if (geom != null)
             {
-                this.AddToPointLinesDictionary(le);
+                this.AddToPointLinesDictionary(newLe);
             }
         }
 
