@@ -103,9 +103,9 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                     OnlineMode.Face leftFace = ConvertFace(inMemoryDbLink.LeftFace, data);
                     OnlineMode.Face rightFace = ConvertFace(inMemoryDbLink.RightFace, data);
 
-                    // This passes next traversions before previous ones, the reverse of
-                    // ReadAndLoadLink's argument order.
-                    link.Load(inMemoryDbLink.FidEdge.Value, null, nextStartToEnd, nextEndToStart, previousStartToEnd, previousEndToStart, leftFace, rightFace);
+                    // This passes the traversions in the same argument order as
+                    // ReadAndLoadLink.
+                    link.Load(inMemoryDbLink.FidEdge.Value, null, previousStartToEnd, nextStartToEnd, previousEndToStart, nextEndToStart, leftFace, rightFace);
                 }
                 else // added link in memory db, loaded because adjacent link to added polygon
                 {
