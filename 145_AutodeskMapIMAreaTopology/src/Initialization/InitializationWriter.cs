@@ -601,7 +601,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                 }
                 if (data[0].Value.Count >= bulkCommandLength)
                 {
-                    writer.ExecuteBulkUpdate(data);
+                    writer.ExecuteBulkStatements();
                 }
             }
 
@@ -613,7 +613,7 @@ namespace Autodesk.Map.IM.AreaTopology.Initialization
                 data.Value.Add(fid);
                 if (data.Value.Count >= bulkCommandLength)
                 {
-                    writer.ExecuteBulkDelete(data);
+                    writer.ExecuteBulkStatements();
                 }
             }
         }
