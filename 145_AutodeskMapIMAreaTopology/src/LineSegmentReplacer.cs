@@ -430,10 +430,17 @@ namespace Autodesk.Map.IM.AreaTopology
                 return false;
             }
 
-            // The segments are tested again with the caller's tolerance, ArcWrongSide included,
+            // The crossing point found with the base tolerance is passed on, not the one found
+            // with the original tolerance.
+            if (!ReplaceSegments(segmentOne, segmentTwo, interactions[selected].Location, shared, out lineOne, out lineTwo))
+            {
+                return false;
+            }
+
+            // The replaced segments are tested again with the caller's tolerance, ArcWrongSide included,
             // and any crossing away from a shared vertex makes the pair refused.
-            LineSegmentInteraction[] withOriginalTolerance = segmentOne.FindInteractions(segmentTwo, _tolerance);
-            for (int i = 0; i < withOriginalTolerance.Length; i++)
+            List<LineSegmentInteraction> withOriginalTolerance = lineOne.FindInteractions(lineTwo, _tolerance);
+            for (int i = 0; i < withOriginalTolerance.Count; i++)
             {
                 if (withOriginalTolerance[i].Type == default(Interaction) && !ContainsPoint(shared, withOriginalTolerance[i].Location))
                 {
@@ -441,10 +448,8 @@ namespace Autodesk.Map.IM.AreaTopology
                     return false;
                 }
             }
-            
-            // The crossing point found with the base tolerance is passed on, not the one found
-            // with the original tolerance.
-            return ReplaceSegments(segmentOne, segmentTwo, interactions[selected].Location, shared, out lineOne, out lineTwo);
+
+            return true;
         }
 
         /// <summary>
