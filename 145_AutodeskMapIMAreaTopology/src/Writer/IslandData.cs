@@ -74,14 +74,17 @@ namespace Autodesk.Map.IM.AreaTopology.Writer
 			if (_geom != null)
 			{
 				islandFeature.Attributes["GEOM"].Value = GeomFactory.Default.BuildGeometry(_geom.OuterRing.Start);
+				islandFeature.Attributes["RING"].Value = GeomFactory.Default.BuildGeometry(_geom);
             }
-            islandFeature.Attributes["RING"].Value = GeomFactory.Default.BuildGeometry(_geom);
 
 			// Flags the geometry as already set, because GEOM and RING were assigned directly
 			// above.
 			islandFeature.GeometryRead = true;
 			islandFeature.Attributes["FID_EDGE"].Value = FidEdge;
-			islandFeature.Attributes["EXACT_AREA"].Value = -_geom.OuterRing.CalculateLoopArea();
+			if (_geom != null)
+			{
+				islandFeature.Attributes["EXACT_AREA"].Value = -_geom.OuterRing.CalculateLoopArea();
+			}
 			islandFeature.Attributes["STATE"].Value = (int)PolygonState.NoErrors;
 
 			return islandFeature;
