@@ -155,13 +155,13 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     goto case SyncOperation.None;
                 case SyncOperation.Delete:
                     // A delete without a stored definition skips the removal from the collection
-                    // but still goes on to RemoveFeatureRules.
+                    // and the removal of the feature rules.
                     if (LrsFeatureClass != null)
                     {
                         lrs.FeatureClasses.Remove(LrsFeatureClass);
+                        RemoveFeatureRules(LrsFeatureClass);
                     }
 
-                    RemoveFeatureRules(LrsFeatureClass);
                     // Cleared so that a later Operation read no longer compares against the
                     // removed definition.
                     LrsFeatureClass = null;
@@ -190,9 +190,10 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
                     // link from the axis asset table, Delete removes it, and None leaves it as it
                     // is.
                     UpdateRelation(currentOperation, lrs.AxisAssetTableName,ATTRIBUTE_FID_ASSET,out relation);
-                    // Written through the base property, so the check in this class that rejects a
-                    // stored Update does not apply here.
+                    // Written through the base property and the backing field, so the check in this
+                    // class that rejects a stored Update does not apply here.
                     base.Operation = SyncOperation.None;
+                    operation = SyncOperation.None;
                     // The return is always null, even after an insert.
                     return null;
             }
