@@ -779,26 +779,68 @@ namespace Autodesk.Map.IM.Update.DataModels.LRS
         }
 
         /// <summary>
-        /// Only the rule bases of the axis segment geometry rule definition are collected. If that
-        /// definition is missing, nothing is removed.
+        /// The rule bases of every rule definition assigned by AssignFeatureRules are collected.
+        /// A rule definition that is missing is skipped.
         /// </summary>
         private void RemoveFeatureRules()
         {
-            var axisSegmentFClass = Connection.FeatureClasses[lrs.AxisSegmentTableName];
-            var rd = Connection.RuleDefs["LrsAxisSegmentFeature_UpdateAxisGeometry_AIU",
+            var axisSegmentTable = lrs.AxisSegmentTableName;
+            RemoveFeatureRule("LrsAxisSegmentFeature_ValidateData_BI", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateAxisGeometry_AIU", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateMeasure_BI", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateMeasure_AI", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateMeasure_BU", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateMeasure_AU", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_PreventReferenceFidUpdates_BU", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateAxis_BD", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_UpdateAxis_AD", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_RoundValues_BIU", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_DeleteSegment_BD", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_DeleteSegment_AD", axisSegmentTable);
+            RemoveFeatureRule("LrsAxisSegmentFeature_Constraint_BI", axisSegmentTable);
+
+            var axisAssetTable = lrs.AxisAssetTableName;
+            RemoveFeatureRule("LrsAxisAssetFeature_ValidateData_BI", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_UpdateAsset_BIU", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_UpdateAsset_AIU", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_PreventReferenceFidUpdates_BU", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_RoundValues_BIU", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_DeleteAsset_BD", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_DeleteAsset_AD", axisAssetTable);
+            RemoveFeatureRule("LrsAxisAssetFeature_Constraint_BI", axisAssetTable);
+
+            var axisTable = lrs.AxisTableName;
+            RemoveFeatureRule("LrsAxisFeature_PreventGeomEdit_BIU", axisTable);
+            RemoveFeatureRule("LrsAxisFeature_UpdateGeometry_AI", axisTable);
+            RemoveFeatureRule("LrsAxisFeature_Delete_BD", axisTable);
+            RemoveFeatureRule("LrsAxisFeature_Delete_AD", axisTable);
+
+            var routeTable = lrs.RouteSegmentTableName;
+            RemoveFeatureRule("LrsRouteSegmentFeature_UpdateGeometry_BIU", routeTable);
+            RemoveFeatureRule("LrsRouteSegmentFeature_UpdateGeometry_AIU", routeTable);
+            RemoveFeatureRule("LrsRouteSegmentFeature_PreventGeometryEdit_BIU", routeTable);
+            RemoveFeatureRule("LrsRouteSegmentFeature_RoundValues_BIU", routeTable);
+            RemoveFeatureRule("LrsRouteSegmentFeature_PreventSegmentsOutOfAxisBoundaries_BIU", routeTable);
+
+            // Triggers are refreshed once, after all removals.
+            Connection.RuleBases.UpdateTriggers();
+        }
+
+        private void RemoveFeatureRule(string frName, string tableName)
+        {
+            var featureClass = Connection.FeatureClasses[tableName];
+            var rd = Connection.RuleDefs[frName,
                 "Autodesk.Map.IM.LRS.BusinessLogic.dll", "Autodesk.Map.IM.LRS.BusinessLogic.LrsFeatureRules"];
             if (rd == null)
                 return;
-            // If the axis segment class is gone, the rule bases whose feature class id no longer
+            // If the class is gone, the rule bases whose feature class id no longer
             // resolves are taken instead.
             var rbs = Connection.RuleBases[rd].OfType<RuleBase>().Where(
-                rb => axisSegmentFClass != null
-                    ? rb.FeatureClassId == axisSegmentFClass.ID
+                rb => featureClass != null
+                    ? rb.FeatureClassId == featureClass.ID
                     : !Connection.FeatureClasses.TryGet(rb.FeatureClassId, out FeatureClass dummyFC))
                 .ToList();
             rbs.ForEach(rb => { Connection.RuleBases.Remove(rb); });
-            // Triggers are refreshed once, after all removals.
-            Connection.RuleBases.UpdateTriggers();
         }
 
         public LrsDefinition Clone(string newName, string newPrefix)
