@@ -426,9 +426,9 @@ namespace Autodesk.Map.IM.Update
 			}
 			if (DataModelCode != null)
 			{
-				// Unlike GetCurrentVersion, this reads TBConnection.Versions directly, with no
-				// fallback when it is null.
-				var version = TBConnection.Versions[DataModelCode];
+				// Like GetCurrentVersion, this prefers TBConnection.Versions and builds a new
+				// collection when it is null.
+				var version = (TBConnection.Versions ?? new Versions(TBConnection))[DataModelCode];
 				if (version == null)
 				{
 					throw new InvalidOperationException(Resources.msgNoDataModelCodeInTable);
