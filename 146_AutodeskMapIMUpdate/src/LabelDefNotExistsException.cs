@@ -25,7 +25,7 @@ namespace Autodesk.Map.IM.Update
 		/// <param name="labelDefName">The label name</param>
 		/// <param name="labelFCName">The label feature class</param>
 		/// <add key="public">All</add>
-		public LabelDefNotExistsException([NotNull] string labelDefName, [NotNull] string labelFCName) : base(string.Format(Resources.errorAlreadyContainsAnAttribute2,labelDefName,labelFCName)) { }
+		public LabelDefNotExistsException([NotNull] string labelDefName, [NotNull] string labelFCName) : base(string.Format(Resources.errorLabelIdNotExist2,labelDefName,labelFCName)) { }
 
 		/// <summary>
 		/// Serialization constructor used when the exception is rebuilt from serialized data. No
