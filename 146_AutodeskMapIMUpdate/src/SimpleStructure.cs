@@ -216,17 +216,15 @@ namespace Autodesk.Map.IM.Update
                         // existing column with the same name keeps its own definition, even if its
                         // data type differs from dataTypeForPrimaryKey.
                         existingTable.AddAttribute(primaryKeyColumn);
+                        existingPrimaryKeyColumn = primaryKeyColumn;
                     }
                     // must check the primary key
                     IList<IAttribute> existingPrimaryKey = existingTable.PrimaryKey;
-                    // ReferenceEquals compares identity, not the column name. The newly created
-                    // primaryKeyColumn is never a member of an existing table's key, so this check
-                    // can only be false when the table has a null or single-column key holding
-                    // that same object. In practice ChangePrimaryKey runs on every existing table
-                    // reached here.
-                    if (existingPrimaryKey == null || existingPrimaryKey.Count != 1 || !ReferenceEquals(existingPrimaryKey[0], primaryKeyColumn))
+                    // The key column is compared by name, ignoring case. ChangePrimaryKey runs only
+                    // when the table has no key, a multi-column key, or a key on another column.
+                    if (existingPrimaryKey == null || existingPrimaryKey.Count != 1 || !string.Equals(existingPrimaryKey[0].Name, existingPrimaryKeyColumn.Name, StringComparison.OrdinalIgnoreCase))
                     {
-                        existingTable.ChangePrimaryKey(primaryKeyName, new[] {primaryKeyColumn});
+                        existingTable.ChangePrimaryKey(primaryKeyName, new[] {existingPrimaryKeyColumn});
                     }
                 }
                 return new DBTable(Connection, tableName);
