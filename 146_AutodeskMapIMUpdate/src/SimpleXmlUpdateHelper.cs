@@ -43,9 +43,10 @@ namespace Autodesk.Map.IM.Update
 
             this.VersionNode = versionNode;
             this.simpleStructure = new SimpleStructure();
-            // CommonNodeHelper is passed to SimpleStructure but the property of the same name here
-            // is not set by this constructor.
+            // CommonNodeHelper is passed to SimpleStructure and is also kept in the property of the
+            // same name here.
             this.simpleStructure.Init(connection, commonNodeHelper);
+            this.CommonNodeHelper = commonNodeHelper;
             this.dataModelResourceTranslator = dataModelResourceTranslator;
         }
 
