@@ -183,9 +183,9 @@ namespace Autodesk.Map.IM.Forms.Remote
                 mEArgs = e;
                 // BeginInvoke posts the dispatch to the hidden window's thread and returns at
                 // once, so the WM_COPYDATA handler finishes before any subscriber runs. A reply to
-                // a Pull is also raised here as an ordinary DataReceived. The 0 is an unused state
-                // argument.
-                mWindow.BeginInvoke(new WaitCallback(RemoteDataReceived), 0);
+                // a Pull is also raised here as an ordinary DataReceived. The state argument carries
+                // this message's arguments.
+                mWindow.BeginInvoke(new WaitCallback(RemoteDataReceived), e);
 
             }
         }
@@ -198,7 +198,7 @@ namespace Autodesk.Map.IM.Forms.Remote
 		 /// <summary>
 		 /// asynchronously dispatches the 'DataReceived' event whenever data is received over the channel this communicator manages
 		 /// </summary>
-		 /// <param name="state">unused object</param>
+		 /// <param name="state">the arguments of the received message</param>
         private void RemoteDataReceived(object state)
         {
             // The delegate is copied to a local so an unsubscribe on another thread cannot null it
@@ -206,7 +206,7 @@ namespace Autodesk.Map.IM.Forms.Remote
             DataReceivedEventHandler handler = DataReceivedEvent;
             if (handler is not null)
             {
-                handler(this, mEArgs);
+                handler(this, (DataReceivedEventArgs)state);
             }
         }
 
