@@ -575,7 +575,7 @@ namespace Autodesk.DataManagement.Addin.Vault
 		private void Backup()
 		{
 			// create a random filename
-			string temp = Path.GetRandomFileName();
+			string temp = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(OriginalFilename)), Path.GetRandomFileName());
 
 			// move/rename the file
 			System.IO.File.Move(OriginalFilename, temp);
