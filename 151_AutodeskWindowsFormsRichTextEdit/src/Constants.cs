@@ -70,6 +70,10 @@ namespace Autodesk.Windows.Forms.RichTextEditor
 
         public static bool operator ==(FontDescription lhs, FontDescription rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+                return true;
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+                return false;
             if (lhs.FamilyName != rhs.FamilyName)
                 return false;
             if (lhs.PitchType != rhs.PitchType)
@@ -121,6 +125,10 @@ namespace Autodesk.Windows.Forms.RichTextEditor
         public static bool operator ==(FontAttributes oLeft,
                                         FontAttributes oRight)
         {
+            if (ReferenceEquals(oLeft, oRight))
+                return true;
+            if (ReferenceEquals(oLeft, null) || ReferenceEquals(oRight, null))
+                return false;
             if (oLeft.m_iTypeface != oRight.m_iTypeface)
                 return false;
 
@@ -148,6 +156,10 @@ namespace Autodesk.Windows.Forms.RichTextEditor
         public static bool operator !=(FontAttributes oLeft,
                                         FontAttributes oRight)
         {
+            if (ReferenceEquals(oLeft, oRight))
+                return false;
+            if (ReferenceEquals(oLeft, null) || ReferenceEquals(oRight, null))
+                return true;
             if (oLeft.m_iTypeface != oRight.m_iTypeface)
                 return true;
 
