@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Autodesk.Windows.Forms.RichTextEditor
@@ -261,7 +262,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                             }
                             else
                             {
-                                m_dCurrentRtfFontSize = m_dMtextToRtfFontScale * dFontHeight;
+                                m_dCurrentRtfFontSize = 2.0 * m_dMtextToRtfFontScale * dFontHeight;
 
                             }
                             // The fraction is kept in the double field so that chained multipliers
@@ -317,6 +318,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                             }
                             // The escape is written with a trailing space and no fallback
                             // character, because AppendRtfToken adds the space.
+                            DoFontStateChange(strBldr);
                             AppendRtfToken(strBldr, RtfUnicode(nCodepoint));
                             break;
                              
@@ -348,6 +350,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                     }
                     else if (cChar > 127)
                     {
+                        DoFontStateChange(strBldr);
                         AppendRtfToken(strBldr, RtfUnicode((int)cChar));
                     }
                     // Just an ordinary text character
@@ -522,9 +525,9 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                 }
             }
 
-            // Parsing uses the current culture, so on a system that uses a comma as the decimal
-            // mark "2.5" may fail or parse differently.
-            if (double.TryParse(strValue.ToString(), out retVal))
+            // Parsing uses the invariant culture, so '.' is always the decimal mark whatever the
+            // system settings are.
+            if (double.TryParse(strValue.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out retVal))
             {
                 return ParseError.pe_Ok;
             }
