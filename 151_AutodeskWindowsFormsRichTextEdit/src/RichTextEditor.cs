@@ -168,7 +168,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                             {
                                 // Occurrences that are not protected are skipped. Only a protected
                                 // character is taken as the real marker.
-                                while (bIsSelectionOK)
+                                while (bIsSelectionOK && (startIndex >= 0))
                                 {
                                     RtfEditBox.Select(startIndex, 1);
                                     if (RtfEditBox.SelectionProtected == true)
@@ -180,6 +180,10 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                                         startIndex = RtfEditBox.Text.IndexOf(token.Mark, startIndex + 1);
                                     }
                                 }
+                            }
+                            if (startIndex < 0)
+                            {
+                                continue;
                             }
                             RtfEditBox.SelectionStart = prevIndex;
                             RtfEditBox.SelectionLength = startIndex - prevIndex;
@@ -644,6 +648,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
 
         private void RtfEditBox_TextChanged(object sender, EventArgs e)
         {
+            m_strCachedMText = "";
         }
 
         private void RftEditBox_SelectionChanged(object sender, EventArgs e)
@@ -687,6 +692,9 @@ namespace Autodesk.Windows.Forms.RichTextEditor
         private void FontSize_TextUpdateChanged(object sender, EventArgs e)
         {
             if (m_bUpdating)
+                return;
+
+            if (RtfEditBox.SelectionFont == null)
                 return;
 
             m_bUpdating = true;
