@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Text;
 using System.Collections;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 
 namespace Autodesk.Windows.Forms.RichTextEditor
@@ -35,6 +36,10 @@ namespace Autodesk.Windows.Forms.RichTextEditor
             m_defaultMTextFont = defaultMTextFont;
             m_defaultColor = defaultColor;
 
+            // This is set before the parse, so it is the base for relative size codes in the text
+            // produced by this conversion.
+            m_dMtextDefaultSize = mTextToPointFontScale / defaultMTextFont.Size;
+
             // Parsing needs one character of look-back: ReadNextOpcode steps back so the caller's
             // next MoveNext rereads the character that ended an opcode.
             LookBackCharEnumerator chEnum = new LookBackCharEnumerator(sRtf.GetEnumerator());
@@ -56,10 +61,6 @@ namespace Autodesk.Windows.Forms.RichTextEditor
 
             while (sMText.EndsWith("\\P"))
                 sMText = sMText.Substring(0, sMText.Length - 2);
-
-            // This is set after the parse, so it affects only later conversions that use the same
-            // instance, not the text just produced.
-            m_dMtextDefaultSize = mTextToPointFontScale / defaultMTextFont.Size;
 
             return ParseError.pe_Ok;
         }
@@ -164,7 +165,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                 double adjustedSize = (double)m_oFontState.Size / m_dMtextDefaultSize;
                 if (adjustedSize != 1.0)
                 {
-                    sbMText.AppendFormat(@"\H{0}x;", adjustedSize);
+                    sbMText.AppendFormat(CultureInfo.InvariantCulture, @"\H{0}x;", adjustedSize);
                 }
                 m_dMtextDefaultSize = (double)m_oFontState.Size;
             }
@@ -289,12 +290,12 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                         {
                             chEnum.MoveNext();
                             // A backslash not followed by ' starts some other control word. The
-                            // lead byte is emitted as a \U+00hh literal, and the enumerator steps
-                            // back so the caller rereads the backslash.
+                            // lead byte is emitted as a \U+00hh literal, and the control word is
+                            // then handled as usual.
                             if (chEnum.Current != '\'')
                             {
                                 sbMText.Append(string.Format("\\U+00{0:x}", iLeadingOctet));
-                                chEnum.SetToPrev();
+                                return HandleOpcode(ref chEnum, ref sbMText);
                             }
                             else
                             {
@@ -316,6 +317,7 @@ namespace Autodesk.Windows.Forms.RichTextEditor
                             // A lead byte with no trail byte after it is emitted as a \U+00hh
                             // literal.
                             sbMText.Append(string.Format("\\U+00{0:x}", iLeadingOctet));
+                            chEnum.SetToPrev();
                             return ParseError.pe_Ok;
                         }
                     }
