@@ -76,9 +76,9 @@ namespace Autodesk.Map.IM.Collections.Generic.ContainerManipulators
         /// </returns>
         public T[] CreateContainer(IEqualityComparer<T> comparer, IEnumerable<T> values)
         {
-            // Unlike Put, this overload passes the values through a set built with the comparer.
-            // The array is sized from the set's Count, not from the input.
-            HashSet<T> set  = HashSet<T>.Items(comparer, values);
+            // Like Put, this overload keeps every value, duplicates included, in input order.
+            // The array is sized from the buffered Count of the input.
+            List<T>    set  = new List<T>(values);
             T[]        dest = new T[set.Count];
             set.CopyTo(dest, 0);
             return dest;
