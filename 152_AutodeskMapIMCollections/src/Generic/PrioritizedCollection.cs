@@ -704,7 +704,9 @@ public sealed class PrioritizedCollection<T> : ICollection<T> where T : IPriorit
                     if (otherNode.Value.Priority is not null)
                     {
                         // this has a different priority
-                        newPriority = otherNode.Value.Priority.Value - 1;
+                        newPriority = otherNode.Value.Priority.Value > minPriority
+                                    ? otherNode.Value.Priority.Value - 1
+                                    : minPriority;
                         return otherNode;
                     }
                 }
@@ -724,7 +726,9 @@ public sealed class PrioritizedCollection<T> : ICollection<T> where T : IPriorit
             if (node.Previous is not null)
             {
                 // this one has a different priority
-                newPriority = node.Previous.Value.Priority!.Value - 1;
+                newPriority = node.Previous.Value.Priority!.Value > minPriority
+                            ? node.Previous.Value.Priority!.Value - 1
+                            : minPriority;
                 return node.Previous;
             }
         }
@@ -932,8 +936,7 @@ public sealed class PrioritizedCollection<T> : ICollection<T> where T : IPriorit
                      ? node.Value.Priority + 1
                      : nextNode.Value.Priority;
 
-        // A value below the range, such as one produced by MoveUp at MinPriority, is lifted to
-        // MinPriority here.
+        // A value below the range is lifted to MinPriority here.
         if (nextPriority < minPriority)
         {
             // we have run out of priority values
