@@ -454,12 +454,12 @@ namespace Autodesk.Map.IM.Collections
 		public HashSet NewElements(IEnumerable collection)
 		{
 			// The result uses the default comparer, not this set's comparer. An item that occurs
-			// twice in the collection makes Add throw.
+			// twice in the collection is kept once.
 			HashSet newElement = new Collections.HashSet();
 			foreach (object item in collection)
 			{
 				if (!Contains(item))
-					newElement.Add(item);
+					newElement.Put(item);
 			}
 			return newElement;
 		}
