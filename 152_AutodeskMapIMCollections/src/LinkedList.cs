@@ -658,14 +658,14 @@ namespace Autodesk.Map.IM.Collections
                 }
             }
             /// <summary>
-            /// Unlike the Node[] overload, this copies the items held by the nodes, not the nodes
-            /// themselves.
+            /// Like the Node[] overload, this copies the nodes themselves, not the items they
+            /// hold.
             /// </summary>
             public void CopyTo(Array array, int arrayIndex)
             {
                 for (Node node = _list._head; node != null; node = node.Next)
                 {
-                    array.SetValue(node.Item, arrayIndex++);
+                    array.SetValue(node, arrayIndex++);
                 }
             }
 
