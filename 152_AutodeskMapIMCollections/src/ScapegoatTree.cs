@@ -533,7 +533,7 @@ namespace Autodesk.Map.IM.Collections
         private static Node BuildTreeFromIncreasingVine(Node root)
         {
             // build tree from list
-            int size = root.Count;
+            int size = root.Count + root.Deleted;
             while (size > 2)
             {
                 Node parent = root;
@@ -565,8 +565,8 @@ namespace Autodesk.Map.IM.Collections
                     node = parent.RightChild;
 
                 } while (node != null && node.RightChild != null);
-                // size is the live length of the vine, so deleted nodes kept in it only add to the
-                // same passes.
+                // size is the full length of the vine, live plus deleted nodes kept in it, so
+                // every node is folded by the passes.
                 size = size >> 1; // divide by two
             }
             return root;
