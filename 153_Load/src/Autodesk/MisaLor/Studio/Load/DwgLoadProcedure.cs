@@ -823,14 +823,16 @@ namespace Autodesk.MisaLor.Studio.Load
 				for (int i = 0; i < sortedLayers.Count; ++i)
 				{
 					String layerName = (String)sortedLayers[i];
-					// The map is created lazily by the first layer, so an empty layer list leaves
-					// mapDef null.
+					// The map is created lazily by the first layer; an empty layer list gets an
+					// empty map created after the loop.
 					if (mapDef == null)
 						mapDef = new MdfMapDefinition(mapName, this.CoordinateSystem);
 					MdfMapLayer mapLayer = new MdfMapLayer(ResourcePath.GetBaseNameWithoutExtension(layerName), layerName);
 					mapLayer.LegendLabel = ResourcePath.GetBaseNameWithoutExtension(layerName);
 					mapDef.Layers.Add(mapLayer);
 				}
+				if (mapDef == null)
+					mapDef = new MdfMapDefinition(mapName, this.CoordinateSystem);
 
 				if (extents != null)
 				{
