@@ -66,9 +66,9 @@ namespace Autodesk.Map.IM.Schematics.Core.BusinessObjects
         {
             get
             {
-                // An unknown key throws KeyNotFoundException from the dictionary instead of
-                // returning null.
-                return data[lookupKey];
+                // An unknown key returns null.
+                SchemaFeature sf;
+                return data.TryGetValue(lookupKey, out sf) ? sf : null;
             }
         }
 
@@ -188,6 +188,7 @@ namespace Autodesk.Map.IM.Schematics.Core.BusinessObjects
             // Only items held in the dictionary are saved. Keyless features that Add skipped are
             // never written.
             var insertList = new List<Feature>(data.Count);
+            var newList = new List<SchemaFeature>();
             foreach (var sf in data.Values)
             {
                 // We check if the consistency between the underlying feature classes are kept by repairing illegal attribute values
@@ -195,9 +196,9 @@ namespace Autodesk.Map.IM.Schematics.Core.BusinessObjects
                 if (sf.New) 
                 {
                     insertList.Add(sf.LocationFeature);
-                    // New is cleared before InsertFeatures runs. If the insert throws, these items
-                    // will not be inserted again on a later call.
-                    sf.New = false;
+                    // New is cleared only after InsertFeatures succeeds, so a failed insert is
+                    // retried on a later call.
+                    newList.Add(sf);
                 }
                 else if (sf.Modified)
                 {
@@ -208,6 +209,8 @@ namespace Autodesk.Map.IM.Schematics.Core.BusinessObjects
             if (insertList.Count > 0)
             {
                 locationFeatureClass.InsertFeatures(insertList);
+                foreach (var sf in newList)
+                    sf.New = false;
                 return true;
             }
             return false;
