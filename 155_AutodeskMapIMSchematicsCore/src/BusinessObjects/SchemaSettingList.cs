@@ -133,6 +133,11 @@ public class SchemaSettingList<T> : BaseBOList<BaseBO> where T : SchemaSetting
 		{
 			Connection.SchemaSettings.Add(setting.Setting);
 			setting.New = false;
+			if (!settingsDict.ContainsKey(setting.Key))
+			{
+				settingsDict.Add(setting.Key, setting);
+				setting.PropertyChanged += OnSettingChanged;
+			}
 			if (!Contains(setting))
 			{
 				lock(this)
