@@ -90,7 +90,7 @@ namespace Autodesk.Map.IM.Schematics.Core.Commands
 
             // The command runs on a separate thread, and Join blocks the caller until it ends.
             // Exceptions the command does not handle are shown in a dialog on that thread and are
-            // not passed back to the caller.
+            // stored so that they are passed back to the caller.
             System.Threading.Thread t = new System.Threading.Thread(
                 delegate()
                 {
@@ -105,6 +105,7 @@ namespace Autodesk.Map.IM.Schematics.Core.Commands
                       catch (System.Exception ex)
                       {
                           Autodesk.Map.IM.ExceptionDialog.Dialog.ShowExceptionDialog(ex, true, false);
+                          command.BackgroundThreadException = ex;
                       }
                 });
 
