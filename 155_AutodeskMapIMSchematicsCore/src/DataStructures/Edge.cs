@@ -101,7 +101,10 @@ namespace Autodesk.Map.IM.Schematics.Core.DataStructures
             {
                 var cur = this.EndVertex;
                 if (cur != null && this.StartVertex == null)
-                    this.StartVertex = cur;
+                {
+                    this.Vertexes[0] = cur;
+                    this.Vertexes[1] = null;
+                }
                 this.EndVertex = v;
             }
             else
@@ -109,7 +112,8 @@ namespace Autodesk.Map.IM.Schematics.Core.DataStructures
                 var cur = this.StartVertex;
                 if (cur != null && this.EndVertex == null)
                 {
-                    this.EndVertex = cur;
+                    this.Vertexes[1] = cur;
+                    this.Vertexes[0] = null;
                 }
                 this.StartVertex = v;
             }
