@@ -147,10 +147,10 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 // The axis link is inserted only after the feature insert succeeded, because the
                 // link refers to the feature's FID.
                 if (result && !AxisAsset.IsInDatabase())
-                    result |= AxisAsset.Insert();
+                    result &= AxisAsset.Insert();
 
-                // Since result is ORed, a failed axis insert after a successful feature insert
-                // still commits the feature.
+                // A failed axis insert after a successful feature insert rolls back the
+                // feature as well.
                 if (result)
                     trans.Commit();
                 else
