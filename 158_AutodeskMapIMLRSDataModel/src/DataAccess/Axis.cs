@@ -724,7 +724,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             }
             else
             {
-                segmentOnSecondAxis = segments[1];
+                segmentOnSecondAxis = null;
             }
             if (segmentOnSecondAxis == null)
             {
