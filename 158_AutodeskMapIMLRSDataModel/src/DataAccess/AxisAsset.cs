@@ -851,7 +851,11 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 .From(tableAxisAsset);
             var record = query.Execute(connection);
             foreach (var row in record)
-                yield return row.GetInt64(0).Value;
+            {
+                var fClassID = row.GetInt64(0);
+                if (fClassID.HasValue)
+                    yield return fClassID.Value;
+            }
         }
 
         /// <remarks>with axis is checking for the feature metadata, it may not be accurate.</remarks>
