@@ -731,8 +731,12 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
             foreach (var record in records)
             {
-                // .Value would throw if any row has a null class ID.
-                yield return record.GetInt64(0).Value;
+                // Rows whose class ID is still null are skipped.
+                var classId = record.GetInt64(0);
+                if (classId.HasValue)
+                {
+                    yield return classId.Value;
+                }
             }
         }
 
