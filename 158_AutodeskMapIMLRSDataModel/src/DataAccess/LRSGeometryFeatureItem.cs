@@ -294,6 +294,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 }
 
                 this.UtilityFeature = uf;
+                ClearFeatureCache();
             }
             else
             {
@@ -341,8 +342,8 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
         /// <exception cref="T:Autodesk.Map.IM.Data.DataAccessException">Opening a Connection failed.</exception>
         public virtual bool IsInDatabase()
         {
-            // Only the attribute FID is checked when it exists. Otherwise the result stays false,
-            // because &= with a false start cannot become true.
+            // Only the attribute FID is checked when it exists. Otherwise the geometry FID is
+            // checked, and with neither the result is false.
             bool isInDb = false;
 
             //For other FIs both should be null, If only one is set, 
@@ -356,7 +357,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             {
                 if (FIDGeom != null)
                 {
-                    isInDb &= IsInDatabase(geomFeatureClassName, FIDGeom.Value);
+                    isInDb = IsInDatabase(geomFeatureClassName, FIDGeom.Value);
                 }
             }
 
