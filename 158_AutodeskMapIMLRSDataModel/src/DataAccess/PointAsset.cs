@@ -210,9 +210,9 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                 return false;
             }
 
-            // Only classes registered in the Base role of some LRS definition qualify; a point
+            // Only classes registered in the Asset role of some LRS definition qualify; a point
             // class outside every definition is rejected even if its geometry type fits.
-            if (!geomfeatureClass.Connection.LrsDefinitions.GetWithFC(geomfeatureClass, Role.Base).Any())
+            if (!geomfeatureClass.Connection.LrsDefinitions.GetWithFC(geomfeatureClass, Role.Asset).Any())
             {
                 Log.DebugFormat("{0} is not part a lrs definition", geomfeatureClass.Name);
                 return false;
