@@ -68,7 +68,7 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
 
         /// <summary>
         /// The linked segment is written first, inserted or updated depending on whether it exists.
-        /// Its result is not checked before the route itself is saved.
+        /// If that fails, the route itself is not saved and false is returned.
         /// </summary>
         public override bool Update()
         {
@@ -76,11 +76,17 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             {
                 if (!RouteSegment.IsInDatabase())
                 {
-                    RouteSegment.Insert();
+                    if (!RouteSegment.Insert())
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    RouteSegment.Update();
+                    if (!RouteSegment.Update())
+                    {
+                        return false;
+                    }
                 }
             }
 
@@ -108,12 +114,18 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
             if (RouteSegment != null &&
                 !RouteSegment.IsInDatabase())
             {
-                RouteSegment.Insert();
+                if (!RouteSegment.Insert())
+                {
+                    return false;
+                }
             }
             else if (RouteSegment != null &&
                      RouteSegment.Feature.Modified)
             {
-                RouteSegment.Update();
+                if (!RouteSegment.Update())
+                {
+                    return false;
+                }
             }
 
             return base.Insert();
