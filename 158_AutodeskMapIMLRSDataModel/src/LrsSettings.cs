@@ -170,8 +170,8 @@ namespace Autodesk.Map.IM.LRS.DataModel
             else
             {
                 // The user tolerance is built on first use and then kept. A later change of
-                // MeasureRoundTolerance on this instance does not replace it.
-                if (userTolerance == null)
+                // MeasureRoundTolerance on this instance rebuilds it.
+                if (userTolerance == null || userTolerance.Value != this.MeasureRoundTolerance.Value)
                     userTolerance = Tolerance.Create(this.MeasureRoundTolerance.Value);
                 // The returned delegate is bound to the cached Tolerance, so every caller shares
                 // the same instance.
