@@ -582,7 +582,7 @@ namespace Autodesk.iLogic.Core.ForRuleCode
 
             for (int i = 1; i < paths.Count; i++)
             {
-                if (!PathUtilities.IsSubdirectoryOf(paths[i], paths[i - 1]))
+                if (!PathUtilities.IsSubdirectoryOf(paths[i], allPathsC[allPathsC.Count - 1]))
                 {
                     allPathsC.Add(paths[i]);
                 }
