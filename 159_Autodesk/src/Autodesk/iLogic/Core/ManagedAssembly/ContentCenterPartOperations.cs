@@ -72,21 +72,26 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
                 docYetOpen = true;
             }
 
-            // The status decides whether a change is attempted. DifferentFamily and NotCCPart are
-            // returned untouched because a part cannot be moved to another family.
-            CCComparisonStatus result = CheckCCDocStatus(doc, ccData, customNamesAndValues);
-
-            if (result == CCComparisonStatus.DifferentRow || result == CCComparisonStatus.DifferentCustomValues
-                || result == CCComparisonStatus.DifferentCustomValuesIncludingBoolean)
-                ContentCenterPartChanger.ChangePart(doc, result, ccData, customNamesAndValues, _server);
-
-            // Only the reference taken by the Open call above is released, so documents found
-            // already open keep their state.
-            if (docYetOpen)
+            CCComparisonStatus result;
+            try
             {
-                if (doc.Dirty)
+                // The status decides whether a change is attempted. DifferentFamily and NotCCPart are
+                // returned untouched because a part cannot be moved to another family.
+                result = CheckCCDocStatus(doc, ccData, customNamesAndValues);
+
+                if (result == CCComparisonStatus.DifferentRow || result == CCComparisonStatus.DifferentCustomValues
+                    || result == CCComparisonStatus.DifferentCustomValuesIncludingBoolean)
+                    ContentCenterPartChanger.ChangePart(doc, result, ccData, customNamesAndValues, _server);
+
+                if (docYetOpen && doc.Dirty)
                     doc.Save();
-                doc.ReleaseReference();
+            }
+            finally
+            {
+                // Only the reference taken by the Open call above is released, so documents found
+                // already open keep their state.
+                if (docYetOpen)
+                    doc.ReleaseReference();
             }
 
             return result;
@@ -473,13 +478,16 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
             }
             catch {}
 
-            // If int.Parse failed, propId stays 0, but a lookup is still attempted because both
-            // names are non-empty.
-            if (!string.IsNullOrEmpty(setName) && !string.IsNullOrEmpty(propName))
+            // A lookup is attempted only when both names are non-empty and propName is an integer.
+            if (!string.IsNullOrEmpty(setName) && !string.IsNullOrEmpty(propName) && int.TryParse(propName, out propId))
             {
-                //--- Handle properties
-                Property prop = doc.PropertySets[setName].get_ItemByPropId(propId);
-                return new CCExtendedProperty(CCExtendedProperty.ExtendedType.Property, prop);
+                try
+                {
+                    //--- Handle properties
+                    Property prop = doc.PropertySets[setName].get_ItemByPropId(propId);
+                    return new CCExtendedProperty(CCExtendedProperty.ExtendedType.Property, prop);
+                }
+                catch {}
             }
 
             return null;
