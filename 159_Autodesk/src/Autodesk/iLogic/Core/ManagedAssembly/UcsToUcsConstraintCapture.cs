@@ -39,7 +39,7 @@ namespace Autodesk.iLogic.Core.ManagedAssembly
                 if (_nonUcsFlushConstraints.Contains(name))
                     return new PossibleUcsToUcsConstraint(constraint);
 
-                if (_secondaryUcsConstraints.Contains(name))
+                if (_secondaryUcsConstraints.Contains(name) || _primaryUcsConstraints.Contains(name))
                     return null;
 
                 var ucsToUcs = new UcsToUcsConstraint(constraint as FlushConstraint, _assemblyDocument);
