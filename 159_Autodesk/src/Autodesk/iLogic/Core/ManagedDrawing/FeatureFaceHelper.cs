@@ -106,8 +106,8 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
 			case HoleFaceIdentifierEnum.CounterSink:
 				if (holeType == HoleTypeEnum.kCounterSinkHole)
 				    return GetFaceFromList (faces, holeFaceIdentifier, featureName, delegate (Face face) {
-					// The countersink face is searched as a torus surface, not a cone.
-					return face.SurfaceType == SurfaceTypeEnum.kTorusSurface && !IsInFaces (endFaces, face);
+					// The countersink face is searched as a cone surface.
+					return face.SurfaceType == SurfaceTypeEnum.kConeSurface && !IsInFaces (endFaces, face);
 				});
 			    break;
 			case HoleFaceIdentifierEnum.DrillEndSpotCenter:
