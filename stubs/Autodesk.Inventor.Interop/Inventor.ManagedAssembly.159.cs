@@ -38,6 +38,7 @@ namespace Inventor
     public partial interface HoleThreadNotes : IEnumerable { }
     public partial interface LeaderNotes : IEnumerable { }
     public partial interface GeneralNote : DrawingNote { }
+    public partial interface GeneralNotes : IEnumerable { }
     public partial interface DrawingNotes : IEnumerable { }
     public partial interface DrawingDimensions { }
     public partial interface GeneralDimensions : IEnumerable { }
@@ -478,6 +479,7 @@ namespace Inventor
 
     public partial interface DrawingNotes
     {
+        GeneralNotes GeneralNotes { get; }
         LeaderNotes LeaderNotes { get; }
         HoleThreadNotes HoleThreadNotes { get; }
     }

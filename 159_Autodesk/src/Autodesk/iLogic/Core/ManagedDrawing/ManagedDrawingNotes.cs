@@ -32,10 +32,10 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
         {
             get
             {
-                // The general-note wrapper is built without the native collection or parent sheet,
-                // unlike the leader and hole-thread wrappers below.
+                // The general-note wrapper is built with the native collection and parent sheet,
+                // like the leader and hole-thread wrappers below.
                 if (_generalNotes == null)
-                    _generalNotes = new ManagedGeneralNotes();
+                    _generalNotes = new ManagedGeneralNotes(_drawingNotes.GeneralNotes, _parentSheet);
                 return _generalNotes;
             }
         }
