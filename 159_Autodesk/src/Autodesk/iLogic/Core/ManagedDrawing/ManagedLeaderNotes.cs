@@ -121,9 +121,9 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
                     drawingMgd.DeleteManagedEntity(existingEntity, name);
                 }
 
-                // The style object is passed through unchecked here; EnsureStyle validates it only
-                // on the reuse path.
-                nativeLeaderNote = _leaderNotes.Add(leaderPointsCollection, formattedText, dimensionStyle);
+                // The style is resolved and applied by EnsureStyle on both the new and reuse paths.
+                nativeLeaderNote = _leaderNotes.Add(leaderPointsCollection, formattedText, Type.Missing);
+                EnsureStyle(nativeLeaderNote, dimensionStyle);
                 namedEntities.SetName(nativeLeaderNote, name);
                 drawingMgd.DrawingManager.AddedItem(nativeLeaderNote, name);
 
@@ -178,6 +178,10 @@ namespace Autodesk.iLogic.Core.ManagedDrawing
                 if (!node.Position.IsEqualTo(leaderPointAt, _parentSheet.ParentDrawing.PositionTolerance))
                     return false;
             }
+
+            // Fewer free nodes than given points means the geometry differs.
+            if (i != leaderPointsList.Count)
+                return false;
 
             // The note is not reused when the attached entity is not the same
 
