@@ -113,9 +113,16 @@ namespace iLogic
         return false;
       }
 
-      // The cast throws if a parent is not a Document, for example a parameter owned by a
-      // component definition.
-      if (!DocsAreEqual((Document)paramA.Parent, (Document)paramB.Parent, extendedTest))
+      // A parent that is not a Document, for example a parameter owned by a
+      // component definition, makes the parameters unequal.
+      Document docA = paramA.Parent as Document;
+      Document docB = paramB.Parent as Document;
+      if ((docA == null) || (docB == null))
+      {
+        return false;
+      }
+
+      if (!DocsAreEqual(docA, docB, extendedTest))
       {
         // Documents are not equal, this means parameters are not equal.
         return false;
