@@ -550,6 +550,8 @@ namespace iLogic
         public static double BetterUomConvertUnits(
             UnitsOfMeasure uom, double rVal, object inputUnitsSpecifier, object outputUnitsSpecifier)
         {
+            if (double.IsNaN(rVal) || double.IsInfinity(rVal))
+                return uom.ConvertUnits(rVal, inputUnitsSpecifier, outputUnitsSpecifier);
             // Decimal arithmetic keeps the exact factors 2.54, 10 and 30.48 free of binary
             // rounding until the final cast to double.
             if (IsInch(inputUnitsSpecifier) && IsCm(outputUnitsSpecifier))
