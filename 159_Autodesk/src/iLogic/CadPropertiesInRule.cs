@@ -746,8 +746,8 @@ namespace iLogic
 				out Document doc, bool needFactory = false)
         {
 			doc = null;
-			// Here needFactory fills the inTopLevelContext position, and false fills needFactory.
-			ComponentOccurrence compo = FindComponent(componentName, out doc, needFactory, false);
+			// The lookup is done in top-level context, and needFactory selects the document.
+			ComponentOccurrence compo = FindComponent(componentName, out doc, true, needFactory);
 			if (compo == null) return null;
 
 			return InvPropertyInCompo(compo, setName, propName, createCustom, doc);
