@@ -141,9 +141,11 @@ namespace iLogic
                 {
                     // See if the values are correct.
                     StandardThreadInfo sourceInfo = (StandardThreadInfo)threadFeat.ThreadInfo;
-                    // Only the designation is compared, so a call that changes only the type or
-                    // class while keeping the same designation does nothing.
-                    if (sourceInfo.ThreadDesignation == newDes)
+                    // Nothing is changed when the designation matches and any type or class given
+                    // already matches as well.
+                    if ((sourceInfo.ThreadDesignation == newDes)
+                        && (string.IsNullOrEmpty(newType) || (sourceInfo.ThreadType == newType))
+                        && (string.IsNullOrEmpty(newClass) || (sourceInfo.Class == newClass)))
                     {
                         return;
                     }
@@ -163,7 +165,8 @@ namespace iLogic
                 {
                     // See if the values are correct.
                     TaperedThreadInfo sourceInfo = (TaperedThreadInfo)threadFeat.ThreadInfo;
-                    if (sourceInfo.ThreadDesignation == newDes)
+                    if ((sourceInfo.ThreadDesignation == newDes)
+                        && (string.IsNullOrEmpty(newType) || (sourceInfo.ThreadType == newType)))
                     {
                         return;
                     }
@@ -189,7 +192,9 @@ namespace iLogic
                     {
                         // See if the values are correct.
                         HoleTapInfo sourceInfo = (HoleTapInfo)holeFeat.TapInfo;
-                        if (sourceInfo.ThreadDesignation == newDes)
+                        if ((sourceInfo.ThreadDesignation == newDes)
+                            && (string.IsNullOrEmpty(newType) || (sourceInfo.ThreadType == newType))
+                            && (string.IsNullOrEmpty(newClass) || (sourceInfo.Class == newClass)))
                         {
                             return;
                         }
@@ -208,7 +213,8 @@ namespace iLogic
                     {
                         // See if the values are correct.
                         TaperedThreadInfo sourceInfo = (TaperedThreadInfo)holeFeat.TapInfo;
-                        if (sourceInfo.ThreadDesignation == newDes)
+                        if ((sourceInfo.ThreadDesignation == newDes)
+                            && (string.IsNullOrEmpty(newType) || (sourceInfo.ThreadType == newType)))
                         {
                             return;
                         }
