@@ -235,6 +235,7 @@ namespace iLogic
             this.ruleStack.Clear();
             this.triggeringRules.Clear();
             this.InitializeStackLevel();
+            this.RuleRuntimeError = false;
         }
 
         internal bool ContainsRule(ILmiRule rule, Document document)
