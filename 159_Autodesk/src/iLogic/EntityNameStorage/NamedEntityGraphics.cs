@@ -238,7 +238,7 @@ namespace iLogic.EntityNameStorage
         {
             ClientGraphics clientGraphics = m_partDoc.ComponentDefinition.ClientGraphicsCollection[NamedEntityGraphicsID];
             GraphicsDataSets graphicsDataSets = m_partDoc.GraphicsDataSetsCollection[NamedEntityGraphicsID];
-            foreach (GraphicsNode graphicsNode in clientGraphics)
+            foreach (GraphicsNode graphicsNode in clientGraphics.Cast<GraphicsNode>().ToList())
                 DeleteGraphicsNode(graphicsNode, graphicsDataSets);
         }
 
