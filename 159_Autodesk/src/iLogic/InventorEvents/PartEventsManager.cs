@@ -27,6 +27,9 @@ namespace iLogic.InventorEvents
 			if (partDoc == null)
 				return;
 
+            if (m_docEventsList.TryGetValue(oDoc, out var oldEv))
+                oldEv.RemoveHandlers();
+
             var ev = new MyPartEvents(partDoc);
 
             // Assigning by index replaces any earlier entry for the same document instead of
