@@ -40,6 +40,10 @@ namespace iLogic.InventorEvents
         private bool _closeDocumentHandlerAdded;
         private bool _closeDocumentHandlerEnabled;
 
+        // Internal names of documents being closed, keyed by full document name, so the after-close
+        // can drop security bookkeeping without touching the closed document.
+        private readonly Dictionary<string, string> _closingInternalNames = new Dictionary<string, string>();
+
         // We need the template name during the after new.  Keep track with a stack (recursion can
         // result from this - ex: making a drawing from AEsembly).
         private readonly Stack<string> _templateNameStack = new Stack<string>();
@@ -403,6 +407,7 @@ namespace iLogic.InventorEvents
 
             if (BeforeOrAfter == EventTimingEnum.kBefore)
             {
+                _closingInternalNames[FullDocumentName ?? string.Empty] = ((Document)DocumentObject).InternalName;
                 m_eventsConnector.OnCloseDocumentBefore(DocumentObject);
 
                 // Run RUI rules on DocumentClose.
@@ -455,11 +460,17 @@ namespace iLogic.InventorEvents
                 m_eventsConnector.OnCloseDocumentAfter();
                 // Security bookkeeping is dropped only after the close has completed; an aborted
                 // close keeps it.
-                NewDocumentManager.RemoveDocument(((Document)DocumentObject).InternalName);
+                string internalName;
+                if (_closingInternalNames.TryGetValue(FullDocumentName ?? string.Empty, out internalName))
+                {
+                    _closingInternalNames.Remove(FullDocumentName ?? string.Empty);
+                    NewDocumentManager.RemoveDocument(internalName);
+                }
             }
             else
             {
                 // Any timing other than before or after is treated as an aborted close.
+                _closingInternalNames.Remove(FullDocumentName ?? string.Empty);
                 m_eventsConnector.OnCloseDocumentAbort();
             }
         }
