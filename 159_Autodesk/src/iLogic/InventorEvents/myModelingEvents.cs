@@ -59,8 +59,8 @@ namespace iLogic.InventorEvents
             {
                 if (nameChange)
                 {
-                    // Assumes the first context entry holds the new name.
-                    var newName = Context[1] as string;
+                    // The context entry named "Name" holds the new name.
+                    var newName = Context["Name"] as string;
 
                     // Doing a rename.
                     var visitor = new RuleVisitorElemRename(iLogicCentral.Instance, Parameter, string.Empty, newName);
