@@ -389,14 +389,16 @@ namespace iLogic
          // The pattern parents can exist in parent-child relationship, so some cases
          // we have to run recursively with deleting all top patterns which are in the list
 
+         HashSet<InvAPI.AttributeSet> deletedSets = new HashSet<InvAPI.AttributeSet>();
          int patternDeleted;
          do
          {
             patternDeleted = 0;
             foreach (InvAPI.AttributeSet attSet in attSetList)
             {
-               if (UnmanagePatternItem(assyDoc, attSet))
+               if (false == deletedSets.Contains(attSet) && UnmanagePatternItem(assyDoc, attSet))
                {
+                  deletedSets.Add(attSet);
                   ++patternDeleted;
                }
             }
