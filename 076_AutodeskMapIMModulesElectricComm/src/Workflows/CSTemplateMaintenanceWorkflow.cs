@@ -373,6 +373,7 @@ namespace Autodesk.Map.IM.Modules.Electric.Common.Workflows
                     this.ElectricHelper.ShowMessageBox(
                         string.Format(Properties.Resources.ErrorMessage_CurrentWorkflowCannotWorkInLiveJobState,
                             errorMessage), MessageBoxIcon.Warning);
+                    this.OnPreWorkflowFinished(WorkflowResult.Failed, true);
                     return;
                 }
             }
