@@ -93,8 +93,8 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             this.sweepAngle = sweepAngle;
             this.style = style;
             int arcEndAngle =( startAngle + sweepAngle) % 360; // end angle of the arc
-            this.startClock =startAngle+90>360? (startAngle-270)/30: (startAngle + 90) / 30;
-            this.endClock = arcEndAngle + 90 > 360 ? (arcEndAngle - 270) / 30 : (arcEndAngle + 90) / 30;
+            this.startClock =startAngle+90>=390? (startAngle-270)/30: (startAngle + 90) / 30;
+            this.endClock = arcEndAngle + 90 >= 390 ? (arcEndAngle - 270) / 30 : (arcEndAngle + 90) / 30;
 
             this.Size = new Size(this.diameter + this.regionWidth, this.diameter + this.regionWidth);
             this.SetCrackArc(this.regionWidth, 0);

@@ -107,7 +107,7 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Forms
             // Angle runs clockwise from the 3 o'clock direction, so adding 90 measures from 12
             // o'clock. For example, 0 gives 3, 90 gives 6, 270 gives 12 and 300 gives 1. Integer
             // division truncates, so 45 gives 4.
-            clock = angle + 90 > 360 ? ((angle - 270) / 30) : ((angle + 90) / 30);//顺时针方向计算
+            clock = angle + 90 >= 390 ? ((angle - 270) / 30) : ((angle + 90) / 30);//顺时针方向计算
             // Arrow style has no outer half, so its hit area stops at the middle. The other styles
             // reach 5 px past the outer head.
             int additionLength = (style == LongitudinalObservationStyle.Arrow) ? length / 2 + 5 : length + 10;//判断是否是箭头型的
