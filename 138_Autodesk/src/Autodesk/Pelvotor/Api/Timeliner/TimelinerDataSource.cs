@@ -465,9 +465,8 @@ namespace Autodesk.Pelvotor.Api.Timeliner
 
     private unsafe Int32 GetCsvNumRows() 
     { 
-      // This getter calls RuntimeChecks with false, the write-access form, so even reading the row
-      // count is checked as a modification.
-      NativeHandleImpl.RuntimeChecks(this, false);
+      // This is a read access, so the getter also works on read-only data sources.
+      NativeHandleImpl.RuntimeChecks(this, true);
       Int32 _ret_val_ = Module1.zn( GetNativePtr() ); 
       GC.KeepAlive( this );
       return _ret_val_; 
