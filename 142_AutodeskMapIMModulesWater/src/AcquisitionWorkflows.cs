@@ -403,7 +403,7 @@ namespace Autodesk.Map.IM.Modules.Water
       {
         preselectedFClass = Document.Connection.FeatureClasses[fcNameOrNull];
       }
-      if (preselectedFClass != null && preselectedFClass.Type == FeatureClassType.ElectricalPoint)
+      if (preselectedFClass != null && preselectedFClass.Type == FeatureClassType.Point)
       {
         ChooseFeatureClassData fClassData = new ChooseFeatureClassData(WorkflowSupport, "chooseFClassData", pointClasses, false,
           "Autodesk.Map.IM.Modules.Water", "LastFClassCreateNetPoint");
