@@ -304,11 +304,11 @@ namespace Autodesk.Map.IM.LRS.DataModel.DataAccess
                     ret |= FeatureClass.InsertFeature(ref theFeature);
                 }
 
-                // Skipped when the link already exists. The result stays true even if the link
-                // insert fails, because it is OR-ed in.
+                // Skipped when the link already exists. A failed link insert rolls back the
+                // whole insert.
                 if (ret && !AxisSegment.IsInDatabase())
                 {
-                    ret |= AxisSegment.Insert();
+                    ret &= AxisSegment.Insert();
                 }
 
                 if (ret)
