@@ -21,9 +21,11 @@ namespace iLogic.InventorEvents
             if (!EventsRuleRunner.HasRulesForEvent(DocumentObject, InventorEventCode.AfterAnyiPropertyChange))
                 return;
             Document doc = (Document)DocumentObject;
+            if (m_docEventsList.TryGetValue(doc, out var oldEvents))
+                oldEvents.RemoveHandlers();
             myDocumentEvents docEvents = new myDocumentEvents(doc);
-			// Indexer assignment replaces any existing entry for the document; the replaced
-			// handler object is not detached here.
+			// Indexer assignment replaces any existing entry for the document, whose handlers
+			// were removed above.
 			m_docEventsList[doc] = docEvents;
 		}
 
