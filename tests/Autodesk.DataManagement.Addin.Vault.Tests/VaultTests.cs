@@ -86,6 +86,23 @@ public class VaultTests
     }
 
     [Fact]
+    public void FileBackupKeepsTheBackupBesideTheFile()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(folder);
+        string path = Path.Combine(folder, "a.dwg");
+        System.IO.File.WriteAllText(path, "original");
+
+        var backup = new FileBackup(path);
+        string[] kept = Directory.GetFiles(folder);
+        backup.Restore();
+
+        Assert.Single(kept);
+        Assert.Equal("original", System.IO.File.ReadAllText(path));
+        Directory.Delete(folder, true);
+    }
+
+    [Fact]
     public void EditionsInheritFeaturesAndNames()
     {
         var professional = new ProfessionalServer();

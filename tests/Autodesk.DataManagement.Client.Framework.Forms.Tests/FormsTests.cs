@@ -62,6 +62,28 @@ namespace Autodesk.DataManagement.Client.Framework.Forms.Tests
             Assert.Throws<Exception>(() => Library.PromptService.RegisterPrompt(prompt));
         }
 
+        [Fact]
+        public void PromptService_ResetConfigurationsResetsTheStoredConfiguration()
+        {
+            PromptDefinition prompt = NewPrompt(PromptStyle.YesNo, PromptAnswer.No);
+            Library.PromptService.SetConfiguration(prompt, new PromptConfiguration(PromptAnswer.Yes, PromptInstruction.PromptNever));
+
+            Library.PromptService.ResetConfigurations(false);
+
+            Assert.Equal(PromptInstruction.PromptAlways, Library.PromptService.GetConfiguration(prompt).PromptInstruction);
+        }
+
+        [Fact]
+        public void PromptConfiguration_CommitKeepsAnUneditedOncePerSessionPrompt()
+        {
+            PromptDefinition prompt = NewPrompt(PromptStyle.YesNo, PromptAnswer.No);
+            Library.PromptService.SetConfiguration(prompt, new PromptConfiguration(PromptAnswer.Yes, PromptInstruction.PromptOncePerSession));
+
+            new PromptConfigurationViewModel().Commit();
+
+            Assert.Equal(PromptInstruction.PromptOncePerSession, Library.PromptService.GetConfiguration(prompt).PromptInstruction);
+        }
+
         [Theory]
         [InlineData(PromptStyle.OkCancel, PromptAnswer.Cancel)]
         [InlineData(PromptStyle.MultiYesNoOnly, PromptAnswer.NoToAll)]

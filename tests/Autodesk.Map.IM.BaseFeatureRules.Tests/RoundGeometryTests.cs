@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Autodesk.Map.IM.BaseFeatureRules.Tests
 {
-    /// <summary>The rounding rule on a feature of a point class POLE of an SQLite model the test makes.</summary>
+    /// <summary>The rounding and area truncating rules on a feature of a point class POLE of an SQLite model the test makes.</summary>
     public class RoundGeometryTests : IDisposable
     {
         private readonly SqliteFile file = SqliteFile.CreateNew();
@@ -48,7 +48,7 @@ namespace Autodesk.Map.IM.BaseFeatureRules.Tests
             Table(schema, "TB_TOPIC", new[] { "NAME", "CAPTION" }, new[] { "TOPIC_ID" });
             Table(schema, "TB_INFO", new[] { "PARAM", "VALUE_CHAR", "COMMENTARY" }, new[] { "VALUE_NUMBER" });
             Table(schema, "TB_UNIT_TYPE", new[] { "NAME", "CAPTION" }, new[] { "EXP_LENGTH", "EXP_MASS", "EXP_TIME", "EXP_ELECTRICCURRENT", "EXP_TEMPERATURE", "EXP_LUMINOUSINTENSITY", "EXP_SUBSTANCEAMOUNT", "ID_MAJOR_UNIT", "ID_MINOR_UNIT" });
-            Table(schema, "POLE", new[] { "NAME" }, new string[0], "FID");
+            Table(schema, "POLE", new[] { "NAME" }, new[] { "AREA", "AREA_NOMINAL" }, "FID");
             Execute("insert into TB_TOPIC (ID, NAME, CAPTION) values (1, 'Poles', 'Poles')");
             Execute("insert into TB_DICTIONARY values (7, 'POLE', 'Pole', 'P', 'N', 'P', 0, 1, 0, 1, 0, 0, 0, 0, 100, 100, 0, 0.001, 2, 0, 0, 0, 7)");
             SetConnection("_featureClasses", typeof(FeatureClasses));
@@ -108,6 +108,21 @@ namespace Autodesk.Map.IM.BaseFeatureRules.Tests
             Assert.Equal(1.23456, ((Point)original).X, 9);
             // a feature the rule did not see has no original geometry
             Assert.False(RoundGeometry.TryGetOriginalGeometry(new FeatureCancelEventArgs(pole), out original));
+        }
+
+        [Fact]
+        public void TheTruncateAreaRuleCutsTheNominalAreaInsteadOfRoundingIt()
+        {
+            var handler = new Handler(null, Guid.Empty);
+            handler.LoadPlugIns(FeatureRulePlugInHandler.PlugInName);
+            var rules = Assert.IsType<TruncatedPolygonArea>(handler.LoadedPlugIns.Single(p => p.ClassName == nameof(TruncatedPolygonArea)).CreateInstance());
+            FeatureRuleDef def = rules.GetAllRules().Single(d => d.FixedRuleDefId == 23);
+
+            Feature pole = connection.FeatureClasses["POLE"].CreateFeature(-1);
+            pole.Attributes["AREA"].Value = 12.78;
+            def.InvokeBeforeInsertUpdate(new[] { new FeatureCancelEventArgs(pole) }, "1");
+
+            Assert.Equal(12.7, pole.Attributes["AREA_NOMINAL"].ValueDouble, 9);
         }
     }
 }

@@ -94,6 +94,14 @@ namespace Autodesk.Map.IM.Collections.Tests
         }
 
         [Fact]
+        public void CollectingArrayKeepsEveryValueItIsCreatedWith()
+        {
+            int[] values = CollectingArrayManipulator<int>.Instance.CreateContainer(Int32EqualityComparer.Instance, new[] { 4, 2, 4 });
+
+            Assert.Equal(new[] { 4, 2, 4 }, values);
+        }
+
+        [Fact]
         public void MultiHashMapCollectsTheValuesOfAKey()
         {
             var map = new MultiHashMap<string, int, Generic.HashSet<int>>(

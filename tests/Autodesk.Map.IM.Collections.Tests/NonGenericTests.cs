@@ -45,5 +45,27 @@ namespace Autodesk.Map.IM.Collections.Tests
             Assert.False(ints.Contains(-7));
             Assert.Equal(99, ints[-99]);
         }
+
+        [Fact]
+        public void NewElementsKeepsARepeatedNewItemOnce()
+        {
+            var set = new HashSet();
+            set.Add("a");
+
+            HashSet added = set.NewElements(new object[] { "b", "a", "b" });
+
+            Assert.Equal(new object[] { "b" }, added.Cast<object>().ToArray());
+        }
+
+        [Fact]
+        public void NodesCopyToAnArrayAsTheyAreEnumerated()
+        {
+            var list = new LinkedList(new object[] { "x", "y" });
+
+            var copy = new ArrayList(list.Nodes);
+
+            Assert.Equal(list.Nodes.Cast<object>().ToArray(), copy.ToArray());
+            Assert.Same(list.Head, copy[0]);
+        }
     }
 }

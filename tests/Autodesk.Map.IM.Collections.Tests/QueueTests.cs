@@ -57,6 +57,20 @@ namespace Autodesk.Map.IM.Collections.Tests
         }
 
         [Fact]
+        public void MovingUpNextToTheLowestPriorityKeepsTheOrder()
+        {
+            var a = new Item("a", null);
+            var b = new Item("b", null);
+            var items = new PrioritizedCollection<Item> { a, b };
+
+            Assert.True(items.MoveUp(b));
+            Assert.True(items.MoveUp(a));
+
+            Assert.Equal(new[] { "a", "b" }, items.Select(i => i.Name));
+            Assert.True(a.Priority < b.Priority);
+        }
+
+        [Fact]
         public void DequeServesBothEnds()
         {
             var deque = new Deque<int>();

@@ -121,4 +121,34 @@ public class FdoDbConnectionTests : IDisposable
         other.ConnectionString = "Provider=OSGeo.SQLite;File=" + file + ".missing";
         Assert.Throws<AdoNetWrapperException>(() => other.Open());
     }
+
+    [Fact]
+    public void AConnectionStringEndingWithASeparatorOpens()
+    {
+        var other = new CommonDbProviderFactory().CreateAppropriateConnection();
+        other.ConnectionString = "Provider=OSGeo.SQLite.4.2;File=" + file + ";";
+        other.Open();
+        Assert.Equal(ConnectionState.Open, other.State);
+        other.Dispose();
+    }
+
+    [Fact]
+    public void ATransactionBegunAfterReopeningRollsBack()
+    {
+        connection.BeginTransaction();
+        connection.Close();
+        connection.Open();
+
+        using (var transaction = connection.BeginTransaction())
+        {
+            Execute("INSERT INTO ROADS (ID, NAME) VALUES (3, 'c')");
+            transaction.Rollback();
+        }
+
+        using (IDbCommand command = connection.CreateCommand())
+        {
+            command.CommandText = "SELECT COUNT(*) FROM ROADS";
+            Assert.Equal(0L, Convert.ToInt64(command.ExecuteScalar()));
+        }
+    }
 }

@@ -93,5 +93,27 @@ namespace Autodesk.Map.IM.Forms.Report.Tests
                 System.IO.File.Delete(file);
             }
         }
+
+        [Fact]
+        public void LoadAllImportsChartRowsForTheirNewControl()
+        {
+            tools.Execute("create table TB_RPT_REPORT (ID integer primary key, NAME varchar(50), CAPTION varchar(50))");
+            tools.Execute("create table TB_RPT_CONTROL (ID integer primary key, ZONE_ID integer)");
+            tools.Execute("create table TB_RPT_CHART (ID integer primary key, CONTROL_ID integer, TEMPLATE_DATA varchar(50))");
+            tools.Execute("insert into TB_RPT_CONTROL (ID, ZONE_ID) values (5, 0)");
+            var dataSet = new System.Data.DataSet();
+            foreach (var table in new[] { "TB_RPT_REPORT:ID,NAME:1,R", "TB_RPT_CONTROL:ID,ZONE_ID:1,0", "TB_RPT_CHART:ID,CONTROL_ID,TEMPLATE_DATA:1,1,bars" })
+            {
+                var parts = table.Split(':');
+                var dataTable = dataSet.Tables.Add(parts[0]);
+                foreach (var column in parts[1].Split(','))
+                    dataTable.Columns.Add(column);
+                dataTable.Rows.Add(parts[2].Split(','));
+            }
+
+            new XmlExchange(connection).LoadAll(dataSet);
+
+            Assert.Equal("bars", tools.StrValue("select TEMPLATE_DATA from TB_RPT_CHART where CONTROL_ID = 6"));
+        }
     }
 }

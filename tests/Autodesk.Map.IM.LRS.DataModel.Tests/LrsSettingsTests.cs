@@ -41,5 +41,16 @@ namespace Autodesk.Map.IM.LRS.DataModel.Tests
             Assert.Equal(12.5, settings.FunctionToRound(0.01)(12.3456), 9);
             Assert.Equal(12.0, settings.FunctionToRound(0.001)(12.2), 9);
         }
+
+        [Fact]
+        public void AChangedMeasureToleranceIsUsedOnTheNextRounding()
+        {
+            var settings = new LrsSettings { MeasureRoundTolerance = 0.5 };
+            Assert.Equal(12.5, settings.FunctionToRound(0.01)(12.3456), 9);
+
+            settings.MeasureRoundTolerance = 0.1;
+
+            Assert.Equal(12.3, settings.FunctionToRound(0.01)(12.3456), 9);
+        }
     }
 }

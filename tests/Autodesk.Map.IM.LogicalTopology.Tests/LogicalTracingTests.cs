@@ -100,5 +100,59 @@ namespace Autodesk.Map.IM.LogicalTopology.Tests
         {
             Assert.Equal(reversed, OnlineLink.Reversed(flow));
         }
+
+        [Fact]
+        public void AllThreeFlowsTogetherMatchEveryLink()
+        {
+            object[] args = { new[] { Flow.Forward, Flow.Backward, Flow.Both }, null, null };
+            typeof(Analysis.GlobalErrorFinder).GetMethod("BuildFlowConditions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            Assert.Equal("1 = 1", args[1]);
+            Assert.Equal("1 = 1", args[2]);
+        }
+
+        /// <summary>Point 1 (class 1) - line 5 (class 2) - point 2 (class 1), joined by links 20 and 21.</summary>
+        private sealed class PointLineReader : IDbReader
+        {
+            private static readonly long[][] Rows = { new long[] { 20, 1, 5 }, new long[] { 21, 5, 2 } };
+            public int BestReadingSize => 1;
+            public Data.Doc.Topologies.LogicalTopology Topology => null;
+
+            public void ReadAndAddBaseFeaturesWithTracingLinks(ICollection<long> fids, TopologyData data)
+            {
+                foreach (long fid in fids)
+                {
+                    var links = new List<ITracingLink>();
+                    foreach (long[] row in Rows.Where(r => r[1] == fid || r[2] == fid))
+                    {
+                        if (!data.TryGetCachedTracingLink(row[0], out TracingLink link))
+                            data.Add(link = new TracingLink(row[0], row[1], row[2], data));
+                        links.Add(link);
+                    }
+                    data.Add(fid, new BaseFeature(fid, fid == 5 ? 2 : 1, 1.0, false, links, data));
+                }
+            }
+
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void SpanningTreeLeavesOutStopPointsUnlessAskedFor()
+        {
+            var data = new TopologyData(new PointLineReader());
+            data.TemporaryStopIdStates.Add(2, TemporaryStopType.IsStopItem);
+            var comparer = Collections.Generic.EqualityComparers.Int64EqualityComparer.Instance;
+            var points = new Collections.Generic.HashSet<long>(comparer) { 1 };
+            var lines = new Collections.Generic.HashSet<long>(comparer) { 2 };
+            var tree = (LogicalTopologyPrimSpanningTree)System.Activator.CreateInstance(typeof(LogicalTopologyPrimSpanningTree),
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { points, lines }, null);
+
+            foreach (bool includeStops in new[] { false, true })
+            {
+                Assert.True(tree.Trace(new ITopologyItem[] { data.GetBaseFeature(1) }, null, Direction.Both, includeStops, out TracingResult result));
+                var nodes = new SortedSet<long>();
+                Collect(result, nodes);
+                Assert.Equal(includeStops, nodes.Contains(2));
+            }
+        }
     }
 }

@@ -42,5 +42,21 @@ namespace Autodesk.Map.IM.Modules.WasteWater.Tests
             // frame and counter references keep no time code
             Assert.Equal("00000000", helper.EncodeTime(85.48, API.VideoReference.Frame, 25));
         }
+
+        [Fact]
+        public void AnObservationJustPastTwelveOClockIsAtTwelve()
+        {
+            // the angle runs clockwise from 3 o'clock: 285 lies halfway between 12 (270) and 1 (300)
+            using (var point = new PointObservationControl())
+            using (var longitudinal = new LongitudinalObservationControl())
+            {
+                point.SetParams(new System.Drawing.Point(20, 20), 100, 285);
+                Assert.Equal(12, point.Clock);
+                point.SetParams(new System.Drawing.Point(20, 20), 100, 300);
+                Assert.Equal(1, point.Clock);
+                longitudinal.SetParams(new System.Drawing.Point(20, 20), 100, 285, 30, LongitudinalObservationControl.LongitudinalObservationStyle.Normal);
+                Assert.Equal(12, longitudinal.Clock);
+            }
+        }
     }
 }

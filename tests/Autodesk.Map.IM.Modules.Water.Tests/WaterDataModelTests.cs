@@ -108,6 +108,17 @@ namespace Autodesk.Map.IM.Modules.Water.Tests
         }
 
         [Fact]
+        public void TheControlLineRuleOrderStep_OnADocumentWithoutControlLines_DoesNothing()
+        {
+            // a document with the water line class WA_LINE but no control line class WA_C_LINE
+            MakeLineAndLabel(2);
+            var step = new Version10018();
+            step.Init(connection, null, null);
+            step.UpdateStructure();
+            Assert.Null(connection.FeatureClasses["WA_C_LINE"]);
+        }
+
+        [Fact]
         public void TheSearchTemplateStep_OnADocumentWithoutTheWaterTopology_Stops()
         {
             var plugIn = Assert.IsType<WaterUpdatePlugIn>(UpdatePlugInHandler.GetUpdatePlugIns(connection, Guid.Empty, null, p => p is WaterUpdatePlugIn, e => true).Single());

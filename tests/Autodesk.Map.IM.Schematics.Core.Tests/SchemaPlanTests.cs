@@ -205,5 +205,20 @@ namespace Autodesk.Map.IM.Schematics.Core.Tests
             Assert.False(plans.Contains("East"));
             Assert.Equal(0L, Convert.ToInt64(Scalar("select count(*) from TB_SCHEMA_PLAN")));
         }
+
+        [Fact]
+        public void ANewSettingIsFoundByItsKeyOnceSaved()
+        {
+            SchemaPlan plan = NewPlan("West", SchemaTypes.Orthogonal);
+            var settings = new SchemaSettingList<SchemaSetting>(plan);
+            var setting = new SchemaSetting(settings, SchemaTypes.Orthogonal) { New = true };
+            setting.Key = "Spacing";
+            setting.Caption = "Spacing";
+
+            settings.Add(setting);
+
+            Assert.True(settings.TryGetValue("Spacing", out var found));
+            Assert.Same(setting, found);
+        }
     }
 }

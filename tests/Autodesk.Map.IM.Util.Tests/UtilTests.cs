@@ -100,5 +100,22 @@ namespace Autodesk.Map.IM.Util.Tests
                 Assert.Equal(1, wizard.PageCount);
             }
         }
+
+        private sealed class PlainWizard : WizardForm
+        {
+            public void Next() => StepForward();
+        }
+
+        [Fact]
+        public void Wizard_MadeWithoutArgumentsStepsForward()
+        {
+            using (var wizard = new PlainWizard())
+            {
+                var steps = new List<int>();
+                wizard.CurrentStepChanged += (sender, e) => steps.Add(e.Step);
+                wizard.Next();
+                Assert.Equal(new[] { 1 }, steps);
+            }
+        }
     }
 }

@@ -1,6 +1,10 @@
 using System.Collections;
+using System.Collections.Specialized;
 using System.IO;
+using System.Reflection;
 using Autodesk.MisaLor.Studio.Load;
+using Autodesk.MisaLor.Studio.MdfModel;
+using Autodesk.MisaLor.Studio.Site;
 using Xunit;
 
 namespace Autodesk.MisaLor.Studio.Dwg.Load.Tests
@@ -33,6 +37,28 @@ namespace Autodesk.MisaLor.Studio.Dwg.Load.Tests
             }
             Assert.Empty(loader.ResourceIds);
             Assert.Empty(((DwgFileComponent)loader.FileComponents[0]).Layers);
+        }
+
+        [Fact]
+        public void WithLayerGenerationOffTheDrawingsMapIsWrittenWithoutLayers()
+        {
+            DwgLoadProcedure loader = new DwgLoadProcedure();
+            loader.GenerateLayers = false;
+            string package = Path.GetTempFileName();
+            try
+            {
+                // the map step of Execute for a drawing, with the (empty) list of layers it wrote
+                PackageWriter writer = new PackageWriter(package, "town");
+                typeof(DwgLoadProcedure).GetField("m_tmpFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(loader, Path.GetTempPath());
+                typeof(DwgLoadProcedure).GetMethod("WriteMapDefinition", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(loader, new object[] { new StringCollection(), "town", new MdfBox2D(0, 0, 10, 10), writer });
+                writer.Close();
+                Assert.True(new FileInfo(package).Length > 0);
+            }
+            finally
+            {
+                File.Delete(package);
+            }
         }
 
         [Fact]

@@ -54,5 +54,15 @@ namespace Autodesk.Pelvotor.Api.Timeliner.Tests
             Assert.Throws<ArgumentNullException>(() => source.SetUserFieldByIndex(12, null));
             Assert.Throws<ArgumentNullException>(() => source.TaskTypeField = null);
         }
+
+        [Fact]
+        public void AReadOnlyDataSourceStillReadsItsCsvRowCount()
+        {
+            var init = new NativeHandleInit(NativeMethods.DataSourceNew(), NativeHandleOwnership.eEXTERNAL, null);
+            var source = (TimelinerDataSource)TimelinerDataSource.InternalFactory(ref init);
+
+            Assert.True(source.IsReadOnly);
+            Assert.Equal(0, source.CsvNumberOfRows);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Autodesk.Windows.Forms.RichTextEditor;
 using Xunit;
 
@@ -44,6 +46,50 @@ public class RichTextEditorTests
         using (var editor = new RichTextEditor())
         {
             Assert.Equal("", editor.MText);
+        }
+    }
+
+    [Fact]
+    public void AnAbsoluteHeightIsScaledToPoints()
+    {
+        using (var editor = new RichTextEditor())
+        {
+            // the default scale 140 makes height 0.1 a 14 pt font, \fs28 in half-points
+            editor.MText = @"\H0.1;Big";
+            Assert.Matches(@"\\fs28\D", editor.RTFText);
+        }
+    }
+
+    [Fact]
+    public void AnUnderlineCodeAppliesToTheAccentedLetterAfterIt()
+    {
+        using (var editor = new RichTextEditor())
+        {
+            editor.MText = "\\L\u00e9";
+            Assert.Contains(@"\ul", editor.RTFText);
+        }
+    }
+
+    [Fact]
+    public void HeightFactorsUseAPointUnderACommaCulture()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            using (var editor = new RichTextEditor())
+            {
+                // 8 pt is \fs16; 2.5 times that is \fs40
+                editor.MText = @"\H2.5x;A";
+                Assert.Matches(@"\\fs40\D", editor.RTFText);
+
+                editor.RTFText = @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\f0\fs20 Hello}";
+                Assert.Matches(@"\\H\d+(\.\d+)?x;", editor.MText);
+            }
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
         }
     }
 

@@ -118,6 +118,41 @@ namespace Autodesk.iLogic.Core.Tests
         }
 
         [Fact]
+        public void APartOpenedAgainListensToItsBodyChangesOnce()
+        {
+            ListRuleForEvent(InventorEventCode.PartBodyChanged, "OnBody", "Width = 5\r\n");
+
+            Open();
+            Open();
+
+            Assert.Single(_events.Handler<PartEventsSink_OnSurfaceBodyChangedEventHandler>("OnSurfaceBodyChanged").GetInvocationList());
+        }
+
+        [Fact]
+        public void ADocumentOpenedAgainListensToItsPropertyChangesOnce()
+        {
+            ListRuleForEvent(InventorEventCode.AfterAnyiPropertyChange, "OnProps", "Width = 10\r\n");
+
+            Open();
+            Open();
+
+            Assert.Single(_events.Handler<DocumentEventsSink_OnChangeEventHandler>("OnChange").GetInvocationList());
+        }
+
+        [Fact]
+        public void AfterTheCloseTheNewDocumentsTemplateIsForgottenThoughTheDocumentIsGone()
+        {
+            Security.NewDocumentManager.AddDocument(_part.InternalName, Path.Combine(_folder, "Standard.ipt"));
+
+            // At the after timing the host hands no document: it is closed.
+            var close = _events.Handler<ApplicationEventsSink_OnCloseDocumentEventHandler>("OnCloseDocument");
+            close(_part, _part.FullDocumentName, EventTimingEnum.kBefore, null, out HandlingCodeEnum _);
+            close(null, _part.FullDocumentName, EventTimingEnum.kAfter, null, out HandlingCodeEnum _);
+
+            Assert.False(Security.NewDocumentManager.TryGetTemplateFileInfo(_part.InternalName, out _));
+        }
+
+        [Fact]
         public void GlobalRulesRunForEveryPartUnlessRulesOnEventsAreOff()
         {
             File.WriteAllText(Path.Combine(_folder, "Widen.iLogicVb"), "Width = 7\r\n");

@@ -114,6 +114,24 @@ namespace Autodesk.iLogic.Core.Tests
         }
 
         [Fact]
+        public void RenameTakesTheNewNameFromTheNameEntryWhereverItStands()
+        {
+            Add("Double", "Width = Width * 2\r\n");
+            var glue = new RecordingGlue();
+            iLogicCentral.Instance.UiBuilderGlue = glue;
+            var entries = new[] { "Value", "Name" };
+            var names = HostObject.Create<NameValueMapNames>((name, args) => name == "get_Item" ? entries[(int)args[0] - 1] : throw new NotSupportedException(name));
+            var context = HostObject.Create<NameValueMap>((name, args) =>
+                name == "get_Count" ? 2 : name == "get_Name" ? (object)names
+                : name == "get_Item" ? (Equals(args[0], "Name") || Equals(args[0], 2) ? "Breadth" : (object)4.0) : throw new NotSupportedException(name));
+
+            RaiseParameterChange(EventTimingEnum.kBefore, context);
+
+            Assert.Equal("Breadth = Breadth * 2\r\n", new DocumentRuleList(_part).GetRuleByName("Double").RuleText);
+            Assert.Equal("Width>Breadth", glue.Renamed);
+        }
+
+        [Fact]
         public void DeletedParameterLeavesTheRulesParameterLists()
         {
             RuleInDocument rule = Add("Double", "Width = Width * 2\r\n");

@@ -101,5 +101,44 @@ namespace Autodesk.iLogic.Core.Tests
             Assert.False(single.IsUcsToUcs);
             Assert.Same(constraints[3], single.Constraint);
         }
+
+        [Fact]
+        public void GroupMetFirstThroughItsXzFlushIsNotCapturedAgainThroughItsXyFlush()
+        {
+            WorkPlane[] origin = { Plane("YZ Plane"), Plane("XZ Plane"), Plane("XY Plane") };
+            WorkPlane ucsXy = Plane("Ucs1:XY Plane"), ucsXz = Plane("Ucs1:XZ Plane"), ucsYz = Plane("Ucs1:YZ Plane");
+            var ucs = HostObject.Create<UserCoordinateSystem>((name, args) =>
+                name == "get_Name" ? "Ucs1" : name == "get_XYPlane" ? ucsXy : name == "get_XZPlane" ? ucsXz
+                : name == "get_YZPlane" ? (object)ucsYz : throw new NotSupportedException(name));
+            var ucsList = HostObject.Create<UserCoordinateSystems>((name, args) =>
+                name == "GetEnumerator" ? new[] { ucs }.GetEnumerator() : throw new NotSupportedException(name));
+            var partDefinition = HostObject.Create<PartComponentDefinition>((name, args) =>
+                name == "get_UserCoordinateSystems" ? ucsList : throw new NotSupportedException(name));
+            ComponentOccurrence plate = HostObject.Create<ComponentOccurrence>((name, args) =>
+                name == "get_Definition" ? partDefinition : throw new NotSupportedException(name));
+            AssemblyConstraint[] constraints =
+            {
+                Flush("Flush:1", ProxyOf(ucsXy, () => plate), origin[2]),
+                Flush("Flush:2", ProxyOf(ucsXz, () => plate), origin[1]),
+                Flush("Flush:3", ProxyOf(ucsYz, () => plate), origin[0]),
+            };
+            var workPlanes = HostObject.Create<WorkPlanes>((name, args) =>
+                name == "get_Item" ? origin[(int)args[0] - 1] : throw new NotSupportedException(name));
+            var constraintList = HostObject.Create<AssemblyConstraints>((name, args) =>
+                name == "GetEnumerator" ? constraints.GetEnumerator()
+                : name == "get_Item" ? (object)constraints.First(c => c.Name == (string)args[0]) : throw new NotSupportedException(name));
+            var noJoints = HostObject.Create<AssemblyJoints>((name, args) =>
+                name == "GetEnumerator" ? new object[0].GetEnumerator() : throw new NotSupportedException(name));
+            var definition = HostObject.Create<AssemblyComponentDefinition>((name, args) =>
+                name == "get_WorkPlanes" ? workPlanes : name == "get_Constraints" ? constraintList
+                : name == "get_Joints" ? (object)noJoints : throw new NotSupportedException(name));
+            var assembly = HostObject.Create<AssemblyDocument>((name, args) =>
+                name == "get_ComponentDefinition" ? definition : throw new NotSupportedException(name));
+            var capture = new UcsToUcsConstraintCapture(assembly);
+
+            Assert.True(capture.ConstraintToCapture(constraints[1]).IsUcsToUcs);
+            Assert.Null(capture.ConstraintToCapture(constraints[2]));
+            Assert.Null(capture.ConstraintToCapture(constraints[0]));
+        }
     }
 }
