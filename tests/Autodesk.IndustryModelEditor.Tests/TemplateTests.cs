@@ -27,13 +27,16 @@ namespace Autodesk.IndustryModelEditor.Tests
         }
 
         [Fact]
-        public void AMemberAfterALiteralKeyIsRead()
+        public void AMemberAfterALiteralOrComputedKeyIsRead()
         {
             var holder = new Holder();
             holder.Topics["a"] = new TopicNode { Name = "WATER" };
             var template = new Template(typeof(Holder)) { Content = "[this.Topics.\"a\".Name]" };
+            holder.Name = "a";
+            var computed = new Template(typeof(Holder)) { Content = "[this.Topics.\"this.Name\".Name]" };
 
             Assert.Equal("WATER", template.ToString(holder));
+            Assert.Equal("WATER", computed.ToString(holder));
         }
 
         [Fact]

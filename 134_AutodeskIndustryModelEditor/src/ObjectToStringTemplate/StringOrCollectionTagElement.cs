@@ -49,7 +49,7 @@ namespace Autodesk.IndustryModelEditor.ObjectToStringTemplate
                 {
                     if (remaining[0] == '.')
                     {
-                        this.Child = GetTemplateTagElement(remaining, startIndex + this.Length + 1, this);
+                        this.Child = GetTemplateTagElement(remaining.Substring(1), startIndex + this.Length + 1, this);
                     }
                 }
             }
