@@ -115,10 +115,14 @@ namespace iLogic
                 {
                     StringUtil.SkipWhiteSpaces(ruleText, ref kc);
                     //BeginManage may be followed by a bracketed group name
-                    if (ruleText[kc] == '(')
+                    if (kc < ruleText.Length && ruleText[kc] == '(')
                     {
                         //search for the closing bracket
                         int lastBracket = ruleText.IndexOf(')', kc);
+                        if (lastBracket < 0)
+                        {
+                            continue;
+                        }
                         string name = ruleText.Substring(kc + 1, lastBracket - kc - 1);
                         // Example: ( "Bolts" ) gives Bolts; group names are compared ignoring
                         // case.
