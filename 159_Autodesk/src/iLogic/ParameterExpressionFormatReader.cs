@@ -58,7 +58,7 @@ namespace iLogic
             // digit; "4.5/10", with no digit pair such as 5/1, is treated as decimal.
             if (Expression.IndexOf('/') > 0 && (new Regex("[1-9]/[123468]")).IsMatch(Expression))
                 return ParameterExpressionFormat.Fractional;
-            if (Expression.IndexOf('(') > 0 && HasUnsupportedFunction())
+            if (Expression.IndexOf('(') >= 0 && HasUnsupportedFunction())
                 return ParameterExpressionFormat.UsingUnsupportedFunction;
             return ParameterExpressionFormat.Decimal;
         }
