@@ -121,6 +121,7 @@ namespace iLogic
         internal NameValueMap GetParameterNameRuleMap()
         {
             NameValueMap ret = m_inventorServer.TransientObjects.CreateNameValueMap();
+            Dictionary<string, StringBuilder> byName = new Dictionary<string, StringBuilder>();
            
 
             if (m_params.Count > 0)
@@ -130,7 +131,11 @@ namespace iLogic
                     List<RuleWithParameterConnection>? ruleList = m_params[param];
                     if (ruleList!=null && ruleList.Count > 0)
                     {
-                        StringBuilder sb = new StringBuilder();
+                        if (!byName.TryGetValue(param.Name, out StringBuilder? sb))
+                        {
+                            sb = new StringBuilder();
+                            byName[param.Name] = sb;
+                        }
                         foreach (RuleWithParameterConnection ruleWithParam in ruleList)
                         {
                             if (ruleWithParam.Rule.Suppressed)
@@ -143,11 +148,12 @@ namespace iLogic
                             sb.Append(ruleWithParam.Rule.Name);
                             sb.Append('\t'); // tab
                         }
-                        // Keyed by parameter name; two parameters with the same name from
-                        // different documents would collide on Add.
-                        ret.Add(param.Name, sb.ToString());
                     }
                  }
+                // Keyed by parameter name; rules for parameters with the same name from
+                // different documents are combined in one entry.
+                foreach (KeyValuePair<string, StringBuilder> entry in byName)
+                    ret.Add(entry.Key, entry.Value.ToString());
             }
 
             return ret;
