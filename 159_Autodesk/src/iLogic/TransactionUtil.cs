@@ -88,6 +88,7 @@ namespace iLogic
             }
 
             transaction.End();
+            transaction = null;
         }
 
         //--------------------------------------------------------------
