@@ -15,7 +15,7 @@ namespace iLogic.Utility
 		/// </summary>
 		void OperationEvents_OnClientOperation(string clientId, string operationName, EventTimingEnum beforeOrAfter, NameValueMap context, out HandlingCodeEnum handlingCode)
 		{
-			handlingCode = HandlingCodeEnum.kEventHandled;
+			handlingCode = HandlingCodeEnum.kEventNotHandled;
 			if (beforeOrAfter != EventTimingEnum.kBefore)
 				return;
 			if (clientId != ClientId || operationName != OperationName)
