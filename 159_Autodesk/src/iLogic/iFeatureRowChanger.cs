@@ -42,13 +42,17 @@ namespace iLogic
             foreach (iFeatureTableRow row in table.iFeatureTableRows)
             {
                 if (string.Equals(row.MemberName, rowName, StringComparison.OrdinalIgnoreCase)
-                    || ( !string.IsNullOrEmpty(rowName) && row.MemberName.Contains(rowName))
                     || row.Index == rowIndex
                     )
                 {
                     rowFound = row;
                     foundRow = true;
                     break;
+                }
+                if (!foundRow && !string.IsNullOrEmpty(rowName) && row.MemberName.Contains(rowName))
+                {
+                    rowFound = row;
+                    foundRow = true;
                 }
             }
 
