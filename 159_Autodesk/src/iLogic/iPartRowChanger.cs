@@ -352,6 +352,7 @@ namespace iLogic
             // The factory is cleared so GetFactory falls back to the member's ParentFactory on the
             // component path.
             m_iFactory = null;
+            m_prevRowIndex = -1;
 
             string name = componentName as string;
             if (name != null && name.Length == 0)
