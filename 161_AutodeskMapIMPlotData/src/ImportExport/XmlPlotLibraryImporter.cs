@@ -214,8 +214,8 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				if (!plotBaseCount.HasValue)
 				{
-					// The count is cached once computed. It still reflects the reader that existed
-					// when it was first read, since ReadIn does not clear it.
+					// The count is cached once computed. ReadIn clears it, so it is computed again
+					// for each file read.
 					VerifyReadIn(verifyOpenConnection: false);
 					FeatureClassHandler featureClassHandler = readerInstance.GetFeatureClassHandler();
 					if (featureClassHandler.ContainsFeatureClass("PLT_PLOT"))
@@ -250,6 +250,11 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			xmlReader.Close();
 			exportRootNode = industryModelPlots;
 			readerInstance = xmlTopobaseReader;
+			plotBaseCount = null;
+			plotGroups = null;
+			templateSubGroups = null;
+			orphanedTemplateSubGroups = null;
+			indexOnPlotMapCreated = false;
 		}
 
 		/// <summary>
@@ -954,7 +959,7 @@ namespace Autodesk.Map.IM.Plot.Data.ImportExport
 			{
 				ReadGroupInformation();
 			}
-			bool result = false;
+			bool result = true;
 			try
 			{
 				if (flattenList)
