@@ -18,14 +18,13 @@ namespace Autodesk.Map.IM.Plot.Data.Model
   public class Version30010 : DocumentStructureUpdateVersionBase
   {
     /// <summary>
-    /// Captures the quoted column name as COLUMNNAME; the trailing .* is greedy, so with Multiline
-    /// it runs to the last closing parenthesis on that line, swallowing any further arguments and
-    /// later code on the line.
+    /// Captures the quoted column name as COLUMNNAME; the trailing .*? is lazy, so it stops at the
+    /// first closing parenthesis after the column name, leaving later code on the line untouched.
     /// </summary>
     private const string GetOrientationUnitCaptionRegex =
-      @"me\.GetOrientationUnitCaption\(""(?<COLUMNNAME>[\w]+)"".*\)";
+      @"me\.GetOrientationUnitCaption\(""(?<COLUMNNAME>[\w]+)"".*?\)";
 
-    private const string GetLengthUnitSymbolRegex = @"me\.GetLengthUnitSymbol\(""(?<COLUMNNAME>[\w]+)"".*\)";
+    private const string GetLengthUnitSymbolRegex = @"me\.GetLengthUnitSymbol\(""(?<COLUMNNAME>[\w]+)"".*?\)";
 
     private const string ColumnNameGroup = "COLUMNNAME";
     /// <summary>
