@@ -1431,6 +1431,10 @@ namespace Autodesk.Map.IM.Plot.Data
 
 					if (null == libraryGroup)
 					{
+						if (null != trans)
+						{
+							trans.Commit();
+						}
 						return newPlotBase;
 					}
 
@@ -1468,7 +1472,7 @@ namespace Autodesk.Map.IM.Plot.Data
 					if (null != childFeatureClass)
 					{
 						if (childFeatureClass.ReadOnly)
-							return;
+							continue;
 
 						string childFCName = childFeatureClass.Name;
 
@@ -1651,6 +1655,10 @@ namespace Autodesk.Map.IM.Plot.Data
 				}
 
 				Polygon paperCover = PaperCover;
+				if (null == paperCover)
+				{
+					return false;
+				}
 				Geometry newCover;
 				IPlotMap mainMap = MainMap;
 				if (null != mainMap)
