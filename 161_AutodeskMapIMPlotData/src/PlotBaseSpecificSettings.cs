@@ -46,7 +46,7 @@ internal class PlotBaseSpecificSettings : IPlotBaseSpecificSettings
          {
             // The list is loaded lazily on first access and again after any failure has cleared
             // settingsRead.
-            if (!settingsRead)
+            if (!settingsRead || loadedInUseTheme != this.InUseTheme)
             {
                ReadInUsePlots(this);
             }
@@ -59,6 +59,10 @@ internal class PlotBaseSpecificSettings : IPlotBaseSpecificSettings
          {
             try
             {
+               if (!settingsRead || loadedInUseTheme != this.InUseTheme)
+               {
+                  ReadInUsePlots(this);
+               }
                bool isInUse = currentInUsePlotsHash.Contains(this.plotBaseFID);
                // Only acts when the requested state differs from the current one, so setting true
                // twice never adds a duplicate.
@@ -181,6 +185,7 @@ internal class PlotBaseSpecificSettings : IPlotBaseSpecificSettings
          settingsRead = false;
          currentInUsePlots.Clear();
          currentInUsePlotsHash.Clear();
+         loadedInUseTheme = currentSettings.InUseTheme;
          string storedValue = currentSettings.documentSettings.ReadString(currentSettings.InUseTheme, "InUse", Dependency.User, string.Empty);
          if (string.IsNullOrEmpty(storedValue))
          {
@@ -221,6 +226,7 @@ internal class PlotBaseSpecificSettings : IPlotBaseSpecificSettings
    }
    private static CultureInfo invariantCulture = CultureInfo.InvariantCulture;
    private static bool settingsRead = false;
+   private static string loadedInUseTheme = null;
    private static Queue<long> currentInUsePlots = new Queue<long>(20);
    private static Collections.Generic.HashSet<long> currentInUsePlotsHash = new Collections.Generic.HashSet<long>();
 }
