@@ -61,10 +61,12 @@ public class PlotCaptureInfo : ICloneable
         GeomUtils.Rotate(insertionPoint.PlotInsertion, this.normalizedPlotCapture,
             insertionPoint.PlotOrientationRadianCCW);
 
+        double worldPolygonWidth = worldModelWidth;
+        double worldPolygonHeight = worldModelHeight;
         if (double.IsNaN(worldModelWidth) || double.IsNaN(worldModelHeight))
         {
-            worldModelWidth = plotModelWidth;
-            worldModelHeight = plotModelHeight;
+            worldPolygonWidth = plotModelWidth;
+            worldPolygonHeight = plotModelHeight;
         }
 
         double worldOrientation = insertionPoint.WorldOrientationRadianCCW;
@@ -74,7 +76,7 @@ public class PlotCaptureInfo : ICloneable
         // Without a world insertion there is no world polygon, and both world fields stay null.
         this.normalizedWorldCapture = insertionPoint.WorldInsertion == null
             ? null
-            : GeomUtils.BuildPolygon(insertionPoint.WorldInsertion, worldModelWidth, worldModelHeight);
+            : GeomUtils.BuildPolygon(insertionPoint.WorldInsertion, worldPolygonWidth, worldPolygonHeight);
 
         this.normalizedWorldCaptureRotated = insertionPoint.WorldInsertion == null
             ? null
@@ -124,7 +126,7 @@ public class PlotCaptureInfo : ICloneable
             throw new ArgumentException("SDO tolerance must not be less than 0");
 
         // No world insertion means no world extent. The NaN sizes make InitInstance take plot
-        // dimensions for the polygon, but the scale is still derived from them.
+        // dimensions for the polygon, but no scale is derived from them.
         if (insertionPoint.WorldInsertion == null)
         {
             worldModelWidth = double.NaN;
