@@ -36,9 +36,9 @@ namespace Autodesk.Map.IM.Plot.Data {
         /// <returns>An angle value that absolutely set to the text instance whill consequently result in a mapline with
         /// its relative orientation relative to the plane map's results equivalent to an annotation of zero</returns>
         public static double CalculateAbsoluteTextOrientation([NotNull] this IPlotBase plotBase) {
-            // Passes 100 as the relative orientation, stated in decimal degrees. When the rotation
-            // is zero, the result is 100 degrees converted into the connection's angle unit.
-            return CalculateAbsoluteTextOrientation(plotBase, 100, MeasuringUnit.DecimalDegree);
+            // Passes 0 as the relative orientation, stated in decimal degrees. When the rotation
+            // is zero, the result is 0 degrees converted into the connection's angle unit.
+            return CalculateAbsoluteTextOrientation(plotBase, 0, MeasuringUnit.DecimalDegree);
         }
 
         /// <summary>Calculates an annotation angle, which will result in a mapline in plotbase coordinates and be relative to the
@@ -364,9 +364,8 @@ namespace Autodesk.Map.IM.Plot.Data {
             foreach (Topic child in parentTopic.ChildTopics) {
                 // Recurse into the current topic before yielding it:
                 foreach (Topic topic in GetAllChildTopics(child, topicsAlreadyHit)) {
-                    // A topic is yielded only when Put adds its ID for the first time.
-                    if(topicsAlreadyHit.Put(topic.ID))
-                        yield return topic;
+                    // The recursive call has already added the topic's ID, so it is passed on as is.
+                    yield return topic;
                 }
                 // Then yield the topic itself:
                 if (topicsAlreadyHit.Put(child.ID))
