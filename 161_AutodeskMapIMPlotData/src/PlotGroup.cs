@@ -86,7 +86,7 @@ namespace Autodesk.Map.IM.Plot.Data
                 throw new ArgumentException("Parameter must not be the root group", "toInsert");
 
             // Refuse to insert if the PlotGroupToInsert is already a child of this group
-            if (toInsert.Parent.Equals(this))
+            if (toInsert.Parent != null && toInsert.Parent.Equals(this))
             {
                 return toInsert;
             }
@@ -211,8 +211,8 @@ namespace Autodesk.Map.IM.Plot.Data
             // Empty means "keep the source name" in CloneChildGroup.
             string newName = string.Empty;
 
-            // If the PlotGroupToInsert is already a child of this group, the copy gets a new name
-            if (toInsert.Parent.Equals(this))
+            // If a group with the same name is already a child of this group, the copy gets a new name
+            if (ChildGroupExists(toInsert.Name))
             {
                 newName = GetDuplicatedPlotGroupName(toInsert, this as PlotGroup);
             }
@@ -596,6 +596,15 @@ namespace Autodesk.Map.IM.Plot.Data
                     }
                 }
 
+                Autodesk.Map.IM.Data.Attribute fidParentGroup = ((PlotLibraryGroup)toRemove).ReadAttribute("FID_PARENT_GROUP");
+
+                // This check runs before the children are removed, so a group under another
+                // parent keeps its children when the exception is thrown.
+                if (null == fidParentGroup || fidParentGroup.ValueLong != Feature.FID)
+                {
+                    throw new LibraryItemDoesNotExistException();
+                }
+
                 // Case: force == false The children are empty i.e. .Count == 0 
                 // or force == true which should lead to a delete the group including all children.
 
@@ -609,15 +618,6 @@ namespace Autodesk.Map.IM.Plot.Data
                     {
                         ((IPlotLibraryGroup)(IPlotGroup)toRemove).Remove(child, force);
                     }
-                }
-
-                Autodesk.Map.IM.Data.Attribute fidParentGroup = ((PlotLibraryGroup)toRemove).ReadAttribute("FID_PARENT_GROUP");
-
-                // This check runs after the children have been removed, so a group under another
-                // parent loses its children before the exception.
-                if (null == fidParentGroup || fidParentGroup.ValueLong != Feature.FID)
-                {
-                    throw new LibraryItemDoesNotExistException();
                 }
 
                 try
