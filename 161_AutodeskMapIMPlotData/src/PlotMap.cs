@@ -1160,7 +1160,7 @@ namespace Autodesk.Map.IM.Plot.Data
 
                 String strValue = bkColorAttribute.ValueString;
                 long lValue;
-                if (!long.TryParse(strValue, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out lValue))
+                if (!long.TryParse(strValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out lValue))
                 {
                     return Color.FromArgb(255, 255, 255);
                 }
