@@ -58,10 +58,9 @@ namespace Autodesk.Map.IM.Plot.Data
 
         public override int GetHashCode()
         {
-            // The hash uses the identifier while Equals compares feature ID and class, so two
-            // definitions that are equal must also carry the same identifier for dictionary
-            // lookups to work.
-            return this.Identifier.GetHashCode();
+            // The hash uses the feature ID, which Equals also compares, so equal definitions
+            // always share a hash code.
+            return this.feature.FID.GetHashCode();
         }
 
         public override bool Equals(object obj)
