@@ -3065,7 +3065,7 @@ internal class Resources
     [JetBrains.Annotations.NotNull]
     internal static string UpdateMessageViewCreated(object arg0)
     {
-        return string.Format(ResourceManager.GetString("UpdateMessageViewCreated", resourceCulture), arg0);
+        return string.Format(ResourceManager.GetString("UpdateMessageViewCreated", resourceCulture), arg0, TextNotSpecified);
     }
 
     /// <summary>
@@ -3074,7 +3074,7 @@ internal class Resources
     [JetBrains.Annotations.NotNull]
     internal static string UpdateMessageViewCreated([JetBrains.Annotations.CanBeNull] System.IFormatProvider provider, object arg0)
     {
-        return string.Format(provider, ResourceManager.GetString("UpdateMessageViewCreated", resourceCulture), arg0);
+        return string.Format(provider, ResourceManager.GetString("UpdateMessageViewCreated", resourceCulture), arg0, TextNotSpecified);
     }
 
     /// <summary>
@@ -3083,7 +3083,7 @@ internal class Resources
     [JetBrains.Annotations.NotNull]
     internal static string UpdateMessageViewCreationFailed(object arg0)
     {
-        return string.Format(ResourceManager.GetString("UpdateMessageViewCreationFailed", resourceCulture), arg0);
+        return string.Format(ResourceManager.GetString("UpdateMessageViewCreationFailed", resourceCulture), arg0, TextNotSpecified);
     }
 
     /// <summary>
@@ -3092,7 +3092,7 @@ internal class Resources
     [JetBrains.Annotations.NotNull]
     internal static string UpdateMessageViewCreationFailed([JetBrains.Annotations.CanBeNull] System.IFormatProvider provider, object arg0)
     {
-        return string.Format(provider, ResourceManager.GetString("UpdateMessageViewCreationFailed", resourceCulture), arg0);
+        return string.Format(provider, ResourceManager.GetString("UpdateMessageViewCreationFailed", resourceCulture), arg0, TextNotSpecified);
     }
 
     /// <summary>
