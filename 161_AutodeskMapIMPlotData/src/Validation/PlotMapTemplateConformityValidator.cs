@@ -42,6 +42,7 @@ namespace Autodesk.Map.IM.Plot.Data.Validation
       }
 
       // get the plot map in the plot template that has the same draw index
+      templatePlotMap = null;
       foreach ( PlotMap tempPlotMap in plotTemplate.Maps )
       {
         // Template maps are matched to plot maps by draw index; the first match is used.
@@ -110,10 +111,10 @@ namespace Autodesk.Map.IM.Plot.Data.Validation
         return true;
       }
 
-      // templatePlotMap stays null when no template map shares the draw index, and this call would
-      // then fail.
+      // templatePlotMap stays null when no template map shares the draw index; there is then no
+      // template attribute.
       Autodesk.Map.IM.Data.Attribute templateAttribute =
-        templatePlotMap.ReadAttribute(attribute.Name);
+        templatePlotMap == null ? null : templatePlotMap.ReadAttribute(attribute.Name);
 
       if ( null != templateAttribute )
       {       
