@@ -247,9 +247,8 @@ namespace Autodesk.Map.IM.Utilities
 
             // the first line creates the attribute feature, the rest point to it
             IEnumerator<UtilityLine> enu = UtilityLines.GetEnumerator();
-            // MoveNext's result is ignored, so an empty collection gives InsertFeature an
-            // undefined Current.
-            enu.MoveNext();
+            // An empty collection has nothing to insert, so it reports an empty insert.
+            if (!enu.MoveNext()) return false;
             // The first insert creates the shared attribute feature. Each later insert reuses it
             // rather than making a duplicate, so this order must stay.
             done &= UtilityFeatureClass.InsertFeature(enu.Current, false); // skip attribute feature for first one
@@ -269,12 +268,13 @@ namespace Autodesk.Map.IM.Utilities
         /// <returns><c>true</c> if all lines have been updated, <c>false</c> otherwise (partial/empty update).</returns>
         public bool UpdateFeatures()
         {
+            if (UtilityLines.Count == 0) return false;
             List<UtilityFeature> lines = new List<UtilityFeature>(UtilityLines.Cast<UtilityFeature>());
 
             // The two flags mean the attribute features are never written and all lines are
             // updated.
             bool done = UtilityFeatureClass.UpdateFeatures(lines, false, true); // NEVER update attribute features, always UPDATE ALL
-            // Reads index 0, so an empty line collection throws here.
+            // Reads index 0, which exists because an empty line collection returned above.
             AttrFeature = UtilityLines[0].AttrFeature;
             return done;
         }
