@@ -29,6 +29,6 @@ namespace Autodesk.Map.IM.Utilities
         /// <summary>
         /// No start/end point creation (implies NoAutoSplit),
         /// </summary>
-        NoStartEndPointCreation = 2 + 4,
+        NoStartEndPointCreation = NoAutoSplit + 2 + 4,
     }
 }
