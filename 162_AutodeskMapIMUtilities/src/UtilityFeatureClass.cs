@@ -384,6 +384,10 @@ namespace Autodesk.Map.IM.Utilities
 			{
 				foreach (Feature geomFeature in GeomFeatureClass.GetFeatures(kvp.Key, kvp.Value))
 				{
+					Attribute classIdAttr = geomFeature.Attributes.Get("F_CLASS_ID_ATTR");
+					if (!classIdAttr.IsDBNull && classIdAttr.ValueLong != AttrFeatureClass.ID)
+						continue;
+
 					long fidAttr = geomFeature.Attributes.Get("FID_ATTR").ValueLong;
 
 					// One attribute feature can be referenced by several geometries, so the result
@@ -1090,10 +1094,10 @@ namespace Autodesk.Map.IM.Utilities
 			{
 				// Check the feature class
 				var geomClass = geomFeature.FeatureClass;
-				// A class is dropped only when it lacks F_CLASS_ID_ATTR but has FID_ATTR; Put
+				// A class is dropped when it lacks F_CLASS_ID_ATTR or FID_ATTR; Put
 				// returns true only on first sight, so each class is checked once and a dropped
 				// class is never re-added by later features of the same class.
-				if (geomClasses.Put(geomClass) && !geomClass.Attributes.Contains("F_CLASS_ID_ATTR") && geomClass.Attributes.Contains("FID_ATTR"))
+				if (geomClasses.Put(geomClass) && (!geomClass.Attributes.Contains("F_CLASS_ID_ATTR") || !geomClass.Attributes.Contains("FID_ATTR")))
 					geomClasses.Delete(geomClass); //This is not an utility feature class.
 			}
 
@@ -1198,6 +1202,10 @@ namespace Autodesk.Map.IM.Utilities
 						// feature.
 						long attrFID = geomFeature.Attributes.Get("FID_ATTR").ValueLong;
 						Feature attrFeature = attrs[attrFID];
+						Attribute classIdAttr = geomFeature.Attributes.Get("F_CLASS_ID_ATTR");
+						if (!classIdAttr.IsDBNull && classIdAttr.ValueLong != attrFeature.FeatureClass.ID)
+							continue;
+
 						// Looked up per feature from the attribute class; every attribute class in
 						// this group maps to the same geometry class, but not necessarily to the
 						// same utility feature class.
