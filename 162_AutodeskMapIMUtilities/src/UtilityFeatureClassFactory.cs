@@ -59,7 +59,7 @@ namespace Autodesk.Map.IM.Utilities
                 UtilityFeatureClass ufc = GetInstance(aFeature.FeatureClass.Connection, attribute.ValueLong);
 
                 // Another test...
-                return ufc != null && ufc.GeomFeatureClass.ID != aFeature.FeatureClass.ID
+                return ufc != null && ufc.AttrFeatureClass.ID != aFeature.FeatureClass.ID
                        ? null
                        : ufc;
             }
