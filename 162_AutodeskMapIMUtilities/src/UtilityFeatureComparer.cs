@@ -43,11 +43,14 @@ namespace Autodesk.Map.IM.Utilities
                 return false;
             }
 
-            // If x has no geometry feature, the result depends only on y also having none;
-            // attribute features are not compared. The attribute checks follow the same pattern.
+            // If x has no geometry feature, y must also have none and the remaining
+            // attribute features are compared. The attribute checks follow the same pattern.
             if (x.GeomFeature == null)
             {
-                return y.GeomFeature == null;
+                return y.GeomFeature == null &&
+                       (x.AttrFeature == null
+                            ? y.AttrFeature == null
+                            : y.AttrFeature != null && x.AttrFeature.FID == y.AttrFeature.FID);
             }
 
             if (y.GeomFeature == null)
@@ -57,7 +60,7 @@ namespace Autodesk.Map.IM.Utilities
 
             if (x.AttrFeature == null)
             {
-                return y.AttrFeature == null;
+                return y.AttrFeature == null && x.GeomFeature.FID == y.GeomFeature.FID;
             }
 
             if (y.AttrFeature == null)
