@@ -93,8 +93,11 @@ namespace Autodesk.Map.IM.Utilities
             if (obj.GeomFeature != null)
                 return EqualityComparers.Int64EqualityComparer.Instance.GetHashCode(obj.GeomFeature.FID);
 
-            // Without a geometric feature the attribute feature is assumed present; if both are
-            // missing, this throws.
+            // Without a geometric feature the attribute FID is hashed; if both are missing, the
+            // fixed value is used.
+            if (obj.AttrFeature == null)
+                return EqualityComparers.Int64EqualityComparer.Instance.GetHashCode(long.MinValue);
+
             return EqualityComparers.Int64EqualityComparer.Instance.GetHashCode(obj.AttrFeature.FID);
         }
     }
