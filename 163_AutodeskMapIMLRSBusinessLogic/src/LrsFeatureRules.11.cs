@@ -229,11 +229,12 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                 else if (lrsImd.AssetPartInSegmentRangeBehavior ==
                          AssetPartInSegmentRangeBehavior.TrimDeletedPart)
                 {
-                    // The asset is deleted here, but execution continues, and the parallel
-                    // calculation and update below still run for it.
+                    // The asset is deleted here, and the parallel calculation and update below
+                    // are skipped for it.
                     if (lsa.AsPointAsset)
                     {
                         lsa.Delete();
+                        continue;
                     }
 
                     // Any failure to find a parallel line aborts the whole rule with an exception,
