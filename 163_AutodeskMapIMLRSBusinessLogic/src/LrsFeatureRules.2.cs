@@ -326,8 +326,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                         else
                         {
                             // Keyed by geometry FID, so a second segment of the same feature on
-                            // another axis would collide here.
-                            segmentDictionary.Add(segment.FIDGeom.Value, segment);
+                            // another axis keeps the entry already stored for that feature.
+                            if (!segmentDictionary.ContainsKey(segment.FIDGeom.Value))
+                            {
+                                segmentDictionary.Add(segment.FIDGeom.Value, segment);
+                            }
 
                             if (axisDictionary.ContainsKey(segment.AxisFID) == false)
                             {
