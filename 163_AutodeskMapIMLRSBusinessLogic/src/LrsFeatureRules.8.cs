@@ -55,10 +55,11 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     foreach (var asset in oldAssets)
                     {
                         // parentAxes is read by the same index as oldAssets, so the two lists must
-                        // stay in the same order. assetCount rises only for line assets that have
-                        // an axis.
+                        // stay in the same order. assetCount rises for every old asset, including
+                        // skipped ones.
                         if (parentAxes[assetCount] == null || !(asset is LineStringAsset oldLineAsset))
                         {
+                            assetCount++;
                             continue;
                         }
 
@@ -246,8 +247,12 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
                     {
                         // A point asset must have equal start and end measures. An explicitly set
                         // start wins, and the end is copied from it; the end is copied back only
-                        // when just the end was set.
-                        if (axisAsset.MeasureStartSet || axisAsset.MeasureStart != axisAsset.MeasureEnd)
+                        // when just the end was set or changed.
+                        bool onlyEndChanged = axisAsset.MeasureEndSet
+                            && args.Feature.Attributes.Get("MEASURE_END").Modified
+                            && !args.Feature.Attributes.Get("MEASURE_START").Modified;
+                        if ((axisAsset.MeasureStartSet && !onlyEndChanged)
+                            || (!axisAsset.MeasureEndSet && axisAsset.MeasureStart != axisAsset.MeasureEnd))
                         {
                             axisAsset.MeasureEnd = axisAsset.MeasureStart;
                         }
