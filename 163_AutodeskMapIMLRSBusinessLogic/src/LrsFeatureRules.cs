@@ -307,7 +307,7 @@ namespace Autodesk.Map.IM.LRS.BusinessLogic
 
 						if (newAxis.Segments.SelectMany(s => s).TryGetFirst(out segmentToFix, s => s.Equals(modifiedSegment)))
 						{
-							segmentsToUpdate = new[] { segmentToFix };
+							segmentsToUpdate = segmentsToUpdate.Concat(new[] { segmentToFix });
 							var originalMeasureEnd = segmentToFix.MeasureEnd;
 
 							DoubleWithTolerance? segmentLengthRatio;
