@@ -68,6 +68,7 @@ namespace Autodesk.Map.IM.DBMaintenance.Checks.DAL.Common
                 catch (DatabaseException ex)
                 {
                     tbUfid.Messages.Add(new Error(ex, fc.Caption));
+                    validFcList.Add(fc);
                     continue; //Move on to the next feature class
                 }
                 catch (TableNotFoundException ex)
