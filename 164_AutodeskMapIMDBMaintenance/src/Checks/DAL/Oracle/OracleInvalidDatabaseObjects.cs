@@ -136,15 +136,26 @@ public class OracleInvalidDatabaseObjects : CommonInvalidDatabaseObjects
 
         // The status summary below compares against this list. An object still present counts as
         // not fixed and gets a skipped or failed message.
-        IList<Result> validationResult = invalidDatabaseObjects.Results;
+        IList<object> validationResult = new List<object>();
+        const string validationQuery = @"select object_name from user_objects where status != 'VALID'";
+        using (Command command = new Command(validationQuery, invalidDatabaseObjects.Connection))
+        {
+            using (DataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    validationResult.Add(reader.GetString(0));
+                }
+            }
+        }
         
         foreach (Result result in invalidDatabaseObjects.Results)
         {
             bool isFixed = false;
             
-            foreach (Result validationResult1 in validationResult)
+            foreach (object validationResult1 in validationResult)
             {
-                if (Equals(validationResult1.Values[0], result.Values[0]))
+                if (Equals(validationResult1, result.Values[0]))
                 {
                     isFixed = true;
                     break;
