@@ -71,7 +71,8 @@ public class OracleSequences : CommonSequences
                                 {
                                     // The database computes the gap. For example, with max key 120
                                     // and LAST_NUMBER 100 the result is 20, and the issue is
-                                    // raised only when this is above zero.
+                                    // raised when this is zero or above. The result stores the
+                                    // gap plus one, the amount Fix must advance the sequence.
                                     string maxQueryString = $"select max({table.Attributes.PrimaryKey.Name}) - {lastNumber} from {table.Name}";
                                     using (Command command1 = new Command(maxQueryString, sequences.Connection))
                                     {
@@ -83,9 +84,9 @@ public class OracleSequences : CommonSequences
                                             if (res != DBNull.Value)
                                             {
                                                 long diff = Convert.ToInt64(res);
-                                                if (diff > 0)
+                                                if (diff >= 0)
                                                 {
-                                                    sequences.Results.Add(new Result(Sequences.Issue.ValueNotCorrect, seqName, diff));
+                                                    sequences.Results.Add(new Result(Sequences.Issue.ValueNotCorrect, seqName, diff + 1));
                                                 }
                                             }
                                         }
