@@ -50,6 +50,7 @@ namespace Autodesk.Map.IM.DBMaintenance
             catch (Update.PlugInCreationFailedException ex)
             {
                 Autodesk.Map.IM.Forms.Desktop.TaskDialog.Show(ex.Message, Properties.Resources.Title, TaskDialogButtons.OK, TaskDialogIcons.Error);
+                this.btnExecuteChecks.Enabled = this.btnFixIssues.Enabled = false;
                 // Leaves controller null and the check list empty; the rest of the page is not set
                 // up.
                 return;
