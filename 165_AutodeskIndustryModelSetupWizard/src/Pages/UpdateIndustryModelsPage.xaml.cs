@@ -129,6 +129,11 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
 			var dataObject = (ServerAdministratorDataObject)dataContext;
 			var abortUpdate = false;
 
+			details.Length = 0;
+			errors.Length = 0;
+			successfulUpdatedCount = 0;
+			errorUpdatedCount = 0;
+
 			// return on empty documents to return result always
 			if (dataObject.SystemDocuments == null)
 			{
