@@ -65,13 +65,14 @@ namespace Autodesk.IndustryModelSetup.Wizard.Pages
             // PasswordBox.Password cannot be bound in WPF, so it is copied into the data object
             // here.
             DataObject.TopobaseUserPassword = PasswordBox.Password;
-            // Every path inside the try returns, so only the first non-module document is checked.
+            // Every path inside the try returns, so only the first non-module document with a connection is checked.
             // If the list holds only modules, no check is made and no error is added.
             foreach (DocumentInfo info in DataObject.SystemDocuments)
             {
                 if (info.GetType().Equals(typeof(ModuleInfo))) continue;
                 var connection = info.TbConnection.TBSysConnection;
-                if (connection != null && !connection.IsOpen)
+                if (connection == null) continue;
+                if (!connection.IsOpen)
                     connection.Open();
                 try
                 {
