@@ -61,9 +61,9 @@ namespace Autodesk.Pelvotor.Api
                     // so both must give it up here.
                     case global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED:
                     case global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER:
-                        // The queued path drops a reference with release. The direct path destroys
-                        // the object outright, which is what a non-queued cleanup asks for.
-                        if (queue)
+                        // The queued path, and any ref-counted wrapper, drops a reference with release.
+                        // The direct path destroys a wrapper-owned object outright.
+                        if (queue || global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED == global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetOwnership(this))
                         {
                             LcOaClipPlaneSet* toRelease = ((LcOaClipPlaneSet*)(global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)));
                             System.GC.KeepAlive(this);
