@@ -130,9 +130,9 @@ namespace Autodesk.Pelvotor.Api.Interop
     {
       NativeHandleImpl.RuntimeChecks(this,true);
       void* ptr0 = ((void*)NativeHandleImpl.GetHandle(this));
-      // The address pointer sits 4 bytes in, which assumes 32-bit pointers; the string is copied
+      // The address pointer sits one pointer width in, after the name pointer; the string is copied
       // up to its terminating null character.
-      return new string(((char*)(*((IntPtr*)((byte*)((global::LcOaURLDef*)ptr0) + 4)))));
+      return new string(((char*)(*((IntPtr*)((byte*)((global::LcOaURLDef*)ptr0) + IntPtr.Size)))));
     }
   }
 }
