@@ -437,8 +437,8 @@ namespace Autodesk.Pelvotor.Api.Interop
     }
 
     /// <summary>
-    /// The clone is wrapped as eEXTERNAL, with this line as its source. Queued cleanup of the clone
-    /// would throw, so it must not be disposed through the queue.
+    /// The clone is wrapped as eWRAPPER, with this line as its source, so cleanup of the clone
+    /// releases the native copy.
     /// </summary>
     public unsafe Autodesk.Pelvotor.Api.Interop.LcOpBoolLineItem Clone()
     {
@@ -450,7 +450,7 @@ namespace Autodesk.Pelvotor.Api.Interop
         void* cppthis = ((global::System.IntPtr) global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this)).ToPointer();
         global::System.GC.KeepAlive(this);
         // If the native clone comes back null, InternalCreator returns null instead of a wrapper.
-        return InternalCreator(((global::System.IntPtr) global::Autodesk.Pelvotor.LcOpBoolLineItem.ApiClone((global::LcOpBoolLineItem*) cppthis)), global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eEXTERNAL, this);
+        return InternalCreator(((global::System.IntPtr) global::Autodesk.Pelvotor.LcOpBoolLineItem.ApiClone((global::LcOpBoolLineItem*) cppthis)), global::Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER, this);
       }
 
     }
