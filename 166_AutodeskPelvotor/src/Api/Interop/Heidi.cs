@@ -24,7 +24,8 @@ namespace Autodesk.Pelvotor.Api.Interop
 			byte *cptr = LcUSQL.columnBlob(statement, index);
 			result = new byte[blobSize];
 			// A zero size gives an empty array, and no bytes are read from the pointer.
-			Marshal.Copy(new IntPtr(cptr), result, 0, blobSize);
+			if(blobSize > 0)
+				Marshal.Copy(new IntPtr(cptr), result, 0, blobSize);
 			// Keeps the wrapper reachable until the native buffer has been copied, so a finalizer
 			// cannot release the statement while cptr is still in use.
 			GC.KeepAlive(this);
