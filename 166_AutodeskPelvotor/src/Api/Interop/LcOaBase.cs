@@ -39,10 +39,10 @@ namespace Autodesk.Pelvotor.Api.Interop {
 							GC.KeepAlive(this);
                             NativeMethods.QueueDeleteLcOaBase((global::LcOaBase*)(void *)deToCall);
 				        } else {
-							// Immediate cleanup of an owned handle only reads the handle, and no
-							// native delete is called on this path.
-							Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+							// Immediate cleanup of an owned handle also hands it to the native deleter.
+							IntPtr deToCall=Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
 							GC.KeepAlive(this);
+							NativeMethods.QueueDeleteLcOaBase((global::LcOaBase*)(void *)deToCall);
 					    }
                 }
 			}
