@@ -44,9 +44,8 @@ namespace Autodesk.Pelvotor.Api.Interop {
 							GC.KeepAlive(this);
                             NativeMethods.QueueDeleteLcOaSceneBase((global::LcOaSceneBase*)(void *)deToCall);
 				        } else {
-							// With no queue this path only reads the handle, so no native object
-							// is destroyed.
-							Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
+							// With no queue the native object is released through the base class cleanup.
+							base.InternalCleanup(false);
 							GC.KeepAlive(this);
 					    }
                 }
