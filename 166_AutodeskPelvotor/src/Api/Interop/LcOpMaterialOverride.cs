@@ -139,10 +139,10 @@ namespace Autodesk.Pelvotor.Api.Interop
             // Checks run with false, as for other read calls that pass false.
             Internal.ApiImplementation.NativeHandleImpl.RuntimeChecks(this, false);
             void* nativePtr = Internal.ApiImplementation.NativeHandleImpl.GetHandle(this).ToPointer(); GC.KeepAlive(this);
-            // Unlike the other calls, this dereferences the handle and passes the 64-bit value
-            // stored at its start, not the pointer; the wrapper is passed as owner of the returned
-            // item.
-            return ModelItem.InternalCustomCreator(new IntPtr((void*)NativeMethods.LcOpMaterialOverrideGetItem(*(long*)nativePtr)), this);
+            // Passes the handle pointer as a 64-bit value; the wrapper is passed as owner of the
+            // returned item.
+            ModelItem result = ModelItem.InternalCustomCreator(new IntPtr((void*)NativeMethods.LcOpMaterialOverrideGetItem((long)nativePtr)), this); GC.KeepAlive(this);
+            return result;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool HasColor()
