@@ -35,13 +35,13 @@ namespace Autodesk.Pelvotor.Api.Interop
 			if (null != p)
 			{
                 NativeHandleOwnership ownership = NativeHandleImpl.GetOwnership(this);
-                // Owning and ref-counted wrappers release their reference. The finalizer path only
-                // queues the release, because it cannot call into native code directly.
+                // Owning and ref-counted wrappers release their reference. The finalizer path and
+                // ref-counted wrappers queue the release, since the finalizer cannot call into native code directly.
                 if (ownership == NativeHandleOwnership.eWRAPPER ||
                     ownership == NativeHandleOwnership.eREF_COUNTED)
 				{
 					// C++ object is ref-counted
-					if (queue)
+					if (queue || ownership == NativeHandleOwnership.eREF_COUNTED)
 					{
 						NativeMethods.QueueReleaseSecurityFixedUI(p);
 					}
