@@ -36,9 +36,9 @@ namespace Autodesk.Pelvotor.Api.Interop
                 {
                     case NativeHandleOwnership.eWRAPPER:
                     case NativeHandleOwnership.eREF_COUNTED:
-                        // Queued cleanup destroys the native manager; direct cleanup drops one
-                        // user reference.
-                        if (queue)
+                        // Queued cleanup of a wrapper-owned manager destroys it; otherwise one
+                        // user reference is dropped.
+                        if (queue && (NativeHandleOwnership.eREF_COUNTED != NativeHandleImpl.GetOwnership(this)))
                         {
                             void* referenced = (void*)(NativeHandleImpl.GetHandle(this));
                             GC.KeepAlive(this);
