@@ -102,6 +102,7 @@ public unsafe bool LoadImageList ()
   // This returns the native success flag unchanged.
   bool ret = LoadImageList(__this);
 
+  global::System.GC.KeepAlive(this);
   return ret;
 }
 #endregion
