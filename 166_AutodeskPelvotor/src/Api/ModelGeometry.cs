@@ -141,7 +141,7 @@ namespace Autodesk.Pelvotor.Api {
           case NativeHandleOwnership.eWRAPPER:
           case NativeHandleOwnership.eREF_COUNTED:
             {
-              // Only the queued path releases the native geometry.
+              // Both the queued and direct paths release the native geometry.
               if (queue)
               {
                 var __self_ptr = ((System.IntPtr)NativeHandleImpl
@@ -154,6 +154,7 @@ namespace Autodesk.Pelvotor.Api {
                 var __self_ptr =
                     ((System.IntPtr)NativeHandleImpl.GetHandle(this));
                 GC.KeepAlive(this);
+                NativeFunctions.taj(((LcOaModelGeometry*)__self_ptr));
               }
               break;
             }
