@@ -284,6 +284,7 @@ namespace Autodesk.Pelvotor.Api
       // Otherwise the comparison is done natively through the vector equality routine, with both
       // pointers cast to LcLVec3f.
       var retVal = UnsafeNativeMethods.LcLVec3fEquals((LcLVec3f*)GetNativePtr(), (LcLVec3f*)ptr);
+      System.GC.KeepAlive(other);
       System.GC.KeepAlive(this);
       return retVal;
     }
