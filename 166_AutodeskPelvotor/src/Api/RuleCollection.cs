@@ -302,7 +302,8 @@ namespace Autodesk.Pelvotor.Api
 				throw new InvalidOperationException("Internal error: !Api::RuleCollection should be supressed for eEXTERNAL");
 			}
 			// Same ownership rules as other handles: queued cleanup releases weak or counted
-			// references, direct cleanup deletes counted vectors and clears weak references.
+			// references, direct cleanup releases counted references, deletes wrapper-owned
+			// vectors and clears weak references.
 			LcOpRuleVec* ptr = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
 			GC.KeepAlive(this);
 			if (ptr != null)
@@ -322,6 +323,7 @@ namespace Autodesk.Pelvotor.Api
 					else
 					{
 						NativeHandleImpl.CleanupAnyWeakRef(this);
+						LcOpRuleVec.delete((void*)ptr, 1u);
 					}
 					break;
 				case NativeHandleOwnership.eREF_COUNTED:
@@ -335,11 +337,11 @@ namespace Autodesk.Pelvotor.Api
 					{
 						LcOpRuleVec* ptr2 = (LcOpRuleVec*)(void*)NativeHandleImpl.GetHandle(this);
 						GC.KeepAlive(this);
-						// Re-read because the handle is fetched again; delete is skipped if it
-						// became null.
+						// Re-read because the handle is fetched again; the release is skipped if it
+						// became null. A counted vector is shared, so only one reference is dropped.
 						if (ptr2 != null)
 						{
-							LcOpRuleVec.delete((void*)ptr2, 1u);
+							ptr2->ReleaseReference();
 						}
 					}
 					break;
