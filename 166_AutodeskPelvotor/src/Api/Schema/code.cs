@@ -655,7 +655,7 @@ using System.Runtime.InteropServices;
         // type, or a type that our CollectionType derives from. It stops early at the first such
         // ancestor.
         while((!otherType.IsGenericType || !(otherType.GetGenericTypeDefinition().Equals(typeof(Autodesk.Pelvotor.Internal.ApiImplementation.Schema.FieldAccess<FieldType>)))) &&
-          !(base_type.IsSubclassOf(otherType))) {
+          !(base_type == otherType || base_type.IsSubclassOf(otherType))) {
           otherType = otherType.BaseType;
           if (otherType == typeof(object)) {
             // no base class, so fail
