@@ -93,8 +93,8 @@ namespace Autodesk.Pelvotor.Api
           
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eWRAPPER :
           case Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED :
-          // Queued cleanup drops one reference. Direct cleanup deletes the object with its typed
-          // delete.
+          // Queued cleanup drops one reference. Direct cleanup drops one reference for a
+          // ref-counted object and otherwise deletes the object with its typed delete.
           if( queue )
           {
             void *rcPtr = (void*)Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleImpl.GetHandle(this);
@@ -108,7 +108,12 @@ namespace Autodesk.Pelvotor.Api
             GC.KeepAlive(this);
             // A null handle is not passed to the delete call.
             if (null != extents)
-              NativeMethods.DeleteTextExtents(extents);
+            {
+              if (own == Autodesk.Pelvotor.Internal.ApiImplementation.NativeHandleOwnership.eREF_COUNTED)
+                NativeMethods.LcOglTextExtents_unref(extents);
+              else
+                NativeMethods.DeleteTextExtents(extents);
+            }
           }
           break;
         }
@@ -190,6 +195,7 @@ namespace Autodesk.Pelvotor.Api
 
       // Separate native objects are equal when their native values are equal.
       bool rc = this.GetNativePtr()->Equals( *peer );
+      GC.KeepAlive(rhs);
       GC.KeepAlive(this);
       return rc;
     }
